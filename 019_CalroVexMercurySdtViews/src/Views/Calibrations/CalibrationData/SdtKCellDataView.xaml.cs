@@ -1,0 +1,20 @@
+using System.Windows;
+using CalroVex.Common.PrismUtility;
+using CalroVex.MercurySdtViewModels.ViewModels.Calibrations;
+
+namespace CalroVex.MercurySdtViews.Views.Calibrations.CalibrationData
+{
+    /// <summary>
+    /// Interaction logic for SdtKCellDataView.xaml
+    /// </summary>
+    internal partial class SdtKCellDataView : View<ISdtCalibrationDataTabViewModel>
+    {
+        /// <summary>
+        /// Bound to the shared calibration data tab view model; only the XAML differs between tabs.
+        /// </summary>
+        public SdtKCellDataView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,237 @@
+using CalroVex.CommonComponents.Graph.PropertyHandling;
+
+namespace CalroVex.CommonComponents.Graph
+{
+    public enum ForegroundDrawing
+    {
+        None,
+        Objects,
+        SelectionRectangle
+    }
+
+    /// <summary>
+    /// Min and Max share values with Single (0) and Multiple (2) to mark the valid range. Keep them
+    /// in step if members are added.
+    /// </summary>
+    public enum CommandSelectionType
+    {
+        Single,
+        None,
+        Multiple,
+        Min=0,
+        Max=2
+    }
+
+    public enum StopDrawState
+    {
+        No,
+        Restart,
+        Abandon
+    }
+
+    public enum FindRoomMode
+    {
+        FindNewPosition,
+        AdjustToReference
+    }
+
+    /// <summary>
+    /// Yes/No values are explicit (1 and 0), so a cast from bool-like ints keeps meaning.
+    /// </summary>
+    public enum IgnoreTimer
+    {
+        Yes = 1,
+        No = 0
+    }
+
+    /// <summary>
+    /// The converter supplies the localized display text for each value.
+    /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum YAxesLayout
+    {
+        AllOutside,
+        InsideAndOutside
+    }
+
+    [System.ComponentModel.TypeConverter(typeof(Graph.PropertyHandling.GraphLocalizedEnumConverter))]
+    public enum CurvesBorderStyle
+    {
+        None,
+        Line,
+        Sunken,
+        Raised,
+    }
+
+    /// <summary>
+    /// The interaction mode the graph is in. Normal is the default value, 0.
+    /// </summary>
+    public enum GraphMode
+    {
+        Normal,
+        Drawing,
+        Zooming,
+        Panning
+    }
+
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum LinearGradientDirection
+    {
+        Left,
+        Down,
+        Right,
+        Up,
+        TopLeft,
+        TopRight,
+        BottomRight,
+        BottomLeft,
+        /// <summary>
+        /// Last is an alias for BottomLeft, the highest value. It marks the end when looping over
+        /// directions, so a new direction must move Last too.
+        /// </summary>
+        Last = BottomLeft
+    }
+
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum NonLinearGradientDirection
+    {
+        TopLeft,
+        TopRight,
+        Center,
+        /// <summary>
+        /// The values have gaps (3 and 5 are unused), so do not treat them as a continuous range or
+        /// an index.
+        /// </summary>
+        BottomRight = 4,
+        BottomLeft = 6
+    }
+
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum BorderStyle
+    {
+        None,
+        Thin,
+        Thick,
+        Double,
+    }
+
+    public enum CoordinateSystem
+    {
+        General,
+        Axis
+    }
+
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum GradientStyle
+    {
+        Linear,
+        Radial,
+        Rectangular
+    }
+
+    /// <summary>
+    /// Values 0 to 4 match System.Drawing.Drawing2D.DashStyle Solid to DashDotDot. None = 10 has no
+    /// DashStyle match and must be handled before any cast.
+    /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum GraphLineStyle
+    {
+        Solid = 0,
+        Dash = 1,
+        Dot = 2,
+        DashDot = 3,
+        DashDotDot = 4,
+        None = 10
+    }
+
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum ImageFillStyle
+    {
+        Once,
+        OnceCenter,
+        Tile,
+        Stretch
+    }
+
+    /// <summary>
+    /// Codes are grouped by the hundreds, with 1xx for objects and 2xx for axes and settings. The
+    /// values are explicit, so member order does not matter. BorderSettingsChanged (229) sits out
+    /// of numeric order.
+    /// </summary>
+    public enum GraphAction
+    {
+        None = 0,
+        AnnotationAdded = 100,
+        AnnotationRemoved = 101,
+        AllAnnotationsRemoved = 102,
+        AnnotationSettingsChanged = 103,
+        PointStampAdded = 104,
+        LineToPointChanged = 105,
+        AxesCommonSettingsChanged = 106,
+        AxisSettingsChanged = 200,
+        GridSettingsChanged = 201,
+        TickMarkSettingsChanged = 202,
+        TickMarkCalculationChanged = 203,
+        AxisScalingChanged = 204,
+        Zoom = 210,
+        FullScaleAxis = 211,
+        FullScaleAll = 212,
+        LegendSettingsChanged = 220,
+        BorderSettingsChanged = 229,
+        TextSettingsChanged = 221,
+        CurvesSettingsChanged = 222,
+        BackgroundSettingsChanged = 223,
+        TitleSettingsChanged = 224,
+        AxisVariablesChanged = 225,
+        DrawingSettingsChanged = 226,
+        CurveOverrideChanged = 227,
+        HeaderSettingsChanged = 228,
+        ObjectMoved = 240,
+        ObjectsMoved = 241,
+        Paste = 242,
+        ObjectsDeleted = 243
+    }
+
+    public enum IncludeHiddenObjects
+    {
+        No,
+        Yes
+    }
+
+    public enum PreferredDockingEdge
+    {
+        None,
+        Sides,
+        TopBottom
+    }
+
+    /// <summary>
+    /// Explicit 1/0 values let this be tested as a yes/no flag.
+    /// </summary>
+    internal enum PromptToOverwrite
+    {
+        Yes = 1,
+        No = 0
+    }
+
+    public enum ScrollerType
+    {
+        X,
+        Y1,
+        Y2
+    }
+
+    public enum ZoomControlDockStyle
+    {
+        BottomRight,
+        BottomLeft,
+        TopRight,
+        TopLeft
+    }
+
+    internal enum ZoomUndoRequired
+    {
+        No = 0,
+        Yes = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalroVex.CommonComponents.Graph.Text
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	internal class GraphAutoStoreCommand
+	{
+	}
+}

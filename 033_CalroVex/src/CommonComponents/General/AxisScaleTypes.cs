@@ -1,0 +1,16 @@
+using System;
+
+namespace CalroVex.CommonComponents.General
+{
+    /// <summary>
+    /// The flags can be combined, for example Log | Inverted gives 9.
+    /// </summary>
+    [Flags]
+    public enum AxisScaleTypes
+    {
+        Log = 1 << 0,
+        Normalized = 1 << 1,
+        Absolute = 1 << 2,
+        Inverted = 1 << 3
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+
+using CalroVex.CommonComponents.General.Properties;
+
+using PublicInterfaces = CalroVex.Common.PublicInterfaces;
+
+namespace CalroVex.CommonComponents.General.FastSerialization
+{
+    /// <summary>
+    /// Helper for reading an object. This class declares the structure of the stream.
+    /// </summary>
+    public sealed class FastSerializationReadHelper2 : PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationReadHelper2
+    {
+        private readonly short _objectTypeId;
+        private readonly byte _version;
+        private readonly BinaryReader _reader;
+        private readonly PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog _log;
+        private readonly object _o;
+
+        private int _thisByteCount;
+        private long _startPosition;
+
+        public FastSerializationReadHelper2(short objectTypeId, byte version, BinaryReader reader,
+                                            PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o
+            )
+        {
+            CheckParameter.ForNull(reader, "reader");
+            _objectTypeId = objectTypeId;
+            _version = version;
+            _reader = reader;
+            _log = log;
+            _o = o;
+        }
+
+
+        public bool PreRead(out byte thisVersion, out int thisByteCount)
+        {
+            bool retVal = true;
+            thisVersion = 0;
+            thisByteCount = 0;
+
+            // Object / Length / Version
+            short checkNumber = _reader.ReadInt16();
+            if (checkNumber != _objectTypeId)
+            {
+                _reader.BaseStream.Seek(-2, System.IO.SeekOrigin.Current);
+                if (_log != null)
+                {
+                    _log.Add(FastSerializationResources.BadCheckNumber,
+                             PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error, _o);
+                }
+                retVal = false;
+            }
+            else
+            {
+                thisVersion = _reader.ReadByte();
+                if (thisVersion < 1)
+                {
+                    // Version 0 is invalid.
+                    if (_log != null)
+                    {
+                        _log.Add(FastSerializationResources.BadVersion, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error,
+                                 _o);
+                    }
+                }
+                else if (thisVersion > _version)
+                {
+                    if (_log != null)
+                    {
+                        if (!_log.ContainsText(FastSerializationResources.NewVersion))
+                        {
+                            _log.Add(FastSerializationResources.NewVersion,
+                                     PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Information, _o);
+                        }
+                    }
+                }
+
+                _thisByteCount = _reader.ReadInt32();
+                _startPosition = _reader.BaseStream.Position;
+            }
+
+            return retVal;
+        }
+
+        public void PostRead()
+        {
+            long endPosition = _reader.BaseStream.Position;
+
+            long byteCount = endPosition - _startPosition;
+            if (byteCount < _thisByteCount)
+            {
+                _reader.BaseStream.Seek(_thisByteCount - byteCount, System.IO.SeekOrigin.Current);
+                if (_log != null)
+                {
+                    _log.Add(FastSerializationResources.ContentSkipped, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Warning,
+                             _o);
+                }
+            }
+
+            short checkNumber = _reader.ReadInt16();
+            if (checkNumber != 1)   // End of object
+            {
+                if (_log != null)
+                {
+                    _log.Add(FastSerializationResources.NoEndOfObject,
+                             PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error, _o);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace CalroVex.CommonComponents.General
+{
+    /// <summary>
+    /// Each level includes the one before it.
+    /// </summary>
+    public enum FileExportDetails
+    {
+        None,
+        Headings,
+        HeadingsAndNotes
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalroVex.CommonComponents.General;
+
+public enum LogBase
+{
+    Base10,
+    Natural
+}

@@ -1,0 +1,8 @@
+namespace CalroVex.CommonComponents.General;
+
+public enum LogModifier
+{
+    None,
+    Log10,
+    Log
+}

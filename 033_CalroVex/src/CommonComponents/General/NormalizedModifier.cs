@@ -1,0 +1,7 @@
+namespace CalroVex.CommonComponents.General;
+
+public enum NormalizedModifier
+{
+    None,
+    Normalized
+}

@@ -1,0 +1,8 @@
+namespace CalroVex.CommonComponents.General
+{
+    public enum RectangleUnits
+    {
+        Pixels,
+        HundredthOfAnInch
+    }
+}

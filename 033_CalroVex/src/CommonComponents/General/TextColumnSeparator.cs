@@ -1,0 +1,10 @@
+namespace CalroVex.CommonComponents.General;
+
+public enum TextColumnSeparator
+{
+    /// <summary>
+    /// This selects the column separator used for text export.
+    /// </summary>
+    Tab,
+    Comma
+}

@@ -1,0 +1,759 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+using FS = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+
+using TriIO = CalroVex.Common.LegacyTriFileFormat;
+using CalroVex.CommonComponents.General.Properties;
+
+namespace CalroVex.CommonComponents.General
+{
+    /// <summary>
+    /// Represents a list of unsigned sixteen-bit values.
+    /// </summary>
+    public class UShortValueList : ValueListBase, IReadOnlyList<ushort>
+    {
+        #region Fields
+
+        /// <summary>
+        /// Values stored in this structure.
+        /// </summary>
+        private readonly List<ushort> _theValues = new List<ushort>();
+
+        #endregion
+
+        #region Properties
+        
+        /// <summary>
+        /// Gets the number of values.
+        /// </summary>
+        public override int Count
+        {
+            get { return _theValues.Count; }
+        }
+
+        /// <summary>
+        /// Gets or sets the total allocated number of values.
+        /// </summary>
+        public override int Capacity
+        {
+            get { return _theValues.Capacity; }
+            // List<T> throws ArgumentOutOfRangeException if the new capacity is below Count, so
+            // the capacity can only be lowered as far as the current number of values.
+            set { _theValues.Capacity = value; }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether this is a numeric value list.
+        /// </summary>
+        public override bool IsNumeric
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Gets the value at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Value at the index</returns>
+        public ushort this[ int index ]
+        {
+            get { return _theValues[ index ]; }
+        }
+
+        #endregion
+        
+        /// <summary>
+        /// Represents a methods which returns an enumerator for this collection.
+        /// </summary>
+        /// <returns>An enumerator of this collection.</returns>
+        public IEnumerator<ushort> GetEnumerator()
+        {
+            return _theValues.GetEnumerator();
+        }
+
+        /// <summary>
+        /// Returns a non-generic enumerator for this collection.
+        /// </summary>
+        /// <returns>An enumerator of this collection.</returns>
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        #region Modifiers
+
+        /// <summary>
+        /// Removes all values.
+        /// </summary>
+        public override void Clear()
+        {
+            _theValues.Clear();
+        }
+
+        /// <summary>
+        /// Removes the value at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value to remove</param>
+        public override void RemoveAt( int index )
+        {
+            _theValues.RemoveAt( index );
+        }
+
+        /// <summary>
+        /// Removes a range of values at a specified index.
+        /// </summary>
+        /// <param name="index">Starting index of values to remove</param>
+        /// <param name="numberToRemove">Number of values to remove</param>
+        public override void RemoveRange( int index, int numberToRemove )
+        {
+            _theValues.RemoveRange( index, numberToRemove );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, double newValue )
+        {
+            // Casting from double truncates toward zero, so 3.9 is stored as 3.
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, float newValue )
+        {
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, long newValue )
+        {
+            // In an unchecked context only the low 16 bits are kept, so 70000 is stored as 4464
+            // (70000 - 65536).
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, bool newValue )
+        {
+            // True is stored as 1 and false as 0, the same mapping GetBool reverses by testing for
+            // non-zero.
+            _theValues.Insert( index, newValue? (ushort)1 : (ushort)0);
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, DateTime newValue )
+        {
+            // This list only holds numbers, so DateTime, string and Guid inserts are rejected
+            // rather than converted.
+            throw new InvalidOperationException( ExceptionResources.NotAppropriateForSpecificType );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, string newValue )
+        {
+            throw new InvalidOperationException( ExceptionResources.NotAppropriateForSpecificType );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, Guid newValue )
+        {
+            throw new InvalidOperationException( ExceptionResources.NotAppropriateForSpecificType );
+        }
+
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, int newValue )
+        {
+            // In an unchecked context a negative int wraps, so -1 is stored as 65535.
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, short newValue )
+        {
+            // In an unchecked context a negative short keeps its bit pattern, so -2 is stored as
+            // 65534.
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, byte newValue )
+        {
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, UInt16 newValue )
+        {
+            _theValues.Insert( index, newValue );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, uint newValue )
+        {
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Inserts a newValue into values at a specified index.
+        /// </summary>
+        /// <param name="index">Index where value is to be inserted</param>
+        /// <param name="newValue">Value to insert</param>
+        public override void Insert( int index, ulong newValue )
+        {
+            _theValues.Insert( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, double newValue )
+        {
+            // Narrowing happens before the comparison, so the change test sees the stored form:
+            // with 3 already stored, 3.9 truncates to 3 and reports no change.
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, float newValue )
+        {
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, long newValue )
+        {
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, bool newValue )
+        {
+            return SetValueWithChangeDetection( index, newValue? (ushort)1 : (ushort)0 );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, DateTime newValue )
+        {
+            throw new InvalidOperationException( ExceptionResources.NotAppropriateForSpecificType );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, string newValue )
+        {
+            ushort uintVal;
+            // If parsing fails, TryParse leaves uintVal at 0, so unreadable, out-of-range or null
+            // text sets the value to 0 and reports a change whenever the old value was non-zero.
+            UInt16.TryParse( newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out uintVal );
+            return SetValueWithChangeDetection( index, uintVal );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, Guid newValue )
+        {
+            throw new InvalidOperationException( ExceptionResources.NotAppropriateForSpecificType );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, int newValue )
+        {
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, short newValue )
+        {
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, byte newValue )
+        {
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, UInt16 newValue )
+        {
+            // The comparison is made before the write, and the write happens even when nothing
+            // differs. The return value only tells callers whether to react to the set.
+            bool changed = _theValues[index] != newValue;
+            _theValues[index] = newValue;
+            return changed;
+        }
+
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, uint newValue )
+        {
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+        
+        /// <summary>
+        /// Attempts to set a value at a specified index, ensuring an actual change occurs before doing so.
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="newValue">Value to set</param>
+        /// <returns>True only if the value has changed</returns>
+        public override bool SetValueWithChangeDetection( int index, ulong newValue )
+        {
+            return SetValueWithChangeDetection( index, (ushort)newValue );
+        }
+
+        /// <summary>
+        /// Sets a series of values, beginning at a specified index.
+        /// </summary>
+        /// <param name="startIndex">Index within list to begin reading values</param>
+        /// <param name="count">Number of values to read.</param>
+        /// <param name="newValues">Values to replace into the list</param>
+        public override void SetValues( int startIndex, int count, double[] newValues )
+        {
+            // newValues is read from element 0 while the list is written from startIndex, so
+            // newValues[i] lands at startIndex + i. Both must hold at least count items, or
+            // List<T> and the array throw on the first bad index.
+            for( int i = 0; i < count; ++i )
+            {
+                // NaN has no integer form, so it is mapped to 0 explicitly rather than passed to
+                // the cast.
+                if( Double.IsNaN( newValues[ i ] ) )
+                {
+                    //Set to zero when NaN
+                    _theValues[ startIndex + i ] = 0;
+                }
+                else
+                {
+                    _theValues[ startIndex + i ] = (ushort)newValues[i];
+                }
+            }
+        }
+
+        #endregion
+
+        #region Value Retrieval
+
+        /// <summary>
+        /// Gets the value as a double at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Double value</returns>
+        public override double GetDouble( int index )
+        {
+            return _theValues[index];
+        }
+
+        /// <summary>
+        /// Gets values as a set of doubles starting at index
+        /// </summary>
+        /// <param name="index">Index of value</param>
+        /// <param name="count">Number of values to return</param>
+        /// <returns>Double value(s)</returns>
+        public override double[] GetDoubles( int index, int count )
+        {
+            // A count of zero returns an empty array. A negative count makes the array allocation
+            // throw.
+            var result = new double[ count ];
+
+            for( int i = 0; i < count; ++i )
+            {
+                result[ i ] = _theValues[ index + i ];
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the value as a floating point value at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Floating point value</returns>
+        public override float GetFloat( int index )
+        {
+            // Every ushort fits exactly in a float, so this conversion loses nothing.
+            return _theValues[ index ];
+        }
+
+        /// <summary>
+        /// Gets the value as a signed integer at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Signed integer value</returns>
+        public override long GetLong( int index )
+        {
+            return _theValues[ index ];
+        }
+
+        /// <summary>
+        /// Gets the value as a boolean at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Boolean value</returns>
+        public override bool GetBool( int index )
+        {
+            // Any non-zero value reads as true, so 2 and 1 both give true.
+            return _theValues[ index ] != 0;
+        }
+
+
+        /// <summary>
+        /// Gets the value as a DateTime value at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>DateTime value</returns>
+        public override DateTime GetDateTime( int index )
+        {
+            // The stored number is taken as a tick count of 100 nanoseconds, so 10000 gives one
+            // millisecond after the DateTime minimum.
+            return new DateTime( _theValues[ index ] );
+        }
+
+
+        /// <summary>
+        /// Gets the value as a string at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>String value</returns>
+        public override string GetString( int index )
+        {
+            // This uses the current culture's default formatting, while the string setter parses
+            // with the invariant culture.
+            return _theValues[ index ].ToString();
+        }
+
+
+        /// <summary>
+        /// Gets the value as a Guid at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Guid value</returns>
+        public override Guid GetGuid( int index )
+        {
+            throw new InvalidOperationException( ExceptionResources.NotAppropriateForSpecificType );
+        }
+
+
+        /// <summary>
+        /// Gets the value as a signed integer at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Signed integer value</returns>
+        public override int GetInt( int index )
+        {
+            return _theValues[ index ];
+        }
+
+        /// <summary>
+        /// Gets the value as a signed short integer at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Signed short integer value</returns>
+        public override short GetShort( int index )
+        {
+            // Values above 32767 come out negative, so 40000 reads as -25536.
+            return (short) _theValues[ index ];
+        }
+
+        /// <summary>
+        /// Gets the value as a byte at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Byte value</returns>
+        public override byte GetByte( int index )
+        {
+            // Only the low eight bits are kept, so 300 reads as 44.
+            return (byte) _theValues[ index ];
+        }
+
+        /// <summary>
+        /// Gets the value as an unsigned short value at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Unsigned short value</returns>
+        public override ushort GetUShort( int index )
+        {
+            return _theValues[ index ];
+        }
+
+        /// <summary>
+        /// Gets the value as an unsigned integer at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Unsigned integer value</returns>
+        public override uint GetUInt( int index )
+        {
+            return _theValues[ index ];
+        }
+
+        /// <summary>
+        /// Gets the value as an unsigned integer at a specified index.
+        /// </summary>
+        /// <param name="index">Index of value item</param>
+        /// <returns>Unsigned integer value</returns>
+        public override ulong GetULong( int index )
+        {
+            return _theValues[ index ];
+        }
+
+
+        #endregion
+
+
+        #region Updates
+
+        /// <summary>
+        /// Makes a value zero.
+        /// </summary>
+        /// <param name="index">Index to modify</param>
+        public override void MakeValueZero( int index )
+        {
+            _theValues[ index ] = 0;
+        }
+
+        /// <summary>
+        /// Copies contents from another value list.
+        /// </summary>
+        /// <param name="o">Value list to copy from</param>
+        public override void CopyFrom( object o )
+        {
+            // The argument must be non-null and must be a UShortValueList. The null test below
+            // only keeps this method from dereferencing a failed cast.
+            CheckParameter.ForNull( o, null );
+
+            var valueList = o as UShortValueList;
+            CheckParameter.ForAsFailure( valueList );
+
+            if( valueList != null )
+            {
+                _theValues.Clear();
+                // This replaces the contents outright: existing values are removed before the
+                // source's values are appended.
+                _theValues.AddRange( valueList._theValues );
+            }
+        }
+
+        /// <summary>
+        /// Copies values from another value list.
+        /// </summary>
+        /// <param name="o">Value list to copy from</param>
+        /// <param name="indices">Indices to copy</param>
+        public override void CopyFrom( object o, List<int> indices )
+        {
+            CheckParameter.ForNull( o, null );
+
+            var valueList = o as UShortValueList;
+            CheckParameter.ForAsFailure( valueList );
+
+            if( valueList != null )
+            {
+                // The old contents are discarded, so afterwards Count equals indices.Count.
+                _theValues.Clear();
+
+                // Indices are copied in the order given, and a repeated index is copied again. For
+                // example, indices 2, 0, 2 give three values. Each index must be valid in the
+                // source list.
+                foreach( int i in indices )
+                    _theValues.Add( valueList.GetUShort( i ) );
+            }
+        }
+
+        /// <summary>
+        /// Copies values from another value list.
+        /// </summary>
+        /// <param name="o">Value list to copy from</param>
+        /// <param name="indices">Indices to copy</param>
+        public override void CopyFrom( object o, List<PointRange> indices )
+        {
+            CheckParameter.ForNull( o, null );
+
+            var valueList = o as UShortValueList;
+            CheckParameter.ForAsFailure( valueList );
+
+            if( valueList != null )
+            {
+                _theValues.Clear();
+
+                foreach( var range in indices )
+                {
+                    // End is inclusive, so Start 3 and End 5 copies three values. A range whose
+                    // End is below its Start adds nothing.
+                    for( int i = range.Start; i <= range.End; ++i )
+                    {
+                        _theValues.Add( valueList.GetUShort( i ) );
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        #region Serialization
+
+
+        /// <summary>
+        /// Serializes the object to the specified writer.
+        /// </summary>
+        /// <param name="writer">The writer to use.</param>
+        /// <param name="context"> no context needed</param>
+        /// <param name="entityIdToUse">Entity id to use if provided.</param>
+        /// <param name="elementKeyword">The semantic meaning of this element.</param>
+        /// <returns>The id of the object.</returns>
+        public override FS.EntityId? Write( FS.IWriter writer, Object context,
+            FS.EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null )
+        {
+            // A caller-supplied entity id takes precedence. Otherwise the writer hands out the
+            // next one, and that id is returned so others can refer to this list.
+            var id = writer.GetNextEntityId( entityIdToUse );
+
+            // The count is written as its own field ahead of the external data block. FastRead
+            // expects an Int32 count first, then that many values.
+            writer.WriteField( id, TriIO.Fields.CountInt32, Count );
+
+            //Now write the actual data.
+            writer.WriteExternalDataField( id, TriIO.Fields.UInt16ValueList, Guid.NewGuid().ToString("n"), this, ( v, w ) =>
+            {
+                for( int i = 0, iMax = v.Count; i < iMax; ++i )
+                {
+                    // Each value is written as two bytes. FastRead reads them back with
+                    // ReadUInt16, so the two must change together.
+                    w.Write( _theValues[ i ] );
+                }
+            });
+
+            return id;
+        }
+
+        /// <summary>
+        /// Deserializes the object from the specified reader.
+        /// </summary>
+        /// <param name="reader">The reader to deserialize from.</param>
+        /// <param name="log">Log data during deserialization.</param>
+        /// <param name="o">Object to read into</param>
+        /// <returns>True on success, false otherwise.</returns>
+        public override bool FastRead( System.IO.BinaryReader reader, FS.IFastSerializationLog log, Object o )
+        {
+            // The list is emptied first, so a read replaces the contents instead of appending to
+            // them.
+            _theValues.Clear();
+
+            // A zero or negative count leaves the list empty. The stream must hold count
+            // little-endian 16-bit values after it, or BinaryReader throws EndOfStreamException
+            // partway through, leaving the values read so far.
+            var count = reader.ReadInt32();
+
+            for( int i = 0; i < count; ++i )
+            {
+                _theValues.Add( reader.ReadUInt16() );
+            }
+
+            return true;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+namespace CalroVex.CommonComponents.General
+{
+    /// <summary>
+    /// Members are numbered by position, so inserting one renumbers the members after it and breaks
+    /// any stored numbers.
+    /// </summary>
+    public enum ValueStorageType
+    {
+        Long,
+        Float,
+        Double,
+        DateTime,
+        String,
+        Bool,
+        Guid,
+        Int,
+        Short,
+        Byte,
+        UShort,
+        UInt,
+        ULong,
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Data;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
+namespace CalroVex.MercuryDscViews.Converters
+{
+    /// <summary>
+    /// Enabled state of a control. Binding order is [flag (bool), procedure type, heat flow].
+    /// </summary>
+    public class TzeroAndAutoSamplerAndT4ToEnabled : IMultiValueConverter
+    {
+        #region Implementation of IMultiValueConverter
+
+        /// <summary>
+        /// Converts source values to a value for the binding target. The data binding engine calls this method when it propagates the values from source bindings to the binding target.
+        /// </summary>
+        /// <returns>
+        /// A converted value.If the method returns null, the valid null value is used.A return value of <see cref="T:System.Windows.DependencyProperty" />.<see cref="F:System.Windows.DependencyProperty.UnsetValue" /> indicates that the converter did not produce a value, and that the binding will use the <see cref="P:System.Windows.Data.BindingBase.FallbackValue" /> if it is available, or else will use the default value.A return value of <see cref="T:System.Windows.Data.Binding" />.<see cref="F:System.Windows.Data.Binding.DoNothing" /> indicates that the binding does not transfer the value or use the <see cref="P:System.Windows.Data.BindingBase.FallbackValue" /> or the default value.
+        /// </returns>
+        /// <param name="values">The array of values that the source bindings in the <see cref="T:System.Windows.Data.MultiBinding" /> produces. The value <see cref="F:System.Windows.DependencyProperty.UnsetValue" /> indicates that the source binding has no value to provide for conversion.</param>
+        /// <param name="targetType">The type of the binding target property.</param>
+        /// <param name="parameter">The converter parameter to use.</param>
+        /// <param name="culture">The culture to use in the converter.</param>
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            // A wrong count or any mistyped input returns false, so the control is disabled.
+            if (values.Count() != 3)
+            {
+                return false;
+            }
+
+            bool isTzero;
+            MercuryHeatFlowType heatFlow;
+            if (values[1] is MercuryProcedureType)
+            {
+                var procedureType = (MercuryProcedureType) values[1];
+                if (!(values[0] is bool)) return false;
+                if(values[2] is MercuryHeatFlowType)
+                {
+                    heatFlow = (MercuryHeatFlowType)values[2];
+                }
+                else
+                {
+                    return false;
+                }
+
+                isTzero = procedureType == MercuryProcedureType.DSCTzero;
+            }
+            else
+            {
+                return false;
+            }
+
+            var enabled = (bool) values[0];
+
+            // Only plain T4 matches. T4_P and T4_X do not.
+            var isT4 = heatFlow == MercuryHeatFlowType.T4;
+
+            // When the flag is false, the control is always enabled, whatever the procedure or
+            // heat flow.
+            if (!enabled)
+            {
+                return true;
+            }
+            else
+            {
+                // When the flag is true, the control stays enabled only for a Tzero procedure with
+                // T4 heat flow.
+                if (isTzero && isT4)
+                    return true;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Converts a binding target value to the source binding values.
+        /// </summary>
+        /// <returns>
+        /// An array of values that have been converted from the target value back to the source values.
+        /// </returns>
+        /// <param name="value">The value that the binding target produces.</param>
+        /// <param name="targetTypes">The array of types to convert to. The array length indicates the number and types of values that are suggested for the method to return.</param>
+        /// <param name="parameter">The converter parameter to use.</param>
+        /// <param name="culture">The culture to use in the converter.</param>
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+        #endregion // IMultiValueConverter
+
+    }
+}

@@ -1,0 +1,27 @@
+namespace CalroVex.InstrumentARComms
+{
+    /// <summary>WaitForEvent returns a value of this enumeration, which describes what ended the wait cycle.</summary>
+    public enum WaitTerminationReason
+    {
+        /// <summary>We got the first event.</summary>
+        Event1 = 0,
+
+        /// <summary>We got the second event.</summary>
+        Event2 = 1,
+
+        /// <summary>The user aborted.</summary>
+        UserAborted = 2,
+
+        /// <summary>The max time elapsed.</summary>
+        TimeExpired = 3,
+
+        /// <summary>A step terminated.</summary>
+        StepTermination = 4,
+
+        /// <summary>Unknown reason.</summary>
+        Unknown = 10,
+
+        /// <summary>The User Overrode a Step.</summary>
+        UserOverride = 11,
+    }
+}

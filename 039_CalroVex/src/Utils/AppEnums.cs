@@ -1,0 +1,86 @@
+namespace CalroVex.Utils
+{
+    /// <summary>
+    /// Which application is hosting the library. Other covers anything not listed.
+    /// </summary>
+    public enum AppType
+    {
+        Trios,
+        FastTrack,
+        Other
+    }
+
+    /// <summary>
+    /// Identifies a chunk of the view settings.
+    /// </summary>
+    public enum AppViewSettingsChunkType
+    {
+        /// <summary>
+        /// Same order as the three chunk properties of IAppViewSettings.
+        /// </summary>
+        DataSettings,
+        DataProcedureSettings,
+        PresentationSettings
+    }
+
+    public enum AppViewSettingsSave
+    {
+        /// <summary>
+        /// Save level for view settings, either minimal or full.
+        /// </summary>
+        Minimum,
+        Full
+    }
+
+    public enum ApplicationDataScope
+    {
+        /// <summary>
+        /// Scope of stored application data, per user or for all users.
+        /// </summary>
+        CurrentUser,
+        AllUsers
+    }
+
+    public enum DocumentType
+    {
+        /// <summary>
+        /// Unknown is 0, the value of an uninitialised field.
+        /// </summary>
+        Unknown,
+        Results,
+        Geometry,
+        Procedure,
+        Instrument,
+        Experiment,
+        History,
+        Diagnostics,
+        ResultsFileList,
+        BlocklyScript,
+        PythonSource,
+        BlocklyPackage,
+        BqrMethod
+    }
+
+    public enum DocumentViewType
+    {
+        /// <summary>
+        /// Splits experiment and sample views by whether they have run.
+        /// </summary>
+        Unknown,
+        Geometry,
+        ExperimentGeometryNotRun,
+        ExperimentGeometryRun,
+        SampleNotRun,
+        SampleRun
+    }
+
+    public enum FlowControlCommand
+    {
+        /// <summary>
+        /// Null is 0 and means no command.
+        /// </summary>
+        Null,
+        Initialize,
+        EndStep
+    }
+}

@@ -1,0 +1,127 @@
+namespace CalroVex.Utils
+{
+    /// <summary>
+    /// Defines the specific types of views.
+    /// If you add view type below please increment the assigned value.
+    /// </summary>
+    public enum AppViewType
+    {
+        /// <summary>
+        /// Explicit numbers fix each view type's identity. Per the summary, a new type takes the
+        /// next number (83). Existing values must not change.
+        /// </summary>
+        Base = 0,
+        Sample = 1,
+        Geometry = 2,
+        Procedure = 3,
+        Graph = 4,
+        Sheet = 5,
+        Vmb = 6,
+        IseSrc = 7,
+        DeComp = 8,
+        ScalarPool = 9,
+        Splits = 10,
+        PointGraph = 11,
+        PointImage = 12,
+        ExperimentDetails = 13,
+        GeometryCalibration = 14,
+        InstrumentCalibration = 15,
+        InstrumentDiagnostic = 16,
+        TemperatureSystemCalibration = 17,
+        AccessoryCalibration = 18,
+        Service = 19,
+        SyteRobleView = 20,
+        ThermalHistoryView = 21,
+        ThermalExperimentDetails = 22,
+        ThermalCalExperiment = 23,
+        Verification = 24,
+        PhaseCalibration = 25,
+        FilterCalibration = 26,
+        TZeroCalibration = 27,
+        TempCellConst = 28,
+        HeatCapCalibration = 29,
+        TempCellConstSet = 30,
+        OrcheTestView = 31,
+        ThermalCalHistoryView = 32,
+        TGAWeightCalibration = 33,
+        TGATare = 34,
+        TGAPreWeigh = 35,
+        TGAAutoWeight = 36,
+        TGACycleTest = 37,
+        ADGainCalibration = 38,
+        TGATempCalibration = 39,
+        ResultsLog = 40,
+        SAWeightCalibration = 41,
+        SATare = 42,
+        SAPreWeigh = 43,
+        SAAutoWeight = 44,
+        SACycleTest = 45,
+        SATempCalibration = 46,
+        SDTWtCalibration = 47,
+        /// <summary>
+        /// A retired slot keeps its number, so the values after it stay the same.
+        /// </summary>
+        Deprecated = 48,
+        SplinePhaseCalibration = 49,
+        OspPhaseCalibration = 50,
+        OspForcePosCalibration = 51,
+        DMAForcePosCalibration = 52,
+        SimpleStep = 53,
+        ThermalSchedule = 54,
+        DMAForcePosAnalysis = 55,
+        DMAInertiaPhaseAnalysis = 56,
+        MercuryExperiments = 57,
+        MercuryHistory = 58,
+        MercuryCalibration = 59,
+        T1Calibration = 60,
+        DMAInertiaMassCalibration = 61,
+        SDTBaselineCalibration = 62,
+        SDTHeatFlowCalibration = 63,
+        DMAEncoderCorrCalibration = 64,
+        TGAMagnetCalibration = 65,
+        DMAThermocoupleCalibration = 66,
+        LegacyExperimentDetails = 67,
+        TGADTACalibration = 68,
+        Report = 69,
+        Blockly = 70,
+        Python = 71,
+        Force = 72,
+        TMATempCalibration = 73,
+        TMACTECalibration = 74, 
+        TMAProbe = 75,
+        TMAPhase = 76,
+        TMACompliance = 77,
+        TMAMTMACTECalibration = 78, 
+        SAHumidityVerification = 79,
+        DebugView = 80,
+        BqrMethod = 81,
+        IsothermalKCellCalibration = 82
+    }
+
+    /// <summary>
+    /// The factory interface to create the views and settings.
+    /// </summary>
+    public interface IAppViewFactory
+    {
+        /// <summary>
+        /// Create an appropriate doc tab for the given document and settings
+        /// </summary>
+        /// <param name="document"></param>
+        /// <param name="settings"></param>
+        /// <returns></returns>
+        IDocTab CreateView(IAppDoc document, IAppViewSettings settings);
+
+        /// <summary>
+        /// Create the appropriate settings object for a view.
+        /// </summary>
+        /// <param name="type">The type of view whose </param>
+        /// <returns></returns>
+        IAppViewSettings CreateViewSettings(AppViewType type);
+
+        /// <summary>
+        /// Overload that looks up the settings type from a numeric object type id instead of
+        /// AppViewType.
+        /// </summary>
+        IAppViewSettings CreateViewSettings(short objectTypeId);
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using CalroVex.Common.RenmeDor;
+
+namespace CalroVex.Utils
+{
+  /// <summary>
+  /// The limit argument caps the number of records returned, and filter narrows them.
+  /// </summary>
+  public interface IQueryNotifications
+  {
+    List<NotifyRecord> QueryNotificationsToStream(DateTime timeStart, DateTime timeEnd, int limit, string filter);
+  }
+}

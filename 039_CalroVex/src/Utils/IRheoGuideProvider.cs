@@ -1,0 +1,19 @@
+namespace CalroVex.Utils
+{
+  /// <summary>
+  /// With Enforced, users cannot turn the guide off; with NotAvailable, RheoGuideEnabled has no
+  /// effect.
+  /// </summary>
+  public enum RheoGuideTier
+  {
+    NotAvailable = 0,
+    Optional = 1,
+    Enforced = 2,
+  }
+
+  public interface IRheoGuideGeneralSettingsProvider
+  {
+    bool RheoGuideEnabled { get; set; }
+    RheoGuideTier RheoGuideTier { get; }
+  }
+}

@@ -1,0 +1,11 @@
+namespace CalroVex.Utils
+{
+  /// <summary>
+  /// Decides whether a file is displayed after it is opened.
+  /// </summary>
+  public enum OnFileOpen
+  {
+    NoAction = 0,
+    Display = 1,
+  }
+}

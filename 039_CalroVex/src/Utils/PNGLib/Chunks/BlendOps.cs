@@ -1,0 +1,11 @@
+namespace CalroVex.Utils.PNGLib.Chunks
+{
+  /// <summary>
+  /// Blend operation applied to an animated PNG frame.
+  /// </summary>
+  public enum BlendOps
+  {
+    APNGBlendOpSource,
+    APNGBlendOpOver
+  };
+}

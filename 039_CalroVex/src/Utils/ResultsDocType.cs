@@ -1,0 +1,13 @@
+namespace CalroVex.Utils
+{
+  /// <summary>
+  /// Selects the kind of document that IDocumentManager.Create makes.
+  /// </summary>
+  public enum ResultsDocType
+  {
+    ResultsOrExperiment = 0,
+    Overlay = 1,
+    Analysis = 2,
+    Report = 3,
+  }
+}

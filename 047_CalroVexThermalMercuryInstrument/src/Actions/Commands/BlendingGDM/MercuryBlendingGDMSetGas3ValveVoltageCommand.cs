@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using CalroVex.MercuryDeviceSupport;
+using CalroVex.CommonComponents.General;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
+namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.BlendingGDM
+{
+	/// <summary>
+	/// Sets the gas 3 valve voltage, sent as one 32-bit float.
+	/// </summary>
+	public class MercuryBlendingGDMSetGas3ValveVoltageCommand : MercuryCommand
+	{
+		public Single Voltage { get; set; }
+
+		public MercuryBlendingGDMSetGas3ValveVoltageCommand()
+			: base((uint)0x03017001, InstrumentCommandType.Set, "MercuryBlendingGDMSetGas3ValveVoltageCommand")
+		{
+		}
+
+        public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)
+		{
+			// No base header is written, so the payload is just the voltage.
+			writer.Write(Voltage);
+		}
+
+		public override string ToString()
+		{
+			return "Gas3 Voltage = " + Voltage.ToString();
+		}
+
+		#region ICopyFrom
+
+		public override void CopyFrom(object o)
+		{
+			base.CopyFrom(o);
+			CheckParameter.ForNull(o);
+
+			MercuryBlendingGDMSetGas3ValveVoltageCommand action = o as MercuryBlendingGDMSetGas3ValveVoltageCommand;
+			CheckParameter.ForAsFailure(action);
+
+			Voltage = action.Voltage;
+		}
+		#endregion
+
+		#region IClonable Methods
+
+		public override object Clone()
+		{
+			MercuryBlendingGDMSetGas3ValveVoltageCommand action = new MercuryBlendingGDMSetGas3ValveVoltageCommand();
+			action.CopyFrom(this);
+
+			return action;
+		}
+		#endregion
+	}
+}

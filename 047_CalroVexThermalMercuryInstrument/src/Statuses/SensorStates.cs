@@ -1,0 +1,17 @@
+namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
+{
+    /// <summary>
+    /// Enumeration to determine whether a sensor state is blocked.
+    /// </summary>
+    public enum SensorStates
+    {
+        /// <summary>
+        /// Sensor is not blocked
+        /// </summary>
+        NotBlocked,
+        /// <summary>
+        /// Sensor is blocked
+        /// </summary>
+        Blocked
+    }
+}

@@ -1,0 +1,18 @@
+namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
+{
+    /// <summary>
+    /// Indicates whether there is an AutoLoader or an AutoSampler attachment for the TGA
+    /// </summary>
+    public enum TGAAutoSamplerOption
+    {
+        /// <summary>
+        /// The value is set to 0 explicitly, so AutoSampler gets 1 implicitly. Reordering or
+        /// inserting members would change the numbers stored for existing settings.
+        /// </summary>
+        AutoLoader = 0,
+        /// <summary>
+        /// Implicitly 1.
+        /// </summary>
+        AutoSampler
+    }
+}

@@ -1,0 +1,42 @@
+using CalroVex.MercuryCommonViewModels.ViewModel;
+using CalroVex.GarvaRel.ViewModels;
+using CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations;
+using CalroVex.GarvaRel.ViewModels.Calibrations.CalData;
+using CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal;
+
+namespace CalroVex.GarvaRel
+{
+    /// <summary>
+    /// Prism module that maps each view model interface to its concrete type; every mapping is
+    /// registered with the same true flag, so all entries share one lifetime policy.
+    /// </summary>
+    internal class Module : CalroVex.Common.PrismUtility.Module
+    {
+        #region Initialization
+
+        /// <summary>
+        /// Initializes this instance.
+        /// </summary>
+        public override void Initialize()
+        {
+            // ViewModels
+            Register<ISignalViewModel, GartanorSignalViewModel>(true);
+            // The JalraRix status view model is registered alongside the generic StatusViewModel,
+            // so both interfaces resolve to separate implementations.
+            Register<IJalraRixStatusViewModel, JalraRixStatusViewModel>(true);
+            Register<IStatusViewModel, StatusViewModel>(true);
+            Register<IGartanorGeneralViewModel, GartanorGeneralViewModel>(true);
+            Register<IFormViewModel, FormViewModel>(true);
+            Register<IQueuedViewModel, QueuedViewModel>(true);
+            Register<IWeightCalMainViewModel, WeightCalMainViewModel>(true);
+            Register<IJalraRixServicePageViewModel, JalraRixServicePageViewModel>(true);
+            Register<IGartanorWeightCalDataViewModel, GartanorWeightCalDataViewModel>(true);
+            Register<IGartanorAutoCalibrationTabViewModel, GartanorAutoCalibrationTabViewModel>(true);
+            Register<IGartanorCurieAutoCalViewModel, GartanorCurieAutoCalViewModel>(true);
+            Register<IGartanorAutoWeightCalViewModel, GartanorAutoWeightCalViewModel>(true);
+            Register<ISemiWeightCalViewModel, SemiWeightCalViewModel>(true);
+            Register<IJalraRixCalibrationDataTabViewModel, JalraRixCalibrationDataTabViewModel>(true);
+        }
+        #endregion
+    }
+}

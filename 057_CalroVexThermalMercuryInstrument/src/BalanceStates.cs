@@ -1,0 +1,16 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    /// <summary>
+    /// Summary description for BalanceState.
+    /// </summary>
+    public enum BalanceStates
+    {
+        /// <summary>
+        /// The railed states indicate that the reading is at one end of its range.
+        /// </summary>
+        Stabilizing = 0,
+        Stable,
+        PositiveRailed,
+        NegativeRailed
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+	/// <summary>
+	/// Handles a generic Changed event.
+	/// </summary>
+	public delegate void ChangedEventHandler(object sender, EventArgs e);
+}

@@ -1,0 +1,23 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    /// <summary>
+    /// The default value is Offline (0), not NotStarted.
+    /// </summary>
+    public enum MercuryNodeUpgradeStatus
+    {
+        Offline = 0,
+        Success = 1,
+        /// <summary>
+        /// Failure is 2. The more specific failure reasons run from 3 to 8.
+        /// </summary>
+        Failure = 2,
+        BadMatchBin = 3,
+        BadMatchVersion = 4,
+        HeaderNotFound = 5,
+        EmptyBytesList = 6,
+        VersionNotFound = 7,
+        UnknownType = 8,
+        InProgress = 9,
+        NotStarted = 10
+    }
+}

@@ -1,0 +1,23 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    /// <summary>
+    /// The values start at 257. There is no member for 0, so the default value has no name.
+    /// </summary>
+    public enum MercuryProcedureNakError
+    {
+        MsProcNakNotIdle = 257,
+        MsProcNakIdle = 258,
+        MsProcNakNoProcedureSet = 259,
+        MsProcNakClearDataFailed = 260,
+        MsProcNakStartPretestFailed = 261,
+        MsProcNakInitTestDataFailed = 262,
+        MsProcNakStartTestFailed = 263,
+        MsProcNakOutOfMemory = 264,
+        /// <summary>
+        /// From 265 on, the names drop the "Nak" part but keep counting up by one.
+        /// </summary>
+        MsProcInvalidSignalList = 265,
+        MsProcInvalidSegmentList = 266,
+        MsProcNotItTest = 267
+    }
+}

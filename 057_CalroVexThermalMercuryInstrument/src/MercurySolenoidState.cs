@@ -1,0 +1,11 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    public enum MercurySolenoidState
+    {
+        /// <summary>
+        /// Off is 0 and is the default value.
+        /// </summary>
+        Off,
+        On
+    }
+}

@@ -1,0 +1,11 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    public enum MercuryTMACoolerTypeEnum
+    {
+        /// <summary>
+        /// None is 0 and is the default value.
+        /// </summary>
+        None,
+        MCA70,
+    }
+}

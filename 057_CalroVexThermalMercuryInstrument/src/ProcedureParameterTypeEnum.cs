@@ -1,0 +1,13 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    public enum ProcedureParameterTypeEnum : int
+    {
+        /// <summary>
+        /// None is 0 and is the default value.
+        /// </summary>
+        None = 0,
+        Force = 1,
+        Stress = 2,
+        Strain = 3
+    };
+}

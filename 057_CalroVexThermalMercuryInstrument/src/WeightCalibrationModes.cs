@@ -1,0 +1,13 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    public enum WeightCalibrationModes : int
+    {
+        /// <summary>
+        /// Automatic is 0 and is the default value.
+        /// </summary>
+        Automatic,
+        Manual,
+        VerifyAfterCal,
+        VerifyOnly,
+    };
+}

@@ -1,0 +1,23 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    public enum WeightCalibrationStates
+    {
+        /// <summary>
+        /// The values are implicit, from Idle = 0 to SetRange = 13.
+        /// </summary>
+        Idle,
+        Failed,
+        OpenFurnace,
+        UnloadSample,
+        UserLoad,
+        Load,
+        CloseFurnace,
+        Stabilize,
+        ReadWeight,
+        NextCycle,
+        Verify,
+        Finish,
+        PanToFront,
+        SetRange
+    };
+}

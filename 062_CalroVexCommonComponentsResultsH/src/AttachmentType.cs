@@ -1,0 +1,16 @@
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+	/// <summary>
+	/// None is 0, so an unset or default AttachmentType field reads as None.
+	/// </summary>
+	public enum AttachmentType : int
+	{
+		None = 0, 
+		ResultsMatrix = 1,
+		Image = 2,
+		TextDocument = 3,
+		WordDocument = 4,
+		Native = 5,
+		Video = 6
+	}
+}

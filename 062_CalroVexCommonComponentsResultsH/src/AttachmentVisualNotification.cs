@@ -1,0 +1,11 @@
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+	/// <summary>
+	/// A two-state enum in place of bool; No is 0 and is the default.
+	/// </summary>
+	public enum AttachmentVisualNotification : int
+	{
+		No = 0,
+		Yes = 1
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+	/// <summary>
+	/// Values are powers of two so they can be combined, e.g. Title|Legend = 17.
+	/// </summary>
+	[Flags]
+	public enum GraphInformationDisplay : int
+	{
+		Title = 1,
+		Header = 2,
+		Footer = 4,
+		InformationText = 8,
+		Legend = 16
+	}
+}

@@ -1,0 +1,13 @@
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+	/// <summary>
+	/// Left is 0 and is the default value of an unset position.
+	/// </summary>
+	public enum GraphTextPosition : int
+	{
+		Left = 0,
+		LeftFullWidth = 1,
+		Center = 2,
+		Right = 3
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+	/// <summary>
+	/// Always is 3, the same as Screen|Printer, rather than a separate bit.
+	/// </summary>
+	[Flags]
+	public enum GraphTextShow : int
+	{
+		Screen = 1,
+		Printer = 2,
+		SingleFileOnly = 4,
+		IfAllSame = 8,
+		NoItemName = 16,
+		Always = 3
+	}
+}

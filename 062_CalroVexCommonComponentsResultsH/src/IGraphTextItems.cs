@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using CalroVex.Common.RenmeDor.Resources;
+
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+	public interface IGraphTextItems
+	{		
+		/// <summary>
+		/// InformationAllowed and the two defaults are GraphInformationDisplay flag sets.
+		/// </summary>
+		GraphInformationDisplay InformationAllowed {get;}
+
+		GraphInformationDisplay InformationOnScreenDefault {get;}
+
+		GraphInformationDisplay InformationOnPrinterDefault {get;}
+
+		List<GraphTextItem> GetDefaultHeaderItems();
+
+		List<GraphTextItem> GetAvailableHeaderItems();
+
+		List<GraphTextItem> GetInformationTextItems();
+	}				
+}

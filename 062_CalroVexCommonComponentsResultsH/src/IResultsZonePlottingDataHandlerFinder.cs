@@ -1,0 +1,21 @@
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+    public interface IResultsZonePlottingDataHandlerFinder
+    {
+        /// <summary>
+        /// Returns the data source used to plot the given zone.
+        /// </summary>
+        IPlottingDataSource     FindPlottingSourceForZone           ( IResultsZone zone );
+    }
+
+    /// <summary>
+    /// Running progress of a step. NotApplicable is for steps that do not run.
+    /// </summary>
+    public enum RunningState
+    {
+        NotRun,
+        Running,
+        Run,
+        NotApplicable,
+    }
+}

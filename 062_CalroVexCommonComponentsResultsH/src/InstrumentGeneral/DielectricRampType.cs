@@ -1,0 +1,13 @@
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+    /// <summary>
+    /// PeakHold is 0, so it is the value an unset field of this type holds.
+    /// </summary>
+    public enum DielectricRampType
+    {
+        PeakHold = 0,
+        Sweep = 1,
+        Transient = 2,
+        Ramp = 3
+    }
+}

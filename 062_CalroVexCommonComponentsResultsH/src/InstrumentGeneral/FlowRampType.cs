@@ -1,0 +1,19 @@
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+    /// <summary>
+    /// Undefined is 0, so a ramp type that was never set is distinguishable from a real ramp.
+    /// </summary>
+    public enum FlowRampType
+    {
+        Undefined = 0,
+        Ramp = 1,
+        TemperatureRamp = 2,
+        Sweep = 3,
+        MotorTqCal = 4,
+        MotorTqChk = 5,
+        MotorFricChk = 6,
+        PeakHold = 7,
+        BearingTest = 8,
+        RampLoop = 9
+    }
+}

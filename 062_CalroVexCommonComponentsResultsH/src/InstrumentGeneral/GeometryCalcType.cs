@@ -1,0 +1,11 @@
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+    /// <summary>
+    /// Shear is 0, so an unset calculation type defaults to Shear.
+    /// </summary>
+    public enum GeometryCalcType
+    {
+        Shear = 0x0000,
+        Linear = 0x0001,
+    }
+}

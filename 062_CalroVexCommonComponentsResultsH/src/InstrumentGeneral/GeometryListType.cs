@@ -1,0 +1,11 @@
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+    /// <summary>
+    /// CurrentAvailability is 0 and is the default when no list type is given.
+    /// </summary>
+    public enum GeometryListType
+    {
+        CurrentAvailability = 0,
+        All = 1,
+    }
+}

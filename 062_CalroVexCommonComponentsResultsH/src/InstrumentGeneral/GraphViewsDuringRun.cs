@@ -1,0 +1,13 @@
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+    /// <summary>
+    /// There are no explicit values, so reordering changes the stored numbers.
+    /// </summary>
+    public enum GraphViewsDuringRun
+    {
+        OneGraphOnly,
+        OneGraphPerStep,
+        OneGraphPerProcedureType,
+        OneGraphPerStepType
+    }
+}

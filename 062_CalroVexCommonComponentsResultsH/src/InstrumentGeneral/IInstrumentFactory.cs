@@ -1,0 +1,12 @@
+using CalroVex.Utils;
+
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+    public interface IInstrumentFactory
+    {
+        /// <summary>
+        /// Builds an instrument from an access descriptor.
+        /// </summary>
+        IInstrument CreateInstrument(INST_ACCESS instAccess);
+    }
+}

@@ -1,0 +1,32 @@
+namespace CalroVex.CommonComponents.ResultsHandler
+{
+    /// <summary>
+    /// Event codes in the 12288 range, or 0x3000. They keep clear of the file codes at 8192 and the
+    /// zone-selection code at 8208.
+    /// </summary>
+    public enum ResultsDocEventType
+    {
+        RunningStateChanged = 12288,
+        OnlineStateChanged = 12289,
+        NewResults = 12290,
+        NameChanged = 12291,
+    }
+
+    /// <summary>
+    /// Explicit values. Keep these numbers unchanged when members are added.
+    /// </summary>
+    public enum ResultsDocDefaultViewType
+    {
+        AllZonesSpreadsheetAndGraph = 0,
+        LastZoneSpreadsheetAndGraph = 1,
+        AllZonesOverlayGraph = 2,
+        NoSpreadsheetsAndGraphs = 3,
+        NoViews = 4,
+        FirstZoneSpreadsheetAndGraph = 5,
+        FirstAndLastZoneSpreadsheetAndGraph = 6,
+        SecondFourthSixthZoneGraphOverlay = 7,
+        ModSixOverlay = 8,
+        SameZonesOverlayGraphs = 9,
+        AnalysisZonesSpreadsheetsAndGraphs = 10,
+    }
+}

@@ -1,0 +1,12 @@
+using CalroVex.CommonComponents.ResultsHandler.ResultsIcon;
+
+namespace CalroVex.CommonComponents.ResultsHandler.ResultsLog
+{
+    /// <summary>
+    /// This enum holds only one event kind so far. Append new kinds after it.
+    /// </summary>
+    public enum ResultsLogEventType
+    {
+        ResultsLogItemAdded
+    }
+}

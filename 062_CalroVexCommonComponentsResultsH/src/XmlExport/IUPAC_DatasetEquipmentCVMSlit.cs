@@ -1,0 +1,106 @@
+namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
+{
+
+    /// <summary>
+    /// This is automatically generated code. DO NOT modify.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+    public class IUPAC_DatasetEquipmentCVMSlit
+    {
+        private double r_barField;
+
+        private double entrAngleField;
+
+        private bool entrAngleFieldSpecified;
+
+        private double lField;
+
+        private double hField;
+
+        private double wField;
+
+        /// <remarks/>
+        public double R_bar
+        {
+            get
+            {
+                return this.r_barField;
+            }
+            set
+            {
+                this.r_barField = value;
+            }
+        }
+
+        /// <remarks/>
+        public double EntrAngle
+        {
+            get
+            {
+                return this.entrAngleField;
+            }
+            set
+            {
+                this.entrAngleField = value;
+            }
+        }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool EntrAngleSpecified
+        {
+            get
+            {
+                return this.entrAngleFieldSpecified;
+            }
+            set
+            {
+                this.entrAngleFieldSpecified = value;
+            }
+        }
+
+        /// <remarks/>
+        public double L
+        {
+            get
+            {
+                return this.lField;
+            }
+            set
+            {
+                this.lField = value;
+            }
+        }
+
+        /// <remarks/>
+        public double H
+        {
+            get
+            {
+                return this.hField;
+            }
+            set
+            {
+                this.hField = value;
+            }
+        }
+
+        /// <remarks/>
+        public double W
+        {
+            get
+            {
+                return this.wField;
+            }
+            set
+            {
+                this.wField = value;
+            }
+        }
+    }
+
+}

@@ -1,0 +1,114 @@
+namespace CalroVex.CommonComponents.RheologyGeneral
+{
+    #region Enums
+
+    /// <summary>
+    /// Flag bits for StageError, so several errors can be set at once.
+    /// </summary>
+    public enum StageErrorBits : int
+    {
+        None = 0,
+        Stop = 1 << 0,
+        Overload = 1 << 1,
+        LowerLimit = 1 << 2,
+        UpperLimit = 1 << 3,
+        Timeout = 1 << 4
+    }
+
+    /// <summary>
+    /// The numeric values are the command codes and must stay fixed; 23 is not used.
+    /// </summary>
+    public enum StageCommand : int
+    {
+        Idle = 0,
+        SendToTop = 1,
+        ZeroTool = 2,
+        ZeroGap = 3,
+        StepOff = 4,
+        SingleStepUp = 5,
+        SingleStepDn = 6,
+        StepUp = 7,
+        StepDn = 8,
+        SlewUp = 9,
+        SlewDn = 10,
+        TareNormal = 11,
+        Stop = 12,
+        GotoGapCmd = 13,
+        AdjustForce = 14,
+        HoldForce = 15,
+        AdjustCmdForce = 16,
+        HoldCmdForce = 17,
+        RemoveTare = 18,
+        SetSlewRates = 19,
+        SetMaxForce = 20,
+        GotoGeomGap = 21,
+        RaiseHead = 22,
+        GotoLoadingGap = 24,
+        TareToGeom = 25,
+        GapCloseLinear = 26,
+        GapCloseForce = 27,
+        GapCloseLog = 28,
+        GapCloseNudge = 29,
+        GapClose = 30,
+        GotoTrimGap = 31,
+        GapForce = 32,
+        GapHold = 33,
+        GapHoldStop = 34
+    }
+
+    public enum AutoTensionModeType
+    {
+        Disabled = 0,
+        SetNew = 1,
+        HoldCurrent = 2,
+        ThermalComp = 3
+    }
+
+    public enum GapForceDirType
+    {
+        Tension = 0,
+        Compression = 1
+    }
+
+    public enum RheologyInstrumentActivity
+    {
+        /// <summary>
+        /// Explicit values, so the numbers do not change if the list is reordered.
+        /// </summary>
+        Normal = 0, Calibration = 1, Manual = 2
+    }
+
+    /// <summary>
+    /// these are the same order numbers as the standard version of this app
+    /// </summary>
+    public enum GapSettingType
+    {
+        UseMeasuredGap = 0, MatchGap = 1, TareGap = 2
+    }
+
+    // Control what is shown in the live data message pane
+    [System.Flags]
+    public enum StatusDisplayItems : int
+    {
+        /// <summary>
+        /// Single-bit flags that select items to show in the live data pane.
+        /// </summary>
+        None = 0, Text1 = (1 << 0), Text2 = (1 << 1), Text3 = (1 << 2), PointNumber = (1 << 3), TimeLeft = (1 << 4),
+        Override = (1 << 5),
+        Values = (1 << 6),
+
+        /// <summary>
+        /// These combinations add bit values, which acts like OR only because no bit is added
+        /// twice: 64+1 = 65, then +16 = 81, then +32 = 113.
+        /// </summary>
+        WaitForValueOutsideLimits = Values + (1 << 0),
+        WaitForValueInsideLimits = WaitForValueOutsideLimits + TimeLeft,
+        WaitForValueInsideLimitsWithOverride = WaitForValueInsideLimits + Override,
+        /// <summary>
+        /// Text1 plus TimeLeft, which is 17.
+        /// </summary>
+        TimeToGo = (1 << 0) + TimeLeft
+    }
+
+    #endregion Enums
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CalroVex.CommonComponents.Analysis
+{
+	/// <summary>
+	/// Event data with no payload; the event itself is the signal.
+	/// </summary>
+	public class AnalysisModelAppearanceChangedEventArgs : EventArgs { }
+}

@@ -1,0 +1,6 @@
+namespace CalroVex.CommonComponents.Analysis
+{
+	public partial class AnalysisParameterLimit : IAnalysisParameterLimit
+	{
+	}
+}

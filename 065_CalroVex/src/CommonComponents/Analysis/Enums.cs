@@ -1,0 +1,29 @@
+namespace CalroVex.CommonComponents.Analysis
+{
+    public enum AnalysisAxesType
+    {
+        None,
+        SingleY,
+        DoubleY,
+        Arbitrary
+    }
+
+    /// <summary>
+    /// Default is separate from Yes and No, which lets the caller fall back to its own setting.
+    /// </summary>
+    public enum AnalysisApplyLogs
+    {
+        No = 0,
+        Yes,
+        Default
+    }
+
+    public enum AnalysisApplyFactors
+    {
+        No = 0,
+        Yes,
+        Default
+    }
+
+    public enum AnalysisCalculatedParameterInputStatus { Free, Guess, Locked }
+}

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using Immutable2;
+using CalroVex.Common.LegacyTriFileFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.General.FastSerialization;
+
+namespace CalroVex.CommonComponents.Analysis
+{
+  /// <summary>
+  /// Options for automatic weight-loss analysis; ColorBanks holds four banks in ColorBankIndex
+  /// order: red, blue, green, inferred.
+  /// </summary>
+  public class TGAAutoOptions : IWritable, ILegacyFormatReadable, IDeepCopyableFrom
+  {
+    public double Threshold { get; set; } = 0.05;
+
+    public bool IndividualColors { get; set; } = true;
+
+    public bool Arrows { get; set; } = false;
+
+    private List<EvsaRio> BlueColorBank { get; } = new List<EvsaRio>()
+    {
+      new EvsaRio(Color.Blue),
+      new EvsaRio(Color.LightSteelBlue),
+      new EvsaRio(Color.RoyalBlue),
+      new EvsaRio(Color.SkyBlue),
+      new EvsaRio(Color.SteelBlue),
+      new EvsaRio(Color.DeepSkyBlue),
+      new EvsaRio(Color.DodgerBlue),
+      new EvsaRio(Color.DarkBlue)
+    };
+
+    private List<EvsaRio> RedColorBank { get; } = new List<EvsaRio>()
+    {
+      new EvsaRio(Color.Red),
+      new EvsaRio(Color.LightSalmon),
+      new EvsaRio(Color.DarkRed),
+      new EvsaRio(Color.Salmon),
+      new EvsaRio(Color.Firebrick),
+      new EvsaRio(Color.DarkSalmon),
+      new EvsaRio(Color.Crimson),
+      new EvsaRio(Color.LightCoral)
+    };
+
+    private List<EvsaRio> GreenColorBank { get; } = new List<EvsaRio>()
+    {
+      new EvsaRio(Color.Green),
+      new EvsaRio(Color.YellowGreen),
+      new EvsaRio(Color.SeaGreen),
+      new EvsaRio(Color.LimeGreen),
+      new EvsaRio(Color.MediumSeaGreen),
+      new EvsaRio(Color.OliveDrab),
+      new EvsaRio(Color.LightGreen),
+      new EvsaRio(Color.ForestGreen)
+    };
+
+    /// <summary>
+    /// Starts as a copy of the red bank; UpdateInferredBank replaces its entries with another
+    /// bank's.
+    /// </summary>
+    private List<EvsaRio> InferredColorBank { get; } = new List<EvsaRio>()
+    {
+      new EvsaRio(Color.Red),
+      new EvsaRio(Color.LightSalmon),
+      new EvsaRio(Color.DarkRed),
+      new EvsaRio(Color.Salmon),
+      new EvsaRio(Color.Firebrick),
+      new EvsaRio(Color.DarkSalmon),
+      new EvsaRio(Color.Crimson),
+      new EvsaRio(Color.LightCoral)
+    };
+
+    /// <summary>
+    /// Index into ColorBanks; not range-checked when set directly, so CurrentColorBank throws for
+    /// values outside 0 to 3.
+    /// </summary>
+    public int SelectedBankIndex { get; set; } = 0;
+
+    public TGAAutoOptions()
+    {
+      this.ColorBanks = new List<List<EvsaRio>>();
+      this.ColorBanks.Add(this.RedColorBank);
+      this.ColorBanks.Add(this.BlueColorBank);
+      this.ColorBanks.Add(this.GreenColorBank);
+      this.ColorBanks.Add(this.InferredColorBank);
+    }
+
+    public List<List<EvsaRio>> ColorBanks { get; protected set; }
+
+    public List<EvsaRio> CurrentColorBank
+    {
+      get
+      {
+        return this.ColorBanks[this.SelectedBankIndex];
+      }
+    }
+
+    /// <summary>
+    /// Any colour other than exactly Blue or Green falls back to the red bank. Copies entries by
+    /// index, so the inferred bank must be at least as long as the source bank.
+    /// </summary>
+    public void UpdateInferredBank(Color color)
+    {
+      TGAAutoOptions.ColorBankIndex index = TGAAutoOptions.ColorBankIndex.Red;
+      if (color == Color.Blue)
+        index = TGAAutoOptions.ColorBankIndex.Blue;
+      else if (color == Color.Green)
+        index = TGAAutoOptions.ColorBankIndex.Green;
+      for (int index1 = 0; index1 < this.ColorBanks[(int) index].Count; ++index1)
+        this.InferredColorBank[index1] = this.ColorBanks[(int) index][index1];
+    }
+
+    public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
+    {
+      EntityId nextEntityId = writer.GetNextEntityId(entityIdToUse);
+      FastSerializationWriteHelperV2.Write(writer, nextEntityId, this.ObjectTypeId, this.Version, new WriteContentHandler(this.FastWriteContent), context);
+      return new EntityId?(nextEntityId);
+    }
+
+    public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+    {
+      FastSerializationReadHelper2 serializationReadHelper2 = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, (object) this);
+      byte thisVersion;
+      int count;
+      bool flag = serializationReadHelper2.PreRead(out thisVersion, out count);
+      if (flag)
+      {
+        this.FastReadContent(reader, log, o, thisVersion);
+        serializationReadHelper2.PostRead();
+      }
+      return flag;
+    }
+
+    /// <summary>
+    /// Field order must match FastReadContent: threshold, flags, selected index, then a count and
+    /// entries for each bank.
+    /// </summary>
+    private void FastWriteContent(IWriter writer, EntityId entityId, object context)
+    {
+      writer.WriteField(entityId, Fields.ThresholdDouble, this.Threshold, TargetFormatFlags.LegacyAndModern);
+      writer.WriteField(entityId, Fields.IndividualColors, this.IndividualColors, TargetFormatFlags.LegacyAndModern);
+      writer.WriteField(entityId, Fields.Arrows, this.Arrows, TargetFormatFlags.LegacyAndModern);
+      writer.WriteField(entityId, Fields.IndexInt32, this.SelectedBankIndex, TargetFormatFlags.LegacyAndModern);
+      List<List<EvsaRio>> colorBanks = this.ColorBanks;
+      int count1 = colorBanks.Count;
+      // Counts are only written in the legacy format; the modern format links banks and colours
+      // through entity ids instead.
+      writer.WriteLegacyFormatOnly(count1);
+      for (int index = 0; index < count1; ++index)
+      {
+        EntityId nextEntityId = writer.GetNextEntityId();
+        writer.WriteField(nextEntityId, Fields.PositionInParent, index, TargetFormatFlags.Legacy);
+        writer.WriteField(entityId, Fields.ColorBank, new EntityId?(nextEntityId));
+        List<EvsaRio> evsaRioList = colorBanks[index];
+        int count2 = evsaRioList.Count;
+        writer.WriteLegacyFormatOnly(count2);
+        for (int index1 = 0; index1 < count2; ++index1)
+        {
+          EntityId? nullable = evsaRioList[index1].Write(writer, (object) null, new EntityId?(), (Keyword) null);
+          writer.WriteField(nullable.Value, Fields.PositionInParent, index1, TargetFormatFlags.Legacy);
+          writer.WriteField(nextEntityId, Fields.ColorEntity, nullable);
+        }
+      }
+    }
+
+    private void FastReadContent(BinaryReader reader, IFastSerializationLog log, object o, byte thisVersion)
+    {
+      this.Threshold = reader.ReadDouble();
+      this.IndividualColors = reader.ReadBoolean();
+      this.Arrows = reader.ReadBoolean();
+      int selectedBankIndex = reader.ReadInt32();
+      // Rejected here so a bad file cannot leave CurrentColorBank pointing outside the list.
+      if (selectedBankIndex < 0 || selectedBankIndex >= this.ColorBanks.Count)
+        throw new InvalidDataException("Selected color bank index is out of range.");
+      this.SelectedBankIndex = selectedBankIndex;
+      int num1 = reader.ReadInt32();
+      // A file may hold fewer banks than exist; banks beyond the count keep their defaults, while
+      // more banks than exist are rejected.
+      if (num1 < 0 || num1 > this.ColorBanks.Count)
+        throw new InvalidDataException("Color bank count is out of range.");
+      for (int index1 = 0; index1 < num1; ++index1)
+      {
+        // Each bank read is replaced wholesale, so its length can differ from the default eight.
+        this.ColorBanks[index1].Clear();
+        int num2 = reader.ReadInt32();
+        if (num2 < 0)
+          throw new InvalidDataException("Color count is out of range.");
+        for (int index2 = 0; index2 < num2; ++index2)
+        {
+          EvsaRio evsaRio;
+          evsaRio = new EvsaRio();
+          evsaRio.Read(reader, log, (object) null);
+          this.ColorBanks[index1].Add(evsaRio);
+        }
+      }
+    }
+
+    private byte Version
+    {
+      get
+      {
+        return 1;
+      }
+    }
+
+    private short ObjectTypeId
+    {
+      get
+      {
+        return 12081;
+      }
+    }
+
+    /// <summary>
+    /// Throws if o is null or not a TGAAutoOptions. Bank entries are assigned by index, so each
+    /// target bank must be at least as long as the source one; the EvsaRio references are shared,
+    /// not copied.
+    /// </summary>
+    public void CopyFrom(object o)
+    {
+      CheckParameter.ForNull(o, (string) null);
+      TGAAutoOptions tgaAutoOptions = o as TGAAutoOptions;
+      CheckParameter.ForAsFailure((object) tgaAutoOptions, (string) null);
+      this.Threshold = tgaAutoOptions.Threshold;
+      this.IndividualColors = tgaAutoOptions.IndividualColors;
+      this.Arrows = tgaAutoOptions.Arrows;
+      this.SelectedBankIndex = tgaAutoOptions.SelectedBankIndex;
+      for (int index = 0; index < tgaAutoOptions.ColorBanks.Count; ++index)
+      {
+        List<EvsaRio> colorBank = tgaAutoOptions.ColorBanks[index];
+        for (int bankIndex = 0; bankIndex < colorBank.Count; ++bankIndex)
+          this.ColorBanks[index][bankIndex] = colorBank[bankIndex];
+      }
+    }
+
+    public enum ColorBankIndex
+    {
+      Red,
+      Blue,
+      Green,
+      InferFromCurve,
+    }
+  }
+}

@@ -1,0 +1,57 @@
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+
+
+namespace CalroVex.CommonComponents.Analysis.TTS
+{
+	public enum TTSAutoShiftYVariableSelection
+	{
+		SelectedOnly, All
+	}
+
+	public enum TTSRemoveZoneOnEndSessionType
+	{
+		No, Prompt, Yes
+	}
+
+	public enum TTSYShiftRule
+	{
+		/// <summary>
+		/// Rules that limit the direction of the Y shift; None places no limit.
+		/// </summary>
+		None, Positive, Negative, MinusX, PlusX, PositiveAndMinusX
+	}
+
+	public enum TTSXShiftRule
+	{
+		Positive, Negative
+	}
+
+	public enum TTSShiftType
+	{
+		XOnly, XAndY
+	}
+
+	public enum TTSMasterCurveModel
+	{
+		Arrhenius, WLF
+	}
+
+	public enum TTSMasterCurveSuppressFrequency
+	{
+		No, Yes
+	}
+	
+	public enum TTSMasterCurveGenerateAt
+	{
+		/// <summary>
+		/// Explicit options use a value the user supplies; ReferenceTemperature uses the model's
+		/// reference temperature.
+		/// </summary>
+		ExplicitTemperature, ReferenceTemperature, ExplicitFrequency, ExplicitAngularFrequency
+	}
+
+	public enum TTSYShiftBaseType
+	{
+		None, Temperature, TemperatureDensity
+	}
+}

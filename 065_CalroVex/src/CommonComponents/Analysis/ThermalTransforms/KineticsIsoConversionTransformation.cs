@@ -1,0 +1,47 @@
+using System;
+using System.Windows.Forms;
+using CalroVex.Common.Analysis;
+using CalroVex.Common.General.ModalDialogSentinel;
+using CalroVex.Common.General.ModalDialogSentinel.WinForms;
+
+namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
+{
+    /// <summary>
+    /// Kinetics Isoconversion Transformation.
+    /// </summary>
+    public class KineticsIsoConversionTransformation : KineticsConversionTransformation
+    {
+        /// <inheritdoc />
+        protected override Form CreateForm() => new KineticsConversionTransformForm2(this);
+        /// <summary>
+        /// This type string differs from the base class, so this subclass is identified separately
+        /// from the general conversion transform.
+        /// </summary>
+        public override string Type => "KineticsIsoConversionPlotTransformation";
+
+        /// <summary>
+        /// Default Constructor.
+        /// </summary>
+        public KineticsIsoConversionTransformation()
+        {
+            // The isoconversion type is preset so the second form and the file name suffix start
+            // with a single conversion level.
+            ConvParam.ConvType = KineticsConversionType.IsoConv;
+        }
+
+        /// <summary>
+        /// Display the configuration dialog
+        /// </summary>
+        /// <returns>true if ok pressed, false otherwise</returns>
+        protected override bool queryForm()
+        {
+            // Same flow as the base class, but with the second form and the isoconversion
+            // transform's default result entry.
+            return (bool) DialogWrapper.ShowDialog(
+                () => (KineticsConversionTransformForm2) CreateForm(),
+                (dlg, convParam) => dlg.QueryForm(convParam),
+                convParam => (bool) ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_Analysis_ModalDialogDefaultResultProvider>().CommonComponents_Analysis_ThermalTransforms_KineticsIsoConversionTransformation_GetResultsForQueryForm(convParam),
+                ConvParam);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Trios.Analysis
+{
+    /// <summary>
+    /// Decides whether graph labels are shown after an analysis runs.
+    /// </summary>
+    public enum GraphLabelAfterAnalysis
+    {
+        Never,
+        Always
+    }
+}

@@ -1,0 +1,12 @@
+namespace Trios.Bqr.Instrument.Temperature.ErrorCodes
+{
+  /// <summary>
+  /// Reasons setting a temperature can fail.
+  /// </summary>
+  public enum SetTemperatureErrorCodes
+  {
+    Cancelled,
+    Timeout,
+    Failed,
+  }
+}

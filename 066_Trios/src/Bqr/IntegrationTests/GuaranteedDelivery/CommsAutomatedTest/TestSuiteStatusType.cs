@@ -1,0 +1,9 @@
+namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery.CommsAutomatedTest
+{
+    public enum TestSuiteStatusType
+    {
+        RunStarted,
+        RunEnded,
+        RunDelay
+    }
+}

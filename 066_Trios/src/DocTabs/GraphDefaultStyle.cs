@@ -1,0 +1,13 @@
+namespace Trios.DocTabs
+{
+    /// <summary>
+    /// Chooses which preset sets the default look of graphs.
+    /// </summary>
+    public enum GraphDefaultStyle
+    {
+        Trios,
+        Orchestrator,
+        RA,
+        UA
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+using CalroVex.CommonComponents.Analysis;
+using CalroVex.CommonComponents.Variables;
+using Trios.Variables;
+
+namespace Trios.DocTabs
+{
+    #region Internal Interface 
+
+    /// <summary>
+    /// Returns the variables shown for an analysis model.
+    /// </summary>
+    internal interface IAnalyseVariables
+    {
+        List<IVariableDisplay> GetDisplayedVariables(AnalysisModel model);
+    } 
+
+    #endregion
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Trios
+{
+    /// <summary>
+    /// Declarations of Windows API functions
+    /// </summary>
+    internal static class NativeMethods
+    {
+        /// <summary>
+        /// Values for ShowWindow's nCmdShow argument.
+        /// </summary>
+        public const int SW_HIDE = 0;
+        public const int SW_SHOW = 5;
+
+        /// <summary>
+        /// Ansi layout matches the LPStr field; CbData should count the string's bytes.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet=CharSet.Ansi)]
+        public struct COPYDATASTRUCT
+        {
+            public int CbData;
+            public IntPtr DwData;
+            [MarshalAs(UnmanagedType.LPStr)]
+            public string  LpString;
+        }
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr SendMessage(IntPtr hwnd, uint msg, int wParam, ref COPYDATASTRUCT lParam) ;
+
+        [DllImport("user32.dll")]
+        public static extern int ShowWindow(IntPtr hWnd, int nCmdShow) ;
+
+        [DllImport("user32.dll")]
+        public static extern int SetForegroundWindow(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        public static extern int IsIconic(IntPtr hWnd);
+
+        /// <summary>
+        /// Trims this process's working set.
+        /// </summary>
+        [DllImport("psapi.dll")]
+        public static extern int EmptyWorkingSet(IntPtr hwProc);
+
+        [DllImport("kernel32.dll")]
+        public static extern IntPtr GetConsoleWindow();
+    }
+}

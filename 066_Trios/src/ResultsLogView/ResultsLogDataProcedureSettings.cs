@@ -1,0 +1,9 @@
+namespace Trios.ResultsLogView
+{
+	/// <summary>
+	/// Holds no state.
+	/// </summary>
+	internal class ResultsLogDataProcedureSettings
+	{
+	}
+}

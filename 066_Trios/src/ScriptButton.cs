@@ -1,0 +1,11 @@
+using Divelements.SandRibbon;
+
+namespace Trios
+{
+    /// <summary>
+    /// Represents a ribbon button.
+    /// </summary>
+    public class ScriptButton : Button
+    {
+    }
+}

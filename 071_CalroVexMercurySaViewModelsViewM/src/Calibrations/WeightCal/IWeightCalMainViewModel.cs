@@ -1,0 +1,17 @@
+using CalroVex.Common.PublicInterfaces.PrismUtility;
+
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
+ 
+
+namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
+{
+    /// <summary>
+    /// Contract for the main weight calibration view, which hosts the Windows Forms balance
+    /// control.
+    /// </summary>
+    public interface IWeightCalMainViewModel : IViewModel<IMercuryInstrument>
+    {
+        BalanceControl BalanceUiControl { get; }
+    }
+}

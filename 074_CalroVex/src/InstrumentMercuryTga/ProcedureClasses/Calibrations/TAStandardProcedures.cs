@@ -1,0 +1,133 @@
+using CalroVex.InstrumentRuboTGA.ProcedureClasses;
+using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
+using CalroVex.InstrumentRuboTypesTga.Segments;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
+namespace CalroVex.InstrumentMercuryTga.ProcedureClasses.Calibrations
+{
+    /// <summary>
+    /// Calibration procedure that ramps the furnace once to a target temperature while recording
+    /// the calibration signals.
+    /// </summary>
+    public class TGADTACalibrationProcedure : TGACmdSetProcedureAction
+    {
+        public TGADTACalibrationProcedure(IMercuryInstrument instrument)
+            : base(instrument)
+        {
+            // Defaults used by the parameterless form: 20 degrees per minute up to 1000 degrees.
+            const float rampRate = 20;
+            const float upperTemperature = 1000;
+            this.SetupProcedure(rampRate, upperTemperature);
+        }
+
+        public TGADTACalibrationProcedure(IMercuryInstrument instrument, float rampRate, float upperTemperature)
+            : base(instrument)
+        {
+            this.SetupProcedure(rampRate, upperTemperature);
+        }
+
+        public override bool IsCalibration => true;
+
+        public override MercuryProcedureType TemplateType => MercuryProcedureType.Standard_TGADTACalibration;
+
+        /// <summary>
+        /// Shared by both constructors so the default and custom forms build the same single-ramp
+        /// sequence.
+        /// </summary>
+        private void SetupProcedure(float rampRate, float upperTemperature)
+        {
+            base.Add(new MercuryRampSegment
+            {
+                DegreesPerMinute = rampRate,
+                FinalTemperature = upperTemperature
+            });
+
+            this.SignalSection.AddList(RuboTgaSignalLists.CalibrationSignals);
+        }
+    }
+
+    /// <summary>
+    /// Calibration procedure for a magnetic transition: set gas flows, equilibrate at the lower
+    /// temperature, then ramp with data recording on.
+    /// </summary>
+    internal class TGACalibrationCurieProcedure : TGACmdSetProcedureAction
+    {
+        /// <summary>
+        /// Defaults: 20 degrees per minute, equilibrate at 55, ramp to 255.
+        /// </summary>
+        public TGACalibrationCurieProcedure(IMercuryInstrument instrument)
+            : this(instrument, 20, 55, 255)
+        {
+        }
+
+        public TGACalibrationCurieProcedure(IMercuryInstrument instrument, float rampRate, float lowerTemperature, float upperTemperature)
+            : base(instrument)
+        {
+            // Recording stays off through gas setup and equilibration so only the ramp is
+            // captured.
+            base.Add(
+                new MercuryDataOnOffSegment
+                {
+                    OnOff = OnOffEnum.Off
+                });
+
+            base.Add(
+                new RuboTGAGasLineSegment750
+                {
+                    Pressure = 2,
+                    Gas2Enabled = true,
+                    Gas3Enabled = true,
+                    Gas4Enabled = true,
+                    Gas1Flow = 10,
+                    Gas2Flow = 10,
+                    Gas3Flow = 10,
+                    Gas4Flow = 10,
+                    Gas1Slop = 10,
+                    Gas2Slop = 10,
+                    Gas3Slop = 10,
+                    Gas4Slop = 10,
+                });
+
+            // Gas line 1 is set after the four-line segment, so its flow of 50 and pressure of 10
+            // follow the earlier flow of 10 and pressure of 2.
+            base.Add(
+                new RuboTGAGasLineSegment
+                    {
+                        GasLine = 1,
+                        Flow = 50,
+                        Pressure = 10
+                    });
+            // The equilibrate pressure of 10 matches the gas line 1 pressure set just before.
+            base.Add(
+                new RuboTGAEquilibrateTPSegment750
+                    {
+                        EquilibratePressure = 10,
+                        EquilibrateTemperature = lowerTemperature
+                    });
+
+            // Recording is switched on only after equilibration, immediately before the ramp.
+            base.Add(
+                new MercuryDataOnOffSegment
+                {
+                    OnOff = OnOffEnum.On
+                });
+
+            // Ramp starts from the lower equilibrate temperature; an upper temperature below it is
+            // not checked here.
+            base.Add(
+                new MercuryRampSegment
+                {
+                    DegreesPerMinute = rampRate,
+                    FinalTemperature = upperTemperature
+                });
+
+            this.SignalSection.AddList(RuboTgaSignalLists.CalibrationSignals);
+
+        }
+
+        public override bool IsCalibration => true;
+
+        public override MercuryProcedureType TemplateType => MercuryProcedureType.TGACalibrationCurieProcedure;
+    }
+}

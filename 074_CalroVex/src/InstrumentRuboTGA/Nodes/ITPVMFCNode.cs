@@ -1,0 +1,21 @@
+namespace CalroVex.InstrumentRuboTga.Nodes
+{
+    /// <summary>
+    /// Furnace and valve queries come from the most recent heartbeat, not from a new request.
+    /// </summary>
+    public interface ITPVMFCNode
+    {
+        bool IsFurnaceOpen();
+
+        bool IsFurnaceMoving();
+
+        bool IsFurnaceMiddle();
+
+        /// <summary>
+        /// Chooses between opening and closing from the current furnace state.
+        /// </summary>
+        void ToggleFurnace();
+
+        bool IsVcrOpen();
+    }
+}

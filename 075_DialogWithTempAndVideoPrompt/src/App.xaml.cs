@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DialogWithTempAndVideoPrompt
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalroVex.Common.PublicInterfaces.Reports.Model.Enums
+{
+    /// <summary>
+    /// Numbered from 1, so the default value 0 names no export type.
+    /// </summary>
+    public enum ExportType { ExportDocx = 1, ExportDoc, ExportTxt, Native, ExportPdf }
+}

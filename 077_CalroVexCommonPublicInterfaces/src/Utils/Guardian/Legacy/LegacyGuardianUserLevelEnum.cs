@@ -1,0 +1,43 @@
+namespace CalroVex.Common.PublicInterfaces.Utils.Guardian.Legacy
+{
+    /// <summary>
+    /// Legacy guardian user level enums.
+    /// </summary>
+    public enum LegacyGuardianUserLevelEnum
+    {
+        /// <summary>
+        /// Basic level.
+        /// </summary>
+        Basic,
+
+        /// <summary>
+        /// Standard level.
+        /// </summary>
+        Standard,
+
+        /// <summary>
+        /// Advanced level.
+        /// </summary>
+        Advanced,
+
+        /// <summary>
+        /// Administrator level.
+        /// </summary>
+        Administrator,
+
+        /// <summary>
+        /// Service level.
+        /// </summary>
+        Service,
+
+        /// <summary>
+        /// Engineer level.
+        /// </summary>
+        Engineer,
+
+        /// <summary>
+        /// Unknown, invalid level.
+        /// </summary>
+        Unknown
+    }
+}

@@ -1,0 +1,69 @@
+using CalroVex.Common.PrismUtility;
+using CalroVex.MercuryTgaViewModels.ViewModels;
+using System;
+using System.Linq;
+using System.Windows.Controls;
+
+namespace CalroVex.MercuryTgaViews.Views
+{
+    /// <summary>
+    /// Interaction logic for TgaServicePageView.xaml
+    /// </summary>
+    internal partial class TgaServicePageView : View<ITgaServicePageViewModel>
+    {
+        #region CTOR
+        public TgaServicePageView()
+        {
+            InitializeComponent();
+        }
+        #endregion CTOR
+
+        #region EventHandlers
+        private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            // Both gas type lists are filled from every value of the same enum, so they offer
+            // identical choices.
+            Gas3TypeComboBox.ItemsSource = Enum.GetValues(typeof(Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType)).Cast<Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType>();
+            Gas4TypeComboBox.ItemsSource = Enum.GetValues(typeof(Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType)).Cast<Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType>();
+            // The availability refresh runs only when DataContext implements the service page view
+            // model interface.
+            if (DataContext is ITgaServicePageViewModel tgaVm)
+            {
+                tgaVm.RefreshTgaRestApiVerificationAvailability();
+            }
+        }
+        #endregion Event Handlers
+
+        private void Button_Click_1(object sender, System.Windows.RoutedEventArgs e)
+        {
+            Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.BlendingGDM.MercuryBlendingGDMSetSampleFlowRateAction _action = new Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.BlendingGDM.MercuryBlendingGDMSetSampleFlowRateAction
+            {
+                FlowRate = float.Parse(TotalFlowTextBox.Text),
+                PrimaryChannel = (Thermal.Mercury.InstrumentSupport.BlendingChannelSelectionEnum)int.Parse(PrimaryGasComboBox.Text),
+                PrimaryGasPercent = float.Parse(PrimaryPercentTextBox.Text),
+                SecondaryChannel = (Thermal.Mercury.InstrumentSupport.BlendingChannelSelectionEnum)int.Parse(SecondaryGasComboBox.Text)
+            };
+
+            // The command is sent with a null second argument; anything but Success is reported to
+            // the user.
+            MercuryDeviceSupport.InstrumentCommand result = ViewModel.Model.SendCommand(_action, null);
+
+            if (result.Result != MercuryDeviceSupport.InstrumentCommandResult.Success)
+            {
+                Utils.TAMessageBox.Show($"Failed to set the Blending command on instrument: {result.Result}", "CalroVex TRIOS", System.Windows.Forms.MessageBoxIcon.Information, "");
+            }
+        }
+
+
+        private void Button_Click_3(object sender, System.Windows.RoutedEventArgs e)
+        {
+            // SelectedItem is null when nothing is chosen, and the cast to the enum then throws.
+            ViewModel.Model.BlendingGdm.Gas3Type = (Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType)Gas3TypeComboBox.SelectedItem;
+        }
+
+        private void Button_Click_4(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ViewModel.Model.BlendingGdm.Gas4Type = (Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType)Gas4TypeComboBox.SelectedItem;
+        }
+    }
+}

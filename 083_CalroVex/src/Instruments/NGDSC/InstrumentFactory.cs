@@ -1,0 +1,23 @@
+using CalroVex.Utils;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.ElsaFen.NGDSC;
+
+namespace CalroVex.Instruments.NGDSC
+{
+	public class InstrumentFactory : IInstrumentFactory
+	{
+		/// <summary>
+		/// Only a Discovery DSC access record yields an instrument, matched by exact ordinal
+		/// comparison with the enum name; any other type returns null so the caller can try another
+		/// factory.
+		/// </summary>
+		public IInstrument CreateInstrument(INST_ACCESS instAccess)
+		{
+			if (string.CompareOrdinal(InstrumentType.DiscoveryDSC.ToString(), instAccess.type) == 0)
+			{
+				return new DSCInstrument(instAccess);
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,51 @@
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.FETCh.SMONitor.VAC {
+    using System;
+    
+    
+    /// <summary>
+    ///<para>Returns the monitored measurement result of the AC-level as a numeric data.
+    ///If “VAC” monitor is set to OFF with the :DIODe:SMONitor:TYPE command, this query returns -1.</para>
+    ///</summary>
+    public class VACClass {
+        
+        private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
+        
+        internal VACClass(Agilent.CommandExpert.InstrumentAbstraction.ISource rh) {
+            try {
+                // A swallowed null reference leaves _behavior null until first use.
+                _behavior = ((Agilent.CommandExpert.InstrumentAbstraction.IBehavior)(rh.GetNode("SCPI", new Agilent.CommandExpert.InstrumentAbstraction.HierarchyPath("FETCh:SMONitor:VAC")).Resource));
+            }
+            catch (System.NullReferenceException ) {
+            }
+        }
+        /// <summary>
+        ///Gets or sets the timeout for the query.
+        ///</summary>
+        /// <value type="int">
+        ///The timeout for the query, in ms.
+        ///</value>
+        public virtual int QueryTimeout {
+            get {
+                // Query-only class, so index 0 is the query syntax.
+                return ((Agilent.CommandExpert.InstrumentAbstraction.Scpi.IScpiBehaviorDescription)(_behavior.Syntaxes[0])).Timeout;
+            }
+            set {
+                ((Agilent.CommandExpert.InstrumentAbstraction.Scpi.IScpiBehaviorDescription)(_behavior.Syntaxes[0])).Timeout = value;
+            }
+        }
+        /// <summary>
+        ///Query for executing the SCPI subsystem.
+        ///</summary>
+        /// <param name="measuredData" type="double">
+        ///Specifies the monitored measurement result of the AC-level.
+        ///</param>
+        public virtual void Query(out double measuredData) {
+            object[] parameters;
+            parameters = new object[] {};
+            object[] results;
+            results = _behavior.Invoke(0, parameters);
+            // A reading of -1 means the VAC monitor is off and should not be taken as a level.
+            measuredData = ((double)(results[0]));
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+
+namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.COMParator.ABIN {
+
+    
+    public class ABINClass {
+        
+        private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
+        
+        internal ABINClass(Agilent.CommandExpert.InstrumentAbstraction.ISource rh) {
+            try {
+                // A NullReferenceException during lookup is swallowed, so a missing node appears
+                // only when a member is first used.
+                this._behavior = ((Agilent.CommandExpert.InstrumentAbstraction.IBehavior)(rh.GetNode("SCPI", new Agilent.CommandExpert.InstrumentAbstraction.HierarchyPath("COMParator:ABIN")).Resource));
+            }
+            catch (NullReferenceException ) {
+            }
+        }
+        
+        ///<summary>Timeout for Command, CommandArray, QueryInt, QueryNumeric, QueryNumericArray, QueryString,
+        ///    QueryStringArray, Control, QueryBinaryBytes, QueryBinaryInts, QueryBinaryFloats.
+        ///    Timeout is specified in milliseconds.
+        ///    Timeout of -1 means an Infinite timeout. Unlimited amount of time to complete the operations.</summary>
+        ///<value>Int</value>
+        public virtual int CommandTimeout {
+            get {
+                // Slot 0 is the command syntax, and its timeout is separate from the query
+                // timeout.
+                return ((Agilent.CommandExpert.InstrumentAbstraction.Scpi.IScpiBehaviorDescription)(this._behavior.Syntaxes[0])).Timeout;
+            }
+            set {
+                ((Agilent.CommandExpert.InstrumentAbstraction.Scpi.IScpiBehaviorDescription)(this._behavior.Syntaxes[0])).Timeout = value;
+            }
+        }
+        
+        ///<summary>Timeout for Command, CommandArray, QueryInt, QueryNumeric, QueryNumericArray, QueryString,
+        ///    QueryStringArray, Control, QueryBinaryBytes, QueryBinaryInts, QueryBinaryFloats.
+        ///    Timeout is specified in milliseconds.
+        ///    Timeout of -1 means an Infinite timeout. Unlimited amount of time to complete the operations.</summary>
+        ///<value>Int</value>
+        public virtual int QueryTimeout {
+            get {
+                // Slot 1 is the query syntax, used by Query.
+                return ((Agilent.CommandExpert.InstrumentAbstraction.Scpi.IScpiBehaviorDescription)(this._behavior.Syntaxes[1])).Timeout;
+            }
+            set {
+                ((Agilent.CommandExpert.InstrumentAbstraction.Scpi.IScpiBehaviorDescription)(this._behavior.Syntaxes[1])).Timeout = value;
+            }
+        }
+        
+        ///<summary>Command syntax. This command sets the comparator ABIN function state.</summary>
+        public virtual void Command(bool boolean) {
+            object[] _params;
+            object[] _paramsLocal_0 = new object[1];
+            _paramsLocal_0[0] = boolean;
+            _params = _paramsLocal_0;
+            // Index 0 sets the ABIN state; the int and string overloads send the same command.
+            this._behavior.Invoke(0, _params);
+        }
+        
+        ///<summary>Command syntax. This command sets the comparator ABIN function state.</summary>
+        public virtual void Command(int boolean) {
+            object[] _params;
+            object[] _paramsLocal_0 = new object[1];
+            _paramsLocal_0[0] = boolean;
+            _params = _paramsLocal_0;
+            this._behavior.Invoke(0, _params);
+        }
+        
+        ///<summary>Command syntax. This command sets the comparator ABIN function state.</summary>
+        public virtual void Command(string boolean) {
+            object[] _params;
+            object[] _paramsLocal_0 = new object[1];
+            _paramsLocal_0[0] = boolean;
+            _params = _paramsLocal_0;
+            this._behavior.Invoke(0, _params);
+        }
+        
+        ///<summary>The query gets the comparator ABIN function state.</summary>
+        public virtual void Query(out bool boolean) {
+            object[] _params = new object[0];
+            object[] invokeResult;
+            invokeResult = this._behavior.Invoke(1, _params);
+            // The reply must be a boxed bool or this cast throws.
+            boolean = ((bool)(invokeResult[0]));
+        }
+    }
+}

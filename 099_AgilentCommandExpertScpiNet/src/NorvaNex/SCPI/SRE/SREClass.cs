@@ -1,0 +1,84 @@
+using Agilent.CommandExpert.InstrumentAbstraction;
+using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
+using System;
+
+namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SRE
+{
+    /// <summary>
+    /// SCPI command group definition.
+    /// </summary>
+    public class SREClass
+    {
+        /// <summary>
+        /// An object that can be used to interact with the resource being accessed. May be null, if the resource does not support this property.
+        /// </summary>
+        private IBehavior _behavior;
+
+        /// <summary>
+        /// Resolves the *SRE node. A NullReferenceException leaves _behavior null.
+        /// </summary>
+        internal SREClass(ISource rh)
+        {
+            try
+            {
+                _behavior = ((IBehavior)(rh.GetNode("SCPI", new HierarchyPath(@"*SRE"))).Resource);
+            }
+            catch (System.NullReferenceException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Index 0 is the set form and index 1 the query form. Command and Query rely on the same
+        /// order.
+        /// </summary>
+        public virtual int CommandTimeout
+        {
+            get
+            {
+                return ((IScpiBehaviorDescription)(_behavior.Syntaxes[0])).Timeout;
+            }
+            set
+            {
+                ((IScpiBehaviorDescription)(_behavior.Syntaxes[0])).Timeout = value;
+            }
+        }
+
+        /// <summary>
+        /// Timeout for the *SRE? query, which is syntax 1.
+        /// </summary>
+        public virtual int QueryTimeout
+        {
+            get
+            {
+                return ((IScpiBehaviorDescription)(_behavior.Syntaxes[1])).Timeout;
+            }
+            set
+            {
+                ((IScpiBehaviorDescription)(_behavior.Syntaxes[1])).Timeout = value;
+            }
+        }
+
+        /// <summary>
+        /// SCPI command: *SRE
+        /// </summary>
+        public virtual void Command(int numeric)
+        {
+            // The enable mask is passed as one int argument.
+            object[] invokeArgs = new object[1];
+            invokeArgs[0] = numeric;
+            _behavior.Invoke(0, invokeArgs);
+        }
+
+        /// <summary>
+        /// SCPI command: *SRE?
+        /// </summary>
+        public virtual void Query(out int numeric)
+        {
+            object[] invokeArgs = new object[0];
+            // The first result must box an int for the cast to succeed.
+            object[] queryResults = _behavior.Invoke(1, invokeArgs);
+            numeric = ((int)(queryResults[0]));
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using Agilent.CommandExpert.InstrumentAbstraction;
+using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
+
+
+namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.RESTart
+{
+    /// <summary>
+    /// Wraps the command-only node SYSTem:RESTart; it has no query syntax.
+    /// </summary>
+    public class RESTartClass
+    {
+        private IBehavior _behavior;
+        
+        internal RESTartClass(ISource rh)
+        {
+            try
+            {
+                // A swallowed NullReferenceException leaves _behavior null and defers the failure.
+                _behavior = (IBehavior) rh.GetNode("SCPI", new HierarchyPath("SYSTem:RESTart")).Resource;
+            }
+            catch (System.NullReferenceException)
+            {
+            }
+        }
+        
+        public virtual int CommandTimeout
+        {
+            get
+            {
+                return ((IScpiBehaviorDescription) _behavior.Syntaxes[0]).Timeout;
+            }
+            set
+            {
+                ((IScpiBehaviorDescription) _behavior.Syntaxes[0]).Timeout = value;
+            }
+        }
+        
+        /// <summary>
+        /// Sends no parameters; the result is not inspected.
+        /// </summary>
+        public virtual void Command()
+        {
+            object[] Parameters = new object[0];
+            object[] Result = _behavior.Invoke(0, Parameters);
+        }
+    }
+}

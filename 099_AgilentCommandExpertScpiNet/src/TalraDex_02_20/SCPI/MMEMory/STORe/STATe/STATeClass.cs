@@ -1,0 +1,19 @@
+namespace Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe {
+    /// <summary>
+    /// Pass-through level; exists only to mirror the SCPI path.
+    /// </summary>
+    public class STATeClass {
+        
+        private Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass _REGisterField;
+        
+        internal STATeClass(Agilent.CommandExpert.InstrumentAbstraction.ISource rh) {
+            this._REGisterField = new Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass(rh);
+        }
+        
+        public virtual Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass REGister {
+            get {
+                return this._REGisterField;
+            }
+        }
+    }
+}

@@ -1,0 +1,41 @@
+namespace CalroVex.MercuryDeviceSupport
+{
+    /// <summary>
+    /// Instrument command result.
+    /// </summary>
+    public enum InstrumentCommandResult
+    {
+        /// <summary>
+        /// Ok.
+        /// </summary>
+        Ok,
+        /// <summary>
+        /// Attempt to start command when another is in progress.
+        /// </summary>
+        FailedCommsBusy,
+        /// <summary>
+        /// Command was Nak'd
+        /// </summary>
+        FailedNak,
+        /// <summary>
+        /// Communications can throw at any time.
+        /// </summary>
+        FailedException,
+        /// <summary>
+        /// The connection is not running.
+        /// </summary>
+        FailedDisconnect,
+        /// <summary>
+        /// The response timed out.
+        /// </summary>
+        FailedResponseTimeout,
+        /// <summary>
+        /// The response had an error code.
+        /// </summary>
+        FailedResponseErrorCode,
+        /// <summary>
+        /// The response was bad or unknown.
+        /// </summary>
+        FailedResponseDeserializeException,
+    }
+}

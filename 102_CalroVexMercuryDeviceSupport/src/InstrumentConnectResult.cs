@@ -1,0 +1,25 @@
+namespace CalroVex.MercuryDeviceSupport
+{
+    /// <summary>
+    /// Instrument connect command result.
+    /// </summary>
+    public enum InstrumentConnectResult
+    {
+        /// <summary>
+        /// Ok.
+        /// </summary>
+        Ok,
+        /// <summary>
+        /// Attempt to start connection when a command is in progress.
+        /// </summary>
+        FailedCommsBusy,
+        /// <summary>
+        /// Communications can throw at the login command level.
+        /// </summary>
+        FailedException,
+        /// <summary>
+        /// The connection succeeded but the login response timed out.
+        /// </summary>
+        FailedLoginResponseTimeout
+    }
+}

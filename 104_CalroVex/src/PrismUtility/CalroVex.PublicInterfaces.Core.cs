@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel;
+using System.Data.SqlTypes;
+using CalroVex.CommonComponents.General.FastSerialization;
+
+namespace CalroVex.PrismUtility
+{
+	using CalroVex.PublicInterfaces.Core.Interfaces;
+	using CalroVex.PublicInterfaces.Reports.Model.Interfaces;
+
+	/// <summary>
+	/// The out variance lets an IViewModel of a derived model be used where one of a base model is
+	/// expected. TM appears only as output.
+	/// </summary>
+	public interface IViewModel<out TM> : IViewModel, INotifyPropertyChanged, IDisposable
+	{
+		TM Model { get; }
+	}
+}

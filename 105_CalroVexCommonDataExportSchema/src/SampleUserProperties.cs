@@ -1,0 +1,16 @@
+namespace CalroVex.Common.DataExportSchema
+{
+    /// <summary>
+    /// Holds only the section name for sample user properties; the value must match the element
+    /// name readers look up.
+    /// </summary>
+    public static class SampleUserProperties
+    {
+        /// <summary>
+        /// Namespace element name required to access XML content properly.
+        /// This should be included as the name of the primary element just
+        /// after the starting element.
+        /// </summary>
+        public const string Namespace = @"SampleUserProperties";
+    }
+}

@@ -1,0 +1,13 @@
+namespace CalroVex.InstrumentMercuryTypesDsc
+{
+    /// <summary>
+    /// Values are sent to the instrument as numbers, so existing members keep their assigned
+    /// values; zero means the global option applies.
+    /// </summary>
+    public enum OverrideCoolerReadinessEnum : uint
+    {
+        DontOverrideGlobalOption = 0,
+        OverrideWithFalse = 1,
+        OverrideWithTrue = 2
+    }
+}

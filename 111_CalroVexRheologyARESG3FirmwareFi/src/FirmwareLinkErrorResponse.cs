@@ -1,0 +1,27 @@
+using CalroVex.Common.Response;
+
+namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
+{
+    public sealed class FirmwareLinkErrorResponse : ErrorResponse<DetailedError<FirmwareLinkErrorCodes, string>>
+    {
+        public FirmwareLinkErrorResponse()
+        { }
+
+        /// <summary>
+        /// The message is an empty string here, whereas FirmwareLinkDataResponse passes null when
+        /// no message is given.
+        /// </summary>
+        public FirmwareLinkErrorResponse(FirmwareLinkErrorCodes errorCode)
+            : base(new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, string.Empty))
+        { }
+
+        public FirmwareLinkErrorResponse(FirmwareLinkErrorCodes errorCode, string errorMessage)
+            : base(new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, errorMessage))
+        { }
+
+        /// <summary>
+        /// Shared instance built with no error; callers compare or return it instead of allocating.
+        /// </summary>
+        public static readonly FirmwareLinkErrorResponse SUCCESS = new FirmwareLinkErrorResponse();
+    }
+}

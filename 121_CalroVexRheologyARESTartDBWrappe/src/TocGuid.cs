@@ -1,0 +1,6 @@
+namespace CalroVex.Rheology.ARES.TartDBWrapperG3
+{
+    public partial class TocGuid
+    {
+    }
+}

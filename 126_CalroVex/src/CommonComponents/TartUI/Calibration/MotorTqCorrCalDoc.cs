@@ -1,0 +1,81 @@
+using System.Windows;
+using System.Printing;
+using System.Windows.Forms;
+
+using CalroVex.Utils;
+using CalroVex.Common;
+
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.InstrumentAresG3.CalDaemon;
+using CalroVex.Rheology.ARES.TartDBWrapperG3;
+using CalroVex.CommonComponents.RheologyAppResources.Properties;
+using ResourcesRheology = CalroVex.CommonComponents.RheologyAppResources.Properties.Resources;
+using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.RheologyGeneral.Geometries;
+using CalroVex.CommonComponents.TartUI.Calibration.Script;
+using CalroVex.CommonComponents.TartUI.Calibration.Data;
+using CalroVex.CommonComponents.TartUI.DocTabs;
+using CalroVex.CommonComponents.TartUI.Controls;
+using System.Windows.Controls;
+using CalroVex.VisualDisplayElements;
+using CalroVex.CommonComponents.FirmwareManager;
+using ResourcesGen = CalroVex.CommonComponents.GlobalImports.Properties.Resources;
+
+namespace CalroVex.CommonComponents.TartUI.Calibration
+{
+  /// <summary>
+  /// Script-driven motor torque correction calibration that also names the table the calibration
+  /// works on through CalTD.
+  /// </summary>
+  public class MotorTqCorrCalDoc : ScriptCalDoc
+  {
+    public override AresCalDocType CalType
+    {
+      get { return AresCalDocType.MotorTqCorr; }
+    }
+
+    public override string Title
+    {
+      get { return Properties.Resources.AresCalMotorTqShortTitle; }
+    }
+
+    public override string Description
+    {
+      get { return Properties.Resources.AresCalMotorTqDec; }
+    }
+
+    public override string Header
+    {
+      get { return instrumentPrefixTitle(Properties.Resources.AresCalMotorTqTitle); }
+    }
+
+    /// <summary>
+    /// The script name differs from the class name; it must match the script file exactly and is
+    /// not translated.
+    /// </summary>
+    [System.ComponentModel.Localizable(false)]
+    public override string ScriptName
+    {
+      get { return "MotorTorqueCal"; }
+    }
+
+    /// <summary>
+    /// Overrides the base value TOC_INVALID, so this is the document type here that names a real
+    /// table.
+    /// </summary>
+    public override Rheology.ARES.TartDBWrapperG3.TocDef CalTD
+    {
+      get { return TocDef.TOC_MOTOR_TORQ_MAP; }
+    }
+
+
+    public override string PromptStr
+    {
+      get
+      {
+        return Properties.Resources.AresCalMotorTqPrompt;
+      }
+    }
+  }
+}

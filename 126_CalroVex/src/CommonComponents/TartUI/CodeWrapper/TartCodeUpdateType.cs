@@ -1,0 +1,11 @@
+namespace CalroVex.CommonComponents.TartUI.CodeWrapper
+{
+    public enum TartCodeUpdateType
+    {
+        /// <summary>
+        /// Recieved is 0, the default; the spelling is part of the public name.
+        /// </summary>
+        Recieved = 0,
+        Updated
+    }
+}

@@ -1,0 +1,13 @@
+namespace CalroVex.CommonComponents.TartUI.DocTabs
+{
+    internal enum FreqCalcType
+    {
+        /// <summary>
+        /// Linear is 0, the default way to space frequencies.
+        /// </summary>
+        Linear = 0,
+        Log,
+        PathLength,
+        DMATable
+    };
+}

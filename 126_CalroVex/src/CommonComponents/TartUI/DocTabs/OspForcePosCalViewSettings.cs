@@ -1,0 +1,14 @@
+using CalroVex.CommonComponents.InstrumentAres;
+
+namespace CalroVex.CommonComponents.TartUI.DocTabs
+{
+    /// <summary>
+    /// Settings that tie this tab to its view type and object type id.
+    /// </summary>
+    public class OspForcePosCalViewSettings : CalDocTabSettings
+    {
+        public OspForcePosCalViewSettings()
+            : base(Utils.AppViewType.OrthoForcePosCal, ObjectTypeIds.TartOspForcePosCalVw)
+        { }
+    }
+}

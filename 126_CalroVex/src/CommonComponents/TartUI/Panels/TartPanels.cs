@@ -1,0 +1,26 @@
+using CalroVex.Common.RheologyGeneral.Main;
+
+namespace CalroVex.CommonComponents.TartUI.Panels
+{
+    internal interface ITartPanelPrint
+    {
+        /// <summary>
+        /// Text for this panel when it is printed.
+        /// </summary>
+        string PrintString
+        {
+            get;
+        }
+    }
+
+    // Used for Common compliance panel and aux panel
+    internal enum commAngleState
+    {
+        UnInit = 0,
+        Idle,
+        Pos,
+        Angle,
+        Done,
+        Apply
+    };
+}

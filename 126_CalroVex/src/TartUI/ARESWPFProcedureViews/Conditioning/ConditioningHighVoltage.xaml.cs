@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+
+using System.Windows;
+using System.Windows.Controls;
+using CalroVex.TartUI.AresWPFProcedureViewModels;
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.TartUI.ARESWPFProcedureViews.Controls;
+using CalroVex.VelroLio.SupportClasses.ViewModels;
+using BaseViewEx = CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls.BaseViewEx;
+
+namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
+{
+  /// <summary>
+  /// Interaction logic for ConditioningHighVoltage.xaml
+  /// </summary>
+  public partial class ConditioningHighVoltage : BaseViewEx
+  {
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public ConditioningHighVoltage()
+    {
+      // ViewModel is not assigned by this constructor.
+      InitializeComponent();
+    }
+
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public ConditioningHighVoltage(CommonComponents.ResultsHandler.IResultsDoc doc, CommonComponents.General.ScalarBucket scalars, List<CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits)
+    {
+      // No instrument parameter exists here, so the view model is always built with a null
+      // instrument, before InitializeComponent.
+      ViewModel = new BaseAresConditioningViewModel(doc, scalars, limits, null);
+      InitializeComponent();
+    }
+
+    /// <summary>
+    /// ToString
+    /// </summary>
+    public override string ToString()
+    {
+      // This delegates to the view model and throws if it was never set.
+      return ViewModel.ToString();
+    }
+
+    /// <summary>
+    /// GetThumbnailText
+    /// </summary>
+    public override string GetThumbnailText()
+    {
+      // The thumbnail string comes straight from the view model.
+      return ViewModel.ThumbnailString;
+    }
+  }
+}

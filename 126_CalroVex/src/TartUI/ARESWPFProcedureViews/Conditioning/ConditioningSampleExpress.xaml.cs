@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+
+using System.Windows;
+using System.Windows.Controls;
+using CalroVex.TartUI.AresWPFProcedureViewModels;
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.TartUI.ARESWPFProcedureViews.Controls;
+using CalroVex.VelroLio.SupportClasses.ViewModels;
+using BaseViewEx = CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls.BaseViewEx;
+
+namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
+{
+  /// <summary>
+  /// Interaction logic for ConditioningSampleExpress.xaml
+  /// </summary>
+  public partial class ConditioningSampleExpress : BaseViewEx
+  {
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public ConditioningSampleExpress()
+    {
+      // ViewModel is not assigned, so the text overrides depend on the base class value.
+      InitializeComponent();
+    }
+
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public ConditioningSampleExpress(CommonComponents.ResultsHandler.IResultsDoc doc, CommonComponents.General.ScalarBucket scalars, List<CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits)
+    {
+      // Null is always passed as the instrument, unlike the loading views. The view model is
+      // created before InitializeComponent.
+      ViewModel = new BaseAresConditioningViewModel(doc, scalars, limits, null);
+      InitializeComponent();
+    }
+
+    /// <summary>
+    /// ToString
+    /// </summary>
+    public override string ToString()
+    {
+      // The display text comes from the conditioning view model.
+      return ViewModel.ToString();
+    }
+
+    /// <summary>
+    /// GetThumbnailText
+    /// </summary>
+    public override string GetThumbnailText()
+    {
+      // Thumbnail text is read from the view model on each call.
+      return ViewModel.ThumbnailString;
+    }
+  }
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using CalroVex.CommonComponents.Analysis;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.Misc;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
+using CalroVex.TartUI.AresWPFProcedureViewModels;
+using CalroVex.CommonComponents.ResultsHandler;
+
+namespace CalroVex.TartUI.ARESWPFProcedureViews.Other
+{
+    /// <summary>
+    /// Interaction logic for OtherTemperatureRampIsoStrain.xaml
+    /// </summary>
+    public partial class OtherTemperatureRampIsoStrain : BaseViewEx
+    {
+        /// <summary>
+        /// Uses the view model constructor without the extra flag that the express variant passes
+        /// as true.
+        /// </summary>
+        public OtherTemperatureRampIsoStrain(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument) : base()
+        {
+            // The view model is set before InitializeComponent so bindings resolve during XAML
+            // loading.
+            this.ViewModel = new BaseAresOtherViewModel(doc, scalars, limits, instrument);
+            this.InitializeComponent();
+        }
+        public override string ToString()
+        {
+            return this.ViewModel.ToString();
+        }
+        /// <summary>
+        /// Thumbnail text is delegated to the view model.
+        /// </summary>
+        public override string GetThumbnailText()
+        {
+            return this.ViewModel.ThumbnailString;
+        }
+    }
+}

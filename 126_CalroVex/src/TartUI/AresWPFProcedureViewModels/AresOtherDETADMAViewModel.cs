@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.General;
+using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
+
+namespace CalroVex.TartUI.AresWPFProcedureViewModels
+{
+    /// <summary>
+    /// DETA DMA view model. It offers no termination or equilibrium variables, and bindings to
+    /// these properties receive null.
+    /// </summary>
+    class AresOtherDETADMAViewModel : BaseAresProcedureViewModel
+    {
+        public AresOtherDETADMAViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument) : base(doc, scalars, limits, instrument)
+        {
+        }
+        public IScalarScalarListProperty TerminationVariables
+        {
+            // Null means no termination conditions are offered for this procedure.
+            get { return null; }
+        }
+
+        public IScalarScalarListProperty EquilibriumVariables
+        {
+            get { return null; }
+        }
+    }
+}

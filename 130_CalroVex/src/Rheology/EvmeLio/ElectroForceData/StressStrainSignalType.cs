@@ -1,0 +1,11 @@
+namespace CalroVex.Rheology.EvmeLio.ElectroForceData
+{
+    /// <summary>
+    /// Selects which signal the stress-strain values come from.
+    /// </summary>
+    public enum StressStrainSignalType
+    {
+        Extensometer,
+        Displacement
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Xml.XPath;
+using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.General;
+using CalroVex.UI;
+using CalroVex.Utils;
+
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.Common.General.EAVDataFormat;
+
+namespace CalroVex.Mercury.TmaUI.CalibrationDocuments.TemperatureCal
+{
+    public sealed class TmaTempCalSettings : AppViewSettingsBase
+    {
+		#region Private Members
+
+        /// <summary>
+        /// The same id goes to both the read helper and the header writer, so changing it changes
+        /// the header this type both writes and expects to read.
+        /// </summary>
+        readonly short objTypeId = 13818;
+
+        #endregion Private Members
+
+        #region Public Properties
+
+
+		short ObjectTypeId
+		{
+			get
+			{
+				return this.objTypeId;
+			}
+		}
+
+		/// <summary>
+		/// The version is passed with the type id on every read and write.
+		/// </summary>
+		byte Version
+		{
+			get
+			{
+				return 1;
+			}
+		}
+
+
+        #endregion Public Properties
+
+		#region Constructor
+
+		public TmaTempCalSettings()
+			: base(SearchableDocumentType.TmaTemperatureCalibration)
+		{
+		}
+
+		#endregion Constructor
+
+
+		#region Fast Serialization
+
+		public override bool Read(System.IO.BinaryReader reader, IFastSerializationLog log, object o)
+		{
+			// Read and Write both lock on Key, so they never run at the same time on one settings
+			// object.
+			lock (Key)
+			{
+				FastSerializationReadHelper2 objectHelper = new CalroVex.CommonComponents.General.FastSerialization.FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, this);
+				byte readVersion;
+				int dataLength;
+				// Only a header and footer are stored; this type has no fields of its own.
+				// PostRead runs only after a good PreRead, and the PreRead result is returned as
+				// is.
+				bool readWasGood = objectHelper.PreRead(out readVersion, out dataLength);
+				if (readWasGood)
+				{
+					objectHelper.PostRead();
+				}
+				return readWasGood;
+			}
+		}
+		/// <summary>
+		/// 
+		/// </summary>
+		/// <param name="writer">Object to use to write to			</param>
+		/// <param name="context">Object that represents the data to write			</param>
+		/// <param name="entityIdToUse">Id to use - or null to use the next available id - entityIdToUse defaults to null</param>
+		/// <param name="elementKeyword">Keyword to use - or null to ignore keywords - elementKeyword defautls to null</param>
+		/// <returns>Id written or NULL if nothing was written			</returns>
+		public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = default(EntityId?), Immutable2.Keyword elementKeyword = null)
+		{
+			lock (Key)
+			{
+				// Writes the legacy header and footer only, which is all that Read consumes.
+				return Functions.WriteLegacyObjectHeaderAndFooterOnly(writer, ObjectTypeId, Version, context);
+			}
+		}
+
+		#endregion Fast Serialization	
+    }
+}

@@ -1,0 +1,25 @@
+#if (TEST)
+#define USE_TEST_PROVIDER
+#endif
+
+using System.Windows.Input;
+using CalroVex.Common.PublicInterfaces.PrismUtility;
+using CalroVex.MercuryCommonApplicationService;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
+namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
+{
+    public interface IPhaseCalDataViewModel : IViewModel<IMercuryInstrument>
+    {
+        #region Using the parts defined in partial-class files
+
+        IApplicationService ApplicationService { get; }
+        ICommand ClearCalibration { get; }
+        /// <summary>
+        /// Returns true if this instrument currently has PhaseCal data
+        /// </summary>
+        bool HasAppliedPhaseCal { get; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,30 @@
+namespace CalroVex.Common.LegacyTriFileFormat
+{
+    using Immutable2;
+    
+    /// <summary>
+    /// Defines the possible keywords for <see cref="TriNamedDataFile.XJustifications"/>.
+    /// </summary>
+    public static class XJustification
+    {
+        /// <summary>
+        /// The namespace for the defined keywords.
+        /// </summary>
+        public const string Namespace = "CalroVex.CalroVex.Common.LegacyTriFileFormat.Contracts.XJustification";
+
+        /// <summary>
+        /// Left.
+        /// </summary>
+        public static readonly Keyword Left = Keyword.Intern(Namespace, "Left");
+
+        /// <summary>
+        /// Center.
+        /// </summary>
+        public static readonly Keyword Center = Keyword.Intern(Namespace, "Center");
+
+        /// <summary>
+        /// Right.
+        /// </summary>
+        public static readonly Keyword Right = Keyword.Intern(Namespace, "Right");
+    }
+}

@@ -1,0 +1,101 @@
+using System;
+using System.ComponentModel;
+using CalroVex.Common.PublicInterfaces.PrismUtility;
+using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.MercuryCommonCalibrationViewModels;
+using CalroVex.MercuryCommonDscCalibrationService;
+using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonTestService.Model;
+using CalroVex.MercuryDscTestService;
+using CalroVex.MercuryCommonUnitsService;
+using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
+using CalroVex.MercuryCommonApplicationService;
+using CalroVex.MercuryDSCCalibrationService;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
+namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
+{
+    /// <summary>
+    /// View model that prepares the default MDSC heating Cp calibration test when the calibration
+    /// data is not for a coin cell.
+    /// </summary>
+    internal class MdscHeatCpAutoCalViewModel : AutoCalibrationBase<ICalibrationService>, IMdscHeatCpAutoCalViewModel
+    {
+
+        private readonly IApplicationService _applicationService;
+        private readonly IDscCalibrationService _dscCalibrationService;
+
+
+
+        public MdscHeatCpAutoCalViewModel(
+            IApplicationService applicationService,
+            IMercuryInstrument instrumentService,
+            ITestService testService,
+            IUnitsService unitsService)
+            : base(instrumentService, testService, unitsService)
+        {
+            _applicationService = applicationService ?? throw new ArgumentNullException(nameof(applicationService));
+            // Null when the model is not an IDscCalibrationService, so Initialize would throw on
+            // first access.
+            _dscCalibrationService = Model as IDscCalibrationService;
+            if(Model is INotifyPropertyChanged model)
+            {
+                model.PropertyChanged += ModelOnPropertyChanged;
+            }
+
+            // Runs once at construction; later runs happen only when the model raises
+            // ReInitialize.
+            Initialize();
+
+        }
+
+        /// <summary>
+        /// Model's property changed event handler
+        /// </summary>
+        /// <param name="sender">The sender</param>
+        /// <param name="propertyChangedEventArgs">The event args</param>
+        private void ModelOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
+        {
+            if (propertyChangedEventArgs.PropertyName == nameof(IDscCalibrationService.ReInitialize))
+            {
+                Initialize();
+            }
+
+
+        }
+        /// <summary>
+        ///  This Method is used to Creates a new instance .
+        /// </summary>
+        private void Initialize()
+        {
+            // Coin-cell setups get no MDSC Cp test, and any existing one is left untouched.
+            if (_dscCalibrationService.IsCoinCell)
+                return;
+            // An existing test is kept, so reloading never overwrites a test the user already set
+            // up.
+            if (_dscCalibrationService.RevCpTest == null)
+            {
+
+                var test = (IDscTest)TestService.CreateTest(MercuryTestStatus.Success);
+                test.Status = MercuryTestStatus.Started;
+
+                // Copies which of sample positions A, B and C the multi-sample instrument uses
+                // into the new procedure.
+                if (_instrumentService.Cortex is InstrumentMercuryDsc.Nodes.DSCMultiSampleCortexNode dscmultiSampleService)
+                {
+                    var procedure = (IDscProcedure)test.Procedure;
+                    procedure.UseSampleA = dscmultiSampleService.UseSampleA;
+                    procedure.UseSampleB = dscmultiSampleService.UseSampleB;
+                    procedure.UseSampleC = dscmultiSampleService.UseSampleC;
+                }
+
+                // The test type is set after the assignment, on the stored instance.
+                _dscCalibrationService.RevCpTest = test;
+                _dscCalibrationService.RevCpTest.TestType = MercuryProcedureType.MDSC_Heating_Cp_Calibration;
+
+            }
+
+
+        }
+    }
+}

@@ -1,0 +1,53 @@
+namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemperatureCal
+{    using CalroVex.CommonComponents.General;
+    using CalroVex.MercuryDeviceSupport;
+
+    /// <summary>
+    /// command to get single point offset of the mercury board reported temperature of the heater thermocouple
+    /// </summary>
+    public class TmaRHGetSinglePointTopPlateTemp : MercuryCommand
+    {
+        #region Constructor
+        /// <summary>
+        /// Initializes a new instance of the <see cref="TmaRHGetSinglePointTopPlateTemp"/> class.
+        /// </summary>
+        public TmaRHGetSinglePointTopPlateTemp() : base(
+               100671525u,
+               InstrumentCommandType.Get,
+               nameof(TmaRHGetSinglePointTopPlateTemp))
+        {
+        }
+        #endregion Constructor
+
+        #region Used by console for debugging.
+
+        /// <summary>
+        /// Used for debugging.
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString()
+        {
+            return "TmaRHGetSinglePointTopPlateTemp";
+        }
+
+        #endregion Used by console for debugging.
+
+        #region ICloneable
+
+        /// <summary>
+        /// Creates a clone of this object.
+        /// </summary>        
+        /// <returns></returns>
+        public override object Clone()
+        {
+            var ret = new TmaRHGetSinglePointTopPlateTemp();
+            // The clone carries only base state, since the request has no payload.
+            ret.ForMismatchedType(this);
+            ret.CopyFrom(this);
+            return ret;
+        }
+
+        #endregion ICloneable
+
+    }
+}

@@ -1,0 +1,15 @@
+using CalroVex.Common.PrismUtility;
+using CalroVex.MercuryCommonTestService;
+using CalroVex.Thermal.Mercury.Main.MercuryCommonPublicInterfaces;
+
+namespace CalroVex.MercuryCommonViewModels.ViewModel
+{
+    public class EmptyViewModel : ViewModel<ITestService>, IEmptyViewModel
+    {
+        /// <summary>
+        /// Parameterless constructor for a view model with no own members.
+        /// </summary>
+        public EmptyViewModel() { }
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
+{
+	/// <summary>
+	/// Control of Raman measurements.
+	/// </summary>
+	public interface IRamanControl
+	{
+		/// <summary>
+		/// Starts the Raman measurement.
+		/// </summary>
+		void StartRamanMeasurement();
+	}
+}

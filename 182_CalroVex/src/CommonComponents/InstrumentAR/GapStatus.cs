@@ -1,0 +1,23 @@
+namespace CalroVex.CommonComponents.InstrumentAR
+{
+    /// <summary> These constants identify Gap Movement Status values </summary>
+    public enum GapStatus
+    {
+        /// <summary> Gap not moving </summary>
+        Idle = 0,
+        /// <summary> Gap is moving due to a setup or calibration command </summary>
+        UserMovement = 6,
+        /// <summary> Gap is moving due to set up gap command </summary>
+        GapZeroInProgress = 7,
+        /// <summary> Gap is not moving, but the Instrument has stopped and is prompting <br/>
+        /// onscreen that the user should raise the lower head. </summary>
+        PromptRaiseHead = 100,
+        /// <summary> Gap is not moving and zeroing or calibrating is over </summary>
+        Complete = 101,
+        /// <summary> Readbox is not moving and setting temperature of the TSC Peltier </summary>
+        SetTemperature = 102,
+        /// <summary> Gap is not moving, but the Instrument has stopped and is prompting <br/>
+        /// onscreen that the user should raise the lower head. but it can't.</summary>
+        PromptCannotRaiseHead=103,
+    }
+}

@@ -1,0 +1,14 @@
+namespace CalroVex.CommonComponents.InstrumentAR
+{
+    /// <summary>
+    /// None is the default and means no sample compression.
+    /// </summary>
+    public enum SampleCompressionMode
+    {
+        None,
+        Exponential,
+        Linear,
+        NormalForce,
+        NormalStress
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using CalroVex.CommonComponents.InstrumentAR.Configuration;
+using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
+using CalroVex.CommonComponents.RheologyGeneral.Geometries;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.MvvmApp.AppCommonContainerUI.InstrumentUISupport;
+
+namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
+{
+    class PeltierConcentricCylinders : ITemperatureSystem
+    {
+        /// <summary>
+        /// TorsionBarDma is also accepted by OvenSolidSample, and Cylinder by
+        /// StarchCellTemperatureSystem. One type can therefore match several systems.
+        /// </summary>
+        public bool IsGeometryTypeSupported(GeometryType geometryType)
+        {
+            return geometryType == GeometryType.Cylinder || geometryType == GeometryType.Concentric ||
+                   geometryType == GeometryType.TorsionRectangular || geometryType == GeometryType.VaneInCup ||
+                   geometryType == GeometryType.TorsionBarDma || geometryType == GeometryType.DoubleGapConcentric;
+        }
+
+        /// <summary>
+        /// Unlike Peltier, this does not check the geometry's environmental system.
+        /// </summary>
+        public bool IsGeometrySupported(IGeometry geometry) => IsGeometryTypeSupported(geometry.Type);
+
+        public TemperatureSystem TemperatureSystem => TemperatureSystem.PeltierConcentricCylinders;
+    }
+}

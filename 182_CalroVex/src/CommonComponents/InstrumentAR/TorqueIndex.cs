@@ -1,0 +1,11 @@
+namespace CalroVex.CommonComponents.InstrumentAR
+{
+    /// <summary>
+    /// Picks whether values are shown as torque or as stress.
+    /// </summary>
+    public enum TorqueIndex
+    {
+        Torque,
+        Stress
+    }
+}

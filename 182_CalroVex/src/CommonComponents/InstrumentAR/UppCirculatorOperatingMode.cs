@@ -1,0 +1,12 @@
+namespace CalroVex.CommonComponents.InstrumentAR
+{
+    public enum UppCirculatorOperatingMode
+    {
+        /// <summary>
+        /// AirCooled is first, so it is the default value.
+        /// </summary>
+        AirCooled,
+        ManuallyControlled,
+        RheometerControlled
+    }
+}

@@ -1,0 +1,12 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.ErrorCodes
+{
+    /// <summary>
+    /// A receive command identifier accepts only one request handler.
+    /// </summary>
+    public enum CommandProtocolRegisterRequestHandlerErrorCodes
+    {
+        AlreadyRegistered
+    }
+}

@@ -1,0 +1,15 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Send failures; GuaranteedDeliverySendError means the lower transport layer failed.
+    /// </summary>
+    public enum CommandProtocolSendCommandErrorCodes
+    {
+        InvalidCommandIdentifier,
+        GuaranteedDeliverySendError,
+        Timeout,
+        Exception,
+    }
+}

@@ -1,0 +1,14 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Errors from sending over the guaranteed delivery link.
+    /// </summary>
+    public enum GuaranteedDeliverySendErrorCodes
+    {
+        Exception,
+        Timeout,
+        Channel,
+    }
+}

@@ -1,0 +1,16 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Errors detected on data received from a mailbox.
+    /// </summary>
+    public enum MailboxReceiveErrorCodes
+    {
+        Timeout,
+        ChecksumMismatch,
+        IncorrectByteCount,
+        InvalidMailboxId,
+        PayloadTooBig,
+    }
+}

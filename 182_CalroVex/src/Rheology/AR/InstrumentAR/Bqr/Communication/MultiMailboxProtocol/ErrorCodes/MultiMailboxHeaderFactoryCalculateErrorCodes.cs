@@ -1,0 +1,13 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Same failure cases as header creation, raised while computing the header.
+    /// </summary>
+    public enum MultiMailboxHeaderFactoryCalculateErrorCodes
+    {
+        BufferTooLong,
+        MailboxCountTooBig,
+    }
+}

@@ -1,0 +1,17 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// PayloadSizeMismatch means the payload length disagrees with the size declared in the header.
+    /// </summary>
+    public enum MultiMailboxMessageValidatorValidateErrorCodes
+    {
+        ChecksumMismatch,
+        InvalidMailboxCount,
+        InvalidTotalByteCount,
+        InvalidStatusCode,
+        UnsupportedVersion,
+        PayloadSizeMismatch,
+    }
+}

@@ -1,0 +1,14 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Errors detected on received multi-mailbox data.
+    /// </summary>
+    public enum MultiMailboxReceiveErrorCodes
+    {
+        Timeout,
+        ChecksumMismatch,
+        IncorrectByteCount,
+    }
+}

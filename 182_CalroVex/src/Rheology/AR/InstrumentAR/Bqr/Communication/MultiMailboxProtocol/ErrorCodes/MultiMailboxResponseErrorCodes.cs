@@ -1,0 +1,12 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Holds only a success value.
+    /// </summary>
+    public enum MultiMailboxResponseErrorCodes
+    {
+        Ok,
+    }
+}

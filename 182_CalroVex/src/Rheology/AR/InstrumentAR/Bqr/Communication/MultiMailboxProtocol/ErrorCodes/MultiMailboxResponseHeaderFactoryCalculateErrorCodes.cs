@@ -1,0 +1,13 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Failure cases when computing a response header.
+    /// </summary>
+    public enum MultiMailboxResponseHeaderFactoryCalculateErrorCodes
+    {
+        BufferTooLong,
+        MailboxCountTooBig,
+    }
+}

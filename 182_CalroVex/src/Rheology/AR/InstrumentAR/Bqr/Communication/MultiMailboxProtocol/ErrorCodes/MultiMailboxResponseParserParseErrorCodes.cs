@@ -1,0 +1,12 @@
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Response parsing reports only a single generic failure.
+    /// </summary>
+    public enum MultiMailboxResponseParserParseErrorCodes
+    {
+        Fail,
+    }
+}

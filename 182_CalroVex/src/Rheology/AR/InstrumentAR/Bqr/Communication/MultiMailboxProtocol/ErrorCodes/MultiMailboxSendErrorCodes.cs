@@ -1,0 +1,36 @@
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
+{
+    /// <summary>
+    /// Starts at 1 so that zero is not a failure code.
+    /// </summary>
+    public enum MultiMailboxSendErrorCodes
+    {
+        PayloadTooBig = 1,
+        SendCancelled,
+        ResponseTimeout,
+        MessageChecksumMismatch,
+        MessageSendTimeout,
+        MessageUnexpectedMailbox,
+        MessageMailboxOutOfSequence,
+        MessageInvalidMailboxCount,
+        MessageInvalidTotalByteCount,
+        MessageInvalidStatusCode,
+        MessageUnsupportedVersion,
+        ResponseCheckSumMismatch,
+        ResponseSendTimeout,
+        ResponseUnexpectedMailbox,
+        ResponseMailboxOutOfSequence,
+        ResponseInvalidMailboxCount,
+        ResponseInvalidTotalByteCount,
+        ResponseInvalidStatusCode,
+        ResponseUnsupportedVersion,
+        MessagePayloadSizeMismatch,
+        ResponseMessagePayloadSizeMismatch,
+        /// <summary>
+        /// These use fixed values at the top of the byte range so they stay apart from the
+        /// sequential codes.
+        /// </summary>
+        NullHeader = 254,
+        Exception = 255,
+    }
+}

@@ -1,0 +1,20 @@
+using Immutable2;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals.Models;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals
+{
+    /// <summary>
+    /// Converts between header objects and their fixed 14-byte wire form, and builds headers for
+    /// outgoing payloads.
+    /// </summary>
+    public interface IMultiMailboxHeaderFactory
+    {
+        int HeaderSize { get; }
+
+        MultiMailboxHeaderResponse Create(MultiMailboxMessageTypes messageType, IImmutableList<byte> buffer, int headerSize, int mailboxSize, MultiMailboxStatusCodes statusCode);
+
+        MultiMailboxHeaderResponse Deserialize(IImmutableList<byte> buffer);
+
+        MultiMailboxBufferResponse Serialize(MultiMailboxHeader header);
+    }
+}

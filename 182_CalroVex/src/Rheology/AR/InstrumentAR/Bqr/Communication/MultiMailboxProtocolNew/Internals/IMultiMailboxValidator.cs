@@ -1,0 +1,15 @@
+using Immutable2;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals.Models;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals
+{
+    /// <summary>
+    /// Validates received headers and payloads, returning success or the first problem found.
+    /// </summary>
+    public interface IMultiMailboxValidator
+    {
+        MultiMailboxErrorResponse ValidateHeader(MultiMailboxHeader header, int maximumMailboxCount, int maximumBufferSize, IImmutableList<byte> validMessageTypes, IImmutableList<byte> validStatusCodes);
+
+        MultiMailboxErrorResponse ValidateBuffer(MultiMailboxHeader header, IImmutableList<byte> buffer);
+    }
+}

@@ -1,0 +1,36 @@
+using System.Linq;
+
+namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
+{
+    /// <summary>
+    /// Maps an analysis time to a wavelet frequency, and a frequency plus sample index to the
+    /// window used around that index.
+    /// </summary>
+    public interface IWaveletAnalysisWindowGenerator
+    {
+        /// <summary>
+        /// Return the wavelet analysis frequency for time t (middle of the wavelet analysis).
+        /// </summary>
+        /// <param name="t"></param>
+        /// <returns></returns>
+        double GetFrequency(double t);
+
+
+        /// <summary>
+        /// Returns the cut points, weights, and center frequency (which will differ from the
+        /// wavelet analysis frequency at that time).
+        /// </summary>
+        /// <param name="f"></param>
+        /// <param name="i"></param>
+        /// <returns></returns>
+        (
+                int lowerCutPointIndex,
+                int centerOfCyclesIndex,
+                int upperCutPointIndex,
+                double[] weights,
+                double centerFrequency
+            ) GetWindowParameters(double f, int i);
+
+
+    }
+}

@@ -1,0 +1,123 @@
+using CalroVex.CommonComponents.ApplicationSupport.DataSharing;
+using CalroVex.CommonComponents.ApplicationSupport.Results;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentAR;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentARG2;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentC;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentCG2;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentDiscovery;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentHR;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentSmartRouter;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentT;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentTGA_Plus;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentTri;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentTriG2;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentUltraNano;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentUltraNanoG2;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentVTI;
+using CalroVex.CommonComponents.ResultsHandler.TARheologyResults;
+using CalroVex.Utils;
+
+namespace CalroVex.Asphalt
+{
+	public class AsphaltResultsDoc : ResultsDocBase
+	{
+		public AsphaltResultsDoc(InstrumentGeneral.InstrumentType instrumentType)
+			: base(instrumentType)
+		{
+		}
+		protected override string SavePath
+		{
+			get
+			{
+				return @"c:\";
+			}
+		}
+
+		protected override string SaveFileNameTemplate
+		{
+			get
+			{
+				return @"c:\";
+			}
+		}
+
+		public override object RunNumberPreference
+		{
+			get
+			{
+				return 1;
+			}
+		}
+
+		protected override IAppViewFactory GetOrCreateAppViewFactory()
+		{
+			var existingFactory = base.GetOrCreateAppViewFactory();
+			if (existingFactory == null)
+			{
+				base.SetAppViewFactory(new AsphaltAppViewFactory());
+				// Reads back through the base so the returned factory is the one the base now
+				// holds, not the local instance.
+				return base.GetOrCreateAppViewFactory();
+			}
+			return existingFactory;
+		}
+
+		public override void CreateDefaultViews()
+		{
+			// Defaults to the experiment view type, which is passed on with the flag set to true.
+			base.CreateDefaultViews(ResultsDocDefaultViewType.Experiment);
+		}
+
+		public override void CreateDefaultViews(ResultsDocDefaultViewType viewType)
+		{
+			CreateDefaultViews(new ResultsDocDefaultViews(true, viewType));
+		}
+
+		public void CreateDefaultViews(ResultsDocDefaultViews defaultViews)
+		{
+			lock (key)
+			{	
+				// Only the experiment-parameters view is built here; when the flag is false, no
+				// view is added and only the active-view step runs.
+				if (defaultViews.DisplayExperimentView)
+				{
+					// One of geometry, procedure or sample is enough for the view; with all three
+					// null, no view is added.
+					if (Geometry != null || Procedure != null || Sample != null)
+					{
+						var viewSettings = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.ExperimentParameters);
+						AddView(viewSettings);
+					}
+				}
+
+				// make last one active
+				if (Views.Count > 0)
+				{
+					// With no views, ActiveView is left unchanged.
+					ActiveView = Views[Views.Count - 1];
+				}
+			}
+		}
+
+		public override object Clone()
+		{
+			// Holding the lock keeps this document from changing while CopyFrom reads it.
+			lock (key)
+			{
+				// The clone is built with the same instrument type as this document's results
+				// before its state is copied in.
+				var clone = new AsphaltResultsDoc(this.Results.InstrumentType);
+				clone.CopyFrom(this);
+				return clone;
+			}
+		}
+
+		protected override void CheckCanRunStepIfModifiedMethod(InstrumentGeneral.IProcedure step, CheckCanRunStepResult result)
+		{
+			// This is overriden to provide a hook in case a different result doc wants
+			// special behavior
+			result.CanRun = true;
+		}
+	}
+}

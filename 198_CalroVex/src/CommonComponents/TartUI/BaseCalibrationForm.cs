@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+using ActiproSoftware.UIStudio.Dock;
+
+namespace CalroVex.CommonComponents.TartUI
+{
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
+using TxtImp = CalroVex.CommonComponents.TextImport;
+
+namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
+{
+    /// <summary>
+    /// Interaction logic for ConditioningTransducer.xaml
+    /// </summary>
+    public partial class ConditioningTransducer : BaseViewEx
+    {
+        /// <summary>
+        /// Builds the layout only and leaves ViewModel unset.
+        /// </summary>
+        public ConditioningTransducer()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Constructor from business model data
+        /// </summary>
+        /// <param name="doc"></param>
+        /// <param name="scalars">the scalar value collection object</param>
+        /// <param name="limits"></param>
+        public ConditioningTransducer(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits)
+        {
+            // Assigned before InitializeComponent so the XAML bindings find the view model at
+            // load.
+            this.ViewModel = new TAResourcesXAML.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Returns the base class text unchanged.
+        /// </summary>
+        public override string ToString()
+        {
+            return base.ToString();
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.InstrumentAresG2;
+using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
+using CalroVex.TartUI.AresWPFProcedureViewModels;
+
+namespace CalroVex.TartUI.ARESWPFProcedureViews.Orthogonal
+{
+	/// <summary>
+	/// Interaction logic for OSPFreqSwpView.xaml
+	/// </summary>
+	public partial class OSPFreqSwpView : BaseViewEx
+	{
+		/// <summary>
+		/// Parameterless constructor for the XAML designer; no view model is attached.
+		/// </summary>
+		public OSPFreqSwpView()
+		{
+			InitializeComponent();
+		}
+
+		public OSPFreqSwpView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument)
+		{
+			// ViewModel is set before InitializeComponent so bindings resolve when the XAML loads.
+			ViewModel = new BaseAresOrthogonalViewModel(doc, scalars, limits, instrument);
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// No thumbnail override here, so the summary comes from the base view.
+		/// </summary>
+		public override string ToString() => base.ToString();
+	}
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.InstrumentAresG2;
+using CalroVex.VelroLio.SupportClasses.ViewModels;
+using CalroVex.TartUI.AresWPFProcedureViewModels;
+
+namespace CalroVex.TartUI.ARESWPFProcedureViews.Other
+{
+    /// <summary>
+    /// Interaction logic for OtherTemperatureRampIsoForce.xaml
+    /// </summary>
+    public partial class OtherTemperatureRampIsoForce
+    {
+        #region Constructors
+
+        // to be used at runtime
+        public OtherTemperatureRampIsoForce(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument)
+        {
+            // Shares AresOtherIsoViewModel with OtherTemperatureRampIsoStrain; set before
+            // InitializeComponent so bindings find it.
+            ViewModel = new AresOtherIsoViewModel(doc, scalars, limits, instrument);
+            InitializeComponent();
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// This override adds nothing; the summary text comes entirely from BaseViewEx.
+        /// </summary>
+        public override string ToString()
+        {
+            return base.ToString();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Text;
+using CalroVex.CommonComponents.InstrumentAresG2;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
+using CalroVex.TartUI.AresWPFProcedureViewModels;
+
+namespace CalroVex.TartUI.ARESWPFProcedureViews.Step
+{
+    /// <summary>
+    /// Interaction logic for StepSineStrainView.xaml
+    /// </summary>
+    public partial class StepSineStrainView : BaseViewEx
+    {
+        public StepSineStrainView()
+        {
+          this.InitializeComponent();
+        }
+
+        public StepSineStrainView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument)
+        {
+            // Assigned before InitializeComponent so that bindings see the view model as they are
+            // created.
+            this.ViewModel = new BaseAresStepViewModel(doc, scalars, limits, instrument);
+            this.InitializeComponent();
+        }
+
+        #region Overrides of Object
+        public override string ToString()
+        {
+            return base.ToString();
+        }
+
+        /// <summary>
+        /// Gives the temperature, the controlled variable and the frequency type, joined by ", ".
+        /// </summary>
+        public override string GetThumbnailText()
+        {
+            ThumbBuilder tb = new ThumbBuilder(ViewModel, ", ");
+
+            return new StringBuilder()
+                .Append(tb.FormatScalar("ProcedureTemperature"))
+                .Append(tb.Separator)
+                .Append(tb.ProcedureOscillationControlledVariable)
+                .Append(tb.Separator)
+                .Append(tb.ProcedureFrequencyType).ToString();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,41 @@
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.InstrumentAresG2;
+using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using System.Collections.Generic;
+using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
+
+namespace CalroVex.TartUI.AresWPFProcedureViewModels
+{
+  /// <summary>
+  /// UI for Other Axial procedure
+  /// </summary>
+  internal class AresOtherAxialViewModel : BaseAresProcedureViewModel
+  {
+    /// <summary>
+    /// Axial screen. It offers gap-based termination and equilibrium lists, the same keys as the
+    /// extensional screen.
+    /// </summary>
+    public AresOtherAxialViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument)
+      : base(doc, scalars, limits, instrument)
+    {
+    }
+
+    public IScalarScalarListProperty TerminationVariables
+    {
+      get
+      {
+        return ScalarListScalars["TartProcGapTermVars"];
+      }
+    }
+
+    public IScalarScalarListProperty EquilibriumVariables
+    {
+      get
+      {
+        return ScalarListScalars["TartProcGapEquilVars"];
+      }
+    }
+  }
+}

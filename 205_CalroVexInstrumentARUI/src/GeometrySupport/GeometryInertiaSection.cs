@@ -1,0 +1,6 @@
+namespace CalroVex.InstrumentARUI.GeometrySupport
+{
+    partial class GeometryInertiaSection
+    {
+    }
+}

@@ -1,0 +1,22 @@
+namespace CalroVex.InstrumentARUI.StatusBar
+{
+    using CalroVex.CommonComponents.RheologyGeneral;
+    using CalroVex.Utils;
+
+    internal class ArClockStatusPanel : ClockStatPanel
+    {
+        public ArClockStatusPanel(IStatusBarLabel theLabelIn)
+            : base(theLabelIn)
+        {
+        }
+
+        /// <summary>
+        /// Index 0 in the shared image list, which LoadStatusBarImages fills with the clock icon
+        /// first.
+        /// </summary>
+        protected override int ClockImageId
+        {
+            get { return 0; }
+        }
+    }
+}

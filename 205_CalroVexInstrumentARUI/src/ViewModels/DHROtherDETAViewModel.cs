@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.InstrumentAR;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
+
+namespace CalroVex.InstrumentARUI.ViewModels
+{
+    /// <summary>
+    /// Dielectric step view model, exposing only that step's termination and equilibrium lists from
+    /// the shared bucket.
+    /// </summary>
+    internal class DHROtherDETAViewModel : BaseDHRProcedureViewModel
+    {
+        public DHROtherDETAViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, IInstrumentAr instrument)
+            : base(doc, scalars, limits, instrument)
+        {
+        }
+
+        public IScalarScalarListProperty TerminationVariables { get { return ScalarListScalars["ARProcedureDielectricTerminationVariables"]; } }
+        public IScalarScalarListProperty EquilibriumVariables { get { return ScalarListScalars["ARProcedureDielectricEquilibriumVariables"]; } }
+    }
+}

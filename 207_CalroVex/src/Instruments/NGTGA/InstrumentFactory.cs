@@ -1,0 +1,34 @@
+namespace CalroVex.Instruments.NGTGA
+{
+    using System;
+
+    using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+    using CalroVex.Utils;
+
+    using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
+    /// <summary>
+    /// Factory class for creating instruments of the TGA type.
+    /// </summary>
+    public class InstrumentFactory : InstrumentGeneral.IInstrumentFactory
+    {
+        /// <summary>
+        /// Factory function for creating instruments of the TGA Type
+        /// </summary>
+        /// <param name="instAccess"> Instrument access information.</param>
+        /// <returns>The instrument as instrument interface. The instance is part of the application.</returns>
+        public InstrumentGeneral.IInstrument CreateInstrument(INST_ACCESS instAccess)
+        {
+            // Ordinal, case-sensitive match against the enum name, so only an access record whose
+            // type string is exactly "TGA" is handled here.
+            if (string.CompareOrdinal(InstrumentType.TGA.ToString(), instAccess.type) == 0)
+            {
+                return new ElsaFen.NGTGA.TGAInstrument(instAccess);
+            }
+
+            // Null signals that this factory does not handle the requested type, so callers must
+            // check before use.
+            return null;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using CalroVex.MercuryCommonTestService.Interfaces;
+using CalroVex.MercuryCommonUnitsService;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Xml.Serialization;
+using CalroVex.MercuryCommonTestService.Enums;
+
+namespace CalroVex.MercuryCommonTestService.Model
+{
+    /// <summary>
+    /// A marker for a measurement. It has no parameters and takes no time.
+    /// </summary>
+    public class Measure2Segment : Segment
+    {
+        /// <summary>
+        /// No units are used (Guid.Empty). The name and the summary are both "Measure2".
+        /// </summary>
+        public Measure2Segment(IUnitsService unitsService, IMercuryInstrument instrumentService)
+			: base(SegmentType.Measure2Step, "Measure2", unitsService, Guid.Empty, instrumentService, 196642u, false)
+			{
+				Name = "Measure2";
+			}
+
+        /// <summary>
+        /// With no parameters to map, the instrument segment is held as is.
+        /// </summary>
+        public override IMercurySegment InstrumentItemSegment { get; set; }
+
+        public override string ToString()
+        {
+            if (_backupString == null)
+            {
+                return "Measure2";
+            }
+            return _backupString;
+        }
+
+        protected override TimeSpan EstimatedTime
+        {
+            get
+            {
+                return TimeSpan.Zero;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalroVex.CommonComponents.General
+{
+    /// <summary>
+    /// Scalar Ids for CommonComponents.General.General
+    /// </summary>
+    public sealed class ScalarBucketIdsGeneral
+    {
+    }
+}

@@ -1,0 +1,297 @@
+#region Using Directives
+
+using System;
+using System.Drawing;
+using System.IO;
+using System.Globalization;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.Graph.Properties;
+
+#endregion Using Directives
+
+namespace CalroVex.CommonComponents.Graph.Curves
+{
+    /// <summary>
+    /// 
+    /// Class CurveSettings defines the settings for a single curve
+    /// 
+    /// </summary>
+    public class CurveSettings : IVersionable, IVeryFastSerializable, IComparable
+    {
+        #region Static Members
+
+        /// <summary>
+        /// Shared default instance; it is mutable through its property setters, so changing it
+        /// affects every caller that reads it.
+        /// </summary>
+        public static readonly CurveSettings BlackLine = new CurveSettings(Color.Black, -1, -1, LineSettings.ThinSolid);
+
+        #endregion Static Members
+
+        #region Private Members
+
+        /// <summary>
+        /// Colour is held as a EvsaRio wrapper so it can be written and read by the fast serializer
+        /// alongside the other fields.
+        /// </summary>
+        private EvsaRio _color;
+        private int     _symbolId;
+        private int     _extraSymbolId;
+        private LineSettings _lineStyle;
+        private bool    _isContinuousCurve;
+
+        #endregion Private Members
+
+        #region Constructors
+
+        /// <summary>
+        /// Default is a black thin solid line with no symbols; -1 is the value used here for "no
+        /// symbol".
+        /// </summary>
+        public CurveSettings() : this(Color.Black, -1, -1, LineSettings.ThinSolid, false)
+        {
+        }
+
+        public CurveSettings(Color color, int symbolId, int extraSymbolId, LineSettings lineStyle)
+            : this(color, symbolId, extraSymbolId, lineStyle, false)
+        {
+        }
+
+        public CurveSettings(Color color, int symbolId, int extraSymbolId, LineSettings lineStyle, bool isContinuousCurve)
+        {
+            _color = new EvsaRio(color);
+            _symbolId = symbolId;
+            _extraSymbolId = extraSymbolId;
+            _lineStyle = lineStyle;
+            _isContinuousCurve = isContinuousCurve;
+        }
+
+        /// <summary>
+        /// Copies field by field; the colour is rewrapped in a new EvsaRio so the copy does not
+        /// share the wrapper instance with the source.
+        /// </summary>
+        public CurveSettings(CurveSettings source)
+        {
+            _color = new EvsaRio(source.Color);
+            _symbolId = source.SymbolId;
+            _extraSymbolId = source.ExtraSymbolId;
+            _lineStyle = source.LineStyle;
+            _isContinuousCurve = source.IsContinuousCurve;
+        }
+
+        #endregion Constructors
+
+        #region Constants
+
+        private const Int32 SerializationVersion = 1;
+
+        #endregion // Constants
+
+        #region Public Properties
+
+            public Color Color {
+            get { return _color.Color; }
+            set { _color = new EvsaRio(value); }
+        }
+
+        public int SymbolId {
+            get { return _symbolId; }
+            set { _symbolId = value; }
+        }
+
+        public int ExtraSymbolId {
+            get { return _extraSymbolId; }
+            set { _extraSymbolId = value; }
+        }
+
+        public LineSettings LineStyle {
+            get { return _lineStyle; }
+            set { _lineStyle = value; }
+        }
+
+        public bool IsContinuousCurve {
+            get { return _isContinuousCurve; }
+            set { _isContinuousCurve = value; }
+        }
+
+        #endregion // Public Properties
+
+        #region IVersionable and IVeryFastSerializable methods
+
+        public Byte Version {
+            get { return SerializationVersion; }
+        }
+
+        /// <summary>
+        /// Private method to read the content of the object.
+        /// </summary>
+        /// <param name="reader"></param>
+        /// <param name="log"></param>
+        /// <param name="o"></param>
+        /// <returns>Returns true if object was fast-read successfully.</returns>
+        private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, Object o) {
+            Boolean retVal = true;
+
+            // The result of the colour read is ignored, so a failed colour read does not make this
+            // method return false.
+            _color.FastRead(reader, log, o);
+            SymbolId = reader.ReadInt32();
+            ExtraSymbolId = reader.ReadInt32();
+
+            // Only a failed line style read is reported; the symbol ids are taken as read.
+            if(!_lineStyle.FastRead(reader, log, o)) {
+                retVal = false;
+            }
+
+            return retVal;
+        }
+
+        /// <summary>
+        /// Private method to write the content of the object to the stream.
+        /// </summary>
+        /// <param name="writer"></param>
+        /// <param name="o"></param>
+        private void FastWriteContent(BinaryWriter writer, Object o) {
+            _color.FastWrite(writer , o);
+            writer.Write(_symbolId);
+            writer.Write(_extraSymbolId);
+            _lineStyle.FastWrite(writer, o);
+        }
+
+        /// <summary>
+        /// Type id checked by the read helper against the stream; it must stay unique and
+        /// unchanged, or stored data can no longer be matched to this class.
+        /// </summary>
+        public Int16 ObjectTypeId { get { return 0x220E; } }
+
+        /// <summary>
+        /// Read the object from the Stream
+        /// </summary>
+        /// <param name="reader"></param>
+        /// <param name="log"></param>
+        /// <param name="o"></param>
+        /// <returns>True if all went well, false otherwise</returns>
+        public Boolean FastRead(BinaryReader reader, IFastSerializationLog log, Object o) {
+            FastSerializationReadHelper2 helper = new FastSerializationReadHelper2(
+                ObjectTypeId, // This classes id
+                SerializationVersion, // This classes version
+                reader,
+                log,
+                this);
+
+            Boolean retVal;
+            Byte classOffSet;
+            Int32 contentLength;
+
+            /*
+             * Takes care of the standard part (ObjectTypeId and content length)
+             */
+            retVal = helper.PreRead(out classOffSet, out contentLength);
+
+            /*
+             * Read content
+             */
+            if(retVal) {
+                // PostRead runs only when PreRead succeeded, so a header mismatch leaves the
+                // stream where PreRead left it.
+                retVal = FastReadContent(reader, log, o);
+
+                /*
+                 * Takes care of the standard final part (Update fileposition, log updateposition etc).
+                 */
+                helper.PostRead();
+            }
+
+            return retVal;
+        }
+
+        /// <summary>
+        /// Serialize the object to the stream
+        /// </summary>
+        /// <param name="writer"></param>
+        /// <param name="o"></param>
+        public void FastWrite(BinaryWriter writer, Object o) {
+            FastSerializationWriteHelper2 helper = new FastSerializationWriteHelper2(
+                ObjectTypeId, // This classes id
+                SerializationVersion, // This classes version
+                writer);
+
+            /*
+             * Takes care of the standard first part (ObjectTypeId, version and position in log).
+             */
+            helper.PreWrite();
+
+            /*
+             * Write the content
+             */
+            FastWriteContent(writer, o);
+
+            /*
+             * Takes care of the standard final part (contentlength etc).
+             */
+            helper.PostWrite();
+        }
+
+        #endregion IVersionable and IVeryFastSerializable methods
+
+        #region Object Comparison
+
+        public static bool operator ==(CurveSettings left, CurveSettings right)
+        {
+            // The casts to object avoid calling this operator recursively when checking for null.
+            return (object)left == null ? (object)right == null : left.Equals(right);
+        }
+
+        public static bool operator !=(CurveSettings left, CurveSettings right)
+        {
+            return (object)left == null ? (object)right != null : !left.Equals(right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            CurveSettings other = obj as CurveSettings;
+            if (other != null)
+                return (other.Color == Color) && (other.SymbolId == SymbolId) && (other.ExtraSymbolId == ExtraSymbolId) && (other.LineStyle == LineStyle) && (other.IsContinuousCurve == IsContinuousCurve);
+
+            return false;
+        }
+
+        public override int GetHashCode()
+        {
+            // Uses the reference hash, so two Equals-equal instances can hash differently; hashed
+            // collections will treat them as separate keys.
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// just for debugging purposes, no localization needed 
+        /// </summary>
+        /// <returns></returns>
+        [System.ComponentModel.Localizable(false)]
+        public override String ToString()
+        {
+            return "Color="        + _color.ToString() + "," +
+                   "Symbol="       + _symbolId.ToString(CultureInfo.CurrentCulture) + "," +
+                   "ExtraSymbol="  + _extraSymbolId.ToString(CultureInfo.CurrentCulture) + "," +
+                   "LineStyle="    + _lineStyle.ToString();
+
+
+        }
+
+        /// <summary>
+        /// Returns only 0 (equal) or 1, never a negative value, so this does not give an ordering
+        /// usable for sorting; a null or non-CurveSettings argument throws.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            CurveSettings curves = (CurveSettings)obj;
+            if (curves == this)
+                return 0;
+
+            return 1;
+        }
+
+        #endregion Object Comparison
+    }
+}

@@ -1,0 +1,79 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.Graph.Curves;
+
+namespace CalroVex.CommonComponents.Graph.Curves
+{
+	/// <summary>
+	/// This covers a float access to the Display Cache
+	/// </summary>
+	internal class VisiblePointCounterFloat : VisiblePointCounter
+	{
+		#region VisiblePointCounterFloat
+		/// <summary>
+		/// VisiblePointCounterFloat
+		/// </summary>
+		/// <param name="graphResultsMatrix"></param>
+		/// <param name="xAxis"></param>
+		/// <param name="yAxis"></param>
+		public VisiblePointCounterFloat(
+			GraphResultsMatrix graphResultsMatrix,
+			CurveAxis xAxis,
+			CurveAxis yAxis)
+			: base(graphResultsMatrix, xAxis, yAxis)
+		{
+		}
+		#endregion
+
+		#region CountVisiblePointsInX()
+		/// <summary>
+		/// CountVisiblePointsInX
+		/// </summary>
+		/// <param name="bounds"></param>
+		/// <param name="firstVisiblePoint"></param>
+		/// <param name="lastVisiblePoint"></param>
+		/// <returns></returns>
+		public override int CountVisiblePointsInX(
+			Rectangle bounds,
+			out int firstVisiblePoint,
+			out int lastVisiblePoint)
+		{
+			lastVisiblePoint = -1;
+			firstVisiblePoint = -1;
+			int returnValue = 0;
+			if (this.GraphResultsMatrix != null)
+			{
+				VariableDisplayPosition displayedPositions = this.GraphResultsMatrix.Cache.GetVariableDisplayPosition(
+					this.XAxis,
+					this.YAxis);
+				// Each display point stands for a run of original points, and a visible one adds
+				// the whole run. For example, originals 10 to 14 add 5.
+				for (int i = 0; i < displayedPositions.DisplayPointCount; i++)
+				{
+					PointF positionWithOffsets = displayedPositions[i].PointF;
+					// Only X is tested against the integer bounds, with both edges inclusive, so a
+					// fractional X such as Right + 0.5 is outside.
+					if (positionWithOffsets.X >= bounds.Left && positionWithOffsets.X <= bounds.Right)
+					{
+						if (firstVisiblePoint < 0)
+						{
+							firstVisiblePoint = displayedPositions.GetLastOriginalPointIndex(i);
+						}
+						lastVisiblePoint = displayedPositions.GetLastOriginalPointIndex(i);
+						returnValue += lastVisiblePoint - displayedPositions.GetFirstOriginalPointIndex(i) + 1;
+					}
+				}
+			}
+
+			// With nothing visible or no matrix, the first index falls back to 0, the last stays
+			// -1 and the count is 0.
+			if (firstVisiblePoint < 0)
+				firstVisiblePoint = 0;
+
+			return returnValue;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,195 @@
+namespace CalroVex.CommonComponents.Graph.Legend
+{
+	using System;
+
+	using CalroVex.CommonComponents.General;
+	using CalroVex.CommonComponents.Graph.Curves;
+	using CalroVex.CommonComponents.Graph.Interfaces;
+
+
+	#region --- class ZoneLegendItemHandler : ILegendItemHandler ---
+
+	/// <summary>
+	/// Simple handler class that helps track legend item properties and the overrides used to modify them
+	/// </summary>
+	internal class ZoneLegendItemHandler : ICurveLegendItemHandler
+	{
+		/// <summary>
+		/// Initializes a new instance of the ZoneLegendItemHandler class.
+		/// </summary>
+		/// <param name="resultsMatrix"><see cref="IGraphResultsMatrix"/> involved with this legend</param>
+		/// <param name="mainGraph"><see cref="MainGraph"/> used to draw public curves</param>
+		public ZoneLegendItemHandler(IGraphResultsMatrix resultsMatrix, MainGraph mainGraph)
+		{
+			// check parameter
+			CheckParameter.ForNull(resultsMatrix, "resultsMatrix");
+			// Both arguments are required, because every member relies on the results matrix or
+			// the main graph.
+			CheckParameter.ForNull(mainGraph, "mainGraph");
+
+			ResultsMatrix = resultsMatrix;
+			this.MainGraph = mainGraph;
+		}
+
+		#region +++ properties +++
+
+		#region ++++ IGraphLegend.Interfaces.ILegendItemHandler ++++
+
+		/// <summary>
+		/// Gets or sets <see cref="IGraphResultsMatrix"/> for this legend
+		/// </summary>
+		private IGraphResultsMatrix ResultsMatrix { get; set;}
+
+		/// <summary>
+		/// Gets or sets <see cref="MainGraph"/> overall graph
+		/// </summary>
+		public MainGraph MainGraph { get; private set; }
+
+		/// <summary>
+		/// Gets id of the zone this curve is for.
+		/// <see cref="IGraphCurve.ZoneId"/>.
+		/// </summary>
+		public Guid ZoneId
+		{
+			// Overrides and matching are keyed by zone id, so handlers for the same zone share one
+			// override.
+			get { return ResultsMatrix.ZoneId; }
+		}
+
+		/// <summary>
+		/// A curve must be selected for proper external operation.
+		/// Get focus from main graph by calling <see cref="MainGraph.SelectZone"/>
+		/// </summary>
+		public GraphCurve Curve { get; private set; }
+
+		#endregion ++++ IGraphLegend.Interfaces.ILegendItemHandler ++++
+
+		#region ++++ ISubSelection ++++
+
+		/// <summary>
+		/// Gets whether the zone is selected (ISubSelection)
+		/// </summary>
+		public bool IsSelected
+		{
+			// Selection state is queried from the main graph each time and never cached here.
+			get { return MainGraph.IsZoneSelected(ResultsMatrix); }
+		}
+
+		#endregion ++++ ISubSelection ++++
+
+		#endregion +++ properties +++
+
+		#region +++ methods +++
+
+		#region ++++ ISubSelection ++++
+
+		/// <summary>
+		/// Selects this item as if it were selected with a mouse up in the graph area
+		/// </summary>
+		public void Select()
+		{
+			// Curve stays null until Select is called. The double cast compiles whatever
+			// SelectZone returns, so a different type fails only at run time.
+			Curve = (GraphCurve)(object)MainGraph.SelectZone(ResultsMatrix);
+		}
+
+		#endregion ++++ ISubSelection ++++
+
+		#region ++++ IGraphLegend.Interfaces.ILegendItemHandler ++++
+
+		/// <summary>
+		/// Retreives the override that matches this item from the override collection
+		/// </summary>
+		/// <param name="overrideCollection">Collection of overrides currently in use</param>
+		/// <returns>The override that matches this legend item</returns>
+		/// <exception cref="ArgumentNullException">overrideList is null</exception>
+		public CurveOverride FindCurveOverride(CurveOverrideCollection overrideCollection)
+		{
+			CheckParameter.ForNull(overrideCollection, "overrideCollection");
+			// Looked up by zone id, not by curve, so every curve in the zone shares this override.
+			return overrideCollection.Find(ZoneId);
+		}
+
+		/// <summary>
+		/// Retreives the override that matches this item from the override collection, adding one if needed
+		/// </summary>
+		/// <param name="overrideCollection">Collection of overrides currently in use</param>
+		/// <returns>The override that matches this legend item - a new item will be created and added to the
+		/// override list if needed.</returns>
+		/// <exception cref="ArgumentNullException">overrideList is null</exception>
+		public CurveOverride AddCurveOverride(CurveOverrideCollection overrideCollection)
+		{
+			CheckParameter.ForNull(overrideCollection, "overrideCollection");
+			return overrideCollection.Add(ZoneId);
+		}
+
+		/// <summary>
+		/// Retreives the override that matches this item from the override collection, deleting one if needed
+		/// </summary>
+		/// <param name="overrideCollection">Collection of overrides currently in use</param>
+		/// <exception cref="ArgumentNullException">overrideList is null</exception>
+		public void RemoveCurveOverride(CurveOverrideCollection overrideCollection)
+		{
+			// There is no null check here, unlike Find and Add; a null collection fails on the
+			// call itself.
+			overrideCollection.Remove(ZoneId);
+		}
+
+		/// <summary>
+		/// Replaces an override with a modified version that contains preview and like
+		/// data but does not add a new undo point.
+		/// </summary>
+		/// <param name="overrideCollection">Collection of overrides currently in use</param>
+		/// <param name="curveOverride">New override instance</param>
+		public void ReplaceCurveOverride(CurveOverrideCollection overrideCollection, CurveOverride curveOverride)
+		{
+			overrideCollection.Replace(ZoneId, curveOverride);
+		}
+
+		/// <summary>
+		/// Used to match handlers with this item from an alternative source - for example there might
+		/// be multiple instances of the handler created for each item in a list and this matching method
+		/// can help discover matching pairs.
+		/// </summary>
+		/// <param name="handler">Test item handler against this handler</param>
+		/// <returns>True if matching, else false (ie different curves, files, titles...etc)</returns>
+		public bool IsMatchingItem(ILegendItemHandler handler)
+		{
+			ZoneLegendItemHandler hl = handler as ZoneLegendItemHandler;
+			if (hl != null)
+			{
+				// Matching is by zone id only, so separate handler instances for the same zone
+				// count as equal.
+				return (ZoneId == hl.ZoneId);
+			}
+
+			return false;
+		}
+
+		/// <summary>
+		/// Gets whether this item behaves like a special selection (such as covering the zone used in a
+		/// calibration reference material). Subselections for such items may not
+		/// </summary>
+		public bool IsSpecialCurve
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// Gets a debugging description of this item.
+		/// </summary>
+		/// <returns>A debugging string</returns>
+		[System.ComponentModel.Localizable(false)]
+		public override string ToString()
+		{
+			return "ZoneLegendItemHandler " + ZoneId.ToString();
+		}
+
+		#endregion ++++ IGraphLegend.Interfaces.ILegendItemHandler ++++
+
+		#endregion +++ methods +++
+
+	}
+
+	#endregion --- class ZoneLegendItemHandler : ILegendItemHandler ---
+}

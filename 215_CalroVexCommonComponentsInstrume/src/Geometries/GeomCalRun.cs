@@ -1,0 +1,27 @@
+namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
+{
+    /// <summary>
+    /// Zero means no calibration; the later modes are numbered implicitly.
+    /// </summary>
+    public enum GeomCalMode : int
+    {
+        None = 0,
+        ToolMass,
+        OrientationAngle,
+        GapTempComp,
+    }
+
+    /// <summary>
+    /// Implicit values 0 to 6; keep the order if these are stored.
+    /// </summary>
+    public enum GeomCalState : int
+    {
+        None = 0,
+        Idle,
+        Run,
+        Calibrate,
+        CalWaiting,
+        CalFailed,
+        CalDone,
+    }
+}

@@ -1,0 +1,178 @@
+using CalroVex.AresLink.TartDBWrapper;
+using CalroVex.PublicInterfaces.Utils.Enums;
+
+namespace CalroVex.CommonComponents.InstrumentAresG2
+{
+    /// <summary>
+    /// Enumerated notification type msg semaphore between objects
+    /// 
+    /// Project         : Ares
+    /// 
+    /// File            : ISeq1Semaphore.cs
+    /// 
+    /// Created			: 2007 02
+    /// </summary>
+
+    public enum Seq1Semaphore
+    {
+
+        /// <summary>
+        /// Zero is Idle, so an unset semaphore does nothing.
+        /// </summary>
+        Idle = 0,       // do nothing
+        /// <summary>
+        /// Show wait dialog.
+        /// </summary>
+        WaitStart,    // show wait dialog
+        /// <summary>
+        /// Clear wait dialog.
+        /// </summary>
+        WaitClear,    // clear wait dialog
+
+        /// <summary>
+        /// Creep pretest.
+        /// </summary>
+        CreepPreTest,
+
+        /// <summary>
+        /// Jumps to 10; the entries after it count on from there.
+        /// </summary>
+        ToolExpanT1 = 10,
+        /// <summary>
+        /// 11.
+        /// </summary>
+        ToolExpanT2,
+
+        /// <summary>
+        /// 12, and so on; adding in the middle shifts every later value.
+        /// </summary>
+        ArbyWave,
+
+        /// <summary>
+        /// Data log on.
+        /// </summary>
+        DataLogOn,
+        /// <summary>
+        /// Data log off.
+        /// </summary>
+        DataLogOff,
+        /// <summary>
+        /// Data log pause.
+        /// </summary>
+        DataLogPause,
+        /// <summary>
+        /// Data log on torque.
+        /// </summary>
+        DataLogOnTq,
+        /// <summary>
+        /// Data log on velocity.
+        /// </summary>
+        DataLogOnVel,
+
+        /// <summary>
+        /// RSA magnet temperature.
+        /// </summary>
+        RSAMagTemp1,
+        /// <summary>
+        /// Second RSA magnet temperature step.
+        /// </summary>
+        RSAMagTemp2,
+
+        /// <summary>
+        /// RSA compliance calibration steps.
+        /// </summary>
+        RSACompCal1,
+        /// <summary>
+        /// Second compliance step.
+        /// </summary>
+        RSACompCal2,
+        /// <summary>
+        /// Third compliance step.
+        /// </summary>
+        RSACompCal3,
+
+        // ares engineering support
+
+        CalDateTime,
+
+        // script commitments
+
+        ScriptState,
+        
+        /// <summary>
+        /// Impair cal time.
+        /// </summary>
+        ImpairCalDT,
+
+        /// <summary>
+        /// Motor map cal time.
+        /// </summary>
+        MotorMapCalDT,
+
+        /// <summary>
+        /// OSP inertia cal.
+        /// </summary>
+        OspInertiaCal,
+
+        /// <summary>
+        /// OSP force position.
+        /// </summary>
+        OspForcePos,
+        /// <summary>
+        /// OSP filter cal.
+        /// </summary>
+        OspFilterCal,
+
+        // DMA queries
+
+        DMAFPosCalStepStart,
+
+        /// <summary>
+        /// DMA force position step done.
+        /// </summary>
+        DMAFPosCalStepDone,
+
+        /// <summary>
+        /// DMA force position done.
+        /// </summary>
+        DMAFPosCalDone,
+
+        /// <summary>
+        /// DMA inertia mass done.
+        /// </summary>
+        DMAInertiaMassDone,
+
+        /// <summary>
+        /// DMA inertia phase done.
+        /// </summary>
+        DMAInertiaPhaseDone,
+
+        /// <summary>
+        /// DMA bearing ramp done.
+        /// </summary>
+        DMABearingRampDone,
+
+        /// <summary>
+        /// DMA temperature prompt.
+        /// </summary>
+        DMATempPrompt,
+
+        /// <summary>
+        /// DMA update length.
+        /// </summary>
+        DMAUpdateLength,        
+
+        /// <summary>
+        /// DMA update measured length.
+        /// </summary>
+        DMAUpdateMeasLength,
+
+        /// <summary>
+        /// DMA measure oscillation start.
+        /// </summary>
+        DMAMeasureOscStart,
+
+    };
+
+
+}

@@ -1,0 +1,3 @@
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+}

@@ -1,0 +1,5 @@
+using System.Windows.Forms;
+
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+}
