@@ -45,7 +45,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             _executionService = executionService ?? throw new Exception("argument executionService cannot be null");
             // Starts in the idle state so the view shows an image and text before the first signal
             // status change arrives.
-            StatusImage = new BitmapImage(new Uri("/CalroVex.Thermal.Mercury.MercuryCommonViews;component/Resources/StatusIdle.png", UriKind.RelativeOrAbsolute));
+            StatusImage = new BitmapImage(new Uri("/CalroVex;component/Resources/StatusIdle.png", UriKind.RelativeOrAbsolute));
             StatusText = Resources.Idle;
             SegmentText = Resources.NoSegment;
             _temperatureVariable = AppVariablesHelper.VariablesHandler.GetVariable(VariableConstants.Temperature);
@@ -123,7 +123,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             if (Model.Cortex.InstrumentIsBusy || motionPending)
             {
                 //If the instrument is still acting, set icon to running icon
-                nextStatusImageSource = new Uri("/CalroVex.Thermal.Mercury.MercuryCommonViews;component/Resources/StatusRunning.png", UriKind.RelativeOrAbsolute);
+                nextStatusImageSource = new Uri("/CalroVex;component/Resources/StatusRunning.png", UriKind.RelativeOrAbsolute);
 
                 // Sampler motion while the instrument itself is idle shows as Moving with no
                 // segment, and returns early so the progress mode is not read.
@@ -191,7 +191,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             else
             {
                 //Otherwise, set icon to stopped icon
-                nextStatusImageSource = new Uri("/CalroVex.Thermal.Mercury.MercuryCommonViews;component/Resources/StatusIdle.png", UriKind.RelativeOrAbsolute);
+                nextStatusImageSource = new Uri("/CalroVex;component/Resources/StatusIdle.png", UriKind.RelativeOrAbsolute);
                 SegmentText = Resources.NoSegment;
                 // An idle instrument still reports whether the execution service is reading.
                 StatusText = _executionService.IsReading ? Resources.IdleReading : Resources.Idle;
