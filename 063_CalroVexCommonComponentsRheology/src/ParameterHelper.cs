@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General;
 using CalroVex.Common.General.DataExport;

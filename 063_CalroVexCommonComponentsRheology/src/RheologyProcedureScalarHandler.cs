@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -11,7 +11,7 @@ using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using Microsoft.Win32;
 using CalroVex.Asphalt.Dialogs;
 using CalroVex.Asphalt.Preferences;

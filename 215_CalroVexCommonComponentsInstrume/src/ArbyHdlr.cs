@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
@@ -170,12 +170,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         			}
         			return true;
         		}
-        		catch(Ciloci.Flee.ExpressionCompileException)
+        		catch(Flee.PublicTypes.ExpressionCompileException)
         		{
         			notify.Notify(NotificationLevel.Warning,TartInstrError.ArbyParse);
         			return false;
         		}
-        		catch(Ciloci.Flee.CircularReferenceException)
+        		catch(Flee.CalcEngine.PublicTypes.CircularReferenceException)
         		{
         			notify.Notify(NotificationLevel.Warning,TartInstrError.ArbyParse);
         			return false;

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using Ciloci.Flee;
+using Flee.PublicTypes;
 
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.ISLCode;

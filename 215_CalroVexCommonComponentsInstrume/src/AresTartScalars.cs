@@ -5,7 +5,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
   using System.Text;
   using System.Threading;
 
-  using Ciloci.Flee;
+  using Flee.PublicTypes;
 
   using CalroVex.AresLink.TartDBWrapper;
   using CalroVex.AresLink.Toc09Def;

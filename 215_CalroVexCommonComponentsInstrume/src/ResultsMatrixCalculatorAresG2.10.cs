@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using TartDBWrapper;
 
 using CalroVex.CommonComponents.General;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 

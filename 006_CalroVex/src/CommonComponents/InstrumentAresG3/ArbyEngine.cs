@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.CommonComponents.InstrumentAres;
 using Properties = CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 

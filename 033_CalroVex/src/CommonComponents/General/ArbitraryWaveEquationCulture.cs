@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 
-using Ciloci.Flee;
+using Flee.PublicTypes;
 
 using CalroVex.CommonComponents.General.Properties;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using System.Diagnostics;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;

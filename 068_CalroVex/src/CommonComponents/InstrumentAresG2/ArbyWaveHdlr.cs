@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.CommonComponents.Analysis.CalcCol;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;

@@ -4,7 +4,7 @@ using System.Data.SqlTypes;
 using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler;

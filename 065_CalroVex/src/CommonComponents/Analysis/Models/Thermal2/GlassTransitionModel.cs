@@ -1,4 +1,4 @@
-using Ciloci.Flee;
+using Flee.PublicTypes;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 {

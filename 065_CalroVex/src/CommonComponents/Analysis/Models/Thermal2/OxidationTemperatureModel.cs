@@ -1,5 +1,5 @@
 using CalroVex.CommonComponents.General;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 {

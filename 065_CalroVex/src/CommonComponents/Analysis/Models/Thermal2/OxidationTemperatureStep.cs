@@ -4,7 +4,7 @@ using CalroVex.CommonComponents.MatrixRoutines;
 using CalroVex.CommonComponents.RawData;
 using CalroVex.CommonComponents.UVProcessing;
 using CalroVex.CommonComponents.VariableKeys;
-using Ciloci.Flee;
+using Flee.PublicTypes;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.Model;
 
