@@ -14,7 +14,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 using CalroVex.Common.General;

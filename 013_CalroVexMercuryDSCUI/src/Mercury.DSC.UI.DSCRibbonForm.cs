@@ -7,7 +7,6 @@ namespace CalroVex.Mercury.DSCUI
     using CalroVex.RibbonSupport;
 
     using Divelements.SandRibbon;
-    using Divelements.SandRibbon.Localization;
 
     using Button = Divelements.SandRibbon.Button;
     using Menu = Divelements.SandRibbon.Menu;

@@ -1,6 +1,6 @@
 #region Using directives
 
-using System;using System.Windows.Forms;using System.Collections.Generic;using System.Drawing;using System.Collections.ObjectModel;using System.Reflection;using CalroVex.Utils;using CalroVex.Utils.MainApp;using CalroVex.CommonComponents.General;using CalroVex.CommonComponents.ApplicationSupport;using CalroVex.CommonComponents.Variables;using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;using CalroVex.CommonComponents.FormHelper.ScalarView;
+using System;using System.Windows.Forms;using System.Collections.Generic;using System.Drawing;using System.Collections.ObjectModel;using System.Reflection;using CalroVex.Utils;using static CalroVex.Utils.MainApp;using CalroVex.CommonComponents.General;using CalroVex.CommonComponents.ApplicationSupport;using CalroVex.CommonComponents.Variables;using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;using CalroVex.CommonComponents.FormHelper.ScalarView;
 
 #endregion // Using directives
 

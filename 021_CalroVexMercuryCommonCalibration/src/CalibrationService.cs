@@ -26,7 +26,7 @@ using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.MercuryCommonCalibrationService
 {

@@ -154,7 +154,7 @@ namespace Immutable2
         /// Example: {a:1} with pairs (a,1) gives back the same instance.
         /// </summary>
         public IImmutableDictionary<TKey, TValue> Associate(params object[] keyValuePairs) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             // Entries apply in order, so a key given twice ends with the later value: (a,1),(a,2)
             // leaves a=2.
             transientMap = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
@@ -165,7 +165,7 @@ namespace Immutable2
         }
         
         public IImmutableDictionary<TKey, TValue> Associate(IEnumerable<object> keyValuePairs) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -178,7 +178,7 @@ namespace Immutable2
         /// failed read throws and leaves this dictionary unchanged.
         /// </summary>
         public async ValueTask<IImmutableDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<object> keyValuePairs, CancellationToken cancellationToken) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = await Functions.AssociateKeyValuePairsAsync<TKey, TValue>(keyValuePairs, transientMap, cancellationToken).ConfigureAwait(false);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -187,7 +187,7 @@ namespace Immutable2
         }
         
         public IImmutableDictionary<TKey, TValue> Associate(IEnumerable<AssociativeEntry<TKey, TValue>> associativeEntries) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -196,7 +196,7 @@ namespace Immutable2
         }
         
         public async ValueTask<IImmutableDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<AssociativeEntry<TKey, TValue>> associativeEntries, CancellationToken cancellationToken) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = await Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, transientMap, cancellationToken).ConfigureAwait(false);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -205,7 +205,7 @@ namespace Immutable2
         }
         
         public IImmutableDictionary<TKey, TValue> Associate(IEnumerable<IAssociativeEntry<TKey, TValue>> associativeEntries) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -214,7 +214,7 @@ namespace Immutable2
         }
         
         public async ValueTask<IImmutableDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<IAssociativeEntry<TKey, TValue>> associativeEntries, CancellationToken cancellationToken) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = await Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, transientMap, cancellationToken).ConfigureAwait(false);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -223,7 +223,7 @@ namespace Immutable2
         }
         
         public IImmutableDictionary<TKey, TValue> Associate(params AssociativeEntry<TKey, TValue>[] associativeEntries) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -232,7 +232,7 @@ namespace Immutable2
         }
         
         public IImmutableDictionary<TKey, TValue> Associate(params IAssociativeEntry<TKey, TValue>[] associativeEntries) {
-            ITransientAssociative transientMap = (ITransientAssociative)((IEditableCollection)m_map).asTransient();
+            ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
@@ -312,7 +312,7 @@ namespace Immutable2
         /// quietly, and the value comparison returns this if nothing was removed.
         /// </summary>
         public IImmutableDictionary<TKey, TValue> Disassociate(IEnumerable<TKey> keys) {
-            ITransientMap transientMap = (ITransientMap)((IEditableCollection)m_map).asTransient();
+            ITransientMap transientMap = (ITransientMap)((clojure.lang.IEditableCollection)m_map).asTransient();
             foreach (TKey key in keys)
                 transientMap = transientMap.without(key);
             IPersistentMap newMap = transientMap.persistent();
@@ -326,7 +326,7 @@ namespace Immutable2
         /// The await using disposes the enumerator even when MoveNextAsync throws.
         /// </summary>
         public async ValueTask<IImmutableDictionary<TKey, TValue>> DisassociateAsync(IAsyncEnumerable<TKey> keys, CancellationToken cancellationToken) {
-            ITransientMap map = (ITransientMap)((IEditableCollection)m_map).asTransient();
+            ITransientMap map = (ITransientMap)((clojure.lang.IEditableCollection)m_map).asTransient();
             var enumerator = keys.GetAsyncEnumerator(cancellationToken);
             await using (enumerator.ConfigureAwait(false))
                 while (await enumerator.MoveNextAsync().ConfigureAwait(false))
@@ -360,7 +360,7 @@ namespace Immutable2
             => ((IDisassociativeStronglyTyped<TKey, IImmutableDictionary<TKey, TValue>>)this).DisassociateAsync(fields.Select(k => (TKey)k.KeyInstance), cancellationToken);
         
         public IImmutableDictionary<TKey, TValue> Disassociate(params TKey[] keys) {
-            ITransientMap transientMap = (ITransientMap)((IEditableCollection)m_map).asTransient();
+            ITransientMap transientMap = (ITransientMap)((clojure.lang.IEditableCollection)m_map).asTransient();
             for (int i = 0, iMax = keys.Length; i < iMax; ++i)
                 transientMap = transientMap.without(keys[i]);
             IPersistentMap newMap = transientMap.persistent();
@@ -374,7 +374,7 @@ namespace Immutable2
         /// just not found and nothing is removed.
         /// </summary>
         public IImmutableDictionary<TKey, TValue> Disassociate(params IField[] fields) {
-            ITransientMap transientMap = (ITransientMap)((IEditableCollection)m_map).asTransient();
+            ITransientMap transientMap = (ITransientMap)((clojure.lang.IEditableCollection)m_map).asTransient();
             for (int i = 0, iMax = fields.Length; i < iMax; ++i)
                 transientMap = transientMap.without(fields[i].KeyInstance);
             IPersistentMap newMap = transientMap.persistent();
@@ -384,7 +384,7 @@ namespace Immutable2
         }
 
         public IImmutableDictionary<TKey, TValue> Disassociate<TValueOther>(params IField<TValueOther>[] fields) {
-            ITransientMap transientMap = (ITransientMap)((IEditableCollection)m_map).asTransient();
+            ITransientMap transientMap = (ITransientMap)((clojure.lang.IEditableCollection)m_map).asTransient();
             for (int i = 0, iMax = fields.Length; i < iMax; ++i)
                 transientMap = transientMap.without(fields[i].KeyInstance);
             IPersistentMap newMap = transientMap.persistent();
@@ -394,7 +394,7 @@ namespace Immutable2
         }
         
         public IImmutableDictionary<TKey, TValue> Disassociate<TValueOther>(params Field<TValueOther>[] fields) {
-            ITransientMap transientMap = (ITransientMap)((IEditableCollection)m_map).asTransient();
+            ITransientMap transientMap = (ITransientMap)((clojure.lang.IEditableCollection)m_map).asTransient();
             for (int i = 0, iMax = fields.Length; i < iMax; ++i)
                 transientMap = transientMap.without(fields[i].KeyInstance);
             IPersistentMap newMap = transientMap.persistent();
@@ -560,7 +560,7 @@ namespace Immutable2
         /// which stays unchanged after CreatePersistentCollection.
         /// </summary>
         public ITransientDictionary<TKey, TValue> CreateTransientCollection()
-            => new TransientDictionary<TKey, TValue>((ITransientMap)((IEditableCollection)m_map).asTransient());
+            => new TransientDictionary<TKey, TValue>((ITransientMap)((clojure.lang.IEditableCollection)m_map).asTransient());
         
         ITransientCollection IEditableCollection.CreateTransientCollection()
             => CreateTransientCollection();

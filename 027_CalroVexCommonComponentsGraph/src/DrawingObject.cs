@@ -16,7 +16,6 @@ using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.Graph.PropertyHandling;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.TAUtils;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
 

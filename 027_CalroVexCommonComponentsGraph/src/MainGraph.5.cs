@@ -28,7 +28,7 @@ using CalroVex.CommonComponents.Graph.Other;
 using CalroVex.CommonComponents.Graph.Printing;
 using CalroVex.CommonComponents.Graph.Selection;
 using CalroVex.CommonComponents.Graph.Text;
-using CalroVex.CommonComponents.GraphAxisConvert;
+using CalroVex.Common.GraphAxisConvert;
 
 namespace CalroVex.CommonComponents.Graph
 {

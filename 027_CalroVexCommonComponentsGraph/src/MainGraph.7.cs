@@ -7,7 +7,6 @@ using System.Drawing;
 using Divelements.SandRibbon;
 using System.Reflection;
 using System.Drawing.Drawing2D;
-using Divelements.SandRibbon.ColorPicker;
 using CalroVex.Graph;
 using CalroVex.CommonComponents.Graph.Axis;
 using ResultsFileMigration;
@@ -21,7 +20,7 @@ using CalroVex.CommonComponents.Graph.Text;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.FileFormats;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.RibbonSupport.SandRibbon;
 using System.Drawing.Printing;
 using CalroVex.Utils;
@@ -34,7 +33,6 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.Graph;
 using CalroVex.Common.ResultsHandler;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.PublicInterfaces.RibbonContents;
 
 #endregion
 

@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.Graph.Graphics;
 using CalroVex.CommonComponents.Graph.Other;
 using CalroVex.CommonComponents.Graph.Text;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Common.RibbonSupport.Utility;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -6,7 +6,7 @@ using System.Linq;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables.Converters;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using MsgLog = CalroVex.Utils.MainAppNotify;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

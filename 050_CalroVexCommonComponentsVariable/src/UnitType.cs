@@ -13,6 +13,7 @@ using System.Xml.XPath;
 using Immutable2;
 using CalroVex.CommonComponents.General;
 using static CalroVex.CommonComponents.General.DoubleFormatter;
+using DoubleFormat = CalroVex.CommonComponents.General.DoubleFormatter.DoubleFormat;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables.Converters;
 using CalroVex.Common.LegacyTriFileFormat;

@@ -21,7 +21,7 @@ namespace CalroVex.CommonComponents.Variables
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.Common.Variables;
     using CalroVex.Utils;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
     using Immutable2;
 
     #endregion // Using Directives

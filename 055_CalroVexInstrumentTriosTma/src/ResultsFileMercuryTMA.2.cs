@@ -5,7 +5,7 @@ using System.Linq;
 using CalroVex.CommonComponents.GeneralUtils;
 using CalroVex.CommonComponents.Wrapper;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.ThermalCommon;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX;
 using CalroVex.ThermalResources.Properties;

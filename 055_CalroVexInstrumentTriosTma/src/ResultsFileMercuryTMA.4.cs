@@ -9,7 +9,7 @@ using CalroVex.Mercury.General;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.Tma.Model.InstrumentService.InstrumentMercuryTma.ResultsFile;
 using CalroVex.Thermal.Mercury.Tma.Model.TestService.TmaTestService;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.InstrumentMercuryTypesTma;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.Common.DataExportSchema;

@@ -15,7 +15,7 @@ using CalroVex.Utils;
 using CalroVex.DataExportSchema;
 
 using Immutable2;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.General;
 using CalroVex.Mercury.General;
 using CalroVex.Common.MercuryDeviceSupport;

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentTriosTma
      using CalroVex.ThermalResources.Properties;
     using CalroVex.TmaTestService;
     using CalroVex.VelroLio.SupportClasses.Validators;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     /// <summary>
     /// Print Helper Class for the TMA Products.

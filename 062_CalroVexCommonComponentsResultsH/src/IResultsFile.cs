@@ -8,6 +8,13 @@ using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {
+    /// <summary>
+    /// Full results file contract, made by joining the main part and the extended part.
+    /// </summary>
+    public interface IResultsFile : IResultsFileMain, IResultsFileEx
+    {
+    }
+
     [ComVisible(false)]
     public static class ResultsColumnFlagsSections
     {

@@ -11,7 +11,6 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.EntityId;

@@ -10,7 +10,7 @@ using TANotificationCenter;
 using CalroVex.CommonComponents;
 using CalroVex.CommonComponents.TriosScripting;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.PyThunk;
 
 namespace Trios

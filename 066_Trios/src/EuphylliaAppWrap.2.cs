@@ -30,8 +30,6 @@ using CalroVex.CommonComponents.DataMining.AnalysisModels;
 using TriosPythonScripting;
 using CalroVex.Common.TriosScripting.Panel;
 using ActiproSoftware.UIStudio.Dock;
-using ActiproSoftware.UIStudio.Dock.Net20;
-using ActiproSoftware.UIStudio.Gallery;
 using Trios.DocumentManagers;
 using CalroVex.Common.BatchProcessing;
 using CalroVex.CommonComponents.TriosPythonScripting;

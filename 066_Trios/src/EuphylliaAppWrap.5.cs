@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 using System.Security.Principal;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.ToolWindows;
 using ActiproSoftware.UIStudio.Dock;
 using CalroVex.CommonComponents.AdvancedSampleExchanger;
@@ -43,7 +43,6 @@ using CalroVex.CommonComponents.IdleTaskScheduling;
 using Trios.LimsExport;
 
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.CommonComponents.TAUtils.VisualMethodBuilder;
 using CalroVex.Common.PublicInterfaces.Licensing.Guardian;
 using CalroVex.Common.PublicInterfaces.RestApi;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;

@@ -19,7 +19,6 @@ using Trios.CompanyInfo;
 using Trios.Dialogs;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.RibbonSupport;
 using CalroVex.RibbonSupport;
 using CalroVex.CommonComponents.TriosScripting;
 using Trios.DocTabs;

@@ -15,9 +15,7 @@ using Infragistics.Win.UltraWinGrid;
 
 using Divelements.SandRibbon;
 
-using ActiproSoftware.Shared;
 using ActiproSoftware.UIStudio.Dock;
-using ActiproSoftware.UIStudio.Dock.Serialization;
 
 using CalroVex.Analysis;
 using CalroVex.ApplicationSupport;
@@ -84,7 +82,6 @@ using DocumentManagerResources = Trios.DocumentManagers.DocumentManagerResources
 using FileFilters = Trios.Includes.FileFilters;
 using Trios.MenuCmd;
 using Trios.TriosWindows;
-using Divelements.SandRibbon.Renderers;
 
 using CalroVex.Variables.Services;
 using CalroVex.Common.RenmeDor.Reflection;
@@ -607,7 +604,7 @@ namespace Trios
                         }
 
                         currentChunk.Items.Add(userButton);
-                        (_theForm.Ribbon as Ribbon).SelectedTab = _theForm.UserScriptButtonTab;
+                        (_theForm.Ribbon as Divelements.SandRibbon.Ribbon).SelectedTab = _theForm.UserScriptButtonTab;
                         // The settings are saved immediately after each button is added, so the
                         // button persists even if the application exits abnormally.
                         WriteScriptRibbonSettings();
@@ -824,7 +821,7 @@ namespace Trios
         /// </summary>
         public void SetFocusToRibbon()
         {
-            var ribbon = Ribbon as Ribbon;
+            var ribbon = Ribbon as Divelements.SandRibbon.Ribbon;
             if (ribbon != null)
             {
                 if (ribbon.InvokeRequired)

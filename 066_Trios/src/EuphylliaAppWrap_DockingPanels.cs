@@ -8,7 +8,6 @@ namespace Trios
    using CalroVex.Utils.Scripting;
 
    using ActiproSoftware.UIStudio.Dock;
-   using heading = CalroVex.RibbonSupport.CommandHeading;
    using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
    using Trios.ToolWindows;
 

@@ -14,7 +14,7 @@ using Trios.Selririx.ModalDialogDefaultResult;
 using CalroVex.Common.Graph;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.Guardian;
 using CalroVex.Common.GuardianUI;
 using CalroVex.Common.PublicInterfaces.Guardian;

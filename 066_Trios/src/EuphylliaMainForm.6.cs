@@ -8,7 +8,6 @@ using Eu=CalroVex;
 using CalroVex.RibbonSupport;
 using Trios.Analysis.AnalysisUIManager;
 using Divelements.SandRibbon;
-using Divelements.SandRibbon.ColorPicker;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using ComboBox = Divelements.SandRibbon.ComboBox;
 using MenuItem = Divelements.SandRibbon.MenuItem;

@@ -25,7 +25,7 @@ namespace Trios
 		/// <summary>
 		/// Set in OnShown; stays null when the form hosts no Ribbon, and then nothing is hooked.
 		/// </summary>
-		private Ribbon _ribbon;
+		private Divelements.SandRibbon.Ribbon _ribbon;
 		private PropertyInfo _rootWidgetProp;
 		private PropertyInfo _titleBoundsProp;
 		private ParentWidgetBase _rootWidget;
@@ -44,7 +44,7 @@ namespace Trios
 			base.OnShown(e);
 
 			// Get the first occurrency of type "Ribbon" inside the controls hosted by this RibbonForm
-			_ribbon = (Ribbon)this.Controls.OfType<Ribbon>().FirstOrDefault();
+			_ribbon = (Divelements.SandRibbon.Ribbon)this.Controls.OfType<Divelements.SandRibbon.Ribbon>().FirstOrDefault();
 
 			if (_ribbon == null)
 				return;

@@ -34,7 +34,7 @@ namespace Trios {
 		/// <param name="ribbonIn">The ribbon in.</param>
 		/// <param name="statBarIn">The stat bar in.</param>
 		/// <param name="clickHandlerIn">The click handler in.</param>
-		public InstrumentUIHelper(Ribbon ribbonIn, StatusBar statBarIn, EventHandler clickHandlerIn)
+		public InstrumentUIHelper(Divelements.SandRibbon.Ribbon ribbonIn, Divelements.SandRibbon.StatusBar statBarIn, EventHandler clickHandlerIn)
 		{
 			_ribbon1 = ribbonIn;
 		}

@@ -2,6 +2,7 @@ using System;
 
 using CalroVex.Common.PublicInterfaces.Mercury;
 using CalroVex.Common.PublicInterfaces.Utils;
+using Enums = CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 namespace CalroVex.NotificationService
 {

@@ -24,8 +24,6 @@ using CalroVex.Thermal.Common.ThermalCommon.AutoPilot;
 using CalroVex.Thermal.Mercury.InstrumentSupport.Calibration;
 using System.IO;
 using System.Threading.Tasks;
-using TANotificationCenter.Events;
-using TANotificationCenter.Enums;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using System.Collections.Concurrent;
 using CalroVex.Utils.DataRecording;

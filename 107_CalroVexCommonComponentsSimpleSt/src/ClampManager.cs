@@ -1,4 +1,4 @@
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using System.Diagnostics;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;

@@ -21,7 +21,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -11,7 +11,7 @@ using Infragistics.Win.UltraWinGrid;
 
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.XmlRpc.BaseInterface;
 
 #endregion using directives

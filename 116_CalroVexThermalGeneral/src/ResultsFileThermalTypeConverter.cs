@@ -11,6 +11,8 @@ using CalroVex.ThermalResources;
 using CalroVex.Utils;
 using CalroVex.ThermalGeneral;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.ThermalGeneral
 {
   /// <summary>

@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;

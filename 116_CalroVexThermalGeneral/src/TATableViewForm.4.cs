@@ -6,6 +6,8 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
+using Appearance = Infragistics.Win.Appearance;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using System.Drawing;
 
 using CalroVex.Utils;

@@ -10,6 +10,7 @@ using CalroVex.XmlRpc.BaseInterface;
 using DragDropEffects = System.Windows.Forms.DragDropEffects;
 using ItemDragEventArgs = System.Windows.Forms.ItemDragEventArgs;
 using ListViewItem = System.Windows.Forms.ListViewItem;
+using ColumnHeader = System.Windows.Forms.ColumnHeader;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommonUI;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -29,7 +29,7 @@ using CalroVex.Common.AliasService;
 using CalroVex.Thermal.Common.ThermalCommon.Alias;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.RenmeDor;
-using TheApp = CalroVex.Utils.MainApp.App;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.ThermalGeneral
 {
@@ -649,7 +649,7 @@ namespace CalroVex.ThermalGeneral
                 if ((string.Compare(dataSetName, "ResumeButton", StringComparison.OrdinalIgnoreCase) == 0)
                     && (tempDataSet.value == 1) && (programType == "InitialTemperature"))
                 {
-                    TAMessageBox.Show(TheApp.MainForm, ThermalResources.StatusChangeResumeTitle,
+                    TAMessageBox.Show(App.MainForm, ThermalResources.StatusChangeResumeTitle,
                         ThermalResources.StatusChangeResumeMessage, MessageBoxIcon.Warning);
                     this.RunTest(null);
                 }
@@ -659,7 +659,7 @@ namespace CalroVex.ThermalGeneral
                 {
                     CloseConnection();
                     Startup.InstOffline = true;
-                    TAMessageBox.Show(TheApp.MainForm, ThermalResources.StatusChangeFirmwareUpgradeTitle,
+                    TAMessageBox.Show(App.MainForm, ThermalResources.StatusChangeFirmwareUpgradeTitle,
                         ThermalResources.StatusChangeFirmwareUpgradeText, MessageBoxIcon.Stop);
                 }
                 else
@@ -697,7 +697,7 @@ namespace CalroVex.ThermalGeneral
                     // allowed to calibrate.
                     ownsPane = 
                         this.IsOnline &&
-                        TheApp.Guardian.CurrentUser.IsEnabled(CalroVex.Common.PublicInterfaces.Guardian.SettingConstants.CalibrateInstrumentSetting);
+                        App.Guardian.CurrentUser.IsEnabled(CalroVex.Common.PublicInterfaces.Guardian.SettingConstants.CalibrateInstrumentSetting);
                     break;
                 case "History":
                     // The first IsOnline check must be true for the pane to show, so the later
@@ -712,7 +712,7 @@ namespace CalroVex.ThermalGeneral
                     // IDiagnosticsProvider and the user level is factory or lower.
                     ownsPane = 
                         this is IDiagnosticsProvider &&
-                        TheApp.UserLevel <= UserLevels.factory;
+                        App.UserLevel <= UserLevels.factory;
                     break;
                 case "Script":
                     ownsPane = false;

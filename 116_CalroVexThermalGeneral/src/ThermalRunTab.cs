@@ -11,7 +11,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.PropertyHandling;
 using CalroVex.Utils.UndoRedo;
 using CalroVex.XmlRpc.BaseInterface;

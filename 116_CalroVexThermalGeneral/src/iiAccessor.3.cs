@@ -14,7 +14,7 @@ using CalroVex.ThermalResources.Properties;
 
 using CalroVex.UIComponents;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.XmlRpc.BaseInterface;
 using System.ComponentModel;
 

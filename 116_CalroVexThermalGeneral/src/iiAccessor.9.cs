@@ -28,7 +28,7 @@ using CalroVex.ThermalGeneral.Sequence;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 
 #pragma warning disable 1591

@@ -18,7 +18,7 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils.General;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.MercuryDSCTestService
 {

@@ -24,7 +24,7 @@ using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Utils.General;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using FilterType = CalroVex.MercuryCommonTestService.Model.Enums.FilterType;
 
 using CalroVex.Thermal.Mercury.InstrumentSupport;

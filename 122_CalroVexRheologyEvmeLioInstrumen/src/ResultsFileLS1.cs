@@ -14,7 +14,7 @@ using Common.CachedDataGraph.GraphDataProvider;
 using Common.ExtensionMethods;
 using Common.General.DataExport;
 using Common.PublicInterfaces;
-using Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using Common.TAUtils;
 
 using CommonComponents.Analysis;

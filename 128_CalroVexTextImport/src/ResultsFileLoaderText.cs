@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.TextImport.Properties;
 using IResultsFile = CalroVex.CommonComponents.ResultsHandler.IResultsFile;
 using ResultsFile = CalroVex.CommonComponents.ResultsHandler.ResultsFile;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.TextImport
 {

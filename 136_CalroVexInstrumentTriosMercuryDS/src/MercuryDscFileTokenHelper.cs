@@ -4,7 +4,7 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Thermal.Common;
 using CalroVex.Mercury.General;
 using CalroVex.ThermalResources.Properties;

@@ -19,7 +19,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.TriOutput;
 using static CalroVex.Common.RenmeDor.UnitConstants;
 using SaturatedAbsolutePresureReference = CalroVex.Utils.TriOutput.SaturatedAbsolutePresureReference;

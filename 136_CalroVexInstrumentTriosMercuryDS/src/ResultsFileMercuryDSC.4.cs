@@ -15,7 +15,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using DataExportSchema = CalroVex.Common.DataExportSchema;
 using LocalizedEnums = CalroVex.Thermal.Mercury.InstrumentSupport.LocalizedEnums;
 

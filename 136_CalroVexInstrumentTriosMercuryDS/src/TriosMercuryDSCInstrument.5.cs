@@ -14,7 +14,7 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

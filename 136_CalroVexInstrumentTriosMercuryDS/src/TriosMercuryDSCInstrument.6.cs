@@ -16,7 +16,7 @@ using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

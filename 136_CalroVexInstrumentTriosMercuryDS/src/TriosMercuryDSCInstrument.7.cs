@@ -12,7 +12,7 @@ using CalroVex.Structure.TaData32;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.Definition;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.Threading;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
 using System.IO;

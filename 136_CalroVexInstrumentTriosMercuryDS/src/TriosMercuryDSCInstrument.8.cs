@@ -8,7 +8,7 @@ using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.InstrumentMercury;

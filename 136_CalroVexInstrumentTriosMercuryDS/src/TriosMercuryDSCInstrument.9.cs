@@ -16,7 +16,7 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

@@ -5,7 +5,7 @@ using System.IO;
 using System.Net;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.AresLink.TartDBWrapper
 {

@@ -4,6 +4,8 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode.CompOp;
 using CalroVex.ISLCode.ISLRecords;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.Vmb.ToolFactory
 {
     /// <summary>

@@ -11,7 +11,7 @@ using CalroVex.Mercury.General;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.MercuryDeviceSupport;
 
 namespace CalroVex.InstrumentTriosMercurySDT

@@ -41,7 +41,7 @@ using CalroVex.Thermal.MercuryCommonModel.MethodRunner;
 using CalroVex.Thermal.MercuryCommonModel.MethodRunner.RuntimeAnalysis;
 using CalroVex.TriFileFormat;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.ResourceHandling;
 using TestDataCenter.General;
 using TestDataCenter.ResultsTypes;

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
     using CalroVex.Thermal.Mercury.InstrumentSupport;
     using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
     using CalroVex.Utils;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     public partial class TriosMercurySdtInstrument : TriosMercuryCommonInstrument, IToolWindowProvider, IInstrumentDataImportSupport, IDataSupportsIntelligentAnalysis
     {

@@ -25,7 +25,7 @@ using CalroVex.MvvmApp.ModelCommon;
 using CalroVex.Python;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalPublicInterfaces.Analysis.AnalysisOptions;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.InstrumentTriosMercurySDT.SdtQueue;
 using CalroVex.Common.PublicInterfaces.RestApi;
 using Sc = CalroVex.InstrumentMercurySdt.SegmentsService.ISdtSegmentsAndConditionsService;

@@ -16,7 +16,7 @@ using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.NotifyCtrl;
 
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 

@@ -2,7 +2,7 @@ namespace CalroVex.CommonComponents.UI;
 using System;
 using System.Windows.Forms;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 /// <summary>
 /// Summary description for NotificationDialog.

@@ -550,12 +550,12 @@ namespace CalroVex.Common.GuardianUI
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GuardianPanel));
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
-            this.optionsBorderBox1 = new CalroVex.Common.GuardianUI.OptionsBorderBox();
+            this.optionsBorderBox1 = new CalroVex.Utils.OptionsBorderBox();
             this.strictEnforceCheckbox = new System.Windows.Forms.CheckBox();
             this.resultsLogActiveCheckBox = new System.Windows.Forms.CheckBox();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.deleteUserContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.optionsBorderBox3 = new CalroVex.Common.GuardianUI.OptionsBorderBox();
+            this.optionsBorderBox3 = new CalroVex.Utils.OptionsBorderBox();
             this.insertLevelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.removeLevelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.moveUpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -570,7 +570,7 @@ namespace CalroVex.Common.GuardianUI
             this.fileVersioningCheckBox = new System.Windows.Forms.CheckBox();
             this.forcePasswordCheckbox = new System.Windows.Forms.CheckBox();
             this.forceCommentsResultLogCheckbox = new System.Windows.Forms.CheckBox();
-            this.optionsBorderBox4 = new CalroVex.Common.GuardianUI.OptionsBorderBox();
+            this.optionsBorderBox4 = new CalroVex.Utils.OptionsBorderBox();
             this.flowLayoutPanel3 = new System.Windows.Forms.FlowLayoutPanel();
             this.exportButton = new System.Windows.Forms.Button();
             this.importButton = new System.Windows.Forms.Button();

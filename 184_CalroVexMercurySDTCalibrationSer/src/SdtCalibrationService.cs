@@ -22,7 +22,7 @@ using CalroVex.Thermal.Mercury.Sdt.Model.CalibrationService.MercurySDTCalibratio
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.MercurySDTCalibrationService
 {

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;

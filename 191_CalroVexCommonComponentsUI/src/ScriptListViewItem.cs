@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 
 namespace CalroVex.CommonComponents.UI

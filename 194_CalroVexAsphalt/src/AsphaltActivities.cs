@@ -20,7 +20,7 @@ namespace CalroVex.Asphalt
     using QuadaRio.API;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
     using Utils;
-    using Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
     using Utils.Prefs;
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace CalroVex.Asphalt
 {
     using CalroVex.CommonComponents.RheologyGeneral.Extensions;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using CalroVex.CommonComponents.TAUtils.AppDomains;
 
     public class AsphaltLimits : LimitsPool
     {

@@ -18,6 +18,8 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentVTI;
 using CalroVex.CommonComponents.ResultsHandler.TARheologyResults;
 using CalroVex.Utils;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.Asphalt
 {
 	public class AsphaltResultsDoc : ResultsDocBase

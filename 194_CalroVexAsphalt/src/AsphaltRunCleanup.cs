@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.InstrumentARComms;
 using CalroVex.Asphalt.Properties;
 using CalroVex.Misc.CustomControls.DynamicRangerControl;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 
 namespace CalroVex.Asphalt

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Asphalt
 {

@@ -5,7 +5,7 @@ namespace CalroVex.Asphalt
 	using System.Windows.Forms;
 	using CalroVex.CommonComponents.ApplicationSupport;
 	using CalroVex.CommonComponents.General;
-	using CalroVex.CommonComponents.General.DoubleFormatter;
+	using static CalroVex.CommonComponents.General.DoubleFormatter;
 	using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 	using CalroVex.CommonComponents.Variables;
 	using CalroVex.Utils;

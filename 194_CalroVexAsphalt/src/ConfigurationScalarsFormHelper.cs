@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using System.Windows.Forms;
 
 namespace CalroVex.Asphalt

@@ -16,7 +16,7 @@ namespace CalroVex.Asphalt {
     using CalroVex.CommonComponents.ApplicationSupport.Instrument;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.Utils;
-       using CalroVex.Utils.MainApp;
+       using static CalroVex.Utils.MainApp;
     using CalroVex.Common.General.ModalDialogSentinel;
     using CalroVex.CommonComponents.General;
     using CalroVex.Common.PublicInterfaces.Utils.Enums;

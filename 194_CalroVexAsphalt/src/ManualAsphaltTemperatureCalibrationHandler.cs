@@ -15,7 +15,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTemperatureCalibrationHandlerBase, IYesNoHandler
 {

@@ -5,7 +5,7 @@ namespace AsphaltAdd
   using CalroVex.InstrumentARUI.ControlPanels;
   using CalroVex.InstrumentARUI.Panels;
   using CalroVex.CommonComponents.InstrumentAR;
-  using CalroVex.Utils.MainApp;
+  using static CalroVex.Utils.MainApp;
   using CalroVex.Utils;
   using Properties = CalroVex.Rheology.AR.FastTrackResources.Properties;
 

@@ -3,7 +3,7 @@ namespace AsphaltAdd
   using CalroVex.CommonComponents.InstrumentAR;
   using CalroVex.InstrumentARUI.ControlPanels;
   using CalroVex.InstrumentARUI.Panels;
-  using CalroVex.Utils.MainApp;
+  using static CalroVex.Utils.MainApp;
   using CalroVex.Utils;
 
   /// <summary>

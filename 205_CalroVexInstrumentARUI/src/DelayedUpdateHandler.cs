@@ -2,7 +2,7 @@ namespace CalroVex.InstrumentARUI
 {
     using System;
     using CalroVex.CommonComponents.Graph;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     /// <summary>
     /// Redraws a graph on the idle scheduler at DelayTime-second intervals. The interval grows when

@@ -14,7 +14,7 @@ using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTga.Nodes;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.Common.PublicInterfaces.PrismUtility;

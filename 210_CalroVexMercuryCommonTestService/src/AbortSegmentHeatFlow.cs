@@ -78,7 +78,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                              double value, double minValue, double maxValue, string separator,
                              double value2, double minValue2, double maxValue2, string separator2,
                              double value3, double minValue3, double maxValue3)
-            : base(Enums.SegmentType.Abort, Resources.Abort, unitsService, instrumentService,
+            : base(MercuryCommonTestService.Enums.SegmentType.Abort, Resources.Abort, unitsService, instrumentService,
                 uint.Parse("30016", NumberStyles.HexNumber), false,
                 VariableConstants.PanNumber, value, minValue, maxValue, separator,
                 VariableConstants.PanNumber, value2, minValue2, maxValue2, System.Guid.Empty,

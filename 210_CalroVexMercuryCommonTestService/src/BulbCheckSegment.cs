@@ -41,7 +41,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 // While running, returns what is left of the fixed 10 s. For example, 4 s after
                 // StartTime it returns 6 s, and past 10 s the result goes below zero.
-                if (Status == Enums.SegmentStatus.Running)
+                if (Status == MercuryCommonTestService.Enums.SegmentStatus.Running)
                 {
                     return TimeSpan.FromSeconds(10) - (DateTime.Now - StartTime);
                 }

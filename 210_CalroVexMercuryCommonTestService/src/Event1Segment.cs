@@ -17,7 +17,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         #region Constructor
         public Event1Segment(IUnitsService unitsService, IMercuryInstrument instrumentService)
-            : base(Enums.SegmentType.Event1, Resources.Event1, unitsService, instrumentService,
+            : base(MercuryCommonTestService.Enums.SegmentType.Event1, Resources.Event1, unitsService, instrumentService,
                 uint.Parse("30014", System.Globalization.NumberStyles.HexNumber), false,
                 VariableConstants.YesNo, 0.0, 0.0, 1.0)
         {

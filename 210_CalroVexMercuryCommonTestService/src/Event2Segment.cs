@@ -17,7 +17,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         #region Constructor
         public Event2Segment(IUnitsService unitsService, IMercuryInstrument instrumentService)
-            : base(Enums.SegmentType.Event2, Resources.Event2, unitsService, instrumentService,
+            : base(MercuryCommonTestService.Enums.SegmentType.Event2, Resources.Event2, unitsService, instrumentService,
                 uint.Parse("30015", System.Globalization.NumberStyles.HexNumber), false,
                 VariableConstants.YesNo, 0.0, 0.0, 1.0)
         {

@@ -130,7 +130,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             get
             {
                 //when the segment is pending, estimated time = amount of temp delta/50C per min + 5 mins stabilization
-                if (Status == Enums.SegmentStatus.Pending)
+                if (Status == MercuryCommonTestService.Enums.SegmentStatus.Pending)
                 {
                     // Example: an increment of 120 gives 120 / 50 = 2.4, which rounds to 2, plus 5
                     // makes 7 minutes. Math.Round rounds halves to even, so 125 gives 2.5, rounds

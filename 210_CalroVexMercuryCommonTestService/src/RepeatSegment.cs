@@ -38,7 +38,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         public RepeatSegment(IUnitsService unitsService, IMercuryInstrument instrumentService,
                              double value, double minValue, double maxValue, string separator,
                              double value2, double minValue2, double maxValue2)
-            : base(Enums.SegmentType.Repeat, Resources.Repeat, unitsService, instrumentService,
+            : base(MercuryCommonTestService.Enums.SegmentType.Repeat, Resources.Repeat, unitsService, instrumentService,
                 uint.Parse("30000", NumberStyles.HexNumber), true,
                 VariableConstants.Integer1To100, value, minValue, maxValue, separator,
                 VariableConstants.Integer1To100, value2, minValue2, maxValue2)

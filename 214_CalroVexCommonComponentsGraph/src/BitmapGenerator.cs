@@ -6,7 +6,7 @@ using System.Globalization;
 using CalroVex.CommonComponents.General;
 using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.Graph {
     /// <summary>

@@ -20,13 +20,10 @@ namespace CalroVex.CommonComponents.Graph
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.Utils;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
     using CalroVex.CommonComponents.ResultsHandler.Utils;
 
     using Divelements.SandRibbon;
-    using Divelements.SandRibbon.ColorPicker;
-    using Divelements.SandRibbon.Menu;
-    using Divelements.SandRibbon.Tabs;
     using CalroVex.CommonComponents.Graph.Properties;
     using CalroVex.CommonComponents.Graph.Collections;
     using CalroVex.CommonComponents.Graph.Cursor;

@@ -8,6 +8,8 @@ using CalroVex.CommonComponents.ResultsHandler.XMLToCSV;
 using CalroVex.CommonComponents.Variable;
 using CalroVex.CommonComponents.SimpleStep;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {
 	/// <summary>

@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.PublicInterfaces.Guardian;
 using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -21,6 +21,8 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.InstrumentAresG2 {
 	[Serializable]
 	public class CreepPreTest : ICreepPreTest {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using CalroVex.Utils.PyThunk;
+using CalroVex.Common.RenmeDor.PyThunk;
 using CalroVex.CommonComponents.General;
 
 namespace CalroVex.CommonComponents.ResultsHandler

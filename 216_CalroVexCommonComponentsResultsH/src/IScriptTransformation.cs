@@ -1,6 +1,7 @@
 using System;
 
 using CalroVex.Utils.PyThunk;
+using CalroVex.Common.RenmeDor.PyThunk;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using PrivaRo;
+using TANotificationCenter;
 using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.ResultsHandler

@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.ThermalResources.Properties;
     using System.Windows;
-    using CalroVex.CommonComponents.PublicInterfaces;
+    using CalroVex.Common.PublicInterfaces;
 
     /// <summary>
     /// Manufacturing baseline verification for the coin cell T1 sensor.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
 using CalroVex.Mercury.General;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 namespace CalroVex.InstrumentTriosMercuryDSC
 {
     /// <summary>

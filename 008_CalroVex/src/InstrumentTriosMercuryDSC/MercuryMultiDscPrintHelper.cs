@@ -14,8 +14,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
-using CalroVex.Utils.MainApp.UnitsBar;
+using static CalroVex.Utils.MainApp;
 
 
 namespace CalroVex.InstrumentTriosMercuryDSC

@@ -14,7 +14,7 @@ using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;

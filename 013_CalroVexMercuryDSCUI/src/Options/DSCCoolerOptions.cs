@@ -16,7 +16,7 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.Nodes;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Timer = System.Windows.Forms.Timer;
 
 namespace CalroVex.Mercury.DSCUI.Options

@@ -24,7 +24,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampl
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 #endregion
 

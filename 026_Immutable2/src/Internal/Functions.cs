@@ -9,6 +9,9 @@ using System.Threading.Tasks;
 
 namespace Immutable2.Internal
 {
+    // The helpers fill Clojure transients; Immutable2 has its own ITransientCollection.
+    using ITransientCollection = clojure.lang.ITransientCollection;
+
     /// <summary>
     /// Shared fill helpers: each takes a transient, threads the result of every assoc, conj or Add
     /// back into the variable, and returns the last one, so callers must use the returned instance

@@ -1,4 +1,3 @@
-using Clojure.Numerics;
 
 namespace Immutable2.Specification
 {

@@ -1,7 +1,6 @@
 namespace Immutable2.Specification;
 
 using Immutable2;
-using Clojure;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

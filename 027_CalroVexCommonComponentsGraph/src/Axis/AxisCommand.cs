@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.GraphAxisConvert;
+using CalroVex.Common.GraphAxisConvert;
 
 namespace CalroVex.CommonComponents.Graph.Axis
 {

@@ -21,7 +21,7 @@ using CalroVex.Processing.Unit;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Memento;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.DoubleFormatter;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.Common.GraphAxisConvert;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph.ToolTips;

@@ -364,7 +364,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// <param name="writer">The writer.</param>
         /// <param name="entityId">The entity id.</param>
         /// <param name="context">The context.</param>
-        public void FastWriteContent(IWriter writer, Immutable2.EntityId entityId, object context)
+        public void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
             List<CurveOverride> curveOverrides = _collection;
             int count = curveOverrides.Count;

@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Symbols;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Graph.Curves

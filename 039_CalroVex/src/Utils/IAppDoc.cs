@@ -18,6 +18,13 @@ namespace CalroVex.Utils
     }
 
     /// <summary>
+    /// Full document contract, made by joining the main part and the extended part.
+    /// </summary>
+    public interface IAppDoc : IAppDocMain, IAppDocEx
+    {
+    }
+
+    /// <summary>
     /// This interface is a copy/paste replacement for the SGDocHD C++ interface that currently exists.  This will hopefully be tightened down and cleaned out
     /// but is maintained in this state to avoid breaking other Applications
     /// C# Doc object from which Trios docs are derived.

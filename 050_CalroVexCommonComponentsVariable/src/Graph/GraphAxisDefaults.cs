@@ -10,7 +10,7 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.PublicInterfaces.CommonComponents.Elements.EAV.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.DoubleFormatter;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.CommonComponents.General.FastSerialization;
 
 

@@ -8,7 +8,7 @@ using LegacyTriFileFormat = CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.Elements.EAV.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.DoubleFormatter;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.CommonComponents.General.FastSerialization;
 
 

@@ -10,6 +10,8 @@ using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.ThermalResources.Properties;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.ThermalCommon.Transformations
 {
     /// <summary>

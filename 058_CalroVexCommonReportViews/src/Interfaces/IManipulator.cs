@@ -6,6 +6,7 @@ using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Adapters;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
 using CalroVex.Common.ReportViews.Enums;
 using TXTextControl;
+using Image = TXTextControl.Image;
 
 namespace CalroVex.Common.ReportViews.Interfaces
 {

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis.TTS;
 using CalroVex.CommonComponents.RheologyGeneral.Properties;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
 {

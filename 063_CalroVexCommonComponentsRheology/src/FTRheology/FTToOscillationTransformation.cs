@@ -11,7 +11,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 	using CalroVex.CommonComponents.Variables;
 	using CalroVex.CommonComponents.ApplicationSupport;
 	using CalroVex.Utils;
-	using CalroVex.Utils.MainApp;
+	using static CalroVex.Utils.MainApp;
 	using CalroVex.Common.General.ModalDialogSentinel;
 	using CalroVex.Common.PublicInterfaces.Utils.Enums;
 	using CalroVex.Rheology.Common.RheologyGeneral;

@@ -5,7 +5,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
     using CalroVex.Common.DataExportSchema;
     using CalroVex.CommonComponents.General;
-    using CalroVex.CommonComponents.PublicInterfaces;
+    using CalroVex.Common.PublicInterfaces;
     using CalroVex.CommonComponents.Requests;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.Variables;

@@ -502,7 +502,7 @@ public sealed partial class AnalysisUIManager
                 {
                     if (MainApp.App is IRibbonHost ribbonHost)
                     {
-                        var combo = SandRibbonUtilities.FindControl(ribbonHost.Ribbon as Ribbon, "KineticsPlots");
+                        var combo = SandRibbonUtilities.FindControl(ribbonHost.Ribbon as Divelements.SandRibbon.Ribbon, "KineticsPlots");
                         _kineticsPlotsCombo = combo as ComboBox;
                     }
                 }

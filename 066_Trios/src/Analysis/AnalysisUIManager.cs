@@ -1025,7 +1025,7 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
     {
         var host = MainApp.App as IRibbonHost;
 
-        return host != null ? SandRibbonUtilities.FindControl(host.Ribbon as Ribbon, tag) : null;
+        return host != null ? SandRibbonUtilities.FindControl(host.Ribbon as Divelements.SandRibbon.Ribbon, tag) : null;
     }
 
     /// <summary>
@@ -1096,9 +1096,9 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
     /// </summary>
     public bool KineticsTabSelected()
     {
-        if (MainApp.App is IRibbonHost && (MainApp.App as IRibbonHost).Ribbon is Ribbon)
+        if (MainApp.App is IRibbonHost && (MainApp.App as IRibbonHost).Ribbon is Divelements.SandRibbon.Ribbon)
         {
-            RibbonTab tab = ((MainApp.App as IRibbonHost).Ribbon as Ribbon).SelectedTab as RibbonTab;
+            RibbonTab tab = ((MainApp.App as IRibbonHost).Ribbon as Divelements.SandRibbon.Ribbon).SelectedTab as RibbonTab;
             if (tab == null) return false;
             // Compares the selected tab's tag. A tab with a tag that is not a string throws on the
             // cast.

@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.DocTabs;
 using Trios.DocumentManagers;
 

@@ -17,7 +17,7 @@ using CalroVex.VelroLio;
 using CalroVex.VelroLio.Controls.BatchProcessing;
 using CalroVex.Utils;
 using CalroVex.Utils.DocumentsManagement;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.BatchProcessing;
 
 namespace Trios.BatchProcessing

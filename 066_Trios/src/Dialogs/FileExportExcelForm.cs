@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils.General;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.Properties;
 
 namespace Trios.Dialogs

@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.RibbonSupport;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.Analysis;
 using Trios.Analysis.TTS;
 

@@ -23,7 +23,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.RibbonSupport;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.Analysis;
 using Trios.Analysis.TTS;
 using Trios.Graph;

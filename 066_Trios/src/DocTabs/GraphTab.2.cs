@@ -45,7 +45,7 @@ using CalroVex.TA.Applications;
 using CalroVex.Utils;
 using System.Diagnostics.CodeAnalysis;
 using CalroVex.Utils.Resources;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.Analysis.AnalysisHandler;
 using CalroVex.Common.RenmeDor.PyThunk;
 using CalroVex.CommonComponents.XAMLDialogtreeControl.Dialogs;

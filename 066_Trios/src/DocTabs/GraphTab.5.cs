@@ -17,7 +17,6 @@ using Trios.LegacyPlugin;
 using Trios.LimitTest;
 using Trios.RecentFiles;
 using Trios.Rheology.Graph;
-using Trios.RibbonSupport;
 using Trios.Rheology.Graph.Axis;
 using Trios.Window;
 using CalroVex.TAResources;

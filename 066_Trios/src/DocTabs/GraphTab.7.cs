@@ -33,7 +33,6 @@ using CalroVex.Data.TGA;
 using CalroVex.Document.Results;
 using CalroVex.GraphLib;
 using CalroVex.Instrument;
-using CalroVex.InstrumentGeneral.Model.AutoAnalysis;
 using CalroVex.Rheology.AR.InstrumentAR;
 using CalroVex.Rheology.AR.InstrumentAR.Data;
 using CalroVex.Rheology.AR.InstrumentTrios.Noise;
@@ -142,6 +141,8 @@ using Trios.Graph.QuickFitLines.DropLogic;
 using Trios.Graph.QuickFitLines.Logic.Helpers;
 using Trios.Graph.QuickFitLines.Logic;
 #endregion
+
+using CalroVex.RibbonSupport;
 
 namespace Trios.DocTabs
 {

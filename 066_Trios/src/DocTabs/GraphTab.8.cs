@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Dock;
-using ActiproSoftware.UIStudio.Dock.Windows2;
 using Infragistics.Win.UltraWinGrid;
 using Microsoft.VisualBasic;
 using CalroVex.Analysis.ViewerExtension;

@@ -19,7 +19,6 @@ using CalroVex.CommonComponents.Analysis.AnalysisModelsCatalogNamespace;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.MacroMeasurements.ViewModel;
-using CalroVex.CommonComponents.NotificationCenter.ViewModel.MessageHub;
 using CalroVex.RibbonSupport;
 using CalroVex.CommonComponents.Graph.GraphSettings;
 using CalroVex.CommonComponents.Graph.CurveSettings;
@@ -32,8 +31,6 @@ using Trios.DataExportService.Helpers;
 using Trios.UserPreferences.Preferences;
 using CalroVex.CommonComponents.JsonExport.JsonExportUIFramework;
 using CalroVex.CommonComponents.MacroMeasurements.ViewModel.XMLValue;
-using CalroVex.CommonComponents.NotificationCenter.ViewModel;
-using CalroVex.CommonComponents.NotificationCenter.ViewModel.Communication;
 using CalroVex.CommonComponents.Graph.Interfaces.Attachments;
 using CalroVex.CommonComponents.LineSpec.Event.EventData;
 

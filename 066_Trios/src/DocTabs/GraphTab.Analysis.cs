@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.ApplicationSupport;
 using Trios.GraphicalUI.Graph.Helpers;
-using CalroVex.CommonComponents.TAUtils;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using System.IO;

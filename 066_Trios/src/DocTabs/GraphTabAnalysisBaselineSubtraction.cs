@@ -5,7 +5,7 @@ using System.Text;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using System.Windows.Forms;
@@ -13,6 +13,8 @@ using Trios.Properties;
 using CalroVex.CommonComponents.General;
 using Trios.Analysis;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace Trios.DocTabs
 {

@@ -15,7 +15,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.FormulaEvaluator;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using TAProperties = CalroVex.Utils.Properties;
 
 namespace Trios.DocTabs

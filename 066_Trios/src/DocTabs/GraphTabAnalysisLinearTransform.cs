@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.Variables;
 using Trios.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.Properties;
 
 namespace Trios.DocTabs

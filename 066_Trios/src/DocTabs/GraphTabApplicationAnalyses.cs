@@ -349,7 +349,7 @@ namespace Trios.DocTabs
 
             if (ribbonHost != null)
             {
-                Ribbon ribbon = ribbonHost.Ribbon as Ribbon;
+                Divelements.SandRibbon.Ribbon ribbon = ribbonHost.Ribbon as Divelements.SandRibbon.Ribbon;
                 if (ribbon != null)
                 {
                     // Kinetics combobox models and both kinetics conversion models use the

@@ -10,7 +10,7 @@ using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.UIComponents;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

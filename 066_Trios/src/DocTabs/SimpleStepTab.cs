@@ -17,7 +17,6 @@ using CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.ExcelExport;
-using CalroVex.CommonComponents.RibbonSupport;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.PublicInterfaces.Guardian;

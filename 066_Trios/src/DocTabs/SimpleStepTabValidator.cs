@@ -12,7 +12,7 @@ using CalroVex.GuardianUI;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.VelroLio.Controls.BatchProcessing;
 using CalroVex.VelroLio.Controls.Configuration;
-using CalroVex.TANotificationCenter;
+using TANotificationCenter;
 using CalroVex.Utils;
 using CalroVex.Utils.ExperimentTab;
 using TAProperties = CalroVex.Utils.Properties;

@@ -34,6 +34,8 @@ using Trios.Dialogs;
 using Trios.Properties;
 using Trios.Spreadsheet;
 
+using CalroVex.RibbonSupport;
+
 namespace Trios.DocTabs
 {
 	public partial class SpreadTab : ResultsTabBase, ISelectableView, IViewPreferences, IPropertiesView, ISelectionStrategyFilter, IHasPointData, ITextExportSupport, ISpreadsheet, ISpreadsheetStatistics, IHasResultsLog, ISpreadsheetResultsLog, IZoneVariableList, ICmdConsumerExtended, ICmdConsumer, IViewInitialized, CalroVex.Common.RenmeDor.PyThunk.ISpreadsheetHelper

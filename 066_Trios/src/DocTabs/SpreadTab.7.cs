@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Linq;
 
-using ActiproSoftware.Shared;
-using ActiproSoftware.Shared.Interop;
 using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Dock;
 
@@ -32,7 +30,6 @@ using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 
 using CalroVex.QuadaRio;
 using CalroVex.RibbonSupport;
-using CalroVex.Common.RibbonSupport.CmdMgmt;
 using CalroVex.Instrument;
 
 using Trios.CommandHandlers;

@@ -26,9 +26,8 @@ using CalroVex.TAUtils;
 using CalroVex.Utils;
 using CalroVex.VisualMethod;
 using CalroVex.Guardian;
-using CalroVex.CommonComponents.PublicInterfaces.Guardian;
+using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.GuardianUI;
-using CalroVex.CommonComponents.PublicInterfaces.Analysis;
 using CalroVex.UDAnalysisModelsManagementUI;
 using Trios.Spreadsheet;
 

@@ -8,7 +8,6 @@ using System.ServiceModel;
 using System.Windows;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio;
-using ActiproSoftware.UIStudio.Command;
 using ActiproSoftware.UIStudio.Dock;
 using ActiproSoftware.UIStudio.NavigationBar;
 using Aga.Controls.Tree;
@@ -19,7 +18,7 @@ using Newtonsoft.Json.Serialization;
 using RequestCenter;
 using CalroVex;
 using CalroVex.Guardian;
-using CalroVex.NotificationCenter;
+using TANotificationCenter;
 using CalroVex.ResultsData;
 using CalroVex.Utils;
 using CalroVex.Variables;
@@ -27,6 +26,8 @@ using TriosRestApi;
 using ErrorTriggerEventArgs = CalroVex.Utils.ErrorTriggerEventArgs;
 using File = System.IO.File;
 #endregion
+
+using CalroVex.RibbonSupport;
 
 namespace Trios.DocumentManagers {
 	public partial class ResultsManager : DockCntrlBase, IDocumentManager, ICmdConsumerExtended, IRequestHandler {

@@ -25,7 +25,6 @@ using CalroVex.CommonComponents.DBS.DBSExtensions;
 using CalroVex.CommonComponents.DBS;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using ActiproSoftware.UIStudio.Ribbon;
 using CalroVex.RibbonSupport;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using RequestCenter;

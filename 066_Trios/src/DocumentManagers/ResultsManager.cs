@@ -19,7 +19,7 @@ using CalroVex.CommonComponents.TriosScripting.DebugUI;
 using CalroVex.CommonComponents.UI;
 using CalroVex.RibbonSupport;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.Bqr;
 using Trios.Properties;
 using Trios.Reports.Classes.Helpers;

@@ -13,7 +13,7 @@ using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Trios.DocTabs;
 using DialogResult = System.Windows.Forms.DialogResult;
 

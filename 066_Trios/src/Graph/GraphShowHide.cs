@@ -14,7 +14,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.CommonComponents.HistoryMgr;
 
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 using Trios.Properties;
 using Trios.DocTabs;

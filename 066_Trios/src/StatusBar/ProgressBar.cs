@@ -2,7 +2,6 @@ using System;
 using CalroVex.Utils;
 using System.Windows.Forms;
 using Divelements.SandRibbon;
-using Divelements.SandRibbon.Localization;
 
 namespace Trios.StatusBar
 {

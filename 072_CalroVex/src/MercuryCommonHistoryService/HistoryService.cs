@@ -34,6 +34,8 @@ using CalroVex.ThermalResources;
 using CalroVex.Utils;
 using System.Windows.Data;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.MercuryCommonHistoryService
 {
     /// <summary>

@@ -4,6 +4,13 @@ using System.ComponentModel;
 namespace CalroVex.Common.PublicInterfaces.PrismUtility
 {
     /// <summary>
+    /// Marks a view model, whatever its model type.
+    /// </summary>
+    public interface IViewModel
+    {
+    }
+
+    /// <summary>
     /// Covariant in TM, so a view model of a derived model type can be used where one of a base
     /// model type is expected.
     /// </summary>

@@ -303,7 +303,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
         /// Field order mirrors FastReadContent. Adding or moving a field means raising Version and
         /// giving the reader a version check like the one for onset slopes.
         /// </summary>
-        void FastWriteContent(IWriter writer, Immutable2.EntityId entityId, object context)
+        void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
             WriteMeasuredTemperatureDictionary(writer, entityId, TempMeasured, Fields.MeasuredTemperatureEntity);
 

@@ -9,6 +9,13 @@ namespace CalroVex.PrismUtility
 	using CalroVex.PublicInterfaces.Reports.Model.Interfaces;
 
 	/// <summary>
+	/// Marks a view model, whatever its model type.
+	/// </summary>
+	public interface IViewModel
+	{
+	}
+
+	/// <summary>
 	/// The out variance lets an IViewModel of a derived model be used where one of a base model is
 	/// expected. TM appears only as output.
 	/// </summary>

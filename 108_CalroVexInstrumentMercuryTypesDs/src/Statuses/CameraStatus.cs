@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Instrument;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;

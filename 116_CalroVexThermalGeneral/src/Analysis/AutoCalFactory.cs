@@ -7,6 +7,8 @@ using CalroVex.Utils;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.ThermalGeneral.Analysis
 {
     /// <summary>

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
 
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils;
 
 namespace CalroVex.ThermalGeneral.Analysis

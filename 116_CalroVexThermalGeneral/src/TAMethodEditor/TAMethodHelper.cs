@@ -13,7 +13,7 @@ using CalroVex.XmlRpc.BaseInterface;
 using System.Runtime.InteropServices;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using NotificationLevel = CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel;
 
 namespace CalroVex.ThermalGeneral.TAMethodEditor
@@ -24,7 +24,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 	using CalroVex.ThermalGeneral.ExperimentHistory;
 	using CalroVex.UIComponents;
 	using CalroVex.XmlRpc;
-	using Utils.MainApp;
+	using static CalroVex.Utils.MainApp;
 
 	public class TAMethodHelper
 	{

@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using DiscoveryThermalFirmwareDLL;

@@ -7,6 +7,8 @@ using CalroVex.CommonComponents.ResultsHandler.XmlExport;
 using CalroVex.XmlRpc.BaseInterface;
 #pragma warning disable 219, 612, 618
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.ThermalGeneral.XmlExport
 {
     /// <summary>

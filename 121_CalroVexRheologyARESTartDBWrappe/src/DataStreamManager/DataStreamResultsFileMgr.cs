@@ -9,7 +9,7 @@ using CalroVex.Rheology.ARES.G3.ISLCode.Tart;
 
 using Newtonsoft.Json;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.General;
 
 

@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using System.Security.Permissions;
 using CalroVex.CommonComponents.General;
 

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
 using CalroVex.Utils.InstrumentUI;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonSignalsService;

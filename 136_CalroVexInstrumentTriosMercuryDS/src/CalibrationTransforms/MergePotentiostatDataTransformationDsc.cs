@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Calculations;
 using CalroVex.CommonComponents.DataExportSchema;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.Statistics;
 using CalroVex.CommonComponents.TestService;

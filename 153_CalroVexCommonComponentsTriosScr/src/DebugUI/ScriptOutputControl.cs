@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using TANotificationCenter;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.RenmeDor.PyThunk;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils;
 using CalroVex.Common.TriosPythonScripting;
 using CalroVex.Common.General.ModalDialogSentinel;

@@ -12,7 +12,7 @@ using CalroVex.MercuryDSCTestService;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Thermal.Mercury.Dsc.MercuryDscViewModels.ViewModels.Support;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels
 {

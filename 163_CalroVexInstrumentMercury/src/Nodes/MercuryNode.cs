@@ -13,7 +13,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupportComms;
-using PrivaRo;
+using TANotificationCenter;
 
 namespace CalroVex.InstrumentMercury.Nodes
 {

@@ -10,7 +10,7 @@ namespace CalroVex.Asphalt.Panels
     using CalroVex.CommonComponents.InstrumentAR;
     using CalroVex.CommonComponents.InstrumentAR.Calibrations;
     using CalroVex.CommonComponents.ResultsHandler.Calibrations;
-    using CalroVex.CommonComponents.TAUtils;
+    using CalroVex.Utils;
     using CalroVex.InstrumentARUI.Panels;
 
     using CalibrationBase = CalroVex.CommonComponents.InstrumentAR.Calibrations.CalibrationBase;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils.ActionControllerContext;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Asphalt.Panels {
     /// <summary>

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using CalroVex.Asphalt
     .Definitions;
 using CalroVex.Utils.ActionControllerContext;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Asphalt.Properties;
 
 namespace CalroVex.Asphalt.Panels {

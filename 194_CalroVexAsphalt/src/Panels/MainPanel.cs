@@ -5,7 +5,7 @@ using CalroVex.Asphalt.Panels.Tests;
 using CalroVex.Common.ControlViewButton;
 using CalroVex.CommonInstrument;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Asphalt.Panels
 {

@@ -11,7 +11,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using System.Linq;
 using CalroVex.Common.TAUIComponents;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Maths = System.Math;
 
 namespace CalroVex.Asphalt.Panels

@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentARUI.ControlPanels
 {
     using CalroVex.CommonComponents.InstrumentAR.Accessories;
     using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     /// <summary>Panel for controlling the movement of the motor within the AR</summary>
     public partial class MotorPanel : ArControlPanelBase

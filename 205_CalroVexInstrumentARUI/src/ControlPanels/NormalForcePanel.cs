@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.Utils.Misc;
 using CalroVex.UIFramework;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.General;

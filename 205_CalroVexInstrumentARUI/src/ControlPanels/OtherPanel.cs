@@ -19,7 +19,7 @@ using CalroVex.CommonComponents.InstrumentControl;
 using CalroVex.InstrumentARComms;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 #endregion namespaces
 

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.Utils;
 

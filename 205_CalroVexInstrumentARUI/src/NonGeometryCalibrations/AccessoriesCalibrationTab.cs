@@ -6,7 +6,7 @@ using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

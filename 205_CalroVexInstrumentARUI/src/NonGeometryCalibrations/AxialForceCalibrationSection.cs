@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
     using CalroVex.InstrumentARUI.Panels;
     using CalroVex.Misc.CustomControls;
     using CalroVex.Rheology.AR.InstrumentARUI.Properties;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     /// <summary>
     /// Panel for the axial force calibration. Button states follow the handler's calibration state

@@ -16,7 +16,7 @@ using RequestCenter;
 using CalroVex.Misc.CustomControls;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Rheology.AR.InstrumentARUI;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

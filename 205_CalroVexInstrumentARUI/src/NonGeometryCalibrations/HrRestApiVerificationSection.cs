@@ -8,6 +8,8 @@ using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Misc.CustomControls;
 using CalroVex.Utils;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {
     /// <summary>

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
 using CalroVex.Utils.AppWindowDockable;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;

@@ -14,7 +14,7 @@ using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Misc.CustomControls;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.Notifications;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations

@@ -15,7 +15,7 @@ using CalroVex.Rheology.AR.InstrumentARUI;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Rheology.MvvmRheo.Container.RheoCommonContainer.Composite;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

@@ -9,7 +9,7 @@ using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Rheology.AR.InstrumentARUI;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using UtilsMainApp = CalroVex.Utils.MainApp.App;
+using static CalroVex.Utils.MainApp;
 using Resources = CalroVex.Rheology.AR.InstrumentARUI.Properties.Resources;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
@@ -83,7 +83,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
             // Polls CheckMappingRequired at one-minute intervals so State stays current without
             // any event; Disconnect removes the same client.
-            UtilsMainApp.IdleScheduler.AddClientForIdleProcessing(0, new TimeSpan(0, 1, 0), CheckMappingRequired);
+            App.IdleScheduler.AddClientForIdleProcessing(0, new TimeSpan(0, 1, 0), CheckMappingRequired);
         }
 
         private void GeometryManagerSelectedGeometryChanged(object sender, AppDocEventArgs e)
@@ -268,7 +268,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
                 }
             }
 
-            UtilsMainApp.IdleScheduler.RemoveClientForIdleProcessing(CheckMappingRequired);
+            App.IdleScheduler.RemoveClientForIdleProcessing(CheckMappingRequired);
         }
 
         private void ButtonGoToGeometryClick(object sender, EventArgs e)

@@ -1,3 +1,5 @@
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {
     using System;

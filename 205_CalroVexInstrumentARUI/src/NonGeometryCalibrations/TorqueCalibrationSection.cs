@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
     using CalroVex.InstrumentARUI.Panels;
     using CalroVex.Misc.CustomControls;
     using CalroVex.Rheology.AR.InstrumentARUI.Properties;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     /// <summary>
     /// Panel for the torque calibration. It has a Check button that runs the same sequence in check

@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;

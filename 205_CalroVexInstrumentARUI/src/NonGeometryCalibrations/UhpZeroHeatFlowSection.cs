@@ -11,7 +11,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

@@ -36,7 +36,7 @@ namespace CalroVex.InstrumentARUI.Options
             _comboBoxLcrPort = new System.Windows.Forms.ComboBox();
             label3 = new System.Windows.Forms.Label();
             label2 = new System.Windows.Forms.Label();
-            optionsBorderBox2 = new OptionsBorderBox();
+            optionsBorderBox2 = new CalroVex.Utils.OptionsBorderBox();
             _buttonDisconnectHiokiLcr = new System.Windows.Forms.Button();
             _buttonConnectHiokiLcr = new System.Windows.Forms.Button();
             errorProvider = new System.Windows.Forms.ErrorProvider(components);
@@ -135,7 +135,7 @@ namespace CalroVex.InstrumentARUI.Options
         private System.Windows.Forms.ErrorProvider errorProvider;
         private System.Windows.Forms.Button _buttonDisconnectHiokiLcr;
         private System.Windows.Forms.Button _buttonConnectHiokiLcr;
-        private OptionsBorderBox optionsBorderBox2;
+        private CalroVex.Utils.OptionsBorderBox optionsBorderBox2;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
         private System.Windows.Forms.ComboBox _comboBoxLcrBaudRate;
         private System.Windows.Forms.ComboBox _comboBoxLcrPort;

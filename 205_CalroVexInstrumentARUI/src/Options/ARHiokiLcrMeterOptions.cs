@@ -6,7 +6,7 @@ using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Rheology.AR.InstrumentAR.Accessories;
 using CalroVex.Rheology.AR.InstrumentARUI.Options;
 

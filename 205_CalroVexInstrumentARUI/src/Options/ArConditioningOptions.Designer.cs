@@ -48,7 +48,7 @@ namespace CalroVex.InstrumentARUI.Options
             this.label6 = new System.Windows.Forms.Label();
             this.label4 = new System.Windows.Forms.Label();
             this.Link_ARZeroNormalForceBeforeRun_E = new System.Windows.Forms.CheckBox();
-            this.otherBorderBox = new CalroVex.CommonComponents.Utilities.OptionsBorderBox();
+            this.otherBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
             this.optionsPanel.SuspendLayout();
             this.panel1.SuspendLayout();
@@ -176,7 +176,7 @@ namespace CalroVex.InstrumentARUI.Options
         private Label label4;
         private Label Link_ARVelocityWaitTolerance_U;
         private TextBox Link_ARVelocityWaitTolerance_E;
-        private CalroVex.CommonComponents.Utilities.OptionsBorderBox otherBorderBox;
+        private CalroVex.Utils.OptionsBorderBox otherBorderBox;
         private System.Windows.Forms.GroupBox groupBoxPreshear;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
 

@@ -41,7 +41,7 @@ namespace CalroVex.InstrumentARUI.Options
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ArFlowOptions));
             this.optionsPanel = new CalroVex.Rheology.Common.RheologyWpfControls.ArOptionsPanel();
             this.mainLayoutPanel = new System.Windows.Forms.Panel();
-            this.flowOptionsBorderBox = new CalroVex.CommonComponents.Utilities.OptionsBorderBox();
+            this.flowOptionsBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.flowOptionsPanel = new System.Windows.Forms.Panel();
             this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
             this.label1 = new System.Windows.Forms.Label();
@@ -51,7 +51,7 @@ namespace CalroVex.InstrumentARUI.Options
             this.Link_ArFlowCollectNegativeShearRateData_E = new System.Windows.Forms.CheckBox();
             this.Link_ArFlowInertiaCorrection_E = new System.Windows.Forms.CheckBox();
             this.Link_ArFlowZeroStrainAtStartOfStep_E = new System.Windows.Forms.CheckBox();
-            this.limitsBorderBox = new CalroVex.CommonComponents.Utilities.OptionsBorderBox();
+            this.limitsBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.limitsPanel = new System.Windows.Forms.Panel();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.label4 = new System.Windows.Forms.Label();
@@ -290,8 +290,8 @@ namespace CalroVex.InstrumentARUI.Options
         #endregion
 
         private Rheology.Common.RheologyWpfControls.ArOptionsPanel optionsPanel;
-        private OptionsBorderBox limitsBorderBox;
-        private OptionsBorderBox flowOptionsBorderBox;
+        private CalroVex.Utils.OptionsBorderBox limitsBorderBox;
+        private CalroVex.Utils.OptionsBorderBox flowOptionsBorderBox;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
         private ErrorProvider errorProvider;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;

@@ -193,7 +193,7 @@ namespace CalroVex.InstrumentARUI.Options
       this.optionsPanel = new CalroVex.InstrumentARUI.Options.ArOptionsPanel();
       this.mainLayoutPanel = new System.Windows.Forms.Panel();
       this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
-      this.gapZeroModeBorderBox = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
+      this.gapZeroModeBorderBox = new CalroVex.Utils.OptionsBorderBox();
       this.gapZeroModeTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
       this.Link_GapZeroNormalForce_U = new System.Windows.Forms.Label();
       this.Link_GapZeroSettingMode_1 = new System.Windows.Forms.RadioButton();
@@ -222,7 +222,7 @@ namespace CalroVex.InstrumentARUI.Options
       this.Link_GapSetFarVelocity_E = new System.Windows.Forms.TextBox();
       this.Link_GeneralGotoGapSetVelocity_D = new System.Windows.Forms.Label();
       this.Link_GapSetNearVelocity_E = new System.Windows.Forms.TextBox();
-      this.gapBorderBox = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
+      this.gapBorderBox = new CalroVex.Utils.OptionsBorderBox();
       this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
       this.Link_SampleCompressionMode_E = new System.Windows.Forms.ComboBox();
       this.Link_CompressionNormalForce_D = new System.Windows.Forms.Label();
@@ -236,8 +236,8 @@ namespace CalroVex.InstrumentARUI.Options
       this.Link_CompressionDistance_U = new System.Windows.Forms.Label();
       this.Link_CompressionVelocity_U = new System.Windows.Forms.Label();
       this.Link_CompressionVelocity_D = new System.Windows.Forms.Label();
-      this.velocitiesBorderBox = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
-      this.sampleCompressionBorderBox = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
+      this.velocitiesBorderBox = new CalroVex.Utils.OptionsBorderBox();
+      this.sampleCompressionBorderBox = new CalroVex.Utils.OptionsBorderBox();
       this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
       this.optionsPanel.SuspendLayout();
       this.mainLayoutPanel.SuspendLayout();
@@ -611,8 +611,8 @@ namespace CalroVex.InstrumentARUI.Options
 
     #region Fields
     private ArOptionsPanel optionsPanel;
-    private OptionsBorderBox sampleCompressionBorderBox;
-    private OptionsBorderBox gapZeroModeBorderBox;
+    private CalroVex.Utils.OptionsBorderBox sampleCompressionBorderBox;
+    private CalroVex.Utils.OptionsBorderBox gapZeroModeBorderBox;
     private TextBox Link_GapZeroNormalForce_E;
     private Label Link_GapZeroNormalForce_U;
     private ComboBox Link_SampleCompressionMode_E;
@@ -630,7 +630,7 @@ namespace CalroVex.InstrumentARUI.Options
     private TextBox Link_GapSetNearVelocity_E;
     private TextBox Link_GapSetFarVelocity_E;
     private TextBox Link_GeneralGotoGapSetVelocity_E;
-    private OptionsBorderBox velocitiesBorderBox;
+    private CalroVex.Utils.OptionsBorderBox velocitiesBorderBox;
     private ErrorProvider errorProvider;
     private TableLayoutPanel layoutPanelGapHandling;
     private Label Link_CompressionNormalForce_D;
@@ -647,7 +647,7 @@ namespace CalroVex.InstrumentARUI.Options
     private Label label5;
     private Label Link_ARGapWaitTolerance_U;
     private TextBox Link_ARGapWaitTolerance_E;
-    private OptionsBorderBox gapBorderBox;
+    private CalroVex.Utils.OptionsBorderBox gapBorderBox;
     private ComboBox Link_ARGapHandling_L;
     private Label label1;
     private Label label3;

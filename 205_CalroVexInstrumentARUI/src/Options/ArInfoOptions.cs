@@ -1,5 +1,5 @@
 using Resources = CalroVex.Rheology.AR.InstrumentARUI.Properties.Resources;
-using App = CalroVex.Utils.MainApp.App;
+using static CalroVex.Utils.MainApp;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -330,7 +330,7 @@ namespace CalroVex.InstrumentARUI.Options
             this.Link_ArPumpSyringeCount_E = new System.Windows.Forms.TextBox();
             this.Link_ArPumpBaudRate_D = new System.Windows.Forms.Label();
             this.Link_ArPumpBaudRate_E = new System.Windows.Forms.ComboBox();
-            this.optionsBorderBox1 = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
+            this.optionsBorderBox1 = new CalroVex.Utils.OptionsBorderBox();
             this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
             this.optionsPanel.SuspendLayout();
             this.flowLayoutPanel2.SuspendLayout();

@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 #endregion Using Directives
 
@@ -34,11 +34,11 @@ namespace CalroVex.InstrumentARUI.Options
         /// <summary>
         /// The controlled stress border box
         /// </summary>
-        private OptionsBorderBox controlledStressBorderBox;
+        private CalroVex.Utils.OptionsBorderBox controlledStressBorderBox;
         /// <summary>
         /// The controlled strain border box
         /// </summary>
-        private OptionsBorderBox controlledStrainBorderBox;
+        private CalroVex.Utils.OptionsBorderBox controlledStrainBorderBox;
         private ErrorProvider errorProvider;
         private Panel mainLayoutPanel;
         private Label Link_ArProcedureMotorMode_D;
@@ -47,7 +47,7 @@ namespace CalroVex.InstrumentARUI.Options
         private ComboBox Link_ArProcedureMotorMode_E;
         private ComboBox Link_ArProcedureControlledStressType_E;
         private Label Link_ArProcedureControlledStressType_D;
-        private OptionsBorderBox dataAcquisitionBorderBox;
+        private CalroVex.Utils.OptionsBorderBox dataAcquisitionBorderBox;
         private GroupBox conditioningTimeGroupBox;
         private RadioButton Link_ArProcedureOscillationConditioningType_0;
         private RadioButton Link_ArProcedureOscillationConditioningType_1;
@@ -380,9 +380,9 @@ namespace CalroVex.InstrumentARUI.Options
             this.Link_ArProcedureConditioningCycles_E = new System.Windows.Forms.TextBox();
             this.Link_ArProcedureConditioningTime_E = new System.Windows.Forms.TextBox();
             this.Link_ArProcedureOscillationConditioningType_0 = new System.Windows.Forms.RadioButton();
-            this.dataAcquisitionBorderBox = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
-            this.controlledStrainBorderBox = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
-            this.controlledStressBorderBox = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
+            this.dataAcquisitionBorderBox = new CalroVex.Utils.OptionsBorderBox();
+            this.controlledStrainBorderBox = new CalroVex.Utils.OptionsBorderBox();
+            this.controlledStressBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
             this.optionsPanel.SuspendLayout();
             this.mainLayoutPanel.SuspendLayout();

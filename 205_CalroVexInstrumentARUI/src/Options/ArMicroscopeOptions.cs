@@ -15,7 +15,7 @@ using CalroVex.CommonComponents.ResultsHandler.AuditEvents;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARUI.Forms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Rheology.AR.InstrumentARUI;
 
@@ -76,7 +76,7 @@ namespace CalroVex.InstrumentARUI.Options
     /// <summary>
     /// Box behind the ScalarArray controls
     /// </summary>
-    private OptionsBorderBox optionsBorderBox1;
+    private CalroVex.Utils.OptionsBorderBox optionsBorderBox1;
     /// <summary>
     /// Click to add a new Microscope objective
     /// </summary>
@@ -140,7 +140,7 @@ namespace CalroVex.InstrumentARUI.Options
     /// <summary>
     /// Box behind the objectives
     /// </summary>
-    private OptionsBorderBox optionsBorderBox2;
+    private CalroVex.Utils.OptionsBorderBox optionsBorderBox2;
     /// <summary>
     /// This <see cref="Label"/> contains the title related to <see cref="Link_ArMicroscopeLightingDelay_E"/>
     /// </summary>
@@ -536,7 +536,7 @@ namespace CalroVex.InstrumentARUI.Options
       this.components = new System.ComponentModel.Container();
       var resources = new System.ComponentModel.ComponentResourceManager(typeof(ArMicroscopeOptions));
       this.optionsPanel = new CalroVex.InstrumentARUI.Options.ArOptionsPanel();
-      this.optionsBorderBox2 = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
+      this.optionsBorderBox2 = new CalroVex.Utils.OptionsBorderBox();
       this.Link_ArMicroscopeStoreVideoWithResults_E = new System.Windows.Forms.CheckBox();
       this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
       this.label1 = new System.Windows.Forms.Label();
@@ -554,7 +554,7 @@ namespace CalroVex.InstrumentARUI.Options
       this.editButton = new System.Windows.Forms.Button();
       this.deleteButton = new System.Windows.Forms.Button();
       this.addButton = new System.Windows.Forms.Button();
-      this.optionsBorderBox1 = new CalroVex.InstrumentARUI.Options.OptionsBorderBox();
+      this.optionsBorderBox1 = new CalroVex.Utils.OptionsBorderBox();
       this.objectiveList = new System.Windows.Forms.ListView();
       this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
       this.columnHeader2 = new System.Windows.Forms.ColumnHeader();

@@ -4,7 +4,7 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentARUI.Options
 {

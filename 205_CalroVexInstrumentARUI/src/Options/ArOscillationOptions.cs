@@ -4,7 +4,6 @@ namespace CalroVex.InstrumentARUI.Options
     using System.Windows.Forms;
 
     using CalroVex.CommonComponents.InstrumentAR;
-    using CalroVex.CommonComponents.InstrumentGeneral;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.General;
 
@@ -142,7 +141,7 @@ using CalroVex.Rheology.AR.InstrumentARUI.Properties;
             ComponentResourceManager resources = new ComponentResourceManager(typeof(ArOscillationOptions));
             this.optionsPanel = new ArOptionsPanel();
             this.mainLayoutPanel = new System.Windows.Forms.Panel();
-            this.limitsBorderBox = new OptionsBorderBox();
+            this.limitsBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.limitsPanel = new System.Windows.Forms.Panel();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.Link_AROscillationVelocityTolerance_U = new System.Windows.Forms.Label();
@@ -380,7 +379,7 @@ using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 
         private System.ComponentModel.IContainer components = null;
         private ArOptionsPanel optionsPanel;
-        private OptionsBorderBox limitsBorderBox;
+        private CalroVex.Utils.OptionsBorderBox limitsBorderBox;
         private ErrorProvider errorProvider;
         private System.Windows.Forms.Panel mainLayoutPanel;
         private System.Windows.Forms.Panel limitsPanel;

@@ -6,7 +6,7 @@ namespace CalroVex.InstrumentARUI.Options {
     using CalroVex.InstrumentGeneralUI;
     using CalroVex.Rheology.AR.InstrumentARUI.Properties;
     using CalroVex.Rheology.RheologyCommonUI;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
     using System;
     using System.ComponentModel;
     using System.Drawing;
@@ -32,8 +32,8 @@ namespace CalroVex.InstrumentARUI.Options {
 
         #region Fields
         private ArOptionsPanel optionsPanel;
-        private OptionsBorderBox additionalOptionsBorderBox;
-        private OptionsBorderBox currentTemperatureSystemBorderBox;
+        private CalroVex.Utils.OptionsBorderBox additionalOptionsBorderBox;
+        private CalroVex.Utils.OptionsBorderBox currentTemperatureSystemBorderBox;
         private ErrorProvider errorProvider;
         private Panel mainLayoutPanel;
         private Panel currentTemperatureSystemPanel;
@@ -69,7 +69,7 @@ namespace CalroVex.InstrumentARUI.Options {
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Label Link_ARTemperatureWaitTolerance_U;
         private System.Windows.Forms.TextBox Link_ARTemperatureWaitTolerance_E;
-        private OptionsBorderBox temperatureBorderBox;
+        private CalroVex.Utils.OptionsBorderBox temperatureBorderBox;
         private TableLayoutPanel tableLayoutPanel2;
         private TableLayoutPanel spanAndOffsetTableLayoutPanel;
         private FlowLayoutPanel additionalOptionsPanel;
@@ -645,7 +645,7 @@ namespace CalroVex.InstrumentARUI.Options {
             this.Link_UPPCoolingFluidAirCooled_D = new System.Windows.Forms.Label();
             this.thermalMassTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.UHPTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
-            this.additionalOptionsBorderBox = new CalroVex.InstrumentGeneralUI.OptionsBorderBox();
+            this.additionalOptionsBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.panel2 = new System.Windows.Forms.Panel();
             this.temperatureTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.Link_ARTemperatureWaitDuration_U = new System.Windows.Forms.Label();
@@ -654,8 +654,8 @@ namespace CalroVex.InstrumentARUI.Options {
             this.Link_ARTemperatureWaitDuration_E = new System.Windows.Forms.TextBox();
             this.label3 = new System.Windows.Forms.Label();
             this.Link_ARTemperatureWaitTolerance_E = new System.Windows.Forms.TextBox();
-            this.temperatureBorderBox = new CalroVex.InstrumentGeneralUI.OptionsBorderBox();
-            this.currentTemperatureSystemBorderBox = new CalroVex.InstrumentGeneralUI.OptionsBorderBox();
+            this.temperatureBorderBox = new CalroVex.Utils.OptionsBorderBox();
+            this.currentTemperatureSystemBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.currentTemperatureSystemPanel = new System.Windows.Forms.Panel();
             this.spanAndOffsetTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.Link_CurrentTemperatureSystemOffset_U = new System.Windows.Forms.Label();

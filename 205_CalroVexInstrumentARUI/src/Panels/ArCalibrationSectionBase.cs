@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 
 namespace CalroVex.InstrumentARUI.Panels

@@ -11,7 +11,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.InstrumentARUI.Panels.Microscope;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.VideoCapture;
 
 namespace CalroVex.InstrumentARUI.Panels

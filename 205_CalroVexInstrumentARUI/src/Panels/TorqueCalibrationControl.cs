@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.InstrumentARUI.Panels
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
 

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Legend;
-using RibbonSupport;
+using CalroVex.RibbonSupport;
 using System.IO;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.RichText;

@@ -10,7 +10,7 @@ using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.InstrumentAresG2;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy

@@ -5,6 +5,8 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.ResultsHandler;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump {
 	/// <summary>
 	/// Splits one record that holds several harmonics into SubPtCnt sub-points, one per harmonic

@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {

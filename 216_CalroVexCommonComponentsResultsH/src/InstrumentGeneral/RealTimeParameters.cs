@@ -363,10 +363,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 
         public virtual void NotifyPyThunk()
         {
-            PrivaRo.Notification notification = new PrivaRo.Notification();
+            TANotificationCenter.Notification notification = new TANotificationCenter.Notification();
             notification.name = "II_REALTIMESIGNALS";
 
-            PrivaRo.NotificationCenter.Manager.post(notification.name, notification);
+            TANotificationCenter.NotificationCenter.Manager.post(notification.name, notification);
         }
 
         /// <summary>

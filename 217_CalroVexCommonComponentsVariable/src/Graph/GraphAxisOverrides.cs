@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using CalroVex.CommonComponents.General.DoubleFormatter;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.Variables.Graph

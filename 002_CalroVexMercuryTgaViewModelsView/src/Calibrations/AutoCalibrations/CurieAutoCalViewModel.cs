@@ -19,7 +19,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
     
     using CalroVex.MercuryCommonTestService.Model;
     
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     /// <summary>
     /// Keeps the calibration and verification lists for the Curie temperature routine in step; only

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using CalroVex.Common.PrismUtility;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonSchedulingService;

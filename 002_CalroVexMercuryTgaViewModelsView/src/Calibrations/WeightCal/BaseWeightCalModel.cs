@@ -14,7 +14,7 @@ using CalroVex.MercuryCommonApplicationService;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.Transducer;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 {
@@ -73,7 +73,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
         }
 
         /// <summary>
-        /// Mirrors the localized texts onto the PrivaRo notification center so listeners outside
+        /// Mirrors the localized texts onto the TANotificationCenter notification center so listeners outside
         /// this view model see the same status and step the screen shows.
         /// </summary>
         public virtual void BaseWeightCalModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -83,14 +83,14 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
                 // A status change also reposts the step, so a listener always gets the step that
                 // belongs to the new state, even if the step itself did not change.
                 case nameof(LocalizedStatus):
-                    PrivaRo.NotificationCenter.Manager.post("LOCALIZED_STATUS", new PrivaRo.Notification
+                    TANotificationCenter.NotificationCenter.Manager.post("LOCALIZED_STATUS", new TANotificationCenter.Notification
                     {
                         name = "LOCALIZED_STATUS",
                         sender = this,
                         info = new Dictionary<string, string> { { "value", LocalizedStatus } }
                     });
 
-                    PrivaRo.NotificationCenter.Manager.post("LOCALIZED_STEP", new PrivaRo.Notification
+                    TANotificationCenter.NotificationCenter.Manager.post("LOCALIZED_STEP", new TANotificationCenter.Notification
                     {
                         name = "LOCALIZED_STEP",
                         sender = this,
@@ -99,7 +99,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 
                     break;
                 case nameof(LocalizedStep):
-                    PrivaRo.NotificationCenter.Manager.post("LOCALIZED_STEP", new PrivaRo.Notification
+                    TANotificationCenter.NotificationCenter.Manager.post("LOCALIZED_STEP", new TANotificationCenter.Notification
                     {
                         name = "LOCALIZED_STEP",
                         sender = this,
@@ -179,7 +179,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
             // listeners to that notification see a calibration that has already been asked to
             // stop.
             TransducerNode.WeightCal.StopWeightCal();
-            PrivaRo.NotificationCenter.Manager.post("WeightCalibrationStop", null);
+            TANotificationCenter.NotificationCenter.Manager.post("WeightCalibrationStop", null);
         }
         #endregion
         #region Properties

@@ -10,8 +10,8 @@ using CalroVex.VelroLio.SupportClasses.Converters;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Thermal.Common.ThermalResources; 
 using CalroVex.InstrumentMercuryTga.Nodes.Transducer;
-using CalroVex.Utils.MainApp;
-using PrivaRo;
+using static CalroVex.Utils.MainApp;
+using TANotificationCenter;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 {

@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler.DataSet;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.TestResult;
 using CalroVex.CommonComponents.ResultsHandler.TestRun;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAres;
 
 using CalroVex.Rheology.Common.Dialog;
@@ -27,6 +27,8 @@ using CalroVex.ISLCode;
 
 using TartInstrGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
+
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

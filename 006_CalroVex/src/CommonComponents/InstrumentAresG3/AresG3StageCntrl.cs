@@ -12,7 +12,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 using CalroVex.ISLCode;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 using static CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds;
 using static CalroVex.CommonComponents.RheologyGeneral.StageCommand;

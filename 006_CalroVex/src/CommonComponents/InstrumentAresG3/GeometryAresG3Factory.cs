@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.RheologyGeneral.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.XmlExport;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.XmlExport;
-using CalroVex.CommonComponents.TAUtils;
 using CalroVex.Rheology.ARES.Common.InstrumentAres;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.ARES.Vmb.Geometries;

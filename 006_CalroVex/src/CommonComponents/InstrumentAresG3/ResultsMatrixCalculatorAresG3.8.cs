@@ -4,7 +4,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAres;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG3

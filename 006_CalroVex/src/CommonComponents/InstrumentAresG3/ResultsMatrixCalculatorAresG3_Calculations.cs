@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.ISLCode;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
-using CalroVex.CommonComponents.TAUtils.G3PropertyChange;
 using CalroVex.CommonComponents.Variables;
 using RheologyVariableConstants = CalroVex.CommonComponents.RheologyGeneral.RheologyVariableConstants;
 using InstrumentAresVariableConstants = CalroVex.CommonComponents.InstrumentAres.TartVariableConstants;

@@ -24,6 +24,8 @@ using CalroVex.Rheology.Common.SimpleStep;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentAres;
 using CalroVex.Utils;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.InstrumentAresG3
     {
     public class ScriptLinkerBase : IslLinker

@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.SimpleStep;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.General;

@@ -1,4 +1,5 @@
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 using CalroVex.Rheology.ARES.InstrumentAresG3.DataPump;

@@ -10,6 +10,7 @@ using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Common.PublicInterfaces.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.LIMSDataformat;
 using CalroVex.InstrumentMercuryDSC;

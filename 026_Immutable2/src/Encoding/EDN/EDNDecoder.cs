@@ -1,4 +1,3 @@
-using Clojure.Numerics;
 using System;
 using Immutable2;
 using System.Collections.Generic;

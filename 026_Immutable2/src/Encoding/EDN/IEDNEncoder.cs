@@ -54,9 +54,9 @@ namespace Immutable2.Encoding.EDN
         /// </summary>
         ReadOnlyMemory<char> EncodeBufferableString(ReadOnlySpan<char> value);
 
-        System.Collections.Generic.IEnumerable<ReadOnlyMemory<char>> EncodeSymbol(Clojure.Collections.Symbol value);
+        System.Collections.Generic.IEnumerable<ReadOnlyMemory<char>> EncodeSymbol(Immutable2.Symbol value);
 
-        System.Collections.Generic.IEnumerable<ReadOnlyMemory<char>> EncodeKeyword(Clojure.Collections.Keyword value);
+        System.Collections.Generic.IEnumerable<ReadOnlyMemory<char>> EncodeKeyword(Immutable2.Keyword value);
 
         ReadOnlyMemory<char> EncodeDouble(double value);
 
@@ -64,7 +64,7 @@ namespace Immutable2.Encoding.EDN
 
         ReadOnlyMemory<char> EncodeNull();
         
-        System.Collections.Generic.IEnumerable<ReadOnlyMemory<char>> EncodeTaggedElementTag(Clojure.Collections.Symbol tag);
+        System.Collections.Generic.IEnumerable<ReadOnlyMemory<char>> EncodeTaggedElementTag(Immutable2.Symbol tag);
 
         ReadOnlyMemory<char> EncodeDictionaryBegin();
 

@@ -1,7 +1,7 @@
 namespace Immutable2.Encoding.EDN
 {
 
-    using Clojure.Collections;
+    using Immutable2;
     using System.Numerics;
     using System.Threading.Tasks;
 

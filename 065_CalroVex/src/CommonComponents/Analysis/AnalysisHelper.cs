@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using CalroVex.CommonComponents.Analysis.Properties;
-using CalroVex.CommonComponents.TAUtils;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Analysis

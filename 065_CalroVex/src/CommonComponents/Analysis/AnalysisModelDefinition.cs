@@ -15,7 +15,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.Analysis.Properties;
 using Trace = System.Diagnostics.Trace;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Kw=Immutable2.Keyword;
 using Fields=CalroVex.Common.LegacyTriFileFormat.Fields;
 using LegacyInstrumentRange=CalroVex.Common.LegacyTriFileFormat.InstrumentRange;

@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.ResultsHandler.ResultsZone;
 using CalroVex.CommonComponents.ResultsHandler.ResultsZoneHandling;
 using CalroVex.CommonComponents.ResultsHandler.ResultsColumn;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Analysis
 {

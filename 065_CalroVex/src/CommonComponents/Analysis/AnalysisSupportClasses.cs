@@ -11,7 +11,7 @@ using CalroVex.Common.LightListView;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.RenmeDor.CollectionExtensions;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
 

@@ -7,7 +7,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.TriosUI.ModalDialogDefaultResultProviders;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models.TTS;
 using CalroVex.CommonComponents.Analysis.TTS;

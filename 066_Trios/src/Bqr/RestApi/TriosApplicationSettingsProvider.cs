@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
-using CalroVex.CommonComponents.General.DoubleFormatter;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.PublicInterfaces.Guardian;

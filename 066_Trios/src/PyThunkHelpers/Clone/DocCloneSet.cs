@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TAUtils;
 using CalroVex.Utils;
 
 namespace Trios.PyThunkHelpers.Clone

@@ -1,6 +1,6 @@
-using PrivaRo.NotificationCenter;
+using TANotificationCenter;
 using System;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using System.Windows.Forms;
 
 namespace Trios.PyThunkHelpers.UI
@@ -80,7 +80,7 @@ namespace Trios.PyThunkHelpers.UI
             _messageDialog.ScriptForceTerminated -= MessageDialog_ScriptForceTerminated;
         }
 
-        private void ScriptEventHost_RunStateChanged(PrivaRo.INotification note)
+        private void ScriptEventHost_RunStateChanged(TANotificationCenter.INotification note)
         {
             if (note.name == "SH_ABOUTTOTERMINATE")
             {

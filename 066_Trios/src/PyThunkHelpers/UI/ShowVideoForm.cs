@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using CalroVex.CommonComponents.UI;
 using Trios.PersistentConfig;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.UITypedControls.AliasSupport;
 using CalroVex.Common.General;
 using CalroVex.Common.General.ModalDialogSentinel;

@@ -20,7 +20,7 @@ using CalroVex.Common.DataExportSchema;
 using CalroVex.ISLCode.Args;
 using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using Immutable2;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2

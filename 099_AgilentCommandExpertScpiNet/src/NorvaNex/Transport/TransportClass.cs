@@ -1,37 +1,37 @@
 using Agilent.CommandExpert.InstrumentAbstraction;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport
 {
     /// <summary>
     ///Provides access to properties whose behavior is not specific to the instrument.
     /// </summary>
     public class TransportClass
     {
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.DefaultTimeout.DefaultTimeoutClass _DefaultTimeoutField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.DefaultTimeout.DefaultTimeoutClass _DefaultTimeoutField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.ErrorQueryBehavior.ErrorQueryBehaviorClass _ErrorQueryBehaviorField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.ErrorQueryBehavior.ErrorQueryBehaviorClass _ErrorQueryBehaviorField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.OpcBehavior.OpcBehaviorClass _OpcBehaviorField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.OpcBehavior.OpcBehaviorClass _OpcBehaviorField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.OmitDefaultKeywords.OmitDefaultKeywordsClass _OmitDefaultKeywordsField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.OmitDefaultKeywords.OmitDefaultKeywordsClass _OmitDefaultKeywordsField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.UseShortFormKeywords.UseShortFormKeywordsClass _UseShortFormKeywordsField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.UseShortFormKeywords.UseShortFormKeywordsClass _UseShortFormKeywordsField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.IgnoredErrors.IgnoredErrorsClass _IgnoredErrorsField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.IgnoredErrors.IgnoredErrorsClass _IgnoredErrorsField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.AddToIgnoredErrors.AddToIgnoredErrorsClass _AddToIgnoredErrorsField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.AddToIgnoredErrors.AddToIgnoredErrorsClass _AddToIgnoredErrorsField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.RemoveFromIgnoredErrors.RemoveFromIgnoredErrorsClass _RemoveFromIgnoredErrorsField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.RemoveFromIgnoredErrors.RemoveFromIgnoredErrorsClass _RemoveFromIgnoredErrorsField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Command.CommandClass _CommandField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Command.CommandClass _CommandField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Query.QueryClass _QueryField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Query.QueryClass _QueryField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.CommandBatching.CommandBatchingClass _CommandBatchingField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.CommandBatching.CommandBatchingClass _CommandBatchingField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.SendBatchedCommands.SendBatchedCommandsClass _SendBatchedCommandsField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.SendBatchedCommands.SendBatchedCommandsClass _SendBatchedCommandsField;
 
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Visa.VisaClass _VisaField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Visa.VisaClass _VisaField;
 
         /// <summary>
         /// Every wrapper is built eagerly from the same source, so none of the getters below ever
@@ -42,30 +42,30 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         {
             // Each of these constructors resolves one node. The order among them does not matter,
             // because none depends on another.
-            this._DefaultTimeoutField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.DefaultTimeout.DefaultTimeoutClass(rh);
-            this._ErrorQueryBehaviorField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.ErrorQueryBehavior.ErrorQueryBehaviorClass(rh);
-            this._OpcBehaviorField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.OpcBehavior.OpcBehaviorClass(rh);
-            this._OmitDefaultKeywordsField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.OmitDefaultKeywords.OmitDefaultKeywordsClass(rh);
-            this._UseShortFormKeywordsField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.UseShortFormKeywords.UseShortFormKeywordsClass(rh);
-            this._IgnoredErrorsField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.IgnoredErrors.IgnoredErrorsClass(rh);
-            this._AddToIgnoredErrorsField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.AddToIgnoredErrors.AddToIgnoredErrorsClass(rh);
-            this._RemoveFromIgnoredErrorsField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.RemoveFromIgnoredErrors.RemoveFromIgnoredErrorsClass(rh);
+            this._DefaultTimeoutField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.DefaultTimeout.DefaultTimeoutClass(rh);
+            this._ErrorQueryBehaviorField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.ErrorQueryBehavior.ErrorQueryBehaviorClass(rh);
+            this._OpcBehaviorField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.OpcBehavior.OpcBehaviorClass(rh);
+            this._OmitDefaultKeywordsField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.OmitDefaultKeywords.OmitDefaultKeywordsClass(rh);
+            this._UseShortFormKeywordsField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.UseShortFormKeywords.UseShortFormKeywordsClass(rh);
+            this._IgnoredErrorsField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.IgnoredErrors.IgnoredErrorsClass(rh);
+            this._AddToIgnoredErrorsField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.AddToIgnoredErrors.AddToIgnoredErrorsClass(rh);
+            this._RemoveFromIgnoredErrorsField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.RemoveFromIgnoredErrors.RemoveFromIgnoredErrorsClass(rh);
             // Command and Query are generic transport entries and are separate from the typed SCPI
             // classes.
-            this._CommandField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Command.CommandClass(rh);
-            this._QueryField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Query.QueryClass(rh);
+            this._CommandField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Command.CommandClass(rh);
+            this._QueryField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Query.QueryClass(rh);
             // CommandBatching and SendBatchedCommands are separate wrappers, each bound to its own
             // node.
-            this._CommandBatchingField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.CommandBatching.CommandBatchingClass(rh);
-            this._SendBatchedCommandsField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.SendBatchedCommands.SendBatchedCommandsClass(rh);
+            this._CommandBatchingField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.CommandBatching.CommandBatchingClass(rh);
+            this._SendBatchedCommandsField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.SendBatchedCommands.SendBatchedCommandsClass(rh);
             // Visa is also built from the same source, like the other transport wrappers.
-            this._VisaField = new Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Visa.VisaClass(rh);
+            this._VisaField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Visa.VisaClass(rh);
         }
 
         /// <summary>
         /// Gets the DefaultTimeout.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.DefaultTimeout.DefaultTimeoutClass DefaultTimeout
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.DefaultTimeout.DefaultTimeoutClass DefaultTimeout
         {
             get
             {
@@ -76,7 +76,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the ErrorQueryBehavior.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.ErrorQueryBehavior.ErrorQueryBehaviorClass ErrorQueryBehavior
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.ErrorQueryBehavior.ErrorQueryBehaviorClass ErrorQueryBehavior
         {
             get
             {
@@ -87,7 +87,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the OpcBehavior.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.OpcBehavior.OpcBehaviorClass OpcBehavior
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.OpcBehavior.OpcBehaviorClass OpcBehavior
         {
             get
             {
@@ -98,7 +98,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the OmitDefaultKeywords.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.OmitDefaultKeywords.OmitDefaultKeywordsClass OmitDefaultKeywords
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.OmitDefaultKeywords.OmitDefaultKeywordsClass OmitDefaultKeywords
         {
             get
             {
@@ -109,7 +109,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the UseShortFormKeywords.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.UseShortFormKeywords.UseShortFormKeywordsClass UseShortFormKeywords
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.UseShortFormKeywords.UseShortFormKeywordsClass UseShortFormKeywords
         {
             get
             {
@@ -120,7 +120,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the IgnoredErrors.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.IgnoredErrors.IgnoredErrorsClass IgnoredErrors
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.IgnoredErrors.IgnoredErrorsClass IgnoredErrors
         {
             get
             {
@@ -131,7 +131,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the AddToIgnoredErrors.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.AddToIgnoredErrors.AddToIgnoredErrorsClass AddToIgnoredErrors
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.AddToIgnoredErrors.AddToIgnoredErrorsClass AddToIgnoredErrors
         {
             get
             {
@@ -142,7 +142,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the RemoveFromIgnoredErrors.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.RemoveFromIgnoredErrors.RemoveFromIgnoredErrorsClass RemoveFromIgnoredErrors
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.RemoveFromIgnoredErrors.RemoveFromIgnoredErrorsClass RemoveFromIgnoredErrors
         {
             get
             {
@@ -153,7 +153,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the Command.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Command.CommandClass Command
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Command.CommandClass Command
         {
             get
             {
@@ -164,7 +164,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the Query.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Query.QueryClass Query
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Query.QueryClass Query
         {
             get
             {
@@ -175,7 +175,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the CommandBatching.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.CommandBatching.CommandBatchingClass CommandBatching
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.CommandBatching.CommandBatchingClass CommandBatching
         {
             get
             {
@@ -186,7 +186,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the SendBatchedCommands.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.SendBatchedCommands.SendBatchedCommandsClass SendBatchedCommands
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.SendBatchedCommands.SendBatchedCommandsClass SendBatchedCommands
         {
             get
             {
@@ -197,7 +197,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport
         /// <summary>
         /// Gets the Visa.
         /// </summary>
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.Visa.VisaClass Visa
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.Visa.VisaClass Visa
         {
             get
             {

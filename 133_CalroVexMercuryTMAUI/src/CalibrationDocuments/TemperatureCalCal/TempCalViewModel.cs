@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.InstrumentGeneral;
 using CalroVex.InstrumentTriosTma;
 using CalroVex.InstrumentTriosTma.CalibrationSummaryTma;
 using CalroVex.Mercury.GeneralUI.AssistantUI;

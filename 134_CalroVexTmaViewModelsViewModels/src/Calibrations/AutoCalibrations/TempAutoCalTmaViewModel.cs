@@ -22,7 +22,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
     using MercuryCommonViewModels.ViewModel;
     using MercuryCommonViewModels.ViewModel.CalibrationViewModels;
     using Microsoft.Win32;
-    using PublicInterfaces.PrismUtility;
+    using Common.PublicInterfaces.PrismUtility;
     using Prism.Commands;
     using Prism.Events;
     using Prism.Interactivity.InteractionRequest;

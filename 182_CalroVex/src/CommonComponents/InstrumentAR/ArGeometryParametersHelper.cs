@@ -8,6 +8,8 @@ using CalroVex.CommonComponents.RheologyGeneral.Versioning;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.InstrumentAR
 {
     /// <summary>

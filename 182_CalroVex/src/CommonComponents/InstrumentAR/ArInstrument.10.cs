@@ -38,7 +38,7 @@ using CalroVex.Rheology.AR.InstrumentAR.CalroVex.Instruments;
 using CalroVex.ResultsHandler;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using ArInstrumentBase = CalroVex.InstrumentARComms.ArInstrumentBase;
 using ArOptions = CalroVex.InstrumentARComms.ArOptions;
 using IArMotorControl = CalroVex.InstrumentARComms.IArMotorControl;

@@ -32,11 +32,10 @@ using CalroVex.CommonComponents.InstrumentAR.ArAutoTrimmer;
 using CalroVex.Utils.Tools.Galvo;
 using CalroVex.Ar.HighTempFurnace;
 
-using Core = AgE4980_A_02_20;
+using Core = Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20;
 using CE = Agilent.CommandExpert;
-using AgilentApp = Agilent.CommandExpert.Application;
 using AgilentCE = Agilent.CommandExpert;
-using AgilentCore = AgE4980_A_02_20;
+using AgilentCore = Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20;
 
 using CalroVex.Utils.Forms;
 

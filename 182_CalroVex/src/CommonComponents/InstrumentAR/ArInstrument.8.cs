@@ -144,7 +144,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.GlobalDefinitions.Decode.E
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.TypeDefinitions;
 using CalroVex.Utils;
 using CalroVex.Utils.ErrorNotifications.GeneralMercury;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 
 namespace CalroVex.CommonComponents.InstrumentAR

@@ -4,7 +4,6 @@ using System.Diagnostics;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.InstrumentInterfaces;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.ExperimentComplete.ScalarPool;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;

@@ -10,7 +10,7 @@ using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.InstrumentARSettings;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using GeometryType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryType;
 using CalroVex.CommonComponents.General;
 

@@ -6,7 +6,7 @@ using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

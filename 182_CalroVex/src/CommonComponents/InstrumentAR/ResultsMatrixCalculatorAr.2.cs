@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.RheologyGeneral.Results;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentMercury;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 // ReSharper disable once CheckNamespace
 namespace CalroVex.CommonComponents.InstrumentAR

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR {
     public partial class ResultsMatrixCalculatorAr : ResultsMatrixCalculatorRheologyGeneral {

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentARSettings;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.InstrumentAR.Communications;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVexCommonComponents.Prefs;
 
 namespace CalroVex.CommonComponents.InstrumentAR

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using CalroVex.AppCommonContainer.InstrumentGeneral;
 using CalroVex.CommonComponents.MvvmFramework;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.General;
@@ -24,7 +23,7 @@ using CalroVex.RibbonSupport;
 using Divelements.SandRibbon;
 using System.Windows.Forms;
 using CalroVex.Mercury.AppCommonUI.Options;
-using Microsoft.Practices.Prism;
+using Prism;
 using CalroVex.AppCommonContainer;
 using CalroVex.ThermalResources;
 using CalroVex.MercuryDeviceSupport;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.Asphalt;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;

@@ -2,7 +2,7 @@ using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

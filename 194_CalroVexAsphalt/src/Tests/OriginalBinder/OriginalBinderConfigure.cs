@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 using Control=System.Windows.Forms.Control;
 using AsphaltAdd;

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.GuardianUI;
 using AsphaltAdd.ConfigureSupport;
 using CalroVex.CommonComponents.General;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Asphalt.Tests.RepeatedCreep
 {

@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.Common;

@@ -18,7 +18,6 @@ using CalroVex.Common.Analysis;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.RibbonSupport;
 using CalroVex.Common.TextImport;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;

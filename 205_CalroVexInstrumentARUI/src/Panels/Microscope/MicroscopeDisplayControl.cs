@@ -9,15 +9,13 @@ using CalroVex.CommonComponents;
 using CalroVex.CommonComponents.User;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.Rheology;
-using CalroVex.CommonComponents.InstrumentGeneral.TestSteps;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;		
 using CalroVex.InstrumentARAvi;
 using CalroVex.UI.BaseForms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.Diagnostics.Dump;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope

@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARUI.Controls;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope

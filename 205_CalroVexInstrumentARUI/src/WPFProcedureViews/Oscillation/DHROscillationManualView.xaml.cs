@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.InstrumentARUI.ViewModels;
 using CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings;
 using CalroVex.VelroLio.Controls;

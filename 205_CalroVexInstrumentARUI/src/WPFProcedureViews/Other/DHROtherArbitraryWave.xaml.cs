@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.Ribbon;
 using CalroVex.CommonComponents.Variables;
 

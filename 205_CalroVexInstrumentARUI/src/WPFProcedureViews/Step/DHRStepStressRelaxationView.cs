@@ -4,7 +4,6 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Step {
     using System.Diagnostics.CodeAnalysis;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR;
-    using CalroVex.CommonComponents.InstrumentGeneral;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.TaXml;

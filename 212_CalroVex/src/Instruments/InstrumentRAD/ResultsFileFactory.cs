@@ -1,5 +1,7 @@
 using CalroVex.CommonComponents.ResultsHandler;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.Instruments.InstrumentRAD
 {
     public class ResultsFileLoaderFactory : IResultsFileLoaderFactory

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3Parser;
-using CalroVex.CommonComponents.PublicInterfaces.Rheology;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;

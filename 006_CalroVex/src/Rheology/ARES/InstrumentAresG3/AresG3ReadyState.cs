@@ -4,7 +4,7 @@ using CalroVex.AresG2.Enums;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.Instruments;
-using CalroVex.CommonComponents.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;

@@ -14,7 +14,7 @@ using System.Resources;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using CalroVex.ThermalCommon.Analysis;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Temperature
 {

@@ -4,7 +4,7 @@ namespace CalroVex.Instruments.MercuryDsc
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.ResultsHandler.Utils;
-    using CalroVex.CommonComponents.PublicInterfaces;
+    using CalroVex.Common.PublicInterfaces;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.InstrumentTriosMercuryDSC;

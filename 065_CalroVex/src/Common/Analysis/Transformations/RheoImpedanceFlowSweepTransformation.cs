@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Common.Analysis.Transformations
 {

@@ -2,7 +2,7 @@ using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.NoStatic;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Analysis.Models

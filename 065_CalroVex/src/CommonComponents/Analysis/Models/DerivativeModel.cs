@@ -2,7 +2,7 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.NoStatic;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Analysis.Models

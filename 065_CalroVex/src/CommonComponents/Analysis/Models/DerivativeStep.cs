@@ -3,8 +3,8 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.GraphAxisConvert;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Common.GraphAxisConvert;
+using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using CalroVex.Common.ApplicationUtilities;
-using CalroVex.Common.General.NotificationCenter;
+using TANotificationCenter;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

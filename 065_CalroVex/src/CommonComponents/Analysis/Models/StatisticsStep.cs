@@ -1,7 +1,6 @@
 #region Using Directives
 
 using System;
-using CalroVex.CommonComponents.PublicInterfaces.Analysis;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Analysis.Verifiers;
 

@@ -13,7 +13,7 @@ using CalroVex.CommonComponents.Immutables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.CurveModification;
 using CalroVex.CommonComponents.ResultsHandler.ResultsStore;
-using CalroVex.CommonComponents.TANotificationCenter;
+using TANotificationCenter;
 using CalroVex.CommonComponents.Utils;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.DataStorage.ResultsHandler;

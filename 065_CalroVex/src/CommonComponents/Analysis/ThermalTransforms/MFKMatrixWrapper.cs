@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.Analysis.ThermalTransforms

@@ -11,6 +11,8 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using Math = System.Math;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 {
     /// <summary>

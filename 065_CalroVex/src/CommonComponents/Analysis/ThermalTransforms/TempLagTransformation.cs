@@ -15,6 +15,8 @@ using CalroVex.Common.Analysis;
 
 
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 {
     public class TempLagTransformation : ThermalTransformBase

@@ -10,7 +10,7 @@ using CalroVex.Common.Analysis;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 #endregion
 

@@ -8,7 +8,9 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
+
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace Trios.Bqr.TouchscreenLink.Shared
 {

@@ -16,7 +16,7 @@ namespace Trios.Reports.Classes.Helpers
 	using CalroVex.CommonComponents.ResultsHandler;
 	using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces;
 	using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
-	using CalroVex.Utils.MainApp;
+	using static CalroVex.Utils.MainApp;
 	/// <summary>
 	/// This class is used to serialize and load a report or analysis template
 	/// Analysis templates can be loaded into reports or analysis docs

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Text;
 using CalroVex.CommonComponents.ResultsHandler;

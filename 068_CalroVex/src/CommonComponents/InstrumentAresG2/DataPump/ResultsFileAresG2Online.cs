@@ -14,7 +14,6 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2.Jam;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RequestCenter.UI;
-using CalroVex.CommonComponents.TAUtils.UI;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.Utils;
 

@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 using System;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.OPT
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.OPT
 {
     /// <summary>
     /// SCPI command group definition.

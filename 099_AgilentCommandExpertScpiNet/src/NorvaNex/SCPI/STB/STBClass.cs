@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 using System;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.STB
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.STB
 {
     /// <summary>
     /// SCPI command group definition.

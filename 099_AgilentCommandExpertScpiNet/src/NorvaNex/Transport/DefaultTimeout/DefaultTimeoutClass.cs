@@ -1,7 +1,7 @@
 using Agilent.CommandExpert.InstrumentAbstraction;
 using System;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.Transport.DefaultTimeout
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.Transport.DefaultTimeout
 {
     /// <summary>
     /// The DefaultTimeout property.

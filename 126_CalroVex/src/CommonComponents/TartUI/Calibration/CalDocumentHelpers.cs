@@ -9,6 +9,8 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
 using CalroVex.CommonComponents.TartUI.Properties;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.TartUI.Calibration
 {
 	/// <summary>

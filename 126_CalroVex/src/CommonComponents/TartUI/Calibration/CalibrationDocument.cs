@@ -6,6 +6,7 @@ using System.ComponentModel;
 using CalroVex.Utils;
 using CalroVex.Common;
 
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3.CalDaemon;

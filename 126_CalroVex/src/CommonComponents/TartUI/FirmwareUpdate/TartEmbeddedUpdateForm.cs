@@ -13,7 +13,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.Common;
 using CalroVex.Rheology.ARES.TartUI.FirmwareUpdate;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
 {

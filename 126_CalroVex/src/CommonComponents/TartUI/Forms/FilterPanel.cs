@@ -13,6 +13,8 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using System.Collections.Generic;
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.TartUI.Forms
 {
     /// <summary>

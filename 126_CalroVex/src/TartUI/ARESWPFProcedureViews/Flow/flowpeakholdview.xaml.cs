@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.InstrumentGeneralUI;
 using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
 using CalroVex.CommonComponents.TartUI.WPFControls;
 using CalroVex.RheologyWpfControls.TrueWPFBindings.WPFControls;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.InstrumentAresG3.InstrumentData;
 using System.Diagnostics.Contracts;
 using System.Linq;

@@ -15,6 +15,8 @@ using CalroVex.Utils;
 // ReSharper disable PossibleUnintentionalCharComparison
 // ReSharper disable SwitchStatementMissingSomeCases
 
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.Mercury.SAUI.Options
 {
     public partial class HumidityCalOptions : Panel, IOptionSubForm

@@ -17,7 +17,7 @@ using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 using CalroVex.MercuryDSCCalibrationService;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 {

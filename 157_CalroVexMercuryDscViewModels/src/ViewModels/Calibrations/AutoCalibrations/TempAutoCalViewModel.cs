@@ -31,7 +31,7 @@ using CalroVex.Thermal.Mercury.Dsc.Model.TestService.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.MercuryResources.Properties;
 using CalroVex.MvvmApp.ViewModels;
 using RequestCenter;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations

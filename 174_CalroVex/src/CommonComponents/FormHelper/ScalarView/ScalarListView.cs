@@ -12,7 +12,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
 	using CalroVex.CommonComponents.ResultsHandler;
 	using CalroVex.Common.LightListView;
 	using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-	using CalroVex.Utils.MainApp;
+	using static CalroVex.Utils.MainApp;
 	using CalroVex.Utils;
 	using CalroVex.CommonComponents.FormHelper.Properties;
 

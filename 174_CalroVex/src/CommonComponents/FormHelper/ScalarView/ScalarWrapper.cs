@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.FormHelper.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 namespace CalroVex.CommonComponents.FormHelper.ScalarView
 {
     /// <seealso cref="CalroVex.Common.LightListView.IObjectList" />

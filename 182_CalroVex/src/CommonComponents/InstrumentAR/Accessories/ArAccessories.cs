@@ -16,7 +16,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
 using CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories
 {

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
     using CalroVex.CommonComponents.Variables;
     using Microsoft.Win32;
 
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
 
     internal class AutoAsphaltTemperatureCalibrationHandler : AsphaltTemperatureCalibrationHandlerBase
     {

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using System;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations

@@ -15,7 +15,7 @@ using CalroVex.InstrumentARComms;
 using CalroVex.Settings;
 using CalroVex.SettingTransfer;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 {

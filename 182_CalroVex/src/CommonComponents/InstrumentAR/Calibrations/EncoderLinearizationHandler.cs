@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations

@@ -8,7 +8,9 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
+
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 {

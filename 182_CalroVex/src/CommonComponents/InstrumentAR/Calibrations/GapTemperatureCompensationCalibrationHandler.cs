@@ -1,3 +1,5 @@
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 {
     using System;

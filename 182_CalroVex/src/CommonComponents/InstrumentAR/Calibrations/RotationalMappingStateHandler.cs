@@ -4,7 +4,7 @@ using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 {

@@ -21,7 +21,6 @@ using CalroVex.CommonComponents.Global;
 using CalroVex.CommonComponents.InstrumentAR.Comms;
 using CalroVex.CommonComponents.InstrumentAR.Constants;
 using CalroVex.CommonComponents.Calibration;
-using CalroVex.CommonComponents.PublicInterfaces.RheologyGeneral.Instruments;
 using CalroVex.CommonComponents.ResultsHandler.Parameters;
 using CalroVex.CommonComponents.ResultsHandler.VariablesGeneral;
 using CalroVex.CommonComponents.RheometerGeneral.ExperimentSteps;

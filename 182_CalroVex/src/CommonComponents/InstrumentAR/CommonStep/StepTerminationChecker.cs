@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 {

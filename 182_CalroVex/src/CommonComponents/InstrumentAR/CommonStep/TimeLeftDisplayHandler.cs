@@ -1,7 +1,7 @@
 using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 {

@@ -1,7 +1,7 @@
 using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentARComms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using StatusControlDisplayItems = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.StatusControlDisplayItems;
 
 namespace CalroVex.CommonComponents.InstrumentAR.CommonStep

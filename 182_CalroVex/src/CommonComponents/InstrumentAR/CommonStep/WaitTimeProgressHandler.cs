@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.InstrumentARComms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 {

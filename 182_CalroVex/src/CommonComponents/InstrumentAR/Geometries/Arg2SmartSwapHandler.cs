@@ -14,7 +14,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Rheology.AR.InstrumentAR;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;

@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.InstrumentARComms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 using System;
 using System.Globalization;

@@ -5,7 +5,7 @@ using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.InstrumentARComms;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 {

@@ -5,7 +5,6 @@ using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Creep;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;

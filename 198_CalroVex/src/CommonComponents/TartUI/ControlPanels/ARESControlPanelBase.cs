@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.Misc.CustomControls;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 namespace CalroVex.CommonComponents.TartUI.ControlPanels
 {
     /// <summary>

@@ -13,7 +13,7 @@ using CalroVex.CommonComponents.TartUI.Options;
 using CalroVex.CommonComponents.TartUI.Properties;
 
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.TartUI.ControlPanels
 {

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSectionAuto;
 using CalroVex.Misc.CustomControls.ThreadImageViewer;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using DMAStatus = CalroVex.CommonComponents.InstrumentAresG2.DMACommand.DMAStatus;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration

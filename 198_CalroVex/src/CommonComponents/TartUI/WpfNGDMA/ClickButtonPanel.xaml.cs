@@ -19,7 +19,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
     using TAResourcesXAMLCustom.GroupBoxWithLabel.Controls;
     using TAUtils.Utils;
     using Utils;
-    using Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
     using Form = System.Windows.Forms.Form;
     using static ResultsHandler.ResultsDoc;
     using System.Windows.Media;

@@ -5,7 +5,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
     using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
     using CalroVex.TartUI;
     using CalroVex.VelroLio.Controls;
-    using CalroVex.Utils.MainApp;
+    using static CalroVex.Utils.MainApp;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
     using CommonComponents.RheologyGeneral;
     using System.Windows.Media;

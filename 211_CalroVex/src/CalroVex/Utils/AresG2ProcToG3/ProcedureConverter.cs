@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 

@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.InstrumentAresGeneral;
 using CalroVex.CommonComponents.Variables;
 using System.Collections.Generic;
 using System.IO;
-using CalroVex.CommonComponents.InstrumentGeneral.Geometry;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Utils;
 

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.StandardVariables;
-using CalroVex.CommonComponents.TAUtils;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.Utils;

@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.Common.RheologyGeneral.FTRheology;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using static CalroVex.CommonComponents.ResultsHandler.ResultsColumn;

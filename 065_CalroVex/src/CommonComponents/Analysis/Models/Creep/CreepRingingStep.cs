@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables.UI;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 #pragma warning disable 659
 

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.CommonComponents.ResultsHandler.ResultsGraph;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Instrumentation;
 using CalroVex.CommonComponents.Analysis.Properties;

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.CommonComponents.ResultsHandler.ResultsGraph;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Instrumentation;
 using CalroVex.CommonComponents.Analysis.Properties;

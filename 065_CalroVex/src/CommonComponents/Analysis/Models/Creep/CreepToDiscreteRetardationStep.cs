@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Instrumentation;
 

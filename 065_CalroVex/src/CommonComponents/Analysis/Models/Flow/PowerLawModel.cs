@@ -3,7 +3,7 @@ using GeneralUtils;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;
 
 

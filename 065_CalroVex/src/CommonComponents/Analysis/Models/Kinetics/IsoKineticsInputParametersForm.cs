@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.RichText;
-using CalroVex.CommonComponents.NotificationCenter;
+using TANotificationCenter;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.Analysis.Models.Kinetics;
 

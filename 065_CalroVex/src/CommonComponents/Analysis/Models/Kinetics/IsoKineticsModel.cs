@@ -1,6 +1,6 @@
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.NotificationCenter;
+using TANotificationCenter;
 using CalroVex.CommonComponents.Analysis.Models;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Kinetics

@@ -11,7 +11,7 @@ using CalroVex.CommonComponents.Variables;
 using TANotificationCenter;
 
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.RichText;
-using CalroVex.CommonComponents.NotificationCenter;
+using TANotificationCenter;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.CommonComponents.Analysis.SignalData;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 using System.Linq;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.NotificationCenter;
-using CalroVex.CommonComponents.PublicInterfaces;
+using TANotificationCenter;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.LegacyTRIFileFormat;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;

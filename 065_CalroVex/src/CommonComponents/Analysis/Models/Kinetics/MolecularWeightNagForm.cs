@@ -8,7 +8,7 @@ using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 {

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Mercury
 {

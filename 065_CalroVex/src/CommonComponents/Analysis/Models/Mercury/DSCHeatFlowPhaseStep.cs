@@ -4,7 +4,7 @@ using GeneralUtils;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Mercury

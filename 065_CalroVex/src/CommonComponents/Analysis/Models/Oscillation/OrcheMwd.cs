@@ -14,7 +14,6 @@ using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 {
-    using CalroVex.CommonComponents.TAUtils;
     using CalroVex.Utils;
 
     /// <summary>

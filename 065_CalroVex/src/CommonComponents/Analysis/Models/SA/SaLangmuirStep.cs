@@ -1,6 +1,6 @@
 using CalroVex.Common.Analysis;
 using CalroVex.CommonComponents.Analysis.Styles;
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.Analysis.Models.SA

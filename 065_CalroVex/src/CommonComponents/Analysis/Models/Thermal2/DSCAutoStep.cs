@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.PublicInterfaces.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.ProcedureAnalysis;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.LegacyTriFileFormat;
@@ -15,7 +14,7 @@ using System.IO;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
 using Immutable2;
-using CalroVex.CommonComponents.TAUtils;
+using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.COMParator.ABIN {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.COMParator.ABIN {
 
     
     public class ABINClass {

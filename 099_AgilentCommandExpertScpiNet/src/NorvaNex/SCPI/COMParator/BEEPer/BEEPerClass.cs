@@ -1,6 +1,6 @@
 using System;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.COMParator.BEEPer {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.COMParator.BEEPer {
 
     
     public class BEEPerClass {

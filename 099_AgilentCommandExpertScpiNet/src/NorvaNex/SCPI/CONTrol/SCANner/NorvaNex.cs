@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CONTrol.SCANner {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CONTrol.SCANner {
     /// <summary>
     /// Sample: 
     /// [Visual Basic]
@@ -37,7 +37,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CONTrol.SCANner {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CONTrol.SCANner.STATe {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CONTrol.SCANner.STATe {
     public class STATeClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -144,7 +144,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CONTrol.SCANner.STATe {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection {
     /// <summary>
     /// Sample: 
     /// [Visual Basic]
@@ -272,7 +272,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LENGth {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.LENGth {
     public class LENGthClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -402,7 +402,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LENGth {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LOAD {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.LOAD {
     /// <summary>
     /// The CORRection:LOAD   subsystem controls the Impedance Standard Commands for the enhanced open-short-load compensations.
     /// Sample: 
@@ -449,7 +449,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LOAD {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LOAD.STATe {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.LOAD.STATe {
     public class STATeClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -540,7 +540,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LOAD.STATe {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LOAD.TYPE {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.LOAD.TYPE {
     public class TYPEClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -610,7 +610,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.LOAD.TYPE {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.METHod {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.METHod {
     public class METHodClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -729,7 +729,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.METHod {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.OPEN {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.OPEN {
     public class OPENClass {
         
         private EXECute.EXECuteClass _EXECuteField;
@@ -768,7 +768,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.OPEN {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.OPEN.EXECute {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.OPEN.EXECute {
     public class EXECuteClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -810,7 +810,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.OPEN.EXECute {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.OPEN.STATe {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.OPEN.STATe {
     public class STATeClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -893,7 +893,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.OPEN.STATe {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SHORt {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SHORt {
     public class SHORtClass {
         
         private EXECute.EXECuteClass _EXECuteField;
@@ -930,7 +930,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SHORt {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SHORt.EXECute {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SHORt.EXECute {
     public class EXECuteClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -970,7 +970,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SHORt.EXECute {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SHORt.STATe {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SHORt.STATe {
     public class STATeClass {
         
         private Agilent.CommandExpert.InstrumentAbstraction.IBehavior _behavior;
@@ -1053,7 +1053,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SHORt.STATe {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SPOT {
     /// <summary>
     /// The CORRection:SPOT  subsystem sets frequency points to perform spot-frequency compensation.
     /// Sample: 
@@ -1149,7 +1149,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT {
         }
     }
 }
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.FREQuency {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SPOT.FREQuency {
     /// <summary>
     /// The CORRection:SPOT:FREQuency  specifies a frequency point to activate spot-frequency open-short-load
     ///      correction. You can activate up to 10 frequency points. 

@@ -1,7 +1,7 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate {
     using Agilent.CommandExpert.InstrumentAbstraction;
-    using Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.GPIB;
-    using Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN;
+    using Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.GPIB;
+    using Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN;
     
     
     /// <summary>

@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.KLOCk
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.KLOCk
 {
     /// <summary>
     /// Wraps SYSTem:KLOCk. Slot 0 sets the keyboard lock and slot 1 queries it.

@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.TIME
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.TIME
 {
     /// <summary>
     /// Wraps SYSTem:TIME. Slot 0 sets the time and slot 1 queries it, each as three ints.

@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.TRIGger.DELay
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.TRIGger.DELay
 {
     /// <summary>
     /// Wraps TRIGger:DELay. Slot 0 is the set command and slot 1 the query; all three setter

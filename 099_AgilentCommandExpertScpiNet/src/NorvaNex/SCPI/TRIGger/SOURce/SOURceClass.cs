@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.TRIGger.SOURce
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.TRIGger.SOURce
 {
     /// <summary>
     /// Wraps TRIGger:SOURce. Slot 0 sets the mode and slot 1 queries it.

@@ -7,7 +7,7 @@ using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
 using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
 using CalroVex.Rheology.EvmeLio.EvmeLioData.Search;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
 {

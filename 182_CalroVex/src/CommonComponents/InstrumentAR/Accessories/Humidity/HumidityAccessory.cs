@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Scalars;
 using CalroVex.CommonComponents.InstrumentAR.Variables;
-using CalroVex.CommonComponents.InstrumentGeneral.Accessory;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;

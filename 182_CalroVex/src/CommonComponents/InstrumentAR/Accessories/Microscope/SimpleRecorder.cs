@@ -14,7 +14,7 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.InstrumentARAvi.CameraAccess;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using SharpAvi.Output;
 using AviCodec = SharpAvi.KnownFourCCs.Codecs;

@@ -8,7 +8,7 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope

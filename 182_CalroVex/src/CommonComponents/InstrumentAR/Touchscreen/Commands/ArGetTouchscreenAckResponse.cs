@@ -1,6 +1,6 @@
 using System.IO;
 
-using CalroVex.CommonComponents.PublicInterfaces;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
 

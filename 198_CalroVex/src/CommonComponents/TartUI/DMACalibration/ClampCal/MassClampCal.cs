@@ -4,7 +4,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 using DMACalResources = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources;
 

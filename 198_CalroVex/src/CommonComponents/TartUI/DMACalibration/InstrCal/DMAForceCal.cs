@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.AresLink;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.General;
 

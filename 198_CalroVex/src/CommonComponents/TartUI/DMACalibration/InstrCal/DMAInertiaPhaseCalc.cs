@@ -7,7 +7,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 
 using CalroVex.Utils;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.InstrumentAresG2.DataPump;

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.TartUI.Resources;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.Utils.MainApp;
+using static CalroVex.Utils.MainApp;
 
 
 

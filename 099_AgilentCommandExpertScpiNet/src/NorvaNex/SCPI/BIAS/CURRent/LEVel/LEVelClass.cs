@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.CURRent.LEVel {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.CURRent.LEVel {
     
     
     public class LEVelClass {

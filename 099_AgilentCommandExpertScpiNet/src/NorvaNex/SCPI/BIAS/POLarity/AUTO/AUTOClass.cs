@@ -1,6 +1,6 @@
 using System;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.AUTO {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.AUTO {
 
     
     public class AUTOClass {

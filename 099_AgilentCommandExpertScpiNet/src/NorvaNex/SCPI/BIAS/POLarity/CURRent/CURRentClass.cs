@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.CURRent {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.CURRent {
     
     
     /// <summary>
@@ -6,14 +6,14 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.CURRent {
     /// </summary>
     public class CURRentClass {
         
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.CURRent.LEVel.LEVelClass _LEVelField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.CURRent.LEVel.LEVelClass _LEVelField;
         
         internal CURRentClass(Agilent.CommandExpert.InstrumentAbstraction.ISource rh) {
             // Built eagerly, so the LEVel node lookup runs when this object is constructed.
-            this._LEVelField = new Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.CURRent.LEVel.LEVelClass(rh);
+            this._LEVelField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.CURRent.LEVel.LEVelClass(rh);
         }
         
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.CURRent.LEVel.LEVelClass LEVel {
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.CURRent.LEVel.LEVelClass LEVel {
             get {
                 return this._LEVelField;
             }

@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.VOLTage {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.VOLTage {
     
     
     /// <summary>
@@ -6,15 +6,15 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.VOLTage {
     /// </summary>
     public class VOLTageClass {
         
-        private Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.VOLTage.LEVel.LEVelClass _LEVelField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.VOLTage.LEVel.LEVelClass _LEVelField;
         
         internal VOLTageClass(Agilent.CommandExpert.InstrumentAbstraction.ISource rh) {
             // The child is built eagerly with the same source, so its node lookup happens when
             // this object is constructed.
-            this._LEVelField = new Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.VOLTage.LEVel.LEVelClass(rh);
+            this._LEVelField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.VOLTage.LEVel.LEVelClass(rh);
         }
         
-        public virtual Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.POLarity.VOLTage.LEVel.LEVelClass LEVel {
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.POLarity.VOLTage.LEVel.LEVelClass LEVel {
             get {
                 return this._LEVelField;
             }

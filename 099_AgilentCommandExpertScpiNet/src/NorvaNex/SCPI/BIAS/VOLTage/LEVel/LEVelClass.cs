@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.BIAS.VOLTage.LEVel {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.BIAS.VOLTage.LEVel {
     
     
     public class LEVelClass {

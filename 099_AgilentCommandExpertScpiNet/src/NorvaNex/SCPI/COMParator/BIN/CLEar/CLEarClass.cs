@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.COMParator.BIN.CLEar {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.COMParator.BIN.CLEar {
     
     
     public class CLEarClass {

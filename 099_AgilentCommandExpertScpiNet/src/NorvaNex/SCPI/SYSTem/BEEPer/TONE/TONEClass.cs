@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.BEEPer.TONE {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.BEEPer.TONE {
     using System;
     using Agilent.CommandExpert.InstrumentAbstraction;
     using Agilent.CommandExpert.InstrumentAbstraction.Scpi;

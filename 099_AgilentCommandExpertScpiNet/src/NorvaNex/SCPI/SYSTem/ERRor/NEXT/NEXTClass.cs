@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.ERRor.NEXT
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.ERRor.NEXT
 {
     /// <summary>
     /// Wraps the query-only node SYSTem:ERRor:NEXT; the single syntax is the query at index 0.

@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.LIST.STIMulus.TYPE {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.LIST.STIMulus.TYPE {
     using System;
     using Agilent.CommandExpert.InstrumentAbstraction;
     using Agilent.CommandExpert.InstrumentAbstraction.Scpi;

@@ -1,16 +1,16 @@
-namespace Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.MMEMory.STORe.STATe {
     /// <summary>
     /// Pass-through level; exists only to mirror the SCPI path.
     /// </summary>
     public class STATeClass {
         
-        private Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass _REGisterField;
+        private Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass _REGisterField;
         
         internal STATeClass(Agilent.CommandExpert.InstrumentAbstraction.ISource rh) {
-            this._REGisterField = new Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass(rh);
+            this._REGisterField = new Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass(rh);
         }
         
-        public virtual Agilent.CommandExpert.ScpiNet.TalraDex_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass REGister {
+        public virtual Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.MMEMory.STORe.STATe.REGister.REGisterClass REGister {
             get {
                 return this._REGisterField;
             }

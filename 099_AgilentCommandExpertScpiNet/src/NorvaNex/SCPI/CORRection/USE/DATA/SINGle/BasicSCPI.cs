@@ -2,7 +2,7 @@ using System;
 using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.USE.DATA.SINGle {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.USE.DATA.SINGle {
     /// <summary>
     /// Wraps the CORRection:USE:DATA:SINGle node: Command writes one array of doubles and Query
     /// reads one back, with no channel argument.
@@ -75,7 +75,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.USE.DATA.SINGle
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.USE.DATA.MULTi {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.USE.DATA.MULTi {
     /// <summary>
     /// Same as SINGle but keyed by channel number; channel goes first in the parameter array, and
     /// that order must match the syntax.
@@ -130,7 +130,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.USE.DATA.MULTi 
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.DISPlay.CCLear {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.DISPlay.CCLear {
     /// <summary>
     /// DISPlay:CCLear has only a command form, so there is no QueryTimeout and only syntax 0 is
     /// used.
@@ -164,7 +164,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.DISPlay.CCLear {
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.USE.CHANnel {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.USE.CHANnel {
     /// <summary>
     /// Selects or reads the correction channel number used by the USE:DATA commands.
     /// </summary>
@@ -216,7 +216,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.USE.CHANnel {
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.LOAD.EXECute {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SPOT.LOAD.EXECute {
     /// <summary>
     /// Runs spot load correction. Each spot command has a uint overload and an object overload so
     /// that the spot number can also be left unset.
@@ -264,7 +264,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.LOAD.EXECu
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.OPEN.EXECute {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SPOT.OPEN.EXECute {
     /// <summary>
     /// Runs spot open correction; it has the same overload pair and DBNull handling as the load and
     /// short classes.
@@ -308,7 +308,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.OPEN.EXECu
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.SHORt.EXECute {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SPOT.SHORt.EXECute {
     /// <summary>
     /// Runs spot short correction; it has the same overload pair and DBNull handling as the load
     /// and open classes.
@@ -352,7 +352,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.SHORt.EXEC
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.LOAD.STANdard {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SPOT.LOAD.STANdard {
     /// <summary>
     /// Sets or reads the load standard's reference values for one spot. Parameter order is spot,
     /// then primary value, then secondary value, and this must match the syntax.
@@ -432,7 +432,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.LOAD.STANd
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CURRent.LEVel {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CURRent.LEVel {
     /// <summary>
     /// Sets or reads the test signal current level. The three Command overloads all use syntax 0
     /// and differ only in how the value is given.
@@ -504,7 +504,7 @@ namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CURRent.LEVel {
     }
 }
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.CORRection.SPOT.STATe {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.CORRection.SPOT.STATe {
     /// <summary>
     /// Turns spot correction on or off for one spot. The state may be given as bool, int or string,
     /// and each form goes to the same command syntax.

@@ -1,6 +1,6 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.GPIB.SELF {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.GPIB.SELF {
     using Agilent.CommandExpert.InstrumentAbstraction;
-    using Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.GPIB.SELF.ADDRess;
+    using Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.GPIB.SELF.ADDRess;
     
     
     /// <summary>

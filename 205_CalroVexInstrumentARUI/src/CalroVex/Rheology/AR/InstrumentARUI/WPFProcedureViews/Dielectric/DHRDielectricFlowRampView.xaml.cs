@@ -5,7 +5,6 @@ using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
 using CalroVex.VelroLio.Steps;
 using CalroVex.InstrumentARUI.ViewModels;
-using CalroVex.CommonComponents.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR;
 
 namespace CalroVex.Rheology.AR.InstrumentARUI.WPFProcedureViews.Dielectric

@@ -1,4 +1,4 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN.SELF.CONTrol {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN.SELF.CONTrol {
     using System;
     using Agilent.CommandExpert.InstrumentAbstraction;
     using Agilent.CommandExpert.InstrumentAbstraction.Scpi;

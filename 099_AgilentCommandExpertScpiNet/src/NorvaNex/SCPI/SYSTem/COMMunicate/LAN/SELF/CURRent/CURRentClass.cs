@@ -1,8 +1,8 @@
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent {
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent {
     using Agilent.CommandExpert.InstrumentAbstraction;
-    using Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent.ADDRess;
-    using Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent.DGATeway;
-    using Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent.SMASk;
+    using Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent.ADDRess;
+    using Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent.DGATeway;
+    using Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN.SELF.CURRent.SMASk;
     
     
     /// <summary>

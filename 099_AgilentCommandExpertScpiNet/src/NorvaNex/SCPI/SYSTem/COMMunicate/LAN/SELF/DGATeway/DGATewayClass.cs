@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN.SELF.DGATeway
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN.SELF.DGATeway
 {
     /// <summary>
     /// Wraps the SCPI node SYSTem:COMMunicate:LAN:SELF:DGATeway. Syntax slot 0 is the set command

@@ -2,7 +2,7 @@ using Agilent.CommandExpert.InstrumentAbstraction;
 using Agilent.CommandExpert.InstrumentAbstraction.Scpi;
 
 
-namespace Agilent.CommandExpert.ScpiNet.NorvaNex.SCPI.SYSTem.COMMunicate.LAN.SELF.DHCP.STATe
+namespace Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20.SCPI.SYSTem.COMMunicate.LAN.SELF.DHCP.STATe
 {
     /// <summary>
     /// Wraps SYSTem:COMMunicate:LAN:SELF:DHCP:STATe. Slot 0 is the set command, slot 1 the query.

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
+namespace CalroVex.MercuryCommonCalibrationService
+{
+    /// <summary>
+    /// A named set of calibrations: for each calibration type, the GUID of the calibration the
+    /// set uses.
+    /// </summary>
+    public interface ICalSet : INotifyPropertyChanged
+    {
+        string Name { get; set; }
+
+        CalSetType Type { get; }
+
+        Dictionary<CalibrationTypes, Guid> Calibrations { get; }
+
+        void FastWrite(BinaryWriter writer, object o);
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using CalroVex.CommonComponents.General.FastSerialization;
+using Immutable2;
+
+namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization
+{
+	/// <summary>
+	/// Identifies one entity (an object, an attribute or a transaction) within a written file.
+	/// Writers hand out ids in increasing order; a writer that has no ids returns 0.
+	/// </summary>
+	public enum EntityId : long
+	{
+	}
+
+	/// <summary>
+	/// The file formats a field is written to. Writers skip a field whose flags do not include
+	/// their own format.
+	/// </summary>
+	[Flags]
+	public enum TargetFormatFlags
+	{
+		/// <summary>
+		/// Written to no format.
+		/// </summary>
+		None = 0,
+		/// <summary>
+		/// The legacy binary layout, read back in write order.
+		/// </summary>
+		LegacyFormat = 1,
+		/// <summary>
+		/// The entity/attribute/value format.
+		/// </summary>
+		Csv = 2,
+		/// <summary>
+		/// Both the legacy layout and the entity/attribute/value format.
+		/// </summary>
+		Both = LegacyFormat | Csv,
+		/// <summary>
+		/// Every format.
+		/// </summary>
+		All = Both
+	}
+
+	/// <summary>
+	/// Runs an action once when disposed; used to end a scope opened by a writer.
+	/// </summary>
+	public sealed class ActionOnDisposeScope : IDisposable
+	{
+		private Action m_onDispose;
+
+		public ActionOnDisposeScope(Action onDispose)
+		{
+			m_onDispose = onDispose;
+		}
+
+		public void Dispose()
+		{
+			Action onDispose = m_onDispose;
+			m_onDispose = null;
+			onDispose?.Invoke();
+		}
+	}
+
+	/// <summary>
+	/// Writes entities as entity/attribute/value tuples, and/or the legacy binary layout, depending
+	/// on the implementation and the target format flags given to each write.
+	/// </summary>
+	public interface IWriter : IDisposable
+	{
+		/// <summary>
+		/// The formats that writes currently reach; None while a restriction scope excludes this
+		/// writer's format.
+		/// </summary>
+		TargetFormatFlags CurrentTargetFormatFlags { get; }
+
+		/// <summary>
+		/// Until the returned scope is disposed, writes reach only the allowed formats.
+		/// </summary>
+		ActionOnDisposeScope BeginTargetFormatRestrictionScope(TargetFormatFlags allowedTargetFormats);
+
+		long GetLegacyFormatStreamPosition();
+		void SetLegacyFormatStreamPosition(long position);
+
+		EntityId GetNextEntityId();
+		/// <summary>
+		/// Returns the existing id when one is given, else the next id.
+		/// </summary>
+		EntityId GetNextEntityId(EntityId? maybeExistingId);
+
+		void WriteEnumField(EntityId entityId, Field<Keyword> field, Type enumType, Type keywordContainerType, short value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteEnumField(EntityId entityId, Field<Keyword> field, Type enumType, Type keywordContainerType, int value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteEnumField(EntityId entityId, Field<Keyword> field, Type enumType, Type keywordContainerType, uint value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteEnumField(EntityId entityId, Field<Keyword> field, Type enumType, Type keywordContainerType, byte value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteConstantField(EntityId entityId, Field<Keyword> field, int value, Keyword keyword, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+
+		void WriteExternalDataField<T>(EntityId entityId, T field, byte[] value, string externalDataName, TargetFormatFlags targetFormat = TargetFormatFlags.All) where T : IField;
+		void WriteExternalDataField<TField, TState>(EntityId entityId, TField field, string externalDataName, TState state, Action<TState, BinaryWriter> writeData, TargetFormatFlags targetFormat = TargetFormatFlags.All) where TField : IField;
+
+		void WriteField(EntityId entityId, Field<byte> field, byte value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<bool> field, bool value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<string> field, string value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteFieldAsTicks(EntityId entityId, Field<DateTime> field, DateTime value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteFieldAsBinary(EntityId entityId, Field<DateTime> field, DateTime value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<Guid> field, Guid value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<short> field, short value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<ushort> field, ushort value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<int> field, int value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<uint> field, uint value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<long> field, long value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<double> field, double value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<float> field, float value, TargetFormatFlags targetFormat = TargetFormatFlags.All);
+		void WriteField(EntityId entityId, Field<Keyword> field, Keyword value);
+		/// <summary>
+		/// Writes a reference to another entity; a null reference writes nothing.
+		/// </summary>
+		void WriteField<T>(EntityId entityId, T field, EntityId? referencedEntityId) where T : IField;
+
+		void WriteLegacyFormatOnly(byte[] value);
+		void WriteLegacyFormatOnly(char[] value);
+		void WriteLegacyFormatOnly(IReadOnlyList<byte> value);
+		void WriteLegacyFormatOnly(string value);
+		void WriteLegacyFormatOnly(ulong value);
+		void WriteLegacyFormatOnly(long value);
+		void WriteLegacyFormatOnly(int value);
+		void WriteLegacyFormatOnly(uint value);
+		void WriteLegacyFormatOnly(byte value);
+		void WriteLegacyFormatOnly(short value);
+		void WriteLegacyFormatOnly(bool value);
+		void WriteLegacyFormatOnly(double value);
+		void WriteLegacyFormatOnly(float value);
+	}
+
+	/// <summary>
+	/// An object that writes itself through an <see cref="IWriter"/>.
+	/// </summary>
+	public interface IWritable
+	{
+		/// <summary>
+		/// Writes the object as the entity <paramref name="entityIdToUse"/> (or a new one) and returns
+		/// the entity id it was written as.
+		/// </summary>
+		EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null);
+	}
+
+	/// <summary>
+	/// An object that reads itself back from the legacy binary layout.
+	/// </summary>
+	public interface ILegacyFormatReadable
+	{
+		/// <summary>
+		/// Returns false when the content could not be read.
+		/// </summary>
+		bool Read(BinaryReader reader, IFastSerializationLog log, object o);
+	}
+}
