@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex.Common.General;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PrismUtility;

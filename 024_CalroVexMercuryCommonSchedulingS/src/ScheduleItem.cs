@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.MercuryCommon.SchedulingService;
 
 namespace CalroVex.MercuryCommonSchedulingService
 {

@@ -52,7 +52,7 @@ namespace Immutable2
     /// Typed counterpart of AssociativeEntry. The explicit interface members expose it as an
     /// untyped entry, boxing value-type keys and values.
     /// </summary>
-    public readonly struct AssociativeEntry<TKey, TValue> : IAssociativeEntry<TKey, TValue>, IEquatable<AssociativeEntry<TKey, TValue>>
+    public readonly struct AssociativeEntry<TKey, TValue> : IAssociativeEntry<TKey, TValue>, IAssociativeEntry, IEquatable<AssociativeEntry<TKey, TValue>>
     {
         public AssociativeEntry(TKey key, TValue value)
         {

@@ -143,7 +143,7 @@ namespace Immutable2
             var changeListeners = _changeNotificationHooks;
             if (changeListeners.Count > 0)
             {
-                changeListeners.Reduce((this, oldValue, newValue), s_invokeNotificationHookCallback);
+                changeListeners.Reduce<(IAtom<bool> Atom, bool OldValue, bool NewValue)>((this, oldValue, newValue), s_invokeNotificationHookCallback);
             }
         }
 

@@ -45,7 +45,7 @@ namespace Immutable2
 			// Entries whose key the shared helper flags are dropped without error, and this
 			// instance is returned unchanged. The same rule applies to both entry overloads so
 			// that entry and key-value calls agree.
-			if (Functions.CheckIfShouldSkipAssociativeEntryKey(key))
+			if (Internal.Functions.CheckIfShouldSkipAssociativeEntryKey(key))
 				return this;
 			return Associate(key, associativeEntry.Value);
 		}
@@ -53,7 +53,7 @@ namespace Immutable2
 		public ITransientDictionary Associate(IAssociativeEntry associativeEntry)
 		{
 			var key = associativeEntry.Key;
-			if (Functions.CheckIfShouldSkipAssociativeEntryKey(key))
+			if (Internal.Functions.CheckIfShouldSkipAssociativeEntryKey(key))
 				return this;
 			return Associate(key, associativeEntry.Value);
 		}
@@ -64,63 +64,63 @@ namespace Immutable2
 			// that interface. The cast back to ITransientMap holds only while they return what
 			// assoc on a transient map returns.
 			clojure.lang.ITransientAssociative result = m_map;
-			result = Functions.AssociateKeyValuePairs(keyValuePairs, result);
+			result = Internal.Functions.AssociateKeyValuePairs(keyValuePairs, result);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public ITransientDictionary Associate(System.Collections.Generic.IEnumerable<object> keyValuePairs)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = Functions.AssociateKeyValuePairs(keyValuePairs, result);
+			result = Internal.Functions.AssociateKeyValuePairs(keyValuePairs, result);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public async ValueTask<ITransientDictionary> AssociateAsync(IAsyncEnumerable<object> keyValuePairs, CancellationToken cancellationToken)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = await Functions.AssociateKeyValuePairsAsync(keyValuePairs, result, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+			result = await Internal.Functions.AssociateKeyValuePairsAsync(keyValuePairs, result, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public ITransientDictionary Associate(System.Collections.Generic.IEnumerable<AssociativeEntry> associativeEntries)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = Functions.AssociateEntries(associativeEntries, result);
+			result = Internal.Functions.AssociateEntries(associativeEntries, result);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public async ValueTask<ITransientDictionary> AssociateAsync(IAsyncEnumerable<AssociativeEntry> associativeEntries, CancellationToken cancellationToken)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = await Functions.AssociateEntriesAsync(associativeEntries, result, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+			result = await Internal.Functions.AssociateEntriesAsync(associativeEntries, result, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public ITransientDictionary Associate(System.Collections.Generic.IEnumerable<IAssociativeEntry> associativeEntries)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = Functions.AssociateEntries(associativeEntries, result);
+			result = Internal.Functions.AssociateEntries(associativeEntries, result);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public async ValueTask<ITransientDictionary> AssociateAsync(IAsyncEnumerable<IAssociativeEntry> associativeEntries, CancellationToken cancellationToken)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = await Functions.AssociateEntriesAsync(associativeEntries, result, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+			result = await Internal.Functions.AssociateEntriesAsync(associativeEntries, result, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public ITransientDictionary Associate(params AssociativeEntry[] associativeEntries)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = Functions.AssociateEntries(associativeEntries, result);
+			result = Internal.Functions.AssociateEntries(associativeEntries, result);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 
 		public ITransientDictionary Associate(params IAssociativeEntry[] associativeEntries)
 		{
 			clojure.lang.ITransientAssociative result = m_map;
-			result = Functions.AssociateEntries(associativeEntries, result);
+			result = Internal.Functions.AssociateEntries(associativeEntries, result);
 			return WrapMapIfNecessary((clojure.lang.ITransientMap)result);
 		}
 

@@ -5,22 +5,22 @@ using System.Threading.Tasks;
 namespace Immutable2
 {
     /// <summary>
-    /// Reduction that can stop early: when transform returns false the fold stops and that step's
-    /// value is the result; the returned flag says whether every item was processed.
+    /// Reduction that can stop early: when transform returns true the fold stops and that step's
+    /// value is the result; the returned flag says whether the fold stopped early.
     /// </summary>
     public interface IReducible
     {
-        (bool shouldContinueProcessing, TResult result)
+        (bool reduced, TResult result)
             Reduce<TResult, TValue>(TResult initialValue,
-            Func<TResult, TValue, (bool shouldContinueProcessing, TResult nextValue)> transform);
+            Func<TResult, TValue, (bool reduced, TResult result)> transform);
 
         /// <summary>
         /// Async version of the fold; the token goes to each transform call.
         /// </summary>
-        ValueTask<(bool shouldContinueProcessing, TResult result)>
+        ValueTask<(bool reduced, TResult result)>
             ReduceAsync<TResult, TValue>(TResult initialValue,
             Func<TResult, TValue, CancellationToken, 
-                ValueTask<(bool shouldContinueProcessing, TResult nextValue)>> transformAsync, CancellationToken cancellationToken);
+                ValueTask<(bool reduced, TResult result)>> transformAsync, CancellationToken cancellationToken);
     }
 
     /// <summary>
@@ -28,14 +28,14 @@ namespace Immutable2
     /// </summary>
     public interface IReducible<T>
     {
-        (bool shouldContinueProcessing, TResult result)
+        (bool reduced, TResult result)
            Reduce<TResult>(TResult initialValue,
-           Func<TResult, T, (bool shouldContinueProcessing, TResult nextValue)> transform);
+           Func<TResult, T, (bool reduced, TResult result)> transform);
 
-        ValueTask<(bool shouldContinueProcessing, TResult result)>
+        ValueTask<(bool reduced, TResult result)>
             ReduceAsync<TResult>(TResult initialValue,
             Func<TResult, T, CancellationToken, 
-                ValueTask<(bool shouldContinueProcessing, TResult nextValue)>> transformAsync, 
+                ValueTask<(bool reduced, TResult result)>> transformAsync, 
             CancellationToken cancellationToken);
     }
 }

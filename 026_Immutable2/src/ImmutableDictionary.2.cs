@@ -34,28 +34,28 @@ namespace Immutable2
             // The transient must not be used again after persistent() is called, so it stays local
             // to this method.
             ITransientAssociative transientMap = (ITransientAssociative)PersistentArrayMap.EMPTY.asTransient();
-            transientMap = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
+            transientMap = Internal.Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
         public static IImmutableDictionary<TKey, TValue> Create(params AssociativeEntry<TKey, TValue>[] entries)
         {
             ITransientAssociative transientMap = (ITransientAssociative)PersistentArrayMap.EMPTY.asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
         public static IImmutableDictionary<TKey, TValue> Create(params IAssociativeEntry<TKey, TValue>[] entries)
         {
             ITransientAssociative transientMap = (ITransientAssociative) PersistentArrayMap.EMPTY.asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
         public static IImmutableDictionary<TKey, TValue> Create(IEnumerable<object> keyValuePairs)
         {
             ITransientAssociative transientMap = (ITransientAssociative)PersistentArrayMap.EMPTY.asTransient();
-            transientMap = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
+            transientMap = Internal.Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
@@ -65,33 +65,33 @@ namespace Immutable2
         /// </summary>
         public static async ValueTask<IImmutableDictionary<TKey, TValue>> CreateAsync(IAsyncEnumerable<object> keyValuePairs, CancellationToken cancellationToken) {
             var transientMap = (ITransientAssociative)PersistentArrayMap.EMPTY.asTransient();
-            transientMap = await Functions.AssociateKeyValuePairsAsync<TKey, TValue>(keyValuePairs, transientMap, cancellationToken).ConfigureAwait(false);
+            transientMap = await Internal.Functions.AssociateKeyValuePairsAsync<TKey, TValue>(keyValuePairs, transientMap, cancellationToken).ConfigureAwait(false);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
         public static IImmutableDictionary<TKey, TValue> Create(IEnumerable<IAssociativeEntry<TKey, TValue>> entries)
         {
             ITransientAssociative transientMap = (ITransientAssociative) PersistentArrayMap.EMPTY.asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
         public static async ValueTask<IImmutableDictionary<TKey, TValue>> CreateAsync(IAsyncEnumerable<IAssociativeEntry<TKey, TValue>> entries, CancellationToken cancellationToken) {
             var transientMap = (ITransientAssociative)PersistentArrayMap.EMPTY.asTransient();
-            transientMap = await Functions.AssociateEntriesAsync<TKey, TValue>(entries, transientMap, cancellationToken).ConfigureAwait(false);
+            transientMap = await Internal.Functions.AssociateEntriesAsync<TKey, TValue>(entries, transientMap, cancellationToken).ConfigureAwait(false);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
         public static IImmutableDictionary<TKey, TValue> Create(IEnumerable<AssociativeEntry<TKey, TValue>> entries)
         {
             ITransientAssociative transientMap = (ITransientAssociative)PersistentArrayMap.EMPTY.asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(entries, transientMap);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
         public static async ValueTask<IImmutableDictionary<TKey, TValue>> CreateAsync(IAsyncEnumerable<AssociativeEntry<TKey, TValue>> entries, CancellationToken cancellationToken) {
             var transientMap = (ITransientAssociative)PersistentArrayMap.EMPTY.asTransient();
-            transientMap = await Functions.AssociateEntriesAsync<TKey, TValue>(entries, transientMap, cancellationToken).ConfigureAwait(false);
+            transientMap = await Internal.Functions.AssociateEntriesAsync<TKey, TValue>(entries, transientMap, cancellationToken).ConfigureAwait(false);
             return new ImmutableDictionary<TKey, TValue>(((ITransientMap)transientMap).persistent());
         }
         
@@ -157,7 +157,7 @@ namespace Immutable2
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
             // Entries apply in order, so a key given twice ends with the later value: (a,1),(a,2)
             // leaves a=2.
-            transientMap = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
+            transientMap = Internal.Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -166,7 +166,7 @@ namespace Immutable2
         
         public IImmutableDictionary<TKey, TValue> Associate(IEnumerable<object> keyValuePairs) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
+            transientMap = Internal.Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -179,7 +179,7 @@ namespace Immutable2
         /// </summary>
         public async ValueTask<IImmutableDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<object> keyValuePairs, CancellationToken cancellationToken) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = await Functions.AssociateKeyValuePairsAsync<TKey, TValue>(keyValuePairs, transientMap, cancellationToken).ConfigureAwait(false);
+            transientMap = await Internal.Functions.AssociateKeyValuePairsAsync<TKey, TValue>(keyValuePairs, transientMap, cancellationToken).ConfigureAwait(false);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -188,7 +188,7 @@ namespace Immutable2
         
         public IImmutableDictionary<TKey, TValue> Associate(IEnumerable<AssociativeEntry<TKey, TValue>> associativeEntries) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -197,7 +197,7 @@ namespace Immutable2
         
         public async ValueTask<IImmutableDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<AssociativeEntry<TKey, TValue>> associativeEntries, CancellationToken cancellationToken) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = await Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, transientMap, cancellationToken).ConfigureAwait(false);
+            transientMap = await Internal.Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, transientMap, cancellationToken).ConfigureAwait(false);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -206,7 +206,7 @@ namespace Immutable2
         
         public IImmutableDictionary<TKey, TValue> Associate(IEnumerable<IAssociativeEntry<TKey, TValue>> associativeEntries) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -215,7 +215,7 @@ namespace Immutable2
         
         public async ValueTask<IImmutableDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<IAssociativeEntry<TKey, TValue>> associativeEntries, CancellationToken cancellationToken) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = await Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, transientMap, cancellationToken).ConfigureAwait(false);
+            transientMap = await Internal.Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, transientMap, cancellationToken).ConfigureAwait(false);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -224,7 +224,7 @@ namespace Immutable2
         
         public IImmutableDictionary<TKey, TValue> Associate(params AssociativeEntry<TKey, TValue>[] associativeEntries) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -233,7 +233,7 @@ namespace Immutable2
         
         public IImmutableDictionary<TKey, TValue> Associate(params IAssociativeEntry<TKey, TValue>[] associativeEntries) {
             ITransientAssociative transientMap = (ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
-            transientMap = Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
+            transientMap = Internal.Functions.AssociateEntries<TKey, TValue>(associativeEntries, transientMap);
             IPersistentMap newMap = (IPersistentMap)transientMap.persistent();
             if (m_map.Equals(newMap))
                 return this;
@@ -645,7 +645,7 @@ namespace Immutable2
         /// <summary>
         /// The output is EDN text, not a .NET dictionary dump.
         /// </summary>
-        public override string ToString() => Functions.ConvertObjectToEDNString(this);
+        public override string ToString() => Internal.Functions.ConvertObjectToEDNString(this);
 
         #endregion
 

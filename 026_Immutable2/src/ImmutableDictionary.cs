@@ -24,63 +24,63 @@ public sealed class ImmutableDictionary : IImmutableDictionary
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
         // The pairs are read as alternating key and value items; how an odd count is handled is
         // left to Functions.
-        transient = Functions.AssociateKeyValuePairs(keyValuePairs, transient);
+        transient = Internal.Functions.AssociateKeyValuePairs(keyValuePairs, transient);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static IImmutableDictionary Create(params AssociativeEntry[] entries)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = Functions.AssociateEntries(entries, transient);
+        transient = Internal.Functions.AssociateEntries(entries, transient);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static IImmutableDictionary Create(params IAssociativeEntry[] entries)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = Functions.AssociateEntries(entries, transient);
+        transient = Internal.Functions.AssociateEntries(entries, transient);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static IImmutableDictionary Create(IEnumerable<object> keyValuePairs)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = Functions.AssociateKeyValuePairs(keyValuePairs, transient);
+        transient = Internal.Functions.AssociateKeyValuePairs(keyValuePairs, transient);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static async ValueTask<IImmutableDictionary> CreateAsync(IAsyncEnumerable<object> keyValuePairs, CancellationToken cancellationToken)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = await Functions.AssociateKeyValuePairsAsync(keyValuePairs, transient, cancellationToken).ConfigureAwait(false);
+        transient = await Internal.Functions.AssociateKeyValuePairsAsync(keyValuePairs, transient, cancellationToken).ConfigureAwait(false);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static IImmutableDictionary Create(IEnumerable<IAssociativeEntry> entries)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = Functions.AssociateEntries(entries, transient);
+        transient = Internal.Functions.AssociateEntries(entries, transient);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static async ValueTask<IImmutableDictionary> CreateAsync(IAsyncEnumerable<IAssociativeEntry> entries, CancellationToken cancellationToken)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = await Functions.AssociateEntriesAsync(entries, transient, cancellationToken).ConfigureAwait(false);
+        transient = await Internal.Functions.AssociateEntriesAsync(entries, transient, cancellationToken).ConfigureAwait(false);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static IImmutableDictionary Create(IEnumerable<AssociativeEntry> entries)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = Functions.AssociateEntries(entries, transient);
+        transient = Internal.Functions.AssociateEntries(entries, transient);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
     public static async ValueTask<IImmutableDictionary> CreateAsync(IAsyncEnumerable<AssociativeEntry> entries, CancellationToken cancellationToken)
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)clojure.lang.PersistentArrayMap.EMPTY.asTransient();
-        transient = await Functions.AssociateEntriesAsync(entries, transient, cancellationToken).ConfigureAwait(false);
+        transient = await Internal.Functions.AssociateEntriesAsync(entries, transient, cancellationToken).ConfigureAwait(false);
         return new ImmutableDictionary(((clojure.lang.ITransientMap)transient).persistent());
     }
 
@@ -125,7 +125,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
 
         // Some keys are dropped by the shared rule in Functions, and then the dictionary is
         // returned untouched instead of storing the entry.
-        if (Functions.CheckIfShouldSkipAssociativeEntryKey(key))
+        if (Internal.Functions.CheckIfShouldSkipAssociativeEntryKey(key))
         {
             return this;
         }
@@ -137,7 +137,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         object key = associativeEntry.Key;
 
-        if (Functions.CheckIfShouldSkipAssociativeEntryKey(key))
+        if (Internal.Functions.CheckIfShouldSkipAssociativeEntryKey(key))
         {
             return this;
         }
@@ -152,7 +152,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
         // transient into a new map.
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = Functions.AssociateKeyValuePairs(keyValuePairs, transient);
+        transient = Internal.Functions.AssociateKeyValuePairs(keyValuePairs, transient);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -171,7 +171,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = Functions.AssociateKeyValuePairs(keyValuePairs, transient);
+        transient = Internal.Functions.AssociateKeyValuePairs(keyValuePairs, transient);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -187,7 +187,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = await Functions.AssociateKeyValuePairsAsync(keyValuePairs, transient, cancellationToken).ConfigureAwait(false);
+        transient = await Internal.Functions.AssociateKeyValuePairsAsync(keyValuePairs, transient, cancellationToken).ConfigureAwait(false);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -203,7 +203,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = Functions.AssociateEntries(associativeEntries, transient);
+        transient = Internal.Functions.AssociateEntries(associativeEntries, transient);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -219,7 +219,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = await Functions.AssociateEntriesAsync(associativeEntries, transient, cancellationToken).ConfigureAwait(false);
+        transient = await Internal.Functions.AssociateEntriesAsync(associativeEntries, transient, cancellationToken).ConfigureAwait(false);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -235,7 +235,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = Functions.AssociateEntries(associativeEntries, transient);
+        transient = Internal.Functions.AssociateEntries(associativeEntries, transient);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -251,7 +251,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = await Functions.AssociateEntriesAsync(associativeEntries, transient, cancellationToken).ConfigureAwait(false);
+        transient = await Internal.Functions.AssociateEntriesAsync(associativeEntries, transient, cancellationToken).ConfigureAwait(false);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -267,7 +267,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = Functions.AssociateEntries(associativeEntries, transient);
+        transient = Internal.Functions.AssociateEntries(associativeEntries, transient);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -283,7 +283,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     {
         clojure.lang.ITransientAssociative transient = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_map).asTransient();
 
-        transient = Functions.AssociateEntries(associativeEntries, transient);
+        transient = Internal.Functions.AssociateEntries(associativeEntries, transient);
 
         clojure.lang.IPersistentMap persistent = (clojure.lang.IPersistentMap)transient.persistent();
 
@@ -1000,7 +1000,7 @@ public sealed class ImmutableDictionary : IImmutableDictionary
     public override string ToString()
     {
         // Text output is EDN, produced by the shared converter.
-        return Functions.ConvertObjectToEDNString(this);
+        return Internal.Functions.ConvertObjectToEDNString(this);
     }
 
     public IImmutableDictionary? GetMetadata()

@@ -24,38 +24,38 @@ namespace Immutable2
         /// A null result from Functions is mapped to Empty, so callers always receive a list and
         /// never null.
         /// </summary>
-        public static IImmutableLinkedList Create(params object[] values) => Functions.AddValues(values, null) ?? Empty;
-        public static IImmutableLinkedList Create(IEnumerable<object> values) => Functions.AddValues(values, null) ?? Empty;
+        public static IImmutableLinkedList Create(params object[] values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
+        public static IImmutableLinkedList Create(IEnumerable<object> values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
         /// <summary>
-        /// The WithoutReverse variants hand the sequence to Functions.AddValuesWithoutReverse
+        /// The WithoutReverse variants hand the sequence to Internal.Functions.AddValuesWithoutReverse
         /// instead of AddValues, so the two families can leave the items in different orders.
         /// </summary>
-        public static IImmutableLinkedList CreateWithoutReverse(IEnumerable<object> values) => Functions.AddValuesWithoutReverse(values, null) ?? Empty;
-        public static IImmutableLinkedList CreateWithoutReverse(IEnumerable<IField> values) => Functions.AddValuesWithoutReverse(values, null) ?? Empty;
-        public static IImmutableLinkedList CreateWithoutReverse<TValue>(IEnumerable<IField<TValue>> values) => Functions.AddValuesWithoutReverse(values, null) ?? Empty;
-        public static IImmutableLinkedList CreateWithoutReverse<TValue>(IEnumerable<Field<TValue>> values) => Functions.AddValuesWithoutReverse(values, null) ?? Empty;
+        public static IImmutableLinkedList CreateWithoutReverse(IEnumerable<object> values) => Internal.Functions.AddValuesWithoutReverse(values, null) ?? Empty;
+        public static IImmutableLinkedList CreateWithoutReverse(IEnumerable<IField> values) => Internal.Functions.AddValuesWithoutReverse(values, null) ?? Empty;
+        public static IImmutableLinkedList CreateWithoutReverse<TValue>(IEnumerable<IField<TValue>> values) => Internal.Functions.AddValuesWithoutReverse(values, null) ?? Empty;
+        public static IImmutableLinkedList CreateWithoutReverse<TValue>(IEnumerable<Field<TValue>> values) => Internal.Functions.AddValuesWithoutReverse(values, null) ?? Empty;
         /// <summary>
         /// ConfigureAwait(false) keeps the continuation off the caller's synchronization context.
         /// </summary>
-        public static async ValueTask<IImmutableLinkedList> CreateAsync(IAsyncEnumerable<object> values, CancellationToken cancellationToken) => (await Functions.AddValuesAsync(values, null, cancellationToken).ConfigureAwait(false)) ?? Empty;
+        public static async ValueTask<IImmutableLinkedList> CreateAsync(IAsyncEnumerable<object> values, CancellationToken cancellationToken) => (await Internal.Functions.AddValuesAsync(values, (ImmutableLinkedList)null, cancellationToken).ConfigureAwait(false)) ?? Empty;
 
         /// <summary>
         /// Only the field's KeyInstance is stored, not the field object itself.
         /// </summary>
         public static IImmutableLinkedList Create(IField value) => new ImmutableLinkedList(value.KeyInstance, null, 1);
-        public static IImmutableLinkedList Create(params IField[] values) => Functions.AddValues(values, null) ?? Empty;
-        public static IImmutableLinkedList Create(IEnumerable<IField> values) => Functions.AddValues(values, null) ?? Empty;
-        public static async ValueTask<IImmutableLinkedList> CreateAsync(IAsyncEnumerable<IField> fields, CancellationToken cancellationToken) => (await Functions.AddValuesAsync(fields, null, cancellationToken).ConfigureAwait(false)) ?? Empty;
+        public static IImmutableLinkedList Create(params IField[] values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
+        public static IImmutableLinkedList Create(IEnumerable<IField> values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
+        public static async ValueTask<IImmutableLinkedList> CreateAsync(IAsyncEnumerable<IField> fields, CancellationToken cancellationToken) => (await Internal.Functions.AddValuesAsync(fields, (ImmutableLinkedList)null, cancellationToken).ConfigureAwait(false)) ?? Empty;
 
         public static IImmutableLinkedList Create<TValue>(IField<TValue> value) => new ImmutableLinkedList(value.KeyInstance, null, 1);
-        public static IImmutableLinkedList Create<TValue>(params IField<TValue>[] values) => Functions.AddValues(values, null) ?? Empty;
-        public static IImmutableLinkedList Create<TValue>(IEnumerable<IField<TValue>> values) => Functions.AddValues(values, null) ?? Empty;
-        public static async ValueTask<IImmutableLinkedList> CreateAsync<TValue>(IAsyncEnumerable<IField<TValue>> fields, CancellationToken cancellationToken) => (await Functions.AddValuesAsync(fields, null, cancellationToken).ConfigureAwait(false)) ?? Empty;
+        public static IImmutableLinkedList Create<TValue>(params IField<TValue>[] values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
+        public static IImmutableLinkedList Create<TValue>(IEnumerable<IField<TValue>> values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
+        public static async ValueTask<IImmutableLinkedList> CreateAsync<TValue>(IAsyncEnumerable<IField<TValue>> fields, CancellationToken cancellationToken) => (await Internal.Functions.AddValuesAsync(fields, (ImmutableLinkedList)null, cancellationToken).ConfigureAwait(false)) ?? Empty;
 
         public static IImmutableLinkedList Create<TValue>(Field<TValue> value) => new ImmutableLinkedList(value.KeyInstance, null, 1);
-        public static IImmutableLinkedList Create<TValue>(params Field<TValue>[] values) => Functions.AddValues(values, null) ?? Empty;
-        public static IImmutableLinkedList Create<TValue>(IEnumerable<Field<TValue>> values) => Functions.AddValues(values, null) ?? Empty;
-        public static async ValueTask<IImmutableLinkedList> CreateAsync<TValue>(IAsyncEnumerable<Field<TValue>> fields, CancellationToken cancellationToken) => (await Functions.AddValuesAsync(fields, null, cancellationToken).ConfigureAwait(false)) ?? Empty;
+        public static IImmutableLinkedList Create<TValue>(params Field<TValue>[] values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
+        public static IImmutableLinkedList Create<TValue>(IEnumerable<Field<TValue>> values) => Internal.Functions.AddValues(values, (ImmutableLinkedList)null) ?? Empty;
+        public static async ValueTask<IImmutableLinkedList> CreateAsync<TValue>(IAsyncEnumerable<Field<TValue>> fields, CancellationToken cancellationToken) => (await Internal.Functions.AddValuesAsync(fields, (ImmutableLinkedList)null, cancellationToken).ConfigureAwait(false)) ?? Empty;
 
         private readonly object? m_value;
         private readonly ImmutableLinkedList? m_next;
@@ -78,39 +78,39 @@ namespace Immutable2
         // Returns a new immutable linked list with an item added to the head.
         public IImmutableLinkedList Add(object value) => new ImmutableLinkedList(value, this, m_count + 1);
         // Returns a new immutable linked list with multiple items added to the head.
-        public IImmutableLinkedList Add(IEnumerable<object> values) => Functions.AddValues(values, this);
-        public IImmutableLinkedList AddWithoutReverse(IEnumerable<object> values) => Functions.AddValuesWithoutReverse(values, this);
-        public IImmutableLinkedList AddWithoutReverse(IEnumerable<IField> values) => Functions.AddValuesWithoutReverse(values, this);
-        public IImmutableLinkedList AddWithoutReverse<TValue>(IEnumerable<IField<TValue>> values) => Functions.AddValuesWithoutReverse(values, this);
-        public IImmutableLinkedList AddWithoutReverse<TValue>(IEnumerable<Field<TValue>> values) => Functions.AddValuesWithoutReverse(values, this);
+        public IImmutableLinkedList Add(IEnumerable<object> values) => Internal.Functions.AddValues(values, this);
+        public IImmutableLinkedList AddWithoutReverse(IEnumerable<object> values) => Internal.Functions.AddValuesWithoutReverse(values, this);
+        public IImmutableLinkedList AddWithoutReverse(IEnumerable<IField> values) => Internal.Functions.AddValuesWithoutReverse(values, this);
+        public IImmutableLinkedList AddWithoutReverse<TValue>(IEnumerable<IField<TValue>> values) => Internal.Functions.AddValuesWithoutReverse(values, this);
+        public IImmutableLinkedList AddWithoutReverse<TValue>(IEnumerable<Field<TValue>> values) => Internal.Functions.AddValuesWithoutReverse(values, this);
 
         // Returns a new immutable linked list with multiple items added to the head.
         public async ValueTask<IImmutableLinkedList> AddAsync(IAsyncEnumerable<object> values, CancellationToken cancellationToken) =>
-            await Functions.AddValuesAsync(values, this, cancellationToken).ConfigureAwait(false);
+            await Internal.Functions.AddValuesAsync(values, this, cancellationToken).ConfigureAwait(false);
 
         // Returns a new immutable linked list with multiple items added to the head.
-        public IImmutableLinkedList Add(params object[] values) => Functions.AddValues(values, this);
+        public IImmutableLinkedList Add(params object[] values) => Internal.Functions.AddValues(values, this);
         /// <summary>
         /// The field overloads add the field's KeyInstance, the same value the Create overloads
         /// store.
         /// </summary>
         public IImmutableLinkedList Add(IField field) => Add(field.KeyInstance);
-        public IImmutableLinkedList Add(IEnumerable<IField> fields) => Functions.AddValues(fields, this);
+        public IImmutableLinkedList Add(IEnumerable<IField> fields) => Internal.Functions.AddValues(fields, this);
         public async ValueTask<IImmutableLinkedList> AddAsync(IAsyncEnumerable<IField> fields, CancellationToken cancellationToken) =>
-            await Functions.AddValuesAsync(fields, this, cancellationToken).ConfigureAwait(false);
-        public IImmutableLinkedList Add(params IField[] fields) => Functions.AddValues(fields, this);
+            await Internal.Functions.AddValuesAsync(fields, this, cancellationToken).ConfigureAwait(false);
+        public IImmutableLinkedList Add(params IField[] fields) => Internal.Functions.AddValues(fields, this);
 
         public IImmutableLinkedList Add<TValue>(IField<TValue> field) => Add(field.KeyInstance);
-        public IImmutableLinkedList Add<TValue>(IEnumerable<IField<TValue>> fields) => Functions.AddValues(fields, this);
+        public IImmutableLinkedList Add<TValue>(IEnumerable<IField<TValue>> fields) => Internal.Functions.AddValues(fields, this);
         public async ValueTask<IImmutableLinkedList> AddAsync<TValue>(IAsyncEnumerable<IField<TValue>> fields, CancellationToken cancellationToken) =>
-            await Functions.AddValuesAsync(fields, this, cancellationToken).ConfigureAwait(false);
-        public IImmutableLinkedList Add<TValue>(params IField<TValue>[] fields) => Functions.AddValues(fields, this);
+            await Internal.Functions.AddValuesAsync(fields, this, cancellationToken).ConfigureAwait(false);
+        public IImmutableLinkedList Add<TValue>(params IField<TValue>[] fields) => Internal.Functions.AddValues(fields, this);
 
         public IImmutableLinkedList Add<TValue>(Field<TValue> field) => Add(field.KeyInstance);
-        public IImmutableLinkedList Add<TValue>(IEnumerable<Field<TValue>> fields) => Functions.AddValues(fields, this);
+        public IImmutableLinkedList Add<TValue>(IEnumerable<Field<TValue>> fields) => Internal.Functions.AddValues(fields, this);
         public async ValueTask<IImmutableLinkedList> AddAsync<TValue>(IAsyncEnumerable<Field<TValue>> fields, CancellationToken cancellationToken) =>
-            await Functions.AddValuesAsync(fields, this, cancellationToken).ConfigureAwait(false);
-        public IImmutableLinkedList Add<TValue>(params Field<TValue>[] fields) => Functions.AddValues(fields, this);
+            await Internal.Functions.AddValuesAsync(fields, this, cancellationToken).ConfigureAwait(false);
+        public IImmutableLinkedList Add<TValue>(params Field<TValue>[] fields) => Internal.Functions.AddValues(fields, this);
 
         /// <summary>
         /// The result is cast through object to TImplementation. If that type cannot hold an
@@ -221,7 +221,7 @@ namespace Immutable2
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-        public override string ToString() => Functions.ConvertObjectToEDNString(this);
+        public override string ToString() => Internal.Functions.ConvertObjectToEDNString(this);
 
         // Returns the node item typed as TValue.
         public TValue GetValue<TValue>() => (TValue)m_value!;

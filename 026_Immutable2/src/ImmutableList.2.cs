@@ -42,7 +42,7 @@ namespace Immutable2
             // The values are appended to a transient and persisted once, avoiding a new persistent
             // vector per element.
             var transientCollection = PersistentVector.EMPTY.asTransient();
-            transientCollection = Functions.AddValues(values, transientCollection);
+            transientCollection = Internal.Functions.AddValues(values, transientCollection);
             return new ImmutableList<TValue>((IPersistentVector)transientCollection.persistent());
         }
 
@@ -54,7 +54,7 @@ namespace Immutable2
         public static IImmutableList<TValue> Create(IEnumerable<TValue> values)
         {
             var transientCollection = PersistentVector.EMPTY.asTransient();
-            transientCollection = Functions.AddValues(values, transientCollection);
+            transientCollection = Internal.Functions.AddValues(values, transientCollection);
             return new ImmutableList<TValue>((IPersistentVector)transientCollection.persistent());
         }
 
@@ -70,7 +70,7 @@ namespace Immutable2
             // context; the transient is persisted only after the whole async sequence has been
             // read.
             var transientCollection = PersistentVector.EMPTY.asTransient();
-            transientCollection = await Functions.AddValuesAsync(values, transientCollection, cancellationToken).ConfigureAwait(false);
+            transientCollection = await Internal.Functions.AddValuesAsync(values, transientCollection, cancellationToken).ConfigureAwait(false);
             return new ImmutableList<TValue>((IPersistentVector)transientCollection.persistent());
         }
 
@@ -165,7 +165,7 @@ namespace Immutable2
             // many associations cost one conversion rather than one new vector per pair. The
             // source vector is not changed by edits to the transient.
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = Functions.AssociateKeyValuePairs<int, TValue>(keyValuePairs, vector);
+            vector = Internal.Functions.AssociateKeyValuePairs<int, TValue>(keyValuePairs, vector);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -177,7 +177,7 @@ namespace Immutable2
         public IImmutableList<TValue> Associate(params AssociativeEntry<int, TValue>[] associativeEntries)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = Functions.AssociateEntries<int, TValue>((IEnumerable<AssociativeEntry<int, TValue>>)associativeEntries, vector);
+            vector = Internal.Functions.AssociateEntries<int, TValue>((IEnumerable<AssociativeEntry<int, TValue>>)associativeEntries, vector);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -189,7 +189,7 @@ namespace Immutable2
         public IImmutableList<TValue> Associate(params IAssociativeEntry<int, TValue>[] associativeEntries)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = Functions.AssociateEntries<int, TValue>((IEnumerable<IAssociativeEntry<int, TValue>>)associativeEntries, vector);
+            vector = Internal.Functions.AssociateEntries<int, TValue>((IEnumerable<IAssociativeEntry<int, TValue>>)associativeEntries, vector);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -201,7 +201,7 @@ namespace Immutable2
         public IImmutableList<TValue> Associate(IEnumerable<object> keyValuePairs)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = Functions.AssociateKeyValuePairs<int, TValue>(keyValuePairs, vector);
+            vector = Internal.Functions.AssociateKeyValuePairs<int, TValue>(keyValuePairs, vector);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -214,7 +214,7 @@ namespace Immutable2
         public async ValueTask<IImmutableList<TValue>> AssociateAsync(IAsyncEnumerable<object> keyValuePairs, CancellationToken cancellationToken)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = await Functions.AssociateKeyValuePairsAsync<int, TValue>(keyValuePairs, vector, cancellationToken).ConfigureAwait(false);
+            vector = await Internal.Functions.AssociateKeyValuePairsAsync<int, TValue>(keyValuePairs, vector, cancellationToken).ConfigureAwait(false);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -226,7 +226,7 @@ namespace Immutable2
         public IImmutableList<TValue> Associate(IEnumerable<AssociativeEntry<int, TValue>> associativeEntries)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = Functions.AssociateEntries<int, TValue>(associativeEntries, vector);
+            vector = Internal.Functions.AssociateEntries<int, TValue>(associativeEntries, vector);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -239,7 +239,7 @@ namespace Immutable2
         public async ValueTask<IImmutableList<TValue>> AssociateAsync(IAsyncEnumerable<AssociativeEntry<int, TValue>> associativeEntries, CancellationToken cancellationToken)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = await Functions.AssociateEntriesAsync<int, TValue>(associativeEntries, vector, cancellationToken).ConfigureAwait(false);
+            vector = await Internal.Functions.AssociateEntriesAsync<int, TValue>(associativeEntries, vector, cancellationToken).ConfigureAwait(false);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -251,7 +251,7 @@ namespace Immutable2
         public IImmutableList<TValue> Associate(IEnumerable<IAssociativeEntry<int, TValue>> associativeEntries)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = Functions.AssociateEntries<int, TValue>(associativeEntries, vector);
+            vector = Internal.Functions.AssociateEntries<int, TValue>(associativeEntries, vector);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -264,7 +264,7 @@ namespace Immutable2
         public async ValueTask<IImmutableList<TValue>> AssociateAsync(IAsyncEnumerable<IAssociativeEntry<int, TValue>> associativeEntries, CancellationToken cancellationToken)
         {
             var vector = (clojure.lang.ITransientAssociative)((clojure.lang.IEditableCollection)m_list).asTransient();
-            vector = await Functions.AssociateEntriesAsync<int, TValue>(associativeEntries, vector, cancellationToken).ConfigureAwait(false);
+            vector = await Internal.Functions.AssociateEntriesAsync<int, TValue>(associativeEntries, vector, cancellationToken).ConfigureAwait(false);
             return WrapVectorIfNecessary(vector);
         }
 
@@ -429,7 +429,7 @@ namespace Immutable2
         public IImmutableList<TValue> Add(IEnumerable<TValue> values)
         {
             var pvector = m_list;
-            var transientCollection = (ITransientVector)Functions.AddValues(values, ((clojure.lang.IEditableCollection)pvector).asTransient());
+            var transientCollection = (ITransientVector)Internal.Functions.AddValues(values, ((clojure.lang.IEditableCollection)pvector).asTransient());
             // If the transient holds as many elements as before, nothing was appended, so this
             // instance is returned and persisting the transient is skipped. Appending only grows a
             // vector, so equal counts mean equal content.
@@ -446,7 +446,7 @@ namespace Immutable2
         public async ValueTask<IImmutableList<TValue>> AddAsync(IAsyncEnumerable<TValue> values, CancellationToken cancellationToken)
         {
             var pvector = m_list;
-            var transientCollection = (ITransientVector)await Functions.AddValuesAsync(values, ((clojure.lang.IEditableCollection)pvector).asTransient(), cancellationToken).ConfigureAwait(false);
+            var transientCollection = (ITransientVector)await Internal.Functions.AddValuesAsync(values, ((clojure.lang.IEditableCollection)pvector).asTransient(), cancellationToken).ConfigureAwait(false);
             // The same shortcut as the synchronous Add: an empty async sequence yields this
             // instance rather than a new wrapper around identical content.
             return transientCollection.count() == pvector.count() ? this :
@@ -466,7 +466,7 @@ namespace Immutable2
                 return this;
 
             var transientCollection = ((clojure.lang.IEditableCollection)m_list).asTransient();
-            transientCollection = Functions.AddValues(values, transientCollection);
+            transientCollection = Internal.Functions.AddValues(values, transientCollection);
             return new ImmutableList<TValue>((IPersistentVector)transientCollection.persistent());
         }
 
@@ -921,7 +921,7 @@ namespace Immutable2
         public override string ToString()
         {
             // The text form is produced by the EDN conversion, not by the vector's own ToString.
-            return Functions.ConvertObjectToEDNString(this);
+            return Internal.Functions.ConvertObjectToEDNString(this);
         }
 
         /// <summary>

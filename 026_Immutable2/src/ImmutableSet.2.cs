@@ -23,21 +23,21 @@ namespace Immutable2
 			// Values are added into one transient and frozen once with persistent(). After that
 			// call the transient must not be used again.
 			var mmap = (clojure.lang.ITransientCollection)clojure.lang.PersistentHashSet.EMPTY.asTransient();
-			mmap = Functions.AddValues<TKey>(values, mmap);
+			mmap = Internal.Functions.AddValues<TKey>(values, mmap);
 			return new ImmutableSet<TKey>((clojure.lang.IPersistentSet)mmap.persistent());
 		}
 
 		public static IImmutableSet<TKey> Create(IEnumerable<TKey> values)
 		{
 			var mmap = (clojure.lang.ITransientCollection)clojure.lang.PersistentHashSet.EMPTY.asTransient();
-			mmap = Functions.AddValues<TKey>(values, mmap);
+			mmap = Internal.Functions.AddValues<TKey>(values, mmap);
 			return new ImmutableSet<TKey>((clojure.lang.IPersistentSet)mmap.persistent());
 		}
 
 		public static async ValueTask<IImmutableSet<TKey>> CreateAsync(IAsyncEnumerable<TKey> values, CancellationToken cancellationToken)
 		{
 			var mmap = (clojure.lang.ITransientCollection)clojure.lang.PersistentHashSet.EMPTY.asTransient();
-			mmap = await Functions.AddValuesAsync<TKey>(values, mmap, cancellationToken).ConfigureAwait(false);
+			mmap = await Internal.Functions.AddValuesAsync<TKey>(values, mmap, cancellationToken).ConfigureAwait(false);
 			return new ImmutableSet<TKey>((clojure.lang.IPersistentSet)mmap.persistent());
 		}
 
@@ -85,14 +85,14 @@ namespace Immutable2
 			// The transient comes from the current set. Because m_set is persistent, editing the
 			// transient leaves this instance unchanged.
 			var mmap = ((clojure.lang.IEditableCollection)m_set).asTransient();
-			mmap = Functions.AddValues(values, mmap);
+			mmap = Internal.Functions.AddValues(values, mmap);
 			return WrapSetIfNecessary((clojure.lang.ITransientSet)mmap);
 		}
 
 		public async ValueTask<IImmutableSet<TKey>> AddAsync(IAsyncEnumerable<TKey> values, CancellationToken cancellationToken)
 		{
 			var mmap = ((clojure.lang.IEditableCollection)m_set).asTransient();
-			mmap = await Functions.AddValuesAsync(values, mmap, cancellationToken).ConfigureAwait(false);
+			mmap = await Internal.Functions.AddValuesAsync(values, mmap, cancellationToken).ConfigureAwait(false);
 			return WrapSetIfNecessary((clojure.lang.ITransientSet)mmap);
 		}
 
@@ -105,7 +105,7 @@ namespace Immutable2
 			}
 
 			var mmap = ((clojure.lang.IEditableCollection)m_set).asTransient();
-			mmap = Functions.AddValues(values, mmap);
+			mmap = Internal.Functions.AddValues(values, mmap);
 			return WrapSetIfNecessary((clojure.lang.ITransientSet)mmap);
 		}
 
@@ -248,7 +248,7 @@ namespace Immutable2
 		ITransientCollection IEditableCollection.CreateTransientCollection()
 			=> CreateTransientCollection();
 
-		public override string ToString() => Functions.ConvertObjectToEDNString(this);
+		public override string ToString() => Internal.Functions.ConvertObjectToEDNString(this);
 
 		private IImmutableSet<TKey> WrapSetIfNecessary(clojure.lang.ITransientSet set)
 		{

@@ -43,7 +43,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -52,7 +52,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -68,7 +68,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = await Functions.AddValuesAsync(values, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(values, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
@@ -88,7 +88,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -97,7 +97,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -109,7 +109,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = await Functions.AddValuesAsync(fields, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(fields, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
@@ -127,7 +127,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -138,7 +138,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -150,7 +150,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = await Functions.AddValuesAsync(fields, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(fields, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
@@ -168,7 +168,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -179,7 +179,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
         }
@@ -191,7 +191,7 @@ namespace Immutable2
         {
             clojure.lang.ITransientCollection set = PersistentHashSet.EMPTY.asTransient();
 
-            set = await Functions.AddValuesAsync(fields, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(fields, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return new ImmutableSet((IPersistentSet)set.persistent());
@@ -234,7 +234,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             // The transient is made persistent inside WrapSetIfNecessary, and the result is
             // compared by value. A batch made up only of duplicates gives back this instance.
@@ -249,7 +249,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = await Functions.AddValuesAsync(values, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(values, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
@@ -265,7 +265,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(values, set);
+            set = Internal.Functions.AddValues(values, set);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
         }
@@ -282,7 +282,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(fields, set);
+            set = Internal.Functions.AddValues(fields, set);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
         }
@@ -295,7 +295,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = await Functions.AddValuesAsync(fields, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(fields, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
@@ -309,7 +309,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(fields, set);
+            set = Internal.Functions.AddValues(fields, set);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
         }
@@ -324,7 +324,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(fields, set);
+            set = Internal.Functions.AddValues(fields, set);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
         }
@@ -337,7 +337,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = await Functions.AddValuesAsync(fields, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(fields, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
@@ -351,7 +351,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(fields, set);
+            set = Internal.Functions.AddValues(fields, set);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
         }
@@ -368,7 +368,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(fields, set);
+            set = Internal.Functions.AddValues(fields, set);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
         }
@@ -381,7 +381,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = await Functions.AddValuesAsync(fields, set, cancellationToken)
+            set = await Internal.Functions.AddValuesAsync(fields, set, cancellationToken)
                 .ConfigureAwait(false);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
@@ -395,7 +395,7 @@ namespace Immutable2
             clojure.lang.ITransientCollection set = ((clojure.lang.IEditableCollection)this.m_set)
                 .asTransient();
 
-            set = Functions.AddValues(fields, set);
+            set = Internal.Functions.AddValues(fields, set);
 
             return WrapSetIfNecessary((clojure.lang.ITransientSet)set);
         }
@@ -904,7 +904,7 @@ namespace Immutable2
         {
             // Writes the set as EDN text through the shared helper, for example a set of 1 and 2
             // written as #{1 2} in some order.
-            return Functions.ConvertObjectToEDNString(this);
+            return Internal.Functions.ConvertObjectToEDNString(this);
         }
 
         /// <summary>

@@ -439,14 +439,14 @@ namespace Immutable2
         public IImmutableValueTypeList<T> Add(IEnumerable<T> values)
         {
             var transient = CreateTransientCollection();
-            transient = Functions.AddValues<T, ITransientValueTypeList<T>>(values, transient);
+            transient = Internal.Functions.AddValues<T, ITransientValueTypeList<T>>(values, transient);
             return transient.CreatePersistentCollection();
         }
 
         public async ValueTask<IImmutableValueTypeList<T>> AddAsync(IAsyncEnumerable<T> values, CancellationToken cancellationToken)
         {
             var transient = CreateTransientCollection();
-            transient = await Functions.AddValuesAsync<T, ITransientValueTypeList<T>>(values, transient, cancellationToken).ConfigureAwait(false);
+            transient = await Internal.Functions.AddValuesAsync<T, ITransientValueTypeList<T>>(values, transient, cancellationToken).ConfigureAwait(false);
             return transient.CreatePersistentCollection();
         }
 
@@ -457,7 +457,7 @@ namespace Immutable2
                 return this;
             }
             var transient = CreateTransientCollection();
-            transient = Functions.AddValues<T, ITransientValueTypeList<T>>(values, transient);
+            transient = Internal.Functions.AddValues<T, ITransientValueTypeList<T>>(values, transient);
             return transient.CreatePersistentCollection();
         }
 

@@ -167,7 +167,7 @@ public sealed class Int32Atom : IAtom<Int32>
         // With no hooks, a change costs no tuple or callback work.
         if (changeNotificationHooks.Count > 0)
         {
-            changeNotificationHooks.Reduce(
+            changeNotificationHooks.Reduce<(IAtom<Int32>, Int32, Int32)>(
                 new ValueTuple<IAtom<Int32>, Int32, Int32>(this, oldValue, newValue),
                 s_invokeNotificationHookCallback);
         }

@@ -159,7 +159,7 @@ public sealed class Int64Atom : IAtom<Int64>
         // Nothing is allocated or invoked when no hooks are registered.
         if (changeNotificationHooks.Count > 0)
         {
-            changeNotificationHooks.Reduce(
+            changeNotificationHooks.Reduce<(IAtom<Int64>, Int64, Int64)>(
                 new ValueTuple<IAtom<Int64>, Int64, Int64>(this, oldValue, newValue),
                 s_invokeNotificationHookCallback);
         }

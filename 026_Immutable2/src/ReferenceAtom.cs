@@ -127,7 +127,7 @@ public sealed class ReferenceAtom<T>: IAtom<T>
         // Skips all hook work when no hooks are registered.
         if (changeNotificationHooks.Count > 0)
         {
-            changeNotificationHooks.Reduce(
+            changeNotificationHooks.Reduce<(IAtom<T>, T, T)>(
                 new ValueTuple<IAtom<T>, T, T>(this, oldValue, newValue),
                 s_invokeNotificationHookCallback);
         }

@@ -52,7 +52,7 @@ namespace Immutable2
       // Typed as ITransientAssociative because the helpers accept and return that interface, hence
       // the cast back to ITransientMap below.
       ITransientAssociative result = m_map;
-      result = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, result);
+      result = Internal.Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, result);
       // The cast assumes the helper returns a map when given a map; any other associative type
       // would throw InvalidCastException.
       return WrapMapIfNecessary((ITransientMap)result);
@@ -61,7 +61,7 @@ namespace Immutable2
     public ITransientDictionary<TKey, TValue> Associate(IEnumerable<object> keyValuePairs)
     {
       ITransientAssociative result = m_map;
-      result = Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, result);
+      result = Internal.Functions.AssociateKeyValuePairs<TKey, TValue>(keyValuePairs, result);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 
@@ -70,7 +70,7 @@ namespace Immutable2
       ITransientAssociative result = m_map;
       // ConfigureAwait(false) avoids resuming on the caller's synchronisation context; nothing
       // after the await depends on it.
-      result = await Functions.AssociateKeyValuePairsAsync<TKey, TValue>(keyValuePairs, result, cancellationToken).ConfigureAwait(false);
+      result = await Internal.Functions.AssociateKeyValuePairsAsync<TKey, TValue>(keyValuePairs, result, cancellationToken).ConfigureAwait(false);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 #endregion
@@ -78,28 +78,28 @@ namespace Immutable2
     public ITransientDictionary<TKey, TValue> Associate(IEnumerable<AssociativeEntry<TKey, TValue>> associativeEntries)
     {
       ITransientAssociative result = m_map;
-      result = Functions.AssociateEntries<TKey, TValue>(associativeEntries, result);
+      result = Internal.Functions.AssociateEntries<TKey, TValue>(associativeEntries, result);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 
     public async ValueTask<ITransientDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<AssociativeEntry<TKey, TValue>> associativeEntries, CancellationToken cancellationToken)
     {
       ITransientAssociative result = m_map;
-      result = await Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, result, cancellationToken).ConfigureAwait(false);
+      result = await Internal.Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, result, cancellationToken).ConfigureAwait(false);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 
     public ITransientDictionary<TKey, TValue> Associate(IEnumerable<IAssociativeEntry<TKey, TValue>> associativeEntries)
     {
       ITransientAssociative result = m_map;
-      result = Functions.AssociateEntries<TKey, TValue>(associativeEntries, result);
+      result = Internal.Functions.AssociateEntries<TKey, TValue>(associativeEntries, result);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 
     public async ValueTask<ITransientDictionary<TKey, TValue>> AssociateAsync(IAsyncEnumerable<IAssociativeEntry<TKey, TValue>> associativeEntries, CancellationToken cancellationToken)
     {
       ITransientAssociative result = m_map;
-      result = await Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, result, cancellationToken).ConfigureAwait(false);
+      result = await Internal.Functions.AssociateEntriesAsync<TKey, TValue>(associativeEntries, result, cancellationToken).ConfigureAwait(false);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 #endregion
@@ -109,14 +109,14 @@ namespace Immutable2
       ITransientAssociative result = m_map;
       // The cast selects the IEnumerable overload of AssociateEntries instead of re-entering a
       // params overload.
-      result = Functions.AssociateEntries<TKey, TValue>((IEnumerable<AssociativeEntry<TKey, TValue>>)associativeEntries, result);
+      result = Internal.Functions.AssociateEntries<TKey, TValue>((IEnumerable<AssociativeEntry<TKey, TValue>>)associativeEntries, result);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 
     public ITransientDictionary<TKey, TValue> Associate(params IAssociativeEntry<TKey, TValue>[] associativeEntries)
     {
       ITransientAssociative result = m_map;
-      result = Functions.AssociateEntries<TKey, TValue>((IEnumerable<IAssociativeEntry<TKey, TValue>>)associativeEntries, result);
+      result = Internal.Functions.AssociateEntries<TKey, TValue>((IEnumerable<IAssociativeEntry<TKey, TValue>>)associativeEntries, result);
       return WrapMapIfNecessary((ITransientMap)result);
     }
 #endregion

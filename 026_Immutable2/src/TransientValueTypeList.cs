@@ -348,7 +348,7 @@ namespace Immutable2 {
             object key = associativeEntry.Key;
             // Skipped keys are ignored without checking editability. Otherwise the check happens
             // in Associate(key, value).
-            if ( Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+            if ( Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                 return this;
             }
             return Associate( key, associativeEntry.Value );
@@ -356,7 +356,7 @@ namespace Immutable2 {
 
         public ITransientValueTypeList<T> Associate( IAssociativeEntry associativeEntry ) {
             object key = associativeEntry.Key;
-            if ( Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+            if ( Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                 return this;
             }
             return Associate( key, associativeEntry.Value );
@@ -366,7 +366,7 @@ namespace Immutable2 {
             EnsureEditable();
             foreach ( AssociativeEntry associativeEntry in associativeEntries ) {
                 object key = associativeEntry.Key;
-                if ( !Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+                if ( !Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                     SetValueWithKeyNullCheck( key, (T)associativeEntry.Value );
                 }
             }
@@ -377,7 +377,7 @@ namespace Immutable2 {
             EnsureEditable();
             foreach ( IAssociativeEntry associativeEntry in associativeEntries ) {
                 object key = associativeEntry.Key;
-                if ( !Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+                if ( !Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                     SetValueWithKeyNullCheck( key, (T)associativeEntry.Value );
                 }
             }
@@ -394,7 +394,7 @@ namespace Immutable2 {
             while ( dst_index < dst_index_max ) {
                 ref AssociativeEntry associativeEntry = ref associativeEntries[dst_index];
                 object key = associativeEntry.Key;
-                if ( !Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+                if ( !Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                     SetValueWithKeyNullCheck( key, (T)associativeEntry.Value );
                 }
                 dst_index++;
@@ -412,7 +412,7 @@ namespace Immutable2 {
             while ( dst_index < dst_index_max ) {
                 IAssociativeEntry associativeEntry = associativeEntries[dst_index];
                 object key = associativeEntry.Key;
-                if ( !Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+                if ( !Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                     SetValueWithKeyNullCheck( key, (T)associativeEntry.Value );
                 }
                 dst_index++;
@@ -476,7 +476,7 @@ namespace Immutable2 {
             EnsureEditable();
             await foreach ( AssociativeEntry associativeEntry in associativeEntries.WithCancellation( cancellationToken ).ConfigureAwait( false ) ) {
                 object key = associativeEntry.Key;
-                if ( !Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+                if ( !Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                     SetValueWithKeyNullCheck( key, (T)associativeEntry.Value );
                 }
             }
@@ -487,7 +487,7 @@ namespace Immutable2 {
             EnsureEditable();
             await foreach ( IAssociativeEntry associativeEntry in associativeEntries.WithCancellation( cancellationToken ).ConfigureAwait( false ) ) {
                 object key = associativeEntry.Key;
-                if ( !Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
+                if ( !Internal.Functions.CheckIfShouldSkipAssociativeEntryKey( key ) ) {
                     SetValueWithKeyNullCheck( key, (T)associativeEntry.Value );
                 }
             }

@@ -8,7 +8,6 @@ namespace CalroVex.CommonComponents.Graph
     using System.IO;
     using System.Resources;
     using CalroVex.CommonComponents.Graph.Interfaces;
-    using CalroVex.CommonComponents.Graph.PrintAndExport;
     using CalroVex.Common.General.EAVDataFormat;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.CommonComponents.General;

@@ -6,7 +6,6 @@ namespace CalroVex.CommonComponents.Graph
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing.Drawing2D;
     using System.Xml.Serialization;
-    using CalroVex.CommonComponents.Graph.PrintAndExport;
     using CalroVex.CommonComponents.Graph.Interfaces;
     using CalroVex.CommonComponents.General;
 

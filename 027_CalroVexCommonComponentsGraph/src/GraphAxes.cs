@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.Graph.QualityGetBetterResults;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;

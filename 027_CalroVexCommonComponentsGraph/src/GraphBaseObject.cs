@@ -9,7 +9,6 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.Data;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.Graph.Other;

@@ -7,7 +7,6 @@ using Divelements.SandRibbon;
 using CalroVex.RibbonSupport.ToolStripControls;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.General.ModalDialogSentinel;
-using CalroVex.Common.Graph;
 
 namespace CalroVex.CommonComponents.Graph
 {

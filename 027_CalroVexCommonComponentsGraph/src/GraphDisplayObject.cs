@@ -1035,7 +1035,7 @@ namespace CalroVex.CommonComponents.Graph
 			return (_definition != null ? "Display " + _definition : "GraphDisplayObject - no definition");
 			}
 
-		public virtual Cursor GetCursor(int currentAction)
+		public virtual System.Windows.Forms.Cursor GetCursor(int currentAction)
 			{
 			// Moving takes precedence over inline editing when both are possible.
 			if (CanMove && currentAction == MoveAction)

@@ -2,6 +2,80 @@ using CalroVex.CommonComponents.Graph.PropertyHandling;
 
 namespace CalroVex.CommonComponents.Graph
 {
+    /// <summary>
+    /// Whether a line style of none is allowed.
+    /// </summary>
+    public enum AllowNoneLineStyle
+    {
+        No,
+        Yes
+    }
+
+    /// <summary>
+    /// The directions in which an item sizes itself automatically.
+    /// </summary>
+    public enum AutoSizeType
+    {
+        None,
+        X,
+        Y,
+        Both
+    }
+
+    /// <summary>
+    /// Horizontal or Vertical orientation of an Axis.
+    /// </summary>
+    public enum AxisOrientation
+    {
+        Horizontal,
+        Vertical
+    }
+
+    /// <summary>
+    /// The area covered by the background.
+    /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum BackgroundArea
+    {
+        EntireControl,
+        PlotAreaSeparate
+    }
+
+    /// <summary>
+    /// The way the background is filled.
+    /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
+    public enum BackgroundStyle
+    {
+        /// <summary>
+        /// None is -1 so that Solid, Gradient and Image keep the values 0 to 2.
+        /// </summary>
+        None = -1,
+        Solid = 0,
+        Gradient = 1,
+        Image = 2
+    }
+
+    /// <summary>
+    /// The kind of border property.
+    /// </summary>
+    public enum BorderPropertyType
+    {
+        Other,
+        Style,
+        BackgroundColor,
+        Transparency
+    }
+
+    /// <summary>
+    /// The order of the graph's property grid categories.
+    /// </summary>
+    public enum GraphCategoryOrder
+    {
+        Axis_TickMarks = 5,
+        Axis_Line = 8
+    }
+
     public enum ForegroundDrawing
     {
         None,

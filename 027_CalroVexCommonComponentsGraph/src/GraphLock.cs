@@ -4,7 +4,6 @@ using System.Diagnostics;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Common.PublicInterfaces.Utils.ExceptionHandling;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 

@@ -1,9 +1,7 @@
 using System.Diagnostics;
 
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.Graph.Scales;
 using CalroVex.CommonComponents.Graph.Symbols;
-using CalroVex.Common.PublicInterfaces.Graph;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Graph

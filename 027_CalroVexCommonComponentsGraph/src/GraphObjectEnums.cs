@@ -4,6 +4,7 @@ namespace CalroVex.CommonComponents.Graph
     {
         Append,
         Clear,
+        AppendIfCanMoveAndDock,
     }
 
     /// <summary>
@@ -127,6 +128,7 @@ namespace CalroVex.CommonComponents.Graph
     [System.FlagsAttribute]
     public enum ShadowStyle
     {
+        None   = 0x00,
         Top    = 0x01,
         Right  = 0x02,
         Left   = 0x04,

@@ -120,7 +120,7 @@ namespace CalroVex.CommonComponents.Graph
             return SizeF.Empty;
         }
 
-        public override Cursor GetCursor(int currentAction)
+        public override System.Windows.Forms.Cursor GetCursor(int currentAction)
         {
             if ((CanMove) && (currentAction == (int)SizingAction.None))
             { return Cursors.Hand; }

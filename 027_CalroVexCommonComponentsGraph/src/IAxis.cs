@@ -77,7 +77,7 @@ namespace CalroVex.CommonComponents.Graph
         /// </summary>
         List<Guid> SetToDefaults(GraphAxisDefaults axisDefaults);
         GraphAxisDefaults GetSettings();
-        (bool scaledToData, bool scaledToShortCircuited) CalculateScale();
+        (bool scaled, bool scalingChanged) CalculateScale();
         IVariableDisplay GetDisplayedVariableWithOverride(int index);
         DoubleRange GetRange(ResultsMatrix resultsMatrix);
         DoubleRange GetRange(IGraphResultsMatrix graphResultsMatrix);

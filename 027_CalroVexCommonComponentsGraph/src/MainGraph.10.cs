@@ -12,16 +12,12 @@ using System.Xml.Serialization;
 
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.Exceptions;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Legend;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.Graph.Text;
-using CalroVex.CommonComponents.Graph.Utilities;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.Utilities;
-using CalroVex.CommonUI;
 
 using Header=CalroVex.CommonComponents.Graph.Text.Header;
 using Title=CalroVex.CommonComponents.Graph.Text.Title;

@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.Graph.Cursor;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Legend;
-using CalroVex.CommonComponents.Graph.Settings;
 using CalroVex.CommonComponents.Graph.Text;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;

@@ -12,21 +12,10 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Graph.Annotation;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.Drawing;
-using CalroVex.CommonComponents.Graph.Exports;
-using CalroVex.CommonComponents.Graph.GraphDisplay;
-using CalroVex.CommonComponents.Graph.GraphDisplay.AxesContainer;
-using CalroVex.CommonComponents.Graph.GraphDisplay.AxesContainer.GraphScales;
-using CalroVex.CommonComponents.Graph.GraphDisplay.AxesContainer.MinorSpotLightAxes;
-using CalroVex.CommonComponents.Graph.GraphDisplay.ObjectDisplay;
-using CalroVex.CommonComponents.Graph.GraphDisplay.Tracking;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Legend;
 using CalroVex.CommonComponents.Graph.Other;
-using CalroVex.CommonComponents.Graph.Printing;
-using CalroVex.CommonComponents.Graph.Selection;
 using CalroVex.CommonComponents.Graph.Text;
 using CalroVex.Common.GraphAxisConvert;
 
@@ -744,7 +733,7 @@ namespace CalroVex.CommonComponents.Graph
             return ret;
         }
 
-        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
         {
             return writer.WriteObject(context, entityIdToUse, ObjectTypeId, (byte)GraphContentVersion.Version4WithWrite2, FastWriteContent);
         }

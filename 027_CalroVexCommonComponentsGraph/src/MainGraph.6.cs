@@ -13,24 +13,18 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Legend;
-using CalroVex.CommonComponents.Graph.Modification;
-using CalroVex.CommonComponents.Graph.Panel;
 using CalroVex.CommonComponents.Graph.Properties;
-using CalroVex.CommonComponents.Graph.Selection;
 using CalroVex.CommonComponents.Graph.Text;
 using CalroVex.CommonComponents.Graph.Controls;
-using CalroVex.CommonComponents.Graph.Forms;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.Common.GraphAxisConvert;
-using CalroVex.CommonComponents.LegacyTriFileFormat;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.Common;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.Common.Graph;
 
 namespace CalroVex.CommonComponents.Graph
 {

@@ -3940,7 +3940,7 @@ namespace CalroVex.CommonComponents.Graph
         /// With nothing under the mouse, a pan direction gives the matching pan cursor; everything
         /// else gives the default arrow.
         /// </summary>
-        private static Cursor GetCursorNoSelection(SizingAction sizingAction)
+        private static System.Windows.Forms.Cursor GetCursorNoSelection(SizingAction sizingAction)
         {
             Cursor cursor = Cursors.Default;
             switch (sizingAction)

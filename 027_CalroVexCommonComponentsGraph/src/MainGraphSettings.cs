@@ -4,8 +4,6 @@ using System.Windows.Forms;
 
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.Actions;
-using CalroVex.CommonComponents.Graph.Graphics;
 using CalroVex.CommonComponents.Graph.Other;
 using CalroVex.CommonComponents.Graph.Text;
 using CalroVex.CommonComponents.Variables;

@@ -18,7 +18,7 @@ using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 using CalroVex.CommonComponents.General;
-using ColorConverter=System.Windows.Forms.ColorConverter;
+using ColorConverter=System.Drawing.ColorConverter;
 
 namespace CalroVex.CommonComponents.Graph
 {

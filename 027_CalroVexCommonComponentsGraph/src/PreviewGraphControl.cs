@@ -12,7 +12,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Text;
-using CalroVex.CommonComponents.Graph.Graphics;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Graph

@@ -60,7 +60,7 @@ namespace CalroVex.CommonComponents.Graph
             // Claims no layout space; the box is drawn over the chart.
             return SizeF.Empty;
         }
-        public override Cursor GetCursor(int currentAction)
+        public override System.Windows.Forms.Cursor GetCursor(int currentAction)
         {
             // Shows a hand only when the box can move and no other action is in progress.
             if (CanMove && currentAction == (int)MainGraphAction.NoSelection)

@@ -44,7 +44,7 @@ namespace Channels
         /// If nothing is available, this blocks the calling thread on the asynchronous path until a
         /// value arrives or the channel closes.
         /// </summary>
-        public (ChannelOperationResult operationResult, T value) Read()
+        public (ChannelOperationResult Result, T Value) Read()
         {
             lock (m_lock)
             {                    
@@ -59,7 +59,7 @@ namespace Channels
                 return readTask.Result;
         }
 
-        public ValueTask<(ChannelOperationResult operationResult, T value)> ReadAsync(CancellationToken cancellationToken)
+        public ValueTask<(ChannelOperationResult Result, T Value)> ReadAsync(CancellationToken cancellationToken)
         {
             if (cancellationToken.IsCancellationRequested)
                 return new ValueTask<(ChannelOperationResult operationResult, T value)>(Task.FromCanceled<(ChannelOperationResult operationResult, T value)>(cancellationToken));
@@ -84,7 +84,7 @@ namespace Channels
             }            
         }
 
-        public (ChannelOperationResult operationResult, T value) TryRead()
+        public (ChannelOperationResult Result, T Value) TryRead()
         {
             lock (m_lock)
             {                    

@@ -120,14 +120,14 @@ namespace Channels
                     // full blocking subscriber stalls delivery to all subscribers and further
                     // reads of the publisher.
                     if (subscriberAndCloseFlagByTopic.Count > 0)
-                        await subscriberAndCloseFlagByTopic.ReduceAsync(getSubscribedValueFromPublishedValueForAllTopicSubscribers(value, topic), s_writeValueToSubscriber, CancellationToken.None).ConfigureAwait(false);
+                        await subscriberAndCloseFlagByTopic.ReduceAsync<TSubscribedValue>(getSubscribedValueFromPublishedValueForAllTopicSubscribers(value, topic), s_writeValueToSubscriber, CancellationToken.None).ConfigureAwait(false);
                     
                     // All-topics subscribers get their value before topic subscribers do.
                     var topicSpecificSubscriberAndCloseFlagByTopic = subscriptions.Get(topic, ImmutableDictionary.Empty);
                     if (topicSpecificSubscriberAndCloseFlagByTopic.Count > 0)
                     {
                         getSubscribedValueFromPublishedValueForTopic(value, topic);
-                        await topicSpecificSubscriberAndCloseFlagByTopic.ReduceAsync(getSubscribedValueFromPublishedValueForTopic(value, topic), s_writeValueToSubscriber, CancellationToken.None).ConfigureAwait(false);
+                        await topicSpecificSubscriberAndCloseFlagByTopic.ReduceAsync<TSubscribedValue>(getSubscribedValueFromPublishedValueForTopic(value, topic), s_writeValueToSubscriber, CancellationToken.None).ConfigureAwait(false);
                     }
                 }                
             }           

@@ -48,7 +48,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// </summary>
 		/// <param name="preferences"></param>
 		/// <returns></returns>
-		(string Type, string SubType) GetCurrentUnitsForStronglyTypedDataExport( IVariablePreferences preferences );
+		(string tag, string unit) GetCurrentUnitsForStronglyTypedDataExport( IVariablePreferences preferences );
 		/// <summary>
 		/// Formats a number, using the variable's current definition.
 		/// </summary>

@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
 using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
+using ValueStorageType = CalroVex.CommonComponents.General.ValueStorageType;
 
 namespace CalroVex.CommonComponents.Variables
 {
@@ -515,7 +516,7 @@ namespace CalroVex.CommonComponents.Variables
                             isMax = false;
                             isMean = false;
 
-                            if (!expressionContext.Variables.ContainsVariable(internalName))
+                            if (!expressionContext.Variables.ContainsKey(internalName))
                             {
                                 expressionContext.Variables.DefineVariable(internalName, typeof(Double));
                             }

@@ -26,6 +26,7 @@ namespace CalroVex.CommonComponents.Variables
 	[Flags]
 	public enum VariableModifiedParts
 	{
+		None = 0x0000,
 		/// <summary>
 		/// Powers of two, so modification parts can be OR-ed together.
 		/// </summary>

@@ -14,10 +14,9 @@ using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.CommonComponents.General.FastSerialization;
 using IWritable = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IWritable;
 using ILegacyFormatReadable = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.ILegacyFormatReadable;
-using IFastSerializationLog = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog;
 using IWriter = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IWriter;
 using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.EntityId;
-using IField = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IField;
+using IField = Immutable2.IField;
 using TargetFormatFlags = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.TargetFormatFlags;
 
 namespace CalroVex.CommonComponents.Variables

@@ -462,7 +462,7 @@ namespace CalroVex.CommonComponents.Variables
         /// <summary>
         /// No overrides take part in the export unit strings.
         /// </summary>
-        public (string unitStringUsedInStronglyTypedData, string unitStringUsedInFilename)
+        public (string tag, string unit)
             GetCurrentUnitsForStronglyTypedDataExport(IVariablePreferences preferences)
         {
             return _variableDisplay.GetCurrentUnitsForStronglyTypedDataExport(preferences);

@@ -5,6 +5,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using Keyword = Immutable2.Keyword;
+using VariablesEventCodes = CalroVex.CommonComponents.Variables.VariableEventTypes;
 
 namespace CalroVex.CommonComponents.Variables
 {

@@ -93,6 +93,13 @@ namespace CalroVex.Common.Response
         public Terror Error { get; private set; }
 
         /// <inheritdoc />
+        public bool Equals(DataResponse<Tdata, Terror> other)
+            => other is not null
+               && this.Ok == other.Ok
+               && System.Collections.Generic.EqualityComparer<Tdata>.Default.Equals(this.Data, other.Data)
+               && System.Collections.Generic.EqualityComparer<Terror>.Default.Equals(this.Error, other.Error);
+
+        /// <inheritdoc />
         public override bool Equals(object obj) => obj is DataResponse<Tdata, Terror> r && this.Equals(r);
 
         /// <inheritdoc />

@@ -38,6 +38,12 @@ namespace CalroVex.Common.Response
         public Tdetail Detail { get; private set; }
 
         /// <inheritdoc />
+        public bool Equals(DetailedError<Tcode, Tdetail> other)
+            => other is not null
+               && System.Collections.Generic.EqualityComparer<Tcode>.Default.Equals(this.Code, other.Code)
+               && System.Collections.Generic.EqualityComparer<Tdetail>.Default.Equals(this.Detail, other.Detail);
+
+        /// <inheritdoc />
         public override bool Equals(object obj) => obj is DetailedError<Tcode, Tdetail> r && this.Equals(r);
 
         /// <inheritdoc />

@@ -66,6 +66,12 @@ namespace CalroVex.Common.Response
         public Terror Error { get; private set; }
 
         /// <inheritdoc />
+        public bool Equals(ErrorResponse<Terror> other)
+            => other is not null
+               && this.Ok == other.Ok
+               && System.Collections.Generic.EqualityComparer<Terror>.Default.Equals(this.Error, other.Error);
+
+        /// <inheritdoc />
         public override bool Equals(object obj) => obj is ErrorResponse<Terror> r && this.Equals(r);
 
         /// <inheritdoc />

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Common.PublicInterfaces.MercuryDeviceSupport;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.RegressionTestSupport;
 using CalroVex.MercuryDeviceSupport;
 #endregion
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.RegressionTestSupport;
 using CalroVex.MercuryDeviceSupport;
 #endregion
 

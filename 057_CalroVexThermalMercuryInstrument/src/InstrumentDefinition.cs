@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.General;
 using CalroVex.MercuryDeviceSupport;
 
 namespace CalroVex.Thermal.Mercury.InstrumentSupport

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Common.Persistence;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;

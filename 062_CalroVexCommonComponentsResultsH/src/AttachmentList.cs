@@ -7,7 +7,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.Common.LegacyTriFileFormat;
     using CalroVex.Common.LegacyTriFileFormat.Accessors;
-    using CalroVex.Utils.AppDocBase;
+    using static CalroVex.Utils.AppDocBase;
     using Immutable2;
 
     /*************************************************************************/

@@ -12,7 +12,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	/// Extended results document contract covering views, running state, zones and signing.
 	/// </summary>
 	public interface IResultsDocEx : 
-		IAppDoc, IAppDocMain, ITransactionable, ILegacyFormatReadable, FastSerialization.IWritable,
+		IAppDoc, IAppDocMain, ITransactionable, ILegacyFormatReadable, IWritable,
 		IAppDocEx, IViewableDoc, ICmdConsumer, IUndoableDoc, IDirty, IAppViewFactory,
 		IVariablesHandler,
 		IHasGeometry, IHasOptions, IHasProcedure, IHasSample, IFormattable, IHasInstrument,

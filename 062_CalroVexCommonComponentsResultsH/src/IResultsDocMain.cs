@@ -12,7 +12,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	/// </summary>
 	public interface IResultsDocMain :
 		IAppDocMain,
-		ITransactionable, ILegacyFormatReadable, FastSerialization.IWritable, IDeepCopyableFrom,
+		ITransactionable, ILegacyFormatReadable, IWritable, IDeepCopyableFrom,
         IResults, ICloneable
 	{
         /// <summary>

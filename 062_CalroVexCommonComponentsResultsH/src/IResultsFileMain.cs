@@ -20,7 +20,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         ICloneable, 
         IDeepCopyableFrom,
         IEnumerable<IResultsZone>, 
-        FastSerialization.IWritable, ILegacyFormatReadable, 
+        IWritable, ILegacyFormatReadable, 
         IHasScalars, IHasMetadata,
 		ITransactionable,
         IDisposable,

@@ -6,7 +6,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	/// <summary>
 	/// A single log record; it is writable through FastSerialization.
 	/// </summary>
-	public interface IResultsLogItem : FastSerialization.IWritable
+	public interface IResultsLogItem : IWritable
 	{
 		ResultsLog.ResultsLogItemType ItemType {get;set;}
 		ushort MessageCode {get;set;}

@@ -77,6 +77,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
     }
 
     /// <summary>
+    /// Read and write sides of the matrix together.
+    /// </summary>
+    public interface IResultsMatrixDataReadWrite : IResultsMatrixDataRead, IResultsMatrixDataWrite
+    {
+    }
+
+    /// <summary>
     /// Write side of the matrix. Capacity is storage reserved ahead of PointCount and is separate
     /// from it.
     /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {

@@ -14,6 +14,9 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsIcon;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
+using InstrumentRange = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentRange;
+using InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
+using ProcedureType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General;
@@ -217,7 +220,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // empty.
             var parameterList = new ParameterInformationList(exportModes, new[]
             {
-                ParameterInformation.CreateSection(Properties.Resources.FileParameters)
+                ParameterInformation.CreateSection(CalroVex.Common.ResultsHandler.Properties.Resources.FileParameters)
             });
 
             // Only visible scalars that carry a variable id known to VariablesManager are listed;
@@ -278,7 +281,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             var parameterList = new ParameterInformationList(exportModes,
                     new[] {
                         ParameterInformation.CreateSection(CalroVex.Common.ResultsHandler.Properties.Resources.FileParameters),
-                    ParameterInformation.CreateDateTime(RunDateTime, Common.DataExportSchema.Experiment.StartTime, Properties.Resources.RunDate, RunDateAndTimeString, ScalarIds.RunDateTime, ScalarIds.RunDateTime.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport)
+                    ParameterInformation.CreateDateTime(RunDateTime, Common.DataExportSchema.Experiment.StartTime, CalroVex.Common.ResultsHandler.Properties.Resources.RunDate, RunDateAndTimeString, ScalarIds.RunDateTime, ScalarIds.RunDateTime.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport)
                     });
 
             // The list holds the section header and the run date at this point, so index is 1, the
@@ -286,13 +289,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
             var index = parameterList.Count - 1;
             
             parameterList.Add(ParameterInformation.CreateString(TriosVersionNumber,
-                    null, Properties.Resources.TriosVersion, ScalarIds.TriosVersionNumber, ScalarIds.TriosVersionNumber.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
+                    null, CalroVex.Common.ResultsHandler.Properties.Resources.TriosVersion, ScalarIds.TriosVersionNumber, ScalarIds.TriosVersionNumber.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
             parameterList.Add(ParameterInformation.CreateString(OriginalFileName,
-                    null, Properties.Resources.OriginalFileName, ScalarIds.OriginalFileName, ScalarIds.OriginalFileName.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
+                    null, CalroVex.Common.ResultsHandler.Properties.Resources.OriginalFileName, ScalarIds.OriginalFileName, ScalarIds.OriginalFileName.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
             parameterList.Add(ParameterInformation.CreateString(FullFileName,
-                    null, Properties.Resources.CurrentFileName, ScalarIds.FullFileName, ScalarIds.FullFileName.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
+                    null, CalroVex.Common.ResultsHandler.Properties.Resources.CurrentFileName, ScalarIds.FullFileName, ScalarIds.FullFileName.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
             parameterList.Add(ParameterInformation.CreateString(LoggedInUserAtRunStart,
-                    null, Properties.Resources.LoggedInUserAtRunStart, ScalarIds.LoggedInUserAtRunStart, ScalarIds.LoggedInUserAtRunStart.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
+                    null, CalroVex.Common.ResultsHandler.Properties.Resources.LoggedInUserAtRunStart, ScalarIds.LoggedInUserAtRunStart, ScalarIds.LoggedInUserAtRunStart.ToString(), exportModes: ParameterInformationExportMode.Scalars | ParameterInformationExportMode.DataExport));
             return (parameterList, index);
         }
 
@@ -802,7 +805,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         {
             lock (Key)
             {
-                Name = Properties.Resources.ResultsFileDefaultName;
+                Name = CalroVex.Common.ResultsHandler.Properties.Resources.ResultsFileDefaultName;
                 //Keep the in sync with SyncWithNewInstrument() if we need to copy across any other properties
                 InstrumentType = InstrumentType.Undefined;
             }
@@ -2257,6 +2260,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 return _zones.GetEnumerator();
             }
         }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
         #endregion
 
         #region Results File Scalars
@@ -2826,7 +2834,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     // of an empty string.
                     return ScalarPool.MainBucket.Contains(ScalarIds.LoggedInUserAtRunStart)
                         ? ScalarPool[ScalarIds.LoggedInUserAtRunStart].GetString()
-                        : Properties.Resources.NotRecorded;
+                        : CalroVex.Common.ResultsHandler.Properties.Resources.NotRecorded;
                 }
             }
             set
@@ -2895,6 +2903,24 @@ namespace CalroVex.CommonComponents.ResultsHandler
             private set;
         }
 
+        /// <summary>
+        /// Maps each Metadata key to its label from the "Metadata_&lt;key&gt;" resource, or to the
+        /// key itself when there is no such resource.
+        /// </summary>
+        public Dictionary<string, string> MetadataDisplayText
+        {
+            get
+            {
+                Dictionary<string, string> displayText = new Dictionary<string, string>();
+                foreach (string key in Metadata.Keys)
+                {
+                    string localized = CalroVex.Common.ResultsHandler.Properties.Resources.ResourceManager.GetString("Metadata_" + key, CalroVex.Common.ResultsHandler.Properties.Resources.Culture);
+                    displayText.Add(key, !string.IsNullOrEmpty(localized) ? localized : key);
+                }
+                return displayText;
+            }
+        }
+
         public virtual Dictionary<string, string> Metadata
         {
             get
@@ -2954,7 +2980,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                             // changed if they are different...
                             else if (procedureType != step.ProcedureType.ToString())
                             {
-                                procedureType = Properties.Resources.ProcOrRampTypeMixed;
+                                procedureType = CalroVex.Common.ResultsHandler.Properties.Resources.ProcOrRampTypeMixed;
                             }
 
                             if (rampType == string.Empty)
@@ -2963,7 +2989,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                             }
                             else if (rampType != step.RampTypeName)
                             {
-                                rampType = Properties.Resources.ProcOrRampTypeMixed;
+                                rampType = CalroVex.Common.ResultsHandler.Properties.Resources.ProcOrRampTypeMixed;
                             }
                         }
                     }

@@ -7,6 +7,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
+using GraphAxisCategory = CalroVex.CommonComponents.Variables.Graph.GraphAxisDefaultsCollection;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.ResultsHandler

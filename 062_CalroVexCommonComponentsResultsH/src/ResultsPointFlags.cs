@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Specialized;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 #endregion NameSpaces

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using Immutable2;
 using CalroVex.Common.LegacyTriFileFormat;
+using ProcedureType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
@@ -312,7 +313,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // The Name setter below also raises Events.Changed, which needs _events.
             TransactionManager = new TransactionManager();
 
-            Name = Properties.Resources.ResultsZoneDefaultName;
+            Name = CalroVex.Common.ResultsHandler.Properties.Resources.ResultsZoneDefaultName;
             ProcedureType = ProcedureType.Undefined;
             RampType = 0;
             ProcedureStepId = Guid.Empty;
@@ -1608,14 +1609,14 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // if adding any item to this list, do not forget to increase InnerItemCount in ExportLimsDialog accordingly
 
             yield return SectionAndKeyValueTextBuilder.GetSection(sectionText, textParameters);
-            yield return SectionAndKeyValueTextBuilder.GetKeyValue(Properties.Resources.LimsExportKeyStepName, Name, textParameters);
-            yield return SectionAndKeyValueTextBuilder.GetKeyValue(Properties.Resources.LimsExportKeyNumberOfPoints, _matrix.PointCount.ToString(), textParameters);
+            yield return SectionAndKeyValueTextBuilder.GetKeyValue(CalroVex.Common.ResultsHandler.Properties.Resources.LimsExportKeyStepName, Name, textParameters);
+            yield return SectionAndKeyValueTextBuilder.GetKeyValue(CalroVex.Common.ResultsHandler.Properties.Resources.LimsExportKeyNumberOfPoints, _matrix.PointCount.ToString(), textParameters);
             // Names and units are tab separated, in the order GetLimsExportVariables returns them.
-            yield return SectionAndKeyValueTextBuilder.GetKeyValue(Properties.Resources.LimsExportKeyVariables, GetUnitOrVariableLineValue(variables, v => v.GetCurrentName(preferences, "{0}", null)), textParameters);
-            yield return SectionAndKeyValueTextBuilder.GetKeyValue(Properties.Resources.LimsExportKeyUnits, GetUnitOrVariableLineValue(variables, v => v.GetCurrentUnits(preferences, null)), textParameters);
+            yield return SectionAndKeyValueTextBuilder.GetKeyValue(CalroVex.Common.ResultsHandler.Properties.Resources.LimsExportKeyVariables, GetUnitOrVariableLineValue(variables, v => v.GetCurrentName(preferences, "{0}", null)), textParameters);
+            yield return SectionAndKeyValueTextBuilder.GetKeyValue(CalroVex.Common.ResultsHandler.Properties.Resources.LimsExportKeyUnits, GetUnitOrVariableLineValue(variables, v => v.GetCurrentUnits(preferences, null)), textParameters);
             foreach (var pointLine in GetPointLineValues(variables, preferences))
             {
-                yield return SectionAndKeyValueTextBuilder.GetKeyValue(Properties.Resources.LimsExportKeyDataPoint, pointLine, textParameters);
+                yield return SectionAndKeyValueTextBuilder.GetKeyValue(CalroVex.Common.ResultsHandler.Properties.Resources.LimsExportKeyDataPoint, pointLine, textParameters);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {

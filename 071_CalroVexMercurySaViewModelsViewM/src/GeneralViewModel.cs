@@ -17,7 +17,6 @@ using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.InstrumentMercurySa.Nodes;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonLogService;
-using CalroVex.MercuryCommonNotificationService;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;

@@ -55,7 +55,7 @@ namespace CalroVex.NotificationService
             var notice = new Notice
             {
                 TimeStamp = DateTime.Now,
-                Level = Enums.NotificationLevel.Info,
+                Level = Enums.NotificationLevel.Information,
                 Message = message,
                 NotificationCode = code,
                 ShowDialog = showDialog,

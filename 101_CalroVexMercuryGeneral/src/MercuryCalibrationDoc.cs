@@ -2,23 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Mercury.MercuryDeviceSupport;
-using CalroVex.Mercury.InstrumentSupport;
 using CalroVex.Utils;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.CommonComponents.General;
-using CalroVex.Common.ErrorHandling;
 using CalroVex.Common.ResultsHandler;
-using CalroVex.Common.General.UnitsFramework;
-using CalroVex.Mercury.InstrumentSupport.TrayAndPans;
-using CalroVex.Common.TAUIComponents;
-using CalroVex.Thermal.Common.ThermalCommonUI.Dialogs;
-using CalroVex.Common.ResultsHandler.EntityAttributeValueInterfaces;
-using CalroVex.Mercury.InstrumentService.Support;
-using CalroVex.Mercury.TestService.Support;
-using CalroVex.Common.TAUIComponents.Sharp;
 using Microsoft.Win32.SafeHandles;
-using CalroVex.Common.PullMethodTreeDataAPI;
 
 namespace CalroVex.Mercury.General
 {

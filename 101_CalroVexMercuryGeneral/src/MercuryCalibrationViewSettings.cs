@@ -7,13 +7,6 @@ using System.Security.AccessControl;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.Common.AppCommon;
-using CalroVex.Common.AppCommon.AppCommonResource;            //AppCommonResX
-using CalroVex.Common.IO.General;
-using CalroVex.Mercury.InstrumentStatus.MercuryCommonInstrumentStatus;
-using CalroVex.Mercury.InstrumentSupport; //MercuryTestModeAttribute
-using CalroVex.Mercury.MercuryCurveSegmentProperties; //MercuryCurveSegmentAttribute
-using CalroVex.Mercury.Resources; //FormCommonResX  and DlgDockResX
 using CalroVex.Thermal.Common.ThermalResources;       //ThermalUIResX
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using Immutable2;

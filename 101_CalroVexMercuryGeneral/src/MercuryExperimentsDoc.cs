@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
-using TA_AppCommonContainer;
 
 namespace CalroVex.Mercury.General
 {

@@ -1,9 +1,5 @@
 using FastSerializationLegacyContainer;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.FastSerialization.FileFormats;
-using CalroVex.CommonComponents.General.FastSerialization.TreeAlgebraValues;
-using CalroVex.CommonComponents.GUI;
-using CalroVex.CommonComponents.GUI.Interfaces;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using System.IO;
 using CalroVex.CommonComponents.General;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Misc;
 
 namespace CalroVex.Mercury.General
 {

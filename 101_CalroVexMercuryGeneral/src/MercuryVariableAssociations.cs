@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Variables;
 
 namespace CalroVex.Mercury.General
 { 

@@ -10,6 +10,8 @@ using CalroVex.Common.General.EAVDataFormat;
 using Immutable2;
 using System.Collections.Concurrent;
 using System.Linq;
+using InstrumentRange = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentRange;
+using RunningState = CalroVex.CommonComponents.ResultsHandler.RunningState;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 

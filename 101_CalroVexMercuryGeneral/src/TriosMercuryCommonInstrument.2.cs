@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using CalroVex.AppCommonContainer;
-using CalroVex.Bootstrapper;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -14,16 +13,12 @@ using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonExecutionService;
-using CalroVex.MercuryCommonInstrumentSummaryService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.ThermalCommon;
-using TAUnits = CalroVex.CommonComponents.General.Units;
 using System.Collections.Immutable;
-using CalroVex.Common.VideoCapture;
-using CalroVex.Thermal.Mercury.Base.Cortex;
 
 
 

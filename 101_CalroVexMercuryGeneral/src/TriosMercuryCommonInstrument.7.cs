@@ -1,6 +1,4 @@
 using CalroVex.AppCommonContainer;
-using CalroVex.CastorModelProvider.InstrumentCastorTypes.Model;
-using CalroVex.CastorService;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
@@ -10,7 +8,6 @@ using CalroVex.MercuryCommonCalibrationService.Enums;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryStatusBar;
 using CalroVex.PrismUtility;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -29,10 +26,8 @@ using System.Windows.Forms;
 using CalroVex.ThermalCommon;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Parameters;
 using CalroVex.InstrumentMercuryTypesDsc.Statuses;
 using CalroVex.CommonComponents.General;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Model;
 using MessageBox = CalroVex.Utils.TAMessageBox;
 #pragma warning disable CS0067
 #pragma warning disable CS1998

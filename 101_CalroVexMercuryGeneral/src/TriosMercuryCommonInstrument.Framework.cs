@@ -1,4 +1,5 @@
 using System;
+using INST_ACCESS = CalroVex.XmlRpc.INST_ACCESS;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,5 @@
 using System;
-using Immutable;
+using Immutable2;
 using CalroVex.CommonComponents.General;
 
 namespace CalroVex.MercuryDeviceSupport

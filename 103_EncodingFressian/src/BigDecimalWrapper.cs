@@ -1,7 +1,7 @@
 using System;
 using System.Numerics;
 
-namespace Encoding.Fressian;
+namespace Fressian;
 
 /// <summary>
 /// Value-equal pair of unscaled integer and scale; 1.0 as (10, 1) and 1.00 as (100, 2) compare

@@ -1,6 +1,6 @@
 using System.Numerics;
 
-namespace Encoding.Fressian;
+namespace Fressian;
 
 /// <summary>
 /// Gives a BigInteger value equality behind a reference type, so equal integers map to one entry

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Text;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// 62135596800000 ms is 719162 days × 86400 s × 1000.

@@ -1,6 +1,6 @@
 using System.Text;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// This is byte-backed, so codes must stay within 0–255. Succeeded is 0, so
@@ -25,5 +25,11 @@ namespace Encoding.Fressian
 		UnexpectedEndOfDataFound = 12,
 
 		CustomElementDecoderSpecificError = 13,
+
+		// for FressianDecoder<> element limits, tagged elements and the CLR round trip
+		ExceededMaximumElementCount = 14,
+		InvalidData = 15,
+		TypeNotFound = 16,
+		UnexpectedType = 17,
 	}
 }

@@ -21,7 +21,7 @@ using ValueEnumerable;
 
 
 
-namespace Encoding.Fressian;
+namespace Fressian;
 
 
 
@@ -137,7 +137,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						// Any other kind of token counts as the wrong type, even when decoding
 						// itself succeeded. The caller then gets UnexpectedType with a zero value.
@@ -170,7 +170,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						if (type is TokenType.Integer)
 						{
@@ -199,7 +199,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						if (type is TokenType.Integer)
 						{
@@ -228,7 +228,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						if (type is TokenType.Integer)
 						{
@@ -257,7 +257,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						if (type is TokenType.Integer)
 						{
@@ -286,7 +286,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						if (type is TokenType.Integer)
 						{
@@ -315,7 +315,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						if (type is TokenType.Integer)
 						{
@@ -344,7 +344,7 @@ public static class FressianClrRoundTripConversion
 				var (result, type) = await d.TryDecodeNextTokenAsync().ConfigureAwait(false);
 				switch (result)
 				{
-					case DecodeResult.Success:
+					case DecodeResult.Succeeded:
 					{
 						if (type is TokenType.Integer)
 						{
@@ -375,7 +375,7 @@ public static class FressianClrRoundTripConversion
 				// The three parts are read in the same order the encoder writes them. A failure at
 				// any step is passed straight back without reading further.
 				var (result, assemblyName) = await d.TryDecodeSingleObjectAsReferenceTypeAsync<string>().ConfigureAwait(false);
-				if (result is not (DecodeResult.Success))
+				if (result is not (DecodeResult.Succeeded))
 				{
 					return (result, default(Type));
 				}
@@ -392,7 +392,7 @@ public static class FressianClrRoundTripConversion
 
 
 				var (result2, typeName) = await d.TryDecodeSingleObjectAsReferenceTypeAsync<string>().ConfigureAwait(false);
-				if (result2 is not (DecodeResult.Success))
+				if (result2 is not (DecodeResult.Succeeded))
 				{
 					return (result2, default(Type));
 				}
@@ -407,7 +407,7 @@ public static class FressianClrRoundTripConversion
 
 
 				var (result3, typeArgumentsUntyped) = await d.TryDecodeSingleObjectAsReferenceTypeAsync<IImmutableList>().ConfigureAwait(false);
-				if (result3 is not (DecodeResult.Success))
+				if (result3 is not (DecodeResult.Succeeded))
 				{
 					return (result3, default(Type));
 				}
@@ -417,14 +417,14 @@ public static class FressianClrRoundTripConversion
 				// definitions, so the type is returned as it was found.
 				if (typeArgumentsUntyped is null)
 				{
-					return (DecodeResult.Success, type);
+					return (DecodeResult.Succeeded, type);
 
 				}
 
 				// Every element is cast to Type, so a list holding anything else throws here.
 				// MakeGenericType also throws when the argument count or the constraints don't fit
 				// the definition.
-				return (DecodeResult.Success, type.MakeGenericType(typeArgumentsUntyped.Cast<Type>().ToArray()));
+				return (DecodeResult.Succeeded, type.MakeGenericType(typeArgumentsUntyped.Cast<Type>().ToArray()));
 			})
 		)
 	);

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Immutable2;
 using Immutable2.Specification;
 
-namespace Encoding.Fressian;
+namespace Fressian;
 
 /// <summary>
 /// Configuration keys, each registered once under this namespace with a spec that its value must

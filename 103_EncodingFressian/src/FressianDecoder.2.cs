@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading.Tasks;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// Sequential layout with Size = 16 pins the two UInt64 halves to exactly 16 bytes, the size of
@@ -29,9 +29,9 @@ namespace Encoding.Fressian
 		/// Unlike IFressianCustomElementDecoder, these results carry an extra long alongside the
 		/// value.
 		/// </summary>
-		ValueTask<(DecodeResult, T, long)> TryDecodeSingleObjectAsReferenceTypeAsync<T>() where T : class;
-		ValueTask<(DecodeResult, T, long)> TryDecodeSingleObjectAsValueTypeAsync<T>() where T : struct;
-		ValueTask<(DecodeResult, TokenType)> TryDecodeNextTokenAsync();
+		ValueTask<(DecodeResult r, T v, long o)> TryDecodeSingleObjectAsReferenceTypeAsync<T>() where T : class;
+		ValueTask<(DecodeResult r, T v, long o)> TryDecodeSingleObjectAsValueTypeAsync<T>() where T : struct;
+		ValueTask<(DecodeResult r, TokenType tokenType)> TryDecodeNextTokenAsync();
 
 		/// <summary>
 		/// The offset is a long, so inputs over Int32.MaxValue bytes keep a valid position.
@@ -54,12 +54,12 @@ namespace Encoding.Fressian
 		Guid GetGuid();
 		int GetElementCount();
 
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextStringChunkAsync(Memory<char> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextByteArrayChunkAsync(Memory<byte> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextBooleanArrayChunkAsync(Memory<bool> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextInt32ArrayChunkAsync(Memory<int> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextInt64ArrayChunkAsync(Memory<long> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextDoubleArrayChunkAsync(Memory<double> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextSingleArrayChunkAsync(Memory<float> buffer);
+		ValueTask<(DecodeResult r, int characterCountWritten, int decodedCharactersCount)> TryDecodeNextStringChunkAsync(Memory<char> buffer);
+		ValueTask<(DecodeResult r, int bytesReadCount, int bytesWrittenCount)> TryDecodeNextByteArrayChunkAsync(Memory<byte> buffer);
+		ValueTask<(DecodeResult r, int booleansReadCount, int booleansWrittenCount)> TryDecodeNextBooleanArrayChunkAsync(Memory<bool> buffer);
+		ValueTask<(DecodeResult r, int int32sReadCount, int int32sWrittenCount)> TryDecodeNextInt32ArrayChunkAsync(Memory<int> buffer);
+		ValueTask<(DecodeResult r, int int64sReadCount, int int64sWrittenCount)> TryDecodeNextInt64ArrayChunkAsync(Memory<long> buffer);
+		ValueTask<(DecodeResult r, int doublesReadCount, int doublesWrittenCount)> TryDecodeNextDoubleArrayChunkAsync(Memory<double> buffer);
+		ValueTask<(DecodeResult r, int singlesReadCount, int singlesWrittenCount)> TryDecodeNextSingleArrayChunkAsync(Memory<float> buffer);
 	}
 }

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
     public static partial class FressianDecoder
     {
@@ -18,7 +18,7 @@ namespace Encoding.Fressian
             where T : class
         {
             var decoder = new FressianDecoder<IAsyncEnumerator<ReadOnlyMemory<byte>>>(options);
-            IAsyncEnumerator<ReadOnlyMemory<byte>> source = new Streams.StreamBackedAsyncEnumerator(stream, chunkSize: 1024, autoDispose: true, cancellationToken);
+            IAsyncEnumerator<ReadOnlyMemory<byte>> source = new Streams.StreamBackedAsyncEnumerator(stream, bufferSize: 1024, leaveOpen: false, cancellationToken);
 
             try
             {
@@ -44,7 +44,7 @@ namespace Encoding.Fressian
             where T : struct
         {
             var decoder = new FressianDecoder<IAsyncEnumerator<ReadOnlyMemory<byte>>>(options);
-            IAsyncEnumerator<ReadOnlyMemory<byte>> source = new Streams.StreamBackedAsyncEnumerator(stream, chunkSize: 1024, autoDispose: true, cancellationToken);
+            IAsyncEnumerator<ReadOnlyMemory<byte>> source = new Streams.StreamBackedAsyncEnumerator(stream, bufferSize: 1024, leaveOpen: false, cancellationToken);
             try
             {
 
@@ -86,6 +86,25 @@ namespace Encoding.Fressian
         public static IImmutableDictionary CompileCustomElementDecodersByTag(params AssociativeEntry[] taggedElementDecodersByTag)
         {
             return CompileCustomElementDecodersByTag((IEnumerable<AssociativeEntry>)taggedElementDecodersByTag);
+        }
+
+        /// <summary>
+        /// Builds the options entry for <see cref="Fields.CompiledCustomElementDecoders"/>: two tables
+        /// keyed by tag, one for reference-type results and one for value-type results. Any invalid
+        /// entry throws and nothing is produced; an empty input gives two empty tables.
+        /// </summary>
+        public static IImmutableDictionary CompileCustomElementDecodersByTag(IEnumerable<AssociativeEntry> taggedElementDecodersByTag)
+        {
+            var referenceTypeDecoders = ImmutableDictionary.Empty.CreateTransientCollection();
+            var valueTypeDecoders = ImmutableDictionary.Empty.CreateTransientCollection();
+            foreach (var entry in taggedElementDecodersByTag)
+            {
+                (referenceTypeDecoders, valueTypeDecoders) = WrapAndAddTaggedElementFactory(referenceTypeDecoders, valueTypeDecoders, entry.Key, entry.Value);
+            }
+
+            return ImmutableDictionary.Create(
+                Fields.CompiledCustomElementReferenceTypeDecodersByTag.CreateEntry(referenceTypeDecoders.CreatePersistentCollection()),
+                Fields.CompiledCustomElementValueTypeDecodersByTag.CreateEntry(valueTypeDecoders.CreatePersistentCollection()));
         }
 
         /// <summary>
@@ -157,10 +176,10 @@ namespace Encoding.Fressian
             return async (decoder, elementCount) =>
             {
                 var (decodeResult, value) = await typedDecoder(decoder, elementCount).ConfigureAwait(false);
-                if (decodeResult != DecodeResult.Success)
+                if (decodeResult != DecodeResult.Succeeded)
                     return (decodeResult, null);
 
-                return (DecodeResult.Success, value);
+                return (DecodeResult.Succeeded, value);
             };
         }
     }

@@ -1,4 +1,4 @@
-namespace Encoding.Fressian
+namespace Fressian
 {
     public static partial class FressianDecoder
     {

@@ -4,7 +4,7 @@ using System;
 using System.Numerics;
 using System.Threading.Tasks;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
     public static partial class FressianDecoder
     {
@@ -41,7 +41,7 @@ namespace Encoding.Fressian
                 where T : struct
             {
                 var (decodeResult, returnedTokenType) = await decoder.TryDecodeNextTokenAsync().ConfigureAwait(false);
-                if (decodeResult != DecodeResult.Success)
+                if (decodeResult != DecodeResult.Succeeded)
                     return (decodeResult, null);
 
                 // The tagged element must wrap a list, so a scalar or any other structure is
@@ -55,7 +55,7 @@ namespace Encoding.Fressian
                 // An empty list returns the shared empty instance and never creates a transient
                 // builder.
                 if (elementCount == 0)
-                    return (DecodeResult.Success, ImmutableValueTypeList<T>.Empty);
+                    return (DecodeResult.Succeeded, ImmutableValueTypeList<T>.Empty);
 
                 // Items are added to a mutable transient and frozen once at the end, so no
                 // intermediate immutable list is built.
@@ -63,7 +63,7 @@ namespace Encoding.Fressian
                 for (var i = 0; i < elementCount; i++)
                 {
                     (decodeResult, returnedTokenType) = await decoder.TryDecodeNextTokenAsync().ConfigureAwait(false);
-                    if (decodeResult != DecodeResult.Success)
+                    if (decodeResult != DecodeResult.Succeeded)
                         return (decodeResult, null);
 
                     // Mixed token types are rejected; integer vectors of every width share
@@ -75,7 +75,7 @@ namespace Encoding.Fressian
                 }
 
                 // Freezes the transient; it must not be used after this call.
-                return (DecodeResult.Success, immutableList.CreatePersistentCollection());
+                return (DecodeResult.Succeeded, immutableList.CreatePersistentCollection());
             }
 
             private static Func<IFressianCustomElementDecoder, int, ValueTask<(DecodeResult, IImmutableValueTypeList<T>)>> CreateImmutableValueTypeListTaggedElementDecoderDelegate<T>(TokenType tokenType, Func<IFressianCustomElementDecoder, T> getValueFromDecoder)

@@ -4,11 +4,11 @@ using System.Numerics;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using Encoding.Fressian;
+using Fressian;
 using Immutable2;
 using Uri = System.Uri;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
     /// <summary>
     /// Decodes values in Fressian format from an input stream.
@@ -184,6 +184,39 @@ namespace Encoding.Fressian
             }
 
             private readonly FressianDecoder<TSource> m_decoder;
+        }
+
+        /// <summary>
+        /// Creates a decoder with the options described by <see cref="Fields"/>: the maximum element
+        /// depth and array and string lengths, the buffer chunk sizes and the user's custom element
+        /// decoders, which are merged over the well-known vector decoders.
+        /// </summary>
+        /// <param name="options">The options; missing entries take the FressianDecoder defaults.</param>
+        public FressianDecoder(IImmutableDictionary options)
+        {
+            m_decoder = new FressianTokenDecoder<TSource>(options);
+            m_customElementDecoder = new FressianCustomElementDecoder(this);
+            m_maximumElementDepth = Fields.MaximumElementDepth.Get(options, FressianDecoder.DefaultMaximumElementDepth);
+            m_stringBuffer = new ChunkedElementBuffer<char>(Fields.CharacterBufferChunkSize.Get(options, FressianDecoder.DefaultCharacterBufferChunkSize));
+            m_byteBuffer = new ChunkedElementBuffer<byte>(Fields.ByteBufferChunkSize.Get(options, FressianDecoder.DefaultByteBufferChunkSize));
+            m_maximumBooleanArrayLength = Fields.MaximumBooleanArrayLength.Get(options, FressianDecoder.DefaultMaximumBooleanArrayLength);
+            m_maximumByteArrayLength = Fields.MaximumByteArrayLength.Get(options, FressianDecoder.DefaultMaximumByteArrayLength);
+            m_maximumDoubleArrayLength = Fields.MaximumDoubleArrayLength.Get(options, FressianDecoder.DefaultMaximumDoubleArrayLength);
+            m_maximumInt32ArrayLength = Fields.MaximumInt32ArrayLength.Get(options, FressianDecoder.DefaultMaximumInt32ArrayLength);
+            m_maximumInt64ArrayLength = Fields.MaximumInt64ArrayLength.Get(options, FressianDecoder.DefaultMaximumInt64ArrayLength);
+            m_maximumObjectArrayLength = Fields.MaximumObjectArrayLength.Get(options, FressianDecoder.DefaultMaximumObjectArrayLength);
+            m_maximumSingleArrayLength = Fields.MaximumSingleArrayLength.Get(options, FressianDecoder.DefaultMaximumSingleArrayLength);
+            m_maximumStringLength = Fields.MaximumStringLength.Get(options, FressianDecoder.DefaultMaximumStringLength);
+
+            var userProvidedCustomElementDecoders = Fields.CompiledCustomElementDecoders.Get(options, ImmutableDictionary.Empty);
+            m_compiledTaggedElementReferenceTypeDecodersByTag = MergeUserProvidedAndWellKnownTaggedElementDecoders(
+                Fields.CompiledCustomElementReferenceTypeDecodersByTag.Get(FressianDecoder.CompiledWellKnownTaggedElementDecoders.Data),
+                Fields.CompiledCustomElementReferenceTypeDecodersByTag.Get(userProvidedCustomElementDecoders, ImmutableDictionary.Empty));
+            m_compiledTaggedElementValueTypeDecodersByTag = MergeUserProvidedAndWellKnownTaggedElementDecoders(
+                Fields.CompiledCustomElementValueTypeDecodersByTag.Get(FressianDecoder.CompiledWellKnownTaggedElementDecoders.Data),
+                Fields.CompiledCustomElementValueTypeDecodersByTag.Get(userProvidedCustomElementDecoders, ImmutableDictionary.Empty));
+
+            ResetState();
         }
 
         /// <summary>
@@ -537,7 +570,7 @@ namespace Encoding.Fressian
 
                 if (r != DecodeResult.Succeeded)
                 {
-                    return (r, TokenType.Unknown);
+                    return (r, TokenType.None);
                 }
 
                 if (t != TokenType.Footer && t != TokenType.ResetCaches)
@@ -634,7 +667,7 @@ namespace Encoding.Fressian
             }
             if (tokenType == TokenType.BooleanArray)
             {
-                return TryDecodeArrayAsync(m_decoder, m_maximumBooleanArrayLength, static (r, b) => r.TryDecodeNextBooleanArrayChunkAsync(b));
+                return TryDecodeArrayAsync<bool>(m_decoder, m_maximumBooleanArrayLength, static (r, b) => r.TryDecodeNextBooleanArrayChunkAsync(b));
             }
             if (tokenType == TokenType.ByteArray)
             {
@@ -646,15 +679,15 @@ namespace Encoding.Fressian
             }
             if (tokenType == TokenType.DoubleArray)
             {
-                return TryDecodeArrayAsync(m_decoder, m_maximumDoubleArrayLength, static (r, b) => r.TryDecodeNextDoubleArrayChunkAsync(b));
+                return TryDecodeArrayAsync<double>(m_decoder, m_maximumDoubleArrayLength, static (r, b) => r.TryDecodeNextDoubleArrayChunkAsync(b));
             }
             if (tokenType == TokenType.Int32Array)
             {
-                return TryDecodeArrayAsync(m_decoder, m_maximumInt32ArrayLength, static (r, b) => r.TryDecodeNextInt32ArrayChunkAsync(b));
+                return TryDecodeArrayAsync<int>(m_decoder, m_maximumInt32ArrayLength, static (r, b) => r.TryDecodeNextInt32ArrayChunkAsync(b));
             }
             if (tokenType == TokenType.Int64Array)
             {
-                return TryDecodeArrayAsync(m_decoder, m_maximumInt64ArrayLength, static (r, b) => r.TryDecodeNextInt64ArrayChunkAsync(b));
+                return TryDecodeArrayAsync<long>(m_decoder, m_maximumInt64ArrayLength, static (r, b) => r.TryDecodeNextInt64ArrayChunkAsync(b));
             }
             if (tokenType == TokenType.ObjectArray)
             {
@@ -662,10 +695,10 @@ namespace Encoding.Fressian
             }
             if (tokenType == TokenType.SingleArray)
             {
-                return TryDecodeArrayAsync(m_decoder, m_maximumSingleArrayLength, static (r, b) => r.TryDecodeNextSingleArrayChunkAsync(b));
+                return TryDecodeArrayAsync<float>(m_decoder, m_maximumSingleArrayLength, static (r, b) => r.TryDecodeNextSingleArrayChunkAsync(b));
             }
 
-            return new ValueTask<(DecodeResult r, object v)>((DecodeResult.UnexpectedDataTokenTypeFound, null));
+            return new ValueTask<(DecodeResult r, object v)>((DecodeResult.WrongTokenType, null));
         }
 
         private ValueTask<(DecodeResult r, T v)> TryDecodeObjectForValueYieldingTokenTypeAsValueAsync<T>(TokenType tokenType) where T : struct
@@ -785,7 +818,7 @@ namespace Encoding.Fressian
                 throw CreateInvalidCastException<float[], T>();
             }
 
-            return new ValueTask<(DecodeResult r, T v)>((DecodeResult.UnexpectedDataTokenTypeFound, default));
+            return new ValueTask<(DecodeResult r, T v)>((DecodeResult.WrongTokenType, default));
         }
 
         private void ClearCaches()
@@ -843,7 +876,7 @@ namespace Encoding.Fressian
 
             if (taggedElement is null)
             {
-                return (DecodeResult.ReferenceToMissingStructTypeIndexFound, null);
+                return (DecodeResult.InvalidStructTypeCacheIndex, null);
             }
 
             return await TryDecodeCustomTaggedStructureAsReferenceTypeAsync<object>(taggedElement.Item1, taggedElement.Item2).ConfigureAwait(false);
@@ -856,7 +889,7 @@ namespace Encoding.Fressian
 
             if (taggedElement is null)
             {
-                return (DecodeResult.ReferenceToMissingStructTypeIndexFound, default);
+                return (DecodeResult.InvalidStructTypeCacheIndex, default);
             }
 
             return await TryDecodeCustomTaggedStructureAsValueTypeAsync<T>(taggedElement.Item1, taggedElement.Item2).ConfigureAwait(false);
@@ -900,7 +933,7 @@ namespace Encoding.Fressian
 
             if (value == defaultCacheValue)
             {
-                return (DecodeResult.ReferenceToMissingIndexFound, default);
+                return (DecodeResult.InvalidObjectCacheIndex, default);
             }
 
             return (DecodeResult.Succeeded, ((T)value));
@@ -1143,7 +1176,7 @@ namespace Encoding.Fressian
                 }
                 else
                 {
-                    return (DecodeResult.UnexpectedDataTokenTypeFound, 0);
+                    return (DecodeResult.WrongTokenType, 0);
                 }
             }
 
@@ -1429,7 +1462,7 @@ namespace Encoding.Fressian
                 {
                     return (DecodeResult.Succeeded, null);
                 }
-                return (DecodeResult.UnexpectedDataTokenTypeFound, null);
+                return (DecodeResult.WrongTokenType, null);
             }
 
             return await TryDecodeStringAsync(tokenType).ConfigureAwait(false);

@@ -13,12 +13,12 @@ using System.Runtime.CompilerServices;
 using ROM = System.ReadOnlyMemory<byte>;
 using ROME = ValueEnumerable.ValueEnumerable<System.ReadOnlyMemory<byte>>;
 
-namespace Encoding.Fressian {
+namespace Fressian {
    public sealed partial class FressianEncoder : IFressianEncoder {
       /// <summary>
       /// This evaluates to "Encoding.Fressian.FressianEncoder".
       /// </summary>
-      public const string Namespace = nameof(Encoding) + "." + nameof(Fressian) + "." + nameof(FressianEncoder);
+      public const string Namespace = "Encoding." + nameof(Fressian) + "." + nameof(FressianEncoder);
 
       private readonly FressianTokenEncoder m_encoder;
       private readonly IFressianCustomElementEncoder m_fressianCustomElementEncoder;
@@ -29,6 +29,33 @@ namespace Encoding.Fressian {
       private readonly IImmutableDictionary m_checkIfShouldCacheValueByReferenceType;
       private ITransientDictionary m_indexByStructTagCache;
       private ITransientDictionary m_indexByValueCache;
+
+      /// <summary>
+      /// Takes the options described by <see cref="Fields"/>: the token encoder's buffer length and
+      /// checksum flag, user custom element encoders (merged over the well-known vector encoders)
+      /// and the should-cache checks. Both caches start empty.
+      /// </summary>
+      public FressianEncoder( IImmutableDictionary options ) {
+         m_encoder = new FressianTokenEncoder( new byte[ Fields.BufferLength.Get( options, DefaultBufferLength ) ], Fields.CalculateChecksum.Get( options, false ) );
+         m_fressianCustomElementEncoder = new FressianCustomElementEncoder( this );
+         var userProvidedCustomElementEncoders = Fields.CompiledCustomElementEncoders.Get( options, ImmutableDictionary.Empty );
+         m_compiledCustomElementReferenceTypeEncodersByType = MergeUserProvidedAndWellKnownCustomElementEncoder(
+            Fields.CompiledCustomElementReferenceTypeEncodersByType.Get( CompiledWellKnownTaggedElementEncoders.Data ),
+            Fields.CompiledCustomElementReferenceTypeEncodersByType.Get( userProvidedCustomElementEncoders, ImmutableDictionary.Empty ) );
+         m_compiledCustomElementPolymorphicTypeEncoders = Fields.CompiledCustomElementPolymorphicTypeEncoders.Get( userProvidedCustomElementEncoders, ImmutableList.Empty );
+         m_compiledCustomElementValueTypeEncodersByType = MergeUserProvidedAndWellKnownCustomElementEncoder(
+            Fields.CompiledCustomElementValueTypeEncodersByType.Get( CompiledWellKnownTaggedElementEncoders.Data ),
+            Fields.CompiledCustomElementValueTypeEncodersByType.Get( userProvidedCustomElementEncoders, ImmutableDictionary.Empty ) );
+         var checkIfShouldCacheValueFunctions = Fields.CompiledCheckIfShouldCacheValueFunctions.Get( options, ImmutableDictionary.Empty );
+         m_checkIfShouldCacheValueByReferenceType = Fields.CompiledCheckIfShouldCacheValueByReferenceType.Get( checkIfShouldCacheValueFunctions, ImmutableDictionary.Empty );
+         m_checkIfShouldCacheValueByValueType = Fields.CompiledCheckIfShouldCacheValueByValueType.Get( checkIfShouldCacheValueFunctions, ImmutableDictionary.Empty );
+         ClearCaches();
+      }
+
+      /// <summary>
+      /// The token encoder's work buffer length when the options give none.
+      /// </summary>
+      public const int DefaultBufferLength = 1024;
 
       private static class CompiledWellKnownTaggedElementEncoders {
          private static ROME EncodeImmutableValueTypeList( IFressianCustomElementEncoder encoder, IImmutableValueTypeList<bool> list ) {
@@ -257,11 +284,45 @@ namespace Encoding.Fressian {
             }
          } ) );
       }
+      /// <summary>
+      /// One encoder for one element key; see <see cref="CreateCustomElementEncodersForCompilation"/>.
+      /// </summary>
+      public static AssociativeEntry CreateCustomElementEncoderForCompilation<T>( object elementKey, int elementCount, Func<IFressianCustomElementEncoder, T, ROME> customElementEncoder ) {
+         return CreateCustomElementEncodersForCompilation( elementKey, elementCount, new Delegate[] { customElementEncoder } );
+      }
       public static IImmutableDictionary CompileCustomElementEncodersByTag( params AssociativeEntry[] customElementEncoderDataByTag ) {
          return CompileCustomElementEncodersByTag( (IEnumerable<AssociativeEntry>) customElementEncoderDataByTag );
       }
       public static IImmutableDictionary CompileCheckIfShouldCacheValueFunctions( params Delegate[] checkIfShouldCacheValueFunctions ) {
          return CompileCheckIfShouldCacheValueFunctions( (IEnumerable<Delegate>) checkIfShouldCacheValueFunctions );
+      }
+
+      /// <summary>
+      /// Folds the entries made by <see cref="CreateCustomElementEncodersForCompilation"/> into the
+      /// options holding the three compiled tables under their <see cref="Fields"/> keys; an invalid
+      /// entry throws and nothing is produced.
+      /// </summary>
+      public static IImmutableDictionary CompileCustomElementEncodersByTag( IEnumerable<AssociativeEntry> customElementEncoderDataByTag ) {
+         var (referenceTypeEncoders, polymorphicTypeEncoders, valueTypeEncoders) = customElementEncoderDataByTag.Aggregate<AssociativeEntry, (ITransientDictionary, ITransientList, ITransientDictionary)>(
+            (ImmutableDictionary.Empty.CreateTransientCollection(), ImmutableList.Empty.CreateTransientCollection(), ImmutableDictionary.Empty.CreateTransientCollection()),
+            ( encoders, entry ) => WrapAndAddCustomElementEncoder( encoders.Item1, encoders.Item2, encoders.Item3, entry.Key, entry.Value ) );
+         return ImmutableDictionary.Create(
+            Fields.CompiledCustomElementReferenceTypeEncodersByType.CreateEntry( referenceTypeEncoders.CreatePersistentCollection() ),
+            Fields.CompiledCustomElementPolymorphicTypeEncoders.CreateEntry( polymorphicTypeEncoders.CreatePersistentCollection() ),
+            Fields.CompiledCustomElementValueTypeEncodersByType.CreateEntry( valueTypeEncoders.CreatePersistentCollection() ) );
+      }
+      /// <summary>
+      /// Each Func&lt;T, bool&gt; decides whether a value of type T is written once to the value
+      /// cache; the result holds the reference-type and value-type tables under their
+      /// <see cref="Fields"/> keys.
+      /// </summary>
+      public static IImmutableDictionary CompileCheckIfShouldCacheValueFunctions( IEnumerable<Delegate> checkIfShouldCacheValueFunctions ) {
+         var (referenceTypeChecks, valueTypeChecks) = checkIfShouldCacheValueFunctions.Aggregate<Delegate, (ITransientDictionary, ITransientDictionary)>(
+            (ImmutableDictionary.Empty.CreateTransientCollection(), ImmutableDictionary.Empty.CreateTransientCollection()),
+            ( checks, checkIfShouldCache ) => WrapAndAddCheckIfShouldCacheFunctions( checks.Item1, checks.Item2, checkIfShouldCache ) );
+         return ImmutableDictionary.Create(
+            Fields.CompiledCheckIfShouldCacheValueByReferenceType.CreateEntry( referenceTypeChecks.CreatePersistentCollection() ),
+            Fields.CompiledCheckIfShouldCacheValueByValueType.CreateEntry( valueTypeChecks.CreatePersistentCollection() ) );
       }
 
       public static async ValueTask EncodeSingleObjectAsReferenceTypeAsync<T>( Stream stream, T value, IImmutableDictionary options, CancellationToken cancellationToken ) where T : class {

@@ -6,7 +6,7 @@ using System.Numerics;
 using System.Runtime.CompilerServices;
 using System.Text;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
     // For specification see : https://github.com/Datomic/fressian/wiki
 
@@ -143,6 +143,27 @@ namespace Encoding.Fressian
         /// The checksum of the current contents. Or 0 if it has not been calculated yet.
         /// </summary>
         private uint m_checksum = 0;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FressianTokenEncoder"/> class.
+        /// </summary>
+        /// <param name="buffer">The work buffer every token is encoded into; its length must lie between <see cref="MinimumBufferLengthInBytes"/> and <see cref="MaximumBufferLengthInBytes"/>.</param>
+        /// <param name="calculateChecksum">Whether to keep the byte count and checksum that <see cref="EncodeFooter"/> writes.</param>
+        public FressianTokenEncoder(byte[] buffer, bool calculateChecksum)
+        {
+            if (buffer == null)
+                throw new ArgumentNullException(nameof(buffer));
+            if (buffer.Length < MinimumBufferLengthInBytes || buffer.Length > MaximumBufferLengthInBytes)
+                throw new ArgumentOutOfRangeException(nameof(buffer), $"The buffer length must be between {MinimumBufferLengthInBytes} and {MaximumBufferLengthInBytes} bytes.");
+            m_buffer = buffer;
+            // A header is one opcode and at most an eight byte packed length.
+            m_variableLengthDataHeaderBuffer = new byte[MinimumBufferLengthInBytes];
+            m_calculateChecksum = calculateChecksum;
+        }
 
         #endregion
 

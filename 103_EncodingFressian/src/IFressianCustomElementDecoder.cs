@@ -4,7 +4,7 @@ using System.Buffers.Binary;
 using System.Numerics;
 using System.Threading.Tasks;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// This is the decoding surface given to custom element decoders. It matches IFressianDecoder
@@ -12,9 +12,9 @@ namespace Encoding.Fressian
 	/// </summary>
 	public interface IFressianCustomElementDecoder
 	{
-		ValueTask<(DecodeResult, T)> TryDecodeSingleObjectAsReferenceTypeAsync<T>() where T : class;
-		ValueTask<(DecodeResult, T)> TryDecodeSingleObjectAsValueTypeAsync<T>() where T : struct;
-		ValueTask<(DecodeResult, TokenType)> TryDecodeNextTokenAsync();
+		ValueTask<(DecodeResult r, T v)> TryDecodeSingleObjectAsReferenceTypeAsync<T>() where T : class;
+		ValueTask<(DecodeResult r, T v)> TryDecodeSingleObjectAsValueTypeAsync<T>() where T : struct;
+		ValueTask<(DecodeResult r, TokenType tokenType)> TryDecodeNextTokenAsync();
 
 		/// <summary>
 		/// The offset is a long, so positions past Int32.MaxValue bytes stay representable.
@@ -40,12 +40,12 @@ namespace Encoding.Fressian
 		/// <summary>
 		/// Each call can fill at most the caller's buffer, so a longer value needs repeated calls.
 		/// </summary>
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextStringChunkAsync(Memory<char> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextByteArrayChunkAsync(Memory<byte> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextBooleanArrayChunkAsync(Memory<bool> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextInt32ArrayChunkAsync(Memory<int> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextInt64ArrayChunkAsync(Memory<long> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextDoubleArrayChunkAsync(Memory<double> buffer);
-		ValueTask<(DecodeResult, int, Int32)> TryDecodeNextSingleArrayChunkAsync(Memory<float> buffer);
+		ValueTask<(DecodeResult r, int charactersLength, int decodedCharactersLength)> TryDecodeNextStringChunkAsync(Memory<char> buffer);
+		ValueTask<(DecodeResult r, int bytesLength, int decodedBytesLength)> TryDecodeNextByteArrayChunkAsync(Memory<byte> buffer);
+		ValueTask<(DecodeResult r, int bytesLength, int decodedBooleansLength)> TryDecodeNextBooleanArrayChunkAsync(Memory<bool> buffer);
+		ValueTask<(DecodeResult r, int bytesLength, int decodedInt32sLength)> TryDecodeNextInt32ArrayChunkAsync(Memory<int> buffer);
+		ValueTask<(DecodeResult r, int bytesLength, int decodedInt64sLength)> TryDecodeNextInt64ArrayChunkAsync(Memory<long> buffer);
+		ValueTask<(DecodeResult r, int bytesLength, int decodedDoublesLength)> TryDecodeNextDoubleArrayChunkAsync(Memory<double> buffer);
+		ValueTask<(DecodeResult r, int bytesLength, int decodedSinglesLength)> TryDecodeNextSingleArrayChunkAsync(Memory<float> buffer);
 	}
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Numerics;
 using System.Text;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// This is the encoder given to custom element writers. It drops ClearForReuse and the four

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Numerics;
 using System.Threading.Tasks;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// This is the lowest decoding layer. It has no single-object methods, unlike IFressianDecoder,

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Numerics;
 using System.Text;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// It has the same token methods as IFressianEncoder but lacks the single-object,

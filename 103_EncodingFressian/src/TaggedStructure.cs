@@ -1,6 +1,6 @@
 using System.Text;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// Holds the tag and element list exactly as passed. Neither is checked for null, and the

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace Encoding.Fressian
+namespace Fressian
 {
 	/// <summary>
 	/// This is byte-backed with implicit values from None = 0. Inserting a member renumbers every

@@ -2,7 +2,6 @@
 namespace CalroVex.Common.DataExportSchema {
     using System;
     using Immutable2;
-    using Immutable2.Enum;
     /// <summary>
     /// Every key here is interned under the literal "AnalysisPassFailResult", which repeats
     /// Namespace; renaming one without the other splits the fields across two keyword namespaces.

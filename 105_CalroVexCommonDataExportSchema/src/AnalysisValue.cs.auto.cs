@@ -1,7 +1,6 @@
 // AnalysisValue.cs.auto.cs
 namespace CalroVex.Common.DataExportSchema {
     using Immutable2;
-    using Immutable2.Enum;
     /// <summary>
     /// Value is a bare Keyword, unlike the typed IField members of AnalysisPassFailResult, so it
     /// carries no value type.

@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.TextImport.Properties;
 using IResultsFile = CalroVex.CommonComponents.ResultsHandler.IResultsFile;
@@ -81,7 +82,7 @@ namespace CalroVex.TextImport
                         if (selDlg == DialogResult.Cancel && MessageBox.Show(parentForm, Resources.ContinueImportWithoutTemplate, Resources.TriosCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                         {
                             // Every abandoned load logs this entry and returns null.
-                            log.Add(null, FastSerializationLogEventType.General, new ResultsFileLoaderText());
+                            log.Add(null, FastSerializationLogEventType.Note, new ResultsFileLoaderText());
                             return null;
                         }
                         else
@@ -98,7 +99,7 @@ namespace CalroVex.TextImport
             {
                 if (prepared.Canceled)
                 {
-                    log.Add(null, FastSerializationLogEventType.General, new ResultsFileLoaderText());
+                    log.Add(null, FastSerializationLogEventType.Note, new ResultsFileLoaderText());
                     return null;
                 }
 
@@ -133,7 +134,7 @@ namespace CalroVex.TextImport
                     return resultsFile;
                 }
 
-                log.Add(null, FastSerializationLogEventType.General, new ResultsFileLoaderText());
+                log.Add(null, FastSerializationLogEventType.Note, new ResultsFileLoaderText());
                 return null;
             }
             }

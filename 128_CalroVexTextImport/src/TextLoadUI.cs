@@ -154,7 +154,7 @@ namespace CalroVex.TextImport
                 FileShare.ReadWrite,
                 bufferSize: 65536,
                 FileOptions.SequentialScan))
-            using (var reader = new StreamReader(stream, Encoding.UTF8, detectEncodingFromByteOrderMarks: true, bufferSize: 65536))
+            using (var reader = new StreamReader(stream, System.Text.Encoding.UTF8, detectEncodingFromByteOrderMarks: true, bufferSize: 65536))
             {
                 fileContents = reader.ReadToEnd();
             }

@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.Guardian;

@@ -13,6 +13,8 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using Task = System.Threading.Tasks.Task;
+using CommandDefinitions = CalroVex.Thermal.Mercury.InstrumentSupport.CommandDefinitions;
+using StatusDefinitions = CalroVex.Thermal.Mercury.InstrumentSupport.StatusDefinitions;
 
 namespace CalroVex.InstrumentMercury
 {

@@ -5,7 +5,6 @@ using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
-using CalroVex.InstrumentSupport.Utility;
 
 namespace CalroVex.InstrumentMercury
 {

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace Streams {
     public static class CharacterDecodingFunctions {
-        public static IAsyncEnumerator<ReadOnlyMemory<char>> Create(Encoding encoding, Stream wrapped, int bufferSize, bool leaveOpen, CancellationToken cancellationToken) {
+        public static IAsyncEnumerator<ReadOnlyMemory<char>> Create(System.Text.Encoding encoding, Stream wrapped, int bufferSize, bool leaveOpen, CancellationToken cancellationToken) {
             try {
                 // detectEncodingFromByteOrderMarks is false, so the given encoding is always used
                 // and a leading byte order mark is not used to switch encodings.

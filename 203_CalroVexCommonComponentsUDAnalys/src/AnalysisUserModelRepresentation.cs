@@ -136,7 +136,7 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
   public class MatrixInput
   {
     public string Equation { get; set; }
-    public EvaluationMethod EvaluationMethod = EvaluationMethod.Solver;
+    public EvaluationMethod EvaluationMethod = EvaluationMethod.NonLinearMinimization;
     public MatrixInputVariables Variables = new MatrixInputVariables();
     public MatrixInputVariableUnits VariableUnits = new MatrixInputVariableUnits();
     public string ZoneOutputType = "AnalysedVariablesOnly";

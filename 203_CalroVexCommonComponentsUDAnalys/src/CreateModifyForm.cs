@@ -96,7 +96,7 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
                                                                        equationVocabulary);
 
             // Setup the controls
-            checkBoxLinear.Checked = _model.Definition.StepDefinition.MatrixInput.EvaluationMethod == EvaluationMethod.LSQ;
+            checkBoxLinear.Checked = _model.Definition.StepDefinition.MatrixInput.EvaluationMethod == EvaluationMethod.LinearLeastSquares;
 
             _originalName = _model.Name;
             textBoxEquation.Text = _model.DisplayEquation;

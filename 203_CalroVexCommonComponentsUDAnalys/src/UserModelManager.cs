@@ -41,7 +41,7 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
             model.Name = name;
             model.DefinitionText.DisplayEquation = equation;
             model.Definition.StepDefinition.MatrixInput.Equation = model.GetInternalEquation(equation, parameters);
-            model.Definition.StepDefinition.MatrixInput.EvaluationMethod = useLinear ? EvaluationMethod.Linear : EvaluationMethod.Solver;
+            model.Definition.StepDefinition.MatrixInput.EvaluationMethod = useLinear ? EvaluationMethod.LinearLeastSquares : EvaluationMethod.NonLinearMinimization;
             model.Definition.StepDefinition.CalculatedParameters.Clear();
             model.Definition.StepDefinition.CalculatedParameters.AddRange(parameters);
 

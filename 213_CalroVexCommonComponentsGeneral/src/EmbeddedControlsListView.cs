@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.General.Forms.Generic;
 using CalroVex.CommonComponents.General.Properties;
 
 namespace CalroVex.CommonComponents.General

@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.General.Forms.Generic;
 
 namespace CalroVex.CommonComponents.General
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Immutable2;
 
 namespace CalroVex.CommonComponents.General
 {
@@ -116,6 +118,31 @@ namespace CalroVex.CommonComponents.General
 
             // Get the number of bytes written, set length, purge buffer, and do error checking
             writeHelper.PostWrite();
+        }
+
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
+        {
+            CheckParameter.ForNull(writer, "writer");
+
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+
+            // The same layout as FastWriteContent: the count, then each key and value.
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, (w, e, ctx) =>
+            {
+                w.WriteLegacyFormatOnly(Count);
+                foreach (KeyValuePair<string, string> entry in this)
+                {
+                    w.WriteLegacyFormatOnly(entry.Key);
+                    w.WriteLegacyFormatOnly(entry.Value);
+                }
+            }, context);
+
+            return entityId;
+        }
+
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            return FastRead(reader, log, o);
         }
 
         public bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)

@@ -1,8 +1,9 @@
 using System;
 using System.Globalization;
 using System.IO;
-using CalroVex.CommonComponents.General.Forms.Generic;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Immutable2;
 
 namespace CalroVex.CommonComponents.General
 {
@@ -140,6 +141,29 @@ namespace CalroVex.CommonComponents.General
         /// <param name="log">An open log</param>
         /// <param name="o">Optional context object</param>
         /// <returns>True if successful</returns>
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
+        {
+            CheckParameter.ForNull(writer, "writer");
+
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            int startIndex = _startIndex;
+            int endIndex = _endIndex;
+
+            // The same layout as FastWriteContent: the start index, then the end index.
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, (w, e, ctx) =>
+            {
+                w.WriteLegacyFormatOnly(startIndex);
+                w.WriteLegacyFormatOnly(endIndex);
+            }, context);
+
+            return entityId;
+        }
+
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            return FastRead(reader, log, o);
+        }
+
         public bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
         {
             CheckParameter.ForNull(reader, "reader");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using CalroVex.CommonComponents.General.Forms.Generic;
 using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.General

@@ -66,7 +66,7 @@ namespace CalroVex.CommonComponents.General
 			// A null or non-TAGuid argument makes this unboxing cast throw before the check on the
 			// next line runs.
 			TAGuid source = (TAGuid)o;
-			CheckParameter.ForAsFailure<object>(source, null);
+			CheckParameter.ForAsFailure(source, null);
 
 			// TAGuid is a struct, so this overwrites only the instance CopyFrom was called on.
 			_guid = source._guid;

@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.Graph
     /// fast serialization with its own type id and version, so the field order in FastReadContent
     /// and FastWriteContent must stay the same.
     /// </summary>
-    internal struct SymbolSettings : IVeryFastSerializable, IVersionable
+    public struct SymbolSettings : IVeryFastSerializable, IVersionable
     {
         public const int DefaultExtraSymbolCount = 3;
         private int _symbolSize;

@@ -29,7 +29,7 @@ using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.ISLCode.CompOp;
 using CalroVex.ISLCode.ISLRecords;
-using CalroVex.PublicInterfaces.Guardian;
+using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using EventLog=System.Diagnostics.EventLog;

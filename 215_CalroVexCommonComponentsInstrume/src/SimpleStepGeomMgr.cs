@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.SimpleStep;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
-using CalroVex.PublicInterfaces.Guardian;
+using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;

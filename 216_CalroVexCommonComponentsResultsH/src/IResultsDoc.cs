@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.PublicInterfaces.Guardian;
+using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.ResultsHandler

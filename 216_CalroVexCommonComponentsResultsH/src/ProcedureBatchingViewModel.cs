@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.IO;
 using CalroVex.BatchProcessing;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.PublicInterfaces.Guardian;
+using CalroVex.Common.PublicInterfaces.Guardian;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {

@@ -23,7 +23,7 @@ namespace Immutable2.Internal
         /// Entries whose key is the Constants.Default sentinel are dropped; only the non-generic
         /// entry overloads check this, and the typed ones associate every key as given.
         /// </summary>
-        public static bool CheckIfShouldSkipAssociativeEntryKey(object key) => key == Constants.Default;
+        public static bool CheckIfShouldSkipAssociativeEntryKey(this object key) => key == Constants.Default;
 
         // AssociativeEntry
 
@@ -430,7 +430,7 @@ namespace Immutable2.Internal
         // AddValues
 
         public static ITransientCollection AddValues(
-            object[] values,
+            this object[] values,
             ITransientCollection collection
         )
         {
@@ -443,7 +443,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static ITransientCollection AddValues<TValue>(
-            TValue[] values,
+            this TValue[] values,
             ITransientCollection collection)
         {
             for (int i = 0, count = values.Length; i < count; i++)
@@ -457,7 +457,7 @@ namespace Immutable2.Internal
         /// or boxing through ITransientCollection is needed.
         /// </summary>
         public static TImplementation AddValues<T, TImplementation>(
-            T[] values,
+            this T[] values,
             TImplementation transientAddative
         ) where TImplementation : IAddStronglyTyped<T, TImplementation>
         {
@@ -468,7 +468,7 @@ namespace Immutable2.Internal
             return transientAddative;
         }
         public static ITransientCollection AddValues(
-            IEnumerable<object> values,
+            this IEnumerable<object> values,
             ITransientCollection collection
         )
         {
@@ -479,7 +479,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static ITransientCollection AddValues<TValue>(
-            IEnumerable<TValue> values,
+            this IEnumerable<TValue> values,
             ITransientCollection collection
         )
         {
@@ -490,7 +490,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static TImplementation AddValues<T, TImplementation>(
-            IEnumerable<T> values,
+            this IEnumerable<T> values,
             TImplementation transientAddative
         ) where TImplementation : IAddStronglyTyped<T, TImplementation>
         {
@@ -502,7 +502,7 @@ namespace Immutable2.Internal
         }
 
         public static async ValueTask<ITransientCollection> AddValuesAsync(
-            IAsyncEnumerable<object> values,
+            this IAsyncEnumerable<object> values,
             ITransientCollection collection,
             CancellationToken cancellationToken
         )
@@ -523,7 +523,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static async ValueTask<ITransientCollection> AddValuesAsync<TValue>(
-            IAsyncEnumerable<TValue> values,
+            this IAsyncEnumerable<TValue> values,
             ITransientCollection collection,
             CancellationToken cancellationToken
         )
@@ -544,7 +544,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static async ValueTask<TImplementation> AddValuesAsync<T, TImplementation>(
-            IAsyncEnumerable<T> values,
+            this IAsyncEnumerable<T> values,
             TImplementation transientAssociative,
             CancellationToken cancellationToken
         ) where TImplementation : IAddStronglyTyped<T, TImplementation>
@@ -567,7 +567,7 @@ namespace Immutable2.Internal
         // Fields 
 
         public static ITransientCollection AddValues(
-            IField[] fields,
+            this IField[] fields,
             ITransientCollection collection
         )
         {
@@ -578,7 +578,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static ITransientCollection AddValues<TValue>(
-            IField[] fields,
+            this IField[] fields,
             ITransientCollection collection
         )
         {
@@ -591,7 +591,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static ITransientCollection AddValues(
-            IEnumerable<IField> fields,
+            this IEnumerable<IField> fields,
             ITransientCollection collection
         )
         {
@@ -600,7 +600,7 @@ namespace Immutable2.Internal
             return Functions.AddValues(fields.Select(k => k.KeyInstance), collection);
         }
         public static ITransientCollection AddValues<TValue>(
-            IEnumerable<IField> fields,
+            this IEnumerable<IField> fields,
             ITransientCollection collection
         )
         {
@@ -610,7 +610,7 @@ namespace Immutable2.Internal
         }
 
         public static ValueTask<ITransientCollection> AddValuesAsync(
-            IAsyncEnumerable<IField> fields,
+            this IAsyncEnumerable<IField> fields,
             ITransientCollection collection,
             CancellationToken cancellationToken
         )
@@ -618,7 +618,7 @@ namespace Immutable2.Internal
             return Functions.AddValuesAsync(fields.Select(k => k.KeyInstance), collection, cancellationToken);
         }
         public static ValueTask<ITransientCollection> AddValuesAsync<TValue>(
-            IAsyncEnumerable<IField> fields,
+            this IAsyncEnumerable<IField> fields,
             ITransientCollection collection,
             CancellationToken cancellationToken
         )
@@ -627,7 +627,7 @@ namespace Immutable2.Internal
         }
 
         public static ITransientCollection AddValues<TValue>(
-            IField<TValue>[] fields,
+            this IField<TValue>[] fields,
             ITransientCollection collection
         )
         {
@@ -638,7 +638,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static ITransientCollection AddValues<TValue>(
-            IEnumerable<IField<TValue>> fields,
+            this IEnumerable<IField<TValue>> fields,
             ITransientCollection collection
         )
         {
@@ -646,7 +646,7 @@ namespace Immutable2.Internal
         }
 
         public static ValueTask<ITransientCollection> AddValuesAsync<TValue>(
-            IAsyncEnumerable<IField<TValue>> fields,
+            this IAsyncEnumerable<IField<TValue>> fields,
             ITransientCollection collection,
             CancellationToken cancellationToken
         )
@@ -655,7 +655,7 @@ namespace Immutable2.Internal
         }
 
         public static ITransientCollection AddValues<TValue>(
-             Field<TValue>[] fields,
+             this Field<TValue>[] fields,
              ITransientCollection collection
         )
         {
@@ -666,7 +666,7 @@ namespace Immutable2.Internal
             return collection;
         }
         public static ITransientCollection AddValues<TValue>(
-            IEnumerable<Field<TValue>> fields,
+            this IEnumerable<Field<TValue>> fields,
             ITransientCollection collection
         )
         {
@@ -674,7 +674,7 @@ namespace Immutable2.Internal
         }
 
         public static ValueTask<ITransientCollection> AddValuesAsync<TValue>(
-            IAsyncEnumerable<Field<TValue>> fields,
+            this IAsyncEnumerable<Field<TValue>> fields,
             ITransientCollection collection,
             CancellationToken cancellationToken
         )
@@ -685,7 +685,7 @@ namespace Immutable2.Internal
         // AddValuesToList
 
         public static ImmutableLinkedList AddValues(
-            object[] values,
+            this object[] values,
             ImmutableLinkedList initialNode
         )
         {
@@ -703,7 +703,7 @@ namespace Immutable2.Internal
             return initialNode;
         }
         public static ImmutableLinkedList AddValues(
-            IField[] values,
+            this IField[] values,
             ImmutableLinkedList initialNode
         )
         {
@@ -716,7 +716,7 @@ namespace Immutable2.Internal
             return initialNode;
         }
         public static ImmutableLinkedList AddValues<TValue>(
-            IField<TValue>[] values,
+            this IField<TValue>[] values,
             ImmutableLinkedList initialNode
         )
         {
@@ -729,7 +729,7 @@ namespace Immutable2.Internal
             return initialNode;
         }
         public static ImmutableLinkedList AddValues<TValue>(
-            Field<TValue>[] values,
+            this Field<TValue>[] values,
             ImmutableLinkedList initialNode
         )
         {
@@ -742,7 +742,7 @@ namespace Immutable2.Internal
             return initialNode;
         }
         public static ImmutableLinkedList AddValues(
-            IEnumerable<object> values,
+            this IEnumerable<object> values,
             ImmutableLinkedList initialNode
         )
         {
@@ -809,7 +809,7 @@ namespace Immutable2.Internal
         }
 
         public static async ValueTask<ImmutableLinkedList> AddValuesAsync(
-            IAsyncEnumerable<object> values,
+            this IAsyncEnumerable<object> values,
             ImmutableLinkedList initialNode,
             CancellationToken cancellationToken
         )
@@ -838,7 +838,7 @@ namespace Immutable2.Internal
             return initialNode;
         }
         public static ImmutableLinkedList AddValues(
-            IEnumerable<IField> values,
+            this IEnumerable<IField> values,
             ImmutableLinkedList initialNode
         )
         {
@@ -847,7 +847,7 @@ namespace Immutable2.Internal
             return AddValues(values.Select(k => k.KeyInstance), initialNode);
         }
         public static ValueTask<ImmutableLinkedList> AddValuesAsync(
-            IAsyncEnumerable<IField> values,
+            this IAsyncEnumerable<IField> values,
             ImmutableLinkedList initialNode,
             CancellationToken cancellationToken
         )
@@ -855,21 +855,21 @@ namespace Immutable2.Internal
             return AddValuesAsync(values.Select(k => k.KeyInstance), initialNode, cancellationToken);
         }
         public static ImmutableLinkedList AddValues<TValue>(
-            IEnumerable<IField<TValue>> values,
+            this IEnumerable<IField<TValue>> values,
             ImmutableLinkedList initialNode
         )
         {
             return AddValues(values.Select(k => k.KeyInstance), initialNode);
         }
         public static ImmutableLinkedList AddValues<TValue>(
-            IEnumerable<Field<TValue>> values,
+            this IEnumerable<Field<TValue>> values,
             ImmutableLinkedList initialNode
         )
         {
             return AddValues(values.Select(k => k.KeyInstance), initialNode);
         }
         public static ValueTask<ImmutableLinkedList> AddValuesAsync<TValue>(
-            IAsyncEnumerable<Field<TValue>> values,
+            this IAsyncEnumerable<Field<TValue>> values,
             ImmutableLinkedList initialNode,
             CancellationToken cancellationToken
         )

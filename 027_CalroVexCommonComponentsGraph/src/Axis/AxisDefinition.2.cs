@@ -10,12 +10,9 @@ using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.PropertyHandling;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.Logic;
 using CalroVex.Utils.PropertyHandling;
 using CalroVex.CommonComponents.Graph.Cursor;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Graph.Commands;
-using CalroVex.CommonComponents.Graph.Tools.LocalAxisAutoRanging;
 
 using Properties = CalroVex.CommonComponents.Graph.Properties;
 

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.PropertyHandling;
 using CalroVex.CommonComponents.Graph.Text;
-using CalroVex.CommonComponents.Graph.TextProperties;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.GraphAxisConvert;

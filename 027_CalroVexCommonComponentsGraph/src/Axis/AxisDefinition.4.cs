@@ -253,7 +253,7 @@ public partial class AxisDefinition : GraphBaseObject,
     // Short-circuit order matters here. CalculateScale runs only when no scale exists yet or a
     // recalculation has been requested. Its success decides whether anything is drawn.
     var canDraw = ((ScaleCalculated) && (!_recalculateScaleRequired))
-                  || CalculateScale().success;
+                  || CalculateScale().scaled;
 
     if (canDraw)
       AxisDisplay?.Draw(

@@ -9,7 +9,6 @@ using System.Linq;
 
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.FontHandling;
 using CalroVex.CommonComponents.Graph.PropertyHandling;
 using CommonAppProperties = CalroVex.CommonComponents.Graph.Properties.Resources;
 using CommonGraphProperties = CalroVex.CommonComponents.Graph.Properties.Resources;
@@ -17,14 +16,11 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Converters;
 using NotifyMsg = CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationMessage;
 using NotifyLevel = CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel;
-using CalroVex.Processing.Unit;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.Graph.Memento;
 using CalroVex.CommonComponents.General.FastSerialization;
 using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.Common.GraphAxisConvert;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Graph.ToolTips;
 using CalroVex.Utils;
 using CalroVex.Utils.PropertyHandling;
 

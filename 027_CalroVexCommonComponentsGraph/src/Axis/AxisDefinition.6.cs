@@ -9,7 +9,7 @@ using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.ResultsHandler;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.DoubleFormatter;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.RichText;
 using CalroVex.CommonComponents.Graph.Interfaces;

@@ -8,7 +8,6 @@ using CalroVex.Common.GraphAxisConvert;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.Graph.Series;
 using CalroVex.CommonComponents.Graph.PropertyHandling;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils.PropertyHandling;

@@ -65,6 +65,14 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		protected LocalAxisEventArgs(){}
 
 		/// <summary>
+		/// Constructor for a change with no command to undo it.
+		/// </summary>
+		public LocalAxisEventArgs(AxisAction action, AxisPartChanged partChanged)
+			: this(action, partChanged, null)
+		{
+		}
+
+		/// <summary>
 		/// Constructor for instances
 		/// </summary>
 		/// <param name="action">Action to cause this event</param>

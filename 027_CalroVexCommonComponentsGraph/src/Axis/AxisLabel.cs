@@ -30,7 +30,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         #region IWritable Interface
         /// <summary> See IWritable. </summary>
-        public short ObjectTypeId { get { return (short)ObjectEntityType.AxisLabel; } }
+        public short ObjectTypeId { get { return (short)GraphObjectTypeId.AxisLabel; } }
         /// <summary> See IWritable. </summary>
         public byte Version { get { return SerializationVersion; } }
         #endregion

@@ -148,7 +148,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         #region IWritable Interface
         /// <summary> See IWritable. </summary>
-        public short ObjectTypeId { get { return (short)ObjectEntityType.AxisLine; } }
+        public short ObjectTypeId { get { return (short)GraphObjectTypeId.AxisLine; } }
         #endregion
 
         /// <summary> Fast Read Content function used by BaseClass read

@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Numerics;
-using CalroVex.CommonComponents.Results;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Converters;
-using CalroVex.CommonComponents.Variables.DataStore;
-using CalroVex.CommonComponents.Variables.General;
 using CalroVex.CommonComponents.Variables.Graph;
-using CalroVex.CommonComponents.Variables.Sampling;
-using CalroVex.CommonComponents.Variables.Utilities;
 
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.Utils;

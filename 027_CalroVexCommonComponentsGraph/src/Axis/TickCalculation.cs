@@ -5,7 +5,6 @@ using System.Security;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph;
-using CalroVex.CommonComponents.Graph.Fonts;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.Variables;

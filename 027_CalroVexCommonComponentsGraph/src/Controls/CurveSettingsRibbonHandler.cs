@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.Common.General;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
-using CalroVex.Common.Graph;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Graph.Controls

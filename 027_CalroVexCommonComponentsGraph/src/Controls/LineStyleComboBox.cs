@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Properties;
-using CalroVex.CommonComponents.General.Controls;
 
 #endregion Using
 

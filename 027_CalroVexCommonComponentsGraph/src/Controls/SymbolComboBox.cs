@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Controls;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.Graph.Symbols;

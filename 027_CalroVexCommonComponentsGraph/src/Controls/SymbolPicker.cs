@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.CommonComponents.General;
 using System.Drawing.Drawing2D;
-using CalroVex.CommonComponents.General.Controls;
 
 namespace CalroVex.CommonComponents.Graph.Controls
 {

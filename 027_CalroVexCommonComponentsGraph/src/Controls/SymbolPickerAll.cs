@@ -7,7 +7,6 @@ namespace CalroVex.CommonComponents.Graph.Controls
 	using System.Windows.Forms;
 
     using CalroVex.CommonComponents.General;
-    using CalroVex.CommonComponents.General.Controls;
     using CalroVex.CommonComponents.Graph.Symbols;
 
     /// <summary>

@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.General.RichText;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Graph.Commands;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
 

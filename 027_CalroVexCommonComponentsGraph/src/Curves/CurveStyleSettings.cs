@@ -59,6 +59,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     [Flags]
     public enum IgnoreAutomaticSettings
     {
+        NoKeyValues = 0x00000000,
         File = 0x00000001,
         Variable = 0x00000002,
         Zone = 0x00000004

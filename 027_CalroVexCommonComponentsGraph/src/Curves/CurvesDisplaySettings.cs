@@ -11,12 +11,10 @@ using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph.Axis;
-using CalroVex.CommonComponents.Graph.CurvesUI.ColorScheme;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Other;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.Graph.Symbols;
-using CalroVex.CommonComponents.General.Controls;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Curves;
 

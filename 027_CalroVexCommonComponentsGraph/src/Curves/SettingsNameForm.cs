@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.Common.Graph;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Graph.Curves

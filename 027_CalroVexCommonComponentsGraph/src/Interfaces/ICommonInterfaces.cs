@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Graph.Annotations;
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Legend;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
-using CalroVex.CommonComponents.Graph.Toolbars;
 using CalroVex.CommonComponents.Graph.Cursor;
 
 namespace CalroVex.CommonComponents.Graph.Interfaces
@@ -83,15 +81,6 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
     {
         Yes = 1,
         No = 0
-    }
-
-    /// <summary>
-    /// Requires the Regeneration of the bitmap for redraw
-    /// </summary>
-    public enum RequireRegenerateBitmap
-    {
-        No = 0,
-        Yes = 1
     }
 
     public enum GraphSuspendRedraw
@@ -196,8 +185,8 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
 
     public interface IGraphSelectionCollection : IEnumerable<IGraphObject>
     {
-        bool AddObjectToSelection(IGraphObject graphObjectToAdd, ObjectSelectionType selectionType);
-        bool AddObjectsToSelection(List<IGraphObject> graphObjectsToAdd, ObjectSelectionType selectionType);
+        bool AddObjectToSelection(IGraphObject graphObjectToAdd, Graph.ObjectSelectionType selectionType);
+        bool AddObjectsToSelection(List<IGraphObject> graphObjectsToAdd, Graph.ObjectSelectionType selectionType);
         void SelectAllAvailableTextObjects();
         bool AllSameType { get; }
         bool AnySelected { get; }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using CalroVex.CommonComponents.GraphDisplay;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.Graph.Interfaces

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables.Graph;
-using CalroVex.Common.CommonGraph;
 
 namespace CalroVex.CommonComponents.Graph.Interfaces
 {

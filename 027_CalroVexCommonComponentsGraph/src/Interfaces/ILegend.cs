@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Graph.Annotations;
 using CalroVex.CommonComponents.Graph.Legend;
 using CalroVex.CommonComponents.Variables.Graph;
 

@@ -10,7 +10,6 @@ namespace CalroVex.CommonComponents.Graph.Other
     using CalroVex.CommonComponents.Graph.Cursor;
     using CalroVex.CommonComponents.Graph.Interfaces;
     using CalroVex.CommonComponents.General;
-    using CalroVex.CommonComponents.General.FileUtilities;
     using CalroVex.CommonComponents.Variables;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.FileUtilities;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using CalroVex.CommonComponents.Interfaces;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.Services;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.Graph.OleData;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Graph.Other

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.Graph.Interfaces;
 
 namespace CalroVex.CommonComponents.Graph.Text
 {

@@ -1603,7 +1603,7 @@ namespace CalroVex.CommonComponents.Graph.Text
             return executed;
         }
 
-        private bool ToggleFontStyle(FontStyle fontStyle)
+        private bool ToggleFontStyle(System.Drawing.FontStyle fontStyle)
         {
             bool executed = false;
             if (IsSelected && !IsInlineEditing)

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.RichText;
-using CalroVex.CommonComponents.General.Variables;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.GeneralUI;
 using System.Drawing.Imaging;

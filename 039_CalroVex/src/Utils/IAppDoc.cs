@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
-using CalroVex.Common.PublicInterfaces.AppAPI;
 using CalroVex.Common.RenmeDor.PyThunk;
 
 namespace CalroVex.Utils

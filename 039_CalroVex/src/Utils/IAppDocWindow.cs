@@ -1,4 +1,3 @@
-using CalroVex.Common.PublicInterfaces.AppAPI;
 using System.Windows.Forms;
 using CalroVex.Common.RenmeDor.PyThunk;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.PublicInterfaces.Utils.Models;
 
 namespace CalroVex.Utils
 {

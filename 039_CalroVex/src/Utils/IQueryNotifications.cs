@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.Common.RenmeDor;
+using CalroVex.XmlRpc.Notify;
 
 namespace CalroVex.Utils
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
+using utilResources = CalroVex.Utils.Properties.Resources;
 
 namespace CalroVex.Utils
 {

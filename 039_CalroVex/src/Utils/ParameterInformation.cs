@@ -4,11 +4,9 @@ using System.Linq;
 using System.Windows.Forms;
 using Immutable2;
 using CalroVex.Common.General;
-using CalroVex.Common.RequestCenter;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils.Properties;
-using CalroVex.Utils.Ribbon.RibbonDefs;
 
 namespace CalroVex.Utils
 {

@@ -9,6 +9,7 @@ using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.RenmeDor;
+using utilResources = CalroVex.Utils.Properties.Resources;
 
 namespace CalroVex.Utils
 {

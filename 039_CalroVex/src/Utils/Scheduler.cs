@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using utilResources = CalroVex.Utils.Properties.Resources;
 
 namespace CalroVex.Utils
 {

@@ -4,7 +4,6 @@ using System.IO;
 using Immutable2;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.CommonComponents.General.StringOperations;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using CalroVex.Common.DeviceCommunication.Enums;
 using CalroVex.Common.LegacyTriFileFormat;
 using System.Runtime.Serialization;
 using Immutable2;

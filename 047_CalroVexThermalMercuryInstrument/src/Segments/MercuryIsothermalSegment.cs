@@ -5,7 +5,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using Immutable2;
 using CalroVex.CommonComponents.General;
-using CalroVex.Common.DeviceCommunication.Enums;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.MercuryDeviceSupport;

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text;
-using CalroVex.Common.PublicInterfaces.CommonComponents.General.StringOperations;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.CommonComponents.General;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using CalroVex.Common.PublicInterfaces.CommonComponents.General.StringOperations;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.CommonComponents.General;

@@ -9,7 +9,7 @@ namespace CalroVex.CommonComponents.Variables.Converters
     using General;
     using General.FastSerialization;
 
-    using MathFunctions;
+    using MultiplierType = global::CalroVex.CommonComponents.Variables.MultiplierType;
 
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using CalroVex.CommonComponents.General;
+using SiCgs = CalroVex.CommonComponents.Variables.Converters.SiCgsType;
 
 namespace CalroVex.CommonComponents.Variables.Converters
 {

@@ -1,6 +1,7 @@
 using System;
 
 using CalroVex.CommonComponents.General;
+using TextStyle = CalroVex.CommonComponents.Variables.Converters.TextStyleType;
 
 namespace CalroVex.CommonComponents.Variables.Converters
 {

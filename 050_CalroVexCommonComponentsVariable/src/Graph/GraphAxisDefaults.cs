@@ -229,7 +229,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
 				for (int i = 0; i < cntMultipliers; i++)
 				{
 					EntityId mtEntityId = writer.GetNextEntityId();
-					writer.WriteEnumField(mtEntityId, LegacyTriFileFormat.Fields.MultiplierType, typeof(CalroVex.CommonComponents.General.MultiplierType), typeof(LegacyTriFileFormat.MultiplierType), (int)mts[i]);
+					writer.WriteEnumField(mtEntityId, LegacyTriFileFormat.Fields.MultiplierType, typeof(CalroVex.CommonComponents.Variables.MultiplierType), typeof(LegacyTriFileFormat.MultiplierType), (int)mts[i]);
 					writer.WriteField(mtEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Optional);
 					writer.WriteField(entityId, LegacyTriFileFormat.Fields.MultiplierTypeEntity, mtEntityId);
 				}

@@ -20,6 +20,8 @@ namespace CalroVex.CommonComponents.Variables.Graph
 
     using Common.General.EAVDataFormat;
     using Common.LegacyTriFileFormat;
+    using AxisScalingMode = global::CalroVex.Common.PublicInterfaces.Utils.Enums.AxisScalingMode;
+    using LogBase = global::CalroVex.CommonComponents.General.LogBase;
 
     #endregion
 

@@ -124,7 +124,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
 					EntityId mtEntityId = writer.GetNextEntityId();
 					// Converts between the in-memory MultiplierType enum and the legacy file enum
 					// by name or value, so the two enums must stay in step.
-					writer.WriteEnumField(mtEntityId, LegacyTriFileFormat.Fields.MultiplierType, typeof(CalroVex.CommonComponents.General.MultiplierType), typeof(CalroVex.Common.LegacyTriFileFormat.MultiplierType), (int)mts[i]);
+					writer.WriteEnumField(mtEntityId, LegacyTriFileFormat.Fields.MultiplierType, typeof(CalroVex.CommonComponents.Variables.MultiplierType), typeof(CalroVex.Common.LegacyTriFileFormat.MultiplierType), (int)mts[i]);
 					writer.WriteField(mtEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Optional);
 					writer.WriteField(entityId, LegacyTriFileFormat.Fields.MultiplierTypeEntity, mtEntityId);
 				}
@@ -143,10 +143,10 @@ namespace CalroVex.CommonComponents.Variables.Graph
 				string alternativeUnit = reader.ReadString();
 				int preference = reader.ReadInt32();
 				int len = reader.ReadInt32();
-				CalroVex.CommonComponents.General.MultiplierType[] mts = new CalroVex.CommonComponents.General.MultiplierType[len];
+				CalroVex.CommonComponents.Variables.MultiplierType[] mts = new CalroVex.CommonComponents.Variables.MultiplierType[len];
 				for (int i = 0; i < len; i++)
 				{
-					mts[i] = (CalroVex.CommonComponents.General.MultiplierType)reader.ReadInt32();
+					mts[i] = (CalroVex.CommonComponents.Variables.MultiplierType)reader.ReadInt32();
 				}
 				this.OverriddenUnits = new AlternativeUnit(preference, alternativeUnit, mts);
 			}

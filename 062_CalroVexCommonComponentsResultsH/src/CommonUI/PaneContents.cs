@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace CalroVex.CommonComponents.ResultsHandler.CommonUI
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {
 	/// <summary>
 	/// Immutable description of a pane. As a struct, its default value has a null control, id,

@@ -1,4 +1,5 @@
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {

@@ -9,6 +9,7 @@ using CalroVex.CommonComponents.Variables;
 using System.Globalization;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
+using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.CommonComponents.ResultsHandler.Properties;
 using CalroVex.Common.ResultsHandler.Properties;
 

@@ -7,6 +7,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
   using Immutable2;
   using CalroVex.Common.General.EAVDataFormat;
   using CalroVex.Common.LegacyTriFileFormat;
+  using ValueStorageType = global::CalroVex.CommonComponents.General.ValueStorageType;
   using CalroVex.CommonComponents.ResultsHandler.Properties;
   
   public class LimitsRecord : ValueList

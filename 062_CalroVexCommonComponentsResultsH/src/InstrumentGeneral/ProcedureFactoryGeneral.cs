@@ -7,10 +7,11 @@ using CalroVex.CommonComponents.Base;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentSpecific;
-using Properties = CalroVex.Common.ResultsHandler.Properties;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {
+    using Properties = CalroVex.Common.ResultsHandler.Properties;
+
     ///<summary>The base class that others derive from.  Subclasses provide instrument specific functionality.</summary>
     public abstract class ProcedureFactoryGeneral : IProcedureFactory
     {

@@ -20,7 +20,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 	/// Holds real-time scalar values, one bucket per procedure kind, plus per-kind lists of visible
 	/// variables saved in user preferences.
 	/// </summary>
-	public class RealTimeParameters : InstrControlBase, IRealTimeParameters
+	public abstract class RealTimeParameters : InstrControlBase, IRealTimeParameters
 	{
 		#region member variables
 
@@ -144,6 +144,13 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 		{
 			get { return currentPointBucket; }
 		}
+
+		/// <summary>
+		/// Each instrument's parameters supply their own scalar view providers.
+		/// </summary>
+		public abstract IScalarViewProvider RealTimeScalarProvider { get; }
+		public abstract IScalarViewProvider LastPointScalarProvider { get; }
+		public abstract IScalarViewProvider CurrentPointScalarProvider { get; }
 
 		[Localizable(false)]
         public virtual string SettingsKey

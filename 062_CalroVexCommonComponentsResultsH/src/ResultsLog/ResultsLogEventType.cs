@@ -1,4 +1,4 @@
-using CalroVex.CommonComponents.ResultsHandler.ResultsIcon;
+using CalroVex.CommonComponents.ResultsIcon;
 
 namespace CalroVex.CommonComponents.ResultsHandler.ResultsLog
 {

@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Xml.Serialization;
-using RheoML;
 
 namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
 {

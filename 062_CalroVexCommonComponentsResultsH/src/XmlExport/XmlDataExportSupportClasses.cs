@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.Xml.Serialization;
-using RheoML;
 namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
 {
     [Serializable()]

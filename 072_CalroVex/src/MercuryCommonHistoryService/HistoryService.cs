@@ -17,7 +17,6 @@ using System.Data.OleDb;
 using Microsoft.Win32;
 using Microsoft.Search.Interop;
 
-using ResultsHandler = CalroVex.CommonComponents.ResultsHandler.ResultsHandlerComponent;
 
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.CommonComponents.ResultsHandler;

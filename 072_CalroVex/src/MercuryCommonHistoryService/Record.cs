@@ -4,7 +4,6 @@ using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Text.RegularExpressions;
 using System.Threading;
 
-using ResultsHandler = CalroVex.CommonComponents.ResultsHandler.ResultsHandlerComponent;
 
 namespace CalroVex.MercuryCommonHistoryService
 {

@@ -1,26 +1,10 @@
-using Prism.Regions;
-
 namespace CalroVex.Common.PrismUtility
 {
     /// <summary>
-    /// A View that region navigation can show: the view made once is reused for every navigation
-    /// to it, and the navigation calls pass on to its view model when that is navigation aware.
+    /// A View that region navigation can show: modules register it by name with
+    /// Module.RegisterNavigationView, and the region manager navigates to it by that name.
     /// </summary>
-    public class NavigationView<TVM> : View<TVM>, INavigationAware
+    public class NavigationView<TVM> : View<TVM>
     {
-        public virtual bool IsNavigationTarget(NavigationContext navigationContext)
-        {
-            return true;
-        }
-
-        public virtual void OnNavigatedTo(NavigationContext navigationContext)
-        {
-            (ViewModel as INavigationAware)?.OnNavigatedTo(navigationContext);
-        }
-
-        public virtual void OnNavigatedFrom(NavigationContext navigationContext)
-        {
-            (ViewModel as INavigationAware)?.OnNavigatedFrom(navigationContext);
-        }
     }
 }

@@ -50,5 +50,30 @@ namespace CalroVex.Common.PublicInterfaces.RestApi
         public bool Compressed { get; set; }
 
         public string JsonFilePath { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Set when the export as a whole did not run; null or empty when it did.
+        /// </summary>
+        public string ErrorCode { get; set; }
+
+        public string ErrorMessage { get; set; }
+
+        /// <summary>
+        /// One entry per exported .tri file.
+        /// </summary>
+        public System.Collections.Generic.IReadOnlyList<TriJsonExportOutputItem> Outputs { get; set; }
+    }
+
+    /// <summary>Outcome of one .tri file of an export; copied across an AppDomain boundary.</summary>
+    [System.Serializable]
+    public sealed class TriJsonExportOutputItem
+    {
+        public string SourcePath { get; set; }
+
+        public System.Collections.Generic.IReadOnlyList<string> OutputPaths { get; set; }
+
+        public TriJsonExportFileStatus Status { get; set; }
+
+        public string Message { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTypesSdt.Statuses

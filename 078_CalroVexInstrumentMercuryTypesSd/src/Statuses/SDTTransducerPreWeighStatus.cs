@@ -4,6 +4,7 @@ using System.Text;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 namespace CalroVex.InstrumentMercuryTypesSdt.Statuses
 {

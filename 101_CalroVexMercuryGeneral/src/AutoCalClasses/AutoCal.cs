@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.General.Common;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;

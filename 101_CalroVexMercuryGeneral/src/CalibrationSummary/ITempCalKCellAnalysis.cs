@@ -4,7 +4,6 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using System.ComponentModel;
-using CalroVex.Mercury.General.DrillDownOperatorActions;
 
 namespace CalroVex.Mercury.General.CalibrationSummary
 {

@@ -11,6 +11,7 @@ using CalroVex.Common.LegacyTriFileFormat;
 using System.IO;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using Immutable2;
+using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
 
 namespace CalroVex.Mercury.General.CalibrationSummary
 {

@@ -4,12 +4,9 @@ using System.Linq;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.General.Transformations;
-using CalroVex.Mercury.General.Calibrations;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.Mercury.General.Transformations;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.Thermal.Common.Result;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
@@ -18,10 +15,6 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.Thermal.Mercury.General.Calibrations;
-using CalroVex.Mercury.General.Calibration;
-using CalroVex.RequestCenter;
-using CalroVex.Common.PublicInterfaces.AppStates;
 
 namespace CalroVex.Mercury.General.ResultValidations
 {

@@ -4,7 +4,6 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.Mercury.General.Calibrations;
 using CalroVex.Mercury.General.CalibrationSummary;
 
 namespace CalroVex.Mercury.General.ResultValidations

@@ -1,12 +1,9 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.General.Transformations;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Instruments.SDT;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
-using CalroVex.Mercury.General.Calibrations;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.Mercury.General.Transformations;
 using System;

@@ -1,10 +1,7 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.General.Transformations;
-using CalroVex.IOSupport.ResultsXmlService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Instruments.SDT;
 using CalroVex.ThermalCommon;
 using System;
 using CalroVex.Utils;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using CalroVex.Common.VideoCapture;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -16,7 +15,6 @@ using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.Utils;
 using SortOrder = System.Windows.Forms.SortOrder;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Thermal.Common.Utilities;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.MercuryCommonTestService.Model;
 

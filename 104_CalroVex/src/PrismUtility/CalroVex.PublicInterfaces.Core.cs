@@ -5,7 +5,7 @@ using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.PrismUtility
 {
-	using CalroVex.PublicInterfaces.Core.Interfaces;
+	using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 	using CalroVex.PublicInterfaces.Reports.Model.Interfaces;
 
 	/// <summary>

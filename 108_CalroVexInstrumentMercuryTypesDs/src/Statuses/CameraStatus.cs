@@ -5,7 +5,6 @@ using System.Text;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Instrument;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 namespace CalroVex.InstrumentMercuryTypesDsc.Statuses

@@ -4,7 +4,6 @@ using System.IO;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Instrument;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -7,7 +7,6 @@ using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
-using CalroVex.Thermal.Mercury.InstrumentSupportComms;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;

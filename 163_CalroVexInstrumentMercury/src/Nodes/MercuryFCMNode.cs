@@ -1,5 +1,3 @@
-using CalroVex.MercuryComms;
-using CalroVex.MercuryComms.Nodes;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -1,8 +1,5 @@
 using System;
-using CalroVex.MercutyCommsBase;
-using CalroVex.MercuryComms.Nodes;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Mercury.InstrumentMercury;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 

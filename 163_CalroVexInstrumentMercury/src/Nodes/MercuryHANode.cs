@@ -1,7 +1,5 @@
 namespace CalroVex.InstrumentMercury.Nodes
 {
-    using CalroVex.InstrumentMercuryTypes.Calibration;
-    using CalroVex.InstrumentSupport;
 
     using CalroVex.Thermal.Mercury.InstrumentSupport;
 

@@ -6,13 +6,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using CalroVex.InstrumentMercury.Commands;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.Common;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupportComms;
 using TANotificationCenter;
 
 namespace CalroVex.InstrumentMercury.Nodes

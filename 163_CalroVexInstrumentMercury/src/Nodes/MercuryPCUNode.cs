@@ -1,3 +1,4 @@
+using System;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -7,7 +8,7 @@ namespace CalroVex.InstrumentMercury.Nodes
 	/// <summary>
 	/// PCU characteristics
 	/// </summary>
-	public class MercuryPCUNode : MercuryNode, IMercuryPCU
+	public abstract class MercuryPCUNode : MercuryNode, IMercuryPCU
 	{
 		/// <summary>
 		/// Store the current Furnace motion state. the type is MercuryMotionState, which is a public enum defined in InstrumentSupport
@@ -23,6 +24,16 @@ namespace CalroVex.InstrumentMercury.Nodes
 		/// Store the current Furnace position state, which is part of MercuryMotionState (public enum defined in InstrumentSupport)
 		/// </summary>
 		private MercuryFurnacePositionState _furnacePositionState;
+
+		/// <summary>
+		/// Furnace moves; each instrument's PCU sends its own commands. The callback gets whether
+		/// the move worked.
+		/// </summary>
+		public abstract void OpenFurnace(Action<bool> onCompletion = null);
+
+		public abstract void CloseFurnace(Action<bool> onCompletion = null);
+
+		public abstract void StopMotion(Action<bool> onCompletion = null);
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="MercuryPCUNode"/> class.

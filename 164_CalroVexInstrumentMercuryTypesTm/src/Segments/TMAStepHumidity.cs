@@ -9,6 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Segments
 	using ThermalResources.Properties;
 	using Immutable2;
 	using Thermal.Mercury.InstrumentSupport;
+	using Thermal.Mercury.InstrumentMercuryTypes.Segments;
 	using MercuryDeviceSupport;
 
 	/// <summary>

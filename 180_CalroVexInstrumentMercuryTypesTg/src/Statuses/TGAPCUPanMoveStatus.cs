@@ -2,7 +2,6 @@ using System.IO;
 using System.Text;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Common.ThermalResources;
-using CalroVex.Common.General.DataTypes.ExtensionMethods;
 using CalroVex.CommonComponents.General;
 namespace CalroVex.InstrumentMercuryTypesTga.Statuses
 {

@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
+using TrayAndPans = CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 
 namespace CalroVex.InstrumentMercuryTypesSa.Statuses
 {

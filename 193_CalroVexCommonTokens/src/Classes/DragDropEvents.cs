@@ -1,7 +1,6 @@
 using System;
 
 using CalroVex.Common.PublicInterfaces.Reports.Model.Enums;
-using CalroVex.Common.PublicInterfaces.Language;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 
 namespace CalroVex.Common.Tokens.Classes

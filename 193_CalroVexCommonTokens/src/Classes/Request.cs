@@ -1,7 +1,6 @@
 using System;
 using Unity;
 using CalroVex.Common.PublicInterfaces.Core.Interfaces;
-using CalroVex.Common.PublicInterfaces.Language;
 
 using Unity.Lifetime;
 using Unity.Resolution;

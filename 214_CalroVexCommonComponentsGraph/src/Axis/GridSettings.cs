@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.PropertyHandling;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.Utils.PropertyHandling;

@@ -12,7 +12,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// Class GraphCurveDefinition defines the results matrix and variable combination for a single curve.
     /// 
     /// </summary>
-    internal class GraphCurveDefinition : IVeryFastSerializable, IVersionable
+    public class GraphCurveDefinition : IVeryFastSerializable, IVersionable
     {
         #region Constructors
 

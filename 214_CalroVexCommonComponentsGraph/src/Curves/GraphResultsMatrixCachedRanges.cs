@@ -5,7 +5,7 @@ using CalroVex.CommonComponents.General;
 
 namespace CalroVex.CommonComponents.Graph.Curves
 {
-    internal class GraphResultsMatrixCachedRanges
+    public class GraphResultsMatrixCachedRanges
     {
         private readonly List<RangeCache> _cachedRanges = new List<RangeCache>();
 
@@ -70,7 +70,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// <summary>
     /// Mutable so AddCachedRange can refresh the range and point count of an existing entry.
     /// </summary>
-    internal class RangeCache
+    public class RangeCache
     {
         public RangeCache(VariableAndScaleType variable1, VariableAndScaleType variable2, DoubleRange range, int pointCount)
         {
@@ -89,7 +89,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         public int PointCount { get; set; }
     }
 
-    internal class VariableAndScaleType
+    public class VariableAndScaleType
     {
         public VariableAndScaleType(Guid variableId, AxisScaleTypes scaleType)
         {

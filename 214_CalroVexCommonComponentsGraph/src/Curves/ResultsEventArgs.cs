@@ -7,7 +7,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// Class ResultsEventArgs contains the arguments to the results event.
     /// 
     /// </summary>
-    internal class ResultsEventArgs : EventArgs
+    public class ResultsEventArgs : EventArgs
     {
         #region Constructors
 

@@ -12,7 +12,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// culture, but Add does not check for an existing name, so duplicates can be stored; Find and
     /// Remove act only on the first match.
     /// </summary>
-    internal class SpecialCurveSettingsCollection: IVeryFastSerializable, ISpecialCurveSettings, IVersionable
+    public class SpecialCurveSettingsCollection: IVeryFastSerializable, ISpecialCurveSettings, IVersionable
     {
         private const int SerializationVersion = 1;
 

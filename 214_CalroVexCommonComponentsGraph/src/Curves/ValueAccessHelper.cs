@@ -6,7 +6,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// Reads paired X/Y values by index; the arrays are kept by reference and are not
     /// bounds-checked against NumberOfPoints.
     /// </summary>
-    internal class ValueAccessHelper
+    public class ValueAccessHelper
     {
         private readonly double[] _valuesX;
         private readonly ResultsValueFlags[] _valueFlagsX;

@@ -39,6 +39,27 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
             return views.ToArray();
         }
 
+        /// <summary>
+        /// Makes no views: always null.
+        /// </summary>
+        public IDocTab CreateView(IAppDoc document, IAppViewSettings settings)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Makes no view settings: always null.
+        /// </summary>
+        public IAppViewSettings CreateViewSettings(AppViewType type)
+        {
+            return null;
+        }
+
+        public IAppViewSettings CreateViewSettings(short objectTypeId)
+        {
+            return null;
+        }
+
         #endregion
     }
 }

@@ -1,4 +1,4 @@
-namespace CalroVex.MercuryCommonCalibrationService
+namespace CalroVex.MercuryCommonCalibrationService.Enums
 {
     /// <summary>
     /// Where a calibration set comes from: the instrument's default set, a user set or the

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using CalroVex.MercuryCommonCalibrationService.Enums;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.MercuryCommonCalibrationService

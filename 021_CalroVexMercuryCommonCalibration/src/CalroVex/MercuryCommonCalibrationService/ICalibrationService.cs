@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonCalibrationService.Enums;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.MercuryCommonCalibrationService

@@ -389,7 +389,7 @@ public sealed class EDNDecoder<TSource> : IEDNDecoder<TSource>
 		// The tagged value is always decoded as an object first. Only an unqualified uuid or inst
 		// tag whose value is a string is then converted. Every other tag, or a value that fails to
 		// parse, is wrapped or reported as false.
-		var (isValue, element) = await TryDecodeSingleObjectAsReferenceTypeAsync<Object>().ConfigureAwait(false);
+		var (isValue, element, _) = await TryDecodeSingleObjectAsReferenceTypeAsync<Object>().ConfigureAwait(false);
 
 		if (isValue)
 		{
@@ -426,7 +426,7 @@ public sealed class EDNDecoder<TSource> : IEDNDecoder<TSource>
 	async ValueTask<(bool? WasDecoded, T Value)> ConvertToTaggedElementOrWellKnownValueAsValueTypeAsync<T>(Symbol tag)
 		where T : struct
 	{
-		var (isValue, element) = await TryDecodeSingleObjectAsReferenceTypeAsync<Object>().ConfigureAwait(false);
+		var (isValue, element, _) = await TryDecodeSingleObjectAsReferenceTypeAsync<Object>().ConfigureAwait(false);
 
 		if (isValue)
 		{

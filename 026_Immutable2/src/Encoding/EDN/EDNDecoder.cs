@@ -6,7 +6,6 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Immutable2.Encoding.UTF8;
 using System.Numerics;
 
 namespace Immutable2.Encoding.EDN

@@ -567,7 +567,7 @@ namespace Immutable2.Encoding.EDN
 					ConsumePeekedChar();
 					// Only reports the discard marker; skipping the following element is left to
 					// the caller.
-					return (true, m_lastTokenType = TokenType.Ignore);
+					return (true, m_lastTokenType = TokenType.Discard);
 				// ##NaN, ##Inf and ##-Inf are the only symbolic values. Any other symbol, or one
 				// with a namespace, fails.
 				case '#': // Symbolic value

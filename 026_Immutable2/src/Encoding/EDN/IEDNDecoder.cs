@@ -26,22 +26,22 @@ namespace Immutable2.Encoding.EDN
         /// Also returns how many characters were consumed, so callers can track their position in
         /// the stream.
         /// </summary>
-        ValueTask<(bool success, T value, long numberOfCharactersConsumed)> TryDecodeSingleObjectAsReferenceTypeAsync<T>()
+        ValueTask<(bool MoreData, T Value, long IndexAfter)> TryDecodeSingleObjectAsReferenceTypeAsync<T>()
             where T : class;
 
-        ValueTask<(bool success, T value, long numberOfCharactersConsumed)> TryDecodeSingleObjectAsValueTypeAsync<T>()
+        ValueTask<(bool MoreData, T Value, long IndexAfter)> TryDecodeSingleObjectAsValueTypeAsync<T>()
             where T : struct;
 
         /// <summary>
         /// Token-level API: find the next token here, then either decode it with a ForToken method
         /// or read it with one of the Get accessors.
         /// </summary>
-        ValueTask<(bool success, TokenType tokenType)> TryDecodeNextTokenAsync();
+        ValueTask<(bool MoreData, TokenType TokenType)> TryDecodeNextTokenAsync();
 
-        ValueTask<(bool success, T value)> TryDecodeObjectAsReferenceTypeForTokenAsync<T>(TokenType tokenType)
+        ValueTask<(bool MoreData, T Value)> TryDecodeObjectAsReferenceTypeForTokenAsync<T>(TokenType tokenType)
             where T : class;
 
-        ValueTask<(bool success, T value)> TryDecodeObjectAsValueTypeForTokenAsync<T>(TokenType tokenType) where T : struct;
+        ValueTask<(bool MoreData, T Value)> TryDecodeObjectAsValueTypeForTokenAsync<T>(TokenType tokenType) where T : struct;
 
         /// <summary>
         /// Each Get accessor reads the value of the token most recently decoded.

@@ -16,11 +16,11 @@ namespace Immutable2.Encoding.EDN
         /// The bool is false when no further token can be read; the matching Get method then reads
         /// the current token's value.
         /// </summary>
-        ValueTask<(bool, TokenType)> TryDecodeNextTokenAsync();
+        ValueTask<(bool MoreData, TokenType TokenType)> TryDecodeNextTokenAsync();
 
-        ValueTask<(bool, T?)> TryDecodeObjectAsReferenceTypeForTokenAsync<T>(TokenType tokenType) where T : class;
+        ValueTask<(bool MoreData, T? Value)> TryDecodeObjectAsReferenceTypeForTokenAsync<T>(TokenType tokenType) where T : class;
 
-        ValueTask<(bool, T)> TryDecodeObjectAsValueTypeForTokenAsync<T>(TokenType tokenType) where T : struct;
+        ValueTask<(bool MoreData, T Value)> TryDecodeObjectAsValueTypeForTokenAsync<T>(TokenType tokenType) where T : struct;
 
         object? GetAsReference();
 

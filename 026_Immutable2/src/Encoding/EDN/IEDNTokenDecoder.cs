@@ -28,7 +28,7 @@ namespace Immutable2.Encoding.EDN
         /// After a true result, read the value with the Get method that fits the returned
         /// TokenType.
         /// </summary>
-        ValueTask<(bool, TokenType)> TryDecodeNextTokenAsync();
+        ValueTask<(bool TokenDecoded, TokenType TokenType)> TryDecodeNextTokenAsync();
 
         /// <summary>
         /// The offset is a long, so it can go past int range on long inputs.

@@ -42,23 +42,23 @@ namespace CalroVex.Common.General
             return Directory.EnumerateFiles(directory, searchPattern, searchOption);
         }
 
-        public async Task<(bool Success, IEnumerable<string> FilePaths)> GetFilePathsInFolderAsync(string folderPath, int timeoutMs, CancellationToken cancellationToken)
+        public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, int timeoutMs, CancellationToken cancellationToken)
         {
             // An empty search pattern is passed through to Directory.EnumerateFiles as it stands.
             return await GetFilePathsInFolderAsync(folderPath, string.Empty, false, timeoutMs, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<(bool Success, IEnumerable<string> FilePaths)> GetFilePathsInFolderAsync(string folderPath, string searchPattern, int timeoutMs, CancellationToken cancellationToken)
+        public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, string searchPattern, int timeoutMs, CancellationToken cancellationToken)
         {
             return await GetFilePathsInFolderAsync(folderPath, searchPattern, false, timeoutMs, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<(bool Success, IEnumerable<string> FilePaths)> GetFilePathsInFolderAsync(string folderPath, bool includeSubFolders, int timeoutMs, CancellationToken cancellationToken)
+        public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, bool includeSubFolders, int timeoutMs, CancellationToken cancellationToken)
         {
             return await GetFilePathsInFolderAsync(folderPath, string.Empty, includeSubFolders, timeoutMs, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<(bool Success, IEnumerable<string> FilePaths)> GetFilePathsInFolderAsync(string folderPath, string searchPattern, bool includeSubFolders, int timeoutMs, CancellationToken cancellationToken)
+        public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, string searchPattern, bool includeSubFolders, int timeoutMs, CancellationToken cancellationToken)
         {
             // One helper covers the whole call, so the validation step gets only the time that
             // remains.
@@ -129,7 +129,7 @@ namespace CalroVex.Common.General
             }
         }
 
-        public async Task<(bool Success, string FileContents)> ReadAllTextAsync(string filePath, int timeoutMs, CancellationToken cancellationToken)
+        public async Task<(bool success, string contents)> ReadAllTextAsync(string filePath, int timeoutMs, CancellationToken cancellationToken)
         {
             var timeoutHelper = _timeoutHelperFactory.CreateNew(timeoutMs);
 
@@ -153,7 +153,7 @@ namespace CalroVex.Common.General
             }
         }
 
-        public async Task<(bool Success, IImmutableList<byte> FileContents)> ReadAllBytesAsync(string filePath, int timeoutMs, CancellationToken cancellationToken)
+        public async Task<(bool success, IImmutableList<byte> data)> ReadAllBytesAsync(string filePath, int timeoutMs, CancellationToken cancellationToken)
         {
             var timeoutHelper = _timeoutHelperFactory.CreateNew(timeoutMs);
 

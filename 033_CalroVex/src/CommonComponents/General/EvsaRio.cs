@@ -4,6 +4,7 @@ using System.Linq;
 using Immutable2;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 using Color = System.Drawing.Color;
 
 namespace CalroVex.CommonComponents.General

@@ -1,6 +1,7 @@
 using System;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.General
 {

@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.General.Properties;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using Immutable2;
+using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.General
 {

@@ -656,7 +656,7 @@ namespace CalroVex.CommonComponents.General
            bool oldVisible,
            bool editable,
            bool oldEditable
-           ) : base((int)EventType.ScalarVisibilityChanged)
+           ) : base((int)ScalarEventType.ScalarVisibilityChanged)
        {
            _visible = visible;
            _oldVisible = oldVisible;

@@ -1509,7 +1509,7 @@ namespace CalroVex.CommonComponents.General
             {
                 // ObjectTypeId and Version here must match those FastRead passes to its read
                 // helper.
-                return Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, this.Version, FastWriteContent);
+                return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, this.Version, FastWriteContent);
             }
         }
         /// <summary>

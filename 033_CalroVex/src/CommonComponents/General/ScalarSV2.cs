@@ -967,7 +967,7 @@ namespace CalroVex.CommonComponents.General
             }
         }
 
-        public override bool FastRead(BinaryReader reader, Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o)
+        public override bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
         {
             lock (Key)
             {
@@ -984,7 +984,7 @@ namespace CalroVex.CommonComponents.General
             writer.WriteField(entityId, Fields.IsList, _isList, TargetFormatFlags.All);
             base.Write(writer, o, entityId, null);
         }
-        private bool FastReadContent(BinaryReader reader, Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
+        private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
             // The mode is read back without a check against the stored count, and the base read
             // result is ignored; this method always returns true.

@@ -6,6 +6,7 @@ using Immutable2;
 using CalroVex.CommonComponents.General.Properties;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
+using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.General
 {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Common = CalroVex.Common;
 
 using IWriter = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IWriter;
-using IFastSerializationLog = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog;
 using IWritable = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IWritable;
 using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.EntityId;
 using ILegacyFormatReadable = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.ILegacyFormatReadable;
@@ -30,7 +29,7 @@ namespace CalroVex.CommonComponents.General
     /// It also has an efficient CopyFrom method which can copy source indices as the source is being copied.
     /// </summary>
     /// <typeparam name="T">type of object in the list</typeparam>
-    public class SuperList<T> : List<T>, ICloneable, IDeepCopyableFrom, IWritable, ILegacyFormatReadable
+    public class SuperList<T> : List<T>, ICloneable, IDeepCopyableFrom, IWritable, ILegacyFormatReadable, IEnumerable<T>, System.Collections.IEnumerable
         where T : IWritable, ILegacyFormatReadable, IDeepCopyableFrom
     {
         #region private fields

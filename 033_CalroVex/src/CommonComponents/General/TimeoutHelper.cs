@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 
 namespace CalroVex.CommonComponents.General
 {

@@ -6,6 +6,7 @@ using FS = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSeriali
 
 using TriIO = CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.CommonComponents.General.Properties;
+using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.General
 {
@@ -754,7 +755,7 @@ namespace CalroVex.CommonComponents.General
         /// <param name="log">Log data during deserialization.</param>
         /// <param name="o">Object to read into</param>
         /// <returns>True on success, false otherwise.</returns>
-        public override bool FastRead( System.IO.BinaryReader reader, FS.IFastSerializationLog log, Object o )
+        public override bool FastRead( System.IO.BinaryReader reader, IFastSerializationLog log, Object o )
         {
             CheckParameter.ForNull( reader, null );
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using CalroVex.Common.AbstractClasses;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;

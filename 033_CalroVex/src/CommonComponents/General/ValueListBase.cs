@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Immutable2;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.General
 {

@@ -228,5 +228,50 @@ namespace CalroVex.Utils.Properties {
                 return ResourceManager.GetString("Working", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DefaultDocumentName {
+            get {
+                return ResourceManager.GetString("DefaultDocumentName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string NotifyIdleCallFailed {
+            get {
+                return ResourceManager.GetString("NotifyIdleCallFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string NullMacroStep_Edit_Messagebox_content {
+            get {
+                return ResourceManager.GetString("NullMacroStep_Edit_Messagebox_content", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string NullMacroStep_Edit_This_is_an_edit_form {
+            get {
+                return ResourceManager.GetString("NullMacroStep_Edit_This_is_an_edit_form", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string PrintableDocTabFromStringBase_OnPrint_Printing_Information_threw_exception {
+            get {
+                return ResourceManager.GetString("PrintableDocTabFromStringBase_OnPrint_Printing_Information_threw_exception", resourceCulture);
+            }
+        }
     }
 }

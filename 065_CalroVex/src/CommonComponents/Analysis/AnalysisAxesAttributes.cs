@@ -7,6 +7,16 @@ using CalroVex.CommonComponents.General;
 namespace CalroVex.CommonComponents.Analysis
 {
     /// <summary>
+    /// The index of each axis in an axes container: X first, then Y1 and Y2.
+    /// </summary>
+    public enum AxisName
+    {
+        X = 0,
+        Y1 = 1,
+        Y2 = 2
+    }
+
+    /// <summary>
     /// <para>Template class for graph axes attribute classifiers</para>
     /// <para>This container implementation class stores an attribute value corresponding to each axis, according to graph variants.</para>
     /// </summary>

@@ -12,10 +12,7 @@ using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.CommonComponents.Resources.Extensions;
-using CalroVex.CommonComponents.General.DoubleFormatter;
-using CalroVex.CommonComponents.ResultsHandler.Models;
-using CalroVex.CommonComponents.Shared;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.Utils;
 using DoubleFormat = CalroVex.CommonComponents.General.DoubleFormatter.DoubleFormat;
 

@@ -2,7 +2,6 @@ namespace CalroVex.CommonComponents.Analysis
 {
     using System.Collections.Generic;
 
-    using ResultsHandler.Analysis;
     using CalroVex.CommonComponents.General;
 
     /// <summary>

@@ -8,8 +8,6 @@ namespace CalroVex.CommonComponents.Analysis
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.General.FastSerialization;
-    using CalroVex.CommonComponents.ResultsHandler.Analysis;
-    using CalroVex.CommonComponents.Shared;
     using CalroVex.Utils;
 
     /// <summary>

@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using System.IO;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using Immutable2;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.Analysis
 {

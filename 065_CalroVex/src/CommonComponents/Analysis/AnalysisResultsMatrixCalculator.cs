@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
-using CalroVex.Variables;
 using VariableConstants = CalroVex.CommonComponents.Variables.VariableConstants;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 namespace CalroVex.CommonComponents.Analysis

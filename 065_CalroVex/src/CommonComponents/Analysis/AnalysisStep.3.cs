@@ -6,8 +6,6 @@ using System.Text;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Export;
-using CalroVex.CommonComponents.General.Utilities;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Analysis

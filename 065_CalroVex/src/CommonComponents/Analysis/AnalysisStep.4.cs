@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using CalroVex.Common.Analysis;
-using CalroVex.Common.Analysis.ParameterSettings;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General.DataExport;
-using CalroVex.Common.Reporting;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -14,7 +12,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using CalroVex.Common.GraphAxisConvert;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.FastSerialization.Buffer.Write;
 using Schema = CalroVex.Common.DataExportSchema;
 
 namespace CalroVex.CommonComponents.Analysis

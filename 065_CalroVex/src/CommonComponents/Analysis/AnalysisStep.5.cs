@@ -6,11 +6,9 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFileHandling;
-using CalroVex.CommonComponents.ResultsHandler.ResultsZone;
-using CalroVex.CommonComponents.ResultsHandler.ResultsZoneHandling;
-using CalroVex.CommonComponents.ResultsHandler.ResultsColumn;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsZone;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsColumn;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
-using CalroVex.Analysis.Models;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Tokenization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General.RichText;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.Numeric;
 using CalroVex.Common.Analysis;
 
 namespace CalroVex.CommonComponents.Analysis

@@ -6,13 +6,10 @@ using System.IO;
 using Immutable2;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.Variables;
 using LegacyFields = CalroVex.Common.LegacyTriFileFormat;
 using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.General.UnitHandling;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Analysis.Analysis_Shared;
 
 namespace CalroVex.CommonComponents.Analysis
 {

@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.LightListView;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.RenmeDor.CollectionExtensions;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.General.FastSerialization;

@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.Analysis
 {

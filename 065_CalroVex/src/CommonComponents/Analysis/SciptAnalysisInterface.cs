@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.RenmeDor.PyThunk;
 using CalroVex.Utils;
 
-using CalroVex.CommonComponents.ResultsHandler.Plot.GraphAxes;
 
 namespace CalroVex.CommonComponents.Analysis
 {

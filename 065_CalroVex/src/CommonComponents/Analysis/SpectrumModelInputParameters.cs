@@ -7,7 +7,6 @@ using IWritable = CalroVex.Common.PublicInterfaces.CommonComponents.General.Fast
 using ILegacyFormatReadable = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.ILegacyFormatReadable;
 using Immutable2;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using ReadContentHandler = CalroVex.CommonComponents.General.FastSerialization.ReadContentHandler;
 using WriteContentHandler = CalroVex.CommonComponents.General.FastSerialization.WriteContentHandler;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;

@@ -8,7 +8,6 @@ using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastS
 using TargetFormatFlags = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.TargetFormatFlags;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using System.IO;
-using ReadContentHandler = CalroVex.CommonComponents.General.FastSerialization.ReadContentHandler;
 using WriteContentHandler = CalroVex.CommonComponents.General.FastSerialization.WriteContentHandler;
 using CalroVex.CommonComponents.General;
 

@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 // All term expressions share one context, so setting x once per row serves every
                 // column.
-                _exprContext.Variables.SetVariableValue(xvar, xv[i]);
+                _exprContext.Variables[xvar] = xv[i];
                 for (int j = 0; j < nEqns; ++j)
                     fitM[i, j] = _termExpressionList[j].Evaluate();
             }

@@ -1,6 +1,6 @@
 using System;
 
-namespace CalroVex.PublicInterfaces.Guardian
+namespace CalroVex.Common.PublicInterfaces.Guardian
 {
     /// <summary>
     /// Each Guardian setting has a Guid and a string name, and either can be used for lookup. Some
@@ -69,6 +69,22 @@ namespace CalroVex.PublicInterfaces.Guardian
         /// The stored name differs from the field name. This is a string setting, not a bool.
         /// </summary>
         public static readonly string FileVersioningExtenstionStringSetting = "FileVersioningExtenstionSetting";
+        public static readonly System.Guid FileSaveAsSettingGuid = new System.Guid("ce35bec2-885b-4553-8397-14fc94728d3f");
+        public static readonly string FileSaveAsSetting = "FileSaveAsSetting";
+        public static readonly System.Guid FileModifyExperimentParamsSettingGuid = new System.Guid("b9e20db8-c863-48a0-be7e-b24a1d396f9d");
+        public static readonly string FileModifyExperimentParamsSetting = "FileModifyExperimentParamsSetting";
+        public static readonly System.Guid SetTemplateInExperimentFormSettingGuid = new System.Guid("3b68813b-cef6-41f2-a91e-c52adb4cc7f5");
+        public static readonly string SetTemplateInExperimentFormSetting = "SetTemplateInExperimentFormSetting";
+        public static readonly System.Guid ApplyAnalysisTemplateSettingGuid = new System.Guid("3d57bd6c-0ec1-4d56-8406-ad7e094cf475");
+        public static readonly string ApplyAnalysisTemplateSetting = "ApplyAnalysisTemplateSetting";
+        public static readonly System.Guid ExecuteGuidedMethodsSettingGuid = new System.Guid("11106933-5c36-479e-9ba3-3eb04de2f5f0");
+        public static readonly string ExecuteGuidedMethodsSetting = "ExecuteGuidedMethodsSetting";
+        public static readonly System.Guid AccessMethodViewSettingGuid = new System.Guid("b99427ed-b056-453c-ab6d-3368c8b670c9");
+        public static readonly string AccessMethodViewSetting = "AccessMethodViewSetting";
+        public static readonly System.Guid ModifyRheoguideSettingGuid = new System.Guid("39310b38-3e04-4c7c-8800-4003d8514b22");
+        public static readonly string ModifyRheoguideSetting = "ModifyRheoguideSetting";
+        public static readonly System.Guid AutoFillOperatorNameSettingGuid = new System.Guid("19ca35b4-cd35-4249-90c1-8e6e87191010");
+        public static readonly string AutoFillOperatorNameSetting = "AutoFillOperatorNameSetting";
         
     }
 }

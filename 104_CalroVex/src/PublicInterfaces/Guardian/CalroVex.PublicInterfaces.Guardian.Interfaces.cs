@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 
-namespace CalroVex.PublicInterfaces.Guardian
+namespace CalroVex.Common.PublicInterfaces.Guardian
 {
     /// <summary>
     /// Interface to provide information based on Current User. Holds and represents the user logged in.
@@ -548,6 +548,10 @@ namespace CalroVex.PublicInterfaces.Guardian
         /// IGuardianGroup.Id.
         /// </summary>
         Guid GroupId { get; set; }
+        /// <summary>
+        /// The signature levels the user may sign at.
+        /// </summary>
+        List<IGuardianSignatureLevel> SignatureLevels { get; }
     }
 
     /// <summary>

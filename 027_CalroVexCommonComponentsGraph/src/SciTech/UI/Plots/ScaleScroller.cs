@@ -172,7 +172,7 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
 			}
 		}
 
-		public override Cursor Cursor
+		public override System.Windows.Forms.Cursor Cursor
 		{
 			get
 			{

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Encoding.Fressian;
+using Fressian;
 
 using Immutable2;
 

@@ -34,7 +34,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             CheckParameter.ForNull(stream, "stream");
             CheckParameter.ForNull(instance, "instance");
 
-            using (BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8, true))
+            using (BinaryWriter writer = new BinaryWriter(stream, System.Text.Encoding.UTF8, true))
             {
                 using (LegacyTriFileFormatWriter fw = new LegacyTriFileFormatWriter(writer, true))
                 {
@@ -50,7 +50,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             CheckParameter.ForNull(instance, "instance");
 
             bool retVal;
-            using (BinaryReader reader = new BinaryReader(stream, Encoding.UTF8, true))
+            using (BinaryReader reader = new BinaryReader(stream, System.Text.Encoding.UTF8, true))
             {
                 retVal = instance.Read(reader, log, o);
             }

@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Immutable2;
 
 using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
-using Tables = CalroVex.Common.LegacyTriFileFormat.Tables;
 
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
@@ -58,7 +57,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
 
 
         private bool FastReadContent(BinaryReader reader,
-                                     PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log,
+                                     IFastSerializationLog log,
                                      byte thisVersion, int thisByteCount,
                                      object o)
         {
@@ -72,7 +71,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             return true;
         }
 
-        private void FastWriteContent(PublicInterfaces.CommonComponents.General.FastSerialization.IWriter writer, EntityId entityId, object context)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
             using (MemoryStream stream = new MemoryStream())
             {
@@ -80,7 +79,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                 formatter.Serialize(stream, _wrapped);
                 writer.WriteExternalDataField<Field<IImmutableValueTypeList<byte>>, MemoryStream>(entityId, Fields.BinaryData, Guid.NewGuid().ToString("n"), stream,
                                                                                                   (s, w) => w.Write(s.ToArray()),
-                                                                                                  PublicInterfaces.CommonComponents.General.FastSerialization.TargetFormatFlags.Both);
+                                                                                                  TargetFormatFlags.Both);
             }
         }
 
@@ -91,7 +90,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
         /// <param name="reader">Reader to read from.</param>
         /// <param name="log">Log for recording issues when deserializing.</param>
         /// <returns>true if deserialization was successful, else false.</returns>
-        public virtual bool Read(BinaryReader reader, PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o)
+        public virtual bool Read(BinaryReader reader, IFastSerializationLog log, object o)
         {
             CheckParameter.ForNull(reader, "reader");
 

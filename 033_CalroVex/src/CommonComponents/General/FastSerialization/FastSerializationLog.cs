@@ -6,7 +6,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization;
 /// Contains the log information associated with our fast serialization reading (deserializing)
 /// </summary>
 public sealed class FastSerializationLog : System.Collections.IEnumerable,
-                                                   CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog
+                                                   IFastSerializationLog
 {
     #region Interface IFastSerializationLog
 
@@ -14,12 +14,12 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
     /// Valid indexes run from 0 to one less than the entry count, so an empty log rejects every
     /// index.
     /// </summary>
-    public Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry this[int index]
+    public IFastSerializationLogEntry this[int index]
     {
         get
         {
             CheckParameter.ForOutOfRange(index, 0, _entries.Count - 1);
-            return (Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[index];
+            return (IFastSerializationLogEntry)_entries[index];
         }
     }
 
@@ -30,9 +30,9 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
             var hasErrors = false;
             // The loop stops at the first fatal error, and an empty log reports false.
             for (var iCnt = 0; iCnt < _entries.Count && !hasErrors; iCnt++)
-                hasErrors = ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt])
+                hasErrors = ((IFastSerializationLogEntry)_entries[iCnt])
                     .EntryType ==
-                            Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.FatalError;
+                            FastSerializationLogEventType.FatalError;
 
             return hasErrors;
         }
@@ -46,8 +46,8 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
             // This counts only the Error type, so a log that holds just fatal errors reports false
             // here.
             for (var iCnt = 0; iCnt < _entries.Count && !hasErrors; iCnt++)
-                hasErrors = ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
-                            Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error;
+                hasErrors = ((IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
+                            FastSerializationLogEventType.Error;
 
             return hasErrors;
         }
@@ -61,10 +61,10 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
             // This is true when either error type is present, so it matches HasErrors or
             // HasFatalErrors.
             for (var iCnt = 0; iCnt < _entries.Count && !hasErrors; iCnt++)
-                hasErrors = ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
-                            Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error ||
-                            ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
-                            Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.FatalError;
+                hasErrors = ((IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
+                            FastSerializationLogEventType.Error ||
+                            ((IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
+                            FastSerializationLogEventType.FatalError;
 
             return hasErrors;
         }
@@ -76,8 +76,8 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
         {
             var hasErrors = false;
             for (var iCnt = 0; iCnt < _entries.Count && !hasErrors; iCnt++)
-                hasErrors = ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
-                            Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Warning;
+                hasErrors = ((IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
+                            FastSerializationLogEventType.Warning;
 
             return hasErrors;
         }
@@ -90,8 +90,8 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
             var hasErrors = false;
             for (var iCnt = 0; iCnt < _entries.Count && !hasErrors; iCnt++)
             {
-                hasErrors = ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
-                            Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Notification;
+                hasErrors = ((IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
+                            FastSerializationLogEventType.Note;
             }
 
             return hasErrors;
@@ -107,8 +107,8 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
         {
             var hasErrors = false;
             for (var iCnt = 0; iCnt < _entries.Count && !hasErrors; iCnt++)
-                hasErrors = ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
-                            Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Cancel;
+                hasErrors = ((IFastSerializationLogEntry)_entries[iCnt]).EntryType ==
+                            FastSerializationLogEventType.Cancelled;
 
             return hasErrors;
         }
@@ -122,21 +122,21 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
     /// <summary>
     /// The entry stores only the type of o, not o itself, so o must not be null.
     /// </summary>
-    public int Add(string text, Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType eventType, object o,
+    public int Add(string text, FastSerializationLogEventType eventType, object o,
         string englishText)
     {
         return _entries.Add(new FastSerializationLogEntry(text, eventType, o.GetType(), englishText));
     }
 
-    public int Add(string text, Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType eventType, object o)
+    public int Add(string text, FastSerializationLogEventType eventType, object o)
     {
         // The overload without English text never records errors. For FatalError or Error it
         // throws instead of adding an entry, so callers must use the four-argument overload to log
         // them.
         switch (eventType)
         {
-            case Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.FatalError:
-            case Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error:
+            case FastSerializationLogEventType.FatalError:
+            case FastSerializationLogEventType.Error:
                 throw new ArgumentException("Error during deserialization");
             default:
                 // The returned value is the index of the new entry in the list.
@@ -159,7 +159,7 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
                 sb.Append("\n");
 
             sb.Append(
-                ((Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry)_entries[iCnt]).Text);
+                ((IFastSerializationLogEntry)_entries[iCnt]).Text);
         }
 
         return sb.ToString();
@@ -172,7 +172,7 @@ public sealed class FastSerializationLog : System.Collections.IEnumerable,
     public bool ContainsText(string text)
     {
         var rval = false;
-        foreach (Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry entry in _entries)
+        foreach (IFastSerializationLogEntry entry in _entries)
         {
             if (entry.Text == text)
                 rval = true;

@@ -9,7 +9,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
     /// <summary>
     /// An entry in the serialization log.
     /// </summary>
-    public struct FastSerializationLogEntry : PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry
+    public struct FastSerializationLogEntry : IFastSerializationLogEntry
     {
         private readonly string _text;
         private readonly string _englishText;
@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
         /// <summary>
         /// Type of log entry.
         /// </summary>
-        public PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType EntryType { get { return _entryType; } }
+        public FastSerializationLogEventType EntryType { get { return _entryType; } }
 
         /// <summary>
         /// Type of object being serialized.
@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
         /// </summary>
         public DateTime Time { get { return _time; } }
 
-        public FastSerializationLogEntry(string text, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType entryType, Type objectType, string englishText)
+        public FastSerializationLogEntry(string text, FastSerializationLogEventType entryType, Type objectType, string englishText)
         {
             CheckParameter.ForOutOfRange((int)entryType, 1, 5, "entryType");
             _text = text;
@@ -48,7 +48,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             _englishText = englishText;
             _time = DateTime.Now;
         }
-        public FastSerializationLogEntry(string text, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType entryType, Type objectType)
+        public FastSerializationLogEntry(string text, FastSerializationLogEventType entryType, Type objectType)
             : this(text, entryType, objectType, String.Empty)
         {
         }

@@ -24,7 +24,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             _readContent = readContent;
         }
 
-        public bool Read(BinaryReader reader, PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o)
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
         {
             CheckParameter.ForNull(reader, "reader");
 
@@ -37,7 +37,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                 if (log != null)
                 {
                     log.Add(FastSerializationResources.BadCheckNumber,
-                            PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error, o);
+                            FastSerializationLogEventType.Error, o);
                 }
                 retVal = false;
             }
@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                     // Version 0 is invalid.
                     if (log != null)
                     {
-                        log.Add(FastSerializationResources.BadVersion, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error, o);
+                        log.Add(FastSerializationResources.BadVersion, FastSerializationLogEventType.Error, o);
                     }
                 }
                 else if (thisVersion > _version)
@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                     {
                         if (!log.ContainsText(FastSerializationResources.NewVersion))
                         {
-                            log.Add(FastSerializationResources.NewVersion, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Information, o);
+                            log.Add(FastSerializationResources.NewVersion, FastSerializationLogEventType.Note, o);
                         }
                     }
                 }
@@ -77,7 +77,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                     reader.BaseStream.Seek(thisByteCount - byteCount, System.IO.SeekOrigin.Current);
                     if (log != null)
                     {
-                        log.Add(FastSerializationResources.ContentSkipped, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Warning, o);
+                        log.Add(FastSerializationResources.ContentSkipped, FastSerializationLogEventType.Warning, o);
                     }
                 }
 
@@ -86,7 +86,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                 {
                     if (log != null)
                     {
-                        log.Add(FastSerializationResources.NoEndOfObject,  PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error, o);
+                        log.Add(FastSerializationResources.NoEndOfObject,  FastSerializationLogEventType.Error, o);
                     }
                 }
             }

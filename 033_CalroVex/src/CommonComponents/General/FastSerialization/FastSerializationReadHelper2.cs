@@ -10,19 +10,19 @@ namespace CalroVex.CommonComponents.General.FastSerialization
     /// <summary>
     /// Helper for reading an object. This class declares the structure of the stream.
     /// </summary>
-    public sealed class FastSerializationReadHelper2 : PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationReadHelper2
+    public sealed class FastSerializationReadHelper2 : IFastSerializationReadHelper2
     {
         private readonly short _objectTypeId;
         private readonly byte _version;
         private readonly BinaryReader _reader;
-        private readonly PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog _log;
+        private readonly IFastSerializationLog _log;
         private readonly object _o;
 
         private int _thisByteCount;
         private long _startPosition;
 
         public FastSerializationReadHelper2(short objectTypeId, byte version, BinaryReader reader,
-                                            PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o
+                                            IFastSerializationLog log, object o
             )
         {
             CheckParameter.ForNull(reader, "reader");
@@ -48,7 +48,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                 if (_log != null)
                 {
                     _log.Add(FastSerializationResources.BadCheckNumber,
-                             PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error, _o);
+                             FastSerializationLogEventType.Error, _o);
                 }
                 retVal = false;
             }
@@ -60,7 +60,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                     // Version 0 is invalid.
                     if (_log != null)
                     {
-                        _log.Add(FastSerializationResources.BadVersion, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error,
+                        _log.Add(FastSerializationResources.BadVersion, FastSerializationLogEventType.Error,
                                  _o);
                     }
                 }
@@ -71,7 +71,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                         if (!_log.ContainsText(FastSerializationResources.NewVersion))
                         {
                             _log.Add(FastSerializationResources.NewVersion,
-                                     PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Information, _o);
+                                     FastSerializationLogEventType.Note, _o);
                         }
                     }
                 }
@@ -93,7 +93,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                 _reader.BaseStream.Seek(_thisByteCount - byteCount, System.IO.SeekOrigin.Current);
                 if (_log != null)
                 {
-                    _log.Add(FastSerializationResources.ContentSkipped, PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Warning,
+                    _log.Add(FastSerializationResources.ContentSkipped, FastSerializationLogEventType.Warning,
                              _o);
                 }
             }
@@ -104,7 +104,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                 if (_log != null)
                 {
                     _log.Add(FastSerializationResources.NoEndOfObject,
-                             PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType.Error, _o);
+                             FastSerializationLogEventType.Error, _o);
                 }
             }
         }

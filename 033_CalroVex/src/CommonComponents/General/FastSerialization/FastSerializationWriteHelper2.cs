@@ -8,7 +8,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
     /// <summary>
     /// Helper for writing an object. This class declares the structure of the stream.
     /// </summary>
-    public sealed class FastSerializationWriteHelper2 : PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationWriteHelper2
+    public sealed class FastSerializationWriteHelper2 : IFastSerializationWriteHelper2
     {
         private readonly short _objectTypeId;
         private readonly byte _version;

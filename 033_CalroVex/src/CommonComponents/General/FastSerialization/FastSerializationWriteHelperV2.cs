@@ -1,7 +1,6 @@
 using Immutable2;
 
 using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
-using Tables = CalroVex.Common.LegacyTriFileFormat.Tables;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 

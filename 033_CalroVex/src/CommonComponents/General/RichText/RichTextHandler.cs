@@ -9,7 +9,6 @@ using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using CalroVex.Common.PublicInterfaces;
-using CalroVex.CommonComponents.General.Exceptions;
 using CalroVex.CommonComponents.General.Properties;
 
 namespace CalroVex.CommonComponents.General.RichText

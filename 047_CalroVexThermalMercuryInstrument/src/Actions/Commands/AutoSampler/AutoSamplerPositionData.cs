@@ -2,7 +2,6 @@ using System.Linq;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.BinaryFile;
 using System.IO;
 
 namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryDeviceSupport.ResponsePromise;
 
 namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler
 {

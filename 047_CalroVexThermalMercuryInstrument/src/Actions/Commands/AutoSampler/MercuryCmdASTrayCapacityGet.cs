@@ -1,6 +1,5 @@
 using System.Linq;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryDeviceSupport.ResponsePromise;
 using CalroVex.CommonComponents.General;
 using System.IO;
 using System.Globalization;

@@ -6,6 +6,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
+using ValueStorageType = CalroVex.CommonComponents.General.ValueStorageType;
 
 namespace CalroVex.Common.ResultsHandler
 {

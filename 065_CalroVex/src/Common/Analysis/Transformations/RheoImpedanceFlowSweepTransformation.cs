@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using static CalroVex.Utils.MainApp;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.Common.Analysis.Transformations
 {

@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.Analysis.Controls;
 
 
 namespace CalroVex.CommonComponents.Analysis.Models

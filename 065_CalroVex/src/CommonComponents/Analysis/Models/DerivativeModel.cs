@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.NoStatic;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;

@@ -2,14 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Analysis.Controls;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.Library;
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.CommonComponents.GeneralUI.Validation;
 
 
 namespace CalroVex.CommonComponents.Analysis.Models

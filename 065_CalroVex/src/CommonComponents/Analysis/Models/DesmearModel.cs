@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Models;
-using CalroVex.CommonComponents.Plotting;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces;
-using CalroVex.Plotting;
 using CalroVex.Utils;
-using CalroVex.Common.QueryInterface;
-using TAUtility;
-using CalroVex.CommonComponents.Graphing;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CalroVex.Common.ApplicationUtilities;
 using TANotificationCenter;
 
 namespace CalroVex.CommonComponents.Analysis.Models

@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.Analysis.Models.General;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Analysis.Models.General;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 

@@ -1,7 +1,5 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Models;
-using CalroVex.CommonComponents.Plotting;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.GraphAxisConvert;

@@ -1,13 +1,9 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Models;
-using CalroVex.CommonComponents.Plotting;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Plotting;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Utils;
-using CalroVex.Common.QueryInterface;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

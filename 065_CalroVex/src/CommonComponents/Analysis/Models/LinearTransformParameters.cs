@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Models;
-using CalroVex.CommonComponents.Plotting;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Plotting;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Utils;
-using CalroVex.Common.QueryInterface;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using CalroVex.ExtendedAnalysisAPI;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.ExtendedAnalysisAPI;
-using CalroVex.Interop.MatrixTool4;
 using CalroVex.CommonComponents.General;
 using System.Diagnostics;
-using CalroVex.ExtendedAnalysisAPI.DefinitionsHandler;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

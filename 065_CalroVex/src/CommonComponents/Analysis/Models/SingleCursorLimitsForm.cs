@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Analysis.Controls;
 
 
 

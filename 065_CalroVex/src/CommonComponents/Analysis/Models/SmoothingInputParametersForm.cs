@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using CalroVex.ExtendedAnalysisAPI;
-using CalroVex.Interop.MatrixTool4;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

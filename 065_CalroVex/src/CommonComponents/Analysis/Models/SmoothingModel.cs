@@ -1,4 +1,3 @@
-using CalroVex.ExtendedAnalysisAPI;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

@@ -2,7 +2,6 @@
 
 using System;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Analysis.Verifiers;
 
 #endregion Using Directives
 

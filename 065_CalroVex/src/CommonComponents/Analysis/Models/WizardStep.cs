@@ -9,19 +9,10 @@ using System.Windows.Forms;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.CommonComponents.Immutables;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.CurveModification;
-using CalroVex.CommonComponents.ResultsHandler.ResultsStore;
 using TANotificationCenter;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.DataStorage.ResultsHandler;
-using CalroVex.Immutables;
-using Indice = CalroVex.CommonComponents.ResultsHandler.CurveModification.Indice;
 using CalroVex.CommonComponents.Analysis.Properties;
-using CalroVex.CommonComponents.Analysis.Views;
-using CalroVex.CommonComponents.Analysis.Presenters;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 
@@ -91,6 +82,16 @@ namespace CalroVex.CommonComponents.Analysis.Models
         /// </summary>
         protected Guid _temperatureVariableOnX;
 
+        /// <summary>
+        /// The x and y columns of the step's two-column matrix.
+        /// </summary>
+        protected const int ColumnX = 0;
+        protected const int ColumnY = 1;
+        /// <summary>
+        /// The limit parameters of the low and high x cursors.
+        /// </summary>
+        protected const int FixedLowLimit = 0;
+        protected const int FixedHighLimit = 1;
         private const string SampleBMarker = "SampleB";
         private const string SampleCMarker = "SampleC";
 

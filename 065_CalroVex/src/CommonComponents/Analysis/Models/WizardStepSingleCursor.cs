@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Analysis.Controls;
 
 namespace CalroVex.CommonComponents.Analysis.Models
 {

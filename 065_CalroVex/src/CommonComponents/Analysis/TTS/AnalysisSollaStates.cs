@@ -3,11 +3,19 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 
 namespace CalroVex.CommonComponents.Analysis.TTS
 {
+	/// <summary>
+	/// Numeric values are written to the binary stream and used as combo box indices, so members
+	/// must not be renumbered or reordered.
+	/// </summary>
 	public enum TTSAutoShiftYVariableSelection
 	{
 		SelectedOnly, All
 	}
 
+	/// <summary>
+	/// Every member's name is stored in preferences by Load and Save, so renaming one breaks stored
+	/// settings.
+	/// </summary>
 	public enum TTSRemoveZoneOnEndSessionType
 	{
 		No, Prompt, Yes

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Utils;
 using CalroVex.CommonComponents.General.FastSerialization;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
@@ -10,40 +9,6 @@ using CalroVex.Common.LegacyTriFileFormat;
 
 namespace CalroVex.CommonComponents.Analysis.TTS
 {
-	/// <summary>
-	/// Numeric values are written to the binary stream and used as combo box indices, so members
-	/// must not be renumbered or reordered.
-	/// </summary>
-	public enum TTSAutoShiftYVariableSelection
-	{		
-		First = 0,
-		All = 1,
-	}
-
-	public enum TTSYShiftBaseType
-	{
-		None = 0,
-		TopOnly = 1,
-		BottomOnly = 2
-	}
-
-	public enum TTSShiftType
-	{
-		XOnly = 0,
-		XAndY = 1,
-	}
-
-	/// <summary>
-	/// Every member's name is stored in preferences by Load and Save, so renaming one breaks stored
-	/// settings.
-	/// </summary>
-	public enum TTSRemoveZoneOnEndSessionType
-	{
-		No = 0,
-		Session = 1,
-		GlobalPreference = 2
-	}
-
 	/// <summary>
 	/// Represents TTS (Universal Analysis) preferences on Step 1 wizard dialog
 	/// </summary>
@@ -252,7 +217,7 @@ namespace CalroVex.CommonComponents.Analysis.TTS
 			_autoShiftYVariableSelection = (TTSAutoShiftYVariableSelection)(tmpAutoShiftYVariableSelection > 1 ? 1 : tmpAutoShiftYVariableSelection);
 
 			int tmpYShiftBaseType = reader.ReadInt32();
-			// Version 1 streams stored this value one higher, so 2 reads as TopOnly (1) and 1
+			// Version 1 streams stored this value one higher, so 2 reads as Temperature (1) and 1
 			// reads as None (0).
 			if (thisVersion == 1 && tmpYShiftBaseType > 0)
 			{

@@ -5,12 +5,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Dialogs;
-using CalroVex.CommonComponents.GeneralUI.Icons;
 using CalroVex.CommonComponents.Variables;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
-using CalroVex.CommonComponents.General.DataManagement;
 #endregion
 
 namespace CalroVex.CommonComponents.Analysis.TTS

@@ -567,7 +567,7 @@ namespace CalroVex.CommonComponents.Analysis.TTS
 					}
 
 					double errorSum = 0;
-					bool selectedOnly = _autoShiftYBehaviour == TTSAutoShiftYVariableSelection.SelectedVariable;
+					bool selectedOnly = _autoShiftYBehaviour == TTSAutoShiftYVariableSelection.SelectedOnly;
 					int firstYIndex = selectedOnly ? yShiftIndex : 0;
 					int lastYIndex = selectedOnly ? yShiftIndex : _yCount - 1;
 

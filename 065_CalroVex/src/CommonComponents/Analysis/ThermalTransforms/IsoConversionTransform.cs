@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using CalroVex.DataExportSchema;
 using CalroVex.Utils;
 
 using CalroVex.CommonComponents.Analysis.Models.Kinetics;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Drawing;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Writers;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.Analysis.ThermalTransforms

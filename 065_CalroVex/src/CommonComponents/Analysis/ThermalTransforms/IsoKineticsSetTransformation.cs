@@ -177,20 +177,20 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             IsoKineticsSet _isoKinetics;
             _isoKinetics = new IsoKineticsSet(isoModel, modelType);
 
-            // Parameters and output parameters of the chosen model join BaseVarList once each, so
+            // Parameters and output parameters of the chosen model join keepVarList once each, so
             // a repeated id is never added twice.
             foreach (AnalysisCalculatedParameter var in isoModel.Parameters)
             {
-                if (!BaseVarList.Contains(var.Variable.Id))
+                if (!keepVarList.Contains(var.Variable.Id))
                 {
-                    BaseVarList.Add(var.Variable.Id);
+                    keepVarList.Add(var.Variable.Id);
                 }
             }
             foreach (AnalysisParameter var in isoModel.OutputParameters)
             {
-                if (!BaseVarList.Contains(var.Variable.Id))
+                if (!keepVarList.Contains(var.Variable.Id))
                 {
-                    BaseVarList.Add(var.Variable.Id);
+                    keepVarList.Add(var.Variable.Id);
                 }
             }
 

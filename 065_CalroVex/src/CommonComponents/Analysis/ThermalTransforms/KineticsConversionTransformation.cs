@@ -1,5 +1,5 @@
 using CalroVex.CommonComponents.ResultsHandler;
-using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Analysis.Properties;
 using System;

@@ -4,7 +4,6 @@ using System.Linq;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
-using AnalysisGeneral;
 using System.Diagnostics;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Analysis.Properties;

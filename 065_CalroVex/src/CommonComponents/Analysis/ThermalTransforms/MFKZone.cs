@@ -1,5 +1,4 @@
 using System;
-using AnalysisGeneral;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

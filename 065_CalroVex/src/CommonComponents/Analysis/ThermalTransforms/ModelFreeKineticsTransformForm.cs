@@ -2,11 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.GUI;
-using CalroVex.CommonComponents.Results;
-using CalroVex.CommonComponents.DataPoints;
-using CalroVex.CommonComponents.CurveController;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.Utils;
 using System.Drawing.Design;
 

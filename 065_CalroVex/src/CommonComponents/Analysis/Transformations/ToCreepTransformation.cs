@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.Analysis;
 using CalroVex.Common.Analysis.Transformations;
 using CalroVex.Common.General.ModalDialogSentinel;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.Analysis.Transformations
 {
@@ -203,7 +204,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             return new ToCreepTransformationData(dialog.AdditionalTextForResultsLog, dialog.StartValue, dialog.EndValue, dialog.NumberOfPoints, dialog.IsLog, dialog.Stress);
         }
 
-        protected override (DialogResult dialogResultToUse, TransformationDataBase resultForm) CreateNoShowDialogDataForTransform()
+        protected override (DialogResult, TransformationDataBase) CreateNoShowDialogDataForTransform()
         {
             var(dialogResultToUse, dialogResult) = ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_Analysis_ModalDialogDefaultResultProvider>().Analysis_CommonComponents_Analysis_Transformations_ToCreepTransformation_CreateNoShowDialogDataForTransform();
             return (dialogResultToUse, dialogResult);

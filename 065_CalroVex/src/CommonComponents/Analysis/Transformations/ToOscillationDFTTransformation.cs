@@ -230,7 +230,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             return new ToOscillationDFTTransformationData ( osculationDFTForm.AdditionalTextForResultsLog, osculationDFTForm.NumberOfPoints );
         }
 
-        protected override (DialogResult dialogResult, TransformationDataBase? transformationData) CreateNoShowDialogDataForTransform()
+        protected override (DialogResult, TransformationDataBase?) CreateNoShowDialogDataForTransform()
         {
             var r = ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_Analysis_ModalDialogDefaultResultProvider>().Analysis_CommonComponents_Analysis_Transformations_ToOscillationDFTTransformation_CreateNoShowDialogDataForTransform();
             return (r.dialogResult, r.transformationData);

@@ -6,11 +6,11 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.Analysis.Transformations;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Analysis.LimitsRegion;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.Analysis;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.Analysis.Transformations
 {
@@ -235,7 +235,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             return new ToStressGrowthTransformationData(dialog.AdditionalTextForResultsLog, dialog.StartValue, dialog.EndValue, dialog.NumberOfPoints, dialog.IsLog, dialog.ShearRate);
         }
 
-        protected override (DialogResult dialogResult, TransformationDataBase transformationData) CreateNoShowDialogDataForTransform()
+        protected override (DialogResult, TransformationDataBase) CreateNoShowDialogDataForTransform()
         {
             var t = ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_Analysis_ModalDialogDefaultResultProvider>().Analysis_CommonComponents_Analysis_Transformations_ToStressGrowthTransformation_CreateNoShowDialogDataForTransform();
             return (t.Item1, t.Item2);

@@ -8,6 +8,7 @@ using CalroVex.Common.General;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.Analysis.Transformations
 {
@@ -226,7 +227,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         }
 
         /// <inheritdoc />
-        protected override (DialogResult dialogResult, TransformationDataBase transformationData) CreateNoShowDialogDataForTransform()
+        protected override (DialogResult, TransformationDataBase) CreateNoShowDialogDataForTransform()
         {
             // Supplies preset dialog results when the transformation runs without showing the
             // form.

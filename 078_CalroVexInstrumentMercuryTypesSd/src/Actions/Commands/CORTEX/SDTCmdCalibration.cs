@@ -3,7 +3,6 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
     using System;
     using System.Collections.Generic;
     using CalroVex.CommonComponents.General;
-    using CalroVex.InstrumentMercuryTypesSdt.Actions.Responses.CORTEX;
     using CalroVex.Thermal.Mercury.InstrumentSupport;
     using CalroVex.MercuryDeviceSupport;
     using System.IO;

@@ -1,7 +1,6 @@
 namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 {
     using CalroVex.CommonComponents.General;
-    using CalroVex.InstrumentMercuryTypesSdt.Actions.Responses.CORTEX;
     using System.IO;
     using CalroVex.MercuryDeviceSupport;
     using System;

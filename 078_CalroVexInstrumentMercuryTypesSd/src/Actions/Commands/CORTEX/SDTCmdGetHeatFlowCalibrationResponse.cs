@@ -95,7 +95,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         public void WriteToBinary(BinaryWriter writer, int instrumentVersion)
         {
-            this.WriteToBinaryUsingIWriter(writer, instrumentVersion);
+            CalroVex.MercuryDeviceSupport.InstrumentItemBase.WriteToBinaryUsingIWriter(this, writer, instrumentVersion);
         }
         #endregion IBinaryReadWrite implmenetation
 

@@ -2,7 +2,6 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 {
     using System.IO;
     using CalroVex.CommonComponents.General;
-    using CalroVex.InstrumentMercuryTypesSdt.Actions.Responses.CORTEX;
     using CalroVex.MercuryDeviceSupport;
 
     #region SDTCmdGetInitialRefWeightCommand

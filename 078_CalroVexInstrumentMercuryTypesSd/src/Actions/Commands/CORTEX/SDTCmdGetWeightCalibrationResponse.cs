@@ -89,7 +89,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         {
             // Binary output is produced through the same field writer as Write, so the two forms
             // cannot drift apart.
-            this.WriteToBinaryUsingIWriter(writer, instrumentVersion);
+            CalroVex.MercuryDeviceSupport.InstrumentItemBase.WriteToBinaryUsingIWriter(this, writer, instrumentVersion);
         }
 
         #region IMercuryCalibration implmentation

@@ -4,7 +4,6 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
     using System.Collections.Generic;
     using System.IO;
     using CalroVex.CommonComponents.General;
-    using CalroVex.InstrumentMercuryTypesSdt.Actions.Responses.CORTEX;
     using CalroVex.Thermal.Mercury.InstrumentSupport;
     using CalroVex.MercuryDeviceSupport;
 

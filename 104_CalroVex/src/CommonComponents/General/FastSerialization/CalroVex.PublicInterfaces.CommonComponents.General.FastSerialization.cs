@@ -1,8 +1,11 @@
+global using FastSerializationLogEventType = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.FastSerializationLogEventType;
+global using IFastSerializationLog = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog;
+global using IFastSerializationLogEntry = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLogEntry;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace CalroVex.CommonComponents.General.FastSerialization
+namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization
 {
 	/// <summary>
 	/// Types of log entry events.
@@ -34,6 +37,10 @@ namespace CalroVex.CommonComponents.General.FastSerialization
 		/// </summary>
 		Cancelled
 	}
+}
+
+namespace CalroVex.CommonComponents.General.FastSerialization
+{
 
 	/// <summary>
 	/// Represents an object which can be serialized and deserialized.
@@ -115,6 +122,10 @@ namespace CalroVex.CommonComponents.General.FastSerialization
 		IFastSerializationWriteHelper2 CreateFastSerializationWriteHelper2(short objectTypeId, byte version, System.IO.BinaryWriter writer);
 	}
 
+}
+
+namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization
+{
 	/// <summary>
 	/// Represents a log with entries about serialization and deserialization.
 	/// </summary>
@@ -242,6 +253,10 @@ namespace CalroVex.CommonComponents.General.FastSerialization
 		/// </summary>
 		DateTime Time { get; }
 	}
+}
+
+namespace CalroVex.CommonComponents.General.FastSerialization
+{
 
 	/// <summary>
 	/// Supports serialization and deserialization without the use of a <see cref="IFastSerializationHelper"/>.

@@ -1,4 +1,4 @@
-namespace CalroVex.PublicInterfaces.Core.Enums
+namespace CalroVex.Common.PublicInterfaces.Core.Enums
 {
     /// <summary>
     /// Contains values that specify how to align text.

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-namespace CalroVex.PublicInterfaces.Core.Interfaces
+namespace CalroVex.Common.PublicInterfaces.Core.Interfaces
 {
-    using CalroVex.PublicInterfaces.Core.Enums;
-    using CalroVex.PublicInterfaces.Core.Delegates;
-    using CalroVex.PublicInterfaces.Utils.Enums;
+    using CalroVex.Common.PublicInterfaces.Core.Enums;
+    using CalroVex.Common.PublicInterfaces.Core.Delegates;
+    using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
     /// <summary>
     /// Allows setting/getting of a value. 

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using CalroVex.PublicInterfaces.Core.Interfaces;
+using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.PublicInterfaces.Utils.Interfaces;
 
 namespace CalroVex.PublicInterfaces.Tokens.Interfaces

@@ -1,10 +1,11 @@
 using System.IO;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
-using Mercury = CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 
 namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
 {
+    using Mercury = CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
+
     /// <summary>
     /// Get operation that requests the stored multi-sample calibration points for one calibration
     /// set. The points themselves arrive in DscMultiSampleAutoSamplerGetStoredCalibrationsResponse.

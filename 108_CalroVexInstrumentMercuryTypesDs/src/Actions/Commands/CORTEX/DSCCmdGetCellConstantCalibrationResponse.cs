@@ -11,7 +11,6 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     using CalroVex.Common.General;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.MercuryDeviceSupport;
-    using CalroVex.Thermal.Mercury.InstrumentMercury;
     using CalroVex.Thermal.Mercury.InstrumentSupport;
 
     /// <summary>

@@ -150,7 +150,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
       public void WriteToBinary(BinaryWriter writer, int instrumentVersion)
       {
-         this.WriteToBinaryUsingIWriter(writer, instrumentVersion);
+         CalroVex.MercuryDeviceSupport.InstrumentItemBase.WriteToBinaryUsingIWriter(this, writer, instrumentVersion);
       }
 
       public override string ToString()

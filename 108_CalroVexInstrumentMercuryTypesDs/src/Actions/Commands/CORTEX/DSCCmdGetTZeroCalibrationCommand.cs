@@ -2,7 +2,6 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 {
 	using System;
 	using CalroVex;
-	using CalroVex.CommonComponents.Diagnostics;
 	using CalroVex.CommonComponents.General;
 	using CalroVex.MercuryDeviceSupport;
 

@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             _isMultiSample = isMultiSample;
             // The id depends on the sample mode, so Clone must pass the same flag back to the
             // constructor to keep it.
-            Id = isMultiSample ? (uint)CommandIds.MultipleSampleIds.MultipleSample_Modify : (uint)CommandIds.SingleSampleIds.SingleSample_Modify;
+            Id = isMultiSample ? (uint)DSCCommsSubCommandId.DSCCmdModifyMultiSampleProcedureCommand : (uint)DSCCommsSubCommandId.DSCCmdModifyProcedureCommand;
             Name = "DSCCmdModifyProcedureCommand";
         }
 
@@ -42,7 +42,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             _isMultiSample = isMultiSample;
             // Here the id is set after the base constructor runs, so it replaces whatever id the
             // base assigned.
-            Id = isMultiSample ? (uint)CommandIds.MultipleSampleIds.MultipleSample_Modify : (uint)CommandIds.SingleSampleIds.SingleSample_Modify;
+            Id = isMultiSample ? (uint)DSCCommsSubCommandId.DSCCmdModifyMultiSampleProcedureCommand : (uint)DSCCommsSubCommandId.DSCCmdModifyProcedureCommand;
             Name = "DSCCmdModifyProcedureCommand";
         }
 

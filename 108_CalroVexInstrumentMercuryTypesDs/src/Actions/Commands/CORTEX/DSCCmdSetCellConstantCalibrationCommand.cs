@@ -6,8 +6,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.InstrumentMercuryTypes.Hardware;
-using CalroVex.Thermal.Mercury.InstrumentDsc;
 
 namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 {
@@ -19,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// and a fresh GUID; with one it takes every value from it.
 		/// </summary>
 		public DSCCmdSetCellConstantCalibrationCommand(IMercuryCalibration response = null)
-			: base((uint)DeviceCommandIndex.DSCSetCellConstantCalibration, InstrumentCommandType.SET, "DSCCmdSetCellConstantCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetCellConstantCalibrationCommand, InstrumentCommandType.SET, "DSCCmdSetCellConstantCalibrationCommand")
 		{
 			KcellEntry = new KCellEntryOld();
 

@@ -3,7 +3,6 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     using System;
     using System.IO;
     using CalroVex;
-    using CalroVex.CommonComponents.Diagnostics;
     using CalroVex.CommonComponents.General;
     using CalroVex.MercuryDeviceSupport;
 

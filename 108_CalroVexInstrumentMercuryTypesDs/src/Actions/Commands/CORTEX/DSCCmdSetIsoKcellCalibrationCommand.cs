@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// points come from the calibration.
 		/// </summary>
 		public DSCCmdSetIsoKcellCalibrationCommand(IMercuryCalibration response = null)
-			: base((uint)DeviceCommandIndex.DSCSetIsoKcellCalibration, InstrumentCommandType.SET, "DSCCmdSetIsoKcellCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetIsoKcellCalibrationCommand, InstrumentCommandType.SET, "DSCCmdSetIsoKcellCalibrationCommand")
 		{
 			Entries = new List<IsoKcellFirmwareEntry>();
 			if(response != null)

@@ -146,13 +146,13 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             // order the instrument reads them, so it must not change.
             using (LegacyTriFileFormatWriter tablesWriter = new LegacyTriFileFormatWriter(writer, true))
             {
-                DeltaTuVA.Write(tablesWriter);
-                DeltaTuVB.Write(tablesWriter);
-                DeltaTuVC.Write(tablesWriter);
-                DeltaT0uVR.Write(tablesWriter);
-                DeltaT0uVA.Write(tablesWriter);
-                DeltaT0uVB.Write(tablesWriter);
-                DeltaT0uVC.Write(tablesWriter);
+                DeltaTuVA.Write(tablesWriter, null);
+                DeltaTuVB.Write(tablesWriter, null);
+                DeltaTuVC.Write(tablesWriter, null);
+                DeltaT0uVR.Write(tablesWriter, null);
+                DeltaT0uVA.Write(tablesWriter, null);
+                DeltaT0uVB.Write(tablesWriter, null);
+                DeltaT0uVC.Write(tablesWriter, null);
             }
 
             // The point count is written as its own value, not taken from the table, so it should

@@ -140,7 +140,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                    
                     foreach (var item in T0TemperatureTable)
                     {
-                        item.Write(tablesWriter);
+                        item.Write(tablesWriter, null);
                     }
                 }
 
@@ -150,7 +150,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                    
                     foreach (var item in SampleATemperatureTable)
                     {
-                        item.Write(tablesWriter);
+                        item.Write(tablesWriter, null);
                     }
                 }
 
@@ -160,7 +160,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                    
                     foreach (var item in SampleBTemperatureTable)
                     {
-                        item.Write(tablesWriter);
+                        item.Write(tablesWriter, null);
                     }
                 }
 
@@ -170,7 +170,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                    
                     foreach (var item in SampleCTemperatureTable)
                     {
-                        item.Write(tablesWriter);
+                        item.Write(tablesWriter, null);
                     }
                 }
             }

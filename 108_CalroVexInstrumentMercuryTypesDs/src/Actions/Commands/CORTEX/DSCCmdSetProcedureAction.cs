@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         /// <param name="isMultiSample"></param>
         public DSCCmdSetProcedureAction(bool isMultiSample) :
-            base(isMultiSample ? DSCInstrumentCommands.CommandIdVal_16842772 : DSCInstrumentCommands.CommandIdVal_16842752, InstrumentCommandType.Action, "DSCCmdSetProcedureAction", DSCInstrumentItemSegmentFactory.Instance)
+            base(isMultiSample ? DSCCommsSubCommandId.DSCCmdSetMultiSampleProcedureAction : DSCCommsSubCommandId.DSCCmdSetProcedureAction, InstrumentCommandType.Action, "DSCCmdSetProcedureAction", DSCInstrumentItemSegmentFactory.Instance)
         {
             _isMultiSample = isMultiSample;
             // The setup section type must match _isMultiSample, since reading and writing cast to
@@ -44,7 +44,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         /// <param name="instrument"></param>
         public DSCCmdSetProcedureAction(IMercuryInstrument instrument, bool isMultiSample = false) :
-            base(instrument, isMultiSample ? DSCInstrumentCommands.CommandIdVal_16842772 : DSCInstrumentCommands.CommandIdVal_16842752, InstrumentCommandType.Action, "DSCCmdSetProcedureAction", DSCInstrumentItemSegmentFactory.Instance)
+            base(instrument, isMultiSample ? DSCCommsSubCommandId.DSCCmdSetMultiSampleProcedureAction : DSCCommsSubCommandId.DSCCmdSetProcedureAction, InstrumentCommandType.Action, "DSCCmdSetProcedureAction", DSCInstrumentItemSegmentFactory.Instance)
         {
             _isMultiSample = isMultiSample;
             SetupSection = (isMultiSample ? new DSCMultiSampleSetupSectionData() : new DSCSetupSectionData());

@@ -4,7 +4,6 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     using System.Collections.Generic;
     using System.IO;
     using CalroVex;
-    using CalroVex.CommonComponents.Diagnostics;
     using CalroVex.CommonComponents.General;
     using CalroVex.MercuryDeviceSupport;
     using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
-using CalroVex.InstrumentMercuryTypes.Hardware;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Mercury.InstrumentDsc;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
@@ -12,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 	public class DSCCmdSetTemperatureCalibrationCommand : MercuryCommand, IMercuryCalibrationCommand, ISupportTimeApplied
 	{
 		public DSCCmdSetTemperatureCalibrationCommand(IMercuryCalibration response = null)
-			: base((uint)DeviceCommandIndex.DSCSetTemperatureCalibration, InstrumentCommandType.SET, "DSCCmdSetTemperatureCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetTemperatureCalibrationCommand, InstrumentCommandType.SET, "DSCCmdSetTemperatureCalibrationCommand")
 		{
 			if(response != null)
 			{

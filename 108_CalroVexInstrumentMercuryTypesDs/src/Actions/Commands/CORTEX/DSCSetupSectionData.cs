@@ -293,7 +293,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             writer.WriteField(entityId, Fields.ReferencePanMass, this.ReferencePanMass);
             writer.WriteField(entityId, Fields.SamplePanNumberToLoad, this.SamplePanNumberToLoad);
             writer.WriteField(entityId, Fields.ReferencePanNumberToLoad, this.ReferencePanNumberToLoad);
-            writer.WriteEnumField(entityId, Fields.PanType, typeof(MercuryPanTypesEnum), typeof(MercuryPanType), (uint)this.MercuryPanType);
+            writer.WriteEnumField(entityId, Fields.PanType, typeof(MercuryPanTypesEnum), typeof(CalroVex.Common.LegacyTriFileFormat.MercuryPanType), (uint)this.MercuryPanType);
             writer.WriteEnumField(entityId, Fields.EnablePanType, typeof(DSCCmdSetProcedureAction.EnablePanMass), typeof(EnablePanMass), (uint)this.EnablePanType);
 
             // The discard flag exists only from format version 2 onward.

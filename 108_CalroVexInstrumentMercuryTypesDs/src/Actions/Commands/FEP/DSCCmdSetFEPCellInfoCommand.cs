@@ -39,7 +39,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 			writer.Write((Int32)CellType);
 			// Pads to 20 chars with NUL so the field is always 20 bytes; a serial longer than 20
 			// is not cut and writes extra bytes, and non-ASCII chars become '?'.
-			writer.Write(Encoding.ASCII.GetBytes(CellSerialNumber.PadRight(20, '\0')));
+			writer.Write(System.Text.Encoding.ASCII.GetBytes(CellSerialNumber.PadRight(20, '\0')));
 			writer.Write((Int32)ThermocoupleType);
 			writer.Write((Int32)HeaterTcType);
 		}

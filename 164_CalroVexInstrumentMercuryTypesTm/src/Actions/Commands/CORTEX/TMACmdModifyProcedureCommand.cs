@@ -1,8 +1,7 @@
 using CalroVex.CommonComponents.General;
-using CalroVex.InstrumentMercury.InstrumentSupport.CommandClasses;
 using CalroVex.MercuryDeviceSupport;
+using TmaCortexCommandSet = CalroVex.InstrumentMercuryTypesTma.TMACommsSubCommandId;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Events;
 
 namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
 {

@@ -1,5 +1,6 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
+using TmaCortexCommandSet = CalroVex.InstrumentMercuryTypesTma.TMACommsSubCommandId;
 
 namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
 {

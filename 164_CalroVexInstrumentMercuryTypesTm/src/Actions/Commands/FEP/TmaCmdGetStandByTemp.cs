@@ -1,6 +1,5 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Mercury.InstrumentMercury.Actions.Commands.Dma;
 
 namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
 {

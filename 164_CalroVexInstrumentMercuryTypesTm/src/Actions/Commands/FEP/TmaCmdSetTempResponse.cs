@@ -2,7 +2,6 @@ using System.IO;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Mercury.InstrumentMercury.Actions.Commands.Dma;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP

@@ -4,7 +4,6 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
     using System.IO;
     using CalroVex.CommonComponents.General;
     using CalroVex.MercuryDeviceSupport;
-    using CalroVex.MvvmApp.Model;
     using CalroVex.Thermal.Mercury.InstrumentSupport;
 
     /// <summary>

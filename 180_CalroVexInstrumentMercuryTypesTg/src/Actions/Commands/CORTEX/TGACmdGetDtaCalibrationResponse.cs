@@ -122,7 +122,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         }
         public void WriteToBinary(BinaryWriter writer, int instrumentVersion)
         {
-            this.WriteToBinaryUsingIWriter(writer, instrumentVersion);
+            CalroVex.MercuryDeviceSupport.InstrumentItemBase.WriteToBinaryUsingIWriter(this, writer, instrumentVersion);
         }
 
         public override string ToString()

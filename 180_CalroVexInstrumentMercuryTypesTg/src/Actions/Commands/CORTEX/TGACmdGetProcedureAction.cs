@@ -9,7 +9,7 @@ using CalroVex.Thermal.Mercury.Tga.Model.InstrumentService.InstrumentMercuryType
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
 using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
-using IFastSerializable = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializable;
+using IFastSerializable = CalroVex.CommonComponents.General.FastSerialization.IFastSerializable;
 
 namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
 {
@@ -93,14 +93,16 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null,
             Immutable2.Keyword elementKeyword = null)
         {         
+            var entityId = writer.GetNextEntityId(entityIdToUse);
+
             // Both sections are written as child entities and linked to this entity before the
             // base writes the segments under the same EntityId.
             var setupSectionEntity = (SetupSection as TGASetupSectionData).Write(writer, context);
-            writer.WriteField(this.EntityId.Value, Fields.TGASetupSectionData, setupSectionEntity);
+            writer.WriteField(entityId, Fields.TGASetupSectionData, setupSectionEntity);
             var signalSectionEntity = SignalSection.Write(writer, context);
-            writer.WriteField(this.EntityId.Value, Fields.SignalSectionData, signalSectionEntity);
-            base.Write(writer, context, this.EntityId);
-            return this.EntityId;
+            writer.WriteField(entityId, Fields.SignalSectionData, signalSectionEntity);
+            base.Write(writer, context, entityId);
+            return entityId;
         }
 
         public override string ToString()

@@ -9,11 +9,8 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Mercury.Components;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.ThermalResources;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.CommonComponents;
 
 #endregion
 

@@ -112,7 +112,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
             writer.WriteField(entityId, Fields.ProcedureId, ProcedureID);
             writer.WriteField(entityId, Fields.SamplePanNumberToLoad, SamplePanNumberToLoad);
 
-            writer.WriteEnumField(entityId, Fields.PanType, typeof(MercuryPanTypesEnum), typeof(MercuryPanType), (uint)MercuryPanType);
+            writer.WriteEnumField(entityId, Fields.PanType, typeof(MercuryPanTypesEnum), typeof(CalroVex.Common.LegacyTriFileFormat.MercuryPanType), (uint)MercuryPanType);
 
             WriteBooleanAsUInt32(writer, entityId, SkipWeightStabilization, Fields.SkipWeightStabilization);
 

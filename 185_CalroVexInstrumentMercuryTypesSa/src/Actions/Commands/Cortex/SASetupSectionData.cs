@@ -165,7 +165,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex
                 SamplePanNumberToLoad, TargetFormatFlags.MDIS);
 
             writer.WriteEnumField(entityId, CalroVex.Common.LegacyTriFileFormat.Fields.PanType,
-                typeof(MercuryPanTypesEnum), typeof(MercuryPanType), (uint)MercuryPanType,
+                typeof(MercuryPanTypesEnum), typeof(CalroVex.Common.LegacyTriFileFormat.MercuryPanType), (uint)MercuryPanType,
                 TargetFormatFlags.MDIS);
 
             WriteBooleanAsUInt32(writer, entityId, SkipWeightStabilization, CalroVex.Common.LegacyTriFileFormat.Fields.SkipWeightStabilization);

@@ -1,6 +1,5 @@
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
-using CalroVex.CommonComponents.Libraries.Localization.Languages;
 
 namespace CalroVex.Common.Analysis.Models.LS1
 {

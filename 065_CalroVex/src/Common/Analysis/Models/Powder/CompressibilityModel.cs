@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Libraries.Localization.Languages;
 using CalroVex.CommonComponents.Analysis.Models;
 
 namespace CalroVex.Common.Analysis.Models.Powder

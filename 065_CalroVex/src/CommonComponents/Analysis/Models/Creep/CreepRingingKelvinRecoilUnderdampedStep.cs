@@ -2,7 +2,6 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.Variables.UI;
 
 #pragma warning disable 659
 

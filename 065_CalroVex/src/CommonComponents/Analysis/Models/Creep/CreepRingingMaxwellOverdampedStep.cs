@@ -1,7 +1,6 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.Variables.UI;
 
 #pragma warning disable 659
 

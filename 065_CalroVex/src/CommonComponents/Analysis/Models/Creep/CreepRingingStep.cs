@@ -2,9 +2,9 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.Variables.UI;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 #pragma warning disable 659
 
 namespace CalroVex.CommonComponents.Analysis.Models.Creep

@@ -6,7 +6,6 @@ using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Analysis.Properties;
 using System.Linq;
-using CalroVex.CommonComponents.Instrumentation;
 using LegacyTriFileFormat = CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;

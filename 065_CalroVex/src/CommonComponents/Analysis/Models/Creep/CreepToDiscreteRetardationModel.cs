@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Models.ModelSystem;
-using CalroVex.CommonComponents.Models.Parameters;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
-using CalroVex.CommonComponents.ResultsHandler.ResultsGraph;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Instrumentation;
 using CalroVex.CommonComponents.Analysis.Properties;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Creep

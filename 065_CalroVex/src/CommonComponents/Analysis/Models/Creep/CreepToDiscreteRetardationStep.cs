@@ -4,7 +4,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.Instrumentation;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Creep
 {

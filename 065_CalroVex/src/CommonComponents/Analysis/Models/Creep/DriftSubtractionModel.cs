@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Analysis.VariableNames;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -1,5 +1,4 @@
 using System;
-using Immutable;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GeneralUtils;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Flow
 {

@@ -1,5 +1,4 @@
 using System;
-using GeneralUtils;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Flow
 {

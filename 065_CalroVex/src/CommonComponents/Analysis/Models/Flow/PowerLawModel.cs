@@ -1,5 +1,4 @@
 using System;
-using GeneralUtils;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
-using CalroVex.Tools.TAFramework2.UIComponents.Templates;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 {

@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.AppBase;
-using CalroVex.CommonComponents.MathUtilities;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Kinetics

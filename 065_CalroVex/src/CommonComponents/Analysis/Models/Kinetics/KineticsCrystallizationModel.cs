@@ -6,10 +6,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.RichText;
 using TANotificationCenter;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
-using CalroVex.CommonComponents.Analysis.SignalData;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
-using CalroVex.CommonComponents.Analysis.Math;
-using CalroVex.CommonComponents.Analysis.Common;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 

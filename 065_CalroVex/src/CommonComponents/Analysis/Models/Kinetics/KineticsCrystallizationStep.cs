@@ -8,15 +8,9 @@ using CalroVex.CommonComponents.General;
 using TANotificationCenter;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.LegacyTRIFileFormat;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
-using CalroVex.CommonComponents.Analysis.SignalData;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
-using CalroVex.CommonComponents.Analysis.Math;
-using CalroVex.CommonComponents.Analysis.Common;
-using CalroVex.CommonComponents.Analysis.Graphs;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.Utils;
 using Rs = CalroVex.CommonComponents.Analysis.Properties.Resources;
 
 using MathNetMatrix = MathNet.Numerics.LinearAlgebra.Matrix<double>;

@@ -9,6 +9,7 @@ using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using static CalroVex.Utils.MainApp;
+using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 {

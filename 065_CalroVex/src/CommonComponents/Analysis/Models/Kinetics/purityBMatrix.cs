@@ -83,7 +83,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             this.Iterations++;
         }
 
-        public CalroVex.Common.PublicInterfaces.AnalysisStepTerminationReason TerminationReason
+        public CalroVex.CommonComponents.Analysis.AnalysisStepTerminationReason TerminationReason
         {
             set { }
         }

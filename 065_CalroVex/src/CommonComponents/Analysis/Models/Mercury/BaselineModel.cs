@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
-using GeneralUtils;
 using System.Drawing;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GeneralUtils;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using CalroVex.CommonComponents.Analysis.UserInterface;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 {

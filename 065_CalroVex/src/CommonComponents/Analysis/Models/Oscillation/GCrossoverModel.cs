@@ -1,7 +1,6 @@
 #region Using Directives
 
 
-using CalroVex.CommonComponents.Analysis.UserInterface;
 
 #endregion Using Directives
 

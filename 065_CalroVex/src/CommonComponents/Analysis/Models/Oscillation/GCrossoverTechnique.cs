@@ -1,6 +1,5 @@
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Common.FirmwareCommon;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 

@@ -1,7 +1,6 @@
 namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 {
     using System.Collections.Generic;
-    using CalroVex.CommonComponents.Analysis.UserInterface;
     using CalroVex.CommonComponents.Analysis.Properties;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.ResultsHandler;

@@ -5,8 +5,6 @@ using System.Diagnostics;
 using System.IO;
 
 using Immutable2;
-using CalroVex.CommonComponents.Analysis.Models.General;
-using CalroVex.CommonComponents.Analysis.UserInterface;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;

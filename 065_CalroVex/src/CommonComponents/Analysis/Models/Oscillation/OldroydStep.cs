@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.Analysis.UserInterface;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 {

@@ -6,7 +6,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using Microsoft.Win32;
-using CalroVex.CommonComponents.Analysis.UserInterface;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 

@@ -3,7 +3,6 @@ using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.Common.Analysis.Properties;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Analysis.Interfaces;
 using CalroVex.Common.LightListView;
 
 namespace CalroVex.CommonComponents.Analysis.Models.SA

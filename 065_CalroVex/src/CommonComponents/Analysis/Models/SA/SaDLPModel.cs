@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.Analysis.Interfaces;
 
 namespace CalroVex.CommonComponents.Analysis.Models.SA
 {

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.Common.LightListView;
-using CalroVex.CommonComponents.Analysis.Interfaces;
 
 namespace CalroVex.CommonComponents.Analysis.Models.SA
 {

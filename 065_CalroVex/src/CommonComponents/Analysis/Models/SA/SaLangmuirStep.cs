@@ -1,5 +1,4 @@
 using CalroVex.Common.Analysis;
-using CalroVex.CommonComponents.Analysis.Styles;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.Common.Analysis;
-using CalroVex.CommonComponents.Analysis.Styles;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.Analysis.Interfaces;
 using System.Linq;
 using CalroVex.Common.LightListView;
 using CalroVex.Common.Variables;

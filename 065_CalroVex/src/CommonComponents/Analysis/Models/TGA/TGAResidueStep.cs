@@ -5,8 +5,6 @@ using System.Diagnostics;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces;
-using CalroVex.CommonComponents.Analysis.Models.TGA.Properties;
-using CalroVex.CommonComponents.Variables.UI;
 using CalroVex.Common.GraphAxisConvert;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.Analysis.Models.TMA
 {

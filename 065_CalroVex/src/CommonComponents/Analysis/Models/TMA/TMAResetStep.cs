@@ -1,7 +1,5 @@
 using System;
 
-using CalroVex.Common.PublicInterfaces.Analysis;
-using CalroVex.CommonUI.Analysis.Steps.TMA;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.Settings;

@@ -1,12 +1,8 @@
 using System.Windows.Forms;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.ModelUserControls.PyrisObjects.Thermal2.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.CommonUI.Analysis.Steps.Thermal2.DSCAuto;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.BaseClasses.Toolbox.ResourceHandling;
-using CalroVex.Common.PublicInterfaces.Analysis;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 {

@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Analysis.Properties;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.ResultsHandler.ProcedureAnalysis;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.LegacyTriFileFormat;
 using System.IO;

@@ -2,10 +2,7 @@ using System.Xml.Serialization;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.SchemaVersion;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.Version;
-using CalroVex.CommonComponents.DataExportSchema;
 using CalroVex.Common.General.DataExport;
 using CalroVex.CommonComponents.Analysis.Models;
 

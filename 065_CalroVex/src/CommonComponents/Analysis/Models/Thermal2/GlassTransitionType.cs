@@ -1,11 +1,9 @@
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.BuiltIn;
 using System.Xml.Serialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.SchemaVersion;
 using CalroVex.CommonComponents.Analysis.Models;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Thermal2

@@ -1,9 +1,7 @@
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.General.BuiltIn;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.ASTMSmoothingClass;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.LegacyTriFileFormat;

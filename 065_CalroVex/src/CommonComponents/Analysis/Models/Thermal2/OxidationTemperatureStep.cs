@@ -1,12 +1,7 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.MatrixRoutines;
-using CalroVex.CommonComponents.RawData;
-using CalroVex.CommonComponents.UVProcessing;
-using CalroVex.CommonComponents.VariableKeys;
 using Flee.PublicTypes;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Common.PublicInterfaces.Model;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 {
@@ -65,12 +60,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                 // so the lowest crossing X wins.
                 for (int ix = lowHigh[0]; ix <= lowHigh[1]; ++ix)
                 {
-                    double deviationFromOnsetLine = this.matrix[ix, (int)D2.Y] - this.onsetStats.GetYAt(this.matrix[ix, (int)D2.X]);
+                    double deviationFromOnsetLine = this.matrix[ix, (int)Dimension.Y] - this.onsetStats.GetYAt(this.matrix[ix, (int)Dimension.X]);
                     // For a negative-going signal the deviation is flipped, so the threshold is
                     // always a positive distance away from the onset line.
                     if ((isNegative && -deviationFromOnsetLine > threshold) || (!isNegative && deviationFromOnsetLine > threshold))
                     {
-                        oit = this.matrix[ix, (int)D2.X];
+                        oit = this.matrix[ix, (int)Dimension.X];
                         break;
                     }
                 }
@@ -90,8 +85,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             bool havePoint = !double.IsNaN(this.OutputParameters[OxidationTemperatureStep.OxidationTemperatureIndexOutput].Value);
             AnalysisMatrix onset = mid.OutputData[3];
             // With no crossing found the marker falls back to output parameters 0 and 1.
-            onset[0, (int)D2.X] = havePoint ? this.OutputParameters[OxidationTemperatureStep.OxidationTemperatureIndexOutput].Value : this.OutputParameters[0].Value;
-            onset[0, (int)D2.Y] = havePoint ? this.GetInterpolatedValue(this.OutputParameters[OxidationTemperatureStep.OxidationTemperatureIndexOutput].Value, (int)D2.Y) : this.OutputParameters[1].Value;
+            onset[0, (int)Dimension.X] = havePoint ? this.OutputParameters[OxidationTemperatureStep.OxidationTemperatureIndexOutput].Value : this.OutputParameters[0].Value;
+            onset[0, (int)Dimension.Y] = havePoint ? this.GetInterpolatedValue(this.OutputParameters[OxidationTemperatureStep.OxidationTemperatureIndexOutput].Value, (int)Dimension.Y) : this.OutputParameters[1].Value;
 		}
 
         /// <summary>
@@ -123,7 +118,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     // We use the first 25% of the data; minimum is 10 samples
                     int count = System.Math.Max(10, (matrix.RowCount / 4));
                     count = System.Math.Min(count, matrix.RowCount);
-                    Statistics statistics = new Statistics(matrix, (int)D2.X, (int)D2.Y, count);
+                    Statistics statistics = new Statistics(matrix, (int)Dimension.X, (int)Dimension.Y, count);
                     if (statistics.Count > 2)
                     {
                         double regression = statistics.Regression;

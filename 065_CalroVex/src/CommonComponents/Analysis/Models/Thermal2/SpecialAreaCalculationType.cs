@@ -1,8 +1,6 @@
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.DataExportSchema;
 using CalroVex.Common.General.DataExport;
-using CalroVex.Common.Version;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using CalroVex.CommonComponents.Analysis.Models.TGA;
-using CalroVex.CommonComponents.Analysis.Models.Universal;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -10,7 +9,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using System.IO;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Instrument;
 
 namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 {

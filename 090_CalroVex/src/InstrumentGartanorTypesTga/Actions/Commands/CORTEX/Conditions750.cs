@@ -1,4 +1,5 @@
 using System;
+using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 {

@@ -5,6 +5,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
 using System.IO;
 using Immutable2;
+using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 { 
@@ -35,12 +36,12 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         {
             // Only a polynomial calibration response carries the point list this command needs, so
             // any other calibration type is rejected here.
-            if (response as GartanorCmdGetTemperatureCalibrationPolynomialResponse == null)
+            if (response as RuboCmdGetTemperatureCalibrationPolynomialResponse == null)
             {
                 throw new System.ArgumentException("WRONG CALIBRATION PASSED TO GartanorCmdSetTemperatureCalibrationPolynomial COMMAND!");
             }
              
-            var fileReader = response as GartanorCmdGetTemperatureCalibrationPolynomialResponse;
+            var fileReader = response as RuboCmdGetTemperatureCalibrationPolynomialResponse;
 
             // Each point is cloned so that later edits to this command do not change the response
             // it was built from.

@@ -9,6 +9,8 @@ using CalroVex.CommonComponents.General;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.InstrumentMercury;
+using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
+using GartanorCmdGetTemperatureCalibrationResponse = CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.RuboCmdGetTemperatureCalibrationResponse;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Common.ThermalResources;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

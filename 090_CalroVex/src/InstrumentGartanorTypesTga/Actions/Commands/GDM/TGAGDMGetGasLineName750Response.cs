@@ -29,7 +29,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
 				reader.ReadBytes(4);
 				byte[] bytes = reader.ReadBytes(50);
 				// Trailing NUL bytes are not trimmed here, unlike in the gas type reply.
-				string text = Encoding.Default.GetString(bytes);
+				string text = System.Text.Encoding.Default.GetString(bytes);
 				this.GasLineNames[i] = text;
 			}
 		}

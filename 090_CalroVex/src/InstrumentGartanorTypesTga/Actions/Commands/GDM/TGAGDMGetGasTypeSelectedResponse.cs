@@ -24,17 +24,17 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
 			// layout.
 			reader.ReadInt32();
 			byte[] bytes = reader.ReadBytes(50);
-			string text = Encoding.Default.GetString(bytes);
+			string text = System.Text.Encoding.Default.GetString(bytes);
 			// TrimEnd with a one-element array strips trailing '\0' padding from the fixed 50-byte
 			// field.
 			this.GasLine1 = text.TrimEnd(new char[1]);
 			reader.ReadInt32();
 			bytes = reader.ReadBytes(50);
-			text = Encoding.Default.GetString(bytes);
+			text = System.Text.Encoding.Default.GetString(bytes);
 			this.GasLine2 = text.TrimEnd(new char[1]);
 			reader.ReadInt32();
 			bytes = reader.ReadBytes(50);
-			text = Encoding.Default.GetString(bytes);
+			text = System.Text.Encoding.Default.GetString(bytes);
 			this.GasLine3 = text.TrimEnd(new char[1]);
 		}
 

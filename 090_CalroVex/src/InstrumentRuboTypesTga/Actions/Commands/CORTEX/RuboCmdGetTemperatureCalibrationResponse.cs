@@ -7,6 +7,7 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
     using Common.MercuryDeviceSupport;
     using MercuryDeviceSupport;
     using Thermal.Mercury.InstrumentSupport;
+    using RuboTGATemperatureOffsetTable = CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX.JalraRixTemperatureOffsetTable;
 
     /// <summary>
     /// Response class for RuboCmdGetTemperatureCalibration

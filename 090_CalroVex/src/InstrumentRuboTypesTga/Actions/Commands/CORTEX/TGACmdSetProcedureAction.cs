@@ -8,7 +8,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.InstrumentMercury;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.JalraRix.Model.InstrumentRuboTypesTga;
+using RuboTGAInstrumentItemSegmentFactory = CalroVex.Thermal.Mercury.JalraRix.Model.InstrumentGartanorTypesTga.JalraRixInstrumentItemSegmentFactory;
 using CalroVex.Common.LegacyTriFileFormat;
 using LegacyTriFileFormat = CalroVex.Common.LegacyTriFileFormat;
 

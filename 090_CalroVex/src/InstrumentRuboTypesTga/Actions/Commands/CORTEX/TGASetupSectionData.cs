@@ -495,7 +495,7 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
             writer.WriteField(entityId, LegacyFileFieldIds.ReferencePanMass, this.mReferencePanMass);
             writer.WriteField(entityId, LegacyFileFieldIds.SamplePanNumberToLoad, this.mSamplePanToLoad);
             writer.WriteField(entityId, LegacyFileFieldIds.ReferencePanNumberToLoad, this.mReferencePanToLoad);
-            writer.WriteEnumField(entityId, LegacyFileFieldIds.PanType, typeof(MercuryPanTypesEnum), typeof(MercuryPanType), this.mPanType);
+            writer.WriteEnumField(entityId, LegacyFileFieldIds.PanType, typeof(MercuryPanTypesEnum), typeof(CalroVex.Common.LegacyTriFileFormat.MercuryPanType), this.mPanType);
             WriteUInt32AsBoolean(writer, entityId, this.mEnablePanMass, LegacyFileFieldIds.EnablePanMass);
             WriteUInt32AsBoolean(writer, entityId, this.mDiscardPan, LegacyFileFieldIds.DiscardPanEndOfTest);
             writer.WriteField(entityId, LegacyFileFieldIds.TemperatureSingle, this.mTemperature1);

@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.MercuryGeometry;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.Thermal.Mercury.MercuryCommonContainer {

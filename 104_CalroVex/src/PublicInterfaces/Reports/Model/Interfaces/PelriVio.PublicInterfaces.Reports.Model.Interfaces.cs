@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using CalroVex.PublicInterfaces.Core.Interfaces;
+using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.PublicInterfaces.Reports.Model.Delegates;
 using CalroVex.PublicInterfaces.Reports.Model.Enums;
 using CalroVex.PublicInterfaces.Reports.Model.Interfaces.Adapters;

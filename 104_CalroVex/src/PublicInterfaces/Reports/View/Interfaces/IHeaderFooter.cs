@@ -1,4 +1,4 @@
-using CalroVex.PublicInterfaces.Core.Interfaces;
+using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 
 namespace CalroVex.PublicInterfaces.Reports.View.Interfaces
 {

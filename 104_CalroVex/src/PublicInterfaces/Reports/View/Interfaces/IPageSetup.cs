@@ -1,5 +1,5 @@
-using CalroVex.PublicInterfaces.Core.Enums;
-using CalroVex.PublicInterfaces.Core.Interfaces;
+using CalroVex.Common.PublicInterfaces.Core.Enums;
+using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.PublicInterfaces.Reports.View.Enums;
 
 namespace CalroVex.PublicInterfaces.Reports.View.Interfaces

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Common.MercuryDeviceSupport.Attributes;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Common.MercuryDeviceSupport.Attributes;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Common.MercuryDeviceSupport.Attributes;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 

@@ -9,12 +9,13 @@ using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.Analysis.Models.LS1;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Registry;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.Analysis.Models.LS1;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
+using AnalysisParameterType = CalroVex.CommonComponents.Analysis.AnalysisParameterType;
+using AnalysisStepState = CalroVex.CommonComponents.Analysis.AnalysisStepState;
 
 namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Immutable2;
-using CalroVex.Common.General.EAVDataFormat.Model;
 using CalroVex.Common.GeneralUI;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
@@ -10,6 +9,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
+using AnalysisStepState = CalroVex.CommonComponents.Analysis.AnalysisStepState;
 
 namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.Rheology {
 	public sealed class RheologyTgAutoStep: WizardStep, IRheologyTgAutoOptionsHandler {

@@ -1,5 +1,5 @@
 using System;
-using CalroVex.PublicInterfaces.Core.Interfaces;
+using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.PublicInterfaces.Reports.Model.Enums;
 
 namespace CalroVex.PublicInterfaces.Reports.Model.Interfaces.Adapters

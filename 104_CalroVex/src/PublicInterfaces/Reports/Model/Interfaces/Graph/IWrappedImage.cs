@@ -1,4 +1,4 @@
-using CalroVex.PublicInterfaces.Core.Interfaces;
+using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.PublicInterfaces.Reports.Model.Enums;
 
 namespace CalroVex.PublicInterfaces.Reports.Model.Interfaces.Graph

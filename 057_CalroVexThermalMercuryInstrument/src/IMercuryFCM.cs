@@ -1,0 +1,9 @@
+namespace CalroVex.Thermal.Mercury.InstrumentSupport
+{
+    /// <summary>
+    /// FCM - the thermal control module node.
+    /// </summary>
+    public interface IMercuryFCM : IMercuryNode
+    {
+    }
+}
