@@ -783,7 +783,7 @@ namespace CalroVex.XmlRpc
                     {
                         if (!PingInstrument(ipEndPoint.Address, 100))
                         {
-                            throw new TAXmlRpcException(10060, "A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond 10.52.57.109:8080", null);
+                            throw new TAXmlRpcException(10060, "A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond " + ipEndPoint, null);
                         }
                         sock.Connect(ipEndPoint);
                         if (sock.Connected)

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
-using CalroVex.Common.Exceptions;
 
 namespace CalroVex.XmlRpc
 {

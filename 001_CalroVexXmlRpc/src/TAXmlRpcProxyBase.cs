@@ -21,10 +21,9 @@ using System.Xml.Serialization;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.QuataZa;
+using CalroVex.Common.TAXmlRpcLib;
 using CalroVex.Utils;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.BaseInterface.Interface.Common.Cmd;
 using CalroVex.XmlRpc.Properties;
 
 namespace CalroVex.XmlRpc
@@ -640,7 +639,7 @@ namespace CalroVex.XmlRpc
             if (ipAddress.AddressFamily != AddressFamily.InterNetwork)
                 throw new ArgumentException("IP address is not IPv4.", nameof(ipAddress));
 
-            string reversedIP = string.Join(".", ipAddress.GetAddressBytes().Reverse().Select(b => b.ToString())) + ".in-addr.arpa";
+            string reversedIP = string.Join(".", Enumerable.Reverse(ipAddress.GetAddressBytes()).Select(b => b.ToString())) + ".in-addr.arpa";
             return DnsGetPtrRecord(reversedIP);
         }
 
@@ -753,7 +752,7 @@ namespace CalroVex.XmlRpc
                 {
                     using (var dlg = DialogWrapper.CreateFromForm(Form))
                     {
-                        result = dlg.ShowDialog(() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_QuataZa_ModalDialogDefaultResultProvider>().XmlRpc_TAXmlRpcProxyBase_GetDialogResult());
+                        result = dlg.ShowDialog(() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_TAXmlRpcLib_ModalDialogDefaultResultProvider>().XmlRpc_TAXmlRpcProxyBase_GetDialogResult());
                     }
                     if (result == DialogResult.OK)
                         url = new Uri(Form.CmbURL.Text);

@@ -10,8 +10,6 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Remoting.Messaging;
 using System.Net.Sockets;
-using CalroVex.Common.MethodServer.Serialize;
-using CalroVex.Common.MethodServer;
 using CalroVex.XmlRpc.Properties;
 
 #endregion

@@ -1,8 +1,6 @@
 using CalroVex.Common.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.CommandAndResponse;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General;
-using CalroVex.Common.ScalarHandler;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Mercury.General;
 

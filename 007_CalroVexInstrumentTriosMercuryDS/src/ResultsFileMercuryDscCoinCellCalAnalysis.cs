@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.CommandAndResponse;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentCommandAndResponse.Calibration;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.Mercury.General;
-using CalroVex.SignalConverter;
-using Single=CalroVex.Common.PublicInterfaces.CommonComponents.General.Single;
 
 namespace CalroVex.InstrumentTriosMercuryDSCCoinCell
 {

@@ -1,25 +1,15 @@
-using _3PointsEnthalpyArrayWrapper=System.Collections.Generic.
-  List<CalroVex.Common.ResultsHandler.Enthalpy.AnalysisImplementations.Enthalpy3Points<System.Guid>.EndptsChangeEventArgs>;
 
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
-using CalroVex.CommonComponents.Variables.Unit;
-using CalroVex.Common.ResultsHandler.Enthalpy;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Variables.Graph.VariableCollectionDefaults;
 using CalroVex.CommonComponents.General;
 using System.IO;
-using CalroVex.Common.ResultsHandler.Enthalpy.AnalysisImplementations;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.InstrumentTriosMercuryDSC;
-using CalroVex.CommonComponents.CommandAndResponse;
-using CalroVex.Common.ScalarHandler;
-using CalroVex.SupportLibraries.TAutils;
 using CalroVex.ThermalCommon;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.SupportLibraries.ResultsHandler;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 

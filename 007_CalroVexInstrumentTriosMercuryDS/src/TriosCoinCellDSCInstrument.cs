@@ -22,6 +22,7 @@ using CalroVex.Utils;
 
 
 using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.InstrumentTriosMercuryDSCCoinCell
 {

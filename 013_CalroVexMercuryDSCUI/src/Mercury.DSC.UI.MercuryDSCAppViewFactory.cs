@@ -3,7 +3,6 @@ using CalroVex.Utils;
 using CalroVex.Mercury.General;
 using CalroVex.Mercury.GeneralUI;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Utils;
 using CalroVex.ThermalCommonUI;
 
 namespace CalroVex.Mercury.DSCUI

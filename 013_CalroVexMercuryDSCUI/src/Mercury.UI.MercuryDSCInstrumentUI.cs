@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonData;
 using CalroVex.Utils;
 using CalroVex.Mercury.DSCUI.Options;
 using CalroVex.Mercury.GeneralUI;

@@ -1059,7 +1059,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             {
                 if (DialogNodeBar != null && DialogNodeBar.ActionButtonPanel != null && DialogNodeBar.ActionButtonPanel.Children != null &&
                     DialogNodeBar.ActionButtonPanel.Children.Count > index && (DialogNodeBar.ActionButtonPanel.Children[index] is Button))
-                    ((DialogNodeBar.ActionButtonPanel.Children[index] as Button).Click -= buttonEventArray[index]);
+                    (DialogNodeBar.ActionButtonPanel.Children[index] as Button).Click -= buttonEventArray[index];
             }
         }
 

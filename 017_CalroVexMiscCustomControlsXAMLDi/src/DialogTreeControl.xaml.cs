@@ -12,7 +12,6 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl {
     using System.Windows.Markup;
     using System.Windows.Media;
     using Helpers;
-    using CalroVex.CommonComponents.ResultsHandler.ContributingSoftware;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.Misc.CustomControls.XAMLDialogTreeControl.Properties;
     using CalroVex.Utils;

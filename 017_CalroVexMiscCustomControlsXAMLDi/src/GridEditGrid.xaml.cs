@@ -8,11 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Automation.Peers;
 using System.ComponentModel;
-using CalroVex.ULib.GridEdit;
-using CalroVex.DialogUtilities;
 using CalroVex.Utils;
-using CalroVex.ULib;
-using CalroVex.Misc.AppManifest;
 using System.Text;
 using System.Globalization;
 

@@ -5,8 +5,6 @@ using System.Windows;
 using CalroVex.VelroLio.Controls;
 using System.Windows.Input;
 using System.Windows.Controls;
-using CalroVex.ResultsHandler.Worksheet;
-using CalroVex.TAUtils.Wizard;
 
 namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
 {

@@ -165,7 +165,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                 CDialogNode OwningNode = CDialogTreeControl.ControlFromObject(this, typeof(CDialogNode)) as CDialogNode;
 
                 // Find expand state
-                ExpandStates OwningNodeExpandState = OwningNode != null ? (ExpandStates)OwningNode.DialogNodeBar.ExpandState : ExpandStates.Collapsed;
+                ExpandStates OwningNodeExpandState = OwningNode != null ? (ExpandStates)OwningNode.DialogNodeBar.ExpandState : ExpandStates.Contracted;
 
                 // If the node is not expanded and the label state is not text, collapse to disabled text
                 if (!this.IsEnabled || (OwningNode != null && OwningNodeExpandState != ExpandStates.Expanded))

@@ -7,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using TAXmlRpcLib;
+using CalroVex.XmlRpc;
 
 namespace ZalsaNex
 {

@@ -151,6 +151,8 @@ namespace ZalsaNex
         /// </summary>
         [Description("End of Thermal")]
         EndOfThermal = 1044,
+        [Description("Data server file")]
+        DataServerFile = 1045,
 
     }
 }

@@ -12,6 +12,7 @@ using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
+using AxisLinePosition = CalroVex.CommonComponents.Graph.Axis.AxisLinePosition;
 
 namespace CalroVex.CommonComponents.Graph
 {

@@ -64,7 +64,7 @@ namespace CalroVex.CommonComponents.Graph
         /// <summary>
         /// Type id of this class/object
         /// </summary>
-        public short ObjectTypeId => (short)FastSerializationObjectType.GraphBaseObjectCollection;
+        public short ObjectTypeId => (short)GraphObjectTypeId.BaseObjectCollection;
 
         /// <summary>
         /// Returns true if the data was successfully read from the reader
@@ -113,22 +113,22 @@ namespace CalroVex.CommonComponents.Graph
             IGraphBaseObject graphBaseObject = null;
             switch (objectId)
             {
-                case (short)FastSerializationObjectType.LegendDefinition:
+                case (short)GraphObjectTypeId.Legend:
                     graphBaseObject = new CalroVex.CommonComponents.Graph.Legend.LegendDefinition(MainGraph);
                     break;
-                case (short)FastSerializationObjectType.Header:
+                case (short)GraphObjectTypeId.Header:
                     graphBaseObject = new CalroVex.CommonComponents.Graph.Text.Header(MainGraph);
                     break;
-                case (short)FastSerializationObjectType.Footer:
+                case (short)GraphObjectTypeId.Footer:
                     graphBaseObject = new CalroVex.CommonComponents.Graph.Text.Footer(MainGraph);
                     break;
-                case (short)FastSerializationObjectType.Title:
+                case (short)GraphObjectTypeId.Title:
                     graphBaseObject = new CalroVex.CommonComponents.Graph.Text.Title(MainGraph);
                     break;
-                case (short)FastSerializationObjectType.Annotation:
+                case (short)GraphObjectTypeId.Annotation:
                     graphBaseObject = new CalroVex.CommonComponents.Graph.Text.Annotation(MainGraph);
                     break;
-                case (short)FastSerializationObjectType.InsetGraph:
+                case (short)GraphObjectTypeId.InsetGraph:
                     // An inset graph needs the parent control; without one the record is skipped,
                     // not loaded.
                     if (MainGraph.ParentControl != null)
@@ -136,10 +136,10 @@ namespace CalroVex.CommonComponents.Graph
                         graphBaseObject = new InsetGraph(MainGraph.ParentControl); 
                     }
                     break;
-                case (short)FastSerializationObjectType.DrawingObject:
+                case (short)GraphObjectTypeId.DrawingObject:
                     graphBaseObject = new DrawingObject();
                     break;
-                case (short)FastSerializationObjectType.ShadingObject:
+                case (short)GraphObjectTypeId.ShadingObject:
                     graphBaseObject = new ShadingObject(MainGraph);
                     break;
             }

@@ -77,7 +77,8 @@ namespace CalroVex.CommonComponents.Graph
         Left,
         Center,
         Right,
-        FullWidth
+        FullWidth,
+        None
     }
 
     public enum XDirection
@@ -92,7 +93,8 @@ namespace CalroVex.CommonComponents.Graph
         Explicit,
         Top,
         Center,
-        Bottom   
+        Bottom,
+        None
     }
     
     public enum YDirection
@@ -329,6 +331,9 @@ namespace CalroVex.CommonComponents.Graph
     public enum LimitWithinFlags
     {
         No           = 0x00,
+        None         = No,
+        NoLimits     = No,
+        NotWithin    = No,
         LeftInside   = 0x01,
         RightInside  = 0x02,
         TopInside    = 0x04,

@@ -24,6 +24,7 @@ using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.GraphAxisConvert;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.RenmeDor;
+using GraphCurveContentType = CalroVex.CommonComponents.Graph.Curves.GraphCurveContentType;
 
 namespace CalroVex.CommonComponents.Graph
 {

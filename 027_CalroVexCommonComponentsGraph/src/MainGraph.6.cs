@@ -2,6 +2,7 @@ using Divelements.SandRibbon;
 using JetBrains.Annotations;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;

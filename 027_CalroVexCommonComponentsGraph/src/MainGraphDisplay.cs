@@ -3942,7 +3942,7 @@ namespace CalroVex.CommonComponents.Graph
         /// </summary>
         private static System.Windows.Forms.Cursor GetCursorNoSelection(SizingAction sizingAction)
         {
-            Cursor cursor = Cursors.Default;
+            System.Windows.Forms.Cursor cursor = Cursors.Default;
             switch (sizingAction)
             {
                 case SizingAction.Left:

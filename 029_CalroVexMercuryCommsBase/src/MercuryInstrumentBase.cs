@@ -12,9 +12,12 @@ using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentSupportComms;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryCommsBase.Properties;
+using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using Timer = System.Timers.Timer;
+using CommandDefinitions = CalroVex.MercuryDeviceSupport.CommandDefinitions;
+using StatusDefinitions = CalroVex.MercuryDeviceSupport.StatusDefinitions;
+using MercuryGetVersionResponse = CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercuryGetVersionResponse;
 
 #endregion
 
@@ -853,7 +856,7 @@ namespace CalroVex.MercuryCommsBase
                     _lastAsyncException = null;
 
                     // Connect to the instrument
-                    if (_comms.ConnectToInstrument(_ipAddress, ref exception))
+                    if (_comms.ConnectToInstrument(_ipAddress, out exception))
                     {
                         // Send login request
                         _loginEvent.Reset();
@@ -862,7 +865,7 @@ namespace CalroVex.MercuryCommsBase
                         // as the client address in the login.
                         var address = hostEntry.AddressList[hostEntry.AddressList.Length - 1];
 
-                        if (_comms.SendLogin(address, connectAs, username, Environment.MachineName, ref exception))
+                        if (_comms.SendLogin(address, connectAs, username, Environment.MachineName, out exception))
                         {
                             // Wait for login response from instrument
                             if (_loginEvent.WaitOne(LoginResponseTimeout))

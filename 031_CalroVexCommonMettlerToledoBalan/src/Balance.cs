@@ -12,6 +12,7 @@ using CalroVex.Common.General;
 using System.Collections.Generic;
 using EnumerableExtensions;
 using System.Globalization;
+using NullType = Immutable2.Specification.NullType;
 
 namespace CalroVex.Common.MettlerToledoBalance
 {
@@ -45,6 +46,16 @@ namespace CalroVex.Common.MettlerToledoBalance
         /// The shutdown completion trigger that becomes Set when the <see cref="m_shutdownTrigger"/> is Set and all of the communications were successfully shutdown.
         /// </summary>
         private readonly TaskCompletionSource<NullType> m_shutdownCompleted;
+
+        internal Balance(
+            IChannel<(IImmutableDictionary Command, TaskCompletionSource<IImmutableDictionary> ResultTcs)> commandChannel,
+            TaskCompletionSource<NullType> shutdownTrigger,
+            TaskCompletionSource<NullType> shutdownCompleted)
+        {
+            m_commandChannel = commandChannel;
+            m_shutdownTrigger = shutdownTrigger;
+            m_shutdownCompleted = shutdownCompleted;
+        }
 
         /// <summary>
         /// Disposes the given instance.
@@ -91,7 +102,7 @@ namespace CalroVex.Common.MettlerToledoBalance
             }
             // A closed channel means the state machine has begun shutting down, so the command is
             // never run.
-            if (result == ChannelOperationResult.Closed)
+            if (result == ChannelOperationResult.ChannelClosed)
             {
                 return WellKnownResponses.CommunicationShutdown;
             }
@@ -277,7 +288,7 @@ namespace CalroVex.Common.MettlerToledoBalance
         {
             // Each pending caller gets the same response instance, and TrySetResult leaves any
             // caller already completed by cancellation untouched.
-            while (commandChannel.TryRead() is var (readResult, (_, resultTcs)) && readResult == ChannelOperationResult.Success)
+            while (commandChannel.TryRead() is var (readResult, (_, resultTcs)) && readResult == ChannelOperationResult.Succeeded)
             {
                 resultTcs.TrySetResult(responseToProvide);
             }
@@ -308,7 +319,7 @@ namespace CalroVex.Common.MettlerToledoBalance
                 }
                 // A non-success read on a still-open channel is retried. Closing the channel on
                 // shutdown also cancels the token, and that is what ends this loop.
-                if (readCommandResult is not (ChannelOperationResult.Success, var command))
+                if (readCommandResult is not (ChannelOperationResult.Succeeded, var command))
                 {
                     continue;
                 }

@@ -11,6 +11,7 @@ using CalroVex.Common.General;
 using Channels;
 using Immutable2;
 using Microsoft.Win32.SafeHandles;
+using NullType = Immutable2.Specification.NullType;
 
 namespace CalroVex.Common.MettlerToledoBalance
 {
@@ -145,6 +146,44 @@ namespace CalroVex.Common.MettlerToledoBalance
                                 BalanceDescriptorFields.InstanceName.CreateEntry(ComPortDescriptorFields.FriendlyName.Get(cpd)),
                                 ComPortDescriptorFields.PortName.CreateEntryFrom(cpd),
                                 ComPortDescriptorFields.Path.CreateEntryFrom(cpd)))));
+        }
+
+        /// <summary>
+        /// Starts the balance's state machine on the port (or stream opener) the descriptor names
+        /// and returns the balance that queues commands to it.
+        /// </summary>
+        public IBalance CreateBalanceInstance(IImmutableDictionary instanceDescriptor)
+        {
+            Func<IImmutableDictionary, Stream> createBalanceStream;
+            if (!InstanceDescriptorFields.CreateBalanceStream.TryGet(instanceDescriptor, out createBalanceStream))
+            {
+                var fileStreamBufferSize = m_fileStreamBufferSize;
+                createBalanceStream = descriptor => CreateBalanceStreamFromComPort(descriptor, fileStreamBufferSize);
+            }
+
+            var commandChannel = Channel.CreateBuffered<(IImmutableDictionary Command, TaskCompletionSource<IImmutableDictionary> ResultTcs)>(
+                m_commandChannelBufferSize, BufferFullBehavior.Block);
+            var shutdownTrigger = new TaskCompletionSource<NullType>();
+            var shutdownCompleted = new TaskCompletionSource<NullType>();
+            var additionalCommandInputs = ImmutableDictionary.Create(
+                InternalCommandFields.DelayBetweenRepeatCommandsInMs.CreateEntry(m_delayBetweenRepeatedCommandsInMs),
+                InternalCommandFields.DelayBetweenPromptsInMs.CreateEntry(m_delayBetweenPromptsInMs),
+                InternalCommandFields.MassUnitToUse.CreateEntry(UnitAbbreviations.UnitStringByUnitNumber.Get<string>(m_massUnitToUse.Value)));
+
+            Balance.ExecuteStateMachineAsync(
+                () => createBalanceStream(instanceDescriptor),
+                m_logError,
+                commandChannel,
+                GetChannelFromFieldOrDroppingDefault(BalanceDescriptorFields.StatusChannel, instanceDescriptor),
+                shutdownTrigger,
+                shutdownCompleted,
+                m_connectionRetryDelayInMs,
+                additionalCommandInputs,
+                m_massUnitToUse,
+                GetChannelFromFieldOrDroppingDefault(InstanceDescriptorFields.RawInputMessageChannel, instanceDescriptor),
+                GetChannelFromFieldOrDroppingDefault(InstanceDescriptorFields.RawOutputMessageChannel, instanceDescriptor));
+
+            return new Balance(commandChannel, shutdownTrigger, shutdownCompleted);
         }
     }
 }

@@ -19,44 +19,6 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 namespace CalroVex.MercuryDSCCalibrationService
 {
     /// <summary>
-    /// Exposes the per-type test templates, selection flags and mode flags that the calibration
-    /// view binds to.
-    /// </summary>
-    interface IDscCalibrationService
-    {
-        List<ITest> TzeroTests { get; set; }
-        List<ITest> TempCalTests { get; set; }
-        List<ITest> TempVerifyTests { get; set; }
-        List<ITest> CellConstantVerifyTests { get; set; }
-        List<ITest> CellConstantCalTests { get; set; }
-        IDscTest DirectCpTest { get; set; }
-        IDscTest MfgStabilizationTest { get; set; }
-        IDscTest RevCpTest { get; set; }
-        IDscTest CellConditioningTest { get; set; }
-        IDscTest MfgBaselineTest { get; set; }
-        IDscTest BaselineTest { get; set; }
-        bool TempCalCalibrationMode { get; set; }       
-        bool TempCalVerifyAfterCal { get; set; }
-        bool CellConstantCalCalibrationMode { get; set; }
-        bool CellConstCalVerifyAfterCal { get; set; }
-        bool CellConstVerifyCalIfFail { get; set; }
-        bool TempVerifyCalIfFail { get; set; }
-        bool InT4PMode { get; set; }
-        bool CellConditioningChecked { get; set; }
-        bool BaselineCycleChecked { get; set; }
-        bool TzeroChecked { get; set; }
-        bool TzeroVerifyChecked { get; set; }
-        bool T1Checked { get; set; }
-        bool TempCalChecked { get; set; }
-        bool CellConstChecked { get; set; }
-        bool DirectCpChecked { get; set; }
-        bool MfgStabilizationChecked { get; set; }
-        bool RevCpChecked { get; set; }
-        bool UseMfgBaselineTest { get; set; }
-        bool IsCoinCell { get; }
-    }
-
-    /// <summary>
     /// Builds the calibration run list from the selected types, checks for missing masses and high
     /// temperatures, and saves or restores the last sequence on the instrument.
     /// </summary>
@@ -305,7 +267,7 @@ namespace CalroVex.MercuryDSCCalibrationService
 
             if (CellConditioningChecked)
             {
-                EnsureTestSignalsAndType(CellConditioningTest, MercuryProcedureType.CellConditioning); // this is a sanity/back-up if we are corrupted
+                EnsureTestSignalsAndType(CellConditioningTest, MercuryProcedureType.StandardCellConditioning); // this is a sanity/back-up if we are corrupted
                 Tests.Add(CellConditioningTest.Clone() as IDscTest);
             }
 
@@ -321,7 +283,7 @@ namespace CalroVex.MercuryDSCCalibrationService
                 // The stabilization run is forced to have no pans and no masses before it is
                 // cloned, whatever the template held.
                 MfgStabilizationTest.ReferencePanNumber = 0;
-                MfgStabilizationTest.ReferencePan.PanType = MercuryPanTypesEnum.NoPan;
+                MfgStabilizationTest.ReferencePan.PanType = MercuryPanTypesEnum.None;
                 MfgStabilizationTest.SamplePanNumber = 0;
                 MfgStabilizationTest.SamplePan.PanMass.DoubleValue = 0;
                 MfgStabilizationTest.SamplePan.SampleMass.DoubleValue = 0;
@@ -334,17 +296,17 @@ namespace CalroVex.MercuryDSCCalibrationService
                 // Slot 1 is the editable T-Zero template and slot 0 is the copy that actually
                 // runs. This block assumes TzeroTests has at least two entries, which
                 // LoadLastUsedTests guarantees after a load.
-                EnsureTestSignalsAndType(TzeroTests[1], MercuryProcedureType.TZero); // this is a sanity/back-up if we are corrupted
+                EnsureTestSignalsAndType(TzeroTests[1], MercuryProcedureType.CalibrationTzero); // this is a sanity/back-up if we are corrupted
                 var tzeroTest = TzeroTests[1].Clone() as IDscTest;
                 // FromInstrument refills the copy from the instrument's T-Zero procedure. TestType
                 // and Procedure are then set back afterwards, so the template's segments win over
                 // whatever the instrument supplied.
-                tzeroTest.FromInstrument(Instrument.GetProcedureOfType(MercuryProcedureType.TZero), null);
-                tzeroTest.TestType = MercuryProcedureType.TZero;
+                tzeroTest.FromInstrument(Instrument.GetProcedureOfType(MercuryProcedureType.CalibrationTzero), null);
+                tzeroTest.TestType = MercuryProcedureType.CalibrationTzero;
                 tzeroTest.Procedure = TzeroTests[1].Procedure; // propogate this...
 
                 tzeroTest.ReferencePanNumber = 0;
-                tzeroTest.ReferencePan.PanType = MercuryPanTypesEnum.NoPan;
+                tzeroTest.ReferencePan.PanType = MercuryPanTypesEnum.None;
                 tzeroTest.ReferencePan.SampleMass.DoubleValue = 0;
                 tzeroTest.ReferencePan.PanMass.DoubleValue = 0;
                 tzeroTest.SamplePanNumber = 0;
@@ -357,12 +319,12 @@ namespace CalroVex.MercuryDSCCalibrationService
                 {
                     (tzeroTest as IDscMultiSampleSupport).SampleBPanNumber = 0;
                     (tzeroTest as IDscMultiSampleSupport).SampleBPan.PanNumber = 0;
-                    (tzeroTest as IDscMultiSampleSupport).SampleBPan.PanType = MercuryPanTypesEnum.NoPan;
+                    (tzeroTest as IDscMultiSampleSupport).SampleBPan.PanType = MercuryPanTypesEnum.None;
                     (tzeroTest as IDscMultiSampleSupport).SampleBPan.SampleMass.DoubleValue = 0;
                     (tzeroTest as IDscMultiSampleSupport).SampleBPan.PanMass.DoubleValue = 0;
                     (tzeroTest as IDscMultiSampleSupport).SampleCPanNumber = 0;
                     (tzeroTest as IDscMultiSampleSupport).SampleCPan.PanNumber = 0;
-                    (tzeroTest as IDscMultiSampleSupport).SampleCPan.PanType = MercuryPanTypesEnum.NoPan;
+                    (tzeroTest as IDscMultiSampleSupport).SampleCPan.PanType = MercuryPanTypesEnum.None;
                     (tzeroTest as IDscMultiSampleSupport).SampleCPan.SampleMass.DoubleValue = 0;
                     (tzeroTest as IDscMultiSampleSupport).SampleCPan.PanMass.DoubleValue = 0;
                 }
@@ -424,7 +386,7 @@ namespace CalroVex.MercuryDSCCalibrationService
                     MfgBaselineTest.ReferencePanNumber = 0;
                     MfgBaselineTest.ReferencePan.PanMass.DoubleValue = 0;
                     MfgBaselineTest.ReferencePan.SampleMass.DoubleValue = 0;
-                    MfgBaselineTest.ReferencePan.PanType = MercuryPanTypesEnum.NoPan;
+                    MfgBaselineTest.ReferencePan.PanType = MercuryPanTypesEnum.None;
                     MfgBaselineTest.SamplePanNumber = 0;
                     MfgBaselineTest.SamplePan.PanMass.DoubleValue = 0;
                     MfgBaselineTest.SamplePan.SampleMass.DoubleValue = 0;
@@ -442,7 +404,7 @@ namespace CalroVex.MercuryDSCCalibrationService
             {
                 if (T1CalibrationTest.Count == 2)
                 {
-                    EnsureTestSignalsAndType(T1CalibrationTest[0], MercuryProcedureType.T1Calibration); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(T1CalibrationTest[0], MercuryProcedureType.CalibrationT1); // this is a sanity/back-up if we are corrupted
 
                     // Slot 1 is rebuilt from slot 0 on every gather while the T1 list has exactly
                     // two entries. Any list of another length is sent as stored.
@@ -463,12 +425,12 @@ namespace CalroVex.MercuryDSCCalibrationService
             {
                 if (CellConstantCalTests != null)
                 {
-                    EnsureTestSignalsAndType(CellConstantCalTests.ToList(), MercuryProcedureType.CellConstantCal); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(CellConstantCalTests.ToList(), MercuryProcedureType.CalibrationCellConstant); // this is a sanity/back-up if we are corrupted
                 }
 
                 if (CellConstantVerifyTests != null)
                 {
-                    EnsureTestSignalsAndType(CellConstantVerifyTests.ToList(), MercuryProcedureType.CellConstantVerify); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(CellConstantVerifyTests.ToList(), MercuryProcedureType.StandardVerifyCellConstant); // this is a sanity/back-up if we are corrupted
                 }
 
                 // In calibration mode the cal tests run first and the verify tests follow. In
@@ -529,12 +491,12 @@ namespace CalroVex.MercuryDSCCalibrationService
             {
                 if (TempCalTests != null)
                 {
-                    EnsureTestSignalsAndType(TempCalTests, MercuryProcedureType.TemperatureCal); // this is a back-up if we are corrupted
+                    EnsureTestSignalsAndType(TempCalTests, MercuryProcedureType.CalibrationTemperature); // this is a back-up if we are corrupted
                 }
 
                 if (TempVerifyTests != null)
                 {
-                    EnsureTestSignalsAndType(TempVerifyTests, MercuryProcedureType.TemperatureVerify); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(TempVerifyTests, MercuryProcedureType.StandardVerifyTemperature); // this is a sanity/back-up if we are corrupted
                 }
 
                 // The temperature block uses the same ordering rules as the cell-constant block:
@@ -591,19 +553,19 @@ namespace CalroVex.MercuryDSCCalibrationService
             {
                 if (!(Instrument as IDSCInstrument).IsMultiSample || ((Instrument as IDSCInstrument).IsMultiSample && ApplicationService.UserLevel <= ApplicationUserLevel.TaSuperUser))
                 {
-                    EnsureTestSignalsAndType(DirectCpTest, MercuryProcedureType.DirectCpCalibration); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(DirectCpTest, MercuryProcedureType.CalibrationStdHeatCapacity); // this is a sanity/back-up if we are corrupted
                     Tests.Add(ApplyGUID(DirectCpTest.Clone() as IDscTest));
                 }
                 else
                 {
-                    EnsureTestSignalsAndType(DirectCpTest, MercuryProcedureType.DirectCpCalibration); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(DirectCpTest, MercuryProcedureType.CalibrationStdHeatCapacity); // this is a sanity/back-up if we are corrupted
                     Tests.Add(ApplyGUID(DirectCpTest.Clone() as IDscTest));
                 }
             }
 
             if (RevCpChecked && !IsCoinCell)
             {
-                EnsureTestSignalsAndType(RevCpTest, MercuryProcedureType.RevCpCalibration); // this is a sanity/back-up if we are corrupted
+                EnsureTestSignalsAndType(RevCpTest, MercuryProcedureType.CalibrationRevHeatCapacity); // this is a sanity/back-up if we are corrupted
                 Tests.Add(ApplyGUID(RevCpTest.Clone() as IDscTest));
             }
 
@@ -613,7 +575,7 @@ namespace CalroVex.MercuryDSCCalibrationService
             {
                 if (IsothermalCellConstantCalTests != null)
                 {
-                    EnsureTestSignalsAndType(IsothermalCellConstantCalTests, MercuryProcedureType.IsothermalCellConstant); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(IsothermalCellConstantCalTests, MercuryProcedureType.CalibrationIsothermalKCell); // this is a sanity/back-up if we are corrupted
                 }
 
                 if ((IsothermalCellConstantCalTests != null) && (IsothermalCellConstantCalTests.Count > 0))
@@ -623,7 +585,7 @@ namespace CalroVex.MercuryDSCCalibrationService
 
                 if (IsothermalCellConstantVerifyTests != null)
                 {
-                    EnsureTestSignalsAndType(IsothermalCellConstantVerifyTests, MercuryProcedureType.IsothermalCellConstant); // this is a sanity/back-up if we are corrupted
+                    EnsureTestSignalsAndType(IsothermalCellConstantVerifyTests, MercuryProcedureType.CalibrationIsothermalKCell); // this is a sanity/back-up if we are corrupted
                 }
 
                 if ((IsothermalCellConstantVerifyTests != null) && (IsothermalCellConstantVerifyTests.Count > 0))
@@ -1044,8 +1006,8 @@ namespace CalroVex.MercuryDSCCalibrationService
             test.Procedure.Signals = instrumentTest.Procedure.Signals;
 
             // T-Zero runs without a reference pan, so the pan type is forced back on every call.
-            if (test.TestType == MercuryProcedureType.TZero)
-                (test as IDscTest).ReferencePan.PanType = MercuryPanTypesEnum.NoPan;
+            if (test.TestType == MercuryProcedureType.CalibrationTzero)
+                (test as IDscTest).ReferencePan.PanType = MercuryPanTypesEnum.None;
 
             // The temporary test exists only to read the instrument's signals and is disposed once
             // they have been copied.
@@ -1491,7 +1453,7 @@ namespace CalroVex.MercuryDSCCalibrationService
         private void ReNameTempCalKCellSampleName(ITest test)
         {
             // Other test types pass through with their names unchanged.
-            if (test.TestType == MercuryProcedureType.CellConstantCal || test.TestType == MercuryProcedureType.TemperatureCal || test.TestType == MercuryProcedureType.CellConstantVerify || test.TestType == MercuryProcedureType.TemperatureVerify)
+            if (test.TestType == MercuryProcedureType.CalibrationCellConstant || test.TestType == MercuryProcedureType.CalibrationTemperature || test.TestType == MercuryProcedureType.StandardVerifyCellConstant || test.TestType == MercuryProcedureType.StandardVerifyTemperature)
             {
                 // Cal and verify tests always take their sample name from the standard,
                 // overwriting any name the user typed. On multi-sample instruments samples B and C

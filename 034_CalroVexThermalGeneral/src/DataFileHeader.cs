@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.Config;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.Instrument.BaseDevice;
 
 namespace CalroVex.ThermalGeneral
 {
@@ -321,6 +320,7 @@ namespace CalroVex.ThermalGeneral
         public Preferences Preferences;
         public GDM GDM;
         public CustomDataObjects CustomDataObjs;
+        public ControlPanel instControlPanel = null;
         private string selectedSequenceGuid;
         private string scheduledSequenceGuid;
 

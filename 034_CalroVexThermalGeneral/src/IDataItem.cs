@@ -11,6 +11,7 @@ namespace CalroVex.ThermalGeneral
     public class SBParameters : ExperimentBase
     {
 		public TABoolSet CellDeviceEnable;
+		public TABoolSet TransducerDeviceEnable;
 		public TABoolSet GDMDeviceEnable;
 		public TABoolSet HubDeviceEnable;
 		public TABoolSet LidDeviceEnable;
@@ -18,6 +19,8 @@ namespace CalroVex.ThermalGeneral
 		public TABoolSet AutoSamplerDeviceEnable;
 		public TABoolSet LNPDeviceEnable;
 		public TABoolSet LidOpen;
+		public TABoolSet FurnaceOpen;
+		public TABoolSet HeatExchangerEnable;
 		public TABoolSet Event1State;
 		public TABoolSet Event2State;
 		public TABoolSet AirCoolState;
@@ -55,6 +58,10 @@ namespace CalroVex.ThermalGeneral
 
 		public TAStringSet Gas1;
 		public TAStringSet Gas2;
+		public TAStringSet Gas3;
+		public TAStringSet Gas4;
+		public TAStringSet GasSelectChannel2;
+		public TAStringSet GasSelectChannel3;
 		public TAStringSet InstrumentMode;
 		public TAStringSet CurrentSequenceId;
 		public TAStringSet CurrentProcedureId;
@@ -65,6 +72,12 @@ namespace CalroVex.ThermalGeneral
 		public TAStringSet UserMode;
 		public TAStringSet SelectedCoolerType;
 		public TAStringSet InstrumentState;
+		public TAStringSet DiagnosticsStatus;
+		public TAStringSet ControlPanelStatus;
+		public TAStringSet BalanceStatus;
+		public TAStringSet TarePreWeighStatus;
+		public TAStringSet WeighingStatus;
+		public TAStringSet WeightCalStatus;
 
         public SBParameters()
         {
@@ -515,6 +528,7 @@ namespace CalroVex.ThermalGeneral
         public TADoubleSet LoadTemperatureMax;
         public TADoubleSet LoadTemperatureMin;
         public TABoolSet EnableLoadTemp;
+        public TABoolSet WaitForStability;
         public TAStringSet Layout;
 
         public PreTest()
@@ -782,6 +796,16 @@ namespace CalroVex.ThermalGeneral
 	public class CustomDataObjects : ExperimentBase
 	{
         public TADoubleSet Cell_USBSetting_StandbyTemp = new TADoubleSet();
+        public TADoubleSet Transducer_USBSetting_BalanceHse_Temperature = new TADoubleSet();
+        public TAListSet<string> Transducer_TGAThermoTypeList = new TAListSet<string>();
+        public TADoubleSet Transducer_USBSetting_RoomTempCal_HeaterCalTemp = new TADoubleSet();
+        public TADoubleSet Transducer_USBSetting_RoomTempCal_SampleCalTemp = new TADoubleSet();
+        public TAIntSet Transducer_USBSetting_ExhaustHtr_ExHtrEnable = new TAIntSet();
+        public TADoubleSet Transducer_USBSetting_ExhaustHtr_ExHtrPercent = new TADoubleSet();
+        public TAStringSet Transducer_USBSetting_BalanceSerialNumber = new TAStringSet();
+        public TAStringSet Transducer_USBSetting_FurnaceSerialNumber = new TAStringSet();
+        public TAStringSet Transducer_USBSetting_ThermocoupleSerialNumber = new TAStringSet();
+        public TAStringSet AutoSampler_SerialNumber = new TAStringSet();
         
         public CustomDataObjects()
         {
@@ -793,11 +817,16 @@ namespace CalroVex.ThermalGeneral
 		public TAStringSet		SerialNumber = new TAStringSet();
 		public TADoubleArraySet	Flow_HeliumCalibrationFlowChannel1_Table = new TADoubleArraySet();
 		public TADoubleArraySet Flow_HeliumCalibrationFlowChannel2_Table = new TADoubleArraySet();
+		public TADoubleArraySet Flow_HeliumCalibrationFlowChannel3_Table = new TADoubleArraySet();
 		public TADoubleArraySet Flow_NitrogenCalibrationFlowChannel1_Table = new TADoubleArraySet();
 		public TADoubleArraySet Flow_NitrogenCalibrationFlowChannel2_Table = new TADoubleArraySet();
+		public TADoubleArraySet Flow_NitrogenCalibrationFlowChannel3_Table = new TADoubleArraySet();
 		public TADoubleSet		USBSetting_Flow1Rate = new TADoubleSet();
 		public TADoubleSet		USBSetting_Flow2Rate = new TADoubleSet();
 		public TADoubleSet		USBSetting_Flow3Rate = new TADoubleSet();
+		public TAIntSet		USBSetting_BlendingLinePresent = new TAIntSet();
+		public TAIntSet		USBSetting_BlendFlow2Percent = new TAIntSet();
+		public TAIntSet		USBSetting_BlendFlow3Percent = new TAIntSet();
 		
 		public GDM()
 		{

@@ -21,6 +21,7 @@ namespace CalroVex.ThermalGeneral
         /// Delay Next Test
         /// </summary>
         public TADoubleSet DelayNext;
+        public TABoolSet EnableAirCool;
 
         /// <summary>
         /// Unload To Waste

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.Config;
 using CalroVex.XmlRpc.Properties;
 
 namespace CalroVex.ThermalGeneral
@@ -74,6 +73,14 @@ namespace CalroVex.ThermalGeneral
         public TAStringSet CellConstantCalGUID;
         public TAStringSet RevHeatCapacityCalGUID;
         public TAStringSet CellSerialNumber;
+        public TAStringSet BalanceSerialNumber;
+        public TAStringSet FurnaceSerialNumber;
+        public TAStringSet ThermocoupleSerialNumber;
+        public TAIntSet WeightCalPanNumber1;
+        public TAIntSet WeightCalPanNumber2;
+        public TADoubleSet WeightDifferential;
+        public TADoubleSet PanDiffRatio;
+        public TABoolSet WeightCalVerify;
         public TAStringSet InstrumentName;
         /// <summary>
         /// The short-named coefficients are carried as doubles with no local checks or defaults.

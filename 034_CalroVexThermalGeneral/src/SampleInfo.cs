@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.Config;
 using CalroVex.XmlRpc.Properties;
 
 namespace CalroVex.ThermalGeneral
@@ -25,6 +24,7 @@ namespace CalroVex.ThermalGeneral
         /// accessors below can read .value without a null check.
         /// </summary>
         public TADoubleSet SampleSize;
+        public TADoubleSet PreWeigh;
         public TADoubleSet ReferenceSize;
         public TADoubleSet SamplePanMass;
         public TAIntSet SamplePanNumber;

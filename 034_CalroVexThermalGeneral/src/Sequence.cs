@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.Config;
 using CalroVex.XmlRpc.Properties;
 
 namespace CalroVex.ThermalGeneral

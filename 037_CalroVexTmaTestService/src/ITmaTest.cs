@@ -1,9 +1,6 @@
-using CalroVex.Instrument;
+using System.Collections.Generic;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryInstrumentSupport;
-using CalroVex.TmaInstrument;
-using CalroVex.TmaTestService.Implementation;
 using CalroVex.Common.PublicInterfaces.RestApi;
 
 namespace CalroVex.TmaTestService
@@ -21,5 +18,11 @@ namespace CalroVex.TmaTestService
 		/// Sets the temperature calibration checkbox flags to match the test's procedure.
 		/// </summary>
 		void																ReconcileTemperatureCalCheckboxFlagsFromProcedure();
+
+		/// <summary>
+		/// Apply procedure segments from a rest api send
+		/// </summary>
+		/// <param name="segmentDefinitions"></param>
+		void																ApplyProcedureSegmentsFromApi(IList<Dictionary<string, object>> segmentDefinitions);
 	}
 }

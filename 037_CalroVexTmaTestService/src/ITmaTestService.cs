@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.TmaTestService.Implementation;
 
 namespace CalroVex.TmaTestService
 {

@@ -221,7 +221,7 @@ namespace CalroVex.TmaTestService
                 var instrument = TryCreateTmaInstrumentSegment(sd, type);
                 // TMA types take priority, so a TMA name that matches a thermal type is never
                 // handled by the thermal factory.
-                if (instrument == null && !RestApiThermalProcedureSegments.TryCreateElsaFenegment(sd, type, ref instrument))
+                if (instrument == null && !RestApiThermalProcedureSegments.TryCreateElsaFenegment(sd, type, out instrument))
                     continue;
                 // The thermal factory can report success yet leave the segment null, and this
                 // guard covers that case.

@@ -6,12 +6,9 @@ using System.Collections.Specialized;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentMercury.Data.Model;
 using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.InstrumentMercuryTma.Nodes;
 using CalroVex.VelroLio.SupportClasses.Validators;
-using CalroVex.Thermal.Mercury.InstrumentMercury.Model;
-using CalroVex.Thermal.Mercury.InstrumentMercury.Nodes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.Tma.Model.InstrumentService;
 using CalroVex.MercuryCommonTestService;

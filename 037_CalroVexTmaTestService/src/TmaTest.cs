@@ -19,22 +19,6 @@ using Properties = CalroVex.ThermalResources.Properties;
 namespace CalroVex.TmaTestService
 {
 
-    #region ITmaTest
-
-    /// <summary>
-    /// Public interface for the Model.
-    /// </summary>
-    public interface ITmaTest : ITest
-    {
-        /// <summary>
-        /// Apply procedure segments from a rest api send
-        /// </summary>
-        /// <param name="segmentDefinitions"></param>
-        void ApplyProcedureSegmentsFromApi(IList<Dictionary<string, object>> segmentDefinitions);
-    }
-
-    #endregion
-
     /// <summary>
     /// The class which implements the Model's data and all its properties.
     /// </summary>
@@ -88,7 +72,7 @@ namespace CalroVex.TmaTestService
         /// <param name="instrumentService"></param>
         /// <param name="applicationService"></param>
         /// <param name="status"></param>
-        public TmaTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.NEW) : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
+        public TmaTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Design) : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
         {
             // Guid regeneration stays off while the instrument procedure is loaded and validated.
             // Loading would otherwise give a freshly built test a new procedure id on every
@@ -272,7 +256,7 @@ namespace CalroVex.TmaTestService
                 // Because && binds tighter than ||, this reads as "(shape known and param1 <= 0)
                 // or param2 <= 0". So a zero param2 fails even when the shape is UNKNOWN. The same
                 // grouping is repeated in each segment block below.
-                if (((TmaProcedure) Procedure).UserSampleShape != SampleShapesEnum.UNKNOWN && ((TmaProcedure) Procedure).SampleSizeParam1.DoubleValue <= 0 ||
+                if (((TmaProcedure) Procedure).UserSampleShape != SampleShapesEnum.kTmaSampleShapeUnknown && ((TmaProcedure) Procedure).SampleSizeParam1.DoubleValue <= 0 ||
                     ((TmaProcedure) Procedure).SampleSizeParam2.DoubleValue <= 0)
                 {
                     IsValid = false;
@@ -297,7 +281,7 @@ namespace CalroVex.TmaTestService
 
                 // A strain-based calculation cannot be done without a known geometry, so UNKNOWN
                 // is rejected outright whenever this segment is present.
-                if (((TmaProcedure) Procedure).UserSampleShape == SampleShapesEnum.UNKNOWN)
+                if (((TmaProcedure) Procedure).UserSampleShape == SampleShapesEnum.kTmaSampleShapeUnknown)
                 {
                     IsValid = false;
                     IsValidInfo = Properties.Resources.SampleShapeCannotBeUnknown;
@@ -306,7 +290,7 @@ namespace CalroVex.TmaTestService
 
             if (Procedure.Segments.Any(x => x.Type == SegmentType.RAMP_STRAIN))
             {
-                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.UNKNOWN && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
+                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.kTmaSampleShapeUnknown && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
                     ((TmaProcedure)Procedure).SampleSizeParam2.DoubleValue <= 0)
                 {
                     IsValid = false;
@@ -327,7 +311,7 @@ namespace CalroVex.TmaTestService
                     }
                 }
 
-                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.UNKNOWN)
+                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.kTmaSampleShapeUnknown)
                 {
                     IsValid = false;
                     IsValidInfo = Properties.Resources.SampleShapeCannotBeUnknownRampStrain;
@@ -336,7 +320,7 @@ namespace CalroVex.TmaTestService
 
             if (Procedure.Segments.Any(x => x.Type == SegmentType.SET_STRAIN))
             {
-                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.UNKNOWN && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
+                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.kTmaSampleShapeUnknown && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
                     ((TmaProcedure)Procedure).SampleSizeParam2.DoubleValue <= 0)
                 {
                     IsValid = false;
@@ -358,7 +342,7 @@ namespace CalroVex.TmaTestService
                     }
                 }
 
-                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.UNKNOWN)
+                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.kTmaSampleShapeUnknown)
                 {
                     IsValid = false;
                     IsValidInfo = Properties.Resources.SampleShapeCannotBeUnknownSetStrain;
@@ -367,7 +351,7 @@ namespace CalroVex.TmaTestService
 
             if (Procedure.Segments.Any(x => x.Type == SegmentType.NANOINDENTATION))
             {
-                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.UNKNOWN && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
+                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.kTmaSampleShapeUnknown && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
                     ((TmaProcedure)Procedure).SampleSizeParam2.DoubleValue <= 0)
                 {
                     IsValid = false;
@@ -388,7 +372,7 @@ namespace CalroVex.TmaTestService
                     }
                 }
 
-                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.UNKNOWN)
+                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.kTmaSampleShapeUnknown)
                 {
                     IsValid = false;
                     IsValidInfo = Properties.Resources.SampleShapeCannotBeUnknownIsoStrain;
@@ -397,7 +381,7 @@ namespace CalroVex.TmaTestService
 
             if (Procedure.Segments.Any(x => x.Type == SegmentType.STRESS_RAMP))
             {
-                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.UNKNOWN && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
+                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.kTmaSampleShapeUnknown && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
                     ((TmaProcedure)Procedure).SampleSizeParam2.DoubleValue <= 0)
                 {
                     IsValid = false;
@@ -418,7 +402,7 @@ namespace CalroVex.TmaTestService
                     }
                 }
 
-                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.UNKNOWN)
+                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.kTmaSampleShapeUnknown)
                 {
                     IsValid = false;
                     IsValidInfo = Properties.Resources.SampleShapeCannotBeUnknownStressRamp;
@@ -454,7 +438,7 @@ namespace CalroVex.TmaTestService
             if (((TmaProcedure)Procedure).ProcedureParameterType == ProcedureParameterTypeEnum.STRESS ||
                 ((TmaProcedure)Procedure).ProcedureParameterType == ProcedureParameterTypeEnum.STRAIN)
             {
-                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.UNKNOWN && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
+                if (((TmaProcedure)Procedure).UserSampleShape != SampleShapesEnum.kTmaSampleShapeUnknown && ((TmaProcedure)Procedure).SampleSizeParam1.DoubleValue <= 0 ||
                     ((TmaProcedure)Procedure).SampleSizeParam2.DoubleValue <= 0)
                 {
                     IsValid = false;
@@ -475,7 +459,7 @@ namespace CalroVex.TmaTestService
                     }
                 }
 
-                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.UNKNOWN)
+                if (((TmaProcedure)Procedure).UserSampleShape == SampleShapesEnum.kTmaSampleShapeUnknown)
                 {
                     IsValid = false;
                     IsValidInfo = Properties.Resources.SampleShapeCannotBeUnknownStressStrainParameter;
@@ -597,7 +581,7 @@ namespace CalroVex.TmaTestService
 
         public override object Clone()
         {
-            var myClone = new TmaTest(TestService, _dispatcher, UnitsService, InstrumentService, ApplicationService, MercuryTestStatus.NEW);
+            var myClone = new TmaTest(TestService, _dispatcher, UnitsService, InstrumentService, ApplicationService, MercuryTestStatus.Design);
 
             myClone.CopyFrom(this);
 
@@ -716,7 +700,7 @@ namespace CalroVex.TmaTestService
         /// (Temperature Calibration = 12, Temperature KCell Calibration = 7).
         /// </summary>
         private bool SupportsTemperatureCalLimitBindings =>
-            TestType == MercuryProcedureType.TEMPERATURE_CAL ||
+            TestType == MercuryProcedureType.CalibrationTemperature ||
             TestType == MercuryProcedureType.TMA_TEMPERATURE_KCELL;
 
         /// <summary>
@@ -865,7 +849,7 @@ namespace CalroVex.TmaTestService
 
         protected override void SetStandardList(bool refreshTemplate = true)
         {
-            if (TestType == MercuryProcedureType.TEMPERATURE_CAL || TestType == MercuryProcedureType.TEMPERATURE_CAL_HC ||
+            if (TestType == MercuryProcedureType.CalibrationTemperature || TestType == MercuryProcedureType.TEMPERATURE_CAL_HC ||
                 TestType == MercuryProcedureType.TMA_TEMPERATURE_KCELL || TestType == MercuryProcedureType.TMA_TEMPERATURE_KCELL_HC)
             {
                 // A new list is built each time, so replacing entries below does not change the
@@ -921,7 +905,7 @@ namespace CalroVex.TmaTestService
                 // instruments keep a null standard here.
                 if (InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMA6000)
                 {
-                    if (TestType == MercuryProcedureType.TEMPERATURE_CAL || TestType == MercuryProcedureType.TMA_TEMPERATURE_KCELL)
+                    if (TestType == MercuryProcedureType.CalibrationTemperature || TestType == MercuryProcedureType.TMA_TEMPERATURE_KCELL)
                     {
                         _standard = StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.CURRENT_DFLT_TEMPERATURE);
                     }
@@ -1023,7 +1007,7 @@ namespace CalroVex.TmaTestService
             // and instrument, and the integer is the segment's initial value.
             switch (TestType)
             {
-                case MercuryProcedureType.TEMPERATURE_CAL:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.TMA_TEMPERATURE_KCELL:
                 case MercuryProcedureType.TMA_EXPANSION:
                 case MercuryProcedureType.TMA_PENETRATION:

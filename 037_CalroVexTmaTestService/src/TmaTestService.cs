@@ -528,7 +528,7 @@ namespace CalroVex.TmaTestService
         /// The new test receives this service and its dispatcher, so it uses the same thread
         /// affinity as the segment list.
         /// </summary>
-        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Pending)
+        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
             return new TmaTest(this, this.Dispatcher, this.UnitsService, this.InstrumentService, this.ApplicationService, status);
         }

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentARComms
         /// NoError.
         /// </summary>
         public static readonly ActualCommsError NoError
-                                 = new ActualCommsError((UInt16)ArCommsErrorCode.NoError,
+                                 = new ActualCommsError((UInt16)ArCommsErrorCode.None,
                                                         String.Empty, String.Empty);
         public static readonly ActualCommsError UserAbort
                                  = new ActualCommsError((UInt16)ArCommsErrorCode.UserAborted,
@@ -50,7 +50,7 @@ namespace CalroVex.InstrumentARComms
                                  [Localizable(false)] string lastCommand)
         {
             // Codes below NoError are rejected, so NoError is the lowest valid code.
-            CheckParameter.ForMinimum((int)code, (int)ArCommsErrorCode.NoError);
+            CheckParameter.ForMinimum((int)code, (int)ArCommsErrorCode.None);
 
             _errorCode   = (UInt16)code;
             // The text is a format string, so a "{0}" in it is filled with the last command;
@@ -68,7 +68,7 @@ namespace CalroVex.InstrumentARComms
         public ActualCommsError(UInt16 code, string text,
                                  [Localizable(false)] string lastCommand)
         {
-            CheckParameter.ForMinimum(code, (int)ArCommsErrorCode.NoError);
+            CheckParameter.ForMinimum(code, (int)ArCommsErrorCode.None);
 
             _errorCode   = code;
             _displayText = String.Format(text, lastCommand);
@@ -118,7 +118,7 @@ namespace CalroVex.InstrumentARComms
         
         public bool IsNoError
         {
-            get { return _errorCode == (UInt16)ArCommsErrorCode.NoError; }
+            get { return _errorCode == (UInt16)ArCommsErrorCode.None; }
         }
 
         public bool IsOverridden
@@ -133,7 +133,7 @@ namespace CalroVex.InstrumentARComms
 
         public bool IsOperatorAborted
         {
-            get { return _errorCode == (UInt16)ArCommsErrorCode.OperatorAbort; }
+            get { return _errorCode == (UInt16)ArCommsErrorCode.UserAborted; }
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace CalroVex.InstrumentARComms
             {
                 // Operator abort is not excluded here, so it counts as an actual comms error while
                 // user abort does not.
-                return (_errorCode != (UInt16)ArCommsErrorCode.NoError &&
+                return (_errorCode != (UInt16)ArCommsErrorCode.None &&
                         _errorCode != (UInt16)ArCommsErrorCode.UserAborted &&
                         _errorCode != (UInt16)ArCommsErrorCode.Overridden);
             }

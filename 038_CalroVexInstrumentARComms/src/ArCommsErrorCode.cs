@@ -264,5 +264,15 @@ namespace CalroVex.InstrumentARComms
         /// value; 31015 has no enum member.
         /// </summary>
         InstrumentFailedToRespondWhenConnecting = 31016,
+
+        /// <summary>
+        /// The comms timeout settings file could not be loaded
+        /// </summary>
+        FailedLoadTimeout = 31017,
+
+        /// <summary>
+        /// Debug trace of the comms settings
+        /// </summary>
+        DebugError = 31018,
     }
 }

@@ -124,7 +124,7 @@ namespace CalroVex.InstrumentARComms
         /// </summary>
         public static string FormatFirmwareVersion(int version)
         {
-            string value = DoubleFormatter.Format(version / 100.0, DoubleFormatter.DoubleFormat.F, 0, 2);
+            string value = DoubleFormatter.Format(version / 100.0, DoubleFormatter.DoubleFormat.Decimal, 0, 2);
             int decSep = value.IndexOf(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator,
                                        StringComparison.Ordinal);
             if (decSep >= 0)

@@ -208,7 +208,7 @@ namespace CalroVex.InstrumentARComms {
         /// <param name="commandSent">the command being waited for a reply or reply block when the timeout occurred</param>
         /// <returns>The comms error</returns>
         public static ActualCommsError MakeWaitTimeoutCommsError(string commandSent) {
-            var error = new ActualCommsError((ushort)ArCommsErrorCode.WaitTimedOut,
+            var error = new ActualCommsError((ushort)ArCommsErrorCode.WaitTimeout,
                 string.Format(CultureInfo.InvariantCulture, Resources.WaitTimeoutError, commandSent), commandSent);
             return error;
         }        
@@ -242,7 +242,7 @@ namespace CalroVex.InstrumentARComms {
                             Write("\x1b" + "\x1b");
                             var result = SendInitializeCommand(connectionType);
 
-                            if (result.ErrorCode == (ushort)ArCommsErrorCode.AccessRequested) {
+                            if (result.ErrorCode == (ushort)ArCommsErrorCode.AccessRequest) {
                                 Disconnect();
                                 PromptPassword();
 
@@ -265,7 +265,7 @@ namespace CalroVex.InstrumentARComms {
                     catch (SocketException error) {
                         Disconnect();
 
-                        if (error.ErrorCode == (int)WinSockErrors.ConnectionRefused) {
+                        if (error.ErrorCode == (int)SocketError.ConnectionRefused) {
                             SetLastError(
                                 ArCommsErrorCode.InstrumentFailedToRespondWhenConnecting,
                                 string.Format(
@@ -320,7 +320,7 @@ namespace CalroVex.InstrumentARComms {
 
                             MainAppNotify.NotifyNoDialog(
                                 NotificationLevel.Warning,
-                                (ushort)ArCommsErrorCode.SocketClosed,
+                                (ushort)ArCommsErrorCode.SocketDisconnected,
                                 Resources.ArComms_Disconnect_The_socket_had_been_disposed_before_trying_to_disconnect,
                                 odException);
                         }
@@ -488,7 +488,7 @@ namespace CalroVex.InstrumentARComms {
                     catch (IOException ioException) {
                         SocketException socketException = ioException.InnerException as SocketException;
 
-                        if (socketException != null && socketException.ErrorCode == (int)WinSockErrors.TimedOut) {
+                        if (socketException != null && socketException.ErrorCode == (int)SocketError.TimedOut) {
                             Trace.WriteLine("ArComms.Read TimedOut " + (DateTime.UtcNow - start).TotalMilliseconds);
                         }
 
@@ -498,7 +498,7 @@ namespace CalroVex.InstrumentARComms {
                         return false;
                     }                    
                     catch (SocketException error) {
-                        if (error.ErrorCode == (int)WinSockErrors.TimedOut) {
+                        if (error.ErrorCode == (int)SocketError.TimedOut) {
                             Trace.WriteLine("ArComms.Read TimedOut " + (DateTime.UtcNow - start).TotalMilliseconds);
                         }
 
@@ -568,7 +568,7 @@ namespace CalroVex.InstrumentARComms {
                         // timed out if wsa err is 10060
                         string logmessage;
 
-                        if (socketException != null && socketException.ErrorCode == (int)WinSockErrors.TimedOut) {
+                        if (socketException != null && socketException.ErrorCode == (int)SocketError.TimedOut) {
                             logmessage = "ARComms.ReadLine IO Exception TimedOut " + (DateTime.UtcNow - start).TotalMilliseconds
                                 + " timeoutTime " + timeoutTime + " thread " + Thread.CurrentThread.Name;
                             SetLastError(ArCommsErrorCode.ReplyTimeout,
@@ -586,7 +586,7 @@ namespace CalroVex.InstrumentARComms {
                         Trace.WriteLine(logmessage + " error " + ioException.Message);
                     }
                     catch (SocketException error) {
-                        if (error.ErrorCode == (int)WinSockErrors.TimedOut) {
+                        if (error.ErrorCode == (int)SocketError.TimedOut) {
                             SetLastError(ArCommsErrorCode.ReplyTimeout,
                                 string.Format(CultureInfo.InvariantCulture, Resources.ReplyTimeoutError, _lastCommandSent, error.Message));
 
@@ -660,7 +660,7 @@ namespace CalroVex.InstrumentARComms {
                         catch (IOException ioException) {
                             SocketException socketException = ioException.InnerException as SocketException;
 
-                            if (socketException != null && socketException.ErrorCode == (int)WinSockErrors.TimedOut) {
+                            if (socketException != null && socketException.ErrorCode == (int)SocketError.TimedOut) {
                                 Trace.WriteLine("ArComms.ReadBytes IO Exception TimedOut "
                                     + (DateTime.UtcNow - start).TotalMilliseconds + " thread " + Thread.CurrentThread.Name);
                                 SetLastError(ArCommsErrorCode.ReplyTimeout,
@@ -677,7 +677,7 @@ namespace CalroVex.InstrumentARComms {
                             }
                         }
                         catch (SocketException error) {
-                            if (error.ErrorCode == (int)WinSockErrors.TimedOut) {
+                            if (error.ErrorCode == (int)SocketError.TimedOut) {
                                 Trace.WriteLine("ArComms.ReadBytes Socket Exception TimedOut "
                                     + (DateTime.UtcNow - start).TotalMilliseconds + " thread " + Thread.CurrentThread.Name);
                                 SetLastError(
@@ -842,7 +842,7 @@ namespace CalroVex.InstrumentARComms {
                 }
                 else {
                     result = reason == WaitTerminationReason.UserAborted
-                        ? ArCommsErrorCode.UserAborted : ArCommsErrorCode.WaitTimedOut;
+                        ? ArCommsErrorCode.UserAborted : ArCommsErrorCode.WaitTimeout;
                 }
             }
             else {
@@ -1050,7 +1050,7 @@ namespace CalroVex.InstrumentARComms {
                 if (ReadLine(2000)) {
                     string accessReply = GetString();
                     if (!string.IsNullOrEmpty(accessReply)) {
-                        access = accessReply == "ACCEPTED" ? ArCommsErrorCode.None : ArCommsErrorCode.AccessRequested;
+                        access = accessReply == "ACCEPTED" ? ArCommsErrorCode.None : ArCommsErrorCode.AccessRequest;
                         proceed = true;
                     }
                     else {

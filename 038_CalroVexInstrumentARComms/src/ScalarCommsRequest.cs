@@ -327,7 +327,7 @@ namespace CalroVex.InstrumentARComms
 											last.SetValue(pen.GetInt());
 											break;
 										}
-										case ValueStorageType.Boolean:
+										case ValueStorageType.Bool:
 										{
 											last.SetValue(pen.GetBool());
 											break;
@@ -436,7 +436,7 @@ namespace CalroVex.InstrumentARComms
 						ret = this.StoreIntValueToArray(replies[i], this._scalarIds[i], i);
 						break;
 					}
-					case ValueStorageType.Boolean:
+					case ValueStorageType.Bool:
 					{
 						ret = this.StoreBoolValueToArray(replies[i], this._scalarIds[i]);
 						break;
@@ -483,7 +483,7 @@ namespace CalroVex.InstrumentARComms
 									node.SetValue((int)sstore.Value);
 									break;
 								}
-								case ValueStorageType.Boolean:
+								case ValueStorageType.Bool:
 								{
 									node.SetValue((bool)sstore.Value);
 									break;
@@ -543,7 +543,7 @@ namespace CalroVex.InstrumentARComms
 				{
 					ScalarId = scalarId,
 					Value = newVal,
-					StorageType = ValueStorageType.Boolean
+					StorageType = ValueStorageType.Bool
 				});
 			}
 			else

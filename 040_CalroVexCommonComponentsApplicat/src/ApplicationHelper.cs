@@ -3,7 +3,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.Persistance;
 
 namespace CalroVex.CommonComponents.ApplicationSupport
 {

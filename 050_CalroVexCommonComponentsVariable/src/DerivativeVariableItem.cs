@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.Variables.Data;
-using CalroVex.Common.PublicInterfaces.Statistics;
 
 namespace CalroVex.CommonComponents.Variables
 {

@@ -6,12 +6,8 @@ using System.Globalization;
 using System.Linq;
 using CalroVex.CommonComponents.Variables.Properties;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.PublicInterfaces.Variables;
 using CalroVex.Common.PublicInterfaces;
-using CalroVex.Common.PublicInterfaces.Curves;
 using CalroVex.CommonComponents.Variables.Data;
-using CalroVex.CommonComponents.Variables.Convertion;
-using CalroVex.Common.PublicInterfaces.Calibration;
 
 namespace CalroVex.CommonComponents.Variables
 {

@@ -6,6 +6,7 @@ using System.Globalization;
 using CalroVex.CommonComponents.General.FastSerialization;
 using LegacyFields = CalroVex.Common.LegacyTriFileFormat.Fields;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using LegacyTriFileFormat = CalroVex.Common.LegacyTriFileFormat;
@@ -30,7 +31,12 @@ namespace CalroVex.CommonComponents.Variables
 		{
 		}
 
-        private DoubleFormat _outputStyle = DoubleFormat.SignificantFigures;
+        /// <summary>
+        /// The output style used when no display settings apply.
+        /// </summary>
+        public const DoubleFormat DefaultOutputStyle = DoubleFormat.SignificantFigures;
+
+        private DoubleFormat _outputStyle = DefaultOutputStyle;
         private int _precision = 6;
 
         /// <summary>
@@ -76,9 +82,9 @@ namespace CalroVex.CommonComponents.Variables
 			// picks out the OutputStyle and Digits children.
 			_attributes = new VariablePreferences( navigator );
 
-			// Unknown stays in place when the node has no OutputStyle child. It is assigned
+			// None stays in place when the node has no OutputStyle child. It is assigned
 			// straight to the field, so the OutputStyle setter validation does not run here.
-			_outputStyle = DoubleFormat.Unknown;
+			_outputStyle = DoubleFormat.None;
 
 			if ( navigator.HasChildren )
 			{
@@ -229,9 +235,9 @@ namespace CalroVex.CommonComponents.Variables
                 }
 			}
 
-			// Index 0 is the empty name, which is taken to be Unknown. An empty OutputStyle
+			// Index 0 is the empty name, which is taken to be None. An empty OutputStyle
 			// element is therefore read back as Scientific.
-			if ( format == DoubleFormat.Unknown )
+			if ( format == DoubleFormat.None )
             {
                 format = DoubleFormat.Scientific;
             }
@@ -239,10 +245,10 @@ namespace CalroVex.CommonComponents.Variables
 			if ( format == (DoubleFormat)(-1) )
 			{
 				// The name "DateAndTime" is accepted only when no entry in the table matched, and
-				// it maps to Unknown.
+				// it maps to None.
 				if ( value == "DateAndTime" )
                 {
-                    format = DoubleFormat.Unknown;
+                    format = DoubleFormat.None;
                 }
 			}
 

@@ -5,6 +5,7 @@ using System.Xml.Schema;
 using System.Xml.XPath;
 using System.IO;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using CalroVex.CommonComponents.General.FastSerialization;
 using LegacyFields = CalroVex.Common.LegacyTriFileFormat.Fields;
 using CalroVex.Common.General.EAVDataFormat;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Xml;
 using System.Globalization;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using CalroVex.CommonComponents.General.FastSerialization;
 using LegacyFields = CalroVex.Common.LegacyTriFileFormat.Fields;
 using CalroVex.Common.General.EAVDataFormat;

@@ -369,7 +369,7 @@ namespace CalroVex.CommonComponents.Variables
         {
             string overrideFileName;
 
-            if(App.AppType == AppType.FastTrak)
+            if(App.AppType == AppType.FastTrack)
             {
                overrideFileName = App.Prefs.UserPath + FastTrackUserOverridesFileName;
             }
@@ -382,7 +382,7 @@ namespace CalroVex.CommonComponents.Variables
             // with an empty user collection.
             if (!File.Exists(overrideFileName))
             {
-                if (!(App.AppType == AppType.FastTrak))
+                if (!(App.AppType == AppType.FastTrack))
                     LoadDefaultUserOverrides();
             }
             else
@@ -599,7 +599,7 @@ namespace CalroVex.CommonComponents.Variables
         {
             string overrideFileName;
 
-            if(App.AppType == AppType.FastTrak)
+            if(App.AppType == AppType.FastTrack)
                 overrideFileName = App.Prefs.UserPath + FastTrackUserOverridesFileName;
             else
                 overrideFileName = App.Prefs.UserPath + UserOverridesFileName;

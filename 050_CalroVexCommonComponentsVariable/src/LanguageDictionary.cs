@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Forms;
+using Application = System.Windows.Forms.Application;
 
 namespace CalroVex.CommonComponents.Variables
 {

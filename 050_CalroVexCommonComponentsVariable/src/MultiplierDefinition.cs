@@ -5,6 +5,7 @@ using System.Xml.XPath;
 using System.Globalization;
 using System.IO;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -11,6 +11,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using CalroVex.CommonComponents.General;
 using static CalroVex.CommonComponents.General.DoubleFormatter;
 using DoubleFormat = CalroVex.CommonComponents.General.DoubleFormatter.DoubleFormat;
@@ -124,9 +125,9 @@ namespace CalroVex.CommonComponents.Variables
         {
             CheckParameter.ForNull(source, null);
 
-            // ClonedEntirely keeps the source identity. Any other value gives the copy a new Guid
+            // CopyId keeps the source identity. Any other value gives the copy a new Guid
             // so it can be told apart from the source.
-            _id = (doCloneId == CloneId.ClonedEntirely) ? source.Id : Guid.NewGuid();
+            _id = (doCloneId == CloneId.CopyId) ? source.Id : Guid.NewGuid();
             _units = source.Units.Clone();
             _factors = source._factors.Clone();
 
@@ -301,7 +302,7 @@ namespace CalroVex.CommonComponents.Variables
         #region Public Methods
 
         /// <summary>
-        /// Each slot takes the override Multipliers0 + i when one is set, else the passed value.
+        /// Each slot takes the override UnitsMultiplier + i when one is set, else the passed value.
         /// Without overrides the passed array itself is returned, not a copy.
         /// </summary>
         public static MultiplierType[] GetUnitsMultiplierType(VariableOverrideCollection overrides,
@@ -317,7 +318,7 @@ namespace CalroVex.CommonComponents.Variables
                     int value;
                     MultiplierType type = unitsMultiplier[i];
 
-                    if (overrides.GetOverrideSetting(OverrideSetting.Multipliers0 + i,
+                    if (overrides.GetOverrideSetting(OverrideSetting.UnitsMultiplier + i,
                         null, 0, out value))
                     {
                         type = (MultiplierType)value;
@@ -1936,13 +1937,13 @@ namespace CalroVex.CommonComponents.Variables
                 if (overrides != null)
                 {
                     // Only the first 5 slots can be overridden. Override keys start at
-                    // Multipliers0 and run upward.
+                    // UnitsMultiplier and run upward.
                     for (int i = 0; ((i < 5)
                                      && (i < multipliers.Length)); ++i)
                     {
                         int multiplierType;
 
-                        if (overrides.GetOverrideSetting(OverrideSetting.Multipliers0 + i,
+                        if (overrides.GetOverrideSetting(OverrideSetting.UnitsMultiplier + i,
                             preferences, 0,
                             out multiplierType))
                         {
@@ -2768,7 +2769,7 @@ namespace CalroVex.CommonComponents.Variables
 
         public short ObjectTypeId
         {
-            get { return (short)EntityTypeIds.UnitType; }
+            get { return (short)VariableObjectTypeIds.UnitType; }
         }
 
         private void FastWriteContent(IWriter writer,

@@ -36,7 +36,7 @@ namespace CalroVex.CommonComponents.Variables
         private string _equation = string.Empty;
         private string _lastDisplayEquation = string.Empty;
         private bool _isCalculated = true;
-        private ValueStorageType  _storageType = ValueStorageType.Float32;
+        private ValueStorageType  _storageType = ValueStorageType.Float;
         private bool _isGlobal = true;
         private bool _compiled;
         private string _compilationErrorMessage;
@@ -303,7 +303,7 @@ namespace CalroVex.CommonComponents.Variables
             {
                  // A TimeStamp storage type always reads as not calculated, whatever the stored
                  // flag.
-                 return _isCalculated && _storageType  != ValueStorageType.TimeStamp;
+                 return _isCalculated && _storageType  != ValueStorageType.DateTime;
             }
             set
            {

@@ -500,7 +500,7 @@ namespace CalroVex.CommonComponents.Variables
         /// "textandsymbol" gives "{0} {1}". Any other value, or null preferences, gives "{0}". An
         /// empty format throws here, and a format with neither placeholder throws later.
         /// </summary>
-        public string GetCurrentName(IVariablePreferences preferences, string format, VariableOverrideCollection variableOverrides)
+        public string GetCurrentName(IVariablePreferences preferences, string format, VariableOverrideCollection variableOverrides = null)
 		{
 			if (format == null)
 			{
@@ -555,7 +555,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// <exception cref="ArgumentNullException">
 		/// <para><paramref name="preferences" /> is <see langword="null" />.</para> 
 		/// </exception>
-		public string GetCurrentUnits(IVariablePreferences preferences, VariableOverrideCollection variableOverrides)
+		public string GetCurrentUnits(IVariablePreferences preferences, VariableOverrideCollection variableOverrides = null)
 		{
 			CheckParameter.ForNull(preferences, "preferences");
 
@@ -1246,7 +1246,7 @@ namespace CalroVex.CommonComponents.Variables
 			double numberValue = 0;
 
 			// Do the actual double parsing.
-			if (DoubleFormatter.TryParse(numberString, outputStyle, CultureInfo.CurrentCulture, ref numberValue))
+			if (DoubleFormatter.TryParse(numberString, outputStyle, CultureInfo.CurrentCulture, out numberValue))
 			{
 				// Load the units. Do this first so we see errors in parsing order.
 				unitString = unitString.Trim();
@@ -1463,7 +1463,7 @@ namespace CalroVex.CommonComponents.Variables
 			double numberValue = 0;
 
 			// Do the actual double parsing.
-			if (DoubleFormatter.TryParse(numberString, format, provider, ref numberValue))
+			if (DoubleFormatter.TryParse(numberString, format, provider, out numberValue))
 			{
 				// Load the units. Do this first so we see errors in parsing order.
 				unitString = unitString.Trim();
@@ -1652,7 +1652,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// <param name="overrides"> Overrides to use for this variable.  May be <see langword="null" />. </param>
 		/// <returns> The number of significant digits to use for displaying this variable. </returns>
 		public int GetPrecision(IVariablePreferences preferences,
-			VariableOverrideCollection overrides)
+			VariableOverrideCollection overrides = null)
 		{
 			int precision;
 
@@ -1677,7 +1677,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// <param name="overridesToUse"> Overrides to use for this variable.  May be <see langword="null" />. </param>
 		/// <returns> The output style to use for displaying this variable. </returns>
 		public DoubleFormatter.DoubleFormat GetOutputStyle(IVariablePreferences preferences,
-			VariableOverrideCollection overridesToUse)
+			VariableOverrideCollection overridesToUse = null)
 		{
 			// override settings are always used first.
 			if (overridesToUse != null)

@@ -10,6 +10,7 @@ using System.Xml.XPath;
 using Immutable2;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.Variables.Data;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.EntityId;
 using CalroVex.Common.LegacyTriFileFormat;
@@ -428,7 +429,7 @@ namespace CalroVex.CommonComponents.Variables
                 // The existing instance is updated in place, so references held elsewhere see the
                 // new values. The UnitType is shared by reference, not cloned.
                 variable.CopyFrom(value,
-                                  (modifiedParts & VariableModifiedParts.Id) != VariableModifiedParts.None ? CloneId.Yes : CloneId.No,
+                                  (modifiedParts & VariableModifiedParts.Id) != VariableModifiedParts.None ? CloneId.CopyId : CloneId.NewId,
                                   Variable.CloneUnitType.ReferenceSame);
                 if ((modifiedParts & VariableModifiedParts.Id) != VariableModifiedParts.None)
                 {

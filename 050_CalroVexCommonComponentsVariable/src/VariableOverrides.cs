@@ -25,8 +25,8 @@ namespace CalroVex.CommonComponents.Variables
         public VariableOverrides(VariablesManager variables, VariableOverrideType overrideType, String fileName)
         {
             CheckParameter.ForNull(variables, "variables");
-            // Only Default and User are accepted; any other value throws before a field is set.
-            if (overrideType != VariableOverrideType.Default && overrideType != VariableOverrideType.User)
+            // Only System (the defaults) and User are accepted; any other value throws before a field is set.
+            if (overrideType != VariableOverrideType.System && overrideType != VariableOverrideType.User)
             {
                 throw new ArgumentOutOfRangeException(
                     "overrideType",

@@ -329,7 +329,7 @@ namespace CalroVex.CommonComponents.Variables
                     case ValueStorageType.String:
                         _overrideValue = reader.ReadString();
                         break;
-                    case ValueStorageType.Int32:
+                    case ValueStorageType.Int:
                         _overrideValue = reader.ReadInt32();
                         break;
                     case ValueStorageType.Double:
@@ -408,7 +408,7 @@ namespace CalroVex.CommonComponents.Variables
                     Fields.ValueStorageType,
                     typeof(ValueStorageType),
                     typeof(LegacyTriFileFormat.ValueStorageType),
-                    (int)ValueStorageType.Int32,
+                    (int)ValueStorageType.Int,
                     TargetFormatFlags.Fast | TargetFormatFlags.Streaming);
 
                 writer.WriteField(

@@ -19,6 +19,11 @@ namespace CalroVex.CommonComponents.Variables
         /// <summary>
         /// A user-defined variable, which requires range values and stuff.
         /// </summary>
-        UserDefined
+        UserDefined,
+
+        /// <summary>
+        /// A variable holding a time in seconds; results columns of this type are not backed up.
+        /// </summary>
+        TimeSeconds
     }
 }

@@ -628,7 +628,7 @@ namespace CalroVex.CommonComponents.Variables
                                       selectedObjectColor, 
                                       selectedObjectBackgroundColor, 
                                       Rectangle.Empty, 
-                                      RichTextProcessingStates.General, 
+                                      RichTextProcessingStates.None, 
                                       Font);
             }
             finally

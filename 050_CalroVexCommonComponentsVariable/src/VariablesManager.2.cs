@@ -23,6 +23,7 @@ namespace CalroVex.CommonComponents.Variables
     using CalroVex.Utils;
     using static CalroVex.Utils.MainApp;
     using Immutable2;
+    using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
     #endregion // Using Directives
 
@@ -262,7 +263,7 @@ namespace CalroVex.CommonComponents.Variables
         }
 
         public string GlobalUserVariablesFileName =>
-            Path.Combine(App.Prefs.GetApplicationDataPath(ApplicationDataScope.Local, "UserVariables"), "UserDefinedVariables.TAVariables");
+            Path.Combine(App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, "UserVariables"), "UserDefinedVariables.TAVariables");
 
         public bool LoadGlobalUserVariables(out Exception e)
         {

@@ -8,9 +8,9 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
-using CalroVex.CommonComponents.ResultsHandler.ThermalCalculations;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using System.Linq;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 
 namespace CalroVex.ThermalCommon

@@ -25,8 +25,10 @@ using CalroVex.Common.General;
 using CalroVex.Utils;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.DataExportSchema;
+using Sample = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample;
 
 using Immutable2;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 
 

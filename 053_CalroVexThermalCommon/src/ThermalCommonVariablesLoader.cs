@@ -5,16 +5,12 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
-using CalroVex.CommonComponents.CommonPlotsContainer;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Logging;
-using CalroVex.CommonComponents.Threading;
 
 using CalroVex.Thermal.Common;
 using System.Reflection;
 
 using System.Windows.Forms;
-using CalroVex.Variables;
 using CalroVex.ThermalCommon.Transformations;
 using CalroVex.Utils;
 using CalroVex.Common.Analysis;

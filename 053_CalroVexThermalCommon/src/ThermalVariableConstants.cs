@@ -1,5 +1,3 @@
-using Immutable.Collections;
-using Immutable.Collections.Extensions;
 
 using CalroVex.Common.Variables;
 

@@ -13,11 +13,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Temperature,
         DirectCp,
         RevCp,
+        ReversingHeatCp = RevCp,
         Weight,
         WeightCal = Weight,
         Curie,
         HeatFlow,
-        ReversingHeatCp = RevCp,
         Baseline,
         BaselineConditioning = Baseline,
         None,
@@ -45,6 +45,9 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         PurgeRingFlow,
         TopPlateTemperature,
         HumidityVerification,
-		IsothermalKCell
+		IsothermalKCell,
+        TempVsDeviceKCell,
+        TempVsDeviceGemini,
+        StrainGainFactor
     }
 }

@@ -46,6 +46,17 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
             Node = node;
         }
         
+        /// <summary>
+        /// A command whose sub-command id is the id of its parameter item, with the default
+        /// connection level and timeout; a command without a reply has no response.
+        /// </summary>
+        public CommandDefinition(InstrumentCommandType commandType, string commandKey,
+                                 IInstrumentItemBinaryWritable commandParameters,
+                                 IInstrumentItemBinaryReadable commandResponse = null)
+            : this(commandType, commandKey, commandParameters, commandResponse, uint.MaxValue)
+        {
+        }
+
         public CommandDefinition(InstrumentCommandType commandType, string commandKey,
                                  IInstrumentItemBinaryWritable commandParameters,
                                  IInstrumentItemBinaryReadable commandResponse, UInt32 subCommandId, ConnectAs requiredLevel, int responseTimeout = int.MaxValue)

@@ -32,7 +32,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
 
         event EventHandler RealTimeSignalStatusChanged;
 
-        IMercuryStatus ProcedureStatus { get; }
+        CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryProcedureStatus ProcedureStatus { get; }
         IMercuryStatus DamelvoTortatus { get; }
 
         string Location { get; set; }

@@ -132,7 +132,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// Short gas labels such as chemical symbols, for places with little room; it also covers
         /// OutsidePurge and UnSet.
         /// </summary>
-        public static string GasSourceTypeToAbbreviatedUserString(MercurySourceTwoGasType value)
+        public static string GasSourceTypeToAbbreviatedUserString(this MercurySourceTwoGasType value)
         {
             switch (value)
             {

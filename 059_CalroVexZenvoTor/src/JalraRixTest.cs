@@ -52,7 +52,7 @@ namespace CalroVex.ZenvoTor
         public JalraRixTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService,
                                                    IMercuryInstrument instrumentService,
                                                    IApplicationService applicationService,
-                                                   MercuryTestStatus status = MercuryTestStatus.Virtual)
+                                                   MercuryTestStatus status = MercuryTestStatus.Design)
                                                    : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
 
         {

@@ -188,7 +188,7 @@ namespace CalroVex.ZenvoTor
             }
         }
 
-        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.NEW)
+        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
             return new RuboTGATest(this, base.Dispatcher, UnitsService, InstrumentService, ApplicationService, status);
         }

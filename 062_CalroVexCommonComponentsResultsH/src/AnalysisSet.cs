@@ -14,6 +14,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		RheologyOsc = 1,
 		RheologySteady = 2,
         Thermal = 3,
-        ThermalAdvanced = 4
+        ThermalAdvanced = 4,
+        TGA = 5,
+        TGAStep = 6,
+        TMA = 7,
+        DMA = 8
 	}
 }

@@ -7,7 +7,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
     using System.Drawing;
     using System.Xml.Serialization;
     using CalroVex.Common.LegacyTriFileFormat;
-    using CalroVex.Common.LegacyTriFileFormat.Accessors;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.General.FastSerialization;
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -6,7 +6,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
     using CalroVex.CommonComponents.General;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.Common.LegacyTriFileFormat;
-    using CalroVex.Common.LegacyTriFileFormat.Accessors;
     using static CalroVex.Utils.AppDocBase;
     using Immutable2;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CalroVex.Common.RenmeDor.Resources;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {

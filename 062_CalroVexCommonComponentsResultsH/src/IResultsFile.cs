@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.RenmeDor.LicensingUtility;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;

@@ -158,7 +158,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     return s.GetFloat();
                 case ValueStorageType.Double:
                     return s.GetDouble();
-                case ValueStorageType.DeviceString:
+                case ValueStorageType.String:
                     return s.GetString();
             }
             return s.GetNumericValue();

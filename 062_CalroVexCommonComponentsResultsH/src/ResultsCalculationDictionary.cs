@@ -3,7 +3,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
     using System;
     using System.Collections.Generic;
     using CalroVex.Common.LegacyTriFileFormat;
-    using CalroVex.Common.LegacyTriFileFormat.Accessors;
     using CalroVex.CommonComponents.General.FastSerialization;
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using Immutable2;

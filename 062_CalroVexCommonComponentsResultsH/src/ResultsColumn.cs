@@ -13,6 +13,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using LExceptionResources = CalroVex.CommonComponents.ResultsHandler.Properties.ExceptionResources;
 using ValueStorageType = CalroVex.CommonComponents.General.ValueStorageType;
 using LegacyFields = CalroVex.Common.LegacyTriFileFormat.Fields;
@@ -31,7 +32,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
         public enum DefaultValueType
         {
             Zero,
-            Unknown
+            Unknown,
+            LastValue,
+            NotSpecified
         }
 
         CommentList _comments = new CommentList();
@@ -649,7 +652,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         Insert(pointNumber, (_defaultValue == DefaultValueType.Unknown) ?
                             float.NaN : 1.0F, numberToAdd);
                         break;
-                    case ValueStorageType.Boolean:
+                    case ValueStorageType.Bool:
                         Insert(pointNumber, false, numberToAdd);
                         break;
                     case ValueStorageType.DateTime:
@@ -690,7 +693,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 case ValueStorageType.Float:
                     InitializeWithFloatDefaultValues(numberToAdd);
                     break;
-                case ValueStorageType.Boolean:
+                case ValueStorageType.Bool:
                     InitializeWithBoolDefaultValues(numberToAdd);
                     break;
                 case ValueStorageType.DateTime:
@@ -1624,7 +1627,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 case ValueStorageType.Float:
                     _theValues = new FloatResultsColumnValues();
                     break;
-                case ValueStorageType.Boolean:
+                case ValueStorageType.Bool:
                     _theValues = new BoolResultsColumnValues();
                     break;
                 case ValueStorageType.DateTime:

@@ -142,7 +142,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // A results object that lacks the interface, or whose method returns null, gives an
             // empty list rather than null.
             return (results as IExperimentSampleParameters)?.GetSampleParameters(exportModes) 
-                ?? Array.Empty<ParameterInformation>();
+                ?? (IReadOnlyList<ParameterInformation>)Array.Empty<ParameterInformation>();
         }
 
         public static IReadOnlyList<ParameterInformation> GetGeometryParameters(
@@ -150,7 +150,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             ParameterInformationExportMode exportModes)
         {
             return (results as IExperimentGeometryParameters)?.GetGeometryParameters(exportModes)
-                ?? Array.Empty<ParameterInformation>();
+                ?? (IReadOnlyList<ParameterInformation>)Array.Empty<ParameterInformation>();
         }
 
         public static IReadOnlyList<ParameterInformation> GetProcedureParameters(
@@ -158,7 +158,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             ParameterInformationExportMode exportModes)
         {
             return (results as IExperimentProcedureParameters)?.GetProcedureParameters(exportModes)
-                ?? Array.Empty<ParameterInformation>();
+                ?? (IReadOnlyList<ParameterInformation>)Array.Empty<ParameterInformation>();
         }
 
         /// <summary>

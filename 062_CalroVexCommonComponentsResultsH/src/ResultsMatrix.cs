@@ -5,18 +5,14 @@ using System.Linq;
 using System.IO;
 using System.Text;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.PublicInterfaces.Utils.Exceptions;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.RenmeDor.Enumerations;
-using CalroVex.Common.Utility;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.ResultsHandler.CalculatorHandler;
-using CalroVex.CommonComponents.ResultsHandler.PlottingShared;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler.Properties;
@@ -1078,8 +1074,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					case ValueStorageType.Float:
 						resultsColumn = new ResultsColumn(variable, ValueStorageType.Float);
 						break;
-					case ValueStorageType.Integer:
-						resultsColumn = new ResultsColumn(variable, ValueStorageType.Integer);
+					case ValueStorageType.Int:
+						resultsColumn = new ResultsColumn(variable, ValueStorageType.Int);
 						break;
                     case ValueStorageType.Long:
                         resultsColumn = new ResultsColumn(variable, ValueStorageType.Long);
@@ -1087,8 +1083,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					case ValueStorageType.DateTime:
 						resultsColumn = new ResultsColumn(variable, ValueStorageType.DateTime);
 						break;
-					case ValueStorageType.Boolean:
-						resultsColumn = new ResultsColumn(variable, ValueStorageType.Boolean);
+					case ValueStorageType.Bool:
+						resultsColumn = new ResultsColumn(variable, ValueStorageType.Bool);
 						break;
 					case ValueStorageType.Short:
 						resultsColumn = new ResultsColumn(variable, ValueStorageType.Short);

@@ -4431,9 +4431,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
 							returnValue.AddVariable( GraphAxisCategory.X1, VariableConstants.ZoneTimeSeconds );
 							returnValue.SetScaleType(GraphAxisCategory.X1, AxisScaleTypes.Logarithmic);
 							returnValue.AddVariable( GraphAxisCategory.Y1, VariableConstants.ShearStress );
-							returnValue.SetScaleType(GraphAxisCategory.Y1, AxisScaleTypes.LogarithmicAbsolute);
+							returnValue.SetScaleType(GraphAxisCategory.Y1, AxisScaleTypes.Log | AxisScaleTypes.Absolute);
 							returnValue.AddVariable( GraphAxisCategory.Y2, VariableConstants.TransientViscosity );
-							returnValue.SetScaleType(GraphAxisCategory.Y2, AxisScaleTypes.LogarithmicAbsolute);
+							returnValue.SetScaleType(GraphAxisCategory.Y2, AxisScaleTypes.Log | AxisScaleTypes.Absolute);
 							break;
 						case 4:	//SAOS
 							returnValue.AddVariable( GraphAxisCategory.X1, VariableConstants.Strain );

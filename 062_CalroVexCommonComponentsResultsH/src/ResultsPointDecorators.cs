@@ -124,8 +124,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
 		public void PointInserted(int pointNumber, int numberOfPoints)
 		{
-			pointNumber.ForMinimum(0, null);
-			numberOfPoints.ForMinimum(1, null);
+			CheckParameter.ForMinimum(pointNumber, 0, null);
+			CheckParameter.ForMinimum(numberOfPoints, 1, null);
 			for (int index = 0; index < _pointNumbers.Count; index++)
 			{
 				int oldPointNumber = _pointNumbers[index];
@@ -139,8 +139,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
 		public void PointDeleted(int pointNumber, int numberOfPoints)
 		{
-			pointNumber.ForMinimum(0, null);
-			numberOfPoints.ForMinimum(1, null);
+			CheckParameter.ForMinimum(pointNumber, 0, null);
+			CheckParameter.ForMinimum(numberOfPoints, 1, null);
 			for (int index = 0; index < _pointNumbers.Count; index++)
 			{
 				int oldPointNumber = _pointNumbers[index];
@@ -156,7 +156,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
 		protected int Find(int pointNumber)
 		{
-			pointNumber.ForMinimum(0, null);
+			CheckParameter.ForMinimum(pointNumber, 0, null);
 			bool found = false;
 			int index = -1;
 			// Stops at the first match and returns -1 when the point has no entry.
@@ -186,7 +186,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		{
 			// The index is a position in the lists, from 0 to Count - 1, not a point number. It
 			// walks the entries in insertion order.
-			index.ForOutOfRange(0, Count - 1, null);
+			CheckParameter.ForOutOfRange(index, 0, Count - 1, null);
 			pointNumber = _pointNumbers[index];
 			decorator = _decorators[index];
 		}

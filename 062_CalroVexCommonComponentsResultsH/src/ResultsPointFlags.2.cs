@@ -4,7 +4,7 @@ using System;
 namespace CalroVex.CommonComponents.ResultsHandler
 {
     /// <summary>
-    /// Persisted point bits. Per the existing note, the next free bit is 0x40, and no existing
+    /// Persisted point bits. Per the existing note, the next free bit is 0x100, and no existing
     /// value may be reused.
     /// </summary>
     [Flags]
@@ -17,7 +17,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
         ModifiedSinceCreation = 8,
         HasComments = 0x10,
         HasAttachments = 0x20,
-        // Next available bit 40
+        IsAnnotation = 0x40,
+        RecalcData = 0x80,
+        // Next available bit 100
     }
 
     [Flags]

@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using FSI = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationInternal;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {
@@ -58,7 +57,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             {
                 using (BinaryWriter bw = new BinaryWriter(fs))
                 {
-                    using (LegacyTriFileFormatWriter ltw = new LegacyTriFileFormatWriter(bw))
+                    using (LegacyTriFileFormatWriter ltw = new LegacyTriFileFormatWriter(bw, true))
                     {
                         Write(ltw, null, null, null);
                     }

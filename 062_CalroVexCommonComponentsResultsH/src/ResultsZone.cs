@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using VariableType = CalroVex.CommonComponents.Variables.VariableType;
 using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.EntityId;
 using TaPreferences = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.TargetAndFormatPreferences;
 using ValueStoredFlags = CalroVex.CommonComponents.ResultsHandler.ResultsValueStoredFlags;

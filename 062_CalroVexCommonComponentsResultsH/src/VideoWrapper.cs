@@ -1,9 +1,7 @@
 using System;
 using System.Globalization;
 using System.Runtime.InteropServices;
-using CalroVex.Common.Media.VideoCapture;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.RenmeDor.LicensingUtility;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 

@@ -4,7 +4,6 @@ namespace CalroVex.InstrumentMercuryDSCCoinCell
 
     using CalroVex.InstrumentMercuryDSC;
     using CalroVex.InstrumentMercuryDsc.ProcedureClasses;
-    using CalroVex.InstrumentMercuryDsc.ProcedureClasses.CoinCell;
     using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Mfg;
     using CalroVex.InstrumentSupportComms;
     using CalroVex.Thermal.Mercury.InstrumentSupport;

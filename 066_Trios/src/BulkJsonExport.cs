@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using CalroVex.Common.AliasService.ModelValue;
 using CalroVex.Common.JsonExport;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.Variables;

@@ -13,7 +13,6 @@ using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using Trios.ToolWindows;
 using ActiproSoftware.UIStudio.Dock;
-using CalroVex.CommonComponents.AdvancedSampleExchanger;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
@@ -21,29 +20,20 @@ using CalroVex.CommonComponents.TriosScripting;
 using CalroVex.CommonComponents.UI;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.ReportViews;
 using CalroVex.RibbonSupport;
-using XMLHelper;
-using Trios.Settings.Experiment;
 
-using Trios.Settings.Application;
 using Trios.BatchProcessing;
 using Trios.DocumentManagers;
 
 
 using System.Windows.Threading;
 using System.Xml;
-using CommonResources = CalroVex.CommonResources.Properties.Resources;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.GeneralLegacy;
-using CalroVex.CommonComponents.Licensing;
 using CalroVex.Common.RenmeDor.PyThunk;
 using CalroVex.Common.TriosPythonScripting;
-using CalroVex.CommonComponents.IdleTaskScheduling;
 using Trios.LimsExport;
 
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.Common.PublicInterfaces.Licensing.Guardian;
 using CalroVex.Common.PublicInterfaces.RestApi;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.RestApi;

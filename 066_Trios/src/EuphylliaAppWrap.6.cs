@@ -14,9 +14,7 @@ namespace Trios
    using CalroVex.CommonComponents.TriosScripting;
    using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 
-   using IMeasurementData = CalroVex.CommonComponents.ResultsHandler.IMeasurementData;
 
-   using CalroVex.Utils.Scripting;
    using CalroVex.RibbonSupport;
    using CalroVex.Common.RenmeDor;
    using CalroVex.Common.RenmeDor.PyThunk;

@@ -18,10 +18,8 @@ using CalroVex.TextImport;
 using CalroVex.Utils;
 using Trios.BatchProcessing;
 using Trios.DocumentManagers;
-using Trios.Licensing;
 using Trios.Properties;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Analysis;
 
 namespace Trios
 {

@@ -5,7 +5,6 @@ namespace Trios
    using System.Windows.Forms;
 
    using CalroVex.Utils;
-   using CalroVex.Utils.Scripting;
 
    using ActiproSoftware.UIStudio.Dock;
    using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

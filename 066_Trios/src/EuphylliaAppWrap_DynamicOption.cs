@@ -13,13 +13,11 @@ namespace Trios
    using CalroVex.Common.PublicInterfaces.RestApi;
    using CalroVex.Common.TriosRestApi;
    using CalroVex.Utils;
-   using CalroVex.Utils.Scripting;
    using CalroVex.Common.RenmeDor;
    using CalroVex.Common.Variables;
    using CalroVex.CommonComponents.Variables;
    using CalroVex.CommonComponents.ApplicationSupport.Instrument;
 
-   using logging = CalroVex.Utils.Logging;
 
 
    using ResultsLib = CalroVex.Common.Analysis;
@@ -75,7 +73,7 @@ namespace Trios
                {
                   // The same variables are reused on each pass. They are used only when the read
                   // returns true.
-                  if (Zuul.GetKeyFromFile(item, ref fileExpire, ref tmpOpValue))
+                  if (Zuul.GetKeyFromFile(item, out fileExpire, out tmpOpValue))
                   {
                      // check expire date first so you can set next expire
                      if (fileExpire >= DateTime.Now)
@@ -346,7 +344,7 @@ namespace Trios
             {
                // expireDate and optionVal are reused across files and are only read after a
                // successful GetKeyFromFile.
-               if (Zuul.GetKeyFromFile(item, ref expireDate, ref optionVal))
+               if (Zuul.GetKeyFromFile(item, out expireDate, out optionVal))
                {
                   // Update instrument key
                   if (Zuul.ReadKeyFile(item, out _, out String instSN, out _))

@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 using Eu=CalroVex;
 using CalroVex.RibbonSupport;
-using Trios.Analysis.AnalysisUIManager;
+using static Trios.Analysis.AnalysisUIManager;
 using Divelements.SandRibbon;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using ComboBox = Divelements.SandRibbon.ComboBox;

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport;
-using CalroVex.CommonComponents.ApplicationSupport.WPF;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 

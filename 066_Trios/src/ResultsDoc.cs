@@ -1673,7 +1673,7 @@ namespace Trios
                         }
                     }
                 }
-                else if (viewSettingsEventArgs.Part == AppViewSettingsPart.DataSettings)
+                else if (viewSettingsEventArgs.Part == AppViewSettingsPart.Data)
                 {
                     SpreadsheetViewSettings spreadsheetViewSettings = viewSettingsEventArgs.ViewSettings as SpreadsheetViewSettings;
                     if (spreadsheetViewSettings != null)

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.Common.PublicInterfaces.CommonComponents.General.AAD;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ApplicationSupport.Results;
 using CalroVex.CommonComponents.General;

@@ -8,8 +8,6 @@ using System.Xml.Serialization;
 using System.Text;
 
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
-using CalroVex.CommonComponents.ApplicationSupport.VariantValueTable;
-using CalroVex.CommonComponents.General.Context;
 using CalroVex.Utils.CommandLine;
 using CalroVex.Utils;
 using CalroVex.Common.QuadaRio;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using CalroVex.Common.AliasService.ModelValue;
 using CalroVex.Common.JsonExport;
 using CalroVex.Common.PublicInterfaces.RestApi;
 using CalroVex.CommonComponents.ResultsHandler;

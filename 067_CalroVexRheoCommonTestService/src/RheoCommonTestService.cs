@@ -12,7 +12,7 @@ namespace CalroVex.RheoCommonTestService
     /// Rheometer test service that adds no behaviour of its own; all test handling comes from
     /// TestService, so changes to shared behaviour belong in the base class.
     /// </summary>
-    public class RheoCommonTestService : TestService
+    public abstract class RheoCommonTestService : TestService
     {
         /// <summary>
         /// Passes every dependency straight to the base constructor in the same order; the base

@@ -1,6 +1,6 @@
 namespace QuadaRio
 {
-    using QuadaRio.Properties;
+    using global::QuadaRio.Properties;
     using System;
     using System.IO;
 
@@ -43,7 +43,7 @@ namespace QuadaRio
             }
             catch (Exception ex)
             {
-                throw new Exception(QuadaRio.Properties.Resources.DeserializeInstDataHeaderFailed + ex, ex);
+                throw new Exception(global::QuadaRio.Properties.Resources.DeserializeInstDataHeaderFailed + ex, ex);
             }
             return true;
         }

@@ -1,6 +1,6 @@
 namespace QuadaRio
 {
-    using QuadaRio.Properties;
+    using global::QuadaRio.Properties;
     using System;
     using System.IO;
 
@@ -23,7 +23,7 @@ namespace QuadaRio
 			}
 			catch (Exception ex)
 			{
-				throw new Exception(QuadaRio.Properties.Resources.DeserializeInstGeneralDataHeaderFailed + ex, ex);
+				throw new Exception(global::QuadaRio.Properties.Resources.DeserializeInstGeneralDataHeaderFailed + ex, ex);
 			}
 			return true;
         }

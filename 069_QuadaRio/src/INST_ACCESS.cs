@@ -475,7 +475,7 @@ namespace QuadaRio
 			{
 				throw new ArgumentException("IP address is not IPv4.", "ipAddress");
 			}
-			return DnsGetPtrRecord(string.Join(".", from b in ipAddress.GetAddressBytes().Reverse()
+			return DnsGetPtrRecord(string.Join(".", from b in Enumerable.Reverse(ipAddress.GetAddressBytes())
 			select b.ToString()) + ".in-addr.arpa");
 		}
 

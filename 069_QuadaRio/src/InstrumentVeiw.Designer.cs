@@ -837,7 +837,7 @@ namespace QuadaRio
                 InstrumentVeiw.AccessedDic.ContainsKey(clickedPicButton.Name))
             {
                 INST_ACCESS ia = InstrumentVeiw.AccessedDic[clickedPicButton.Name];
-                CalroVex.Common.QuadaRio.DesktopShortcutType sct = (sender == this.createAutoPilotShortcutToolStripMenuItem) ? CalroVex.Common.QuadaRio.DesktopShortcutType.AutoPilot : CalroVex.Common.QuadaRio.DesktopShortcutType.Normal;
+                CalroVex.Common.QuadaRio.DesktopShortcutType sct = (sender == this.createAutoPilotShortcutToolStripMenuItem) ? CalroVex.Common.QuadaRio.DesktopShortcutType.QCView : CalroVex.Common.QuadaRio.DesktopShortcutType.Normal;
                 ConnectionHelper.CreateShortcut(ia, false, sct);
             }
         }
@@ -2174,7 +2174,7 @@ namespace QuadaRio
                 throw new ArgumentException("IP address is not IPv4.", "ipAddress");
             }
 
-            return DnsGetPtrRecord(string.Join(".", ipAddress.GetAddressBytes().Reverse().Select(b => b.ToString()).ToArray()) + ".in-addr.arpa");
+            return DnsGetPtrRecord(string.Join(".", Enumerable.Reverse(ipAddress.GetAddressBytes()).Select(b => b.ToString()).ToArray()) + ".in-addr.arpa");
         }
 
         private static string DnsGetPtrRecord(string domain)

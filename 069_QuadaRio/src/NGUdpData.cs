@@ -87,7 +87,7 @@ namespace QuadaRio
 			result.sAsStatus = data.AutoSamplerStatus;
 			result.sInstLocation = data.InstrumentLocation;
 			result.sInstName = data.InstrumentName;
-			result.sInstSerial = dacalroVexerialNumber;
+			result.sInstSerial = data.InstrumentSerialNumber;
 			// These defaults are written back into data. Only the location is copied again below,
 			// so sInstName keeps the value read earlier.
 			if (string.IsNullOrEmpty(data.InstrumentName)) {

@@ -19,8 +19,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using QuadaRio.Properties;
-using CalroVex.Common.General.Enums;
-using CalroVex.Common.General.Validation;
 using CalroVex.Utils;
 
 namespace QuadaRio

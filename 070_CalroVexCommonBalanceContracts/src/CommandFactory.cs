@@ -1,3 +1,4 @@
+using Channels;
 using Immutable2;
 
 namespace CalroVex.Common.BalanceContracts
@@ -14,6 +15,19 @@ namespace CalroVex.Common.BalanceContracts
     public static IImmutableDictionary CreatePromptForTare(string[] prompts)
     {
       return AddPromptsFieldToCommand(s_promptForTareCommand, prompts);
+    }
+
+    public static IImmutableDictionary CreatePromptForMass(
+      double minimumMassToTriggerMassDisplay, string[] prompts, IChannel<double> realTimeMassChannel)
+    {
+      return AddPromptsFieldToCommand(s_promptForMassCommand, prompts)
+        .Associate(CommandFields.MinimumMassToTriggerMassDisplay.CreateEntry(minimumMassToTriggerMassDisplay))
+        .Associate(CommandFields.RealTimeMassChannel.CreateEntry(realTimeMassChannel));
+    }
+
+    public static IImmutableDictionary CreateSetTareValue(double tareValue)
+    {
+      return s_setTareValueCommand.Associate(CommandFields.TareValue.CreateEntry(tareValue));
     }
 
     private static IImmutableDictionary AddPromptsFieldToCommand(

@@ -66,6 +66,14 @@ namespace CalroVex.Common.BalanceContracts
       () => Spec.CreateReference(Spec.IsDoublePredicate)));
 
     /// <summary>
+    /// This is the tare value sent by the <see cref="CommandTypes.SetTareValue"/> command.
+    /// </summary>
+    public static readonly Field<double?> TareValue = new Field<double?>(Spec.Register(
+      typeof(CommandFields),
+      Keyword.Intern(Namespace, nameof(TareValue)),
+      () => Spec.CreateReference(Spec.IsDoublePredicate)));
+
+    /// <summary>
     /// If this field is set, the <see cref="CommandTypes.PromptForMass"/> command will publish
     /// the RealTime Mass text back on this channel.  This way the UI can display the real time
     /// value if it wants to.

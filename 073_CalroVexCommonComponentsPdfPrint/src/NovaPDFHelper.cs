@@ -18,6 +18,7 @@ using CalroVex.CommonComponents.PdfPrinting.Properties;
 using CalroVex.Utils;
 using FixedDocument = System.Windows.Documents.FixedDocument;
 using IPdfPrinter = CalroVex.Common.PublicInterfaces.Utils.Interfaces.IPdfPrinter;
+using NovaPdfPrintStage = CalroVex.Common.PublicInterfaces.Utils.NovaPdfPrintStage;
 using PrintDialog = System.Windows.Controls.PrintDialog;
 
 namespace CalroVex.CommonComponents.PdfPrinting
@@ -212,7 +213,7 @@ namespace CalroVex.CommonComponents.PdfPrinting
             {
                 if (!PrintHelper.SetDefaultPrinter(lastDefaultPrinter))
                 {
-                    MainAppNotify.NotifyNoDialog(NotificationLevel.Critical,
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                         10464,
                         Resources.ErrorPdfFailedReinstatePrinter);
                 }
@@ -252,7 +253,7 @@ namespace CalroVex.CommonComponents.PdfPrinting
             {
                 // nova pdf profile creation problem.
                 TAMessageBox.Show(MainApp.App.MainForm, Resources.ErrorTitle, Resources.ErrorNovaPdfNotInstalled, MessageBoxIcon.Error);
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Critical,
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                     10460,
                     Resources.ErrorNovaPdfNotInstalled, e);
             }
@@ -260,7 +261,7 @@ namespace CalroVex.CommonComponents.PdfPrinting
             {
                 // error printing to PDF
                 TAMessageBox.Show(MainApp.App.MainForm, Resources.ErrorTitle, Resources.ErrorPdfPrintFailed, MessageBoxIcon.Error);
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Critical,
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                     10461,
                     Resources.ErrorPdfPrintFailed, e);
             }

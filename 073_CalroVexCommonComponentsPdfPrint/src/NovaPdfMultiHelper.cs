@@ -1,5 +1,6 @@
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.Utils;
+using NovaPdfPrintStage = CalroVex.Common.PublicInterfaces.Utils.NovaPdfPrintStage;
 
 namespace CalroVex.CommonComponents.PdfPrinting
 {

@@ -3,35 +3,19 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using CalroVex.Common.JsonExport.Extensions;
 using Immutable2;
 using CalroVex.Common.DataExportSchema;
-using CalroVex.Common.JsonExport.AdditionalExtensions;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.Variables;
-using CalroVex.CommonComponents.Procedure;
-using CalroVex.CommonComponents.Preferences;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.ApplicationSettings;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.DataPreparationCalculations;
 using CalroVex.Common.ResultsHandler;
-using CalroVex.Common.Procedure;
 using CalroVex.Common.Analysis;
 using System.IO.Compression;
 using System.CodeDom.Compiler;
-using CalroVex.CommonComponents.Procedure.Sample;
-using Analysis.Shared.Reporting.Data.Integration;
-using CalroVex.Utility.ApplicationServicesApi;
 using System.Security.Cryptography;
-using CalroVex.Thermal.Common.ThermalCommon.Calibration;
-using Common.Application.StateMigration;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.Procedure.TemperatureProfile;
-using CalroVex.CommonComponents.Quipment;
-using CalroVex.Thermal.Common.ThermalCommon.Calibration.TemperatureCalibration;
-using CalroVex.Thermal.Common.ThermalCommon.Calibration.AutocalibrationConstant;
 
 namespace CalroVex.Common.JsonExport
 {

@@ -7,8 +7,6 @@ using Immutable2;
 using Newtonsoft.Json;
 
 using CalroVex.Common.DataExportSchema;
-using CalroVex.Common.DataExportSchema.ContextHelpers;
-using CalroVex.Common.DataExportSchema.IR;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;

@@ -15,12 +15,10 @@ using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.ResultsHandler;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.Variables;
-using CalroVex.Thermal.Common.ThermalCommon;
 using CalroVex.Utils;
 using IO = System.IO;
 using AV = CalroVex.Common.DataExportSchema.AnalysisValue;
 using ACR = CalroVex.Common.DataExportSchema.AnalysisColumnReference;
-using static CalroVex.Common.DataExportSchema.AnalysisInterface;
 using JsonConverter = Newtonsoft.Json.JsonConverter;
 
 namespace CalroVex.Common.JsonExport
@@ -442,7 +440,7 @@ namespace CalroVex.Common.JsonExport
         /// Wraps the contents in a JSON object ({ ... }).
         /// </summary>
         static IImmutableDictionary WriteJsonObject<TArg1>(
-            JsonTextWriter writer,
+            this JsonTextWriter writer,
             IImmutableDictionary context,
             TArg1 argument1,
             Func<JsonTextWriter, IImmutableDictionary, TArg1, IImmutableDictionary> writeEntityContents
@@ -457,7 +455,7 @@ namespace CalroVex.Common.JsonExport
 
 
         static IImmutableDictionary WriteJsonObject(
-            JsonTextWriter writer,
+            this JsonTextWriter writer,
             IImmutableDictionary context,
             Func<JsonTextWriter, IImmutableDictionary, IImmutableDictionary> writeEntityContents
         )
@@ -471,7 +469,7 @@ namespace CalroVex.Common.JsonExport
 
 
         static IImmutableDictionary WriteJsonObject<TArg1, TArg2>(
-            JsonTextWriter writer,
+            this JsonTextWriter writer,
             IImmutableDictionary context,
             TArg1 argument1, TArg2 argument2,
             Func<JsonTextWriter, IImmutableDictionary, TArg1, TArg2, IImmutableDictionary> writeEntityContents
@@ -486,7 +484,7 @@ namespace CalroVex.Common.JsonExport
 
 
         static IImmutableDictionary WriteJsonObject<TArg1, TArg2, TArg3>(
-            JsonTextWriter writer,
+            this JsonTextWriter writer,
             IImmutableDictionary context,
             TArg1 argument1, 
             TArg2 argument2,
@@ -506,7 +504,7 @@ namespace CalroVex.Common.JsonExport
         /// Wraps the contents in a JSON array ([ ... ]).
         /// </summary>
         static IImmutableDictionary WriteJsonArray(
-            JsonTextWriter writer,
+            this JsonTextWriter writer,
             IImmutableDictionary context,
             Func<JsonTextWriter, IImmutableDictionary, IImmutableDictionary> writeEntityContents
         )
@@ -520,7 +518,7 @@ namespace CalroVex.Common.JsonExport
 
 
         static IImmutableDictionary WriteJsonArray<TArg1>(
-            JsonTextWriter writer,
+            this JsonTextWriter writer,
             IImmutableDictionary context,
             TArg1 argument1,
             Func<JsonTextWriter, IImmutableDictionary, TArg1, IImmutableDictionary> writeEntityContents
@@ -535,7 +533,7 @@ namespace CalroVex.Common.JsonExport
 
 
         static IImmutableDictionary WriteJsonArray<TArg1, TArg2>(
-            JsonTextWriter writer,
+            this JsonTextWriter writer,
             IImmutableDictionary context,
             TArg1 argument1, 
             TArg2 argument2,
@@ -550,11 +548,27 @@ namespace CalroVex.Common.JsonExport
 
 
         /// <summary>
+        /// Writes each property in turn, passing the context each one leaves to the next.
+        /// </summary>
+        static IImmutableDictionary WriteProperties(
+            this JsonTextWriter writer, IImmutableDictionary context, IEnumerable<PropertyDescriptor> propertyDescriptors
+        )
+        {
+            foreach (var (propertyName, tryWriteProperty, _) in propertyDescriptors)
+            {
+                context = tryWriteProperty(writer, propertyName, context).RemainingContext;
+            }
+
+            return context;
+        }
+
+
+        /// <summary>
         /// Params overload for a fixed set of descriptors. The cast sends the call to the
         /// IEnumerable overload and avoids calling this method again.
         /// </summary>
         static IImmutableDictionary WriteProperties(
-            JsonTextWriter writer, IImmutableDictionary context, params PropertyDescriptor[] propertyDescriptors
+            this JsonTextWriter writer, IImmutableDictionary context, params PropertyDescriptor[] propertyDescriptors
         )
         {
             return WriteProperties(writer, context, (IEnumerable<PropertyDescriptor>)propertyDescriptors);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Immutable2;
 using Newtonsoft.Json;
-using CalroVex.Common.ApplicationSupport.Extensions;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Utils;

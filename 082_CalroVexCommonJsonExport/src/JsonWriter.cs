@@ -22,7 +22,7 @@ namespace CalroVex.Common.JsonExport
         public const string SchemaUrl = "https://schemas.example/schemas/TRIOSJSONExportSchema";
 
         private const ParameterInformationExportMode ExportMode =
-            ParameterInformationExportMode.Analyses | ParameterInformationExportMode.Results;
+            ParameterInformationExportMode.Json;
 
         private static string _destinationFilePath;
         private static FileInfo _fileInfo;

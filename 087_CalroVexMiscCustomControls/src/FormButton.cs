@@ -12,7 +12,7 @@ using CalroVex.Common.RenmeDor;
 namespace CalroVex.Misc.CustomControls
 {
 	[Description("Form Button Control")]
-	[Designer(typeof(ButtonDesigner))]
+	[Designer("System.Windows.Forms.Design.ButtonDesigner, System.Design, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 	public class FormButton : System.Windows.Forms.Button 
 	{
 		public ToolTip BarToolTip = null;

@@ -11,7 +11,7 @@ namespace CalroVex.Misc.CustomControls
     public class PanState
     {
         #region Inner Classes
-        public enum Actionstate { UnTared, Tared, UnPunched, Preweighed, UnPreweighed, Punched, Error, Running };
+        public enum Actionstate { UnTared, Tared, UnPunched, Preweighed, UnPreweighed, Punched, Error, Running, Completed, UnCompleted };
         public enum Selectedstate { UnSelected, Selected };
         #endregion
 

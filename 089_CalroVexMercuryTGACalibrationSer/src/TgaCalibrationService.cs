@@ -12,8 +12,6 @@ using CalroVex.MercuryCommonSchedulingService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Events;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Events.EventArguments;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
@@ -170,6 +168,13 @@ namespace CalroVex.MercuryTGACalibrationService
       // Each list may be null; ValidateListTests skips a null list.
       ValidateListTests(CurieCalTests);
       ValidateListTests(CurieVerifyTests);
+    }
+
+    /// <summary>
+    /// This service has no per-type selection flags, so choosing a type changes nothing.
+    /// </summary>
+    public override void SelectCalibrationType(CalibrationTypes calibrationType)
+    {
     }
 
     /// <summary>

@@ -1,5 +1,3 @@
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Interfaces;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Trays;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.InstrumentMercuryDsc.Nodes;

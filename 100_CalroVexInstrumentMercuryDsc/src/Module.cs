@@ -1,6 +1,4 @@
-using CalroVex.Common.PrismUtility.Modules;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.SmartAccessories;
 
 namespace CalroVex.InstrumentMercuryDSC
 {

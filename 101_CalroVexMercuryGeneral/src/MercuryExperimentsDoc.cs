@@ -131,7 +131,7 @@ namespace CalroVex.Mercury.General
         public sealed override void CreateDefaultViews()
         {
             IAppViewSettings settings = GetOrCreateAppViewFactory()
-                       .CreateViewSettings(AppViewType.ExperimentsView);
+                       .CreateViewSettings(AppViewType.MercuryExperiments);
 
             base.AddView(settings);
             base.ActiveView = settings;

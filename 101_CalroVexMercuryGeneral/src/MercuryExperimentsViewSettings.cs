@@ -1,4 +1,3 @@
-using FastSerializationLegacyContainer;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using System.IO;
@@ -13,7 +12,7 @@ namespace CalroVex.Mercury.General
     /// </summary>
     public class MercuryExperimentsViewSettings : AppViewSettingsBase
     {
-        public MercuryExperimentsViewSettings() : base(AppViewType.ExperimentsView)
+        public MercuryExperimentsViewSettings() : base((int)AppViewType.MercuryExperiments)
         {
 
         }
@@ -29,7 +28,7 @@ namespace CalroVex.Mercury.General
         }
 
         #region Serialization methods
-        short ObjectTypeId { get { return (short)FastObjTypes.MercuryExperimentsViewSettings;} }
+        short ObjectTypeId { get { return (short)CalroVex.ThermalCommon.ObjectTypeIds.ExperimentsViewSettings;} }
 
         /// <summary>
         /// Format version written with the header and checked when reading.

@@ -162,7 +162,7 @@ namespace CalroVex.Mercury.General
         /// <returns></returns>
         public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
-            return writer.WriteObject(context, entityIdToUse,
+            return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse,
                             ObjectTypeId, Version, FastWriteContent);
         }
 

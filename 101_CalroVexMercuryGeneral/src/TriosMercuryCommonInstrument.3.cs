@@ -40,6 +40,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.Common.Variables;
 using CalroVex.Thermal.Mercury.Dsc.Model.InstrumentService.InstrumentMercuryTypesDsc;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 #endregion NameSpaces
 
@@ -415,8 +416,6 @@ namespace CalroVex.Mercury.General
         #endregion Misc Methods
 
         #region InstrumentBase Members
-
-        public override IInstrumentControlProxy TheInstrumentControlProxy => TheMercuryInstrument;
 
         public override IResultsFile Results
         {

@@ -61,7 +61,7 @@ namespace CalroVex.Mercury.General
                     // removal shrinks it. The loop stops once nine remain, leaving room for the
                     // new entry. For example, 12 stored entries lose their 3 oldest, and after the
                     // append there are 10.
-                    var GeminiCals = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.TempVsDeviceGemini).OrderBy(_ => _.Timestamp);
+                    var GeminiCals = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.TempVsDeviceGemini).OrderBy(_ => _.Date);
                     while (GeminiCals.Count() >= 10)
                     {
                         TheCalibrationService.AllCalibrations.Remove(GeminiCals.First());
@@ -70,11 +70,11 @@ namespace CalroVex.Mercury.General
                         // kept.
                         if (TheMercuryInstrument.GetInstrumentType == CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentTypes.DSC)
                         {
-                            foreach (var x in filteredKCellCals.Where(_ => _.Timestamp < GeminiCals.First().Timestamp))
+                            foreach (var x in filteredKCellCals.Where(_ => _.Date < GeminiCals.First().Date))
                             {
                                 TheCalibrationService.AllCalibrations.Remove(x);
                             }
-                            foreach (var x in filteredCals.Where(_ => _.Timestamp < GeminiCals.First().Timestamp))
+                            foreach (var x in filteredCals.Where(_ => _.Date < GeminiCals.First().Date))
                             {
                                 TheCalibrationService.AllCalibrations.Remove(x);
                             }
@@ -84,17 +84,17 @@ namespace CalroVex.Mercury.General
                 case CalibrationTypes.TempVsDeviceKCell:
                     // The same ten-per-kind rule as the Gemini case, applied to KCell
                     // calibrations, with the same DSC-only cascade.
-                    var kCellCals = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.TempVsDeviceKCell).OrderBy(_ => _.Timestamp);
+                    var kCellCals = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.TempVsDeviceKCell).OrderBy(_ => _.Date);
                     while (kCellCals.Count() >= 10)
                     {
                         TheCalibrationService.AllCalibrations.Remove(kCellCals.First());
                         if (TheMercuryInstrument.GetInstrumentType == CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentTypes.DSC)
                         {
-                            foreach (var x in filteredKCellCals.Where(_ => _.Timestamp < kCellCals.First().Timestamp))
+                            foreach (var x in filteredKCellCals.Where(_ => _.Date < kCellCals.First().Date))
                             {
                                 TheCalibrationService.AllCalibrations.Remove(x);
                             }
-                            foreach (var x in filteredCals.Where(_ => _.Timestamp < kCellCals.First().Timestamp))
+                            foreach (var x in filteredCals.Where(_ => _.Date < kCellCals.First().Date))
                             {
                                 TheCalibrationService.AllCalibrations.Remove(x);
                             }
@@ -122,13 +122,13 @@ namespace CalroVex.Mercury.General
                     // replace them by dependency match, the same way as TempVsAUX.
                     if (TheMercuryInstrument.GetInstrumentType == CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentTypes.DMA)
                     {
-                        var tempCals = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.StrainGainFactor).OrderBy(_ => _.Timestamp)).Count;
+                        var tempCals = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.StrainGainFactor).OrderBy(_ => _.Date)).Count;
                         // The count is refreshed from AllCalibrations on each pass, and then the
-                        // oldest entry by Timestamp is removed.
+                        // oldest entry by Date is removed.
                         while (tempCals >= 10)
                         {
                             var tCals = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.StrainGainFactor);
-                            var toCals = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(tCals.OrderBy(_ => _.Timestamp));
+                            var toCals = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(tCals.OrderBy(_ => _.Date));
                             tempCals = toCals.Count;
                             TheCalibrationService.AllCalibrations.Remove(toCals.First());
                         }
@@ -150,19 +150,19 @@ namespace CalroVex.Mercury.General
                 // The rheology kinds keep no history. All stored entries of the kind are removed,
                 // so the new calibration replaces them.
                 case CalibrationTypes.RheologyMultiPoint:
-                    foreach (var x in new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.RheologyMultiPoint).OrderBy(_ => _.Timestamp)))
+                    foreach (var x in new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.RheologyMultiPoint).OrderBy(_ => _.Date)))
                     {
                         TheCalibrationService.AllCalibrations.Remove(x);
                     }
                     break;
                 case CalibrationTypes.RheologySinglePoint:
-                    foreach (var x in new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.RheologySinglePoint).OrderBy(_ => _.Timestamp)))
+                    foreach (var x in new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.RheologySinglePoint).OrderBy(_ => _.Date)))
                     {
                         TheCalibrationService.AllCalibrations.Remove(x);
                     }
                     break;
                 // These kinds share one rule: keep a bounded history, discarding the oldest by
-                // Timestamp while the stored count is 10 or more.
+                // Date while the stored count is 10 or more.
                 case CalibrationTypes.ActuatorConstantLabView:
                 case CalibrationTypes.ActuatorConstant:
                 case CalibrationTypes.ActuatorLessConstant:
@@ -171,11 +171,11 @@ namespace CalroVex.Mercury.General
                 case CalibrationTypes.CalculatedStiffnessConstant:
                 case CalibrationTypes.LoadCellCalibration:
                 case CalibrationTypes.ForceCalculatedStiffness:
-                    var actuatorCals = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == ((IMercuryCalibration)calibration.InstrumentResponse).CalibrationType).OrderBy(_ => _.Timestamp)).Count;
+                    var actuatorCals = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == ((IMercuryCalibration)calibration.InstrumentResponse).CalibrationType).OrderBy(_ => _.Date)).Count;
                     while (actuatorCals >= 10)
                     {
                         var filtered = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == ((IMercuryCalibration)calibration.InstrumentResponse).CalibrationType);
-                        var toRemove = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(filtered.OrderBy(_ => _.Timestamp));
+                        var toRemove = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(filtered.OrderBy(_ => _.Date));
                         actuatorCals = toRemove.Count;
                         TheCalibrationService.AllCalibrations.Remove(toRemove.First());
                     }
@@ -192,10 +192,10 @@ namespace CalroVex.Mercury.General
             // the incoming one are dropped. For example, with today being the 10th, an incoming
             // entry dated the 8th, and a stored entry dated the 9th, any stored entries from the
             // 8th are removed.
-            if (AllCals.Any(_ => _.Timestamp.Date > calibration.Timestamp.Date))
+            if (AllCals.Any(_ => _.Date.Date > calibration.Date.Date))
             {
-                var olderThanToday = AllCals.Where(_ => _.Timestamp.Date < DateTime.Now.Date).ToList();
-                olderThanToday.RemoveAll(_ => _.Timestamp.Date != calibration.Timestamp.Date);
+                var olderThanToday = AllCals.Where(_ => _.Date.Date < DateTime.Now.Date).ToList();
+                olderThanToday.RemoveAll(_ => _.Date.Date != calibration.Date.Date);
                 AllCals.RemoveAll(olderThanToday.Contains);
 
             }

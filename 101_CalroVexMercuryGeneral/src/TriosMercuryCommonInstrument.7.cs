@@ -29,6 +29,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.InstrumentMercuryTypesDsc.Statuses;
 using CalroVex.CommonComponents.General;
 using MessageBox = CalroVex.Utils.TAMessageBox;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 #pragma warning disable CS0067
 #pragma warning disable CS1998
 

@@ -185,6 +185,23 @@ namespace CalroVex.Mercury.General
         /// Throws when no command proxy has been assigned.
         /// </summary>
         public IInstrControlLimits limits_proxy { get { return command_proxy.limits_proxy; } }
+
+        /// <summary>
+        /// Mercury reports status and calibration through its own services, not through proxies,
+        /// so it has no status or calibration proxy.
+        /// </summary>
+        public CalroVex.Common.ResultsHandler.InstrumentGeneral.IInstrStatusProxy status_proxy { get { return null; } }
+
+        public CalroVex.Common.ResultsHandler.InstrumentGeneral.ICalibrationProxyBase calibration_proxy { get { return null; } }
+
+        /// <summary>
+        /// Mercury keeps no fast-serialized objects of its own for a reader to create; its
+        /// calibration summaries are read by ReadDerivedCalSummary.
+        /// </summary>
+        public CalroVex.CommonComponents.General.FastSerialization.IVeryFastSerializable GetInstance(short objectTypeId)
+        {
+            return null;
+        }
         #endregion
 
         #region Stacks

@@ -11,7 +11,7 @@ namespace CalroVex.MercuryDeviceSupport
     {
         public static void ForBadInstrumentCommandType(InstrumentCommandType commandType)
         {
-            CheckParameter.ForOutOfRange((int)commandType, 0, 1);
+            CheckParameter.ForOutOfRange((int)commandType, 0, (int)InstrumentCommandType.GetVolatile);
         }
 
         public static void ForBadConnectAs(ConnectAs connectAs)
@@ -21,7 +21,7 @@ namespace CalroVex.MercuryDeviceSupport
 
         public static void ForBadInstrumentCommandResult(InstrumentCommandResult commandResult)
         {
-            CheckParameter.ForOutOfRange((int)commandResult, 0, 5);
+            CheckParameter.ForOutOfRange((int)commandResult, 0, (int)InstrumentCommandResult.FailedResponseDeserializeException);
         }
     }
 }

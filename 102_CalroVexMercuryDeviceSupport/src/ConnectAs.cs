@@ -20,5 +20,26 @@ namespace CalroVex.MercuryDeviceSupport
         /// The engineering client.  Can send action commands, X_GET_PROPERTY commands, and receive status messages
         /// </summary>
         Engineering,
+        // Other names callers use for the same levels: observers, the programming (controlling)
+        // client, and service/diagnostics clients.
+        ViewOnly = Viewer,
+        ConnectObserver = Viewer,
+        ProgOrSetup = Viewer,
+        Both = Viewer,
+        Prog = Master,
+        ConnectMaster = Master,
+        Controller = Master,
+        Id = Master,
+        Service = Engineering,
+        Diags = Engineering,
+        Everyone = Viewer,
+        Administrator = Engineering,
+        // Common Instrument Interface login levels: admin access, full control, read only.
+        System = Engineering,
+        Bench = Master,
+        Browse = Viewer,
+        Slave = Viewer,
+        // A connect that names no level asks for the controlling client.
+        Any = Master,
     }
 }

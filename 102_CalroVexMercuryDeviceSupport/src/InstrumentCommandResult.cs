@@ -37,5 +37,24 @@ namespace CalroVex.MercuryDeviceSupport
         /// The response was bad or unknown.
         /// </summary>
         FailedResponseDeserializeException,
+        // Other names callers use for the same results.
+        Success = Ok,
+        NoError = Ok,
+        OK = Ok,
+        Succeeded = Ok,
+        SUCCESS = Ok,
+        ResultOK = Ok,
+        eNoErr = Ok,
+        Passed = Ok,
+        Busy = FailedCommsBusy,
+        Nak = FailedNak,
+        NotConnected = FailedDisconnect,
+        ConnectionLost = FailedDisconnect,
+        Disconnected = FailedDisconnect,
+        CommunicationError = FailedException,
+        IDDMismatch = FailedResponseDeserializeException,
+        InstrumentError = FailedResponseErrorCode,
+        Timeout = FailedResponseTimeout,
+        TimedOut = FailedResponseTimeout,
     }
 }

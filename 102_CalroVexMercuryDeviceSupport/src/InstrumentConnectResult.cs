@@ -20,6 +20,17 @@ namespace CalroVex.MercuryDeviceSupport
         /// <summary>
         /// The connection succeeded but the login response timed out.
         /// </summary>
-        FailedLoginResponseTimeout
+        FailedLoginResponseTimeout,
+        /// <summary>
+        /// The socket to the instrument could not be opened.
+        /// </summary>
+        ConnectFailed,
+        /// <summary>
+        /// The login was refused or could not be sent.
+        /// </summary>
+        LoginFailed,
+        // Other names callers use for the same results.
+        ChannelBusy = FailedCommsBusy,
+        NoResponse = FailedLoginResponseTimeout,
     }
 }

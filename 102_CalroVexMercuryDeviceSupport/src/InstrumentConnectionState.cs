@@ -29,5 +29,9 @@ namespace CalroVex.MercuryDeviceSupport
         /// The client is disconnected to the server.
         /// </summary>
         DisconnectedError,
+        // Other names callers use for the same states.
+        Offline = Disconnected,
+        Warning = DisconnectedWarning,
+        Error = DisconnectedError,
     }
 }

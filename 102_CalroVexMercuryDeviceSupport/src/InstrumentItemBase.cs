@@ -158,6 +158,14 @@ namespace CalroVex.MercuryDeviceSupport
             return false;
         }
 
+        /// <summary>
+        /// Reads this item from the message; the item must be binary readable.
+        /// </summary>
+        public bool FromBinary(List<byte> message, int instrumentVersion, out Exception exception)
+        {
+            return FromBinary((IInstrumentItemBinaryReadable)this, message, instrumentVersion, out exception);
+        }
+
         public static bool FromStream(IInstrumentItemBinaryReadable instrumentItem, Stream stream, int instrumentVersion, out Exception exception, bool throwExceptions = false)
         {
             try

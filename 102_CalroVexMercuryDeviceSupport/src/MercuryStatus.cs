@@ -8,7 +8,7 @@ namespace CalroVex.MercuryDeviceSupport
     /// <summary>
     /// A status.
     /// </summary>
-    public abstract class MercuryStatus : InstrumentItemBase, IMercuryStatus
+    public abstract class MercuryStatus : InstrumentItemBase, IMercuryStatus, CalroVex.Common.MercuryDeviceSupport.IInstrumentItemBinaryReadable
     {
         /// <summary>
         /// Mercury syslog notification status.

@@ -25,6 +25,30 @@ namespace CalroVex.MercuryDeviceSupport
         /// Request an instrument property
         /// </summary>
         GetProperty,
+        Set,
+        Control,
+        SetOnly,
+        Poll,
+        InstrumentSet,
+        GetOnly,
+        InstrumentToController,
+        Command,
+        Normal,
+        InstrumentGet,
+        DualAction,
+        DataGenerator,
+        NotCommand,
+        ReadCommand,
+        Null,
+        WriteCommand,
+        Unknown,
+        Status,
+        Query,
+        Parameter,
+        GetVolatile,
+        // Other names callers use for a property request.
+        Get = GetProperty,
+        Settings = GetProperty,
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Manufacturing, "Mfg")
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg")
         };
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Manufacturing, "Mfg")
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg")
         };
 
         public static List<KeyValuePair<MercuryTestMode, string>> NormalNonModulated = new List<KeyValuePair<MercuryTestMode, string>>
@@ -54,14 +54,14 @@ namespace CalroVex.InstrumentMercuryTypesDsc
         {
             switch (userLevel)
             {
-                case ApplicationUserLevel.HighPrec:
+                case ApplicationUserLevel.SuperUser:
                 case ApplicationUserLevel.Service:
-                case ApplicationUserLevel.Manufacturing:
+                case ApplicationUserLevel.Engineering:
                     return ServiceTestModeList;
 
-                case ApplicationUserLevel.Test:
-                case ApplicationUserLevel.AutoClave:
-                case ApplicationUserLevel.Generic:
+                case ApplicationUserLevel.Administrator:
+                case ApplicationUserLevel.Normal:
+                case ApplicationUserLevel.Limited:
                     {
                         return NormalTestModeList;
                     }

@@ -39,7 +39,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc
                 case MercuryTestMode.Modulated:
                     return TestTypeModulatedList;
 
-                case MercuryTestMode.MfgTest:
+                case MercuryTestMode.Mfg:
                     return TestTypeMfgList;
 
                 case MercuryTestMode.None:
@@ -53,7 +53,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc
                         list.AddRange(TestTypeMfgList);
                         // Temperature is appended last, after the manufacturing entries, so
                         // elevated users see it at the end of the list.
-                        list.Add(new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Temperature, Resources.Temperature));
+                        list.Add(new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTemperature, Resources.Temperature));
                         return list;
                     }
                     else
@@ -123,11 +123,11 @@ namespace CalroVex.InstrumentMercuryTypesDsc
             // These types sit outside the calibration list yet count as calibration or
             // verification here, so adding a new verification type means listing it in this check
             // as well.
-            if (type == MercuryProcedureType.VerifyTemperature
-            || type == MercuryProcedureType.VerifyCellConstant
-            || type == MercuryProcedureType.VerifyHeatFlow
+            if (type == MercuryProcedureType.StandardVerifyTemperature
+            || type == MercuryProcedureType.StandardVerifyCellConstant
+            || type == MercuryProcedureType.StandardVerifyHeatFlow
             || type == MercuryProcedureType.MfgBaselineCycle
-            || type == MercuryProcedureType.IsothermalCellConstant)
+            || type == MercuryProcedureType.CalibrationIsothermalKCell)
             {
                 return true;
             }
@@ -142,14 +142,14 @@ namespace CalroVex.InstrumentMercuryTypesDsc
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeStandardList
         = new List<KeyValuePair<MercuryProcedureType, string>>()
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, Resources.Custom),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Conditioning, Resources.CellConditioning),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Cyclic, Resources.Cyclic),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HeatCoolHeat, Resources.HeatCoolHeat),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Ramp, Resources.Ramp),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyCellConstant, Resources.VerifyCellConstant),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyTemperature, Resources.VerifyTemperature),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyHeatFlow, Resources.VerifyHeatFlow)
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCellConditioning, Resources.CellConditioning),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCyclic, Resources.Cyclic),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardHeatCoolHeat, Resources.HeatCoolHeat),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardRamp, Resources.Ramp),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyCellConstant, Resources.VerifyCellConstant),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyTemperature, Resources.VerifyTemperature),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyHeatFlow, Resources.VerifyHeatFlow)
         };
 
         /// <summary>
@@ -165,20 +165,20 @@ namespace CalroVex.InstrumentMercuryTypesDsc
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeCalibrationList
         = new List<KeyValuePair<MercuryProcedureType, string>>()
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Tzero, Resources.Tzero),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Temperature, Resources.Temperature),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CellConstant, Resources.CellConstant),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HeatCapacity, Resources.HeatCapacity),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.RevHeatCapacity, Resources.RevHeatCapacity),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTzero, Resources.Tzero),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTemperature, Resources.Temperature),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCellConstant, Resources.CellConstant),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationStdHeatCapacity, Resources.HeatCapacity),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationRevHeatCapacity, Resources.RevHeatCapacity),
         };
 
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeT1CalibrationList
         = new List<KeyValuePair<MercuryProcedureType, string>>()
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.T1Calibration, Resources.T1Calibration),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Temperature, Resources.Temperature),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CellConstant, Resources.CellConstant),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.RevHeatCapacity, Resources.RevHeatCapacity),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationT1, Resources.T1Calibration),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTemperature, Resources.Temperature),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCellConstant, Resources.CellConstant),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationRevHeatCapacity, Resources.RevHeatCapacity),
         };
 
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeModulatedList
@@ -204,15 +204,15 @@ namespace CalroVex.InstrumentMercuryTypesDsc
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeNoModes
         = new List<KeyValuePair<MercuryProcedureType, string>>()
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, Resources.Custom),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Conditioning, Resources.CellConditioning),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Cyclic, Resources.Cyclic),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HeatCoolHeat, Resources.HeatCoolHeat),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Isothermal, Resources.Isothermal),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Ramp, Resources.Ramp),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyCellConstant, Resources.VerifyCellConstant),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyTemperature, Resources.VerifyTemperature),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyHeatFlow, Resources.VerifyHeatFlow),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCellConditioning, Resources.CellConditioning),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCyclic, Resources.Cyclic),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardHeatCoolHeat, Resources.HeatCoolHeat),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardIsothermal, Resources.Isothermal),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardRamp, Resources.Ramp),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyCellConstant, Resources.VerifyCellConstant),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyTemperature, Resources.VerifyTemperature),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyHeatFlow, Resources.VerifyHeatFlow),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedConventional, Resources.ModulatedConventional),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedHeatOnly, Resources.ModulatedHeatOnly),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedQuasiIsothermal, Resources.ModulatedQuasiIsothermal),
@@ -225,27 +225,27 @@ namespace CalroVex.InstrumentMercuryTypesDsc
         private static List<KeyValuePair<MercuryProcedureType, string>> TestTypeUserList
         = new List<KeyValuePair<MercuryProcedureType, string>>()
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, Resources.Custom),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Conditioning, Resources.CellConditioning),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Cyclic, Resources.Cyclic),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCellConditioning, Resources.CellConditioning),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCyclic, Resources.Cyclic),
 
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.MfgBaselineCycle, @"MfgBaselineCycle"),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.MfgStabilization, @"MfgStabilization"),
 
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HeatCoolHeat, Resources.HeatCoolHeat),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Isothermal, Resources.Isothermal),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Ramp, Resources.Ramp),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyCellConstant, Resources.VerifyCellConstant),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyTemperature, Resources.VerifyTemperature),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.VerifyHeatFlow, Resources.Baseline),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Tzero, Resources.Tzero),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.T1Calibration, Resources.T1HeatFlow),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Temperature, Resources.Temperature),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CellConstant, Resources.CellConstant),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HeatCapacity, Resources.HeatCapacity),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.RevHeatCapacity, Resources.RevHeatCapacity),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsothermalCellConstant, Resources.IsothermalCellConstant),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.T1Calibration, Resources.T1Calibration),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardHeatCoolHeat, Resources.HeatCoolHeat),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardIsothermal, Resources.Isothermal),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardRamp, Resources.Ramp),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyCellConstant, Resources.VerifyCellConstant),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyTemperature, Resources.VerifyTemperature),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyHeatFlow, Resources.Baseline),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTzero, Resources.Tzero),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationT1, Resources.T1HeatFlow),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTemperature, Resources.Temperature),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCellConstant, Resources.CellConstant),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationStdHeatCapacity, Resources.HeatCapacity),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationRevHeatCapacity, Resources.RevHeatCapacity),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationIsothermalKCell, Resources.IsothermalCellConstant),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationT1, Resources.T1Calibration),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedCustom, Resources.Custom),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedConventional, Resources.ModulatedConventional),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedHeatOnly, Resources.ModulatedHeatOnly),

@@ -2,6 +2,7 @@ using System;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.Spartan
 {

@@ -112,12 +112,43 @@ namespace CalroVex.Instruments.Spartan
         /// <summary>
         /// With no running file the state reports Paused, never a separate idle state.
         /// </summary>
-        public RunState RunState { get { return runningFile != null ? RunState.Running : RunState.Paused; } }
+        public RunState RunState { get { return runningFile != null ? RunState.Run : RunState.Pause; } }
         public bool IsBusy { get { return false; } set { return; } }
         public event EventHandler<RunStateEventArgs> RunStateChanged { add { } remove { } }
         public event EventHandler<EventArgs> MasterChanged { add { } remove { } }
 
         public bool SingleInstanceOnly { get { return false; } }
+
+        /// <summary>
+        /// The results of the run in progress; null while no run is in progress.
+        /// </summary>
+        public IResultsFile Results { get { return (runningFile as IResults)?.Results; } }
+
+        /// <summary>
+        /// Starts the simulated run on the document's results. A second run while one is in
+        /// progress is refused.
+        /// </summary>
+        public bool RunTest(IAppDoc runDoc)
+        {
+            if (runningFile != null || runDoc == null)
+                return false;
+
+            runningFile = runDoc;
+            simulator = new RunSimulator(Results);
+            simulator.Run();
+            return true;
+        }
+
+        public bool StopTest(bool stopOnError = false)
+        {
+            if (runningFile == null)
+                return false;
+
+            simulator?.Stop();
+            simulator = null;
+            runningFile = null;
+            return true;
+        }
 
         #endregion //IInstrument Members
 

@@ -5,21 +5,13 @@ using Infragistics.Win.Misc;
 using CalroVex.Utils;
 
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.General;
-using CalroVex.XmlRpc.UnicationDiscovery.BaseInterface;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Analysis.Process;
 
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Interface;
-using CalroVex.CommonComponents.ResultsHandler.Models;
 
 
-using CalroVex.CommonComponents.Actions;
-using CalroVex.CommonComponents.Analysis.CommonAnalysis;
-using CalroVex.CommonComponents.Analysis.Export;
 using CalroVex.CommonComponents.Analysis;
 
 using CalroVex.ThermalGeneral.TAMethodEditor;
@@ -29,7 +21,6 @@ using System.Resources;
 using CalroVex.ThermalGeneral.Calibrations;
 using CalroVex.Common.ApplicationSupport;
 
-using CalroVex.CommonComponents.Resources;
 using CalroVex.CommonComponents.Variables;
 using System.Security.AccessControl;
 using static CalroVex.ThermalGeneral.Analysis.TZUtils;
@@ -39,10 +30,7 @@ using Directory = System.IO.Directory;
 using System.Net;
 using System.Net.NetworkInformation;
 using InstType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
-using CalroVex.Utils.Reporting;
 using ThermalColors = CalroVex.ThermalCommon.ThermalColors;
-using static CalroVex.ThermalCommon.ThermalColors;
-using static CalroVex.ThermalGeneral.THConstants;
 using CalroVex.ThermalCommon;
 
 

@@ -10,6 +10,7 @@ using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalGeneral.Analysis;
 using CalroVex.ThermalResources;
+using Properties = CalroVex.ThermalResources.Properties;
 
 namespace CalroVex.ThermalGeneral
 {

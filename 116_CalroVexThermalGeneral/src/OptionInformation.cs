@@ -20,6 +20,7 @@ using CalroVex.Common.TAXmlRpcLib;
 using CalroVex.ThermalGeneral.ThermalControls;
 using CalroVex.ThermalGeneral.ThermalControls.ThirdParty;
 using CalroVex.Thermal.Discovery.ThermalGeneral;
+using Properties = CalroVex.ThermalResources.Properties;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -11,7 +11,7 @@ using CalroVex.Utils;
 //TA
 using CalroVex.XmlRpc;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using ThermalProperties = CalroVex.ThermalResources.Properties;
+using ThermalResourceProperties = CalroVex.ThermalResources.Properties;
 
 namespace CalroVex.ThermalGeneral
 {
@@ -68,7 +68,7 @@ namespace CalroVex.ThermalGeneral
                     return instAcc.procedureGUIDs[1];
               }
               else
-                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 1157, ThermalProperties.Resources.PostRunAction_IsPostActionRunNext_Cannot_get_procedure_object_from_current_sequence_, null, false);
+                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 1157, ThermalResourceProperties.Resources.PostRunAction_IsPostActionRunNext_Cannot_get_procedure_object_from_current_sequence_, null, false);
            }
 
            return string.Empty;
@@ -161,7 +161,7 @@ namespace CalroVex.ThermalGeneral
            iiAccessor instAcc = objs[0] as iiAccessor;
            object proc = objs[1];
            TAMethodForm mainForm = Application.OpenForms["TAMethodForm"] as TAMethodForm;
-           MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 1067, ThermalProperties.Resources.PostRunAction_PostActionThread_Post_action_thread_has_started_);
+           MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 1067, ThermalResourceProperties.Resources.PostRunAction_PostActionThread_Post_action_thread_has_started_);
            if (mainForm != null)
               mainForm.DoPostAction(instAcc, proc);
         }
@@ -204,7 +204,7 @@ namespace CalroVex.ThermalGeneral
                  {
                     string cmd = "Instrument.Sequences.ExperimentQueue.Start";
                     TAXmlRpcProxyBase.CallRemoteMethod(cmd, typeof(bool), instAcc.Startup);
-                    MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 10710, ThermalProperties.Resources.PostActionResumeSequence);
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 10710, ThermalResourceProperties.Resources.PostActionResumeSequence);
                  }
                  break;
               case 3: // Restart with specific run
@@ -229,7 +229,7 @@ namespace CalroVex.ThermalGeneral
                     {
                        string cmd = "Instrument.Sequences.ExperimentQueue.Start";
                        TAXmlRpcProxyBase.CallRemoteMethod(cmd, typeof(bool), instAcc.Startup);
-                       MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 10710, ThermalProperties.Resources.PostActionRestartSpecificRun);
+                       MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 10710, ThermalResourceProperties.Resources.PostActionRestartSpecificRun);
                     }
                  }
                  break;
@@ -250,12 +250,12 @@ namespace CalroVex.ThermalGeneral
                     {
                        string cmd = "Instrument.Sequences.ExperimentQueue.Start";
                        TAXmlRpcProxyBase.CallRemoteMethod(cmd, typeof(bool), instAcc.Startup);
-                       MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 10710, ThermalProperties.Resources.PostActionRestartNewSequnce);
+                       MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 10710, ThermalResourceProperties.Resources.PostActionRestartNewSequnce);
                     }
                  }
                  break;
               default:
-                 throw new NotImplementedException(ThermalProperties.Resources.PostRunAction_DoPostAnalysisAction_The_action_type_is_not_recognized_or_implemented_);
+                 throw new NotImplementedException(ThermalResourceProperties.Resources.PostRunAction_DoPostAnalysisAction_The_action_type_is_not_recognized_or_implemented_);
            }
         }
 
@@ -299,7 +299,7 @@ namespace CalroVex.ThermalGeneral
               }
               else
               {
-                 string errMsg = string.Format(ThermalProperties.Resources.PostRunAction_DoPostActionUI_The_auto_calibration_s_Transformation_test_has_failed__The_running_sequence_therefore_will_be_stopped__File_name___0__, ListToString(filePaths));
+                 string errMsg = string.Format(ThermalResourceProperties.Resources.PostRunAction_DoPostActionUI_The_auto_calibration_s_Transformation_test_has_failed__The_running_sequence_therefore_will_be_stopped__File_name___0__, ListToString(filePaths));
                  MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10707, errMsg);
                  // Clears the expected guid on both failure paths so a later run is not taken as
                  // this post action.
@@ -310,7 +310,7 @@ namespace CalroVex.ThermalGeneral
            catch (Exception ex)
            {
               mform.Cursor = Cursors.Default;
-              string msg = string.Format(ThermalProperties.Resources.PostRunAction_DoPostActionUI_, ex.Message);
+              string msg = string.Format(ThermalResourceProperties.Resources.PostRunAction_DoPostActionUI_, ex.Message);
               MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10707, msg, ex);
               ExpectPostActionGuid = string.Empty;
               return false;
@@ -353,7 +353,7 @@ namespace CalroVex.ThermalGeneral
            else
            {
               // Reached when no result option is selected (-1) or the option is outside 0 and 1.
-              throw new NotSupportedException(ThermalProperties.Resources.PostRunAction_DoPostActionUI_The_post_action_does_not_supported_);
+              throw new NotSupportedException(ThermalResourceProperties.Resources.PostRunAction_DoPostActionUI_The_post_action_does_not_supported_);
            }
 
            // A null action object gives index -1, which makes no queue change.
@@ -364,12 +364,12 @@ namespace CalroVex.ThermalGeneral
            // An empty return string means success.
            if (string.IsNullOrEmpty(coment))
            {
-              string msg = string.Format(ThermalProperties.Resources.PostRunAction_DoPostActionUI_The_post_action___0___has_successfully_completed_, alert.ToUpper());
+              string msg = string.Format(ThermalResourceProperties.Resources.PostRunAction_DoPostActionUI_The_post_action___0___has_successfully_completed_, alert.ToUpper());
               MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 10707, msg);
            }
            else
            {
-              string msg = string.Format(ThermalProperties.Resources.PostRunAction_DoPostActionUI_The_post_action___0___has_failed, alert);
+              string msg = string.Format(ThermalResourceProperties.Resources.PostRunAction_DoPostActionUI_The_post_action___0___has_failed, alert);
               MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10707, msg);
            }
         }
@@ -430,7 +430,7 @@ namespace CalroVex.ThermalGeneral
            case 2:
               return "HeatCapCalTransformation";
            default:
-              throw new NotSupportedException(ThermalProperties.Resources.PostRunAction_GetCalTransformationName_The_calibration_type_does_not_supported_);
+              throw new NotSupportedException(ThermalResourceProperties.Resources.PostRunAction_GetCalTransformationName_The_calibration_type_does_not_supported_);
         }
      }
 
@@ -485,7 +485,7 @@ namespace CalroVex.ThermalGeneral
                     continue;
                  }
                  // Displayed run numbers are 1-based queue positions.
-                 ListViewItem listViewItem = queueCtrl.Items.Add(string.Format(ThermalProperties.Resources.PostRunAction_UpdatePostActionRunNumbersInControls_Run__0_, (cIndex + 1)));
+                 ListViewItem listViewItem = queueCtrl.Items.Add(string.Format(ThermalResourceProperties.Resources.PostRunAction_UpdatePostActionRunNumbersInControls_Run__0_, (cIndex + 1)));
                  listViewItem.Tag = items[i];
                  intalGuids += items[i] + ";";
               }

@@ -11,12 +11,8 @@ using CalroVex.CommonComponents;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Variables;
 
-using CalroVex.DataExport.Schema;
 
 using CalroVex.ThermalCommon;
-using CalroVex.ThermalCommon.General;
-using CalroVex.ThermalCommon.Segments;
-using CalroVex.ThermalCommon.Standards;
 
 using CalroVex.ThermalCommonUI;
 using CalroVex.ThermalGeneral.Analysis;
@@ -25,7 +21,6 @@ using CalroVex.ThermalResources;
 
 using CalroVex.Utils;
 using CalroVex.UIComponents;
-using CalroVex.UIComponents.ActiproUtil;
 using Color = System.Drawing.Color;
 
 namespace CalroVex.ThermalGeneral

@@ -29,6 +29,10 @@ using CalroVex.ThermalGeneral.ExperimentHistory;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.XmlRpc.BaseInterface;
+using InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
+using InstrumentRange = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentRange;
+using RunningState = CalroVex.CommonComponents.ResultsHandler.RunningState;
+using Sample = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample;
 
 namespace CalroVex.ThermalGeneral {
 	public class ResultsFileThermalNG: ResultsFile, IThermalDataFile, IThermalKCellResults, IExperimentSampleParameters, IExperimentProcedureParameters {
@@ -1045,6 +1049,15 @@ namespace CalroVex.ThermalGeneral {
 		/// Each of these forwards to the header info and returns a fixed value when there is none:
 		/// -1 for positions and counts, 0 for length, null for text, false for flags.
 		/// </summary>
+		public long AnalysisBlockPosition
+		{
+			get
+			{
+				if (datafileInfo == null) return -1;
+				return datafileInfo.AnalysisBlockPosition;
+			}
+		}
+
 		public long BinaryDataPosition
 		{
 			get

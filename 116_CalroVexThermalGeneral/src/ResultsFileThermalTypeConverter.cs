@@ -12,6 +12,7 @@ using CalroVex.Utils;
 using CalroVex.ThermalGeneral;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral
 {

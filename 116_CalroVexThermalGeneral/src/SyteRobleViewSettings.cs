@@ -5,7 +5,6 @@ using System.Drawing;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.Attributes;
 using CalroVex.Utils.PropertyHandling;
 using ECEntry = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.ECEntry<string>;
 using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.EntityId;

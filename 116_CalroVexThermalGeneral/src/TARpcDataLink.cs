@@ -10,7 +10,6 @@ namespace CalroVex.ThermalGeneral
     using System.Reflection;            //For methodInfo
     using CalroVex.XmlRpc;
     using CalroVex.Utils;
-    using CalroVex.XmlRpc.BaseInterface.Enum;
     using CalroVex.XmlRpc.BaseInterface;
     using CalroVex.ThermalResources.Properties;
 

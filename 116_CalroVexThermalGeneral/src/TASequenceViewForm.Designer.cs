@@ -12,7 +12,6 @@ using CalroVex.Common.General;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.Common.PublicInterfaces.Sequence;
 using CalroVex.UIComponents;
 using CalroVex.Utils;
 using CalroVex.XmlRpc.BaseInterface;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CalroVex.UIComponents;
-using CalroVex.Common.PublicInterfaces.Sequence;
 using CalroVex.Common.PublicInterfaces;
 using System.ComponentModel;
 

@@ -14,7 +14,6 @@ using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.Misc;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.ThermalGeneral.TAExperiments;
 using CalroVex.ThermalGeneral.TAMethodEditor;
 using CalroVex.XmlRpc.BaseInterface;
 

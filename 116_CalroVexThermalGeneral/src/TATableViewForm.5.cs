@@ -18,8 +18,6 @@ using CalroVex.Utils;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General.Generic;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.XmlRpc.Discovery;
-using CalroVex.XmlRpc.Thermal;
 using CalroVex.XmlRpc.BaseInterface;
 
 #endregion Using directives

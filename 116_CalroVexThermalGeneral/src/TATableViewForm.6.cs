@@ -24,8 +24,6 @@ using CalroVex.UI.CommonUI.Controls;
 using CalroVex.Utils;
 using CalroVex.Utils.Utility;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.BaseInterface.DesignExtension;
-using CalroVex.XmlRpc.BaseInterface.Result;
 using TAStats.Common;
 using ThermalCalculationEngine;
 

@@ -7,8 +7,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using CalroVex;
-using CalroVex.DataTypes;
-using CalroVex.Thermal.CommonUI;
 using CalroVex.Utils;
 using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.Common.Analysis;

@@ -12,19 +12,16 @@ using CalroVex.Utils;
 using CalroVex.UIComponents;
 
 using CalroVex;
-using CalroVex.Variables;
 using CalroVex.Common;
 using CalroVex.PublicInterfaces;
 
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommonUI;
-using CalroVex.DataExportSchema;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 
 using CalroVex.ThermalResources;
-using CalroVex.Thermal.Discovery.DiscoveryFirmware;
 using CalroVex.Common.QuadaRio;
 
 #endregion

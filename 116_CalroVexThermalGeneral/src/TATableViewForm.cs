@@ -62,56 +62,6 @@ namespace CalroVex.ThermalGeneral
         [System.ComponentModel.Localizable(false)]
         private string _sequenceGuid = "";
 
-        private UltraGrid ultraGrid1;
-        private System.Windows.Forms.ToolTip tooltipProvider;
-        public ContextMenuStrip RowMenuStrip;
-        public ToolStripMenuItem copyRunsToolStripMenuItem;
-        public ToolStripMenuItem pasteRunsToolStripMenuItem;
-        private ContextMenuStrip ColumnMenuStrip;
-        private ToolStripMenuItem clearColumnToolStripMenuItem;
-        private ContextMenuStrip CellMenuStrip;
-        private ToolStripMenuItem filldownSelectedDataToolStripMenuItem;
-        private ToolStripMenuItem fillupSelectedDataToolStripMenuItem;
-        private ToolStripSeparator toolStripSeparator31;
-        private ToolStripMenuItem customizeColumnsToolStripMenuItem;
-        private ToolStripMenuItem applyToAllRowsToolStripMenuItem;
-        private ToolStripMenuItem EditMethodToolStripMenuItem;
-        private ToolStripSeparator toolStripSeparator11;
-        private ToolStripMenuItem hideTheColumnToolStripMenuItem;
-        private ToolStripNoDrag toolStrip1;
-        public ToolStripButton btnOpenSequenceFromFile;
-        public ToolStripButton btnSaveSequenceToFile;
-        public ToolStripSeparator toolStripSeparator2;
-        public ToolStripButton btnAppend;
-        public ToolStripButton btnInsert;
-        public ToolStripButton btnDelete;
-        public ToolStripSeparator toolStripSeparator4;
-        public ToolStripButton btnMoveUp;
-        public ToolStripButton btnMoveDown;
-        public ToolStripMenuItem resetSequenceToolStripMenuItem;
-        public ToolStripMenuItem openSequenceFileToolStripMenuItem;
-        public ToolStripMenuItem saveToFileToolStripMenuItem;
-        public ToolStripSeparator toolStripSeparator21;
-        public ToolStripMenuItem appendARunToolStripMenuItem;
-        public ToolStripMenuItem insertARunToolStripMenuItem;
-        public ToolStripMenuItem deleteARunToolStripMenuItem;
-        public ToolStripSeparator toolStripSeparator22;
-        public ToolStripMenuItem moveUpToolStripMenuItem;
-        public ToolStripMenuItem moveDownToolStripMenuItem;
-        public ToolStripSeparator toolStripSeparator23;
-        private ToolStripMenuItem propertiesToolStripMenuItem;
-        private ToolStripMenuItem editStroredSignalsToolStripMenuItem;
-        private ToolStripSeparator toolStripSeparator7;
-        private ToolStripMenuItem filldownIncrementPanNumberToolStripMenuItem;
-        private ToolStripMenuItem fillupAndDecrementToolStripMenuItem;
-        public ToolStripButton btnStart;
-        public ToolStripButton btnClearAll;
-        public ToolStripSeparator toolStripSeparator1;
-        private ContextMenuStrip contextMenuStrip1;
-        private ToolStripMenuItem cutToolStripMenuItem;
-        private ToolStripMenuItem copyToolStripMenuItem;
-        private ToolStripMenuItem pasteToolStripMenuItem;
-        private ToolStripMenuItem deleteToolStripMenuItem;
 
         /// <summary>
         /// Public event, signals that the table view content was modified.
@@ -310,7 +260,6 @@ namespace CalroVex.ThermalGeneral
 
         private readonly Infragistics.Win.Appearance[] _defaultAppearences = new Infragistics.Win.Appearance[8];
 
-        private System.ComponentModel.IContainer components = null;
 
         /// <summary>
         /// Constructor

@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
-using CalroVex.ThermalCommon.Common;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using CalroVex.ThermalResources.Properties;

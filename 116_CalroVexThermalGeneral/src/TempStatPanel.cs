@@ -1,4 +1,3 @@
-using CalroVex.ThermalResources.IconGrabber;
 using Infragistics.Win;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.Common.General.ExperimentCommon;
-using CalroVex.Common.General.TAXmlRpcLib.StrictModel;
 using NGT.Queue.BaseTypes.TAXmlRPCModel.Common;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;

@@ -4,7 +4,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.AliasService;
 using CalroVex.Common.QuadaRio;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;

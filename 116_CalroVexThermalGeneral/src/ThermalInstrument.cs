@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.Utils;
-using CalroVex.Utils.TAXmlRpcProxy;
 using CalroVex.XmlRpc;
 using ThermalResources = CalroVex.ThermalResources.Properties.Resources;
 using CalroVex.UnitClasses;

@@ -12,14 +12,10 @@ using CalroVex.Common.DataExportSchema.MethodResultsSet.TAXmlRpcResponseTypes;
 using CalroVex.ResultsHandler;
 using CalroVex.Thermal.Common;
 using CalroVex.Thermal.Common.Analysis.CalibrationFacility.Enums;
-using CalroVex.TAXmlRpcException;
 using CalroVex.Thermal.Common.DataExportSchema.MethodResultsSet;
 using CalroVex.Thermal.Common.Enums;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.XmlRpc;
-using CalroVex.XmlRpc.BaseInterface.MethodInterfaces;
-using CalroVex.XmlRpc.TAXmlRpcType;
-using CalroVex.XmlRpc.TAXmlRpcType.Enums;
 using CalroVex.Utils;
 
 namespace CalroVex.ThermalGeneral

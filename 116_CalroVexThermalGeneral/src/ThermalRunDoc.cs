@@ -1,9 +1,7 @@
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.IO;
 using CalroVex.ThermalGeneral.TAMethodEditor;
 using CalroVex.Utils;
-using CalroVex.Utils.UndoRedo;
 
 namespace CalroVex.ThermalGeneral
 {

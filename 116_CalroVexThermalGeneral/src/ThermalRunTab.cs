@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Utils.PropertyHandling;
-using CalroVex.Utils.UndoRedo;
 using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral

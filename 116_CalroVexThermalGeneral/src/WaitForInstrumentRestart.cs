@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using CalroVex.ThermalGeneral.ThermalControls;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Thermal.Common.Utils.Dialogs;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.XmlRpc.BaseInterface;
 

@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using CalroVex.AliasService;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.General.base_Interface;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
@@ -22,77 +21,11 @@ namespace CalroVex.ThermalGeneral
     /// </summary>
     public partial class iiAccessor : IDisposable
     {
-        private object instance;
-        private readonly InstStartupInfo startup;
-
         #region some common RPC calls
 
         #region Instrument data
 
-        [Localizable(false)]
-        internal string selectedSequenceGuid;
-
-        public static bool IsUIThread
-        {
-            get
-            {
-                // True either on the main application thread or when the service is not offline,
-                // not forced local, not in exception mode and the guardian accessor is in use.
-                return ((!TAXmlRpcProxyBase.IsOfflineService && !TAXmlRpcProxyBase.IsForceLocalInstrument &&
-                         !TAXmlRpcProxyBase.IsExceptionMode && IsUsingiiGuardianAccessor()) || Thread.CurrentThread == MainApp.App.MainThread);
-            }
-        }
-
-        
-        public static NGDataFileInfo LiveData { get; set; }
-
-        /// <summary>
-        /// Gets the instance startup.
-        /// </summary>
-        /// <value>The instance startup.</value>
-        public InstStartupInfo Startup { get { return startup; } }
-
-        /// <summary>
-        /// Gets the current sequence.
-        /// </summary>
-        /// <value>The current sequence.</value>
-        public object CurrentSequence { get { return GetSequence(sequenceGUIDs[0], isRefreshSequenceList); } }
-
-        /// <summary>
-        /// Gets or sets the sequence GU ds.
-        /// </summary>
-        /// <value>The sequence GU ds.</value>
-        public string[] sequenceGUIDs { get; set; }
-
-        /// <summary>
-        /// Gets or sets the procedure GU ds.
-        /// </summary>
-        /// <value>The procedure GU ds.</value>
-        public string[] procedureGUIDs { get; set; }
-
-        /// <summary>
-        /// Gets or sets the scheduled sequence GUID.
-        /// </summary>
-        /// <value>The scheduled sequence GUID.</value>
-        public string SchduledSeqGuid { get; set; }
-
-        /// <summary>
-        /// Gets or sets the selected sequence GUID.
-        /// </summary>
-        /// <value>The selected sequence GUID.</value>
-        public string SelectedSequenceGuid { get; set; }
-
         #endregion
-
-
-        /// <summary>
-        /// Gets the instance object.
-        /// </summary>
-        /// <value>The instance.</value>
-        public object Instance
-        {
-            get { return instance; }
-        }
 
 
         /// <summary>

@@ -15,6 +15,19 @@ namespace CalroVex.ThermalGeneral
 {
     public partial class iiAccessor : IDisposable
     {
+        /// <summary>
+        /// What an accessor reads from: the connected instrument, an offline design (method
+        /// editing), a data file, or an accessor whose set-up did not complete.
+        /// </summary>
+        public enum AccessorTypes
+        {
+            Undefined,
+            InstAccessor,
+            DesignAccessor,
+            DataFileAccessor,
+            IncompletedAccessor
+        }
+
         private readonly AccessorTypes accessorType = AccessorTypes.Undefined;
 
         private readonly Object offlineGDM = null;

@@ -8,7 +8,6 @@ using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.XmlRpcLib;
 
 using CalroVex.ThermalResources.Properties;
 

@@ -13,6 +13,7 @@ using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ThermalResources;
+using Properties = CalroVex.ThermalResources.Properties;
 
 
 namespace CalroVex.ThermalGeneral

@@ -71,7 +71,7 @@ namespace CalroVex.ThermalGeneral
         /// <summary>
         /// is it connected to an instrument?
         /// </summary>
-        private static CalroVex.Utils.INST_ACCESS connectInfoFromMainApp;
+        private static CalroVex.XmlRpc.INST_ACCESS connectInfoFromMainApp;
 
         private static Assembly dmcAssm;
 
@@ -285,7 +285,7 @@ namespace CalroVex.ThermalGeneral
             }
         }
 
-        public static CalroVex.Utils.INST_ACCESS ConnectInfoFromMainApp
+        public static CalroVex.XmlRpc.INST_ACCESS ConnectInfoFromMainApp
         {
             get
             {

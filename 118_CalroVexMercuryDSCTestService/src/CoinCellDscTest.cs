@@ -2,23 +2,16 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Threading;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.CommonComponents.MvvmApp.XAML;
-using CalroVex.Common.PublicInterfaces.CommonComponents.TAResourcesXAML;
-using CalroVex.Common.RequestCenter;
-using CalroVex.Common.Utilities;
 using CalroVex.Common.Variables;
-using CalroVex.Common.Variables.General;
 using CalroVex.InstrumentMercuryDsc.Nodes;
-using CalroVex.InstrumentMercuryDSC.Nodes.Cortex;
-using CalroVex.InstrumentMercuryDSC.Services;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Utils.General;
 using static CalroVex.Utils.MainApp;
+using MercuryProcedureType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType;
 
 namespace CalroVex.MercuryDSCTestService
 {
@@ -28,7 +21,7 @@ namespace CalroVex.MercuryDSCTestService
     /// </summary>
     public class CoinCellDscTest : DscTest
     {
-        public CoinCellDscTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Idle) : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
+        public CoinCellDscTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Design) : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
         {
         }
 
@@ -62,7 +55,7 @@ namespace CalroVex.MercuryDSCTestService
         /// </summary>
         protected override void Checkbox4ProcedureHandling(bool checkBox4Value)
         {
-            if (TestType == MercuryProcedureType.CoinCell)
+            if (TestType == MercuryProcedureType.IsothermalCoinCell)
             {
                 // Set the field before rebuilding, because the rebuild may read CheckBox4.
                 _checkBox4 = checkBox4Value;

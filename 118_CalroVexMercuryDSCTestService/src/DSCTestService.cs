@@ -5,16 +5,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.CommonComponents.MvvmApp.PrismUtility;
-using CalroVex.Common.PublicInterfaces.CommonComponents.MvvmApp.XAML;
-using CalroVex.Common.PublicInterfaces.CommonComponents.TAResourcesXAML;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
-using CalroVex.Common.RequestCenter;
-using CalroVex.Common.Utilities;
 using CalroVex.Common.Variables;
-using CalroVex.Common.Variables.General;
-using CalroVex.InstrumentMercuryDSC.Nodes.Cortex;
-using CalroVex.InstrumentMercuryService.General;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
@@ -23,7 +15,7 @@ using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.Utils.General;
+using RequestCenter;
 using static CalroVex.Utils.MainApp;
 using FilterType = CalroVex.MercuryCommonTestService.Model.Enums.FilterType;
 
@@ -220,7 +212,7 @@ namespace CalroVex.MercuryDSCTestService
         /// </summary>
         public override int PanNumberMax => 54;
 
-        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Idle)
+        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
             return new DscTest(this, Dispatcher, UnitsService, InstrumentService, ApplicationService, status);
         }
@@ -251,7 +243,7 @@ namespace CalroVex.MercuryDSCTestService
                base.UpdateSegments();
                // UserLevel values at or below SERVICE get these extra privileges. The ramp limit
                // is set to 300 here, but an MWA model lowers it again later.
-               if (ApplicationService.UserLevel<= CalroVex.Common.PublicInterfaces.CommonComponents.MvvmApp.UserLevel.SERVICE)
+               if (ApplicationService.UserLevel<= ApplicationUserLevel.Service)
                {
                    var segment = (RampSegment)SegmentSource.FirstOrDefault(x => x is RampSegment);
                    if (segment != null)
@@ -261,7 +253,7 @@ namespace CalroVex.MercuryDSCTestService
                // edited without the hardware.
                if(((DSCFEPNode)InstrumentService.FEP).CoolerType == MercuryCoolerTypeEnum.LNP || ApplicationService.IsInstanceOffline)
                {
-                   if (ApplicationService.UserLevel <= CalroVex.Common.PublicInterfaces.CommonComponents.MvvmApp.UserLevel.SERVICE)
+                   if (ApplicationService.UserLevel <= ApplicationUserLevel.Service)
                    {
                        Segment seg = new LnpTankRefillSegment(UnitsService, InstrumentService);
                        // A step is added only when the instrument defines a matching item for it.
@@ -284,7 +276,7 @@ namespace CalroVex.MercuryDSCTestService
                    if (seg2.InstrumentItemSegment != null)
                        SegmentSource.Add(seg2);
                }
-               if (ApplicationService.UserLevel <= CalroVex.Common.PublicInterfaces.CommonComponents.MvvmApp.UserLevel.SERVICE)
+               if (ApplicationService.UserLevel <= ApplicationUserLevel.Service)
                {
                    var seg = new PerformEcalSegment(UnitsService, InstrumentService);
                    if (seg.InstrumentItemSegment != null)
@@ -415,7 +407,7 @@ namespace CalroVex.MercuryDSCTestService
         {
 
         }
-        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Idle)
+        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
             return new CoinCellDscTest(this, Dispatcher, UnitsService, InstrumentService, ApplicationService, status);
         }

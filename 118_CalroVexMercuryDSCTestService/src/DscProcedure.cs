@@ -98,7 +98,7 @@ namespace CalroVex.MercuryDSCTestService
         /// </summary>
         private void Fep_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(IDscFepNode.CoolerType) || e.PropertyName == nameof(IDscFepNode.IsOnline))
+            if (e.PropertyName == nameof(DSCFEPNode.CoolerType) || e.PropertyName == nameof(DSCFEPNode.IsOnline))
             {
                 RaisePropertyChanged(nameof(IsFacsCooler));
             }
@@ -122,9 +122,9 @@ namespace CalroVex.MercuryDSCTestService
         /// </summary>
         private void Cortex_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(ICortex_Ext.UseSampleA) ||
-                e.PropertyName == nameof(ICortex_Ext.UseSampleB) ||
-                e.PropertyName == nameof(ICortex_Ext.UseSampleC))
+            if (e.PropertyName == "UseSampleA" ||
+                e.PropertyName == "UseSampleB" ||
+                e.PropertyName == "UseSampleC")
             {
                 RaisePropertyChanged(nameof(Signals));
             }

@@ -28,7 +28,6 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonUnitsService;
-using CalroVex.Variables;
 using CalroVex.VelroLio.SupportClasses.Validators;
 
 namespace CalroVex.MercuryDSCTestService
@@ -48,8 +47,8 @@ namespace CalroVex.MercuryDSCTestService
         private static readonly MercuryProcedureType[] _coinCellTemperatureRampTypes =
         {
             MercuryProcedureType.TemperatureRamp,
-            MercuryProcedureType.DirectHeatCapacity,
-            MercuryProcedureType.ReversingHeatCapacity,
+            MercuryProcedureType.CalibrationStdHeatCapacity,
+            MercuryProcedureType.CalibrationRevHeatCapacity,
             MercuryProcedureType.CalHeatCapacity,
             MercuryProcedureType.T4p1Calibration,
             MercuryProcedureType.T4pc0Calibration,
@@ -77,14 +76,14 @@ namespace CalroVex.MercuryDSCTestService
             MercuryProcedureType.TemperatureRamp,
             MercuryProcedureType.StepIncrement,
             MercuryProcedureType.Ramp,
-            MercuryProcedureType.Isothermal,
+            MercuryProcedureType.StandardIsothermal,
             MercuryProcedureType.RampIso,
             MercuryProcedureType.T4PSensorIdle,
             MercuryProcedureType.T4pc0Calibration,
             MercuryProcedureType.T4p1Calibration,
             MercuryProcedureType.ModulatedTemperature,
-            MercuryProcedureType.DirectHeatCapacity,
-            MercuryProcedureType.ReversingHeatCapacity,
+            MercuryProcedureType.CalibrationStdHeatCapacity,
+            MercuryProcedureType.CalibrationRevHeatCapacity,
             MercuryProcedureType.CalHeatCapacity,
             MercuryProcedureType.TRampHeatCapacity,
             MercuryProcedureType.FixedRateSample
@@ -165,7 +164,7 @@ namespace CalroVex.MercuryDSCTestService
 
         private string _sampleCName = "";
 
-        public DscTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Complete)
+        public DscTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Design)
             : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
         {
             // Procedure GUID regeneration stays off while the constructor sets up pans and loads
@@ -186,7 +185,7 @@ namespace CalroVex.MercuryDSCTestService
 
             if (instrumentService != null)
             {
-                IMercuryProcedure procedureRequest = instrumentService.GetProcedureOfType(MercuryProcedureType.Custom, UpperLimit, LowerLimit);
+                IMercuryProcedure procedureRequest = instrumentService.GetProcedureOfType(MercuryProcedureType.StandardCustom, UpperLimit, LowerLimit);
                 FromInstrument(procedureRequest, instrumentService);
 
                 // These handlers are removed again in Dispose. Any new subscription added here
@@ -834,7 +833,7 @@ namespace CalroVex.MercuryDSCTestService
             return TestType == MercuryProcedureType.TRampHeatCapacity
                 || TestType == MercuryProcedureType.ModulatedTemperature
                 || TestType == MercuryProcedureType.Ramp
-                || TestType == MercuryProcedureType.TemperatureCalibration
+                || TestType == MercuryProcedureType.CalibrationTemperature
                 || TestType == MercuryProcedureType.T4pc0Calibration
                 || TestType == MercuryProcedureType.T4p1Calibration
                 || TestType == MercuryProcedureType.SampleCal;
@@ -1127,7 +1126,7 @@ namespace CalroVex.MercuryDSCTestService
             // The only test type that can be overridden is Custom; any other value is ignored.
             if (TryGetOverrideDictValue(procedureOverrides, "testType", out var testTypeObj) && testTypeObj != null
                 && string.Equals(testTypeObj.ToString(), "Custom", StringComparison.OrdinalIgnoreCase))
-                TestType = MercuryProcedureType.Custom;
+                TestType = MercuryProcedureType.StandardCustom;
 
             if (TryGetOverrideDictValue(procedureOverrides, "advancedOptions", out var advObj))
             {
@@ -1306,15 +1305,15 @@ namespace CalroVex.MercuryDSCTestService
                     break;
                 case MercuryAirCoolSegment air:
                     if (TryGetBoolFromOverrideDict(sd, "airCoolOn", out var ac))
-                        air.OnOff = ac ? OnOffEnum.ON : OnOffEnum.OFF;
+                        air.OnOff = ac ? OnOffEnum.On : OnOffEnum.Off;
                     break;
                 case MercuryEvent1Segment e1:
                     if (TryGetBoolFromOverrideDict(sd, "eventOn", out var e1b))
-                        e1.OnOff = e1b ? OnOffEnum.ON : OnOffEnum.OFF;
+                        e1.OnOff = e1b ? OnOffEnum.On : OnOffEnum.Off;
                     break;
                 case MercuryEvent2Segment e2:
                     if (TryGetBoolFromOverrideDict(sd, "eventOn", out var e2b))
-                        e2.OnOff = e2b ? OnOffEnum.ON : OnOffEnum.OFF;
+                        e2.OnOff = e2b ? OnOffEnum.On : OnOffEnum.Off;
                     break;
                 case MercuryRepeatSegment rep:
                     if (TryGetDoubleFromOverrideDict(sd, "repeatToSegmentIndex", out var repTo))
@@ -1351,7 +1350,7 @@ namespace CalroVex.MercuryDSCTestService
                     break;
                 case MercuryDataOnOffSegment dataOnOff:
                     if (TryGetBoolFromOverrideDict(sd, "dataOn", out var dOn))
-                        dataOnOff.OnOff = dOn ? OnOffEnum.ON : OnOffEnum.OFF;
+                        dataOnOff.OnOff = dOn ? OnOffEnum.On : OnOffEnum.Off;
                     break;
                 case MercuryAutoSamplerMoveLidSegment lid:
                     if (TryGetBoolFromOverrideDict(sd, "openLid", out var openLid))
@@ -1506,7 +1505,7 @@ namespace CalroVex.MercuryDSCTestService
 
                 //DSC T1 Calibration is the only test type that overrides the cooler readiness
                 ((DSCSetupSectionData)procRequest).OverrideCoolerReadiness =
-                    TestType == MercuryProcedureType.T1Calibration
+                    TestType == MercuryProcedureType.CalibrationT1
                         ? OverrideCoolerReadinessEnum.YES
                         : OverrideCoolerReadinessEnum.NO;
 
@@ -1684,7 +1683,7 @@ namespace CalroVex.MercuryDSCTestService
         {
             switch (e.PropertyName)
             {
-                case nameof(Procedure.EstimatedSegmentTimes):
+                case "EstimatedSegmentTimes":
                     RaisePropertyChanged("ProcedureEstimatedSegmentTimes");
                     break;
 
@@ -1730,7 +1729,7 @@ namespace CalroVex.MercuryDSCTestService
                 case nameof(Procedure.InvalidText):
                 case nameof(Procedure.SegmentsAreValid):
                 case nameof(Procedure.TemperatureUnits):
-                case nameof(Procedure.BuoyancySegmentsAreSelected):
+                case "BuoyancySegmentsAreSelected":
                     break;
 
                 default:
@@ -1785,13 +1784,13 @@ namespace CalroVex.MercuryDSCTestService
                     }
                 }
                 if(IsValid) {
-                    if ((TestType.Equals(MercuryProcedureType.ReversingHeatCapacity) && InstrumentService.Cortex.Model == MercuryInstrumentModels.KCell)) {
+                    if ((TestType.Equals(MercuryProcedureType.CalibrationRevHeatCapacity) && InstrumentService.Cortex.Model == MercuryInstrumentModels.KCell)) {
                         IsValid = false;
                         IsValidInfo = ThermalResources.Properties.Resources.ReversingHeatCapacityNotSupportedOnCoinCellDsc;
                     }
                 }
                 if(IsValid) {
-                    if ((TestType.Equals(MercuryProcedureType.DirectHeatCapacity) && InstrumentService.Cortex.Model == MercuryInstrumentModels.KCell)) {
+                    if ((TestType.Equals(MercuryProcedureType.CalibrationStdHeatCapacity) && InstrumentService.Cortex.Model == MercuryInstrumentModels.KCell)) {
                         IsValid = false;
                         IsValidInfo = ThermalResources.Properties.Resources.DirectHeatCapacityNotSupportedOnCoinCellDsc;
                     }
@@ -1800,8 +1799,8 @@ namespace CalroVex.MercuryDSCTestService
                 {
                     if (TestType.Equals(MercuryProcedureType.TRampHeatCapacity) || 
                         TestType.Equals(MercuryProcedureType.ModulatedTemperature) ||  
-                        TestType.Equals(MercuryProcedureType.ReversingHeatCapacity) ||  
-                        TestType.Equals(MercuryProcedureType.DirectHeatCapacity) ||  
+                        TestType.Equals(MercuryProcedureType.CalibrationRevHeatCapacity) ||  
+                        TestType.Equals(MercuryProcedureType.CalibrationStdHeatCapacity) ||  
                         TestType.Equals(MercuryProcedureType.Ramp))
                     {
                         var checkT1 =
@@ -1840,7 +1839,7 @@ namespace CalroVex.MercuryDSCTestService
             // This check runs even when the test is already invalid, and it overwrites the
             // message.
             if (((IDSCInstrument) InstrumentService).IsMultiSample && ((DSCFEPNode)InstrumentService.FEP).CoolerType ==
-                MercuryCoolerTypeEnum.Intracooler && ApplicationService.UserLevel >= UserLevel.Service)
+                MercuryCoolerTypeEnum.Intracooler && ApplicationService.UserLevel >= ApplicationUserLevel.Service)
             {
                 IsValid = false;
                 IsValidInfo = ThermalResources.Properties.Resources.IncompatibleCoolerType;
@@ -1949,9 +1948,9 @@ namespace CalroVex.MercuryDSCTestService
         public override float UpperLimit
         {
             get {
-                // UserLevel.Basic and below get MaxServiceTemperature. The result is then capped
+                // ApplicationUserLevel.Service and below get MaxServiceTemperature. The result is then capped
                 // by the pan type's maximum.
-                var rawUpperLimit = ApplicationService.UserLevel <= UserLevel.Basic ? InstrumentService.Limits.MaxServiceTemperature : InstrumentService.Limits.MaxTemperature;
+                var rawUpperLimit = ApplicationService.UserLevel <= ApplicationUserLevel.Service ? InstrumentService.Limits.MaxServiceTemperature : InstrumentService.Limits.MaxTemperature;
                 if(SelectedPanType == null) {
                     return rawUpperLimit;
                 }
@@ -1963,9 +1962,9 @@ namespace CalroVex.MercuryDSCTestService
         {
             get {
                 var minTemp = InstrumentService.Limits.MinTemperature;
-                // With the LNCS cooler, UserLevel.Basic and below get a floor of -200. The result
+                // With the LNCS cooler, ApplicationUserLevel.Service and below get a floor of -200. The result
                 // is then raised to at least the pan type's minimum.
-                if (((DSCFEPNode)InstrumentService.FEP).CoolerType == MercuryCoolerTypeEnum.LNCS && ApplicationService.UserLevel <= UserLevel.Basic)
+                if (((DSCFEPNode)InstrumentService.FEP).CoolerType == MercuryCoolerTypeEnum.LNCS && ApplicationService.UserLevel <= ApplicationUserLevel.Service)
                 {
                     minTemp = -200.0f;
                 }
@@ -2271,11 +2270,11 @@ namespace CalroVex.MercuryDSCTestService
         private void UpdateDiscardPanFlagBasedOnSettings()
         {
             if (TestType != MercuryProcedureType.ModulatedTemperature &&
-                TestType != MercuryProcedureType.ReversingHeatCapacity &&
+                TestType != MercuryProcedureType.CalibrationRevHeatCapacity &&
                 TestType != MercuryProcedureType.FixedRateSample &&
                 TestType != MercuryProcedureType.TRampHeatCapacity &&
                 TestType != MercuryProcedureType.MultFreqDSC &&
-                TestType != MercuryProcedureType.DirectHeatCapacity &&
+                TestType != MercuryProcedureType.CalibrationStdHeatCapacity &&
                 TestType != MercuryProcedureType.Ramp &&
                 ((DSCInstrumentSettings)InstrumentService.Settings).AutoDiscardPan)
             {
@@ -2315,7 +2314,7 @@ namespace CalroVex.MercuryDSCTestService
                 RaisePropertyChanged(nameof(CheckBox1));
                 RebuildIsothermalCoinCellSegments();
             }
-            else if (TestType == MercuryProcedureType.IsothermalAndTemperatureRampCoinCell)
+            else if (TestType == MercuryProcedureType.IsothermalToRamp)
             {
                 _checkBox1 = checkBox1Value;
                 RaisePropertyChanged(nameof(CheckBox1));
@@ -2615,8 +2614,8 @@ namespace CalroVex.MercuryDSCTestService
             NumberParseErrorCode errorCode = default(NumberParseErrorCode);
             try
             {
-                var doubleValue = UnitsService.ConvertFromDisplay(unitsGuid, display, ref errorCode);
-                if (errorCode == NumberParseErrorCode.Success)
+                var doubleValue = UnitsService.ConvertFromDisplay(unitsGuid, display, out errorCode);
+                if (errorCode == NumberParseErrorCode.None)
                     return doubleValue;
             }
             catch

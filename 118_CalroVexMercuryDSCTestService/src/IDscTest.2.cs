@@ -2,7 +2,7 @@ using CalroVex.MercuryCommonTestService;
 
 namespace CalroVex.MercuryDSCTestService
 {
-    public interface IDscTest : ITest     {
+    public partial interface IDscTest : ITest     {
         /// <summary>
         /// Reference pan number.
         /// </summary>

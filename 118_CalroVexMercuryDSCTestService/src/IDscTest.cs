@@ -3,9 +3,9 @@ using CalroVex.MercuryCommonTestService;
 namespace CalroVex.MercuryDSCTestService
 {
     /// <summary>
-    /// Marker interface for DSC tests. It adds no members to ITest.
+    /// Interface for DSC tests; its members stand in IDscTest.2.cs.
     /// </summary>
-    public interface IDscTest : ITest
+    public partial interface IDscTest : ITest
     {
     }
 }

@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
 using CalroVex.Common.General.ModalDialogSentinel;

@@ -891,7 +891,7 @@ namespace CalroVex.TextImport
 
             var units = v.GetAvailableUnits(
                 CultureInfo.CurrentCulture,
-                AvailableUnitsTypes.BasicUnits);
+                AvailableUnitsTypes.Default);
 
             if (units != null && units.Count > 0)
             {

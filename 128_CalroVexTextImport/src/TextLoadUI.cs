@@ -134,7 +134,7 @@ namespace CalroVex.TextImport
                 // variables, and the preview headers list the combined set. Without a supporting
                 // instrument the list stays empty and no mapping can be applied.
                 _variableGuidList = support.AllowedVariablesForImport;
-                foreach (Variable variable in VariablesManager.Instance.GetVariables(VariableType.USER_DEFINED_PUBLIC))
+                foreach (Variable variable in VariablesManager.Instance.GetVariables(VariableType.UserDefined))
                 {
                     _variableGuidList.Add(variable.Id);
                 }
@@ -1001,7 +1001,7 @@ namespace CalroVex.TextImport
             }
             catch (Exception ex)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.ERRORS_ONLY, 14500, Resources.MalformedLine, ex, false);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 14500, Resources.MalformedLine, ex, false);
             }
             finally
             {

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
+using TitleLocations = QuadaRio.TitleLocations;
 
 namespace CalroVex.UIComponents
 {

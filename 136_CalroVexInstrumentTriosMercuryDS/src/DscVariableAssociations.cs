@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CalroVex.Mercury.General;
-using CalroVex.Variables;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

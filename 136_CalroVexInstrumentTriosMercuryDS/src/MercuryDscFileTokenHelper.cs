@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using CalroVex.RequestCenter.CommonServices;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
-using Thermal.Common;
 using CalroVex.Mercury.General;
 using CalroVex.ThermalResources.Properties;
 

@@ -4,10 +4,8 @@ using System.Linq;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General;
-using CalroVex.Common.MvvmApp.Model.MercuryCommonHistoryService;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.Variables;
-using CalroVex.Graphics;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP;
@@ -20,9 +18,6 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
-using CalroVex.Utils.TriOutput;
-using static CalroVex.Common.RenmeDor.UnitConstants;
-using SaturatedAbsolutePresureReference = CalroVex.Utils.TriOutput.SaturatedAbsolutePresureReference;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

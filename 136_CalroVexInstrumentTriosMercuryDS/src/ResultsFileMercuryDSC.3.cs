@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using CalroVex.Mercury.General;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.General;
-using CalroVex.Mercury.Utils;
 using CalroVex.ThermalCommon;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryDeviceSupport;

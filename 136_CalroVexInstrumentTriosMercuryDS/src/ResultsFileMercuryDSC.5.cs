@@ -9,7 +9,6 @@ namespace CalroVex.InstrumentTriosMercuryDSC
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.InstrumentMercury;
-    using CalroVex.InstrumentMercuryTypes;
     using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
     using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP;
     using CalroVex.Mercury.General;

@@ -6,30 +6,19 @@ using System.Linq;
 using CalroVex.AppCommonContainer;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.RequestResults;
-using CalroVex.CommonComponents.ResultsHandler.ResultsData;
-using CalroVex.CommonComponents.ResultsHandler.ResultsDocument;
-using CalroVex.CommonComponents.ResultsService;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.PublicInterfaces;
-using CalroVex.Common.ResultsHandler.Binary;
 using CalroVex.Common.RenmeDor;
-using CalroVex.CommonInterfaces.MethodHandlerCmdResultInterfaces;
-using CalroVex.CommonMethodHandler;
-using CalroVex.EditComponents;
 using CalroVex.InstrumentMercury;
-using CalroVex.InstrumentMercuryDsc.Model.CommonPortTypesDefinitions;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP;
+using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Common;
-using CalroVex.Thermal.Common.ThermalResults;
-using CalroVex.Thermal.Common.ThermalSamples;
-using CalroVex.Thermal.Mercury.Dsc.Model.InstrumentService.InstrumentMercuryDsc;
 using CalroVex.Thermal.Mercury.Dsc.Model.InstrumentService.InstrumentMercuryTypesDsc;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -41,7 +30,7 @@ using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {
-    public class ResultsFileMercuryDSC : ResultsFileMercury, IThermalKCellResults
+    public partial class ResultsFileMercuryDSC : ResultsFileMercury, IThermalKCellResults
     {
         private ISignalsService _signalsService;
         private ITestService _testService;

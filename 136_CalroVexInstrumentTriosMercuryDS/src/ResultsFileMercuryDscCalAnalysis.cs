@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Mercury.General;
-using CalroVex.InstrumentMercuryDsc.EnumerationsDsc;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

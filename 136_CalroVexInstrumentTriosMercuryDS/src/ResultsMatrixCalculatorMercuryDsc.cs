@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.ResultsHandler;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
 #endregion

@@ -6,11 +6,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Utils;
-using CalroVex.ExtensionMethods;
-using CalroVex.ExtensionMethods.Color;
 using CalroVex.InstrumentMercury;
-using CalroVex.InstrumentMercury.Data;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.Nodes;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
@@ -20,7 +16,6 @@ using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
-using CalroVex.Utils.Theming;
 using IMercuryInstrument = CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryInstrument;
 
 namespace CalroVex.InstrumentTriosMercuryDSC

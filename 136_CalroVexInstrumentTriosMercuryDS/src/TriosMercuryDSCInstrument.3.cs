@@ -8,7 +8,6 @@ namespace CalroVex.InstrumentTriosMercuryDSC
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Forms;
-    using MercuryCommonPublicInterfaces;
     using General;
     using MercuryDeviceSupport;
     using Utils;
@@ -17,30 +16,20 @@ namespace CalroVex.InstrumentTriosMercuryDSC
     using InstrumentMercuryDsc.Nodes;
     using InstrumentMercuryDsc.ProcedureClasses;
     using InstrumentMercuryDSC;
-    using InstrumentMercuryTypes;
     using InstrumentMercuryTypesDsc;
     using InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
     using InstrumentMercuryTypesDsc.Actions.Commands.FEP;
-    using InstrumentMercuryTypesDsc.Actions.Commands.LCI;
-    using InstrumentMercuryTypesDsc.Actions.Commands.TBN;
     using MercuryCommonTestService;
     using MercuryCommonTestService.Model;
     using MercuryDSCTestService;
     using Mercury.General;
     using Mercury.General.AutoCalClasses;
-    using ApplicationSupport;
     using AutoCalClasses;
     using CalroVex.Common.ResultsHandler;
     using CalroVex.Common.MercuryDeviceSupport;
-    using CalroVex.Thermal.Mercury.InstrumentSupport.Actions.CommonCommands.Interfaces;
-    using CalroVex.Thermal.Mercury.InstrumentSupport.Actions.CommonCommands.Tray;
-    using CalroVex.Thermal.Mercury.InstrumentSupport.Actions.CommonCommands.Guard;
     using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
     using CalroVex.Common.General;
     using System.Runtime.InteropServices;
-    using Thermal.Mercury.InstrumentServices;
-    using Thermal.Mercury.DSCCommon;
-    using CalroVex.Thermal.Mercury.InstrumentSupport.Procedures;
     using Thermal.Mercury.InstrumentSupport;
     using Thermal.Mercury.InstrumentSupport.TrayAndPans;
 

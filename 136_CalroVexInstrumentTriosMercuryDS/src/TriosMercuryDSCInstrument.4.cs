@@ -12,20 +12,15 @@ using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
-using CalroVex.Common.RequestCenter;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
-using CalroVex.Common.TetDllApi;
 using CalroVex.Common.Variables;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Calibration;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentMercury.Generic;
 using CalroVex.InstrumentMercuryDsc;
 using CalroVex.InstrumentMercuryDsc.Nodes;
-using CalroVex.InstrumentMercuryDsc.Procedure;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.ThermalCommon;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms;
@@ -40,17 +35,13 @@ using CalroVex.ThermalResources.Properties;
 
 using Prism.Unity;
 
-using CalroVex.Common.ApplicationSupport.GUI;
-using CalroVex.Common.ApplicationSupport.Model;
 using CalroVex.Common.General;
 using CalroVex.InstrumentMercury;
-using CalroVex.MercuryCommonTestService.Model.Automation;
 using CalroVex.PublicInterfaces;
 using CalroVex.Thermal.Common;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
-using CalroVex.MercuryCommonBootstrapper.AppModel;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

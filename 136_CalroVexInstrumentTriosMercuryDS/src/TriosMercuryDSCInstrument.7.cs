@@ -1,36 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.App.Common;
 using CalroVex.Mercury.General;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentMercuryDSC;
-using CalroVex.MercuryCommonTestService.PackageData;
-using CalroVex.Structure.Results;
-using CalroVex.Structure.TaData32;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Definition;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
-using CalroVex.Utils.Threading;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
 using System.IO;
 using System.Collections;
 using CalroVex.Common.Variables;
-using CalroVex.CommonComponents.Analysis.Implementation.DataForAnalysis;
-using CalroVex.CommonComponents.Analysis.Implementation.Filter;
-using CalroVex.CommonComponents.Analysis.Implementation.Filter.Factory;
-using CalroVex.CommonComponents.Analysis.Implementation.Filter.FilterList;
-using CalroVex.CommonComponents.Analysis.Shared.PublicInterfaces.IntelligentAnalysis;
-using CalroVex.Common.Analysis.Implementation.Filter;
-using CalroVex.CommonComponents.Analysis.Implementation.Filter.FilterInformation;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
-using CalroVex.CommonComponents.Analysis.Implementation.Filter.Watcher;
 using CalroVex.MercuryCommonTestService.Model;
 using System.Windows;
-using CalroVex.Utils.Singletons;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

@@ -22,6 +22,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

@@ -222,11 +222,18 @@ namespace CalroVex.MercurySACalibrationService
         }
 
         /// <summary>
+        /// This service has no per-type selection flags, so choosing a type changes nothing.
+        /// </summary>
+        public override void SelectCalibrationType(CalibrationTypes calibrationType)
+        {
+        }
+
+        /// <summary>
         /// Sets the sample name of a humidity verification test to the user name of its standard.
         /// </summary>
         private static void ReNameSampleName(ITest test)
         {
-            if (test.TestType == MercuryProcedureType.HumidityVerify)
+            if (test.TestType == MercuryProcedureType.HumidityVerificationSA)
             {
                 // Assumes Standard is an InstrumentItemBase; any other type throws an invalid
                 // cast, and a null Standard throws too.

@@ -65,15 +65,6 @@ namespace CalroVex.AresLink.TartDBWrapper
         Invalid = 5
     }
 
-    public enum TartExceptionType
-    {
-        Unknown = 0,
-        DataPoint = 1,
-        DataZone = 2,
-        TimeOut = 3,
-        TypeMismatch = 4
-    }
-
     /// <summary>
     /// Values are powers of two, so categories can be combined as flags.
     /// </summary>

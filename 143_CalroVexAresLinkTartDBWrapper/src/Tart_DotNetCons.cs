@@ -68,7 +68,11 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// Server is not in Super Mode so we can not perform dictionary update, 
         /// thus raise and exception.
         /// </summary>
-       ServerNotInSuperMode 
+       ServerNotInSuperMode,
+        DataPoint,
+        DataZone,
+        TimeOut,
+        TypeMismatch
     }
 
     /// <summary>

@@ -11,6 +11,29 @@ namespace CalroVex.Common.CppDlls.HistoryListen.Interop
     public delegate void _IListenerEvents_RemoveEventHandler(UInt32 workid);
 
     /// <summary>
+    /// Managed events for the native _IListenerEvents source; subscriptions go through
+    /// _IListenerEvents_EventProvider.
+    /// </summary>
+    [ComVisible(false)]
+    [ComEventInterface(typeof(_IListenerEvents), typeof(_IListenerEvents_EventProvider))]
+    [TypeLibType((short)0x0010)] // TYPELIB_TYPEFLAG_FHIDDEN
+    public interface _IListenerEvents_Event
+    {
+        event _IListenerEvents_AddEventHandler Add;
+        event _IListenerEvents_RemoveEventHandler Remove;
+    }
+
+    /// <summary>
+    /// The listener as created from its class ID: calls plus the Add and Remove events.
+    /// </summary>
+    [ComImport]
+    [Guid("9AA33032-8469-4AD6-85B5-471538C4592C")]
+    [CoClass(typeof(ListenerClass))]
+    public interface Listener : IListener, _IListenerEvents_Event
+    {
+    }
+
+    /// <summary>
     /// Receives Add and Remove notices from the native source, each instance forwarding to at most
     /// one managed delegate.
     /// </summary>
@@ -176,12 +199,42 @@ namespace CalroVex.Common.CppDlls.HistoryListen.Interop
 
         public void Dispose()
         {
-            // Finalize is not defined in this file and must come from the other part of this
-            // partial class.
             Finalize();
             GC.SuppressFinalize(this);
         }
 
+    }
+
+    internal sealed partial class _IListenerEvents_EventProvider
+    {
+        event _IListenerEvents_AddEventHandler _IListenerEvents_Event.Add
+        {
+            add { add_Add(value); }
+            remove { remove_Add(value); }
+        }
+
+        event _IListenerEvents_RemoveEventHandler _IListenerEvents_Event.Remove
+        {
+            add { add_Remove(value); }
+            remove { remove_Remove(value); }
+        }
+
+        /// <summary>
+        /// Unadvises every sink still connected and releases the connection point.
+        /// </summary>
+        private void Finalize()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint == null)
+                    return;
+                foreach (_IListenerEvents_SinkHelper eventSinkHelper in m_aEventSinkHelpers)
+                    m_ConnectionPoint.Unadvise(eventSinkHelper.m_dwCookie);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                m_ConnectionPoint = null;
+                m_aEventSinkHelpers = null;
+            }
+        }
     }
 
     [ComImport]
@@ -214,6 +267,8 @@ namespace CalroVex.Common.CppDlls.HistoryListen.Interop
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [DispId(1610743809)]
         public extern virtual void EndListen();
+        public extern virtual event _IListenerEvents_AddEventHandler Add;
+        public extern virtual event _IListenerEvents_RemoveEventHandler Remove;
     }
 
     [ComImport]

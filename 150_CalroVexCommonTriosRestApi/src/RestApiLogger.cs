@@ -1,7 +1,6 @@
 using System;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.RenmeDor.Classes.CategoryFormatter;
 using CalroVex.Utils;
 
 namespace CalroVex.Common.TriosRestApi
@@ -138,15 +137,15 @@ namespace CalroVex.Common.TriosRestApi
             switch (level)
             {
                 case LogLevel.Debug:
-                    return NotificationLevel.Debug1;
+                    return NotificationLevel.Debug;
                 case LogLevel.Info:
-                    return NotificationLevel.Info1;
+                    return NotificationLevel.Information;
                 case LogLevel.Warning:
-                    return NotificationLevel.Warning1;
+                    return NotificationLevel.Warning;
                 case LogLevel.Error:
-                    return NotificationLevel.Error1;
+                    return NotificationLevel.Error;
                 default:
-                    return NotificationLevel.Info1;
+                    return NotificationLevel.Information;
             }
         }
 

@@ -334,7 +334,7 @@ namespace CalroVex.Common.TriosRestApi
             if (src != null)
             {
                 CopyFrom(src);
-                if (doSave == SaveProperties.Save)
+                if (doSave == SaveProperties.Yes)
                 {
                     Save(MainApp.App.Prefs);
                 }

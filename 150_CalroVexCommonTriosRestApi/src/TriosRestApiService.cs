@@ -225,8 +225,8 @@ namespace CalroVex.Common.TriosRestApi
                 enabled: settings?.RateLimitEnabled ?? true,
                 maxRequestsPerMinute: settings?.RateLimitPerMinute ?? 120,
                 maxRequestsPerHour: settings?.RateLimitPerHour ?? 7200,
-                rateLimitByUser: settings?.RateLimitByUser ?? true,
-                rateLimitByIp: settings?.RateLimitByIp ?? true
+                limitByUser: settings?.RateLimitByUser ?? true,
+                limitByIp: settings?.RateLimitByIp ?? true
             );
 
             // Build middleware pipeline (order matters: outermost to innermost)
@@ -770,7 +770,7 @@ namespace CalroVex.Common.TriosRestApi
                     {
                         return appWithInstrument.Instrument.Name;
                     }
-                    if (appWithInstrument.Instrument.InstrumentType != InstrumentType.NONE)
+                    if (appWithInstrument.Instrument.InstrumentType != InstrumentType.Undefined)
                     {
                         return appWithInstrument.Instrument.InstrumentType.ToString();
                     }

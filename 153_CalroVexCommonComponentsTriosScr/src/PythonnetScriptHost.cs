@@ -431,7 +431,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                     if (!File.Exists(pythonDllPath))
                     {
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Python runtime DLL path is invalid: " + pythonDllPath);
                         return;
@@ -446,7 +446,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                 {
                     // Python 3.12 not found - show error
                     MainAppNotify.NotifyDialog(
-                      NotificationLevel.Fatal,
+                      NotificationLevel.Error,
                       (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                       "Python 3.12 runtime DLL (python312.dll) not found. Please ensure Python 3.12 is properly installed. Searched in: " + pythonDir);
                     return;
@@ -478,7 +478,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                 {
                     Trace.WriteLine("ERROR: Attempting to set PythonHome but Runtime.PythonDLL is not set!");
                     MainAppNotify.NotifyDialog(
-                      NotificationLevel.Fatal,
+                      NotificationLevel.Error,
                       (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                       "Python runtime DLL path is not set. Cannot set PythonHome.");
                     return;
@@ -530,7 +530,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                 if (string.IsNullOrEmpty(Python.Runtime.Runtime.PythonDLL))
                 {
                     MainAppNotify.NotifyDialog(
-                      NotificationLevel.Fatal,
+                      NotificationLevel.Error,
                       (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                       "Python runtime DLL path is not set. Cannot initialize Python engine.");
                     return;
@@ -540,7 +540,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                 if (!File.Exists(Python.Runtime.Runtime.PythonDLL))
                 {
                     MainAppNotify.NotifyDialog(
-                      NotificationLevel.Fatal,
+                      NotificationLevel.Error,
                       (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                       "Python runtime DLL not found at: " + Python.Runtime.Runtime.PythonDLL + ". Please ensure Python is properly installed.");
                     return;
@@ -562,7 +562,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                     if (!Python.Runtime.PythonEngine.IsInitialized)
                     {
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Python engine initialization returned without error but IsInitialized is false. DLL: " + Python.Runtime.Runtime.PythonDLL);
                         return;
@@ -617,7 +617,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                     {
                         Trace.WriteLine("ERROR: Python initialization verification failed: " + ex);
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Python engine initialization appeared to succeed but Python is not actually usable.\n\n" +
                           "Error when trying to use Python: " + ex.Message + "\n\n" +
@@ -634,7 +634,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                         // "Failed to load symbol" means PythonHome is not set or detection failed
                         Trace.WriteLine("ERROR: Bad Python DLL during initialization verification: " + ex);
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Failed to verify Python runtime DLL.\n\n" +
                           "Error: " + ex.Message + "\n\n" +
@@ -673,7 +673,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                     }
                     
                     MainAppNotify.NotifyDialog(
-                      NotificationLevel.Fatal,
+                      NotificationLevel.Error,
                       (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                       errorMessage);
                     return;
@@ -686,7 +686,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                 if (!Python.Runtime.PythonEngine.IsInitialized)
                 {
                     MainAppNotify.NotifyDialog(
-                      NotificationLevel.Fatal,
+                      NotificationLevel.Error,
                       (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                       "Python engine was previously initialized but is no longer initialized. Cannot run script.");
                     return;
@@ -737,7 +737,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                 {
                     Trace.WriteLine("ERROR: Python marked as initialized but not usable: " + ex);
                     MainAppNotify.NotifyDialog(
-                      NotificationLevel.Fatal,
+                      NotificationLevel.Error,
                       (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                       "Python engine was previously initialized but is no longer usable.\n\n" +
                       "Error: " + ex.Message + "\n\n" +
@@ -753,7 +753,7 @@ namespace CalroVex.CommonComponents.TriosScripting
             {
                 Trace.WriteLine("ERROR: Python not initialized before starting thread");
                 MainAppNotify.NotifyDialog(
-                  NotificationLevel.Fatal,
+                  NotificationLevel.Error,
                   (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                   "Python engine is not initialized. Cannot start script execution thread.");
                 return;
@@ -773,7 +773,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                         // the script views leave the running state.
                         DebugState = ScriptDebugState.SyntaxError;
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Python engine is not initialized. Cannot execute script.");
                         return;
@@ -785,7 +785,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                         Trace.WriteLine("ERROR: Runtime.PythonDLL is not set in script execution thread");
                         DebugState = ScriptDebugState.SyntaxError;
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Python runtime DLL path is not set. Cannot execute script.");
                         return;
@@ -804,7 +804,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                                 Trace.WriteLine("ERROR: Python engine became uninitialized after acquiring GIL");
                                 DebugState = ScriptDebugState.SyntaxError;
                                 MainAppNotify.NotifyDialog(
-                                  NotificationLevel.Fatal,
+                                  NotificationLevel.Error,
                                   (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                                   "Python engine is not initialized. Cannot execute script.");
                                 return;
@@ -887,7 +887,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                         Trace.WriteLine("IsInitialized: " + Python.Runtime.PythonEngine.IsInitialized + ", Runtime.PythonDLL: " + Python.Runtime.Runtime.PythonDLL);
                         DebugState = ScriptDebugState.SyntaxError;
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Python engine is not initialized. Cannot execute script.\n\n" +
                           "Error: " + ex.Message + "\n\n" +
@@ -905,7 +905,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                         Trace.WriteLine("ERROR: Bad Python DLL when acquiring GIL: " + ex);
                         DebugState = ScriptDebugState.SyntaxError;
                         MainAppNotify.NotifyDialog(
-                          NotificationLevel.Fatal,
+                          NotificationLevel.Error,
                           (ushort)InstrumentException.Exceptn.PY_ENV_NOT_FOUND,
                           "Failed to use Python runtime DLL.\n\n" +
                           "Error: " + ex.Message + "\n\n" +

@@ -18,8 +18,8 @@ namespace CalroVex.InstrumentMercuryTypesTma
         {
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mod, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HighResolution, Resources.HiRes)
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HiRes, Resources.HiRes)
         };
 
         /// <summary>
@@ -30,8 +30,8 @@ namespace CalroVex.InstrumentMercuryTypesTma
         {
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mod, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Manufacturing, "Mfg"),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg"),
         };
 
         /// <summary>
@@ -42,9 +42,9 @@ namespace CalroVex.InstrumentMercuryTypesTma
         {
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mod, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HighResolution, Resources.HiRes),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Manufacturing, "Mfg"),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HiRes, Resources.HiRes),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg"),
         };
 
 
@@ -56,13 +56,13 @@ namespace CalroVex.InstrumentMercuryTypesTma
         {
             switch (userLevel)
             {
-                case ApplicationUserLevel.System:
-                case ApplicationUserLevel.Admin:
-                case ApplicationUserLevel.ServiceUser:
+                case ApplicationUserLevel.SuperUser:
+                case ApplicationUserLevel.Engineering:
+                case ApplicationUserLevel.Service:
                     return ServiceTestModeList;
-                case ApplicationUserLevel.AdvUser:
-                case ApplicationUserLevel.User:
-                case ApplicationUserLevel.GuestUser:
+                case ApplicationUserLevel.Administrator:
+                case ApplicationUserLevel.Normal:
+                case ApplicationUserLevel.Limited:
                     return NormalTestModeList;
             }
 

@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesTma
         /// </summary>
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeStandardList = new List<KeyValuePair<MercuryProcedureType, string>>
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, CalroVex.ThermalResources.Properties.Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, CalroVex.ThermalResources.Properties.Resources.Custom),
         };
 
         /// <summary>
@@ -23,9 +23,9 @@ namespace CalroVex.InstrumentMercuryTypesTma
         /// </summary>
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeCalibrationList = new List<KeyValuePair<MercuryProcedureType, string>>
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TemperatureCalibration, CalroVex.ThermalResources.Properties.Resources.TemperatureCalibration),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CTECalibration, CalroVex.ThermalResources.Properties.Resources.CTECalibration),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.MacCalibration, CalroVex.ThermalResources.Properties.Resources.MTMACTECalibration)
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTemperature, CalroVex.ThermalResources.Properties.Resources.TemperatureCalibration),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCTE, CalroVex.ThermalResources.Properties.Resources.CTECalibration),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationMTMACTE, CalroVex.ThermalResources.Properties.Resources.MTMACTECalibration)
         };
 
         /// <summary>
@@ -34,11 +34,11 @@ namespace CalroVex.InstrumentMercuryTypesTma
         /// </summary>
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> AllTestTypesList = new List<KeyValuePair<MercuryProcedureType, string>>
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, CalroVex.ThermalResources.Properties.Resources.Custom),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TemperatureCalibration, CalroVex.ThermalResources.Properties.Resources.TemperatureCalibration),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CTECalibration, CalroVex.ThermalResources.Properties.Resources.CTECalibration),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.MacCalibration, CalroVex.ThermalResources.Properties.Resources.MTMACTECalibration),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TemperatureVerification, CalroVex.ThermalResources.Properties.Resources.TemperatureVerification),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, CalroVex.ThermalResources.Properties.Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTemperature, CalroVex.ThermalResources.Properties.Resources.TemperatureCalibration),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCTE, CalroVex.ThermalResources.Properties.Resources.CTECalibration),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationMTMACTE, CalroVex.ThermalResources.Properties.Resources.MTMACTECalibration),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyTemperature, CalroVex.ThermalResources.Properties.Resources.TemperatureVerification),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TempRamp, CalroVex.ThermalResources.Properties.Resources.TempRamp),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceRamp, CalroVex.ThermalResources.Properties.Resources.ForceRamp),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StrainRamp, CalroVex.ThermalResources.Properties.Resources.StrainRamp),
@@ -47,14 +47,14 @@ namespace CalroVex.InstrumentMercuryTypesTma
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressCreep, CalroVex.ThermalResources.Properties.Resources.StressCreep),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceCreep, CalroVex.ThermalResources.Properties.Resources.ForceCreep),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressRelaxation, CalroVex.ThermalResources.Properties.Resources.StressRelaxation),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Manufacturing, CalroVex.ThermalResources.Properties.Resources.MfgMotorCycle),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.MfgMotorCycle, CalroVex.ThermalResources.Properties.Resources.MfgMotorCycle),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ProbeMotion, CalroVex.ThermalResources.Properties.Resources.ProbeMotion),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ProbeShuttleMotion, CalroVex.ThermalResources.Properties.Resources.ProbeShuttleMotion),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.FurnaceMotion, CalroVex.ThermalResources.Properties.Resources.FurnaceMotion),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AllMotion, CalroVex.ThermalResources.Properties.Resources.AllMotion),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StaticDrift, CalroVex.ThermalResources.Properties.Resources.StaticDrift),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaModulateTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaModulateTempRamp),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaDynamicTempRamp),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaModulateTempRamp),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaDynamicTempRamp),
         };
 
         /// <summary>
@@ -63,8 +63,8 @@ namespace CalroVex.InstrumentMercuryTypesTma
         /// </summary>
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> EmTypesList = new List<KeyValuePair<MercuryProcedureType, string>>
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, CalroVex.ThermalResources.Properties.Resources.Custom),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TemperatureVerification, CalroVex.ThermalResources.Properties.Resources.TemperatureVerification),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, CalroVex.ThermalResources.Properties.Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyTemperature, CalroVex.ThermalResources.Properties.Resources.TemperatureVerification),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TempRamp, CalroVex.ThermalResources.Properties.Resources.TempRamp),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceRamp, CalroVex.ThermalResources.Properties.Resources.ForceRamp),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StrainRamp, CalroVex.ThermalResources.Properties.Resources.StrainRamp),
@@ -73,8 +73,8 @@ namespace CalroVex.InstrumentMercuryTypesTma
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressCreep, CalroVex.ThermalResources.Properties.Resources.StressCreep),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceCreep, CalroVex.ThermalResources.Properties.Resources.ForceCreep),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressRelaxation, CalroVex.ThermalResources.Properties.Resources.StressRelaxation),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaModulateTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaModulateTempRamp),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaDynamicTempRamp),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaModulateTempRamp),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicTempRamp, CalroVex.ThermalResources.Properties.Resources.TmaDynamicTempRamp),
 
         };
 
@@ -84,8 +84,8 @@ namespace CalroVex.InstrumentMercuryTypesTma
         /// </summary>
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> StandardTypesList = new List<KeyValuePair<MercuryProcedureType, string>>
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, CalroVex.ThermalResources.Properties.Resources.Custom),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TemperatureVerification, CalroVex.ThermalResources.Properties.Resources.TemperatureVerification),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, CalroVex.ThermalResources.Properties.Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyTemperature, CalroVex.ThermalResources.Properties.Resources.TemperatureVerification),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TempRamp, CalroVex.ThermalResources.Properties.Resources.TempRamp),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceRamp, CalroVex.ThermalResources.Properties.Resources.ForceRamp),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsoStrainTempRamp, CalroVex.ThermalResources.Properties.Resources.IsoStrainTempRamp),

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using CalroVex.Utils;
 using CalroVex.Common.RenmeDor;
+using CalroVex.Common.TAXmlRpcLib;
 
 namespace CalroVex.CommonComponents.UI
 {

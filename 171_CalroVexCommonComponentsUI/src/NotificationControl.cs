@@ -23,6 +23,7 @@ using CalroVex.ControlViewButton;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.TAXmlRpcLib;
 
 namespace CalroVex.CommonComponents.UI
 {

@@ -28,6 +28,7 @@ using global::CalroVex.TAHelpFactory;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.UI.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.Common.TAXmlRpcLib;
 
 
 namespace CalroVex.CommonComponents.UI

@@ -6,6 +6,7 @@ using CalroVex.Common.RenmeDor;
 using System.Diagnostics;
 using CalroVex.Common.LightListView;
 using CalroVex.CommonComponents.UI.Properties;
+using CalroVex.Common.TAXmlRpcLib;
 
 namespace CalroVex.CommonComponents.UI;
 public partial class NotifyListView : PrintableLightListView

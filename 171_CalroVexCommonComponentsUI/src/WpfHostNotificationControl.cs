@@ -15,6 +15,7 @@ using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.UI.Properties;
 using CalroVex.Utils;
+using CalroVex.Common.TAXmlRpcLib;
 
 namespace CalroVex.CommonComponents.UI
 {

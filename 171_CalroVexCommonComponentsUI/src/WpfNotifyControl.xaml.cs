@@ -13,6 +13,7 @@ using Microsoft.Win32;
 using System.Windows.Media.TextFormatting;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.RenmeDor;
+using CalroVex.Common.TAXmlRpcLib;
 
 namespace CalroVex.CommonComponents.UI
 {

@@ -19,12 +19,13 @@ using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
-using CalroVex.Thermal.Mercury.InstrumentMercury.UserAndUiSupport.R70;
-using CalroVex.Thermal.Mercury.InstrumentMercurySdt.UserAndUiSupport.R70.MercuryHalfExternalHardwareAndSignals;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.ThermalResources.Properties;
 using MercuryPanType = CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans.MercuryPanType;
+using MercuryProcedureType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType;
+using MercuryStandardType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryStandardType;
+using MercuryTestMode = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryTestMode;
 
 namespace CalroVex.MercurySDTTestService
 {
@@ -43,7 +44,7 @@ namespace CalroVex.MercurySDTTestService
 
         public const int SDTVersion = 3;
 
-        public SdtTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.RequestedValidation)
+        public SdtTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Design)
             : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
         {
             // Id regeneration stays off while the constructor builds the procedure, the pans and
@@ -698,11 +699,11 @@ namespace CalroVex.MercurySDTTestService
 
         public override object Clone()
         {
-            // The clone starts as RequestedValidation, copies every field, then gets a new
+            // The clone starts as Design, copies every field, then gets a new
             // procedure id so it is never confused with the source test.
             var sdtTest = new SdtTest(TestService, _dispatcher, UnitsService, InstrumentService, ApplicationService)
             {
-                Status = MercuryTestStatus.RequestedValidation
+                Status = MercuryTestStatus.Design
             };
 
             sdtTest.CopyFrom(this);

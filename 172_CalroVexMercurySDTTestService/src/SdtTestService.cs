@@ -93,7 +93,7 @@ namespace CalroVex.MercurySDTTestService
         /// </summary>
         public override int PanNumberMax { get { return 30; } }
 
-        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.SaveComplete)
+        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
             return new SdtTest(this, this.Dispatcher, this.UnitsService, this.InstrumentService, this.ApplicationService, status);
         }

@@ -225,7 +225,7 @@ namespace QCFramework
             // 
             // _homeButton
             // 
-            this._homeButton.BackgroundImage = global::QCFramework.Properties.Resource.home;
+            this._homeButton.BackgroundImage = global::QCFramework.Properties.Resources.home;
             this._homeButton.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this._homeButton.FlatAppearance.BorderSize = 0;
             this._homeButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;

@@ -16,6 +16,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.GuardianUI.Properties;
 using System.Windows.Forms.Design;
+using IOptionsPanel = CalroVex.Common.PublicInterfaces.Utils.IOptionsPanel;
 
 namespace CalroVex.Common.GuardianUI
 {

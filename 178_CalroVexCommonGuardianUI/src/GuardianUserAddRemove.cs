@@ -11,6 +11,7 @@ using CalroVex.Common.Guardian.Events;
 using CalroVex.Common.LightListView;
 using System.DirectoryServices;
 using CalroVex.Utils;
+using AppDefaults = CalroVex.Common.Guardian.AppDefaults;
 
 namespace CalroVex.Common.GuardianUI
 {
@@ -315,7 +316,7 @@ namespace CalroVex.Common.GuardianUI
                         if (!(existingUser.SignatureLevels.Any(x => { return x.UniqueIdentifier == signature.UniqueIdentifier; })))
                         {
                             changeMade = true;
-                            _guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.SignatureLevelAddedToUser, new KeyValuePair<string, IGuardianSignatureLevel>(existingUser.Name, signature)));
+                            _guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserAssociatedToSignatureLevel, new KeyValuePair<string, IGuardianSignatureLevel>(existingUser.Name, signature)));
                         }
                     }
                     foreach(IGuardianSignatureLevel signature in existingUser.SignatureLevels)
@@ -323,7 +324,7 @@ namespace CalroVex.Common.GuardianUI
                         if (!(item.SignatureLevels.Any(x => { return x.UniqueIdentifier == signature.UniqueIdentifier; })))
                         {
                             changeMade = true;
-                            _guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.SignatureLevelRemovedFromUser, new KeyValuePair<string, IGuardianSignatureLevel>(existingUser.Name, signature)));
+                            _guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserRemovedFromSignatureLevel, new KeyValuePair<string, IGuardianSignatureLevel>(existingUser.Name, signature)));
                         }
                     }
                     if(changeMade == true)

@@ -22,17 +22,17 @@ namespace CalroVex.InstrumentMercuryTypesTga
         static public List<KeyValuePair<MercuryProcedureType, string>> TestTypeStandardList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom,
                     Resources.Custom),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureRamp,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardTGRamp,
                     Resources.Ramp),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAHeatAndHold,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardHeatHold,
                     Resources.HeatAndHold),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureVertification,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyCurie,
                     Resources.TemperatureVerification),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAStepWiseIsothermal,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardStepwiseIsothermal,
                     Resources.StepwiseIsothermal),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IRBulbCheck,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.BulbCheck,
                     Resources.IRBulbCheckTabName),
             };
 
@@ -40,18 +40,18 @@ namespace CalroVex.InstrumentMercuryTypesTga
         static public List<KeyValuePair<MercuryProcedureType, string>> TestTypeCalibrationList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureCalibration,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCurie,
                     Resources.TemperatureCalibration),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DTASignalSetup,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTgaDta,
                     Resources.DTASignalSetup),
             };
 
         static public List<KeyValuePair<MercuryProcedureType, string>> TestTypeModulatedList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAStandardModulated,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedStandard,
                     Resources.StandardModulation),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAModulatedHiRes,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedHiRes,
                     Resources.ModulatedHiRes),
             };
 
@@ -59,16 +59,16 @@ namespace CalroVex.InstrumentMercuryTypesTga
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGAHiResConstantReaction, Resources.HiResConstantReaction),
+                    MercuryProcedureType.HiResConstantReactionRate, Resources.HiResConstantReaction),
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGAHiResDynamicReaction, Resources.HiResDynamic),
+                    MercuryProcedureType.HiResDynamic, Resources.HiResDynamic),
             };
 
         static public List<KeyValuePair<MercuryProcedureType, string>> TestTypeMfgList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGATemperatureCalibrationForMagnet, Resources.MagnetTemperatureCalibration)
+                    MercuryProcedureType.CalibrationMagnet, Resources.MagnetTemperatureCalibration)
             };
 
         /// <summary>
@@ -78,30 +78,30 @@ namespace CalroVex.InstrumentMercuryTypesTga
         private static List<KeyValuePair<MercuryProcedureType, string>> AllTestTypesList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, Resources.Custom),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureRamp,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardTGRamp,
                     Resources.Ramp),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAHeatAndHold,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardHeatHold,
                     Resources.HeatAndHold),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureVertification,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyCurie,
                     Resources.TemperatureVerification),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAStepWiseIsothermal,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardStepwiseIsothermal,
                     Resources.StepwiseIsothermal),
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGAHiResConstantReaction, Resources.HiResConstantReaction),
+                    MercuryProcedureType.HiResConstantReactionRate, Resources.HiResConstantReaction),
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGAHiResDynamicReaction, Resources.HiResDynamic),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureCalibration,
+                    MercuryProcedureType.HiResDynamic, Resources.HiResDynamic),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCurie,
                     Resources.TemperatureCalibration),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DTASignalSetup,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTgaDta,
                     Resources.DTASignalSetup),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAStandardModulated,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedStandard,
                     Resources.StandardModulation),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAModulatedHiRes,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedHiRes,
                     Resources.ModulatedHiRes),
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGATemperatureCalibrationForMagnet, Resources.MagnetTemperatureCalibration),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IRBulbCheck,
+                    MercuryProcedureType.CalibrationMagnet, Resources.MagnetTemperatureCalibration),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.BulbCheck,
                     Resources.IRBulbCheckTabName),
             };
 
@@ -112,25 +112,25 @@ namespace CalroVex.InstrumentMercuryTypesTga
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeNoModes =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom,
                     Resources.Custom),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureVertification,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyCurie,
                     Resources.TemperatureVerification),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAHeatAndHold,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardHeatHold,
                     Resources.HeatAndHold),
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGAHiResConstantReaction, Resources.HiResConstantReaction),
+                    MercuryProcedureType.HiResConstantReactionRate, Resources.HiResConstantReaction),
                 new KeyValuePair<MercuryProcedureType, string>(
-                    MercuryProcedureType.TGAHiResDynamicReaction, Resources.HiResDynamic),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGATemperatureRamp,
+                    MercuryProcedureType.HiResDynamic, Resources.HiResDynamic),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardTGRamp,
                     Resources.Ramp),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAStepWiseIsothermal,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardStepwiseIsothermal,
                     Resources.StepwiseIsothermal),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAStandardModulated,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedStandard,
                     Resources.StandardModulation),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TGAModulatedHiRes,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedHiRes,
                     Resources.ModulatedHiRes),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IRBulbCheck,
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.BulbCheck,
                      Resources.IRBulbCheckTabName),
             };
 
@@ -150,11 +150,11 @@ namespace CalroVex.InstrumentMercuryTypesTga
                     return TestTypeCalibrationList;
                 case (MercuryTestMode.Modulated):
                     return TestTypeModulatedList;
-                case (MercuryTestMode.Manufacturing):
+                case (MercuryTestMode.Mfg):
                     return TestTypeMfgList;
-                case (MercuryTestMode.Step):
+                case (MercuryTestMode.HiRes):
                     return TestTypeHiResList;
-                case (MercuryTestMode.Heller):
+                case (MercuryTestMode.None):
                     // Compares enum values by order, so this depends on how ApplicationUserLevel
                     // is numbered: levels at or below Service also get the manufacturing
                     // procedures.

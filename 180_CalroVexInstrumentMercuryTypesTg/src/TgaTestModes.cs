@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesTga
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
-                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Step, Resources.HiRes),
+                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HiRes, Resources.HiRes),
             };
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace CalroVex.InstrumentMercuryTypesTga
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
-                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Manufacturing, "Mfg"),
+                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg"),
             };
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace CalroVex.InstrumentMercuryTypesTga
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
                 new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
-                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Step, Resources.HiRes),
-                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Manufacturing, "Mfg"),
+                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HiRes, Resources.HiRes),
+                new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg"),
             };
 
         /// <summary>
@@ -60,13 +60,13 @@ namespace CalroVex.InstrumentMercuryTypesTga
         {
             switch (userLevel)
             {
-                case (ApplicationUserLevel.Operator):
-                case (ApplicationUserLevel.QualityControl):
+                case (ApplicationUserLevel.SuperUser):
+                case (ApplicationUserLevel.Engineering):
                 case (ApplicationUserLevel.Service):
                     return ServiceTestModeList;
-                case (ApplicationUserLevel.Supervisor):
-                case (ApplicationUserLevel.FieldService):
-                case (ApplicationUserLevel.Manufacturing):
+                case (ApplicationUserLevel.Administrator):
+                case (ApplicationUserLevel.Normal):
+                case (ApplicationUserLevel.Limited):
                     return NormalTestModeList;
             }
 

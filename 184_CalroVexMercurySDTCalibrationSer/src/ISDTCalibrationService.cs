@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonTestService;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.MercurySDTCalibrationService
 {

@@ -5,20 +5,17 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using CalroVex.Common.Facilities.RequestCenter;
 using CalroVex.Common.General.ModalDialogSentinel;
-using CalroVex.Common.MvvmApp.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.RenmeDor.Logging;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonTestService;
+using CalroVex.MercurySDTTestService;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
-using CalroVex.Thermal.Mercury.Sdt.Model.CalibrationService.MercurySDTCalibrationService;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
@@ -711,7 +708,7 @@ namespace CalroVex.MercurySDTCalibrationService
             if (WeightCalChecked)
             {
                 // Slot 1 is the test the user edits. Slot 0 is regenerated from it on every call.
-                EnsureTestSignalsAndType(WeightCalTests[1], MercuryProcedureType.MercuryProcedureType_SdtMassCalibration);
+                EnsureTestSignalsAndType(WeightCalTests[1], MercuryProcedureType.CalibrationWeightCalibration);
 
                 ((ISdtProcedure)WeightCalTests[1].Procedure).AirCoolEnable = true;
                 ((ISdtProcedure)WeightCalTests[1].Procedure).CoolUntilTemperature.DoubleValue = 50;
@@ -720,8 +717,8 @@ namespace CalroVex.MercurySDTCalibrationService
                 ISdtTest tempTest = (ISdtTest)((ICloneable)WeightCalTests[1]).Clone();
                 // The type is set again after FromInstrument, which keeps the existing type. The
                 // user's procedure is then put back over the instrument's default.
-                tempTest.FromInstrument(Instrument.GetProcedureOfType(MercuryProcedureType.MercuryProcedureType_SdtMassCalibration));
-                tempTest.TestType = MercuryProcedureType.MercuryProcedureType_SdtMassCalibration;
+                tempTest.FromInstrument(Instrument.GetProcedureOfType(MercuryProcedureType.CalibrationWeightCalibration));
+                tempTest.TestType = MercuryProcedureType.CalibrationWeightCalibration;
                 tempTest.Procedure = WeightCalTests[1].Procedure;
                 ((ISdtProcedure)tempTest.Procedure).AirCoolEnable = true;
                 ((ISdtProcedure)tempTest.Procedure).CoolUntilTemperature.DoubleValue = 50;
@@ -752,12 +749,12 @@ namespace CalroVex.MercurySDTCalibrationService
             {
                 if (TempCalTests != null)
                 {
-                    EnsureTestSignalsAndType(TempCalTests, MercuryProcedureType.MercuryProcedureType_SdtTempCalibration);
+                    EnsureTestSignalsAndType(TempCalTests, MercuryProcedureType.CalibrationTemperature);
                 }
 
                 if (TempVerifyTests != null)
                 {
-                    EnsureTestSignalsAndType(TempVerifyTests, MercuryProcedureType.MercuryProcedureType_SdtTempVerification);
+                    EnsureTestSignalsAndType(TempVerifyTests, MercuryProcedureType.StandardVerifyTemperature);
                 }
 
                 // In calibration mode the runs go cal first, then verify if verification-after-cal
@@ -835,11 +832,11 @@ namespace CalroVex.MercurySDTCalibrationService
                 // Heat flow mirrors the weight-cal scheme: slot 1 is the edited test and slot 0 is
                 // rebuilt from it. Slot 0 takes the reference pan from slot 1 and the sample pan
                 // from the old slot 0.
-                EnsureTestSignalsAndType(HeatFlowTests[1], MercuryProcedureType.MercuryProcedureType_SdtHeatFlowCalibration);
+                EnsureTestSignalsAndType(HeatFlowTests[1], MercuryProcedureType.CalibrationHeatFlow);
                 ISdtTest tempTest = (ISdtTest)((ICloneable)HeatFlowTests[1]).Clone();
-                tempTest.FromInstrument(Instrument.GetProcedureOfType(MercuryProcedureType.MercuryProcedureType_SdtHeatFlowCalibration));
+                tempTest.FromInstrument(Instrument.GetProcedureOfType(MercuryProcedureType.CalibrationHeatFlow));
                 //FromInstrument will keep exisiting types, we are interested in pushing the SHA, not the type it currently has
-                tempTest.TestType = MercuryProcedureType.MercuryProcedureType_SdtHeatFlowCalibration;
+                tempTest.TestType = MercuryProcedureType.CalibrationHeatFlow;
                 tempTest.Procedure = HeatFlowTests[1].Procedure;
                 tempTest.ReferencePanNumber = ((ISdtTest)HeatFlowTests[1]).ReferencePanNumber;
                 tempTest.SamplePanNumber = HeatFlowTests[0].SamplePanNumber;
@@ -863,12 +860,12 @@ namespace CalroVex.MercurySDTCalibrationService
                 {
                     // ToList copies only the list, so the tests inside are still the stored
                     // instances and are modified in place.
-                    EnsureTestSignalsAndType(CellConstantCalTests.ToList(), MercuryProcedureType.MercuryProcedureType_SdtCellConstant);
+                    EnsureTestSignalsAndType(CellConstantCalTests.ToList(), MercuryProcedureType.CalibrationCellConstant);
                 }
 
                 if (CellConstantVerifyTests != null)
                 {
-                    EnsureTestSignalsAndType(CellConstantVerifyTests.ToList(), MercuryProcedureType.MercuryProcedureType_SdtCellConstantVerification);
+                    EnsureTestSignalsAndType(CellConstantVerifyTests.ToList(), MercuryProcedureType.StandardVerifyCellConstant);
                 }
 
                 if (CellConstantCalCalibrationMode)
@@ -936,7 +933,7 @@ namespace CalroVex.MercurySDTCalibrationService
 
             if (RevCpChecked)
             {
-                EnsureTestSignalsAndType(RevCpTest, MercuryProcedureType.MercuryProcedureType_RevCP);
+                EnsureTestSignalsAndType(RevCpTest, MercuryProcedureType.CalibrationRevHeatCapacity);
                 _tests.Add(ApplyGUID((ISdtTest)((ICloneable)RevCpTest).Clone()));
             }
 
@@ -1042,10 +1039,10 @@ namespace CalroVex.MercurySDTCalibrationService
         /// </summary>
         private static void ReNameTempCalKCellSampleName(ITest test)
         {
-            if (test.TestType == MercuryProcedureType.MercuryProcedureType_SdtCellConstant ||
-                test.TestType == MercuryProcedureType.MercuryProcedureType_SdtTempCalibration ||
-                test.TestType == MercuryProcedureType.MercuryProcedureType_SdtCellConstantVerification ||
-                test.TestType == MercuryProcedureType.MercuryProcedureType_SdtTempVerification)
+            if (test.TestType == MercuryProcedureType.CalibrationCellConstant ||
+                test.TestType == MercuryProcedureType.CalibrationTemperature ||
+                test.TestType == MercuryProcedureType.StandardVerifyCellConstant ||
+                test.TestType == MercuryProcedureType.StandardVerifyTemperature)
             {
                 test.SampleName = test.Standard.UserName;
             }
@@ -1067,6 +1064,35 @@ namespace CalroVex.MercurySDTCalibrationService
             if (BaselineTest != null)
             {
                 BaselineTest.ValidateTest();
+            }
+        }
+
+        /// <summary>
+        /// Checks the step of the given calibration type; types this service has no step for
+        /// leave the selection unchanged.
+        /// </summary>
+        public override void SelectCalibrationType(CalibrationTypes calibrationType)
+        {
+            switch (calibrationType)
+            {
+                case CalibrationTypes.HeatFlow:
+                    HeatFlowChecked = true;
+                    break;
+                case CalibrationTypes.Temperature:
+                    TempCalChecked = true;
+                    break;
+                case CalibrationTypes.CellConstant:
+                    CellConstChecked = true;
+                    break;
+                case CalibrationTypes.Weight:
+                    WeightCalChecked = true;
+                    break;
+                case CalibrationTypes.RevCp:
+                    RevCpChecked = true;
+                    break;
+                case CalibrationTypes.Baseline:
+                    BaselineChecked = true;
+                    break;
             }
         }
 

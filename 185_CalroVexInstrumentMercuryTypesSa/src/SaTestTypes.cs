@@ -14,14 +14,14 @@ namespace CalroVex.InstrumentMercuryTypesSa
         /// </summary>
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeStandardList = new List<KeyValuePair<MercuryProcedureType, string>>()
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityRamp, Resources.HumidityRamp),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StepTemplate, Resources.IsohumeStepTemplate),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.RampTemplate, Resources.IsohumeRampTemplate),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SorptionIsotherm, Resources.SorptionIsotherm),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdsorptionDesorption, Resources.AdsorptionDesorption),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsohumeStep, Resources.IsohumeStepTemplate),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsohumeRamp, Resources.IsohumeRampTemplate),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SorptionIsothermSA, Resources.SorptionIsotherm),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdsorptionDesorptionSA, Resources.AdsorptionDesorption),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SaltDeliquescence, Resources.SaltDeliquescence),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityVerification, Resources.HumidityVerification)
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityVerificationSA, Resources.HumidityVerification)
         };
 
         /// <summary>
@@ -37,14 +37,14 @@ namespace CalroVex.InstrumentMercuryTypesSa
         /// </summary>
         private static List<KeyValuePair<MercuryProcedureType, string>> AllTestTypesList = new List<KeyValuePair<MercuryProcedureType, string>>()
         {
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, Resources.Custom),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityRamp, Resources.HumidityRamp),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StepTemplate, Resources.IsohumeStepTemplate),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.RampTemplate, Resources.IsohumeRampTemplate),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SorptionIsotherm, Resources.SorptionIsotherm),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdsorptionDesorption, Resources.AdsorptionDesorption),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsohumeStep, Resources.IsohumeStepTemplate),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsohumeRamp, Resources.IsohumeRampTemplate),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SorptionIsothermSA, Resources.SorptionIsotherm),
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdsorptionDesorptionSA, Resources.AdsorptionDesorption),
             new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SaltDeliquescence, Resources.SaltDeliquescence),
-            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityVerification, Resources.HumidityVerification)
+            new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityVerificationSA, Resources.HumidityVerification)
         };
 
         /// <summary>

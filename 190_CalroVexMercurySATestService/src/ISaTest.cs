@@ -7,7 +7,6 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.Thermal.Common.ThermalResources;
-using Common.General.Enums;
 using CalroVex.Common.VelroLio;
 
 namespace CalroVex.MercurySATestService

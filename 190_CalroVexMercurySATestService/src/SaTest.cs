@@ -4,14 +4,12 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Threading;
-using CalroVex.AppCommonPublicInterfaces;
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercurySa.Nodes;
 using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryCommonPublicInterfaces;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonUnitsService;
@@ -21,6 +19,9 @@ using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Common.PublicInterfaces.RestApi;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using MercuryPanType = CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans.MercuryPanType;
+using MercuryStandardType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryStandardType;
+using MercuryProcedureType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType;
 
 namespace CalroVex.MercurySATestService
 {
@@ -34,7 +35,7 @@ namespace CalroVex.MercurySATestService
             IUnitsService unitsService,
             IMercuryInstrument instrumentService,
             IApplicationService applicationService,
-            MercuryTestStatus status = MercuryTestStatus.TestBuilder)
+            MercuryTestStatus status = MercuryTestStatus.Design)
             : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
         {
             _updateProcedureGuid = false;
@@ -148,7 +149,7 @@ namespace CalroVex.MercurySATestService
 
         public override object Clone()
         {
-            var retVal = new SaTest(TestService, _dispatcher, UnitsService, InstrumentService, ApplicationService, MercuryTestStatus.TestBuilder);
+            var retVal = new SaTest(TestService, _dispatcher, UnitsService, InstrumentService, ApplicationService, MercuryTestStatus.Design);
             retVal.CopyFrom(this);
             retVal.ProcedureId = Guid.NewGuid();
             return retVal;
@@ -256,7 +257,7 @@ namespace CalroVex.MercurySATestService
                 return isValid;
             var testService = TestService;
             isValid = SamplePanNumber <= testService.InstrumentService.MaxPanNumber && SamplePanNumber >= testService.InstrumentService.MinPanNumber;
-            if (SamplePanNumber == 0 && ApplicationService.UserLevel <= UserLevelEnum.Basic)
+            if (SamplePanNumber == 0 && ApplicationService.UserLevel <= ApplicationUserLevel.Normal)
                 isValid = true; // if Sample=0 and logged in has basic user rights accept invalid test.
             if (isValid == false)
             {
@@ -366,7 +367,7 @@ namespace CalroVex.MercurySATestService
                     }
                     break;
                 // if TestType is any Humidity Calibration or Verification test, do not perform abort enable/disable inside the segment list
-                case MercuryProcedureType.HumidityVerification:
+                case MercuryProcedureType.HumidityVerificationSA:
                 case MercuryProcedureType.HumidityOnset:
                 case MercuryProcedureType.HumidityCalibrationHydration:
                 case MercuryProcedureType.HumidityCalibrationDehydration:
@@ -377,7 +378,7 @@ namespace CalroVex.MercurySATestService
 
         protected override void SetStandardList(bool refreshTemplate = true)
         {
-            if (TestType == MercuryProcedureType.HumidityVerification)
+            if (TestType == MercuryProcedureType.HumidityVerificationSA)
                 _standardList = new List<MercuryStandard>(((ITestSupport)TestService).StandardHumidityVerificationList);
             else
             {
@@ -409,7 +410,7 @@ namespace CalroVex.MercurySATestService
             }
             else
             {
-                if (_standardList != null && TestType == MercuryProcedureType.HumidityVerification)
+                if (_standardList != null && TestType == MercuryProcedureType.HumidityVerificationSA)
                     _standard = StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.NoStandard);
             }
 
@@ -433,7 +434,7 @@ namespace CalroVex.MercurySATestService
         {
             base.FastReadData(reader);
 
-            if (TestType == MercuryProcedureType.HumidityVerification)
+            if (TestType == MercuryProcedureType.HumidityVerificationSA)
                 VerificationCriteriaHumidity = reader.ReadSingle();
 
             return true;
@@ -444,7 +445,7 @@ namespace CalroVex.MercurySATestService
             base.FastWriteData(writer, entityId, context);
             try
             {
-                if (TestType == MercuryProcedureType.HumidityVerification)
+                if (TestType == MercuryProcedureType.HumidityVerificationSA)
                     writer.WriteField(entityId, Fields.VerificationCriteriaHumidity, VerificationCriteriaHumidity, TargetFormatFlags.Saved | TargetFormatFlags.Legacy);
             }
             catch (Exception ex)

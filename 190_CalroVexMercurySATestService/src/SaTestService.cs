@@ -47,7 +47,7 @@ namespace CalroVex.MercurySATestService
             }
         }
 
-        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Inactive)
+        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
             return new SaTest(this, Dispatcher, UnitsService, InstrumentService, ApplicationService, status);
         }

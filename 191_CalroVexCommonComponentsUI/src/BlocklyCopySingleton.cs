@@ -9,7 +9,6 @@ using CefSharp;
 using CefSharp.WinForms;
 using System.Windows.Forms;
 using CalroVex.Utils;
-using CalroVex.Utils.FileLock;
 
 
 namespace CalroVex.CommonComponents.UI

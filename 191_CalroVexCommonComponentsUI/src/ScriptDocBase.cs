@@ -157,7 +157,7 @@ namespace CalroVex.CommonComponents.UI
 
             DebugState = e; // save debug state so we can display status
             // The tab title includes the run state, so every state change raises a rename.
-            Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Abbreviated), DisplayFileName(DisplayFileNameType.Full))); // Need to update tab names!
+            Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Short), DisplayFileName(DisplayFileNameType.Long))); // Need to update tab names!
             if (DebugState == ScriptDebugState.Running)
             {
                 DoStartUp();
@@ -194,7 +194,7 @@ namespace CalroVex.CommonComponents.UI
             set
             {
                 base.Dirty = value;
-                Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Abbreviated), DisplayFileName(DisplayFileNameType.Full))); // Need to update tab names!
+                Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Short), DisplayFileName(DisplayFileNameType.Long))); // Need to update tab names!
             }
         }
 
@@ -215,7 +215,7 @@ namespace CalroVex.CommonComponents.UI
         public override bool SaveAs(string saveAsFilename, Object o = null)
         {
             FileName = saveAsFilename;
-            string test = DisplayFileName(DisplayFileNameType.Full);
+            string test = DisplayFileName(DisplayFileNameType.Long);
             Id = Guid.NewGuid(); // Ensures we will get a new temp directory using this name
 
             return Save(o);
@@ -232,7 +232,7 @@ namespace CalroVex.CommonComponents.UI
                 lock (key)
                 {
                     base.FileName = value;
-                    Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Abbreviated), DisplayFileName(DisplayFileNameType.Full))); // Need to update tab names!
+                    Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Short), DisplayFileName(DisplayFileNameType.Long))); // Need to update tab names!
                 }
             }
         }

@@ -378,7 +378,7 @@ namespace CalroVex.CommonComponents.UI
 		public override bool CanRemoveView(IAppViewSettings view)
 		{
 			// Only the Python view can be removed. The Blockly view always stays.
-			if (view.Type == (int)AppViewType.PythonView)
+			if (view.Type == (int)AppViewType.Python)
 				return true;
 			return false;
 		}
@@ -441,7 +441,7 @@ namespace CalroVex.CommonComponents.UI
 
         protected override void AddDefaultViews()
         {
-            AddView(GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.BlocklyView));
+            AddView(GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Blockly));
 
         }
 

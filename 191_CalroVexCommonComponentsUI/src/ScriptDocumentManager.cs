@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.UI
             // Keeps at most 4 recent script names.
             MRUList = new MRUListNameOnly("ScriptDocuments", "MRU", 4);
             HostList = new ScriptHostList();
-            LastDocType = DocumentType.AUTO_PILOT_BLOCKLY;
+            LastDocType = DocumentType.BlocklyScript;
             if (MainApp.App.IdleScheduler != null)
             {
                 // Polls every two seconds so ScriptKiller can check for scripts to terminate.
@@ -261,7 +261,7 @@ namespace CalroVex.CommonComponents.UI
         {
             // The result is not stored. Opening Python files does not change which filter Open and
             // Open Example preselect.
-            openScriptFile(DocumentType.PYTHON_SCRIPT, MainApp.App.Prefs);
+            openScriptFile(DocumentType.PythonSource, MainApp.App.Prefs);
         }
 
         public IAppDoc SelectedScript => ScriptManagerPane.SelectedScript;
@@ -529,8 +529,8 @@ namespace CalroVex.CommonComponents.UI
             // Preselects the filter that matches the last document type opened. The visual script
             // type falls through to 0.
             int filterIndex = 0;
-            if (docType == DocumentType.PACKAGE) filterIndex = indZippedPythonFilter;
-            else if (docType == DocumentType.PYTHON_SCRIPT) filterIndex = indPythonFilter;
+            if (docType == DocumentType.BlocklyPackage) filterIndex = indZippedPythonFilter;
+            else if (docType == DocumentType.PythonSource) filterIndex = indPythonFilter;
 
             using (var dialogWrapper = DialogWrapper.CreateFromCommonDialog(new OpenFileDialog()))
             {
@@ -557,9 +557,9 @@ namespace CalroVex.CommonComponents.UI
                     // Maps the filter the user picked back to a document type. The caller stores
                     // it, so the next Open dialog starts on the same filter. Any index that is not
                     // a Python or package slot counts as a visual script.
-                    if (filter == indPythonFilter) docType = DocumentType.PYTHON_SCRIPT;
-                    else if (filter == indZippedPythonFilter) docType = DocumentType.PACKAGE;
-                    else docType = DocumentType.AUTO_PILOT_BLOCKLY;
+                    if (filter == indPythonFilter) docType = DocumentType.PythonSource;
+                    else if (filter == indZippedPythonFilter) docType = DocumentType.BlocklyPackage;
+                    else docType = DocumentType.BlocklyScript;
                 }
             }
 

@@ -6,8 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.DataItems;
-using CalroVex.CommonComponents.ResultsHandler.VariableItems;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.RenmeDor.PyThunk;

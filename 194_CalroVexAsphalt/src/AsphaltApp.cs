@@ -530,7 +530,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
                 DateTime nextExpire = DateTime.MinValue;
                 foreach (string fileName in files)
                 {
-                    if (Zuul.GetKeyFromFile(fileName, ref expireDate, ref options) && !(expireDate < DateTime.Now))
+                    if (Zuul.GetKeyFromFile(fileName, out expireDate, out options) && !(expireDate < DateTime.Now))
                     {
                         if (nextExpire == DateTime.MinValue || nextExpire > expireDate)
                         {
@@ -712,7 +712,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
                 {
                     foreach (string fileName in files)
                     {
-                        if (Zuul.GetKeyFromFile(fileName, ref expireDate, ref options) && (options & 4) == 4 && expireDate < DateTime.Now)
+                        if (Zuul.GetKeyFromFile(fileName, out expireDate, out options) && (options & 4) == 4 && expireDate < DateTime.Now)
                         {
                             return true;
                         }

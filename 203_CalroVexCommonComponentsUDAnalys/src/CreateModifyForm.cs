@@ -547,7 +547,7 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
             varMangler.Add(Guid.Empty);
 
             // "Compile" the equation (actually do a full parse) to see if we get any parse errors
-            UserDefinedVariable tempVar = new UserDefinedVariable("EqParseTestVariable", eq, true, ValueStorageType.Float64, false, variables, varMangler);
+            UserDefinedVariable tempVar = new UserDefinedVariable("EqParseTestVariable", eq, true, ValueStorageType.Double, false, variables, varMangler);
             if (!tempVar.Compiled)
             {
                 error = string.Format("{0}{1}{2}", error, error == null ? null : Environment.NewLine, Resources.ErrorMessage_EquationParseFailure);

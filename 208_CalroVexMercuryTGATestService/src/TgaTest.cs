@@ -5,20 +5,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.ClearCanvas;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.VariableInterfaces;
-using CalroVex.Common.General.Events;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTga.Nodes;
-using CalroVex.Thermal.Common.ThermalResources.EventArguments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.Common.Variables.VariableInterfaces;
-using CalroVex.Common.PublicInterfaces.FileManagement;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Enums;
@@ -40,7 +34,7 @@ namespace CalroVex.MercuryTGATestService
         /// test validated.
         /// </summary>
         public TgaTest(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService,
-            IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Valid)
+            IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Design)
             : base(testService, dispatcher, unitsService, instrumentService, applicationService, status)
         {
             _updateProcedureGuid = false; // changes to properties should not generate a new ProcedureGuid when initializing
@@ -99,7 +93,7 @@ namespace CalroVex.MercuryTGATestService
         /// Above Normal level, the instrument's minimum pan number applies. Normal users get 0,
         /// which PanNumbersValid also accepts for them.
         /// </summary>
-        public override int MinPanNumber => ApplicationService.UserLevel > UserType.Normal ? InstrumentService.MinPanNumber : 0;
+        public override int MinPanNumber => ApplicationService.UserLevel > ApplicationUserLevel.Normal ? InstrumentService.MinPanNumber : 0;
 
         public override MercuryPanType SelectedPanType
         {
@@ -265,7 +259,7 @@ namespace CalroVex.MercuryTGATestService
                 isValid = false;
             }
 
-            if (SamplePanNumber == 0 && ApplicationService.UserLevel <= UserType.Normal)
+            if (SamplePanNumber == 0 && ApplicationService.UserLevel <= ApplicationUserLevel.Normal)
             {
                 // Allow a pan number of 0 if the user level is Normal or lower
                 isValid = true;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using RequestCenter;
-using CalroVex.MercuryCommonPublicInterfaces;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Enums;
@@ -94,7 +93,7 @@ namespace CalroVex.MercuryTGATestService
             }
         }
 
-        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Default)
+        public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
             return new TgaTest(this, Dispatcher, UnitsService, InstrumentService, ApplicationService, status);
         }

@@ -1,28 +1,13 @@
 using System;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.CommonComponents.RequestCenter;
-using CalroVex.CommonComponents.TestService;
-using CalroVex.CommonComponents.TestService.Model;
-using CalroVex.CommonComponents.TestService.Supports;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
-using CalroVex.DataAccessServicesInterfaces.BinaryDataEntity;
-using CalroVex.DataAccessServicesInterfaces.UserAndGroupEntity;
-using CalroVex.InstrumentClient.Client.DataBinaryServiceSupports;
-using CalroVex.InstrumentClient.Client.TestCacheService;
-using CalroVex.InstrumentClient.Client.TestTemplateService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonTestService.Model.Enums;
-using CalroVex.MercuryCommonTestService.Supports;
-using CalroVex.MercuryCommonTestService.Supports.QueryResultVisitors;
-using CalroVex.MercuryCommonTestService.Supports.SpecSegmentBuilder;
-using CalroVex.MercuryCommonTestService.TestDefinition;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.ThermalResources.Enums;
-using CalroVex.ThermalResources.Supports.SpecSegmentBuilder;
 
 namespace CalroVex.MercuryCommonTestService.Model
 {
@@ -89,7 +74,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // The input is truncated to 4 decimals, not rounded, so "1.23456" stores 1.2345.
                 // Any parse error code other than Ok keeps the old value.
                 var valueNew = TruncateStringValueToDouble(value, 4, out NumberParseErrorCode gen, default(Guid));
-                if (gen == NumberParseErrorCode.Ok)
+                if (gen == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, valueNew, "Value");
                 }

@@ -86,7 +86,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                     // the default constructor).
                     double unitValue = UnitsService.ConvertFromDisplay(UnitsGuid, convertString, out errorCode);
 
-                    if (errorCode == NumberParseErrorCode.NoError)
+                    if (errorCode == NumberParseErrorCode.None)
                         SetProperty<double>(ref _value, unitValue, "Value");
                     else
                         RaisePropertyChanged("Value");   // force the invalid number back to the previous setting to bypass the Property 'set'
@@ -126,7 +126,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 {
                     double unitValue = UnitsService.ConvertFromDisplay(UnitsGuid, convertString, out errorCode);
 
-                    if (errorCode == NumberParseErrorCode.NoError)
+                    if (errorCode == NumberParseErrorCode.None)
                         SetProperty<double>(ref _value2, unitValue, "Value2");
                     else
                         RaisePropertyChanged("Value2");   // force the invalid number back to the previous setting to bypass the Property 'set'

@@ -1,23 +1,18 @@
-using CalroVex.BaseInstrument;
 using Prism.Mvvm;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
-using CalroVex.Model.DeviceSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryCommonUnitsService;
-using CalroVex.MercuryCommonViewServices;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.VelroLio.SupportClasses.EventArgs;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.CommonComponents.MvvmApp;
 using VariableConstants = CalroVex.ThermalCommon.ThermalVariableConstants;
 
 namespace CalroVex.MercuryCommonTestService.Model
@@ -121,9 +116,9 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode err = default(NumberParseErrorCode);
                 try
                 {
-                    var newValue = UnitsService.ConvertFromDisplay(UnitsGuid, value, ref err);
+                    var newValue = UnitsService.ConvertFromDisplay(UnitsGuid, value, out err);
                     // Failed conversions leave the index unchanged and raise no change for Value.
-                    if (err == NumberParseErrorCode.Ok)
+                    if (err == NumberParseErrorCode.None)
                         _value = newValue;
                 }
                 catch (System.Exception) { }
@@ -153,9 +148,9 @@ namespace CalroVex.MercuryCommonTestService.Model
                     tmpVal = value;
                 try
                 {
-                    double newValue = UnitsService.ConvertFromDisplay(UnitsGuid, tmpVal, ref err);
+                    double newValue = UnitsService.ConvertFromDisplay(UnitsGuid, tmpVal, out err);
 
-                    if (err == NumberParseErrorCode.Ok)
+                    if (err == NumberParseErrorCode.None)
                         SetProperty(ref _value2, newValue);
                     else
                         RaisePropertyChanged("Value2");

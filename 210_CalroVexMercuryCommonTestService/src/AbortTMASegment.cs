@@ -85,7 +85,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                double value2, double minValue2, double maxValue2,
                                string separator2,
                                double value3, double minValue3, double maxValue3)
-            : base((SegmentType)SegmentTypes.AbortTma, Resources.Abort, unitsService, instrumentService, 196630u, false, ThermalVariableConstants.PanNumber, value, minValue, maxValue, separator, ThermalVariableConstants.PanNumber, value2, minValue2, maxValue2, Guid.Empty, value3, minValue3, maxValue3, separator2)
+            : base(SegmentType.Abort_TMA, Resources.Abort, unitsService, instrumentService, 196630u, false, ThermalVariableConstants.PanNumber, value, minValue, maxValue, separator, ThermalVariableConstants.PanNumber, value2, minValue2, maxValue2, Guid.Empty, value3, minValue3, maxValue3, separator2)
         {
             return;
         }
@@ -98,7 +98,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                double value2, double minValue2, double maxValue2,
                                string separator2,
                                double value3, double minValue3, double maxValue3)
-            : base((SegmentType)SegmentTypes.AbortTma, Resources.Abort, unitsService, instrumentService, 196630u, false, ThermalVariableConstants.PanNumber, value, minValue, maxValue, separator, ThermalVariableConstants.PanNumber, value2, minValue2, maxValue2, Guid.Empty, value3, minValue3, maxValue3, separator2)
+            : base(SegmentType.Abort_TMA, Resources.Abort, unitsService, instrumentService, 196630u, false, ThermalVariableConstants.PanNumber, value, minValue, maxValue, separator, ThermalVariableConstants.PanNumber, value2, minValue2, maxValue2, Guid.Empty, value3, minValue3, maxValue3, separator2)
         {
             // Only this overload copies the user level from the application service; the overload
             // without it keeps Everyone.
@@ -267,15 +267,15 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             set
             {
-                var error = NumberParseErrorCode.NoError;
+                var error = NumberParseErrorCode.None;
                 var s = "";
                 // The instrument type picks which label-to-id map is used; the getter applies the
                 // same test, so a value written under one type reads back empty under the other.
                 s = (InstrumentService.GetInstrumentType == MercuryInstrumentTypes.Tma) ? SetSignalIdStringTma(value) : SetSignalIdStringTmaRH(value);
                 try
                 {
-                    var convertedValue = UnitsService.ConvertFromDisplay(UnitsGuid, s, ref error);
-                    if (error == NumberParseErrorCode.NoError)
+                    var convertedValue = UnitsService.ConvertFromDisplay(UnitsGuid, s, out error);
+                    if (error == NumberParseErrorCode.None)
                     {
                         SetProperty(ref _value, convertedValue);
                     }
@@ -313,7 +313,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             set
             {
-                var error = NumberParseErrorCode.NoError;
+                var error = NumberParseErrorCode.None;
                 var s = "";
 
 
@@ -324,8 +324,8 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 try
                 {
-                    var convertedValue = UnitsService.ConvertFromDisplay(UnitsGuid, s, ref error);
-                    if (error == NumberParseErrorCode.NoError)
+                    var convertedValue = UnitsService.ConvertFromDisplay(UnitsGuid, s, out error);
+                    if (error == NumberParseErrorCode.None)
                     {
                         SetProperty(ref _value2, convertedValue);
                     }

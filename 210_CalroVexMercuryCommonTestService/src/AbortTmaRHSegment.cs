@@ -4,18 +4,15 @@ namespace CalroVex.MercuryCommonTestService.Model
     using System.ComponentModel.DataAnnotations;
     using System.Globalization;
     using CommonComponents.General;
-    using CommonComponents.TestService;
     using CommonComponents.Variables;
-    using Immutable;
     using MercuryCommonApplicationService;
-    using MercuryCommonPublicInterfaces;
     using MercuryCommonTestService.Enums;
     using MercuryCommonUnitsService;
     using MercuryDeviceSupport;
     using Thermal.Mercury.InstrumentMercuryTypes;
     using Thermal.Mercury.InstrumentSupport;
     using ThermalCommon;
-    using TAResourcesXAML.SupportClasses.Validators;
+    using VelroLio.SupportClasses.Validators;
     using Properties = ThermalResources.Properties;
 
     /// <summary>
@@ -230,7 +227,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                
                 try
                 {
-                    var timeValue = UnitsService.ConvertFromDisplay(UnitsGuid, units, ref errorCode);
+                    var timeValue = UnitsService.ConvertFromDisplay(UnitsGuid, units, out errorCode);
                     if (errorCode == NumberParseErrorCode.None)
                     {
                         // The parsed code is stored only when the units service reports no parse

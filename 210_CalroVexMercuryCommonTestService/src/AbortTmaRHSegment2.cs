@@ -2,17 +2,14 @@ namespace CalroVex.MercuryCommonTestService.Model
 {
     using System.ComponentModel.DataAnnotations;
     using CommonComponents.General;
-    using CommonComponents.TestService;
     using CommonComponents.Variables;
-    using Immutable;
-    using MercuryCommonPublicInterfaces;
     using MercuryCommonUnitsService;
     using MercuryDeviceSupport;
     using Thermal.Mercury.InstrumentMercuryTypes;
     using Thermal.Mercury.InstrumentSupport;
-    using TAResourcesXAML.SupportClasses.Validators;
     using ThermalCommon;
     using MercuryCommonApplicationService;
+    using VelroLio.SupportClasses.Validators;
     using Properties = ThermalResources.Properties;
 
     /// <summary>

@@ -77,7 +77,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 var thermalValue = UnitsService.ConvertFromDisplay(UnitsGuid, uiValue, out result);
 
-                if (result == NumberParseErrorCode.OK)
+                if (result == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, thermalValue, "Value");
                 }

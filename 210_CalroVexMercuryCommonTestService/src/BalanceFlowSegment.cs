@@ -72,7 +72,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 				NumberParseErrorCode result;
                 // Cut to 2 decimal places. Unlike the purge flow, no units GUID is passed here.
                 double newvalue = TruncateStringValueToDouble(value,2, out result);
-                if (result == NumberParseErrorCode.OK)
+                if (result == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, newvalue, "Value");
                 }

@@ -71,7 +71,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // Input is truncated to two decimals before it is stored.
                 double tmpDbl = TruncateStringValueToDouble(value, 2, out err);
 
-                if (err == NumberParseErrorCode.Parse_Success)
+                if (err == NumberParseErrorCode.None)
                     SetProperty(ref _value2, tmpDbl);
                 else
                     RaisePropertyChanged("Value2");

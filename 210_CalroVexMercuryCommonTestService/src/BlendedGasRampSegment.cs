@@ -63,7 +63,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode err;
                 double tmpDbl = TruncateStringValueToDouble(value, 2, out err);
 
-                if (err == NumberParseErrorCode.Parse_Success)
+                if (err == NumberParseErrorCode.None)
                     SetProperty(ref _value, tmpDbl);
                 else
                     RaisePropertyChanged("Value");

@@ -1,7 +1,6 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.MercuryCommonTestService.Enums;
-using CalroVex.MercuryCommonTestService.Interfaces;
 using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

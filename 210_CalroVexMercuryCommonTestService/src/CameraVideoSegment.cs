@@ -50,8 +50,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // value and still refreshes the summary.
                 try
                 {
-                    var v = UnitsService.ConvertFromDisplay(UnitsGuid, unitValue, ref unitErrorCode);
-                    if (unitErrorCode == NumberParseErrorCode.NoError)
+                    var v = UnitsService.ConvertFromDisplay(UnitsGuid, unitValue, out unitErrorCode);
+                    if (unitErrorCode == NumberParseErrorCode.None)
                     {
                         SetProperty(ref _value, v);
                     }

@@ -54,8 +54,8 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 try
                 {
-                    double numericValue = UnitsService.ConvertFromDisplay(UnitsGuid, stringValueToConvert, ref errorCode);
-                    if (errorCode == NumberParseErrorCode.NoParseError)
+                    double numericValue = UnitsService.ConvertFromDisplay(UnitsGuid, stringValueToConvert, out errorCode);
+                    if (errorCode == NumberParseErrorCode.None)
                     {
                         // On a parse error the value is kept and Value is re-raised so the view
                         // reverts. Exceptions are swallowed.

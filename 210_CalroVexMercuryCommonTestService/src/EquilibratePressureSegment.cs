@@ -51,9 +51,9 @@ namespace CalroVex.MercuryCommonTestService.Model
             set
             {
                 var unitErrorCode = default(NumberParseErrorCode);
-                var v = UnitsService.ConvertFromDisplay(UnitsGuid, value, ref unitErrorCode);
+                var v = UnitsService.ConvertFromDisplay(UnitsGuid, value, out unitErrorCode);
 
-                if (unitErrorCode == NumberParseErrorCode.NoError)
+                if (unitErrorCode == NumberParseErrorCode.None)
                 {
                     // The cast to int drops any fraction, e.g. 2.9 stores 2.
                     SetProperty(ref _value, (int) v);
@@ -73,8 +73,8 @@ namespace CalroVex.MercuryCommonTestService.Model
             set
             {
                 var unitErrorCode = default(NumberParseErrorCode);
-                var v = UnitsService.ConvertFromDisplay(UnitsGuid2, value, ref unitErrorCode);
-                if (unitErrorCode == NumberParseErrorCode.NoError)
+                var v = UnitsService.ConvertFromDisplay(UnitsGuid2, value, out unitErrorCode);
+                if (unitErrorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value2, v);
                 }
@@ -95,7 +95,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // The pressure is parsed through the shared truncating helper so it lands on the
                 // same grid as the other pressure steps.
                 var v = TruncateStringValueToDouble(value, UnitsGuid3, out var unitErrorCode);
-                if (unitErrorCode == NumberParseErrorCode.NoError)
+                if (unitErrorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value3, v);
                 }

@@ -91,7 +91,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // The parsed value is in internal units, converted from the display units given by
                 // UnitsGuid.
                 double d = TruncateStringValueToDouble(value, UnitsGuid, out type);
-                if (type == NumberParseErrorCode.Success)
+                if (type == NumberParseErrorCode.None)
                 {
                     // Only a clean parse changes the stored value.
                     SetProperty(ref _value, d);

@@ -82,7 +82,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 // On a failed parse the stored value stays and the change notice makes the view
                 // reload the old text.
-                if (error == NumberParseErrorCode.ParseSucceeded)
+                if (error == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, newValue, "Value");
                 }
@@ -142,7 +142,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid3, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value3, valueTemp, "Value3");
                 }
@@ -166,7 +166,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid4, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value4, valueTemp, "Value4");
                 }

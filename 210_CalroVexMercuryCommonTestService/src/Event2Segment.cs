@@ -45,8 +45,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                 {
                     // Any exception from the conversion is swallowed, leaving the value as it was,
                     // but AsString is still raised.
-                    double newValue = UnitsService.ConvertFromDisplay(UnitsGuid, val as string, ref err);
-                    if (err == NumberParseErrorCode.Ok)
+                    double newValue = UnitsService.ConvertFromDisplay(UnitsGuid, val as string, out err);
+                    if (err == NumberParseErrorCode.None)
                         SetProperty(ref _value, newValue);
                     else
                         RaisePropertyChanged("Value"); //required to get the view to show that the view is wrong if conversion fails.

@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.ThermalCommon;
-using CalroVex.MercuryCommonTestService.Properties;
 using System.Collections.Generic;
 
 namespace CalroVex.MercuryCommonTestService.Model
@@ -161,7 +160,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, valueTemp, "Value");
                 }
@@ -189,7 +188,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid2, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value2, valueTemp, "Value2");
                 }
@@ -213,7 +212,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid3, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value3, valueTemp, "Value3");
                 }
@@ -240,7 +239,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid2, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _gas3RampToFlow, valueTemp, "Gas3RampToFlow");
                 }
@@ -264,7 +263,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid2, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _gas4RampToFlow, valueTemp, "Gas4RampToFlow");
                 }
@@ -291,7 +290,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _gas3RampTime, valueTemp, "Gas3RampTime");
                 }
@@ -315,7 +314,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errors;
                 double valueTemp = TruncateStringValueToDouble(value, UnitsGuid, out errors);
-                if (errors == NumberParseErrorCode.ParseSucceeded)
+                if (errors == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _gas4RampTime, valueTemp, "Gas4RampTime");
                 }

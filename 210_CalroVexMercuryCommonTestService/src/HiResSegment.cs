@@ -52,7 +52,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode errorCode;
                 // Input is truncated to three decimals rather than rounded.
                 double unitValue = TruncateStringValueToDouble(value, 3, out errorCode, Guid.Empty);
-                if (errorCode == NumberParseErrorCode.NoError)
+                if (errorCode == NumberParseErrorCode.None)
                     SetProperty<double>(ref _value, unitValue, "Value");
                 else
                     RaisePropertyChanged("Value");   // force the invalid number back to the previous setting to bypass the Property 'set'
@@ -72,7 +72,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errorCode;
                 double unitValue = TruncateStringValueToDouble(value, UnitsGuid2, out errorCode );
-                if (errorCode == NumberParseErrorCode.NoError)
+                if (errorCode == NumberParseErrorCode.None)
                     SetProperty<double>(ref _value2, unitValue, "Value2");
                 else
                     RaisePropertyChanged("Value2");   // force the invalid number back to the previous setting to bypass the Property 'set'

@@ -49,7 +49,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             set
             {
                 var v = TruncateStringValueToDouble(value, UnitsGuid, out var unitErrorCode);
-                if (unitErrorCode == NumberParseErrorCode.NoError)
+                if (unitErrorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, v);
                 }

@@ -88,7 +88,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode errorCode;
                 // On a parse error _value is kept and Value is re-raised so the view reverts.
                 double numericValue = TruncateStringValueToDouble(value, UnitsGuid, out errorCode);
-                if (errorCode == NumberParseErrorCode.NoParseError)
+                if (errorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, numericValue);
                 }

@@ -82,7 +82,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode type;
                 double d = TruncateStringValueToDouble(value, UnitsGuid, out type);
-                if (type == NumberParseErrorCode.Success)
+                if (type == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, d);
                 }

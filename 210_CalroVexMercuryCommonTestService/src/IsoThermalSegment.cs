@@ -92,7 +92,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // Input is cut to two decimals with no units conversion; the value is stored as
                 // minutes.
                 double d = TruncateStringValueToDouble(value, 2, out type);
-                if (type == NumberParseErrorCode.Success)
+                if (type == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, d);
                 }

@@ -58,7 +58,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // On a parse error _value is kept and Value is re-raised so the view reverts.
                 // AsString is raised either way.
                 double numericValue = TruncateStringValueToDouble(value, UnitsGuid, out errorCode);
-                if (errorCode == NumberParseErrorCode.NoParseError)
+                if (errorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, numericValue);
                 }

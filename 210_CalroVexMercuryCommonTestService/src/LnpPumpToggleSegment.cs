@@ -59,8 +59,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                     // The parse goes through the units service so the stored number follows the
                     // same path as other variables. Exceptions are swallowed, which leaves _value
                     // unchanged.
-                    double numericValue = UnitsService.ConvertFromDisplay(UnitsGuid, stringValueToConvert, ref errorCode);
-                    if (errorCode == NumberParseErrorCode.NoParseError)
+                    double numericValue = UnitsService.ConvertFromDisplay(UnitsGuid, stringValueToConvert, out errorCode);
+                    if (errorCode == NumberParseErrorCode.None)
                     {
                         SetProperty(ref _value, numericValue);
                     }

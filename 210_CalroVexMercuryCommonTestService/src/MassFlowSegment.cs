@@ -78,7 +78,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // The typed text is cut to 2 decimal places using this segment's units. For
                 // example, "12.349" would store 12.34.
                 double newvalue = TruncateStringValueToDouble(value,2, out result, this.UnitsGuid);
-                if (result == NumberParseErrorCode.OK)
+                if (result == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, newvalue, "Value");
                 }

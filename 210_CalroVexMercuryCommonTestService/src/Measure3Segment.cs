@@ -1,4 +1,3 @@
-using CalroVex.MercuryCommonTestService.Interfaces;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using System;

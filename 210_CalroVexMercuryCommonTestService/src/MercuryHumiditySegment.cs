@@ -38,7 +38,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         public MercuryHumiditySegment(IUnitsService unitsService,
                               IMercuryInstrument instrumentService,
                               double value, double minValue, double maxValue)
-            : base((SegmentType)SegmentTypes.Humidity, Resources.MercuryHumiditySegment, unitsService, instrumentService, 196696u, false, ThermalVariableConstants.Humidity, value, minValue, maxValue)
+            : base(SegmentType.Humidity, Resources.MercuryHumiditySegment, unitsService, instrumentService, 196696u, false, ThermalVariableConstants.Humidity, value, minValue, maxValue)
         {
             return;
         }
@@ -58,11 +58,11 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             set
             {
-                var error = NumberParseErrorCode.NoError;
+                var error = NumberParseErrorCode.None;
                 // Input is truncated to 2 decimals rather than rounded; for example 45.678 is
                 // stored as 45.67.
                 var convertedValue = TruncateStringValueToDouble(value, 2, out error);
-                if (error == NumberParseErrorCode.NoError)
+                if (error == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, convertedValue);
                 }

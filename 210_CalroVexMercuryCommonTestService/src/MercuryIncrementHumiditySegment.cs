@@ -44,7 +44,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         public MercuryIncrementHumiditySegment(IUnitsService unitsService,
                               IMercuryInstrument instrumentService,
                               double value, double minValue, double maxValue)
-            : base((SegmentType)SegmentTypes.IncrementHumidity, Resources.MercuryIncrementHumiditySegment, unitsService, instrumentService, 196697u, false, ThermalVariableConstants.Humidity, value, minValue, maxValue)
+            : base(SegmentType.IncrementHumidity, Resources.MercuryIncrementHumiditySegment, unitsService, instrumentService, 196697u, false, ThermalVariableConstants.Humidity, value, minValue, maxValue)
         {
         }
 
@@ -63,11 +63,11 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             set
             {
-                var error = NumberParseErrorCode.NoError;
+                var error = NumberParseErrorCode.None;
                 // Unlike the set-humidity step, truncation here follows the unit, not a fixed 2
                 // decimals.
                 var convertedValue = TruncateStringValueToDouble(value, UnitsGuid, out error);
-                if (error == NumberParseErrorCode.NoError)
+                if (error == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, convertedValue);
                 }

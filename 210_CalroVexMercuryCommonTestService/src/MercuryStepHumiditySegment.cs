@@ -88,7 +88,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                               double value2, double minValue2, double maxValue2,
                               string separator2,
                               double value3, double minValue3, double maxValue3)
-            : base((SegmentType)SegmentTypes.StepHumidity, Resources.StepHumidity, unitsService, instrumentService, 196698u, false, ThermalVariableConstants.Humidity, value, minValue, maxValue, separator, VariableConstants.TimeMinutes, value2, minValue2, maxValue2, ThermalVariableConstants.Humidity, value3, minValue3, maxValue3, separator2)
+            : base(SegmentType.StepHumidity, Resources.StepHumidity, unitsService, instrumentService, 196698u, false, ThermalVariableConstants.Humidity, value, minValue, maxValue, separator, VariableConstants.TimeMinutes, value2, minValue2, maxValue2, ThermalVariableConstants.Humidity, value3, minValue3, maxValue3, separator2)
         {
             return;
         }
@@ -134,10 +134,10 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             set
             {
-                var error = NumberParseErrorCode.NoError;
+                var error = NumberParseErrorCode.None;
                 // Time is truncated to 2 decimals; for example 1.239 minutes is stored as 1.23.
                 var convertedValue = TruncateStringValueToDouble(value, 2, out error);
-                if (error == NumberParseErrorCode.NoError)
+                if (error == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value2, convertedValue);
                 }

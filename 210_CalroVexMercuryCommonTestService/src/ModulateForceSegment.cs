@@ -154,8 +154,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                 {
                     // Unlike Value, this goes through the units service, so the text is read in
                     // the display units of UnitsGuid.
-                    var num = UnitsService.ConvertFromDisplay(UnitsGuid, value, ref errCode);
-                    if (errCode == NumberParseErrorCode.NoError)
+                    var num = UnitsService.ConvertFromDisplay(UnitsGuid, value, out errCode);
+                    if (errCode == NumberParseErrorCode.None)
                     {
                         SetProperty(ref _value2, num, "Value2");
                     }

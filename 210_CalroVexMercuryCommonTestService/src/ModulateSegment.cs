@@ -74,7 +74,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // failure the old amplitude stays.
                 var val = base.TruncateStringValueToDouble(value, UnitsGuid, out errorCode);
 
-                if (errorCode == NumberParseErrorCode.OK)
+                if (errorCode == NumberParseErrorCode.None)
                     SetProperty(ref _value, val, "Value");
                 else
                     RaisePropertyChanged("Value");
@@ -102,7 +102,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // Parsed with the same time format used for display; failure keeps the old period.
                 double val = base.TruncateStringValueToDouble(value, VIQTime, out errorCode);
 
-                if (errorCode == NumberParseErrorCode.OK)
+                if (errorCode == NumberParseErrorCode.None)
                     SetProperty(ref _value2, val, "Value2");
                 else
                     RaisePropertyChanged("Value2");

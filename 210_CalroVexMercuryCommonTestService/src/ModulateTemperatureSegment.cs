@@ -57,7 +57,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode errorCode;
                 // On a parse error _value is kept and Value is re-raised so the view reverts.
                 double numericValue = TruncateStringValueToDouble(value, UnitsGuid, out errorCode);
-                if (errorCode == NumberParseErrorCode.NoParseError)
+                if (errorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, numericValue);
                 }
@@ -86,7 +86,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errorCode;
                 double numericValue = TruncateStringValueToDouble(value, 2, out errorCode);
-                if (errorCode == NumberParseErrorCode.NoParseError)
+                if (errorCode == NumberParseErrorCode.None)
                 {
                     // On a parse error _value2 is kept and Value2 is re-raised. AsString is raised
                     // either way.

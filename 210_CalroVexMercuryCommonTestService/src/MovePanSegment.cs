@@ -78,7 +78,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 // On a parse failure the from-location is kept, and Value is re-raised so a bound
                 // view reverts to it.
-                if (result == NumberParseErrorCode.OK)
+                if (result == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, thermalValue, "Value");
                 }
@@ -113,7 +113,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 // On a parse failure the to-location is kept, and Value2 is re-raised so a bound
                 // view reverts to it.
-                if (result == NumberParseErrorCode.OK)
+                if (result == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value2, thermalValue, "Value2");
                 }

@@ -85,7 +85,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode type;
                 // Input is cut to one decimal and stored as seconds.
                 double d = TruncateStringValueToDouble(value, 1, out type);
-                if (type == NumberParseErrorCode.Success)
+                if (type == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, d);
                 }

@@ -19,7 +19,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         /// <param name="unitsService">The units service.</param>
         /// <param name="instrumentService">An instance of IInstrumentService.</param>
         public PerformEcalSegment(IUnitsService unitsService, IMercuryInstrument instrumentService)
-            : base((SegmentType)SegmentTypes.PerformEcal, "Perform ECAL", unitsService, Guid.Empty, instrumentService, 196695u, false)
+            : base(SegmentType.PerformEcal, "Perform ECAL", unitsService, Guid.Empty, instrumentService, 196695u, false)
         {
             // cant be inside the options dialog box so hard coded to English
             Name = "Perform ECAL";

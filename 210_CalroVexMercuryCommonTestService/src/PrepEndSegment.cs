@@ -1,5 +1,4 @@
 using CalroVex.MercuryCommonTestService.Enums;
-using CalroVex.MercuryCommonTestService.Interfaces;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using System;

@@ -26,7 +26,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         protected INotificationService _notificationService;
         public const string TemperatureVariableString = "TemperatureCelsius";
         private MercuryProcedureType _procedureType;
-        private MercuryTestStatus _status = MercuryTestStatus.Unknown;
+        private MercuryTestStatus _status = MercuryTestStatus.None;
 
         private DateTime _lastEstimatedTimeUpdate;
 
@@ -289,11 +289,11 @@ namespace CalroVex.MercuryCommonTestService.Model
                 _status = value;
                 // The refresh runs before IsRunning is set, so the new estimate is stamped at the
                 // moment testing begins.
-                if (_status == MercuryTestStatus.Testing)
+                if (_status == MercuryTestStatus.Running)
                 {
                     ForceRemainingTimeRefresh();
                 }
-                IsRunning = value == MercuryTestStatus.Testing;
+                IsRunning = value == MercuryTestStatus.Running;
             }
         }
         
@@ -459,11 +459,11 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         public virtual void ForceRemainingTimeRefresh()
         {
-            // Estimates are only rebuilt while idle, testing or paused; in any other status the
+            // Estimates are only rebuilt while in design, running or scheduled; in any other status the
             // previous value stays.
-            if (TestStatus != MercuryTestStatus.Idle &&
-                TestStatus != MercuryTestStatus.Testing &&
-                TestStatus != MercuryTestStatus.Paused)
+            if (TestStatus != MercuryTestStatus.Design &&
+                TestStatus != MercuryTestStatus.Running &&
+                TestStatus != MercuryTestStatus.Scheduled)
             {
                 return;
             }

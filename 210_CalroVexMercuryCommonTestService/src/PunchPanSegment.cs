@@ -43,7 +43,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // reverts to the stored value.
                 double tmpDbl = UnitsService.ConvertFromDisplay(UnitsGuid, value, out err);
 
-                if (err == CalroVex.CommonComponents.Variables.NumberParseErrorCode.Parse_Success)
+                if (err == CalroVex.CommonComponents.Variables.NumberParseErrorCode.None)
                     SetProperty(ref _value, tmpDbl);
                 else
                     RaisePropertyChanged("Value");

@@ -102,7 +102,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode type;
                 double d = TruncateStringValueToDouble(value, UnitsGuid, out type);
-                if (type == NumberParseErrorCode.Success)
+                if (type == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, d);
                 }
@@ -130,7 +130,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode type;
                 double d = TruncateStringValueToDouble(value, UnitsGuid2, out type);
-                if (type == NumberParseErrorCode.Success)
+                if (type == NumberParseErrorCode.None)
                 {
                     // The final temperature is stored in internal units after conversion from
                     // display units.

@@ -5,15 +5,12 @@ using System.Globalization;
 using System.Linq;
 using CalroVex.ThermalCommon;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.jsonUtil;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.VelroLio.SupportClasses.EventArgs;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.ThermalCommon.Utility;
 using CalroVex.VelroLio.SupportClasses.Validators;
 
 namespace CalroVex.MercuryCommonTestService.Model
@@ -72,8 +69,8 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode err = default(NumberParseErrorCode);
                 // The stored target step is cast to int, so a fractional entry loses its fraction.
-                double newValue = UnitsService.ConvertFromDisplay(UnitsGuid, value as string, ref err);
-                if (err == NumberParseErrorCode.Ok)
+                double newValue = UnitsService.ConvertFromDisplay(UnitsGuid, value as string, out err);
+                if (err == NumberParseErrorCode.None)
                     SetProperty(ref _value, (int)newValue);
                 else
                     RaisePropertyChanged("Value"); //required to get the view to show that the view is wrong if conversion fails.
@@ -100,8 +97,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode err = default(NumberParseErrorCode);
                 // Unlike Value, the count is stored without truncation; it is cut to a whole
                 // number only when shown and when sent to the instrument.
-                double newValue = UnitsService.ConvertFromDisplay(UnitsGuid2, value, ref err);
-                if (err == NumberParseErrorCode.Ok)
+                double newValue = UnitsService.ConvertFromDisplay(UnitsGuid2, value, out err);
+                if (err == NumberParseErrorCode.None)
                     SetProperty(ref _value2, newValue);
                 else
                     RaisePropertyChanged("Value2"); //required to get the view to show that the view is wrong if conversion fails.

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection;
 using CalroVex.MercuryCommonTestService.Enums;
-using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.Interfaces;
 using CalroVex.Common.PrismUtility;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
@@ -60,7 +59,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             double newValue = 0;
 
-            parse.TryParse((string)value, unitsService.VariablesHandler.VariablePreferences, null, ref newValue, ref errorCode);
+            parse.TryParse((string)value, unitsService.VariablesHandler.VariablePreferences, null, out newValue, out errorCode);
 
             return ValidationResult.Success;
         }

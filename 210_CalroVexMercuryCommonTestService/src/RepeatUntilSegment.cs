@@ -5,7 +5,6 @@ using System.Linq;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.MercuryCommonTestService.Enums;
-using CalroVex.MercuryCommonTestService.Properties;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
@@ -98,7 +97,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode e;
                 double ret = UnitsService.ConvertFromDisplay(UnitsGuid, value, out e);
-                if (e == NumberParseErrorCode.NoError)
+                if (e == NumberParseErrorCode.None)
                 {
                     // Stored as a truncated integer, so 2.7 becomes 2.
                     SetProperty(ref _value, (int)ret);
@@ -124,7 +123,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode e;
                 double ret = UnitsService.ConvertFromDisplay(UnitsGuid2, value, out e);
-                if (e == NumberParseErrorCode.NoError)
+                if (e == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value2, ret);
                 }
@@ -145,7 +144,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         {
             if (_backupString == null)
             {
-                return $"{Properties.Resource.RepeatSegment} {Value} {Separator} {Value2} {Units2}";
+                return $"{CalroVex.ThermalResources.Properties.Resources.RepeatSegment} {Value} {Separator} {Value2} {Units2}";
             }
             else
             {

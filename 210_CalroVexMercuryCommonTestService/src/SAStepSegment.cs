@@ -1,27 +1,12 @@
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.CommonComponents.RequestCenter;
-using CalroVex.CommonComponents.TestService;
-using CalroVex.CommonComponents.TestService.Model;
-using CalroVex.CommonComponents.TestService.Supports;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
-using CalroVex.DataAccessServicesInterfaces.BinaryDataEntity;
-using CalroVex.DataAccessServicesInterfaces.UserAndGroupEntity;
-using CalroVex.InstrumentClient.Client.DataBinaryServiceSupports;
-using CalroVex.InstrumentClient.Client.TestCacheService;
-using CalroVex.InstrumentClient.Client.TestTemplateService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonTestService.Model.Enums;
-using CalroVex.MercuryCommonTestService.Supports;
-using CalroVex.MercuryCommonTestService.Supports.QueryResultVisitors;
-using CalroVex.MercuryCommonTestService.Supports.SpecSegmentBuilder;
-using CalroVex.MercuryCommonTestService.TestDefinition;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.ThermalResources.Enums;
-using CalroVex.ThermalResources.Supports.SpecSegmentBuilder;
 
 namespace CalroVex.MercuryCommonTestService.Model
 {

@@ -84,7 +84,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 NumberParseErrorCode type;
                 // Input is cut to two decimals without units conversion.
                 double d = TruncateStringValueToDouble(value, 2, out type);
-                if (type == NumberParseErrorCode.Success)
+                if (type == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, d);
                 }

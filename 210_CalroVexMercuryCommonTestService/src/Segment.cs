@@ -552,7 +552,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 		}
 
 		/// <summary>
-		/// Uses the precision of the variable. An unknown variable gives FormatException and 0
+		/// Uses the precision of the variable. An unknown variable gives InvalidNumber and 0
 		/// without parsing.
 		/// </summary>
 		protected double TruncateStringValueToDouble(string value, Guid variable, out NumberParseErrorCode error)
@@ -563,7 +563,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 				return TruncateStringValueToDouble(value, precision, out error, variable);
 			}
 
-			error = NumberParseErrorCode.FormatException;
+			error = NumberParseErrorCode.InvalidNumber;
 			return 0;
 		}
 	}

@@ -98,11 +98,11 @@ namespace CalroVex.MercuryCommonTestService.Model
             // The checks are independent ifs, so if two resource strings were equal, the later
             // match would win. Text matching none of them leaves uiValue empty, and
             // ConvertFromDisplay decides the outcome.
-            if (value == CalroVex.MercuryCommonTestService.Properties.Resource.Gas1)
+            if (value == CalroVex.ThermalResources.Properties.Resources.Gas1)
             {
                 uiValue = "1";
             }
-			if (value == CalroVex.MercuryCommonTestService.Properties.Resource.Gas2)
+			if (value == CalroVex.ThermalResources.Properties.Resources.Gas2)
 			{
 				uiValue = "2";
 			}
@@ -117,7 +117,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 var thermalValue = UnitsService.ConvertFromDisplay(UnitsGuid, uiValue, out result);
 
-                if (result == NumberParseErrorCode.OK)
+                if (result == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, thermalValue, "Value");
                 }

@@ -40,7 +40,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             set
             {
                 var v = TruncateStringValueToDouble(value, UnitsGuid, out var unitErrorCode);
-                if (unitErrorCode == NumberParseErrorCode.NoError)
+                if (unitErrorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, v);
                 }
@@ -80,7 +80,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             set
             {
                 var v = TruncateStringValueToDouble(value, UnitsGuid3, out var unitErrorCode);
-                if (unitErrorCode == NumberParseErrorCode.NoError)
+                if (unitErrorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value3, v);
                 }

@@ -6,7 +6,6 @@ using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.Thermal.Common.ThermalCommon;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
@@ -91,7 +90,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // Input is parsed in the display units of the first variable and truncated to the
                 // precision those units allow before it is stored as a base value.
                 double ret = TruncateStringValueToDouble(value, UnitsGuid, out e);
-                if (e == NumberParseErrorCode.NoError)
+                if (e == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value, ret);
                 }
@@ -123,7 +122,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // Truncation here is by decimal places, not by units, because dwell time has no
                 // temperature conversion.
                 double ret = TruncateStringValueToDouble(value, 2, out e);
-                if (e == NumberParseErrorCode.NoError)
+                if (e == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value2, ret);
                 }
@@ -149,7 +148,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // The final temperature is parsed with its own units, which may differ from the
                 // step size units.
                 double ret = TruncateStringValueToDouble(value, UnitsGuid3, out e);
-                if (e == NumberParseErrorCode.NoError)
+                if (e == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value3, ret);
                 }

@@ -34,7 +34,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         /// The tare comes in as a float and is stored widened to a double.
         /// </summary>
         public TareablePan(int panNumber, MercuryPanTypesEnum panType, MercurySensorLocation sensorPosition, MercuryTareState tareState, bool selectedForTare, float tare)
-            :base(panNumber, panType, sensorPosition)
+            :base(panNumber, panType, sensorPosition, 0.0, 0.0)
         {
             TareState = tareState;
             SelectedForTare = selectedForTare;
@@ -42,7 +42,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         }
 
         public TareablePan(int panNumber, MercuryPanTypesEnum panType, MercurySensorLocation sensorPosition)
-            :base(panNumber, panType, sensorPosition)
+            :base(panNumber, panType, sensorPosition, 0.0, 0.0)
         {
             TareState = MercuryTareState.NoTare;
             SelectedForTare = false;

@@ -178,12 +178,12 @@ namespace CalroVex.MercuryCommonTestService.Model
         ///<summary>
         /// Member variables for current test status which test is returning MercuryTestStatus member Status
         ///</summary> 
-        protected MercuryTestStatus _status = MercuryTestStatus.New;
+        protected MercuryTestStatus _status = MercuryTestStatus.Design;
 
         /// <summary>
         /// The status the test had before the current one.
         /// </summary>
-        private MercuryTestStatus _previousStatus = MercuryTestStatus.New;
+        private MercuryTestStatus _previousStatus = MercuryTestStatus.Design;
 
         /// <summary>
         /// The test type.
@@ -498,9 +498,9 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // Verification criteria are written only for these three calibration types.
                 // FastReadData reads the two floats only for the same three types, so the two
                 // lists must stay identical.
-                if (type == MercuryProcedureType.TemperatureCalibration
+                if (type == MercuryProcedureType.CalibrationTemperature
                     || type == MercuryProcedureType.C_pCalibration
-                    || type == MercuryProcedureType.CteCalibration)
+                    || type == MercuryProcedureType.CalibrationCTE)
                 {
                     writer.WriteField(entityId, LegacyFormatFields.VerificationCriteriaTemperature, VerificationCriteriaTemperature, TargetFormatFlags.NewFormat | TargetFormatFlags.LegacyFormat);
                     writer.WriteField(entityId, LegacyFormatFields.VerificationCriteriaEnthalpy, VerificationCriteriaEnthalpy, TargetFormatFlags.NewFormat | TargetFormatFlags.LegacyFormat);
@@ -666,9 +666,9 @@ namespace CalroVex.MercuryCommonTestService.Model
                 {
                     SetStandardList(false);
                 }
-                if (TestType == MercuryProcedureType.TemperatureCalibration
+                if (TestType == MercuryProcedureType.CalibrationTemperature
                     || TestType == MercuryProcedureType.C_pCalibration
-                    || TestType == MercuryProcedureType.CteCalibration)
+                    || TestType == MercuryProcedureType.CalibrationCTE)
                 {
                     VerificationCriteriaTemperature = reader.ReadSingle();
                     VerificationCriteriaEnthalpy = reader.ReadSingle();
@@ -798,7 +798,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         /// <param name="applicationService">The application service.</param>
         /// <param name="status">The status.</param>
         /// <exception cref="Exception">Reference to unitsService is null.</exception>
-        protected Test(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.New)
+        protected Test(ITestService testService, Dispatcher dispatcher, IUnitsService unitsService, IMercuryInstrument instrumentService, IApplicationService applicationService, MercuryTestStatus status = MercuryTestStatus.Design)
         {
             // Order matters here. Services must be set before the sample pan and the procedure are
             // created, because both read the instrument service.
@@ -1168,12 +1168,12 @@ namespace CalroVex.MercuryCommonTestService.Model
             RaisePropertyChanged("TestTypeName");
             RaisePropertyChanged("ShortDescription");
             if (_testType != MercuryProcedureType.C_pCalibration
-                && _testType != MercuryProcedureType.TemperatureCalibration
+                && _testType != MercuryProcedureType.CalibrationTemperature
                 && _testType != MercuryProcedureType.CteVerification
                 && _testType != MercuryProcedureType.DSCVerification
                 && _testType != MercuryProcedureType.C_pVerification
                 && _testType != MercuryProcedureType.DSCCalibration
-                && _testType != MercuryProcedureType.CteCalibration
+                && _testType != MercuryProcedureType.CalibrationCTE
                 && _testType != MercuryProcedureType.TemperatureModulatedMetalAndAl2O3Cell
                 && _testType != MercuryProcedureType.MoistureVerification
                 && _testType != MercuryProcedureType.DSC
@@ -1185,7 +1185,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             // Get the full signal list from the procedure.
             var signals = new List<KeyValuePair<int, string>>(Procedure.Signals);
-            if (_testType != MercuryProcedureType.NotSet && _testType != MercuryProcedureType.Custom)
+            if (_testType != MercuryProcedureType.NotSet && _testType != MercuryProcedureType.StandardCustom)
             {
                 // Return the associated IMercuryTest for each standard type accordingly (Thermal, Heat Flow, or CTE).
                 var instrumentTest = _instrumentService.GetProcedureOfType(_testType, UpperLimit, LowerLimit);
@@ -1307,7 +1307,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             // Autoapply and CoinCell get a fresh auto-calibration id after it was cleared above.
             // Every other type ends up with Guid.Empty.
             if (_testType == MercuryProcedureType.Autoapply
-                || _testType == MercuryProcedureType.CoinCell)
+                || _testType == MercuryProcedureType.IsothermalCoinCell)
             {
                 AutoCalibrationGuid = Guid.NewGuid();
             }
@@ -1408,12 +1408,12 @@ namespace CalroVex.MercuryCommonTestService.Model
                 RaisePropertyChanged("TestTypeName");
                 RaisePropertyChanged("ShortDescription");
                 if (_testType != MercuryProcedureType.C_pCalibration
-                    && _testType != MercuryProcedureType.TemperatureCalibration
+                    && _testType != MercuryProcedureType.CalibrationTemperature
                     && _testType != MercuryProcedureType.CteVerification
                     && _testType != MercuryProcedureType.DSCVerification
                     && _testType != MercuryProcedureType.C_pVerification
                     && _testType != MercuryProcedureType.DSCCalibration
-                    && _testType != MercuryProcedureType.CteCalibration
+                    && _testType != MercuryProcedureType.CalibrationCTE
                     && _testType != MercuryProcedureType.TemperatureModulatedMetalAndAl2O3Cell)
                 {
                     Standard = null;
@@ -1422,7 +1422,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 // Get the full signal list from the procedure.
                 var signals = new List<KeyValuePair<int, string>>(Procedure.Signals);
-                if (_testType != MercuryProcedureType.NotSet && _testType != MercuryProcedureType.Custom)
+                if (_testType != MercuryProcedureType.NotSet && _testType != MercuryProcedureType.StandardCustom)
                 {
                     // Return the associated IMercuryTest for each standard type accordingly (Thermal, Heat Flow, or CTE).
                     var instrumentTest = _instrumentService.GetProcedureOfType(_testType, UpperLimit, LowerLimit);
@@ -1538,7 +1538,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 });
 
                 if (_testType == MercuryProcedureType.Autoapply
-                    || _testType == MercuryProcedureType.CoinCell)
+                    || _testType == MercuryProcedureType.IsothermalCoinCell)
                 {
                     AutoCalibrationGuid = Guid.NewGuid();
                 }
@@ -1686,7 +1686,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             switch (type)
             {
                 case MercuryProcedureType.C_pCalibration:
-                case MercuryProcedureType.TemperatureCalibration:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.CteVerification:
                 case MercuryProcedureType.DSCVerification:
                     if (checkBox1Value)
@@ -1879,7 +1879,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                         Procedure.Segments.Insert(1, new AbortSegmentWeight(UnitsService, _instrumentService, 1, 0.2));
 
                     break;
-                case MercuryProcedureType.CteCalibration:
+                case MercuryProcedureType.CalibrationCTE:
                 case MercuryProcedureType.TemperatureModulatedMetalAndAl2O3Cell:
 
                     if (!checkBox1Value)
@@ -1897,7 +1897,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                         Procedure.Segments.Insert(1, new IsoThermalSegment(UnitsService, _instrumentService, 1.0));
                     }
                     break;
-                case MercuryProcedureType.CoinCell:
+                case MercuryProcedureType.IsothermalCoinCell:
                 case MercuryProcedureType.CellCalibration:
                     var instrument = _instrumentService;
                     var isCoinCellModel = instrument != null && instrument.Cortex?.Model == MercuryInstrumentModels.CoinCell;
@@ -1970,7 +1970,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         protected virtual void Checkbox2ProcedureHandling(bool checkBox2Value)
         {
             var type = TestType;
-            if (type == MercuryProcedureType.C_pCalibration || type == MercuryProcedureType.TemperatureCalibration
+            if (type == MercuryProcedureType.C_pCalibration || type == MercuryProcedureType.CalibrationTemperature
                 || type == MercuryProcedureType.CteVerification || type == MercuryProcedureType.DSCVerification)
             {
                 if (checkBox2Value)
@@ -2696,7 +2696,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         /// <summary>
         /// A command delegate for recalculating template params.
         /// </summary>
-        public ICommand RecalculateTemplateParams { get; set; }
+        public System.Windows.Input.ICommand RecalculateTemplateParams { get; set; }
 
         /// <summary>
         /// For cumbersome queues to load, this tells the UI
@@ -3179,7 +3179,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 foreach (var segment in _procedure.Segments)
                 {
-                    if (!InstrumentService.CanRunSegment(segment.InstrumentItemSegment, ref reason))
+                    if (!InstrumentService.CanRunSegment(segment.InstrumentItemSegment, out reason))
                     {
                         IsValid = false;
                         IsValidInfo = reason;
@@ -3189,7 +3189,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             }
 
             // test mode configuration
-            if (!InstrumentService.CanRunMode(_testMode, ref reason))
+            if (!InstrumentService.CanRunMode(_testMode, out reason))
             {
                 IsValid = false;
                 IsValidInfo = reason;
@@ -3199,7 +3199,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             //test pan type configuration
             if (SelectedPanType != null)
             {
-                if (!InstrumentService.CanRunPanType(SelectedPanType.PanType, ref reason))
+                if (!InstrumentService.CanRunPanType(SelectedPanType.PanType, out reason))
                 {
                     IsValid = false;
                     IsValidInfo = reason;
@@ -3809,7 +3809,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             float lowerLimit;
             var rampT = Procedure.Segments.OfType<RampSegment>().First();
             NumberParseErrorCode resultCode = default(NumberParseErrorCode);
-            var val = UnitsService.ConvertFromDisplay(rampT.UnitsGuid, rampT.Value, ref resultCode);
+            var val = UnitsService.ConvertFromDisplay(rampT.UnitsGuid, rampT.Value, out resultCode);
             // At ramp rates up to 0.5 the window is a fixed offset around the standard's
             // temperature. For example, 156.6 gives 154.1 to 159.1 (158.1 on FEP).
             if (val <= 0.5)
@@ -3919,10 +3919,10 @@ namespace CalroVex.MercuryCommonTestService.Model
                     prefDSCOrCell = true;
                     break;
                 case MercuryProcedureType.C_pCalibration:
-                case MercuryProcedureType.TemperatureCalibration:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.CteVerification:
                 case MercuryProcedureType.DSCVerification:
-                case MercuryProcedureType.CteCalibration:
+                case MercuryProcedureType.CalibrationCTE:
                 case MercuryProcedureType.TemperatureModulatedMetalAndAl2O3Cell:
                 case MercuryProcedureType.Manual:
                     _standardList = new List<MercuryStandard>(TestService.TemperatureStandardList);

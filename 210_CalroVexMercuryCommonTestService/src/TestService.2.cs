@@ -258,9 +258,9 @@ namespace CalroVex.MercuryCommonTestService.Model
                     // connected, otherwise design tests.
                     case "ClearExperimentQueue":
                         {
-                            FilterType = Enums.FilterType.ScheduledTests;
+                            FilterType = Enums.FilterType.Scheduled;
                             if (!InstrumentService.IsConnected)
-                                FilterType = Enums.FilterType.DesignTests;
+                                FilterType = Enums.FilterType.Design;
                             DeleteAll();
                             handled = true;
                             break;
@@ -287,14 +287,14 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     ((_current.Procedure.Segments[2] as IsoThermalSegment)).Value = request.Info["time"];
                                     break;
                                 case "DSC_CYCLIC":
-                                    Current.TestType = MercuryProcedureType.DscCyclic;
+                                    Current.TestType = MercuryProcedureType.StandardCyclic;
                                     ((_current.Procedure.Segments[0] as EquilibrateSegment)).Value = request.Info["lowerTemp"];
                                     ((_current.Procedure.Segments[3] as RampSegment)).Value = request.Info["rate"];
                                     ((_current.Procedure.Segments[3] as RampSegment)).Value2 = request.Info["upperTemp"];
                                     ((_current.Procedure.Segments[6] as RepeatSegment)).Value2 = request.Info["cycles"];
                                     break;
                                 case "DSC_HCH":
-                                    Current.TestType = MercuryProcedureType.DscHeatCoolHeat;
+                                    Current.TestType = MercuryProcedureType.StandardHeatCoolHeat;
                                     // Any value other than "current" is taken as a start
                                     // temperature. Turning CheckBox1 off keeps an equilibrate
                                     // segment at index 0, and all the ramps shift up by one
@@ -321,7 +321,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     }
                                     break;
                                 case "DSC_ISO":
-                                    Current.TestType = MercuryProcedureType.DscIsoThermal;
+                                    Current.TestType = MercuryProcedureType.StandardIsothermal;
                                     (Current as ITestTemplateSupport).CheckBox1 = request.Info["switchGas"].Equals("TRUE");
                                     (Current as ITestTemplateSupport).CheckBox2 = request.Info["endExperimentWhen"].Equals("TRUE");
                                     ((_current.Procedure.Segments.First() as EquilibrateSegment)).Value = request.Info["startTemp"];
@@ -342,7 +342,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     }
                                     break;
                                 case "DSC_RAMP":
-                                    Current.TestType = MercuryProcedureType.DscRamp;
+                                    Current.TestType = MercuryProcedureType.StandardRamp;
                                     if (!request.Info["useCurrentTemp"].Equals("current"))
                                     {
                                         (Current as ITestTemplateSupport).CheckBox1 = false;
@@ -411,7 +411,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     ((_current.Procedure.Segments[3] as IsoThermalSegment)).Value = request.Info["isoTime"];
                                     break;
                                 case "DSC_M_CONVENTIONAL":
-                                    Current.TestType = MercuryProcedureType.DscMConventional;
+                                    Current.TestType = MercuryProcedureType.ModulatedConventional;
                                     ((_current.Procedure.Segments[1] as EquilibrateSegment)).Value = request.Info["startTemp"];
                                     ((_current.Procedure.Segments[2] as ModulateTemperatureSegment)).Value = request.Info["amplitude"];
                                     ((_current.Procedure.Segments[2] as ModulateTemperatureSegment)).Value2 = request.Info["period"];
@@ -419,7 +419,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     ((_current.Procedure.Segments[5] as RampSegment)).Value2 = request.Info["finalTime"];
                                     break;
                                 case "DSC_M_HEAT_ONLY":
-                                    Current.TestType = MercuryProcedureType.DscMHeatOnly;
+                                    Current.TestType = MercuryProcedureType.ModulatedHeatOnly;
                                     ((_current.Procedure.Segments[1] as EquilibrateSegment)).Value = request.Info["startTemp"];
                                     ((_current.Procedure.Segments[2] as ModulateTemperatureSegment)).Value2 = request.Info["period"];
                                     ((_current.Procedure.Segments[5] as RampSegment)).Value = request.Info["rampRate"];
@@ -430,7 +430,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     // swallowed. A missing key or a wrong segment type leaves the
                                     // remaining fields at their defaults, and the request is still
                                     // reported as handled.
-                                    Current.TestType = MercuryProcedureType.DscMIso;
+                                    Current.TestType = MercuryProcedureType.ModulatedQuasiIsothermal;
                                     try
                                     {
                                         ((_current.Procedure.Segments[1] as EquilibrateSegment)).Value = request.Info["isoTemp"];
@@ -451,7 +451,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     break;
                                 // the following are TGA only support
                                 case "TGA_HEAT_HOLD":
-                                    Current.TestType = MercuryProcedureType.TgaHeatHold;
+                                    Current.TestType = MercuryProcedureType.StandardHeatHold;
                                     // With CheckBox1 on, a weight abort segment is placed between
                                     // the ramp and the isothermal hold. "TOTAL" selects total
                                     // weight change; any other unit selects weight change rate.
@@ -481,7 +481,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     }
                                     break;
                                 case "TGA_RAMP":
-                                    Current.TestType = MercuryProcedureType.TgaRamp;
+                                    Current.TestType = MercuryProcedureType.StandardTGRamp;
                                     // The segment at index 1 is left to the template; the second
                                     // ramp at index 2 continues from the "at" temperature to
                                     // finalTemp.
@@ -520,7 +520,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     ((_current.Procedure.Segments[0] as HiResSegment)).Value4 = request.Info["sensitivety"];
                                     break;
                                 case "HI_RES_DYNAMIC":
-                                    Current.TestType = MercuryProcedureType.TgaHiResDynamic;
+                                    Current.TestType = MercuryProcedureType.HiResDynamic;
                                     if (request.Info["switchGas"].Equals("yes"))
                                     {
                                         (Current as ITestTemplateSupport).CheckBox1 = true;

@@ -11,17 +11,11 @@ using System.Windows.Threading;
 using RequestCenter;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
-using CalroVex.Common.PublicInterfaces.MercuryCommonUnitsService;
-using CalroVex.Common.PublicInterfaces.MercuryCommonUnitsService.UnitVariables;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.MercuryCommonUnitsService.UnitVariables;
-using CalroVex.MercuryCommonUnitsService.UnitVariables.VariableTypes;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 #if !PyISOThermal
-using CalroVex.MercuryModulatedThermal.InstrumentSupport;
-using CalroVex.MercuryModulatedThermal.InstrumentMercuryTypes.Segments;
 #endif
 using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.Common.MercuryDeviceSupport;
@@ -199,7 +193,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 			// tests associated with a specific filter.
 			if (Filter == DesignFilter)
 			{
-				status = MercuryTestStatus.Edited;
+				status = MercuryTestStatus.Design;
 			}
 			else if (Filter == ScheduledFilter)
 			{
@@ -247,7 +241,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 			// tests associated with a specific filter.
 			if (Filter == DesignFilter)
 			{
-				status = MercuryTestStatus.Edited;
+				status = MercuryTestStatus.Design;
 			}
 			else if (Filter == ScheduledFilter)
 			{
@@ -291,7 +285,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 			// tests associated with a specific filter.
 			if (Filter == DesignFilter)
 			{
-				status = MercuryTestStatus.Edited;
+				status = MercuryTestStatus.Design;
 			}
 			else if (Filter == ScheduledFilter)
 			{
@@ -333,7 +327,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 			// tests associated with a specific filter.
 			if (Filter == DesignFilter)
 			{
-				status = MercuryTestStatus.Edited;
+				status = MercuryTestStatus.Design;
 			}
 			else if (Filter == ScheduledFilter)
 			{
@@ -370,7 +364,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 			// tests associated with a specific filter.
 			if (Filter == DesignFilter)
 			{
-				status = MercuryTestStatus.Edited;
+				status = MercuryTestStatus.Design;
 			}
 			else if (Filter == ScheduledFilter)
 			{
@@ -404,7 +398,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 			// tests associated with a specific filter.
 			if (Filter == DesignFilter)
 			{
-				status = MercuryTestStatus.Edited;
+				status = MercuryTestStatus.Design;
 			}
 			else if (Filter == ScheduledFilter)
 			{

@@ -17,54 +17,22 @@ using System.Windows.Input;
 using System.Xml.Serialization;
 using CalroVex.ThermalResources.Properties;
 using CalroVex;
-using CalroVex.Common.Controls;
-using CalroVex.Common.Controls.Dialogs;
 using CalroVex.Common.General;
-using CalroVex.Common.General.ApplicationUsageTime;
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.Common.General.Localization;
-using CalroVex.Common.InstrumentCommunication;
-using CalroVex.Common.InstrumentSupport;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.Utilities;
 using CalroVex.Common.Variables;
-using CalroVex.Common.ViewModels;
-using CalroVex.Common.ViewModels.Miscellaneous;
-using CalroVex.Common.ViewModels.ScanRate;
-using CalroVex.Extension.DataFilePlugin;
-using CalroVex.InstalledComponents;
+using CalroVex.Common.PrismUtility;
 using CalroVex.InstrumentMercury;
-using CalroVex.InstrumentMercury.InstrumentSegmentInfo;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.GDMSegments;
-using CalroVex.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.PressureSegments;
-using CalroVex.Thermal.Common.InstrumentInfo;
-using CalroVex.Thermal.Common.Model;
-using CalroVex.Thermal.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.HAF750_Methane;
-using CalroVex.Thermal.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.H2ODispenser;
-using CalroVex.Thermal.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.InstrumentAllTypes;
-using CalroVex.Thermal.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.STAStrainSegment;
-using CalroVex.Thermal.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.STAStressSegment;
-using CalroVex.Thermal.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Humidity;
-using CalroVex.Thermal.Common.TestTriosPlugin;
-using CalroVex.Thermal.Common.ThermalPlugin.Humidity;
-using CalroVex.Thermal.Common.TriosPlugin;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.TriosFirmware.FirmwareCommand;
-using CalroVex.UiProduct;
 using CalroVex.MercuryCommonTestService.Model.Enums;
-using CalroVex.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.MarkData;
 using Application = System.Windows.Forms.Application;
 using BlendedRampSegment = CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.SASegments.SABlendRampGasSegment;
 using SaBlendedStepSegment = CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.SASegments.SABlendedStepSegment;
 using SaBlendedIncrementSegment = CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.SASegments.SABlendedIncrementSegment;
 using BlendedGasSegment = CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.SASegments.SABlendGasSegment;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.HotPlate;
-using CalroVex.Common.RenmeDor.ColumnDescription;
-using CalroVex.Thermal.Mercury.Common.ThermalPlugin;
-using HumidityDataOnOffSegment = CalroVex.Thermal.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Humidity.HumidityDataOnOffSegment;
 
 #pragma warning disable 1591
 namespace CalroVex.MercuryCommonTestService.Model
@@ -167,7 +135,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             // Selecting the last item of the filtered list puts the focus on the most recently
             // added test.
-            var filteredList = GetListFilteredTests(status == MercuryTestStatus.Queued ? FilterType.Queue : FilterType.GenericProcedure);
+            var filteredList = GetListFilteredTests(status == MercuryTestStatus.Scheduled ? FilterType.Scheduled : FilterType.Design);
             if (filteredList.Count > 0)
                 filteredList.Last().IsSelected = true;
         }
@@ -201,8 +169,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                         {
                             // The order per test is the instrument procedure first and the UI test
                             // second, matching the read loop.
-                            MercuryInstrumentItemBinaryWriter.WriteToBinary(test.ToInstrument(), binaryWriter);
-                            test.Write(writer);
+                            MercuryInstrumentItemBinaryWriter.WriteToBinary(test.ToInstrument(true), binaryWriter);
+                            test.Write(writer, null);
                         }
 
                         // This runs inside the using blocks, before the file is flushed and
@@ -231,8 +199,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                             streamOut.Write("Instrument Type:" + ((int)InstrumentService.GetInstrumentType).ToString(CultureInfo.InvariantCulture));
                             foreach (var test in tests)
                             {
-                                MercuryInstrumentItemBinaryWriter.WriteToBinary(test.ToInstrument(), streamOut);
-                                test.Write(writer);
+                                MercuryInstrumentItemBinaryWriter.WriteToBinary(test.ToInstrument(true), streamOut);
+                                test.Write(writer, null);
                             }
                         }
                     }
@@ -259,7 +227,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         public void RaiseTestSelected()
         {
-            RaisePropertyChanged(nameof(TestSelected));
+            RaisePropertyChanged("TestSelected");
         }
 
         /// <summary>
@@ -840,7 +808,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 RaisePropertyChanged(nameof(Tests));
                 RaisePropertyChanged(nameof(ReferencePans));
                 RaisePropertyChanged(nameof(SamplePans));
-                RaisePropertyChanged(nameof(TrayPanLocationChanged));
+                RaisePropertyChanged("TrayPanLocationChanged");
             }
         }
 

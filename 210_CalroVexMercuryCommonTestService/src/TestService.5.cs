@@ -6,7 +6,6 @@ using System.Linq;
 using System.Diagnostics;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.Common.CalroVexMVVM;
 using RequestCenter;
 
 using CalroVex.Common.General.EAVDataFormat;
@@ -18,7 +17,6 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.MercuryCommonApplicationService;
 
 using CalroVex.CommonComponents.PyThunk;
-using ThermalSupport;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.MercuryCommonTestService.Model.Enums;
@@ -26,10 +24,7 @@ using CalroVex.MercuryCommonSignalsService;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Common.PublicInterfaces;
-using CalroVex.Thermal.Common.Enums;
-using CalroVex.Thermal.Mercury.Variables;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Model;
 
 namespace CalroVex.MercuryCommonTestService.Model
 {
@@ -153,7 +148,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                     // reader. The reader's position was reset to 0 by ReadProcedureFileVersion.
                     if (procedureFileVersion == -1)
                     {
-                        var success = InstrumentItemBase.FromFile(procedure, filename, InstrumentService.InstrumentProtocolVersion, ref readException);
+                        var success = InstrumentItemBase.FromFile(procedure, filename, InstrumentService.InstrumentProtocolVersion, out readException);
                         // The conversion runs even when FromFile failed. Its result is only used
                         // on success.
                         procedure = ConvertProcedureFileProcedureToInstrumentProcedure(thisInstrument, procedure, procedureFileVersion);
@@ -513,7 +508,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 {
                     return;
                 }
-                if (value == MercuryCommonTestService.Model.Enums.FilterType.File && Filter == (FilterDelegate)IncompleteFilter)
+                if (value == MercuryCommonTestService.Model.Enums.FilterType.Incomplete && Filter == (FilterDelegate)IncompleteFilter)
                 {
                     return;
                 }
@@ -531,7 +526,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 switch (value)
                 {
-                    case MercuryCommonTestService.Model.Enums.FilterType.File:
+                    case MercuryCommonTestService.Model.Enums.FilterType.Incomplete:
                         Filter = IncompleteFilter;
                         break;
                     case MercuryCommonTestService.Model.Enums.FilterType.Scheduled:
@@ -612,7 +607,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         public bool CanAppend(MercuryCommonTestService.Model.Enums.FilterType filterType)
         {
-            if (this.FilterType == MercuryCommonTestService.Model.Enums.FilterType.File)
+            if (this.FilterType == MercuryCommonTestService.Model.Enums.FilterType.Incomplete)
             {
                 return false;
             }
@@ -691,7 +686,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         public bool CanAppend(object arg)
         {
-            if (this.FilterType == MercuryCommonTestService.Model.Enums.FilterType.File)
+            if (this.FilterType == MercuryCommonTestService.Model.Enums.FilterType.Incomplete)
             {
                 return false;
             }

@@ -7,42 +7,17 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms.VisualStyles;
 using System.Windows.Markup;
-using Immutable;
-using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.UIInfo;
 using CalroVex.Common.PrismUtility;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.Thermal.Mercury.Common.ViewModel;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Configuration;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Enums;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Events;
-using CalroVex.Common.General.Views.ModalDialog;
-using CalroVex.Common.VelroLio.Views.ModalDialog;
 using CalroVex.Common.Variables;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.PublicInterfaces.Utils.HelpSystem;
 using CalroVex.MercuryCommonTestService.Model.Enums;
-using CalroVex.MercuryCommonTestService.Model.Variables;
-using CalroVex.MercuryCommonTestService.Proxies;
-using CalroVex.MercuryCommonTestService.ViewModel;
-using CalroVex.MercuryCommonTestService.Views;
-using CalroVex.Thermal.Common.Enums;
-using CalroVex.Thermal.Mercury.InstrumentMercury.ConfigurationImplementation;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
-using CalroVex.MercuryCommonTestService.Models;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Signals;
-using CalroVex.Thermal.Common.ProcedureSegments;
-using CalroVex.Thermal.Common.ProcedureSegments.ViewModel;
-using CalroVex.Thermal.Common.Enums.Signal.MS;
-using CalroVex.Thermal.Common.Events;
-using CalroVex.Thermal.Common.Procedures;
-using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.Commands;
-using CalroVex.Thermal.Common.TestInfo;
 using CalroVex.Utils;
-using CalroVex.Utils.Extensions;
 
 namespace CalroVex.MercuryCommonTestService.Model
 {
@@ -161,12 +136,12 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // throws.
                 switch (newTest.Status)
                 {
-                    case MercuryTestStatus.Designing:
+                    case MercuryTestStatus.Design:
                         newTest.Status = MercuryTestStatus.Scheduled;
                         break;
                     case MercuryTestStatus.Scheduled:
                     case MercuryTestStatus.Running:
-                        newTest.Status = MercuryTestStatus.Designing;
+                        newTest.Status = MercuryTestStatus.Design;
                         break;
                     case MercuryTestStatus.Incomplete:
                         newTest.Status = MercuryTestStatus.Scheduled;
@@ -199,7 +174,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                     status = MercuryTestStatus.Scheduled;
                     break;
                 case "DesignQueue":
-                    status = MercuryTestStatus.Designing;
+                    status = MercuryTestStatus.Design;
                     break;
                 default:
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
@@ -215,7 +190,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 // The target queue is read again on each pass because the previous test has just
                 // joined it.
-                var filteredList = GetListFilteredTests(status == MercuryTestStatus.Designing ? FilterType.DesignQueue : FilterType.RunningQueue);
+                var filteredList = GetListFilteredTests(status == MercuryTestStatus.Design ? FilterType.DesignQueue : FilterType.RunningQueue);
                 if (filteredList != null && filteredList.Count > 0)
                     _tests.Move(_tests.IndexOf(selectedTests[i]), _tests.IndexOf(filteredList.Last()));
                 selectedTests[i].Status = status;
@@ -381,7 +356,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             if (propertyChangedEventArgs.PropertyName.Equals(nameof(IThermalPan.SensorPosition)))
 
             {
-                RaisePropertyChanged(() => TrayPanLocationChanged);
+                RaisePropertyChanged("TrayPanLocationChanged");
             }
             RaisePropertyChanged(() => Tests);
             RaisePropertyChanged(() => SamplePans);
@@ -399,7 +374,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             switch (e.PropertyName)
             {
                 case "IsSelected":
-                    RaisePropertyChanged(() => TestSelected);
+                    RaisePropertyChanged("TestSelected");
                     // When UpdateCurrent is false, a selection only refreshes TestSelected and the
                     // command states and does not move Current.
                     if (!UpdateCurrent)
@@ -442,7 +417,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                             {
                                 FilterType = FilterType.RunningQueue;
                             }
-                            if (test.Status == MercuryTestStatus.Designing)
+                            if (test.Status == MercuryTestStatus.Design)
                             {
                                 FilterType = FilterType.DesignQueue;
                             }
@@ -495,32 +470,32 @@ namespace CalroVex.MercuryCommonTestService.Model
                     // counts for both queues refresh.
                     switch (test.GetPreviousStatus())
                     {
-                        case MercuryTestStatus.Designing:
-                            RaisePropertyChanged(() => DesignStatus);
+                        case MercuryTestStatus.Design:
+                            RaisePropertyChanged("DesignStatus");
                             break;
                         case MercuryTestStatus.Scheduled:
-                            RaisePropertyChanged(() => RunningStatus);
+                            RaisePropertyChanged("RunningStatus");
                             break;
                         case MercuryTestStatus.Running:
-                            RaisePropertyChanged(() => RunningStatus);
+                            RaisePropertyChanged("RunningStatus");
                             break;
                         case MercuryTestStatus.Incomplete:
-                            RaisePropertyChanged(() => IncompleteStatus);
+                            RaisePropertyChanged("IncompleteStatus");
                             break;
                     }
                     switch (test.Status)
                     {
-                        case MercuryTestStatus.Designing:
-                            RaisePropertyChanged(() => DesignStatus);
+                        case MercuryTestStatus.Design:
+                            RaisePropertyChanged("DesignStatus");
                             break;
                         case MercuryTestStatus.Scheduled:
-                            RaisePropertyChanged(() => RunningStatus);
+                            RaisePropertyChanged("RunningStatus");
                             break;
                         case MercuryTestStatus.Running:
-                            RaisePropertyChanged(() => RunningStatus);
+                            RaisePropertyChanged("RunningStatus");
                             break;
                         case MercuryTestStatus.Incomplete:
-                            RaisePropertyChanged(() => IncompleteStatus);
+                            RaisePropertyChanged("IncompleteStatus");
                             break;
                     }
                     // now this property raise tells views to call there handlers
@@ -537,7 +512,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 }
 
                 case nameof(ITest.ProcedureEstimatedSegmentTimes):
-                    if (test.Status == MercuryTestStatus.Designing) RaisePropertyChanged(() => RemainingDesignQueueTime);
+                    if (test.Status == MercuryTestStatus.Design) RaisePropertyChanged(() => RemainingDesignQueueTime);
                     if (test.Status == MercuryTestStatus.Scheduled || test.Status == MercuryTestStatus.Running) RaisePropertyChanged(() => RemainingRunningQueueTime);
                     break;
 

@@ -7,6 +7,7 @@ using System.Windows.Threading;
 using RequestCenter;
 using CalroVex;
 using CalroVex.Common.PrismUtility;
+using CalroVex.Common.ReportViews.Classes.Extenders;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model.Enums;
@@ -59,7 +60,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                     Dispatcher.Invoke(new NoArgumentDelgate(
                                           delegate
                                               {
-                                                  foreach (var test in tests.Where(t => t.Status != MercuryTestStatus.RUNNING))
+                                                  foreach (var test in tests.Where(t => t.Status != MercuryTestStatus.Running))
                                                   {
                                                       // The status is set to DELETED before the test
                                                       // leaves the list and is disposed, so the DELETED
@@ -72,7 +73,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 }
                 else
                 {
-                    foreach (var test in tests.Where(t => t.Status != MercuryTestStatus.RUNNING))
+                    foreach (var test in tests.Where(t => t.Status != MercuryTestStatus.Running))
                     {
                         test.Status = MercuryTestStatus.DELETED;
                         _tests.Remove(test);
@@ -86,7 +87,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             switch (status)
             {
-                case MercuryTestStatus.SCHEDULED:
+                case MercuryTestStatus.Scheduled:
                     //fall through to below for same behavior
                 case MercuryTestStatus.ERROR:
                     //fall through to below for same behavior
@@ -94,7 +95,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                     RaisePropertyChanged("RemainingRunningQueueTime");
                     RaisePropertyChanged("NumberOfTestsRunningQueue");
                     break;
-                case MercuryTestStatus.EDITED:
+                case MercuryTestStatus.Design:
                     RaisePropertyChanged("RemainingDesignQueueTime");
                     RaisePropertyChanged("NumberOfTestsDesignQueue");
                     break;
@@ -181,7 +182,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 // Nothing is inserted at the head of the queue while a test is RUNNING, so the
                 // running test keeps first place.
-                if (_tests.Any(x => x.Status == MercuryTestStatus.RUNNING) && index == 0) return;
+                if (_tests.Any(x => x.Status == MercuryTestStatus.Running) && index == 0) return;
 
 				lock (TestListLock)
 				{
@@ -220,16 +221,16 @@ namespace CalroVex.MercuryCommonTestService.Model
 				}
             }
 
-            if (tests.Count > 0 && tests[0].Status == MercuryTestStatus.SCHEDULED)
+            if (tests.Count > 0 && tests[0].Status == MercuryTestStatus.Scheduled)
                 RaisePropertyChanged("NumberOfTestsRunningQueue");
-            else if (tests.Count > 0 && tests[0].Status == MercuryTestStatus.EDITED)
+            else if (tests.Count > 0 && tests[0].Status == MercuryTestStatus.Design)
                 RaisePropertyChanged("NumberOfTestsDesignQueue");
 
             // FirstOrDefault cannot return null here because the empty list returned early above.
-            if (tests.FirstOrDefault().Status == MercuryTestStatus.SCHEDULED)
+            if (tests.FirstOrDefault().Status == MercuryTestStatus.Scheduled)
                 RaisePropertyChanged("RemainingRunningQueueTime");
 
-            if (tests.FirstOrDefault().Status == MercuryTestStatus.EDITED)
+            if (tests.FirstOrDefault().Status == MercuryTestStatus.Design)
                 RaisePropertyChanged("RemainingDesignQueueTime");
         }
 

@@ -13,12 +13,10 @@ namespace CalroVex.MercuryCommonTestService.Model
     using RequestCenter;
     using MercuryCommonSignalsService;
     using Prism.Events;
-    using Thermal.Common.ThermalCommon;
     using Common.Variables;
     using Common.MercuryDeviceSupport;
     using Common.PrismUtility;
     using System.Linq;
-    using Common.TAUtils;
     using Common.PublicInterfaces.MercuryCommonNotificationService;
 
     /// Concrete base-class for all test service-type classes.
@@ -103,17 +101,12 @@ namespace CalroVex.MercuryCommonTestService.Model
         /// <summary>
         /// Create a new test based on the specific instrument
         /// </summary>
-        /// <param name="status">optional status - defaults to "Instantiated"</param>
+        /// <param name="status">optional status - defaults to "Design"</param>
         /// <returns></returns>
-        public abstract ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Instantiated);
+        public abstract ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design);
         #endregion
 
         #region Property Changed Notifications
-
-        /// <summary>
-        /// filter defines a delegate type for filtering for preparing tests
-        /// </summary>
-        private delegate int FilterDelegate(ITest test);
 
         /// The message filter
         private FilterDelegate Filter { get; set; }
@@ -157,9 +150,9 @@ namespace CalroVex.MercuryCommonTestService.Model
             UnitsService = unitsService;
             var debug2 = UnitsService;
 
-            // Chosen once at construction from the connection state; a disconnected instrument
-            // starts the service in virtual-only filtering.
-            FilterType = InstrumentService.IsConnected ? Enums.FilterType.Real : Enums.FilterType.VirtualOnly;
+            // Chosen once at construction from the connection state: a connected instrument starts
+            // the service on the scheduled queue, otherwise on the design queue.
+            FilterType = InstrumentService.IsConnected ? Enums.FilterType.Scheduled : Enums.FilterType.Design;
             ApplicationService = appService;
             // ApplicationService is dereferenced here, so a null appService throws during
             // construction.

@@ -26,7 +26,7 @@ namespace CalroVex.MercuryCommonTestService.Model
     /// The implementation uses validatable masses and explicit deep-copy/clone/fast-read
     /// routines.
     /// </remarks>
-    public class ThermalPan : IThermalPan, Common.PublicInterfaces.CommonComponents.General.FastSerialization.IVeryFastSerializable, ICloneable, IDeepCopyableFrom, INotifyPropertyChanged, IDisposable
+    public class ThermalPan : IThermalPan, CalroVex.CommonComponents.General.FastSerialization.IVeryFastSerializable, ICloneable, IDeepCopyableFrom, INotifyPropertyChanged, IDisposable
     {
         #region variable definitions
 
@@ -35,8 +35,8 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         private Thermal.Mercury.InstrumentSupport.TrayAndPans.MercuryPanTypesEnum _panType;
         private Thermal.Mercury.InstrumentSupport.MercurySensorLocation _sensorPosition;
-        private TAResourcesXAML.SupportClasses.Validators.IValidatableProperty _panMass;
-        private TAResourcesXAML.SupportClasses.Validators.IValidatableProperty _sampleMass;
+        private CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty _panMass;
+        private CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty _sampleMass;
 
 
 
@@ -60,8 +60,8 @@ namespace CalroVex.MercuryCommonTestService.Model
             this.SensorPosition = sensorPosition;
             // Masses are bounded to MinMass..MaxMass (0 to 100000), and 3 is passed as the last
             // argument.
-            this.PanMass = new TAResourcesXAML.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, panMass, 3);
-            this.SampleMass = new TAResourcesXAML.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, sampleMass, 3);
+            this.PanMass = new CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, panMass, 3);
+            this.SampleMass = new CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, sampleMass, 3);
         }
 
         /// <summary>
@@ -75,8 +75,8 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         public ThermalPan()
         {
-            this.PanMass = new TAResourcesXAML.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, 0.0, 3);
-            this.SampleMass = new TAResourcesXAML.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, 0.0, 3);
+            this.PanMass = new CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, 0.0, 3);
+            this.SampleMass = new CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty(MinMass, MaxMass, 0.0, 3);
         }
 
         #endregion
@@ -118,7 +118,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             }
         }
 
-        public TAResourcesXAML.SupportClasses.Validators.IValidatableProperty PanMass
+        public CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty PanMass
         {
             get { return this._panMass; }
             set
@@ -127,7 +127,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // must not keep using a mass object after assigning a new one.
                 if (_panMass != null)
                 {
-                    (this._panMass as TAResourcesXAML.SupportClasses.Validators.ValidatableProperty).PropertyChanged -= this.PanMassPropertyChanged;
+                    (this._panMass as CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty).PropertyChanged -= this.PanMassPropertyChanged;
                     _panMass.Dispose();
                 }
 
@@ -138,24 +138,24 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // concrete ValidatableProperty type, so another IValidatableProperty would cause a
                 // NullReferenceException here.
                 if (_panMass != null)
-                    (this._panMass as TAResourcesXAML.SupportClasses.Validators.ValidatableProperty).PropertyChanged += this.PanMassPropertyChanged;
+                    (this._panMass as CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty).PropertyChanged += this.PanMassPropertyChanged;
             }
         }
 
         private void PanMassPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(TAResourcesXAML.SupportClasses.Validators.ValidatableProperty.Value))
+            if (propertyChangedEventArgs.PropertyName == nameof(CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty.Value))
                 OnPropertyChanged(nameof(PanMass));
         }
 
-        public TAResourcesXAML.SupportClasses.Validators.IValidatableProperty SampleMass
+        public CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty SampleMass
         {
             get { return this._sampleMass; }
             set
             {
                 if (_sampleMass != null)
                 {
-                    (this._sampleMass as TAResourcesXAML.SupportClasses.Validators.ValidatableProperty).PropertyChanged -= this.SampleMassPropertyChanged;
+                    (this._sampleMass as CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty).PropertyChanged -= this.SampleMassPropertyChanged;
                     _sampleMass.Dispose();
                 }
 
@@ -165,13 +165,13 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // This check goes through the property getter, which returns the field just
                 // assigned.
                 if (SampleMass != null)
-                    (this._sampleMass as TAResourcesXAML.SupportClasses.Validators.ValidatableProperty).PropertyChanged += this.SampleMassPropertyChanged;
+                    (this._sampleMass as CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty).PropertyChanged += this.SampleMassPropertyChanged;
             }
         }
 
         private void SampleMassPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(TAResourcesXAML.SupportClasses.Validators.ValidatableProperty.Value))
+            if (propertyChangedEventArgs.PropertyName == nameof(CalroVex.VelroLio.SupportClasses.Validators.ValidatableProperty.Value))
                 OnPropertyChanged(nameof(SampleMass));
         }
 
@@ -289,8 +289,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                 this.PanNumber = op.PanNumber;
                 this.PanType = op.PanType;
                 this.SensorPosition = op.SensorPosition;
-                this.PanMass = (TAResourcesXAML.SupportClasses.Validators.IValidatableProperty)op.PanMass.Clone();
-                this.SampleMass = (TAResourcesXAML.SupportClasses.Validators.IValidatableProperty)op.SampleMass.Clone();
+                this.PanMass = (CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty)op.PanMass.Clone();
+                this.SampleMass = (CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty)op.SampleMass.Clone();
             }
         }
 

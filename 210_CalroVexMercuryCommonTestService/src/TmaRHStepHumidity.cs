@@ -1,14 +1,11 @@
 namespace CalroVex.MercuryCommonTestService.Model
 {       
     using CommonComponents.General;
-    using CommonComponents.TestService;
     using CommonComponents.Variables;
-    using Immutable;
-    using MercuryCommonPublicInterfaces;
     using MercuryCommonUnitsService;
     using System.ComponentModel.DataAnnotations;
-    using TAResourcesXAML.SupportClasses.Validators;
     using Thermal.Mercury.InstrumentSupport;
+    using VelroLio.SupportClasses.Validators;
     using Properties = ThermalResources.Properties;
 
     /// <summary>

@@ -4,17 +4,15 @@ namespace CalroVex.MercuryCommonTestService.Model
     using System.ComponentModel.DataAnnotations;
     using System.Globalization;
     using CommonComponents.General;
-    using CommonComponents.TestService;
     using CommonComponents.Variables;
-    using Immutable;
-    using MercuryCommonPublicInterfaces;
     using MercuryCommonUnitsService;
     using MercuryDeviceSupport;
     using Thermal.Mercury.InstrumentMercuryTypes;
-    using TAResourcesXAML.SupportClasses.Validators;
     using Thermal.Mercury.InstrumentSupport;
     using ThermalCommon;
+    using MercuryCommonTestService.Enums;
     using MercuryCommonTestService.Model.Enums;
+    using VelroLio.SupportClasses.Validators;
     using Properties = ThermalResources.Properties;
 
     /// <summary>
@@ -412,7 +410,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
                 // Unlike the other abort segment, this has no try/catch, so an exception from the
                 // units service reaches the caller.
-                var timeValue = UnitsService.ConvertFromDisplay(UnitsGuid, units, ref errorCode);
+                var timeValue = UnitsService.ConvertFromDisplay(UnitsGuid, units, out errorCode);
                 if (errorCode == NumberParseErrorCode.None)
                 {
                     SetProperty(ref _value6, timeValue, "Value6");

@@ -1,11 +1,8 @@
 namespace CalroVex.MercuryCommonTestService.Model
 {       
     using CommonComponents.General;
-    using CommonComponents.TestService;
     using CommonComponents.Variables;
-    using Immutable;
     using MercuryCommonApplicationService;
-    using MercuryCommonPublicInterfaces;
     using MercuryCommonUnitsService;
     using System.ComponentModel.DataAnnotations;
     using Thermal.Mercury.InstrumentSupport;

@@ -527,7 +527,7 @@ namespace CalroVex.XmlRpc.BaseInterface
             }
             else
             {
-                dataStr = CalroVex.Common.PublicInterfaces.Utils.TADataSet<double>.ToString(signalList[i].Data.value, signalList[i].Data.precision);
+                dataStr = TADataSet<double>.ToString(signalList[i].Data.value, signalList[i].Data.precision);
                 if (includeUnit)
                     dataStr += " " + signalList[i].Data.units;
             }

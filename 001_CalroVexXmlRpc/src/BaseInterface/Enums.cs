@@ -46,7 +46,35 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// <summary>
         /// cleared
         /// </summary>
-        Cleared
+        Cleared,
+
+        // Further change types the callers name; other spellings of a change share its value.
+        FIND = 5,
+        Changed = 6,
+        Deleted = 7,
+        Cut = 8,
+        Paste = 9,
+        Reordered = 10,
+        EDIT = 11,
+        valueChanged = 12,
+        listItemAdded = 13,
+        allItemRemoved = 14,
+        listItemRemoved = 15,
+        listItemsRemoved = 16,
+        Dirty = 17,
+        Select = 18,
+        SetValue = 19,
+        RemoveAt = 20,
+        value = 21,
+        REMOVALFROMLIST = 22,
+        Replaced = 23,
+        ADD = Add,
+        Added = Add,
+        INSERT = Insert,
+        Remove = Removed,
+        DELETE = Deleted,
+        Clear = Cleared,
+        Inserted = Insert
     }
 
 

@@ -125,7 +125,7 @@ namespace CalroVex.Common.Guardian.Groups
                 // after that are logged.
                 if (oldValue != null)
                 {
-                    Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.GroupNameChanged,
+                    Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.LevelModified,
                         new KeyValuePair<string, string>(oldValue, _name)));
                 }
             }
@@ -173,7 +173,7 @@ namespace CalroVex.Common.Guardian.Groups
                     // group.
                     _users.Add(new GuardianUser(user));
                     Logger.LogMessage(
-                        new GuardianEventArg(NotificationMessageEnum.AddUser,
+                        new GuardianEventArg(NotificationMessageEnum.UserAddedToLevel,
                             new KeyValuePair<string, string>(Name, user.Name)));
                     RaisePropertyChanged(nameof(Users));
                     return true;
@@ -191,6 +191,12 @@ namespace CalroVex.Common.Guardian.Groups
             return AddUser(user);
         }
 
+        public bool AddUser(string name, Guid groupId)
+        {
+            var user = new GuardianUser(name, groupId);
+            return AddUser(user);
+        }
+
         public bool RemoveUser(string name)
         {
             if (_currentUser.IsEnabled(SettingConstants.CanUserModifyUsersSettingsGuid)
@@ -202,7 +208,7 @@ namespace CalroVex.Common.Guardian.Groups
                 {
                     _users.Remove(_users.First(x => ((x.Name == name.ToLower()))));
                     Logger.LogMessage(
-                        new GuardianEventArg(NotificationMessageEnum.RemoveUser,
+                        new GuardianEventArg(NotificationMessageEnum.UserRemovedFromLevel,
                             new KeyValuePair<string, string>(Name, name)));
                     RaisePropertyChanged(nameof(Users));
                     return true;
@@ -264,7 +270,7 @@ namespace CalroVex.Common.Guardian.Groups
             if (Logger != null)
             {
                 Logger.LogMessage(
-                    new GuardianEventArg(NotificationMessageEnum.GroupSettingChanged, new KeyValuePair<IGuardianGroup, ISettingChangedArgs>(this, e)));
+                    new GuardianEventArg(NotificationMessageEnum.SettingChanged, new KeyValuePair<IGuardianGroup, ISettingChangedArgs>(this, e)));
             }
         }
         #endregion

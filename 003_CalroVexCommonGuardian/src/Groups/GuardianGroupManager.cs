@@ -6,8 +6,7 @@ using System.Linq;
 
 namespace CalroVex.Common.Guardian.Groups
 {
-	using Defaults;
-	using DataModels;
+	using AppDefaults;
 	using PublicInterfaces.Guardian;
 	using Events;
 
@@ -210,7 +209,7 @@ namespace CalroVex.Common.Guardian.Groups
 			// through SetCurrentUser.
 			newGroup.SetCurrentUser(_currentUser);
 			_groups.Add(newGroup);
-			Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.GroupAdded, name));
+			Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.LevelAdded, name));
 			RaisePropertyChanged(nameof(Groups));
 			return true;
 		}
@@ -232,7 +231,7 @@ namespace CalroVex.Common.Guardian.Groups
 				return false;
 			}
 			_groups.Remove(_groups.First(x => x.Name == name));
-			Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.GroupRemoved, name));
+			Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.LevelRemoved, name));
 			RaisePropertyChanged(nameof(Groups));
 
 			return true;

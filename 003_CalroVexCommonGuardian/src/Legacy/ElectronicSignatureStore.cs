@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
-using CalroVex.Common.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.Guardian.Events;
 using CalroVex.Common.Guardian.Properties;
 using CalroVex.Common.Guardian.User;
@@ -111,7 +111,7 @@ namespace CalroVex.Common.Guardian.Legacy
                 catch (Exception ex)
                 {
                     _logger.LogMessage(
-                        new GuardianEventArg(NotificationMessageEnum.ElectronicSignatureStoreLoadingError, ex));
+                        new GuardianEventArg(NotificationMessageEnum.SettingFileCorrupted, ex));
 
                     // In case of an exception on read, we want to restore the result file to a clean state
                     Levels.Add(new GuardianSignatureLevel(Resources.Completed, 1));
@@ -155,7 +155,7 @@ namespace CalroVex.Common.Guardian.Legacy
             }
             catch (Exception ex)
             {
-                _logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.ElectronicSignatureStoreSavingError,
+                _logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.FailedToSaveSettings,
                     ex));
             }
 

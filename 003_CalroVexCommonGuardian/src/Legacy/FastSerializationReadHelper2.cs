@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.Common.Guardian.Legacy
 {

@@ -1,5 +1,5 @@
 using System;
-using CalroVex.Common.General.Logging;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using System.IO;
@@ -38,6 +38,14 @@ namespace CalroVex.Common.Guardian.Legacy
             MeaningOfSignature = meaningOfSignature;
             SignatureLevel = signatureLevel;
             UniqueIdentifier = uniqueId;
+        }
+
+        /// <summary>
+        /// Create a signature level with a new unique id.
+        /// </summary>
+        public GuardianSignatureLevel(string meaningOfSignature, int signatureLevel)
+            : this(meaningOfSignature, signatureLevel, Guid.NewGuid())
+        {
         }
         #region Overrides
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using CalroVex.Common.General.Logging;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Guardian.Legacy;
 using UserLevelEnum = CalroVex.Common.PublicInterfaces.Utils.Guardian.Legacy.LegacyGuardianUserLevelEnum;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using CalroVex.Common.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Guardian.Legacy;

@@ -81,7 +81,7 @@ namespace CalroVex.Common.Guardian.Signatures
                 gl = new GuardianSignatureLevel(level);
                 _levels.Add(gl);
                 RaisePropertyChanged(nameof(Levels));
-                Guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.SignatureLevelAdded, gl));
+                Guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.ElectronicSignatureAdded, gl));
                 return true;
             }
 
@@ -107,7 +107,7 @@ namespace CalroVex.Common.Guardian.Signatures
                     ul.SignatureLevel = level.SignatureLevel;
                 }
 
-            Guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.SignatureLevelChanged, new SignatureLevelChangedArgs( level, oldlevel)));
+            Guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.ElectronicSignatureModified, new SignatureLevelChangedArgs( level, oldlevel)));
             RaisePropertyChanged(nameof(Levels));
             return true;
         }
@@ -132,7 +132,7 @@ namespace CalroVex.Common.Guardian.Signatures
                     user.SignatureLevels.Remove(l);
             }
             RaisePropertyChanged(nameof(Levels));
-            Guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.SignatureLevelRemoved, level));
+            Guardian.LogMessage(new GuardianEventArg(NotificationMessageEnum.ElectronicSignatureRemoved, level));
             return true;
 
         }

@@ -196,7 +196,7 @@ namespace CalroVex.Common.Guardian.User
                         RaisePropertyChanged(nameof(Users));
 
                         // Log the event.
-                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.Remove, usernames));
+                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserDeleted, usernames));
 
                         return true;
                 }
@@ -233,7 +233,7 @@ namespace CalroVex.Common.Guardian.User
                         RaisePropertyChanged(nameof(Users));
 
                         // Log the event.
-                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.Remove, new List<string>() { user.Name }));
+                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserDeleted, new List<string>() { user.Name }));
 
                         return true;
                 }
@@ -288,7 +288,7 @@ namespace CalroVex.Common.Guardian.User
                         RaisePropertyChanged(nameof(Users));
 
                         // Log the event.
-                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.Add, user));
+                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserAdded, user));
                         return true;
                 }
 
@@ -322,7 +322,7 @@ namespace CalroVex.Common.Guardian.User
                         RaisePropertyChanged(nameof(Users));
 
                         // Log the event.
-                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.Add, user));
+                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserAdded, user));
 
                         return true;
                 }

@@ -5,7 +5,6 @@ using System.Linq;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
 using CalroVex.Mercury.General;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.InstrumentMercuryTypes.Test;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Variables;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

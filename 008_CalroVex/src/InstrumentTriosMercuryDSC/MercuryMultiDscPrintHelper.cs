@@ -1,14 +1,11 @@
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General;
-using CalroVex.Common.PublicInterfaces.CommonComponents.ResultsHandler;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.GraphXYControl;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.MercuryDSCTestService;
-using CalroVex.Thermal.Mercury.DataAccess;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;

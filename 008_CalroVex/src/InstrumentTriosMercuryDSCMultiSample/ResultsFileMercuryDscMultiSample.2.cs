@@ -8,8 +8,6 @@ using CalroVex.Common.General;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonServices.TestTypes;
-using CalroVex.InstrumentMercuryTypes;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP;
 using CalroVex.InstrumentTriosMercuryDSC;

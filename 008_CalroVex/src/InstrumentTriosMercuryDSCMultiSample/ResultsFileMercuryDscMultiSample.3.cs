@@ -26,7 +26,7 @@ using DataExportSchema = CalroVex.Common.DataExportSchema;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 {
-    public class ResultsFileMercuryDscMultiSample : ResultsFileMercuryDSC
+    public partial class ResultsFileMercuryDscMultiSample : ResultsFileMercuryDSC
     {
         /// <summary>
         /// Wraps the points for one sample position in a collection start and end marked with the

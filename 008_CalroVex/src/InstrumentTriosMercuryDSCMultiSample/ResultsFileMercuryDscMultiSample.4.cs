@@ -20,7 +20,7 @@ using CalroVex.Utils;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 {
-    public class ResultsFileMercuryDscMultiSample : ResultsFileMercuryDSC
+    public partial class ResultsFileMercuryDscMultiSample : ResultsFileMercuryDSC
     {
         /// <summary>
         /// Get the all parameters

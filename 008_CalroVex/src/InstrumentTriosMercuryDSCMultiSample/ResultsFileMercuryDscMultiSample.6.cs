@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
     /// The class derives from the mercury DSC results file and provides 
     /// the DSC multi-sample Mercury specific mapping of zone variables to sample indexes.  
     /// </summary>
-    public class ResultsFileMercuryDscMultiSample : 
+    public partial class ResultsFileMercuryDscMultiSample : 
         InstrumentTriosMercuryDSC.ResultsFileMercuryDSC
     {
         #region Public Overrides Methods

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using CalroVex.Analysis;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Instruments.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -19,7 +17,6 @@ using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.ModelTestMercuryDsc;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
@@ -31,7 +28,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
     /// Results file for the three-sample instrument; samples A, B and C are addressed by indexes 0,
     /// 1 and 2.
     /// </summary>
-    public class ResultsFileMercuryDscMultiSample : ResultsFileMercuryDSC
+    public partial class ResultsFileMercuryDscMultiSample : ResultsFileMercuryDSC
     {
         public const int SampleAIndex = 0;
         public const int SampleBIndex = 1;

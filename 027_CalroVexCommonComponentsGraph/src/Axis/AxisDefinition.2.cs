@@ -62,9 +62,9 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get => _labelLocation;
             protected set
             {
-                // Only values between OuterSideOfAxisLine and UnderAxisLine, as ordered in the
-                // enum, are accepted.
-                if ((value < TickLabelLocation.OuterSideOfAxisLine) || (value > TickLabelLocation.UnderAxisLine))
+                // Only values between LeftOrBottom and RightOrTop, as ordered in the enum, are
+                // accepted.
+                if ((value < TickLabelLocation.LeftOrBottom) || (value > TickLabelLocation.RightOrTop))
                 {
                     string message = MakeAxisFailureString("Invalid label location");
                     throw new ArgumentOutOfRangeException("value", value, message);

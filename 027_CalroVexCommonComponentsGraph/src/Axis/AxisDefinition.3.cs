@@ -303,6 +303,15 @@ namespace CalroVex.CommonComponents.Graph.Axis
         }
 
         /// <summary>
+        /// Whether the data range reaches outside scaleMin..scaleMax; false for an undefined (NaN)
+        /// range, whose comparisons all fail.
+        /// </summary>
+        private static bool ValueNotWithinAxis(DoubleRange valueRange, double scaleMin, double scaleMax)
+        {
+            return valueRange.Min < scaleMin || valueRange.Max > scaleMax;
+        }
+
+        /// <summary>
         /// Picks the reference X axis for a vertical axis. The first X axis wins if it shows any
         /// variables, otherwise the second one, otherwise null. Both X axes 0 and 1 must exist on
         /// Parent.

@@ -15,6 +15,8 @@ using CalroVex.CommonComponents.General.RichText;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.PropertyHandling;
 using CalroVex.CommonComponents.Variables;
+using DoubleFormat = CalroVex.CommonComponents.General.DoubleFormatter.DoubleFormat;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace CalroVex.CommonComponents.Graph.Axis
 {

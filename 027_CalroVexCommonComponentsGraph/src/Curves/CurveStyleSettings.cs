@@ -16,6 +16,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     [Flags]
     public enum CurveStyleSettings
     {
+        None = 0x00000000,
         Color = 0x00000001,
         Symbol = 0x00000002,
         ExtraSymbol = 0x00000004,
@@ -60,6 +61,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     public enum IgnoreAutomaticSettings
     {
         NoKeyValues = 0x00000000,
+        None = NoKeyValues,
         File = 0x00000001,
         Variable = 0x00000002,
         Zone = 0x00000004

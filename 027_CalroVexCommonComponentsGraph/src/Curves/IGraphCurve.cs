@@ -32,6 +32,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
         bool Equals(object obj);
 
         void OnVariablesChanged();
+
+        /// <summary>
+        /// The displayed index of a results-matrix point, -1 when it is not displayed.
+        /// </summary>
+        int GetCachedPointIndex(int originalPointIndex);
     }
 
     public interface IGraphCurveFind

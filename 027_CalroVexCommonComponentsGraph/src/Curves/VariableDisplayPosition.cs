@@ -94,6 +94,36 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
+        /// Moves every position by offset pixels in X, without recomputing them.
+        /// </summary>
+        public void OffsetPositionsX(double offset)
+        {
+            lock (Key)
+            {
+                RoundedOffset = new Point(RoundedOffset.X + (int)System.Math.Round(offset), RoundedOffset.Y);
+            }
+        }
+
+        /// <summary>
+        /// Moves every position by offset pixels in Y, without recomputing them.
+        /// </summary>
+        public void OffsetPositionsY(double offset)
+        {
+            lock (Key)
+            {
+                RoundedOffset = new Point(RoundedOffset.X, RoundedOffset.Y + (int)System.Math.Round(offset));
+            }
+        }
+
+        /// <summary>
+        /// Whether the curve plots the variable, in X or in Y.
+        /// </summary>
+        public bool ContainsVariable(System.Guid variableId)
+        {
+            return (XVariable != null && XVariable.Id == variableId) || (YVariable != null && YVariable.Id == variableId);
+        }
+
+        /// <summary>
         /// True when index lies in none of the invalid ranges (a null list means all are valid).
         /// </summary>
         public static bool IsValidPoint(int index, List<PointRange> invalidPoints)

@@ -19,6 +19,16 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
 		/// Foreground refreshing only, draw in the foreground bitmap, do not optimize because we are probably
 		/// just erasing something.
 		/// </summary>
-		Foreground = 2
+		Foreground = 2,
+
+		/// <summary>
+		/// An object is being moved: redraw it over the current bitmap.
+		/// </summary>
+		Move = 3,
+
+		/// <summary>
+		/// Only the background bitmap needs drawing again.
+		/// </summary>
+		Background = 4
 	}
 }

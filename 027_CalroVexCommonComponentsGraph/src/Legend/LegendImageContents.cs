@@ -6,6 +6,8 @@ namespace CalroVex.CommonComponents.Graph.Legend
 	[System.FlagsAttribute]
 	public enum LegendImageContents
 	{
+		None       = 0,
+
 		/// <summary>
 		/// Indicates that the contents should include the line.
 		/// </summary>

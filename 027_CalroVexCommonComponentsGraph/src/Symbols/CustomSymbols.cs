@@ -11,6 +11,7 @@ using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.Graph.Symbols
 {

@@ -54,6 +54,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
         [Flags]
         public enum GraphSymbolTypes : int
         {
+            None = 0,
             Standard = 1,
             Digit = 2,
             Letter = 4,
@@ -334,7 +335,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
             get { return _bitmap; }
         }
 
-        public void Draw(Graphics graphics, PointF center, RectangleUnits units = RectangleUnits.Inches, float fontRatio = 1.0f, bool useBitmap = true)
+        public void Draw(Graphics graphics, PointF center, RectangleUnits units = RectangleUnits.Pixels, float fontRatio = 1.0f, bool useBitmap = true)
         {
             if (useBitmap)
             {
@@ -342,7 +343,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
                 // DrawImage. units applies only when useBitmap is false. For example, 8 pt at 96
                 // dpi caches 10 px, and fontRatio 2 draws it at 21 px.
                 if (_bitmap == null)
-                    GenerateBitmap(graphics, RectangleUnits.Inches, 1.0f);
+                    GenerateBitmap(graphics, RectangleUnits.Pixels, 1.0f);
 
                 // it might still be null if there was an exception
                 if (_bitmap != null)
@@ -357,7 +358,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
                         InitializeGraphics(graphics);
                         graphics.PageUnit = GraphicsUnit.Pixel;
                         int midPointX, midPointY;
-                        SizeF symbolSize = GetSizeAndMidPoint(graphics, out midPointX, out midPointY, RectangleUnits.Inches, fontRatio);
+                        SizeF symbolSize = GetSizeAndMidPoint(graphics, out midPointX, out midPointY, RectangleUnits.Pixels, fontRatio);
                         // The bitmap's midpoint pixel lands on the converted centre. The saved
                         // state restores the caller's units and quality settings.
                         graphics.DrawImage(_bitmap, point[0].X - midPointX  /* left */, point[0].Y - midPointY /* top */, symbolSize.Width, symbolSize.Height);
@@ -382,7 +383,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
             if (useBitmap)
             {
                 if (_bitmap == null)
-                    GenerateBitmap(graphics, RectangleUnits.Inches, 1.0f);
+                    GenerateBitmap(graphics, RectangleUnits.Pixels, 1.0f);
 
                 // it might still be null if there was an exception
                 if (_bitmap != null)
@@ -436,7 +437,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
                 Draw(graphics, center, units, fontRatio, useBitmap);
         }
 
-        public void GenerateBitmap(Graphics graphics, RectangleUnits units = RectangleUnits.Inches, float fontRatio = 1.0f)
+        public void GenerateBitmap(Graphics graphics, RectangleUnits units = RectangleUnits.Pixels, float fontRatio = 1.0f)
         {
             GenerateBitmap(graphics, false, units, fontRatio);
         }
@@ -1311,7 +1312,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
                 return string.Empty;
         }
 
-        public static Size GetSize(Graphics graphics, int sizeInPoints, RectangleUnits units = RectangleUnits.Inches, float fontRatio = 1.0f)
+        public static Size GetSize(Graphics graphics, int sizeInPoints, RectangleUnits units = RectangleUnits.Pixels, float fontRatio = 1.0f)
         {
             CheckParameter.ForNull(graphics, "graphics");
             CheckParameter.ForMinimum(sizeInPoints, 1, "sizeInPoints");
@@ -1339,7 +1340,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
             // 8 pt is 8 / 72 = 0.111 in, which at 96 dpi truncates to 10 px. Other units give
             // hundredths of an inch: 11.1 truncates to 11.
             float sizeInInches = (sizeInPoints / PointsPerInch) * fontRatio;
-            if (units == RectangleUnits.Inches)
+            if (units == RectangleUnits.Pixels)
                 return new Size((int)(dpiX * sizeInInches), (int)(dpiY * sizeInInches));
             else
             {

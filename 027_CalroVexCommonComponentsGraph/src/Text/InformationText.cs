@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Graph.Properties;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.Graph.Text
 {

@@ -21,6 +21,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.General;
 using Immutable2;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace CalroVex.CommonComponents.Graph.Text
 {

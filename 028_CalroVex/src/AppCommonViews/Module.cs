@@ -3,7 +3,6 @@ using System.Windows;
 using CalroVex.AppCommonViews.Views;
 using CalroVex.VelroLio;
 
-using PrismView = CalroVex.Common.PrismUtility.View;
 
 
 namespace CalroVex.AppCommonViews {

@@ -1,7 +1,6 @@
 using Prism.Services.Dialogs;
 using System.Windows;
 using CalroVex.Common.PrismUtility;
-using CalroVex.MercuryCommonViewModels.Utility;
 using CalroVex.MercuryDscViewModels.ViewModels;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 

@@ -65,6 +65,10 @@ namespace CalroVex.Utils
         /// <summary>
         /// The Presentation View Settings part.
         /// </summary>
-        Presentation
+        Presentation,
+        Events,
+        VariableData,
+        Column,
+        ViewSettings
     }
 }

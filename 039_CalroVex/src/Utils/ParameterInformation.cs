@@ -121,7 +121,7 @@ namespace CalroVex.Utils
 			// as "42"; the boxed long is kept as the raw value for export.
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
-											dataExportField, exportModes, ValueStorageType.Int64,
+											dataExportField, exportModes, ValueStorageType.Long,
 											sampleIndex, rawValue);
 		}
 
@@ -141,7 +141,7 @@ namespace CalroVex.Utils
 			// ulong, so GetRawValueAs must be asked for ulong.
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
-											dataExportField, exportModes, ValueStorageType.UInt64,
+											dataExportField, exportModes, ValueStorageType.ULong,
 											sampleIndex, rawValue);
 		}
 
@@ -159,7 +159,7 @@ namespace CalroVex.Utils
 		{
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
-											dataExportField, exportModes, ValueStorageType.Int32,
+											dataExportField, exportModes, ValueStorageType.Int,
 											sampleIndex, rawValue);
 		}
 
@@ -177,7 +177,7 @@ namespace CalroVex.Utils
 		{
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
-											dataExportField, exportModes, ValueStorageType.UInt32,
+											dataExportField, exportModes, ValueStorageType.UInt,
 											sampleIndex, rawValue);
 		}
 
@@ -195,7 +195,7 @@ namespace CalroVex.Utils
 		{
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
-											dataExportField, exportModes, ValueStorageType.Int16,
+											dataExportField, exportModes, ValueStorageType.Short,
 											sampleIndex, rawValue);
 		}
 
@@ -213,7 +213,7 @@ namespace CalroVex.Utils
 		{
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
-											dataExportField, exportModes, ValueStorageType.UInt16,
+											dataExportField, exportModes, ValueStorageType.UShort,
 											sampleIndex, rawValue);
 		}
 
@@ -309,7 +309,7 @@ namespace CalroVex.Utils
 		{
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
-											dataExportField, exportModes, ValueStorageType.Single,
+											dataExportField, exportModes, ValueStorageType.Float,
 											sampleIndex, rawValue);
 		}
 
@@ -364,7 +364,7 @@ namespace CalroVex.Utils
 													false, false, null, null,
 													new Field<Keyword>(keyword),
 													ParameterInformationExportMode.Metadata,
-													ValueStorageType.Int64,
+													ValueStorageType.Long,
 													sampleIndex,
 													null);
 		}
@@ -380,7 +380,7 @@ namespace CalroVex.Utils
 													default(OptionalArgument<string>), default(OptionalArgument<string>), new Guid(), null,
 													false, false, null, null, null,
 													ParameterInformationExportMode.Metadata,
-													ValueStorageType.Int64,
+													ValueStorageType.Long,
 													null,
 													null);
 		}
@@ -397,7 +397,7 @@ namespace CalroVex.Utils
 													false, false, null, null,
 													new Field<Keyword>(keyword),
 													ParameterInformationExportMode.Metadata,
-													ValueStorageType.Int64,
+													ValueStorageType.Long,
 													sampleIndex,
 													null);
 		}

@@ -79,7 +79,7 @@ namespace CalroVex.Utils
             }
             catch (Exception ex)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Int_ERROR,
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                                              1000,
                                              utilResources.PrintableDocTabFromStringBase_OnPrint_Printing_Information_threw_exception,
                                              ex);
@@ -119,7 +119,7 @@ namespace CalroVex.Utils
             }
             catch (Exception ex)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Int_ERROR,
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                                              1000,
                                              utilResources.PrintableDocTabFromStringBase_OnPrint_Printing_Information_threw_exception,
                                              ex);

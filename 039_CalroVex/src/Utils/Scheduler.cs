@@ -131,7 +131,7 @@ namespace CalroVex.Utils
                                 // A failing client is reported, and its time is still updated
                                 // below. Later clients still run, and this one waits MinCallTime
                                 // again.
-                                MainAppNotify.NotifyNoDialog(NotificationLevel.Int_ERROR,
+                                MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                                                              10470,
                                                              utilResources.NotifyIdleCallFailed,
                                                              ex);

@@ -15,6 +15,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
+using RunningState = CalroVex.CommonComponents.ResultsHandler.RunningState;
 
 namespace CalroVex.CommonComponents.ApplicationSupport.Results
 {

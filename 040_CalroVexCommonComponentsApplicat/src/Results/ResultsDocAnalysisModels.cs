@@ -7,7 +7,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Utils.AppDocBase;
+using static CalroVex.Utils.AppDocBase;
 using static CalroVex.CommonComponents.Analysis.AnalysisManager;
 
 namespace CalroVex.CommonComponents.ApplicationSupport.Results

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 
 	using Utils;
 
-	using Common.TAUtils;
+	using Common.RenmeDor;
 	using Variables;
 
 	using ResultsHandler;
@@ -41,6 +41,11 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 	using ApplicationSupport.Instrument;
 	using ApplicationSupport.Properties;
 	using UI;
+	using InstrumentType = global::CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
+	using RunningState = global::CalroVex.CommonComponents.ResultsHandler.RunningState;
+	using ResultsLogItemType = global::CalroVex.CommonComponents.ResultsHandler.ResultsLog.ResultsLogItemType;
+	using AppViewType = global::CalroVex.Utils.AppViewType;
+	using VariableType = global::CalroVex.CommonComponents.Variables.VariableType;
 
 	/// <summary>
 	/// Base class for documents that handle results.
@@ -175,12 +180,12 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 
 			if (type == ResultsDocType.Overlay)
 			{
-				RunningState = RunningState.Ended;
+				RunningState = RunningState.Run;
 				Results = new ResultsFile();
 			}
 			else if (type == ResultsDocType.Analysis)
 			{
-				RunningState = RunningState.Ended;
+				RunningState = RunningState.Run;
 				Results = new AnalysisResultsFile(false, true);
 			}
 		}
@@ -367,7 +372,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 			{
 				lock (key)
 				{
-					if (_runningState == RunningState.NotRunning)
+					if (_runningState == RunningState.NotRun)
 					{
 						DisconnectGeometryEvents();
 
@@ -425,7 +430,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             {
                 lock (key)
                 {
-					return (_runningState == RunningState.NotRunning) && (_documentType == ResultsDocType.Normal);
+					return (_runningState == RunningState.NotRun) && (_documentType == ResultsDocType.Normal);
                 }
             }
         }
@@ -617,7 +622,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                 lock (key)
                 {
                     // Check for valid values
-                    if (value != RunningState.NotRunning && value != RunningState.Running && value != RunningState.Ended)
+                    if (value != RunningState.NotRun && value != RunningState.Running && value != RunningState.Run)
                     {
                         throw new ArgumentOutOfRangeException("value", value, Resources.ResultsDocBase_RunningState_Invalid_running_state_);
                     }
@@ -770,7 +775,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                         }
                         else
                         {
-                            result = RunningState == RunningState.NotRunning ? Resources.notRunDocument16 : Resources.document16;
+                            result = RunningState == RunningState.NotRun ? Resources.notRunDocument16 : Resources.document16;
                         }
                     }
 
@@ -1542,7 +1547,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
         /// </summary>
 		public void RunFailed()
         {
-            RunningState = RunningState.NotRunning;
+            RunningState = RunningState.NotRun;
             ConnectToSelectedGeometry();
         }
 
@@ -1560,7 +1565,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 
             if (!preventEndRun)
             {
-                RunningState = RunningState.Ended;
+                RunningState = RunningState.Run;
                 ClearAllRunningViews();
                 if (clearIsOnline)
                 {
@@ -2730,7 +2735,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                     if (IsUnnamedFile)
                     {
                         FileName = RealizeFileName(string.Empty);
-                        if (HasResults && RunningState != RunningState.Ended)
+                        if (HasResults && RunningState != RunningState.Run)
                         {
                             Results.SetOriginalFileName(FileName);
                         }
@@ -2889,7 +2894,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                             // but the Instrument overrides this setting.
                             Results.InstrumentType = Results.InstrumentType;
 
-                            RunningState = RunningState.Ended;
+                            RunningState = RunningState.Run;
 
                             // if this object's instrument is an owner draw instrument, then check whether the data file is still active.
                             if (_instrument is IOwnerDrawInstrument)
@@ -2953,7 +2958,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                                 }
 
                                 InitializeInstrument(instrumentType);
-                                RunningState = RunningState.Ended;
+                                RunningState = RunningState.Run;
 
                                 CreateDefaultViews(Results.Count > 1
                                                     ? ResultsDocDefaultViewType.Overlay
@@ -3168,7 +3173,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             _results.ClearData();
             _results.RemoveAllAttachments();
             _results.OriginalFileName = string.Empty;
-            RunningState = RunningState.NotRunning;
+            RunningState = RunningState.NotRun;
 
             // Reset this flag for the next run
             ChangeNotificationAdded = false;
@@ -3334,7 +3339,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 			IHasInstrument hasInstrument = ApplicationHelper.HasInstrument;
 			if (hasInstrument.CanLoadProcedure(type))
 			{
-				if (RunningState != RunningState.Ended || hasInstrument.Instrument.SingleInstanceOnly)
+				if (RunningState != RunningState.Run || hasInstrument.Instrument.SingleInstanceOnly)
 				{
 					_instrument = hasInstrument.Instrument;
 				}
@@ -3353,7 +3358,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 			IInstrumentDataSupport supportLimits = _instrument as IInstrumentDataSupport;
 			if (supportLimits != null)
 			{
-				if (RunningState != RunningState.Ended)
+				if (RunningState != RunningState.Run)
 				{
 					supportLimits.Limits.Events.OnChanged += InstrumentLimitsChanged;
 				}
@@ -3463,7 +3468,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 
 					// OnFileLoaded first, then OnFileLoadProcedureCheck for IInstrumentProcedureCheck
                     var support = _instrument as IInstrumentDataSupport;
-                    if (support != null && RunningState != RunningState.Ended)
+                    if (support != null && RunningState != RunningState.Run)
                     {
                         support.OnFileLoaded(this);
                     }
@@ -3474,7 +3479,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                         procedureCheck.OnFileLoadedProcedureCheck(this);
                     }
 
-                    if (_runningState == RunningState.NotRunning)
+                    if (_runningState == RunningState.NotRun)
                     {
                         ConnectToSelectedGeometry();
                     }
@@ -4022,7 +4027,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 						Fields.RunningState,
 						typeof(RunningState),
 						typeof(global::CalroVex.Common.LegacyTriFileFormat.RunningState),
-						(int)RunningState.Ended);
+						(int)RunningState.Run);
                 }
                 else
                 {
@@ -4436,7 +4441,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 		private void GeometryManagerSelectedGeometryChanged(object sender, AppDocEventArgs e)
 		{
 			ConnectToSelectedGeometry();
-			if (RunningState == RunningState.NotRunning)
+			if (RunningState == RunningState.NotRun)
             {
                 ResetProcedureDefaults();
             }
@@ -4486,7 +4491,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             lock (key)
             {
                 // If this doc has a geometry selection scheme and we're not running then select the geometry
-                if (_runningState == RunningState.NotRunning && _instrument is IInstrumentGeometry)
+                if (_runningState == RunningState.NotRun && _instrument is IInstrumentGeometry)
                 {
                     IGeometryManager geometryManager = ApplicationHelper.GeometryManager;
                     if (geometryManager != null)
@@ -4610,7 +4615,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                     }
                 }
 
-                if (RunningState == RunningState.Ended)
+                if (RunningState == RunningState.Run)
                 {
                     using (Transaction.On(sampleScalars))
 				{
@@ -4672,9 +4677,9 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             var geometryScalars = sender as ScalarPool;
             if (geometryScalars != null && _instrument != null)
             {
-                if (_runningState != RunningState.Ended)
+                if (_runningState != RunningState.Run)
                 {
-                    if (_runningState == RunningState.NotRunning && SourceGeometry != null)
+                    if (_runningState == RunningState.NotRun && SourceGeometry != null)
                     {
                         CopyChangedValues(geometryScalars, SourceGeometry.Geometry, e);
                     }
@@ -4717,7 +4722,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
         /// <param name="e">Change event args - args for fields that did not change will be skipped</param>
         private void CopyChangedValues(ScalarPool sourceScalars, IGeometry destination, MultipleEventArgs e)
         {
-            if (sourceScalars != null && _instrument != null && _runningState == RunningState.NotRunning)
+            if (sourceScalars != null && _instrument != null && _runningState == RunningState.NotRun)
         {
                 var destinationScalars = destination as IGeometryScalars;
                 if (destinationScalars != null)

@@ -553,7 +553,7 @@ namespace CalroVex.CommonComponents.Variables.Converters
                     bool usePrecisionSetter = false;
                     bool thermalUnit = false;
                     int defaultPrecision = -1;
-                    DoubleFormatter.DoubleFormat outputStyleDefault = DoubleFormatter.DoubleFormat.Sci;
+                    DoubleFormatter.DoubleFormat outputStyleDefault = DoubleFormatter.DoubleFormat.Scientific;
                     var descriptions = new LanguageToStringDictionary();
                     // The children can appear in any order. When an element repeats, the last one
                     // wins, except Description, which adds one entry per language and Factor,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using CalroVex.Common.PublicInterfaces.Variables;
 using CalroVex.CommonComponents.Variables.Properties;
 using CalroVex.CommonComponents.General;
 

@@ -7,7 +7,6 @@ using Immutable2;
 using CalroVex.Common.General.EAVDataFormat;
 using LegacyTriFileFormat = CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Elements.EAV.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using static CalroVex.CommonComponents.General.DoubleFormatter;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.ThermalInstrumentData;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.ThermalCommon.Calibration;

@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.ResultsHandler.ResultsZones;
 using CalroVex.Utils;
 
 namespace CalroVex.ThermalCommon.Analysis

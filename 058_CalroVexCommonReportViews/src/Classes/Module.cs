@@ -6,6 +6,7 @@ using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.Core.Enums;
 using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Adapters;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.LegacySerialize;

@@ -10,7 +10,6 @@ using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.Xaml;
-using ToolTip = CalroVex.Common.PrismUtility.ToolTip;
 
 namespace CalroVex.TmaViews.Views
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using CalroVex.CommonComponents.ResultsHandler.Properties;
-using CalroVex.UtilsControls;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {

@@ -42,6 +42,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Raman,
         DMATareDispl,
         Repeat,
-        AutoTrim
+        AutoTrim,
+        ImplantationBFD
     }
 }

@@ -1,19 +1,12 @@
 using System;
-using CalroVex.Common.PublicInterfaces.Analysis;
-using CalroVex.Common.PublicInterfaces.CommonDataObjects;
 using CalroVex.Common.PublicInterfaces.Utils;
-using CalroVex.Common.ResultsHandler.RVTTemplateSettings;
 using CalroVex.Utils;
 
-using CalroVex.Common.ResultsHandler.ResultsFileFormat;
-using CalroVex.Common.ResultsHandler.ResultsFileFormat.FileFormatHelper;
-using CalroVex.Common.PublicInterfaces.Utils.Variables;
 
 using CalroVex.CommonComponents.ResultsHandler.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.Variables;
 using System.Diagnostics.CodeAnalysis;
-using CalroVex.Common.PublicInterfaces.Utils.Misc.PresentationDataModel;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {
@@ -241,7 +234,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         public UserLevels UserLevel
         {
             // Always Admin; the setter throws away any value, so the level can never change.
-            get { return UserLevels.Admin; }
+            get { return UserLevels.Administrator; }
 
             set { }
         }

@@ -1,7 +1,6 @@
 using System;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.CommonComponents.General;
-using CalroVex.Common.PublicInterfaces.CommonDataObjects;
 using System.Diagnostics.CodeAnalysis;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral

@@ -91,6 +91,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Dielectric = 66,
         Ls1Monotonic = 67,
         Ls1Cyclic = 68,
+        PoreSizeAnalyzerFill = 69,
+        PoreSizeAnalyzerLookForDryingExit = 70,
+        PoreSizeAnalyzerFlowTest = 71,
+        Ramp = 72,
     }
 
     /// <summary>
@@ -112,6 +116,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Nano = 4,
         ElectroForce = 5,
         RPA = 6,
+        Standard = 7,
+        StandardAndLegacy = 8,
     }
 
     /// <summary>

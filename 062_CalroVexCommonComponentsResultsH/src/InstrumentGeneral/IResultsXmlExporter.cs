@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using CalroVex.Common.VideoCapture;
 using CalroVex.CommonComponents.ResultsHandler.XmlExport;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral

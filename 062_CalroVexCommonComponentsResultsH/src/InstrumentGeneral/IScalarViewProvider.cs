@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 
-using CalroVex.Common.VideoCapture;
 using CalroVex.CommonComponents.General;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral

@@ -2,10 +2,8 @@ using System;
 
 using System.Windows.Forms;
 
-using CalroVex.Common.PublicInterfaces.CommonDataObjects;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using CalroVex.Common.PublicInterfaces.Utils.Misc.PresentationDataModel;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {

@@ -179,7 +179,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
       if (doc != null)
       {
         OnlineDoc = doc;
-        RunningView = doc.GetRunningView(AppViewType.Spreadsheet);
+        RunningView = doc.GetRunningView(AppViewType.Sheet);
       }
 
     }
@@ -381,7 +381,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
       if (zoneIds.Count > 0)
       {
 
-        List<IAppViewSettings> zoneViews = onlineDoc.GetViewsOfType((int)AppViewType.Spreadsheet);
+        List<IAppViewSettings> zoneViews = onlineDoc.GetViewsOfType((int)AppViewType.Sheet);
 
         foreach (IAppViewSettings setting in zoneViews)
         {

@@ -1,4 +1,3 @@
-using CalroVex.Common.PublicInterfaces.Utils.General;
 using CalroVex.CommonComponents.General;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral

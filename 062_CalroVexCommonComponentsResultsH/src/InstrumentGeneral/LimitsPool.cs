@@ -244,12 +244,12 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 
                     switch (ldefs.StorageType)
                     {
-                        case ValueStorageType.INT32:
+                        case ValueStorageType.Int:
                             int iVal;
                             if (int.TryParse(valCheck, out iVal))
                                 return checkValue(ldefs, iVal);
                             return LimitCheck.FmtError;
-                        case ValueStorageType.DOUBLE:
+                        case ValueStorageType.Double:
                             double dVal;
                             if (double.TryParse(valCheck, out dVal))
                                 return checkValue(ldefs, dVal);

@@ -458,6 +458,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
     [Flags()]
     public enum LimitsFlags
     {
+      None     = 0,
       DefValue = 1,
       HiErr    = 2,
       LoErr    = 4,

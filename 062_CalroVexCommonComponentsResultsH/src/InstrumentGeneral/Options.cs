@@ -10,6 +10,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
   using CalroVex.Common.LegacyTriFileFormat;
   using CalroVex.Common.General.EAVDataFormat;
   using Immutable2;
+  using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
   public class Options : IWritable,
                          ILegacyFormatReadable,

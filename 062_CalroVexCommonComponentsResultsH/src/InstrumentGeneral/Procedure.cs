@@ -182,12 +182,12 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
             Type enumType = null;
             switch (procedureType)
             {
-                case (int)ProcedureType.RheometerRotationalFlow:
+                case (int)ProcedureType.Flow:
                     {
                         enumType = typeof(FlowRampType);
                         break;
                     }
-                case (int)ProcedureType.RheometerRotationalOscillation:
+                case (int)ProcedureType.Oscillation:
                     {
                         enumType = typeof(OscillationRampType);
                         break;
@@ -207,7 +207,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
                         enumType = typeof(ConditioningCntrlType);
                         break;
                     }
-                case (int)ProcedureType.RheometerRotationalNormalForce:
+                case (int)ProcedureType.OrthogonalOsc:
                     {
                         enumType = typeof(OrthogonalOscRampType);
                         break;
@@ -229,12 +229,12 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
                         enumType = typeof(EndOfTestType);
                         break;
                     }
-                case (int)ProcedureType.PydarisProcedure:
+                case (int)ProcedureType.Powder:
                     {
                         enumType = typeof(PowderRampType);
                         break;
                     }
-                case (int)ProcedureType.CapProbe:
+                case (int)ProcedureType.Dielectric:
                     {
                         enumType = typeof(DielectricRampType);
                         break;
@@ -873,7 +873,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 
         private short ObjectTypeId
         {
-            get { return (short)FileObjectId.LegacyProcedure; }
+            get { return (short)ResultsHandlerInstrumentGeneralObjectTypeIds.Procedure; }
         }
 
         public virtual bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
@@ -932,9 +932,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
                     {
                         Scalar scaOrientation = null;
                         Scalar scaAutoOrientation = null;
-                        if (step.TryGetScalar(orientationGuid, ref scaOrientation) && scaOrientation.GetInt() == 1)
+                        if (step.TryGetScalar(orientationGuid, out scaOrientation) && scaOrientation.GetInt() == 1)
                         {
-                            if (step.TryGetScalar(autoOrientationGuid, ref scaAutoOrientation) && scaAutoOrientation.GetBool())
+                            if (step.TryGetScalar(autoOrientationGuid, out scaAutoOrientation) && scaAutoOrientation.GetBool())
                             {
                                 //off the auto orientation
                                 scaAutoOrientation.SetValue(false);
@@ -945,7 +945,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 
                 // This rewrite ignores readVersion and instrument type, so it runs on every load.
                 // Any step stored with ProcedureType.Other and ramp 13 becomes
-                // RheometerRotationalOscillation with ramp 41.
+                // Oscillation with ramp 41.
                 foreach (ScalarBucket child in this.ProcedureChildren)
                 {
                     if (child.Contains(ScalarIds.ProcedureType) && child.Contains(ScalarIds.RampType))
@@ -955,7 +955,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
                         if (procedureType.GetInt() == (int)ProcedureType.Other &&
                             rampType.GetInt() == 13)
                         {
-                            procedureType.SetValue((int)ProcedureType.RheometerRotationalOscillation);
+                            procedureType.SetValue((int)ProcedureType.Oscillation);
                             rampType.SetValue(41);
                         }
                     }

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using CalroVex.Common.PublicInterfaces.Utils;
-using CalroVex.Common.PublicInterfaces.Analysis;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 using CalroVex.Common.ResultsHandler;
 using CalroVex.Common.RenmeDor.BatchProcessing;

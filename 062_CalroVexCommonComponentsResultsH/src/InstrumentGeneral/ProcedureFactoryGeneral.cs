@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using CalroVex.CommonComponents.Base;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentSpecific;
 
 namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 {

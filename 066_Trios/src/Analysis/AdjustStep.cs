@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Schema;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Graph;
-using CalroVex.CommonComponents.Graph.KeyServices.Plots;
 using CalroVex.CommonComponents.Variables;
 using Trios.Properties;
 

@@ -8,9 +8,6 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
-using Trios.Graph.Legacy.UI;
-using CommonComponents.Graph2.Visual.View;
-using CommonComponents.Graph2.Legacy;
 using CalroVex.Common.Analysis.Properties;
 
 namespace Trios.Analysis

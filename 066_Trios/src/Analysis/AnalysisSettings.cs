@@ -3,10 +3,8 @@ using System.ComponentModel;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using CalroVex.Utils.PropertyHandling;
-using TAUtils;
 using Trios.DocumentManagers;
 using Trios.PropertyConverters;
-using Trios.UserSettings;
 
 namespace Trios.Analysis
 {

@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.Utils;
 
 using CalroVex.Common.General.ModalDialogSentinel;
-using Trios.Common.ModalDialogSentinel;
 
 namespace Trios.Analysis
 {

@@ -8,14 +8,10 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.ResultsHandler.Zones;
 using CalroVex.Common.Analysis.Properties;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.Common.PerformTaskWithProgressUI;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.MethodsHandler.Methods;
 using CalroVex.CommonComponents.Variables;
-using CommonComponents.Graph2.Controls.Backing;
 
 namespace Trios.Analysis
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using CalroVex.General.UI;
 using CalroVex.CommonComponents.GeneralUI;
 using Trios.Properties;
 using CalroVex.CommonComponents.Analysis;

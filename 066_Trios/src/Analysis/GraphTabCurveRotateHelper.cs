@@ -4,7 +4,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.UIResults;
 using CalroVex.Utils;
 using Trios.DocTabs;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Analysis.Helper;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;

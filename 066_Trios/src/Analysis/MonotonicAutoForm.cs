@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using CalroVex.Common.PublicInterfaces.AdvancedAnalysis;
 
 using CalroVex.CommonComponents.Analysis; //AnalysisOptions
 using CalroVex.CommonComponents.Variables; //VariablesManager

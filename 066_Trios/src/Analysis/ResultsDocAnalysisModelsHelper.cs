@@ -9,7 +9,6 @@ using System.Globalization;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ApplicationSupport.Results;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.TAUIComponents;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.AR;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using CalroVex.VelroLio.Controls.BatchProcessing;
-using CalroVex.TAUIComponents.Windows;
 
 namespace Trios.BatchProcessing
 {

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Threading;
-using CalroVex.Common.Euphylia.EuphylliaLibraryWrapper;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.PrismUtility;
@@ -16,9 +15,9 @@ using CalroVex.Common.RenmeDor.BatchProcessing;
 using CalroVex.VelroLio;
 using CalroVex.VelroLio.Controls.BatchProcessing;
 using CalroVex.Utils;
-using CalroVex.Utils.DocumentsManagement;
 using static CalroVex.Utils.MainApp;
 using Trios.BatchProcessing;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace Trios.BatchProcessing
 {

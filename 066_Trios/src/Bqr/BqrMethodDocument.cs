@@ -12,7 +12,6 @@ namespace Trios.Bqr
     using CalroVex.CommonComponents.ApplicationSupport.Results;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.General.FastSerialization;
-    using CalroVex.CommonComponents.InstrumentAR.Shared;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.Common.PublicInterfaces.Utils.Enums;

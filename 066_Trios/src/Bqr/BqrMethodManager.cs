@@ -9,7 +9,6 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.MvvmApp.AppCommonPublicInterfaces.ApplicationInterface;
 
 using CalroVex.Utils;
 

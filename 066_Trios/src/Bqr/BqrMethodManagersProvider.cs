@@ -5,15 +5,12 @@ using System.Windows.Forms;
 
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Common.GeneralUI.DialogApplicationSupport.Services.DocumentServiceSupport;
-using CalroVex.Common.GeneralUI.Resources.Controls;
 using CalroVex.Common.Variables;
 using CalroVex.Utils;
 
 using Trios.Dialogs;
 using Trios.Properties;
 
-using CalroVex.Common.GeneralUI.DialogApplicationSupport.Services.VariableServiceSupport;
 
 using CalroVex.Common.General;
 using CalroVex.Common.General.ModalDialogSentinel;

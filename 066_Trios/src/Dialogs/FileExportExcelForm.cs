@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
-using CalroVex.Utils.General;
 using static CalroVex.Utils.MainApp;
 using Trios.Properties;
 

@@ -14,11 +14,9 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.TriosControls.ResultsViewUI.Converters;
 using CalroVex.Utils;
 using Trios.DocumentManagers;
 using Trios.Properties;
-using Util = CalroVex.CommonComponents.General.Util;
 
 namespace Trios.Dialogs
 {

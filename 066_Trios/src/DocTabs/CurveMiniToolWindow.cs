@@ -8,7 +8,6 @@ using CalroVex;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.TriosResultsHandler.InstrumentGeneral;
 using System.IO;
 
 #endregion --- usings (Header) ------------------------------------------------

@@ -1,4 +1,3 @@
-using CalroVex.Common.PublicInterfaces.MiscConstants;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 

@@ -1,20 +1,13 @@
-using CalroVex.Analysis;
-using CalroVex.CommonComponents.AliasService;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.FormulaEvaluator;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Xml;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.GuardianUI;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.VelroLio.Controls.BatchProcessing;
-using CalroVex.VelroLio.Controls.Configuration;
 using TANotificationCenter;
 using CalroVex.Utils;
-using CalroVex.Utils.ExperimentTab;
 using TAProperties = CalroVex.Utils.Properties;
 
 namespace Trios.DocTabs

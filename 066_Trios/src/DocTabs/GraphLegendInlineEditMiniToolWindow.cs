@@ -3,7 +3,6 @@
 using CalroVex;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.RibbonSupport.ToolStripControls;
-using CalroVex.TriosResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using System.Windows.Forms;
 

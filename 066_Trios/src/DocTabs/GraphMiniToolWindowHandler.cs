@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Graph.Controls;
 using CalroVex.CommonComponents.Graph;
-using UIMenus;
-using CalroVex.Common.SandRibbon;
 
 namespace Trios.DocTabs
 {

@@ -12,7 +12,6 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
-using CalroVex.CommonComponents.Graph.Axes;
 using CalroVex.CommonComponents.Graph.Cursor;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using System.Windows.Forms;
-using CalroVex.Macros;
 using System.Runtime.InteropServices;
-using CalroVex.Common.PublicInterfaces.Dialogs.Forms;
 
-using Trios.Logging;
 using Trios.Analysis;
-using Trios.Util;
 using Trios.DocTabs;
 using Trios.Graph;
 using Trios.DocumentManagers;
@@ -17,47 +13,27 @@ using Trios.DocumentManagers;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Graph.ViewMenu;
-using CalroVex.CommonComponents.Graph.ViewMenu.Actions;
-using CalroVex.CommonComponents.Graph.ViewMenu.Enums;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.MethodBuilder;
-using CalroVex.CommonComponents.Analysis.BuiltIn.MWD;
-using CalroVex.CommonComponents.TelegraphSupport;
-using CalroVex.CommonComponents.StartupSupport;
-using CalroVex.CommonComponents.TAGSupport;
 using CalroVex.CommonComponents.ApplicationSupport;
 
-using CalroVex.CommonComponents.Converters;
 
-using CalroVex.MethodBuilder;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.ResultsAnalysis;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.InfragisticWrappers;
 
-using CalroVex.Utils.UI;
 
-using CalroVex.CommonComponents.DialogResultWrappers.Utils;
-using CalroVex.CommonComponents.AppSettingsSupport.Variables;
-using CalroVex.CommonComponents.LabelVariableControl;
 
 using CalroVex.RibbonSupport;
 
-using CalroVex.ResultsIcon;
 
 using CalroVex.Common.RenmeDor.PyThunk;
 
 using Trios.Properties;
 using CalroVex.Common.General.ModalDialogSentinel;
-using CalroVex.CommonComponents.ResultsHandler.Exports;
-using CalroVex.Utils.Graph;
-using CalroVex.CommonComponents.SystemFeatureAccess;
 
 namespace Trios.DocTabs
 {

@@ -8,31 +8,14 @@ using System.Drawing;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Exceptions;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Instrument;
 
-using ProData = CalroVex.CommonComponents.ResultsHandler.ProcedureRunData;
 using CalroVex.CommonComponents.Graph.Cursor;
-using CalroVex.CommonComponents.Analysis.AnalysisModelsCatalogNamespace;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.MacroMeasurements.ViewModel;
 using CalroVex.RibbonSupport;
-using CalroVex.CommonComponents.Graph.GraphSettings;
-using CalroVex.CommonComponents.Graph.CurveSettings;
-using Trios.ApplicationSupport;
-using CalroVex.CommonComponents.LineSpec;
-using CalroVex.CommonComponents.Selections.DataModel.Graph.Events;
-using CalroVex.CommonComponents.Selections.DataModel.Graph;
-using CalroVex.CommonComponents.Cursors;
-using Trios.DataExportService.Helpers;
-using Trios.UserPreferences.Preferences;
-using CalroVex.CommonComponents.JsonExport.JsonExportUIFramework;
-using CalroVex.CommonComponents.MacroMeasurements.ViewModel.XMLValue;
-using CalroVex.CommonComponents.Graph.Interfaces.Attachments;
-using CalroVex.CommonComponents.LineSpec.Event.EventData;
+using static CalroVex.CommonComponents.Graph.GraphSettings;
 
 namespace Trios.DocTabs
 {

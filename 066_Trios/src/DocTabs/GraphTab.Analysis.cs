@@ -9,16 +9,12 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
-using Trios.DataExporting;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.ApplicationSupport;
-using Trios.GraphicalUI.Graph.Helpers;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using System.IO;
-using Trios.GraphicalUI;
-using Trios.NameService;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 using CalroVex.Common.General;
 
@@ -454,8 +450,6 @@ namespace Trios.DocTabs
                 return SupportsAnalysis;
             }
         }
-
-        private Guid _analysisDatabaseId;
 
         public Guid AnalysisDatabaseId
         {

@@ -4,15 +4,12 @@ using System.Windows.Forms;
 
 using Trios.Analysis;
 
-using CalroVex.Analysis;
-using CalroVex.Analysis.UI;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.FormulaEvaluator;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;

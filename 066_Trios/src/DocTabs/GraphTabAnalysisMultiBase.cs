@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Common.PublicInterfaces.Application;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using Trios.Analysis;

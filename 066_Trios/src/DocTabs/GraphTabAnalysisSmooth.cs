@@ -1,9 +1,6 @@
 using System;
 
-using Euphyllia;
 using Trios.Analysis;
-using Trios.Controls;
-using Trios.Utilities;
 
 using CalroVex;
 using CalroVex.CommonComponents.Analysis;
@@ -12,19 +9,8 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.TriosResultsHandler.InstrumentGeneral;
-using CalroVex.TriosResultsHandler.ResultsMatrix;
-using CalroVex.TriosResultsHandler;
 using CalroVex.Utils;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Graph.GraphGrid;
-using CalroVex.Motion.Interfaces;
-using CalroVex.Motion;
-using CalroVex.CommonComponents.General.Logging;
-using CalroVex.UIComponentsPlatform.Document.Tabs;
-using CalroVex.CommonComponents.Graph.Curves.ErrorBars;
-using CalroVex.CommonComponents.Graph.PreProcess;
-using CalroVex.UIComponents.ReportGraphDesigner;
 
 namespace Trios.DocTabs
 {

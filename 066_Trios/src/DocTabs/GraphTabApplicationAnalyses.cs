@@ -5,31 +5,24 @@ using Divelements.SandRibbon;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models.Kinetics;
-using CalroVex.CommonComponents.Analysis.Models.Rheometer;
 using CalroVex.CommonComponents.Graph.Cursor;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.Graph.UI;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.RibbonSupport;
 using CalroVex.Utils;
-using CalroVex.Common.UDAnalysisModelsManagement;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using Trios.Analysis;
-using CalroVex.CommonComponents.Analysis.Models.Thermal;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using System.Collections.Generic;
-using Trios.DocTabs.TabCustomization;
 using Trios.Analysis.TTS;
 using System.Windows.Controls;
 using CalroVex.Common.ReportViews;
-using CalroVex.Common.ReportViews.Schemas.Interfaces;
 using CalroVex.Common.ReportViews.Interfaces;
 using Image = System.Drawing.Image;
 using Point = System.Drawing.Point;
-using BradaVia;
 
 namespace Trios.DocTabs
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Variables;
-using Trios.Variables;
 
 namespace Trios.DocTabs
 {

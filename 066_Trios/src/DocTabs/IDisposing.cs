@@ -1,4 +1,3 @@
-using CalroVex.Common.UIUtils;
 
 namespace Trios.DocTabs
 {

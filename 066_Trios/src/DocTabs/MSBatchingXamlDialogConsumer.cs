@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.XAMLDialogTreeControl;
 
 namespace Trios.DocTabs
 {

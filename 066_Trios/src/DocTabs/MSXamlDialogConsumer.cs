@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.XAMLDialogTreeControl;
 using Trios.Analysis;
 
 namespace Trios.DocTabs

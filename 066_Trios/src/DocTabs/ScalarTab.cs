@@ -9,14 +9,10 @@ using CalroVex.Common.PdfPrinting;
 using CalroVex.CommonComponents.FormHelper.ScalarView;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ReportViews.ViewElements.ScalarView;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Units;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using CalroVex.Variables;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General;
-using CalroVex.Common.PublicInterfaces.CommonComponents.ResultsHandler;
 using Trios.ScalarView;
 
 namespace Trios.DocTabs

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using CalroVex.UIComponents.Printing;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;

@@ -5,7 +5,6 @@ namespace Trios.DocTabs
     using System.Drawing;
     using System.Linq;
     using System.Windows.Forms;
-    using Euphyllia.App;
     using Infragistics.Win;
     using Infragistics.Win.UltraWinGrid;
     using CalroVex.CommonComponents.Analysis;
@@ -566,7 +565,7 @@ namespace Trios.DocTabs
                     {
                         switch (eventArgs.Part)
                         {
-                            case AppViewSettingsPart.DataProcedureSettings:
+                            case AppViewSettingsPart.DataProcedure:
                                 // Column changes are applied only when the grid is showing the
                                 // zone the settings refer to. Otherwise they would land on the
                                 // wrong zone's data.
@@ -577,13 +576,13 @@ namespace Trios.DocTabs
                                     this.OnDataProcedureSettingsChanged();
                                 }
                                 break;
-                            case AppViewSettingsPart.EventSettings:
+                            case AppViewSettingsPart.Events:
                                 if (this._resultsGridData != null && this._resultsGridData.Results != null && this._resultsGridData.Results.Zone != null)
                                 {
                                     this.InitializeEvents(this._resultsGridData.Results.Zone);
                                 }
                                 break;
-                            case AppViewSettingsPart.ZoneId:
+                            case AppViewSettingsPart.Zone:
                                 this.OnZoneChanged();
                                 break;
                             default:

@@ -28,20 +28,13 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.Utils;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 
-using CalroVex.QuadaRio;
 using CalroVex.RibbonSupport;
-using CalroVex.Instrument;
 
-using Trios.CommandHandlers;
 using Trios.Spreadsheet;
-using Trios.Serialization;
-using Trios.UI;
-using CalroVex.CommonComponents.General.NUnitHarnessReplaceSingelton;
 using Trios.Dialogs;
 using CalroVex.Common.General.ModalDialogSentinel;
 using Trios.Properties;
 using CalroVex.Common.RenmeDor.PyThunk;
-using TriosCommon.Library.Scripting;
 
 using ColumnHeader = Infragistics.Win.UltraWinGrid.ColumnHeader;
 #endregion

@@ -14,51 +14,24 @@ using Infragistics.Win.UltraWinGrid;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.General;
-using CalroVex.Common.Graph;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.InternalApps.PythonInterface;
-using CalroVex.MvvmApp.AppSupport;
-using CalroVex.MvvmApp.ViewModel;
-using CalroVex.Performance.EthosJSON;
-using CalroVex.ResultsIconComponent;
 using CalroVex.RibbonSupport;
 using CalroVex.Rheology.AR.InstrumentAR;
-using CalroVex.TADialogs;
-using CalroVex.TACommunications;
-using CalroVex.TADialogControls;
-using CalroVex.TAExceptions;
-using CalroVex.TestTemplate;
-using CalroVex.TheraDeck.Instrument;
 using CalroVex.Utils;
-using XamlControlsLibrary.Extensions;
-using MiscControls.Extensions;
 
 using Trios;
 using Trios.Dialogs;
-using Trios.Licensing;
 using Trios.Misc;
-using Trios.ResultsHandler;
 using Trios.Spreadsheet;
-using Trios.UI;
 
 using EuphylliaAppWrap = CalroVex.Euphyllia.Controller.EuphylliaAppWrap;
 using Point = System.Drawing.Point;
-using Trios.Restore;
-using CalroVex.TAVariables;
 using Trios.Properties;
-using CalroVex.LegacyTriFileFormat.Euphyllia.BuilderImmutable;
-using CalroVex.Analysis;
-using CalroVex.Common.AppSupport.TriosMVVMApp.Constants;
-using CalroVex.Common.MethodBuilderSupport.LicensingRestriction;
 using CalroVex.Common.RenmeDor;
-using CalroVex.DataProcessing.Models;
-using CalroVex.DataProcessing.Views;
-using PumpService = CalroVex.Euphyllia.Controller.PumpService;
 using CalroVex.Common.RenmeDor.PyThunk;
-using CalroVex.Common.TAVariables.Zones;
 
 namespace Trios.DocTabs
 {

@@ -15,7 +15,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
 using CalroVex.RibbonSupport;
-using CalroVex.TAUIComponents;
 using CalroVex.Utils;
 using Trios.DocTabs;
 using Trios.Properties;

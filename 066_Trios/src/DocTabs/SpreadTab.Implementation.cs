@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using CalroVex.CommonComponents.General.Export;
 
 namespace Trios.DocTabs
 {
@@ -19,21 +18,15 @@ namespace Trios.DocTabs
     using CalroVex.CommonComponents.General;
     using CalroVex.Common.General;
     using CalroVex.RibbonSupport;
-    using CalroVex.Pdf;
     using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
     using CalroVex.CommonComponents.Variables;
     using Trios.Spreadsheet;
-    using Trios.MeasureView;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using Trios.ResultsViews;
     using CalroVex.Utils;
     using CalroVex.Common.PublicInterfaces.Utils.Enums;
     using System.Linq.Expressions;
-    using Trios.Enums;
     using Trios.Properties;
-    using CalroVex.CommonComponents.Variables.MeasureInfo;
-    using Trios.Variables.VariablePreferences;
 
     /// <summary>
     /// A tab that shows results in a text spreadsheet format.

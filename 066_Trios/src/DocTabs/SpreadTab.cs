@@ -7,28 +7,14 @@ using System.IO;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using CalroVex.CommonComponents.AnalysisLog;
-using CalroVex.CommonComponents.Common;
-using CalroVex.CommonComponents.ConfigurationSettings;
 using CalroVex.CommonComponents.FormHelper.ScalarView;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.TAUIComponents;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonGeneralUI;
-using CalroVex.Debug;
-using CalroVex.ResultsIcon;
 using CalroVex.RibbonSupport;
-using CalroVex.TAGraph;
-using CalroVex.TAResources;
-using CalroVex.TAUtils;
 using CalroVex.Utils;
-using CalroVex.VisualMethod;
-using CalroVex.Guardian;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.GuardianUI;
-using CalroVex.UDAnalysisModelsManagementUI;
 using Trios.Spreadsheet;
 
 namespace Trios.DocTabs {

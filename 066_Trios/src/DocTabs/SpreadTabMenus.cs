@@ -1,8 +1,6 @@
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using CalroVex.Essence;
-using CalroVex.TriosControl;
 using CalroVex.Utils;
 
 namespace Trios.DocTabs

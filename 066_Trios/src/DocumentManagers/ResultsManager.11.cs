@@ -11,19 +11,13 @@ using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Dock;
 using ActiproSoftware.UIStudio.NavigationBar;
 using Aga.Controls.Tree;
-using Microsoft.OData.Client;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using RequestCenter;
 using CalroVex;
-using CalroVex.Guardian;
 using TANotificationCenter;
-using CalroVex.ResultsData;
 using CalroVex.Utils;
-using CalroVex.Variables;
-using TriosRestApi;
-using ErrorTriggerEventArgs = CalroVex.Utils.ErrorTriggerEventArgs;
 using File = System.IO.File;
 #endregion
 

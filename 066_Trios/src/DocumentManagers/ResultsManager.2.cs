@@ -14,28 +14,13 @@ namespace Trios.DocumentManagers
     using Aga.Controls.Tree;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.ResultsHandler;
-    using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
-    using CalroVex.Instrument.AR;
-    using CalroVex.Instrument.AR.Results;
+    using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
     using CalroVex.RibbonSupport;
-    using CalroVex.TriosUI.TabbedView;
-    using CalroVex.TriosUI.Utility;
-    using CalroVex.TriosUI.Script;
-    using CalroVex.Users;
     using CalroVex.Utils;
-    using Trios.Export;
     using Trios.Properties;
-    using CalroVex.CommonComponents.TriosPythonScripting;
-    using CalroVex.TriosUI.Dialogs;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-	using CalroVex.TriosUI.BatchingExperiments;
-	using CalroVex.TriosUI.BQRMethod;
-	using Trios.DataSequences;
 	using Trios.Dialogs;
-	using Trios.RequestCenter;
 	using RequestCenter;
-	using CalroVex.CommonComponents.QuadaRio.Dock;
-	using Trios.DataItems;
     #region ResultsManager
     /// <summary>
     /// ResultsManager class.

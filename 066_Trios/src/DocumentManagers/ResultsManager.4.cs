@@ -1,7 +1,5 @@
 using ActiproSoftware.UIStudio.NavigationBar;
 using Aga.Controls.Tree;
-using BqrCalculations;
-using BqrDocumentManager;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -22,10 +20,7 @@ using CalroVex.Utils;
 using Trios.BatchProcessing;
 using Trios.Dialogs;
 using Trios.LimsExport;
-using Trios.Preference;
 using Trios.Properties;
-using Trios.Requests;
-using XAMLResourcesAccess;
 
 namespace Trios.DocumentManagers
 {

@@ -6,13 +6,8 @@ using System.Windows.Forms;
 
 using CalroVex.Utils;
 
-using CalroVex.Common.AliasService;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Alias.UI;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.Common.Graph;
 
-using CalroVex.Graph.GraphDataControl;
-using CalroVex.TAResource.ResourceLanguage;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
@@ -20,31 +15,18 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.ResultsList;
 using CalroVex.RibbonSupport;
 using CalroVex.Common.LightListView;
-using CalroVex.Common.TAPythonRunner;
-using CalroVex.Common.ReportViewer;
 using CalroVex.Common.PdfPrinting;
-using CalroVex.CommonComponents.ReportGenerator;
-using CalroVex.CommonComponents.ResultsHandler.MacroLib;
 using System.Drawing.Printing;
 using System.Drawing;
 using Aga.Controls.Tree;
-using CalroVex.Common.InstrumentLib;
-using CalroVex.DynMechAnalysisModel;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
-using CalroVex.Common.GlobalDefinitions.Automation.Compliance;
-using CalroVex.Common.GlobalDefinitions.Automation.Resource;
-using CalroVex.Common.PublicInterfaces.CommonComponents.ResultsHandler.VariableEntryStorage;
 using System.Globalization;
-using CalroVex.Utils.Guardian.ResultsSigning;
 using App = EuphylliaAppWrap;
 
-using CalroVex.Common.AgaControls;
 using RequestCenter;
-using CalroVex.Common.TAUIComponents.Models;
 
 namespace Trios.DocumentManagers {
     public partial class ResultsManager : DockCntrlBase, IDocumentManager, ICmdConsumerExtended, ICmdConsumer, IRequestHandler {

@@ -12,33 +12,17 @@ using System.Runtime;
 using System.Runtime.CompilerServices;
 
 using Infragistics.Win.UltraWinGrid;
-using Microsoft.Office.Interop.Excel;
-using Microsoft.Data.ConnectionUI;
 
 using CalroVex.Utils;
-using CalroVex.Bitmaps;
-using CalroVex.Results;
-using CalroVex.Transactionable;
 using CalroVex.CommonComponents;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.DBS.DBSExtensions;
-using CalroVex.CommonComponents.DBS;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.RibbonSupport;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using RequestCenter;
-using CalroVex.Common.MvvmApp.PublicInterfaces;
-using CalroVex.Common.MvvmApp.PublicInterfaces.Themes;
-using TA.DataAccess.Models;
-using CalroVex.CommonComponents.General.TRIOSFileExtensions;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 using System.Diagnostics.CodeAnalysis;
-using CalroVex.CommonComponents.Dialogs.Forms.ViewDevelopment;
-using Trios.ViewDevelopment.ViewDesigner;
-using CalroVex.PanelPlots;
-using CalroVex.CommonComponents.Graphing;
-using CalroVex.CommonComponents.Results;
 using Trios.Dialogs;
 
 namespace Trios.DocumentManagers

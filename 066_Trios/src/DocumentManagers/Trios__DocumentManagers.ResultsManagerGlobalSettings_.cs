@@ -6,7 +6,6 @@ using System.IO;
 
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.DataClasses;
 
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -22,7 +22,6 @@ using CalroVex.Utils;
 using System.Diagnostics.Contracts;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using Trios.Dialogs;
-using Trios.ModalDialogDefaultResult;
 
 #endregion Using Directives
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Linq.Expressions;
-using Trios.DataBase;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Processing;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Graph;
 

@@ -7,12 +7,10 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.Graph.RenderingTools;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.CommonComponents.HistoryMgr;
 
 using static CalroVex.Utils.MainApp;
 

@@ -11,10 +11,7 @@ namespace Trios.Graph
     using CalroVex.CommonComponents.GeneralUI;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.Utils;
-    using CalroVex.Utils.ResourceManager;
-    using CalroVex.Utils.ResourceManager.DynamicResource.Attributes;
     using Trios.DocTabs;
-    using Trios.WorkFlow;
 
 
 

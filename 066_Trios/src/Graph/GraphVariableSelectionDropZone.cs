@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using CalroVex.CommonComponents;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Variables.Compression;
 using DocTabs = Trios.DocTabs;
 
 

@@ -11,11 +11,8 @@ using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsIconControls;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.Graph.TriosGraph;
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.RheologyPublicInterfaces.CurveNames;
 
 namespace Trios.Graph
 {

@@ -14,6 +14,8 @@ using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.Utils;
 using Trios.Analysis;
 using Trios.DocTabs;
+using GraphCurveSelectionType = CalroVex.CommonComponents.Graph.Curves.GraphCurveSelectionType;
+using GraphCurveMoveType = CalroVex.CommonComponents.Graph.Curves.GraphCurveMoveType;
 
 namespace Trios.Graph
 {

@@ -10,8 +10,6 @@ using System.Threading;
 using System.Windows.Forms;
 using QuadaRio;
 using CalroVex.Common.General.ModalDialogSentinel;
-using CalroVex.Common.MvvmApp.CommonPublicInterfaces;
-using CalroVex.Common.PublicInterfaces.LightListView;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using Trios.Properties;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Resources;
-using CalroVex.Common.PublicInterfaces.DocumentManagement;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Utils;

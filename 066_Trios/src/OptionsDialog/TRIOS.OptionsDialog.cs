@@ -10,7 +10,6 @@ namespace Trios.OptionsDialog
     using CalroVex.Utils;
 
     using Trios.Analysis;
-    using Trios.Guardian;
     using Trios.Properties;
     
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Trios.Utils;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
 using System;

@@ -2,7 +2,6 @@ using System.Text;
 using System.Windows.Forms;
 using CalroVex.Utils;
 using CalroVex.Utils.PropertyHandling;
-using Trios.DataSets.ScalarsDataSetManagement;
 
 namespace Trios.PropertyConverters
 {

@@ -1,4 +1,3 @@
-using EuphylliaAppWrapping;
 using System;
 using WMPLib;
 using CalroVex.CommonComponents.TriosScripting;

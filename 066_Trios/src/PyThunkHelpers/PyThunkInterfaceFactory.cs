@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ApplicationSupport;
 
 using Trios.PyThunkHelpers.UI;
-using TriosPythonScripting;
 
 namespace Trios.PyThunkHelpers {
     /// <summary>

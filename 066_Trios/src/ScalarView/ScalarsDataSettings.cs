@@ -5,12 +5,9 @@ using Immutable2;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Context;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using Entities = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.Entities;
 using CalroVex.Common.General;
 using CalroVex.Common.General.EAVDataFormat;
-using Trios.DataSets.ScalarsDataSetManagement;
 using CalroVex.Common.LegacyTriFileFormat;
 
 namespace Trios.ScalarView

@@ -5,8 +5,6 @@ using Immutable2;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Context;
-using Entities = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.Entities;
 using CalroVex.Utils;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.LegacyTriFileFormat;

@@ -12,10 +12,7 @@ using CalroVex;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.LegacyTriFileFormat;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.Variables.PerformanceMonitoring;
-using CalroVex.CommonComponents.Variables.Results;
 
 namespace Trios.Spreadsheet
 {

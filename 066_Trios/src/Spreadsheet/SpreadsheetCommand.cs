@@ -3,7 +3,6 @@ using System.Collections;
 using Infragistics.Win.UltraWinGrid;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
-using CalroVex.TAResources.TAResourcesXAML;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 namespace Trios.Spreadsheet

@@ -51,7 +51,7 @@ namespace Trios.Spreadsheet
 
         void OnZoneChanged()
         {
-            Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.Zones, ViewSettings));
+            Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.Zone, ViewSettings));
         }
 
         #endregion Protected Methods

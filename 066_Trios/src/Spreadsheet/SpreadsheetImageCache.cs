@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Euphyllia.App;
 using Trios.Properties;
 
 namespace Trios.Spreadsheet

@@ -3,7 +3,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.Utils;
 
 namespace Trios.Spreadsheet

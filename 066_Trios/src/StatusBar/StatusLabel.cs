@@ -2,7 +2,6 @@ using CalroVex.Utils;
 using System.Drawing;
 using System.Windows.Forms;
 using Divelements.SandRibbon;
-using CalroVex.Common.ApplicationSupport.Colors;
 
 namespace Trios.StatusBar
 {

@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentGeneralUI;
 using CalroVex.Misc.CustomControls;
-using CalroVex.TriosApp;
 using CalroVex.Utils;
 using CalroVex.VideoCapture;
 using Trios.Properties;

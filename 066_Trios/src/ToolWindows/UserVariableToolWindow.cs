@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using CalroVex.CommonComponents.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using Trios.DocTabs;

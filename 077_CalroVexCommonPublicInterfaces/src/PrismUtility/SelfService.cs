@@ -1,4 +1,6 @@
 using System;
+using System.Windows;
+using System.Windows.Threading;
 using CommonServiceLocator;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using Unity;
@@ -11,12 +13,25 @@ namespace CalroVex.Common.PrismUtility
     /// </summary>
     public abstract class SelfService<T> : NotificationObject, IService, IDisposable
     {
+        private IUnityContainer _container;
+
+        protected SelfService()
+        {
+            Dispatcher = Application.Current != null ? Application.Current.Dispatcher : Dispatcher.CurrentDispatcher;
+        }
+
         /// <summary>
-        /// The application's container.
+        /// The UI dispatcher the service marshals its notifications through.
+        /// </summary>
+        public Dispatcher Dispatcher { get; protected set; }
+
+        /// <summary>
+        /// The application's container, taken from the service locator until the service sets its own.
         /// </summary>
         protected IUnityContainer Container
         {
-            get { return ServiceLocator.Current.GetInstance<IUnityContainer>(); }
+            get { return _container ?? ServiceLocator.Current.GetInstance<IUnityContainer>(); }
+            set { _container = value; }
         }
 
         /// <summary>

@@ -96,7 +96,8 @@ namespace CalroVex.Common.PrismUtility
         /// <summary>
         /// Validates every readable property that carries a validation attribute.
         /// </summary>
-        public void ValidateProperties()
+        /// <returns>True if there are any errors.</returns>
+        public virtual bool ValidateProperties()
         {
             var properties = GetType()
                 .GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
@@ -108,6 +109,7 @@ namespace CalroVex.Common.PrismUtility
             {
                 ValidateProperty(propertyName);
             }
+            return HasErrors;
         }
     }
 }

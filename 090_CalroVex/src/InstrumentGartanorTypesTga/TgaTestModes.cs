@@ -17,10 +17,10 @@ namespace CalroVex.InstrumentGartanorTypesTga
         /// </summary>
         public static List<KeyValuePair<MercuryTestMode, string>> NormalTestModeList = new List<KeyValuePair<MercuryTestMode, string>>
         {
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Standard, Resources.Standard),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Calibration, Resources.Calibration),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Modulated, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_HiRes, Resources.HiRes),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HiRes, Resources.HiRes),
         };
 
         /// <summary>
@@ -28,10 +28,10 @@ namespace CalroVex.InstrumentGartanorTypesTga
         /// </summary>
         public static List<KeyValuePair<MercuryTestMode, string>> ServiceTestModeList = new List<KeyValuePair<MercuryTestMode, string>>
         {
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Standard, Resources.Standard),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Calibration, Resources.Calibration),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Modulated, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Mfg, "Mfg"),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg"),
         };
 
         /// <summary>
@@ -40,11 +40,11 @@ namespace CalroVex.InstrumentGartanorTypesTga
         /// </summary>
         public static List<KeyValuePair<MercuryTestMode, string>> AllTestModeList = new List<KeyValuePair<MercuryTestMode, string>>
         {
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Standard, Resources.Standard),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Calibration, Resources.Calibration),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Modulated, Resources.Modulated),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_HiRes, Resources.HiRes),
-            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.MTM_Mfg, "Mfg"),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Standard, Resources.Standard),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Calibration, Resources.Calibration),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Modulated, Resources.Modulated),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.HiRes, Resources.HiRes),
+            new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.Mfg, "Mfg"),
         };
 
         /// <summary>
@@ -57,14 +57,14 @@ namespace CalroVex.InstrumentGartanorTypesTga
             // The shared static lists are returned, not copies, so callers must not change them.
             switch (userLevel)
             {
-                case ApplicationUserLevel.AUL_INSTRUMENT_SERVICE_ENGINEER:
-                case ApplicationUserLevel.AUL_INSTRUMENT_ENGINEER:
-                case ApplicationUserLevel.AUL_INSTRUMENT_MANUFACTURING:
+                case ApplicationUserLevel.Service:
+                case ApplicationUserLevel.Engineering:
+                case ApplicationUserLevel.SuperUser:
                     return ServiceTestModeList;
 
-                case ApplicationUserLevel.AUL_END_USER:
-                case ApplicationUserLevel.AUL_INSTRUMENT_BASIC_LAB_USER:
-                case ApplicationUserLevel.AUL_INSTRUMENT_ADVANCED_LAB_USER:
+                case ApplicationUserLevel.Normal:
+                case ApplicationUserLevel.Limited:
+                case ApplicationUserLevel.Administrator:
                     return NormalTestModeList;
             }
             // Any user level not listed above ends up here.

@@ -1,16 +1,12 @@
 using Prism.Events;
 using System;
 using CalroVex.InstrumentMercuryTypesDsc.Statuses;
-using CalroVex.MercuryDeviceSupport.Utilities;
-using CalroVex.MercuryDeviceSupport.Utilities.ActionTypes;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Common.General;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.StatusItems;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Utilities;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using System.Threading.Tasks;
 

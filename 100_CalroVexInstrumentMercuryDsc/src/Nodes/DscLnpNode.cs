@@ -6,7 +6,6 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Common.MvvmApp.Services;
 using CalroVex.InstrumentMercury;
 
 namespace CalroVex.InstrumentMercuryDsc.Nodes

@@ -1,13 +1,7 @@
 using System;
-using CalroVex.Common.MvvmApp.Utilities.Device;
-using CalroVex.Common.MvvmApp.Utilities;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.PcaShutter;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Temperature;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Trays;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler;
@@ -17,7 +11,6 @@ using CalroVex.Thermal.Common.ThermalResources;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
-using CalroVex.Common.GeneralConverters;
 namespace CalroVex.InstrumentMercuryDsc.Nodes
 {
     // Autosampler arm positions

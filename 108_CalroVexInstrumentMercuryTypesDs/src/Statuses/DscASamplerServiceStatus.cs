@@ -29,16 +29,16 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Statuses
 
         /// <summary>
         /// Each MotorPositionStatus reads its own fields from the reader, so the motors must be
-        /// read in this fixed order: Sample, HorizontalGantry, Reference, VerticalGantry.
+        /// read in this fixed order: Y, X, Grip, Z.
         /// </summary>
         public override void ReadFromBinary( BinaryReader reader, Int32 instrumentVersion )
         {
             this.SequenceNumber = reader.ReadUInt32();
             List<MotorPositionStatus> motorPositions = new List<MotorPositionStatus>();
-            motorPositions.Add( new MotorPositionStatus( MotorSelection.Sample, reader ) );
-            motorPositions.Add( new MotorPositionStatus( MotorSelection.HorizontalGantry, reader ) );
-            motorPositions.Add( new MotorPositionStatus( MotorSelection.Reference, reader ) );
-            motorPositions.Add( new MotorPositionStatus( MotorSelection.VerticalGantry, reader ) );
+            motorPositions.Add( new MotorPositionStatus( MotorSelection.Y, reader ) );
+            motorPositions.Add( new MotorPositionStatus( MotorSelection.X, reader ) );
+            motorPositions.Add( new MotorPositionStatus( MotorSelection.Grip, reader ) );
+            motorPositions.Add( new MotorPositionStatus( MotorSelection.Z, reader ) );
 
             // Assigned only after all four motors have been read, so a read that fails partway
             // leaves the previous list in place.

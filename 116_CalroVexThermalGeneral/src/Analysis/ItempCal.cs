@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Analysis.Process;
 using CalroVex.CommonComponents.Analysis;
 
-using CalroVex.CommonComponents.ResultsHandler.Models;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
 

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using CalroVex.CommonComponents.Analysis.Process;
 using CalroVex.CommonComponents.General;
 using System.Diagnostics;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.ThermalCommon.DataTransform;
-using CalroVex.CommonComponents.DataTransform;
 using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.Utils;
 

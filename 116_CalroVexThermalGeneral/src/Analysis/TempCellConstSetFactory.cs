@@ -13,6 +13,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalGeneral.Analysis;
 using CalroVex.Utils;
+using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral.Analysis {
     public class TempCellConstSetFactory {

@@ -6,14 +6,12 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.ThermalResources;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.CommonComponents.ResultsHandler.FastSerialization;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.ThermalCommon;
 using System.ComponentModel;
 using CalroVex.Utils;
 using System;
-using CalroVex.CommonComponents.Variables.FastSeriel;
 using CalroVex.CommonComponents.General.FastSerialization;
 using System.IO;
 using System.Linq;
@@ -22,6 +20,7 @@ using System.Text;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.LegacyTriFileFormat;
+using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral.Analysis
 {

@@ -9,6 +9,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.Utils;
+using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral.Analysis
 {

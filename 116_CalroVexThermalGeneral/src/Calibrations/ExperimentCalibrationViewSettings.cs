@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.ExperimentManager;
 using CalroVex.Utils;
 
 namespace CalroVex.ThermalGeneral.Calibrations

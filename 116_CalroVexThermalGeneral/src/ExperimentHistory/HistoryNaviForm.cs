@@ -15,16 +15,11 @@ using StringResources = CalroVex.ThermalResources.Properties.Resources;
 using Infragistics.Win.UltraWinGrid;
 using CalroVex.Utils;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.Utility;
 using Infragistics.Win.Printing;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.ThermalGeneral.BaseProcedureControls;
-using CalroVex.Common.Interfaces;
 using Microsoft.Win32;
 using System.Data.OleDb;
 using Devart.Data.Universal;
-using CalroVex.Interface.Calibration;
-using CalroVex.QuadaRio;
 namespace CalroVex.ThermalGeneral.ExperimentHistory
 {
     public sealed class HistoryNaviForm : Form

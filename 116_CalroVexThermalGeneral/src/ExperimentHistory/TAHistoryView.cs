@@ -37,8 +37,6 @@ using CalroVex.UIComponents;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.Platform.AJL.TriosInstrument;
-using CalroVex.XmlRpc.Structs.Sequence;
 using Variables = CalroVex.Common.Variables;
 
 #endregion

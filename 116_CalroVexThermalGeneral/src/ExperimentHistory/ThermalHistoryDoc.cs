@@ -3,6 +3,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing;
     using JetBrains.Annotations;
+    using NotNull = JetBrains.Annotations.NotNullAttribute;
     using CalroVex;
     using CalroVex.ThermalResources.Properties;
     using CalroVex.Utils;

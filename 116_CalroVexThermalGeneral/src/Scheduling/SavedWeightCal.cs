@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.TAXmlRpcBase;
 
 namespace CalroVex.ThermalGeneral.Scheduling
 {

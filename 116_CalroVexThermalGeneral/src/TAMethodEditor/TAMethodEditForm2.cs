@@ -6,7 +6,7 @@ using CalroVex;
 using CalroVex.UIComponents;
 using CalroVex.Utils;
 using CalroVex.XmlRpc.BaseInterface;
-using ThermalProperties = CalroVex.ThermalResources.Properties.Resources;
+using ThermalResourceProperties = CalroVex.ThermalResources.Properties.Resources;
 
 namespace CalroVex.ThermalGeneral.TAMethodEditor
 {
@@ -134,7 +134,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
         {
             // The button text is the editing state: "Apply" commits the edit, any other text
             // starts one. updateButtons must keep the text in step with lvSegments.Editing.
-            if (btnEditing.Text == ThermalProperties.Apply)
+            if (btnEditing.Text == ThermalResourceProperties.Apply)
             {
                 lvSegments.Editor(false);
                 if (!lvSegments.Accessor.Startup.InstOffline)
@@ -163,7 +163,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                 }
                 else
                 {
-                    TAMessageBox.Show(this, ThermalProperties.NotAllowed, ThermalProperties.NotAllowTemplateEditing, MessageBoxIcon.Warning);
+                    TAMessageBox.Show(this, ThermalResourceProperties.NotAllowed, ThermalResourceProperties.NotAllowTemplateEditing, MessageBoxIcon.Warning);
                 }
             }
             this.updateButtons();
@@ -383,12 +383,12 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
         {
             if (lvSegments.Editing)
             {
-                btnEditing.Text = ThermalProperties.Apply;
+                btnEditing.Text = ThermalResourceProperties.Apply;
                 btnAddSegments.Visible = true;
             }
             else
             {
-                btnEditing.Text = ThermalProperties.Editing;
+                btnEditing.Text = ThermalResourceProperties.Editing;
                 btnAddSegments.Visible = false;
             }
             // While the instrument is not idle and the selected procedure is the scheduled one,
@@ -397,14 +397,14 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                 lvSegments.Accessor.selectedProcedureGuid ==
                     lvSegments.Accessor.ScheduledProcGuid)
             {
-                btnEditing.Text = ThermalProperties.Editing;
+                btnEditing.Text = ThermalResourceProperties.Editing;
                 btnEditing.Enabled = false;
                 btnAddSegments.Enabled = false;
             }
             else
             {
                 btnEditing.Enabled = true;
-                btnEditing.Text = lvSegments.Editing ? ThermalProperties.Apply : ThermalProperties.Editing;
+                btnEditing.Text = lvSegments.Editing ? ThermalResourceProperties.Apply : ThermalResourceProperties.Editing;
                 btnAddSegments.Enabled = !ChangeFieldsOnly;
             }
 
@@ -415,8 +415,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             cmbMode.Enabled = updateEnable;
             cmbTests.Enabled = updateEnable;
             btnExpand.Image = panel1.Visible
-                ? ThermalProperties.arrow_up_green1
-                : ThermalProperties.arrow_down_green1;
+                ? ThermalResourceProperties.arrow_up_green1
+                : ThermalResourceProperties.arrow_down_green1;
         }
         #endregion
 

@@ -13,7 +13,7 @@ using CalroVex.UIComponents.Accessors;
 using CalroVex.UIComponents;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.XmlRpc.BaseInterface.Helpers;
+using static CalroVex.XmlRpc.BaseInterface.Helpers;
 using CalroVex.Utils;
 
 #endregion

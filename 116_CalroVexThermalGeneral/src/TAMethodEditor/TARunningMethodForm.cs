@@ -9,7 +9,6 @@ using System.Reflection;
 using CalroVex.UIComponents;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.Thermal.XmlRpc.Common;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Guardian;
 

@@ -16,6 +16,7 @@ using static CalroVex.Utils.MainApp;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using DiscoveryThermalFirmwareDLL;
+using Properties = CalroVex.ThermalResources.Properties;
 
 namespace CalroVex.ThermalGeneral.ThermalControls
 {

@@ -4,12 +4,10 @@ using Infragistics.Win;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.Utility.Constants;
 using CalroVex.ThermalResources;
-using CalroVex.XmlRpc.TAXmlRpcBase;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using ThermalProperties = CalroVex.ThermalResources.Properties;
+using ThermalResourceProperties = CalroVex.ThermalResources.Properties;
 
 namespace CalroVex.ThermalGeneral.ThermalControls
 {
@@ -107,13 +105,13 @@ namespace CalroVex.ThermalGeneral.ThermalControls
         {
             bool setState = (sender == this.setEmptyButton);
             if (TAMessageBox.Show(this,
-                                  ThermalProperties.Resources.LNPButtonPressTitle,
-                                  string.Format(ThermalProperties.Resources.LNPButtonPressInstructions, setState
-                                                                                                       ? ThermalProperties.Resources.LNPButtonPressStateEmpty
-                                                                                                       : ThermalProperties.Resources.LNPButtonPressStateFull),
+                                  ThermalResourceProperties.Resources.LNPButtonPressTitle,
+                                  string.Format(ThermalResourceProperties.Resources.LNPButtonPressInstructions, setState
+                                                                                                       ? ThermalResourceProperties.Resources.LNPButtonPressStateEmpty
+                                                                                                       : ThermalResourceProperties.Resources.LNPButtonPressStateFull),
                                   MessageBoxButtons.OKCancel,
                                   MessageBoxIcon.Exclamation,
-                                  ThermalProperties.Resources.LNPButtonPressContent,
+                                  ThermalResourceProperties.Resources.LNPButtonPressContent,
                                   () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Discovery_ThermalGeneral_ModalDialogDefaultResultProvider>().ThermalGeneral_ThermalControls_LNP_PromptLNPButtonPress()) == DialogResult.OK)
             {
                 IHasInstrument hasInst = MainApp.App as IHasInstrument;

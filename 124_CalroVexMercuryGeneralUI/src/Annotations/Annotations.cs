@@ -5,6 +5,8 @@ using System;
 
 namespace CalroVex.Mercury.GeneralUI.Annotations
 {
+    using ImplicitUseKindFlags = CalroVex.MercuryCommonViewModels.Annotations.ImplicitUseKindFlags;
+    using ImplicitUseTargetFlags = CalroVex.MercuryCommonViewModels.Annotations.ImplicitUseTargetFlags;
 
 #pragma warning disable 1591
 

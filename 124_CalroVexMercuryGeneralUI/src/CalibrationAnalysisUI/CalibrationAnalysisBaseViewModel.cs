@@ -22,6 +22,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.Common.General;
 using CalroVex.Common.PrismUtility;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonCalibrationService;
@@ -30,6 +31,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
 {
@@ -329,7 +331,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                     // dialog from the registered provider.
                     DialogResult result = TAMessageBox.Show(Resources.CalibrationWarning, Resources.ApplyCalibrationQuestion, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, () =>
                     {
-                        return ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Mercury_MercuryCommonContainerUI_ModalDialogDefaultResultProvider>().Mercury_GeneralUI_CalibrationAnalysisUI_CalibrationAnalysisBaseViewModel_PostCalibrationWarning();
+                        return CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Mercury_MercuryCommonContainerUI_ModalDialogDefaultResultProvider>().Mercury_GeneralUI_CalibrationAnalysisUI_CalibrationAnalysisBaseViewModel_PostCalibrationWarning();
                     }, applyIssueMessage);
 
                     if (result != DialogResult.Yes)

@@ -73,62 +73,62 @@ namespace CalroVex.Mercury.GeneralUI.Options
                 default:
                     break;
 
-                case MercuryNodeRole.AUS_LABDEVICE:
+                case MercuryNodeRole.AutoSampler:
                     ModuleName = Resources.AutoSampler;
                     break;
 
-                case MercuryNodeRole.INSTRUMENT_CONTROLLER:
+                case MercuryNodeRole.Cortex:
                     ModuleName = Resources.Instrument;
                     break;
 
-                case MercuryNodeRole.FLOW_CONTROL_MODULE:
+                case MercuryNodeRole.FCM:
                     ModuleName = Resources.FCM;
                     break;
 
-                case MercuryNodeRole.FILTER_ELEMENT_POSITIONER:
+                case MercuryNodeRole.FEP:
                     ModuleName = Resources.FEP;
                     break;
 
-                case MercuryNodeRole.GAS_DETECTION_MODULE:
+                case MercuryNodeRole.GDM:
                     ModuleName = Resources.GDM;
                     break;
 
-                case MercuryNodeRole.LN2_PROXIMITY:
+                case MercuryNodeRole.LNP:
                     ModuleName = Resources.LN2P;
                     break;
 
-                case MercuryNodeRole.POWER_CONTROL_UNIT:
+                case MercuryNodeRole.PCU:
                     ModuleName = Resources.PCU;
                     break;
 
-                case MercuryNodeRole.TRANSDUCER:
+                case MercuryNodeRole.Transducer:
                     ModuleName = Resources.Transducer;
                     break;
-                case MercuryNodeRole.PUMP_CONTROL_ASSEMBLY:
+                case MercuryNodeRole.PCA:
                     ModuleName = Resources.PCA;
                     break;
-                case MercuryNodeRole.BLEND_GAS_DETECTION_MODULE:
+                case MercuryNodeRole.BlendingGDM:
                     ModuleName = Resources.BlendingGDM;
                     break;
-                case MercuryNodeRole.CMEASURE:
+                case MercuryNodeRole.CMeasure:
                     ModuleName = Resources.CMeasure;
                     break;
                 case MercuryNodeRole.CPS:
                     ModuleName = Resources.CPS;
                     break;
-                case MercuryNodeRole.CURIE:
+                case MercuryNodeRole.Curie:
                     ModuleName = Resources.Curie;
                     break;
-                case MercuryNodeRole.TPV_MFC:
+                case MercuryNodeRole.TPVMFC:
                     ModuleName = Resources.TPVMFC;
                     break;
-                case MercuryNodeRole.NANO_CTRL:
+                case MercuryNodeRole.NanoCtrl:
                     ModuleName = Resources.NanoCtrl;
                     break;
-                case MercuryNodeRole.HUMIDITY_CHAMBER:
+                case MercuryNodeRole.HumidityChamber:
                     ModuleName = Resources.HumidityChamber;
                     break;
-                case MercuryNodeRole.HUMIDITY_ACCESSORY:
+                case MercuryNodeRole.HumidityAccessory:
                     ModuleName = Resources.HumidityAccessory;
                     break;
             }
@@ -156,7 +156,7 @@ namespace CalroVex.Mercury.GeneralUI.Options
             MercuryInstrumentModels model)
         {
             // Filter 1: Exclude AUS_LABDEVICE for this instrument type
-            if (instrumentType == MercuryInstrumentTypes.TA_THERMOMETER && role == MercuryNodeRole.AUS_LABDEVICE)
+            if (instrumentType == MercuryInstrumentTypes.TA_THERMOMETER && role == MercuryNodeRole.AutoSampler)
             {
                 // This rule checks the instrument type, while the next one checks the model, so a
                 // node can be excluded by either, independently.
@@ -170,9 +170,9 @@ namespace CalroVex.Mercury.GeneralUI.Options
                 // through to the default and is included.
                 switch (role)
                 {
-                    case MercuryNodeRole.AUS_LABDEVICE:
-                    case MercuryNodeRole.LN2_PROXIMITY:
-                    case MercuryNodeRole.PUMP_CONTROL_ASSEMBLY:
+                    case MercuryNodeRole.AutoSampler:
+                    case MercuryNodeRole.LNP:
+                    case MercuryNodeRole.PCA:
                         return false;
                 }
             }

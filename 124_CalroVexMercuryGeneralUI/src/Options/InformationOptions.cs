@@ -545,6 +545,14 @@ namespace CalroVex.Mercury.GeneralUI.Options
         public string PanelName => InformationOptions.panelName;
 
         /// <summary>
+        /// The name and location boxes take any text, so the panel always validates.
+        /// </summary>
+        public bool Validate()
+        {
+            return true;
+        }
+
+        /// <summary>
         /// Only fields that differ from their baselines are written to the cortex node. The method
         /// always reports success.
         /// </summary>

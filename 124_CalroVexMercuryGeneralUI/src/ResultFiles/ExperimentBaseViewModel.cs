@@ -10,7 +10,6 @@ using System.Windows.Input;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonTestService.Model;
-using CalroVex.Common.TAUIComponents.Extensions;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -23,9 +22,9 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.MercuryCommonPublicInterfaces;
 using CalroVex.Utils;
 using ISegment = CalroVex.MercuryCommonTestService.ISegment;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace CalroVex.Mercury.GeneralUI.ResultFiles
 {
@@ -284,7 +283,7 @@ namespace CalroVex.Mercury.GeneralUI.ResultFiles
             get
             {
                 // True for Service and for every level whose value orders below it.
-                return MainApp.App.UserLevel <= UserLevel.Service;
+                return MainApp.App.UserLevel <= UserLevels.Service;
             }
         }
 
@@ -347,10 +346,10 @@ namespace CalroVex.Mercury.GeneralUI.ResultFiles
                 {
                     // Gas types are read from the records only when at least one blended-gas
                     // segment exists. All four are read before any segment is updated.
-                    MercurySourceTwoGasType gasTypeA = GetGasType(BlendingChannelSelectionEnum.A);
-                    MercurySourceTwoGasType gasTypeB = GetGasType(BlendingChannelSelectionEnum.B);
-                    MercurySourceTwoGasType gasTypeC = GetGasType(BlendingChannelSelectionEnum.C);
-                    MercurySourceTwoGasType gasTypeD = GetGasType(BlendingChannelSelectionEnum.D);
+                    MercurySourceTwoGasType gasTypeA = GetGasType(BlendingChannelSelectionEnum.Channel1);
+                    MercurySourceTwoGasType gasTypeB = GetGasType(BlendingChannelSelectionEnum.Channel2);
+                    MercurySourceTwoGasType gasTypeC = GetGasType(BlendingChannelSelectionEnum.Channel3);
+                    MercurySourceTwoGasType gasTypeD = GetGasType(BlendingChannelSelectionEnum.Channel4);
                     foreach (var blendSegment in blendSegments)
                     {
                         ((BlendedGasFlowSegment)blendSegment).UpdateGasStrings(gasTypeA, gasTypeB, gasTypeC, gasTypeD);
@@ -388,7 +387,7 @@ namespace CalroVex.Mercury.GeneralUI.ResultFiles
             var recs = Results.Records.OfType<MercuryGetRecord>().Select(item => item).ToList();
             switch (channel)
             {
-                case BlendingChannelSelectionEnum.A:
+                case BlendingChannelSelectionEnum.Channel1:
                 {
                     MercuryGDMGetSourceOneGasResponse mercuryGdmGetSourceOneGasResponse;
                     MercuryGetRecord resp =
@@ -405,7 +404,7 @@ namespace CalroVex.Mercury.GeneralUI.ResultFiles
                     }
                     return MercurySourceTwoGasType.None;
                 }
-                case BlendingChannelSelectionEnum.B:
+                case BlendingChannelSelectionEnum.Channel2:
                 {
                     MercuryGDMGetSourceTwoGasTypeResponse mercuryGdmGetSourceTwoGasTypeResponse;
                     MercuryGetRecord resp =
@@ -419,7 +418,7 @@ namespace CalroVex.Mercury.GeneralUI.ResultFiles
                     }
                 return MercurySourceTwoGasType.None;
                 }
-                case BlendingChannelSelectionEnum.C:
+                case BlendingChannelSelectionEnum.Channel3:
                     {
                         MercuryBlendingGDMGetGas3TypeResponse mercuryBlendingGdmGetGas3TypeResponse;
                         MercuryGetRecord resp =
@@ -433,7 +432,7 @@ namespace CalroVex.Mercury.GeneralUI.ResultFiles
                         }
                         return MercurySourceTwoGasType.None;
                     }
-                case BlendingChannelSelectionEnum.D:
+                case BlendingChannelSelectionEnum.Channel4:
                     {
                         MercuryBlendingGDMGetGas4TypeResponse mercuryBlendingGdmGetGas4TypeResponse;
                         MercuryGetRecord resp =

@@ -1262,5 +1262,224 @@ namespace CalroVex.RheologyWpfControls.Properties {
                 return ResourceManager.GetString("StepTermination_StepRepeat_1", resourceCulture);
             }
         }
+        
+        public static string AresSamplingFullCycles {
+            get {
+                return ResourceManager.GetString("AresSamplingFullCycles", resourceCulture);
+            }
+        }
+        
+        public static string AresSamplingHalfCycles {
+            get {
+                return ResourceManager.GetString("AresSamplingHalfCycles", resourceCulture);
+            }
+        }
+        
+        public static string Baseline {
+            get {
+                return ResourceManager.GetString("Baseline", resourceCulture);
+            }
+        }
+        
+        public static string BaselineTime {
+            get {
+                return ResourceManager.GetString("BaselineTime", resourceCulture);
+            }
+        }
+        
+        public static string ChirpLengthMultiplier {
+            get {
+                return ResourceManager.GetString("ChirpLengthMultiplier", resourceCulture);
+            }
+        }
+        
+        public static string ConditioningAutoTrim_GapValue {
+            get {
+                return ResourceManager.GetString("ConditioningAutoTrim_GapValue", resourceCulture);
+            }
+        }
+        
+        public static string Constant_normal_stress {
+            get {
+                return ResourceManager.GetString("Constant_normal_stress", resourceCulture);
+            }
+        }
+        
+        public static string CorrelationBasedOn {
+            get {
+                return ResourceManager.GetString("CorrelationBasedOn", resourceCulture);
+            }
+        }
+        
+        public static string EachChirp {
+            get {
+                return ResourceManager.GetString("EachChirp", resourceCulture);
+            }
+        }
+        
+        public static string ElectrodeSpacing {
+            get {
+                return ResourceManager.GetString("ElectrodeSpacing", resourceCulture);
+            }
+        }
+        
+        public static string EquilibrationAngularVelocityTolerance {
+            get {
+                return ResourceManager.GetString("EquilibrationAngularVelocityTolerance", resourceCulture);
+            }
+        }
+        
+        public static string EquilibrationTorqueTolerance {
+            get {
+                return ResourceManager.GetString("EquilibrationTorqueTolerance", resourceCulture);
+            }
+        }
+        
+        public static string Equilibration_time {
+            get {
+                return ResourceManager.GetString("Equilibration_time", resourceCulture);
+            }
+        }
+        
+        public static string Frequency_doubling {
+            get {
+                return ResourceManager.GetString("Frequency_doubling", resourceCulture);
+            }
+        }
+        
+        public static string Increment_normal_stress {
+            get {
+                return ResourceManager.GetString("Increment_normal_stress", resourceCulture);
+            }
+        }
+        
+        public static string InheritNormalStress {
+            get {
+                return ResourceManager.GetString("InheritNormalStress", resourceCulture);
+            }
+        }
+        
+        public static string Initial_gap {
+            get {
+                return ResourceManager.GetString("Initial_gap", resourceCulture);
+            }
+        }
+        
+        public static string MaxFrequencyTime {
+            get {
+                return ResourceManager.GetString("MaxFrequencyTime", resourceCulture);
+            }
+        }
+        
+        public static string Max_normal_stress {
+            get {
+                return ResourceManager.GetString("Max_normal_stress", resourceCulture);
+            }
+        }
+        
+        public static string MaximumRelaxationTime {
+            get {
+                return ResourceManager.GetString("MaximumRelaxationTime", resourceCulture);
+            }
+        }
+        
+        public static string MotorStiffness {
+            get {
+                return ResourceManager.GetString("MotorStiffness", resourceCulture);
+            }
+        }
+        
+        public static string Motor_action {
+            get {
+                return ResourceManager.GetString("Motor_action", resourceCulture);
+            }
+        }
+        
+        public static string Position {
+            get {
+                return ResourceManager.GetString("Position", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Simultaneous.
+        /// </summary>
+        public static string Simultaneous {
+            get {
+                return ResourceManager.GetString("Simultaneous", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Single.
+        /// </summary>
+        public static string Single {
+            get {
+                return ResourceManager.GetString("Single", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tapering Parameter [%].
+        /// </summary>
+        public static string TaperingParameterPercent {
+            get {
+                return ResourceManager.GetString("TaperingParameterPercent", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total Length of Chirp.
+        /// </summary>
+        public static string TotalLengthOfChirp {
+            get {
+                return ResourceManager.GetString("TotalLengthOfChirp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Wait for Angular Velocity Bias.
+        /// </summary>
+        public static string WaitForAngularVelocity {
+            get {
+                return ResourceManager.GetString("WaitForAngularVelocity", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Wait for Torque Bias Setting.
+        /// </summary>
+        public static string WaitForTorque {
+            get {
+                return ResourceManager.GetString("WaitForTorque", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Wait Until Maximum Relaxation Timeout occurs.
+        /// </summary>
+        public static string WaitUntilMaximumRelaxationTimeOut {
+            get {
+                return ResourceManager.GetString("WaitUntilMaximumRelaxationTimeOut", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Zero torque.
+        /// </summary>
+        public static string Zero_torque {
+            get {
+                return ResourceManager.GetString("Zero_torque", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Zero velocity.
+        /// </summary>
+        public static string Zero_velocity {
+            get {
+                return ResourceManager.GetString("Zero_velocity", resourceCulture);
+            }
+        }
     }
 }

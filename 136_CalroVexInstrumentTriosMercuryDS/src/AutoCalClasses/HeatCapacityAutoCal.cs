@@ -5,7 +5,6 @@ using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms;
 using CalroVex.Mercury.General.AutoCalClasses;
 using CalroVex.Utils;
-using CalroVex.ResultsHandler;
 using ThermalCommon = CalroVex.ThermalCommon.Analysis;
 using TAUtils = CalroVex.Utils.MainAppNotify;
 using Common = CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
@@ -32,7 +31,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
         private bool isMultiSample;
 
         public HeatCapacityAutoCal(IMercuryInstrument instrument, IExecutionService executionService, Guid guid,
-            Common.INotificationService logger = null)
+            Common.PublicInterfaces.MercuryCommonNotificationService.INotificationService logger = null)
             : base(instrument, executionService, guid, logger)
         {
             // The instrument must be a DSCInstrument; any other type makes this cast throw at
@@ -144,6 +143,14 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
             {
                 TAUtils.NotifyNoDialog(NotificationLevel.Info, 10834, "Auto Cal:Heat Capacity calibration \"No results found!\"");
             }
+        }
+
+        /// <summary>
+        /// Heat capacity has no verification pass, so validation always succeeds.
+        /// </summary>
+        public override bool DoValidation()
+        {
+            return true;
         }
 
         /// <summary>

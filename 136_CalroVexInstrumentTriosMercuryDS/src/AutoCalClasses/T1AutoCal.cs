@@ -4,7 +4,6 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms;
 using CalroVex.Mercury.General.AutoCalClasses;
 using CalroVex.Utils;
-using CalroVex.ResultsHandler;
 using ThermalCommon = CalroVex.ThermalCommon.Analysis;
 using TAUtils = CalroVex.Utils.MainAppNotify;
 using Common = CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
@@ -33,7 +32,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
         /// </summary>
         private bool _calibrationSuccess = false;
         public T1AutoCal(IMercuryInstrument instrument, IExecutionService executionService, Guid guid,
-            Common.INotificationService logger = null)
+            Common.PublicInterfaces.MercuryCommonNotificationService.INotificationService logger = null)
             : base(instrument, executionService, guid, logger)
         {
 

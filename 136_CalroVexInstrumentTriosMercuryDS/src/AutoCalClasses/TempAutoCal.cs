@@ -1,5 +1,4 @@
 using System;
-using NodeResults = CalroVex.ResultsHandler;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -8,7 +7,6 @@ using CalroVex.Mercury.General.AutoCalClasses;
 using CalroVex.Mercury.General.ResultValidations;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Utils;
-using CalroVex.ResultsHandler;
 using ThermalCommon = CalroVex.ThermalCommon.Analysis;
 using TAUtils = CalroVex.Utils.MainAppNotify;
 using Common = CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
@@ -40,7 +38,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
         private bool isMultiSample;
 
         public TempAutoCal(IMercuryInstrument instrument, IExecutionService executionService, Guid guid,
-            Common.INotificationService logger = null)
+            Common.PublicInterfaces.MercuryCommonNotificationService.INotificationService logger = null)
             : base(instrument, executionService, guid, logger)
         {
             isMultiSample = ((DSCInstrument)instrument).IsMultiSample;

@@ -11,7 +11,6 @@ using CalroVex.CommonComponents.Variables;
 
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
-using CalroVex.Mercury.Base;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -1,6 +1,5 @@
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
 {
-    using CommonComponents.calibrationRecordSignature;
     using CommonComponents.General;
     using ICalibrationSummaryBase = MercuryCommonCalibrationService.ICalibrationSummaryBase;
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;

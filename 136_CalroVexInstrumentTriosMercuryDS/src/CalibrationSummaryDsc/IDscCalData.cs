@@ -1,7 +1,6 @@
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
 {
     using Mercury.General.CalibrationSummary;
-    using CommonComponents.calibrationRecordSignature;
     using CommonComponents.General;
     using ICalibrationSummaryBase = MercuryCommonCalibrationService.ICalibrationSummaryBase;
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -3,7 +3,6 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using Mercury.General.CalibrationSummary;
-    using CommonComponents.calibrationRecordSignature;
     using CommonComponents.General;
     using ICalibrationSummaryBase = MercuryCommonCalibrationService.ICalibrationSummaryBase;
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;

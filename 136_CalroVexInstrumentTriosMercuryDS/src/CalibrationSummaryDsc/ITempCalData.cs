@@ -2,7 +2,6 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
 {
     using System.Collections.Generic;
     using Thermal.Mercury.InstrumentSupport;
-    using Thermal.Mercury.MercuryCommonContainer.Models.Calibrations;
     using Mercury.General.CalibrationSummary;
     using ICalibrationSummaryBase = MercuryCommonCalibrationService.ICalibrationSummaryBase;
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -13,15 +13,12 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
     using CalroVex.Common.General.EAVDataFormat;
     using CalroVex.Common.LegacyTriFileFormat;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-    using CalroVex.CommonComponents.EavDataFormat;
     using CalroVex.CommonComponents.General.FastSerialization;
     using CalroVex.InstrumentMercuryDSC;
     using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
-    using CalroVex.InstrumentMercuryTypes;
     using CalroVex.InstrumentTriosMercuryDSC;
     using CalroVex.MercuryCommonCalibrationService;
     using CalroVex.MercuryCommonTestService;
-    using CalroVex.Mercury.Dsc.model.TestService.MercuryDscTestService.CalibrationSummary;
     using CalroVex.Mercury.General.CalibrationSummary;
     using CalroVex.ThermalCommon;
     using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -15,10 +15,9 @@ using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
-using CommonUi;
-using CalroVex.Common.TAUtils2;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.MercuryCommonCalibrationService;
+using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
 {

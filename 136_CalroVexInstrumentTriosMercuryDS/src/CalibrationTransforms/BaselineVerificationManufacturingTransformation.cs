@@ -8,7 +8,6 @@ using CalroVex.Mercury.General;
 using CalroVex.CommonComponents.Variables;
 
 using CalroVex.ThermalCommon;
-using CalroVex.Variables;
 using CalroVex.InstrumentMercuryTypesDsc;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Variables;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 {

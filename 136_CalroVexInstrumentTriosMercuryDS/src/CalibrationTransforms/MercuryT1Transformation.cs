@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
-using CalroVex.CommonComponents.Events;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -20,7 +19,6 @@ using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.AppCommonContainer;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.RenmeDor.Variables;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.InstrumentMercuryDSC;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.Common.PrismUtility;
-using CalroVex.Thermal.Mercury.Common.Resources.Resources.Common;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.RalvaRia.Controls

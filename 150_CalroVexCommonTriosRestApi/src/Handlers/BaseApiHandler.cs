@@ -1,5 +1,4 @@
 using System;
-using CalroVex.Common.Analysis.Operations;
 using CalroVex.Common.PyThunk;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.TriosRestApi.Middleware;

@@ -38,13 +38,13 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 Utils.MainApp.App.InvokeForUI(new Action(delegate
                 {
                     var appProxy = GetAppProxy();
-                    var buttons = PyThunk.MessageBoxButtonType.eOK;
+                    var buttons = PyThunk.MessageBoxButtonType.OK;
                     if (!string.IsNullOrEmpty(request.Buttons))
                     {
                         Enum.TryParse(request.Buttons, true, out buttons);
                     }
 
-                    var icon = PyThunk.MessageBoxIconType.eInformation;
+                    var icon = PyThunk.MessageBoxIconType.Information;
                     if (!string.IsNullOrEmpty(request.Icon))
                     {
                         Enum.TryParse(request.Icon, true, out icon);
@@ -101,7 +101,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         try
                         {
                             var appProxy = GetAppProxy();
-                            var level = PyThunk.NotifyType.eUser;
+                            var level = PyThunk.NotifyType.Info;
                             if (request.Level != null)
                             {
                                 Enum.TryParse(request.Level, true, out level);

@@ -146,8 +146,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 ValidateDscInstrument(context);
                 return ThermalProcedureStateWaitHelper.WaitUntilIdle(
                     context,
-                    timeoutSeconds: 120,
-                    newStatusRequest: () => NewRequest("DSC_STATUS", "GET_STATUS"),
+                    defaultTimeoutSeconds: 120,
+                    createStatusRequest: () => NewRequest("DSC_STATUS", "GET_STATUS"),
                     backendUnavailable: BackendUnavailable,
                     serializeSuccess: () => RestApiJsonSerializer.Serialize(new DscSuccessResponse { Success = true }),
                     createTimeoutException: () => new DscApiException("TIMEOUT", "Timeout waiting for idle", 408));
@@ -170,8 +170,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 ValidateDscInstrument(context);
                 return ThermalProcedureStateWaitHelper.WaitForTestStarted(
                     context,
-                    timeoutSeconds: 30,
-                    newStatusRequest: () => NewRequest("DSC_STATUS", "GET_STATUS"),
+                    defaultTimeoutSeconds: 30,
+                    createStatusRequest: () => NewRequest("DSC_STATUS", "GET_STATUS"),
                     backendUnavailable: BackendUnavailable,
                     serializeSuccess: () => RestApiJsonSerializer.Serialize(new DscSuccessResponse { Success = true }),
                     createTimeoutException: () => new DscApiException("TIMEOUT", "Timeout waiting for test started", 408));

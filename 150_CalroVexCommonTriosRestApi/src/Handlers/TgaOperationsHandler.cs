@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using CalroVex.Common.TriosRestApi.Contracts;
 using CalroVex.Common.TriosRestApi.Helpers;
 using CalroVex.Common.TriosRestApi.Middleware;
 using RequestCenter;

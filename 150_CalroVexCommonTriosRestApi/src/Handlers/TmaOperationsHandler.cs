@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 using CalroVex.Common.TriosRestApi.Helpers;
 using CalroVex.Common.TriosRestApi.Infrastructure;
 using CalroVex.Common.TriosRestApi.Middleware;
-using CalroVex.CommonComponents.RequestCenter;
+using RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 
@@ -693,7 +693,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
             try
             {
                 ValidateTmaInstrument(context);
-                var request = new CalroVex.CommonComponents.RequestCenter.Request
+                var request = new RequestCenter.Request
                 {
                     Facility = "CONTROL_PANEL_SIGNALS",
                     Command = "GET_SIGNALS",
@@ -702,7 +702,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 };
                 // A false return means no handler took the request. That is reported as 503 and
                 // not as an empty signal set.
-                if (!RequestCenter.Manager.HandleRequest(request))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 {
                     return BackendUnavailable(context);
                 }
@@ -734,7 +734,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
             {
                 ValidateTmaInstrument(context);
                 string queueType = GetEffectiveQueueType(context);
-                var request = new CalroVex.CommonComponents.RequestCenter.Request
+                var request = new RequestCenter.Request
                 {
                     Facility = "TMA_QUEUE",
                     Command = "VALIDATE_QUEUE",
@@ -744,7 +744,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     },
                     InfoEx = new Dictionary<string, object>()
                 };
-                if (!RequestCenter.Manager.HandleRequest(request))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 {
                     return BackendUnavailable(context);
                 }
@@ -778,7 +778,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 {
                     throw new TmaApiException("INVALID_PARAMETER", "experimentId path parameter is required", 400);
                 }
-                var request = new CalroVex.CommonComponents.RequestCenter.Request
+                var request = new RequestCenter.Request
                 {
                     Facility = "TMA_QUEUE",
                     Command = "VALIDATE_QUEUED_EXPERIMENT",
@@ -791,7 +791,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         { "ExperimentId", experimentId }
                     }
                 };
-                if (!RequestCenter.Manager.HandleRequest(request))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 {
                     return BackendUnavailable(context);
                 }
@@ -831,7 +831,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 ValidateTmaNewExperimentPayloadsForSampleShape(
                     new List<Dictionary<string, object>> { definition });
 
-                var request = new CalroVex.CommonComponents.RequestCenter.Request
+                var request = new RequestCenter.Request
                 {
                     Facility = "TMA_QUEUE",
                     Command = "VALIDATE_EXPERIMENT_DEFINITION",
@@ -845,7 +845,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         { "DefinitionItem", definition }
                     }
                 };
-                if (!RequestCenter.Manager.HandleRequest(request))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 {
                     return BackendUnavailable(context);
                 }
@@ -880,7 +880,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     throw new TmaApiException("INVALID_PARAMETER", "Request body must be JSON with a 'newExperiments' array (min 1 item)", 400);
                 }
                 ValidateTmaNewExperimentPayloadsForSampleShape(newExperimentList);
-                var request = new CalroVex.CommonComponents.RequestCenter.Request
+                var request = new RequestCenter.Request
                 {
                     Facility = "TMA_QUEUE",
                     Command = "ADD_NEW_EXPERIMENTS",
@@ -893,7 +893,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         { "NewExperiments", newExperimentList }
                     }
                 };
-                if (!RequestCenter.Manager.HandleRequest(request))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 {
                     return BackendUnavailable(context);
                 }
@@ -928,7 +928,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 if (string.IsNullOrWhiteSpace(request.ExperimentId))
                     throw new TmaApiException("INVALID_PARAMETER", "experimentId is required", 400);
 
-                var rawRequest = new CalroVex.CommonComponents.RequestCenter.Request
+                var rawRequest = new RequestCenter.Request
                 {
                     Facility = "TMA_QUEUE",
                     Command = "ADD_EXPERIMENT",
@@ -942,7 +942,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         { "Position", ApiOneBasedQueuePositionToInternalAdd(request.Position) }
                     }
                 };
-                if (!RequestCenter.Manager.HandleRequest(rawRequest))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(rawRequest))
                 {
                     return BackendUnavailable(context);
                 }
@@ -1033,7 +1033,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     throw new TmaApiException("INVALID_PARAMETER", "experimentId is required", 400);
                 }
 
-                var request = new CalroVex.CommonComponents.RequestCenter.Request
+                var request = new RequestCenter.Request
                 {
                     Facility = "TMA_QUEUE",
                     Command = "GET_EXPERIMENT_DETAILS",
@@ -1043,7 +1043,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         { "ExperimentId", experimentId }
                     }
                 };
-                if (!RequestCenter.Manager.HandleRequest(request))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 {
                     return BackendUnavailable(context);
                 }
@@ -1092,7 +1092,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 {
                     throw new TmaApiException("INVALID_PARAMETER", "Invalid JSON body for PATCH", 400);
                 }
-                var request = new CalroVex.CommonComponents.RequestCenter.Request
+                var request = new RequestCenter.Request
                 {
                     Facility = "TMA_QUEUE",
                     Command = "MODIFY_EXPERIMENT",
@@ -1103,7 +1103,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         { "ModifyPayload", payload ?? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) }
                     }
                 };
-                if (!RequestCenter.Manager.HandleRequest(request))
+                if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 {
                     return BackendUnavailable(context);
                 }
@@ -1725,7 +1725,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     "Furnace position must be 'OPEN' or 'CLOSE', not '" + position + "'",
                     400);
             }
-            CalroVex.CommonComponents.RequestCenter.Request request = new CalroVex.CommonComponents.RequestCenter.Request
+            RequestCenter.Request request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = string.Equals(position, "OPEN", StringComparison.Ordinal) ? "FURNACE_OPEN" : "FURNACE_CLOSE",
@@ -1736,7 +1736,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
             // gets 202 and follows progress through furnace/status instead of the HTTP request
             // blocking for the whole travel time.
             request.InfoEx["THERMAL_REST_MOTION_ASYNC"] = true;
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
             {
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             }
@@ -1750,14 +1750,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         {
             instrumentIsBusy = false;
             currentTemperatureC = null;
-            CalroVex.CommonComponents.RequestCenter.Request request = new CalroVex.CommonComponents.RequestCenter.Request
+            RequestCenter.Request request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = "GET_FURNACE_STATUS",
                 Info = new Dictionary<string, string>(),
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
             {
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             }
@@ -1789,14 +1789,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private void SendProbeCommand(string command)
         {
-            CalroVex.CommonComponents.RequestCenter.Request request = new CalroVex.CommonComponents.RequestCenter.Request
+            RequestCenter.Request request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = command,
                 Info = new Dictionary<string, string>(),
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
             {
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             }
@@ -1841,14 +1841,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private TmaProbeStatusData GetProbeStatusInternal()
         {
-            CalroVex.CommonComponents.RequestCenter.Request request = new CalroVex.CommonComponents.RequestCenter.Request
+            RequestCenter.Request request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = "GET_PROBE_STATUS",
                 Info = new Dictionary<string, string>(),
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
             {
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             }
@@ -1872,14 +1872,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private TmaProbeConfigurationData GetProbeConfigurationInternal()
         {
-            var request = new CalroVex.CommonComponents.RequestCenter.Request
+            var request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = "GET_PROBE_CONFIGURATION",
                 Info = new Dictionary<string, string>(),
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
             {
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             }
@@ -1899,14 +1899,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private void SendLengthCommand(string command)
         {
-            CalroVex.CommonComponents.RequestCenter.Request request = new CalroVex.CommonComponents.RequestCenter.Request
+            RequestCenter.Request request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = command,
                 Info = new Dictionary<string, string>(),
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
             {
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             }
@@ -1916,7 +1916,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// <summary>
         /// Maps an <c>ErrorCode</c> entry in the request's <c>InfoEx</c> to the matching API exception.
         /// </summary>
-        private static void ThrowIfRequestError(CalroVex.CommonComponents.RequestCenter.Request request)
+        private static void ThrowIfRequestError(RequestCenter.Request request)
         {
             // No ErrorCode, or an empty one, means success. The backend signals failure through
             // InfoEx and not through the return value of HandleRequest.
@@ -1984,14 +1984,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private TmaLengthStatusData GetLengthStatusInternal()
         {
-            var request = new CalroVex.CommonComponents.RequestCenter.Request
+            var request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = "GET_LENGTH_STATUS",
                 Info = new Dictionary<string, string>(),
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
             {
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             }
@@ -2020,14 +2020,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private TmaQueueExperimentsData GetQueueExperimentsInternal(string queueType)
         {
-            var request = new CalroVex.CommonComponents.RequestCenter.Request
+            var request = new RequestCenter.Request
             {
                 Facility = "TMA_QUEUE",
                 Command = "LIST_EXPERIMENTS",
                 Info = new Dictionary<string, string> { { "QueueType", queueType ?? "running" } },
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             ThrowIfRequestError(request);
             // A missing Experiments key is reported as an empty queue and not as an error.
@@ -2172,7 +2172,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private void MoveExperimentInQueueInternal(string experimentId, string queueType, int newPositionZeroBased)
         {
-            var request = new CalroVex.CommonComponents.RequestCenter.Request
+            var request = new RequestCenter.Request
             {
                 Facility = "TMA_QUEUE",
                 Command = "MOVE_EXPERIMENT",
@@ -2183,7 +2183,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     { "NewPosition", newPositionZeroBased }
                 }
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             ThrowIfRequestError(request);
         }
@@ -2193,7 +2193,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private void RemoveExperimentFromQueueInternal(string experimentId)
         {
-            var request = new CalroVex.CommonComponents.RequestCenter.Request
+            var request = new RequestCenter.Request
             {
                 Facility = "TMA_QUEUE",
                 Command = "REMOVE_EXPERIMENT",
@@ -2203,7 +2203,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     { "ExperimentId", experimentId }
                 }
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             ThrowIfRequestError(request);
         }
@@ -2213,14 +2213,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private TmaQueueStatusData GetQueueStatusInternal(string queueType = null)
         {
-            var request = new CalroVex.CommonComponents.RequestCenter.Request
+            var request = new RequestCenter.Request
             {
                 Facility = "TMA_QUEUE",
                 Command = "GET_STATUS",
                 Info = new Dictionary<string, string> { { "QueueType", queueType ?? "running" } },
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             ThrowIfRequestError(request);
             // A missing IsRunning key produces an idle status with zero counts instead of a 503,
@@ -2245,7 +2245,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private void LoadSequenceIntoQueueInternal(string sequenceId, TmaQueueSequenceLoadRequest request)
         {
-            var req = new CalroVex.CommonComponents.RequestCenter.Request
+            var req = new RequestCenter.Request
             {
                 Facility = "TMA_QUEUE",
                 Command = "LOAD_SEQUENCE",
@@ -2256,7 +2256,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     { "Position", request?.Position ?? -1 }
                 }
             };
-            if (!RequestCenter.Manager.HandleRequest(req))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(req))
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             ThrowIfRequestError(req);
         }
@@ -2266,14 +2266,14 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// </summary>
         private TmaInstrumentErrorsData GetInstrumentErrorsInternal()
         {
-            var request = new CalroVex.CommonComponents.RequestCenter.Request
+            var request = new RequestCenter.Request
             {
                 Facility = "TMAFEP",
                 Command = "GET_INSTRUMENT_ERRORS",
                 Info = new Dictionary<string, string>(),
                 InfoEx = new Dictionary<string, object>()
             };
-            if (!RequestCenter.Manager.HandleRequest(request))
+            if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                 throw new TmaApiException("BACKEND_NOT_AVAILABLE", "TMA backend not available", 503);
             ThrowIfRequestError(request);
             var errorsList = new List<TmaInstrumentErrorItem>();

@@ -90,7 +90,7 @@ namespace CalroVex.Common.TriosRestApi.Helpers
                 SaveNotificationsToXml = false,
                 GraphVariablesToSpreadsheet = true,
                 RemovePreviousGraphsDuringRun = true,
-                GraphViewsDuringRun = GraphViewsDuringRun.SingleWindow,
+                GraphViewsDuringRun = GraphViewsDuringRun.OneGraphOnly,
                 RemovePreviousSpreadsheetsDuringRun = true,
                 DoPromptBeforeSave = true,
                 DoCloseFileAtEndOfRun = false,
@@ -126,7 +126,7 @@ namespace CalroVex.Common.TriosRestApi.Helpers
             {
                 SmoothingTechnique = SmoothingType.Adjacent,
                 DerivativeTechnique = DerivativeTechnique.FiveChanPoly,
-                DerivativeAndSmoothingWindowType = DerivativeAndSmoothingWindowType.Percentage,
+                DerivativeAndSmoothingWindowType = DerivativeAndSmoothingWindowType.Percent,
                 SmoothingWindowPercent = 20,
                 DerivativeWindowPercent = 20,
                 SecondDerivativeWindowPercent = 20,

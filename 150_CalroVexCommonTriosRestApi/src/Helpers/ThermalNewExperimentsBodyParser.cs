@@ -26,7 +26,7 @@ namespace CalroVex.Common.TriosRestApi.Helpers
 
             try
             {
-                var jo = Middleware.RestApiJsonSerializer.ParseJsonWithNormalizedKeys(body) as JObject;
+                var jo = RestApiJsonSerializer.ParseJsonWithNormalizedKeys(body) as JObject;
                 if (jo == null)
                 {
                     return null;
@@ -317,7 +317,7 @@ namespace CalroVex.Common.TriosRestApi.Helpers
 
             try
             {
-                var jo = Middleware.RestApiJsonSerializer.ParseJsonWithNormalizedKeys(body) as JObject;
+                var jo = RestApiJsonSerializer.ParseJsonWithNormalizedKeys(body) as JObject;
                 if (jo == null)
                 {
                     return null;

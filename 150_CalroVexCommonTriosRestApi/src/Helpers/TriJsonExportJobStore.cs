@@ -67,7 +67,7 @@ namespace CalroVex.Common.TriosRestApi.Helpers
             // A null result counts as success, since only a non-empty error code marks the job
             // failed.
             job.Status = string.IsNullOrEmpty(result?.ErrorCode)
-                ? TriJsonExportJobStatus.Succeeded
+                ? TriJsonExportJobStatus.Completed
                 : TriJsonExportJobStatus.Failed;
             job.ErrorCode = result?.ErrorCode;
             job.ErrorMessage = result?.ErrorMessage;

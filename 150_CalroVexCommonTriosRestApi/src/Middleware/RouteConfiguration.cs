@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Security.Claims;
 using System.Threading.Tasks;
-using CalroVex.Common.TriosRestApi.Filters;
 using CalroVex.Common.TriosRestApi.Handlers;
 using CalroVex.Common.TriosRestApi.Infrastructure;
 using CalroVex.Common.TriosRestApi.Middleware;
-using CalroVex.Common.TriosRestApi.Models;
 using CalroVex.Common.TriosRestApi.Services;
-using CalroVex.Common.TriosRestApi.Validation;
 
 namespace CalroVex.Common.TriosRestApi.Middleware
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using CalroVex.Common.TriosRestApi.Handlers;
 using CalroVex.Common.TriosRestApi.Infrastructure;
-using CalroVex.Common.TriosRestApi.Models.Responses;
 using CalroVex.Common.TriosRestApi.Services;
 using CalroVex.Utils;
 

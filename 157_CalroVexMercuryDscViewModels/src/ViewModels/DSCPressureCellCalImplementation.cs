@@ -12,6 +12,7 @@ using CalroVex.MercuryCommonApplicationService;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels
 {

@@ -6,7 +6,6 @@ using CalroVex.MercuryCommonApplicationService;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.MercuryInstrument;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels
 {

@@ -5,7 +5,6 @@ using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.MercuryCommonViewModels.ViewModel;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Variables;
 using CalroVex.MercuryCommonSignalsService;
 // ReSharper disable AssignNullToNotNullAttribute
 

@@ -23,8 +23,8 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Utils;
 using ThermalResources = CalroVex.ThermalResources;
-using CalroVex.Thermal.Mercury.InstrumentMercury.Nodes;
 using RequestCenter;
+using ICommand = System.Windows.Input.ICommand;
 
 
 namespace CalroVex.MercuryDscViewModels.ViewModels

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using CalroVex.Common.PublicInterfaces.MercurySupport;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.InstrumentMercuryDsc;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using CalroVex.Common.PublicInterfaces.MercurySupport;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

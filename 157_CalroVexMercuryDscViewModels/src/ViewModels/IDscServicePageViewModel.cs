@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using System.Windows.Input;
-using CalroVex.Common.PublicInterfaces.MercurySupport;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTypesDsc;

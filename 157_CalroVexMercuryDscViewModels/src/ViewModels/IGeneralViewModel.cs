@@ -3,7 +3,6 @@ using System.Windows.Input;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.Common.PublicInterfaces.MercurySupport;
 using CalroVex.MercuryCommonApplicationService;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels

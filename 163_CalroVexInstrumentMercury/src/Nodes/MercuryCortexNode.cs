@@ -57,7 +57,7 @@ namespace CalroVex.InstrumentMercury.Nodes
         /// <summary>
         /// Holds most recent procedure status.
         /// </summary>
-        public IMercuryStatus ProcedureStatus { get; private set; }
+        public CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryProcedureStatus ProcedureStatus { get; private set; }
 
         /// <summary>
         /// Holds most recent data file status.

@@ -10,6 +10,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Segments
         TmaForce = 196674,
         TmaDisplaceRecover = 196681,
         TmarampHumidity = 196699,
+        TmaAirCoolEnable = 196624,
+        TmaGsamDefaults = 196673,
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
-using CalroVex.VelroLio.SupportClasses.SuperCombos;
 using CalroVex.VelroLio.SupportClasses.Validators;
 
 namespace CalroVex.VelroLio.Controls

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
 using CalroVex.Common.PrismUtility;
-using CalroVex.Common.PublicInterfaces.Utility;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -20,6 +20,7 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonViewModels;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex.Common.MercuryDeviceSupport;
 
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;

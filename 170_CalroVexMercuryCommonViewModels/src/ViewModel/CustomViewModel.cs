@@ -3,7 +3,6 @@ using Prism.Mvvm;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model.Enums;
-using CalroVex.Thermal.Mercury.Main.MercuryCommonPublicInterfaces;
 using CalroVex.Common.PrismUtility;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel

@@ -1,6 +1,5 @@
 using CalroVex.Common.PrismUtility;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.Thermal.Mercury.Main.MercuryCommonPublicInterfaces;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel
 {

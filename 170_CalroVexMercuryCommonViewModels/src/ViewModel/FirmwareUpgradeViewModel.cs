@@ -15,6 +15,7 @@ using CalroVex.Common.PrismUtility;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex.MercuryCommonViewModels.Annotations;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.MercuryCommonTestService;

@@ -2,7 +2,6 @@ using CalroVex.Common.PrismUtility;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Model.Enums;
-using CalroVex.Thermal.Mercury.Main.MercuryCommonPublicInterfaces;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel
 {

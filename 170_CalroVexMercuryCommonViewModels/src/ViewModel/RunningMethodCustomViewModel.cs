@@ -11,7 +11,6 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.Thermal.Mercury.Main.MercuryCommonPublicInterfaces;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel
 {

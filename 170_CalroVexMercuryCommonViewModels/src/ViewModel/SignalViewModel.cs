@@ -18,11 +18,11 @@ using CalroVex.MercuryCommonViewModels.Shared;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.MercuryCommonSchedulingService;
+using CalroVex.MercuryCommonSchedulingService;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Utils;
-using CalroVex.Utils.Native;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel
 {

@@ -10,7 +10,6 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Common.PrismUtility;
 using System.Linq.Expressions;
-using CalroVex.Thermal.Mercury.Main.MercuryCommonPublicInterfaces;
 using CalroVex.MercuryCommonExecutionService;
 using System.Threading.Tasks;
 

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Prism.Services.Dialogs;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryCommonContainer;
+using CalroVex.Thermal.Mercury.MercuryCommonContainer;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.PublicInterfaces.ApplicationSupport;
-using CalroVex.Common.AppCommonPublicInterfaces;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 

@@ -5,7 +5,7 @@ using System.Windows.Input;
 
 namespace CalroVex.MercuryCommonViews.Controls
 {
-    public partial class SegmentNumericTextBox : TAResourcesXAML.Controls.NumericTextBox
+    public partial class SegmentNumericTextBox : CalroVex.VelroLio.Controls.NumericTextBox
     {
         public SegmentNumericTextBox()
         {

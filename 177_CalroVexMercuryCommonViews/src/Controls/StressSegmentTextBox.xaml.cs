@@ -9,7 +9,7 @@ namespace CalroVex.MercuryCommonViews.Controls
     /// <summary>
     /// A version of the NumericTextBox that has dependency properies that work with StressSegment
     /// </summary>
-    public partial class StressSegmentTextBox : TAResourcesXAML.Controls.NumericTextBox
+    public partial class StressSegmentTextBox : CalroVex.VelroLio.Controls.NumericTextBox
     {
 
         public StressSegmentTextBox()

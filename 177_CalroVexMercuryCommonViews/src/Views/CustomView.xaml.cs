@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.Device;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.Variables;
 using CalroVex.MercuryCommonTestService;

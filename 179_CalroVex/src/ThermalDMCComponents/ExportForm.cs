@@ -6,7 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using CalroVex.ThermalDMCComponents.Properties;
-using TADataTypes;
+using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.XmlRpc;
 
 namespace CalroVex.ThermalDMCComponents

@@ -28,7 +28,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
         /// Constructor
         /// </summary>
         public SAFepGetWeightCalStatus()
-            : base(CommandNumberValue, InstrumentCommandType.ReadOnly, CommandName)
+            : base(CommandNumberValue, InstrumentCommandType.GetProperty, CommandName)
         {
         }
 
@@ -403,7 +403,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
                     // double, then a 32-bit flag; 25 slots take 800 bytes before the trailer.
                     item.SelectForTare  = reader.ReadUInt32() != 0;
                     item.PanType        = (TrayAndPans.MercuryPanTypesEnum)reader.ReadUInt32();
-                    item.SensorLocation = MercurySensorLocation.Pan;
+                    item.SensorLocation = MercurySensorLocation.Sample;
                     item.TrayLocation   = reader.ReadUInt32();
                     item.TareState      = (MercuryTareState)reader.ReadUInt32();
                     item.Tare = reader.ReadDouble();
@@ -493,7 +493,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
         /// Constructor
         /// </summary>
         public SAFepGetTareStatus()
-            : base(CommandNumberValue, InstrumentCommandType.ReadOnly, CommandName)
+            : base(CommandNumberValue, InstrumentCommandType.GetProperty, CommandName)
         {
         }
 
@@ -557,7 +557,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
 
                     item.SelectForTare  = reader.ReadUInt32() != 0;
                     item.PanType        = (TrayAndPans.MercuryPanTypesEnum)reader.ReadUInt32();
-                    item.SensorLocation = MercurySensorLocation.Pan;
+                    item.SensorLocation = MercurySensorLocation.Sample;
                     item.TrayLocation   = reader.ReadUInt32();
                     item.TareState      = (MercuryTareState)reader.ReadUInt32();
                     item.Tare = reader.ReadDouble();
@@ -749,7 +749,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
         /// Constructor
         /// </summary>
         public SAHCBGetTempCalStatus()
-            : base(CommandNumberValue, InstrumentCommandType.ReadOnly, CommandName)
+            : base(CommandNumberValue, InstrumentCommandType.GetProperty, CommandName)
         {
         }
 

@@ -19,6 +19,7 @@ using CalroVex.MercuryCommonHistoryService;
 using CalroVex.AppCommonViewModels.Properties;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
+using ICommand = System.Windows.Input.ICommand;
 using CommonResources = CalroVex.AppCommonViewModels.Properties.Resources;
 
 namespace CalroVex.AppCommonViewModels.ViewModel;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.InstrumentTriosMercuryDSC.ResultValidations;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;

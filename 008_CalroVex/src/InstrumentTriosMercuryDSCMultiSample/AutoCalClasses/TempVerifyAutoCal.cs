@@ -1,12 +1,10 @@
 using System;
 using CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations;
-using CalroVex.InstrumentTriosMercuryDSC.ResultValidations;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses;
-using CalroVex.InstrumentTriosMercuryDSC.Container.IValidations;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler;

@@ -8,19 +8,17 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Common.PublicInterfaces.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.Common.LIMSDataformat;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
 using CalroVex.Mercury.General.CalibrationSummary;
-using CalroVex.MercuryCommonCalibrationService.CalibrationInterfaces;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.ThermalCommon;
+using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 {

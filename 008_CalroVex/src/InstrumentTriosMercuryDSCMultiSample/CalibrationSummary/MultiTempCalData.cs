@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.CalAnalysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.General.EAVDataFormat;
@@ -18,8 +17,8 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using System.IO;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.Mercury.General.Actions.Commands;
 using LegacyFields = CalroVex.Common.LegacyTriFileFormat.Fields;
+using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 {

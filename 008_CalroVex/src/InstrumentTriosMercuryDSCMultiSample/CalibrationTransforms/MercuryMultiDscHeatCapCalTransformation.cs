@@ -21,13 +21,11 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
    using CalroVex.ThermalCommon.Calibration;
    using Thermal.Mercury.InstrumentMercuryTypes;
    using CalroVex.Thermal.Mercury.InstrumentSupport;
-   using CalroVex.Variables;
    using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
    using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
    using CalroVex.InstrumentTriosMercuryDSC;
    using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms;
    using CalroVex.MercuryDeviceSupport;
-   using CalroVex.Mercury.General.Enums;
    using CalroVex.Utils;
 
    [SuppressMessage("Microsoft.Maintainability", "CA1506"), SuppressMessage("Microsoft.Maintainability", "CA1502")]

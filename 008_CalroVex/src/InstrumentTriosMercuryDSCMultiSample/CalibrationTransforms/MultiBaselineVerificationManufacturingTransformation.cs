@@ -6,9 +6,6 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
 
     using Thermal.Mercury.InstrumentSupport;
     using Thermal.Mercury.Dsc.Model.InstrumentService;
-    using Thermal.Mercury.Dsc.Model.TestService;
-    using Thermal.Common.TestService;
-    using Thermal.Mercury.Dsc.DscMultiSample;
 
     using CommonComponents.Analysis;
     using CommonComponents.ResultsHandler;

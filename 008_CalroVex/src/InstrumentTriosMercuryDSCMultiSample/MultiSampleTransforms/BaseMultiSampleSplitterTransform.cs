@@ -10,7 +10,6 @@ using CalroVex.MercuryCommonSignalsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
-using CalroVex.Variables;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiSampleTransforms
 {

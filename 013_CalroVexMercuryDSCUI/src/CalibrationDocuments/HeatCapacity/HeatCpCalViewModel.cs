@@ -9,7 +9,6 @@ using CalroVex.Utils;
 using CalroVex.ThermalResources.Properties;
 
 using CommonResources=CalroVex.ThermalResources.Properties.Resources;
-using Colors=CalroVex.Common.InstrumentGeneralUI.Colors;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalCommon.Calibration;

@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Controls;
 
 using CalroVex.MercuryCommonHistoryService;
-using PrismView = CalroVex.Common.PrismUtility.View;
 using CalroVex.VelroLio;
 using CalroVex.AppCommonViews.Converters;
 using System.Windows;
@@ -21,7 +20,7 @@ namespace CalroVex.AppCommonViews.Views {
     /// <summary>
     /// Interaction logic for historytabview.xaml
     /// </summary>
-    internal partial class HistoryTabView : PrismView<AppCommonViewModels.ViewModel.IHistoryViewModel> {
+    internal partial class HistoryTabView : CalroVex.Common.PrismUtility.View<AppCommonViewModels.ViewModel.IHistoryViewModel> {
 
         protected TAResourcesXAML.Converters.BoolToVisibilityCollapsed _toVisibility = new TAResourcesXAML.Converters.BoolToVisibilityCollapsed();
         private bool _doneLoading;

@@ -3,7 +3,6 @@ using System;
 using CalroVex.AppCommonViewModels.ViewModel;
 using CalroVex.MercuryCommonHistoryService;
 
-using PrismView = CalroVex.Common.PrismUtility.View;
 
 using Infragistics;
 using Infragistics.Persistence;
@@ -19,7 +18,7 @@ namespace CalroVex.AppCommonViews.Views {
     /// <summary>
     /// Interaction logic for HistoryView.xaml
     /// </summary>
-    internal partial class HistoryView : PrismView<IHistoryViewModel> {
+    internal partial class HistoryView : CalroVex.Common.PrismUtility.View<IHistoryViewModel> {
 
         public HistoryView() {
             var culture = Thread.CurrentThread.CurrentCulture;

@@ -20,8 +20,8 @@ namespace CalroVex.Common.General
             // A null property value would throw in ToString.
             return searcher.Get()
                            .Cast<ManagementObject>()
-                           .Select(x => Descriptor.Empty.Set(ComPortDescriptorFields.PortName, x["DeviceId"].ToString())
-                                                        .Set(ComPortDescriptorFields.FriendlyName, x["Description"].ToString()))
+                           .Select(x => ImmutableDictionary.Empty.Associate(ComPortDescriptorFields.PortName.CreateEntry(x["DeviceId"].ToString()))
+                                                        .Associate(ComPortDescriptorFields.FriendlyName.CreateEntry(x["Description"].ToString())))
                            .ToArray();
         }
     }

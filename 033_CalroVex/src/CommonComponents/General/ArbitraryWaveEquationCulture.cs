@@ -28,12 +28,13 @@ namespace CalroVex.CommonComponents.General
       /// </summary>
       public static IGenericExpression<double> CreateGenericDouble(string expression, ExpressionContext context)
       {
-         // SetParseCulture is global state on the factory; holding the lock across set and compile
-         // stops another thread switching culture between the two calls.
+         // The parse culture is set on the context's parser options; holding the lock across set
+         // and compile stops another thread switching culture between the two calls.
          lock (FleeParseLock)
          {
-            ExpressionFactory.SetParseCulture(FleeParseCulture);
-            return ExpressionFactory.CreateGeneric<double>(expression, context);
+            context.Options.ParseCulture = FleeParseCulture;
+            context.ParserOptions.RecreateParser();
+            return context.CompileGeneric<double>(expression);
          }
       }
 
@@ -46,8 +47,9 @@ namespace CalroVex.CommonComponents.General
          // Same lock as the double variant so both kinds of compile see the fixed culture.
          lock (FleeParseLock)
          {
-            ExpressionFactory.SetParseCulture(FleeParseCulture);
-            return ExpressionFactory.CreateGeneric<bool>(expression, context);
+            context.Options.ParseCulture = FleeParseCulture;
+            context.ParserOptions.RecreateParser();
+            return context.CompileGeneric<bool>(expression);
          }
       }
 

@@ -8,7 +8,9 @@ namespace CalroVex.CommonComponents.General
     [Flags]
     public enum AxisScaleTypes
     {
+        Linear = 0,
         Log = 1 << 0,
+        Logarithmic = Log,
         Normalized = 1 << 1,
         Absolute = 1 << 2,
         Inverted = 1 << 3

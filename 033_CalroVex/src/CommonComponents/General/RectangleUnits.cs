@@ -3,6 +3,13 @@ namespace CalroVex.CommonComponents.General
     public enum RectangleUnits
     {
         Pixels,
-        HundredthOfAnInch
+        HundredthOfAnInch,
+        DeviceUnits,
+        NDC,
+        Display,
+        // Other names callers use for the units above.
+        Pixel = Pixels,
+        GraphPixels = Pixels,
+        HundrethInch = HundredthOfAnInch
     }
 }

@@ -216,7 +216,7 @@ namespace CalroVex.CommonComponents.General
 
         public Scalar(Guid id, Guid variableId, Guid rangeId, ValueStorageType storageType, bool isList,
             bool isFixedType, string defaultValue, bool visible, bool editable, bool isFixedVariable,
-            bool isDisplayable) : base(storageType, (isList ? SuperValueType.List : SuperValueType.Simple))
+            bool isDisplayable) : base(storageType, (isList ? SuperValueType.List : SuperValueType.Value))
         {
             _id = id;
             _variableId = variableId;
@@ -314,7 +314,7 @@ namespace CalroVex.CommonComponents.General
             lock (Key)
             {
                 // Keeps the current list or simple shape and changes only the storage type.
-                ChangeType(storageType, (IsList ? SuperValueType.List : SuperValueType.Simple));
+                ChangeType(storageType, (IsList ? SuperValueType.List : SuperValueType.Value));
             }
         }
 

@@ -708,7 +708,7 @@ namespace CalroVex.CommonComponents.General
                                 "",
                                 scalar.Id,
                                 scalar.StorageType,
-                                (scalar.IsList ? SuperValueType.List : SuperValueType.Simple),
+                                (scalar.IsList ? SuperValueType.List : SuperValueType.Value),
                                 scalar.IsFixedType,
                                 scalar.VariableId,
                                 scalar.RangeId,

@@ -1406,7 +1406,7 @@ namespace CalroVex.CommonComponents.General
 			// The node tree is written first, then the pool id; FastReadContent reads them back in
 			// that order.
 			FastWriteNodeAndChildren(writer, entityId, 0, _main, o);
-			writer.WriteField<Guid>(entityId, Fields.ScalarPoolId, _id);
+			writer.WriteField(entityId, Fields.ScalarPoolId, _id);
 		}
 
 		/// <summary>

@@ -123,7 +123,7 @@ namespace CalroVex.CommonComponents.General
             }
 
             // A null objVal throws NullReferenceException here, before any type check.
-            TypeCode com = Type.GetTypeCode(objVal.GetType());
+            TypeCode com = System.Type.GetTypeCode(objVal.GetType());
             switch (com)
             {
                 case TypeCode.Boolean:
@@ -193,7 +193,7 @@ namespace CalroVex.CommonComponents.General
                 return;
             }
 
-            TypeCode com = Type.GetTypeCode(objVal.GetType());
+            TypeCode com = System.Type.GetTypeCode(objVal.GetType());
             switch (com)
             {
                 case TypeCode.Boolean:
@@ -501,7 +501,7 @@ namespace CalroVex.CommonComponents.General
                 return;
             }
 
-            TypeCode com = Type.GetTypeCode(objVal.GetType());
+            TypeCode com = System.Type.GetTypeCode(objVal.GetType());
             switch (com)
             {
                 case TypeCode.Boolean:

@@ -12,5 +12,9 @@ namespace CalroVex.Common.RenmeDor
         Json = 2,
         All = 3,
         Metadata = 4,
+        Lims = 8,
+        Scalars = 16,
+        DataExport = 32,
+        Variables = 64,
     }
 }

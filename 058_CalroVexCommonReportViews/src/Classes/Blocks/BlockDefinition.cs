@@ -5,6 +5,7 @@ namespace CalroVex.Common.ReportViews.Classes.Blocks {
     using System.Text;
     using CalroVex.Common.General.EAVDataFormat;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+    using CalroVex.CommonComponents.General.FastSerialization;
     using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces;
     using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
     using Unity;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using Unity;
 using CalroVex.Common.ReportViews.Interfaces;
-using CalroVex.Common.ReportViews.Serialization;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Core.Interfaces;
@@ -194,7 +193,7 @@ namespace CalroVex.Common.ReportViews.Classes.Blocks
                         // An unknown type id stops the read with false, because the length of the
                         // unknown block is unknown and the blocks after it cannot be found.
                         string message = string.Format(Resources.NotifyReportCreateBlockDefinitionFailed, objectTypeId);
-                        Notifier.NotifyNoDialog(NotificationLevel.Exception, ReportNotificationIds.NotifyReportCreateBlockDefinitionFailed, message, null, false);
+                        Notifier.NotifyNoDialog(NotificationLevel.Error, ReportNotificationIds.NotifyReportCreateBlockDefinitionFailed, message, null, false);
                         success = false;
                         break;
                     }

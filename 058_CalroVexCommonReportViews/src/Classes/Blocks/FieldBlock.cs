@@ -1,8 +1,6 @@
 using CalroVex.Common.ReportViews.Properties;
-using CalroVex.Common.PublicInterfaces.Reports.View.Utils;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Adapters;
-using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Locking;
 using System;
 using System.ComponentModel;
 using Unity;

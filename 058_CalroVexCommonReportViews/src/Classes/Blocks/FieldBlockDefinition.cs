@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Unity;
 using CalroVex.Common.ReportViews.Interfaces;
-using CalroVex.Common.ReportViews.Serialization;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;

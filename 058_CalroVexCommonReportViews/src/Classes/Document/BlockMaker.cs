@@ -189,6 +189,36 @@ namespace CalroVex.Common.ReportViews.Classes.Document
         }
 
         /// <summary>
+        /// One image block per image in the "Front" text, holding the image's id and scaling so the
+        /// scaling can be restored when the report is loaded.
+        /// </summary>
+        public virtual IBlockDefinitions<TEnum> GetImageDefinitions()
+        {
+            var retVal = Container.Resolve<IBlockDefinitions<TEnum>>();
+            var front = Front as IFormattedText;
+
+            if (front == null)
+            {
+                return retVal;
+            }
+
+            TextControlImagesHelper.DumpIds(front, "GetImageDefinitions");
+
+            foreach (Image image in front.Images)
+            {
+                if (Container.Resolve<IBlockDefinition<TEnum>>("ReportBlockImageDefinition") is IImageBlockDefinition<TEnum> definition)
+                {
+                    definition.Id = image.ID;
+                    definition.HorizontalScaling = image.HorizontalScaling;
+                    definition.VerticalScaling = image.VerticalScaling;
+                    retVal.Add(definition);
+                }
+            }
+
+            return retVal;
+        }
+
+        /// <summary>
         /// Linear search by reference equality on the adapter. Returns null and tableId 0 when
         /// nothing matches, and the first key found when there are several.
         /// </summary>

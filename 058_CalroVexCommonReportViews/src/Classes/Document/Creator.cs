@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.Common.PublicInterfaces.Core.Enums;
 using CalroVex.Common.PublicInterfaces.Core.Interfaces;
+using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Adapters;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
@@ -522,7 +523,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 			{
 				// A rejected add is only reported at developer level, and the table list stays in
 				// place without a highlight.
-				Notifier.NotifyNoDialog(NotificationLevel.Developer,
+				Notifier.NotifyNoDialog(NotificationLevel.Debug,
 						(UInt16)NotificationCalroVexId.Generic_Internal_Error,
 						String.Format(Resources.NotifyReportAddSubTextPartFailed, txResult,
 							startLengthOrig, subTextPart.Start, subTextPart.Length, subTextPart.Name, "Table list add"));

@@ -562,7 +562,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 				// part's range; the update still continues.
 				if(result != SubTextPartCollection.AddResult.Successful)
 				{
-					Notifier.NotifyNoDialog(NotificationLevel.DiagnosticDetails, ReportNotificationIds.NotifyReportAddSubTextPartFailed, string.Format(Resources.NotifyReportAddSubTextPartFailed, result, top, newTableListSubTextPart.Start, newTableListSubTextPart.Length, newTableListSubTextPart.Name, "Table list update"));
+					Notifier.NotifyNoDialog(NotificationLevel.Debug, ReportNotificationIds.NotifyReportAddSubTextPartFailed, string.Format(Resources.NotifyReportAddSubTextPartFailed, result, top, newTableListSubTextPart.Start, newTableListSubTextPart.Length, newTableListSubTextPart.Name, "Table list update"));
 				}
 			}
 			else

@@ -294,7 +294,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                 {
                     // A column name missing from the data is reported without a dialog and the
                     // cell keeps its text.
-                    Notifier.NotifyNoDialog(NotificationLevel.Fatal, ReportNotificationIds.NotifyReportAnalysisColumnMissing,
+                    Notifier.NotifyNoDialog(NotificationLevel.Error, ReportNotificationIds.NotifyReportAnalysisColumnMissing,
                         string.Format(CalroVex.Common.ReportViews.Properties.Resources.NotifyReportAnalysisColumnMissing,
                             (cell.Column - 1), columnNames[cell.Column - 1]), null, false);
                 }
@@ -495,7 +495,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                     {
                         // Adding stops at the first refused column and the user is notified
                         // without a dialog.
-                        Notifier.NotifyNoDialog(NotificationLevel.Fatal, ReportNotificationIds.NotifyReportAddColumnFailed,
+                        Notifier.NotifyNoDialog(NotificationLevel.Error, ReportNotificationIds.NotifyReportAddColumnFailed,
                             CalroVex.Common.ReportViews.Properties.Resources.NotifyReportAddColumnFailed, null, false); break;
                     }
                 }
@@ -513,7 +513,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                     }
                     else
                     {
-                        Notifier.NotifyNoDialog(NotificationLevel.Fatal, ReportNotificationIds.NotifyReportRemoveColumnFailed,
+                        Notifier.NotifyNoDialog(NotificationLevel.Error, ReportNotificationIds.NotifyReportRemoveColumnFailed,
                             CalroVex.Common.ReportViews.Properties.Resources.NotifyReportRemoveColumnFailed, null, false);
                         break;
                     }

@@ -11,7 +11,6 @@ using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Adapters;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Delegates;
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.Common.ReportViews.Classes.ReportContent;
 using CalroVex.Common.ReportViews.Interfaces;
 using CalroVex.Common.ReportViews.Classes.Extenders;
 using CalroVex.Common.ReportViews.Classes.Blocks;

@@ -12,6 +12,7 @@ using TXTextControl;
 using Unity;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces;
 using CalroVex.Common.ReportViews.Properties;
+using INotifyable2 = CalroVex.Common.PublicInterfaces.Core.Interfaces.INotifyable2;
 
 namespace CalroVex.Common.ReportViews.Classes.Document
 {

@@ -22,6 +22,7 @@ using CalroVex.Utils;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using Orientation = CalroVex.Common.PublicInterfaces.Core.Enums.Orientation;
+using INotifyable2 = CalroVex.Common.PublicInterfaces.Core.Interfaces.INotifyable2;
 
 namespace CalroVex.Common.ReportViews.Classes.Ribbon
 {

@@ -128,7 +128,7 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             {
                 // A failed drag enter is reported without a dialog; over and drop failures show
                 // one.
-                Notifier.NotifyNoDialog(NotificationLevel.UnhandledError, ReportNotificationIds.NotifyReportDragEnterFailed,
+                Notifier.NotifyNoDialog(NotificationLevel.Error, ReportNotificationIds.NotifyReportDragEnterFailed,
                     Resources.ReportDragEnterFailed, exc);
             }
         }
@@ -147,7 +147,7 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             }
             catch (Exception exc)
             {
-                Notifier.NotifyDialog(NotificationLevel.UnhandledError, 999,
+                Notifier.NotifyDialog(NotificationLevel.Error, 999,
                     Resources.ReportDragDropFailed, exc);
             }
         }
@@ -166,7 +166,7 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             }
             catch (Exception exc)
             {
-                Notifier.NotifyDialog(NotificationLevel.UnhandledError, 999,
+                Notifier.NotifyDialog(NotificationLevel.Error, 999,
                     Resources.ReportDragDropFailed, exc);
             }
         }

@@ -3,6 +3,7 @@ using System.IO;
 namespace CalroVex.Common.ReportViews.Classes.Util
 {
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+    using CalroVex.CommonComponents.General.FastSerialization;
 
     /// <summary>
     /// Every factory method returns null, so callers receive no serialization helper and must

@@ -46,6 +46,6 @@ namespace CalroVex.Common.Analysis
         (DialogResult, ToOscillationDFTTransformationData) Analysis_CommonComponents_Analysis_Transformations_ToOscillationDFTTransformation_CreateNoShowDialogDataForTransform();
         (DialogResult, ToStressGrowthTransformationData) Analysis_CommonComponents_Analysis_Transformations_ToStressGrowthTransformation_CreateNoShowDialogDataForTransform();
         (DialogResult, ToOscillationTransformationData) Analysis_CommonComponents_Analysis_Transformations_ToOscillationTransformation_CreateNoShowDialogDataForTransform();
-        (DialogResult result, (List<IResultsZone> results, int maxIntervaltoMerge, int nTrinegotiationsPrecurveDuration, bool replaceCurrentData, Guid comboMainVarGuid, int idOn, bool automaticallyForceCommonControlChannel, (Guid yVarId, double enterAt1Cycle, bool limitMinima, bool AttemptAutomaticPeakIdentification, string customUnits) stressRelaxParams) data) CommonComponents_Analysis_Transformations_TransformMergeStepsForm_GetValues();
+        (DialogResult, (List<IResultsZone> zones, int baseZoneIndex, int baseFileIndex, bool sort, Guid sortVariable, int selectedIndex, bool average, Guid averageVariable, double averageValue, bool averageTypeIsPercentage, bool copyActiveViewGraphSettings, string additionalTextForResultsLog)) CommonComponents_Analysis_Transformations_TransformMergeStepsForm_GetValues();
     }
 }

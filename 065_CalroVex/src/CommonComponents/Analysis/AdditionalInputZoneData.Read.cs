@@ -7,6 +7,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
+using ValueStorageType = CalroVex.CommonComponents.General.ValueStorageType;
 
 namespace CalroVex.CommonComponents.Analysis
 {
@@ -183,7 +184,7 @@ namespace CalroVex.CommonComponents.Analysis
 					// with a new marker column.
 					if (!Matrix.ContainsVariable(Variable))
 					{
-						Matrix.AddVariable(Variable, ValueStorageType.Double, ResultsColumn.IsCalculated.No, ResultsColumn.DefaultValueType.NaN, false);
+						Matrix.AddVariable(Variable, ValueStorageType.Double, ResultsColumn.IsCalculated.No, ResultsColumn.DefaultValueType.Unknown, false);
 					}
 
 					if (!Matrix.ContainsVariable(MarkerVariable))

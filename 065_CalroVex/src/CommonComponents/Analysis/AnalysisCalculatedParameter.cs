@@ -11,6 +11,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
+using ValueStorageType = CalroVex.CommonComponents.General.ValueStorageType;
 
 namespace CalroVex.CommonComponents.Analysis
 {
@@ -358,13 +359,13 @@ namespace CalroVex.CommonComponents.Analysis
         public bool TryGetParameterInformation(AnalysisModel model, IVariablePreferences variablePreferences, List<IVariableDisplay> variables, CalroVex.Common.General.DataExport.IDataExportFieldByScalarIdByBucketIdContainer dataExportFieldByScalarIdByScalarBucketIdContainer, out ParameterInformation parameterInformation)
         {
             return AnalysisParameter.TryGetParameterInformation(model: model,
-                effectiveAnalysisParameter: this,
+                analysisParameter: this,
                 variablesApp: MainApp.App as IVariablesApp,
                 variable: FindVariable(variables),
-                effectiveVariablePreferences: variablePreferences,
+                variablePreferences: variablePreferences,
                 variables: variables,
                 dataExportFieldByScalarIdByScalarBucketIdContainer: dataExportFieldByScalarIdByScalarBucketIdContainer,
-                getUnitsForStrongTypingMethod: () => { return GetStronglyTypedUnits(model, variablePreferences, variables); },
+                getStronglyTypedUnits: () => { return GetStronglyTypedUnits(model, variablePreferences, variables); },
                 parameterInformation: out parameterInformation);
         }
 
@@ -391,9 +392,9 @@ namespace CalroVex.CommonComponents.Analysis
                 else
                 {
                     // Option-driven precision is skipped for variables with a converter and for
-                    // real-list storage; those use the variable's own formatting.
+                    // boolean storage; those use the variable's own formatting.
                     var effectiveApplyOtherPrecision = !variable.HasConverter && AnalysisOptions.Instance.ApplyOtherPrecision &&
-                                                       Scalar.StorageType != ValueStorageType.RealList;
+                                                       Scalar.StorageType != ValueStorageType.Bool;
                     var effectivePrecision = AnalysisOptions.Instance.AnalysisVariablePrecision;
                     var effectiveFormat = AnalysisOptions.Instance.AnalysisVariableFormat;
 

@@ -28,6 +28,19 @@ namespace CalroVex.CommonComponents.Analysis
 
         // what it says, for now
         FailedToParseUserModel = 10,
+        OutOfPointsToExportRange = 11,
+        EmptyExportRange = 12,
+        NoDataAvailable = 13,
+    }
+
+    /// <summary>
+    /// Option keys passed to IsOptionEnabled; the values are the kinetics option keys that
+    /// ThermalCommonVariablesLoader checks with IsOptionKeysEnabled.
+    /// </summary>
+    public enum KeyedOption : long
+    {
+        KineticsConv = 8L,
+        KineticsFull = 65536L,
     }
 
     /// <summary>

@@ -57,7 +57,7 @@ namespace CalroVex.CommonComponents.Analysis
 
             switch (_type)
             {
-                case (int)AnalysisErrorType.InsufficientPointsToRun:
+                case (int)AnalysisErrorType.InsufficientPointsInCurveToRun:
                     _message = String.Format(Resources.AnalysisErrorInsufficientPointsToRun, args[0]);
                     bRequestSupportNeeded = false;
                     break;
@@ -71,7 +71,7 @@ namespace CalroVex.CommonComponents.Analysis
                     _message = sbStepError.ToString();
                     break;
 
-                case (int)AnalysisErrorType.InsufficientPointsToRunLibraryModel:
+                case (int)AnalysisErrorType.InsufficientPointsInCurveToRunLibraryModel:
                     _message = String.Format(Resources.AnalysisErrorInsufficientPointsToRunLibraryModel, args[0]);
                     bRequestSupportNeeded = false;
                     break;

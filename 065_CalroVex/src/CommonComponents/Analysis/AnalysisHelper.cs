@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.Analysis
         {
             // Multifrequency ignores the ramp type and uniqueness flag; any file with at least one
             // zone qualifies.
-            if (procType == ProcedureType.MULTIFREQUENCY) {
+            if (procType == ProcedureType.Oscillation) {
                 return rf.Count != 0;
             }
             return FindProcRamp(rf, procType, rampType, bFailNonUnique) != null;
@@ -69,7 +69,7 @@ namespace CalroVex.CommonComponents.Analysis
         private static List<Guid> getAllModelIds(IResultsFile rf)
         {
             IResultsDoc rd = rf.Doc;
-            List<IAppViewSettings> viewList = rd.GetViewsOfType((int)AppViewType.ANALYSIS);
+            List<IAppViewSettings> viewList = rd.GetViewsOfType((int)AppViewType.Graph);
             List<Guid> result = new List<Guid>();
             foreach (IAppViewSettings iv in viewList) {
                 if (iv is IAnalysisAppViewSettings) {
@@ -356,9 +356,9 @@ namespace CalroVex.CommonComponents.Analysis
             // Non-numeric scalars are printed as the scalar itself, because they have no numeric
             // Value.
             if (ap.Scalar.IsNumeric)
-                res = " Name: " + ap.GetNameText() + " Vis: " + ap.DefaultLabelVisibility + " Value: " + ap.Value;
+                res = " Name: " + ap.GetNameText(prefs) + " Vis: " + ap.DefaultLabelVisibility + " Value: " + ap.Value;
             else
-                res = " Name: " + ap.GetNameText() + " Vis: " + ap.DefaultLabelVisibility + " Value: " + ap.Scalar;
+                res = " Name: " + ap.GetNameText(prefs) + " Vis: " + ap.DefaultLabelVisibility + " Value: " + ap.Scalar;
             if (var != null) {
                 if (ap.Scalar.IsNumeric)
                     res += " Formatted: " + var.Format(ap.Value, prefs) + " " + var.GetCurrentUnits(prefs);
@@ -413,7 +413,7 @@ namespace CalroVex.CommonComponents.Analysis
 
                 for (int i = 0; i < m.RowCount; i++) {
                     for (int j = 0; j < maxCol; j++)
-                        rm.SetValue(j, i, m[i, j], FromExperiment.YES);
+                        rm.SetValue(j, i, m[i, j], FromExperiment.Yes);
                 }
             }
             return zone;
@@ -435,7 +435,7 @@ namespace CalroVex.CommonComponents.Analysis
 
                 for (int i = 0; i < m.RowCount; i++) {
                     for (int j = 0; j < maxCol; j++)
-                        rm.SetValue(j, i, m[i, j], FromExperiment.YES);
+                        rm.SetValue(j, i, m[i, j], FromExperiment.Yes);
                 }
             }
             return zone;
@@ -475,7 +475,7 @@ namespace CalroVex.CommonComponents.Analysis
             int maxCol = guids.Count;
             using (Transaction tx = CalroVex.CommonComponents.General.Transaction.On(rm)) {
                 foreach (Guid id in guids)
-                    rm.AddVariable(id, ValueStorageType.DOUBLE);
+                    rm.AddVariable(id, ValueStorageType.Double);
                 // Columns get five empty points so each variable shows as a column.
                 int pointCount = 5;
                 rm.PointCount = pointCount;
@@ -520,7 +520,7 @@ namespace CalroVex.CommonComponents.Analysis
             // Coefficients run from the constant term upward. Horner's rule starts from the
             // highest one. For cof 1, 2, 3 at x = 2, the result is (3·2 + 2)·2 + 1 = 17.
             int maxDeg = p.Coefficients.Count - 1;
-            List<double> cof = p.Coefficients;
+            TAVector cof = p.Coefficients;
             for (int row = 0; row < ycalc.Count; row++) {
                 int i = maxDeg;
                 double x = xvals[row];
@@ -537,12 +537,12 @@ namespace CalroVex.CommonComponents.Analysis
         {
             // Looks up a user-defined variable by short name, creating it if none exists, so
             // repeated names map to one id.
-            VariableCollection col = VariablesManager.Instance.GetVariables(VariableType.USER_DEFINED);
+            VariableCollection col = VariablesManager.Instance.GetVariables(VariableType.UserDefined);
             foreach (Variable v in col) {
                 if (v.ShortName == nameStr)
                     return v.Id;
             }
-            UserDefinedVariable ud = new UserDefinedVariable(nameStr, "", false);
+            UserDefinedVariable ud = new UserDefinedVariable(nameStr, "", false, ValueStorageType.Double, false);
             ud.ShortName = nameStr;
             // New variables are engineering-mode only.
             ud.EngineeringModeOnly = true;

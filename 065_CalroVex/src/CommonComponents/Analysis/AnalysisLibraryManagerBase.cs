@@ -629,7 +629,7 @@ namespace CalroVex.CommonComponents.Analysis
 		public override string LibraryDirectory
 		{
 			// Ends with a separator because GetFileName appends the file name directly.
-			get { return MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.UserAndMachine, Path.Combine("Analysis", "Analysis Library\\")); }
+			get { return MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, Path.Combine("Analysis", "Analysis Library\\")); }
 		}
 
 		public override bool ManagerApplicable(bool includeLibrary, bool includeAutoPilot)
@@ -638,5 +638,34 @@ namespace CalroVex.CommonComponents.Analysis
 		}
 
 		#endregion Properties
+	}
+
+	/// <summary>
+	/// The library of analyses saved for auto-pilot runs; it is kept apart from the user's
+	/// analysis library and offered only when auto-pilot models are asked for.
+	/// </summary>
+	public class AnalysisLibraryManagerAutoPilot : AnalysisLibraryManagerBase
+	{
+		private static readonly AnalysisLibraryManagerAutoPilot _instance = new AnalysisLibraryManagerAutoPilot();
+
+		private AnalysisLibraryManagerAutoPilot()
+		{
+		}
+
+		public static AnalysisLibraryManagerAutoPilot Instance
+		{
+			get { return _instance; }
+		}
+
+		public override string LibraryDirectory
+		{
+			// Ends with a separator because GetFileName appends the file name directly.
+			get { return MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, Path.Combine("Analysis", "AutoPilot Library\\")); }
+		}
+
+		public override bool ManagerApplicable(bool includeLibrary, bool includeAutoPilot)
+		{
+			return includeAutoPilot;
+		}
 	}
 }

@@ -203,16 +203,16 @@ namespace CalroVex.CommonComponents.Analysis
 
         /// <summary>
         /// Replaces the first variables.Count required variables. A slot that was empty with an
-        /// unknown unit is given PerRun before its variable is set, so the check must run before
+        /// default unit is given Internal before its variable is set, so the check must run before
         /// the assignment.
         /// </summary>
         internal void OverrideRequiredInputVariables(List<Guid> variables)
         {
             for (int i = 0; i < variables.Count; ++i)
             {
-                if ((Guid.Empty == _requiredVariables[i]) && (AnalysisVariableUnit.Unknown == _variableUnits[i]))
+                if ((Guid.Empty == _requiredVariables[i]) && ((int)AnalysisVariableUnitsType.Default == _variableUnits[i]))
                 {
-                    _variableUnits[i] = AnalysisVariableUnit.PerRun;
+                    _variableUnits[i] = (int)AnalysisVariableUnitsType.Internal;
                 }
 
                 _requiredVariables[i] = variables[i];

@@ -785,7 +785,7 @@ namespace CalroVex.CommonComponents.Analysis
             //intends external code to be scope-aware. If the model doesn't have a specific scope though we will
             //just use the first one, because we're a multi-scope interface and this way we are not breaking backward
             //compatibility.
-            return scope == AnalysisScope.Global ? RequiredInputCount() : RequiredInputCount(CurrentStep);
+            return scope == AnalysisScope.Model ? RequiredInputCount() : RequiredInputCount(CurrentStep);
         }
 
         public int RequiredInputCount(int step)
@@ -804,7 +804,7 @@ namespace CalroVex.CommonComponents.Analysis
             //intends external code to be scope-aware. If the model doesn't have a specific scope though we will
             //just use the first one, because we're a multi-scope interface and this way we are not breaking backward
             //compatibility.
-            return scope == AnalysisScope.Global ? RequiredInputTypes() : RequiredInputTypes(CurrentStep);
+            return scope == AnalysisScope.Model ? RequiredInputTypes() : RequiredInputTypes(CurrentStep);
         }
 
         public List<AnalysisInputDataType> RequiredInputTypes(int step)
@@ -1051,22 +1051,22 @@ namespace CalroVex.CommonComponents.Analysis
 
         public List<AnalysisLabelVisibility> GetLabelItemsAndText(AnalysisLabelItemsAndText toGet, out List<string[]>labelText)
         {
-            return Steps[CurrentStep].GetLabelItemsAndText(toGet, out labelText);
+            return Steps[CurrentStep].GetLabelItemsAndText(toGet, out labelText, false);
         }
 
         public string GetLabelItemText(string labelVisibilityItem)
         {
-            return Steps[CurrentStep].GetLabelItemText(labelVisibilityItem);
+            return Steps[CurrentStep].GetLabelItemText(labelVisibilityItem, false);
         }
 
         public double GetLabelItemValue(string labelVisibilityItem)
         {
-            return Steps[CurrentStep].GetLabelItemValue(labelVisibilityItem);
+            return Steps[CurrentStep].GetLabelItemValue(labelVisibilityItem, false);
         }
 
         public object GetLabelObject(string labelVisibilityItem)
         {
-            return Steps[CurrentStep].GetLabelObject(labelVisibilityItem);
+            return Steps[CurrentStep].GetLabelObject(labelVisibilityItem, false);
         }
 
         public string[] GetTokenizedPassFailText()
@@ -1112,7 +1112,7 @@ namespace CalroVex.CommonComponents.Analysis
 
         public string[] GetTokenizedNumericLabels()
         {
-            return Steps[CurrentStep].GetTokenizedNumericLabels();
+            return Steps[CurrentStep].GetTokenizedNumericLabels(null);
         }
 
         internal AnalysisPassFailDefinition DefaultPassFailDefinition => Steps[CurrentStep].DefaultPassFailDefinition;

@@ -59,7 +59,7 @@ namespace CalroVex.CommonComponents.Analysis
         private int _instrumentType;
         private int _instrumentTypeExclude;
         private int _procedureType;
-        private int _rampType = (int)CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.RampType.Any;
+        private int _rampType = (int)CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GenericRampType.Undefined;
         private readonly List<AnalysisStepDefinition> _stepDefinitions = new List<AnalysisStepDefinition>();
  		private bool _visible = true;
 		private Guid _overriddenTypeId = Guid.Empty;
@@ -102,18 +102,18 @@ namespace CalroVex.CommonComponents.Analysis
             //Range and procedure are excluded in cases where the range/procedure is not known at the time.
             //such as the multiple file export where a range is combined (standard/dma)
 
-            bool applicableRange =  (_instrumentRange == (int)InstrumentRange.Any) ||
+            bool applicableRange =  (_instrumentRange == (int)InstrumentRange.Undefined) ||
                             (_instrumentRange == instrumentRange) ||
                             (_instrumentRange == (int)InstrumentRange.StandardAndLegacy
                                         && instrumentRange == (int)InstrumentRange.Standard);
 
-            bool applicableInstrument =    (_instrumentType == (int)InstrumentType.Any)
+            bool applicableInstrument =    (_instrumentType == (int)InstrumentType.Undefined)
                                         || (_instrumentType == instrumentType);
 
             //If the instrument type is applicable but the current instrument meets the exclusion properties.
             if (applicableInstrument)
             {
-                if ((_instrumentTypeExclude != (int)InstrumentType.None) && (_instrumentTypeExclude == instrumentType))
+                if ((_instrumentTypeExclude != (int)InstrumentType.Undefined) && (_instrumentTypeExclude == instrumentType))
                 {
                     applicableInstrument = false;
                 }
@@ -121,16 +121,16 @@ namespace CalroVex.CommonComponents.Analysis
 
             if (applicableRange)
             {
-                if ((_instrumentRangeExclude != (int)InstrumentRange.None) && (_instrumentRangeExclude == instrumentRange))
+                if ((_instrumentRangeExclude != (int)InstrumentRange.Undefined) && (_instrumentRangeExclude == instrumentRange))
                 {
                     applicableRange = false;
                 }
             }
 
-            bool applicableProcedure = (_procedureType == (int)ProcedureType.Any)
+            bool applicableProcedure = (_procedureType == (int)ProcedureType.Undefined)
 	                                       || (_procedureType == procedureType);
 
-            bool applicableRampType = (_rampType == (int)RampType.Any) ||
+            bool applicableRampType = (_rampType == (int)GenericRampType.Undefined) ||
                                      (_rampType == rampType);
 
 			// All four tests must pass; a model loaded without a RampType element keeps Any and so
@@ -546,7 +546,7 @@ namespace CalroVex.CommonComponents.Analysis
 			if (isValid == false)
 			{
 				if (value == "debug")
-					_visible = App.UserLevel <= UserLevel.Debug;
+					_visible = App.UserLevel <= CalroVex.Utils.UserLevels.SuperUser;
 				else
 				{
 					throw new InvalidDataException(

@@ -43,7 +43,7 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 if (MainApp.App != null)
                 {
-                    return Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.Roaming, new string[] { "Analysis" }), "UserDefinedAnalysisModels.UDAM.xml");
+                    return Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, new string[] { "Analysis" }), "UserDefinedAnalysisModels.UDAM.xml");
                 }
                 return null;
             }

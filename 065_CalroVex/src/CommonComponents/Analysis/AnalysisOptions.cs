@@ -168,7 +168,7 @@ namespace CalroVex.CommonComponents.Analysis
         /// Lives under the user's application-data Analysis folder, so each user has their own
         /// defaults.
         /// </summary>
-        private string DefaultsFileName => MainApp.App.Prefs.GetApplicationDataPath( ApplicationDataScope.User, "Analysis" ) + "\\AnalysisOptions.QuariRex";
+        private string DefaultsFileName => MainApp.App.Prefs.GetApplicationDataPath( ApplicationDataScope.CurrentUser, "Analysis" ) + "\\AnalysisOptions.QuariRex";
 
         public bool DontAcceptAndAdjustAfterAnalysingWithPointsSelectedFromContextMenu { get; set; }
 
@@ -251,7 +251,7 @@ namespace CalroVex.CommonComponents.Analysis
             RheologyTemperatureTransitionsAuto = new RheologyTgAutoOptions();
             ApplyOtherPrecision = false;
             AnalysisVariablePrecision = 2;
-            AnalysisVariableFormat = DoubleFormat.DoublesFormatAsDefault;
+            AnalysisVariableFormat = DoubleFormat.General;
             MonotonicAuto = new MonotonicAutoOptions();
         }
 

@@ -18,6 +18,7 @@ using CalroVex.Common.Variables;
 using CalroVex.Common.Variables.DataExport;
 using CalroVex.Utils;
 using CalroVex.Common.DataExportSchema;
+using ValueStorageType = CalroVex.CommonComponents.General.ValueStorageType;
 
 namespace CalroVex.CommonComponents.Analysis
 {
@@ -327,7 +328,7 @@ namespace CalroVex.CommonComponents.Analysis
                         // The configured analysis precision and format are applied only to
                         // unconverted, non-boolean variables; otherwise the variable's own
                         // formatting is used.
-                        bool asOtherPrecision = !variable.HasConverter && AnalysisOptions.Instance.ApplyOtherPrecision && Scalar.StorageType != ValueStorageType.Boolean;
+                        bool asOtherPrecision = !variable.HasConverter && AnalysisOptions.Instance.ApplyOtherPrecision && Scalar.StorageType != ValueStorageType.Bool;
 
                         int precision = AnalysisOptions.Instance.AnalysisVariablePrecision;
                         DoubleFormatter.DoubleFormat format = AnalysisOptions.Instance.AnalysisVariableFormat;

@@ -126,7 +126,7 @@ namespace CalroVex.CommonComponents.Analysis
         {
             // One file per name in the personal application data folder, e.g. name "X" gives
             // "AnalysisInputParameters X.TAAnalysis".
-            return Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.Personal, new string[] { "Analysis" }), String.Format("AnalysisInputParameters {0}.TAAnalysis", name));
+            return Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, new string[] { "Analysis" }), String.Format("AnalysisInputParameters {0}.TAAnalysis", name));
         }
         #endregion
 

@@ -81,7 +81,7 @@ namespace CalroVex.CommonComponents.Analysis
         /// One defaults file per analysis type, e.g. TypeId 7 saves to the PassFail folder as a
         /// file named "7".
         /// </summary>
-        private string DefaultsFileName => MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.User, @"Analysis\PassFail\") + _model.TypeId.ToString();
+        private string DefaultsFileName => MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, @"Analysis\PassFail\") + _model.TypeId.ToString();
 
         #region FastSerialization
 

@@ -83,7 +83,7 @@ namespace CalroVex.CommonComponents.Analysis
         {
             get
             {
-                string filename = MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.Personal, new string[] { "Analysis" });
+                string filename = MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, new string[] { "Analysis" });
                 filename = Path.Combine(filename, "AnalysisPointCalculations.TAAnalysis");
                 return filename;
             }

@@ -26,7 +26,7 @@ namespace CalroVex.CommonComponents.Analysis
             // general analysis calculator.
             switch (matrix.Zone.ProcedureType)
             {
-                case InstrumentGeneral.ProcedureType.ModulatedTMAData:
+                case InstrumentGeneral.ProcedureType.TmaStandard:
                     return new ThermalTransforms.AnalysisThermalMatrixCalculator(matrix);
                 default:
                     return new AnalysisResultsMatrixCalculator(matrix);

@@ -299,7 +299,7 @@ namespace CalroVex.CommonComponents.Analysis
                     }
                     break;
 
-                case ProcedureType.ThermalTransform:
+                case ProcedureType.AnalysisThermal:
                     switch ((AnalysisThermalRampType)RampType)
                     {
                         case AnalysisThermalRampType.FlynnWallKinetics:
@@ -640,7 +640,7 @@ namespace CalroVex.CommonComponents.Analysis
                             break;
                     }
                     break;
-                case ProcedureType.ThermalTransform:
+                case ProcedureType.AnalysisThermal:
 
                     // The thermal transform branch repeats the same four identifying columns in
                     // the same order, so both procedure types share a leading column layout.

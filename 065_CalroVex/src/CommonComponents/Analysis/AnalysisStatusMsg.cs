@@ -48,10 +48,10 @@ namespace CalroVex.CommonComponents.Analysis
             lock (lockObj)
             {
                 statBarLabel = (MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel;
-                statBarLabel.Add(StatusBarPosition.Second);
+                statBarLabel.Add(StatusBarPosition.Right);
 
-                statBarProgress = (MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.ProgressBar) as IStatusBarProgress;
-                statBarProgress.Add(StatusBarPosition.Second);
+                statBarProgress = (MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Progress) as IStatusBarProgress;
+                statBarProgress.Add(StatusBarPosition.Right);
 
                 MainApp.App.IdleScheduler.AddClientForIdleProcessing(5, new TimeSpan(0, 0, 1), onIdleTick);
             }
@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.Analysis
                 // 100 it is 0.
                 statBarProgress.PercentComplete = Math.Log10(10.0 * iCnt / iBase);
 
-                string txt = string.Format(Resources.AnalysisStatusMsg_onIdleTick_Iteration___0__Error___1_, iCnt, DoubleFormatter.Format(lastError));
+                string txt = string.Format(Resources.AnalysisStatusMsg_onIdleTick_Iteration___0__Error___1_, iCnt, new DoubleFormatter().Format(lastError));
                 statBarLabel.Text = txt;
             }
         }

@@ -52,7 +52,7 @@ namespace CalroVex.CommonComponents.Analysis
             // as they are.
             if (((IResultsZoneMain)zone).File != null)
             {
-                ScalarBucket scalars = ((ISummaryScalars)((IResultsZoneMain)zone).File).GetSummaryScalars(SummaryScalarsContext.AnalysisBuild, zone);
+                ScalarBucket scalars = ((ISummaryScalars)((IResultsZoneMain)zone).File).GetSummaryScalars(SummaryScalarsContext.Analysis, zone);
                 UpdateInputResultsScalars(scalars);
                 MatrixInputData.SummaryScalars = scalars;
             }
@@ -222,7 +222,7 @@ namespace CalroVex.CommonComponents.Analysis
                     GenerateTheoreticalCurve();
                 }
 
-                zone.ProcedureType = ProcedureType.Dynamic;
+                zone.ProcedureType = ProcedureType.Oscillation;
                 ((IResultsZoneEx)zone).ForAnalysis = true;
                 AnalysisVariables variables = inputData.Variables;
                 List<Guid> variableIds = variables.Items;

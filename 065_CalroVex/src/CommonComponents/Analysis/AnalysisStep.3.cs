@@ -584,10 +584,10 @@ namespace CalroVex.CommonComponents.Analysis
 				var yVariable = GetVariable(inputData.Variables[1]);
 				sb.Append(string.Format(Resources.VariableLogText,
 				                        yVariable.GetCurrentName(variablePreferences),
-				                        graphable && inputData.GraphAxes[1].LogScale ? (inputData.GraphAxes[1].LogBase == LogBase.E ? Resources.VariableLogTextLog : Resources.VariableLogTextLog10) : string.Empty,
+				                        graphable && inputData.GraphAxes[1].LogScale ? (inputData.GraphAxes[1].LogBase == LogBase.Natural ? Resources.VariableLogTextLog : Resources.VariableLogTextLog10) : string.Empty,
 				                        string.Empty,
 				                        xVariable.GetCurrentName(variablePreferences),
-				                        graphable && inputData.GraphAxes[0].LogScale ? (inputData.GraphAxes[0].LogBase == LogBase.E ? Resources.VariableLogTextLog : Resources.VariableLogTextLog10) : string.Empty,
+				                        graphable && inputData.GraphAxes[0].LogScale ? (inputData.GraphAxes[0].LogBase == LogBase.Natural ? Resources.VariableLogTextLog : Resources.VariableLogTextLog10) : string.Empty,
 				                        string.Empty));
 				sb.Append("\n");
 			}

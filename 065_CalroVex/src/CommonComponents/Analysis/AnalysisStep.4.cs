@@ -275,7 +275,7 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 // A log axis exports "Ln" only for natural log. Any other base is exported as
                 // "Log".
-                return axisForScaleType.LogBase == LogBase.Ln ? "Ln" : "Log";
+                return axisForScaleType.LogBase == LogBase.Natural ? "Ln" : "Log";
             }
             return "Linear";
         }
@@ -416,10 +416,10 @@ namespace CalroVex.CommonComponents.Analysis
                     int numRows = xData.RowCount;
                     // The log branch is only taken for user-defined models plotted on a log Y
                     // axis. For every other model, any StandardErrorType other than
-                    // IndependentStandardError also falls into the else branch below, even though
+                    // Standard also falls into the else branch below, even though
                     // it is labelled as the log-scale case.
                     bool isYAxisLog = _model.ModelDefinition.IsUserDefined && inputData.GraphAxes != null && inputData.GraphAxes[1].LogScale;
-                    if (_definition.StandardErrorType == StandardErrorType.IndependentStandardError && !isYAxisLog)
+                    if (_definition.StandardErrorType == AnalysisStandardErrorType.Standard && !isYAxisLog)
                     {
                         for (int yI = 0; yI < numCols; yI++)
                         {

@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.Analysis
                     }
 
                     int size = experiment.RowCount;
-                    bool linearStandardError = (_definition.StandardErrorType == StandardErrorType.Linear);
+                    bool linearStandardError = (_definition.StandardErrorType == AnalysisStandardErrorType.Standard);
                     // The linear formula is used unless the standard error type is not Linear, or
                     // the model is user defined, the graph axes exist and the Y axis is log
                     // scaled. CalculateRMSE repeats this test inverted, so the two must be kept in
@@ -182,7 +182,7 @@ namespace CalroVex.CommonComponents.Analysis
                 // NaN rows are dropped before any log is taken, so RowCount below counts only the
                 // usable pairs.
                 temp.RemoveNaN();
-                if (!(_definition.StandardErrorType == StandardErrorType.Linear &&
+                if (!(_definition.StandardErrorType == AnalysisStandardErrorType.Standard &&
                     (!(_model.ModelDefinition.IsUserDefined &&
                     inputData.GraphAxes != null) ||
                     !inputData.GraphAxes[1].LogScale)))
@@ -535,7 +535,7 @@ namespace CalroVex.CommonComponents.Analysis
                     zone.Matrix.SetColumnHiddenFromUser(VariableConstants.AnalyzedStepId, true); // By default, don't clutter display of results with this variable
                 }
 
-                AnalysisVariableDefinition requiredVariables = MatrixInputDefinition.RequiredVariables;
+                AnalysisVariables requiredVariables = MatrixInputDefinition.RequiredVariables;
                 bool canTakeAnyY = requiredVariables.CanTakeAnyY;
                 if (canTakeAnyY)
                 {
@@ -614,7 +614,7 @@ namespace CalroVex.CommonComponents.Analysis
 
                         analysisZone = results.InsertZone( results.Count, ProcedureType.Analysis,
                             ( int ) analysisRampType,
-                            ResultsFile.AddDefaultVariables.False, FromExperiment.False,
+                            ResultsFile.AddDefaultVariables.No, FromExperiment.No,
                             false, false, false, false );
 
                         // These setup steps run only when the zone is created, so later calls
@@ -692,7 +692,7 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 // A new column is created only on first use. An existing column keeps its type
                 // even if it differs.
-                zone.Matrix.AddVariable(variable, ValueStorageType.Double, IsCalculated.False, DefaultValueType.Empty, false);
+                zone.Matrix.AddVariable(variable, ValueStorageType.Double, IsCalculated.No, DefaultValueType.NotSpecified, false);
             }
             zone.Matrix.SetValue(variable, pointNumber, value);
         }
@@ -701,7 +701,7 @@ namespace CalroVex.CommonComponents.Analysis
         {
             if (!zone.Matrix.ContainsVariable(variable))
             {
-                zone.Matrix.AddVariable(variable, ValueStorageType.String, IsCalculated.False, DefaultValueType.Empty, false);
+                zone.Matrix.AddVariable(variable, ValueStorageType.String, IsCalculated.No, DefaultValueType.NotSpecified, false);
             }
             zone.Matrix.SetValue(variable, pointNumber, value);
         }
@@ -710,7 +710,7 @@ namespace CalroVex.CommonComponents.Analysis
         {
             if (!zone.Matrix.ContainsVariable(variable))
             {
-                zone.Matrix.AddVariable(variable, ValueStorageType.DateTime, IsCalculated.False, DefaultValueType.Empty, false);
+                zone.Matrix.AddVariable(variable, ValueStorageType.DateTime, IsCalculated.No, DefaultValueType.NotSpecified, false);
             }
             zone.Matrix.SetValue(variable, pointNumber, value);
         }
@@ -772,10 +772,10 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 switch (apd.VariableIdSource)
                 {
-                    case AnalysisParameterVariableIdSource.Defined:
-                    case AnalysisParameterVariableIdSource.MatrixInputY:
-                    case AnalysisParameterVariableIdSource.NormalizingValue:
-                    case AnalysisParameterVariableIdSource.CalculatedNormalizingValue:
+                    case AnalysisParameterVariableIdSource.Y:
+                    case AnalysisParameterVariableIdSource.YNoConvert:
+                    case AnalysisParameterVariableIdSource.YNormalized:
+                    case AnalysisParameterVariableIdSource.YUnnormalized:
                         List<IVariableDisplay> assocVar = new List<IVariableDisplay>() { param.AssociatedVariable };
 
                         // Only the numeric out value is used; the text and the conversion flag are
@@ -825,10 +825,10 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 switch( apd.VariableIdSource )
                 {
-                    case AnalysisParameterVariableIdSource.Defined:
-                    case AnalysisParameterVariableIdSource.MatrixInputY:
-                    case AnalysisParameterVariableIdSource.NormalizingValue:
-                    case AnalysisParameterVariableIdSource.CalculatedNormalizingValue:
+                    case AnalysisParameterVariableIdSource.Y:
+                    case AnalysisParameterVariableIdSource.YNoConvert:
+                    case AnalysisParameterVariableIdSource.YNormalized:
+                    case AnalysisParameterVariableIdSource.YUnnormalized:
                         List<IVariableDisplay> assocVar = new List<IVariableDisplay>() { param.AssociatedVariable };
 
                         param.GetValueText(

@@ -781,7 +781,7 @@ namespace CalroVex.CommonComponents.Analysis
                 if (!hasData)
                     return null;
                 var def = new AnalysisPassFailDefinition();
-                def.ParameterType = anyCalcParams ? AnalysisParameterType.CalculatedParameter : AnalysisParameterType.OutputValue;
+                def.ParameterType = anyCalcParams ? AnalysisParameterType.CalculatedValueOutput : AnalysisParameterType.OutputValue;
                 def.ParameterIndex = 0;
                 def.Min = 1.0;
                 def.Max = 10.0;
@@ -1030,7 +1030,7 @@ namespace CalroVex.CommonComponents.Analysis
                                                 {
                                                     value = info.GraphAxes[varIndex].AxisValueToBaseValue(value, variables[varIndex]);
                                                 }
-                                                zone.Matrix.SetValue(variables[varIndex], timeIdx, value, FromExperiment.Ignore);
+                                                zone.Matrix.SetValue(variables[varIndex], timeIdx, value, FromExperiment.No);
                                             }
                                         }
                                     }

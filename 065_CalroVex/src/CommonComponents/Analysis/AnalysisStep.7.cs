@@ -88,7 +88,7 @@ namespace CalroVex.CommonComponents.Analysis
         {
             // Index 1 in the event arguments marks a result value; any other index is reported as
             // a derived slope.
-            if (!IgnoreParameterChanges) _model.ParameterChanged?.Invoke(_model, new AnalysisModelParameterChangedEventArgs(e.Index == 1 ? AnalysisParameterType.ResultValue : AnalysisParameterType.DerivedSlope, _parameters.IndexOf(sender as Scalar)));
+            if (!IgnoreParameterChanges) _model.ParameterChanged?.Invoke(_model, new AnalysisModelParameterChangedEventArgs(e.Index == 1 ? AnalysisParameterType.OutputValue : AnalysisParameterType.CalculatedValueOutput, _parameters.IndexOf(sender as Scalar)));
         }
 
         #region IWritable Implementation

@@ -896,7 +896,7 @@ namespace CalroVex.CommonComponents.Analysis
                         // at every step, and rows past a are never written.
                         for ( int p = 0; p < pointCountTemp; p++ )
                         {
-                            if ( !results.GetPointFlag( p, ResultsPointStoredFlags.IsAnnotaton ) )
+                            if ( !results.GetPointFlag( p, ResultsPointStoredFlags.IsAnnotation ) )
                             {
                                 bool pointIsOk = true;
                                 for ( int axis = 0; axis < variables.Count(); axis++ )
@@ -979,7 +979,7 @@ namespace CalroVex.CommonComponents.Analysis
                         this.UpdateParameterVariableIds();
                         // Set becomes true even when too few points remain. CanRun can then go
                         // past the Set check, but setOk stays false, so State does not move to
-                        // DataSelected.
+                        // SelectingInputParameters.
                         dst.Set = true;
                         // Example: with the default MinPointsAllowed of 2, a zone left with a
                         // single valid point records InsufficientPointsInCurveToRun and the call
@@ -1003,12 +1003,12 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 // State is set only on success, and its setter raises the model's StateChanged
                 // event. A null zone never gets setOk, so this branch only ever gives
-                // DataSelected.
-                this.State = ( zone == null ) ? AnalysisStepState.SelectingData : AnalysisStepState.DataSelected;
+                // SelectingInputParameters.
+                this.State = ( zone == null ) ? AnalysisStepState.SelectingData : AnalysisStepState.SelectingInputParameters;
             }
             if ( _model.ErrorRegistered )
             {
-                MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Fatal, 40001, _model.ErrorMessage, null, false );
+                MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 40001, _model.ErrorMessage, null, false );
             }
             if ( setOk )
             {

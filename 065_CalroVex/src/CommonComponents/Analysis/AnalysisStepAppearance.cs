@@ -151,7 +151,7 @@ namespace CalroVex.CommonComponents.Analysis
         /// The defaults file sits in the Analysis application data folder and is shared by every
         /// instance created afterwards, because the constructor reads it.
         /// </summary>
-        private string DefaultsFileName { get { return Utils.MainApp.App.Prefs.GetApplicationDataPath(Utils.ApplicationDataScope.WindowsCommonOrRoaming, "Analysis") + @"\AnalysisAppearance.TAAnalysis"; } }
+        private string DefaultsFileName { get { return Utils.MainApp.App.Prefs.GetApplicationDataPath(Utils.ApplicationDataScope.AllUsers, "Analysis") + @"\AnalysisAppearance.TAAnalysis"; } }
 
         /// <summary>
         /// These initial values apply only when no defaults file exists. The defaults file, or an

@@ -173,7 +173,7 @@ namespace CalroVex.CommonComponents.Analysis
 	    /// </summary>
 	    private string DefaultsFileNameUseSingleLabel
 	    {
-	        get { return MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.UserCommon, "Analysis") + @"\AnalysisAppearanceUSL.TAAnalysis"; }
+	        get { return MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.AllUsers, "Analysis") + @"\AnalysisAppearanceUSL.TAAnalysis"; }
 	    }
 	    
         private void LoadUseSingleLabelDefaults()

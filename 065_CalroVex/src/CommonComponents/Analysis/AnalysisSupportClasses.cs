@@ -646,7 +646,7 @@ namespace CalroVex.CommonComponents.Analysis
         }
         private string DefaultFileName(string name)
         {
-            return Path.Combine(App.Prefs.GetApplicationDataPath(ApplicationDataScope.Profile, "Analysis"),
+            return Path.Combine(App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, "Analysis"),
                                 string.Format("AnalysisParameters {0}.TAAnalysis", name));
         }
 

@@ -112,7 +112,7 @@ namespace CalroVex.CommonComponents.Analysis
             using (Transaction.On(step))
             {
                 _stepNames.Add(String.Format("{0} {1}", step.File.Name, step.Name));
-                List<Guid> ul = step.Matrix.GetVariables(DataLoggerDataType.UserVariable);
+                List<Guid> ul = step.Matrix.GetVariables((int)(ResultsMatrix.GetVariablesFlags.Standard | ResultsMatrix.GetVariablesFlags.Extended | ResultsMatrix.GetVariablesFlags.VisibleToUser | ResultsMatrix.GetVariablesFlags.Stored));
                 foreach (Guid id in ul)
                 {
                     // Collects the union of user variables across all steps, in first-seen order

@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.Analysis
         }
 
         byte Version { get { return 1; } }
-        Int16 ObjectTypeId { get { return (short)WritableObjectType.AnalysisVariables; } }
+        Int16 ObjectTypeId { get { return (short)AnalysisObjectTypeId.AnalysisVariables; } }
         #endregion IWriteable Members
     }
 }

@@ -103,7 +103,7 @@ namespace CalroVex.CommonComponents.Analysis
 			else
 			{
 				VariableCollection vc = VariablesManager.Instance.FindVariableExactMatchingShortName(navigator.Value,
-					VariablesManager.IgnoreCase.Ignore, VariablesManager.IgnoreUserDefinedVariables.Ignore);
+					VariablesManager.IgnoreCase.Yes, VariablesManager.IgnoreUserDefinedVariables.Yes);
 				if (vc.Count > 0)
 				{
 					// When several variables share the short name, the first match is used.

@@ -198,7 +198,7 @@ namespace CalroVex.CommonComponents.Analysis
 				}
 			}
 			var yi = zone.Matrix.GetVariableIndex(_yVariable);
-			zone.Matrix.SetValues(yi, 0, pointCount, yVals);
+			zone.Matrix.SetValues(yi, 0, pointCount, yVals, FromExperiment.No);
 		}
 	}
 }

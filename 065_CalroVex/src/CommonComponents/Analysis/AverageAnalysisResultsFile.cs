@@ -122,7 +122,7 @@ namespace CalroVex.CommonComponents.Analysis
 		private void buildSourceZone(AnalysisRampType rampType, List<IResultsFile> rfList, List<Guid> srcIds)
 		{
 			SourceZone = AddZone(InstrumentGeneral.ProcedureType.Analysis,
-													 ResultsFile.AddDefaultVariables.None,
+													 ResultsFile.AddDefaultVariables.No,
 													 false, false, false, false);
 
 			SourceZone.ProcedureType = InstrumentGeneral.ProcedureType.Analysis;
@@ -131,9 +131,9 @@ namespace CalroVex.CommonComponents.Analysis
 			SourceZone.ProcedureType = InstrumentGeneral.ProcedureType.Analysis;
 
 			ResultsMatrix rm = SourceZone.Matrix;
-			rm.AddVariable(ScalarIds.Id, General.ValueStorageType.GuidStorage);
-			rm.AddVariable(AnalysisScalarIds.Enabled, General.ValueStorageType.BooleanStorage);
-			rm.AddVariable(AnalysisScalarIds.SourceFileName, General.ValueStorageType.StringStorage);
+			rm.AddVariable(ScalarIds.Id, General.ValueStorageType.Guid);
+			rm.AddVariable(AnalysisScalarIds.Enabled, General.ValueStorageType.Bool);
+			rm.AddVariable(AnalysisScalarIds.SourceFileName, General.ValueStorageType.String);
 			rm.AddVariable(AnalysisScalarIds.StandardError);
 			if (srcIds != null)
 			{

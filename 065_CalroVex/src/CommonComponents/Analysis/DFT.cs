@@ -100,27 +100,27 @@ namespace CalroVex.CommonComponents.Analysis
 			{
 				if (!matrix.ContainsVariable(VariableConstants.DFTPhase1))
 				{
-					matrix.AddVariable(VariableConstants.DFTPhase1, ResultsColumn.DefaultValueType.Double);
+					matrix.AddVariable(VariableConstants.DFTPhase1, CalroVex.CommonComponents.General.ValueStorageType.Double);
 				}
 
 				if (!matrix.ContainsVariable(VariableConstants.DFTPhase2))
 				{
-					matrix.AddVariable(VariableConstants.DFTPhase2, ResultsColumn.DefaultValueType.Double);
+					matrix.AddVariable(VariableConstants.DFTPhase2, CalroVex.CommonComponents.General.ValueStorageType.Double);
 				}
 
 				if (!matrix.ContainsVariable(VariableConstants.DFTMagnitude1))
 				{
-					matrix.AddVariable(VariableConstants.DFTMagnitude1, ResultsColumn.DefaultValueType.Double);
+					matrix.AddVariable(VariableConstants.DFTMagnitude1, CalroVex.CommonComponents.General.ValueStorageType.Double);
 				}
 
 				if (!matrix.ContainsVariable(VariableConstants.DFTMagnitude2))
 				{
-					matrix.AddVariable(VariableConstants.DFTMagnitude2, ResultsColumn.DefaultValueType.Double);
+					matrix.AddVariable(VariableConstants.DFTMagnitude2, CalroVex.CommonComponents.General.ValueStorageType.Double);
 				}
 
 				if (!matrix.ContainsVariable(VariableConstants.DFTPhaseShift))
 				{
-					matrix.AddVariable(VariableConstants.DFTPhaseShift, ResultsColumn.DefaultValueType.Double);
+					matrix.AddVariable(VariableConstants.DFTPhaseShift, CalroVex.CommonComponents.General.ValueStorageType.Double);
 				}
 				if (!matrix.ContainsVariable(VariableConstants.DFTMagnitudeRatio))
 				{
@@ -132,12 +132,12 @@ namespace CalroVex.CommonComponents.Analysis
 			{
 				if (!matrix.ContainsVariable(VariableConstants.DFTAPrime))
 				{
-					matrix.AddVariable(VariableConstants.DFTAPrime, ResultsColumn.DefaultValueType.Double);
+					matrix.AddVariable(VariableConstants.DFTAPrime, CalroVex.CommonComponents.General.ValueStorageType.Double);
 				}
 
 				if (!matrix.ContainsVariable(VariableConstants.DFTADoublePrime))
 				{
-					matrix.AddVariable(VariableConstants.DFTADoublePrime, ResultsColumn.DefaultValueType.Double);
+					matrix.AddVariable(VariableConstants.DFTADoublePrime, CalroVex.CommonComponents.General.ValueStorageType.Double);
 				}
 			}
 

@@ -80,10 +80,10 @@ namespace CalroVex.CommonComponents.Analysis
                         hasLibrary = true;
                         continue;
                     }
-                    // This relies on the declared order of Procedure. Types declared after
-                    // Isothermal count as theoretical; Isothermal and those before it count as
+                    // This relies on the declared order of ProcedureType. Types declared after
+                    // None count as theoretical; None and Undefined count as
                     // mathematical.
-                    if (model.ApplicableProcedureType > AnalysisRequirements.Procedure.Isothermal)
+                    if (model.ApplicableProcedureType > (int)CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType.None)
                     {
                         hasTheory = true;
                     }
@@ -124,7 +124,7 @@ namespace CalroVex.CommonComponents.Analysis
                         if (libraryNode != null) libraryNode.Nodes.Add(new ModelTreeNode(model));
                         continue;
                     }
-                    if (model.ApplicableProcedureType > AnalysisRequirements.Procedure.Isothermal)
+                    if (model.ApplicableProcedureType > (int)CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType.None)
                     {
                         if (theoryNode != null) theoryNode.Nodes.Add(new ModelTreeNode(model));
                     }

@@ -14,39 +14,39 @@ namespace CalroVex.CommonComponents.Analysis
         public static List<String> GetAnalysisSet(AnalysisSet set)
         {
             List<string> models = new List<string>();
-            InstrumentRange range = InstrumentRange.NA;
-            InstrumentType type = InstrumentType.NA;
-            ProcedureType proc = ProcedureType.Generic;
+            InstrumentRange range = InstrumentRange.Undefined;
+            InstrumentType type = InstrumentType.Undefined;
+            ProcedureType proc = ProcedureType.Undefined;
             // Lower bound on the model passed to AvailableModels; each case sets its own value.
             int minmodel = 0;
 
             switch (set)
             {
                 case AnalysisSet.TGA:
-                    range = InstrumentRange.TGA1000;
+                    range = InstrumentRange.Thermal;
                     type = InstrumentType.TGA;
-                    proc = ProcedureType.TGAGeneric;
+                    proc = ProcedureType.TGAStandard;
                     minmodel = 5;
                     break;
 
                 case AnalysisSet.TGAStep:
-                    range = InstrumentRange.TGA1000;
+                    range = InstrumentRange.Thermal;
                     type = InstrumentType.TGA;
-                    proc = ProcedureType.TGASegment;
+                    proc = ProcedureType.TGAStandard;
                     minmodel = 2;
                     break;
 
                 case AnalysisSet.TMA:
-                    range = InstrumentRange.TMA400;
-                    type = InstrumentType.Pyris;
-                    proc = ProcedureType.Pyris_TMAGeneric;
+                    range = InstrumentRange.Thermal;
+                    type = InstrumentType.TMA;
+                    proc = ProcedureType.NGTMA;
                     minmodel = 0;
                     break;
 
                 case AnalysisSet.DMA:
-                    range = InstrumentRange.TMA400;
-                    type = InstrumentType.Pyris;
-                    proc = ProcedureType.Pyris_DMAGeneric;
+                    range = InstrumentRange.Thermal;
+                    type = InstrumentType.DMA;
+                    proc = ProcedureType.NGDMA;
                     minmodel = 0;
                     break;
 
@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.Analysis
                     break;
             }
 
-            // Sets not matched by the switch query with NA range and type, Generic procedure and
+            // Sets not matched by the switch query with Undefined range and type, Generic procedure and
             // minimum model 0; the caller gets whatever AvailableModels returns for those values.
             AnalysisManager.Instance.AvailableModels((int)range, (int)type, (int)proc, minmodel
                 , true // useable

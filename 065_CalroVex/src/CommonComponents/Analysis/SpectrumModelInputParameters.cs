@@ -116,7 +116,7 @@ namespace CalroVex.CommonComponents.Analysis
         {
             get
             {
-                return Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.User, "Analysis"),
+                return Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, "Analysis"),
                     String.Format("AnalysisInputParameters {0}.TAAnalysis", "SpectrumStep"));
             }
         }

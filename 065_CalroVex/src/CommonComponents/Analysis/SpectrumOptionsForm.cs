@@ -245,7 +245,7 @@ namespace CalroVex.CommonComponents.Analysis
                 NumberParseErrorCode errorCode;
                 if (!parser.TryParse(valueControl.Text, _preferences, null, out value, out errorCode))
                 {
-                    errorMessage = errorCode == NumberParseErrorCode.NotANumber
+                    errorMessage = errorCode == NumberParseErrorCode.InvalidNumber
                         ? Resources.EnterNumber
                         : Resources.EnterValidUnits;
 

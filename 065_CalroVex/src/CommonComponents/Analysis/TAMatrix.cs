@@ -869,7 +869,7 @@ namespace CalroVex.CommonComponents.Analysis
         /// Straight-line interpolation between the two rows that bracket xValue. If xValue lies
         /// outside the data, the two nearest rows are used, which extrapolates along their line.
         /// </summary>
-        public double LinearInterpolate(int xAxis, int yAxis, double xValue, bool guaranteedSortedByX)
+        public double LinearInterpolate(int xAxis, int yAxis, double xValue, bool guaranteedSortedByX = false)
         {
             double result;
 

@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Responses.Instrument.Geometry;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibration;

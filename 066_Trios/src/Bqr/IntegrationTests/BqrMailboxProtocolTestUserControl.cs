@@ -6,12 +6,9 @@ using System.Threading;
 using System.Windows.Forms;
 using Immutable2;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.ChannelProtocol;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
-using CommonUtils.Extensions;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 
 namespace Trios.Bqr.IntegrationTests

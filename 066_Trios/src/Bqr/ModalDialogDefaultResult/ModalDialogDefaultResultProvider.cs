@@ -13,7 +13,6 @@ using CalroVex.Common.FormHelper;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.Common;
 using CalroVex.Common.GeneralUI;
-using CalroVex.Common.Graph;
 using CalroVex.Common.GuardianUI;
 using CalroVex.Common.LightListView;
 using CalroVex.Common.NotifyCtrl;
@@ -37,7 +36,6 @@ using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
-using CalroVex.CommonComponents.UI.CheckSavedScriptForm;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Wizard;
 using CalroVex.InstrumentTriosMercuryDSC;
@@ -66,7 +64,6 @@ using CalroVex.Rheology.Common.RheologyGeneral.FTRheology;
 using CalroVex.Rheology.EvmeLio.InstrumentElectroForce;
 using CalroVex.Rheology.MvvmRheo.Container.RheoCommonContainer;
 using CalroVex.GarvaRel;
-using CalroVex.Thermal.Discovery.NGDSC;
 using CalroVex.Thermal.Discovery.NGTGA;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommonUI;
@@ -82,6 +79,7 @@ using CalroVex.XmlRpc.BaseInterface;
 
 using Trios.Dialogs;
 using Trios.Spreadsheet;
+using ScheduleItem = CalroVex.ThermalGeneral.Scheduling.ScheduleItem;
 
 namespace Trios.Bqr.ModalDialogDefaultResult
 {

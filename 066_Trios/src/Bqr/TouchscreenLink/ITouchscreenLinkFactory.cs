@@ -5,15 +5,8 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProt
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Classes;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.IncomingRegister;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.OutgoingRegister;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Interfaces;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.TouchscreenLinkArgs;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Async;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces.Logging;
-using Trios.Bqr.TouchscreenLink.Shared.ErrorCodes;
 
 namespace Trios.Bqr.TouchscreenLink
 {

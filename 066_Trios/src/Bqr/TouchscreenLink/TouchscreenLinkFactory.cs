@@ -24,12 +24,11 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Interf
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.DcrLogger;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
-using CalroVex.Rheology.AR.InstrumentAR.Classes;
 using CalroVex.Utils;
-using CalroVex.Utils.Classes;
 using Communication = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication;
 using GuaranteedDeliveryProtocolNew = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew;
 using BqrGeometry = CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry;
+using IGuaranteedDeliveryProtocol = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.IGuaranteedDeliveryProtocol;
 
 namespace Trios.Bqr.TouchscreenLink
 {

@@ -4,12 +4,9 @@ using System.Linq;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Unit;
 using CalroVex.CommonComponents.Graph.Axis;
-using CalroVex.CommonComponents.Graph.Compatibility;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.MetaData.Variables.Access;
 
 namespace Trios.Graph.DataTableGenerator
 {

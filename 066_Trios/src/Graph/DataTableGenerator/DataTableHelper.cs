@@ -13,7 +13,6 @@ using CalroVex.Utils;
 using Trios.DocTabs;
 using Trios.Spreadsheet;
 using Trios.Properties;
-using CalroVex.CommonComponents.VariableHandling.Axis;
 using System.Windows;
 using System;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.Graph.Axis;
-using CalroVex.CommonComponents.Graph.Views;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 

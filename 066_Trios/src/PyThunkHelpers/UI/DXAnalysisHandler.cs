@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using CalroVex.Common.RenmeDor.PyThunk;
-using CalroVex.Rheology.AnalysisUtilities;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
 using Trios.Analysis;

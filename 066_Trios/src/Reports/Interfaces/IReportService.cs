@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using CalroVex.Common.GeneralUI;
 using CalroVex.Utils;
-using Trios.Reports.Properties;
 
 namespace Trios.Reports.Interfaces
 {

@@ -14,9 +14,6 @@ using Trios.Reports.Classes.Monitors;
 using Trios.Reports.Classes.ViewSupport;
 using Trios.Reports.Enums;
 using Trios.Reports.Interfaces;
-using Trios.Reports.IO.Interfaces;
-using Trios.Reports.Model.Interfaces;
-using Trios.Reports.Tokens;
 
 namespace Trios.Reports.Services;
 

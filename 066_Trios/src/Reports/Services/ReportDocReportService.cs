@@ -8,8 +8,6 @@ using CalroVex.Utils;
 using Trios.Reports.Classes.Settings;
 using Trios.Reports.Enums;
 using Trios.Reports.Interfaces;
-using Trios.Reports.Model.Interfaces;
-using Trios.Reports.Tokens;
 
 namespace Trios.Reports.Services;
 

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using CalroVex.Utils.PropertyHandling;
-using CalroVex.Utils.PropertyHandling.CustomControls;
 
 namespace Trios.Spreadsheet.Properties
 {

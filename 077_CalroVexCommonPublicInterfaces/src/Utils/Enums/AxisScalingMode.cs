@@ -83,6 +83,21 @@ namespace CalroVex.Common.PublicInterfaces.Utils.Enums
         /// Full Scale, data will fit the whole width of the plot area. This mode behaves exactly like 
         /// FullScale (see)
         /// </summary>
-        FullScaleExpanded
+        FullScaleExpanded,
+
+        // Graph scaling modes. The modes that may be set as an axis's auto or manual mode run from
+        // Zero to MinAndMax (the axis checks that range); the modes ending in 2 follow MinAndMax.
+        Zero = 9,
+        SelectRange = 10,
+        UserSpecificScale = 11,
+        ZeroToMaxValue = 12,
+        ZeroCenter = 13,
+        MinToMax = 14,
+        ScaleMaxOnly = 15,
+        ScaleMinOnly = 16,
+        MinAndMax = 17,
+        MinAndMax2 = 18,
+        ScaleMaxOnly2 = 19,
+        ScaleMinOnly2 = 20
     }
 }

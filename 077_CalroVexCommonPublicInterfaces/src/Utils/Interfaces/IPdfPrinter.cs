@@ -61,6 +61,31 @@ namespace CalroVex.Common.PublicInterfaces.Utils
         /// <summary>
         /// Print completed.
         /// </summary>
-        Completed
+        Completed,
+
+        /// <summary>
+        /// NovaPDF printer's name for <see cref="DeletePrinter"/>.
+        /// </summary>
+        CheckForExistingPrinter = DeletePrinter,
+
+        /// <summary>
+        /// NovaPDF printer's name for <see cref="InitializePrinter"/>.
+        /// </summary>
+        InitializeToPdfSettings = InitializePrinter,
+
+        /// <summary>
+        /// NovaPDF printer's name for <see cref="Print"/>.
+        /// </summary>
+        PdfPrint = Print,
+
+        /// <summary>
+        /// NovaPDF printer's name for <see cref="CompletePrinting"/>.
+        /// </summary>
+        FinishingAfterPdfPrint = CompletePrinting,
+
+        /// <summary>
+        /// NovaPDF printer's name for <see cref="Completed"/>.
+        /// </summary>
+        PrintComplete = Completed
     }
 }

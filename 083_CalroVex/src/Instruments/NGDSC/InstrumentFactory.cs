@@ -1,4 +1,5 @@
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ElsaFen.NGDSC;
 

@@ -9,6 +9,7 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.Mercury.DSCMultiSampleUI;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.MercuryDscMultiSample {
     public class InstrumentFactory : IInstrumentFactory {

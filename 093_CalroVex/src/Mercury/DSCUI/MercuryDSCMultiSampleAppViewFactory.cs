@@ -4,7 +4,6 @@ using CalroVex;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.AppCommonContainer;
-using CalroVex.Mercury.DSCMultiSampleUI.ResultsFile;
 using CalroVex.Mercury.General;
 using CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell;
 using CalroVex.Utils;

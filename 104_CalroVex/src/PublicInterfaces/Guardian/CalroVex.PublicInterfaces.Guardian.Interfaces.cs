@@ -37,7 +37,7 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         /// Levels can be replaced as a whole through the setter, or changed one at a time through
         /// SetSignatureLevel and RemoveSignatureLevel.
         /// </summary>
-        IReadOnlyList<IGuardianSignatureLevel> Levels { get; set; }
+        List<IGuardianSignatureLevel> Levels { get; set; }
         /// <summary>
         /// Returns false when the level cannot be set.
         /// </summary>
@@ -94,6 +94,11 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         /// </summary>
         /// <param name="filePath">if provided reads from this file else if empty will read from default file Artifacts\CalroVex\Guardian.txt. </param>
         bool ReadFile(string filePath = "");
+        /// <summary>
+        /// Reads the settings file like ReadFile(filePath); the import checker, when given, must
+        /// accept the read settings before they replace the current ones.
+        /// </summary>
+        bool ReadFile(string filePath, IGuardianImportSupport importChecker);
         /// <summary>
         /// writes the Descriptions to an XML File.
         /// </summary>
@@ -219,6 +224,11 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         /// <param name="group">The group.</param>
         /// <returns><c>true</c> if successful, <c>false</c> otherwise.</returns>
         bool RemoveGroup(IGuardianGroup group);
+
+        /// <summary>
+        /// Returns the users of the group that the user resolver links to the current user.
+        /// </summary>
+        List<IGuardianUser> ReturnUsersOfAssociatedGroup(IGuardianGroup group);
 
         /// <summary>
         /// Gets the default groups.
@@ -551,7 +561,7 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         /// <summary>
         /// The signature levels the user may sign at.
         /// </summary>
-        List<IGuardianSignatureLevel> SignatureLevels { get; }
+        List<IGuardianSignatureLevel> SignatureLevels { get; set; }
     }
 
     /// <summary>
@@ -571,6 +581,11 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         /// <param name="groupId">The group identifier for the user.</param>
         /// <returns><c>true</c> if the add was successful.</returns>
         bool AddUser(string name, Guid groupId);
+
+        /// <summary>
+        /// Adds the user with the given signature levels.
+        /// </summary>
+        bool AddUser(string name, Guid groupId, List<IGuardianSignatureLevel> signatureLevels);
 
         /// <summary>
         /// Removes the user.
@@ -608,6 +623,10 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         ///   <c>true</c> if [is current user in group] [the specified group]; otherwise, <c>false</c>.
         /// </returns>
         bool IsCurrentUserInGroup(IGuardianGroup group);
+        /// <summary>
+        /// Returns the users of the group that are linked to the current user.
+        /// </summary>
+        List<IGuardianUser> UsersLinkedToCurrentUser(IGuardianGroup group);
         /// <summary>
         /// Determines whether [is valid credentials] [the specified user name].
         /// </summary>

@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.Mercury.General.Transformations;
-using CalroVex.Mercury.General.Utilities;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryDeviceSupport;

@@ -1,3 +1,4 @@
+using CalroVex.XmlRpc;
 namespace CalroVex.Instruments.MercuryDscCoinCell
 {
     using System;

@@ -30,6 +30,7 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
         /// </summary>
         public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string variableConstant, string dynamicIndexValue) : this(minPropertyName, maxPropertyName, null, variableConstant, dynamicIndexValue, false) { }
         public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string variableConstant, bool absoluteRange = false) : this(minPropertyName, maxPropertyName, null, variableConstant, null, absoluteRange) { }
+        public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, bool absoluteRange = false) : this(minPropertyName, maxPropertyName, null, null, null, absoluteRange) { }
         public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string exclusionPropertyName, string variableConstant, string dynamicIndexValue, bool absoluteRange = false) {
             _minPropertyName = minPropertyName;
             _maxPropertyName = maxPropertyName;

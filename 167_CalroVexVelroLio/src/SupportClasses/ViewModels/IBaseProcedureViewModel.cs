@@ -5,7 +5,7 @@ namespace CalroVex.VelroLio.SupportClasses.ViewModels
     using CommonComponents.General;
     using CommonComponents.ResultsHandler;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
-    using TAResourcesXAML.SupportClasses.ScalarWrappers;
+    using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
     using Utils;
 
     /// <summary>

@@ -319,8 +319,8 @@ namespace CalroVex.Common.PyThunk
         /// </summary>
         internal static void ActionRequired()
         {
-            Common.RequestCenter.IRequestHandler reqHandler = Common.RequestCenter.RequestCenter.Manager;
-            Common.RequestCenter.IRequest request = new Common.RequestCenter.Request
+            global::RequestCenter.IRequestHandler reqHandler = global::RequestCenter.RequestCenter.Manager;
+            global::RequestCenter.IRequest request = new global::RequestCenter.Request
             {
                 Facility = "ExternalDisplay",
                 Command = "DisplayBlockyActionRequired",
@@ -340,8 +340,8 @@ namespace CalroVex.Common.PyThunk
         /// </summary>
         internal static void ActionDone()
         {
-            Common.RequestCenter.IRequestHandler reqHandler = Common.RequestCenter.RequestCenter.Manager;
-            Common.RequestCenter.IRequest request = new Common.RequestCenter.Request
+            global::RequestCenter.IRequestHandler reqHandler = global::RequestCenter.RequestCenter.Manager;
+            global::RequestCenter.IRequest request = new global::RequestCenter.Request
             {
                 Facility = "ExternalDisplay",
                 Command = "DisplayBlockyActionRequired",
@@ -374,7 +374,7 @@ namespace CalroVex.Common.PyThunk
 
 
         public CommonComponents.ResultsHandler.IScriptAnalysisInterface AnalysisHelper
-        { get { return (MainApp.App as Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory).PyThunkInterfaceFactory.AnalysisHelper as CommonComponents.ResultsHandler.IScriptAnalysisInterface; } }
+        { get { return (MainApp.App as Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory).PyThunkInterfaceFactory.AnalysisHelper as CommonComponents.ResultsHandler.IScriptAnalysisInterface; } }
 
         #region primary Analysis Model Methods
 
@@ -806,11 +806,11 @@ namespace CalroVex.Common.PyThunk
 
 
         #region Navigation and utility methods
-        private Common.TAUtils.PyThunk.IAnalysisFormHandler AnalysisFormHelper
-        { get { return ((Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory)App).PyThunkInterfaceFactory.AnalysisFormHelper; } }
+        private Common.RenmeDor.PyThunk.IAnalysisFormHandler AnalysisFormHelper
+        { get { return ((Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)App).PyThunkInterfaceFactory.AnalysisFormHelper; } }
 
-        private Common.TAUtils.PyThunk.IGraphHelper GraphHelper
-        { get { return ((Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory)App).PyThunkInterfaceFactory.GraphHelper; } }
+        private Common.RenmeDor.PyThunk.IGraphHelper GraphHelper
+        { get { return ((Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)App).PyThunkInterfaceFactory.GraphHelper; } }
         #endregion
     }
 }

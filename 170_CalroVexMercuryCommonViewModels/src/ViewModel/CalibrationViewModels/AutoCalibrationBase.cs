@@ -7,12 +7,10 @@ using Prism.Mvvm;
 using CalroVex.Common.PrismUtility;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
-using CalroVex.Thermal.Mercury.InstrumentMercury;
-using CalroVex.Thermal.Mercury.InstrumentMercury.Nodes;
-using CalroVex.Thermal.Mercury.InstrumentMercury.Nodes.ISignalNode;
+using CalroVex.InstrumentMercury;
+using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Nodes;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Nodes.ICalibration;
+using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.ThermalResources.Properties;
 using InstrumentService = CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryInstrument;
 

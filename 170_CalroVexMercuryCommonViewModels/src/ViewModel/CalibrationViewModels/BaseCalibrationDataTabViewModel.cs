@@ -10,17 +10,15 @@ using Microsoft.Win32;
 using Prism.Events;
 using Prism.Services.Dialogs;
 using CalroVex.Common.General.ModalDialogSentinel;
-using CalroVex.Common.General.ModalDialogSentinel.Locator;
 using CalroVex.Common.General.ModalDialogSentinel.WPF;
 using CalroVex.Common.PrismUtility;
-using CalroVex.Common.PublicInterfaces.EventAggregatorEvents.MercuryCommonEvents;
 using CalroVex.Common.RenmeDor;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.Thermal.Mercury.Common.Data;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels
 {

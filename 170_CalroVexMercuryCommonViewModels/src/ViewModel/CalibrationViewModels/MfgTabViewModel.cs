@@ -1,8 +1,8 @@
-using CalroVex.Common.PublicInterfaces.MercuryCommonTestService;
+using CalroVex.MercuryCommonTestService;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.Common.PrismUtility;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.MercuryCommonContainer;
+using CalroVex.Thermal.Mercury.MercuryCommonContainer;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels
 {

@@ -7,15 +7,12 @@ using System.Threading.Tasks;
 
 using Prism.Mvvm;
 
-using CalroVex.ApplicationService;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonUnitsService;
-using CalroVex.MercuryCommonSignalsService.Mercury.Model.Signals.Implementations;
-using CalroVex.ResultsSubject;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Nodes;
+using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.InstrumentMercuryTga;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
@@ -23,9 +20,8 @@ using CalroVex.ThermalResources.Properties;
 using Timer = System.Timers.Timer;
 
 using CalroVex.MercuryCommonTestService;
-using CalroVex.ViewModels;
 
-using CalroVex.Thermal.Mercury.InstrumentMercury;
+using CalroVex.InstrumentMercury;
 
 using Instrument = CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryInstrument;
 using CalroVex.Common.PrismUtility;

@@ -12,7 +12,6 @@ using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Tga;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.VelroLio.SupportClasses.Validators;

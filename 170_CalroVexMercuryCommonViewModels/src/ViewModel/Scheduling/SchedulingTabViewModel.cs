@@ -10,6 +10,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.MercuryCommonApplicationService;
 using System.Windows.Forms;
 using CalroVex.Utils;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex.ThermalResources.Properties;
 using System.IO;
 

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.Common.RenmeDor.Logging;
 using CalroVex.Common.GuardianUI.Properties;
 namespace CalroVex.Common.GuardianUI.WPF.GroupManager
 {

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using CalroVex.Common.Guardian;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Utils;
+using AppDefaults = CalroVex.Common.Guardian.AppDefaults;
 
 namespace CalroVex.Common.GuardianUI.WPF.GroupManager
 {

@@ -609,13 +609,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			//load global constant limits - example Frequency to Angular speed used during image analysis
 			double frequencyLow;
 			double frequencyHigh;
-			_limits.GetLimit(RheologyLimitID.FrequencyHz, LimitCheck.RangeHigh, out frequencyHigh);
-			_limits.GetLimit(RheologyLimitID.FrequencyHz, LimitCheck.RangeLow, out frequencyLow);
+			_limits.GetLimit(RheologyLimitID.FrequencyHz, LimitCheck.HiError, out frequencyHigh);
+			_limits.GetLimit(RheologyLimitID.FrequencyHz, LimitCheck.LoError, out frequencyLow);
 
 			// Both ends of the Frequency range are the FrequencyHz ends converted to angular
 			// frequency, keeping the two limits consistent.
-			_limits.SetLimit(RheologyLimitID.Frequency, LimitCheck.RangeHigh, ArInstrumentConversion.FrequencyToAngularFrequency(frequencyHigh));
-			_limits.SetLimit(RheologyLimitID.Frequency, LimitCheck.RangeLow, ArInstrumentConversion.FrequencyToAngularFrequency(frequencyLow));
+			_limits.SetLimit(RheologyLimitID.Frequency, LimitCheck.HiError, ArInstrumentConversion.FrequencyToAngularFrequency(frequencyHigh));
+			_limits.SetLimit(RheologyLimitID.Frequency, LimitCheck.LoError, ArInstrumentConversion.FrequencyToAngularFrequency(frequencyLow));
 		}
 		#endregion Procedure level API
 

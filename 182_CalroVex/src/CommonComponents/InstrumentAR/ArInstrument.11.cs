@@ -200,8 +200,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             double mn;
             double mx;
-            this.Limits.GetLimit(RheologyLimitID.Strain, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.Minimum, out mn);
-            this.Limits.GetLimit(RheologyLimitID.Strain, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.Maximum, out mx);
+            this.Limits.GetLimit(RheologyLimitID.Strain, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.LoError, out mn);
+            this.Limits.GetLimit(RheologyLimitID.Strain, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.HiError, out mx);
 
             // Limits apply to the magnitude, so -5 and 5 pass or fail together. A NaN limit means
             // that side is not checked. With no Limits object, every value passes.
@@ -227,8 +227,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             double mn;
             double mx;
-            this.Limits.GetLimit(RheologyLimitID.StdyRate, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.Minimum, out mn);
-            this.Limits.GetLimit(RheologyLimitID.StdyRate, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.Maximum, out mx);
+            this.Limits.GetLimit(RheologyLimitID.StdyRate, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.LoError, out mn);
+            this.Limits.GetLimit(RheologyLimitID.StdyRate, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.HiError, out mx);
 
             // The same magnitude rule as the strain check applies; a NaN minimum or maximum leaves
             // that bound open.
@@ -254,8 +254,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             double mn;
             double mx;
-            this.Limits.GetLimit(RheologyLimitID.StrainPercent, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.Minimum, out mn);
-            this.Limits.GetLimit(RheologyLimitID.StrainPercent, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.Maximum, out mx);
+            this.Limits.GetLimit(RheologyLimitID.StrainPercent, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.LoError, out mn);
+            this.Limits.GetLimit(RheologyLimitID.StrainPercent, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitCheck.HiError, out mx);
 
             // The same magnitude rule applies; the value is in percent, so 1% is checked as 1 and
             // not as 0.01.

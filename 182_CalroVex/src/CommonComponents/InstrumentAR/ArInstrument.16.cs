@@ -439,8 +439,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
             if (Limits == null) return true;
 
             // A NaN from GetLimit means that bound is not set, and it is skipped below.
-            Limits.GetLimit(limitId, LimitCheck.Min, out double minLimit);
-            Limits.GetLimit(limitId, LimitCheck.Max, out double maxLimit);
+            Limits.GetLimit(limitId, LimitCheck.LoError, out double minLimit);
+            Limits.GetLimit(limitId, LimitCheck.HiError, out double maxLimit);
 
             // Only the magnitude is checked, so the sign is ignored: -5 and 5 pass or fail
             // together.

@@ -1098,13 +1098,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                             // The powder limits are built from the instrument-wide gap-speed,
                             // steady-velocity and normal-force limits, read at the moment the step
                             // limits are built.
-                            Limits.GetLimit(ArLimitId.GapSpeed, LimitCheck.Excedence, out valueGapVelocity);
+                            Limits.GetLimit(ArLimitId.GapSpeed, LimitCheck.HiError, out valueGapVelocity);
 
                             // Target velocity is the maximun safe velocity that the rheometer can reach.
-                            Limits.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.Excedence, out valueTargetVelocity);
+                            Limits.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.HiError, out valueTargetVelocity);
 
                             // This value is the normal force warning limit, which is used to determine the prompt when Going To Gap.
-                            Limits.GetLimit(ArLimitId.NormalForceLimit, LimitCheck.Excedence, out valueNormalForceWarning);
+                            Limits.GetLimit(ArLimitId.NormalForceLimit, LimitCheck.HiError, out valueNormalForceWarning);
 
                             limits = CreatePowderStepLimits(step, valueGapVelocity, valueTargetVelocity, valueNormalForceWarning);
                             break;

@@ -1149,8 +1149,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 if (_instrumentSettings != null && _instrumentSettings.OscillatoryMapSlotNumber != value)
                 {
                     ScalarDefinition _scalarDefinition = ScalarManager2.Instance.GetScalarDefinition(ARScalarIds.OscMapSlotNumber);
-                    Limits.GetLimit(_scalarDefinition.RangeId, LimitCheck.Low, out double minSlotNum);
-                    Limits.GetLimit(_scalarDefinition.RangeId, LimitCheck.High, out double maxSlotNum);
+                    Limits.GetLimit(_scalarDefinition.RangeId, LimitCheck.LoError, out double minSlotNum);
+                    Limits.GetLimit(_scalarDefinition.RangeId, LimitCheck.HiError, out double maxSlotNum);
                     // The limits are read as doubles and truncated to int before the inclusive
                     // comparison, so a limit of 8.9 accepts 8 but not 9.
                     if (value >= (int)minSlotNum && value <= (int)maxSlotNum)

@@ -36,7 +36,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
 		/// the procedure limit when that is smaller.
 		/// </summary>
 		public double GetUppContTempUpperLimit(UppCirculatorOperatingMode model, double setTemperature) {
-			this.Instrument.Limits.GetLimit(ScalarManager2.Instance.GetScalarDefinition(RheologyScalarIds.ProcedureTemperature).RangeId, LimitCheck.Procedure, out double upperLimit);
+			this.Instrument.Limits.GetLimit(ScalarManager2.Instance.GetScalarDefinition(RheologyScalarIds.ProcedureTemperature).RangeId, LimitCheck.HiError, out double upperLimit);
 			if (model == UppCirculatorOperatingMode.AirCooled) {
 				return Math.Min(180.0, upperLimit);
 			} else if (model == UppCirculatorOperatingMode.ManuallyControlled) {

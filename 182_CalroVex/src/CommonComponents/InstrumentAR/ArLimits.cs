@@ -192,10 +192,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
             SetLimitFlags(L.BackoffDistance, LimitsRecord.LimitsFlags.HighBoundary | LimitsRecord.LimitsFlags.LowerBoundary);
 
             // Set high limits
-            SetLimit(L.BackoffDistance, LimitCheck.HighErr, 0.15);
-            SetLimit(L.HumidityRange, LimitCheck.HighErr, 95);
+            SetLimit(L.BackoffDistance, LimitCheck.HiError, 0.15);
+            SetLimit(L.HumidityRange, LimitCheck.HiError, 95);
 
-            SetLimit(L.Force, LimitCheck.HighErr, 50);
+            SetLimit(L.Force, LimitCheck.HiError, 50);
 
             //
             // Load ranges and range limits
@@ -304,7 +304,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         public void StoreGapLimits()
         {
             LimitsRecord gap = GetLimits(L.Gap);
-            gap.GetLimit(LimitCheck.HighErr, out double gapHigh);
+            gap.GetLimit(LimitCheck.HiError, out double gapHigh);
             this.MaxGapLimit = gapHigh;
         }
         public class AccessoryLimitsValueChangedEventArgs : SingleEventArgs
@@ -366,14 +366,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // limit actually moves.
                     if ((flags & LimitsRecord.LimitsFlags.HighBoundary) != 0)
                     {
-                        if (UpdateLimit(accessory, id, LimitCheck.HighErr))
+                        if (UpdateLimit(accessory, id, LimitCheck.HiError))
                         {
                             raised = true;
                         }
                     }
                     if ((flags & LimitsRecord.LimitsFlags.LowerBoundary) != 0)
                     {
-                        if (UpdateLimit(accessory, id, LimitCheck.LowErr))
+                        if (UpdateLimit(accessory, id, LimitCheck.LoError))
                         {
                             raised = true;
                         }
@@ -392,11 +392,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     var flags = accessory.GetLimitType(id);
                     if ((flags & LimitsRecord.LimitsFlags.HighBoundary) != 0)
                     {
-                        limit[1] = accessory.GetLimit(id, LimitCheck.HighErr);
+                        limit[1] = accessory.GetLimit(id, LimitCheck.HiError);
                     }
                     if ((flags & LimitsRecord.LimitsFlags.LowerBoundary) != 0)
                     {
-                        limit[2] = accessory.GetLimit(id, LimitCheck.LowErr);
+                        limit[2] = accessory.GetLimit(id, LimitCheck.LoError);
                     }
                     AddLimits(id, (uint)flags, limit);
                 }
@@ -461,19 +461,19 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     //
                     if (_instrument.IsPressureCell)
                     {
-                        GetLimits(L.FrequencyHz).SetLimit(LimitCheck.HighErr, 50);
+                        GetLimits(L.FrequencyHz).SetLimit(LimitCheck.HiError, 50);
 
-                        GetLimits(L.StdyVelocity).SetLimit(LimitCheck.HighErr, 50);
+                        GetLimits(L.StdyVelocity).SetLimit(LimitCheck.HiError, 50);
 
-                        GetLimits(ArLimitId.StdyVelocityFullRangeLogRamp).SetLimit(LimitCheck.HighErr, 50);
+                        GetLimits(ArLimitId.StdyVelocityFullRangeLogRamp).SetLimit(LimitCheck.HiError, 50);
 
-                        GetLimits(ArLimitId.StdyVelocityPositiveRangeLogRamp).SetLimit(LimitCheck.HighErr, 50);
-                        GetLimits(ArLimitId.StdyVelocityPositiveRangeLogRamp).SetLimit(LimitCheck.LowErr, 0);
+                        GetLimits(ArLimitId.StdyVelocityPositiveRangeLogRamp).SetLimit(LimitCheck.HiError, 50);
+                        GetLimits(ArLimitId.StdyVelocityPositiveRangeLogRamp).SetLimit(LimitCheck.LoError, 0);
 
-                        GetLimits(ArLimitId.StdyVelocityNegativeRangeLogRamp).SetLimit(LimitCheck.HighErr, 0);
-                        GetLimits(ArLimitId.StdyVelocityNegativeRangeLogRamp).SetLimit(LimitCheck.LowErr, -50);
+                        GetLimits(ArLimitId.StdyVelocityNegativeRangeLogRamp).SetLimit(LimitCheck.HiError, 0);
+                        GetLimits(ArLimitId.StdyVelocityNegativeRangeLogRamp).SetLimit(LimitCheck.LoError, -50);
 
-                        GetLimits(ArLimitId.StdyVelocityFullRangeLogSweep).SetLimit(LimitCheck.HighErr, 50);
+                        GetLimits(ArLimitId.StdyVelocityFullRangeLogSweep).SetLimit(LimitCheck.HiError, 50);
                     }
                     else
                     {
@@ -491,8 +491,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         bool isBendingGeometry = GeometryArHelper.IsBendingGeometry(_instrument.CurrentGeometry);
                         if (isBendingGeometry)
                         {
-                            GetLimits(L.FrequencyHz).SetLimit(LimitCheck.HighErr, 16);
-                            GetLimits(L.FrequencyHz).SetLimit(LimitCheck.LowErr, 0.00001);
+                            GetLimits(L.FrequencyHz).SetLimit(LimitCheck.HiError, 16);
+                            GetLimits(L.FrequencyHz).SetLimit(LimitCheck.LoError, 0.00001);
                         }
 
                     }
@@ -522,39 +522,39 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     if (geomType == GeometryType.Dma)
                     {
                         LimitsRecord limits = GetLimits(GeneralLimitId.Temperature);
-                        limits.SetLimit(LimitCheck.LowErr, Math.Max(-5.0, actTempMin));
-                        limits.SetLimit(LimitCheck.HighErr, Math.Min(150.0, actTempMax));
+                        limits.SetLimit(LimitCheck.LoError, Math.Max(-5.0, actTempMin));
+                        limits.SetLimit(LimitCheck.HiError, Math.Min(150.0, actTempMax));
                     }
                     else if (geomType == GeometryType.Torsion)
                     {
                         LimitsRecord limits = GetLimits(GeneralLimitId.Temperature);
-                        limits.SetLimit(LimitCheck.LowErr, Math.Max(-150.0, actTempMin));
-                        limits.SetLimit(LimitCheck.HighErr, Math.Min(300.0, actTempMax));
+                        limits.SetLimit(LimitCheck.LoError, Math.Max(-150.0, actTempMin));
+                        limits.SetLimit(LimitCheck.HiError, Math.Min(300.0, actTempMax));
                     }
                     else if (geomType == GeometryType.Pressure)
                     {
                         LimitsRecord limits = GetLimits(GeneralLimitId.Temperature);
-                        limits.SetLimit(LimitCheck.LowErr, Math.Max(-10.0, actTempMin));
-                        limits.SetLimit(LimitCheck.HighErr, Math.Min(150.0, actTempMax));
+                        limits.SetLimit(LimitCheck.LoError, Math.Max(-10.0, actTempMin));
+                        limits.SetLimit(LimitCheck.HiError, Math.Min(150.0, actTempMax));
                     }
                     else if (geomType == GeometryType.RheoImpedance)
                     {
 
                         LimitsRecord limits = GetLimits(GeneralLimitId.Temperature);
-                        limits.SetLimit(LimitCheck.LowErr,  Math.Max(RheoImpedanceParallelPlateMinTemperature, actTempMin));
-                        limits.SetLimit(LimitCheck.HighErr,  Math.Min(RheoImpedanceParallelPlateMaxTemperature, actTempMax));
+                        limits.SetLimit(LimitCheck.LoError,  Math.Max(RheoImpedanceParallelPlateMinTemperature, actTempMin));
+                        limits.SetLimit(LimitCheck.HiError,  Math.Min(RheoImpedanceParallelPlateMaxTemperature, actTempMax));
                     }
                     else
                     {
                         LimitsRecord limits = GetLimits(GeneralLimitId.Temperature);
-                        limits.SetLimit(LimitCheck.LowErr, Math.Max(DefaultLowErrTemperatureLimit, actTempMin));
-                        limits.SetLimit(LimitCheck.HighErr, Math.Min(DefaultHighErrorTemperatureLimit, actTempMax));
+                        limits.SetLimit(LimitCheck.LoError, Math.Max(DefaultLowErrTemperatureLimit, actTempMin));
+                        limits.SetLimit(LimitCheck.HiError, Math.Min(DefaultHighErrorTemperatureLimit, actTempMax));
                     }
 
                     bool isTensionFixture = GeometryArHelper.IsTensionFixture(geom);
                     if (isTensionFixture)
                     {
-                        GetLimits(L.Gap).SetLimit(LimitCheck.HighErr, 0.06);
+                        GetLimits(L.Gap).SetLimit(LimitCheck.HiError, 0.06);
                     }
                     else
                     {
@@ -565,11 +565,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // all other geometries.
                     if (geom is PowderGeometryBase)
                     {
-                        GetLimits(L.ForceMinOnly).SetLimit(LimitCheck.LowErr, 0.01);
+                        GetLimits(L.ForceMinOnly).SetLimit(LimitCheck.LoError, 0.01);
                     }
                     else
                     {
-                        GetLimits(L.ForceMinOnly).SetLimit(LimitCheck.LowErr, 0.1);
+                        GetLimits(L.ForceMinOnly).SetLimit(LimitCheck.LoError, 0.1);
                     }
 
                     // The gap high limit was just set for tension fixtures or reset from the
@@ -600,13 +600,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         private void ResetHighLimit(Guid rangeId)
         {
-            _instrumentLimits[rangeId].GetLimit(LimitCheck.HighErr, out double limit);
-            GetLimits(rangeId).SetLimit(LimitCheck.HighErr, limit);
+            _instrumentLimits[rangeId].GetLimit(LimitCheck.HiError, out double limit);
+            GetLimits(rangeId).SetLimit(LimitCheck.HiError, limit);
         }
         private void ResetLowLimit(Guid rangeId)
         {
-            _instrumentLimits[rangeId].GetLimit(LimitCheck.LowErr, out double limit);
-            GetLimits(rangeId).SetLimit(LimitCheck.LowErr, limit);
+            _instrumentLimits[rangeId].GetLimit(LimitCheck.LoError, out double limit);
+            GetLimits(rangeId).SetLimit(LimitCheck.LoError, limit);
         }
 
 
@@ -662,72 +662,72 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             double limit;
 
-            GetLimit(L.DynamicDisplacement, LimitCheck.HighErr, out limit);
+            GetLimit(L.DynamicDisplacement, LimitCheck.HiError, out limit);
 
-            SetLimit(L.DynamicStrain, LimitCheck.HighErr, limit * strainFactor);
-            SetLimit(L.DynamicStrainPercent, LimitCheck.HighErr, limit * strainFactor * 100.0);
+            SetLimit(L.DynamicStrain, LimitCheck.HiError, limit * strainFactor);
+            SetLimit(L.DynamicStrainPercent, LimitCheck.HiError, limit * strainFactor * 100.0);
 
-            GetLimit(L.DynamicDisplacement, LimitCheck.LowErr, out limit);
+            GetLimit(L.DynamicDisplacement, LimitCheck.LoError, out limit);
 
-            SetLimit(L.DynamicStrain, LimitCheck.LowErr, limit * strainFactor);
-            SetLimit(L.DynamicStrainPercent, LimitCheck.LowErr, limit * strainFactor * 100.0);
+            SetLimit(L.DynamicStrain, LimitCheck.LoError, limit * strainFactor);
+            SetLimit(L.DynamicStrainPercent, LimitCheck.LoError, limit * strainFactor * 100.0);
 
-            GetLimit(L.Displacement, LimitCheck.HighErr, out limit);
+            GetLimit(L.Displacement, LimitCheck.HiError, out limit);
 
-            SetLimit(L.Strain, LimitCheck.HighErr, limit * strainFactor);
-            SetLimit(L.StrainPercent, LimitCheck.HighErr, limit * strainFactor * 100.0);
+            SetLimit(L.Strain, LimitCheck.HiError, limit * strainFactor);
+            SetLimit(L.StrainPercent, LimitCheck.HiError, limit * strainFactor * 100.0);
 
-            GetLimit(L.Displacement, LimitCheck.LowErr, out limit);
+            GetLimit(L.Displacement, LimitCheck.LoError, out limit);
 
-            SetLimit(L.Strain, LimitCheck.LowErr, limit * strainFactor);
-            SetLimit(L.StrainPercent, LimitCheck.LowErr, limit * strainFactor * 100.0);
+            SetLimit(L.Strain, LimitCheck.LoError, limit * strainFactor);
+            SetLimit(L.StrainPercent, LimitCheck.LoError, limit * strainFactor * 100.0);
 
-            GetLimit(L.DisplacementZeroRange, LimitCheck.HighErr, out limit);
+            GetLimit(L.DisplacementZeroRange, LimitCheck.HiError, out limit);
 
-            SetLimit(L.DynamicStrainZero, LimitCheck.HighErr, limit * strainFactor);
-            SetLimit(L.DynamicStrainZeroPercent, LimitCheck.HighErr, limit * strainFactor * 100.0);
+            SetLimit(L.DynamicStrainZero, LimitCheck.HiError, limit * strainFactor);
+            SetLimit(L.DynamicStrainZeroPercent, LimitCheck.HiError, limit * strainFactor * 100.0);
 
             // The low limit of DynamicStrainZero comes from DynamicDisplacement, not
             // DisplacementZeroRange.
-            GetLimit(L.DynamicDisplacement, LimitCheck.LowErr, out limit);
+            GetLimit(L.DynamicDisplacement, LimitCheck.LoError, out limit);
 
-            SetLimit(L.DynamicStrainZero, LimitCheck.LowErr, limit * strainFactor);
-            SetLimit(L.DynamicStrainZeroPercent, LimitCheck.LowErr, limit * strainFactor * 100.0);
+            SetLimit(L.DynamicStrainZero, LimitCheck.LoError, limit * strainFactor);
+            SetLimit(L.DynamicStrainZeroPercent, LimitCheck.LoError, limit * strainFactor * 100.0);
 
         }
 
         private void SetAxialStrainLimits(double linearStrainFactor)
         {
             double limit;
-            GetLimit(L.DynamicDisplacementLinear, LimitCheck.HighErr, out limit);
+            GetLimit(L.DynamicDisplacementLinear, LimitCheck.HiError, out limit);
 
-            SetLimit(L.DynamicStrainLinear, LimitCheck.HighErr, limit * linearStrainFactor);
-            SetLimit(L.DynamicStrainPercentLinear, LimitCheck.HighErr, limit * linearStrainFactor * 100.0);
+            SetLimit(L.DynamicStrainLinear, LimitCheck.HiError, limit * linearStrainFactor);
+            SetLimit(L.DynamicStrainPercentLinear, LimitCheck.HiError, limit * linearStrainFactor * 100.0);
 
-            GetLimit(L.DynamicDisplacementLinear, LimitCheck.LowErr, out limit);
+            GetLimit(L.DynamicDisplacementLinear, LimitCheck.LoError, out limit);
 
-            SetLimit(L.DynamicStrainLinear, LimitCheck.LowErr, limit * linearStrainFactor);
-            SetLimit(L.DynamicStrainPercentLinear, LimitCheck.LowErr, limit * linearStrainFactor * 100.0);
+            SetLimit(L.DynamicStrainLinear, LimitCheck.LoError, limit * linearStrainFactor);
+            SetLimit(L.DynamicStrainPercentLinear, LimitCheck.LoError, limit * linearStrainFactor * 100.0);
 
-            GetLimit(ArLimitId.AxialDisplacementIncrement, LimitCheck.HighErr, out limit);
+            GetLimit(ArLimitId.AxialDisplacementIncrement, LimitCheck.HiError, out limit);
 
-            SetLimit(ArLimitId.AxialStrainIncrement, LimitCheck.HighErr, limit * linearStrainFactor);
-            SetLimit(ArLimitId.AxialStrainPercentIncrement, LimitCheck.HighErr, limit * linearStrainFactor * 100.0);
+            SetLimit(ArLimitId.AxialStrainIncrement, LimitCheck.HiError, limit * linearStrainFactor);
+            SetLimit(ArLimitId.AxialStrainPercentIncrement, LimitCheck.HiError, limit * linearStrainFactor * 100.0);
 
-            GetLimit(ArLimitId.AxialDisplacementIncrement, LimitCheck.LowErr, out limit);
+            GetLimit(ArLimitId.AxialDisplacementIncrement, LimitCheck.LoError, out limit);
 
-            SetLimit(ArLimitId.AxialStrainIncrement, LimitCheck.LowErr, limit * linearStrainFactor);
-            SetLimit(ArLimitId.AxialStrainPercentIncrement, LimitCheck.LowErr, limit * linearStrainFactor * 100.0);
+            SetLimit(ArLimitId.AxialStrainIncrement, LimitCheck.LoError, limit * linearStrainFactor);
+            SetLimit(ArLimitId.AxialStrainPercentIncrement, LimitCheck.LoError, limit * linearStrainFactor * 100.0);
 
-            GetLimit(L.OrthoDisplacementRange, LimitCheck.HighErr, out limit);
+            GetLimit(L.OrthoDisplacementRange, LimitCheck.HiError, out limit);
 
-            SetLimit(L.OrthoStrainRange, LimitCheck.HighErr, limit * linearStrainFactor);
-            SetLimit(L.OrthoStrainPercentRange, LimitCheck.HighErr, limit * linearStrainFactor * 100.0);
+            SetLimit(L.OrthoStrainRange, LimitCheck.HiError, limit * linearStrainFactor);
+            SetLimit(L.OrthoStrainPercentRange, LimitCheck.HiError, limit * linearStrainFactor * 100.0);
 
-            GetLimit(L.OrthoDisplacementRange, LimitCheck.LowErr, out limit);
+            GetLimit(L.OrthoDisplacementRange, LimitCheck.LoError, out limit);
 
-            SetLimit(L.OrthoStrainRange, LimitCheck.LowErr, limit * linearStrainFactor);
-            SetLimit(L.OrthoStrainPercentRange, LimitCheck.LowErr, limit * linearStrainFactor * 100.0);
+            SetLimit(L.OrthoStrainRange, LimitCheck.LoError, limit * linearStrainFactor);
+            SetLimit(L.OrthoStrainPercentRange, LimitCheck.LoError, limit * linearStrainFactor * 100.0);
         }
 
         private void SetAxialStrainLimitsIso()
@@ -768,15 +768,15 @@ namespace CalroVex.CommonComponents.InstrumentAR
             if (!double.IsNaN(gap) && !gap.IsZeroish())
             {
                 double limit;
-                GetLimit(ArLimitId.AxialDisplacementIso, LimitCheck.HighErr, out limit);
+                GetLimit(ArLimitId.AxialDisplacementIso, LimitCheck.HiError, out limit);
                 double limitIso = limit / gap;
-                SetLimit(ArLimitId.AxialStrainIso, LimitCheck.HighErr, limitIso);
-                SetLimit(ArLimitId.AxialStrainPercentIso, LimitCheck.HighErr, limitIso * 100.0);
+                SetLimit(ArLimitId.AxialStrainIso, LimitCheck.HiError, limitIso);
+                SetLimit(ArLimitId.AxialStrainPercentIso, LimitCheck.HiError, limitIso * 100.0);
 
-                GetLimit(ArLimitId.AxialDisplacementIso, LimitCheck.LowErr, out limit);
+                GetLimit(ArLimitId.AxialDisplacementIso, LimitCheck.LoError, out limit);
                 limitIso = limit / gap;
-                SetLimit(ArLimitId.AxialStrainIso, LimitCheck.LowErr, limitIso);
-                SetLimit(ArLimitId.AxialStrainPercentIso, LimitCheck.LowErr, limitIso * 100.0);
+                SetLimit(ArLimitId.AxialStrainIso, LimitCheck.LoError, limitIso);
+                SetLimit(ArLimitId.AxialStrainPercentIso, LimitCheck.LoError, limitIso * 100.0);
             }
         }
         /// <summary>
@@ -789,25 +789,25 @@ namespace CalroVex.CommonComponents.InstrumentAR
             if (instGeom.IsValid)
             {
                 double limit;
-                GetLimit(L.DynamicDisplacement, LimitCheck.HighErr, out limit);
+                GetLimit(L.DynamicDisplacement, LimitCheck.HiError, out limit);
 
-                SetLimit(L.DynamicStrainInstrument, LimitCheck.HighErr, limit * instGeom.StrainConstant);
-                SetLimit(L.DynamicStrainPercentInstrument, LimitCheck.HighErr, limit * instGeom.StrainConstant * 100.0);
+                SetLimit(L.DynamicStrainInstrument, LimitCheck.HiError, limit * instGeom.StrainConstant);
+                SetLimit(L.DynamicStrainPercentInstrument, LimitCheck.HiError, limit * instGeom.StrainConstant * 100.0);
 
-                GetLimit(L.DynamicDisplacement, LimitCheck.LowErr, out limit);
+                GetLimit(L.DynamicDisplacement, LimitCheck.LoError, out limit);
 
-                SetLimit(L.DynamicStrainInstrument, LimitCheck.LowErr, limit * instGeom.StrainConstant);
-                SetLimit(L.DynamicStrainPercentInstrument, LimitCheck.LowErr, limit * instGeom.StrainConstant * 100.0);
+                SetLimit(L.DynamicStrainInstrument, LimitCheck.LoError, limit * instGeom.StrainConstant);
+                SetLimit(L.DynamicStrainPercentInstrument, LimitCheck.LoError, limit * instGeom.StrainConstant * 100.0);
 
-                GetLimit(L.Displacement, LimitCheck.HighErr, out limit);
+                GetLimit(L.Displacement, LimitCheck.HiError, out limit);
 
-                SetLimit(L.StrainInstrument, LimitCheck.HighErr, limit * instGeom.StrainConstant);
-                SetLimit(L.StrainPercentInstrument, LimitCheck.HighErr, limit * instGeom.StrainConstant * 100.0);
+                SetLimit(L.StrainInstrument, LimitCheck.HiError, limit * instGeom.StrainConstant);
+                SetLimit(L.StrainPercentInstrument, LimitCheck.HiError, limit * instGeom.StrainConstant * 100.0);
 
-                GetLimit(L.Displacement, LimitCheck.LowErr, out limit);
+                GetLimit(L.Displacement, LimitCheck.LoError, out limit);
 
-                SetLimit(L.StrainInstrument, LimitCheck.LowErr, limit * instGeom.StrainConstant);
-                SetLimit(L.StrainPercentInstrument, LimitCheck.LowErr, limit * instGeom.StrainConstant * 100.0);
+                SetLimit(L.StrainInstrument, LimitCheck.LoError, limit * instGeom.StrainConstant);
+                SetLimit(L.StrainPercentInstrument, LimitCheck.LoError, limit * instGeom.StrainConstant * 100.0);
             }
         }
         /// <summary>
@@ -819,47 +819,47 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             double limit;
 
-            GetLimit(L.StdyVelocity, LimitCheck.HighErr, out limit);
+            GetLimit(L.StdyVelocity, LimitCheck.HiError, out limit);
 
-            SetLimit(L.StdyRate, LimitCheck.HighErr, limit * strainFactor);
-            SetLimit(L.StdyRateFullRange, LimitCheck.HighErr, limit * strainFactor);
+            SetLimit(L.StdyRate, LimitCheck.HiError, limit * strainFactor);
+            SetLimit(L.StdyRateFullRange, LimitCheck.HiError, limit * strainFactor);
 
-            GetLimit(ArLimitId.StdyVelocityFullRangeLogRamp, LimitCheck.HighErr, out limit);
+            GetLimit(ArLimitId.StdyVelocityFullRangeLogRamp, LimitCheck.HiError, out limit);
 
-            SetLimit(ArLimitId.StdyVelocityPositiveRangeLogRamp, LimitCheck.HighErr, limit);
+            SetLimit(ArLimitId.StdyVelocityPositiveRangeLogRamp, LimitCheck.HiError, limit);
 
-            SetLimit(ArLimitId.StdyVelocityNegativeRangeLogRamp, LimitCheck.LowErr, -limit);
+            SetLimit(ArLimitId.StdyVelocityNegativeRangeLogRamp, LimitCheck.LoError, -limit);
 
-            SetLimit(ArLimitId.StdyRateFullRangeLogRamp, LimitCheck.HighErr, limit * strainFactor);
+            SetLimit(ArLimitId.StdyRateFullRangeLogRamp, LimitCheck.HiError, limit * strainFactor);
 
-            SetLimit(ArLimitId.StdyRatePositiveRangeLogRamp, LimitCheck.HighErr, limit * strainFactor);
+            SetLimit(ArLimitId.StdyRatePositiveRangeLogRamp, LimitCheck.HiError, limit * strainFactor);
 
-            SetLimit(ArLimitId.StdyRateNegativeRangeLogRamp, LimitCheck.LowErr, -limit * strainFactor);
+            SetLimit(ArLimitId.StdyRateNegativeRangeLogRamp, LimitCheck.LoError, -limit * strainFactor);
 
-            GetLimit(ArLimitId.StdyVelocityFullRangeLogSweep, LimitCheck.HighErr, out limit);
+            GetLimit(ArLimitId.StdyVelocityFullRangeLogSweep, LimitCheck.HiError, out limit);
 
-            SetLimit(ArLimitId.StdyRateFullRangeLogSweep, LimitCheck.HighErr, limit * strainFactor);
+            SetLimit(ArLimitId.StdyRateFullRangeLogSweep, LimitCheck.HiError, limit * strainFactor);
 
-            GetLimit(L.StdyVelocity, LimitCheck.LowErr, out limit);
+            GetLimit(L.StdyVelocity, LimitCheck.LoError, out limit);
 
-            SetLimit(L.StdyRate, LimitCheck.LowErr, limit * strainFactor);
-            SetLimit(L.StdyRateFullRange, LimitCheck.LowErr, limit * strainFactor);
+            SetLimit(L.StdyRate, LimitCheck.LoError, limit * strainFactor);
+            SetLimit(L.StdyRateFullRange, LimitCheck.LoError, limit * strainFactor);
 
-            GetLimit(ArLimitId.StdyVelocityFullRangeLogRamp, LimitCheck.LowErr, out limit);
+            GetLimit(ArLimitId.StdyVelocityFullRangeLogRamp, LimitCheck.LoError, out limit);
 
-            SetLimit(ArLimitId.StdyVelocityPositiveRangeLogRamp, LimitCheck.LowErr, limit);
+            SetLimit(ArLimitId.StdyVelocityPositiveRangeLogRamp, LimitCheck.LoError, limit);
 
-            SetLimit(ArLimitId.StdyVelocityNegativeRangeLogRamp, LimitCheck.HighErr, -limit);
+            SetLimit(ArLimitId.StdyVelocityNegativeRangeLogRamp, LimitCheck.HiError, -limit);
 
-            SetLimit(ArLimitId.StdyRateFullRangeLogRamp, LimitCheck.LowErr, limit * strainFactor);
+            SetLimit(ArLimitId.StdyRateFullRangeLogRamp, LimitCheck.LoError, limit * strainFactor);
 
-            SetLimit(ArLimitId.StdyRatePositiveRangeLogRamp, LimitCheck.LowErr, limit * strainFactor);
+            SetLimit(ArLimitId.StdyRatePositiveRangeLogRamp, LimitCheck.LoError, limit * strainFactor);
 
-            SetLimit(ArLimitId.StdyRateNegativeRangeLogRamp, LimitCheck.HighErr, -limit * strainFactor);
+            SetLimit(ArLimitId.StdyRateNegativeRangeLogRamp, LimitCheck.HiError, -limit * strainFactor);
 
-            GetLimit(ArLimitId.StdyVelocityFullRangeLogSweep, LimitCheck.LowErr, out limit);
+            GetLimit(ArLimitId.StdyVelocityFullRangeLogSweep, LimitCheck.LoError, out limit);
 
-            SetLimit(ArLimitId.StdyRateFullRangeLogSweep, LimitCheck.LowErr, limit * strainFactor);
+            SetLimit(ArLimitId.StdyRateFullRangeLogSweep, LimitCheck.LoError, limit * strainFactor);
         }
 
 
@@ -869,15 +869,15 @@ namespace CalroVex.CommonComponents.InstrumentAR
             if (instGeom.IsValid)
             {
                 double limit;
-                GetLimit(L.StdyVelocity, LimitCheck.HighErr, out limit);
+                GetLimit(L.StdyVelocity, LimitCheck.HiError, out limit);
 
-                SetLimit(L.StdyRateInstrument, LimitCheck.HighErr, limit * instGeom.StrainConstant);
-                SetLimit(L.StdyRateFullRangeInstrument, LimitCheck.HighErr, limit * instGeom.StrainConstant);
+                SetLimit(L.StdyRateInstrument, LimitCheck.HiError, limit * instGeom.StrainConstant);
+                SetLimit(L.StdyRateFullRangeInstrument, LimitCheck.HiError, limit * instGeom.StrainConstant);
 
-                GetLimit(L.StdyVelocity, LimitCheck.LowErr, out limit);
+                GetLimit(L.StdyVelocity, LimitCheck.LoError, out limit);
 
-                SetLimit(L.StdyRateInstrument, LimitCheck.LowErr, limit * instGeom.StrainConstant);
-                SetLimit(L.StdyRateFullRangeInstrument, LimitCheck.LowErr, limit * instGeom.StrainConstant);
+                SetLimit(L.StdyRateInstrument, LimitCheck.LoError, limit * instGeom.StrainConstant);
+                SetLimit(L.StdyRateFullRangeInstrument, LimitCheck.LoError, limit * instGeom.StrainConstant);
             }
         }
 
@@ -909,31 +909,31 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             double limit;
 
-            GetLimit(L.Torque, LimitCheck.HighErr, out limit);
+            GetLimit(L.Torque, LimitCheck.HiError, out limit);
 
-            SetLimit(L.TorquePositive, LimitCheck.HighErr, limit);
-            SetLimit(L.TorqueNegative, LimitCheck.LowErr, -limit);
-            SetLimit(L.Stress, LimitCheck.HighErr, limit * stressFactor);
-            SetLimit(L.StressFullRange, LimitCheck.HighErr, limit * stressFactor);
-            SetLimit(L.StressPositiveRange, LimitCheck.HighErr, limit * stressFactor);
-            SetLimit(L.StressNegativeRange, LimitCheck.LowErr, -limit * stressFactor);
+            SetLimit(L.TorquePositive, LimitCheck.HiError, limit);
+            SetLimit(L.TorqueNegative, LimitCheck.LoError, -limit);
+            SetLimit(L.Stress, LimitCheck.HiError, limit * stressFactor);
+            SetLimit(L.StressFullRange, LimitCheck.HiError, limit * stressFactor);
+            SetLimit(L.StressPositiveRange, LimitCheck.HiError, limit * stressFactor);
+            SetLimit(L.StressNegativeRange, LimitCheck.LoError, -limit * stressFactor);
 
-            GetLimit(L.Torque, LimitCheck.LowErr, out limit);
+            GetLimit(L.Torque, LimitCheck.LoError, out limit);
 
-            SetLimit(L.TorquePositive, LimitCheck.LowErr, limit);
-            SetLimit(L.TorqueNegative, LimitCheck.HighErr, -limit);
-            SetLimit(L.Stress, LimitCheck.LowErr, limit * stressFactor);
-            SetLimit(L.StressFullRange, LimitCheck.LowErr, limit * stressFactor);
-            SetLimit(L.StressPositiveRange, LimitCheck.LowErr, limit * stressFactor);
-            SetLimit(L.StressNegativeRange, LimitCheck.HighErr, -limit * stressFactor);
+            SetLimit(L.TorquePositive, LimitCheck.LoError, limit);
+            SetLimit(L.TorqueNegative, LimitCheck.HiError, -limit);
+            SetLimit(L.Stress, LimitCheck.LoError, limit * stressFactor);
+            SetLimit(L.StressFullRange, LimitCheck.LoError, limit * stressFactor);
+            SetLimit(L.StressPositiveRange, LimitCheck.LoError, limit * stressFactor);
+            SetLimit(L.StressNegativeRange, LimitCheck.HiError, -limit * stressFactor);
 
-            GetLimit(L.DynamicTorque, LimitCheck.HighErr, out limit);
+            GetLimit(L.DynamicTorque, LimitCheck.HiError, out limit);
 
-            SetLimit(L.DynamicStress, LimitCheck.HighErr, limit * stressFactor);
+            SetLimit(L.DynamicStress, LimitCheck.HiError, limit * stressFactor);
 
-            GetLimit(L.DynamicTorque, LimitCheck.LowErr, out limit);
+            GetLimit(L.DynamicTorque, LimitCheck.LoError, out limit);
 
-            SetLimit(L.DynamicStress, LimitCheck.LowErr, limit * stressFactor);
+            SetLimit(L.DynamicStress, LimitCheck.LoError, limit * stressFactor);
         }
         private void SetStressInstrumentLimits()
         {
@@ -941,23 +941,23 @@ namespace CalroVex.CommonComponents.InstrumentAR
             if (instGeom.IsValid)
             {
                 double limit;
-                GetLimit(L.Torque, LimitCheck.HighErr, out limit);
+                GetLimit(L.Torque, LimitCheck.HiError, out limit);
 
-                SetLimit(L.StressInstrument, LimitCheck.HighErr, limit * instGeom.StressConstant);
-                SetLimit(L.StressFullRangeInstrument, LimitCheck.HighErr, limit * instGeom.StressConstant);
+                SetLimit(L.StressInstrument, LimitCheck.HiError, limit * instGeom.StressConstant);
+                SetLimit(L.StressFullRangeInstrument, LimitCheck.HiError, limit * instGeom.StressConstant);
 
-                GetLimit(L.Torque, LimitCheck.LowErr, out limit);
+                GetLimit(L.Torque, LimitCheck.LoError, out limit);
 
-                SetLimit(L.StressInstrument, LimitCheck.LowErr, limit * instGeom.StressConstant);
-                SetLimit(L.StressFullRangeInstrument, LimitCheck.LowErr, limit * instGeom.StressConstant);
+                SetLimit(L.StressInstrument, LimitCheck.LoError, limit * instGeom.StressConstant);
+                SetLimit(L.StressFullRangeInstrument, LimitCheck.LoError, limit * instGeom.StressConstant);
 
-                GetLimit(L.DynamicTorque, LimitCheck.HighErr, out limit);
+                GetLimit(L.DynamicTorque, LimitCheck.HiError, out limit);
 
-                SetLimit(L.DynamicStressInstrument, LimitCheck.HighErr, limit * instGeom.StressConstant);
+                SetLimit(L.DynamicStressInstrument, LimitCheck.HiError, limit * instGeom.StressConstant);
 
-                GetLimit(L.DynamicTorque, LimitCheck.LowErr, out limit);
+                GetLimit(L.DynamicTorque, LimitCheck.LoError, out limit);
 
-                SetLimit(L.DynamicStressInstrument, LimitCheck.LowErr, limit * instGeom.StressConstant);
+                SetLimit(L.DynamicStressInstrument, LimitCheck.LoError, limit * instGeom.StressConstant);
             }
         }
 
@@ -1009,13 +1009,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             double limit;
 
-            GetLimit(ArLimitId.NormalForceLimit, LimitCheck.HighErr, out limit);
+            GetLimit(ArLimitId.NormalForceLimit, LimitCheck.HiError, out limit);
 
-            SetLimit(ArLimitId.NormalStressLimit, LimitCheck.HighErr, limit * normalForceFactor);
+            SetLimit(ArLimitId.NormalStressLimit, LimitCheck.HiError, limit * normalForceFactor);
 
-            GetLimit(ArLimitId.NormalForceLimit, LimitCheck.LowErr, out limit);
+            GetLimit(ArLimitId.NormalForceLimit, LimitCheck.LoError, out limit);
 
-            SetLimit(ArLimitId.NormalStressLimit, LimitCheck.LowErr, limit * normalForceFactor);
+            SetLimit(ArLimitId.NormalStressLimit, LimitCheck.LoError, limit * normalForceFactor);
         }
 
         private void TemperatureControlTemperatureRangeChanged(object sender, TemperatureSystemChangedEventArgs e)
@@ -1056,8 +1056,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 //offline we don't want to touch the limits
                 if (tempRange.Valid)
                 {
-                    SetLimit(GeneralLimitId.Temperature, LimitCheck.LowErr, Math.Max(lowLimit, actTempMin));
-                    SetLimit(GeneralLimitId.Temperature, LimitCheck.HighErr, Math.Min(highLimit, actTempMax));
+                    SetLimit(GeneralLimitId.Temperature, LimitCheck.LoError, Math.Max(lowLimit, actTempMin));
+                    SetLimit(GeneralLimitId.Temperature, LimitCheck.HiError, Math.Min(highLimit, actTempMax));
                 }
             }
         }
@@ -1089,11 +1089,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // reset.
             if (OvenState == OvenState.DoorsClosed || OvenState == OvenState.DoorsPartOpen)
             {
-                SetLimit(L.Gap, LimitCheck.HighErr, 25e-3);
+                SetLimit(L.Gap, LimitCheck.HiError, 25e-3);
             }
             else
             {
-                SetLimit(L.Gap, LimitCheck.HighErr, MaxGapLimit);
+                SetLimit(L.Gap, LimitCheck.HiError, MaxGapLimit);
             }
         }
         #endregion

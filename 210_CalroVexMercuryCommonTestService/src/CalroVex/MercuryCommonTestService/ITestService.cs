@@ -18,7 +18,7 @@ namespace CalroVex.MercuryCommonTestService
     /// The test service: keeps the tests of the instrument's design and running queues, the
     /// current test and the segments being edited.
     /// </summary>
-    public interface ITestService : IService, INotifyPropertyChanged, IDisposable
+    public interface ITestService : IService, INotifyPropertyChanged, IDisposable, ITestsManagement, ITestSupport, ICurrenTestSupport, IRunningTestSupport, IQueueInfo
     {
         void Add(ITest test);
         void Add(List<ITest> tests);
@@ -38,7 +38,7 @@ namespace CalroVex.MercuryCommonTestService
         void CreateClear(uint numberToCreate);
         void CreateInsert(uint numberToCreate);
         ITest CreateNew(IMercuryInstrument instrumentService = null);
-        ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Instantiated);
+        ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design);
         ITest Current { get; set; }
         ObservableCollection<ISegment> CurrentSegmentCollection { get; }
         event EventHandler CurrentTestTypeChanged;

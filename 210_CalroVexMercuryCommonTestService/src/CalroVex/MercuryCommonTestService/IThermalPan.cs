@@ -7,15 +7,15 @@ namespace CalroVex.MercuryCommonTestService
     /// <summary>
     /// A pan of the instrument's tray, with its type, mass and position.
     /// </summary>
-    public interface IThermalPan : INotifyPropertyChanged, IDisposable
+    public interface IThermalPan : INotifyPropertyChanged, IDisposable, ICloneable
     {
         bool FastRead(BinaryReader reader, Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o);
         void FastWrite(BinaryWriter writer, object o);
-        TAResourcesXAML.SupportClasses.Validators.IValidatableProperty PanMass { get; set; }
+        CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty PanMass { get; set; }
         int PanNumber { get; set; }
         Thermal.Mercury.InstrumentSupport.TrayAndPans.MercuryPanTypesEnum PanType { get; set; }
         void RefreshValidationFlags();
-        TAResourcesXAML.SupportClasses.Validators.IValidatableProperty SampleMass { get; set; }
+        CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty SampleMass { get; set; }
         Thermal.Mercury.InstrumentSupport.MercurySensorLocation SensorPosition { get; set; }
     }
 }

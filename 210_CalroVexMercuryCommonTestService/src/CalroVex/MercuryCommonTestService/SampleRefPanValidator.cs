@@ -30,26 +30,26 @@ namespace CalroVex.MercuryCommonTestService
     /// <summary>
     /// Initializes a new instance of the <see cref="SampleRefPanValidator"/> class.
     /// </summary>
-    /// <param name="minPropertyName">Name of the minimum property.</param>
-    /// <param name="maxPropertyName">Name of the maximum property.</param>
+    /// <param name="minPanField">Name of the minimum property.</param>
+    /// <param name="maxPanField">Name of the maximum property.</param>
     /// 
-    public SampleRefPanValidator(string minPropertyName, string maxPropertyName)
+    public SampleRefPanValidator(string minPanField, string maxPanField)
     {
-      _minPropertyName = minPropertyName;
-      _maxPropertyName = maxPropertyName;
+      _minPropertyName = minPanField;
+      _maxPropertyName = maxPanField;
     }
 
     /// <summary>
     /// Initializes a new instance of the <see cref="SampleRefPanValidator" /> class.
     /// </summary>
-    /// <param name="minPropertyName">Name of the minimum property.</param>
-    /// <param name="maxPropertyName">Name of the maximum property.</param>
-    /// <param name="parameter">The parameter.</param>
-    public SampleRefPanValidator(string minPropertyName, string maxPropertyName, string parameter)
+    /// <param name="minPanField">Name of the minimum property.</param>
+    /// <param name="maxPanField">Name of the maximum property.</param>
+    /// <param name="refPanNumber">The parameter.</param>
+    public SampleRefPanValidator(string minPanField, string maxPanField, string refPanNumber)
     {
-      _minPropertyName = minPropertyName;
-      _maxPropertyName = maxPropertyName;
-      _parameter       = parameter;
+      _minPropertyName = minPanField;
+      _maxPropertyName = maxPanField;
+      _parameter       = refPanNumber;
     }
 
     //--------------------------------------------------------------------------

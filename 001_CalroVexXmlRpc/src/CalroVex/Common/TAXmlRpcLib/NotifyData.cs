@@ -925,22 +925,22 @@ Usage:
 
         public static NotificationLevel NotifcationLevelFromString(string stringName)
         {
-            NotificationLevel returnValue =  NotificationLevel.NOTIFICATION_LEVEL_INFO;
+            NotificationLevel returnValue =  NotificationLevel.Information;
 
             if (!String.IsNullOrEmpty(stringName))
             {
                 switch (stringName.ToLower())
                 {
                     case "debug":
-                        returnValue = NotificationLevel.NOTIFICATION_LEVEL_DEBUG;
+                        returnValue = NotificationLevel.Debug;
                         break;
                     case "information":
-                        returnValue = NotificationLevel.NOTIFICATION_LEVEL_LOG;
+                        returnValue = NotificationLevel.Information;
                         break;
                     case "caution":
                     case "user":
                     case "warning":
-                        returnValue = NotificationLevel.NOTIFICATION_LEVEL_WARNING;
+                        returnValue = NotificationLevel.Warning;
                         break;
 
                     case "forbidden":
@@ -951,7 +951,7 @@ Usage:
                     case "critical":
                     case "catastrophic":
                     case "apocalypse":
-                        returnValue = NotificationLevel.NOTIFICATION_LEVEL_ERROR;
+                        returnValue = NotificationLevel.Error;
                         break;
                 }
             }

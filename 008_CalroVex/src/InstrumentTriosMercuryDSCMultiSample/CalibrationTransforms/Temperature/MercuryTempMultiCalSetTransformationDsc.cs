@@ -23,7 +23,6 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.Enums;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Temperature
 {

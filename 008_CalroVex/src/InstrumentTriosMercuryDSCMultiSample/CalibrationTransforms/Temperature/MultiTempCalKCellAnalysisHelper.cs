@@ -3,7 +3,6 @@ using CalroVex.Mercury.General.Transformations;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Analysis.BaseLine;
 using CalroVex.Thermal.Mercury.Dsc.Container;
 using System;
 using System.Collections.Generic;

@@ -16,8 +16,6 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using CalroVex.MercuryDeviceSupport.WorkFlow.IdeExtensions;
-using CalroVex.TriosCommon;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 

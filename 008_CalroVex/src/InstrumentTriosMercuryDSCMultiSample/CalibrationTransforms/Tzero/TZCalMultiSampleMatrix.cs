@@ -1,9 +1,6 @@
 using System;
 using CalroVex.Thermal.Mercury.Dsc.Container;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Analysis.BaseLine;
-using CalroVex.CommonComponents.Analysis.Peak;
-using CalroVex.CommonComponents.Analysis.RateChange;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.ThermalCommon;
@@ -14,7 +11,6 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.CommonComponents.Utils;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tzero
 {

@@ -2,16 +2,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
-using CalroVex.InstrumentMercuryTypesDsc.Datas;
-using CalroVex.InstrumentMercuryTypesDsc.KeyValuePairs;
 using CalroVex.InstrumentMercuryTypesDsc.Statuses;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Actions.Responses.CORTEX;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Datas;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Exceptions;
-using CalroVex.Thermal.Mercury.InstrumentSupport.KeyValuePairs;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Objects;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Statuses;
-using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Configuration;
 
 namespace CalroVex.InstrumentMercuryDSCMultiSample.ProcedureClasses.Calibrations
 {

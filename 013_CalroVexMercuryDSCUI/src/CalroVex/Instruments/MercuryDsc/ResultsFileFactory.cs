@@ -3,7 +3,6 @@ namespace CalroVex.Instruments.MercuryDsc
     using System;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using CalroVex.CommonComponents.ResultsHandler.Utils;
     using CalroVex.Common.PublicInterfaces;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -89,6 +89,10 @@ namespace CalroVex.CommonComponents.General.RichText
     public enum RichTextProcessingStates
     {
         /// <summary> 
+        /// No state.
+        /// </summary>
+        None = 0,
+        /// <summary> 
         /// ColorInitializing.
         /// </summary>
         ColorInitializing = 0x0001,
@@ -103,7 +107,23 @@ namespace CalroVex.CommonComponents.General.RichText
         /// <summary> 
         /// Printing.
         /// </summary>
-        Printing = 0x10000
+        Printing = 0x10000,
+        /// <summary> 
+        /// Only the overall range of the text is calculated.
+        /// </summary>
+        CalculateOverallRangeOnly = 0x0008,
+        /// <summary> 
+        /// Only the line numbers are stored.
+        /// </summary>
+        StoreLineNumberOnly = 0x0010,
+        /// <summary> 
+        /// The plain text is extracted.
+        /// </summary>
+        ExtractRawString = 0x0020,
+        /// <summary> 
+        /// The text is measured for a small state button.
+        /// </summary>
+        SmallStateButton = 0x0040
     }
 
     #endregion

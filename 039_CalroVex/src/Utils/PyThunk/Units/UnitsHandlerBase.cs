@@ -170,9 +170,9 @@ namespace CalroVex.Utils.PyThunk.Units
             switch (timeUnits)
             {
                 default:
-                case TimeUnits.s:
+                case TimeUnits.Sec:
                     return x;
-                case TimeUnits.min:
+                case TimeUnits.Min:
                     // 2 min gives 120 s.
                     return minToS * x;
             }
@@ -191,9 +191,9 @@ namespace CalroVex.Utils.PyThunk.Units
             switch (gapUnits)
             {
                 default:
-                case GapUnits.mm:
+                case GapUnits.MM:
                     return mmToM * x;
-                case GapUnits.micron:
+                case GapUnits.Microns:
                     return umToM * x;
             }
         }
@@ -205,7 +205,7 @@ namespace CalroVex.Utils.PyThunk.Units
                 default:
                 case AngleUnits.Rad:
                     return x;
-                case AngleUnits.Degree:
+                case AngleUnits.Degrees:
                     // 180° gives π rad.
                     return RadPerDegree * x;
             }
@@ -216,7 +216,7 @@ namespace CalroVex.Utils.PyThunk.Units
             switch (strainUnits)
             {
                 default:
-                case StrainUnits.Fractional:
+                case StrainUnits.Strain:
                     return x;
                 case StrainUnits.Percent:
                     // 50% gives 0.5.
@@ -263,7 +263,7 @@ namespace CalroVex.Utils.PyThunk.Units
             switch (freqUnits)
             {
                 default:
-                case FrequencyUnits.radPerSec:
+                case FrequencyUnits.RadPerS:
                     return x;
                 case FrequencyUnits.Hz:
                     // 1 Hz gives 2π, about 6.2832 rad/s.

@@ -10,6 +10,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Service,
         Administrator,
         Normal,
-        Limited
+        Limited,
+        CrankCore
     };
 }

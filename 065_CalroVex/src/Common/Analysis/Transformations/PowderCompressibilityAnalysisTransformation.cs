@@ -61,7 +61,7 @@ namespace CalroVex.Common.Analysis.Transformations
                 
                 // The results stay in the existing document, so views must be added even without a
                 // new one.
-                return new ResultsDocDefaultViews(IsForTemplate: false, StartView: ResultsDocDefaultViewType.Graph)
+                return new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesOverlayGraph)
                 {
                     AddViewsForTransformationsWithNoNewDocument = true
                 };
@@ -114,7 +114,7 @@ namespace CalroVex.Common.Analysis.Transformations
             IResultsZone transformedZone = CreatTransformedZone();
             ResultsMatrix transformedMatrix = transformedZone.Matrix;
 
-            ResultsMatrix compressionMatrix = results.First(x => x.ProcedureType == ProcedureType.CompressionMainTestMethod && x.RampType == (int)RampType.Step).Matrix;
+            ResultsMatrix compressionMatrix = results.First(x => x.ProcedureType == ProcedureType.Powder && x.RampType == (int)PowderRampType.Compressibility).Matrix;
             // The reference gap is point 0 of the first step compression zone. That point is added
             // first, so the first summary row has compressibility 0.
             double gap = compressionMatrix.GetDouble(VariableConstants.Gap, 0);
@@ -143,7 +143,7 @@ namespace CalroVex.Common.Analysis.Transformations
             ResultsZone zone = new ResultsZone();
             zone.CanDelete = true;
             zone.ProcedureType = ProcedureType.Analysis;
-            zone.RampType = (int)AnalysisRampType.Compressibility;
+            zone.RampType = (int)AnalysisRampType.PowderCompressibilitySummary;
             zone.Name = Analysis.Properties.Resource2.PowderAnalysisCompressibilitySummaryZoneName;
             ResultsMatrix matrix = zone.Matrix;
             matrix.CalculatorActive = false;
@@ -177,7 +177,7 @@ namespace CalroVex.Common.Analysis.Transformations
         }
         private bool IsPowderCompressiblityResults(IResultsZone zone)
         {
-            return zone.ProcedureType == ProcedureType.CompressionMainTestMethod && zone.RampType == (int)RampType.Step;
+            return zone.ProcedureType == ProcedureType.Powder && zone.RampType == (int)PowderRampType.Compressibility;
         }
         #endregion // Private Methods
     }

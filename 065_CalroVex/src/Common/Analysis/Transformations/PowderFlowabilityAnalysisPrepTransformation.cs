@@ -46,7 +46,7 @@ namespace CalroVex.Common.Analysis.Transformations
         {
             get
             {
-                return new ResultsDocDefaultViews(IsForTemplate: false, StartView: ResultsDocDefaultViewType.Table);
+                return new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesSpreadsheetAndGraph);
             }
         }
 
@@ -59,7 +59,7 @@ namespace CalroVex.Common.Analysis.Transformations
             if (results.Count == 1)
             {
                 IResultsFile file = results[0];
-                return file.GetZone(ProcedureType.CompressionMainTestMethod, (int)RampType.Ramp) != null;
+                return file.GetZone(ProcedureType.Powder, (int)PowderRampType.Flowability) != null;
             }
             return false;
         }
@@ -123,7 +123,7 @@ namespace CalroVex.Common.Analysis.Transformations
 
             private bool IsPowderFlowabilityResults(IResultsZone zone)
         {
-            return zone.ProcedureType == ProcedureType.CompressionMainTestMethod && zone.RampType == (int)RampType.Ramp;
+            return zone.ProcedureType == ProcedureType.Powder && zone.RampType == (int)PowderRampType.Flowability;
 
         }
         #endregion // Private Methods

@@ -43,7 +43,7 @@ namespace CalroVex.Common.Analysis.Transformations
             {
                 // The views are added to the current document because this transformation creates
                 // no new document.
-                var defaultViews = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.Graph2XYAndTable);
+                var defaultViews = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesSpreadsheetAndGraph);
                 defaultViews.AddViewsForTransformationsWithNoNewDocument = true;
                 return defaultViews;
             }
@@ -64,7 +64,7 @@ namespace CalroVex.Common.Analysis.Transformations
                 {
                     var zone = file[i];
 
-                    if (zone.ProcedureType == ProcedureType.PowderFlowAnalysis && zone.RampType == (int)AnalysisRampType.PowderFlowEnergy)
+                    if (zone.ProcedureType == ProcedureType.Powder && zone.RampType == (int)AnalysisRampType.PowderFlowEnergySummary)
                     {
                         return true;
                     }
@@ -177,29 +177,29 @@ namespace CalroVex.Common.Analysis.Transformations
                     summaryMatrix.AddPoint();
 
                     summaryMatrix.SetValue(AnalysisVariableConstants.PowderAnalysisTotalFlowEnergy, targetIndex,
-                        matrix.GetDouble(AnalysisVariableConstants.PowderAnalysisFlowEnergy, index), FromExperiment.Include);
+                        matrix.GetDouble(AnalysisVariableConstants.PowderAnalysisFlowEnergy, index), FromExperiment.Yes);
 
                     summaryMatrix.SetValue(AnalysisVariableConstants.PowderAnalysisTotalTorqueEnergy, targetIndex,
-                        matrix.GetDouble(AnalysisVariableConstants.PowderAnalysisTorqueEnergy, index), FromExperiment.Include);
+                        matrix.GetDouble(AnalysisVariableConstants.PowderAnalysisTorqueEnergy, index), FromExperiment.Yes);
 
                     summaryMatrix.SetValue(AnalysisVariableConstants.PowderAnalysisTotalForceEnergy, targetIndex,
-                        matrix.GetDouble(AnalysisVariableConstants.PowderAnalysisForceEnergy, index), FromExperiment.Include);
+                        matrix.GetDouble(AnalysisVariableConstants.PowderAnalysisForceEnergy, index), FromExperiment.Yes);
 
                     summaryMatrix.SetValue(TipSpeedVariableId, targetIndex,
-                        matrix.GetDouble(TipSpeedVariableId, index), FromExperiment.Include);
+                        matrix.GetDouble(TipSpeedVariableId, index), FromExperiment.Yes);
 
                     summaryMatrix.SetValue(VariableConstants.ExperimentTimeSeconds, targetIndex,
-                        matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, index), FromExperiment.Include);
+                        matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, index), FromExperiment.Yes);
 
                     summaryMatrix.SetValue(VariableConstants.ZoneTimeSeconds, targetIndex,
-                        matrix.GetDouble(VariableConstants.ZoneTimeSeconds, index), FromExperiment.Include);
+                        matrix.GetDouble(VariableConstants.ZoneTimeSeconds, index), FromExperiment.Yes);
 
                     summaryMatrix.SetValue(VariableConstants.Temperature, targetIndex,
-                        matrix.GetDouble(VariableConstants.Temperature, index), FromExperiment.Include);
+                        matrix.GetDouble(VariableConstants.Temperature, index), FromExperiment.Yes);
 
                     var zoneName = zone.Name;
 
-                    summaryMatrix.SetValue(VariableConstants.StepName, targetIndex, zone.Name, FromExperiment.Include);
+                    summaryMatrix.SetValue(VariableConstants.StepName, targetIndex, zone.Name, FromExperiment.Yes);
 
                     int stepIndex = 0;
                     // Takes the number after the first dash in the step name; "Step - 3" gives 3.
@@ -209,13 +209,13 @@ namespace CalroVex.Common.Analysis.Transformations
                     {
                         int.TryParse(nameParts[1].Trim(), out stepIndex);
                     }
-                    summaryMatrix.SetValue(AnalysisVariableConstants.StepIndex, targetIndex, stepIndex, FromExperiment.Include);
+                    summaryMatrix.SetValue(AnalysisVariableConstants.StepIndex, targetIndex, stepIndex, FromExperiment.Yes);
                 }
             }
 
             // Unconfined goes before confined; both are inserted even when they hold no points.
-            results.InsertZone(results.Count, unconfinedFlowSummaryZone, FromExperiment.Include, false, false, false, false);
-            results.InsertZone(results.Count, confinedFlowSummaryZone, FromExperiment.Include, false, false, false, false);
+            results.InsertZone(results.Count, unconfinedFlowSummaryZone, FromExperiment.Yes, false, false, false, false);
+            results.InsertZone(results.Count, confinedFlowSummaryZone, FromExperiment.Yes, false, false, false, false);
 
         }
 

@@ -40,7 +40,7 @@ namespace CalroVex.Common.Analysis.Transformations
 
         public override ResultsDocDefaultViews DefaultViews
         {
-            get { return new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.Graph2XY); }
+            get { return new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesOverlayGraph); }
         }
 
         #endregion
@@ -193,8 +193,8 @@ namespace CalroVex.Common.Analysis.Transformations
             // RampType. With no procedure or an unknown step, the zone never counts as preshear.
             if (zone.File.Procedure is not null && zone.File.Procedure.ContainsStep(zone.ProcedureStepId, out scalars))
             {
-                return ((SuperValue)scalars[ScalarIds.ProcedureType]).GetInt() == (int)ProcedureType.PowderFlowAnalysis &&
-                   ((SuperValue)scalars[ScalarIds.RampType]).GetInt() == (int)AnalysisRampType.PowderPreshear;
+                return ((SuperValue)scalars[ScalarIds.ProcedureType]).GetInt() == (int)ProcedureType.Powder &&
+                   ((SuperValue)scalars[ScalarIds.RampType]).GetInt() == (int)PowderRampType.PShear;
             }
             return false;
         }

@@ -66,7 +66,7 @@ namespace CalroVex.Common.Analysis.Transformations
 		public override string TransformationName => Properties.Resource2.RheoDielectricSweepTransformationName;
 
 		/// <inheritdoc/>
-		public override ResultsDocDefaultViews DefaultViews => new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.ParametricPlot);
+		public override ResultsDocDefaultViews DefaultViews => new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesOverlayGraph);
 
 		/// <inheritdoc/>
 		public override bool CanTransform(List<IResultsFile> results)
@@ -91,9 +91,9 @@ namespace CalroVex.Common.Analysis.Transformations
 				{
 					IResultsZone rheoStep = results[rheoStepIndex];
 					IResultsZone deStep = results[deStepIndex];
-					bool result = rheoStep.ProcedureType == InstrumentGeneral.ProcedureType.Measure_Flow &&
+					bool result = rheoStep.ProcedureType == InstrumentGeneral.ProcedureType.Flow &&
 							rheoStep.RampType == 3 &&
-							deStep.ProcedureType == InstrumentGeneral.ProcedureType.Measure_ImpedanceSweep &&
+							deStep.ProcedureType == InstrumentGeneral.ProcedureType.Dielectric &&
 							deStep.ProcedureStepId == rheoStep.ProcedureStepId;
 					return result;
 				}
@@ -124,7 +124,7 @@ namespace CalroVex.Common.Analysis.Transformations
 			for (int i = rheoStepIndex + 1; i < stepCount; ++i)
 			{
 				var step = results[i];
-				if (step.ProcedureType == InstrumentGeneral.ProcedureType.Measure_ImpedanceSweep)
+				if (step.ProcedureType == InstrumentGeneral.ProcedureType.Dielectric)
 				{
 					deMatrices.Add(step.Matrix);
 				}
@@ -172,7 +172,7 @@ namespace CalroVex.Common.Analysis.Transformations
 			var tZone = results.AddZone();
 			tZone.CanDelete = true;
 			tZone.Name = zoneName;
-			tZone.ProcedureType = InstrumentGeneral.ProcedureType.Measure_Rotational;
+			tZone.ProcedureType = InstrumentGeneral.ProcedureType.Flow;
 			tZone.RampType = 105;
 			var tMatrix = tZone.Matrix;
 

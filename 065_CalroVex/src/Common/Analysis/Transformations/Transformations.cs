@@ -33,7 +33,7 @@ namespace CalroVex.Common.Analysis.Transformations
         {
             get
             {
-                var DV = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.PhysicalView);
+                var DV = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesOverlayGraph);
                 DV.AddViewsForTransformationsWithNoNewDocument = true;
                 return DV;
             }
@@ -53,7 +53,7 @@ namespace CalroVex.Common.Analysis.Transformations
                     var rType = (PowderRampType)z.RampType;
                     // The transformation is offered only for exactly one file containing at least
                     // one powder pre-shear steady-state or shear zone.
-                    if (pType == ProcedureType.Powder && (rType == PowderRampType.PreshearSteadyState || rType == PowderRampType.Shear))
+                    if (pType == ProcedureType.Powder && (rType == PowderRampType.PShear || rType == PowderRampType.Shear))
                     {
                         return true;
                     }
@@ -88,7 +88,7 @@ namespace CalroVex.Common.Analysis.Transformations
                 // We need to reset all the axis variables since we do not know
                 // what exact variables are active (pre-converting a file with 'no zone content'
                 // will result in all axis variables being Unknown which will be a problem
-                System.Diagnostics.Debug.Assert(results.Doc.ActiveView.IsAnalyseableView);
+                System.Diagnostics.Debug.Assert(results.Doc.ActivePhysicalView is IAnalyseableView);
                 // The active view must be analysable here; in release builds the cast throws if
                 // the Debug.Assert above would have failed.
                 IAnalyseableView view = (IAnalyseableView)results.Doc.ActivePhysicalView;
@@ -112,8 +112,8 @@ namespace CalroVex.Common.Analysis.Transformations
         {
             // Both summary zones must be present to skip re-running the analyses. If only one
             // exists, both analyses run again.
-            return results.GetZone(ProcedureType.Analysis, (int)PowderRampType.PreshearSummary) != null &&
-                results.GetZone(ProcedureType.Analysis, (int)PowderRampType.ShearSummary) != null;
+            return results.GetZone(ProcedureType.Analysis, (int)AnalysisRampType.PowderPreshearSummary) != null &&
+                results.GetZone(ProcedureType.Analysis, (int)AnalysisRampType.PowderShearSummary) != null;
         }
 
         void CreateSummaryZones(IResultsFile results)
@@ -127,7 +127,7 @@ namespace CalroVex.Common.Analysis.Transformations
             {
                 var z = results[i];
                 if ((z.ProcedureType == ProcedureType.Analysis &&
-                    (z.RampType == (int)PowderRampType.PreshearSummary || z.RampType == (int)PowderRampType.ShearSummary)))
+                    (z.RampType == (int)AnalysisRampType.PowderPreshearSummary || z.RampType == (int)AnalysisRampType.PowderShearSummary)))
                 {
                     results.RemoveZone(i);
                 }
@@ -164,18 +164,18 @@ namespace CalroVex.Common.Analysis.Transformations
                     var preshearMatrix = preshearSummaryZone.Matrix;
                     var preshearIndex = preshearMatrix.PointCount;
                     preshearMatrix.AddPoint();
-                    preshearMatrix.SetValue(VariableConstants.NormalStress, preshearIndex, preshearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisNormalStressAtPreshearSteadyStateStress].GetDouble(), FromExperiment.True);
-                    preshearMatrix.SetValue(VariableConstants.ShearStress, preshearIndex, preshearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisPreshearSteadyStateStress].GetDouble(), FromExperiment.True);
-                    preshearMatrix.SetValue(VariableConstants.StepName, preshearIndex, preshearZone.Name, FromExperiment.True);
-                    preshearMatrix.SetValue(VariableConstants.Temperature, preshearIndex, preshearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisTemperature].GetDouble(), FromExperiment.True);
+                    preshearMatrix.SetValue(VariableConstants.NormalStress, preshearIndex, preshearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisNormalStressAtPreshearSteadyStateStress].GetDouble(), FromExperiment.Yes);
+                    preshearMatrix.SetValue(VariableConstants.ShearStress, preshearIndex, preshearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisPreshearSteadyStateStress].GetDouble(), FromExperiment.Yes);
+                    preshearMatrix.SetValue(VariableConstants.StepName, preshearIndex, preshearZone.Name, FromExperiment.Yes);
+                    preshearMatrix.SetValue(VariableConstants.Temperature, preshearIndex, preshearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisTemperature].GetDouble(), FromExperiment.Yes);
 
                     var shearMatrix = shearSummaryZone.Matrix;
                     var shearIndex = shearMatrix.PointCount;
                     shearMatrix.AddPoint();
-                    shearMatrix.SetValue(VariableConstants.NormalStress, shearIndex, shearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisNormalStressAtShearPeakStress].GetDouble(), FromExperiment.True);
-                    shearMatrix.SetValue(VariableConstants.ShearStress, shearIndex, shearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisShearPeakStress].GetDouble(), FromExperiment.True);
-                    shearMatrix.SetValue(VariableConstants.StepName, shearIndex, shearZone.Name, FromExperiment.True);
-                    shearMatrix.SetValue(VariableConstants.Temperature, shearIndex, shearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisTemperature].GetDouble(), FromExperiment.True);
+                    shearMatrix.SetValue(VariableConstants.NormalStress, shearIndex, shearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisNormalStressAtShearPeakStress].GetDouble(), FromExperiment.Yes);
+                    shearMatrix.SetValue(VariableConstants.ShearStress, shearIndex, shearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisShearPeakStress].GetDouble(), FromExperiment.Yes);
+                    shearMatrix.SetValue(VariableConstants.StepName, shearIndex, shearZone.Name, FromExperiment.Yes);
+                    shearMatrix.SetValue(VariableConstants.Temperature, shearIndex, shearZone.ScalarPool[AnalysisScalarIds.PowderAnalysisTemperature].GetDouble(), FromExperiment.Yes);
 
                     i += 2;
                 }
@@ -202,7 +202,7 @@ namespace CalroVex.Common.Analysis.Transformations
                     // coming from the same pair, which holds because points are only ever added to
                     // both matrices together. A pre-shear stress of zero makes this a division by
                     // zero.
-                    shearSummaryZone.Matrix.SetValue(VariableConstants.ShearStress, pointIndex, shearSummaryZone.Matrix.GetDouble(VariableConstants.ShearStress, pointIndex) * preshearMean / preshearSummaryZone.Matrix.GetDouble(VariableConstants.ShearStress, pointIndex), FromExperiment.True);
+                    shearSummaryZone.Matrix.SetValue(VariableConstants.ShearStress, pointIndex, shearSummaryZone.Matrix.GetDouble(VariableConstants.ShearStress, pointIndex) * preshearMean / preshearSummaryZone.Matrix.GetDouble(VariableConstants.ShearStress, pointIndex), FromExperiment.Yes);
                 }
             }
 
@@ -213,8 +213,8 @@ namespace CalroVex.Common.Analysis.Transformations
 
             // The pre-shear summary is appended before the shear summary, so the shear summary
             // always ends up last.
-            results.InsertZone(results.Count, preshearSummaryZone, FromExperiment.True, false, false, false, false);
-            results.InsertZone(results.Count, shearSummaryZone, FromExperiment.True, false, false, false, false);
+            results.InsertZone(results.Count, preshearSummaryZone, FromExperiment.Yes, false, false, false, false);
+            results.InsertZone(results.Count, shearSummaryZone, FromExperiment.Yes, false, false, false, false);
         }
 
         IResultsZone CreateTransformedZone(AnalysisRampType rampType, string name)
@@ -286,7 +286,7 @@ namespace CalroVex.Common.Analysis.Transformations
         {
             get
             {
-                var DV = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.PhysicalView);
+                var DV = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesOverlayGraph);
                 DV.AddViewsForTransformationsWithNoNewDocument = true;
                 return DV;
             }
@@ -331,12 +331,12 @@ namespace CalroVex.Common.Analysis.Transformations
             baseFileIndex = 0;
 
             // check if wall friction summary already exists
-            if (results.GetZone(ProcedureType.Analysis, (int)PowderRampType.WallFrictionSummary) == null)
+            if (results.GetZone(ProcedureType.Analysis, (int)AnalysisRampType.PowderWallFrictionSummary) == null)
             {
                 // We need to reset all the axis variables since we do not know
                 // what exact variables are active (pre-converting a file with 'no zone content'
                 // will result in all axis variables being Unknown which will be a problem
-                System.Diagnostics.Debug.Assert(results.Doc.ActiveView.IsAnalyseableView);
+                System.Diagnostics.Debug.Assert(results.Doc.ActivePhysicalView is IAnalyseableView);
                 IAnalyseableView view = (IAnalyseableView)results.Doc.ActivePhysicalView;
                 view.ResetAxisVariablesToDefaults();
                 view.ExecuteAnalysisOnApplicableZones(AnalysisModels.PreshearSteadyStateStress);
@@ -356,7 +356,7 @@ namespace CalroVex.Common.Analysis.Transformations
             {
                 var z = results[i];
                 if ((z.ProcedureType == ProcedureType.Analysis &&
-                    z.RampType == (int)PowderRampType.WallFrictionSummary))
+                    z.RampType == (int)AnalysisRampType.PowderWallFrictionSummary))
                 {
                     results.RemoveZone(i);
                 }
@@ -385,14 +385,14 @@ namespace CalroVex.Common.Analysis.Transformations
                     var preshearMatrix = zone.Matrix;
                     var preshearIndex = preshearMatrix.PointCount;
                     preshearMatrix.AddPoint();
-                    preshearMatrix.SetValue(VariableConstants.NormalStress, preshearIndex, preshearScalars[AnalysisScalarIds.PowderAnalysisNormalStressAtPreshearSteadyStateStress].GetDouble(), FromExperiment.True);
-                    preshearMatrix.SetValue(VariableConstants.ShearStress, preshearIndex, preshearScalars[AnalysisScalarIds.PowderAnalysisPreshearSteadyStateStress].GetDouble(), FromExperiment.True);
-                    preshearMatrix.SetValue(VariableConstants.StepName, preshearIndex, preshearZone.Name, FromExperiment.True);
-                    preshearMatrix.SetValue(VariableConstants.Temperature, preshearIndex, preshearScalars[AnalysisScalarIds.PowderAnalysisTemperature].GetDouble(), FromExperiment.True);
+                    preshearMatrix.SetValue(VariableConstants.NormalStress, preshearIndex, preshearScalars[AnalysisScalarIds.PowderAnalysisNormalStressAtPreshearSteadyStateStress].GetDouble(), FromExperiment.Yes);
+                    preshearMatrix.SetValue(VariableConstants.ShearStress, preshearIndex, preshearScalars[AnalysisScalarIds.PowderAnalysisPreshearSteadyStateStress].GetDouble(), FromExperiment.Yes);
+                    preshearMatrix.SetValue(VariableConstants.StepName, preshearIndex, preshearZone.Name, FromExperiment.Yes);
+                    preshearMatrix.SetValue(VariableConstants.Temperature, preshearIndex, preshearScalars[AnalysisScalarIds.PowderAnalysisTemperature].GetDouble(), FromExperiment.Yes);
                 }
             }
 
-            results.InsertZone(insertLocation, zone, FromExperiment.True, false, false, false, false);
+            results.InsertZone(insertLocation, zone, FromExperiment.Yes, false, false, false, false);
         }
 
         IResultsZone CreateTransformedZone(AnalysisRampType rampType, string name)

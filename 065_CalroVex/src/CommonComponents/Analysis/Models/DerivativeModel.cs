@@ -120,7 +120,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
         // Logs are taken after the display conversion, so they apply to display units.
         if (xLog)
         {
-          if (xLogBase == LogBase.Log10)
+          if (xLogBase == LogBase.Base10)
           {
             inputMatrix.Log10Column(0);
           }
@@ -132,7 +132,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 
         if (yLog)
         {
-          if (yLogBase == LogBase.Log10)
+          if (yLogBase == LogBase.Base10)
           {
             inputMatrix.Log10Column(1);
           }
@@ -164,10 +164,10 @@ namespace CalroVex.CommonComponents.Analysis.Models
             for (int indx = 0; indx < gateMatrix.RowCount; indx++)
             {
               outputZone.Matrix.SetValue(yVariableId, indx, gateMatrix [indx, 1],
-                                                     FromExperiment.Not);
+                                                     FromExperiment.No);
               outputZone.Matrix.SetValue(AnalysisVariableConstants.OriginalPointNumber,
                                                      indx, gateMatrix [indx, 2],
-                                                     FromExperiment.Not);
+                                                     FromExperiment.No);
             }
           }
         }

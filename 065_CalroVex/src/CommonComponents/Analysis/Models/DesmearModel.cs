@@ -115,8 +115,8 @@ namespace CalroVex.CommonComponents.Analysis.Models
             tempZone.Matrix.AddVariable(VariableConstants.ExperimentTimeSeconds);
             tempZone.Matrix.AddVariable(calculatedDataVarGuid);
             tempZone.Matrix.PointCount = pointCount;
-            tempZone.Matrix.SetValues(0, 0, pointCount, timeMatrix.GetColumn(0).ToArray(), FromExperiment.True);
-            tempZone.Matrix.SetValues(1, 0, pointCount, timeMatrix.GetColumn(1).ToArray(), FromExperiment.True);
+            tempZone.Matrix.SetValues(0, 0, pointCount, timeMatrix.GetColumn(0).ToArray(), FromExperiment.Yes);
+            tempZone.Matrix.SetValues(1, 0, pointCount, timeMatrix.GetColumn(1).ToArray(), FromExperiment.Yes);
 
             // Run the derivative calculation on Data vs Time
             DerivativeModel derivativeStep = AnalysisManager.Instance.Create(AnalysisModels.Derivative) as DerivativeModel;
@@ -125,7 +125,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
                 //This needs to be LS window calculation, as the SG window calculation has unusable results
                 derivativeStep.DerivativeTechnique = DerivativeTechnique.LeastSquaresWindow;
                 //We need to call a general calculation function and override the window circumstances
-                derivativeStep.DerivativeType = DerivativeType.FirstDerivative;
+                derivativeStep.DerivativeType = DerivativeType.Derivative;
                 // needs to be set to "X" so that the window calc is use as is (no multiplier)
                 derivativeStep.WindowType = DerivativeAndSmoothingWindowType.X;
 
@@ -144,9 +144,9 @@ namespace CalroVex.CommonComponents.Analysis.Models
                                                calculatedDataVarGuid,
                                                VariableConstants.ExperimentTimeSeconds,
                                                false, //ynat
-                                               LogBase.Log10,
+                                               LogBase.Base10,
                                                false, //xnat
-                                               LogBase.Log10,
+                                               LogBase.Base10,
                                                0, //iMode if this value is 0, it leaves the derivative at its scale-dependent value, while passing 1 will calculate the derivative with respect to a scale-independent normalized X axis value. Applies only when ynat itis false.
                                                (MainApp.App as IVariablesApp).VariablesHandler.VariablePreferences, 
                                                out dfdtZone))

@@ -243,7 +243,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
         /// </summary>
         private void UpdateTextBox(int index)
         {
-            if (this.model.State != AnalysisStepState.Definition)
+            if (this.model.State != AnalysisStepState.SelectingData)
             {
                 TextBox textBox = this.textBoxes[index];
                 

@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
             {
                 List<int> result = new List<int>();
 
-                if (State != AnalysisStepState.Definition)
+                if (State != AnalysisStepState.SelectingData)
                 {
                     switch (this.TransitionTangentType)
                     {
@@ -104,7 +104,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
             {
                 List<int> result = new List<int>();
 
-                if(State != AnalysisStepState.Definition && State != AnalysisStepState.Finished)
+                if(State != AnalysisStepState.SelectingData && State != AnalysisStepState.Finished)
                 {
                     switch (this.TransitionTangentType)
                     {

@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
                 // Now remove any "No Data Available" errors
                 for (int i = 0; i < errors.Count; ++i)
                 {
-                    if (errors[i].Type == AnalysisErrorType.NoDataAvailable)
+                    if (errors[i].Type == (int)AnalysisErrorType.NoDataAvailable)
                     {
                         errors.RemoveAt(i);
                         // Stepping the index back after RemoveAt keeps the element that shifted

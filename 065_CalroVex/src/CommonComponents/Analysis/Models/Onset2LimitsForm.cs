@@ -186,7 +186,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 
 		private void UpdateTextBox(int index)
 		{
-			if (model.State != AnalysisModelState.Uninitialized)
+			if (model.State != AnalysisStepState.SelectingData)
 			{
 				TextBox textBox = textBoxes[index];
 

@@ -83,7 +83,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 
 				// An idle step shows no cursors; the same type-to-cursor mapping is used for
 				// enabled cursors, so keep the two lists in step.
-				if (State != AnalysisStepState.Idle)
+				if (State != AnalysisStepState.SelectingData)
 				{
 					switch (OnsetTangentType)
 					{
@@ -129,7 +129,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 				List<int> list = new List<int>();
 
 				// Unlike visibility, cursors are also locked once the step has finished.
-				if (State != AnalysisStepState.Idle && State != AnalysisStepState.Finished)
+				if (State != AnalysisStepState.SelectingData && State != AnalysisStepState.Finished)
 				{
 					switch (OnsetTangentType)
 					{

@@ -30,7 +30,7 @@ namespace CalroVex.CommonComponents.Analysis.Models {
 				extremeY = FirstExtreme;
 				// On an inverted Y axis values are negated, so the search finds the extreme as
 				// displayed and the reported Y is negated too.
-				bool inverted = this.MatrixInputData.GraphAxes != null && (this.MatrixInputData.GraphAxes[1].ScaleType & Utils.GraphAxisConvert.AxisScaleType.Inverted) > 0;
+				bool inverted = this.MatrixInputData.GraphAxes != null && (this.MatrixInputData.GraphAxes[1].ScaleType & CalroVex.CommonComponents.General.AxisScaleTypes.Inverted) > 0;
 				for (int i = range[0]; i <= range[1]; i++) {
 					double yValue = matrix[i, 1];
 					if (inverted) {
@@ -70,7 +70,7 @@ namespace CalroVex.CommonComponents.Analysis.Models {
 			double extremeY = OutputParameters[ExtremeYIndexOutput].Value;
 			if (!double.IsNaN(extremeX) && !double.IsNaN(extremeY)) {
 				outputMatrix[0, (int)Dimension.X] = extremeX;
-				bool inverted = this.MatrixInputData.GraphAxes != null && (this.MatrixInputData.GraphAxes[1].ScaleType & Utils.GraphAxisConvert.AxisScaleType.Inverted) > 0;
+				bool inverted = this.MatrixInputData.GraphAxes != null && (this.MatrixInputData.GraphAxes[1].ScaleType & CalroVex.CommonComponents.General.AxisScaleTypes.Inverted) > 0;
 				if (inverted) {
 					// Undoes the negation from DoAnalysis so the marker sits on the plotted curve.
 					extremeY = -extremeY;

@@ -278,7 +278,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 		private void UpdateTextBox(int index)
 		{
 			// While the step is idle the boxes keep their old text.
-			if (model.State != AnalysisStepState.Idle)
+			if (model.State != AnalysisStepState.SelectingData)
 			{
 				TextBox textBox = textBoxes[index];
 				double value;

@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
                 int count = inputMatrix.RowCount;
                 // In PMetric mode Window is used directly as the FFT parameter; otherwise it is a
                 // percentage of the row count, e.g. 1000 rows at 5% gives 50.
-                int PMetric = (int)((WindowType == DerivativeAndSmoothingWindowType.PMetric) ? Window : ((double)count * Window / 100.0)/*percent*/);
+                int PMetric = (int)((WindowType == DerivativeAndSmoothingWindowType.Fixed) ? Window : ((double)count * Window / 100.0)/*percent*/);
 
                 // Capped at the row count so the FFT parameter never exceeds the data length.
                 PMetric = Math.Min(count, PMetric);
@@ -42,7 +42,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
                 // In PMetric mode Window is a point count and half of it is used on each side; in
                 // percent mode 200 rather than 100 yields the half width, e.g. 1000 rows at 10%
                 // gives 50.
-                int halfWindow = (int)((WindowType == DerivativeAndSmoothingWindowType.PMetric) ? (Window / 2.0) : ((double)dataCount * Window / 200.0));
+                int halfWindow = (int)((WindowType == DerivativeAndSmoothingWindowType.Fixed) ? (Window / 2.0) : ((double)dataCount * Window / 200.0));
                 // Keeps the full window (2 * halfWindow + 1 points) within the data; 9 rows cap
                 // halfWindow at 4.
                 if (halfWindow >= (dataCount + 1) / 2)

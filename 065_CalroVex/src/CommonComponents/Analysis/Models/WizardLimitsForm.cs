@@ -140,7 +140,7 @@ namespace CalroVex.CommonComponents.Analysis.Models {
 
         private void UpdateTextBox(int index) {
             // Before the model is initialised the boxes keep their current text.
-            if (this.model.State != AnalysisModelState.UnInitialized) {
+            if (this.model.State != AnalysisStepState.SelectingData) {
                 TextBox textBox = this.textBoxes[index];
                 int cursorCount = step.XCursorIndices.Count;
                 double defineBy = model.GetParameter(AnalysisParameterType.LimitValue,

@@ -674,7 +674,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
             {
                 if (!resultsMatrix.ContainsVariable(variable))
                 {
-                    resultsMatrix.AddVariable(variable, ValueStorageType.Double, ResultsColumn.IsCalculated.False,
+                    resultsMatrix.AddVariable(variable, ValueStorageType.Double, ResultsColumn.IsCalculated.No,
                         ResultsColumn.DefaultValueType.Zero, false);
                 }
 
@@ -1134,8 +1134,8 @@ namespace CalroVex.CommonComponents.Analysis.Models
             {
                 var result = new List<int>();
 
-                // Both cursors are hidden while the configuration is being ignored.
-                if (State != AnalysisStepState.IgnoringConfiguration)
+                // Both cursors are hidden while data is being selected.
+                if (State != AnalysisStepState.SelectingData)
                 {
                     result.Add(0);
                     result.Add(1);

@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 			{
 				var list = new List<int>();
 				// The single cursor is shown only once the step leaves the idle state.
-				if (State != AnalysisStepState.Idle)
+				if (State != AnalysisStepState.SelectingData)
 				{
 					list.Add(0);
 				}
@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 			{
 				var list = new List<int>();
 				// The cursor can be edited except when the step is idle or finished.
-				if (State != AnalysisStepState.Idle && State != AnalysisStepState.Finished)
+				if (State != AnalysisStepState.SelectingData && State != AnalysisStepState.Finished)
 				{
 					list.Add(0);
 				}

@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
         protected override ProcedureType SourceProcType
         {
-            get { return ProcedureType.ThermalAnalysis; }
+            get { return ProcedureType.AnalysisThermal; }
         }
 
         protected override int SourceRampType
@@ -187,7 +187,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 {
                     if (analysisHelper.HasAnalysisModel(results, modelId))
                     {                        
-                        resultsFile = analysisHelper.BuildAnalysisResultsFile(results, modelId, ProcedureType.ThermalAnalysis, 3, TransformationName);
+                        resultsFile = analysisHelper.BuildAnalysisResultsFile(results, modelId, ProcedureType.AnalysisThermal, 3, TransformationName);
                         IResultsZone rzApparent = resultsFile[0];
                         using (Transaction t = Transaction.On(rzApparent.Matrix))
                         {
@@ -308,7 +308,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 if (analysisHelper.TryGetModelGivenId(rf, modelId, out usingModel))
                 {
                     // find a thermal analysis zone and get its whole curve Tc
-                    IResultsZone rz = analysisHelper.FindProcRamp(rf, ProcedureType.ThermalAnalysis, 1);
+                    IResultsZone rz = analysisHelper.FindProcRamp(rf, ProcedureType.AnalysisThermal, 1);
                     if (rz != null)
                     {
                         // Conversion is interpolated to a time, then that time to a temperature.

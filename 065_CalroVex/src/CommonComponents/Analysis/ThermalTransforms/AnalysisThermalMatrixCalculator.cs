@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             List<Guid> result = new List<Guid>();
             storageTypes = new List<ValueStorageType>();
 
-            if (ProcedureType == ProcedureType.Thermal)
+            if (ProcedureType == ProcedureType.AnalysisThermal)
             {
                 switch ((AnalysisThermalRampType) RampType)
                 {
@@ -94,7 +94,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
             switch (ProcedureType)
             {
-                case ProcedureType.Thermal:
+                case ProcedureType.AnalysisThermal:
                     AddStandardVariable(VariableConstants.AnalyzedFileName);
                     AddStandardVariable(VariableConstants.AnalyzedStepName);
                     AddStandardVariable(VariableConstants.RunDateTime);
@@ -189,7 +189,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             bool handled = true;
             GraphAxisDefaultsCollection variables = new GraphAxisDefaultsCollection();
 
-            if (ProcedureType == ProcedureType.Thermal)
+            if (ProcedureType == ProcedureType.AnalysisThermal)
             {
                 switch ((AnalysisThermalRampType) RampType)
                 {
@@ -258,7 +258,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             bool handled = true;
             List<Guid> variables = new List<Guid>();
 
-            if (ProcedureType == ProcedureType.Thermal)
+            if (ProcedureType == ProcedureType.AnalysisThermal)
             {
                 // File name is always first. For listed ramp types, step name and name are always
                 // last.
@@ -379,7 +379,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             // This is the inverse of CalcOneOverPeakMax: peak = 1 / value + 273.15, so 0.01 gives
             // back 373.15. An input of 0 gives infinity.
             double peak = (1 / oneoverpeak) - -273.15;
-            Matrix.SetValue(AnalysisVariableConstants.PeakMaxTemperature, pointNumber, peak, ActivateColumn.ActivateOnlyCurrentColumn, FromExperiment);
+            Matrix.SetValue(AnalysisVariableConstants.PeakMaxTemperature, pointNumber, peak, ActivateColumn.Yes, FromExperiment);
         }
     }
 }

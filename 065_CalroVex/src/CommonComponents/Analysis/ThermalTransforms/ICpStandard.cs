@@ -46,7 +46,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 		TGAConversionRamp,
 		TGAConversionIso,
 		FlynnWallKinetics,
-		TGAHeatingRate
+		TGAHeatingRate,
+		ASTMKineticsForTesting,
+		MFKIsoTemperatureZone
 	}
 
 	public enum ReactionModel
@@ -59,7 +61,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 		Avrami,
 		Malkin,
 		Kamal,
-		Other
+		Other,
+		FlynnWall,
+		None
 	}
 
 	public enum MFKCalcType

@@ -41,11 +41,11 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         }
         protected override ProcedureType SourceProcType
         {
-            get { return ProcedureType.Kinetics; }
+            get { return ProcedureType.DSCKinetics; }
         }
         protected override int SourceRampType
         {
-            get { return (int)KineticsType.Temperature; }
+            get { return (int)KineticsType.IsoRate; }
         }
         private readonly List<Guid> conversionModelSource = new List<Guid>
         {

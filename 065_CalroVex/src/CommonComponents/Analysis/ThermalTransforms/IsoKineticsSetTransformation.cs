@@ -80,7 +80,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         protected override CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType SourceProcType
         {
             get {
-                return ProcedureType.IsoKinetics;
+                return ProcedureType.AnalysisThermal;
                 }
         }
 
@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         {
             get
             {
-                ResultsDocDefaultViews defaultViews = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.None);
+                ResultsDocDefaultViews defaultViews = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.NoViews);
 
                 return defaultViews;
             }
@@ -207,7 +207,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 if (!_outputZone.Matrix.ContainsVariable(AnalysisThermalVariableConstants.SourceZoneId))
                 {
                     // add sourceZone column
-                    _outputZone.Matrix.AddVariable(AnalysisThermalVariableConstants.SourceZoneId, ValueStorageType.Real32);
+                    _outputZone.Matrix.AddVariable(AnalysisThermalVariableConstants.SourceZoneId, ValueStorageType.Float);
                     // The column holds zone ids that tie rows to runs, so it is hidden from the
                     // user but still kept by the filter.
                     _outputZone.Matrix.SetColumnHiddenFromUser(AnalysisThermalVariableConstants.SourceZoneId, true);
@@ -223,7 +223,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
                     // Each run is searched for its iso-kinetics ramp of type 2, matching
                     // SourceRampType.
-                    IResultsZone analysisZone = analysisHelper.FindProcRamp(results, ProcedureType.IsoKinetics, 2, false);
+                    IResultsZone analysisZone = analysisHelper.FindProcRamp(results, ProcedureType.AnalysisThermal, 2, false);
 
                     // Row rowCount of the SourceZoneId column holds the id of the zone taken from
                     // the run at that position, so rows keep the order of the runs.
@@ -242,7 +242,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     _kineticsResults.FullFileName = "[override]" + TransformationName;
                     // The kinetics file is returned only for these two solving modes; for any
                     // other mode the returned list stays empty.
-                    if(solutionType == KineticsThreading.FullFgThrd 
+                    if(solutionType == KineticsThreading.SimultaneousFgThrd 
                         || solutionType == KineticsThreading.SeparateBkThrd)
                     {       
                         _resultsList.Add(_kineticsResults);
@@ -266,11 +266,11 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
             foreach (Guid modelId in this.kineticModelSource)
             {
-                if (this.analysisHelper.HasAnalysisModel(_results,modelId))
+                if (analysisHelper.HasAnalysisModel(_results,modelId))
                 {
-                    _kineticsResults = this.analysisHelper.BuildAnalysisResultsFile(_results
+                    _kineticsResults = analysisHelper.BuildAnalysisResultsFile(_results
                                                                                     ,modelId
-                                                                                    , ProcedureType.IsoKinetics
+                                                                                    , ProcedureType.AnalysisThermal
                                                                                     , 4
                                                                                     , this.TransformationName);
 

@@ -89,7 +89,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 double tempMax = Math.Floor(convParam.TempMax);
 
                 string message = string.Format(Analysis.Properties.Resources.KineticsConversionTransformFormTempRangeString,
-                                               this.analysisHelper.BuildTemperatureLabel(tempMin), this.analysisHelper.BuildTemperatureLabel(tempMax));
+                                               analysisHelper.BuildTemperatureLabel(tempMin), analysisHelper.BuildTemperatureLabel(tempMax));
 
                 this.tempRangeStringBox.Text = message;
                 this.tempRangeStringBox.Visible = true;
@@ -131,7 +131,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 {
                     // conv-range
                     convParam.ConvType = (convModeCombo.SelectedIndex == 0)
-                                         ? KineticsConversionType.IsoConvLev
+                                         ? KineticsConversionType.IsoConv
                                          : KineticsConversionType.IsoConvRange;
                 }
 

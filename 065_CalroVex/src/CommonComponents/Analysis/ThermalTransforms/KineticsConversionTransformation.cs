@@ -45,7 +45,25 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         protected override Form CreateForm() => new KineticsConversionTransformForm(this);
 
         /// <inheritdoc />
-        protected override ProcedureType SourceProcType => ProcedureType.Kinetics;
+        protected override ProcedureType SourceProcType => ProcedureType.DSCKinetics;
+
+        /// <summary>
+        /// Formats a conversion fraction (0 to 1) as a percentage, optionally followed by "%".
+        /// </summary>
+        private static string FormatConv(double conversion, bool withUnits)
+        {
+            string value = (conversion * 100.0).ToString("0.#");
+            return withUnits ? value + "%" : value;
+        }
+
+        /// <summary>
+        /// Formats a temperature rounded to a whole degree, optionally followed by "°C".
+        /// </summary>
+        private static string IntFormatTemp(double temperature, bool withUnits)
+        {
+            string value = Math.Round(temperature).ToString("0");
+            return withUnits ? value + "°C" : value;
+        }
 
         /// <inheritdoc />
         public override string FileNameModifier
@@ -242,7 +260,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         protected override bool CanTransform(IResultsFile results, int index)
         {
             // A file qualifies when it has a kinetics procedure and one of the listed models has a
-            // reaction model no higher than RateConstantNth.
+            // reaction model no higher than FlynnWall.
             if (analysisHelper.HasProcRamp(results, SourceProcType, SourceRampType))
             {
                 foreach (var modelId in ModelList)
@@ -251,7 +269,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     if (analysisHelper.TryGetModelGivenId(results, modelId, out model))
                     {
                         if (model.Step is IHasKinetics kinetics)
-                        if (!((ReactionType)kinetics.ReactionModel > ReactionType.RateConstantNth))
+                        if (!((ReactionModel)kinetics.ReactionModel > ReactionModel.FlynnWall))
                             return true;
                     }
 
@@ -275,7 +293,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                         if (analysisHelper.TryGetModelGivenId(rf, modelId, out model))
                         {
                             if (model.Step is IHasKinetics kinetics)
-                            if (!((ReactionType)kinetics.ReactionModel > ReactionType.RateConstantNth))
+                            if (!((ReactionModel)kinetics.ReactionModel > ReactionModel.FlynnWall))
                                 {
                                     isModelFound = true;
                                 }
@@ -301,8 +319,8 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         {
 
             double rateConst = KineticsHelper.RateConstant(ConvParam, temp);
-            IResultsZone rz = rf.AddZone(ProcedureType.Conversion, false, false);
-            rz.RampType = RampTypes.IsoThermal;
+            IResultsZone rz = rf.AddZone(ProcedureType.AnalysisThermal, false, false);
+            rz.RampType = (int)AnalysisThermalRampType.ConversionIso;
             ResultsMatrix rm = rz.Matrix;
             
             string tempStr = analysisHelper.BuildTemperatureLabel(temp);
@@ -342,7 +360,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         private void addIsoConversionTime(IResultsFile rf, double conversion, bool logFlag, int numPts)
         {
 
-            IResultsZone rz = rf.AddZone(ProcedureType.Conversion, false, false);
+            IResultsZone rz = rf.AddZone(ProcedureType.AnalysisThermal, false, false);
             ResultsMatrix rm = rz.Matrix;
             
             // Conversion is shown with three decimals in the zone name, so 0.5 appears as 0.500.
@@ -379,7 +397,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         /// </summary>
         private void AddRateContant(IResultsFile rf, int numPts)
         {
-            IResultsZone rz = rf.AddZone(ProcedureType.Conversion, false, false);
+            IResultsZone rz = rf.AddZone(ProcedureType.AnalysisThermal, false, false);
             ResultsMatrix rm = rz.Matrix;
 
             rz.Name = Resources.IsoConversionPlotRateConstZoneName;

@@ -56,14 +56,14 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 // rxnTime = c^x, 
                 var exp = Math.Log10(finalTime) / (numPts - 1);
                 for (var rowIndex = 0; rowIndex < numPts; rowIndex++)
-                    rm.SetValue(idxRxnTime, rowIndex, Math.Pow(10, exp * rowIndex), FromExperiment.FromDataProcessing);
+                    rm.SetValue(idxRxnTime, rowIndex, Math.Pow(10, exp * rowIndex), FromExperiment.No);
             }
             else
             {
                 // Linear spacing includes both 0 and finalTime; one point divides by zero.
                 var rxnTimeStep = finalTime / (numPts - 1);
                 for (var rowIndex = 0; rowIndex < numPts; rowIndex++)
-                    rm.SetValue(idxRxnTime, rowIndex, rxnTimeStep * rowIndex, FromExperiment.FromDataProcessing);
+                    rm.SetValue(idxRxnTime, rowIndex, rxnTimeStep * rowIndex, FromExperiment.No);
             }
         }
 
@@ -161,7 +161,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             // The point at conversion 1 can be infinite or NaN when order N is positive, so NaN
             // rows are dropped before fitting.
             xyMatrix.RemoveNaN();
-            return new CubicSpline(xyMatrix, 1);
+            return new CubicSpline(xyMatrix, 0, 1);
         }
 
         /// <summary>

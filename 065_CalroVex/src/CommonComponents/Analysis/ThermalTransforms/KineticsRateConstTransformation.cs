@@ -42,7 +42,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
 		protected override ProcedureType SourceProcType
 		{
-			get { return ProcedureType.IsoConversion; }
+			get { return ProcedureType.AnalysisThermal; }
 		}
 
 		/// <summary>
@@ -184,8 +184,8 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
 		private void addRateConstants(IResultsFile rf, double tempStart, double tempEnd, int numPts)
 		{
-			IResultsZone rz = ((IResultsFileMain)rf).AddZone(ProcedureType.Kinetics);
-			((IResultsZoneMain)rz).RampType = RampType.ContinuousRamp;
+			IResultsZone rz = ((IResultsFileMain)rf).AddZone(ProcedureType.DSCKinetics);
+			((IResultsZoneMain)rz).RampType = (int)AnalysisThermalRampType.RateConst;
 			using (Transaction.On(rz))
 			{
 				ResultsMatrix rm = ((IResultsZoneMain)rz).Matrix;
@@ -210,9 +210,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 					var rateConst = KineticsHelper.RateConstant(KinParam, thisTemp);
 					// First-order half-life ln2/k; a rate constant of zero gives infinity.
 					var halfLife = mlnPtFive / rateConst;
-					rm.SetValue(idxTemp, i, thisTemp, FromExperiment.FromDataProcessing);
-					rm.SetValue(idxRateConst, i, rateConst, FromExperiment.FromDataProcessing);
-					rm.SetValue(idxHalfLife, i, halfLife, FromExperiment.FromDataProcessing);
+					rm.SetValue(idxTemp, i, thisTemp, FromExperiment.No);
+					rm.SetValue(idxRateConst, i, rateConst, FromExperiment.No);
+					rm.SetValue(idxHalfLife, i, halfLife, FromExperiment.No);
 				}
 			}
 		}

@@ -101,7 +101,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             // AddConversionTemperature, which need the splines it builds.
             IResultsZone rz = rf.AddZone(ProcedureType.Analysis, false, false, false, false);
 
-            rz.RampType = (int)AnalysisThermalRampType.MFKEaZone;
+            rz.RampType = (int)AnalysisThermalRampType.MFKineticsEa;
             ResultsMatrix rm = rz.Matrix;
 
             rz.Name = Resources.ModelFreeKineticsEaZone;
@@ -126,12 +126,12 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 m.CalculateEa(out Ea, out EaErr);
                 double APrime = m.CalculateAa(Ea);
 
-                rm.SetValue(AnalysisThermalVariableConstants.ReactionConversion, i, m.Conversion, FromExperiment.False);
-                rm.SetValue(VariableConstants.ActivationEnergy, i, Ea, FromExperiment.False);
-                rm.SetValue(AnalysisThermalVariableConstants.MFKAPrime, i, APrime, FromExperiment.False);
+                rm.SetValue(AnalysisThermalVariableConstants.ReactionConversion, i, m.Conversion, FromExperiment.No);
+                rm.SetValue(VariableConstants.ActivationEnergy, i, Ea, FromExperiment.No);
+                rm.SetValue(AnalysisThermalVariableConstants.MFKAPrime, i, APrime, FromExperiment.No);
                 // A NaN or non-positive APrime gives NaN or -infinity here, and that feeds the
                 // lnAPrime spline.
-                rm.SetValue(AnalysisThermalVariableConstants.LnMFKAPrime, i, Math.Log(APrime), FromExperiment.False);
+                rm.SetValue(AnalysisThermalVariableConstants.LnMFKAPrime, i, Math.Log(APrime), FromExperiment.No);
             }
 
             // The splines are kept on the set and overwritten on each call, so the last Ea zone
@@ -185,7 +185,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             {
                 IResultsZone rz = rf.AddZone(ProcedureType.Analysis, false, false, false, false);
 
-                rz.RampType = (int)AnalysisThermalRampType.MFKConversionZone;                
+                rz.RampType = (int)AnalysisThermalRampType.MFKineticsConvLevel;                
                 // The name shows the level to two decimals, so levels closer than 0.005 get the
                 // same name.
                 rz.Name = "MFKZone( " + convLevel.ToString("F2") + " )";
@@ -203,11 +203,11 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
                 for (int i = 0; i < rowCount; i++)
                 {
-                    rm.SetValue(AnalysisThermalVariableConstants.OneOverConversionTemp, i, mfkTam[i, MFKMatrixWrapper.iRTemp], FromExperiment.True);
-                    rm.SetValue(VariableConstants.HeatingRate, i, mfkTam[i, MFKMatrixWrapper.iHeatRate], FromExperiment.True);
+                    rm.SetValue(AnalysisThermalVariableConstants.OneOverConversionTemp, i, mfkTam[i, MFKMatrixWrapper.iRTemp], FromExperiment.Yes);
+                    rm.SetValue(VariableConstants.HeatingRate, i, mfkTam[i, MFKMatrixWrapper.iHeatRate], FromExperiment.Yes);
                     // Values are marked as experimental so the summary graph treats them as
                     // measured points.
-                    rm.SetValue(AnalysisThermalVariableConstants.LnMFKParameter, i,         mfkTam[i, MFKMatrixWrapper.iMFKParam], FromExperiment.True);
+                    rm.SetValue(AnalysisThermalVariableConstants.LnMFKParameter, i,         mfkTam[i, MFKMatrixWrapper.iMFKParam], FromExperiment.Yes);
                 }
 
                 return true;
@@ -274,13 +274,13 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 mAvgRunTime /= mfkzCount;
 
                 // Set Conversion
-                rm.SetValue(iConversion, i, conv, FromExperiment.False);
+                rm.SetValue(iConversion, i, conv, FromExperiment.No);
 
                 // Set Unreacted
-                rm.SetValue(iUnreacted, i, 1.0d - conv, FromExperiment.False);
+                rm.SetValue(iUnreacted, i, 1.0d - conv, FromExperiment.No);
 
                 // Set Time
-                rm.SetValue(iTime, i, mAvgRunTime, FromExperiment.False);
+                rm.SetValue(iTime, i, mAvgRunTime, FromExperiment.No);
             }
 
             return true;
@@ -349,16 +349,16 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 }
 
                 // Set Time
-                rm.SetValue(AnalysisThermalVariableConstants.ReactionTime, i, mTime, FromExperiment.False);
+                rm.SetValue(AnalysisThermalVariableConstants.ReactionTime, i, mTime, FromExperiment.No);
 
                 // Set Temperature
-                rm.SetValue(VariableConstants.Temperature, i, mTemp, FromExperiment.False);
+                rm.SetValue(VariableConstants.Temperature, i, mTemp, FromExperiment.No);
 
                 // Set Reaction Rate
-                rm.SetValue(AnalysisThermalVariableConstants.ReactionRate, i, drrate, FromExperiment.False);
+                rm.SetValue(AnalysisThermalVariableConstants.ReactionRate, i, drrate, FromExperiment.No);
 
                 // Set Conversion
-                rm.SetValue(AnalysisThermalVariableConstants.ReactionConversion, i, conversion, FromExperiment.False);
+                rm.SetValue(AnalysisThermalVariableConstants.ReactionConversion, i, conversion, FromExperiment.No);
 
                 // progress the conversion by dRate * dTime
                 conversion += drrate * dTime;

@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         {
             get
             {                
-                ResultsDocDefaultViews docdefview = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.Plot);                
+                ResultsDocDefaultViews docdefview = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesOverlayGraph);                
                 return docdefview;
             }
         }

@@ -61,9 +61,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         }
 
         protected override InstrumentGeneral.ProcedureType SourceProcType =>
-            InstrumentGeneral.ProcedureType.TGATransform;
+            InstrumentGeneral.ProcedureType.TGAStandard;
 
-        protected override int SourceRampType => (int) InstrumentGeneral.TransformRampType.KineticsConversion;
+        protected override int SourceRampType => (int) AnalysisThermalRampType.TGAConversionRamp;
 
         /// <summary>
         /// The single-file and step-list paths always refuse. Only the list-of-files overload can
@@ -149,7 +149,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     if (analysisHelper.HasAnalysisModel(results, id))
                     {
                         analysisResults = analysisHelper.BuildAnalysisResultsFile(results, id,
-                            SourceProcType, (int) InstrumentGeneral.TransformRampType.KineticsIsoConversion,
+                            SourceProcType, (int) AnalysisThermalRampType.TGAConversionIso,
                             TransformationName);
                         // The transaction spans only the row filling and ends with this block.
                         using var trans = Transaction.On(analysisResults[0].Matrix);
@@ -170,7 +170,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 analysisResults[0].Matrix.Sort(AnalysisThermalVariableConstants.OneOverConversionTemp, false);
                 analysisResults.FullFileName = "[override]" + TransformationName + " " +
                                                DoubleFormatter.Format(ConversionLevel,
-                                                   DoubleFormatter.DoubleFormat.Auto, 8, 3) + " Conversion";
+                                                   DoubleFormatter.DoubleFormat.General, 8, 3) + " Conversion";
                 FilterVariables(analysisResults[0].Matrix, keepVarList);
                 ret.Add(analysisResults);
             }
@@ -211,13 +211,13 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     // Every row whose ramp is found gets the reference level and temperature
                     // bounds, even when the level is never reached in that run.
                     analysisMat.SetValue(AnalysisThermalVariableConstants.ReferenceConversion, thisIdx,
-                        ConversionLevel, FromExperiment.Default);
+                        ConversionLevel, FromExperiment.No);
 
                     // add max and min temp of the current file
                     analysisMat.SetValue(AnalysisThermalVariableConstants.KineticsTempUpper, thisIdx,
-                        procRamp.Matrix.GetMax(VariableConstants.Temperature), FromExperiment.Default);
+                        procRamp.Matrix.GetMax(VariableConstants.Temperature), FromExperiment.No);
                     analysisMat.SetValue(AnalysisThermalVariableConstants.KineticsTempLower, thisIdx,
-                        procRamp.Matrix.GetMin(VariableConstants.Temperature), FromExperiment.Default);
+                        procRamp.Matrix.GetMin(VariableConstants.Temperature), FromExperiment.No);
 
                     //find the temperature and time
                     var time = analysisHelper.quickInterpolate(procRamp.Matrix,
@@ -229,7 +229,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     if (!double.IsNaN(time))
                     {
                         analysisMat.SetValue(AnalysisThermalVariableConstants.ConversionTime, thisIdx, time,
-                            FromExperiment.Default);
+                            FromExperiment.No);
                         //now find the temperature
                         var temperature = analysisHelper.quickInterpolate(procRamp.Matrix,
                             AnalysisThermalVariableConstants.ReactionTime,
@@ -238,7 +238,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                         if (!double.IsNaN(temperature))
                         {
                             analysisMat.SetValue(AnalysisThermalVariableConstants.ConversionTemperature, thisIdx,
-                                temperature, FromExperiment.Default);
+                                temperature, FromExperiment.No);
 
                             //this thermodynamics calc needs K
                             const double toK = 273.15;
@@ -247,7 +247,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                             // zero.
                             var oneOverTempK = currentTemp != 0 ? 1.0 / currentTemp : double.NaN;
                             analysisMat.SetValue(AnalysisThermalVariableConstants.OneOverConversionTemp, thisIdx,
-                                oneOverTempK, FromExperiment.Default);
+                                oneOverTempK, FromExperiment.No);
                         }
                     }
 
@@ -261,7 +261,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                             AnalysisThermalVariableConstants.ConversionHeatingRate, thisIdx);
                         analysisMat.SetValue(AnalysisThermalVariableConstants.LogHeatingRate, thisIdx,
                             Math.Log10(heatingRate / min2Sec),
-                            FromExperiment.Default);
+                            FromExperiment.No);
                     }
                 }
 

@@ -42,9 +42,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         protected override bool HasForm { get { return true; } }
         protected override Form CreateForm() => new TempLagTransformForm(this);
 
-        protected override InstrumentGeneral.ProcedureType SourceProcType { get { return InstrumentGeneral.ProcedureType.RampedDynamic; } }
+        protected override InstrumentGeneral.ProcedureType SourceProcType { get { return InstrumentGeneral.ProcedureType.DSCStandard; } }
 
-        protected override int SourceRampType { get { return (int)AnalysisThermalRampType.Standard; } }
+        protected override int SourceRampType { get { return (int)AnalysisThermalRampType.Undefined; } }
 
         protected override bool CanTransform(IResultsFile results, int index) { return false; }
 
@@ -84,7 +84,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             baseFileIndex = 0;
             // the idea here is to not require kinetics data to be present, just onset data.
 
-            IResultsFile peakfile = analysisHelper.BuildAnalysisResultsFile(results, AnalysisModels.PeakIntegration, InstrumentGeneral.ProcedureType.Analysis, (int)AnalysisThermalRampType.PeakAnalysis, TransformationName);
+            IResultsFile peakfile = analysisHelper.BuildAnalysisResultsFile(results, AnalysisModels.PeakIntegration, InstrumentGeneral.ProcedureType.Analysis, (int)AnalysisThermalRampType.TempLagCal, TransformationName);
             ResultsMatrix peakmat = peakfile[0].Matrix;
             // The Guid.Empty entry reserves a third column to hold the computed offset.
             List<Guid> peakVars = new List<Guid> { VariableConstants.HeatingRate, VariableConstants.OnsetTemperature, Guid.Empty };
@@ -198,7 +198,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             foreach (IResultsZone rz in rf)
             {
                 if (rz.ProcedureType == InstrumentGeneral.ProcedureType.Analysis &&
-                   rz.RampType == (int)AnalysisThermalRampType.PeakAnalysis)
+                   rz.RampType == (int)AnalysisThermalRampType.TempLagCal)
                 {
                     peakrz = rz;
                     break;

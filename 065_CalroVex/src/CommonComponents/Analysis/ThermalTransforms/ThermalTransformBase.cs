@@ -58,6 +58,24 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         }
 
         /// <summary>
+        /// The finished models of the given types whose input zone is the zone at stepIndex of the
+        /// file, in the order of the type list.
+        /// </summary>
+        protected List<AnalysisModel> FetchModelList(IResultsFile rf, List<Guid> modelIds, int stepIndex)
+        {
+            var found = new List<AnalysisModel>();
+            foreach (Guid modelId in modelIds)
+            {
+                AnalysisModel model;
+                if (analysisHelper.TryGetModelGivenId(rf, modelId, out model, stepIndex))
+                {
+                    found.Add(model);
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
         /// Removes from the matrix every variable that is not in the keep list.
         /// </summary>
         protected void FilterVariables(ResultsMatrix matrix, List<Guid> keep)

@@ -357,7 +357,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     var origColumnIdx = matrix.GetOriginalIndex(i);
                     for (int j = 0; j < numberOfColumns; j++)
                     {
-                        zone.Matrix.SetValue(allVariables[j], origColumnIdx, matrix[i,j], FromExperiment.Step);
+                        zone.Matrix.SetValue(allVariables[j], origColumnIdx, matrix[i,j], FromExperiment.Yes);
                     }
                 }
             }

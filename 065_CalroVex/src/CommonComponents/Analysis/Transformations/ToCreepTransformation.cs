@@ -39,8 +39,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         protected override bool CanTransform(IResultsFile results, int index)
         {
             bool canTransform = 
-                results[index].ProcedureType == InstrumentGeneral.ProcedureType.ImposedMotionSAOS ||
-                results[index].ProcedureType == InstrumentGeneral.ProcedureType.IMSAOSFrequencyWithNonlinearities;
+                results[index].ProcedureType == InstrumentGeneral.ProcedureType.Oscillation ||
+                results[index].ProcedureType == InstrumentGeneral.ProcedureType.Oscillation;
             return canTransform;
         }
 
@@ -96,10 +96,10 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 // A creep zone is added for each source step at the end of the file, so the source
                 // indices stay valid during the loop.
                 IResultsZone creepResultsZone = transformedResults.AddZone(
-                    InstrumentGeneral.ProcedureType.Creep,
-                    ResultsFile.AddDefaultVariables.None);
+                    InstrumentGeneral.ProcedureType.Step,
+                    ResultsFile.AddDefaultVariables.No);
                 creepResultsZone.Name = $"{resultsZone.Name} {FileNameModifier}";
-                creepResultsZone.RampType = (int)ScalarData.RampTypes.Constant_Stress;
+                creepResultsZone.RampType = (int)InstrumentGeneral.StepRampType.Creep;
                 creepResultsZone.UseGenericCalculator = true;
                 creepResultsZone.Matrix.AddVariable(VariableConstants.Temperature);
                 creepResultsZone.Matrix.AddVariable(VariableConstants.TimeSeconds);
@@ -141,7 +141,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 int pointCount = resultsZone.Matrix.PointCount;
 
                 double premultiply = 0;
-                if (procedure == InstrumentGeneral.ProcedureType.IMSAOSFrequencyWithNonlinearities)
+                if (procedure == InstrumentGeneral.ProcedureType.Oscillation)
                 {
                     // For this procedure the spectrum holds L values on retardation times assumed
                     // evenly spaced in log. ln(τ1/τ0) is the width of one such step, which turns
@@ -162,7 +162,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     double time = creepResultsZone.Matrix.GetDouble(timeVariableGuid, i);
                     for (int j = 0; j < pointCount; j++)
                     {
-                        double retardationL = resultsZone.Matrix.GetDouble(procedure == InstrumentGeneral.ProcedureType.IMSAOSFrequencyWithNonlinearities ? VariableConstants.RetardationL : VariableConstants.RetardationJ, j);
+                        double retardationL = resultsZone.Matrix.GetDouble(procedure == InstrumentGeneral.ProcedureType.Oscillation ? VariableConstants.RetardationL : VariableConstants.RetardationJ, j);
                         double retardationTime = resultsZone.Matrix.GetDouble(VariableConstants.RetardationTime, j);
                         double exponent = -time / retardationTime;
                         // exp(-50) is about 2e-22, so past this cutoff the factor (1 - e^(-t/τ))
@@ -173,7 +173,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             sum += retardationL * (1 - Math.Exp(exponent));
                     }
 
-                    if (procedure == InstrumentGeneral.ProcedureType.IMSAOSFrequencyWithNonlinearities)
+                    if (procedure == InstrumentGeneral.ProcedureType.Oscillation)
                     {
                         sum *= premultiply;
                     }

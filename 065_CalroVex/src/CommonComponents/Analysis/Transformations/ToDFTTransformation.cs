@@ -47,7 +47,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
 			ProcedureType type = results[index].ProcedureType;
 
-			if ((type == ProcedureType.FrequencySweep || type == ProcedureType.TemperatureScan))
+			if ((type == ProcedureType.Oscillation || type == ProcedureType.Oscillation))
 			{
 				can = true;
 

@@ -65,8 +65,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         protected override bool CanTransform(IResultsFile results, int index)
         {
             bool procedureTypesMatch =
-                results[index].ProcedureType == ProcedureType.StressRelaxation ||
-                results[index].ProcedureType == ProcedureType.FlowProcedure;
+                results[index].ProcedureType == ProcedureType.Step ||
+                results[index].ProcedureType == ProcedureType.Flow;
             return procedureTypesMatch;
         }
 
@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 ProcedureType procedureTypeOfZone = oldResultsZone.ProcedureType;
 
                 // Add empty output zone
-                IResultsZone newResultsZone = newResultsFile.AddZone(ProcedureType.GenericCalcZone, ResultsFile.AddDefaultVariables.None, false, false, false, false);
+                IResultsZone newResultsZone = newResultsFile.AddZone(ProcedureType.Other, ResultsFile.AddDefaultVariables.No, false, false, false, false);
                 // Set Name
                 newResultsZone.Name = string.Format("{0} {1}", oldResultsZone.Name, this.FileNameModifier);
                 newResultsZone.UseGenericCalculator = true;
@@ -165,7 +165,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     double memoryFunction = 0;
                     double vIDValue = newResultsZone.Matrix.GetDouble(vID, i);
                     // Calc actual point
-                    if (procedureTypeOfZone == ProcedureType.StressRelaxation)
+                    if (procedureTypeOfZone == ProcedureType.Step)
                     {
                         for (int relaxationIndex = 0; relaxationIndex < pointCount; relaxationIndex++)
                         {
@@ -178,7 +178,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             memoryFunction += relaxationG * System.Math.Exp(exponentiation) / relaxationTime;
                         }
                     }
-                    else if (procedureTypeOfZone == ProcedureType.FlowProcedure)
+                    else if (procedureTypeOfZone == ProcedureType.Flow)
                     {
                         // The trapezoidal rule runs in log10 time over each pair of neighbouring
                         // relaxation points, so the last point only serves as the upper end of the

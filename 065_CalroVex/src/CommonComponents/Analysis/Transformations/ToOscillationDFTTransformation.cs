@@ -53,8 +53,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
             // Only temperature ramps and time sweeps can be converted.
             ProcedureType type = ((IResultsFileMain)results)[index].ProcedureType;
-            if ( type == ProcedureType.TemperatureRamp ||
-                  type == ProcedureType.TimeSweep )
+            if ( type == ProcedureType.Oscillation ||
+                  type == ProcedureType.Oscillation )
             {
                 canTransform = true;
 
@@ -140,7 +140,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     linear = VariablesManager.Instance.IsEquivalentLinear ( gPrime );
                 }
 
-                IResultsZone resultsZone = ((IResultsFileMain)newResults).AddZone ( ProcedureType.OscillationDFT,
+                IResultsZone resultsZone = ((IResultsFileMain)newResults).AddZone ( ProcedureType.Oscillation,
                                       ResultsFile.AddDefaultVariables.No,
                                       false, false, false, false );
                 ((IResultsZoneMain)resultsZone).RampType = 1;
@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         protected override (DialogResult, TransformationDataBase?) CreateNoShowDialogDataForTransform()
         {
             var r = ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_Analysis_ModalDialogDefaultResultProvider>().Analysis_CommonComponents_Analysis_Transformations_ToOscillationDFTTransformation_CreateNoShowDialogDataForTransform();
-            return (r.dialogResult, r.transformationData);
+            return (r.Item1, r.Item2);
         }
 
         #endregion ResultsTransformation Implementation

@@ -38,7 +38,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
         protected override bool CanTransform(IResultsFile results, int index)
         {
-            return ((IResultsZoneMain)((IResultsFileMain)results)[index]).ProcedureType == InstrumentGeneral.ProcedureType.DIS;
+            return ((IResultsZoneMain)((IResultsFileMain)results)[index]).ProcedureType == InstrumentGeneral.ProcedureType.RetardationSpectrum;
         }
 
         protected override List<IResultsFile> Transform(IResultsFile results, List<int> stepIndices)
@@ -159,7 +159,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 }
 
                 // One relaxation point for each pair of adjacent boundaries.
-                IResultsZone relaxationStep = ((IResultsFileMain)newResultsFile).AddZone(InstrumentGeneral.ProcedureType.DRS, AddDefaultVariables.DEFAULT_DIS, false, false, false, false);
+                IResultsZone relaxationStep = ((IResultsFileMain)newResultsFile).AddZone(InstrumentGeneral.ProcedureType.RelaxationSpectrum, AddDefaultVariables.StandardStored, false, false, false, false);
                 ((IResultsZoneMain)relaxationStep).Name = string.Format("{0} {1}", ((IResultsZoneMain)stepResultsZone).Name, this.FileNameModifier);
                 ((IResultsZoneMain)relaxationStep).Matrix.AddPoint(arrayDoubleSortedTime.Count - 1);
 
@@ -171,10 +171,10 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     double dTime = BisectRelaxK(stepResultsZone, arrayDoubleSortedTime[i - 1] * 1.0000001,
                                                 arrayDoubleSortedTime[i] * 0.9999999);
 
-                    ((IResultsZoneMain)relaxationStep).Matrix.SetValue(VariableConstants.RelaxationTime, i - 1, dTime, FromExperiment.True);
+                    ((IResultsZoneMain)relaxationStep).Matrix.SetValue(VariableConstants.RelaxationTime, i - 1, dTime, FromExperiment.Yes);
                     ((IResultsZoneMain)relaxationStep).Matrix.SetValue(VariableConstants.RelaxationG, i - 1,
                                                        CalculateRelaxModulus(stepResultsZone, dTime),
-                                                       FromExperiment.True);
+                                                       FromExperiment.Yes);
                 }
 
                 double dGe = 0;

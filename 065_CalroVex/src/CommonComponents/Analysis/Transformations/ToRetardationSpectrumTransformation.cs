@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     sortedR.Add(RCenter1);
                 }
 
-                var resultsZone = resultsFile.AddZone(InstrumentGeneral.ProcedureType.RetardationSpectrum, ResultsFile.AddDefaultVariables.ForProcedureType, false, false, false, false);
+                var resultsZone = resultsFile.AddZone(InstrumentGeneral.ProcedureType.RetardationSpectrum, ResultsFile.AddDefaultVariables.StandardStored, false, false, false, false);
                 resultsZone.Name = string.Format("{0} {1}", step.Name, FileNameModifier);
 
                 // One retardation time lies between each pair of neighbouring bounds, so n bounds

@@ -50,8 +50,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         {
             // Only continuous and discrete relaxation-spectrum procedures can be turned into
             // stress growth.
-            return (results[index].ProcedureType == InstrumentGeneral.ProcedureType.StressRelease)
-                  || (results[index].ProcedureType == InstrumentGeneral.ProcedureType.StressReleaseDiscrete);
+            return (results[index].ProcedureType == InstrumentGeneral.ProcedureType.Step)
+                  || (results[index].ProcedureType == InstrumentGeneral.ProcedureType.Step);
         }
 
         protected override List<IResultsFile> Transform(IResultsFile results, List<int> stepIndices, 
@@ -99,7 +99,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
                 InstrumentGeneral.ProcedureType procedureType = zone.ProcedureType;
 
-                IResultsZone zoneNew = resultsFileClone.AddZone(InstrumentGeneral.ProcedureType.Dynamic, ResultsFile.AddDefaultVariables.No, false, false, false, false);
+                IResultsZone zoneNew = resultsFileClone.AddZone(InstrumentGeneral.ProcedureType.Oscillation, ResultsFile.AddDefaultVariables.No, false, false, false, false);
                 zoneNew.Name = String.Format("{0} {1}", zone.Name, FileNameModifier);
                 zoneNew.RampType = 3;
                 zoneNew.UseGenericCalculator = true;
@@ -146,7 +146,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     zoneNew.Matrix.AddPoint();
                     // Repeatedly adding the step can leave the last time slightly off the end
                     // value.
-                    zoneNew.Matrix.SetValue(colTime, i, isLog ? Math.Pow(10, start) : start, FromExperiment.Step);
+                    zoneNew.Matrix.SetValue(colTime, i, isLog ? Math.Pow(10, start) : start, FromExperiment.Yes);
                     start += step;
 
                     double G = 0;
@@ -156,7 +156,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     double t = zoneNew.Matrix.GetDouble(colTime, i);
 
                     // Calculate stress and normal stress coefficient
-                    if (procedureType == InstrumentGeneral.ProcedureType.StressRelease)
+                    if (procedureType == InstrumentGeneral.ProcedureType.Step)
                     {
                         // Sums the modes of the spectrum: eta+(t) = sum of H*L*(1 - e^(-t/L)), and
                         // the normal stress growth sum of H*L^2*(1 - (1 + t/L)*e^(-t/L)).
@@ -175,7 +175,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             G2Diff += H1 * L1 * L1 * (1.0 - (1.0 + t / L1) * Math.Exp(xneg));
                         }
                     }
-                    else if (procedureType == InstrumentGeneral.ProcedureType.StressReleaseDiscrete)
+                    else if (procedureType == InstrumentGeneral.ProcedureType.Step)
                     {
                         // A discrete spectrum on a log-spaced time grid is weighted by ln(L1/L0),
                         // the spacing width, which needs at least two rows. Despite the variable's
@@ -198,11 +198,11 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     // Stress is viscosity growth times a constant shear rate.
                     double stress = G * shearRate;
 
-                    zoneNew.Matrix.SetValue(VariableConstants.ShearStress, i, stress, FromExperiment.Step);
-                    zoneNew.Matrix.SetValue(VariableConstants.ShearRate, i, shearRate, FromExperiment.Step);
-                    zoneNew.Matrix.SetValue(VariableConstants.Temperature, i, temperature, FromExperiment.Step);
+                    zoneNew.Matrix.SetValue(VariableConstants.ShearStress, i, stress, FromExperiment.Yes);
+                    zoneNew.Matrix.SetValue(VariableConstants.ShearRate, i, shearRate, FromExperiment.Yes);
+                    zoneNew.Matrix.SetValue(VariableConstants.Temperature, i, temperature, FromExperiment.Yes);
                     // The stored normal stress coefficient is twice the summed G2Diff.
-                    zoneNew.Matrix.SetValue(VariableConstants.NormalStressCoefficient, i, G2Diff * 2.0, FromExperiment.Step);
+                    zoneNew.Matrix.SetValue(VariableConstants.NormalStressCoefficient, i, G2Diff * 2.0, FromExperiment.Yes);
                 }
 
                 // Points with stress below 1e-10 are dropped. Going backwards keeps the remaining

@@ -93,7 +93,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
                 // A missing IsLinear scalar counts as non-linear and does not throw.
                 var isLinear = step.ScalarPool.MainBucket.Contains(ScalarIds.IsLinear) && step.ScalarPool[ScalarIds.IsLinear].GetBool();
-                var resultsZone = resultsFile.AddZone(InstrumentGeneral.ProcedureType.Constant, ResultsFile.AddDefaultVariables.None, false, false, false, false);
+                var resultsZone = resultsFile.AddZone(InstrumentGeneral.ProcedureType.Step, ResultsFile.AddDefaultVariables.No, false, false, false, false);
                 resultsZone.Name = string.Format("{0} {1}", step.Name, FileNameModifier);
                 // The generated zone behaves as a constant-strain ramp whose derived columns come
                 // from the generic calculator.
@@ -231,7 +231,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         {
             // Supplies preset dialog results when the transformation runs without showing the
             // form.
-            var (dialogResult, transformToStressRelaxationTransformationData) = ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_Analysis_ModalDialogDefaultResultProvider>().Analysis_CommonComponents_Analysis_Transformations_ToStressRelaxationTransformation_CreateNoShowDialogDataForTransform();
+            var (dialogResult, transformToStressRelaxationTransformationData) = CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ICommon_Analysis_ModalDialogDefaultResultProvider>().Analysis_CommonComponents_Analysis_Transformations_ToStressRelaxationTransformation_CreateNoShowDialogDataForTransform();
             return (dialogResult, transformToStressRelaxationTransformationData);
         }
     }

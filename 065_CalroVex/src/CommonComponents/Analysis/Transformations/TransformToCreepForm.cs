@@ -141,7 +141,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 // include units. A failure picks its message from the error code.
                 if (!((IVariableParse)variable).TryParse(valueControl.Text, _preferences, null, out double value, out var errorCode))
                 {
-                    errorText = errorCode == NumberParseErrorCode.NoNumber ? Resources.EnterNumber : Resources.EnterValidUnits;
+                    errorText = errorCode == NumberParseErrorCode.InvalidNumber ? Resources.EnterNumber : Resources.EnterValidUnits;
                     e.Cancel = true;
                 }
                 else if (value < 1.0E-35 || value > 1.0E+35)

@@ -113,9 +113,9 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             {
                 Variables.NumberParseErrorCode error = default;
                 errorText = null;
-                if (!((Variables.IVariableParse)variable).TryParse(valueControl.Text, _preferences, null, ref value, ref error))
+                if (!((Variables.IVariableParse)variable).TryParse(valueControl.Text, _preferences, null, out value, out error))
                 {
-                    errorText = error == Variables.NumberParseErrorCode.UnableToParseNumber ? Properties.Resources.EnterNumber : Properties.Resources.EnterValidUnits;
+                    errorText = error == Variables.NumberParseErrorCode.InvalidNumber ? Properties.Resources.EnterNumber : Properties.Resources.EnterValidUnits;
                     e.Cancel = true;
                 }
                 else if (value < 1e-35 || value > 1e+35)

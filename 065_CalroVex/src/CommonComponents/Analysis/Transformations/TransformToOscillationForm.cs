@@ -79,13 +79,13 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 NumberParseErrorCode numberParseErrorCode;
                 // The value is formatted and parsed back so the stored start value equals what the
                 // text box shows in the current units.
-                _valueVariable.TryParse(_valueVariable.Format(minValue, _preferences, null), _preferences, null, out minValue, out numberParseErrorCode);
+                _valueVariable.TryParse(_valueVariable.Format(minValue, _preferences, null), _preferences, (VariableOverride)null, out minValue, out numberParseErrorCode);
                 _startValue = minValue;
             }
             if (!double.IsNaN(maxValue))
             {
                 NumberParseErrorCode numberParseErrorCode;
-                _valueVariable.TryParse(_valueVariable.Format(maxValue, _preferences, null), _preferences, null, out maxValue, out numberParseErrorCode);
+                _valueVariable.TryParse(_valueVariable.Format(maxValue, _preferences, null), _preferences, (VariableOverride)null, out maxValue, out numberParseErrorCode);
                 _endValue = maxValue;
             }
             // The limits keep the round-tripped values, so entering a displayed limit as-is passes
@@ -130,9 +130,9 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 double d;
                 string errorMessage = null;
                 NumberParseErrorCode errorCode;
-                if (!_valueVariable.TryParse(valueControl.Text, _preferences, null, out d, out errorCode))
+                if (!_valueVariable.TryParse(valueControl.Text, _preferences, (VariableOverride)null, out d, out errorCode))
                 {
-                    errorMessage = errorCode == NumberParseErrorCode.INVALID_NUMBER
+                    errorMessage = errorCode == NumberParseErrorCode.InvalidNumber
                                        ? Resources.EnterNumber
                                        : Resources.EnterValidUnits;
                     e.Cancel = true;

@@ -126,11 +126,11 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 				double resultingValue;
 				NumberParseErrorCode errorCode;
 				string errorString = null;
-				if (!variable.TryParse(valueControl.Text, _preferences, null, out resultingValue, out errorCode))
+				if (!variable.TryParse(valueControl.Text, _preferences, (VariableOverride)null, out resultingValue, out errorCode))
 				{
 					// A text that is not a number gets the number message; any other parse failure
 					// gets the units message.
-					errorString = errorCode == NumberParseErrorCode.NotParsable ? Resources.EnterNumber : Resources.EnterValidUnits;
+					errorString = errorCode == NumberParseErrorCode.InvalidNumber ? Resources.EnterNumber : Resources.EnterValidUnits;
 					e.Cancel = true;
 				}
 				else

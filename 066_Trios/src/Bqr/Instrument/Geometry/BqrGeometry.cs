@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using CalroVex.CommonComponents.ResultsHandler.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
@@ -9,7 +8,6 @@ using Trios.Bqr.Instrument.Geometry.ErrorCodes;
 using Trios.Bqr.Instrument.Geometry.Responses;
 using Trios.Bqr.TouchscreenLink.Handlers.ZeroGap;
 using Trios.Bqr.TouchscreenLink.Shared;
-using Trios.Instrument.Geometry.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using CalroVex.Common.General;
-using CalroVex.CommonComponents.Instrument;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.InstrumentARComms;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;

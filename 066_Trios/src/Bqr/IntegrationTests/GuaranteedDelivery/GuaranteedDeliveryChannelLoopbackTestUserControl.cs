@@ -11,7 +11,6 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProt
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.Internals.Models;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Delegates;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 

@@ -10,7 +10,6 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocol.Interfaces;
 
 namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery

@@ -10,7 +10,6 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Interf
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod.MethodResults;
 using Trios.Bqr.TouchscreenLink.Handlers;
-using Trios.Bqr.TouchscreenLink.Shared.Interfaces;
 using StartMethodArguments = Trios.Bqr.TouchscreenLink.Handlers.StartMethod.StartMethodArguments;
 
 namespace Trios.Bqr.TouchscreenLink.Shared

@@ -1,6 +1,5 @@
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Enums;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Common.RenmeDor.BatchProcessing;

@@ -2,11 +2,9 @@ using Immutable2;
 using System;
 using System.Collections.Generic;
 using SampleWorkflowScreenInformation = Trios.Bqr.TouchscreenLink.Handlers.SampleWorkflowScreenInformation;
-using CalroVex.CommonComponents.Instrument;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Interfaces.Plugin;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod;
 using static CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes.ErrorCodes;
 

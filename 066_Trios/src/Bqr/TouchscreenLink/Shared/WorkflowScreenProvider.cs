@@ -4,14 +4,12 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using SampleWorkflowScreenInformation = Trios.Bqr.TouchscreenLink.Handlers.SampleWorkflowScreenInformation;
-using CalroVex.CommonComponents.Instrument;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces.Providers;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod;
 using static CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes.ErrorCodes;
 

@@ -6,17 +6,14 @@ using Trios.Reports.Classes.Helpers;
 using Trios.Reports.Classes.ViewSupport;
 using Trios.Reports.Classes.Wrappers;
 using Trios.Reports.Enums;
-using Trios.Reports.Interfaces.Sections;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Adapters;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.PdfPrinting.DataSource;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using CalroVex.Utils.ParameterExport;
 
 namespace Trios.Reports.Classes.Adapters
 {

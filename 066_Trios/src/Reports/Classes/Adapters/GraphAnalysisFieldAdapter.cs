@@ -14,7 +14,6 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using CalroVex.Utils.ParameterExport;
 
 namespace Trios.Reports.Classes.Adapters
 {

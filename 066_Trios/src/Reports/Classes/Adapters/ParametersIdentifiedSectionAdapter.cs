@@ -3,7 +3,6 @@ using Trios.Reports.Classes.ViewSupport;
 using Trios.Reports.Enums;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
-using CalroVex.Utils.ParameterExport;
 using CalroVex.Utils;
 
 namespace Trios.Reports.Classes.Adapters

@@ -4,7 +4,6 @@ using System.Text;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.Common.Analysis;
 using CalroVex.Common.RenmeDor;
-using CalroVex.CommonComponents.Analysis.Models.Thermal0;
 using CalroVex.Common.Analysis.Models.IntelligentAnalysis.Rheology;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Analysis.Models.Thermal0;
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;

@@ -7,7 +7,6 @@ namespace Trios.Reports.Classes.Helpers
 	using CalroVex.CommonComponents.General.RichText;
 	using Trios.DocTabs;
 	using Trios.Reports.Classes.Settings;
-	using Trios.Reports.Classes.Utils;
 	using Trios.Reports.Classes.ViewSupport;
 	using Trios.Reports.Enums;
 	using Trios.Spreadsheet;
@@ -229,7 +228,7 @@ namespace Trios.Reports.Classes.Helpers
 			(reportViewTarget.DataSettings as ReportDataSettings).Blocks_DoRemoveFromReport = (reportViewSource.DataSettings as ReportDataSettings).Blocks_DoRemoveFromReport;
 
 			// Fire an event for anyone interested
-			reportViewTarget.Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.DataSettings, reportViewTarget));
+			reportViewTarget.Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.Data, reportViewTarget));
 			#endregion
 		}
 

@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
 using Trios.DocTabs;
 using Trios.Reports.Classes.Settings;
-using Trios.Reports.Classes.Utils;
 
 namespace Trios.Reports.Classes.Helpers
 {

@@ -177,7 +177,7 @@ namespace Trios.Reports.Classes.Helpers
 
             // Raise the change only after all data settings are in place, so listeners see the
             // finished copy.
-            reportViewTarget.Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.DataSettings, reportViewTarget));
+            reportViewTarget.Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.Data, reportViewTarget));
         }
 
         #endregion

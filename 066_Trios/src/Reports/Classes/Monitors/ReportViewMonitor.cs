@@ -8,7 +8,6 @@ using Trios.Reports.Interfaces;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Tokens.Interfaces;
 using CalroVex.CommonComponents.General;
-using CalroVex.Utils.Enums;
 
 namespace Trios.Reports.Classes.Monitors
 {

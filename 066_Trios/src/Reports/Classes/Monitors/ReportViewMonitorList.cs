@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using Trios.Reports.Classes.ViewSupport;
 using Trios.Reports.Interfaces;
-using CalroVex.Utils.Enums;
 
 namespace Trios.Reports.Classes.Monitors
 {

@@ -59,7 +59,7 @@ namespace Trios.Reports.Classes.Monitors
 
 		protected override void OnViewSettingsChanged(List<AppViewSettingsPart> changedParts)
 		{
-			if (changedParts.Contains(AppViewSettingsPart.DataSettings))
+			if (changedParts.Contains(AppViewSettingsPart.Data))
 			{
 				ZoneChanged();
 			}

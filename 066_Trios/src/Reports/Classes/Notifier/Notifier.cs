@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.Utils;
+using INotifyable2 = CalroVex.Common.PublicInterfaces.Core.Interfaces.INotifyable2;
 
 namespace Trios.Reports.Classes.Notifier
 {

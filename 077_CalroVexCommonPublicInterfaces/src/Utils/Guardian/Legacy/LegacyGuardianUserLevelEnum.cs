@@ -38,6 +38,21 @@ namespace CalroVex.Common.PublicInterfaces.Utils.Guardian.Legacy
         /// <summary>
         /// Unknown, invalid level.
         /// </summary>
-        Unknown
+        Unknown,
+
+        /// <summary>
+        /// No level: the user is not in the legacy user level file.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Operator level, as named in the legacy Guardian user level file.
+        /// </summary>
+        Operator,
+
+        /// <summary>
+        /// Technical specialist level, as named in the legacy Guardian user level file.
+        /// </summary>
+        TechnicalSpecialist
     }
 }

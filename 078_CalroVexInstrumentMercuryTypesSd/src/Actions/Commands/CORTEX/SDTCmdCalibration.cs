@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// </summary>
         public SDTCmdSetDualDeltaTCalibrationCommand(IMercuryCalibration response = null) :
             base(50397201u,
-                InstrumentCommandType.SetCommand,
+                InstrumentCommandType.Action,
                 "SDTCmdSetDualDeltaTCalibrationCommand")
         {
             // A non-null calibration supplies the points, GUID and time applied; otherwise the
@@ -178,7 +178,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// <summary>
         /// Initializes a new instance of the SDTCmdGetDualDeltaTCalibrationCommand class.
         /// </summary>
-        public SDTCmdGetDualDeltaTCalibrationCommand() : base(50331665u, InstrumentCommandType.GetCommand, nameof(SDTCmdGetDualDeltaTCalibrationCommand))
+        public SDTCmdGetDualDeltaTCalibrationCommand() : base(50331665u, InstrumentCommandType.GetProperty, nameof(SDTCmdGetDualDeltaTCalibrationCommand))
         { }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// <summary>
         /// Initializes a new instance of the SDTCmdGetCellConstantsSplineCommand class.
         /// </summary>
-        public SDTCmdGetCellConstantsSplineCommand() : base(50343957u, InstrumentCommandType.GetCommand, nameof(SDTCmdGetCellConstantsSplineCommand))
+        public SDTCmdGetCellConstantsSplineCommand() : base(50343957u, InstrumentCommandType.GetProperty, nameof(SDTCmdGetCellConstantsSplineCommand))
         { }
 
         /// <summary>

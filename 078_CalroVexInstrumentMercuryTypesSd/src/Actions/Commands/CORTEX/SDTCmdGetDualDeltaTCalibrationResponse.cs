@@ -199,7 +199,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.DeltaTBaseline; }
+            get { return CalibrationTypes.Baseline; }
         }
         public Guid GUID { get; set; }
 

@@ -41,7 +41,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.MCB_ECAL; }
+            get { return CalibrationTypes.Ecal; }
         }
 
         #endregion

@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// Initializes a new instance of the SDTCmdGetFurnaceRoomTempCommand class.
         /// </summary>
         public SDTCmdGetFurnaceRoomTempCommand() : base(50343955u,
-            InstrumentCommandType.GetCommand,
+            InstrumentCommandType.GetProperty,
             nameof(SDTCmdGetFurnaceRoomTempCommand))
         { }
 

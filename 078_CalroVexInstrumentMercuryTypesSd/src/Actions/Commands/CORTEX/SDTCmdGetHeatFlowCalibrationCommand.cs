@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
     public class SDTCmdGetHeatFlowCalibrationCommand : MercuryCommand
     {
         public SDTCmdGetHeatFlowCalibrationCommand()
-            : base(0x03000006u, InstrumentCommandType.Get, "SDTCmdGetHeatFlowCalibrationCommand")
+            : base(0x03000006u, InstrumentCommandType.GetProperty, "SDTCmdGetHeatFlowCalibrationCommand")
         {
         }
 

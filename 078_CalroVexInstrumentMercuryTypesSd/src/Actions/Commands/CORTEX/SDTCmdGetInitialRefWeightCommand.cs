@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// <summary>
         /// Initializes a new instance of the SDTCmdGetInitialRefWeightCommand class.
         /// </summary>
-        public SDTCmdGetInitialRefWeightCommand() : base(50331663u, InstrumentCommandType.GetCommand, nameof(SDTCmdGetInitialRefWeightCommand))
+        public SDTCmdGetInitialRefWeightCommand() : base(50331663u, InstrumentCommandType.GetProperty, nameof(SDTCmdGetInitialRefWeightCommand))
         { }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.MCB_ENTHALPY; }
+            get { return CalibrationTypes.KCell; }
         }
 
         public Guid GUID

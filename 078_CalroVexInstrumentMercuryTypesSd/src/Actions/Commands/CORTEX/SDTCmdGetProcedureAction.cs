@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         public enum UseLoadUnLoad { DoNotUse, Use };
 
         public SDTCmdGetProcedureAction(IMercuryInstrument instrument)
-            : base(instrument, 0x03000000u, InstrumentCommandType.Set,
+            : base(instrument, 0x03000000u, InstrumentCommandType.GetProperty,
                 "SDTCmdGetProcedureAction", SDTInstrumentItemSegmentFactory.Instance)
         {
             SetupSection = new SDTSetupSectionData();
@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         }
 
         public SDTCmdGetProcedureAction() : base(0x03000000u,
-           InstrumentCommandType.Set, "SDTCmdGetProcedureAction", SDTInstrumentItemSegmentFactory.Instance)
+           InstrumentCommandType.GetProperty, "SDTCmdGetProcedureAction", SDTInstrumentItemSegmentFactory.Instance)
         {
             SetupSection = new SDTSetupSectionData();
             SignalSection = new SignalSectionData();

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// Initializes a new instance of the SDTCmdGetRevHeatCapacityCalibrationCommand class.
         /// </summary>
         public SDTCmdGetRevHeatCapacityCalibrationCommand() : base(50331662u,
-            InstrumentCommandType.GetCommand,
+            InstrumentCommandType.GetProperty,
             nameof(SDTCmdGetRevHeatCapacityCalibrationCommand))
         { }
 

@@ -33,7 +33,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// Gets the type of the mercury calibration
         /// </summary>
         /// -------------------------------------------------------------------
-        public CalibrationTypes CalibrationType => CalibrationTypes.RevHeatCap;
+        public CalibrationTypes CalibrationType => CalibrationTypes.RevCp;
 
         /// <summary>
         /// This is the definition of the Globally Unique Identifier (GUID) for this calibration.

@@ -35,7 +35,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.MCB_T_AMBIENT_ROOMTEMPERATURE; }
+            get { return CalibrationTypes.RoomTemperature; }
         }
 
         #endregion

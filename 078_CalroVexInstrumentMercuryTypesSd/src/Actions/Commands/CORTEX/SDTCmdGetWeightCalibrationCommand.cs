@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
     public class SDTCmdGetWeightCalibrationCommand : MercuryCommand
     {
         public SDTCmdGetWeightCalibrationCommand()
-            : base(0x03000007u, InstrumentCommandType.Get, "SDTCmdGetWeightCalibrationCommand")
+            : base(0x03000007u, InstrumentCommandType.GetProperty, "SDTCmdGetWeightCalibrationCommand")
         {
         }
 

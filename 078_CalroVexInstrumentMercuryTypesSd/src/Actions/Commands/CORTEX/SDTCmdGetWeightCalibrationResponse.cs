@@ -132,7 +132,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         #endregion IMercuryCalibration implmentation
 
-        public CalibrationTypes CalibrationType { get { return CalibrationTypes.ConstantWeight; } }
+        public CalibrationTypes CalibrationType { get { return CalibrationTypes.Weight; } }
 
         public Guid GUID { get; set; }
 

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
     public class SDTCmdIsHiResEnabledCommand : MercuryCommand
     {
         public SDTCmdIsHiResEnabledCommand()
-            : base(0x02000011u, InstrumentCommandType.Get, "SDTCmdIsHiResEnabledCommand")
+            : base(0x02000011u, InstrumentCommandType.GetProperty, "SDTCmdIsHiResEnabledCommand")
         {
         }
 

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
     public class SDTCmdSetHeatFlowCalibrationCommand : MercuryCommand, IMercuryCalibrationCommand, ISupportTimeApplied
     {
         public SDTCmdSetHeatFlowCalibrationCommand(IMercuryCalibration response = null)
-            : base(0x03010006u, InstrumentCommandType.Set, "SDTCmdSetHeatFlowCalibrationCommand")
+            : base(0x03010006u, InstrumentCommandType.Action, "SDTCmdSetHeatFlowCalibrationCommand")
         {
             // The list is created before InitWithCalibration so the instance never holds a null
             // list.

@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// <param name="response">calibrationResponse</param>
         /// </summary>
         public SDTCmdSetRevHeatCapacityCalibrationCommand(IMercuryCalibration response = null) : base(50397198u,
-               InstrumentCommandType.SetCommand,
+               InstrumentCommandType.Action,
                nameof(SDTCmdSetRevHeatCapacityCalibrationCommand))
         {
             if (response != null)

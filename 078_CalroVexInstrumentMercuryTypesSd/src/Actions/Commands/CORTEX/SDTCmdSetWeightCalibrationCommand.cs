@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// GUID is kept and no new one is made.
         /// </summary>
         public SDTCmdSetWeightCalibrationCommand(IMercuryCalibration response = null)
-            : base(0x03010007u, InstrumentCommandType.Set, "SDTCmdSetWeightCalibrationCommand")
+            : base(0x03010007u, InstrumentCommandType.Action, "SDTCmdSetWeightCalibrationCommand")
 
         {
             if (response != null)

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.PCU
         /// A write command with no payload; only the numeric id distinguishes close from open and
         /// stop.
         /// </summary>
-        public SDTCmdPCUCloseFurnaceCommand() : base(50409473, InstrumentCommandType.WRITE, "SDTCmdPCUCloseFurnaceCommand")
+        public SDTCmdPCUCloseFurnaceCommand() : base(50409473, InstrumentCommandType.Action, "SDTCmdPCUCloseFurnaceCommand")
         {
         }
 

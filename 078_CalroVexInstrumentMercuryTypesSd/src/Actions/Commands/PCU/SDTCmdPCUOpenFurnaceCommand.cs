@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.PCU
         /// A write command with no payload; its id sits next to those for close and stop.
         /// </summary>
         public SDTCmdPCUOpenFurnaceCommand()
-            : base(50409472, InstrumentCommandType.WRITE, "SDTCmdPCUOpenFurnaceCommand")
+            : base(50409472, InstrumentCommandType.Action, "SDTCmdPCUOpenFurnaceCommand")
         {
         }
 

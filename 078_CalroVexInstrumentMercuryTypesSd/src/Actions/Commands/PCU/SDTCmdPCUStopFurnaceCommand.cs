@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.PCU
         /// <summary>
         /// A write command with no payload; its id sits next to those for open and close.
         /// </summary>
-        public SDTCmdPCUStopFurnaceCommand() : base(50409474, InstrumentCommandType.WRITE, "SDTCmdPCUStopFurnaceCommand")
+        public SDTCmdPCUStopFurnaceCommand() : base(50409474, InstrumentCommandType.Action, "SDTCmdPCUStopFurnaceCommand")
         {
         }
 

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
     public class SDTTransducerGetFurnaceLifeParameters : MercuryCommand
     {
        
-        public SDTTransducerGetFurnaceLifeParameters(): base(50335790, InstrumentCommandType.READ, "SDTTransducerGetFurnaceLifeParameters")
+        public SDTTransducerGetFurnaceLifeParameters(): base(50335790, InstrumentCommandType.GetProperty, "SDTTransducerGetFurnaceLifeParameters")
         {
         }
 

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
     public class SDTTransducerGetRefPreWeighData : MercuryCommand
     {
 
-        public SDTTransducerGetRefPreWeighData() : base(50335787, InstrumentCommandType.READ, "SDTTransducerGetRefPreWeighData")
+        public SDTTransducerGetRefPreWeighData() : base(50335787, InstrumentCommandType.GetProperty, "SDTTransducerGetRefPreWeighData")
         {
         }
 

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
     public class SDTTransducerGetSamplePreWeighData : MercuryCommand
     {
  
-        public SDTTransducerGetSamplePreWeighData(): base(50335786, InstrumentCommandType.READ, "SDTTransducerGetSamplePreWeighData")
+        public SDTTransducerGetSamplePreWeighData(): base(50335786, InstrumentCommandType.GetProperty, "SDTTransducerGetSamplePreWeighData")
         {
         }
 

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
         /// <summary>
         /// A write command with a numeric id that the device uses to route it.
         /// </summary>
-        public SDTTransducerSelectTrayLocationForPreweighCommand(): base(50401322, InstrumentCommandType.WRITE)
+        public SDTTransducerSelectTrayLocationForPreweighCommand(): base(50401322, InstrumentCommandType.Action)
         {
             this.PansToPreWeigh = new List<uint>();
         }

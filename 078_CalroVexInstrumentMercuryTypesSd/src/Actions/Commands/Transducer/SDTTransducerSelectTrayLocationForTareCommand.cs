@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
         /// A write command with a numeric id that the device uses to route it.
         /// </summary>
         public SDTTransducerSelectTrayLocationForTareCommand()
-            : base(50401287, InstrumentCommandType.WRITE)
+            : base(50401287, InstrumentCommandType.Action)
         {
             this.PansToTare = new List<uint>();
         }

@@ -8,7 +8,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
 {
     public class SDTTransducerSetPanTypeForTareCommand : MercuryCommand
     {
-        public SDTTransducerSetPanTypeForTareCommand() : base(50401288, InstrumentCommandType.WRITE)
+        public SDTTransducerSetPanTypeForTareCommand() : base(50401288, InstrumentCommandType.Action)
         {
         }
 

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
     public class SDTTransducerSetTrayLocationTareTypeCommand : MercuryCommand
     {
         public SDTTransducerSetTrayLocationTareTypeCommand()
-            : base(50401289, InstrumentCommandType.WRITE)
+            : base(50401289, InstrumentCommandType.Action)
         {
         }
 

@@ -9,6 +9,14 @@ namespace CalroVex.PublicInterfaces.Utils.Enums
         Debug = 1,
         Information = 2,
         Warning = 4,
-        Error = 9
+        Error = 9,
+        Critical = 10,
+        Fatal = 11,
+        Status = 12,
+        Notification = 13,
+        InstrError = 14,
+        Unrecoverable = 15,
+        Info = Information,
+        Informational = Information
     }
 }

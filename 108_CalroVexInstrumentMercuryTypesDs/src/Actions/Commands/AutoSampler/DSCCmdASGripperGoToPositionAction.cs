@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
     public class DSCCmdASGripperGoToPositionAction : MercuryCommand
     {        
         public DSCCmdASGripperGoToPositionAction() :
-            base((uint)DSCCommsSubCommandIdEnum.DSCCmdASGripperGoToPositionAction, InstrumentCommandType.SetOperation, "DSCCmdASGripperGoToPositionAction")
+            base((uint)DSCCommsSubCommandIdEnum.DSCCmdASGripperGoToPositionAction, InstrumentCommandType.Action, "DSCCmdASGripperGoToPositionAction")
         {
         }
 

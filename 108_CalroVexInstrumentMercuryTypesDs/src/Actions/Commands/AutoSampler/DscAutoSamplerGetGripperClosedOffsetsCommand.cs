@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
         /// </summary>
         public DscAutoSamplerGetGripperClosedOffsetsCommand()
             : base(16785417u,
-                InstrumentCommandType.ICT_Query,
+                InstrumentCommandType.GetProperty,
                 "DSCAutoSamplerGetGripperClosedOffsets")
         {
         }

@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
         /// </summary>
         public DscAutoSamplerGetServiceStatus()
             : base(16785415u,
-                InstrumentCommandType.ICT_Query,
+                InstrumentCommandType.GetProperty,
                 "DscAutoSamplerGetServiceStatus")
         {
         }

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
         /// </summary>
         public DscAutoSamplerSetGripperClosedOffsetCommand()
             : base(16850974u,
-                InstrumentCommandType.ICT_Set,
+                InstrumentCommandType.Action,
                 "DSCAutoSamplerSetGripperClosedOffset")
         {
         }

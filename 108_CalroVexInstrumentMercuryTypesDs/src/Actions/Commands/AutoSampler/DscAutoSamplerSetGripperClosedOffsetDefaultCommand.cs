@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
     public class DscAutoSamplerSetGripperClosedOffsetDefaultCommand : MercuryCommand
     {
         public DscAutoSamplerSetGripperClosedOffsetDefaultCommand() :
-            base(DSCCommsSubCommandId.DscAutoSamplerSetGripperClosedOffsetDefault, InstrumentCommandType.SetOperation, "DSCAutoSamplerSetGripperClosedOffsetDefault")
+            base(DSCCommsSubCommandId.DscAutoSamplerSetGripperClosedOffsetDefault, InstrumentCommandType.Action, "DSCAutoSamplerSetGripperClosedOffsetDefault")
         {
 
         }

@@ -15,11 +15,11 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
         #region Constructor and Related Methods
 
         public DscMultiSampleAutoSamplerGetStoredCalibrations() : 
-            base(DSCCommsSubCommandId.DscMultiSampleAutoSamplerGetStoredCalibrations, InstrumentCommandType.GetOperation, "DscMultiSampleAutoSamplerGetStoredCalibrations")
+            base(DSCCommsSubCommandId.DscMultiSampleAutoSamplerGetStoredCalibrations, InstrumentCommandType.GetProperty, "DscMultiSampleAutoSamplerGetStoredCalibrations")
         {
-            // SelectedCalSet starts as NonSpecific, so a command sent without choosing a set still
+            // SelectedCalSet starts as ActiveCalibration, so a command sent without choosing a set still
             // carries a defined value.
-            SelectedCalSet = Mercury.Actions.Commands.AutoSampler.CalibrationSet.NonSpecific;
+            SelectedCalSet = Mercury.Actions.Commands.AutoSampler.CalibrationSet.ActiveCalibration;
         }
 
         #endregion Constructor and Related Methods

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
         #region Constructor and Related Methods
 
         public DscMultiSampleAutoSamplerSetStoredCalibrations() :
-            base(DSCCommsSubCommandId.DscMultiSampleAutoSamplerSetStoredCalibrations, InstrumentCommandType.SetOperation, "DscMultiSampleAutoSamplerSetStoredCalibrations")
+            base(DSCCommsSubCommandId.DscMultiSampleAutoSamplerSetStoredCalibrations, InstrumentCommandType.Action, "DscMultiSampleAutoSamplerSetStoredCalibrations")
         {
         }
 

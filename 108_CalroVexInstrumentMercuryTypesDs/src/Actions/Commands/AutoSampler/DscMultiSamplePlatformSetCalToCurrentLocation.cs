@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
         #region Constructor and Related Methods
 
         public DscMultiSamplePlatformSetCalToCurrentLocation() :
-            base(DSCCommsSubCommandId.DscMultiSamplePlatformSetCalToCurrentLocation, InstrumentCommandType.SetOperation, "DscMultiSamplePlatformSetCalToCurrentLocation")
+            base(DSCCommsSubCommandId.DscMultiSamplePlatformSetCalToCurrentLocation, InstrumentCommandType.Action, "DscMultiSamplePlatformSetCalToCurrentLocation")
         {
         }
 

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// copying base fields.
 		/// </summary>
 		public DSCCmdGetCellConstantCalibrationCommand()
-			: base((uint)DSCCommsSubCommandId.DSCCmdGetCellConstantCalibrationCommand, InstrumentCommandType.GET, "DSCCmdGetCellConstantCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdGetCellConstantCalibrationCommand, InstrumentCommandType.GetProperty, "DSCCmdGetCellConstantCalibrationCommand")
 		{
 		}
 

@@ -33,7 +33,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         /// <param name="model"></param>
         public DSCCmdGetCellConstantCalibrationResponse(
-            MercuryInstrumentModels model = MercuryInstrumentModels.DSC822) 
+            MercuryInstrumentModels model = MercuryInstrumentModels.DSC2500) 
         {
             AdditionalEntries = new List<KCellPoint>();
             KcellEntry = new KCellEntryOld();
@@ -50,7 +50,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
         #endregion Public Constructors
 
-        public CalibrationTypes CalibrationType { get { return CalibrationTypes.CELL_CONSTANT_CALIBRATION; } }
+        public CalibrationTypes CalibrationType { get { return CalibrationTypes.CellConstant; } }
         public Guid GUID { get; set; }
         public KCellEntryOld KcellEntry { get; set; }
         public List<KCellPoint> AdditionalEntries { get; set; }
@@ -60,7 +60,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         {
             // Non-8500 models carry no extra points on the wire, so the list is emptied before
             // sending.
-            if (_model != MercuryInstrumentModels.DSC8500 && AdditionalEntries != null) //only supported on 8500.
+            if (_model != MercuryInstrumentModels.DSC2500 && AdditionalEntries != null) //only supported on 8500.
             {
                 AdditionalEntries.Clear();
             }
@@ -115,7 +115,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                     KCellPoint entry = new KCellPoint();
                     entry.FromBinary(reader);
                    
-                    if (_model == MercuryInstrumentModels.DSC8500) //only supported on the 8500.
+                    if (_model == MercuryInstrumentModels.DSC2500) //only supported on the 8500.
                     {
                         AdditionalEntries.Add(entry);
                     }
@@ -288,12 +288,12 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                 // The 8500 is allowed a difference of 5 from 1, other models 2; the single entry
                 // and every listed point must all pass.
                 if (!KCellPoint.CheckForValidKCell(this.KcellEntry.KCellT4P, 
-                    this._model == MercuryInstrumentModels.DSC8500 ? 5f : 2f))
+                    this._model == MercuryInstrumentModels.DSC2500 ? 5f : 2f))
                     return false;
                 
                 // An empty list makes All return true, so only the single entry decides the
                 // result.
-                return this.AdditionalEntries.All(item => KCellPoint.CheckForValidKCell(item.KcellT4P, this._model == MercuryInstrumentModels.DSC8500 ? 5f : 2f));
+                return this.AdditionalEntries.All(item => KCellPoint.CheckForValidKCell(item.KcellT4P, this._model == MercuryInstrumentModels.DSC2500 ? 5f : 2f));
             }
         }
 
@@ -302,10 +302,10 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             get 
             {
                 if (!KCellPoint.CheckForValidKCell(this.KcellEntry.KCellT4,
-                    this._model == MercuryInstrumentModels.DSC8500 ? 5f : 2f))
+                    this._model == MercuryInstrumentModels.DSC2500 ? 5f : 2f))
                     return false;
                 
-                return this.AdditionalEntries.All(item => KCellPoint.CheckForValidKCell(item.KcellT4, this._model == MercuryInstrumentModels.DSC8500 ? 5f : 2f));
+                return this.AdditionalEntries.All(item => KCellPoint.CheckForValidKCell(item.KcellT4, this._model == MercuryInstrumentModels.DSC2500 ? 5f : 2f));
             }
         }
 
@@ -314,10 +314,10 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             get 
             {
                 if (!KCellPoint.CheckForValidKCell(this.KcellEntry.KCellT1,
-                    this._model == MercuryInstrumentModels.DSC8500 ? 5f : 2f))
+                    this._model == MercuryInstrumentModels.DSC2500 ? 5f : 2f))
                     return false;
 
-                return this.AdditionalEntries.All(item => KCellPoint.CheckForValidKCell(item.KcellT1, this._model == MercuryInstrumentModels.DSC8500 ? 5f : 2f));
+                return this.AdditionalEntries.All(item => KCellPoint.CheckForValidKCell(item.KcellT1, this._model == MercuryInstrumentModels.DSC2500 ? 5f : 2f));
             }
         }
 

@@ -8,7 +8,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// Get request with no payload; the instrument's reply is read by the get response class.
     /// </summary>
     public DSCCmdGetECurveCommand() :
-      base(16777230, InstrumentCommandType.UIToMercuryGet, "DSCCmdGetECurveCommand")
+      base(16777230, InstrumentCommandType.GetProperty, "DSCCmdGetECurveCommand")
     { }
 
     public override string ToString()

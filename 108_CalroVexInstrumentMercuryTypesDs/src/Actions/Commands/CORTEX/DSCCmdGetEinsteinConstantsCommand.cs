@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// </summary>
 		public DSCCmdGetEinsteinConstantsCommand()
 			: base(16777224u,
-				InstrumentCommandType.ICT_Query,
+				InstrumentCommandType.GetProperty,
 				"DSCCmdGetEinsteinConstantsCommand")
 		{
 		}

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// </summary>
 		public DSCCmdGetExothermDownCommand()
 			: base(16777225u,
-				InstrumentCommandType.ICT_Query,
+				InstrumentCommandType.GetProperty,
 				"DSCCmdGetExothermDownCommand")
 		{
 		}

@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.HeatCapacity; }
+            get { return CalibrationTypes.DirectCp; }
         }
 
         #endregion

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// A request with no payload; the reply is a DSCCmdGetHeatFlowTypeResponse.
 		/// </summary>
 		public DSCCmdGetHeatFlowTypeCommand()
-			: base((uint)DSCCommsSubCommandId.DSCCmdGetHeatFlowTypeCommand, InstrumentCommandType.GET, "DSCCmdGetHeatFlowTypeCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdGetHeatFlowTypeCommand, InstrumentCommandType.GetProperty, "DSCCmdGetHeatFlowTypeCommand")
 		{
 		}
 

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdGetInterpanFactorCommand()
-            : base(16777248u, InstrumentCommandType.Read, "DSCCmdGetInterpanFactorCommand")
+            : base(16777248u, InstrumentCommandType.GetProperty, "DSCCmdGetInterpanFactorCommand")
         {
 
         }

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// DSCCmdGetIsoKcellCalibrationResponse.
 		/// </summary>
 		public DSCCmdGetIsoKcellCalibrationCommand()
-			: base((uint)DSCCommsSubCommandId.DSCCmdGetIsoKcellCalibrationCommand, InstrumentCommandType.GET, "DSCCmdGetIsoKcellCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdGetIsoKcellCalibrationCommand, InstrumentCommandType.GetProperty, "DSCCmdGetIsoKcellCalibrationCommand")
 		{
 		}
 

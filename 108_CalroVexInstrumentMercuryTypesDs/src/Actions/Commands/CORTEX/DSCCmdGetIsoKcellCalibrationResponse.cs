@@ -45,7 +45,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
 		public CalibrationTypes CalibrationType
 		{
-			get { return CalibrationTypes.IsothermalKCellDsc; }
+			get { return CalibrationTypes.IsothermalKCell; }
 		}
 
 		public Guid GUID { get; set; }

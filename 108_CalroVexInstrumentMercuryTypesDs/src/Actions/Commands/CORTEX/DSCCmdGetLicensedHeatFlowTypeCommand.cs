@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// A request with no payload beyond the base header; Clone checks the type before copying.
 		/// </summary>
 		public DSCCmdGetLicensedHeatFlowTypeCommand()
-			:base((uint)DSCCommsSubCommandId.DSCCmdGetLicensedHeatFlowTypeCommand, InstrumentCommandType.GET, "DSCCmdGetLicensedHeatFlowTypeCommand")
+			:base((uint)DSCCommsSubCommandId.DSCCmdGetLicensedHeatFlowTypeCommand, InstrumentCommandType.GetProperty, "DSCCmdGetLicensedHeatFlowTypeCommand")
 		{}
 
 		public override string ToString()

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         public DSCCmdGetLidTypeCommand()
             : base(16777227u,
-                InstrumentCommandType.ICT_Query,
+                InstrumentCommandType.GetProperty,
                 "DSCCmdGetLidTypeCommand")
         {
         }

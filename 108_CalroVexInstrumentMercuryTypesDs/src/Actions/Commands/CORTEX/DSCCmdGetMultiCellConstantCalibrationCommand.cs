@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// Get request with no payload, asking for the cell constant tables for the three locations.
     /// </summary>
     public DSCCmdGetMultiCellConstantCalibrationCommand() :
-      base(16777241, InstrumentCommandType.UIToMercuryGet, "DSCCmdGetMultiCellConstantCalibrationCommand")
+      base(16777241, InstrumentCommandType.GetProperty, "DSCCmdGetMultiCellConstantCalibrationCommand")
     { }
 
     public override string ToString()

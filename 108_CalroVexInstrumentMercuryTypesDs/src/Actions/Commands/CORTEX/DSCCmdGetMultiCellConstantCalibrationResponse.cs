@@ -35,7 +35,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
       {
          FromDisk = fromDisk;
       }
-      public CalibrationTypes CalibrationType { get { return CalibrationTypes.MultiCellConstant; } }
+      public CalibrationTypes CalibrationType { get { return CalibrationTypes.CellConstant; } }
       public Guid GUID { get; set; }
       public DateTime TimeApplied { get; set; }
 

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// Get request with no payload, asking for the multi-sample heat capacity table.
     /// </summary>
     public DSCCmdGetMultiSampleHeatCapacityCalibrationCommand() :
-      base(16777242, InstrumentCommandType.UIToMercuryGet, "DSCCmdGetMultiSampleHeatCapacityCalibrationCommand")
+      base(16777242, InstrumentCommandType.GetProperty, "DSCCmdGetMultiSampleHeatCapacityCalibrationCommand")
     { }
 
     public override string ToString()

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// and the two must not be swapped.
     /// </summary>
     public DSCCmdGetMultiSampleRevHeatCapacityCalibrationCommand() :
-      base(16777243, InstrumentCommandType.UIToMercuryGet, "DSCCmdGetMultiSampleRevHeatCapacityCalibrationCommand")
+      base(16777243, InstrumentCommandType.GetProperty, "DSCCmdGetMultiSampleRevHeatCapacityCalibrationCommand")
     { }
 
     public override string ToString()

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdGetMultiSensorsActiveCommand()
-            : base(16777250u, InstrumentCommandType.Read, "DSCCmdGetMultiSensorsActiveCommand")
+            : base(16777250u, InstrumentCommandType.GetProperty, "DSCCmdGetMultiSensorsActiveCommand")
         {
 
         }

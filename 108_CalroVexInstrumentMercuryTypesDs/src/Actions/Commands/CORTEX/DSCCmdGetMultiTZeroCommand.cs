@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdGetMultiTZeroCommand()
-            : base(16777239u,  InstrumentCommandType.Read, "DSCCmdGetMultiTZeroCommand")
+            : base(16777239u,  InstrumentCommandType.GetProperty, "DSCCmdGetMultiTZeroCommand")
         {
 
         }

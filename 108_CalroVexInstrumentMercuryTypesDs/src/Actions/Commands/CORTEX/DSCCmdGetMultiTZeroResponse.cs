@@ -47,7 +47,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.TZeroCalibrationMulti; }
+            get { return CalibrationTypes.Tzero; }
         }
 
         public Guid GUID { get; set; }

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdGetMultiTemperatureCalibrationCommand()
-            : base(16777240u, InstrumentCommandType.Read, "DSCCmdGetMultiTemperatureCalibrationCommand")
+            : base(16777240u, InstrumentCommandType.GetProperty, "DSCCmdGetMultiTemperatureCalibrationCommand")
         {
 
         }

@@ -34,7 +34,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
       {
          FromDisk = fromDisk;
       }
-      public CalibrationTypes CalibrationType { get { return CalibrationTypes.MultiTemperature; } }
+      public CalibrationTypes CalibrationType { get { return CalibrationTypes.Temperature; } }
       public Guid GUID { get; set; }
       public DateTime TimeApplied { get; set; }
 

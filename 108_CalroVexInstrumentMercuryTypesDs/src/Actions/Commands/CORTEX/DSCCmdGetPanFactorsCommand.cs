@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// </summary>
 		public DSCCmdGetPanFactorsCommand()
 			: base(16777223u,
-				InstrumentCommandType.ICT_Query,
+				InstrumentCommandType.GetProperty,
 				"DSCCmdGetPanFactorsCommand")
 		{
 		}

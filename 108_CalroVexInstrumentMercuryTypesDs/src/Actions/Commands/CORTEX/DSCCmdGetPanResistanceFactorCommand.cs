@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// instrument answers to.
     /// </summary>
     public DSCCmdGetPanResistanceFactorCommand()
-      : base(16777249, InstrumentCommandType.UIToMercuryGet, "DSCCmdGetPanResistanceFactorCommand")
+      : base(16777249, InstrumentCommandType.GetProperty, "DSCCmdGetPanResistanceFactorCommand")
     { }
     public override string ToString()
     {

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// </summary>
 		public DSCCmdGetPressureGasTypeCommand()
 			: base(16777235u,
-				InstrumentCommandType.ICT_Query,
+				InstrumentCommandType.GetProperty,
 				"DSCCmdGetPressureGasTypeCommand")
 		{
 		}

@@ -42,7 +42,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         #region constructors
 
         public DSCCmdGetProcedureAction(IMercuryInstrument instrument, bool isMultiSample)
-            : base(instrument, isMultiSample ? (uint)DSCCommsSubCommandId.DSCCmdGetMultiSampleProcedureAction : (uint)DSCCommsSubCommandId.DSCCmdGetProcedureAction, InstrumentCommandType.Get, nameof(DSCCmdGetProcedureAction), DSCInstrumentItemSegmentFactory.Instance)
+            : base(instrument, isMultiSample ? (uint)DSCCommsSubCommandId.DSCCmdGetMultiSampleProcedureAction : (uint)DSCCommsSubCommandId.DSCCmdGetProcedureAction, InstrumentCommandType.GetProperty, nameof(DSCCmdGetProcedureAction), DSCInstrumentItemSegmentFactory.Instance)
         {
             // Kept so that Clone builds a copy with the same command code and setup type.
             _isMultiSample = isMultiSample;
@@ -53,7 +53,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// The flag has the opposite sense to the other constructor: true means single sample.
         /// </summary>
         public DSCCmdGetProcedureAction(bool singleSample = true)
-            : base(singleSample ? (uint)DSCCommsSubCommandId.DSCCmdGetProcedureAction : (uint)DSCCommsSubCommandId.DSCCmdGetMultiSampleProcedureAction, InstrumentCommandType.Get, nameof(DSCCmdGetProcedureAction), DSCInstrumentItemSegmentFactory.Instance)
+            : base(singleSample ? (uint)DSCCommsSubCommandId.DSCCmdGetProcedureAction : (uint)DSCCommsSubCommandId.DSCCmdGetMultiSampleProcedureAction, InstrumentCommandType.GetProperty, nameof(DSCCmdGetProcedureAction), DSCInstrumentItemSegmentFactory.Instance)
         {
             _isMultiSample = !singleSample;
             SetupSection = singleSample ? (IInstrumentItem) new DSCSetupSectionData() : new DSCMultiSampleSetupSectionData();

@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType 
         { 
-            get { return CalibrationTypes.RevHeatCapacity; }
+            get { return CalibrationTypes.RevCp; }
         }
 
         public System.Guid GUID

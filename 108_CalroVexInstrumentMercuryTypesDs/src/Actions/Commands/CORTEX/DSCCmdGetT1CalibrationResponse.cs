@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.T1Calibration; }
+            get { return CalibrationTypes.T1; }
         }
 
         public Guid GUID { get; set; }

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// </summary>
 		public DSCCmdGetTZeroCalibrationCommand()
 			: base(16777218u,
-				InstrumentCommandType.ICT_Query,
+				InstrumentCommandType.GetProperty,
 				"DSCCmdGetTZeroCalibrationCommand")
 		{
 		}

@@ -39,7 +39,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType 
         { 
-            get { return CalibrationTypes.TZero; }
+            get { return CalibrationTypes.Tzero; }
         }
 
         public System.Guid GUID

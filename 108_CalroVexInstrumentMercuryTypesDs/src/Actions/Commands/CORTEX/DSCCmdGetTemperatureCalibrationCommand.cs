@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// A request with no payload beyond the base header.
 		/// </summary>
 		public DSCCmdGetTemperatureCalibrationCommand()
-			: base((uint)DSCCommsSubCommandId.DSCCmdGetTemperatureCalibrationCommand, InstrumentCommandType.GET, "DSCCmdGetTemperatureCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdGetTemperatureCalibrationCommand, InstrumentCommandType.GetProperty, "DSCCmdGetTemperatureCalibrationCommand")
 		{
 		}
 

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdGetWaitForCoolerReadiness()
-            : base(16777233u,  InstrumentCommandType.Read, "DSCCmdGetWaitForCoolerReadiness")
+            : base(16777233u,  InstrumentCommandType.GetProperty, "DSCCmdGetWaitForCoolerReadiness")
         {
 
         }

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// DSCCmdSetCameraEnabled Constructor
         /// </summary>
         public DSCCmdSetCameraEnabled()
-            : base(16896001u, InstrumentCommandType.Write, "DSCCmdSetCameraEnabled")
+            : base(16896001u, InstrumentCommandType.Action, "DSCCmdSetCameraEnabled")
         {
         }
 
@@ -86,7 +86,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// DSCCmdGetCameraEnabled Constructor
         /// </summary>
         public DSCCmdGetCameraEnabled()
-            : base(16830469u, InstrumentCommandType.Read, "DSCCmdGetCameraEnabled")
+            : base(16830469u, InstrumentCommandType.GetProperty, "DSCCmdGetCameraEnabled")
         {
         }
 

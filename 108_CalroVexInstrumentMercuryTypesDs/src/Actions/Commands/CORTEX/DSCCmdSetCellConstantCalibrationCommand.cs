@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// and a fresh GUID; with one it takes every value from it.
 		/// </summary>
 		public DSCCmdSetCellConstantCalibrationCommand(IMercuryCalibration response = null)
-			: base((uint)DSCCommsSubCommandId.DSCCmdSetCellConstantCalibrationCommand, InstrumentCommandType.SET, "DSCCmdSetCellConstantCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetCellConstantCalibrationCommand, InstrumentCommandType.Action, "DSCCmdSetCellConstantCalibrationCommand")
 		{
 			KcellEntry = new KCellEntryOld();
 

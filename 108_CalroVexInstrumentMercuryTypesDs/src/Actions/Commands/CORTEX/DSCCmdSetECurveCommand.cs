@@ -7,7 +7,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
   public class DSCCmdSetECurveCommand : MercuryCommand
   {
     public DSCCmdSetECurveCommand() :
-      base(16842765, InstrumentCommandType.UIToMercurySave, "DSCCmdSetECurveCommand")
+      base(16842765, InstrumentCommandType.Action, "DSCCmdSetECurveCommand")
     {}
 
     public float Term1 { get; set; }

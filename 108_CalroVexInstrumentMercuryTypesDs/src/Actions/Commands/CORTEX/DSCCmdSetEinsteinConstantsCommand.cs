@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         public DSCCmdSetEinsteinConstantsCommand()
             : base(16842759u,
-                InstrumentCommandType.ICT_Set,
+                InstrumentCommandType.Action,
                 "DSCCmdSetEinsteinConstantsCommand")
         {
         }

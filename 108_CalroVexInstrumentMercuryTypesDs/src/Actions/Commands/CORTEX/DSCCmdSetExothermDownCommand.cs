@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 	public class DSCCmdSetExothermDownCommand : MercuryCommand
 	{
 		public DSCCmdSetExothermDownCommand()
-			: base((uint)DSCCommsSubCommandId.DSCCmdSetExothermDownCommand, InstrumentCommandType.SET, "DSCCmdSetExothermDownCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetExothermDownCommand, InstrumentCommandType.Action, "DSCCmdSetExothermDownCommand")
 		{
 		}
 

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 	public class DSCCmdSetHeatFlowTypeCommand : MercuryCommand
 	{
 		public DSCCmdSetHeatFlowTypeCommand()
-			: base((uint)DSCCommsSubCommandId.DSCCmdSetHeatFlowTypeCommand, InstrumentCommandType.SET, "DSCCmdSetHeatFlowTypeCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetHeatFlowTypeCommand, InstrumentCommandType.Action, "DSCCmdSetHeatFlowTypeCommand")
 		{
 		}
 

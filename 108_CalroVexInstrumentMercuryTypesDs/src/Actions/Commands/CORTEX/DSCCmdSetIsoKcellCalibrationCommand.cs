@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 		/// points come from the calibration.
 		/// </summary>
 		public DSCCmdSetIsoKcellCalibrationCommand(IMercuryCalibration response = null)
-			: base((uint)DSCCommsSubCommandId.DSCCmdSetIsoKcellCalibrationCommand, InstrumentCommandType.SET, "DSCCmdSetIsoKcellCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetIsoKcellCalibrationCommand, InstrumentCommandType.Action, "DSCCmdSetIsoKcellCalibrationCommand")
 		{
 			Entries = new List<IsoKcellFirmwareEntry>();
 			if(response != null)

@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         public DSCCmdSetLidTypeCommand()
             : base(16842762u,
-                InstrumentCommandType.ICT_Set,
+                InstrumentCommandType.Action,
                 "DSCCmdSetLidTypeCommand")
         {
         }

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// with one default point and a fresh GUID.
     /// </summary>
     public DSCCmdSetMultiCellConstantCalibrationCommand(IMercuryCalibration response = null) :
-      base(16842776, InstrumentCommandType.UIToMercurySave, "DSCCmdSetMultiCellConstantCalibrationCommand")
+      base(16842776, InstrumentCommandType.Action, "DSCCmdSetMultiCellConstantCalibrationCommand")
     {
       if (response != null)
       {

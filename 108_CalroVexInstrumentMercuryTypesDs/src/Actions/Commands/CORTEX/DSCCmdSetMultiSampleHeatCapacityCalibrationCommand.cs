@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// table and a fresh GUID, with TimeApplied left at its default.
     /// </summary>
     public DSCCmdSetMultiSampleHeatCapacityCalibrationCommand(IMercuryCalibration response = null) :
-      base(16842777, InstrumentCommandType.UIToMercurySave, "DSCCmdSetMultiSampleHeatCapacityCalibrationCommand")
+      base(16842777, InstrumentCommandType.Action, "DSCCmdSetMultiSampleHeatCapacityCalibrationCommand")
     {
       if (response != null)
       {

@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// table and a fresh GUID, with TimeApplied left at its default.
     /// </summary>
     public DSCCmdSetMultiSampleRevHeatCapacityCalibrationCommand(IMercuryCalibration response = null) :
-      base(16842778, InstrumentCommandType.UIToMercurySave, "DSCCmdSetMultiSampleRevHeatCapacityCalibrationCommand")
+      base(16842778, InstrumentCommandType.Action, "DSCCmdSetMultiSampleRevHeatCapacityCalibrationCommand")
     {
       if (response != null)
       {

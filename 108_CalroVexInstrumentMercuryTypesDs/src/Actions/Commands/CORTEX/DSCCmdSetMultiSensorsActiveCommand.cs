@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdSetMultiSensorsActiveCommand()
-            : base(16842783u, InstrumentCommandType.Write, "DSCCmdSetMultiSensorsActiveCommand")
+            : base(16842783u, InstrumentCommandType.Action, "DSCCmdSetMultiSensorsActiveCommand")
         {
         }
 

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdSetMultiTZeroCommand( IMercuryCalibration response = null)
-            : base(16842774u, InstrumentCommandType.Write, "DSCCmdSetMultiTZeroCommand")
+            : base(16842774u, InstrumentCommandType.Action, "DSCCmdSetMultiTZeroCommand")
         {
             // A null response starts a new calibration with empty tables and a fresh GUID; a
             // non-null one copies an existing calibration read from the instrument.

@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdSetMultiTemperatureCalibrationCommand(IMercuryCalibration response=null)
-            : base(16842775u, InstrumentCommandType.Write, "DSCCmdSetMultiTemperatureCalibrationCommand")
+            : base(16842775u, InstrumentCommandType.Action, "DSCCmdSetMultiTemperatureCalibrationCommand")
         {
             // A null response starts an empty calibration with a fresh GUID; a non-null one is
             // filled from an existing calibration.

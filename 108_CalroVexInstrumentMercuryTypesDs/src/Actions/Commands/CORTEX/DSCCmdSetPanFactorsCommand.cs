@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         public DSCCmdSetPanFactorsCommand()
             : base(16842758u,
-                InstrumentCommandType.ICT_Set,
+                InstrumentCommandType.Action,
                 "DSCCmdSetPanFactorsCommand")
         {
         }

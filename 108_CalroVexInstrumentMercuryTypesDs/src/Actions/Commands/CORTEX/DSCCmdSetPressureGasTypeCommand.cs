@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         public DSCCmdSetPressureGasTypeCommand()
             : base(16842771u,
-                InstrumentCommandType.ICT_Set,
+                InstrumentCommandType.Action,
                 "DSCCmdSetPressureGasTypeCommand")
         {
         }

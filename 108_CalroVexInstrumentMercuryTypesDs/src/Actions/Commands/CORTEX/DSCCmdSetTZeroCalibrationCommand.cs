@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// </summary>
         public DSCCmdSetTZeroCalibrationCommand(IMercuryCalibration response = null)
             : base(16842753u,
-                InstrumentCommandType.ICT_Set,
+                InstrumentCommandType.Action,
                 "DSCCmdSetTZeroCalibrationCommand")
         {
             // Without a source calibration, a fresh GUID and an empty table are made, so

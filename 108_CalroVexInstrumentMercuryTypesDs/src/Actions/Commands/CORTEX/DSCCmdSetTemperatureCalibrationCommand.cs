@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 	public class DSCCmdSetTemperatureCalibrationCommand : MercuryCommand, IMercuryCalibrationCommand, ISupportTimeApplied
 	{
 		public DSCCmdSetTemperatureCalibrationCommand(IMercuryCalibration response = null)
-			: base((uint)DSCCommsSubCommandId.DSCCmdSetTemperatureCalibrationCommand, InstrumentCommandType.SET, "DSCCmdSetTemperatureCalibrationCommand")
+			: base((uint)DSCCommsSubCommandId.DSCCmdSetTemperatureCalibrationCommand, InstrumentCommandType.Action, "DSCCmdSetTemperatureCalibrationCommand")
 		{
 			if(response != null)
 			{

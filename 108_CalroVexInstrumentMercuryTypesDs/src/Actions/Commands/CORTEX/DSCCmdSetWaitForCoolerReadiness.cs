@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// Construct the command. Initialize contents and command hash
         /// </summary>
         public DSCCmdSetWaitForCoolerReadiness()
-            : base(16842769u, InstrumentCommandType.Write, "DSCCmdSetWaitForCoolerReadiness")
+            : base(16842769u, InstrumentCommandType.Action, "DSCCmdSetWaitForCoolerReadiness")
         {
         }
 

@@ -48,7 +48,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
             DiscardPanEndOfTest = false;
 
-            MercuryPanType = MercuryPanTypesEnum.Alumina;
+            MercuryPanType = MercuryPanTypesEnum.Alumina90ul;
         }
 
         /// <summary>

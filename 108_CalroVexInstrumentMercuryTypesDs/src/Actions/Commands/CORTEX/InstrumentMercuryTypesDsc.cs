@@ -54,7 +54,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdSetT1CorrectionMethod : MercuryCommand
     {
-        public DSCCmdSetT1CorrectionMethod() : base(0x01010012u, InstrumentCommandType.Set_Command, "DSCCmdSetT1CorrectionMethod") { }
+        public DSCCmdSetT1CorrectionMethod() : base(0x01010012u, InstrumentCommandType.Action, "DSCCmdSetT1CorrectionMethod") { }
         public T1CorrectionModeEnum Mode { get; set; }
 
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)
@@ -92,7 +92,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdGetT1CorrectionMethod : MercuryCommand
     {
-        public DSCCmdGetT1CorrectionMethod() : base(0x01000012u, InstrumentCommandType.Get_Command, "DSCCmdGetT1CorrectionMethod") { }
+        public DSCCmdGetT1CorrectionMethod() : base(0x01000012u, InstrumentCommandType.GetProperty, "DSCCmdGetT1CorrectionMethod") { }
 
         public override string ToString()
         {
@@ -156,7 +156,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     {
         public bool TurnCoolerOff { get; set; }
 
-        public DSCCmdSetTurnCoolerOffIfEndInError() : base(0x01010010u, InstrumentCommandType.Set_Command, "DSCCmdSetTurnCoolerOffIfEndInError") { }
+        public DSCCmdSetTurnCoolerOffIfEndInError() : base(0x01010010u, InstrumentCommandType.Action, "DSCCmdSetTurnCoolerOffIfEndInError") { }
 
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)
         {
@@ -192,7 +192,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdGetTurnCoolerOffIfEndInError : MercuryCommand
     {
-        public DSCCmdGetTurnCoolerOffIfEndInError() : base(0x01000001u, InstrumentCommandType.Get_Command, "DSCCmdGetTurnCoolerOffIfEndInError") { }
+        public DSCCmdGetTurnCoolerOffIfEndInError() : base(0x01000001u, InstrumentCommandType.GetProperty, "DSCCmdGetTurnCoolerOffIfEndInError") { }
 
         public override string ToString()
         {
@@ -251,7 +251,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// </summary>
     public class DSCCmdGetRevHeatCapacityCalibrationCommand : MercuryCommand
     {
-        public DSCCmdGetRevHeatCapacityCalibrationCommand() : base(0x01000006u, InstrumentCommandType.Get_Command, "DSCCmdGetRevHeatCapacityCalibrationCommand") { }
+        public DSCCmdGetRevHeatCapacityCalibrationCommand() : base(0x01000006u, InstrumentCommandType.GetProperty, "DSCCmdGetRevHeatCapacityCalibrationCommand") { }
 
         public override string ToString()
         {
@@ -279,7 +279,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// empty table, zero rows and a freshly generated GUID.
         /// </summary>
         public DSCCmdSetRevHeatCapacityCalibrationCommand(IMercuryCalibration response = null)
-                : base(0x01010005u, InstrumentCommandType.Set_Command, "DSCCmdSetRevHeatCapacityCalibrationCommand")
+                : base(0x01010005u, InstrumentCommandType.Action, "DSCCmdSetRevHeatCapacityCalibrationCommand")
         {
             if (response != null)
             {
@@ -403,7 +403,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdGetHeatCapacityCalibrationCommand : MercuryCommand
     {
-        public DSCCmdGetHeatCapacityCalibrationCommand() : base(0x01000005u, InstrumentCommandType.Get_Command, "DSCCmdGetHeatCapacityCalibrationCommand") { }
+        public DSCCmdGetHeatCapacityCalibrationCommand() : base(0x01000005u, InstrumentCommandType.GetProperty, "DSCCmdGetHeatCapacityCalibrationCommand") { }
 
         public override string ToString()
         {
@@ -430,7 +430,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         #region Construction/Destruction
 
         public DSCCmdSetHeatCapacityCalibrationCommand(IMercuryCalibration response = null)
-                : base(0x01010004u, InstrumentCommandType.Set_Command, "DSCCmdSetHeatCapacityCalibrationCommand")
+                : base(0x01010004u, InstrumentCommandType.Action, "DSCCmdSetHeatCapacityCalibrationCommand")
         {
             if (response != null)
             {
@@ -538,7 +538,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdSetLeaveCoolerOnBetweenRunsCommand : MercuryCommand
     {
-        public DSCCmdSetLeaveCoolerOnBetweenRunsCommand() : base(0x0101000Fu, InstrumentCommandType.Set_Command, "DSCCmdSetLeaveCoolerOnBetweenRunsCommand") { }
+        public DSCCmdSetLeaveCoolerOnBetweenRunsCommand() : base(0x0101000Fu, InstrumentCommandType.Action, "DSCCmdSetLeaveCoolerOnBetweenRunsCommand") { }
         public MercuryLeaveCoolerOnBetweenRunsEnum LeaveCoolerOnBetweenRuns { get; set; }
 
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)
@@ -576,7 +576,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdGetLeaveCoolerOnBetweenRunsCommand : MercuryCommand
     {
-        public DSCCmdGetLeaveCoolerOnBetweenRunsCommand() : base(0x01000010u, InstrumentCommandType.Get_Command, "DSCCmdGetLeaveCoolerOnBetweenRunsCommand") { }
+        public DSCCmdGetLeaveCoolerOnBetweenRunsCommand() : base(0x01000010u, InstrumentCommandType.GetProperty, "DSCCmdGetLeaveCoolerOnBetweenRunsCommand") { }
 
         public override string ToString()
         {
@@ -637,7 +637,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
     /// </summary>
     public class DSCCmdSetSecondaryPurgeOnWhenLidIsOpenCommand : MercuryCommand
     {
-        public DSCCmdSetSecondaryPurgeOnWhenLidIsOpenCommand() : base(0x0101000Eu, InstrumentCommandType.Set_Command, "DSCCmdSetSecondaryPurgeOnWhenLidIsOpenCommand")
+        public DSCCmdSetSecondaryPurgeOnWhenLidIsOpenCommand() : base(0x0101000Eu, InstrumentCommandType.Action, "DSCCmdSetSecondaryPurgeOnWhenLidIsOpenCommand")
         {
         }
 
@@ -679,7 +679,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdGetSecondaryPurgeOnWhenLidIsOpenCommand : MercuryCommand
     {
-        public DSCCmdGetSecondaryPurgeOnWhenLidIsOpenCommand() : base(0x0100000Fu, InstrumentCommandType.Get_Command, "DSCCmdGetSecondaryPurgeOnWhenLidIsOpenCommand")
+        public DSCCmdGetSecondaryPurgeOnWhenLidIsOpenCommand() : base(0x0100000Fu, InstrumentCommandType.GetProperty, "DSCCmdGetSecondaryPurgeOnWhenLidIsOpenCommand")
         {
         }
 
@@ -759,7 +759,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// <summary>
         /// Without a calibration, only a fresh GUID is set, and every coefficient stays 0.
         /// </summary>
-        public DSCCmdSetT1CalibrationCommand(IMercuryCalibration response = null) : base(0x0101000Cu, InstrumentCommandType.Set_Command, "DSCCmdSetT1CalibrationCommand")
+        public DSCCmdSetT1CalibrationCommand(IMercuryCalibration response = null) : base(0x0101000Cu, InstrumentCommandType.Action, "DSCCmdSetT1CalibrationCommand")
         {
             //
             // If we have a calibration object use it to initialize ourself.
@@ -871,7 +871,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
     public class DSCCmdGetT1CalibrationCommand : MercuryCommand
     {
-        public DSCCmdGetT1CalibrationCommand() : base(0x0100000Du, InstrumentCommandType.Get_Command, "DSCCmdGetT1CalibrationCommand") { }
+        public DSCCmdGetT1CalibrationCommand() : base(0x0100000Du, InstrumentCommandType.GetProperty, "DSCCmdGetT1CalibrationCommand") { }
 
         public override string ToString()
         {

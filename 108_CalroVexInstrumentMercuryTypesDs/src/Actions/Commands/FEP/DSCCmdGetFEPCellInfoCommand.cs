@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 	/// </summary>
 	public class DSCCmdGetFEPCellInfoCommand : MercuryCommand
 	{
-		public DSCCmdGetFEPCellInfoCommand() : base(0x01006008, InstrumentCommandType.Get, "DSCCmdGetFEPCellTypeCommand") { }
+		public DSCCmdGetFEPCellInfoCommand() : base(0x01006008, InstrumentCommandType.GetProperty, "DSCCmdGetFEPCellTypeCommand") { }
 		public override String ToString() => "DSCCmdGetFEPCellTypeCommand";
 		public override Object Clone()
 		{

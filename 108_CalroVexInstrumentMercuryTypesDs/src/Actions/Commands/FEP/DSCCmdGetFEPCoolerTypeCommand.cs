@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// Initializes a new instance of the <see cref="DSCCmdGetFEPCoolerTypeCommand" /> class.
         /// </summary>
         public DSCCmdGetFEPCoolerTypeCommand()
-          : base(0x01006000 + 0x0002, InstrumentCommandType.Query, nameof(DSCCmdGetFEPCoolerTypeCommand)) { }
+          : base(0x01006000 + 0x0002, InstrumentCommandType.GetProperty, nameof(DSCCmdGetFEPCoolerTypeCommand)) { }
 
 
         /// <summary>

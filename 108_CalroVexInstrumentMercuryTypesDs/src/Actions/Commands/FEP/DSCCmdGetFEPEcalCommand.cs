@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// Initializes a new instance of the <see cref="DSCCmdGetFEPEcalCommand" /> class.
         /// </summary>
         public DSCCmdGetFEPEcalCommand()
-          : base(0x01006003, InstrumentCommandType.Query, nameof(DSCCmdGetFEPEcalCommand)) { }
+          : base(0x01006003, InstrumentCommandType.GetProperty, nameof(DSCCmdGetFEPEcalCommand)) { }
 
 
         /// <summary>

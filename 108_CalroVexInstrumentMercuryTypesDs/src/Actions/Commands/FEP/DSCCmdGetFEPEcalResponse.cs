@@ -54,7 +54,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// <value>The type of the calibration.</value>
         /// <inheritdoc />
         [ExcludeFromCodeCoverage]
-        public CalibrationTypes CalibrationType { get => CalibrationTypes.FepEcal; }
+        public CalibrationTypes CalibrationType { get => CalibrationTypes.Ecal; }
 
         #region Overrides
 

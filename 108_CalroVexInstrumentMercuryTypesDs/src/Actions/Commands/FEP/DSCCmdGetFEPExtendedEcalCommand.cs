@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 	/// </summary>
 	public class DSCCmdGetFEPExtendedEcalCommand : MercuryCommand
 	{
-		public DSCCmdGetFEPExtendedEcalCommand() : base(0x01006009, InstrumentCommandType.Get, "DSCCmdGetFEPExtendedEcalCommand") { }
+		public DSCCmdGetFEPExtendedEcalCommand() : base(0x01006009, InstrumentCommandType.GetProperty, "DSCCmdGetFEPExtendedEcalCommand") { }
 		public override String ToString() => nameof(DSCCmdGetFEPExtendedEcalCommand);
 		public override Object Clone()
 		{

@@ -50,7 +50,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// <value>The type of the calibration.</value>
         /// <inheritdoc />
         [ExcludeFromCodeCoverage]
-        public CalibrationTypes CalibrationType { get => CalibrationTypes.FepExtEcal; }
+        public CalibrationTypes CalibrationType { get => CalibrationTypes.ExtEcal; }
 
         /// <summary>
         /// Reads from binary.

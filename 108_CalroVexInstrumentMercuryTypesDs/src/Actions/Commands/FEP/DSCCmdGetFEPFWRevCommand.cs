@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 	/// </summary>
 	public class DSCCmdGetFEPFWRevCommand : MercuryCommand
 	{
-		public DSCCmdGetFEPFWRevCommand() : base(0x0100600a, InstrumentCommandType.Get, "DSCCmdGetFEPFWRevCommand") { }
+		public DSCCmdGetFEPFWRevCommand() : base(0x0100600a, InstrumentCommandType.GetProperty, "DSCCmdGetFEPFWRevCommand") { }
 		public override String ToString() => nameof(DSCCmdGetFEPFWRevCommand);
 		public override Object Clone()
 		{

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// Initializes a new instance of the <see cref="DSCCmdGetFEPStandbyTemperatureCommand" /> class.
         /// </summary>
         public DSCCmdGetFEPStandbyTemperatureCommand()
-          : base(0x01006001, InstrumentCommandType.Query, nameof(DSCCmdGetFEPStandbyTemperatureCommand)) { }
+          : base(0x01006001, InstrumentCommandType.GetProperty, nameof(DSCCmdGetFEPStandbyTemperatureCommand)) { }
 
 
         /// <summary>

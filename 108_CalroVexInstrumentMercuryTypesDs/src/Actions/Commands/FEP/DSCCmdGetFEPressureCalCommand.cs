@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// Initializes a new instance of the <see cref="DSCCmdGetFEPressureCalCommand" /> class.
         /// </summary>
         public DSCCmdGetFEPressureCalCommand()
-          : base(0x01006000, InstrumentCommandType.Query, nameof(DSCCmdGetFEPressureCalCommand)) { }
+          : base(0x01006000, InstrumentCommandType.GetProperty, nameof(DSCCmdGetFEPressureCalCommand)) { }
 
         /// <summary>
         /// Returns a <see cref="string" /> that represents this instance.

@@ -99,7 +99,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// <value>The type of the calibration.</value>
         /// <inheritdoc />
         [ExcludeFromCodeCoverage]
-        public CalibrationTypes CalibrationType { get => CalibrationTypes.FepPressure; }
+        public CalibrationTypes CalibrationType { get => CalibrationTypes.PressureCell; }
         #region Overrides
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 	/// </summary>
 	public class DSCCmdSetFEPCellInfoCommand : MercuryCommand
 	{
-		public DSCCmdSetFEPCellInfoCommand() : base(0x01016008, InstrumentCommandType.Set, "DSCCmdSetFEPCellTypeCommand")
+		public DSCCmdSetFEPCellInfoCommand() : base(0x01016008, InstrumentCommandType.Action, "DSCCmdSetFEPCellTypeCommand")
 		{
 			CellSerialNumber = "";
 		}

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 		/// With a calibration the values and GUID come from it; without one a new GUID identifies
 		/// this calibration.
 		/// </summary>
-		public DSCCmdSetFEPExtendedEcalCommand(IMercuryCalibration response = null) : base(0x0101600a, InstrumentCommandType.Set, "DSCCmdSetFEPExtendedEcalCommand")
+		public DSCCmdSetFEPExtendedEcalCommand(IMercuryCalibration response = null) : base(0x0101600a, InstrumentCommandType.Action, "DSCCmdSetFEPExtendedEcalCommand")
 		{
 			if (response != null)
 			{

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 	/// </summary>
 	public class DSCCmdSetFEPFWRevCommand : MercuryCommand
 	{
-		public DSCCmdSetFEPFWRevCommand() : base(0x0101600b, InstrumentCommandType.Set, "DSCCmdSetFEPFWRevCommand") { }
+		public DSCCmdSetFEPFWRevCommand() : base(0x0101600b, InstrumentCommandType.Action, "DSCCmdSetFEPFWRevCommand") { }
 		public uint Rev { get; set; }
 		public override void WriteToBinary(BinaryWriter writer, Int32 instrumentVersion)
 		{

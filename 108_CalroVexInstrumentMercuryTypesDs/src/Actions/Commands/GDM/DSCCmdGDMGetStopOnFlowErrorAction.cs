@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.GDM
     /// </summary>
     public class DSCCmdGDMGetStopOnFlowErrorAction : MercuryCommand
     {
-        public DSCCmdGDMGetStopOnFlowErrorAction() : base(0x01008004, InstrumentCommandType.Get, "DSCCmdGDMGetStopOnFlowErrorAction") { }
+        public DSCCmdGDMGetStopOnFlowErrorAction() : base(0x01008004, InstrumentCommandType.GetProperty, "DSCCmdGDMGetStopOnFlowErrorAction") { }
         public override String ToString() => nameof(DSCCmdGDMGetStopOnFlowErrorAction);
         public override Object Clone()
         {

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.GDM
     /// </summary>
     public class DSCCmdGDMSetSourceTwoGasTypeAction : MercuryCommand
     {
-        public DSCCmdGDMSetSourceTwoGasTypeAction() : base(0x01018003, InstrumentCommandType.Set, "DSCCmdGDMSetSourceTwoGasTypeAction") { }
+        public DSCCmdGDMSetSourceTwoGasTypeAction() : base(0x01018003, InstrumentCommandType.Action, "DSCCmdGDMSetSourceTwoGasTypeAction") { }
         public MercurySourceTwoGasType SourceTwoSampleGas { get; set; }
 
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)

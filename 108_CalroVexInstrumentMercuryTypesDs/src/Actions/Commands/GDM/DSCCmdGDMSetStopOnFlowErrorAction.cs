@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.GDM
     /// </summary>
     public class DSCCmdGDMSetStopOnFlowErrorAction : MercuryCommand
     {
-        public DSCCmdGDMSetStopOnFlowErrorAction() : base(0x01018004, InstrumentCommandType.Set, "DSCCmdGDMSetStopOnFlowErrorAction") { }
+        public DSCCmdGDMSetStopOnFlowErrorAction() : base(0x01018004, InstrumentCommandType.Action, "DSCCmdGDMSetStopOnFlowErrorAction") { }
         public bool StopOnFlowError { get; set; }
 
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)

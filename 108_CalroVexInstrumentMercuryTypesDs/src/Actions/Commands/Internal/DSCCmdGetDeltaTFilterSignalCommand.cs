@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Internal
         /// Only the signal id follows the base header, selecting which filter parameters to return.
         /// </summary>
         public DSCCmdGetDeltaTFilterSignalCommand()
-            : base(0x100001D, InstrumentCommandType.GetTypeCommand, "DSCCmdGetDeltaTFilterSignalCommand")
+            : base(0x100001D, InstrumentCommandType.GetProperty, "DSCCmdGetDeltaTFilterSignalCommand")
         {
         }
 

@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Internal
         /// protocol.
         /// </summary>
         public DSCCmdSetDeltaTFilterSignalCommand()
-            : base(0x101001C, InstrumentCommandType.SetTypeCommand, "DSCCmdSetDeltaTFilterSignalCommand")
+            : base(0x101001C, InstrumentCommandType.Action, "DSCCmdSetDeltaTFilterSignalCommand")
         {
         }        
 

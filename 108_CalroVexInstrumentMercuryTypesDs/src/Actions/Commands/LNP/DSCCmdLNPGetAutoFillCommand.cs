@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCCmdLNPGetAutoFillCommand : MercuryCommand
     {
-        public DSCCmdLNPGetAutoFillCommand() : base(0x0100a000, InstrumentCommandType.Get, "DSCCmdLNPGetAutoFillCommand") { }
+        public DSCCmdLNPGetAutoFillCommand() : base(0x0100a000, InstrumentCommandType.GetProperty, "DSCCmdLNPGetAutoFillCommand") { }
         public override String ToString() => nameof(DSCCmdLNPGetAutoFillCommand);
         public override Object Clone()
         {

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCCmdLNPGetPreventRunBelowPercentage : MercuryCommand
     {
-        public DSCCmdLNPGetPreventRunBelowPercentage() : base(0x0100a005, InstrumentCommandType.Get, "DSCCmdLNPGetPreventRunBelowPercentage") { }
+        public DSCCmdLNPGetPreventRunBelowPercentage() : base(0x0100a005, InstrumentCommandType.GetProperty, "DSCCmdLNPGetPreventRunBelowPercentage") { }
         public override String ToString() => nameof(DSCCmdLNPGetPreventRunBelowPercentage);
         public override Object Clone()
         {

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCCmdLNPSetAutoFillCommand : MercuryCommand
     {
-        public DSCCmdLNPSetAutoFillCommand() : base(0x0101a000, InstrumentCommandType.Set, "DSCCmdLNPSetAutoFillCommand") { }
+        public DSCCmdLNPSetAutoFillCommand() : base(0x0101a000, InstrumentCommandType.Action, "DSCCmdLNPSetAutoFillCommand") { }
         public Boolean AutoFill { get; set; }
         public Single Percentage { get; set; }
         public override void WriteToBinary(BinaryWriter writer, Int32 instrumentVersion)

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCCmdLNPSetPreventRunBelowPercentage : MercuryCommand
     {
-        public DSCCmdLNPSetPreventRunBelowPercentage() : base(0x0101a00c, InstrumentCommandType.Set, "DSCCmdLNPSetPreventRunBelowPercentage") { }
+        public DSCCmdLNPSetPreventRunBelowPercentage() : base(0x0101a00c, InstrumentCommandType.Action, "DSCCmdLNPSetPreventRunBelowPercentage") { }
         public Boolean PreventRunBelow5Percent { get; set; }
         public override void WriteToBinary(BinaryWriter writer, Int32 instrumentVersion)
         {

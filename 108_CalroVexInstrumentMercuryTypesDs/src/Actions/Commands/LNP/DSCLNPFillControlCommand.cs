@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCLNPFillControlCommand : MercuryCommand
     {
-        public DSCLNPFillControlCommand() : base(0x0101a004, InstrumentCommandType.Set, "DSCLNPFillControlCommand") { }
+        public DSCLNPFillControlCommand() : base(0x0101a004, InstrumentCommandType.Action, "DSCLNPFillControlCommand") { }
         public Boolean Filling { get; set; }
         public override void WriteToBinary(BinaryWriter writer, Int32 instrumentVersion)
         {

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCLNPSetEmptyCountsCommand : MercuryCommand
     {
-        public DSCLNPSetEmptyCountsCommand() : base(0x0101a00a, InstrumentCommandType.Set, "DSCLNPSetEmptyCountsCommand") { }
+        public DSCLNPSetEmptyCountsCommand() : base(0x0101a00a, InstrumentCommandType.Action, "DSCLNPSetEmptyCountsCommand") { }
         public Int32 Counts { get; set; }
         public override void WriteToBinary(BinaryWriter writer, Int32 instrumentVersion)
         {

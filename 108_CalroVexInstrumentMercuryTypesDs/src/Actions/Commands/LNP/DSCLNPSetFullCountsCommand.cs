@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCLNPSetFullCountsCommand : MercuryCommand
     {
-        public DSCLNPSetFullCountsCommand() : base(0x0101a00b, InstrumentCommandType.Set, "DSCLNPSetFullCountsCommand") { }
+        public DSCLNPSetFullCountsCommand() : base(0x0101a00b, InstrumentCommandType.Action, "DSCLNPSetFullCountsCommand") { }
         public Int32 Counts { get; set; }
         public override void WriteToBinary(BinaryWriter writer, Int32 instrumentVersion)
         {

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.LNP
     /// </summary>
     public class DSCLNPSetPumpControlCommand : MercuryCommand
     {
-        public DSCLNPSetPumpControlCommand() : base(0x0101a003, InstrumentCommandType.Set, "DSCLNPSetPumpControlCommand") { }
+        public DSCLNPSetPumpControlCommand() : base(0x0101a003, InstrumentCommandType.Action, "DSCLNPSetPumpControlCommand") { }
         public Boolean PumpOn { get; set; }
         public override void WriteToBinary(BinaryWriter writer, Int32 instrumentVersion)
         {

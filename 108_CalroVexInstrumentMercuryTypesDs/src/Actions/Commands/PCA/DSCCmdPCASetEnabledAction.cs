@@ -51,7 +51,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.PCA
     /// </summary>
     public class DSCCmdPCAGetEnabledAction : MercuryCommand
     {
-        public DSCCmdPCAGetEnabledAction() : base(0x100C000, InstrumentCommandType.Query, "DSCCmdPCAGetEnabledAction") { }
+        public DSCCmdPCAGetEnabledAction() : base(0x100C000, InstrumentCommandType.GetProperty, "DSCCmdPCAGetEnabledAction") { }
 
         public override string ToString()
         {

@@ -52,7 +52,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.PCA
     /// </summary>
     public class DSCCmdPCAGetToggleShutterAction : MercuryCommand
     {
-        public DSCCmdPCAGetToggleShutterAction() : base(0x100C005, InstrumentCommandType.Query, "DSCCmdPCAGetToggleShutterAction") { }
+        public DSCCmdPCAGetToggleShutterAction() : base(0x100C005, InstrumentCommandType.GetProperty, "DSCCmdPCAGetToggleShutterAction") { }
 
         public override string ToString()
         {

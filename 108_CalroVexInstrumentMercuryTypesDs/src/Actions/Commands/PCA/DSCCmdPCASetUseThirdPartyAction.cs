@@ -52,7 +52,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.PCA
     /// </summary>
     public class DSCCmdPCAGetUseThirdPartyAction : MercuryCommand
     {
-        public DSCCmdPCAGetUseThirdPartyAction() : base(0x100C006, InstrumentCommandType.Query, "DSCCmdPCAGetUseThirdPartyAction") { }
+        public DSCCmdPCAGetUseThirdPartyAction() : base(0x100C006, InstrumentCommandType.GetProperty, "DSCCmdPCAGetUseThirdPartyAction") { }
 
         public override string ToString()
         {

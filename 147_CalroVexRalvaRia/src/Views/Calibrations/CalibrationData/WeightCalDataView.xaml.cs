@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.Common.PublicInterfaces.MvvmApp.AppCommon;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.InstrumentJalraRix.Model.Cortex;
 using CalroVex.InstrumentJalraRix.Nodes;
 using CalroVex.GarvaRel.ViewModels.Calibrations.CalData;
 using CalroVex.Common.PrismUtility;

@@ -1,15 +1,10 @@
 using System;
 using System.ComponentModel;
 using CalroVex.Common.PrismUtility;
-using CalroVex.MercuryCommonViewModels.ViewModel.TemplateViewModel;
-using CalroVex.MercuryCommonPublicInterfaces.InterfaceContracts;
-using CalroVex.MercuryCommonPublicInterfaces;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.MercuryCommonPublicInterfaces.SupportClasses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using NaturalSort;
 using System.Linq.Expressions;
-using CalroVex.Common.TACore.ViewInterfaces;
 using CalroVex.MercuryCommonTestService;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         /// return accessory states.
         /// </summary>
         public TmaCmdGetAccessoryCommand()
-            : base( (uint)TmaCortexCommandSet.TmaCmdGetAccessoryCommand, InstrumentCommandType.Ndif, "TmaCmdGetAccessoryCommand" )
+            : base( (uint)TmaCortexCommandSet.TmaCmdGetAccessoryCommand, InstrumentCommandType.GetProperty, "TmaCmdGetAccessoryCommand" )
         {
         }
 

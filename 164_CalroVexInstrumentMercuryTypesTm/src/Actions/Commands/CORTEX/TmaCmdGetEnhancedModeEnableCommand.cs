@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
 		/// The command id comes from TmaCortexCommandSet and is sent as an Ndif command with no
 		/// payload fields of its own.
 		/// </summary>
-		public TmaCmdGetEnhancedModeEnableCommand() : base((uint)TmaCortexCommandSet.TmaCmdGetEnhancedModeEnableCommand, InstrumentCommandType.Ndif, "TmaCmdGetEnhancedModeEnableCommand")
+		public TmaCmdGetEnhancedModeEnableCommand() : base((uint)TmaCortexCommandSet.TmaCmdGetEnhancedModeEnableCommand, InstrumentCommandType.GetProperty, "TmaCmdGetEnhancedModeEnableCommand")
 		{
 		}
 

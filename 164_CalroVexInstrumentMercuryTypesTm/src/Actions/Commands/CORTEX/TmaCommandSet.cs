@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         public TMACmdSetProcedureAction(IMercuryInstrument instrument)
             : base(instrument,
             TMACommsSubCommandId.TMACmdSetProcedureAction,
-            InstrumentCommandType.Set,
+            InstrumentCommandType.Action,
             "TMACmdSetProcedureAction",
             TMAInstrumentItemSegmentFactory.Instance
             )
@@ -39,7 +39,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         /// </summary>
         public TMACmdSetProcedureAction() : base(
             TMACommsSubCommandId.TMACmdSetProcedureAction,
-            InstrumentCommandType.Set,
+            InstrumentCommandType.Action,
             "TMACmdSetProcedureAction",
             TMAInstrumentItemSegmentFactory.Instance
             )
@@ -181,7 +181,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         public TMACmdGetProcedureAction(IMercuryInstrument instrument)
             : base(instrument,
             TMACommsSubCommandId.TMACmdGetProcedureAction,
-            InstrumentCommandType.Get,
+            InstrumentCommandType.GetProperty,
             "TMACmdGetProcedureAction",
             TMAInstrumentItemSegmentFactory.Instance
             )
@@ -196,7 +196,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         /// </summary>
         public TMACmdGetProcedureAction() : base(
             TMACommsSubCommandId.TMACmdGetProcedureAction,
-            InstrumentCommandType.Get,
+            InstrumentCommandType.GetProperty,
             "TMACmdGetProcedureAction",
             TMAInstrumentItemSegmentFactory.Instance
             )

@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
 
         public TmaCmdSetMCACoolerCommand(IMercuryCalibration response = null)
            : base(TMACommsSubCommandId.TmaCmdSetMCACoolerCommand,
-               InstrumentCommandType.Set,
+               InstrumentCommandType.Action,
                "TmaCmdSetMCACoolerCommand")
         {
             // The cooler state defaults to zero until a caller sets it.
@@ -88,7 +88,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
 
         public TmaCmdGetMCACoolerCommand() : base(
             TMACommsSubCommandId.TmaCmdGetMCACoolerCommand,
-            InstrumentCommandType.Get,
+            InstrumentCommandType.GetProperty,
             "TmaCmdGetMCACoolerCommand")
         {
         }

@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         /// </summary>
         public TmaCmdSetPreferencesCommand(IMercuryCalibration response = null)
            : base(TMACommsSubCommandId.TMACmdSetPreferencesCommand,
-               InstrumentCommandType.Set,
+               InstrumentCommandType.Action,
                "TMACmdSetPreferencesCommand")
         {
         }
@@ -83,7 +83,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         /// </summary>
         public TmaCmdGetPreferencesCommand() : base(
             TMACommsSubCommandId.TMACmdGetPreferencesCommand,
-            InstrumentCommandType.Get,
+            InstrumentCommandType.GetProperty,
             "TMACmdGetPreferencesCommand")
         {
         }

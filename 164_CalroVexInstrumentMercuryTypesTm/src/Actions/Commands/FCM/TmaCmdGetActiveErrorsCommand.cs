@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FCM
         /// Message id 0x06002008 is a Get. The name passed to base differs from the class name.
         /// </summary>
         public TmaCmdGetActiveErrorsCommand()
-            : base(0x06002008, InstrumentCommandType.Get, "TMAGetFEPGetActiveErrorCommand")
+            : base(0x06002008, InstrumentCommandType.GetProperty, "TMAGetFEPGetActiveErrorCommand")
         {
 
         }

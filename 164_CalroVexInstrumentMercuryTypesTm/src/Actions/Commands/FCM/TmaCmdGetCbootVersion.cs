@@ -104,7 +104,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FCM
         /// <value>
         /// The type of the calibration.
         /// </value>
-        public CalibrationTypes CalibrationType => CalibrationTypes.VersionInfoResponse;
+        public CalibrationTypes CalibrationType => CalibrationTypes.None;
 
     }
 }

@@ -97,7 +97,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FCM
         }
 
         #endregion
-        public CalibrationTypes CalibrationType => CalibrationTypes.VersionInfoResponse;
+        public CalibrationTypes CalibrationType => CalibrationTypes.None;
 
     }
 }

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// </summary>
         public TmaCmdContinueProbeCal() : base(
                100737063u,
-               InstrumentCommandType.Set,
+               InstrumentCommandType.Action,
                nameof(TmaCmdContinueProbeCal))
         {
         }

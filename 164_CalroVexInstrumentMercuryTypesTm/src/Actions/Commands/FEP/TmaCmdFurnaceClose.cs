@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
     {
         #region Construction
         public TmaCmdFurnaceClose() :
-            base(100737034u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(100737034u, InstrumentCommandType.Action,
             "TmaCmdFurnaceClose")
         {
         }

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
     {
         #region Construction
         public TmaCmdFurnaceOpen() :
-            base(100737033u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(100737033u, InstrumentCommandType.Action,
             "TmaCmdFurnaceOpen")
         {
         }

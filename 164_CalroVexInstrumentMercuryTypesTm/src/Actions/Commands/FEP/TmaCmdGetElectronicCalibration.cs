@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
     {
         #region Construction
         public TmaCmdGetElectronicCalibration() :
-            base( 100671493u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            base( 100671493u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
             "TmaCmdGetElectronicCalibration")
         {
         }

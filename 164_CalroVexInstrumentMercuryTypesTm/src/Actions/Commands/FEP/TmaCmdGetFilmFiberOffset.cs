@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
     {
         #region Construction
         public TmaCmdGetFilmFiberOffset() :
-            base( 100671512u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            base( 100671512u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
             "TmaCmdGetFilmFiberOffset")
         {
         }

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
     {
         #region Construction
         public TmaCmdGetFurnacePositionState() :
-            base( 100671509u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            base( 100671509u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
             "TmaCmdGetFurnacePositionState")
         {
         }

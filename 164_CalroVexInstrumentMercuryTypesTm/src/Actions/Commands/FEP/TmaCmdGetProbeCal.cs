@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Construct a request for the probe calibration.
         /// </summary>
         public TmaCmdGetProbeCal()
-            : base(TMACommsSubCommandId.TmaCmdGetProbeCal, InstrumentCommandType.read_cmd, typeof(TmaCmdGetProbeCal).Name)
+            : base(TMACommsSubCommandId.TmaCmdGetProbeCal, InstrumentCommandType.GetProperty, typeof(TmaCmdGetProbeCal).Name)
         {
         }
 

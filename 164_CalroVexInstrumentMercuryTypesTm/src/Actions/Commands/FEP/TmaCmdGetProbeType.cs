@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Construct a request for the probe type.
         /// </summary>
         public TmaCmdGetProbeType()
-            : base(0x0600200D, InstrumentCommandType.read_cmd, typeof(TmaCmdGetProbeType).Name)
+            : base(0x0600200D, InstrumentCommandType.GetProperty, typeof(TmaCmdGetProbeType).Name)
         {
         }
 

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Initializes a new instance of the <see cref="TmaCmdGetSinglePointTempCal"/> class.
         /// </summary>
         public TmaCmdGetSinglePointTempCal() : base(
-               100671499u, InstrumentCommandType.Get, nameof(TmaCmdGetSinglePointTempCal))
+               100671499u, InstrumentCommandType.GetProperty, nameof(TmaCmdGetSinglePointTempCal))
         {
         }
 

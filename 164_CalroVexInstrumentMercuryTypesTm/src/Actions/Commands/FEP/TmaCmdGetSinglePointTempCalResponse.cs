@@ -66,7 +66,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         #region CalibrationType
 
         ///<inheritdoc/>
-        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.TemperatureLinearity;
+        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.Temperature;
 
         #endregion CalibrationType
 

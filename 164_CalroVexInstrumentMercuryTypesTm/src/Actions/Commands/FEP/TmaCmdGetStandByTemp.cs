@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Construct a request for the standby-when-idle behaviour.
         /// </summary>
         public TmaCmdGetStandByTemp()
-            : base(0x0600200F, InstrumentCommandType.read_cmd, typeof(TmaCmdGetStandByTemp).Name)
+            : base(0x0600200F, InstrumentCommandType.GetProperty, typeof(TmaCmdGetStandByTemp).Name)
         {
         }
 

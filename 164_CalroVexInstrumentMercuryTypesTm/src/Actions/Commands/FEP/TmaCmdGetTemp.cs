@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Construct a request for the standby temperature.
         /// </summary>
         public TmaCmdGetTemp()
-            : base(0x06002004, InstrumentCommandType.read_cmd, typeof(TmaCmdGetTemp).Name)
+            : base(0x06002004, InstrumentCommandType.GetProperty, typeof(TmaCmdGetTemp).Name)
         {
         }
 

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Construct a request for the temperature calibration.
         /// </summary>
         public TmaCmdGetTempCal()
-            : base(0x0600200A, InstrumentCommandType.read_cmd, typeof(TmaCmdGetTempCal).Name)
+            : base(0x0600200A, InstrumentCommandType.GetProperty, typeof(TmaCmdGetTempCal).Name)
         {
         }
 

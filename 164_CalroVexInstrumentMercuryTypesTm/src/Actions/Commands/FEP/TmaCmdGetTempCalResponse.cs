@@ -29,7 +29,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             TemperatureTableList = new List<TMATemperatureCalTable>();
         }
 
-        public CalibrationTypes CalibrationType => CalibrationTypes.temperature_calibration; public Guid GUID { get; set; }
+        public CalibrationTypes CalibrationType => CalibrationTypes.Temperature; public Guid GUID { get; set; }
 
         public uint NumberOfPoints { get; set; }
 

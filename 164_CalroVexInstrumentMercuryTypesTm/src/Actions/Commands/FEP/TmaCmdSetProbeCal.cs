@@ -40,7 +40,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         #endregion
 
         public TmaCmdSetProbeCal(IMercuryCalibration response = null)
-            : base(uint.Parse("0601201A", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.write_cmd, typeof(TmaCmdSetProbeCal).Name)
+            : base(uint.Parse("0601201A", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.Action, typeof(TmaCmdSetProbeCal).Name)
         {
         }
 

@@ -23,7 +23,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         {
             get
             {
-                return CalibrationTypes.probe_ui_calibration;
+                return CalibrationTypes.ProbeCal;
             }
         }
 

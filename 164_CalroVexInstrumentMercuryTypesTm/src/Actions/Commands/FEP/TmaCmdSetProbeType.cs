@@ -28,15 +28,15 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             }
         }
         /// <summary>
-        /// FastFireInsert is the value written if ProbeType is never assigned.
+        /// Expansion is the value written if ProbeType is never assigned.
         /// </summary>
-        private ProbeTypeEnum _probeTypeToLoad = ProbeTypeEnum.FastFireInsert;
+        private ProbeTypeEnum _probeTypeToLoad = ProbeTypeEnum.Expansion;
         #endregion
 
         /// <summary>
         /// default constructor
         /// </summary>
-        public TmaCmdSetProbeType() : base(uint.Parse("0601201B", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.write_cmd, typeof(TmaCmdSetProbeType).Name)
+        public TmaCmdSetProbeType() : base(uint.Parse("0601201B", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.Action, typeof(TmaCmdSetProbeType).Name)
         {
          
             

@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Constructor
         /// </summary>
         /// <param name="response">response</param>
-        public TmaCmdSetTempCal(IMercuryCalibration response=null) : base(uint.Parse("06012012", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.write_cmd, typeof(TmaCmdSetTempCal).Name)
+        public TmaCmdSetTempCal(IMercuryCalibration response=null) : base(uint.Parse("06012012", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.Action, typeof(TmaCmdSetTempCal).Name)
         {
             // With a response, all values come from it. Without one, the command starts with an
             // empty table and a fresh GUID.

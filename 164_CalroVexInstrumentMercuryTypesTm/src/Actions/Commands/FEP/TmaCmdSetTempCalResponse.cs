@@ -36,7 +36,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// <summary>
         /// This response always reports temperature_calibration.
         /// </summary>
-        public CalibrationTypes CalibrationType => CalibrationTypes.temperature_calibration;
+        public CalibrationTypes CalibrationType => CalibrationTypes.Temperature;
 
         #region Interface IMercuryCalibration implementation
         public bool IsValid { get { return true; } }

@@ -71,7 +71,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Initializes a new instance of the <see cref="TmaCmdSinglePointTempCal"/> class.
         /// </summary>
         public TmaCmdSinglePointTempCal(IMercuryCalibration response = null) : base(
-               100737043u,InstrumentCommandType.Set, nameof(TmaCmdSinglePointTempCal))
+               100737043u,InstrumentCommandType.Action, nameof(TmaCmdSinglePointTempCal))
         {
             if(response != null)
             {

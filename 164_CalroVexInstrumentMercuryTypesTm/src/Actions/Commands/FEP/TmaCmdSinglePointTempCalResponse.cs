@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         #region CalibrationType
 
         ///<inheritdoc/>
-        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.TemperatureLinearity;
+        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.Temperature;
 
         #endregion CalibrationType
 

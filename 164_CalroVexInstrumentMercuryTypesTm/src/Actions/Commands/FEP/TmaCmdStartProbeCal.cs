@@ -50,7 +50,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// Initializes a new instance of the <see cref="TmaCmdStartProbeCal"/> class.
         /// </summary>
         public TmaCmdStartProbeCal(IMercuryCalibration response = null) : base(
-               100737049u, InstrumentCommandType.Set, nameof(TmaCmdStartProbeCal))
+               100737049u, InstrumentCommandType.Action, nameof(TmaCmdStartProbeCal))
         {
             if (response != null)
             {

@@ -25,7 +25,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         public DateTime TimeApplied { get; set; }
 
         ///<inheritdoc/>
-        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.TemperatureLinearity_Rheometry_New;
+        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.ProbeCal;
 
         ///<inheritdoc/>
         public bool IsValid { get; } = true;

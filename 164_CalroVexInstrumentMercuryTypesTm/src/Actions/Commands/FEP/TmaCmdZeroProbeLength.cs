@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// </summary>
         public TmaCmdZeroProbeLength() : base(
                100737048u,
-               InstrumentCommandType.Set,
+               InstrumentCommandType.Action,
                nameof(TmaCmdZeroProbeLength))
         {
         }

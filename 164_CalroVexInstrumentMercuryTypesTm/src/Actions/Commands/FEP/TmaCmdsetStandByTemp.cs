@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// <summary>
         /// default constructor
         /// </summary>
-        public TmaCmdsetStandByTemp() : base(uint.Parse("0601201C", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.write_cmd, typeof(TmaCmdsetStandByTemp).Name)
+        public TmaCmdsetStandByTemp() : base(uint.Parse("0601201C", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.Action, typeof(TmaCmdsetStandByTemp).Name)
         {
                   
         }

@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// <summary>
         /// default constructor
         /// </summary>
-        public TmaCmdSetTemp() : base(uint.Parse("0601200D", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.write_cmd, typeof(TmaCmdSetTemp).Name)
+        public TmaCmdSetTemp() : base(uint.Parse("0601200D", System.Globalization.NumberStyles.AllowHexSpecifier), InstrumentCommandType.Action, typeof(TmaCmdSetTemp).Name)
         {
                        
         }

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// </summary>
         public TmaRHGetPurgeTableCommand() : base(
                100671524u,
-               InstrumentCommandType.Get,
+               InstrumentCommandType.GetProperty,
                nameof(TmaRHGetPurgeTableCommand))
         {
         }

@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// </summary>
         public TmaRHSetPurgeTableCommand() : base(
                100737075u,
-               InstrumentCommandType.Set,
+               InstrumentCommandType.Action,
                nameof(TmaRHSetPurgeTableCommand))
         {
         }

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.GDM
     public class TmaCmdGetGas1Type : MercuryCommand
     {
         public TmaCmdGetGas1Type() :
-            base(16809994u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            base(16809994u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
                 "TmaCmdGetGas1Type")
         {
         }

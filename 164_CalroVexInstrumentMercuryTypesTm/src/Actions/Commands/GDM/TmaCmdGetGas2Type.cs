@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.GDM
     public class TmaCmdGetGas2Type : MercuryCommand
     {
         public TmaCmdGetGas2Type() :
-            base(16809992u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            base(16809992u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
                 "TmaCmdGetGas2Type")
         {
         }

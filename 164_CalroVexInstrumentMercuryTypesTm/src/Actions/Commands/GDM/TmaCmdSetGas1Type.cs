@@ -28,7 +28,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.GDM
         /// command.
         /// </summary>
         public TmaCmdSetGas1Type() :
-            base(16875527u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(16875527u, InstrumentCommandType.Action,
             "TmaCmdSetGas1Type")
         {
         }

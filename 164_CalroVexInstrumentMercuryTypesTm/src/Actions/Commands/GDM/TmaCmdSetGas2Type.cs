@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.GDM
         /// command.
         /// </summary>
         public TmaCmdSetGas2Type() :
-            base(16875523u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(16875523u, InstrumentCommandType.Action,
             "TmaCmdSetGas2Type")
         {
         }

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
 		/// The Constructor
 		/// </summary>
 		public TmaHAEnterHumidityAccessoryCalibrationMode()
-			: base((int)TMACommsSubCommandId.TmaHAEnterHumidityAccessoryCalibrationMode, InstrumentCommandType.SetValue, nameof(TmaHAEnterHumidityAccessoryCalibrationMode))
+			: base((int)TMACommsSubCommandId.TmaHAEnterHumidityAccessoryCalibrationMode, InstrumentCommandType.Action, nameof(TmaHAEnterHumidityAccessoryCalibrationMode))
 		{
 		}
 

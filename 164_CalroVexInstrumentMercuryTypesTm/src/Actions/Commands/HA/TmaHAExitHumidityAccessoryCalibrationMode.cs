@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
 		/// The Constructor
 		/// </summary>
 		public TmaHAExitHumidityAccessoryCalibrationMode()
-			: base((int)TMACommsSubCommandId.TmaHAExitHumidityAccessoryCalibrationMode, InstrumentCommandType.SetValue, nameof(TmaHAExitHumidityAccessoryCalibrationMode))
+			: base((int)TMACommsSubCommandId.TmaHAExitHumidityAccessoryCalibrationMode, InstrumentCommandType.Action, nameof(TmaHAExitHumidityAccessoryCalibrationMode))
 		{
 		}
 

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
 		/// The Constructor
 		/// </summary>
 		public TmaHAGetHumidityAccessoryCalibrationMode()
-			: base((int)TMACommsSubCommandId.TmaHAGetHumidityAccessoryCalibrationMode, InstrumentCommandType.GetValue, nameof(TmaHAGetHumidityAccessoryCalibrationMode))
+			: base((int)TMACommsSubCommandId.TmaHAGetHumidityAccessoryCalibrationMode, InstrumentCommandType.GetProperty, nameof(TmaHAGetHumidityAccessoryCalibrationMode))
 		{
 		}
 

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
     public class TmaHAGetHumiditySetPointCommand : MercuryCommand
     {
         public TmaHAGetHumiditySetPointCommand()
-            : base(100704260u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            : base(100704260u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
             "TmaHAGetHumiditySetPointCommand")
         {
         }       

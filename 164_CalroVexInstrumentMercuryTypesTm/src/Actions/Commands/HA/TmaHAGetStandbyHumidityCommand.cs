@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
     public class TmaHAGetStandbyHumidityCommand : MercuryCommand
     {
         public TmaHAGetStandbyHumidityCommand()
-            : base(100704263u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            : base(100704263u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
             "TmaHAGetStandbyHumidityCommand")
         {
         }       

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
     public class TmaHAGetStandbyTemperatureCommand : MercuryCommand
     {
         public TmaHAGetStandbyTemperatureCommand()
-            : base(100704261u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            : base(100704261u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
             "TmaHAGetStandbyTemperatureCommand")
         {
         }       

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
     public class TmaHAGetTemperatureSetPointCommand : MercuryCommand
     {
         public TmaHAGetTemperatureSetPointCommand()
-            : base(100704259u, (InstrumentCommandType)(InstrumentCommandType.eInstrumentRunTypeQuery),
+            : base(100704259u, (InstrumentCommandType)(InstrumentCommandType.GetProperty),
             "TmaHAGetTemperatureSetPointCommand")
         {
         }       

@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
         /// recognise the command.
         /// </summary>
         public TmaHASetHumiditySetPointCommand() :
-            base(100769795u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(100769795u, InstrumentCommandType.Action,
             "TmaHASetHumiditySetPointCommand")
         {
         }

@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
         /// command.
         /// </summary>
         public TmaHASetStandbyHumidityCommand() :
-            base(100769800u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(100769800u, InstrumentCommandType.Action,
             "TmaHASetStandbyHumidityCommand")
         {
         }

@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
         /// change.
         /// </summary>
         public TmaHASetStandbyTemperatureCommand() :
-            base(100769796u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(100769796u, InstrumentCommandType.Action,
             "TmaHASetStandbyTemperatureCommand")
         {
         }

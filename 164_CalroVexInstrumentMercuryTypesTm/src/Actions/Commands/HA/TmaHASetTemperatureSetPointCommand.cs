@@ -23,7 +23,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA
         /// command.
         /// </summary>
         public TmaHASetTemperatureSetPointCommand() :
-            base(100769794u, InstrumentCommandType.eInstrumentRunTypeAction,
+            base(100769794u, InstrumentCommandType.Action,
             "TmaHASetTemperatureSetPointCommand")
         {
         }

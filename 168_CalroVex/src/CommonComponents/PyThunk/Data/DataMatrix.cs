@@ -630,7 +630,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
             }
         } // MatrixScalars
 
-        private Common.TAUtils.PyThunk.IDataHelper dataHelper { get { return (Utils.MainApp.App as Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory).PyThunkInterfaceFactory.DataHelper; } }
+        private Common.RenmeDor.PyThunk.IDataHelper dataHelper { get { return (Utils.MainApp.App as Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory).PyThunkInterfaceFactory.DataHelper; } }
 
         internal CommonComponents.General.Scalar getScalar(string scalarName)
         {

@@ -452,7 +452,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
         public IResultsDoc Doc { get { return _doc; } }
         #endregion
         #region Internal Methods
-        private Common.TAUtils.PyThunk.IDataHelper dataHelper { get { return (Utils.MainApp.App as Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory).PyThunkInterfaceFactory.DataHelper; } }
+        private Common.RenmeDor.PyThunk.IDataHelper dataHelper { get { return (Utils.MainApp.App as Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory).PyThunkInterfaceFactory.DataHelper; } }
 
         /// <summary>
         /// Accessor to the main bucket of plot scalars.

@@ -1,27 +1,10 @@
 using System;
 using System.Linq;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Mercury.Proxy;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Methods;
-using CalroVex.CommonComponents.ResultsHandler.Util;
-using CalroVex.Mercury.Calibration;
-using CalroVex.MercuryCommonCalibrationPointService;
-using CalroVex.MercuryCommonCalibrationScalingService;
 using CalroVex.MercuryCommonExecutionService;
-using CalroVex.MercuryCommonExperimentService;
-using CalroVex.MercuryCommonMetadataService;
-using CalroVex.MercuryCommonMethodStoreService;
-using CalroVex.MercuryCommonProjectsService;
-using CalroVex.MercuryCommonSegmentStateService;
 using CalroVex.MercuryCommonSignalsService;
-using CalroVex.MercuryDeviceSupport.Device;
-using CalroVex.MercuryDeviceSupport.Device.Idu;
-using CalroVex.MercuryDeviceSupport.Device.Ism;
-using CalroVex.MercuryDeviceSupport.Misc;
-using CalroVex.MercuryDeviceSupport.Web.PowerManager;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Tga.Model.MercuryTga.Common;
 
 namespace CalroVex.CommonComponents.PyThunk.Instrument
 {

@@ -368,7 +368,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
             return null;
         }
 
-        protected static IAppHelper AppHelper => ((Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory)MainApp.App).PyThunkInterfaceFactory.AppHelper;
+        protected static IAppHelper AppHelper => ((Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)MainApp.App).PyThunkInterfaceFactory.AppHelper;
 
     }
 }

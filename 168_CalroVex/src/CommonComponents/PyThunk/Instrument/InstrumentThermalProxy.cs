@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
         {
             // Unlike the rheology proxy, loading does not activate an experiment before the test
             // runs.
-            bool rc = ((Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory)MainApp.App).PyThunkInterfaceFactory.ProcHelper.LoadProcedureFile(procFileName);
+            bool rc = ((Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)MainApp.App).PyThunkInterfaceFactory.ProcHelper.LoadProcedureFile(procFileName);
             if (rc)
             {
                 rc = RunTest();
@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
 
         public override bool LoadProcedureFile(string procFileName)
         {
-            return ((Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory)MainApp.App).PyThunkInterfaceFactory.ProcHelper.LoadProcedureFile(procFileName);
+            return ((Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)MainApp.App).PyThunkInterfaceFactory.ProcHelper.LoadProcedureFile(procFileName);
         }
 
         public override void CreateNewExperiment()

@@ -2,44 +2,16 @@ using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using Unity;
-using CalroVex.ApplicationSupport.UnitConversionSupport;
-using CalroVex.Common.MercuryDeviceSupport.Device;
-using CalroVex.Common.MercuryDeviceSupport.Device.Idu.RealTime;
-using CalroVex.CommonComponents.Mercury.Proxy;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Data.TextDataSupport;
-using CalroVex.Formatting;
 using CalroVex.MercuryCommonExecutionService;
-using CalroVex.MercuryCommonExperimentService;
-using CalroVex.MercuryCommonMetadataService;
-using CalroVex.MercuryCommonProtocolService;
-using CalroVex.MercuryCommonSegmentStateService;
 using CalroVex.MercuryCommonSignalsService;
-using CalroVex.MercuryDeviceSupport.Misc;
-using CalroVex.MercuryDeviceSupport.Web.PowerManager;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Data.TextDataSupport.Headers;
 
 using TANotificationCenter;
-using CalroVex.CommonComponents.Requests;
-using CalroVex.Apps.CommonComponents.RequestCenter;
-using CalroVex.CommonComponents.Monitor.Services;
-using CalroVex.Common.Variables.Request;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.CommonComponents.ResultsHandler.Util;
 
 using CalroVex.Utils;
-using CalroVex.MercuryDeviceSupport.Device.Ism;
-using CalroVex.CommonComponents.ResultsHandler.Methods;
-using CalroVex.ErrorLog;
-using CalroVex.MercuryCommonMethodStoreService;
-using CalroVex.MercuryCommonProjectsService;
-using CalroVex.Thermal.Mercury.Tga.Model.MercuryTga.Common;
-using CalroVex.MercuryCommonCalibrationPointService;
-using CalroVex.MercuryCommonCalibrationScalingService;
-using CalroVex.Mercury.Calibration;
-using CalroVex.MercuryDeviceSupport.Device.Idu;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.PyThunk.Instrument

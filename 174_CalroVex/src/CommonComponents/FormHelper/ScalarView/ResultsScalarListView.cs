@@ -19,6 +19,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
+using ResultsLogItemType = CalroVex.CommonComponents.ResultsHandler.ResultsLog.ResultsLogItemType;
 
 using static CalroVex.Common.LightListView.LightListViewControl;
 
@@ -106,7 +107,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
         private void AddUserScalar(string scalarName, string scalarValue)
         {
             var results = ResultsScalars.AddUserScalar(scalarName, scalarValue, true);
-            if (results == ResultsScalars.AddUserScalarResult.DataError)
+            if (results == ResultsScalars.AddUserScalarResult.FailedToCreate)
             {
                 var description = Resources.FailedToCreateScalarText;
 
@@ -122,7 +123,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                 return;
             }
 
-            if (results == ResultsScalars.AddUserScalarResult.AlreadyExist)
+            if (results == ResultsScalars.AddUserScalarResult.AlreadyPresent)
             {
                 OnModalFormShown();
                 TAMessageBox.Show(
@@ -363,7 +364,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                     break;
             }
 
-            results?.AddResultsLogRecord(ResultsLog.ResultsLogItemType.information, messageId, message, zoneName);
+            results?.AddResultsLogRecord(ResultsLogItemType.Information, messageId, message, zoneName);
         }
 
         /// <summary>

@@ -764,7 +764,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
 		{
 			// This is called for every user preference change and dereferences VariablesHandler
 			// without a check.
-			VariablesHandler.LoadSettings(VariablesHandlerSettingsType.UserPreferences, null);
+			VariablesHandler.LoadSettings(VariablesHandlerSettingsType.VariablePreferences, null);
 		}
 		#endregion
 
@@ -971,22 +971,22 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
 					// get. Because the header row is added earlier, these indices already count
 					// it.
 					denyItemInRowList.Add(this.RowCount);
-					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.Prohibited);
+					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.NoEdit);
 				}
 				else if (this.SetScalarFullEdit == true)
 				{
-					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.Modifiable);
+					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.FullEdit);
 				}
 				// Only Add - any editable is allowed to be edited
 				else if (header == null || header.Equals(Properties.Resources.ScalarListView_ThreadSafeFillScalarList_User) || 
 					header.Equals(Properties.Resources.ScalarListView_ThreadSafeFillScalarList_SampleUserScalars))
 				{
-					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.Modifiable);
+					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.FullEdit);
 				}
 				// Modify but not remove
 				else
 				{
-					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.Modify);
+					this.RowEditPermissionsAddOrModify(this.RowCount, RowEditPermissions.EditValue);
 				}
 
 				if (scalarWrapper.Scalar.IsList)

@@ -141,7 +141,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
             object rv;
             if (_variable == null)
             {
-                var showConfigIds = App.UserLevel != UserLevels.User;
+                var showConfigIds = App.UserLevel != UserLevels.Normal;
                 if ((i == ColumnIndex_Name || i == ColumnIndex_Id) && showConfigIds)
                 {
                     rv = _scalar.Id.ToString();
@@ -249,7 +249,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                 }
                 else
                 {
-                    if (Scalar.StorageType == ValueStorageType.Int32 && this.HexOverride)
+                    if (Scalar.StorageType == ValueStorageType.Int && this.HexOverride)
                     {
                         rv = string.Format("#{0:x6}", Scalar.GetInt(_listIndex));
                     }
@@ -266,7 +266,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
             }
             else
             {
-                if (Scalar.StorageType == ValueStorageType.Int32 && this.HexOverride)
+                if (Scalar.StorageType == ValueStorageType.Int && this.HexOverride)
                 {
                     rv = string.Format("#{0:x6}", Scalar.GetInt());
                 }
@@ -325,7 +325,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                         if (!varParse.TryParse(
                             formattedNumber, this._preferences, null, out newNumber, out errorCode))
                         {
-                            var reason = errorCode == NumberParseErrorCode.Units
+                            var reason = errorCode == NumberParseErrorCode.InvalidUnits
                                 ? Resources.ControlInvalidUnits
                                 : Resources.ControlInvalidNumber;
                             validValue = false;

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     public class TGACmdGetBulbKitSelectionCommand: MercuryCommand
     {
         public TGACmdGetBulbKitSelectionCommand():
-            base(0x02000019, InstrumentCommandType.Get, "TGACmdGetBulbKitSelectionCommand")
+            base(0x02000019, InstrumentCommandType.GetProperty, "TGACmdGetBulbKitSelectionCommand")
         {
         }
 

@@ -159,7 +159,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
 
     public class TGACmdGetDtaCalibrationCommand : MercuryCommand
     {
-        public TGACmdGetDtaCalibrationCommand() : base(0x0200000F, InstrumentCommandType.DataAcquisition, "TGACmdGetDtaCalibrationCommand")
+        public TGACmdGetDtaCalibrationCommand() : base(0x0200000F, InstrumentCommandType.GetProperty, "TGACmdGetDtaCalibrationCommand")
         {
 
         }

@@ -25,7 +25,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
 
         public CalibrationTypes CalibrationType
         {
-            get { return CalibrationTypes.DtaBaseLines; }
+            get { return CalibrationTypes.CalibrationTgaDta; }
         }
 
         public Guid GUID { get; set; }

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         /// Data-acquisition request that has no payload of its own; the instrument answers with a
         /// TGACmdGetExothermDownResponse.
         /// </summary>
-        public TGACmdGetExothermDownCommand() : base(0x02000005, InstrumentCommandType.DataAcquisition, "TGACmdGetExothermDownCommand")
+        public TGACmdGetExothermDownCommand() : base(0x02000005, InstrumentCommandType.GetProperty, "TGACmdGetExothermDownCommand")
         {
         }
 

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     public class TGACmdGetInitialWeightCommand: MercuryCommand
     {
         public TGACmdGetInitialWeightCommand():
-            base(0x0200000A, InstrumentCommandType.Get, "TGACmdGetInitialWeightCommand")
+            base(0x0200000A, InstrumentCommandType.GetProperty, "TGACmdGetInitialWeightCommand")
         {
         }
 

@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     {
         public TGACmdGetProcedureAction(IMercuryInstrument instrument)
             : base(instrument, 0x02000001,
-            InstrumentCommandType.Get, "TGACmdGetProcedureAction", TGAInstrumentItemSegmentFactory.Instance)
+            InstrumentCommandType.GetProperty, "TGACmdGetProcedureAction", TGAInstrumentItemSegmentFactory.Instance)
         {
 
             // Both sections are created here so ReadFromBinary and Write can use them without null
@@ -32,7 +32,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
 
         public TGACmdGetProcedureAction()
             : base(0x02000001,
-            InstrumentCommandType.Get, "TGACmdGetProcedureAction", TGAInstrumentItemSegmentFactory.Instance)
+            InstrumentCommandType.GetProperty, "TGACmdGetProcedureAction", TGAInstrumentItemSegmentFactory.Instance)
         {
 
             SetupSection = new TGASetupSectionData();

@@ -228,7 +228,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
 
     public class TGACmdGetRoomTemperatureCommand : MercuryCommand
     {
-        public TGACmdGetRoomTemperatureCommand() : base(0x02000004, InstrumentCommandType.DataAcquisition, "TGACmdGetRoomTemperatureCommand") 
+        public TGACmdGetRoomTemperatureCommand() : base(0x02000004, InstrumentCommandType.GetProperty, "TGACmdGetRoomTemperatureCommand") 
         {
         }
 

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     public class TGACmdIsDTAEnabledCommand: MercuryCommand
     {
         public TGACmdIsDTAEnabledCommand():
-            base(0x0200001A, InstrumentCommandType.Get, "TGACmdIsDTAEnabledCommand")
+            base(0x0200001A, InstrumentCommandType.GetProperty, "TGACmdIsDTAEnabledCommand")
         {
         }
 

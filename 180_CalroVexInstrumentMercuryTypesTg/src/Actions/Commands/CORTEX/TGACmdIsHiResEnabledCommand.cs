@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     public class TGACmdIsHiResEnabledCommand: MercuryCommand
     {
         public TGACmdIsHiResEnabledCommand():
-            base(0x02000011, InstrumentCommandType.Get, "TGACmdIsHiResEnabledCommand")
+            base(0x02000011, InstrumentCommandType.GetProperty, "TGACmdIsHiResEnabledCommand")
         {
         }
 

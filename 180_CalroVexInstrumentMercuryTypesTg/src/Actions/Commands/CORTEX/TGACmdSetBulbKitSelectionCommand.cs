@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     public class TGACmdSetBulbKitSelectionCommand: MercuryCommand
     {
         public TGACmdSetBulbKitSelectionCommand():
-            base(0x02010014, InstrumentCommandType.Set, "TGACmdSetBulbKitSelectionCommand")
+            base(0x02010014, InstrumentCommandType.Action, "TGACmdSetBulbKitSelectionCommand")
         {
         }
 

@@ -51,7 +51,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         {
             get
             {
-                return CalibrationTypes.TEMPERATURE;
+                return CalibrationTypes.Temperature;
             }
         }
 
@@ -289,7 +289,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         /// </summary>
         /// <param name="response">The response.</param>
         public TGACmdSetTemperatureCalibrationCommand(IMercuryCalibration response = null)
-          : base(0x02010005, InstrumentCommandType.SET, "TGACmdSetTemperatureCalibrationCommand")
+          : base(0x02010005, InstrumentCommandType.Action, "TGACmdSetTemperatureCalibrationCommand")
         {
             // With a response, the command carries that calibration's points, GUID and time;
             // without one it starts empty with a fresh GUID.
@@ -449,7 +449,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     /// Takes no payload; the instrument answers with TGACmdGetTemperatureCalibrationResponse.
     /// </summary>
     public TGACmdGetTemperatureCalibrationCommand()
-      : base(0x02000003, InstrumentCommandType.GET, "TGACmdGetTemperatureCalibrationCommand")
+      : base(0x02000003, InstrumentCommandType.GetProperty, "TGACmdGetTemperatureCalibrationCommand")
     {
     }
 
@@ -488,7 +488,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     /// TGAGDMGetBalanceFlowRateCommand.
     /// </summary>
     public TGAGDMSetInstrumentType()
-      : base(TGACommsSubCommandId.TGACmdGDMSetInstrumentType, InstrumentCommandType.SET, "TGACmdGDMSetInstrumentType")
+      : base(TGACommsSubCommandId.TGACmdGDMSetInstrumentType, InstrumentCommandType.Action, "TGACmdGDMSetInstrumentType")
     {
     }
 
@@ -546,7 +546,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
     #region Constructor
 
     public TGAGDMGetInstrumentType()
-      : base(TGACommsSubCommandId.TGACmdGDMGetInstrumentType, InstrumentCommandType.GET, "TGACmdGDMGetInstrumentType")
+      : base(TGACommsSubCommandId.TGACmdGDMGetInstrumentType, InstrumentCommandType.GetProperty, "TGACmdGDMGetInstrumentType")
     {
     }
 

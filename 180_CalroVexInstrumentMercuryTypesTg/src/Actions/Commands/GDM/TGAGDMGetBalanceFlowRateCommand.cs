@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.GDM
         public TGAGDMGetBalanceFlowRateCommand()
             : base(
                 0x0101800Cu,
-                InstrumentCommandType.Get,
+                InstrumentCommandType.GetProperty,
                 "TGAGDMGetBalanceFlowRateCommand")
         {
         }

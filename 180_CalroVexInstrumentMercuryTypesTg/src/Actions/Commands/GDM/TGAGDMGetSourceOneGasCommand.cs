@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.GDM
     public class TGAGDMGetSourceOneGasCommand : MercuryCommand
     {
 
-        public TGAGDMGetSourceOneGasCommand() : base(0x0101800A, InstrumentCommandType.Get, "TGAGDMGetSourceOneGasCommand")
+        public TGAGDMGetSourceOneGasCommand() : base(0x0101800A, InstrumentCommandType.GetProperty, "TGAGDMGetSourceOneGasCommand")
         {
         }
         public override string ToString()

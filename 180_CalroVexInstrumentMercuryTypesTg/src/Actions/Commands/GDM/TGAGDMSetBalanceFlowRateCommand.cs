@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.GDM
         public TGAGDMSetBalanceFlowRateCommand()
             : base(
                 0x01018008u,
-                InstrumentCommandType.Set,
+                InstrumentCommandType.Action,
                 "TGAGDMSetBalanceFlowRateCommand")
         {
         }

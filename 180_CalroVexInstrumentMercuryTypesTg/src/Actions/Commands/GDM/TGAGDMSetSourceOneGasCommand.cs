@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.GDM
     public class TGAGDMSetSourceOneGasCommand : MercuryCommand
     {
 
-        public TGAGDMSetSourceOneGasCommand() : base(0x01018007, InstrumentCommandType.Set, "TGAGDMSetSourceOneGasCommand")
+        public TGAGDMSetSourceOneGasCommand() : base(0x01018007, InstrumentCommandType.Action, "TGAGDMSetSourceOneGasCommand")
         {
         }
 

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU
         #region Constructors and Destructors
 
         public TGAPCUCloseFurnaceCommand()
-            : base(0x03013001u, InstrumentCommandType.Set, null)
+            : base(0x03013001u, InstrumentCommandType.Action, null)
         {
         }
 

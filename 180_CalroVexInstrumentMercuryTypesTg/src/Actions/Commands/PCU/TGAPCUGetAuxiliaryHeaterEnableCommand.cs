@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU
         public TGAPCUGetAuxiliaryHeaterEnableCommand()
             : base(
                 0x03003011u,
-                InstrumentCommandType.Get,
+                InstrumentCommandType.GetProperty,
                 "TGAPCUGetAuxilaryHeaterEnableCommand")
         {
         }

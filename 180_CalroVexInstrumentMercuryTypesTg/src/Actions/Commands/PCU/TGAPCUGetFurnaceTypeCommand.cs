@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU
         #region Constructors and Destructors
 
         public TGAPCUGetFurnaceTypeCommand()
-            : base(0x03003012u, InstrumentCommandType.Get, "TGAPCUGetFurnaceTypeCommand")
+            : base(0x03003012u, InstrumentCommandType.GetProperty, "TGAPCUGetFurnaceTypeCommand")
         {
         }
 

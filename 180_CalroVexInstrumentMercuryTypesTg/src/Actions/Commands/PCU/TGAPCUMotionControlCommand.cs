@@ -25,7 +25,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU
         #region Constructors and Destructors
 
         public TGAPCUMotionControlCommand()
-            : base(0x0301300Bu, InstrumentCommandType.Set, "TGAPCUMotionControlCommand")
+            : base(0x0301300Bu, InstrumentCommandType.Action, "TGAPCUMotionControlCommand")
         {
         }
 

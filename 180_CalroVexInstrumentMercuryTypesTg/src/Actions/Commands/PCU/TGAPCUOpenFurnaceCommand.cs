@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU
         #region Constructors and Destructors
 
         public TGAPCUOpenFurnaceCommand()
-            : base(0x03013000u, InstrumentCommandType.Set, null)
+            : base(0x03013000u, InstrumentCommandType.Action, null)
         {
         }
 

@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU
         #region Constructors and Destructors
 
         public TGAPCUSetAuxiliaryHeaterEnableCommand()
-            : base(0x03013011u, InstrumentCommandType.Set, "TGAPCUSetAuxilaryHeaterEnableCommand")
+            : base(0x03013011u, InstrumentCommandType.Action, "TGAPCUSetAuxilaryHeaterEnableCommand")
         {
         }
 

@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
         const uint TransducerGetIdleWeightStateCommand = 50335755;
         public TGATransducerGetIdleWeightState() 
            : base(TransducerGetIdleWeightStateCommand,
-                  InstrumentCommandType.e_Query, 
+                  InstrumentCommandType.GetProperty, 
                    "TGATransducerGetIdleWeightState")
         {
         }

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
     {
         public TGATransducerGetMagnetCalCommand() : 
                 base(50335756u,
-                     InstrumentCommandType.e_Query, 
+                     InstrumentCommandType.GetProperty, 
                      "TGATransducerGetMagnetCalCommand")
         {
         }

@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
         public DateTime TimeApplied { get; set; }
         public double MagnetTemperatureFactor { get; set; }
         public double MagnetTemperatureAdcOffset { get; set; }
-        public CalibrationTypes CalibrationType => CalibrationTypes.TgaMagnet;
+        public CalibrationTypes CalibrationType => CalibrationTypes.MagnetTemperature;
         /// <summary>
         /// Every instance reports itself valid, and the calibration type is fixed.
         /// </summary>

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
     {
         public TGATransducerGetTareSequenceStateCommand() : 
             base(50335751u, 
-                 InstrumentCommandType.e_Query, 
+                 InstrumentCommandType.GetProperty, 
                  "TGATransducerGetTareSequenceStateCommand")
         {
         }

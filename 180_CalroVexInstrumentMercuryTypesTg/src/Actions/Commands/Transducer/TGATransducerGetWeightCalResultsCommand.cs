@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
     {
         public TGATransducerGetWeightCalResultsCommand()
             : base(50335757u, 
-                   InstrumentCommandType.e_Query, 
+                   InstrumentCommandType.GetProperty, 
                    "TGATransducerGetWeightCalResultsCommand")
         {
         }

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
     {
         public TGATransducerSetMagnetCalCommand(IMercuryCalibration response = null)
             : base(50401309u,
-                   InstrumentCommandType.e_Control ,"TGATransducerSetMagnetCalCommand")
+                   InstrumentCommandType.Action ,"TGATransducerSetMagnetCalCommand")
         {
             // With a response, every value comes from it. Without one, both values are zero and a
             // new GUID is generated.

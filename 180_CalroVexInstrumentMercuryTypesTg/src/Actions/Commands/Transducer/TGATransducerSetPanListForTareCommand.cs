@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
     {
         public TGATransducerSetPanListForTareCommand() : 
                 base(50401295u, 
-                     InstrumentCommandType.e_Control,
+                     InstrumentCommandType.Action,
                      null)
         {
             // The list starts empty, so CopyFrom and WriteToBinary can enumerate it without a null

@@ -1932,7 +1932,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             if (checkRunMinimumValuePercent >= 0)
             {
                 double minimumValue;
-                Instrument.Limits.GetLimit(limitId, LimitCheck.Minimum, out minimumValue);
+                Instrument.Limits.GetLimit(limitId, LimitCheck.LoError, out minimumValue);
 
                 // The value fails when its magnitude is below the minimum reduced by the
                 // percentage. Example: with a minimum of 10 and 20 percent, any absolute value

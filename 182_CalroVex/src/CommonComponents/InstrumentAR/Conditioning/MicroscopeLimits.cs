@@ -37,11 +37,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning {
         public MicroscopeLimits(IProcedure step) : base(step) {
             AddLimits(
                 ArLimitId.MicroscopeFrameRate,
-                (uint)LimitCheck.MinAndMax,
+                (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr),
                 ArLimits.MicroscopeFrameRateLimits);
             AddLimits(
                 ArLimitId.MicroscopeProcedureExposureTime,
-                (uint)LimitCheck.MinAndMax,
+                (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr),
                 ArLimits.MicroscopeExposureTimeLimits);
             // Called at construction so the exposure maximum reflects the current frame rate
             // before the first scalar change arrives.
@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning {
                         procedureFrameRate);
 
                     SetLimit(
-                        ArLimitId.MicroscopeProcedureExposureTime, LimitCheck.Max,
+                        ArLimitId.MicroscopeProcedureExposureTime, LimitCheck.HiError,
                         procedureMaxExposureTime);
                 }
             }

@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                         }
                     }
 
-                    SetLimit(OverriddenTime, LimitCheck.Max, time);
+                    SetLimit(OverriddenTime, LimitCheck.HiError, time);
 
                     // Temperature limits, if persent
 

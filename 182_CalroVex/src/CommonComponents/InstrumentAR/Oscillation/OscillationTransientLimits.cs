@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                         else
                         {
                             SetLimitFlags(ArLimitId.OscillationSamplingTime, LimitsRecord.LimitsFlags.Readonly | LimitsRecord.LimitsFlags.ToolTip);
-                            SetLimit(ArLimitId.OscillationSamplingTime, LimitCheck.Max, MaxTransientPointsPerSecond);
+                            SetLimit(ArLimitId.OscillationSamplingTime, LimitCheck.HiError, MaxTransientPointsPerSecond);
 
                             SetLimitFlags(ArLimitId.OscillationSamplingCycles, LimitsRecord.LimitsFlags.Readonly | LimitsRecord.LimitsFlags.ToolTip);
 
@@ -62,7 +62,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             // maximum is kept instead.
                             if (DoubleRange.IsValueZero(frequency) == false)
                             {
-                                SetLimit(ArLimitId.OscillationSamplingCycles, LimitCheck.Max, MaxTransientPointsPerSecond * frequency);
+                                SetLimit(ArLimitId.OscillationSamplingCycles, LimitCheck.HiError, MaxTransientPointsPerSecond * frequency);
                             }
                         }
                     }

@@ -78,7 +78,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
                     if (!speed.IsZeroish())
                     {
                         double time = MaxDistance / speed;
-                        SetLimit(GeneralLimitID.Time, LimitCheck.Max, time);
+                        SetLimit(GeneralLimitID.Time, LimitCheck.HiError, time);
                     }
                 }
             }

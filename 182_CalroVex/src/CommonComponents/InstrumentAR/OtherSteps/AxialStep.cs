@@ -561,9 +561,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
                 if (evaluatedScalar.HasRange)
                 {
                     double minLimit;
-                    this.Instrument.Limits.GetLimit(evaluatedScalar.RangeId, LimitCheck.Min, out minLimit);
+                    this.Instrument.Limits.GetLimit(evaluatedScalar.RangeId, LimitCheck.LoError, out minLimit);
                     double maxLimit;
-                    this.Instrument.Limits.GetLimit(evaluatedScalar.RangeId, LimitCheck.Max, out maxLimit);
+                    this.Instrument.Limits.GetLimit(evaluatedScalar.RangeId, LimitCheck.HiError, out maxLimit);
                     // Both limits come from the instrument, so the allowed range depends on the
                     // connected instrument and not on the procedure.
                     if (DoubleRange.ValueLessThan(value, minLimit) || 

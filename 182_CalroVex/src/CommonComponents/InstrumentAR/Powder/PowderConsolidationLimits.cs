@@ -37,7 +37,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             double factor = ((SuperValue)Step.ScalarPool[RheologyScalarIds.NormalForceFactor]).GetDouble();
             // For example, a maximum of 50 with a factor of 2000 gives a stress cap of 100,000. A
             // NaN factor (no geometry) gives a NaN bound.
-            SetLimit(StressLimitId, LimitCheck.ClipToRange, _axialForceMax * factor);
+            SetLimit(StressLimitId, LimitCheck.HiError, _axialForceMax * factor);
         }
 
         protected override List<Guid> ScalarsToMonitor => Scalars;

@@ -63,7 +63,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
         {
             double endGap = ((SuperValue)Step.ScalarPool[ARScalarIds.ARProcedurePowderTestGap]).GetDouble();
 
-            SetLimit(EndGapLimitId, LimitCheck.ClipToUpperBound, endGap);
+            SetLimit(EndGapLimitId, LimitCheck.HiError, endGap);
         }
 
         private void UpdateTipSpeedLimits()
@@ -78,7 +78,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
 
             // Uses the smaller of the axial and angular tip-speed limits so that both motors stay
             // within their maximums.
-            SetLimit(TipSpeedConditingLimitId, LimitCheck.ClipToRange, Math.Min(angularTipSpeedLimit, axialTipSpeedLimit));
+            SetLimit(TipSpeedConditingLimitId, LimitCheck.HiError, Math.Min(angularTipSpeedLimit, axialTipSpeedLimit));
         }
 
         public override object Clone()

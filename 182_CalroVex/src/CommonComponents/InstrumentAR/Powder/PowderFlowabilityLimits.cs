@@ -84,7 +84,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             double endGap = ((SuperValue)Step.ScalarPool[ARScalarIds.ARProcedurePowderTestGap]).GetDouble();
 
             // The end gap can never be higher than the test gap; values above it are clipped.
-            SetLimit(EndGapLimitId, LimitCheck.ClipToUpperBound, endGap);
+            SetLimit(EndGapLimitId, LimitCheck.HiError, endGap);
         }
 
         private void UpdateTipSpeedLimits()
@@ -111,7 +111,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             double angularTipSpeedLimit = PowderFlowabilityStepGenerator.AngularSpeedToTipSpeed(_angularSpeedMax, helixAngle,
                 radius);
 
-            SetLimit(tipSpeedLimitId, LimitCheck.ClipToRange, Math.Min(angularTipSpeedLimit, axialTipSpeedLimit));
+            SetLimit(tipSpeedLimitId, LimitCheck.HiError, Math.Min(angularTipSpeedLimit, axialTipSpeedLimit));
         }
         /// <summary>
         /// The constructor recomputes the limits from the step, then the current limit state is

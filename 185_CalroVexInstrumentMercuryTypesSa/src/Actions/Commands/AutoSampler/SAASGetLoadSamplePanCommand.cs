@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
 		/// Instantiate a Get Load Sample Pan Command
 		/// </summary>
 		public SAASGetLoadSamplePanCommand()
-			:base(0x04002008u, InstrumentCommandType.RequestResponse, typeof(SAASGetLoadSamplePanCommand).Name) 
+			:base(0x04002008u, InstrumentCommandType.GetProperty, typeof(SAASGetLoadSamplePanCommand).Name) 
 		{
 			
 		}

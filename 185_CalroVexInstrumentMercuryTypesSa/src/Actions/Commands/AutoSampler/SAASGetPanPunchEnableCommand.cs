@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
 		/// Instantiate a Get Pan Punch Enable Command
 		/// </summary>
 		public SAASGetPanPunchEnableCommand()
-			:base(0x0400200Au, InstrumentCommandType.RequestResponse, typeof(SAASGetPanPunchEnableCommand).Name) 
+			:base(0x0400200Au, InstrumentCommandType.GetProperty, typeof(SAASGetPanPunchEnableCommand).Name) 
 		{
 			
 		}

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
 		/// Instantiate a Get Tray Type Command
 		/// </summary>
 		public SAASGetTrayTypeCommand()
-			:base(0x0400200Bu, InstrumentCommandType.RequestResponse, typeof(SAASGetTrayTypeCommand).Name) 
+			:base(0x0400200Bu, InstrumentCommandType.GetProperty, typeof(SAASGetTrayTypeCommand).Name) 
 		{
 			
 		}

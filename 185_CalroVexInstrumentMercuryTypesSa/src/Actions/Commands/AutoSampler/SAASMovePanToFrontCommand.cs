@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
 		/// Instantiate a Move Pan To Front Command
 		/// </summary>
 		public SAASMovePanToFrontCommand()
-			: base(0x03013014u, InstrumentCommandType.Direct, typeof(SAASMovePanToFrontCommand).Name)
+			: base(0x03013014u, InstrumentCommandType.Action, typeof(SAASMovePanToFrontCommand).Name)
 		{
 		}
 

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
         /// Instantiate an Open Furnace Command
         /// </summary>
         public SAASOpenFurnaceCommand()
-            : base(0x04012012u, InstrumentCommandType.Direct, typeof(SAASOpenFurnaceCommand).Name)
+            : base(0x04012012u, InstrumentCommandType.Action, typeof(SAASOpenFurnaceCommand).Name)
         {
 
 

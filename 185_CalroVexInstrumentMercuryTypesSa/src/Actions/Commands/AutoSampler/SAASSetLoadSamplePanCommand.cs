@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
         /// Instantiate a Load Sample Pan Command
         /// </summary>
         public SAASSetLoadSamplePanCommand()
-            : base(0x03013012u, InstrumentCommandType.Direct, typeof(SAASSetLoadSamplePanCommand).Name)
+            : base(0x03013012u, InstrumentCommandType.Action, typeof(SAASSetLoadSamplePanCommand).Name)
         {
             // A new load command defaults to pan 1, so sending it unchanged loads the first pan
             // rather than pan 0.

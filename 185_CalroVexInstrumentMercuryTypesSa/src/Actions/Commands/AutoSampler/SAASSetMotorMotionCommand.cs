@@ -29,7 +29,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
 		/// Instantiate a Set Motor Motion Command
 		/// </summary>
 		public SAASSetMotorMotionCommand()
-			: base(0x04012005u, InstrumentCommandType.Direct, typeof(SAASSetMotorMotionCommand).Name)
+			: base(0x04012005u, InstrumentCommandType.Action, typeof(SAASSetMotorMotionCommand).Name)
 		{
 		}
 

@@ -156,7 +156,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
         /// Copy the Guid too
         /// </summary>
         public SAASSetPanPunchForceCalibration(IMercuryCalibration response = null)
-            : base(0x04012006u, InstrumentCommandType.Direct, typeof(SAASSetPanPunchForceCalibration).Name)
+            : base(0x04012006u, InstrumentCommandType.Action, typeof(SAASSetPanPunchForceCalibration).Name)
         {
             // With a calibration given, the command takes its table, point count, Guid and time;
             // without one, it starts empty under a new Guid.
@@ -337,7 +337,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
         /// Instantiate a Get Pan Punch Force Calibration Command
         /// </summary>
         public SAASGetPanPunchForceCalibration()
-            : base(0x04002006u, InstrumentCommandType.RequestResponse, typeof(SAASGetPanPunchForceCalibration).Name)
+            : base(0x04002006u, InstrumentCommandType.GetProperty, typeof(SAASGetPanPunchForceCalibration).Name)
         {
         }
 
@@ -391,7 +391,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
         public CalibrationTypes CalibrationType
         {
             // The type is fixed, so this class always reports itself as the pan punch force table.
-            get { return CalibrationTypes.SAASGetPanPunchForceCalibrationResponseTable; }
+            get { return CalibrationTypes.ForceCal; }
         }
 
         /// <summary>

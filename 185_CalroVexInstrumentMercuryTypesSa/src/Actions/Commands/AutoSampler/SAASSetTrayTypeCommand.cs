@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
 		/// Instantiate a Set Tray Type Command
 		/// </summary>
 		public SAASSetTrayTypeCommand()
-			: base(0x04012011u, InstrumentCommandType.Direct, typeof(SAASSetTrayTypeCommand).Name)
+			: base(0x04012011u, InstrumentCommandType.Action, typeof(SAASSetTrayTypeCommand).Name)
 		{
 		}
 

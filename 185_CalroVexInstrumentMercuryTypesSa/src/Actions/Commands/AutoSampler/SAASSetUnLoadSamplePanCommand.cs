@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
         /// Instantiate an Unload Sample Pan Command
         /// </summary>
         public SAASSetUnLoadSamplePanCommand()
-            : base(0x03013013u, InstrumentCommandType.Direct, typeof(SAASSetUnLoadSamplePanCommand).Name)
+            : base(0x03013013u, InstrumentCommandType.Action, typeof(SAASSetUnLoadSamplePanCommand).Name)
         {
         }
 

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler
 		/// Instantiate a Stop Motion Command
 		/// </summary>
 		public SAASStopMotionCommand()
-			: base(0x03013002u, InstrumentCommandType.Direct, null)
+			: base(0x03013002u, InstrumentCommandType.Action, null)
 		{
 
 		}

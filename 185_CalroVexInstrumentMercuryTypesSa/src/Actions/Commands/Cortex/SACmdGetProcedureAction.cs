@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex
         /// unless SetupSection is later replaced by another type.
         /// </summary>
         public SACmdGetProcedureAction(IMercuryInstrument instrument)
-            : base(instrument, 0x4000001, InstrumentCommandType.Request, "SACmdGetProcedureAction", SAInstrumentItemSegmentFactory.Instance)
+            : base(instrument, 0x4000001, InstrumentCommandType.GetProperty, "SACmdGetProcedureAction", SAInstrumentItemSegmentFactory.Instance)
         {
             SetupSection = new SASetupSectionData();
 
@@ -37,7 +37,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex
         #region Public Methods
 
         public SACmdGetProcedureAction()
-            : base(0x4000001, InstrumentCommandType.Request, "SACmdGetProcedureAction", SAInstrumentItemSegmentFactory.Instance)
+            : base(0x4000001, InstrumentCommandType.GetProperty, "SACmdGetProcedureAction", SAInstrumentItemSegmentFactory.Instance)
         {
             SetupSection = new SASetupSectionData();
 

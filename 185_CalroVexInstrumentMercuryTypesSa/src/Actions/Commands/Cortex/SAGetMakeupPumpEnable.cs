@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex
         #region Constructors
 
         public SAGetMakeupPumpEnable()
-            : base(0x4000004, InstrumentCommandType.Request, "SAGetMakeupPumpEnable")
+            : base(0x4000004, InstrumentCommandType.GetProperty, "SAGetMakeupPumpEnable")
         {
             
         }

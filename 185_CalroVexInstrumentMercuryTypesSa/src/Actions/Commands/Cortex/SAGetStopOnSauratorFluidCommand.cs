@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex
 
 
         public SAGetStopOnSauratorFluidCommand()
-            : base(0x4000005, InstrumentCommandType.Request, "SAGetStopOnSauratorFluidCommand")
+            : base(0x4000005, InstrumentCommandType.GetProperty, "SAGetStopOnSauratorFluidCommand")
         {
             
         }

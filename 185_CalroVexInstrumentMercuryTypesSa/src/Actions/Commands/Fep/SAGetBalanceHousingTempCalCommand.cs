@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// The Read type pairs this request with SAGetBalanceHousingTempCalResponse.
         /// </summary>
         public SAGetBalanceHousingTempCalCommand()
-            :base(0x0400600Fu, InstrumentCommandType.Read, "SAGetBalanceHousingTempCalCommand")
+            :base(0x0400600Fu, InstrumentCommandType.GetProperty, "SAGetBalanceHousingTempCalCommand")
         {
         }
         #region Overridden Properties & Methods

@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// <summary>
         /// Fixed calibration type used to identify this record.
         /// </summary>
-        public CalibrationTypes CalibrationType { get { return CalibrationTypes.SASensor_SASensor_SAGetBalanceHousingTempCalResponse; } }
+        public CalibrationTypes CalibrationType { get { return CalibrationTypes.Temperature; } }
         /// <summary>
         /// Always reports valid; nothing is checked.
         /// </summary>

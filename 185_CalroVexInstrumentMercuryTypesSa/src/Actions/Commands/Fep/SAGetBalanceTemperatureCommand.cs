@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// The Read type pairs this request with SAGetBalanceTemperatureResponse.
         /// </summary>
         public SAGetBalanceTemperatureCommand()
-            :base(0x0400600Eu, InstrumentCommandType.Read, "SAGetBalanceTemperatureCommand")
+            :base(0x0400600Eu, InstrumentCommandType.GetProperty, "SAGetBalanceTemperatureCommand")
         {
         }
         #region Overridden Properties & Methods

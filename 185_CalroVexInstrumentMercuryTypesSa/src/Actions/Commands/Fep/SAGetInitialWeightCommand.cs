@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// The Read type pairs this request with SAGetInitialWeightResponse.
         /// </summary>
         public SAGetInitialWeightCommand()
-            :base(0x0400600Du, InstrumentCommandType.Read, "SAGetInitialWeightCommand")
+            :base(0x0400600Du, InstrumentCommandType.GetProperty, "SAGetInitialWeightCommand")
         {
         }
 

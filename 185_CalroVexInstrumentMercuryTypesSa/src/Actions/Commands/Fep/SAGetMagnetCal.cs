@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// The Read type pairs this request with SAGetMagnetCalResponse.
         /// </summary>
         public SAGetMagnetCal()
-            :base(0x0400600Bu, InstrumentCommandType.Read, "SAGetMagnetCal")
+            :base(0x0400600Bu, InstrumentCommandType.GetProperty, "SAGetMagnetCal")
         {
         }
 

@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// <summary>
         /// Fixed calibration type used to identify this record.
         /// </summary>
-        public CalibrationTypes CalibrationType { get { return CalibrationTypes.SASensor_SASensor_SAGetMagnetCalResponse; } }
+        public CalibrationTypes CalibrationType { get { return CalibrationTypes.MagnetTemperature; } }
         /// <summary>
         /// Always reports valid; nothing is checked.
         /// </summary>

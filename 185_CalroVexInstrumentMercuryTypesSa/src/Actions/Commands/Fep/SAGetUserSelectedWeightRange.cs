@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
     {
 
         public SAGetUserSelectedWeightRange()
-            :base(0x04006012u, InstrumentCommandType.Read, "SAGetUserSelectedWeightRange")
+            :base(0x04006012u, InstrumentCommandType.GetProperty, "SAGetUserSelectedWeightRange")
         {
         }
 

@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         public SASetBalanceHousingTempCalCommand()
             :base(
                  0x04016011u,
-                 InstrumentCommandType.Write,
+                 InstrumentCommandType.Action,
                  "SASetBalanceHousingTempCalCommand")
         {
         }

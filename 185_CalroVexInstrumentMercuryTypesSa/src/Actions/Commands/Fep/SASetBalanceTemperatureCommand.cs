@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// The id 0x04016010 is next to the housing calibration's 0x04016011.
         /// </summary>
         public SASetBalanceTemperatureCommand()
-            :base(0x04016010u, InstrumentCommandType.Write, "SASetBalanceTemperatureCommand")
+            :base(0x04016010u, InstrumentCommandType.Action, "SASetBalanceTemperatureCommand")
         {
         }
         #region Overridden Properties & Methods

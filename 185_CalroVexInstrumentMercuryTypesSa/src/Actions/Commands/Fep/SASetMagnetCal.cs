@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         /// zero and a new GUID is made.
         /// </summary>
         public SASetMagnetCal(IMercuryCalibration response = null)
-            : base(0x0301101Du, InstrumentCommandType.Write, "SASetMagnetCal")
+            : base(0x0301101Du, InstrumentCommandType.Action, "SASetMagnetCal")
         {
             if (response != null)
             {

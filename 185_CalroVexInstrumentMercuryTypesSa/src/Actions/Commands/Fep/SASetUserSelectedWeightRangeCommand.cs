@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         public uint RangeType { get; set; }
 
         public SASetUserSelectedWeightRangeCommand()
-            :base(0x04016014u, InstrumentCommandType.Write, "SASetUserSelectedWeightRangeCommand")
+            :base(0x04016014u, InstrumentCommandType.Action, "SASetUserSelectedWeightRangeCommand")
         {
         }
 

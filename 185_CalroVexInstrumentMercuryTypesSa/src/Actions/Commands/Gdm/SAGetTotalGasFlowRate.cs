@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Gdm
         /// The Read type pairs this request with SAGetTotalGasFlowRateResponse.
         /// </summary>
         public SAGetTotalGasFlowRate()
-            :base(0x04008006u, InstrumentCommandType.Read, "SAGetTotalGasFlowRate")
+            :base(0x04008006u, InstrumentCommandType.GetProperty, "SAGetTotalGasFlowRate")
         {
         }
 

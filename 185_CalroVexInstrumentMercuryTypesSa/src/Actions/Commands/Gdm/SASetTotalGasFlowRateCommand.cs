@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Gdm
         /// different id.
         /// </summary>
         public SASetTotalGasFlowRateCommand()
-            :base(0x04018004u, InstrumentCommandType.Write, "SASetTotalGasFlowRateCommand")
+            :base(0x04018004u, InstrumentCommandType.Action, "SASetTotalGasFlowRateCommand")
         {
         }
         #region Overridden Properties & Methods

@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Gdm
         /// The id 0x04018012 identifies this write.
         /// </summary>
         public SASetVenturiStateCommand()
-            :base(0x04018012u, InstrumentCommandType.Write, "SASetVenturiStateCommand")
+            :base(0x04018012u, InstrumentCommandType.Action, "SASetVenturiStateCommand")
         {
         }
         #region Overridden Properties & Methods

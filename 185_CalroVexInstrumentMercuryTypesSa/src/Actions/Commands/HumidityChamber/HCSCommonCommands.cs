@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.HumidityChamber
         /// Constructor
         /// </summary>
         public SASetStandbyTemperatureCommand()
-            : base(CommandNumberValue, InstrumentCommandType.WriteOnly, CommandName)
+            : base(CommandNumberValue, InstrumentCommandType.Action, CommandName)
         {
         }
 
@@ -68,7 +68,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.HumidityChamber
         /// Constructor
         /// </summary>
         public SAGetStandbyTemperatureCommand()
-            : base(CommandNumberValue, InstrumentCommandType.ReadOnly, CommandName)
+            : base(CommandNumberValue, InstrumentCommandType.GetProperty, CommandName)
         {
         }
 
@@ -145,7 +145,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.HumidityChamber
         public uint State { get; set; }  //1 means Instrument is under external temperature control, UI is disabled. 0 means normal mode.
 
         public SASetExternalTempControlCmd()
-            : base(CommandNumberValue, InstrumentCommandType.WriteOnly, CommandName)
+            : base(CommandNumberValue, InstrumentCommandType.Action, CommandName)
         {
         }
 
@@ -187,7 +187,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.HumidityChamber
         private new const string CommandName = "SAGetExternalTempControlCmd";
 
         public SAGetExternalTempControlCmd()
-            : base(CommandNumberValue, InstrumentCommandType.ReadOnly, CommandName)
+            : base(CommandNumberValue, InstrumentCommandType.GetProperty, CommandName)
         {
         }
 

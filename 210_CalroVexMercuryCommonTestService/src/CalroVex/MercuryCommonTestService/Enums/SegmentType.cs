@@ -272,6 +272,7 @@ namespace CalroVex.MercuryCommonTestService.Enums
         UserTemplate,
         Vacuum,
         Vent,
-        WaitForTarget
+        WaitForTarget,
+        PerformEcal
     }
 }

@@ -93,7 +93,7 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.HeaderFooter.EditDelete
             }
             catch (Exception ex)
             {
-                Notifyable.NotifyDialog(NotificationLevel.Critical, 999, ex.Message, ex, false, false);
+                Notifyable.NotifyDialog(NotificationLevel.Error, 999, ex.Message, ex, false, false);
             }
 
             // Runs in every case, so the ordinary part is created if needed and activated after

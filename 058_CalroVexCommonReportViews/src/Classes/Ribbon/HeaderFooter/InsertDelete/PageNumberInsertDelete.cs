@@ -75,7 +75,7 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.HeaderFooter.InsertDelete
             }
             catch (Exception ex)
             {
-                Notifyable.NotifyDialog(NotificationLevel.Critical, 999, ex.Message, ex, false, false);
+                Notifyable.NotifyDialog(NotificationLevel.Error, 999, ex.Message, ex, false, false);
             }
         }
 
@@ -119,7 +119,7 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.HeaderFooter.InsertDelete
             }
             catch (Exception ex)
             {
-                Notifyable.NotifyDialog(NotificationLevel.Critical, 999, ex.Message, ex, false, false);
+                Notifyable.NotifyDialog(NotificationLevel.Error, 999, ex.Message, ex, false, false);
             }
         }
 

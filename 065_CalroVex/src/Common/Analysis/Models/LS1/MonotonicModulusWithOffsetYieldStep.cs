@@ -76,7 +76,7 @@ namespace CalroVex.Common.Analysis.Models.LS1 {
 			MonotonicModulusType modulusType = ModulusType;
 			// Anything other than two indices means the cursors could not be resolved, and every
 			// output is set to NaN below.
-			int[] xIndexRange = GetXIndexRange(0, 1, requireOrderedXCursors: true);
+			int[] xIndexRange = GetXIndexRange(0, 1);
 			bool hasValidIndexRange = (xIndexRange.Length == 2);
 			if (hasValidIndexRange) {
 				// Only the linear fit sets a standard error value; the other types leave it NaN
@@ -86,8 +86,8 @@ namespace CalroVex.Common.Analysis.Models.LS1 {
 					case MonotonicModulusType.Linear: {
 						// Least-squares fit over the inclusive cursor span, e.g. indices 10..19
 						// give 10 points starting at 10.
-						_modulusLine = new Statistics(matrix, xIndex: 0, yIndex: 1,
-							xIndexRange: xIndexRange[1] - xIndexRange[0] + 1, startIndex: xIndexRange[0]);
+						_modulusLine = new Statistics(matrix, 0, 1,
+							xIndexRange[1] - xIndexRange[0] + 1, xIndexRange[0]);
                         OutputParameters[StandardErrorIndexOutput].Value = CalculateRSquared(matrix, _modulusLine, xIndexRange[0], xIndexRange[1] );
 						break;
 					}
@@ -114,8 +114,8 @@ namespace CalroVex.Common.Analysis.Models.LS1 {
 						int indexMain = GetXIndex(0);
 						int startIndex = System.Math.Max(indexMain - numberOfPoints / 2, 0);
 						int endIndex = System.Math.Min(indexMain + numberOfPoints / 2, matrix.RowCount - 1);
-						_modulusLine = new Statistics(matrix, xIndex: 0, yIndex: 1,
-							xIndexRange: endIndex - startIndex + 1, startIndex: startIndex);
+						_modulusLine = new Statistics(matrix, 0, 1,
+							endIndex - startIndex + 1, startIndex);
 						break;
 					}
 				}

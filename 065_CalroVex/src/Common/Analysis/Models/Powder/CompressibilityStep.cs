@@ -36,7 +36,7 @@ namespace CalroVex.Common.Analysis.Models.Powder
 
                 // The AtX cursor is hidden only in the default state and stays visible once
                 // finished.
-                if (this.State != AnalysisStepState.Default)
+                if (this.State != AnalysisStepState.SelectingData)
                 {
                     // at x becomes visible when on the second state
                     result.Add(AtXOutputIndex);
@@ -53,7 +53,7 @@ namespace CalroVex.Common.Analysis.Models.Powder
 
                 // The cursor can be moved only while the step is active, neither before it starts
                 // nor after it finishes.
-                if (this.State != AnalysisStepState.Default && this.State != AnalysisStepState.Finished)
+                if (this.State != AnalysisStepState.SelectingData && this.State != AnalysisStepState.Finished)
                 {
                     // at x becomes enabled when on the second state
                     result.Add(AtXOutputIndex);

@@ -55,7 +55,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                     IResultsFile newFile = (IResultsFile)fileToTransform.Clone();
                     transformedResults.Add(newFile);
                     newFile.RemoveAllZones();
-                    newFile.AddZone(ProcedureType.CreepToContinuousRetardationAnalysis, ResultsFile.AddDefaultVariables.InputVariables);
+                    newFile.AddZone(ProcedureType.ContinuousRetardationSpectrum, ResultsFile.AddDefaultVariables.StandardStored);
                     // This must come after AddZone: it fills the matrix and scalars of the zone
                     // that was just created.
                     step.CopyParametersToStep(newFile[0]);
@@ -68,9 +68,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                     }
                     fileNamePostfixes.Add(Resources.FileNameModifierContinuousRetardation);
 
-                    // The relaxation file is produced only for the Yes value. Any other value
+                    // The relaxation file is produced only for the value 1. Any other value
                     // gives a single retardation file.
-                    bool isCalculateRelaxn = step.SpectrumParameters.SpectrumParameters.CalculateOppositeSpectrum == CalculateOppositSpectrumEnumValues.Yes;
+                    bool isCalculateRelaxn = step.SpectrumParameters.SpectrumParameters.CalculateOppositeSpectrum == 1;
 
                     if (isCalculateRelaxn)
                     {
@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                         newFile = (IResultsFile)fileToTransform.Clone();
                         transformedResults.Add(newFile);
                         newFile.RemoveAllZones();
-                        newFile.AddZone(ProcedureType.StressRelaxationAnalysis, ResultsFile.AddDefaultVariables.InputVariables);
+                        newFile.AddZone(ProcedureType.ContinuousRelaxationSpectrum, ResultsFile.AddDefaultVariables.StandardStored);
                         step.CopyOppositeParametersToStep(newFile[0]);
                         newFile[0].Name = string.Format("{0} {1}", inputData.StepName, Resources.FileNameModifierContinuousRelaxation);
                         if (newFile.Sample != null)

@@ -236,9 +236,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
 
             for (int i = 0; i < numTerms; i++)
             {
-                step.Matrix.SetValue(VariableConstants.RetardationL, i, Parameters[JIndex + i].OutputValue, FromExperiment.CalculatedByAnotherZone);
-                step.Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.CalculatedByAnotherZone);
-                step.Matrix.SetValue(VariableConstants.RetardationLError, i, _jError[i], FromExperiment.CalculatedByAnotherZone);
+                step.Matrix.SetValue(VariableConstants.RetardationL, i, Parameters[JIndex + i].OutputValue, FromExperiment.No);
+                step.Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.No);
+                step.Matrix.SetValue(VariableConstants.RetardationLError, i, _jError[i], FromExperiment.No);
             }
 
             step.ScalarPool[ScalarIds.J0].SetValue(Parameters[J0Index].OutputValue);
@@ -274,9 +274,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
 
             for (int i = 0; i < numTerms; i++)
             {
-                step.Matrix.SetValue(VariableConstants.RelaxationH, i, _g[i], FromExperiment.CalculatedByAnotherZone);
-                step.Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.CalculatedByAnotherZone);
-                step.Matrix.SetValue(VariableConstants.RelaxationHError, i, _gError[i], FromExperiment.CalculatedByAnotherZone);
+                step.Matrix.SetValue(VariableConstants.RelaxationH, i, _g[i], FromExperiment.No);
+                step.Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.No);
+                step.Matrix.SetValue(VariableConstants.RelaxationHError, i, _gError[i], FromExperiment.No);
             }
             
             step.ScalarPool[ScalarIds.Ge].SetValue(_ge);

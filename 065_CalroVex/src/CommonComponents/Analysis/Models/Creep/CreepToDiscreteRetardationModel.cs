@@ -43,7 +43,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                     IResultsFile newFile = (IResultsFile)fileToTransform.Clone();
                     transformedResults.Add(newFile);
                     newFile.RemoveAllZones();
-                    newFile.AddZone(ProcedureType.CreepToDiscreteRetardationSpectrum, ResultsFile.AddDefaultVariables.InputVariables);
+                    newFile.AddZone(ProcedureType.RetardationSpectrum, ResultsFile.AddDefaultVariables.StandardStored);
                     // This has to follow AddZone because it fills the newly added zone.
                     step.CopyParametersToStep(newFile[0]);
                     newFile[0].Name = string.Format("{0} {1}", inputData.StepName, Resources.FileNameModifierDiscreteRetardation);

@@ -189,8 +189,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
 
             for (int i = 0; i < numTerms; i++)
             {
-                step.Matrix.SetValue(VariableConstants.RetardationJ, i, Parameters[JIndex + i].OutputValue, FromExperiment.CalculatedByAnotherZone);
-                step.Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.CalculatedByAnotherZone);
+                step.Matrix.SetValue(VariableConstants.RetardationJ, i, Parameters[JIndex + i].OutputValue, FromExperiment.No);
+                step.Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.No);
             }
 
             step.ScalarPool[ScalarIds.J0].SetValue(Parameters[J0Index].OutputValue);

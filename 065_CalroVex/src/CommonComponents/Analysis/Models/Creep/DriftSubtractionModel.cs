@@ -47,7 +47,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
             foreach (IResultsZone zoneAbstract in sourceCopy)
             {
                 var zone = (IResultsZoneMain)zoneAbstract;
-                if (zone.ProcedureType != ProcedureType.Creep || zone.RampType != (int)ProcedureCreep.RampType.CreepShear)
+                if (zone.ProcedureType != ProcedureType.Step || zone.RampType != (int)StepRampType.Creep)
                     continue;
 
                 if (double.IsNaN(timeAtStart))

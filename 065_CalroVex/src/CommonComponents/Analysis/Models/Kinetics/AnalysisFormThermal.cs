@@ -341,7 +341,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 					return ap.Scalar.GetInt().ToString(CultureInfo.InvariantCulture);
 				else
                 {
-					Variable variable = ap.Variable;
+					Variable variable = (Variable)ap.Variable;
 					double val = ap.Scalar.GetDouble();
 					return variable.Format(val, preferences, null, false, 0, false);
 				}
@@ -358,13 +358,13 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 		/// </summary>
 		protected double fromDisplay (AnalysisParameter ap, double d)
 		{
-			Variable variable = ap.Variable;
+			Variable variable = (Variable)ap.Variable;
 			return variable.ConvertFromDisplay(d, preferences, null);
 		}
 
 		protected double toDisplay (AnalysisParameter ap, double d)
 		{
-			Variable variable = ap.Variable;
+			Variable variable = (Variable)ap.Variable;
 			return variable.ConvertToDisplay(d, preferences, null);
 		}
 

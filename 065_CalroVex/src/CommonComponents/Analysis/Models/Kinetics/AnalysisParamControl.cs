@@ -76,7 +76,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
         private void formatValue()
         {
-            valueBox.Text = IsValid && acp.InputStatus != AnalysisCalculatedParameterInputStatus.Blocked
+            valueBox.Text = IsValid && acp.InputStatus != AnalysisCalculatedParameterInputStatus.Locked
                                 ? formatValue(acp.InputValue)
                                 : emptyValueStr;
         }
@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 modeBtn.Text = (string)modeBtnText[(int)acp.InputStatus];
                 formatValue();
                 // Blocked parameters cannot be edited.
-                valueBox.Enabled = acp.InputStatus != AnalysisCalculatedParameterInputStatus.Blocked; 
+                valueBox.Enabled = acp.InputStatus != AnalysisCalculatedParameterInputStatus.Locked; 
             }
         }
 

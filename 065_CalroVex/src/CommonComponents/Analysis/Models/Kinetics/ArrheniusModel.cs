@@ -42,7 +42,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
         protected override bool IsLabelVisible(AnalysisParameterType type, int index, out int labelIndex, out bool suppressText, AnalysisStepLabelVisibility labelVisibility)
         {
-            if (type != AnalysisParameterType.Input)
+            if (type != AnalysisParameterType.InputValue)
             {
                 labelIndex = 0;
                 suppressText = true;

@@ -383,10 +383,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
         internal IResultsZone createOutputZone(IResultsFile rf)
         {
-            IResultsZone rz = rf.AddZone(ProcedureType.BDKinetics, true, false, false, false);
+            IResultsZone rz = rf.AddZone(ProcedureType.AnalysisThermal, true, false, false, false);
             using (Transaction t = Transaction.On(rz))
             {
-                rz.RampType = RampType.BDKinetics;
+                rz.RampType = (int)AnalysisThermalRampType.BDKinetics;
                 rz.Name = analysisHelper.AnalysisThermalRampTypeString(AnalysisThermalRampType.BDKinetics);
                 ResultsMatrix bdMatrix = rz.Matrix;
                 foreach (Guid id in varIds) bdMatrix.AddVariable(id);

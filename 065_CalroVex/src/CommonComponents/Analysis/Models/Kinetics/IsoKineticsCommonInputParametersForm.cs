@@ -76,7 +76,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 new FontSettings(this.equationRtfBox.Font),
                 VariablesFontHelper.GetVariableFontTable(this.equationRtfBox.Font),
                 RichTextHandler.MakeColorTableString(new Color[] { this.equationRtfBox.ForeColor,
-                                                                    this.equationRtfBox.BackColor }));
+                                                                    this.equationRtfBox.BackColor }, AddInitialBlackEntry.Yes));
             this.equationRtfBox.Rtf = rtfText;
         }
 

@@ -140,7 +140,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 VariablesFontHelper.GetVariableFontTable(equationRtfBox.Font),
                 RichTextHandler.MakeColorTableString(
             new Color[] { equationRtfBox.ForeColor, equationRtfBox.BackColor },
-            AddInitialBlackEntry.TrueValue));
+            AddInitialBlackEntry.Yes));
 
             equationRtfBox.Rtf = rtfText;
         }

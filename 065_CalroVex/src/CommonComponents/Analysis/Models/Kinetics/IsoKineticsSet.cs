@@ -357,14 +357,14 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
 		private void bwRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-            MainAppNotify.NotifyNoDialog(NotificationLevel.StatusMessage, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationCompleted);
+            MainAppNotify.NotifyNoDialog(NotificationLevel.Information, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationCompleted);
 		}
 
 		private void bwDoWorkSimultaneous(object sender, DoWorkEventArgs e)
 		{
 			try
 			{
-                MainAppNotify.NotifyNoDialog(NotificationLevel.StatusMessage, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationStarted);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Information, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationStarted);
 				// Exceptions are caught here so they can be reported and the event handlers
 				// detached. The completed notice is still posted afterwards.
 				solveSimultaneous();
@@ -388,12 +388,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
 		private void bwRunWorkerSeparateCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			MainAppNotify.NotifyNoDialog(NotificationLevel.StatusMessage, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationCompleted);
+			MainAppNotify.NotifyNoDialog(NotificationLevel.Information, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationCompleted);
 		}
 
 		private void bwDoWorkSeparate(object sender, DoWorkEventArgs e)
 		{
-			MainAppNotify.NotifyNoDialog(NotificationLevel.StatusMessage, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationStarted);
+			MainAppNotify.NotifyNoDialog(NotificationLevel.Information, notifyCalculationStatus, Resources.IsoKineticsSet_CalculationStarted);
 			// Unlike the simultaneous path, exceptions here are not caught, so the handlers stay
 			// connected if solveSeparate throws.
 			solveSeparate();

@@ -311,7 +311,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 			((SuperValue)rm.Zone.ScalarPool[_model.OutputParameters[KineticsConversionModel.IndConversionTemp].Scalar.Id]).SetValue(_model.OutputParameters[KineticsConversionModel.IndConversionTemp].Value);
 			((SuperValue)rm.Zone.ScalarPool[_model.OutputParameters[KineticsConversionModel.IndConversionHeatingRate].Scalar.Id]).SetValue(_model.OutputParameters[KineticsConversionModel.IndConversionHeatingRate].Value);
 
-			return outputType == ConvOutputMode.IsoAvg || outputType == ConvOutputMode.IsoConv ? AnalysisThermalRampType.Isothermal : AnalysisThermalRampType.Ramp;
+			return outputType == ConvOutputMode.IsoAvg || outputType == ConvOutputMode.IsoConv ? AnalysisThermalRampType.ConversionIso : AnalysisThermalRampType.ConversionRamp;
 		}
 		#region new zone handling
 
@@ -326,7 +326,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 		    IResultsZone zone = FindRelatedAnalysisZone(fileRef);
 		    if (zone == null)	// no related zone exists for this input zone & this analysis, create one
 		    {
-		        zone = fileRef.AddZone(ResultsHandler.InstrumentGeneral.ProcedureType.AnalysisConversion, CalroVex.Utils.MainApp.App.InBatchAnalysis);
+		        zone = fileRef.AddZone(ResultsHandler.InstrumentGeneral.ProcedureType.AnalysisThermal, CalroVex.Utils.MainApp.App.InBatchAnalysis);
 		        bNewZone = true;
 		    }
 
@@ -364,11 +364,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 // fills.
                 int rr = this._convMat.RowCount - 1;
                 rm.AddPoint(rr);
-                rm.SetValues(indTime, 0, rr, _convMat[0].ToArray(), ResultsHandler.FromExperiment.Calculated);
-                rm.SetValues(indConv, 0, rr, _convMat[1].ToArray(), ResultsHandler.FromExperiment.Calculated);
-                rm.SetValues(indUnreacted, 0, rr, _convMat[2].ToArray(), ResultsHandler.FromExperiment.Calculated);
-                rm.SetValues(indRate, 0, rr, _convMat[3].ToArray(), ResultsHandler.FromExperiment.Calculated);
-                rm.SetValues(indTemp, 0, rr, _convMat[4].ToArray(), ResultsHandler.FromExperiment.Calculated);
+                rm.SetValues(indTime, 0, rr, _convMat[0].ToArray(), ResultsHandler.FromExperiment.No);
+                rm.SetValues(indConv, 0, rr, _convMat[1].ToArray(), ResultsHandler.FromExperiment.No);
+                rm.SetValues(indUnreacted, 0, rr, _convMat[2].ToArray(), ResultsHandler.FromExperiment.No);
+                rm.SetValues(indRate, 0, rr, _convMat[3].ToArray(), ResultsHandler.FromExperiment.No);
+                rm.SetValues(indTemp, 0, rr, _convMat[4].ToArray(), ResultsHandler.FromExperiment.No);
 
                 // This must run after the points are written, because the IsoConv and RampConv
                 // modes interpolate over the zone's conversion data.

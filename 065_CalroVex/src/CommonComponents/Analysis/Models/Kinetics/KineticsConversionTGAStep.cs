@@ -282,7 +282,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             ResultsHandler.IResultsZone analZone = FindRelatedAnalysisZone(rFil);
             if (analZone == null)
             {
-                analZone = rFil.AddZone(ResultsHandler.InstrumentGeneral.ProcedureType.KineticsConversionTGAAnalysis);
+                analZone = rFil.AddZone(ResultsHandler.InstrumentGeneral.ProcedureType.TGAKinetics);
                 doNeedTemplate = true;
             }
             using (General.Transaction.On(analZone))

@@ -214,10 +214,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                     }
                     // 2014-10-30 -> ensure methods compatible with stitch processors
                     // all these are fromExperiment = true
-                    rm.SetValue(iReactionTimeVar, i, res1, FromExperiment.True);
-                    rm.SetValue(iFractCrySTimeVar, i, res2, FromExperiment.True);
-                    rm.SetValue(iCrystallinityVar, i, res3, FromExperiment.True);
-                    rm.SetValue(iReactionRateVar, i, res4, FromExperiment.True);
+                    rm.SetValue(iReactionTimeVar, i, res1, FromExperiment.Yes);
+                    rm.SetValue(iFractCrySTimeVar, i, res2, FromExperiment.Yes);
+                    rm.SetValue(iCrystallinityVar, i, res3, FromExperiment.Yes);
+                    rm.SetValue(iReactionRateVar, i, res4, FromExperiment.Yes);
                 }
                 #endregion
             }
@@ -227,7 +227,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             // handle new zone to add all important variables
             IResultsFile toFile = resultsZone.File as IResultsFile;
             // The new zone is appended to the same file as the results zone.
-            IResultsZone toZone = toFile.AddZone(ProcedureType.AnalysisUntyped, false, false, false, false);
+            IResultsZone toZone = toFile.AddZone(CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType.Analysis, false, false, false, false);
             using (Transaction t = Transaction.On(toZone))
             {
                 // Provisional ramp type and name. handleRampType replaces both at the end.
@@ -287,10 +287,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
                     // 2014-10-30 -> ensure methods compatible with stitch processors
                     // all these are fromExperiment = true
-                    rm.SetValue(iReactionTimeVar, i, res1, FromExperiment.True);
-                    rm.SetValue(iFractCrySTimeVar, i, res2, FromExperiment.True);
-                    rm.SetValue(iReactionRateVar, i, res3, FromExperiment.True);
-                    rm.SetValue(iTempVar, i, res4, FromExperiment.True);
+                    rm.SetValue(iReactionTimeVar, i, res1, FromExperiment.Yes);
+                    rm.SetValue(iFractCrySTimeVar, i, res2, FromExperiment.Yes);
+                    rm.SetValue(iReactionRateVar, i, res3, FromExperiment.Yes);
+                    rm.SetValue(iTempVar, i, res4, FromExperiment.Yes);
                 }
                 // This must follow the loop because it reads the fractional crystallinity column
                 // just written.
@@ -386,9 +386,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             {
                 case ConvOutputMode.IsoAvg:
                 case ConvOutputMode.IsoConv:
-                    return AnalysisThermalRampType.Isothermal;
+                    return AnalysisThermalRampType.CrystallizationIso;
             }
-            return AnalysisThermalRampType.Ramp;
+            return AnalysisThermalRampType.CrystallizationRamp;
         }
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                     double val = min + delta * cFraction;
 
                     // 2014-10-30 -> ensure methods compatible with stitch processors from Experiment = true
-                    rm.SetValue(xtalIndex, i, val, FromExperiment.True);
+                    rm.SetValue(xtalIndex, i, val, FromExperiment.Yes);
                 }
             }
             else
@@ -436,7 +436,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                     double val = min + cFraction * peakEnthalpyNormalized / crystallEnthalpy;
 
                     // 2014-10-30 -> ensure methods compatible with stitch processors from Experiment = true
-                    rm.SetValue(xtalIndex, i, val, FromExperiment.True);
+                    rm.SetValue(xtalIndex, i, val, FromExperiment.Yes);
                 }
             }
             return true;

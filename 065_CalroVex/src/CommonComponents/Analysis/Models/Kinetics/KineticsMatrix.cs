@@ -146,7 +146,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 		public void AddConversionZone (IResultsFile rf, AnalysisModel model)
 		{
 			Guid	relId	= model.Id;
-			IResultsZone rz	= rf.AddZone(ProcedureType.XThermPostAnalysis, false, false, false, false);
+			IResultsZone rz	= rf.AddZone(ProcedureType.AnalysisThermal, false, false, false, false);
 			rz.RampType		= (int)AnalysisThermalRampType.ConversionIso;
 			rz.Name			= analysisHelper.AnalysisThermalRampTypeString(AnalysisThermalRampType.ConversionIso) + " : " + model.Name;
 			int	ptCount		= RowCount;

@@ -19,7 +19,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 		AutoCatalyzed,
 		FirstOrder,
 		SecondOrder,
-		ThirdOrder
+		ThirdOrder,
+		Kamal
 	}
 
 	public enum IsoCrystallModelType
@@ -33,6 +34,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 	{
 		NthOrder, AutoCatalyzed, FirstOrder, SecondOrder, ThirdOrder,
 		Avrami, Malkin, Kamal, 
+		Uber1stPt, Uber4thPt,
 	}
 	
 	public enum KineticsThreading

@@ -259,7 +259,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 ISimpleRunTabParameters run = resultsZone.File as ISimpleRunTabParameters;
                 if (run != null)
                 {
-                    var allInformation = run.GetAllParameters(CalroVex.Common.RenmeDor.ParameterInformationExportMode.Interface);
+                    var allInformation = run.GetAllParameters(CalroVex.Common.RenmeDor.ParameterInformationExportMode.All);
                     int index = allInformation.FindIndex(x => x.Name == qsOnsetSlopeString);
                     if (index != -1)
                     {
@@ -528,7 +528,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             IResultsZone purityZone = FindRelatedAnalysisZone(myOwningFile);
             if (purityZone == null)
             {
-                purityZone = myOwningFile.AddZone(ProcedureType.AnalysisPurity, true, false, false, false);
+                purityZone = myOwningFile.AddZone(ProcedureType.AnalysisThermal, true, false, false, false);
                 purityZone.Name = CalroVex.CommonComponents.Analysis.Properties.Resources.Purity;
 
                 created = true;
@@ -559,13 +559,13 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
                 // Fit temperatures are in kelvin and the zone stores °C.
                 for (int i = 0; i < rows; i++)
-                    pm.SetValue(tempF, i, m[i, iaTemp] + -273.15, FromExperiment.Scalar);
+                    pm.SetValue(tempF, i, m[i, iaTemp] + -273.15, FromExperiment.Yes);
 
                 // Maps iaArea, iaFcorr and iaFunc to area fraction, corrected reciprocal and
                 // uncorrected reciprocal.
-                pm.SetValues(areaFractionF, 0, rows, m[iaArea].ToArray(), FromExperiment.Matrix);
-                pm.SetValues(recipAofT, 0, rows, m[iaFcorr].ToArray(), FromExperiment.Matrix);
-                pm.SetValues(recipAofTu, 0, rows, m[iaFunc].ToArray(), FromExperiment.Matrix);
+                pm.SetValues(areaFractionF, 0, rows, m[iaArea].ToArray(), FromExperiment.Yes);
+                pm.SetValues(recipAofT, 0, rows, m[iaFcorr].ToArray(), FromExperiment.Yes);
+                pm.SetValues(recipAofTu, 0, rows, m[iaFunc].ToArray(), FromExperiment.Yes);
 
             }
         }

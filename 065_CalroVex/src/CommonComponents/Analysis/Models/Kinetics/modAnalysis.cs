@@ -56,8 +56,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics {
 
         void addConversionZone(TAMatrix convMat) {
             // The new zone is added to the same results file as the input zone.
-            IResultsZone rz = ((IResultsFileMain)((IResultsZoneMain)MatrixInputData.InputZone).File).AddZone(ProcedureType.Kinetics, false, false, false, false);
-            ((IResultsZoneMain)rz).RampType = CalroVex.CommonComponents.ResultsHandler.RampType.IsoTemperature;
+            IResultsZone rz = ((IResultsFileMain)((IResultsZoneMain)MatrixInputData.InputZone).File).AddZone(ProcedureType.DSCKinetics, false, false, false, false);
+            ((IResultsZoneMain)rz).RampType = (int)KineticsType.IsoRate;
             //set up zone info
             int reqdSamples = convMat.RowCount;
             ResultsMatrix rm = ((IResultsZoneMain)rz).Matrix;
@@ -67,8 +67,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics {
             rm.PointCount = reqdSamples;
             //fill in the data for the resulting iso kinetics zone
             for (int i = 0; i < reqdSamples; i++) {
-                rm.SetValue(AnalysisThermalVariableConstants.ReactionConversion, i, convMat[i, 0], 0);
-                rm.SetValue(AnalysisThermalVariableConstants.ReactionRate, i, convMat[i,1], 0);
+                rm.SetValue(AnalysisThermalVariableConstants.ReactionConversion, i, convMat[i, 0], FromExperiment.No);
+                rm.SetValue(AnalysisThermalVariableConstants.ReactionRate, i, convMat[i,1], FromExperiment.No);
             }
         }
         public override IAnalysisInputParametersForm InputParametersForm {
@@ -163,7 +163,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics {
         public void GenerateRate(TAMatrix convMat) {
             switch (ModelType) {
                 case IsoCrystallModelType.NOrderPoly:
-                case IsoCrystallModelType.NOrderFit:
+                case IsoCrystallModelType.NOrder:
                     for (int i = 0; i < convMat.RowCount; i++)
                         convMat[i, iRate] = calcNOrderRate(SolutionVector, convMat[i, iConv]);
                     break;

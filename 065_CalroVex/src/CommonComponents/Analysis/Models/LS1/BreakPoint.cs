@@ -30,14 +30,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.LS1
         }
 
         /// <summary>
-        /// Takes the row found between the test and from limit values; a hit on the last row is
+        /// Takes the row found at the cursor's x and y limit values; a hit on the last row is
         /// reported as no break, giving NaN outputs.
         /// </summary>
         protected override void DoAnalysis()
         {
-            var limits = LimitParameters;
-            (int test, _, int from, _) = limits.Indices();
-            int i = matrix.IndexOf(0, MatrixInputData.YVariableIndexLimitsApplyTo, limits[test].Value, limits[from].Value);
+            int i = matrix.IndexOf(0, MatrixInputData.YVariableIndexLimitsApplyTo, GetEndPointX(0), GetEndPointY(0));
             bool isEmpty = i == matrix.RowCount - 1;
             OutputParameters[BreakElongationOutputIndex].Value = (isEmpty) ? double.NaN : matrix[i, 0];
             OutputParameters[BreakStrengthOutputIndex].Value = (isEmpty) ? double.NaN : matrix[i, 1];

@@ -297,7 +297,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Mercury
 
 				InstrumentType theType = sampleZone.File.InstrumentType;
 
-				this._isCoinCell = theType == InstrumentType.CoinCell;
+				this._isCoinCell = theType == InstrumentType.COINCELLDSC;
 
 				// Use a time offset from the start to decide where the range starts
 				double time = sampleZone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 0);

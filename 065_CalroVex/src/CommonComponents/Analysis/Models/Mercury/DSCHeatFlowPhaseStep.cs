@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Mercury
 
 				DerivativeStep derStep = derivative.Step as DerivativeStep;
 				derStep.Technique = DerivativeTechnique.LeastSquaresWindow;
-				derStep.Type = DerivativeType.FirstDerivative;
+				derStep.Type = DerivativeType.Derivative;
 				derStep.WindowType = DerivativeAndSmoothingWindowType.X;
 				// A six-unit least-squares window in x; a wider window smooths the rate more but
 				// flattens fast changes.

@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 				{
 					// The blend picks straight linear interpolation when the ratio is monotonic
 					// and a spline otherwise.
-					technique = (data.IsMonotonic(1) ? GCrossoverTechnique.Monotonic : GCrossoverTechnique.CubicSpline);
+					technique = (data.IsMonotonic(1) ? GCrossoverTechnique.Linear : GCrossoverTechnique.CubicSpline);
 				}
 				if (technique == GCrossoverTechnique.CubicSpline)
 				{
@@ -355,8 +355,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 
 		protected override void CreateOutputParameterLabelVisibility()
 		{
-			LabelVisibility.Add("XCrossover", Properties.Resources.GCrossoverStep_CreateOutputParameterLabelVisibility_X_crossovers, true, new LabelVisibilityKey?(LabelVisibilityKey.OutputParameter(5)));
-			LabelVisibility.Add("ModulusCrossover", Properties.Resources.GCrossoverStep_CreateOutputParameterLabelVisibility_Modulus_crossovers, true, new LabelVisibilityKey?(LabelVisibilityKey.OutputParameter(0)));
+			LabelVisibility.Add("XCrossover", Properties.Resources.GCrossoverStep_CreateOutputParameterLabelVisibility_X_crossovers, true, LabelVisibilityKey.OutputParameter(5));
+			LabelVisibility.Add("ModulusCrossover", Properties.Resources.GCrossoverStep_CreateOutputParameterLabelVisibility_Modulus_crossovers, true, LabelVisibilityKey.OutputParameter(0));
 		}
 
 		/// <summary>

@@ -45,7 +45,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
             result.RemoveAllZones();
             // No default variables are added, so the zone holds only what CopyDistributionToStep
             // writes.
-            result.AddZone(ProcedureType.Rheology, ResultsFile.AddDefaultVariables.DoNotAdd, false, false, false, false);
+            result.AddZone(ProcedureType.MWD, ResultsFile.AddDefaultVariables.No, false, false, false, false);
 
             (Steps[0] as MWDStep).CopyDistributionToStep(result[0]);
             result[0].Name = string.Format("{0} {1}", Steps[0].MatrixInputData.StepName, Resources.FileNameModifierMWD);

@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
                 // Later calls do nothing, even if the first run failed.
                 if (orcheMwd.CanCalculate && !calcCompletedFlag)
                 {
-                    TAMatrix matrix = matrixInput.OutputData[DataId.DynamicMaster];
+                    TAMatrix matrix = matrixInput.OutputData[0];
                     TAVector mVector;
                     string materialName;
                     orcheMwd.DoMWD(_temperature, matrix, out _mwdMatrix, out mVector, out materialName);

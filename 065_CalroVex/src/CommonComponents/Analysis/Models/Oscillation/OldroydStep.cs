@@ -4,6 +4,15 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 {
     public class OldroydStep : RheologyWizardStep
     {
+        /// <summary>
+        /// Columns of the step's input matrix: frequency (x) and eta' (y).
+        /// </summary>
+        private static class AnalysisMatrixColumns
+        {
+            public const int Frequency = 0;
+            public const int EtaDash = 1;
+        }
+
         private const int Eta1Index = 0;
         private const int Lambda1Index = 1;
         private const int Lambda2Index = 2;

@@ -149,7 +149,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
             }
             catch (Exception x)
             {
-                CalroVex.Utils.MainAppNotify.NotifyDialog (CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure, 40015, x.Message, x, false);
+                CalroVex.Utils.MainAppNotify.NotifyDialog (CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 40015, x.Message, x, false);
             }
         }
 
@@ -257,7 +257,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
             catch (Exception ex)
             {
                 this.orcheState = MwdOrcheState.ErrNullOrche;
-                ((INotifyable2)CalroVex.Utils.MainApp.App).NotifyNoDialog (CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure, orcheMWDEx_ErrorCode, ex.Message, null, false);
+                ((INotifyable2)CalroVex.Utils.MainApp.App).NotifyNoDialog (CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, orcheMWDEx_ErrorCode, ex.Message, null, false);
                 return;
             }
 

@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			IResultsFile resultsFile = (IResultsFile)((ICloneable)fileToTransform).Clone();
 			list.Add(resultsFile);
 			((IResultsFileMain)resultsFile).RemoveAllZones();
-			((IResultsFileMain)resultsFile).AddZone(ProcedureType.ContinuousRelaxation, ResultsFile.AddDefaultVariables.Storage, false, false, false, false);
+			((IResultsFileMain)resultsFile).AddZone(ProcedureType.ContinuousRelaxationSpectrum, ResultsFile.AddDefaultVariables.StandardStored, false, false, false, false);
 			(Steps[0] as OscToContinuousRelaxationStep).CopyParametersToStep(((IResultsFileMain)resultsFile)[0]);
 			((IResultsZoneMain)((IResultsFileMain)resultsFile)[0]).Name = string.Format("{0} {1}", Steps[0].MatrixInputData.StepName, Resources.FileNameModifierContinuousRelaxation);
 			if (((IHasSample)resultsFile).Sample != null)
@@ -55,7 +55,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 				resultsFile = (IResultsFile)((ICloneable)fileToTransform).Clone();
 				list.Add(resultsFile);
 				((IResultsFileMain)resultsFile).RemoveAllZones();
-				((IResultsFileMain)resultsFile).AddZone(ProcedureType.ContinuousRetardation, ResultsFile.AddDefaultVariables.Storage, false, false, false, false);
+				((IResultsFileMain)resultsFile).AddZone(ProcedureType.ContinuousRetardationSpectrum, ResultsFile.AddDefaultVariables.StandardStored, false, false, false, false);
 				(Steps[0] as OscToContinuousRelaxationStep).CopyOppositeParametersToStep(((IResultsFileMain)resultsFile)[0]);
 				((IResultsZoneMain)((IResultsFileMain)resultsFile)[0]).Name = string.Format("{0} {1}", Steps[0].MatrixInputData.StepName, Resources.FileNameModifierContinuousRetardation);
 				if (((IHasSample)resultsFile).Sample != null)

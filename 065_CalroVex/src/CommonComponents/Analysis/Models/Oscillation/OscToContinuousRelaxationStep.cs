@@ -270,9 +270,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			((IResultsZoneMain)step).Matrix.AddPoint(termCount);
 			for (int i = 0; i < termCount; i++)
 			{
-				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RelaxationH, i, Parameters[1 + i].OutputValue, FromExperiment.True);
-				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.True);
-				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RelaxationHError, i, _gError[i], FromExperiment.True);
+				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RelaxationH, i, Parameters[1 + i].OutputValue, FromExperiment.Yes);
+				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.Yes);
+				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RelaxationHError, i, _gError[i], FromExperiment.Yes);
 			}
 
 			((SuperValue)((IHasScalars)step).ScalarPool[ScalarIds.Ge]).SetValue(Parameters[GeIndex].OutputValue);
@@ -294,9 +294,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			((IResultsZoneMain)step).Matrix.AddPoint(termCount);
 			for (int i = 0; i < termCount; i++)
 			{
-				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RetardationL, i, _j[i], FromExperiment.True);
-				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.True);
-				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RetardationLError, i, _jError[i], FromExperiment.True);
+				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RetardationL, i, _j[i], FromExperiment.Yes);
+				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.Yes);
+				((IResultsZoneMain)step).Matrix.SetValue(VariableConstants.RetardationLError, i, _jError[i], FromExperiment.Yes);
 			}
 			((SuperValue)((IHasScalars)step).ScalarPool[ScalarIds.J0]).SetValue(_j0);
 			((SuperValue)((IHasScalars)step).ScalarPool[ScalarIds.Eta0]).SetValue(_eta0);

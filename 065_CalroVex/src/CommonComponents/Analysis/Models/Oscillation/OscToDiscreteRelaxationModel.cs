@@ -41,7 +41,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			IResultsFile resultsFile = (IResultsFile)((ICloneable)fileToTransform).Clone();
 			list.Add(resultsFile);
 			((IResultsFileMain)resultsFile).RemoveAllZones();
-			((IResultsFileMain)resultsFile).AddZone(ProcedureType.DiscreteRelaxation, ResultsFile.AddDefaultVariables.Storage, false, false, false, false);
+			((IResultsFileMain)resultsFile).AddZone(ProcedureType.RelaxationSpectrum, ResultsFile.AddDefaultVariables.StandardStored, false, false, false, false);
 			(Steps[0] as OscToDiscreteRelaxationStep).CopyParametersToStep(((IResultsFileMain)resultsFile)[0]);
 			((IResultsZoneMain)((IResultsFileMain)resultsFile)[0]).Name = string.Format("{0} {1}", Steps[0].MatrixInputData.StepName, Resources.FileNameModifierDiscreteRelaxation);
 			if (((IHasSample)resultsFile).Sample != null)

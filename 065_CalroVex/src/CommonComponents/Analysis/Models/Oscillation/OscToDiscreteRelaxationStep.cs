@@ -166,8 +166,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
             
             for (int i = 0; i < numberOfTerms; i++)
             {
-                step.Matrix.SetValue(VariableConstants.RelaxationG, i, Parameters[GIndex + i].OutputValue, FromExperiment.True);
-                step.Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.True);
+                step.Matrix.SetValue(VariableConstants.RelaxationG, i, Parameters[GIndex + i].OutputValue, FromExperiment.Yes);
+                step.Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.Yes);
             }
 
             step.ScalarPool[ScalarIds.Ge].SetValue(Parameters[GeIndex].OutputValue);

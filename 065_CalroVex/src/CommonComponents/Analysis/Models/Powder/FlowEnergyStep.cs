@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
                 }
                 else
                 {
-                    _model.Errors.Add(new AnalysisException(AnalysisErrorType.StepError, Resources.AnalysisErrorFlowEnergyRequiredVariablesNotPresent));
+                    _model.Errors.Add(new AnalysisException((int)AnalysisErrorType.StepError, Resources.AnalysisErrorFlowEnergyRequiredVariablesNotPresent));
                     return false;
                 }
             }
@@ -242,7 +242,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
         private void AddEnergyDataToResults(ResultsMatrix resultsMatrix, Guid variable, double[] values, int[] pointIndices)
         {
             if (!resultsMatrix.ContainsVariable(variable))
-                resultsMatrix.AddVariable(variable, ValueStorageType.DoubleSingleMax, ResultsColumn.IsCalculated.Original, ResultsColumn.DefaultValueType.Zero, false);
+                resultsMatrix.AddVariable(variable, ValueStorageType.Double, ResultsColumn.IsCalculated.No, ResultsColumn.DefaultValueType.Zero, false);
 
             // Writes only as many values as both arrays hold, so a length mismatch truncates
             // instead of throwing.

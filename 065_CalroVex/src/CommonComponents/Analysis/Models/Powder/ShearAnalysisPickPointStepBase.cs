@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
             get
             {
                 var parametergToBeEnabled = new List<int>();
-                if (State != AnalysisStepState.Hidden)
+                if (State != AnalysisStepState.SelectingData)
                 {
                     parametergToBeEnabled.Add(0);
                 }
@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
             get
             {
                 var parametersToBeEnabled = new List<int>();
-                if (State != AnalysisStepState.Hidden && (State != AnalysisStepState.Finished))
+                if (State != AnalysisStepState.SelectingData && (State != AnalysisStepState.Finished))
                 {
                     parametersToBeEnabled.Add(0);
                 }
@@ -173,11 +173,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
         private string GetOnAdjustCommand()
         {
             IResultsFile file = MatrixInputData.InputZone.File;
-            if (file.GetZone(ProcedureType.PowderShear, 100) != null && file.GetZone(ProcedureType.PowderShear, 101) != null)
+            if (file.GetZone(ProcedureType.Powder, 100) != null && file.GetZone(ProcedureType.Powder, 101) != null)
             {
                 return PowderShearAnalysisTransformation.TypeString;
             }
-            if (file.GetZone(ProcedureType.PowderShear, 103) != null)
+            if (file.GetZone(ProcedureType.Powder, 103) != null)
             {
                 return PowderWallFrictionAnalysisTransformation.TypeString;
             }

@@ -138,13 +138,13 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
             // Non-positive cohesion gives no minor circle, so a critical notice names the file.
             if (C <= 0)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.critical3, 40001, string.Format(Resource2.YieldLocusMinorMohrCircleCalculationError, fileName));
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 40001, string.Format(Resource2.YieldLocusMinorMohrCircleCalculationError, fileName));
             }
             // Preshear point above the locus means the major circle cannot touch the line as
             // assumed.
             if (preshearStress > preshearNormalStress*slope + C)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.critical3, 40001, string.Format(Resource2.YieldLocusMajorMohrCircleCalculationError, fileName));
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 40001, string.Format(Resource2.YieldLocusMajorMohrCircleCalculationError, fileName));
             }
 		}
 

@@ -94,7 +94,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.SA
 			OutputParameters[SaNetHeatOfAdsorptionIndex].Value = gasConst * temperature * Math.Log(cValue) * 1000;
 			OutputParameters[SurfaceAreaIndex].Value = avogadroConst * molArea * SurfaceConcentration; // m2/g
 			var xInfo = wafer[1];
-			AddAdditionalInputZoneData(AnalysisVariableConstants.SaBETSorptionParam, AnalysisVariableConstants.SaBETSorptionParamMarker, xInfo.ToArray());
+			AddAdditionalInputZoneData(AnalysisVariableConstants.SaBETSorptionParam, AnalysisVariableConstants.SaBETSorptionParamMarker, xInfo.ToArray(), null, false, 0.0, true);
 			UpdateProgressIndicators(CalculateStandardError());
 
 			int numOfData = RHValues.Count;

@@ -45,7 +45,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
 	        IResultsFile outputFile = (IResultsFile) fileToTransform.Clone();
 	        outputFiles.Add(outputFile);
 	        outputFile.RemoveAllZones();
-            outputFile.AddZone(ProcedureType.SpectrumContinuousRelaxation, AddDefaultVariables.AddedZone);
+            outputFile.AddZone(ProcedureType.ContinuousRelaxationSpectrum, AddDefaultVariables.No);
 
             (Steps[0] as StressRelaxationToContinuousRelaxationStep).CopyParametersToStep(outputFile[0]);
             outputFile[0].Name = string.Format("{0} {1}", Steps[0].MatrixInputData.StepName,
@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
                 outputFile = (IResultsFile) fileToTransform.Clone();
                 outputFiles.Add(outputFile);
                 outputFile.RemoveAllZones();
-                outputFile.AddZone(ProcedureType.SpectrumContinuousRetardation, AddDefaultVariables.AddedZone);
+                outputFile.AddZone(ProcedureType.ContinuousRetardationSpectrum, AddDefaultVariables.No);
 
                 (Steps[0] as StressRelaxationToContinuousRelaxationStep).CopyOppositeParametersToStep(outputFile[0]);
                 outputFile[0].Name = string.Format("{0} {1}", Steps[0].MatrixInputData.StepName,Resources.FileNameModifierContinuousRetardation);

@@ -184,9 +184,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
             step.Matrix.AddPoint(numberOfValuesToCopy);
             for (int i = 0; i < numberOfValuesToCopy; i++)
             {
-                step.Matrix.SetValue(VariableConstants.RelaxationH, i, Parameters[GIndex + i].OutputValue, FromExperiment.AddData);
-                step.Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.AddData);
-                step.Matrix.SetValue(VariableConstants.RelaxationHError, i, _gError[i], FromExperiment.AddData);
+                step.Matrix.SetValue(VariableConstants.RelaxationH, i, Parameters[GIndex + i].OutputValue, FromExperiment.Yes);
+                step.Matrix.SetValue(VariableConstants.RelaxationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.Yes);
+                step.Matrix.SetValue(VariableConstants.RelaxationHError, i, _gError[i], FromExperiment.Yes);
 
             }
             step.ScalarPool[ScalarIds.Ge].SetValue(Parameters[GeIndex].OutputValue);
@@ -209,9 +209,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
             step.Matrix.AddPoint(numberOfValuesToCopy);
             for (int i = 0; i < numberOfValuesToCopy; i++)
             {
-                step.Matrix.SetValue(VariableConstants.RetardationL, i, _j[i], FromExperiment.AddData);
-                step.Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.AddData);
-                step.Matrix.SetValue(VariableConstants.RetardationLError, i, _jError[i], FromExperiment.AddData);
+                step.Matrix.SetValue(VariableConstants.RetardationL, i, _j[i], FromExperiment.Yes);
+                step.Matrix.SetValue(VariableConstants.RetardationTime, i, Parameters[TIndex + i].OutputValue, FromExperiment.Yes);
+                step.Matrix.SetValue(VariableConstants.RetardationLError, i, _jError[i], FromExperiment.Yes);
 
             }
             step.ScalarPool[ScalarIds.J0].SetValue(_j0);

@@ -43,7 +43,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
 	        IResultsFile outputFile = (IResultsFile) fileToTransform.Clone();
 	        outputFiles.Add(outputFile);
 	        outputFile.RemoveAllZones();
-            outputFile.AddZone(ProcedureType.SpectrumDiscreteRelaxation, AddDefaultVariables.AddedZone);
+            outputFile.AddZone(ProcedureType.RelaxationSpectrum, AddDefaultVariables.No);
 
             (Steps[0] as StressRelaxationToDiscreteRelaxationStep).CopyParametersToStep(outputFile[0]);
             outputFile[0].Name = string.Format("{0} {1}", Steps[0].MatrixInputData.StepName,

@@ -157,7 +157,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
 				List<int> results = new List<int>();
 				// The cursor parameter is hidden once the step is Ready, and stays uneditable once
 				// it is Ready or Finished.
-				if (this.State != AnalysisStepState.Ready)
+				if (this.State != AnalysisStepState.SelectingData)
 				{
 					results.Add(0);
 				}
@@ -175,7 +175,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
 			get
 			{
 				List<int> results = new List<int>();
-				if ((this.State != AnalysisStepState.Ready) && (this.State != AnalysisStepState.Finished))
+				if ((this.State != AnalysisStepState.SelectingData) && (this.State != AnalysisStepState.Finished))
 				{
 					results.Add(0);
 				}
@@ -270,7 +270,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
 						WeightPercentIds[_weightIndex],
 						0,
 						this._paramHelper.GetInputDbl(AnalysisScalarIds.TGAReset_DesiredWeightPercent),
-						FromExperiment.Source);
+						FromExperiment.Yes);
 				}
 			}
 			return result;

@@ -70,7 +70,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
                 // The weight column indices are resolved on every initialisation, including after
                 // deserialization, because DoAnalysis indexes the matrix with them.
                 if (success)
-                    success = CheckForAndAddWeightAndWeightPercent(out _weightColumn, out _weightPercentColumn);
+                    success = CheckForAndAddWeightAndWeightPercent(out _weightColumn, out _weightPercentColumn, false);
             }
 
             return success;
@@ -121,10 +121,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
         /// </summary>
         protected override void DoAnalysis()
         {
-            var xValue = GetEndPointX();
+            var xValue = GetEndPointX(0);
 
             //get current index state
-            var xIndex = GetXIndex();
+            var xIndex = GetXIndex(0);
 
             //fetch current record
             var x = matrix[xIndex, 0];
@@ -215,7 +215,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
             {
                 var result = new List<int>();
                 // Cursor 0 is shown in every state except Waiting.
-                if (State != AnalysisStepState.Waiting) result.Add(0);
+                if (State != AnalysisStepState.SelectingData) result.Add(0);
                 return result;
             } 
         }
@@ -229,7 +229,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
 			  {
 				  var result = new List<int>();
 				  // Cursor 0 is editable only while the step is neither Waiting nor Finished.
-				  if (State != AnalysisStepState.Waiting && State != AnalysisStepState.Finished)
+				  if (State != AnalysisStepState.SelectingData && State != AnalysisStepState.Finished)
 					  result.Add(0);
 				  return result;
 			  }
@@ -281,8 +281,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
 
             AnalysisMatrix newData = temp.OutputData[curveCount++];
             //add a new curve indicating limit position
-            newData[0, 0] = GetEndPointX();
-            newData[0, 1] = GetEndPointY();
+            newData[0, 0] = GetEndPointX(0);
+            newData[0, 1] = GetEndPointY(0);
         }
         #endregion
         private void setDefaultVisibiliy()

@@ -69,7 +69,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
             get
             {
                 List<int> result = new List<int>();
-                if (State != AnalysisStepState.Incomplete)
+                if (State != AnalysisStepState.SelectingData)
                 {
                     result.Add(0);
                 }
@@ -83,7 +83,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
                 List<int> result = new List<int>();
                 // The cursor can be moved only while the step is neither incomplete nor finished,
                 // though it stays visible once finished.
-                if (State != AnalysisStepState.Incomplete && State != AnalysisStepState.Finished)
+                if (State != AnalysisStepState.SelectingData && State != AnalysisStepState.Finished)
                 {
                     result.Add(0);
                 }
@@ -166,7 +166,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
             {
                 // Q400 instruments get a half width of 20 instead of 10 when the step is
                 // initialized.
-                if (zone.File.InstrumentType == InstrumentGeneral.InstrumentType.Q400)
+                if (zone.File.InstrumentType == InstrumentGeneral.InstrumentType.Q400TMA)
                 {
                     HalfWindowWidth = 20.0;
                 }

@@ -48,7 +48,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
             AnalysisModel model = AnalysisManager.Instance.Create(AnalysisModels.Derivative);
             DerivativeStep derivativeStep = model.Step as DerivativeStep;
             derivativeStep.Technique = DerivativeTechnique.LeastSquaresWindow;
-            derivativeStep.Type = DerivativeType.FirstDerivative;
+            derivativeStep.Type = DerivativeType.Derivative;
             derivativeStep.WindowType = DerivativeAndSmoothingWindowType.X;
             int sign;
             TAVector tempX = temp[0];

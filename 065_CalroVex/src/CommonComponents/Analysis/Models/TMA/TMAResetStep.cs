@@ -130,11 +130,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
                 
                 switch (dimensionChangeOffset)
                 {
-                    case DimensionChangeOffsetEnum.NoOffset:
+                    case DimensionChangeOffsetEnum.None:
                         return 0;
-                    case DimensionChangeOffsetEnum.RelativeTo25_0C:
+                    case DimensionChangeOffsetEnum.SizeAt25:
                         return -sample25C;
-                    case DimensionChangeOffsetEnum.RelativeToInitialSample:
+                    case DimensionChangeOffsetEnum.Zero:
                         // For example, an InitialLength of 0.005 scales to 5000, and with
                         // sample25C of 4990 the offset is 10.
                         return InitialLength * 1E6 - sample25C;
@@ -165,7 +165,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
 
                 // The cursor stays visible once the step is defined, including after it has
                 // finished.
-                if (State != AnalysisStepState.Undefined) visible.Add(0);
+                if (State != AnalysisStepState.SelectingData) visible.Add(0);
 
                 return visible;
             }
@@ -177,7 +177,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
                 var enabled = new System.Collections.Generic.List<int>();
 
                 // The cursor can be moved only while the step is defined and not yet finished.
-                if (State != AnalysisStepState.Undefined && State != AnalysisStepState.Finished) enabled.Add(0);
+                if (State != AnalysisStepState.SelectingData && State != AnalysisStepState.Finished) enabled.Add(0);
 
                 return enabled;
             }

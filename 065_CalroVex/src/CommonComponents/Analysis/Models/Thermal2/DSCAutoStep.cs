@@ -660,7 +660,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             AnalysisModel dModel = AnalysisManager.Instance.Create(AnalysisModels.Derivative);
             DerivativeStep derivativeStep = dModel.Step as DerivativeStep;
             derivativeStep.Technique = DerivativeTechnique.LeastSquaresWindow;
-            derivativeStep.Type = CalroVex.CommonComponents.Variables.DerivativeType.Rate;
+            derivativeStep.Type = CalroVex.CommonComponents.Variables.DerivativeType.Derivative;
             derivativeStep.WindowType = DerivativeAndSmoothingWindowType.X;
             derivativeStep.Window = _firstDerivativeWindowPercentage;
             // 4% window for the first derivative.
@@ -2226,7 +2226,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
                 // If the input copy fails, the model is not queued. Its colour index and drop list
                 // are then skipped.
-                if (thisModel.Step.CopyInputDataFrom(this, copyMassReactance: true, copyDSCData: true))
+                if (thisModel.Step.CopyInputDataFrom(this))
                 {
                     thisModel.Step.AutoAnalysisColorIndex = i;
                     thisModel.Step.LimitParameters[0].Value = startX;
@@ -2293,7 +2293,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                 AnalysisModel thisModel = AnalysisManager.Instance.Create(AnalysisModels.Onset2);
                 thisModel.IsQueued = true;
 
-                if (thisModel.Step.CopyInputDataFrom(this, copyMassReactance: true, copyDSCData: true))
+                if (thisModel.Step.CopyInputDataFrom(this))
                 {
                     (thisModel.Step as Onset2Step).TransitionTangentType = TangentType.Tangent;
                     (thisModel.Step as Onset2Step).OnsetTangentType = TangentType.Tangent;
@@ -2329,7 +2329,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
                     AnalysisModel thisModel = AnalysisManager.Instance.Create(AnalysisModels.StraightLine);
                     thisModel.IsQueued = true;
-                    if (thisModel.Step.CopyInputDataFrom(this, copyMassReactance: true, copyDSCData: true))
+                    if (thisModel.Step.CopyInputDataFrom(this))
                     {
                         thisModel.Step.AutoAnalysisColorIndex = i;
                         thisModel.Step.LimitParameters[0].Value = startX;

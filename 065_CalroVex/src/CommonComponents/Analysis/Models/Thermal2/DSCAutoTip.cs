@@ -30,6 +30,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 		/// </summary>
 		ZeroMassNotAnalyzed,
 		WarningZeroMass,
-		TooFewPoints
+		TooFewPoints,
+		BaselineEndpointCloseToDataStartHeating,
+		BaselineEndpointCloseToDataStartCooling,
+		BaselineEndpointCloseToDataEndHeating,
+		BaselineEndpointCloseToDataEndCooling
 	}
 }

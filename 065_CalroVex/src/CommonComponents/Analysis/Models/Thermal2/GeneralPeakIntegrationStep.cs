@@ -394,7 +394,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2 {
 				newSum = this.CalculateArea(false);
 
 				iterationCount++;
-			} while (iterationCount < 10 && Math.Abs(newSum - oldSum) / oldSum > this.SeedYWhiskerTowardBaseline);
+			} while (iterationCount < 10 && Math.Abs(newSum - oldSum) / oldSum > SeedYWhiskerTowardBaseline);
 
 			// 8-Jul-2019: out of forced mode, set integral polarity based on what we know about the peak
 			// 13-Jan-2020: port of B implementation to set display sign

@@ -235,8 +235,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
 		private void UpdateTextBox(int index)
 		{
-			// Nothing is shown until the model has left the Initialized state.
-			if (this._model.State != AnalysisState.Initialized)
+			// Nothing is shown until the model has left the SelectingData state.
+			if (this._model.State != AnalysisStepState.SelectingData)
 			{
                 TextBox textBox = this._textBoxes[index];
                 // When multiple analyzed graphs in same model, there will be multiple XCursors per

@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             get
             {
                 var retVal = new List<int>();
-                if (State != AnalysisStepState.Initialized)
+                if (State != AnalysisStepState.SelectingData)
                 {
                     switch (OnsetTangentType)
                     {
@@ -161,7 +161,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             get
             {
                 var retVal = new List<int>();
-                if (State != AnalysisStepState.Initialized && State != AnalysisStepState.Finished)
+                if (State != AnalysisStepState.SelectingData && State != AnalysisStepState.Finished)
                 {
                     switch (OnsetTangentType)
                     {

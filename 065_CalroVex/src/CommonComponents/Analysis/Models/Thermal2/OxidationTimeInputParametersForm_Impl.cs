@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                 NumberParseErrorCode errorCode;
                 // The time is parsed first through the time variable and the user's preferences,
                 // so text typed in the displayed units can be read.
-                if (!_timeVariable.TryParse(gasStartTimeTextBox.Text,_preferences,new VariableOverride(),out t,out errorCode))
+                if (!((IVariableParse)_timeVariable).TryParse(gasStartTimeTextBox.Text,_preferences,new VariableOverride(),out t,out errorCode))
                 {
                     // If that parse fails, a plain number is tried instead; if both fail, t is
                     // zero and zero is written to the step.

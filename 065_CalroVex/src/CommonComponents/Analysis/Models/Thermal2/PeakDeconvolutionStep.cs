@@ -351,7 +351,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                 _model.UseSpecificYAxisIndexForAdditionalData = true;
                 _model.YAxisIndexToUseForAdditionalData = 0;
 
-                Guid originalGuid = this.MatrixInputData.Variables[(int)MatrixAnalysisInputData.MatrixAnalysisInputVariables.Y];
+                Guid originalGuid = this.MatrixInputData.Variables[1];
                 IVariableRelationships originalTAVariable = VariablesManager.Instance.FindVariable(originalGuid);
 
                 // Decides whether components are stored under the normalized or the plain curve
@@ -610,7 +610,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                                                                                                                     xAtIndex,
                                                                                                                     2,
                                                                                                                     1e-8,
-                                                                                                                    maxIterations);
+                                                                                                                    maxIterations).ToValueTuple();
 
                         curveOutput = CurveUtility.CreateSlopedSkewedGaussianCurve(allXs.ToList(), slope, minY, estimates.amplitude, estimates.centerX, estimates.width, 0);
                         gaussianWaveforms.Add(curveOutput);

@@ -445,8 +445,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 			}
 				
 
-			divideIntoCountLabel.Visible = (dividePeak && ((_step.DivideType == PeakIntegrationDivideType.ValleyPlusAreaFraction) || (_step.DivideType == PeakIntegrationDivideType.SpecificX)));
-			divideIntoCountTextBox.Visible = (dividePeak && ((_step.DivideType == PeakIntegrationDivideType.ValleyPlusAreaFraction) || (_step.DivideType == PeakIntegrationDivideType.SpecificX)));
+			divideIntoCountLabel.Visible = (dividePeak && ((_step.DivideType == PeakIntegrationDivideType.FixedNumber) || (_step.DivideType == PeakIntegrationDivideType.SpecificX)));
+			divideIntoCountTextBox.Visible = (dividePeak && ((_step.DivideType == PeakIntegrationDivideType.FixedNumber) || (_step.DivideType == PeakIntegrationDivideType.SpecificX)));
 			divideByValueLabel.Visible = (dividePeak && (_step.DivideType == PeakIntegrationDivideType.FixedInterval));
 			divideByValueTextBox.Visible = (dividePeak && (_step.DivideType == PeakIntegrationDivideType.FixedInterval));
 			specificXLabel.Visible = (dividePeak && (_step.DivideType == PeakIntegrationDivideType.SpecificX));

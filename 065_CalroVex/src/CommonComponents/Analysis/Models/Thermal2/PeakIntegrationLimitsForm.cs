@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
         private void UpdateTextBox(int index)
         {
-            if (_model.State != AnalysisModelState.NotAnalysed) // this form can't be shown if the model hasn't been analyzed so bail quietly otherwise
+            if (_model.State != AnalysisStepState.SelectingData) // this form can't be shown if the model hasn't been analyzed so bail quietly otherwise
             {
                 var textBox = _textBoxes[index];
                 int numCursors = _step.XCursorIndices.Count;

@@ -41,6 +41,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
         protected const int BaselineEndpointX1IndexCalced = 0;
         protected const int BaselineEndpointX2IndexCalced = 1;
+
+        public enum PeakIntegrationLimitParams
+        {
+            LowerLimit = BaselineEndpointX1IndexCalced,
+            UpperLimit = BaselineEndpointX2IndexCalced
+        }
         protected const int OnsetEndPointX1IndexCalced = 2;
         protected const int OnsetEndPointX2IndexCalced = 3;
         protected const int BaselineEndpointX3IndexCalced = 4;
@@ -165,7 +171,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             {
                 List<int> visible = new List<int>();
 
-                if (State != AnalysisStepState.NotPerformed)
+                if (State != AnalysisStepState.SelectingData)
                 {
                     if (BaselineType == PeakIntegrationBaseline.Linear)
                     {
@@ -256,7 +262,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
                 // Cursors can be moved only while the main limits are being adjusted, not once the
                 // step is finished or while region or running-integral cursors are dragged.
-                if (State != AnalysisStepState.NotPerformed &&
+                if (State != AnalysisStepState.SelectingData &&
                     State != AnalysisStepState.Finished &&
                     State != AnalysisStepState.FinishedAndSecondaryAdjusting &&
                     State != AnalysisStepState.FinishedAndTertiaryAdjusting)
@@ -2029,7 +2035,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
 			// Akima interpolation needs its knots in increasing order. The data is assumed to be
 			// sorted by time.
-			CubicSpline cubSpline = MathNet.Numerics.Interpolation.CubicSpline.InterpolateAkimaSorted(data[2].ToArray(), data[1].ToArray());
+			MathNet.Numerics.Interpolation.CubicSpline cubSpline = MathNet.Numerics.Interpolation.CubicSpline.InterpolateAkimaSorted(data[2].ToArray(), data[1].ToArray());
 			for (i = 0; i < points; i++)
 			{
 				double x = (matrix[i + leftIndex, 2]);

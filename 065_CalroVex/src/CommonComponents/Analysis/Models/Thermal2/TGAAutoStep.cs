@@ -430,7 +430,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 				DerivativeStep firstDerivativeStep = firstDerivativeModel.Step as DerivativeStep;
 
 				firstDerivativeStep.Technique = DerivativeTechnique.LeastSquaresWindow;
-				firstDerivativeStep.Type = DerivativeType.FirstDerivative;
+				firstDerivativeStep.Type = DerivativeType.Derivative;
 				firstDerivativeStep.WindowType = DerivativeAndSmoothingWindowType.X;
 				firstDerivativeStep.Window = firstWindow;
 				// Reuses the same step object for both passes. Only the window changes between

@@ -202,10 +202,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     case PeakMaxModel.Sense.AxisSense:
                         // Follows the Y axis: an inverted axis makes the negative side the one
                         // searched.
-                        npients = (MatrixInputData.GraphAxes[1].ScaleType & AxisScaleType.Inverted) != 0;
+                        npients = (MatrixInputData.GraphAxes[1].ScaleType & AxisScaleTypes.Inverted) != 0;
                         break;
                     case PeakMaxModel.Sense.OppositeAxisSense:
-                        npients = (MatrixInputData.GraphAxes[1].ScaleType & AxisScaleType.Inverted) == 0;
+                        npients = (MatrixInputData.GraphAxes[1].ScaleType & AxisScaleTypes.Inverted) == 0;
                         break;
                 }
                 // Starting at the opposite infinity makes the first point always replace it, so

@@ -65,7 +65,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
       }
       set
       {
-        this.SetParameter(AnalysisParameterType.InputValue, this.WaxContentTypeIndexInput, (SuperValue) (int) value);
+        this.SetParameter(AnalysisParameterType.InputValue, this.WaxContentTypeIndexInput, (int) value);
       }
     }
 

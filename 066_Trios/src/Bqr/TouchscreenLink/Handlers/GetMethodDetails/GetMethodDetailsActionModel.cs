@@ -2,8 +2,6 @@ using System;
 using Immutable2;
 using Newtonsoft.Json;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces.Constants;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces.Enumerations;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 
 namespace Trios.Bqr.TouchscreenLink.Handlers.GetMethodDetails

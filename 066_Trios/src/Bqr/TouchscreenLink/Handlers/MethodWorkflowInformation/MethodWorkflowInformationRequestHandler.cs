@@ -15,7 +15,6 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibration;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrProcedure;
 using CalroVex.Rheology.Common.RheologyGeneral;
 using Immutable2;
 

@@ -7,7 +7,6 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interf
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Models;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Enums;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod;
 using Trios.Bqr.TouchscreenLink.Shared;
 

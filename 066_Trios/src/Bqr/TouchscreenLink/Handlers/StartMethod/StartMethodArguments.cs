@@ -1,5 +1,4 @@
 using System;
-using CalroVex.Common.RenmeDor.Extensions;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using Immutable2;

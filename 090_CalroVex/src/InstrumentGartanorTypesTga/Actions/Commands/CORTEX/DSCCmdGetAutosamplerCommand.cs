@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         /// a new GUID, otherwise it copies from the given polynomial calibration response.
         /// </summary>
         public GartanorCmdSetTemperatureCalibrationPolynomialCommand(IMercuryCalibration response = null)
-            : base(33620002, InstrumentCommandType.OneWay, "GartanorCmdSetTemperatureCalibrationPolynomialCommand")
+            : base(33620002, InstrumentCommandType.Action, "GartanorCmdSetTemperatureCalibrationPolynomialCommand")
         {
             this.CalibrationValues = new System.Collections.Generic.List<PressurePoint>();
             if (response != null)
@@ -149,7 +149,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     public class GartanorCmdGetTemperatureCalibrationPolynomialCommand : MercuryCommand
     {
         public GartanorCmdGetTemperatureCalibrationPolynomialCommand()
-            : base(33554462, InstrumentCommandType.TwoWay, "GartanorCmdGetTemperatureCalibrationPolynomialCommand")
+            : base(33554462, InstrumentCommandType.GetProperty, "GartanorCmdGetTemperatureCalibrationPolynomialCommand")
         {
         }
 

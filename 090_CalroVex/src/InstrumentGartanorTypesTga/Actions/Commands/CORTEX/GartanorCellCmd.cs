@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         /// The weight requests below use consecutive command codes 0x0100A008 to 0x0100A00F; each
         /// code selects which weight the instrument reports.
         /// </summary>
-        public GetTareWeight_A() : base(0x0100A008,InstrumentCommandType.TwoWay,
+        public GetTareWeight_A() : base(0x0100A008,InstrumentCommandType.GetProperty,
                                                 "GetTareWeight_A") { }
 
         public override string ToString() => "GetTareWeight_A";
@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
     public class GetSampleWeight_B : MercuryCommand
     {
-        public GetSampleWeight_B() : base(0x0100A009, InstrumentCommandType.TwoWay,
+        public GetSampleWeight_B() : base(0x0100A009, InstrumentCommandType.GetProperty,
                                                 "GetSampleWeight_B")
         { }
 
@@ -47,7 +47,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
     public class GetPrepEndWeight_C : MercuryCommand
     {
-        public GetPrepEndWeight_C() : base(0x0100A00A, InstrumentCommandType.TwoWay,
+        public GetPrepEndWeight_C() : base(0x0100A00A, InstrumentCommandType.GetProperty,
                                                 "GetPrepEndWeight_C")
         { }
 
@@ -64,7 +64,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
     public class GetPreTestWeight_D : MercuryCommand
     {
-        public GetPreTestWeight_D() : base(0x0100A00F,InstrumentCommandType.TwoWay,
+        public GetPreTestWeight_D() : base(0x0100A00F,InstrumentCommandType.GetProperty,
                                                 "GetPreTestWeight_D") { }
         
         public override string ToString() =>  "GetPreTestWeight_D";
@@ -80,7 +80,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
     public class GetMeasureWeight_E : MercuryCommand
     {
-        public GetMeasureWeight_E() : base(0x0100A00B, InstrumentCommandType.TwoWay,
+        public GetMeasureWeight_E() : base(0x0100A00B, InstrumentCommandType.GetProperty,
                                                 "GetMeasureWeight_E") { }
 
         public override string ToString() => "GetMeasureWeight_E";
@@ -96,7 +96,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
     public class GetMeasureWeight_F : MercuryCommand
     {
-        public GetMeasureWeight_F() : base(0x0100A00C, InstrumentCommandType.TwoWay,
+        public GetMeasureWeight_F() : base(0x0100A00C, InstrumentCommandType.GetProperty,
                                                 "GetMeasureWeight_F") { }
 
         public override string ToString() => "GetMeasureWeight_F";
@@ -112,7 +112,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
     public class GetMeasureWeight_G : MercuryCommand
     {
-        public GetMeasureWeight_G() : base(0x0100A00D, InstrumentCommandType.TwoWay,
+        public GetMeasureWeight_G() : base(0x0100A00D, InstrumentCommandType.GetProperty,
                                                 "GetMeasureWeight_G") { }
 
         public override string ToString() => "GetMeasureWeight_G";
@@ -128,7 +128,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
     public class GetCalibrationFactor : MercuryCommand
     {
-        public GetCalibrationFactor() : base(0x0100A00E, InstrumentCommandType.TwoWay,
+        public GetCalibrationFactor() : base(0x0100A00E, InstrumentCommandType.GetProperty,
                                                 "GetCalibrationFactor")
         { }
 
@@ -233,7 +233,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     /// </summary>
     public class StartTareProcessCommand : MercuryCommand
     {
-        public StartTareProcessCommand() : base(0x0301A00A, InstrumentCommandType.OneWay,
+        public StartTareProcessCommand() : base(0x0301A00A, InstrumentCommandType.Action,
                                                 "StartTareProcessCommand") { }
 
         public override Object Clone()
@@ -249,7 +249,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     /// </summary>
     public class StartWeightCalibration : MercuryCommand
     {
-        public StartWeightCalibration() : base(0x0301A01D, InstrumentCommandType.OneWay,
+        public StartWeightCalibration() : base(0x0301A01D, InstrumentCommandType.Action,
                                                 "StartWeightCalibration") { }
         public double StandardWeightMg { get; set; }
         

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     {
 
         public GetGasTypeTableCommand()
-            : base(0x200001A, InstrumentCommandType.Get, "GetGasTypeTableCommand") { }
+            : base(0x200001A, InstrumentCommandType.GetProperty, "GetGasTypeTableCommand") { }
 
         public override string ToString()
         {

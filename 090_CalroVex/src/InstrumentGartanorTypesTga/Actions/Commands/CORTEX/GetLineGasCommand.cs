@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     public class GetLineGasCommand : MercuryCommand
     {
         public GetLineGasCommand()
-            : base(0x200001B, InstrumentCommandType.Get, "GetLineGasCommand") { }
+            : base(0x200001B, InstrumentCommandType.GetProperty, "GetLineGasCommand") { }
 
         public int GasLine { get; set; }
 

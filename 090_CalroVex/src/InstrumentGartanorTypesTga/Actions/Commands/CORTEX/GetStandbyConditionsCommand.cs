@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         /// GetStandbyConditionsResponse.
         /// </summary>
         public GetStandbyConditionsCommand()
-            : base(0x100A011, InstrumentCommandType.Get, "GetStandbyConditions")
+            : base(0x100A011, InstrumentCommandType.GetProperty, "GetStandbyConditions")
         { }
 
         #region Base overrides

@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         /// <summary>
         /// The command code is 0x0200000A: the 0x02000000 group plus 0xA.
         /// </summary>
-        public TGACmdGetInitialWeightCommand() : base(0x02000000+0x0000A, InstrumentCommandType.TwoWay,
+        public TGACmdGetInitialWeightCommand() : base(0x02000000+0x0000A, InstrumentCommandType.GetProperty,
                                                 "TGACmdGetInitialWeightCommand") { }
 
         public override string ToString() => "TGACmdGetInitialWeightCommand";
@@ -79,7 +79,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     {
         #region constructor
         public TGACmdGetProcedureAction(IMercuryInstrument instrument)
-            : base(instrument, 0x02000000 + 0x0001, InstrumentCommandType.TwoWay,
+            : base(instrument, 0x02000000 + 0x0001, InstrumentCommandType.GetProperty,
                   "TGACmdGetProcedureAction", JalraRixInstrumentItemSegmentFactory.Instance)
         {
             SetupSection = new TGASetupSectionData();
@@ -87,7 +87,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         }
 
         public TGACmdGetProcedureAction() : 
-            base(0x02000000 + 0x0001, InstrumentCommandType.TwoWay,
+            base(0x02000000 + 0x0001, InstrumentCommandType.GetProperty,
                 "TGACmdGetProcedureAction", JalraRixInstrumentItemSegmentFactory.Instance)
         {
             SetupSection = new TGASetupSectionData();
@@ -187,7 +187,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         }
 
         public TGACmdSetRoomTemperatureCommand(IMercuryCalibration response = null)
-            : base(0x02000000 + 0x1000D, InstrumentCommandType.OneWay, "TGACmdSetRoomTemperatureCommand")
+            : base(0x02000000 + 0x1000D, InstrumentCommandType.Action, "TGACmdSetRoomTemperatureCommand")
         {
             if (response != null)
             {
@@ -242,7 +242,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     }
     public class TGACmdGetRoomTemperatureCommand : MercuryCommand
     {
-        public TGACmdGetRoomTemperatureCommand() : base(0x02000000 + 0x0004, InstrumentCommandType.TwoWay,
+        public TGACmdGetRoomTemperatureCommand() : base(0x02000000 + 0x0004, InstrumentCommandType.GetProperty,
                                                 "TGACmdGetRoomTemperatureCommand") { }
 
         public override string ToString() => "TGACmdGetRoomTemperatureCommand";
@@ -290,7 +290,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     public class GartanorCmdSetTemperatureCalibrationCommand : MercuryCommand, IMercuryCalibrationCommand, ISupportTimeApplied
     {       
         public GartanorCmdSetTemperatureCalibrationCommand(IMercuryCalibration response = null)
-            : base(33619973, InstrumentCommandType.OneWay, "GartanorCmdSetTemperatureCalibrationCommand")
+            : base(33619973, InstrumentCommandType.Action, "GartanorCmdSetTemperatureCalibrationCommand")
         {
             // When a response is given, the table list comes from InitWithCalibration; otherwise
             // an empty list is created here.
@@ -400,7 +400,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
     public class GartanorCmdGetTemperatureCalibrationCommand : MercuryCommand
     {
         public GartanorCmdGetTemperatureCalibrationCommand()
-            : base(33554435, InstrumentCommandType.TwoWay, "GartanorCmdGetTemperatureCalibrationCommand")
+            : base(33554435, InstrumentCommandType.GetProperty, "GartanorCmdGetTemperatureCalibrationCommand")
         {
                      
         }

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         public int GasLine { get; set; }
         public int GasNumber { get; set; }
         public SetLineGasCommand()
-            : base(0x301A020, InstrumentCommandType.Set, "SetLineGasCommand")
+            : base(0x301A020, InstrumentCommandType.Action, "SetLineGasCommand")
         {
 
         }

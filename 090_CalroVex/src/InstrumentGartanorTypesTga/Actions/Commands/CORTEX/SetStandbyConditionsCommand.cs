@@ -32,7 +32,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         public float RoomFlow { get; set; }
 
         public SetStandbyConditionsCommand()
-            : base(0x301A021, InstrumentCommandType.Set, "SetStandbyConditions")
+            : base(0x301A021, InstrumentCommandType.Action, "SetStandbyConditions")
         {
 
         }

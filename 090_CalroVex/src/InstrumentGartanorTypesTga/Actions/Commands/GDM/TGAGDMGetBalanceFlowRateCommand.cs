@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
     public class TGAGDMGetBalanceFlowRateCommand : MercuryCommand
     {
         public TGAGDMGetBalanceFlowRateCommand()
-            : base(0x101800C, InstrumentCommandType.Get, "TGAGDMGetBalanceFlowRateCommand")
+            : base(0x101800C, InstrumentCommandType.GetProperty, "TGAGDMGetBalanceFlowRateCommand")
         { }
 
         #region Base overrides

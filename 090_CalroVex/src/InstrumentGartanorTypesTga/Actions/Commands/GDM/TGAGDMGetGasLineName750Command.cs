@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
 	/// </summary>
 	internal class TGAGDMGetGasLineName750Command : MercuryCommand
 	{
-		public TGAGDMGetGasLineName750Command() : base(16818197U, InstrumentCommandType.QueryOnly, "TGAGDMGetGasLineName750Command")
+		public TGAGDMGetGasLineName750Command() : base(16818197U, InstrumentCommandType.GetProperty, "TGAGDMGetGasLineName750Command")
 		{
 		}
 

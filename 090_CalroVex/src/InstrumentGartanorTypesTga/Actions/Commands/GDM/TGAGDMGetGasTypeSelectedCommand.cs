@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
 	/// </summary>
 	internal class TGAGDMGetGasTypeSelectedCommand : MercuryCommand
 	{
-		public TGAGDMGetGasTypeSelectedCommand() : base(16818194U, InstrumentCommandType.QueryOnly, "TGAGDMGetGasTypeSelectedCommand")
+		public TGAGDMGetGasTypeSelectedCommand() : base(16818194U, InstrumentCommandType.GetProperty, "TGAGDMGetGasTypeSelectedCommand")
 		{
 		}
 

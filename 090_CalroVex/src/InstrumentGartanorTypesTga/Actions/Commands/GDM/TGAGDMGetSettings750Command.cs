@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
 	/// </summary>
 	internal class TGAGDMGetSettings750Command : MercuryCommand
 	{
-		public TGAGDMGetSettings750Command() : base(16818198U, InstrumentCommandType.QueryOnly, "TGAGDMGetSettings750Command")
+		public TGAGDMGetSettings750Command() : base(16818198U, InstrumentCommandType.GetProperty, "TGAGDMGetSettings750Command")
 		{
 		}
 

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
     internal class TGAGDMGetStandbyRoomConditionCommand : MercuryCommand
     {
         public TGAGDMGetStandbyRoomConditionCommand()
-            : base(0x100A011U, InstrumentCommandType.Get, "TGAGDMGetStandbyRoomConditionCommand")
+            : base(0x100A011U, InstrumentCommandType.GetProperty, "TGAGDMGetStandbyRoomConditionCommand")
         { }
 
         #region Base overrides

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
         public float FlowRate { get; set; }
 
         public TGAGDMSetBalanceFlowRateCommand()
-            : base(0x1018008, InstrumentCommandType.Set, "TGAGDMSetBalanceFlowRateCommand")
+            : base(0x1018008, InstrumentCommandType.Action, "TGAGDMSetBalanceFlowRateCommand")
         { }
 
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)

@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
         public MercurySourceTwoGasType SourceOneSampleGas { get; set; }
 
         public TGAGDMSetSourceOneGasCommand()
-            : base(0x1018007, InstrumentCommandType.Set, "TGAGDMSetSourceOneGasCommand")
+            : base(0x1018007, InstrumentCommandType.Action, "TGAGDMSetSourceOneGasCommand")
         { }
 
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)
@@ -57,7 +57,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
     public class TGAGDMGetSourceOneGasCommand : MercuryCommand
     {
         public TGAGDMGetSourceOneGasCommand()
-            : base(0x101800A, InstrumentCommandType.Get, "TGAGDMGetSourceOneGasCommand")
+            : base(0x101800A, InstrumentCommandType.GetProperty, "TGAGDMGetSourceOneGasCommand")
         { }
 
         #region Base overrides

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.PCU
 	/// </summary>
 	public class TGAPCUGetAuxiliaryHeaterEnableCommand : MercuryCommand
 	{
-		public TGAPCUGetAuxiliaryHeaterEnableCommand() : base(50343953U, InstrumentCommandType.QueryOnly, "TGAPCUGetAuxilaryHeaterEnableCommand")
+		public TGAPCUGetAuxiliaryHeaterEnableCommand() : base(50343953U, InstrumentCommandType.GetProperty, "TGAPCUGetAuxilaryHeaterEnableCommand")
 		{
 		}
 

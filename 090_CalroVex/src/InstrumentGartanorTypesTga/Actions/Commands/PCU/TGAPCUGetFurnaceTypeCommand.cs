@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.PCU
 	/// </summary>
 	public class TGAPCUGetFurnaceTypeCommand : MercuryCommand
 	{
-		public TGAPCUGetFurnaceTypeCommand() : base(50343954U, InstrumentCommandType.QueryOnly, "TGAPCUGetFurnaceTypeCommand")
+		public TGAPCUGetFurnaceTypeCommand() : base(50343954U, InstrumentCommandType.GetProperty, "TGAPCUGetFurnaceTypeCommand")
 		{
 		}
 

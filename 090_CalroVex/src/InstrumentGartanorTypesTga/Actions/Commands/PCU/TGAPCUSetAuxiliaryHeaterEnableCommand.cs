@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.PCU
 	/// </summary>
 	public class TGAPCUSetAuxiliaryHeaterEnableCommand : MercuryCommand
 	{
-		public TGAPCUSetAuxiliaryHeaterEnableCommand() : base(50409489U, InstrumentCommandType.SetOnly, "TGAPCUSetAuxilaryHeaterEnableCommand")
+		public TGAPCUSetAuxiliaryHeaterEnableCommand() : base(50409489U, InstrumentCommandType.Action, "TGAPCUSetAuxilaryHeaterEnableCommand")
 		{
 		}
 

@@ -8,7 +8,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.TPVMFC
 	/// </summary>
 	public class FurnaceCloseCommand : MercuryCommand
 	{
-		public FurnaceCloseCommand() : base(50438174U, InstrumentCommandType.SetOnly, "FurnaceCloseCommand")
+		public FurnaceCloseCommand() : base(50438174U, InstrumentCommandType.Action, "FurnaceCloseCommand")
 		{
 		}
 

@@ -8,7 +8,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.TPVMFC
 	/// </summary>
 	public class FurnaceOpenCommand : MercuryCommand
 	{
-		public FurnaceOpenCommand() : base(50438175U, InstrumentCommandType.SetOnly, "FurnaceOpenCommand")
+		public FurnaceOpenCommand() : base(50438175U, InstrumentCommandType.Action, "FurnaceOpenCommand")
 		{
 		}
 

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
         /// <summary>
         /// Initializes a new instance of the <see cref="GetConditions750Command"/> class.
         /// </summary>
-        public GetConditions750Command()  : base(0x0200001F, InstrumentCommandType.GetStatus, "GetSetting750")
+        public GetConditions750Command()  : base(0x0200001F, InstrumentCommandType.GetProperty, "GetSetting750")
         {
         }
 

@@ -28,7 +28,7 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
         /// Called from rule manager. 
         /// </remarks>
         public TGACmdSetProcedureAction(IMercuryInstrument instrument)
-            : base(instrument, 33619969u, InstrumentCommandType.Nothing,
+            : base(instrument, 33619969u, InstrumentCommandType.Action,
                     "TGACmdSetProcedureAction", RuboTGAInstrumentItemSegmentFactory.Instance)
         {
             // Both sections are created here so that ProcedureGuid, ReadFromBinary and Write never
@@ -45,7 +45,7 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
         /// This constructor does not call the base constructor so do not perform instrument item initialization here.
         /// </remarks>
         public TGACmdSetProcedureAction()
-            : base(33619969u, InstrumentCommandType.Nothing,
+            : base(33619969u, InstrumentCommandType.Action,
                     "TGACmdSetProcedureAction", RuboTGAInstrumentItemSegmentFactory.Instance)
         {
             // Clone builds copies through this constructor, so the sections must exist before

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using CalroVex.Mercury.General.CalibrationSummary;
-using DataStructures;
 using Immutable2;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary;
-using CalroVex.Mercury.DSC.Views.CalibrationDocuments.Temperature_KCell;
 using System.Windows;
 
 namespace CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell

@@ -40,7 +40,67 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		/// <summary>
 		/// Every format.
 		/// </summary>
-		All = Both
+		All = Both,
+		// Other names callers use for the same formats: the legacy binary layout ...
+		Legacy = LegacyFormat,
+		LegacyBinary = LegacyFormat,
+		Binary = LegacyFormat,
+		FrnTri = LegacyFormat,
+		HlbFormatOnly = LegacyFormat,
+		V1Format = LegacyFormat,
+		TAIFormat2 = LegacyFormat,
+		// ... the entity/attribute/value format ...
+		Current = Csv,
+		NewFormat = Csv,
+		TriV2Msgpack = Csv,
+		Fressian = Csv,
+		Name = Csv,
+		Mnt = Csv,
+		// ... and both.
+		BinaryAll = Both,
+		Collection = Both,
+		// Legacy-layout names used by the results and variables parts
+		LegacyOnly = LegacyFormat,
+		LegacyTriFile = LegacyFormat,
+		LegacySerializationFormat = LegacyFormat,
+		LegacyIdsAsText = LegacyFormat,
+		Visionware17Legacy = LegacyFormat,
+		Streaming = LegacyFormat,
+		BackupOriginal = LegacyFormat,
+		Rtf = LegacyFormat,
+		Position = LegacyFormat,
+		// ... entity/attribute/value names ...
+		Visionware30FastFile = Csv,
+		Fast = Csv,
+		Mirror = Csv,
+		Ascii = Csv,
+		Xml = Csv,
+		EavFormat = Csv,
+		// ... and names for every format.
+		AllFormats = Both,
+		Any = Both,
+		Data = Both,
+		EavAndLegacy = Both,
+		Optional = Both,
+		LegacyRevisionAndCurrentFormat = Both,
+		LegacyWriteAndReadSupported = Both,
+		// Names used by the application support and report parts
+		LegacyFileOnly = LegacyFormat,
+		NewFilesOnly = Csv,
+		FastBinary = Csv,
+		TargetFormatAll = Both,
+		// Names used by the thermal instrument core parts
+		Tri = LegacyFormat,
+		TriFile = LegacyFormat,
+		LegacyFormatWritable = LegacyFormat,
+		LegacyTargetFormatFlag = LegacyFormat,
+		DefaultLegacyTargetFormat = LegacyFormat,
+		ContainerFormat = Csv,
+		FastWritable = Csv,
+		TxtSummary = Csv,
+		SabineBin = Csv,
+		LegacyOrNew = Both,
+		Write = Both
 	}
 
 	/// <summary>

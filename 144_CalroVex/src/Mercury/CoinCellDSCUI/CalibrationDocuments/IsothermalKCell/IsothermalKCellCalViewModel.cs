@@ -24,7 +24,6 @@ using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
 using CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms;
-using CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.Common;
 using CalroVex.Mercury.General;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.MercuryCommonCalibrationService;
@@ -37,9 +36,9 @@ using System.Windows.Forms;
 using System.Threading.Tasks;
 using CalroVex.Utils;
 using CalroVex.TextImport;
-using CalroVex.CommonComponents.Variables.Unit;
 using CalroVex.ThermalCommon;
 using Prism.Mvvm;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
 {

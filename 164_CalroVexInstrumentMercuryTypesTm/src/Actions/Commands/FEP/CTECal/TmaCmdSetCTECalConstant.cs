@@ -38,7 +38,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal
         /// Without a calibration, the GUID stays Guid.Empty until it is set.
         /// </summary>
         public TmaCmdSetCTECalConstant(IMercuryCalibration response = null) :
-            base(0x0601202F, InstrumentCommandType.Set, nameof(TmaCmdSetCTECalConstant))
+            base(0x0601202F, InstrumentCommandType.Action, nameof(TmaCmdSetCTECalConstant))
         {
             if (response != null)
             {

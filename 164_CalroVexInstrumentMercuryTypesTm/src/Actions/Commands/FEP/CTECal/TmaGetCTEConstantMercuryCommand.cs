@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal
         /// Message id 0x0600201D is a Get. The reply is TmaCmdGetCTECalConstantResponse.
         /// </summary>
         public TmaCmdGetCTECalConstant()
-            : base(0x0600201D, InstrumentCommandType.Get, "TmaCmdGetCTECalConstant")
+            : base(0x0600201D, InstrumentCommandType.GetProperty, "TmaCmdGetCTECalConstant")
         {
         }
 
@@ -60,7 +60,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal
         {
         }
 
-        public CalibrationTypes CalibrationType => CalibrationTypes.TmaCTECalibration;
+        public CalibrationTypes CalibrationType => CalibrationTypes.CTE;
 
 
         /// <summary>

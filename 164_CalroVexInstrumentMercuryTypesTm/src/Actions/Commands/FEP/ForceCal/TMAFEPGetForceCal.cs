@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
         /// Message id 0x06002003 is a Get. The matching reply is TMAFEPGetForceCalResponse.
         /// </summary>
         public TMAFEPGetForceCal()
-            : base(0x06002003, InstrumentCommandType.Get, "TMAFEPGetForceCal")
+            : base(0x06002003, InstrumentCommandType.GetProperty, "TMAFEPGetForceCal")
         {
         }
 

@@ -51,7 +51,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
 
         public double autoCellConstant { get; set; }
 
-        public CalibrationTypes CalibrationType => CalibrationTypes.TmaCalibration;
+        public CalibrationTypes CalibrationType => CalibrationTypes.ForceCal;
 
         public DateTime TimeApplied { get; set; }
 

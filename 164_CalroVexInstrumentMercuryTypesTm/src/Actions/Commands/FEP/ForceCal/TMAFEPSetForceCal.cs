@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
         /// InitWithCalibration.
         /// </summary>
         public TMAFEPSetForceCal(IMercuryCalibration response = null)
-            : base(0x06012007, InstrumentCommandType.Set, "TMAFEPSetForceCal")
+            : base(0x06012007, InstrumentCommandType.Action, "TMAFEPSetForceCal")
         {
 
         }

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
         /// only what the base class writes.
         /// </summary>
         public TmaFEPContinueForceCal()
-            : base(0x06012005, InstrumentCommandType.Set, "TmaFEPContinueForceCal")
+            : base(0x06012005, InstrumentCommandType.Action, "TmaFEPContinueForceCal")
         {
         }
 

@@ -37,7 +37,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
         }
 
         public TmaFEPStartForceCal(IMercuryCalibration response = null)
-            : base(0x06012004, InstrumentCommandType.Set, "TmaFEPStartForceCal")
+            : base(0x06012004, InstrumentCommandType.Action, "TmaFEPStartForceCal")
         {
             // With no calibration given, a fresh GUID is made so the command is never left with an
             // empty one.

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
         /// <summary>
         /// Fixed tag that marks this reply as belonging to the TMA calibration family.
         /// </summary>
-        public CalibrationTypes CalibrationType => CalibrationTypes.TmaCalibration;
+        public CalibrationTypes CalibrationType => CalibrationTypes.ForceCal;
 
         /// <summary>
         /// No payload beyond the base fields is read.

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCoilCal
         /// class writes the whole payload.
         /// </summary>
         public TmaFEPContinueForceCoilCal()
-            : base(0x06012002, InstrumentCommandType.Set, "TmaFEPContinueForceCoilCal")
+            : base(0x06012002, InstrumentCommandType.Action, "TmaFEPContinueForceCoilCal")
         {
         }
 

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCoilCal
         /// are written.
         /// </summary>
         public TmaFEPStartForceCoilCal()
-            : base(0x06012001, InstrumentCommandType.Set, "TmaFEPStartForceCoilCal")
+            : base(0x06012001, InstrumentCommandType.Action, "TmaFEPStartForceCoilCal")
         {
         }
 

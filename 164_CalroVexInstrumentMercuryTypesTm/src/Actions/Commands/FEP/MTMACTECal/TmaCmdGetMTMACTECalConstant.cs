@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.MTMACTECal
     {
 
         public TmaCmdGetMTMACTECalConstant()
-            : base(0x0600201Eu, InstrumentCommandType.Get, "TmaCmdGetMTMACTECalConstant")
+            : base(0x0600201Eu, InstrumentCommandType.GetProperty, "TmaCmdGetMTMACTECalConstant")
         {
         }
 

@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.MTMACTECal
         {
         }
 
-        public CalibrationTypes CalibrationType { get { return CalibrationTypes.TmaMTMatrixCTE; } }
+        public CalibrationTypes CalibrationType { get { return CalibrationTypes.MTMACTE; } }
 
         public Guid GUID { get; set; }
         public double MTMACTEConstant { get; set; }

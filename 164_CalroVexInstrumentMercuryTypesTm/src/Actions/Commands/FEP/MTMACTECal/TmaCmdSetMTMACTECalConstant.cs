@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.MTMACTECal
         /// Without a calibration, the GUID, time and constant keep their default values.
         /// </summary>
         public TmaCmdSetMTMACTECalConstant(IMercuryCalibration response = null)
-        : base(0x06012030u, InstrumentCommandType.Set, "TmaCmdSetMTMACTECalConstant")
+        : base(0x06012030u, InstrumentCommandType.Action, "TmaCmdSetMTMACTECalConstant")
         {
             if (response != null)
             {

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
     public class TMACmdGetOscillatoryCal : MercuryCommand
     {
         public TMACmdGetOscillatoryCal()
-            : base(0x0600201Au, InstrumentCommandType.Get, "TMACmdGetOscillatoryCal")
+            : base(0x0600201Au, InstrumentCommandType.GetProperty, "TMACmdGetOscillatoryCal")
         {
         }
         

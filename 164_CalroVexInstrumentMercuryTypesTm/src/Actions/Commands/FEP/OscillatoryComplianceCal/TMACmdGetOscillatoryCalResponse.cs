@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
 
 
 
-        public CalibrationTypes CalibrationType { get { return CalibrationTypes.TmaOffsetOscillatoryForce; } }
+        public CalibrationTypes CalibrationType { get { return CalibrationTypes.OscillatoryCal; } }
 
         /// <summary>
         /// Always true; no range check is made on the coefficients.

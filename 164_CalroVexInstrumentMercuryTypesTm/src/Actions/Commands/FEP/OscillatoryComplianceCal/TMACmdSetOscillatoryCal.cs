@@ -44,7 +44,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
         /// InitWithCalibration.
         /// </summary>
         public TMACmdSetOscillatoryCal(IMercuryCalibration response = null)
-        : base(0x0601202Bu, InstrumentCommandType.Set, "TMACmdSetOscillatoryCal")
+        : base(0x0601202Bu, InstrumentCommandType.Action, "TMACmdSetOscillatoryCal")
         {
         }
         #endregion

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
         public TMACmdSetOscillatoryCalResponse()
         {
         } 
-        public CalibrationTypes CalibrationType {get{return CalibrationTypes.TmaOffsetOscillatoryForce;}}
+        public CalibrationTypes CalibrationType {get{return CalibrationTypes.OscillatoryCal;}}
         
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {

@@ -31,7 +31,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
 
         public TMACmdStartOscillatoryCal(IMercuryCalibration response = null)
 
-            : base(0x06012029u, InstrumentCommandType.Set, "TMACmdStartOscillatoryCal")
+            : base(0x06012029u, InstrumentCommandType.Action, "TMACmdStartOscillatoryCal")
         {
             // Without a calibration, a fresh GUID is assigned at construction.
             if (response != null)

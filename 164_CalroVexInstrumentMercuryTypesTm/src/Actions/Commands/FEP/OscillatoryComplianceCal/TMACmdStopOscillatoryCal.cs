@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
     public class TMACmdStopOscillatoryCal : MercuryCommand
     {
         public TMACmdStopOscillatoryCal()
-            : base(0x0601202Au, InstrumentCommandType.Set, "TMACmdStopOscillatoryCal")
+            : base(0x0601202Au, InstrumentCommandType.Action, "TMACmdStopOscillatoryCal")
         {
         } 
         public override string ToString()

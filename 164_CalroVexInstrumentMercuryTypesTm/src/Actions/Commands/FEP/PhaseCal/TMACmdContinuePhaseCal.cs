@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         /// Constructs a TMACmdContinuePhaseCal command
         /// </summary>
         public TMACmdContinuePhaseCal()
-            : base(100737073u, InstrumentCommandType.ReadWrite, "TMACmdContinuePhaseCal")
+            : base(100737073u, InstrumentCommandType.Action, "TMACmdContinuePhaseCal")
         {
 
         }

@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         /// Constructs a TMACmdGetPhaseCal command
         /// </summary>
         public TMACmdGetPhaseCal()
-            : base(100671516u, InstrumentCommandType.Query, "TMACmdGetPhaseCal")
+            : base(100671516u, InstrumentCommandType.GetProperty, "TMACmdGetPhaseCal")
         {
         }
 

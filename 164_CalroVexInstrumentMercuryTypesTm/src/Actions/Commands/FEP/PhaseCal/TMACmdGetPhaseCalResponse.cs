@@ -71,7 +71,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         /// </summary>
         public CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes CalibrationType
         {
-            get { return CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.XferFn_Phase; }
+            get { return CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.PhaseCal; }
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         /// Constructs a TMACmdSetPhaseCal command
         /// </summary>
         public TMACmdSetPhaseCal(IMercuryCalibration response = null)
-            : base(100737070u, InstrumentCommandType.ReadWrite, "TMACmdSetPhaseCal")
+            : base(100737070u, InstrumentCommandType.Action, "TMACmdSetPhaseCal")
         {
         }
         

@@ -52,7 +52,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         /// keep the field defaults.
         /// </summary>
         public TMACmdSetStageMotorCal(IMercuryCalibration response = null)
-        : base(0x06012024u, InstrumentCommandType.Set, "TMACmdSetStageMotorCal")
+        : base(0x06012024u, InstrumentCommandType.Action, "TMACmdSetStageMotorCal")
         {
             if (response != null)
             {

@@ -28,7 +28,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         }
 
         public TMACmdStartPhaseCal(IMercuryCalibration response = null)
-        : base(0x0601202Cu, InstrumentCommandType.Set, "TMACmdStartPhaseCal")
+        : base(0x0601202Cu, InstrumentCommandType.Action, "TMACmdStartPhaseCal")
         {
             // Without a calibration, the command gets a fresh GUID at construction.
             if (response != null)

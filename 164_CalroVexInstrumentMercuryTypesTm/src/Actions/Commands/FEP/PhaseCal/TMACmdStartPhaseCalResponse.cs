@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         public TMACmdStartPhaseCalResponse()
         {
         } 
-        public CalibrationTypes CalibrationType {get{return CalibrationTypes.TmaGetPhaseCal;}}
+        public CalibrationTypes CalibrationType {get{return CalibrationTypes.PhaseCal;}}
         
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {

@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
     public class TMACmdStopPhaseCal : MercuryCommand
     {
         public TMACmdStopPhaseCal()
-            : base(0x0601202Du, InstrumentCommandType.Set, "TMACmdStopPhaseCal")
+            : base(0x0601202Du, InstrumentCommandType.Action, "TMACmdStopPhaseCal")
         {
         } 
        public override string ToString()

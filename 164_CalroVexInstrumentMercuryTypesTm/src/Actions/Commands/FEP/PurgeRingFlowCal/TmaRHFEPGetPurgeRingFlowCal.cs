@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowC
         /// Constructs a TmaRHFEPGetPurgeRingFlowCal command
         /// </summary>
         public TmaRHFEPGetPurgeRingFlowCal()
-            : base(100671527u, InstrumentCommandType.Query, "TmaRHFEPGetPurgeRingFlowCal")
+            : base(100671527u, InstrumentCommandType.GetProperty, "TmaRHFEPGetPurgeRingFlowCal")
         {
         }
 

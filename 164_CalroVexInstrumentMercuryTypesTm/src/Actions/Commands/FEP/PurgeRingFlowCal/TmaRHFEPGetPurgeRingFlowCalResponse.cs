@@ -75,7 +75,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowC
         /// </summary>
         public CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes CalibrationType
         {
-            get { return CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.XferFn_RheoPressureRing; }
+            get { return CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.PurgeRingFlow; }
         }
 
         /// <summary>

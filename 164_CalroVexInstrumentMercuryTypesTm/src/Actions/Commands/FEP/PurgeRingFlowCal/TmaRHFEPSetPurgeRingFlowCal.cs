@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowC
         /// Constructs a TmaRHFEPSetPurgeRingFlowCal command
         /// </summary>
         public TmaRHFEPSetPurgeRingFlowCal(IMercuryCalibration response = null)
-            : base(100737078u, InstrumentCommandType.ReadWrite, "TmaRHFEPSetPurgeRingFlowCal")
+            : base(100737078u, InstrumentCommandType.Action, "TmaRHFEPSetPurgeRingFlowCal")
         {
 
             // With a calibration, the command takes its table, GUID and time. Without one, it gets

@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowC
         /// Constructs a TmaRHFEPStartPurgeRingFlowCal command
         /// </summary>
         public TmaRHFEPStartPurgeRingFlowCal()
-            : base(100737079u, InstrumentCommandType.ReadWrite, "TmaRHFEPStartPurgeRingFlowCal")
+            : base(100737079u, InstrumentCommandType.Action, "TmaRHFEPStartPurgeRingFlowCal")
         {
 
         }

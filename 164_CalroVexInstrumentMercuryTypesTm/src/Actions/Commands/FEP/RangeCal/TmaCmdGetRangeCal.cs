@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.RangeCal
         /// Constructs a TmaCmdGetRangeCal command
         /// </summary>
         public TmaCmdGetRangeCal()
-            : base(100671506u, InstrumentCommandType.Query, "TmaCmdGetRangeCal")
+            : base(100671506u, InstrumentCommandType.GetProperty, "TmaCmdGetRangeCal")
         {
         }
 

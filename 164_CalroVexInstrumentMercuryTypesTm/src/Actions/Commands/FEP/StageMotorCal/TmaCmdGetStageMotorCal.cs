@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.StageMotorCal
         /// Constructs a TmaCmdGetStageMotorCal command
         /// </summary>
         public TmaCmdGetStageMotorCal()
-            : base(100671510u, InstrumentCommandType.Query, "TmaCmdGetStageMotorCal")
+            : base(100671510u, InstrumentCommandType.GetProperty, "TmaCmdGetStageMotorCal")
         {
         }
 

@@ -100,7 +100,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.StageMotorCal
         /// </summary>
         public CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes CalibrationType
         {
-            get { return CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.XferFn_StageMotor; }
+            get { return CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.StageMotor; }
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
         /// </summary>
         public TmaRHGetSinglePointTopPlateTemp() : base(
                100671525u,
-               InstrumentCommandType.Get,
+               InstrumentCommandType.GetProperty,
                nameof(TmaRHGetSinglePointTopPlateTemp))
         {
         }

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
         /// </summary>
         public TmaRHGetTopPlateTempCal() : base(
                100671526u,
-               InstrumentCommandType.Get,
+               InstrumentCommandType.GetProperty,
                nameof(TmaRHGetTopPlateTempCal))
         {
         }

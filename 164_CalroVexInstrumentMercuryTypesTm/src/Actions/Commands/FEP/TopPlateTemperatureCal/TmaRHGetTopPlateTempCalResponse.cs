@@ -22,7 +22,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
         /// </summary>
         public Guid GUID { get; set; }
         /// <inheritdoc/>
-        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.HeaterThermalCorrectionParameter;
+        public CalibrationTypes CalibrationType { get; } = CalibrationTypes.TopPlateTemperature;
 
         /// <inheritdoc/>
         public bool IsValid { get; } = true;

@@ -23,7 +23,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
         /// </summary>
         public TmaRHSetSinglePointTopPlateTemp() : base(
                100737076u,
-               InstrumentCommandType.Set,
+               InstrumentCommandType.Action,
                nameof(TmaRHSetSinglePointTopPlateTemp))
         {
         }

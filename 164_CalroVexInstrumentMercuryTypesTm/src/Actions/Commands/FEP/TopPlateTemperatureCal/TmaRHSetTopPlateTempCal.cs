@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
         /// </summary>
         public TmaRHSetTopPlateTempCal(IMercuryCalibration response = null) : base(
                100737077u,
-               InstrumentCommandType.Set,
+               InstrumentCommandType.Action,
                nameof(TmaRHSetTopPlateTempCal))
         {
             if (response != null)

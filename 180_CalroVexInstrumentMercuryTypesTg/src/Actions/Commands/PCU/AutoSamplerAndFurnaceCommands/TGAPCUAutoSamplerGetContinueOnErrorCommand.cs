@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         public TGAPCUAutoSamplerGetContinueOnErrorCommand()
             : base(
                 0x02000015u,
-                InstrumentCommandType.Get,
+                InstrumentCommandType.GetProperty,
                 "TGAPCUGetAutoSamplerOption")
         {
         }

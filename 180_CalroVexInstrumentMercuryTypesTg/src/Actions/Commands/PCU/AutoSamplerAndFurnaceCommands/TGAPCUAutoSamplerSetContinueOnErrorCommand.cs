@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         /// This command id is in a different range from most other PCU commands in this set.
         /// </summary>
         public TGAPCUAutoSamplerSetContinueOnErrorCommand()
-            : base(0x02010010u, InstrumentCommandType.Set, "TGAPCUAutoSamplerSetContinueOnErrorCommand")
+            : base(0x02010010u, InstrumentCommandType.Action, "TGAPCUAutoSamplerSetContinueOnErrorCommand")
         {
         }
 

@@ -11,7 +11,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         #region Constructors and Destructors
 
         public TGAPCUGetAutoSamplerOption()
-            : base(0x0300300Fu, InstrumentCommandType.Get, "TGAPCUGetAutoSamplerOption")
+            : base(0x0300300Fu, InstrumentCommandType.GetProperty, "TGAPCUGetAutoSamplerOption")
         {
         }
 

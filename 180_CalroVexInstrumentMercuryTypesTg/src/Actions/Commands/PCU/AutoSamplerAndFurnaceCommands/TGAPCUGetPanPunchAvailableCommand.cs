@@ -14,7 +14,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         public TGAPCUGetPanPunchAvailableCommand()
             : base(
                 0x03003010u,
-                InstrumentCommandType.Get,
+                InstrumentCommandType.GetProperty,
                 "TGAPCUGetPanPunchAvailableCommand")
         {
         }

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         public TGAPCUGetPanPunchCalCommand()
             : base(
                 0x03003016u,
-                InstrumentCommandType.Get,
+                InstrumentCommandType.GetProperty,
                 "TGAPCUGetPanPunchCalCommand")
         {
         }

@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         #region Constructors and Destructors
 
         public TGAPCUSetAutoSamplerOption()
-            : base(0x0301300Fu, InstrumentCommandType.Set, "TGAPCUSetAutoSamplerOption")
+            : base(0x0301300Fu, InstrumentCommandType.Action, "TGAPCUSetAutoSamplerOption")
         {
         }
 

@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         #region Constructors and Destructors
 
         public TGAPCUSetLoadPanCommand()
-        : base(0x03013012u, InstrumentCommandType.Set, "TGAPCUSetLoadPanCommand")
+        : base(0x03013012u, InstrumentCommandType.Action, "TGAPCUSetLoadPanCommand")
         {
         }
 

@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         #region Constructors and Destructors
 
         public TGAPCUSetPanPunchAvailableCommand()
-            :base(0x03013010u, InstrumentCommandType.Set, "TGAPCUSetPanPunchAvailableCommand")
+            :base(0x03013010u, InstrumentCommandType.Action, "TGAPCUSetPanPunchAvailableCommand")
         {
         }
 

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         public float CalibrationWeight { get; set; }
 
         public TGAPCUSetPanPunchCalCommand()
-            : base(0x03013016u, InstrumentCommandType.Set, "TGAPCUSetPanPunchCalCommand")
+            : base(0x03013016u, InstrumentCommandType.Action, "TGAPCUSetPanPunchCalCommand")
         {
         }
 
@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         /// Builds a set command from a previous get reply so the values can be sent back.
         /// </summary>
         public TGAPCUSetPanPunchCalCommand(MercuryResponse response)
-            : base(0x03013016u, InstrumentCommandType.Set, "TGAPCUSetPanPunchCalCommand")
+            : base(0x03013016u, InstrumentCommandType.Action, "TGAPCUSetPanPunchCalCommand")
         {
             // If the response is null or not a TGAPCUGetPanPunchCalResponse, r is null and the
             // next line throws NullReferenceException.

@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         #region Constructors and Destructors
 
         public TGAPCUSetPanToFrontCommand()
-            : base(0x03013014u, InstrumentCommandType.Set, "TGAPCUSetPanToFrontCommand")
+            : base(0x03013014u, InstrumentCommandType.Action, "TGAPCUSetPanToFrontCommand")
         {
         }
 

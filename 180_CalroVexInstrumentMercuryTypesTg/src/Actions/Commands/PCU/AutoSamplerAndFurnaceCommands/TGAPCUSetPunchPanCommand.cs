@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
 
         #region Constructors and Destructors
         public TGAPCUSetPunchPanCommand()
-            :base(0x03013015u, InstrumentCommandType.Set, "TGAPCUSetPunchPanCommand")
+            :base(0x03013015u, InstrumentCommandType.Action, "TGAPCUSetPunchPanCommand")
         {
         }
         #endregion

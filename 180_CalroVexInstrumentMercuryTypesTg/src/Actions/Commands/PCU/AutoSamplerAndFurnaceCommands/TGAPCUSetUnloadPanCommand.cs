@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         #region Constructors and Destructors
 
         public TGAPCUSetUnloadPanCommand()
-         : base(0x03013013u, InstrumentCommandType.Set, "TGAPCUSetUnloadPanCommand")
+         : base(0x03013013u, InstrumentCommandType.Action, "TGAPCUSetUnloadPanCommand")
         {
         }
 

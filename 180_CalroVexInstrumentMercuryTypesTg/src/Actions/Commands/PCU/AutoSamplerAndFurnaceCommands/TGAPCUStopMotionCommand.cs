@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
         #region Constructors and Destructors
 
         public TGAPCUStopMotionCommand()
-         : base(0x03013002u, InstrumentCommandType.Set, null)
+         : base(0x03013002u, InstrumentCommandType.Action, null)
         {
         }
 

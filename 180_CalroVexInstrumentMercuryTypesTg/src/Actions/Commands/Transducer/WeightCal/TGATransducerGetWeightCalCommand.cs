@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer.WeightC
     {
         public TGATransducerGetWeightCalCommand() : 
                     base(50335748u, 
-                         InstrumentCommandType.e_Query, 
+                         InstrumentCommandType.GetProperty, 
                          "TGATransducerGetWeightCalCommand")
         {
         }

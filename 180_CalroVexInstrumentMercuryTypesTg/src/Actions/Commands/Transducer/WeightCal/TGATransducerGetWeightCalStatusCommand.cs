@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer.WeightC
     {
         public TGATransducerGetWeightCalStatusCommand() 
             : base(50335749u, 
-                  InstrumentCommandType.e_Query, 
+                  InstrumentCommandType.GetProperty, 
                   "TGATransducerGetWeightCalStatusCommand")
         {
             

@@ -198,11 +198,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
                     LimitsRecord.LimitsFlags limitType = GetAccessoryLimitType(id);
                     if ((limitType & LimitsRecord.LimitsFlags.Maximum) != 0)
                     {
-                        limits.SetLimit(id, LimitCheck.Max, GetAccessoryLimit(id, LimitCheck.Max));
+                        limits.SetLimit(id, LimitCheck.HiError, GetAccessoryLimit(id, LimitCheck.HiError));
                     }
                     if ((limitType & LimitsRecord.LimitsFlags.Minimum) != 0)
                     {
-                        limits.SetLimit(id, LimitCheck.Min, GetAccessoryLimit(id, LimitCheck.Min));
+                        limits.SetLimit(id, LimitCheck.LoError, GetAccessoryLimit(id, LimitCheck.LoError));
                     }
                 }
             }
@@ -213,7 +213,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
             if (id == RheologyLimitID.DetaVoltRange)
             {
                 // Only a maximum is defined for voltage, so the minimum is always 0.
-                if (type == LimitCheck.Max)
+                if (type == LimitCheck.HiError)
                 {
                     return MaxVoltage.Max();
                 }
@@ -221,7 +221,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
             }
             else if (id == RheologyLimitID.DetaFreqRange)
             {
-                return type == LimitCheck.Min ? MinFrequency.Min() : MaxFrequency.Max();
+                return type == LimitCheck.LoError ? MinFrequency.Min() : MaxFrequency.Max();
             }
             // NaN marks an id this accessory does not limit.
             return double.NaN;
@@ -274,7 +274,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
 
             if (id == RheologyLimitID.DetaVoltRange)
             {
-                if (type == LimitCheck.Max)
+                if (type == LimitCheck.HiError)
                 {
                     return MaxVoltage[limitIndex];
                 }
@@ -282,7 +282,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
             }
             else if (id == RheologyLimitID.DetaFreqRange)
             {
-                return type == LimitCheck.Min ? MinFrequency[limitIndex] : MaxFrequency[limitIndex];
+                return type == LimitCheck.LoError ? MinFrequency[limitIndex] : MaxFrequency[limitIndex];
             }
             return double.NaN;
         }

@@ -142,11 +142,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity
                // the high bit is set, so only the Warning value is written.
                if ((flags & LimitsRecord.LimitsFlags.LimitActiveLow) != 0)
                {
-                  limits.SetLimit(limitId, LimitCheck.Critical, GetAccessoryLimit(limitId, LimitCheck.Critical));
+                  limits.SetLimit(limitId, LimitCheck.HiError, GetAccessoryLimit(limitId, LimitCheck.HiError));
                }
                if ((flags & LimitsRecord.LimitsFlags.LimitActiveHigh) != 0)
                {
-                  limits.SetLimit(limitId, LimitCheck.Warning, GetAccessoryLimit(limitId, LimitCheck.Warning));
+                  limits.SetLimit(limitId, LimitCheck.LoError, GetAccessoryLimit(limitId, LimitCheck.LoError));
                }
             }
             else
@@ -164,11 +164,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity
                LimitsRecord.LimitsFlags flags = GetAccessoryLimitType(limitId);
                if ((flags & LimitsRecord.LimitsFlags.LimitActiveLow) != 0)
                {
-                  limitsValues[1] = GetAccessoryLimit(limitId, LimitCheck.Critical);
+                  limitsValues[1] = GetAccessoryLimit(limitId, LimitCheck.HiError);
                }
                if ((flags & LimitsRecord.LimitsFlags.LimitActiveHigh) != 0)
                {
-                  limitsValues[2] = GetAccessoryLimit(limitId, LimitCheck.Warning);
+                  limitsValues[2] = GetAccessoryLimit(limitId, LimitCheck.LoError);
                }
                limits.AddAccessoryLimits(limitId, (uint)flags, limitsValues);
             }
@@ -180,7 +180,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity
          {
             // Only the Warning level applies to this limit, with a floor of
             // MinTemperatureTolerance (0.5); every other case is NaN.
-            return (type == LimitCheck.Warning) ? MinTemperatureTolerance : Double.NaN;
+            return (type == LimitCheck.LoError) ? MinTemperatureTolerance : Double.NaN;
          }
          return Double.NaN;
       }
@@ -471,14 +471,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity
          {
             if (id == ArLimitId.TemperatureTolerance)
             {
-               return (type == LimitCheck.Warning) ? MinTemperatureTolerance : Double.NaN;
+               return (type == LimitCheck.LoError) ? MinTemperatureTolerance : Double.NaN;
             }
          }
          else
          {
             if (id == ArLimitId.TemperatureTolerance)
             {
-               return (type == LimitCheck.Warning) ? ArLimits.TemperatureToleranceLimits[2] : Double.NaN;
+               return (type == LimitCheck.LoError) ? ArLimits.TemperatureToleranceLimits[2] : Double.NaN;
             }
          }
          return Double.NaN;

@@ -311,7 +311,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
         {
             if (id == ArLimitId.PumpFlowRate)
             {
-                return type == InstrumentGeneral.LimitCheck.Lower ? this.MinFlowRate : this.MaxFlowRate;
+                return type == InstrumentGeneral.LimitCheck.LoError ? this.MinFlowRate : this.MaxFlowRate;
             }
 
             return Double.NaN;

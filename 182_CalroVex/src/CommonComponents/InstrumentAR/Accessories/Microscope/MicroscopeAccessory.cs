@@ -1027,22 +1027,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                 {
                     if (id == ArLimitId.MicroscopeFrameRate)
                     {
-                        return type == LimitCheck.LowerHardLimit ? Camera.MinFrameRate : Camera.MaxFrameRate;
+                        return type == LimitCheck.LoError ? Camera.MinFrameRate : Camera.MaxFrameRate;
                     }
 
                     if (id == ArLimitId.MicroscopeExposureTime)
                     {
-                        return type == LimitCheck.LowerHardLimit ? Camera.MinExposureTime : Camera.GetMaxExposureTime();
+                        return type == LimitCheck.LoError ? Camera.MinExposureTime : Camera.GetMaxExposureTime();
                     }
 
                     if (id == ArLimitId.MicroscopeProcedureExposureTime)
                     {
-                        return type == LimitCheck.LowerHardLimit ? Camera.MinExposureTime : Camera.GetMaxExposureTime(1.0);
+                        return type == LimitCheck.LoError ? Camera.MinExposureTime : Camera.GetMaxExposureTime(1.0);
                     }
 
                     if (id == ArLimitId.MicroscopeGain)
                     {
-                        return type == LimitCheck.LowerHardLimit ? Camera.MinGain : Camera.MaxGain;
+                        return type == LimitCheck.LoError ? Camera.MinGain : Camera.MaxGain;
                     }
                 }
             }

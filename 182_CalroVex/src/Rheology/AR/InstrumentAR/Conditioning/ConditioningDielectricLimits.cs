@@ -73,17 +73,17 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Conditioning
                         var frequency = ((SuperValue)((IHasScalars)Step).ScalarPool.MainBucket[RheologyScalarIds.ProcedureDETAFrequency]).GetDouble();
                         // The maximum voltage here depends on the current frequency, so it is
                         // recomputed on every frequency change.
-                        SetLimit(DetaVoltRange, InstrumentLimitCheck.Max, frequency > HiokiFrequencyGreaterThan ? HiokiMaxVoltageAtHighFrequency : HiokiMaxVoltageAtLowFrequency);
+                        SetLimit(DetaVoltRange, InstrumentLimitCheck.HiError, frequency > HiokiFrequencyGreaterThan ? HiokiMaxVoltageAtHighFrequency : HiokiMaxVoltageAtLowFrequency);
                         break;
                     case DeviceProvider.Keysight:
-                        SetLimit(DetaVoltRange, InstrumentLimitCheck.Max, dielectricAccessory.GetLimit(DetaVoltRange, InstrumentLimitCheck.Max));
+                        SetLimit(DetaVoltRange, InstrumentLimitCheck.HiError, dielectricAccessory.GetLimit(DetaVoltRange, InstrumentLimitCheck.HiError));
                         break;
                 }
                 // The minimum voltage and the frequency range come from the accessory for both
                 // providers.
-                SetLimit(DetaVoltRange, InstrumentLimitCheck.Min, dielectricAccessory.GetLimit(DetaVoltRange, InstrumentLimitCheck.Min));
-                SetLimit(DetaFreqRange, InstrumentLimitCheck.Min, dielectricAccessory.GetLimit(DetaFreqRange, InstrumentLimitCheck.Min));
-                SetLimit(DetaFreqRange, InstrumentLimitCheck.Max, dielectricAccessory.GetLimit(DetaFreqRange, InstrumentLimitCheck.Max));
+                SetLimit(DetaVoltRange, InstrumentLimitCheck.LoError, dielectricAccessory.GetLimit(DetaVoltRange, InstrumentLimitCheck.LoError));
+                SetLimit(DetaFreqRange, InstrumentLimitCheck.LoError, dielectricAccessory.GetLimit(DetaFreqRange, InstrumentLimitCheck.LoError));
+                SetLimit(DetaFreqRange, InstrumentLimitCheck.HiError, dielectricAccessory.GetLimit(DetaFreqRange, InstrumentLimitCheck.HiError));
             }
         }
 

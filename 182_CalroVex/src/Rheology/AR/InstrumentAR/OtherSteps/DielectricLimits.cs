@@ -75,19 +75,19 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OtherSteps
 
                         // Above 1 MHz the voltage cap is 1 V, otherwise 5 V. Exactly 1 MHz still
                         // counts as low frequency.
-                        SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.PointRangeMax, maxFrequency > HiokiFrequencyGreaterThan ? HiokiMaxVoltageAtHighFrequency : HiokiMaxVoltageAtLowFrequency);
+                        SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.HiError, maxFrequency > HiokiFrequencyGreaterThan ? HiokiMaxVoltageAtHighFrequency : HiokiMaxVoltageAtLowFrequency);
                         break;
 
                     case DeviceProvider.Keysight:
-                        SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.PointRangeMax, accessory.GetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.PointRangeMax));
+                        SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.HiError, accessory.GetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.HiError));
                         break;
                 }
 
                 // The minimum voltage and both frequency bounds always come from the accessory,
                 // whatever the provider.
-                SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.PointRangeMin, accessory.GetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.PointRangeMin));
-                SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.PointRangeMin, accessory.GetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.PointRangeMin));
-                SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.PointRangeMax, accessory.GetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.PointRangeMax));
+                SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.LoError, accessory.GetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.LoError));
+                SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.LoError, accessory.GetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.LoError));
+                SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.HiError, accessory.GetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.HiError));
             }
         }
 

@@ -47,7 +47,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Powder
             var stepLimit = _axialForceMax*Step.ScalarPool[RheologyScalarIds.NormalForceFactor].GetDouble();
 
             // Set the external limit ids
-            SetLimit(StressLimitId, LimitCheck.HighLimit, stepLimit);
+            SetLimit(StressLimitId, LimitCheck.HiError, stepLimit);
         }
 
         protected override List<Guid> ScalarsToMonitor

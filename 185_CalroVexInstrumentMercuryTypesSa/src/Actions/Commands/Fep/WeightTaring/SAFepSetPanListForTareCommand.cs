@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep.WeightTaring
         /// name.
         /// </summary>
         public SAFepSetPanListForTareCommand()
-            :base(0x0301101Fu, InstrumentCommandType.Write, null)
+            :base(0x0301101Fu, InstrumentCommandType.Action, null)
         {
             // The list is created here so that CopyFrom and WriteToBinary can use it without a
             // null check.

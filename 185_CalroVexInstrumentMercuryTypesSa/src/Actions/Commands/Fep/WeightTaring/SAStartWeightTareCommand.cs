@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep.WeightTaring
         /// The id 0x0301100A is next to the stop command's 0x0301100B.
         /// </summary>
         public SAStartWeightTareCommand()
-            :base(0x0301100Au, InstrumentCommandType.Write, "SAStartWeightTareCommand")
+            :base(0x0301100Au, InstrumentCommandType.Action, "SAStartWeightTareCommand")
         {
         }
 

@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep.WeightTaring
         MercuryCommand
     {
         public SAStopWeightTareCommand()
-            :base(0x0301100Bu, InstrumentCommandType.Write, "SAStopWeightTareCommand")
+            :base(0x0301100Bu, InstrumentCommandType.Action, "SAStopWeightTareCommand")
         {
         }
         #region Overridden Properties & Methods

@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Gdm.MassFlowCalibra
         public SAStartMassFlowCalibrationCommand()
             :base(
                  0x0401800Fu,
-                 InstrumentCommandType.Write,
+                 InstrumentCommandType.Action,
                  "SAStartMassFlowCalibrationCommand")
         {
         }

@@ -1065,7 +1065,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
                         // remain.
                         if (index >= ASTME3076FirstDataMetricPassedIndexOutput && index < ASTME3076FirstFitMetricPassedIndexOutput)
                         {
-                            if (reportingLevel == ASTME3076ReportingLevel.OverallPassFail || 
+                            if (reportingLevel == ASTME3076ReportingLevel.OverallPassFailOnly || 
                                 reportingLevel == ASTME3076ReportingLevel.OverallPassFailAndFailSections && ASTME3076FirstDataMetricPassed)
                             {
                                 result                   = false;
@@ -1073,7 +1073,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
                         }
                         else if (index >= ASTME3076FirstFitMetricPassedIndexOutput && index < ASTME3076SecondFitMetricPassedIndexOutput)
                         {
-                            if (reportingLevel == ASTME3076ReportingLevel.OverallPassFail || 
+                            if (reportingLevel == ASTME3076ReportingLevel.OverallPassFailOnly || 
                                 reportingLevel == ASTME3076ReportingLevel.OverallPassFailAndFailSections && ASTME3076FirstFitMetricPassed)
                             {
                                 result                   = false;
@@ -1083,7 +1083,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
 
                         if (index >= ASTME3076SecondFitMetricPassedIndexOutput)
                         {
-                            if (reportingLevel == ASTME3076ReportingLevel.OverallPassFail || 
+                            if (reportingLevel == ASTME3076ReportingLevel.OverallPassFailOnly || 
                                 reportingLevel == ASTME3076ReportingLevel.OverallPassFailAndFailSections && ASTME3076SecondFitMetricPassed)
                             {
                                 result                   = false;

@@ -29,7 +29,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.Rheology {
 			return false;
 		}
 		private byte Version => 1;
-		private short ObjectTypeId => (short)WritableObjectTypes.RheologyTgAutoOptions;
+		private short ObjectTypeId => (short)CalroVex.CommonComponents.Analysis.AnalysisObjectTypeId.AnalysisRheologyTemperatureTransitionsAutoOptions;
 
 		public void CopyFrom(object o) { }
 	}

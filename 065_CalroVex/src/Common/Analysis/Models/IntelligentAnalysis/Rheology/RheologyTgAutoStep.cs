@@ -257,7 +257,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.Rheology {
 		}
 		
 		private byte Version => 1;
-		private short ObjectTypeId => (short)WritableObjectTypes.RheologyTgAutoStep;
+		private short ObjectTypeId => (short)AnalysisObjectTypeId.AnalysisRheologyTemperatureTransitionsAutoStep;
 
 
 	}

@@ -109,7 +109,7 @@ namespace CalroVex.Common.VelroLio.SupportClasses.ViewModels
                         ValidatableProperties.Add(new ValidatableScalarProperty(scalar, Limits));
                     }
                 }
-                else if (storageType == ValueStorageType.Boolean)
+                else if (storageType == ValueStorageType.Bool)
                 {
                     BooleanProperties.Add(new ScalarBooleanProperty(scalar));
                 }

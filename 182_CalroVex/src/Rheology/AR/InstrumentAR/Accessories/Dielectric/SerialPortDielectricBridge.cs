@@ -111,13 +111,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
             // limit type gives NaN, meaning no limit is known here.
             if (id == RheologyLimitID.DetaVoltRange)
             {
-                if (type == LimitCheck.Maximum) { return MaxVoltage; }
-                else if (type == LimitCheck.Minimum) { return MinVoltage; }
+                if (type == LimitCheck.HiError) { return MaxVoltage; }
+                else if (type == LimitCheck.LoError) { return MinVoltage; }
             }
             if (id == RheologyLimitID.DetaFreqRange)
             {
-                if (type == LimitCheck.Maximum) { return MaxFrequency; }
-                else if (type == LimitCheck.Minimum) { return MinFrequency; }
+                if (type == LimitCheck.HiError) { return MaxFrequency; }
+                else if (type == LimitCheck.LoError) { return MinFrequency; }
             }
             return double.NaN;
         }

@@ -12,27 +12,27 @@ namespace CalroVex.Thermal.Mercury.Dsc.Model.InstrumentService.InstrumentMercury
 
         public static string GetDisplayString(MercuryLidTypeEnum lidType, MercuryInstrumentModels? lidInstrumentModel)
         {
-            // On the ASC 4000 model both the ASC coin-cell lid and the Rh-plated lid are shown
+            // On the coin-cell DSC model both the coin-cell lid and the standard lid are shown
             // under one standard coin-cell name; without a model the per-type names below apply.
-            if (lidInstrumentModel == MercuryInstrumentModels.TYPICAL_DSC_ASC_4000 &&
-                (lidType == MercuryLidTypeEnum.CoinCellAscLid || lidType == MercuryLidTypeEnum.RhPlatedLid))
+            if (lidInstrumentModel == MercuryInstrumentModels.COINCELLDSC &&
+                (lidType == MercuryLidTypeEnum.CoinCellLid || lidType == MercuryLidTypeEnum.StandardLid))
             {
                 return Resources.CoinCellLidTypeStandard;
             }
 
             switch (lidType)
             {
-                case MercuryLidTypeEnum.RhPlatedLid:
+                case MercuryLidTypeEnum.StandardLid:
                     return Resources.RhplatedLid;
-                case MercuryLidTypeEnum.AgPlatedLid:
+                case MercuryLidTypeEnum.HighTempLid:
                     return Resources.SilverLid;
-                case MercuryLidTypeEnum.CoinCellAscLid:
+                case MercuryLidTypeEnum.CoinCellLid:
                     return Resources.CoinCellLidDisplay;
-                case MercuryLidTypeEnum.CoinCellEcaLid:
+                case MercuryLidTypeEnum.CoinCellECALid:
                     return Resources.CoinCellEcaLid;
-                // Standard has no name of its own and shows the same text as Unknown, as does any
+                // InvalidLidType has no name of its own and shows the same text as Unknown, as does any
                 // value not listed.
-                case MercuryLidTypeEnum.Standard:
+                case MercuryLidTypeEnum.InvalidLidType:
                 case MercuryLidTypeEnum.Unknown:
                 default:
                     return Resources.Unknown;

@@ -1,13 +1,9 @@
 using CalroVex.ThermalResources.Properties;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Enums;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegmentPublicInterfaces.Converters;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Interfaces;
-using CalroVex.Thermal.Mercury.CommonInstrument.Model.Units;
 using CalroVex.MercuryDeviceSupport;
 using System;
 using CalroVex.VelroLio.SupportClasses.Validators;
@@ -105,7 +101,7 @@ namespace CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.I
       {
         // The flow is cut to 2 decimal places. Text that does not parse leaves _value2 unchanged.
         double truncateValue   = TruncateStringValueToDouble(value, 2, out var parseError);
-        if (parseError == NumberParseErrorCode.NoError)
+        if (parseError == NumberParseErrorCode.None)
         {
           SetProperty(ref _value2, truncateValue);
         }

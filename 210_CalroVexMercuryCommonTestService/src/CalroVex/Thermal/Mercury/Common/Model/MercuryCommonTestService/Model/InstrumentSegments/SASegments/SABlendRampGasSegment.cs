@@ -1,14 +1,10 @@
 using System;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Enums;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegmentPublicInterfaces.Converters;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Interfaces;
-using CalroVex.Thermal.Mercury.CommonInstrument.Model.Units;
 using CalroVex.MercuryDeviceSupport;
 using System.ComponentModel.DataAnnotations;
 using CalroVex.VelroLio.SupportClasses.Validators;
@@ -94,7 +90,7 @@ namespace CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.I
       {
         // The rate is cut to 2 decimal places before it is stored.
         double truncateValue   = TruncateStringValueToDouble(value, 2, out var parseError);
-        if (parseError == NumberParseErrorCode.NoError)
+        if (parseError == NumberParseErrorCode.None)
         {
           SetProperty(ref _value, truncateValue);
         }

@@ -1,14 +1,10 @@
 using System;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Enums;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegmentPublicInterfaces.Converters;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Interfaces;
-using CalroVex.Thermal.Mercury.CommonInstrument.Model.Units;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 
@@ -84,7 +80,7 @@ namespace CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.I
         // The text is cut to 2 decimal places before it is stored. For example, "12.349" is stored
         // as 12.34.
         double truncateValue   = TruncateStringValueToDouble(value, 2, out var parseError);
-        if (parseError == NumberParseErrorCode.NoError)
+        if (parseError == NumberParseErrorCode.None)
         {
           // SetProperty raises a change notice only when the stored number actually changes.
           SetProperty(ref _value, truncateValue);

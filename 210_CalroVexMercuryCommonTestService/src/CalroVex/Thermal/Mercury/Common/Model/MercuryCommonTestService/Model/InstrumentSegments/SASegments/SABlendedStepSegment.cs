@@ -1,14 +1,10 @@
 using System;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Enums;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegmentPublicInterfaces.Converters;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.InstrumentSegments.Interfaces;
-using CalroVex.Thermal.Mercury.CommonInstrument.Model.Units;
 using CalroVex.MercuryDeviceSupport;
 using System.ComponentModel.DataAnnotations;
 using CalroVex.VelroLio.SupportClasses.Validators;
@@ -112,7 +108,7 @@ namespace CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.I
         // Text that does not parse leaves _value unchanged. Text that parses is cut to 2 decimal
         // places, so "2.567" becomes 2.56.
         double truncateValue   = TruncateStringValueToDouble(value, 2, out var parseError);
-        if (parseError == NumberParseErrorCode.NoError)
+        if (parseError == NumberParseErrorCode.None)
         {
           SetProperty(ref _value, truncateValue);
         }
@@ -139,7 +135,7 @@ namespace CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.I
       {
         // Same rule as Value: 2 decimal places, and the old value is kept if parsing fails.
         double truncateValue   = TruncateStringValueToDouble(value, 2, out var parseError);
-        if (parseError == NumberParseErrorCode.NoError)
+        if (parseError == NumberParseErrorCode.None)
         {
           SetProperty(ref _value2, truncateValue);
         }
@@ -164,7 +160,7 @@ namespace CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.I
       set
       {
         double truncateValue   = TruncateStringValueToDouble(value, 2, out var parseError);
-        if (parseError == NumberParseErrorCode.NoError)
+        if (parseError == NumberParseErrorCode.None)
         {
           SetProperty(ref _value3, truncateValue);
         }

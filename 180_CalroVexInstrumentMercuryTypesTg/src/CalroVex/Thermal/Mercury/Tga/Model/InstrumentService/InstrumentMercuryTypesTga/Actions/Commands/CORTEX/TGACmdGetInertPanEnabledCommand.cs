@@ -13,7 +13,7 @@ namespace CalroVex.Thermal.Mercury.Tga.Model.InstrumentService.InstrumentMercury
 		/// writes.
 		/// </summary>
 		public TGACmdGetInertPanEnabledCommand()
-			: base(33554456u, InstrumentCommandType.Get, "TGACmdGetInertPanEnabledCommand")
+			: base(33554456u, InstrumentCommandType.GetProperty, "TGACmdGetInertPanEnabledCommand")
 		{
 		}
 

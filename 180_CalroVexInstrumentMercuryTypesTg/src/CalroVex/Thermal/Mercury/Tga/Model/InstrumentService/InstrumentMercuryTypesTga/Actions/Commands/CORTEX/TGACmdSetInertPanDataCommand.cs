@@ -13,7 +13,7 @@ namespace CalroVex.Thermal.Mercury.Tga.Model.InstrumentService.InstrumentMercury
 		/// constructor
 		/// </summary>
 		public TGACmdSetInertPanDataCommand()
-			: base(33619987u, InstrumentCommandType.Set, "TGACmdSetInertPanDataCommand")
+			: base(33619987u, InstrumentCommandType.Action, "TGACmdSetInertPanDataCommand")
 		{
 		}
 

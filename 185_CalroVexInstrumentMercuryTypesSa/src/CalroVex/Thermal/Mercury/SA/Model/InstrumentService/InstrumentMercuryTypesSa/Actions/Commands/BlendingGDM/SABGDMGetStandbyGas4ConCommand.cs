@@ -13,7 +13,7 @@ namespace CalroVex.Thermal.Mercury.SA.Model.InstrumentService.InstrumentMercuryT
         public SABGDMGetStandbyGas4ConCommand()
             : base(
                   50360330u,
-                InstrumentCommandType.Read,
+                InstrumentCommandType.GetProperty,
                 "SABGDMGetStandbyGas4ConCommand")
         {
         }

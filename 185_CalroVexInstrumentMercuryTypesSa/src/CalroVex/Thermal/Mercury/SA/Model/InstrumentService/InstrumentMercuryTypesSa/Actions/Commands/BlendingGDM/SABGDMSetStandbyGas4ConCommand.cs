@@ -12,7 +12,7 @@ namespace CalroVex.Thermal.Mercury.SA.Model.InstrumentService.InstrumentMercuryT
     {
         // ------------------------------------------------------------
         public SABGDMSetStandbyGas4ConCommand()
-            : base(50425867u, InstrumentCommandType.Write, "SABGDMSetStandbyGas4ConCommand")
+            : base(50425867u, InstrumentCommandType.Action, "SABGDMSetStandbyGas4ConCommand")
         {
         }
 

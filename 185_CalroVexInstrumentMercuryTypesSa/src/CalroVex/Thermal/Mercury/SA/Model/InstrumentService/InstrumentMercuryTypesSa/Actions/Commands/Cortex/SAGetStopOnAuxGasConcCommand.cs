@@ -11,7 +11,7 @@ namespace CalroVex.Thermal.Mercury.SA.Model.InstrumentService.InstrumentMercuryT
         public SAGetStopOnAuxGasConcCommand()
             : base(
                 67108870u,
-                InstrumentCommandType.Read,
+                InstrumentCommandType.GetProperty,
                 "SAGetStopOnAuxGasConcCommand")
         {
         }

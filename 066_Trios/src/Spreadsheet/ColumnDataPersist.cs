@@ -1,0 +1,6 @@
+namespace Trios.Spreadsheet
+{
+    public class ColumnDataPersist
+    {
+    }
+}

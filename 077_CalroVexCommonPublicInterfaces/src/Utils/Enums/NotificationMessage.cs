@@ -1,0 +1,13 @@
+namespace CalroVex.Common.PublicInterfaces.Utils.Enums
+{
+    /// <summary>
+    /// Message numbers passed with a notification (as ushort) so the log tells which message it is.
+    /// </summary>
+    public enum NotificationMessage : ushort
+    {
+        /// <summary>
+        /// An axis holds a unit override whose unit is not valid for its variable.
+        /// </summary>
+        InvalidUnitOverrideFound = 1
+    }
+}

@@ -1,0 +1,11 @@
+using CalroVex.MercuryCommonTestService;
+
+namespace CalroVex.MercuryDSCTestService
+{
+    /// <summary>
+    /// The DSC test service.
+    /// </summary>
+    public interface IDscTestService : ITestService
+    {
+    }
+}

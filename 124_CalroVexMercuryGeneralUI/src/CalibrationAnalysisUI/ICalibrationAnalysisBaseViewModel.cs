@@ -1,0 +1,9 @@
+namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
+{
+    /// <summary>
+    /// View model of a calibration analysis document.
+    /// </summary>
+    public interface ICalibrationAnalysisBaseViewModel
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using CalroVex.MercuryCommonTestService;
+
+namespace CalroVex.MercurySDTTestService
+{
+    /// <summary>
+    /// The SDT test service.
+    /// </summary>
+    public interface ISdtTestService : ITestService
+    {
+    }
+}

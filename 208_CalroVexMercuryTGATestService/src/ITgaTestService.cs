@@ -1,0 +1,11 @@
+using CalroVex.MercuryCommonTestService;
+
+namespace CalroVex.MercuryTGATestService
+{
+    /// <summary>
+    /// The TGA test service.
+    /// </summary>
+    public interface ITgaTestService : ITestService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalroVex.MercuryCommonTestService
+{
+    /// <summary>
+    /// Properties common to every test.
+    /// </summary>
+    public interface ITestProperties
+    {
+    }
+}
