@@ -306,6 +306,24 @@ namespace CalroVex.XmlRpc
 			CabinetSerialNumber = ""; 
 			lastAccessed       = false;  
 		}
+
+		/// <summary>
+		/// Initializes a new instance of the INST_ACCESS class from another instrument record
+		/// (such as QuadaRio.INST_ACCESS): every public field of the same name and type is copied.
+		/// </summary>
+		///
+		/// <param name="otherINST_ACCESS"> The record to copy.</param>
+		public INST_ACCESS (object otherINST_ACCESS) : this("")
+		{
+			object boxed = this;
+			foreach (System.Reflection.FieldInfo src in otherINST_ACCESS.GetType().GetFields())
+			{
+				System.Reflection.FieldInfo dst = typeof(INST_ACCESS).GetField(src.Name);
+				if (dst != null && dst.FieldType == src.FieldType)
+					dst.SetValue(boxed, src.GetValue(otherINST_ACCESS));
+			}
+			this = (INST_ACCESS)boxed;
+		}
 		#endregion
 
 		/// <summary>

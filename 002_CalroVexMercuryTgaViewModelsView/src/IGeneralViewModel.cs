@@ -7,23 +7,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 
-using CalroVex.Common.ApplicationControl.FrontPanel.UsbController.MercuryUsbCommClassNS;
-using CalroVex.Common.ApplicationControl.FrontPanel.UsbController.Shared.SupportClasses;
-using CalroVex.Common.ApplicationControl.FrontPanel.UsbController.Shared.UsbInterface;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.Variables;
-using CalroVex.Common.MessageBox;
 using CalroVex.InstrumentMercuryTga;
-using UsbController.Titanium.Shared;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryCommonViewModels.ViewModel.Common;
-using CalroVex.Thermal.Mercury.CommonPublicInterfaces.Instrument;
 using CalroVex.Common.VelroLio;
-using CalroVex.Thermal.Common.Translation;
-using CalroVex.Thermal.Mercury.InstrumentSettings;
 namespace CalroVex.MercuryTgaViewModels.ViewModels
 {
     /// <summary>

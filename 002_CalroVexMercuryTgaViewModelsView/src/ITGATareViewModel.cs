@@ -3,23 +3,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Windows.Input;
-using AsyncCommandBase;
-using CalroVex.Common.ApplicationControl.FrontPanel.UsbController.MercuryUsbCommClassNS;
-using CalroVex.Common.Message;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
-using CalroVex.Common.PublicInterfaces.Instrument;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.Common.RequestCenter.ProgressMessages;
-using CalroVex.Common.VelroLio.Commands;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.RenmeDor.Logging;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
-using CalroVex.Thermal.Common.Translation;
 using CalroVex.InstrumentMercuryTga;
 
-using static CalroVex.Common.RenmeDor.Responses;
-using TangoUsbNetCommMessaging = CalroVex.Common.ApplicationControl.FrontPanel.UsbController.MercuryUsbCommClassNS.TangoUsbNetCommMessaging;
 using CalroVex.MercuryCommonTestService;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels

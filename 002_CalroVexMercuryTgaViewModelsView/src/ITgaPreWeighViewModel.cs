@@ -2,14 +2,10 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using CalroVex.Common.ApplicationControl.FrontPanel.UsbController.MercuryUsbCommClassNS;
 using CalroVex.MercuryCommonViewModels.ViewModel;
 
-using static CalroVex.Common.RenmeDor.Responses;
 using CalroVex.InstrumentMercuryTga;
-using CalroVex.Common.Message;
 using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
-using CalroVex.Common.RequestCenter.ProgressMessages;
 using CalroVex.MercuryCommonTestService;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels

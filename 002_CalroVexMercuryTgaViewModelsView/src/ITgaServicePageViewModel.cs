@@ -1,19 +1,14 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Input;
 using System.Timers;
-using CalroVex.Common.TATypes;
-using CalroVex.Common.RequestCenter;
-using CalroVex.Common.VelroLio.Commands;
-using CalroVex.Thermal.Common.Translation;
+using RequestCenter;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
-using CalroVex.Common.RenmeDor.Logging;
 using CalroVex.MercuryDeviceSupport;
 using System.Runtime.CompilerServices;
 using CalroVex.InstrumentMercuryTga;
 using CalroVex.Common.RenmeDor;
 using CalroVex.VelroLio.SupportClasses.Validators;
-using CalroVex.Thermal.Mercury.InstrumentSettings;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels

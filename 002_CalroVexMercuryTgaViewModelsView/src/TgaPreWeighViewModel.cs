@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Prism.Commands;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.InstrumentMercuryTga;

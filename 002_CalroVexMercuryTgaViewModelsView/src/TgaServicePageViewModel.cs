@@ -6,6 +6,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
     using System.Windows;
     using System.Windows.Forms;
     using System.Windows.Input;
+    using ICommand = System.Windows.Input.ICommand;
 
     using CalroVex.Common.MercuryDeviceSupport;
     using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
@@ -15,7 +16,6 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
     using CalroVex.InstrumentMercuryTga.Nodes;
     using CalroVex.InstrumentMercuryTga.Nodes.Transducer;
     using CalroVex.Thermal.Mercury.InstrumentSupport;
-    using CalroVex.Thermal.Mercury.MercuryCommonViewModels;
     using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
     using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer;
     using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAndFurnaceCommands;

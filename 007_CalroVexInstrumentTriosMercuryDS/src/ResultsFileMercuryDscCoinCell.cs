@@ -30,6 +30,7 @@ using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDSCTestService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms;
+using CalibrationSummaryDsc = CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
 
 namespace CalroVex.InstrumentTriosMercuryDSCCoinCell
 {

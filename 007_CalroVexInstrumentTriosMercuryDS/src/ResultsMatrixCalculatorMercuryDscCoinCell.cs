@@ -11,6 +11,7 @@ using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.ThermalCommon;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
 
 
 namespace CalroVex.InstrumentTriosMercuryDSCCoinCell

@@ -32,6 +32,27 @@ namespace CalroVex.InstrumentTriosTmaRH
         }
 
 
+        /// <summary>
+        /// Falls back to 1.0 when the record is missing or does not deserialize, so the CTE calculation
+        /// runs unscaled rather than failing.
+        /// </summary>
+        protected override double GetCteFactorFromDataRecord()
+        {
+            MercuryGetRecord getRecord = ((ResultsFileMercuryTMARH)Matrix.File).Records.OfType<MercuryGetRecord>().FirstOrDefault(x =>
+                    x.Substatus == 100671517u);
+            if (getRecord != null)
+            {
+                CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal.TmaCmdGetCTECalConstantResponse response = new CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal.TmaCmdGetCTECalConstantResponse();
+                InstrumentItemBase.FromBinary(response, getRecord.Data.GetRange(4, getRecord.Data.Count() - 4), 0, out Exception e);
+                if (e == null)
+                {
+                    return response.CTEConstant;
+                }
+            }
+
+            return 1.0;
+        }
+
         protected override double GetInitialLengthMetersFromFile()
         {
             double initialLength;

@@ -18,7 +18,6 @@ using CalroVex.InstrumentMercuryTmaRH;
 using CalroVex.InstrumentMercuryTmaRH.ProcedureClasses;
 using CalroVex.InstrumentMercuryTypesTma;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX;
-using CalroVex.InstrumentMercuryTypesTmaRH;
 using CalroVex.InstrumentTriosTma;
 using CalroVex.InstrumentTriosTma.AutoCalClasses;
 using CalroVex.InstrumentTriosTmaRH.Transforms;
@@ -34,10 +33,10 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.Tma.TmaRH.Model.InstrumentService.InstrumentMercuryTmaRH;
-using CalroVex.TmaBootstrapper;
 
 
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.InstrumentTriosTmaRH
 {

@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.RheologyGeneralUI.Properties;
 using CalroVex.InstrumentGeneralUI;
 using CalroVex.Utils;
+using RunStateEventArgs = CalroVex.CommonComponents.ResultsHandler.RunStateEventArgs;
 
 namespace CalroVex.CommonComponents.RheologyGeneralUI
 {

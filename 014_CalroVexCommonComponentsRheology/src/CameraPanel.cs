@@ -263,14 +263,14 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 			if (_cameraControl != null)
 			{
 				_cameraControl.CameraLightCmd = illuminationTrackBar.Value;
-				_cameraControl.DoCmd(TempCameraCmd.SetIllumination);
+				_cameraControl.DoCmd(TempCameraCmd.LEDBrightness);
 			}
 
 		}
 
 		private void FocusInbuttonMouseDown(object sender, MouseEventArgs e)
 		{
-			StartFocusing(TempCameraCmd.Refocus);
+			StartFocusing(TempCameraCmd.FocusIn);
 		}
 
 		private void FocusInbuttonMouseUp(object sender, MouseEventArgs e)
@@ -280,7 +280,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 
 		private void FocusOutButtonMouseDown(object sender, MouseEventArgs e)
 		{
-			StartFocusing(TempCameraCmd.Unfocus);
+			StartFocusing(TempCameraCmd.FocusOut);
 		}
 
 		private void FocusOutButtonMouseUp(object sender, MouseEventArgs e)
@@ -302,7 +302,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 			if (_cameraControl != null)
 			{
 				Trace.WriteLine("Stop focusing");
-				_cameraControl.DoCmd(TempCameraCmd.StopFocus);
+				_cameraControl.DoCmd(TempCameraCmd.FocusStop);
 			}
 		}
 

@@ -6,6 +6,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.Variables;
+using RunStateEventArgs = CalroVex.CommonComponents.ResultsHandler.RunStateEventArgs;
 
 
 namespace CalroVex.CommonComponents.RheologyGeneralUI

@@ -36,7 +36,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
         IVariablePreferences _variablePreferences = null;
         PointDataDefinition _definition;
 
-        PointGraphTitleType _pointGraphTitleType = PointGraphTitleType.Null;
+        PointGraphTitleType _pointGraphTitleType = PointGraphTitleType.None;
 
         bool _alreadyDisposed = false;
 
@@ -105,7 +105,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
             {
                 // Only the three known values are accepted; anything else throws before any state
                 // changes.
-                if ((value != PointGraphTitleType.Null) && 
+                if ((value != PointGraphTitleType.None) && 
                     (value != PointGraphTitleType.Title) && 
                     (value != PointGraphTitleType.Label))
                 {
@@ -118,9 +118,9 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
                     _pointGraphTitleType = value;
 
                     // Title not selected means there's no title / label displayed...
-                    if (_pointGraphTitleType == PointGraphTitleType.Null)
+                    if (_pointGraphTitleType == PointGraphTitleType.None)
                     {
-                        // Choosing Null hides the title, but choosing Title or Label does not show
+                        // Choosing None hides the title, but choosing Title or Label does not show
                         // it again here.
                         graph.Title.Visible = false;
                     }

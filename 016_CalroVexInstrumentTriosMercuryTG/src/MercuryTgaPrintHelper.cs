@@ -9,6 +9,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.MercuryCommonTestService;
+using Sample = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample;
 
 namespace CalroVex.InstrumentTriosMercuryTGA
 {

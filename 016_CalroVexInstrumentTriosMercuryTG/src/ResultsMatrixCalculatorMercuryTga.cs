@@ -7,6 +7,7 @@ using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonTestService.Enums;
 
 using CalroVex.ThermalCommon;
+using CalroVex.Common.LegacyTriFileFormat;
 
 
 namespace CalroVex.InstrumentTriosMercuryTGA

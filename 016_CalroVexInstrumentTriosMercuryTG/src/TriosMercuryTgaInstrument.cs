@@ -44,11 +44,12 @@ using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.MercuryTGATestService;
-using CalroVex.RequestCenter;
+using RequestCenter;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.InstrumentTriosMercuryTGA
 {
@@ -134,6 +135,21 @@ namespace CalroVex.InstrumentTriosMercuryTGA
     public override IInstrumentItemSegmentFactory TheMercurySegmentFactory
     {
       get => (IInstrumentItemSegmentFactory) CalroVex.Thermal.Mercury.Tga.Model.InstrumentService.InstrumentMercuryTypesTga.TGAInstrumentItemSegmentFactory.Instance;
+    }
+
+    /// <summary>
+    /// Returns a new list on each call: melting standards first, then the Curie-point standards.
+    /// Changing the returned list leaves the defaults as they were.
+    /// </summary>
+    public override List<MercuryTemperatureKCellStandard> DefaultTemperatureKCellStandards
+    {
+      get
+      {
+        var temp = new List<MercuryTemperatureKCellStandard>();
+        temp.AddRange(_defaultTempCalMelts);
+        temp.AddRange(_defaultTempCalCuries);
+        return temp;
+      }
     }
 
     public override List<MercuryTemperatureKCellStandard> TemperatureStandardsList

@@ -6,7 +6,6 @@ using CalroVex.InstrumentMercurySa.Nodes;
 using CalroVex.InstrumentMercurySa.ProcedureClasses.Standard;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.ProcedureWrappers;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.SA.Model.InstrumentService.InstrumentMercuryTypesSa;
@@ -188,6 +187,11 @@ namespace CalroVex.InstrumentMercurySa
         }
 
         #region overriden methods
+
+        /// <summary>
+        /// No force is applied to the sample, so the idle force is zero.
+        /// </summary>
+        public override float GetIdleForce() => 0f;
 
         public override string InstrumentTypeName { get => "Mercury SA"; }
 

@@ -1,3 +1,4 @@
+using CalroVex.Common.Graph;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

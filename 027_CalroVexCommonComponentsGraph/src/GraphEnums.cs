@@ -38,7 +38,8 @@ namespace CalroVex.CommonComponents.Graph
     public enum BackgroundArea
     {
         EntireControl,
-        PlotAreaSeparate
+        PlotAreaSeparate,
+        CurveArea
     }
 
     /// <summary>
@@ -125,7 +126,8 @@ namespace CalroVex.CommonComponents.Graph
     public enum YAxesLayout
     {
         AllOutside,
-        InsideAndOutside
+        InsideAndOutside,
+        ContentBased
     }
 
     [System.ComponentModel.TypeConverter(typeof(Graph.PropertyHandling.GraphLocalizedEnumConverter))]

@@ -389,7 +389,7 @@ namespace CalroVex.CommonComponents.Graph
             EntityId? entityIdToUse = default(EntityId?), Immutable2.Keyword elementKeyword = null)
         {
           
-            return EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse,
+            return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse,
                 this.ObjectTypeId, this.Version,
                 new WriteContentHandler(this.FastWriteContent));
 
@@ -472,7 +472,7 @@ namespace CalroVex.CommonComponents.Graph
         private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
             writer.WriteEnumField(entityId, Fields.YAxesLayout, typeof(YAxesLayout),
-                typeof(LegacyTriFileFormat.YAxesLayout), (int)this._yAxesLayout);
+                typeof(CalroVex.Common.LegacyTriFileFormat.YAxesLayout), (int)this._yAxesLayout);
             writer.WriteField(entityId, Fields.AutoSizeAxes, this._autoSizeAxes);
             writer.WriteField(entityId, Fields.StackedAxes, this._stackedAxes);
             // Legacy slot matching the boolean read back in FastReadContent.
@@ -511,7 +511,7 @@ namespace CalroVex.CommonComponents.Graph
             writer.WriteField(entityId, Fields.ShadowTransparency, _shadowTransparency);
             // Write order must match FastReadContent for the legacy format.
             writer.WriteEnumField(entityId, Fields.CurvesBorderStyle, typeof(CurvesBorderStyle),
-                typeof(LegacyTriFileFormat.CurvesBorderStyle), (int)_borderCurvesArea);
+                typeof(CalroVex.Common.LegacyTriFileFormat.CurvesBorderStyle), (int)_borderCurvesArea);
 
         }
 

@@ -5,6 +5,8 @@ namespace CalroVex.CommonComponents.Graph
         Append,
         Clear,
         AppendIfCanMoveAndDock,
+        ExistingMultipleSelectionAdd,
+        AddAdditionalSelectionAsSecondary,
     }
 
     /// <summary>

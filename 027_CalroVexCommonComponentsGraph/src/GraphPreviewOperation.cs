@@ -7,7 +7,7 @@ namespace CalroVex.CommonComponents.Graph
     /// button) of a graph. The command the change produced is kept so the preview can be reverted
     /// when the mouse moves off without a click.
     /// </summary>
-    public class GraphPreviewOperation
+    public class GraphPreviewOperation : LivePreviewOperation
     {
         public GraphPreviewOperation(WidgetBase previewItem, MainGraph graph)
         {
@@ -36,6 +36,14 @@ namespace CalroVex.CommonComponents.Graph
             {
                 command.Undo();
             }
+        }
+
+        /// <summary>
+        /// Called by the ribbon when the widget is left without a click.
+        /// </summary>
+        protected override void Revert()
+        {
+            ForceRevert();
         }
     }
 }

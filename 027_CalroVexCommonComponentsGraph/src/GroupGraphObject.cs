@@ -207,7 +207,7 @@ namespace CalroVex.CommonComponents.Graph
         public override EntityId? Write(IWriter writer, object context,
             EntityId? entityIdToUse = default(EntityId?), Immutable2.Keyword elementKeyword = null)
         {
-            return EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse,
+            return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse,
                 ObjectTypeId, Version,
                 new WriteContentHandler(FastWriteContent));
         }

@@ -1,3 +1,4 @@
+using CalroVex.Common.Graph;
 using Divelements.SandRibbon;
 using JetBrains.Annotations;
 using System;

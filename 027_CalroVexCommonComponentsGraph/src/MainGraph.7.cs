@@ -1,5 +1,6 @@
 #region Using Directives
 
+using CalroVex.Common.Graph;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

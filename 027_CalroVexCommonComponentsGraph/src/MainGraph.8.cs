@@ -818,9 +818,9 @@ namespace CalroVex.CommonComponents.Graph
 
 						// Each part is visible only when its flag is set in
 						// InformationOnScreenDefault.
-						Header.Visible = ((InformationOnScreenDefault & InformationOnScreen.Header) != 0) ? true : false;
-						Title.Visible = ((InformationOnScreenDefault & InformationOnScreen.Title) != 0) ? true : false;
-						Legend.Visible = ((InformationOnScreenDefault & InformationOnScreen.Legend) != 0) ? true : false;
+						Header.Visible = ((InformationOnScreenDefault & CalroVex.CommonComponents.ResultsHandler.GraphInformationDisplay.Header) != 0) ? true : false;
+						Title.Visible = ((InformationOnScreenDefault & CalroVex.CommonComponents.ResultsHandler.GraphInformationDisplay.Title) != 0) ? true : false;
+						Legend.Visible = ((InformationOnScreenDefault & CalroVex.CommonComponents.ResultsHandler.GraphInformationDisplay.Legend) != 0) ? true : false;
 					}
 				}
 				finally

@@ -3081,7 +3081,7 @@ namespace CalroVex.CommonComponents.Graph
                 }
                 catch (Exception exception)
                 {
-                    MainAppNotify.NotifyNoDialog(NotificationLevel.Debug, SystemMessages.PasteGraphObjectsFailed, Resources.NotifyPasteFailed, exception, false);
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.Debug, GraphNotificationNumber.NotifyPasteFailed, Resources.NotifyPasteFailed, exception, false);
                 }
             }
             return ret;
@@ -3122,7 +3122,7 @@ namespace CalroVex.CommonComponents.Graph
                                 }
                                 catch (Exception exception)
                                 {
-                                    MainAppNotify.NotifyDialog(NotificationLevel.Debug, SystemMessages.ErrorGraphClipboardAccessFailure, Resources.NotifyClipboardAccessFailed, exception, false, false);
+                                    MainAppNotify.NotifyDialog(NotificationLevel.Debug, GraphNotificationNumber.NotifyClipboardAccessFailed, Resources.NotifyClipboardAccessFailed, exception, false, false);
                                 }
                             }
                         }
@@ -3207,7 +3207,7 @@ namespace CalroVex.CommonComponents.Graph
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
                     ret = false;
-                    MainAppNotify.NotifyNoDialog(NotificationLevel.Information, SystemMessages.PasteGraphObjectsFailed,
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.Information, GraphNotificationNumber.NotifyPasteFailed,
                                                  errorMessage, null, false);
                 }
                 return ret;
@@ -3271,7 +3271,7 @@ namespace CalroVex.CommonComponents.Graph
                         }
                         catch (Exception exception)
                         {
-                            MainAppNotify.NotifyDialog(NotificationLevel.Debug, SystemMessages.ErrorConvertToMetafileFailed, Resources.NotifyConvertToMetafileFailed, exception, false, false);
+                            MainAppNotify.NotifyDialog(NotificationLevel.Debug, GraphNotificationNumber.NotifyConvertToMetafileFailed, Resources.NotifyConvertToMetafileFailed, exception, false, false);
                         }
                         // If the metafile could not be made, nothing is placed on the clipboard,
                         // but the method still returns true.
@@ -3283,7 +3283,7 @@ namespace CalroVex.CommonComponents.Graph
                 }
                 catch (Exception exception)
                 {
-                    MainAppNotify.NotifyDialog(NotificationLevel.Debug, SystemMessages.ErrorGraphCopyFailed, Resources.NotifyCopyFailed, exception, false, false);
+                    MainAppNotify.NotifyDialog(NotificationLevel.Debug, GraphNotificationNumber.NotifyCopyFailed, Resources.NotifyCopyFailed, exception, false, false);
                     return false;
                 }
                 return true;

@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.Graph
             _mainGraphDisplay = mainGraphDisplay;
         }
 
-        public bool AddObjectToSelection(IGraphObject objectToSelect, ObjectSelectionType selectionType)
+        public bool AddObjectToSelection(IGraphObject objectToSelect, ObjectSelectionType selectionType = ObjectSelectionType.Append)
         {
             CheckParameter.ForNull(objectToSelect, "A null object cannot be selected.");
 

@@ -334,7 +334,7 @@ namespace CalroVex.Common.MettlerToledoBalance
                         IImmutableDictionary,
                         CancellationToken,
                         ValueTask<IImmutableDictionary>>? processCommandAsync = null;
-                    if (s_processCommandByCommandType.TryGet(commandType, ref processCommandAsync))
+                    if (s_processCommandByCommandType.TryGet(commandType, out processCommandAsync))
                     {
                         // The status that matches the command is published before the command
                         // runs. Idle is published again only after a successful reset.
@@ -568,7 +568,6 @@ namespace CalroVex.Common.MettlerToledoBalance
 
         private static bool CheckIfResponseMessageIsKeyPressOrRelease(string responseMessage)
         {
-            // This method is not called by any code shown here.
             return responseMessage.StartsWith("K R ", StringComparison.Ordinal) || responseMessage.StartsWith("K C ", StringComparison.Ordinal);
         }
 
@@ -778,8 +777,7 @@ namespace CalroVex.Common.MettlerToledoBalance
         private static bool TryParseTareResponseMessage(string message, string massUnitToUse, out double mass)
         {
             var parts = message.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            // Only a "T S" reply with the expected unit parses. This method is not called by any
-            // code shown here.
+            // Only a "T S" reply with the expected unit parses.
             if (parts.Length == 4 && parts[0] == "T" && parts[1] == "S" && parts[3] == massUnitToUse &&
                 double.TryParse(
                     parts[2],
@@ -1045,6 +1043,112 @@ namespace CalroVex.Common.MettlerToledoBalance
                 // above always returns before that can happen.
                 await Task.WhenAny(tasksToWaitFor).ConfigureAwait(false);
             }
+        }
+
+        internal static async ValueTask<IImmutableDictionary> ProcessPromptForTareAsync(
+            Func<CancellationToken, ValueTask<(string? response, IImmutableDictionary? readError)>> readMessageAsync,
+            Func<string, CancellationToken, ValueTask<IImmutableDictionary?>> writeMessageAsync,
+            IImmutableDictionary command,
+            CancellationToken cancellationToken
+        )
+        {
+            // The prompts cycle until the tare key is pressed, then the balance is tared.
+            var (keyMessage, keyError) = await PromptForKeyPressAsync(
+                readMessageAsync,
+                writeMessageAsync,
+                CommandFields.Prompts.Get(command),
+                InternalCommandFields.DelayBetweenRepeatCommandsInMs.Get(command),
+                InternalCommandFields.DelayBetweenPromptsInMs.Get(command),
+                BalanceInputMessagePartNames.TareKeyId,
+                cancellationToken
+            ).ConfigureAwait(false);
+            if (null != keyError)
+            {
+                return keyError;
+            }
+            if (!CheckIfResponseMessageIsKeyPressOrRelease(keyMessage!))
+            {
+                return CreateUnexpectedResponseError(keyMessage!);
+            }
+            if (await writeMessageAsync(BalanceCommandNames.TareBalance, cancellationToken).ConfigureAwait(false) is var writeError and not null)
+            {
+                return writeError;
+            }
+            var (tareResponse, readError) = await SkipResponseMessagesUntilAsync
+            (
+                readMessageAsync,
+                msg => msg.StartsWith("T ", StringComparison.Ordinal) || msg.StartsWith("ES", StringComparison.Ordinal),
+                cancellationToken
+            ).ConfigureAwait(false);
+            if (null == tareResponse)
+            {
+                return readError!;
+            }
+            return TryParseTareResponseMessage(tareResponse, InternalCommandFields.MassUnitToUse.Get(command), out _)
+                ? ImmutableDictionary.Empty
+                : CreateUnexpectedResponseError(tareResponse);
+        }
+
+        internal static async ValueTask<IImmutableDictionary> ProcessPromptForMassAsync(
+            Func<CancellationToken, ValueTask<(string? response, IImmutableDictionary? readError)>> readMessageAsync,
+            Func<string, CancellationToken, ValueTask<IImmutableDictionary?>> writeMessageAsync,
+            IImmutableDictionary command,
+            CancellationToken cancellationToken
+        )
+        {
+            var massUnitToUse = InternalCommandFields.MassUnitToUse.Get(command);
+            var minimumMass = CommandFields.MinimumMassToTriggerMassDisplay.Get(command);
+            // The prompts cycle while SI is repeated until the mass reaches the minimum.
+            var (_, _, promptError) = await RepeatCommandWithPromptUntilAsync<double?>(
+                readMessageAsync,
+                writeMessageAsync,
+                CommandFields.Prompts.Get(command),
+                BalanceCommandNames.GetMassImmediately,
+                InternalCommandFields.DelayBetweenRepeatCommandsInMs.Get(command),
+                InternalCommandFields.DelayBetweenPromptsInMs.Get(command),
+                msg => CheckIfResponseMessageIsValidMassBeyondThreshold(msg, massUnitToUse, minimumMass),
+                cancellationToken
+            ).ConfigureAwait(false);
+            if (null != promptError)
+            {
+                return promptError;
+            }
+            if (!CommandFields.RealTimeMassChannel.TryGet(command, out IChannel<double> realTimeMassChannel))
+            {
+                realTimeMassChannel = Channel.CreateBuffered<double>(1, BufferFullBehavior.DropOldest);
+                realTimeMassChannel.Close();
+            }
+            // The masses are published until the add-result key is pressed.
+            var keyError = await WaitForKeyPressOrErrorWhileCollectingCurrentMassAsync(
+                readMessageAsync,
+                writeMessageAsync,
+                BalanceInputMessagePartNames.AddResultKeyId,
+                massUnitToUse,
+                realTimeMassChannel,
+                cancellationToken
+            ).ConfigureAwait(false);
+            if (null != keyError)
+            {
+                return keyError;
+            }
+            // The stable mass is read once the key is pressed.
+            if (await writeMessageAsync(BalanceCommandNames.GetStableMass, cancellationToken).ConfigureAwait(false) is var writeError and not null)
+            {
+                return writeError;
+            }
+            var (massResponse, readError) = await SkipResponseMessagesUntilAsync
+            (
+                readMessageAsync,
+                msg => msg.StartsWith("S ", StringComparison.Ordinal) || msg.StartsWith("ES", StringComparison.Ordinal),
+                cancellationToken
+            ).ConfigureAwait(false);
+            if (null == massResponse)
+            {
+                return readError!;
+            }
+            return TryParseGetMassResponseMessage(massResponse, massUnitToUse, out var mass)
+                ? ImmutableDictionary.Create(CommandResponseFields.Mass.CreateEntry(mass))
+                : CreateUnexpectedResponseError(massResponse);
         }
 
         internal static async ValueTask<IImmutableDictionary> ProcessSetTareValueAsync(

@@ -23,5 +23,8 @@ namespace CalroVex.InstrumentARComms
 
         /// <summary>The User Overrode a Step.</summary>
         UserOverride = 11,
+
+        /// <summary>The motor mode changed while waiting.</summary>
+        MotorModeChanged = 12,
     }
 }

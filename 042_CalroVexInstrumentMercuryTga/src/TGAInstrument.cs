@@ -30,6 +30,11 @@ namespace CalroVex.InstrumentMercuryTga
         private List<MercuryPanType> _panTypeList;
 
         /// <summary>
+        /// No force is applied to the sample, so the idle force is zero.
+        /// </summary>
+        public override float GetIdleForce() => 0f;
+
+        /// <summary>
         /// The pan controller PCU.
         /// </summary>
         public override IMercuryPCU PCU => (ITGAPCU)Nodes.ToList<IMercuryNodeBase>().Find(n => n.Role == MercuryNodeRole.PCU)

@@ -27,47 +27,47 @@ namespace CalroVex.AresLog.AresLogControls {
         /// value whose boxed type does not match the cast gives "CastEx" instead of throwing.
         /// </summary>
         public string FormatTartObj(TartCast tc,object obj,int ind) {
-            if (tc == TartCast.TC_STRUCT) return "(struct)";
+            if (tc == TartCast.STRUCT) return "(struct)";
             try {
                 if (obj is Array) {
                     object elem = (obj as Array).GetValue(ind);
                     return FormatTartObj(tc, elem, 0);
                 }
                 switch (tc) {
-                    case TartCast.TC_BYTE: {
+                    case TartCast.UINT8: {
                             byte byteobj = (byte)obj;
                             return UseHex ? string.Format("0x{0}", byteobj.ToString("X")) : byteobj.ToString();
                         }
                     // A USHORT is unboxed as uint, so this only works if the value arrives boxed
                     // as uint; a boxed ushort gives "CastEx".
-                    case TartCast.TC_UINT: 
-                    case TartCast.TC_USHORT: {
+                    case TartCast.UINT32: 
+                    case TartCast.UINT16: {
                             uint intobj = (uint)obj;
                             return UseHex ? string.Format("0x{0}", intobj.ToString("X")) : intobj.ToString();
                         }
-                    case TartCast.TC_UINT64: {
+                    case TartCast.UINT64: {
                             ulong longobj = (ulong)obj;
                             return UseHex ? string.Format("0x{0}", longobj.ToString("X")) : longobj.ToString();
                         }
-                    case TartCast.TC_CHAR: { // "C" seems to have trouble converting sbytes to char, the "&0x7f" should be uneeded
+                    case TartCast.INT8: { // "C" seems to have trouble converting sbytes to char, the "&0x7f" should be uneeded
                             sbyte sbyteobj = (sbyte)obj;
                             // Masks to 7 bits, so a negative sbyte such as -1 shows as char 0x7F,
                             // while the hex text still shows the full sign-extended value.
                             char ch = (char)(char)(sbyteobj & 0x7f);
                             return UseHex ? string.Format("0x{0} '{1}'", sbyteobj.ToString("X"), ch) : sbyteobj.ToString();
                         }
-                    case TartCast.TC_SHORT: {
+                    case TartCast.INT16: {
                             short shortobj = (short)obj;
                             // Hex of a negative value shows its two's complement, for example -1
                             // gives "0xFFFF" for short and "0xFFFFFFFF" for int.
                             return UseHex ? string.Format("0x{0}", shortobj.ToString("X")) : shortobj.ToString();
                         }
-                    case TartCast.TC_INT:
+                    case TartCast.INT32:
                     case TartCast.TC_BOOL32: {
                             int intobj = (int)obj;
                             return UseHex ? string.Format("0x{0}", intobj.ToString("X")) : intobj.ToString();
                         }
-                    case TartCast.TC_NOVALUE:
+                    case TartCast.NONE:
                         return "--undefined--";
                 }
                 // Any other cast, including float and double, uses the value's own ToString and
@@ -109,21 +109,21 @@ namespace CalroVex.AresLog.AresLogControls {
                 try {
 
                     switch (tc) {
-                        case TartCast.TC_DOUBLE: {
+                        case TartCast.DOUBLE: {
                                 double val;
                                 if (double.TryParse(s, out val)) {
                                     obj = val;
                                 }
                                 break;
                             }
-                        case TartCast.TC_FLOAT: {
+                        case TartCast.FLOAT: {
                                 float val;
                                 if (float.TryParse(s, out val)) {
                                     obj = val;
                                 }
                                 break;
                             }
-                        case TartCast.TC_INT: {
+                        case TartCast.INT32: {
                                 int val;
                                 // If hex parsing fails, the decimal parse of the same "0x..." text
                                 // fails too, so a bad hex value gives null. In hex, "0xFFFFFFFF"
@@ -136,7 +136,7 @@ namespace CalroVex.AresLog.AresLogControls {
                                 }
                                 break;
                             }
-                        case TartCast.TC_UINT: {
+                        case TartCast.UINT32: {
                                 uint val;
                                 if (hex && uint.TryParse(s.Substring(2), System.Globalization.NumberStyles.HexNumber, CultureInfo.InvariantCulture, out val)) {
                                     obj = val;
@@ -146,7 +146,7 @@ namespace CalroVex.AresLog.AresLogControls {
                                 }
                                 break;
                             }
-                        case TartCast.TC_SHORT: {
+                        case TartCast.INT16: {
                                 short val;
                                 if (hex && short.TryParse(s.Substring(2), System.Globalization.NumberStyles.HexNumber, CultureInfo.InvariantCulture, out val)) {
                                     obj = val;
@@ -156,7 +156,7 @@ namespace CalroVex.AresLog.AresLogControls {
                                 }
                                 break;
                             }
-                        case TartCast.TC_USHORT: {
+                        case TartCast.UINT16: {
                                 ushort val;
                                 if (hex && ushort.TryParse(s.Substring(2), System.Globalization.NumberStyles.HexNumber, CultureInfo.InvariantCulture, out val)) {
                                     obj = val;
@@ -170,7 +170,7 @@ namespace CalroVex.AresLog.AresLogControls {
                                 obj = s;
                                 break;
                             }
-                        case TartCast.TC_BYTE: {
+                        case TartCast.UINT8: {
                                 byte val;
                                 if (hex && byte.TryParse(s.Substring(2), System.Globalization.NumberStyles.HexNumber, CultureInfo.InvariantCulture, out val)) {
                                     obj = val;
@@ -180,7 +180,7 @@ namespace CalroVex.AresLog.AresLogControls {
                                 }
                                 break;
                             }
-                        case TartCast.TC_CHAR: {
+                        case TartCast.INT8: {
                                 sbyte val;
                                 if (hex && sbyte.TryParse(s.Substring(2), System.Globalization.NumberStyles.HexNumber, CultureInfo.InvariantCulture, out val)) {
                                     obj = val;

@@ -7,6 +7,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.ISLCode.BaseOp;
 using Renci.SshNet;
+using ILogMsg = CalroVex.AresLog.AresLogControlsG3.ILogMsg;
 
 namespace CalroVex.AresLog.AresLogControls
 {

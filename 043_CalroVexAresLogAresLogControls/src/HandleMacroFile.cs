@@ -3,6 +3,7 @@ using System.Threading;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.ISLCode.BaseOp;
+using ILogMsg = CalroVex.AresLog.AresLogControlsG3.ILogMsg;
 
 namespace CalroVex.AresLog.AresLogControls
 {
@@ -140,7 +141,7 @@ namespace CalroVex.AresLog.AresLogControls
             int tocStrLen = -1;
             switch ( tartType )
             {
-                case TartCast.t_int:
+                case TartCast.INT32:
                     // can be +0x1234 or -40 style, too
                     if ( valueStr.StartsWith( "0x" ) )
                     {
@@ -175,20 +176,20 @@ namespace CalroVex.AresLog.AresLogControls
                         }
                     }
                     break;
-                case TartCast.t_float:
+                case TartCast.FLOAT:
                     if ( float.TryParse( valueStr, out var foo1 ) )
                     {
                         obj = foo1;
                     }
                     break;
-                case TartCast.t_pstr:
+                case TartCast.STRING:
                     obj = valueStr;
                     // Strings are pushed with the object's quantity as their length; every other
                     // type uses the plain push.
                     tocStrLen = tart.GetObjQty( td );
                     break;
                 // raise some alarm, but for now, just bail
-                case TartCast.t_none:
+                case TartCast.NONE:
                     break;
                 case TartCast.t_error:
                     break;
@@ -308,7 +309,7 @@ namespace CalroVex.AresLog.AresLogControls
             if ( toc != TocDef.None )
             {
                 if ( tart.GetObjType( toc ) == TartCast.t_unit ||
-                     tart.GetObjType( toc ) == TartCast.t_int )
+                     tart.GetObjType( toc ) == TartCast.INT32 )
                 {
 
                     // Polls at most ten times, one second apart, so the wait is capped at about

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using ILogMsg = CalroVex.AresLog.AresLogControlsG3.ILogMsg;
 
 namespace CalroVex.AresLog.AresLogControls
 {

@@ -8,6 +8,7 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
 using System.Threading.Tasks;
 using System.Threading;
+using ILogMsg = CalroVex.AresLog.AresLogControlsG3.ILogMsg;
 
 namespace CalroVex.AresLog.AresLogControls
 {
@@ -278,7 +279,7 @@ namespace CalroVex.AresLog.AresLogControls
                 TartCast tc = SuperTart.GetObjType(td);
 
                 // skips unknown casts and casts 11 to 14
-                if (tc != TartCast.TCAST_UNKNOWN &&
+                if (tc != TartCast.NONE &&
                     (tc < (TartCast)11 || tc > (TartCast)14))
                 {
                     retval = true;
@@ -322,7 +323,7 @@ namespace CalroVex.AresLog.AresLogControls
                 {
                     itd = (TocDef)id;
                 }
-                else if (SuperTart.GetObjType((TocDef)id) != TartCast.TCAST_UNKNOWN)
+                else if (SuperTart.GetObjType((TocDef)id) != TartCast.NONE)
                 {
                     itd = (TocDef)id;
                 }
@@ -438,7 +439,7 @@ namespace CalroVex.AresLog.AresLogControls
                 }
 
             }
-            else if (cast == TartCast.TCAST_FLOAT)
+            else if (cast == TartCast.FLOAT)
             {
                 // Float items are pulled over the range 0 to qty - 1 and shown as the whole
                 // object, so the offset selector does not pick an element here.
@@ -529,7 +530,7 @@ namespace CalroVex.AresLog.AresLogControls
                     // The write runs on a pool thread; the branch picks what is pushed: floats
                     // push the whole item, offset 0 pushes the whole item, any other offset pushes
                     // only that element.
-                    if (tc == TartCast.TCAST_FLOAT)
+                    if (tc == TartCast.FLOAT)
                     {
                         // stuff in local data and push the complete TocDef
                         int n = SuperTart.GetObjQty(ActiveTD) - 1;

@@ -538,22 +538,22 @@ namespace CalroVex.AresLog.AresLogControls
                 // double. Types outside these four plot as 0.0.
                 switch (tCast)
                 {
-                    case TartCast.AsFloat:
+                    case TartCast.FLOAT:
                     {
                         val = (float) o;
                         break;
                     }
-                    case TartCast.AsDouble:
+                    case TartCast.DOUBLE:
                         {
                             val = (double)o;
                             break;
                         }
-                    case TartCast.AsInt16:
+                    case TartCast.INT16:
                         {
                             val = (short)o;
                             break;
                         }
-                    case TartCast.AsInt32:
+                    case TartCast.INT32:
                         {
                             val = (int)o;
                             break;

@@ -154,7 +154,7 @@ namespace AresG2G3ProcedureDiff
 
             switch (s1.StorageType)
             {
-                case ValueStorageType.BOOL:
+                case ValueStorageType.Bool:
                     s1Value = s1.GetBool();
                     s2Value = s2.GetBool();
 
@@ -162,7 +162,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.BYTE:
+                case ValueStorageType.Byte:
                     s1Value = s1.GetByte();
                     s2Value = s2.GetByte();
 
@@ -170,7 +170,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.DATETIME:
+                case ValueStorageType.DateTime:
                     s1Value = s1.GetDateTime();
                     s2Value = s2.GetDateTime();
 
@@ -178,7 +178,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;     
 
-                case ValueStorageType.DOUBLE:
+                case ValueStorageType.Double:
                     s1Value = s1.GetDouble();
                     s2Value = s2.GetDouble();
 
@@ -188,7 +188,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.FLOAT:
+                case ValueStorageType.Float:
                     s1Value = s1.GetFloat();
                     s2Value = s2.GetFloat();
 
@@ -196,7 +196,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.GUID:
+                case ValueStorageType.Guid:
                     s1Value = s1.GetGuid();
                     s2Value = s2.GetGuid();
 
@@ -204,7 +204,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.INT:
+                case ValueStorageType.Int:
                     s1Value = s1.GetInt();
                     s2Value = s2.GetInt();
 
@@ -212,7 +212,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.LONG:
+                case ValueStorageType.Long:
                     s1Value = s1.GetLong();
                     s2Value = s2.GetLong();
 
@@ -220,7 +220,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.SHORT:
+                case ValueStorageType.Short:
                     s1Value = s1.GetShort();
                     s2Value = s2.GetShort();
 
@@ -228,7 +228,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.STRING:
+                case ValueStorageType.String:
                     s1Value = s1.GetString();
                     s2Value = s2.GetString();
 
@@ -238,7 +238,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.UINT:
+                case ValueStorageType.UInt:
                     s1Value = s1.GetUInt();
                     s2Value = s2.GetUInt();
 
@@ -246,7 +246,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.ULONG:
+                case ValueStorageType.ULong:
                     s1Value = s1.GetULong();
                     s2Value = s2.GetULong();
 
@@ -254,7 +254,7 @@ namespace AresG2G3ProcedureDiff
 
                     break;
 
-                case ValueStorageType.USHORT:
+                case ValueStorageType.UShort:
                     s1Value = s1.GetUShort();
                     s2Value = s2.GetUShort();
 

@@ -253,7 +253,7 @@ namespace CalroVex.CommonComponents.Variables
             {
                 if (this[i].Match(trimmedUnitToFind, converters, separatorsList, multipliers, out matchSettings))
                 {
-                    matchSettings.UnitsIndex = UnitType.GetDisplayIndex(this[i].Attributes, converters);
+                    matchSettings = new ValueSettings(UnitType.GetDisplayIndex(this[i].Attributes, converters), matchSettings.MultiplierTypes);
                     return true;
                 }
             }

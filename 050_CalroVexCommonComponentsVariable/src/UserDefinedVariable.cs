@@ -96,7 +96,7 @@ namespace CalroVex.CommonComponents.Variables
             VariablesManager.Instance.AddUnitType(unitType);
 
             // Add no units.
-            unitType.AddUnits(new Unit("en", string.Empty));
+            unitType.AddUnits(new Unit("en", string.Empty, null));
 
             this.UnitType = unitType;
         }
@@ -165,7 +165,7 @@ namespace CalroVex.CommonComponents.Variables
                 var variableText = VariableText["en"];
                 if (variableText == null)
                 {
-                    VariableText.Add("en", new VariableText(string.Empty, string.Empty, string.Empty, value)); 
+                    VariableText.Add("en", new VariableText(string.Empty, string.Empty) { ShortName = value }); 
                 }
                 else
                 {

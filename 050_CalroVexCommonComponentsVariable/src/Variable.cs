@@ -2577,7 +2577,7 @@ namespace CalroVex.CommonComponents.Variables
 				int index = UnitType.GetDisplayIndex(unit.Attributes);
 
 				// set the unit index to the matching units index. 
-				valueUnits.UnitsIndex = index;
+				valueUnits = new ValueSettings(index, valueUnits.MultiplierTypes);
 			}
 
 			return valueUnits;
@@ -2787,7 +2787,7 @@ namespace CalroVex.CommonComponents.Variables
 			}
 
 			VariableText = new VariableTextDictionary();
-			if (!VariableText.Read(reader, log, o))
+			if (!VariableText.FastRead(reader, log, o))
 			{
 				success = false;
 			}

@@ -170,7 +170,7 @@ namespace CalroVex.CommonComponents.Variables
         /// </summary>
         public virtual EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
-            return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
+            return Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
         }
 
         #endregion

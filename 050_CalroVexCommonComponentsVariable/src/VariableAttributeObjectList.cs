@@ -298,7 +298,7 @@ namespace CalroVex.CommonComponents.Variables
         {
             // WriteObject wraps FastWriteContent with this type's id and version. elementKeyword
             // is not passed on.
-            return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
+            return Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
         }
 
         #endregion

@@ -315,6 +315,23 @@ namespace CalroVex.CommonComponents.Variables
         }
 
         /// <summary>
+        /// Removes the first setting of the given kind, whatever its attributes or index.
+        /// </summary>
+        /// <param name="variableSetting">The variable setting.</param>
+        public void RemoveSetting(OverrideSetting variableSetting)
+        {
+            foreach (VariableSettingOverride setting in _overrideSettings)
+            {
+                if (setting.VariableSetting == variableSetting)
+                {
+                    _overrideSettings.Remove(setting);
+                    OnSettingChanged();
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
         /// Lists the settings.
         /// </summary>
         /// <returns>a deep copy of the variable overrides in the variable override object</returns>

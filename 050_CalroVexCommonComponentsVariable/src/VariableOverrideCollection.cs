@@ -385,7 +385,7 @@ namespace CalroVex.CommonComponents.Variables
         {
             // The item count, the item entities and their linkage are left to SuperList.Write,
             // under the VariableOverride keyword.
-            _overrides.Write(writer, context, entityId, Fields.VariableOverride.KeyInstance);
+            _overrides.Write(writer, context, entityId, Fields.VariableOverride.GetKeyInstanceAs<Immutable2.Keyword>());
         }
 
         #endregion

@@ -183,12 +183,12 @@ namespace CalroVex.CommonComponents.Variables
             get { return _variableSetting; }            
             set
             {                  
-                // Valid values are DefaultValueInternal through LowerLimit, plus EquationType up
-                // to but not including LowerLimitChecked; anything else throws.
-                if (((Int32)value < (Int32)OverrideSetting.DefaultValueInternal
-                    || (Int32)value > (Int32)OverrideSetting.LowerLimit)
-                    && !((Int32)value >= (Int32)OverrideSetting.EquationType &&
-                    (Int32)value < (Int32)OverrideSetting.LowerLimitChecked))
+                // Valid values are Name through UnitsIndex, plus UnitsMultiplier through
+                // UnitsMultiplier5; anything else throws.
+                if (((Int32)value < (Int32)OverrideSetting.Name
+                    || (Int32)value > (Int32)OverrideSetting.UnitsIndex)
+                    && !((Int32)value >= (Int32)OverrideSetting.UnitsMultiplier &&
+                    (Int32)value <= (Int32)OverrideSetting.UnitsMultiplier5))
                 {
                     throw new ArgumentOutOfRangeException(
                         "value",
@@ -346,12 +346,12 @@ namespace CalroVex.CommonComponents.Variables
             // The legacy enum type is given so the value can be translated for the legacy file
             // format.
             writer.WriteEnumField(
-                entityId: entityId,
-                name: Fields.VariableOverrideSetting,
-                nativeEnumType: typeof(OverrideSetting),
-                legacyEnumType: typeof(LegacyTriFileFormat.VariableOverrideSetting),
-                value: (int)this._variableSetting,
-                targetFormats: TargetFormatFlags.Fast | TargetFormatFlags.Streaming);
+                entityId,
+                Fields.VariableOverrideSetting,
+                typeof(OverrideSetting),
+                typeof(LegacyTriFileFormat.VariableOverrideSetting),
+                (int)this._variableSetting,
+                TargetFormatFlags.Fast | TargetFormatFlags.Streaming);
 
             var haveAttributes = this.Attributes != null;
             // The flag goes to the legacy format only; other formats show attributes only through
@@ -367,9 +367,9 @@ namespace CalroVex.CommonComponents.Variables
                     // their id.
                     var attributeEntityId = attributesForWriting.Write(writer, context);
                     writer.WriteField(
-                        containerEntityId: entityId,
-                        fieldKeyword: Fields.Attributes,
-                        value: attributeEntityId);
+                        entityId,
+                        Fields.Attributes,
+                        attributeEntityId);
                 }
             }
 
@@ -377,7 +377,7 @@ namespace CalroVex.CommonComponents.Variables
                 entityId,
                 Fields.IndexInt32,
                 this.Index,
-                targetFormats: TargetFormatFlags.Fast | TargetFormatFlags.Streaming);
+                TargetFormatFlags.Fast | TargetFormatFlags.Streaming);
 
             Object overrideValue = this.OverrideValue;
 

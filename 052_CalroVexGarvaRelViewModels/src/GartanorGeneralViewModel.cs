@@ -9,13 +9,15 @@ using CalroVex.InstrumentJalraRix.Nodes;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
+using CalroVex.InstrumentRuboTga.Nodes;
+using IRuboTgaCortex = CalroVex.InstrumentRuboTGA.Nodes.IRuboTgaCortex;
 
 namespace CalroVex.GarvaRel.ViewModels
 {
     /// <summary>
     /// Control panel general view: gas line names, furnace toggle, settings and the Event 1 switch.
     /// </summary>
-    internal class GartanorGeneralViewModel : ViewModel<IMercuryInstrument>, IGartanorGeneralViewModel
+    internal class GartanorGeneralViewModel : ViewModel<IMercuryInstrument>, IRuboGeneralViewModel
     {
         #region Private Fields
         MercuryProcedureRunStatus? _procedureStatus;
@@ -23,7 +25,7 @@ namespace CalroVex.GarvaRel.ViewModels
         private ITestService _testService;
         private IJalraRixInstrument _instrument = null;
         private ITPVMFCNode _tpvmfc = null;
-        private IJalraRixCortex _cortex = null;
+        private IRuboTgaCortex _cortex = null;
         #endregion
         #region Properties
       
@@ -99,7 +101,7 @@ namespace CalroVex.GarvaRel.ViewModels
             // Model must be an JalraRix instrument with an JalraRix cortex; otherwise the following
             // dereferences throw.
             _instrument = Model as IJalraRixInstrument;
-            _cortex = _instrument.Cortex as IJalraRixCortex;
+            _cortex = _instrument.Cortex as IRuboTgaCortex;
             _tpvmfc = _instrument.TPVMFC;
             FurnaceCommand = new StrongDelegateCommand<object>(OnFurnace, CanFurnace);
             SettingsCommand = new StrongDelegateCommand<object>(OnSettings, CanSettings);

@@ -2,9 +2,11 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
+using TGACmdGetRoomTemperatureResponse = CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.TGACmdGetRoomTemperatureResponse;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
@@ -17,7 +19,7 @@ namespace CalroVex.GarvaRel.ViewModels
     /// Service page: edits and applies the Curie temperature calibration and the room-temperature
     /// correction, and shows the instrument serial number.
     /// </summary>
-    public class JalraRixServicePageViewModel : ViewModel<IMercuryInstrument>, IJalraRixServicePageViewModel
+    public class JalraRixServicePageViewModel : ViewModel<IMercuryInstrument>, IRuboTgaServicePageViewModel
     {
         #region Private Fields
         private readonly IApplicationService _applicationService;

@@ -9,7 +9,7 @@ using CalroVex.ThermalCommon;
 namespace CalroVex.GarvaRel.ViewModels
 {
     /// <summary>View model to be used for the status display</summary>
-    public class JalraRixStatusViewModel : StatusViewModel, IJalraRixStatusViewModel
+    public class JalraRixStatusViewModel : StatusViewModel, IRuboTgaStatusViewModel
     {
         #region Private Fields
         /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CalroVex.CommonComponents.GeneralUtils;
-using CalroVex.CommonComponents.Wrapper;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using static CalroVex.Utils.MainApp;
 using CalroVex.ThermalCommon;
@@ -23,7 +21,7 @@ namespace CalroVex.InstrumentTriosTma
 	/// <summary>
 	/// The TMA file reader derived  class
 	/// </summary>
-	public class ResultsFileMercuryTMA : ResultsFileMercury
+	public partial class ResultsFileMercuryTMA : ResultsFileMercury
 	{
 		/// <summary>
 		///  Creates a collection of parameter information pairs that contain the high level parameter values of the procedure

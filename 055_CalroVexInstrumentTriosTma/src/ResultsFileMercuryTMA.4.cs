@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using CalroVex.Common.General;
-using CalroVex.Common.RequestCenterService;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Mercury.General;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Tma.Model.InstrumentService.InstrumentMercuryTma.ResultsFile;
-using CalroVex.Thermal.Mercury.Tma.Model.TestService.TmaTestService;
 using static CalroVex.Utils.MainApp;
 using CalroVex.InstrumentMercuryTypesTma;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
@@ -18,15 +15,12 @@ using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Utils;
 using CalroVex.InstrumentTriosTma.CalibrationSummaryTma;
-using CalroVex.Thermal.Common.ThermalResults.Universal;
-using CalroVex.Thermal.Mercury.MercuryCommonTestService;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryComplianceCal;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.StageMotorCal;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal;
-using CalroVex.InstrumentMercuryTypesTma.ResultsFile;
 
 namespace CalroVex.InstrumentTriosTma
 {

@@ -5,14 +5,11 @@ using System.Collections;
 using System.Globalization;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FOA;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.MTMACTECal;
 
-using CalroVex.Mercury.Data;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.DataExportSchema;
 
 using Immutable2;
 using static CalroVex.Utils.MainApp;
@@ -22,12 +19,8 @@ using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.MercuryCommonBootstrapper;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
-using CalroVex.Mercury.Messenger;
-using CalroVex.MercuryDeviceSupport.Converters;
 using CalroVex.ThermalCommon.Properties;
 using CalroVex.Common.Variables;
-using CalroVex.Thermal.Mercury.InstrumentSupport.InstrumentCalibration;
-using CalroVex.Thermal.Mercury.Tma.Services.Service;
 using CalroVex.Common.Analysis;
 using CalroVex.InstrumentTriosTma.CalibrationSummaryTma;
 using CalroVex.Common.DataExportSchema;

@@ -2,19 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Hashtables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Analysis;
 using IResultsFileMercury = CalroVex.CommonComponents.ResultsHandler.IResultsFile;
-using CalroVex.CommonComponents.Variables.Legacy;
-using CalroVex.CommonComponents.ResultsHandler.Result;
-using CalroVex.Mercury.CommonContainer.QualCalDialogs;
 using CalroVex.Mercury.General;
-using InstrumentData = CalroVex.Mercury.General.InstrumentData;
-using CalroVex.InstrumentMercuryTypes;
-using CalroVex.TmaTestService.RecallMethod;
 using System.Windows.Threading;
 using CalroVex.TmaTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -24,14 +17,10 @@ using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using System.Linq;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryDeviceSupport.ResultFileSupport;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal;
 using CalroVex.Utils;
 using CalroVex.ThermalCommon;
-using CalroVex.DataExportSchema;
-using CalroVex.Mercury.CommonContainer.UI.Guidance;
-using CalroVex.CommonResources;
 
 namespace CalroVex.InstrumentTriosTma
 {

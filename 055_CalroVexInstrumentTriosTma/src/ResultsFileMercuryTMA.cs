@@ -2,13 +2,11 @@ using System.Collections.Generic;
 using CalroVex.AppCommonContainer;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Data;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.ScalarPool;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.Tma.Model.InstrumentService.InstrumentMeruryTypesTma;
 using CalroVex.ThermalCommon;
@@ -20,7 +18,7 @@ namespace CalroVex.InstrumentTriosTma
     /// Results file for the TMA instrument; it adds TMA metadata and builds its services lazily
     /// from the document's instrument.
     /// </summary>
-    public class ResultsFileMercuryTMA : ResultsFileMercury
+    public partial class ResultsFileMercuryTMA : ResultsFileMercury
     {
         private ISignalsService _signalsService;
 

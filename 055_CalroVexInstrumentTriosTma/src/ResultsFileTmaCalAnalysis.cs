@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Hashtables;
-using CalroVex.CommonComponents.ResultsHandler.Concrete;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Mercury.General;
 

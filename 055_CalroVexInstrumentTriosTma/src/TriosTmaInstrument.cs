@@ -54,6 +54,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.TmaTestService;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using ResultsFile = CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 
 namespace CalroVex.InstrumentTriosTma;

@@ -132,5 +132,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// Potassium Chloride standard material, reference URA
         /// </summary>
         PotassiumChloride,
+        El_USER,
+        NIST_ejection_calibration,
     }
 }

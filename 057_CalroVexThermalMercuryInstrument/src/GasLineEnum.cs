@@ -8,6 +8,14 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         GasLine1 = 0,
         GasLine2,
         GasLine3,
-        GasLine4
+        GasLine4,
+        Gas2 = GasLine2,
+        Gas3 = GasLine3,
+        GAS1 = GasLine1,
+        GAS2 = GasLine2,
+        GAS3 = GasLine3,
+        Gas1 = GasLine1,
+        Gas4 = GasLine4,
+        GAS4 = GasLine4,
     }
 }

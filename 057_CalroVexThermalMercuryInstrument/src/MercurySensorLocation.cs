@@ -9,6 +9,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Reference,
         SampleB,
         SampleC,
-        UnSet
+        UnSet,
+        Front
     }
 }

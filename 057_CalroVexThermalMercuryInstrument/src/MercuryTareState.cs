@@ -10,6 +10,22 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         TareInProgress,
         TareFailed,
         Dirty,
-        UnSet
+        UnSet,
+        Undefined = 6,
+        NotTared = 7,
+        Cleared = 8,
+        FailedTare = 9,
+        InProgress = 10,
+        Taring = 11,
+        Used = 12,
+        Aborted = 13,
+        Confirmed = 14,
+        Error = 15,
+        MarkedForClear = 16,
+        MarkedForTare = 17,
+        MercuryTareStatePanTared = 18,
+        NoTare = 19,
+        NotStarted = 20,
+        Processing = 21,
     }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentJalraRix.Nodes;
+using CalroVex.InstrumentRuboTGA.Nodes;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 using CalroVex.InstrumentGartanorTypesTga.Segments;
 using CalroVex.MercuryCommonTestService;
@@ -1732,7 +1733,7 @@ namespace CalroVex.ZenvoTor
             float minTemperatureConditions = this._instrumentService.Limits.MinTemperature;
             float maxTemperatureConditions = this._instrumentService.Limits.MaxTemperature;
             
-            IJalraRixCortex gartanor = this._instrumentService.Cortex as IJalraRixCortex;
+            IRuboTgaCortex gartanor = this._instrumentService.Cortex as IRuboTgaCortex;
             if (gartanor != null && gartanor.GasLineDictionary != null)
             {
                 if (gartanor.GasLineDictionary != null)
@@ -1800,7 +1801,7 @@ namespace CalroVex.ZenvoTor
                 return;
             }
 
-            IJalraRixCortex gartanor = this._instrumentService.Cortex as IJalraRixCortex;
+            IRuboTgaCortex gartanor = this._instrumentService.Cortex as IRuboTgaCortex;
             if (gartanor != null && gartanor.GasLineDictionary != null)
             {
                 if (gartanor.GasLineDictionary != null)

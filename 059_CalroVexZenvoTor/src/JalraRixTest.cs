@@ -11,26 +11,22 @@ using Prism.Events;
 using CalroVex.MercuryCommonUnitsService;
 #region Instrument Imports
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentGartanorTypesTga;
+using CalroVex.Thermal.Mercury.JalraRix.Model.InstrumentGartanorTypesTga;
 using CalroVex.InstrumentGartanorTypesTga;
-using CalroVex.InstrumentGartanorTypesTga.Enums;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 using CalroVex.InstrumentGartanorTypesTga.Segments;
-using CalroVex.InstrumentJalraRix.Actions.Commands.CORTEX;
-using CalroVex.InstrumentJalraRix.Segments;
-using CalroVex.Thermal.Mercury.InstrumentJalraRix;
+using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
+using CalroVex.InstrumentRuboTGA.Nodes;
 using CalroVex.InstrumentJalraRix.Nodes;
 #endregion
 using CalroVex.InstrumentMercury;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 #region Test Imports
 using CalroVex.MercuryCommonTestService.Model;
-using CalroVex.MercuryCommonTestService.Model.Segments;
 using CalroVex.MercuryCommonTestService.Model.Enums;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryCommonUnitsService.Services;
 #endregion
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.CommonComponents.General;
@@ -146,7 +142,7 @@ namespace CalroVex.ZenvoTor
                 }
 
                 // Taking into account KCell standards since their limit is 1200
-                if (Standard != null && ((MercuryTemperatureKCellStandard)((MercuryGartanorTemperatureStandard)Standard)).UserTemperature >=1100f)
+                if (Standard != null && ((MercuryTemperatureKCellStandard)((MercuryRuboTemperatureStandard)Standard)).UserTemperature >=1100f)
                 {
                     return Math.Min(1200, PanTypeLimitsNames.GetMaxLimit(SelectedPanType.PanType));
                 }
@@ -157,7 +153,7 @@ namespace CalroVex.ZenvoTor
 
         protected override MercuryStandard CreateInstrumentStandard(MercuryStandardType type)
         {
-            return type == MercuryStandardType.Curie ? new MercuryGartanorTemperatureStandard() : null;
+            return type == MercuryStandardType.RuboTemperature ? new MercuryRuboTemperatureStandard() : null;
         }
 
         /// <summary>
@@ -652,7 +648,7 @@ namespace CalroVex.ZenvoTor
                     {
                         case MercuryInstrumentTypes.Curie:
                             {
-                                Standard = is750 ? StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.El_USER) : StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.Zinc_Melting_Temperature);
+                                Standard = is750 ? StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.El_USER) : StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.Zinc);
                                 break;
                             }
                         case MercuryInstrumentTypes.Lisa:
@@ -663,7 +659,7 @@ namespace CalroVex.ZenvoTor
                             }
                         case MercuryInstrumentTypes.Discovery:
                             {
-                                Standard = is750 ? StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.El_USER) : StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.Indium_Melting_Temperature);
+                                Standard = is750 ? StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.El_USER) : StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.Indium);
                                 break;
                             }
                         case MercuryInstrumentTypes.JalraRix:
@@ -672,7 +668,7 @@ namespace CalroVex.ZenvoTor
                                 // types default to the user standard.
                                 if (TestType == MercuryProcedureType.GenericRamp || TestType == MercuryProcedureType.SimpleRamp)
                                 {
-                                    Standard = StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.Zinc_Melting_Temperature);
+                                    Standard = StandardList.FirstOrDefault(x => x.Standard == DefaultStandardsEnum.Zinc);
                                 }
                                 else
                                 {
@@ -709,7 +705,7 @@ namespace CalroVex.ZenvoTor
 
             Procedure.ValidateEnabled = false;
 
-            if (ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix) // 75
+            if (ApplicationService.PluginDelegate.Model == InstrumentModels.HPTGA75) // 75
             {
                 // Without the model's gas segment, the procedure is left as it is and validation
                 // is re-enabled.
@@ -727,9 +723,9 @@ namespace CalroVex.ZenvoTor
                 Procedure.Segments.Add(new GasLineAndPressureSegment(UnitsService, InstrumentService) 
                     { Value = gasLineAndPressureToClone.Value, 
                       Value2 = gasLineAndPressureToClone.Value2, 
-                      Value3 = (((MercuryGartanorTemperatureStandard)Standard).UserPressures.Count > 0) ? ((MercuryGartanorTemperatureStandard)Standard).UserPressures[0].ToString() : "2" });
+                      Value3 = (((MercuryRuboTemperatureStandard)Standard).UserPressures.Count > 0) ? ((MercuryRuboTemperatureStandard)Standard).UserPressures[0].ToString() : "2" });
             }
-            else if (ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix750 || ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix750_150mlPerMinuteLimitedFlowPorts) // 750
+            else if (ApplicationService.PluginDelegate.Model == InstrumentModels.HPTGA750 || ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix750_150mlPerMinuteLimitedFlowPorts) // 750
             {
                 if (!Procedure.Segments.Any(x => x.Type == SegmentType.GasLine750))
                 {
@@ -744,7 +740,7 @@ namespace CalroVex.ZenvoTor
             }
 
             // add all the Curie parts for the number of times the user selected
-            foreach (var pressure in ((MercuryGartanorTemperatureStandard)Standard).UserPressures)
+            foreach (var pressure in ((MercuryRuboTemperatureStandard)Standard).UserPressures)
             {
                 AddCurieProcedureCycle(pressure, rampToClone, equilToClone);
             }
@@ -810,7 +806,7 @@ namespace CalroVex.ZenvoTor
 
             for (int cnt = 0; cnt < list.Count; cnt++)
             {
-                ((list[cnt] as IEditableObject).EndEdit());
+                (list[cnt] as IEditableObject).EndEdit();
             }
 
             IsEditing = false;
@@ -860,7 +856,7 @@ namespace CalroVex.ZenvoTor
                 {
                     for (int cnt = 0; cnt < list.Count; cnt++)
                     {
-                        ((list[cnt] as IEditableObject).CancelEdit());
+                        (list[cnt] as IEditableObject).CancelEdit();
                     }
                 }
             }
@@ -1672,7 +1668,7 @@ namespace CalroVex.ZenvoTor
             tempMin = Math.Max(tempMin, gas.TempMin);
             // set up for TGA kcell, where the maximum temperature is no longer the limits
             // it is actually 1200
-            if (Standard != null && ((MercuryTemperatureKCellStandard)((MercuryGartanorTemperatureStandard)Standard)).UserTemperature >= 1100f)
+            if (Standard != null && ((MercuryTemperatureKCellStandard)((MercuryRuboTemperatureStandard)Standard)).UserTemperature >= 1100f)
             {
                 tempMax = UpperLimit;
             }
@@ -1705,7 +1701,7 @@ namespace CalroVex.ZenvoTor
         #region ITestProperties: HP TGA Specific
         public bool IsHPTGA750()
         {
-            return (ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix750 || ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix750_150mlPerMinuteLimitedFlowPorts);
+            return (ApplicationService.PluginDelegate.Model == InstrumentModels.HPTGA750 || ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix750_150mlPerMinuteLimitedFlowPorts);
         }
 
 

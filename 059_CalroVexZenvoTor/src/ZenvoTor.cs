@@ -46,7 +46,7 @@ namespace CalroVex.ZenvoTor
 
             // The work is posted with BeginInvoke rather than run inline, so it executes later on
             // the dispatcher thread, after the constructor and the current call have returned.
-            del action = new del(m);
+            del action = new del(base.UpdateSegments);
             Dispatcher.BeginInvoke(action);
         }
 
@@ -57,7 +57,7 @@ namespace CalroVex.ZenvoTor
             if (!(sender is ITest sTest))
                 return;
 
-            if (e.PropertyName == nameof(sTest.ProcedureEditingSegments))
+            if (e.PropertyName == "ProcedureEditingSegments")
             {
                 sTest.ReAdjustProcedureLimits();
                 return;
@@ -86,13 +86,13 @@ namespace CalroVex.ZenvoTor
             if (collection == SegmentCollectionEnum.CurrentSegments)
             {
                 // With no segment list on the procedure, the add is silently dropped.
-                if (((RuboTGAProcedure)Current.Procedure).AllSegments == null)
+                if (((JalraRixProcedure)Current.Procedure).AllSegments == null)
                     return;
 
-                iSegment.SegmentCollection = ((RuboTGAProcedure)Current.Procedure).AllSegments;
+                iSegment.SegmentCollection = ((JalraRixProcedure)Current.Procedure).AllSegments;
 
                 // Clears every selection, so the new segment ends up as the only selected one.
-                foreach (var s in ((RuboTGAProcedure)Current.Procedure).AllSegments)
+                foreach (var s in ((JalraRixProcedure)Current.Procedure).AllSegments)
                 {
                     s.IsSelected = false;
                 }
@@ -128,8 +128,8 @@ namespace CalroVex.ZenvoTor
             {
                 if (Current == null)
                     return new ObservableCollection<ISegment>();
-                else if(((RuboTGATest)Current).IsCurrentViewBuoyancy)
-                    return ((RuboTGAProcedure)Current.Procedure).PrepSegments;
+                else if(((JalraRixTest)Current).IsCurrentViewBuoyancy)
+                    return ((JalraRixProcedure)Current.Procedure).PrepSegments;
                 return Current.Procedure.Segments;
             }
         }
@@ -153,14 +153,14 @@ namespace CalroVex.ZenvoTor
                 {
                     ObservableCollection<ISegment> segs = new ObservableCollection<ISegment>();
 
-                    foreach (var item in ((RuboTGAProcedure)Running.Procedure).PrepSegments)
+                    foreach (var item in ((JalraRixProcedure)Running.Procedure).PrepSegments)
                     {
                         segs.Add(item);
                     }
 
                     segs.Add(new PrepEndSegment(UnitsService, InstrumentService));
 
-                    foreach (var item in ((RuboTGAProcedure)Running.Procedure).Segments)
+                    foreach (var item in ((JalraRixProcedure)Running.Procedure).Segments)
                     {
                         segs.Add(item);
                     }
@@ -168,7 +168,7 @@ namespace CalroVex.ZenvoTor
                     segs.Add(new Measure1Segment(UnitsService, InstrumentService));
                     if (Running.TestType == MercuryProcedureType.RuboTgaBuoyancyProcedure)
                     {
-                        foreach (var item in ((RuboTGAProcedure)Running.Procedure).Segments)
+                        foreach (var item in ((JalraRixProcedure)Running.Procedure).Segments)
                         {
                             // The repeat holds clones, so the two passes are separate objects.
                             segs.Add( (ISegment)item.Clone());
@@ -190,7 +190,7 @@ namespace CalroVex.ZenvoTor
 
         public override ITest CreateTest(MercuryTestStatus status = MercuryTestStatus.Design)
         {
-            return new RuboTGATest(this, base.Dispatcher, UnitsService, InstrumentService, ApplicationService, status);
+            return new JalraRixTest(this, base.Dispatcher, UnitsService, InstrumentService, ApplicationService, status);
         }
 
         /// <summary>

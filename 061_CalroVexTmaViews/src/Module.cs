@@ -2,6 +2,7 @@ using CalroVex.Common.PrismUtility;
 using CalroVex.TmaViews;
 using CalroVex.MercuryCommonViews.Views;
 using CalroVex.TmaViews.Views;
+using SignalSelectionView = CalroVex.TmaViews.Views.SignalSelectionView;
 using CalroVex.TmaViews.Views.Calibrations.AutoCalibrations;
 using CalroVex.MercuryCommonViews.Views.DebugViews;
 using CalroVex.TmaViews.Views.Calibrations.CalibrationData;

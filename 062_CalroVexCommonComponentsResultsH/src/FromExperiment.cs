@@ -6,6 +6,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	public enum FromExperiment : int
 	{
 		No = 0,
-		Yes = 1
+		Yes = 1,
+		False = No,
+		True = Yes
 	}
 }

@@ -28,5 +28,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
         ModSixOverlay = 8,
         SameZonesOverlayGraphs = 9,
         AnalysisZonesSpreadsheetsAndGraphs = 10,
+        Table = 11,
     }
 }

@@ -252,7 +252,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                                 // Numeric values are converted to display units first and then
                                 // formatted without a second conversion.
                                 parameterList.Add(ParameterInformationFromScalarFactory.CreateFromScalar(location, scalar, variable, preferences, name,
-                                    variable.FormatWithoutConvert(ConvertDoubleToDisplayValue(variable, scalar.GetDouble(), preferences), preferences), null, null, this));
+                                    variable.FormatWithoutConvert(ConvertDoubleToDisplayValue(variable, scalar.GetDouble(), preferences), preferences, null), null, null, this));
                             }
                             else if (scalar.StorageType == ValueStorageType.DateTime)
                             {
@@ -1267,6 +1267,19 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return sample;
         }
 
+        protected virtual void LoadProcedure(short objectTypeId, BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            // The base file has no procedure type of its own: the stored procedure is skipped so
+            // the stream stays aligned, and derived files that keep one override this method.
+            new FastSerializationHelper().SkipObject(reader);
+        }
+
+        protected virtual void LoadOptions(short objectTypeId, BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            // As LoadProcedure: skipped here, read by derived files that keep options.
+            new FastSerializationHelper().SkipObject(reader);
+        }
+
         public virtual bool ShouldAddView(IResultsZone zone)
         {
             lock (Key)
@@ -2023,7 +2036,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 // is id, comments, scalars and attachments, then sample, geometry, procedure and
                 // options each behind a presence flag, then zones, backup sample, backup geometry
                 // and the thermal flag. Change both sides together.
-                writer.WriteField<Guid>(entityId, Fields.ResultsFileId, _id);
+                writer.WriteField(entityId, Fields.ResultsFileId, _id);
                 var commentListEntityid = _comments.Write(writer, context);
                 writer.WriteField<Field<long>>(entityId, Fields.Comments, commentListEntityid);
                 var scalasPoolEntityId = _scalars.Write(writer, context);
@@ -2034,7 +2047,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 bool hasSample = (Sample != null);
                 // The presence flag is written only in the legacy format, where FastReadContent
                 // reads it with ReadBoolean before deciding whether a sample follows.
-                writer.WriteLegacyFormatOnly<bool>(hasSample);
+                writer.WriteLegacyFormatOnly(hasSample);
                 if (hasSample)
                 {
                     var sampleEntityId = Sample.Write(writer, context);
@@ -2042,7 +2055,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 var hasGeometry = (Geometry != null);
-                writer.WriteLegacyFormatOnly<bool>(hasGeometry);
+                writer.WriteLegacyFormatOnly(hasGeometry);
                 if (hasGeometry)
                 {
                     IWritable fastWriter = _geometry;
@@ -2051,7 +2064,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 var hasProcedure = (Procedure != null);
-                writer.WriteLegacyFormatOnly<bool>(hasProcedure);
+                writer.WriteLegacyFormatOnly(hasProcedure);
                 if (hasProcedure)
                 {
                     var procedureEntityId = (Procedure as IWritable).Write(writer, context);
@@ -2059,7 +2072,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 var hasOptions = (Options != null);
-                writer.WriteLegacyFormatOnly<bool>(hasOptions);
+                writer.WriteLegacyFormatOnly(hasOptions);
                 if (hasOptions)
                 {
                     Trace.WriteLine("ResultsFile FastWrite options " + Options.ScalarPool.MainBucket.Count + " visible " + Options.ScalarPool.VisibleScalars.Count);
@@ -2071,7 +2084,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 writer.WriteField<Field<long>>(entityId, Fields.Zones, zoneListEntityId);
 
                 bool hasBackupSample = (_backupSample != null);
-                writer.WriteLegacyFormatOnly<bool>(hasBackupSample);
+                writer.WriteLegacyFormatOnly(hasBackupSample);
                 if (hasBackupSample)
                 {
                     var backupSampleEntityId = _backupSample.Write(writer, context);
@@ -2079,7 +2092,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 var hasBackupGeometry = (_backupGeometry != null);
-                writer.WriteLegacyFormatOnly<bool>(hasBackupGeometry);
+                writer.WriteLegacyFormatOnly(hasBackupGeometry);
                 if (hasBackupGeometry)
                 {
                     IWritable backGeometry = _backupGeometry;
@@ -2088,7 +2101,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 // The reader only picks this up when the stored version is above 2.
-                writer.WriteField<bool>(entityId, Fields.IsThermal, _isThermalFile);
+                writer.WriteField(entityId, Fields.IsThermal, _isThermalFile);
             }
         }
         #endregion
@@ -3012,7 +3025,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // no variables.
             if (var != null && MainApp.App is IVariablesApp)
             {
-                return var.Format(value, (MainApp.App as IVariablesApp).VariablesHandler.VariablePreferences);
+                return var.Format(value, (MainApp.App as IVariablesApp).VariablesHandler.VariablePreferences, null);
             }
 
             return string.Empty;

@@ -3813,7 +3813,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 return (GetColumnValuesAsEnumerable<double>(resultsColumn, variableIndex, getDoubleFromValueBase, getDoubleFromResultsColumn)
                     .Select(v =>
                     {
-                        var converted = variableDisplay.ConvertToDisplay((float)v, variablePreferences);
+                        var converted = variableDisplay.ConvertToDisplay((float)v, variablePreferences, null);
                         // NaN and infinities left after conversion come out as null, so consumers
                         // can treat them as missing values.
                         if (double.IsNaN(converted) || double.IsInfinity(converted))
@@ -3828,7 +3828,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 return (GetColumnValuesAsEnumerable<float>(resultsColumn, variableIndex, getFloatFromValueBase, getFloatFromResultsColumn)
                     .Select(v =>
                     {
-                        var converted = (float)variableDisplay.ConvertToDisplay(v, variablePreferences);
+                        var converted = (float)variableDisplay.ConvertToDisplay(v, variablePreferences, null);
                         if (float.IsNaN(converted) || float.IsInfinity(converted))
                         {
                             return (float?)null;
@@ -3878,8 +3878,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 if (variableDisplay.IsSwitchText)
                 {
                     return GetColumnValuesAsEnumerable<string>(resultsColumn, variableIndex,
-                        v => variableDisplay.GetSwitchText((int)v.GetDouble(), variablePreferences),
-                        (rc, index) => variableDisplay.GetSwitchText((int)rc.GetDouble(index), variablePreferences)) as IEnumerable<T>;
+                        v => variableDisplay.GetSwitchText((int)v.GetDouble(), variablePreferences, null),
+                        (rc, index) => variableDisplay.GetSwitchText((int)rc.GetDouble(index), variablePreferences, null)) as IEnumerable<T>;
                 }
 
                 return GetColumnValuesAsEnumerable<string>(resultsColumn, variableIndex, getStringFromValueBase, getStringFromResultsColumn) as IEnumerable<T>;
@@ -6753,7 +6753,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             Int32 variableCount = VariableCount;
             // The column count is written only in the legacy format; FastReadContent reads it back
             // as an Int32 before the columns.
-            writer.WriteLegacyFormatOnly<int>(variableCount);      //LEGACY FORMAT only
+            writer.WriteLegacyFormatOnly(variableCount);      //LEGACY FORMAT only
             ResultsColumnList rcols = _data;
             IEnumerable<Guid> desiredVariables = context as IEnumerable<Guid>;
             for (Int32 i = 0; i < variableCount; i++)
@@ -6771,20 +6771,20 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 writer.WriteField(id.Value, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Legacy);      //LEGACY FORMAT only
                 // The index i is the position in the unfiltered list, so a reader can put every
                 // column back in its original place even when some rows carry no data.
-                writer.WriteField<EntityId?>(entityId, LegacyTriFileFormat.Fields.ResultsColumn, id);
+                writer.WriteField(entityId, LegacyTriFileFormat.Fields.ResultsColumn, id);
             }
 
             // Write out results flags
             EntityId? pointFlags = _pointFlags.Write(writer, context);
-            writer.WriteField<EntityId?>(entityId, LegacyTriFileFormat.Fields.ResultsPointFlags, pointFlags);
+            writer.WriteField(entityId, LegacyTriFileFormat.Fields.ResultsPointFlags, pointFlags);
 
             // Write out comments list
             EntityId? pointComments = _pointComments.Write(writer, context);
-            writer.WriteField<EntityId?>(entityId, LegacyTriFileFormat.Fields.ResultsPointComments, pointComments);
+            writer.WriteField(entityId, LegacyTriFileFormat.Fields.ResultsPointComments, pointComments);
 
             // Write out point attachments
             EntityId? pointAttachments = _pointAttachments.Write(writer, context);
-            writer.WriteField<EntityId?>(entityId, LegacyTriFileFormat.Fields.ResultsPointAttachments, pointAttachments);
+            writer.WriteField(entityId, LegacyTriFileFormat.Fields.ResultsPointAttachments, pointAttachments);
             
             // Write out calculator active flag
             writer.WriteField(entityId, LegacyTriFileFormat.Fields.CalculatorActive, _calculatorActive);

@@ -267,7 +267,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 				}
 				// Save the backup decorators even if they are null (used to be skipped if count == 0), 
 				// so on restore all is done through PointDecorators
-				_decoratorsBackup.Write(writer, null, entityId, CalroVex.Common.LegacyTriFileFormat.Fields.DecoratorsBackup.KeyInstance);
+				_decoratorsBackup.Write(writer, null, entityId, CalroVex.Common.LegacyTriFileFormat.Fields.DecoratorsBackup.GetKeyInstanceAs<Keyword>());
 				// This must come after the decorator write, because the callback puts the
 				// originals back into _decoratorsBackup as each index is written. That undoes the
 				// swap to empties above.
@@ -308,7 +308,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					},
 					TargetFormatFlags.Visionware17Legacy | TargetFormatFlags.Visionware30FastFile
 				);
-				_decorators.Write(writer, null, entityId, CalroVex.Common.LegacyTriFileFormat.Fields.Decorators.KeyInstance);
+				_decorators.Write(writer, null, entityId, CalroVex.Common.LegacyTriFileFormat.Fields.Decorators.GetKeyInstanceAs<Keyword>());
 			}
 			return entityId;
 		}

@@ -158,7 +158,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					scalarName, 
 					string.Empty, 
 					ValueStorageType.Double, 
-					variableId, ref scalarId, ref finalName)
+					variableId, out scalarId, out finalName)
 				)
 			{
 				return AddUserScalarResult.FailedToCreate;

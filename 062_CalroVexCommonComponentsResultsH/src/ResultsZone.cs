@@ -1156,7 +1156,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         {
             lock (_key)
             {
-                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
+                return global::CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
         #endregion /*Serialization: IWritable*/

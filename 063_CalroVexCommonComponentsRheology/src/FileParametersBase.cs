@@ -7,10 +7,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral
   using Immutable2;
   using CalroVex.Common.General.DataExport;
   using CalroVex.Common.Variables.DataExport;
-  using CalroVex.Common.Variables.MeasurementFile;
   using CalroVex.CommonComponents.General;
   using CalroVex.CommonComponents.RheologyGeneral.Properties;
-  using CalroVex.CommonComponents.SerializablePreferences;
   using CalroVex.CommonComponents.Variables;
   using CalroVex.Utils;
   using Keywords2 = Immutable2.Keyword;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using ScalarIds = CalroVex.CommonComponents.Variables.ScalarIds;
+using ScalarIds = CalroVex.CommonComponents.General.ScalarIds;
 
 namespace CalroVex.CommonComponents.RheologyGeneral
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Flee.PublicTypes;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Rheology;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.FTRheology;
 using CalroVex.CommonComponents.ResultsHandler;

@@ -10,7 +10,6 @@ namespace CalroVex.CommonComponents.RheologyGeneral
   using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
   using CalroVex.CommonComponents.RheologyGeneral.Geometries;
   using CalroVex.CommonComponents.RheologyGeneral.Properties;
-  using CalroVex.CommonComponents.SerializablePreferences.List;
   using CalroVex.CommonComponents.Variables;
   using CalroVex.Utils;
   using Keywords2 = Immutable2.Keyword;

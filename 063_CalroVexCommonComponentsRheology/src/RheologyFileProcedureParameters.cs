@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Utils;
+using Procedure = CalroVex.Common.DataExportSchema.Procedure;
 
 namespace CalroVex.CommonComponents.RheologyGeneral
 {

@@ -24,6 +24,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.UI;
 using CalroVex.TextImport;
 using CalroVex.Utils;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace Trios
 {

@@ -427,7 +427,7 @@ namespace Trios
 				// Uses the instrument's default experiment name when it is a simple-step
 				// instrument. Accessing this with a null instrument would throw.
 				string fileName = this.Instrument is ISimpleStepInstrument ? (this.Instrument as ISimpleStepInstrument).DefaultExperimentName : @"\LastRun.tri";
-				return this.Prefs.GetApplicationDataPath(ApplicationDataScope.User, this.Instrument.InstrumentTypeName) + fileName;
+				return this.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, this.Instrument.InstrumentTypeName) + fileName;
 			}
 		}
 

@@ -612,12 +612,6 @@ namespace Trios
             NotSupported = 5
         }
 
-        /// <summary>
-        /// Inside this class the name Func&lt;TResult&gt; refers to this delegate, not
-        /// System.Func&lt;TResult&gt;, and the two types are not interchangeable.
-        /// </summary>
-        public delegate TResult Func<out TResult>();
-
         private delegate void HideToolWindowDelegate(string key);
 
         private delegate void ProcessNewOnlineResultsCallback(IResultsFile resultsFile, ResultsDocDefaultViewType defaultViewType, bool useResultsFileName, bool doPromptSaveFile, bool dontAddToResultsManager, bool reconsileViews);

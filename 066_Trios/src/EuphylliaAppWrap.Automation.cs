@@ -168,7 +168,7 @@ namespace Trios
 									JsonWriter.TryWrite(doc, CalroVex.CommonComponents.Variables.VariablesManager.Instance,
 														((CalroVex.CommonComponents.Variables.IVariablesApp)MainApp.App).VariablesHandler.VariablePreferences,
 														action => InvokeForUI(action),
-														compressAsGzip).Item1 == JsonExportResult.Success
+														compressAsGzip).Item1 == JsonExportResult.Succeeded
 								);
 							}
 							else if (commandToProcess.CommandMatch("LoadFileExportAllToJsonAndExit"))

@@ -43,7 +43,7 @@ using Trios.ToolWindows;
 using Trios.DocumentManagers;
 using Trios.DocTabs;
 using Trios.Bqr.IntegrationTests;
-using ApplicationPreferences = Trios.Preferences.ApplicationPreferences;
+using ApplicationPreferences = Trios.ApplicationPreferences;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.RenmeDor.PyThunk;
 using System.Windows.Threading;
@@ -252,7 +252,7 @@ namespace Trios
         /// </summary>
         private void WriteScriptRibbonSettings()
         {
-            string settingsPath = MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.User, "Settings");
+            string settingsPath = MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, "Settings");
             // CreateDirectory would also succeed when the folder already exists; the check only
             // avoids the call.
             if (!Directory.Exists(settingsPath)) Directory.CreateDirectory(settingsPath);

@@ -393,7 +393,6 @@ namespace Trios
          return _keyedOptionsManager.CanRunKeyedOptions(sn, option);
       }
 
-      private bool _pendingRestApiRemoteAccessDeniedDialog;
 
       public bool IsRestApiHttpListenerPermitted()
       {

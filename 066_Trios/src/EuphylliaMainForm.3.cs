@@ -80,7 +80,7 @@ namespace Trios
                 var newAccess = reconnAccess;
                 // The chosen access is stored and a shortcut is created before restarting, so the
                 // new process starts with these settings.
-                StartupParametersBase.SetAccessArgs(new CalroVex.Utils.INST_ACCESS(newAccess));
+                StartupParametersBase.SetAccessArgs(new CalroVex.XmlRpc.INST_ACCESS(newAccess));
                 QuadaRio.ConnectionHelper.CreateShortcut(newAccess);
                 var reconnArgs = new ProcessStartInfo("trios.exe") { UseShellExecute = false };
 

@@ -345,7 +345,7 @@ namespace Trios
                         {
                             options.InstrumentType = instInfo.sModel;
                             options.InstrumentSerial = instInfo.sInstSerial;
-                            StartupParametersBase.SetAccessArgs(new INST_ACCESS(QuadaRio.ConnectionHelper.GetInstAccess(instInfo)));
+                            StartupParametersBase.SetAccessArgs(new CalroVex.XmlRpc.INST_ACCESS(QuadaRio.ConnectionHelper.GetInstAccess(instInfo)));
                             StartupParameters.InstInfoVerified = true;
                             InstInfoOutDated = false;
                         }
@@ -367,7 +367,7 @@ namespace Trios
                     if (instInfo != null)
                     {
                         options.InstrumentType = instInfo.sModel;
-                        StartupParametersBase.SetAccessArgs(new INST_ACCESS(QuadaRio.ConnectionHelper.GetInstAccess(instInfo)));
+                        StartupParametersBase.SetAccessArgs(new CalroVex.XmlRpc.INST_ACCESS(QuadaRio.ConnectionHelper.GetInstAccess(instInfo)));
                         options.IPAddress = EuphylliaAppWrap.StartupParameters.InstDotIP + (instInfo.sModel.StartsWith("NG") ? string.Format(":{0}", instInfo.PortNumber) : string.Empty);
                         InstInfoOutDated = isDeviceRegistered;
                     }
@@ -490,7 +490,7 @@ namespace Trios
 
                         if (instInfo != null)
                         {
-                            StartupParametersBase.SetAccessArgs(new INST_ACCESS(QuadaRio.ConnectionHelper.GetInstAccess(instInfo)));
+                            StartupParametersBase.SetAccessArgs(new CalroVex.XmlRpc.INST_ACCESS(QuadaRio.ConnectionHelper.GetInstAccess(instInfo)));
                         }
 
                         // Verified simply mirrors the outdated flag, whichever of the lookups
@@ -546,7 +546,7 @@ namespace Trios
                             // and startup ends.
                             if (!String.IsNullOrEmpty(instAccess.instSerialNo))
                             {
-                                StartupParametersBase.SetAccessArgs(new INST_ACCESS(instAccess));
+                                StartupParametersBase.SetAccessArgs(new CalroVex.XmlRpc.INST_ACCESS(instAccess));
                                 bInstKnown = true;
                             }
                             else

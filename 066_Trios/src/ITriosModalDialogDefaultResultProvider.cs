@@ -246,7 +246,7 @@ namespace Trios
         /// <param name="fileName"></param>
         /// <param name="filterIndex"></param>
         /// <returns>(DialogResult, FilterIndex)</returns>
-        (DialogResult, (string fileName, int filterIndex)) Trios_AppPrintingHelper_GetReportFileNameAndFilterIndex(
+        (DialogResult, (string file, int filterIndex)) Trios_AppPrintingHelper_GetReportFileNameAndFilterIndex(
             string initialDirectory, string fileName, int filterIndex);
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace Trios
         /// <param name="fileName"></param>
         /// <param name="filterIndex"></param>
         /// <returns>(DialogResult, FilterIndex)</returns>
-        (DialogResult, (string fileName, int filterIndex)) Trios_AppPrintingHelper_GetNonEmbeddedReportsFileNameAndFilterIndex(
+        (DialogResult, (string file, int filterIndex)) Trios_AppPrintingHelper_GetNonEmbeddedReportsFileNameAndFilterIndex(
             string initialDirectory, string fileName, int filterIndex);
 
         /// <summary>
@@ -324,14 +324,14 @@ namespace Trios
         /// Returns DialogResult and Open settings for Formula, Column Properties and Row Comments
         /// </summary>
         /// <returns>(DialogResult, Open settings for Formula, Column Properties and Row Comments)</returns>
-        (DialogResult, (bool, bool, bool)) DocTabs_SpreadTab_GetOpenSettingsFileDialogResult(
+        (DialogResult, (bool allSettings, bool presentation, bool variables)) DocTabs_SpreadTab_GetOpenSettingsFileDialogResult(
             bool allowDataProcedureSettings);
 
         /// <summary>
         /// Returns DialogResult and  Save settings for Formula, Column Properties and Row Comments
         /// </summary>
         /// <returns>(DialogResult, Save settings for Formula, Column Properties and Row Comments)</returns>
-        (DialogResult, (bool, bool)) DocTabs_SpreadTab_GetSaveSettingsFileDialogResult(
+        (DialogResult, (bool allSettings, bool presentation)) DocTabs_SpreadTab_GetSaveSettingsFileDialogResult(
             bool allowDataProcedureSettings);
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace Trios
         /// <param name="initialDirectory"></param>
         /// <param name="title"></param>
         /// <returns></returns>
-        (DialogResult, (string name, string selectedPath)) DocumentManagers_ResultsManager_GetOpenFileListFilename(string initialDirectory, string title);
+        (DialogResult, (string initialDirectory, string fileName)) DocumentManagers_ResultsManager_GetOpenFileListFilename(string initialDirectory, string title);
 
         /// <summary>
         /// Returns DialogResult and Save File List filename
@@ -441,7 +441,7 @@ namespace Trios
         /// <param name="initialDirectory"></param>
         /// <param name="fileName"></param>
         /// <returns>(DialogResult, File name)</returns>
-        (DialogResult, (string, string)) Documents_PromptSaveProcedureSteps(
+        (DialogResult, (string directory, string fileName)) Documents_PromptSaveProcedureSteps(
             string initialDirectory, string fileName);
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace Trios
         /// <param name="saveAsTextDirectory"></param>
         /// <param name="lastFilterIndex"></param>
         /// <returns>(DialogResult, (FileName, FilterIndex))</returns>
-        (DialogResult, (string, int)) EuphylliaAppWrap_PromptSaveImageFileName(
+        (DialogResult, (string saveAsTextDirectory, int lastFilterIndex)) EuphylliaAppWrap_PromptSaveImageFileName(
             string saveAsTextDirectory,
             int lastFilterIndex);
 
@@ -543,7 +543,7 @@ namespace Trios
         /// </summary>
         /// <param name="initialDirectory"></param>
         /// <returns>(DialogResult, Export Images FilterIndex)</returns>
-        (DialogResult, (string, int)) ResultsDoc_PromptExportImages(string initialDirectory, int filterIndex);
+        (DialogResult, (string initialDirectory, int filterIndex)) ResultsDoc_PromptExportImages(string initialDirectory, int filterIndex);
 
         /// <summary>
         /// Returns DialogResult and template load file name

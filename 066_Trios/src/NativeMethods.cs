@@ -13,6 +13,15 @@ namespace Trios
         /// </summary>
         public const int SW_HIDE = 0;
         public const int SW_SHOW = 5;
+        public const int SW_RESTORE = 9;
+
+        /// <summary>
+        /// Window messages the main window handles.
+        /// </summary>
+        public const int WM_DESTROY = 0x0002;
+        public const int WM_CLOSE = 0x0010;
+        public const int WM_COPYDATA = 0x004A;
+        public const int WM_DEVICECHANGE = 0x0219;
 
         /// <summary>
         /// Ansi layout matches the LPStr field; CbData should count the string's bytes.

@@ -40,6 +40,7 @@ using Trios.Graph;
 using Trios.ResultsLogView;
 using Trios.Properties;
 using Trios.Reports.Classes.Settings;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace Trios
 {
@@ -283,7 +284,7 @@ namespace Trios
                 {
                     foreach (IAppViewSettings spreadsheetTabSetting in views)
                     {
-                        if (spreadsheetTabSetting.Type == AppViewType.Spreadsheet && spreadsheetTabSetting.HasPhysicalView)
+                        if (spreadsheetTabSetting.Type == AppViewType.Sheet && spreadsheetTabSetting.HasPhysicalView)
                         {
                             SpreadsheetDataSettings spreadsheetDataSettings = spreadsheetTabSetting.DataSettings as SpreadsheetDataSettings;
                             if (spreadsheetDataSettings != null && spreadsheetTabSetting.HasDataProcedureSettings)
@@ -776,7 +777,7 @@ namespace Trios
                         if (((IResultsZoneMain)zone).ProcedureType == ProcedureType.ExpressSpectrum && ((IResultsFileEx)this.Results).ShouldAddView(zone))
                         {
                             //sub step is created by constructor...
-                            SpreadsheetViewSettings sViewSettings = (SpreadsheetViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Spreadsheet);
+                            SpreadsheetViewSettings sViewSettings = (SpreadsheetViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Sheet);
                             sViewSettings.ZoneId = ((IResultsZoneMain)zone).Id;
                             this.AddView(sViewSettings);
 
@@ -809,7 +810,7 @@ namespace Trios
                         IResultsZone zone = ((IResultsFileMain)this.Results)[stepIndex];
                         if (((IResultsFileEx)this.Results).ShouldAddView(zone))
                         {
-                            SpreadsheetViewSettings sViewSettings = (SpreadsheetViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Spreadsheet);
+                            SpreadsheetViewSettings sViewSettings = (SpreadsheetViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Sheet);
                             sViewSettings.ZoneId = ((IResultsFileMain)this.Results)[stepIndex].Id;
                             this.AddView(sViewSettings);
 
@@ -888,7 +889,7 @@ namespace Trios
 
                 if (!IsOverlayDoc && !IsReportDoc)
                 {
-                    newViewTypes.Add(AppViewType.Spreadsheet);
+                    newViewTypes.Add(AppViewType.Sheet);
                 }
 
                 newViewTypes.Add(AppViewType.Report);
@@ -1145,7 +1146,7 @@ namespace Trios
                 {
                     for (int i = 0; i < Views.Count; i++)
                     {
-                        if (Views[i].Type == AppViewType.Spreadsheet)
+                        if (Views[i].Type == AppViewType.Sheet)
                         {
                             SpreadsheetViewSettings sViewSettings = Views[i] as SpreadsheetViewSettings;
 
@@ -1212,7 +1213,7 @@ namespace Trios
                 {
                     for (int i = 0; i < Views.Count; i++)
                     {
-                        if (Views[i].Type == AppViewType.Spreadsheet)
+                        if (Views[i].Type == AppViewType.Sheet)
                         {
                             SpreadsheetViewSettings sViewSettings = Views[i] as SpreadsheetViewSettings;
 
@@ -1273,7 +1274,7 @@ namespace Trios
             if (sheetData == null)
             {
                 // create a temporary view data
-                sheetData = (SpreadsheetViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Spreadsheet);
+                sheetData = (SpreadsheetViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Sheet);
                 sheetData.ZoneId = ((IResultsZoneMain)((IResultsFileMain)this.Results)[zoneIndex]).Id;
                 sheetData.ColumnSettings = SpreadTab.CreateDefaultDataProcedureSettings(zone);
 
@@ -1328,7 +1329,7 @@ namespace Trios
 
             for (int i = 0; i < Views.Count; i++)
             {
-                if (Views[i].Type == AppViewType.Spreadsheet)
+                if (Views[i].Type == AppViewType.Sheet)
                 {
                     SpreadsheetViewSettings cur = Views[i] as SpreadsheetViewSettings;
 
@@ -2099,7 +2100,7 @@ namespace Trios
                     List<IAppViewSettings> views = this.Views;
                     foreach (IAppViewSettings spreadsheetViewSettings in views)
                     {
-                        if (spreadsheetViewSettings.Type == AppViewType.Spreadsheet && spreadsheetViewSettings.HasPhysicalView)
+                        if (spreadsheetViewSettings.Type == AppViewType.Sheet && spreadsheetViewSettings.HasPhysicalView)
                         {
                             SpreadsheetDataSettings spreadsheetDataSettings = spreadsheetViewSettings.DataSettings as SpreadsheetDataSettings;
                             if (spreadsheetDataSettings != null && spreadsheetViewSettings.HasDataProcedureSettings)
@@ -2499,7 +2500,7 @@ namespace Trios
                 if (whatToInclude == XmlExportVariableType.VisibleResults)
                 {
                     //What is displayed in the spreadsheet is what is returned
-                    SpreadsheetViewSettings sViewSettings = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Spreadsheet) as SpreadsheetViewSettings;
+                    SpreadsheetViewSettings sViewSettings = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Sheet) as SpreadsheetViewSettings;
 
                     if (sViewSettings != null)
                     {
@@ -2553,7 +2554,7 @@ namespace Trios
             // Stops at the first spreadsheet that cannot be exported.
             for (int i = 0; i < Views.Count && success; i++)
             {
-                if (Views[i].Type == AppViewType.Spreadsheet)
+                if (Views[i].Type == AppViewType.Sheet)
                 {
                     SpreadsheetViewSettings sViewSettings = Views[i] as SpreadsheetViewSettings;
 

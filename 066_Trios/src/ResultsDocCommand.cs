@@ -3,6 +3,7 @@ using System.IO;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
+using ResultsLog = CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 namespace Trios
 {

@@ -21,6 +21,7 @@ using Trios.Properties;
 using Trios.Spreadsheet;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
+using ResultsLog = CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 namespace Trios
 {

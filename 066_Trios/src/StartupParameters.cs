@@ -11,6 +11,7 @@ using CalroVex.CommonComponents.ApplicationSupport.Instrument;
 using CalroVex.Utils.CommandLine;
 using CalroVex.Utils;
 using CalroVex.Common.QuadaRio;
+using QuadaRio;
 
 namespace Trios
 {

@@ -334,7 +334,7 @@ namespace Trios
                         invokeOperationOnUIThread,
                         compressAsGzip);
 
-                    if (exportResult == JsonExportResult.Success)
+                    if (exportResult == JsonExportResult.Succeeded)
                     {
                         // When TryWrite reports success but returns no paths, the source path is
                         // logged in place of an output path.

@@ -16,7 +16,6 @@ using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.InstrumentMercurySa.Nodes;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryCommonLogService;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
@@ -28,7 +27,6 @@ using IMercuryNodeBase = CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryNode
 using MercuryProcedureRunStatus = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureRunStatus;
 using MercuryProgressModeEnum = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProgressModeEnum;
 using MercuryFurnacePositionState = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState;
-using MercuryInstrumentState = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentState;
 using MercuryMotionState = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryMotionState;
 using SAASNode = CalroVex.InstrumentMercurySa.Nodes.SAASNode;
 using Task = System.Threading.Tasks.Task;

@@ -9,7 +9,6 @@ using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
-using CalroVex.MercurySaModels;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalCommon;

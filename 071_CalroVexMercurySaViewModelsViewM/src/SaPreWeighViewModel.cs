@@ -5,6 +5,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
     using System.Text;
     using System.Windows.Forms;
     using System.Windows.Input;
+    using ICommand = System.Windows.Input.ICommand;
     using System.Drawing;
 
     using MercuryCommonApplicationService;

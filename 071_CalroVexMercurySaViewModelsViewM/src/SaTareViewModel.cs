@@ -12,7 +12,6 @@ using CalroVex.InstrumentMercurySa;
 using CalroVex.InstrumentMercurySa.Nodes;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.MercuryCommonViewModels.DialogModel;
 using CalroVex.MercuryCommonViewModels.ViewModel;
 using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

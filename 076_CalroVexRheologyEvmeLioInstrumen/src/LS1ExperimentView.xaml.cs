@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using CalroVex.Common.CachedDataGraph.GraphDataProvider;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Ls1GraphPanel;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Support;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel;

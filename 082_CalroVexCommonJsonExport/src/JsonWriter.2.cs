@@ -16,6 +16,7 @@ using System.IO.Compression;
 using System.CodeDom.Compiler;
 using System.Security.Cryptography;
 using CalroVex.Utils;
+using Unit = CalroVex.Common.DataExportSchema.Unit;
 
 namespace CalroVex.Common.JsonExport
 {

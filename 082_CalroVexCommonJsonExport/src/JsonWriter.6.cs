@@ -43,7 +43,7 @@ namespace CalroVex.Common.JsonExport
         /// A parameter is shown only when it is a variable, isn't flagged Hidden, its export
         /// keyword is in the given namespace, and its value can be written against the defaults.
         /// </summary>
-        static bool CheckIfIsPropertyValueToShowToUserWithNamespace(ParameterInformation parameterInformation, string dataExportKeywordNamespace, IImmutableDictionary defaultValueByPropertyName)
+        static bool CheckIfIsPropertyValueToShowToUserWithNamespace(this ParameterInformation parameterInformation, string dataExportKeywordNamespace, IImmutableDictionary defaultValueByPropertyName = null)
         {
             bool isPropertyInformation = parameterInformation.Type == ParameterInformationType.Variable && (parameterInformation.ExportModes & ParameterExportModes.Hidden) == 0;
 
@@ -55,7 +55,7 @@ namespace CalroVex.Common.JsonExport
                 // shown when the requested namespace is also null.
                 if (keyword?.Namespace == dataExportKeywordNamespace)
                 {
-                    return CheckIfCanWriteParameterInformationValue(parameterInformation, defaultValueByPropertyName);
+                    return CheckIfCanWriteParameterInformationValue(parameterInformation, defaultValueByPropertyName ?? ImmutableDictionary.Empty);
                 }
             }
 
@@ -66,7 +66,7 @@ namespace CalroVex.Common.JsonExport
         /// Unlike the checks above, this dereferences the export field and keyword directly, so it
         /// expects a parameter that has already passed the namespace check.
         /// </summary>
-        static PropertyDescriptor CreatePropertyDescriptorFromParameterInformation(ParameterInformation parameterInformation, IImmutableSet requiredPropertyNames, IImmutableDictionary defaultValueByPropertyName)
+        static PropertyDescriptor CreatePropertyDescriptorFromParameterInformation(this ParameterInformation parameterInformation, IImmutableSet requiredPropertyNames = null, IImmutableDictionary defaultValueByPropertyName = null)
         {
             ValueStorageType valueStorageType = parameterInformation.ValueStorageType;
             string propertyName = parameterInformation.DataExportField.GetKeyInstanceAs<Keyword>().Name;
@@ -77,7 +77,7 @@ namespace CalroVex.Common.JsonExport
             {
                 // Whether the property is required comes from the required-name set, and a name
                 // with no default is passed a null default.
-                return createPropertyDescriptorForValueType(parameterInformation, propertyName, requiredPropertyNames.ContainsKey(propertyName), defaultValueByPropertyName.Get<object>(propertyName, null));
+                return createPropertyDescriptorForValueType(parameterInformation, propertyName, requiredPropertyNames?.ContainsKey(propertyName) == true, defaultValueByPropertyName?.Get<object>(propertyName, null));
             }
 
             throw new Exception("Unhandled value storage type: " + valueStorageType);

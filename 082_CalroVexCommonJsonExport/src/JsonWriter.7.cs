@@ -184,67 +184,67 @@ namespace CalroVex.Common.JsonExport
         /// </summary>
         private static readonly IImmutableDictionary s_valueListDataByValueStorageType =
             Immutable2.ImmutableDictionary.Create(
-                ValueStorageType.BOOLEAN,
+                ValueStorageType.Bool,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<bool>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<bool>(pn, e, (w, v) => w.WriteValue(v))
                 ),
-                ValueStorageType.INT8,
+                ValueStorageType.Byte,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<byte>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<byte>(pn, e, (w, v) => w.WriteValue(v))
                 ),
-                ValueStorageType.DATE_TIME,
+                ValueStorageType.DateTime,
                 CreateValueListData(
                     CreateDateTimeValueListEnumeratorFromResultsColumnListValue,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<DateTime>(pn, e, (w, v) => w.WriteValue(NormalizeDateTimeForExport(v)))
                 ),
-                ValueStorageType.FLOAT64,
+                ValueStorageType.Double,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<double>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<double>(pn, e, (w, v) => w.WriteRawValue(v.ToString(CultureInfo.InvariantCulture)))
                 ),
-                ValueStorageType.FLOAT32,
+                ValueStorageType.Float,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<double>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<double>(pn, e, (w, v) => w.WriteRawValue(v.ToString(CultureInfo.InvariantCulture)))
                 ),
-                ValueStorageType.GUID,
+                ValueStorageType.Guid,
                 CreateValueListData(
                     CreateGuidValueListEnumeratorFromResultsColumnListValue,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<Guid>(pn, e, (w, v) => w.WriteValue(v.ToString("d")))
                 ),
-                ValueStorageType.INT32,
+                ValueStorageType.Int,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<int>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<int>(pn, e, (w, v) => w.WriteValue(v))
                 ),
-                ValueStorageType.INT64,
+                ValueStorageType.Long,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<long>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<long>(pn, e, (w, v) => w.WriteValue(v))
                 ),
-                ValueStorageType.INT16,
+                ValueStorageType.Short,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<short>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<short>(pn, e, (w, v) => w.WriteValue(v))
                 ),
-                ValueStorageType.STRING,
+                ValueStorageType.String,
                 CreateValueListData(
                     CreateStringValueListEnumeratorFromResultsColumnListValue,
                     CreateStringResultsColumnValueListPropertyDescriptor
                 ),
-                ValueStorageType.UINT32,
+                ValueStorageType.UInt,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<uint>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<uint>(pn, e, (w, v) => w.WriteValue(v))
                 ),
-                ValueStorageType.UINT64,
+                ValueStorageType.ULong,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<ulong>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<ulong>(pn, e, (w, v) => w.WriteValue(v))
                 ),
-                ValueStorageType.UINT16,
+                ValueStorageType.UShort,
                 CreateValueListData(
                     CreateUnmanagedValueListEnumeratorFromResultsColumnListValue<ushort>,
                     (pn, e) => CreateNullableResultsColumnValueListPropertyDescriptor<ushort>(pn, e, (w, v) => w.WriteValue(v))
@@ -263,40 +263,40 @@ namespace CalroVex.Common.JsonExport
         private static readonly IImmutableDictionary s_propertyDescriptorFactoryByValueStorageType =
             Immutable2.ImmutableDictionary.Create(
 
-                ValueStorageType.BOOLEAN,
+                ValueStorageType.Bool,
                 CreatePropertyDescriptorFactory(CreateBooleanPropertyDescriptor),
 
-                ValueStorageType.DATE_TIME,
+                ValueStorageType.DateTime,
                 CreatePropertyDescriptorFactory(CreateDateTimePropertyDescriptor),
 
-                ValueStorageType.FLOAT64,
+                ValueStorageType.Double,
                 CreatePropertyDescriptorFactory(CreateDoublePropertyDescriptor),
 
-                ValueStorageType.FLOAT32,
+                ValueStorageType.Float,
                 CreatePropertyDescriptorFactory(CreateSinglePropertyDescriptor),
 
-                ValueStorageType.GUID,
+                ValueStorageType.Guid,
                 CreatePropertyDescriptorFactory(CreateGuidPropertyDescriptor),
 
-                ValueStorageType.INT64,
+                ValueStorageType.Long,
                 CreatePropertyDescriptorFactory(CreateInt64PropertyDescriptor),
 
-                ValueStorageType.UINT64,
+                ValueStorageType.ULong,
                 CreatePropertyDescriptorFactory(CreateUInt64PropertyDescriptor),
 
-                ValueStorageType.INT32,
+                ValueStorageType.Int,
                 CreatePropertyDescriptorFactory(CreateInt32PropertyDescriptor),
 
-                ValueStorageType.UINT32,
+                ValueStorageType.UInt,
                 CreatePropertyDescriptorFactory(CreateUInt32PropertyDescriptor),
 
-                ValueStorageType.INT16,
+                ValueStorageType.Short,
                 CreatePropertyDescriptorFactory(CreateInt16PropertyDescriptor),
 
-                ValueStorageType.UINT16,
+                ValueStorageType.UShort,
                 CreatePropertyDescriptorFactory(CreateUInt16PropertyDescriptor),
 
-                ValueStorageType.STRING,
+                ValueStorageType.String,
                 CreatePropertyDescriptorFactory(CreateStringPropertyDescriptor)
             );
         
@@ -313,43 +313,43 @@ namespace CalroVex.Common.JsonExport
         /// </summary>
         private static readonly IImmutableDictionary<ValueStorageType, string> s_valueTypeByValueStorageType =
             ImmutableDictionary<ValueStorageType, string>.Create(
-                ValueStorageType.BOOLEAN,
+                ValueStorageType.Bool,
                 global::CalroVex.Common.DataExportSchema.ValueType.Boolean.Name,
 
-                ValueStorageType.INT8,
+                ValueStorageType.Byte,
                 global::CalroVex.Common.DataExportSchema.ValueType.Integer.Name,
                 
-                ValueStorageType.DATE_TIME,
+                ValueStorageType.DateTime,
                 global::CalroVex.Common.DataExportSchema.ValueType.DateTime.Name,
                 
-                ValueStorageType.FLOAT64,
+                ValueStorageType.Double,
                 global::CalroVex.Common.DataExportSchema.ValueType.Number.Name,
                 
-                ValueStorageType.FLOAT32,
+                ValueStorageType.Float,
                 global::CalroVex.Common.DataExportSchema.ValueType.Number.Name,
                 
-                ValueStorageType.GUID,
+                ValueStorageType.Guid,
                 global::CalroVex.Common.DataExportSchema.ValueType.Uuid.Name,
                 
-                ValueStorageType.INT32,
+                ValueStorageType.Int,
                 global::CalroVex.Common.DataExportSchema.ValueType.Integer.Name,
                 
-                ValueStorageType.INT64,
+                ValueStorageType.Long,
                 global::CalroVex.Common.DataExportSchema.ValueType.Integer.Name,
                 
-                ValueStorageType.INT16,
+                ValueStorageType.Short,
                 global::CalroVex.Common.DataExportSchema.ValueType.Integer.Name,
                 
-                ValueStorageType.STRING,
+                ValueStorageType.String,
                 global::CalroVex.Common.DataExportSchema.ValueType.Text.Name,
 
-                ValueStorageType.UINT32,
+                ValueStorageType.UInt,
                 global::CalroVex.Common.DataExportSchema.ValueType.Integer.Name,
                 
-                ValueStorageType.UINT64,
+                ValueStorageType.ULong,
                 global::CalroVex.Common.DataExportSchema.ValueType.Integer.Name,
                 
-                ValueStorageType.UINT16,
+                ValueStorageType.UShort,
                 global::CalroVex.Common.DataExportSchema.ValueType.Integer.Name
             );
 

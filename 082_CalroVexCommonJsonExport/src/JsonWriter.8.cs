@@ -34,19 +34,25 @@ namespace CalroVex.Common.JsonExport
         /// </summary>
         public readonly bool Required;
 
-        public PropertyDescriptor(string propertyName, Func<JsonTextWriter, string, IImmutableDictionary, (bool Handled, IImmutableDictionary RemainingContext)> tryWriteProperty, bool required)
+        /// <summary>
+        /// Marks a property whose value is written in the form a reader of the export reads.
+        /// </summary>
+        public readonly bool RenderForReading;
+
+        public PropertyDescriptor(string propertyName, Func<JsonTextWriter, string, IImmutableDictionary, (bool Handled, IImmutableDictionary RemainingContext)> tryWriteProperty, bool required = false, bool renderForReading = false)
         {
             PropertyName = propertyName;
             TryWriteProperty = tryWriteProperty;
             Required = required;
+            RenderForReading = renderForReading;
         }
 
-        public PropertyDescriptor(Keyword propertyName, Func<JsonTextWriter, string, IImmutableDictionary, (bool Handled, IImmutableDictionary RemainingContext)> tryWriteProperty, bool required) : this(propertyName.Name, tryWriteProperty, required) { }
+        public PropertyDescriptor(Keyword propertyName, Func<JsonTextWriter, string, IImmutableDictionary, (bool Handled, IImmutableDictionary RemainingContext)> tryWriteProperty, bool required = false, bool renderForReading = false) : this(propertyName.Name, tryWriteProperty, required, renderForReading) { }
         /// <summary>
         /// Only works when KeyInstance is a Keyword; any other type makes the cast throw
         /// InvalidCastException.
         /// </summary>
-        public PropertyDescriptor(IField propertyName, Func<JsonTextWriter, string, IImmutableDictionary, (bool Handled, IImmutableDictionary RemainingContext)> tryWriteProperty, bool required) : this((Keyword)propertyName.KeyInstance, tryWriteProperty, required) { }
+        public PropertyDescriptor(IField propertyName, Func<JsonTextWriter, string, IImmutableDictionary, (bool Handled, IImmutableDictionary RemainingContext)> tryWriteProperty, bool required = false, bool renderForReading = false) : this((Keyword)propertyName.KeyInstance, tryWriteProperty, required, renderForReading) { }
         /// <summary>
         /// Lets callers unpack a descriptor with tuple syntax, e.g. var (name, write, required) =
         /// descriptor.

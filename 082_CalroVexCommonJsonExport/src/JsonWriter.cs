@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.Variables;
 using CalroVex.Common.DataExportSchema;
 using System.Globalization;
+using Sample = CalroVex.Common.DataExportSchema.Sample;
 
 namespace CalroVex.Common.JsonExport
 {

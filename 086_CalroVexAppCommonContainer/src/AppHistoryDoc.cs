@@ -43,7 +43,7 @@ namespace CalroVex.AppCommonContainer
 
       public override int Type
       {
-         get { return (int)ResultsDocDefaultViewType.History; }
+         get { return (int)DocumentType.History; }
       }
 
       public override string Context
@@ -205,7 +205,7 @@ namespace CalroVex.AppCommonContainer
       /// </summary>
       public override sealed void CreateDefaultViews()
       {
-         IAppViewSettings tab = GetOrCreateAppViewFactory().CreateViewSettings( AppViewType.History );
+         IAppViewSettings tab = GetOrCreateAppViewFactory().CreateViewSettings( AppViewType.MercuryHistory );
          AddView( tab );
       }
       #endregion Standard interface implementations

@@ -17,7 +17,7 @@ namespace CalroVex.AppCommonContainer
       #region Public Constructors
 
       public AppHistoryViewSettings()
-         : base( AppViewType.History )
+         : base( (int)AppViewType.MercuryHistory )
       {
       }
       #endregion Public Constructors

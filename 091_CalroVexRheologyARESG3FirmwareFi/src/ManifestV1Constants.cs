@@ -24,6 +24,9 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareShared
 
         public const string FORCE_RELOAD_SECTION = "forcereload";
 
+        // A SHA-1 checksum is 20 bytes, written in the checksums section as 40 hex characters.
+        public const int SHA1CHECKSUM_BYTE_LENGTH = 20;
+
         // Header keys within the manifest file version 1.
         public const string HEADER_INSTRUMENT_KEY = "instrument";
 

@@ -35,7 +35,7 @@ namespace CalroVex.InstrumentMercuryDSC
 {
     public class DSCInstrument : MercuryInstrument, IDSCInstrument
     {
-        private List<MercuryPanType> _panTypeList;
+        protected List<MercuryPanType> _panTypeList;
 
         #region Constructors
         public DSCInstrument(IMercuryCommsEx comms) : base(comms)
@@ -634,6 +634,11 @@ namespace CalroVex.InstrumentMercuryDSC
         public override float GetIdleTemperature() => FEP.StandbyTemperature;
 
         public override float GetDefaultGdmFlow() => 50f;
+
+        /// <summary>
+        /// A DSC applies no force to the sample, so its idle force is zero.
+        /// </summary>
+        public override float GetIdleForce() => 0f;
 
         /// <summary>
         /// Re-runs the run validation whenever a property that feeds it changes: the cell or cooler

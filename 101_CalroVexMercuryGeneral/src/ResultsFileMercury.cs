@@ -255,6 +255,14 @@ namespace CalroVex.Mercury.General
         }
 
         /// <summary>
+        /// Creates the empty procedure preamble the stored preamble is read into.
+        /// </summary>
+        protected virtual MercuryProcedurePreamble CreateProcedurePreamble()
+        {
+            return new MercuryProcedurePreamble();
+        }
+
+        /// <summary>
         /// Creates the print helper of the instrument; null when it has none.
         /// </summary>
         protected virtual MercuryPrintHelper GetPrintHelper()
@@ -449,7 +457,7 @@ namespace CalroVex.Mercury.General
 
             ProcedurePreamble = ReadBlock(reader, br =>
             {
-                var preamble = new MercuryProcedurePreamble();
+                var preamble = CreateProcedurePreamble();
                 preamble.ReadFromBinary(br, Version, CreateEmptyTestForDeserializing);
                 return preamble;
             });

@@ -109,6 +109,7 @@ namespace CalroVex.Mercury.General
         protected abstract void ClearTestsSampleInfo(ITest test);
 
         public abstract List<IThermalPan> GetDefaultTray();
+        protected abstract IThermalPan CreateThermalPan();
 
         protected IAutoCalInterface _autoCal;
         protected abstract IAutoCalInterface CreateAutoCalFromProcedureType(MercuryProcedureType procedureType, Guid guid);

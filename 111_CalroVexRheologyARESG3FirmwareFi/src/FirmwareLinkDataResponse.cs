@@ -13,32 +13,32 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
             : base(data)
         { }
 
-        public FirmwareLinkDataResponse(FirmwareLinkErrorCodes errorCode)
-            : base(new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, null))
+        public FirmwareLinkDataResponse(FirmwareLinkErrorCodes error)
+            : base(new DetailedError<FirmwareLinkErrorCodes, string>(error, null))
         { }
 
-        public FirmwareLinkDataResponse(FirmwareLinkErrorCodes errorCode, string errorMessage)
-            : base(new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, errorMessage))
+        public FirmwareLinkDataResponse(FirmwareLinkErrorCodes error, string detail)
+            : base(new DetailedError<FirmwareLinkErrorCodes, string>(error, detail))
         { }
 
         /// <summary>
         /// Formats with the current culture, unlike the data-and-error overload below, which uses
         /// the invariant culture.
         /// </summary>
-        public FirmwareLinkDataResponse(FirmwareLinkErrorCodes errorCode, string format, params object[] args)
-            : base(new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, string.Format(format, args)))
+        public FirmwareLinkDataResponse(FirmwareLinkErrorCodes error, string format, params object[] args)
+            : base(new DetailedError<FirmwareLinkErrorCodes, string>(error, string.Format(format, args)))
         { }
 
         /// <summary>
         /// Carries data and an error together, for results that return partial data alongside a
         /// failure.
         /// </summary>
-        public FirmwareLinkDataResponse(Tdata data, FirmwareLinkErrorCodes errorCode, string errorMessage)
-            : base(false, data, new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, errorMessage), true)
+        public FirmwareLinkDataResponse(Tdata data, FirmwareLinkErrorCodes error, string detail)
+            : base(false, data, new DetailedError<FirmwareLinkErrorCodes, string>(error, detail), true)
         { }
 
-        public FirmwareLinkDataResponse(Tdata data, FirmwareLinkErrorCodes errorCode, string format, params object[] args)
-            : base(false, data, new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, string.Format(CultureInfo.InvariantCulture, format, args)), true)
+        public FirmwareLinkDataResponse(Tdata data, FirmwareLinkErrorCodes error, string format, params object[] args)
+            : base(false, data, new DetailedError<FirmwareLinkErrorCodes, string>(error, string.Format(CultureInfo.InvariantCulture, format, args)), true)
         { }
     }
 }

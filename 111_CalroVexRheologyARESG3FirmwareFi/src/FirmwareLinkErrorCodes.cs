@@ -20,6 +20,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         ChecksumMismatch,
         ConfigurationProvider,
         ConfigurationValidator,
-        AresRebootTriggered
+        AresRebootTriggered,
+        ProcessingError
     }
 }

@@ -11,12 +11,12 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         /// The message is an empty string here, whereas FirmwareLinkDataResponse passes null when
         /// no message is given.
         /// </summary>
-        public FirmwareLinkErrorResponse(FirmwareLinkErrorCodes errorCode)
-            : base(new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, string.Empty))
+        public FirmwareLinkErrorResponse(FirmwareLinkErrorCodes error)
+            : base(new DetailedError<FirmwareLinkErrorCodes, string>(error, string.Empty))
         { }
 
-        public FirmwareLinkErrorResponse(FirmwareLinkErrorCodes errorCode, string errorMessage)
-            : base(new DetailedError<FirmwareLinkErrorCodes, string>(errorCode, errorMessage))
+        public FirmwareLinkErrorResponse(FirmwareLinkErrorCodes error, string detail)
+            : base(new DetailedError<FirmwareLinkErrorCodes, string>(error, detail))
         { }
 
         /// <summary>

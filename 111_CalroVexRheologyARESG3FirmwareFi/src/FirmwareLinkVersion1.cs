@@ -30,16 +30,16 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
             FirmwareComponents.PicPersonality,         PIC_PERSONALITY_COMPONENT_ID,
             FirmwareComponents.PicLowerPrtD,           PIC_LOWER_PRT_D_COMPONENT_ID,
             FirmwareComponents.PicUpperPrtE,           PIC_UPPER_PRT_E_COMPONENT_ID,
-            FirmwareComponents.PicEnvEhPrtG,           PIC_ENV_EH_PRT_G_COMPONENT_ID,
+            FirmwareComponents.PicEnvEhpG,           PIC_ENV_EH_PRT_G_COMPONENT_ID,
             FirmwareComponents.PicFcoPrtH,             PIC_FCO_PRT_H_COMPONENT_ID,
             FirmwareComponents.PicGpibI,               PIC_GPIBI_COMPONENT_ID,
             FirmwareComponents.PicPowerCtrlQ,          PIC_POWER_CTRL_Q_COMPONENT_ID,
-            FirmwareComponents.PicSuperChargerCtrlR,   PIC_SUPER_CHARGER_CTRL_R_COMPONENT_ID,
+            FirmwareComponents.PicSuperchargerCtrlR,   PIC_SUPER_CHARGER_CTRL_R_COMPONENT_ID,
             FirmwareComponents.PicFcoPhaseFireCtrlS,   PIC_FCO_PHASE_FIRE_CTRL_S_COMPONENT_ID,
-            FirmwareComponents.PicExternalBox0J,       PIC_EXTERNAL_BOX_0J_COMPONENT_ID,
-            FirmwareComponents.PicExternalBox1K,       PIC_EXTERNAL_BOX_1K_COMPONENT_ID,
-            FirmwareComponents.PicExternalBox2L,       PIC_EXTERNAL_BOX_2L_COMPONENT_ID,
-            FirmwareComponents.PicExternalBox3M,       PIC_EXTERNAL_BOX_3M_COMPONENT_ID
+            FirmwareComponents.PicExtBox0J,       PIC_EXTERNAL_BOX_0J_COMPONENT_ID,
+            FirmwareComponents.PicExtBox1K,       PIC_EXTERNAL_BOX_1K_COMPONENT_ID,
+            FirmwareComponents.PicExtBox2L,       PIC_EXTERNAL_BOX_2L_COMPONENT_ID,
+            FirmwareComponents.PicExtBox3M,       PIC_EXTERNAL_BOX_3M_COMPONENT_ID
         );
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         /// </summary>
         public async Task<FirmwareLinkErrorResponse> UploadManifestAsync(IImmutableList<byte> manifestBytes, int timeoutMs, CancellationToken cancellationToken)
         {
-            TimeoutHelper.ThrowIfInvalid(timeoutMs);
+            TimeoutHelper.ThrowIfInvalid(timeoutMs, nameof(timeoutMs));
 
             return await SafeRun(function: timeoutHelper => SafeFunctionInner(timeoutHelper),
                 timeoutHelperFactory: _timeoutHelperFactory,
@@ -375,19 +375,19 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         /// </summary>
         public async Task<FirmwareLinkErrorResponse> UploadComponentFirmwareAsync(FirmwareComponents firmwareComponent, IImmutableList<byte> componentFirmwareBytes, int timeoutMs, CancellationToken cancellationToken)
         {
-            UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.Uploading, 0, componentFirmwareBytes?.Count ?? 0);
+            UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadInProgress, 0, componentFirmwareBytes?.Count ?? 0);
 
             // An unknown component is reported before the timeout is validated and without taking
             // the lock.
             if (!FIRMWARE_COMPONENT_TO_ID_MAP.TryGet(firmwareComponent, out uint componentId))
             {
-                UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UploadError, 0u, (long)(componentFirmwareBytes?.Count ?? 0));
+                UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadFailure, 0u, (long)(componentFirmwareBytes?.Count ?? 0));
                 return new FirmwareLinkErrorResponse(
                     FirmwareLinkErrorCodes.UnknownComponent,
                     detail: $"Received unknown {nameof(firmwareComponent)} value of \"{firmwareComponent}\".");
             }
 
-            TimeoutHelper.ThrowIfInvalid(timeoutMs);
+            TimeoutHelper.ThrowIfInvalid(timeoutMs, nameof(timeoutMs));
 
             return await SafeRun(function: timeoutHelper => SafeFunctionInner(timeoutHelper), 
                 timeoutHelperFactory: _timeoutHelperFactory,
@@ -401,7 +401,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
                 long countAsLong = componentFirmwareBytes.Count;
                 if (countAsLong > int.MaxValue)
                 {
-                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UploadError, 0u, countAsLong);
+                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadFailure, 0u, countAsLong);
                     return new FirmwareLinkErrorResponse(
                         FirmwareLinkErrorCodes.PayloadTooLarge,
                         detail: $"Received a payload size of {countAsLong} but the maximum allowed is {int.MaxValue}");
@@ -414,7 +414,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
                     requestForPayload, timeoutHelper, cancellationToken).ConfigureAwait(false);
                 if (!errorResponse.Ok)
                 {
-                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UploadError, 0u, countAsLong);
+                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadFailure, 0u, countAsLong);
                     return errorResponse;
                 }
 
@@ -425,13 +425,13 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
                     errorResponse = await SendPayloadAsync(_firmwareTransport, componentFirmwareBytes,
                         (currentIndex, maxIndex) =>
                         {
-                            UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.Uploading,
+                            UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadInProgress,
                                 currentProgress: currentIndex, maxProgress: maxIndex);
                         }, timeoutHelper, cancellationToken).ConfigureAwait(false);
 
                     if (!errorResponse.Ok)
                     {
-                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UploadError, 0u, countAsLong);
+                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadFailure, 0u, countAsLong);
                         return errorResponse;
                     }
 
@@ -439,7 +439,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
 
                     if (!response.Ok)
                     {
-                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UploadError, 0u, countAsLong);
+                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadFailure, 0u, countAsLong);
                         return new FirmwareLinkErrorResponse(
                             FirmwareLinkErrorCodes.RequestResponseError,
                             detail: $"{nameof(response.Error.Code)}: {response.Error.Code}, " +
@@ -449,18 +449,18 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
                     FirmwareLinkErrorResponse finalErrorResponse = ValidateNoResponse(response.Data);
                     if (!finalErrorResponse.Ok)
                     {
-                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UploadError, 0u, countAsLong);
+                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadFailure, 0u, countAsLong);
                     }
                     else
                     {
-                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.Uploaded, countAsLong, countAsLong);
+                        UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadSuccess, countAsLong, countAsLong);
                     }
 
                     return finalErrorResponse;
                 }
                 catch (Exception)
                 {
-                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UploadError, 0u, countAsLong);
+                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentUploadFailure, 0u, countAsLong);
                     throw;
                 }
             }
@@ -522,17 +522,17 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         /// </summary>
         public async Task<FirmwareLinkErrorResponse> UpdateComponentAsync(FirmwareComponents firmwareComponent, int timeoutMs, CancellationToken cancellationToken)
         {
-            UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.Updating, 0, 0);
+            UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentApplyingInProgress, 0, 0);
 
             if (!FIRMWARE_COMPONENT_TO_ID_MAP.TryGet(firmwareComponent, out uint componentId))
             {
-                UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UpdateError, 0, 0);
+                UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentAppliedFailure, 0, 0);
                 return new FirmwareLinkErrorResponse(
                     FirmwareLinkErrorCodes.UnknownComponent,
                     detail: $"Received unknown {nameof(firmwareComponent)} value of \"{firmwareComponent}\".");
             }
 
-            TimeoutHelper.ThrowIfInvalid(timeoutMs);
+            TimeoutHelper.ThrowIfInvalid(timeoutMs, nameof(timeoutMs));
 
             return await SafeRun(function: timeoutHelper => SafeFunctionInner(timeoutHelper),
                 timeoutHelperFactory: _timeoutHelperFactory,
@@ -547,14 +547,14 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
                 FirmwareLinkErrorResponse errorResponse = await SendRequestAsync(_firmwareTransport, request, timeoutHelper, cancellationToken).ConfigureAwait(false);
                 if (!errorResponse.Ok)
                 {
-                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UpdateError, 0, 0);
+                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentAppliedFailure, 0, 0);
                     return errorResponse;
                 }
 
                 FirmwareLinkDataResponse<RequestResponse> response = await GetResponseAsync(_firmwareTransport, _checksumCalculator, timeoutHelper, cancellationToken).ConfigureAwait(false);
                 if (!response.Ok)
                 {
-                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UpdateError, 0, 0);
+                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentAppliedFailure, 0, 0);
                     return new FirmwareLinkErrorResponse(
                         FirmwareLinkErrorCodes.RequestResponseError,
                         detail: $"{nameof(response.Error.Code)}: {response.Error.Code}, " +
@@ -564,11 +564,11 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
                 FirmwareLinkErrorResponse finalErrorResponse = ValidateNoResponse(response.Data);
                 if (!finalErrorResponse.Ok)
                 {
-                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.UpdateError, 0, 0);
+                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentAppliedFailure, 0, 0);
                 }
                 else
                 {
-                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.Updated, 0, 0);
+                    UpdateComponentProgress(firmwareComponent, ComponentProgressStatus.ComponentAppliedSuccess, 0, 0);
                 }
 
                 return finalErrorResponse;
@@ -581,7 +581,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         /// </summary>
         public async Task<FirmwareLinkErrorResponse> FinalizeFirmwareUpdateAsync(int timeoutMs, CancellationToken cancellationToken)
         {
-            TimeoutHelper.ThrowIfInvalid(timeoutMs);
+            TimeoutHelper.ThrowIfInvalid(timeoutMs, nameof(timeoutMs));
 
             return await SafeRun(function: timeoutHelper => SafeFunctionInner(timeoutHelper),
                 timeoutHelperFactory: _timeoutHelperFactory,
@@ -797,8 +797,8 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
             {
                 FirmwareTransportDataResponse<IImmutableList<byte>> statusCodeDataResponse =
                     await firmwareTransport.ReadAsync(
-                        sizeInBytes: sizeof(int),
-                        timeoutMS: timeoutHelper.GetRemainingTime(),
+                        numberOfBytesToRead: sizeof(int),
+                        timeoutMs: timeoutHelper.GetRemainingTime(),
                         cancellationToken: cancellationToken).ConfigureAwait(false);
 
                 if (!statusCodeDataResponse.Ok)
@@ -840,8 +840,8 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
 
                 FirmwareTransportDataResponse<IImmutableList<byte>> payloadSizeDataResponse = 
                     await firmwareTransport.ReadAsync(
-                        sizeInBytes: sizeof(uint),
-                        timeoutMS: timeoutHelper.GetRemainingTime(),
+                        numberOfBytesToRead: sizeof(uint),
+                        timeoutMs: timeoutHelper.GetRemainingTime(),
                         cancellationToken: cancellationToken).ConfigureAwait(false);
 
                 if (!payloadSizeDataResponse.Ok)
@@ -879,8 +879,8 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
 
                 FirmwareTransportDataResponse<IImmutableList<byte>> checksumDataResponse =
                     await firmwareTransport.ReadAsync(
-                        sizeInBytes: CHECKSUM_SIZE_IN_BYTES,
-                        timeoutMS: timeoutHelper.GetRemainingTime(),
+                        numberOfBytesToRead: CHECKSUM_SIZE_IN_BYTES,
+                        timeoutMs: timeoutHelper.GetRemainingTime(),
                         cancellationToken: cancellationToken).ConfigureAwait(false);
 
                 if (!checksumDataResponse.Ok)

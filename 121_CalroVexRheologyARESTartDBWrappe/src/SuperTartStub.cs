@@ -615,7 +615,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
             throw new SuperTartException();
         }
 
-        public Task<(bool isSuccess, object dataObject)> TryPullAndGetObjectAsync(TocDef td, int iStart, int iEnd, int receiveWaitTimeoutInMs)
+        public Task<(bool success, object obj)> TryPullAndGetObjectAsync(TocDef td, int iStart, int iEnd, int receiveWaitTimeoutInMs)
         {
             throw new SuperTartException();
         }

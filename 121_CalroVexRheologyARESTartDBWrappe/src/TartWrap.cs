@@ -462,7 +462,7 @@ public class TartWrap : ITartWrap
 	/// <param name="td"></param>
 	/// <param name="receiveWaitTimeoutInMs"></param>
 	/// <returns></returns>
-	async public Task<(bool instrumentResponse, object returnObj)> TryPullAndGetObjectAsync(TocDef td, int iStart, int iEnd, int receiveWaitTimeoutInMs)
+	async public Task<(bool success, object obj)> TryPullAndGetObjectAsync(TocDef td, int iStart, int iEnd, int receiveWaitTimeoutInMs)
 		{
 
 		Task waitForInstrumentResponseAsync = PullObjectFromServerAndWaitForInstrumentResponseAsync(td, iStart, iEnd);

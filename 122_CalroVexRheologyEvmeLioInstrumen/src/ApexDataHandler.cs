@@ -1,10 +1,10 @@
-using CalroVex.CommonComponents.InstrumentEvmeLio;
-using CalroVex.CommonComponents.InstrumentEvmeLio.Geometry;
+using CalroVex.CommonComponents.InstrumentElectroForce;
+using CalroVex.CommonComponents.InstrumentElectroForce.Geometry;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using System;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 {
@@ -50,12 +50,12 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             if ((matrix.Zone.ProcedureType == ProcedureType.Ramp &&
                     matrix.Zone.RampType == RampType.ZeroGap))
             {
-                IEvmeLioGeometry geometryBase = matrix.Zone.File.Geometry as IEvmeLioGeometry;
+                IElectroForceGeometry geometryBase = matrix.Zone.File.Geometry as IElectroForceGeometry;
 
                 if (geometryBase != null)
                 {
                     // Get the displacement.
-                    geometryBase.DisplacementZeroCorrection = -matrix.GetDouble(EvmeLioVariableConstants.DispChannel, 0);
+                    geometryBase.DisplacementZeroCorrection = -matrix.GetDouble(ElectroForceVariableConstants.DispChannel, 0);
                 }
             }
         }

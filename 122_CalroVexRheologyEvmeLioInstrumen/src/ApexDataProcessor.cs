@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
-using CalroVex.CommonComponents.EvmeLioData.Blocks;
-using CalroVex.CommonComponents.EvmeLioData.Data;
+using CalroVex.CommonComponents.ElectroForceData.Blocks;
+using CalroVex.CommonComponents.ElectroForceData.Data;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentEvmeLio;
-using CalroVex.CommonComponents.InstrumentEvmeLio.ChannelVariables;
-using CalroVex.CommonComponents.InstrumentEvmeLio.Geometry;
+using CalroVex.CommonComponents.InstrumentElectroForce;
+using CalroVex.CommonComponents.InstrumentElectroForce.ChannelVariables;
+using CalroVex.CommonComponents.InstrumentElectroForce.Geometry;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -16,11 +16,11 @@ using CalroVex.Common.CachedDataGraph.GraphDataProvider;
 using CalroVex.Common.PublicInterfaces.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.Variables;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data.Readers.Files;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1EventArgs;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Readers;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data.Readers.Files;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Readers;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1.DataReduction;
 using CalroVex.Utils;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1.Properties;
@@ -912,7 +912,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 			ScalarBucket scalars = step.ScalarPool.MainBucket;
 
-			scalars[EvmeLioScalarIds.MonotonicStepType].SetValue(step.RampType);
+			scalars[ElectroForceScalarIds.MonotonicStepType].SetValue(step.RampType);
 
 			switch (rampType)
 			{
@@ -991,8 +991,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 		private static void CopyRampStep(ScalarBucket scalars, MonotonicTestStep rampStep)
 		{
-			scalars[EvmeLioScalarIds.ControlChannel].SetValue(rampStep.ControlChannel);
-			scalars[EvmeLioScalarIds.ApexRate].SetValue(rampStep.Rate);
+			scalars[ElectroForceScalarIds.ControlChannel].SetValue(rampStep.ControlChannel);
+			scalars[ElectroForceScalarIds.ApexRate].SetValue(rampStep.Rate);
 
 			// ControlChannel 1 selects the displacement-specific rate id. Any other channel
 			// selects the other rate id.
@@ -1002,12 +1002,12 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 		private static void CopyPrecycleStep(ScalarBucket scalars, MonotonicPrecycleStep precycleDef)
 		{
-			scalars[EvmeLioScalarIds.MonotonicStepEnabled].SetValue(precycleDef.Enabled);
-			scalars[EvmeLioScalarIds.ControlChannel].SetValue(precycleDef.ControlChannel);
-			scalars[EvmeLioScalarIds.ApexLevel1].SetValue(precycleDef.Level1);
-			scalars[EvmeLioScalarIds.ApexLevel2].SetValue(precycleDef.Level2);
-			scalars[EvmeLioScalarIds.ApexFrequency].SetValue(precycleDef.Frequency);
-			scalars[EvmeLioScalarIds.ApexCycles].SetValue(precycleDef.Cycles);
+			scalars[ElectroForceScalarIds.MonotonicStepEnabled].SetValue(precycleDef.Enabled);
+			scalars[ElectroForceScalarIds.ControlChannel].SetValue(precycleDef.ControlChannel);
+			scalars[ElectroForceScalarIds.ApexLevel1].SetValue(precycleDef.Level1);
+			scalars[ElectroForceScalarIds.ApexLevel2].SetValue(precycleDef.Level2);
+			scalars[ElectroForceScalarIds.ApexFrequency].SetValue(precycleDef.Frequency);
+			scalars[ElectroForceScalarIds.ApexCycles].SetValue(precycleDef.Cycles);
 
 			var isDisplacementControlled = precycleDef.ControlChannel == 1;
 			var level1Id = LS1ProcedureParameterHelper.GetLevel1Id(isDisplacementControlled);
@@ -1019,17 +1019,17 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 		private static void CopySoakStep(ScalarBucket scalars, MonotonicTemperatureSoakStep soakDef)
 		{
-			scalars[EvmeLioScalarIds.MonotonicStepEnabled].SetValue(soakDef.Enabled);
-			scalars[EvmeLioScalarIds.MonotonicTemperatureSoakSetPoint].SetValue(soakDef.SetPoint);
-			scalars[EvmeLioScalarIds.MonotonicTemperatureSoakDwell].SetValue(soakDef.Dwell);
+			scalars[ElectroForceScalarIds.MonotonicStepEnabled].SetValue(soakDef.Enabled);
+			scalars[ElectroForceScalarIds.MonotonicTemperatureSoakSetPoint].SetValue(soakDef.SetPoint);
+			scalars[ElectroForceScalarIds.MonotonicTemperatureSoakDwell].SetValue(soakDef.Dwell);
 		}
 
 		private static void CopyPreloadStep(ScalarBucket scalars, MonotonicPreloadStep preloadDef)
 		{
-			scalars[EvmeLioScalarIds.MonotonicStepEnabled].SetValue(preloadDef.Enabled);
-			scalars[EvmeLioScalarIds.ControlChannel].SetValue(preloadDef.ControlChannel);
-			scalars[EvmeLioScalarIds.MonotonicPreloadValue].SetValue(preloadDef.Value);
-			scalars[EvmeLioScalarIds.ApexRate].SetValue(preloadDef.Rate);
+			scalars[ElectroForceScalarIds.MonotonicStepEnabled].SetValue(preloadDef.Enabled);
+			scalars[ElectroForceScalarIds.ControlChannel].SetValue(preloadDef.ControlChannel);
+			scalars[ElectroForceScalarIds.MonotonicPreloadValue].SetValue(preloadDef.Value);
+			scalars[ElectroForceScalarIds.ApexRate].SetValue(preloadDef.Rate);
 
 			var isDisplacementControlled = preloadDef.ControlChannel == 1;
 
@@ -1045,9 +1045,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 		/// </summary>
 		private static void CopyBlockSetup(ScalarBucket scalars, BlockSetup blockSetup)
 		{
-			scalars[EvmeLioScalarIds.BlockWaveType].SetValue((int)blockSetup.BlockWaveType);
-			scalars[EvmeLioScalarIds.BlockWaveFeedback].SetValue(blockSetup.Feedback);
-			scalars[EvmeLioScalarIds.BlockWaveStep].SetValue(blockSetup.Step);
+			scalars[ElectroForceScalarIds.BlockWaveType].SetValue((int)blockSetup.BlockWaveType);
+			scalars[ElectroForceScalarIds.BlockWaveFeedback].SetValue(blockSetup.Feedback);
+			scalars[ElectroForceScalarIds.BlockWaveStep].SetValue(blockSetup.Step);
 
 			if (blockSetup.TryGetBlockWaveformSetup(out BlockWaveformSetup blockWaveformSetup))
 			{
@@ -1105,73 +1105,73 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 		private static void CopyDOutSetup(ScalarBucket scalars, DOutSetup dOutSetup)
 		{
-			scalars[EvmeLioScalarIds.DOutLine].SetValue(dOutSetup.Line);
-			scalars[EvmeLioScalarIds.DOutState].SetValue(dOutSetup.State);
+			scalars[ElectroForceScalarIds.DOutLine].SetValue(dOutSetup.Line);
+			scalars[ElectroForceScalarIds.DOutState].SetValue(dOutSetup.State);
 		}
 
 		private static void CopySyncSetup(ScalarBucket scalars, SyncSetup syncSetup)
 		{
-			scalars[EvmeLioScalarIds.BlockMovers].SetValue(syncSetup.BlockMovers);
+			scalars[ElectroForceScalarIds.BlockMovers].SetValue(syncSetup.BlockMovers);
 		}
 
 		private static void CopyRepeatSetup(ScalarBucket scalars, RepeatSetup repeatSetup)
 		{
-			scalars[EvmeLioScalarIds.Repeats].SetValue(repeatSetup.Repeats);
-			scalars[EvmeLioScalarIds.BlockTo].SetValue(repeatSetup.BlockTo);
+			scalars[ElectroForceScalarIds.Repeats].SetValue(repeatSetup.Repeats);
+			scalars[ElectroForceScalarIds.BlockTo].SetValue(repeatSetup.BlockTo);
 		}
 
 		private static void CopyCycleIndirectSetup(ScalarBucket scalars, CycleIndirectSetup cycleIndirectSetup)
 		{
-			scalars[EvmeLioScalarIds.DirectLevel1].SetValue(cycleIndirectSetup.DirectLevel1);
-			scalars[EvmeLioScalarIds.DirectLevel2].SetValue(cycleIndirectSetup.DirectLevel2);
-			scalars[EvmeLioScalarIds.IndirectLevel1].SetValue(cycleIndirectSetup.IndirectLevel1);
-			scalars[EvmeLioScalarIds.IndirectLevel2].SetValue(cycleIndirectSetup.IndirectLevel2);
-			scalars[EvmeLioScalarIds.ApexFrequency].SetValue(cycleIndirectSetup.Frequency);
-			scalars[EvmeLioScalarIds.ApexCycles].SetValue(cycleIndirectSetup.Cycles);
-			scalars[EvmeLioScalarIds.BlockSetupChannel].SetValue(cycleIndirectSetup.BlockChannel);
+			scalars[ElectroForceScalarIds.DirectLevel1].SetValue(cycleIndirectSetup.DirectLevel1);
+			scalars[ElectroForceScalarIds.DirectLevel2].SetValue(cycleIndirectSetup.DirectLevel2);
+			scalars[ElectroForceScalarIds.IndirectLevel1].SetValue(cycleIndirectSetup.IndirectLevel1);
+			scalars[ElectroForceScalarIds.IndirectLevel2].SetValue(cycleIndirectSetup.IndirectLevel2);
+			scalars[ElectroForceScalarIds.ApexFrequency].SetValue(cycleIndirectSetup.Frequency);
+			scalars[ElectroForceScalarIds.ApexCycles].SetValue(cycleIndirectSetup.Cycles);
+			scalars[ElectroForceScalarIds.BlockSetupChannel].SetValue(cycleIndirectSetup.BlockChannel);
 		}
 
 		private static void CopyRampToLevelSetup(ScalarBucket scalars, RampToLevelSetup rampToLevelSetup)
 		{
-			scalars[EvmeLioScalarIds.ApexLevel].SetValue(rampToLevelSetup.Level);
-			scalars[EvmeLioScalarIds.ApexRate].SetValue(rampToLevelSetup.Rate);
-			scalars[EvmeLioScalarIds.BlockSetupChannel].SetValue(rampToLevelSetup.BlockChannel);
+			scalars[ElectroForceScalarIds.ApexLevel].SetValue(rampToLevelSetup.Level);
+			scalars[ElectroForceScalarIds.ApexRate].SetValue(rampToLevelSetup.Rate);
+			scalars[ElectroForceScalarIds.BlockSetupChannel].SetValue(rampToLevelSetup.BlockChannel);
 		}
 
 		private static void CopyHaversineSetup(ScalarBucket scalars, HaversineSetup haversineSetup)
 		{
-			scalars[EvmeLioScalarIds.ApexLevel].SetValue(haversineSetup.Level);
-			scalars[EvmeLioScalarIds.ApexFrequency].SetValue(haversineSetup.Frequency);
+			scalars[ElectroForceScalarIds.ApexLevel].SetValue(haversineSetup.Level);
+			scalars[ElectroForceScalarIds.ApexFrequency].SetValue(haversineSetup.Frequency);
 		}
 
 		private static void CopyDwellSetup(ScalarBucket scalars, DwellSetup blockDwellSetup)
 		{
-			scalars[EvmeLioScalarIds.DwellSetupDwellTime].SetValue(blockDwellSetup.DwellTime);
+			scalars[ElectroForceScalarIds.DwellSetupDwellTime].SetValue(blockDwellSetup.DwellTime);
 		}
 
 		private static void CopyBlockRampSetup(ScalarBucket scalars, RampSetup blockRampSetup)
 		{
-			scalars[EvmeLioScalarIds.ApexRate].SetValue(blockRampSetup.Rate);
-			scalars[EvmeLioScalarIds.ApexLevel].SetValue(blockRampSetup.Level);
+			scalars[ElectroForceScalarIds.ApexRate].SetValue(blockRampSetup.Rate);
+			scalars[ElectroForceScalarIds.ApexLevel].SetValue(blockRampSetup.Level);
 		}
 
 		private static void CopyBlockWaveformSetup(ScalarBucket scalars, BlockWaveformSetup blockWaveformSetup)
 		{
-			scalars[EvmeLioScalarIds.ApexLevel1].SetValue(blockWaveformSetup.Level1);
-			scalars[EvmeLioScalarIds.ApexLevel2].SetValue(blockWaveformSetup.Level2);
-			scalars[EvmeLioScalarIds.ApexCycles].SetValue(blockWaveformSetup.Cycles);
-			scalars[EvmeLioScalarIds.ApexFrequency].SetValue(blockWaveformSetup.Frequency);
+			scalars[ElectroForceScalarIds.ApexLevel1].SetValue(blockWaveformSetup.Level1);
+			scalars[ElectroForceScalarIds.ApexLevel2].SetValue(blockWaveformSetup.Level2);
+			scalars[ElectroForceScalarIds.ApexCycles].SetValue(blockWaveformSetup.Cycles);
+			scalars[ElectroForceScalarIds.ApexFrequency].SetValue(blockWaveformSetup.Frequency);
 		}
 
 		private static void CopyAdSetup(ScalarBucket scalars, ADSetup adSetup)
 		{
-			scalars[EvmeLioScalarIds.AdMoverInputChannel].SetValue(adSetup.AdMoverInputChannel);
+			scalars[ElectroForceScalarIds.AdMoverInputChannel].SetValue(adSetup.AdMoverInputChannel);
 		}
 
 		private static void CopyRampSetup(ScalarBucket scalars, RampSetup rampSetup, bool isDisplacementControlled)
 		{
-			scalars[EvmeLioScalarIds.ApexRate].SetValue(rampSetup.Rate);
-			scalars[EvmeLioScalarIds.ApexLevel].SetValue(rampSetup.Level);
+			scalars[ElectroForceScalarIds.ApexRate].SetValue(rampSetup.Rate);
+			scalars[ElectroForceScalarIds.ApexLevel].SetValue(rampSetup.Level);
 
 			var rateId = LS1ProcedureParameterHelper.GetRateId(isDisplacementControlled);
 			scalars[rateId].SetValue(rampSetup.Rate);
@@ -1179,13 +1179,13 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 		private static void CopyWaveformSetup(ScalarBucket scalars, WaveformSetup waveformSetup, bool isDisplacementControlled)
 		{
-			scalars[EvmeLioScalarIds.ApexLevel1].SetValue(waveformSetup.Level1);
-			scalars[EvmeLioScalarIds.ApexLevel2].SetValue(waveformSetup.Level2);
-			scalars[EvmeLioScalarIds.ApexFrequency].SetValue(waveformSetup.Frequency);
-			scalars[EvmeLioScalarIds.ApexCycles].SetValue(waveformSetup.Cycles);
-			scalars[EvmeLioScalarIds.WaveformSetupStartFrequency].SetValue(waveformSetup.StartFrequency);
-			scalars[EvmeLioScalarIds.WaveformSetupEndFrequency].SetValue(waveformSetup.DoneFrequency);
-			scalars[EvmeLioScalarIds.WaveformSetupDoneLevel].SetValue(waveformSetup.DoneLevel);
+			scalars[ElectroForceScalarIds.ApexLevel1].SetValue(waveformSetup.Level1);
+			scalars[ElectroForceScalarIds.ApexLevel2].SetValue(waveformSetup.Level2);
+			scalars[ElectroForceScalarIds.ApexFrequency].SetValue(waveformSetup.Frequency);
+			scalars[ElectroForceScalarIds.ApexCycles].SetValue(waveformSetup.Cycles);
+			scalars[ElectroForceScalarIds.WaveformSetupStartFrequency].SetValue(waveformSetup.StartFrequency);
+			scalars[ElectroForceScalarIds.WaveformSetupEndFrequency].SetValue(waveformSetup.DoneFrequency);
+			scalars[ElectroForceScalarIds.WaveformSetupDoneLevel].SetValue(waveformSetup.DoneLevel);
 
 			var level1Id = LS1ProcedureParameterHelper.GetLevel1Id(isDisplacementControlled);
 			var level2Id = LS1ProcedureParameterHelper.GetLevel2Id(isDisplacementControlled);
@@ -1196,12 +1196,12 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 		private static void CopyWaveformData(ScalarBucket scalars, WaveformData waveFormData)
 		{
-			scalars[EvmeLioScalarIds.WaveformDataWaveType].SetValue((int)waveFormData.WaveType);
-			scalars[EvmeLioScalarIds.WaveformDataDisplayPrecision].SetValue(waveFormData.DisplayPrecision);
-			scalars[EvmeLioScalarIds.WaveformDataDisplayDigits].SetValue(waveFormData.DisplayDigits);
-			scalars[EvmeLioScalarIds.WaveformDataMoverId].SetValue(waveFormData.MoverId);
-			scalars[EvmeLioScalarIds.ControlChannel].SetValue(waveFormData.ControlChannel);
-			scalars[EvmeLioScalarIds.WaveformDataOrientation].SetValue(waveFormData.Orientation);
+			scalars[ElectroForceScalarIds.WaveformDataWaveType].SetValue((int)waveFormData.WaveType);
+			scalars[ElectroForceScalarIds.WaveformDataDisplayPrecision].SetValue(waveFormData.DisplayPrecision);
+			scalars[ElectroForceScalarIds.WaveformDataDisplayDigits].SetValue(waveFormData.DisplayDigits);
+			scalars[ElectroForceScalarIds.WaveformDataMoverId].SetValue(waveFormData.MoverId);
+			scalars[ElectroForceScalarIds.ControlChannel].SetValue(waveFormData.ControlChannel);
+			scalars[ElectroForceScalarIds.WaveformDataOrientation].SetValue(waveFormData.Orientation);
 		}
 
 		/// <summary>
@@ -1321,33 +1321,33 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 		}
 
-		protected static EvmeLioClampGeometry CreateGeometry(Specimen specimen)
+		protected static ElectroForceClampGeometry CreateGeometry(Specimen specimen)
 		{
 			switch (specimen)
 			{
 				case RectangularSpecimen rectangularSpecimen:
-					return new EvmeLioClampGeometry(rectangularSpecimen);
+					return new ElectroForceClampGeometry(rectangularSpecimen);
 
 				case CylindricalSpecimen cylindricalSpecimen:
-					return new EvmeLioClampGeometry(cylindricalSpecimen);
+					return new ElectroForceClampGeometry(cylindricalSpecimen);
 
 				case FourPointBendingSpecimen fourPointBendingSpecimen:
-					return new EvmeLioClampGeometry(fourPointBendingSpecimen);
+					return new ElectroForceClampGeometry(fourPointBendingSpecimen);
 
 				case ThreePointBendingSpecimen threePointBendingSpecimen:
-					return new EvmeLioClampGeometry(threePointBendingSpecimen);
+					return new ElectroForceClampGeometry(threePointBendingSpecimen);
 
 				case ShearSandwichSpecimen shearSandwichSpecimen:
-					return new EvmeLioClampGeometry(shearSandwichSpecimen);
+					return new ElectroForceClampGeometry(shearSandwichSpecimen);
 
 				case SpecialGeometrySpecimen specialGeometrySpecimen:
-					return new EvmeLioClampGeometry(specialGeometrySpecimen);
+					return new ElectroForceClampGeometry(specialGeometrySpecimen);
 
 				case ClampedBendingDualSpecimen clampedBendingDualSpecimen:
-					return new EvmeLioClampGeometry(clampedBendingDualSpecimen);
+					return new ElectroForceClampGeometry(clampedBendingDualSpecimen);
 
 				case Specimen.NoneSpecimen noneSpecimen:
-					return new EvmeLioClampGeometry(noneSpecimen);
+					return new ElectroForceClampGeometry(noneSpecimen);
 
 				default:
 					throw new InvalidOperationException($"Cannot handle geometry of type {specimen.GetType().FullName}.");

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.InstrumentEvmeLio;
+using CalroVex.CommonComponents.InstrumentElectroForce;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -23,7 +23,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             // Data Check 1: Ensure there is not null results matrix.
             // Data Check 2: Ensure there at least ESGElapsedTime variable.
 
-            if (resultsMatrix == null || !resultsMatrix.ContainsVariable(EvmeLioVariableConstants.EsgElapsedTime))
+            if (resultsMatrix == null || !resultsMatrix.ContainsVariable(ElectroForceVariableConstants.EsgElapsedTime))
             {
                 // Without elapsed time there is no X axis, so no point data definition is
                 // returned.
@@ -35,16 +35,16 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             graphDef.Name = "Experiment point data";
             graphDef.DoDisplayTicksY = true;
             graphDef.DoDisplayTicksX = true;
-            graphDef.XVariable = EvmeLioVariableConstants.EsgElapsedTime;
+            graphDef.XVariable = ElectroForceVariableConstants.EsgElapsedTime;
 
             // If the main displacement channel is absent, the duplicate channel is used, so Y2
             // always has a variable even if neither is present.
-            Guid y2VariableId = resultsMatrix.ContainsVariable(EvmeLioVariableConstants.DispCompChannel)
-                ? EvmeLioVariableConstants.DispCompChannel
-                : EvmeLioVariableConstants.DispCompChannelDupe;
+            Guid y2VariableId = resultsMatrix.ContainsVariable(ElectroForceVariableConstants.DispCompChannel)
+                ? ElectroForceVariableConstants.DispCompChannel
+                : ElectroForceVariableConstants.DispCompChannelDupe;
 
             // Add variables - we want Load on Y1 and Displacement on Y2.
-            graphDef.SetYVariables(0, new List<Guid>() { EvmeLioVariableConstants.LoadChannel });
+            graphDef.SetYVariables(0, new List<Guid>() { ElectroForceVariableConstants.LoadChannel });
             // Axis index 0 holds the load channel and axis index 1 the displacement channel.
             graphDef.SetYVariables(1, new List<Guid>() { y2VariableId });
 

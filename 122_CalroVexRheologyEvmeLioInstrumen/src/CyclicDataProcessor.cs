@@ -1,8 +1,7 @@
 using System;
 using System.Diagnostics;
 using CalroVex.Common.Variables;
-using CalroVex.CommonComponents.EvmeLioData.Messages;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1.DataReduction;
 using CalroVex.Utils;
 

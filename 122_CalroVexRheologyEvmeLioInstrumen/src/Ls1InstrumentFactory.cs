@@ -2,6 +2,7 @@ using System;
 using CalroVex.CommonComponents.InstrumentElectroForce;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1

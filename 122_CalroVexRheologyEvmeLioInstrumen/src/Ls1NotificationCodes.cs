@@ -1,7 +1,4 @@
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Notifications;
-using CalroVex.CommonComponents.InstrumentGeneralDataHandling;
-using CalroVex.CommonComponents.InstrumentGeneralDataHandling.Notifications;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 {

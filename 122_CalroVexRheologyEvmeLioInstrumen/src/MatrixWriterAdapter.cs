@@ -1,6 +1,6 @@
 using System;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 {

@@ -6,7 +6,7 @@ using System.Globalization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.Variables;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.Ls1ClientComms;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1.DataReduction;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI;

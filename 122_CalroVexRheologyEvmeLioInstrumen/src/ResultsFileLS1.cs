@@ -9,13 +9,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
-using Common.CachedDataGraph.GraphDataProvider;
+using CalroVex.Common.CachedDataGraph.GraphDataProvider;
 
-using Common.ExtensionMethods;
-using Common.General.DataExport;
-using Common.PublicInterfaces;
+using CalroVex.Common.ExtensionMethods;
+using CalroVex.Common.General.DataExport;
+using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using Common.TAUtils;
+using CalroVex.Common.TAUtils;
 
 using CommonComponents.Analysis;
 using CommonComponents.ElectroForceData.Blocks;
@@ -45,6 +45,9 @@ using Utils.Classes;
 using Utils.Enums;
 
 using Variables;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.RenmeDor;
+using Ls1EventArgs = CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs;
 
 public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSampleParameters, IExperimentGeometryParameters, IExperimentProcedureParameters, IResultsFileLS1
 {
@@ -106,7 +109,7 @@ public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSamp
         // Write and Read lock on Key so a save and a load of the same object cannot interleave.
         lock (this.Key)
         {
-            return Common.General.EAVDataFormat.Functions.WriteObject(
+            return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(
                 writer, context, entityIdToUse, this.ObjectTypeId, this.Version,
                 this.FastWriteContent);
         }
@@ -1607,7 +1610,7 @@ public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSamp
             var result = CalroVex.Utils.TAMessageBox.Show(
                 Properties.Resources.WarningBeforeZeroStressOrStrainAdjust,
                 Properties.Resources.Warning, buttonsToDisplay, 
-                () => Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<InstrumentElectroForce.IRheology_ElectroForce_InstrumentElectroForce_ModalDialogDefaultResultProvider>().CommonComponents_InstrumentElectroForce_PromptWarningBeforeZeroStressOrStrainAdjust(), 
+                () => CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<InstrumentElectroForce.IRheology_ElectroForce_InstrumentElectroForce_ModalDialogDefaultResultProvider>().CommonComponents_InstrumentElectroForce_PromptWarningBeforeZeroStressOrStrainAdjust(), 
                 MessageBoxIcon.Warning);
 
             if (result == DialogResult.Yes)

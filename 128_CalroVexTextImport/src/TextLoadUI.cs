@@ -1303,7 +1303,7 @@ namespace CalroVex.TextImport
                                     if (colValSettings[colInx].IsUndefined)
                                     {
                                         double value = GetDataValue(data);
-                                        resultsZone.Matrix.SetValue(columns[colInx].Id, rowInx, value, FromExperiment.From_WHOLE_NUMBER);
+                                        resultsZone.Matrix.SetValue(columns[colInx].Id, rowInx, value, FromExperiment.Yes);
                                     }
                                     else
                                     {
@@ -1319,9 +1319,9 @@ namespace CalroVex.TextImport
                                         }
                                         else 
                                         {
-                                            SIValue = var.ConvertFromDisplay(value, colValSetts);
+                                            SIValue = var.ConvertFromDisplay(value, colValSetts, (MainApp.App as IVariablesApp).VariablesHandler.VariablePreferences);
                                         }
-                                        resultsZone.Matrix.SetValue(var.Id, rowInx, SIValue, FromExperiment.From_WHOLE_NUMBER);
+                                        resultsZone.Matrix.SetValue(var.Id, rowInx, SIValue, FromExperiment.Yes);
                                     }
                                 }
                             }

@@ -1,8 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex;
-using CalroVex.MarkupTextBlock;
-using CalroVex.XAMLDialogTreeControl;
+using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 
 namespace CalroVex.RheologyWpfControls
 {

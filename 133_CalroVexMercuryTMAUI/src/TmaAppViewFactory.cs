@@ -7,6 +7,7 @@ using CalroVex.Mercury.TmaUI.Options;
 using CalroVex.InstrumentMercuryTma;
 using CalroVex.Mercury.TmaUI.CalibrationDocuments.TemperatureCal;
 using CalroVex.Mercury.TmaUI.CalibrationDocuments.CTECal;
+using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.Mercury.TmaUI
 {

@@ -10,7 +10,6 @@ using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.DisplayBase;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.InstrumentMercuryTypesTma.Statuses;
 using CalroVex.InstrumentMercuryTma.Nodes;
@@ -22,10 +21,8 @@ using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.ThermalCommon;
-using CalroVex.Thermal.Mercury.InstrumentMercury;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.TmaViewModels.ViewModels.Common;
 
 namespace CalroVex.TmaViewModels.ViewModels
 {

@@ -7,10 +7,10 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.MercuryDeviceSupport;
-using CalroVex.Common.MercuryDeviceSupport.InstrumentItems.Connections.MercuryTCPConnection;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.RestApi;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
@@ -30,14 +30,12 @@ using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemperatur
 using CalroVex.InstrumentMercuryTypesTma.Statuses;
 using CalroVex.InstrumentMercuryTma.Nodes;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryCommonViewModels.Calibrations;
-using CalroVex.MercuryCommonViewModels.MercuryCalibrationTypes;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations;
 using CalroVex.Utils;
-using static CalroVex.InstrumentMercuryTypesTma.Statuses.TmaRHStatus;
+using CalroVex.InstrumentMercuryTypesTma.Statuses.TmaRHStatus;
 
 namespace CalroVex.TmaViewModels.ViewModels
 {

@@ -3,6 +3,7 @@ using CalroVex.Mercury.General;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.InstrumentMercuryDSC;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

@@ -27,6 +27,7 @@ using CalroVex.ThermalResources;
 using CalroVex.Utils;
 using Application = System.Windows.Application;
 using Rectangle = System.Windows.Shapes.Rectangle;
+using CalroVex.MercuryDeviceSupport;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

@@ -27,6 +27,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         CalroVex.CommonComponents.Analysis.IDataSupportsIntelligentAnalysis
     {
         /// <summary>
+        /// The run proxy of a DSC instrument.
+        /// </summary>
+        public interface IMercuryDSCInstrRunProxy : Common.ResultsHandler.InstrumentGeneral.IMercuryInstrRunProxy
+        {
+        }
+
+        /// <summary>
         /// Shared implementation of cooler, gas, etc functions.
         /// </summary>
         public partial class MercuryDSCInstrRunProxy : MercuryInstrRunProxy, IMercuryDSCInstrRunProxy

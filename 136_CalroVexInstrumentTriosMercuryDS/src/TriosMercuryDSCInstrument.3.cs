@@ -447,6 +447,17 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             return new ThermalPan();
         }
 
+        /// <summary>
+        /// CTE standards belong to expansion measurements, which a DSC does not make.
+        /// </summary>
+        public override List<MercuryCTEStandard> CTEStandardList
+        {
+            get => throw new NotSupportedException();
+            set => throw new NotSupportedException();
+        }
+
+        public override List<MercuryCTEStandard> DefaultCTEStandards => throw new NotSupportedException();
+
         #region HeatCpStandards
 
         /// <summary>

@@ -16,6 +16,7 @@ using CalroVex.MercuryDSCTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.MercuryCommonTestService.Model;
 using System.Windows;
+using IInstrumentSupportsConnectedBalance = CalroVex.Common.ResultsHandler.InstrumentGeneral.IInstrumentSupportsConnectedBalance;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

@@ -89,6 +89,25 @@ namespace CalroVex.AresLink.TartDBWrapper
 			return 1;
 			}
 
+		/// <summary>
+		/// Close this process and reconnect as a new client of the server at ipStr
+		/// </summary>
+		/// <returns>1 always</returns>
+		public virtual int Reconnect(string ipStr)
+			{
+			KillTart();
+			ServerString = ipStr;
+			TartDBX = new TartDB.Tart(ipStr, TartDir);
+			if (!TartDBX.IsInit())
+				{
+				throw new BadInstrumentIPException(
+					string.Format("Tart Initialization failed... server: {0}", ipStr));
+				}
+			initTriggers();
+
+			return 1;
+			}
+
 		// this virtual will be overridden in the ARESLink version and will properly connect to tartManager, etc
 		protected virtual void reWire(TartDB.Tart newTart)
 			{

@@ -1,6 +1,5 @@
 namespace CalroVex.InstrumentMercurySdt
 {
-    using CalroVex.MercuryInstrumentService;
     using CalroVex.ThermalResources.Properties;
 
     public static class LocalizedEnumsValues

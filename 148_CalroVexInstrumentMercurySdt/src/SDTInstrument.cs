@@ -100,6 +100,11 @@ namespace CalroVex.InstrumentMercurySdt
             };
         }
 
+        /// <summary>
+        /// No force is applied to the sample, so the idle force is zero.
+        /// </summary>
+        public override float GetIdleForce() => 0f;
+
         public override string InstrumentTypeName => "Mercury SDT";
 
         /// <summary>

@@ -3,28 +3,15 @@
 using System.ComponentModel;
 using System.Collections.Generic;
 
-using CalroVex.InstrumentMercuryTypes;
 using CalroVex.InstrumentMercuryTypesTma;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.Base;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.BusControl;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Notifications;
-using CalroVex.InstrumentMercuryTypes.Actions.Notifications.InstrumentState;
-using CalroVex.InstrumentMercuryTypes.Actions.Notifications.Syslog;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.FurnacePosition;
 
-using CalroVex.Mercury.InstrumentService;
-using CalroVex.Mercury.InstrumentService.Actions.Commands.FEP.FurnacePosition;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal;
 using CalroVex.InstrumentMercuryTypesTma.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryComplianceCal;
 using CalroVex.InstrumentMercuryTypesTma.Actions;
-using CalroVex.InstrumentMercuryTypes.Actions.Notifications;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.Cortex.Isopost;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.Control;
-using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.Purge;
 
 #endregion // Using Statements
 

@@ -13,7 +13,6 @@ using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX;
 using CalroVex.InstrumentSupportComms;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Cortex;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.Thermal.Mercury.Tma.Model.InstrumentService.InstrumentMeruryTypesTma;
 using CalroVex.ThermalResources.Properties;

@@ -6,7 +6,6 @@ namespace CalroVex.InstrumentMercuryTma
 {
 	using CalroVex.InstrumentMercuryTma.Nodes;
 
-	using Thermal.Mercury.InstrumentMercury;
 	using Thermal.Mercury.InstrumentMercuryTypes;
 	using Thermal.Mercury.InstrumentSupport;
 

@@ -2,7 +2,6 @@ namespace CalroVex.InstrumentMercuryTma
 {
 	using CalroVex.Common.PrismUtility;
 
-	using Thermal.Mercury.InstrumentMercury;
 	using Thermal.Mercury.InstrumentMercuryTypes;
 	using Thermal.Mercury.InstrumentSupport;
 

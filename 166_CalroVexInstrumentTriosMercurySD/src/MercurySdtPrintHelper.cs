@@ -10,6 +10,7 @@ using CalroVex.Common.DataExportSchema;
 using Prism.Ioc;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Mercury.General;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.InstrumentTriosMercurySDT
 {

@@ -7,20 +7,15 @@ namespace CalroVex.InstrumentTriosMercurySDT
     using System.IO;
     using System.Linq;
     using Common.General;
-    using Common.InstrumentDevice;
     using Common.MercuryDeviceSupport;
-    using Common.TAResourcesXAML;
-    using Common.TAUtils;
+    using Common.RenmeDor;
 
     using CommonComponents.ResultsHandler;
-    using Events;
 
-    using InstrumentMercury.ExperimentalResults;
 
     using Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM;
     using InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
     using InstrumentMercuryTypesSdt.Actions.Commands.Transducer;
-    using InstrumentMercuryTypesSdt.Model.Test;
     using Thermal.Mercury.InstrumentSupport;
 
     using MercuryCommonTestService;
@@ -32,6 +27,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
     using Utils;
 
     using ThermalModuleProperties = CalroVex.ThermalResources.Properties;
+    using CalroVex.MercurySDTTestService;
 
     /// <summary>
     /// Results File Mercury SDT Class

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.ApplicationSupport;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.Shared;
-using CalroVex.Data;
-using CalroVex.InstrumentMercury.Commands.CORTEX;
 using CalroVex.Mercury.General;
-using CalroVex.MercuryApps.AppCommonHistoryService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.BlendingGDM;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM;

@@ -10,15 +10,12 @@ using CalroVex.Common.RenmeDor;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Mercury.General;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Containers.Containers;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.Common.Variables;
 using CalroVex.Common.General;
-using CalroVex.Thermal.Mercury.MercuryCommonTestService;
-using CalroVex.Thermal.Mercury.InstrumentMercury;
 
 namespace CalroVex.InstrumentTriosMercurySDT
 {

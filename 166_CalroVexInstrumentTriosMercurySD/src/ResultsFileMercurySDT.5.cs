@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.ExtensionMethods;
 using Immutable2;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.General;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
-using CalroVex.LegacyTriFileFormat;
 using CalroVex.Mercury.General;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
@@ -26,10 +24,10 @@ namespace CalroVex.InstrumentTriosMercurySDT
         /// </summary>
         /// <param name="getBucket">List of bytes in GET list</param>
         /// <param name="exportModes">Export modes to be considered</param>
-        public override IEnumerable<ParameterInformation> GetCalibrationLog(List<MercuryGetRecord> getBucket, Common.TAUtils.ParameterInformationExportMode exportModes)
+        public override IEnumerable<ParameterInformation> GetCalibrationLog(List<MercuryGetRecord> getBucket, Common.RenmeDor.ParameterInformationExportMode exportModes)
         {
             // list of parameters
-            Common.TAUtils.ParameterInformationList listToReturn = new Common.TAUtils.ParameterInformationList(exportModes, ParameterInformation.CreateSection(ThermalResources.Properties.Resources.RoomTemperatureCalibration, substituteName: "RoomTemp"));
+            Common.RenmeDor.ParameterInformationList listToReturn = new Common.RenmeDor.ParameterInformationList(exportModes, ParameterInformation.CreateSection(ThermalResources.Properties.Resources.RoomTemperatureCalibration, substituteName: "RoomTemp"));
             #region RoomTemperatureCalibration
             listToReturn.Add(ParameterInformation.CreateCollectionStart(Common.DataExportSchema.InstrumentConfiguration.Calibrations));
 
@@ -62,7 +60,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
                         // This is XmlOnly, so the calibration name appears only in the export. On
                         // screen, the section header already names it.
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.RoomTemperatureCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.RoomTemperatureCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // DateTime.MinValue marks a response that carries no applied time, so the
                         // date row is omitted. This section has no fallback date source, so the
@@ -114,7 +112,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.FurnaceRoomTemp, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.FurnaceRoomTemp, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The date is written only when the response carries a real time. There is
                         // no fallback for this calibration.
@@ -165,7 +163,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.DTASignalSetup, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.DTASignalSetup, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The time stored in the response takes precedence. The applied
                         // calibration's Date is used only when the response has none. If neither
@@ -210,8 +208,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 // temperature as its label. The two XmlOnly lines below export the
                                 // same numbers as separate fields.
                                 listToReturn.Add(ParameterInformation.CreateString(item.Baseline.ToString(), valueComment: string.Format("{0} {1}", item.Temp, ThermalResources.Properties.Resources.DegreesC), substituteName: "DegreesC"));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.Baseline, Common.DataExportSchema.DeltaTBaselineTableEntry.Baseline, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temp, Common.DataExportSchema.DeltaTBaselineTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.Baseline, Common.DataExportSchema.DeltaTBaselineTableEntry.Baseline, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temp, Common.DataExportSchema.DeltaTBaselineTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
                             }
                             listToReturn.Add(ParameterInformation.CreateCollectionEnd(Common.DataExportSchema.Calibration.DeltaTBaselineTable));
                         }
@@ -250,7 +248,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.WeightCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.WeightCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The date is written only when the response carries a time. No
                         // applied-calibration fallback exists for this section.
@@ -314,7 +312,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.HeatFlowCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.HeatFlowCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The response time takes precedence, and the applied calibration's Date
                         // is the fallback. If neither is available, no timestamp is written.
@@ -354,9 +352,9 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 // For example, baseline 1.5 and curve 0.2 at 100 give "1.5 <uV>
                                 // 0.2" labelled "100 <DegreesC>".
                                 listToReturn.Add(ParameterInformation.CreateString(string.Format("{0} {1}  {2}", item.Baseline, ThermalResources.Properties.Resources.uV, item.ECurve), valueComment: string.Format("{0} {1}", item.Temperature, ThermalResources.Properties.Resources.DegreesC), substituteName: "DegreesC"));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.Baseline, Common.DataExportSchema.HeatFlowTableEntry.Baseline, units: ThermalResources.Properties.Resources.uV, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.ECurve, Common.DataExportSchema.HeatFlowTableEntry.ExponentialGrowthCurve, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temperature, Common.DataExportSchema.HeatFlowTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.Baseline, Common.DataExportSchema.HeatFlowTableEntry.Baseline, units: ThermalResources.Properties.Resources.uV, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.ECurve, Common.DataExportSchema.HeatFlowTableEntry.ExponentialGrowthCurve, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temperature, Common.DataExportSchema.HeatFlowTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
                             }
                             listToReturn.Add(ParameterInformation.CreateCollectionEnd(Common.DataExportSchema.Calibration.HeatFlowTable));
 
@@ -400,7 +398,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.TempCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.TempCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The response time takes precedence, with the applied calibration's Date
                         // as the fallback. If neither exists, no timestamp is written.
@@ -504,7 +502,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.DualWeight, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.DualWeight, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The date is written only when the response has a time. There is no
                         // applied-calibration fallback for this section.
@@ -526,9 +524,9 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 // in mg, under a temperature label. The XmlOnly lines below export
                                 // each number as its own field.
                                 listToReturn.Add(ParameterInformation.CreateString(string.Format("{0} {1} {2}, {3} {4} {5}", ThermalResources.Properties.Resources.SampleWeight, item.SampleWeight, ThermalResources.Properties.Resources.mg, ThermalResources.Properties.Resources.ReferenceWeight, item.ReferenceWeight, ThermalResources.Properties.Resources.mg), valueComment: string.Format("{0} {1}", item.Temperature, ThermalResources.Properties.Resources.DegreesC), substituteName: "DegreesC"));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.SampleWeight, Common.DataExportSchema.DualWeightTemperatureTableEntry.SampleWeight, units: ThermalResources.Properties.Resources.mg, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.ReferenceWeight, Common.DataExportSchema.DualWeightTemperatureTableEntry.ReferenceWeight, units: ThermalResources.Properties.Resources.mg, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temperature, Common.DataExportSchema.DualWeightTemperatureTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.SampleWeight, Common.DataExportSchema.DualWeightTemperatureTableEntry.SampleWeight, units: ThermalResources.Properties.Resources.mg, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.ReferenceWeight, Common.DataExportSchema.DualWeightTemperatureTableEntry.ReferenceWeight, units: ThermalResources.Properties.Resources.mg, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temperature, Common.DataExportSchema.DualWeightTemperatureTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
                             }
 
                             listToReturn.Add(ParameterInformation.CreateCollectionEnd(Common.DataExportSchema.Calibration.DualWeightTemperatureTable));
@@ -567,7 +565,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.DualDeltaT, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.DualDeltaT, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The date comes only from the response, with no fallback.
                         if (dualDeltaTResponse.TimeApplied != DateTime.MinValue)
@@ -586,9 +584,9 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 listToReturn.Add(ParameterInformation.CreateString(string.Format("{0} {1} {2}, {3} {4} {5}", "Delta T A", item.SampleDeltaT, ThermalResources.Properties.Resources.uV, "Delta T A", item.ReferenceDeltaT, ThermalResources.Properties.Resources.uV), valueComment: string.Format("{0} {1}", item.Temperature, ThermalResources.Properties.Resources.DegreesC), substituteName: "DegreesC"));
                                 // The sample and reference values are exported as separate XmlOnly
                                 // fields in uV, with the temperature in °C.
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.SampleDeltaT, Common.DataExportSchema.DualDeltaTTemperatureTableEntry.SampleDeltaT, units: ThermalResources.Properties.Resources.uV, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.ReferenceDeltaT, Common.DataExportSchema.DualDeltaTTemperatureTableEntry.ReferenceDeltaT, units: ThermalResources.Properties.Resources.uV, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temperature, Common.DataExportSchema.DualDeltaTTemperatureTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.SampleDeltaT, Common.DataExportSchema.DualDeltaTTemperatureTableEntry.SampleDeltaT, units: ThermalResources.Properties.Resources.uV, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.ReferenceDeltaT, Common.DataExportSchema.DualDeltaTTemperatureTableEntry.ReferenceDeltaT, units: ThermalResources.Properties.Resources.uV, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.Temperature, Common.DataExportSchema.DualDeltaTTemperatureTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
                             }
 
                             listToReturn.Add(ParameterInformation.CreateCollectionEnd(Common.DataExportSchema.Calibration.DualDeltaTTemperatureTable));
@@ -631,7 +629,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.CellConstantCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.CellConstantCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The response time takes precedence, with the applied calibration's Date
                         // as the fallback. If neither exists, no timestamp is written.
@@ -697,7 +695,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 listToReturn.Add(ParameterInformation.CreateSection(ThermalResources.Properties.Resources.VerificationCriteria, substituteName: "VerificationCriteria"));
 
                 listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
-                listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.VerificationCriteria, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.VerificationCriteria, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                 // The temperature limit is written for both enthalpy test types. The display text
                 // appends the °C unit, for example "0.5 <DegreesC>".
@@ -736,7 +734,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
 
-                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.RevCpCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                        listToReturn.Add(ParameterInformation.CreateString(ThermalResources.Properties.Resources.RevCpCalibration, Common.DataExportSchema.Calibration.Name, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                         // The response time takes precedence, with the applied calibration's Date
                         // as the fallback. If neither exists, no timestamp is written.
@@ -786,8 +784,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                     valueComment: (item.index + 1).ToString(System.Globalization.CultureInfo.CurrentCulture), //The index starts at 0.
                                     substituteName: "DegreesC"));
 
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.item.Temp, Common.DataExportSchema.HeatCapacityTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
-                                listToReturn.Add(ParameterInformation.CreateSingle(item.item.Cp, Common.DataExportSchema.HeatCapacityTableEntry.HeatCapacity, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.TAUtils.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.item.Temp, Common.DataExportSchema.HeatCapacityTableEntry.Temperature, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
+                                listToReturn.Add(ParameterInformation.CreateSingle(item.item.Cp, Common.DataExportSchema.HeatCapacityTableEntry.HeatCapacity, units: ThermalResources.Properties.Resources.DegreesC, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
 
                             }
                             listToReturn.Add(ParameterInformation.CreateCollectionEnd(Common.DataExportSchema.Calibration.HeatCapacityTable));

@@ -3,22 +3,14 @@ using CalroVex.AppCommonContainer;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercurySDTTestService;
-using CalroVex.SignalService.SignalsMercury;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.TestServer.MercuryCommonTestServer;
 using CalroVex.ThermalCommon;
-using CalroVex.TimePointThermalService;
-using CalroVex.VariablesGeneral;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.CommonComponents.General;
 using CalroVex.Mercury.General;
-using CalroVex.ResultsHandlerMercury;
-using CalroVex.CommonComponents.ResultsHandler.Exporter;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Thermal.Mercury.Sdt.Model.InstrumentService.InstrumentMercuryTypesSdt;
-using CalroVex.CommonComponents.DataExporter;
-using CalroVex.Mercury.General.Resources;
 
 namespace CalroVex.InstrumentTriosMercurySDT
 {
@@ -26,7 +18,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
     /// Results file for one run on the SDT instrument; adds SDT-specific metadata and summary
     /// scalars, and supplies SDT signal and test services.
     /// </summary>
-    public class ResultsFileMercurySDT : ResultsFileMercury, IThermalKCellResults
+    public partial class ResultsFileMercurySDT : ResultsFileMercury, IThermalKCellResults
 	{
         #region Members
         ISignalsService _signalsService = null;

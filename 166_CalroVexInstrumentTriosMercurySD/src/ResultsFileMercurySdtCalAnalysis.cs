@@ -2,14 +2,8 @@ namespace CalroVex.InstrumentTriosMercurySDT {
    using System;
    using System.Collections.Generic;
 
-   using CalroVex.CommonComponents.Analysis.Calibration;
    using CalroVex.CommonComponents.General;
    using CalroVex.CommonComponents.ResultsHandler;
-   using CalroVex.CommonComponents.ResultsHandler.IO;
-   using CalroVex.CommonComponents.ResultsHandler.Mathematics;
-   using CalroVex.CommonComponents.ResultsHandler.Modify;
-   using CalroVex.CommonComponents.ResultsHandler.Query;
-   using CalroVex.CommonComponents.Setup;
    using CalroVex.Mercury.General;
 
    ///<summary>

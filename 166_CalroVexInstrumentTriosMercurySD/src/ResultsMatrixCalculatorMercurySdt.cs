@@ -1,19 +1,12 @@
 namespace CalroVex.InstrumentTriosMercurySDT {
    using System;
 
-   using CalroVex.CommonComponents.Analysis.Calculation;
    using CalroVex.CommonComponents.Analysis.ThermalTransforms;
    using CalroVex.CommonComponents.General;
    using CalroVex.CommonComponents.ResultsHandler;
    using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-   using CalroVex.CommonComponents.ResultsHandler.IO;
-   using CalroVex.CommonComponents.ResultsHandler.Mathematics;
-   using CalroVex.CommonComponents.ResultsHandler.Query;
-   using CalroVex.CommonComponents.ResultsHandler.TemperatureProgram;
    using CalroVex.CommonComponents.Variables;
    using CalroVex.CommonComponents.Variables.Graph;
-   using CalroVex.CommonComponents.Wizards;
-   using CalroVex.CommonComponents.Wizards.DataElements;
    using CalroVex.ThermalCommon;
    using CalroVex.ThermalCommon.Analysis;
    using X = CalroVex.CommonComponents.Analysis.Calculation;

@@ -4,7 +4,6 @@ namespace CalroVex.InstrumentTriosMercurySDT
     using System.Collections.Generic;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
     using CalroVex.Common.General.ModalDialogSentinel;
     using CalroVex.InstrumentMercury;
     using CalroVex.InstrumentMercurySdt;
@@ -28,6 +27,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
     using System.IO;
     using System.ComponentModel;
     using CalroVex.MercuryCommonHistoryService;
+    using HeatCapacityAutoCal = CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses.HeatCapacityAutoCal;
+    using CalroVex.MercurySDTTestService;
 
     public partial class TriosMercurySdtInstrument : TriosMercuryCommonInstrument, IToolWindowProvider, IInstrumentDataImportSupport, IDataSupportsIntelligentAnalysis
     {

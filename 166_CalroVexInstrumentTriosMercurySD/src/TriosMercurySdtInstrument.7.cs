@@ -9,34 +9,14 @@ using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.PublicInterfaces.RestApi;
 using CalroVex.Common.Variables;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.ResultsHandler.Results;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Common.General.DataSupport.MetaData;
-using CalroVex.CommonComponents.ResultsHandler.Results.DataSupport.ContainerDataSupport;
 using CalroVex.Common.RenmeDor;
-using CalroVex.Common.RenmeDor.FilePath;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.MvvmApp.Model.MercuryCommonHistoryService;
-using CalroVex.Thermal.Mercury.InstrumentMercurySdt;
-using CalroVex.Thermal.Mercury.InstrumentMercurySdt.Model.InstrumentServices.ResultData;
-using CalroVex.Thermal.Mercury.InstrumentMercurySdt.Model.MercuryDomainModelSdt;
-using CalroVex.Thermal.Mercury.InstrumentMercurySdt.Model.TestService.MercurySDTTestService;
-using CalroVex.Thermal.Mercury.InstrumentMercurySdt.TestSetup;
-using CalroVex.Thermal.Mercury.InstrumentMercurySdt.TestSetup.Model;
-using CalroVex.Thermal.Mercury.InstrumentServices.Model.Results;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
-using CalroVex.Thermal.Mercury.MercuryCommonContainer.TestSetupAndControl;
-using CalroVex.Thermal.Mercury.MercuryCommonContainer.TestSetupAndControl.Model.TestDefinition;
 using CalroVex.VelroLio.SupportClasses.Validators;
-using CalroVex.Thermal.Common.ThermalCommon.TemperatureCalculations;
-using CalroVex.Thermal.Common.ThermalCommon.TemperatureCalculations.SdtTemperatureCalculations;
 using CalroVex.Utils;
-using Modulated = CalroVex.Thermal.Mercury.InstrumentMercurySdt.Model.InstrumentServices.ResultData.ModulatedData;
-using ModulatedData = CalroVex.Thermal.Mercury.InstrumentMercurySdt.Model.InstrumentServices.ResultData.ModulatedData;
-using NonModulated = CalroVex.Thermal.Mercury.InstrumentMercurySdt.Model.InstrumentServices.ResultData.NonModulatedData;
-using NonModulatedData = CalroVex.Thermal.Mercury.InstrumentMercurySdt.Model.InstrumentServices.ResultData.NonModulatedData;
 
 namespace CalroVex.InstrumentTriosMercurySDT
 {

@@ -8,33 +8,19 @@ using CalroVex.AppCommonContainer;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.FileSupport.FileDataAccess;
-using CalroVex.FileSupport.ResultsReader;
-using CalroVex.InstrumentManager.View;
-using CalroVex.InstrumentModelsServices.ThermalDevice;
 using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.InstrumentMercurySdt.Nodes;
-using CalroVex.InstrumentMercurySdt.Nodes.AutoSampler;
 using CalroVex.InstrumentMercurySdt.Nodes.Transducer;
-using CalroVex.InstrumentSdt.Model.BindingModels;
-using CalroVex.InstrumentSdt.Model.Interfaces;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.Mvvm;
-using CalroVex.Mvvm.Implementations;
-using CalroVex.MvvmApp.ModelCommon;
-using CalroVex.Python;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.ThermalPublicInterfaces.Analysis.AnalysisOptions;
 using static CalroVex.Utils.MainApp;
-using CalroVex.InstrumentTriosMercurySDT.SdtQueue;
 using CalroVex.Common.PublicInterfaces.RestApi;
-using Sc = CalroVex.InstrumentMercurySdt.SegmentsService.ISdtSegmentsAndConditionsService;
 using CalroVex.MercurySDTTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using GeometryData = CalroVex.InstrumentMercurySdt.Nodes.AutoSampler.GeometryData;
 using System.Windows;
 using System.Windows.Controls;
-using RequestCenter = CalroVex.InstrumentManager.RequestCenter;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 namespace CalroVex.InstrumentTriosMercurySDT
 {

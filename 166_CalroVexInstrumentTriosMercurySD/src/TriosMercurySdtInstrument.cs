@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows;
-using CalroVex.Analysis;
 using CalroVex.AppCommonBootstrapper;
 using CalroVex.AppCommonContainer;
 using CalroVex.Common.MercuryDeviceSupport;
@@ -23,18 +22,15 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryMath;
-using CalroVex.MercuryUtils;
-using CalroVex.Resources;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.Sdt.Model.InstrumentService.InstrumentMercuryTypesSdt;
-using CalroVex.Thermal.UI;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Transformations;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using Keys = System.Windows.Forms.Keys;
-using ITestEngine = CalroVex.MercuryCommonTestService.ITestEngine;
+using CalroVex.MercurySDTTestService;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.InstrumentTriosMercurySDT
 {
@@ -236,6 +232,17 @@ namespace CalroVex.InstrumentTriosMercurySDT
             new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Ni37Co63, Resources.Ni37Co63, 930.8f, true),
             new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Cobalt, Resources.Cobalt, 1116f, true),
         };
+
+        /// <summary>
+        /// CTE standards belong to expansion measurements, which this instrument does not make.
+        /// </summary>
+        public override List<MercuryCTEStandard> CTEStandardList
+        {
+            get => throw new NotSupportedException();
+            set => throw new NotSupportedException();
+        }
+
+        public override List<MercuryCTEStandard> DefaultCTEStandards => throw new NotSupportedException();
 
         /// <summary>
         /// Returns a new list on each call: melting standards first, then the Curie-point

@@ -34,28 +34,28 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager
             COMPONENT_KEY_NAME_MAP = ImmutableDictionary<FirmwareComponents, String>
             .Create(new AssociativeEntry<FirmwareComponents, String>[]
             {
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.CorePackage,
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.Core,
                     "core_package"),
                 new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.Touchscreen,
                     "touchscreen"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.DsPicPersonality,
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicPersonality,
                     "dsPicPersonality"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.DLowerPrt, "D_LowerPRT"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.EUpperPrt, "E_UpperPRT"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.GEnvEhp, "G_EnvironmentEHP"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.HFcoPrt, "H_FcoPRT"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.IGpibInterface,
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicLowerPrtD, "D_LowerPRT"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicUpperPrtE, "E_UpperPRT"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicEnvEhpG, "G_EnvironmentEHP"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicFcoPrtH, "H_FcoPRT"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicGpibI,
                     "I_GPIBInterface"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.QPowerCtrl,
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicPowerCtrlQ,
                     "Q_PowerCtrl"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.RSuperChargerCtrl,
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicSuperchargerCtrlR,
                     "R_SuperchargerCtrl"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.SFcoPhaseFireCtrl,
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicFcoPhaseFireCtrlS,
                     "S_FcoPhaseFireCtrl"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.JExtBox0, "J_ExtBox0"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.KExtBox1, "K_ExtBox1"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.LExtBox2, "L_ExtBox2"),
-                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.MExtBox3, "M_ExtBox3"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicExtBox0J, "J_ExtBox0"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicExtBox1K, "K_ExtBox1"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicExtBox2L, "L_ExtBox2"),
+                new AssociativeEntry<FirmwareComponents, String>(FirmwareComponents.PicExtBox3M, "M_ExtBox3"),
             });
 
         /// <summary>
@@ -67,21 +67,21 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager
             COMPONENT_SORT_ORDER_MAP = ImmutableDictionary<FirmwareComponents, UInt32>
             .Create(new AssociativeEntry<FirmwareComponents, UInt32>[]
             {
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.CorePackage, 1),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.Core, 1),
                 new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.Touchscreen, 2),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.DsPicPersonality, 3),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.DLowerPrt, 4),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.EUpperPrt, 5),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.GEnvEhp, 6),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.HFcoPrt, 7),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.IGpibInterface, 8),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.RSuperChargerCtrl, 9),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.SFcoPhaseFireCtrl, 10),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.JExtBox0, 11),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.KExtBox1, 12),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.LExtBox2, 13),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.MExtBox3, 14),
-                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.QPowerCtrl, 15),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicPersonality, 3),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicLowerPrtD, 4),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicUpperPrtE, 5),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicEnvEhpG, 6),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicFcoPrtH, 7),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicGpibI, 8),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicSuperchargerCtrlR, 9),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicFcoPhaseFireCtrlS, 10),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicExtBox0J, 11),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicExtBox1K, 12),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicExtBox2L, 13),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicExtBox3M, 14),
+                new AssociativeEntry<FirmwareComponents, UInt32>(FirmwareComponents.PicPowerCtrlQ, 15),
             });
 
         private readonly IFirmwareTransportFactory _firmwareTransportFactory;
@@ -246,27 +246,27 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager
                         {
                             try
                             {
-                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid,
-                                    ComponentProgressStatus.UploadingClientManifest));
+                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents),
+                                    ComponentProgressStatus.ManifestUploadInProgress));
                                 (Boolean manifestUploadSuccess, String manifestUploadError) = await UploadManifestAsync(
                                     clientManifest, firmwareLink, null, timeoutHelper, cancellationToken).ConfigureAwait(false);
 
                                 MainAppNotify.NotifyNoDialogDebug($" Upload ManifestResponse(): {manifestUploadSuccess}");
                                 if (manifestUploadSuccess == false)
                                 {
-                                    ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid, 
-                                        ComponentProgressStatus.UploadingClientManifestFailed));
+                                    ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents), 
+                                        ComponentProgressStatus.ManifestUploadFailure));
                                     return new UpdateFirmwareResponse(UpdateFirmwareErrorCodes.UploadManifest,
                                         manifestUploadError);
                                 }
 
-                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid,
-                                    ComponentProgressStatus.UploadedClientManifest));
+                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents),
+                                    ComponentProgressStatus.ManifestUploadSuccess));
                             }
                             catch (Exception)
                             {
-                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid,
-                                    ComponentProgressStatus.UploadingClientManifestFailed));
+                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents),
+                                    ComponentProgressStatus.ManifestUploadFailure));
                                 // The exception is rethrown after the failure event. The outer
                                 // catch turns it into an Exception error response, so this method
                                 // returns a response instead of throwing.
@@ -305,14 +305,14 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager
                                     // The component's id is reported so listeners can tell which
                                     // upload threw.
                                     ComponentProgressUpdate?.Invoke(this, new ComponentProgress(firmwareComponent.ComponentId,
-                                        ComponentProgressStatus.UpdateError));
+                                        ComponentProgressStatus.ComponentAppliedFailure));
                                     throw;
                                 }
                             }
 
                             try
                             {
-                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid,
+                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents),
                                     ComponentProgressStatus.Finalizing));
                                 // Finalize runs only after every selected component has uploaded
                                 // and updated successfully.
@@ -320,18 +320,18 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager
                                     timeoutHelper.GetRemainingTime(cancellationToken), cancellationToken).ConfigureAwait(false);
                                 if (!finalizeResponse.Ok)
                                 {
-                                    ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid,
-                                        ComponentProgressStatus.FinalizingFailed));
+                                    ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents),
+                                        ComponentProgressStatus.FinalizeFailure));
                                     return new UpdateFirmwareResponse(UpdateFirmwareErrorCodes.FinalizeFirmwareUpdate,
                                         finalizeResponse.Error.ToString());
                                 }
-                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid,
-                                    ComponentProgressStatus.Finalized));
+                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents),
+                                    ComponentProgressStatus.FinalizeSuccess));
                             }
                             catch
                             {
-                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(FirmwareComponents.Invalid,
-                                    ComponentProgressStatus.FinalizingFailed));
+                                ComponentProgressUpdate?.Invoke(this, new ComponentProgress(default(FirmwareComponents),
+                                    ComponentProgressStatus.FinalizeFailure));
                                 throw;
                             }
 
@@ -611,7 +611,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager
                 return true;
             }
 
-            if (componentDelta.UpdateStatus == UpdateStatus.ClientNewer)
+            if (componentDelta.UpdateStatus == UpdateStatus.ClientVersionNewer)
             {
                 return true;
             }

@@ -2,20 +2,14 @@ using System;
 using System.Linq;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Data;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.Properties;
 using CalroVex.CommonComponents.RheologyGeneral.Properties;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Properties;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.Variables.PublicInterfaces;
-using CalroVex.CommonComponents.RheologyGeneral.Ranges;
-using CalroVex.CommonComponents.RheologyGeneral.ThermalProcessChunks;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Common.Variables;
-using CalroVex.CommonComponents.RheologyGeneral.Data;
-using CalroVex.CommonComponents.RheologyGeneral.Series;
 using CalroVex.CommonComponents.InstrumentElectroForce.Properties;
 
 namespace CalroVex.CommonComponents.InstrumentElectroForce

@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using Immutable2;
 using System;
 using System.Collections.Generic;

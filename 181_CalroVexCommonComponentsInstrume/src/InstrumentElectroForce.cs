@@ -14,7 +14,7 @@ using CalroVex.CommonComponents.Variables.Converters;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.Units;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.Rheology.EvmeLio.FileSyncing.Tracking;
+using ElectroForce.FileSyncing.Tracking;
 using CalroVex.Rheology.EvmeLio.InstrumentElectroForce;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Analysis;

@@ -24,6 +24,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
     using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
     using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
     using CalroVex.Utils;
+    using CalroVex.Common.PublicInterfaces.Utils.Enums;
     using ELF = ElectroForce;
 
     /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Diagnostic;
 using CalroVex.CommonComponents.ElectroForceData.Data;
 using CalroVex.CommonComponents.InstrumentElectroForce.Geometry;
-using ElectroForce.Core;
 
 
 namespace CalroVex.CommonComponents.InstrumentElectroForce

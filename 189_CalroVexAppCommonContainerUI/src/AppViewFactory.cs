@@ -43,7 +43,7 @@ namespace CalroVex.AppCommonContainerUI
             // must handle a null tab.
             CalroVex.Utils.IDocTab newTab = null;
             // Reads settings.Type without a null check, so a null settings argument throws here.
-            if (settings.Type == CalroVex.AppCommonContainer.AppCommonViewType.History)
+            if (settings.Type == (int)Utils.AppViewType.MercuryHistory)
             {
                 // The document must be an AppHistoryDoc whose instrument is an
                 // AppCommonInstrument, or the tab constructor fails.
@@ -62,7 +62,7 @@ namespace CalroVex.AppCommonContainerUI
             // Mirrors CreateView: settings exist only for the History type, and every other type
             // gets null.
             Utils.IAppViewSettings viewSettings = null;
-            if (type == CalroVex.AppCommonContainer.AppCommonViewType.History)
+            if (type == Utils.AppViewType.MercuryHistory)
             {
                 viewSettings = MercuryHistoryTab.CreateDefaultViewSettings();
             }

@@ -35,7 +35,7 @@ namespace CalroVex.AppCommonContainerUI
             // Closing the tool window keeps the panel alive, so the same hosted WPF child can be
             // shown again without being rebuilt.
             base.DisposeOnToolWindowClosed = false;
-            base.Title = ThermalResources.Resources.ProcedureInformation;
+            base.Title = ThermalResources.Properties.Resources.ProcedureInformation;
         }
 
         /// <summary>

@@ -21,8 +21,8 @@ namespace CalroVex.AppCommonContainerUI
             : base(doc, settings)
         {
             // The title and image are set on the base before InitializeComponent runs.
-            base.Title = ThermalResources.Resources.tableView;
-            base.Image = ThermalResources.Resources.TableView16;
+            base.Title = ThermalResources.Properties.Resources.tableView;
+            base.Image = ThermalResources.Properties.Resources.TableView16;
 
             // Settings of any other type leave _viewSettings null, and the view is then not
             // connected.

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using CalroVex.Misc.CustomControls.AsphaltLabView;
+using static CalroVex.Misc.CustomControls.AsphaltLabView;
 
 namespace CalroVex.Asphalt
 {

@@ -15,8 +15,9 @@ namespace CalroVex.Asphalt
     using Panels;
     using Properties;
     using AsphaltAdd;
+    using CalroVex.XmlRpc.BaseInterface;
     using RequestCenter.Filter;
-    using RequestCenter.Request;
+    using static RequestCenter.Request;
     using QuadaRio.API;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
     using Utils;

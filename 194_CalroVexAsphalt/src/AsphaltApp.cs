@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.ResultsHandler;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -37,6 +38,7 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 using CalroVex.Rheology.AR.FastTrack;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using CalroVex.Utils.CommandLine;
 using CalroVex.Utils.MenuCommand;
 using CalroVex.Utils.Scalar;

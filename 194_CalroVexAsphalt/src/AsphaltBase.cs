@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
-using CalroVex.Misc.CustomControls.DynamicRangerControl;
+using static CalroVex.Misc.CustomControls.DynamicRangerControl;
 using CalroVex.Utils;
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 using static System.Guid;

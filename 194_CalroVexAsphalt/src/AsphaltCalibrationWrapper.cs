@@ -5,7 +5,8 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
-using CalroVex.Misc.CustomControls.AsphaltLabView;
+using Calibrations = CalroVex.CommonComponents.InstrumentAR.Calibrations;
+using static CalroVex.Misc.CustomControls.AsphaltLabView;
 
 namespace CalroVex.Asphalt
 {

@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
+using Calibrations = CalroVex.CommonComponents.InstrumentAR.Calibrations;
 
 namespace CalroVex.Asphalt
 {

@@ -1,6 +1,5 @@
 namespace CalroVex.Asphalt
 {
-    using CalroVex.CommonComponents.RheologyGeneral.Extensions;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
     public class AsphaltLimits : LimitsPool

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
 using CalroVex.Asphalt.Panels;
-using CalroVex.Misc.ControlUtilities;
-using CalroVex.Misc.CustomControls.AsphaltLabView;
-using CalroVex.UI;
+using static CalroVex.Misc.CustomControls.AsphaltLabView;
 
 namespace CalroVex.Asphalt
 {

@@ -2,7 +2,7 @@ using System.Threading;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.InstrumentARComms;
 using CalroVex.Asphalt.Properties;
-using CalroVex.Misc.CustomControls.DynamicRangerControl;
+using static CalroVex.Misc.CustomControls.DynamicRangerControl;
 using static CalroVex.Utils.MainApp;
 
 

@@ -22,7 +22,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.DataTypes;
 using CalroVex.Misc;
-using CalroVex.Misc.CustomControls.DynamicRangerControl;
+using static CalroVex.Misc.CustomControls.DynamicRangerControl;
 using CalroVex.Rheology;
 using CalroVex.TAProtocol;
 using CalroVex.Utils;

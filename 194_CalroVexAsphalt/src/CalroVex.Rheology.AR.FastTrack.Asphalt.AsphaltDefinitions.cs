@@ -47,6 +47,17 @@ namespace CalroVex.Asphalt
 		/// Positioning the head to zero the gap
 		/// </summary>
 		ZeroGapPositionHead,
+
+		RaiseHeadNoSample,
+
+		StartUpHelp,
+
+		WaitingForHeadMovement,
+
+		/// <summary>
+		/// Other name of Idle used by callers.
+		/// </summary>
+		Nothing = Idle,
 	}
 
 	/// <summary>
@@ -516,7 +527,12 @@ namespace CalroVex.Asphalt
 		/// <summary>
 		/// Capture the zero-heat flow offset
 		/// </summary>
-		UhpZeroheatFlow
+		UhpZeroheatFlow,
+
+		/// <summary>
+		/// Other name of TemperatureRange1 used by callers.
+		/// </summary>
+		Range1 = TemperatureRange1
 	}
 
 	/// <summary>

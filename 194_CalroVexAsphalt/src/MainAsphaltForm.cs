@@ -78,14 +78,14 @@ namespace CalroVex.Asphalt {
                 PrimaryButtonColor = Color.Black;
                 HoverButtonColor = Color.FromArgb(255, 198, 148, 42);
                 // Affect all CustomButtons
-                CalroVex.Asphalt.AsphaltAdd.CustomButton.HoverButtonColor1 = MainAsphaltForm.HoverButtonColor;
+                global::AsphaltAdd.CustomButton.HoverButtonColor1 = MainAsphaltForm.HoverButtonColor;
             }
             else
             {
                 PrimaryButtonColor = Color.White;
                 HoverButtonColor = Color.FromArgb(255, 255, 192, 57);
                 // Affect all CustomButtons
-                CalroVex.Asphalt.AsphaltAdd.CustomButton.HoverButtonColor1 = MainAsphaltForm.HoverButtonColor;
+                global::AsphaltAdd.CustomButton.HoverButtonColor1 = MainAsphaltForm.HoverButtonColor;
             }
 
 

@@ -7,7 +7,6 @@ using CalroVex.InstrumentMercuryTmaRH.Nodes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTmaRH.ProcedureClasses;
 using CalroVex.InstrumentMercuryTypesTma.Segments;
-using CalroVex.InstrumentMercuryTypesTmaRH;
 using CalroVex.InstrumentSupportComms;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalResources.Properties;

@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Tools;
-using CalroVex.CommonComponents.Graph.Capabilities;
+using static CalroVex.CommonComponents.Graph.Capabilities;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations.Interfaces;
 using CalroVex.CommonComponents;

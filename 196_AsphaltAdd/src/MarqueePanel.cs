@@ -1,6 +1,7 @@
 namespace AsphaltAdd
 {
   using System.Collections.Generic;
+  using CalroVex.CommonComponents.ResultsHandler;
   using System.Drawing;
   using System.Windows.Forms;
   using CalroVex.CommonComponents.InstrumentAR;

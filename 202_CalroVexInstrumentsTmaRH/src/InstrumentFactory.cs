@@ -1,11 +1,11 @@
 using System;
 using System.Runtime.CompilerServices;
-using CalroVex.CommonComponents.ExtendedResultsFile;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentTriosTmaRH;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.Mercury.TmaUI;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.TmaRH
 {

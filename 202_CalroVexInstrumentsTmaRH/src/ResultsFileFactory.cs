@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.ExtendedResultsFile;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentTriosTmaRH;
 using CalroVex.TextImport;

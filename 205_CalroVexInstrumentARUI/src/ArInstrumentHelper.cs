@@ -50,7 +50,7 @@ namespace CalroVex.InstrumentARUI
     /// <summary>
     /// tries to cast the object to IArInstrumentControllers
     /// </summary>
-    public static IArInstrumentControllers GetInstrumentControllers(IInstrument instrument)
+    public static IArInstrumentControllers GetInstrumentControllers(this IInstrument instrument)
     {
       var arInstrument = instrument as IArInstrumentControllers;
       CheckParameter.ForAsFailure(arInstrument);
@@ -72,7 +72,7 @@ namespace CalroVex.InstrumentARUI
     /// <summary>
     /// tries to cast the object to IArInstrumentGeometry
     /// </summary>
-    public static IArInstrumentGeometry GetInstrumentGeometry(IInstrument instrument)
+    public static IArInstrumentGeometry GetInstrumentGeometry(this IInstrument instrument)
     {
       var arInstGeo = instrument as IArInstrumentGeometry;
       CheckParameter.ForAsFailure(arInstGeo);

@@ -26,7 +26,6 @@ using CalroVex.InstrumentARUI.Panels;
 using CalroVex.InstrumentARUI.Panels.Microscope;
 using CalroVex.InstrumentARUI.ControlPanels;
 using CalroVex.InstrumentARUI.GeometrySupport;
-using CalroVex.InstrumentARUI.Forms;
 using CalroVex.InstrumentARUI.Options;
 using CalroVex.InstrumentARUI.WPFProcedureViews;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
@@ -47,7 +46,6 @@ using CalroVex.Rheology.AR.InstrumentAR.Touchscreen;
 using CalroVex.Rheology.AR.InstrumentAR.Touchscreen.Commands;
 using CalroVex.InstrumentARUI.StatusBar;
 using CalroVex.Common.RenmeDor;
-using CalroVex.RheoCommonInstrumentService;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using StoreEventLogForm = CalroVex.InstrumentARUI.Forms.StoreEventLogForm;
@@ -168,7 +166,7 @@ namespace CalroVex.InstrumentARUI
             {
                 case "RealtimeSignalsChanged":
                     // Real-time signals are relayed only while the desktop is in control.
-                    if (CurrentRheoGuideControlMode == RheoGuideControlMode.RemoteControlled)
+                    if (CurrentRheoGuideControlMode == RheoGuideControlMode.Trios)
                     {
                         var scalars = ((Dictionary<string, object>)request.InfoEx)["signals"] as List<Scalar>;
                         _touchscreen.SendTriosRealtimeSignals(ToSignals(scalars));
@@ -302,7 +300,7 @@ namespace CalroVex.InstrumentARUI
                 case "RunningStepId":
                 {
                     // The running step id is forwarded only in remote-controlled mode.
-                    if (CurrentRheoGuideControlMode == RheoGuideControlMode.RemoteControlled)
+                    if (CurrentRheoGuideControlMode == RheoGuideControlMode.Trios)
                     {
                         _touchscreen.RunningStepId = (Guid) ((Dictionary<string, object>) request.InfoEx)["RunningStepId"];
                     }
@@ -468,20 +466,20 @@ namespace CalroVex.InstrumentARUI
                         }
 
                         // Reject requests to switch to local control if Guardian does not permit executing experiments
-                        if(response.Mode == RheoGuideControlMode.LocalControlled)
+                        if(response.Mode == RheoGuideControlMode.RheoGuide)
                         {
                             // A switch to local control is always rejected for this user. The
                             // reply task is run synchronously so the answer goes out before the
                             // handler returns.
-                            _touchscreen.ReplyToSwitchModeRequest(RheoGuideControlMode.LocalControlled, response.InstanceId, RheoGuideModeSwitchResponseType.Rejected).RunSynchronously();
+                            _touchscreen.ReplyToSwitchModeRequest(RheoGuideControlMode.RheoGuide, response.InstanceId, RheoGuideModeSwitchResponseType.Rejected).RunSynchronously();
                         }
                         else
                         {
                             //Switch mode to Trios
-                            SwitchToMode(RheoGuideControlMode.RemoteControlled);
+                            SwitchToMode(RheoGuideControlMode.Trios);
                             // The desktop switches itself to remote control before accepting, so
                             // the reply matches the actual mode.
-                            _touchscreen.ReplyToSwitchModeRequest(RheoGuideControlMode.RemoteControlled, response.InstanceId, RheoGuideModeSwitchResponseType.Accepted).RunSynchronously();
+                            _touchscreen.ReplyToSwitchModeRequest(RheoGuideControlMode.Trios, response.InstanceId, RheoGuideModeSwitchResponseType.Accepted).RunSynchronously();
                         }
                     }
                     retFlag = true;
@@ -513,7 +511,7 @@ namespace CalroVex.InstrumentARUI
 
             var currentMode = CurrentRheoGuideControlMode;
 
-            SwitchToMode(RheoGuideControlMode.RemoteControlled);
+            SwitchToMode(RheoGuideControlMode.Trios);
 
             using ( var wrapper = DialogWrapper.CreateFromForm( new RheoGuideReplySwitchModeRequestForm(
                                                                     new RheoGuideModeSwitchRequestHandler(
@@ -952,21 +950,21 @@ namespace CalroVex.InstrumentARUI
                 case "RheoGuideMode":
                     // The desktop is put in remote control before the switch dialog runs. The
                     // dialog handler then performs the actual handover.
-                    SwitchToMode(RheoGuideControlMode.RemoteControlled);
+                    SwitchToMode(RheoGuideControlMode.Trios);
                     using (var wrapper = DialogWrapper.CreateFromForm(new RheoGuideSwitchModeForm(new RheoGuideModeSwitchHandler(
-            _touchscreen, this, RheoGuideControlMode.LocalControlled, RheoGuideControlMode.RemoteControlled))))
+            _touchscreen, this, RheoGuideControlMode.RheoGuide, RheoGuideControlMode.Trios))))
                         wrapper.ShowDialog(() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_AR_InstrumentARUI_ModalDialogDefaultResultProvider>().CalroVex_Rheology_AR_InstrumentARUI_ArInstrumentUiWrapper_HandleCmd_SwitchMode());
                     break;
                 case "TriosMode":
-                    SwitchToMode(RheoGuideControlMode.RemoteControlled);
+                    SwitchToMode(RheoGuideControlMode.Trios);
                     using (var wrapper = DialogWrapper.CreateFromForm(new RheoGuideSwitchModeForm(new RheoGuideModeSwitchHandler(
-                _touchscreen, this, RheoGuideControlMode.RemoteControlled, RheoGuideControlMode.LocalControlled))))
+                _touchscreen, this, RheoGuideControlMode.Trios, RheoGuideControlMode.RheoGuide))))
                         wrapper.ShowDialog(() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_AR_InstrumentARUI_ModalDialogDefaultResultProvider>().CalroVex_Rheology_AR_InstrumentARUI_ArInstrumentUiWrapper_HandleCmd_SwitchMode());
                     break;
 
                 case "ForceTriosMode":
-                    var forceSwitchModeHandler = new RheoGuideModeSwitchHandler(_touchscreen, this, RheoGuideControlMode.RemoteControlled,
-                        RheoGuideControlMode.LocalControlled);
+                    var forceSwitchModeHandler = new RheoGuideModeSwitchHandler(_touchscreen, this, RheoGuideControlMode.Trios,
+                        RheoGuideControlMode.RheoGuide);
                     // Blocks the calling thread until the forced switch finishes. The user is
                     // warned on failure.
                     var result = forceSwitchModeHandler.ForceSwitchRemoteControllerModeAsync().Result;
@@ -980,7 +978,7 @@ namespace CalroVex.InstrumentARUI
 
                     // The desktop ends in remote control whether the forced switch succeeded or
                     // not.
-                    SwitchToMode(RheoGuideControlMode.RemoteControlled);
+                    SwitchToMode(RheoGuideControlMode.Trios);
                     break;
                 case "OWChDesignAndLoad":
                     using (var designForm = new DesignForm(((IInstrumentArComms)Instrument).Comms.IPAddress.ToString()))
@@ -1227,7 +1225,7 @@ namespace CalroVex.InstrumentARUI
         /// <summary>
         /// Only the two submersion-clamp handler types open a wizard. Any other handler is ignored.
         /// </summary>
-        public void ShowActivityForm(IActivityHandler activityHandler)
+        public void ShowActivityForm(CalroVex.CommonComponents.InstrumentAR.IActivityHandler activityHandler)
         {
             var clampsZeroGapHandler = activityHandler as ISubmersionClampsZeroGapHandler;
             if (clampsZeroGapHandler != null)
@@ -1593,10 +1591,10 @@ namespace CalroVex.InstrumentARUI
         /// </summary>
         public void SwitchToMode(RheoGuideControlMode mode)
         {
-            var modeSwitchToLocalControlMode = mode == RheoGuideControlMode.LocalControlled;
+            var modeSwitchToLocalControlMode = mode == RheoGuideControlMode.RheoGuide;
             ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(!modeSwitchToLocalControlMode);
             Instrument.IsInRheoGuideMode = modeSwitchToLocalControlMode;
-            if (mode == RheoGuideControlMode.LocalControlled)
+            if (mode == RheoGuideControlMode.RheoGuide)
             {
                 var armgr = ((IArInstrumentGeometry) Instrument).GeometryManager as IArGeometryManager;
                 armgr.SmartSwapEnabled = true;
@@ -1608,8 +1606,8 @@ namespace CalroVex.InstrumentARUI
         /// master. Otherwise the touchscreen has local control.
         /// </summary>
         public RheoGuideControlMode CurrentRheoGuideControlMode => Instrument.IsMaster
-                                                                       ? RheoGuideControlMode.RemoteControlled
-                                                                       : RheoGuideControlMode.LocalControlled;
+                                                                       ? RheoGuideControlMode.Trios
+                                                                       : RheoGuideControlMode.RheoGuide;
 
         private void ShowStoreEventLogForm()
         {
@@ -2052,7 +2050,7 @@ namespace CalroVex.InstrumentARUI
                 return;
             }
 
-            if (CurrentRheoGuideControlMode == RheoGuideControlMode.LocalControlled)
+            if (CurrentRheoGuideControlMode == RheoGuideControlMode.RheoGuide)
             {
                 return;
             }

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.Properties;
 
 namespace CalroVex.CommonComponents.General
@@ -406,6 +407,30 @@ namespace CalroVex.CommonComponents.General
             helper.PreWrite();
             FastWriteContent(writer);
             helper.PostWrite();
+        }
+
+        /// <summary>
+        /// Reads this object from the buffer, in the layout FastRead reads.
+        /// </summary>
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            return FastRead(reader, log, o);
+        }
+
+        /// <summary>
+        /// Writes this object as its own entity: name, style as Int32, then the stored size, the
+        /// order Read expects.
+        /// </summary>
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
+        {
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, (w, e, ctx) =>
+            {
+                w.WriteField(e, CalroVex.Common.LegacyTriFileFormat.Fields.Name, FontName);
+                w.WriteField(e, CalroVex.Common.LegacyTriFileFormat.Fields.FontStyle, (int) Style);
+                w.WriteField(e, CalroVex.Common.LegacyTriFileFormat.Fields.FontSize, _size);
+            }, context);
+            return entityId;
         }
 
         #endregion IVeryFastSerializable Members

@@ -4,6 +4,8 @@ namespace CalroVex.CommonComponents.Graph
     using System.IO;
 
     using CalroVex.CommonComponents.General.FastSerialization;
+    using CalroVex.Common.LegacyTriFileFormat;
+    using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
     /// <summary>
     /// very fast serializable instead of serializable remoting object (System.Drawing.PointF)
@@ -47,6 +49,23 @@ namespace CalroVex.CommonComponents.Graph
         {
             writer.Write((double)this._pointF.X);
             writer.Write((double)this._pointF.Y);
+        }
+
+
+        public bool Read( BinaryReader reader, IFastSerializationLog log, object o )
+        {
+            return FastRead( reader, log, o );
+        }
+
+        /// <summary>
+        /// Writes the point as its own entity, X then Y widened to double, the layout Read reads.
+        /// </summary>
+        public EntityId? Write( IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null )
+        {
+            EntityId entityId = writer.GetNextEntityId( entityIdToUse );
+            writer.WriteField( entityId, Fields.PointX, (double)this._pointF.X );
+            writer.WriteField( entityId, Fields.PointY, (double)this._pointF.Y );
+            return entityId;
         }
 
         #endregion

@@ -4,6 +4,8 @@ namespace CalroVex.CommonComponents.Graph
     using System.IO;
 
     using CalroVex.CommonComponents.General.FastSerialization;
+    using CalroVex.Common.LegacyTriFileFormat;
+    using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
     /// <summary>
     /// Very fast serializable instead of serializable remoting object.
@@ -48,6 +50,26 @@ namespace CalroVex.CommonComponents.Graph
             writer.Write(this.Rectangle.Top);
             writer.Write(this.Rectangle.Width);
             writer.Write(this.Rectangle.Height);
+        }
+
+
+        public bool Read( BinaryReader reader, IFastSerializationLog log, object o )
+        {
+            return FastRead( reader, log, o );
+        }
+
+        /// <summary>
+        /// Writes the rectangle as its own entity: Left, Top, Width and Height as floats, the
+        /// layout Read reads.
+        /// </summary>
+        public EntityId? Write( IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null )
+        {
+            EntityId entityId = writer.GetNextEntityId( entityIdToUse );
+            writer.WriteField( entityId, Fields.RectangleLeft, this.Rectangle.Left );
+            writer.WriteField( entityId, Fields.RectangleTop, this.Rectangle.Top );
+            writer.WriteField( entityId, Fields.RectangleWidth, this.Rectangle.Width );
+            writer.WriteField( entityId, Fields.RectangleHeight, this.Rectangle.Height );
+            return entityId;
         }
 
         #endregion

@@ -104,8 +104,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         		{
         			// Each equation takes eqnRegSize registers, so zone i's equation starts at
         			// eqnBaseId + 20*i, while zone times are consecutive registers.
-        			strainEqnSet.Add( new RegValue(eqnBaseId + eqnRegSize*i,tart,TartCast.TartString));
-        			timeSet.Add( new RegValue(timeBaseId + i,tart,TartCast.TartDouble));
+        			strainEqnSet.Add( new RegValue(eqnBaseId + eqnRegSize*i,tart,TartCast.STRING));
+        			timeSet.Add( new RegValue(timeBaseId + i,tart,TartCast.DOUBLE));
         		}
         		double totalTime = 0;
         		try

@@ -34,6 +34,7 @@ using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using EventLog=System.Diagnostics.EventLog;
 using ResultsFile=CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using NotifyRecord = CalroVex.XmlRpc.Notify.NotifyRecord;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
     {

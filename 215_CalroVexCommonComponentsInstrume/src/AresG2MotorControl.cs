@@ -483,9 +483,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             TartCast objType = tart.GetObjType( TartToc009.ZeroPos );
             // ZeroPos is written as float or double to match the type the server reports. Any
             // other type skips the write, but the push still happens.
-            if ( objType == TartCast.TC_INT )
+            if ( objType == TartCast.INT32 )
                 tart.SetObject( TartToc009.ZeroPos, ( float )( tCD ) );
-            else if ( objType == TartCast.TC_FLOAT )
+            else if ( objType == TartCast.FLOAT )
                 tart.SetObject( TartToc009.ZeroPos, tCD );
             tart.PushObjectToServer( TartToc009.ZeroPos );
             return true;

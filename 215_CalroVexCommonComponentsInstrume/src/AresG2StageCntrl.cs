@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 using CalroVex.ISLCode;
 using Diag = System.Diagnostics;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 #endregion namespaces
 

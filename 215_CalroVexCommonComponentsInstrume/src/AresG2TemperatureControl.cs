@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Analysis;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.ISLCode;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

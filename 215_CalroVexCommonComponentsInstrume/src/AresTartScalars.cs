@@ -1,3 +1,4 @@
+using BaseOp = CalroVex.ISLCode.BaseOp;
 namespace CalroVex.CommonComponents.InstrumentAresG2 {
   using System;
   using System.Collections.Generic;
@@ -313,7 +314,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
     public bool SetStepVector(List<int> seqStepNum) {
       // Returns false when the instrument does not expose the repeat/exec-code object, leaving
       // both arrays untouched.
-      if ((TartCast)((ITartWrap)Tart).GetObjType(TocDef.TOC09_FV_SEQP_REPEAT_COUNT_EXEC_CODE) != TartCast.Nothing) {
+      if ((TartCast)((ITartWrap)Tart).GetObjType(TocDef.TOC09_FV_SEQP_REPEAT_COUNT_EXEC_CODE) != TartCast.NONE) {
         int objQty = ((ITartWrap)Tart).GetObjQty(TocDef.TOC09_FV_SEQP_REPEAT_COUNT_EXEC_CODE);
         int steps = ((ITartWrap)Tart).GetObjQty(TocDef.TOC09_FV_SEQP_STEP_NUM);
         for (int i = 0; i < objQty; i++) {
@@ -599,7 +600,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
       if (calTD != TocDef.NIL) {
         // Only ULong calibration objects receive the time stamp, stored as a Windows file time of
         // the local clock.
-        if (((ITartWrap)Tart).GetObjType(calTD) == TartCast.ULong) {
+        if (((ITartWrap)Tart).GetObjType(calTD) == TartCast.UINT64) {
           LogCalType(calTD);
           ((ITartWrap)Tart).SetObject(calTD, (ulong)(DateTime.Now.ToFileTime()));
           ((ITartWrap)Tart).PushObjectToServer(calTD);
@@ -839,7 +840,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
         if (reg != 0) {
           RegValue regVal = new RegValue(reg, 1, (ITartWrap)tart);
           regVal.FromTart();
-          if (regVal.TC == TartCast.STR) text = regVal.GetString();
+          if (regVal.TC == TartCast.STRING) text = regVal.GetString();
           else text = "Bad MsgReg: " + regVal.TC.ToString();
         } else if (index != 0) {
           // the 0xFFFF0000 covers up to 64K text IDs

@@ -5,6 +5,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.ISLCode;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

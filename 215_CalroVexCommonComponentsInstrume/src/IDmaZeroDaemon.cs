@@ -1,5 +1,6 @@
 using System.Linq;
 using CalroVex.CommonComponents.SimpleStep;
+using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG2

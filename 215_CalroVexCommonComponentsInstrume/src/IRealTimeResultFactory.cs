@@ -26,12 +26,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         // having two works like a poor mans implementation of shadow input buffer
 
-        ResultsFile Results { get; }
+        IResultsFile Results { get; }
 
         /// <summary>
         /// Second results file that data is copied into, working beside Results.
         /// </summary>
-        ResultsFile ResultsTarget { get; set; }
+        IResultsFile ResultsTarget { get; set; }
 
         /// <summary>
         /// Online view of the results for live consumers.

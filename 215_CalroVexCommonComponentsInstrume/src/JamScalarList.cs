@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.AresLink.TartDBWrapper.TartWrap;
+using static CalroVex.AresLink.TartDBWrapper.TartWrap;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ISLCode.BaseOp;

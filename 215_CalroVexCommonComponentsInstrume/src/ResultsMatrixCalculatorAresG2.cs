@@ -16,7 +16,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     /// DoInitializeCalculations and then read by UnsuitableCalculatedVariables and the variable
     /// loading.
     /// </summary>
-    public class ResultsMatrixCalculatorAresG2 : ResultsMatrixCalculatorRheologyGeneral
+    public partial class ResultsMatrixCalculatorAresG2 : ResultsMatrixCalculatorRheologyGeneral
     {
         private OptionsAresG2 options;
         private SampleAresG2 sample;

@@ -309,7 +309,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 			if (ag2 != null) {
 				if (ag2.IsOnline) {
 					ISuperTartDB st = ag2.SuperTart;
-					RegValue r = new RegValue(iReg, st, TartCast.Long);
+					RegValue r = new RegValue(iReg, st, TartCast.INT64);
 					r.SetValue(iValue);
 					r.PushToServer();
 				}

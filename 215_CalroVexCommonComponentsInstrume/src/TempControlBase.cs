@@ -63,6 +63,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         }
 
         /// <summary>
+        /// Runs a temperature command; a controller that handles none returns false. Derived
+        /// controllers override this for the commands their device supports.
+        /// </summary>
+        public virtual bool DoCmd(TempControlCmd cmd)
+        {
+            return false;
+        }
+
+        /// <summary>
         /// LN2 Status
         /// </summary>
         public virtual LN2Status LN2Stat

@@ -61,7 +61,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         DMARHInvld = 20,
 
         // these are for RSA only
-        RSAImmersion = 32 // RSA does not have any attached controller. Use 32 for the python script.
+        RSAImmersion = 32, // RSA does not have any attached controller. Use 32 for the python script.
+
+        // flow-controlled ovens (FCO)
+        UsaFcoHt = 33,
+        UsaFcoHtUni = 34,
+        UsaFcoImsnLn2 = 35,
+        UsaFcoLt = 36,
+        UsaFcoLtLN2 = 37,
+        UsaFcoLtOrg = 38,
+        UsaFcoOrgLn2 = 39
     }
 
     /// <summary>

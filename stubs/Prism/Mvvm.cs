@@ -96,4 +96,25 @@ namespace Prism.Mvvm
             _raiseErrorsChanged(key);
         }
     }
+
+    /// <summary>Reads the name of a property from an expression that reads it.</summary>
+    public static class PropertySupport
+    {
+        public static string ExtractPropertyName<T>(System.Linq.Expressions.Expression<Func<T>> propertyExpression)
+        {
+            if (propertyExpression == null)
+            {
+                throw new ArgumentNullException(nameof(propertyExpression));
+            }
+            if (!(propertyExpression.Body is System.Linq.Expressions.MemberExpression member))
+            {
+                throw new ArgumentException("The expression does not read a member.", nameof(propertyExpression));
+            }
+            if (!(member.Member is System.Reflection.PropertyInfo property))
+            {
+                throw new ArgumentException("The member read is not a property.", nameof(propertyExpression));
+            }
+            return property.Name;
+        }
+    }
 }

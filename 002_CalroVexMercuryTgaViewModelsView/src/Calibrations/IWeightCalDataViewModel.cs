@@ -2,8 +2,6 @@ using CalroVex.Common.VelroLio;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryCommonViewModels.ViewModel.Common;
-using CalroVex.Common.RenmeDor.Logging;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations

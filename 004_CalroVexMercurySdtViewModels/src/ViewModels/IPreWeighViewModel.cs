@@ -5,6 +5,7 @@ using CalroVex.InstrumentMercurySdt;
 using CalroVex.InstrumentMercuryTypesSdt.Statuses;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonViewModels.ViewModel;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 namespace CalroVex.MercurySdtViewModels.ViewModels
 {

@@ -15,6 +15,7 @@ using CalroVex.InstrumentMercuryTypesSdt.Statuses;
 using CalroVex.MercuryCommonViewModels.ViewModel;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using Timer = System.Timers.Timer;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 namespace CalroVex.MercurySdtViewModels.ViewModels
 {

@@ -11,10 +11,9 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using System.Windows.Threading;
 using Prism.Regions;
-using CalroVex.MercurySdtViewModels.RegionEvents;
-using CalroVex.MercurySdtViewModels.Views;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.MercuryDeviceSupport;
@@ -25,23 +24,12 @@ using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.View.Contracts;
 using CalroVex.InstrumentMercurySdt.Nodes;
-using CalroVex.InstrumentMercurySdt.Nodes.Autosampler;
 using CalroVex.InstrumentMercurySdt.Nodes.Transducer;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer;
-using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.XAxis;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.Thermal.Mercury.MercuryCommonViewModels;
-using CalroVex.Thermal.Mercury.Sdt.Autosampler.Model.AutosamplerComponents;
-using CalroVex.Thermal.Mercury.Sdt.Model.InstrumentService.InstrumentMercurySdt.Nodes.Cortex;
-using CalroVex.Thermal.Mercury.Sdt.MercuryModelService.MercuryCortexSdt;
-using CalroVex.Thermal.Mercury.Sdt.MercuryModelService.ViewStatus;
-using CalroVex.Thermal.MercuryCommon.ModalDialogOptions;
-using CalroVex.TAUtils;
 using CalroVex.Utils;
-using Utils;
 
 namespace CalroVex.MercurySdtViewModels.ViewModels
 {

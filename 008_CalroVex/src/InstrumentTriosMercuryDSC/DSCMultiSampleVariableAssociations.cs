@@ -3,6 +3,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.InstrumentMercuryDSC;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {

@@ -12,6 +12,7 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
+using Sample = CalroVex.Common.DataExportSchema.Sample;
 
 
 namespace CalroVex.InstrumentTriosMercuryDSC

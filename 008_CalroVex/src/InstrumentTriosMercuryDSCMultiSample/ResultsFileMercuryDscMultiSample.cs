@@ -54,7 +54,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
             ((SuperValue)ScalarPool.MainBucket[ThermalScalarIds.MultiSampleFileSensorLocation]).SetValue((int)MultiSampleFileSensorLocationValue.CalorimeterFront);
         }
 
-        protected override CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample CreateSample()
+        public override CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample GetDefaultSample()
         {
             return new X3Sample();
         }

@@ -5,6 +5,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.Utils;
+using RunStateEventArgs = CalroVex.CommonComponents.ResultsHandler.RunStateEventArgs;
 
 namespace CalroVex.CommonComponents.RheologyGeneralUI.GeometrySupport
 {

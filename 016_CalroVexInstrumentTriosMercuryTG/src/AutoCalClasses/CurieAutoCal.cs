@@ -2,7 +2,6 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 	using System;
 	using System.Collections.Generic;
 	using CalroVex.CommonComponents.Analysis;
-	using CalroVex.CommonComponents.CommonSpectrum.Transformations;
 	using CalroVex.CommonComponents.ResultsHandler;
 	using CalroVex.Mercury.General;
 	using CalroVex.Mercury.General.AutoCalClasses;
@@ -12,7 +11,6 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 	using CalroVex.MercuryCommonExecutionService;
 	using CalroVex.MercuryCommonTestService;
 	using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
-	using CalroVex.Thermal.Mercury.Tga.Model.InstrumentService.InstrumentMercuryTga;
 	using CalroVex.ThermalCommon.Analysis;
 	using CalroVex.ThermalCommon.Calibration;
 	using CalroVex.ThermalResources.Properties;

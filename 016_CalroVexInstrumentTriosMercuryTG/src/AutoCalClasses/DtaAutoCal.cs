@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Plugin.Interface;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Mercury.General;

@@ -10,7 +10,6 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 	using CalroVex.MercuryCommonExecutionService;
 	using CalroVex.MercuryCommonTestService;
 	using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
-	using CalroVex.Thermal.Mercury.Tga.Model.InstrumentService.InstrumentMercuryTga;
 	using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 	using CalroVex.ThermalCommon.Calibration;
 	using CalroVex.ThermalResources.Properties;

@@ -21,6 +21,8 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
+using MercurySourceTwoGasType = CalroVex.Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType;
 
 namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using CalroVex.AppCommonContainer;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Plugin.Interface;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.LegacyTriFileFormat;
@@ -17,6 +16,7 @@ using CalroVex.Mercury.General;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
+using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
 
 namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
 {

@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Mercury.General;
 using CalroVex.Utils;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTga;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;

@@ -20,7 +20,6 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.SuperEnums;
 
 namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationTransforms
 {

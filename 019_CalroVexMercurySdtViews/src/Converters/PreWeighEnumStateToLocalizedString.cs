@@ -4,6 +4,7 @@ using System.Windows.Data;
 using CalroVex.InstrumentMercuryTypesSdt.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 namespace CalroVex.MercurySdtViews.Converters;
 

@@ -13,6 +13,7 @@ namespace CalroVex.MercurySdtViews.Views
     using CalroVex.Common.PrismUtility;
     using CalroVex.Thermal.Mercury.InstrumentSupport;
     using CalroVex.MercurySdtViewModels.ViewModels;
+    using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
     /// <summary>
     /// SDT PreWeigh View

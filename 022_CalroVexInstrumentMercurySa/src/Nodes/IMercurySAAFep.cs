@@ -5,7 +5,6 @@ using CalroVex.InstrumentMercuryTypesSa.Statuses;
 using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.AutoSampler;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercurySa;
-using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.FEP;
 
 namespace CalroVex.InstrumentMercurySa.Nodes
 {

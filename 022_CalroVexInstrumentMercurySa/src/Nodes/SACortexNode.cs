@@ -9,7 +9,6 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.SA.InstrumentService.InstrumentMercuryTypesSa.Actions.Commands.Cortex;
 using CalroVex.Thermal.Mercury.SA.Model.InstrumentService.InstrumentMercuryTypesSa.Actions.Commands.Cortex;
 using CalroVex.ThermalResources.Properties;
 using System.Linq;

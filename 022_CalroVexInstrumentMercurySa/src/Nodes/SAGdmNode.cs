@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using CalroVex.Thermal.Mercury.SA.Model.InstrumentService.InstrumentMercurySa.Nodes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercury.Nodes;
-using CalroVex.InstrumentMercury.Reset;
 using CalroVex.InstrumentMercuryTypesSa.Statuses;
 using CalroVex.InstrumentMercuryTypesSa.Actions;
 using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Gdm;

@@ -195,7 +195,7 @@ namespace TartDB
             return tmp_4;
         }
 
-        public int get_OpSize
+        public int OpSize
         {
             get { return OpCodeSize; }
         }

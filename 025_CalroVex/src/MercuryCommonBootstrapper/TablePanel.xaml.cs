@@ -79,8 +79,8 @@ namespace CalroVex.MercuryCommonBootstrapper
             var designCount = this._testService.GetListFilteredTests(FilterType.DesignQueue);
             var runCount = this._testService.GetListFilteredTests(FilterType.QueuedRun);
 
-            DesignQueueLabel.Content = string.Format(Resources.DesignQueue, designCount.Count);
-            RunningQueueLabel.Content = string.Format(Resources.RunningQueue, runCount.Count);
+            DesignQueueLabel.Content = string.Format(ThermalResources.Properties.Resources.DesignQueue, designCount.Count);
+            RunningQueueLabel.Content = string.Format(ThermalResources.Properties.Resources.RunningQueue, runCount.Count);
 
             // Subscribe now to the application service's tab navigation requests.
             applicationService.PropertyChanged += (sender, args) =>
@@ -309,13 +309,13 @@ namespace CalroVex.MercuryCommonBootstrapper
                     // the notification; for example three queued runs give the RunningQueue
                     // resource formatted with 3.
                     var count = this._testService.GetListFilteredTests(FilterType.QueuedRun);
-                    this.RunningQueueLabel.Content = string.Format(Resources.RunningQueue, count.Count);
+                    this.RunningQueueLabel.Content = string.Format(ThermalResources.Properties.Resources.RunningQueue, count.Count);
                 }
 
                 if (e.PropertyName == "NumberOfTestsDesignQueue")
                 {
                     var designCount = this._testService.GetListFilteredTests(FilterType.DesignQueue);
-                    this.DesignQueueLabel.Content = string.Format(Resources.DesignQueue, designCount.Count);
+                    this.DesignQueueLabel.Content = string.Format(ThermalResources.Properties.Resources.DesignQueue, designCount.Count);
                 }
 
                 if (e.PropertyName == "TestSelected")
@@ -372,17 +372,17 @@ namespace CalroVex.MercuryCommonBootstrapper
             {
                 case FilterType.DesignQueue:
 
-                    this.FormViewTabTextBlock.Text = Resources.DesignRun;
+                    this.FormViewTabTextBlock.Text = ThermalResources.Properties.Resources.DesignRun;
 
                     break;
                 case FilterType.QueuedRun:
 
-                    this.FormViewTabTextBlock.Text = Resources.StringQueuedRun;
+                    this.FormViewTabTextBlock.Text = ThermalResources.Properties.Resources.StringQueuedRun;
 
                     break;
                 case FilterType.Toolbox:
 
-                    this.FormViewTabTextBlock.Text = Resources.StringIncompleteRun;
+                    this.FormViewTabTextBlock.Text = ThermalResources.Properties.Resources.StringIncompleteRun;
 
                     break;
                     

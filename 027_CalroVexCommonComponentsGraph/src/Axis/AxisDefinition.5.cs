@@ -968,7 +968,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 					{
 						// With no override flags set, any earlier axis override is cleared
 						// explicitly.
-						variableWithOverride.SetOverride(VariableOverrideType.Axis, null);
+						variableWithOverride.SetOverride(VariableOverrideType.Local, null);
 					}
 
 					this._variablesWithOverride.Add(variableWithOverride);
@@ -1027,19 +1027,19 @@ namespace CalroVex.CommonComponents.Graph.Axis
 					//if the preference matches an item in a list, then we need to also set the subindex of that item in the range
 					//used to see if something overrides for CO2 - it has listed set for units in its ranges.
 					variableOverride.AddSetting(
-						OverrideSetting.DesiredUnits,
+						OverrideSetting.Units,
 						new VariablePreferences(),
 						this._overriddenUnits.Units);
 					variableOverride.AddSetting(
-						OverrideSetting.Preference,
+						OverrideSetting.UnitsIndex,
 						new VariablePreferences(),
 						this._overriddenUnits.Preference);
 					// Each multiplier type is stored under consecutive setting ids starting at
-					// OverrideSetting.Axis. The order in MultiplierTypes therefore sets which id
+					// OverrideSetting.UnitsMultiplier. The order in MultiplierTypes therefore sets which id
 					// each value takes.
 					for (int i = 0; i < this._overriddenUnits.MultiplierTypes.Length; i++)
 					{
-						variableOverride.AddSetting((OverrideSetting)(OverrideSetting.Axis + i),
+						variableOverride.AddSetting((OverrideSetting)(OverrideSetting.UnitsMultiplier + i),
 							(int)this._overriddenUnits.MultiplierTypes[i]);
 					}
 					overrideFound = true;
@@ -1058,7 +1058,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
 			if (this.IsTickDisplayOverridden)
 			{
-				variableOverride.AddSetting(OverrideSetting.DoubleFormat,
+				variableOverride.AddSetting(OverrideSetting.OutputStyle,
 					new VariablePreferences(), (int)this.TickDisplayNumberFormat);
 				overrideFound = true;
 			}
@@ -1074,7 +1074,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 			// never carries an empty axis override.
 			if (overrideFound)
 			{
-				variableWithOverride.SetOverride(VariableOverrideType.Axis, variableOverride);
+				variableWithOverride.SetOverride(VariableOverrideType.Local, variableOverride);
 			}
 		}
 
@@ -1103,7 +1103,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 						}
 						else
 						{
-							newVariable.SetOverride(VariableOverrideType.Axis, null);
+							newVariable.SetOverride(VariableOverrideType.Local, null);
 						}
 					}
 					else
@@ -1116,12 +1116,12 @@ namespace CalroVex.CommonComponents.Graph.Axis
 								VariableOverride variableOverride = new VariableOverride();
 								variableOverride.AddSetting(OverrideSetting.Precision,
 									new VariablePreferences(), 1);
-								newVariable.SetOverride(VariableOverrideType.Axis, variableOverride);
+								newVariable.SetOverride(VariableOverrideType.Local, variableOverride);
 							}
 						}
 						else
 						{
-							newVariable.SetOverride(VariableOverrideType.Axis, null);
+							newVariable.SetOverride(VariableOverrideType.Local, null);
 						}
 					}
 

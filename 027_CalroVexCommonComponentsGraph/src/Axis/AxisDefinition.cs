@@ -508,8 +508,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
         [Browsable(false)]
         public LogBase LogBase
         {
-            // A disposed axis reports Ln rather than touching its scaling.
-            get => AlreadyDisposed ? LogBase.Ln : _scaling.LogBase;
+            // A disposed axis reports Natural rather than touching its scaling.
+            get => AlreadyDisposed ? LogBase.Natural : _scaling.LogBase;
             set
             {
                 if (AlreadyDisposed) return;

@@ -244,22 +244,22 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		}
 
 		/// <summary>
-		/// Gets the value of the log base in double notation, 10 for TenBased, e for NaturalBased.
+		/// Gets the value of the log base in double notation, 10 for Base10, e for Natural.
 		/// </summary>
 		[Browsable(false)]
-		public double LogBaseValue => _logBase == LogBase.TenBased ? LogBase10 : Math.E;
+		public double LogBaseValue => _logBase == LogBase.Base10 ? LogBase10 : Math.E;
 
 		/// <summary>
 		/// Gets a value indicating whether the axis uses/should use a log base 10 scale.
 		/// </summary>
 		[Browsable(false)]
-		public bool IsLogBase10 => _logBase == LogBase.TenBased;
+		public bool IsLogBase10 => _logBase == LogBase.Base10;
 
 		/// <summary>
 		/// Gets a value indicating whether the axis uses/should use a log base e scale.
 		/// </summary>
 		[Browsable(false)]
-		public bool IsNaturalLog => _logBase == LogBase.NaturalBased;
+		public bool IsNaturalLog => _logBase == LogBase.Natural;
 
 		/// <summary>
 		/// Auto scaling mode.
@@ -633,7 +633,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 				// Drawn, but not any complicated code (like assembling or calculating ranges)
 				// so these properties are OK to use.
 				InitialStackRange = DoubleRange.Undefined;
-				ScaleType = value ? _scaleType | AxisScaleTypes.Normal : _scaleType & ~AxisScaleTypes.Normal;
+				ScaleType = value ? _scaleType | AxisScaleTypes.Normalized : _scaleType & ~AxisScaleTypes.Normalized;
 			}
 		}
 
@@ -837,7 +837,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		/// <returns>True if the axis is in normalized mode, false if not</returns>
 		public static bool IsNormalizedScale(AxisScaleTypes scaleType)
 		{
-			return ((scaleType & AxisScaleTypes.Normal) != 0);
+			return ((scaleType & AxisScaleTypes.Normalized) != 0);
 		}
 
 		/// <summary>
@@ -893,7 +893,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 			// record an undo step. The log base is set directly, so it raises nothing.
 			ScaleType = AxisScaleTypes.Auto;
 			IsManualScale = false;
-			_logBase = LogBase.TenBased;
+			_logBase = LogBase.Base10;
 			ManualRange = DoubleRange.Undefined;
 			Offset = 0.0;
 		}

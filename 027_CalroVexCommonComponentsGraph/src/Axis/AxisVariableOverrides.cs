@@ -126,7 +126,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         }
                         else
                         {
-                            variableWithOverride.SetOverride(VariableOverrideType.Axis, null);
+                            variableWithOverride.SetOverride(VariableOverrideType.Local, null);
                         }
                         _variablesWithOverride.Add(variableWithOverride);
                     }
@@ -188,7 +188,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 if (canShowInExistingUnits)
                 {
                     axisOverride.AddSetting(OverrideSetting.Units, new VariablePreferences(), axisOverrides.OverriddenUnits.Units);
-                    axisOverride.AddSetting(OverrideSetting.UnitTypeIndex, new VariablePreferences(), axisOverrides.OverriddenUnits.Preference);
+                    axisOverride.AddSetting(OverrideSetting.UnitsIndex, new VariablePreferences(), axisOverrides.OverriddenUnits.Preference);
 
                     madeVariableOverride = true;
                 }
@@ -205,7 +205,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
             if (IsTickDisplayOverridden(axisOverrides))
             {
-                axisOverride.AddSetting(OverrideSetting.GridTickFormat, new VariablePreferences(), (int)axisOverrides.NumberFormat);
+                axisOverride.AddSetting(OverrideSetting.OutputStyle, new VariablePreferences(), (int)axisOverrides.NumberFormat);
                 madeVariableOverride = true;
             }
 
@@ -217,7 +217,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
             if (madeVariableOverride)
             {
-                variableWithOverride.SetOverride(VariableOverrideType.Axis, axisOverride);
+                variableWithOverride.SetOverride(VariableOverrideType.Local, axisOverride);
             }
         }
 
@@ -249,7 +249,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         }
                         else
                         {
-                            newVariableWithOverride.SetOverride(VariableOverrideType.Axis, null);
+                            newVariableWithOverride.SetOverride(VariableOverrideType.Local, null);
                         }
                     }
                     else
@@ -263,12 +263,12 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
                                 axisOverride.AddSetting(OverrideSetting.Precision, new VariablePreferences(), 1);
 
-                                newVariableWithOverride.SetOverride(VariableOverrideType.Axis, axisOverride);
+                                newVariableWithOverride.SetOverride(VariableOverrideType.Local, axisOverride);
                             }
                         }
                         else
                         {
-                            newVariableWithOverride.SetOverride(VariableOverrideType.Axis, null);
+                            newVariableWithOverride.SetOverride(VariableOverrideType.Local, null);
                         }
                     }
                     _variablesWithOverride.Add(newVariableWithOverride);

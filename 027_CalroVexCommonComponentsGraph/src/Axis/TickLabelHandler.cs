@@ -268,7 +268,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
           case LogTickLabelStyle.DisplayValue:
             // On a natural-log axis, whole exponents show as powers of e even in DisplayValue
             // style. Other values are turned back into the real value before formatting.
-            if (Axis.LogBase == LogBase.LogE)
+            if (Axis.LogBase == LogBase.Natural)
             {
               double exponent2 = (int)value;
 
@@ -327,7 +327,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
     private string DisplayPower(double value, IncludeFormatting includeFormatting)
     {
       // Any base other than Log10 is labeled with "e".
-      string logText = Axis.LogBase == LogBase.Log10 ? "10" : "e";
+      string logText = Axis.LogBase == LogBase.Base10 ? "10" : "e";
 
       // The rich-text form raises the exponent: value 3 on a Log10 axis gives "10{{\super 3}}".
       // The plain form appends the exponent directly, giving "103".
@@ -596,7 +596,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
         if (tickString.Contains("e"))
         {
           // Exponential format.
-          if (Axis.LogBase == LogBase.Log10 &&
+          if (Axis.LogBase == LogBase.Base10 &&
               logStyle != LogTickLabelStyle.DisplayPower)
           {
             anyScientific = true;
@@ -614,7 +614,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
       // Powers of e and power-style labels are already in exponent form, so they are never
       // converted to scientific.
-      if ((Axis.LogBase == LogBase.LogE) ||
+      if ((Axis.LogBase == LogBase.Natural) ||
           (logStyle == LogTickLabelStyle.DisplayPower))
       {
         anyScientific = false;

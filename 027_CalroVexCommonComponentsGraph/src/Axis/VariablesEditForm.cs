@@ -102,13 +102,13 @@ namespace CalroVex.CommonComponents.Graph.Axis
         /// </summary>
         protected bool ShowExtendedList
         {
-            get { return (this._whatToShowInList & VariablesListContent.Extra) != 0; }
+            get { return (this._whatToShowInList & VariablesListContent.Extended) != 0; }
             set
             {
                 if (value)
-                    this._whatToShowInList |= VariablesListContent.Extra;
+                    this._whatToShowInList |= VariablesListContent.Extended;
                 else
-                    this._whatToShowInList &= ~VariablesListContent.Extra;
+                    this._whatToShowInList &= ~VariablesListContent.Extended;
             }
         }
 
@@ -117,13 +117,13 @@ namespace CalroVex.CommonComponents.Graph.Axis
         /// </summary>
         protected bool ShowUserVariables
         {
-            get { return (this._whatToShowInList & VariablesListContent.User) != 0; }
+            get { return (this._whatToShowInList & VariablesListContent.UserVariables) != 0; }
             set
             {
                 if (value)
-                    this._whatToShowInList |= VariablesListContent.User;
+                    this._whatToShowInList |= VariablesListContent.UserVariables;
                 else
-                    this._whatToShowInList &= ~VariablesListContent.User;
+                    this._whatToShowInList &= ~VariablesListContent.UserVariables;
             }
         }
         #endregion

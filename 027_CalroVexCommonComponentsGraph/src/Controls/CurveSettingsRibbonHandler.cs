@@ -1,3 +1,4 @@
+using CalroVex.Common.Graph;
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Graph.Curves;

@@ -11,6 +11,7 @@ using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Interfaces;
+using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
 
 namespace CalroVex.CommonComponents.Graph.Curves
 {

@@ -24,7 +24,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// <summary>
         /// Manual is a separate bit; it can be set together with the automatic bits.
         /// </summary>
-        Manual = 0x00000010
+        Manual = 0x00000010,
+        /// <summary>
+        /// Every bit, the highest valid value.
+        /// </summary>
+        All = Color | Symbol | ExtraSymbol | LineStyle | Manual
     }
     #endregion CurveStyleSettings - defines how automatic settings are used when a new results file is added
 

@@ -1,5 +1,6 @@
 using System;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.Common.GraphAxisConvert
 {
@@ -17,6 +18,11 @@ namespace CalroVex.Common.GraphAxisConvert
         /// </summary>
         double ScalingMinBaseUnits { get; }
         double ScalingMaxBaseUnits { get; }
+        int Index { get; }
+        IVariablePreferences Preferences { get; }
+
+        IVariableDisplay GetFullDisplayVariable(int index);
+        bool ContainsVariable(Guid variableId);
 
         double BaseValueToAxisValue(double value, Guid variableId);
         double AxisValueToBaseValue(double value, Guid variableId);

@@ -1,3 +1,4 @@
+using CalroVex.Common.Graph;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -1011,7 +1012,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
     /// <returns>Id used for writing if tracked this way, otherwise <c>null</c>.</returns>
     public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
     {
-	    return EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
+	    return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
     }
 
     #endregion FastSerialization

@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.Graph.Other
 
         public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
-            return EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, this.ObjectTypeId, this.Version, this.FastWriteContent);
+            return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, this.ObjectTypeId, this.Version, this.FastWriteContent);
         }
 
         #endregion

@@ -85,8 +85,8 @@ namespace CalroVex.CommonComponents.Graph.Text
                   // previous item's, or when a data identifier follows a left-hand item. A line
                   // that drew no text is never advanced past, so empty items leave no blank rows.
                   if (currentPosition != -1 && (((int) position <= currentPosition) ||
-                                                ((position == GraphTextPosition.DataIdentifier) &&
-                                                 (currentPosition == (int) GraphTextPosition.UpperLeftCorner))) &&
+                                                ((position == GraphTextPosition.LeftFullWidth) &&
+                                                 (currentPosition == (int) GraphTextPosition.Left))) &&
                       needNewLine)
                   {
                      currentY += verticalSpacing;
@@ -101,7 +101,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                      SizeF textMeasure = graphics.MeasureString(itemText, font);
                      switch (position)
                      {
-                        case GraphTextPosition.UpperLeftCorner:
+                        case GraphTextPosition.Left:
                            if (_cachedItems[i].Width > maxWidthLeft)
                            {
                               itemText = ShrinkText(i, graphics, font, maxWidthLeft);
@@ -115,7 +115,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 
                            break;
 
-                        case GraphTextPosition.DataIdentifier:
+                        case GraphTextPosition.LeftFullWidth:
                            if (_cachedItems[i].Width > drawRect.Width)
                            {
                               itemText = ShrinkText(i, graphics, font, drawRect.Width);
@@ -127,7 +127,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                            }
                            break;
 
-                        case GraphTextPosition.UpperRightCorner:
+                        case GraphTextPosition.Right:
                            if (_cachedItems[i].Width > maxWidthRight)
                            {
                               itemText = ShrinkText(i, graphics, font, maxWidthRight);
@@ -152,7 +152,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 
                         // Centre text is never shortened. GetWidths shrinks the side columns to
                         // make room for it instead.
-                        case GraphTextPosition.TopCenter:
+                        case GraphTextPosition.Center:
                            graphics.DrawString(itemText, font, brush,
                                                new PointF(drawRect.Left + drawRect.Width / 2 - textMeasure.Width / 2,
                                                           currentY + drawRect.Top));
@@ -277,15 +277,15 @@ namespace CalroVex.CommonComponents.Graph.Text
             GraphTextPosition position = item.Item.Position;
             switch (position)
             {
-               case GraphTextPosition.UpperLeftCorner:
+               case GraphTextPosition.Left:
                   maxWidthLeft = Math.Max(maxWidthLeft, item.Width);
                   break;
 
-               case GraphTextPosition.UpperRightCorner:
+               case GraphTextPosition.Right:
                   maxWidthRight = Math.Max(maxWidthRight, item.Width);
                   break;
 
-               case GraphTextPosition.TopCenter:
+               case GraphTextPosition.Center:
                   maxWidthCenter = Math.Max(maxWidthCenter, item.Width);
                   break;
             }
@@ -352,7 +352,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 
             // The name prefix comes first from the definition's variable and then from the
             // scalar's own variable display. Area start times never get a prefix.
-            if (ret.Trim().Length > 0 && _header.DisplayItemNames && (item.WhenToShow & GraphTextWhen.AreaStartTimes) == 0) // don't put "First Temp:" before an area start time - its redundant
+            if (ret.Trim().Length > 0 && _header.DisplayItemNames && (item.WhenToShow & GraphTextShow.NoItemName) == 0) // don't put "First Temp:" before an area start time - its redundant
             {
                string name = string.Empty;
                ScalarDefinition definition = ScalarManager2.Instance.GetScalarDefinition(item.Id);
@@ -461,10 +461,10 @@ namespace CalroVex.CommonComponents.Graph.Text
       {
          switch(position)
          {
-            case GraphTextPosition.TopCenter:
+            case GraphTextPosition.Center:
                return 1; // Sorts in line with left hand side
 
-            case GraphTextPosition.UpperRightCorner:
+            case GraphTextPosition.Right:
                return 2; // Sorts at end of line
 
             default:
@@ -508,8 +508,8 @@ namespace CalroVex.CommonComponents.Graph.Text
                      if (itemText.Length > 0)
                      {
                         bool forScreen = whatToDraw.Enabled(DrawingPart.ToScreen);
-                        bool showIfScreen = ((item.WhenToShow & GraphTextWhen.ScreenMultiLineFileView) != 0);
-                        bool showIfPrint = ((item.WhenToShow & GraphTextWhen.Print) != 0);
+                        bool showIfScreen = ((item.WhenToShow & GraphTextShow.Screen) != 0);
+                        bool showIfPrint = ((item.WhenToShow & GraphTextShow.Printer) != 0);
 
                         // The same item list cannot serve both outputs, which is why
                         // GetRequiresCache compares _cachedForScreen.

@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.Graph.Text
     /// Represents a text object which is also a base for more specific text objects. 
     /// Text objects are reference types that use <see cref="TextDisplay"/> for their display elements.
     /// </summary>
-    public class TextBaseObject : BorderedGraphObject, IGraphTextObject
+    public class TextBaseObject : BorderedGraphObject, IGraphTextObject, IFontMenuHandler
     {
         #region Other public events
 
@@ -801,7 +801,7 @@ namespace CalroVex.CommonComponents.Graph.Text
         /// <returns>The entity id of the stored object.</returns>
         public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
-            return EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, this.ObjectTypeId, Version, FastWriteContent);
+            return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, this.ObjectTypeId, Version, FastWriteContent);
         }
 
         #endregion

@@ -8,6 +8,7 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonViewModels.ViewModel;
 using CalroVex.MercuryCommonViews.Controls;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using DataGrid = System.Windows.Controls.DataGrid;
 
 namespace CalroVex.MercuryDscViews.Views
 {

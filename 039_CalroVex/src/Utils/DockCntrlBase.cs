@@ -59,6 +59,15 @@ namespace CalroVex.Utils
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public bool DisposeOnToolWindowClosed { get; protected set; }
 
+        /// <summary>
+        /// Whether the pane may ever be closed by the user; panes that live for the whole session
+        /// answer false.
+        /// </summary>
+        protected virtual bool CanEverClose
+        {
+            get { return true; }
+        }
+
         #region IToolCntrl
 
         public virtual void SaveLayout()

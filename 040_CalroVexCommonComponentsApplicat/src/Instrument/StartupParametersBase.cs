@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.ApplicationSupport.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using CalroVex.Utils.CommandLine;
 using static CalroVex.Utils.MainApp;
 

@@ -24,9 +24,11 @@ using CalroVex.General;
 using CalroVex.InstrumentMercuryTypesTga;
 using CalroVex.InstrumentJalraRix;
 using CalroVex.InstrumentJalraRix.Nodes;
-using CalroVex.InstrumentJalraRix.ProcedureClasses;
+using IRuboTgaCortex = CalroVex.InstrumentRuboTGA.Nodes.IRuboTgaCortex;
 using CalroVex.InstrumentGartanorTypesTga;
+using TgaTestModes = CalroVex.InstrumentGartanorTypesTga.TgaTestModes;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
+using TGACmdSetProcedureAction = CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.TGACmdSetProcedureAction;
 using CalroVex.InstrumentGartanorTypesTga.Segments;
 using CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga;
 using CalroVex.Mercury.General;
@@ -45,6 +47,7 @@ using CalroVex.Thermal.Mercury.JalraRix.Model.InstrumentGartanorTypesTga;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using MainApp = CalroVex.Utils.MainApp;
 using MainAppNotify = CalroVex.Utils.MainAppNotify;
 using UserLevel = CalroVex.Thermal.Mercury.InstrumentSupport.ApplicationUserLevel;
@@ -348,6 +351,17 @@ namespace CalroVex.InstrumentTriosJalraRix
             return tempList;
         }
 
+        /// <summary>
+        /// CTE standards belong to expansion measurements, which this instrument does not make.
+        /// </summary>
+        public override List<MercuryCTEStandard> CTEStandardList
+        {
+            get => throw new NotSupportedException();
+            set => throw new NotSupportedException();
+        }
+
+        public override List<MercuryCTEStandard> DefaultCTEStandards => throw new NotSupportedException();
+
         public override List<MercuryTemperatureKCellStandard> DefaultTemperatureKCellStandards
         {
             get
@@ -463,7 +477,7 @@ namespace CalroVex.InstrumentTriosJalraRix
 
         object lockObject = new object();
 
-        public override List<KeyValuePair<MercuryProcedureType, string>> GetTestList(MercuryTestMode testMode, UserLevel userLevel = UserLevel.Service)
+        public override List<KeyValuePair<MercuryProcedureType, string>> GetTestList(MercuryTestMode testMode, UserLevel userLevel = ApplicationUserLevel.Service)
         {
             // The lock stops concurrent callers from filtering the shared test list at the same
             // time.
@@ -491,7 +505,7 @@ namespace CalroVex.InstrumentTriosJalraRix
         }
 
 
-        public override List<KeyValuePair<MercuryTestMode, string>> GetModeList(UserLevel userLevel = UserLevel.Service)
+        public override List<KeyValuePair<MercuryTestMode, string>> GetModeList(UserLevel userLevel = ApplicationUserLevel.Service)
         {
             return TgaTestModes.GetModeList(userLevel);
         }
@@ -948,7 +962,7 @@ namespace CalroVex.InstrumentTriosJalraRix
             {
                 case "TareButton":
                     rval = true;
-                    (TheMercuryInstrument.Cortex as IJalraRixCortex).StartTareProcess();
+                    (TheMercuryInstrument.Cortex as IRuboTgaCortex).StartTareProcess();
                     break;
 
                 case "ViewParameters":

@@ -1,13 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using CalroVex.INST;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercury.Nodes;
-using CalroVex.InstrumentMercuryTypes.Statuses;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAndFurnaceCommands;
 using CalroVex.InstrumentMercuryTypesTga.Statuses;
-using CalroVex.InstrumentSupport.MercuryInstrument;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -5,23 +5,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.Common.PrismUtility;
-using CalroVex.Common.Version;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercury.Nodes;
-using CalroVex.InstrumentMercury.Procedures;
-using CalroVex.InstrumentMercury.Statuses;
-using CalroVex.InstrumentMercuryTga.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTga.ProcedureClasses;
-using CalroVex.InstrumentMercuryTypes.Instruments;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
-using CalroVex.InstrumentMercuryTypesTga.Instruments;
 using CalroVex.InstrumentMercuryTypesTga.Statuses;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.InstrumentComms;
 using CalroVex.Thermal.Mercury.Tga.Model.InstrumentService.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
-using ThermalResources = CalroVex.Thermal.Common.ThermalResources.Languages.Resources;
 
 namespace CalroVex.InstrumentMercuryTga.Nodes
 {

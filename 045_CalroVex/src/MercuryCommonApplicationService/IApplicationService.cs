@@ -42,7 +42,9 @@ namespace CalroVex.MercuryCommonApplicationService
         HPTGA7500,
         DSC25L,
         DSC25JPN,
-        COINCELLDSC
+        COINCELLDSC,
+        Rheometer,
+        JalraRix750_150mlPerMinuteLimitedFlowPorts
     }
 
     public enum TarePreweigh { Tare, Preweigh }

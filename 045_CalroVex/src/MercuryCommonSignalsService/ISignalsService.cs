@@ -29,6 +29,12 @@ namespace CalroVex.MercuryCommonSignalsService
                  string units, object metaData);
 
         /// <summary>
+        /// As the other Add, with no unit string.
+        /// </summary>
+        void Add(MercuryInstrumentTypes instrumentType, int signalId, IVariablesHandler variablesHandler, Guid variableId,
+                 object metaData);
+
+        /// <summary>
         /// The variable mapped to the signal id of the instrument type, or null when there is none.
         /// </summary>
         IMercuryVariable Find(MercuryInstrumentTypes instrumentType, int signalId);

@@ -6,6 +6,7 @@ using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonViewModels.ViewModel;
 using CalroVex.MercuryCommonViews.Controls;
 using CalroVex.MercuryCommonViews.Utility;
+using CalroVex.MercurySATestService;
 
 namespace CalroVex.MercurySaViews.Views
 {

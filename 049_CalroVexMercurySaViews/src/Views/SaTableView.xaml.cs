@@ -7,17 +7,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using CalroVex.IModernApplication.Prism;
 using CalroVex.Common.PrismUtility;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Model.Enums;
-using CalroVex.MercuryCommonViewModels.DesignUtility;
 using CalroVex.MercuryCommonViewModels.ViewModel;
-using CalroVex.MercuryCommonViews.Adorner;
 using CalroVex.MercuryCommonViews.Controls;
 using CalroVex.MercuryCommonViews.Utility;
-using Localization = CalroVex.Thermal.MercuryInstrumentResources.Localization;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 
 namespace CalroVex.MercurySaViews.Views

@@ -256,7 +256,7 @@ namespace CalroVex.CommonComponents.Variables.Converters
         {
             var preferences = new VariablePreferences();
            
-            foreach (var converter in _converters)
+            foreach (IConverter converter in _converters)
             {
                 // Each converter contributes one entry, keyed by its name, holding the name of its
                 // default value.
@@ -272,7 +272,7 @@ namespace CalroVex.CommonComponents.Variables.Converters
         public List<VariablePreference> ListDefaultPreferences()
         {
             var preferences = new List<VariablePreference>();
-            foreach (var converter in _converters)
+            foreach (IConverter converter in _converters)
             {
                 var preference = CreateVariablePreference(converter);
                 // Repeats the selection CreateVariablePreference already made, so the result stays
@@ -290,7 +290,7 @@ namespace CalroVex.CommonComponents.Variables.Converters
         /// <returns>the default preference string</returns>
         public String GetDefaultPreference(string name)
         {
-            foreach (var converter in _converters)
+            foreach (IConverter converter in _converters)
             {
                 // The comparison ignores case here, unlike FindConverter, which goes through the
                 // collection's Find.
@@ -669,7 +669,7 @@ namespace CalroVex.CommonComponents.Variables.Converters
                             converter.OutputStyleDefault = outputStyleDefault;
                             // A duplicate name throws here and stops loading of the remaining
                             // converters.
-                            AddConverter(converter);
+                            AddConverter((IConverter)converter);
                         }
                         else
                         {

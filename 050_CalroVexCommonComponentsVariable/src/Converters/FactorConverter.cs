@@ -9,7 +9,7 @@ namespace CalroVex.CommonComponents.Variables.Converters
     /// This is the factor based converter. It stores a value factor for other
     /// predefined units.
     /// </summary>
-    public class FactorConverter : Converter, ICloneable
+    public class FactorConverter : Converter, IConverter, ICloneable
     {
         #region members
         /// <summary>

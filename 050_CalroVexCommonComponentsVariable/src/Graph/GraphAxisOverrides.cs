@@ -82,7 +82,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
 		/// </summary>
 		public virtual EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
 		{
-			return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
+			return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
 		}
 
 		/// <summary>

@@ -202,7 +202,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
         /// </summary>
         public virtual EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
         {
-            return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
+            return Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
         }
         #endregion
     }

@@ -59,7 +59,7 @@ namespace CalroVex.ThermalCommon.Analysis
             for (int i = 2; i <= 4; ++i)
                 step.LimitParameters[i].Value = (leftBaseline + rightBaseline) / 2;
             
-            integrationModel.Start();
+            integrationModel.Start(AnalysisModelThreading.Current);
             // The result is read from the zone's scalar pool, where the model run is expected to
             // leave the enthalpy.
             return zone.ScalarPool[ScalarIds.Enthalpy].GetDouble();
@@ -140,7 +140,7 @@ namespace CalroVex.ThermalCommon.Analysis
                 step.LimitParameters[2].Value = rightBaseline1;
                 step.LimitParameters[3].Value = rightBaseline2;
 
-                endsetModel.Start();
+                endsetModel.Start(AnalysisModelThreading.Current);
                 endset = step.OutputParameters[0].Scalar.GetNumericValue();
 
             }
@@ -177,7 +177,7 @@ namespace CalroVex.ThermalCommon.Analysis
 
             MainAppNotify.NotifyNoDialogDebug("Performing Onset analysis for DTA melt using left limit: " + leftBaseline.ToString() + " Right Limit: " + rightBaseline.ToString());
 
-            onsetModel.Start();
+            onsetModel.Start(AnalysisModelThreading.Current);
             double onset = step.OutputParameters[0].Scalar.GetNumericValue();
 
             MainAppNotify.NotifyNoDialogDebug("Onset analysis for DTA melt onset value found: " + onset.ToString());
@@ -211,7 +211,7 @@ namespace CalroVex.ThermalCommon.Analysis
                 {
                     maxStep.LimitParameters[0].Value = leftBaseline;
                     maxStep.LimitParameters[1].Value = rightBaseline;
-                    peakMaxModel.Start();
+                    peakMaxModel.Start(AnalysisModelThreading.Current);
                     // Output 1 is read as the x position of the peak.
                     peakX = maxStep.OutputParameters[1].Value;
                 }
@@ -225,7 +225,7 @@ namespace CalroVex.ThermalCommon.Analysis
                 {
                     minStep.LimitParameters[0].Value = leftBaseline;
                     minStep.LimitParameters[1].Value = rightBaseline;
-                    peakMinModel.Start();
+                    peakMinModel.Start(AnalysisModelThreading.Current);
                     peakX = minStep.OutputParameters[1].Value;
                 }
             }
@@ -243,7 +243,7 @@ namespace CalroVex.ThermalCommon.Analysis
             // The right limit is the peak position, not the rightBaseline argument.
             onsetStep.LimitParameters[3].Value = peakX;
 
-            onsetModel.Start();
+            onsetModel.Start(AnalysisModelThreading.Current);
             return onsetStep.OutputParameters[0].Scalar.GetNumericValue();
         }
 
@@ -268,7 +268,7 @@ namespace CalroVex.ThermalCommon.Analysis
             step.OnsetTangentType = TangentType.FreeLine;
             step.LimitParameters[0].Value = LeftLimit;
             step.LimitParameters[3].Value = RightLimit;
-            onsetModel.Start();
+            onsetModel.Start(AnalysisModelThreading.Current);
             return step.OutputParameters[0].Scalar.GetNumericValue();
         }
     }

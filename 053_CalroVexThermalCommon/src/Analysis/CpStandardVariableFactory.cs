@@ -104,11 +104,11 @@ namespace CalroVex.ThermalCommon.Analysis
             var cpiId = cpi.VariableId;
 
             if (!HasCpUserVariable(cpiId) && !cpi.ReadOnly &&
-                VariablesManager.Instance.GetVariables(VariableType.User).Find(cpiId) == null)
+                VariablesManager.Instance.GetVariables(VariableType.UserDefined).Find(cpiId) == null)
             {
                 var name = Resources.CpStandardVariableFactory_CreateCpUserVariables_Heat_Capacity_ + standardName;
 
-                var variableUser = new Variable(VariableType.User, cpiId)
+                var variableUser = new Variable(VariableType.UserDefined, cpiId)
                 {
                     ShortName = name,
                     Name = name,

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Execution;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.FileMercury;
 using CalroVex.Mercury.General.AutoCalClasses;
 using CalroVex.Mercury.General.Transformations;
 using CalroVex.MercuryCommonExecutionService;

@@ -10,13 +10,12 @@ using CalroVex.Mercury.General;
 using CalroVex.Mercury.General.AutoCalClasses;
 using CalroVex.Mercury.General.Transformations;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.ResultsHandler;
-using CalroVex.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.TriosCommonResults;
 using CalroVex.Utils;
 using static CalroVex.MercuryCommonTestService.ITest;
 

@@ -8,8 +8,6 @@ using CalroVex.Common.General;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PrismUtility.Attributes;
 using CalroVex.Common.LegacyTriFileFormat;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Attributes;
-using CalroVex.InstrumentMercuryCalibrationSupport;
 
 namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
 {

@@ -5,6 +5,7 @@ using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 // ReSharper disable once CheckNamespace
 namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma

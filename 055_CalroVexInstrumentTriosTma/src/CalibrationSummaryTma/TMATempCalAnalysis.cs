@@ -7,6 +7,7 @@ using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
 {

@@ -14,6 +14,7 @@ using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.MTMACTECal;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
 {

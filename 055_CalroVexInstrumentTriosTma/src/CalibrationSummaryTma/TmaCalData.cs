@@ -17,15 +17,13 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using Field = CalroVex.CommonComponents.ResultsHandler.Field;
 using CalroVex.Common.General;
 
-using CalroVex.Common.MvvmApp.Model.MercuryCommonHistoryService;
 using CalroVex.Common.Variables;
 using CalroVex.Common.LegacyTriFileFormat;
+using ProbeType = CalroVex.Common.LegacyTriFileFormat.ProbeType;
+using MercurySourceTwoGasType = CalroVex.Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType;
 using FFtoTRIData = CalroVex.CommonComponents.General;
-using CalroVex.Common.MvvmApp.Model.MercuryCommonParameterListService.ParameterUtil;
-using CalroVex.InstrumentMercuryCalibrationSupport;
 
 namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
 {

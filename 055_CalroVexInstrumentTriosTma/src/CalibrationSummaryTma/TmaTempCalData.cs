@@ -12,7 +12,6 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.InstrumentMercuryTma;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
-using CalroVex.InstrumentMercuryTypesTma.Calibration;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.ThermalResources.Properties;
 

@@ -7,18 +7,10 @@ using TAResources = CalroVex.ThermalResources.Properties.Resources;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Mercury;
-using CalroVex.CommonComponents.ResultsHandler.Mercury.Calibration;
-using CalroVex.CommonComponents.ResultsHandler.Mercury.DocumentTypes;
-using CalroVex.CommonComponents.ResultsHandler.Mercury.Zones;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Tma.Tests;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
-using CalroVex.Tma.General;
-using CalroVex.TriosCommon.MercuryObjectReferences;
-using CalroVex.Instrument.Mercury.Tma.TmaTypes.Tests;
 using CalroVex.InstrumentTriosTma.CalibrationSummaryTma;
 
 namespace CalroVex.InstrumentTriosTma.CalibrationTransforms

@@ -9,7 +9,6 @@ using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
-using CalroVex.Xaml;
 
 namespace CalroVex.TmaViews.Views
 {

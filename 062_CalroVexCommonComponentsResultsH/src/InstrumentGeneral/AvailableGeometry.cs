@@ -15,7 +15,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         public enum ShowInNewGeometry
         {
             No,
-            Yes
+            Yes,
+            For457Only
         }
 
         readonly GeometryType _type;

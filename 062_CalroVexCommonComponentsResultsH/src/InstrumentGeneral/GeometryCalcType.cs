@@ -7,5 +7,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
     {
         Shear = 0x0000,
         Linear = 0x0001,
+        MeanLinear = 0x0002,
+        HarmonicLinear = 0x0003,
     }
 }

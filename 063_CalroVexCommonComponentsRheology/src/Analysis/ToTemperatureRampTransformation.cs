@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.Variables;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Analysis.TTS;
 using CalroVex.CommonComponents.RheologyGeneral.Properties;
+using MainApp = CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
 {

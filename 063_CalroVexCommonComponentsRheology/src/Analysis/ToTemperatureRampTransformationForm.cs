@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.Analysis.TTS;
 using CalroVex.CommonComponents.RheologyGeneral.Properties;
 using CalroVex.CommonComponents.Variables;
 using static CalroVex.Utils.MainApp;
+using MainApp = CalroVex.Utils.MainApp;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
 {

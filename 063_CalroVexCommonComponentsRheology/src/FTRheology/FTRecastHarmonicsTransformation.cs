@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
                         var vars = ((IResultsZoneMain)((IResultsFileMain)newResults)[stepIndices[0]]).Matrix.GetVariables();
                         foreach (var guid in vars)
                         {
-                            newZone.Matrix.AddVariable(guid, ResultsColumn.DefaultValueType.NaN);
+                            newZone.Matrix.AddVariable(guid, ResultsColumn.DefaultValueType.Unknown);
                         }
                         newZone.Matrix.SetColumnHiddenFromUser(RheologyVariableConstants.GPrimeHidden, true);
                         newZone.Matrix.SetColumnHiddenFromUser(RheologyVariableConstants.GDoublePrimeHidden, true);

@@ -1152,13 +1152,13 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 
 			if (_isInterfacial)
 			{
-				newStep.Matrix.AddVariable(RheologyVariableConstants.GStarInterfacial, ResultsColumn.DefaultValueType.NaN);
-				newStep.Matrix.AddVariable(RheologyVariableConstants.EtaStarInterfacial, ResultsColumn.DefaultValueType.NaN);
-				newStep.Matrix.AddVariable(RheologyVariableConstants.JStarInterfacial, ResultsColumn.DefaultValueType.NaN);
-				newStep.Matrix.AddVariable(RheologyVariableConstants.EtaPrimeInterfacial, ResultsColumn.DefaultValueType.NaN);
-				newStep.Matrix.AddVariable(RheologyVariableConstants.EtaDoublePrimeInterfacial, ResultsColumn.DefaultValueType.NaN);
-				newStep.Matrix.AddVariable(RheologyVariableConstants.JPrimeInterfacial, ResultsColumn.DefaultValueType.NaN);
-				newStep.Matrix.AddVariable(RheologyVariableConstants.JDoublePrimeInterfacial, ResultsColumn.DefaultValueType.NaN);
+				newStep.Matrix.AddVariable(RheologyVariableConstants.GStarInterfacial, ResultsColumn.DefaultValueType.Unknown);
+				newStep.Matrix.AddVariable(RheologyVariableConstants.EtaStarInterfacial, ResultsColumn.DefaultValueType.Unknown);
+				newStep.Matrix.AddVariable(RheologyVariableConstants.JStarInterfacial, ResultsColumn.DefaultValueType.Unknown);
+				newStep.Matrix.AddVariable(RheologyVariableConstants.EtaPrimeInterfacial, ResultsColumn.DefaultValueType.Unknown);
+				newStep.Matrix.AddVariable(RheologyVariableConstants.EtaDoublePrimeInterfacial, ResultsColumn.DefaultValueType.Unknown);
+				newStep.Matrix.AddVariable(RheologyVariableConstants.JPrimeInterfacial, ResultsColumn.DefaultValueType.Unknown);
+				newStep.Matrix.AddVariable(RheologyVariableConstants.JDoublePrimeInterfacial, ResultsColumn.DefaultValueType.Unknown);
 			}
 
 			((IResultsZoneEx)newStep).UseGenericCalculator = true;

@@ -2,9 +2,8 @@ using System.Windows.Forms;
 
 using CalroVex.Common.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.DependentVariables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Analysis;
 using ResultsHandlerInstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

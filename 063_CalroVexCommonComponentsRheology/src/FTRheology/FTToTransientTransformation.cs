@@ -9,10 +9,9 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.DependentVariables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
-using CalroVex.CommonComponents.ResultsHandler.ResultsZone;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsZone;
 using CalroVex.CommonComponents.RheologyGeneral.Properties;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.Common.RheologyGeneral;
@@ -276,7 +275,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
             return transformationData;
         }
 
-        protected override (DialogResult dialogResult, TransformationDataBase transformationData) CreateNoShowDialogDataForTransform()
+        protected override (DialogResult, TransformationDataBase) CreateNoShowDialogDataForTransform()
         {
             var result = ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_Common_RheologyGeneral_ModalDialogDefaultResultProvider>().CommonComponents_RheologyGeneral_FTRheology_FTToTransientTransformation_CreateNoShowDialogDataForTransform();
 

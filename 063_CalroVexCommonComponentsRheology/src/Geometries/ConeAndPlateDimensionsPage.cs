@@ -10,7 +10,6 @@ using CalroVex.Utils;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TAInstrument;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Geometries

@@ -5,7 +5,6 @@ using System.Linq;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.RheologyCommonSupport.Geometries;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Geometries

@@ -4,10 +4,6 @@ using Immutable2;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport; 
-using CalroVex.CommonComponents.FlexDataIO;
-using CalroVex.CommonComponents.RheologyGeneral.ExperimentGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.ExperimentGeneral.ExperimentSettings;
-using CalroVex.CommonComponents.ResultsHandler.ExperimentalData;
 using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Geometries

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.RheologyGeneral.Properties;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 {

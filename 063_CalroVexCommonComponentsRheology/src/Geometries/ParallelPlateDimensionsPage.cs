@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using App = CalroVex.Utils.MainApp;
-using InstrumentType = CalroVex.Rheology.Common.Interop.InstrumentType;
+using InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 {

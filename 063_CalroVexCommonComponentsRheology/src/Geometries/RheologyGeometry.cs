@@ -19,6 +19,9 @@ using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.RheologyGeneral.Properties;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
+using InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
+using ValueStorageType = CalroVex.CommonComponents.General.ValueStorageType;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 {

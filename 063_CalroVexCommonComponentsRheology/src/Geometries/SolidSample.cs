@@ -6,7 +6,6 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
     using CalroVex.Common.DataExportSchema;
     using CalroVex.CommonComponents.General;
     using CalroVex.Common.PublicInterfaces;
-    using CalroVex.CommonComponents.Requests;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.Variables;
 

@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.Variables;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryParameterDefinition;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitsRecord;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ScalarBucketIdsInstrument;
+using Geometry = CalroVex.Common.DataExportSchema.Geometry;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 {

@@ -6,6 +6,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Utils;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport {
     public class GeometryCalibrationViewSettings : AppViewSettingsBase {

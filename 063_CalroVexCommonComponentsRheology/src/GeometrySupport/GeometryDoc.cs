@@ -5,12 +5,6 @@ using System.Drawing;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.QueueManagerGeneral;
-using CalroVex.CommonComponents.ResultsHandler.General;
-using CalroVex.CommonComponents.ResultsHandler.MotorCalibration;
-using CalroVex.CommonComponents.ResultsHandler.FrictionCalibration;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentCalibration;
-using CalroVex.CommonComponents.ResultsHandler.DataProcess;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
@@ -22,6 +16,7 @@ using Immutable2;
 using CalroVex.CommonComponents.RheologyGeneral.Properties;
 using CalroVex.CommonComponents.Variables;
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using AppViewType = CalroVex.Utils.AppViewType;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 {
@@ -478,7 +473,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 								// still to be visited.
 								for (int i = saveList.Count - 1; i >= 0; i--)
 								{
-									if (saveList[i].Type == (int)AppViewType.GeometryCalibrationView)
+									if (saveList[i].Type == (int)AppViewType.GeometryCalibration)
 									{
 										saveList.RemoveAt(i);
 									}
@@ -1131,7 +1126,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 		/// <param name="sectionToOpen">The section to open.</param>
 		public void OpenSection(string sectionToOpen)
 		{
-			var view = (GeometryCalibrationViewSettings)this.FindFirstView((int)AppViewType.GeometryCalibrationView);
+			var view = (GeometryCalibrationViewSettings)this.FindFirstView((int)AppViewType.GeometryCalibration);
 
 			if (view != null)
 			{
@@ -1156,7 +1151,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 		{
 			// Creates the calibration view from this document's factory and makes it the active
 			// view.
-			IAppViewSettings settings = this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.GeometryCalibrationView);
+			IAppViewSettings settings = this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.GeometryCalibration);
 
 			// Add to the doc.
 			base.AddView(settings);

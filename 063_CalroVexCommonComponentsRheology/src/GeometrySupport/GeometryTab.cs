@@ -8,13 +8,13 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonWPFComponents.WPFGraphics;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using System.Windows.Media.Imaging;
 using CalroVex.Common.ApplicationSupport;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using System.Windows.Controls;
+using RunStateEventArgs = CalroVex.CommonComponents.ResultsHandler.RunStateEventArgs;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 {

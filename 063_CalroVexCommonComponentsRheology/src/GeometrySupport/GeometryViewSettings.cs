@@ -4,6 +4,7 @@ using Immutable2;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Utils;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 
 using CalroVex.CommonComponents.General.FastSerialization;		// For FastSerializationReadHelper2

@@ -1484,7 +1484,7 @@ public sealed partial class AnalysisUIManager
                                     // when none exists.
                                     foreach (var view in views)
                                     {
-                                        if (view.Type == (ushort) AppViewType.SpreadTab )
+                                        if (view.Type == (ushort) AppViewType.Sheet )
                                         {
                                             if (view.HasPhysicalView)
                                             {
@@ -1499,7 +1499,7 @@ public sealed partial class AnalysisUIManager
 
                                     if (stgs == null)
                                     {
-                                        var newStgs = _activeView.HostDocument.CreateViewSettings(AppViewType.SpreadTab);
+                                        var newStgs = _activeView.HostDocument.CreateViewSettings(AppViewType.Sheet);
 
                                         (newStgs.DataSettings as SpreadsheetDataSettings).AddZone(inputZoneId);
                                         _activeView.HostDocument.AddView(newStgs);

@@ -1044,7 +1044,7 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
                         {
                             if (doc is IAnalysisDoc)
                             {
-                                var views = (doc as IViewableDoc).GetViewsOfType((ushort)AppViewType.GraphTab);
+                                var views = (doc as IViewableDoc).GetViewsOfType((ushort)AppViewType.Graph);
 
                                 foreach (var stgs in views)
                                 {

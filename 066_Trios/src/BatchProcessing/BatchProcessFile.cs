@@ -129,7 +129,7 @@ namespace Trios.BatchProcessing
 								doc, CalroVex.CommonComponents.Variables.VariablesManager.Instance,
 								((CalroVex.CommonComponents.Variables.IVariablesApp)eapp).VariablesHandler.VariablePreferences,
 								(System.Action action) => MainApp.App.InvokeForUI(action), compress);
-							if (JsonExportResult.Success == result)
+							if (JsonExportResult.Succeeded == result)
 							{
 								// On success the first warning entry is used as the written file
 								// name in the log message.

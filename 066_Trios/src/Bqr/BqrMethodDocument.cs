@@ -73,7 +73,7 @@ namespace Trios.Bqr
                                            InstrumentType = instrument.InstrumentType
                                        };
 
-            AddView(new BqrMethodAppViewFactory().CreateViewSettings(AppViewType.BqrMethodDocView));
+            AddView(new BqrMethodAppViewFactory().CreateViewSettings(AppViewType.BqrMethod));
             FileName = methodFilePath;
             // A new method has no file yet, so it starts dirty.
             Dirty = true;
@@ -105,7 +105,7 @@ namespace Trios.Bqr
             _methodScalars[ARScalarIds.BqrMethodName].SetValue(Path.GetFileNameWithoutExtension(methodFilePath));
             // A fresh Id keeps this document distinct from the method it was built from.
             Id = Guid.NewGuid();
-            AddView(new BqrMethodAppViewFactory().CreateViewSettings(AppViewType.BqrMethodDocView));
+            AddView(new BqrMethodAppViewFactory().CreateViewSettings(AppViewType.BqrMethod));
 
             _methodScalars.Events.OnChanged += ScalarChanged;
             _procedure.ScalarPool.Events.OnChanged += ScalarChanged;
@@ -120,7 +120,7 @@ namespace Trios.Bqr
 
             // The file name comes from the model's Name, not from the file that was read.
             FileName = Path.Combine(methodDirectory, methodModel.Name + FileExtension);
-            AddView(new BqrMethodAppViewFactory().CreateViewSettings(AppViewType.BqrMethodDocView));
+            AddView(new BqrMethodAppViewFactory().CreateViewSettings(AppViewType.BqrMethod));
             // Freshly loaded content matches the disk, so the document starts clean.
             Dirty = false;
 

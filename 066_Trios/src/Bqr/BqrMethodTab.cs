@@ -25,6 +25,7 @@ using Trios.DocTabs;
 using Trios.DocumentManagers;
 using Trios.Properties;
 using MessageBox = System.Windows.MessageBox;
+using ScalarBucketViewModel = CalroVex.Common.VelroLio.SupportClasses.ViewModels.ScalarBucketViewModel;
 
 namespace Trios.Bqr
 {

@@ -8,7 +8,7 @@ namespace Trios.Bqr
     /// <summary>
     /// clearExistingDisplay false adds to the current list.
     /// </summary>
-    void DisplayMethods(IEnumerable<(Guid methodId, string displayName, bool isPublished)> methods, bool clearExistingDisplay);
+    void DisplayMethods(IEnumerable<(Guid id, string name, bool isPublished)> methods, bool clearExistingDisplay);
     void Select(Guid methodId);
     void UpdateDisplay(Guid methodId, string newDisplayName, bool isPublished);
     /// <summary>

@@ -465,7 +465,7 @@ namespace Trios.DocTabs
                 string info = string.Format(Trios.Properties.Resources.ResultsLogFileCreatedTransformSingleFile,
                     transformationResult.TransformationName, _hostDocument.FileName);
                 // 12003 is the results-log message id used for files created by a transform.
-                newDocument.AddResultsLogRecord(ResultsLogItemType.Info, 12003,
+                newDocument.AddResultsLogRecord(ResultsLogItemType.Information, 12003,
                     info, string.Empty, additionalText);
             }
         }

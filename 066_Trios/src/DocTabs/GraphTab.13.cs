@@ -535,13 +535,13 @@ namespace Trios.DocTabs
                 int endPtCount = selectedZone.Matrix.PointCount;
                 // Remove and retain share one event id each for doing and undoing; only the
                 // message text differs between the two.
-                ushort resultsLogEvent = trimType == AnalysisTrimForm.TrimType.RemoveData ? (ushort)TAEventId.AnalysisRemoveDataExecuted : (ushort)TAEventId.AnalysisRetainDataExecuted;
-                string resultsLogMessage = string.Format(trimType == AnalysisTrimForm.TrimType.RemoveData ? Resources.ResultsLogRemoveData : Resources.ResultsLogRetainData, rangeForResultsLog, startPtCount, endPtCount);
-                string undoResultsLogMessage = string.Format(trimType == AnalysisTrimForm.TrimType.RemoveData ? Resources.ResultsLogRemoveDataUndo : Resources.ResultsLogRetainDataUndo, rangeForResultsLog, startPtCount, endPtCount);
+                ushort resultsLogEvent = trimType == AnalysisTrimForm.TrimType.TrimRange ? (ushort)TAEventId.AnalysisRemoveDataExecuted : (ushort)TAEventId.AnalysisRetainDataExecuted;
+                string resultsLogMessage = string.Format(trimType == AnalysisTrimForm.TrimType.TrimRange ? Resources.ResultsLogRemoveData : Resources.ResultsLogRetainData, rangeForResultsLog, startPtCount, endPtCount);
+                string undoResultsLogMessage = string.Format(trimType == AnalysisTrimForm.TrimType.TrimRange ? Resources.ResultsLogRemoveDataUndo : Resources.ResultsLogRetainDataUndo, rangeForResultsLog, startPtCount, endPtCount);
                 AddResultsDocCommand(
                     selectedZone,
-                    trimType == AnalysisTrimForm.TrimType.RemoveData ? ResultsDocUndoableAction.RemoveData : ResultsDocUndoableAction.RetainData,
-                    trimType == AnalysisTrimForm.TrimType.RemoveData ? Resources.UndoTrimData : Resources.UndoKeepData,
+                    trimType == AnalysisTrimForm.TrimType.TrimRange ? ResultsDocUndoableAction.Trim : ResultsDocUndoableAction.Keep,
+                    trimType == AnalysisTrimForm.TrimType.TrimRange ? Resources.UndoTrimData : Resources.UndoKeepData,
                     null, null,
                     resultsLogMessage, resultsLogEvent,
                     undoResultsLogMessage, resultsLogEvent);

@@ -206,11 +206,11 @@ namespace Trios.DocTabs
             }
             else if (command == "AnalysisTrimData")
             {
-                TrimData(AnalysisTrimForm.TrimType.Trim);
+                TrimData(AnalysisTrimForm.TrimType.TrimRange);
             }
             else if (command == "AnalysisKeepData")
             {
-                TrimData(AnalysisTrimForm.TrimType.Keep);
+                TrimData(AnalysisTrimForm.TrimType.TrimAllButRange);
             }
             else if (command == "AnalysisSecondaryAdjust")
             {
@@ -664,7 +664,7 @@ namespace Trios.DocTabs
                                                 selected = this.Graph.Selection.SelectCurve(d.Variable, currentResultsMatrix, false);
                                             }
                                             break;
-                                        case ViewSelectionData.SelectionType.Rows:
+                                        case ViewSelectionData.SelectionType.AxisIndex:
                                             // Row ranges keep adding while earlier selections were
                                             // points, but are skipped after a whole curve was
                                             // selected.

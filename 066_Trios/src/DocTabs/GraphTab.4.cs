@@ -24,6 +24,7 @@ namespace Trios.DocTabs
     using Trios.Analysis;
     using Trios.Graph;
     using Trios.Properties;
+    using GraphCurveDefinition = Trios.Graph.GraphCurveDefinition;
     #endregion
 
     /// <summary>
@@ -320,7 +321,7 @@ namespace Trios.DocTabs
 													startIndex = rmx.PointCount - 1;
 												}
 
-												newSelection.Add(new ViewSelectionData(ViewSelectionData.SelectionType.CellRange,
+												newSelection.Add(new ViewSelectionData(ViewSelectionData.SelectionType.Cells,
 													curveselection.Curve.YAxis.Variable.Id, startIndex, startIndex,
 													rmx));
 											}
@@ -720,7 +721,7 @@ namespace Trios.DocTabs
 								// Add the resultslog item if the zone still exists in the ResultsDoc.
 								if (_hostDocument.ContainsZone(curveselection.Curve.GraphResultsMatrix.Zone.Id))
 								{
-									_hostDocument.AddResultsLogRecord(ResultsLogItemType.Info, 12104,
+									_hostDocument.AddResultsLogRecord(ResultsLogItemType.Information, 12104,
 										Resources.ResultsLogDeleteStepFromGraph, curveselection.Curve.GraphResultsMatrix.Zone.Name);
 								}
 								_hostDocument.RemoveZoneFromGraph(curveselection.Curve.GraphResultsMatrix.ZoneId, graphDataSettings);

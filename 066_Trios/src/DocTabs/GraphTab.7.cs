@@ -54,6 +54,7 @@ using static CalroVex.CommonComponents.Variables.VariableType;
 #endregion
 
 using CalroVex.RibbonSupport;
+using IPrintableView = CalroVex.Common.PublicInterfaces.Utils.Interfaces.IPrintableView;
 
 namespace Trios.DocTabs
 {
@@ -839,7 +840,7 @@ namespace Trios.DocTabs
 			return zone.File != null ? zone.File.Name : string.Empty;
 		}
 
-		private bool CanStartModelAnalysis(AnalysisMatrixInputDefinition definition, ModelAllowOneOptions allowOneOnly, Guid originalTypeId, ProcedureType requiredProcedureType = ProcedureType.NotSet)
+		private bool CanStartModelAnalysis(AnalysisMatrixInputDefinition definition, ModelAllowOneOptions allowOneOnly, Guid originalTypeId, ProcedureType requiredProcedureType = ProcedureType.Undefined)
 		{
 			bool bCanStart = false;
 
@@ -961,7 +962,7 @@ namespace Trios.DocTabs
 							{
 								// NotSet accepts any procedure type.
 								bCanStart =
-									(requiredProcedureType == ProcedureType.NotSet ||
+									(requiredProcedureType == ProcedureType.Undefined ||
 									requiredProcedureType == zone.ProcedureType);
 							}
 						}

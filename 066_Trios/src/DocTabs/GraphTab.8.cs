@@ -36,6 +36,7 @@ using CalroVex.Utils;
 using Trios.Analysis;
 using Trios.Analysis.TTS;
 using Trios.DocTabs;
+using IPrintableView = CalroVex.Common.PublicInterfaces.Utils.Interfaces.IPrintableView;
 
 
 

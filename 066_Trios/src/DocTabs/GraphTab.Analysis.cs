@@ -17,6 +17,7 @@ using CalroVex.CommonComponents.Graph.Interfaces;
 using System.IO;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 using CalroVex.Common.General;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 
 namespace Trios.DocTabs

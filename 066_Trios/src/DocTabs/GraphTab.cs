@@ -21,6 +21,7 @@ using CalroVex.Common.RenmeDor.PyThunk;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.CommonComponents.Graph.Interfaces;
+using ObjectSelectionType = CalroVex.CommonComponents.Graph.ObjectSelectionType;
 using CalroVex.CommonComponents.Graph.Cursor;
 using CalroVex.CommonComponents.Analysis.Models;
 using Trios.Graph;

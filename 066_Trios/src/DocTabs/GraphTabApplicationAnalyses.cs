@@ -23,6 +23,7 @@ using CalroVex.Common.ReportViews;
 using CalroVex.Common.ReportViews.Interfaces;
 using Image = System.Drawing.Image;
 using Point = System.Drawing.Point;
+using IAxis = CalroVex.CommonComponents.Graph.IAxis;
 
 namespace Trios.DocTabs
 {

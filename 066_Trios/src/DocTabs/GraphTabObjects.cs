@@ -4,6 +4,7 @@ using Trios.Graph;
 using Trios.DocumentManagers;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Interfaces;
+using ObjectSelectionType = CalroVex.CommonComponents.Graph.ObjectSelectionType;
 using CalroVex.CommonComponents.Variables.Graph;
 
 namespace Trios.DocTabs

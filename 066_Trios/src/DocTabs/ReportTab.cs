@@ -44,6 +44,7 @@ using CalroVex.Utils;
 using Button = Divelements.SandRibbon.Button;
 using ComboBox = Divelements.SandRibbon.ComboBox;
 using Orientation = CalroVex.Common.PublicInterfaces.Core.Enums.Orientation;
+using AppViewType = CalroVex.Utils.AppViewType;
 namespace Trios.DocTabs
 {
 	public class ReportTab : DocTabBase, ICmdConsumerExtended, IReportTab, IDisposable, IScripting, IDisposing
@@ -269,7 +270,7 @@ namespace Trios.DocTabs
 
 		private void GuardianEnable()
 		{
-			ReportView.EnableEdit = ReportAccess.IsAuthorized(AccessLevel.Normal);
+			ReportView.EnableEdit = ReportAccess.IsAuthorized(AccessLevel.Partial);
 		}
 
 		/// <summary>
@@ -370,7 +371,7 @@ namespace Trios.DocTabs
 				case "FileSaveAll":
 					// File output commands need Basic access. Once that passes, the base class
 					// decides whether the item is enabled.
-					if (ReportAccess.IsAuthorized(AccessLevel.Basic))
+					if (ReportAccess.IsAuthorized(AccessLevel.ReadOnly))
 					{
 						flag = false;
 						if (!flag)
@@ -384,28 +385,28 @@ namespace Trios.DocTabs
 					}
 					break;
 				case "ReportCmdBtnPaste":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal) && CanPaste;
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial) && CanPaste;
 					break;
 				case "ReportCmdBtnCut":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal) && CanCut;
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial) && CanCut;
 					break;
 				case "ReportCmdBtnCopy":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal) && CanCopy;
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial) && CanCopy;
 					break;
 				case "ReportCmdTglBtnHorAlignLeft":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.Alignment == Align.Left);
 					break;
 				case "ReportCmdTglBtnHorAlignCenter":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.Alignment == Align.Center);
 					break;
 				case "ReportCmdTglBtnHorAlignRight":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.Alignment == Align.Right);
 					break;
 				case "ReportCmdTglBtnHorAlignJust":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.Alignment == Align.Justified);
 					break;
 				case "FontFamily":
@@ -422,13 +423,13 @@ namespace Trios.DocTabs
 							throw new Exception();
 						}
 						mi.Text = ReportView.RibbonSupport.Text.FontFamily;
-						button.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
-						popupWidget.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
-						mi.Enabled = ReportAccess.IsAuthorized(CalroVex.CommonComponents.General.AccessLevel.Normal);
+						button.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
+						popupWidget.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
+						mi.Enabled = ReportAccess.IsAuthorized(CalroVex.CommonComponents.General.AccessLevel.Partial);
 						break;
 					}
 				case "FontFamilyItem":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "FontFamilyItems":
 					{
@@ -450,42 +451,42 @@ namespace Trios.DocTabs
 								{
 									throw new Exception();
 								}
-								fontGalleryButton.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+								fontGalleryButton.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 							}
 						}
 						break;
 					}
 				case "ReportTextColorPickerMenu":
 				case "ReportTextColorPickerMenuItem":
-					if (ReportAccess.IsAuthorized(AccessLevel.Normal))
+					if (ReportAccess.IsAuthorized(AccessLevel.Partial))
 					{
 						_colorHandler.TweakMenuItem(mi, true);
 					}
 					else
 					{
-						mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+						mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					}
 					break;
 				case "ReportTextColor":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportTextHighlightColorPickerMenu":
 				case "ReportTextHighlightColorPickerMenuItem":
-					if (ReportAccess.IsAuthorized(AccessLevel.Normal))
+					if (ReportAccess.IsAuthorized(AccessLevel.Partial))
 					{
 						_highlightColorHandler.TweakMenuItem(mi, true);
 					}
 					else
 					{
-						mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+						mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					}
 					break;
 				case "ReportTextHighlightColor":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "FontSize":
 					{
-						mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+						mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 						if (!(mi.ContainedClass is ComboBox comboBox))
 						{
 							break;
@@ -509,41 +510,41 @@ namespace Trios.DocTabs
 					}
 				case "FontLarger":
 				case "FontSmaller":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "FontBold":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.IsBold.Value ?? false);
 					break;
 				case "FontItalic":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.IsItalic.Value ?? false);
 					break;
 				case "FontUnderline":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.IsUnderline.Value ?? false);
 					break;
 				case "ReportCmdFontStrikethrough":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.IsStrikeout.Value ?? false);
 					break;
 				case "Subscript":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.IsSubscript.Value ?? false);
 					break;
 				case "Superscript":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.Text.IsSuperscript.Value ?? false);
 					break;
 				case "ReportOrientation":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportPortrait":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.PageSetup.Orientation == Orientation.Portrait);
 					break;
 				case "ReportLandscape":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.PageSetup.Orientation == Orientation.Landscape);
 					break;
 				case "ReportCmdPageLayoutBreaks":
@@ -557,62 +558,62 @@ namespace Trios.DocTabs
 				case "ReportCmdPageLayoutBreakNextPage":
 				case "ReportCmdPageLayoutBreakContinuous":
 				case "ReportCmdPageLayoutBreakPageBorders":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportCmdPageLayoutColumns":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportCmdPageLayoutOneColumn":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.PageSetup.ColumnCount == 1);
 					break;
 				case "ReportCmdPageLayoutTwoColumns":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.PageSetup.ColumnCount == 2);
 					break;
 				case "ReportCmdPageLayoutThreeColumns":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					mi.Checked = (ReportView.RibbonSupport.PageSetup.ColumnCount == 3);
 					break;
 				case "ReportCmdBtnHeader":
 				case "ReportCmdBtnEditHeader":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportCmdBtnRemoveHeader":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal) && ReportView.RibbonSupport.HeaderFooter.Header.CanDelete;
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial) && ReportView.RibbonSupport.HeaderFooter.Header.CanDelete;
 					break;
 				case "ReportCmdBtnFooter":
 				case "ReportCmdBtnEditFooter":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportCmdBtnRemoveFooter":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal) && ReportView.RibbonSupport.HeaderFooter.Footer.CanDelete;
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial) && ReportView.RibbonSupport.HeaderFooter.Footer.CanDelete;
 					break;
 				case "ReportCmdBtnPageNum":
 				case "ReportCmdBtnPgNumInsert":
 				case "ReportCmdBtnPgNumRemove":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal) && ReportView.RibbonSupport.HeaderFooter.PageNumbers.CanInsert;
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial) && ReportView.RibbonSupport.HeaderFooter.PageNumbers.CanInsert;
 					break;
 				case "ReportCmdBtnDateTime":
 				case "ReportCmdBtnDateInsert":
 				case "ReportCmdBtnTimeInsert":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportCmdBtnSizeTextUp":
 				case "ReportCmdBtnSizeTextDown":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				case "ReportCmdBtnSizeSelectedTextUp":
 				case "ReportCmdBtnSizeSelectedTextDown":
-					mi.Enabled = (ReportAccess.IsAuthorized(AccessLevel.Normal) && GraphEditHandler.ActiveGraphEditing && GraphEditHandler.GraphItemSelected);
+					mi.Enabled = (ReportAccess.IsAuthorized(AccessLevel.Partial) && GraphEditHandler.ActiveGraphEditing && GraphEditHandler.GraphItemSelected);
 					break;
 				case "ReportCmdInsertImage":
 				case "ReportCmdInsertTable":
 				case "ReportCmdInsertTextFrame":
-					mi.Enabled = (ReportAccess.IsAuthorized(AccessLevel.Normal) && ReportView.RibbonSupport.Objects.CanInsert);
+					mi.Enabled = (ReportAccess.IsAuthorized(AccessLevel.Partial) && ReportView.RibbonSupport.Objects.CanInsert);
 					break;
 				case "SaveAsReportView":
-					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Normal);
+					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
 					break;
 				default:
 					flag = false;

@@ -26,9 +26,7 @@ using Trios.Spreadsheet;
 using Trios.Spreadsheet.Properties;
 using Resources = Trios.Properties.Resources;
 
-using static CalroVex.Common.RenmeDor.PyThunk.PythonFunctionProxy;
-using static CalroVex.Common.PublicInterfaces.Utils.Enums;
-using static CalroVex.Common.PublicInterfaces.Factory.InstrumentWizardPlugin.EnumsAndConstants;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 namespace Trios.DocTabs
 {

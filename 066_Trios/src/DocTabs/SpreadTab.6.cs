@@ -27,6 +27,7 @@ using Trios.Properties;
 using Trios.Spreadsheet;
 
 using CalroVex.RibbonSupport;
+using IHasPointData = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IHasPointData;
 
 namespace Trios.DocTabs
 {
@@ -900,7 +901,7 @@ namespace Trios.DocTabs
 								firstRowDeleted = this._resultsGridData.Results.PointCount - 1;
 							}
 							Trace.WriteLine("First row deleted " + firstRowDeleted.ToString());
-							events.Add(new ViewSelectionData(ViewSelectionData.SelectionType.Range, Guid.Empty, firstRowDeleted, firstRowDeleted, this._resultsGridData.Results));
+							events.Add(new ViewSelectionData(ViewSelectionData.SelectionType.AxisIndex, Guid.Empty, firstRowDeleted, firstRowDeleted, this._resultsGridData.Results));
 						}
 					}
 				}

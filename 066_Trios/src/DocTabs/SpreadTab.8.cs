@@ -27,7 +27,7 @@ using Trios.Dialogs;
 using Trios.Misc;
 using Trios.Spreadsheet;
 
-using EuphylliaAppWrap = CalroVex.Euphyllia.Controller.EuphylliaAppWrap;
+using EuphylliaAppWrap = Trios.EuphylliaAppWrap;
 using Point = System.Drawing.Point;
 using Trios.Properties;
 using CalroVex.Common.RenmeDor;

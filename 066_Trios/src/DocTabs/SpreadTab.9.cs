@@ -95,7 +95,7 @@ namespace Trios.DocTabs
 						ViewSelectionData.SelectionType type = viewSelectionData.Type;
 						// Row and the next enum member both count as row selections; any other
 						// selection type adds nothing to the count.
-						if (type >= ViewSelectionData.SelectionType.Row && type - ViewSelectionData.SelectionType.Row <= 1)
+						if (type >= ViewSelectionData.SelectionType.AxisIndex && type - ViewSelectionData.SelectionType.AxisIndex <= 1)
 						{
 							// A range counts every row it spans, so a range from 4 to 6 adds 3.
 							// The lookup below runs only when the total over all ranges is exactly
@@ -144,7 +144,7 @@ namespace Trios.DocTabs
 					if (viewSelectionData != null)
 					{
 						ViewSelectionData.SelectionType type = viewSelectionData.Type;
-						if (type >= ViewSelectionData.SelectionType.Row && type - ViewSelectionData.SelectionType.Row <= 1)
+						if (type >= ViewSelectionData.SelectionType.AxisIndex && type - ViewSelectionData.SelectionType.AxisIndex <= 1)
 						{
 							selectedRowCount += viewSelectionData.EndRow - viewSelectionData.StartRow + 1;
 							result = viewSelectionData.StartRow;

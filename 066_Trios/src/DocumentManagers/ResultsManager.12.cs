@@ -22,6 +22,7 @@ using Trios;
 using CalroVex.Common.JsonExport;
 using CalroVex.Common.Variables;
 using RequestCenter;
+using ResultsLog = CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 namespace Trios.DocumentManagers
 {
@@ -96,7 +97,7 @@ namespace Trios.DocumentManagers
                 // folder is ignored. For example, C:\data\run1.tri exports into C:\data. Otherwise
                 // every document goes into the same folder.
                 var (exportResult, outFiles) = JsonWriter.TryWrite(useOriginalFolder ? Path.GetDirectoryName(((IAppDocMain)resultsDocument).FileName) : folder, resultsDocument, VariablesManager.Instance, ((IVariablesApp)MainApp.App).VariablesHandler.VariablePreferences, OnMainThreadInvoked, appSettings.DoCompressJsonExportAsGzip);
-                if (exportResult == JsonExportResult.Success)
+                if (exportResult == JsonExportResult.Succeeded)
                 {
                     // Only the first output file is named in the notice and the log. If the writer
                     // reported success with no files, the message is formatted with a null, which

@@ -67,7 +67,7 @@ namespace Trios.DocumentManagers
 					Add(doc);
 					if (null != previousActiveDoc && previousActiveDoc == doc)
                     {
-						if(doc is IResultsDocEx && (doc as IResultsDocEx)?.RunningState == RunningState.RUNNING)
+						if(doc is IResultsDocEx && (doc as IResultsDocEx)?.RunningState == RunningState.Running)
                         {
 							EuphylliaAppWrap.Instance.RunningDoc = previousActiveDoc;
 						}
@@ -594,7 +594,7 @@ namespace Trios.DocumentManagers
         /// <param name="cancel">Whether it is canceled</param>
         /// <param name="suppressSaveAsDialog">SuppressSaveAs enum</param>
         /// <returns>True if successful</returns>
-        public bool Save(IAppDoc document, out bool cancel, SuppressSaveAs suppressSaveAsDialog = SuppressSaveAs.Normal)
+        public bool Save(IAppDoc document, out bool cancel, SuppressSaveAs suppressSaveAsDialog = SuppressSaveAs.No)
         {
             CheckParameter.ForNull(document, null);
             bool internalCancel = false;
@@ -861,7 +861,7 @@ namespace Trios.DocumentManagers
                     }
 
                     // If it is running, make sure it has a designated display.
-                    if (resultsDoc.RunningState == RunningState.RUNNING)
+                    if (resultsDoc.RunningState == RunningState.Running)
                     {
                         IAppViewSettings runningView = resultsDoc.GetRunningView(AppViewType.Table);
 
@@ -1150,7 +1150,7 @@ namespace Trios.DocumentManagers
 					// *populate they must run first and complete before the samples can be added to the next procedure run.  In this case, we must save off the file
 					if (!enableFileVersion || (!isBackBurner && !hasBatchSamples))
 					{
-						EuphylliaAppWrap.Instance.DocumentsManager.Save(document, ref cancel, SuppressSaveAs.Normal);
+						EuphylliaAppWrap.Instance.DocumentsManager.Save(document, ref cancel, SuppressSaveAs.No);
 					}
 				}
 

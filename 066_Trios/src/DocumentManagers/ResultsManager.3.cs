@@ -38,7 +38,7 @@ namespace Trios.DocumentManagers {
             //Allow graph view
             bool allowGraphView = !(EuphylliaAppWrap.Instance.UserLevel == UserLevels.Developer && PerformanceTester.Instance.Running) || !PerformanceTester.SuppressGraph;
 
-            IAppViewSettings runningSpreadsheetViewSettings = document.GetRunningView(AppViewType.SpreadsheetView);
+            IAppViewSettings runningSpreadsheetViewSettings = document.GetRunningView(AppViewType.Sheet);
             IAppViewSettings addedSpreadsheetViewSettings = null;
 
 
@@ -50,7 +50,7 @@ namespace Trios.DocumentManagers {
 				//First, take care of spreadsheet views if needed			
 				if (RemovePreviousSpreadsheetsDuringRun == RemovePreviousSpreadsheetsDuringRun.RemoveOldViewsAfterRefresh) {
                     if(runningSpreadsheetViewSettings != null)
-                        document.SetRunningView(AppViewType.SpreadsheetView, null);
+                        document.SetRunningView(AppViewType.Sheet, null);
 
 					//Only keep a spreadsheet for the last zone
 					if (RemovePreviousSpreadsheetsDuringRun == RemovePreviousSpreadsheetsDuringRun.RemoveOldViewsAfterRefresh) {                        
@@ -71,7 +71,7 @@ namespace Trios.DocumentManagers {
 
 			GraphViewsDuringRun GraphViewsDuringRun = _settings.GraphViewsDuringRun;
 			RemovePreviousGraphsDuringRun removePreviousGraphsDuringRun = _settings.RemovePreviousGraphsDuringRun;
-			IAppViewSettings runningGraphViewSettings = document.GetRunningView(AppViewType.GraphView);
+			IAppViewSettings runningGraphViewSettings = document.GetRunningView(AppViewType.Graph);
 			if (allowGraphView) {
                 IResultsZone firstAddedRunningGraphZone = null;
                 if(runningGraphViewSettings != null && runningGraphViewSettings.DataSettings is GraphDataSettings) {
@@ -92,7 +92,7 @@ namespace Trios.DocumentManagers {
 					if (runningGraphViewSettings != null && removePreviousGraphsDuringRun == RemovePreviousGraphsDuringRun.RemovePreviousGraph) {
                         //for experiment, only remove the last view. Other views belongs to the finished experiments.
                         
-                            document.SetRunningView(AppViewType.GraphView, null);
+                            document.SetRunningView(AppViewType.Graph, null);
 							document.RemoveView(runningGraphViewSettings);
 							// graphViewAdded is set only when the previous running graph was
 							// removed. Only then do the per-sequence and per-procedure cases scan
@@ -102,7 +102,7 @@ namespace Trios.DocumentManagers {
 					}
 
 
-                    runningGraphViewSettings = document.CreateViewSettings(AppViewType.GraphView);
+                    runningGraphViewSettings = document.CreateViewSettings(AppViewType.Graph);
                     document.AddView(runningGraphViewSettings);
                 }
 
@@ -183,7 +183,7 @@ namespace Trios.DocumentManagers {
 										if (runningAddedZone.ProcedureType != procedureType || runningAddedZone.RampType != rampType) {
 											// procedureType and rampType then follow the new
 											// graph, so the next comparison is made against it.
-											runningGraphViewSettings = document.CreateViewSettings(AppViewType.GraphView);
+											runningGraphViewSettings = document.CreateViewSettings(AppViewType.Graph);
 											document.AddView(runningGraphViewSettings);
 											graphViewSettings = runningGraphViewSettings.DataSettings as GraphDataSettings;
 											procedureType = runningAddedZone.ProcedureType;
@@ -238,7 +238,7 @@ namespace Trios.DocumentManagers {
 								if (document.ShouldAddView(runningAddedZone)) {
 									if (!firstAddedGraphZone) {
 										if (runningAddedZone.ProcedureType != procedureType) {
-											runningGraphViewSettings = document.CreateViewSettings(AppViewType.GraphView);
+											runningGraphViewSettings = document.CreateViewSettings(AppViewType.Graph);
 											document.AddView(runningGraphViewSettings);
 											graphViewSettings = runningGraphViewSettings.DataSettings as GraphDataSettings;
 											procedureType = runningAddedZone.ProcedureType;
@@ -276,7 +276,7 @@ namespace Trios.DocumentManagers {
 								runningAddedZone = document.Results[i];
 								if (document.ShouldAddView(runningAddedZone)) {
 									if (!firstAddedGraphZone) {
-										runningGraphViewSettings = document.CreateViewSettings(AppViewType.GraphView);
+										runningGraphViewSettings = document.CreateViewSettings(AppViewType.Graph);
 										document.AddView(runningGraphViewSettings);
 										graphViewSettings = runningGraphViewSettings.DataSettings as GraphDataSettings;
 									}
@@ -293,14 +293,14 @@ namespace Trios.DocumentManagers {
 
 				// Whichever graph was created or filled last becomes the running graph and the
 				// active view.
-				document.SetRunningView(AppViewType.GraphView, runningGraphViewSettings);
+				document.SetRunningView(AppViewType.Graph, runningGraphViewSettings);
 				document.ActiveView = runningGraphViewSettings;
 			}
 
 			// The running spreadsheet is replaced only when a spreadsheet was added in this batch.
 			// Otherwise it stays as it was, or stays cleared.
 			if (addedSpreadsheetViewSettings != null) {
-				document.SetRunningView(AppViewType.SpreadsheetView, addedSpreadsheetViewSettings);
+				document.SetRunningView(AppViewType.Sheet, addedSpreadsheetViewSettings);
 			}
 
 
@@ -326,7 +326,7 @@ namespace Trios.DocumentManagers {
             CheckParameter.ForNull(document, null);
             CheckParameter.ForNull(zone, null);
 
-            IAppViewSettings viewSettings = document.CreateViewSettings(AppViewType.SpreadsheetView);
+            IAppViewSettings viewSettings = document.CreateViewSettings(AppViewType.Sheet);
             
             document.AddView(viewSettings);
             (viewSettings.DataSettings as SpreadsheetDataSettings).ZoneId = zone.Id;
@@ -357,15 +357,15 @@ namespace Trios.DocumentManagers {
 
 			var RemovePreviousSpreadsheetsDuringRun = _settings.RemovePreviousSpreadsheetsDuringRun;
             if (document.ShouldAddView(zone) && (!(EuphylliaAppWrap.Instance.UserLevel == UserLevels.Developer && PerformanceTester.Instance.Running) || !PerformanceTester.SuppressSpreadsheet)) {
-				IAppViewSettings viewSettings = document.GetRunningView(AppViewType.SpreadsheetView);
+				IAppViewSettings viewSettings = document.GetRunningView(AppViewType.Sheet);
 				// A new spreadsheet is created unless a running one exists, the zone comes from a
 				// separate-view experiment and old views are not retained. In that case the
 				// running spreadsheet is reused and pointed at this zone.
 				if (viewSettings == null || fromExperiment == FromExperiment.NormalRun || RemovePreviousSpreadsheetsDuringRun == RemovePreviousSpreadsheetsDuringRun.RetainOldViews) {
 					if (viewSettings != null && fromExperiment == FromExperiment.SeparateView)
-						document.SetRunningView(AppViewType.SpreadsheetView, null);
+						document.SetRunningView(AppViewType.Sheet, null);
 
-					viewSettings = document.CreateViewSettings(AppViewType.SpreadsheetView);
+					viewSettings = document.CreateViewSettings(AppViewType.Sheet);
 					if (includeScalarsInSpreadsheetView)
 						(viewSettings as SpreadsheetViewSettings).EventsSettings.ShowScalars = true;
 					document.AddView(viewSettings);
@@ -374,7 +374,7 @@ namespace Trios.DocumentManagers {
                 // Only separate-view experiments record a running spreadsheet. Normal runs leave
                 // it unset.
                 if (fromExperiment == FromExperiment.SeparateView)
-					document.SetRunningView(AppViewType.SpreadsheetView, viewSettings);
+					document.SetRunningView(AppViewType.Sheet, viewSettings);
 				if (!supressActiveViewSwitch)
 					document.ActiveView = viewSettings;
 			}
@@ -383,7 +383,7 @@ namespace Trios.DocumentManagers {
 			// graph view.
 			if (fromExperiment == FromExperiment.NormalRun) {
 				if (document.ShouldAddView(zone) && (!(EuphylliaAppWrap.Instance.UserLevel == UserLevels.Developer && PerformanceTester.Instance.Running) || !PerformanceTester.SuppressGraph)) {
-					IAppViewSettings graphViewSettingsIAppVS = document.CreateViewSettings(AppViewType.GraphView);
+					IAppViewSettings graphViewSettingsIAppVS = document.CreateViewSettings(AppViewType.Graph);
 					(graphViewSettingsIAppVS.DataSettings as GraphDataSettings).AddZone(zone.Id);
 					document.AddView(graphViewSettingsIAppVS);
                     if (!supressActiveViewSwitch)
@@ -393,7 +393,7 @@ namespace Trios.DocumentManagers {
 			else {
 				GraphViewsDuringRun GraphViewsDuringRun = _settings.GraphViewsDuringRun;
 				RemovePreviousGraphsDuringRun RemovePreviousGraphsDuringRun = _settings.RemovePreviousGraphsDuringRun;
-				GraphViewSettings graphViewSettings = document.GetRunningView(AppViewType.GraphView) as GraphViewSettings;
+				GraphViewSettings graphViewSettings = document.GetRunningView(AppViewType.Graph) as GraphViewSettings;
 				if (document.ShouldAddView(zone) && (!(EuphylliaAppWrap.Instance.UserLevel == UserLevels.Developer && PerformanceTester.Instance.Running) || !PerformanceTester.SuppressGraph)) {
 
                     IResultsZone firstAddedGraphZone = null;
@@ -414,19 +414,19 @@ namespace Trios.DocumentManagers {
 						if (graphViewSettings != null && RemovePreviousGraphsDuringRun == RemovePreviousGraphsDuringRun.RemovePreviousGraph) {
 							//for experiment, only remove the last view. Other views belongs to the finished experiments.
 							{
-								document.SetRunningView(AppViewType.GraphView, null);
+								document.SetRunningView(AppViewType.Graph, null);
 								document.RemoveView(graphViewSettings);
 							}
 						}
 
 						// a graph can have only a set of channels, as all these channels must use the same x axis. When new zone arrived but with different axis name, a new graph must be created.
-						graphViewSettings = document.CreateViewSettings(AppViewType.GraphView) as GraphViewSettings;
+						graphViewSettings = document.CreateViewSettings(AppViewType.Graph) as GraphViewSettings;
 						document.AddView(graphViewSettings);
 					}
 					(graphViewSettings.DataSettings as GraphDataSettings).AddZone(zone.Id);
 					// The graph that received the zone, new or existing, becomes the running
 					// graph.
-					document.SetRunningView(AppViewType.GraphView, graphViewSettings);
+					document.SetRunningView(AppViewType.Graph, graphViewSettings);
 					if (!supressActiveViewSwitch)
 						document.ActiveView = graphViewSettings;
 				}

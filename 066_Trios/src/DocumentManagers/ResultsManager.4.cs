@@ -364,7 +364,7 @@ namespace Trios.DocumentManagers
                 foreach (SelectedItem item in _selectedItemsData)
                 {
                     ResultsDoc doc = item.Document;
-                    if (doc == null || doc.RunningState == RunningState.RUNNING || item.Document.IsOverlayDoc || item.Document.IsReportDoc || !HasCleanDamelvoTorourceOnDisk(doc))
+                    if (doc == null || doc.RunningState == RunningState.Running || item.Document.IsOverlayDoc || item.Document.IsReportDoc || !HasCleanDamelvoTorourceOnDisk(doc))
                     {
                         return false;
                     }
@@ -384,7 +384,7 @@ namespace Trios.DocumentManagers
                     foreach (var item in _selectedItemsData)
                     {
                         var doc = (item.Document as IResultsDoc);
-                        if (doc != null && doc.RunningState == RunningState.RUNNING || item.Document.IsOverlayDoc || item.Document.IsReportDoc)
+                        if (doc != null && doc.RunningState == RunningState.Running || item.Document.IsOverlayDoc || item.Document.IsReportDoc)
                         {
                             val = false;
                         }

@@ -18,6 +18,7 @@ using Trios.Graph;
 using Trios.Properties;
 using Trios.Reports.Classes.Settings;
 using Trios.Spreadsheet;
+using ResultsLog = CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 namespace Trios.DocumentManagers
 {
@@ -635,14 +636,14 @@ namespace Trios.DocumentManagers
 
         private bool CanViewNextSpreadsheet()
         {
-            bool result = CanSwitchToViewOfType(AppViewType.Spreadsheet);
+            bool result = CanSwitchToViewOfType(AppViewType.Sheet);
 
             return result;
         }
 
         private void ViewNextSpreadsheet()
         {
-            SwitchToViewOfType(AppViewType.Spreadsheet);
+            SwitchToViewOfType(AppViewType.Sheet);
         }
 
         private bool CanViewExperimentDetails()

@@ -22,7 +22,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.RibbonSupport;
 using CalroVex.Utils;
 using Trios.DocTabs;
-using Trios.DocTabs.ReportTab.CustomControls;
 using Trios.Graph;
 using Trios.ScalarView;
 using Trios.Spreadsheet;
@@ -43,7 +42,7 @@ namespace Trios.DocumentManagers
 
             foreach (SelectedItem selectedItem in copySelectedItems)
             {
-                IAppViewSettings viewSettings = activeDocument.CreateViewSettings(AppViewType.Spreadsheet);
+                IAppViewSettings viewSettings = activeDocument.CreateViewSettings(AppViewType.Sheet);
                 activeDocument.AddView(viewSettings);
 
                 if (firstSpreadsheet)
@@ -99,7 +98,7 @@ namespace Trios.DocumentManagers
                         // The ScalarTab view is reused for the options as well as for the scalars.
                         if (scalarPoolType == ResultsScalarPoolType.Options && document.Results.HasParametersToShow)
                         {
-                            List<IAppViewSettings> scalarViews = document.GetViewsOfType(AppViewType.ScalarTab);
+                            List<IAppViewSettings> scalarViews = document.GetViewsOfType(AppViewType.ScalarPool);
 
                             if (scalarViews != null && scalarViews.Count > 0)
                             {
@@ -107,7 +106,7 @@ namespace Trios.DocumentManagers
                             }
                             else
                             {
-                                IAppViewSettings viewSettings = document.CreateViewSettings(AppViewType.ScalarTab);
+                                IAppViewSettings viewSettings = document.CreateViewSettings(AppViewType.ScalarPool);
                                 document.AddView(viewSettings);
                                 document.ActiveView = viewSettings;
                             }
@@ -434,7 +433,7 @@ namespace Trios.DocumentManagers
 
             if(doc != null)
             {
-                if (doc.AllowedNewViewTypes().Contains(AppViewType.Spreadsheet))
+                if (doc.AllowedNewViewTypes().Contains(AppViewType.Sheet))
                 {
                     if (_expandedSelectedItemsData.Count > 0)
                     {

@@ -24,9 +24,10 @@ using Aga.Controls.Tree;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using System.Globalization;
-using App = EuphylliaAppWrap;
+using App = Trios.EuphylliaAppWrap;
 
 using RequestCenter;
+using ResultsLog = CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 namespace Trios.DocumentManagers {
     public partial class ResultsManager : DockCntrlBase, IDocumentManager, ICmdConsumerExtended, ICmdConsumer, IRequestHandler {

@@ -24,6 +24,7 @@ using RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 using System.Diagnostics.CodeAnalysis;
 using Trios.Dialogs;
+using Microsoft.Office.Interop.Excel;
 
 namespace Trios.DocumentManagers
 {
@@ -99,7 +100,7 @@ namespace Trios.DocumentManagers
             MakeTextForExport(columnSeparator, document, thisIncludeViewsOnly, stepIndices, thisDetailsType, includeHidden, includeParameters, includeAnalyses, allSignalsFullPrecision, out StringBuilder builder, out string text);
 
             // A comma separator gives a .csv file. Any other separator gives .txt.
-            string extn = (columnSeparator == TextColumnSeparator.comma) ? "csv" : "txt";
+            string extn = (columnSeparator == TextColumnSeparator.Comma) ? "csv" : "txt";
             string tryName = MakeUniqueFileName(useOriginalDirectory, directory, document, extn);
 
             try
@@ -112,10 +113,10 @@ namespace Trios.DocumentManagers
                 }
 
                 EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Info, ErrorConstants.ErrorDomain_TriosDataAccess + ErrorConstants.NotifyExportToTextSucceeded, String.Format(Properties.Resources.NotifyExportToTextFileSucceeded, tryName));
-                bool isCsv = (columnSeparator == TextColumnSeparator.comma);
+                bool isCsv = (columnSeparator == TextColumnSeparator.Comma);
                 // The log entry records whether the file was CSV or plain text, matching the
                 // extension chosen above.
-                document.AddResultsLogRecord(ResultsLogItemType.Info, isCsv ? ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToCsv : ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToText, String.Format(isCsv ? Properties.Resources.ResultsLogExportToCsv : Properties.Resources.ResultsLogExportToText, tryName), "");
+                document.AddResultsLogRecord(ResultsLogItemType.Information, isCsv ? ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToCsv : ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToText, String.Format(isCsv ? Properties.Resources.ResultsLogExportToCsv : Properties.Resources.ResultsLogExportToText, tryName), "");
 
 
             }
@@ -144,7 +145,7 @@ namespace Trios.DocumentManagers
             bool               allSignalsFullPrecision)
         {
 
-            string extn = (columnSeparator == TextColumnSeparator.comma) ? "csv" : "txt";
+            string extn = (columnSeparator == TextColumnSeparator.Comma) ? "csv" : "txt";
             string tryName = MakeUniqueFileName(useOriginalDirectory, directory, document, extn);
             CreateDirectory(tryName);
 
@@ -454,7 +455,7 @@ namespace Trios.DocumentManagers
             int indexBreak = 0;
             int dataStart = 0;
 
-            char[] cellSeparators = { (columnSeparator == TextColumnSeparator.comma) ? ',' : '\t' };
+            char[] cellSeparators = { (columnSeparator == TextColumnSeparator.Comma) ? ',' : '\t' };
             for (int i = 0; i < lines.Length; i++)
             {
                 string[] cells = lines[i].Split(cellSeparators);
@@ -680,7 +681,7 @@ namespace Trios.DocumentManagers
                 CreateDirectory(fullPath);
                 wb.SaveAs(fullPath, XlFileFormat.xlOpenXMLWorkbook, Type.Missing, Type.Missing, false, false, XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                 EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Info, ErrorConstants.ErrorDomain_TriosDataAccess + ErrorConstants.NotifyExportToExcelSucceeded, String.Format(Properties.Resources.NotifyExportToExcelSucceeded, fullPath));
-                document.AddResultsLogRecord(ResultsLogItemType.Info, ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToExcel, String.Format(Properties.Resources.ResultsLogExportToExcel, fullPath), "");
+                document.AddResultsLogRecord(ResultsLogItemType.Information, ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToExcel, String.Format(Properties.Resources.ResultsLogExportToExcel, fullPath), "");
                 success = true;
             }
             catch (Exception ex)

@@ -770,7 +770,7 @@ namespace Trios.DocumentManagers
         {
             get
             {
-                var directory = MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.User, "Settings");
+                var directory = MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, "Settings");
                 if (!Directory.Exists(directory))
                 {
                     Directory.CreateDirectory(directory);

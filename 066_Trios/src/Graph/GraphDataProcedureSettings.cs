@@ -14,6 +14,7 @@ using GeneralFastSerialization = CalroVex.CommonComponents.General.FastSerializa
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace Trios.Graph
 {

@@ -8,6 +8,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.Utils;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace Trios.Graph
 {

@@ -18,6 +18,7 @@ using Trios.Properties;
 using Trios.DocTabs;
 using Trios.Graph;
 using Trios.Dialogs;
+using CalroVex.Utils;
 
 namespace Trios.Graph
 {

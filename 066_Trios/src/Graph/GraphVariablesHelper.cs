@@ -88,7 +88,7 @@ namespace Trios.Graph
 
                      _settingsWindow = new TARoundedForm();
                      _settingsWindow.CenterOn = _tab.Graph;
-                     _settingsWindow.PlacementFilename = Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.User, "WindowPlacement"), "GraphVariables");
+                     _settingsWindow.PlacementFilename = Path.Combine(MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser, "WindowPlacement"), "GraphVariables");
                      _variablePanel = new GraphVariableSelection();
                      _settingsWindow.Content = _variablePanel;
 

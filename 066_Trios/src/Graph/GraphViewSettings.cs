@@ -16,6 +16,7 @@ using Trios.Analysis;
 using Trios.DocTabs;
 using GraphCurveSelectionType = CalroVex.CommonComponents.Graph.Curves.GraphCurveSelectionType;
 using GraphCurveMoveType = CalroVex.CommonComponents.Graph.Curves.GraphCurveMoveType;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace Trios.Graph
 {

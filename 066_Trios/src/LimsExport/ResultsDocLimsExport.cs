@@ -184,7 +184,7 @@ namespace Trios.LimsExport
         {
             var compress = (EuphylliaAppWrap.Instance.ResultsManager.Settings as ResultsManagerSettings)?.DoCompressJsonExportAsGzip == true;
             var exportResult = JsonWriter.TryWrite(payloadFolderPath, document, variablesManager, preferences, invokeOperationOnUIThread, compress).Item1;
-            if (exportResult != JsonExportResult.Success && exportResult != JsonExportResult.Cancelled)
+            if (exportResult != JsonExportResult.Succeeded && exportResult != JsonExportResult.Cancelled)
             {
                 // A cancelled JSON export is treated like success, so the payload still goes out
                 // with only the text summary and the original file.

@@ -12,6 +12,7 @@ using CalroVex.UIComponents;
 using CalroVex.Utils;
 using Trios.Bqr;
 using Trios.Properties;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace Trios.OptionsDialog
 {

@@ -156,6 +156,52 @@ namespace Trios.PyThunkHelpers
           }
         }
 
+        /// <summary>
+        /// Plays the audio file while a small window with a Cancel button is shown; Cancel stops
+        /// the audio.
+        /// </summary>
+        public void PlayAudio(string audioFileName)
+        {
+            EuphylliaAppWrap.Instance.InvokeForUI
+              (delegate ()
+                    {
+                        WindowsMediaPlayer player = new WindowsMediaPlayer();
+                        using (Form form = new Form())
+                        {
+                            Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Fill };
+                            form.Text = Path.GetFileName(audioFileName);
+                            form.ClientSize = new System.Drawing.Size(240, 48);
+                            form.FormBorderStyle = FormBorderStyle.FixedDialog;
+                            form.MaximizeBox = false;
+                            form.MinimizeBox = false;
+                            form.StartPosition = FormStartPosition.CenterParent;
+                            form.Controls.Add(cancelButton);
+                            form.CancelButton = cancelButton;
+
+                            player.PlayStateChange += Player_PlayStateChange;
+                            player.URL = audioFileName;
+                            player.controls.play();
+                            form.ShowDialog();
+                            player.controls.stop();
+                            player.PlayStateChange -= Player_PlayStateChange;
+                        }
+                    }
+               );
+        }
+
+        /// <summary>
+        /// Shows a notification from a script in the AutoPilot error window; anything that is not
+        /// a notification is ignored.
+        /// </summary>
+        public void DisplayNotification(object notificationObj)
+        {
+            TANotificationCenter.INotification note = notificationObj as TANotificationCenter.INotification;
+            if (note != null)
+            {
+                AutoPilotErrorForm.DisplayNotification(note);
+            }
+        }
+
        public bool QuerySampleName(ref string sampleName, ref string operatorName, ref string notes, ref string project)
         {
             // May be called from another thread

@@ -495,7 +495,7 @@ namespace Trios.PyThunkHelpers
 				compressAsGzipPerUserPref);
 
 
-			if (result.result == CalroVex.Common.JsonExport.JsonExportResult.Success)
+			if (result.result == CalroVex.Common.JsonExport.JsonExportResult.Succeeded)
 			{
 				// On success the first message is taken as the written file name. The log entry
 				// and notification are made here because the JSON writer does not touch the
@@ -510,7 +510,7 @@ namespace Trios.PyThunkHelpers
 				CalroVex.Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, 10431, s);
 			}
 
-			return result.result == CalroVex.Common.JsonExport.JsonExportResult.Success;
+			return result.result == CalroVex.Common.JsonExport.JsonExportResult.Succeeded;
 		}
 
 		/*****************************************************************************/

@@ -27,6 +27,7 @@ using Immutable2;
 using System.Drawing;
 using Trios.PyThunkHelpers.Clone;
 using CalroVex.Utils;
+using GraphCurveDefinition = Trios.Graph.GraphCurveDefinition;
 
 namespace Trios.PyThunkHelpers
 {
@@ -457,7 +458,7 @@ namespace Trios.PyThunkHelpers
                 {
                     Guid zoneId = zones[zoneIndex].Id;
 
-                    IAppViewSettings vs = activeDoc.CreateViewSettings(AppViewType.Spreadsheet);
+                    IAppViewSettings vs = activeDoc.CreateViewSettings(AppViewType.Sheet);
 
                     //Setting the active view should create the physical view
                     activeDoc.AddView(vs);
@@ -1176,7 +1177,7 @@ namespace Trios.PyThunkHelpers
                     foreach (var ivs in specviews)
                         doc.RemoveView(ivs);
 
-                    List<IAppViewSettings> spreadsheetviews = docMain.GetViewsOfType((int)AppViewType.Spreadsheet);
+                    List<IAppViewSettings> spreadsheetviews = docMain.GetViewsOfType((int)AppViewType.Sheet);
                     foreach (var ivs in spreadsheetviews)
                         doc.RemoveView(ivs);
                 }

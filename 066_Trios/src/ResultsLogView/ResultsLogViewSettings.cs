@@ -5,6 +5,7 @@ using CalroVex.Utils;
 using System.IO;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.General.FastSerialization;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace Trios.ResultsLogView
 {

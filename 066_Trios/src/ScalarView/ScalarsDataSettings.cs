@@ -9,6 +9,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.Common.General;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.LegacyTriFileFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace Trios.ScalarView
 {

@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.LegacyTriFileFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace Trios.ScalarView
 {

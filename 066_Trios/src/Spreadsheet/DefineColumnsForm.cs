@@ -77,7 +77,7 @@ namespace Trios.Spreadsheet
 				else
 				{
 					sb.Append("(");
-					sb.Append(Properties.Resources.SpreadsheetUndefinedColumn);
+					sb.Append(Trios.Properties.Resources.SpreadsheetUndefinedColumn);
 					sb.Append(")");
 				}
 				this.Text = sb.ToString();
@@ -425,7 +425,7 @@ namespace Trios.Spreadsheet
                 if (variable == null)
                 {
                     Variable var = new Variable(VariableType.Standard);
-                    var.AddVariableText(new VariableText(Properties.Resources.SpreadsheetUndefinedColumn));
+                    var.AddVariableText(new VariableText(Trios.Properties.Resources.SpreadsheetUndefinedColumn));
                     variable = var;
                 }
                 VariableWrapper wrapper = new VariableWrapper(variable, SpreadsheetData.VariablesHandler.VariablePreferences, null)

@@ -8,6 +8,7 @@ namespace Trios.Spreadsheet
     [Flags]
     public enum RowAttachmentFlags
     {
+        None = 0,
         Image = 1,
         PointData = 2,       
         Event = 4

@@ -161,7 +161,7 @@ namespace Trios.Spreadsheet
             get
             {
                 // Shown one-based: Index 0 is logged as row 1.
-                return string.Format(Properties.Resources.ResultsLogSingleRow, this.Index + 1);
+                return string.Format(Trios.Properties.Resources.ResultsLogSingleRow, this.Index + 1);
             }
         }
         #endregion

@@ -117,7 +117,7 @@ namespace Trios.Spreadsheet {
             _grid.DisplayLayout.Rows[rowElement.Row.Index].Tag = rowFlags;
           }
 
-          if (rowFlags.ImageType != SpreadsheetImageCache.RowImageTypes.NoImage) {
+          if (rowFlags.ImageType != SpreadsheetImageCache.RowImageTypes.None) {
               // need to give a size to the image - get the height from one of the text
             // elements as its probably set correctly - otherwise just use a stupidly
             // large value and hope it looks ok

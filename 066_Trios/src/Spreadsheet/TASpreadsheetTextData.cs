@@ -21,6 +21,7 @@ using CalroVex.Utils;
 using CalroVex.Common.General;
 
 using ColumnHeader = Infragistics.Win.UltraWinGrid.ColumnHeader;
+using ResultsLog = CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 
 namespace Trios.Spreadsheet
 {
@@ -594,7 +595,7 @@ namespace Trios.Spreadsheet
         {
             int columnIndex = Band.Columns.Count;
             Band.Columns.Add("$PointNumber");
-            _ultraGridParent.DisplayLayout.Bands[0].Columns[columnIndex].Header.Caption = Properties.Resources.SpreadsheetPointNumberHeader;
+            _ultraGridParent.DisplayLayout.Bands[0].Columns[columnIndex].Header.Caption = Trios.Properties.Resources.SpreadsheetPointNumberHeader;
             _ultraGridParent.DisplayLayout.Bands[0].Columns[columnIndex].Hidden = true;
             _ultraGridParent.DisplayLayout.Bands[0].ScrollTipField = _ultraGridParent.DisplayLayout.Bands[0].Columns[columnIndex].Key;
         }
@@ -726,10 +727,10 @@ namespace Trios.Spreadsheet
 
             if (_showColumnCharacters == true)
             {
-                return columnCharacters + "\n" + Properties.Resources.SpreadsheetUndefinedColumn;
+                return columnCharacters + "\n" + Trios.Properties.Resources.SpreadsheetUndefinedColumn;
             }
 
-            return Properties.Resources.SpreadsheetUndefinedColumn;
+            return Trios.Properties.Resources.SpreadsheetUndefinedColumn;
         }
 
         public string GetColumnName(SpreadsheetColumn column)
@@ -1770,12 +1771,12 @@ namespace Trios.Spreadsheet
                             if (!parseVariable.TryParse(enteredText, VariablesHandler.VariablePreferences, null, out x, out canParse))
                             {
                                 string text = (canParse == NumberParseErrorCode.NotANumber)
-                                    ? Properties.Resources.EnterNumber
-                                    : Properties.Resources.EnterValidUnits;
+                                    ? Trios.Properties.Resources.EnterNumber
+                                    : Trios.Properties.Resources.EnterValidUnits;
                                 text += "\n\n";
                                 text += enteredText;
 
-                                TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.InputErrorTitle, text, MessageBoxIcon.Error);
+                                TAMessageBox.Show(MainApp.App.MainForm, Trios.Properties.Resources.InputErrorTitle, text, MessageBoxIcon.Error);
                                 validate = false;
                             }
                             else
@@ -1791,7 +1792,7 @@ namespace Trios.Spreadsheet
                                     string units = column.Variable.GetCurrentUnits(VariablesHandler.VariablePreferences);
                                     string newText = GetFormattedValue(column, dataRowNumber);
 
-                                    resultsLogText = string.Format(Properties.Resources.ResultsLogValueChanged,
+                                    resultsLogText = string.Format(Trios.Properties.Resources.ResultsLogValueChanged,
                                         name, dataRowNumber + 1, oldText, newText, units);
                                 }
                             }
@@ -1804,7 +1805,7 @@ namespace Trios.Spreadsheet
 
                                 string name = column.Variable.GetCurrentName(VariablesHandler.VariablePreferences, "{0}");
 
-                                resultsLogText = string.Format(Properties.Resources.ResultsLogValueChanged,
+                                resultsLogText = string.Format(Trios.Properties.Resources.ResultsLogValueChanged,
                                     name, dataRowNumber + 1, oldText, enteredText,
                                     string.Empty);
                             }
@@ -1907,7 +1908,7 @@ namespace Trios.Spreadsheet
                     " count " + Results.PointCount.ToString() + " column " + column.HeaderName);
                     Trace.WriteLine(ex.Message);
                     _spreadsheet.AddNotificationError(11004,
-                        string.Format(Properties.Resources.NotifySpreadsheetDataRequestFailed, ex.Message));
+                        string.Format(Trios.Properties.Resources.NotifySpreadsheetDataRequestFailed, ex.Message));
                 }
             }
         }

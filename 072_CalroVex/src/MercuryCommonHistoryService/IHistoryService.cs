@@ -27,7 +27,11 @@ namespace CalroVex.MercuryCommonHistoryService
         SendToDesignViewWOSI,
         ShowProcedureInfo,
         CustomizeColumns,
-        CopyProcedureToNewExperiment
+        CopyProcedureToNewExperiment,
+        Refresh,
+        Open,
+        SaveAs,
+        Transfer
     }
 
     public interface IHistoryService : IService

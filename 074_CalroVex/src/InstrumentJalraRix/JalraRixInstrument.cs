@@ -9,9 +9,7 @@ using CalroVex.InstrumentMercuryTga.ProcedureClasses.Calibrations;
 using CalroVex.InstrumentMercuryTga.ProcedureClasses.HighRes;
 using CalroVex.InstrumentMercuryTga.ProcedureClasses.MTGA;
 using CalroVex.InstrumentMercuryTga.ProcedureClasses.Standard;
-using CalroVex.InstrumentMercuryTga.ProcedureClasses.SelfTest;
 using CalroVex.InstrumentJalraRix.Nodes;
-using CalroVex.InstrumentJalraRix.ProcedureClasses;
 using CalroVex.InstrumentJalraRix.Nodes;
 using CalroVex.InstrumentGartanorTypesTga;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
@@ -20,6 +18,8 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.InstrumentSupportComms;
 using CalroVex.Thermal.Mercury.JalraRix.Model.InstrumentGartanorTypesTga;
+using CalroVex.InstrumentRuboTga.Nodes;
+using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.InstrumentJalraRix
 {
@@ -54,6 +54,11 @@ namespace CalroVex.InstrumentJalraRix
             Limits = new JalraRixInstrumentLimits(this);
             Settings = new JalraRixInstrumentSettings();
         }
+
+        /// <summary>
+        /// No force is applied to the sample, so the idle force is zero.
+        /// </summary>
+        public override float GetIdleForce() => 0f;
 
         public override string InstrumentTypeName
         {

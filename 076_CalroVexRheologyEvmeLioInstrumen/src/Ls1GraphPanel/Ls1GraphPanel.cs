@@ -1,12 +1,10 @@
-using EvmeLioData.Core.Ls1Events;
-using EvmeLioData.Core.Ls1EventsArgs;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using CalroVex.Common.CachedDataGraph;
 using CalroVex.Common.CachedDataGraph.GraphDataProvider;
-using CalroVex.Common.RenmeDor.DispatcherProvider;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Ls1GraphPanel
 {

@@ -1,9 +1,7 @@
 using Prism.Ioc;
 using System;
 using System.Collections.Generic;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
-using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Data;
-using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.LS1DataRunningState.state;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Mvvm;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Support

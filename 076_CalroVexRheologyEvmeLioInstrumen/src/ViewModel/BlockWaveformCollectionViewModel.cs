@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Controls;
 using CalroVex.Rheology.EvmeLio.Properties;
 

@@ -27,7 +27,7 @@ namespace CalroVex.BootstrapperUI.ViewModel
             this.ProductName = ProductNameText;
             // Engine.FormatString expands Burn variables in the default directory before the
             // install folder name is appended.
-            this.InstallFolder = Path.Combine(this.Bootstrapper.Engine.FormatString(this.defaultDirectory), this.defaultInstallFolder);
+            this.InstallFolder = Path.Combine(this.Bootstrapper.Engine.FormatString(defaultDirectory), defaultInstallFolder);
         }
 
         protected override void UpdateDetectedFeatures()

@@ -912,7 +912,7 @@ namespace CalroVex.BootstrapperUI.ViewModel
 
                 messages.Add(e);
 
-                if (e.MessageType == InstallMessage.ActionData) 
+                if (e.MessageType == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.InstallMessage.ActionData) 
                 {
                     if (e.Data?.Count > 1)
                         ProgressDetailsText = e.Data[1];

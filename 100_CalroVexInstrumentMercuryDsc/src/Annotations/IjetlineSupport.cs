@@ -63,4 +63,22 @@ namespace CalroVex.InstrumentMercuryDsc.Annotations
 
 
     #endregion
+
+    /// <summary>
+    /// Marks the method that raises PropertyChanged for the named property.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+        public NotifyPropertyChangedInvocatorAttribute()
+        {
+        }
+
+        public NotifyPropertyChangedInvocatorAttribute(string parameterName)
+        {
+            ParameterName = parameterName;
+        }
+
+        public string ParameterName { get; private set; }
+    }
 }

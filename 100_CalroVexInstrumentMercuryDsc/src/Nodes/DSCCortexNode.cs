@@ -16,6 +16,7 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Internal;
 
 namespace CalroVex.InstrumentMercuryDsc.Nodes
 {

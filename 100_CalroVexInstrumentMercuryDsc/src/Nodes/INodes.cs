@@ -11,6 +11,7 @@ using CalroVex.Thermal.Common.ThermalResources;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
+using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Internal;
 namespace CalroVex.InstrumentMercuryDsc.Nodes
 {
     // Autosampler arm positions

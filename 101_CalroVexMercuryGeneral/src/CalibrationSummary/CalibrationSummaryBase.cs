@@ -338,6 +338,15 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             }
         }
 
+        /// <summary>
+        /// The name of the calibration type shown to the user; each instrument's summary gives its
+        /// localized names, and any other type shows its enum name.
+        /// </summary>
+        public virtual string LocalizedType
+        {
+            get { return InstrumentResponse.CalibrationType.ToString(); }
+        }
+
         // Calibrations may be created from instruments or results files.  Instrument calibrations have share a unique ID. 
         // File created calibrations are assign unique ids at time of query.  This is to support identifying the calibrations that came
         // from an instrument and its correct id to be used in updates

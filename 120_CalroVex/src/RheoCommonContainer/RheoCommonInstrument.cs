@@ -4,27 +4,20 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Forms;
-using Immutable;
 using CalroVex.AppCommonContainer;
-using CalroVex.MvvmUIServices;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.PublicInterfaces.Utils;
-using CalroVex.Common.PublicInterfaces.Instruments;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.XML;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.MercuryCommonApplicationService;
-using CalroVex.MercuryHardware;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.MercuryTestDetailsSegment;
-using CalroVex.Thermal.Mercury.InstrumentSupport.MercuryActualsSegment;
 using CalroVex.MercuryCommonHistoryService;
 
 using CalroVex.Common.General;
-using CalroVex.Common.MvvmApp.MercuryCommonHistoryService;
-using static CalroVex.MercuryCommonApplicationService.MercuryMessagingService;
+using CalroVex.General;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.UIComponents;
 
 namespace CalroVex.RheoCommonContainer
@@ -65,6 +58,26 @@ namespace CalroVex.RheoCommonContainer
         }
 
         public InstrumentModels Model { get { return InstrumentModels.Rheometer; } }
+
+        // The rheometer reports the first version of both Trios protocols, as the common Mercury
+        // instrument does for the common one.
+        public int TriosInstrumentProtocolVersion { get { return 1; } }
+
+        public int TriosCommonInstrumentprotocolVersion { get { return 1; } }
+
+        // The rheometer keeps no Mercury calibration summaries, so there is nothing to clear.
+        public bool AppServiceClearCalibrationSummaries()
+        {
+            return false;
+        }
+
+        public virtual void SwapViewsInRegions()
+        {
+        }
+
+        public void Dispose()
+        {
+        }
 
         #endregion
 

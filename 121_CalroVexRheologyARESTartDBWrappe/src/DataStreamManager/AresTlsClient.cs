@@ -188,7 +188,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             _client = null;
         }
 
-        public (bool IsCanceled, int ActualSize) Read(long dataOffset, byte[] buffer, int bufferOffset, CancellationToken cancellationToken)
+        public (bool cancelled, int bytesRead) Read(long dataOffset, byte[] buffer, int bufferOffset, CancellationToken cancellationToken)
         {
             long remainingBufferSize = buffer.Length - bufferOffset;
             return TrySendRequestAndReceiveResponseData(

@@ -37,6 +37,13 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
         /// Starts at 1, so a default zero DataChannel is not a defined channel.
         /// </summary>
         One = 1,
-        Two = 2
+        Two = 2,
+        /// <summary>
+        /// Other names of the two channels: A and Primary are One, B and Secondary are Two.
+        /// </summary>
+        A = One,
+        B = Two,
+        Primary = One,
+        Secondary = Two
     }
 }

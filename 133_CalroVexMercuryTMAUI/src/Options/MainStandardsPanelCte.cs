@@ -54,6 +54,12 @@ namespace CalroVex.Mercury.TmaUI.Options
             }
         }
 
+        public bool Validate()
+        {
+            // Nothing on this page needs checking before it is saved.
+            return true;
+        }
+
         /// <summary>
         /// Always returns true, so a failure while handing over or saving the standards cannot be
         /// reported through the return value; allPanelsBeforeSucceeded is ignored.

@@ -8,7 +8,6 @@ using System.Linq;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
-using CalroVex.Utils.InstrumentUI;
 using static CalroVex.Utils.MainApp;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Mercury.General;
@@ -16,7 +15,6 @@ using CalroVex.MercuryCommonSignalsService;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
-using CalroVex.Mercury.TmaUI.Controls.ExposedControls;
 
 
 namespace CalroVex.Mercury.TmaUI.Options

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using CalroVex;
 using CalroVex.AppCommonContainer;
 using CalroVex.CommonComponents.General;

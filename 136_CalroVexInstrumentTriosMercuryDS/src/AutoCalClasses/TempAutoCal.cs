@@ -21,6 +21,7 @@ using CalroVex.Mercury.General;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.ThermalCommon;
 using System.Collections.Generic;
+using CalroVex.InstrumentMercuryDSC;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
 {

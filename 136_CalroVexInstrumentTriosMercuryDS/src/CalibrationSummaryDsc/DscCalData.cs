@@ -22,6 +22,8 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommonUI;
 using CalroVex.ThermalResources.Properties;
 using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
+using MercurySourceTwoGasType = CalroVex.Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType;
+using InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
 {

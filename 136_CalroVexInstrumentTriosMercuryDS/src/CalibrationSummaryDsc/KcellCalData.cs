@@ -24,6 +24,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
     using CalroVex.Thermal.Mercury.InstrumentSupport;
     using CalroVex.Thermal.Mercury.MercuryCommonContainer;
     using ThermalResources.Properties;
+    using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
 
     /// <summary>
     /// This class manages all the data that is shown for a T1 kCell calibration

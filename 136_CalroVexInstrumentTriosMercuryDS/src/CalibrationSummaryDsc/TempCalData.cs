@@ -18,6 +18,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.MercuryCommonCalibrationService;
 using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
 {

@@ -23,6 +23,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.MercuryCommonTestService.Enums;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 {

@@ -47,7 +47,7 @@ namespace CalroVex.ISLCode.Args
         public ArgTable()
         {
             // Files are ISL.targ and ISL.barg beside the executable.
-            string textFile = Path.Combine(Preferences.GetExePath(), rootFileName);
+            string textFile = Path.Combine(MainApp.App.Prefs.ExePath, rootFileName);
             string txtFileName = Path.ChangeExtension(textFile, TextArgExt);
             string binFileName = Path.ChangeExtension(textFile, BinaryArgExt);
             ErrorLines = new List<int>();
@@ -306,9 +306,9 @@ namespace CalroVex.ISLCode.Args
                         int count = (op.Args.Count - 1)/2;
                         for (int i = 0; i < count; i++)
                         {
-                            if (op.Args[2*i + 1].ChkOptBits(OptBitsDef.INTARG) == false)
+                            if (op.Args[2*i + 1].ChkOptBits(OptBitsDef.Int) == false)
                                 cErr = CodeError.ArgTypeMiss;
-                            else if (op.Args[2 * i + 2].ChkOptBits(OptBitsDef.REGARG) == false)
+                            else if (op.Args[2 * i + 2].ChkOptBits(OptBitsDef.Reg) == false)
                                 cErr = CodeError.ArgTypeMiss;
                         }
                     }
@@ -318,7 +318,7 @@ namespace CalroVex.ISLCode.Args
                 case OpId.SETDBLREG:
                     if (op.Args.Count < 2)
                         cErr = CodeError.ArgMissing;
-                    else if (op.Args[0].ChkOptBits(OptBitsDef.REGARG) == false)
+                    else if (op.Args[0].ChkOptBits(OptBitsDef.Reg) == false)
                         cErr = CodeError.ArgTypeMiss;
                     else
                     {

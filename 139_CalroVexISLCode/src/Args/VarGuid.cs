@@ -35,7 +35,7 @@ namespace CalroVex.ISLCode.Args
     /// </summary>
     public VarGuid()
     {
-      string exeDir = Preferences.GetExePath();
+      string exeDir = MainApp.App.Prefs.ExePath;
       string txtFile = Path.Combine(exeDir, rootFileName);
       string txtArgFile = Path.ChangeExtension(txtFile, TextArgExt);
       string binaryArgFile = Path.ChangeExtension(txtFile, BinaryArgExt);
@@ -236,7 +236,7 @@ namespace CalroVex.ISLCode.Args
               case ValueStorageType.Double:
                 label = "DRegS \"dp";
                 break;
-              case ValueStorageType.Integer:
+              case ValueStorageType.Int:
                 label = "IRegS \"ip";
                 break;
               case ValueStorageType.String:

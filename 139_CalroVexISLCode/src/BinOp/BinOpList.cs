@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CalroVex.ISLCode.BaseOp;
+using CalroVex.ISLCode.CompOp;
 
 namespace CalroVex.ISLCode.BinOp
 {

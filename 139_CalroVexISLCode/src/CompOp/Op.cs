@@ -125,7 +125,7 @@ namespace CalroVex.ISLCode.CompOp
                 ushort[] argBytes = new ushort[count];
                 int i = 0;
                 foreach (Arg arg in args)
-                    argBytes[i++] = (ushort)(arg.ArgType == ArgValueType.Unknown ? 0 : 1 << ((int)arg.ArgType - 1));
+                    argBytes[i++] = (ushort)(arg.ArgType == ArgValueType.None ? 0 : 1 << ((int)arg.ArgType - 1));
                 return argBytes;
             }
         }

@@ -1,14 +1,14 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.Common.PrismUtility;
-using CalroVex.RalvaRia.ViewModels;
+using CalroVex.GarvaRel.ViewModels;
 
 namespace CalroVex.RalvaRia.Views
 {
     /// <summary>
     ///     Interaction logic for GeneralView.xaml
     /// </summary>
-    internal partial class GeneralView : NavigationView<IGartanorGeneralViewModel>
+    internal partial class GeneralView : NavigationView<IRuboGeneralViewModel>
     {
 
         #region Public Constructors

@@ -1,14 +1,14 @@
 using System.Windows;
 using System.Windows.Forms.Integration;
 using CalroVex.Common.PrismUtility;
-using CalroVex.RalvaRia.ViewModels;
+using CalroVex.GarvaRel.ViewModels;
 
 namespace CalroVex.RalvaRia.Views
 {
     /// <summary>
     ///     Interaction logic for JalraRixStatusView.xaml
     /// </summary>
-    public partial class JalraRixStatusView : View<IJalraRixStatusViewModel>
+    public partial class JalraRixStatusView : View<IRuboTgaStatusViewModel>
     {
 
         #region Public Constructors

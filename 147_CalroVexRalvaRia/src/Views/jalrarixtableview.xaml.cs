@@ -14,7 +14,7 @@ using CalroVex.MercuryCommonViewModels.ViewModel;
 using CalroVex.MercuryCommonViews.Controls;
 using CalroVex.MercuryCommonViews.Utility;
 using CalroVex.Common.PrismUtility;
-using CalroVex.RalvaRia.ViewModels;
+using CalroVex.GarvaRel.ViewModels;
 
 namespace CalroVex.RalvaRia.Views
 {

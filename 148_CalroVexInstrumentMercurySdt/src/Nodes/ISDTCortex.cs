@@ -1,6 +1,5 @@
 namespace CalroVex.InstrumentMercurySdt.Nodes;
 
-using CalroVex.MercuryInstrumentService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 /// <summary>

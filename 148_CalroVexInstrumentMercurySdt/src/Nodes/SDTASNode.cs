@@ -6,10 +6,7 @@ using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoSampler;
-using CalroVex.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
-using CalroVex.InstrumentMercurySdt.InstrumentMercuryTypesSdt;
-using CalroVex.InstrumentMercurySdt.InstrumentMercuryTypesSdt.Status;
 
 namespace CalroVex.InstrumentMercurySdt.Nodes
 {

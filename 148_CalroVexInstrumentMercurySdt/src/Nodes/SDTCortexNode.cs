@@ -7,7 +7,6 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
-using CalroVex.MercuryInstrumentService;
 using CalroVex.InstrumentMercurySdt.ProcedureClasses;
 using CalroVex.Common.MercuryDeviceSupport;
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace CalroVex.Rheology.EvmeLio.CyveRia.Ls1Events;
+namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 
 /// <summary>
 /// Interface representing a source for Ls1DataRouter, providing access to the data router and methods for data synchronization.

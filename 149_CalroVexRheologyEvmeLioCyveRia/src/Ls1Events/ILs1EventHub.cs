@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using CalroVex.Common.CachedDataGraph;
 using CalroVex.Common.CachedDataGraph.GraphDataProvider;
-using CalroVex.Rheology.EvmeLio.CyveRia;
-using CalroVex.Rheology.EvmeLio.CyveRia.Data;
-using CalroVex.Rheology.EvmeLio.CyveRia.Ls1EventArgs;
+using CalroVex.Rheology.EvmeLio.ElectroForceData;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs;
 
-namespace CalroVex.Rheology.EvmeLio.CyveRia.Ls1Events;
+namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 
 /// <summary>
 /// Interface representing the Ls1 event hub, responsible for handling various specimen data,

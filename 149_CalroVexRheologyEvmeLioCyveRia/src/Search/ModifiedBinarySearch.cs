@@ -1,7 +1,7 @@
 using CalroVex.Common.CachedDataGraph;
 using CalroVex.Common.CachedDataSource;
 
-namespace CalroVex.Rheology.EvmeLio.CyveRia.Search;
+namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Search;
 
 /// <summary>
 /// Coarse binary search over samples whose X holds ticks. It narrows the range until it is no

@@ -3,19 +3,15 @@
 using System;
 using System.ComponentModel;
 
-using CalroVex.InstrumentMercuryTypes;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal;
 using CalroVex.InstrumentMercuryTypesTma.Statuses;
-using CalroVex.Mercury.InstrumentService;
-using CalroVex.Mercury.InstrumentService.Actions.Commands.FEP.FurnacePosition;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryComplianceCal;
 using CalroVex.InstrumentMercuryTypesTma.Statuses.TmaRHStatus;
 
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowCal;
-using CalroVex.InstrumentMercuryTypesTma.Statuses.TMAOscillatoryComplianceCalStatus;
 using System.Collections.Generic;
 
 #endregion

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CalroVex.Mercury.InstrumentService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTma.Nodes

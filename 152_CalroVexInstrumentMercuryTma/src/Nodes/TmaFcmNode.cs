@@ -5,7 +5,6 @@ using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Capabilities.Generic;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalResources.Properties;
 

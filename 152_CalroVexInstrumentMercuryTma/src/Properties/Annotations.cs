@@ -1,4 +1,5 @@
 using System;
+using CalroVex.Mercury.GeneralUI.Annotations;
 
 namespace CalroVex.InstrumentMercuryTma.Properties
 {

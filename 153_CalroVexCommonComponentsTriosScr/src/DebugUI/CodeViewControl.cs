@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using CalroVex.Common.LightListView;
 using CalroVex.Utils;
+using Scripting = CalroVex.CommonComponents.TriosScripting;
 
 namespace CalroVex.CommonComponents.TriosScripting.DebugUI
 {

@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
+using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Internal;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels
 {

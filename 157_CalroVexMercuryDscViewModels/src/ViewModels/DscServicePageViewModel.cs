@@ -30,6 +30,7 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Forms;
 using System.Windows.Input;
+using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Internal;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.Mercury.GeneralUI.PropertyValidation;
 using CalroVex.Mercury.GeneralUI.ResultFiles;
 using CalroVex.MercuryCommonViews;
 using CalroVex.Utils;

@@ -1,7 +1,6 @@
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.MercuryInstrumentService;
 
 namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 {

@@ -7,6 +7,8 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.LegacyTriFileFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
+using ProcedureType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
@@ -14,11 +16,12 @@ using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryInstrumentService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.ThermalResources.Properties;
+using Immutable2;
+using MercurySourceTwoGasType = CalroVex.Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType;
 
 namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 {

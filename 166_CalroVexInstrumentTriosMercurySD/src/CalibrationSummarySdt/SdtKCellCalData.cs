@@ -6,7 +6,6 @@ using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentTriosMercurySDT.CalibrationSummaryTemperature;
 using CalroVex.Thermal.Mercury.Sdt.Container.MercurySdtContainer.CalibrationSummarySdt;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
@@ -18,6 +17,8 @@ using Immutable2;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Mercury.General.CalibrationSummary;
+using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 {

@@ -7,13 +7,13 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.StructureA;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 {

@@ -12,14 +12,14 @@ using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MercuryInstrumentService;
-using CalroVex.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 {

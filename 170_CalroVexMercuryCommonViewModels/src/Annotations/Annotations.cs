@@ -1,5 +1,7 @@
 #pragma warning disable 1591
 
+using JetBrains.Annotations;
+
 namespace CalroVex.MercuryCommonViewModels.Annotations
 {
     /// <summary>

@@ -54,7 +54,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                         continue;
                     }
 
-                    list.Add(string.Format("{0} {1}", summary.InstrumentResponse.CalibrationType.GetCalibrationTypeLocalizedString(), summary.Date));
+                    list.Add(string.Format("{0} {1}", CalibrationTypesClass.GetCalibrationTypeLocalizedString(summary.InstrumentResponse.CalibrationType), summary.Date));
                 }
                 return list;
             }

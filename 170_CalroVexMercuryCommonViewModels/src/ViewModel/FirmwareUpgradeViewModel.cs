@@ -17,6 +17,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
 using ICommand = System.Windows.Input.ICommand;
 using CalroVex.MercuryCommonViewModels.Annotations;
+using JetBrains.Annotations;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.MercuryCommonTestService;
 

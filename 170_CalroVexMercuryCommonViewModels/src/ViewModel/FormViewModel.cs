@@ -370,8 +370,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
         private void OnSaveProcedureCommand(object arg)
         {
-            (bool? Result, string FileName) resultInfo = (new Microsoft.Win32.SaveFileDialog())
-                .CreateFromFileDialog()
+            (bool? Result, string FileName) resultInfo = WPFDialogWrapper.CreateFromFileDialog(new Microsoft.Win32.SaveFileDialog())
                 .ShowDialog(
                     //Action to apply to the existing object before display
                     dlg =>
@@ -405,8 +404,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
         private void OnLoadProcedureCommand(object arg)
         {
-            (bool? Result, string FileName) resultInfo = (new Microsoft.Win32.OpenFileDialog())
-                .CreateFromFileDialog()
+            (bool? Result, string FileName) resultInfo = WPFDialogWrapper.CreateFromFileDialog(new Microsoft.Win32.OpenFileDialog())
                 .ShowDialog(
                     //Action to apply to the existing object before display
                     dlg =>

@@ -21,7 +21,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
         /// <summary>
         /// A Windows Forms progress control held by the WPF view model.
         /// </summary>
-        MercuryCommonViewModels.WinFormControlsFromDiscovery.FancyProgressBar Progress { get; }
+        CalroVex.Misc.CustomControls.FancyProgressBar Progress { get; }
 
         IExecutionService ExecutionService { get; }
     }

@@ -18,7 +18,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using ThermalResources = CalroVex.ThermalResources.Properties.Resources;
 
-using ICurrenTestSupport = CalroVex.MercuryCommonTestService.Model.ICurrenTestSupport;
+using ICurrenTestSupport = CalroVex.MercuryCommonTestService.ICurrenTestSupport;
 
 namespace CalroVex.MercuryCommonViewModels.ViewModel
 {
@@ -143,7 +143,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             {
                 // The button names the list that is currently hidden, so it shows "extended" while
                 // the basic list is visible.
-                ListSelectButtonText = (value ? ThermalResources.ShowExtendedSignals : ThermalResources.ShowBasicSignals);
+                ListSelectButtonText = (value ? ThermalResources.Properties.Resources.ShowExtendedSignals : ThermalResources.Properties.Resources.ShowBasicSignals);
                 RaisePropertyChanged(value, ref _basicVisible, () => BasicVisible);
             }
         }

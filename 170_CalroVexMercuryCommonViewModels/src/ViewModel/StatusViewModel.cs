@@ -5,6 +5,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
+using CalroVex.Misc.CustomControls;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;

@@ -23,7 +23,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder
 		/// so a new manifest format needs its own builder.
 		/// </summary>
 		public const uint SUPPORTED_MANIFEST_VERSION = 1;
-		public const INSTRUMENTID SUPPORTED_INSTRUMENT_TYPE = INSTRUMENTID.ARES_RHEOMETER_G3;
+		public const INSTRUMENTID SUPPORTED_INSTRUMENT_TYPE = INSTRUMENTID.AresG3;
 
 		private readonly ITimeoutHelperFactory _timeoutHelperFactory;
 
@@ -189,7 +189,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder
 
 				//------------
 				//version 
-				var versionValuePair = GetValue(configuration, ManifestV1Constants.SECTION_NAME_VERSIONS, componentKey, true);
+				var versionValuePair = GetValue(configuration, ManifestV1Constants.VERSIONS_SECTION, componentKey, true);
 				if(!versionValuePair.success)
 				{
 					return (false, null, versionValuePair.errorcode, versionValuePair.errorMessage);
@@ -205,7 +205,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder
 
 				//-------------
 				//files
-				var filenameValuePair = GetValue(configuration, ManifestV1Constants.SECTION_NAME_FILES, componentKey, useClientValidationRules);
+				var filenameValuePair = GetValue(configuration, ManifestV1Constants.FILES_SECTION, componentKey, useClientValidationRules);
 				if(!filenameValuePair.success)
 				{
 					return (false, null, filenameValuePair.errorcode, filenameValuePair.errorMessage);
@@ -214,7 +214,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder
 
 				//--------
 				//checksum
-				var checksumValuePair = GetValue(configuration, ManifestV1Constants.SECTION_NAME_SHA1CHECKSUMS, componentKey, useClientValidationRules);
+				var checksumValuePair = GetValue(configuration, ManifestV1Constants.CHECKSUMS_SECTION, componentKey, useClientValidationRules);
 				if(!checksumValuePair.success)
 				{
 					return (false, null, checksumValuePair.errorcode, checksumValuePair.errorMessage);
@@ -238,12 +238,12 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder
 				//------------
 				//notes
 				//not required
-				var componentNotesPair = GetValue(configuration, ManifestV1Constants.SECTION_NAME_NOTES, componentKey, false);
+				var componentNotesPair = GetValue(configuration, ManifestV1Constants.NOTES_SECTION, componentKey, false);
 				string notes = componentNotesPair.value ?? "";
 
 				//------------
 				//force reload
-				var forceReloadPair = GetValue(configuration, ManifestV1Constants.SECTION_NAME_FORCERELOAD, componentKey, useClientValidationRules);
+				var forceReloadPair = GetValue(configuration, ManifestV1Constants.FORCE_RELOAD_SECTION, componentKey, useClientValidationRules);
 				if(useClientValidationRules && !forceReloadPair.success)
 				{
 					return (false, null, forceReloadPair.errorcode, forceReloadPair.errorMessage);
@@ -414,49 +414,49 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder
 		public static IImmutableDictionary<string, FirmwareComponents> COMPONENT_MAP = ImmutableDictionary<string, FirmwareComponents>.Create
 		(
 			//core_package
-			"core_package", FirmwareComponents.CorePackage,
+			"core_package", FirmwareComponents.Core,
 
 			//touchscreen
-			"touchscreen", FirmwareComponents.TouchScreen,
+			"touchscreen", FirmwareComponents.Touchscreen,
 
 			//dsPicPersonality
-			"dsPicPersonality", FirmwareComponents.DsPicPersonality,
+			"dsPicPersonality", FirmwareComponents.PicPersonality,
 
 			//D_LowerPRT
-			"D_LowerPRT", FirmwareComponents.Debug,
+			"D_LowerPRT", FirmwareComponents.PicLowerPrtD,
 
 			//E_UpperPRT
-			"E_UpperPRT", FirmwareComponents.EnvironmentPrt,
+			"E_UpperPRT", FirmwareComponents.PicUpperPrtE,
 
 			//G_EnvironmentEHP
-			"G_EnvironmentEHP", FirmwareComponents.EnvironmentEhp,
+			"G_EnvironmentEHP", FirmwareComponents.PicEnvEhpG,
 
 			//H_FcoPRT
-			"H_FcoPRT", FirmwareComponents.FcoPrt,
+			"H_FcoPRT", FirmwareComponents.PicFcoPrtH,
 
 			//I_GPIBInterface
-			"I_GPIBInterface", FirmwareComponents.Gpib,
+			"I_GPIBInterface", FirmwareComponents.PicGpibI,
 
 			//Q_PowerCtrl
-			"Q_PowerCtrl", FirmwareComponents.Power,
+			"Q_PowerCtrl", FirmwareComponents.PicPowerCtrlQ,
 
 			//R_SuperchargerCtrl
-			"R_SuperchargerCtrl", FirmwareComponents.Supercharger,
+			"R_SuperchargerCtrl", FirmwareComponents.PicSuperchargerCtrlR,
 
 			//S_FcoPhaseFireCtrl
-			"S_FcoPhaseFireCtrl", FirmwareComponents.FcoHardware,
+			"S_FcoPhaseFireCtrl", FirmwareComponents.PicFcoPhaseFireCtrlS,
 
 			//J_ExtBox0
-			"J_ExtBox0", FirmwareComponents.ExternalAccessoryAntiParallelClamp,
+			"J_ExtBox0", FirmwareComponents.PicExtBox0J,
 
 			//K_ExtBox1
-			"K_ExtBox1", FirmwareComponents.ExternalAccessoryCurrent,
+			"K_ExtBox1", FirmwareComponents.PicExtBox1K,
 
 			//L_ExtBox2
-			"L_ExtBox2", FirmwareComponents.ExternalAccessoryVoltage,
+			"L_ExtBox2", FirmwareComponents.PicExtBox2L,
 
 			//M_ExtBox3
-			"M_ExtBox3", FirmwareComponents.ExternalAccessoryXxGauge
+			"M_ExtBox3", FirmwareComponents.PicExtBox3M
 		);
 	}
 }

@@ -15,7 +15,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestComparer
     public sealed class ManifestComparerVersion1 : IManifestComparer
     {
         public const int SUPPORTED_VERSION = 1;
-        public const InstrumentAres.INSTRUMENTID SUPPORTED_INSTRUMENT = InstrumentAres.INSTRUMENTID.INST_ID_G3;
+        public const INSTRUMENTID SUPPORTED_INSTRUMENT = INSTRUMENTID.AresG3;
 
         /// <summary>
         /// Compares the manifests.
@@ -117,18 +117,18 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestComparer
         {
             // This both-null check must come first. Otherwise the client-null check below would
             // report LoadAvailable for a component neither side has.
-            if (clientVersion == null && serverVersion == null) return UpdateStatus.CurrentMissing;
-            if (clientVersion == null) return UpdateStatus.LoadAvailable;
-            if (serverVersion == null) return UpdateStatus.Missing;
+            if (clientVersion == null && serverVersion == null) return UpdateStatus.ClientAndServerVersionMissing;
+            if (clientVersion == null) return UpdateStatus.ClientVersionMissing;
+            if (serverVersion == null) return UpdateStatus.ServerVersionMissing;
 
             // The sign of CompareTo picks the status. If the client is 2.1 and the server is 2.0,
             // the result is positive and gives NewerAvailable. If the client is 1.9 and the server
             // is 2.0, the result is negative and gives UpdateAvailable.
             int isEqual = clientVersion.CompareTo(serverVersion);
 
-            if (isEqual == 0) return UpdateStatus.UpdateCurrent;
-            if (isEqual > 0) return UpdateStatus.NewerAvailable;
-            return UpdateStatus.UpdateAvailable;
+            if (isEqual == 0) return UpdateStatus.ClientSeverVersionEqual;
+            if (isEqual > 0) return UpdateStatus.ClientVersionNewer;
+            return UpdateStatus.ServerVersionNewer;
         }
     }
 }

@@ -8,6 +8,7 @@ using CalroVex.Common.General;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ConfigurationProvider;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ConfigurationValidator;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder;
+using IConfigurationProvider = CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ConfigurationProvider.IConfigurationProvider;
 
 namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestFactory
 {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Markup;
 using CalroVex.MercuryCommonTestService.Model.Enums;
+using CalroVex.MercuryCommonTestService.Enums;
 
 namespace CalroVex.MercuryCommonViews.Converters
 {

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonTestService;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.MercuryCommonViews.Selectors
 {

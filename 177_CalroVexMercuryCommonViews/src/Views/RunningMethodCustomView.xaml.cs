@@ -12,6 +12,7 @@ using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonViewModels.ViewModel;
 using Controls = CalroVex.MercuryCommonViews.Controls;
 using CalroVex.MercuryCommonTestService.Model.Enums;
+using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using System.Windows.Media.Effects;
 using CalroVex.VelroLio.Controls;

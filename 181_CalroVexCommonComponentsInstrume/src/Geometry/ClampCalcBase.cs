@@ -8,7 +8,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Geometry
     /// Sets the stress and strain constants on the geometry from its shape type. Shapes it doesn't
     /// handle end with all constants set to NaN.
     /// </summary>
-    public class ClampCalcBase : IClampCalculator
+    public partial class ClampCalcBase : IClampCalculator
     {
         protected readonly IElectroForceGeometry geometry;     // the selected geometry
 

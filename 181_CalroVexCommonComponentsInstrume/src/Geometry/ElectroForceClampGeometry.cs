@@ -1,4 +1,3 @@
-using ElectroForceData.Core;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

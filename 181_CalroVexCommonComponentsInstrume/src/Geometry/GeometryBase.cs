@@ -13,6 +13,7 @@ using CalroVex.Common.General.DataExport;
 using FastSerial = CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.General.EAVDataFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.InstrumentElectroForce.Geometry
 {
@@ -459,6 +460,24 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Geometry
         protected virtual List<OptionalParameter> AdditionalOptionalParameters
         {
             get { return new List<OptionalParameter>(); }
+        }
+
+        /// <summary>
+        /// The ids of the dimension scalars followed by those of the optional parameters.
+        /// </summary>
+        public List<Guid> GetAllGeometryParamScalarIds()
+        {
+            List<Guid> allParams = new List<Guid>();
+            foreach (GeometryDimensionInformation ds in DimensionScalars)
+            {
+                allParams.Add(ds.ScalarId);
+            }
+            foreach (OptionalParameter param in AdditionalOptionalParameters)
+            {
+                allParams.Add(param.ParameterId);
+            }
+
+            return allParams;
         }
 
         #region IDispose

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using CalroVex.Asphalt.Properties;
 using CalroVex.CommonComponents.Graph;
-using CalroVex.CommonComponents.Graph.Capabilities;
+using static CalroVex.CommonComponents.Graph.Capabilities;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;

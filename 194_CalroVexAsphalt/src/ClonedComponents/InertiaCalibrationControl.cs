@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using AsphaltAdd;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.Procedures.Events;
 using CalroVex.Utils;
 
 namespace CalroVex.Asphalt.ClonedComponents {

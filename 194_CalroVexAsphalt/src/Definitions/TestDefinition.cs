@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.Asphalt.Definitions

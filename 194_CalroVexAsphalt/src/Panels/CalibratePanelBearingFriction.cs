@@ -247,7 +247,7 @@ namespace CalroVex.Asphalt.Panels
             }
         }
 
-        private void Instrument_RunStateChanged(object sender, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.RunStateEventArgs e)
+        private void Instrument_RunStateChanged(object sender, CalroVex.CommonComponents.ResultsHandler.RunStateEventArgs e)
         {
             if (this.InvokeRequired)
             {

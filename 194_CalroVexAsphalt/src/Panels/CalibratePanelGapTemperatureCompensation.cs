@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.ResultsHandler;
 using System.Windows.Forms;
 using CalroVex.Asphalt.ClonedComponents;
 using CalroVex.CommonComponents.FormHelper;

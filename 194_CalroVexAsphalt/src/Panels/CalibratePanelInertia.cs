@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.ResultsHandler;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;

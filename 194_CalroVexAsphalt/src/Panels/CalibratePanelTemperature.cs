@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.ResultsHandler;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;

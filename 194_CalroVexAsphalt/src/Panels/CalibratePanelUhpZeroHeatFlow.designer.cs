@@ -31,7 +31,7 @@ namespace CalroVex.Asphalt.Panels
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CalibratePanelUhpZeroHeatFlow));
-			this.tableLayoutPanel1 = new CalroVex.Asphalt.AsphaltAdd.TableLayoutPanelNoFlicker();
+			this.tableLayoutPanel1 = new global::AsphaltAdd.TableLayoutPanelNoFlicker();
 			this.buttonsPanel = new System.Windows.Forms.Panel();
 			this.acceptAndPrintButton = new System.Windows.Forms.Button();
 			this.cancelButton = new System.Windows.Forms.Button();

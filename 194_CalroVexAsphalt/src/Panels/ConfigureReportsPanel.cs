@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.General.DoubleFormatter;
+using static CalroVex.CommonComponents.General.DoubleFormatter;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils.ActionControllerContext;
 using static CalroVex.Utils.MainApp;

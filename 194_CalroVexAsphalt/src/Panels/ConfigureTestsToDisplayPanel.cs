@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.Asphalt
     .Definitions;
-using CalroVex.Utils.ActionControllerContext;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Asphalt.Properties;
 

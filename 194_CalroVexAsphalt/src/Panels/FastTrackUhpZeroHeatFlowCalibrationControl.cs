@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.Capabilities;
+using static CalroVex.CommonComponents.Graph.Capabilities;
 using CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;

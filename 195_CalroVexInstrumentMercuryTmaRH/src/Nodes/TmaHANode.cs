@@ -5,9 +5,9 @@ using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercury.Nodes;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.HA;
-using CalroVex.InstrumentMercuryTypesTma.Nodes;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 
 namespace CalroVex.InstrumentMercuryTmaRH.Nodes
 {

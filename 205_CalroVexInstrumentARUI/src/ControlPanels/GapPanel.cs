@@ -328,7 +328,7 @@ namespace CalroVex.InstrumentARUI.ControlPanels
                         var options = instrumentOptions.GetScalarPool();
                         if (options != null)
                         {
-                            options.Events.OnChanged -= this.OptionsChanged;
+                            options.Events.OnChanged -= OptionsChanged;
                         }
                     }
 

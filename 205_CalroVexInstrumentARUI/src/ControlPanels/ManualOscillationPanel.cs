@@ -16,6 +16,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using CalroVex.Misc.CustomControls;
+using CalroVex.CommonComponents.ResultsHandler;
 using Properties = CalroVex.Rheology.AR.InstrumentARUI.Properties;
 
 

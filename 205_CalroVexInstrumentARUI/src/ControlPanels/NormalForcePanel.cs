@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR;
-using CalroVex.Utils.Misc;
-using CalroVex.UIFramework;
 using static CalroVex.Utils.MainApp;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;

@@ -15,7 +15,6 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
-using CalroVex.CommonComponents.InstrumentControl;
 using CalroVex.InstrumentARComms;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Application.GeneralUI;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Application.GeneralUI;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;

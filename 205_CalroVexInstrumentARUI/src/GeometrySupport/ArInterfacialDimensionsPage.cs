@@ -4,15 +4,12 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 
-using CalroVex.CommonComponents.ApplicationSupport.ConcreteClasses;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.QuaviDor.Properties;
 using CalroVex.CommonComponents.Variables;
 
-using CalroVex.FormHelper;
 
 namespace CalroVex.InstrumentARUI.GeometrySupport
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Axis;
-using CalroVex.CommonComponents.Graph.Capabilities;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;

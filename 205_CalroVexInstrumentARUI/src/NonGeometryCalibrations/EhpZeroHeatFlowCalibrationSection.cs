@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.InstrumentARUI.Calibrations;
 using CalroVex.Rheology.AR.InstrumentARUI;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;

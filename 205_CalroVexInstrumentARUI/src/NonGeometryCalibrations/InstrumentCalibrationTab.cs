@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.AppWindowDockable;
 using static CalroVex.Utils.MainApp;
 
 using CalroVex.CommonComponents.ApplicationSupport;

@@ -15,7 +15,6 @@ using CalroVex.Misc.CustomControls;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
-using CalroVex.Utils.Notifications;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

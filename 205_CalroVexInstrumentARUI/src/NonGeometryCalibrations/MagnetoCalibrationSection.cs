@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Rheology.AR.InstrumentARUI;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
-using CalroVex.Rheology.MvvmRheo.Container.RheoCommonContainer.Composite;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 

@@ -8,7 +8,6 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
-using CalroVex.CommonComponents.ResultsHandler.EntityDefinitions;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Misc.CustomControls;

@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentGeneralUI;
 
 using CalroVex.Utils;
+using CalroVex.CommonComponents.ResultsHandler;
 using Properties = CalroVex.Rheology.AR.InstrumentARUI.Properties;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations

@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;

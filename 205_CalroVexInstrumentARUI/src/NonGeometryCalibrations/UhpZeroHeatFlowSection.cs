@@ -392,8 +392,8 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             CheckParameter.ForAsFailure(settings, "CurvesDisplaySettings as ICurvesManualSettings");
             if (settings != null)
             {
-                settings.SetManualSettings(0, new CommonComponents.Graph.Curves.CurveSettings(Color.Blue, 0, -1, CalroVex.CommonComponents.Graph.Curves.LineSettings.NoLine));
-                settings.SetManualSettings(1, new CommonComponents.Graph.Curves.CurveSettings(Color.Red, 1, -1, CalroVex.CommonComponents.Graph.Curves.LineSettings.NoLine));
+                settings.SetManualSettings(0, new CommonComponents.Graph.Curves.CurveSettings(Color.Blue, 0, -1, CalroVex.CommonComponents.Graph.LineSettings.NoLine));
+                settings.SetManualSettings(1, new CommonComponents.Graph.Curves.CurveSettings(Color.Red, 1, -1, CalroVex.CommonComponents.Graph.LineSettings.NoLine));
             }
         }
 

@@ -9,6 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Rheology.AR.InstrumentAR.Accessories;
 using CalroVex.Rheology.AR.InstrumentARUI.Options;
+using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.InstrumentARUI.Options
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Common.General.CSharpSugar;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.General.ModalDialogSentinel;

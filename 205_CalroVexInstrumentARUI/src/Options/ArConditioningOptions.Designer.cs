@@ -1,5 +1,3 @@
-using CalroVex.CommonComponents.Utilities;
-using CalroVex.CommonComponents.LanguageManager;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -37,7 +35,7 @@ namespace CalroVex.InstrumentARUI.Options
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ArConditioningOptions));
-            this.optionsPanel = new CalroVex.Rheology.Common.RheologyWpfControls.ArOptionsPanel();
+            this.optionsPanel = new CalroVex.InstrumentARUI.Options.ArOptionsPanel();
             this.panel1 = new System.Windows.Forms.Panel();
             this.otherPanel = new System.Windows.Forms.Panel();
             this.groupBoxPreshear = new System.Windows.Forms.GroupBox();
@@ -166,7 +164,7 @@ namespace CalroVex.InstrumentARUI.Options
         #endregion
         #region Control Variables
 
-        private CalroVex.Rheology.Common.RheologyWpfControls.ArOptionsPanel optionsPanel;
+        private CalroVex.InstrumentARUI.Options.ArOptionsPanel optionsPanel;
         private ErrorProvider errorProvider;
         private Panel panel1;
         private Panel otherPanel;

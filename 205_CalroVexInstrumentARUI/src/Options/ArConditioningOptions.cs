@@ -1,11 +1,7 @@
 using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
-using CalroVex.CommonComponents.LanguageManager;
-using CalroVex.CommonComponents.ResultsHandler.DataContainer;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Utilities;
-using CalroVex.Rheology.Common.RheologyWpfControls;
 
 namespace CalroVex.InstrumentARUI.Options
 {

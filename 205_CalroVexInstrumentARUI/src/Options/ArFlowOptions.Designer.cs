@@ -1,5 +1,3 @@
-using CalroVex.CommonComponents.Utilities;
-using CalroVex.CommonComponents.LanguageManager;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -39,7 +37,7 @@ namespace CalroVex.InstrumentARUI.Options
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ArFlowOptions));
-            this.optionsPanel = new CalroVex.Rheology.Common.RheologyWpfControls.ArOptionsPanel();
+            this.optionsPanel = new CalroVex.InstrumentARUI.Options.ArOptionsPanel();
             this.mainLayoutPanel = new System.Windows.Forms.Panel();
             this.flowOptionsBorderBox = new CalroVex.Utils.OptionsBorderBox();
             this.flowOptionsPanel = new System.Windows.Forms.Panel();
@@ -289,7 +287,7 @@ namespace CalroVex.InstrumentARUI.Options
 
         #endregion
 
-        private Rheology.Common.RheologyWpfControls.ArOptionsPanel optionsPanel;
+        private CalroVex.InstrumentARUI.Options.ArOptionsPanel optionsPanel;
         private CalroVex.Utils.OptionsBorderBox limitsBorderBox;
         private CalroVex.Utils.OptionsBorderBox flowOptionsBorderBox;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Utilities;
 using System.Drawing;
 
-using CalroVex.CommonComponents.ResultsHandler.DataContainer;
 
 using CalroVex.CommonComponents.InstrumentAR;
 

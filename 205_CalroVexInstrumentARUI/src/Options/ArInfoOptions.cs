@@ -12,7 +12,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.InstrumentARComms;
-using InstrumentOptions;
 using System.Diagnostics;
 using CalroVex.CommonComponents.ApplicationSupport;
 using System.Data;
@@ -20,6 +19,7 @@ using System.Windows.Documents;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.RenmeDor;
+using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.InstrumentARUI.Options
 {

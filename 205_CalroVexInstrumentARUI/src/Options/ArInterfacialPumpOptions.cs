@@ -14,6 +14,7 @@ using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Rheology.AR.InstrumentARUI.Options;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
+using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.InstrumentARUI.Options
 {

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
+using CalroVex.CommonComponents.InstrumentAR;
 
 namespace CalroVex.InstrumentARUI.Options
 {

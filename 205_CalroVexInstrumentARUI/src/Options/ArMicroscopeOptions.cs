@@ -4,20 +4,18 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.Audit;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
-using CalroVex.CommonComponents.ResultsHandler.AuditEvents;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentARUI.Forms;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Rheology.AR.InstrumentARUI;
+using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.InstrumentARUI.Options
 {

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Custom;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentAR;
 
 namespace CalroVex.InstrumentARUI.Options
 {

@@ -8,9 +8,6 @@ namespace CalroVex.InstrumentARUI.Options
     using CalroVex.CommonComponents.General;
 
     using CalroVex.Rheology.AR.InstrumentAR;
-    using CalroVex.Rheology.AR.InstrumentARUI.UtilityClasses;
-    using CalroVex.Rheology.AR.InstrumentARUI.Support;
-using CalroVex.Rheology.AR.InstrumentARUI.Container;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
     /// <summary>
     /// Contains UI controls to change the oscillation options

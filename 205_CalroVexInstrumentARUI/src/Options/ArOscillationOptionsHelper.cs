@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR;
 
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
-using CalroVex.Rheology.AR.InstrumentARUI.Container;
     using System.Drawing;
 
     /// <summary>

@@ -2,10 +2,8 @@ namespace CalroVex.InstrumentARUI.Options {
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR;
     using CalroVex.CommonComponents.Variables;
-    using CalroVex.InstrumentARUI.Graphs;
     using CalroVex.InstrumentGeneralUI;
     using CalroVex.Rheology.AR.InstrumentARUI.Properties;
-    using CalroVex.Rheology.RheologyCommonUI;
     using static CalroVex.Utils.MainApp;
     using System;
     using System.ComponentModel;
@@ -592,7 +590,7 @@ namespace CalroVex.InstrumentARUI.Options {
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ArTemperatureOptions));
-            this.optionsPanel = new CalroVex.InstrumentARUI.ArOptionsPanel();
+            this.optionsPanel = new CalroVex.InstrumentARUI.Options.ArOptionsPanel();
             this.mainLayoutPanel = new System.Windows.Forms.Panel();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.Link_TemperatureControl_D = new System.Windows.Forms.Label();

@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Axis;
-using CalroVex.CommonComponents.Graph.Capabilities;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;

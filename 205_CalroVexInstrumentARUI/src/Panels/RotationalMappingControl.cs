@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using CalroVex.CommonComponents.InstrumentAR;
-using CalroVex.Common.UICommon;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -11,7 +10,6 @@ using System.Drawing;
 using System.Windows.Media;
 using Brush = System.Windows.Media.Brush;
 using ColorConverter = System.Windows.Media.ColorConverter;
-using CalroVex.Common.XMLCalculator;
 
 namespace CalroVex.InstrumentARUI.Panels
 {

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.InstrumentARUI.ControlPanels;
 using CalroVex.Utils;
+using CalroVex.Rheology.AR.InstrumentARUI;
 
 namespace CalroVex.InstrumentARUI.Panels
 {

@@ -2,6 +2,7 @@ namespace CalroVex.InstrumentARUI.StatusBar
 {
     using CalroVex.CommonComponents.RheologyGeneral;
     using CalroVex.Utils;
+    using CalroVex.CommonComponents.RheologyGeneralUI;
 
     internal class ArClockStatusPanel : ClockStatPanel
     {

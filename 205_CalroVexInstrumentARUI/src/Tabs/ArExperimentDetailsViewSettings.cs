@@ -5,8 +5,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.Common.General.FastSerialization.Writers;
-using CalroVex.Common.Logger;
 using CalroVex.Utils;
 
 namespace CalroVex.InstrumentARUI.Tabs

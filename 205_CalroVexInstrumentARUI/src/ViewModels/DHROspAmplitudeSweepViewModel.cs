@@ -11,6 +11,8 @@ using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 
 namespace CalroVex.InstrumentARUI.ViewModels
 {
+    using RheologyWpfControls = CalroVex.RheologyWpfControls.Properties.RheologyWpfControls;
+
     /// <summary>
     /// Orthogonal amplitude sweep, pairing a shear quantity with a matching axial quantity that
     /// both follow one controlled variable.

@@ -9,6 +9,8 @@ using System.ComponentModel;
 
 namespace CalroVex.InstrumentARUI.ViewModels
 {
+    using RheologyWpfControls = CalroVex.RheologyWpfControls.Properties.RheologyWpfControls;
+
     /// <summary>
     /// Arbitrary-wave step; its main derived value is the caption showing the peak value with the
     /// label and units for the control mode.

@@ -3,7 +3,6 @@ namespace CalroVex.InstrumentARUI.WPFControls
     using System.Windows.Controls;
 
     using CalroVex.InstrumentGeneralUI;
-    using CalroVex.InstrumentGeneralUI.WPFTrueBinding;
     using CalroVex.VelroLio.SupportClasses;
 
     /// <summary>

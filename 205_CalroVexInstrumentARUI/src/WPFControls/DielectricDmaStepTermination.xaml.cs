@@ -2,7 +2,6 @@ using System.Windows;
 
 using System.Windows.Controls;
 using CalroVex.Rheology.AR;
-using CalroVex.Common.InstrumentGeneralUI;
 
 namespace CalroVex.InstrumentARUI.WPFControls
 {

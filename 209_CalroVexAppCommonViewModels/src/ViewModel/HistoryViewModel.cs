@@ -470,19 +470,20 @@ public class HistoryViewModel : ViewModel<IHistoryService>, IHistoryViewModel
                 }
                 break;
 
-            case Actions.SendToRunningQueue:
+            case Actions.SendToRunningQueueWSI:
                 {
                     Model.ApplyAction(action, copy);
                 }
                 break;
 
-            case Actions.SendToRunningQueueWithoutSampleInfo:
+            case Actions.SendToRunningQueueWOSI:
                 {
                     Model.ApplyAction(action, copy);
                 }
                 break;
 
-            case Actions.SendToDesignView:
+            case Actions.SendToDesignViewWSI:
+            case Actions.SendToDesignViewWOSI:
             case Actions.CopyProcedureToNewExperiment:
                 {
                     Model.ApplyAction(action, copy);
@@ -501,7 +502,7 @@ public class HistoryViewModel : ViewModel<IHistoryService>, IHistoryViewModel
                 }
                 break;
 
-            case Actions.ShowColumnSelector:
+            case Actions.CustomizeColumns:
                 {
                     var p = new DialogParameters("title=Column Selector");
                     // The dialog result is ignored.

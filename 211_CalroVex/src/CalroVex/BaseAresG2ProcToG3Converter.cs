@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Xml;
 using CalroVex.Utils.AresG2ToG3ProcedureStepConverter;
-using CalroVex.Utils.AresG2ToG3ProcedureConverter.XmlObjects;
+using AresG2ToG3ProcedureConverter.XmlObjects;
 using AresG2G3ProcedureDiff;
 using CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport;
 using System.Configuration;

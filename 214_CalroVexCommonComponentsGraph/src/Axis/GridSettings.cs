@@ -9,13 +9,15 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.Graph.Properties;
 using CalroVex.Utils.PropertyHandling;
+using CalroVex.Common.LegacyTriFileFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.Graph.Axis
 {
     /// <summary>
     /// Gridline settings for an axis.
     /// </summary>
-    internal class GridSettings : IGridSettings, IVeryFastSerializable, IVersionable
+    internal class GridSettings : IGridSettings, IWritable, ILegacyFormatReadable, IVersionable
     {
         #region Private Fields.
 
@@ -258,21 +260,21 @@ namespace CalroVex.CommonComponents.Graph.Axis
             // The read order must match FastWriteContent exactly: style as an Int32, then colour,
             // then line settings.
             GridStyle = (GridStyles)reader.ReadInt32();
-            bool result = _color.FastRead(reader, log, o);
+            bool result = _color.Read(reader, log, o);
             // Once the colour fails to read, the line settings are not attempted and false is
             // returned.
             if (result)
-                result = _lineSettings.FastRead(reader, log, o);
+                result = _lineSettings.Read(reader, log, o);
             return result;
         }
 
-        private void FastWriteContent(BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object o)
         {
             // Changing this layout or the field order breaks data that is already saved, unless
             // SerializationVersion changes with it.
-            writer.Write((int)_style);
-            _color.FastWrite(writer, o);
-            _lineSettings.FastWrite(writer, o);
+            writer.WriteField(entityId, Fields.GridStyle, (int)_style);
+            writer.WriteField(entityId, Fields.ColorEntity, _color.Write(writer, o));
+            writer.WriteField(entityId, Fields.LineSettings, _lineSettings.Write(writer, o));
         }
 
         /// <summary>
@@ -293,8 +295,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
         /// <param name="reader">A BinaryReader wrapped around a stream to deserialize from.</param>
         /// <param name="log">A log of exceptions to add to.</param>
         /// <param name="o">An object for context, typically the parent of this object.</param>
-        /// <returns>True if FastRead was performed successfully.</returns>
-        public virtual bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
+        /// <returns>True if Read was performed successfully.</returns>
+        public virtual bool Read(BinaryReader reader, IFastSerializationLog log, object o)
         {
             FastSerializationReadHelper2 helper = new FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, this);
             byte version;
@@ -313,16 +315,15 @@ namespace CalroVex.CommonComponents.Graph.Axis
         }
 
         /// <summary>
-        ///  Serializes this object to the stream of a BinaryWriter.
+        ///  Serializes this object with the writer.
         /// </summary>
-        /// <param name="writer">The BinaryWriter to use.</param>
+        /// <param name="writer">The writer to use.</param>
         /// <param name="o">An object for context, typically the parent of this object.</param>
-        public virtual void FastWrite(BinaryWriter writer, object o)
+        public virtual EntityId? Write(IWriter writer, object o, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
         {
-            FastSerializationWriteHelper2 helper = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-            helper.PreWrite();
-            FastWriteContent(writer, o);
-            helper.PostWrite();
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, FastWriteContent, o);
+            return entityId;
         }
 
         #endregion Implementation of IVeryFastSerializable

@@ -7,6 +7,8 @@ using System.Globalization;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Graph.Properties;
+using CalroVex.Common.LegacyTriFileFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 #endregion Using Directives
 
@@ -17,7 +19,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// Class CurveSettings defines the settings for a single curve
     /// 
     /// </summary>
-    public class CurveSettings : IVersionable, IVeryFastSerializable, IComparable
+    public class CurveSettings : IVersionable, IWritable, ILegacyFormatReadable, IComparable
     {
         #region Static Members
 
@@ -135,12 +137,12 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
             // The result of the colour read is ignored, so a failed colour read does not make this
             // method return false.
-            _color.FastRead(reader, log, o);
+            _color.Read(reader, log, o);
             SymbolId = reader.ReadInt32();
             ExtraSymbolId = reader.ReadInt32();
 
             // Only a failed line style read is reported; the symbol ids are taken as read.
-            if(!_lineStyle.FastRead(reader, log, o)) {
+            if(!_lineStyle.Read(reader, log, o)) {
                 retVal = false;
             }
 
@@ -152,11 +154,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// </summary>
         /// <param name="writer"></param>
         /// <param name="o"></param>
-        private void FastWriteContent(BinaryWriter writer, Object o) {
-            _color.FastWrite(writer , o);
-            writer.Write(_symbolId);
-            writer.Write(_extraSymbolId);
-            _lineStyle.FastWrite(writer, o);
+        private void FastWriteContent(IWriter writer, EntityId entityId, Object o) {
+            writer.WriteField(entityId, Fields.ColorEntity, _color.Write(writer, o));
+            writer.WriteField(entityId, Fields.SymbolId, _symbolId);
+            writer.WriteField(entityId, Fields.ExtraSymbolId, _extraSymbolId);
+            writer.WriteField(entityId, Fields.LineSettings, _lineStyle.Write(writer, o));
         }
 
         /// <summary>
@@ -172,7 +174,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// <param name="log"></param>
         /// <param name="o"></param>
         /// <returns>True if all went well, false otherwise</returns>
-        public Boolean FastRead(BinaryReader reader, IFastSerializationLog log, Object o) {
+        public Boolean Read(BinaryReader reader, IFastSerializationLog log, Object o) {
             FastSerializationReadHelper2 helper = new FastSerializationReadHelper2(
                 ObjectTypeId, // This classes id
                 SerializationVersion, // This classes version
@@ -211,25 +213,41 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// </summary>
         /// <param name="writer"></param>
         /// <param name="o"></param>
+        public EntityId? Write(IWriter writer, Object o, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null) {
+            /*
+             * The helper writes the standard parts (ObjectTypeId, version, content length) around the content.
+             */
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, SerializationVersion, FastWriteContent, o);
+            return entityId;
+        }
+
+        /// <summary>
+        /// Reads with the older binary-only layout of the same content.
+        /// </summary>
+        public Boolean FastRead(BinaryReader reader, IFastSerializationLog log, Object o) {
+            return Read(reader, log, o);
+        }
+
+        /// <summary>
+        /// Writes the binary-only layout that FastRead reads: the colour as A, R, G, B, the
+        /// named flag and name, then the symbol ids and the line settings.
+        /// </summary>
         public void FastWrite(BinaryWriter writer, Object o) {
-            FastSerializationWriteHelper2 helper = new FastSerializationWriteHelper2(
-                ObjectTypeId, // This classes id
-                SerializationVersion, // This classes version
-                writer);
-
-            /*
-             * Takes care of the standard first part (ObjectTypeId, version and position in log).
-             */
+            FastSerializationWriteHelper2 helper = new FastSerializationWriteHelper2(ObjectTypeId, SerializationVersion, writer);
             helper.PreWrite();
-
-            /*
-             * Write the content
-             */
-            FastWriteContent(writer, o);
-
-            /*
-             * Takes care of the standard final part (contentlength etc).
-             */
+            Color color = _color.Color;
+            writer.Write(color.A);
+            writer.Write(color.R);
+            writer.Write(color.G);
+            writer.Write(color.B);
+            writer.Write(color.IsNamedColor);
+            if (color.IsNamedColor) {
+                writer.Write(color.Name);
+            }
+            writer.Write(_symbolId);
+            writer.Write(_extraSymbolId);
+            _lineStyle.FastWrite(writer, o);
             helper.PostWrite();
         }
 

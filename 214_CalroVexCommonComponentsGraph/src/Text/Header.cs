@@ -12,13 +12,16 @@ using CalroVex.Utils;
 using CalroVex.Utils.PropertyHandling;
 using CalroVex.CommonComponents.Graph.Interfaces;
 using CalroVex.CommonComponents.Graph.Properties;
+using CalroVex.Common.LegacyTriFileFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace CalroVex.CommonComponents.Graph.Text
 {
     /// <summary>
     /// This is a bordered graph object that has bordering and touching properties.  
     /// </summary>
-    internal class Header : BorderedGraphObject, IVersionable, IHeader
+    internal class Header : BorderedGraphObject, IVersionable, IHeader, IFontMenuHandler
     {
         #region Private Variables
 
@@ -331,7 +334,7 @@ namespace CalroVex.CommonComponents.Graph.Text
         {
             // Base class data comes first in the stream, matching the order in FastWriteContent; a
             // failed base read stops all further reading.
-            var ret = base.FastRead(reader, log, o);
+            var ret = base.Read(reader, log, o);
 
             if (ret)
             {
@@ -340,11 +343,11 @@ namespace CalroVex.CommonComponents.Graph.Text
                 // keep their defaults from SetHeaderDefaults.
                 if (thisVersion > 1)
                 {
-                    ret = _font.FastRead(reader, log, o);
+                    ret = _font.Read(reader, log, o);
 
                     if (ret)
                     {
-                        ret = _textColor.FastRead(reader, log, o);
+                        ret = _textColor.Read(reader, log, o);
                     }
 
                     if (ret)
@@ -363,7 +366,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                         {
                             GraphTextItem item = new GraphTextItem();
 
-                            ret = item.FastRead(reader, log, o);
+                            ret = item.Read(reader, log, o);
 
                             if (ret)
                             {
@@ -392,31 +395,31 @@ namespace CalroVex.CommonComponents.Graph.Text
         /// Writes all the data specific to this class (not base classes)
         /// </summary>
         /// <param name="writer">The stream to write to</param>
-        private void FastWriteContent(BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object o)
         {
             // The write order must stay exactly the read order in FastReadContent: base, font,
             // colour, names flag, count, items, right-justify flag, printer-only flag. Adding a
             // field means appending it here, bumping Version and guarding the read with a new
             // version check.
-            base.FastWrite(writer, o);
+            base.Write(writer, o, entityId, null);
 
-            _font.FastWrite(writer, o);
+            writer.WriteField(entityId, Fields.Font, _font.Write(writer, o));
 
-            _textColor.FastWrite(writer, o);
+            writer.WriteField(entityId, Fields.TextColor, _textColor.Write(writer, o));
 
-            writer.Write(_displayItemNames);
+            writer.WriteField(entityId, Fields.DisplayItemNames, _displayItemNames);
 
-            writer.Write(_items.Count);
+            writer.WriteLegacyFormatOnly(_items.Count);
 
             foreach (GraphTextItem item in _items)
             {
-                item.FastWrite(writer, o);
+                writer.WriteField(entityId, Fields.GraphTextItem, item.Write(writer, o));
             }
 
             // These two are always written, since writing uses only the current version; readers
             // of versions 3 and 4 depend on their position after the items.
-            writer.Write(_rightJustifyRightHandColumn);
-            writer.Write(_onlyDisplayOnPrinter);
+            writer.WriteField(entityId, Fields.RightJustifyRightHandColumn, _rightJustifyRightHandColumn);
+            writer.WriteField(entityId, Fields.OnlyDisplayOnPrinter, _onlyDisplayOnPrinter);
         }
 
         /// <summary>
@@ -431,9 +434,9 @@ namespace CalroVex.CommonComponents.Graph.Text
         /// <param name="reader">The stream to read from</param>
         /// <param name="o"></param>
         /// <param name="log">Allows to log all the fields/versions that are read</param>
-        public override bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
+        public override bool Read(BinaryReader reader, IFastSerializationLog log, object o)
         {
-            // The helper reads the type id and stored version written by FastWrite, so
+            // The helper reads the type id and stored version written by Write, so
             // ObjectTypeId and Version here must match what was written or PreRead fails and
             // nothing further is read.
             var preReadHelper = new FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, this);
@@ -457,17 +460,13 @@ namespace CalroVex.CommonComponents.Graph.Text
         /// </summary>
         /// <param name="writer">The stream to write to</param>
         /// <param name="o"></param>
-        public override void FastWrite(BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object o, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
         {
-            // PreWrite and PostWrite bracket the content so that the reader's helper can find the
-            // type id, version and block of this object.
-            var preWriteHelper = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-
-            preWriteHelper.PreWrite();
-
-            FastWriteContent(writer, o);
-
-            preWriteHelper.PostWrite();
+            // The helper brackets the content with the type id, version and block of this object
+            // for the reader's helper.
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, FastWriteContent, o);
+            return entityId;
         }
 
         #endregion

@@ -17,6 +17,7 @@ using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.PublicInterfaces.Utils.Enums;
+using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
 {

@@ -11,7 +11,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
 using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
-using static CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
+using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using OpId = CalroVex.ISLCode.BaseOp.OpId;
 
 

@@ -55,7 +55,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
         /// </summary>
         event ResultsFileAresG2Online.ZoneChange OnZoneChange;
 
-        ResultsFile Results
+        IResultsFile Results
         {
             get;
         }

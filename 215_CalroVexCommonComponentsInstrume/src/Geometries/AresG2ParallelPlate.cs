@@ -6,7 +6,7 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitsRecord;
+using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitsRecord;
 using CalroVex.Utils;
 
 

@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {

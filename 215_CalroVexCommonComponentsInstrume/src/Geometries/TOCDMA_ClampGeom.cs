@@ -26,6 +26,7 @@ using CalroVex.CommonComponents.InstrumentAresG2.Instrument;
 using CalroVex.CommonComponents.InstrumentAresG2.ResultsStorage;
 using CalroVex.CommonComponents.InstrumentAresG2.TransducerCalibration;
 using CalroVex.CommonComponents.InstrumentAresG2.Utilities;
+using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {

@@ -6,7 +6,7 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.RheologyUtils;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Instrument.Geometries;

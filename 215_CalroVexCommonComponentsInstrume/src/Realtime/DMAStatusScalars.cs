@@ -645,7 +645,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
                 {
                     var src = new RegValue(vSrcReg, 1, tart); //the Seq1:ExpStatStirng
                     src.FromTart();
-                    if (src.TC == TartCast.TC_STR)
+                    if (src.TC == TartCast.STRING)
                         strText = src.GetString();
                     else
                         strText = "Bad MsgReg: " + src.TC;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Prism.Commands;
 using RequestCenter;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.MercuryCommonPublicInterfaces.Dialog;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
@@ -20,6 +19,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
     using CalroVex.MercuryCommonTestService.Model;
     
     using static CalroVex.Utils.MainApp;
+    using CalroVex.MercuryTGACalibrationService;
 
     /// <summary>
     /// Keeps the calibration and verification lists for the Curie temperature routine in step; only

@@ -1,12 +1,12 @@
 using System.ComponentModel;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.MercuryCommonPublicInterfaces.Dialog;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 using CalroVex.MercuryTGATestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonApplicationService;
+using CalroVex.MercuryTGACalibrationService;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
 {

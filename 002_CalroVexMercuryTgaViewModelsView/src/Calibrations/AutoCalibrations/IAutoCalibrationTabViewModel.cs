@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using CalroVex.Common.RequestCenter;
+using RequestCenter;
 using CalroVex.Common.VelroLio;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonCalibrationService;

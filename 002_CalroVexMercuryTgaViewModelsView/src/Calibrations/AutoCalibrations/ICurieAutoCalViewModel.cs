@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using CalroVex.Common.RequestCenter;
+using RequestCenter;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonSchedulingService;
 using CalroVex.MercuryCommonTestService;

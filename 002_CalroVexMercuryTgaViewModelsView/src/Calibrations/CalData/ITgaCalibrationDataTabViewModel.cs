@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CalroVex.Common.RequestCenter;
+using RequestCenter;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.InstrumentMercuryTga.Model;
 using CalroVex.InstrumentMercuryTga.Nodes.Transducer;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.Transducer;

@@ -1,12 +1,8 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using AsyncCommandBase;
-using CalroVex.Common.Message;
 using CalroVex.Common.VelroLio;
-using CalroVex.Common.VelroLio.Commands;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
-using CalroVex.Common.ApplicationControl.FrontPanel.UsbController.MercuryUsbCommClassNS;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using Prism.Events;
 using CalroVex.MercuryCommonApplicationService;
@@ -14,13 +10,10 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonSchedulingService;
 using CalroVex.Common.RenmeDor;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.MercuryCommonCalibrationService.WeightCalibration;
-using CalroVex.Common.RequestCenter;
-using CalroVex.Thermal.Mercury.InstrumentSettings;
+using RequestCenter;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using System.Windows;
 using CalroVex.VelroLio.SupportClasses.Validators;
-using CalroVex.Thermal.Common.Translation;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 {

@@ -2,14 +2,10 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using AsyncCommandBase;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
-using CalroVex.Common.VelroLio.Commands;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.MercuryCommonApplicationService;
-using static CalroVex.MercuryCommonCalibrationService.WeightCalibration.CalibratorServices;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.Thermal.Common.Translation;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal

@@ -1,19 +1,14 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using AsyncCommandBase;
-using CalroVex.Common.Message;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.Common.VelroLio;
-using CalroVex.Common.VelroLio.Commands;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonSchedulingService;
 using CalroVex.Common.RenmeDor;
 using CalroVex.MercuryCommonCalibrationService;
-using static CalroVex.MercuryCommonCalibrationService.WeightCalibration.CalibratorServices;
-using CalroVex.Common.RequestCenter;
-using CalroVex.Thermal.Common.Translation;
+using RequestCenter;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 

@@ -1,14 +1,14 @@
 using System.Diagnostics.Tracing;
-using CalroVex.Common.RequestCenter;
+using RequestCenter;
 using CalroVex.Common.VelroLio;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.Common.MvvmApp.AppCommonPublicInterfaces;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonCalibrationService;
 using Prism.Commands;
-using CalroVex.Common.RenmeDor.Logging;
 using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 {

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using RequestCenter;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.VelroLio.SupportClasses.Converters;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.Thermal.Common.ThermalResources; 
 using CalroVex.InstrumentMercuryTga.Nodes.Transducer;

@@ -5,6 +5,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTga.Nodes.Transducer;
 using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
 using CalroVex.InstrumentMercury.Nodes;
+using CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal;
 
 namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 {

@@ -48,6 +48,7 @@ using CalroVex.Common.RenmeDor;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using NotifyRecord = CalroVex.XmlRpc.Notify.NotifyRecord;
 
 #endregion
 

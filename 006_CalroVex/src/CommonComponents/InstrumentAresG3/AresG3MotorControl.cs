@@ -29,6 +29,7 @@ using TartInstrGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGene
 
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {
@@ -409,8 +410,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // The dithering value may be stored as float or as double, so the type is checked
             // before writing. For any other type, nothing is set, but the push still happens.
             var tt = tart.GetObjType(TocDef.TOCTailoringDithering); // check to see if it's float or double, it appears to be a known issue
-            if(tt == TartCast.Float) tart.SetObject(TocDef.TOCTailoringDithering, (float)currDisp);
-            else if (tt == TartCast.Double) tart.SetObject(TocDef.TOCTailoringDithering, currDisp);
+            if(tt == TartCast.FLOAT) tart.SetObject(TocDef.TOCTailoringDithering, (float)currDisp);
+            else if (tt == TartCast.DOUBLE) tart.SetObject(TocDef.TOCTailoringDithering, currDisp);
             tart.PushObjectToServer(TocDef.TOCTailoringDithering);
             return true;
         }

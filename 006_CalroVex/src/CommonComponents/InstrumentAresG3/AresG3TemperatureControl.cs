@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.CommonComponents.General;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {
@@ -105,8 +106,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                                  TocDef.TEMP_SAMPLE_TEMP,
                                  TocDef.TEMP_TOP_TEMP,
                                  TocDef.TEMP_BOTTOM_TEMP,
-                                 TocDef.TEMP_FCO_UPPER,
-                                 TocDef.TEMP_FCO_LOWER,
+                                 TocDef.TEMP_FCOUPPER,
+                                 TocDef.TEMP_FCOLOWER,
                              };
 
         private readonly TocDef[] tdOptions =  {

@@ -1,3 +1,4 @@
+using BaseOp = CalroVex.ISLCode.BaseOp;
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {
     #region References

@@ -433,7 +433,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 if (ares.IsOnline)
                 {
                     ISuperTartDB TDB = ares.SuperTart;
-                    RegValue rv = new RegValue(iReg, TDB, TartCast.Int);
+                    RegValue rv = new RegValue(iReg, TDB, TartCast.INT32);
                     rv.SetValue(iValue);
                     rv.PushToServer();
                 }

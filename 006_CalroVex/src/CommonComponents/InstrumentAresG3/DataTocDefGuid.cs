@@ -134,8 +134,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			new TocGuidDef (TocDef.OscDamperConfig8,	Guid.Empty), // Not supported by database - See regenerator!
 			new TocGuidDef (TocDef.OscDamperConfig9,	Guid.Empty), // Not supported by database - See regenerator!
 			new TocGuidDef (TocDef.ComputedForce,	VariableConstants.StdyNormalForce),
-			new TocGuidDef (TocDef.StdyNormalForce,	VariableConstants.StdyNormalForce),
-			new TocGuidDef (TocDef.DynNormalForce,	VariableConstants.DynNormalForce),
+			new TocGuidDef (TocDef.STDY_NORMAL_FORCE,	VariableConstants.StdyNormalForce),
+			new TocGuidDef (TocDef.DYN_NORMAL_FORCE,	VariableConstants.DynNormalForce),
 			new TocGuidDef (TocDef.Axt_Op_Bits,	Guid.Empty), // Not supported by database - See regenerator!
 			new TocGuidDef (TocDef.Pri_Env_Opt_Bits,	Guid.Empty), // Not supported by database - See regenerator!
 			new TocGuidDef (TocDef.LookupTemperature,	Guid.Empty), // Not supported by database - See regenerator!
@@ -287,10 +287,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			new TocGuidDef (TocDef.DcDynamicFriction,	Guid.Empty), // Not supported by database - See regenerator!
 			new TocGuidDef (TocDef.DcFitCoeff,	Guid.Empty), // Not supported by database - See regenerator!
 			new TocGuidDef (TocDef.DcTransduGeomInertia,	Guid.Empty), // Not supported by database - See regenerator!
-			new TocGuidDef (TocDef.TransTorqueMagData,	TartVariableConstants.TransForceMagData),
-			new TocGuidDef (TocDef.TransDispRateData,	TartVariableConstants.TransDispRateData),
-			new TocGuidDef (TocDef.TransDispMagData,	TartVariableConstants.TransDispMagData),
-			new TocGuidDef (TocDef.TransRsaCplData,	TartVariableConstants.TransRsaCplData),
+			new TocGuidDef (TocDef.TRANS_TORQUE_MAG_DATA,	TartVariableConstants.TransForceMagData),
+			new TocGuidDef (TocDef.TRANS_DISP_RATE_DATA,	TartVariableConstants.TransDispRateData),
+			new TocGuidDef (TocDef.TRANS_DISP_MAG_DATA,	TartVariableConstants.TransDispMagData),
+			new TocGuidDef (TocDef.TRANS_RSACPL_DATA,	TartVariableConstants.TransRsaCplData),
 			new TocGuidDef (TocDef.Angular_Frequency,	VariableConstants.AngularFrequency),
 			new TocGuidDef (TocDef.Fast_Env_Setpoint_2_Data,	Guid.Empty), // Not supported by database - See regenerator!
 			new TocGuidDef (TocDef.Velocity_Program,	VariableConstants.Velocity),

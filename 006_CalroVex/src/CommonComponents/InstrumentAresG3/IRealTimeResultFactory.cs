@@ -95,6 +95,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         int PointCount { get; }
 
         /// <summary>
+        /// True while a test is running on the instrument.
+        /// </summary>
+        bool IsTestRunning { get; }
+
+        /// <summary>
         /// Get the total number of zones expected in the results file.
         /// </summary>
         int DataZoneCount { get; }

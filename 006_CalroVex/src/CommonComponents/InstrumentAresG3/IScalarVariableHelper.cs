@@ -80,6 +80,6 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
        /// </summary>
        /// <param name="versionScalarId">The scalar from which to extract the display name</param>
        /// <returns>The display name and version</returns>
-       (string, string) GetVersionScalarDisplayNameAndVersion(Guid versionScalarId);
+       (string name, string version) GetVersionScalarDisplayNameAndVersion(Guid versionScalarId);
    }
 }

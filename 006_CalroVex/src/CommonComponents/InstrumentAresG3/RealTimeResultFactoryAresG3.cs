@@ -20,30 +20,6 @@ using Thread = System.Threading.Thread;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {
-    public interface IRealTimeResultFactory : IAsyncAction, IDataCalcFlag
-    {
-        IResultsFileOnline ResultsFileOnline { get; }
-        bool IsInitialized { get; }
-        int LastPoint { get; }
-        int ZoneCount { get; }
-        
-        int LastTest { get; }
-
-        int PointCount { get; }
-
-        bool IsTestRunning { get; }
-
-        IInstrumentPointData PointDataSink { get; set; }
-        IResultsFile ResultsTarget { get; set; }
-        IResultsFile Results { get; }
-        int DataZoneCount { get; } // number of zones pumped to the data processing thread
-        long DataProcessed { get; }  // number of data points processed
-
-        bool TransferResults(IResultsFileOnline rfTransfer);
-
-        event EventHandler<NewOnlineResultsEventArgs> NewOnlineResults;
-    }
-
       public class NewOnlineResultsEventArgs : EventArgs
   {
     private readonly IResultsFileOnline onlineResults;

@@ -27,6 +27,7 @@ using CalroVex.Rheology.ARES.Common.InstrumentAres;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
+using Sample = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

@@ -18,7 +18,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
     /// out from. Which results appear, and from which sources, depends on the flags and types read
     /// below.
     /// </summary>
-    public class ResultsMatrixCalculatorAresG3 : ResultsMatrixCalculatorRheologyGeneral
+    public partial class ResultsMatrixCalculatorAresG3 : ResultsMatrixCalculatorRheologyGeneral
     {
         /// <summary>
         /// This class registers its entries before calling the base method at the end. The base

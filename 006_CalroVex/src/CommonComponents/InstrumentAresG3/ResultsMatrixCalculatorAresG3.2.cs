@@ -13,7 +13,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
     /// Extends the general rheology calculator with the extra quantities an Ares G3 stores per
     /// procedure type; procedure types not handled here fall back to the base class list.
     /// </summary>
-    public class ResultsMatrixCalculatorAresG3 : ResultsMatrixCalculatorRheologyGeneral
+    public partial class ResultsMatrixCalculatorAresG3 : ResultsMatrixCalculatorRheologyGeneral
     {
         /// <summary>
         /// Returns the variable ids to store and, through storageTypes, a parallel list of how each

@@ -81,7 +81,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
       // Assumes Instr is an AresG3Instrument. Any other type gives a null reference here.
       ISuperTartDB tartObj = (Instr as AresG3Instrument).SuperTart;
       TartCast type = tartObj.GetObjType(td);
-      if (type == TartCast.TartCastAsFloat)
+      if (type == TartCast.FLOAT)
       {
         // The value is narrowed to float, because the instrument object stores single precision.
         tartObj.SetObject(td, (float)d);

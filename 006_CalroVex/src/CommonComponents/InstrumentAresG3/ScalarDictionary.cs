@@ -154,6 +154,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         }
         public override List<Guid> SaveScalarSet { get { return scalarIds; } }
 
+        /// <summary>
+        /// Runs a temperature command; a controller that handles none returns false. Derived
+        /// controllers override this for the commands their device supports.
+        /// </summary>
+        public virtual bool DoCmd(TempControlCmd cmd)
+        {
+            return false;
+        }
+
 
         /// <summary>
         /// These defaults stand for a controller with no LN2 support; derived classes override

@@ -124,7 +124,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         DmaACS4,
         DmaRH,
         DMARHInvld,
-        RSAImmersion = 32
+        RSAImmersion = 32,
+        // flow-controlled (FCP) devices
+        FCPTcontainer,
+        FCPTsolidfixture,
+        FCP_LN2_p2,
+        FCP_LN2_p3,
+        FCP_LN2_TA0,
+        FCP_TA0
     }
 
     public enum TempFCOOpt

@@ -10,6 +10,7 @@ using CalroVex.MercuryCommonSignalsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
+using CalroVex.InstrumentMercuryDSC;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiSampleTransforms
 {

@@ -4,6 +4,7 @@ using Immutable2;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Utils;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.HeatCapacity
 {

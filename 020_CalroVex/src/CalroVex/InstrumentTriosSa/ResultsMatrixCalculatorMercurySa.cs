@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Instruments;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -12,6 +11,7 @@ using CalroVex.ThermalCommon;
 using static CalroVex.CommonComponents.General.DoubleRange;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.SAStandardRampType;
 using VariableConstants = CalroVex.CommonComponents.Variables.VariableConstants;
+using CalroVex.Mercury.General;
 
 namespace CalroVex.InstrumentTriosSa
 {

@@ -15,8 +15,6 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Legacy;
 using CalroVex.ThermalCommon.Transformations;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.Common;
-using CalroVex.ThermalCommon.Common;
 
 namespace MercurySaContainer.transformation
 {

@@ -26,6 +26,7 @@ namespace CalroVex.MercuryCommonCalibrationService
         string InstrumentSerial { get; set; }
         bool IsApplied { get; set; }
         float LowerTemp { get; set; }
+        string LocalizedType { get; }
         string Name { get; set; }
         MercuryPanTypesEnum PanType { get; set; }
         bool Read(BinaryReader reader, IFastSerializationLog log, object o);

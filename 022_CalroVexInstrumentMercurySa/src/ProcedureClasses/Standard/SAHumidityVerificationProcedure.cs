@@ -2,7 +2,6 @@ using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex;
 using CalroVex.InstrumentMercuryTypesSa.Segments;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Interfaces;
 
 namespace CalroVex.InstrumentMercurySa.ProcedureClasses.Standard
 {

@@ -1,6 +1,5 @@
 using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
-using CalroVex.Thermal.Mercury.InstrumentSupport.Interfaces;
 
 namespace CalroVex.InstrumentMercurySa.ProcedureClasses.Standard
 {

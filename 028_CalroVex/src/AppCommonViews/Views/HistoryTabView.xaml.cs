@@ -22,7 +22,7 @@ namespace CalroVex.AppCommonViews.Views {
     /// </summary>
     internal partial class HistoryTabView : CalroVex.Common.PrismUtility.View<AppCommonViewModels.ViewModel.IHistoryViewModel> {
 
-        protected TAResourcesXAML.Converters.BoolToVisibilityCollapsed _toVisibility = new TAResourcesXAML.Converters.BoolToVisibilityCollapsed();
+        protected CalroVex.VelroLio.Converters.BoolToVisibilityCollapsed _toVisibility = new CalroVex.VelroLio.Converters.BoolToVisibilityCollapsed();
         private bool _doneLoading;
         public HistoryTabView() {
             InitializeComponent();

@@ -13,6 +13,7 @@ namespace CalroVex.CommonComponents.General
         Logarithmic = Log,
         Normalized = 1 << 1,
         Absolute = 1 << 2,
-        Inverted = 1 << 3
+        Inverted = 1 << 3,
+        All = Log | Normalized | Absolute | Inverted
     }
 }

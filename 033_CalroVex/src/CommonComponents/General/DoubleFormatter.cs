@@ -123,7 +123,31 @@ public class DoubleFormatter : IFormatProvider, ICustomFormatter
         Date,
         MonthYear,
         Year,
-        TimeOnly
+        TimeOnly,
+        // Further display formats the callers name; other spellings of a format share its value.
+        Fixed = 11,
+        Exponential = 12,
+        Engineering = 13,
+        Auto = 14,
+        FourPlaces = 15,
+        FivePlaces = 16,
+        SixPlaces = 17,
+        Short = 18,
+        ShortNoSpace = 19,
+        ShortStandard = 20,
+        ScientificNoSpace = 21,
+        EngineeringNoSpace = 22,
+        AutoNoSpace = 23,
+        E = 24,
+        ENoSpace = 25,
+        SignificantDigits = 26,
+        TwoPlaces = 27,
+        ThreePlaces = 28,
+        DegreesMinutesSeconds = 29,
+        Degrees = 30,
+        Radians = 31,
+        Eng = Engineering,
+        Sci = Scientific
     }
 
     public const double SystemZero = 1.0e-35;

@@ -8,7 +8,6 @@ using System.Globalization;
 using CalroVex.InstrumentTriosJalraRix;
 using CalroVex.InstrumentTriosJalraRix.CalibrationTransforms;
 using CalroVex.InstrumentTriosJalraRix.LegacyResults;
-using CalroVex.InstrumentTriosJalraRix.ResultsFiles;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.InstrumentTriosJalraRix.CalibrationTransforms

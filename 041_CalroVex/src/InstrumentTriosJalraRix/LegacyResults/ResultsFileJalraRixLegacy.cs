@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ThermalCommon;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.InstrumentTriosJalraRix.LegacyResults
 {

@@ -19,13 +19,9 @@ using CalroVex.InstrumentRuboTga;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 using CalroVex.InstrumentTriosRuboTGA;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.MercuryCommonContainer;
 using CalroVex.MercuryCommonTestService;
-using CalroVex.TAUtils;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.JalraRix.Container.Unity.Events;
-using CalroVex.Thermal.Mercury.JalraRix.Model.TestService;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 

@@ -12,6 +12,7 @@ using CalroVex.ZenvoTor;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalCommon;
+using CalroVex.MercuryTGACalibrationService;
 
 namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
 {

@@ -9,7 +9,6 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.CalData
     using MercuryCommonViewModels.ViewModel.CalibrationViewModels;
     using Thermal.Mercury.InstrumentSupport;
     using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
-    using CalroVex.MercuryCommonViewModels.Resources;
 
     /// <summary>
     /// View model for the temperature calibration tab; it tracks one selected temperature

@@ -1,10 +1,6 @@
 using System.ComponentModel;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.JalraRix.Model.InstrumentRuboTga;
-using CalroVex.Thermal.Mercury.JalraRix.Model.TestService.ZenvoTor;
-using CalroVex.Thermal.Mercury.JalraRix.Model.TGAModel.Calibrations.WeightCal;
-using CalroVex.Thermal.Mercury.JalraRix.TestRuns.Calibration;
 using CalroVex.VelroLio.SupportClasses.Validators;
 
 namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal

@@ -11,6 +11,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.InstrumentRuboTGA.Nodes;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
 {

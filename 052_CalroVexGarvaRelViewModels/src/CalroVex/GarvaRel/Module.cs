@@ -23,13 +23,13 @@ namespace CalroVex.GarvaRel
             Register<ISignalViewModel, GartanorSignalViewModel>(true);
             // The JalraRix status view model is registered alongside the generic StatusViewModel,
             // so both interfaces resolve to separate implementations.
-            Register<IJalraRixStatusViewModel, JalraRixStatusViewModel>(true);
+            Register<IRuboTgaStatusViewModel, JalraRixStatusViewModel>(true);
             Register<IStatusViewModel, StatusViewModel>(true);
-            Register<IGartanorGeneralViewModel, GartanorGeneralViewModel>(true);
+            Register<IRuboGeneralViewModel, GartanorGeneralViewModel>(true);
             Register<IFormViewModel, FormViewModel>(true);
             Register<IQueuedViewModel, QueuedViewModel>(true);
             Register<IWeightCalMainViewModel, WeightCalMainViewModel>(true);
-            Register<IJalraRixServicePageViewModel, JalraRixServicePageViewModel>(true);
+            Register<IRuboTgaServicePageViewModel, JalraRixServicePageViewModel>(true);
             Register<IGartanorWeightCalDataViewModel, GartanorWeightCalDataViewModel>(true);
             Register<IGartanorAutoCalibrationTabViewModel, GartanorAutoCalibrationTabViewModel>(true);
             Register<IGartanorCurieAutoCalViewModel, GartanorCurieAutoCalViewModel>(true);

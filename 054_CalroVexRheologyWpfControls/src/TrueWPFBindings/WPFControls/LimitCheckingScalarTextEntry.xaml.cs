@@ -200,7 +200,7 @@ namespace CalroVex.RheologyWpfControls.TrueWPFBindings.WPFControls
 
 				if (this.Scalar != null && Double.TryParse(value, NumberStyles.Number, CultureInfo.CurrentCulture, out dblTest))
 				{
-					this.Scalar.DoubleValue = this.LimitScalar.SelectedScalar.ConvertFromDisplay(dblTest, this.Preference);
+					this.Scalar.DoubleValue = this.LimitScalar.SelectedScalar.ConvertFromDisplay(dblTest, this.Preference, null);
 				}
 			}
 		}

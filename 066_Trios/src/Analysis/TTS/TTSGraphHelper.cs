@@ -138,7 +138,7 @@ namespace Trios.Analysis.TTS
             TTSUpdateShiftZoneEntriesFromGraph();
 
             // log it
-            tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Info, 12153, Trios.Properties.Resources.ResultsLogTTSShiftZoneCreated, ttsZone.Name);
+            tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Information, 12153, Trios.Properties.Resources.ResultsLogTTSShiftZoneCreated, ttsZone.Name);
         }
 
         private void TTSConnectToShiftZoneEvents()
@@ -1092,7 +1092,7 @@ namespace Trios.Analysis.TTS
                                             sb.Append("\n");
                                         }
                                     }
-                                    tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Info, 12150, Trios.Properties.Resources.ResultsLogTTSStarted, string.Empty, sb.ToString());
+                                    tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Information, 12150, Trios.Properties.Resources.ResultsLogTTSStarted, string.Empty, sb.ToString());
                                     
                                     success = true;
                                 }
@@ -1173,7 +1173,7 @@ namespace Trios.Analysis.TTS
                 tab.Graph.ResumeUndo();
 
                 // log it
-                tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Info, 12151, Trios.Properties.Resources.ResultsLogTTSEnded, string.Empty);
+                tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Information, 12151, Trios.Properties.Resources.ResultsLogTTSEnded, string.Empty);
             }
         }
 
@@ -1778,7 +1778,7 @@ namespace Trios.Analysis.TTS
                             result.CanDelete = true;
 
                             // log to original zone
-                            tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Info, 12154, Trios.Properties.Resources.ResultsLogTTSMasterCurveGenerated, result.Name, sb.ToString());
+                            tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Information, 12154, Trios.Properties.Resources.ResultsLogTTSMasterCurveGenerated, result.Name, sb.ToString());
                         }
 
                         // revert the new zone

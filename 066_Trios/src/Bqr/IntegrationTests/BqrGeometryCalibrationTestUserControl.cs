@@ -136,7 +136,7 @@ namespace Trios.Bqr.IntegrationTests
             // logger.
             _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), logger: null);
 
-            lblStatus.Text = $"{CalibrationStatus.Running}";
+            lblStatus.Text = $"{CalibrationStatus.Processing}";
             var (runCalibrationResult, runCalibrationResultErrorDetails) = _bqrGeometryCalibrationWrapper.RunCalibration(
                 _instrumentAr,
                 CalibrationType.GeometryInertia,
@@ -152,7 +152,7 @@ namespace Trios.Bqr.IntegrationTests
             else
             {
                 // The error message is appended directly after the status name, with no separator.
-                lblStatus.Text = $"{CalibrationStatus.Failed}{runCalibrationResultErrorDetails.ErrorMessage}";
+                lblStatus.Text = $"{CalibrationStatus.Errored}{runCalibrationResultErrorDetails.ErrorMessage}";
             }
         }
         #endregion
@@ -171,7 +171,7 @@ namespace Trios.Bqr.IntegrationTests
 
             _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), logger: null);
 
-            lblStatus.Text = $"{CalibrationStatus.Running}";
+            lblStatus.Text = $"{CalibrationStatus.Processing}";
             var (runCalibrationResult, runCalibrationResultErrorDetails) = _bqrGeometryCalibrationWrapper.RunCalibration(
                 _instrumentAr,
                 CalibrationType.GeometryFriction,
@@ -184,7 +184,7 @@ namespace Trios.Bqr.IntegrationTests
             }
             else
             {
-                lblStatus.Text = $"{CalibrationStatus.Failed}";
+                lblStatus.Text = $"{CalibrationStatus.Errored}";
             }
         }
 
@@ -207,7 +207,7 @@ namespace Trios.Bqr.IntegrationTests
                 BearingMappingType.Full,
                 1
             };
-            lblStatus.Text = $"{CalibrationStatus.Running}";
+            lblStatus.Text = $"{CalibrationStatus.Processing}";
             var (runCalibrationResult, runCalibrationResultErrorDetails) = _bqrGeometryCalibrationWrapper.RunCalibration(
                 _instrumentAr,
                 CalibrationType.GeometryRotationalMapping,
@@ -220,7 +220,7 @@ namespace Trios.Bqr.IntegrationTests
             }
             else
             {
-                lblStatus.Text = $"{CalibrationStatus.Failed}";
+                lblStatus.Text = $"{CalibrationStatus.Errored}";
             }
         }
 

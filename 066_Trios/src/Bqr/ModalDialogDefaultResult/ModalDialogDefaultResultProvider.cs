@@ -13,6 +13,7 @@ using CalroVex.Common.FormHelper;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.Common;
 using CalroVex.Common.GeneralUI;
+using CalroVex.Common.Graph;
 using CalroVex.Common.GuardianUI;
 using CalroVex.Common.LightListView;
 using CalroVex.Common.NotifyCtrl;
@@ -424,7 +425,7 @@ namespace Trios.Bqr.ModalDialogDefaultResult
             return (DialogResult.OK, "UserLog");
         }
 
-        public ValueTuple<DialogResult, (string filename, string[] fileNames)> CommonComponents_UI_NotificationControl2_GetFileNames(string filename)
+        public (DialogResult result, (string filter, string[] filterExts) filterInfo) CommonComponents_UI_NotificationControl2_GetFileNames(string filename)
         {
             return (DialogResult.OK, (filename, System.Array.Empty<string>()));
         }
@@ -454,7 +455,7 @@ namespace Trios.Bqr.ModalDialogDefaultResult
             return (DialogResult.OK, string.Empty);
         }
 
-        public ValueTuple<DialogResult, (string filename, string[] fileNames)> CommonComponents_UI_NotificationControl_GetFileNames(string filename)
+        public (DialogResult result, (string filter, string[] filterExts) filterInfo) CommonComponents_UI_NotificationControl_GetFileNames(string filename)
         {
             return (DialogResult.OK, (filename, System.Array.Empty<string>()));
         }
@@ -1136,7 +1137,7 @@ namespace Trios.Bqr.ModalDialogDefaultResult
             return (DialogResult.Cancel, initialDirectory);
         }
 
-        public ValueTuple<DialogResult, (string[] sequenceFullPaths, string[] sequenceNameList)> ElsaFen_ThermalGeneral_TASequenceViewForm_PromptOpenFileDialogOnAddDesignSequenceFromFile(string initialDirectory)
+        public (DialogResult result, (string[] fileParentNames, string[] fileNames)) ElsaFen_ThermalGeneral_TASequenceViewForm_PromptOpenFileDialogOnAddDesignSequenceFromFile(string initialDirectory)
         {
             return (DialogResult.Cancel, (System.Array.Empty<string>(), System.Array.Empty<string>()));
         }

@@ -290,7 +290,7 @@ internal sealed class TriosApplicationSettingsProvider : IRestApiApplicationSett
     return new RestApiLimsSettings
     {
       FolderPath = System.IO.Path.Combine(
-        prefs.GetApplicationDataPath(ApplicationDataScope.User),
+        prefs.GetApplicationDataPath(ApplicationDataScope.CurrentUser),
         "LIMS"),
       AutomaticExport = false
     };

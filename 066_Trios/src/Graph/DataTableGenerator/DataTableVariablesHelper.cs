@@ -27,7 +27,7 @@ namespace Trios.Graph.DataTableGenerator
         protected IResultsDoc ResultsDoc { get; set; }
 
         protected GraphViewSettings GraphSettings { get; private set; }
-        protected Trios.DataSettings.GraphDataProcedureSettings DataProcedureSettings { get; set; }
+        protected Trios.Graph.GraphDataProcedureSettings DataProcedureSettings { get; set; }
 
         public List<Guid> YAxesVariables
         {
@@ -49,7 +49,7 @@ namespace Trios.Graph.DataTableGenerator
         private void InitializeGraphSettings(GraphViewSettings graphSettings)
         {
             GraphSettings = graphSettings;
-            DataProcedureSettings = GraphSettings.DataProcedureSettings as Trios.DataSettings.GraphDataProcedureSettings;
+            DataProcedureSettings = GraphSettings.DataProcedureSettings as Trios.Graph.GraphDataProcedureSettings;
             // The constructor fails here unless the view's procedure settings are
             // GraphDataProcedureSettings, so DataProcedureSettings is non-null after construction.
             CalroVex.CommonComponents.General.CheckParameter.ForAsFailure(DataProcedureSettings, "The settings do not contains GraphDataProcedureSettings");

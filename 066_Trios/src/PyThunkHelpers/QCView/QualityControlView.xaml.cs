@@ -468,7 +468,7 @@ namespace Trios.PyThunkHelpers.QCView
 
 		private void LoadButtons( string instrumentTypeName )
 		{
-			var dataPath = _preferences.GetApplicationDataPath( ApplicationDataScope.User );
+			var dataPath = _preferences.GetApplicationDataPath( ApplicationDataScope.CurrentUser );
 			// The "{0}" segment survives Path.Combine and is filled in by string.Format below. For
 			// example, DSC gives <data>\AutoPilot\Examples\DSC\OneTouch View\ButtonData.xml. An
 			// empty directory name is dropped by Path.Combine.

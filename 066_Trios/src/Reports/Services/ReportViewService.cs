@@ -121,7 +121,7 @@ namespace Trios.Reports.Services
                         case AppViewType.Graph:
                             InsertGraphItem(id, ids, viewInformation);
                             break;
-                        case AppViewType.Spreadsheet:
+                        case AppViewType.Sheet:
                             InsertSpreadsheetItem(viewInformation);
                             break;
                         case AppViewType.ProcedureVisual:
@@ -167,7 +167,7 @@ namespace Trios.Reports.Services
             switch (view.Type)
             {
                 case AppViewType.Graph:
-                case AppViewType.Spreadsheet:
+                case AppViewType.Sheet:
                 case AppViewType.Parameters:
                 case AppViewType.ProcedureVisual:
                     viewId = view.Id;
@@ -450,7 +450,7 @@ namespace Trios.Reports.Services
                         }
 
                         break;
-                    case AppViewType.Spreadsheet:
+                    case AppViewType.Sheet:
                         tableAdapters.Add(GetSpreadsheetAdapter(definition, viewInformation));
                         break;
                 }

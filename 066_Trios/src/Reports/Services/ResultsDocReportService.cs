@@ -284,7 +284,7 @@ namespace Trios.Reports.Services
                 case AppViewType.Graph:
                     OnGraphViewAdded(view);
                     break;
-                case AppViewType.Spreadsheet:
+                case AppViewType.Sheet:
                     OnSpreadsheetViewAdded(view);
                     break;
                 case AppViewType.SimpleRunView:
@@ -292,7 +292,7 @@ namespace Trios.Reports.Services
                 case AppViewType.DmaCreepCollectionView:
                     AddExperimentView(view, ParameterInformationExportMode.FullValuesForExport);
                     break;
-                case AppViewType.ResultsLogView:
+                case AppViewType.ResultsLog:
                     AddResultsLog(view);
                     break;
                 case AppViewType.ParameterView:
@@ -538,7 +538,7 @@ namespace Trios.Reports.Services
                 return;
 
             // Is this the reports view view? If so, we need to remove us...
-            if (view.Type == AppViewType.ReportsView)
+            if (view.Type == AppViewType.Report)
             {
                 // Closing a report view removes that report view rather than any tree node, so the
                 // other handling is skipped.

@@ -2,7 +2,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Utils;
 using System.Windows.Forms;
 using System;

@@ -6,7 +6,8 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+using CalroVex.CommonComponents.InstrumentAresG2.Properties;
+using Toc09Def = CalroVex.AresLink.Toc09Def;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -27,7 +27,7 @@ using CalroVex.CommonComponents.RheologyGeneral.PyThunk;
 using CalroVex.AresLink.InstrumentCallBackBase;
 using CalroVex.CommonComponents.RheologyGeneral.DataExport;
 using CalroVex.CommonComponents.BrivoTo;
-using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.ResultsHandler.LogNotify;
 

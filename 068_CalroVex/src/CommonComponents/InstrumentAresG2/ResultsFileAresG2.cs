@@ -20,10 +20,11 @@ using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.Variables.DataExport;
-using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Utils;
 using Immutable2;
 using ScalarAres = CalroVex.CommonComponents.InstrumentAres.TartScalarIds;
+using Sample = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -18,7 +18,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.ISLCode.Args;
-using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using Immutable2;

@@ -4,7 +4,7 @@ using System.Net.Sockets;
 using System.Threading;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.General;
-using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 
 using CalroVex.Utils;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.General;
 using CalroVex.AresLink;
+using Toc09Def = CalroVex.AresLink.Toc09Def;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG2

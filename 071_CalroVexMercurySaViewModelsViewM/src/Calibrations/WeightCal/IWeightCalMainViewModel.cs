@@ -2,6 +2,7 @@ using CalroVex.Common.PublicInterfaces.PrismUtility;
 
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery;
+using CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal;
  
 
 namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal

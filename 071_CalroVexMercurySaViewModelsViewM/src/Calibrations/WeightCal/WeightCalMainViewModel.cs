@@ -7,6 +7,7 @@ using System.Windows.Forms;
 namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
 {
     using Thermal.Mercury.InstrumentSupport;
+    using CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal;
 
     /// <summary>
     /// Provides the main ViewModel for the Weight Calibrator Page.

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
-using CalroVex.InstrumentRuboTypesTga.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
+using CalroVex.InstrumentGartanorTypesTga.Statuses;
 
 namespace CalroVex.InstrumentRuboTGA.Nodes
 {
@@ -12,7 +13,7 @@ namespace CalroVex.InstrumentRuboTGA.Nodes
     {
         WeightCalibrationStatus WeightCalibrationStatus { get; }
         GetWeightCalResponse WeightCalData { get; }
-        List<RuboGasTypeRecord> GasTypeRecords { get; }
+        List<GartanorGasTypeRecord> GasTypeRecords { get; }
 
         /// <summary>
         /// Returns the gases that can be chosen for the given line, keyed by gas number.

@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercury.Nodes;
-using CalroVex.InstrumentRuboTGA.InstrumentManager;
 using CalroVex.InstrumentRuboTGA.ProcedureClasses;
-using CalroVex.InstrumentRuboTypesTga.Statuses;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryDeviceSupport;
 using System.Threading.Tasks;
 using CalroVex.ThermalResources.Properties;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
+using CalroVex.InstrumentGartanorTypesTga.Statuses;
 
 namespace CalroVex.InstrumentRuboTGA.Nodes
 {
@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentRuboTGA.Nodes
 
         #region IRuboTgaCortex Implementation
         public WeightCalibrationStatus WeightCalibrationStatus { get; private set; }
-        public List<RuboGasTypeRecord> GasTypeRecords { get; private set; }
+        public List<GartanorGasTypeRecord> GasTypeRecords { get; private set; }
 
         public GetWeightCalResponse WeightCalData
         {
@@ -122,7 +122,7 @@ namespace CalroVex.InstrumentRuboTGA.Nodes
                 return new Dictionary<int, string>();
             }
 
-            IEnumerable<RuboGasTypeRecord> supportedGas = null;
+            IEnumerable<GartanorGasTypeRecord> supportedGas = null;
 
             switch (lineNumber)
             {

@@ -1,10 +1,9 @@
 using System.Collections;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.InstrumentMercury.Nodes;
-using CalroVex.InstrumentRuboTypesTga.Actions.Commands.TPVMFC;
-using CalroVex.InstrumentRuboTypesTga.Statuses;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.TPVMFC;
 
 namespace CalroVex.InstrumentRuboTga.Nodes
 {

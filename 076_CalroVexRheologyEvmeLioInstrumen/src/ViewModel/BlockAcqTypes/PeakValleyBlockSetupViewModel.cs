@@ -1,4 +1,4 @@
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.Properties;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.BlockAcqTypes

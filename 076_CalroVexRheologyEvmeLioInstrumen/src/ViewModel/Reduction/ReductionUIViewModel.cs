@@ -1,8 +1,8 @@
 using Prism.Events;
 using Prism.Ioc;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Mvvm;
-using static CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events.ILs1EventHub;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
+using static CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events.ILs1EventHub;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.Reduction
 {

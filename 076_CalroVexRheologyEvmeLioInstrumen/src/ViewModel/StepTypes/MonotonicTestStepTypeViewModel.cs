@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.EvmeLio.EvmeLioData;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
+using CalroVex.Rheology.EvmeLio.ElectroForceData;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 using CalroVex.Rheology.EvmeLio.Properties;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.StepTypes

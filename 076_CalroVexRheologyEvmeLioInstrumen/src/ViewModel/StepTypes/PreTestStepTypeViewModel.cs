@@ -52,7 +52,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.StepTypes
     #endregion //Public Properties
 
     #region Constructor
-    public PreTestStepTypeViewModel(int stepNumber, EvmeLioData.Ls1Events.ILs1EventHub ls1EventHub) :
+    public PreTestStepTypeViewModel(int stepNumber, ElectroForceData.Ls1Events.ILs1EventHub ls1EventHub) :
       base(stepNumber, ls1EventHub)
     {
       // The step identifier is fixed per step type, so every pre-test section reports the same id

@@ -1,4 +1,4 @@
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.StepTypes
 {

@@ -1,5 +1,5 @@
 using Prism.Commands;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.Properties;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.WaveformSetupTypes

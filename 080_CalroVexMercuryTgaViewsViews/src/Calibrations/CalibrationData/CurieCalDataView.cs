@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using CalroVex.MercuryTgaViewModels.Controls.CalDataGrid;
 using CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData;
 
 namespace CalroVex.MercuryTgaViews.Views.Calibrations.CalibrationData

@@ -10,6 +10,8 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalGeneral;
+using CalroVex.Common.RenmeDor;
+using Keyword = Immutable2.Keyword;
 
 namespace CalroVex.ElsaFen.NGDSC
 {

@@ -7,7 +7,6 @@ using GARVANEX.DSCRun3Data;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.DataSets;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.General.EAVDataFormat;
 

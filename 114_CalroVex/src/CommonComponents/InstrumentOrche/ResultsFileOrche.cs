@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.General.EAVDataFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using System.Collections.Generic;
 using Immutable2;
 using System.Text;

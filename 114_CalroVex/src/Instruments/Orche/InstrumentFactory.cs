@@ -3,6 +3,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentOrche;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.Orche 
 {

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.CompOp;
 
 namespace CalroVex.CommonComponents.TartUI

@@ -8,8 +8,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
-using CalroVex.CommonComponents.Variables.PlotVariableLimits;
-using CalroVex.CommonComponents.Variables.VariableLimits;
 using CalroVex.TartUI.AresWPFProcedureViewModels;
 using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
 

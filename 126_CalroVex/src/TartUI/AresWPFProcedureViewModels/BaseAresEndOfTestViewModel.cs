@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.TartUI.Mediators;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;

@@ -20,7 +20,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
         public string FormatTartObj(TartCast tc, object obj, int ind)
         {
             // Structs have no scalar form, so they are never unboxed or formatted.
-            if (tc == TartCast.Struct)
+            if (tc == TartCast.STRUCT)
                 return "(struct)";
 
             try
@@ -36,7 +36,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
                 else
                     switch (tc)
                     {
-                        case TartCast.Int8: //-- sbyte
+                        case TartCast.INT8: //-- sbyte
                             sbyte ch = (sbyte)obj;
                             // Masking with 0x7f keeps the character in the 0-127 range, so a
                             // negative sbyte still shows as a printable-width char next to its hex
@@ -46,42 +46,42 @@ namespace CalroVex.AresLog.AresLogControlsG3
                             return (UseHex)
                                 ? String.Format("0x{0} '{1}'", ch.ToString("X"), chr.ToString())
                                 : ch.ToString();
-                        case TartCast.Int16: //-- short
+                        case TartCast.INT16: //-- short
                             short sh = (short)obj;
                             return (UseHex)
                                 ? String.Format("0x{0}", sh.ToString("X"))
                                 : sh.ToString();
-                        case TartCast.Int32: //-- int
+                        case TartCast.INT32: //-- int
                             int i = (int)obj;
                             return (UseHex)
                                 ? String.Format("0x{0}", i.ToString("X"))
                                 : i.ToString();
-                        case TartCast.Int64: //-- long
+                        case TartCast.INT64: //-- long
                             long l = (long)obj;
                             return (UseHex)
                                 ? String.Format("0x{0}", l.ToString("X"))
                                 : l.ToString();
 
-                        case TartCast.UInt8: //-- byte
+                        case TartCast.UINT8: //-- byte
                             byte ub = (byte)obj;
                             return (UseHex)
                                 ? String.Format("0x{0}", ub.ToString("X"))
                                 : ub.ToString();
-                        case TartCast.UInt16: //-- ushort
-                        case TartCast.UInt32: //-- uint
+                        case TartCast.UINT16: //-- ushort
+                        case TartCast.UINT32: //-- uint
                             // UInt16 shares this case and unboxes as uint, so a boxed ushort lands
                             // in the InvalidCastException handler and shows "CastEx".
                             uint ui = (uint)obj;
                             return (UseHex)
                                 ? String.Format("0x{0}", ui.ToString("X"))
                                 : ui.ToString();
-                        case TartCast.UInt64: //-- ulong
+                        case TartCast.UINT64: //-- ulong
                             ulong l2 = (ulong)obj;
                             return (UseHex)
                                 ? String.Format("0x{0}", l2.ToString("X"))
                                 : l2.ToString();
 
-                        case TartCast.Void:
+                        case TartCast.NONE:
                             return "--undefined--";
 
                         default: //string float double other?
@@ -134,16 +134,16 @@ namespace CalroVex.AresLog.AresLogControlsG3
                 {
                     switch (tc)
                     {
-                        case TartCast.Double:
+                        case TartCast.DOUBLE:
                             if (Double.TryParse(s, out double dbl))
                                 result = dbl;
                             break;
-                        case TartCast.Float:
+                        case TartCast.FLOAT:
                             if (Single.TryParse(s, out float flt))
                                 result = flt;
                             break;
 
-                        case TartCast.Int32:
+                        case TartCast.INT32:
                             // If the hex parse fails, the full string including "0x" is tried as
                             // decimal, which also fails, so result stays null.
                             if (isHex && Int32.TryParse(s.Substring(2),
@@ -152,7 +152,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
                             else if (Int32.TryParse(s, out int i))
                                 result = i;
                             break;
-                        case TartCast.UInt32:
+                        case TartCast.UINT32:
                             if (isHex && UInt32.TryParse(s.Substring(2),
                                 NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint uintHex))
                                 result = uintHex;
@@ -160,14 +160,14 @@ namespace CalroVex.AresLog.AresLogControlsG3
                                 result = ui;
                             break;
 
-                        case TartCast.Int16:
+                        case TartCast.INT16:
                             if (isHex && Int16.TryParse(s.Substring(2),
                                 NumberStyles.HexNumber, CultureInfo.InvariantCulture, out short shortHex))
                                 result = shortHex;
                             else if (Int16.TryParse(s, out short sh))
                                 result = sh;
                             break;
-                        case TartCast.UInt16:
+                        case TartCast.UINT16:
                             if (isHex && UInt16.TryParse(s.Substring(2),
                                 NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ushort ushortHex))
                                 result = ushortHex;
@@ -175,18 +175,18 @@ namespace CalroVex.AresLog.AresLogControlsG3
                                 result = ush;
                             break;
 
-                        case TartCast.String:
+                        case TartCast.STRING:
                             result = s;
                             break;
 
-                        case TartCast.UInt8:
+                        case TartCast.UINT8:
                             if (isHex && Byte.TryParse(s.Substring(2),
                                 NumberStyles.HexNumber, CultureInfo.InvariantCulture, out byte ByteHex))
                                 result = ByteHex;
                             else if (Byte.TryParse(s, out byte b))
                                 result = b;
                             break;
-                        case TartCast.Int8:
+                        case TartCast.INT8:
                             if (isHex && SByte.TryParse(s.Substring(2),
                                 NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sbyte SbyteHex))
                                 result = SbyteHex;

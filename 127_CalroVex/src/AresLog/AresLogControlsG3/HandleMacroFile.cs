@@ -106,7 +106,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
 
             switch (t)
             {
-                case TartCast.Int32: //--int
+                case TartCast.INT32: //--int
                     if (valueStr.StartsWith("0x"))
                     {
                         valueStr = valueStr.Substring(2);
@@ -121,7 +121,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
                             o = i;
                     }
                     break;
-                case TartCast.UInt32: //--uint
+                case TartCast.UINT32: //--uint
                     if (valueStr.StartsWith("0x"))
                     {
                         valueStr = valueStr.Substring(2);
@@ -136,17 +136,17 @@ namespace CalroVex.AresLog.AresLogControlsG3
                             o = i;
                     }
                     break;
-                case TartCast.Float: //--float
+                case TartCast.FLOAT: //--float
                     if (Single.TryParse(valueStr, out float f))
                         o = f;
                     break;
-                case TartCast.String:
+                case TartCast.STRING:
                     o = valueStr;
                     // Strings are pushed with their full element count, not one element.
                     count = tart.GetObjQty(td);
                     break;
-                case TartCast.UInt8: //--byte
-                case TartCast.Int8: //--sbyte
+                case TartCast.UINT8: //--byte
+                case TartCast.INT8: //--sbyte
                 default:
                     break;
             }
@@ -239,7 +239,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
             {
                 TartCast t = tart.GetObjType(td);
                 // Only Int32 and UInt32 objects are polled; any other type returns false at once.
-                if (t == TartCast.Int32 || t == TartCast.UInt32)
+                if (t == TartCast.INT32 || t == TartCast.UINT32)
                 {
                     int iLoop = 0;
                     // Polls once a second for at most 10 tries, about 10 s, and returns false on

@@ -386,10 +386,10 @@ namespace CalroVex.AresLog.AresLogControlsG3
                 double value = 0.0;
                 switch (tc)
                 {
-                    case TartCast.TART_CFLOAT: value = (float)tObj; break;
-                    case TartCast.TART_CDOUBLE: value = (double)tObj; break;
-                    case TartCast.TART_INT2: value = (Int16)tObj; break;
-                    case TartCast.TART_INT4: value = (Int32)tObj; break;
+                    case TartCast.FLOAT: value = (float)tObj; break;
+                    case TartCast.DOUBLE: value = (double)tObj; break;
+                    case TartCast.INT16: value = (Int16)tObj; break;
+                    case TartCast.INT32: value = (Int32)tObj; break;
                     default:
                         value = 0;
                         break;

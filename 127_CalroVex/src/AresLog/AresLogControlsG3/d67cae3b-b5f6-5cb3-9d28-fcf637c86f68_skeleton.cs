@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using OpId = CalroVex.ISLCode.BaseOp.OpId;
+using DataStreamManager = CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 
 namespace CalroVex.AresLog.AresLogControlsG3 {
     public class LogMsg : ILogMsg {

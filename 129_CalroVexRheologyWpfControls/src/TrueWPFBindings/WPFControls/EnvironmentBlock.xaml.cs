@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using CalroVex.VelroLio;
 using CalroVex.Utils;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
-using CalroVex.VelroLio.BindingHelpers;
 
 namespace CalroVex.RheologyWpfControls.TrueWPFBindings.WPFControls {
     /// <summary>

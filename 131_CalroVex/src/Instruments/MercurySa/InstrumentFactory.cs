@@ -6,6 +6,7 @@ namespace CalroVex.Instruments.MercurySa
     using Mercury.SAUI;
     using ThermalResources.Properties;
     using Utils;
+    using CalroVex.XmlRpc;
 
     public class InstrumentFactory : IInstrumentFactory
     {

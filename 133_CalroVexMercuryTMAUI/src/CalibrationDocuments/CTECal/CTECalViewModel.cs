@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using ResourcesLocal = CalroVex.ThermalResources.Properties.Resources;
-using CalroVex.Thermal.Common.ThermalTypes;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.InstrumentTriosTma.CalibrationSummaryTma;
 using CalroVex.CommonComponents.ResultsHandler;

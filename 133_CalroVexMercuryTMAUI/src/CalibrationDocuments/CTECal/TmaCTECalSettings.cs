@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml.XPath;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.General;
-using CalroVex.UI;
 using CalroVex.Utils;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

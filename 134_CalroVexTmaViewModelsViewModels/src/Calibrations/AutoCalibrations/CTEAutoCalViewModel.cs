@@ -16,6 +16,7 @@ using CalroVex.Common.RenmeDor;
 using System.Windows.Forms;
 using CalroVex.UIComponents;
 using CalroVex.Common.General.ModalDialogSentinel;
+using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 
 namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 {

@@ -9,7 +9,6 @@ using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
-using CalroVex.Thermal.Mercury.InstrumentMercury;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryComplianceCal;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.InstrumentMercuryTypesTma.Statuses;

@@ -9,9 +9,6 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
     using Common.PrismUtility;
     using CommonComponents.Variables;
     using General;
-    using InstrumentMercury.Model.CalibrationService.ProcedureDescription.ProcedureDescriptionExtensions;
-    using InstrumentMercury.Model.TestService;
-    using InstrumentSupport;
     using InstrumentTriosTma.CalibrationSummaryTma;
     using MercuryCommonApplicationService;
     using MercuryCommonCalibrationService;
@@ -26,10 +23,10 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
     using Prism.Commands;
     using Prism.Events;
     using Prism.Interactivity.InteractionRequest;
-    using TAResourcesXAML.SupportClasses.Validators;
-    using TmaAccessoryPurge.Model.TestService;
     using TmaCalibrationService;
     using TmaTestService;
+    using CalroVex.Thermal.Mercury.InstrumentSupport;
+    using CalroVex.VelroLio.SupportClasses.Validators;
     #endregion
 
     /// <summary>

@@ -3,6 +3,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CalroVex.InstrumentMercuryTypesSdt.Statuses;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 /// <summary>
 /// Interface for SDT Pre-Weigh capabilities.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
+using CalroVex.InstrumentMercury;
 
 /// <summary>
 /// Represents the Mercury SDT Transducer instrument Node object.

@@ -2,7 +2,6 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentMercuryTypesTma.Segments;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX;
-using CalroVex.SignalsUtility;
 
 namespace CalroVex.InstrumentMercuryTma.ProcedureClasses.Calibrations
 {

@@ -15,7 +15,6 @@ using CalroVex.Mercury.General;
 using CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Tga.Container.MercuryTgaContainer;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
@@ -27,89 +26,9 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
     /// View model for the DTA signal calibration result, taken from the online instrument or from
     /// the instrument stored with a results document.
     /// </summary>
-    public class DtaCalViewModel : CalibrationAnalysisBaseViewModel, IDtaCalViewModel
+    public partial class DtaCalViewModel : CalibrationAnalysisBaseViewModel, IDtaCalViewModel
     {
-        private ITgaCalData _dtaCalSummary;
-        private IMercuryInstrument _instrumentService;
-
-        public DtaCalViewModel(IAppDoc doc)
-            : base(doc)
-        {
-            Title = Resources.DTASignal;
-
-            if (MainApp.App is IHasInstrument instrument)
-            {
-                IInstrument inst = instrument.Instrument;
-
-                // Only an online Trios Mercury TGA supplies the live instrument service; otherwise
-                // a results document's own instrument is used. If neither matches,
-                // InstrumentService stays null.
-                if (inst.IsOnline && inst.InstrumentType == InstrumentType.TriosMercuryTGA)
-                {
-                    TriosMercuryCommonInstrument instrument1 = inst as TriosMercuryCommonInstrument;
-                    if (instrument1 != null)
-                        this.InstrumentService = instrument1.TheMercuryInstrument as TGAInstrument;
-                }
-                else
-                {
-                    if (doc is IResultsDoc)
-                    {
-                        if (((IHasInstrument) doc).Instrument is TriosMercuryTgaInstrument instrument2 )
-                            this.InstrumentService = instrument2.TheMercuryInstrument;
-                    }
-                }
-            }
-
-            // First throws if no summary has the Dta calibration type, so construction needs at
-            // least one such summary.
-            DtaCalSummary =
-                (ITgaCalData) CalibrationSummaries.First((x =>
-                    ((IMercuryCalibration) x.InstrumentResponse).CalibrationType == CalibrationTypes.Dta));
-
-            // Auto calibration runs at most once per view model, because AnalysisMode is set to
-            // CurveIdAndAnalysis right after it runs.
-            if (AnalysisMode == AutoCalAction.CurveIdAndAnalysis)
-                return;
-            DoAutoCal(AnalysisMode);
-            AnalysisMode = AutoCalAction.CurveIdAndAnalysis;
-        }
-
-        public ITgaCalData DtaCalSummary
-        {
-            get => _dtaCalSummary;
-            set
-            {
-                _dtaCalSummary = value;
-                RaisePropertyChanged("DtaCalSummary");
-            }
-        }
-
-        public IMercuryInstrument InstrumentService
-        {
-            get => _instrumentService;
-            set
-            {
-                _instrumentService = value;
-                RaisePropertyChanged("InstrumentService");
-            }
-        }
-
         public DelegateCommand<object> ShowDetailsCommand { get; set; }
-
-        /// <summary>
-        /// Fills the print template by placeholder. The heating rate uses the current culture, so
-        /// its decimal separator follows the user's locale.
-        /// </summary>
-        public override string PrintString =>
-            Resources.TemperatureCalTemplate.Replace("<NAME>", DtaCalSummary.Name)
-                .Replace("<DESC>", DtaCalSummary.Description)
-                .Replace("<SERIAL>", DtaCalSummary.InstrumentSerial)
-                .Replace("<PTYPE>", Thermal.Mercury.InstrumentSupport.MercuryPanTypes.GetName(DtaCalSummary.PanType))
-                .Replace("<HRATE>",
-                    DtaCalSummary.HeatingRate.ToString(CultureInfo.CurrentCulture) + " " +
-                    Resources.StringDegreeCperMin)
-                .Replace("<PGAS>", LocalizedEnums.GasSourceTypeToUserString(DtaCalSummary.GasType))
-                .Replace("<TABLE>", GetTempTableToString());
 
         /// <summary>
         /// Prints each table row as a numbered header followed by temperature and baseline with

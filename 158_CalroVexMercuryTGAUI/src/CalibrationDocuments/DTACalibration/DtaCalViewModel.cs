@@ -12,14 +12,11 @@ using CalroVex.Mercury.General;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI;
 using CalroVex.MercuryCommonCalibrationService;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Calibration.Responses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.ThermalViews.CalibrationUI;
 using CalroVex.Utils;
-using CalroVex.ViewModel;
 
 namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
 {
@@ -27,7 +24,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
     /// Shows the DTA signal calibration result and opens the measured DTA curve between the peak
     /// limits.
     /// </summary>
-    public class DtaCalViewModel : CalibrationAnalysisBaseViewModel, IDtaCalViewModel
+    public partial class DtaCalViewModel : CalibrationAnalysisBaseViewModel, IDtaCalViewModel
     {
         private ITgaCalData _dtcCalSummary;
 

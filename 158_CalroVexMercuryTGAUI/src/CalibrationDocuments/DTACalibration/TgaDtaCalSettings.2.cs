@@ -10,7 +10,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
     /// View settings for the DTA calibration tab. Only a header and footer with type id and version
     /// are written, so there is no payload to read back.
     /// </summary>
-    public sealed class TgaDtaCalSettings : AppViewSettingsBase
+    public sealed partial class TgaDtaCalSettings : AppViewSettingsBase
     {
         private readonly short objTypeId;
 

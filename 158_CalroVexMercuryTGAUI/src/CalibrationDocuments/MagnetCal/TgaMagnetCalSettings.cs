@@ -5,6 +5,7 @@ using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Utils;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.MagnetCal
 {

@@ -70,7 +70,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels
                     // Only run status and node initialisation feed CanSetCalibration and
                     // CanUnsetCalibration. If either check starts reading another Cortex property,
                     // add that property here or the buttons go stale.
-                    if (args.PropertyName == nameof(INotifyPropertyOnNode.ProcedureRunStatus) ||
+                    if (args.PropertyName == nameof(IMercuryCortex.ProcedureRunStatus) ||
                         args.PropertyName == nameof(IMercuryNodeBase.NodeInitialized))
                     {
                         this.AssertCanExecuteChanges();
@@ -102,7 +102,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels
                 NotificationService.LogDebugMessage($"Apply Cal Set to instrument from: {fileName}");
                 // Passing true to ApplyCalibration sends the whole loaded set in one call. Success
                 // and failure are reported once for the set, not per calibration.
-                OldCalibrationSummaries oldCals = Model.TriosPluginDelegate.LoadCalibrationSummaries(fileName);
+                List<ICalibrationSummaryBase> oldCals = Model.TriosPluginDelegate.LoadCalibrationSummaries(fileName);
                 if (Model.TriosPluginDelegate.ApplyCalibration(oldCals, true))
                 {
                     TAMessageBox.Show($@"{string.Format(Resources.CalibrationSentToInstrumentSuccessfully, Resources.CalibrationSet)}", Resources.Complete,

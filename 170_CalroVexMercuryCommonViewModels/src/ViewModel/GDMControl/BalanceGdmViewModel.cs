@@ -222,7 +222,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
                     // Any state other than GasOne is labelled as gas 2, e.g. GasOne with type A
                     // reads "Gas 1 A:".
                     return $"{Resources.Gas} {(Model.GDM.SampleGasInputState == MercurySampleGasInputState.GasOne ? "1" : "2")}" +
-                    $" {( Model.GDM.SampleGasInputState == MercurySampleGasInputState.GasOne ? Model.GDM.Gas1Type.GasSourceTypeToUserString() : Model.GDM.Gas2Type.GasSourceTypeToUserString())}:";
+                    $" {( Model.GDM.SampleGasInputState == MercurySampleGasInputState.GasOne ? LocalizedEnums.GasSourceTypeToUserString(Model.GDM.Gas1Type) : LocalizedEnums.GasSourceTypeToUserString(Model.GDM.Gas2Type))}:";
                 }
             }
         }
@@ -254,8 +254,8 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
         /// </summary>
         public List<GdmSampleGasNames> GdmList => new List<GdmSampleGasNames>
         {
-            new GdmSampleGasNames(Protocols.GasOne, $"{Resources.Gas} {"1"}: {Model.GDM.Gas1Type.GasSourceTypeToUserString()}"),
-            new GdmSampleGasNames(Protocols.GasTwo, $"{Resources.Gas} {"2"}: {Model.GDM.Gas2Type.GasSourceTypeToUserString()}")
+            new GdmSampleGasNames(Protocols.GasOne, $"{Resources.Gas} {"1"}: {LocalizedEnums.GasSourceTypeToUserString(Model.GDM.Gas1Type)}"),
+            new GdmSampleGasNames(Protocols.GasTwo, $"{Resources.Gas} {"2"}: {LocalizedEnums.GasSourceTypeToUserString(Model.GDM.Gas2Type)}")
         };
   
         /// <summary>

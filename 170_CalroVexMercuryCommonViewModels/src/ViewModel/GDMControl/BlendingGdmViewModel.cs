@@ -163,17 +163,17 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
             {
                 switch (propertyChangedEventArgs.PropertyName)
                 {
-                    case nameof(GdmInstrument.Gas2Type):
-                    case nameof(GdmInstrument.Gas1Type):
+                    case nameof(IMercuryGDM.Gas2Type):
+                    case nameof(IMercuryGDM.Gas1Type):
                         RaisePropertyChanged("GasLabel");
                         RaisePropertyChanged(nameof(ChannelList));
                         UpdateSelected();
                         break;
-                    case nameof(GdmInstrument.SampleGasInputState):
+                    case nameof(IMercuryGDM.SampleGasInputState):
                         RaisePropertyChanged("GasLabel");
                         RaisePropertyChanged("SelectedGas");
                         break;
-                    case nameof(GdmInstrument.AirCool):
+                    case nameof(IMercuryGDM.AirCool):
                         RaisePropertyChanged("AirCoolState");
                         break;
                     case nameof(IMercuryNode.IsOnline):
@@ -193,31 +193,31 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
             {
                 switch (e.PropertyName)
                 {
-                    case nameof(BlendingGdmInstrument.IsOnline):
+                    case nameof(IMercuryBlendingGDM.IsOnline):
                         InitializeGdmItems();
                         AssertCanExecuteChanges();
                         break;
-                    case nameof(BlendingGdmInstrument.PrimaryGas):
+                    case nameof(IMercuryBlendingGDM.PrimaryGas):
                         // Assigning through the property runs the pair validation against the
                         // current B selection. The early-return check in the setter keeps the
                         // model's echo from writing back.
                         GasASelection = ChannelList.FirstOrDefault(x => x.Key == Model.BlendingGdm.PrimaryGas).Key;
                         break;
-                    case nameof(BlendingGdmInstrument.SecondaryGas):
+                    case nameof(IMercuryBlendingGDM.SecondaryGas):
                         GasBSelection =  ChannelList.FirstOrDefault(x => x.Key == Model.BlendingGdm.SecondaryGas).Key;
                         break;
-                    case nameof(BlendingGdmInstrument.TotalFlowRate):
+                    case nameof(IMercuryBlendingGDM.TotalFlowRate):
                         // InvariantCulture keeps the decimal separator the same, so the input's
                         // own parsing reads the value back consistently.
                         GDMFlowControlInput.Value = Model.BlendingGdm.TotalFlowRate.ToString(CultureInfo.InvariantCulture);
                         break;
-                    case nameof(BlendingGdmInstrument.PrimaryGasPercent):
+                    case nameof(IMercuryBlendingGDM.PrimaryGasPercent):
                         // This is the reverse of OnPercentSet. A model PrimaryGasPercent of 70
                         // shows as 30 in the gas B box.
                         GDMPercentBControlInput.Value = (100f - Model.BlendingGdm.PrimaryGasPercent).ToString(CultureInfo.InvariantCulture);
                         break;
-                    case nameof(BlendingGdmInstrument.Gas3Type):
-                    case nameof(BlendingGdmInstrument.Gas4Type):
+                    case nameof(IMercuryBlendingGDM.Gas3Type):
+                    case nameof(IMercuryBlendingGDM.Gas4Type):
                         RaisePropertyChanged("GasLabel");
                         RaisePropertyChanged(nameof(ChannelList));
                         UpdateSelected();
@@ -243,8 +243,8 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
             {
                 switch (propertyChangedEventArgs.PropertyName)
                 {
-                    case nameof(ICortexInstrument.InstrumentIsBusy):
-                    case nameof(ICortexInstrument.ProcedureRunStatus):
+                    case nameof(IMercuryCortex.InstrumentIsBusy):
+                    case nameof(IMercuryCortex.ProcedureRunStatus):
                         AssertCanExecuteChanges();
                         break;
                 }
@@ -263,10 +263,10 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
         public List<KeyValuePair<BlendingChannelSelectionEnum, string>> ChannelList => 
             new List<KeyValuePair<BlendingChannelSelectionEnum, string>>()
             {
-                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceA, Resources.Gas + " 1: " + Model.GDM.Gas1Type.GasSourceTypeToUserString()),
-                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceB, Resources.Gas + " 2: " + Model.GDM.Gas2Type.GasSourceTypeToUserString()),
-                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceC, Resources.Gas + " 3: " + Model.BlendingGdm.Gas3Type.GasSourceTypeToUserString()),
-                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceD, Resources.Gas + " 4: " + Model.BlendingGdm.Gas4Type.GasSourceTypeToUserString())
+                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceA, Resources.Gas + " 1: " + LocalizedEnums.GasSourceTypeToUserString(Model.GDM.Gas1Type)),
+                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceB, Resources.Gas + " 2: " + LocalizedEnums.GasSourceTypeToUserString(Model.GDM.Gas2Type)),
+                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceC, Resources.Gas + " 3: " + LocalizedEnums.GasSourceTypeToUserString(Model.BlendingGdm.Gas3Type)),
+                new KeyValuePair<BlendingChannelSelectionEnum, string>(BlendingChannelSelectionEnum.DeviceD, Resources.Gas + " 4: " + LocalizedEnums.GasSourceTypeToUserString(Model.BlendingGdm.Gas4Type))
             };
 
         public BlendingChannelSelectionEnum GasASelection

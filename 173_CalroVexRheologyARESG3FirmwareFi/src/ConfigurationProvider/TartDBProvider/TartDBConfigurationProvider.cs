@@ -132,21 +132,21 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ConfigurationProvid
         /// </summary>
         public static readonly IImmutableDictionary<FirmwareComponents, TocDef> COMPONENT_TO_TARTDB_MAP =
             ImmutableDictionary<FirmwareComponents, TocDef>.Create(
-                FirmwareComponents.InstrumentCorePackage, TocDef.R_COMPUTER_FIRMWARE_VERSION,
-                FirmwareComponents.TouchScreen, TocDef.R_TOUCHSCREEN_FIRMWARE_VERSION,
-                FirmwareComponents.DsPic, TocDef.R_SERVO_DSPIC_FIRMWARE_VERSION,
-                FirmwareComponents.LowerPrt, TocDef.R_PRT_FIRMWARE_VERSION_1,
-                FirmwareComponents.UpperPrt, TocDef.R_PRT_FIRMWARE_VERSION_2,
-                FirmwareComponents.EnvironmentalPcbHardwareRevision, TocDef.R_ENVIRONMENTAL_HARDWARE_VERSION,
-                FirmwareComponents.Fco, TocDef.R_HEATER_START_STOP_FIRMWARE_VERSION,
-                FirmwareComponents.GpibCommsAdapter, TocDef.R_GPIB_COMMS_ADAPTER_FIRMWARE_VERSION,
-                FirmwareComponents.Pmc, TocDef.R_PMC_HARDWARE_VERSION,
-                FirmwareComponents.Def, TocDef.R_DEF_HARDWARE_VERSION,
-                FirmwareComponents.Fco_Heater, TocDef.R_FCO_HEATER_HARDWARE_VERSION,
-                FirmwareComponents.Exb1, TocDef.R_AUXILLIARY_PCB_1_HW_VERSION_NUMBER,
-                FirmwareComponents.Exb2, TocDef.R_AUXILLIARY_PCB_2_HW_VERSION_NUMBER,
-                FirmwareComponents.Exb3, TocDef.R_AUXILLIARY_PCB_3_HW_VERSION_NUMBER,
-                FirmwareComponents.Exb4, TocDef.R_AUXILLIARY_PCB_4_HW_VERSION_NUMBER);
+                FirmwareComponents.Core, TocDef.R_COMPUTER_FIRMWARE_VERSION,
+                FirmwareComponents.Touchscreen, TocDef.R_TOUCHSCREEN_FIRMWARE_VERSION,
+                FirmwareComponents.PicPersonality, TocDef.R_SERVO_DSPIC_FIRMWARE_VERSION,
+                FirmwareComponents.PicLowerPrtD, TocDef.R_PRT_FIRMWARE_VERSION_1,
+                FirmwareComponents.PicUpperPrtE, TocDef.R_PRT_FIRMWARE_VERSION_2,
+                FirmwareComponents.PicEnvEhpG, TocDef.R_ENVIRONMENTAL_HARDWARE_VERSION,
+                FirmwareComponents.PicFcoPrtH, TocDef.R_HEATER_START_STOP_FIRMWARE_VERSION,
+                FirmwareComponents.PicGpibI, TocDef.R_GPIB_COMMS_ADAPTER_FIRMWARE_VERSION,
+                FirmwareComponents.PicPowerCtrlQ, TocDef.R_PMC_HARDWARE_VERSION,
+                FirmwareComponents.PicSuperchargerCtrlR, TocDef.R_DEF_HARDWARE_VERSION,
+                FirmwareComponents.PicFcoPhaseFireCtrlS, TocDef.R_FCO_HEATER_HARDWARE_VERSION,
+                FirmwareComponents.PicExtBox0J, TocDef.R_AUXILLIARY_PCB_1_HW_VERSION_NUMBER,
+                FirmwareComponents.PicExtBox1K, TocDef.R_AUXILLIARY_PCB_2_HW_VERSION_NUMBER,
+                FirmwareComponents.PicExtBox2L, TocDef.R_AUXILLIARY_PCB_3_HW_VERSION_NUMBER,
+                FirmwareComponents.PicExtBox3M, TocDef.R_AUXILLIARY_PCB_4_HW_VERSION_NUMBER);
 
         /// <summary>
         /// Section keys used in the versions, files, sha1checksums, notes and forcereload sections.
@@ -155,21 +155,21 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ConfigurationProvid
         /// </summary>
         public static readonly IImmutableDictionary<FirmwareComponents, string> COMPONENT_TO_KEY_MAP =
             ImmutableDictionary<FirmwareComponents, string>.Create(
-                    FirmwareComponents.InstrumentCorePackage, "core_package",
-                    FirmwareComponents.TouchScreen, "touchscreen",
-                    FirmwareComponents.DsPic, "dsPicPersonality",
-                    FirmwareComponents.LowerPrt, "D_LowerPRT",
-                    FirmwareComponents.UpperPrt, "E_UpperPRT",
-                    FirmwareComponents.EnvironmentalPcbHardwareRevision, "G_EnvironmentEHP",
-                    FirmwareComponents.Fco, "H_FcoPRT",
-                    FirmwareComponents.GpibCommsAdapter, "I_GPIBInterface",
-                    FirmwareComponents.Pmc, "Q_PowerCtrl",
-                    FirmwareComponents.Def, "R_SuperchargerCtrl",
-                    FirmwareComponents.Fco_Heater, "S_FcoPhaseFireCtrl",
-                    FirmwareComponents.Exb1, "J_ExtBox0",
-                    FirmwareComponents.Exb2, "K_ExtBox1",
-                    FirmwareComponents.Exb3, "L_ExtBox2",
-                    FirmwareComponents.Exb4, "M_ExtBox3");
+                    FirmwareComponents.Core, "core_package",
+                    FirmwareComponents.Touchscreen, "touchscreen",
+                    FirmwareComponents.PicPersonality, "dsPicPersonality",
+                    FirmwareComponents.PicLowerPrtD, "D_LowerPRT",
+                    FirmwareComponents.PicUpperPrtE, "E_UpperPRT",
+                    FirmwareComponents.PicEnvEhpG, "G_EnvironmentEHP",
+                    FirmwareComponents.PicFcoPrtH, "H_FcoPRT",
+                    FirmwareComponents.PicGpibI, "I_GPIBInterface",
+                    FirmwareComponents.PicPowerCtrlQ, "Q_PowerCtrl",
+                    FirmwareComponents.PicSuperchargerCtrlR, "R_SuperchargerCtrl",
+                    FirmwareComponents.PicFcoPhaseFireCtrlS, "S_FcoPhaseFireCtrl",
+                    FirmwareComponents.PicExtBox0J, "J_ExtBox0",
+                    FirmwareComponents.PicExtBox1K, "K_ExtBox1",
+                    FirmwareComponents.PicExtBox2L, "L_ExtBox2",
+                    FirmwareComponents.PicExtBox3M, "M_ExtBox3");
 
         /// <summary>
         /// Reads one component version as an unsigned 32-bit value. A failed read returns NotFound

@@ -14,18 +14,13 @@ using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.AprEngine;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
 using CalroVex.Common.Variables;
 using CalroVex.General;
 using CalroVex.InstrumentARComms;
-using CalroVex.UiHandler.SetupControlShared;
 using CalroVex.Utils;
-using CalroVex.Utils.InstrumentErrorReport;
-using CalroVex.Utils.MercuryDevice;
-using CalroVex.Utils.Resources;
 using TANotificationCenter;
 
 namespace CalroVex.CommonComponents.InstrumentAR

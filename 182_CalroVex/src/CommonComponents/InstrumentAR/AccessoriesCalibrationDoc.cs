@@ -85,7 +85,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 		{
 			// The cast throws if the first view of this type does not implement
 			// ICalibrationViewSettings.
-			ICalibrationViewSettings calibrationView = (ICalibrationViewSettings)FindFirstView(AppViewType.AccessoriesCalibrationView);
+			ICalibrationViewSettings calibrationView = (ICalibrationViewSettings)FindFirstView((int)AppViewType.AccessoryCalibration);
 			if (calibrationView != null)
 			{
 				calibrationView.OpenSection = sectionToOpen;
@@ -118,7 +118,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 		{
 			// Each call adds another view, so calling CreateDefaultViews on a document that
 			// already has one adds a second.
-			var view = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.AccessoriesCalibrationView);
+			var view = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.AccessoryCalibration);
 			AddView(view);
 			// The new view becomes the active one.
 			ActiveView = view;

@@ -39,11 +39,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         private static readonly List<GeometryType> SupportedGeometryTypes = new List<GeometryType>
         {
-            GeometryType.ConcentricCylinder,
+            GeometryType.Couette,
             GeometryType.ParallelPlate,
-            GeometryType.Cone,
+            GeometryType.ConeAndPlate,
             GeometryType.DtaFixture,
-            GeometryType.SolidRectangular,
+            GeometryType.SolidSampleRectangular,
             GeometryType.TensionClamp,
             GeometryType.BridgeShear,
             GeometryType.FilterPressCell
@@ -302,7 +302,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
 	            // Creep and rotational procedures are accepted for every ramp type without
 	            // checking rampType.
-	            case ProcedureType.Creep:
+	            case ProcedureType.Step:
 	            case ProcedureType.Rotational:
 	                supports = true;
 	                break;

@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.ExceptionHandling;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
 

@@ -257,7 +257,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
             get {
                 CheckParameter.ForNull(Instrument, null);
                 return Instrument.CurrentGeometry != null &&
-                       !(Instrument.CurrentGeometry.Type == GeometryType.ArSubmersionClamps);//(bug 126081)
+                       !(Instrument.CurrentGeometry.Type == GeometryType.SolidSampleSubmersionClamps);//(bug 126081)
             }
         }
 

@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using System;
 using System.Diagnostics;

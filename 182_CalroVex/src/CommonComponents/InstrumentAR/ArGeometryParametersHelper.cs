@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Rheology;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.Results;
-using CalroVex.CommonComponents.RheologyGeneral.Versioning;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 

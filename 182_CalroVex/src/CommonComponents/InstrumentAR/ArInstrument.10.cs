@@ -16,7 +16,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Xml;
 using System.Xml.Serialization;
-using CalroVex.Common.PublicInterfaces.CommandInterface;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
@@ -26,27 +25,13 @@ using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.General;
-using CalroVex.General.GeneralInterfaces;
-using CalroVex.Instrument;
 using CalroVex.InstrumentARComms;
-using CalroVex.MercuryDevice;
-using CalroVex.MercuryDevice.DriverInterface;
-using CalroVex.MesReciptComms;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
-using CalroVex.Rheology.AR.InstrumentAR.Settings;
-using CalroVex.Rheology.AR.InstrumentAR.CalroVex.Instruments;
-using CalroVex.ResultsHandler;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using ArInstrumentBase = CalroVex.InstrumentARComms.ArInstrumentBase;
-using ArOptions = CalroVex.InstrumentARComms.ArOptions;
-using IArMotorControl = CalroVex.InstrumentARComms.IArMotorControl;
-using IArTemperatureControl = CalroVex.InstrumentARComms.IArTemperatureControl;
-using IRunPoint = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IRunPoint;
 using IXmlSerializable = System.Xml.Serialization.IXmlSerializable;
-using Point = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IRunPoint;
-using vms = CalroVex.InstrumentARComms.TemperatureControlMessageSource;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

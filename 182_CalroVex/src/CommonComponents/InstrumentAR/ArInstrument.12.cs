@@ -1,3 +1,9 @@
+using AgSC2014API;
+using Rt;
+using TA.Common.Application.Tri.File;
+using AlroRex.LegalText;
+using AlroRex.Utilities;
+using TI.Tools;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -6,18 +12,11 @@ using System.IO.MemoryMappedFiles;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using AgSC2014API;
 using Agilent.CommandExpert.InstrumentAbstraction;
-using Immutable;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Rt;
-using TA.Common.Application.Tri.File;
-using AlroRex.LegalText;
-using AlroRex.Utilities;
 using CalroVex;
-using CalroVex.ArTransientExtended;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.VideoCapture;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
@@ -26,7 +25,13 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.InstrumentARComms;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Utils;
-using TI.Tools;
+using CalroVex.CommonComponents.General;
+using CalroVex.Common.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.Common.RenmeDor;
+using CalroVex.General;
+using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
+using RequestCenter;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

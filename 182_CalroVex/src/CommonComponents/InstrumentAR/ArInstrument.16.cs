@@ -16,55 +16,27 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity;
 using CalroVex.InstrumentARComms;
-using CalroVex.InstrumentARXml;
 using CalroVex.CommonComponents.PyThunk.Instrument;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.InstrumentAR.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems;
-using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems.DryTemperatureControl;
-using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems.SaturatedPeltier;
-using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems.Peltier;
-using CalroVex.CommonComponents.InstrumentAR.Automation;
+using static CalroVex.CommonComponents.InstrumentAR.TemperatureSystems.Peltier;
 
-using CalroVex.CommonComponents.InstrumentAR.ArAutoTrimmer;
-using CalroVex.Utils.Tools.Galvo;
-using CalroVex.Ar.HighTempFurnace;
 
 using Core = Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20;
 using CE = Agilent.CommandExpert;
 using AgilentCE = Agilent.CommandExpert;
 using AgilentCore = Agilent.CommandExpert.ScpiNet.AgE4980_A_02_20;
 
-using CalroVex.Utils.Forms;
 
 using CalroVex.Common.ResultsHandler;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.InstrumentAR.AutoTrimmer;
-using CalroVex.CommonComponents.InstrumentAR.Tools.DoE;
-using CalroVex.CommonComponents.InstrumentAR.Tools.Manta;
-using CalroVex.Utils.Skin.Dialogs;
-using CalroVex.CommonComponents.ResultsHandler.FormBasedSections;
-using CalroVex.CommonComponents.InstrumentAR.ExecutionMethods;
-using CalroVex.CommonComponents.InstrumentAR.Widgets;
 using CalroVex.CommonComponents.PyThunk;
 using Common = CalroVex.Utils;
-using CalroVex.InstrumentAR.Instrument;
-using CalroVex.CommonComponents.InstrumentAR.ResultsHandler.StaticComponents;
-using CalroVex.CommonComponents.InstrumentAR.Tools.TPO;
-using CalroVex.CommonComponents.InstrumentAR.Tools.Profiler.Instrument;
 
-using static CalroVex.Common.RenmeDor.TRIOSApplicationProperties;
 using CalroVex.Common.RenmeDor;
-using static CalroVex.Common.RenmeDor.CommsUtils;
-using CalroVex.Common.MvvmApp.Container.Ribbons;
-using CalroVex.Common.MvvmApp.Container.Ribbons.ViewModels;
-using CalroVex.Common.MvvmApp.Container.Ribbons.Configuration.Models.Ribbons;
-using CalroVex.Common.MvvmApp.Container.Ribbons.Services;
-using CalroVex.Utils.MenuBar.Interface;
-using CalroVex.CommonComponents.InstrumentAR.ResultsHandler.Sections;
-using CalroVex.CommonComponents.InstrumentAR.ResultsHandler.Sections.Data;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

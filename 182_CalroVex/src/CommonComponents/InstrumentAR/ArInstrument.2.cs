@@ -20,7 +20,6 @@ using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.RenmeDor;

@@ -1,3 +1,5 @@
+using CalroVex.ThermalGeneral;
+using CalroVex.CommonComponents.InstrumentAR.Geometries;
 namespace CalroVex.CommonComponents.InstrumentAR
 {
     using System;
@@ -7,8 +9,6 @@ namespace CalroVex.CommonComponents.InstrumentAR
     using System.Windows.Forms;
     using Common.General;
     using General;
-    using Instrument_Mercury;
-    using Instrument_Mercury.Geometries;
     using InstrumentAR;
     using InstrumentARComms;
     using Properties;
@@ -18,33 +18,17 @@ namespace CalroVex.CommonComponents.InstrumentAR
     using Rheology.AR;
     using CheckParameter = CalroVex.CommonComponents.General.CheckParameter;
     using Common.ResultsHandler.InstrumentGeneral;
-    using General.ExceptionHandling;
-    using General.PlotData;
-    using General.UIHandling;
-    using GeometryRoot;
-    using InternalProcedure;
-    using Parameters;
-    using Rheology.ArConfigurationApp;
-    using Sets;
     using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
     using CalroVex.Utils;
     using Utils;
     using Variables;
-    using CalroVex.CommonComponents.InstrumentAR.Rotational_Mapping;
     using CalroVex.Rheology.AR.ArTransientExtended;
     using CalroVex.CommonComponents.RheologyGeneral;
-    using CalroVex.CommonComponents.PropertyDefinitions;
-    using CalroVex.Rheology.AR.Common;
     using CalroVex.Common.RenmeDor;
     using RheologyGeneral.Geometries;
     using static InstrumentARComms.ActualCommsError;
     using RheologyVariableConstants = RheologyGeneral.RheologyVariableConstants;
-    using CalroVex.Utils.TransformRheologyAlgorithms;
-    using Device.Utils;
-    using RheoGuideSettings;
     using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryType;
-    using CalroVex.Utils.Transaction;
-    using CalroVex.CommonComponents.RheologyGeneral.SmartSwap;
 
     public partial class ArInstrument : ArInstrumentBase, IInstrumentPointData, ICmdConsumer, IToolWindowProvider
     {

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Threading;
 
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.RequestCenter;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
 using CalroVex.CommonComponents.General;
@@ -20,10 +19,10 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables.Converters;
-using CalroVex.CommonComponents.Variables.Variables;
 using CalroVex.General;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

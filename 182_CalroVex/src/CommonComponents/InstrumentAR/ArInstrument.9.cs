@@ -141,7 +141,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         pool = new AxialLimits(step);
                         break;
                     }
-                case OtherRampType.Dielectric:
+                case OtherRampType.DETA:
                 case OtherRampType.TwoPoint:
                     {
                         // Dielectric and two-point steps share one limits class, which also
@@ -149,7 +149,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         pool = new DielectricLimits(step, Accessories);
                         break;
                     }
-                case OtherRampType.Owch:
+                case OtherRampType.OWCh:
                     {
                         pool = new CalroVex.Rheology.AR.InstrumentAR.OWCh.OwchLimits(step);
                         break;

@@ -441,7 +441,6 @@ namespace CalroVex.CommonComponents.InstrumentAR
         private static readonly TimeSpan HrRestUiOperationTimeout = TimeSpan.FromSeconds(90);
         private delegate void InstrumentButtonPressedDelegate(
             InstrumentButtonType buttonType);
-        private delegate void OnValidProcedureChangedDelegate();
         private delegate void PerformNotifyDelegate(
             ActualCommsError failReason);
         private delegate void VariablesChangedDelegate(MultipleEventArgs e);

@@ -2,8 +2,6 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using static CalroVex.CommonComponents.General.LengthConversion;
-using static CalroVex.CommonComponents.General.EnergyMoleConversion;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

@@ -184,12 +184,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
             AddControlledVariableLimitsLog(L.TorqueNegative, 0x00000006);
 
             // Set flags for ranges to calculate low and high values for
-            SetLimitFlags(L.Stress, LimitsRecord.LimitsFlags.HighBoundary | LimitsRecord.LimitsFlags.LowerBoundary | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
-            SetLimitFlags(L.StressFullRange, LimitsRecord.LimitsFlags.HighBoundary | LimitsRecord.LimitsFlags.LowerBoundary | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
-            SetLimitFlags(L.Strain, LimitsRecord.LimitsFlags.HighBoundary | LimitsRecord.LimitsFlags.LowerBoundary | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
-            SetLimitFlags(L.StrainPercent, LimitsRecord.LimitsFlags.HighBoundary | LimitsRecord.LimitsFlags.LowerBoundary | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
-            SetLimitFlags(L.StdyVelocity, LimitsRecord.LimitsFlags.HighBoundary | LimitsRecord.LimitsFlags.LowerBoundary | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
-            SetLimitFlags(L.BackoffDistance, LimitsRecord.LimitsFlags.HighBoundary | LimitsRecord.LimitsFlags.LowerBoundary);
+            SetLimitFlags(L.Stress, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
+            SetLimitFlags(L.StressFullRange, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
+            SetLimitFlags(L.Strain, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
+            SetLimitFlags(L.StrainPercent, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
+            SetLimitFlags(L.StdyVelocity, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr | LimitsRecord.LimitsFlags.Use1MeanSettings | LimitsRecord.LimitsFlags.Use4MeanWarningSettings);
+            SetLimitFlags(L.BackoffDistance, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr);
 
             // Set high limits
             SetLimit(L.BackoffDistance, LimitCheck.HiError, 0.15);
@@ -364,14 +364,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // Only the boundaries that the accessory flags are refreshed. UpdateLimit
                     // ignores NaN and near-equal values, so a Changed event is raised only when a
                     // limit actually moves.
-                    if ((flags & LimitsRecord.LimitsFlags.HighBoundary) != 0)
+                    if ((flags & LimitsRecord.LimitsFlags.HiErr) != 0)
                     {
                         if (UpdateLimit(accessory, id, LimitCheck.HiError))
                         {
                             raised = true;
                         }
                     }
-                    if ((flags & LimitsRecord.LimitsFlags.LowerBoundary) != 0)
+                    if ((flags & LimitsRecord.LimitsFlags.LoErr) != 0)
                     {
                         if (UpdateLimit(accessory, id, LimitCheck.LoError))
                         {
@@ -390,11 +390,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     //
                     var limit = new double[] { 1, 1, 1, 0, 0 };
                     var flags = accessory.GetLimitType(id);
-                    if ((flags & LimitsRecord.LimitsFlags.HighBoundary) != 0)
+                    if ((flags & LimitsRecord.LimitsFlags.HiErr) != 0)
                     {
                         limit[1] = accessory.GetLimit(id, LimitCheck.HiError);
                     }
-                    if ((flags & LimitsRecord.LimitsFlags.LowerBoundary) != 0)
+                    if ((flags & LimitsRecord.LimitsFlags.LoErr) != 0)
                     {
                         limit[2] = accessory.GetLimit(id, LimitCheck.LoError);
                     }
@@ -531,13 +531,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         limits.SetLimit(LimitCheck.LoError, Math.Max(-150.0, actTempMin));
                         limits.SetLimit(LimitCheck.HiError, Math.Min(300.0, actTempMax));
                     }
-                    else if (geomType == GeometryType.Pressure)
+                    else if (geomType == GeometryType.PressureCell)
                     {
                         LimitsRecord limits = GetLimits(GeneralLimitId.Temperature);
                         limits.SetLimit(LimitCheck.LoError, Math.Max(-10.0, actTempMin));
                         limits.SetLimit(LimitCheck.HiError, Math.Min(150.0, actTempMax));
                     }
-                    else if (geomType == GeometryType.RheoImpedance)
+                    else if (geomType == GeometryType.RheoImpedanceParallelPlate)
                     {
 
                         LimitsRecord limits = GetLimits(GeneralLimitId.Temperature);

@@ -2,10 +2,8 @@ using System;
 
 using System.Diagnostics;
 
-using CalroVex.Common.PublicInterfaces.CommonComponents.InstrumentInterfaces;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
-using CalroVex.CommonComponents.ResultsHandler.ExperimentComplete.ScalarPool;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.General;
 

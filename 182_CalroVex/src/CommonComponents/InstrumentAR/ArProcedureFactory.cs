@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.Preferences;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Conditioning;
@@ -112,13 +111,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
             OscillationRampType type = (OscillationRampType)oscillationRampType;
             switch (type)
             {
-                case OscillationRampType.FrequencySweep:
+                case OscillationRampType.Frequency:
                     step = new Oscillation.OscillationFrequencySweepStep();
                     break;
-                case OscillationRampType.TimeSweep:
+                case OscillationRampType.Time:
                     step = new Oscillation.OscillationTimeSweepStep();
                     break;
-                case OscillationRampType.AmplitudeSweep:
+                case OscillationRampType.Amplitude:
                     step = new Oscillation.OscillationAmplitudeSweepStep();
                     break;
                 case OscillationRampType.TemperatureRamp:
@@ -130,10 +129,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case OscillationRampType.FastSamplingStep:
                     step = new Oscillation.OscillationFastSamplingStep();
                     break;
-                case OscillationRampType.ManualOscillationStep:
+                case OscillationRampType.Manual:
                     step = new Oscillation.OscillationManualStep();
                     break;
-                case OscillationRampType.Owch:
+                case OscillationRampType.FrequencyChirp:
                     step = new OwchStep();
                     break;
                 case OscillationRampType.PlusTemperatureRamp:
@@ -155,19 +154,19 @@ namespace CalroVex.CommonComponents.InstrumentAR
             FlowRampType type = (FlowRampType)flowRampType;
             switch (type)
             {
-                case FlowRampType.FlowRamp:
+                case FlowRampType.Ramp:
                     step = new Flow.FlowRampStep();
                     break;
                 case FlowRampType.TemperatureRamp:
                     step = new Flow.FlowTemperatureRampStep();
                     break;
-                case FlowRampType.FlowSweep:
+                case FlowRampType.Sweep:
                     step = new Flow.FlowSweepStep();
                     break;
-                case FlowRampType.FlowPeakHoldStep:
+                case FlowRampType.PeakHold:
                     step = new Flow.FlowPeakHoldStep();
                     break;
-                case FlowRampType.FlowLoop:
+                case FlowRampType.RampLoop:
                     step = new Flow.FlowRampLoopStep();
                     break;
             }
@@ -189,13 +188,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case OtherRampType.ExtensionalSampling:
                     step = new OtherSteps.ExtensionalStep();
                     break;
-                case OtherRampType.EventSignal:
+                case OtherRampType.Event:
                     step = new OtherSteps.EventStep();
                     break;
-                case OtherRampType.Dielectric:
+                case OtherRampType.DETA:
                     step = new OtherSteps.DielectricStep();
                     break;
-                case OtherRampType.DielectricDma:
+                case OtherRampType.DetaDma:
                     step = new OtherSteps.DielectricDmaStep();
                     break;
                 case OtherRampType.TemperatureRampIsoForce:
@@ -220,19 +219,19 @@ namespace CalroVex.CommonComponents.InstrumentAR
             OrthogonalOscRampType type = (OrthogonalOscRampType)orthoRampType;
             switch (type)
             {
-                case OrthogonalOscRampType.OrthoTempRamp:
+                case OrthogonalOscRampType.OSPTempRamp:
                     step = new Orthogonal.OrthogonalTemperatureRampStep();
                     break;
-                case OrthogonalOscRampType.OrthoTempSweep:
+                case OrthogonalOscRampType.OSPTempSwp:
                     step = new Orthogonal.OrthogonalTemperatureSweepStep();
                     break;
-                case OrthogonalOscRampType.OrthoTimeSweep:
+                case OrthogonalOscRampType.OSPTimeSwp:
                     step = new Orthogonal.OrthogonalTimeSweepStep();
                     break;
-                case OrthogonalOscRampType.OrthoFrequencySweep:
+                case OrthogonalOscRampType.OSPFreqSwp:
                     step = new Orthogonal.OrthogonalFrequencySweepStep();
                     break;
-                case OrthogonalOscRampType.OrthoAmplitudeSweep:
+                case OrthogonalOscRampType.OSPStrnSwp:
                     step = new Orthogonal.OrthogonalAmplitudeSweepStep();
                     break;
             }
@@ -285,40 +284,40 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case ConditioningCntrlType.EndOfTest:
                     step = new EndOfTestStep();
                     break;
-                case ConditioningCntrlType.ConditioningSample:
+                case ConditioningCntrlType.Sample:
                     step = new ConditioningSampleStep();
                     break;
-                case ConditioningCntrlType.ConditioningOptions:
+                case ConditioningCntrlType.Options:
                     step = new ConditioningOptionsStep();
                     break;
-                case ConditioningCntrlType.ConditioningDielectric:
+                case ConditioningCntrlType.Dielectric:
                     step = new ConditioningDielectricStep();
                     break;
-                case ConditioningCntrlType.ConditioningElectroRheology:
+                case ConditioningCntrlType.HighVoltage:
                     step = new ConditioningElectroRheologyStep();
                     break;
-                case ConditioningCntrlType.ConditioningMagnetoRheology:
+                case ConditioningCntrlType.Magneto:
                     step = new ConditioningMagnetoRheologyStep();
                     break;
-                case ConditioningCntrlType.ConditioningMicroscope:
+                case ConditioningCntrlType.Microscope:
                     step = new ConditioningMicroscopeStep();
                     break;
-                case ConditioningCntrlType.ConditioningHumidity:
+                case ConditioningCntrlType.Humidity:
                     step = new ConditioningHumidityStep();
                     break;
-                case ConditioningCntrlType.ConditioningInterfacial:
+                case ConditioningCntrlType.InterfacialPump:
                     step = new ConditioningInterfacialPumpStep();
                     break;
-                case ConditioningCntrlType.ConditioningSampleLoad:
+                case ConditioningCntrlType.Loading:
                     step = new ConditioningSampleLoadStep();
                     break;
-                case ConditioningCntrlType.ConditioningRaman:
+                case ConditioningCntrlType.Raman:
                     step = new ConditioningRamanStep();
                     break;
-                case ConditioningCntrlType.ConditioningRepeatStep:
+                case ConditioningCntrlType.Repeat:
                     step = new ConditioningRepeatStep();
                     break;
-                case ConditioningCntrlType.ConditioningAutoTrimStep:
+                case ConditioningCntrlType.AutoTrim:
                     step = new ConditioningAutoTrimStep();
                     break;
                 case ConditioningCntrlType.ConditioningNone:
@@ -362,7 +361,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case ProcedureType.Conditioning:
                     realStep = CreateConditioningStepToRun(step.RampType);
                     break;
-                case ProcedureType.Orthogonal:
+                case ProcedureType.OrthogonalOsc:
                     realStep = CreateOrthogonalStepToRun(step.RampType);
                     break;
                 case ProcedureType.EndOfTest:
@@ -425,7 +424,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     switch ((OscillationRampType)p.RampType)
                     {
                         case OscillationRampType.FastSamplingStep:
-                        case OscillationRampType.ManualOscillationStep:
+                        case OscillationRampType.Manual:
                             return false;
                     }
                     break;
@@ -441,25 +440,25 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     {
                         case OtherRampType.ExtensionalSampling:
                         case OtherRampType.ArbitraryWave:
-                        case OtherRampType.EventSignal:
+                        case OtherRampType.Event:
                             return false;
                     }
                     break;
                 case ProcedureType.Conditioning:
                     switch ((ConditioningCntrlType)p.RampType)
                     {
-                        case ConditioningCntrlType.ConditioningDielectric:
-                        case ConditioningCntrlType.ConditioningElectroRheology:
-                        case ConditioningCntrlType.ConditioningMagnetoRheology:
-                        case ConditioningCntrlType.ConditioningMicroscope:
-                        case ConditioningCntrlType.ConditioningHumidity:
-                        case ConditioningCntrlType.ConditioningInterfacial:
-                        case ConditioningCntrlType.ConditioningRaman:
-                        case ConditioningCntrlType.ConditioningRepeatStep:
+                        case ConditioningCntrlType.Dielectric:
+                        case ConditioningCntrlType.HighVoltage:
+                        case ConditioningCntrlType.Magneto:
+                        case ConditioningCntrlType.Microscope:
+                        case ConditioningCntrlType.Humidity:
+                        case ConditioningCntrlType.InterfacialPump:
+                        case ConditioningCntrlType.Raman:
+                        case ConditioningCntrlType.Repeat:
                             return false;
                     }
                     break;
-                case ProcedureType.Orthogonal:
+                case ProcedureType.OrthogonalOsc:
                     return false;
                 case ProcedureType.Flow:
                     break;
@@ -563,7 +562,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return CreateCompatibleOtherStepForLowerTierInstrument(procedure, instrumentType, ref incompatibleReason);
                 case ProcedureType.Conditioning:
                     return CreateCompatibleConditioningStepForLowerTierInstrument(procedure, instrumentType, ref incompatibleReason);
-                case ProcedureType.Orthogonal:
+                case ProcedureType.OrthogonalOsc:
                     // Orthogonal steps need the OSP capability. Without it the step is dropped and
                     // flagged.
                     if (!_instrument.Supports(InstrumentCapability.Osp))
@@ -602,7 +601,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         return null;
                     }
                     break;
-                case OscillationRampType.ManualOscillationStep:
+                case OscillationRampType.Manual:
                     // Manual oscillation is refused only on Sys_ARG2; other types keep it.
                     if (instrumentType == InstrumentType.Sys_ARG2)
                     {
@@ -610,7 +609,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         return null;
                     }
                     break;
-                case OscillationRampType.Owch:
+                case OscillationRampType.FrequencyChirp:
                     if (!_instrument.Supports(InstrumentCapability.Owch))
                     {
                         modification |= ProcedureIncompatibleReason.Owch;
@@ -623,7 +622,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             var pool = newStep.ScalarPool;
 
             // Owch steps keep their own control settings and skip this downgrade.
-            if (!_instrument.ContinuousOscillationEnabled && ((OscillationRampType)step.RampType != OscillationRampType.Owch))
+            if (!_instrument.ContinuousOscillationEnabled && ((OscillationRampType)step.RampType != OscillationRampType.FrequencyChirp))
             {
                 // A temporary offline step is built from the original step only to read its
                 // sampling settings, and it is disposed straight away. Only one of the strain or
@@ -678,27 +677,27 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             switch ((ConditioningCntrlType)step.RampType) //-V1016
             {
-                case ConditioningCntrlType.ConditioningDielectric:
-                case ConditioningCntrlType.ConditioningElectroRheology:
-                case ConditioningCntrlType.ConditioningMagnetoRheology:
-                case ConditioningCntrlType.ConditioningMicroscope:
-                case ConditioningCntrlType.ConditioningHumidity:
-                case ConditioningCntrlType.ConditioningInterfacial:
-                case ConditioningCntrlType.ConditioningRaman:
+                case ConditioningCntrlType.Dielectric:
+                case ConditioningCntrlType.HighVoltage:
+                case ConditioningCntrlType.Magneto:
+                case ConditioningCntrlType.Microscope:
+                case ConditioningCntrlType.Humidity:
+                case ConditioningCntrlType.InterfacialPump:
+                case ConditioningCntrlType.Raman:
                     if (instrumentType == InstrumentType.Sys_MCR_CAP2 || instrumentType == InstrumentType.Sys_ARG2)
                     {
                         modification |= ProcedureIncompatibleReason.Accessory;
                         return null;
                     }
                     break;
-                case ConditioningCntrlType.ConditioningOptions:
+                case ConditioningCntrlType.Options:
                     if (instrumentType == InstrumentType.Sys_ARG2)
                     {
                         modification |= ProcedureIncompatibleReason.ConditioningOptions;
                         return null;
                     }
                     break;
-                case ConditioningCntrlType.ConditioningSample:
+                case ConditioningCntrlType.Sample:
                     if (instrumentType == InstrumentType.Sys_ARG2)
                     {
                         var newStep = (IProcedure)step.Clone();
@@ -713,7 +712,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         return newStep;
                     }
                     break;
-                case ConditioningCntrlType.ConditioningSampleLoad:
+                case ConditioningCntrlType.Loading:
                     // This check reads the factory's instrument type rather than the parameter;
                     // both come from the same instrument when called from TryGetLoadableProcedure.
                     if (InstrumentType == InstrumentType.Sys_ARG2)
@@ -862,7 +861,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             //if there is no osp then dont show it on the list!
             if ((_instrument.Supports(InstrumentCapability.Osp) && ExpressMode == false) == false ||
                  _instrument.RequiredControl.OspAccessoryStatus == OspAccessoryStatus.NotConnected)
-                list.Remove(ProcedureType.Orthogonal);
+                list.Remove(ProcedureType.OrthogonalOsc);
 
             //if the type is not support - remove it
             if (_instrument.CurrentGeometry == null || ((int)_instrument.CurrentGeometry.Type > (int)GeometryCodes.AnnularShearCell ||
@@ -892,28 +891,28 @@ namespace CalroVex.CommonComponents.InstrumentAR
             switch (type)
             {
                 case ProcedureType.Oscillation:
-                    AddSubType(list, type, (int)OscillationRampType.FrequencySweep);
+                    AddSubType(list, type, (int)OscillationRampType.Frequency);
                     AddSubType(list, type, (int)OscillationRampType.TemperatureRamp);
                     AddSubType(list, type, (int)OscillationRampType.TemperatureSweep);
-                    AddSubType(list, type, (int)OscillationRampType.TimeSweep);
-                    AddSubType(list, type, (int)OscillationRampType.AmplitudeSweep);
+                    AddSubType(list, type, (int)OscillationRampType.Time);
+                    AddSubType(list, type, (int)OscillationRampType.Amplitude);
                     // Fast sampling and manual oscillation are hidden in express mode, matching
                     // IsAllowed.
                     if (!ExpressMode)
                     {
                         AddSubType(list, type, (int)OscillationRampType.FastSamplingStep);
-                        AddSubType(list, type, (int)OscillationRampType.ManualOscillationStep);
+                        AddSubType(list, type, (int)OscillationRampType.Manual);
                     }
                     if (_instrument.Supports(InstrumentCapability.Owch))
                     {
-                        AddSubType(list, type, (int)OscillationRampType.Owch);
+                        AddSubType(list, type, (int)OscillationRampType.FrequencyChirp);
                     }
                     break;
                 case ProcedureType.Flow:
-                    AddSubType(list, type, (int)FlowRampType.FlowSweep);
-                    AddSubType(list, type, (int)FlowRampType.FlowPeakHoldStep);
-                    AddSubType(list, type, (int)FlowRampType.FlowRamp);
-                    AddSubType(list, type, (int)FlowRampType.FlowLoop);
+                    AddSubType(list, type, (int)FlowRampType.Sweep);
+                    AddSubType(list, type, (int)FlowRampType.PeakHold);
+                    AddSubType(list, type, (int)FlowRampType.Ramp);
+                    AddSubType(list, type, (int)FlowRampType.RampLoop);
                     AddSubType(list, type, (int)FlowRampType.TemperatureRamp);
                     break;
                 case ProcedureType.Step:
@@ -934,11 +933,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     {
                         if (_instrument.SupportExtensional)
                             AddSubType(list, type, (int)OtherRampType.ExtensionalSampling);
-                        AddSubType(list, type, (int)OtherRampType.EventSignal);
+                        AddSubType(list, type, (int)OtherRampType.Event);
                         if (_instrument.Supports(InstrumentCapability.Dielectric) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.Dielectric)))
                         {
-                            AddSubType(list, type, (int)OtherRampType.Dielectric);
-                            AddSubType(list, type, (int)OtherRampType.DielectricDma);
+                            AddSubType(list, type, (int)OtherRampType.DETA);
+                            AddSubType(list, type, (int)OtherRampType.DetaDma);
                         }
                         if (_instrument.Supports(InstrumentCapability.ArbitraryWave))
                         {
@@ -952,43 +951,43 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     }
                     break;
                 case ProcedureType.Conditioning:
-                    AddSubType(list, type, (int)ConditioningCntrlType.ConditioningSample);
-                    AddSubType(list, type, (int)ConditioningCntrlType.ConditioningOptions);
-                    AddSubType(list, type, (int)ConditioningCntrlType.ConditioningSampleLoad);
+                    AddSubType(list, type, (int)ConditioningCntrlType.Sample);
+                    AddSubType(list, type, (int)ConditioningCntrlType.Options);
+                    AddSubType(list, type, (int)ConditioningCntrlType.Loading);
                     // Accessory conditioning steps are offered only outside express mode, and each
                     // one needs its capability and, unless includeAll is set, an available device.
                     // Their support check is made against the Other procedure type, not
                     // Conditioning.
                     if (!ExpressMode)
                     {
-                        AddSubType(list, type, (int)ConditioningCntrlType.ConditioningRepeatStep);
+                        AddSubType(list, type, (int)ConditioningCntrlType.Repeat);
                         if (_instrument.Supports(InstrumentCapability.Dielectric) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.Dielectric)))
                         {
-                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningDielectric);
+                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.Dielectric);
                         }
                         if (_instrument.Supports(InstrumentCapability.ElectroRheology) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.ElectroRheology)))
                         {
-                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningElectroRheology);
+                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.HighVoltage);
                         }
                         if (_instrument.Supports(InstrumentCapability.MagnetoRheology) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.MagnetoRheology)))
                         {
-                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningMagnetoRheology);
+                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.Magneto);
                         }
                         if (_instrument.Supports(InstrumentCapability.Microscope) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.Microscope)))
                         {
-                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningMicroscope);
+                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.Microscope);
                         }
                         if (_instrument.Supports(InstrumentCapability.Humidity) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.Humidity)))
                         {
-                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningHumidity);
+                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.Humidity);
                         }
                         if (_instrument.Supports(InstrumentCapability.InterfacialPump) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.InterfacialPump)))
                         {
-                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningInterfacial);
+                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.InterfacialPump);
                         }
                         if (_instrument.Supports(InstrumentCapability.Raman) && (includeAll || IsDeviceAvailable(Accessories.ArAccessoryType.Raman)))
                         {
-                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningRaman);
+                            AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.Raman);
                         }
                     }
                     RheologyGeometry currentGeometry = _instrument.CurrentGeometry;
@@ -1001,7 +1000,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         (trimmerCommandState == AutoTrimmer.AutoTrimmer.CommandState.Up || trimmerCommandState == AutoTrimmer.AutoTrimmer.CommandState.Down || trimmerCommandState == AutoTrimmer.AutoTrimmer.CommandState.Off) &&
                         _instrument.OvenState != OvenState.NotFitted)
                     {
-                        AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.ConditioningAutoTrimStep);
+                        AddSubType(list, ProcedureType.Other, (int)ConditioningCntrlType.AutoTrim);
                     }
                     break;
                 // Only the LastInstrument and SampleEject end of test sub types are offered.
@@ -1009,16 +1008,16 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     AddSubType(list, type, (int)EndOfTestType.LastInstrument);
                     AddSubType(list, type, (int)EndOfTestType.SampleEject);
                     break;
-                case ProcedureType.Orthogonal:
+                case ProcedureType.OrthogonalOsc:
                     // Unlike the other types, orthogonal sub types are hidden in express mode even
                     // when includeAll is set.
                     if (_instrument.Supports(InstrumentCapability.Osp) && (includeAll || _instrument.RequiredControl.OspAccessoryStatus != OspAccessoryStatus.NotConnected) && !ExpressMode)
                     {
-                        AddSubType(list, type, (int)OrthogonalOscRampType.OrthoFrequencySweep);
-                        AddSubType(list, type, (int)OrthogonalOscRampType.OrthoTempRamp);
-                        AddSubType(list, type, (int)OrthogonalOscRampType.OrthoTempSweep);
-                        AddSubType(list, type, (int)OrthogonalOscRampType.OrthoAmplitudeSweep);
-                        AddSubType(list, type, (int)OrthogonalOscRampType.OrthoTimeSweep);
+                        AddSubType(list, type, (int)OrthogonalOscRampType.OSPFreqSwp);
+                        AddSubType(list, type, (int)OrthogonalOscRampType.OSPTempRamp);
+                        AddSubType(list, type, (int)OrthogonalOscRampType.OSPTempSwp);
+                        AddSubType(list, type, (int)OrthogonalOscRampType.OSPStrnSwp);
+                        AddSubType(list, type, (int)OrthogonalOscRampType.OSPTimeSwp);
                     }
                     break;
                 case ProcedureType.Powder:
@@ -1090,7 +1089,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case ProcedureType.Conditioning:
                     realStep = CreateConditioningStepToRun(step, offline);
                     break;
-                case ProcedureType.Orthogonal:
+                case ProcedureType.OrthogonalOsc:
                     realStep = CreateOrthogonalStepToRun(step, offline);
                     break;
                 case ProcedureType.EndOfTest:
@@ -1116,13 +1115,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 switch (type)
                 {
-                    case OscillationRampType.FrequencySweep:
+                    case OscillationRampType.Frequency:
                         realStep = new Oscillation.OscillationFrequencySweepStep(step);
                         break;
-                    case OscillationRampType.TimeSweep:
+                    case OscillationRampType.Time:
                         realStep = new Oscillation.OscillationTimeSweepStep(step);
                         break;
-                    case OscillationRampType.AmplitudeSweep:
+                    case OscillationRampType.Amplitude:
                         realStep = new Oscillation.OscillationAmplitudeSweepStep(step);
                         break;
                     case OscillationRampType.TemperatureRamp:
@@ -1134,10 +1133,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case OscillationRampType.FastSamplingStep:
                         realStep = new Oscillation.OscillationFastSamplingStep(step);
                         break;
-                    case OscillationRampType.ManualOscillationStep:
+                    case OscillationRampType.Manual:
                         realStep = new Oscillation.OscillationManualStep(step);
                         break;
-                    case OscillationRampType.Owch:
+                    case OscillationRampType.FrequencyChirp:
                         realStep = new OwchStep(step);
                         break;
                 }
@@ -1146,13 +1145,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 switch (type)
                 {
-                    case OscillationRampType.FrequencySweep:
+                    case OscillationRampType.Frequency:
                         realStep = new Oscillation.OscillationFrequencySweepStep(step, _instrument);
                         break;
-                    case OscillationRampType.TimeSweep:
+                    case OscillationRampType.Time:
                         realStep = new Oscillation.OscillationTimeSweepStep(step, _instrument);
                         break;
-                    case OscillationRampType.AmplitudeSweep:
+                    case OscillationRampType.Amplitude:
                         realStep = new Oscillation.OscillationAmplitudeSweepStep(step, _instrument);
                         break;
                     case OscillationRampType.TemperatureRamp:
@@ -1164,10 +1163,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case OscillationRampType.FastSamplingStep:
                         realStep = new Oscillation.OscillationFastSamplingStep(step, _instrument);
                         break;
-                    case OscillationRampType.ManualOscillationStep:
+                    case OscillationRampType.Manual:
                         realStep = new Oscillation.OscillationManualStep(step, _instrument);
                         break;
-                    case OscillationRampType.Owch:
+                    case OscillationRampType.FrequencyChirp:
                         realStep = new OwchStep(step, _instrument);
                         break;
                 }
@@ -1182,19 +1181,19 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 switch (type)
                 {
-                    case OrthogonalOscRampType.OrthoFrequencySweep:
+                    case OrthogonalOscRampType.OSPFreqSwp:
                         realStep = new Orthogonal.OrthogonalFrequencySweepStep(step);
                         break;
-                    case OrthogonalOscRampType.OrthoAmplitudeSweep:
+                    case OrthogonalOscRampType.OSPStrnSwp:
                         realStep = new Orthogonal.OrthogonalAmplitudeSweepStep(step);
                         break;
-                    case OrthogonalOscRampType.OrthoTimeSweep:
+                    case OrthogonalOscRampType.OSPTimeSwp:
                         realStep = new Orthogonal.OrthogonalTimeSweepStep(step);
                         break;
-                    case OrthogonalOscRampType.OrthoTempSweep:
+                    case OrthogonalOscRampType.OSPTempSwp:
                         realStep = new Orthogonal.OrthogonalTemperatureSweepStep(step);
                         break;
-                    case OrthogonalOscRampType.OrthoTempRamp:
+                    case OrthogonalOscRampType.OSPTempRamp:
                         realStep = new Orthogonal.OrthogonalTemperatureRampStep(step);
                         break;
                 }
@@ -1203,19 +1202,19 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 switch (type)
                 {
-                    case OrthogonalOscRampType.OrthoFrequencySweep:
+                    case OrthogonalOscRampType.OSPFreqSwp:
                         realStep = new Orthogonal.OrthogonalFrequencySweepStep(step, _instrument);
                         break;
-                    case OrthogonalOscRampType.OrthoAmplitudeSweep:
+                    case OrthogonalOscRampType.OSPStrnSwp:
                         realStep = new Orthogonal.OrthogonalAmplitudeSweepStep(step, _instrument);
                         break;
-                    case OrthogonalOscRampType.OrthoTimeSweep:
+                    case OrthogonalOscRampType.OSPTimeSwp:
                         realStep = new Orthogonal.OrthogonalTimeSweepStep(step, _instrument);
                         break;
-                    case OrthogonalOscRampType.OrthoTempSweep:
+                    case OrthogonalOscRampType.OSPTempSwp:
                         realStep = new Orthogonal.OrthogonalTemperatureSweepStep(step, _instrument);
                         break;
-                    case OrthogonalOscRampType.OrthoTempRamp:
+                    case OrthogonalOscRampType.OSPTempRamp:
                         realStep = new Orthogonal.OrthogonalTemperatureRampStep(step, _instrument);
                         break;
                 }
@@ -1233,7 +1232,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             FlowRampType type = (FlowRampType)step.RampType;
             switch (type)
             {
-                case FlowRampType.FlowRamp:
+                case FlowRampType.Ramp:
                     if (offline)
                     {
                         realStep = new Flow.FlowRampStep(step);
@@ -1246,13 +1245,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case FlowRampType.TemperatureRamp:
                     realStep = new Flow.FlowTemperatureRampStep(step, _instrument);
                     break;
-                case FlowRampType.FlowSweep:
+                case FlowRampType.Sweep:
                     realStep = new Flow.FlowSweepStep(step, _instrument);
                     break;
-                case FlowRampType.FlowPeakHoldStep:
+                case FlowRampType.PeakHold:
                     realStep = new Flow.FlowPeakHoldStep(step, _instrument);
                     break;
-                case FlowRampType.FlowLoop:
+                case FlowRampType.RampLoop:
                     realStep = new Flow.FlowRampLoopStep(step, _instrument);
                     break;
             }
@@ -1277,13 +1276,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case OtherRampType.ExtensionalSampling:
                         realStep = new OtherSteps.ExtensionalStep(step, _instrument);
                         break;
-                    case OtherRampType.EventSignal:
+                    case OtherRampType.Event:
                         realStep = new OtherSteps.EventStep(step, _instrument);
                         break;
-                    case OtherRampType.Dielectric:
+                    case OtherRampType.DETA:
                         realStep = new OtherSteps.DielectricStep(step, _instrument);
                         break;
-                    case OtherRampType.DielectricDma:
+                    case OtherRampType.DetaDma:
                         realStep = new OtherSteps.DielectricDmaStep(step, _instrument);
                         break;
                     case OtherRampType.TemperatureRampIsoForce:
@@ -1307,13 +1306,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case OtherRampType.ExtensionalSampling:
                         realStep = new OtherSteps.ExtensionalStep(step, _instrument);
                         break;
-                    case OtherRampType.EventSignal:
+                    case OtherRampType.Event:
                         realStep = new OtherSteps.EventStep(step, _instrument);
                         break;
-                    case OtherRampType.Dielectric:
+                    case OtherRampType.DETA:
                         realStep = new OtherSteps.DielectricStep(step, _instrument);
                         break;
-                    case OtherRampType.DielectricDma:
+                    case OtherRampType.DetaDma:
                         realStep = new OtherSteps.DielectricDmaStep(step, _instrument);
                         break;
                     case OtherRampType.TemperatureRampIsoForce:
@@ -1389,40 +1388,40 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case ConditioningCntrlType.EndOfTest:
                         realStep = new EndOfTestStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningSample:
+                    case ConditioningCntrlType.Sample:
                         realStep = new ConditioningSampleStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningOptions:
+                    case ConditioningCntrlType.Options:
                         realStep = new ConditioningOptionsStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningDielectric:
+                    case ConditioningCntrlType.Dielectric:
                         realStep = new ConditioningDielectricStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningElectroRheology:
+                    case ConditioningCntrlType.HighVoltage:
                         realStep = new ConditioningElectroRheologyStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningMagnetoRheology:
+                    case ConditioningCntrlType.Magneto:
                         realStep = new ConditioningMagnetoRheologyStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningMicroscope:
+                    case ConditioningCntrlType.Microscope:
                         realStep = new ConditioningMicroscopeStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningHumidity:
+                    case ConditioningCntrlType.Humidity:
                         realStep = new ConditioningHumidityStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningInterfacial:
+                    case ConditioningCntrlType.InterfacialPump:
                         realStep = new ConditioningInterfacialPumpStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningSampleLoad:
+                    case ConditioningCntrlType.Loading:
                         realStep = new ConditioningSampleLoadStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningRaman:
+                    case ConditioningCntrlType.Raman:
                         realStep = new ConditioningRamanStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningRepeatStep:
+                    case ConditioningCntrlType.Repeat:
                         realStep = new ConditioningRepeatStep(step);
                         break;
-                    case ConditioningCntrlType.ConditioningAutoTrimStep:
+                    case ConditioningCntrlType.AutoTrim:
                         // Auto trim returns at once; the result is the same as assigning realStep
                         // and breaking.
                         return new ConditioningAutoTrimStep(step);
@@ -1443,40 +1442,40 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case ConditioningCntrlType.EndOfTest:
                         realStep = new EndOfTestStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningSample:
+                    case ConditioningCntrlType.Sample:
                         realStep = new ConditioningSampleStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningOptions:
+                    case ConditioningCntrlType.Options:
                         realStep = new ConditioningOptionsStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningDielectric:
+                    case ConditioningCntrlType.Dielectric:
                         realStep = new ConditioningDielectricStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningElectroRheology:
+                    case ConditioningCntrlType.HighVoltage:
                         realStep = new ConditioningElectroRheologyStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningMagnetoRheology:
+                    case ConditioningCntrlType.Magneto:
                         realStep = new ConditioningMagnetoRheologyStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningMicroscope:
+                    case ConditioningCntrlType.Microscope:
                         realStep = new ConditioningMicroscopeStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningHumidity:
+                    case ConditioningCntrlType.Humidity:
                         realStep = new ConditioningHumidityStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningInterfacial:
+                    case ConditioningCntrlType.InterfacialPump:
                         realStep = new ConditioningInterfacialPumpStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningSampleLoad:
+                    case ConditioningCntrlType.Loading:
                         realStep = new ConditioningSampleLoadStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningRaman:
+                    case ConditioningCntrlType.Raman:
                         realStep = new ConditioningRamanStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningRepeatStep:
+                    case ConditioningCntrlType.Repeat:
                         realStep = new ConditioningRepeatStep(step, _instrument);
                         break;
-                    case ConditioningCntrlType.ConditioningAutoTrimStep:
+                    case ConditioningCntrlType.AutoTrim:
                         return new ConditioningAutoTrimStep(step, _instrument);
                 }
             }
@@ -1603,14 +1602,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
         protected void Initialize()
         {
             //Oscillation
-            AddOscillationProcedure(OscillationRampType.FrequencySweep, Properties.Resources.DefaultFrequencySweepName);
-            AddOscillationProcedure(OscillationRampType.TimeSweep, Properties.Resources.DefaultTimeSweepName);
-            AddOscillationProcedure(OscillationRampType.AmplitudeSweep, Properties.Resources.DefaultAmplitudeSweepName);
+            AddOscillationProcedure(OscillationRampType.Frequency, Properties.Resources.DefaultFrequencySweepName);
+            AddOscillationProcedure(OscillationRampType.Time, Properties.Resources.DefaultTimeSweepName);
+            AddOscillationProcedure(OscillationRampType.Amplitude, Properties.Resources.DefaultAmplitudeSweepName);
             AddOscillationProcedure(OscillationRampType.TemperatureRamp, Properties.Resources.DefaultTemperatureRampName);
             AddOscillationProcedure(OscillationRampType.TemperatureSweep, Properties.Resources.DefaultTemperatureSweepName);
             AddOscillationProcedure(OscillationRampType.FastSamplingStep, Properties.Resources.DefaultFastOscillationStepName);
-            AddOscillationProcedure(OscillationRampType.ManualOscillationStep, Properties.Resources.DefaultManualOscillationStepName);
-            AddOscillationProcedure(OscillationRampType.Owch, Properties.Resources.DefaultOwchStepName);
+            AddOscillationProcedure(OscillationRampType.Manual, Properties.Resources.DefaultManualOscillationStepName);
+            AddOscillationProcedure(OscillationRampType.FrequencyChirp, Properties.Resources.DefaultOwchStepName);
 
             //Step
             AddStepProcedure(StepRampType.Creep, Properties.Resources.DefaultCreepStepName);
@@ -1620,34 +1619,34 @@ namespace CalroVex.CommonComponents.InstrumentAR
             AddStepProcedure(StepRampType.CreepRecovery, Properties.Resources.DefaultCreepRecoveryStepName);
 
             //Conditioning
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningSample, Properties.Resources.DefaultConditioningSampleStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningSampleLoad, Properties.Resources.DefaultConditioningSampleLoadStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningOptions, Properties.Resources.DefaultConditioningOptionsStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningDielectric, Properties.Resources.DefaultConditioningDielectricStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningElectroRheology, Properties.Resources.DefaultConditioningElectroRheologyStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningMagnetoRheology, Properties.Resources.DefaultConditioningMagnetoRheologyStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningMicroscope, Properties.Resources.DefaultConditioningMicroscopeStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningHumidity, Properties.Resources.DefaultConditioningHumidityStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningInterfacial, Properties.Resources.DefaultConditioningInterfacialPumpStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningRaman, Properties.Resources.DefaultRamanStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningRepeatStep, Properties.Resources.DefaultRepeatStepName);
-            AddConditioningProcedure(ConditioningCntrlType.ConditioningAutoTrimStep, Properties.Resources.DefaultAutoTrimStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Sample, Properties.Resources.DefaultConditioningSampleStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Loading, Properties.Resources.DefaultConditioningSampleLoadStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Options, Properties.Resources.DefaultConditioningOptionsStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Dielectric, Properties.Resources.DefaultConditioningDielectricStepName);
+            AddConditioningProcedure(ConditioningCntrlType.HighVoltage, Properties.Resources.DefaultConditioningElectroRheologyStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Magneto, Properties.Resources.DefaultConditioningMagnetoRheologyStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Microscope, Properties.Resources.DefaultConditioningMicroscopeStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Humidity, Properties.Resources.DefaultConditioningHumidityStepName);
+            AddConditioningProcedure(ConditioningCntrlType.InterfacialPump, Properties.Resources.DefaultConditioningInterfacialPumpStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Raman, Properties.Resources.DefaultRamanStepName);
+            AddConditioningProcedure(ConditioningCntrlType.Repeat, Properties.Resources.DefaultRepeatStepName);
+            AddConditioningProcedure(ConditioningCntrlType.AutoTrim, Properties.Resources.DefaultAutoTrimStepName);
 
             //Flow
-            AddFlowProcedure(FlowRampType.FlowRamp, Properties.Resources.DefaultFlowRampName);
+            AddFlowProcedure(FlowRampType.Ramp, Properties.Resources.DefaultFlowRampName);
             // The flow temperature ramp uses the same default name resource as the oscillation
             // temperature ramp.
             AddFlowProcedure(FlowRampType.TemperatureRamp, Properties.Resources.DefaultTemperatureRampName);
-            AddFlowProcedure(FlowRampType.FlowSweep, Properties.Resources.DefaultFlowSweepName);
-            AddFlowProcedure(FlowRampType.FlowPeakHoldStep, Properties.Resources.DefaultFlowPeakHoldName);
-            AddFlowProcedure(FlowRampType.FlowLoop, Properties.Resources.DefaultFlowRampLoopName);
+            AddFlowProcedure(FlowRampType.Sweep, Properties.Resources.DefaultFlowSweepName);
+            AddFlowProcedure(FlowRampType.PeakHold, Properties.Resources.DefaultFlowPeakHoldName);
+            AddFlowProcedure(FlowRampType.RampLoop, Properties.Resources.DefaultFlowRampLoopName);
 
             //Other
             AddOtherProcedure(OtherRampType.AxialForceRamp, Properties.Resources.DefaultAxialStepName);
             AddOtherProcedure(OtherRampType.ExtensionalSampling, Properties.Resources.DefaultExtensionalStepName);
-            AddOtherProcedure(OtherRampType.EventSignal, Properties.Resources.DefaultEventStepName);
-            AddOtherProcedure(OtherRampType.Dielectric, Properties.Resources.DefaultDielectricStepName);
-            AddOtherProcedure(OtherRampType.DielectricDma, Properties.Resources.DefaultDielectricDmaStepName);
+            AddOtherProcedure(OtherRampType.Event, Properties.Resources.DefaultEventStepName);
+            AddOtherProcedure(OtherRampType.DETA, Properties.Resources.DefaultDielectricStepName);
+            AddOtherProcedure(OtherRampType.DetaDma, Properties.Resources.DefaultDielectricDmaStepName);
             AddOtherProcedure(OtherRampType.TemperatureRampIsoForce, Properties.Resources.DefaultTemperatureRampIsoForceStepName);
             AddOtherProcedure(OtherRampType.TemperatureRampIsoStrain, Properties.Resources.DefaultTemperatureRampIsoStrainStepName);
             AddOtherProcedure(OtherRampType.ArbitraryWave, Properties.Resources.DefaultArbitraryWaveStepName);
@@ -1656,11 +1655,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
             AddEndOfTestProcedure(EndOfTestType.LastInstrument, Properties.Resources.Instrument);
 
             //Orthogonal
-            AddOrthogonalProcedure(OrthogonalOscRampType.OrthoTempRamp, Properties.Resources.DefaultOrthoTempRampName);
-            AddOrthogonalProcedure(OrthogonalOscRampType.OrthoFrequencySweep, Properties.Resources.DefaultOrthoFreqSweepName);
-            AddOrthogonalProcedure(OrthogonalOscRampType.OrthoAmplitudeSweep, Properties.Resources.DefaultOrthoStrainSweepName);
-            AddOrthogonalProcedure(OrthogonalOscRampType.OrthoTimeSweep, Properties.Resources.DefaultOrthoTimeSweepName);
-            AddOrthogonalProcedure(OrthogonalOscRampType.OrthoTempSweep, Properties.Resources.DefaultOrthoTempSweepName);
+            AddOrthogonalProcedure(OrthogonalOscRampType.OSPTempRamp, Properties.Resources.DefaultOrthoTempRampName);
+            AddOrthogonalProcedure(OrthogonalOscRampType.OSPFreqSwp, Properties.Resources.DefaultOrthoFreqSweepName);
+            AddOrthogonalProcedure(OrthogonalOscRampType.OSPStrnSwp, Properties.Resources.DefaultOrthoStrainSweepName);
+            AddOrthogonalProcedure(OrthogonalOscRampType.OSPTimeSwp, Properties.Resources.DefaultOrthoTimeSweepName);
+            AddOrthogonalProcedure(OrthogonalOscRampType.OSPTempSwp, Properties.Resources.DefaultOrthoTempSweepName);
 
             //Powder
             AddPowderProcedure(PowderRampType.Flowability, Properties.Resources.DefaultPowderFlowabilityName);
@@ -1880,13 +1879,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         protected void AddOrthogonalProcedure(OrthogonalOscRampType rampType, string name)
         {
-            if (_instrument.CheckIfSupportsTestType(ProcedureType.Orthogonal, (int)rampType))
+            if (_instrument.CheckIfSupportsTestType(ProcedureType.OrthogonalOsc, (int)rampType))
             {
                 var proc = new Procedure
                 {
                     Name = name,
                     InstrumentType = _instrument.InstrumentType,
-                    ProcedureType = ProcedureType.Orthogonal,
+                    ProcedureType = ProcedureType.OrthogonalOsc,
                     RampType = (int)rampType
                 };
 
@@ -1898,7 +1897,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     step.InitializeParameters(proc, _instrument);
                 }
                 procs.Add(proc);
-                LoadFromResources(proc, GetProcedureXmlFileName(ProcedureType.Orthogonal, rampType.ToString()));
+                LoadFromResources(proc, GetProcedureXmlFileName(ProcedureType.OrthogonalOsc, rampType.ToString()));
             }
         }
 
@@ -2309,7 +2308,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             ProcedureType.Step,
             ProcedureType.Other,
             ProcedureType.Conditioning,
-            ProcedureType.Orthogonal,
+            ProcedureType.OrthogonalOsc,
             ProcedureType.EndOfTest,
             ProcedureType.Powder,
             ProcedureType.Dielectric,

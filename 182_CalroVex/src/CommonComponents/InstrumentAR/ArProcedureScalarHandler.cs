@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Conditioning;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
-using CalroVex.CommonComponents.InstrumentAR.ProcedureDefinitionSupport;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.InstrumentAR.Orthogonal;
 using CalroVex.CommonComponents.InstrumentAR.OtherSteps;
@@ -1387,7 +1386,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 if (scalarBucket[RheologyScalarIds.ProcedureFrequencyType].GetInt() == 0)    //Hertz frequency
                 {
                     //OSP frequency
-                    if (procType == ProcedureType.OrthogonalSuperposition)
+                    if (procType == ProcedureType.OrthogonalOsc)
                     {
                         // Discrete ramps take their first listed frequency, so the list must hold
                         // at least one value before time or cycles are edited.
@@ -1403,7 +1402,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     //Radians frequency
                     double radianFrequency;
                     //OSP frequency
-                    if (procType == ProcedureType.OrthogonalSuperposition)
+                    if (procType == ProcedureType.OrthogonalOsc)
                     {
                         radianFrequency = freqType == FrequencyRampType.Discrete ? scalarBucket[RheologyScalarIds.ProcedureDiscreteAngularOspFreqs].GetDouble(0) : scalarBucket[RheologyScalarIds.ProcedureAngularOspFreq].GetDouble();
                     }
@@ -1562,7 +1561,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return CreateOtherStepHandler((OtherRampType)rampType);
                 case ProcedureType.Conditioning:
                     return CreateConditioningStepHandler((ConditioningCntrlType)rampType);
-                case ProcedureType.OrthogonalSuperposition:
+                case ProcedureType.OrthogonalOsc:
                     return CreateOspStepHandler((OrthogonalOscRampType)rampType);
                 case ProcedureType.Powder:
                     return CreatePowderStepHandler((PowderRampType)rampType);
@@ -1600,9 +1599,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             switch (rampType)
             {
-                case OscillationRampType.Owch:
+                case OscillationRampType.FrequencyChirp:
                     return new CalroVex.Rheology.AR.InstrumentAR.OWCh.OwchStepScalarHandler(this);
-                case OscillationRampType.AmplitudeSweep:
+                case OscillationRampType.Amplitude:
                     return new OscillationAmplitudeSweepStepScalarHandler(this);
             }
 
@@ -1653,9 +1652,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return new TemperatureRampIsoForceStepScalarHandler(this);
                 case OtherRampType.ArbitraryWave:
                     return new ArbitraryWaveStepScalarHandler(this);
-                case OtherRampType.DielectricDma:
+                case OtherRampType.DetaDma:
                     return new CalroVex.Rheology.AR.InstrumentAR.OtherSteps.DielectricDmaStepScalarHandler(this);
-                case OtherRampType.Dielectric:
+                case OtherRampType.DETA:
                     return new CalroVex.Rheology.AR.InstrumentAR.OtherSteps.DielectricStepScalarHandler(this);
             }
             return null;

@@ -299,7 +299,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 // the bucket's own Ids list, which the removals below edit directly. The idle
                 // branch likewise edits IdleAvailableList itself, not a copy.
                 var scalars = _instrumentAr.IsRunning &&
-                    (ProcType != ProcedureType.Idle && ProcType != ProcedureType.AutoReIdle)
+                    (ProcType != ProcedureType.None && ProcType != ProcedureType.AutoReIdle)
                     ? ProcScalars().Ids : IdleAvailableList;
                 if (_instrumentAr.Accessories != null &&
                     _instrumentAr.Accessories.FirstScanCompleted)
@@ -417,7 +417,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             var ospProcScalars = new List<Guid>(StandardVariables);
             ospProcScalars.AddRange(OspScalars);
-            AddVisibleVariables(ProcedureType.OscOrthogonalSuperposition, ospProcScalars);
+            AddVisibleVariables(ProcedureType.OrthogonalOsc, ospProcScalars);
 
             var strainProcScalars = new List<Guid>(StandardVariables);
             // Flow and FlowModel share one visible list. Only Flow's proc bucket also receives
@@ -428,7 +428,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             var creepScalars = new List<Guid>(StandardVariables);
             creepScalars.AddRange(CreepScalars);
-            AddVisibleVariables(ProcedureType.CreepRecovery, creepScalars);
+            AddVisibleVariables(ProcedureType.Step, creepScalars);
 
             List<Guid> predefinedScalars = new List<Guid>(StandardVariables);
             predefinedScalars.AddRange(StressRelaxScalars);
@@ -458,9 +458,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
             AddVisibleVariables(ProcedureType.Conditioning, conditioningScalars);
 
             AddVisibleVariables(ProcedureType.AutoReIdle, new List<Guid>(StandardVariables));
-            AddVisibleVariables(ProcedureType.Idle, new List<Guid>(StandardVariables));
+            AddVisibleVariables(ProcedureType.None, new List<Guid>(StandardVariables));
 
-            ProcType = ProcedureType.Idle;
+            ProcType = ProcedureType.None;
             RampType = -1;
 
 
@@ -477,12 +477,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             foreach (var id in ospProcScalars)
             {
-                ProcScalars(ProcedureType.OscOrthogonalSuperposition).Add(id);
+                ProcScalars(ProcedureType.OrthogonalOsc).Add(id);
             }
 
             foreach (var id in creepScalars)
             {
-                ProcScalars(ProcedureType.CreepRecovery).Add(id);
+                ProcScalars(ProcedureType.Step).Add(id);
             }
 
             foreach (var id in strainProcScalars)
@@ -589,7 +589,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // DataRampType. All other procedures use RampType.
                     SetProcedureAndRampType(step.ProcedureType,
                                             (step.ProcedureType == ProcedureType.Powder ||
-                                             step.ProcedureType == ProcedureType.OscOrthogonalSuperposition)
+                                             step.ProcedureType == ProcedureType.OrthogonalOsc)
                                                 ? step.DataRampType
                                                 : step.RampType);
                 }
@@ -687,13 +687,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <remarks> Called by PCE to add a controller scalar to visible list in case of load cells </remarks>
         public void AddVisibleRealTimeScalar(Guid scalarId)
         {
-            List<Guid> visibleCurrentPointScalars = GetVisibleVariables(ProcedureType.Idle);
+            List<Guid> visibleCurrentPointScalars = GetVisibleVariables(ProcedureType.None);
 
             if (!visibleCurrentPointScalars.Contains(scalarId))
             {
                 visibleCurrentPointScalars.Add(scalarId);
             }
-            SetVisibleVariables(ProcedureType.Idle, visibleCurrentPointScalars);
+            SetVisibleVariables(ProcedureType.None, visibleCurrentPointScalars);
         }
 
         /// <summary>
@@ -868,7 +868,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 var normalForce = GetDouble(ArGapControl.CurrentNormalForceDefinition.ScalarIds[0]);
                 SetValue(ARScalarIds.ArHspcCellPressure, geometry.CalculatePressure(normalForce));
 
-                var visVariables = GetVisibleVariables(ProcedureType.Idle);
+                var visVariables = GetVisibleVariables(ProcedureType.None);
                 if (!visVariables.Contains(ARScalarIds.ArHspcCellPressure))
                 {
                     visVariables.Add(ARScalarIds.ArHspcCellPressure);
@@ -933,11 +933,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 _additionalVisibleAccessoryVariables[accessoryType] != Guid.Empty)
             {
                 _additionalVisibleAccessoryVariables.Remove(accessoryType);
-                List<Guid> visMatrixVariables = GetVisibleVariables(ProcedureType.Idle);
+                List<Guid> visMatrixVariables = GetVisibleVariables(ProcedureType.None);
                 if (!visMatrixVariables.Contains(scalarId))
                 {
                     visMatrixVariables.Add(scalarId);
-                    ReplaceVisibleVariables(ProcedureType.Idle, visMatrixVariables);
+                    ReplaceVisibleVariables(ProcedureType.None, visMatrixVariables);
                 }
                 if (!RealTimeScalars()[scalarId].Visible)
                 {
@@ -963,7 +963,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         private void OnAccessoryRemoved(ArAccessoryType accessoryType, Guid scalarId)
         {
-            List<Guid> visMatrixVariables = GetVisibleVariables(ProcedureType.Idle);
+            List<Guid> visMatrixVariables = GetVisibleVariables(ProcedureType.None);
             if (visMatrixVariables.Contains(scalarId))
             {
                 if (!_additionalVisibleAccessoryVariables.ContainsKey(accessoryType))
@@ -972,7 +972,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 }
 
                 visMatrixVariables.Remove(scalarId);
-                ReplaceVisibleVariables(ProcedureType.Idle, visMatrixVariables);
+                ReplaceVisibleVariables(ProcedureType.None, visMatrixVariables);
                 RealTimeScalars()[scalarId].Visible = false;
             }
             else
@@ -1022,7 +1022,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             base.LoadVisibleVariables(procedureType, defaultVariables);
             // At load, a saved Capacitance entry is removed from the idle view when no dielectric
             // bridge is available, and it is remembered so it can be restored or saved.
-            if (procedureType == ProcedureType.Idle)
+            if (procedureType == ProcedureType.None)
             {
                 if (_instrumentAr.Accessories.FirstScanCompleted)
                 {
@@ -1053,7 +1053,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         protected override void StoreVisibleVariables(ProcedureType procedureType)
         {
-            if (procedureType == ProcedureType.Idle)
+            if (procedureType == ProcedureType.None)
             {
                 if (_additionalVisibleAccessoryVariables.ContainsKey(ArAccessoryType.Dielectric))
                 {
@@ -1820,7 +1820,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         public override ScalarBucket ProcScalars(ProcedureType procType, int rampType)
         {
             ScalarBucket bucket;
-            if (procType == ProcedureType.CreepRecovery &&
+            if (procType == ProcedureType.Step &&
                 rampType == (int)CreepMode.StressRelax)
                 bucket = StressRelaxProcBucket;
             else if (procType == ProcedureType.Other &&
@@ -1845,7 +1845,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             switch (ProcType)
             {
-                case ProcedureType.CreepRecovery:
+                case ProcedureType.Step:
                     if (RampType == (int)CreepMode.StressRelax)
                         return StressRelaxVisibleList;
                     else

@@ -25,16 +25,16 @@ namespace CalroVex.CommonComponents.InstrumentAR
 		/// </summary>
 		public static void UpdateArVariables(IGeometry geometry, ArInstrument instrument)
 		{
-			UpdateTerminationVariables(ProcedureType.Oscillatory, 1,
+			UpdateTerminationVariables(ProcedureType.Oscillation, 1,
 				ARScalarIds.ARProcedureOscTerminationVariables, ARScalarIds.ARProcedureOscEquilibriumVariables,
 				geometry, instrument);
-			UpdateRepeatVariables(ProcedureType.Oscillatory, 5,
+			UpdateRepeatVariables(ProcedureType.Oscillation, 5,
 				ARScalarIds.ARProcedureOscRepeatScalars, geometry);
-			UpdateRepeatVariables(ProcedureType.Oscillatory, 1,
+			UpdateRepeatVariables(ProcedureType.Oscillation, 1,
 				ARScalarIds.ARProcedureOscRepeatScalarsNoFrequency, geometry);
-			UpdateRepeatVariables(ProcedureType.Oscillatory, 4,
+			UpdateRepeatVariables(ProcedureType.Oscillation, 4,
 				ARScalarIds.ARProcedureOscRepeatScalarsAmplitudeSweep, geometry);
-			UpdateRepeatVariables(ProcedureType.Oscillatory, 2,
+			UpdateRepeatVariables(ProcedureType.Oscillation, 2,
 				ARScalarIds.ARProcedureOscRepeatScalarsNoTemperature, geometry);
 
 			UpdateTerminationVariables(ProcedureType.OscStressControl,2,
@@ -48,14 +48,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
 				ARScalarIds.ARProcedureFlowTerminationVariables, ARScalarIds.ARProcedureFlowEquilibriumVariables,
 				geometry, instrument);
 
-			UpdateTerminationVariables(ProcedureType.Steps, 1,
+			UpdateTerminationVariables(ProcedureType.Step, 1,
 				ARScalarIds.ARProcedureStepTerminationVariables, ARScalarIds.ARProcedureStepEquilibriumVariables,
 				geometry, instrument);
-			UpdateRepeatVariables(ProcedureType.Steps, 1,
+			UpdateRepeatVariables(ProcedureType.Step, 1,
 				ARScalarIds.ARProcedureCreepRepeatScalars, geometry);
-			UpdateRepeatVariables(ProcedureType.Steps, 2,
+			UpdateRepeatVariables(ProcedureType.Step, 2,
 				ARScalarIds.ARProcedureStressRelaxationRepeatScalars, geometry);
-			UpdateRepeatVariables(ProcedureType.Steps, 3,
+			UpdateRepeatVariables(ProcedureType.Step, 3,
 				ARScalarIds.ARProcedureStressGrowthRepeatScalars, geometry);
 			
 			// Peak hold writes to the same step termination and equilibrium lists as the Steps
@@ -259,7 +259,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			var allVariables = new List<Guid> { RheologyVariableConstants.ProcedureTemperature };
 			switch (procedureType)
 			{
-				case ProcedureType.Oscillatory:
+				case ProcedureType.Oscillation:
 					// Example: ramp 2 gives frequency then rotational amplitude, no temperature;
 					// ramp 4 gives temperature then frequency; ramp 1 gives temperature then
 					// amplitude.
@@ -277,7 +277,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 						allVariables.AddRange(isLinear ? OscLinearRepeatVars : OscRepeatVars);
 					}
 					break;
-				case ProcedureType.Steps:
+				case ProcedureType.Step:
 					// Ramp numbers that match no case leave only temperature in the list.
 					switch ((StepRampType)rampType)
 					{

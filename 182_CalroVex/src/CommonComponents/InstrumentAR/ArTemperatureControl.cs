@@ -11,7 +11,6 @@ namespace CalroVex.CommonComponents.InstrumentAR
     using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
     using CalroVex.CommonComponents.InstrumentAR.Interfaces;
     using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems;
-    using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems.Upp;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.InstrumentARComms;
     using CalroVex.Common.General.ModalDialogSentinel;

@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <summary>Initializes a new instance of the <see cref="Arg2Variant"/> class.</summary>
         /// <param name="instrument">Instrument instance to get specific information from</param>
         public Arg2Variant(ArInstrument instrument)
-            : base(InstrumentType.ArG2)
+            : base(InstrumentType.ARG2)
         {
             // The smart swap handler is set up before scalar defaults are loaded from the ArG2
             // file.

@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <summary>
         /// Torque calibration is accepted only inside this range, from 67000.0 to 77000.0.
         /// </summary>
-        public override (double lowerLimit, double upperLimit) TorqueCalibrationValidationRange =>
+        public override (double min, double max) TorqueCalibrationValidationRange =>
             (67000.0, 77000.0);
 
         public override OscillatoryMapHandler CreateOscillatoryMapHandler(ArInstrument instrument) =>
@@ -175,7 +175,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             switch (procedureType)
             {
-                case ProcedureType.Creep:
+                case ProcedureType.Step:
                     // Every creep ramp type is accepted except variable stress and repeated creep
                     // recovery.
                     return rampType != (int)CreepType.VariableStress &&

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Persistence;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

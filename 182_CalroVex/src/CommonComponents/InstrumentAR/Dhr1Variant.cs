@@ -18,7 +18,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 		/// loaded after it.
 		/// </summary>
 		public Dhr1Variant(ArInstrument instrument)
-			: base(instrument, InstrumentType.Dhr1)
+			: base(instrument, InstrumentType.DHR1)
 		{
 			LoadScalarDefaults("DHR1ScalarDefaults.xml");
 		}

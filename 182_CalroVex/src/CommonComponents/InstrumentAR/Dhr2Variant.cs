@@ -16,7 +16,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 		/// loaded after it.
 		/// </summary>
 		public Dhr2Variant(ArInstrument instrument)
-			: base(instrument, InstrumentType.Dhr2)
+			: base(instrument, InstrumentType.DHR2)
 		{
 			LoadScalarDefaults("DHR2ScalarDefaults.xml");
 		}

@@ -16,7 +16,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// after it.
         /// </summary>
         public Dhr3Variant(ArInstrument instrument)
-            : base(instrument, InstrumentType.Dhr3)
+            : base(instrument, InstrumentType.DHR3)
         {
             LoadScalarDefaults("DHR3ScalarDefaults.xml");
         }

@@ -2,7 +2,6 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Options;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.DataTypes;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

@@ -399,7 +399,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 // otherwise the method goes straight to Completed with no message.
                 var commsState = ArInstrument.Comms.WaitCommsAvailable(true, false, ArInstrument.Comms.GetTimeoutDuration());
 
-                if (commsState == ArCommsErrorCode.NoError)
+                if (commsState == ArCommsErrorCode.None)
                 {
                     SendFirmware(versionNumber);
 
@@ -630,10 +630,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
             Status = FirmwareUpdateState.Updating;
 
             string errorReply = string.Empty;
-            var comErrorCode = ArCommsErrorCode.NoError;
+            var comErrorCode = ArCommsErrorCode.None;
             int receivedIndex = 0;
 
-            while ((receivedIndex < ExpectedReplies.Length) && (comErrorCode == ArCommsErrorCode.NoError))
+            while ((receivedIndex < ExpectedReplies.Length) && (comErrorCode == ArCommsErrorCode.None))
             {
                 // ReadLine takes milliseconds, so the table's 300-second step waits up to 5
                 // minutes.
@@ -657,7 +657,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                             }
                         }
 
-                        if (comErrorCode != ArCommsErrorCode.NoError)
+                        if (comErrorCode != ArCommsErrorCode.None)
                             break;
                     }
                     else
@@ -685,9 +685,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
             Status = FirmwareUpdateState.Updating;
 
             string errorReply = string.Empty;
-            var comErrorCode = ArCommsErrorCode.NoError;
+            var comErrorCode = ArCommsErrorCode.None;
 
-            while (comErrorCode == ArCommsErrorCode.NoError)
+            while (comErrorCode == ArCommsErrorCode.None)
             {
                 // Each progress line may take up to 11 minutes.
                 if (Comms.ReadLine(60 * 11 * 1000))

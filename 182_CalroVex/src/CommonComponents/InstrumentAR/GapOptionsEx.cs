@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Options;
 using CalroVex.CommonComponents.RheologyGeneral;
-using InstrumentCapability = CalroVex.CommonComponents.InstrumentAR.InstrumentAr.InstrumentCapability;
+using InstrumentCapability = CalroVex.CommonComponents.InstrumentAR.InstrumentCapability;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

@@ -39,52 +39,52 @@ namespace CalroVex.CommonComponents.InstrumentAR
       /// <summary>
       /// Features available without a licence key; Supports answers only from this list.
       /// </summary>
-      private static readonly List<InstrumentAr.InstrumentCapability> Capabilities = new List<InstrumentAr.InstrumentCapability>
+      private static readonly List<InstrumentCapability> Capabilities = new List<InstrumentCapability>
       {
-         InstrumentAr.InstrumentCapability.Lock,
-         InstrumentAr.InstrumentCapability.SolidSampleBreakProtection,
-         InstrumentAr.InstrumentCapability.Camera,
-         InstrumentAr.InstrumentCapability.OvenCamera,
-         InstrumentAr.InstrumentCapability.InstrumentStartButton,
-         InstrumentAr.InstrumentCapability.AsphaltFillDrain,
-         InstrumentAr.InstrumentCapability.CreepBraking,
-         InstrumentAr.InstrumentCapability.Multiwave,
-         InstrumentAr.InstrumentCapability.DirectFirmwareUpdate,
-         InstrumentAr.InstrumentCapability.CascadingRepeatedCreep,
-         InstrumentAr.InstrumentCapability.UpperTemperatureSystem,
-         InstrumentAr.InstrumentCapability.Laser,
-         InstrumentAr.InstrumentCapability.CanClampSpindle,
-         InstrumentAr.InstrumentCapability.HasNormalForceTransducer,
-         InstrumentAr.InstrumentCapability.InstrumentState,
-         InstrumentAr.InstrumentCapability.Dielectric,
-         InstrumentAr.InstrumentCapability.ElectroRheology,
-         InstrumentAr.InstrumentCapability.MagnetoRheology,
-         InstrumentAr.InstrumentCapability.GapZeroSettingMode,
-         InstrumentAr.InstrumentCapability.Bending,
-         InstrumentAr.InstrumentCapability.ArbitraryWave,
-         InstrumentAr.InstrumentCapability.TmaSteps,
-         InstrumentAr.InstrumentCapability.Touchscreen,
-         InstrumentAr.InstrumentCapability.AdditionalHarmonics,
-         InstrumentAr.InstrumentCapability.AutoTrim,
-         InstrumentAr.InstrumentCapability.Oven,
-         InstrumentAr.InstrumentCapability.Humidity,
-         InstrumentAr.InstrumentCapability.InterfacialPump,
-         InstrumentAr.InstrumentCapability.Extensional,
-         InstrumentAr.InstrumentCapability.Osp,
-         InstrumentAr.InstrumentCapability.Raman,
-         InstrumentAr.InstrumentCapability.Microscope
+         InstrumentCapability.Lock,
+         InstrumentCapability.SolidSampleBreakProtection,
+         InstrumentCapability.Camera,
+         InstrumentCapability.OvenCamera,
+         InstrumentCapability.InstrumentStartButton,
+         InstrumentCapability.AsphaltFillDrain,
+         InstrumentCapability.CreepBraking,
+         InstrumentCapability.Multiwave,
+         InstrumentCapability.DirectFirmwareUpdate,
+         InstrumentCapability.CascadingRepeatedCreep,
+         InstrumentCapability.UpperTemperatureSystem,
+         InstrumentCapability.Laser,
+         InstrumentCapability.CanClampSpindle,
+         InstrumentCapability.HasNormalForceTransducer,
+         InstrumentCapability.InstrumentState,
+         InstrumentCapability.Dielectric,
+         InstrumentCapability.ElectroRheology,
+         InstrumentCapability.MagnetoRheology,
+         InstrumentCapability.GapZeroSettingMode,
+         InstrumentCapability.Bending,
+         InstrumentCapability.ArbitraryWave,
+         InstrumentCapability.TmaSteps,
+         InstrumentCapability.Touchscreen,
+         InstrumentCapability.AdditionalHarmonics,
+         InstrumentCapability.AutoTrim,
+         InstrumentCapability.Oven,
+         InstrumentCapability.Humidity,
+         InstrumentCapability.InterfacialPump,
+         InstrumentCapability.Extensional,
+         InstrumentCapability.Osp,
+         InstrumentCapability.Raman,
+         InstrumentCapability.Microscope
      };
 
       /// <summary>
       /// Features this model offers only with an instrument key; none of them is in the unkeyed
       /// list, so they are reported by SupportsByKey alone.
       /// </summary>
-      private static readonly List<InstrumentAr.InstrumentCapability> InstKeyedCapabilities = new List<InstrumentAr.InstrumentCapability>
+      private static readonly List<InstrumentCapability> InstKeyedCapabilities = new List<InstrumentCapability>
       {
-         InstrumentAr.InstrumentCapability.Owch,
-         InstrumentAr.InstrumentCapability.FastOscillation,
-         InstrumentAr.InstrumentCapability.TransientDataAcquisition,
-         InstrumentAr.InstrumentCapability.ContinuousOscillation,
+         InstrumentCapability.Owch,
+         InstrumentCapability.FastOscillation,
+         InstrumentCapability.TransientDataAcquisition,
+         InstrumentCapability.ContinuousOscillation,
      };
 
       public override void LoadLimits(LimitsPool limits)
@@ -98,7 +98,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
          return IsValidDhrInstrumentId(instrumentId, DhrTypeNumber, 1);
       }
 
-      public override bool Supports(InstrumentAr.InstrumentCapability capability)
+      public override bool Supports(InstrumentCapability capability)
       {
          return Capabilities.Contains(capability);
       }
@@ -111,7 +111,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
          return IsGeometryTypeSupported(geometry.Type);
       }
 
-      public override bool SupportsByKey(InstrumentAr.InstrumentCapability capability)
+      public override bool SupportsByKey(InstrumentCapability capability)
       {
          return InstKeyedCapabilities.Contains(capability);
       }

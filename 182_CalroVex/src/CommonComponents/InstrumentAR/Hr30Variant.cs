@@ -16,52 +16,52 @@ namespace CalroVex.CommonComponents.InstrumentAR
          LoadScalarDefaults("DHR3ScalarDefaults.xml");
       }
 
-      private static readonly List<InstrumentAr.InstrumentCapability> Capabilities = new List<InstrumentAr.InstrumentCapability>
+      private static readonly List<InstrumentCapability> Capabilities = new List<InstrumentCapability>
       {
-         InstrumentAr.InstrumentCapability.Lock,
-         InstrumentAr.InstrumentCapability.SolidSampleBreakProtection,
-         InstrumentAr.InstrumentCapability.ContinuousOscillation,
-         InstrumentAr.InstrumentCapability.Camera,
-         InstrumentAr.InstrumentCapability.OvenCamera,
-         InstrumentAr.InstrumentCapability.InstrumentStartButton,
-         InstrumentAr.InstrumentCapability.AsphaltFillDrain,
-         InstrumentAr.InstrumentCapability.CreepBraking,
-         InstrumentAr.InstrumentCapability.Multiwave,
-         InstrumentAr.InstrumentCapability.DirectFirmwareUpdate,
-         InstrumentAr.InstrumentCapability.CascadingRepeatedCreep,
-         InstrumentAr.InstrumentCapability.FastOscillation,
-         InstrumentAr.InstrumentCapability.UpperTemperatureSystem,
-         InstrumentAr.InstrumentCapability.Laser,
-         InstrumentAr.InstrumentCapability.CanClampSpindle,
-         InstrumentAr.InstrumentCapability.HasNormalForceTransducer,
-         InstrumentAr.InstrumentCapability.InstrumentState,
-         InstrumentAr.InstrumentCapability.TransientDataAcquisition,
-         InstrumentAr.InstrumentCapability.Dielectric,
-         InstrumentAr.InstrumentCapability.ElectroRheology,
-         InstrumentAr.InstrumentCapability.MagnetoRheology,
-         InstrumentAr.InstrumentCapability.GapZeroSettingMode,
-         InstrumentAr.InstrumentCapability.Bending,
-         InstrumentAr.InstrumentCapability.Microscope,
-         InstrumentAr.InstrumentCapability.ArbitraryWave,
-         InstrumentAr.InstrumentCapability.TmaSteps,
-         InstrumentAr.InstrumentCapability.Humidity,
-         InstrumentAr.InstrumentCapability.InterfacialPump,
-         InstrumentAr.InstrumentCapability.Raman,
-         InstrumentAr.InstrumentCapability.Extensional,
-         InstrumentAr.InstrumentCapability.Osp,
-         InstrumentAr.InstrumentCapability.Touchscreen,
-         InstrumentAr.InstrumentCapability.AdditionalHarmonics,
-         InstrumentAr.InstrumentCapability.AutoTrim,
-         InstrumentAr.InstrumentCapability.Oven,
+         InstrumentCapability.Lock,
+         InstrumentCapability.SolidSampleBreakProtection,
+         InstrumentCapability.ContinuousOscillation,
+         InstrumentCapability.Camera,
+         InstrumentCapability.OvenCamera,
+         InstrumentCapability.InstrumentStartButton,
+         InstrumentCapability.AsphaltFillDrain,
+         InstrumentCapability.CreepBraking,
+         InstrumentCapability.Multiwave,
+         InstrumentCapability.DirectFirmwareUpdate,
+         InstrumentCapability.CascadingRepeatedCreep,
+         InstrumentCapability.FastOscillation,
+         InstrumentCapability.UpperTemperatureSystem,
+         InstrumentCapability.Laser,
+         InstrumentCapability.CanClampSpindle,
+         InstrumentCapability.HasNormalForceTransducer,
+         InstrumentCapability.InstrumentState,
+         InstrumentCapability.TransientDataAcquisition,
+         InstrumentCapability.Dielectric,
+         InstrumentCapability.ElectroRheology,
+         InstrumentCapability.MagnetoRheology,
+         InstrumentCapability.GapZeroSettingMode,
+         InstrumentCapability.Bending,
+         InstrumentCapability.Microscope,
+         InstrumentCapability.ArbitraryWave,
+         InstrumentCapability.TmaSteps,
+         InstrumentCapability.Humidity,
+         InstrumentCapability.InterfacialPump,
+         InstrumentCapability.Raman,
+         InstrumentCapability.Extensional,
+         InstrumentCapability.Osp,
+         InstrumentCapability.Touchscreen,
+         InstrumentCapability.AdditionalHarmonics,
+         InstrumentCapability.AutoTrim,
+         InstrumentCapability.Oven,
      };
 
       /// <summary>
       /// Only Owch needs a key here; fast oscillation, transient acquisition and continuous
       /// oscillation are unkeyed on this model.
       /// </summary>
-      private static readonly List<InstrumentAr.InstrumentCapability> InstKeyedCapabilities = new List<InstrumentAr.InstrumentCapability>()
+      private static readonly List<InstrumentCapability> InstKeyedCapabilities = new List<InstrumentCapability>()
       {
-         InstrumentAr.InstrumentCapability.Owch,
+         InstrumentCapability.Owch,
      };
 
       public override int DhrTypeNumber
@@ -86,12 +86,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
          return true;
       }
 
-      public override bool Supports(InstrumentAr.InstrumentCapability capability)
+      public override bool Supports(InstrumentCapability capability)
       {
          return Capabilities.Contains(capability);
       }
 
-      public override bool SupportsByKey(InstrumentAr.InstrumentCapability capability)
+      public override bool SupportsByKey(InstrumentCapability capability)
       {
          return InstKeyedCapabilities.Contains(capability);
       }

@@ -21,39 +21,39 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         static HrRestGeometryTypes()
         {
-            Register(GeometryType.CONE_AND_PLATE, "coneAndPlate");
-            Register(GeometryType.PARALLEL_PLATE, "parallelPlate");
-            Register(GeometryType.ELECTRO_RHEOLOGY_PARALLEL_PLATE, "electroRheologyParallelPlate");
-            Register(GeometryType.SOLID_RECTANGULAR, "solidSampleRectangular");
-            Register(GeometryType.SOLID_RECTANGULAR_SUBMERSION_CLAMPS, "solidSampleSubmersionClamps");
-            Register(GeometryType.SOLID_CYLINDRICAL, "solidSampleCylindrical");
-            Register(GeometryType.CONCENTRIC_CYLINDERS, "concentricCylinder");
-            Register(GeometryType.ELECTRO_RHEOLOGY_CONCENTRIC_CYLINDERS, "electroRheologyConcentricCylinders");
-            Register(GeometryType.DOUBLE_CONCENTRIC_CYLINDER, "doubleConcentricCylinder");
-            Register(GeometryType.DOUBLE_WALL_OSP, "doubleWallOsp");
-            Register(GeometryType.PRESSURE_CELL, "pressureCell");
-            Register(GeometryType.HIGH_SENSITIVITY_PRESSURE_CELL, "highSensitivityPressureCell");
-            Register(GeometryType.STARCH_CELL, "starchCell");
-            Register(GeometryType.EXTENSIONAL_FIXTURE, "extensionalFixture");
-            Register(GeometryType.SHEAR_MANUAL, "shearManual");
+            Register(GeometryType.ConeAndPlate, "coneAndPlate");
+            Register(GeometryType.ParallelPlate, "parallelPlate");
+            Register(GeometryType.ElectroRheologyParallelPlate, "electroRheologyParallelPlate");
+            Register(GeometryType.SolidSampleRectangular, "solidSampleRectangular");
+            Register(GeometryType.SolidSampleSubmersionClamps, "solidSampleSubmersionClamps");
+            Register(GeometryType.SolidSampleCylindrical, "solidSampleCylindrical");
+            Register(GeometryType.Couette, "concentricCylinder");
+            Register(GeometryType.ElectroRheologyConcentricCylinders, "electroRheologyConcentricCylinders");
+            Register(GeometryType.DoubleWallCouette, "doubleConcentricCylinder");
+            Register(GeometryType.DoubleWallOSP, "doubleWallOsp");
+            Register(GeometryType.PressureCell, "pressureCell");
+            Register(GeometryType.HighSensitivityPressureCell, "highSensitivityPressureCell");
+            Register(GeometryType.StarchCell, "starchCell");
+            Register(GeometryType.ExtensionalFixture, "extensionalFixture");
+            Register(GeometryType.ShearManual, "shearManual");
             Register(GeometryType.Interfacial, "interfacial");
             Register(GeometryType.Tribology, "tribology");
-            Register(GeometryType.ANNULAR_RING_AND_PLATE, "annularRingAndPlate");
-            Register(GeometryType.SHEAR_CELL_POWDER, "shearCellPowder");
-            Register(GeometryType.FLOW_CELL_POWDER, "flowCellPowder");
-            Register(GeometryType.WALL_FRICTION_POWDER, "wallFrictionPowder");
-            Register(GeometryType.COMPRESSIBILITY_POWDER, "compressibilityPowder");
-            Register(GeometryType.RHEO_IMPEDANCE_PARALLEL_PLATE, "rheoImpedanceParallelPlate");
-            Register(GeometryType.LINEAR_3PT, "linear3ptBending");
-            Register(GeometryType.LINEAR_2PT_BENDING, "linear2ptBending");
-            Register(GeometryType.LINEAR_1PT_BENDING, "linear1ptBending");
-            Register(GeometryType.SINGLE_CANTILEVER, "singleCantilever");
-            Register(GeometryType.DUAL_CANTILEVER, "dualCantilever");
-            Register(GeometryType.TENSION_RECTANGULAR, "tensionRectangular");
-            Register(GeometryType.TENSION_CYLINDRICAL, "tensionCylindrical");
-            Register(GeometryType.COMPRESSION_RECTANGULAR, "compressionRectangular");
-            Register(GeometryType.COMPRESSION_CYLINDRICAL, "compressionCylindrical");
-            Register(GeometryType.LINEAR_MANUAL, "linearManual");
+            Register(GeometryType.AnnularRingAndPlate, "annularRingAndPlate");
+            Register(GeometryType.ShearCellPowder, "shearCellPowder");
+            Register(GeometryType.FlowCellPowder, "flowCellPowder");
+            Register(GeometryType.WallFrictionPowder, "wallFrictionPowder");
+            Register(GeometryType.CompressibilityPowder, "compressibilityPowder");
+            Register(GeometryType.RheoImpedanceParallelPlate, "rheoImpedanceParallelPlate");
+            Register(GeometryType.Linear3ptBending, "linear3ptBending");
+            Register(GeometryType.Linear2ptBending, "linear2ptBending");
+            Register(GeometryType.Linear1ptBending, "linear1ptBending");
+            Register(GeometryType.SingleCantilever, "singleCantilever");
+            Register(GeometryType.DualCantilever, "dualCantilever");
+            Register(GeometryType.TensionRectangular, "tensionRectangular");
+            Register(GeometryType.TensionCylindrical, "tensionCylindrical");
+            Register(GeometryType.CompressionRectangular, "compressionRectangular");
+            Register(GeometryType.CompressionCylindrical, "compressionCylindrical");
+            Register(GeometryType.LinearManual, "linearManual");
         }
 
         /// <summary>

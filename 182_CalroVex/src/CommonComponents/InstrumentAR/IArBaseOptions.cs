@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.General;
-using CalroVex.Commuications.MessageSchema;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

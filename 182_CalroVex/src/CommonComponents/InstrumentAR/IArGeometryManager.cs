@@ -2,7 +2,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using AppGeometry = CalroVex.CommonComponents.InstrumentAR.Geometry;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

@@ -1,7 +1,6 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using AlignmentMode=CalroVex.CommonComponents.InstrumentAR.Geometry.AlignmentMode;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

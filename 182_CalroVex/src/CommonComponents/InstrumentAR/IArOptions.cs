@@ -3,7 +3,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using AlignmentMode=CalroVex.CommonComponents.InstrumentAR.Geometry.AlignmentMode;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.UILibrary;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

@@ -1,4 +1,3 @@
-using AppCommonUI;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;

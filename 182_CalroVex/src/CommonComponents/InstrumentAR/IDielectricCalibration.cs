@@ -1,4 +1,3 @@
-using AppCommonUI;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 
 namespace CalroVex.CommonComponents.InstrumentAR

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.DataExportUtils;
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
@@ -8,14 +7,10 @@ using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using System.Collections.ObjectModel;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
-using CalroVex.CommonComponents.MercuryComponents;
-using CalroVex.InstrumentMercuryTypes;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
-using CalroVex.CommonComponents.RheologyGeneral.Force;
-using CalroVex.CommonComponents.RheologyGeneral.Rotational;
 using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.InstrumentAR
@@ -257,7 +252,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// passed as object.
         /// </summary>
         CalroVex.InstrumentARComms.ArCommsErrorCode GetLastErrorCodeFromRunStateEventArgsInstrumentSpecificData(object runStateEventArgsInstrumentSpecificData);
-        (double, double) TorqueCalibrationValidationRange { get; }
+        (double min, double max) TorqueCalibrationValidationRange { get; }
         /// <summary>
         /// Disconnect and Reconnect are a pair; IsDisposed tells whether the instance is still
         /// usable.

@@ -4,7 +4,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.MvvmApp.Container.ChildMdi;
 using CalroVex.Common.RenmeDor;
 using System;
 

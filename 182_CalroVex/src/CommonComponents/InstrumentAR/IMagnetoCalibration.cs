@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.MagnetoRheology;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
+using MagnetoCalibrationSubState = CalroVex.CommonComponents.InstrumentAR.Calibrations.MagnetoCalibrationSubState;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

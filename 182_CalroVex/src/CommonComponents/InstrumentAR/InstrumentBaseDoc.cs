@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using CalroVex.Common.General;
-using CalroVex.CommonComponents.Common;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Properties;

@@ -50,7 +50,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         public override void OpenSection(string sectionToOpen)
         {
-            var calibrationView = FindFirstView(AppViewType.CalibrationTable) as ICalibrationViewSettings;
+            var calibrationView = FindFirstView((int)AppViewType.InstrumentCalibration) as ICalibrationViewSettings;
             if (calibrationView != null)
                 calibrationView.OpenSection = sectionToOpen;
         }
@@ -82,7 +82,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         private void AddDefaultViews()
         {
-            var view = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.CalibrationTable);
+            var view = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.InstrumentCalibration);
             AddView(view);
             ActiveView = view;
         }

@@ -194,6 +194,46 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <summary>
         /// The OWCH capability
         /// </summary>
-        Owch
+        Owch,
+
+        AxialForce = 38,
+
+        NormalForceControl = 39,
+
+        AirBearing = 40,
+
+        AxialMapping = 41,
+
+        BatchCreep = 42,
+
+        CalibrationWizard = 43,
+
+        DifferentialStorageRelaxationStress = 44,
+
+        HWBearingType = 45,
+
+        HiokiLcrMeter = 46,
+
+        LinearMotorDrive = 47,
+
+        OspAccessoryStatus = 48,
+
+        Pressure = 49,
+
+        SupportsOvenDoors = 50,
+
+        SupportsTransientData = 51,
+
+        SuppressedHarmonics = 52,
+
+        TemperatureRampRateProcedure = 53,
+
+        VaporTrap = 54,
+
+        ZeroGapButtonPressGap = 55,
+
+        GapZeroNormalForce = 56,
+
+        GapZeroModeSetting = 57,
     }
 }

@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.TypeSystem;
-using CalroVex.CommonComponents.Interfaces.General;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Persistence;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using TypeInfo = CalroVex.CommonComponents.General.TypeSystem.TypeInfo;
-using CalroVex.CommonComponents.ResultsHandler.Engine;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

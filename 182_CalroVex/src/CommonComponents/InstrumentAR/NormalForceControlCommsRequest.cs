@@ -66,7 +66,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 // are kept.
                 err = this.GetIntValueToStore(replies[4], out int intValue);
 
-                if (err == ArCommsErrorCode.NoError)
+                if (err == ArCommsErrorCode.None)
                 {
                     var controlNormalForceOptions = (ControlNormalForceOptions)intValue;
                     // Either DMA flag counts as oscillation mode, and in that mode tolerance and
@@ -89,7 +89,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         protected override ArCommsErrorCode StoreDoubleValueToArray([System.ComponentModel.Localizable(false)] string reply, System.Guid scalarId, int index)
         {
             ArCommsErrorCode errCode = this.GetDoubleValueToStore(reply, index, out double value);
-            if (errCode == ArCommsErrorCode.NoError)
+            if (errCode == ArCommsErrorCode.None)
             {
                 switch (index)
                 {
@@ -140,7 +140,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         protected override ArCommsErrorCode StoreIntValueToArray([System.ComponentModel.Localizable(false)] string reply, System.Guid scalarId, int index)
         {
             ArCommsErrorCode errCode = this.GetIntValueToStore(reply, out int value);
-            if (errCode == ArCommsErrorCode.NoError)
+            if (errCode == ArCommsErrorCode.None)
             {
                 switch (index)
                 {

@@ -1,17 +1,17 @@
 using System;
 using System.IO;
 
-using CalroVex.CommonComponents.ResultsHandler.ExperimentComplete.ScalarPool;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {
-    public class OptionsAr : Options
+    public class OptionsAr : ResultsHandler.InstrumentGeneral.Options
     {
         public OptionsAr() 
         {

@@ -890,7 +890,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             case ProcedureType.Controller:
                WriteConditioningSummary(proc, variableHandler, sb);
                break;
-            case ProcedureType.Orthogonal:
+            case ProcedureType.OrthogonalOsc:
                WriteOrthogonalSummary(proc, variableHandler, sb);
                break;
          }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.GeneralErrors.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 

@@ -37,9 +37,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 switch (this.InstrumentType)
                 {
-                    case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentDhr1:
-                    case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentDhr2:
-                    case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentDhr3:
+                    case ResultsHandler.InstrumentGeneral.InstrumentType.DHR1:
+                    case ResultsHandler.InstrumentGeneral.InstrumentType.DHR2:
+                    case ResultsHandler.InstrumentGeneral.InstrumentType.DHR3:
                     case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentHr10:
                     case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentHr20:
                     case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentHr30:
@@ -86,7 +86,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             ((SuperValue)this.ScalarPool[ARScalarIds.BqrMethodName]).SetValue(rheoGuideMethodName);
         }
 
-        protected override IEnumerable<(Guid ScalarBucket, Guid ScalarId, IField Field)> CreateDataExportFieldsToInclude()
+        protected override IEnumerable<(Guid, Guid, IField)> CreateDataExportFieldsToInclude()
         {
             var scalarBucketIdForAdditionalBuckets = ParameterInformationFromScalarFactory.GlobalBucketId;
 
@@ -219,7 +219,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             lock (Key)
             {
                 // This is a default only; set the real type afterwards.
-                this.InstrumentType = ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentAr2000Ex; // Default, can be overridden after create with appropiate call to SetInstrumentType
+                this.InstrumentType = ResultsHandler.InstrumentGeneral.InstrumentType.AR2000EX; // Default, can be overridden after create with appropiate call to SetInstrumentType
             }
         }
 

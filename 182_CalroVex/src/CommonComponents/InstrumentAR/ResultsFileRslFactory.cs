@@ -1,9 +1,6 @@
 using System;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Engine;
-using CalroVex.CommonComponents.ResultsHandler.Persistence;
-using CalroVex.CommonComponents.ResultsHandler.Persistence.Core.Enums;
 using CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage;
 using CalroVex.TextImport;
 using CalroVex.Utils;

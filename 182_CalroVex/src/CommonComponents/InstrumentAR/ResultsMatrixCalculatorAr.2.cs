@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.ProcedureParameters;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.Results;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentMercury;
 using CalroVex.CommonComponents.Variables;
 using static CalroVex.Utils.MainApp;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 // ReSharper disable once CheckNamespace
 namespace CalroVex.CommonComponents.InstrumentAR

@@ -3,7 +3,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
-using CalroVex.CommonComponents.InstrumentAR.TransientTest;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR

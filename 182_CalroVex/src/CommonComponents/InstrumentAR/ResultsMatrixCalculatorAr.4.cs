@@ -1,21 +1,10 @@
 using System;
 using System.Linq;
-using CalroVex.CommonComponents.Camera;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentARAvi;
-using CalroVex.CommonComponents.RequestCenter;
-using CalroVex.CommonComponents.RequestCenter.Home;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.Options;
-using CalroVex.CommonComponents.RheologyGeneral.Procedure;
-using CalroVex.CommonComponents.RheologyGeneral.Units;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Rheology.AR.ArTransientExtended.Elastic3i;
-using CalroVex.Rheology.AR.ArTransientExtended.Viscoelastic3i;
 using static CalroVex.CommonComponents.General.ExtensionMethods;
-using CalroVex.CommonComponents.RheologyGeneral.Results;
-using CalroVex.CommonComponents.RheologyGeneral.Sample;
 using static CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds;
 using Math = System.Math;
 

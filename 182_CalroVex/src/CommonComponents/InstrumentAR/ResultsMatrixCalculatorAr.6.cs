@@ -1,12 +1,6 @@
 using System;
-using CalroVex.CommonComponents.Global;
-using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.Services;
-using CalroVex.Device.MercuryGeneral.ResultsMatrix;
-using CalroVex.Device.MercuryGeneral.Shared;
-using CalroVex.Resources.Localizables.Globals;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using CalroVex.CommonComponents.DataExportSchema.InstrumentAR;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using TAMath = CalroVex.CommonComponents.General.TAMath;
 using FileMonObjects = CalroVex.CommonComponents.ResultsHandler.ResultsFileMonitorableObjects;  
 using ValueType = CalroVex.CommonComponents.General.ValueStorageType;
 

@@ -12,20 +12,19 @@ using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAR.Geometries.LowTorqueSolidTester;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {
-    public class ResultsMatrixCalculatorAr : ResultsMatrixCalculatorRheologyGeneral
+    public partial class ResultsMatrixCalculatorAr : ResultsMatrixCalculatorRheologyGeneral
     {
-        private OptionsAr m_Options;
-        private SampleAr m_Sample;
-        private bool m_IsInterfacial;
-        private bool m_IsHighSensitivityPressureCell;
-        private bool m_IsAxial;
-        private bool m_IsLinearOscTransient;
-        private bool m_IsTmaMode;
-        private readonly InstrumentType m_InstrumentType;
+        private OptionsAr _options;
+        private SampleAr _sample;
+        private bool _isInterfacial;
+        private bool _isHighSensitivityPressureCell;
+        private bool _isAxial;
+        private bool _isLinearOscTransient;
+        private bool _isTmaMode;
+        private readonly InstrumentType _instrumentType;
 
         private bool HasOldLinearOscillationVariables { get; set; }
 
@@ -34,12 +33,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// because the getter always stores 1 or a real ratio.
         /// </summary>
         private double m_ExtensionalDensityRatio = double.NaN;
-        private double m_LinearComplianceCorrection = double.NaN;
+        private double _linearComplianceCorrection = double.NaN;
 
         public ResultsMatrixCalculatorAr(ResultsMatrix matrix, InstrumentType instrumentType)
             : base(matrix)
         {
-            m_InstrumentType = instrumentType;
+            _instrumentType = instrumentType;
         }
 
         protected override List<Guid> UnsuitableCalculatedVariables
@@ -86,7 +85,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 // Axial runs, which are set for continuous or steady flow and for the powder ramp,
                 // have no rotational torque, displacement or linear strain constant to derive
                 // from.
-                if (m_IsAxial)
+                if (_isAxial)
                 {
                     unsuitableVariables.Add(VariableConstants.TorqueZone);
                     unsuitableVariables.Add(VariableConstants.DisplacementZone);
@@ -198,28 +197,28 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // The base initialisation must run first, because it sets up the geometry and the
             // procedure and ramp types read below.
             base.DoInitializeCalculations();
-            m_Options = (OptionsAr)Matrix.File.Options;
-            m_Sample = (SampleAr)Matrix.File.Sample;
+            _options = (OptionsAr)Matrix.File.Options;
+            _sample = (SampleAr)Matrix.File.Sample;
             // The interfacial, axial and TMA flags are only ever set to true here, never cleared.
             // Running initialisation again with a different procedure keeps any earlier true
             // value.
             if (geometry is ArInterfacialGeometry || geometry is LTSTGeometry)
             {
-                m_IsInterfacial = true;
+                _isInterfacial = true;
             }
 
-            m_IsHighSensitivityPressureCell = geometry is ArHighSensitivityPressureCell;
+            _isHighSensitivityPressureCell = geometry is ArHighSensitivityPressureCell;
 
             if ((ProcedureType == ProcedureType.Flow && (RampType == (int)FlowRampType.Continuous || RampType == (int)FlowRampType.Steady))
                 || (ProcedureType == ProcedureType.PowderRheometry && RampType == (int)PowderRampType.Ramp))
             {
-                m_IsAxial = true;
+                _isAxial = true;
             }
 
-            m_IsLinearOscTransient = ProcedureType == ProcedureType.Oscillation && RampType == (int)OscillationRampType.LinearOscTransient;
+            _isLinearOscTransient = ProcedureType == ProcedureType.Oscillation && RampType == (int)OscillationRampType.LinearOscTransient;
             if (ProcedureType == ProcedureType.Flow && (RampType == (int)FlowRampType.Tma || RampType == (int)FlowRampType.TmaTest))
             {
-                m_IsTmaMode = true;
+                _isTmaMode = true;
             }
 
             // Files that contain the older extensional oscillatory force signal are recognised by
@@ -338,7 +337,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     }
 
                     break;
-                case ProcedureType.OrthogonalSuperposition:
+                case ProcedureType.OrthogonalOsc:
                     switch (RampType)
                     {
                         case (int)OspRampType.OscillationFrequencySweep:
@@ -519,7 +518,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         axis.AddVariable(0, VariableConstants.ZoneTimeSeconds);
                         // The low torque solid tester gets no normal force axis, so axis 2 stays
                         // empty for it.
-                        if (m_InstrumentType != InstrumentType.LowTorqueSolidTester)
+                        if (_instrumentType != InstrumentType.LowTorqueSolidTester)
                         {
                             axis.AddVariable(2, VariableConstants.NormalForce);
                         }

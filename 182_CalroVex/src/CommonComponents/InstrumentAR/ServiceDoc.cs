@@ -76,7 +76,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             // The cast assumes the service view settings implement ICalibrationViewSettings. If no
             // such view exists, the call does nothing.
-            ICalibrationViewSettings settings = (ICalibrationViewSettings)FindFirstView(AppViewType.ArInstrumentServiceView);
+            ICalibrationViewSettings settings = (ICalibrationViewSettings)FindFirstView((int)AppViewType.Service);
 
             if(settings!= null)
             {
@@ -111,7 +111,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         private void AddDefaultViews()
         {
-            IAppViewSettings serviceView = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.ArInstrumentServiceView);
+            IAppViewSettings serviceView = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Service);
             AddView(serviceView);
 
             ActiveView = serviceView;

@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
-using CalroVexCommonComponents.Prefs;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {

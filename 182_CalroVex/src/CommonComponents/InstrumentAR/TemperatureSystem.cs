@@ -95,6 +95,70 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// when a system is added after 15. NotConnected (-1) and None (0) are not real systems, so
         /// code that loops from 1 to Last visits only fitted types.
         /// </summary>
-        Last = 15
+        Last = 15,
+
+        UHP = Uhp,
+
+        UppForcedConvection = 16,
+
+        UPP = Upp,
+
+        UhpPeltier = 17,
+
+        UppOven = 18,
+
+        EHP = Ehp,
+
+        NotSet = 19,
+
+        UhpHood = 20,
+
+        UhpPlate = 21,
+
+        UhpRoger = 22,
+
+        UhpWater = 23,
+
+        UppPeltier = 24,
+
+        ArOven = 25,
+
+        ArOven600 = 26,
+
+        Cap = 27,
+
+        Circulator = 28,
+
+        Cube = 29,
+
+        Default = 30,
+
+        Fixture = 31,
+
+        ForcedConvection = 32,
+
+        ImmersionCell = 33,
+
+        OvenChamberMode = 34,
+
+        OvenDtm = 35,
+
+        OvenForDma = 36,
+
+        OvenOnPlatform = 37,
+
+        PinchPeltier = 38,
+
+        StarchPasting = 39,
+
+        Underwater = 40,
+
+        Unknown = 41,
+
+        V2f3 = 42,
+
+        Vtc1 = 43,
+
+        Vtc2 = 44,
     }
 }

@@ -75,7 +75,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             // Looks for the same view type that AddDefaultViews creates. Without it, the section
             // request is ignored.
-            ICalibrationViewSettings settings = (ICalibrationViewSettings)FindFirstView(AppViewType.ArInstrumentEnvironmentalCalibrationViewFull);
+            ICalibrationViewSettings settings = (ICalibrationViewSettings)FindFirstView((int)AppViewType.TemperatureSystemCalibration);
 
             if (settings != null)
             {
@@ -107,7 +107,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         private void AddDefaultViews()
         {
-            IAppViewSettings calibrationView = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.ArInstrumentEnvironmentalCalibrationViewFull);
+            IAppViewSettings calibrationView = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.TemperatureSystemCalibration);
             AddView(calibrationView);
 
             ActiveView = calibrationView;

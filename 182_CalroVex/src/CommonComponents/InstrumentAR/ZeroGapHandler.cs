@@ -121,7 +121,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <summary>
         /// Enumeration provides indication if calibration is required
         /// </summary>
-        public override CalibrationRequiredState CalibrationRequiredState => CalibrationRequiredState.NotApplicable;
+        public override CalibrationRequiredState CalibrationRequiredState => CalibrationRequiredState.None;
 
         /// <summary>
         /// Indicates if the Zero Gap calibration has its own wizard

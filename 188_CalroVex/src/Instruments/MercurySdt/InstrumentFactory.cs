@@ -3,6 +3,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentTriosMercurySDT;
 using CalroVex.Mercury.SDTUI;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.MercurySdt
 {

@@ -3,37 +3,21 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using CalroVex.CommonComponents.MvvmFramework;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.General;
-using CalroVex.InstrumentUI;
-using CalroVex.Mercury.EventLogger;
 using CalroVex.Mercury.GeneralUI;
-using CalroVex.Mercury.SDTUI.CalibrationDocuments.BaselineCal;
-using CalroVex.Mercury.SDTUI.CalibrationDocuments.HeatCapacity;
-using CalroVex.Mercury.SDTUI.CalibrationDocuments.HeatFlowCal;
 using CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell;
-using CalroVex.Mercury.SDTUI.Dashboard;
 using CalroVex.Mercury.SDTUI.Options;
 using CalroVex.Mercury.SDTUI.ResultsFile;
-using CalroVex.ThermalResources.View.StatusPanel;
-using CalroVex.TriosXmlDocumentSupport;
 using CalroVex.Utils;
 using CalroVex.RibbonSupport;
 using Divelements.SandRibbon;
 using System.Windows.Forms;
-using CalroVex.Mercury.AppCommonUI.Options;
 using Prism;
 using CalroVex.AppCommonContainer;
 using CalroVex.ThermalResources;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.MvvmSupport.Infrastructure;
 using CalroVex.ThermalCommon;
-using CalroVex.MVVMLs.MercuryNavigation;
-using CalroVex.MVVMLs.ThermalViewModels;
-using CalroVex.MVVMLs.ThermalViews;
-using CalroVex.Results;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Data;
 using System.Windows.Shell;
 
 #endregion

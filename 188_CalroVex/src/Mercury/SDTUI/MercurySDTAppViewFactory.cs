@@ -1,10 +1,6 @@
 using System;
 using CalroVex.Mercury.General;
-using CalroVex.Mercury.SDTUI.CalibrationDocuments.BaselineCal;
-using CalroVex.Mercury.SDTUI.CalibrationDocuments.HeatCapacity;
-using CalroVex.Mercury.SDTUI.CalibrationDocuments.HeatFlowCal;
 using CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell;
-using CalroVex.Mercury.SDTUI.CalibrationDocuments.WeightCal;
 using CalroVex.Mercury.SDTUI.ResultsFile;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Mercury.GeneralUI;

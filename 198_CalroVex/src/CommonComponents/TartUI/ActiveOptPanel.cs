@@ -2,6 +2,7 @@ namespace CalroVex.CommonComponents.TartUI
 {
     using InstrumentAres;
     using InstrumentAresG2;
+    using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
     using ResultsHandler.InstrumentGeneral;
     using Utils;
 

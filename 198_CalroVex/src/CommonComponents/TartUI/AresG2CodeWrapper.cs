@@ -2,7 +2,6 @@ using System.Diagnostics;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.CodeWrapper;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.CompOp;
 using CalroVex.Utils;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CalroVex.AresLink;
+using TartDBWrapper = CalroVex.AresLink.TartDBWrapper;
 
 namespace CalroVex.CommonComponents.TartUI
 {

@@ -14,10 +14,8 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.ISLCode.CompOp;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.Vmb.ToolFactory;
-using CalroVex.Vmb.TargetProcBase;
 
 namespace CalroVex.CommonComponents.TartUI
 {

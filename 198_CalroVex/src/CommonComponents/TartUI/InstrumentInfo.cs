@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Text;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.CommonComponents.General.ExceptionSupport;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;

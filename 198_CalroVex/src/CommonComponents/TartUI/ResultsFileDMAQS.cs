@@ -8,6 +8,8 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartInstrDefinitions = CalroVex.CommonComponents.InstrumentAresG2.TartInstrDefinitions;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;

@@ -8,7 +8,6 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.RheologyGeneral;
 using System.Text;
 using System.IO;
-using CalroVex.Utils.Enums;
 using Trace = System.Diagnostics.Trace;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

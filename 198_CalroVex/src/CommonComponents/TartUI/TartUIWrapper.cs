@@ -23,7 +23,6 @@ using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAresG2;
-using CalroVex.CommonComponents.InstrumentAresG2.Commutation;
 using CalroVex.CommonComponents.InstrumentAresG2.DataPump;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
@@ -32,7 +31,6 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.SimpleStep;
-using CalroVex.CommonComponents.TartDBWrapper;
 using CalroVex.CommonComponents.TartUI.Calibration;
 using CalroVex.CommonComponents.TartUI.ControlPanels;
 using CalroVex.CommonComponents.TartUI.DMACalibration;
@@ -48,18 +46,13 @@ using CalroVex.CommonComponents.TartUI.DMAProcedureViews.Transient.SingleStep.St
 using CalroVex.CommonComponents.TartUI.DMAProcedureViews.Transient.SingleStep.Stress;
 using CalroVex.CommonComponents.TartUI.DMAProcedures;
 using CalroVex.CommonComponents.TartUI.Forms;
-using CalroVex.CommonComponents.TartUI.ReportViews;
 using CalroVex.CommonComponents.TartUI.Panels;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.TartUI.WpfNGDMA;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.RibbonSupport;
-using CalroVex.RheoCommonBootstrapper;
-using CalroVex.RheoInstrumentService;
 using CalroVex.Utils;
-using CalroVex.Utils.ExcelSupport;
-using CalroVex.Utils.MacroManager;
-using CalroVex.Utils.TextSupport;
+using static CalroVex.Utils.MacroManager;
 using CalroVex.TartUI.ARESWPFProcedureViews.Orthogonal;
 using CalroVex.TartUI.ARESWPFProcedureViews.Oscillation;
 using CalroVex.TartUI.ARESWPFProcedureViews.Other;
@@ -1680,7 +1673,7 @@ namespace CalroVex.CommonComponents.TartUI
         /// For the Step-Life/Rep Creep/DMA we can check the file for DispOffset correction factor and migrate it
         /// to the clamp if it does not exist.
         /// </summary>
-        public void UpdateOptions(Options optionsIn)
+        public void UpdateOptions(CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Options optionsIn)
         {
             TempOffsetHelper.AddOffsetsToOptions(ares, optionsIn);
         }

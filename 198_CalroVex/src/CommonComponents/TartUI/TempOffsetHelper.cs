@@ -331,7 +331,7 @@ namespace CalroVex.CommonComponents.TartUI
 			int b = 1 << k;
 			bStartOn = (i & b) == b;
 		}
-		public static void AddOffsetsToOptions(ITartInstrument instr, Options opts)
+		public static void AddOffsetsToOptions(ITartInstrument instr, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Options opts)
 		{
 			if (IsRev2(instr))
 			{

@@ -8,9 +8,8 @@ namespace CalroVex.Instruments.Tart
     using CalroVex.AppCommonContainer;
     using CalroVex.Utils;
     using CalroVex.RheoCommonContainer;
-    using CalroVex.RheoCommonBootstrapper;
     using CalroVex.Thermal.Mercury.InstrumentSupport;
-    using CalroVex.RheoCommonInstrumentService;
+    using CalroVex.XmlRpc;
 
     /// <summary>
     /// Factory to create the correct supported instrument given the communication interface type

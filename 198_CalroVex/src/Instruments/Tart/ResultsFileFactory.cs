@@ -4,7 +4,6 @@ namespace CalroVex.Instruments.Tart
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.TartUI;
     using CalroVex.CommonComponents.InstrumentAresG2;
-    using CalroVex.CommonComponents.ResultsHandler.TreeCompNodes.ExperimentGeneral;
 
     /// <summary>
     /// Factory to create the correct results file for a stored object type.

@@ -1,4 +1,3 @@
-using CalroVex.VelroLio.SupportClasses.BindingUtilities;
 
 using System.Collections.Generic;
 using System.Reflection;
@@ -8,9 +7,9 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.TartUI;
-using CalroVex.CommonComponents.Utilities;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using UInt64 = System.UInt64;

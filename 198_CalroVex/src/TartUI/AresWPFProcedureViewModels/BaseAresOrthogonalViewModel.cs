@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Utilities;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAres;
@@ -14,7 +13,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
     /// <summary>
     /// Uses the same step termination and equilibrium lists as BaseAresStepViewModel.
     /// </summary>
-    class BaseAresOrthogonalViewModel : BaseAresProcedureViewModel
+    public class BaseAresOrthogonalViewModel : BaseAresProcedureViewModel
     {
         public BaseAresOrthogonalViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument)
             : base(doc, scalars, limits, instrument)

@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.TartUI;
-using CalroVex.CommonComponents.Utilities;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;

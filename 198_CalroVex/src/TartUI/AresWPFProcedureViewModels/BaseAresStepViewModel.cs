@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Utilities;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 using CalroVex.CommonComponents.InstrumentAres;

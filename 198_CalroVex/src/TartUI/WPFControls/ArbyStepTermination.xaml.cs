@@ -1,13 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.Common.RenmeDor;
-using CalroVex.MvvmRheo.Services;
-using CalroVex.Model.Facade;
-using CalroVex.TartUI.ViewObjects;
-using ResultsHandlerNS;
-using ResultsHandlerNS.ApiUnitsPreferences;
 
-using CalroVex.MvvmRheo.RheoCommonGUIs;
 
 
 namespace CalroVex.TartUI.WPFControls

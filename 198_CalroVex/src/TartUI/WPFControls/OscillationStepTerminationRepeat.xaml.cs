@@ -1,11 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.Common.RenmeDor;
-using CalroVex.MvvmRheo.Services;
-using CalroVex.Model.Facade;
-using CalroVex.TartUI.ViewObjects;
-using ResultsHandlerNS;
-using ResultsHandlerNS.ApiUnitsPreferences;
 
 namespace CalroVex.TartUI.WPFControls
 {

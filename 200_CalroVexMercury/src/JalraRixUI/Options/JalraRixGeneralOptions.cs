@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.ComponentModel;
-using CalroVex.Mercury.JalraRixUI.Options.GartanorConditions;
 using System;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
@@ -12,7 +11,7 @@ using CalroVex.InstrumentTriosJalraRix;
 using CalroVex.AppCommonContainer;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.InstrumentMercury;
-using CalroVex.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -115,6 +114,12 @@ namespace CalroVex.Mercury.JalraRixUI.Options
 
 
         #region IOptionsPanel Members
+
+        public bool Validate()
+        {
+            // Nothing on this page needs checking before it is saved.
+            return true;
+        }
 
         /// <summary>
         /// Saves a temporary copy of the data from windows forms (preserved in a business object) into the actual instrument

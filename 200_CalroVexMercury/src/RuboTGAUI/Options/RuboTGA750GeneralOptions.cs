@@ -14,6 +14,7 @@ using CalroVex.Mercury.RuboTGAUI.Options.RuboConditions;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options
 {
@@ -45,7 +46,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
 
         public string PanelName => "OptionsGlobal";
 
-        private Dictionary<int, RuboGasTypeRecord> gasConfiguration = new Dictionary<int, RuboGasTypeRecord>();
+        private Dictionary<int, GartanorGasTypeRecord> gasConfiguration = new Dictionary<int, GartanorGasTypeRecord>();
         #endregion
 
         #region Constructors
@@ -212,6 +213,12 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
             // Reattach only after population, so from here on only user selections set the
             // modified flags.
             AddGasEventHandlers();
+        }
+
+        public bool Validate()
+        {
+            // Nothing on this page needs checking before it is saved.
+            return true;
         }
 
         public bool SaveDataChanges(bool allPanelsBeforeSucceeded)

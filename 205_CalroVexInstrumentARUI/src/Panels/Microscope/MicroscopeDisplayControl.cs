@@ -6,17 +6,13 @@ using System.Windows.Forms;
 using System.IO;
 
 using CalroVex.CommonComponents;
-using CalroVex.CommonComponents.User;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
-using CalroVex.CommonComponents.ResultsHandler.Rheology;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;		
-using CalroVex.InstrumentARAvi;
-using CalroVex.UI.BaseForms;
 using CalroVex.Utils;
+using CalroVex.CommonComponents.ResultsHandler;
 using static CalroVex.Utils.MainApp;
-using CalroVex.Utils.Diagnostics.Dump;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using CalroVex.InstrumentARUI.Properties;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {

@@ -9,11 +9,11 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.InstrumentARUI.Controls;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {

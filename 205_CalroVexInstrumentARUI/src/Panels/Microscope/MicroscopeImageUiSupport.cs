@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.InstrumentARUI.Properties;
 using Resources = CalroVex.Rheology.AR.InstrumentARUI.Properties.Resources;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope

@@ -9,8 +9,8 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentARAvi.CameraAccess;
 using CalroVex.Misc.CustomControls;
+using CalroVex.CommonComponents.ResultsHandler;
 using Properties = CalroVex.Rheology.AR.InstrumentARUI.Properties;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
@@ -840,7 +840,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
             {
                 for (int i = 0; i < e.Count; i++)
                 {
-                    if (e[i] is CommonComponents.ResultsHandler.InstrumentGeneral.LimitChangedEventArgs limitChangedEventArgs)
+                    if (e[i] is CommonComponents.ResultsHandler.LimitChangedEventArgs limitChangedEventArgs)
                     {
                         if (limitChangedEventArgs.LimitId == ArLimitId.MicroscopeExposureTime)
                         {

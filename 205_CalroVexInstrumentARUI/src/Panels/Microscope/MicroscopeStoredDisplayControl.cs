@@ -11,11 +11,9 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Image;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.VideoCapture;
-using CalroVex.Windows;
 
 #endregion
 

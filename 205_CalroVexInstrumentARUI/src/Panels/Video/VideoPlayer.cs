@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
-using CalroVex.InstrumentARAvi;
 using CalroVex.InstrumentARUI.Panels.Microscope;
 using CalroVex.Utils;
 using Timer = System.Windows.Forms.Timer;

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Text;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
-using LogLinearDiscrete = CalroVex.InstrumentARUI.Configuration.OscOrthoLogLinearDiscrete;
 
 
 

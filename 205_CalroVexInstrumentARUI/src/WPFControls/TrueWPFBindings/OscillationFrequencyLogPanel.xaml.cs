@@ -1,11 +1,7 @@
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.ARAppSupport;
-using CalroVex.MvvmCreep;
-using CalroVex.MvvmCreep.Properties;
 using CalroVex.VelroLio.Controls;
-using CalroVex.VelroLio.Support;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.VelroLio;
 

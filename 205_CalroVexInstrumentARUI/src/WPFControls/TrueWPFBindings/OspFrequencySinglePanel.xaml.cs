@@ -1,8 +1,4 @@
 using System.Windows.Controls;
-using CalroVex.ARAppSupport;
-using CalroVex.ARAppSupport.Properties;
-using CalroVex.MvvmCreep;
-using CalroVex.MvvmCreep.Properties;
 using CalroVex.VelroLio.Controls;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.VelroLio;

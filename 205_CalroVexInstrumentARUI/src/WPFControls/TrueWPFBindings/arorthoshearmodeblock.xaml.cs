@@ -4,11 +4,8 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 
-using CalroVex.InstrumentARUI.ViewModel;
 
-using CalroVex.Data;
 
-using CalroVex.Rheology.ARInstrumentUnlockInfo;
 
 using CalroVex.VelroLio.Controls;
 

@@ -3,10 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.GeneralUI;
 using CalroVex.VelroLio.Controls;
-using CalroVex.AR;
-using CalroVex.Data;
 
 namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
 {

@@ -2,9 +2,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.AR;
-using CalroVex.GeneralUI;
-using CalroVex.Data;
 
 namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
 {

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.AR;
-using CalroVex.GeneralUI;
 using CalroVex.VelroLio.Controls;
-using CalroVex.Data;
 
 namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
 {

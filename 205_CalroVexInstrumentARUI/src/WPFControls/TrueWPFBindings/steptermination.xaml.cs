@@ -3,8 +3,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.Questionnaire;
-using CalroVex.InstrumentARUI.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;

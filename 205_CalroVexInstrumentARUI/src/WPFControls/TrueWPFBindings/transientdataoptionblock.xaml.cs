@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
-using Tuple = Immutable.Tuple;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 

@@ -5,7 +5,6 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Conditioning
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR;
     using CalroVex.CommonComponents.ResultsHandler;
-    using CalroVex.CommonComponents.ResultsHandler.Graph;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.InstrumentARUI.ViewModels;
     using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;

@@ -1,31 +1,16 @@
 using System.Collections.Generic;
 using System.Numerics;
 using System.Text;
-using CalroVex.Common.MvvmApp.AppCommonContainer;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Instrument.General.UI;
 using CalroVex.InstrumentARComms;
-using CalroVex.InstrumentAR.Events;
-using CalroVex.InstrumentARUI.Common;
 using CalroVex.InstrumentARUI.ViewModels;
-using CalroVex.InstrumentARUI.UIControls.Oscillation;
-using CalroVex.InstrumentARUI.UIControls.Rotation;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
-using CalroVex.RheologyGeneral.UI.Conditioning;
-using CalroVex.RheologyGeneral.UI.Equilibration;
-using CalroVex.RheologyGeneralUI;
-using CalroVex.RheologyGeneralUI.UIControls;
-using CalroVex.TAModularXAML.Events;
 using CalroVex.VelroLio;
 using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
-using CalroVex.TAUtils.Collectors;
-using CalroVex.TAUtils.Collectors.Notifications;
-using CalroVex.TriosRestApi.AR.Enums;
-using CalroVex.TriosRestApi.AR.Rotational.Oscillation;
 
 namespace CalroVex.InstrumentARUI.WPFProcedureViews.Oscillation
 {

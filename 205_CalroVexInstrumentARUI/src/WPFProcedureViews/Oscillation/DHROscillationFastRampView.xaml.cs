@@ -10,9 +10,7 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Oscillation
     using CommonComponents.ResultsHandler;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
     using InstrumentARUI.ViewModels;
-    using TAResourcesXAML.Controls;
-    using TAResourcesXAML.SupportClasses;
-    using TAResourcesXAML.SupportClasses.ViewModels;
+    using CalroVex.VelroLio.Controls;
 
     /// <summary>
     /// Interaction logic for DHROscillationFastSamplingView.xaml

@@ -8,10 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARUI.ViewModels;
 using CalroVex.VelroLio.Controls;
-using CalroVex.VelroLio.Resources.Resources_LocStrings;
-using CalroVex.VelroLio.SupportClasses.Dialog;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
-using CalroVex.VelroLio.WPF_Bindings;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using Divelements.SandRibbon;
 

@@ -7,13 +7,10 @@ using System.Windows.Documents;
 
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Ribbon;
 using CalroVex.CommonComponents.Variables;
 
-using CalroVex.InstrumentARUI.Misc;
 using CalroVex.InstrumentARUI.ViewModels;
 using CalroVex.VelroLio.Controls;
 

@@ -7,12 +7,9 @@ using System.Windows.Documents;
 
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Ribbon;
 
-using CalroVex.InstrumentARUI.Misc;
 using CalroVex.InstrumentARUI.ViewModels;
 using CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings;
 

@@ -10,7 +10,6 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Powder {
     using CalroVex.InstrumentARUI.ViewModels;
     using CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings;
     using CalroVex.VelroLio.Controls;
-    using CalroVex.VelroLio.SupportClasses.Converters;
     using CalroVex.VelroLio.SupportClasses.ViewModels;
 
     /// <summary>

@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Ribbon;
 
 using CalroVex.InstrumentARUI.ViewModels;
 using CalroVex.VelroLio.Controls;

@@ -6,7 +6,6 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Step {
     using CalroVex.CommonComponents.InstrumentAR;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using CalroVex.CommonComponents.TaXml;
     using CalroVex.InstrumentARUI.ViewModels;
     using CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings;
     using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;

@@ -9,7 +9,6 @@ namespace CalroVex.ElsaFen.NGTGA
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-    using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.ThermalCommon;
     using CalroVex.Utils;

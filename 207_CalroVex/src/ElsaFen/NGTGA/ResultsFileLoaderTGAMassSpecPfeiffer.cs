@@ -8,7 +8,6 @@ namespace CalroVex.ElsaFen.NGTGA
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.ThermalCommon;
     using CalroVex.ThermalResources.Properties;

@@ -4,6 +4,7 @@ namespace CalroVex.Instruments.NGTGA
 
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.Utils;
+    using CalroVex.XmlRpc;
 
     using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 

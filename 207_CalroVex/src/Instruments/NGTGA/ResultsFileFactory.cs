@@ -8,7 +8,6 @@ namespace CalroVex.Instruments.NGTGA
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-    using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
     using CalroVex.TextImport;
     using CalroVex.ThermalCommon;
     using CalroVex.ThermalCommon.Legacy;

@@ -10,6 +10,7 @@ using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 using CalroVex.MercurySDTCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
 {

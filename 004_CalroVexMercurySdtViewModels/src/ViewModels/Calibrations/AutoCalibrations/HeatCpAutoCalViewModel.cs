@@ -42,7 +42,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
             if (this._sdtCalibrationService.RevCpTest == null)
             {
                 var procedure = this.TestService.CreateTest(CalroVex.Thermal.Mercury.InstrumentSupport.MercuryTestStatus.Open) as
-                    CalroVex.MercuryCommonTestService.ISdtTest;
+                    CalroVex.MercurySDTTestService.ISdtTest;
 
                 // The test is created open and then marked Created before it is handed to the
                 // service.

@@ -8,6 +8,7 @@ using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercurySDTCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
 {

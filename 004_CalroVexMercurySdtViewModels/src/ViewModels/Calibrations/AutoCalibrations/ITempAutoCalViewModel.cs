@@ -4,6 +4,7 @@ using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
 {

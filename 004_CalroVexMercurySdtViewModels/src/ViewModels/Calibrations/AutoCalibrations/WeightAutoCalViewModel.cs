@@ -13,6 +13,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
     using Prism.Commands;
 
     using CalroVex.MercurySDTCalibrationService;
+    using CalroVex.MercurySDTTestService;
 
     /// <summary>
     ///     Calibration Auto Weight View Model.

@@ -52,7 +52,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
         /// Cancel any changes in the current session
         /// </summary>
         /// <returns></returns>
-        public abstract bool Restore();
+        // A daemon that keeps no session changes has nothing to cancel.
+        public virtual bool Restore() { return true; }
 
         /// <summary>
         /// Starts the calibration session
@@ -64,7 +65,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
         /// Updates the calibration with a new value
         /// </summary>
         /// <param name="x"></param>
-        public abstract void Update(double x);
+        // A daemon that takes no values ignores updates.
+        public virtual void Update(double x) { }
 
         /// <summary>
         /// CTORs

@@ -4,7 +4,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 

@@ -6,7 +6,7 @@ using CalroVex.CommonComponents.InstrumentAresG3Parser;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
 using CalroVex.Rheology.ARES;
 using CalroVex.Rheology.ARES.G3.ISLCode;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;

@@ -12,6 +12,7 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Utils;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
@@ -69,7 +70,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 
          // Save motor control info.
          double motorCurr = getTartDicDbl( TocDef.MotMotorCurrVelG );
-         double gapRate = getTartDicDbl( TocDef.GapRate );
+         double gapRate = getTartDicDbl( TocDef.GAP_RATE );
          double motPosition = getTartDicDbl( TocDef.MotPositionRaw );
 
          setRealtime( TartScalarIds.CntrlXducerTorqueMeasG, torqueG );
@@ -541,7 +542,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 
          ((ITartWrap)ares.SuperTart).TartDic.Add(TocDef.LastLinearStepDelta);
          ((ITartWrap)ares.SuperTart).TartDic.Add( TocDef.Gap);
-         ((ITartWrap)ares.SuperTart).TartDic.Add( TocDef.GapRate);
+         ((ITartWrap)ares.SuperTart).TartDic.Add( TocDef.GAP_RATE);
 
          ((ITartWrap)ares.SuperTart).TartDic.Add ( TocDef.RTJrEndTime );
 

@@ -37,6 +37,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
                     return new System.Collections.ObjectModel.ReadOnlyCollection<Guid>(variablesToRead);
                 return new System.Collections.ObjectModel.ReadOnlyCollection<Guid>(new List<Guid>());
             }
+            // Visibility is kept in the normal bucket settings, as in the ARES G2 provider.
+            set { throw new NotSupportedException(); }
+        }
+
+        public System.Collections.ObjectModel.ReadOnlyCollection<Guid> DefaultVisibleScalars
+        {
+            get { throw new NotSupportedException(); }
         }
 
         public bool CanChangeSelection

@@ -12,6 +12,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 {
@@ -517,7 +518,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
                 {
                     RegValue rv = new RegValue(msgIndex, 1, tart);
                     rv.FromTart();
-                    if (rv.TC == TartCast.String)
+                    if (rv.TC == TartCast.STRING)
                         istr = rv.GetString();
                     else
                         istr = "Bad MsgReg: " + rv.TC.ToString();

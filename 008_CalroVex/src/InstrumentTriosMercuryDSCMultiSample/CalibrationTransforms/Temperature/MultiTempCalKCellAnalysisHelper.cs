@@ -57,7 +57,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
             {
                 calFileAnalysisObject.ApplyKCell = true;
 
-                if (testObject is CalroVex.MercuryCommonTestService.ISdtTest)
+                if (testObject is CalroVex.MercurySDTTestService.ISdtTest)
                 {
                     calFileAnalysisObject.ApplyTempOffset = false;
                 }

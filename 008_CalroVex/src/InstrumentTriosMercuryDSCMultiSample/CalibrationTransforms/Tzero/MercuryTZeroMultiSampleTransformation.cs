@@ -18,6 +18,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using CalroVex.InstrumentTriosMercuryDSC;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tzero
 {

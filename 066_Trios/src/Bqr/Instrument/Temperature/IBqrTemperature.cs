@@ -10,8 +10,8 @@ namespace Trios.Bqr.Instrument.Temperature
     /// <summary>
     /// Events carry ambient temperature alongside the value, both in Celsius.
     /// </summary>
-    event EventHandler<(double currentTemperatureC, double ambientTemperature)> CurrentTemperatureChanged;
-    event EventHandler<(double targetTemperatureC, double ambientTemperature)> TargetTemperatureChanged;
+    event EventHandler<(double old, double @new)> CurrentTemperatureChanged;
+    event EventHandler<(double old, double @new)> TargetTemperatureChanged;
     event EventHandler<bool> AtTargetTemperatureChanged;
     double CurrentTemperature { get; }
     double TargetTemperature { get; }

@@ -5,6 +5,7 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Interf
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Models;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 using Immutable2;
+using ErrorCodes = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.ErrorCodes;
 
 namespace Trios.Bqr.IntegrationTests.MultiMailbox
 {

@@ -14,6 +14,6 @@ namespace Trios.Bqr.TouchscreenLink.Shared
         /// </summary>
         ValueTask<GeometrySchedulerModel> GetGeometryCalibrationScheduleAsync(int timeoutMs, CancellationToken cancellationToken);
 
-        (bool, ErrorCodeDetails) UpdateZeroGapLastCalibrationDate(DateTime dateTime, string instrumentSerialNumber, string geometrySerialNumber);
+        (bool Success, ErrorCodeDetails Error) UpdateZeroGapLastCalibrationDate(DateTime dateTime, string instrumentSerialNumber, string geometrySerialNumber);
     }    
 }

@@ -9,7 +9,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
     /// </summary>
     public interface IMethodAnalysisReportsProvider
     {
-        (bool, MethodResultsModel, ErrorCodeDetails) GetAnalysisReports(IResultsDoc document, 
+        (bool Success, MethodResultsModel Result, ErrorCodeDetails Error) GetAnalysisReports(IResultsDoc document, 
             bool userAborted, bool displayCleaningTemperatureWarning);
     }
 }

@@ -14,7 +14,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
         ValueTask<IImmutableList<string>> GetAllOperatorsAsync(
             int timeoutMs, CancellationToken cancellationToken);
 
-        ValueTask<(bool, ErrorCodeDetails)> AddOperatorAsync(
+        ValueTask<(bool Success, ErrorCodeDetails Error)> AddOperatorAsync(
             string operatorName, CancellationToken token);
     }
 }

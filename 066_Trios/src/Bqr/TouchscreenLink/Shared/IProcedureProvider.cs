@@ -10,18 +10,18 @@ namespace Trios.Bqr.TouchscreenLink.Shared
     /// </summary>
     public interface IProcedureProvider
     {
-        (bool, IImmutableList<string>, ErrorCodeDetails) GetProcedureStepsAssociatedToMethod(string methodName);
+        (bool IsSuccessful, IImmutableList<string> MethodSteps, ErrorCodeDetails ErrorCodeDetails) GetProcedureStepsAssociatedToMethod(string methodName);
 
-        (bool, bool, ErrorCodeDetails) CheckMethodForHighTemperature(
+        (bool IsSuccessful, bool IsHighTemperature, ErrorCodeDetails ErrorCodeDetails) CheckMethodForHighTemperature(
             string methodName,
             double maximumSafeTemperatureInCelsius);
 
-        (bool, double, ErrorCodeDetails) GetTemperatureFromFirstStepOfProcedure(string methodName);
+        (bool IsSuccessful, double ProcedureTemperature, ErrorCodeDetails ErrorCodeDetails) GetTemperatureFromFirstStepOfProcedure(string methodName);
 
         /// <summary>
         /// Turns a procedure file name into its full path.
         /// </summary>
         string GetProcedureFileFullPath(string procedureFileName);
-        (bool, IProcedure, ErrorCodeDetails) GetProcedureOfSelectedMethod(string methodName);
+        (bool IsSuccessful, IProcedure Procedure, ErrorCodeDetails ErrorCodeDetails) GetProcedureOfSelectedMethod(string methodName);
     }
 }

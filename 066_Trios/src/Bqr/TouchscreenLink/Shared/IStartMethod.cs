@@ -13,7 +13,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
         /// Success comes back with error details instead of an exception; the timeout is in
         /// milliseconds.
         /// </summary>
-        ValueTask<(bool, ErrorCodeDetails)> StartMethodAsync(
+        ValueTask<(bool isMethodRunStarted, ErrorCodeDetails errorCodeDetails)> StartMethodAsync(
             IInstrumentAr instrument, IProcedure procedure,
             StartMethodArguments sampleInformation, string sampleTemplate,
             int timeoutMs,

@@ -18,7 +18,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
         /// <summary>
         /// zeroGapTargetTemperature sets the temperature at which the zero-gap calibration is done.
         /// </summary>
-        ValueTask<(bool, GeometryCalibrationStatus, ErrorCodeDetails)> StartCalibrationAsync(
+        ValueTask<(bool HasCancelled, GeometryCalibrationStatus Status, ErrorCodeDetails ErrorCode)> StartCalibrationAsync(
             IGeometryCalibrationHandlerWrapper bqrGeometryCalibrationWrapper, 
             IInstrumentAr instrument, GeometryCalibrationStatus requiredGeometryCalibrations, double zeroGapTargetTemperature,
             int timeoutMs, CancellationToken token);

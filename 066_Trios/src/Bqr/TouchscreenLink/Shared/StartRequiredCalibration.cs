@@ -65,7 +65,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
 
             // The overall status is set to Running first; each entry is marked Running on its own
             // as its turn comes.
-            requiredGeometryCalibrations = ChangeAllCalibrationsStatus(requiredGeometryCalibrations, CalibrationStatus.Running);
+            requiredGeometryCalibrations = ChangeAllCalibrationsStatus(requiredGeometryCalibrations, CalibrationStatus.Processing);
 
             // Create background task
             // This will be used later on in the code to set the instrument to the required temperature
@@ -94,7 +94,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 }
 
                 var bqrCalibrationType = calibration.Type;
-                requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Running, bqrCalibrationType);
+                requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Processing, bqrCalibrationType);
 
                 // Notify the caller about the calibration state as running.
                 await _touchscreenLink.NotifyCalibrationStatusChangedAsync(requiredGeometryCalibrations, timeoutMs, token).ConfigureAwait(false);
@@ -125,10 +125,10 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 }
                 else
                 {
-                    requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Failed, bqrCalibrationType);
+                    requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Errored, bqrCalibrationType);
                     // The first failure stops the loop; later calibrations keep their current
                     // status and never run.
-                    requiredGeometryCalibrations = ChangeAllCalibrationsStatus(requiredGeometryCalibrations, CalibrationStatus.Failed);
+                    requiredGeometryCalibrations = ChangeAllCalibrationsStatus(requiredGeometryCalibrations, CalibrationStatus.Errored);
 
                     await _touchscreenLink.NotifyCalibrationStatusChangedAsync(requiredGeometryCalibrations, timeoutMs, token).ConfigureAwait(false);
 
@@ -248,7 +248,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 //Notify touchscreen link
                 TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.UnExpectedException, null, null, ex);
 
-                requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Failed, bqrCalibrationType);
+                requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Errored, bqrCalibrationType);
 
                 await _touchscreenLink.NotifyCalibrationStatusChangedAsync(requiredGeometryCalibrations, timeoutMs, token).ConfigureAwait(false);
 
@@ -256,7 +256,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             }
         }
 
-        private async ValueTask<(bool? isCalibrated, ErrorCodeDetails ErrorCodeDetails)> PerformZeroGapCalibrationAsync(IInstrumentAr instrument, CancellationToken token, ZeroGapRaiseHeadAction zeroGapRaiseHeadAction = ZeroGapRaiseHeadAction.NoChange, bool isUpdatingCalibrationDateRequired = false)
+        private async ValueTask<(bool? isCalibrated, ErrorCodeDetails ErrorCodeDetails)> PerformZeroGapCalibrationAsync(IInstrumentAr instrument, CancellationToken token, ZeroGapRaiseHeadAction zeroGapRaiseHeadAction = ZeroGapRaiseHeadAction.None, bool isUpdatingCalibrationDateRequired = false)
         {
             // The zero gap is allowed up to 1800000 ms, thirty minutes, regardless of timeoutMs.
             var zeroGapResponse = await _bqrInstrument.Geometry.ZeroGapAsync(zeroGapRaiseHeadAction, 1800000, token).ConfigureAwait(false);
@@ -361,7 +361,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
         {
             var result = obj.GeometryCalibration.Select(x =>
             {
-                if (x.Status.Equals(CalibrationStatus.Running))
+                if (x.Status.Equals(CalibrationStatus.Processing))
                     return new GeometryCalibration(x.Type, status, x.Footer);
                 else
                     return x;

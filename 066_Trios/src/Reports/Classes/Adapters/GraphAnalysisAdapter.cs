@@ -24,7 +24,7 @@ namespace Trios.Reports.Classes.Adapters
     {
         #region Private members
 
-        private const ParameterInformationExportMode ExportMode = ParameterInformationExportMode.JSON;
+        private const ParameterInformationExportMode ExportMode = ParameterInformationExportMode.Json;
 
         /// <summary>
         /// Holds converted calcd parameter values defined by key.

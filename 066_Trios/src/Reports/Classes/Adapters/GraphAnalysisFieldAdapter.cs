@@ -23,7 +23,7 @@ namespace Trios.Reports.Classes.Adapters
     internal class GraphAnalysisFieldAdapter : FieldAdapter
     {
         #region Private members
-        private const ParameterInformationExportMode ExportMode = ParameterInformationExportMode.JSON;
+        private const ParameterInformationExportMode ExportMode = ParameterInformationExportMode.Json;
 
         private ReportGraphAnalysisHelper AnalysisHelper { get; set; }
         #endregion

@@ -14,7 +14,7 @@ namespace Trios.Reports.Classes.Adapters
     {
         protected Guid SectionGuid { get; set; }
 
-        private const ParameterInformationExportMode ExportMode = (ParameterInformationExportMode.JSON);
+        private const ParameterInformationExportMode ExportMode = (ParameterInformationExportMode.Json);
 
         public ParametersIdentifiedSectionAdapter(ViewInformation viewInformation, string title, int sectionIndex, ElementType parentType, Guid additionalId) : this(viewInformation, title, sectionIndex, parentType, new ParameterInformationList(ExportMode), additionalId)
         {

@@ -171,7 +171,7 @@ namespace Trios.Reports.Classes.Helpers
 		public static bool CanLoadReportTemplateForDocument(IResultsDoc document)
 		{
 			// Document must be valid with a report view which is not running.  Must be a non-experiment document.
-			if (document.ActiveView != null && document.ActiveView.Type == (int)AppViewType.ReportView)
+			if (document.ActiveView != null && document.ActiveView.Type == (int)AppViewType.Report)
 			{
 				return !document.IsRunning && !document.IsExperimentDoc;
 			}
@@ -369,7 +369,7 @@ namespace Trios.Reports.Classes.Helpers
 		/// </summary>
 		protected bool IsExperimentView(AppViewType viewType)
 		{
-			return viewType == AppViewType.GraphView ||
+			return viewType == AppViewType.Graph ||
 				viewType == AppViewType.MethodTextView ||
 				viewType == AppViewType.DataTableGridView;
 		}
@@ -605,7 +605,7 @@ namespace Trios.Reports.Classes.Helpers
 				// Show the document, load the new views, display the last report view
 				EuphylliaAppWrap.Instance.WindowManager.DisplayDocumentWindow(document);
 				LoadDocumentTemplate(document, fileName);
-				List<IAppViewSettings> displayedViews = document.GetViewsOfType((int)AppViewType.ReportView);
+				List<IAppViewSettings> displayedViews = document.GetViewsOfType((int)AppViewType.Report);
 				if (displayedViews.Count > 0)
 				{
 					// The last report view is shown, which is assumed to be the one the load just

@@ -155,7 +155,7 @@ namespace Trios.Reports.Classes.Helpers
 			return  document != null && !document.IsRunning 
 										&& !document.IsExperimentDoc 
 										&& !document.IsReportDoc && !document.IsOverlayDoc
-				    					&& document.GetViewsOfType((int)AppViewType.ReportView).Count > 0
+				    					&& document.GetViewsOfType((int)AppViewType.Report).Count > 0
 										&& CalroVex.Utils.MainApp.App.Guardian.CurrentUser.IsEnabled(CalroVex.Common.PublicInterfaces.Guardian.SettingConstants.AnalyzeDataSetting);
 		}
 

@@ -65,12 +65,12 @@ namespace Trios.Reports.Classes.Helpers
                     }
                     break;
                 case "SaveReportTemplate":
-                    mi.Enabled = _reportAccess.IsAuthorized(AccessLevel.Admin) &&
+                    mi.Enabled = _reportAccess.IsAuthorized(AccessLevel.Full) &&
                                  ReportTemplateSaveHelper.CanSaveReportTemplate(resultsManager.GetSelectedDocuments());
                     bHandled = true;
                     break;
                 case "SaveReportTemplateActive":
-                    mi.Enabled = _reportAccess.IsAuthorized(AccessLevel.Admin) &&
+                    mi.Enabled = _reportAccess.IsAuthorized(AccessLevel.Full) &&
                                  ReportTemplateSaveHelper.CanSaveReportTemplateActive();
                     bHandled = true;
                     break;
@@ -80,14 +80,14 @@ namespace Trios.Reports.Classes.Helpers
                     break;
                 case "GenerateNewReport":
                     mi.Enabled = IsResultsContext &&
-                                 _reportAccess.IsAuthorized(AccessLevel.Admin) &&
+                                 _reportAccess.IsAuthorized(AccessLevel.Full) &&
                                  ReportTemplateLoadHelper.CanAddReport(resultsManager.GetSelectedDocuments());
                     mi.Visible = IsResultsContext;
                     bHandled = true;
                     break;
                 case "GenerateNewReportFromTemplate":
                     mi.Enabled = IsResultsContext &&
-                                 _reportAccess.IsAuthorized(AccessLevel.User) &&
+                                 _reportAccess.IsAuthorized(AccessLevel.Partial) &&
                                  ReportTemplateLoadHelper.CanAddReport(resultsManager.GetSelectedDocuments());
                     mi.Visible = IsResultsContext;
                     bHandled = true;
@@ -193,7 +193,7 @@ namespace Trios.Reports.Classes.Helpers
                 // Uses the static AnalysisAccess check with the app's guardian, not the
                 // _analysisAccess instance field.
                 mi.Enabled = AnalysisTemplateLoadHelper.CanApplyAnalysisTemplate(new List<IAppDoc> { resultsDoc })
-                             && AnalysisAccess.IsAuthorized(AccessLevel.User, EuphylliaAppWrap.Instance.Guardian);
+                             && AnalysisAccess.IsAuthorized(AccessLevel.Partial, EuphylliaAppWrap.Instance.Guardian);
             }
             else
             {
@@ -330,7 +330,7 @@ namespace Trios.Reports.Classes.Helpers
             if (resultsDoc != null)
             {
                 // Only views of these types can be added to a report
-                bool isReportView = resultsDoc.ActiveView != null && (new List<AppViewType> { AppViewType.Graph, AppViewType.IntegralStepAscii, AppViewType.Multi, AppViewType.Picture, AppViewType.ReportTab, AppViewType.Section, AppViewType.Table }).Contains(resultsDoc.ActiveView.Type);
+                bool isReportView = resultsDoc.ActiveView != null && (new List<AppViewType> { AppViewType.Graph, AppViewType.IntegralStepAscii, AppViewType.Multi, AppViewType.Picture, AppViewType.Report, AppViewType.Section, AppViewType.Table }).Contains(resultsDoc.ActiveView.Type);
 
                 if (resultsDoc.AllowedNewViewTypes().Contains(AppViewType.Report) && !resultsDoc.IsReportDoc)
                 {
@@ -829,7 +829,7 @@ namespace Trios.Reports.Classes.Helpers
         {
             // The throw is caught by the calling menu handlers and shown as a generation failure
             // message.
-            if (!_reportAccess.IsAuthorized(AccessLevel.User))
+            if (!_reportAccess.IsAuthorized(AccessLevel.Partial))
                 throw new Exception(Resources.GuardianInsufficientPrivilege);
 
             if (document != null
@@ -874,7 +874,7 @@ namespace Trios.Reports.Classes.Helpers
 
         public void GenerateNewReportForOverlayFromTemplate(IResultsDoc document, ResultsManager resultsManager, string templateFileName, ReportTemplateType templateType)
         {
-            if (!_reportAccess.IsAuthorized(AccessLevel.User))
+            if (!_reportAccess.IsAuthorized(AccessLevel.Partial))
                 throw new Exception(Resources.GuardianInsufficientPrivilege);
 
             List<IResultsDoc> documents = GetOverlayFilesList(document);

@@ -10,6 +10,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
 using AppViewType = CalroVex.Utils.AppViewType;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace Trios.Reports.Classes.ViewSupport
 {

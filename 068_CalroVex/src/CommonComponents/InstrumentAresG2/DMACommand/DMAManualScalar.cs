@@ -4,7 +4,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
     using AresLink.TartDBWrapper;
     using ApplicationSupport;
     using General;
-    using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+    using CalroVex.CommonComponents.InstrumentAresG2.Properties;
     using ResultsHandler;
     using ResultsHandler.InstrumentGeneral;
     using System.Collections.Generic;

@@ -3,7 +3,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
     using System;
     using AresLink.Toc09Def;
     using AresLink.TartDBWrapper;
-    using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+    using CalroVex.CommonComponents.InstrumentAresG2.Properties;
     using ISLCode;
     using Utils;
     using CalroVex.Common.PublicInterfaces.Utils.Enums;

@@ -132,6 +132,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
             get { return pgIndex; }
         }
         public bool SupressData { get; set; }
+
+        public bool CanWipeData
+        {
+            get
+            {
+                return true;
+            }
+        }
+
         public void SetOnline()
         {
             MainAppNotify.NotifyNoDialogDebug("ResultsFileAresG2Online.SetOnline()");
@@ -630,7 +639,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                     matrix.AddVariable(guid);
 
                 int i = 0;
-                ZoneFormat zf = new ZoneFormat(TocDef.INSTR_TIME, TartCast.Float);
+                ZoneFormat zf = new ZoneFormat(TocDef.INSTR_TIME, TartCast.FLOAT);
                 lzf.Add(zf);
 
                 OspRemapper r = new OspRemapper(zoneCnt, varTypeList);
@@ -644,7 +653,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                     TartCast castType = tart.GetObjType((TocDef)tc);
                     zf = new ZoneFormat((TocDef)tc, castType);
 
-                    if (castType == TartCast.Float)
+                    if (castType == TartCast.FLOAT)
                     {
                         if (AresG2Variables.IsAresVariable(tc))
                         {
@@ -660,7 +669,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                             }
                             else
                             {
-                                zf.tc = TartCast.Unknown; // we dont want to use this as part of the data stream
+                                zf.tc = TartCast.NONE; // we dont want to use this as part of the data stream
                             }
                         }
                         else
@@ -700,7 +709,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                         {
                             zf.cnt = 1;
                             zf.size = 4;
-                            castType = TartCast.Float;
+                            castType = TartCast.FLOAT;
 
                             guid = dataRemapper.GetVariableFromId(tc);
 
@@ -809,7 +818,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
 
                     foreach (ZoneFormat zf in lzf)
                     {
-                        if (zf.tc == TartCast.Float)
+                        if (zf.tc == TartCast.FLOAT)
                         {
                             float val = AresScaling.TweakScaling(zf.td, *(float*)(fb + i), instrType);
                             if (instrType == InstrumentType.AresG2_TA)

@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Rheology.ARES.InstrumentAresG2.Properties;
+using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Utils;
 using DataExportSchema = CalroVex.Common.DataExportSchema;
 using System.Drawing;

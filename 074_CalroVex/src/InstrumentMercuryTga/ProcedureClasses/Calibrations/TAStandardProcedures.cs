@@ -1,6 +1,5 @@
 using CalroVex.InstrumentRuboTGA.ProcedureClasses;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
-using CalroVex.InstrumentRuboTypesTga.Segments;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 

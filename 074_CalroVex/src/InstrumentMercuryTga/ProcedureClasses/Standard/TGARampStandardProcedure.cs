@@ -1,7 +1,7 @@
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
-using CalroVex.Thermal.Mercury.InstrumentMercury;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.InstrumentMercuryTga.ProcedureClasses.Standard
 {

@@ -1,8 +1,8 @@
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
-using CalroVex.Thermal.Mercury.InstrumentMercury;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.InstrumentGartanorTypesTga.Segments;
+using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.InstrumentMercuryTga.ProcedureClasses.Standard
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel;
-using CalroVex.Rheology.EvmeLio.EvmeLioData;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1EventArgs;
+using CalroVex.Rheology.EvmeLio.ElectroForceData;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs;
 using CalroVex.Rheology.EvmeLio.Properties;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.GeometryShapeTypes.ShapeParameters

@@ -1,6 +1,6 @@
 using System;
-using CalroVex.Rheology.EvmeLio.EvmeLioData;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
+using CalroVex.Rheology.EvmeLio.ElectroForceData;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.GeometryShapeTypes.ShapeParameters;
 
 namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.GeometryShapeTypes.ShapeTypes
@@ -102,7 +102,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.GeometryShapeTypes
       Unsubscribe();
     }
 
-    private void OnSpecimenDataChanged(object sender, EvmeLioData.Ls1EventArgs.SpecimenParameterEventArgs e)
+    private void OnSpecimenDataChanged(object sender, ElectroForceData.Ls1EventArgs.SpecimenParameterEventArgs e)
     {
       _ls1EventHub?.RaiseSpecimenParametersChangedEvent(e);
     }
@@ -111,7 +111,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.GeometryShapeTypes
       // Marks the parameters as belonging to a completed test.
       this.ParametersViewModel.IsTestComplete = true;
     }
-    private void OnStressStrainConstantsChanged(object sender, EvmeLioData.Ls1EventArgs.StressStrainConstantEventArgs e)
+    private void OnStressStrainConstantsChanged(object sender, ElectroForceData.Ls1EventArgs.StressStrainConstantEventArgs e)
     {
       this.StressStrainConstantsViewModel.StrainConstant = e.Strain;
       this.StressStrainConstantsViewModel.StressConstant = e.Stress;

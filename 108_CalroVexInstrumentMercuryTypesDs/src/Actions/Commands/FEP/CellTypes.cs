@@ -14,6 +14,12 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
 
         Ceramic = 3,
 
-        CoinCell = 4
+        CoinCell = 4,
+        Cell650leHighPressure,
+        EXTENDED_RANGE,
+        HeliumCell,
+        HighTemperature,
+        KCP_Cell,
+        StandardCell,
     };
 }

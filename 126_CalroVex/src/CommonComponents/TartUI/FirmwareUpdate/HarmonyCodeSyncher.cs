@@ -14,7 +14,6 @@ using CalroVex.Common.Response;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.FirmwareUpdate.ConfigurationProvider;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ConfigurationProvider.TartDBProvider;

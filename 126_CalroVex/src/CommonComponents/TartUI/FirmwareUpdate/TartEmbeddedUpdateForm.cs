@@ -11,7 +11,7 @@ using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.Common;
-using CalroVex.Rheology.ARES.TartUI.FirmwareUpdate;
+using CalroVex.CommonComponents.TartUI.FirmwareUpdate;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 

@@ -5,6 +5,8 @@ using CalroVex.AppCommonContainer;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.FirmwareUpdate;
 using CalroVex.CommonComponents.TartUI;
+using IAresCodeSynch = CalroVex.CommonComponents.TartUI.FirmwareUpdate.IAresCodeSynch;
+using TartEmbeddedUpdateForm = CalroVex.CommonComponents.TartUI.FirmwareUpdate.TartEmbeddedUpdateForm;
 using CalroVex.Common.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.Variables;
@@ -12,11 +14,10 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.RheoCommonBootstrapper;
 using CalroVex.RheoCommonContainer;
-using CalroVex.RheoCommonInstrumentService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.Tart.G3
 {

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using CalroVex.TartUI.AresWPFProcedureViewModels;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.TartUI.ARESWPFProcedureViews.Controls;
+using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
 using BaseViewEx = CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls.BaseViewEx;
 

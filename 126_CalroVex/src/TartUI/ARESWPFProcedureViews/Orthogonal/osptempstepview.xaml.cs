@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using Microsoft.WindowsAPICodePack.Shell;
 
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.InstrumentGeneralUI;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
-using CalroVex.VelroLio.Pieces;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
 using CalroVex.TartUI.AresWPFProcedureViewModels;
 

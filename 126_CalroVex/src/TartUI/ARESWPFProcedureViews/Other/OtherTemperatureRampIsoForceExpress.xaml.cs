@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.Misc;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
 using CalroVex.TartUI.AresWPFProcedureViewModels;

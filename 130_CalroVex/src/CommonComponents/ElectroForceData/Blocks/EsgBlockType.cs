@@ -82,5 +82,27 @@ namespace CalroVex.CommonComponents.ElectroForceData.Blocks
 
         Text = 124,
         DateTime = 126,
+
+        /// <summary>
+        /// Other spellings of the block types above, used by the block readers.
+        /// </summary>
+        Header = Hdr,
+        Auto_Tune_1 = Auto_Tune,
+        ClampedSine = Clamped_Sine,
+        Clamp = End_Clamp,
+        Dacq = DataAcqSetup,
+        Data_Acq_Setup_Block_Wave = DataAcqSetupBlockWave,
+        WaveForm = WaveformData,
+        RectangularGeom = RectangularSpecimen,
+        CylindricalGeom = CylindricalSpecimen,
+        ThreePointBendingShape = ThreePtBendSpecimen,
+        ClampedBendingDualShape = ClampBendingDualSpecimen,
+        ShearSandwichGeom = ShearSandwichSpecimen,
+        FourPointBendingShape = FourPtBendingSpecimen,
+        SpecialGeom = SpecialGeometrySpecimen,
+        MonotonicPreload = MonotonicPreloadStep,
+        MonotonicTemperatureSoak = MonotonicTemperatureSoakStep,
+        MonotonicPrecycle = MonotonicPrecycleStep,
+        MonotonicTest = MonotonicTestStep,
     }
 }

@@ -31,6 +31,12 @@ namespace CalroVex.Mercury.SAUI.Options
 
         #region IOptionsPanel Members
 
+        public bool Validate()
+        {
+            // Nothing on this page needs checking before it is saved.
+            return true;
+        }
+
         public bool SaveDataChanges(bool allPanelsBeforeSucceeded)
         {
             if (Dirty)

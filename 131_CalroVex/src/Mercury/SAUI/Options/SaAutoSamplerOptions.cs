@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using CalroVex.Basic;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.Common.PublicInterfaces.Utils;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -10,6 +10,7 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using System;
 using CalroVex.MercuryDeviceSupport;
+using CalroVex.XmlRpc;
 
 #endregion
 

@@ -9,6 +9,7 @@ using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryDSCCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.MercuryDSCTestService;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 {

@@ -11,6 +11,7 @@ using NaturalSort;
 using System.Xml.Linq;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 {

@@ -6,6 +6,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using NaturalSort;
 using System.Linq.Expressions;
 using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 {

@@ -12,6 +12,7 @@ using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryDSCCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
+using CalroVex.MercuryDSCTestService;
 
 namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 {

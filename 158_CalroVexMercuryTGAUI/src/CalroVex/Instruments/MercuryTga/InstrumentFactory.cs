@@ -10,6 +10,7 @@ using CalroVex.Mercury.TGAUI;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentTriosMercuryTGA;
 using CalroVex.ThermalResources.Properties;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.MercuryTga
 {

@@ -1,5 +1,6 @@
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.ElectroForce
 {

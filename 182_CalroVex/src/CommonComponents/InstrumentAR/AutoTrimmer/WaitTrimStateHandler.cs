@@ -66,7 +66,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.AutoTrimmer
                 // Abort is checked on every pass, even when the target state was just reached.
                 if (Instrument.UserAborted)
                 {
-                    TerminationReason = WaitTerminationReason.UserAbort;
+                    TerminationReason = WaitTerminationReason.UserAborted;
                     return new ActualCommsError(TerminationReason);
                 }
 

@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems;
-using CalroVex.CommonComponents.InstrumentARComms.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -104,7 +103,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
         public override CalibrationRequiredState CalibrationRequiredState
         {
-            get { return CalibrationRequiredState.Undefined; }
+            get { return CalibrationRequiredState.None; }
         }
 
         public override ArInstrumentDocumentType DocumentType

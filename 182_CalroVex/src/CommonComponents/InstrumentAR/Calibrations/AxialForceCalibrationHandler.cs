@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			}
 		}
 
-		public override CalibrationRequiredState CalibrationRequiredState => CalibrationRequiredState.Unknown;
+		public override CalibrationRequiredState CalibrationRequiredState => CalibrationRequiredState.None;
 
 		public override string CalibrationSettingsKey => "AxialForceCalibration";
 

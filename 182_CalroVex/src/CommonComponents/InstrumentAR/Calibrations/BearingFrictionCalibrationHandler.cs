@@ -3,7 +3,6 @@ using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.InstrumentARComms;
@@ -65,7 +64,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         {
             get
             {
-                CalibrationRequiredState answer = CalibrationRequiredState.Good;
+                CalibrationRequiredState answer = CalibrationRequiredState.Done;
                 // A geometry that was never calibrated always needs calibrating. A calibrated one
                 // needs it once more than 90 days have passed since its last calibration date.
                 bool isCalibrated = GeometryArHelper.GetIsCalibrated(ArGeometryCalibrationState.BearingFriction, Geometry, InstrumentLocal);
@@ -77,12 +76,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                     // changes.
                     if (DateTime.Now > dueDate)
                     {
-                        answer = CalibrationRequiredState.CalibrationRequired;
+                        answer = CalibrationRequiredState.Required;
                     }
                 }
                 else
                 {
-                    answer = CalibrationRequiredState.CalibrationRequired;
+                    answer = CalibrationRequiredState.Required;
                 }
 
                 return answer;

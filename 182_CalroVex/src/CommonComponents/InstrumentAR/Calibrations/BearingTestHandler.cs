@@ -10,10 +10,8 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.InstrumentARComms;
-using CalroVex.Settings;
-using CalroVex.SettingTransfer;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 
@@ -218,7 +216,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 		public WaitTerminationReason WaitForNextPoint(double timeBetweenPoints, DateTime timeOfLastPoint)
 		{
-			WaitTerminationReason reason = WaitTerminationReason.TimeReached;
+			WaitTerminationReason reason = WaitTerminationReason.TimeExpired;
 			// Time since the last point is counted in milliseconds, so timeBetweenPoints is in
 			// milliseconds; the handler takes seconds. For example, 1000 ms with 300 ms gone waits
 			// 0.7 s. If the interval has already passed, no wait happens and TimeReached is
@@ -701,7 +699,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			if (pointReadIndex > 0)
 			{
 				var waitReason = WaitForNextPoint(1000, timeOfLastPoint);
-				if (waitReason != WaitTerminationReason.TimeReached)
+				if (waitReason != WaitTerminationReason.TimeExpired)
 				{
 					doRead = false;
 					failReason = new ActualCommsError(waitReason);
@@ -787,7 +785,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 					if (pointReadIndex > 0)
 					{
 						var waitReason = WaitForNextPoint(1000, timeOfLastPoint);
-						if (waitReason != WaitTerminationReason.TimeReached)
+						if (waitReason != WaitTerminationReason.TimeExpired)
 						{
 							doRead = false;
 							failReason = new ActualCommsError(waitReason);

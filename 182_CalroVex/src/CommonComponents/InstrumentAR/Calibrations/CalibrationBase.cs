@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using CalroVex.Common.General;
-using CalroVex.Common.PublicInterfaces.InstrumentAR;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
@@ -18,8 +17,6 @@ using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
-using CalroVex.Rheology.AR.InstrumentAR.Properties;
-using CalroVex.Resources;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations

@@ -288,7 +288,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         {
             // This is computed on every read from the geometry's stored state, not from this
             // handler's scalars.
-            get { return GeometryArHelper.GetIsCalibrated(ArGeometryCalibrationState.Compliance, Geometry, InstrumentLocal) ? CalibrationRequiredState.Calibrated : CalibrationRequiredState.NotCalibrated; }
+            get { return GeometryArHelper.GetIsCalibrated(ArGeometryCalibrationState.Compliance, Geometry, InstrumentLocal) ? CalibrationRequiredState.Done : CalibrationRequiredState.NotDone; }
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
 using CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric;
@@ -389,7 +388,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                         {
                             // The two geometries need different gaps, cable lengths, capacitance
                             // limits and normal force; the values below are chosen per geometry.
-                            var isCablesConnectedToTool = InstrumentLocal.CurrentGeometry.Type == GeometryType.RheoImpedance_PP;
+                            var isCablesConnectedToTool = InstrumentLocal.CurrentGeometry.Type == GeometryType.RheoImpedanceParallelPlate;
                             
                             double openCalibrationGap;
                             int cableLength;

@@ -135,7 +135,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		{
 			get
 			{
-				return CalibrationRequiredState.NotSet;
+				return CalibrationRequiredState.None;
 			}
 		}
 

@@ -11,6 +11,7 @@ using CalroVex.InstrumentARComms;
 using static CalroVex.Utils.MainApp;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 {

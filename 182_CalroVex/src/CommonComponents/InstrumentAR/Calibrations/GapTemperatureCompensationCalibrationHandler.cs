@@ -231,9 +231,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 // geometry on this instrument, never from the values in this handler.
                 if (GeometryArHelper.GetIsCalibrated(ArGeometryCalibrationState.GapTemperatureCompensation, Geometry, InstrumentLocal))
                 {
-                    return InstrumentGeneral.CalibrationRequiredState.No;
+                    return InstrumentGeneral.CalibrationRequiredState.Done;
                 }
-                return InstrumentGeneral.CalibrationRequiredState.Yes;
+                return InstrumentGeneral.CalibrationRequiredState.Required;
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.ArTransientExtended;
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;

@@ -29,8 +29,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 // The required state follows only the instrument's calibrated flag, not any value
                 // held by this handler.
                 return InstrumentLocal.IsInstrumentInertiaCalibrated ?
-                    CalibrationRequiredState.Calibrated :
-                    CalibrationRequiredState.CalibrationRequired;
+                    CalibrationRequiredState.Done :
+                    CalibrationRequiredState.Required;
             }
         }
 

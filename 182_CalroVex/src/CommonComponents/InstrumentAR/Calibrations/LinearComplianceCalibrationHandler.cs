@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 				{
 					return CalibrationRequiredState.Required;
 				}
-				return CalibrationRequiredState.NotRequired;
+				return CalibrationRequiredState.Done;
 			}
 		}
 

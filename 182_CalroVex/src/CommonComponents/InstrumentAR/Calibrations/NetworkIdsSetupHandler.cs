@@ -116,7 +116,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		{
 			get
 			{ 
-				return CalibrationRequiredState.NoInformation;
+				return CalibrationRequiredState.None;
 			}
 		}
 

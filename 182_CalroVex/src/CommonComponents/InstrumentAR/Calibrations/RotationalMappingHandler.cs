@@ -1,3 +1,4 @@
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 {
     using System;
@@ -7,7 +8,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
     using CalroVex.Common.PublicInterfaces.Utils.Enums;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-    using CalroVex.CommonComponents.InstrumentAR.Controls;
     using CalroVex.CommonComponents.InstrumentAR.Geometries;
     using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
     using CalroVex.CommonComponents.ResultsHandler;
@@ -153,7 +153,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                     }
                 }
                 
-                return result ? CalibrationRequiredState.Yes : CalibrationRequiredState.No;
+                return result ? CalibrationRequiredState.Required : CalibrationRequiredState.Done;
             }
         }
 
@@ -908,8 +908,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         
         public override CalibrationRequiredState CalibrationRequiredState =>
             Geometries.GeometryArHelper.GetIsCalibrated(ArGeometryCalibrationState.Inertia, Geometry, InstrumentLocal)
-                                              ? CalibrationRequiredState.No
-                                              : CalibrationRequiredState.Yes;
+                                              ? CalibrationRequiredState.Done
+                                              : CalibrationRequiredState.Required;
         
         public override string BeforeCalibrationText
         {

@@ -176,7 +176,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		{
 			get
 			{
-				return CalibrationRequiredState.NoInformation;
+				return CalibrationRequiredState.None;
 			}
 		}
 

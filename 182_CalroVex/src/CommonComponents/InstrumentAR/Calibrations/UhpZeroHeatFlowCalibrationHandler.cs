@@ -8,14 +8,12 @@ using System.Threading;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAR.CommonComms;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TISoftwareComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
@@ -306,7 +304,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         /// </summary>
         public override CalibrationRequiredState CalibrationRequiredState
         {
-            get { return CalibrationRequiredState.UnDetermined; }
+            get { return CalibrationRequiredState.None; }
         }
 
         // We save the time when the electronics was connected, we need to wait for a short while to let the

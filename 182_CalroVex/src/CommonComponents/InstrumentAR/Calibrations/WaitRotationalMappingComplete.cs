@@ -61,7 +61,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                         {
                             TerminationReason = Instrument.UserOverridden
                                 ? WaitTerminationReason.UserOverride
-                                : WaitTerminationReason.UserAbort;
+                                : WaitTerminationReason.UserAborted;
                             break;
                         }
                         // else

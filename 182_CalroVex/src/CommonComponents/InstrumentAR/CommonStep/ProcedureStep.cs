@@ -16,10 +16,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
     using CalroVex.CommonComponents.ApplicationSupport;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR.Accessories;
-    using CalroVex.CommonComponents.InstrumentAR.CommonStep.RequiredConditioning;
     using CalroVex.CommonComponents.InstrumentAR.Communications;
     using CalroVex.CommonComponents.InstrumentAR.Properties;
-    using CalroVex.CommonComponents.Requests;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
@@ -1854,7 +1852,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         {
             using (Transaction.On(this.StatusScalars))
             {
-                this.StatusDisplay = StatusControlDisplayItems.MaxTimeAndText;
+                this.StatusDisplay = StatusControlDisplayItems.TimeToGo;
 
                 this.StatusText1 = string.Empty;
                 this.StatusTimeLeft = (int)maxTime;
@@ -2770,7 +2768,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         {
             using (Transaction.On(this.StatusScalars))
             {
-                this.StatusDisplay = StatusControlDisplayItems.MaxTimeAndText;
+                this.StatusDisplay = StatusControlDisplayItems.TimeToGo;
 
                 this.StatusText1 = string.Empty;
                 // MaxTime in seconds is truncated to int. The total time shows the same starting
@@ -2795,7 +2793,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         /// <param name="text">Text to display.</param>
         public void ShowStatusTextOnly(string text)
         {
-            this.ShowStatusTextOnly(text, StatusControlDisplayItems.TextOnly);
+            this.ShowStatusTextOnly(text, StatusControlDisplayItems.Text1);
         }
 
         /// <summary>
@@ -2882,7 +2880,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             DateTime timeToWaitFrom, 
             StepTerminationTypes terminationTypeMask)
         {
-            WaitTerminationReason reason = WaitTerminationReason.TimerExpired;
+            WaitTerminationReason reason = WaitTerminationReason.TimeExpired;
 
             // Add in the StepMaxTime time
             double timeToGo = this.CalculateTimeToGoMaxTime(timeToWait, timeToWaitFrom); 
@@ -2901,13 +2899,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                 // Check for the close and abort events
                 if (IsEventSet(waitHandler.Event1))
                 {
-                    reason = WaitTerminationReason.Event1Signaled;
+                    reason = WaitTerminationReason.Event1;
                     break;
                 }
 
                 if (IsEventSet(waitHandler.Event2))
                 {
-                    reason = WaitTerminationReason.Event2Signaled;
+                    reason = WaitTerminationReason.Event2;
                     break;
                 }
 
@@ -2938,7 +2936,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                         if (this.TerminationReason == StepTerminationReason.BoundExceeded
                             || this.TerminationReason == StepTerminationReason.Equilibrium)
                         {
-                            reason = WaitTerminationReason.TerminationTriggered;
+                            reason = WaitTerminationReason.StepTermination;
                             break;
                         }
                     }
@@ -2958,7 +2956,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                 timeToGo = this.CalculateTimeToGoMaxTime(timeToWait, timeToWaitFrom); 
             }
 
-            return this.RequireAbortStep ? WaitTerminationReason.Aborted : reason;
+            return this.RequireAbortStep ? WaitTerminationReason.UserAborted : reason;
         }
 
         /// <summary>
@@ -3012,7 +3010,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             StepTerminationTypes terminationTypeMask)
         {
             // To ensure no fatal errors downstream.
-            WaitTerminationReason reason = WaitTerminationReason.TimerExpired;
+            WaitTerminationReason reason = WaitTerminationReason.TimeExpired;
             // The wait starts at 1 ms, so if the max-time branch is skipped because the step has
             // already ended, the positive check still passes. The later HasStepEnded check then
             // prevents the wait.

@@ -4,7 +4,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.Variables.General;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
 

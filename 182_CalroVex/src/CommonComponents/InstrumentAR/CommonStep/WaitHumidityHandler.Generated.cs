@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                 {
                     // An abort leaves done false, so TerminationReason stays UserAbort after the
                     // loop.
-                    TerminationReason = WaitTerminationReason.UserAbort;
+                    TerminationReason = WaitTerminationReason.UserAborted;
                     error = ActualCommsError.UserAbort;
                     Trace.WriteLine("WaitHumidityHandler user abort");
                     break;

@@ -59,8 +59,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                     {
                         // Override takes precedence when both flags are set.
                         this.TerminationReason = (this.Instrument.UserOverridden)
-                            ? WaitTerminationReason.ValueWaitOverride
-                            : WaitTerminationReason.UserAbort;
+                            ? WaitTerminationReason.UserOverride
+                            : WaitTerminationReason.UserAborted;
                         break;
                     }
                 }

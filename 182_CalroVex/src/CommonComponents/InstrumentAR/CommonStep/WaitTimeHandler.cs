@@ -86,7 +86,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 
                     if (this.OverrideAllowed == AllowUserOverride.Yes)
                     {
-                        statusDisplay |= StatusControlDisplayItems.XButton;
+                        statusDisplay |= StatusControlDisplayItems.Override;
                     }
 
                     // Totals are reset here so the progress shows zero taken before the first
@@ -122,7 +122,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                     // Timeout is in milliseconds; the fractional seconds are truncated, so 1.9999
                     // s becomes 1999 ms.
                     this.TerminationReason = Instrument.Comms.WaitForEvent(this.Event1, this.Event2, true, (int)(this.TimeToWait * 1000.0));
-                    if (this.TerminationReason == WaitTerminationReason.UserAbort)
+                    if (this.TerminationReason == WaitTerminationReason.UserAborted)
                     {
                         commsError = ActualCommsError.UserAbort;
                     }

@@ -99,7 +99,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 
             if (this.OverrideAllowed == AllowUserOverride.Yes)
             {
-                display |= StatusControlDisplayItems.XButton;
+                display |= StatusControlDisplayItems.Override;
             }
             return display;
         }
@@ -177,12 +177,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                     {
                         if (this.Instrument.UserOverridden)
                         {
-                            this.TerminationReason = WaitTerminationReason.ValueWaitOverride;
+                            this.TerminationReason = WaitTerminationReason.UserOverride;
                             Trace.WriteLine("WaitValueHandler override " + DateTime.Now.ToShortTimeString());
                         }
                         else
                         {
-                            this.TerminationReason = WaitTerminationReason.UserAbort;
+                            this.TerminationReason = WaitTerminationReason.UserAborted;
                             // Abort also returns an error so callers stop; override returns no
                             // error so the procedure carries on.
                             commsError = ActualCommsError.UserAbort;
@@ -198,7 +198,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                     // records a termination reason.
                     if (commsError.IsUserAborted)
                     {
-                        this.TerminationReason = WaitTerminationReason.UserAbort;
+                        this.TerminationReason = WaitTerminationReason.UserAborted;
                     }
                 }
             }
@@ -211,7 +211,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             // Checked last, so the end of a step overrides a Completed result from the same poll.
             if (stepEnded)
             {
-                this.TerminationReason = WaitTerminationReason.StepAbort;
+                this.TerminationReason = WaitTerminationReason.UserAborted;
             }
 
             return commsError;

@@ -37,7 +37,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
 
         override protected ArCommsErrorCode ProcessReply(string reply)
         {
-            ArCommsErrorCode status = ArCommsErrorCode.NONE;
+            ArCommsErrorCode status = ArCommsErrorCode.None;
 
             //if we've got our terminator
             if ( reply == TerminatingString ) {

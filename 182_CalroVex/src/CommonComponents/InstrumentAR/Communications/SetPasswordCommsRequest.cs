@@ -1,6 +1,5 @@
 using System.Text;
 using CalroVex.InstrumentARComms;
-using CalroVex.InstrumentTypes;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Communications
 {

@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using Properties = CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
+using CalroVex.CommonComponents.InstrumentAR.Accessories;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 {

@@ -241,7 +241,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
             CheckParameter.ForNull(Instrument, nameof(Instrument));
             
             StatusText1 = Properties.Resources.WaitingForNormalForce;
-            StatusDisplay = StatusControlDisplayItems.StatusText1;
+            StatusDisplay = StatusControlDisplayItems.Text1;
 
             // Tension is commanded as a negative force, so a 5 N tension setting waits for a
             // reading of -5 N.

@@ -232,7 +232,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
                         break;
                     // Plate, cone and clamp geometries allow either tension or compression; any
                     // geometry not listed keeps its current setting.
-                    case GeometryType.ARParallelPlate:
+                    case GeometryType.ParallelPlate:
                     case GeometryType.ARCone:
                     case GeometryType.PhAsymmetric:
                     case GeometryType.DobrindAsymetric:

@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Zone;
 using CalroVex.InstrumentARComms;
 using InstrumentScalarIds = CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds;
 

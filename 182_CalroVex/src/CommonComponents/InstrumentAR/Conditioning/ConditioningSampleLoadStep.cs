@@ -13,8 +13,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Zone;
-using CalroVex.CommonComponents.General.Decorations;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Creep;

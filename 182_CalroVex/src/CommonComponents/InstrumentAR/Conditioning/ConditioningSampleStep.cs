@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.InstrumentARComms.GapControl;
 
 
 namespace CalroVex.CommonComponents.InstrumentAR.Conditioning

@@ -215,7 +215,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 					try
 					{
 						step.StatusText1 = Resources.WaitingForNormalForce;
-						step.StatusDisplay |= StatusControlDisplayItems.StatusText1;
+						step.StatusDisplay |= StatusControlDisplayItems.Text1;
 
 						status = this.WaitNormalForce();
 					}
@@ -241,7 +241,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 			ActualCommsError ret;
 			try
 			{
-				step.StatusDisplay |= StatusControlDisplayItems.StatusText1;
+				step.StatusDisplay |= StatusControlDisplayItems.Text1;
 
 				// The point counter is advanced even when the tracking or constant-force action
 				// fails.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.InstrumentAR.CommonStep.PtData;
 using CalroVex.CommonComponents.General;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Creep
@@ -97,7 +96,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
         /// <param name="reply">The instrument reply, after the '+'.</param>
         protected override ArCommsErrorCode ProcessReply(string reply)
         {
-            ArCommsErrorCode error = ArCommsErrorCode.NoError;
+            ArCommsErrorCode error = ArCommsErrorCode.None;
 
             PtData dataRecord;
             if (string.Compare(reply, NotReadyReply, StringComparison.OrdinalIgnoreCase) == 0)
@@ -141,7 +140,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
                     }
                 }
 
-                if (error == ArCommsErrorCode.NoError)
+                if (error == ArCommsErrorCode.None)
                 {
                     // Four NaN fields are added at the end of the parsed list, so the record holds
                     // more values than the parsed words alone.

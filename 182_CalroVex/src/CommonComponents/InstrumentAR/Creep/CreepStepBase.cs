@@ -440,7 +440,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
                         }
 
                         System.Diagnostics.Trace.WriteLine("After wait for time " + waitReason.ToString());
-                        if (waitReason == WaitTerminationReason.Timeout)
+                        if (waitReason == WaitTerminationReason.TimeExpired)
                         {
                             System.Diagnostics.Trace.WriteLine("Creep Step completed - timed out");
                         }

@@ -1,6 +1,5 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Variables.BuiltIn;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Creep
 {

@@ -5,11 +5,9 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Globalization;
 using CalroVex;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Class.Variables;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.InstrumentAR.Creep.UserInterface;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -17,9 +15,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Utils;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Class.Scalar;
-using CalroVex.Common.PublicInterfaces.Init;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Class.Variable;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Creep
 {

@@ -5,19 +5,16 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 
 using CalroVex.CommonComponents.General;
-using Immutable;
-using CalroVex.CommonComponents.ResultsHandler.AsciiComments;
 
 using RheologyScalarIds = CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds;
 using RheologyLimitID = CalroVex.CommonComponents.RheologyGeneral.RheologyLimitID;
 
 using CalroVex.InstrumentARComms;
-using CalroVex.CommonComponents.TextImport;
 using CalroVex.CommonComponents.InstrumentAR.Creep;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.ArTransientExtended;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Creep
 {

@@ -2,7 +2,6 @@ using System;
 using CalroVex.CommonComponents.InstrumentAR.Options;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Instrument;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.InstrumentARComms;
 

@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using CalroVex.CommonComponents.Instrument;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Creep;
 using CalroVex.InstrumentARComms;

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.InstrumentAR.Steps;
 using CalroVex.InstrumentARComms;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Flow

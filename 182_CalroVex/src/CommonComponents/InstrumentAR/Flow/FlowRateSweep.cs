@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.Instrument;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.InstrumentARComms;

@@ -299,7 +299,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
                 return WaitForNextPoint(timeOfPoint * 1000, StepStartTime, StepTerminationTypes.AllExceptEquilibrium);
             }
 
-            return WaitTerminationReason.Aborted;
+            return WaitTerminationReason.UserAborted;
         }
 
         //--------------------------------------------------------------------------------
@@ -890,7 +890,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
             // results. All other steps use the standard results.
             if ((ResultsFile != null) &&
                 (ResultsFile.Geometry != null) &&
-                (ResultsFile.Geometry.Type == GeometryType.ParallelPlates) &&
+                (ResultsFile.Geometry.Type == GeometryType.ParallelPlate) &&
                 (ProcedureType == ProcedureType.Flow) &&
                 IsTribologyAllowedRampType(RampType))
             {

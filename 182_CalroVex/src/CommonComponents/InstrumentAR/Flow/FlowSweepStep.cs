@@ -1,3 +1,4 @@
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 namespace CalroVex.CommonComponents.InstrumentAR.Flow
 {
     using System;
@@ -9,8 +10,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
     using General;
     using ResultsHandler;
     using ResultsHandler.InstrumentGeneral;
-    using ResultsHandler.ResultsFile;
-    using ResultsVariable = ResultsHandler.ResultsVariable;
+    using static ResultsHandler.ResultsFile;
     using Utils;
 
     /// <summary>

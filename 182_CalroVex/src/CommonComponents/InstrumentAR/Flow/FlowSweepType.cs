@@ -1,7 +1,6 @@
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Variables.BuiltIn;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Flow
 {

@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.InstrumentAR.Creep;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
-using CalroVex.RheologyGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Flow
 {

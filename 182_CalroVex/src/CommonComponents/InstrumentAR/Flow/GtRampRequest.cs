@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.InstrumentARComms;
-using CalroVex.RheologyGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Flow
 {

@@ -3,8 +3,6 @@ using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Creep;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
-using CalroVex.InstrumentARComms.DataCollection;
-using CalroVex.RheologyGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Flow
 {

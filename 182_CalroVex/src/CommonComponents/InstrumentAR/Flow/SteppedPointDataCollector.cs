@@ -2,7 +2,6 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.BaseResults;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
 

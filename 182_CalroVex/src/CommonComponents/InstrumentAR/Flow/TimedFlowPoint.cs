@@ -59,7 +59,7 @@ class TimedFlowPoint : FlowPoint
 
         WaitTerminationReason reason = this.Step.WaitForNextPoint(timeOfPoint);
 
-        if (reason == WaitTerminationReason.UserContinue)
+        if (reason == WaitTerminationReason.UserOverride)
         {
             // No need to send anything for Timed Sweep other then to get the data.
             failReason = this.DataRequest.Request();

@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 
-using RheoCalc = CalroVex.Rheology.Calculations;
 
 using RheologyGeneral = CalroVex.CommonComponents.RheologyGeneral;
 

@@ -11,12 +11,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
    using Common.General.EAVDataFormat;
    using Common.PublicInterfaces.CommonComponents.General.FastSerialization;
    using Immutable2;
+   using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
    using ResultsHandler.InstrumentGeneral;
    using RheologyGeneral;
    using RheologyGeneral.Geometries;
    using CalroVex.Utils;
-   using CalroVex.Common.UtilityAPI;
-   using CalroVex.CommonComponents.Documentation;
    using CalroVex.CommonComponents.General;
    using CalroVex.CommonComponents.General.FastSerialization;
    using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
@@ -25,7 +24,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
    using CalroVex.CommonComponents.RheologyGeneral;
    using CalroVex.CommonComponents.RheologyGeneral.Geometries;
    using CalroVex.CommonComponents.Variables;
-   using CalroVex.CommonComponents.Variables.Misc;
    using DataExportSchema = CalroVex.Common.DataExportSchema;
 
    #endregion Using directives

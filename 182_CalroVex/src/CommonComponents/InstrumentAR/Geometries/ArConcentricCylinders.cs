@@ -8,9 +8,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
     using Common.DataExportSchema;
     using Common.General;
     using Common.General.EAVDataFormat;
-    using Common.General.FastSerialization;
     using Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-    using Common.PublicInterfaces.CommonComponents.General.FastSerialization.LogIssues;
     using CommonComponents.ApplicationSupport;
     using CommonComponents.General;
     using CommonComponents.General.FastSerialization;
@@ -64,7 +62,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 
         public ArConcentricCylinders()
         {
-            Type = ResultsHandler.InstrumentGeneral.GeometryType.ConcentricCylinders;
+            Type = ResultsHandler.InstrumentGeneral.GeometryType.Couette;
             InstrumentType = ResultsHandler.InstrumentGeneral.InstrumentType.AR;
 
             SetDefaults();

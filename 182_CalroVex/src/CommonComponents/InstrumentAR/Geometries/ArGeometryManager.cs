@@ -10,12 +10,10 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
-using CalroVex.CommonComponents.InstrumentAR.Geometries.UserComponents;
 using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
-using CalroVex.CommonComponents.ResultsHandler.Enums;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
@@ -149,7 +147,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 			{
 				// no geometries yet and SmartSwap is off: create a default parallel plate.
 				var factory = new GeometryArFactory(false);
-				if (factory.Create(GeometryType.ArParallelPlate) is ArParallelPlate pp)
+				if (factory.Create(GeometryType.ParallelPlate) is ArParallelPlate pp)
 				{
 					// Instrument defaults are applied before the default name and notes are built,
 					// so those can reflect the defaulted values.
@@ -374,7 +372,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 			{
 				// no user, and smart swap is off, so create one.
 				var factory = new GeometryArFactory(false);
-				if (factory.Create(GeometryType.ArParallelPlate) is ArParallelPlate ap)
+				if (factory.Create(GeometryType.ParallelPlate) is ArParallelPlate ap)
 				{
 					var variablesHandler = ApplicationHelper.VariablesHandler;
 					ap.Name = ap.GetDefaultName(variablesHandler, variablesHandler.VariablePreferences);

@@ -5,24 +5,18 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.ExperimentWizardModel;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.FastSerializationCsharpHelpers;
-using CalroVex.CommonComponents.InstrumentAR.ArTransientGlue;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.VariablesJsonModel;
 using CalroVex.Utils;
 using GeometryType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryType;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.Transients;
-using CalroVex.CommonComponents.RheologyGeneral.Wizard;
 using Immutable2;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Geometries

@@ -1,9 +1,7 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAR.Constants;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Rheometer.TempControl;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;

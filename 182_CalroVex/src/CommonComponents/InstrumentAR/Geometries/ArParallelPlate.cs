@@ -1,11 +1,8 @@
 #region Using Directives
-using System.CommonComponents.UtilsSystem;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using CalroVex.CommonComponents.Graphs;
 using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
-using CalroVex.CommonComponents.InstrumentAR.GeometrySupport.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.General;
@@ -19,6 +16,7 @@ using CalroVex.CommonComponents.ApplicationSupport;
 using System;
 using CalroVex.CommonComponents.RheologyGeneral;
 using System.Collections.Generic;
+using EAVDataFormat = CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.TextImport;    //for ExtraDataPrintRows
 using CalroVex.Utils;                //for ScalarNameReplacement
 

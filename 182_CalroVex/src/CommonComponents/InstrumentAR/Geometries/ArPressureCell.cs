@@ -14,7 +14,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.DataExportSchema;
 
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
-using CalroVex.CommonComponents.InstrumentAR.Geometries.Interfaces;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Geometries {
     public class ArPressureCell : ArConcentricCylinders {
@@ -145,7 +144,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries {
             // SetDefaults must run first, because it sets the bob type to Conical, which
             // SetPressureCellShowDefaults then reads.
             InstrumentType = ResultsHandler.InstrumentGeneral.InstrumentType.AR;
-            Type = GeometryType.ARPressureCell;
+            Type = GeometryType.PressureCell;
             SetDefaults();
             SetPressureCellShowDefaults();
         }

@@ -1,9 +1,6 @@
 using System.Xml.Serialization;
-using CalroVex.Common.ApplicationSupport.ExceptionHandling;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Tools;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Geometries

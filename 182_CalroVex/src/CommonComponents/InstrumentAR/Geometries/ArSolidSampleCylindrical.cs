@@ -3,12 +3,10 @@ using System.Globalization;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Rheology.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using System.Collections.ObjectModel;
 using System.Drawing;
-using CalroVex.Common.PublicInterfaces.CommonComponents.General.Localization;
 using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ScalarBucketIdsInstrument;
 using static CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds;
@@ -65,7 +63,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// </summary>
         public ArSolidSampleCylindrical()
         {
-            Type = GeometryType.RheologySolidSampleCylindricalGeometry;
+            Type = GeometryType.SolidSampleCylindrical;
             // The limits have to be registered before SetDefaults creates and assigns the
             // dimensions.
             AddLimits(LocalDimensions);

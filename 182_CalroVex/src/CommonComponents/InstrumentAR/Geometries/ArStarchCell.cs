@@ -17,6 +17,7 @@ using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Utils;
 using CalroVex.Common.General.EAVDataFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 {

@@ -157,7 +157,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
     public ArSubmersionClamps()
       : base()
     {
-      Type = GeometryType.SubmersionClamps;
+      Type = GeometryType.SolidSampleSubmersionClamps;
       // Registers the gap offset as a limited dimension before SetDefaults assigns GapOffset, so
       // the default is set on a dimension already known to the limits.
       AddLimit(GapOffsetDimension);

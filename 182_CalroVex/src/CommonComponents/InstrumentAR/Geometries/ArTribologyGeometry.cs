@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.Transients;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
@@ -16,6 +15,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 {

@@ -2,11 +2,9 @@ using System;
 using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
-using Common.ScalarVariables;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
-using CalroVex.CommonComponents.InstrumentAR.Properties.ARGen2;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -13,15 +13,12 @@ using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 
-using RheoCalc = CalroVex.Rheology.Calculations;
-using RheoCommon = CalroVex.CommonComponents.InstrumentAR.RheologyGeneral;
 using RheologyGeneral = CalroVex.CommonComponents.RheologyGeneral;
 
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 using Utils = CalroVex.Utils;
-using CalroVex.Common.Analysis.RheologyImplementation.Definitions;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.InstrumentAR.Properties;

@@ -6,13 +6,12 @@ using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.ConcentricCylinders;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.DoubleConcentricCylinders;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.InterfacialGeometry;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.ManualGeometry;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.ParallelPlate;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.ConcentricCylinders;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.DoubleConcentricCylinders;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.InterfacialGeometry;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.ManualGeometry;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.ParallelPlate;
 using CalroVex.Rheology.AR.InstrumentAR.Geometries;
-using CalroVex.Rheology.AR.InstrumentAR.Geometries.PowderGeometry;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Geometries
@@ -41,7 +40,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                                                                                                            Resources.SolidSampleRectangularDescription,
                                                                                                            ArSolidSampleRectangular.Icon,
                                                                                                            AvailableGeometry.ShowInNewGeometry.For457Only);
-        private readonly AvailableGeometry _solidSampleSubmersionClampsDefinition = new AvailableGeometry(GeometryType.SubmersionClamps,
+        private readonly AvailableGeometry _solidSampleSubmersionClampsDefinition = new AvailableGeometry(GeometryType.SolidSampleSubmersionClamps,
                                                                                                           Resources.SolidSampleSubmersionClampsType,
                                                                                                           Resources.SolidSampleSubmersionClampsDescription,
                                                                                                           ArSubmersionClamps.Icon,
@@ -51,12 +50,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                                                                                                            Resources.SolidSampleCylindricalDescription,
                                                                                                            ArSolidSampleCylindrical.Icon,
                                                                                                            AvailableGeometry.ShowInNewGeometry.For457Only);
-        private readonly AvailableGeometry _concentricCylindersDefinition = new AvailableGeometry(GeometryType.ConcentricCylinder,
+        private readonly AvailableGeometry _concentricCylindersDefinition = new AvailableGeometry(GeometryType.Couette,
                                                                                                   Resources.ConcentricCylindersType,
                                                                                                   Resources.ConcentricCylindersDescription,
                                                                                                   ConcentricCylinders.Icon,
                                                                                                   AvailableGeometry.ShowInNewGeometry.For457Only);
-        private readonly AvailableGeometry _electroRheologyConcentricCylindersDefinition = new AvailableGeometry(GeometryType.ElectroRheologyConcentricCylinder,
+        private readonly AvailableGeometry _electroRheologyConcentricCylindersDefinition = new AvailableGeometry(GeometryType.ElectroRheologyConcentricCylinders,
                                                                                                                   Resources.ElectroRheologyConcentricCylindersType,
                                                                                                                   Resources.ElectroRheologyConcentricCylindersDescription,
                                                                                                                   ConcentricCylinders.Icon,
@@ -132,7 +131,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                                                                                                              Resources.CompressionFixtureDescription,
                                                                                                              DhrCompressionFixture.Icon,
                                                                                                              AvailableGeometry.ShowInNewGeometry.Never);
-        private readonly AvailableGeometry OspDoubleConcentricCylindersDefinition = new AvailableGeometry(GeometryType.OspDoubleConcentricCylinders,
+        private readonly AvailableGeometry OspDoubleConcentricCylindersDefinition = new AvailableGeometry(GeometryType.DoubleWallOSP,
                                                                                                           Resources.OspDoubleConcentricCylindersType,
                                                                                                           Resources.OspDoubleConcentricCylindersDescription,
                                                                                                           DoubleConcentricCylinders.Icon,

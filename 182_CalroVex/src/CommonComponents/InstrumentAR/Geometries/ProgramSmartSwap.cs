@@ -82,7 +82,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         {
             get
             {
-                return CalibrationRequiredState.NotRequired;
+                return CalibrationRequiredState.Done;
             }
         }
 

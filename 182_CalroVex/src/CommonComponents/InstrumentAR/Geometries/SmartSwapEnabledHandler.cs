@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using CalroVex.InstrumentARComms;
-using CalroVex.CommonComponents.ResultsHandler.Device;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.Utils;
 using Resources = CalroVex.CommonComponents.InstrumentAR.Properties.Resources;

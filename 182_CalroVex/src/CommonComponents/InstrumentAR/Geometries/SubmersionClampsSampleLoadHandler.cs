@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
+using CalroVex.CommonComponents.InstrumentAR.GeometrySupport;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 {

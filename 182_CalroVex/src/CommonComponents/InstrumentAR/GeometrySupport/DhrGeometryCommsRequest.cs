@@ -349,7 +349,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.GeometrySupport
         /// </returns>
         protected ArCommsErrorCode ProcessReplyForRead(string reply)
         {
-            ArCommsErrorCode retVal = ArCommsErrorCode.NoError;
+            ArCommsErrorCode retVal = ArCommsErrorCode.None;
 
             if (!ReadingSectionItems)
             {

@@ -161,7 +161,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.GeometrySupport
             {
                 // PrintDynamics must sit before the linear branch so that a linear geometry cannot
                 // pass it through the more permissive linear rules.
-                canRun = GeometryToCheck.Type == GeometryType.LegacyParallelPlate || GeometryToCheck.Type == GeometryType.Parallel;
+                canRun = GeometryToCheck.Type == GeometryType.LegacyParallelPlate || GeometryToCheck.Type == GeometryType.ParallelPlate;
             }
             else if (wizard != ProcedureType.Powder && GeometryArHelper.GetIsLinearGeometry(GeometryToCheck))
             {

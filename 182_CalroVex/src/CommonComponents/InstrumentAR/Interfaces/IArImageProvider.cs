@@ -1,5 +1,4 @@
 using CalroVex.Utils;
-using CalroVex.WindowHandler;
 using CalroVex.Common;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope;
 

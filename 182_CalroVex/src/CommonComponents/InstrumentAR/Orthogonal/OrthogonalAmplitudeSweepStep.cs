@@ -3,11 +3,9 @@ using System.Linq;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
-using CalroVex.CommonComponents.InstrumentAR.StepTransientParameters;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
-using CalroVex.TAUtils;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Orthogonal
 {

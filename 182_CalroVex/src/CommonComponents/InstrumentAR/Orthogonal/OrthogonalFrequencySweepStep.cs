@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.InstrumentAR.Common;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.InstrumentAR.Orthogonal;

@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.InstrumentAR.ArInstrumentStep;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

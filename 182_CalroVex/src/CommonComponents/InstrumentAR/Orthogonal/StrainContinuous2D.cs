@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
-using CalroVex.CommonComponents.InstrumentAR.OscillationImp;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.InstrumentARComms;

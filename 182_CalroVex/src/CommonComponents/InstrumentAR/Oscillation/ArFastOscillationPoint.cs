@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
-using Immutable;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
@@ -564,7 +563,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 ArCommsErrorCode waitError = Instrument.Comms.WaitCommsAvailable(true, true, Instrument.Comms.GetTimeoutDuration(-1));
                 // A successful wait leaves the channel marked in use by this thread until the
                 // finally block clears CommsInUse.
-                if (waitError == ArCommsErrorCode.NoError)
+                if (waitError == ArCommsErrorCode.None)
                 {
                     // Claim the channel to use
                     iClaimed = true;

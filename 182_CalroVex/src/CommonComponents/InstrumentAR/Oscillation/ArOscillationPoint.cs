@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
-using CalroVex.CommonComponents.InstrumentAR.Stoppages;
 using CalroVex.InstrumentARComms;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Oscillation

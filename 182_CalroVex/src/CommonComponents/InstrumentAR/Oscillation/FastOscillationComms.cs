@@ -174,7 +174,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                     BlockSize = Math.Max(MinimumBlockSize, _blockSize - MinimumBlockSize);
                 }
 
-                returnValue = ArCommsErrorCode.NoError;
+                returnValue = ArCommsErrorCode.None;
             }
             else if (reply == FastOscillationBlockTerminationText)
             {
@@ -182,7 +182,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 _allDataReceived = true;
                 DataTerminationReceived = true;
 
-                returnValue = ArCommsErrorCode.NoError;
+                returnValue = ArCommsErrorCode.None;
             }
             else
             {

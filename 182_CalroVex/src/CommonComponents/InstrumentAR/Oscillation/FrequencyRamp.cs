@@ -3,7 +3,6 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Communications;
-using CalroVex.CommonComponents.InstrumentAR.Data.Importers;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -424,7 +423,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             FrequencyRampType result = FrequencyRampType.Single;
             switch (rampType)
             {
-                case OscillationRampType.FrequencySweep:
+                case OscillationRampType.Frequency:
                     result = OscillationFrequencySweepStep.GetFrequencyRampType(step);
                     break;
                 case OscillationRampType.TemperatureRamp:
@@ -433,10 +432,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 case OscillationRampType.TemperatureSweep:
                     result = OscillationTemperatureSweepStep.GetFrequencyRampType(step);
                     break;
-                case OscillationRampType.TimeSweep:
+                case OscillationRampType.Time:
                     result = OscillationTimeSweepStep.GetFrequencyRampType(step);
                     break;
-                case OscillationRampType.AmplitudeSweep:
+                case OscillationRampType.Amplitude:
                     result = OscillationAmplitudeSweepStep.GetFrequencyRampType(step);
                     break;
                 case OscillationRampType.FastSampling:

@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 			ArCommsErrorCode available = this.Instrument.Comms.WaitCommsAvailable(true, false, this.Instrument.Comms.GetTimeoutDuration(-1));
 
 			ActualCommsError error;
-			if (available == ArCommsErrorCode.Success)
+			if (available == ArCommsErrorCode.None)
 			{
 				try
 				{

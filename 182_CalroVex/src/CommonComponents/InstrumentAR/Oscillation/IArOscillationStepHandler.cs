@@ -4,7 +4,6 @@ using System.ComponentModel;
 using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Oscillation;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Common;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.InstrumentAR.Common;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Orthogonal;
 using CalroVex.InstrumentARComms;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CalroVex.InstrumentARNet;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.InstrumentARComms;
@@ -9,7 +8,6 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Data;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 {

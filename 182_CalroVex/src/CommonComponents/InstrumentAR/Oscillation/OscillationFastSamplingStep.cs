@@ -4,8 +4,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Communications;
-using CalroVex.CommonComponents.InstrumentAR.Data.Importers;
-using CalroVex.CommonComponents.InstrumentAR.View.Simple;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -176,7 +174,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             else
             {
                 // Without a fast oscillation point there is no event to wait on.
-                result = WaitTerminationReason.Aborted;
+                result = WaitTerminationReason.UserAborted;
             }
             return result;
         }

@@ -354,13 +354,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                                 {
                                     if (TryParse(replyParts[4], out _flowValue4))
                                     {
-                                        errorCode = ArCommsErrorCode.Success;
+                                        errorCode = ArCommsErrorCode.None;
                                     }
                                 }
                             }
                             else
                             {
-                                errorCode = ArCommsErrorCode.Success;
+                                errorCode = ArCommsErrorCode.None;
                             }
                         }
                     }
@@ -372,7 +372,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
         private ArCommsErrorCode ReadData(string[] replyParts, int storeIndex)
         {
-            ArCommsErrorCode errorCode = ArCommsErrorCode.Success;
+            ArCommsErrorCode errorCode = ArCommsErrorCode.None;
 
             // Fewer than 6 fields is an error. Axial values are read only when there are at least
             // 10 fields, and any extra fields are parsed but ignored.
@@ -392,7 +392,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 }
 
                 // at this point we expect torque in N.m and displacement in meters
-                if (errorCode == ArCommsErrorCode.Success)
+                if (errorCode == ArCommsErrorCode.None)
                 {
                     double torque = ArOscillationPoint.CalculateValue(
                         values[TorqueCosineIndex],

@@ -373,7 +373,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
             // Only these ramp types use a frequency range. For any other ramp type the single
             // ProcedureFrequency is returned with no end value.
-            if (rampType == OscillationRampType.FrequencySweep || rampType == OscillationRampType.OscillationTime
+            if (rampType == OscillationRampType.Frequency || rampType == OscillationRampType.OscillationTime
                 || rampType == OscillationRampType.Discrete || rampType == OscillationRampType.StaticOscillation)
             {
                 if (frequencyRampType == FrequencyRampType.Discrete)

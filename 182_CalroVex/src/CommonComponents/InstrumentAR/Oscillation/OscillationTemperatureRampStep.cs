@@ -249,7 +249,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 					return base.WaitForNextPoint(expectedTime * 1000, this.TimeOfFirstPoint, StepTerminationTypes.MaxTime);
 				}
 			}
-			return WaitTerminationReason.Timeout;
+			return WaitTerminationReason.TimeExpired;
 		} // public override WaitTerminationReason WaitForNextPoint (int pointNumber)
 
 		public override ActualCommsError AbortOscillation()

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Data;
-using CalroVex.InstrumentARNet;
 using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Conditioning;
@@ -15,7 +13,6 @@ using System.Diagnostics;
 using CalroVex.CommonComponents.ResultsHandler;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Data;
 using GeneralScalarIds = CalroVex.CommonComponents.General.ScalarIds;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
@@ -245,7 +242,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
 		public override WaitTerminationReason WaitForNextPoint(int pointNumber)
 		{
-			WaitTerminationReason reason = WaitTerminationReason.Timeout;
+			WaitTerminationReason reason = WaitTerminationReason.TimeExpired;
 			// With maximize-number-of-points sampling there is no wait, and Timeout is returned at
 			// once.
 			if (this.OscillationSamplingRateType != OscillationSamplingRateType.MaximizeNumberOfPoints)

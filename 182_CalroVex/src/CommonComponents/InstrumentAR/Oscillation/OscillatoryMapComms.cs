@@ -39,13 +39,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                     if (TryParse(values[6], out damping))
                     {
                         // All data is correct
-                        errorCode = ArCommsErrorCode.NoError;
+                        errorCode = ArCommsErrorCode.None;
                     }
                 }
             }
 
             // On failure the raw reply is put in the error so the unexpected text can be seen.
-            return errorCode == ArCommsErrorCode.NoError ? ActualCommsError.NoError : new ActualCommsError(errorCode, GetReply(0), Command);
+            return errorCode == ArCommsErrorCode.None ? ActualCommsError.NoError : new ActualCommsError(errorCode, GetReply(0), Command);
         }
     }
 }

@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 {

@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
         public int CalibrationTime => -1;
 
-        public CalibrationRequiredState CalibrationRequiredState => CalibrationRequiredState.Unknown;
+        public CalibrationRequiredState CalibrationRequiredState => CalibrationRequiredState.None;
 
         public string BeforeCalibrationText => string.Empty;
 

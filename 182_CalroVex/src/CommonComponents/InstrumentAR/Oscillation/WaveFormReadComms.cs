@@ -4,7 +4,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.BaseResults;
 using CalroVex.InstrumentARComms;
 using CalroVex.Rheology.AR.InstrumentAR;
 
@@ -139,7 +138,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             // must call this method first check for errors!!!
             base.ProcessReply(reply);
 
-            ArCommsErrorCode error = ArCommsErrorCode.NoError;
+            ArCommsErrorCode error = ArCommsErrorCode.None;
 
             bool sendAck = false;
             // The first reply is a header whose first token is the point count; each later reply

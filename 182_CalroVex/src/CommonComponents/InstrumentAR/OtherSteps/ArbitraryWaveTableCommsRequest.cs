@@ -105,7 +105,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
             CheckParameter.ForNull(reply);
 
             base.ProcessReply(reply);
-            var errorCode = ArCommsErrorCode.NoError;
+            var errorCode = ArCommsErrorCode.None;
             var countReturned = 0;
 
             // The reply must be the number of values the instrument received; a wrong count or a

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Securable;
 
 namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 {

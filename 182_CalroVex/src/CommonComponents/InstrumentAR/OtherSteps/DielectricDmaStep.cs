@@ -9,7 +9,8 @@ using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.InstrumentAR.Oscillation.OscillatoryMap;
+using static CalroVex.CommonComponents.InstrumentAR.Oscillation.OscillatoryMap;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 {

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Diagnostics;
-using CalroVex.CommonComponents.Exceptions;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
-using CalroVex.CommonComponents.InstrumentAR.Units;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;

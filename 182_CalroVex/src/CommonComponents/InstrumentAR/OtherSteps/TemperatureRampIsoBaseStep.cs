@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
                 return WaitForNextPoint(timeOfPoint * 1000, StepStartTime, StepTerminationTypes.AllExceptEquilibrium);
             }
 
-            return WaitTerminationReason.MaxTimeReached;
+            return WaitTerminationReason.TimeExpired;
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
                 var termination = WaitForNextPoint(timeOfPoint);
                 // MaxTimeReached means the point time arrived normally; any other reason ends the
                 // loop as an error.
-                if (termination == WaitTerminationReason.MaxTimeReached)
+                if (termination == WaitTerminationReason.TimeExpired)
                 {
                     StatusText1 = Properties.Resources.CollectingData;
 

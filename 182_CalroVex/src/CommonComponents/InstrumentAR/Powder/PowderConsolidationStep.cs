@@ -218,7 +218,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
                     }
 
                     do_continue = CheckStepCanContinue(error) &&
-                                  waitHandler.TerminationReason != WaitTerminationReason.TimeoutReached;
+                                  waitHandler.TerminationReason != WaitTerminationReason.TimeExpired;
                 }
                 while (do_continue);
             }

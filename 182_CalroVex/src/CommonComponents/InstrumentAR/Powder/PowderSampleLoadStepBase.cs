@@ -2,14 +2,12 @@ using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Creep;
-using CalroVex.CommonComponents.InstrumentAR.Transient;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Conditioning;
 using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
-using CalroVex.CommonComponents.ResultsHandler.Scalar;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Powder
 {

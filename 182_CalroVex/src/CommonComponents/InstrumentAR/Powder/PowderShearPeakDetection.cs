@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.Common;
 using CalroVex.CommonComponents.InstrumentAR.Creep;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;

@@ -1,12 +1,12 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAR.Common;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Creep;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.InstrumentARComms;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Powder
 {

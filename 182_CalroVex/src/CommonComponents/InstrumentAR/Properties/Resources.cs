@@ -1,5 +1,6 @@
 // The InstrumentAR strings: the resource file these were generated from is not in the tree, so each
 // text is written from its name (the count of placeholders follows what its callers pass to Format).
+// The geometry and document images are not in the tree either: they show the system icons.
 namespace CalroVex.CommonComponents.InstrumentAR.Properties {
 
     /// <summary>
@@ -13,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string AccessoryTypeUnknown => "Accessory type unknown";
         internal static string Acrylic => "Acrylic";
         internal static string Aluminum => "Aluminum";
-        internal static string AnnularRingAndPlate => "Annular ring and plate";
+        internal static global::System.Drawing.Icon AnnularRingAndPlate => global::System.Drawing.SystemIcons.Application;
         internal static string AnnularRingAndPlateGeometryDescription => "Annular ring and plate geometry description";
         internal static string AnnularRingAndPlateGeometryNameFull => "Annular ring and plate geometry name full";
         internal static string AnnularRingAndPlateGeometryType => "Annular ring and plate geometry type";
@@ -95,12 +96,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string CannotRunStepUsingGeometry => "Cannot run step using geometry {0}";
         internal static string CaptureVideoTitle => "Capture video title";
         internal static string ClampSpindleCommand => "Clamp spindle command";
-        internal static string ClampedBendingDual => "Clamped bending dual";
+        internal static global::System.Drawing.Icon ClampedBendingDual => global::System.Drawing.SystemIcons.Application;
         internal static string ClampedBendingFixtureDescription => "Clamped bending fixture description";
         internal static string ClampedBendingFixtureType => "Clamped bending fixture type";
         internal static string ClampedBendingNameFullDual => "Clamped bending name full dual";
         internal static string ClampedBendingNameFullSingle => "Clamped bending name full single";
-        internal static string ClampedBendingSingle => "Clamped bending single";
+        internal static global::System.Drawing.Icon ClampedBendingSingle => global::System.Drawing.SystemIcons.Application;
         internal static string CleanSamplePrompt => "Clean sample prompt";
         internal static string ClockwiseZoneName => "Clockwise zone name";
         internal static string CloseMethodTabWarning => "Close method tab warning {0}";
@@ -118,7 +119,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string CompressibilityPowderGeometryDescription => "Compressibility powder geometry description";
         internal static string CompressibilityPowderGeometryType => "Compressibility powder geometry type";
         internal static string CompressibilityPowderNameFull => "Compressibility powder name full {0}";
-        internal static string Compression => "Compression";
+        internal static global::System.Drawing.Icon Compression => global::System.Drawing.SystemIcons.Application;
         internal static string CompressionFixtureDescription => "Compression fixture description";
         internal static string CompressionFixtureNameFullCylinder => "Compression fixture name full cylinder";
         internal static string CompressionFixtureNameFullRectangle => "Compression fixture name full rectangle";
@@ -343,9 +344,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string ForceZeroGapTitle => "Force zero gap title";
         internal static string FrameRateToolTipText => "Frame rate tool tip text {0}";
         internal static string FramesToolTipText => "Frames tool tip text {0}";
-        internal static string FreeBending1Point => "Free bending1 point";
-        internal static string FreeBending2Point => "Free bending2 point";
-        internal static string FreeBending3Point => "Free bending3 point";
+        internal static global::System.Drawing.Icon FreeBending1Point => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon FreeBending2Point => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon FreeBending3Point => global::System.Drawing.SystemIcons.Application;
         internal static string GapControlPanelTitle => "Gap control panel title";
         internal static string GapMonitorOffFailed => "Gap monitor off failed";
         internal static string GapReadFailed => "Gap read failed";
@@ -478,7 +479,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string ManualGeometryType => "Manual geometry type";
         internal static string ManualOscillationPointFailed => "Manual oscillation point failed";
         internal static string MetadataFileNotFound => "Metadata file not found {0}";
-        internal static string Microscope => "Microscope";
+        internal static global::System.Drawing.Bitmap Microscope => global::System.Drawing.SystemIcons.Application.ToBitmap();
         internal static string MicroscopeAccessoryName => "Microscope accessory name";
         internal static string MicroscopeAcquisitionError => "Microscope acquisition error {0} {1}";
         internal static string MicroscopeAcquisitionStoppedAfterError => "Microscope acquisition stopped after error";
@@ -597,13 +598,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string PointDataLissajousForceAmplitude => "Point data lissajous force amplitude";
         internal static string PointDataLissajousTorqueDisplacement => "Point data lissajous torque displacement";
         internal static string PointDataTorqueDisplacement => "Point data torque displacement";
-        internal static string PowderCompressibility => "Powder compressibility";
-        internal static string PowderCompressibilityActive => "Powder compressibility active";
-        internal static string PowderCompressibilityCalibrating => "Powder compressibility calibrating";
+        internal static global::System.Drawing.Icon PowderCompressibility => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderCompressibilityActive => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderCompressibilityCalibrating => global::System.Drawing.SystemIcons.Application;
         internal static string PowderConsolidationStepPrompt => "Powder consolidation step prompt";
-        internal static string PowderFlowCell => "Powder flow cell";
-        internal static string PowderFlowCellActive => "Powder flow cell active";
-        internal static string PowderFlowCellCalibrating => "Powder flow cell calibrating";
+        internal static global::System.Drawing.Icon PowderFlowCell => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderFlowCellActive => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderFlowCellCalibrating => global::System.Drawing.SystemIcons.Application;
         internal static string PowderFlowConditioningStepPrompt => "Powder flow conditioning step prompt";
         internal static string PowderFlowConditioningTestDataZoneName => "Powder flow conditioning test data zone name";
         internal static string PowderFlowabilityTestCondDownDataZoneName => "Powder flowability test cond down data zone name";
@@ -611,20 +612,20 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string PowderFlowabilityTestConfinedDataZoneName => "Powder flowability test confined data zone name";
         internal static string PowderFlowabilityTestUnconfinedDataZoneName => "Powder flowability test unconfined data zone name";
         internal static string PowderPreshearTestDataZoneName => "Powder preshear test data zone name";
-        internal static string PowderShearCell => "Powder shear cell";
-        internal static string PowderShearCellActive => "Powder shear cell active";
-        internal static string PowderShearCellCalibrating => "Powder shear cell calibrating";
+        internal static global::System.Drawing.Icon PowderShearCell => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderShearCellActive => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderShearCellCalibrating => global::System.Drawing.SystemIcons.Application;
         internal static string PowderShearConditioning => "Powder shear conditioning";
         internal static string PowderShearTestDataZoneName => "Powder shear test data zone name";
-        internal static string PowderWallFriction => "Powder wall friction";
-        internal static string PowderWallFrictionActive => "Powder wall friction active";
-        internal static string PowderWallFrictionCalibrating => "Powder wall friction calibrating";
-        internal static string PressureCell => "Pressure cell";
+        internal static global::System.Drawing.Icon PowderWallFriction => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderWallFrictionActive => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PowderWallFrictionCalibrating => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon PressureCell => global::System.Drawing.SystemIcons.Application;
         internal static string PressureCellDescription => "Pressure cell description";
         internal static string PressureCellNameFull => "Pressure cell name full {0} {1} {2} {3}";
-        internal static string PressureCellStarch => "Pressure cell starch";
+        internal static global::System.Drawing.Icon PressureCellStarch => global::System.Drawing.SystemIcons.Application;
         internal static string PressureCellType => "Pressure cell type";
-        internal static string PressureCellVaned => "Pressure cell vaned";
+        internal static global::System.Drawing.Icon PressureCellVaned => global::System.Drawing.SystemIcons.Application;
         internal static string ProcedureLoadFailedOptionsNotAvailable => "Procedure load failed options not available";
         internal static string PromptGeometryInertiaCalibrated => "Prompt geometry inertia calibrated";
         internal static string PromptLowerHeadManual => "Prompt lower head manual";
@@ -733,7 +734,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string SolidSampleCylindricalDescription => "Solid sample cylindrical description";
         internal static string SolidSampleCylindricalNameFull => "Solid sample cylindrical name full {0}";
         internal static string SolidSampleCylindricalType => "Solid sample cylindrical type";
-        internal static string SolidSampleRectangleSubmersed => "Solid sample rectangle submersed";
+        internal static global::System.Drawing.Icon SolidSampleRectangleSubmersed => global::System.Drawing.SystemIcons.Application;
         internal static string SolidSampleRectangularDescription => "Solid sample rectangular description";
         internal static string SolidSampleRectangularNameFull => "Solid sample rectangular name full {0}";
         internal static string SolidSampleRectangularType => "Solid sample rectangular type";
@@ -746,7 +747,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string StainlessSteel => "Stainless steel";
         internal static string StainlessSteelWithHeatBreak => "Stainless steel with heat break";
         internal static string Standard => "Standard";
-        internal static string StarchCell => "Starch cell";
+        internal static global::System.Drawing.Icon StarchCell => global::System.Drawing.SystemIcons.Application;
         internal static string StarchCellDescription => "Starch cell description";
         internal static string StarchCellNameFull => "Starch cell name full {0} {1} {2}";
         internal static string StarchCellType => "Starch cell type";
@@ -777,7 +778,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string TemperatureSystemRemoved => "Temperature system removed";
         internal static string TemperatureSystemsCalibrationsDescription => "Temperature systems calibrations description";
         internal static string TemperatureSystemsCalibrationsTitle => "Temperature systems calibrations title";
-        internal static string TensionFilm => "Tension film";
+        internal static global::System.Drawing.Icon TensionFilm => global::System.Drawing.SystemIcons.Application;
         internal static string TensionFixtureDescription => "Tension fixture description";
         internal static string TensionFixtureNameFullCylinder => "Tension fixture name full cylinder";
         internal static string TensionFixtureNameFullRectangle => "Tension fixture name full rectangle";
@@ -913,15 +914,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string ZeroNormalForceCommand => "Zero normal force command";
         internal static string ZeroNotAllowedLogRamp => "Zero not allowed log ramp";
         internal static string ZeroingGap => "Zeroing gap";
-        internal static string accessories16 => "accessories16";
-        internal static string arinstrument_small => "arinstrument small";
-        internal static string dhrinstrument_small => "dhrinstrument small";
-        internal static string environmental_small => "environmental small";
-        internal static string manualFactor1 => "manual factor1";
-        internal static string solidSample_cylinder1 => "solid sample cylinder1";
-        internal static string solidSample_rectangular1 => "solid sample rectangular1";
-        internal static string toolbox16 => "toolbox16";
-        internal static string warning32 => "warning32";
+        internal static global::System.Drawing.Bitmap accessories16 => global::System.Drawing.SystemIcons.Application.ToBitmap();
+        internal static global::System.Drawing.Bitmap arinstrument_small => global::System.Drawing.SystemIcons.Application.ToBitmap();
+        internal static global::System.Drawing.Bitmap dhrinstrument_small => global::System.Drawing.SystemIcons.Application.ToBitmap();
+        internal static global::System.Drawing.Bitmap environmental_small => global::System.Drawing.SystemIcons.Application.ToBitmap();
+        internal static global::System.Drawing.Icon manualFactor1 => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon solidSample_cylinder1 => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Icon solidSample_rectangular1 => global::System.Drawing.SystemIcons.Application;
+        internal static global::System.Drawing.Bitmap toolbox16 => global::System.Drawing.SystemIcons.Application.ToBitmap();
+        internal static global::System.Drawing.Bitmap warning32 => global::System.Drawing.SystemIcons.Warning.ToBitmap();
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using CalroVex.CommonComponents.InstrumentAR.Flow;
+using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
@@ -158,12 +160,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
                                                              
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
                 },
                 RheologyScalarIds.ProcedureAmplitudeRampType,
                 ScalarDisplayTestType.MaskAny,
@@ -176,52 +178,52 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
                                                                   
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedurePointsPerDecade)
                 },
@@ -235,52 +237,52 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
                                                                   
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
     
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
     
                     new ScalarSectionDisplayDefinition(
                         new List<ScalarDisplayDefinition>
@@ -288,27 +290,27 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryTorqueIncrement,
                                                                      ARScalarIds.ARProcedureOscillationControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)OscillationMode.Torque),
+                                                                     (double)ControlledOscillationVariable.Torque),
     
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStressIncrement,
                                                                      ARScalarIds.ARProcedureOscillationControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)OscillationMode.Stress),
+                                                                     (double)ControlledOscillationVariable.Stress),
     
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryDisplacementIncrement,
                                                                      ARScalarIds.ARProcedureOscillationControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)OscillationMode.Displacement),
+                                                                     (double)ControlledOscillationVariable.Displacement),
     
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStrainIncrement,
                                                                      ARScalarIds.ARProcedureOscillationControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)OscillationMode.Strain),
+                                                                     (double)ControlledOscillationVariable.Strain),
     
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureOscillatoryStrainPercentIncrement,
                                                                      ARScalarIds.ARProcedureOscillationControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)OscillationMode.StrainPercent)
+                                                                     (double)ControlledOscillationVariable.PercentStrain)
                         },
                         RheologyScalarIds.ProcedureLinearPointCountType,
                         ScalarDisplayTestType.Equal,
@@ -336,27 +338,27 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariableWithStrainRate,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
                                                                   
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariableWithStrainRate,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariableWithStrainRate,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariableWithStrainRate,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariableWithStrainRate,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureFrequencyTypeSelect),
             new ScalarSectionDisplayDefinition(
@@ -365,22 +367,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyPointsPerDecade)           
                 },
@@ -394,22 +396,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
     
                     new ScalarSectionDisplayDefinition(
                         new List<ScalarDisplayDefinition>
@@ -417,12 +419,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyHertz),
+                                                                     (double)FrequencyType.Frequency),
 
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyRpS)
+                                                                     (double)FrequencyType.AngularFrequency)
                         },                        
                         RheologyScalarIds.ProcedureFrequencyLinearPointCountType,
                         ScalarDisplayTestType.Equal,
@@ -452,27 +454,27 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
                                                                   
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureFrequencyTypeSelect),
             new ScalarSectionDisplayDefinition(
@@ -481,12 +483,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
                                                              
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS)
+                                                             (double)FrequencyType.AngularFrequency)
                 },
         RheologyScalarIds.ProcedureFrequencyType,
                 ScalarDisplayTestType.Equal,
@@ -498,22 +500,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyPointsPerDecade)           
                 },
@@ -527,22 +529,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
     
                     new ScalarSectionDisplayDefinition(
                         new List<ScalarDisplayDefinition>
@@ -550,12 +552,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyHertz),
+                                                                     (double)FrequencyType.Frequency),
 
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyRpS)
+                                                                     (double)FrequencyType.AngularFrequency)
                         },                        
                         RheologyScalarIds.ProcedureFrequencyLinearPointCountType,
                         ScalarDisplayTestType.Equal,
@@ -603,27 +605,27 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
                                                                   
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureFrequencyTypeSelect),
             new ScalarSectionDisplayDefinition(
@@ -632,12 +634,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
                                                              
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS)
+                                                             (double)FrequencyType.AngularFrequency)
                 },
                 RheologyScalarIds.ProcedureFrequencyType,
                 ScalarDisplayTestType.Equal,
@@ -649,22 +651,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyPointsPerDecade)           
                 },
@@ -678,22 +680,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
     
                     new ScalarSectionDisplayDefinition(
                         new List<ScalarDisplayDefinition>
@@ -701,12 +703,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyHertz),
+                                                                     (double)FrequencyType.Frequency),
 
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyRpS)
+                                                                     (double)FrequencyType.AngularFrequency)
                         },                        
                         RheologyScalarIds.ProcedureFrequencyLinearPointCountType,
                         ScalarDisplayTestType.Equal,
@@ -749,27 +751,27 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque),
+                                                             (double)ControlledOscillationVariable.Torque),
                                                                   
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStress,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress),
+                                                             (double)ControlledOscillationVariable.Stress),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryDisplacement,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Displacement),
+                                                             (double)ControlledOscillationVariable.Displacement),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrain,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Strain),
+                                                             (double)ControlledOscillationVariable.Strain),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureOscillatoryStrainPercent,
                                                              ARScalarIds.ARProcedureOscillationControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.StrainPercent),
+                                                             (double)ControlledOscillationVariable.PercentStrain),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureFrequencyTypeSelect),
             new ScalarSectionDisplayDefinition(
@@ -778,12 +780,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
                                                              
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS)
+                                                             (double)FrequencyType.AngularFrequency)
                 },
                 RheologyScalarIds.ProcedureFrequencyType,
                 ScalarDisplayTestType.Equal,
@@ -795,22 +797,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyPointsPerDecade)           
                 },
@@ -824,22 +826,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyHertz),
+                                                             (double)FrequencyType.Frequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequency,
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
 
                     new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureEndAngularFrequency, 
                                                              RheologyScalarIds.ProcedureFrequencyType,
                                                              ScalarDisplayTestType.Equal, 
-                                                             (double)OscillationFrequencyType.FrequencyRpS),
+                                                             (double)FrequencyType.AngularFrequency),
     
                     new ScalarSectionDisplayDefinition(
                         new List<ScalarDisplayDefinition>
@@ -847,12 +849,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyHertz),
+                                                                     (double)FrequencyType.Frequency),
 
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularFrequencyIncrement, 
                                                                      RheologyScalarIds.ProcedureFrequencyType,
                                                                      ScalarDisplayTestType.Equal, 
-                                                                     (double)OscillationFrequencyType.FrequencyRpS)
+                                                                     (double)FrequencyType.AngularFrequency)
                         },                        
                         RheologyScalarIds.ProcedureFrequencyLinearPointCountType,
                         ScalarDisplayTestType.Equal,
@@ -877,7 +879,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
 
         /// <summary>
         /// Holds the strain-controlled options block. Its outer section is shown only when the
-        /// oscillation controlled variable is greater than OscillationMode.Stress.
+        /// oscillation controlled variable is greater than ControlledOscillationVariable.Stress.
         /// OscillationAdvancedStress uses the opposite test, less than or equal to Stress. For any
         /// value exactly one of the two blocks is visible, and changing either test without the
         /// other breaks that split.
@@ -893,7 +895,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(RheologyScalarIds.ProcedureTorque,
                                                              ARScalarIds.ARProcedureOscillationControlledFlowVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Torque)
+                                                             (double)ControlledOscillationVariable.Torque)
                             {
                                 // These object initializers run once, during static initialization
                                 // of the class. The resource text is therefore read at that moment
@@ -904,7 +906,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureStress,
                                                              ARScalarIds.ARProcedureOscillationControlledFlowVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationMode.Stress)
+                                                             (double)ControlledOscillationVariable.Stress)
                             {
                                 DisplayText = Resources.ControlledFlowStress
                             },
@@ -945,11 +947,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 ARScalarIds.ARProcedureOscillationControlledVariable,
                 ScalarDisplayTestType.GreaterThan,
-                (double)OscillationMode.Stress)
+                (double)ControlledOscillationVariable.Stress)
         };
         /// <summary>
         /// Holds the stress-controlled counterpart of OscillationAdvancedStrain. It is gated on the
-        /// oscillation controlled variable being less than or equal to OscillationMode.Stress,
+        /// oscillation controlled variable being less than or equal to ControlledOscillationVariable.Stress,
         /// which is the exact complement of the strain block's test. Both arrays are appended to
         /// every oscillation step, so the user sees exactly one of them.
         /// </summary>
@@ -961,14 +963,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     new ScalarValueDisplayDefinition(RheologyScalarIds.ProcedureTorque,
                                                      ARScalarIds.ARProcedureOscillationControlledFlowVariable,
                                                      ScalarDisplayTestType.Equal,
-                                                     (double)OscillationMode.Torque)
+                                                     (double)ControlledOscillationVariable.Torque)
                     {
                         DisplayText = Resources.ControlledFlowTorque
                     },
                     new ScalarValueDisplayDefinition(RheologyScalarIds.ProcedureStress,
                                                      ARScalarIds.ARProcedureOscillationControlledFlowVariable,
                                                      ScalarDisplayTestType.Equal,
-                                                     (double)OscillationMode.Stress)
+                                                     (double)ControlledOscillationVariable.Stress)
                     {
                         DisplayText = Resources.ControlledFlowStress
                     },
@@ -988,7 +990,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     },
                 },
                 ARScalarIds.ARProcedureOscillationControlledVariable,
-                ScalarDisplayTestType.LessThanOrEqual, (double)OscillationMode.Stress)
+                ScalarDisplayTestType.LessThanOrEqual, (double)ControlledOscillationVariable.Stress)
         };
 
         /// <summary>
@@ -1234,22 +1236,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureShearRate,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.ShearRate),
+                                                             (double)ControlledFlowVariable.Rate),
                                                              
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureAngularVelocity,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Velocity),
+                                                             (double)ControlledFlowVariable.Velocity),
                            
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureStress,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Stress),
+                                                             (double)ControlledFlowVariable.Stress),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTorque,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Torque),
+                                                             (double)ControlledFlowVariable.Torque),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureInheritRate),
             new ScalarSectionDisplayDefinition(
@@ -1286,42 +1288,42 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureShearRate,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.ShearRate),
+                                                             (double)ControlledFlowVariable.Rate),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndShearRate,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.ShearRate),
+                                                             (double)ControlledFlowVariable.Rate),
                                                              
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureAngularVelocity,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Velocity),
+                                                             (double)ControlledFlowVariable.Velocity),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndAngularVelocity,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Velocity),
+                                                             (double)ControlledFlowVariable.Velocity),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureStress,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Stress),
+                                                             (double)ControlledFlowVariable.Stress),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndStress,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Stress),
+                                                             (double)ControlledFlowVariable.Stress),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTorque,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Torque),
+                                                             (double)ControlledFlowVariable.Torque),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndTorque,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Torque),
+                                                             (double)ControlledFlowVariable.Torque),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureInheritRate),
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureInheritDuration),
@@ -1386,42 +1388,42 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureShearRate,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.ShearRate),
+                                                             (double)ControlledFlowVariable.Rate),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndShearRate,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.ShearRate),
+                                                             (double)ControlledFlowVariable.Rate),
                                                              
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureAngularVelocity,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Velocity),
+                                                             (double)ControlledFlowVariable.Velocity),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndAngularVelocity,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Velocity),
+                                                             (double)ControlledFlowVariable.Velocity),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureStress,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Stress),
+                                                             (double)ControlledFlowVariable.Stress),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndStress,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Stress),
+                                                             (double)ControlledFlowVariable.Stress),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTorque,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Torque),
+                                                             (double)ControlledFlowVariable.Torque),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureEndTorque,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Torque),
+                                                             (double)ControlledFlowVariable.Torque),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedurePointsPerDecade,
                                                              RheologyScalarIds.ProcedureAmplitudeRampType,
@@ -1437,22 +1439,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureShearRateIncrement, 
                                                                      ARScalarIds.ARProcedureFlowControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)RheologyRateSweepMode.ShearRate),
+                                                                     (double)ControlledFlowVariable.Rate),
 
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureAngularVelocityIncrement,
                                                                      ARScalarIds.ARProcedureFlowControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)RheologyRateSweepMode.Velocity),
+                                                                     (double)ControlledFlowVariable.Velocity),
 
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureStressIncrement,
                                                                      ARScalarIds.ARProcedureFlowControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)RheologyRateSweepMode.Stress),
+                                                                     (double)ControlledFlowVariable.Stress),
 
                             new ScalarValueDisplayDefinition(        RheologyScalarIds.ProcedureTorqueIncrement,
                                                                      ARScalarIds.ARProcedureFlowControlledVariable,
                                                                      ScalarDisplayTestType.Equal,
-                                                                     (double)RheologyRateSweepMode.Torque)
+                                                                     (double)ControlledFlowVariable.Torque)
                         },
                         RheologyScalarIds.ProcedureLinearPointCountType,
                         ScalarDisplayTestType.Equal,
@@ -1533,22 +1535,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureShearRate,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.ShearRate),
+                                                             (double)ControlledFlowVariable.Rate),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureAngularVelocity,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Velocity),
+                                                             (double)ControlledFlowVariable.Velocity),
                            
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureStress,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Stress),
+                                                             (double)ControlledFlowVariable.Stress),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTorque,
                                                              ARScalarIds.ARProcedureFlowControlledVariable,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepMode.Torque),
+                                                             (double)ControlledFlowVariable.Torque),
     
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureSecondsPerSample,
                                                              ARScalarIds.ARProcedureSamplingRateType,

@@ -1,3 +1,4 @@
+using Clojure.Service.Convert.Data;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,13 +9,12 @@ using System.Text;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using Clojure.Service.Convert.Data;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.CommonComponents.Variables;
 using System.ComponentModel;
 using System.Globalization;
@@ -433,7 +433,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                                                 new RampTypeLookup(3, (int)FlowRampType.LogarithmicIncrementalSteps),
                                                 new RampTypeLookup(4, (int)FlowRampType.Ramp)
                                             }),
-            new RaStepDefinition("CArCreepStep", "Creep", ProcedureType.Creep, -1, 609, 0x28, new[] {4, 6, 4, 4, 2}, 0, null, new[] 
+            new RaStepDefinition("CArCreepStep", "Creep", ProcedureType.Step, -1, 609, 0x28, new[] {4, 6, 4, 4, 2}, 0, null, new[] 
                                             {
                                                 new RampTypeLookup(0, (int)StepRampType.Creep),
                                                 new RampTypeLookup(1, (int)StepRampType.RepeatedCreep)
@@ -448,7 +448,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                                                 new RampTypeLookup(5, 12),
                                                 new RampTypeLookup(7, 3)
                                             }),
-            new RaStepDefinition("CArStressRelaxationStep", "StressRelaxation", ProcedureType.Creep, (int)StepRampType.StressRelaxation, -1, 0x28, new[] {4, 6, 4, 4, 2}, 0, null),
+            new RaStepDefinition("CArStressRelaxationStep", "StressRelaxation", ProcedureType.Step, (int)StepRampType.StressRelaxation, -1, 0x28, new[] {4, 6, 4, 4, 2}, 0, null),
             new RaStepDefinition("CArEventStep", "Event", ProcedureType.TriggerEvent, 0x05, -1, 0x00, null, 0x00, null)
         };
 
@@ -744,7 +744,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             List<Int32> creepZones = new List<int>();
             for (int i = 0; i < _resultsFile.Count; i++)
             {
-                if (_resultsFile[i].ProcedureType == ProcedureType.Creep && _resultsFile[i].RampType == (int)StepRampType.Creep)
+                if (_resultsFile[i].ProcedureType == ProcedureType.Step && _resultsFile[i].RampType == (int)StepRampType.Creep)
                 {
                     creepZones.Add(i);
                 }
@@ -826,7 +826,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     break;
                 case 1:
                     rampType = (int)StepRampType.Creep;
-                    result = ProcedureType.Creep;
+                    result = ProcedureType.Step;
                     break;
                 case 2:
                     result = ProcedureType.Oscillation;
@@ -834,7 +834,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     break;
                 case 51:
                     rampType = (int)StepRampType.StressRelaxation;
-                    result = ProcedureType.Creep;
+                    result = ProcedureType.Step;
                     break;
             }
 
@@ -1350,7 +1350,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         private static RheologyGeometry CreateConcentricCylinders(List<double> dimensions, ArConcentricCylinders.ArBobType bobType)
         {
             GeometryArFactory factory = new GeometryArFactory(false);
-            ArConcentricCylinders geometry = factory.Create(GeometryType.ConcentricCylinder) as ArConcentricCylinders;
+            ArConcentricCylinders geometry = factory.Create(GeometryType.Couette) as ArConcentricCylinders;
             CheckParameter.ForAsFailure(geometry, null);
             if (geometry != null)
             {
@@ -1367,7 +1367,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         private static RheologyGeometry CreateDoubleConcentricCylinders(List<double> dimensions)
         {
             GeometryArFactory factory = new GeometryArFactory(false);
-            ArDoubleConcentricCylinders geometry = factory.Create(GeometryType.DoubleConcentricCylinder) as ArDoubleConcentricCylinders;
+            ArDoubleConcentricCylinders geometry = factory.Create(GeometryType.DoubleWallCouette) as ArDoubleConcentricCylinders;
             CheckParameter.ForAsFailure(geometry, null);
             if(geometry != null)
             {
@@ -1603,21 +1603,21 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
 
         private void ExtractInstrumentType(List<Parameter> parameters)
         {
-            var instrumentType = InstrumentType.ArGen;
+            var instrumentType = InstrumentType.ARGeneric;
             var parameter = FindParameter(4032, parameters); // new parameter which describes the instrument type
             if (parameter != null)
             {
                 switch ((int)parameter.Value.DoubleValue)
                 {
                     case 3: // ARG2
-                        instrumentType = InstrumentType.ArG2;
+                        instrumentType = InstrumentType.ARG2;
                         break;
                     case 2:
                     case 4:
                         instrumentType = InstrumentType.ArV3;
                         break;
                     default:
-                        instrumentType = InstrumentType.ArGen;
+                        instrumentType = InstrumentType.ARGeneric;
                         break;
                 }
             }
@@ -1634,14 +1634,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                         instrument = instrument.Trim();
                         if (instrument == "G2")
                         {
-                            instrumentType = InstrumentType.ArG2;
+                            instrumentType = InstrumentType.ARG2;
                         }
                         else
                         {
                             int id;
                             if (int.TryParse(instrument, out id))
                             {
-                                instrumentType = id == 2000 ? InstrumentType.ArV3 : InstrumentType.ArGen;
+                                instrumentType = id == 2000 ? InstrumentType.ArV3 : InstrumentType.ARGeneric;
                             }
                         }
                     }
@@ -1937,7 +1937,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                                 break;
                         }
                         break;
-                    case ProcedureType.Creep:
+                    case ProcedureType.Step:
                         var rampMode = (StepRampType) step.RampType;
                         switch (rampMode)
                         {

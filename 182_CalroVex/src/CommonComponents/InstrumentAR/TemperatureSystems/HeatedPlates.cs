@@ -1,11 +1,9 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAR.Configuration;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.MvvmApp.AppCommonContainerUI.InstrumentUISupport;
 
 namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
 {
@@ -26,7 +24,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
 
         public bool IsGeometryTypeSupported(GeometryType geometryType)
         {
-            return geometryType == GeometryType.Parallel || geometryType == GeometryType.Cone;
+            return geometryType == GeometryType.ParallelPlate || geometryType == GeometryType.ConeAndPlate;
         }
 
         /// <summary>

@@ -1,10 +1,8 @@
 using System;
-using CalroVex.CommonComponents.InstrumentAR.Configuration;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.MvvmApp.AppCommonContainerUI.InstrumentUISupport;
 
 namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
 {

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAR.Configuration;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
@@ -19,8 +18,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
         {
             switch (geometryType)
             {
-                case GeometryType.Parallel:
-                case GeometryType.Cone:
+                case GeometryType.ParallelPlate:
+                case GeometryType.ConeAndPlate:
                     return true;
                 default:
                     return GeometryArHelper.IsBendingGeometry(geometryType);

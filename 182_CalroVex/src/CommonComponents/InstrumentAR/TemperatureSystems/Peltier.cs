@@ -1,11 +1,9 @@
 using System;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAR.Configuration;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.MvvmApp.AppCommonContainerUI.InstrumentUISupport;
 
 namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
 {
@@ -18,8 +16,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
         {
             switch (geometryType)
             {
-                case GeometryType.Parallel:
-                case GeometryType.Cone:
+                case GeometryType.ParallelPlate:
+                case GeometryType.ConeAndPlate:
                 case GeometryType.Polymelt:
                     return true;
                 default:

@@ -1,9 +1,7 @@
 using System;
-using CalroVex.CommonComponents.InstrumentAR.Configuration;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.MvvmApp.AppCommonContainerUI.InstrumentUISupport;
 
 namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
 {

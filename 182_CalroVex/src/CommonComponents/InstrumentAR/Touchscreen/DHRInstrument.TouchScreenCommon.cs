@@ -10,7 +10,6 @@ using CalroVex.Rheology.AR.InstrumentAR.Touchscreen;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using RequestCenter;
 using CalroVex.Utils;
-using CalroVex.MvvmApp.AppCommonPublicInterfaces;
 using MessageBox = CalroVex.Utils.TAMessageBox;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen

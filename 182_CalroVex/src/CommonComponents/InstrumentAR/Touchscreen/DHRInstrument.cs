@@ -1,7 +1,6 @@
 using System;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAvi;
 using CalroVex.MercuryCommsBase;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Rheology.AR.InstrumentAR.Touchscreen;

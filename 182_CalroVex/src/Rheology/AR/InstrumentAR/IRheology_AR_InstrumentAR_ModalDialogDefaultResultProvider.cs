@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using R2Data = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using R4Data = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Rheology.General;
 using CalroVex.CommonComponents.InstrumentAR;
 
 namespace CalroVex.Rheology.AR.InstrumentAR {

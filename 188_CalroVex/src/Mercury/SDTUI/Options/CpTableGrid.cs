@@ -5,8 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
-using CalroVex.InstrumentDeviceSupport.Mercury;
-using CalroVex.Mercury.Model.InstrumentService.InstrumentMercury;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.Mercury.SDTUI.Options

@@ -367,6 +367,12 @@ namespace CalroVex.Mercury.SDTUI.Options
     public string PanelName { get { return panelName; } }
 
     public List<MercuryHeatCpStandard> ModifiedStandardList;
+    public bool Validate()
+    {
+        // Nothing on this page needs checking before it is saved.
+        return true;
+    }
+
     public bool SaveDataChanges(bool allPanelsBeforeSucceeded)
     {
       if (Dirty)

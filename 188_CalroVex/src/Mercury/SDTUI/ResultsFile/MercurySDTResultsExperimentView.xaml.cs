@@ -5,14 +5,10 @@ using System.Windows;
 using System.Windows.Controls;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.Framework.Resources.General;
 using CalroVex.Mercury.General;
-using CalroVex.Mercury.GeneralUI.CommonResultsPage;
 using CalroVex.MercuryCommonViews;
 using CalroVex.MercurySdtViews.Converters;
-using CalroVex.Properties;
 using CalroVex.Utils;
-using CalroVex.UtilsPublic;
 
 namespace CalroVex.Mercury.SDTUI.ResultsFile
 {

@@ -1,9 +1,7 @@
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Framework.Resources.General;
 using CalroVex.InstrumentTriosMercurySDT;
 using CalroVex.Mercury.General;
 using CalroVex.Utils;
-using CalroVex.UtilsPublic;
 using System.Drawing;
 
 namespace CalroVex.Mercury.SDTUI.ResultsFile

@@ -2,23 +2,17 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.MvvmApp;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.InstrumentDeviceSupport.Mercury;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
-using CalroVex.InstrumentMercuryTypesSdt.Results.Records;
 using CalroVex.InstrumentTriosMercurySDT;
 using CalroVex.Mercury.General;
-using CalroVex.Mercury.GeneralUI.CommonResultsPage;
 using CalroVex.Mercury.GeneralUI.ResultFiles;
-using CalroVex.Mercury.Model.InstrumentService.InstrumentMercury;
-using CalroVex.Mercury.Raws;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
-using CalroVex.Thermal.Common.RawFile;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
+using CalroVex.MercurySDTTestService;
 
 namespace CalroVex.Mercury.SDTUI.ResultsFile
 {

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ProcedureRun;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
-using CalroVex.Utils.MCoreAppCommon;
-using CalroVex.CommonComponents.ResultsHandler.TestMethod;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration
 {

@@ -3,7 +3,6 @@ using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Framework.Common;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration

@@ -1,10 +1,8 @@
-using CalroVex.RheologyTestDataDef;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration
 {
     using System.Drawing;
     using CalroVex.AresLink.Toc09Def;
-    using CalroVex.RheologyTestDataDef;
     using System.Windows.Forms;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using CalroVex.RheologyTestDataDef;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration
 {

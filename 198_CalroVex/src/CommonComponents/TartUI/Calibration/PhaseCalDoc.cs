@@ -7,8 +7,8 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.Framework.Common;
 using CalroVex.Utils;
+using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration
 {

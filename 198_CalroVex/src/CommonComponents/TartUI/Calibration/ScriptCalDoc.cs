@@ -1,10 +1,8 @@
 using CalroVex.CommonComponents.TartUI.Properties;
-using CalroVex.AresLink.InstrumentCommunication;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Framework.Common;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration

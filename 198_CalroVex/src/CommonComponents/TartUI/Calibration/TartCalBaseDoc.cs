@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.AresLink.Toc09Def;
-using HF = CalroVex.CommonComponents.Variables.HelperFunctions;
 using System.Collections.Generic;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration

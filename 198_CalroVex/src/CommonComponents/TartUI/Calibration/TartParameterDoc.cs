@@ -1,7 +1,6 @@
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;
 using System.Diagnostics;
-using HF = CalroVex.CommonComponents.Variables.HelperFunctions;
 using System.Drawing;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration

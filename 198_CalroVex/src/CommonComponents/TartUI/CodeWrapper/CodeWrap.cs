@@ -5,9 +5,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
-using CalroVex.ISLCode.Common;
 using CalroVex.ISLCode.Variables;
-using CalroVex.Vmb.ToolDictionary;
 using CalroVex.Vmb.ToolFactory;
 
 namespace CalroVex.CommonComponents.TartUI.CodeWrapper

@@ -11,7 +11,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.Utils;
 using CalroVex.Vmb.ToolFactory;
 

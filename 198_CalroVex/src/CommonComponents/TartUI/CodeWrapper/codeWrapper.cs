@@ -8,7 +8,6 @@ using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.ISLCode.CompOp;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.Variables;
 using CalroVex.Utils;
 using CalroVex.Vmb.ToolFactory;

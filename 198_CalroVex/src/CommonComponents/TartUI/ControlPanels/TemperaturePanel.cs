@@ -9,6 +9,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
    using CalroVex.CommonComponents.General;
    using CalroVex.CommonComponents.InstrumentAres;
    using CalroVex.CommonComponents.InstrumentAresG2;
+   using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
    using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
    using CalroVex.CommonComponents.TartUI.Properties;
    using CalroVex.Misc.CustomControls;

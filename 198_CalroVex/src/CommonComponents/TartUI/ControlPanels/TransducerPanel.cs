@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.ResultsHandler.Instrument;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 using CalroVex.CommonComponents.TartUI.Options;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.TartUI.ControlPanels.helpers;

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.VisualDisplayElements;
 using CalroVex.CommonComponents.TartUI.ControlPanels;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Utils;

@@ -5,8 +5,6 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
-using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSectionAuto;
-using CalroVex.Misc.CustomControls.ThreadImageViewer;
 using static CalroVex.Utils.MainApp;
 using DMAStatus = CalroVex.CommonComponents.InstrumentAresG2.DMACommand.DMAStatus;
 

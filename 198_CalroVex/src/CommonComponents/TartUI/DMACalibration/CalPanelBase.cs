@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.Panels;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.VisualDisplayElements;
 using Utils = CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration

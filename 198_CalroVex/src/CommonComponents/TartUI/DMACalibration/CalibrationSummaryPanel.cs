@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.AresLink.ToolTable;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2;
@@ -12,9 +11,7 @@ using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.Panels;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
-using CalroVex.CommonComponents.KTectonics;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.VisualDisplayElements;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration
 {

@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.FormHelper;
-using CalroVex.ResultsHandler.AnalysisPackages;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;

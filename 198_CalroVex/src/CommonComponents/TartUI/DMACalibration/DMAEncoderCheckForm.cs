@@ -10,7 +10,6 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.VisualDisplayElements;
 using Utils = CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration

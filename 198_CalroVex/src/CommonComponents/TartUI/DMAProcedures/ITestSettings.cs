@@ -1,12 +1,9 @@
 using Divelements.SandRibbon;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.DataManager;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.SimpleStep.Patterns;
-using IProcTypes = CalroVex.CommonComponents.InstrumentAresG2.Geometries.AresG2IConstants.ProcedureSubtype;
 
 namespace CalroVex.CommonComponents.TartUI.DMAProcedures
 {

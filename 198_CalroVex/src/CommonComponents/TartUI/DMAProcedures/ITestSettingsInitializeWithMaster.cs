@@ -1,7 +1,6 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using IProcTypes = CalroVex.CommonComponents.InstrumentAresG2.Geometries.AresG2IConstants.ProcedureSubtype;
 
 namespace CalroVex.CommonComponents.TartUI.DMAProcedures
 {

@@ -12,6 +12,7 @@ namespace CalroVex.CommonComponents.TartUI.DMAProcedures
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAres;
     using CalroVex.CommonComponents.InstrumentAresG2;
+    using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;

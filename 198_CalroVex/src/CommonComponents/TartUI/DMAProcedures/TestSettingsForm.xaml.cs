@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.Common.General;
-using CalroVex.Common.ResultsHandler.ResultTypes;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.CommonComponents.InstrumentAres;

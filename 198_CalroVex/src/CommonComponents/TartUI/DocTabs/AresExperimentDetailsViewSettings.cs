@@ -6,7 +6,6 @@ using System.IO;
 using CalroVex.CommonComponents.General.FastSerialization;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAres;
-using CalroVex.CommonComponents.TartUI.ViewModel;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.General.EAVDataFormat;
 

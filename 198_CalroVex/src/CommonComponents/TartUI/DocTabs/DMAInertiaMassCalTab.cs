@@ -11,8 +11,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.TartUI.Panels;
-using CalroVex.CommonComponents.ISLCode;
-using CalroVex.CommonComponents.InstrumentGeneralUI;
 using CalroVex.CommonComponents.InstrumentAresG2;
 
 

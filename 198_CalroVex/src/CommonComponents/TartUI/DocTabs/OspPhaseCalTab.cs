@@ -5,6 +5,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using ObjectTypeIds = CalroVex.CommonComponents.InstrumentAresG2.ObjectTypeIds;
+using TartVariableConstants = CalroVex.CommonComponents.InstrumentAresG2.TartVariableConstants;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Variables;

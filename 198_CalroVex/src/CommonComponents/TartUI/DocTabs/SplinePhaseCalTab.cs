@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartVariableConstants = CalroVex.CommonComponents.InstrumentAresG2.TartVariableConstants;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -1,16 +1,13 @@
 using System;
 using System.Linq;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.Results;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.TartUI.DocTabs;
-using CalroVex.CommonComponents.TartUI.ViewModel;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Instruments;
 
 namespace CalroVex.CommonComponents.TartUI.DocTabs
 {

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 
 using CalroVex.CommonComponents.Variables;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;

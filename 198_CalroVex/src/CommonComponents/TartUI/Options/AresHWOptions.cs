@@ -2,12 +2,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.PublicInterfaces;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.TartUI.Options

@@ -21,7 +21,7 @@ namespace CalroVex.CommonComponents.TartUI.Options
   using CalroVex.Common.FormHelper;
   using CalroVex.CommonComponents.General;
   using CalroVex.CommonComponents.InstrumentAresG2;
-  using CalroVex.CommonComponents.RheologyWpfControls;
+  using CalroVex.RheologyWpfControls;
   using CalroVex.CommonComponents.TartUI.Properties;
 
 

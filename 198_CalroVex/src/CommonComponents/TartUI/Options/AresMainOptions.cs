@@ -10,10 +10,11 @@ namespace CalroVex.CommonComponents.TartUI.Options
   using CalroVex.CommonComponents.General;
   using CalroVex.CommonComponents.InstrumentAres;
   using CalroVex.CommonComponents.InstrumentAresG2;
+  using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 
 
   using CalroVex.CommonComponents.RheologyGeneral;
-  using CalroVex.CommonComponents.RheologyWpfControls;
+  using CalroVex.RheologyWpfControls;
   using CalroVex.CommonComponents.TartUI.Properties;
   using CalroVex.Utils;
 

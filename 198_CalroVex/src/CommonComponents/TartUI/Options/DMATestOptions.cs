@@ -5,6 +5,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.GeneralUI;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 
 namespace CalroVex.CommonComponents.TartUI.Options
 {

@@ -18,7 +18,6 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Utils.Misc;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.Misc.CustomControls;

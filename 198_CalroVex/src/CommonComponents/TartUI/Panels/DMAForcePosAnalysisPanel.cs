@@ -10,6 +10,8 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
+using TartVariableConstants = CalroVex.CommonComponents.InstrumentAresG2.TartVariableConstants;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 

@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.AresLink.TartDBWrapper;
 using DFE = CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.InstrumentAresG2;
-using CalroVex.CommonComponents.ResultsHandler.TartBinComm;
 using Calibration = CalroVex.CommonComponents.TartUI.Calibration;
 using Properties = CalroVex.CommonComponents.TartUI.Properties;
 

@@ -12,11 +12,9 @@ using CalroVex.CommonComponents.TartUI;
 using CalroVex.CommonComponents.TartUI.Calibration;
 using CalroVex.CommonComponents.TartUI.Panels;
 using CalroVex.ISLCode;
-using CalroVex.AresLink.TartDBWrapper.ClockCalHelper;
 using System.Diagnostics.CodeAnalysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
-using CalroVex.CommonComponents.TartUI.Utils;
 
 namespace CalroVex.CommonComponents.TartUI.Panels {
     /// <summary>

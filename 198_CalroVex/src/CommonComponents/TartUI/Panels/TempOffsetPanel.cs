@@ -11,6 +11,7 @@ using CalroVex.Utils;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
 using CalroVex.AresLink.TartDBWrapper;
+using Toc09Def = CalroVex.AresLink.Toc09Def;
 
 namespace CalroVex.CommonComponents.TartUI.Panels
 {

@@ -5854,5 +5854,59 @@ internal class Resources {
             return ResourceManager.GetString("ZoneCountPanel_Tick_Step___0_", resourceCulture);
         }
     }
+    
+    internal static string TartEmbeddedUpdateForm_RebootMsg {
+        get {
+            return ResourceManager.GetString("TartEmbeddedUpdateForm_RebootMsg", resourceCulture);
+        }
+    }
+    
+    internal static string TartEmbeddedUpdateForm_RebootTitle {
+        get {
+            return ResourceManager.GetString("TartEmbeddedUpdateForm_RebootTitle", resourceCulture);
+        }
+    }
+    
+    internal static string ToStringFormat_to {
+        get {
+            return ResourceManager.GetString("ToStringFormat_to", resourceCulture);
+        }
+    }
+    
+    internal static string ToStringFormat_to_2 {
+        get {
+            return ResourceManager.GetString("ToStringFormat_to_2", resourceCulture);
+        }
+    }
+    
+    internal static string ToStringListFormat_1 {
+        get {
+            return ResourceManager.GetString("ToStringListFormat_1", resourceCulture);
+        }
+    }
+    
+    internal static string ToStringListFormat_2 {
+        get {
+            return ResourceManager.GetString("ToStringListFormat_2", resourceCulture);
+        }
+    }
+    
+    internal static string ToStringListFormat_3 {
+        get {
+            return ResourceManager.GetString("ToStringListFormat_3", resourceCulture);
+        }
+    }
+    
+    internal static string ToStringListFormat_4 {
+        get {
+            return ResourceManager.GetString("ToStringListFormat_4", resourceCulture);
+        }
+    }
+    
+    internal static string ToStringListFormat_5 {
+        get {
+            return ResourceManager.GetString("ToStringListFormat_5", resourceCulture);
+        }
+    }
 }
 }

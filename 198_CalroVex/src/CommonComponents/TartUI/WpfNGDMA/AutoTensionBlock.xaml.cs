@@ -5,7 +5,6 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
     using CalroVex.VelroLio.Controls;
-    using CalroVex.General.Scalar;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAres;
     using CalroVex.CommonComponents.RheologyGeneral;

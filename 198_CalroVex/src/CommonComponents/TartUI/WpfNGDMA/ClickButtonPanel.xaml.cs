@@ -5,23 +5,18 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
     using System.Windows.Controls;
     using CommonComponents.ApplicationSupport;
     using CommonComponents.General;
-    using CommonComponents.InstrumentAres.Limits;
     using CommonComponents.ResultsHandler;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
     using CommonComponents.TartUI.DMAProcedures;
-    using General.Scalar;
+    using static General.Scalar;
     using Common.PublicInterfaces;
     using Common.PublicInterfaces.Guardian;
     using Common.PublicInterfaces.Utils.Enums;
-    using Misc.CustomControls.CustomLabelControls;
     using Misc.CustomControls.XAMLDialogTreeControl;
-    using TAResourcesXAML.Controls;
-    using TAResourcesXAMLCustom.GroupBoxWithLabel.Controls;
-    using TAUtils.Utils;
     using Utils;
     using static CalroVex.Utils.MainApp;
     using Form = System.Windows.Forms.Form;
-    using static ResultsHandler.ResultsDoc;
+    using static global::Trios.ResultsDoc;
     using System.Windows.Media;
 
     /// <summary>

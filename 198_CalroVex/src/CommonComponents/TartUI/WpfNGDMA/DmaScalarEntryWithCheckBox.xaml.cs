@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.Misc.CheckUtil;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl.ScalarEntryControls;
 using CalroVex.Utils;

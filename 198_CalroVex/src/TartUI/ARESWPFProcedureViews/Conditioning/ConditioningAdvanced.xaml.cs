@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
-using TxtImp = CalroVex.CommonComponents.TextImport;
+using TxtImp = CalroVex.TextImport;
 
 namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
 {
@@ -30,7 +30,7 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
         {
             // The view model is set before InitializeComponent so bindings resolve during XAML
             // loading.
-            this.ViewModel = new TAResourcesXAML.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
+            this.ViewModel = new CalroVex.VelroLio.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
             this.InitializeComponent();
         }
         /// <summary>

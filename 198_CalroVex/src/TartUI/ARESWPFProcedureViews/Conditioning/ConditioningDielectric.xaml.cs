@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
-using TxtImp = CalroVex.CommonComponents.TextImport;
+using TxtImp = CalroVex.TextImport;
 
 namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
 {
@@ -29,7 +29,7 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
         {
             // The view model is assigned before InitializeComponent so bindings created during
             // XAML loading resolve against it.
-            this.ViewModel = new TAResourcesXAML.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
+            this.ViewModel = new CalroVex.VelroLio.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
             this.InitializeComponent();
         }
 

@@ -30,7 +30,7 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
         {
             // No instrument is taken, so the shared procedure view model is built from the
             // document, scalars and limits only, before the XAML loads.
-            this.ViewModel = new TAResourcesXAML.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
+            this.ViewModel = new CalroVex.VelroLio.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
             this.InitializeComponent();
         }
 

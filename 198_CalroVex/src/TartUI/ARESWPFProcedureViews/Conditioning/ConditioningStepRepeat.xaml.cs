@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;

@@ -33,7 +33,7 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
         /// <param name="limits"></param>
         public ConditioningStressControl(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits)
         {
-            this.ViewModel = new TAResourcesXAML.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
+            this.ViewModel = new CalroVex.VelroLio.SupportClasses.ViewModels.BaseProcedureViewModel(doc, scalars, limits);
             this.InitializeComponent();
 
             // The binding is added after InitializeComponent and only in this constructor, so the

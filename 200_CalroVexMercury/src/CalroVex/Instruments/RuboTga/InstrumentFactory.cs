@@ -10,6 +10,7 @@ using CalroVex.Mercury.RuboTGAUI;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 
 namespace CalroVex.Instruments.RuboTga
 {

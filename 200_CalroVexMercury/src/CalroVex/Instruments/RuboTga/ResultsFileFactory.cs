@@ -4,7 +4,6 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.InstrumentTriosRuboTGA;
 using System;
 
-using CalroVex.InstrumentTriosRuboTGA.LegacyResults;
 using CalroVex.Utils;
 namespace CalroVex.Instruments.RuboTga
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
+using GartanorGasTypeRecord = CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX.GartanorGasTypeRecord;
 using CalroVex.VelroLio.SupportClasses.Validators;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
@@ -32,6 +33,6 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
         /// <summary>
         /// Gas configuration keyed by int, passed in when it changes.
         /// </summary>
-        void UpdateGasConfiguration(Dictionary<int, RuboGasTypeRecord> gasConfiguration);
+        void UpdateGasConfiguration(Dictionary<int, GartanorGasTypeRecord> gasConfiguration);
         }
     }

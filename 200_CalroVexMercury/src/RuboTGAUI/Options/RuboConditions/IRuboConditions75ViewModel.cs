@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
+using GartanorGasTypeRecord = CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX.GartanorGasTypeRecord;
 using CalroVex.VelroLio.SupportClasses.Validators;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
@@ -25,6 +26,6 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
         /// <summary>
         /// Gas configuration keyed by int, as for the 750 view model.
         /// </summary>
-        void UpdateGasConfiguration(Dictionary<int, RuboGasTypeRecord> dict);
+        void UpdateGasConfiguration(Dictionary<int, GartanorGasTypeRecord> dict);
         }
     }

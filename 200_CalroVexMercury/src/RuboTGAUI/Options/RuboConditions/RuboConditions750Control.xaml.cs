@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 using CalroVex.Mercury.RuboTGAUI.Options.RuboConditions;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
 {
@@ -36,7 +37,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
     /// Must be called before UpdateGasConfiguration, which otherwise dereferences a null view
     /// model.
     /// </summary>
-    public void Init(Conditions750 conditions, Dictionary<int, RuboGasTypeRecord> gasConfiguration, IMercuryInstrument instrument = null, bool showTPCheckBoxes = false)
+    public void Init(Conditions750 conditions, Dictionary<int, GartanorGasTypeRecord> gasConfiguration, IMercuryInstrument instrument = null, bool showTPCheckBoxes = false)
     {
       // Each call replaces the view model; the previous one is not disposed here.
       this.ViewModel = new RuboConditions750ViewModel(conditions, gasConfiguration, instrument, showTPCheckBoxes);
@@ -46,7 +47,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
     /// Passes the new gas table to the view model so its limits and compatibility flags are
     /// recomputed.
     /// </summary>
-    public void UpdateGasConfiguration(Dictionary<int, RuboGasTypeRecord> gasConfiguration)
+    public void UpdateGasConfiguration(Dictionary<int, GartanorGasTypeRecord> gasConfiguration)
     {
       this.ViewModel.UpdateGasConfiguration(gasConfiguration);
     }

@@ -6,6 +6,7 @@ using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalCommon;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
 {
@@ -15,7 +16,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
   /// </summary>
   public class RuboConditions750ViewModel : IRuboConditions750ViewModel, IDisposable
   {
-    private Dictionary<int, RuboGasTypeRecord> _gasConfiguration;
+    private Dictionary<int, GartanorGasTypeRecord> _gasConfiguration;
     private double _defaultPMin;
     private IValidatableVariableProperty _temperature;
     private IValidatableVariableProperty _pressure;
@@ -267,7 +268,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
       }
     }
 
-    public RuboConditions750ViewModel(Conditions750 conditions, Dictionary<int, RuboGasTypeRecord> gasConfiguration, IMercuryInstrument instrument = null, bool showTPCheckBoxes = false)
+    public RuboConditions750ViewModel(Conditions750 conditions, Dictionary<int, GartanorGasTypeRecord> gasConfiguration, IMercuryInstrument instrument = null, bool showTPCheckBoxes = false)
     {
       _gasConfiguration = gasConfiguration;
 
@@ -507,7 +508,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
     /// Recomputes limits and compatibility against the new table; the gas keys 2, 3 and 4 must
     /// still be present.
     /// </summary>
-    public void UpdateGasConfiguration(Dictionary<int, RuboGasTypeRecord> gasConfiguration)
+    public void UpdateGasConfiguration(Dictionary<int, GartanorGasTypeRecord> gasConfiguration)
     {
       _gasConfiguration = gasConfiguration;
 

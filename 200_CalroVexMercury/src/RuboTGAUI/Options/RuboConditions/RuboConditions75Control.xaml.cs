@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Controls;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
 {
@@ -47,7 +48,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
     /// <summary>
     /// When the TPF control is forced, the check box is hidden, since the user may not turn it off.
     /// </summary>
-    public void Init(StandbyConditions rubo75Condition, bool forceTPFControl, Dictionary<int, RuboGasTypeRecord> dict)
+    public void Init(StandbyConditions rubo75Condition, bool forceTPFControl, Dictionary<int, GartanorGasTypeRecord> dict)
     {
       // Each call builds a new view model; the previous one is not disposed here.
       this.ViewModel = new RuboConditions75ViewModel(rubo75Condition, dict, forceTPFControl);
@@ -57,7 +58,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
     /// <summary>
     /// Must follow Init, or the null view model makes this throw.
     /// </summary>
-    public void UpdateGasConfiguration(Dictionary<int, RuboGasTypeRecord> gasConfiguration)
+    public void UpdateGasConfiguration(Dictionary<int, GartanorGasTypeRecord> gasConfiguration)
     {
       this.ViewModel.UpdateGasConfiguration(gasConfiguration);
     }

@@ -4,8 +4,8 @@ using System.ComponentModel;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 using CalroVex.VelroLio.SupportClasses.Validators;
-using CalroVex.VelroLio.UserControls;
 using CalroVex.ThermalCommon;
+using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
 {
@@ -29,12 +29,12 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
 
         int _gasLine;
 
-        Dictionary<int, RuboGasTypeRecord> _gasConfiguration;
+        Dictionary<int, GartanorGasTypeRecord> _gasConfiguration;
 
         #endregion
         #region Constructor
 
-        public RuboConditions75ViewModel(StandbyConditions rubo75Condition, Dictionary<int, RuboGasTypeRecord> dict, bool forceTPFControl)
+        public RuboConditions75ViewModel(StandbyConditions rubo75Condition, Dictionary<int, GartanorGasTypeRecord> dict, bool forceTPFControl)
         {
             _gasConfiguration = dict;
             // When forced, the room conditions are loaded and all three controllers are treated as
@@ -343,7 +343,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.RuboConditions
         /// this is public because calibration of variables does not update dynamically when the instrument is updated
         /// i.e. power failure or the manual options are shown.
         /// </summary>
-        public void UpdateGasConfiguration(Dictionary<int, RuboGasTypeRecord> dict)
+        public void UpdateGasConfiguration(Dictionary<int, GartanorGasTypeRecord> dict)
         {
             // The new dictionary replaces the old reference, and the limits of all three values
             // are recomputed against it.

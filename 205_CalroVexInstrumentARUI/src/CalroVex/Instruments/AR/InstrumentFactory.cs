@@ -2,6 +2,7 @@ using System;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using IInstrument = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument;
 using IInstrumentFactory = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrumentFactory;
 

@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.Utilities;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;

@@ -6,7 +6,6 @@ using System.Linq;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.ElsaFen.Discovery.NGTGA;
 using CalroVex.ThermalGeneral;
 using CalroVex.ThermalGeneral.Calibrations;
 using CalroVex.ThermalResources.Properties;

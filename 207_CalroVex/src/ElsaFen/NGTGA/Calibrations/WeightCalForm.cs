@@ -19,6 +19,7 @@ using CalroVex.UIComponents;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
+using RealTimeSignal = CalroVex.XmlRpc.BaseInterface.RealTimeSignal;
 
 
 namespace CalroVex.ElsaFen.NGTGA.Calibrations

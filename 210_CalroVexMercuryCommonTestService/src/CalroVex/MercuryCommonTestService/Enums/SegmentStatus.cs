@@ -24,6 +24,8 @@ namespace CalroVex.MercuryCommonTestService.Enums
         Running,
         Skipped,
         Stopped,
-        Waiting
+        Waiting,
+        AUTO_COMP_SEGMENT,
+        MANUAL_COMP_SEGMENT
     }
 }

@@ -171,7 +171,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverter
         }
 
         /// <summary>
-        /// On failure the returned INT64 is only a placeholder, and callers must check the flag
+        /// On failure the returned Long is only a placeholder, and callers must check the flag
         /// first.
         /// </summary>
         private (bool,ValueStorageType) GetStorageType(string dataTypeText)
@@ -184,7 +184,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverter
             catch (ArgumentException)
             {
                 ConverterLog.LogError(dataTypeText + @" is not a valid ValueStorageType. Conversion skipped");
-                return (false, ValueStorageType.INT64);
+                return (false, ValueStorageType.Long);
             }
 
             return (true, dataType);
@@ -201,67 +201,67 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverter
             {
                 switch (storageType)
                 {
-                    case ValueStorageType.BOOLEAN:
+                    case ValueStorageType.Bool:
                         {
                             sb[guid].SetValue(System.Convert.ToBoolean(value));
                             break;
                         }
-                    case ValueStorageType.BYTE:
+                    case ValueStorageType.Byte:
                         {
                             sb[guid].SetValue(System.Convert.ToByte(value));
                             break;
                         }
-                    case ValueStorageType.DATETIME:
+                    case ValueStorageType.DateTime:
                         {
                             sb[guid].SetValue(System.Convert.ToDateTime(value));
                             break;
                         }
-                    case ValueStorageType.DOUBLE:
+                    case ValueStorageType.Double:
                         {
                             sb[guid].SetValue(System.Convert.ToDouble(value));
                             break;
                         }
-                    case ValueStorageType.FLOAT:
+                    case ValueStorageType.Float:
                         {
                             sb[guid].SetValue(System.Convert.ToSingle(value));
                             break;
                         }
-                    case ValueStorageType.GUID:
+                    case ValueStorageType.Guid:
                         {
                             sb[guid].SetValue(new Guid(value));
                             break;
                         }
-                    case ValueStorageType.INT32:
+                    case ValueStorageType.Int:
                         {
                             sb[guid].SetValue(System.Convert.ToInt32(value));
                             break;
                         }
-                    case ValueStorageType.INT64:
+                    case ValueStorageType.Long:
                         {
                             sb[guid].SetValue(System.Convert.ToInt64(value));
                             break;
                         }
-                    case ValueStorageType.INT16:
+                    case ValueStorageType.Short:
                         {
                             sb[guid].SetValue(System.Convert.ToInt16(value));
                             break;
                         }
-                    case ValueStorageType.STRING:
+                    case ValueStorageType.String:
                         {
                             sb[guid].SetValue(System.Convert.ToString(value));
                             break;
                         }
-                    case ValueStorageType.UINT32:
+                    case ValueStorageType.UInt:
                         {
                             sb[guid].SetValue(System.Convert.ToUInt32(value));
                             break;
                         }
-                    case ValueStorageType.UINT64:
+                    case ValueStorageType.ULong:
                         {
                             sb[guid].SetValue(System.Convert.ToUInt64(value));
                             break;
                         }
-                    case ValueStorageType.UINT16:
+                    case ValueStorageType.UShort:
                         {
                             sb[guid].SetValue(System.Convert.ToUInt16(value));
                             break;

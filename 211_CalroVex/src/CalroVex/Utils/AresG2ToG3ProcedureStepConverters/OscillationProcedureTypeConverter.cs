@@ -3,7 +3,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.Rheology.Common.AresG2ToG3ProcedureConverter.ProcedureTypeConverters;
+using AresG2ToG3ProcedureConverter.ProcedureTypeConverters;
 
 namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
 {

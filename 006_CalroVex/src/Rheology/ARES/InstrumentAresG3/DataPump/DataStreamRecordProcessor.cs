@@ -691,7 +691,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 var tocDef = resultsMatrixTocDefs[i];
 
                 var tocDefInt = (int)tocDef;
-                var castType = tartDB.GetObjType(tocDef); if (tocDef == TocDef.peventn_phasevel) castType = TartCast.tcNONE; // TocDef pEventn_PhaseVel is incorrectly sent this way, as of the TeamG development driver iteration as of 2024-01-30
+                var castType = tartDB.GetObjType(tocDef); if (tocDef == TocDef.peventn_phasevel) castType = TartCast.NONE; // TocDef pEventn_PhaseVel is incorrectly sent this way, as of the TeamG development driver iteration as of 2024-01-30
 
                 int elementCount;
                 int sizeInBytes;
@@ -700,7 +700,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 // Floats take one 4-byte element and one column; ARES variables that are active
                 // for this test type use their own ids, and all others use the generic TART
                 // variable.
-                if (castType == TartCast.tcFLOAT)
+                if (castType == TartCast.FLOAT)
                 {
                     elementCount = 1;
                     sizeInBytes = 4;
@@ -714,7 +714,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                         variableIndex = AddTocDefToMatrix(rm, AresG3Variables.GetTartVariable(tocDef, castType));
                     }
                 }
-                else if (castType == TartCast.tcINTEGER || castType == TartCast.tcUINTEGER)
+                else if (castType == TartCast.INT32 || castType == TartCast.UINT32)
                 {
                     // Integer entries can hold several elements; their size is count times element
                     // size, and only single-element ones are read in parsePayload.
@@ -890,7 +890,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 
                 try
                 {
-                    if (castType == TartCast.tcFLOAT)
+                    if (castType == TartCast.FLOAT)
                     {
                         var added = AddFloatValue(isFirstPoint, resultsZoneMainBucket, resultsMatrix, ptIndex, tocDef, zoneFormat.ResultsColumnIndex, SpanFunctions.ReadSingleFromSpan(payload.Slice(zoneFormat.StartOffsetInPayload, zoneFormat.SizeInBytes))); ;
                         if(creep) CaptureCurrentCreepState(ref lastTransStress,
@@ -900,7 +900,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                                             addedValue: added);
 
                     }
-                    else if ((castType == TartCast.tcINTEGER || castType == TartCast.tcUINTEGER) && zoneFormat.ElementCount == 1)
+                    else if ((castType == TartCast.INT32 || castType == TartCast.UINT32) && zoneFormat.ElementCount == 1)
                     {
                         var added = AddSinglElementInteger(isFirstPoint, resultsZoneMainBucket, resultsMatrix, ptIndex, tocDef, zoneFormat.ResultsColumnIndex, BinaryPrimitives.ReadInt32LittleEndian(payload.Slice(zoneFormat.StartOffsetInPayload, zoneFormat.SizeInBytes)));
 
@@ -1053,8 +1053,8 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             if (MainApp.App is IHasInstrument instHost && instHost.Instrument is AresG3Instrument agInstrument)
             {
                 var srcScalars = agInstrument.GeneralScalars.Bucket;
-                srcScalars[RheologyScalarIds.UVScaleFactor].SetNumericValue((double)agInstrument.SuperTart.TartDic.GetTV(TocDef.uvScale).GetFloat());
-                srcScalars[RheologyScalarIds.UVScaleOffset].SetNumericValue((double)agInstrument.SuperTart.TartDic.GetTV(TocDef.uvOffset).GetFloat());
+                srcScalars[RheologyScalarIds.UVScaleFactor].SetNumericValue((double)agInstrument.SuperTart.TartDic.GetTV(TocDef.UV_SCALE).GetFloat());
+                srcScalars[RheologyScalarIds.UVScaleOffset].SetNumericValue((double)agInstrument.SuperTart.TartDic.GetTV(TocDef.UV_OFFSET).GetFloat());
 
                 resultsZoneMainBucket.Add(srcScalars[RheologyScalarIds.UVScaleFactor]);
                 resultsZoneMainBucket.Add(srcScalars[RheologyScalarIds.UVScaleOffset]);

@@ -11,6 +11,7 @@ using CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 using CalroVex.Utils;
+using DataStreamManager = CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 {

@@ -12,6 +12,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
+using DataStreamManager = CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 {
@@ -394,9 +395,9 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 switch (tartCast)
                 {
                     case TartCast.Real:
-                    case TartCast.Int32:
-                    case TartCast.Word:
-                    case TartCast.Byte:
+                    case TartCast.INT32:
+                    case TartCast.UINT16:
+                    case TartCast.UINT8:
 
                         varGuid = AresG3Variables.GetVariable((CalroVex.CommonComponents.InstrumentAresG3.AresG3VariableIndex)index);
                         matrix.AddVariable(varGuid);
@@ -439,13 +440,13 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     double scaledValue = AresScaling.TweakScaling(id, *index, InstrumentType.Ares);
                     matrix.SetValue(++varCol, pointRow, scaledValue, FromExperiment.True);
                 }
-                else if (tartCast == TartCast.Int32 || tartCast == TartCast.Word)
+                else if (tartCast == TartCast.INT32 || tartCast == TartCast.UINT16)
                 {
 
                     int val = (*(Int32*)index);
                     matrix.SetValue(++varCol, pointRow, val, FromExperiment.True);
                 }
-                else if (tartCast == TartCast.Byte)  
+                else if (tartCast == TartCast.UINT8)  
                 {
                     // A byte value sits in the first byte of its 32-bit slot.
                     byte val = (*(byte*)index);

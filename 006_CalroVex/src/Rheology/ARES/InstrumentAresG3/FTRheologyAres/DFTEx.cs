@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.Analysis;
 using System.Collections.Generic;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler;

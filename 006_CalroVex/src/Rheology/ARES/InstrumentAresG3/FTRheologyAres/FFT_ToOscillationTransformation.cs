@@ -13,7 +13,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.Common.RheologyGeneral.FTRheology;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
-using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using static CalroVex.CommonComponents.ResultsHandler.ResultsColumn;
 #endregion Using Directives

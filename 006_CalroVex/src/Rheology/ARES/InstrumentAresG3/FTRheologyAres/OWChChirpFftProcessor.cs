@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.Analysis;
 using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.General;

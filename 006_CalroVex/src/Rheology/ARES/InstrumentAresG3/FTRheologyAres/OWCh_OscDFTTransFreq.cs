@@ -9,7 +9,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+    using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
     using CalroVex.CommonComponents.RheologyGeneral;
     using CalroVex.CommonComponents.Variables;
 

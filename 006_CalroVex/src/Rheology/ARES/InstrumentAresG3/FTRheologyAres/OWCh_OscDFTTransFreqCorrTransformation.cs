@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.RheologyGeneral.FTRheology;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.Rheology.Common.RheologyGeneral.FTRheology;

@@ -301,7 +301,7 @@ namespace CalroVex.Common.Variables.DataExport
             {   //check for switch text only for numeric types
                 if (variableDisplay.IsSwitchText)
                 {
-                    return ParameterInformation.CreateOriginalAndNewString(value, variableDisplay.GetSwitchText(scalar.GetInt(), variablePreferences), dataExportField, name, scalar.Id);
+                    return ParameterInformation.CreateOriginalAndNewString(value, variableDisplay.GetSwitchText(scalar.GetInt(), variablePreferences, null), dataExportField, name, scalar.Id);
                 }
                 else
                 {

@@ -100,7 +100,34 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		TxtSummary = Csv,
 		SabineBin = Csv,
 		LegacyOrNew = Both,
-		Write = Both
+		Write = Both,
+		// Names used by the main program; EavNoWrite adds no format
+		LegacyBinaryOnly = LegacyFormat,
+		LegacyWrite = LegacyFormat,
+		EavNoWrite = None,
+		TaPortable = Csv,
+		EAVFormat = Csv,
+		NewestFormatOnly = Csv,
+		// Names used by the graph parts; V2Tri is written to both the new and the legacy format
+		BothFormats = Both,
+		WriteToBothFormats = Both,
+		LegacyBinaryAndNewBinary = Both,
+		V2Tri = Both,
+		LegacyFormatOnly = LegacyFormat,
+		LegacyFormatBinary = LegacyFormat,
+		InLegacyTriFile = LegacyFormat,
+		LegacyFormatTri = LegacyFormat,
+		LegacyTri = LegacyFormat,
+		RawTri = LegacyFormat,
+		FastTri = LegacyFormat,
+		EAV = Csv,
+		New = Csv,
+		V2 = Csv,
+		InCurrentFormatVersion = Csv,
+		NonLegacyOnly = Csv,
+		NonLegacyFormatOnly = Csv,
+		Tagged = Csv,
+		Higher = Csv
 	}
 
 	/// <summary>

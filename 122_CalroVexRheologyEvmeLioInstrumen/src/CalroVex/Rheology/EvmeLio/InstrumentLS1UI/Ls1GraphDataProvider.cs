@@ -3,9 +3,9 @@ using System.Linq;
 using CalroVex.Common.CachedDataGraph;
 using CalroVex.Common.CachedDataGraph.GraphDataProvider;
 using CalroVex.Common.CachedDataSource;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Data;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Ls1Events;
-using CalroVex.Rheology.EvmeLio.EvmeLioData.Search;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1Events;
+using CalroVex.Rheology.EvmeLio.ElectroForceData.Search;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 

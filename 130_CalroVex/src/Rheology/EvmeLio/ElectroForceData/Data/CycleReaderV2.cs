@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.ElectroForceData.Data;
-using CalroVex.CommonComponents.ElectroForceData.ExperimentSetup;
 
 namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
 {

@@ -57,6 +57,11 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         GoTo = 16,
 
         Stability = 17,
+
+        /// <summary>
+        /// Other spelling of HaverSine used by callers.
+        /// </summary>
+        Haversine = HaverSine,
     }
 
     /// <summary>
@@ -66,7 +71,8 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
     {
         Undefined = -1,
         Disp = 1,
-        Load = 2
+        Load = 2,
+        LoadControl = Load
     }
 
     public enum DataAcqType
@@ -90,7 +96,13 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
     public enum SpecimenDirection
     {
         Tension,
-        Compression
+        Compression,
+        Longitudinal,
+        Vertical,
+        Axial,
+        Torsional,
+        Direct,
+        Represented
     }
 
     public enum SubsequentScanStart
@@ -117,6 +129,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         Cyclic,      // data is indirect function of cycle count
         Monotonic,   // data is direct function of time
         Dma,         // data is indirect function of time
-        Unknown
+        Unknown,
+        MONOTONIC = Monotonic
     }
 }

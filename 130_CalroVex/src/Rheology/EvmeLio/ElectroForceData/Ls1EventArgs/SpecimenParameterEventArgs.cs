@@ -1,5 +1,4 @@
 using System;
-using CalroVex.CommonComponents.Data;
 
 namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs
 {

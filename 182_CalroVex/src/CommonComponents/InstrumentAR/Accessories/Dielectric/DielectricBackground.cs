@@ -1,4 +1,3 @@
-extern alias Common_GeneralCS;
 #pragma warning disable 1591
 using System;
 using System.Threading;
@@ -7,6 +6,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric;
+using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
 {

@@ -196,11 +196,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
                 if (limits.HasLimit(id))
                 {
                     LimitsRecord.LimitsFlags limitType = GetAccessoryLimitType(id);
-                    if ((limitType & LimitsRecord.LimitsFlags.Maximum) != 0)
+                    if ((limitType & LimitsRecord.LimitsFlags.HiErr) != 0)
                     {
                         limits.SetLimit(id, LimitCheck.HiError, GetAccessoryLimit(id, LimitCheck.HiError));
                     }
-                    if ((limitType & LimitsRecord.LimitsFlags.Minimum) != 0)
+                    if ((limitType & LimitsRecord.LimitsFlags.LoErr) != 0)
                     {
                         limits.SetLimit(id, LimitCheck.LoError, GetAccessoryLimit(id, LimitCheck.LoError));
                     }

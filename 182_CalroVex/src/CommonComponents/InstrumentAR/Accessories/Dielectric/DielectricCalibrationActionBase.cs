@@ -95,11 +95,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
             {
                 // All good
             }
-            else if (waitReason == WaitTerminationReason.Timeout)
+            else if (waitReason == WaitTerminationReason.TimeExpired)
             {
                 WaitTimedOut = true;
             }
-            else if (waitReason == WaitTerminationReason.AbortRequested)
+            else if (waitReason == WaitTerminationReason.UserAborted)
             {
                 // Abort the Meter command, AbortCommand works for abort the single-shot triggering.
                 ActualCommsError errorResponse = AbortCalibration();
@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
                 if (calibrationTimeRemaining > 0)
                 {
                     waitReason = Instrument.Comms.WaitForEvent(_calibrationComplete, null, true, (int)calibrationTimeRemaining);
-                    if (waitReason == WaitTerminationReason.Timeout)
+                    if (waitReason == WaitTerminationReason.TimeExpired)
                     {
                         WaitTimedOut = true;
                     }

@@ -1,7 +1,6 @@
-extern alias Common_GeneralCS;
 #pragma warning disable 1591
 using System;
-using CheckParam=Common_GeneralCS::CalroVex.CommonComponents.General.CheckParameter;
+using CheckParam=CalroVex.CommonComponents.General.CheckParameter;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
 {

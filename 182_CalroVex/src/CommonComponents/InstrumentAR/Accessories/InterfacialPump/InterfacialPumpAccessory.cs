@@ -301,7 +301,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
         {
             if (id == ArLimitId.PumpFlowRate)
             {
-	            return InstrumentGeneral.LimitsRecord.LimitsFlags.Lower | InstrumentGeneral.LimitsRecord.LimitsFlags.Upper;
+	            return InstrumentGeneral.LimitsRecord.LimitsFlags.LoErr | InstrumentGeneral.LimitsRecord.LimitsFlags.HiErr;
             }
 
             return InstrumentGeneral.LimitsRecord.LimitsFlags.None;

@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                             // set.
                             TerminationReason = Instrument.UserOverridden
                                 ? WaitTerminationReason.UserOverride
-                                : WaitTerminationReason.UserAbort;
+                                : WaitTerminationReason.UserAborted;
                             break;
                         }
 

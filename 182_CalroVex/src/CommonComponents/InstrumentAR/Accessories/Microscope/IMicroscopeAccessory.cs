@@ -1,10 +1,6 @@
 using System;
 using System.Drawing;
-using CalroVex.Common.ApplicationSupport.ExceptionHandling;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Tools;
-using CalroVex.CommonComponents.RequestCenter;
-using CalroVex.InstrumentARAvi.CameraAccess;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 {

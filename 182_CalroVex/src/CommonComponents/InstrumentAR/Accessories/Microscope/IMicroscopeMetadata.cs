@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using CalroVex.Common.ApplicationSupport.ExceptionHandling;
-using CalroVex.CommonComponents.General.Tools;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using CalroVex.Common.ApplicationSupport.ExceptionHandling;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.Tools;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 {

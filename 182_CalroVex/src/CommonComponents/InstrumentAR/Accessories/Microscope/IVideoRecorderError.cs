@@ -1,4 +1,3 @@
-using CalroVex.Common.ApplicationSupport.ExceptionHandling;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 {

@@ -9,7 +9,6 @@ using CalroVex.Utils;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Diagnostics;
-using CalroVex.InstrumentARAvi;
 using CalroVex.CommonComponents.ResultsHandler;
 using System.Globalization;
 using CalroVex.CommonComponents.ApplicationSupport;

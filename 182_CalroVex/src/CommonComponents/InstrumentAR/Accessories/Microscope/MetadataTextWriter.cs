@@ -5,8 +5,9 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.Geometries.ConeAndPlate;
+using static CalroVex.CommonComponents.RheologyGeneral.Geometries.ConeAndPlate;
 using CalroVex.CommonComponents.ResultsHandler;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 {

@@ -17,7 +17,6 @@ using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentARAvi.CameraAccess;
 using CalroVex.InstrumentARComms;
 using CalroVex.Rheology.AR.InstrumentAR.Accessories;
 using CalroVex.Utils;
@@ -593,7 +592,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
             diameter = 0.0;
             angle = 0.0;
             gap = 0.0;
-            if (geometry.Type == GeometryType.ConePlate)
+            if (geometry.Type == GeometryType.ConeAndPlate)
             {
                 // ReSharper disable once UseNullPropagation
                 if (geometry is CommonComponents.RheologyGeneral.Geometries.ConeAndPlate cone)

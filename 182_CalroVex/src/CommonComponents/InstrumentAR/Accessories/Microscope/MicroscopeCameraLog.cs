@@ -1,6 +1,5 @@
 using System;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.InstrumentARAvi.CameraAccess;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope

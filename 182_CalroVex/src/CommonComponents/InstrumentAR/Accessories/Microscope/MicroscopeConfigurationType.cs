@@ -30,5 +30,17 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		/// Camera connected.
 		/// </summary>
 		CameraConnected = 8,
+
+		Camera = 16,
+
+		NotPresent = 32,
+
+		Standard = 64,
+
+		Focus = 128,
+
+		HasCameraConfiguration = 256,
+
+		NotSet = 512,
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Acquisition;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;

@@ -4,9 +4,7 @@ using CalroVex.CommonComponents.General;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
-using CalroVex.CommonComponents.InstrumentAR.AcquisitionSupport;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.MessageCenter;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 {

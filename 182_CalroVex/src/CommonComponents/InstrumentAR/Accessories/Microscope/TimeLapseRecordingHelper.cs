@@ -4,12 +4,8 @@ using System.Threading;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.CommonComponents.InstrumentAR.CommonStep.Accessory;
-using CalroVex.Utils.Enums;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.InstrumentAR.CommonStep.AccessoryArInterfaces;
-using CalroVex.CommonComponents.InstrumentAR.File;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.VideoCapture;
 

@@ -1,11 +1,8 @@
 using System.Drawing;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.InstrumentAR.CommonStep.AccessoryArInterfaces;
-using CalroVex.CommonComponents.InstrumentAR.File;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
-using CalroVex.Utils.Enums;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 {

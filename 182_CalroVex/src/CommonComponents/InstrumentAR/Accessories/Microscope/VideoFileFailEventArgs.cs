@@ -1,5 +1,4 @@
 using System;
-using CalroVex.Common.HostSupport;
 using CalroVex.InstrumentARComms;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope

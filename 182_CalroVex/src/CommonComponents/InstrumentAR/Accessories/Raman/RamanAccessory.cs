@@ -1,11 +1,10 @@
+using OmnicComLib;
 using System;
 using System.Runtime.InteropServices;
-using OmnicComLib;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
-using CalroVex.CommonComponents.InstrumentAR.Table;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
@@ -16,6 +15,8 @@ using System.Collections.Generic;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using System.Collections.ObjectModel;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.Rheology.AR.InstrumentAR.Accessories;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Raman
 {

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetBlocklyInputButtonPairCommand object.
         /// </summary>
         public ArGetBlocklyInputButtonPairCommand()
-            : base(CMD_ACT | CMD_BLOCKLY_INPUT_BUTTON_PAIR, InstrumentCommandType.Getting, "ArGetBlocklyInputButtonPairCommand")
+            : base(CMD_ACT | CMD_BLOCKLY_INPUT_BUTTON_PAIR, InstrumentCommandType.Get, "ArGetBlocklyInputButtonPairCommand")
         {
         }
         #endregion

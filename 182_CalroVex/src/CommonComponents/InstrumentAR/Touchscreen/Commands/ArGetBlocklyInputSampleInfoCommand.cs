@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetBlocklyInputSampleInfoCommand object.
         /// </summary>
         public ArGetBlocklyInputSampleInfoCommand()
-            : base(CMD_ACT | CMD_BLOCKLY_INPUT_SAMPLE_INFO, InstrumentCommandType.Getting, "ArGetBlocklyInputSampleInfoCommand")
+            : base(CMD_ACT | CMD_BLOCKLY_INPUT_SAMPLE_INFO, InstrumentCommandType.Get, "ArGetBlocklyInputSampleInfoCommand")
         {
         }
         #endregion

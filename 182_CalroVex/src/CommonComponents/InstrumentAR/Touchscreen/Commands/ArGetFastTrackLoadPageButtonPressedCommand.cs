@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetFastTrackLoadPageButtonPressedCommand object.
         /// </summary>
         public ArGetFastTrackLoadPageButtonPressedCommand()
-            : base(CMD_ACT | CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED, InstrumentCommandType.Getting, "ArGetFastTrackLoadPageButtonPressedCommand")
+            : base(CMD_ACT | CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED, InstrumentCommandType.Get, "ArGetFastTrackLoadPageButtonPressedCommand")
         {
         }
         #endregion

@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public class ArGetGapSettingStatusFormCommand : MercuryCommand 
     {
         public ArGetGapSettingStatusFormCommand() :
-            base(134218036, InstrumentCommandType.Asynchronous, nameof(ArGetGapSettingStatusFormCommand))
+            base(134218036, InstrumentCommandType.Get, nameof(ArGetGapSettingStatusFormCommand))
         {
         }
 

@@ -13,7 +13,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetInstKeysCommand object.
         /// </summary>
         public ArGetInstKeysCommand()
-            : base(CMD_ACT | CMD_INSTRUMENT_KEYS, InstrumentCommandType.Getting, "ArGetInstKeysCommand")
+            : base(CMD_ACT | CMD_INSTRUMENT_KEYS, InstrumentCommandType.Get, "ArGetInstKeysCommand")
         {
         }
         #endregion

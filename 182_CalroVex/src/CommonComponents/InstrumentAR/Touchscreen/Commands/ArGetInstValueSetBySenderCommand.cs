@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetInstValueSetBySenderCommand object.
         /// </summary>
         public ArGetInstValueSetBySenderCommand()
-            : base(CMD_ACT | CMD_INSTRUMENT_VALUE_SET_BY_SENDER, InstrumentCommandType.Getting, "ArGetInstValueSetBySenderCommand")
+            : base(CMD_ACT | CMD_INSTRUMENT_VALUE_SET_BY_SENDER, InstrumentCommandType.Get, "ArGetInstValueSetBySenderCommand")
         {
         }
         #endregion

@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public class ArGetRunTestCommand : MercuryCommand 
     {
         public ArGetRunTestCommand() :
-            base(134218032, InstrumentCommandType.Asynchronous, nameof(ArGetRunTestCommand))
+            base(134218032, InstrumentCommandType.Get, nameof(ArGetRunTestCommand))
         {
         }
 

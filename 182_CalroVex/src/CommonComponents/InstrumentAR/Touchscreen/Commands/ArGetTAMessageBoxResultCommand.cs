@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public class ArGetTAMessageBoxResultCommand : MercuryCommand 
     {
         public ArGetTAMessageBoxResultCommand() :
-            base(134218034, InstrumentCommandType.Asynchronous, "ArGetMessageBoxResultCommand")
+            base(134218034, InstrumentCommandType.Get, "ArGetMessageBoxResultCommand")
         {
         }
 

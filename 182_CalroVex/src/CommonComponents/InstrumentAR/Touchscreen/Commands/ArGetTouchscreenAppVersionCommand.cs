@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetTouchscreenAppVersionCommand object.
         /// </summary>
         public ArGetTouchscreenAppVersionCommand()
-            : base(CMD_ACT | CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION, InstrumentCommandType.Getting, "ArGetTouchscreenVersionCommand")
+            : base(CMD_ACT | CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION, InstrumentCommandType.Get, "ArGetTouchscreenVersionCommand")
         {
         }
         #endregion

@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public class ArGetWarningDisplayCommand : MercuryCommand 
     {
         public ArGetWarningDisplayCommand() :
-            base(134218029, InstrumentCommandType.Asynchronous, nameof(ArGetWarningDisplayCommand))
+            base(134218029, InstrumentCommandType.Get, nameof(ArGetWarningDisplayCommand))
         {
         }
 

@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Create ArSetBlocklyInputButtonPairCommand object.
         /// </summary>
         public ArSetBlocklyInputButtonPairCommand()
-            : base(CMD_ACT | CMD_BLOCKLY_INPUT_BUTTON_PAIR, InstrumentCommandType.Setting,
+            : base(CMD_ACT | CMD_BLOCKLY_INPUT_BUTTON_PAIR, InstrumentCommandType.Set,
                   "ArSetBlocklyInputButtonPairCommand")
         {
         }

@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Create ArSetBlocklyInputSampleInfoCommand object.
         /// </summary>
         public ArSetBlocklyInputSampleInfoCommand()
-            : base(CMD_ACT | CMD_BLOCKLY_INPUT_SAMPLE_INFO, InstrumentCommandType.Setting,
+            : base(CMD_ACT | CMD_BLOCKLY_INPUT_SAMPLE_INFO, InstrumentCommandType.Set,
                   "ArSetBlocklyInputSampleInfoCommand")
         {
             // The strings start empty, not null, because WriteToBinary encodes each one without a

@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Create ArSetFastTrackLoadPageButtonPressedCommand object.
         /// </summary>
         public ArSetFastTrackLoadPageButtonPressedCommand()
-            : base(CMD_ACT | CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED, InstrumentCommandType.Setting,
+            : base(CMD_ACT | CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED, InstrumentCommandType.Set,
                   "ArSetFastTrackLoadPageButtonPressedCommand")
         {
         }

@@ -11,7 +11,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public class ArSetGapSettingStatusFormCommand : ArSetMercuryCommand
     {
         public ArSetGapSettingStatusFormCommand()
-            : base(134283572, InstrumentCommandType.Synchronous, nameof(ArSetGapSettingStatusFormCommand))
+            : base(134283572, InstrumentCommandType.Set, nameof(ArSetGapSettingStatusFormCommand))
         {
         }
         

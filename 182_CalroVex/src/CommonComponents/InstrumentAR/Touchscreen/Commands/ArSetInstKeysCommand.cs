@@ -24,7 +24,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArSetInstKeysCommand object.
         /// </summary>
         public ArSetInstKeysCommand()
-            : base(CMD_ACT | CMD_INSTRUMENT_KEYS, InstrumentCommandType.Setting, "ArSetInstKeysCommand")
+            : base(CMD_ACT | CMD_INSTRUMENT_KEYS, InstrumentCommandType.Set, "ArSetInstKeysCommand")
         {
             Keys = new List<TAKey>();
         }

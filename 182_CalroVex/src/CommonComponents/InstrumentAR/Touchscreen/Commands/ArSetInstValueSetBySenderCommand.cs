@@ -21,7 +21,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Create ArSetInstValueSetBySenderCommand object.
         /// </summary>
         public ArSetInstValueSetBySenderCommand()
-            : base(CMD_ACT | CMD_INSTRUMENT_VALUE_SET_BY_SENDER, InstrumentCommandType.Setting,
+            : base(CMD_ACT | CMD_INSTRUMENT_VALUE_SET_BY_SENDER, InstrumentCommandType.Set,
                   "ArSetInstValueSetBySenderCommand")
         {
         }

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     internal class ArSetMethodCommand : ArSetMercuryCommand
     {
         public ArSetMethodCommand() :
-            base(134283569, InstrumentCommandType.Synchronous, nameof(ArSetMethodCommand))
+            base(134283569, InstrumentCommandType.Set, nameof(ArSetMethodCommand))
         {
             RunningStepId = Guid.Empty;
             Method = new List<string>();

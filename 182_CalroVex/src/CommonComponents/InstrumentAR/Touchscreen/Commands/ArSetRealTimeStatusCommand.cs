@@ -16,7 +16,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         public double TemperatureLowerLimit { get; set; }
 
         public ArSetRealTimeStatusCommand() :
-            base(134283567, InstrumentCommandType.Synchronous, nameof(ArSetRealTimeStatusCommand))
+            base(134283567, InstrumentCommandType.Set, nameof(ArSetRealTimeStatusCommand))
         {
         }
         

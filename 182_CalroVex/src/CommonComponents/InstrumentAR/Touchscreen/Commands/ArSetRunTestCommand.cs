@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public class ArSetRunTestCommand : ArSetMercuryCommand
     {
         public ArSetRunTestCommand() :
-            base(134283568, InstrumentCommandType.Synchronous, nameof(ArSetRunTestCommand))
+            base(134283568, InstrumentCommandType.Set, nameof(ArSetRunTestCommand))
         {
         }
         

@@ -18,7 +18,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         public string Content { get; set; }
 
         public ArSetTAMessageBoxCommand() :
-            base(134283570, InstrumentCommandType.Synchronous, "ArSetMessageBoxCommand")
+            base(134283570, InstrumentCommandType.Set, "ArSetMessageBoxCommand")
         {
         }
         

@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArSetTouchscreenAppVersionCommand object.
         /// </summary>
         public ArSetTouchscreenAppVersionCommand()
-            : base(CMD_ACT | CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION, InstrumentCommandType.Setting, "ArQueryTouchscreenVersionCommand")
+            : base(CMD_ACT | CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION, InstrumentCommandType.Set, "ArQueryTouchscreenVersionCommand")
         {
         }
         #endregion

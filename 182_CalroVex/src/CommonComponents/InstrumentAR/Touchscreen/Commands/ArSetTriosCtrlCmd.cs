@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArSetTriosCtrlCmd object.
         /// </summary>
         public ArSetTriosCtrlCmdCommand()
-            : base(CMD_ACT | CMD_PASSTHRU_TRIOS_CONTRL_CMD, InstrumentCommandType.Setting, "ArSetTriosCtrlCmdCommand")
+            : base(CMD_ACT | CMD_PASSTHRU_TRIOS_CONTRL_CMD, InstrumentCommandType.Set, "ArSetTriosCtrlCmdCommand")
         {
         }
         #endregion
@@ -70,7 +70,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetTriosCtrlCommand object.
         /// </summary>
         public ArGetTriosCtrlCmdCommand()
-            : base(CMD_ACT | CMD_PASSTHRU_TRIOS_CONTRL_CMD, InstrumentCommandType.Getting, "ArGetTriosCtrlCmdCommand")
+            : base(CMD_ACT | CMD_PASSTHRU_TRIOS_CONTRL_CMD, InstrumentCommandType.Get, "ArGetTriosCtrlCmdCommand")
         {
         }
         #endregion

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         public string RealTimeSignals { get; set; }
 
         public ArSetTriosRealTimeSignalsCommand() :
-            base(134283566, InstrumentCommandType.Synchronous, "ArSetTriosRealTimeSignalCommand")
+            base(134283566, InstrumentCommandType.Set, "ArSetTriosRealTimeSignalCommand")
         {
         }
 

@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public class ArSetWarningDisplayCommand : ArSetMercuryCommand
     {
         public ArSetWarningDisplayCommand() :
-            base(134283565, InstrumentCommandType.Synchronous, nameof(ArSetWarningDisplayCommand))
+            base(134283565, InstrumentCommandType.Set, nameof(ArSetWarningDisplayCommand))
         {
         }
         

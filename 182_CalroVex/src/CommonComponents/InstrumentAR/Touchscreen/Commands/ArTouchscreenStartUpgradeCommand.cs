@@ -19,7 +19,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArTouchscreenStartUpgradeCommand object.
         /// </summary>
         public ArTouchscreenStartUpgradeCommand()
-            : base(ACT_FILE_START, InstrumentCommandType.Setting,
+            : base(ACT_FILE_START, InstrumentCommandType.Set,
                                         "ArTouchscreenStartUpgradeCommand")
         {
             // The parameterless form sends file id 0 and length 0.
@@ -31,7 +31,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArTouchscreenStartUpgradeCommand object.
         /// </summary>
         public ArTouchscreenStartUpgradeCommand(int fileid, int filelength)
-            : base(ACT_FILE_START, InstrumentCommandType.Setting,
+            : base(ACT_FILE_START, InstrumentCommandType.Set,
                                         "ArTouchscreenStartUpgradeCommand")
         {
             _fileid = fileid;

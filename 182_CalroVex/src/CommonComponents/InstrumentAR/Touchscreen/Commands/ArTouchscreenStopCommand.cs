@@ -13,7 +13,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArTouchscreenStopCommand object.
         /// </summary>
         public ArTouchscreenStopCommand()
-            : base(CMD_ACT | CMD_TOUCHSCREEN_UPGRADE, InstrumentCommandType.Setting,
+            : base(CMD_ACT | CMD_TOUCHSCREEN_UPGRADE, InstrumentCommandType.Set,
                                         "ArTouchscreenStopCommand")
         {
         }

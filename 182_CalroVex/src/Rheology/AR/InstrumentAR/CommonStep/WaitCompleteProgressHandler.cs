@@ -3,7 +3,6 @@ namespace CalroVex.Rheology.AR.InstrumentAR.CommonStep
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR;
     using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-    using CalroVex.CommonComponents.InstrumentAR.Comms;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.InstrumentARComms;
 
@@ -43,7 +42,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.CommonStep
             {
                 StatusText1 = StatusText;
                 ProgressPercentage = 0;
-                StatusDisplay |= StatusControlDisplayItems.PercentProgress | StatusControlDisplayItems.StatusText1;
+                StatusDisplay |= StatusControlDisplayItems.PercentProgress | StatusControlDisplayItems.Text1;
             }
         }
 

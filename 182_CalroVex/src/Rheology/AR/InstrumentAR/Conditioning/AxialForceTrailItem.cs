@@ -3,7 +3,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.InstrumentAR.Comms;
 using CalroVex.CommonComponents.InstrumentAR.Conditioning;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;

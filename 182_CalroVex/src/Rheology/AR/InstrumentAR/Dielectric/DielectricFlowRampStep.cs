@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.InstrumentAR.Flow;
 using CalroVex.CommonComponents.InstrumentAR.OtherSteps;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using CalroVex.InstrumentARComms;
 
 namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric

@@ -1,10 +1,8 @@
 using System;
-using CalroVex.CommonComponents.Accessories;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
-using CalroVex.CommonComponents.ProcedureFramework;
 using CalroVex.CommonComponents.RheologyGeneral;
 
 namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric

@@ -6,7 +6,6 @@ using System.IO;
 using Immutable2;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.InstrumentAR.ApplicationSupport;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;

@@ -17,18 +17,18 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
 
 
         /// <summary>
-        /// Returns the cut points, weights, and center frequency (which will differ from the
-        /// wavelet analysis frequency at that time).
+        /// Returns the window start and end (exclusive) points, the point step, the window weights
+        /// and their norm.
         /// </summary>
         /// <param name="f"></param>
         /// <param name="i"></param>
         /// <returns></returns>
         (
-                int lowerCutPointIndex,
-                int centerOfCyclesIndex,
-                int upperCutPointIndex,
-                double[] weights,
-                double centerFrequency
+                int startPoint,
+                int endPointExclusive,
+                int skipCount,
+                double[] windowWeights,
+                double weightNorm
             ) GetWindowParameters(double f, int i);
 
 

@@ -1285,7 +1285,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             })
             {
                 waiter.Wait();
-                return waiter.TerminationReason == WaitTerminationReason.UserAbort
+                return waiter.TerminationReason == WaitTerminationReason.UserAborted
                     ? ActualCommsError.UserAbort
                     : ActualCommsError.NoError;
             }

@@ -24,6 +24,7 @@ using CalroVex.Thermal.Mercury.Sdt.Container.MercurySdtContainer.CalibrationSumm
 using CalroVex.Thermal.Mercury.InstrumentSupport; //for IMercuryInstrument
 using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.Thermal.Mercury.Sdt.MercurySdtViewModels.ViewModels;
+using CalroVex.Thermal.Mercury.Sdt.Container.MercurySdtContainerUI.CalibrationDocuments.Temperature_KCell;
 
 
 namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell

@@ -8,7 +8,6 @@ using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
-using CalroVex.VelroLio.Properties;
 
 namespace CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
-using CalroVex.CommonComponents.TartUI.DMACalibration.TemperatureRangeCal;
 using CalroVex.CommonComponents.InstrumentAresG2;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal

@@ -2,6 +2,7 @@ using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.SimpleStep;
 using CalroVex.CommonComponents.TartUI.GeometrySupport;
+using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
 {
@@ -76,35 +77,35 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
             SetImage(ClampImageFactory.ComplianceCalImage(calSection.DmaClamp));
 
             // Default time label. The film and fiber cases below replace it with their own text.
-            CalTimeLabel = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.MassClampCal_Time1Minutes;
+            CalTimeLabel = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.MassClampCal_Time1Minutes;
             switch (calSection.DmaClamp.GeomType)
             {
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_CLAMP_COMPRESSION:
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_CLAMP_SHEAR:
-                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplClampCal_ClampType1;
+                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplClampCal_ClampType1;
                     break;
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_CLAMP_SINGLE_CANTILEVER:
-                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplClampCal_ClampType2;
+                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplClampCal_ClampType2;
                     break;
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_CLAMP_DUAL_CANTILEVER:
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_CLAMP_3_POINT_BEND:
-                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplClampCal_ClampType3;
+                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplClampCal_ClampType3;
                     break;
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_CLAMP_SERIAL_SINGLE_TORSION:
-                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplClampCal_ClampType6;
+                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplClampCal_ClampType6;
                     break;
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_FILM_TENSION:
-                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplianceCal_PartOne;
+                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplianceCal_PartOne;
                     CalTimeLabel = calSection.DmaClamp.ScrewType == CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.FilmClampScrewType.SINGLE
                                     ? DMACalResources.ComplianceCal_PartTwo
                                     : DMACalResources.ComplianceCal_PartTwo_dual;
                     break;
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_FIBER_TENSION:
-                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplianceCal_PartOne;
-                    CalTimeLabel = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplianceCalFiber_PartTwo;
+                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplianceCal_PartOne;
+                    CalTimeLabel = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplianceCalFiber_PartTwo;
                     break;
                 default:
-                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.ComplClampCal_ClampTypeBad;
+                    CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplClampCal_ClampTypeBad;
                     break;
             }
 
@@ -240,7 +241,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
                     break;
 
                 case CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection.CalRunState.Calibrate:
-                    CalTimeLabel = CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal.DMACalResources.MassClampCal_Time1Minutes;
+                    CalTimeLabel = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.MassClampCal_Time1Minutes;
                     CalStartFlag = true;
                     ret = true;
                     break;

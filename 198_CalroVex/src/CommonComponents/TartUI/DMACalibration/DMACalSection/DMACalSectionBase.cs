@@ -6,15 +6,12 @@ using CalroVex.AresLink;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Analysis.TTSEngine;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
-using CalroVex.CommonComponents.ResultsHandler.DataContainers;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneralUI;
-using CalroVex.CommonComponents.TTS;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 

@@ -14,11 +14,8 @@ using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.TTS;
 using CalroVex.CommonComponents.TartUI.DocTabs;
-using CalroVex.CommonComponents.TartUI.Resources;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.RheologyGeneralUI.Geometries;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
 {

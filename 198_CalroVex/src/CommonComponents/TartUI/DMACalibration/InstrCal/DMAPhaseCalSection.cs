@@ -13,15 +13,9 @@ using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.FormatManager;
-using CalroVex.CommonComponents.ResultsHandler.FormatManager.ViewFormat;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal;
-using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalHelper;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
-using CalroVex.CommonComponents.TartUI.DMACalibration.InertiaCal;
-using CalroVex.CommonComponents.TartUI.TemperatureCalibration.FixtureOffset;
-using CalroVex.CommonComponents.TartUI.TemperatureCalibration.NullCrit;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Utils;
 

@@ -7,8 +7,6 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
-using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalHelper;
-using CalroVex.CommonComponents.TartUI.TemperatureCalibration.FixtureOffset;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Utils;
 

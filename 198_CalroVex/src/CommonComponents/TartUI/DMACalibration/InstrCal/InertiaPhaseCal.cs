@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.InstrumentAresG2;
-using CalroVex.CommonComponents.TartUI.Resources;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.AresLink.TartDBWrapper;

@@ -4,7 +4,6 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal;
-using CalroVex.CommonComponents.TartUI.Resources;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal {
   /// <summary>

@@ -21,7 +21,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
             this.acceptBtn = new System.Windows.Forms.Button();
             this.cancelBtn = new System.Windows.Forms.Button();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.tabControl1 = new CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal.WizardControl();
+            this.tabControl1 = new CalroVex.CommonComponents.TartUI.DMACalibration.WizardControl();
             this.promptTab = new System.Windows.Forms.TabPage();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
@@ -464,7 +464,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
         }
 
         #endregion
-        private CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal.WizardControl tabControl1;
+        private CalroVex.CommonComponents.TartUI.DMACalibration.WizardControl tabControl1;
         private System.Windows.Forms.TabPage promptTab;
         private System.Windows.Forms.TabPage calTab;
         private System.Windows.Forms.FlowLayoutPanel buttonPanel;

@@ -3,10 +3,10 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.CommonComponents.InstrumentSupport;
 using CalroVex.AresLink.Toc09Def;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal

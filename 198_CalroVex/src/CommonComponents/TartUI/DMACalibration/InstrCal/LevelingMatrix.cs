@@ -5,6 +5,8 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
+using TartVariableConstants = CalroVex.CommonComponents.InstrumentAresG2.TartVariableConstants;
 
 namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
-using CalroVex.CommonComponents.TartUI.Dialogs;
 using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
 

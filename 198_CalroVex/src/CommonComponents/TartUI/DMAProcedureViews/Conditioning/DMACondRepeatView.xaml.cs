@@ -6,8 +6,6 @@ using System.Windows.Media;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
-using CalroVex.CommonComponents.TartUI.Dialogs;
-using CalroVex.CommonComponents.TartUI.RunCompleteViews.CondCompleteViews;
 using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
 using CalroVex.CommonComponents.RheologyGeneral;

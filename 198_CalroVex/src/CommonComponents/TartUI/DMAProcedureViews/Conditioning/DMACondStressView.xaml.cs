@@ -5,14 +5,8 @@ using System.Collections.Generic;
 
 
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.ProcedureSupport;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureSupport;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureSupport.Conditioning;
 
-using CalroVex.CommonComponents.TartUI.ProcedureModels;
-using CalroVex.CommonComponents.TartUI.ProcedureModels.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.ProcedureModels.InstrumentGeneral.Conditioning;
 
 
 using CalroVex.VelroLio.Controls;

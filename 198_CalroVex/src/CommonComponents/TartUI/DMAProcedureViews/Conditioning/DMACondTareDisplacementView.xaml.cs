@@ -2,11 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.ProcedureSupport;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureSupport;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureSupport.Conditioning;
-using CalroVex.CommonComponents.TartUI.ProcedureModels;
 
 using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;

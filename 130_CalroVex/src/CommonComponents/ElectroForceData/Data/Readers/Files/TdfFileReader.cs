@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.ElectroForceData.Blocks;
 using CalroVex.CommonComponents.ElectroForceData.Data;
-using CalroVex.CommonComponents.ElectroForceData.Data.Converters;
 
 namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
 {

@@ -338,9 +338,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
         public static LimitsRecord.LimitsFlags GetAccessoryLimitType(Guid id)
         {
             if (id == RheologyLimitID.DetaVoltRange)
-                return LimitsRecord.LimitsFlags.High | LimitsRecord.LimitsFlags.Low;
+                return LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr;
             else if (id == RheologyLimitID.DetaFreqRange)
-                return LimitsRecord.LimitsFlags.High | LimitsRecord.LimitsFlags.Low;
+                return LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr;
             return LimitsRecord.LimitsFlags.None;
         }
 

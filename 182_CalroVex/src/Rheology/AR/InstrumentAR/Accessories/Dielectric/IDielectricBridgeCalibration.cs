@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using CalroVex.Rheology.General;
 using CalroVex.InstrumentARComms;
 using System.IO.Ports;
 using CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric;

@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.ExceptionHandling;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
 

@@ -1,6 +1,5 @@
 namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Wrappers
 {
-    using CalroVex.Rheology.AR.InstrumentAR.Bqr.Wrappers.Interfaces;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -11,13 +11,10 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.TAServices;
-using CalroVex.CommonComponents.ResultsHandler.TAAttributes;
 using CalroVex.VelroLio.Controls;
 using CalroVex.CommonComponents.TartUI.DMAProcedureViews.Oscillation.TestSettings;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
-using CalroVex.CommonComponents.TartUI.Support;
 
 namespace CalroVex.CommonComponents.TartUI.DMAProcedureViews.Oscillation.MultiStep
 {

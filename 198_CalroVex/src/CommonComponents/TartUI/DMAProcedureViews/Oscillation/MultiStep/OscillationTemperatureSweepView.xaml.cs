@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
 using CalroVex.CommonComponents.TartUI.DMAProcedureViews.Oscillation.TestSettings;
-using CalroVex.CommonComponents.TartUI.DMATemplates;
 using CalroVex.VelroLio.Controls;
 
 namespace CalroVex.CommonComponents.TartUI.DMAProcedureViews.Oscillation.MultiStep

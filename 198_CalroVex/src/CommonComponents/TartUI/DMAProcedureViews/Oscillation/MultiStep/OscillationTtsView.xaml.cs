@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
 using CalroVex.CommonComponents.TartUI.DMAProcedureViews.Oscillation.TestSettings;
-using CalroVex.CommonComponents.TartUI.DMATemplates;
 using CalroVex.VelroLio.Controls;
 
 

@@ -3,8 +3,6 @@ using System.Text;
 
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Variables;
-using RRF = CalroVex.CommonComponents.ResultsHandler.Rheology.RheologyResultsFactory;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
 using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses;

@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows.Controls;
 
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
-using CalroVex.CommonComponents.TartUI.WpfNGControls;
 using CalroVex.CommonComponents.TartUI.WpfNGDMA;
 
 using CalroVex.CommonComponents.ResultsHandler;

@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.CommonComponents.TartUI.Properties;
-using CalroVex.CommonComponents.TartUI.Support;
 
 namespace CalroVex.CommonComponents.TartUI.DMAProcedureViews.Transient.Controls
 {

@@ -2,9 +2,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CalroVex.CommonComponents.TartUI.ProcedureDataProcessors.DMA.Transient;
 using CalroVex.CommonComponents.TartUI.Properties;
-using CalroVex.CommonComponents.TartUI.Support;
 
 namespace CalroVex.CommonComponents.TartUI.DMAProcedureViews.Transient.Controls
 {

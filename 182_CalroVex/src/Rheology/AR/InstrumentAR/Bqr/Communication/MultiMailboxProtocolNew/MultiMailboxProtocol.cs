@@ -13,7 +13,7 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNe
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 using MultiMailboxErrorResponse = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals.MultiMailboxErrorResponse;
-using MultiMailboxStatusCodes = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals.Models.MultiMailboxStatusCodes;
+using MultiMailboxStatusCodes = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.MultiMailboxStatusCodes;
 
 namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew
 {
@@ -347,7 +347,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(_multiMailboxChannel)}: {_multiMailboxChannel}");
                 return errorResponse;
             }
@@ -394,7 +394,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(_multiMailboxChannel)}: {_multiMailboxChannel}");
                 return errorResponse;
             }
@@ -423,7 +423,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception e)
             {
-                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(e));
+                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(e));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(_multiMailboxChannel)}: {_multiMailboxChannel}");
                 return errorResponse;
             }
@@ -463,7 +463,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(_multiMailboxChannel)}: {_multiMailboxChannel}");
                 return errorResponse;
             }
@@ -586,7 +586,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
                     // written.
                     if (buffer.Count > _maxBufferSize)
                     {
-                        var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.BufferTooLarge, $"Argument {nameof(buffer)} cannot be longer than {_maxBufferSize}, but was {buffer.Count}, {buffer.Count - _maxBufferSize} too many.");
+                        var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.PayloadTooBig, $"Argument {nameof(buffer)} cannot be longer than {_maxBufferSize}, but was {buffer.Count}, {buffer.Count - _maxBufferSize} too many.");
                         _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(_multiMailboxChannel)}: {_multiMailboxChannel}");
                         return errorResponse;
                     }
@@ -613,7 +613,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
                 }
                 catch (Exception ex)
                 {
-                    var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                    var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                     _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(_multiMailboxChannel)}: {_multiMailboxChannel}");
                     return errorResponse;
                 }
@@ -691,7 +691,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                 dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                 return errorResponse;
             }
@@ -765,7 +765,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                 dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                 return errorResponse;
             }
@@ -842,7 +842,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
                             dcrLogger.Info(() => $"{nameof(sendResponse)}: {sendResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                             if (!sendResponse.Ok)
                             {
-                                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MailboxSendFailure, $"{nameof(mailboxProtocol)}.{nameof(MailboxProtocol.Models.MailboxProtocol.SendAsync)}() returned error {nameof(MailboxSendResponse.Error.Code)}: '{sendResponse.Error.Code}', {nameof(MailboxSendResponse.Error.Detail)}: '{sendResponse.Error.Detail}'");
+                                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MailboxProtocolError, $"{nameof(mailboxProtocol)}.{nameof(MailboxProtocol.Models.MailboxProtocol.SendAsync)}() returned error {nameof(MailboxSendResponse.Error.Code)}: '{sendResponse.Error.Code}', {nameof(MailboxSendResponse.Error.Detail)}: '{sendResponse.Error.Detail}'");
                                 dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                                 return errorResponse;
                             }
@@ -869,7 +869,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                 dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                 return errorResponse;
             }
@@ -1053,7 +1053,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                var errorResponse = new MultiMailboxHeaderBufferResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                var errorResponse = new MultiMailboxHeaderBufferResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
                 dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                 responseBufferMap.Clear();
                 return errorResponse;
@@ -1225,7 +1225,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                return new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                return new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
             }
         }
 
@@ -1266,7 +1266,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             }
             catch (Exception ex)
             {
-                return new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InternalError, ExceptionFormatHelper.Format(ex));
+                return new MultiMailboxErrorResponse(MultiMailboxStatusCodes.Exception, ExceptionFormatHelper.Format(ex));
             }
         }
     }

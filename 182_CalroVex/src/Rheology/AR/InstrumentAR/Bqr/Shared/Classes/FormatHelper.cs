@@ -4,11 +4,11 @@ using System.Text;
 
 namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
 {
-    public sealed class FormatHelper
+    public static class FormatHelper
     {
         private static readonly System.Globalization.CultureInfo cultureInfo = System.Globalization.CultureInfo.GetCultureInfo("en-US");
 
-        public static string ToHex(IImmutableList<byte> bytes, int maxValuesToDisplay = 100)
+        public static string ToHex(this IImmutableList<byte> bytes, int maxValuesToDisplay = 100)
         {
             if (bytes == null || bytes.Count == 0 || maxValuesToDisplay == 0)
             {
@@ -66,7 +66,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
             return builder.ToString();
         }
 
-        public static string ToHex(long value)
+        public static string ToHex(this long value)
         {
             // Bytes are written most significant first without per-byte prefixes, so 258 gives
             // 0x0000000000000102.
@@ -81,7 +81,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                                 ToHex((byte)((value) & 0xFF), ""));
         }
 
-        public static string ToHex(int value)
+        public static string ToHex(this int value)
         {
             return string.Format("0x{0}{1}{2}{3}",
                                 ToHex((byte)((value >> 24) & 0xFF), ""),
@@ -90,17 +90,17 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                                 ToHex((byte)((value) & 0xFF), ""));
         }
 
-        public static string ToHex(short value)
+        public static string ToHex(this short value)
         {
             return string.Format("0x{0}{1}", ToHex((byte)((value >> 8) & 0xFF), ""), ToHex((byte)((value) & 0xFF), ""));
         }
 
-        public static string ToHex(byte value)
+        public static string ToHex(this byte value)
         {
             return ToHex(value, "0x");
         }
 
-        public static string ToHex(byte value, string prefix)
+        public static string ToHex(this byte value, string prefix)
         {
             // The high nibble is written first, giving two digits: 10 gives 0x0A.
             return string.Format("{0}{1}{2}", prefix, NibbleToHex((value >> 4) & 0x0F), NibbleToHex(value & 0x0F));

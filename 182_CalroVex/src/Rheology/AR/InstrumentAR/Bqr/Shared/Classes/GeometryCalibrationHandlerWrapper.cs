@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using Immutable2;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CmdProxy;
-using CalroVex.CommonComponents.InstrumentAR.DataModels.CalibrationModels;
-using CalroVex.CommonComponents.ResultsHandler.Data;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CmdProxies;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibration;
@@ -186,7 +183,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
         /// Result is true on success, null on user abort or pause, false on failure; error details
         /// are set only for a comms error or an unknown type.
         /// </summary>
-        public (bool? result, ErrorCodeDetails errorCodeDetails) RunCalibration(
+        public (bool? CalibrationResult, ErrorCodeDetails Error) RunCalibration(
             IInstrumentAr instrument,
             CalibrationType calType,
             object additionalParams = null)

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
 
 using CalroVex.VelroLio.Controls;
-using CalroVex.Common.TestProcedureSupport.DataDefinitions;
 using CalroVex.CommonComponents.TartUI.DMAProcedureViews.Transient.TransientTestSettings;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
 using CalroVex.VelroLio.SupportClasses.ViewModels;

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using CalroVex.CommonComponents.TartUI.CommonViewModels;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.Support;
 using CalroVex.VelroLio.Controls;
 
 namespace CalroVex.CommonComponents.TartUI.DMAProcedureViews.Transient.SingleStep.Stress

@@ -5,9 +5,9 @@ namespace CalroVex.Rheology.AR.InstrumentARUI.WPFProcedureViews.Dielectric
     using CommonComponents.General;
     using CommonComponents.ResultsHandler;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
-    using TAResourcesXAML.Controls;
     using CalroVex.InstrumentARUI.ViewModels;
     using CommonComponents.InstrumentAR;
+    using CalroVex.VelroLio.Controls;
 
     /// <summary>
     /// Interaction logic for DHRDielectricFlowSweepView.xaml

@@ -3,7 +3,6 @@ using System.Text;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.VelroLio.Controls;
 using CalroVex.VelroLio.SupportClasses.ViewModels;
-using CalroVex.VelroLio.Steps;
 using CalroVex.InstrumentARUI.ViewModels;
 
 namespace CalroVex.Rheology.AR.InstrumentARUI.WPFProcedureViews.Dielectric

@@ -227,7 +227,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -309,7 +309,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -387,7 +387,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -451,7 +451,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -478,7 +478,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -509,7 +509,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -557,7 +557,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				return new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 			}
@@ -697,7 +697,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 						_dcrLogger.Error(() => $"{nameof(ex)}, {ExceptionFormatHelper.Format(ex)}, {nameof(_channel)}: {_channel}");
 
 						return new GuaranteedDeliveryErrorResponse(
-							GuaranteedDeliveryStatusCodes.Unhandled,
+							GuaranteedDeliveryStatusCodes.Exception,
 							ExceptionFormatHelper.Format(ex)
 						);
 					}
@@ -858,7 +858,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 				dcrLogger.Error(() => $"{nameof(ex)}: {ExceptionFormatHelper.Format(ex)}, {nameof(channel)}: {channel}");
 
 				return new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 			}
@@ -914,7 +914,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -1062,7 +1062,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 							if (!sendResponse.Ok)
 							{
 								var errorResponse = new GuaranteedDeliveryErrorResponse(
-									GuaranteedDeliveryStatusCodes.Unhandled,
+									GuaranteedDeliveryStatusCodes.Exception,
 									$"{nameof(multiMailboxProtocol.SendAsync)}() returned error " +
 										$"code: '{sendResponse.Error.Code}', detail: '{sendResponse.Error.Detail}'"
 								);
@@ -1102,7 +1102,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -1359,7 +1359,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				var errorResponse = new GuaranteedDeliveryHeaderBufferResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 
@@ -1552,7 +1552,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				return new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 			}
@@ -1600,7 +1600,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				return new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 			}
@@ -1652,7 +1652,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 			catch (Exception ex)
 			{
 				return new GuaranteedDeliveryErrorResponse(
-					GuaranteedDeliveryStatusCodes.Unhandled,
+					GuaranteedDeliveryStatusCodes.Exception,
 					ExceptionFormatHelper.Format(ex)
 				);
 			}

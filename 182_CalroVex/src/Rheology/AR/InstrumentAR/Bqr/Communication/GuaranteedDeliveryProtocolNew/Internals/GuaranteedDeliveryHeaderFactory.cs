@@ -75,7 +75,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
                 {
                     GuaranteedDeliveryValueResponse<int> errorResponse = new GuaranteedDeliveryValueResponse<int>
                     (
-                        GuaranteedDeliveryStatusCodes.FailedBlockCountTooLarge,
+                        GuaranteedDeliveryStatusCodes.InvalidBlockCount,
                         $"The calculated number of blocks is {blockCount}, but must be less than or equal to {byte.MaxValue}."
                     );
                     _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -95,7 +95,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
                 // FailedUnhandledException rather than thrown.
                 GuaranteedDeliveryValueResponse<int> errorResponse = new GuaranteedDeliveryValueResponse<int>
                 (
-                    GuaranteedDeliveryStatusCodes.FailedUnhandledException,
+                    GuaranteedDeliveryStatusCodes.Exception,
                     ExceptionFormatHelper.Format(e)
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -132,7 +132,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryHeaderResponse errorResponse = new GuaranteedDeliveryHeaderResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedBufferSizeTooLarge,
+                    GuaranteedDeliveryStatusCodes.PayloadTooBig,
                     $"The calculated buffer size, including a {GuaranteedDeliveryHeader.SIZE_IN_BYTES} byte header, is {bufferSizeInBytesAsLong}, but must be less than or equal to."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -189,7 +189,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryHeaderResponse errorResponse = new GuaranteedDeliveryHeaderResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedBufferSizeTooShort,
+                    GuaranteedDeliveryStatusCodes.BufferTooShort,
                     $"The specified buffer size is {buffer.Count} bytes, but must be at least {GuaranteedDeliveryHeader.SIZE_IN_BYTES} bytes."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");

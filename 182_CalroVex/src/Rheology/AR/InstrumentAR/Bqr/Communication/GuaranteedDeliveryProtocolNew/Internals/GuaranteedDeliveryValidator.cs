@@ -67,7 +67,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedHeaderChecksumMsimatch,
+                    GuaranteedDeliveryStatusCodes.ChecksumMismatch,
                     $"Calculated header checksum of {calculatedHeaderChecksum}, but the received header contained the header checksum value of {header.HeaderChecksum}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -81,7 +81,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedProtocolVersionMismatch,
+                    GuaranteedDeliveryStatusCodes.UnsupportedProtocolVersion,
                     $"Was expecting protocol version {PROTOCOL_VERSION}, received {header.ProtocolVersion}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -95,7 +95,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedUnsupportedMessageType,
+                    GuaranteedDeliveryStatusCodes.InvalidMessageType,
                     $"Header contained the invalid message type of {header.MessageType}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -108,7 +108,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedInvalidBlockCount,
+                    GuaranteedDeliveryStatusCodes.InvalidBlockCount,
                     $"Block count must be > 0, received {header.BlockCount}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -120,7 +120,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedInvalidBlockIndex,
+                    GuaranteedDeliveryStatusCodes.InvalidBlockIndex,
                     $"Block index must be non-negative, received {header.BlockIndex}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -133,7 +133,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedInvalidBlockIndex,
+                    GuaranteedDeliveryStatusCodes.InvalidBlockIndex,
                     $"Block index must be < {header.BlockCount}, received {header.BlockIndex}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -146,7 +146,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedInvalidBufferSize,
+                    GuaranteedDeliveryStatusCodes.InvalidBufferSize,
                     $"Buffer size must be > 0, received {header.BufferSize}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -158,7 +158,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedUnknownStatusCode,
+                    GuaranteedDeliveryStatusCodes.InvalidStatusCode,
                     $"Header contained the invalid status code of {header.StatusCode}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -185,7 +185,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedBufferSizeTooShort,
+                    GuaranteedDeliveryStatusCodes.BufferTooShort,
                     $"Buffer received was too short. Header contained a buffer size of {header.BufferSize} bytes, but the buffer received contained {buffer.Count} bytes, {header.BufferSize - buffer.Count} bytes too short."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -197,7 +197,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedBufferSizeTooLong,
+                    GuaranteedDeliveryStatusCodes.BufferTooLong,
                     $"Buffer received was too long. Header contained a buffer size of {header.BufferSize} bytes, but the buffer received contained {buffer.Count} bytes, {buffer.Count - header.BufferSize} bytes too many."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
@@ -212,7 +212,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             {
                 GuaranteedDeliveryErrorResponse errorResponse = new GuaranteedDeliveryErrorResponse
                 (
-                    GuaranteedDeliveryStatusCodes.FailedBufferChecksumMsimatch,
+                    GuaranteedDeliveryStatusCodes.ChecksumMismatch,
                     $"Calculated buffer checksum of {calculatedBufferChecksum}, but the received header contained the buffer checksum value of {header.BufferChecksum}."
                 );
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");

@@ -1,6 +1,6 @@
 using System;
 using Immutable2;
-using CalroVex.RequestCenter;
+using RequestCenter;
 
 namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Interfaces
 {

@@ -1,4 +1,3 @@
-using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Core.ErrorCodes;
 
 namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes
 {

@@ -2,7 +2,7 @@ using Immutable2;
 
 namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals
 {
-    public interface IMultiMailboxChecksumCalculator
+    public partial interface IMultiMailboxChecksumCalculator
     {
         /// <summary>
         /// The header checksum takes the buffer checksum as input, so the buffer checksum must be

@@ -5,10 +5,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
     /// <summary>
     /// Produces 32-bit header and payload checksums; each side must use the same implementation.
     /// </summary>
-    public interface IMultiMailboxChecksumCalculator
+    public partial interface IMultiMailboxChecksumCalculator
     {
-        int CalculateHeaderChecksum(byte protocolVersion, byte messageType, byte mailboxCount, short bufferbyteCount, byte statusCode, int bufferChecksum);
-
-        int CalculateBufferChecksum(IImmutableList<byte> buffer);
     }
 }

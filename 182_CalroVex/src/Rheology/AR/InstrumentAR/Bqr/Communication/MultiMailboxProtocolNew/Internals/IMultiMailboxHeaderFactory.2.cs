@@ -7,7 +7,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
     /// Builds, parses and writes multi-mailbox headers. HeaderSize is the number of bytes a
     /// serialized header takes.
     /// </summary>
-    public interface IMultiMailboxHeaderFactory
+    public partial interface IMultiMailboxHeaderFactory
     {
         int HeaderSize { get; }
 

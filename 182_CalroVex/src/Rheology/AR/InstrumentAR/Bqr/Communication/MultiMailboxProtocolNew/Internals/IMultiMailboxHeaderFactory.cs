@@ -7,14 +7,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
     /// Converts between header objects and their fixed 14-byte wire form, and builds headers for
     /// outgoing payloads.
     /// </summary>
-    public interface IMultiMailboxHeaderFactory
+    public partial interface IMultiMailboxHeaderFactory
     {
-        int HeaderSize { get; }
-
-        MultiMailboxHeaderResponse Create(MultiMailboxMessageTypes messageType, IImmutableList<byte> buffer, int headerSize, int mailboxSize, MultiMailboxStatusCodes statusCode);
-
-        MultiMailboxHeaderResponse Deserialize(IImmutableList<byte> buffer);
-
-        MultiMailboxBufferResponse Serialize(MultiMailboxHeader header);
     }
 }

@@ -7,7 +7,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
     /// Checks a header against limits and allowed byte codes, then checks the buffer against the
     /// header.
     /// </summary>
-    public interface IMultiMailboxValidator
+    public partial interface IMultiMailboxValidator
     {
         /// <summary>
         /// Message type and status code bytes must appear in the allowed lists, and the mailbox

@@ -6,10 +6,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
     /// <summary>
     /// Validates received headers and payloads, returning success or the first problem found.
     /// </summary>
-    public interface IMultiMailboxValidator
+    public partial interface IMultiMailboxValidator
     {
-        MultiMailboxErrorResponse ValidateHeader(MultiMailboxHeader header, int maximumMailboxCount, int maximumBufferSize, IImmutableList<byte> validMessageTypes, IImmutableList<byte> validStatusCodes);
-
-        MultiMailboxErrorResponse ValidateBuffer(MultiMailboxHeader header, IImmutableList<byte> buffer);
     }
 }

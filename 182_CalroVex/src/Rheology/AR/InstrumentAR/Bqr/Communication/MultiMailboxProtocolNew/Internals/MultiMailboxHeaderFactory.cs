@@ -40,7 +40,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             // encoded.
             if (bufferSize > Int16.MaxValue)
             {
-                MultiMailboxHeaderResponse errorResponse = new MultiMailboxHeaderResponse(MultiMailboxStatusCodes.MESSAGE_TOO_LARGE,
+                MultiMailboxHeaderResponse errorResponse = new MultiMailboxHeaderResponse(MultiMailboxStatusCodes.BufferTooLong,
                                                                                           String.Format("The calculated buffer size, including a {0} byte header, is {1}, but must be less than or equal to {2}.", MultiMailboxHeader.SIZE_IN_BYTES, bufferSize, Int16.MaxValue));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -57,7 +57,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             // The mailbox count is sent as one byte, so at most 255 mailboxes can be used.
             if (mailboxCount > Byte.MaxValue)
             {
-                MultiMailboxHeaderResponse errorResponse = new MultiMailboxHeaderResponse(MultiMailboxStatusCodes.TOO_MANY_MAILBOXES,
+                MultiMailboxHeaderResponse errorResponse = new MultiMailboxHeaderResponse(MultiMailboxStatusCodes.MailboxCountTooBig,
                                                                                           String.Format("The calculated number of mailboxes is {0}, but must be less than or equal to {1}.", mailboxCount, Byte.MaxValue));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -86,7 +86,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
         {
             if (buffer.Count < MultiMailboxHeader.SIZE_IN_BYTES)
             {
-                MultiMailboxHeaderResponse errorResponse = new MultiMailboxHeaderResponse(MultiMailboxStatusCodes.MESSAGE_TOO_SMALL,
+                MultiMailboxHeaderResponse errorResponse = new MultiMailboxHeaderResponse(MultiMailboxStatusCodes.BufferTooShort,
                                                                                           String.Format("The specified buffer size is {0} bytes, but must be at least {1} bytes.", buffer.Count, MultiMailboxHeader.SIZE_IN_BYTES));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;

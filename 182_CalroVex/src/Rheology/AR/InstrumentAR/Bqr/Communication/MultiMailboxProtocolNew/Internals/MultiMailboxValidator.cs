@@ -36,7 +36,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
 
             if (calculatedChecksum != header.HeaderChecksum)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.CHECKSUM_MISMATCH,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.ChecksumMismatch,
                                                                                         String.Format("Calculated header checksum of {0}, but the received header contained the header checksum value of {1}.", calculatedChecksum, header.HeaderChecksum));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -44,7 +44,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
 
             if (header.ProtocolVersion != PROTOCOL_VERSION)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.PROTOCOL_VERSION_INVALID,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.UnsupportedProtocolVersion,
                                                                                         String.Format("Was expecting protocol version {0}, received {1}.", PROTOCOL_VERSION, header.ProtocolVersion));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -54,7 +54,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             // Immutable2 library.
             if (!validMessageTypes.ContainsKey(header.MessageType))
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MESSAGE_TYPE_INVALID,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InvalidMessageType,
                                                                                         String.Format("Header contained the invalid message type of {0}.", header.MessageType));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -64,7 +64,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             // space.
             if (header.MailboxCount < 1)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MAILBOX_COUNT_INVALID,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InvalidMailboxCount,
                                                                                         String.Format("Mailbox count must be > 0, received {0}.", header.MailboxCount));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -74,7 +74,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             // "<".
             if (header.MailboxCount > maximumMailboxCount)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MAILBOX_COUNT_INVALID,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InvalidMailboxCount,
                                                                                         String.Format("Mailbox count must be < {0}, received {1}.", maximumMailboxCount, header.MailboxCount));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -84,7 +84,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             // wording in the message.
             if (header.BufferSize < 0)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.BUFFER_SIZE_INVALID,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InvalidBufferSize,
                                                                                         String.Format("Buffer size must be > 0, received {0}.", header.BufferSize));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -92,7 +92,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
 
             if (header.BufferSize > maximumBufferSize)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.BUFFER_SIZE_INVALID,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InvalidBufferSize,
                                                                                         String.Format("Buffer size must be < {0}, received {1}.", maximumBufferSize, header.BufferSize));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -100,7 +100,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
 
             if (!validStatusCodes.ContainsKey(header.StatusCode))
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.STATUS_CODE_INVALID,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.InvalidStatusCode,
                                                                                         String.Format("Header contained the invalid status code of {0}.", header.StatusCode));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -117,7 +117,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
         {
             if (header.BufferSize > buffer.Count)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MESSAGE_TOO_SMALL,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.BufferTooShort,
                                                                                         String.Format("Buffer received was too short. Header contained a buffer size of {0} bytes, but the buffer received contained {1} bytes, {2} bytes too short.", header.BufferSize, buffer.Count, header.BufferSize - buffer.Count));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -125,7 +125,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
 
             if (header.BufferSize < buffer.Count)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MESSAGE_TOO_LARGE,
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.BufferTooLong,
                                                                                         String.Format("Buffer received was too long. Header contained a buffer size of {0} bytes, but the buffer received contained {1} bytes, {2} bytes too many.", header.BufferSize, buffer.Count, buffer.Count - header.BufferSize));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
@@ -134,7 +134,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             int calculatedChecksum = _checksumCalculator.CalculateBufferChecksum(buffer);
             if (calculatedChecksum != header.BufferChecksum)
             {
-                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.CHECKSUM_MISMATCH, String.Format("Calculated buffer checksum of {0}, but the received header contained the buffer checksum value of {1}.", calculatedChecksum, header.BufferChecksum));
+                MultiMailboxErrorResponse errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.ChecksumMismatch, String.Format("Calculated buffer checksum of {0}, but the received header contained the buffer checksum value of {1}.", calculatedChecksum, header.BufferChecksum));
                 _dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                 return errorResponse;
             }

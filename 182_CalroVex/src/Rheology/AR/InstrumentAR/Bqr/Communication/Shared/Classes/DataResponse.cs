@@ -24,6 +24,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes {
         public Tdata  Data  { get; }
         public Terror Error { get; private set; }
 
+        public bool Equals(DataResponse<Tdata, Terror> other) {
+            return other is not null && GetHashCode().Equals(other.GetHashCode())
+                       && Ok.Equals(other.Ok)
+                       && System.Collections.Generic.EqualityComparer<Tdata>.Default.Equals(Data, other.Data)
+                       && System.Collections.Generic.EqualityComparer<Terror>.Default.Equals(Error, other.Error);
+        }
+
         public override bool Equals(object obj) {
             return (obj is DataResponse<Tdata, Terror> item) && Equals(item);
         }

@@ -25,6 +25,12 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes {
         public Tcode Code { get; private set; }
         public Tdetail Detail { get; private set; }
 
+        public bool Equals(DetailedError<Tcode, Tdetail> other) {
+            return other is not null && GetHashCode().Equals(other.GetHashCode())
+                       && Code.Equals(other.Code)
+                       && System.Collections.Generic.EqualityComparer<Tdetail>.Default.Equals(Detail, other.Detail);
+        }
+
         public override bool Equals(object obj) {
             return (obj is DetailedError<Tcode, Tdetail> item) && Equals(item);
         }

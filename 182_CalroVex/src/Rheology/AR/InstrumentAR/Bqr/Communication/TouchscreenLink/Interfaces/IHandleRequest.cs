@@ -1,4 +1,5 @@
 using System.Threading;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Models;
@@ -9,141 +10,125 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.In
     /// Each handler returns either a command event or an error, and must observe the cancellation
     /// token. The link calls the handler registered for the matching request code.
     /// </summary>
-    public interface IGetMethodsRequestHandler
+    public interface IGetMethodsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Returns the details of the method identified by labPlanId.
     /// </summary>
-    public interface IGetMethodDetailsRequestHandler
+    public interface IGetMethodDetailsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(string labPlanId, CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Returns the workflow information for the method identified by labPlanId.
     /// </summary>
-    public interface IMethodWorkflowInformationRequestHandler
+    public interface IMethodWorkflowInformationRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(string labPlanId, CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// When skipDateCheck is true, the calibration schedule dates are not used to decide which
     /// calibrations are required.
     /// </summary>
-    public interface IGetRequiredGeometryCalibrationsRequestHandler
+    public interface IGetRequiredGeometryCalibrationsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool skipDateCheck, CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Starts the required geometry calibrations.
     /// </summary>
-    public interface IStartCalibrationsRequestHandler
+    public interface IStartCalibrationsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Pauses the calibrations that are running.
     /// </summary>
-    public interface IPauseCalibrationsRequestHandler
+    public interface IPauseCalibrationsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Resumes calibrations that were paused.
     /// </summary>
-    public interface IResumeCalibrationsRequestHandler
+    public interface IResumeCalibrationsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Returns the list of operators.
     /// </summary>
-    public interface IGetOperatorsRequestHandler
+    public interface IGetOperatorsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Adds an operator. Duplicate or invalid names map to the OperatorAlreadyExists and
     /// InvalidOperatorName error codes.
     /// </summary>
-    public interface IAddOperatorRequestHandler
+    public interface IAddOperatorRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(string operatorName, CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Returns the list of projects.
     /// </summary>
-    public interface IGetProjectsRequestHandler
+    public interface IGetProjectsRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Returns the load sample workflow screen for the method identified by labPlanId.
     /// </summary>
-    public interface IGetLoadSampleWorkflowScreenRequestHandler
+    public interface IGetLoadSampleWorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(string labPlanId, CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// The workflow screen handlers below take whether a geometry is installed, since that changes
     /// the screen returned.
     /// </summary>
-    public interface IGetTrimSampleWorkflowScreenRequestHandler
+    public interface IGetTrimSampleWorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool geometryInstalled, CancellationToken cancellationToken);
     }
 
-    public interface IGetVerifyLoadWorkflowScreenRequestHandler
+    public interface IGetVerifyLoadWorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool geometryInstalled, CancellationToken cancellationToken);
     }
 
-    public interface IGetClean1WorkflowScreenRequestHandler
+    public interface IGetClean1WorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool geometryInstalled, CancellationToken cancellationToken);
     }
 
-    public interface IGetClean2WorkflowScreenRequestHandler
+    public interface IGetClean2WorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool geometryInstalled, CancellationToken cancellationToken);
     }
 
-    public interface IGetClean3WorkflowScreenRequestHandler
+    public interface IGetClean3WorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool geometryInstalled, CancellationToken cancellationToken);
     }
 
-    public interface IGetClean4WorkflowScreenRequestHandler
+    public interface IGetClean4WorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool geometryInstalled, CancellationToken cancellationToken);
     }
 
-    public interface IGetReinstallGeometryWorkflowScreenRequestHandler
+    public interface IGetReinstallGeometryWorkflowScreenRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) Handle(bool geometryInstalled, CancellationToken cancellationToken);
     }
 
     /// <summary>
     /// Starts a standard, BQR or analysis method from the file at filePath.
     /// </summary>
-    public interface IStartMethodRequestHandler
+    public interface IStartMethodRequestHandler : IRequestHandler
     {
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) StartStandardMethod(string filePath, CancellationToken cancellationToken);
+    }
 
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) StartBqrMethod(string filePath, CancellationToken cancellationToken);
-
-        (CommandEvent? DataRequestEvent, ErrorCodeDetails Error) StartAnalysisMethod(string filePath, CancellationToken cancellationToken);
+    /// <summary>
+    /// Returns the RheoGuide DTO bundle.
+    /// </summary>
+    public interface IGetRheoGuideDtoBundleRequestHandler : IRequestHandler
+    {
     }
 }

@@ -15,6 +15,11 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Mo
         
         public T    Value { get; private set; }
 
+        public bool Equals(TouchscreenValueResponse<T> other) {
+            return other is not null && GetHashCode().Equals(other.GetHashCode())
+                       && System.Collections.Generic.EqualityComparer<T>.Default.Equals(Value, other.Value);
+        }
+
         public override bool Equals(object obj) {
             return (obj is TouchscreenValueResponse<T> item) && Equals(item);
         }

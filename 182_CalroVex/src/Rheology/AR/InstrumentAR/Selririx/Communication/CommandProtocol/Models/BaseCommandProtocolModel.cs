@@ -1,8 +1,8 @@
 using System.Linq;
 using Newtonsoft.Json;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Interfaces;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models
 {
 	/// <summary>
 	/// Command payloads travel as UTF-8 JSON text produced by Newtonsoft.Json.

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Interfaces;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models
 {
 	/// <summary>
 	/// Eight-byte command header: version (1), command id (2), buffer size (4), status (1).

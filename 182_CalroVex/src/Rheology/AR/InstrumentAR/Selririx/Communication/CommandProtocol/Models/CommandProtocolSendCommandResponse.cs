@@ -1,8 +1,8 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.ErrorCodes;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.ErrorCodes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models
 {
 	/// <summary>
 	/// Result of sending a command: the reply bytes, or a send error code with an optional message.

@@ -1,8 +1,8 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Interfaces;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models
 {
 	/// <summary>
 	/// Result of decoding request arguments: either arguments with Ok true or an error message with

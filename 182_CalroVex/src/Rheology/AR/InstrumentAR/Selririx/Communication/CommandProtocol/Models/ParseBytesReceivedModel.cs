@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.CommandProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models
 {
 	/// <summary>
 	/// Header and raw parameter bytes split out of a received message; either may be null.

@@ -1,8 +1,8 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocol.ErrorCodes;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 using Immutable2;
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.Models
 {
     /// <summary>
     /// Result of serializing a message header: holds either the byte list or a message serialize

@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocol.ErrorCodes;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocol.Models
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.ErrorCodes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.Models
 {
     /// <summary>
     /// Received-error result whose detail is the raw error model rather than a plain string.

@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using Immutable2;
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.Models
 {
     /// <summary>
     /// One raw exchange: the message sent, with its header and payload, paired with the response

@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using Immutable2;
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocol.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocol.Models
 {
     /// <summary>
     /// Parsed response split into its header and payload bytes.

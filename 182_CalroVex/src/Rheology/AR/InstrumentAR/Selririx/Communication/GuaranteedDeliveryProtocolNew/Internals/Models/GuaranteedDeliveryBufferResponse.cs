@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
 {
 	/// <summary>
 	/// Response that carries either a received byte buffer or a guaranteed-delivery status code

@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
 {
 	/// <summary>
 	/// Fixed-size message header; fields are set only in the constructor, so the cached hash below

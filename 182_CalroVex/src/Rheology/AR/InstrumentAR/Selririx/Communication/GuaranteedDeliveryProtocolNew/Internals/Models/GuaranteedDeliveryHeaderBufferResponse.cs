@@ -1,7 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
 {
 	/// <summary>
 	/// Response for a header-plus-buffer read; the last two constructors keep the received data

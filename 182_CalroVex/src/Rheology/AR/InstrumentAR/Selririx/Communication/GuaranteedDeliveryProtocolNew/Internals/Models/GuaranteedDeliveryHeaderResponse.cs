@@ -1,6 +1,6 @@
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
 {
 	/// <summary>
 	/// Response carrying either a parsed header or a status code with a message.

@@ -1,6 +1,6 @@
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.Internals.Models
 {
 	/// <summary>
 	/// Generic response for any single value or a guaranteed-delivery error.

@@ -1,8 +1,7 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocolNew.Internals.ErrorCodes;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
 using Immutable2;
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocolNew.Internals.Models
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals.Models
 {
     /// <summary>
     /// Result of reading a header together with its byte buffer: holds either the parsed model or a

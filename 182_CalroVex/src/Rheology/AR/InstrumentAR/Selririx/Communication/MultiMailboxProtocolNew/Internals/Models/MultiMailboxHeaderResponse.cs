@@ -1,7 +1,6 @@
 using System;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocolNew.Internals.ErrorCodes;
-using CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.Shared.Classes;
-namespace CalroVex.Rheology.AR.InstrumentAR.Selririx.Communication.MultiMailboxProtocolNew.Internals.Models
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes;
+namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew.Internals.Models
 {
     /// <summary>
     /// Result of obtaining a header: holds either the header or a status code with a message.

@@ -1,0 +1,15 @@
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
+namespace CalroVex.InstrumentJalraRix
+{
+    /// <summary>
+    /// The JalraRix instrument as its view models and calibration summaries see it.
+    /// </summary>
+    public interface IJalraRixInstrument : IMercuryInstrument
+    {
+        /// <summary>
+        /// The number of the pressure signal, counted from 1.
+        /// </summary>
+        int GetPressureEnum();
+    }
+}

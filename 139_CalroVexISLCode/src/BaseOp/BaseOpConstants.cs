@@ -1,0 +1,20 @@
+using CalroVex.ISLCode.BaseOp;
+
+namespace CalroVex.ISLCode
+{
+    /// <summary>
+    /// Op codes of the ARES G3 system, debug and calibration commands, numbered from 1000 so they
+    /// stay clear of the OpId names.
+    /// </summary>
+    public static class BaseOpConstants
+    {
+        public const OpId OpId_squ_save_tdb = (OpId)1000;
+        public const OpId OpId_sys_put_settings_global = (OpId)1001;
+        public const OpId OpId_dbg_mode_susp = (OpId)1002;
+        public const OpId OpId_dbg_cal_dsp = (OpId)1003;
+        public const OpId OpId_dbg_acq_zero = (OpId)1004;
+        public const OpId OpId_zap_reg_set_int = (OpId)1005;
+        public const OpId OpId_zap_reg_set_double = (OpId)1006;
+        public const OpId OpId_zo_set_var = (OpId)1007;
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Immutable2;
+
+namespace CalroVex.Common.LegacyTriFileFormat
+{
+    /// <summary>
+    /// The fields the results handler and the variables write: results files, zones, matrices,
+    /// columns and logs, attachments, units, unit types, variables and their overrides, and graph
+    /// axis settings. Entity references are Field&lt;long&gt;, enum values Field&lt;Keyword&gt;.
+    /// </summary>
+    public static partial class Fields
+    {
+        public static readonly Field<string> AdditionalData = new Field<string>(Keyword.Intern(Namespace, "AdditionalData"));
+        public static readonly Field<bool> AllowAllMultipliers = new Field<bool>(Keyword.Intern(Namespace, "AllowAllMultipliers"));
+        public static readonly Field<string> AnalysisId = new Field<string>(Keyword.Intern(Namespace, "AnalysisId"));
+        public static readonly Field<object> Attachment = new Field<object>(Keyword.Intern(Namespace, "Attachment"));
+        public static readonly Field<Guid> AttachmentId = new Field<Guid>(Keyword.Intern(Namespace, "AttachmentId"));
+        public static readonly Field<Keyword> AttachmentType = new Field<Keyword>(Keyword.Intern(Namespace, "AttachmentType"));
+        public static readonly Field<Keyword> AttachmentVideoFormat = new Field<Keyword>(Keyword.Intern(Namespace, "AttachmentVideoFormat"));
+        public static readonly Field<Keyword> AttachmentVisualNotification = new Field<Keyword>(Keyword.Intern(Namespace, "AttachmentVisualNotification"));
+        public static readonly Field<long> Attachments = new Field<long>(Keyword.Intern(Namespace, "Attachments"));
+        public static readonly Field<long> Attributes = new Field<long>(Keyword.Intern(Namespace, "Attributes"));
+        public static readonly Field<long> BackupGeometry = new Field<long>(Keyword.Intern(Namespace, "BackupGeometry"));
+        public static readonly Field<long> BackupResultsMatrix = new Field<long>(Keyword.Intern(Namespace, "BackupResultsMatrix"));
+        public static readonly Field<long> BackupSample = new Field<long>(Keyword.Intern(Namespace, "BackupSample"));
+        public static readonly Field<bool> CalculationsSuspended = new Field<bool>(Keyword.Intern(Namespace, "CalculationsSuspended"));
+        public static readonly Field<bool> CalculatorActive = new Field<bool>(Keyword.Intern(Namespace, "CalculatorActive"));
+        public static readonly Field<bool> CanDelete = new Field<bool>(Keyword.Intern(Namespace, "CanDelete"));
+        public static readonly Field<long> Comments = new Field<long>(Keyword.Intern(Namespace, "Comments"));
+        public static readonly Field<Keyword> ConversionType = new Field<Keyword>(Keyword.Intern(Namespace, "ConversionType"));
+        public static readonly Field<long> ConverterEntity = new Field<long>(Keyword.Intern(Namespace, "ConverterEntity"));
+        public static readonly Field<string> ConverterType = new Field<string>(Keyword.Intern(Namespace, "ConverterType"));
+        public static readonly Field<long> CountInt64 = new Field<long>(Keyword.Intern(Namespace, "CountInt64"));
+        public static readonly Field<long> Decorators = new Field<long>(Keyword.Intern(Namespace, "Decorators"));
+        public static readonly Field<long> DecoratorsBackup = new Field<long>(Keyword.Intern(Namespace, "DecoratorsBackup"));
+        public static readonly Field<Keyword> DefaultMultiplier = new Field<Keyword>(Keyword.Intern(Namespace, "DefaultMultiplier"));
+        public static readonly Field<Keyword> DefaultValueType = new Field<Keyword>(Keyword.Intern(Namespace, "DefaultValueType"));
+        public static readonly Field<string> Description = new Field<string>(Keyword.Intern(Namespace, "Description"));
+        public static readonly Field<double> DisplayFactor = new Field<double>(Keyword.Intern(Namespace, "DisplayFactor"));
+        public static readonly Field<long> DisplaySettings = new Field<long>(Keyword.Intern(Namespace, "DisplaySettings"));
+        public static readonly Field<long> DisplaySettingsCollection = new Field<long>(Keyword.Intern(Namespace, "DisplaySettingsCollection"));
+        public static readonly Field<double> DoubleValue = new Field<double>(Keyword.Intern(Namespace, "DoubleValue"));
+        public static readonly Field<bool> EngineeringModeOnly = new Field<bool>(Keyword.Intern(Namespace, "EngineeringModeOnly"));
+        public static readonly Field<string> Equation = new Field<string>(Keyword.Intern(Namespace, "Equation"));
+        public static readonly Field<long> Factor = new Field<long>(Keyword.Intern(Namespace, "Factor"));
+        public static readonly Field<long> Factors = new Field<long>(Keyword.Intern(Namespace, "Factors"));
+        public static readonly Field<int> FlagsInt32 = new Field<int>(Keyword.Intern(Namespace, "FlagsInt32"));
+        public static readonly Field<bool> ForAnalysis = new Field<bool>(Keyword.Intern(Namespace, "ForAnalysis"));
+        public static readonly Field<long> Geometry = new Field<long>(Keyword.Intern(Namespace, "Geometry"));
+        public static readonly Field<long> GraphAxisDefaults = new Field<long>(Keyword.Intern(Namespace, "GraphAxisDefaults"));
+        public static readonly Field<Guid> GraphTextId = new Field<Guid>(Keyword.Intern(Namespace, "GraphTextId"));
+        public static readonly Field<Keyword> GraphTextPosition = new Field<Keyword>(Keyword.Intern(Namespace, "GraphTextPosition"));
+        public static readonly Field<int> GraphTextShow = new Field<int>(Keyword.Intern(Namespace, "GraphTextShow"));
+        public static readonly Field<long> IndexIntoMainOfEmpties = new Field<long>(Keyword.Intern(Namespace, "IndexIntoMainOfEmpties"));
+        public static readonly Field<long> InstrumentEventsResultsMatrix = new Field<long>(Keyword.Intern(Namespace, "InstrumentEventsResultsMatrix"));
+        public static readonly Field<int> Int32Value = new Field<int>(Keyword.Intern(Namespace, "Int32Value"));
+        public static readonly Field<bool> Invisible = new Field<bool>(Keyword.Intern(Namespace, "Invisible"));
+        public static readonly Field<bool> IsCalculated = new Field<bool>(Keyword.Intern(Namespace, "IsCalculated"));
+        public static readonly Field<bool> IsGlobal = new Field<bool>(Keyword.Intern(Namespace, "IsGlobal"));
+        public static readonly Field<bool> IsGrayScale = new Field<bool>(Keyword.Intern(Namespace, "IsGrayScale"));
+        public static readonly Field<bool> IsNumeric = new Field<bool>(Keyword.Intern(Namespace, "IsNumeric"));
+        public static readonly Field<bool> IsThermal = new Field<bool>(Keyword.Intern(Namespace, "IsThermal"));
+        public static readonly Field<double> LabelOffset = new Field<double>(Keyword.Intern(Namespace, "LabelOffset"));
+        public static readonly Field<string> LastDisplayEquation = new Field<string>(Keyword.Intern(Namespace, "LastDisplayEquation"));
+        public static readonly Field<DateTime> LocalTimestamp = new Field<DateTime>(Keyword.Intern(Namespace, "LocalTimestamp"));
+        public static readonly Field<bool> LogSubTicksDisplayed = new Field<bool>(Keyword.Intern(Namespace, "LogSubTicksDisplayed"));
+        public static readonly Field<string> Message = new Field<string>(Keyword.Intern(Namespace, "Message"));
+        public static readonly Field<ushort> MessageCode = new Field<ushort>(Keyword.Intern(Namespace, "MessageCode"));
+        public static readonly Field<long> MultiplierDefinition = new Field<long>(Keyword.Intern(Namespace, "MultiplierDefinition"));
+        public static readonly Field<Keyword> NumberFormat = new Field<Keyword>(Keyword.Intern(Namespace, "NumberFormat"));
+        public static readonly Field<long> Options = new Field<long>(Keyword.Intern(Namespace, "Options"));
+        public static readonly Field<Keyword> OutputStyle = new Field<Keyword>(Keyword.Intern(Namespace, "OutputStyle"));
+        public static readonly Field<long> PointNumbers = new Field<long>(Keyword.Intern(Namespace, "PointNumbers"));
+        public static readonly Field<long> PointNumbersBackup = new Field<long>(Keyword.Intern(Namespace, "PointNumbersBackup"));
+        public static readonly Field<int> PowerInt32 = new Field<int>(Keyword.Intern(Namespace, "PowerInt32"));
+        public static readonly Field<int> Precision = new Field<int>(Keyword.Intern(Namespace, "Precision"));
+        public static readonly Field<long> Procedure = new Field<long>(Keyword.Intern(Namespace, "Procedure"));
+        public static readonly Field<long> ResultsColumn = new Field<long>(Keyword.Intern(Namespace, "ResultsColumn"));
+        public static readonly Field<long> ResultsColumnFlags = new Field<long>(Keyword.Intern(Namespace, "ResultsColumnFlags"));
+        public static readonly Field<Guid> ResultsFileId = new Field<Guid>(Keyword.Intern(Namespace, "ResultsFileId"));
+        public static readonly Field<long> ResultsLogItem = new Field<long>(Keyword.Intern(Namespace, "ResultsLogItem"));
+        public static readonly Field<Keyword> ResultsLogItemType = new Field<Keyword>(Keyword.Intern(Namespace, "ResultsLogItemType"));
+        public static readonly Field<long> ResultsMatrix = new Field<long>(Keyword.Intern(Namespace, "ResultsMatrix"));
+        public static readonly Field<long> ResultsPointAttachments = new Field<long>(Keyword.Intern(Namespace, "ResultsPointAttachments"));
+        public static readonly Field<long> ResultsPointComments = new Field<long>(Keyword.Intern(Namespace, "ResultsPointComments"));
+        public static readonly Field<long> ResultsPointFlags = new Field<long>(Keyword.Intern(Namespace, "ResultsPointFlags"));
+        public static readonly Field<long> ResultsValueFlagsList = new Field<long>(Keyword.Intern(Namespace, "ResultsValueFlagsList"));
+        public static readonly Field<long> ResultsValues = new Field<long>(Keyword.Intern(Namespace, "ResultsValues"));
+        public static readonly Field<long> ResultsValuesFlags = new Field<long>(Keyword.Intern(Namespace, "ResultsValuesFlags"));
+        public static readonly Field<int> ResultsValuesFlagsCount = new Field<int>(Keyword.Intern(Namespace, "ResultsValuesFlagsCount"));
+        public static readonly Field<long> Sample = new Field<long>(Keyword.Intern(Namespace, "Sample"));
+        public static readonly Field<long> ScalarPool = new Field<long>(Keyword.Intern(Namespace, "ScalarPool"));
+        public static readonly Field<string> Separators = new Field<string>(Keyword.Intern(Namespace, "Separators"));
+        public static readonly Field<string> StepName = new Field<string>(Keyword.Intern(Namespace, "StepName"));
+        public static readonly Field<Keyword> StoredImageFormat = new Field<Keyword>(Keyword.Intern(Namespace, "StoredImageFormat"));
+        public static readonly Field<string> StringKey = new Field<string>(Keyword.Intern(Namespace, "StringKey"));
+        public static readonly Field<long> StringKeyValuePair = new Field<long>(Keyword.Intern(Namespace, "StringKeyValuePair"));
+        public static readonly Field<string> StringValue = new Field<string>(Keyword.Intern(Namespace, "StringValue"));
+        public static readonly Field<bool> SuppressFlags = new Field<bool>(Keyword.Intern(Namespace, "SuppressFlags"));
+        public static readonly Field<long> TickDefinition = new Field<long>(Keyword.Intern(Namespace, "TickDefinition"));
+        public static readonly Field<long> Unit = new Field<long>(Keyword.Intern(Namespace, "Unit"));
+        public static readonly Field<long> UnitMultipliers = new Field<long>(Keyword.Intern(Namespace, "UnitMultipliers"));
+        public static readonly Field<long> UnitSeparators = new Field<long>(Keyword.Intern(Namespace, "UnitSeparators"));
+        public static readonly Field<long> UnitType = new Field<long>(Keyword.Intern(Namespace, "UnitType"));
+        public static readonly Field<Guid> UnitTypeId = new Field<Guid>(Keyword.Intern(Namespace, "UnitTypeId"));
+        public static readonly Field<long> UnitTypes = new Field<long>(Keyword.Intern(Namespace, "UnitTypes"));
+        public static readonly Field<bool> UseGenericCalculator = new Field<bool>(Keyword.Intern(Namespace, "UseGenericCalculator"));
+        public static readonly Field<long> UserSampleScalars = new Field<long>(Keyword.Intern(Namespace, "UserSampleScalars"));
+        public static readonly Field<long> Variable = new Field<long>(Keyword.Intern(Namespace, "Variable"));
+        public static readonly Field<long> VariableAttributeObject = new Field<long>(Keyword.Intern(Namespace, "VariableAttributeObject"));
+        public static readonly Field<Keyword> VariableFormatType = new Field<Keyword>(Keyword.Intern(Namespace, "VariableFormatType"));
+        public static readonly Field<long> VariableOverride = new Field<long>(Keyword.Intern(Namespace, "VariableOverride"));
+        public static readonly Field<Keyword> VariableOverrideSetting = new Field<Keyword>(Keyword.Intern(Namespace, "VariableOverrideSetting"));
+        public static readonly Field<long> VariablePreferenceKeyValuePair = new Field<long>(Keyword.Intern(Namespace, "VariablePreferenceKeyValuePair"));
+        public static readonly Field<long> VariablePreferences = new Field<long>(Keyword.Intern(Namespace, "VariablePreferences"));
+        public static readonly Field<long> VariableReferenceEntity = new Field<long>(Keyword.Intern(Namespace, "VariableReferenceEntity"));
+        public static readonly Field<long> VariableSettingOverride = new Field<long>(Keyword.Intern(Namespace, "VariableSettingOverride"));
+        public static readonly Field<long> VariableSystemOverrides = new Field<long>(Keyword.Intern(Namespace, "VariableSystemOverrides"));
+        public static readonly Field<long> VariableText = new Field<long>(Keyword.Intern(Namespace, "VariableText"));
+        public static readonly Field<Keyword> VariableType = new Field<Keyword>(Keyword.Intern(Namespace, "VariableType"));
+        public static readonly Field<string> VariableTypeId = new Field<string>(Keyword.Intern(Namespace, "VariableTypeId"));
+        public static readonly Field<long> VariableUserOverrides = new Field<long>(Keyword.Intern(Namespace, "VariableUserOverrides"));
+        public static readonly Field<long> Variables = new Field<long>(Keyword.Intern(Namespace, "Variables"));
+        public static readonly Field<long> VideoWrapperValueEntity = new Field<long>(Keyword.Intern(Namespace, "VideoWrapperValueEntity"));
+        public static readonly Field<string> VideoWrapperValueString = new Field<string>(Keyword.Intern(Namespace, "VideoWrapperValueString"));
+        public static readonly Field<long> VideoWrapperValues = new Field<long>(Keyword.Intern(Namespace, "VideoWrapperValues"));
+        public static readonly Field<long> Zones = new Field<long>(Keyword.Intern(Namespace, "Zones"));
+    }
+}

@@ -1,0 +1,12 @@
+using CalroVex.Common.PublicInterfaces.PrismUtility;
+using CalroVex.MercuryCommonCalibrationService;
+
+namespace CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels
+{
+	/// <summary>
+	/// Manufacturing calibration tab; everything it shows comes from the calibration service.
+	/// </summary>
+	public interface IMfgTabViewModel : IViewModel<ICalibrationService>
+	{
+	}
+}
