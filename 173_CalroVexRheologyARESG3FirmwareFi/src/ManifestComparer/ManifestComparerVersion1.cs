@@ -95,7 +95,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestComparer
                     clientVersion,
                     serverVersion,
                     CalculateUpdateStatus(clientVersion, serverVersion),
-                    clientComponent.ForceLoad);
+                    clientComponent?.ForceLoad ?? false);
 
                 workComponents.Add(fwc, componentDelta);
             }
