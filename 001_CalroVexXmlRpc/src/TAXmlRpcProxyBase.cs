@@ -857,7 +857,7 @@ namespace CalroVex.XmlRpc
             return retObj;
         }
 
-        public static object CallRemoteMethod([Localizable(false)] string methodName, Type returnType, InstStartupInfo startup, object[] param)
+        public static object CallRemoteMethod([Localizable(false)] string methodName, Type returnType, InstStartupInfo startup, params object[] param)
         {
             object returnObj = null;
             if (!startup.InstOffline && connInfoDic.Count == 0)

@@ -345,7 +345,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         }
         private void OnPreweighPageCommand(object arg)
         {
-            ApplicationService.MakeTarePreweighVisible(TarePreweigh.PreWeigh);
+            ApplicationService.MakeTarePreweighVisible(TarePreweigh.Preweigh);
         }
         public ICommand ResetCommand { get; private set; }
         public ICommand SCommand { get; private set; }

@@ -403,7 +403,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                     message = Resources.Open;
                     Model.PCU.OpenFurnace((bool completed) => { });
                     break;
-                case MercuryFurnacePositionState.InMotion:
+                case MercuryFurnacePositionState.Moving:
                     switch (pcu.FurnaceMotionState)
                     {
                         case MercuryMotionState.COOL:
@@ -675,7 +675,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         private void OnReset(object obj)
         {
             _notificationService.LogDebugButtonPressMessage("Reset Autosampler pressed from General Control Panel view");
-            _tgaAutoSampler.Reset();
+            _tgaAutoSampler.Reset(_ => { });
         }
 
 
@@ -757,7 +757,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                             return Resources.OpenTheFurnace;
                         case MercuryFurnacePositionState.Open:
                             return Resources.CloseTheFurnace;
-                        case MercuryFurnacePositionState.InMotion:
+                        case MercuryFurnacePositionState.Moving:
                             switch (((ITGAPCU)Model.PCU).FurnaceMotionState)
                             {
                                 case MercuryMotionState.COOL:
@@ -808,7 +808,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         {
             get
             {
-                return ((ITGAASNode)Model.AutoSampler).SelectedAutoSamplerOption != TGAAutoSamplerOption.AUTO_LOADER
+                return ((ITGAASNode)Model.AutoSampler).SelectedAutoSamplerOption != TGAAutoSamplerOption.AutoLoader
                     ? Resources.ResetAutosampler
                     : Resources.ResetAutoloader;
             }

@@ -209,7 +209,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             }
             else
             {
-                if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.InTare))
+                if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress))
                 {
                     TrayProgressControl.Tray.ButtonState = TrayControl.StartButtonState.StopEnabled;
                 }
@@ -340,7 +340,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                                                   // autosampler option. The PCU is cast to that node
                                                   // type without a check.
                                                   if (Model.InstrumentService.Transducer.TareSequenceState == MercuryTareSequenceState.Processing &&
-                                                      ((Nodes.ITGAASNode)Model.InstrumentService.PCU).SelectedAutoSamplerOption ==
+                                                      ((InstrumentMercuryTga.Nodes.ITGAASNode)Model.InstrumentService.PCU).SelectedAutoSamplerOption ==
                                                       TGAAutoSamplerOption.TGATaringTray)
                                                   {
                                                       StartTrayControlProgress();

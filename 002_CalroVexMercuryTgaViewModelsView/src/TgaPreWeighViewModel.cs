@@ -75,7 +75,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                         if (completedPanNumber == 0) { return ; }
 
                         ////Will Wake up if it fails, will be IDLE after success
-                        if (_transducerNode.PreWeigh.PreWeighState != PreWeightState.Failed ||
+                        if (_transducerNode.PreWeigh.PreWeighState != PreWeightState.PreWgtStateFailed ||
                             !_transducerNode.PreWeigh.PreWeighActive || completedPanNumber == 0)
                         {
                             return;
@@ -83,7 +83,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
 
                         // A failed pan is unselected and marked as failed, so it is not picked up
                         // again and stays visible as failed.
-                        TrayProgressControl.Tray.Pans[completedPanNumber-1].SelectedState = PanState.Selectedstate.Unselected;
+                        TrayProgressControl.Tray.Pans[completedPanNumber-1].SelectedState = PanState.Selectedstate.UnSelected;
                         TrayProgressControl.Tray.Pans[completedPanNumber-1].ActionState = PanState.Actionstate.PreWeighFail;
                     }
 
@@ -100,7 +100,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                         }
                         if (_transducerNode.PreWeigh.CurrentPanPreWeighing !=0)
                         {
-                            TrayProgressControl.Tray.Pans[_transducerNode.PreWeigh.CurrentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.Unselected;
+                            TrayProgressControl.Tray.Pans[_transducerNode.PreWeigh.CurrentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.UnSelected;
                             TrayProgressControl.Tray.Pans[_transducerNode.PreWeigh.CurrentPanPreWeighing - 1].ActionState = PanState.Actionstate.PreWeighing;
                         }
                     }
@@ -112,7 +112,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                 var iCurrentPanTare = _transducerNode.PreWeigh.CurrentPanPreWeighing;
                 if (_transducerNode.PreWeigh.PreWeighActive && iCurrentPanTare != 0 && TrayProgressControl.Tray.Pans[iCurrentPanTare - 1].ActionState != PanState.Actionstate.PreWeighing)
                 {
-                    TrayProgressControl.Tray.Pans[iCurrentPanTare - 1].SelectedState = PanState.Selectedstate.Unselected;
+                    TrayProgressControl.Tray.Pans[iCurrentPanTare - 1].SelectedState = PanState.Selectedstate.UnSelected;
                     TrayProgressControl.Tray.Pans[iCurrentPanTare - 1].ActionState = PanState.Actionstate.PreWeighing;
                 }
 
@@ -383,7 +383,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                 // When idle, Start is offered only if at least one pan is selected.
                 TrayProgressControl.Tray.ButtonState = _transducerNode.PreWeigh.PreWeighPans.Any(x=>x.IsSelected) ? TrayControl.StartButtonState.Start : TrayControl.StartButtonState.Disabled;
             }
-            else if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.PreWeigh))
+            else if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBPreWeighInProgress))
             {
                 TrayProgressControl.Tray.ButtonState = TrayControl.StartButtonState.Running;
             }else

@@ -49,7 +49,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         public TgaServicePageViewModel()
         {
             this._tgaAutoNode = this.Model.PCU as ITGAASNode;
-            this._applicationService = this.Resolve<IApplicationService>(); // this way it'll use whatever application service is set up
+            this._applicationService = Resolve<IApplicationService>(); // this way it'll use whatever application service is set up
 
             this._notificationService = Resolve<INotificationService>();
             this.ApplyCurieCalibration = new StrongDelegateCommand<object>(this.OnApplyTempCal, this.CanApplyTempCal);

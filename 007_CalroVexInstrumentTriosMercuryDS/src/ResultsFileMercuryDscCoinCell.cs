@@ -564,7 +564,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell
             AddIsothermalKCellRows(items, response.Entries, summaryPoints);
 
             // The GUID is listed only at Characterization level or lower.
-            if (CalroVex.Utils.MainApp.App.UserLevel <= UserLevel.Characterization)
+            if (CalroVex.Utils.MainApp.App.UserLevel <= UserLevels.Characterization)
             {
                 items.Add(
                     CalroVex.Utils.ParameterInformation.CreateString(

@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.Mercury.General;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.InstrumentTriosMercuryDSCCoinCell
 {
@@ -13,7 +14,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell
 
         public ResultsFileMercuryDscCoinCellCalAnalysis()
         {
-            InstrumentType = InstrumentGeneral.InstrumentType.MercuryDscCoinCell;
+            InstrumentType = InstrumentGeneral.InstrumentType.MercuryDSCCoinCell;
         }
 
         #endregion Constructors

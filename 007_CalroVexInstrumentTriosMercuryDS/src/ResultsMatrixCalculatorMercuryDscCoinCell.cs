@@ -12,6 +12,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using MercuryHeatFlowType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 
 namespace CalroVex.InstrumentTriosMercuryDSCCoinCell

@@ -28,7 +28,7 @@ namespace CalroVex.InstrumentTriosTmaRH
             // TMA analysis type or files would be read back as the wrong kind.
             get
             {
-                return (short)ResultsFileTypes.TmaRHCalAnalysis;
+                return (short)ThermalCommon.ObjectTypeIds.ResultsFileTmaRHCalAnalysis;
             }
         }
         #region ICloneable Members

@@ -25,7 +25,7 @@ namespace CalroVex.Mercury.DSCUI
         {
             IDocTab docTab = null;
 
-            switch (settings.Type)
+            switch ((AppViewType)settings.Type)
             {
                 case AppViewType.RESULTS:
                     // special case for now, pick view based on type of experiment

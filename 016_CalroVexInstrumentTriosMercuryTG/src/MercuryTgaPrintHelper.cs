@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.MercuryCommonTestService;
 using Sample = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample;
+using DataExportSchema = CalroVex.Common.DataExportSchema;
 
 namespace CalroVex.InstrumentTriosMercuryTGA
 {

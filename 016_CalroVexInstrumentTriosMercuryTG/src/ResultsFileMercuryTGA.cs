@@ -805,7 +805,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
 
                         // Auto calibration records the pan location of each weight as well as the
                         // weight. Any other mode reports only the three weights.
-                        if (weightCal.CalType == WeightCalibrationModes.Auto)
+                        if (weightCal.CalType == WeightCalibrationModes.Automatic)
                         {
                             // The checked casts throw when a location does not fit in an int. The
                             // catch below turns that into ErrorReading.
@@ -1058,7 +1058,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                         paramList.Add(ParameterInformation.CreateCollectionEnd(Calibration.TemperatureTable));
 
                         // The GUID is listed only for user levels at or below USER_WITH_PASSWORD.
-                        if (Utils.MainApp.App.UserLevel <= CalroVex.Common.RenmeDor.UserLevel.USER_WITH_PASSWORD)
+                        if (Utils.MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.USER_WITH_PASSWORD)
                             paramList.Add(ParameterInformation.CreateString(ttg.GUID.ToString()
                                                                           , null
                                                                           , TAResources.GUID

@@ -34,8 +34,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             if ((RampType)rampTypeIn == RampType.DTA ||
                 (RampType)rampTypeIn == RampType.CT)
             {
-                defaultsList.AddVariable(GraphAxisName.Y1, ThermalVariableConstants.SampleTempRawC);
-                defaultsList.AddVariable(GraphAxisName.Y2, ThermalVariableConstants.HeatFlowDeltaTUV);
+                defaultsList.AddVariable(GraphAxisDefaultsCollection.Y1, ThermalVariableConstants.SampleTempRawC);
+                defaultsList.AddVariable(GraphAxisDefaultsCollection.Y2, ThermalVariableConstants.HeatFlowDeltaTUV);
             }
         }
         /// <summary>

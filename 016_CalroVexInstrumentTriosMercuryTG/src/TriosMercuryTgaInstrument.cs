@@ -205,7 +205,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
     public string AutoSamplerOptionToDisplayText()
     {
       if (this.TheMercuryInstrument.PCU is TGAPCUNode pcu)
-        return pcu.SelectedAutoSamplerOption != TGAAutoSamplerOption.Autoloader ? CalroVex.ThermalResources.Properties.Resources.AutoSampler : CalroVex.ThermalResources.Properties.Resources.AutoLoader;
+        return pcu.SelectedAutoSamplerOption != TGAAutoSamplerOption.AutoLoader ? CalroVex.ThermalResources.Properties.Resources.AutoSampler : CalroVex.ThermalResources.Properties.Resources.AutoLoader;
       return CalroVex.ThermalResources.Properties.Resources.Unknown;
     }
 
@@ -596,7 +596,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       // Offline with a failed connect, the PCU defaults to autosampler mode so that autosampler
       // menus still make sense.
       if (pcu != null)
-        pcu.SelectedAutoSamplerOption = TGAAutoSamplerOption.Autosampler;
+        pcu.SelectedAutoSamplerOption = TGAAutoSamplerOption.AutoSampler;
       return false;
     }
 
@@ -736,7 +736,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                 empty = CalroVex.ThermalResources.Properties.Resources.Close;
                 this.TheMercuryInstrument.PCU.CloseFurnace((Action<bool>) (b => { }));
                 break;
-              case MercuryFurnacePositionState.Close:
+              case MercuryFurnacePositionState.Closed:
                 empty = CalroVex.ThermalResources.Properties.Resources.Open;
                 this.TheMercuryInstrument.PCU.OpenFurnace((Action<bool>) (b => { }));
                 break;
@@ -823,7 +823,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           break;
         case "PreWeighChunk":
           if (this.TheMercuryInstrument.PCU is TGAPCUNode pcu)
-            mi.Visible = pcu.SelectedAutoSamplerOption != TGAAutoSamplerOption.Autoloader;
+            mi.Visible = pcu.SelectedAutoSamplerOption != TGAAutoSamplerOption.AutoLoader;
           handled = true;
           break;
         case "PreweighButton":
@@ -1150,7 +1150,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.StartPreWeighPan((int) ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_NUMBER"]);
             break;
           case "PREWEIGH_STATE":
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) (commandProxy.GetPreWeightState() != PreWeightState.Busy);
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) (commandProxy.GetPreWeightState() != PreWeightState.PreWgtInProgress);
             break;
           case "START_PRE_WEIGH_PANS":
             if (!this.TryRejectAutosamplerCommandIfInMotion(request))
@@ -1411,7 +1411,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         case MercurySampleGasInputState.Gas2:
           return "Gas 2: " + gdm.Gas2Type.ToString();
         // The enum member is spelled Auxillary; the label given to callers is spelled Auxiliary.
-        case MercurySampleGasInputState.Auxillary:
+        case MercurySampleGasInputState.AuxiliaryInput:
           return "Auxiliary";
         default:
           return "Unknown";
@@ -1436,7 +1436,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         else if (trimmed.Equals("Gas2", StringComparison.OrdinalIgnoreCase) || trimmed.Equals("2", StringComparison.OrdinalIgnoreCase))
           nullable = new MercurySampleGasInputState?(MercurySampleGasInputState.Gas2);
         else if (trimmed.Equals("Auxiliary", StringComparison.OrdinalIgnoreCase))
-          nullable = new MercurySampleGasInputState?(MercurySampleGasInputState.Auxillary);
+          nullable = new MercurySampleGasInputState?(MercurySampleGasInputState.AuxiliaryInput);
         if (!nullable.HasValue)
         {
           ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";

@@ -616,7 +616,7 @@ namespace CalroVex.MercuryCommonCalibrationService
             //then add the test config via the custom EAV data format writer
             using (LegacyTriFileFormatWriter customWriter = new LegacyTriFileFormatWriter(writer, true))
             {
-                test.Write(customWriter);
+                test.Write(customWriter, null);
             }
         }
         protected ITest ReadTestFromStream(BinaryReader reader)
@@ -627,7 +627,7 @@ namespace CalroVex.MercuryCommonCalibrationService
             // A test read from a stream is marked Complete even though it was created as Loaded.
             test.Status = MercuryTestStatus.Complete;
             test.FromInstrument(proc);
-            test.Read(reader);
+            test.Read(reader, null, null);
 
             //The test we just loaded will have parameters from the file. We need to update them to what the 
             //instrument sent us with regards to versionCompatibility. This is so that if we open an experiment

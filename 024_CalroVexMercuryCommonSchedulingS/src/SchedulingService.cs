@@ -23,6 +23,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Utils;
 using ThermalResources = CalroVex.ThermalResources;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace CalroVex.MercuryCommonSchedulingService
 {
@@ -441,7 +442,7 @@ namespace CalroVex.MercuryCommonSchedulingService
 
                         && (InstrumentService.Cortex.Model != MercuryInstrumentModels.DQ800_or_DSC25)
 
-                        && (InstrumentService.AutoSampler.SampleReturnLocation != SampleReturnLocation.NONE))
+                        && (InstrumentService.AutoSampler.SampleReturnLocation != 0))
                     {
                         NotificationService.LogDebugMessage(
                             "Scheduling Service Asked user if they want to start queue since scheduled run occured, and we are a 550 and a pan was loaded");

@@ -19,6 +19,7 @@ namespace CalroVex.CommonComponents.Graph
 
         private BorderStyle _borderStyle;
         private Color _borderColor;
+        private Color _borderColor2;
         private Color _backgroundColor;
         private int _transparency;
         private ShadowStyle _shadowStyle;
@@ -33,6 +34,8 @@ namespace CalroVex.CommonComponents.Graph
         {
             _borderStyle = borderStyle;
             _borderColor = borderColor;
+            // The secondary colour (used for the shadow) starts as the border colour.
+            _borderColor2 = borderColor;
             _backgroundColor = Color.Empty;
             _transparency = 0;
             _shadowStyle = ShadowStyle.None;
@@ -50,6 +53,15 @@ namespace CalroVex.CommonComponents.Graph
         {
             get { return _borderColor; }
             set { _borderColor = value; }
+        }
+
+        /// <summary>
+        /// The secondary border colour; the shadow is drawn in it.
+        /// </summary>
+        public Color BorderColor2
+        {
+            get { return _borderColor2; }
+            set { _borderColor2 = value; }
         }
 
         public Color BackgroundColor
@@ -93,6 +105,7 @@ namespace CalroVex.CommonComponents.Graph
         public static bool operator ==(BorderSettings left, BorderSettings right)
         {
             return left._borderStyle == right._borderStyle && left._borderColor == right._borderColor &&
+                left._borderColor2 == right._borderColor2 &&
                 left._backgroundColor == right._backgroundColor && left._transparency == right._transparency &&
                 left._shadowStyle == right._shadowStyle && left._shadowWidth == right._shadowWidth &&
                 left._shadowTransparency == right._shadowTransparency;

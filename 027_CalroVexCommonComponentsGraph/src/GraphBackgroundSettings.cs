@@ -51,7 +51,7 @@ namespace CalroVex.CommonComponents.Graph
             set
             {
                 // An enum value can hold any integer, so only the two defined areas are accepted.
-                if (value != BackgroundArea.MainAreaOnly && value != BackgroundArea.PlotAreaSeparate)
+                if (value != BackgroundArea.EntireControl && value != BackgroundArea.PlotAreaSeparate)
                     throw new ArgumentOutOfRangeException("value", value,
                                                           String.Format(
                                                               Properties.Resources.BackgroundFailure,

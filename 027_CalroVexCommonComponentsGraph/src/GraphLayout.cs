@@ -54,9 +54,9 @@ namespace CalroVex.CommonComponents.Graph
 
             set
             {
-                // Relies on the enum values lying in one range from AllInside to AllOutside; a
+                // Relies on the enum values lying in one range from AllOutside to ContentBased; a
                 // value added outside that range would be rejected.
-                if (value < YAxesLayout.AllInside || value > YAxesLayout.AllOutside)
+                if (value < YAxesLayout.AllOutside || value > YAxesLayout.ContentBased)
                 {
                     throw new ArgumentOutOfRangeException("value", value, string.Format(Properties.Resources.GraphFailure, "Invalid Y axes layout."));
                 }
@@ -412,7 +412,7 @@ namespace CalroVex.CommonComponents.Graph
             // Older files store a boolean in this slot; it is mapped to the border style,
             // invisible when true.
             bool old_XAxesLogarithmic = reader.ReadBoolean();    
-            this._borderCurvesArea = old_XAxesLogarithmic ? CurvesBorderStyle.BorderInvisible : CurvesBorderStyle.Line;
+            this._borderCurvesArea = old_XAxesLogarithmic ? CurvesBorderStyle.None : CurvesBorderStyle.Line;
 
             // Defaults first, so arrays shorter in the file keep default values; extra entries are
             // read and dropped to keep the stream aligned.

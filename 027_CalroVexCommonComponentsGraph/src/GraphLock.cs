@@ -119,7 +119,7 @@ namespace CalroVex.CommonComponents.Graph
                     var message = String.Format("Graph lock - Failed to lock graph (timeout {0}) - {1}", milliseconds, Environment.StackTrace);
                     if (NotifyFailure)
                     {
-                        MainAppNotify.NotifyNoDialog(NotificationLevel.ErrorPrompt, (ushort)InternalDataException.ErrorCodes.GraphNotReady, message);
+                        MainAppNotify.NotifyNoDialog(NotificationLevel.ErrorPrompt, GraphNotificationNumber.NotifyGraphLockFailure, message);
                     }
 
 
@@ -167,7 +167,7 @@ namespace CalroVex.CommonComponents.Graph
                 var message = String.Format("Graph lock - Failed to lock results matrix (index {0}, timeout {1}) - {2}", _lockedResults.Count, milliseconds, Environment.StackTrace);
                 if (NotifyFailure)
                 {
-                    MainAppNotify.NotifyNoDialog(NotificationLevel.ErrorPrompt, (ushort)InternalDataException.ErrorCodes.GraphNotReady, message);
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.ErrorPrompt, GraphNotificationNumber.NotifyGraphLockFailure, message);
                 }
                 Trace.WriteLine(message);
                 return false;

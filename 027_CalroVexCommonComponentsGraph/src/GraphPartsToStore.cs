@@ -38,6 +38,8 @@ namespace CalroVex.CommonComponents.Graph
         /// Every object-related part. Mask a value with this to test whether any objects are
         /// stored.
         /// </summary>
-        ObjectsMask = DrawingObjects | Cursors | InsetGraphs | Annotations | SpecialCurves | CurveOverrides | Shading
+        ObjectsMask = DrawingObjects | Cursors | InsetGraphs | Annotations | SpecialCurves | CurveOverrides | Shading,
+        Settings = 0x4000,
+        ViewSettings = 0x8000,
     }
 }

@@ -93,7 +93,7 @@ namespace CalroVex.CommonComponents.Graph
 				{
 					_inlineEditControl = new RichTextBoxWithMiniToolWindow
 					{
-						BorderStyle = BorderStyle.None,
+						BorderStyle = System.Windows.Forms.BorderStyle.None,
 						ShortcutsEnabled = true,
 						DetectUrls = false,
 						WordWrap = false,
@@ -1706,7 +1706,7 @@ namespace CalroVex.CommonComponents.Graph
 		/// <param name="workingControl"></param>
 		private static void InitializeControl(RichTextBox workingControl)
 		{
-			workingControl.BorderStyle = BorderStyle.None;
+			workingControl.BorderStyle = System.Windows.Forms.BorderStyle.None;
 			workingControl.Visible = false;
 			// The helper box is hidden and very large, with word wrap off, so wrapping and
 			// clipping do not change how text is laid out while it is edited there.

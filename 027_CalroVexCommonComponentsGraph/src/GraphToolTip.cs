@@ -316,16 +316,16 @@ namespace CalroVex.CommonComponents.Graph
 			if(	! _alreadyDisposed          // should not happen as timers are removed, but added as a safeguard
 				&& Control != null
 				&& ! string.IsNullOrEmpty(_toolTipText)
-				&& Cursor.Current != null)
+				&& System.Windows.Forms.Cursor.Current != null)
 			{
 				// Y coordinate is moved just under current cursor, so cursor (or tooltip) doesn't obscure content.
-				Show(_toolTipText, Control, Control.PointToClient(new Point(Cursor.Position.X, Cursor.Position.Y + Cursor.Current.Size.Height)), int.MaxValue);
+				Show(_toolTipText, Control, Control.PointToClient(new Point(System.Windows.Forms.Cursor.Position.X, System.Windows.Forms.Cursor.Position.Y + System.Windows.Forms.Cursor.Current.Size.Height)), int.MaxValue);
 				// The tip is shown with an int.MaxValue duration, so hiding is left entirely to
 				// the AutoPopDelay hide timer started below.
 				_toolTipDisplayed = true;
 				// Recorded position is the reference point for the jitter threshold in
 				// ControlMouseMove.
-				_mousePoint = Control.PointToClient(Cursor.Position);
+				_mousePoint = Control.PointToClient(System.Windows.Forms.Cursor.Position);
 
 				StartHideTimer();
 			}

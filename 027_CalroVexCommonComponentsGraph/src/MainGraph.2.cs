@@ -1357,7 +1357,7 @@ namespace CalroVex.CommonComponents.Graph
                 {
                     // Graph-pixel annotations are named as annotations; every other coordinate
                     // system is named as a point stamp.
-                    string resourceString = (annotation.CoordinateSystem == CoordinateSystemType.GraphPixels
+                    string resourceString = (annotation.CoordinateSystem == CoordinateSystem.General
                                                  ? Properties.Resources.Annotation_Name
                                                  : Properties.Resources.PointStamp_Name);
 

@@ -314,7 +314,7 @@ namespace CalroVex.CommonComponents.Graph
                     GraphBaseObject graphObject = obj as GraphBaseObject;
                     if (graphObject != null)
                     {
-                        if (obj.IsDocked && graphObject.ShouldDraw(base.WhatToDraw))
+                        if (obj.IsDocked && graphObject.ShouldDraw(whatToDraw))
                         {
                             if (xSide == XDisplayPosition.Left)
                             {
@@ -431,7 +431,7 @@ namespace CalroVex.CommonComponents.Graph
                 SizeF requiredSize = graphObject.GetRequiredSize(graphics, whatToDraw);
                 rectangle.Width = requiredSize.Width;
 
-                DisplayObject displayObject = graphObject.DisplayObject;
+                GraphDisplayObject displayObject = graphObject.DisplayObject;
                 switch (graphObject.XPosition)
                 {
                     case XDisplayPosition.Left:

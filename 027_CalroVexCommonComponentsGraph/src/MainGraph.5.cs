@@ -227,7 +227,7 @@ namespace CalroVex.CommonComponents.Graph
 
                 // If we've retrieved an information text object and the user is not
                 // supposed to be allowed to view it, we'll make it not visible
-                _informationText.Visible = InformationTextAllowed && ((InformationOnScreenDefault & InformationOnScreenTypes.PFJ) != 0);
+                _informationText.Visible = InformationTextAllowed && ((InformationOnScreenDefault & CalroVex.CommonComponents.ResultsHandler.GraphInformationDisplay.InformationText) != 0);
                 // This must come after the loop, because the loaders append in whatever order the
                 // file stored the objects.
                 FixObjectOrder();

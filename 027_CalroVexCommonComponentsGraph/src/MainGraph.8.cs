@@ -519,7 +519,7 @@ namespace CalroVex.CommonComponents.Graph
 				var offset = ad.OffsetManualRange(newRange);
 				OffsetDisplayObjects(axis, offset);
 			}
-			Invalidate();
+			Invalidate(ForceUpdate.No);
 		}
 
 		internal void OffsetManualRange(IAxis axis, double displayValueOffset)
@@ -530,7 +530,7 @@ namespace CalroVex.CommonComponents.Graph
 				var offset = ad.OffsetManualRange(displayValueOffset);
 				OffsetDisplayObjects(axis, offset);
 			}
-			Invalidate();
+			Invalidate(ForceUpdate.No);
 		}
 
 		private void OffsetDisplayObjects(IAxis axis, double offset)
@@ -558,7 +558,7 @@ namespace CalroVex.CommonComponents.Graph
 			// The zoom rectangle is updated after panning so it keeps showing the region now on
 			// screen.
 			UpdateZoomFormIfVisible();
-			Invalidate();
+			Invalidate(ForceUpdate.No);
 		}
 
 		internal void Pan(AxisDefinition axis, SizingAction direction, int speed)
@@ -623,7 +623,7 @@ namespace CalroVex.CommonComponents.Graph
 
 						SelectObject(graphObject);
 						graphObject.SettingsChanged += new EventHandler<ObjectSettingsEventArgs>(ObjectSettingsChanged);
-						Invalidate();
+						Invalidate(ForceUpdate.No);
 					}
 				}
 			}

@@ -271,6 +271,15 @@ namespace CalroVex.CommonComponents.Graph
         /// </summary>
         private const int FirstVersionWithHeader = 5;
 
+        /// <summary>
+        /// The content version a single graph is read and written with: the current
+        /// serialization version.
+        /// </summary>
+        internal enum GraphContentVersion : byte
+        {
+            Version4WithWrite2 = SerializationVersion
+        }
+
         #region Properties
 
         /// <summary>

@@ -252,7 +252,7 @@ namespace CalroVex.CommonComponents.Graph
             {
                 // A disposed display, with its graph reference set to null, reports StopDraw so
                 // draw loops end at once.
-                return (_mainGraph == null || (_mainGraph.StopDraw != StopDrawType.None));
+                return (_mainGraph == null || (_mainGraph.StopDraw != StopDrawState.No));
             }
         }
 
@@ -855,7 +855,7 @@ namespace CalroVex.CommonComponents.Graph
                     {
                         using (Pen axisLinePen = new Pen(_mainGraph.BackgroundSettings.AxisLineColor, _mainGraph.BackgroundSettings.AxisLineWidth))
                         {
-                            axisLinePen.DashStyle = _mainGraph.BackgroundSettings.AxisLineStyle.ToDashStyle();
+                            axisLinePen.DashStyle = GraphLineStyleConverter.ToDashStyle(_mainGraph.BackgroundSettings.AxisLineStyle);
 
                             RectangleF borderRectangle = _graphCurvesDisplay.Location;
                             AxisLinesRequired axisLinesRequired;
@@ -3893,7 +3893,7 @@ namespace CalroVex.CommonComponents.Graph
         {
             if (!AlreadyDisposed)       // Mouse messages can cause error after dispose
             {
-                Cursor cursor;
+                System.Windows.Forms.Cursor cursor;
                 // While creating an object the crosshair always wins over the object under the
                 // mouse.
                 if (IsCreatingObject)
@@ -4143,7 +4143,7 @@ namespace CalroVex.CommonComponents.Graph
                                 // The colour table holds the annotation's text colour and white,
                                 // following an initial black entry.
                                 annotation.Text = RichTextHandler.MakeRichTextPackage(text, annotation.Font,
-                                        annotation.Font.GetVariableFontTable(),
+                                        VariablesFontHelper.GetVariableFontTable(annotation.Font),
                                         RichTextHandler.MakeColorTableString(new Color[] { annotation.TextColor, Color.White }, AddInitialBlackEntry.Yes));
 
                                 AxisDefinition axisX = curve.XAxis.Axis as AxisDefinition;
@@ -5338,7 +5338,7 @@ namespace CalroVex.CommonComponents.Graph
         #endregion
         #region Methods for GraphCommand interface
 
-        internal IGraphObject[] GetAvailableObjects(IncludeHiddenObjects includeHiddenObjects, List<IGraphObject> includeTheseObjects, List<IGraphObject> excludeTheseObjects = null)
+        internal IGraphObject[] GetAvailableObjects(IncludeHiddenObjects includeHiddenObjects, List<IGraphObject> includeTheseObjects = null, List<IGraphObject> excludeTheseObjects = null)
         {
             if (!AlreadyDisposed)   // Mouse messages can cause errors after dispose.
             {

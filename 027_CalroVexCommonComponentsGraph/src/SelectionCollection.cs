@@ -424,11 +424,11 @@ namespace CalroVex.CommonComponents.Graph
             {
                 // Title and header are passed in only when the parent control allows that
                 // information type. With no parent control, neither is passed.
-                if ((mainGraph.ParentControl.InformationAllowed & ChartInformationType.Title) != 0)
+                if ((mainGraph.ParentControl.InformationAllowed & GraphInformationDisplay.Title) != 0)
                 {
                     objectsIgnoreForBackground.Add(mainGraph.Title);
                 }
-                if ((mainGraph.ParentControl.InformationAllowed & ChartInformationType.Header) != 0)
+                if ((mainGraph.ParentControl.InformationAllowed & GraphInformationDisplay.Header) != 0)
                 {
                     objectsIgnoreForBackground.Add(mainGraph.Header);
                 }

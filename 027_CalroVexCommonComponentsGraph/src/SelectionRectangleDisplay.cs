@@ -62,8 +62,8 @@ namespace CalroVex.CommonComponents.Graph
         }
         public override System.Windows.Forms.Cursor GetCursor(int currentAction)
         {
-            // Shows a hand only when the box can move and no other action is in progress.
-            if (CanMove && currentAction == (int)MainGraphAction.NoSelection)
+            // Shows a hand only when the box can move and no sizing action is in progress.
+            if (CanMove && currentAction == (int)SizingAction.None)
             {
                 return Cursors.Hand;
             }

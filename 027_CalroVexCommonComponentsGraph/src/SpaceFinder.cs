@@ -849,7 +849,7 @@ namespace CalroVex.CommonComponents.Graph {
                         StopDrawState previousStopDrawState = this._mainGraph.StopDraw;
                         try {
                             this._mainGraph.StopDraw = StopDrawState.No;
-                            mainGraphDisplay.Draw(g, drawRectangle, bitmapRectangle, exclude, exclude, this._bitmap, ResultsHandler.Misc.CalibrationStatus.Cold, true);
+                            mainGraphDisplay.Draw(g, drawRectangle, bitmapRectangle, exclude, exclude, this._bitmap, MainGraphDisplay.BackgroundMaxDrawCount, true);
                         }
                         finally {
                             this._mainGraph.StopDraw = previousStopDrawState;

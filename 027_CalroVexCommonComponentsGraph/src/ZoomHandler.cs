@@ -1370,7 +1370,7 @@ namespace CalroVex.CommonComponents.Graph
             // gives 6.25.
             double numberOfTickIntervals = range.Range / tickInterval;
 
-            double[] numericTickMarks = axis.Scaling.CalculatedScaling.GetTickValues(axis.TickMarkPresentation.LogLabelStyle != TickMarkLabelStyle.Numeric);
+            double[] numericTickMarks = axis.Scaling.CalculatedScaling.GetTickValues(axis.TickMarkPresentation.LogLabelStyle != LogTickLabelStyle.DisplayValue);
             double numericTickMarksMax = axis.Scaling.CalculatedScaling.Max;
 
             if (numericTickMarks.Length > 0)

@@ -106,7 +106,7 @@ namespace CalroVex.CommonComponents.Graph
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Cursor = Cursors.Default;
+            this.Cursor = System.Windows.Forms.Cursors.Default;
             this.Name = "ZoomHighlightGraphControl";
             ((System.ComponentModel.ISupportInitialize)this).EndInit();
             this.ResumeLayout(false);

@@ -22,7 +22,7 @@ namespace CalroVex.MercuryDSCCalibrationService
     /// Builds the calibration run list from the selected types, checks for missing masses and high
     /// temperatures, and saves or restores the last sequence on the instrument.
     /// </summary>
-    class DscCalibrationService : CalibrationService, IDscCalibrationService
+    class DscCalibrationService : CalibrationService, IDscCalibrationService, RequestCenter.IRequestHandler
     {
         private delegate void NoArgumentDelgate();
 

@@ -14,6 +14,7 @@ using CalroVex.Thermal.Mercury.Tma.Model.InstrumentService;
 using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonTestService.Enums;
+using CalroVex.MercuryCommonUnitsService;
 
 namespace CalroVex.TmaTestService
 {
@@ -50,6 +51,46 @@ namespace CalroVex.TmaTestService
         private double _maxValue;
 
         #endregion fields
+
+        #region constructor
+
+        /// <summary>
+        /// Builds the TMA procedure with its sample size, method parameter, post-test window, tray
+        /// weight and preload settings, and follows the FEP for probe and cooler changes.
+        /// </summary>
+        public TmaProcedure(IUnitsService unitsService, IMercuryInstrument instrumentService,
+                            CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService.INotificationService notificationService)
+            : base(unitsService, instrumentService, notificationService)
+        {
+            fep = instrumentService?.FEP as IMercuryTMAFEP;
+            _gdm = instrumentService?.GDM;
+            if (instrumentService?.Limits != null)
+            {
+                _minValue = instrumentService.Limits.MinTemperature;
+                _maxValue = instrumentService.Limits.MaxTemperature;
+            }
+
+            SampleSizeParam1 = new ValidatableProperty(0, 1000000, 0);
+            SampleSizeParam2 = new ValidatableProperty(0, 1000000, 0);
+            SampleSizeParam3 = new ValidatableProperty(0, 1000000, 0);
+            _procedureMode = ProcedureModeEnum.NA;
+            _procedureParameterType = ProcedureParameterTypeEnum.NONE;
+            UserMethodParameter = new ValidatableProperty(-1000000, 1000000, 0);
+
+            // The post-test window runs 21 to 25 by default; its upper bound is 60 with a gaseous
+            // cooler and 100 otherwise, as FEPOnPropertyChanged keeps it.
+            double windowMax = fep != null && fep.CoolerType == MercuryTMACoolerTypeEnum.Gaseous ? 60 : 100;
+            UserMinPostTestTempWindowVal = new ValidatableProperty(0, windowMax, 21);
+            UserMaxPostTestTempWindowVal = new ValidatableProperty(0, windowMax, 25);
+            UserStaticTrayWeight = new ValidatableProperty(0, 1000000, 0);
+            UserPreLoadForce = new ValidatableProperty(0, 1000000, 0);
+            _useDefaultPreloadForce = true;
+
+            if (fep != null)
+                fep.PropertyChanged += FEPOnPropertyChanged;
+        }
+
+        #endregion constructor
 
         #region private and protected methods
 

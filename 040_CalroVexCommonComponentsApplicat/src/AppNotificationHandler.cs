@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.UI;
 using CalroVex.Common.General;
+using CalroVex.Common.TAXmlRpcLib;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 using CalroVex.Common.RenmeDor;

@@ -9,6 +9,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport
 		/// The numeric values may be persisted or exchanged, so they must stay fixed.
 		/// </summary>
 		Decimal = 0,
-		SignificantFigures = 1
+		SignificantFigures = 1,
+		Engineering = 2
 	}
 }

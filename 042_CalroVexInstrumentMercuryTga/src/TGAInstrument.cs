@@ -232,7 +232,7 @@ namespace CalroVex.InstrumentMercuryTga
                 // does not rebuild the list.
                 if (_panTypeList == null)
                 {
-                    var inertPanType = new MercuryPanType(MercuryPanTypesEnum.INERT, Resources.InertPan);
+                    var inertPanType = new MercuryPanType(MercuryPanTypesEnum.Inert, Resources.InertPan);
 
                     // Without an ITGACortex, the inert pan keeps whatever IsPanTypeEnabled value
                     // MercuryPanType starts with.
@@ -244,15 +244,15 @@ namespace CalroVex.InstrumentMercuryTga
 
                     var panTypeList = new List<MercuryPanType>
                     {
-                        new MercuryPanType(MercuryPanTypesEnum.PLATINUM_100UL,  Resources.Platinum100ul),
+                        new MercuryPanType(MercuryPanTypesEnum.Platinum100ul,  Resources.Platinum100ul),
                         new MercuryPanType(MercuryPanTypesEnum.ALUM,           Resources.Aluminum),
-                        new MercuryPanType(MercuryPanTypesEnum.ALUMINA_100,     Resources.Alumina100uL),
-                        new MercuryPanType(MercuryPanTypesEnum.ALUMINA_250,       Resources.Alumina250uL),
-                        new MercuryPanType(MercuryPanTypesEnum.PLATINUM_50,      Resources.Platinum50uL),
-                        new MercuryPanType(MercuryPanTypesEnum.PLATINUM_HT,     Resources.PlatinumHT),
-                        new MercuryPanType(MercuryPanTypesEnum.SEALED_ALUM,    Resources.SealedAluminum),
-                        new MercuryPanType(MercuryPanTypesEnum.SEALED_COPPER,   Resources.SealedCopper),
-                        new MercuryPanType(MercuryPanTypesEnum.OTHER,           Resources.Other),
+                        new MercuryPanType(MercuryPanTypesEnum.Alumina100ul,     Resources.Alumina100uL),
+                        new MercuryPanType(MercuryPanTypesEnum.Alumina250ul,       Resources.Alumina250uL),
+                        new MercuryPanType(MercuryPanTypesEnum.Platinum50ul,      Resources.Platinum50uL),
+                        new MercuryPanType(MercuryPanTypesEnum.PlatinumHT,     Resources.PlatinumHT),
+                        new MercuryPanType(MercuryPanTypesEnum.SealedAluminum,    Resources.SealedAluminum),
+                        new MercuryPanType(MercuryPanTypesEnum.SealedCopper,   Resources.SealedCopper),
+                        new MercuryPanType(MercuryPanTypesEnum.Other,           Resources.Other),
                         inertPanType
                     };
 
@@ -265,8 +265,8 @@ namespace CalroVex.InstrumentMercuryTga
                     // is available; otherwise both are taken out of the list.
                     if (!autoSampler.PanPunchAvailable)
                     {
-                        panTypeList.Remove(panTypeList.FirstOrDefault(x => x.PanType == MercuryPanTypesEnum.SEALED_ALUM));
-                        panTypeList.Remove(panTypeList.FirstOrDefault(x => x.PanType == MercuryPanTypesEnum.SEALED_COPPER));
+                        panTypeList.Remove(panTypeList.FirstOrDefault(x => x.PanType == MercuryPanTypesEnum.SealedAluminum));
+                        panTypeList.Remove(panTypeList.FirstOrDefault(x => x.PanType == MercuryPanTypesEnum.SealedCopper));
                     }
 
                     _panTypeList = panTypeList;
@@ -280,7 +280,7 @@ namespace CalroVex.InstrumentMercuryTga
         /// A new instance is returned on each call, so it is a different object from the
         /// Platinum100ul entry in PanTypesList.
         /// </summary>
-        public override MercuryPanType GetDefaultPanType() => new MercuryPanType(MercuryPanTypesEnum.PLATINUM_100UL, Resources.Platinum100ul);
+        public override MercuryPanType GetDefaultPanType() => new MercuryPanType(MercuryPanTypesEnum.Platinum100ul, Resources.Platinum100ul);
 
         public override int MercuryPanToInstrumentId(MercuryPanType mercuryPanType)
         {
@@ -499,7 +499,7 @@ namespace CalroVex.InstrumentMercuryTga
         {
             // Reading PanTypesList here builds the cache if it does not exist yet. It returns
             // nothing only if no INERT entry is present.
-            MercuryPanType inertSupport = PanTypesList?.FirstOrDefault(x => x.PanType == MercuryPanTypesEnum.INERT);
+            MercuryPanType inertSupport = PanTypesList?.FirstOrDefault(x => x.PanType == MercuryPanTypesEnum.Inert);
             if (inertSupport != null)
             {
                 inertSupport.IsPanTypeEnabled = TGACortex.IsInertPanTypeEnabled;

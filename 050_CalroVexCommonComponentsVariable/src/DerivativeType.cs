@@ -14,5 +14,6 @@ namespace CalroVex.CommonComponents.Variables
     SecondDerivative, // Second derivative
     Integral, // Integral
     Sensitivity, // Sensitivity
+    First = Derivative
   }
 }

@@ -344,12 +344,12 @@ namespace CalroVex.CommonComponents.Variables
             foreach (var converter in converterToUse)
             {
                 // The converter's own unit gets its default output style. The related unit always
-                // gets OutputValuesScaled, whatever that default is.
+                // gets Scientific, whatever that default is.
                 AddUnitOverride(converter.UnitType.Id.ToString(), converter.PrecisionDefault, (int)converter.OutputStyleDefault);
                 Guid id = GetRelatedUnitTypeId(converter.UnitType.Id);
                 if (id != Guid.Empty)
                 {
-                    AddUnitOverride(id.ToString(), converter.PrecisionDefault, (int)OutputStyle.OutputValuesScaled);
+                    AddUnitOverride(id.ToString(), converter.PrecisionDefault, (int)DoubleFormatter.DoubleFormat.Scientific);
                 }
             }
         }

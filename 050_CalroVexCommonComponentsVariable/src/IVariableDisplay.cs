@@ -26,8 +26,8 @@ namespace CalroVex.CommonComponents.Variables
 		/// <param name="preferences"></param>
 		/// <param name="format"></param>
 		/// <returns></returns>
-		string GetCurrentName( IVariablePreferences preferences, [Localizable( false )] string format,
-			VariableOverrideCollection overrides );
+		string GetCurrentName( IVariablePreferences preferences, [Localizable( false )] string format = null,
+			VariableOverrideCollection overrides = null );
 
 		/// <summary>
 		/// Returns the name for sorting, so the overrides are taken into account.
@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// Gets the current units of the variable, taking into account 
 		/// overrides, attributes, and variable text's current units. 
 		/// </summary>
-		string GetCurrentUnits( IVariablePreferences preferences, VariableOverrideCollection overrides );
+		string GetCurrentUnits( IVariablePreferences preferences, VariableOverrideCollection overrides = null );
 
 		/// <summary>
 		/// This returns the current units to use for data exports that write numeric values as numbers (not strings).
@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		string Format( double value, IVariablePreferences preferences, VariableOverrideCollection overrides, bool removeTrailingZeroes = false, int width = 0,
+		string Format( double value, IVariablePreferences preferences, VariableOverrideCollection overrides = null, bool removeTrailingZeroes = false, int width = 0,
 			bool useInvariantCulture = false );
 
 		/// <summary>
@@ -75,21 +75,21 @@ namespace CalroVex.CommonComponents.Variables
 		string FormatFullPrecision( double value, IVariablePreferences preferences, VariableOverrideCollection overrides,
 			bool removeTrailingZeroes = false, int width = 0, bool useInvariantCulture = false );
 
-		string FormatWithoutConvert( double value, IVariablePreferences preferences, VariableOverrideCollection overrides,
+		string FormatWithoutConvert( double value, IVariablePreferences preferences, VariableOverrideCollection overrides = null,
 			bool removeTrailingZeroes = false, int width = 0, bool useInvariantCulture = false );
 
 		/// <summary>
 		/// The pair ConvertToDisplay and ConvertFromDisplay take the same preferences and
 		/// overrides, so a value can be taken to the display units and back.
 		/// </summary>
-		double ConvertToDisplay( double value, IVariablePreferences preferences, VariableOverrideCollection overrides );
+		double ConvertToDisplay( double value, IVariablePreferences preferences, VariableOverrideCollection overrides = null );
 
 		/// <summary>
 		/// Takes explicit display units in place of the ones picked by the overrides.
 		/// </summary>
 		double ConvertToDisplay( double value, ValueSettings displayUnits, IVariablePreferences preferences );
 
-		double ConvertFromDisplay( double value, IVariablePreferences preferences, VariableOverrideCollection overrides );
+		double ConvertFromDisplay( double value, IVariablePreferences preferences, VariableOverrideCollection overrides = null );
 
 		double ConvertFromDisplay( double value, ValueSettings displayUnits,
 			IVariablePreferences preferences );
@@ -98,13 +98,13 @@ namespace CalroVex.CommonComponents.Variables
 		/// Returns nothing, so the converted numbers are written back into values. Only the first
 		/// count entries are part of the call.
 		/// </summary>
-		void ConvertToDisplay( double[] values, int count, IVariablePreferences preferences, VariableOverrideCollection overrides );
+		void ConvertToDisplay( double[] values, int count, IVariablePreferences preferences, VariableOverrideCollection overrides = null );
 
 		/// <summary>
 		/// Writes back into values like the ConvertToDisplay array overload. Only the first count
 		/// entries are part of the call.
 		/// </summary>
-		void ConvertFromDisplay( double[] values, int count, IVariablePreferences preferences, VariableOverrideCollection overrides );
+		void ConvertFromDisplay( double[] values, int count, IVariablePreferences preferences, VariableOverrideCollection overrides = null );
 
 		void ConvertFromDisplay( double[] values, int count, ValueSettings displayUnits,
 			IVariablePreferences preferences );

@@ -7,9 +7,9 @@ namespace CalroVex.CommonComponents.Variables
 	/// </summary>
 	public interface IVariableSettings
 	{
-		DoubleFormatter.DoubleFormat GetOutputStyle( IVariablePreferences preferences, VariableOverrideCollection overridesToUse );
+		DoubleFormatter.DoubleFormat GetOutputStyle( IVariablePreferences preferences, VariableOverrideCollection overridesToUse = null );
 
-		int GetPrecision( IVariablePreferences preferences, VariableOverrideCollection overrides );
+		int GetPrecision( IVariablePreferences preferences, VariableOverrideCollection overrides = null );
 
 		/// <summary>
 		/// Returns an array, as one units string can carry more than one multiplier.

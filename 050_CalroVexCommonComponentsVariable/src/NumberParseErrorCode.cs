@@ -8,5 +8,7 @@ namespace CalroVex.CommonComponents.Variables
 		None = 0,
 		InvalidNumber,	// 1 = Invalid Number format
 		InvalidUnits,	// 2 = Invalid unit format
+		NoError = None,
+		InvalidNumberSubstring = InvalidNumber,
 	}
 }

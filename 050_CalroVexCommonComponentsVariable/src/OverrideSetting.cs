@@ -20,6 +20,9 @@ namespace CalroVex.CommonComponents.Variables
 		UnitsMultiplier2,
 		UnitsMultiplier3,
 		UnitsMultiplier4,
-		UnitsMultiplier5
+		UnitsMultiplier5,
+		DisplayedBinaryTypeName = 25,
+		DisplayUnits = Units,
+		DisplayPrecision = Precision,
 	}
 }

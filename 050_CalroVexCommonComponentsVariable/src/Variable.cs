@@ -500,7 +500,7 @@ namespace CalroVex.CommonComponents.Variables
         /// "textandsymbol" gives "{0} {1}". Any other value, or null preferences, gives "{0}". An
         /// empty format throws here, and a format with neither placeholder throws later.
         /// </summary>
-        public string GetCurrentName(IVariablePreferences preferences, string format, VariableOverrideCollection variableOverrides = null)
+        public string GetCurrentName(IVariablePreferences preferences, string format = null, VariableOverrideCollection variableOverrides = null)
 		{
 			if (format == null)
 			{

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Xml.XPath;
 using CalroVex.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.Variables
@@ -205,6 +206,66 @@ namespace CalroVex.CommonComponents.Variables
         public override string ToString()
         {
             return _name;
+        }
+
+        /// <summary>
+        /// Reads the text from a Text element as VariableTextDictionary.Save writes it: the
+        /// Name, SymbolicName, SortName and ShortName elements, the SwitchText entries of
+        /// SwitchTextList by their index attribute, and the AlternativeName elements. A missing
+        /// element leaves its text empty. The navigator ends on the Text element again.
+        /// </summary>
+        public void Load(XPathNavigator navigator)
+        {
+            if (!navigator.MoveToFirstChild())
+            {
+                return;
+            }
+
+            do
+            {
+                switch (navigator.Name)
+                {
+                    case "Name":
+                        Name = navigator.Value;
+                        break;
+                    case "SymbolicName":
+                        SymbolicName = navigator.Value;
+                        break;
+                    case "SortName":
+                        SortName = navigator.Value;
+                        break;
+                    case "ShortName":
+                        ShortName = navigator.Value;
+                        break;
+                    case "SwitchTextList":
+                        LoadSwitchTextList(navigator);
+                        break;
+                    case "AlternativeName":
+                        _alternativeNames.Add(navigator.Value);
+                        break;
+                }
+            } while (navigator.MoveToNext());
+
+            navigator.MoveToParent();
+        }
+
+        private void LoadSwitchTextList(XPathNavigator navigator)
+        {
+            if (!navigator.MoveToFirstChild())
+            {
+                return;
+            }
+
+            do
+            {
+                if (navigator.Name == "SwitchText")
+                {
+                    string index = navigator.GetAttribute("index", string.Empty);
+                    SetSwitchText(index.Length > 0 ? int.Parse(index, CultureInfo.InvariantCulture) : 0, navigator.Value);
+                }
+            } while (navigator.MoveToNext());
+
+            navigator.MoveToParent();
         }
 
         /// <summary>

@@ -24,6 +24,15 @@ namespace CalroVex.CommonComponents.Variables
         /// <summary>
         /// A variable holding a time in seconds; results columns of this type are not backed up.
         /// </summary>
-        TimeSeconds
+        TimeSeconds,
+
+        ConstantCollection,
+
+        Scalar,
+
+        String,
+        Fundamental,
+        Normalized,
+        Instrument
     }
 }

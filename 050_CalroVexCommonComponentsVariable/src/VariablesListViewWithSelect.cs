@@ -236,7 +236,7 @@ namespace CalroVex.CommonComponents.Variables
                 // if allowListVariables is false we do not add any list variables.
                 if (FindVariable(variable.Variable.Id, selectedVariables) == null && (variable.Variable.IsVariableList == false || allowListVariables))
                 {
-                    availableListView.Add(variable);
+                    availableListView.Add(variable, false);
                 }
             }
         }

@@ -9,13 +9,10 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.Utils;
 using CalroVex.ThermalCommon.Analysis;
-using CalroVex.ThermalCommon.Instrument;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Variables.Derivatives;
 using CalroVex.ThermalResources.Properties;
 
 namespace CalroVex.ThermalCommon

@@ -4,22 +4,12 @@ using System.IO;
 using System.Windows.Forms;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Audit;
-using CalroVex.CommonComponents.DocumentAuditor;
-using CalroVex.CommonComponents.Exceptions;
-using CalroVex.CommonComponents.Exceptions.DocumentExceptions;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.Logging;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.FastSerializationHealth;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
-using CalroVex.CommonComponents.TUPacking.LowLevel.GeneralMethods;
-using CalroVex.CommonComponents.UtilityClasses;
-using CalroVex.CommonComponents.UserPreferenceUtility;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.ValidationUtility;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Common.General;
 using CalroVex.Utils;
@@ -230,9 +220,9 @@ namespace CalroVex.ThermalCommon
 						int j = i*2;
 						var name = parameters[j];
 						result.Add(ParameterInformation.CreateString(
-							title: parameters[j + 1],
-							stringExportField: TryGetStringFieldForParameterName(name),
-							context: name));
+							value: parameters[j + 1],
+							dataExportField: TryGetStringFieldForParameterName(name),
+							name: name));
 					}
 				}
 				return result;
@@ -436,7 +426,7 @@ namespace CalroVex.ThermalCommon
                 // double.
                 string logText = string.Format(Resources.ResultsLogSampleChanged, currentName, text, original);
 
-                resultsDoc.AddResultsLogRecord(ResultsLogItemType.Tampering, (ushort)TamperingIndex.ResultsLogSampleChanged, logText, string.Empty);
+                resultsDoc.AddResultsLogRecord(ResultsLogItemType.Tampering, (ushort)CalroVex.ThermalResources.NotificationNumber.ResultsLogSampleChanged, logText, string.Empty);
             }
         }
       }
@@ -461,7 +451,7 @@ namespace CalroVex.ThermalCommon
 
 
         string logText = string.Format(Resources.ResultsLogSampleChanged, variableName, newString, origString);
-        resultsDoc.AddResultsLogRecord(ResultsLogItemType.Tampering, (ushort)TamperingIndex.ResultsLogSampleChanged, logText,string.Empty, DateTime.Now);
+        resultsDoc.AddResultsLogRecord(ResultsLogItemType.Tampering, (ushort)CalroVex.ThermalResources.NotificationNumber.ResultsLogSampleChanged, logText,string.Empty, DateTime.Now);
       }
     }
 		/// <summary>
@@ -515,7 +505,7 @@ namespace CalroVex.ThermalCommon
 		{
 			lock(this.Key)
 			{
-				return EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, this.ObjectTypeId, this.Version, this.FastWriteContent);
+				return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, this.ObjectTypeId, this.Version, this.FastWriteContent);
 			}
 		}
 		/// <summary>

@@ -14,6 +14,7 @@ namespace CalroVex.InstrumentTriosTma
     using CalroVex.TmaTestService;
     using CalroVex.VelroLio.SupportClasses.Validators;
     using static CalroVex.Utils.MainApp;
+    using UserLevel = CalroVex.Utils.UserLevels;
 
     /// <summary>
     /// Print Helper Class for the TMA Products.
@@ -46,6 +47,27 @@ namespace CalroVex.InstrumentTriosTma
                 sampleText.AppendLine(string.Format("{0} : {1}", Resources.FilePath, CurrentTest.AbsoluteFilePath));
             }
             return sampleText.ToString();
+        }
+
+        /// <summary>
+        /// Sample parameters are added only when there is both a current test and a thermal sample;
+        /// otherwise the returned list is empty.
+        /// </summary>
+        protected override IParameterInformationList RetrieveSampleParameters(ParameterInformationExportMode exportModes)
+        {
+            IParameterInformationList parameterInformationList = new ParameterInformationList(exportModes);
+
+            SampleThermal sampleObj = this.GetSample() as SampleThermal;
+            if (CurrentTest != null && sampleObj != null)
+            {
+                base.AppendParameter(parameterInformationList, Resources.SampleName, sampleObj.Name, CalroVex.Common.DataExportSchema.Sample.Name);
+                base.AppendParameter(parameterInformationList, Resources.Operator, sampleObj.Operator, CalroVex.Common.DataExportSchema.Operator.Name);
+                base.AppendParameter(parameterInformationList, Resources.project, sampleObj.Project, null);
+                base.AppendParameter(parameterInformationList, Resources.Notes, sampleObj.Notes, CalroVex.Common.DataExportSchema.Sample.Notes);
+                base.AppendParameter(parameterInformationList, Resources.FilePath, CurrentTest.AbsoluteFilePath, null);
+            }
+
+            return parameterInformationList;
         }
         
         /// <summary>

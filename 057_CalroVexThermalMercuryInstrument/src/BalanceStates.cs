@@ -11,6 +11,12 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Stabilizing = 0,
         Stable,
         PositiveRailed,
-        NegativeRailed
+        NegativeRailed,
+        Autozero = 4,
+        Hanging = 5,
+        HangingWithHook = 6,
+        Over = 7,
+        Unknown = 8,
+        FaultsDetected = 9,
     }
 }

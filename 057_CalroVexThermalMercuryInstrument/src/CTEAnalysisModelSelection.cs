@@ -8,6 +8,15 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         AlphaAtX = 0,
         AlphaX1ToX2, 
-        AlphaFitX1ToX2
+        AlphaFitX1ToX2,
+        // Other names callers use, matched by the label each is shown with: the single-point
+        // model (also the default) and the two-point and fit models.
+        AlphaAtx = AlphaAtX,
+        AlphaX1 = AlphaAtX,
+        AlphaX1Model = AlphaAtX,
+        NoAnalysis = AlphaAtX,
+        DEFAULT = AlphaAtX,
+        MeanAlpha = AlphaX1ToX2,
+        AlphaFit = AlphaFitX1ToX2
     }
 }

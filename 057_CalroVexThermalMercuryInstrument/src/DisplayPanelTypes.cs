@@ -11,5 +11,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Unknown = -1,
         HannStar = 0,
         TianmaV2andV3 = 1,
+        Invalid = Unknown,
     }
 }

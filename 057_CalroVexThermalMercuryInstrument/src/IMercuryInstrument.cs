@@ -194,9 +194,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         #region Procedure
 
         /// <summary>
-        /// Builds a procedure of this type inside the given temperature limits, in degrees Celsius.
+        /// Builds a procedure of this type inside the given temperature limits, in degrees Celsius;
+        /// a caller that gives no limits passes 0 for both, as the test services do.
         /// </summary>
-        IMercuryProcedure GetProcedureOfType(MercuryProcedureType type, float upperTempLimitC, float lowerTempLimitC);
+        IMercuryProcedure GetProcedureOfType(MercuryProcedureType type, float upperTempLimitC = 0f, float lowerTempLimitC = 0f);
 
         #endregion
 
@@ -318,9 +319,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         void AddActionStatusDefinition(IMercuryNode node, MercuryCommand command);
 
         /// <summary>
-        /// Adds a command with its reply. timeout is in milliseconds, 10000 by default.
+        /// Adds a command with its reply (none for a command that gets no reply). timeout is in
+        /// milliseconds, 10000 by default.
         /// </summary>
-        void AddCommandDefinition(MercuryCommand command, MercuryResponse response, int timeout = 10000, IMercuryNode node = null);
+        void AddCommandDefinition(MercuryCommand command, MercuryResponse response = null, int timeout = 10000, IMercuryNode node = null);
 
         #endregion
 

@@ -16,7 +16,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
     ///   <para>Methods can use the IList interface to access the inner list of segments. This might be used to access various elements.</para>
     /// <para>Methods and Procedures need to know the segmentFactory in order to be able to read/write from a binary stream. Therefore a constructor has been created that includes it</para>
     /// </remarks>
-    public abstract class InstrumentItemSegmentList : InstrumentItemBase, IList<IMercurySegment>, IInstrumentItemBinaryWritable, IInstrumentItemBinaryReadable, IInstrumentItemFromBinaryExceptionConfiguration
+    public abstract class InstrumentItemSegmentList : InstrumentItemBase, IList<IMercurySegment>, IInstrumentItemBinaryWritable, IInstrumentItemWritable, IInstrumentItemBinaryReadable, IInstrumentItemFromBinaryExceptionConfiguration
     {
         #region _segmentFactory
         /// <summary>

@@ -10,6 +10,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         ExothermDown = 1,
         ExothermUp   = 2,
-        UnSet        = 3
+        UnSet        = 3,
+        Unknown = 4,
     }
 }

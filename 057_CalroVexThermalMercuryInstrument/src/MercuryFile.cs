@@ -46,6 +46,16 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         }
 
         /// <summary>
+        /// A file of the instrument that has no name or type yet.
+        /// </summary>
+        public MercuryFile(IMercuryInstrument instrument)
+        {
+            _instrument = instrument;
+            DataCollectionList = new BlockingCollection<List<byte>>(new ConcurrentQueue<List<byte>>());
+            Data = new List<byte>();
+        }
+
+        /// <summary>
         /// Constructor
         /// </summary>
         public MercuryFile(IMercuryInstrument instrument, MercuryKnownFileType type)

@@ -12,7 +12,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         Moving = 0,
         Open,
-        Closed
-
+        Closed,
+        // Names the PCU node uses: between the end positions the position is unknown
+        Unknown = Moving,
+        HallSensorOpen = Open,
+        HallSensorClose = Closed,
+        Undefined = 3,
     }
 }

@@ -11,5 +11,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// UnSet shares value 1 with On, so the two cannot be told apart at run time.
         /// </summary>
         UnSet = On,
+        Selected = 2,
     }
 }

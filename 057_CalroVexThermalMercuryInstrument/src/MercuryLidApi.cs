@@ -26,5 +26,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         LastLidType = 5,
         Unknown = 6,
         UnSet = 7,
+        Ceramic = 8,
+        Large = 9,
+        Pogo84 = 10,
+        Rhplated = 11,
+        StandardBolted = 12,
     }
 }

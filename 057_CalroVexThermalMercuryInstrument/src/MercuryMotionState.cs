@@ -9,5 +9,13 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Opening = 1,
         Closing = 2,
         Homing  = 3,
+        COOL = 4,
+        Close = 5,
+        HEAT = 6,
+        IDLE = 7,
+        Idle = 8,
+        Open = 9,
+        Stop = 10,
+        SupportDetect = 11,
     }
 }

@@ -15,5 +15,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// UnSet has the same value as Close (1).
         /// </summary>
         UnSet = MercuryMoveLidState.Close,
+        MoveLidCloseCMD = 2,
+        MERCURYMOVELIDSTATE_OFF_LEGACY = None,
     }
 }

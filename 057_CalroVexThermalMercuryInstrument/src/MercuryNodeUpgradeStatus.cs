@@ -18,6 +18,26 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         VersionNotFound = 7,
         UnknownType = 8,
         InProgress = 9,
-        NotStarted = 10
+        NotStarted = 10,
+        // Names the upgrade and verify code uses for the same statuses
+        UpgradeSuccessful = Success,
+        STATUS_UPGRADE_IDLE = Success,
+        UpgradeRequestFailed = Failure,
+        UpgradeError = Failure,
+        STATUS_UPGRADE_FAIL = Failure,
+        BadFile = Failure,
+        UpgradeTypeNotFound = UnknownType,
+        Unknown = UnknownType,
+        NodeNotOnline = Offline,
+        InvalidBinType = BadMatchBin,
+        BadBinFile = BadMatchBin,
+        BinHeaderNotFound = HeaderNotFound,
+        BinVersionNotFound = VersionNotFound,
+        STATUS_UPGRADE_FAIL_NO_VERSION = VersionNotFound,
+        ManifestMismatch = BadMatchVersion,
+        NodesDiffer = BadMatchVersion,
+        STATUS_UPGRADE_FAIL_VERSION_MISMATCH = BadMatchVersion,
+        STATUS_UPGRADE_FAIL_NULL = EmptyBytesList,
+        UpgradePending = NotStarted
     }
 }

@@ -7,6 +7,12 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
     {
         Unknown = 0,
         Application = 1,
-        Bootloader = 2
+        Bootloader = 2,
+        // Names the upgrade code uses: None is no type; the image formats are application images
+        None = Unknown,
+        Binary = Application,
+        Version = Application,
+        EUF = Application,
+        UPGRADE_FLASH_1 = Application
     }
 }

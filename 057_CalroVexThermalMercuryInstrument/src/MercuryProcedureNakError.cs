@@ -18,6 +18,19 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         MsProcInvalidSignalList = 265,
         MsProcInvalidSegmentList = 266,
-        MsProcNotItTest = 267
+        MsProcNotItTest = 267,
+        // The procedure table errors that ErrorCodeToString names keep counting up by one.
+        ProcedureTable = 268,
+        ProcedureOverflow = 269,
+        ProcedureNoHeader = 270,
+        ProcedureMoreInfo = 271,
+        ProcedureFileFormat = 272,
+        ProcedureFileOpen = 273,
+        ProcedureTemperature = 274,
+        ProcedureMassProduct = 275,
+        ProcedureTga = 276,
+        ProcedureIndexOutOfRange = 277,
+        ProcedureInvalidParameter = 278,
+        ProcedureUnsupported = 279
     }
 }

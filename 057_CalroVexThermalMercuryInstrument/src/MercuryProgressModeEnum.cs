@@ -23,6 +23,18 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// <summary>
         /// The highest bit used is 2048.
         /// </summary>
-        kHBDryingInProgress = 2048
+        kHBDryingInProgress = 2048,
+        // Names other parts use for the same flags
+        kHBNone = kHBNormalOperation,
+        CORTEX_NORMAL = kHBNormalOperation,
+        FIRMWARE_IN_PROGRESS = kHBFirmwareUpdateInProgress,
+        ComponentSwitchOver = kHBFirmwareUpdateInProgress,
+        ConfigurationOnlySafety = 4096,
+        HardStandbyWarmup = 8192,
+        INITMAN_CAL = 16384,
+        Idle = 32768,
+        None = 65536,
+        Offline = 131072,
+        UserControl = 262144,
     }
 }

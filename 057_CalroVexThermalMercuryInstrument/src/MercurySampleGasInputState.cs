@@ -9,6 +9,12 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         SourceOne = 1,
         SourceTwo = 2,
         AuxiliaryInput = 3,
-        UnSet = 4
+        UnSet = 4,
+        EPC_OUT1 = 5,
+        EPC_OUT2 = 6,
+        Gas1 = 7,
+        Gas2 = 8,
+        GasInput1 = 9,
+        NoGas = 10,
     }
 }

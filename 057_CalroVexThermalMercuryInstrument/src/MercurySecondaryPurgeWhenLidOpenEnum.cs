@@ -10,6 +10,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// <summary>
         /// UnSet has the same value as On (1).
         /// </summary>
-        UnSet = On // On is the default lid position
+        UnSet = On, // On is the default lid position
+        Selected = 2,
     }
 }

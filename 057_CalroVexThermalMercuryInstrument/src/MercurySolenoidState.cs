@@ -6,6 +6,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// Off is 0 and is the default value.
         /// </summary>
         Off,
-        On
+        On,
+        Closed,
+        Open,
     }
 }

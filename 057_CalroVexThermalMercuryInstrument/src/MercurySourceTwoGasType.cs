@@ -19,6 +19,12 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         CarbonDioxide = 8,
         FormingGas = 9,
         CarbonMonoxide = 10,
-        UnSet = 11
+        UnSet = 11,
+        Automatic = 12,
+        ComprssdAir = 13,
+        EmptyPan = 14,
+        Methane = 15,
+        PolrInert = 16,
+        NotUsed = None
     }
 }

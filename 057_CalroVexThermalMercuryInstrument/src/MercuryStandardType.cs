@@ -10,5 +10,17 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         RuboTemperature,
         MercuryCTE,
         MercuryHumidityVerification,
+        // Names the test services use for the same standards
+        Temperature = MercuryTemperatureKCell,
+        TEMPERATURE = MercuryTemperatureKCell,
+        HeatCapacity = MercuryHeatCp,
+        CTE = MercuryCTE,
+        PERCENT_STRAIN = MercuryCTE,
+        Humidity = MercuryHumidityVerification,
+        KCellAndTemp = MercuryTemperatureKCell,
+        CpAndEnthalpy = MercuryHeatCp,
+        RuboTemp = RuboTemperature,
+        Cte = MercuryCTE,
+        HumidityOptimization = MercuryHumidityVerification,
     }
 }

@@ -15,5 +15,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// Any number other than 0 or this one has no member.
         /// </summary>
         Taldario = 956387, //!< For a Mercury TGA, we can select the 956387.901 bulb items.
+        Bulb_956387_901 = 956388,
     }
 }

@@ -7,5 +7,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         None,
         MCA70,
+        Gaseous,
     }
 }

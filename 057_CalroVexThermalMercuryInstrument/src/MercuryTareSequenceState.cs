@@ -6,6 +6,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// Done is 0 and is the default value.
         /// </summary>
         Done,
-        Taring
+        Taring,
+        InProgress,
+        Processing,
     }
 }

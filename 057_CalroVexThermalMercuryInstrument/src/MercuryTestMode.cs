@@ -16,6 +16,15 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// <summary>
         /// DualSample (8) comes after None.
         /// </summary>
-        DualSample = 8
+        DualSample = 8,
+        // Names the test services use
+        NotSet = None,
+        CalibrationAndCompensation = Calibration,
+        SDT = Standard,
+        ADVANCED = 9,
+        Contamination = 10,
+        Default = 11,
+        Manufacturing = 12,
+        FeperimentMenu = Calibration,
     };
 }

@@ -41,6 +41,42 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// <summary>
         /// The value is PunchHoming + 1 = 43.
         /// </summary>
-        PunchPunching = PunchHoming + 1
+        PunchPunching = PunchHoming + 1,
+        // The auto-motion states the PCU node reads from the motion status, numbered as the instrument sends them
+        None = NotMoving,
+        AutoMotionSupportCheck = 10,
+        Close = 11,
+        Open = 12,
+        AutoMotionCloseHome = 13,
+        AutoMotionLowTempTest = 14,
+        AutoMotionMicroComp = 15,
+        AutoMotionMidTempTest = 16,
+        AutoMotionMove = 17,
+        AutoMotionOpenFinalSpeed = 18,
+        AutoMotionOpenHome = 19,
+        AutoMotionOpenHome1 = 20,
+        AutoMotionPause1 = 21,
+        Pause2 = 22,
+        Pause3 = 23,
+        Pause4 = 24,
+        Pause5 = 25,
+        AutoMotionPause6 = 26,
+        AutoMotionSupport1 = 27,
+        AutoMotionSupport2 = 28,
+        AutoMotionSupport3 = 29,
+        AutoMotionSupport4 = 30,
+        AutoMotionSupportCLose = 31,
+        AutoMotionSupportOpen = 32,
+        AutoMotionSupportWrite = 33,
+        AutoMotionHighTempTest = 34,
+        AutoMotionHomeLifter = 35,
+        AutoMotionFindZero = 36,
+        AutoMotionSupport5 = 37,
+        AutoMotionLidHome = 38,
+        AutoMotionToXYPosition = 39,
+        CurieMagnetSelect = 40,
+        AutoMotionToFractionOpen = 41,
+        HallSensorRead = 42,
+        CurieMagneticPosition = 43,
     }
 }

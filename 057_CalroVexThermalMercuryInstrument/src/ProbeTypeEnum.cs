@@ -13,6 +13,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Flexural = 0x05,
         Volumetric = 0x06,
         ParallelPlateRheometer = 0x07,
-        FilmORFiber = 0x08
+        FilmORFiber = 0x08,
+        FlexualLinear = Flexural,
+        // Other names the TMA views use: Undefined shows as None, Tension is the film-or-fiber probe.
+        Undefined = None,
+        Tension = FilmORFiber
     };
 }

@@ -7,6 +7,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         None = 0,
         Creep = 1,
-        Relaxation = 2
+        Relaxation = 2,
+        // Names the TMA procedure uses: a stress parameter holds the load (creep), a strain or
+        // displacement parameter holds the deformation (relaxation)
+        NA = None,
+        Static = Creep,
+        Dynamic = Relaxation
     };
 }

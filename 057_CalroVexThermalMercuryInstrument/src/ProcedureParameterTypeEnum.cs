@@ -8,6 +8,13 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         None = 0,
         Force = 1,
         Stress = 2,
-        Strain = 3
+        Strain = 3,
+        Displacement = 4,
+        ParameterDensity = 5,
+        // Names the TMA test uses for the same types
+        NONE = None,
+        FORCE = Force,
+        STRESS = Stress,
+        STRAIN = Strain
     };
 }

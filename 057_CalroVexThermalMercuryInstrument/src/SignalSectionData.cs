@@ -189,9 +189,9 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
             writer.WriteExternalDataField(
                 entityId,
                 Fields.Signals,
-                unique: Guid.NewGuid().ToString("n"),
-                valueToWrite: _signalList,
-                action: (s, w) =>
+                externalDataName: Guid.NewGuid().ToString("n"),
+                state: _signalList,
+                writeData: (s, w) =>
                         {
                             for (var i = 0; i < s.Count; ++i)
                             {

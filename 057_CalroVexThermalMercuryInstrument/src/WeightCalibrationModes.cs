@@ -9,5 +9,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Manual,
         VerifyAfterCal,
         VerifyOnly,
+        Advanced,
+        AutomaticEmptyLowHighPan,
+        AutomaticEmptyLowHighPanVerify,
+        AutomaticVerifyEmptyLowHighPan,
+        WeightCalSemiManual,
+        WeightVerification,
     };
 }

@@ -18,6 +18,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         TGA = 5,
         TGAStep = 6,
         TMA = 7,
-        DMA = 8
+        DMA = 8,
+        Full = 9
 	}
 }

@@ -8,6 +8,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		No = 0,
 		Yes = 1,
 		False = No,
-		True = Yes
+		True = Yes,
+		Analysis = 2,
+		COPY_FROM_EXPERIMENT = 3,
+		Radio = 4,
+		Zone = 5,
+		TrueValue = Yes,
+		StorageToMatrix = Yes,
+		CoordinateSystem = 6
 	}
 }

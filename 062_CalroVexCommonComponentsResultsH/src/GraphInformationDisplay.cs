@@ -12,6 +12,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		Header = 2,
 		Footer = 4,
 		InformationText = 8,
-		Legend = 16
+		Legend = 16,
+		Sample = 32,
+		Method = 64,
+		Instrument = 128,
+		InstrumentCalibration = 256,
+		Procedure = 512
 	}
 }

@@ -8,6 +8,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		Left = 0,
 		LeftFullWidth = 1,
 		Center = 2,
-		Right = 3
+		Right = 3,
+		BeforeXAxisTitle = 4,
+		TopLeft = 5,
+		TopRight = 6,
+		BottomLeft = 7
 	}
 }

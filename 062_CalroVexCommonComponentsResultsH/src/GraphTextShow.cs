@@ -13,6 +13,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		SingleFileOnly = 4,
 		IfAllSame = 8,
 		NoItemName = 16,
-		Always = 3
+		Always = 3,
+		OnlyIfSet = 32,
+		OnScreen = Screen,
+		OnPrinter = Printer,
+		Dialog = 64,
+		OnlyOnePointActive = 128
 	}
 }

@@ -17,5 +17,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
         Running,
         Run,
         NotApplicable,
+        FINISHED,
+        RunningTest,
+        Started,
+        Yes,
+        Done = Run,
+        RUNNING = Running,
+        NOT_RUNNING = NotRun,
+        Paused = 8
     }
 }

@@ -34,7 +34,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
             Zero,
             Unknown,
             LastValue,
-            NotSpecified
+            NotSpecified,
+            AllNaN,
         }
 
         CommentList _comments = new CommentList();

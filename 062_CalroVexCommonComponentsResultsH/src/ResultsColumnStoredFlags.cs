@@ -13,5 +13,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
         ModifiedSinceCreation = 1,
         HiddenFromUser = 2,
         HasComments = 4,
+        CalculatedDeleted = 8,
+        HasNoValues = 16,
+        Left = 32,
+        AdaptiveFlag=64,
+        StoredLastRun = 128
     }
 }

@@ -11,5 +11,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
         None = 0,
         NotStoredWithFile = 1,
         Calculated = 4,
+        Empty = 8,
+        WriteMask = 16,
+        DimensiongChangeFlag=32,
     }
 }

@@ -44,6 +44,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
             StandardStoredAndCalculated,
             StandardAndExtendedStored,
             StandardAndExtendedStoredAndCalculated,
+            AddMercuryZoneDefaults,
+            CALIBRATION,
+            None,
+            UnplottableProcedure,
+            Default = StandardStored
         }
 
         #region Private Fields
@@ -204,7 +209,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // When variables are exported into Excel, ID is not added in the same function and is instead done after the fact using this code:
             if ((exportModes & ParameterInformationExportMode.Variables) == ParameterInformationExportMode.Variables)
             {
-                list.UpdateAll((pi, _) => pi.UpdateWith(id: pi.Id.ToString(), sourceBucketId: Guid.Empty));
+                list.UpdateAll((pi, _) => pi.UpdateWith(resourceId: pi.Id.ToString()));
             }
             return list;
         }
@@ -252,17 +257,17 @@ namespace CalroVex.CommonComponents.ResultsHandler
                                 // Numeric values are converted to display units first and then
                                 // formatted without a second conversion.
                                 parameterList.Add(ParameterInformationFromScalarFactory.CreateFromScalar(location, scalar, variable, preferences, name,
-                                    variable.FormatWithoutConvert(ConvertDoubleToDisplayValue(variable, scalar.GetDouble(), preferences), preferences, null), null, null, this));
+                                    variable.FormatWithoutConvert(ConvertDoubleToDisplayValue(variable, scalar.GetDouble(), preferences), preferences, null), null, null, this, null));
                             }
                             else if (scalar.StorageType == ValueStorageType.DateTime)
                             {
                                 // Dates are formatted in the current culture, so the text differs
                                 // between machines with different settings.
-                                parameterList.Add(ParameterInformationFromScalarFactory.CreateFromScalar(location, scalar, variable, preferences, name, scalar.GetDateTime().ToString(CultureInfo.CurrentCulture), null, null, this));
+                                parameterList.Add(ParameterInformationFromScalarFactory.CreateFromScalar(location, scalar, variable, preferences, name, scalar.GetDateTime().ToString(CultureInfo.CurrentCulture), null, null, this, null));
                             }
                             else
                             {
-                                parameterList.Add(ParameterInformationFromScalarFactory.CreateFromScalar(location, scalar, variable, preferences, name, scalar.GetString(), null, null, this));
+                                parameterList.Add(ParameterInformationFromScalarFactory.CreateFromScalar(location, scalar, variable, preferences, name, scalar.GetString(), null, null, this, null));
                             }
                         }
                     }

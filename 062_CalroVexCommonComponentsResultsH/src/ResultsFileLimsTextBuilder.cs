@@ -136,7 +136,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
 
         public static IReadOnlyList<ParameterInformation> GetSampleParameters(
-            IResultsFile results,
+            this IResultsFile results,
             ParameterInformationExportMode exportModes)
         {
             // A results object that lacks the interface, or whose method returns null, gives an
@@ -146,7 +146,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
 
         public static IReadOnlyList<ParameterInformation> GetGeometryParameters(
-            IResultsFile results,
+            this IResultsFile results,
             ParameterInformationExportMode exportModes)
         {
             return (results as IExperimentGeometryParameters)?.GetGeometryParameters(exportModes)
@@ -154,7 +154,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
 
         public static IReadOnlyList<ParameterInformation> GetProcedureParameters(
-            IResultsFile results,
+            this IResultsFile results,
             ParameterInformationExportMode exportModes)
         {
             return (results as IExperimentProcedureParameters)?.GetProcedureParameters(exportModes)

@@ -8,5 +8,12 @@ namespace CalroVex.CommonComponents.ResultsHandler
         Sample = 0,
         Geometry = 1,
         Procedure = 2,
+        General = 3,
+        SampleInformation = 4,
+        Test = 5,
+        TestSettings = 6,
+        Results = 7,
+        Analyses = 8,
+        Preferences = 9,
     }
 }

@@ -15,6 +15,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         ErrorDuringCalculation = 8,
         ModifiedSinceCreation = 0x10,
         Hidden = 0x20,
+        OK = None,
     }
 
     [Flags]

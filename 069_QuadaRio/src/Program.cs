@@ -530,16 +530,16 @@ namespace QuadaRio
 
         public static bool isNGInstrument(UDPMessageListener.TA_ID instTypeID)
         {
-            if (instTypeID == UDPMessageListener.TA_ID.ID_Unknown)
+            if (instTypeID == UDPMessageListener.TA_ID.ID_NULL)
             {
                 return false;
             }
             // The range checks use the enum's numeric order. The DISCOVERY start and end values
             // themselves are excluded.
-            if ((instTypeID >= UDPMessageListener.TA_ID.ID_TGAGen2 && instTypeID <= UDPMessageListener.TA_ID.ID_DSCGen2) ||
+            if ((instTypeID >= UDPMessageListener.TA_ID.ID_ARESG2 && instTypeID <= UDPMessageListener.TA_ID.ID_AR1500EX) ||
                 instTypeID == UDPMessageListener.TA_ID.ID_AR2000EX ||
                 instTypeID == UDPMessageListener.TA_ID.ID_ARG2 ||
-                (instTypeID > UDPMessageListener.TA_ID.ID_DISCOVERY_SERVICET_START && instTypeID < UDPMessageListener.TA_ID.ID_DISCOVERY_SERVICET_END)
+                (instTypeID > UDPMessageListener.TA_ID.ID_NGTHERMALOFFSET && instTypeID < UDPMessageListener.TA_ID.ID_NGTHERMALEND)
                 || instTypeID == UDPMessageListener.TA_ID.ID_DHR1
                 || instTypeID == UDPMessageListener.TA_ID.ID_DHR2
                 || instTypeID == UDPMessageListener.TA_ID.ID_DHR3

@@ -25,8 +25,8 @@ namespace CalroVex.MercurySaViewModels.ViewModels
         private readonly IMercuryVariable _mercuryVariable;
         private ITestService _testService;
         private IUnitsService _unitsService;
-        private TAResourcesXAML.SupportClasses.Validators.IValidatableProperty _gdmFlowControlInput;
-        private TAResourcesXAML.SupportClasses.Validators.IValidatableProperty _gdmPercentBControlInput;
+        private VelroLio.SupportClasses.Validators.IValidatableProperty _gdmFlowControlInput;
+        private VelroLio.SupportClasses.Validators.IValidatableProperty _gdmPercentBControlInput;
         
         public SABlendingGdmViewModel(IApplicationService applicationService, INotificationService notificationService, ISignalsService signalsService, ITestService testService, IUnitsService unitsService)
         {
@@ -88,10 +88,10 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 // property change is ignored.
                 switch (e.PropertyName)
                 {
-                    case nameof(ISABlendingGdmModel.Gas3Type):
+                    case nameof(IMercuryBlendingGDM.Gas3Type):
                         RaisePropertyChanged(nameof(Gas3Text));
                         break;
-                    case nameof(ISABlendingGdmModel.Gas4Type):
+                    case nameof(IMercuryBlendingGDM.Gas4Type):
                         RaisePropertyChanged(nameof(Gas4Text));
                         break;
                 }

@@ -14,6 +14,8 @@ using CalroVex.Utils;
 // ReSharper disable UseObjectOrCollectionInitializer
 namespace CalroVex.Common.JsonExport
 {
+  using Analysis = CalroVex.Common.DataExportSchema.Analysis;
+
   public static partial class JsonWriter
   {    
     #region Analysis
@@ -178,7 +180,7 @@ namespace CalroVex.Common.JsonExport
         {
           foreach (var p in CreateCollectionElementsEnumerable(mp, Analysis.PassFailResults))
           {
-            var analysisParameters = p.parameterInformationList;
+            var analysisParameters = p.NestedParameters;
 
             ctx = WriteAnalysisPassFailResult(w, ctx, analysisParameters);
           }
@@ -311,7 +313,7 @@ namespace CalroVex.Common.JsonExport
         {
           foreach (var p in CreateCollectionElementsEnumerable(procParameters, Procedure.Steps))
           {
-            var parameters = p.parameterInformationList;
+            var parameters = p.NestedParameters;
 
             ctx = WriteProcedureStep(w, ctx, parameters);
           }
@@ -439,7 +441,7 @@ namespace CalroVex.Common.JsonExport
       IReadOnlyList<ParameterInformation> otherParameterInformation)
     {
       var calibrationParameterLists = CreateCollectionElementsEnumerable(otherParameterInformation, InstrumentConfiguration.Calibrations)
-        .Select(p => p.parameterInformationList)
+        .Select(p => p.NestedParameters)
         .ToList();
 
       // The Calibrations property is added only when there is at least one calibration.

@@ -37,7 +37,7 @@ namespace CalroVex.Common.JsonExport
                 // which reads onward from index i. Entries are filtered against the table's own
                 // element namespace, not the "Calibration" namespace, so table columns need not be
                 // tagged as calibration values.
-                if (pi.Type == ParameterInformationType.CollectionElements)
+                if (pi.Type == ParameterInformationType.CollectionElementStart)
                 {
                     // The element namespace is looked up by the table's export field, so every
                     // table keyword used here needs an entry in
@@ -303,7 +303,7 @@ namespace CalroVex.Common.JsonExport
                         ), 
                         CreatePropertyDescriptorFromParameterInformation(
                             paramList.FirstOrDefault(p => p.DataExportField?.GetKeyInstanceAs<Keyword>() == AV.Value),
-                            exceptions: AV.Value.Name.Yield().ToImmutableSet()
+                            requiredPropertyNames: ImmutableSet.Create(AV.Value.Name)
                         )
                     )
             );

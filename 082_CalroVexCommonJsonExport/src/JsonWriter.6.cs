@@ -25,7 +25,7 @@ namespace CalroVex.Common.JsonExport
             {
                 ParameterInformation parameterInformation = modelParameters[i];
 
-                if (parameterInformation.Type == ParameterInformationType.ValueList)
+                if (parameterInformation.Type == ParameterInformationType.CollectionStart)
                 {
                     // The null-conditional leaves this null when the export field is missing,
                     // which only matches when the collection keyword itself is null.
@@ -40,12 +40,12 @@ namespace CalroVex.Common.JsonExport
         }
 
         /// <summary>
-        /// A parameter is shown only when it is a variable, isn't flagged Hidden, its export
+        /// A parameter is shown only when it is a value, is visible, its export
         /// keyword is in the given namespace, and its value can be written against the defaults.
         /// </summary>
         static bool CheckIfIsPropertyValueToShowToUserWithNamespace(this ParameterInformation parameterInformation, string dataExportKeywordNamespace, IImmutableDictionary defaultValueByPropertyName = null)
         {
-            bool isPropertyInformation = parameterInformation.Type == ParameterInformationType.Variable && (parameterInformation.ExportModes & ParameterExportModes.Hidden) == 0;
+            bool isPropertyInformation = parameterInformation.Type == ParameterInformationType.Value && parameterInformation.IsVisible;
 
             if (isPropertyInformation)
             {

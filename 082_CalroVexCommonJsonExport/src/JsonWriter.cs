@@ -8,6 +8,7 @@ using CalroVex.Utils;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
 using CalroVex.Common.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.Variables;
@@ -109,7 +110,7 @@ namespace CalroVex.Common.JsonExport
                 var writtenPaths = new List<string>();
                 // A CollectionElement keyed as Sample marks a run holding several samples. Only
                 // then is the output split per sample.
-                if (sampleParameters.Any(pi => pi.Type == ParameterInformationType.CollectionElement && pi.DataExportField?.GetKeyInstanceAs<Keyword>() == Experiment.Sample))
+                if (sampleParameters.Any(pi => pi.Type == ParameterInformationType.CollectionElementStart && pi.DataExportField?.GetKeyInstanceAs<Keyword>() == Experiment.Sample))
                 {
                     WriteMultiSampleFiles(
                         destinationFilePath,
@@ -510,12 +511,12 @@ namespace CalroVex.Common.JsonExport
                     ctx,
                     /*Default*/
                     new ResultsLogItem(
-                        LogLevel.Info,
-                        "Default",
+                        ResultsLogItemType.Information,
                         /*Default log message code for calling from api*/
                         3000,
                         "Measurement from JSON Export",
                         DateTime.UtcNow,
+                        "Default",
                         "Administrator"))); // We assume that it's from Administrator user.
 
         private static IImmutableDictionary WriteLogEntry(

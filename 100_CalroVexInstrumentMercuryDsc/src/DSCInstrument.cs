@@ -86,7 +86,7 @@ namespace CalroVex.InstrumentMercuryDSC
         /// The Discovery DSC 25 defaults to high-temperature pans, and every other model defaults
         /// to Tzero aluminum.
         /// </summary>
-        public MercuryPanTypesEnum DefaultPanType => Cortex.Model != MercuryInstrumentModels.Discovery_DSC_25 ? MercuryPanTypesEnum.TzeroAluminum : MercuryPanTypesEnum.HighTemperature;
+        public MercuryPanTypesEnum DefaultPanType => Cortex.Model != MercuryInstrumentModels.Discovery_DSC_25 ? MercuryPanTypesEnum.TzeroAlum : MercuryPanTypesEnum.HighTemperature;
 
         protected override void InitializeDefinitions()
         {
@@ -106,54 +106,54 @@ namespace CalroVex.InstrumentMercuryDSC
             // The set-procedure action has no reply object. The get action uses the same type for
             // both request and reply.
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetProcedureAction", new DSCCmdSetProcedureAction(false), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetProcedureAction", new DSCCmdGetProcedureAction(true), new DSCCmdGetProcedureAction(true), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetProcedureAction", new DSCCmdGetProcedureAction(true), new DSCCmdGetProcedureAction(true), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetTZeroCalibrationCommand", new DSCCmdGetTZeroCalibrationCommand(), new DSCCmdGetTZeroCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetTZeroCalibrationCommand", new DSCCmdGetTZeroCalibrationCommand(), new DSCCmdGetTZeroCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetTZeroCalibrationCommand", new DSCCmdSetTZeroCalibrationCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetPanFactorsCommand", new DSCCmdGetPanFactorsCommand(), new DSCCmdGetPanFactorsResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetPanFactorsCommand", new DSCCmdGetPanFactorsCommand(), new DSCCmdGetPanFactorsResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetPanFactorsCommand", new DSCCmdSetPanFactorsCommand(), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetEinsteinConstantsCommand", new DSCCmdGetEinsteinConstantsCommand(), new DSCCmdGetEinsteinConstantsResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetEinsteinConstantsCommand", new DSCCmdGetEinsteinConstantsCommand(), new DSCCmdGetEinsteinConstantsResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetEinsteinConstantsCommand", new DSCCmdSetEinsteinConstantsCommand(), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetHeatFlowTypeCommand", new DSCCmdGetHeatFlowTypeCommand(), new DSCCmdGetHeatFlowTypeResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetHeatFlowTypeCommand", new DSCCmdGetHeatFlowTypeCommand(), new DSCCmdGetHeatFlowTypeResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetHeatFlowTypeCommand", new DSCCmdSetHeatFlowTypeCommand(), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetCellConstantCalibrationCommand", new DSCCmdGetCellConstantCalibrationCommand(), new DSCCmdGetCellConstantCalibrationResponse(MercuryInstrumentModels.DSC_Base), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetCellConstantCalibrationCommand", new DSCCmdGetCellConstantCalibrationCommand(), new DSCCmdGetCellConstantCalibrationResponse(MercuryInstrumentModels.DSC_Base), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetCellConstantCalibrationCommand", new DSCCmdSetCellConstantCalibrationCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetIsoKcellCalibrationCommand", new DSCCmdGetIsoKcellCalibrationCommand(), new DSCCmdGetIsoKcellCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetIsoKcellCalibrationCommand", new DSCCmdGetIsoKcellCalibrationCommand(), new DSCCmdGetIsoKcellCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetIsoKcellCalibrationCommand", new DSCCmdSetIsoKcellCalibrationCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetTemperatureCalibrationCommand", new DSCCmdGetTemperatureCalibrationCommand(), new DSCCmdGetTemperatureCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetTemperatureCalibrationCommand", new DSCCmdGetTemperatureCalibrationCommand(), new DSCCmdGetTemperatureCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetTemperatureCalibrationCommand", new DSCCmdSetTemperatureCalibrationCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetT1CalibrationCommand", new DSCCmdGetT1CalibrationCommand(), new DSCCmdGetT1CalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetT1CalibrationCommand", new DSCCmdGetT1CalibrationCommand(), new DSCCmdGetT1CalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetT1CalibrationCommand", new DSCCmdSetT1CalibrationCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetECurveCommand", new DSCCmdGetECurveCommand(), new DSCCmdGetECurveResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetECurveCommand", new DSCCmdGetECurveCommand(), new DSCCmdGetECurveResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetECurveCommand", new DSCCmdSetECurveCommand(), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetHeatCapacityCalibrationCommand", new DSCCmdGetHeatCapacityCalibrationCommand(), new DSCCmdGetHeatCapacityCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetHeatCapacityCalibrationCommand", new DSCCmdGetHeatCapacityCalibrationCommand(), new DSCCmdGetHeatCapacityCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetHeatCapacityCalibrationCommand", new DSCCmdSetHeatCapacityCalibrationCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetRevHeatCapacityCalibrationCommand", new DSCCmdGetRevHeatCapacityCalibrationCommand(), new DSCCmdGetRevHeatCapacityCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetRevHeatCapacityCalibrationCommand", new DSCCmdGetRevHeatCapacityCalibrationCommand(), new DSCCmdGetRevHeatCapacityCalibrationResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetRevHeatCapacityCalibrationCommand", new DSCCmdSetRevHeatCapacityCalibrationCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetLeaveCoolerOnBetweenRunsCommand", new DSCCmdGetLeaveCoolerOnBetweenRunsCommand(), new DSCCmdGetLeaveCoolerOnBetweenRunsResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetLeaveCoolerOnBetweenRunsCommand", new DSCCmdGetLeaveCoolerOnBetweenRunsCommand(), new DSCCmdGetLeaveCoolerOnBetweenRunsResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetLeaveCoolerOnBetweenRunsCommand", new DSCCmdSetLeaveCoolerOnBetweenRunsCommand(), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetFEPEcalCommand", new DSCCmdSetFEPEcalCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetFEPEcalCommand", new DSCCmdGetFEPEcalCommand(), new DSCCmdGetFEPEcalResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetFEPEcalCommand", new DSCCmdGetFEPEcalCommand(), new DSCCmdGetFEPEcalResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetFEPExtendedEcalCommand", new DSCCmdSetFEPExtendedEcalCommand(null), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetFEPExtendedEcalCommand", new DSCCmdGetFEPExtendedEcalCommand(), new DSCCmdGetFEPExtendedEcalResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetFEPExtendedEcalCommand", new DSCCmdGetFEPExtendedEcalCommand(), new DSCCmdGetFEPExtendedEcalResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdSetFEPCoolerTypeCommand", new DSCCmdSetFEPCoolerTypeCommand(), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdGetFEPCoolerTypeCommand", new DSCCmdGetFEPCoolerTypeCommand(), new DSCCmdGetFEPCoolerTypeResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdGetFEPCoolerTypeCommand", new DSCCmdGetFEPCoolerTypeCommand(), new DSCCmdGetFEPCoolerTypeResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GET, @"DSCCmdLNPGetAutoFillCommand", new DSCCmdLNPGetAutoFillCommand(), new DSCCmdLNPGetAutoFillResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, @"DSCCmdLNPGetAutoFillCommand", new DSCCmdLNPGetAutoFillCommand(), new DSCCmdLNPGetAutoFillResponse(), uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
             CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.PUT, @"DSCCmdLNPSetAutoFillCommand", new DSCCmdLNPSetAutoFillCommand(), null, uint.MaxValue, int.MaxValue, null) { ResponseTimeout = 10000 });
 
             //Add in the available hardware, so we can loop through this list to create objects when we connect
@@ -470,11 +470,11 @@ namespace CalroVex.InstrumentMercuryDSC
                     _panTypeList = new List<MercuryPanType>
                     {
                         new MercuryPanType(MercuryPanTypesEnum.None, CalroVex.ThermalResources.Properties.Resources.None),
-                        new MercuryPanType(MercuryPanTypesEnum.TzeroAluminum, CalroVex.ThermalResources.Properties.Resources.TzeroAluminum),
-                        new MercuryPanType(MercuryPanTypesEnum.TzeroAluminumHermetic, CalroVex.ThermalResources.Properties.Resources.TzeroAluminumHermetic),
-                        new MercuryPanType(MercuryPanTypesEnum.TzeroAluminumPinHoleHermetic, CalroVex.ThermalResources.Properties.Resources.TzeroAluminumPinHoleHermetic),
-                        new MercuryPanType(MercuryPanTypesEnum.TzeroAlodAluminumHermetic,CalroVex.ThermalResources.Properties.Resources.TzeroAlodAluminumHermetic),
-                        new MercuryPanType(MercuryPanTypesEnum.TzeroAluminumLowMass, CalroVex.ThermalResources.Properties.Resources.TZeroAluminumLowMass),
+                        new MercuryPanType(MercuryPanTypesEnum.TzeroAlum, CalroVex.ThermalResources.Properties.Resources.TzeroAluminum),
+                        new MercuryPanType(MercuryPanTypesEnum.TzeroAlumHermetic, CalroVex.ThermalResources.Properties.Resources.TzeroAluminumHermetic),
+                        new MercuryPanType(MercuryPanTypesEnum.TzeroAlumPinHoleHermetic, CalroVex.ThermalResources.Properties.Resources.TzeroAluminumPinHoleHermetic),
+                        new MercuryPanType(MercuryPanTypesEnum.TzeroAlodAlumHermetic,CalroVex.ThermalResources.Properties.Resources.TzeroAlodAluminumHermetic),
+                        new MercuryPanType(MercuryPanTypesEnum.TZeroAluminumLowMass, CalroVex.ThermalResources.Properties.Resources.TZeroAluminumLowMass),
                         new MercuryPanType(MercuryPanTypesEnum.Aluminum, CalroVex.ThermalResources.Properties.Resources.Aluminum),
                         new MercuryPanType(MercuryPanTypesEnum.AluminumHermetic, CalroVex.ThermalResources.Properties.Resources.AluminumHermetic),
                         new MercuryPanType(MercuryPanTypesEnum.AluminumPinHoleHermetic,CalroVex.ThermalResources.Properties.Resources.AluminumPinHoleHermetic),

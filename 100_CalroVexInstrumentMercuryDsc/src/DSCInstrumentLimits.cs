@@ -8,6 +8,7 @@ namespace CalroVex.InstrumentMercuryDSC
     using InstrumentMercuryTypesDsc.Actions.Commands;
     using InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
     using InstrumentMercuryTypesDsc.Actions.Commands.FEP;
+    using FEP = InstrumentMercuryTypesDsc.Actions.Commands.FEP;
 
     /// <summary>
     /// Works out the allowed test temperature range and service maximum from cooler, cell, purge
@@ -145,7 +146,7 @@ namespace CalroVex.InstrumentMercuryDSC
                     {
                         case DscPressureGasTypesEnum.Static_Air:
                         case DscPressureGasTypesEnum.Air:
-                        case DscPressureGasTypesEnum.CO2:
+                        case DscPressureGasTypesEnum.CarbonDioxide:
                         case DscPressureGasTypesEnum.Argon:
                         case DscPressureGasTypesEnum.Vacuum:
                         case DscPressureGasTypesEnum.H2_LEL:

@@ -10,6 +10,7 @@ using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Thermal.Common.ThermalResources;       //ThermalUIResX
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using Immutable2;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.Mercury.General
 {

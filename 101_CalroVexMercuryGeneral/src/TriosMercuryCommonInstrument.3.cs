@@ -41,6 +41,7 @@ using CalroVex.Common.Variables;
 using CalroVex.Thermal.Mercury.Dsc.Model.InstrumentService.InstrumentMercuryTypesDsc;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using SettingConstants = CalroVex.Common.PublicInterfaces.Guardian.SettingConstants;
 
 #endregion NameSpaces
 
@@ -324,7 +325,7 @@ namespace CalroVex.Mercury.General
                                     if (Results != null && Results.Doc != null && !Results.Doc.IsDisposed &&
                                         !MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.EnforceFileVersioning))
                                     {
-                                        (MainApp.App as IDocViewApp).SaveFile(Results.Doc);
+                                        (MainApp.App as IDocViewApp).SaveFile(Results.Doc, true);
                                     }
                                     TheNotificationService.LogDebugMessage("ProcedureEnd(plugin) save file end");
                                 }
@@ -343,7 +344,7 @@ namespace CalroVex.Mercury.General
                             if (Results != null && Results.Doc != null && !Results.Doc.IsDisposed)
                             {
                                 TheNotificationService.LogDebugMessage("ProcedureEnd(plugin) saving the data file");
-                                (MainApp.App as IDocViewApp).SaveFile(Results.Doc);
+                                (MainApp.App as IDocViewApp).SaveFile(Results.Doc, true);
                             }
                         }
                         catch (Exception ex)
@@ -604,9 +605,9 @@ namespace CalroVex.Mercury.General
                 }                
 #pragma warning restore 618
 
-                if (IsRunning && MainApp.App.As<IDocViewApp>().RunningDoc != null)
+                if (IsRunning && (MainApp.App as IDocViewApp).RunningDoc != null)
                 {
-                    MainApp.App.As<ICmdConsumer>().HandleCmd(new MenuItemWrapper("GotoActiveDocument"));
+                    (MainApp.App as ICmdConsumer).HandleCmd(new MenuItemWrapper("GotoActiveDocument"));
                 }
                 _firstInitialized = true;
             }

@@ -63,14 +63,14 @@ namespace CalroVex.Mercury.General
             if (host != null && _nodeStatusBarItemMap.Count == 0)
             {
                 //Create a label for procedural status
-                IStatusBarLabel Procedurelabel = host.CreateNewStatusBarItem() as IStatusBarLabel;
+                IStatusBarLabel Procedurelabel = host.CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel;
                 Procedurelabel.Text = "Run Status:" + TheMercuryInstrument.Cortex.ProcedureRunStatus;
                 Procedurelabel.Add(StatusBarPosition.right);
                 //Add the labe to collection
                 _propertyStatusBarItemMap.Add("ProcedureRunStatus", Procedurelabel);
 
                 //Create a label for procedural ending status
-                IStatusBarLabel ProcedureEndingLabel = host.CreateNewStatusBarItem() as IStatusBarLabel;
+                IStatusBarLabel ProcedureEndingLabel = host.CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel;
                 ProcedureEndingLabel.Text = "End Status:" + TheMercuryInstrument.Cortex.ProcedureEndStatus;
                 ProcedureEndingLabel.Add(StatusBarPosition.right);
                 //Add the labe to collection
@@ -109,7 +109,7 @@ namespace CalroVex.Mercury.General
                 #region Status bar clock
 
                 //Always display the time
-                IStatusBarLabel clock = host.CreateNewStatusBarItem() as IStatusBarLabel;
+                IStatusBarLabel clock = host.CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel;
                 clock.Text = DateTime.Now.ToString("T");
                 clock.Image = Resources.clock;
                 clock.Add(StatusBarPosition.right);
@@ -117,7 +117,7 @@ namespace CalroVex.Mercury.General
                 #endregion
 
                 //Ready:
-                IStatusBarLabel lbl = host.CreateNewStatusBarItem() as IStatusBarLabel;
+                IStatusBarLabel lbl = host.CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel;
                 lbl.Text = "Ready:";
                 lbl.Add(StatusBarPosition.left);
 
@@ -326,7 +326,7 @@ namespace CalroVex.Mercury.General
                 return;
 
             //Create a label for the node
-            IStatusBarLabel nodeLabel = host.CreateNewStatusBarItem() as IStatusBarLabel;
+            IStatusBarLabel nodeLabel = host.CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel;
             nodeLabel.Text = node.LocalizedName;
 
             //Set icons in case of error or not connected (also done by the observer later)

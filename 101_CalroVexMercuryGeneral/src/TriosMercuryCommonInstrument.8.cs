@@ -270,8 +270,7 @@ namespace CalroVex.Mercury.General
                 // The failure is only logged at Debug level, and false is returned; no dialog is
                 // shown.
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Debug, StandardsTableAlarmId,
-                                                          String.Format(Resources.FailedToSaveTempStandards, TheApplicationService.AllUsersInstrumentPath + "\\Misc\\TemperatureStandards.std"),
-                                                          notSentByCortex:false);
+                                                          String.Format(Resources.FailedToSaveTempStandards, TheApplicationService.AllUsersInstrumentPath + "\\Misc\\TemperatureStandards.std"));
                 returnValue = false;
             }
             return returnValue;
@@ -336,7 +335,7 @@ namespace CalroVex.Mercury.General
                     // before the failure are dropped, and the DTA filter is not applied to the
                     // defaults.
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Debug, StandardsTableAlarmId,
-                                                              Resources.FailedToLoadTempStandards, notSentByCortex:false);
+                                                              Resources.FailedToLoadTempStandards);
                 }
             }
             // The list is a copy, but it holds the same default objects, so editing an entry edits
@@ -377,8 +376,7 @@ namespace CalroVex.Mercury.General
             catch (Exception)
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Debug, StandardsTableAlarmId,
-                                                          String.Format(Resources.FailedToSaveTempStandards, TheApplicationService.AllUsersInstrumentPath + "\\Misc\\CTEStandards.std"),
-                                                          notSentByCortex:false);
+                                                          String.Format(Resources.FailedToSaveTempStandards, TheApplicationService.AllUsersInstrumentPath + "\\Misc\\CTEStandards.std"));
                 returnValue = false;
             }
             return returnValue;
@@ -418,7 +416,7 @@ namespace CalroVex.Mercury.General
                 catch (Exception)
                 {
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Debug, StandardsTableAlarmId,
-                                                              Resources.FailedToLoadTempStandards, notSentByCortex:false);
+                                                              Resources.FailedToLoadTempStandards);
                 }
             }
             tempList = new List<MercuryCTEStandard>(DefaultCTEStandards);

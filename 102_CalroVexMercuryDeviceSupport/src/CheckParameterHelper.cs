@@ -19,6 +19,14 @@ namespace CalroVex.MercuryDeviceSupport
             CheckParameter.ForOutOfRange((int)connectAs, 0, 2);
         }
 
+        /// <summary>
+        /// The same check, called on the value.
+        /// </summary>
+        public static void CheckParameterBadConnectAs(this ConnectAs connectAs)
+        {
+            ForBadConnectAs(connectAs);
+        }
+
         public static void ForBadInstrumentCommandResult(InstrumentCommandResult commandResult)
         {
             CheckParameter.ForOutOfRange((int)commandResult, 0, (int)InstrumentCommandResult.FailedResponseDeserializeException);

@@ -39,7 +39,14 @@ namespace CalroVex.MercuryDeviceSupport
         Bench = Master,
         Browse = Viewer,
         Slave = Viewer,
+        Monitor = Viewer,
+        POLLING = Viewer,
+        PortalSlave = Viewer,
         // A connect that names no level asks for the controlling client.
         Any = Master,
+        // Levels the command definitions and the connect use: property reads need none, other commands the service level
+        Nobody = Viewer,
+        AdminOnly = Engineering,
+        Normal = Master,
     }
 }

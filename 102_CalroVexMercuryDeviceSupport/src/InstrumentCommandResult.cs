@@ -39,6 +39,7 @@ namespace CalroVex.MercuryDeviceSupport
         FailedResponseDeserializeException,
         // Other names callers use for the same results.
         Success = Ok,
+        InstrumentCommandResult_Success = Ok,
         NoError = Ok,
         OK = Ok,
         Succeeded = Ok,
@@ -56,5 +57,9 @@ namespace CalroVex.MercuryDeviceSupport
         InstrumentError = FailedResponseErrorCode,
         Timeout = FailedResponseTimeout,
         TimedOut = FailedResponseTimeout,
+        Golden = Ok,
+        CommsError = FailedException,
+        Exception = FailedResponseDeserializeException,
+        ResponseFail = FailedResponseErrorCode,
     }
 }

@@ -32,5 +32,10 @@ namespace CalroVex.MercuryDeviceSupport
         // Other names callers use for the same results.
         ChannelBusy = FailedCommsBusy,
         NoResponse = FailedLoginResponseTimeout,
+        NoError = Ok,
+        Busy = FailedCommsBusy,
+        CommsConnectFailed = ConnectFailed,
+        CommsLoginFailed = LoginFailed,
+        LoginFailedTimeout = FailedLoginResponseTimeout,
     }
 }

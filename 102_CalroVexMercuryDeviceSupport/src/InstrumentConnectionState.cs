@@ -33,5 +33,13 @@ namespace CalroVex.MercuryDeviceSupport
         Offline = Disconnected,
         Warning = DisconnectedWarning,
         Error = DisconnectedError,
+        CONNECTED = Connected,
+        ConnectionLost = Disconnected,
+        Disconnecting = DisconnectedWarning,
+        ConnectError = DisconnectedError,
+        Faulted = DisconnectedError,
+        Simulated,
+        PERMANENTLY_DISCONNECTED,
+        ConnectedOnline = 8,
     }
 }

@@ -37,5 +37,6 @@ namespace CalroVex.MercuryDeviceSupport
         /// Flash.
         /// </summary>
         Flash,
+        Instrument_ID_Current,
     }
 }

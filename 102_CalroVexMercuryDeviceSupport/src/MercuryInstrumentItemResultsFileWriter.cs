@@ -22,7 +22,7 @@ namespace CalroVex.MercuryDeviceSupport
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
                     using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream, new UTF8Encoding(), true))	// working MemoryStream, don't close parent stream
-                    using (LegacyTriFileFormatWriter lftWriter = new LegacyTriFileFormatWriter(binaryWriter))
+                    using (LegacyTriFileFormatWriter lftWriter = new LegacyTriFileFormatWriter(binaryWriter, false))
                     {
                         instrumentItem.Write(lftWriter, context);
                     }

@@ -25,5 +25,12 @@ namespace CalroVex.MercuryDeviceSupport
         /// Debug message.
         /// </summary>
         DebugMessage,
+        // Names the syslog handling uses for the same levels
+        Emergency = CriticalError,
+        Error = MajorError,
+        Warning = MinorError,
+        Info = UserMessage,
+        Debug = DebugMessage,
+        SysLog_Unknown,
     }
 }

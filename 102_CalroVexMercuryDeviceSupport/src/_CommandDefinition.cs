@@ -49,6 +49,14 @@ namespace CalroVex.MercuryDeviceSupport
         // Other names callers use for a property request.
         Get = GetProperty,
         Settings = GetProperty,
+        DoInstrumentTest = 23,
+        PUT = 24,
+        Read = 25,
+        ReadWrite = 26,
+        TGACmdGetProcedureAction = 27,
+        TGACmdSetProcedureAction = 28,
+        Write = 29,
+        WriteOnly = 30,
     }
 
     /// <summary>

@@ -8,6 +8,9 @@ namespace CalroVex.InstrumentMercuryTypesDsc
     {
         DontOverrideGlobalOption = 0,
         OverrideWithFalse = 1,
-        OverrideWithTrue = 2
+        OverrideWithTrue = 2,
+        // Names the DSC test uses: only the T1 calibration overrides, the others keep the global option
+        YES = OverrideWithTrue,
+        NO = DontOverrideGlobalOption
     }
 }

@@ -969,5 +969,11 @@ namespace CalroVex.ThermalResources.Properties {
                 return ResourceManager.GetString("PotentiostatImportFailed", resourceCulture);
             }
         }
+
+        public static string StringGasBlengdingSegment750 {
+            get {
+                return ResourceManager.GetString("StringGasBlengdingSegment750", resourceCulture);
+            }
+        }
     }
 }

@@ -10,12 +10,11 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.ResultsHandler.Utils;
 using CalroVex.Utils;
-using CalroVex.Utils.Resources;
 using CalroVex.XmlRpc.BaseInterface;
 using MainApp = CalroVex.Utils.MainApp;
 using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
+using MessageCode = CalroVex.ThermalResources.NotificationNumber;
 
 #endregion
 

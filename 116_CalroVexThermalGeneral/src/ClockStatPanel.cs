@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using XmlRpcBinding = CalroVex.XmlRpc.TAXmlRpcProxyBase;
 using CalroVex.Utils;
 using CalroVex.ThermalResources;
-using CalroVex.ThermalResources.IconGrabber;
 using Infragistics.Win;
 
 namespace CalroVex.ThermalGeneral 

@@ -9,6 +9,8 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 
 using CalroVex.Common.General.EAVDataFormat;
+using FontStyle = System.Drawing.FontStyle;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;

@@ -30,7 +30,6 @@ using Directory = System.IO.Directory;
 using System.Net;
 using System.Net.NetworkInformation;
 using InstType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
-using ThermalColors = CalroVex.ThermalCommon.ThermalColors;
 using CalroVex.ThermalCommon;
 
 

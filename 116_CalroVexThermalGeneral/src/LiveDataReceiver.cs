@@ -6,12 +6,12 @@ using System.Diagnostics;
 using System.Text;
 
 using CalroVex.XmlRpc;
+using BaseInterface = CalroVex.XmlRpc.BaseInterface;
 
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.ThermalGeneral.TAMethodEditor;
 using CalroVex.ThermalGeneral.ExperimentHistory;
 using CalroVex.Utils;
-using CalroVex.Common.PublicInterfaces.Protocol;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.PublicInterfaces.Guardian;
 

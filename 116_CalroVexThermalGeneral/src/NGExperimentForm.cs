@@ -8,16 +8,12 @@ using System.Diagnostics;
 using CalroVex.Utils;
 using CalroVex.UIComponents;
 using CalroVex.XmlRpc;
-using CalroVex.Thermal.Common.Procedure;
-using CalroVex.Common.Common.EventPublisher;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ThermalGeneral.TAMethodEditor;
-using CalroVex.Thermal.Common.ResultsFileHandler;
 using static CalroVex.XmlRpc.BaseInterface.Helpers;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.CommonComponents.ResultsHandler.ResultsLog;
-using CalroVex.Common.TASegmentSelection;
 
 
 namespace CalroVex.ThermalGeneral {

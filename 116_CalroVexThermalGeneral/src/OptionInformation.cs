@@ -18,7 +18,6 @@ using Renci.SshNet;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.TAXmlRpcLib;
 using CalroVex.ThermalGeneral.ThermalControls;
-using CalroVex.ThermalGeneral.ThermalControls.ThirdParty;
 using CalroVex.Thermal.Discovery.ThermalGeneral;
 using Properties = CalroVex.ThermalResources.Properties;
 

@@ -125,7 +125,7 @@ namespace CalroVex.ThermalGeneral
               variables[column].ConvertFromDisplay(points[column], (int)pointCount, unitsSettings[column], null);
             }
 
-            matrix.SetValues(columnMap[column], resultsStartPoint, pointCount, points[column]);
+            matrix.SetValues(columnMap[column], resultsStartPoint, pointCount, points[column], FromExperiment.Yes);
             if (trySettingStartTime)
             {
               // Only the first mapped column sets the start time, and its first value is used

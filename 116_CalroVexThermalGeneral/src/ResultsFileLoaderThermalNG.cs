@@ -8,6 +8,7 @@ using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.UI;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalCommon;
@@ -835,7 +836,7 @@ namespace CalroVex.ThermalGeneral
                                                                     (InstrumentModeTypes)sample.InstrumentMode,
                                                                     resultsFile.InstrumentType),
                                         CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.Default,
-                                        isLiveData ? FromExperiment.FromExperiment : FromExperiment.NotFromExperiment);
+                                        isLiveData ? FromExperiment.Yes : FromExperiment.No);
                 }
 
                 SetDefaultStepName();

@@ -6,9 +6,7 @@ using System.Diagnostics;
 
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.Readers;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Variables.ExtraData;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 

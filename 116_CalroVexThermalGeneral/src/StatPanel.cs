@@ -4,6 +4,7 @@ using System.Drawing;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
+using BaseInterface = CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral
 {

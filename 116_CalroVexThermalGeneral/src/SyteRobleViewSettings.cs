@@ -6,7 +6,6 @@ using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Utils.PropertyHandling;
-using ECEntry = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.ECEntry<string>;
 using EntityId = CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization.EntityId;
 using Keyword = Immutable2.Keyword;
 using Infragistics.Win.UltraWinGrid;

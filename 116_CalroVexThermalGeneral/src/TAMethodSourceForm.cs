@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.UIComponents;
+using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.ThermalGeneral.TAMethodEditor;
 

@@ -372,7 +372,7 @@ namespace CalroVex.ThermalGeneral
                 // fallback. With neither, the "NGDSC" field table is used so that design time
                 // still resolves the field.
                 iiAccessor acc = iiAccessor.GetInstAccessor() ?? iiAccessor.GetDesignAccessor();
-                var dictionary = TAXmlRpcProxyBase.GetInterfaceFieldInfoDic(acc == null ? "NGDSC" : acc.Startup.InstType);
+                var dictionary = TAXmlRpcProxyBase.GetInterfaceFieldInfoDic(acc == null ? "NGDSC" : acc.Startup.InstType, acc != null && acc.IsDataFileAccessor());
 
                 // If the member is not in the table, the control stays linked with a null
                 // LinkedFieldInfo. The accessor loaders later skip such a control, and
@@ -755,7 +755,7 @@ namespace CalroVex.ThermalGeneral
             string compareMessage = null;
             // If the value is unchanged, Modified is cleared and nothing is validated. This keeps
             // ValidateAndSave from sending it.
-            if (Helpers.IfObjectValueEqual(oldObject, valueFromCtrl, ref compareMessage))
+            if (Helpers.IfObjectValueEqual(oldObject, valueFromCtrl, out compareMessage))
             {
                 iiAccessor.SetObjectProperty("Modified", dataSet, new object[] { false });
                 return true;

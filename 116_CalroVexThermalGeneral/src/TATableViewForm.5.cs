@@ -7,16 +7,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using CalroVex.Collections;
-using CalroVex.Common.General.Verification;
-using CalroVex.Common.PublicInterfaces.ScheduleItem;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.ResultsHandler;
-using CalroVex.QuadaRio;
-using CalroVex.ThermalCommonUI.Dashboard;
 using CalroVex.Utils;
 using CalroVex.Common.DataExportSchema;
-using CalroVex.Common.General.Generic;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.XmlRpc.BaseInterface;
 

@@ -9,23 +9,11 @@ using ActiproSoftware.UIStudio.Dock;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
-using ResultsHandler;
-using CalroVex.AliasService.GUIControls;
-using CalroVex.AliasService.GUIControls.AliasDesignEditor;
-using CalroVex.ApplicationSupport.ResultsBrowserServiceControl;
-using CalroVex.Common.AliasService;
-using CalroVex.Common.AliasService.Model;
 using CalroVex.ThermalCommon;
-using CalroVex.ThermalCommon.Controls;
 using CalroVex.ThermalGeneral;
-using CalroVex.ThermalGeneral.DesignExtension;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.UI.CommonUI.Controls;
 using CalroVex.Utils;
-using CalroVex.Utils.Utility;
 using CalroVex.XmlRpc.BaseInterface;
-using TAStats.Common;
-using ThermalCalculationEngine;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -9,16 +9,13 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.THDCommonComponents.InstrumentGeneral;
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.ThermalGeneral.TAMethodEditor;
 using CalroVex.Utils;
 using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.Thermal;
-using CalroVex.TAMethodEditor.Export;
-using CalroVex.AnalysisPublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using System.Reflection;
-using AliasManager;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using CalroVex.Language;
 using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 

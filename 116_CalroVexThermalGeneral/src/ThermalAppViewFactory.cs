@@ -1,6 +1,4 @@
 using System;
-using CalroVex.Common.General.ExperimentCommon;
-using NGT.Queue.BaseTypes.TAXmlRPCModel.Common;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.ThermalCommon;

@@ -12,6 +12,15 @@ namespace CalroVex.ThermalGeneral
 
 		readonly private IThermalInstrument instrument;
 
+		/// <summary>
+		/// Keeps the instrument the document belongs to and gives it its own undo history.
+		/// </summary>
+		protected ThermalExperimentDoc(IThermalInstrument instrument)
+		{
+			this.instrument = instrument;
+			this.undoHelper = new Utils.UndoableHelper();
+		}
+
 		private void ThermalExperimentDoc_LoadProgressChanged(object sender, ProgressChangeEventArgs e) => throw new Exception(ThermalResources.Properties.Resources.ThermalExperimentDoc_ThermalExperimentDoc_LoadProgressChanged_The_method_or_operation_is_not_implemented_);
 		static string activeDocumentName = "";
 		/// <summary>

@@ -12,7 +12,6 @@ using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using ThermalResources = CalroVex.ThermalResources.Properties.Resources;
-using CalroVex.UnitClasses;
 
 using System.Collections.Generic;
 using System.Linq;
@@ -24,11 +23,10 @@ using System.Net;
 using CalroVex.ThermalGeneral.Analysis;
 using CalroVex.ThermalGeneral.ExperimentHistory;
 using CalroVex.Common.QuadaRio;
-using CalroVex.Common.AliasService;
-using CalroVex.Thermal.Common.ThermalCommon.Alias;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.RenmeDor;
 using static CalroVex.Utils.MainApp;
+using NotifyRecord = CalroVex.XmlRpc.Notify.NotifyRecord;
 
 namespace CalroVex.ThermalGeneral
 {

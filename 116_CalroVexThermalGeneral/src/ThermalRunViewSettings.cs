@@ -5,10 +5,9 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.CommonComponents.IO;
-using CalroVex.Common.PublicInterfaces.CommonComponents.IO.Common.Attributes;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.XmlRpc.BaseInterface;
+using CalroVex.Utils;
 using Keyword = Immutable2.Keyword;
 
 namespace CalroVex.ThermalGeneral

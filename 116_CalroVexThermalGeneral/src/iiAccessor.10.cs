@@ -559,7 +559,7 @@ namespace CalroVex.ThermalGeneral
         /// <param name="id"></param>
         /// <param name="startup">if null the design accessor's startup is used</param>
         /// <returns></returns>
-        public static string GetInstString([Localizable(false)] string id, InstStartupInfo startup)
+        public static string GetInstString([Localizable(false)] string id, InstStartupInfo startup = null)
         {
             // A null startup falls back to the design accessor's startup; if there is no design
             // accessor, null is passed on.
@@ -635,7 +635,7 @@ namespace CalroVex.ThermalGeneral
         /// <param name="procedureGuid">The procedure guid.</param>
         /// <param name="sequence"></param>
         /// <returns></returns>
-        public object GetProcedure(string procedureGuid, object sequence, bool refreshFromInstrument)
+        public object GetProcedure(string procedureGuid, object sequence, bool refreshFromInstrument = false)
         {
             if ((String.IsNullOrEmpty(procedureGuid)) || sequence == null) return null;
             string sequenceGuid = GetObjectProperty("Id", sequence) as String;

@@ -521,7 +521,7 @@ namespace CalroVex.ThermalGeneral
         /// The Form will need to responde this event.
         /// </summary>
         public void InformProcedureContentChanged(Form form, [Localizable(false)] String methodName,
-                String seqGuid, String procGuid, Object newData)
+                String seqGuid, String procGuid, Object newData = null)
         {
             // With no subscribers nothing is raised.
             if (ProcContentChanged != null)

@@ -367,7 +367,7 @@ namespace CalroVex.ThermalGeneral
         /// Get the Design Accessor from the project dictionary
         /// </summary>
         /// <returns></returns>
-        public static iiAccessor GetDesignAccessor(CalroVex.XmlRpc.BaseInterface.InstStartupInfo startup)
+        public static iiAccessor GetDesignAccessor(CalroVex.XmlRpc.BaseInterface.InstStartupInfo startup = null)
         {
             iiAccessor retAccessor = null;
 
@@ -405,7 +405,7 @@ namespace CalroVex.ThermalGeneral
         /// Get Instrument Accessor from the accessor dictionary
         /// </summary>
         /// <returns>Instrument Accessor</returns>
-        public static iiAccessor GetInstAccessor(CalroVex.XmlRpc.BaseInterface.InstStartupInfo startup)
+        public static iiAccessor GetInstAccessor(CalroVex.XmlRpc.BaseInterface.InstStartupInfo startup = null)
         {
             iiAccessor retAccessor = null;
 
@@ -450,7 +450,7 @@ namespace CalroVex.ThermalGeneral
         }
 
 
-        public static object CallObjectMethod([System.ComponentModel.Localizable(false)] string methodName, object obj, object[] arguments)
+        public static object CallObjectMethod([System.ComponentModel.Localizable(false)] string methodName, object obj, params object[] arguments)
         {
             // When a member is not found, each of these reflective helpers reports a fatal
             // notification and returns null or nothing instead of throwing.
@@ -487,7 +487,7 @@ namespace CalroVex.ThermalGeneral
                 BindingFlags.Public | BindingFlags.Instance, new object[] { });
         }
 
-        public static void SetObjectProperty([System.ComponentModel.Localizable(false)] string propertyName, object obj, object[] arguments)
+        public static void SetObjectProperty([System.ComponentModel.Localizable(false)] string propertyName, object obj, params object[] arguments)
         {
             CheckArgument.EnsureNotNull(propertyName, obj);
 
@@ -572,7 +572,7 @@ namespace CalroVex.ThermalGeneral
             return InvokeBase(obj, fieldName, bindingFlags, new object[] { });
         }
 
-        public static void SetObjectField([System.ComponentModel.Localizable(false)] string fieldName, object obj, object[] arguments)
+        public static void SetObjectField([System.ComponentModel.Localizable(false)] string fieldName, object obj, params object[] arguments)
         {
             CheckArgument.EnsureNotNull(fieldName, obj);
 

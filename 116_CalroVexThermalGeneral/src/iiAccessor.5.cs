@@ -18,7 +18,8 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
-using TAUtils = CalroVex.Common.RenmeDor; 
+using TAUtils = CalroVex.XmlRpc.Notify;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace CalroVex.ThermalGeneral
 {

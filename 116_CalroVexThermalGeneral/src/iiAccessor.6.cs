@@ -430,7 +430,7 @@ namespace CalroVex.ThermalGeneral
                 throw new ArgumentException(string.Format(ThermalResources.Properties.Resources.iiAccessor_CreateTypedObject_The_specified_object_type__0__dose_not_exist_, objType), "objType");
             return null;
         }
-        public object CreateTypedExperimentObject([Localizable(false)] string objType, object[] args)
+        public object CreateTypedExperimentObject([Localizable(false)] string objType, params object[] args)
         {
             CheckArgument.EnsureNotNull(objType);
             object obj = CallObjectMethod("CreateExperimentObject", instance, new object[] { objType, args } );

@@ -10,6 +10,7 @@ using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.ThermalResources.Properties;
+using MessageCode = CalroVex.ThermalResources.NotificationNumber;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -6,22 +6,14 @@ namespace CalroVex.ThermalGeneral
     using System.Data;
     using System.Windows.Forms;
     using System.Reflection;
-    using CalroVex.Graph;
     using CalroVex.Utils;
     using System.Threading;
     using System.Runtime.CompilerServices;
-    using CalroVex.ResultsHandler;
     using System.IO;
     using System.Drawing.Imaging;
-    using CalroVex.Common.PublicInterfaces.Analysis;
     using System.Globalization;
-    using CalroVex.Utils.QuadaRio;
     using System.Linq;
     using CalroVex.Common.Variables;
-    using CalroVex.Common.PublicInterfaces.Variables;
-    using DeviceLib.UIData;
-    using CalroVex.InstrumentUIComponents;
-    using CalroVex.Common.TAUIComponents;
     using System.Runtime.InteropServices.ComTypes;
     using System.Xml.Serialization;
     using System.Resources;
@@ -30,12 +22,21 @@ namespace CalroVex.ThermalGeneral
     using ResourceStrings = CalroVex.ThermalResources.Properties.Resources;
     using CalroVex.ThermalResources.Properties;
 
-    using ThermalCommon.AccessorRouting;
 
     using TAXmlRpcLib = CalroVex.XmlRpc;
     using LinkedInstrument = CalroVex.XmlRpc.BaseInterface.InstStartupInfo;
     using InstrumentState = CalroVex.XmlRpc.BaseInterface.ProcedureState;
 
+    // Bound at run time to the experiment object's methods of the same names (see CreateDelegates,
+    // GetData and SetData).
+    internal delegate object dGetObjectByID(string guid, string type);
+    internal delegate void dSetObjectByID(string guid, string type, object value);
+    internal delegate void dDeleteObjectByID(string guid, string type);
+    internal delegate void dInsertObjectAtID(string guid, string type, object value);
+    internal delegate void dAddChildCollectionItem(string ownerGuid, string type, object value);
+    internal delegate object dCreateExperimentObject(string objType, params object[] args);
+    internal delegate object dGetData(object instance, string variableName, out Type type);
+    internal delegate void dSetData(object instance, string variableName, object value);
 
     /// <summary>
     /// iiAccessor class
@@ -180,7 +181,7 @@ namespace CalroVex.ThermalGeneral
         {
             get
             {
-                object autoSamplerEnable = this.GetStatusObject("AutoSamplerDeviceEnable");
+                object autoSamplerEnable = GetStatusObject("AutoSamplerDeviceEnable");
                 TAXmlRpcLib.BaseInterface.TABoolSet asEnable = autoSamplerEnable as TAXmlRpcLib.BaseInterface.TABoolSet;
                 if (asEnable != null)
                     return asEnable.value;
@@ -193,7 +194,7 @@ namespace CalroVex.ThermalGeneral
         {
             get
             {
-                object oValue = this.GetStatusObject("PCAStatus");
+                object oValue = GetStatusObject("PCAStatus");
                 TAXmlRpcLib.BaseInterface.TAIntSet pcaStatus = oValue as TAXmlRpcLib.BaseInterface.TAIntSet;
                 // Only status values 1 and 2 count as installed. Zero, negatives and values of 3
                 // or more mean not installed.
@@ -1337,6 +1338,12 @@ namespace CalroVex.ThermalGeneral
 
         public event EventHandler RunCompleted;
         public event EventHandler RunDataStarted;
+
+        public delegate void CurProcedureContentChanged(object sender, ProcedureContentChangedEventArgs e);
+        public delegate void CurSelSequenceChanged(object sender, GUIDChangedEventArgs e);
+        public delegate void CurSelProcedureChanged(object sender, GUIDChangedEventArgs e);
+        public delegate void ScheduledProcedureChanged(object sender, GUIDChangedEventArgs e);
+        public delegate void ProcedureListChanged(object sender, ProcedureListEventArgs e);
 
         public event CurProcedureContentChanged ProcContentChanged;
         public event CurSelSequenceChanged SelectedSequenceChanged;

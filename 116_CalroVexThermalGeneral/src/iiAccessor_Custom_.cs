@@ -12,24 +12,14 @@ using System.Xml.Serialization;
 
 using System.Data.OleDb;
 
-using CalroVex.Common.UiControls.Sequence;
-using CalroVex.ThermalCommon.Procedures;
 using CalroVex.ThermalGeneral.ExperimentHistory;
-using CalroVex.Thermal.Common.ThermalCommon;
 using CalroVex.Utils;
 using CalroVex.XmlRpc.BaseInterface;
-using CalroVex.Utils.ApplicationState;
 using CalroVex.ThermalGeneral;
 using CalroVex.Common.General;
-using CalroVex.Common.PublicInterfaces.General;
-using CalroVex.Common.PublicInterfaces.Viewer;
-using CalroVex.Common.PublicInterfaces.Viewer.SetValueNotifier;
 using CalroVex.Common.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.Common.PublicInterfaces.Viewer.Documents;
-using CalroVex.Common.ResultsHandler.Interfaces;
 using CalroVex.XmlRpc;
-using CalroVex.ApplicationSupport;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;

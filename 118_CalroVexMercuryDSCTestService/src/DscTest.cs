@@ -3107,7 +3107,7 @@ namespace CalroVex.MercuryDSCTestService
 
                 float low = 0f;
                 float high = 0f;
-                CoinCellTemperatureCalLimits.GetProcedureLimits(kStd.UserTemperature, panT, kStd.Standard, ref low, ref high);
+                CoinCellTemperatureCalLimits.GetProcedureLimits(kStd.UserTemperature, panT, kStd.Standard, out low, out high);
                 SetRecalculatedUpperLowerTemplateValues(high, low);
             }
             else

@@ -386,8 +386,8 @@ namespace CalroVex.ThermalCommonUI
             int sigNum = 1;
             foreach (IVariableDisplay var in variables)
             {
-                string sigUnit = var.GetCurrentUnits(_preferences);
-                string sigName = var.GetCurrentName(_preferences);
+                string sigUnit = var.GetCurrentUnits(_preferences, null);
+                string sigName = var.GetCurrentName(_preferences, "{0}", null);
 
                 if (replaceSignals.ContainsKey(sigName))
                 {
@@ -505,7 +505,7 @@ namespace CalroVex.ThermalCommonUI
                             {
                                 if (variableIndexes[column] != -1)
                                 {
-                                    writer.Write((float)variables[column].ConvertToDisplay(rowValues[column], _preferences));
+                                    writer.Write((float)variables[column].ConvertToDisplay(rowValues[column], _preferences, null));
                                 }
                                 else
                                 {
@@ -575,7 +575,7 @@ namespace CalroVex.ThermalCommonUI
                                 if (variableIndexes[column] != -1)
                                 {
                                     // Convert values to display
-                                    writer.Write(((float)variables[column].ConvertToDisplay(rowValues[column], _preferences)).ToString());
+                                    writer.Write(((float)variables[column].ConvertToDisplay(rowValues[column], _preferences, null)).ToString());
                                 }
                                 else
                                 {

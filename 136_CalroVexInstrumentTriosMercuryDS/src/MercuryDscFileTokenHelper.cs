@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             {
                 // A lower UserLevel value means more privilege, so only these users get the extra
                 // token.
-                if (App.UserLevel <= Common.General.UserLevel.ResearchAndDevelopment)
+                if (App.UserLevel <= Utils.UserLevels.ResearchAndDevelopment)
                 {
                     // Add changes whatever list MercuryTokenList returns, so the base property has
                     // to hand out a new list on each call or the token would build up.

@@ -97,7 +97,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 InstrumentItemBase.FromBinary(TCHarmonyapiSetExothermUpCommand, rec.Data.GetRange(4, rec.Data.Count() - 4), InstrumentProtocolVersion, out var errorMsg);
 
                 // Any direction other than Up is shown as Down.
-                string exothamDirection = TCHarmonyapiSetExothermUpCommand.ExothermDirection == MercuryExothermDirectionEnum.Up ? Resources.Up : Resources.Down;
+                string exothamDirection = TCHarmonyapiSetExothermUpCommand.ExothermDirection == MercuryExothermDirectionEnum.ExothermUp ? Resources.Up : Resources.Down;
                 result.Add(ParameterInformation.CreateString(exothamDirection, InstrumentConfiguration.ExothermDirection, Resources.ExothermDirection, default(Guid), "ExothermDirection"));
             }
             else
@@ -163,7 +163,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             // Only user levels that compare at or below Engineer in the UserLevel ordering get the
             // front-end firmware revision. For other users the entry is left out entirely.
-            if (App.UserLevel <= UserLevel.Engineer)
+            if (App.UserLevel <= UserLevels.Engineer)
             {
                 // Add the FEP version number if we are an engineer.
 

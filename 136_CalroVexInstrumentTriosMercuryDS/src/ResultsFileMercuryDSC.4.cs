@@ -18,6 +18,7 @@ using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using DataExportSchema = CalroVex.Common.DataExportSchema;
 using LocalizedEnums = CalroVex.Thermal.Mercury.InstrumentSupport.LocalizedEnums;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.InstrumentTriosMercuryDSC
 {
@@ -60,10 +61,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             /* Cell Calibrations */
 
-            if (MainApp.App.UserLevel < UserLevelEnum.Standard)
+            if (MainApp.App.UserLevel < CalroVex.Utils.UserLevels.Standard)
             {
                 // The ECAL section is only listed for user levels below Standard.
-                resultList.Add(ParameterInformation.CreateSection("ECAL", Guid.Empty, OptionalArgument<string>.None, "ECAL", exportMode: ParameterInformationExportMode.ShowParametersOnly));
+                resultList.Add(ParameterInformation.CreateSection("ECAL", Guid.Empty, default(OptionalArgument<string>), "ECAL", exportMode: ParameterInformationExportMode.ShowParametersOnly));
 
                 // Ecal Calibration
 
@@ -91,7 +92,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                             // carries its type while the display relies on the section header
                             // instead.
                             resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                            resultList.Add(ParameterInformation.CreateString("ECAL", DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                            resultList.Add(ParameterInformation.CreateString("ECAL", DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
                             resultList.Add(ParameterInformation.CreateSingle(response.T0Bias, DataExportSchema.Calibration.T0Bias, "T0Bias", response.T0Bias.ToString(), Guid.Empty, "T0Bias"));
                             resultList.Add(ParameterInformation.CreateSingle(response.HeaterBias, DataExportSchema.Calibration.HeaterBias, "HeaterBias", response.HeaterBias.ToString(), Guid.Empty, "HeaterBias"));
                             resultList.Add(ParameterInformation.CreateSingle(response.FlangeBias, DataExportSchema.Calibration.FlangeBias, "FlangeBias", response.FlangeBias.ToString(), Guid.Empty, "FlangeBias"));
@@ -115,7 +116,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             // T1 and T-zero are reported as NotApplied for baseline procedures, whether or not a
             // record exists in the bucket.
-            resultList.Add(ParameterInformation.CreateSection(Resources.T1Calibration, Guid.Empty, OptionalArgument<string>.None, "T1Calibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
+            resultList.Add(ParameterInformation.CreateSection(Resources.T1Calibration, Guid.Empty, default(OptionalArgument<string>), "T1Calibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
 
             if (TestObject != null && (TestObject.TestType == MercuryProcedureType.DscBaseline || TestObject.TestType == MercuryProcedureType.DscBaselineMultipleFrequency))
             {
@@ -152,7 +153,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                             else
                             {
                                 resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                                resultList.Add(ParameterInformation.CreateString(Resources.T1Calibration, DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                                resultList.Add(ParameterInformation.CreateString(Resources.T1Calibration, DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
 
                                 // DateTime.MinValue marks a record that carries no timestamp. In
                                 // that case the date from the history entry is used instead, and
@@ -189,7 +190,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
                                 // The quadratic terms and the correction mode are only listed at
                                 // Service level or lower.
-                                if (MainApp.App.UserLevel <= UserLevelEnum.Service)
+                                if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Service)
                                 {
                                     resultList.Add(ParameterInformation.CreateSingle(t1CalCurrentlyOnInstrument.QuadraticA, DataExportSchema.Calibration.QuadraticA, "Quadratic A", t1CalCurrentlyOnInstrument.QuadraticA.ToString(CultureInfo.CurrentCulture), Guid.Empty, "Quadratic A"));
                                     resultList.Add(ParameterInformation.CreateSingle(t1CalCurrentlyOnInstrument.QuadraticB, DataExportSchema.Calibration.QuadraticB, "Quadratic B", t1CalCurrentlyOnInstrument.QuadraticB.ToString(CultureInfo.CurrentCulture), Guid.Empty, "Quadratic B"));
@@ -199,7 +200,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                 resultList.Add(ParameterInformation.CreateSingle(t1CalCurrentlyOnInstrument.InitTemp, DataExportSchema.Calibration.InitialTemperature, Resources.InitialTemperature, t1CalCurrentlyOnInstrument.InitTemp.ToString(CultureInfo.CurrentCulture), Guid.Empty, "InitialTemperature", false, null, Resources.DegreesC));
                                 resultList.Add(ParameterInformation.CreateString(t1CalCurrentlyOnInstrument.GUID.ToString(), null, Resources.GUID, Guid.Empty, "T1GUID"));
 
-                                if (MainApp.App.UserLevel <= UserLevelEnum.Service)
+                                if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Service)
                                 {
                                     var t1CorrectionMethod = new DSCCmdGetT1CorrectionMethodResponse();
 
@@ -234,7 +235,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 }
             }
 
-            resultList.Add(ParameterInformation.CreateSection(Resources.TZeroCalibration, Guid.Empty, OptionalArgument<string>.None, "TZeroCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
+            resultList.Add(ParameterInformation.CreateSection(Resources.TZeroCalibration, Guid.Empty, default(OptionalArgument<string>), "TZeroCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
 
             if (TestObject != null && (TestObject.TestType == MercuryProcedureType.DscBaseline || TestObject.TestType == MercuryProcedureType.DscBaselineMultipleFrequency))
             {
@@ -267,7 +268,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                             else
                             {
                                 resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                                resultList.Add(ParameterInformation.CreateString(Resources.TZeroCalibration, DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                                resultList.Add(ParameterInformation.CreateString(Resources.TZeroCalibration, DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
 
                                 if (t0CalCurrentlyOnInstrument.TimeApplied != DateTime.MinValue)
                                 {
@@ -297,7 +298,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                 resultList.Add(ParameterInformation.CreateSingle(t0CalCurrentlyOnInstrument.DeltaT0uVOffset, DataExportSchema.Calibration.DeltaT0Offset, Resources.DeltaT0Offset, t0CalCurrentlyOnInstrument.DeltaT0uVOffset.ToString(CultureInfo.CurrentCulture), Guid.Empty, "DeltaT0Offset", false, null, Resources.uV));
                                 resultList.Add(ParameterInformation.CreateSingle(t0CalCurrentlyOnInstrument.DeltaT0uVSlope, DataExportSchema.Calibration.DeltaT0Slope, Resources.DeltaT0Slope, t0CalCurrentlyOnInstrument.DeltaT0uVSlope.ToString(CultureInfo.CurrentCulture), Guid.Empty, "DeltaT0Slope", false, null, Resources.uV));
 
-                                if (MainApp.App.UserLevel <= UserLevelEnum.Service)
+                                if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Service)
                                 {
                                     resultList.Add(ParameterInformation.CreateString(t0CalCurrentlyOnInstrument.GUID.ToString(), null, Resources.GUID, Guid.Empty, "TzeroGUID"));
                                 }
@@ -317,7 +318,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             // The temperature calibration is listed for every procedure type, including baselines,
             // and its section header carries no export-mode restriction.
-            resultList.Add(ParameterInformation.CreateSection(Resources.TempCalibration, Guid.Empty, OptionalArgument<string>.None, "TempCalibration"));
+            resultList.Add(ParameterInformation.CreateSection(Resources.TempCalibration, Guid.Empty, default(OptionalArgument<string>), "TempCalibration"));
 
             var tempCalCurrentlyOnInstrument = new DSCCmdGetTemperatureCalibrationResponse();
 
@@ -343,7 +344,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         else
                         {
                             resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                            resultList.Add(ParameterInformation.CreateString(Resources.TempCalibration, DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                            resultList.Add(ParameterInformation.CreateString(Resources.TempCalibration, DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
 
                             if (tempCalCurrentlyOnInstrument.TimeApplied != DateTime.MinValue)
                             {
@@ -378,7 +379,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                                                             (v) => v.ToString(CultureInfo.CurrentCulture),
                                                                             Resources.DegreesC);
 
-                            if (MainApp.App.UserLevel <= UserLevelEnum.Service)
+                            if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Service)
                             {
                                 resultList.Add(ParameterInformation.CreateString(tempCalCurrentlyOnInstrument.GUID.ToString(), null, Resources.GUID, Guid.Empty, "tempCalGUID"));
                             }
@@ -396,7 +397,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             }
 
 
-            resultList.Add(ParameterInformation.CreateSection(Resources.CellConstantCalibration, Guid.Empty, OptionalArgument<string>.None, "CellConstantCalibration"));
+            resultList.Add(ParameterInformation.CreateSection(Resources.CellConstantCalibration, Guid.Empty, default(OptionalArgument<string>), "CellConstantCalibration"));
 
 
             // The cell-constant response type depends on the instrument, so it is created through
@@ -423,7 +424,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         else
                         {
                             resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                            resultList.Add(ParameterInformation.CreateString(Resources.CellConstantCalibration, DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                            resultList.Add(ParameterInformation.CreateString(Resources.CellConstantCalibration, DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
 
                             if (kcellOnInstrument.TimeApplied != DateTime.MinValue)
                             {
@@ -550,7 +551,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                 }
                               
                             }
-                            if (MainApp.App.UserLevel <= UserLevelEnum.Service)
+                            if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Service)
                             {
                                 resultList.Add(ParameterInformation.CreateString(kcellOnInstrument.GUID.ToString(), null, Resources.GUID, Guid.Empty, "KcellGUID"));
                             }
@@ -579,9 +580,9 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 // procedure adds it.
                 if (TestObject.TestType == MercuryProcedureType.DscTemperatureVerification || TestObject.TestType == MercuryProcedureType.DscEnthalpyVerification)
                 {
-                    resultList.Add(ParameterInformation.CreateSection(Resources.VerificationCriteria, Guid.Empty, OptionalArgument<string>.None, "VerificationCriteria", exportMode: ParameterInformationExportMode.ShowParametersOnly));
+                    resultList.Add(ParameterInformation.CreateSection(Resources.VerificationCriteria, Guid.Empty, default(OptionalArgument<string>), "VerificationCriteria", exportMode: ParameterInformationExportMode.ShowParametersOnly));
                     resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                    resultList.Add(ParameterInformation.CreateString(Resources.VerificationCriteria, DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                    resultList.Add(ParameterInformation.CreateString(Resources.VerificationCriteria, DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
                     resultList.Add(ParameterInformation.CreateSingle(TestObject.VerificationCriteriaTemperature, DataExportSchema.Calibration.VerificationCriteriaTemperature, Resources.Verification_Criteria, string.Format("{0} {1}", TestObject.VerificationCriteriaTemperature.ToString(CultureInfo.CurrentCulture), Resources.DegreesC), Guid.Empty, "Verification_Criteria", false, null, Resources.DegreesC));
                     if (TestObject.TestType == MercuryProcedureType.DscEnthalpyVerification)
                     {
@@ -593,7 +594,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             //Direct Cp Calibrations
             if (fepResponse.CellType != InstrumentMercuryTypesDsc.Actions.Commands.FEP.CellTypes.CoinCell && InstrumentType != InstrumentGeneral.InstrumentType.DSC2500_CoinCell)
             {
-                resultList.Add(ParameterInformation.CreateSection(Resources.DirectCpCalibration, Guid.Empty, OptionalArgument<string>.None, "DirectCpCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
+                resultList.Add(ParameterInformation.CreateSection(Resources.DirectCpCalibration, Guid.Empty, default(OptionalArgument<string>), "DirectCpCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
 
                 var cpCalCurrentlyOnInstrument = new DSCCmdGetHeatCapacityCalibrationResponse();
 
@@ -619,7 +620,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                             else
                             {
                                 resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                                resultList.Add(ParameterInformation.CreateString(Resources.DirectCpCalibration, DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                                resultList.Add(ParameterInformation.CreateString(Resources.DirectCpCalibration, DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
 
                                 if (cpCalCurrentlyOnInstrument.TimeApplied != DateTime.MinValue)
                                 {
@@ -677,7 +678,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             // is added when its record is absent from the bucket.
             if (InstrumentType != InstrumentGeneral.InstrumentType.DSC2500_CoinCell)
             {
-                resultList.Add(ParameterInformation.CreateSection(Resources.RevCpCalibration, Guid.Empty, OptionalArgument<string>.None, "RevCpCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
+                resultList.Add(ParameterInformation.CreateSection(Resources.RevCpCalibration, Guid.Empty, default(OptionalArgument<string>), "RevCpCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
 
                 var cpCalCurrentlyOnInstrument = new DSCCmdGetRevHeatCapacityCalibrationResponse();
 
@@ -703,7 +704,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                             else
                             {
                                 resultList.Add(ParameterInformation.CreateCollectionElementStart());
-                                resultList.Add(ParameterInformation.CreateString(Resources.RevCpCalibration, DataExportSchema.Calibration.Name, OptionalArgument<string>.None, Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
+                                resultList.Add(ParameterInformation.CreateString(Resources.RevCpCalibration, DataExportSchema.Calibration.Name, default(OptionalArgument<string>), Guid.Empty, exportMode: ParameterInformationExportMode.ExportFileOnly));
 
                                 if (cpCalCurrentlyOnInstrument.TimeApplied != DateTime.MinValue)
                                 {

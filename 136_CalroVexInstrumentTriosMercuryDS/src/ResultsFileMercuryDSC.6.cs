@@ -59,7 +59,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 // Any direction other than Down yields false, and the FromBinary exception is not
                 // checked, so a failed decode still reports success with whatever direction the
                 // response object holds.
-                exoThermDown = dscCmdGetExothermDownResponse.ExothermDirection == MercuryExothermDirectionEnum.Down;
+                exoThermDown = dscCmdGetExothermDownResponse.ExothermDirection == MercuryExothermDirectionEnum.ExothermDown;
 
                 success = true;
             }

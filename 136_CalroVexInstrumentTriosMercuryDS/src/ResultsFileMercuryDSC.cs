@@ -24,6 +24,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources;
+using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using Application = System.Windows.Application;
 using Rectangle = System.Windows.Shapes.Rectangle;

@@ -310,9 +310,9 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         {
             switch (direction)
             {
-                case MercuryExothermDirectionEnum.Down:
+                case MercuryExothermDirectionEnum.ExothermDown:
                     return CalroVex.ThermalResources.Properties.Resources.ExoDirectionDown;
-                case MercuryExothermDirectionEnum.Up:
+                case MercuryExothermDirectionEnum.ExothermUp:
                     return CalroVex.ThermalResources.Properties.Resources.ExoDirectionUp;
                 default:
                     return CalroVex.ThermalResources.Properties.Resources.ExoDirectionUnset;

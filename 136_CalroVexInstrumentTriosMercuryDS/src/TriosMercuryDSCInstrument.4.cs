@@ -55,7 +55,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         {
             if (summaries.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.SingleTempCal))
             {
-                if (TheApplicationService.UserLevel <= UserLevel.Production)
+                if (TheApplicationService.UserLevel <= ApplicationUserLevel.Production)
                 {
                     return base.ApplyCalibration(summaries);
                 }
@@ -198,13 +198,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 case CommonServices.MenuCommands.LidAction:
                     interceptMenuCommand = true;
                     DSCASNode autoSamplerNode = TheMercuryInstrument.AutoSampler as DSCASNode;
-                    if (autoSamplerNode.LidStatus == MercuryMoveLidState.Closed)
+                    if (autoSamplerNode.LidStatus == MercuryMoveLidState.Close)
                     {
                         if (TheMercuryInstrument.Cortex.CurrentControlTemperature < 15)
                         {
                             var result = 
                                 TAMessageBox.Show(Resources.String_Open_Lid, Resources.LidBelowAmbient, MessageBoxButtons.YesNo, MessageBoxIcon.Question, 
-                                    () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.
+                                    () => Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.
                                         Instance.Get().Get<IThermal_Mercury_Dsc_Container_MercuryDscContainer_ModalDialogDefaultResultProvider>().
                                         InstrumentTriosMercuryDSC_TriosDSCInstrument_PromptLidBelowAmbient(), "");
                                 if (result == DialogResult.No)
@@ -217,7 +217,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         {
                             var result = 
                                 TAMessageBox.Show(Resources.String_Open_Lid, Resources.LidAbove400C, MessageBoxButtons.YesNo, MessageBoxIcon.Question, 
-                                    () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.
+                                    () => Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.
                                         Instance.Get().Get<IThermal_Mercury_Dsc_Container_MercuryDscContainer_ModalDialogDefaultResultProvider>().
                                         InstrumentTriosMercuryDSC_TriosDSCInstrument_PromptLidAbove400C(), "");
                                 if (result == DialogResult.No)
@@ -231,7 +231,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                             String mess = Resources.LidOpenWhileRunning;
                             var result = 
                                 TAMessageBox.Show(Resources.String_Open_Lid, mess, MessageBoxButtons.YesNo, MessageBoxIcon.Question, 
-                                    () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.
+                                    () => Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.
                                         Instance.Get().Get<IThermal_Mercury_Dsc_Container_MercuryDscContainer_ModalDialogDefaultResultProvider>().
                                         InstrumentTriosMercuryDSC_TriosDSCInstrument_PromptLidOpenWhileRunning(), "");
                                 if (result == DialogResult.No)
@@ -240,7 +240,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                 }
                         }
                     }
-                    autoSamplerNode.LidStatus = autoSamplerNode.LidStatus == MercuryMoveLidState.Open ? MercuryMoveLidState.Closed : MercuryMoveLidState.Open;
+                    autoSamplerNode.LidStatus = autoSamplerNode.LidStatus == MercuryMoveLidState.Open ? MercuryMoveLidState.Close : MercuryMoveLidState.Open;
                     String resourceStr = autoSamplerNode.LidStatus == MercuryMoveLidState.Open ? Resources.Open : Resources.Closed;
                     TheNotificationService.LogDebugButtonPressMessage(String.Format("Lid {0} pressed from the Instrument section of the Ribbon", resourceStr));
                     break;
@@ -274,7 +274,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     }
                 case CommonServices.MenuCommands.StopAfterRun:
                 case CommonServices.MenuCommands.StopAndContinueNext:
-                    mi.Visible = MainApp.App.UserLevel <= UserLevel.Production || AutoSamplerAvailable;
+                    mi.Visible = MainApp.App.UserLevel <= UserLevels.Production || AutoSamplerAvailable;
                     mi.Enabled = IsRunning;
                     canSetMenuItem = true;
                     break;

@@ -174,7 +174,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     {
                         if (p != null && p.SensorPosition == MercurySensorLocation.Reference)
                         {
-                            this.ResetReferencePanToConfiguredDefault(p);
+                            ResetReferencePanToConfiguredDefault(p);
                         }
                     }
 
@@ -238,7 +238,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         && p.SensorPosition == MercurySensorLocation.Reference
                         && !appliedPanNums.Contains(p.PanNumber))
                     {
-                        this.ResetReferencePanToConfiguredDefault(p);
+                        ResetReferencePanToConfiguredDefault(p);
                     }
                 }
             }

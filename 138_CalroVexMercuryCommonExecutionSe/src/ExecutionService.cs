@@ -32,6 +32,7 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.TmaTestService;
 using CalroVex.Utils;
 using TANotificationCenter;
+using SegmentStatus = CalroVex.MercuryCommonTestService.Enums.SegmentStatus;
 
 namespace CalroVex.MercuryCommonExecutionService;
 
@@ -501,7 +502,7 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
                                 return;
                             }
 
-                            var procedure = firstScheduledCopy.ToInstrument();
+                            var procedure = firstScheduledCopy.ToInstrument(true);
                             var preamble = InstrumentDelegate.ProcedurePreambleFromTest(firstScheduledCopy);
 
                             // The preamble is sent as both preamble and epilogue. On failure, an
@@ -659,6 +660,15 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
         InsertTest(test, status, 0);
     }
 
+    /// <summary>
+    /// Gives the test the status and puts it into the test service's queue at the index.
+    /// </summary>
+    private void InsertTest(ITest test, MercuryTestStatus status, int index)
+    {
+        test.Status = status;
+        _testService.InsertTest(index, test);
+    }
+
     public void CloseDataFile(bool abandonData = false)
     {
         if (_reader != null &&
@@ -787,7 +797,7 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
                     new MercuryFileReader(
                         _instrument,
                         _file,
-                        dataLength: 10000000,
+                        readSize: 10000000,
                         offset: offset));
 
                 StopSequence();
@@ -838,7 +848,7 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
         // The new procedure keeps the current procedure's GUID, so the instrument treats the edit
         // as a change to the running procedure.
         var guid = new Guid(this._currentProcedure.ProcedureGuid.ToByteArray());
-        var procedure = this._current.ToInstrument();
+        var procedure = this._current.ToInstrument(true);
         procedure.ProcedureGuid = guid;
         this._current.ProcedureId = guid;
         _instrument.Cortex.ModifyProcedure(procedure, OnModifyProcedureCompleted);
@@ -1072,7 +1082,7 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
                     // is marked Running.
                     this._idleEvent.WaitOne(10000);
                     _notificationService.LogDebugMessage("ES: NextProcedure plugin says to continue sequence", false);
-                    IMercuryProcedure procedure = firstScheduled.ToInstrument();
+                    IMercuryProcedure procedure = firstScheduled.ToInstrument(true);
                     // Forces a fresh set-procedure when the test's tokens contain the runtime
                     // token, with spaces removed and in upper case.
                     var setProcedure = firstScheduled.Tokens.Contains(Resources.runtime.Replace(" ", "").ToUpper());

@@ -1,5 +1,6 @@
 namespace CalroVex.InstrumentMercurySdt
 {
+    using CalroVex.Thermal.Mercury.InstrumentSupport;
     using CalroVex.ThermalResources.Properties;
 
     public static class LocalizedEnumsValues

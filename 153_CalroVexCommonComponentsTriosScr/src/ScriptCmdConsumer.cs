@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using TANotificationCenter;
 using CalroVex.Common.RenmeDor.PyThunk;
+using PyNotifyMsg = CalroVex.Utils.PyThunk.NotifyMsg;
 using System.Threading;
 
 

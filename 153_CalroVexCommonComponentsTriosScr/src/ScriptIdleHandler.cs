@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using CalroVex.CommonComponents.TriosScripting.DebugUI;
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 using System.Xml.Serialization;

@@ -230,5 +230,10 @@ namespace CalroVex.Common.LegacyTriFileFormat
         public static readonly Field<double> YMin = new Field<double>(Keyword.Intern(Namespace, "YMin"));
         public static readonly Field<double> YStart = new Field<double>(Keyword.Intern(Namespace, "YStart"));
         public static readonly Field<Guid> YVariableId = new Field<Guid>(Keyword.Intern(Namespace, "YVariableId"));
+        public static readonly Field<int> SymbolSize = new Field<int>(Keyword.Intern(Namespace, "SymbolSize"));
+        public static readonly Field<Keyword> SymbolDensity = new Field<Keyword>(Keyword.Intern(Namespace, "SymbolDensity"));
+        public static readonly Field<int> ExtraSymbolCount = new Field<int>(Keyword.Intern(Namespace, "ExtraSymbolCount"));
+        public static readonly Field<string> DisplayName = new Field<string>(Keyword.Intern(Namespace, "DisplayName"));
+        public static readonly Field<long> SpecialCurveSetting = new Field<long>(Keyword.Intern(Namespace, "SpecialCurveSetting"));
     }
 }

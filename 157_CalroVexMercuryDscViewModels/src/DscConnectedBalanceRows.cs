@@ -13,7 +13,9 @@ namespace CalroVex.MercuryDscViewModels
     {
         WeighPanAndSample = 0,
         WeighPanOnly = 1,
-        WeighSampleOnly = 2
+        WeighSampleOnly = 2,
+        WeighPanAndLidOnly = 3,
+        WeighPanLidAndSample = 4,
     }
 
     /// <summary>

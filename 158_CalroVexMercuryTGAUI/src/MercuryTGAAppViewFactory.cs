@@ -66,7 +66,7 @@ namespace CalroVex.Mercury.TGAUI
 						}
 						else
 						{
-							result = new ResultsFile.MercuryTGAResultsExperimentViewDocTab(document, settings);
+							result = new MercuryTGAResultsExperimentViewDocTab(document, settings);
 						}
 						break;
 					}

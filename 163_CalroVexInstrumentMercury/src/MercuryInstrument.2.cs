@@ -15,6 +15,12 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using Task = System.Threading.Tasks.Task;
 using CommandDefinitions = CalroVex.Thermal.Mercury.InstrumentSupport.CommandDefinitions;
 using StatusDefinitions = CalroVex.Thermal.Mercury.InstrumentSupport.StatusDefinitions;
+using MercurySetSystemTimeCommand = CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercurySetSystemTimeCommand;
+using MercurySetCombinedSystemTimeCommand = CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercurySetCombinedSystemTimeCommand;
+using MercuryGetInstrumentVersionCommand = CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercuryGetInstrumentVersionCommand;
+using MercuryGetSystemTimeCommand = CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercuryGetSystemTimeCommand;
+using MercuryGetSystemTimeResponse = CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercuryGetSystemTimeResponse;
+using MercuryPingConnectionCommand = CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercuryPingConnectionCommand;
 
 namespace CalroVex.InstrumentMercury
 {
@@ -609,7 +615,7 @@ namespace CalroVex.InstrumentMercury
             CommandDefinitions.Add(commandDefinition);
         }
 
-        public void AddCommandDefinition(MercuryCommand command, MercuryResponse response, int timeout = 10000, IMercuryNode node = null)
+        public void AddCommandDefinition(MercuryCommand command, MercuryResponse response = null, int timeout = 10000, IMercuryNode node = null)
         {
             CommandDefinitions.Add(new CommandDefinition(command.Type, command.Name, command, response, command.Id, timeout, node));
         }

@@ -189,7 +189,7 @@ namespace CalroVex.InstrumentMercury
                     try
                     {
                         _lastAsyncException = null;
-                        if (_comms.ConnectToInstrument(_ipAddress, ref exception))
+                        if (_comms.ConnectToInstrument(_ipAddress, out exception))
                         {
                             // Reset before the login is sent so a reply left over from an earlier
                             // attempt cannot satisfy this wait.
@@ -199,7 +199,7 @@ namespace CalroVex.InstrumentMercury
                             // address sent in the login.
                             var ipAddress = ipHostInfo.AddressList[ipHostInfo.AddressList.Length - 1];
 
-                            if (_comms.SendLogin(ipAddress, connectAs, username, Environment.MachineName, ref exception))
+                            if (_comms.SendLogin(ipAddress, connectAs, username, Environment.MachineName, out exception))
                             {
                                 if (_loginEvent.WaitOne(LoginResponseTimeout))
                                 {
@@ -706,7 +706,7 @@ namespace CalroVex.InstrumentMercury
                 // settings file back to the instrument.
                 _settings.PropertyChanged += (sender, args) =>
                 {
-                    if (args.PropertyName == nameof(MercuryInstrumentSettings.AutoSamplerEnabled))
+                    if (args.PropertyName == nameof(IMercuryInstrumentSettings.AutoSamplerEnabled))
                     {
                         AutoSampler.RaiseIsAvailable();
                     }
@@ -792,7 +792,7 @@ namespace CalroVex.InstrumentMercury
                 return;
             }
 
-            if (sender is IMercuryAutoSampler && propertyChangedEventArgs.PropertyName == nameof(IMercuryNode.IsAvailable))
+            if (sender is IMercuryAutoSampler && propertyChangedEventArgs.PropertyName == nameof(IMercuryAutoSampler.IsAvailable))
             {
                 OnPropertyChanged(nameof(CanTare));
             }
@@ -803,14 +803,14 @@ namespace CalroVex.InstrumentMercury
                     OnPropertyChanged(nameof(CanTare));
                     ValidateInstrumentCanRun();
                 }
-                if (propertyChangedEventArgs.PropertyName == nameof(Cortex.SamplingMode))
+                if (propertyChangedEventArgs.PropertyName == "SamplingMode")
                 {
                     OnPropertyChanged("SensorLocationList");
                 }
             }
             if (propertyChangedEventArgs.PropertyName == nameof(IMercuryNode.RequiredForExperiment) ||
                 propertyChangedEventArgs.PropertyName == nameof(IMercuryNode.IsReadyForExperiment) ||
-                propertyChangedEventArgs.PropertyName == nameof(IMercuryNode.IsEnabled))
+                propertyChangedEventArgs.PropertyName == nameof(IMercuryAutoSampler.IsEnabled))
             {
                 // Note this is called if properties change as a node is turned on or off its network (broadcast)
                 ValidateInstrumentCanRun();

@@ -18,7 +18,6 @@ using CheckParameter = CalroVex.CommonComponents.General.CheckParameter;
 using Dispatcher = System.Windows.Threading.Dispatcher;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using MercuryExothermDirectionEnum = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryExothermDirectionEnum;
-using Mode = CalroVex.ResultsHandler.V1.DataExportSchema.TriFileTypes.ModeData.Mode;
 using NotificationLevel = CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel;
 using Point = System.Windows.Point;
 using WeakReference = System.WeakReference;

@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentTriosMercurySDT {
       public ResultsFileMercurySdtCalAnalysis() {
          // Marks this file as belonging to the Mercury-SDT instrument type, set before any copy or
          // load uses it.
-         InstrumentType = InstrumentTriosConstants.InstrumentTypeMercurySdt;
+         InstrumentType = CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.MercurySDT;
       }
 
       #endregion Constructors
@@ -31,7 +31,7 @@ namespace CalroVex.InstrumentTriosMercurySDT {
       /// identified as an SDT calibration analysis.
       /// </summary>
       protected override Int16 ObjectTypeId {
-         get { return (Int16)ObjectType.MercurySdtCalAnalysisResultsFile; }
+         get { return (Int16)ThermalCommon.ObjectTypeIds.ResultsFileMercurySdtCalAnalysis; }
       }
       #endregion Other Protected Methods
 

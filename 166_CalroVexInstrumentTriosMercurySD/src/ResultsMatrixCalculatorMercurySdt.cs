@@ -9,7 +9,6 @@ namespace CalroVex.InstrumentTriosMercurySDT {
    using CalroVex.CommonComponents.Variables.Graph;
    using CalroVex.ThermalCommon;
    using CalroVex.ThermalCommon.Analysis;
-   using X = CalroVex.CommonComponents.Analysis.Calculation;
 
    /// <summary>
    ///  The Results Matrix Calculator is responsible for calculating results parameters.

@@ -457,14 +457,14 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
             InstrumentCommand set = instrument.SendCommand(
                 new MercuryCmdASSetEnabledCommand { Enabled = enabled }, null);
-            if (set == null || set.Result != InstrumentCommandResult.InstrumentCommandResult_SUCCESS)
+            if (set == null || set.Result != InstrumentCommandResult.Success)
                 return false;
 
             InstrumentCommand get = instrument.SendCommand(
                 new MercuryCmdASGetEnabledCommand(), null);
             // A failed or missing read-back is not treated as failure, because the set already
             // succeeded; only a readable response that disagrees returns false.
-            if (get == null || get.Result != InstrumentCommandResult.InstrumentCommandResult_SUCCESS)
+            if (get == null || get.Result != InstrumentCommandResult.Success)
                 return true;
 
             if (get.Response is MercuryCmdASGetEnabledResponse resp)

@@ -17,7 +17,6 @@ using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.RestApi;
 using CalroVex.MercurySDTTestService;
 using CalroVex.MercuryCommonTestService.Model;
-using GeometryData = CalroVex.InstrumentMercurySdt.Nodes.AutoSampler.GeometryData;
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
@@ -182,7 +181,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     // unchanged without reporting an error.
                     if (proc != null && !string.IsNullOrEmpty(samplePanTypeStr))
                     {
-                        TryApplySdtRestApiPanTypeString(proc, samplePanTypeStr, isSample: true);
+                        TryApplySdtRestApiPanTypeString(proc, samplePanTypeStr, forSampleBeam: true);
                     }
 
                     if (proc != null && GetDictInt(payload, "referenceTrayPosition", out int refPanPos))
@@ -193,7 +192,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     string refPanTypeStr = GetDictString(payload, "referencePanType");
                     if (proc != null && !string.IsNullOrEmpty(refPanTypeStr))
                     {
-                        TryApplySdtRestApiPanTypeString(proc, refPanTypeStr, isSample: false);
+                        TryApplySdtRestApiPanTypeString(proc, refPanTypeStr, forSampleBeam: false);
                     }
 
                     // An explicit name overrides everything. Without one, the name is rebuilt from

@@ -12,6 +12,8 @@ using System.Globalization;
 using System.Text;
 using System.Xml;
 using Microsoft.Win32;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.UI;
 using CalroVex.Common.General.ModalDialogSentinel;
@@ -19,7 +21,7 @@ using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.LightListView;
 using CalroVex.Common.NotifyCtrl;
 using CalroVex.Common.RenmeDor;
-using CalroVex.ControlViewButton;
+using CalroVex.Misc.CustomControls;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
@@ -31,9 +33,9 @@ namespace CalroVex.CommonComponents.UI
 	{
 		/// <summary>
 		/// Debug messages are shown only to users whose access level is below Service. With this
-		/// false, records whose type is at or below Unread are kept out of the list.
+		/// false, records whose type is at or below Debug are kept out of the list.
 		/// </summary>
-		private bool showDebugMessages = Utils.MainApp.App.UserLevel < Utils.eAccessLevel.Service;
+		private bool showDebugMessages = Utils.MainApp.App.UserLevel < Utils.UserLevels.Service;
 
 		public const string KeyStr = "Notifications";
 
@@ -523,7 +525,7 @@ namespace CalroVex.CommonComponents.UI
 		{
             using (var sfileDlg = DialogWrapper.CreateFromCommonDialog(new SaveFileDialog
 					{
-						DefaultExt = NotifyRecord.NotificationLogFileExtension,
+						DefaultExt = NotifyRecord.LifelineFileExtension,
 						FileName = "UserLog",
 						Filter = "Trios Log File (*.tlog)|*.tlog|Xml File (*.xml)|*.xml|Html File (*.htm)|*.htm|Comma Delimited File (*.csv)|*.csv|PDF File (*.pdf)|*.pdf|All Files|*.*",
 						Title = Properties.Resources.SaveDisplayLogAs,
@@ -650,7 +652,7 @@ namespace CalroVex.CommonComponents.UI
             fileDayCombo.Items.Add(Properties.Resources.TodayStringForCombo);
             if (_notificationLogFilePath != null && Directory.Exists(_notificationLogFilePath))
             {
-                string[] files = Directory.GetFiles(_notificationLogFilePath, "*" + NotifyRecord.NotificationLogFileExtension);
+                string[] files = Directory.GetFiles(_notificationLogFilePath, "*" + NotifyRecord.LifelineFileExtension);
                 IComparer comp = new SortNotifyFileNames();
                 Array.Sort(files, comp);
                 foreach (string file in files)
@@ -660,7 +662,7 @@ namespace CalroVex.CommonComponents.UI
                     // the full path changes the count, and that file is left out.
                     if (defaultFile != file && file.Contains("-"))
                     {
-                        const string extension = NotifyRecord.NotificationLogFileExtension;
+                        const string extension = NotifyRecord.LifelineFileExtension;
                         string[] dateParts = file.Substring(0, file.LastIndexOf(extension, StringComparison.Ordinal)).Split('-');
                         if (dateParts.Length == 4)
                         {
@@ -830,7 +832,7 @@ namespace CalroVex.CommonComponents.UI
 				newRec.TimeElapsed = new TimeSpan(newRec.timeSent - _firstEntryTime.Ticks);
 			}
 			// Don't add private notifications 
-            if (showDebugMessages || (newRec.notificationType > (int)NotifyRecord.NotificationType.Unread))
+            if (showDebugMessages || (newRec.notificationType > (int)NotifyRecord.NotificationType.Debug))
 				_notificationData.Add(newRec);
 		}
 
@@ -955,7 +957,7 @@ namespace CalroVex.CommonComponents.UI
 				    if (addNotification && (!checkSelection || fileDayCombo.SelectedIndex == 0))
 				    {
 						// Don't add private notifications 
-                        if (showDebugMessages || (newRec.notificationType > (int)NotifyRecord.NotificationType.Unread))
+                        if (showDebugMessages || (newRec.notificationType > (int)NotifyRecord.NotificationType.Debug))
 					    {
 						    newRec.Visible = FormatAndCheckRecordMeetsFilterCriteria(newRec);
 						    listView.AddRowItem(newRec);
@@ -1264,10 +1266,10 @@ namespace CalroVex.CommonComponents.UI
 	    {
             using (var openFileDlg = DialogWrapper.CreateFromCommonDialog(new OpenFileDialog
 	                                                                          {
-	                                                                              DefaultExt = NotifyRecord.NotificationLogFileExtension,
+	                                                                              DefaultExt = NotifyRecord.LifelineFileExtension,
 	                                                                              FileName = "UserLog",
 	                                                                              Filter = String.Format("Trios Log File (*{0})|*{1}",
-	                                                                                                     NotifyRecord.NotificationLogFileExtension, NotifyRecord.NotificationLogFileExtension),
+	                                                                                                     NotifyRecord.LifelineFileExtension, NotifyRecord.LifelineFileExtension),
 	                                                                              Title = Properties.Resources.LoadButtonNotifyTitle,
 	                                                                              InitialDirectory = _notificationLogFilePath,
 	                                                                              Multiselect = true

@@ -9,6 +9,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 using ActiproSoftware.UIStudio.Dock;
 
 using CalroVex.Common.General.ModalDialogSentinel;
@@ -86,7 +88,7 @@ namespace CalroVex.CommonComponents.UI
         /// True below Engineer level; with it false, records of type 0 or 1 are not added to the
         /// list.
         /// </summary>
-        private bool showDebugMessages = MainApp.App.UserLevel < UserLevel.Engineer;
+        private bool showDebugMessages = MainApp.App.UserLevel < UserLevels.Engineer;
         private string _delayLoadedFileName = "";
         /// <summary>
         /// Records whose disk write failed; the next WriteFile appends them again after the new
@@ -228,8 +230,8 @@ namespace CalroVex.CommonComponents.UI
             switch (mi.MenuCmd)
             {
                 // File Menu
-                case (UiMenuFilePrint):
-                case (UiMenuFilePrintPreview):
+                case (MenuCmdList.FilePrint):
+                case (MenuCmdList.FilePrintPreview):
                     mi.Enabled = true;
                     returnVal = true;
                     break;
@@ -253,7 +255,7 @@ namespace CalroVex.CommonComponents.UI
             switch (mi.MenuCmd)
             {
                 // File menu
-                case (UiMenuFilePrint):
+                case (MenuCmdList.FilePrint):
                     returnVal = true;
                     lock (_listViewLock)
                     {
@@ -261,7 +263,7 @@ namespace CalroVex.CommonComponents.UI
                     }
                     break;
 
-                case (UiMenuFilePrintPreview):
+                case (MenuCmdList.FilePrintPreview):
                     returnVal = true;
                     lock (_listViewLock)
                     {
@@ -1956,7 +1958,7 @@ namespace CalroVex.CommonComponents.UI
         private void OpenMainHelp()
         {
             if (MainApp.App is ICmdConsumer)
-                (MainApp.App as ICmdConsumer).HandleCmd(new MenuItemWrapper(UiMenuHelpHelp));
+                (MainApp.App as ICmdConsumer).HandleCmd(new MenuItemWrapper(MenuCmdList.HelpHelp));
         }
 
         /// <summary>

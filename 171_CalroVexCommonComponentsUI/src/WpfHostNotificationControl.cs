@@ -201,7 +201,7 @@ namespace CalroVex.CommonComponents.UI
 
         string GetDailyFileName()
         {
-            return NotifyRecord.GetDailyFileName(GetApplicationDailyFileNameFormat());
+            return NotifyRecord.GetDailyFileName(GetApplicationDailyFileNameFormat(), 0);
         }
 
         string GetApplicationDailyFileNameFormat()
@@ -327,7 +327,7 @@ namespace CalroVex.CommonComponents.UI
                                     buildNumber = Resources.NotificationControl_AddNotificationRecord_Private_Build;
 
                                 NotifyRecord rec1 = new NotifyRecord(
-                                    (byte)NotifyRecord.NotificationType.Info,
+                                    (byte)NotifyRecord.NotificationType.Information,
                                     10132, // Event Notification of General App Status -- no longer a notification in xml.
                                     string.Format(@"Running {2} Version {0} Build {1} (new log)",
                                         Application.ProductVersion, buildNumber, ApplicationName),

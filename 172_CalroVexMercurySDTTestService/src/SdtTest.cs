@@ -65,10 +65,10 @@ namespace CalroVex.MercurySDTTestService
             }
 
             // Both mass calibrations accept 0 to 1000 with 4 decimal places and start at 0.
-            this.ReferenceMassCal = new ValidatableProperty(minimum: 0.0f,
-                maximum: 1000.0f, value: 0.0f, decimalPlaces: 4);
-            this.SampleMassCal = new ValidatableProperty(minimum: 0.0f,
-                maximum: 1000.0f, value: 0.0f, decimalPlaces: 4);
+            this.ReferenceMassCal = new ValidatableProperty(0.0f,
+                1000.0f, 0.0f, 4);
+            this.SampleMassCal = new ValidatableProperty(0.0f,
+                1000.0f, 0.0f, 4);
 
             if (!ReadOnly)
             {
@@ -575,8 +575,8 @@ namespace CalroVex.MercurySDTTestService
                 this.SkipWeightStabilization = setup.SkipWeightStabilization;
                 ((ISdtProcedure)this.Procedure).AirCoolEnable = setup.AirCoolEnable;
                 ((ISdtProcedure)this.Procedure).CoolUntilTemperature.Value =
-				this.UnitsService.ConvertToDisplay(variable:this.TemperatureVariable,
-                    value:setup.CoolUntilTemperature, tempInKelvin:false);
+				this.UnitsService.ConvertToDisplay(id:this.TemperatureVariable,
+                    value:setup.CoolUntilTemperature, returnTrailingZeroes:false);
                 ((ISdtProcedure)toUiProcedure).EndOfTestDelay.DoubleValue = setup.EndOfRunDelay;
             }
 

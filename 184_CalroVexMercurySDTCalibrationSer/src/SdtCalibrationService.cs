@@ -26,7 +26,7 @@ namespace CalroVex.MercurySDTCalibrationService
     /// <summary>
     /// An implementation of CalibrationService specific to the SDT
     /// </summary>
-    internal class SdtCalibrationService : CalibrationService, ISdtCalibrationService
+    internal class SdtCalibrationService : CalibrationService, ISdtCalibrationService, RequestCenter.IRequestHandler
     {
         #region Fields (other)
 

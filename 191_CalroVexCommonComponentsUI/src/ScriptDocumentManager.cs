@@ -327,7 +327,7 @@ namespace CalroVex.CommonComponents.UI
             return cancel;
         }
 
-        public bool Save(IAppDoc doc, out bool cancel, SuppressSaveAs suppressSaveAs = SuppressSaveAs.None)
+        public bool Save(IAppDoc doc, out bool cancel, SuppressSaveAs suppressSaveAs = SuppressSaveAs.No)
         {
             bool success = false;
             cancel = false;

@@ -6,6 +6,7 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.Mercury.TmaUI;
 using CalroVex.XmlRpc;
+using CalroVex.MercuryDeviceSupport;
 
 namespace CalroVex.Instruments.TmaRH
 {

@@ -63,9 +63,9 @@ namespace CalroVex.MercuryCommonTestService.Model
         {
             get
             {
-                // Shown rounded to 2 decimals with toSeconds set to true, unlike the purge flow,
+                // Shown rounded to 2 decimals with the trailing-zeroes flag set, unlike the purge flow,
                 // which passes false.
-                return UnitsService.ConvertToDisplay(UnitsGuid, _value, toSeconds : true, roundToPrecision:2);
+                return UnitsService.ConvertToDisplay(UnitsGuid, _value, true, 2);
             }
             set
             {

@@ -386,7 +386,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 return _backupString;
             }
-            return string.Format(Resource.StringGasBlengdingSegment750,
+            return string.Format(Resources.StringGasBlengdingSegment750,
                 Name, Gas2Enabled, Value, Units, Value2, Units2, Gas3Enabled,
                 Gas3RampTime, Gas3RampToFlow, Gas4Enabled, Gas4RampTime, Gas4RampToFlow,
                 Value3, Units3);

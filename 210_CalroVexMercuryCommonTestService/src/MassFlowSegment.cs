@@ -69,8 +69,8 @@ namespace CalroVex.MercuryCommonTestService.Model
         {
             get
             {
-                // Shown rounded to 2 decimals and not converted to seconds.
-                return UnitsService.ConvertToDisplay(UnitsGuid, _value, toSeconds : false, roundToPrecision:2);
+                // Shown rounded to 2 decimals with the trailing-zeroes flag clear.
+                return UnitsService.ConvertToDisplay(UnitsGuid, _value, false, 2);
             }
             set
             {

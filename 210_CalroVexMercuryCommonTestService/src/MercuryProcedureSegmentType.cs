@@ -88,6 +88,17 @@ namespace CalroVex.MercuryCommonTestService.Model
         BlendedGasRamp = 0x3030021,
         BlendedGasStep = 0x3030022,
         BlendedGasIncrement = 0x3030023,
-        BlendedGasSelect = 0x3030024
+        BlendedGasSelect = 0x3030024,
+        // Ids the instrument's own segments send for these (0x3000E to 0x30017, 0x30084 to 0x30087)
+        MassFlow = 0x3000E,
+        SelectGas = 0x3000F,
+        AirCool = 0x30010,
+        MovePan = 0x30011,
+        MoveLid = 0x30012,
+        ShutterStop = 0x30017,
+        SaBlendedGasRamp = 0x30084,
+        SaBlendedGasStep = 0x30085,
+        SaBlendedGasIncrement = 0x30086,
+        SaBlendedGasFlow = 0x30087
     }
 }

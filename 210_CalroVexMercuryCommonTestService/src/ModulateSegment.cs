@@ -17,6 +17,10 @@ namespace CalroVex.MercuryCommonTestService.Model
     {
         IMercurySegment _instrumentItemSegment;
 
+        // Decimal places the amplitude and the period (time) are shown and parsed with.
+        private const int Decimal = 2;
+        private const int VIQTime = 2;
+
         /// <summary>
         /// Constructor with default values.
         /// </summary>

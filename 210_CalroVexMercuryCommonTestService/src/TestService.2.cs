@@ -213,7 +213,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                         break;
                                     }
 
-                                    procFlashUse.ReadFromBinary(reader);
+                                    CalroVex.MercuryDeviceSupport.MercuryInstrumentItemBinaryReader.ReadFromBinary(procFlashUse, reader);
 
                                     IMercuryProcedure procInstrUse = ConvertProcedureFileProcedureToInstrumentProcedure(instType, procFlashUse, fileVersion);
 

@@ -95,7 +95,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 guiTest.FromInstrument(instrumentProc, null);
 
                 // Read UI Test
-                ((ILegacyFormatReadable)guiTest).Read(sr, null);
+                ((ILegacyFormatReadable)guiTest).Read(sr, null, null);
 
                 // Valid...get and populate
                 var importedTest = guiTest;
@@ -499,7 +499,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                     return new MassFlowSegment(unitService, instrumentService);
 
                 case (uint)MercuryProcedureSegmentType.SelectGas:
-                    return new SelectGasSegment(unitService, instrumentService, instrumentSupportsMeasureSegment: instrumentService.GetInstrumentType != MercuryInstrumentTypes.Sunrise);
+                    return new SelectGasSegment(unitService, instrumentService, hasAuxiliary: instrumentService.GetInstrumentType != MercuryInstrumentTypes.Sunrise);
 
                 case (uint)MercuryProcedureSegmentType.AirCool:
                     return new AirCoolSegment(unitService, instrumentService);

@@ -511,12 +511,12 @@ namespace CalroVex.MercuryCommonTestService.Model
                     break;
                 }
 
-                case nameof(ITest.ProcedureEstimatedSegmentTimes):
+                case "ProcedureEstimatedSegmentTimes":
                     if (test.Status == MercuryTestStatus.Design) RaisePropertyChanged(() => RemainingDesignQueueTime);
                     if (test.Status == MercuryTestStatus.Scheduled || test.Status == MercuryTestStatus.Running) RaisePropertyChanged(() => RemainingRunningQueueTime);
                     break;
 
-                case nameof(ITest.ProcedureSegments):
+                case "ProcedureSegments":
 
                     // dont raise for editing tests
                     if (((ITest)sender).IsEditing) break;
@@ -527,7 +527,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                         RaisePropertyChanged(() => RunningSegmentCollection);
                     break;
 
-                case nameof(ITest.ProcedureEditingSegments):
+                case "ProcedureEditingSegments":
                     if (test.IsCurrent)
                         RaisePropertyChanged(() => CurrentSegmentCollection);
                     if (test.IsRunning)

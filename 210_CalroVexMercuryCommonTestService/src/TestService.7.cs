@@ -110,7 +110,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         })))
         {
           this.NotificationService.LogDebugMessage("Update Default Cal Set in Tests due to Defaults Changing");
-          test.AppliedCalibrations = ((ICalSetManagement) this.CalibrationService).GetCalSummariesFromCalSet(((ICalSetManagement) this.CalibrationService).DefaultCalibrationSet);
+          test.AppliedCalibrations = ((ICalibrationService) this.CalibrationService).GetCalSummariesFromCalSet(((ICalibrationService) this.CalibrationService).DefaultCalibrationSet);
         }
       }
     }

@@ -4,6 +4,7 @@ namespace CalroVex.CommonComponents.Graph
     using System.Globalization;
     using System.IO;
 
+    using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
     using CalroVex.CommonComponents.General.FastSerialization;
     using CalroVex.CommonComponents.Graph.Curves;
     using CalroVex.Utils.PropertyHandling;
@@ -15,7 +16,7 @@ namespace CalroVex.CommonComponents.Graph
     /// fast serialization with its own type id and version, so the field order in FastReadContent
     /// and FastWriteContent must stay the same.
     /// </summary>
-    public struct SymbolSettings : IVeryFastSerializable, IVersionable
+    public struct SymbolSettings : IVeryFastSerializable, IVersionable, IWritable, ILegacyFormatReadable
     {
         public const int DefaultExtraSymbolCount = 3;
         private int _symbolSize;
@@ -174,6 +175,34 @@ namespace CalroVex.CommonComponents.Graph
             FastWriteContent(writer);
 
             helper.PostWrite();
+        }
+
+        /// <summary>
+        /// Reads the object written by Write or FastWrite; both have the same legacy layout.
+        /// </summary>
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            return FastRead(reader, log, o);
+        }
+
+        /// <summary>
+        /// Writes size, density and extra symbol count; in the legacy layout they stand as
+        /// FastWriteContent writes them.
+        /// </summary>
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword keyword = null)
+        {
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            int symbolSize = this._symbolSize;
+            int symbolDensity = (int)this._symbolDensity;
+            int extraSymbolCount = this._extraSymbolCount;
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, (w, id, ctx) =>
+            {
+                w.WriteField(id, CalroVex.Common.LegacyTriFileFormat.Fields.SymbolSize, symbolSize);
+                w.WriteEnumField(id, CalroVex.Common.LegacyTriFileFormat.Fields.SymbolDensity, typeof(SymbolDensity),
+                    typeof(CalroVex.Common.LegacyTriFileFormat.SymbolDensity), symbolDensity);
+                w.WriteField(id, CalroVex.Common.LegacyTriFileFormat.Fields.ExtraSymbolCount, extraSymbolCount);
+            }, context);
+            return entityId;
         }
 
         #endregion

@@ -20,6 +20,13 @@ namespace TXTextControl
         InternalUnicodeFormat,
     }
 
+    /// <summary>The tab the section format dialog opens on.</summary>
+    public enum PageSetupDialogsTabs
+    {
+        Page,
+        Columns,
+    }
+
     /// <summary>The unit of page sizes and margins.</summary>
     public enum MeasuringUnit
     {

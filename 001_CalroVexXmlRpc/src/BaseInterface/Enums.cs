@@ -15,7 +15,30 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// <summary>
         /// Set value
         /// </summary>
-        TASET_VALUE
+        TASET_VALUE,
+        Direct,
+        Queued,
+        GET = TAGET_VALUE,
+        Get = TAGET_VALUE,
+        GetCommand = TAGET_VALUE,
+        ctGet = TAGET_VALUE,
+        tarGet = TAGET_VALUE,
+        PropGet = TAGET_VALUE,
+        CommandTypeRead = TAGET_VALUE,
+        TestMethod = TAGET_VALUE,
+        Parameter = TAGET_VALUE,
+        None = TAGET_VALUE,
+        SET = TASET_VALUE,
+        Set = TASET_VALUE,
+        set = TASET_VALUE,
+        SetCommand = TASET_VALUE,
+        ctSet = TASET_VALUE,
+        PropSet = TASET_VALUE,
+        SetData = TASET_VALUE,
+        CommandTypeWrite = TASET_VALUE,
+        Write = TASET_VALUE,
+        TA_COMMAND_SET = TASET_VALUE,
+        Start = TASET_VALUE
     }
 
     /// <summary>
@@ -137,5 +160,30 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// Setup
         /// </summary>
         Common_Procdeure_State_Setup,
+        NotRunning,
+        Skipping,
+        Start_Up_Error,
+        Idle = Common_Procdeure_State_Idle,
+        IDLE = Common_Procdeure_State_Idle,
+        IdleState = Common_Procdeure_State_Idle,
+        READY = Common_Procdeure_State_Idle,
+        STANDBY = Common_Procdeure_State_Idle,
+        Running = Common_Procdeure_State_Running,
+        RUNNING = Common_Procdeure_State_Running,
+        RunningProcedure = Common_Procdeure_State_Running,
+        psRunning = Common_Procdeure_State_Running,
+        stRunning = Common_Procdeure_State_Running,
+        busy = Common_Procdeure_State_Running,
+        Paused = Common_Procedrue_State_Hold,
+        PAUSED = Common_Procedrue_State_Hold,
+        stPausedOperator = Common_Procedrue_State_Hold,
+        stHolding = Common_Procedrue_State_Hold,
+        Completed = Common_Procdeure_State_Complete,
+        Stopped = Common_Procdeure_State_Incomplete,
+        STOPPED = Common_Procdeure_State_Incomplete,
+        stStopped = Common_Procdeure_State_Incomplete,
+        Pending = Common_Procdeure_State_Setup,
+        PostRun = Common_Procdeure_State_PostTest,
+        Time_Out_Error = Timeout
     };
 }

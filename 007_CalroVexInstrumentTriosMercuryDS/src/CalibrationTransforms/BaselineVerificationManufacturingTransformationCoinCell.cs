@@ -98,7 +98,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
             bool result = false;
             // Only users at Expert level or below may run this, and an empty file list is
             // rejected.
-            if (CalroVex.Utils.MainApp.App.UserLevel <= ApplicationUserLevel.Expert
+            if (CalroVex.Utils.MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Expert
                 && results.Count > 0)
             {
                 result = true;

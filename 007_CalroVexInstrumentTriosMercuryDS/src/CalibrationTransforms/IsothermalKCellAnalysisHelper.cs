@@ -284,7 +284,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
                 taMatrix[i, 1] = rm.GetDouble(hfIdx, src);
             }
 
-            bool isExoDown = AnalysisHelper.IsExothermDown(rf);
+            bool isExoDown = analysisHelper.IsExothermDown(rf);
 
             // stabEnd is passed as the row offset because the slice starts at that row.
             return TryBuildPeakRegionsFromTurningPoints(taMatrix, isExoDown, stabEnd);
@@ -481,6 +481,31 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
             if (Math.Abs(actualHeatJoules) < ZeroThreshold)
                 return double.NaN;
             return actualHeatJoules / measuredHeatJoules;
+        }
+
+        /// <summary>
+        /// The hold temperature of an isothermal K-cell run: the first equilibrate segment's
+        /// temperature in the file's test procedure. A file with no test or no equilibrate
+        /// segment gives 0.
+        /// </summary>
+        public static float GetHoldTemperature(ResultsFileMercury rf)
+        {
+            var test = rf.TestObject;
+            if (test == null)
+            {
+                return 0f;
+            }
+            var equilibrate = test.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.Equilibrate);
+            var segment = equilibrate?.InstrumentItemSegment as Thermal.Mercury.InstrumentMercuryTypes.Segments.MercuryEquilibrateSegment;
+            return segment?.EquilibrateTemperature ?? 0f;
+        }
+
+        /// <summary>
+        /// The exotherm direction stored with the file's sample (false when it is not set).
+        /// </summary>
+        public bool IsExothermDown(ResultsFileMercury rf)
+        {
+            return analysisHelper.IsExothermDown(rf);
         }
 
         /// <summary>
@@ -1004,7 +1029,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
             int stabEnd = FindStabilizationEndIndex(rm, timeIdx, hfIdx);
             if (stabEnd < 0) stabEnd = 0;
 
-            bool isExoDown = AnalysisHelper.IsExothermDown(rf);
+            bool isExoDown = analysisHelper.IsExothermDown(rf);
 
             // Primary detector: DSCAuto. The turning-point detector on the post-stabilization
             // segment is used only when DSCAuto yields no candidate.

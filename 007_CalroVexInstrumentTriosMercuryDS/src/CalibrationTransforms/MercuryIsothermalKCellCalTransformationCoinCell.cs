@@ -12,6 +12,7 @@ using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
 {

@@ -18,6 +18,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using DataExportSchema = CalroVex.Common.DataExportSchema;
 using ParameterInformation = CalroVex.Utils.ParameterInformation;
+using UserLevels = CalroVex.Utils.UserLevels;
 
 namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 {
@@ -40,7 +41,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
             //************************************************************************
             // Dsc Calibration
             //************************************************************************
-            if (App.UserLevel < UserLevel.Application)
+            if (App.UserLevel < UserLevels.Application)
             {
                 // This collection start is added only inside the user-level check, but the
                 // matching CollectionEnd at the end of the method is always added. At Application
@@ -255,7 +256,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                             }
 
                             // User options only
-                            if (App.UserLevel <= UserLevel.Laboratory)
+                            if (App.UserLevel <= UserLevels.Laboratory)
                             {
 
                                 // The raw ΔT terms are shown only at Laboratory level or lower, as
@@ -303,7 +304,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                             rc.Add(ParameterInformation.CreateSingle(tZer.DeltaT0uVR.Slope, DataExportSchema.Calibration.DeltaT0RSlope, Resources.DeltaT0 + " " + Resources.R + " " + Resources.Slope, tZer.DeltaT0uVR.Slope + " " + Resources.uV + "/" + Resources.DegreesC, Guid.Empty, "DeltaT0ROffset", false, null, mcVunits, ParameterInformationExportMode.WebOnly));
 
                             // User options only
-                            if (App.UserLevel <= UserLevel.Laboratory)
+                            if (App.UserLevel <= UserLevels.Laboratory)
                             {
                                 // The calibration GUID is shown only at Laboratory level or lower.
                                 rc.Add(ParameterInformation.CreateString(tZer.GUID.ToString(), null, Resources.GUID, Guid.Empty, "TzeroGUID", false, null, null, ParameterInformationExportMode.WebOnly));
@@ -399,7 +400,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 
 
                             // User options only
-                            if (App.UserLevel <= UserLevel.Laboratory)
+                            if (App.UserLevel <= UserLevels.Laboratory)
                             {
                                 // The GUID is shown only at Laboratory level or lower.
                                 rc.Add(ParameterInformation.CreateString(temp.GUID.ToString(), null, Resources.GUID, Guid.Empty, "tempCalGUID", false, null, null, ParameterInformationExportMode.WebOnly));
@@ -487,7 +488,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 
 
                             // User options only
-                            if (App.UserLevel <= UserLevel.Laboratory)
+                            if (App.UserLevel <= UserLevels.Laboratory)
                             {
                                 // The GUID is shown only at Laboratory level or lower.
                                 rc.Add(ParameterInformation.CreateString(kCellResponse.GUID.ToString(), null, Resources.GUID, Guid.Empty, "KcellGUID", false, null, null, ParameterInformationExportMode.WebOnly));
@@ -594,7 +595,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                             }
 
                             // User options only
-                            if (App.UserLevel <= UserLevel.Laboratory)
+                            if (App.UserLevel <= UserLevels.Laboratory)
                             {
                             // The heat capacity table, and the GUID in this section, are added
                             // only at Laboratory level or lower. At higher levels the element

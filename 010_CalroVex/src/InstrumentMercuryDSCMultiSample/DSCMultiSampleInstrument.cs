@@ -155,7 +155,7 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample
                     break;
 
                 case MercuryProcedureType.RevCpCal:
-                    newProcedure = new DSCRevCpCalibrationProcedure(this, 2, lowerLimit, upperLimit, 10, 120);
+                    newProcedure = new DSCRevCpCalibrationProcedure(this, 2, lowerLimit, upperLimit, 10, 120, 1);
                     break;
 
                 case MercuryProcedureType.ConventionalMdsc:

@@ -213,18 +213,18 @@ namespace CalroVex.Mercury.DSCUI.Options
                 chkActivateSecondaryPurge.BeginInvoke(new MethodInvoker(() =>
                 {
                     chkActivateSecondaryPurge.Checked =
-                        (_cortex.SecondaryPurgeWhenLidOpen == MercurySecondaryPurgeWhenLidOpenEnum.Enabled);
+                        (_cortex.SecondaryPurgeWhenLidOpen == MercurySecondaryPurgeWhenLidOpenEnum.On);
 
-                    chkLeaveCoolerOn.Checked = _cortex.LeaveCoolerOnBetweenRuns == MercuryLeaveCoolerOnBetweenRunsEnum.Enabled;
+                    chkLeaveCoolerOn.Checked = _cortex.LeaveCoolerOnBetweenRuns == MercuryLeaveCoolerOnBetweenRunsEnum.On;
                 }));
             }
             else
             {
                 chkActivateSecondaryPurge.Checked =
-                    (_cortex.SecondaryPurgeWhenLidOpen == MercurySecondaryPurgeWhenLidOpenEnum.Enabled);
+                    (_cortex.SecondaryPurgeWhenLidOpen == MercurySecondaryPurgeWhenLidOpenEnum.On);
 
                 chkLeaveCoolerOn.Checked =
-                    (_cortex.LeaveCoolerOnBetweenRuns == MercuryLeaveCoolerOnBetweenRunsEnum.Enabled);
+                    (_cortex.LeaveCoolerOnBetweenRuns == MercuryLeaveCoolerOnBetweenRunsEnum.On);
             }
         }
 
@@ -338,7 +338,7 @@ namespace CalroVex.Mercury.DSCUI.Options
 
             // The two GN2 cooler choices are offered only on single-sample instruments, or when
             // the user level is below Basic.
-            if (!_dscInstrument.IsMultiSample || App.UserLevel < Userlevel.Basic)
+            if (!_dscInstrument.IsMultiSample || App.UserLevel < UserLevels.Basic)
             {
                 coolerDictionary.Add(MercuryCoolerTypeEnum.IntraOrEmaGn2, _triosMercuryInstrument.CoolerTypeEnumToUserString(MercuryCoolerTypeEnum.IntraOrEmaGn2));
                 coolerDictionary.Add(MercuryCoolerTypeEnum.EmaGn2, _triosMercuryInstrument.CoolerTypeEnumToUserString(MercuryCoolerTypeEnum.EmaGn2));
@@ -443,15 +443,15 @@ namespace CalroVex.Mercury.DSCUI.Options
             if (_activateSecondaryModified)
             {
                 _cortex.SecondaryPurgeWhenLidOpen = chkActivateSecondaryPurge.Checked
-                    ? MercurySecondaryPurgeWhenLidOpenEnum.Enabled
-                    : MercurySecondaryPurgeWhenLidOpenEnum.Disabled;
+                    ? MercurySecondaryPurgeWhenLidOpenEnum.On
+                    : MercurySecondaryPurgeWhenLidOpenEnum.Off;
             }
 
             if (_leaveCoolerOnModified)
             {
                 _cortex.LeaveCoolerOnBetweenRuns = chkLeaveCoolerOn.Checked
-                    ? MercuryLeaveCoolerOnBetweenRunsEnum.Enabled
-                    : MercuryLeaveCoolerOnBetweenRunsEnum.Disabled;
+                    ? MercuryLeaveCoolerOnBetweenRunsEnum.On
+                    : MercuryLeaveCoolerOnBetweenRunsEnum.Off;
             }
 
             if (_autofillLn2pModified)

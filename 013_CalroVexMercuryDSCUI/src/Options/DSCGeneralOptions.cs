@@ -167,7 +167,7 @@ namespace CalroVex.Mercury.DSCUI.Options
             {
                 // On multi-sample instruments, users above this access level do not see the heat
                 // flow selector at all.
-                if (_instrument.TheApplicationService.UserLevel > UserAccessLevel.IntellegentAirSupport)
+                if (_instrument.TheApplicationService.UserLevel > ApplicationUserLevel.IntellegentAirSupport)
                 {
                     label3.Visible = false;
                     cmbHeatFlows.Visible = false;
@@ -303,20 +303,20 @@ namespace CalroVex.Mercury.DSCUI.Options
             {
                 // Both radios are set explicitly from the one direction value. Any direction other
                 // than Down shows as Up.
-                rdExoDown.BeginInvoke(new MethodInvoker(() => rdExoDown.Checked = (_cortex.ExothermDirection == MercuryExothermDirectionEnum.Down)));
+                rdExoDown.BeginInvoke(new MethodInvoker(() => rdExoDown.Checked = (_cortex.ExothermDirection == MercuryExothermDirectionEnum.ExothermDown)));
             }
             else
             {
-                rdExoDown.Checked = (_cortex.ExothermDirection == MercuryExothermDirectionEnum.Down);
+                rdExoDown.Checked = (_cortex.ExothermDirection == MercuryExothermDirectionEnum.ExothermDown);
             }
 
             if (rdExoUp.InvokeRequired)
             {
-                rdExoUp.BeginInvoke(new MethodInvoker(() => rdExoUp.Checked = (_cortex.ExothermDirection != MercuryExothermDirectionEnum.Down)));
+                rdExoUp.BeginInvoke(new MethodInvoker(() => rdExoUp.Checked = (_cortex.ExothermDirection != MercuryExothermDirectionEnum.ExothermDown)));
             }
             else
             {
-                rdExoUp.Checked = (_cortex.ExothermDirection != MercuryExothermDirectionEnum.Down);
+                rdExoUp.Checked = (_cortex.ExothermDirection != MercuryExothermDirectionEnum.ExothermDown);
             }
 
             if (chkStopWhenFlowChanged.InvokeRequired)
@@ -449,7 +449,7 @@ namespace CalroVex.Mercury.DSCUI.Options
             {
                 if (!_dscInstrument.IsMultiSample)
                 {
-                    cmbLidType.SelectedIndex = _cortex.LidType == MercuryLidTypeEnum.CoinCellECA ? 1 : 0;
+                    cmbLidType.SelectedIndex = _cortex.LidType == MercuryLidTypeEnum.CoinCellECALid ? 1 : 0;
                 }
                 else
                 {
@@ -667,7 +667,7 @@ namespace CalroVex.Mercury.DSCUI.Options
             }
             if (_exothermModified)
             {
-                _cortex.ExothermDirection = rdExoDown.Checked ? MercuryExothermDirectionEnum.Down : MercuryExothermDirectionEnum.Up;
+                _cortex.ExothermDirection = rdExoDown.Checked ? MercuryExothermDirectionEnum.ExothermDown : MercuryExothermDirectionEnum.ExothermUp;
             }
             if (_gasTwoSourceModified)
             {
@@ -692,7 +692,7 @@ namespace CalroVex.Mercury.DSCUI.Options
                 {
                     if (!_dscInstrument.IsMultiSample)
                     {
-                        _cortex.LidType = cmbLidType.SelectedIndex == 0 ? MercuryLidTypeEnum.CoinCell : MercuryLidTypeEnum.CoinCellECA;
+                        _cortex.LidType = cmbLidType.SelectedIndex == 0 ? MercuryLidTypeEnum.CoinCellLid : MercuryLidTypeEnum.CoinCellECALid;
                     }
                     else
                     {
@@ -793,7 +793,7 @@ namespace CalroVex.Mercury.DSCUI.Options
                 Task.Factory.StartNew(() =>
                 {
 
-                    if (_autosampler.LidStatus == MercuryMoveLidState.Closed)
+                    if (_autosampler.LidStatus == MercuryMoveLidState.Close)
                     {
                         MercuryCmdASMoveLidAction openLidAction = new MercuryCmdASMoveLidAction() { MoveLid = MercuryMoveLidState.Open };
                         if (_dscInstrument.SendCommand(openLidAction).Result != InstrumentCommandResult.Success)

@@ -68,7 +68,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 					throw new Exception("No TZERO Transformation registered with plugin instrument");
 				}
 				//Check if applicable
-                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, ref result2)) {
+                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, out result2)) {
 					// An empty list back from the document manager counts as failure, and the
 					// transform's last result is shown.
 					if(docMgr.Transform(resultFiles, "TGATempCalSetTransformation#CommitApply").Count > 0) {

@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses
                 {
                     // CanTransform fills result and LastResult, which give the localized reason
                     // shown when it fails.
-                    if (transformation.CanTransform(ResultsFiles, ref result))
+                    if (transformation.CanTransform(ResultsFiles, out result))
                     {
                         // The "#CommitApply" suffix tells the document manager to apply and commit
                         // the calibration; an empty success list counts as failure.
@@ -89,6 +89,14 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses
                 }
             }
             MainAppNotify.NotifyDialog(NotificationLevel.Critical, 10834, "Dta Temp Auto Calibration failed: Not enough result files found.  Expected 2: Found: " + appDocs.Count.ToString());
+        }
+
+        /// <summary>
+        /// A DTA calibration has no validation run, so there is nothing to check.
+        /// </summary>
+        public override bool DoValidation()
+        {
+            return true;
         }
         #endregion
 

@@ -63,7 +63,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 				}
                 // The check runs against the original results files, while the commit below runs
                 // on their documents.
-                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, ref result2))
+                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, out result2))
 				{
 					// An empty list back from the document manager counts as failure, and the
 					// transform's last result is shown.
@@ -78,6 +78,13 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 			} else {
 				MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort)WarningTraceDefs.Message, "Magnet Temp Auto Calibration failed: Not enough result files found.  Expected 2: Found: " + resultFiles.Count.ToString());
 			}
+		}
+
+		/// <summary>
+		/// A magnet calibration has no validation run, so there is nothing to check.
+		/// </summary>
+		public override bool DoValidation() {
+			return true;
 		}
 
 		#endregion IAutoCal Members

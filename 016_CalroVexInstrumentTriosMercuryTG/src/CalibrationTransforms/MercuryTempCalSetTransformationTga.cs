@@ -152,7 +152,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationTransforms
                     = ((MercuryTemperatureKCellStandard)test.Standard).IsCurie ? RequiredSignalsCurie : RequiredSignalsDta;
 
                 var attrOk = MercuryTransformationBase.HasVariables(selectedResult,
-                    requiredSignals, endIndex, ref errString);
+                    requiredSignals, endIndex, out errString);
 
                 if (!attrOk)
                 {

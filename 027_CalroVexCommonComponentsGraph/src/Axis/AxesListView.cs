@@ -275,7 +275,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
         //It allows the base class to invoke a call to our paintControl function.
         protected override void PaintControl()
         {
-            foreach (var information in EmbeddedControls)
+            foreach (EmbeddedControlInformation information in EmbeddedControls)
             {
                 Rectangle rectangle = GetSubItemBounds(information.Item, information.Column);
                 // A control whose cell top lies inside the header band, estimated by Font.Height,

@@ -660,6 +660,14 @@ namespace CalroVex.CommonComponents.Graph.Axis
 	        return DisplayValueToBaseValue(DisplayPositionToDisplayValue(displayPosition, axisValueType));
 	    }
 
+        /// <summary>
+        /// The inverse of BaseValueToDisplayPosition(double): the position taken as an actual value.
+        /// </summary>
+        public double DisplayPositionToBaseValue(float displayPosition)
+        {
+            return DisplayPositionToBaseValue(displayPosition, AxisValueType.ActualValue);
+        }
+
         public float DisplayValueToDisplayPosition(double displayValue)
         {
             // An absolute scale plots magnitudes. NaN and infinities are passed on unchanged so

@@ -830,10 +830,10 @@ public partial class AxisDefinition : GraphBaseObject,
     var max = _scaling.CalculatedScaling.Max;
 
     var shouldRecalculateScale = ShouldRecalculateScale(
-      graphResultsMatrix: graphResultsMatrix,
+      graphResultsMatrixIn: graphResultsMatrix,
       scaleType: _scaling.ScaleType,
-      min: min,
-      max: max);
+      scaleMin: min,
+      scaleMax: max);
 
     // Only the true outcome is written to the flag. A false result leaves any earlier request
     // pending.
@@ -891,11 +891,11 @@ public partial class AxisDefinition : GraphBaseObject,
   public override bool Read(BinaryReader reader, IFastSerializationLog log, object o)
   {
     var helper = new FastSerializationReadHelper2(
-      thisObjectTypeId: ObjectTypeId,
-      thisVersion: Version,
+      objectTypeId: ObjectTypeId,
+      version: Version,
       reader: reader,
       log: log,
-      parent: this);
+      o: this);
 
     // When the header check fails, nothing is read, and PostRead is not called.
     if (!helper.PreRead(out var thisVersion, out _))
@@ -1026,8 +1026,8 @@ public partial class AxisDefinition : GraphBaseObject,
         {
           // The id list is applied only when the whole list was read successfully.
           var readValues = SuperList.ReadGuids(reader, log, o, 8197);
-          successful = readValues.success;
-          var variableIds = readValues.list;
+          successful = readValues.Item1;
+          var variableIds = readValues.Item2;
           if (successful)
             _displayedVariables.Set(variableIds);
         }

@@ -383,11 +383,11 @@ namespace CalroVex.CommonComponents.Graph.Axis
       if (!AlreadyDisposed)
       {
         // None and Through are left as they are. Only axes with ticks inside or outside are
-        // flipped, with ticks outside on the left and inside in every other position.
+        // flipped, with ticks outside in the outer position and inside in every other position.
         if (_tickMarkPresentation.Style != TickMarkStyle.None && _tickMarkPresentation.Style != TickMarkStyle.Through)
         {
           _tickMarkPresentation.Style =
-            (newAxisPosition == AxisPosition.Left) ?
+            (newAxisPosition == AxisPosition.Outer) ?
             TickMarkStyle.Outside : TickMarkStyle.Inside;
         }
       }
@@ -465,7 +465,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
     /// <param name="action">What needs to be done to update this axis and the graph.</param>
     /// <param name="partChanged">The parts that need to be stored when saving.</param>
     /// <param name="command">The command that triggered the change, that needs to be recorded in the view.</param>
-    private void OnAxisSettingsChanged(AxisAction action, AxisPartChanged partChanged, GraphCommand command)
+    private void OnAxisSettingsChanged(AxisAction action, AxisPartChanged partChanged, GraphCommand command = null)
     {
       bool raiseCommand = true;
       // The display update, whether redraw, rescale or reposition, runs before the parent is told

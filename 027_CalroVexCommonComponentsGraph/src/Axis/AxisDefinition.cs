@@ -982,11 +982,11 @@ namespace CalroVex.CommonComponents.Graph.Axis
             {
                 if (IsTickDisplayOverridden)
                 {
-                    return _tickDisplayNumberFormat.FormatToDisplay();
+                    return DoubleFormatter.FormatToDisplay(_tickDisplayNumberFormat);
                 }
                 else
                 {
-                    return GetVariableNumberFormat().FormatToDisplay();
+                    return DoubleFormatter.FormatToDisplay(GetVariableNumberFormat());
                 }
             }
             set
@@ -995,7 +995,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
                 // The displayed choice is converted to the stored format before comparing, so
                 // choosing the current format records no command.
-                DoubleFormatter.DoubleFormat newFormat = value.FormatFromDisplay();
+                DoubleFormatter.DoubleFormat newFormat = DoubleFormatter.FormatFromDisplay(value);
                 if (_tickDisplayNumberFormat != newFormat)
                 {
 

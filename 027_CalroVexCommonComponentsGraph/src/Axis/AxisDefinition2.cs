@@ -342,7 +342,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
 				case GraphMenuCommands.FontFamilyItem:
 				{
-					FontHandler.ChangeFontName(mi, this);
+					FontHandler.ChangeFontName(mi, this, false);
 				}
 				break;
 

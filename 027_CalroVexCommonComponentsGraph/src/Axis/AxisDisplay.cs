@@ -114,7 +114,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             // cached colours and label positions.
             lock (this._key)
             {
-                if (mainGraph.StopDraw != StopDrawReason.None || !this._axis.IsVisible ||
+                if (mainGraph.StopDraw != StopDrawState.No || !this._axis.IsVisible ||
                     !AxisDefinition.GetDoDrawAxis(whatToDraw))
                     return false;
 
@@ -1361,7 +1361,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             // label layout, so any of these parts being enabled triggers the work.
             if ((this._axis.GetDoDrawTickMarks(whatToDraw)
                 || this._axis.GetDoDrawTickLabels(whatToDraw)
-                || (this._axis.TickMarkPresentation.LabelStyle != LabelStyle.NoLabel))
+                || (this._axis.TickMarkPresentation.LabelStyle != TickLabelStyle.None))
                 && (this._axis.ShouldDraw(whatToDraw, DrawingPart.TickLabels) || this._axis.ShouldDraw(whatToDraw, DrawingPart.TickMarks)
                 || this._axis.ShouldDraw(whatToDraw, DrawingPart.Gridlines)))
             {
@@ -2003,7 +2003,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                     }
 
                     p.Width = this._axis.LineWidth;
-                    p.DashStyle =  this._axis.LineStyle.ToDashStyle();
+                    p.DashStyle =  GraphLineStyleConverter.ToDashStyle(this._axis.LineStyle);
                     graphics.DrawLine(p, startLine, endLine);
                 }
             }

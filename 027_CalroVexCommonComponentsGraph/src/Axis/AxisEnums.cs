@@ -95,11 +95,23 @@ namespace CalroVex.CommonComponents.Graph.Axis
         DisplayValue,
         DisplayLogIndex,
         DisplayPower,
+        DisplayExponentialValues = DisplayPower,
+        DisplayPowerOfTenMultiplier = DisplayPower,
     }
 
     public enum AxisLinePosition
     {
         TopOrRight,
         BottomOrLeft
+    }
+
+    /// <summary>
+    /// The two variables of a dual X axis, by the index GetDisplayedVariableWithOverride takes:
+    /// the displayed one and the alternative one.
+    /// </summary>
+    public enum ZoneOrientation
+    {
+        Original = 0,
+        Alternative = 1
     }
 }

@@ -891,7 +891,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		{
 			// The ScaleType and IsManualScale setters can trigger a rescale, and IsManualScale can
 			// record an undo step. The log base is set directly, so it raises nothing.
-			ScaleType = AxisScaleTypes.Auto;
+			ScaleType = AxisScaleTypes.Linear;
 			IsManualScale = false;
 			_logBase = LogBase.Base10;
 			ManualRange = DoubleRange.Undefined;
@@ -952,7 +952,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		{
 			CheckParameter.ForNull(_axis, "axis");
 			CalculatedScaling newScaling = null;
-			int stackingIndex;
+			int stackingIndex = 0;
 			// stackingIndex is only set when the axis is asked. It is read only when stackingCount
 			// > 0, which never happens for local scaling.
 			int stackingCount = IsLocalScaling ? 0 : _axis.GetAxisStackingSettings(out stackingIndex);
@@ -1003,7 +1003,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		{
 			CheckParameter.ForNull(_axis, "axis");
 			CalculatedScaling newScaling = null;
-			int stackingIndex;
+			int stackingIndex = 0;
 			int stackingCount = IsLocalScaling ? 0 : _axis.GetAxisStackingSettings(out stackingIndex);
 			if (NormalizedScale)
 			{
@@ -1047,7 +1047,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		{
 			CheckParameter.ForNull(_axis, "axis");
 			CalculatedScaling newScaling = null;
-			int stackingIndex;
+			int stackingIndex = 0;
 			int stackingCount = IsLocalScaling ? 0 : _axis.GetAxisStackingSettings(out stackingIndex);
 			// A log axis with an invalid manual range gets no scaling at all. A null scaling is
 			// stored and ScalingChanged still fires.
@@ -1079,7 +1079,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		{
 			CheckParameter.ForNull(_axis, "axis");
 			CalculatedScaling newScaling = null;
-			int stackingIndex;
+			int stackingIndex = 0;
 			int stackingCount = IsLocalScaling ? 0 : _axis.GetAxisStackingSettings(out stackingIndex);
 			// Same logic as the private overload, but it always uses the axis's own tick
 			// calculation.

@@ -233,8 +233,9 @@ namespace CalroVex.CommonComponents.Graph.Axis
             bool firstItem = true;
             foreach (Guid id in variableIds)
             {
-                if (VariablesManager.Instance.FindVariable(id) is VariableWithOverride variableWithOverride)
+                if (VariablesManager.Instance.FindVariable(id) is Variable foundVariable)
                 {
+                    VariableWithOverride variableWithOverride = new VariableWithOverride(foundVariable);
                     VariableWithOverride? newVariableWithOverride = new VariableWithOverride(variableWithOverride);
 
                     if (firstItem)
@@ -308,8 +309,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         public bool IsTickDisplayOverridden(GraphAxisOverrides axisOverrides)
         {
-            // IndependentSetting means the axis leaves the tick format to each variable.
-            return axisOverrides.NumberFormat != TickValueDisplay.IndependentSetting;
+            // The default number format means the axis leaves the tick format to each variable.
+            return axisOverrides.NumberFormat != GraphAxisOverrides.DefaultNumberFormat;
         }
 
         public bool IsPrecisionOverridden(GraphAxisOverrides axisOverrides)

@@ -177,7 +177,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 dualAxis.Scaling.ScaleCalculated &&
                 (Axis.GetDoDrawTickMarks(whatToDraw) ||
                 Axis.GetDoDrawTickLabels(whatToDraw) ||
-                Axis.TickMarkPresentation.LabelStyle != TickMarkLabelStyle.LabelsOff) &&
+                Axis.TickMarkPresentation.LabelStyle != TickLabelStyle.None) &&
                 (Axis.ShouldDraw(whatToDraw, DrawingPart.TickLabels) ||
                 Axis.ShouldDraw(whatToDraw, DrawingPart.TickMarks) ||
                 Axis.ShouldDraw(whatToDraw, DrawingPart.Gridlines));
@@ -210,7 +210,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         MainAxisDisplay.PositionHorizontalTickLabels(location, labelPosition);
                     }
 
-                    if (Axis.TickMarkPresentation.Style != TickStyle.NoTicks)
+                    if (Axis.TickMarkPresentation.Style != TickMarkStyle.None)
                     {
                         // Ticks are drawn only on a linear main axis.
                         if (!Axis.LogScale)

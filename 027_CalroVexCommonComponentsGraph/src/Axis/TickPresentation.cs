@@ -184,6 +184,26 @@ namespace CalroVex.CommonComponents.Graph.Axis
             return new FontSettings(_majorTickFont.FontName, _minorTickFontSize, _majorTickFont.Style).GetFont(fontRatio);
         }
 
+        /// <summary>
+        /// Gives the destination this presentation's tick marks, labels and tick fonts, through
+        /// its setters so the change is recorded and announced. The orientations of the two axes
+        /// are passed by the caller; the settings are the same for either orientation.
+        /// </summary>
+        public void CopyTo(TickPresentation destination, bool destinationHorizontal, bool sourceHorizontal)
+        {
+            if (destination == null)
+            {
+                return;
+            }
+            destination.Style = _style;
+            destination.LabelStyle = _labelStyle;
+            destination.LabelOverlapStyle = _labelOverlapStyle;
+            destination.LogLabelStyle = _logLabelStyle;
+            destination.MajorTickFont = _majorTickFont;
+            destination.MinorTickFontSize = _minorTickFontSize;
+            destination.DisplayTicksAtOtherSide = _displayTicksAtOtherSide;
+        }
+
         public void ResetToDefaults()
         {
             Style = DefaultStyle;

@@ -41,7 +41,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
         /// A flag set, so Extra and User can be on together. The two properties below toggle single
         /// bits.
         /// </summary>
-        private VariablesListContent _whatToShowInList = VariablesListContent.Default;
+        private VariablesListContent _whatToShowInList = VariablesListContent.Standard;
         private IAxis _lastSelectedAxis;
 
         private GraphAxisDefaultsCollection _defaults;
@@ -299,7 +299,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                     string nameWithSymbolFormat = GetNameFormatWithSymbol(axis);
                     string nameWithoutSymbolFormat = GetNameFormatWithoutSymbol();
 
-                    this.variablesList.Fill(lists, this._whatToShowInList, VariablesListSort.DoNotSort, this.GetDisplayedVariables(axis), 
+                    this.variablesList.Fill(lists, this._whatToShowInList, VariablesListSort.No, this.GetDisplayedVariables(axis), 
                         axis.Preferences, null, nameWithSymbolFormat, nameWithoutSymbolFormat, axis.Horizontal);
                     this.EnableButtons();
                 }
@@ -403,7 +403,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
                 if (variable != null)
                 {
-                    if (variable.Type == VariableType.User)
+                    if (variable.Type == VariableType.UserDefined)
                     {
                         variables.RemoveAt(i);
 
@@ -574,7 +574,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         this.axesListView1.SetDisplayedVariables(overallAxis, variables.List);
                         // ScaleType is a flag set. Any value that contains Logarithmic checks the
                         // log box.
-                        this.axesListView1.SetIsLogScale(overallAxis, ((defaults.ScaleType & AxisScaleType.Logarithmic) != 0));
+                        this.axesListView1.SetIsLogScale(overallAxis, ((defaults.ScaleType & AxisScaleTypes.Logarithmic) != 0));
                         this.axesListView1.UpdateText(idx);
                     }
                 }
@@ -624,7 +624,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         internal bool GetIsLogScale(IAxis axis)
         {
-            return ((this.axesListView1.GetScaleType(axis) & AxisScaleType.Logarithmic) != 0);
+            return ((this.axesListView1.GetScaleType(axis) & AxisScaleTypes.Logarithmic) != 0);
         }
 
         private void ClearAxisButtonClick(object sender, EventArgs e)

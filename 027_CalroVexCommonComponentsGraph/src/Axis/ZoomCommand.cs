@@ -169,8 +169,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
             foreach (AxisDefinition axis in _axes)
             {
-                formatter.FastSerialize(memento, axis.Scaling as IWritable);
-                formatter.FastSerialize(memento, axis.TickMarkCalculation as IWritable);
+                formatter.FastSerialize(memento, axis.Scaling as IWritable, null);
+                formatter.FastSerialize(memento, axis.TickMarkCalculation as IWritable, null);
             }
 
             return memento;

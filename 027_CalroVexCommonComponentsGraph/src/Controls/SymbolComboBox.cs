@@ -75,8 +75,8 @@ namespace CalroVex.CommonComponents.Graph.Controls
         {
             get
             {
-                // Falls back to CircleHollow when the picker has been released by Dispose.
-                return (GraphSymbol.GraphSymbolTypes)(_symbolPicker != null ? (int)_symbolPicker.DefaultSymbolType : (int)GraphSymbol.GraphSymbolTypes.CircleHollow);
+                // Falls back to Standard when the picker has been released by Dispose.
+                return (GraphSymbol.GraphSymbolTypes)(_symbolPicker != null ? (int)_symbolPicker.DefaultSymbolType : (int)GraphSymbol.GraphSymbolTypes.Standard);
             }
             set
             {
@@ -111,7 +111,7 @@ namespace CalroVex.CommonComponents.Graph.Controls
 			// Forwards key presses typed while the picker is open, so KeyPress handlers on this
 			// control still receive them.
 			_symbolPicker.KeyPress += new System.Windows.Forms.KeyPressEventHandler(SymbolPickerKeyPress);
-		    _symbolPicker.BorderStyle = BorderStyle.None;
+		    _symbolPicker.BorderStyle = System.Windows.Forms.BorderStyle.None;
 
 			// We are not using Win32 Borders.  The client area will be affected
 			// Therefore, we should ensure double buffering to stop flicker.

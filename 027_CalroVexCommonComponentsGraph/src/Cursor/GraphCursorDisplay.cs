@@ -736,7 +736,7 @@ namespace CalroVex.CommonComponents.Graph.Cursor
 			
             try
 			{
-                if (!CanMove || (_horizontalLine.IsDrawn == false && _verticalLine.IsDrawn == false && (_cursor.DoDrawLine || _cursor.ImageType == GraphCursorImageType.Default)))
+                if (!CanMove || (_horizontalLine.IsDrawn == false && _verticalLine.IsDrawn == false && (_cursor.DoDrawLine || _cursor.ImageType == GraphCursorImageType.Line)))
 				{
 					return false;
 				}
@@ -1421,6 +1421,24 @@ namespace CalroVex.CommonComponents.Graph.Cursor
 
 				CachedBitmap = bitmap;
 				CachedColor = Color;
+			}
+		}
+
+		/// <summary>
+		/// Paints every pixel of the old colour (alpha included) in the new colour.
+		/// </summary>
+		private static void ReplaceColorInBitmap(Bitmap bitmap, Color oldColor, Color newColor)
+		{
+			int oldArgb = oldColor.ToArgb();
+			for (int y = 0; y < bitmap.Height; y++)
+			{
+				for (int x = 0; x < bitmap.Width; x++)
+				{
+					if (bitmap.GetPixel(x, y).ToArgb() == oldArgb)
+					{
+						bitmap.SetPixel(x, y, newColor);
+					}
+				}
 			}
 		}
 

@@ -126,7 +126,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 var te = tac.Write(writer, context);
                 // Each colour's index is recorded on the colour entity for the newer formats, so
                 // their order can be rebuilt.
-                writer.WriteField(te.Value, Fields.PositionInParent, i, TargetFormatFlags.Higher, "0.16");
+                writer.WriteField(te.Value, Fields.PositionInParent, i, TargetFormatFlags.Higher);
                 writer.WriteField(entityId, Fields.ColorEntity, te);
             }
             writer.WriteField(entityId, Fields.SchemeId, Scheme.Id, TargetFormatFlags.All);

@@ -65,6 +65,15 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
+        /// The displayed variable's name as the axis's preferences show it; empty when undefined.
+        /// </summary>
+        public string GetVariableName()
+        {
+            IVariableDisplay variable = _axis != null ? VariableForDisplay : null;
+            return variable != null ? variable.GetCurrentName(_axis.Preferences, null, null) : string.Empty;
+        }
+
+        /// <summary>
         /// The displayed variable at VariableIndex with the axis's overrides applied; the plain
         /// variable when the axis does not display it.
         /// </summary>

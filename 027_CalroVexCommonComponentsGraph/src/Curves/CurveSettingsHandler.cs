@@ -511,7 +511,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             using (Stream Stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
             {
                 var serializer = new FastBinaryFormatter();
-                serializer.FastSerialize(Stream, this);
+                serializer.FastSerialize(Stream, this, null);
             }
         }
 

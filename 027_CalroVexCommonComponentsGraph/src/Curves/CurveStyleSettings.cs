@@ -17,6 +17,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     public enum CurveStyleSettings
     {
         None = 0x00000000,
+        Unknown = None,
         Color = 0x00000001,
         Symbol = 0x00000002,
         ExtraSymbol = 0x00000004,
@@ -99,7 +100,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// Equals 16, one more than the largest combination 0x0F, so it can size arrays indexed by
         /// content type.
         /// </summary>
-        EntryCount = 0x00000010                         //Number of enum elements so we dont have to change code if we add another
+        EntryCount = 0x00000010,                        //Number of enum elements so we dont have to change code if we add another
+        /// <summary>
+        /// No curve settings, so no content type.
+        /// </summary>
+        Empty = 0x00000011
     }
 
     internal delegate void MatrixChangedDelegate(MultipleEventArgs e);

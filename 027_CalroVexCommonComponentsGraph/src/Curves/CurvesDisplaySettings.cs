@@ -1766,16 +1766,16 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 if (!HasMultipleFiles)
                 {
                     if (maxZoneCount > 1)
-                        ct = (variableCount > 1) ? GraphCurveContentType.SingleMultiMulti : GraphCurveContentType.SingleMultiSingle;
+                        ct = (variableCount > 1) ? GraphCurveContentType.SingleMultipleMultiple : GraphCurveContentType.SingleSingleMultiple;
                     else
-                        ct = (variableCount > 1) ? GraphCurveContentType.SingleSingleMulti : GraphCurveContentType.SingleSingleSingle;
+                        ct = (variableCount > 1) ? GraphCurveContentType.SingleMultipleSingle : GraphCurveContentType.SingleSingleSingle;
                 }
                 else
                 {
                     if (maxZoneCount > 1)
-                        ct = (variableCount > 1) ? GraphCurveContentType.MultiMultiMulti : GraphCurveContentType.MultiMultiSingle;
+                        ct = (variableCount > 1) ? GraphCurveContentType.MultipleMultipleMultiple : GraphCurveContentType.MultipleSingleMultiple;
                     else
-                        ct = (variableCount > 1) ? GraphCurveContentType.MultiSingleMulti : GraphCurveContentType.MultiSingleSingle;
+                        ct = (variableCount > 1) ? GraphCurveContentType.MultipleMultipleSingle : GraphCurveContentType.MultipleSingleSingle;
                 }
 
                 if (_curves.IsThermal)
@@ -2606,7 +2606,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
                     if (resultMatrix.Displayed && !resultMatrix.IsSpecialCurve)
                     {
-                        index += _mainGraph.GetCurveCountUpToAxis(resultMatrix, ((int)AxisPositions.Right) + 1);
+                        index += _mainGraph.GetCurveCountUpToAxis(resultMatrix, _mainGraph.AxesY.Length);
                     }
                 }
             }

@@ -240,7 +240,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// The statistics of the Y values of the selected points: the point range, mean, standard
         /// deviation, relative standard deviation and variance, one per line.
         /// </summary>
-        public string GetStatistics(IGraphCurveSelection selection, Font font)
+        public string GetStatistics(IGraphCurveSelection selection, CalroVex.CommonComponents.General.FontSettings font)
         {
             var values = new List<double>();
             int first = -1;

@@ -2741,7 +2741,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 					GraphResultsMatrix grm = curve.GraphResultsMatrix as GraphResultsMatrix;
 					if (grm != null)
 					{
-						VariableDisplayPosition position = grm.Cache.GetVariableDisplayPosition(curve.XAxis, curve.YAxis);
+						VariableDisplayPosition position = grm.Cache.GetVariableDisplayPosition((CurveAxis)curve.XAxis, (CurveAxis)curve.YAxis);
 						// Positions are indexed by display index from the start of the cache.
 						Point thisPoint = position[pointIndex].Point;
 

@@ -435,7 +435,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         public int Add(IGraphResultsMatrix resultsMatrix, GraphCurveSelectionType selectionType = GraphCurveSelectionType.Points, GraphCurveMoveType moveType = GraphCurveMoveType.None)
         {
             CheckParameter.ForNull(this._results, "The results must not be null");
-            var index = this._results.Add(resultsMatrix, selectionType, moveType, string.Empty);
+            var index = this._results.Add(resultsMatrix.OriginalResultsMatrix, selectionType, moveType, string.Empty);
             this.OnResultsAdded(new ResultsEventArgs(this._results[index]));
             return index;
         }

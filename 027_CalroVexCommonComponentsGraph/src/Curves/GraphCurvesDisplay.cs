@@ -499,7 +499,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             if (!_alreadyDisposed)
             {
-                if (Contains(point, mainGraph))
+                if (Contains(point, mainGraph, 0f))
                 {
                     DataPointDistance dataPointDistance = null;
                 

@@ -2495,7 +2495,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             using (Transaction trans = Transaction.On(_resultsMatrixOriginal))
             {
                 // check for a data reload
-                ReloadedEventArgs reloadedArgs = e.GetLastOccurrence((int)ResultsMatrixEventType.DataReloaded) as ReloadedEventArgs;
+                ReloadedEventArgs reloadedArgs = e.GetLastOccurrence((int)ResultsMatrixEventType.Reloaded) as ReloadedEventArgs;
                 if (reloadedArgs != null)
                 {
                     OnDataReloaded();
@@ -2571,7 +2571,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                         case ResultsMatrixEventType.ModifiedPointFlags:
                             OnModifiedPointFlags();
                             break;
-                        case ResultsMatrixEventType.Cleared:
+                        case ResultsMatrixEventType.MatrixCleared:
                             OnMatrixCleared();
                             break;
                     }
@@ -2664,7 +2664,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             if (_resultsMatrixOriginal.ContainsVariable(variableId) && !ActiveResultsMatrix.ContainsVariable(variableId))
             {
                 int columnIndex = _resultsMatrixOriginal.GetVariableIndex(variableId);
-                ActiveResultsMatrix.AddVariable(variableId, _resultsMatrixOriginal.IsColumnDateTime(columnIndex) ? ValueStorageType.DateTime: (_resultsMatrixOriginal.GetColumnStorageType(columnIndex) == ValueStorageType.Integer ? ValueStorageType.Integer : ValueStorageType.Double), isCalculated ? ResultsColumn.IsCalculated.IsCalculated : ResultsColumn.IsCalculated.IsNotCalculated, defaultValueType, false);
+                ActiveResultsMatrix.AddVariable(variableId, _resultsMatrixOriginal.IsColumnDateTime(columnIndex) ? ValueStorageType.DateTime: (_resultsMatrixOriginal.GetColumnStorageType(columnIndex) == ValueStorageType.Int ? ValueStorageType.Int : ValueStorageType.Double), isCalculated ? ResultsColumn.IsCalculated.Yes : ResultsColumn.IsCalculated.No, defaultValueType, false);
             }
         }
 
@@ -3341,7 +3341,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     {
                         if (updatedVariable.Type == VariableType.UserDefined)
                         {
-                            OriginalResultsMatrix.AddVariable(variable.Id, updatedVariable.IsCalculated ? ResultsColumn.IsCalculated.IsCalculated : ResultsColumn.IsCalculated.IsNotCalculated);
+                            OriginalResultsMatrix.AddVariable(variable.Id, updatedVariable.IsCalculated ? ResultsColumn.IsCalculated.Yes : ResultsColumn.IsCalculated.No);
                         }
                     }
                 }

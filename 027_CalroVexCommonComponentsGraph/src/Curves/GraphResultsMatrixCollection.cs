@@ -29,6 +29,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
             get { return _items[index]; }
         }
 
+        public IEnumerator<GraphResultsMatrix> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
         /// <summary>
         /// Wraps the results matrix for the graph and returns the wrapper's index.
         /// </summary>

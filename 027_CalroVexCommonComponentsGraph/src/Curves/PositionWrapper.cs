@@ -10,5 +10,28 @@ namespace CalroVex.CommonComponents.Graph.Curves
         public PointF PointF { get; set; }
 
         public Point Point { get; set; }
+
+        /// <summary>
+        /// Two positions are the same when both the exact and the rounded points match.
+        /// </summary>
+        public static bool operator ==(PositionWrapper left, PositionWrapper right)
+        {
+            return left.PointF == right.PointF && left.Point == right.Point;
+        }
+
+        public static bool operator !=(PositionWrapper left, PositionWrapper right)
+        {
+            return !(left == right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is PositionWrapper other && this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return PointF.GetHashCode() ^ (Point.GetHashCode() * 397);
+        }
     }
 }

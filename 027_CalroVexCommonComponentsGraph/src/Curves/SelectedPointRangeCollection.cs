@@ -26,6 +26,14 @@ namespace CalroVex.CommonComponents.Graph.Curves
             get { return _selections.Count; }
         }
 
+        /// <summary>
+        /// The run at the index, in selection order.
+        /// </summary>
+        public PointSelection this[int index]
+        {
+            get { return _selections[index]; }
+        }
+
         public bool IsPointSelected(int pointIndex)
         {
             return _selections.IsPointSelected(pointIndex);

@@ -562,7 +562,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
     public void OnContentsChanged()
     {
       CheckParameter.ForNull(Parent, null);
-      Parent.OnLegendContentsChanged(saveUndo: true);
+      Parent.OnLegendContentsChanged(invalidate: true);
     }
 
     /// <summary>
@@ -1048,7 +1048,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
         command = new GraphCommandAutoStore(this, GraphAction.LegendSettingsChanged, GraphStringPool.Instance.GetUndoString(propertyName))
         {
           ComparisonValue = comparisonValue,
-          UndoSelectionType = IsSelected ? CommandSelectionType.Selected : CommandSelectionType.Unselected
+          UndoSelectionType = IsSelected ? CommandSelectionType.Single : CommandSelectionType.None
         };
       }
 

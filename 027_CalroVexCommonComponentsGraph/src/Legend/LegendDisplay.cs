@@ -955,7 +955,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
                     float maxRowHeight;
                     var columnWidths = GetColumnWidths(graphics, out maxRowHeight, columnCount);
                     var overflowTotal = width - columnWidths.Sum();
-                    if (FloatRange.ValueGreaterThan(overflowTotal, -0.01))
+                    if (FloatRange.ValueGreaterThan(overflowTotal, -0.01f))
                     {
                         // The height is rows × tallest item, with rows = ceil(items / columns).
                         // For example, 5 items in 2 columns with a 20 high row give 60.
@@ -2296,7 +2296,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
                     {
                         using (var pen = new Pen(item.CurveColor, item.LineSettings.Width))
                         {
-                            pen.DashStyle = item.LineSettings.LineStyle.ToDashStyle();
+                            pen.DashStyle = GraphLineStyleConverter.ToDashStyle(item.LineSettings.LineStyle);
                             var extraY = legendRect.Y + positionY + cachedItemSize.Height / 2;
                             // draw a line as long as the symbol.
                             graphics.DrawLine(pen, new PointF(legendRect.X + positionX + 1, extraY), new PointF(legendRect.X + positionX + symbolSettings.SymbolSize.Width - 1, extraY));
@@ -2805,7 +2805,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
                 return text;
             }
             return RichTextHandler.MakeRichTextPackage(text, new FontSettings(font),
-                VariablesFontHelper.GetVariableFontTable(font), RichTextHandler.MakeColorTableString(new Color[] { textColor, backgroundColor }, RichText.AddInitialBlackEntry.Yes));
+                VariablesFontHelper.GetVariableFontTable(font), RichTextHandler.MakeColorTableString(new Color[] { textColor, backgroundColor }, AddInitialBlackEntry.Yes));
         }
 
         private void InlineEditControlMouseClick(object sender, MouseEventArgs e)
@@ -3095,7 +3095,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
                     {
                         var text = RichTextHandler.RemoveEscapedCharacters(item.OverriddenLegendText);
                         var fontTable = VariablesFontHelper.GetVariableFontTable(fontToUse);
-                        var colorTable = RichTextHandler.MakeColorTableString(new[] { textColor, backgroundColor }, RichText.AddInitialBlackEntry.Yes);
+                        var colorTable = RichTextHandler.MakeColorTableString(new[] { textColor, backgroundColor }, AddInitialBlackEntry.Yes);
                         richTextBox.Rtf = RichTextHandler.MakeRichTextPackage(text, richTextFont, fontTable, colorTable);
                     }
                 }
@@ -3163,7 +3163,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
         {
             var cleanedText = RichTextHandler.RemoveEscapedCharacters(text);
             var fontTable = VariablesFontHelper.GetVariableFontTable(GetFont());
-            var colorTable = RichTextHandler.MakeColorTableString(new[] { textColor, backgroundColor }, RichText.AddInitialBlackEntry.Yes);
+            var colorTable = RichTextHandler.MakeColorTableString(new[] { textColor, backgroundColor }, AddInitialBlackEntry.Yes);
             return RichTextHandler.MakeRichTextPackage(cleanedText, GetFontSettings(), fontTable, colorTable);
         }
 

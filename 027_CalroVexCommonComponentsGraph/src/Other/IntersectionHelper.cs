@@ -183,8 +183,8 @@ namespace CalroVex.CommonComponents.Graph.Other
         /// <returns>True if the lines intersect</returns>
         private static bool LineSegmentsIntersect(PointF line1Start, PointF line1End, PointF line2Start, PointF line2End, out Point intersection)
         {
-            Line line1 = new Line(new PointF(line1Start.X, line1Start.Y), new PointF(line1End.X, line1End.Y));
-            Line line2 = new Line(line2Start, line2End);
+            Graph.Line line1 = new Graph.Line(new PointF(line1Start.X, line1Start.Y), new PointF(line1End.X, line1End.Y));
+            Graph.Line line2 = new Graph.Line(line2Start, line2End);
 
             PointF line1Intersection;
             if (line1.Intersection(line2, out line1Intersection))
@@ -222,8 +222,8 @@ namespace CalroVex.CommonComponents.Graph.Other
         /// <returns>True if the lines intersect</returns>
         private static bool LineSegmentsIntersect(PointF line1Start, PointF line1End, PointF line2Start, PointF line2End, out PointF intersection)
         {
-            Line line1 = new Line(new PointF(line1Start.X, line1Start.Y), new PointF(line1End.X, line1End.Y));
-            Line line2 = new Line(line2Start, line2End);
+            Graph.Line line1 = new Graph.Line(new PointF(line1Start.X, line1Start.Y), new PointF(line1End.X, line1End.Y));
+            Graph.Line line2 = new Graph.Line(line2Start, line2End);
 
             PointF line1Intersection;
             if (line1.Intersection(line2, out line1Intersection))
@@ -505,8 +505,8 @@ namespace CalroVex.CommonComponents.Graph.Other
         {
             // The double overloads build the line from doubles and use TestRange2, which compares
             // exactly with no tolerance.
-            Line line1 = new Line(x1, y1, x2, y2);
-            Line line2 = new Line(line2Start, line2End);
+            Graph.Line line1 = new Graph.Line(x1, y1, x2, y2);
+            Graph.Line line2 = new Graph.Line(line2Start, line2End);
 
             PointF line1Intersection;
             if (line1.Intersection(line2, out line1Intersection))
@@ -548,8 +548,8 @@ namespace CalroVex.CommonComponents.Graph.Other
         /// <returns>True if the lines intersect</returns>
         private static bool LineSegmentsIntersect(double x1, double y1, double x2, double y2, PointF line2Start, PointF line2End, out PointF intersection)
         {
-            Line line1 = new Line(x1, y1, x2, y2);
-            Line line2 = new Line(line2Start, line2End);
+            Graph.Line line1 = new Graph.Line(x1, y1, x2, y2);
+            Graph.Line line2 = new Graph.Line(line2Start, line2End);
 
             PointF line1Intersection;
             if (line1.Intersection(line2, out line1Intersection))

@@ -60,6 +60,8 @@ namespace CalroVex.CommonComponents.Graph.Symbols
             Letter = 4,
             Custom = 8,
             All = Standard | Digit | Letter | Custom,
+            RegularSymbol = Standard,
+            ExtraSymbol = Digit,
         }
 
         internal enum GraphSymbolDrawType
@@ -1483,7 +1485,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
         [Conditional("SAVESYMBOL")]
         internal void SaveBitmap(Bitmap bitmapToSaveSaveBitmap, string baseFileName, float fontRatio)
         {
-            SaveBitmap(bitmapToSaveSaveBitmap, baseFileName, GraphDefaults.DefaultScreenDpi, fontRatio);
+            SaveBitmap(bitmapToSaveSaveBitmap, baseFileName, 96f, fontRatio);
         }
 
         [Conditional("SAVESYMBOL")]

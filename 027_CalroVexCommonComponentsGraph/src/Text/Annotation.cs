@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.Graph.Text
         public bool UsesAxisCoordinates
         {
             get { return (_coordinateSystem == CoordinateSystem.Axis); }
-            set { _coordinateSystem = (value ? CoordinateSystem.Axis : CoordinateSystem.Client); }
+            set { _coordinateSystem = (value ? CoordinateSystem.Axis : CoordinateSystem.General); }
         }
 
         // IAnnotation.XVariable - The variable displayed on the x axis.
@@ -284,7 +284,7 @@ namespace CalroVex.CommonComponents.Graph.Text
             set
             {
                 CommonGeneral.CheckParameter.ForOutOfRange((int) value,
-                                                           (int) ArrowheadStyle.None, (int) ArrowheadStyle.Bow2,
+                                                           (int) ArrowheadStyle.None, (int) ArrowheadStyle.HorizontalLine,
                                                            nameof(value));
                 if (Arrowhead != value)
                 {

@@ -119,7 +119,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                                             linePen.Width = _annotation.AnnotationLineWidth;
                                             // The line style is converted to a GDI+ dash style.
                                             // Caps and width are set separately.
-                                            linePen.DashStyle = _annotation.AnnotationLineStyle.ToDashStyle();
+                                            linePen.DashStyle = GraphLineStyleConverter.ToDashStyle(_annotation.AnnotationLineStyle);
 
                                             // 3) Last, but not least, determine the arrowhead to use and set up the
                                             //    line cap to use a custom arrowhead based on the style specified.

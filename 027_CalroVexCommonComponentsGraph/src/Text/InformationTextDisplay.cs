@@ -283,8 +283,8 @@ namespace CalroVex.CommonComponents.Graph.Text
             Scalar scalar = this.Parent.GetInformationScalar (item);
             if (scalar != null)
             {
-                // Base64-stored values are shown as raw strings and never formatted as numbers.
-                if (scalar.StorageType != ValueStorageType.AtBase64)
+                // Binary (Base64-stored) values are shown as raw strings and never formatted as numbers.
+                if (scalar.StorageType != ValueStorageType.Binary)
                 {
                     if (scalar.VariableId != Guid.Empty)
                     {

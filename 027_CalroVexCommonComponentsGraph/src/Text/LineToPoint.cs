@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.Graph.Text
       {
         // The range check relies on the enum values lying contiguously between No and
         // ArrowheadAndLeadingLine.
-        CheckParameter.ForOutOfRange((int)value, (int)DrawArrowLine.No, (int)DrawArrowLine.ArrowheadAndLeadingLine);
+        CheckParameter.ForOutOfRange((int)value, (int)DrawArrowLine.No, (int)DrawArrowLine.ArrowheadOnly);
         if (_doDrawArrow != value)
         {
           GraphCommand commandUndo = StartChangeSettings("LineToPointDoDrawArrow");
@@ -132,8 +132,8 @@ namespace CalroVex.CommonComponents.Graph.Text
       }
       set
       {
-        // Allowed range is Filled90 through VerticalLine, by numeric value.
-        CheckParameter.ForOutOfRange((int)value, (int)ArrowheadStyle.Filled90, (int)ArrowheadStyle.VerticalLine);
+        // Allowed range is None through VerticalLine, by numeric value.
+        CheckParameter.ForOutOfRange((int)value, (int)ArrowheadStyle.None, (int)ArrowheadStyle.VerticalLine);
         if (_arrowhead != value)
         {
           GraphCommand commandUndo = StartChangeSettings("LineToPointArrowhead");

@@ -419,7 +419,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                         RectangleF innerRect = GetInsideRectangle(graphics);
                         if (innerRect.Contains(point.X, point.Y))
                         {
-                            hitTestResult = new HitTestResult(this, SizingAction.Move);
+                            hitTestResult = new HitTestResult(this, SizingAction.None);
                         }
                     }
                 }

@@ -51,23 +51,23 @@ namespace CalroVex.MercuryDscViews.Views
             switch (action)
             {
                 case "FillDownSelectedData":
-                    fillType = FillType.FillDown;
+                    fillType = FillType.FillDownSelectedData;
                     break;
 
                 case "FillUpSelectedData":
-                    fillType = FillType.FillUp;
+                    fillType = FillType.FillUpSelectedData;
                     break;
 
                 case "FillDownAndIncrement":
-                    fillType = FillType.FillDownIncrement;
+                    fillType = FillType.FillDownAndIncrement;
                     break;
 
                 case "FillUpAndDecrement":
-                    fillType = FillType.FillUpDecrement;
+                    fillType = FillType.FillUpAndDecrement;
                     break;
 
                 case "ApplyToAllRows":
-                    fillType = FillType.ApplyToAll;
+                    fillType = FillType.ApplyToAllRows;
                     break;
                 case "BoxSelectionFill":
                     var startcell = datagrid1.CurrentCell;

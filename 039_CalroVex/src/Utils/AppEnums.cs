@@ -7,7 +7,8 @@ namespace CalroVex.Utils
     {
         Trios,
         FastTrack,
-        Other
+        Other,
+        Script
     }
 
     /// <summary>
@@ -38,7 +39,13 @@ namespace CalroVex.Utils
         /// Scope of stored application data, per user or for all users.
         /// </summary>
         CurrentUser,
-        AllUsers
+        AllUsers,
+        Common = AllUsers,
+        User = CurrentUser,
+        LocalMachine = AllUsers,
+        Department = AllUsers,
+        Shared = AllUsers,
+        Local = CurrentUser
     }
 
     public enum DocumentType
@@ -58,7 +65,10 @@ namespace CalroVex.Utils
         BlocklyScript,
         PythonSource,
         BlocklyPackage,
-        BqrMethod
+        BqrMethod,
+        TriosMercuryData,
+        ResultCopy = Results,
+        Thermal = 14
     }
 
     public enum DocumentViewType

@@ -15,6 +15,8 @@ namespace CalroVex.Utils
   {
     Left = 0,
     Right = 1,
+    left = Left,
+    right = Right,
   }
 
   /// <summary>

@@ -7,5 +7,7 @@ namespace CalroVex.Utils
   {
     NoAction = 0,
     Display = 1,
+    NewFile = 2,
+    CopyAndOpenInPlace = 3,
   }
 }

@@ -16,6 +16,16 @@ namespace CalroVex.Utils
 	public struct ParameterInformation : IEquatable<ParameterInformation>
 	{
 		/// <summary>
+		/// The columns of a parameter list view.
+		/// </summary>
+		public enum Column
+		{
+			Description,
+			Value,
+			MaxColumnCount
+		}
+
+		/// <summary>
 		/// The type of parameter.
 		/// </summary>
 		public readonly ParameterInformationType Type;

@@ -56,6 +56,7 @@ namespace CalroVex.Utils
     User = Normal,
     EngineeringMode = Engineering,
     SERVICE = Service,
+    Maintenance = Service,
     UserLevel0 = SuperUser,
     Engineer = Engineering,
     Admin = Administrator,
@@ -70,5 +71,12 @@ namespace CalroVex.Utils
     Dev = Development,
     factory = Factory,
     Level2 = Service,
+    Production = 45,
+    Laboratory = 46,
+    Application = 47,
+    Characterization = 48,
+    Standard = 49,
+    ResearchAndDevelopment = 50,
+    USER_WITH_PASSWORD = 51,
   }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Microsoft.VisualBasic;
 using CalroVex.CommonComponents.ApplicationSupport.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -192,7 +193,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
                         var languageSection = string.Empty;
                         // Peek returns -1 at end of stream; from then on ReadLine returns null and
                         // the null check below only continues the loop.
-                        while (reader.Peek() != ControlChars.Ff)
+                        while (reader.Peek() != ControlChars.FormFeed)
                         {
                             string readLine = reader.ReadLine();
                             CheckParameter.ForNull(readLine, "text");

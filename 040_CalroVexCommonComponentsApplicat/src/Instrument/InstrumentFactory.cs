@@ -222,7 +222,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
 				CheckInitialized();
 				var factory = _instrumentDlls.GetResultsFileFactory(objectTypeId);
 				//if found, build an instance of type "IResultsFile", else return null
-				result = factory?.CreateResultsFile(objectTypeId, ref requiresInstrumentForResultsLoad, ref instrumentType);
+				result = factory?.CreateResultsFile(objectTypeId, out requiresInstrumentForResultsLoad, out instrumentType);
 			}
 			return result;
 		}

@@ -9,19 +9,16 @@ namespace CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport
 	using System.Diagnostics;
 	using System.Drawing;
 	using System.IO;
-	using CalroVex.CommonComponents.GeneralTools;
 
 	#endregion // Using System
 
 	#region Using TA Support
 
-	using CalroVex.ApplicationSupport;
 	using CalroVex.CommonComponents.ApplicationSupport.Instrument;
 	using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 	using CalroVex.CommonComponents.General.FastSerialization;
 	using CalroVex.Common.General.EAVDataFormat;
 	using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-	using CalroVex.Common.PublicInterfaces.Helper;
 	using CalroVex.Utils;
 	using CalroVex.CommonComponents.ResultsHandler;
 	using CalroVex.Common.LegacyTriFileFormat;
@@ -160,7 +157,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport
 		{
 			get
 			{
-				return (int)AppDocType.ProcedureDoc;
+				return (int)DocumentType.Procedure;
 			}
 		}
 
@@ -267,7 +264,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport
         /// </summary>
         private byte Version { get { return 1; } }
 
-		private short ObjectTypeId { get { return ( short ) FastSerializationType.ProcedureArchive; } }
+		private short ObjectTypeId { get { return ( short ) ProcedureObjId.ProcedureDoc; } }
 
 		#endregion // Private Members
 
@@ -401,7 +398,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport
 			// partial file on disk.
 			using ( FileStream fileStream = new FileStream( FileName, FileMode.Create ) )
 			using ( BinaryWriter writer = new BinaryWriter( fileStream ) )
-			using ( var fastWriter = new LegacyTriFileFormatWriter( writer, wrapStreamInHeader: true ) )
+			using ( var fastWriter = new LegacyTriFileFormatWriter( writer, true ) )
 			{
 				Write( fastWriter, o );
 			}

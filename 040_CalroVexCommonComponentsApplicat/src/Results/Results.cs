@@ -608,7 +608,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                     // date in the current culture.
                     if ((tokenName == "rundate") &&
                         (string.IsNullOrEmpty(metadataValue)) &&
-                        (ResultsDoc.RunningState != RunningState.TAIsDone))
+                        (ResultsDoc.RunningState != RunningState.Run))
                     {
                         metadataValue = DateTime.Now.ToShortDateString();
                     }

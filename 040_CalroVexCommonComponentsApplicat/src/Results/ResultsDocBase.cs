@@ -29,12 +29,10 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 	using Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 	using Common.LegacyTriFileFormat;
-	using Common.LegacyTriFileFormat.Detail;
 	using Common.General;
 	using Common.General.EAVDataFormat;
 	using Common.General.ModalDialogSentinel;
 	using Common.General.ModalDialogSentinel.WinForms;
-	using CommonComponents.Instrument;
 
 	using Immutable2;
 	using ResultsHandler.InstrumentGeneral;
@@ -46,11 +44,12 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 	using ResultsLogItemType = global::CalroVex.CommonComponents.ResultsHandler.ResultsLog.ResultsLogItemType;
 	using AppViewType = global::CalroVex.Utils.AppViewType;
 	using VariableType = global::CalroVex.CommonComponents.Variables.VariableType;
+	using ValueStorageType = global::CalroVex.CommonComponents.General.ValueStorageType;
 
 	/// <summary>
 	/// Base class for documents that handle results.
 	/// </summary>
-	public abstract class ResultsDocBase : AppDocBase, IResultsDocEx, IVariablesHandler, IHasGeometry, IHasOptions, IHasProcedure, IHasSample, IFormattable, IHasInstrument, IHasResultsLogExtended, IHasMetadata, ISourceGeometry, IGuardianSignable, IResultsAnalysisDoc, IResultsDocDataTable
+	public abstract class ResultsDocBase : AppDocBase, IResultsDoc, IResultsDocEx, IVariablesHandler, IHasGeometry, IHasOptions, IHasProcedure, IHasSample, IFormattable, IHasInstrument, IHasResultsLogExtended, IHasMetadata, ISourceGeometry, IGuardianSignable, IResultsAnalysisDoc, IResultsDocDataTable
 		, ISupportUnitPrefOverrides
 	{
 		#region Constants
@@ -430,7 +429,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             {
                 lock (key)
                 {
-					return (_runningState == RunningState.NotRun) && (_documentType == ResultsDocType.Normal);
+					return (_runningState == RunningState.NotRun) && (_documentType == ResultsDocType.ResultsOrExperiment);
                 }
             }
         }
@@ -680,8 +679,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                     }
 
                     Events.Changed(new ResultsDocNameChangedEventArgs(
-                        DisplayFileName(DisplayFileNameType.Name),
-                        DisplayFileName(DisplayFileNameType.FullName)));
+                        DisplayFileName(DisplayFileNameType.Short),
+                        DisplayFileName(DisplayFileNameType.Long)));
                 }
             }
         }
@@ -862,7 +861,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                     {
                         // Synchronize the name and make sure that the file name is fully qualifed
                         _results.Name = DisplayFileName();
-                        _results.FullFileName = DisplayFileName(DisplayFileNameType.FullName);
+                        _results.FullFileName = DisplayFileName(DisplayFileNameType.Long);
                         _results.Doc = this;
                     }
 
@@ -1268,7 +1267,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                     }
                 }
 
-                Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Name), DisplayFileName(DisplayFileNameType.FullName)));
+                Events.Changed(new ResultsDocNameChangedEventArgs(DisplayFileName(DisplayFileNameType.Short), DisplayFileName(DisplayFileNameType.Long)));
 
                 // Write the file out next time through
                 Dirty = true;
@@ -1502,7 +1501,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                 if (result && extended != null)
                 {
                     string message = null;
-                    result = extended.CheckCanRun(_results, true, ref message);
+                    result = extended.CheckCanRun(_results, true, out message);
                 }
             }
 
@@ -2108,7 +2107,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             var result = new StringBuilder();
             result.Append("Filename");
             result.Append(columnSeparator);
-            result.Append(DisplayFileName(DisplayFileNameType.Name));
+            result.Append(DisplayFileName(DisplayFileNameType.Short));
             result.Append("\r\n");
 
             if (metadata.ContainsKey("instrumentname") && metadataDisplayText.ContainsKey("instrumentname"))
@@ -2224,7 +2223,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 
             writer.Write("Filename");
             writer.Write(columnSeparator);
-            writer.Write(DisplayFileName(DisplayFileNameType.Name));
+            writer.Write(DisplayFileName(DisplayFileNameType.Short));
             writer.Write("\r\n");
 
             if (metadata.ContainsKey("instrumentname") && metadataDisplayText.ContainsKey("instrumentname"))
@@ -3516,7 +3515,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                 }
 
 				// Not used anymore (overlay is used to open data instead now)
-				_documentType = ResultsDocType.Normal;
+				_documentType = ResultsDocType.ResultsOrExperiment;
                 if (ok && thisVersion > 6)
                 {
                     bool nonMaterializedDoc = r.ReadBoolean();
@@ -3753,8 +3752,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                     var derivativeInfo = parser.ParseDerivativeText(args);
 
                     var prefs = ApplicationHelper.VariablePreferences;
-                    var names = vm.Derivatives.GetDerivativeNameAndSymbolicName(derivativeInfo.Type, xvar.GetCurrentName(prefs, "{0}"), xvar.GetCurrentName(prefs, "{1}"),
-                        yvar.GetCurrentName(prefs, "{0}"), yvar.GetCurrentName(prefs, "{1}"), derivativeInfo.YIsLog, derivativeInfo.XIsLog);
+                    var names = vm.Derivatives.GetDerivativeNameAndSymbolicName(derivativeInfo.Type, xvar.GetCurrentName(prefs, "{0}", null), xvar.GetCurrentName(prefs, "{1}", null),
+                        yvar.GetCurrentName(prefs, "{0}", null), yvar.GetCurrentName(prefs, "{1}", null), derivativeInfo.YIsLog, derivativeInfo.XIsLog);
 
                     string name = names.Item1;
                     string symName = names.Item2;
@@ -4073,7 +4072,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 				writer.WriteLegacyFormatOnly(_signature != null);
 				if (_signature != null)
 				{
-					var sigRef = _signature.Write(writer, context);
+					var sigRef = ((IWritable)_signature).Write(writer, context);
 					writer.WriteField(entityId, Fields.GuardianSignature, sigRef);
 				}
 			}
@@ -5082,7 +5081,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 					if (result == DialogResult.OK)
 				{
 					resultsLog.SuppressComment = true;
-					AddResultsLogRecord(ResultsLogItemType.UserComment, 12019, notes, string.Empty);
+					AddResultsLogRecord(ResultsLogItemType.Note, 12019, notes, string.Empty);
 					resultsLog.SuppressComment = false;
 				}
 			}

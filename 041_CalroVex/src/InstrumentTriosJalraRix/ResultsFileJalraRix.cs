@@ -1351,7 +1351,7 @@ namespace CalroVex.InstrumentTriosJalraRix
                     targetRun1BalanceSignal.DivideColumnBy(0, 60.0);
 
                     int maxV1Index = 0;
-                    targetRun1BalanceSignal.GetMax(1, ref maxV1Index);
+                    targetRun1BalanceSignal.GetMax(1, out maxV1Index);
 
                     // The fit at 1283 uses points up to the weight maximum, so a maximum in the
                     // first few points gives too few points for it, and the step is left without a

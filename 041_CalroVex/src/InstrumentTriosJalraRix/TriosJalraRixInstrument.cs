@@ -25,6 +25,7 @@ using CalroVex.InstrumentMercuryTypesTga;
 using CalroVex.InstrumentJalraRix;
 using CalroVex.InstrumentJalraRix.Nodes;
 using IRuboTgaCortex = CalroVex.InstrumentRuboTGA.Nodes.IRuboTgaCortex;
+using CalroVex.InstrumentRuboTGA.ProcedureClasses;
 using CalroVex.InstrumentGartanorTypesTga;
 using TgaTestModes = CalroVex.InstrumentGartanorTypesTga.TgaTestModes;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
@@ -444,13 +445,13 @@ namespace CalroVex.InstrumentTriosJalraRix
                 switch (Model)
                 {
                     case InstrumentModels.Tga75:
-                        extList = new List<int>(JalraRixSignalLists.ExtendedList75);
+                        extList = new List<int>(RuboTgaSignalLists.ExtendedList75);
                         break;
                     case InstrumentModels.Tga750:
-                        extList = new List<int>(JalraRixSignalLists.ExtendedList750);
+                        extList = new List<int>(RuboTgaSignalLists.ExtendedList750);
                         break;
                     case InstrumentModels.Tga7500:
-                        extList = new List<int>(JalraRixSignalLists.ExtendedList7500);
+                        extList = new List<int>(RuboTgaSignalLists.ExtendedList7500);
                         break;
                 }
 
@@ -784,7 +785,7 @@ namespace CalroVex.InstrumentTriosJalraRix
             List<IAppDoc> docs = new List<IAppDoc>();
             if (MainApp.App is IDocViewApp)
             {
-                docs = (MainApp.App as IDocViewApp).LoadFilesSynchronous(DocumentType.EXPERIMENT, filenames.ToArray());
+                docs = (MainApp.App as IDocViewApp).LoadFilesSynchronous(DocumentType.Experiment, filenames.ToArray());
             }
 
             this.TheTestService.UnselectAll();

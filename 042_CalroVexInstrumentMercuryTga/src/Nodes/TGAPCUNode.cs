@@ -337,7 +337,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
         /// </summary>
         public bool IsInMotion => PanMoveStatus == PanMoveStatuses.Loading || 
                                   PanMoveStatus == PanMoveStatuses.Unloading || 
-                                  MotionStatus != PcuMotionType.Stopped;
+                                  MotionStatus != MovingStatuses.NotMoving;
 
         /// <summary>
         /// The selected autosampler mode

@@ -44,10 +44,21 @@ namespace CalroVex.MercuryCommonApplicationService
         DSC25JPN,
         COINCELLDSC,
         Rheometer,
-        JalraRix750_150mlPerMinuteLimitedFlowPorts
+        JalraRix750_150mlPerMinuteLimitedFlowPorts,
+        MWA,
+        MercuryDSCPlus,
+        CoinCell = COINCELLDSC,
+        HPTGA750S = 29,
+        SEMI_MICRO = 30,
+        Tga75 = 31,
+        Tga750 = 32,
+        Tga7500 = 33,
+        JPNDSC25 = DSC25JPN,
+        Invalid = Unknown,
+        DSC2500M = 34,
     }
 
-    public enum TarePreweigh { Tare, Preweigh }
+    public enum TarePreweigh { Tare, Preweigh, _preweigh = Preweigh }
 
     /// <summary>
     /// Calls the application service makes into the hosting plugin, reporting model, protocol

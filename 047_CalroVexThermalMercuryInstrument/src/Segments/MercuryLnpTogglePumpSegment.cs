@@ -101,7 +101,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments
         public override string ToString()
         {
             // Any value other than ON is shown as OFF.
-            return string.Format("{0} {1}", UserName, this.OnOff == OnOffEnum.ON ? Resources.ON : Resources.OFF);
+            return string.Format("{0} {1}", UserName, this.OnOff == OnOffEnum.On ? Resources.ON : Resources.OFF);
         }
 
         public override void CopyFrom(object o)

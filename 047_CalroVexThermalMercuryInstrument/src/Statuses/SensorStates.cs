@@ -12,6 +12,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         /// <summary>
         /// Sensor is blocked
         /// </summary>
-        Blocked
+        Blocked,
+        // Hall-effect sensors report on when blocked
+        SensorOn = Blocked
     }
 }

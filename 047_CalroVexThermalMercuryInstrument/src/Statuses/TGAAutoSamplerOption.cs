@@ -13,6 +13,12 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         /// <summary>
         /// Implicitly 1.
         /// </summary>
-        AutoSampler
+        AutoSampler,
+        Locatable = 2,
+        NoAutoSampler = 3,
+        None = 4,
+        Semi = 5,
+        Simple = 6,
+        TGATaringTray = 7,
     }
 }

@@ -13,6 +13,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         /// <summary>
         /// The upper weight calibration point
         /// </summary>
-        Upper
+        Upper,
+        Empty,
     }
 }

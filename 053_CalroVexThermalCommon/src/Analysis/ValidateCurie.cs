@@ -204,6 +204,29 @@ namespace CalroVex.ThermalCommon.Analysis
 		}
 
 		/// <summary>
+		/// Sets the endset limits as calculateEndpoints does, but from the last zone of the file
+		/// (the DTA melt) rather than the ramp zone.
+		/// </summary>
+		/// <returns>success/failure</returns>
+		private bool CalculateOnsetEndPoints()
+		{
+			double tempRef;
+			string sampleID;
+			IResultsFileMain main = rf as IResultsFileMain;
+			if (main == null || main.Count == 0 || !this.FetchRefValues(out tempRef, out sampleID))
+				return false;
+
+			CuriePtMatrix mat = new CuriePtMatrix((main[main.Count - 1] as IResultsZoneMain).Matrix, signalList, tempRef, true);
+			tempOnsetLeft = mat.GetTempStart();
+			if (!mat.GetTempLimitSlopeLimit(out tempOnsetRightMin, out tempOnsetRightMax, 12.0E-3))
+			{
+				tempOnsetRightMin = tempRef + defaultEndSetOffset;
+				tempOnsetRightMax = tempOnsetRightMin + defaultEndSetOffset;
+			}
+			return true;
+		}
+
+		/// <summary>
 		/// load a previous analysis file and get the results of a analysis found there in
 		/// </summary>
 		/// <param name="curieTemp">Analysis parameters from the analysis file.</param>

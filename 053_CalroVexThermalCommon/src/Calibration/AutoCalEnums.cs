@@ -22,7 +22,9 @@ namespace CalroVex.ThermalCommon.Calibration
 		/// <summary>
 		/// Verify only
 		/// </summary>
-		Verify
+		Verify,
+		Skip,
+		AutoWithoutAsk
 	}
 
     /// <summary>
@@ -52,7 +54,19 @@ namespace CalroVex.ThermalCommon.Calibration
         /// <summary>Get Only Temp Calibration (assume kcell is latest one)</summary>
         TempOnlyCal,
         /// <summary>Get Temp Calibration and KCell Calibration for all pans</summary>
-        TempKCellAllCal
+        TempKCellAllCal,
+        Verify,
+        DiscoDSCTzero,
+        DiscoDSCTemperature,
+        DiscoDSCKCell,
+        DiscoDSCHeatCapacity,
+        DiscoMDSCHeatCapacity,
+        DiscoDSCVerification,
+        DiscoTGACurieCalibration,
+        StdHeatCapCal = StdHeatCap,
+        ModHeatCapCal = ModHeatCap,
+        ModHeatCapCalCheck = HeatCapChk,
+        None = Auto
     };
 
     /// <summary>

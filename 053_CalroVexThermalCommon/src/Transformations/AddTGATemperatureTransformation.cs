@@ -210,7 +210,7 @@ namespace CalroVex.ThermalCommon.Transformations
                                         // here and fall to the single-index case below.
                                         if (!double.IsNaN(t) && t <= tempMaxTime)
                                         {
-                                            tempMatrix.IndexOf(0, t, true, ref indices, -1, -1);
+                                            tempMatrix.IndexOf(0, t, true, out indices, -1, -1);
                                             double x2 = tempMatrix[indices[0], 0];
                                             double x1 = tempMatrix[indices[1], 0];
                                             double y2 = tempMatrix[indices[0], 1];

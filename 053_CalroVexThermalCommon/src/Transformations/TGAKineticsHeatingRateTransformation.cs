@@ -8,11 +8,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.ThermalTransforms;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Parsers;
-using CalroVex.CommonComponents.TAInstrument;
-using CalroVex.CommonComponents.UI.Components;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.ThermalCommon.Modal;
 
 namespace CalroVex.ThermalCommon.Transformations
 {

@@ -80,7 +80,7 @@ namespace CalroVex.InstrumentTriosTma.AutoCalClasses
                 {
                     // The "#CommitApply" suffix on the transformation name selects the committing
                     // variant of the same transformation looked up above.
-                    IReadOnlyList<IResultsFile> results = manager.Transform(docs, "MercuryTempCalSetTransformationTMA#CommitApply");
+                    var results = manager.Transform(docs, "MercuryTempCalSetTransformationTMA#CommitApply");
 
                     // An empty result list means the transform ran but produced nothing, which is
                     // reported as a fatal failure.

@@ -62,7 +62,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
         /// </summary>
         /// <param name="selectedAnalysis"></param>
         /// <returns></returns>
-        public static AnalysisModel CreateAnalysisModel(CTEAnalysisModelSelection selectedAnalysis)
+        public static AnalysisModel CreateAnalysisModel(this CTEAnalysisModelSelection selectedAnalysis)
         {
             // Selections not listed here return null, so callers must handle a missing model.
             switch(selectedAnalysis)

@@ -60,5 +60,30 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans
         /// </summary>
         Unknown = 99,           // Not part of InterOp Layer
         UnSet = 100,             // Not part of InterOp Layer
+        // Names the test services use for the same pans
+        _0 = None,
+        AluminumOpen = Aluminum,
+        MercuryPanTypes_AluminumStandard = Aluminum,
+        PerFromJobFileConfig = Inert,
+        SaTareableWithPunch = SealedAluminum,
+        ALUM = 101,
+        AluminumFlat = 102,
+        COINCELL = 103,
+        Empty = 104,
+        HERMETIC = 105,
+        HIGHPRESSURE = 106,
+        HighTemperature = 107,
+        MercuryHermeticCapsule = 108,
+        ORIGINAL_PAN_50UL = 109,
+        OtherDsc = 110,
+        PAN_ALUMINUM = 111,
+        PressureApplication = 112,
+        STD_ALUMINUM = 113,
+        Sample = 114,
+        StandardAluminum = 115,
+        TGA_TopLoading_Alox90 = 116,
+        Tzero2Aluminum = 117,
+        CoinCell = COINCELL,
+        SAMPLEPAN = Sample,
     }
 }

@@ -6,6 +6,11 @@ namespace CalroVex.Common.ReportViews.Enums
         /// Two buffers of one document. IBufferSync copies content between them.
         /// </summary>
         Front,
-        Back
+        Back,
+        // The names the creators and the refresher use: the editor (and the instrument's report
+        // view) is the front buffer, the print document the back buffer.
+        Editor = Front,
+        Instrument = Front,
+        DocumentPrint = Back
     }
 }

@@ -10,5 +10,7 @@ namespace CalroVex.Common.ReportViews.Enums
         AppTableList,
         AppImage,
         AppField,
+        AppBlocks,
+        SubText,
     }
 }

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.MercuryCommonViewModels.ViewModel;
+using UserLevel = CalroVex.Thermal.Mercury.InstrumentSupport.ApplicationUserLevel;
 
 namespace CalroVex.TmaViews.Views
 {

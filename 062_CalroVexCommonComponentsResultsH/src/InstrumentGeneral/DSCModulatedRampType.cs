@@ -10,6 +10,18 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         HeatOnly = 1,
         QuasiIsothermal = 2,
         RevHeatCapacityData = 6,
-        Custom = 100
+        Custom = 100,
+        MDSCModulatedCoolIso = 101,
+        MDSCModulatedExoOnCool = 102,
+        MDSCModulatedIsothermal = 103,
+        MDSCModulatedRamp = 104,
+        MDSCModulatedTempIso = 105,
+        MDSCModulatedTempRamp = 106,
+        MDSCTempModIsothermal = 107,
+        MDSCTempModRamp = 108,
+        ExpCool,
+        ExpHeat,
+        MTMDSCExp,
+        MTMDSCTemperature
     }
 }

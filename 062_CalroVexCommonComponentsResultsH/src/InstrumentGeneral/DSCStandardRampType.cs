@@ -18,5 +18,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         TemperatureData = 9,
         CellConstantData = 10,
         Custom = 100,
+        IsothermalAnnotate,
+        OnlyTemperature,
+        StdCoolingRep,
+        StdHeatingRep
     }
 }

@@ -7,5 +7,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
     {
         CurrentAvailability = 0,
         All = 1,
+        Supported = 2,
     }
 }

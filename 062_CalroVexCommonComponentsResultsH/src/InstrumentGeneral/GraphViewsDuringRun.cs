@@ -8,6 +8,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         OneGraphOnly,
         OneGraphPerStep,
         OneGraphPerProcedureType,
-        OneGraphPerStepType
+        OneGraphPerStepType,
+        GraphsFromCurrentTestInAllRunningGraphViews,
     }
 }

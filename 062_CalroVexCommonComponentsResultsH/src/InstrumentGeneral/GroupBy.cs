@@ -9,6 +9,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         OperatorName,
         InstrumentType,
         InstrumentSerialNumber,
-        ProcedureType
+        ProcedureType,
+        DataTable,
+        File,
     }
 }

@@ -559,6 +559,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Sweep = 514,
         TGATemperatureDiffTimeSample = 515,
         TGATemperatureTimeSample = 516,
+        RealtimeDsc = 517,
+        MercuryIsothermalDSCCoinCell = 518,
+        FastDsc = 519,
+        CoinCellDsc = 520,
     }
 
     /// <summary>
@@ -582,6 +586,13 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         RPA = 6,
         Standard = 7,
         StandardAndLegacy = 8,
+        HPTGA_7500Q = 9,
+        INSTRUMENT_RANGE_X_500 = 10,
+        NG = 11,
+        TGA = 12,
+        TRIOS = 13,
+        Trios = 14,
+        RangeThree = Thermal,
     }
 
     /// <summary>
@@ -1161,6 +1172,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         MercuryBCMTriosSA = 1421,
         Rsa_G2 = RSAG2,
         TriOne = 1422,
+        DSC2500_CoinCell = MercuryDSCCoinCell,
 }
 
     public enum PowderRampType
@@ -1358,6 +1370,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CurieMelt = 101,
         TemperatureMelt = 102,
         KcellVer = 103,
+        OnlyHeatFlow,
+        OnlyTemperatureDifference,
+        OnlyWeight
     }
 
     /// <summary>
@@ -1379,6 +1394,11 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         TGConventional = 4,
         ModulatedTGQuasiIsothermal = 5,
         Custom = 100,
+        ExpCool,
+        ExpHeat,
+        MTMDSCExp,
+        TMASDTTemperatureStep,
+        TemperatureStep
     }
 
     public enum SDTCalibrationRampType
@@ -1401,6 +1421,17 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CurieTemperatureData = 15,
         Custom = 16,
         CurieMelt = 17,
+        BalanceCal,
+        BaselineAna,
+        DSCHeatFlowCal,
+        DiffTemp,
+        HeatCapacityCal,
+        HeatFlowCal,
+        SDTHeatCapacityCal,
+        TempCal,
+        TempCalDelta,
+        TempCorr,
+        WeightCal
     }
 
     public enum TGAStandardRampType
@@ -1408,6 +1439,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Ramp = 0,
         DtaMelt = 1,
         Custom = 100,
+        OnlyDTA,
+        Periodic,
+        Temperature
     }
 
     public enum TGACalibrationRampType
@@ -1420,11 +1454,19 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         DtaData = 5,
         DtaCalData = 6,
         MeltTemperatureData = 7,
+        DeltaTcorr,
+        Magnetic,
+        TempCorr,
+        TempOffs,
+        Temperature,
+        Temperature_1,
+        Weight
     }
 
     public enum TGAModulatedRampType
     {
         Custom = 100,
+        MTMTGAExp
     }
 
     /// <summary>
@@ -1440,6 +1482,12 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CTEAnalysis = 31,
         MTMACTEAnalysis = 32,
         RHAdsorption = 33,
+        FEPDsplRaw,
+        HeatFlowCal,
+        MODFEPDsplRaw,
+        TmaMechanicalCalibrationModuleOffset,
+        TmaNormalForceCalibration,
+        TmaReversingForceCalibration
     }
 
     /// <summary>
@@ -1468,6 +1516,17 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Isohume = 118,
         HumidityRamp = 119,
         TmaRHCustom = 120,
+        TMADMA,
+        TMAExtension,
+        TMAForce,
+        TMAMTMA,
+        TMAMechanicalStrainRate,
+        TMAOutOfPlaneTensileStressRamp,
+        TMARetraction,
+        TMAStrain,
+        TMAStrainSweepWithTemperatureSweep,
+        TMAStress,
+        TMAStressStrainwTemperatureSweepStress
     }
 
     public enum SorptionIsothermRampType

@@ -22,7 +22,37 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         PostTest,
         PreTest,
         Setup,
-        PerformPostProcess
+        PerformPostProcess,
+        Scanning,
+        Purging,
+        Heating,
+        Undefined,
+        Opening,
+        Closing,
+        // Names the Mercury instrument uses for the same states
+        Running = Run,
+        InProgress = Run,
+        Stopped = End,
+        Ready = Idle,
+        Connected = Idle,
+        Complete = End,
+        Failed = Error,
+        UserCancelled = 18,
+        Started = 19,
+        InPreTest = PreTest,
+        InPostTest = PostTest,
+        Discarded = 20,
+        SEGMENTRUNNING = Run,
+        SEGMENTPAUSED = Pause,
+        SEQUENCERUNNING = Run,
+        // Names the scripting proxies use
+        Paused = Pause,
+        Disconnected = Offline,
+        NoInstrument = 21,
+        RunStateIdle = Idle,
+        RunStateRunning = Run,
+        RunStateUnloading = 22,
+        RunStateDesigning = 23
     }
 
     /// <summary>

@@ -9,18 +9,21 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
     {
         No,
         Yes,
+        GraphsFromCurrentTestInActiveRunningGraphView,
     }
 
     public enum RemovePreviousSpreadsheetsDuringRun
     {
         No,
         Yes,
+        AllSpreadsheetsFromPriorTests,
     }
 
     public enum ToolTipBehaviour
     {
         None,
         FilePath,
+        ShowAll,
     }
 
     /// <summary>

@@ -218,11 +218,11 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         {
           switch (args.Part)
           {
-            case AppViewSettingsPart.DataProcedureSettings:
+            case AppViewSettingsPart.DataProcedure:
               OnDisplayedVariablesChanged();
               break;
 
-            case AppViewSettingsPart.DataSettings:
+            case AppViewSettingsPart.Data:
               OnCurrentZoneChanged();
               break;
 
@@ -348,10 +348,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
           else if (viewSetting.PhysicalView is IZoneVariableList)
           {
             // display setting should update accordingly
-            int index = rtDoc.Results.Results.Count - 1;
+            int index = rtDoc.Results.Count - 1;
             if (index >= 0)
             {
-              IResultsZone zone = rtDoc.Results.Results[index];
+              IResultsZone zone = rtDoc.Results[index];
               ids = ((IZoneVariableList)viewSetting.PhysicalView).BuildZoneVariables(zone);
             }
           }

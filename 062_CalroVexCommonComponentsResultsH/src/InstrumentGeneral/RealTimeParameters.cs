@@ -390,7 +390,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
                 Variable var = VariablesManager.Instance.FindVariable(varId);
                 if (var != null)
                 {
-                    ScalarManager2.Instance.Append(null, varId, vst, SuperValueType.Undefined, true, varId);
+                    ScalarManager2.Instance.Append(null, varId, vst, SuperValueType.Undefined, true, varId, Guid.Empty, true, true, false);
                     return true;
                 }
                 else

@@ -10,6 +10,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.ResultsLog
         DataChange,
         Analysis,
         Information,
-        Note
+        Note,
+        Limit,
+        UserAction,
+        Tampering = DataChange
     }
 }

@@ -31,7 +31,27 @@ namespace CalroVex.MercuryCommonHistoryService
         Refresh,
         Open,
         SaveAs,
-        Transfer
+        Transfer,
+        CalCalProcedure,
+        CalProcedure,
+        EditCalProcedure,
+        EditProcedure,
+        SendMultipleCopyToQueue,
+        SendMultipleCopyToQueueWithSampleDetails,
+        SendMultipleToDesign,
+        SendMultipleToDesignWithSampleDetails,
+        SendToInstrumentAndOpen,
+        SendToInstrumentAndOpenWithSample,
+        SendToRunningQueueAndOpen,
+        SendToRunningQueueAndOpenWithSample,
+        CreateExperimentWithSameSample,
+        CreateSemExperimentWithSameSample,
+        LoadProcedure,
+        LoadSemProcedure,
+        LoadResults,
+        LoadSemResults,
+        Load,
+        Export,
     }
 
     public interface IHistoryService : IService

@@ -19,6 +19,8 @@ using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.InstrumentSupportComms;
 using CalroVex.Thermal.Mercury.JalraRix.Model.InstrumentGartanorTypesTga;
 using CalroVex.InstrumentRuboTga.Nodes;
+using CalroVex.InstrumentRuboTGA.Nodes;
+using CalroVex.InstrumentRuboTGA.ProcedureClasses;
 using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
 
 namespace CalroVex.InstrumentJalraRix
@@ -214,7 +216,7 @@ namespace CalroVex.InstrumentJalraRix
         public override List<MercuryPanType> PanTypesList => _panTypeList
                    ?? (_panTypeList = new List<MercuryPanType>{
                 new MercuryPanType(MercuryPanTypesEnum.Other, Resources.Other),
-                new MercuryPanType(MercuryPanTypesEnum.Alumina100uL, Resources.Alumina100uL)});
+                new MercuryPanType(MercuryPanTypesEnum.Alumina100ul, Resources.Alumina100uL)});
         /// <summary>
         /// Returns a new instance on each call, matching the first entry of PanTypesList by type.
         /// </summary>
@@ -320,17 +322,17 @@ namespace CalroVex.InstrumentJalraRix
             {
                 ApplicationUserLevel.None or ApplicationUserLevel.Customer => Cortex.Model switch
                 {
-                    MercuryInstrumentModels.MercuryJalraRix75 => JalraRixSignalLists.FundamentalList75,
-                    MercuryInstrumentModels.MercuryJalraRix750 => JalraRixSignalLists.FundamentalList750,
-                    MercuryInstrumentModels.MercuryJalraRix7500 => JalraRixSignalLists.FundamentalList7500,
-                    _ => JalraRixSignalLists.FundamentalList75,
+                    MercuryInstrumentModels.MercuryJalraRix75 => RuboTgaSignalLists.FundamentalList75,
+                    MercuryInstrumentModels.MercuryJalraRix750 => RuboTgaSignalLists.FundamentalList750,
+                    MercuryInstrumentModels.MercuryJalraRix7500 => RuboTgaSignalLists.FundamentalList7500,
+                    _ => RuboTgaSignalLists.FundamentalList75,
                 },
                 _ => Cortex.Model switch
                 {
-                    MercuryInstrumentModels.MercuryJalraRix75 => JalraRixSignalLists.StandardCustomList75,
-                    MercuryInstrumentModels.MercuryJalraRix750 => JalraRixSignalLists.StandardCustomList750,
-                    MercuryInstrumentModels.MercuryJalraRix7500 => JalraRixSignalLists.StandardCustomList7500,
-                    _ => JalraRixSignalLists.StandardCustomList75,
+                    MercuryInstrumentModels.MercuryJalraRix75 => RuboTgaSignalLists.StandardCustomList75,
+                    MercuryInstrumentModels.MercuryJalraRix750 => RuboTgaSignalLists.StandardCustomList750,
+                    MercuryInstrumentModels.MercuryJalraRix7500 => RuboTgaSignalLists.StandardCustomList7500,
+                    _ => RuboTgaSignalLists.StandardCustomList75,
                 },
             };
 

@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentMercuryTga.Properties;
+using CalroVex.Mercury.GeneralUI.Annotations;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 #endregion

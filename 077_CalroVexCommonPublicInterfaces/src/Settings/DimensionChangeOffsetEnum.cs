@@ -12,6 +12,9 @@ namespace CalroVex.Common.PublicInterfaces.Settings
         Zero,
 
         /// <summary>Scale the existing offset by the active geometry's size ratio.</summary>
-        SizeAt25
+        SizeAt25,
+        NoOffset = None,
+        InitialLength = SizeAt25,
+        FirstPointValue = Zero
     }
 }

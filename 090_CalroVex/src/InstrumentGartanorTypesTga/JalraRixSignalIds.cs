@@ -97,6 +97,10 @@ namespace CalroVex.InstrumentGartanorTypesTga{
         /// Last member. Any new signal is appended after this one to keep all earlier numbers
         /// unchanged.
         /// </summary>
-        IdCondenserLevel
+        IdCondenserLevel,
+        DUAL_PAN_BLANK = 69,
+        None = 70,
+        TEMPERATURE_A_1 = 71,
+        TEMPERATURE_A_2 = 72,
     }
 }

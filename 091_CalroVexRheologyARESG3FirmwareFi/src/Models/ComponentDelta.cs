@@ -72,7 +72,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareShared.Models
         /// <summary>
         /// When the left side is null, the result is true only if the right side is also null.
         /// </summary>
-        public static bool operator ==(ComponentDelta leftSide, ComponentDelta rightSide) => leftSide?.Equals(rightSide) ?? rightSide == null;
+        public static bool operator ==(ComponentDelta leftSide, ComponentDelta rightSide) => leftSide?.Equals(rightSide) ?? rightSide is null;
 
         public static bool operator !=(ComponentDelta leftSide, ComponentDelta rightSide) => !(leftSide == rightSide);
 

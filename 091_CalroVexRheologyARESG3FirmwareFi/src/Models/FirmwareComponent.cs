@@ -89,7 +89,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareShared.Models
             return (int) _hashCode;
         }
 
-        public static bool operator ==(FirmwareComponent leftSide, FirmwareComponent rightSide) => leftSide?.Equals(rightSide) ?? rightSide == null;
+        public static bool operator ==(FirmwareComponent leftSide, FirmwareComponent rightSide) => leftSide?.Equals(rightSide) ?? rightSide is null;
 
         public static bool operator !=(FirmwareComponent leftSide, FirmwareComponent rightSide) => !(leftSide == rightSide);
 

@@ -262,7 +262,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
       public bool ApplyMfgDefaultsToUserCalibration()
       {
          AutoSamplerPositionData mfgCalibrationPoints;
-         InstrumentCommand cmdResult = Instrument.SendCommand(new MercuryAutoSamplerGetStoredCalibrations { SelectedCalSet = CalibrationSet.Mfg });
+         InstrumentCommand cmdResult = Instrument.SendCommand(new MercuryAutoSamplerGetStoredCalibrations { SelectedCalSet = CalibrationSet.FactoryCalibration });
 
          if (cmdResult.Result == InstrumentCommandResult.Success)
          {
@@ -286,7 +286,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
       public bool ApplyCalPointsToUserCalibration(AutoSamplerPositionData points)
       {
          InstrumentCommand cmdResult = Instrument.SendCommand(
-             new MercuryAutoSamplerSetStoredCalibrations { Destination = CalibrationSet.User, CalibrationPoints = points });
+             new MercuryAutoSamplerSetStoredCalibrations { Destination = CalibrationSet.UserCalibration, CalibrationPoints = points });
          if (cmdResult.Result != InstrumentCommandResult.Success)
          {
             Instrument.Log.Debug("Failed to set the Mfg defaults to the instrument: " + cmdResult.Result.ToString(), true);
@@ -294,7 +294,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
          }
 
          cmdResult = Instrument.SendCommand(
-            new MercuryAutoSamplerSetActiveCalFlash { Destination = CalibrationSet.User });
+            new MercuryAutoSamplerSetActiveCalFlash { Destination = CalibrationSet.UserCalibration });
 
          if (cmdResult.Result != InstrumentCommandResult.Success)
          {
@@ -539,15 +539,15 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
          MotorPositionStatus yMotor = null;
          foreach (MotorPositionStatus motorStatus in motorStates)
          {
-            if (motorStatus.Motor == MotorSelection.MotorNumberZ)
+            if (motorStatus.Motor == MotorSelection.Z)
             {
                zMotor = motorStatus;
             }
-            else if (motorStatus.Motor == MotorSelection.MotorNumberX)
+            else if (motorStatus.Motor == MotorSelection.X)
             {
                xMotor = motorStatus;
             }
-            else if (motorStatus.Motor == MotorSelection.MotorNumberY)
+            else if (motorStatus.Motor == MotorSelection.Y)
             {
                yMotor = motorStatus;
             }
@@ -615,7 +615,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
             InstrumentCommand cmdResult = Instrument.SendCommand(
                new MercuryCmdASSingleAxisHomeAction
                {
-                  MotorHome = MotorSelection.MotorNumberZ
+                  MotorHome = MotorSelection.Z
                });
 
             if (cmdResult.Result != InstrumentCommandResult.Success)
@@ -628,7 +628,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
             cmdResult = Instrument.SendCommand(
                new MercuryCmdASSingleAxisHomeAction
                {
-                  MotorHome = MotorSelection.MotorNumberY
+                  MotorHome = MotorSelection.Y
                });
 
             if (cmdResult.Result != InstrumentCommandResult.Success)
@@ -643,7 +643,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
                cmdResult = Instrument.SendCommand(
                   new MercuryCmdASSingleAxisHomeAction
                   {
-                     MotorHome = MotorSelection.MotorNumberX
+                     MotorHome = MotorSelection.X
                   });
             }
             else
@@ -653,7 +653,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
                cmdResult = Instrument.SendCommand(
                   new MercuryCmdASSingleAxisGoToLocAction
                   {
-                     MotorNumber = MotorSelection.MotorNumberX,
+                     MotorNumber = MotorSelection.X,
                      Location = ParkTraySideXLocation
                   });
             }
@@ -689,28 +689,28 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
                      MercuryCmdASSingleAxisResetHomeAction cmd = new MercuryCmdASSingleAxisResetHomeAction();
 
                      Instrument.Log.Debug("Sending reset Z motor command");
-                     cmd.MotorResetHome = MotorSelection.MotorNumberZ;
+                     cmd.MotorResetHome = MotorSelection.Z;
                      InstrumentCommand cmdResult = Instrument.SendCommand(cmd);
                      Instrument.Log.Debug($"DSCASNode: AS RESET ERRORCODE:{cmdResult.ErrorCode}");
 
                      if (cmdResult.Result == InstrumentCommandResult.Success)
                      {
                         Instrument.Log.Debug("Sending reset X motor command");
-                        cmd.MotorResetHome = MotorSelection.MotorNumberX;
+                        cmd.MotorResetHome = MotorSelection.X;
                         cmdResult = Instrument.SendCommand(cmd);
                         Instrument.Log.Debug($"DSCASNode: AS RESET ERRORCODE:{cmdResult.ErrorCode}");
 
                         if (cmdResult.Result == InstrumentCommandResult.Success)
                         {
                            Instrument.Log.Debug("Sending reset Y motor command");
-                           cmd.MotorResetHome = MotorSelection.MotorNumberY;
+                           cmd.MotorResetHome = MotorSelection.Y;
                            cmdResult = Instrument.SendCommand(cmd);
                            Instrument.Log.Debug($"DSCASNode: AS RESET ERRORCODE:{cmdResult.ErrorCode}");
 
                            if (cmdResult.Result == InstrumentCommandResult.Success)
                            {
                               Instrument.Log.Debug("Sending reset Grip motor command");
-                              cmd.MotorResetHome = MotorSelection.MotorNumberGrip;
+                              cmd.MotorResetHome = MotorSelection.Grip;
                               cmdResult = Instrument.SendCommand(cmd);
 
                               if (cmdResult.Result == InstrumentCommandResult.Success)
@@ -752,7 +752,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
       public bool ApplyCalPointsToUserCalibration(DscMultiSampleAutoSamplerPositionData points)
       {
          InstrumentCommand cmdResult = Instrument.SendCommand(
-            new DscMultiSampleAutoSamplerSetStoredCalibrations { Destination = CalibrationSet.User, CalibrationPoints = points });
+            new DscMultiSampleAutoSamplerSetStoredCalibrations { Destination = CalibrationSet.UserCalibration, CalibrationPoints = points });
          if (cmdResult.Result != InstrumentCommandResult.Success)
          {
             Instrument.Log.Debug("Failed to set the autosampler cal multisample points to the instrument: " + cmdResult.Result.ToString(), true);
@@ -760,7 +760,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
          }
 
          cmdResult = Instrument.SendCommand(
-            new MercuryAutoSamplerSetActiveCalFlash { Destination = CalibrationSet.User });
+            new MercuryAutoSamplerSetActiveCalFlash { Destination = CalibrationSet.UserCalibration });
 
          if (cmdResult.Result != InstrumentCommandResult.Success)
          {

@@ -23,6 +23,9 @@ using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.ThermalCommonUI;
 using CalroVex.ThermalResources.Properties;
 using MercurySourceTwoGasType = CalroVex.Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
+using MercuryPanType = CalroVex.Common.LegacyTriFileFormat.MercuryPanType;
+using MercuryProcedureType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType;
 
 namespace CalroVex.Mercury.General.CalibrationSummary
 {

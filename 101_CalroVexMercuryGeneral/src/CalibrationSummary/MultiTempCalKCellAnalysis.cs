@@ -316,10 +316,10 @@ namespace CalroVex.Mercury.General.CalibrationSummary
 
             WriteMeasuredTemperatureDictionary(writer, entityId, KCellMeasured, Fields.MeasuredKCellEntity);
 
-            writer.WriteField<bool>(entityId, Fields.ApplyTemperatureOffset, ApplyTempOffset);
-            writer.WriteField<bool>(entityId, Fields.ApplyKCell, ApplyKCell);
+            writer.WriteField(entityId, Fields.ApplyTemperatureOffset, ApplyTempOffset);
+            writer.WriteField(entityId, Fields.ApplyKCell, ApplyKCell);
 
-            writer.WriteField<Guid>(entityId, Fields.ProcedureId, ResultFileProcedureGuid);
+            writer.WriteField(entityId, Fields.ProcedureId, ResultFileProcedureGuid);
 
             WriteMeasuredTemperatureDictionary(writer, entityId, OnsetSlope, Fields.MeasuredOnsetSlopeEntity);
             
@@ -349,7 +349,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
                 {
                     var locEntityId = writer.GetNextEntityId();
                     writer.WriteEnumField(locEntityId, Fields.SampleLocation, typeof(SampleLocationEnum), typeof(CalroVex.Common.LegacyTriFileFormat.SampleLocation), (int)location.Key);
-                    writer.WriteField<float>(locEntityId, Fields.SingleValue, location.Value.Float);
+                    writer.WriteField(locEntityId, Fields.SingleValue, location.Value.Float);
 
                     writer.WriteField<Field<long>>(orpeId, Fields.SampleLocationEntity, locEntityId);
                 }

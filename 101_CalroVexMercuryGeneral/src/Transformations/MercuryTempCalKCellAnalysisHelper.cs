@@ -128,6 +128,21 @@ namespace CalroVex.Mercury.General.Transformations
         }
 
         /// <summary>
+        /// The first equilibrate segment's temperature, the temperature the ramp starts from. The
+        /// same null and exception rules apply as in GetRampRate.
+        /// </summary>
+        public static double GetStartTemp(ResultsFileMercury rf)
+        {
+            var test = rf.TestObject;
+            if (test == null)
+            {
+                return 0;
+            }
+            var equilibrate = test.Procedure.Segments.First(x => x.Type == MercuryCommonTestService.Enums.SegmentType.Equilibrate);
+            return ((equilibrate.InstrumentItemSegment as MercuryEquilibrateSegment).EquilibrateTemperature);
+        }
+
+        /// <summary>
         /// The first ramp segment's final temperature. The same null and exception rules apply as
         /// in GetRampRate.
         /// </summary>

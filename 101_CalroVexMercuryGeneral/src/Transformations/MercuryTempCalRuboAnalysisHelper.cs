@@ -180,6 +180,25 @@ namespace CalroVex.Mercury.General.Transformations
         }
 
         /// <summary>
+        /// Determines the temperature the procedure starts its ramp from: the temperature of its
+        /// first equilibrate segment.
+        /// </summary>
+        /// <param name="rf">The Mercury results file.</param>
+        /// <returns>The start Temp.</returns>
+        public static double GetStartTemp(ResultsFileMercury rf)
+        {
+            ITest test = rf.TestObject;
+            if (test == null)
+                return 0;
+
+            //Find the first equilibrate segment
+            var equilibrate = test.Procedure.Segments.First(x => x.Type == SegmentType.Equilibrate);
+            var mercuryEquilibrateSegment = equilibrate.InstrumentItemSegment as MercuryEquilibrateSegment;
+
+            return mercuryEquilibrateSegment.EquilibrateTemperature;
+        }
+
+        /// <summary>
         /// Gets the endset temp for the zone.
         /// </summary>
         /// <param name="rf">The results file.</param>

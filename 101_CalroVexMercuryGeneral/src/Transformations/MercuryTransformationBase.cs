@@ -275,7 +275,7 @@ namespace CalroVex.Mercury.General.Transformations
                                 using(LegacyTriFileFormatWriter lfmw = new LegacyTriFileFormatWriter(bw, true))
                                 {
                                     MercuryInstrumentItemBinaryWriter.WriteToBinary(rfm.InstrumentLayerProcedure, bw);
-                                    test.Write(lfmw);
+                                    test.Write(lfmw, null);
                                 }
                         }
                         catch (Exception)

@@ -22,7 +22,22 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Statuses
             , kCoolDevLNP
             , kCoolDevRCS_40
             , kCoolDevRCS_90
-            , kNumCoolingDevs
+            , kNumCoolingDevs,
+            AmbientAir = 6,
+            CFAD5 = 7,
+            CaperSample = 8,
+            CryoChamber = 9,
+            CryogenicCooling = 10,
+            FICChamber = 11,
+            FICReservoir = 12,
+            FICReservoirES = 13,
+            LNCS = 14,
+            NoCool = 15,
+            None = 16,
+            PO = 17,
+            RCS80 = 18,
+            SCCChamber = 19,
+            TAMeter = 20,
         };
 
         #region Public Properties

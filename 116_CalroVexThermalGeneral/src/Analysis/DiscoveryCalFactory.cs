@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using CalroVex.ThermalCommon;
-using CalroVex.Thermal.DiscoveryFirmware;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalCommon.Analysis;
-using CalroVex.ThermalCommon.TempCalCheck;
 
 namespace CalroVex.ThermalGeneral.Analysis
 {
@@ -97,7 +96,7 @@ namespace CalroVex.ThermalGeneral.Analysis
         }
         private Dictionary<string, SampleStandardItem> getStandards()
         {
-            Utils.DictionarySr<string, SampleStandardItem> items = null;
+            CalroVex.XmlRpc.BaseInterface.DictionarySr<string, SampleStandardItem> items = null;
             if (MainApp.App is IHasInstrument)
             {
                 IThermalInstrument inst = (MainApp.App as IHasInstrument).Instrument as IThermalInstrument;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.Data;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
@@ -10,6 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
+using CalroVex.XmlRpc.BaseInterface;
  
 
 namespace CalroVex.ThermalGeneral.Analysis

@@ -17,7 +17,6 @@ using CalroVex.ThermalCommon.Calibration;
 using Var = CalroVex.CommonComponents.Variables.VariableConstants;
 using TVar = CalroVex.ThermalCommon.ThermalVariableConstants;
 
-using TriggerParticipant = CalroVex.CommonComponents.Analysis.ThermalTransforms.IFactorCpTriggerParticipant;
 using CalroVex.Utils;
 
 namespace CalroVex.ThermalGeneral.Analysis

@@ -5,13 +5,10 @@ using CalroVex;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Zones.Transformation;
 using CalroVex.Utils;
-using CalroVex.Utils.Exp;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
-using CalroVex.ThermalCommon.ThermalFramework.Zone;
 using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral.Analysis

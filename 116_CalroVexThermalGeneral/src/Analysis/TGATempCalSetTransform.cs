@@ -11,6 +11,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral.Analysis
 {

@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.Utils;
+using CalroVex.XmlRpc.BaseInterface;
 
 namespace CalroVex.ThermalGeneral.Analysis {
     public class TempCalSetTransform : ResultsTransformation {

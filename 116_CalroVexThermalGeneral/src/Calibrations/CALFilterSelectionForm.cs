@@ -8,12 +8,12 @@ using System.Windows.Forms;
 
 using CalroVex.Common.General;
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.ExperimentManager;
 using CalroVex.ThermalGeneral.ExperimentHistory;
 using CalroVex.Utils;
 
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace CalroVex.ThermalGeneral.Calibrations
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.ExperimentManager;
 using CalroVex.Utils;
 
 namespace CalroVex.ThermalGeneral.Calibrations

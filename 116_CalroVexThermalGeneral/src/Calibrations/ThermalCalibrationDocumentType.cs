@@ -35,6 +35,11 @@ namespace CalroVex.ThermalGeneral.Calibrations
     SALoad,
     SAUnload,
     SAPunchLoad,
-    SAIRBulbCheckDiagnostic
+    SAIRBulbCheckDiagnostic,
+    Preweigh,
+    PunchCycleTest,
+    Test,
+    WeightCalAuto,
+    WeightCalManual,
   }
 }

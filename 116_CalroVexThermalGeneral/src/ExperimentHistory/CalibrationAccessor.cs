@@ -12,6 +12,7 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace CalroVex.ThermalGeneral.ExperimentHistory
 {

@@ -14,5 +14,6 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
   public enum HistoryDocumentType
   {
     HistoryTableView,
+    ThermalHistory
   }
 }

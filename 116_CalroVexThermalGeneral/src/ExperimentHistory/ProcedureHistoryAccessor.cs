@@ -15,11 +15,10 @@ using System.Windows.Forms;
 using Devart.Data.Universal;
 using System.Data.OleDb;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonUtilities;
 using CalroVex.Utils;
+using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.TRIOS.Analysis.Info.Test;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 

@@ -18,19 +18,15 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CalroVex;
-using CalroVex.Common.AliasService;
 using CalroVex.Common.General;
-using CalroVex.Common.Global;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.QuadaRio;
-using CalroVex.Common.TAUIComponents;
 using CalroVex.Common.RenmeDor;
 using CalroVex.Common.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.General.Application;
 using CalroVex.ThermalGeneral.Analysis;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.UIComponents;
@@ -38,6 +34,7 @@ using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using Variables = CalroVex.Common.Variables;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 #endregion
 

@@ -3,7 +3,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing;
     using JetBrains.Annotations;
-    using NotNull = JetBrains.Annotations.NotNullAttribute;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
     using CalroVex;
     using CalroVex.ThermalResources.Properties;
     using CalroVex.Utils;
@@ -21,6 +21,18 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
         /// </summary>
         [CanBeNull]
         private readonly HistoryDocumentType viewType;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Creates the history document of the given instrument.
+        /// </summary>
+        public ThermalHistoryDoc(IThermalInstrument instrument)
+            : base(instrument)
+        {
+        }
 
         #endregion
 

@@ -13,6 +13,11 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 {
     public class TAEditableListView : TAListView
     {
+        // Windows scroll and wheel messages WndProc reacts to.
+        private const int WM_HSCROLL = 0x0114;
+        private const int WM_VSCROLL = 0x0115;
+        private const int WM_MOUSEWHEEL = 0x020A;
+
         public iiAccessor accessor
         {
             get

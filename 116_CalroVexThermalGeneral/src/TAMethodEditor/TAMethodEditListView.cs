@@ -9,12 +9,12 @@ using CalroVex;
 using CalroVex.Common.General;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.UIComponents.Accessors;
 using CalroVex.UIComponents;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using static CalroVex.XmlRpc.BaseInterface.Helpers;
 using CalroVex.Utils;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 #endregion
 

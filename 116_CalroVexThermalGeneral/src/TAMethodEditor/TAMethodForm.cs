@@ -16,7 +16,6 @@ using CalroVex.Misc.CustomControls;
 using CalroVex.Thermal.Common;
 using CalroVex.ThermalCommon.Analysis;
 using CalroVex.Utils;
-using CalroVex.Common.PublicInterfaces.Hardware;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.PublicInterfaces;

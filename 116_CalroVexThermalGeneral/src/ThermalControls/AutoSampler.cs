@@ -202,13 +202,13 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                 try
                 {
                     File.Copy(
-                        @"\\" + CalroVex.iiAccessor.InstrumentIP + @"\TAShare\AutoSampler_" +
+                        @"\\" + CalroVex.ThermalGeneral.iiAccessor.InstrumentIP + @"\TAShare\AutoSampler_" +
                         this.commonCabinetFiles.SelectedItem?.ToString(),
                         folderBrowserDialog.SelectedDirectory + "\\AutoSampler_" +
                         this.commonCabinetFiles.SelectedItem?.ToString());
                     // The temporary copy on the share is removed once the local copy exists.
                     File.Delete(
-                        @"\\" + CalroVex.iiAccessor.InstrumentIP + @"\TAShare\AutoSampler_" +
+                        @"\\" + CalroVex.ThermalGeneral.iiAccessor.InstrumentIP + @"\TAShare\AutoSampler_" +
                         this.commonCabinetFiles.SelectedItem?.ToString());
                 }
                 catch

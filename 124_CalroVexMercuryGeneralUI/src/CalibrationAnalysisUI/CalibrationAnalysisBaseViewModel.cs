@@ -775,7 +775,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                                 minStep.LimitParameters[0].Value = leftLimit;
                                 minStep.LimitParameters[1].Value = rightLimit;
 
-                                minModel.Start(AnalysisModelThreading.CurrentThread); //calculate signal min
+                                minModel.Start(AnalysisModelThreading.Current); //calculate signal min
                                 rightLimit = minStep.OutputParameters[1].Value;
                             }
                         }
@@ -791,7 +791,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                                 maxStep.LimitParameters[0].Value = leftLimit;
                                 maxStep.LimitParameters[1].Value = rightLimit;
 
-                                maxModel.Start(AnalysisModelThreading.CurrentThread); //calculate signal max
+                                maxModel.Start(AnalysisModelThreading.Current); //calculate signal max
                                 rightLimit = maxStep.OutputParameters[1].Value;
                             }
                         }
@@ -870,7 +870,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                             loadingStep.LimitParameters[0].Value = leftLimit;
                             loadingStep.LimitParameters[1].Value = rightLimit; //nextTemp
 
-                            model.Start(AnalysisModelThreading.CurrentThread); //calculate loading peak
+                            model.Start(AnalysisModelThreading.Current); //calculate loading peak
 
                             var maxValueTemp = loadingStep.OutputParameters[1].Value;
                         }

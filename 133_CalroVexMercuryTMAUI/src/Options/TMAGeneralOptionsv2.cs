@@ -43,6 +43,46 @@ namespace CalroVex.Mercury.TmaUI.Options
         private ITmaCortex _cortex;
         private IMercuryGDM _gdm;
 
+        /// <summary>
+        /// Builds the panel for a TMA; any other instrument leaves it with only its designer
+        /// controls.
+        /// </summary>
+        public TMAGeneralOptionsv2(CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument instrument)
+        {
+            InitializeComponent();
+
+            Dock = DockStyle.Fill;
+            Visible = true;
+
+            _gasSourceDictionary = new Dictionary<MercurySourceTwoGasType, string>();
+            _gas2SourceDictionary = new Dictionary<MercurySourceTwoGasType, string>();
+            coolerDictionary = new Dictionary<MercuryTMACoolerTypeEnum, string>();
+
+            _instrument = instrument as TriosTmaInstrument;
+            if (_instrument == null)
+            {
+                return;
+            }
+
+            _tmaInstrument = _instrument.TheMercuryInstrument as MercuryTmaInstrument;
+            if (_tmaInstrument == null)
+            {
+                return;
+            }
+
+            _notificationService = _instrument.TheNotificationService;
+            _cortex = _tmaInstrument.Cortex as ITmaCortex;
+            _gdm = _tmaInstrument.GDM;
+
+            SetEnabled();
+            InitializeGasConnection();
+            InitializeCoolerCombo();
+            InitializePane();
+            InitializeRestItems();
+
+            ((INotifyPropertyChanged)_tmaInstrument.Cortex).PropertyChanged += CortexOnPropertyChanged;
+        }
+
 
         /// <summary>
         /// Raised by the cortex, possibly off the UI thread; SetEnabled marshals before it touches

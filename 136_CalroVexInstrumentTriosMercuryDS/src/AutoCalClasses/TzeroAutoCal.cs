@@ -49,7 +49,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
                 {
                     // Operator level and below gets the earlier triggers; higher levels skip
                     // straight to the pan-mode and validation checks.
-                    if (Utils.MainApp.App.UserLevel <= Mercury.General.AccessLevel.Operator)
+                    if (Utils.MainApp.App.UserLevel <= Utils.UserLevels.Operator)
                     {
                         // When we have 2 results files (baseline bare and sapphire bare), time to do a TZero
                         if (ResultsFiles.Count >= 2)
@@ -163,7 +163,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
 
                 // CanTransform fills autoCalResult with the conditions that were not met;
                 // LastResult supplies the localized reason when it refuses.
-                if (((IMercuryAutoCalSupportedTransformation)transform).CanTransform(ResultsFiles, ref autoCalResult))
+                if (((IMercuryAutoCalSupportedTransformation)transform).CanTransform(ResultsFiles, out autoCalResult))
                 {
                     List<object> data = new List<object>();
                     foreach (IResultsFile resultsFile in ResultsFiles)

@@ -573,7 +573,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                     {
                         // SelectedStandard follows the ticked row only for engineers on
                         // non-coin-cell instruments. The pruning below relies on this selection.
-                        if (this._testService.ApplicationService.UserLevel >= CalroVex.UserLevelService.UserLevel.Engineer)
+                        if (this._testService.ApplicationService.UserLevel >= CalroVex.Thermal.Mercury.InstrumentSupport.ApplicationUserLevel.Engineer)
                             SelectedStandard = analysis.Standard;
                     }
 
@@ -581,7 +581,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                     KcellAppliedChecked = true;
                 }
                 // Only one kcell standard in the the applied set
-                if (_testService.ApplicationService.UserLevel <= UserLevelService.UserLevel.User)
+                if (_testService.ApplicationService.UserLevel <= CalroVex.Thermal.Mercury.InstrumentSupport.ApplicationUserLevel.User)
                     return;
 
                 // Co-In Cell has a different ApplyKCell logic 
@@ -749,7 +749,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
             foreach (KeyValuePair<DefaultStandardsEnum, List<TempCalKCellAnalysis>> valuePair in localKCellInputAnalysis)
             {
                 EntityId entityId1 = writer.GetNextEntityId();
-                writer.WriteEnumField(entityId1, Common.LegacyTriFileFormat.Fields.MercuryDefaultStandard, typeof(DefaultStandardsEnum), typeof(Common.LegacyTriFileFormat.StandardMaterialType), (int)valuePair.Key, TargetFormatFlags.text | TargetFormatFlags.binary);
+                writer.WriteEnumField(entityId1, Common.LegacyTriFileFormat.Fields.MercuryDefaultStandard, typeof(DefaultStandardsEnum), typeof(Common.LegacyTriFileFormat.StandardMaterialType), (int)valuePair.Key, TargetFormatFlags.Text | TargetFormatFlags.Binary);
                 var listFroStandard = valuePair.Value;
                 int count = listFroStandard.Count;
                 writer.WriteLegacyFormatOnly<int>(count);
@@ -758,7 +758,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                     EntityId? nullable = listFroStandard[index].Write((IWriter)writer, (object)null, new EntityId?(), (Keyword)null);
                     // The row position is written in text format only. In binary format, order is
                     // implied by the sequence.
-                    writer.WriteField<int>(nullable.Value, Common.LegacyTriFileFormat.Fields.PositionInParent, index, TargetFormatFlags.text);
+                    writer.WriteField<int>(nullable.Value, Common.LegacyTriFileFormat.Fields.PositionInParent, index, TargetFormatFlags.Text);
                     writer.WriteField<Field<long>>(entityId1, Common.LegacyTriFileFormat.Fields.TemperatureCalibrationKCellAnalysis, nullable);
                 }
                 writer.WriteField<Field<long>>(entityId, Common.LegacyTriFileFormat.Fields.TemperatureCalibrationKCellAnalysisByMaterialStandardType, new EntityId?(entityId1));

@@ -14,6 +14,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
     using CalroVex.ThermalCommon.Calibration;
     using CalroVex.CommonComponents.General;
     using CalroVex.Mercury.General;
+    using Enums = CalroVex.MercuryCommonTestService.Enums;
 
     /// <summary>
     /// Base class of dsc calibration transformations

@@ -343,8 +343,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
             var axisInfoT1 = new AnalysisVariables(AnalysisAxesType.Standard)
             {
-                [AnalysisAxes.X] = xId,
-                [AnalysisAxes.Y] = yId
+                [(int)AxisName.X] = xId,
+                [(int)AxisName.Y1] = yId
             };
 
             float samplingRate = float.NaN;

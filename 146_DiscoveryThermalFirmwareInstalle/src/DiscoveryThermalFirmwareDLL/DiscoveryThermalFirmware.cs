@@ -87,7 +87,27 @@ namespace DiscoveryThermalFirmwareDLL
             CouldNotCreateLogFile,
             BootscriptNotDowngraded,
             CommonCabinetFailedReboot,
-            ExceptionOccurred            
+            ExceptionOccurred,
+            Error,
+            Boot_module_upgrade_failed,
+            Cannot_find_Port,
+            Destination_Host_not_reachable,
+            FWE_Failed,
+            FWE_Incompat,
+            File_not_found,
+            Header_not_found,
+            Installation_Failed,
+            InstrumentMismatch,
+            Invalid_file,
+            Module_Version_Incompat,
+            Module_not_found,
+            RTM_Failed,
+            RTM_Incompat,
+            StartApp_Failed,
+            TAVersion_Incompat,
+            Transfer_Failed,
+            Verification_Failed,
+            NONE = None
         }
         /// <summary>
         /// Connects to the Common Cabinet PC at the given IP, uses a default login

@@ -93,7 +93,7 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
         TMACmdGetOscillatoryCalResponse AppliedOscillatoryCalibration { get; }
         ForceStateEnum ForceCalStatus { get; }// Force Calibration
         PhaseCalStateEnum PhaseCalStatus { get; }
-        OscillatoryCalStateEnum OscillatoryCalStatus { get; }
+        TMAOscillatoryComplianceCalStatus.OscillatoryCalStateEnum OscillatoryCalStatus { get; }
         ForceWeightPhaseEnum ForceWeightPhase { get; }
         ProbeControlStateEnum ControlStateEnum { get; }
         ProbeCalibrationStateEnum CalibrationStateEnum { get; }

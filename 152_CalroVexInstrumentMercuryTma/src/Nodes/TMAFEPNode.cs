@@ -2161,7 +2161,7 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
 
                 // Only Done pulls the oscillatory values. A response that does not cast is logged
                 // and ignored, so the applied calibration keeps its previous value.
-                if (this.OscillatoryCalStatus == TMAOscillatoryComplianceCalStatus.OscillatoryCalStateEnum.Done)
+                if (this.OscillatoryCalStatus == TMAOscillatoryComplianceCalStatus.OscillatoryCalStateEnum.DONE)
                 {
                     var getOCalCmd = new MercuryGenericGet((uint)MercuryCommandIdsTma.TMACmdGetOscillatoryCal, "GenericGet");
                     var oGetResp = this.Instrument.SendCommand(getOCalCmd);

@@ -145,6 +145,11 @@ namespace CalroVex.InstrumentMercuryTma.Properties {
   public sealed class AspMvcMasterAttribute : Attribute { }
   [AttributeUsage(AttributeTargets.Parameter)]
   public sealed class AspMvcModelTypeAttribute : Attribute { }
+  /// <summary>
+  /// Marks a parameter or member as a path to a file or folder; the AspMvc view marks build on it.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Method)]
+  public class PathReferenceAttribute : Attribute { }
   [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Method)]
   public sealed class AspMvcPartialViewAttribute : PathReferenceAttribute { }
   [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]

@@ -216,8 +216,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 // These buffers hold the raw traffic sent to and from the balance, kept only for
                 // tracing. With a capacity of 50 and DiscardOldest, a slow reader loses the oldest
                 // lines and never holds up the balance.
-                IChannel<string> inputMessageChannel = Channel.CreateBuffered<string>(50, BufferFullBehavior.DiscardOldest);
-                IChannel<string> outputMessageChannel = Channel.CreateBuffered<string>(50, BufferFullBehavior.DiscardOldest);
+                IChannel<string> inputMessageChannel = Channel.CreateBuffered<string>(50, BufferFullBehavior.DropOldest);
+                IChannel<string> outputMessageChannel = Channel.CreateBuffered<string>(50, BufferFullBehavior.DropOldest);
 
                 // Adds the two trace channels to the first descriptor found. Because of the count
                 // checks above, that is the only one.
@@ -304,7 +304,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 // reads produce (ChannelOperationResult, string), so one cast covers either
                 // direction.
                 var (readResult, message) = ((Task<(ChannelOperationResult, string)>)result).Result;
-                if (readResult == ChannelOperationResult.Success)
+                if (readResult == ChannelOperationResult.Succeeded)
                 {
                     Trace.WriteLine(message);
                 }
@@ -553,7 +553,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         {
             // Capacity 1 with DiscardOldest keeps only the newest live reading, so the display
             // never falls behind on old masses.
-            var realTimeMassChannel = Channel.CreateBuffered<double>(1, BufferFullBehavior.DiscardOldest);
+            var realTimeMassChannel = Channel.CreateBuffered<double>(1, BufferFullBehavior.DropOldest);
 
             var cts = new TaskCompletionSource<EmptyType>();
             var displayMassTask = StartDisplayingRealTimeMassAsync(realTimeMassChannel, cts.Task, updateDisplayValueWithRealTimeMass);
@@ -598,7 +598,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 // A failed read is skipped and a new read is queued, so the loop ends only when
                 // stopTrigger completes.
                 var (readResult, mass) = ((Task<(ChannelOperationResult, double)>)result).Result;
-                if (readResult == ChannelOperationResult.Success)
+                if (readResult == ChannelOperationResult.Succeeded)
                 {
                     updateUIWithMass(mass);
                 }

@@ -57,9 +57,9 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             _openDscRestApiVerificationReport = new StrongDelegateCommand<object>(OnOpenDscRestApiVerificationReport, CanOpenDscRestApiVerificationReport);
             _browseDscRestApiVerificationProcedureFile = new StrongDelegateCommand<object>(OnBrowseDscRestApiVerificationProcedureFile);
             _browseDscRestApiVerificationSequenceFile = new StrongDelegateCommand<object>(OnBrowseDscRestApiVerificationSequenceFile);
-            _notificationService = base.Resolve<CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService.INotificationService>();
-            _applicationService = base.Resolve<CalroVex.MercuryCommonApplicationService.IApplicationService>();
-            _calibrationService = base.Resolve<CalroVex.MercuryCommonCalibrationService.ICalibrationService>();
+            _notificationService = Resolve<CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService.INotificationService>();
+            _applicationService = Resolve<CalroVex.MercuryCommonApplicationService.IApplicationService>();
+            _calibrationService = Resolve<CalroVex.MercuryCommonCalibrationService.ICalibrationService>();
             PanTypeViewModel = panTypeViewModel;
 
             // This cast assumes the model is a DSCInstrument whose LNP is a DscLnpNode. Any other
@@ -1755,7 +1755,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         private void OnAutoSamplerPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only IsAvailable changes affect whether the autosampler section is shown.
-            if (e.PropertyName == nameof(IAutoSampler.IsAvailable))
+            if (e.PropertyName == nameof(IMercuryAutoSampler.IsAvailable))
             {
                 RaisePropertyChanged(nameof(ShowAutoSamplerServiceSection));
             }

@@ -129,7 +129,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             // and the start value is 50. Changing the user level later does not rebuild this
             // property.
             StandbyTemperature = new ValidatableVariableProperty(
-                (_applicationService.UserLevel > UserLevel.Operator) ? 10 : 0,
+                (_applicationService.UserLevel > ApplicationUserLevel.Operator) ? 10 : 0,
                 100, 
                 50, 
                 _temperatureVariable.VariableDisplay.Id);
@@ -447,7 +447,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                             case "CLOSE":
                                 // Mirror of the OPEN case: a lid that is not Closed is reported as
                                 // "OPEN" and then toggled.
-                                if (_dscAutosampler.LidStatus != MercuryMoveLidState.Closed)
+                                if (_dscAutosampler.LidStatus != MercuryMoveLidState.Close)
                                 {
                                     request.Info["CURRENT_LID_POSITION"] = "OPEN";
                                     OnLid(null);
@@ -574,7 +574,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         /// </summary>
         private void OnLid(object arg)
         {
-            if (_dscAutosampler.LidStatus == MercuryMoveLidState.Closed)
+            if (_dscAutosampler.LidStatus == MercuryMoveLidState.Close)
             {
                 // The control temperature is compared in raw instrument units, whatever the
                 // display units are. For example, 10 asks about opening below ambient, 450 asks
@@ -591,7 +591,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                         return;
                     // After a Yes answer the conditions are re-read. The warning is logged only if
                     // the lid is still closed and still below 15.
-                    if ((_dscAutosampler.LidStatus == MercuryMoveLidState.Closed) && (Model.Cortex.CurrentControlTemperature < 15f))
+                    if ((_dscAutosampler.LidStatus == MercuryMoveLidState.Close) && (Model.Cortex.CurrentControlTemperature < 15f))
                         _notificationService.LogWarningMessage((ushort) TestMessages.OpenTheAutoSamplerLidIgnored, string.Format(ThermalResources.Properties.Resources.LidOpenPressedBelowAmbient), false);
                 }
                 else if (Model.Cortex.CurrentControlTemperature >= 400f)
@@ -620,7 +620,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             }
             // Any state other than Open, including unknown ones, is driven to Open.
             _dscAutosampler.LidStatus = _dscAutosampler.LidStatus == MercuryMoveLidState.Open ?
-                MercuryMoveLidState.Closed : MercuryMoveLidState.Open;
+                MercuryMoveLidState.Close : MercuryMoveLidState.Open;
 
             // The lid state is read after the toggle, so the log names the new position.
             _notificationService.LogDebugButtonPressMessage(string.Format("Lid {0} pressed from general view of control panel",
@@ -882,7 +882,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 {
                     case MercuryMoveLidState.Open:
                         return ThermalResources.Properties.Resources.CloseTheLid;
-                    case MercuryMoveLidState.Closed:
+                    case MercuryMoveLidState.Close:
                         return ThermalResources.Properties.Resources.OpenTheLid;
                 }
                 return ThermalResources.Properties.Resources.Unknown;

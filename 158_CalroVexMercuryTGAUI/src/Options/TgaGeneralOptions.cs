@@ -191,7 +191,7 @@ namespace CalroVex.Mercury.TGAUI.Options
             MercurySourceTwoGasType gas4 = _gas4SourceDictionary.FirstOrDefault(x => x.Value == cmbGas4.Text).Key;
 
             if (gas2 == MercurySourceTwoGasType.Argon ||
-                gas2 == MercurySourceTwoGasType.Co2)
+                gas2 == MercurySourceTwoGasType.CarbonDioxide)
             {
 
                 if (gas3 == MercurySourceTwoGasType.FormingGas)
@@ -249,7 +249,7 @@ namespace CalroVex.Mercury.TGAUI.Options
             }
 
             chkGasHeater.Checked = _pcuNode.AuxiliaryHeaterEnabled;
-            if (_pcuNode.FurnaceType != TgaFurnaceTypes.Evolved_Gas_Analysis)
+            if (_pcuNode.FurnaceType != TgaFurnaceTypes.EGAFurnace)
             {
                 chkGasHeater.Visible = false;
             }
@@ -282,7 +282,7 @@ namespace CalroVex.Mercury.TGAUI.Options
             //Set the gas dictionaries
             cmbGas1.Items.Clear();
             _gas1SourceDictionary.Clear();
-            _gas1SourceDictionary.Add(MercurySourceTwoGasType.N2, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.N2));
+            _gas1SourceDictionary.Add(MercurySourceTwoGasType.Nitrogen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Nitrogen));
             _gas1SourceDictionary.Add(MercurySourceTwoGasType.ComprssdAir, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.ComprssdAir));
             _gas1SourceDictionary.Add(MercurySourceTwoGasType.Oxygen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Oxygen));
             foreach (var gas in _gas1SourceDictionary)
@@ -298,9 +298,9 @@ namespace CalroVex.Mercury.TGAUI.Options
             cmbGas2.Items.Clear();
             _gas2SourceDictionary.Clear();
 
-            _gas2SourceDictionary.Add(MercurySourceTwoGasType.N2, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.N2));
+            _gas2SourceDictionary.Add(MercurySourceTwoGasType.Nitrogen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Nitrogen));
             _gas2SourceDictionary.Add(MercurySourceTwoGasType.ComprssdAir, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.ComprssdAir));
-            _gas2SourceDictionary.Add(MercurySourceTwoGasType.Co2, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Co2));
+            _gas2SourceDictionary.Add(MercurySourceTwoGasType.CarbonDioxide, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.CarbonDioxide));
             _gas2SourceDictionary.Add(MercurySourceTwoGasType.Oxygen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Oxygen));
             _gas2SourceDictionary.Add(MercurySourceTwoGasType.Argon, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Argon));
             _gas2SourceDictionary.Add(MercurySourceTwoGasType.Helium, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Helium));
@@ -320,9 +320,9 @@ namespace CalroVex.Mercury.TGAUI.Options
 
             cmbGas3.Items.Clear();
             _gas3SourceDictionary.Clear();
-            _gas3SourceDictionary.Add(MercurySourceTwoGasType.N2, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.N2));
+            _gas3SourceDictionary.Add(MercurySourceTwoGasType.Nitrogen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Nitrogen));
             _gas3SourceDictionary.Add(MercurySourceTwoGasType.ComprssdAir, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.ComprssdAir));
-            _gas3SourceDictionary.Add(MercurySourceTwoGasType.Co2, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Co2));
+            _gas3SourceDictionary.Add(MercurySourceTwoGasType.CarbonDioxide, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.CarbonDioxide));
             _gas3SourceDictionary.Add(MercurySourceTwoGasType.Oxygen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Oxygen));
             _gas3SourceDictionary.Add(MercurySourceTwoGasType.Argon, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Argon));
             _gas3SourceDictionary.Add(MercurySourceTwoGasType.Helium, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Helium));
@@ -341,9 +341,9 @@ namespace CalroVex.Mercury.TGAUI.Options
 
             cmbGas4.Items.Clear();
             _gas4SourceDictionary.Clear();
-            _gas4SourceDictionary.Add(MercurySourceTwoGasType.N2, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.N2));
+            _gas4SourceDictionary.Add(MercurySourceTwoGasType.Nitrogen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Nitrogen));
             _gas4SourceDictionary.Add(MercurySourceTwoGasType.ComprssdAir, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.ComprssdAir));
-            _gas4SourceDictionary.Add(MercurySourceTwoGasType.Co2, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Co2));
+            _gas4SourceDictionary.Add(MercurySourceTwoGasType.CarbonDioxide, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.CarbonDioxide));
             _gas4SourceDictionary.Add(MercurySourceTwoGasType.Oxygen, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Oxygen));
             _gas4SourceDictionary.Add(MercurySourceTwoGasType.Argon, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Argon));
             _gas4SourceDictionary.Add(MercurySourceTwoGasType.Helium, _instrument.GasSourceTypeToUserString(MercurySourceTwoGasType.Helium));
@@ -670,7 +670,7 @@ namespace CalroVex.Mercury.TGAUI.Options
             TgaFurnaceTypes furnaceType = ((TGAPCUNode)_tgaInstrument.PCU).FurnaceType;
 
             // Standard furnaces get a special notification when inert pans are enabled.
-            CalroVex.Utils.MainAppNotify.NotifyDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Normal, _isInertPanTypeEnabled ? (UInt16)2577 : (UInt16)2578, _isInertPanTypeEnabled ? furnaceType == TgaFurnaceTypes.Standard ? Resources.InertPanEnabledMessageStdFurnace : Resources.InertPanEnabledMessage : Resources.InertPanDisabledMessage, null, false, false);
+            CalroVex.Utils.MainAppNotify.NotifyDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Normal, _isInertPanTypeEnabled ? (UInt16)2577 : (UInt16)2578, _isInertPanTypeEnabled ? furnaceType == TgaFurnaceTypes.STDFurnace ? Resources.InertPanEnabledMessageStdFurnace : Resources.InertPanEnabledMessage : Resources.InertPanDisabledMessage, null, false, false);
         }
 
         private void tbPurgeTime_TextChanged(object sender, EventArgs e)

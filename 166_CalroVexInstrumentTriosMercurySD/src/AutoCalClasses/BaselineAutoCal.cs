@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
                 // CanTransform decides whether the files are fit for analysis. On refusal, the
                 // failure dialog reports the transformation's LastResult, not
                 // transformationResult.
-                if (((IMercuryAutoCalSupportedTransformation)baselineTransformation).CanTransform(ResultsFiles, ref transformationResult))
+                if (((IMercuryAutoCalSupportedTransformation)baselineTransformation).CanTransform(ResultsFiles, out transformationResult))
                 {
                     // Analyze the selected experiment files
                     if (manager.Transform(appDocs, MercurySdtTransformationTypes.Baseline + "#CommitApply").Count > 0)

@@ -91,7 +91,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
                 {
                     throw new Exception("No Heat Flow Transformation registered with plugin instrument");
                 }
-                if (((IMercuryAutoCalSupportedTransformation)heatFlowTransformation).CanTransform(ResultsFiles, ref transformationResult))
+                if (((IMercuryAutoCalSupportedTransformation)heatFlowTransformation).CanTransform(ResultsFiles, out transformationResult))
                 {
                     // Analyze the selected experiment files
                     

@@ -81,7 +81,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
                 {
                     throw new Exception("No TEMPERATURE Transformation registered with plugin instrument");
                 }
-                if (((IMercuryAutoCalSupportedTransformation)tempTransformation).CanTransform(ResultsFiles, ref transformationResult))
+                if (((IMercuryAutoCalSupportedTransformation)tempTransformation).CanTransform(ResultsFiles, out transformationResult))
                 {
                     // Analyze the selected experiment files
                     if (manager.Transform(appDocs, MercurySdtTransformationTypes.TempCal + "#CommitApply").Count > 0)

@@ -93,7 +93,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
                 {
                     throw new Exception("No Weight Transformation registered with plugin instrument");
                 }
-                if (((IMercuryAutoCalSupportedTransformation)weightTransformation).CanTransform(ResultsFiles, ref transformationResult))
+                if (((IMercuryAutoCalSupportedTransformation)weightTransformation).CanTransform(ResultsFiles, out transformationResult))
                 {
                     // Analyze the selected weight calibration experiment file
 
@@ -152,6 +152,12 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
         public override bool CanResume()
         {
             return CalibrationSuccess;
+        }
+
+        public override bool DoValidation()
+        {
+            // No verification analysis for the mercury weight calibration.
+            return true;
         }
 
     }

@@ -1,6 +1,7 @@
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 {

@@ -29,7 +29,7 @@ namespace CalroVex.VelroLio.Controls
                 // leave the combo empty.
                 if (Scalar.Variable.IsSwitchText == true)
                 {
-                    foreach (var item in Scalar.Variable.GetSwitchText(new VariablePreferences()))
+                    foreach (var item in Scalar.Variable.GetSwitchText(new VariablePreferences(), null))
                     {
                         switchTextCollection.Add(item);
                     }

@@ -59,7 +59,15 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             /// <summary>
             /// Sample is dirty, needs cleaning.
             /// </summary>
-            Dirty
+            Dirty,
+            Cancelled = 9,
+            Empty = 10,
+            None = 11,
+            Passed = 12,
+            PreWeighFail = 13,
+            PreWeighing = 14,
+            Processing = 15,
+            Unknown = 16,
         }
         /// <summary>
         /// No initializer, so a new pan starts at the enum's zero value, UnTared.
@@ -105,7 +113,9 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             /// <summary>
             /// Pan is selected. Suggested color = greenish
             /// </summary>
-            Selected
+            Selected,
+            Checked = 2,
+            Unchecked = 3,
         }
         /// <summary>
         /// Starts at UnSelected, the enum's zero value.

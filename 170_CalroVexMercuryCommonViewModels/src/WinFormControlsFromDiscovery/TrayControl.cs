@@ -71,7 +71,14 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             /// <summary>
             /// Represents a disabled START button.
             /// </summary>
-            DisabledStart
+            DisabledStart,
+            Disabled = 4,
+            InstrumentIsBusy = 5,
+            Running = 6,
+            StartDisabled = 7,
+            StartEnabled = 8,
+            StopDisabled = 9,
+            StopEnabled = 10,
         }
 
         /// <summary>

@@ -284,6 +284,72 @@ namespace CalroVex.ThermalDMCComponents
 				return null;
 		}
 
+		/// <summary>
+		/// Gathers the remote name, signature, description, parameters and return type of the
+		/// RPC method that holds the given node. With no method node above it, the info is empty.
+		/// </summary>
+		public rpcCMethodInfo GetRPCMethodInfo(TreeNode selectedNode)
+		{
+			rpcCMethodInfo info = new rpcCMethodInfo();
+			info.Clear();
+
+			if (selectedNode == null || !(selectedNode.Tag is NodeObj) || lastURL == null)
+				return info;
+			TreeNode methodNode = FindNodeTowardRoot(selectedNode, "methodName");
+			if (methodNode == null)
+				return info;
+
+			// The remote name is the method name behind its namespace nodes, joined by dots.
+			string name = methodNode.Name;
+			for (TreeNode parent = methodNode.Parent;
+				parent != null && parent.Tag is NodeObj && ((NodeObj)parent.Tag).nodeType == "namespace";
+				parent = parent.Parent)
+				name = parent.Name + "." + name;
+
+			TAXmlRpcProxyBase proxy = TAXmlRpcProxyBase.ConnInfo[lastURL].Proxy;
+			object[] defs = proxy.system_methodDefs(name);
+			string desc = proxy.system_methodInfo(name);
+
+			// The first definition is the return type, the others are the parameters ("type name").
+			string returnTypeName = (defs != null && defs.Length > 0 && defs[0] != null) ? defs[0].ToString().Trim() : "void";
+			List<string> args = new List<string>();
+			if (defs != null)
+				for (int i = 1; i < defs.Length; i++)
+					if (defs[i] != null)
+						args.Add(defs[i].ToString().Trim());
+			if (args.Count == 0)
+				args.Add("void");
+
+			info.name = name;
+			info.node = methodNode;
+			info.desc = desc ?? "";
+			info.args = args.ToArray();
+			info.signature = string.Format("{0} {1}({2})", returnTypeName, name,
+				args[0] == "void" ? "" : string.Join(", ", args.ToArray()));
+			info.returnType = GetRpcReturnType(returnTypeName);
+			return info;
+		}
+
+		private Type GetRpcReturnType(string typeName)
+		{
+			switch (typeName.ToLower())
+			{
+				case "void": return typeof(void);
+				case "double": return typeof(double);
+				case "int": case "int32": return typeof(int);
+				case "bool": case "boolean": return typeof(bool);
+				case "string": case "xml": return typeof(string);
+				case "string[]": return typeof(string[]);
+				case "byte[]": case "base64": return typeof(byte[]);
+				case "datetime": return typeof(DateTime);
+				case "tadoublearrayset": return typeof(TADoubleArraySet);
+			}
+			Type found = GetNonStandardDataType(typeName.ToLower());
+			if (found != null && typeName.EndsWith("[]"))
+				found = found.MakeArrayType();
+			return found ?? typeof(object);
+		}
+
 
 		private void populateTreeControl(XmlNode document, TreeNodeCollection nodes)
 		{
@@ -988,7 +1054,7 @@ namespace CalroVex.ThermalDMCComponents
 						{
 							string context;
 							if (list.items[i] is string )
-								context = TAXmlRpcProxyBase.GetInstString((string)list.items[i]);
+								context = TAXmlRpcProxyBase.GetInstString((string)list.items[i], null);
 							else
 								context = list.items[i].ToString();
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
 
 namespace CalroVex.CommonComponents.Graph.Curves
 {
@@ -11,7 +13,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// Class CurvesManualSettings defines the custom settings for all curves in a graph
     /// 
     /// </summary>
-    internal class CurvesManualSettings : IEnumerable<CurveSettings>, IVeryFastSerializable, IVersionable
+    internal class CurvesManualSettings : IEnumerable<CurveSettings>, IVeryFastSerializable, IVersionable, IWritable, ILegacyFormatReadable
     {
         #region Constructors
 
@@ -347,6 +349,32 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         public Byte Version {
             get { return SerializationVersion; }
+        }
+
+        /// <summary>
+        /// Reads the object written by Write or FastWrite; both have the same legacy layout.
+        /// </summary>
+        public bool Read(BinaryReader reader, IFastSerializationLog log, Object o) {
+            return FastRead(reader, log, o);
+        }
+
+        /// <summary>
+        /// Writes the count and then each curve's settings, as FastWriteContent lays them out.
+        /// </summary>
+        public EntityId? Write(IWriter writer, Object o, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null) {
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, SerializationVersion, WriteContent, o);
+            return entityId;
+        }
+
+        private void WriteContent(IWriter writer, EntityId entityId, Object o) {
+            writer.WriteField(entityId, Fields.CountInt32, Count);
+            for (int i = 0; i < Count; i++)
+            {
+                EntityId? itemId = _manualSettings[i].Write(writer, o);
+                writer.WriteField(itemId.Value, Fields.PositionInParent, i, TargetFormatFlags.Csv);
+                writer.WriteField(entityId, Fields.CurveSettings, itemId);
+            }
         }
 
         #endregion IVersionable and IVeryFastSerializable methods

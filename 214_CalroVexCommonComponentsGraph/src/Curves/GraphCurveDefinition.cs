@@ -3,6 +3,8 @@ using System.IO;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
 
 
 namespace CalroVex.CommonComponents.Graph.Curves
@@ -12,7 +14,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// Class GraphCurveDefinition defines the results matrix and variable combination for a single curve.
     /// 
     /// </summary>
-    public class GraphCurveDefinition : IVeryFastSerializable, IVersionable
+    public class GraphCurveDefinition : IVeryFastSerializable, IVersionable, IWritable, ILegacyFormatReadable
     {
         #region Constructors
 
@@ -166,6 +168,31 @@ namespace CalroVex.CommonComponents.Graph.Curves
         public Byte Version
         {
             get { return SerializationVersion; }
+        }
+
+        /// <summary>
+        /// Reads the object written by Write or FastWrite; both have the same legacy layout.
+        /// </summary>
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            return FastRead(reader, log, o);
+        }
+
+        /// <summary>
+        /// Writes the three ids; in the legacy layout they stand as FastWriteContent writes them.
+        /// </summary>
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
+        {
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, WriteContent, context);
+            return entityId;
+        }
+
+        private void WriteContent(IWriter writer, EntityId entityId, object context)
+        {
+            writer.WriteField(entityId, Fields.ResultsMatrixId, ResultsMatrixId);
+            writer.WriteField(entityId, Fields.XVariableId, XVariableId);
+            writer.WriteField(entityId, Fields.YVariableId, YVariableId);
         }
 
         #endregion IVersionable and IVeryFastSerializable methods

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.IO;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
 
 namespace CalroVex.CommonComponents.Graph.Curves
 {
@@ -9,7 +11,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// The curve settings used for a special curve, found by its name. SettingsChanged is raised
     /// whenever a setting is changed.
     /// </summary>
-    public class SpecialCurveSetting : ISpecialCurveSetting, IVeryFastSerializable, IVersionable
+    public class SpecialCurveSetting : ISpecialCurveSetting, IVeryFastSerializable, IVersionable, IWritable, ILegacyFormatReadable
     {
         private const int SerializationVersion = 1;
 
@@ -122,6 +124,32 @@ namespace CalroVex.CommonComponents.Graph.Curves
             writer.Write(_displayName ?? string.Empty);
             _curveSettings.FastWrite(writer, o);
             helper.PostWrite();
+        }
+
+        /// <summary>
+        /// Reads the object written by Write or FastWrite; both have the same legacy layout.
+        /// </summary>
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            return FastRead(reader, log, o);
+        }
+
+        /// <summary>
+        /// Name, display name, then the curve settings, in the order FastWrite writes them.
+        /// </summary>
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
+        {
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, WriteContent, context);
+            return entityId;
+        }
+
+        private void WriteContent(IWriter writer, EntityId entityId, object context)
+        {
+            writer.WriteField(entityId, Fields.Name, _name ?? string.Empty);
+            writer.WriteField(entityId, Fields.DisplayName, _displayName ?? string.Empty);
+            EntityId? curveSettingsId = _curveSettings.Write(writer, context);
+            writer.WriteField(entityId, Fields.CurveSettings, curveSettingsId);
         }
 
         #endregion

@@ -4,6 +4,8 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
 
 namespace CalroVex.CommonComponents.Graph.Curves
 {
@@ -12,7 +14,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// culture, but Add does not check for an existing name, so duplicates can be stored; Find and
     /// Remove act only on the first match.
     /// </summary>
-    public class SpecialCurveSettingsCollection: IVeryFastSerializable, ISpecialCurveSettings, IVersionable
+    public class SpecialCurveSettingsCollection: IVeryFastSerializable, ISpecialCurveSettings, IVersionable, IWritable, ILegacyFormatReadable
     {
         private const int SerializationVersion = 1;
 
@@ -183,6 +185,35 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         public byte Version => SerializationVersion;
+
+        /// <summary>
+        /// Reads the object written by Write or FastWrite; both have the same legacy layout.
+        /// </summary>
+        public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            return FastRead(reader, log, o);
+        }
+
+        /// <summary>
+        /// The count, then each setting, as FastWriteContent lays them out.
+        /// </summary>
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Immutable2.Keyword elementKeyword = null)
+        {
+            EntityId entityId = writer.GetNextEntityId(entityIdToUse);
+            FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, WriteContent, context);
+            return entityId;
+        }
+
+        private void WriteContent(IWriter writer, EntityId entityId, object context)
+        {
+            writer.WriteField(entityId, Fields.CountInt32, _collection.Count);
+            for (var i = 0; i < _collection.Count; i++)
+            {
+                EntityId? settingId = _collection[i].Write(writer, context);
+                writer.WriteField(settingId.Value, Fields.PositionInParent, i, TargetFormatFlags.Csv);
+                writer.WriteField(entityId, Fields.SpecialCurveSetting, settingId);
+            }
+        }
 
         #endregion
     }

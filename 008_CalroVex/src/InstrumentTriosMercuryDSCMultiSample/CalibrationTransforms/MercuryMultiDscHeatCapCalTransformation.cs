@@ -217,7 +217,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
             // versus reversing mode.
             List<Guid> requiredSignals = this.GetRequiredSignals((IDscTest)currentTest);
             var warningString = new StringBuilder();
-            if (!MercuryTransformationBase.HasVariables(x, requiredSignals, j, ref warningString))
+            if (!MercuryTransformationBase.HasVariables(x, requiredSignals, j, out warningString))
             {
                Utils.MainAppNotify.NotifyNoDialog(NotificationLevel.Important, (ushort)10000, "Failed DirectCp Analysis condition: " + warningString, null, false);
                this.LastResult = ThermalCommon.Calibration.AutoCalResult.fail_directCpAnalysis;

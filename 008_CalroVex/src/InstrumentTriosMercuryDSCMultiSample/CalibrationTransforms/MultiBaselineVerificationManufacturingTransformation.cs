@@ -32,7 +32,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
 
             // Only users at development level or above may run this. An empty results list, or a
             // lower user level, returns false.
-            if (MainApp.App.UserLevel <= UserLevel.Development)
+            if (MainApp.App.UserLevel <= UserLevels.Development)
             {
                 if (results.Count > 0)
                 {

@@ -58,7 +58,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations
                     // Both windows are passed by ref and may be replaced per file. A value set
                     // while reading one file carries into the next file if that file does not set
                     // its own.
-                    this.GetEnthalpyAndTempWindow(file, ref tempWindow, ref enthalpyWindow);
+                    this.GetEnthalpyAndTempWindow(file, out tempWindow, out enthalpyWindow);
                     StringBuilder message = new StringBuilder();
                     double refTemp = 0, refEnthalpy = 0;
                     // standardId is passed by ref to each fetch below and may change. The message
@@ -67,7 +67,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations
 
                     // The reference temperature, enthalpy and standard come from the standard once
                     // per file and are shared by positions A, B and C.
-                    if (validateKCell.FetchRefValues(ref refTemp, ref refEnthalpy, ref standardId) == false)
+                    if (validateKCell.FetchRefValues(out refTemp, out refEnthalpy, out standardId) == false)
                     {
                         return ThermalCommon.Calibration.AutoCalResult.NoStandards;
                     }
@@ -79,7 +79,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations
                         // If the auto-calculated values for this position cannot be fetched, the
                         // method returns Failure at once. The text collected so far for this file
                         // is never shown.
-                        if (validateKCell.FetchAutoCalc(ThermalCommon.MultiSampleVariableConstants.IdTemperatureA, ThermalCommon.MultiSampleVariableConstants.NormalizedHeatFlowA, ref expectedTCell1, ref expectedTCell1Norm, ref standardId) == false)
+                        if (validateKCell.FetchAutoCalc(ThermalCommon.MultiSampleVariableConstants.IdTemperatureA, ThermalCommon.MultiSampleVariableConstants.NormalizedHeatFlowA, out expectedTCell1, out expectedTCell1Norm, out standardId) == false)
                         {
                             return ThermalCommon.Calibration.AutoCalResult.Failure;
                         }
@@ -152,7 +152,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations
                     {
                         double expectedTCell1 = 0;
                         double expectedTCell1Norm = 0;
-                        if (validateKCell.FetchAutoCalc(ThermalCommon.MultiSampleVariableConstants.IdTemperatureB, ThermalCommon.MultiSampleVariableConstants.NormalizedHeatFlowB, ref expectedTCell1, ref expectedTCell1Norm, ref standardId) == false)
+                        if (validateKCell.FetchAutoCalc(ThermalCommon.MultiSampleVariableConstants.IdTemperatureB, ThermalCommon.MultiSampleVariableConstants.NormalizedHeatFlowB, out expectedTCell1, out expectedTCell1Norm, out standardId) == false)
                         {
                             return ThermalCommon.Calibration.AutoCalResult.Failure;
                         }
@@ -205,7 +205,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations
                     {
                         double expectedTCell1 = 0;
                         double expectedTCell1Norm = 0;
-                        if (validateKCell.FetchAutoCalc(ThermalCommon.MultiSampleVariableConstants.IdTemperatureC, ThermalCommon.MultiSampleVariableConstants.NormalizedHeatFlowC, ref expectedTCell1, ref expectedTCell1Norm, ref standardId) == false)
+                        if (validateKCell.FetchAutoCalc(ThermalCommon.MultiSampleVariableConstants.IdTemperatureC, ThermalCommon.MultiSampleVariableConstants.NormalizedHeatFlowC, out expectedTCell1, out expectedTCell1Norm, out standardId) == false)
                         {
                             return ThermalCommon.Calibration.AutoCalResult.Failure;
                         }

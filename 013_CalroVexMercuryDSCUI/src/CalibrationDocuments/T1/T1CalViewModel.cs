@@ -147,7 +147,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
           var lastZone = AnalysisDocument.Results.LastZone();
           GraphAxisDefaultsCollection graphAxisDefaultsCollection = new GraphAxisDefaultsCollection();
           graphAxisDefaultsCollection.AddVariable(0, xVariable2);
-          graphAxisDefaultsCollection.AddVariable(GraphAxis.LeftOrBottom, yVariable2);
+          graphAxisDefaultsCollection.AddVariable(GraphAxisDefaultsCollection.Y1, yVariable2);
           IDocViewApp docViewApp = MainApp.App as IDocViewApp;
           if (docViewApp != null)
           {
@@ -220,16 +220,16 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
 
       //calculated the DDSC * 10^6
       double temp = 1 / (triosMercuryUnits.ConvertFromDisplay(lmAnalysis.AnalysedYVariable,
-          lmAnalysis.Parameters[1].OutputValue.ToString(), ref parseError));
+          lmAnalysis.Parameters[1].OutputValue.ToString(), out parseError));
 
       //calculated the DDSC
-      double DDSC = 1 / (triosMercuryUnits.ConvertFromDisplay(lmAnalysis.AnalysedXVariable, temp.ToString(), ref parseError));
+      double DDSC = 1 / (triosMercuryUnits.ConvertFromDisplay(lmAnalysis.AnalysedXVariable, temp.ToString(), out parseError));
 
       DDSC = DDSC * 1000000;
 
       //get the Sample temp limit
       double sampleTempMin = triosMercuryUnits.ConvertFromDisplay(lmAnalysis.AnalysedXVariable,
-          lmAnalysis.LimitParameters[0].Value.ToString(), ref parseError);
+          lmAnalysis.LimitParameters[0].Value.ToString(), out parseError);
 
       double deltaTOffset = 0.0;
       // Reads the curves of the first result at the fit's lower limit, and OutputParameters[1]
@@ -240,8 +240,8 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
         AnalysisVariables varLst =
           new AnalysisVariables(AnalysisAxesType.XAxis)
           {
-            [AnalysisAxes.YLeft] = ThermalVariableConstants.SampleTCUnc,
-            [AnalysisAxes.YRight] = ThermalVariableConstants.DeltaTUncUVFilt
+            [(int)AxisName.Y1] = ThermalVariableConstants.SampleTCUnc,
+            [(int)AxisName.Y2] = ThermalVariableConstants.DeltaTUncUVFilt
           };
         deltaTAnalysis.SetInputData(null, AnalysisDocument.Results[0], null, null, varLst);
         var yxat = deltaTAnalysis.Step as CurveYatXStep;
@@ -259,7 +259,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
       }
 
       double sampleTempMax = triosMercuryUnits.ConvertFromDisplay(lmAnalysis.AnalysedXVariable,
-        lmAnalysis.LimitParameters[1].Value.ToString(), ref parseError);
+        lmAnalysis.LimitParameters[1].Value.ToString(), out parseError);
 
       // Only a T1 response receives slope, offset and initial temperature. Limits and description
       // below are set for any summary.

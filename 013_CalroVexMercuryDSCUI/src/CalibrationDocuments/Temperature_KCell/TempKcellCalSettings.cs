@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General;
 using Immutable2;
 using CalroVex.Utils;
+using EAVDataFormat = CalroVex.Common.General.EAVDataFormat;
 
 namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
 {

@@ -968,6 +968,66 @@ namespace CalroVex.InstrumentTriosSa
 
             return false;
         }
+
+        #region TemperatureStandards
+
+        private List<Thermal.Mercury.InstrumentSupport.MercuryTemperatureKCellStandard> _temperatureStandardList;
+
+        /// <summary>
+        /// Loaded on first read (the stored list, with no defaults to add) and pushed to the test
+        /// service, so both hold the same list.
+        /// </summary>
+        public override List<Thermal.Mercury.InstrumentSupport.MercuryTemperatureKCellStandard> TemperatureStandardsList
+        {
+            get
+            {
+                if (_temperatureStandardList == null)
+                {
+                    _temperatureStandardList = GetTemperatureStandardsList();
+                    TheTestService.TemperatureStandardList = _temperatureStandardList;
+                }
+                return _temperatureStandardList;
+            }
+            set
+            {
+                _temperatureStandardList = value;
+                TheTestService.TemperatureStandardList = value;
+            }
+        }
+
+        /// <summary>
+        /// The SA calibrates temperature at a single point and has no melting or Curie standards.
+        /// </summary>
+        public override List<Thermal.Mercury.InstrumentSupport.MercuryTemperatureKCellStandard> DefaultTemperatureKCellStandards
+        {
+            get { return new List<Thermal.Mercury.InstrumentSupport.MercuryTemperatureKCellStandard>(); }
+        }
+
+        public override List<Thermal.Mercury.InstrumentSupport.MercuryTemperatureKCellStandard> GetTemperatureStandardTable()
+        {
+            return TemperatureStandardsList;
+        }
+
+        /// <summary>
+        /// CTE standards belong to expansion measurements, which this instrument does not make.
+        /// </summary>
+        public override List<Thermal.Mercury.InstrumentSupport.MercuryCTEStandard> CTEStandardList
+        {
+            get => throw new NotSupportedException();
+            set => throw new NotSupportedException();
+        }
+
+        public override List<Thermal.Mercury.InstrumentSupport.MercuryCTEStandard> DefaultCTEStandards => throw new NotSupportedException();
+
+        /// <summary>
+        /// The SA test keeps no sample information beyond what the common code clears.
+        /// </summary>
+        protected override void ClearTestsSampleInfo(ITest test)
+        {
+        }
+
+        #endregion
+
         #region HumidityVerStandards
 
         public List<Thermal.Mercury.InstrumentSupport.MercuryHumidityStandard> HumidityVerStandardList

@@ -14,6 +14,7 @@ namespace CalroVex.CommonComponents.General
         Normalized = 1 << 1,
         Absolute = 1 << 2,
         Inverted = 1 << 3,
-        All = Log | Normalized | Absolute | Inverted
+        All = Log | Normalized | Absolute | Inverted,
+        Reciprocal = 1 << 4
     }
 }

@@ -7,6 +7,11 @@ namespace CalroVex.CommonComponents.General
     {
         None,
         Headings,
-        HeadingsAndNotes
+        HeadingsAndNotes,
+        SampleGeometrySpec,
+        Minimum,
+        FormatActiveUserScalars,
+        Default,
+        Basic
     }
 }

@@ -6,5 +6,7 @@ public enum SuperValueType
     /// Value holds a single item and List holds a collection.
     /// </summary>
     Value,
-    List
+    List,
+    String,
+    Undefined,
 }

@@ -19,5 +19,16 @@ namespace CalroVex.CommonComponents.General
         UShort,
         UInt,
         ULong,
+        Binary,
+        Text,
+        Enum,
+        EnumBits,
+        Int1,
+        Int2,
+        Int4,
+        IntBits1,
+        IntBits2,
+        IntBits4,
+        Qualifier,
     }
 }

@@ -24,6 +24,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
+using EAVDataFormat = CalroVex.Common.General.EAVDataFormat;
 
 namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
 {

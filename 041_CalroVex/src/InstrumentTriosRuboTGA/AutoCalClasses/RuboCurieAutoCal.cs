@@ -64,7 +64,7 @@ public class RuboCurieAutoCal : AutoCal
 			{
 				throw new Exception("No TZERO Transformation registered with plugin instrument");
 			}
-			if (((IMercuryAutoCalSupportedTransformation)mercuryTransformationBase).CanTransform(ResultsFiles, ref val))
+			if (((IMercuryAutoCalSupportedTransformation)mercuryTransformationBase).CanTransform(ResultsFiles, out val))
 			{
 				if (documentManager.Transform(list, "RuboTempCalSetTransformationTga#CommitApply").Any())
 				{
@@ -88,7 +88,7 @@ public class RuboCurieAutoCal : AutoCal
 
 	public override bool DoValidation()
 	{
-		base.NotificationService.LogDebugMessage("About to start verification analysis on Curie Cal", alwaysOutput: false);
+		base.NotificationService.LogDebugMessage("About to start verification analysis on Curie Cal");
 		try
 		{
 			_lastVerificationResult = ((CalValidator)new MercuryCalValidator()).VerifyCurieCalibration(base.ValidationFiles);
@@ -100,14 +100,14 @@ public class RuboCurieAutoCal : AutoCal
 				{
 					MainAppNotify.NotifyDialog(NotificationLevel.Error, 4009, Resources.FailedCurieVerification);
 				}
-				base.NotificationService.LogDebugMessage("Curie cal verification analysis failed result = " + _lastVerificationResult, alwaysOutput: false);
+				base.NotificationService.LogDebugMessage("Curie cal verification analysis failed result = " + _lastVerificationResult);
 				return false;
 			}
-			base.NotificationService.LogDebugMessage("Curie cal verification success", alwaysOutput: false);
+			base.NotificationService.LogDebugMessage("Curie cal verification success");
 		}
 		catch (Exception ex)
 		{
-			base.NotificationService.LogDebugMessage("AutoCal verification failed: " + ex.InnerException, alwaysOutput: false);
+			base.NotificationService.LogDebugMessage("AutoCal verification failed: " + ex.InnerException);
 		}
 		return true;
 	}

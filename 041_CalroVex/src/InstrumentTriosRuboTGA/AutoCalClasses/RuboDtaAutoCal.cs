@@ -53,7 +53,7 @@ internal class RuboDtaAutoCal : AutoCal
 			{
 				throw new Exception("No DTA Transformation registered with plugin instrument");
 			}
-			if (((IMercuryAutoCalSupportedTransformation)mercuryTransformationBase).CanTransform(ResultsFiles, ref val))
+			if (((IMercuryAutoCalSupportedTransformation)mercuryTransformationBase).CanTransform(ResultsFiles, out val))
 			{
 				// Returns right after success so that the failure warning below runs only when the
 				// commit produced nothing.
@@ -73,6 +73,14 @@ internal class RuboDtaAutoCal : AutoCal
 		{
 			MainAppNotify.NotifyDialog(NotificationLevel.Warning, 10834, "Dta Temp Auto Calibration failed: Not enough result files found.  Expected 1: Found: " + list.Count);
 		}
+	}
+
+	/// <summary>
+	/// This calibration has no validation run, so there is nothing to check.
+	/// </summary>
+	public override bool DoValidation()
+	{
+		return true;
 	}
 
 	public override bool IsReadyToAnalyze

@@ -58,7 +58,7 @@ public class RuboMagnetAutoCal : AutoCal
 			}
 			// CanTransform fills val and LastResult; LastResult feeds the failure message in both
 			// branches.
-			if (((IMercuryAutoCalSupportedTransformation)mercuryTransformationBase).CanTransform(ResultsFiles, ref val))
+			if (((IMercuryAutoCalSupportedTransformation)mercuryTransformationBase).CanTransform(ResultsFiles, out val))
 			{
 				// The #CommitApply suffix makes the document manager apply and commit. An empty
 				// result list counts as failure.
@@ -80,6 +80,14 @@ public class RuboMagnetAutoCal : AutoCal
 		{
 			MainAppNotify.NotifyDialog(NotificationLevel.Warning, 10834, "Magnet Temp Auto Calibration failed: Not enough result files found.  Expected 2: Found: " + list.Count);
 		}
+	}
+
+	/// <summary>
+	/// This calibration has no validation run, so there is nothing to check.
+	/// </summary>
+	public override bool DoValidation()
+	{
+		return true;
 	}
 
 	public override bool IsReadyToAnalyze

@@ -83,6 +83,11 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
     {
         Empty = 0,
         Lower,
-        Upper
+        Upper,
+        BOTTOM = 3,
+        MIDDLE = 4,
+        TOP = 5,
+        WaitingForHighWeight = 6,
+        WaitingForLowWeight = 7,
     }
 }

@@ -722,6 +722,11 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
             }
         }
 
+        /// <summary>
+        /// True while the pre-weigh sequence of the implementation is running.
+        /// </summary>
+        public bool PreWeightActive => _preWeigh != null && _preWeigh.PreWeighActive;
+
         private float _hours;
         public float Hours
         {

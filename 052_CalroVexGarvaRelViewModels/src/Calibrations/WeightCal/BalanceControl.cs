@@ -19,7 +19,11 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
 			Overrange,
 			Underrange,
 			Stabilizing,
-			Steady
+			Steady,
+			CLOSED,
+			OPENED,
+			OVER,
+			UNKNOWN,
 		};
 		#endregion Enums
 

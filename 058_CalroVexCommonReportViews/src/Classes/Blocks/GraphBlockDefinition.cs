@@ -129,7 +129,7 @@ namespace CalroVex.Common.ReportViews.Classes.Blocks
 
         public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
-            return Functions.WriteObject(writer,
+            return global::CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer,
                context,
                entityIdToUse,
                ObjectTypeId,

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.Reports;

@@ -73,7 +73,7 @@ namespace CalroVex.Common.ReportViews.Classes.Blocks
         private void SourcePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             NeedsUpdating = true;
-            if (e.PropertyName == nameof(Source.Content))
+            if (e.PropertyName == "Content")
             {
                 ContentNeedsChanging = true;
             }

@@ -14,6 +14,7 @@ using CalroVex.Common.ReportViews.Interfaces;
 using CalroVex.Common.ReportViews.Properties;
 using TXTextControl;
 using Unity;
+using ReportBufferType = CalroVex.Common.ReportViews.Enums.BufferType;
 
 namespace CalroVex.Common.ReportViews.Classes.Document
 {

@@ -7,6 +7,7 @@ using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.ReportViews.Interfaces;
+using CalroVex.Common.ReportViews.Enums;
 using CalroVex.Common.ReportViews.Properties;
 using TXTextControl;
 using System.Windows.Forms;

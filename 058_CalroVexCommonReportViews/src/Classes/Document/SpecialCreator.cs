@@ -9,6 +9,7 @@ using CalroVex.Common.ReportViews.Interfaces;
 using CalroVex.Common.ReportViews.Properties;
 using TXTextControl;
 using Unity;
+using ReportBufferType = CalroVex.Common.ReportViews.Enums.BufferType;
 
 namespace CalroVex.Common.ReportViews.Classes.Document
 {
@@ -245,7 +246,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                 // When the remove handler does not take care of the current selection, the
                 // selection is cleared so the field replaces it instead of being placed next to
                 // it.
-                if (!RemoveHandler.HandleRemove(iFormattedText, tx))
+                if (!RemoveHandler.HandleRemove(iFormattedText, tx, false))
                 {
                     iFormattedText.Selection.Text = "";
                 }
@@ -321,7 +322,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 
             lock (txCommon)
             {
-                if (!RemoveHandler.HandleRemove(iFormattedText, txCommon))
+                if (!RemoveHandler.HandleRemove(iFormattedText, txCommon, false))
                 {
                     iFormattedText.Selection.Text = "";
                 }
@@ -428,7 +429,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                             }
                             else
                             {
-                                Manipulator.FormatBody(txTable);
+                                Manipulator.FormatBody(txTable, null);
                                 DeHydrator.DeHydrate(txCommon, txTable, ReportContext.Dictionary);
                             }
 

@@ -174,12 +174,12 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 
                 Notifier.NotifyNoDialog(
                     NotificationLevel.Warning,
-                    notificationId: ReportNotificationIds.NotifyReportAddSubTextPartFailed,
+                    notificationCode: ReportNotificationIds.NotifyReportAddSubTextPartFailed,
                     "Failed to render part of the report due to a layout clash.");
 
                 MainAppNotify.NotifyNoDialog(
                     NotificationLevel.User,
-                    notificationId: ReportNotificationIds.NotifyReportAddSubTextPartFailed,
+                    code: ReportNotificationIds.NotifyReportAddSubTextPartFailed,
                     string.Format(CultureInfo.InvariantCulture,"Failed Report content: {0}", excerpt));
 
                 // Additional diagnostics.
@@ -207,8 +207,8 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                         subTextPart.Name, subTextPart.ID, subTextPart.Start, subTextPart.Length));
 
                 Notifier.NotifyNoDialog(
-                    notificationLevel: NotificationLevel.Warning,
-                    notificationId: ReportNotificationIds.NotifyReportRemoveSubTextPartFailed,
+                    level: NotificationLevel.Warning,
+                    notificationCode: ReportNotificationIds.NotifyReportRemoveSubTextPartFailed,
                     string.Format(Resources.NotifyReportRemoveSubTextPartFailed, subTextPart.Start, subTextPart.Length));
             }
         }

@@ -103,7 +103,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                 {
                   // Column count is fixed before clearing and refilling the header, so the header
                   // gets one cell per source column.
-                  this.Manipulator.FixColumnCount(txCommon, block.Source.NumColumns, table);
+                  this.Manipulator.FixColumnCount(txCommon, block.Source.NumColumns, table, true);
                   this.Manipulator.Clear(txCommon, table);
                   block.Columns = block.Source.ColumnNames;
                   this.Manipulator.PopulateHeader(table, block.Source.ColumnNames);

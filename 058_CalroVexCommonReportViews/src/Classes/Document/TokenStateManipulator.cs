@@ -93,11 +93,11 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                 {
                   if (formatted != null)
                   {
-                    foreach (TextField field in formatted.TextFields)
+                    foreach (TextField @field in formatted.TextFields)
                     {
-                      if (field != null && field.ID == id)
+                      if (@field != null && @field.ID == id)
                       {
-                        this.Toggle(this.Front, field, this.ReportContext.SpecialFieldDictionary, this.IsShowingTokens);
+                        this.Toggle(this.Front, @field, this.ReportContext.SpecialFieldDictionary, this.IsShowingTokens);
                       }
                     }
                   }
@@ -113,11 +113,11 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                 {
                   if (formatted != null)
                   {
-                    foreach (TextField field in formatted.TextFields)
+                    foreach (TextField @field in formatted.TextFields)
                     {
-                      if (field != null && field.ID == id)
+                      if (@field != null && @field.ID == id)
                       {
-                        this.Toggle(this.Front, field, this.ReportContext.FieldDictionary, this.IsShowingTokens);
+                        this.Toggle(this.Front, @field, this.ReportContext.FieldDictionary, this.IsShowingTokens);
                       }
                     }
                   }

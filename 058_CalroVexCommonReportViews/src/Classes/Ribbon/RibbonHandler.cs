@@ -3,7 +3,6 @@ using CalroVex.Common.PublicInterfaces.Reports.View.Enums;
 using Unity;
 using Unity.Resolution;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces;
-using CalroVex.Common.PublicInterfaces.Reports.View.Events.EventArguments;
 using CalroVex.Common.PublicInterfaces.Core.Interfaces;
 using CalroVex.Common.ReportViews.Interfaces;
 using System;
@@ -138,7 +137,7 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon
                     FormattedText.Tables.Add();
                     break;
 
-                case FrameObjects.TextBox:
+                case FrameObjects.TextFrame:
                     {
                         // 2880 twips per side is a 2 by 2 inch frame at 1440 twips per inch.
                         var frame = new TextFrame(new Size(2880, 2880));
@@ -176,7 +175,7 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon
 
             switch (breakType)
             {
-                case BreakType.Line:
+                case BreakType.NextLine:
                     FormattedText.Selection.Text = "\v"; //11 = Line break character
                     break;
 
@@ -192,13 +191,13 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon
                         CommonText.InputPosition.Location.Y - 1440);
                     break;
 
-                case BreakType.ContinuousBreak:
-                case BreakType.NextPageBreak:
+                case BreakType.SectionContinuous:
+                case BreakType.SectionNextPage:
                     try 
                     {
-                        if (breakType == BreakType.ContinuousBreak)
+                        if (breakType == BreakType.SectionContinuous)
                             CommonText.Sections.Add(SectionBreakKind.BeginAtNewLine);
-                        else if (breakType == BreakType.NextPageBreak)
+                        else if (breakType == BreakType.SectionNextPage)
                             CommonText.Sections.Add(SectionBreakKind.BeginAtNewPage);
                     }
                     catch (Exception e) 

@@ -52,10 +52,10 @@ namespace CalroVex.Common.ReportViews.Classes.Scripting
             Front.Selection.Length = 0;
             switch (location)
             {
-                case InsertTextLocation.AtBeginning:
+                case InsertTextLocation.Begining:
                     Front.Selection.Start = 0;
                     break;
-                case InsertTextLocation.AtEnd:
+                case InsertTextLocation.End:
                     // A start of -1 moves the caret to the end of the text.
                     Front.Selection.Start = -1;
                     break;

@@ -79,6 +79,8 @@ namespace CalroVex.CommonComponents.Analysis
     {
         Current = 0,
         Worker = 1,
+        InternalThread = 2,
+        Synchronous = 3,
     }
 
     /// <summary>
@@ -535,7 +537,12 @@ namespace CalroVex.CommonComponents.Analysis
         /// </summary>
         FinishedAndSecondaryAdjusting = 5,
 
-        FinishedAndTertiaryAdjusting = 6
+        FinishedAndTertiaryAdjusting = 6,
+        Accepted = 7,
+        Completed = 8,
+        Done = 9,
+        FinishedSuccessfully = 10,
+        Pass = 11,
     }
 
     /// <summary>

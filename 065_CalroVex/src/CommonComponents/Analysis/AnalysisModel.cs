@@ -1139,7 +1139,7 @@ namespace CalroVex.CommonComponents.Analysis
 
         private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            writer.WriteField<Guid>(entityId, Fields.AnalysisModelId, _id, TargetFormatFlags.V3to6RiftBinaryTriF);
+            writer.WriteField(entityId, Fields.AnalysisModelId, _id, TargetFormatFlags.V3to6RiftBinaryTriF);
             var definitionId = _definition.Write(writer, context);
             writer.WriteField(entityId, Fields.AnalysisModelDefinition, definitionId);
             var stepCount = Steps.Count;

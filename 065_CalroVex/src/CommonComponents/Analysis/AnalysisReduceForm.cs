@@ -349,7 +349,8 @@ namespace CalroVex.CommonComponents.Analysis
         {
             PointRegions,
             EqualXRegions,
-            EqualCurvePathRegions
+            EqualCurvePathRegions,
+            All
         }
 
         public enum ScaleType

@@ -20,6 +20,8 @@ namespace CalroVex.CommonComponents.Analysis
         {
         }
 
+        public bool CreateAsLegacyAnalysisReportResult { get; set; }
+
         public override ResultsMatrixCalculator CreateCalculator(ResultsMatrix matrix)
         {
             // Modulated TMA data gets the thermal calculator. Every other procedure type uses the

@@ -5,7 +5,12 @@ namespace CalroVex.CommonComponents.Analysis
         None,
         SingleY,
         DoubleY,
-        Arbitrary
+        Arbitrary,
+        Standard,
+        XAxis,
+        XY,
+        Default,
+        XYAxes = XY
     }
 
     /// <summary>

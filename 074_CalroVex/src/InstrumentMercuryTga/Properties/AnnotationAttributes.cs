@@ -4,6 +4,15 @@ using CalroVex.Mercury.GeneralUI.Annotations;
 namespace CalroVex.InstrumentMercuryTga.Properties
 {
     /// <summary>
+    /// Indicates that a parameter is a path to a file or a folder; the ASP.NET MVC view attributes
+    /// derive from it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public class PathReferenceAttribute : Attribute
+    {
+    }
+
+    /// <summary>
     /// Indicates that the marked method builds a string from a format pattern and arguments.
     /// The constructor argument names the parameter that holds the format string.
     /// </summary>

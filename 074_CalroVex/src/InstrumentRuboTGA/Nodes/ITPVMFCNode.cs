@@ -1,9 +1,11 @@
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+
 namespace CalroVex.InstrumentRuboTga.Nodes
 {
     /// <summary>
     /// Furnace and valve queries come from the most recent heartbeat, not from a new request.
     /// </summary>
-    public interface ITPVMFCNode
+    public interface ITPVMFCNode : IMercuryNode
     {
         bool IsFurnaceOpen();
 

@@ -95,7 +95,7 @@ namespace CalroVex.InstrumentRuboTga.Nodes
         {
             // Reserved5 is packed into a BitArray so bit 0 is the least significant bit of that
             // field.
-            var statusBits = new BitArray(new[] { heartbeat.Reserved5 });
+            var statusBits = new BitArray(new[] { (int)heartbeat.Reserved5 });
             _isVcrOpen = statusBits[0];
             _isFurnaceMoving = statusBits[1];
             _isDirectionUp = statusBits[2];

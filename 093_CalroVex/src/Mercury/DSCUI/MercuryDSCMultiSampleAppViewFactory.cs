@@ -20,7 +20,7 @@ namespace CalroVex.Mercury.DSCUI {
         public override IDocTab CreateView(IAppDoc document, IAppViewSettings settings) {
             IDocTab tab = null;
 
-            switch(settings.Type) {
+            switch((AppViewType)settings.Type) {
                 case AppViewType.Doc_ExperimentView:
                     // Documents that are not results docs, or whose results are
                     // ResultsFileMercury, get the Mercury experiment view; other results docs get

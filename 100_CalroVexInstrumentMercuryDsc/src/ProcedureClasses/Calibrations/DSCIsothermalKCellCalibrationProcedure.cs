@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
         {
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.OFF
+                OnOff = OnOffEnum.Off
             });
 
             Add(new MercuryEquilibrateSegment
@@ -47,12 +47,12 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             // recorded.
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
 
             Add(new MercuryEvent1Segment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
 
             Add(new MercuryIsothermalSegment

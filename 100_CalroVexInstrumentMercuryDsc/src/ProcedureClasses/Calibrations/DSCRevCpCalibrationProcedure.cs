@@ -74,7 +74,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
         {
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.OFF
+                OnOff = OnOffEnum.Off
             });
 
             Add(new MercuryEquilibrateSegment
@@ -94,7 +94,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             });
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
             // Data is recorded from the first hold onward, so the holds at both ends are included.
             Add(new MercuryIsothermalSegment

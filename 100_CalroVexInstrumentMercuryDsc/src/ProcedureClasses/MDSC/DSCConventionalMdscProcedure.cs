@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
         {
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.OFF
+                OnOff = OnOffEnum.Off
             });
 
             Add(new MercuryEquilibrateSegment
@@ -43,7 +43,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
 
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
 
             Add(new MercuryRampSegment

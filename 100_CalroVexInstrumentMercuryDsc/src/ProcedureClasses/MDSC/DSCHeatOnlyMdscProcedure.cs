@@ -23,7 +23,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
         {
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.OFF
+                OnOff = OnOffEnum.Off
             });
 
             // amplitude = rate*period/(60*2π). Example: 2*120/376.99 ≈ 0.637 C.
@@ -47,7 +47,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
 
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
 
             Add(new MercuryRampSegment

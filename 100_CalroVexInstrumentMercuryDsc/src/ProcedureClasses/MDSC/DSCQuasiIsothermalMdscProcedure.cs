@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
         {
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.OFF
+                OnOff = OnOffEnum.Off
             });
 
             Add(new MercuryEquilibrateSegment
@@ -49,7 +49,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
             // Only the step hold is recorded. The settle period before it is excluded.
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
 
             Add(new MercuryIsothermalSegment
@@ -59,7 +59,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
 
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.OFF
+                OnOff = OnOffEnum.Off
             });
 
             Add(new MercuryIncrementSegment

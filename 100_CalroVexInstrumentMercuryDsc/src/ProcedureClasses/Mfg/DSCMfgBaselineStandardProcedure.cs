@@ -34,7 +34,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Mfg
             // start collecting data
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
 
             Add(new MercuryIsothermalSegment
@@ -57,7 +57,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Mfg
             // stop collecting data
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.OFF
+                OnOff = OnOffEnum.Off
             });
 
             // repeat 4 times => 5 runs

@@ -32,7 +32,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Mfg
             // recorded. Data is never turned off here.
             Add(new MercuryDataOnOffSegment
             {
-                OnOff = OnOffEnum.ON
+                OnOff = OnOffEnum.On
             });
 
             Add(new MercuryIsothermalSegment

@@ -656,5 +656,15 @@ namespace CalroVex.ThermalResources
       /// </summary>
       public const int ScheduleTimeConflict = 11006;
       public const int MercuryExecutionServiceSequenceErrorNoDialog = 11007;
+      // Thermal general accessor and instrument backup messages
+      public const int AppendOfflineProcedureFailed = 1183;
+      public const int DeserializeXmlStringFailed = 1184;
+      public const int FailedToGetProcedureFile = 1185;
+      public const int FailedToGetSequences = 1186;
+      public const int FailedToRunProcedure = 1187;
+      public const int InsertProcedureFromXmlFileFailed = 1188;
+      public const int RestoreIncompleteMinorFailed = 1189;
+      public const int RestoreOnOvenTempApplyScaleFactorSuccessfully = 1190;
+      public const int TransferOneFileToPC = 1191;
    }
 }

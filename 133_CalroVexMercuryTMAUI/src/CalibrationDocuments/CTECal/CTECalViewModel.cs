@@ -8,6 +8,7 @@ using ResourcesLocal = CalroVex.ThermalResources.Properties.Resources;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.InstrumentTriosTma.CalibrationSummaryTma;
 using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models.TMA;
@@ -23,6 +24,54 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
     /// </summary>
     public class CTECalViewModel : CalibrationAnalysisBaseViewModel, ICTECalViewModel
     {
+        /// <summary>
+        /// Takes the instrument from an online TMA, else from the results document, then loads the
+        /// CTE (or MTMA CTE) summary and its input runs.
+        /// </summary>
+        public CTECalViewModel(IAppDoc doc)
+            : base(doc)
+        {
+            Title = ResourcesLocal.CTECalibration;
+
+            if (MainApp.App is IHasInstrument hasInstrument)
+            {
+                if (hasInstrument.Instrument is IInstrument realInstrument && realInstrument.IsOnline
+                    && realInstrument is InstrumentTriosTma.TriosTmaInstrument onlineTma)
+                {
+                    InstrumentService = onlineTma.TheMercuryInstrument as MercuryTmaInstrument;
+                }
+                else if (doc is IResultsDoc resultsDoc && resultsDoc.Instrument is InstrumentTriosTma.TriosTmaInstrument instrumentSim)
+                {
+                    InstrumentService = instrumentSim.TheMercuryInstrument as IMercuryInstrument;
+                }
+            }
+
+            AnalysisTypesToLocalizedDictionary = new Dictionary<CTEAnalysisModelSelection, string>
+            {
+                { CTEAnalysisModelSelection.AlphaAtX, ResourcesLocal.AlphaAtX },
+                { CTEAnalysisModelSelection.AlphaX1ToX2, ResourcesLocal.AlphaX1ToX2 },
+                { CTEAnalysisModelSelection.AlphaFitX1ToX2, ResourcesLocal.AlphaFitX1ToX2 }
+            };
+
+            // Throws if no CTE summary exists; the screen cannot work without one.
+            CTECalSummary = CalibrationSummaries.First(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TmaCte
+                || ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.MtmaCte) as ITmaCTECalData;
+            CTECalSummary.PropertyChanged += CTECalSummary_PropertyChanged;
+
+            // Each run is subscribed so an edit recomputes the average; Dispose removes the same
+            // handlers.
+            var allFiles = new List<CTECalAnalysis>();
+            foreach (var file in CTECalSummary.CTEInputAnalysis)
+            {
+                file.PropertyChanged += File_PropertyChanged;
+                allFiles.Add(file);
+            }
+            AllInputFilesList = allFiles;
+
+            UpdateAverage();
+            UpdateHasFlags();
+        }
+
         /// <summary>
         /// Set while several files are recomputed in one pass, so the per-file property changes do
         /// not each rebuild the average; the pass calls UpdateAverage once at the end instead.

@@ -438,11 +438,18 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile.QSeries
 		public IMercuryInstrument InstrumentService
 		{
 			get { throw new NotSupportedException(); }
+			set { throw new NotSupportedException(); }
 		}
 
 		public ITestService TestService
 		{
 			get { throw new NotSupportedException(); }
+			set { throw new NotSupportedException(); }
+		}
+
+		public void ApplyProcedureSegmentsFromApi(IList<Dictionary<string, object>> segmentDefinitions)
+		{
+			throw new NotSupportedException();
 		}
 
 		public List<ICalibrationSummaryBase> AppliedCalibrations

@@ -10,6 +10,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
         BaselineBare,
         BaselinePans,
         SapphireBare,
-        SapphirePans
+        SapphirePans,
+        Baseline,
+        CrucibleMass,
+        HousingMass,
+        HoustingAndCrucible,
+        Sans,
+        Sapphire,
+        Unknown,
     }
 }

@@ -445,6 +445,19 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
             Instrument.Log.Debug("Force Tare Successful");
             return true;
         }
+
+        /// <summary>
+        /// Selects the one pan for tare, then starts the tare.
+        /// </summary>
+        public override bool TareSinglePan(int location)
+        {
+            if (!SetPansToTare(new List<int> { location }))
+            {
+                return false;
+            }
+
+            return StartTareCalibration();
+        }
         #endregion
         private bool _canSendPanUpdates = true;
         public void SelectAllTarePans()

@@ -157,10 +157,10 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
 
             // The auto-cal action runs once at construction and is then reset to NONE so that it
             // does not run again.
-            if (AnalysisMode != AutoCalAction.NONE)
+            if (AnalysisMode != AutoCalAction.None)
             {
                 DoAutoCal(AnalysisMode);
-                AnalysisMode = AutoCalAction.NONE;
+                AnalysisMode = AutoCalAction.None;
             }
         }
 
@@ -266,9 +266,9 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
                     .Replace("<NAME>", CurieCalSummary.Name)
                     .Replace("<DESC>", CurieCalSummary.Description)
                     .Replace("<SERIAL>", CurieCalSummary.InstrumentSerial)
-                    .Replace("<PTYPE>", CurieCalSummary.PanType.GetName())
+                    .Replace("<PTYPE>", MercuryPanTypes.GetName(CurieCalSummary.PanType))
                     .Replace("<HRATE>", CurieCalSummary.HeatingRate + " " + ThermalResources.Properties.Resources.StringDegreeCperMin)
-                    .Replace("<PGAS>", CurieCalSummary.GasType.GasSourceTypeToUserString())
+                    .Replace("<PGAS>", LocalizedEnums.GasSourceTypeToUserString(CurieCalSummary.GasType))
                     .Replace("<TABLE>", GetTempTableToString());
             }
         }
@@ -451,7 +451,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
             // that is still running is ignored.
             if (e.Model is Endset2Model 
                 && e.Model is Endset2Model endsetModel
-                && endsetModel.State == AnalysisStepState.FINISHED)
+                && endsetModel.State == AnalysisStepState.Finished)
             {
                 var inputZone = AnalysisDocument.GetZone(endsetModel.InputZoneId);
 
@@ -486,7 +486,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
             }
 
             if (e.Model is Onset2Model && e.Model is Onset2Model onsetModel &&
-                onsetModel.State == AnalysisStepState.FINISHED)
+                onsetModel.State == AnalysisStepState.Finished)
             {
 
                 var inputZone = AnalysisDocument.GetZone(onsetModel.InputZoneId);

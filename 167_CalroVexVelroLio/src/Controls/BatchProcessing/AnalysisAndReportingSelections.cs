@@ -235,9 +235,9 @@ namespace CalroVex.VelroLio.Controls.BatchProcessing
                     {
                         var doc = dataHelper.LoadDocument(ControlChartPath);
                         var docType = dataHelper.GetDocType(doc);
-                        // Only an open document of type TGA_ANALYSIS is accepted as a control
+                        // Only an open document of type Analysis is accepted as a control
                         // chart target.
-                        return docType == Utils.ResultsDocType.TGA_ANALYSIS;
+                        return docType == Utils.ResultsDocType.Analysis;
                     }
                     else
                     {

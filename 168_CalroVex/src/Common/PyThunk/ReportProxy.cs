@@ -89,7 +89,7 @@ namespace CalroVex.Common.PyThunk
                 IAppViewSettings viewSettings = doc.ActiveView;
                 // A PDF is printed only when the active view is a report view; otherwise false is
                 // returned with no notification.
-                if ((viewSettings is AppViewSettingsBase) && (viewSettings as AppViewSettingsBase).Type == TAViews.Report)
+                if ((viewSettings is AppViewSettingsBase) && (viewSettings as AppViewSettingsBase).Type == (int)AppViewType.Report)
                 {
                     return AppHelper.PrintPDFToFile(pdfFileName);
                 }
@@ -107,7 +107,7 @@ namespace CalroVex.Common.PyThunk
             if (doc != null)
             {
                 IAppViewSettings viewSettings = doc.ActiveView;
-                if ((viewSettings is AppViewSettingsBase) && (viewSettings as AppViewSettingsBase).Type == TAViews.Report)
+                if ((viewSettings is AppViewSettingsBase) && (viewSettings as AppViewSettingsBase).Type == (int)AppViewType.Report)
                 {
                     return viewSettings;
                 }

@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.PyThunk.Device;
 using CalroVex.CommonComponents.PyThunk;
 using CalroVex.CommonComponents.PyThunk.Instrument;
 using CalroVex.Common.PyThunk.Data;

@@ -209,6 +209,8 @@ namespace CalroVex.CommonComponents.PyThunk
         /// Model is missing required data
         /// </summary>
         ModelDataMissing = 406, // Model is missing required data
+        CommandFailure = Failed, // Command not supported on this instrument
+        FormatError = InvalidProcedure, // Procedure file could not be read for its format
         }
 
 }

@@ -3,7 +3,6 @@ using System;
 using CalroVex.Utils;
 
 using CalroVex.Common.RenmeDor.PyThunk;
-using CalroVex.Common.RenmeDor.Utils;
 using CalroVex.Common.Variables;
 using CalroVex.Common.PyThunk;
 using CalroVex.CommonComponents.ResultsHandler;

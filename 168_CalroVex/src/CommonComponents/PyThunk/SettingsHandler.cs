@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JsonHelper = CalroVex.Common.RenmeDor.Utils.JsonHelper;
 using CalroVex.Common.RenmeDor.PyThunk;
 using CalroVex.Common.PyThunk;
 using CalroVex.Utils;
 using CalroVex.Common.ApplicationSupport;
-using CalroVex.Common.RenmeDor.Utils;
 using System.IO;
 using Newtonsoft.Json;
 using CalroVex.Common.Variables;

@@ -620,7 +620,7 @@ namespace CalroVex.ElsaFen.NGTGA
 
                 // A data storage change is passed on only while a procedure is running, so state
                 // flips when idle are ignored.
-                if (itemName == "DataStorageState" && base.Startup.InstrumentState == ProcedureState.Running)
+                if (itemName == "DataStorageState" && base.Startup.InstrumentState == ProcedureState.Common_Procdeure_State_Running)
                 {
                     // Storage changes during a run go to the handler.
                     this.HandleDataFileReceiver(sender, e);
@@ -714,7 +714,7 @@ namespace CalroVex.ElsaFen.NGTGA
                 }
 
                 // The design table is created next.
-                this.designTableDoc = new SyteRobleDoc(this, SyteRobleDoc.TableViewType.Design)
+                this.designTableDoc = new SyteRobleDoc(this, SyteRobleDoc.TableViewType.DesignView)
                 {
                     FileName = Resources.Design, // "Design",
                     TabImage = Resources.designview1
@@ -757,7 +757,7 @@ namespace CalroVex.ElsaFen.NGTGA
                     if (!this.accessor.Startup.InstOffline)
                     {
                         // The running queue is created only when online.
-                        this.runningTableDoc = new SyteRobleDoc(this, SyteRobleDoc.TableViewType.Running)
+                        this.runningTableDoc = new SyteRobleDoc(this, SyteRobleDoc.TableViewType.RunningQueue)
                                                    {
                                                        FileName = Resources.RunningQueue,  //// "RunningQueue",
                                                        TabImage = Resources.runningview

@@ -24,5 +24,6 @@ namespace CalroVex.MercuryCommonTestService
         SegmentStatus Status { get; set; }
         uint SubCommandId { get; set; }
         SegmentType Type { get; set; }
+        string this[string index] { get; set; }
     }
 }

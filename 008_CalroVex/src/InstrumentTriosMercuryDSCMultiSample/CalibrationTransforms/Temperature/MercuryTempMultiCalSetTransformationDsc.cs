@@ -267,7 +267,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
                 // Missing signal names are collected into the builder and shown to the user in a
                 // 10-second error notification. This is the only check here that notifies at Error
                 // level.
-                if (!HasVariables(mercuryResult, requiredVariables, lenght, ref missingVariables))
+                if (!HasVariables(mercuryResult, requiredVariables, lenght, out missingVariables))
                 {
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Failed TempCal Analysis condition: " + missingVariables);
 

@@ -253,7 +253,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tz
                     requiredSignals.Add(MultiSampleVariableConstants.IdDeltaT0CuVUnc);
                 }
 
-                if (!MercuryTransformationBase.HasVariables(result, requiredSignals, zoneIndex, ref failedConditionNames))
+                if (!MercuryTransformationBase.HasVariables(result, requiredSignals, zoneIndex, out failedConditionNames))
                 {
                     LastResult = AutoCalResult.IncorrectScalars;
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Information, 10000, "Failed TZero Analysis condition: " + failedConditionNames);

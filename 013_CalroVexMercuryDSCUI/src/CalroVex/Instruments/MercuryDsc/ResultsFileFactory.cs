@@ -9,6 +9,7 @@ namespace CalroVex.Instruments.MercuryDsc
     using CalroVex.InstrumentTriosMercuryDSC;
     using CalroVex.TextImport;
     using CalroVex.Utils;
+    using CalroVex.Mercury.DSCUI;
     using CalroVex.CommonComponents.General;
     using CalroVex.ThermalCommon;
 

@@ -58,7 +58,7 @@ namespace CalroVex.InstrumentTriosSa.AutoCalClasses
           throw new Exception("No Humidity Verification Transformation registered with plugin instrument");
         // CanTransform may update autoCalResult. On failure the transformation's LastResult gives
         // the localized reason shown to the user.
-        if (transformationBase.CanTransform(this.ResultsFiles, ref autoCalResult))
+        if (transformationBase.CanTransform(this.ResultsFiles, out autoCalResult))
         {
           // Success means the commit-apply transform returned at least one document.
           if (documentManager.Transform(appDocList, "HumidityVerSetTransformation#CommitApply").Count > 0)

@@ -5,6 +5,12 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
     /// </summary>
     public struct Range
     {
+        public Range(double from, double to)
+        {
+            From = from;
+            To = to;
+        }
+
         public double From { get; set; }
 
         public double To { get; set; }

@@ -40,7 +40,7 @@ namespace CalroVex.Common.General.EAVDataFormat
         }
 
         public static EntityId? WriteObject(
-            IWriter writer,
+            this IWriter writer,
             object context,
             EntityId? entityIdToUse,
             short objectTypeId,

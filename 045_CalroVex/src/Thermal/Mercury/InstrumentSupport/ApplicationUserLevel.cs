@@ -71,5 +71,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         NormalUser = 57,
         Root = 58,
         Supervisor = 59,
+        Production = 60,
+        IntellegentAirSupport = 61,
     };
 }

@@ -24,5 +24,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoS
         /// Gripper open/close motor
         /// </summary>
         Grip = 3,
+        Lid = 4,
     }
 }

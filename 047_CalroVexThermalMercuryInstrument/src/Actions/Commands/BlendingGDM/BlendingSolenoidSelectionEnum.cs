@@ -33,6 +33,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.Blend
         /// <summary>
         /// Open Gas 4 Safety Exhaust Valve.
         /// </summary>
-        OpenGas4Valve = 13
+        OpenGas4Valve = 13,
+        // Names the blending GDM node uses for the same valve settings
+        Gas3Off = CloseGas3Valve,
+        Gas3On = OpenGas3Valve,
+        Gas4Off = CloseGas4Valve,
+        Gas4On = OpenGas4Valve
     }
 }

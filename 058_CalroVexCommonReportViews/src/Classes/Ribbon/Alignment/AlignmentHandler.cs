@@ -20,7 +20,7 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.Alignment
         return Align.Right;
 
       // Returned for mixed or unset alignment.
-      return Align.None;
+      return Align.Undetermined;
     }
     
     /// <summary>

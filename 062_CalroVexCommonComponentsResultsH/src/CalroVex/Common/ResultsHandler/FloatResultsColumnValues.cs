@@ -414,9 +414,9 @@ namespace CalroVex.Common.ResultsHandler
 			writer.WriteExternalDataField(
 				entityId,
 				Fields.SingleValueList,
-				extension: Guid.NewGuid().ToString("n"),
-				valueToWrite: _values,
-				writerAction: ( v, w ) =>
+				externalDataName: Guid.NewGuid().ToString("n"),
+				state: _values,
+				writeData: ( v, w ) =>
 				{
 					// A file target gets the bulk write; any other stream writes one Single at a
 					// time, producing the same bytes that Read accepts.

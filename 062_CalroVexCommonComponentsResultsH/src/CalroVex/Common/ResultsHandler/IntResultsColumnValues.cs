@@ -412,9 +412,9 @@ namespace CalroVex.Common.ResultsHandler
 			writer.WriteExternalDataField(
 				entityId,
 				Fields.Int32ValueList,
-				extension: Guid.NewGuid().ToString("n"),
-				valueToWrite: _values,
-				writerAction: ( v, w ) =>
+				externalDataName: Guid.NewGuid().ToString("n"),
+				state: _values,
+				writeData: ( v, w ) =>
 				{
 					// A file target gets the bulk write; any other stream falls back to writing
 					// one Int32 at a time, producing the same bytes that Read accepts.

@@ -28,7 +28,7 @@ namespace CalroVex.Common.ResultsHandler
             out uint lpNumberOfBytesRead, IntPtr lpOverlapped);
 
         internal unsafe static void UnsafeBulkLoadDataFromFile<T>(
-            ListWithBulkOperations<T> destination, FileStream fileStream, int count)
+            this ListWithBulkOperations<T> destination, FileStream fileStream, int count)
             where T : struct
         {
             uint valueSize = (uint)Marshal.SizeOf(typeof(T));
@@ -66,7 +66,7 @@ namespace CalroVex.Common.ResultsHandler
             out uint lpNumberOfBytesWritten, IntPtr lpOverlapped);
 
         internal unsafe static void UnsafeBulkWriteDataToFile<T>(
-            ListWithBulkOperations<T> source, FileStream fileStream)
+            this ListWithBulkOperations<T> source, FileStream fileStream)
             where T : struct
         {
             uint valueSize = (uint)Marshal.SizeOf(typeof(T));

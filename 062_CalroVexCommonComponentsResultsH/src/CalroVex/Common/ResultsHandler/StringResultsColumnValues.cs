@@ -401,9 +401,9 @@ namespace CalroVex.Common.ResultsHandler
 			writer.WriteExternalDataField(
 				entityId,
 				Fields.StringValueList,
-				extension: Guid.NewGuid().ToString("n"),
-				valueToWrite: _values,
-				writerAction: ( v, w ) =>
+				externalDataName: Guid.NewGuid().ToString("n"),
+				state: _values,
+				writeData: ( v, w ) =>
 				{
 					for ( int i = 0, sentinel = v.Count ; i < sentinel ; i++ )
 					{

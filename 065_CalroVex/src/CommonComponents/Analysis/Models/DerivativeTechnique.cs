@@ -6,6 +6,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 	{
 		CentralDifference,
 		CubicSpline,
-		LeastSquaresWindow
+		LeastSquaresWindow,
+		FiveChanPoly
 	}
 }

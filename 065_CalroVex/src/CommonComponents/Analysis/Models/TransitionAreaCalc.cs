@@ -68,7 +68,13 @@ namespace CalroVex.CommonComponents.Analysis.Models
 	{
 		Tangent,
 		ManualTangent,
-		Inflection
+		Inflection,
+		Center,
+		IntersectionWithCustomLine,
+		IntersectionWithExtrapolatedLine,
+		WeightedRunningLine,
+		FreeLine,
+		IntegralSlope
 	}
 
 	public enum TangentWindowDirection
@@ -91,7 +97,8 @@ public enum SmoothingType
 {
 Polynomial,
 FFT,
-LeastSquaresWindow
+LeastSquaresWindow,
+Adjacent
 }
 
 /// <summary>

@@ -48,7 +48,18 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 		FlynnWallKinetics,
 		TGAHeatingRate,
 		ASTMKineticsForTesting,
-		MFKIsoTemperatureZone
+		MFKIsoTemperatureZone,
+		ArrheniusKinetics,
+		ArrheniusRateConst,
+		ConvesionTemperatureProgram,
+		KineticAdvanced,
+		KineticDynamic,
+		KineticExpDecay,
+		KineticIsothermal,
+		ReactionIsoconversional,
+		ReactionIsothermalTempSignal,
+		ReactionIsothermalTimeSignal,
+		TOPEM
 	}
 
 	public enum ReactionModel

@@ -19,6 +19,14 @@ namespace CalroVex.InstrumentMercuryTga.ProcedureClasses.HighRes
         }
 
         /// <summary>
+        /// Hi-Res dynamic standard procedure with the default resolution, sensitivity and rate up
+        /// to the given final temperature
+        /// </summary>
+        public TGAHiResDynamicStandardProcedure(float finalTemperature) : this(4f, 1f, 50f, finalTemperature)
+        {
+        }
+
+        /// <summary>
         /// Hi resolution high res dynamic standard procedure
         /// </summary>
         /// <param name="resolution"></param>

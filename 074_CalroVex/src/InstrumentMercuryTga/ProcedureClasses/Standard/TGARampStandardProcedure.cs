@@ -21,6 +21,14 @@ namespace CalroVex.InstrumentMercuryTga.ProcedureClasses.Standard
         }
 
         /// <summary>
+        /// Ramp standard procedure at 20C/min up to the given upper temperature
+        /// </summary>
+        /// <param name="upperTemp"></param>
+        public TGARampStandardProcedure(float upperTemp) : this(20f, upperTemp)
+        {
+        }
+
+        /// <summary>
         /// Ramp standard procedure
         /// </summary>
         /// <param name="heatingRate"></param>

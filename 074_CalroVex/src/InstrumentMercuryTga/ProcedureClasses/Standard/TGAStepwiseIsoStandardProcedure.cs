@@ -18,6 +18,14 @@ namespace CalroVex.InstrumentMercuryTga.ProcedureClasses.Standard
         }
 
         /// <summary>
+        /// Stepwise isothermal standard procedure with the default rate and weight-change limits
+        /// up to the given upper temperature
+        /// </summary>
+        public TGAStepwiseIsoStandardProcedure(float upperTemp) : this(20f, upperTemp, 1f, 0.05f)
+        {
+        }
+
+        /// <summary>
         /// Stepwise Iso Standard Procedure - options
         /// </summary>
         /// <param name="heatingRate"></param>

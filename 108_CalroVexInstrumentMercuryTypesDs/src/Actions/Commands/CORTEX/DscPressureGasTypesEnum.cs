@@ -31,6 +31,10 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         /// NumGasTypes is a count, not a gas; it equals the number of members before it and must
         /// move up whenever a gas is added.
         /// </summary>
-        NumGasTypes = 9
+        NumGasTypes = 9,
+        H2_LEL = 10,
+        HydrogenSource = 11,
+        Static_Air = 12,
+        Vacuum = 13,
     }
 }

@@ -21,5 +21,10 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         HighTemperature,
         KCP_Cell,
         StandardCell,
+        MultiPan = MultiSample,
+        SaturnStd = 11,
+        Std = 12,
+        Diff = 13,
+        SaturnDSCC = 14,
     };
 }

@@ -75,7 +75,7 @@ namespace CalroVex.Mercury.SAUI.Options
             }
             catch (Exception)
             {
-                MainAppNotify.NotifyNoDialog(Enums.NotificationLevel.severe, (ushort)1174,
+                MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Severe, (ushort)1174,
                     String.Format(ThermalResources.Properties.Resources.FailedToSaveTempStandards, Instrument.TheApplicationService.AllUsersInstrumentPath + "\\Misc\\HumidityStandards.std"), null, false);
 
                 ret = false;

@@ -41,7 +41,7 @@ namespace CalroVex.Instruments.MercuryTga
 
 				// Online with a user level set, a connection that is not MASTER is rejected, since
 				// another client already holds the master connection.
-				if ((instAccess.offline == false) && (theInstrument.UserLevel != UserLevels.None) && (theInstrument.TheMercuryInstrument.ConnectedAs != ConnectAs.MASTER))
+				if ((instAccess.offline == false) && (theInstrument.UserLevel != UserLevels.None) && (theInstrument.TheMercuryInstrument.ConnectedAs != ConnectAs.Master))
 				{
 					throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
 				}

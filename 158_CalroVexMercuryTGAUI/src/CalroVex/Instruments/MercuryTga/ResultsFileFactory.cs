@@ -7,6 +7,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.InstrumentTriosMercuryTGA;
 using CalroVex.TextImport;
 using CalroVex.Utils;
+using CalroVex.Mercury.TGAUI;
 
 namespace CalroVex.Instruments.MercuryTga
 {

@@ -1,8 +1,6 @@
 using Microsoft.Win32;
 
-using CalroVex.ResultsHandler;
 using TAUtils = global::CalroVex.Common.RenmeDor;
-using CalroVex.ResultsHandler.XY;
 
 using Utils = global::CalroVex.Utils;
 using CalroVex.Common.RenmeDor;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.ResultsHandler.DataSetManager;
-using CalroVex.CommonComponents.ResultsHandler.DataSet;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.RenmeDor;
 using ResultsMatrix = CalroVex.CommonComponents.ResultsHandler;

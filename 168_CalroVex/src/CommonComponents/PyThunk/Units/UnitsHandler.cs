@@ -10,7 +10,7 @@ using Newtonsoft.Json;
 
 namespace CalroVex.CommonComponents.PyThunk.Units
 {
-   using VariablesHandler = CalroVex.CommonComponents.Variables.VariablesHandler;
+   using VariablesHandler = CalroVex.CommonComponents.Variables.IVariablesHandler;
 
    /// <summary>
    /// This is a class that is used to modify the units format used.

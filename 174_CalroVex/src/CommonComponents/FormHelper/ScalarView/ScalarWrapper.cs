@@ -206,7 +206,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                 return string.Empty;
             }
 
-            var result = this._variable.GetCurrentUnits(this._preferences);
+            var result = this._variable.GetCurrentUnits(this._preferences, null);
             return result;
         }
 
@@ -260,7 +260,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                     else
                     {
                         rv = this._variable.Format(
-                            Scalar.GetDouble(_listIndex), this._preferences);
+                            Scalar.GetDouble(_listIndex), this._preferences, null);
                     }
                 }
             }
@@ -277,7 +277,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                 else
                 {
                     rv = this._variable.Format(
-                        Scalar.GetDouble(), this._preferences);
+                        Scalar.GetDouble(), this._preferences, null);
                 }
             }
             return rv;
@@ -285,7 +285,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
 
         public string GetName()
         {
-            var name = _variable.GetCurrentName();
+            var name = _variable.GetCurrentName(this._preferences, "{0}", null);
             if (Scalar.IsList)
             {
                 if (!(this._listIndex < 0))

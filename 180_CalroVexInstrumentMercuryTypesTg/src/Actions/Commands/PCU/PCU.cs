@@ -63,6 +63,15 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU {
 		, STDFurnace = 1
 		, EGAFurnace = 2
 		, IRFurnace = 3
+		, FurnaceSCH1 = IRFurnace, // the fast (500 C/min) furnace
+		Curie = 4,
+		RC_FURN = 5,
+		SDT_FURN = 6,
+		TGAXL_1500 = 7,
+		TGA_120 = 8,
+		TGA_XL = 9,
+		TgaFurnaceFlexCalOption = 10,
+		Zirconium = 11,
 	}
 	#endregion //PCU
 }

@@ -367,9 +367,9 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.CurieStandards
 
         private void AssertCanExecute()
         {
-            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(RemoveStandard);
-            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(AddPressurePoint);
-            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(RemovePressurePoint);
+            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(RemoveStandard, null);
+            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(AddPressurePoint, null);
+            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(RemovePressurePoint, null);
             OnPropertyChanged("CanExecute");
         }
 

@@ -39,7 +39,7 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
             string xmlSerializedData = XmlRpc.TAXmlRpcProxyBase.CallRemoteMethod("Instrument.ControlPanel.xml",
                                                                                 typeof(string),
                                                                                 accessor.Startup,
-                                                                                TACommandType.e_read,
+                                                                                TACommandType.TAGET_VALUE,
                                                                                 null) as string;
 
 

@@ -3,6 +3,7 @@ using CalroVex.Common.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.ThermalGeneral.Calibrations;
+using EAVDataFormat = CalroVex.Common.General.EAVDataFormat;
 
 namespace CalroVex.ElsaFen.NGTGA.Calibrations
 {

@@ -903,7 +903,7 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
             TAIntSet wSet = new TAIntSet((int)StepIn);
             TAIntSet resultSet = TAXmlRpcProxyBase.CallRemoteMethod(
                     "Instrument.Transducer.Cmd.WeightCalibrationMode", typeof(TAIntSet),
-                    accessor.Startup, TACommandType.COMMAND_Set, wSet) as TAIntSet;
+                    accessor.Startup, TACommandType.TASET_VALUE, wSet) as TAIntSet;
             // A reply with a different value throws out of the Step setter into whichever handler
             // assigned the step. No reply at all is not an error and yields Idle.
             if (resultSet == null || resultSet.value != wSet.value)
@@ -928,7 +928,7 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
         {
             TAIntSet resultSet = TAXmlRpcProxyBase.CallRemoteMethod(
             "Instrument.Transducer.Cmd.WeightCalibrationMode", typeof(TAIntSet), 
-            accessor.Startup, TACommandType.COMMAND_Get, null) as TAIntSet;
+            accessor.Startup, TACommandType.TAGET_VALUE, null) as TAIntSet;
             if (resultSet != null)
             {
                 WeightCalSteps remoteStep = (WeightCalSteps)resultSet.value;
@@ -1437,7 +1437,7 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
                     Step = WeightCalSteps.CaptureKnownWgt;
                     if (IsManual)
                         TAXmlRpcProxyBase.CallRemoteMethod("Instrument.Transducer.Cmd.TGACaptureKnownWgt", typeof(TADoubleSet),
-                            accessor.Startup, TACommandType.COMMAND_Set, wtSet);
+                            accessor.Startup, TACommandType.TASET_VALUE, wtSet);
                 }
                 catch (TAXmlRpcException)
                 {

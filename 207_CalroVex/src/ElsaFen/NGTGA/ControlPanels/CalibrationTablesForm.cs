@@ -243,7 +243,7 @@ namespace CalroVex.ElsaFen.NGTGA.ControlPanels
             arraySet = CastTo<TADoubleArraySet>.From(TAXmlRpcProxyBase.CallRemoteMethod(MethodName,
                                                     typeof(TADoubleArraySet),
                                                     accessor.Startup,
-                                                    TACommandType.e_write,
+                                                    TACommandType.TASET_VALUE,
                                                     arraySet));
             fillAList(ref arraySet, ref dgv);
         }
@@ -291,7 +291,7 @@ namespace CalroVex.ElsaFen.NGTGA.ControlPanels
             arraySet = CastTo<TADoubleArraySet>.From(TAXmlRpcProxyBase.CallRemoteMethod(MethodName,
                                                     typeof(TADoubleArraySet),
                                                     accessor.Startup,
-                                                    TACommandType.e_read,
+                                                    TACommandType.TAGET_VALUE,
                                                     null));
 
             dgv.Rows.Clear();

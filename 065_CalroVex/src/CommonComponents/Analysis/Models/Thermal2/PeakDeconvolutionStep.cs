@@ -610,7 +610,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                                                                                                                     xAtIndex,
                                                                                                                     2,
                                                                                                                     1e-8,
-                                                                                                                    maxIterations).ToValueTuple();
+                                                                                                                    maxIterations);
 
                         curveOutput = CurveUtility.CreateSlopedSkewedGaussianCurve(allXs.ToList(), slope, minY, estimates.amplitude, estimates.centerX, estimates.width, 0);
                         gaussianWaveforms.Add(curveOutput);

@@ -255,7 +255,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     }
                 }
 
-                string text = _model.AnalysedAxes[graphValueIndex].GetFullDisplayVariable().Format(value,
+                string text = _model.AnalysedAxes[graphValueIndex].GetFullDisplayVariable(0).Format(value,
                                                                                                  _model.AnalysedAxes[
                                                                                                      graphValueIndex]
                                                                                                      .Preferences, null,

@@ -11,7 +11,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 	{
 		Linear,
 		Sigmoidal,
-		Spline
+		Spline,
+		Individual,
+		Automatic
 	}
 		
 	/// <summary>
@@ -26,7 +28,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 		ManualTangentFromLeft,
 		HorizontalFromRight,
 		TangentFromRight,
-		ManualTangentFromRight
+		ManualTangentFromRight,
+		Horizontal,
+		StraightConnect,
+		LowestPeakPoint,
+		None
 	}
 		
 	/// <summary>

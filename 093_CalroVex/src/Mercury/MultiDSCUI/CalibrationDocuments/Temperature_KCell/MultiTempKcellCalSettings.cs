@@ -19,7 +19,7 @@ namespace CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell
         private readonly short objTypeId = 13652;
 
         public MultiTempKcellCalSettings() :
-            base(AppViewType.Doc_CalVsTemp) { }
+            base((int)AppViewType.Doc_CalVsTemp) { }
 
         private short ObjectTypeId { get => objTypeId; }
 

@@ -19,7 +19,7 @@ namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
         /// Default Constructor
         /// </summary>
         public IsothermalKCellCalSettings()
-            : base(((AppViewType.CellConstant)))
+            : base(((int)AppViewType.CellConstant))
         {
             // This id must equal the one CoinCellDSCAppViewFactory tests for, or persisted
             // settings will not map back to this tab.

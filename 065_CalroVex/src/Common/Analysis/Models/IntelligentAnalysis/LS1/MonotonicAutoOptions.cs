@@ -69,7 +69,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
         {
             // The field order here (default mode, count, then each standard) is the order
             // FastReadContent reads back.
-            writer.WriteEnumField<MonotonicStandardMode, Common.LegacyTriFileFormat.MonotonicStandardMode>(entityId, Fields.DefaultMode, DefaultMode,
+            writer.WriteEnumField(entityId, Fields.DefaultMode, typeof(MonotonicStandardMode), typeof(Common.LegacyTriFileFormat.MonotonicStandardMode), (int)DefaultMode,
                 TargetFormatFlags.Binary | TargetFormatFlags.Text);
             writer.WriteLegacyFormatOnly(_options.Count);
             foreach (var standardOptions in _options.Values)

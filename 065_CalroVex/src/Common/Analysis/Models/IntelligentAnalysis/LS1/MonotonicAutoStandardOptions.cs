@@ -62,7 +62,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
         /// </summary>
         void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            writer.WriteEnumField<MonotonicStandardMode, Common.LegacyTriFileFormat.MonotonicStandardMode>(entityId, Fields.MonotonicAutoStandardMode, Mode,
+            writer.WriteEnumField(entityId, Fields.MonotonicAutoStandardMode, typeof(MonotonicStandardMode), typeof(Common.LegacyTriFileFormat.MonotonicStandardMode), (int)Mode,
                 TargetFormatFlags.Binary | TargetFormatFlags.Text);
 
             var id = LinearAutoFindOptions.Write(writer, context);

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt;
 using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.Thermal.Mercury.Sdt.MercurySdtViewModels.ViewModels;
 using CalroVex.Thermal.Mercury.Sdt.Container.MercurySdtContainer.CalibrationSummarySdt;
 
 namespace CalroVex.Thermal.Mercury.Sdt.Container.MercurySdtContainerUI.CalibrationDocuments.Temperature_KCell
@@ -27,7 +29,7 @@ namespace CalroVex.Thermal.Mercury.Sdt.Container.MercurySdtContainerUI.Calibrati
         /// Separate selections feed the temperature average and the cell-constant average.
         /// </summary>
         List<TempCalKCellAnalysis> SelectedInputFilesTempAverageList { get; set; }
-        List<TempCalKCellAnalysis> SelectedInputFilesKCellAverageList { get; set; }
+        ObservableCollection<TempCalKCellAnalysisItemViewModel> SelectedInputFilesKCellAverageList { get; set; }
 
         bool HasKCell { get; set; }
         bool HasTempCal { get; set; }

@@ -1,0 +1,16 @@
+using System.Reflection;
+
+namespace CalroVex.Utils
+{
+    /// <summary>
+    /// The program's build version, as the assembly's file version gives it.
+    /// </summary>
+    public static class TRIOSVersionNumber
+    {
+        public new static string ToString()
+        {
+            var attribute = typeof(TRIOSVersionNumber).Assembly.GetCustomAttribute<AssemblyFileVersionAttribute>();
+            return attribute != null ? attribute.Version : typeof(TRIOSVersionNumber).Assembly.GetName().Version.ToString();
+        }
+    }
+}
