@@ -1,5 +1,6 @@
 // Starts one of the programs that stand in CalroVex.dll: the first argument names the class that
-// holds the program's Main (e.g. ZalsaNex.Program); the other arguments go on to it.
+// holds the program's Main (e.g. ZalsaNex.Program); the other arguments go on to it. A program that
+// reads Environment.GetCommandLineArgs is named by CALROVEX_PROGRAM instead, so every argument is its own.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -9,19 +10,25 @@ internal static class Start
     [STAThread]
     private static int Main(string[] args)
     {
-        if (args.Length == 0)
+        string name = Environment.GetEnvironmentVariable("CALROVEX_PROGRAM");
+        if (string.IsNullOrEmpty(name))
         {
-            Console.Error.WriteLine("usage: CalroVex.Start <program class> [arguments]");
-            return 2;
+            if (args.Length == 0)
+            {
+                Console.Error.WriteLine("usage: CalroVex.Start <program class> [arguments]");
+                return 2;
+            }
+            name = args[0];
+            args = args.Skip(1).ToArray();
         }
-        Type program = Assembly.Load("CalroVex").GetType(args[0], false);
+        Type program = Assembly.Load("CalroVex").GetType(name, false);
         MethodInfo main = program?.GetMethod("Main", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
         if (main == null)
         {
-            Console.Error.WriteLine("no program " + args[0]);
+            Console.Error.WriteLine("no program " + name);
             return 2;
         }
-        object[] mainArgs = main.GetParameters().Length == 0 ? null : new object[] { args.Skip(1).ToArray() };
+        object[] mainArgs = main.GetParameters().Length == 0 ? null : new object[] { args };
         object result = main.Invoke(null, mainArgs);
         return result is int code ? code : 0;
     }

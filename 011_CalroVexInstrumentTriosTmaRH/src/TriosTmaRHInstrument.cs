@@ -421,9 +421,9 @@ namespace CalroVex.InstrumentTriosTmaRH
                 // defaults untouched.
                 return new List<MercuryCTEStandard>
                 {
-                    new MercuryCTEStandard(DefaultStandardsEnum.ALUMINUM, Resources.Aluminum, 150, 0, TriosTmaRHInstrument.AluminiumDictRH, CTEAnalysisModelSelection.DEFAULT, UpperCTELimit, LowerCTELimit, SinglePointValue),
-                    new MercuryCTEStandard(DefaultStandardsEnum.PLATINUM, Resources.Platinum, 150, 0, TriosTmaRHInstrument.PlatinumDictRH, CTEAnalysisModelSelection.DEFAULT, UpperCTELimit, LowerCTELimit, SinglePointValue),
-                    new MercuryCTEStandard(DefaultStandardsEnum.COPPER, Resources.Copper, 150, 0, TriosTmaRHInstrument.CopperDictRH, CTEAnalysisModelSelection.DEFAULT, UpperCTELimit, LowerCTELimit, SinglePointValue)
+                    new MercuryCTEStandard(DefaultStandardsEnum.Aluminum, Resources.Aluminum, 150, 0, TriosTmaRHInstrument.AluminiumDictRH, CTEAnalysisModelSelection.DEFAULT, UpperCTELimit, LowerCTELimit, SinglePointValue),
+                    new MercuryCTEStandard(DefaultStandardsEnum.Platinum, Resources.Platinum, 150, 0, TriosTmaRHInstrument.PlatinumDictRH, CTEAnalysisModelSelection.DEFAULT, UpperCTELimit, LowerCTELimit, SinglePointValue),
+                    new MercuryCTEStandard(DefaultStandardsEnum.Copper, Resources.Copper, 150, 0, TriosTmaRHInstrument.CopperDictRH, CTEAnalysisModelSelection.DEFAULT, UpperCTELimit, LowerCTELimit, SinglePointValue)
                 };
             }
         }

@@ -144,7 +144,7 @@ namespace CalroVex.InstrumentMercurySa
             
             if (_panTypeList != null)
             {
-                if (node.TrayType == TrayTypeEnum.TEN_PAN_CARRIER)
+                if (node.TrayType == TrayTypeEnum.Position10)
                 {
                     if (_panTypeList.Exists(x => x.PanType == MercuryPanTypesEnum.SAMPLE_TUNEABLE_SADR))
                     {
@@ -303,7 +303,7 @@ namespace CalroVex.InstrumentMercurySa
                     // If AutoSampler is not an ISAASNode, _autoSampler is null and this line
                     // throws. The SAASNode added in InitializeDefinitions is what this getter
                     // relies on.
-                    if (_autoSampler.TrayType == TrayTypeEnum.TEN_PAN_CARRIER)
+                    if (_autoSampler.TrayType == TrayTypeEnum.Position10)
                     {
                         _panTypeList = new List<MercuryPanType>
                         {
@@ -333,7 +333,7 @@ namespace CalroVex.InstrumentMercurySa
                         // When the cached list no longer matches the fitted tray, it is swapped
                         // for a fresh list rather than edited in place, and PanTypesList is
                         // raised. Only then does a bound pan picker refresh.
-                        if (_autoSampler.TrayType == TrayTypeEnum.TEN_PAN_CARRIER)
+                        if (_autoSampler.TrayType == TrayTypeEnum.Position10)
                         {
                             // The tunable pan is used as a marker for which list is cached. If it
                             // is present, the cached list is the full-tray one and is replaced
@@ -391,10 +391,10 @@ namespace CalroVex.InstrumentMercurySa
             base.InitializeDefinitions();
 
             // Command   
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.CM_SetProcedure, "SACmdSetProcedureAction", new SACmdSetProcedureAction()) { ResponseTimeout = 10000 });
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Set, "SACmdSetProcedureAction", new SACmdSetProcedureAction()) { ResponseTimeout = 10000 });
 
             // Command tester
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.CM_GetProcedure, "SACmdGetProcedureAction",
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, "SACmdGetProcedureAction",
                 new SACmdGetProcedureAction(), new SACmdGetProcedureAction()) { ResponseTimeout = 10000 });
 
             // The cortex is created first because the blending GDM node takes it as a constructor
@@ -499,7 +499,7 @@ namespace CalroVex.InstrumentMercurySa
                 // _autoSampler is set only by PanTypesList or by a sampler property change. If
                 // this runs before either, it throws on null. For example, a ten-pan carrier gives
                 // 10 and any other tray gives 25.
-                return _autoSampler.TrayType == TrayTypeEnum.TEN_PAN_CARRIER ? 10 : 25;
+                return _autoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25;
             }
         }
         public override int MinPanNumber { get => 0; }

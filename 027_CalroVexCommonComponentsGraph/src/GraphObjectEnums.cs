@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.Graph
     }
 
     /// <summary>
-    /// The values are explicit and continuous. NextUnused (48) is the count of parts and the next
+    /// The values are explicit and continuous. NextUnused (54) is the count of parts and the next
     /// free value, so it must be raised when a part is added.
     /// </summary>
     public enum DrawingPart
@@ -63,7 +63,13 @@ namespace CalroVex.CommonComponents.Graph
         MakeDeferredAnnotationsVisible = 45,
         SymbolsUsingBitmap             = 46,
         AllowInlineEdit                = 47,
-        NextUnused                     = 48
+        PlotArea                       = 48,
+        TaggedPointsPane               = 49,
+        TaggedPoints                   = 50,
+        TaggedLines                    = 51,
+        TitleBorder                    = 52,
+        TitleShadow                    = 53,
+        NextUnused                     = 54
     }
 
     public enum XJustification

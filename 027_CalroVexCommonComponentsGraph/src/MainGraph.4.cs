@@ -719,7 +719,7 @@ namespace CalroVex.CommonComponents.Graph
 					// Docked or top location objects will get caught in the main code path at the top, so no need to go through
 					// that code path here
 					// This code path is generally for curves and other graph objects overlaying them (like cursors etc)
-					if (graphObject.LimitWithinPlotArea != LimitToPlotArea.TopLocation ||
+					if (graphObject.LimitWithinPlotArea != LimitWithinFlags.TopInside ||
 						graphObject.IsDocked)
 					{
 						ForceReposition(ForceUpdate.No);

@@ -5,6 +5,7 @@ using CalroVex.MercuryCommonViews.Views;
 using CalroVex.MercuryCommonViews.Views.DebugViews;
 using CalroVex.MercuryDscViews.Views;
 using CalroVex.MercuryDscViews.Views.Calibrations.AutoCalibrations;
+using CalroVex.MercuryDscViews.Views.Calibrations.CalibrationData;
 
 namespace CalroVex.MercuryDscViews
 {

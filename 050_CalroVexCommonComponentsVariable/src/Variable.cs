@@ -611,7 +611,7 @@ namespace CalroVex.CommonComponents.Variables
         /// <paramref name="value" /> is outside the range of expected values when the format type is <see cref="FormatType.SwitchText"/>.
         /// </exception>
         public string Format(double value, IVariablePreferences preferences,
-			VariableOverrideCollection variableOverrides, bool removeTrailingZeroes = false, int width = 0, bool useInvariantCulture = false)
+			VariableOverrideCollection variableOverrides = null, bool removeTrailingZeroes = false, int width = 0, bool useInvariantCulture = false)
 		{
             // Overrides are dropped for the Deg-Min-Sec and Hour-Minute-Second cases before
             // conversion, so conversion and formatting both see the same empty set.
@@ -843,7 +843,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// <param name="variableOverrides"> Overrides to use for attribute values.  May be <see langword="null" />. </param>
 		/// <returns> The converted value. </returns>
 		public double ConvertToDisplay(double value, IVariablePreferences preferences, 
-			VariableOverrideCollection variableOverrides)
+			VariableOverrideCollection variableOverrides = null)
 		{
 			return ConvertToDisplay(value, ValueSettings.BaseUnitSettings, preferences, variableOverrides);
 		}

@@ -107,7 +107,7 @@ namespace CalroVex.GarvaRel.ViewModels
                         // Room temperature is fetched fresh by command; if the result is not Ok,
                         // the previously shown value is kept.
                         var result = Model.SendCommand(new TGACmdGetRoomTemperatureCommand());
-                        if (result.Result == InstrumentCommandResult.Result_Ok)
+                        if (result.Result == InstrumentCommandResult.Success)
                         {
                             RoomTemperatureOnInstrument = result.Response as IMercuryCalibration;
                         }

@@ -97,6 +97,10 @@ namespace CalroVex.ThermalCommon
         /// </summary>
         ExperimentsViewSettings  = 0x3501,
         /// <summary>
+        ///     Mercury Calibration tab view settings.
+        /// </summary>
+        MercuryCalibrationViewSettings = 0x3502,
+        /// <summary>
         /// ResultsFile of the new DSC
         /// </summary>
         ResultsFileMercuryDSCDataImport = 0x3503,

@@ -160,8 +160,8 @@ namespace CalroVex.InstrumentTriosTma
 					var tmaGeoFactorInstance = new TmaCmdGetGeometryFactorResponse();
 					tmaGeoFactorInstance.FromBinary(instanceRecord.Data.GetRange(4, instanceRecord.Data.Count() - 4), InstrumentProtocolVersion, out readError);
 					// Raw instrument factors are shown only at Master level or below in the
-					// UserLevelKind ordering.
-					if (MainApp.App.UserLevel <= UserLevelKind.Master)
+					// UserLevels ordering.
+					if (MainApp.App.UserLevel <= UserLevels.Master)
 					{
 						paramInfo.Add(ParameterInformation.CreateString(tmaGeoFactorInstance.GeometryFactor.ToString("N3"), null,
 							Resources.InstrumentGeometryFactor, default(Guid), "instrumentgeometryfactor"));
@@ -187,7 +187,7 @@ namespace CalroVex.InstrumentTriosTma
 						Resources.GeometryFactor, default(Guid), "geometryfactor"));
 				}
 				//Dimension at 25C
-				if (MainApp.App.UserLevel <= UserLevelKind.Master)
+				if (MainApp.App.UserLevel <= UserLevels.Master)
 				{
 					// This row has no export key and a fixed, unlocalized label. It reads
 					// ScalarPool directly rather than MainBucket.
@@ -201,7 +201,7 @@ namespace CalroVex.InstrumentTriosTma
 				{
 					var tmaStressFactorInstance = new TmaCmdGetStressFactorResponse();
 					tmaStressFactorInstance.FromBinary(instanceRecord.Data.GetRange(4, instanceRecord.Data.Count() - 4), InstrumentProtocolVersion, out readError);
-					if (MainApp.App.UserLevel <= UserLevelKind.Master)
+					if (MainApp.App.UserLevel <= UserLevels.Master)
 					{
 						paramInfo.Add(ParameterInformation.CreateString(tmaStressFactorInstance.StressFactor.ToString("N3"), null,
 											Resources.InstrumentStressFactor, default(Guid), "instrumentstressfactor"));
@@ -233,7 +233,7 @@ namespace CalroVex.InstrumentTriosTma
 				{
 					var tmaStrainFactorInstance = new TmaCmdGetStrainFactorResponse();
 					tmaStrainFactorInstance.FromBinary(instanceRecord.Data.GetRange(4, instanceRecord.Data.Count() - 4), InstrumentProtocolVersion, out readError);
-					if (MainApp.App.UserLevel <= UserLevelKind.Master)
+					if (MainApp.App.UserLevel <= UserLevels.Master)
 					{
 						paramInfo.Add(ParameterInformation.CreateString(tmaStrainFactorInstance.StrainFactor.ToString("N3"), null,
 											Resources.InstrumentStrainFactor, default(Guid), "instrumentstrainfactor"));

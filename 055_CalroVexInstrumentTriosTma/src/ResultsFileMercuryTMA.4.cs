@@ -84,16 +84,16 @@ namespace CalroVex.InstrumentTriosTma
                             retval.Add(ParameterInformation.CreateString(CalroVex.ThermalResources.Properties.Resources.ProbeCalibration, Calibration.Name, optionName: null, mode_p: ParameterInformationExportMode.NameOnly));
                             retval.Add(ParameterInformation.CreateDateTime(cmd.TimeApplied, Calibration.Timestamp, CalroVex.ThermalResources.Properties.Resources.DateApplied, cmd.TimeApplied.ToString(CultureInfo.CurrentCulture), optionName: "TMAProbeCalibrationTime"));
                             string probeType;
-                            switch (cmd.ProbeType)
+                            switch ((ProbeTypeEnum)cmd.ProbeType)
                             {
-                                case ProbeTypeEnum.EmptyProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.None; break; }
-                                case ProbeTypeEnum.ExpansionProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.Expansion; break; }
-                                case ProbeTypeEnum.PenetrationProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.Penetration; break; }
-                                case ProbeTypeEnum.MacroExpansionProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.Macroexpansion; break; }
-                                case ProbeTypeEnum.HemisphericalProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.Hemispherical; break; }
-                                case ProbeTypeEnum.FlexuralProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.Flexural; break; }
-                                case ProbeTypeEnum.VolumetricProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.Volumetric; break; }
-                                case ProbeTypeEnum.FilmFiberProbe: { probeType = CalroVex.ThermalResources.Properties.Resources.FilmORFiber; break; }
+                                case ProbeTypeEnum.None: { probeType = CalroVex.ThermalResources.Properties.Resources.None; break; }
+                                case ProbeTypeEnum.Expansion: { probeType = CalroVex.ThermalResources.Properties.Resources.Expansion; break; }
+                                case ProbeTypeEnum.Penetration: { probeType = CalroVex.ThermalResources.Properties.Resources.Penetration; break; }
+                                case ProbeTypeEnum.Macroexpansion: { probeType = CalroVex.ThermalResources.Properties.Resources.Macroexpansion; break; }
+                                case ProbeTypeEnum.Hemispherical: { probeType = CalroVex.ThermalResources.Properties.Resources.Hemispherical; break; }
+                                case ProbeTypeEnum.Flexural: { probeType = CalroVex.ThermalResources.Properties.Resources.Flexural; break; }
+                                case ProbeTypeEnum.Volumetric: { probeType = CalroVex.ThermalResources.Properties.Resources.Volumetric; break; }
+                                case ProbeTypeEnum.FilmORFiber: { probeType = CalroVex.ThermalResources.Properties.Resources.FilmORFiber; break; }
                                 // Probe types not listed above fall back to the same "None" text
                                 // as an empty probe.
                                 default: { probeType = CalroVex.ThermalResources.Properties.Resources.None; break; }
@@ -320,7 +320,7 @@ namespace CalroVex.InstrumentTriosTma
                             // The GUID row is added only when the user level compares less than or
                             // equal to Service. Both the ordering of the UserLevel enum and the
                             // comparison direction decide who sees it.
-                            if (App.UserLevel <= UserLevel.Service)
+                            if (App.UserLevel <= UserLevels.Service)
                                 retval.Add(ParameterInformation.CreateString(cmd.GUID.ToString(), null, CalroVex.ThermalResources.Properties.Resources.GUID, optionName: "GUID"));
                         }
                     }

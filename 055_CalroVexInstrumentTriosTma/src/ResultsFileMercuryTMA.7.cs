@@ -140,7 +140,7 @@ namespace CalroVex.InstrumentTriosTma
                                 items.Add(ParameterInformation.CreateDouble(mTMACTECal.MTMACTEConstant, Calibration.CTEConstant, CalroVex.ThermalResources.Properties.Resources.CTEConstant, mTMACTECal.MTMACTEConstant.ToString(CultureInfo.CurrentCulture), Guid.Empty, "MTMACTEConstant", exportMode: ParameterInformationExportMode.HumanReadable));
                             // The GUID row is added only for user levels that compare at or below
                             // SuperUser in enum order.
-                            if (App.UserLevel <= UserLevelEnum.SuperUser)
+                            if (App.UserLevel <= UserLevels.SuperUser)
                                 items.Add(ParameterInformation.CreateString(mTMACTECal.GUID.ToString(), null, CalroVex.ThermalResources.Properties.Resources.GUID, Guid.Empty, "GUID", exportMode: ParameterInformationExportMode.HumanReadable));
                         }
                     }
@@ -212,7 +212,7 @@ namespace CalroVex.InstrumentTriosTma
                             }
                             items.Add(ParameterInformation.CreateCollectionEnd(Calibration.TemperatureTable));
                             // Same user-level check as for the CTE GUID.
-                            if (App.UserLevel <= UserLevelEnum.SuperUser)
+                            if (App.UserLevel <= UserLevels.SuperUser)
                                 items.Add(ParameterInformation.CreateString(tCalCal.GUID.ToString(), null, CalroVex.ThermalResources.Properties.Resources.GUID, Guid.Empty, "GUID", exportMode: ParameterInformationExportMode.HumanReadable));
                         }
                     }

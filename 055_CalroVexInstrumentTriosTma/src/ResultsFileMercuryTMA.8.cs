@@ -215,14 +215,14 @@ namespace CalroVex.InstrumentTriosTma
            // the right.
            var headData = new List<GraphTextItem>
                    {
-                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendSampleName, GraphTextShow.All),
-                        new GraphTextItem(GraphTextPosition.Right, ScalarIds.GraphLegendInstrumentNameAndRunDate, GraphTextShow.All),
-                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendSampleNotes, GraphTextShow.All),
-                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendMethodName, GraphTextShow.All),
-                        new GraphTextItem(GraphTextPosition.Right, ThermalScalarIds.UserInitialLengthMeters, GraphTextShow.All),
-                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendOperator, GraphTextShow.All),
-                        new GraphTextItem(GraphTextPosition.Right, ScalarIds.GraphLegendProject, GraphTextShow.All),
-                        new GraphTextItem(GraphTextPosition.Left, ScalarIds.GraphTextFullFileName, GraphTextShow.All),
+                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendSampleName, GraphTextShow.Always),
+                        new GraphTextItem(GraphTextPosition.Right, ScalarIds.GraphLegendInstrumentNameAndRunDate, GraphTextShow.Always),
+                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendSampleNotes, GraphTextShow.Always),
+                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendMethodName, GraphTextShow.Always),
+                        new GraphTextItem(GraphTextPosition.Right, ThermalScalarIds.UserInitialLengthMeters, GraphTextShow.Always),
+                        new GraphTextItem(GraphTextPosition.Center, ScalarIds.GraphLegendOperator, GraphTextShow.Always),
+                        new GraphTextItem(GraphTextPosition.Right, ScalarIds.GraphLegendProject, GraphTextShow.Always),
+                        new GraphTextItem(GraphTextPosition.Left, ScalarIds.GraphTextFullFileName, GraphTextShow.Always),
                     };
             return headData;
 

@@ -1585,24 +1585,24 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 	{
 		switch (probeType)
 		{
-		case ProbeTypeEnum.ProbeTypeNone:
+		case ProbeTypeEnum.None:
 			return "none";
-		case ProbeTypeEnum.ProbeCompression:
+		case ProbeTypeEnum.Expansion:
 			// The compression probe is reported to clients as "expansion".
 			return "expansion";
-		case ProbeTypeEnum.ProbeTypePenetration:
+		case ProbeTypeEnum.Penetration:
 			return "penetration";
-		case ProbeTypeEnum.ProbeTypeMacroExpansion:
+		case ProbeTypeEnum.Macroexpansion:
 			return "macroexpansion";
-		case ProbeTypeEnum.ProbeTypeHemispherical:
+		case ProbeTypeEnum.Hemispherical:
 			return "hemispherical";
-		case ProbeTypeEnum.ProbeTypeFlexural:
+		case ProbeTypeEnum.Flexural:
 			return "flexural";
-		case ProbeTypeEnum.ProbeTypeVolumetric:
+		case ProbeTypeEnum.Volumetric:
 			return "volumetric";
-		case ProbeTypeEnum.ProbeTypeParallelPlateRheometer:
+		case ProbeTypeEnum.ParallelPlateRheometer:
 			return "parallelPlateRheometer";
-		case ProbeTypeEnum.ProbeTypeFilmTension:
+		case ProbeTypeEnum.FilmORFiber:
 			return "filmOrFiber";
 		default:
 			return "none";

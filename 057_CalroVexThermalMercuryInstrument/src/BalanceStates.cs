@@ -18,5 +18,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Over = 7,
         Unknown = 8,
         FaultsDetected = 9,
+        Balanced = Stable,
     }
 }

@@ -171,5 +171,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         NaCl_75_3_z = 57,
         KCl_84_2_z = 58,
         KNO3_93_6_z = 59,
+        CRATED = 60,
     }
 }

@@ -158,7 +158,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// <summary>
         /// Errors the node currently reports.
         /// </summary>
-        List<IInstrumentItem> Errors { get; }
+        List<CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercurySyslogNotificationStatus> Errors { get; }
 
         string LocalizedName { get; }
 

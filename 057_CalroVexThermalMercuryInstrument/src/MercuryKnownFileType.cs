@@ -69,5 +69,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         HumidityLog2 = 25,
         HumidityLog3 = 26,
         HumidityLog4 = 27,
+        Tray = TrayConfiguration,
+        Temperature = 28,
+        RoomTemperature = 29,
+        Weight = 30,
+        Baseline = 31,
     };
 }

@@ -38,6 +38,24 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         NodesDiffer = BadMatchVersion,
         STATUS_UPGRADE_FAIL_VERSION_MISMATCH = BadMatchVersion,
         STATUS_UPGRADE_FAIL_NULL = EmptyBytesList,
-        UpgradePending = NotStarted
+        UpgradePending = NotStarted,
+        // Names the firmware upgrade view model and status image converter use
+        Failed = Failure,
+        VersionDataNotFound = VersionNotFound,
+        FileContainsOldVersion = BadMatchVersion,
+        Busy = 11,
+        NoFileProvided = 12,
+        FileNameIncorrect = 13,
+        FileContainsBadData = 14,
+        NotReady = 15,
+        Current = 16,
+        Empty = 17,
+        EqualToSchedulerVersion = 18,
+        ModuleNotFound = 19,
+        NotSet = 20,
+        ReplaceRequested = 21,
+        UpgradeFilenameIssue = 22,
+        UpdateAvailable = 23,
+        NetworkDisabled = 24
     }
 }

@@ -36,5 +36,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         None = 65536,
         Offline = 131072,
         UserControl = 262144,
+        HEATING_TO_FIXED_POINT = kHBDryingInProgress,
+        STARTING_METHOD = kHBProcedureInProgress,
     }
 }

@@ -16,5 +16,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Gas2 = 8,
         GasInput1 = 9,
         NoGas = 10,
+        GasOne = Gas1,
+        GasTwo = Gas2,
+        Both = 11,
     }
 }

@@ -25,6 +25,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         EmptyPan = 14,
         Methane = 15,
         PolrInert = 16,
-        NotUsed = None
+        NotUsed = None,
+        Unset = UnSet,
+        Carbon_Dioxide = CarbonDioxide,
+        Carbon_Monoxide = CarbonMonoxide,
+        Forming_Gas = FormingGas
     }
 }

@@ -13,5 +13,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         None = 0,         // No tray
         NactPans = 26,
         Tga = 27,
+        TenSampleTray = Position10,
     }
 }

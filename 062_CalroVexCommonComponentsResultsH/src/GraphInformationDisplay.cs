@@ -17,6 +17,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		Method = 64,
 		Instrument = 128,
 		InstrumentCalibration = 256,
-		Procedure = 512
+		Procedure = 512,
+		Default = 1024,
+		Left = 2048,
+		ConditionAndSummary = 4096
 	}
 }

@@ -12,6 +12,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		BeforeXAxisTitle = 4,
 		TopLeft = 5,
 		TopRight = 6,
-		BottomLeft = 7
+		BottomLeft = 7,
+		BottomRight = 8,
+		FooterLeft = 9
 	}
 }

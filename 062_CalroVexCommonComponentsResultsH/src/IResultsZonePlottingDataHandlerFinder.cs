@@ -24,6 +24,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         Done = Run,
         RUNNING = Running,
         NOT_RUNNING = NotRun,
-        Paused = 8
+        Paused = 8,
+        Hold = 9
     }
 }

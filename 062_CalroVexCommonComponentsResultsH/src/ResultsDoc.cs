@@ -48,6 +48,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
         OneOverTemperatureVsHeatingRate = 28,
         NewFile = 29,
         ZoneOptionsSolo = 30,
+        RheologyTransient = 31,
+        Props = 32,
+        UserDefinedMaybeOSC = 33,
         Graph2d = GraphView,
         XyPlot = GraphView
     }

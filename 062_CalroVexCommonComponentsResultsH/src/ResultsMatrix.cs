@@ -706,6 +706,35 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
 
         /// <summary>
+        /// Gets the variables of the matrix columns, in column order, that match any of the
+        /// given criteria. Suppressed engineering variables are left out unless
+        /// dontSuppressEngineering is set.
+        /// </summary>
+        public List<Guid> GetVariables(ResultsVariableCriteria criteria, Boolean dontSuppressEngineering = false)
+        {
+            lock (_key)
+            {
+                List<Guid> order = new List<Guid>();
+                for (int i = 0; i < VariableCount; i++)
+                {
+                    ResultsColumn column = _data[i];
+                    bool matches =
+                        ((criteria & ResultsVariableCriteria.IsData) != 0 && !column.Calculated)
+                        || ((criteria & ResultsVariableCriteria.IsCalculated) != 0 && column.Calculated)
+                        || ((criteria & ResultsVariableCriteria.IsStored) != 0 && column.StoredWithFile)
+                        || ((criteria & ResultsVariableCriteria.IsAttribute) != 0 && !column.IsNumeric)
+                        || ((criteria & ResultsVariableCriteria.IsNumeric) != 0 && column.IsNumeric)
+                        || ((criteria & ResultsVariableCriteria.LimsExportColumn) != 0 && column.VisibleToUser);
+                    if (matches && (dontSuppressEngineering || _calculator == null || !_calculator.IsSuppressedEngineeringVariable(column.VariableId)))
+                    {
+                        order.Add(column.VariableId);
+                    }
+                }
+                return order;
+            }
+        }
+
+        /// <summary>
         /// Gets a list of all of the variables in the matrix that match the <see cref="GetVariablesFlags"/> 
         /// given. Use a combination of the <see cref="GetVariablesFlags"/> enumerator flags to mark 
         /// specific varibles to return.

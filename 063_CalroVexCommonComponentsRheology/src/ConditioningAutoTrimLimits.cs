@@ -27,11 +27,19 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 
         private static readonly Guid RangeIdForProcedureAutoTrimGap2 = new Guid("0AFC5039-21FA-4855-B74C-03D90A3C5597");
 
+        public ConditioningAutoTrimLimits(ResultsHandler.InstrumentGeneral.IProcedure step)
+            : base(step)
+        {
+            // HiErr | SmallerThan: gap 2 must stay below the upper limit set from gap 1.
+            AddLimits(RangeIdForProcedureAutoTrimGap2, 514u, new double[] { 0, 0, 0, 0, 0 });
+            UpdateLimits();
+        }
+
         protected override void UpdateLimits()
         {
             // This runs again whenever ProcedureAutoTrimGap1 changes, so gap 2 must stay below the
             // current gap 1. With gap 1 at 1.2, gap 2 must be under 1.2.
-            SetLimit(RangeIdForProcedureAutoTrimGap2, ResultsHandler.InstrumentGeneral.LimitCheck.LessThanValue, GetTestingGapLessThanValue());
+            SetLimit(RangeIdForProcedureAutoTrimGap2, ResultsHandler.InstrumentGeneral.LimitCheck.HiError, GetTestingGapLessThanValue());
         }
         
         private double GetTestingGapLessThanValue()

@@ -13,6 +13,16 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         private static readonly Guid RangeIdForProcedureWaitingTimeG3 = new Guid("F3A89162-5C0E-43D7-B8A1-9F2E4D6C8B0A");
         private static readonly double[] ProcedureWaitingTimeG3Limits = new double[] { 0.1, 0, 0, 0.5, 0.002 };
 
+        public ConditioningOWChLimits(ResultsHandler.InstrumentGeneral.IProcedure step)
+            : base(step)
+        {
+            // LoErr: the sampling rate may not fall below the lower limit set from the frequencies.
+            AddLimits(RangeIdForProcedureSamplesPerSecond, 4u, new double[] { 0, 0, 0, 0, 0 });
+            // DefValue | HiWarn | LoWarn, in the order default, HiError, LoError, HiWarn, LoWarn.
+            AddLimits(RangeIdForProcedureWaitingTimeG3, 25u, ProcedureWaitingTimeG3Limits);
+            UpdateLimits();
+        }
+
         private static readonly List<Guid> Scalars = new List<Guid>()
         {
             RheologyScalarIds.ProcedureFrequency, RheologyScalarIds.ProcedureEndFrequency
@@ -30,7 +40,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         {
             // The limit follows the higher of the two frequencies, whichever direction the sweep
             // runs in.
-            SetLimit(RangeIdForProcedureSamplesPerSecond, ResultsHandler.InstrumentGeneral.LimitCheck.GreaterThanValue, GetSamplesPerSecondDoubleMaxFrequency());
+            SetLimit(RangeIdForProcedureSamplesPerSecond, ResultsHandler.InstrumentGeneral.LimitCheck.LoError, GetSamplesPerSecondDoubleMaxFrequency());
         }
 
         /// <summary>

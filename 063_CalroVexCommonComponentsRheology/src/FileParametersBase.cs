@@ -134,15 +134,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral
       if (scalar.IsNumeric)
       {
         GetNumericTextAndUnits(scalar, variable, variablePreferences, out string text, out string units);
-        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalarBucketId, scalar, variable, variablePreferences, name, text, units, dataExportFieldByScalarIdByScalarBucketIdContainer: dataExportFieldByScalarIdByScalarBucketIdContainer));
+        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalarBucketId, scalar, variable, variablePreferences, name, text, units, resourceId: null, dataExportFieldByScalarIdByScalarBucketIdContainer: dataExportFieldByScalarIdByScalarBucketIdContainer, overriddenFieldKey: null));
       }
       else if (storageType == ValueStorageType.String)
       {
-        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalarBucketId, scalar, variable, variablePreferences, name, scalar.GetString(), dataExportFieldByScalarIdByScalarBucketIdContainer: dataExportFieldByScalarIdByScalarBucketIdContainer));
+        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalarBucketId, scalar, variable, variablePreferences, name, scalar.GetString(), units: null, resourceId: null, dataExportFieldByScalarIdByScalarBucketIdContainer: dataExportFieldByScalarIdByScalarBucketIdContainer, overriddenFieldKey: null));
       }
       else if (storageType == ValueStorageType.Bool)
       {
-        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalarBucketId, scalar, variable, variablePreferences, name, GetBooleanText(scalar), dataExportFieldByScalarIdByScalarBucketIdContainer: dataExportFieldByScalarIdByScalarBucketIdContainer));
+        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalarBucketId, scalar, variable, variablePreferences, name, GetBooleanText(scalar), units: null, resourceId: null, dataExportFieldByScalarIdByScalarBucketIdContainer: dataExportFieldByScalarIdByScalarBucketIdContainer, overriddenFieldKey: null));
       }
     }
 
@@ -187,15 +187,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral
       if (scalar.IsNumeric)
       {
         GetNumericTextAndUnits(scalar, variable, variablePreferences, out string text, out string units);
-        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalar, variable, variablePreferences, name, text, units, dataExportField: dataExportField));
+        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalar, variable, variablePreferences, name, text, units, resourceId: null, dataExportField: dataExportField, overriddenFieldKey: null));
       }
       else if (storageType == ValueStorageType.String)
       {
-        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalar, variable, variablePreferences, name, scalar.GetString(), dataExportField: dataExportField));
+        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalar, variable, variablePreferences, name, scalar.GetString(), units: null, resourceId: null, dataExportField: dataExportField, overriddenFieldKey: null));
       }
       else if (storageType == ValueStorageType.Bool)
       {
-        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalar, variable, variablePreferences, name, GetBooleanText(scalar), dataExportField: dataExportField));
+        parameters.AppendParameter(VariablesDataExportFactory.CreateFromScalar(scalar, variable, variablePreferences, name, GetBooleanText(scalar), units: null, resourceId: null, dataExportField: dataExportField, overriddenFieldKey: null));
       }
     }
 

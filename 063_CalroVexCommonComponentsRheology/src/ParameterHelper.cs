@@ -91,12 +91,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             // The unit suffix goes in square brackets only when non-empty, so a unitless value
             // gets no trailing " []".
             if (!string.IsNullOrEmpty(suffix))
-                valueStr = variable.Format(value, preferences) + " [" + suffix + "]";
+                valueStr = variable.Format(value, preferences, null) + " [" + suffix + "]";
             else
-                valueStr = variable.Format(value, preferences);
+                valueStr = variable.Format(value, preferences, null);
 
             parameterInformation = ParameterInformationFromScalarFactory.CreateFromScalar(scalarBucketId, scalar, variable, preferences, nameStr, valueStr,
-                fullValue, null, dataExportFieldByScalarIdByScalarBucketIdContainer);
+                fullValue, null, dataExportFieldByScalarIdByScalarBucketIdContainer, null);
             return true;
         }
 
@@ -117,10 +117,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             var nameStr = variable.GetCurrentName(preferences);
             // The unit is appended with a space, even when it is empty, so the value may end in a
             // trailing space.
-            string valueStr = variable.Format(dVal, preferences, true);
+            string valueStr = variable.Format(dVal, preferences, null, true);
             (string fullValue, string dataExportValue) = variable.GetCurrentUnitsForStronglyTypedDataExport(preferences);
             valueStr += " " + dataExportValue;
-            return ParameterInformationFromScalarFactory.CreateFromScalar(scalarBucketId, ReadOnlyScalar.Create(scalarId, variableId, dVal), variable, preferences, nameStr, valueStr, fullValue, null, dataExportFieldByScalarIdByScalarBucketIdContainer);
+            return ParameterInformationFromScalarFactory.CreateFromScalar(scalarBucketId, ReadOnlyScalar.Create(scalarId, variableId, dVal), variable, preferences, nameStr, valueStr, fullValue, null, dataExportFieldByScalarIdByScalarBucketIdContainer, null);
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             var nameStr = variable.GetCurrentName(preferences);
             // No unit or full value is passed, because the string is stored as given and never
             // formatted.
-            return ParameterInformationFromScalarFactory.CreateFromScalar(scalarBucketId, ReadOnlyScalar.Create(scalarId, variableId, valueStr), variable, preferences, nameStr, valueStr, null, null, dataExportFieldByScalarIdByScalarBucketIdContainer);
+            return ParameterInformationFromScalarFactory.CreateFromScalar(scalarBucketId, ReadOnlyScalar.Create(scalarId, variableId, valueStr), variable, preferences, nameStr, valueStr, null, null, dataExportFieldByScalarIdByScalarBucketIdContainer, null);
         }
 
         /// <summary>
@@ -154,12 +154,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             var variableId = sdef.VariableId;
             IVariableDisplay variable = VariablesManager.Instance.FindVariable(variableId);
             var nameStr = variable.GetCurrentName(preferences);
-            var switchTexts = variable.GetSwitchText(preferences);
+            var switchTexts = variable.GetSwitchText(preferences, null);
             // An index past the end of the switch texts falls back to the first text; a negative
             // index is not handled here.
             var switchText = iVal < switchTexts.Length ? switchTexts[iVal] : switchTexts[0];
             var (fullValue, _) = variable.GetCurrentUnitsForStronglyTypedDataExport(preferences);
-            return ParameterInformationFromScalarFactory.CreateFromScalar(scalarBucketId, ReadOnlyScalar.Create(scalarId, variableId, iVal), variable, preferences, nameStr, switchText, fullValue, null, dataExportFieldByScalarIdByScalarBucketIdContainer);
+            return ParameterInformationFromScalarFactory.CreateFromScalar(scalarBucketId, ReadOnlyScalar.Create(scalarId, variableId, iVal), variable, preferences, nameStr, switchText, fullValue, null, dataExportFieldByScalarIdByScalarBucketIdContainer, null);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
                 var extSectionTitle = extendedSectionTitleOverride ?? Properties.Resources.GeometryParameter_Calibration;
                 var resourceId = Properties.Resources.GeometryParameter_ResourceId;
                 parameterList.Add(ParameterInformation.CreateSection(stdSectionTitle, GeometryParamSectionId, default(OptionalArgument<string>), resourceId));
-                parameterList.Add(ParameterInformation.CreateString(geometry.TypeString, Geometry.Type, Properties.Resources.GeometryParameterName, ScalarIds.GeometryTypeName, null, fieldValueOnly: ParameterInformationExportMode.GenericExportRow));
+                parameterList.Add(ParameterInformation.CreateString(geometry.TypeString, Geometry.Type, Properties.Resources.GeometryParameterName, ScalarIds.GeometryTypeName, null, exportModes: ParameterInformationExportMode.GenericExportRow));
 
                 // Section headers coming from the results are not copied. The first header is
                 // replaced by the standard section already added above. The second header becomes

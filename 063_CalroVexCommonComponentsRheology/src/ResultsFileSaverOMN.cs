@@ -136,7 +136,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         {
             var allvars = new List<Guid>(_defaultVariableIds);
             // Only global custom variables are offered, alongside the defaults.
-            foreach (var customVar in VariablesManager.Instance.GetVariables(VariableType.Custom).Where(x => x.IsGlobal))
+            foreach (var customVar in VariablesManager.Instance.GetVariables(VariableType.UserDefined).Where(x => x.IsGlobal))
             {
                 allvars.Add(customVar.Id);
             }

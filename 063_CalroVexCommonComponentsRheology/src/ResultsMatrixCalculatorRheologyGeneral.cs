@@ -502,7 +502,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
                      {
                      switch (RampType)
                         {
-                        case (int)ExperimentalVariables.OscillationOption_Frequency:
+                        case (int)OscillationRampType.Frequency:
                            axisDefaults.AddVariable(0, VariableConstants.Frequency);
                            axisDefaults.SetScaleType(0, AxisScaleTypes.Log);
                            axisDefaults.AddVariable(3, VariableConstants.TanDelta);
@@ -597,14 +597,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 
                switch (RampType)
                   {
-                  case (int)ExperimentalVariables.OscillationOption_Time:
+                  case (int)OscillationRampType.Time:
                      axisDefaults.AddVariable(0, VariableConstants.ExperimentTimeSeconds);
                      break;
-                  case (int)ExperimentalVariables.OscillationOption_Frequency:
+                  case (int)OscillationRampType.Frequency:
                      axisDefaults.AddVariable(0, VariableConstants.AngularFrequency);
                      axisDefaults.SetScaleType(0, AxisScaleTypes.Log);
                      break;
-                  case (int)ExperimentalVariables.OscillationOption_Strain:
+                  case (int)OscillationRampType.Amplitude:
                      axisDefaults.AddVariable(0, VariableConstants.OscillatoryStrain);
                      axisDefaults.SetScaleType(0, AxisScaleTypes.Log);
                      break;
@@ -678,16 +678,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral
          switch (ProcedureType)
             {
             case ProcedureType.Step:
-            // Scripted experiments share the step standard variables through a cast of their type
-            // constant.
-            case (ProcedureType)ScriptedExperimentConstants.ScriptedExperimentType:
+            // Scripted experiments share the step standard variables.
+            case ProcedureType.Script:
                StandardVariables.Add(VariableConstants.Temperature);
                StandardVariables.Add(VariableConstants.ExperimentTimeSeconds);
                StandardVariables.Add(VariableConstants.ZoneTimeSeconds);
                StandardVariables.Add(VariableConstants.Gap);
                break;
             case ProcedureType.Transient:
-               if (this.RampType == (int)TransientVariables.RampType_LXT_Creep)
+               if (this.RampType == (int)StepRampType.Creep)
                   {
                   StandardVariables.Add(VariableConstants.Temperature);
                   StandardVariables.Add(VariableConstants.ExperimentTimeSeconds);
@@ -962,7 +961,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             }
          else if (variable == RheologyVariableConstants.DetaSetupBits)
             {
-            return ValueStorageType.Int64;
+            return ValueStorageType.Long;
             }
          return base.GetDefaultVariableStorageType(variable);
          }

@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 			switch((AppViewType)settings.Type)
 			{
 				// Any other AppViewType falls through and leaves the result null.
-				case AppViewType.GeometriesView:  retTab =  new GeometryTab(document, settings);    break;
+				case AppViewType.Geometry:  retTab =  new GeometryTab(document, settings);    break;
 			}
 
 			return retTab;
@@ -46,7 +46,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 			switch(type)
 			{
 				// A type without a case returns null settings rather than throwing.
-				case AppViewType.GeometriesView:    retSettings = GeometryTab.CreateDefaultViewSettings();    break;
+				case AppViewType.Geometry:    retSettings = GeometryTab.CreateDefaultViewSettings();    break;
 			}
 
 			return retSettings;

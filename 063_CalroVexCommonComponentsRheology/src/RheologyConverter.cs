@@ -51,7 +51,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 					switch (type2)
 					{
 						case OtherRampType.Axial: dataVar = RheologyDataTypes.Axial; break;
-						case OtherRampType.Extension: dataVar = RheologyDataTypes.Extensional; break;
+						case OtherRampType.Extensional: dataVar = RheologyDataTypes.Extensional; break;
 					}
 					break;
 					

@@ -110,5 +110,59 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         TimeToGo = (1 << 0) + TimeLeft
     }
 
+    /// <summary>
+    /// Version stamped into ProcedureCreatedVersion and ScriptVersionId of a converted procedure.
+    /// Ares_G3 is the current procedure version (2), so the G3 procedure migration does not
+    /// convert the step a second time.
+    /// </summary>
+    public enum ScriptVersionGenioId : int
+    {
+        Ares_G3 = 2
+    }
+
+    /// <summary>
+    /// Values of the controlled strain variable: 0 is strain, 1 is strain percent.
+    /// </summary>
+    public enum ControlledStrainVariable : int
+    {
+        Cartesian = 0,
+        ControlledPercentStrain = 1
+    }
+
+    /// <summary>
+    /// Values of the controlled stress variable: 0 is torque, 1 is shear stress.
+    /// </summary>
+    public enum ControlledStressVariable : int
+    {
+        Cartesian = 1,
+        ControlledStress = 1
+    }
+
+    /// <summary>
+    /// Int form of the dielectric and electrorheology active flags.
+    /// </summary>
+    public enum DielectricActive : int
+    {
+        Inactive = 0,
+        Active = 1
+    }
+
+    /// <summary>
+    /// Flow controlled variable of a step that holds the motor position.
+    /// </summary>
+    public enum ProcedureControlledVariable : int
+    {
+        ConstantDisplacement = 2
+    }
+
+    /// <summary>
+    /// Flow sweep controlled variable: 2 is stress, 3 is the rate-swept torque slot.
+    /// </summary>
+    public enum FlowControlledVariableOptions : int
+    {
+        Stress = 2,
+        SweepRate = 3
+    }
+
     #endregion Enums
 }

@@ -82,7 +82,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
                         parameterInformationList.Add(ParameterInformation.CreateString(parsedSummaryText,
                                                                                        ProcedureStep.Name,
                                                                                        exportModes: ParameterInformationExportMode.Csv,
-                                                                                       description: string.Format(Properties.Resources.StepNumber, stepNumber)));
+                                                                                       name: string.Format(Properties.Resources.StepNumber, stepNumber)));
 
                         // Step ids go to CSV only; the name entry above carries the "step N"
                         // description for display.

@@ -196,7 +196,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             }
             else
             {
-                name = _variable.GetCurrentName();
+                name = _variable.GetCurrentName(_preferences);
                 if (Scalar.IsList)
                 {
                     if (_listIndex >= 0)

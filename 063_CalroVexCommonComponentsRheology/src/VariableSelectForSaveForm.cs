@@ -59,14 +59,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             List<IVariableDisplay> selectedVariables = new List<IVariableDisplay>();
             for (int i = 0; i < Variables.Count; i++)
             {
-                displayVariables.Add(new VariableWrapper(Variables[i], Preferences));
+                displayVariables.Add(new VariableWrapper(Variables[i], Preferences, null));
                 // Only the first two variables start checked.
                 if (i < PreselectedSignals)
                 {
                     selectedVariables.Add(Variables[i]);
                 }
             }
-            variablesList.Fill(displayVariables, new List<VariableWrapper>(), new List<VariableWrapper>(), new List<IVariableDisplay>(), VariablesListContent.ScalarPool);
+            variablesList.Fill(displayVariables, new List<VariableWrapper>(), new List<VariableWrapper>(), new List<IVariableDisplay>(), VariablesListContent.Standard);
             variablesList.SelectVariables(selectedVariables);
             // The item at the top-left is assumed to be the first variable; its check box is
             // disabled so the user cannot uncheck it.

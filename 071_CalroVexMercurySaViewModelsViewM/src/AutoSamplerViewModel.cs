@@ -57,9 +57,9 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 			// Pan number ranges from 0 to the tray size in steps of 1: a 10-position tray gives
 			// 0..10, anything else 0..25. The tray type is read here before the null check further
 			// down, so the constructor needs the autosampler to be an SAASNode.
-			LoadSamplePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Tray10 ? 10 : 25, 1.0);
-			PanToFrontNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Tray10 ? 10 : 25, 1.0);
-			TarePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Tray10 ? 10 : 25, 1.0);
+			LoadSamplePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25, 1.0);
+			PanToFrontNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25, 1.0);
+			TarePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25, 1.0);
 			// Subscriptions are made after the commands exist, because the handlers re-evaluate
 			// those commands.
 			Model.Cortex.PropertyChanged += OnCortexChanged;
@@ -130,20 +130,20 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 				text = Resources.Open;
 				_saAutoSampler.FurnaceOpen();
 				break;
-			case MercuryFurnacePositionState.InMotion:
+			case MercuryFurnacePositionState.Moving:
 				switch (_saAutoSampler.FurnaceMotionState) {
-				case MercuryMotionState.OpeningFurnace:
-					_lastMotionState = MercuryMotionState.OpeningFurnace;
+				case MercuryMotionState.Opening:
+					_lastMotionState = MercuryMotionState.Opening;
 					text = Resources.stop;
 					_saAutoSampler.StopMotion();
 					break;
-				case MercuryMotionState.ClosingFurnace:
+				case MercuryMotionState.Closing:
 					text = Resources.stop;
-					_lastMotionState = MercuryMotionState.ClosingFurnace;
+					_lastMotionState = MercuryMotionState.Closing;
 					_saAutoSampler.StopMotion();
 					break;
-				case MercuryMotionState.Stationary:
-					if (_lastMotionState == MercuryMotionState.OpeningFurnace) {
+				case MercuryMotionState.Stopped:
+					if (_lastMotionState == MercuryMotionState.Opening) {
 						text = Resources.Close;
 						_saAutoSampler.FurnaceClose();
 					} else {
@@ -169,7 +169,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 			if (!_procedureStatus.HasValue) {
 				return true;
 			}
-			if (Model.Cortex.InstrumentIsBusy && Model.Cortex.InstrumentIsBusy && !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.FurnaceInMotion)) {
+			if (Model.Cortex.InstrumentIsBusy && Model.Cortex.InstrumentIsBusy && !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBFurnaceInMotion)) {
 				return false;
 			}
 			_ = _saAutoSampler.FurnacePositionState;
@@ -257,11 +257,11 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 		}
 
 		private void OnTarePageCommand(object arg) {
-			ApplicationService.MakeTarePreweighVisible(TarePreweigh.tare);
+			ApplicationService.MakeTarePreweighVisible(TarePreweigh.Tare);
 		}
 
 		private void OnPreweighPageCommand(object arg) {
-			ApplicationService.MakeTarePreweighVisible(TarePreweigh.preweigh);
+			ApplicationService.MakeTarePreweighVisible(TarePreweigh.Preweigh);
 		}
 
 		private void OnTareCommand(object arg) {
@@ -352,7 +352,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 		public string FurnaceState {
 			get {
 				if (Model.Cortex.InstrumentIsBusy) {
-					if (Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.FurnaceInMotion)) {
+					if (Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBFurnaceInMotion)) {
 						return Resources.FurnaceInMotion;
 					}
 					return Model.Cortex.ProgressMode.ToString();
@@ -363,13 +363,13 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 						return Resources.OpenTheFurnace;
 					case MercuryFurnacePositionState.Closed:
 						return Resources.CloseTheFurnace;
-					case MercuryFurnacePositionState.InMotion:
+					case MercuryFurnacePositionState.Moving:
 						switch ((Model.AutoSampler as ISAASNode).FurnaceMotionState) {
-						case MercuryMotionState.OpeningFurnace:
-						case MercuryMotionState.ClosingFurnace:
+						case MercuryMotionState.Opening:
+						case MercuryMotionState.Closing:
 							return Resources.StopTheFurnace;
-						case MercuryMotionState.Stationary:
-							if (_lastMotionState == MercuryMotionState.OpeningFurnace) {
+						case MercuryMotionState.Stopped:
+							if (_lastMotionState == MercuryMotionState.Opening) {
 								return Resources.CloseTheFurnace;
 							}
 							return Resources.OpenTheFurnace;
@@ -439,9 +439,9 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 				// A tray change rebuilds all three pan-number inputs with the new upper bound. Any
 				// entered values are reset and the previous instances are not disposed here.
 				case "TrayType":
-					LoadSamplePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Tray10 ? 10 : 25, 1.0);
-					PanToFrontNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Tray10 ? 10 : 25, 1.0);
-					TarePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Tray10 ? 10 : 25, 1.0);
+					LoadSamplePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25, 1.0);
+					PanToFrontNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25, 1.0);
+					TarePanNumber = new ValidatableProperty(0.0, _saAutoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25, 1.0);
 					AssertCanExecuteChanges();
 					break;
 				}

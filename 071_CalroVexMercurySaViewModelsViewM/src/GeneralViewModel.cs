@@ -199,7 +199,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             {
                 if (Model.Cortex.InstrumentIsBusy)
                 {
-                    return Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.FurnaceMotion) ?
+                    return Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBFurnaceInMotion) ?
                         Resources.FurnaceInMotion : Model.Cortex.ProgressMode.ToString();
                 }
 
@@ -211,14 +211,14 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                             {
                                 return Resources.OpenTheFurnace;
                             }
-                        case MercuryFurnacePositionState.Close:
+                        case MercuryFurnacePositionState.Closed:
                             {
                                 return Resources.CloseTheFurnace;
                             }
                         // Once motion has stopped mid-travel, the label offers the reverse of the
                         // last recorded direction. _lastMotionState is set only by OnFurnace, so a
                         // stop that this view did not trigger falls back to Open.
-                        case MercuryFurnacePositionState.InMotion:
+                        case MercuryFurnacePositionState.Moving:
                             {
                                 switch ((Model.AutoSampler as ISAASNode)
                                     ?.FurnaceMotionState)
@@ -365,7 +365,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
             if (((Model.Cortex.InstrumentIsBusy) &&
                  (Model.Cortex.InstrumentIsBusy &&
-                  !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.FurnaceMotion))))
+                  !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBFurnaceInMotion))))
                 return false;
 
             var enable = _saAsNode.FurnacePositionState;
@@ -394,7 +394,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
             if (_procedureStatus == MercuryProcedureRunStatus.Stopped &&
                 Model.FEP.IsOnline &&
-                !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.ProcedureRunning))
+                !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBProcedureInProgress))
             {
                 return true;
             }
@@ -446,7 +446,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
             if (_procedureStatus == MercuryProcedureRunStatus.Stopped &&
                 Model.FEP.IsOnline &&
-                !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.ProcedureRunning))
+                !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBProcedureInProgress))
             {
                 return true;
             }
@@ -468,7 +468,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
             if (_procedureStatus == MercuryProcedureRunStatus.Stopped &&
                 Model.BlendingGdm.IsOnline &&
-                !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.ProcedureRunning))
+                !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBProcedureInProgress))
             {
                 return true;
             }
@@ -512,7 +512,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             {
                 switch (_saAsNode.FurnacePositionState)
                 {
-                    case MercuryFurnacePositionState.Close:
+                    case MercuryFurnacePositionState.Closed:
                         {
                             destination = Resources.Close;
                             _saAsNode.FurnaceClose();
@@ -524,7 +524,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                             _saAsNode.FurnaceOpen();
                             break;
                         }
-                    case MercuryFurnacePositionState.InMotion:
+                    case MercuryFurnacePositionState.Moving:
                         {
                             switch (_saAsNode.FurnaceMotionState)
                             {

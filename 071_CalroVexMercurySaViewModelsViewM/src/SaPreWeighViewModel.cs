@@ -82,7 +82,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 if (_saFep.PreWeigh.PreWeighActive && currentPanPreWeighing != 0
                     && TrayProgressControl.Tray.Pans[currentPanPreWeighing - 1].ActionState != PanState.Actionstate.Taring)
                 {
-                    TrayProgressControl.Tray.Pans[currentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.Unselected;
+                    TrayProgressControl.Tray.Pans[currentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.UnSelected;
                     TrayProgressControl.Tray.Pans[currentPanPreWeighing - 1].ActionState = PanState.Actionstate.Taring;
                 }
             }
@@ -132,7 +132,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
             // An ST10 tray has only 10 positions, so higher pan numbers would fall outside the
             // tray control.
-            if (asNode.TrayType == TrayTypeEnum.ST10 && pan.TrayNumber > 10)
+            if (asNode.TrayType == TrayTypeEnum.Position10 && pan.TrayNumber > 10)
             {
                 return false;
             }
@@ -322,7 +322,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                     if (_saFep.PreWeigh.PreWeighState == PreWeightState.Taring &&
                        _saFep.PreWeigh.PreWeighActive && currentPanPreWeighing != 0)
                     {
-                        TrayProgressControl.Tray.Pans[currentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.Unselected;
+                        TrayProgressControl.Tray.Pans[currentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.UnSelected;
                         TrayProgressControl.Tray.Pans[currentPanPreWeighing - 1].ActionState = PanState.Actionstate.Tared;
                     }
                 }
@@ -348,7 +348,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
                     if (_saFep.PreWeigh.CurrentPanPreWeighing != 0)
                     {
-                        TrayProgressControl.Tray.Pans[_saFep.PreWeigh.CurrentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.Unselected;
+                        TrayProgressControl.Tray.Pans[_saFep.PreWeigh.CurrentPanPreWeighing - 1].SelectedState = PanState.Selectedstate.UnSelected;
                         TrayProgressControl.Tray.Pans[_saFep.PreWeigh.CurrentPanPreWeighing - 1].ActionState = PanState.Actionstate.Taring;
                     }
                 }
@@ -600,7 +600,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                     TrayProgressControl.Tray.ButtonState = TrayControl.StartButtonState.Reset;            //Button To Reset
                 }
             }
-            else if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.Run))
+            else if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBProcedureInProgress))
             {
                 TrayProgressControl.Tray.ButtonState = TrayControl.StartButtonState.Stop;               //Button To Stop
             }

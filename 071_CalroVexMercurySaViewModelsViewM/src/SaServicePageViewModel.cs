@@ -256,21 +256,21 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             {
                 _isTempOnly = value;
                 // The enable flag is first set to true and then recomputed from the pair of
-                // options. Temp with Verify selects VERIFYTEMP, Temp alone selects CALTEMP, and
-                // Verify alone selects VERIFY. When neither is set, the HCB test method is left
+                // options. Temp with Verify selects CalibrateAndVerify, Temp alone selects CalibrateOnly, and
+                // Verify alone selects VerifyOnly. When neither is set, the HCB test method is left
                 // unchanged and the start button is disabled.
                 StartTempCalEnable = true;
                 if (_isTempOnly && _isVerifyOnly)
                 {
-                    _hcbNode.TestMethod = TestMethodEnum.VERIFYTEMP;
+                    _hcbNode.TestMethod = TestMethodEnum.CalibrateAndVerify;
                 }
                 else if (_isTempOnly && !_isVerifyOnly)
                 {
-                    _hcbNode.TestMethod = TestMethodEnum.CALTEMP;
+                    _hcbNode.TestMethod = TestMethodEnum.CalibrateOnly;
                 }
                 else if (!_isTempOnly && _isVerifyOnly)
                 {
-                    _hcbNode.TestMethod = TestMethodEnum.VERIFY;
+                    _hcbNode.TestMethod = TestMethodEnum.VerifyOnly;
                 }
                 else
                 {
@@ -298,15 +298,15 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 StartMassCalEnable = true;
                 if (_isMassOnly && _isMassVerifyOnly)
                 {
-                    _gdmNode.TestMethod = TestMethodEnum.VERIFYTEMP;
+                    _gdmNode.TestMethod = TestMethodEnum.CalibrateAndVerify;
                 }
                 else if (_isMassOnly && !_isMassVerifyOnly)
                 {
-                    _gdmNode.TestMethod = TestMethodEnum.CALTEMP;
+                    _gdmNode.TestMethod = TestMethodEnum.CalibrateOnly;
                 }
                 else if (!_isMassOnly && _isMassVerifyOnly)
                 {
-                    _gdmNode.TestMethod = TestMethodEnum.VERIFY;
+                    _gdmNode.TestMethod = TestMethodEnum.VerifyOnly;
                 }
                 else
                 {
@@ -365,15 +365,15 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 StartTempCalEnable = true;
                 if (_isTempOnly && _isVerifyOnly)
                 {
-                    _hcbNode.TestMethod = TestMethodEnum.VERIFYTEMP;
+                    _hcbNode.TestMethod = TestMethodEnum.CalibrateAndVerify;
                 }
                 else if (_isTempOnly && !_isVerifyOnly)
                 {
-                    _hcbNode.TestMethod = TestMethodEnum.CALTEMP;
+                    _hcbNode.TestMethod = TestMethodEnum.CalibrateOnly;
                 }
                 else if (!_isTempOnly && _isVerifyOnly)
                 {
-                    _hcbNode.TestMethod = TestMethodEnum.VERIFY;
+                    _hcbNode.TestMethod = TestMethodEnum.VerifyOnly;
                 }
                 else
                 {
@@ -398,15 +398,15 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 StartMassCalEnable = true;
                 if (_isMassOnly && _isMassVerifyOnly)
                 {
-                    _gdmNode.TestMethod = TestMethodEnum.VERIFYTEMP;
+                    _gdmNode.TestMethod = TestMethodEnum.CalibrateAndVerify;
                 }
                 else if (_isMassOnly && !_isMassVerifyOnly)
                 {
-                    _gdmNode.TestMethod = TestMethodEnum.CALTEMP;
+                    _gdmNode.TestMethod = TestMethodEnum.CalibrateOnly;
                 }
                 else if (!_isMassOnly && _isMassVerifyOnly)
                 {
-                    _gdmNode.TestMethod = TestMethodEnum.VERIFY;
+                    _gdmNode.TestMethod = TestMethodEnum.VerifyOnly;
                 }
                 else
                 {
@@ -498,7 +498,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
             // This must run after _hcbNode is assigned above, because the IsTempOnly setter writes
             // _hcbNode.TestMethod. Run any earlier, the field would still be null and the setter
-            // would throw. It starts the page with the temperature calibration mode (CALTEMP)
+            // would throw. It starts the page with the temperature calibration mode (CalibrateOnly)
             // selected.
             IsTempOnly = true;
 

@@ -172,7 +172,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (fepNode.TareSequenceState == MercuryTareSequenceState.InProcess)
+                if (fepNode.TareSequenceState == MercuryTareSequenceState.InProgress)
                 {
                     StartTrayControlProgress();
                 }
@@ -204,7 +204,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (fepNode.TareSequenceState == MercuryTareSequenceState.InProcess)
+                if (fepNode.TareSequenceState == MercuryTareSequenceState.InProgress)
                 {
                     // The timer is stopped while the tick is handled and restarted at the end, so
                     // a slow update cannot stack up overlapping ticks.
@@ -228,7 +228,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                         if (_lastTaredPan != (int)fepNode.CurrentSamplePanTaring.TrayLocation)
                         {
                             TrayProgressControl.Tray.Pans[_lastTaredPan - 1].SelectedState =
-                                PanState.Selectedstate.Unselected;
+                                PanState.Selectedstate.UnSelected;
                             SetTrayControlPanState(fepNode.TareItems[_lastTaredPan - 1]);
                             _lastTaredPan = (int)fepNode.CurrentSamplePanTaring.TrayLocation;
                         }
@@ -295,7 +295,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 TrayProgressControl.Tray.ButtonState =
                     fepNode.TareItems.Any(x => x.SelectForTare) ? TrayControl.StartButtonState.start : TrayControl.StartButtonState.hide;
             }
-            else if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.TagTareControlInProcess))
+            else if (Model.InstrumentService.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress))
             {
                 TrayProgressControl.Tray.ButtonState = TrayControl.StartButtonState.inprocess;
             }
@@ -315,7 +315,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                     TrayProgressControl.Tray.Pans[(int)pan.TrayLocation - 1].SelectedState =
                         pan.SelectForTare
                             ? PanState.Selectedstate.Selected
-                            : PanState.Selectedstate.Unselected;
+                            : PanState.Selectedstate.UnSelected;
                     // The time shown before a run is 160 s per checked pan, for example 5 pans
                     // give 800 s.
                     TrayProgressControl.Tray.TimeRemaining =
@@ -339,7 +339,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 {
                     // The state is checked again on the dispatcher because the sequence may have
                     // ended since the press.
-                    if (fepNode.TareSequenceState == MercuryTareSequenceState.InProcess)
+                    if (fepNode.TareSequenceState == MercuryTareSequenceState.InProgress)
                     {
                         if (Model.InstrumentService.IsConnected)
                         {
@@ -353,7 +353,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                             if (ValidatePanTrayType(panItem))
                             {
                                 TrayProgressControl.Tray.Pans[(int)panItem.TrayLocation - 1].SelectedState =
-                                    PanState.Selectedstate.Unselected;
+                                    PanState.Selectedstate.UnSelected;
                                 SetTrayControlPanState(panItem);
                             }
                         }
@@ -499,7 +499,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             }
 
             //do not display extra pans when samplepans
-            return !(asNode.TrayType == TrayTypeEnum.SamplePans && pan.TrayLocation > 10);
+            return !(asNode.TrayType == TrayTypeEnum.Position10 && pan.TrayLocation > 10);
         }
 
 
@@ -548,7 +548,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 if (fepNode.CurrentSamplePanTaring != null)
                 {
                     var tareItem = fepNode.CurrentSamplePanTaring;
-                    if (tareItem != null && fepNode.TareSequenceState == MercuryTareSequenceState.InProcess &&
+                    if (tareItem != null && fepNode.TareSequenceState == MercuryTareSequenceState.InProgress &&
                         tareItem.TrayLocation == pan.TrayLocation)
                     {
                         TrayProgressControl.Tray.Pans[(int)pan.TrayLocation - 1].ActionState =
@@ -581,7 +581,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                         TrayProgressControl.Tray.Pans[(int)pan.TrayLocation - 1].ActionState =
                             PanState.Actionstate.Done;
                         TrayProgressControl.Tray.Pans[(int)pan.TrayLocation - 1].SelectedState =
-                            PanState.Selectedstate.Unselected;
+                            PanState.Selectedstate.UnSelected;
                         break;
                 }
 

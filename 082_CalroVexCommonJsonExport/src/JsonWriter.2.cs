@@ -345,7 +345,7 @@ namespace CalroVex.Common.JsonExport
 					// number of columns, so the enumerator array can be indexed directly by column
 					// index even when indexes are sparse or zones differ in width. An empty zone
 					// dictionary would throw on Max.
-					int columnCount = rcdbcfn.Aggregate(0, (max, result) => Math.Max(max, ((IImmutableDictionary<string, IImmutableDictionary>)result.Value).Max(col => (int)col.Value["Index"]) + 1));
+					int columnCount = rcdbcfn.Aggregate(0, (max, result) => Math.Max(max, ((IImmutableDictionary)result.Value).Max(col => ((IImmutableDictionary)col.Value).Get<int>("Index")) + 1));
 
 					IEnumerator[] valueEnumerators = new IEnumerator[columnCount];
 

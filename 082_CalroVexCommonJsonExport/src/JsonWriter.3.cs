@@ -25,7 +25,8 @@ namespace CalroVex.Common.JsonExport
       return WriteJsonArray(
         writer,
         context,
-        WriteAnalysis);
+        AnalysisParameterLists.Get(context),
+        (w, ctx, analyses) => analyses.Aggregate(ctx, (c, modelParameters) => WriteAnalysis(w, c, modelParameters)));
     }
 
     /// <summary>

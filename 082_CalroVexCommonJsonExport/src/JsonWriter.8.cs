@@ -12,9 +12,9 @@ namespace CalroVex.Common.JsonExport
     }
 
     /*
-     * A struct that encapsulates the ability to write a property to a JSON object.
+     * A class that encapsulates the ability to write a property to a JSON object.
      */
-    internal struct PropertyDescriptor
+    internal sealed class PropertyDescriptor
     {
         /// <summary>
         /// Name written as the JSON property key; the Keyword and IField overloads reduce their
@@ -38,6 +38,12 @@ namespace CalroVex.Common.JsonExport
         /// Marks a property whose value is written in the form a reader of the export reads.
         /// </summary>
         public readonly bool RenderForReading;
+
+        /// <summary>
+        /// Marker set by the code that made the descriptor, for example JsonWriter.Exclude for a
+        /// property whose value is absent.
+        /// </summary>
+        public object Tag;
 
         public PropertyDescriptor(string propertyName, Func<JsonTextWriter, string, IImmutableDictionary, (bool Handled, IImmutableDictionary RemainingContext)> tryWriteProperty, bool required = false, bool renderForReading = false)
         {

@@ -85,6 +85,69 @@ namespace CalroVex.VideoCapture
         /// </summary>
         public static void WriteGrayScaleBitmap(Image image, string fileName)
         {
+            using (FileStream stream = File.Create(fileName))
+            {
+                WriteGrayScaleBitmap(image, stream);
+            }
+        }
+
+        /// <summary>
+        /// Returns the image as an 8-bit gray-scale BMP (the layout WriteGrayScaleBitmap writes),
+        /// in a stream positioned at its start.
+        /// </summary>
+        public static MemoryStream StoreGrayScaleImage(Image image)
+        {
+            MemoryStream stream = new MemoryStream();
+            WriteGrayScaleBitmap(image, stream);
+            stream.Position = 0;
+            return stream;
+        }
+
+        /// <summary>
+        /// Reads an image stored by StoreGrayScaleImage. The returned bitmap is a copy, so it does
+        /// not need the stream kept open.
+        /// </summary>
+        public static Image GetGrayScaleImage(Stream stream)
+        {
+            stream.Seek(0, SeekOrigin.Begin);
+            using (Image stored = Image.FromStream(stream))
+            {
+                return new Bitmap(stored);
+            }
+        }
+
+        /// <summary>
+        /// Returns a gray-scale copy of the bitmap (gray = 0.299 R + 0.587 G + 0.114 B). With
+        /// eightBitIndexed the copy is an 8-bit bitmap with a 256-entry gray palette, else a
+        /// 24-bit RGB bitmap. The source is left as it is.
+        /// </summary>
+        public static Bitmap ConvertToGrayScale(Bitmap image, bool eightBitIndexed = false)
+        {
+            if (image == null)
+            {
+                return null;
+            }
+            if (eightBitIndexed)
+            {
+                // The stream stays open: the bitmap reads from it for as long as it lives.
+                return new Bitmap(StoreGrayScaleImage(image));
+            }
+
+            Bitmap gray = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb);
+            for (int y = 0; y < image.Height; y++)
+            {
+                for (int x = 0; x < image.Width; x++)
+                {
+                    Color p = image.GetPixel(x, y);
+                    int level = (int)Math.Round(0.299 * p.R + 0.587 * p.G + 0.114 * p.B);
+                    gray.SetPixel(x, y, Color.FromArgb(level, level, level));
+                }
+            }
+            return gray;
+        }
+
+        private static void WriteGrayScaleBitmap(Image image, Stream stream)
+        {
             using (Bitmap bitmap = new Bitmap(image))
             {
                 int width = bitmap.Width;
@@ -93,7 +156,7 @@ namespace CalroVex.VideoCapture
                 const int headerSize = 14 + 40 + 256 * 4;
                 int imageSize = stride * height;
 
-                using (BinaryWriter writer = new BinaryWriter(File.Create(fileName)))
+                using (BinaryWriter writer = new BinaryWriter(stream, System.Text.Encoding.UTF8, true))
                 {
                     // BITMAPFILEHEADER
                     writer.Write((byte)'B');

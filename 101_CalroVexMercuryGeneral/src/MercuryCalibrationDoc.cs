@@ -43,7 +43,7 @@ namespace CalroVex.Mercury.General
 
         public override int Type
         {
-            get { return (int)MercuryDocTypes.Calibration; }
+            get { return AppDocType.Calibration; }
         }
 
         public override string Context
@@ -204,7 +204,7 @@ namespace CalroVex.Mercury.General
         {
             // The view factory comes from the instrument, so Instrument must be set before
             // CreateDefaultViews runs from the constructor.
-            IAppViewSettings newView = GetOrCreateAppViewFactory().CreateViewSettings( ( AppViewType )MercuryViewTypes.Calibration );
+            IAppViewSettings newView = GetOrCreateAppViewFactory().CreateViewSettings( AppViewType.MercuryCalibration );
             AddView( newView );
             ActiveView = newView;
         }

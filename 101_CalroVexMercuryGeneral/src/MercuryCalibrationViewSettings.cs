@@ -26,7 +26,7 @@ namespace CalroVex.Mercury.General
         /// Settings for the single Calibration tab; there is no content to store beyond a versioned
         /// object header.
         /// </summary>
-        public MercuryCalibrationViewSettings() : base( ( uint )MercuryViewTypes.Calibration )
+        public MercuryCalibrationViewSettings() : base( ( int )AppViewType.MercuryCalibration )
         {
         }
 
@@ -49,7 +49,7 @@ namespace CalroVex.Mercury.General
 
         private short ObjectTypeId
         {
-            get { return ( short )MercuryObjectTypeIds.MercuryCalibrationViewSettings; }
+            get { return ( short )CalroVex.ThermalCommon.ObjectTypeIds.MercuryCalibrationViewSettings; }
         }
 
         /// <summary>

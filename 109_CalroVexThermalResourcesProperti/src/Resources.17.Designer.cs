@@ -1357,5 +1357,50 @@ namespace CalroVex.ThermalResources.Properties {
                 return ResourceManager.GetString("Verification_Criteria", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Calibration Date and Time.
+        /// </summary>
+        public static string CalibrationDateAndTime {
+            get {
+                return ResourceManager.GetString("CalibrationDateAndTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DTA Factor.
+        /// </summary>
+        public static string DtaFactor {
+            get {
+                return ResourceManager.GetString("DtaFactor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DTA Gain.
+        /// </summary>
+        public static string DtaGain {
+            get {
+                return ResourceManager.GetString("DtaGain", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reference Resistor.
+        /// </summary>
+        public static string ReferenceResistor {
+            get {
+                return ResourceManager.GetString("ReferenceResistor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reference Resistor Offset.
+        /// </summary>
+        public static string ReferenceResistorOffset {
+            get {
+                return ResourceManager.GetString("ReferenceResistorOffset", resourceCulture);
+            }
+        }
     }
 }

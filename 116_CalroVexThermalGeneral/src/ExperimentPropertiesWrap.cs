@@ -52,7 +52,7 @@ namespace CalroVex.ThermalGeneral
         {
             get
             {
-                return new EvsaRioProperty(sampleBarColor);
+                return new EvsaRioProperty(sampleBarColor.Color);
             }
             set
             {
@@ -74,7 +74,7 @@ namespace CalroVex.ThermalGeneral
         {
             get
             {
-                return new EvsaRioProperty(procedureBarColor);
+                return new EvsaRioProperty(procedureBarColor.Color);
             }
             set
             {
@@ -92,7 +92,7 @@ namespace CalroVex.ThermalGeneral
         {
             get
             {
-                return new EvsaRioProperty(barFontColor);
+                return new EvsaRioProperty(barFontColor.Color);
             }
             set
             {

@@ -130,7 +130,7 @@ namespace CalroVex.ThermalGeneral {
 					for (var i = 0; i < list.Count; i++)
 					{
 						var oldTableName = list[i].ResourceId;
-						list.ReplaceAt(i, list[i].UpdateWith(guid: (OptionalArgument<Guid>)aliasService.Get(instrumentType, oldTableName)));
+						list.ReplaceAt(i, list[i].UpdateWith(id: (OptionalArgument<Guid>)aliasService.Get(instrumentType, oldTableName)));
 					}
 				}
 
@@ -170,7 +170,7 @@ namespace CalroVex.ThermalGeneral {
 						if (resultsFile.OriginalFileName == "") {
 							MainAppNotify.NotifyNoDialogDebug("Original File Name is empty in file, just using File Name");
 						}
-						list.Add(ParameterInformation.CreateString(resultsFile.OriginalFileName != "" ? resultsFile.OriginalFileName : resultsFile.FullFileName, resourceName: Resources.FileName, resourceId: "FileName", exportMode: ParameterInformationExportMode.Abstracted));
+						list.Add(ParameterInformation.CreateString(resultsFile.OriginalFileName != "" ? resultsFile.OriginalFileName : resultsFile.FullFileName, name: Resources.FileName, resourceId: "FileName", exportMode: ParameterInformationExportMode.Abstracted));
 					}
 
 					ReflectClassToNodes(info.Name, FriendlyVariableName(info.Name), resultsFile.DatafileInfo.Header, info, list, thisFieldByResourceIdDictionary);
@@ -188,7 +188,7 @@ namespace CalroVex.ThermalGeneral {
 										var logs = (string[])method2.Invoke(subObj, null);
 										var i = 0;
 										foreach (string exp in logs) {
-											list.Add(ParameterInformation.CreateString(exp, resourceName: FriendlyVariableName(info.Name) + Resources.Entry_Number + (i + 1).ToString(CultureInfo.InvariantCulture), resourceId: info.Name + Resources.Entry_Number + (i + 1).ToString(CultureInfo.InvariantCulture), exportMode: ParameterInformationExportMode.Abstracted));
+											list.Add(ParameterInformation.CreateString(exp, name: FriendlyVariableName(info.Name) + Resources.Entry_Number + (i + 1).ToString(CultureInfo.InvariantCulture), resourceId: info.Name + Resources.Entry_Number + (i + 1).ToString(CultureInfo.InvariantCulture), exportMode: ParameterInformationExportMode.Abstracted));
 											i += 1;
 										}
 									}

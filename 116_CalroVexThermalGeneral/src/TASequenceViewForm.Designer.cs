@@ -1499,7 +1499,7 @@ namespace CalroVex.ThermalGeneral
 
             iiAccessor accessor = iiAccessor.GetInstAccessor(null);
             bool enableStartButton = accessor != null && accessor.procedureGUIDs.Length > 0 &&
-                                     ((iiAccessor.GetActualStatusValue("StartButton") == 1) ||
+                                     (Equals(iiAccessor.GetActualStatusValue("StartButton"), 1) ||
                                       accessor.Startup.InstrumentState == ProcedureState.Pending);
             if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.ExecuteExperimentsSetting))
             {

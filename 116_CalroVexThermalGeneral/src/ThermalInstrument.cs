@@ -162,7 +162,7 @@ namespace CalroVex.ThermalGeneral
                     if(!string.IsNullOrEmpty(e.XmlData))
                     {
                         LogResult log = (LogResult)XMLHelper.FromXml(e.XmlData, typeof(LogResult));
-                        NotificationLevel level = NotifyRecord.NotifcationLevelFromString(log.severity);
+                        NotificationLevel level = (NotificationLevel)NotifyRecord.NotifcationLevelFromString(log.severity);
 
                         // A message number of 0 is reported as 10000, so every log entry carries a
                         // nonzero number in the ushort range. Error level and above is passed as
@@ -325,7 +325,7 @@ namespace CalroVex.ThermalGeneral
             {
                 return HeatCapCalTransformation.CanBeTransformed(filteredList);
             }
-            else throw new NotImplementedException(ThermalResources.ThermalInstrument_CanbeTransformedFromFilesInHistoryView_The_transformation_type_is_not_implemented_);
+            else throw new NotImplementedException(ThermalResources.Properties.Resources.ThermalInstrument_CanbeTransformedFromFilesInHistoryView_The_transformation_type_is_not_implemented_);
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace CalroVex.ThermalGeneral
         {
             get
             {
-                return Startup.InstrumentState;
+                return (RunState)Startup.InstrumentState;
             }
             set
             {
@@ -392,8 +392,8 @@ namespace CalroVex.ThermalGeneral
                 // change, with the old and the new state.
                 if ((int)Startup.InstrumentState != (int)value)
                 {
-                    RunState oldState = Startup.InstrumentState;
-                    Startup.InstrumentState = value;
+                    RunState oldState = (RunState)Startup.InstrumentState;
+                    Startup.InstrumentState = (ProcedureState)value;
                     if (RunStateChanged != null)
                     {
                         RunStateChanged(this, new RunStateEventArgs(oldState, value));
@@ -457,11 +457,11 @@ namespace CalroVex.ThermalGeneral
                         // temperature.
                         if (timeMem[signalIndex] > 5000d)
                         {
-                            tempReading = ThermalResources.NA + " " + ThermalResources.DegreesC;
+                            tempReading = ThermalResources.Properties.Resources.NA + " " + ThermalResources.Properties.Resources.DegreesC;
                         }
                         else
                         {
-                            tempReading = timeMem[signalIndex].ToString("n") + " " + ThermalResources.DegreesC;
+                            tempReading = timeMem[signalIndex].ToString("n") + " " + ThermalResources.Properties.Resources.DegreesC;
                         }
                     }
                 }
@@ -528,7 +528,7 @@ namespace CalroVex.ThermalGeneral
                 // A null Startup or an empty location falls back to the localized unknown-location
                 // text.
                 return (Startup == null || string.IsNullOrEmpty(Startup.InstLocation)) ?
-                    ThermalResources.ThermalInstrument_Location_Unknown_Location : Startup.InstLocation;
+                    ThermalResources.Properties.Resources.ThermalInstrument_Location_Unknown_Location : Startup.InstLocation;
             }
         }
 
@@ -646,8 +646,8 @@ namespace CalroVex.ThermalGeneral
                 if ((string.Compare(dataSetName, "ResumeButton", StringComparison.OrdinalIgnoreCase) == 0)
                     && (tempDataSet.value == 1) && (programType == "InitialTemperature"))
                 {
-                    TAMessageBox.Show(App.MainForm, ThermalResources.StatusChangeResumeTitle,
-                        ThermalResources.StatusChangeResumeMessage, MessageBoxIcon.Warning);
+                    TAMessageBox.Show(App.MainForm, ThermalResources.Properties.Resources.StatusChangeResumeTitle,
+                        ThermalResources.Properties.Resources.StatusChangeResumeMessage, MessageBoxIcon.Warning);
                     this.RunTest(null);
                 }
                 /// When firmware downgrading, need to close reatime TCP connection before running /flashing firmware
@@ -656,8 +656,8 @@ namespace CalroVex.ThermalGeneral
                 {
                     CloseConnection();
                     Startup.InstOffline = true;
-                    TAMessageBox.Show(App.MainForm, ThermalResources.StatusChangeFirmwareUpgradeTitle,
-                        ThermalResources.StatusChangeFirmwareUpgradeText, MessageBoxIcon.Stop);
+                    TAMessageBox.Show(App.MainForm, ThermalResources.Properties.Resources.StatusChangeFirmwareUpgradeTitle,
+                        ThermalResources.Properties.Resources.StatusChangeFirmwareUpgradeText, MessageBoxIcon.Stop);
                 }
                 else
                 {

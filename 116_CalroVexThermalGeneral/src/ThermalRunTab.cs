@@ -125,7 +125,7 @@ namespace CalroVex.ThermalGeneral
                         {
                             // The version value of 1 passed here must stay compatible with what
                             // FastWriteContent writes in SaveSettingsFile.
-                            this.barSettings.FastReadContent(reader, new FastSerializationLog(), 1, 0);
+                            this.barSettings.FastReadContent(reader, new FastSerializationLog(), 1, 0, null);
                             this.RestoreBarSettings();
                         }
                     }
@@ -145,7 +145,7 @@ namespace CalroVex.ThermalGeneral
                     // first.
                     using (LegacyTriFileFormatWriter w = new LegacyTriFileFormatWriter(writer, true))
                     {
-                        barSettings.FastWriteContent(w, 0);
+                        barSettings.FastWriteContent(w, 0, null);
                     }
                 }
             }
@@ -227,7 +227,7 @@ namespace CalroVex.ThermalGeneral
             {
                 // A live experiment creates the form without arguments, using the instrument's own
                 // accessor.
-                viewObject = ((ThermalExperimentDoc)doc).Instrument.CreateInstrumentObject(this, "NGExperimentForm", out _);
+                viewObject = ((ThermalExperimentDoc)doc).Instrument.CreateInstrumentObject(this, "NGExperimentForm", out _, new object[0]);
             }
             
             if (viewObject is Form form)

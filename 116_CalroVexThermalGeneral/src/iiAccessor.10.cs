@@ -310,7 +310,7 @@ namespace CalroVex.ThermalGeneral
                         {
                             // Each procedure's status is reset first, so that a procedure saved
                             // earlier is not carried over as saved.
-                            SetProcedureStatus(srcDeserializedSeq, procedureGuids[i], false);          //in case the previous status was "Saved"
+                            SetProcedureStatus(srcDeserializedSeq, procedureGuids[i], false, "Common.Procedure.State.Idle");          //in case the previous status was "Saved"
                             proc = CloneProcedureObject(proc, startup.InstOffline);
                             SetObjectProperty("Sequence", proc, new object[] { srcSeq });
                             // Each inserted procedure gets a fresh GUID so that it cannot collide

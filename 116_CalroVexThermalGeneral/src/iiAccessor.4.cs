@@ -130,7 +130,7 @@ namespace CalroVex.ThermalGeneral
                         && !startup.InstOffline
                         && !string.IsNullOrEmpty(startup.InstSerial))
                     {
-                        TAXmlRpcProxyBase.UseInstrumentShare = BrivoTo.LogonInstrumentShare(InstSharePath, "share-user", "<share-password>", ref isShareInstHardDisk);
+                        TAXmlRpcProxyBase.UseInstrumentShare = BrivoTo.LogonInstrumentShare(InstSharePath, "share-user", "<share-password>", out isShareInstHardDisk);
                         if (isShareInstHardDisk) throw new Exception(TAXmlRpcProxyBase.QUITINGAPP);
                     }
 

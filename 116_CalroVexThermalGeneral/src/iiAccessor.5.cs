@@ -15,6 +15,7 @@ using CalroVex.ThermalGeneral.ExperimentHistory;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Common.General;
 using CalroVex.CommonComponents.ResultsHandler;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;

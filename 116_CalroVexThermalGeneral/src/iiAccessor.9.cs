@@ -98,7 +98,7 @@ namespace CalroVex.ThermalGeneral
 			}
 		}
 
-		private void HookupRealtimeSignalEvents(RealTimeSignal rts)
+		private void HookupRealtimeSignalEvents(CalroVex.XmlRpc.BaseInterface.RealTimeSignal rts)
 		{
 			if (rts.signalName == "Signal.Common.LastStatusUpdateTime")
 				rts.Data.ValueChanged += OnStatusUpdated;

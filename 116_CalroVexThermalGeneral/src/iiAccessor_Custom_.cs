@@ -490,6 +490,8 @@ namespace CalroVex.ThermalGeneral
             }
         }
 
+        private delegate void SaveFileDelegate(IResultsDoc doc);
+
         private static void SaveLiveDataFile(IResultsDoc doc)
         {
             var results = doc.Results as ResultsFileThermalNG;

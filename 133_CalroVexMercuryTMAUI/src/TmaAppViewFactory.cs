@@ -48,10 +48,10 @@ namespace CalroVex.Mercury.TmaUI
 
             switch ((AViewType)settings.Type)
             {
-                case AViewType.TempCalView:
+                case AViewType.TMATempCalibration:
                     result = new TempCalTab(document, settings);
                     break;
-                case AViewType.CTECalView:
+                case AViewType.TMACTECalibration:
                     result = new CteCalTab(document, settings);
                     break;
                 case AViewType.QSeriesResultsView:
@@ -100,10 +100,10 @@ namespace CalroVex.Mercury.TmaUI
             IAppViewSettings viewSettings = null;
             switch (type)
             {
-                case AViewType.TempCalView:
+                case AViewType.TMATempCalibration:
                     viewSettings = TempCalTab.CreateDefaultViewSettings();
                     break;
-                case AViewType.CTECalView:
+                case AViewType.TMACTECalibration:
                     viewSettings = CteCalTab.CreateDefaultViewSettings();
                     break;
                 // These types get no settings, so null is returned and the base class is not

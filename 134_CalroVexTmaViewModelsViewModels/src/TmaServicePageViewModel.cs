@@ -279,7 +279,7 @@ namespace CalroVex.TmaViewModels.ViewModels
         private bool _isTempOnly;
         /// <summary>
         /// Each checkbox change maps the pair of flags to a test method. Both true gives
-        /// TEMPONLY_TEST, temperature alone gives TEMP_TEST, verify alone gives VERIFY_TEST. Both
+        /// CalibrateAndVerify, temperature alone gives CalibrateOnly, verify alone gives VerifyOnly. Both
         /// false leaves the node's previous test method in place.
         /// </summary>
         public bool IsTempOnly {
@@ -295,15 +295,15 @@ namespace CalroVex.TmaViewModels.ViewModels
                 StartPurgeRingCalEnable = true;
                 if (_isTempOnly && _isVerifyOnly)
                 {
-                    _fepNode.TestMethod = TestMethodEnum.TEMPONLY_TEST;
+                    _fepNode.TestMethod = TestMethodEnum.CalibrateAndVerify;
                 }
                 else if (_isTempOnly && !_isVerifyOnly)
                 {
-                    _fepNode.TestMethod = TestMethodEnum.TEMP_TEST;
+                    _fepNode.TestMethod = TestMethodEnum.CalibrateOnly;
                 }
                 else if (!_isTempOnly && _isVerifyOnly)
                 {
-                    _fepNode.TestMethod = TestMethodEnum.VERIFY_TEST;
+                    _fepNode.TestMethod = TestMethodEnum.VerifyOnly;
                 }
                 else
                 {
@@ -327,15 +327,15 @@ namespace CalroVex.TmaViewModels.ViewModels
                 StartPurgeRingCalEnable = true;
                 if (_isTempOnly && _isVerifyOnly)
                 {
-                    _fepNode.TestMethod = TestMethodEnum.TEMPONLY_TEST;
+                    _fepNode.TestMethod = TestMethodEnum.CalibrateAndVerify;
                 }
                 else if (_isTempOnly && !_isVerifyOnly)
                 {
-                    _fepNode.TestMethod = TestMethodEnum.TEMP_TEST;
+                    _fepNode.TestMethod = TestMethodEnum.CalibrateOnly;
                 }
                 else if (!_isTempOnly && _isVerifyOnly)
                 {
-                    _fepNode.TestMethod = TestMethodEnum.VERIFY_TEST;
+                    _fepNode.TestMethod = TestMethodEnum.VerifyOnly;
                 }
                 else
                 {
@@ -1022,15 +1022,15 @@ namespace CalroVex.TmaViewModels.ViewModels
         {
             if (IsTempOnly && IsVerifyOnly) //true - true 
             {
-                _fepNode.TestMethod = TestMethodEnum.TEMPONLY_TEST; //corresponds to 2
+                _fepNode.TestMethod = TestMethodEnum.CalibrateAndVerify; //corresponds to 2
             }
             else if (IsTempOnly && !IsVerifyOnly) //true false
             {
-                _fepNode.TestMethod = TestMethodEnum.TEMP_TEST; // 0
+                _fepNode.TestMethod = TestMethodEnum.CalibrateOnly; // 0
             }
             else if (!IsTempOnly && IsVerifyOnly)//false - true
             {
-                _fepNode.TestMethod = TestMethodEnum.VERIFY_TEST;// 1
+                _fepNode.TestMethod = TestMethodEnum.VerifyOnly;// 1
             }
             _fepNode.OnStartPurgeRingCal();
         }

@@ -330,7 +330,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
                 // The display text is the raw number followed by the mL/min unit. The number uses
                 // the current culture's ToString formatting, with no rounding.
-                result.Add(ParameterInformation.CreateDouble(GDMGetSampleFlowSettingCommand.FlowRatemLmin, InstrumentConfiguration.FlowRate, Resources.FlowRate, GDMGetSampleFlowSettingCommand.FlowRatemLmin.ToString() + " " + Resources.UnitMlperMin, default(Guid), "FlowRate", uomDisplayValue: Resources.UnitMlperMin));
+                result.Add(ParameterInformation.CreateDouble(GDMGetSampleFlowSettingCommand.FlowRatemLmin, InstrumentConfiguration.FlowRate, Resources.FlowRate, GDMGetSampleFlowSettingCommand.FlowRatemLmin.ToString() + " " + Resources.UnitMlperMin, default(Guid), "FlowRate", units: Resources.UnitMlperMin));
             }
             else
             {

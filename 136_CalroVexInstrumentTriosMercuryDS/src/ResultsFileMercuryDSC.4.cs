@@ -377,7 +377,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                                                             (i) => $"{Resources.Measured} {i}",
                                                                             (i) => $"{Resources.Known} {i}",
                                                                             (v) => v.ToString(CultureInfo.CurrentCulture),
-                                                                            Resources.DegreesC);
+                                                                            Resources.DegreesC, null);
 
                             if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Service)
                             {

@@ -479,7 +479,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         for (int i = 0; i < numberOfStandards; i++)
                         {
                             MercuryHeatCpStandard heatCpStandard = new MercuryHeatCpStandard();
-                            heatCpStandard.ReadFromBinary(reader);
+                            heatCpStandard.ReadFromBinary(reader, 0);
                             heatCpStandardList.Add(heatCpStandard);
                         }
                         reader.Close();
@@ -518,7 +518,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     writer.Write(HeatCpStandardsList.Count);
                     foreach (MercuryHeatCpStandard heatCpStandard in HeatCpStandardsList)
                     {
-                        heatCpStandard.WriteToBinary(writer);
+                        heatCpStandard.WriteToBinary(writer, 0);
                     }
                     writer.Close();
                     fs.Close();

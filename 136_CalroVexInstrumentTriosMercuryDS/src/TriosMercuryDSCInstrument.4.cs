@@ -77,8 +77,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         {
             CheckParameter.ForNull(preferences);
 
-            preferences[CommonVariables.Time] = "minutes";
-            preferences[CommonVariables.Pressure] = "psi";
+            preferences["Time"] = "minutes";
+            preferences["Pressure"] = "psi";
         }
 
         public override void SwapViewsInRegions()
@@ -132,23 +132,23 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             bool interceptMenuCommand = false;
             switch (mi.MenuCmd)
             {
-                case CommonServices.MenuCommands.ConnectBalance:
+                case MenuCmdList.ConnectBalance:
                     interceptMenuCommand = true;
                     TheApplicationService.DisplayConnectBalance();
                     break;
-                case CommonServices.MenuCommands.ViewParameters:
+                case MenuCmdList.ViewParameters:
                     interceptMenuCommand = true;
                     ((IToolWindowHost) MainApp.App).ToggleToolWindowViewState("MercuryRealTimePanel");
                     break;
-                case CommonServices.MenuCommands.StopAfterRun:
+                case MercuryDscCmdMenu.StopAfterRun:
                     TheExecutionService.StopAfterCurrent.Execute(null);
                     interceptMenuCommand = true;
                     break;
-                case CommonServices.MenuCommands.StopAndContinueNext:
+                case MercuryDscCmdMenu.StopAndContinueNext:
                     TheExecutionService.StopCurrentContinueNext.Execute(null);
                     interceptMenuCommand = true;
                     break;
-                case CommonServices.MenuCommands.FileCopyExperiment:
+                case MenuCmdList.FileCopyExperiment:
                     if (MainApp.App is IDocViewApp)
                     {
                         var selectedDocs = (MainApp.App as IDocViewApp).GetSelectedDocuments();
@@ -195,7 +195,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     }
                     interceptMenuCommand = true;
                     break;
-                case CommonServices.MenuCommands.LidAction:
+                case DSCCommands.LidAction:
                     interceptMenuCommand = true;
                     DSCASNode autoSamplerNode = TheMercuryInstrument.AutoSampler as DSCASNode;
                     if (autoSamplerNode.LidStatus == MercuryMoveLidState.Close)
@@ -259,12 +259,12 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             switch (mi.MenuCmd)
             {
-                case CommonServices.MenuCommands.Automate:
+                case MenuCmdList.Automate:
                     mi.Enabled = true;
                     mi.Visible = true;
                     canSetMenuItem = true;
                     break;
-                case CommonServices.MenuCommands.ViewCamera:
+                case MenuCmdList.ViewCamera:
                     {
                         bool cameraEnabled = IsCameraSupportedForInstrumentTypeName(InstrumentTypeName);
                         mi.Enabled = cameraEnabled;
@@ -272,13 +272,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         canSetMenuItem = true;
                         break;
                     }
-                case CommonServices.MenuCommands.StopAfterRun:
-                case CommonServices.MenuCommands.StopAndContinueNext:
+                case MercuryDscCmdMenu.StopAfterRun:
+                case MercuryDscCmdMenu.StopAndContinueNext:
                     mi.Visible = MainApp.App.UserLevel <= UserLevels.Production || AutoSamplerAvailable;
                     mi.Enabled = IsRunning;
                     canSetMenuItem = true;
                     break;
-                case CommonServices.MenuCommands.FileCopyExperiment:
+                case MenuCmdList.FileCopyExperiment:
                     {
                         bool enabled = true;
                         if (MainApp.App is IDocViewApp)
@@ -308,19 +308,19 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         canSetMenuItem = true;
                         break;
                     }
-                case CommonServices.MenuCommands.ResultsManagerTZeroCalibrationTransformation:
-                case CommonServices.MenuCommands.ResultsManagerTempCalSetTransformation:
-                case CommonServices.MenuCommands.ResultsManagerHeatCapCalTransformation:
+                case DSCCommands.ResultsManagerTZeroCalibrationTransformation:
+                case DSCCommands.ResultsManagerTempCalSetTransformation:
+                case DSCCommands.ResultsManagerHeatCapCalTransformation:
                     mi.Enabled = mi.Visible = CanBeTransformed(mi.MenuCmd, docs);
                     canSetMenuItem = true;
                     break;
-                case CommonServices.MenuCommands.LidAction:
+                case DSCCommands.LidAction:
                     mi.Enabled = TheMercuryInstrument.AutoSampler.IsAvailable && !TheMercuryInstrument.AutoSampler.IsInMotion;
                     mi.Visible = TheMercuryInstrument.AutoSampler.IsOnline;
                     canSetMenuItem = true;
                     break;
-                case CommonServices.MenuCommands.ConnectBalance:
-                    if ( !(bool) ((IDocViewApp) MainApp.App).Settings.GetPreferenceValue(CommonServices.Preferences.ConnectedBalanceEnabled))
+                case MenuCmdList.ConnectBalance:
+                    if ( !(bool) ((IDocViewApp) MainApp.App).Settings.GetPreferenceValue("ConnectedBalanceEnabled"))
                     {
                         TheApplicationService.HideConnectBalanceIfVisible();
                     }
@@ -336,19 +336,19 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             for (int i = 0; i < docs.Count; ++i)
                 results.Add((docs[i] as IResults).Results);
 
-            if (command == CommonServices.MenuCommands.ResultsManagerTZeroCalibrationTransformation)
+            if (command == DSCCommands.ResultsManagerTZeroCalibrationTransformation)
             {
                 IResultsTransformation transformer =
-                    AnalysisManager.Instance.GetTransformation(CommonServices.MenuCommands.
+                    AnalysisManager.Instance.GetTransformation(DSCCommands.
                                                                    ResultsManagerTZeroCalibrationTransformation);
                 return transformer != null && transformer.CanTransform(results);
             }
-            if (command == CommonServices.MenuCommands.ResultsManagerTempCalSetTransformation)
+            if (command == DSCCommands.ResultsManagerTempCalSetTransformation)
             {
                 ResultsTransformation transformation = new MercuryTempCalSetTransformationDsc();
                 return transformation.CanTransform(results);
             }
-            if (command == CommonServices.MenuCommands.ResultsManagerHeatCapCalTransformation)
+            if (command == DSCCommands.ResultsManagerHeatCapCalTransformation)
             {
                 ResultsTransformation transformation = new MercuryHeatCapCalTransformation();
                 return transformation.CanTransform(results);
@@ -524,13 +524,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 case CalibrationTypes.SensorCalibration:
                     {
                         csb = new TempCalData(TheMercuryInstrument as IDSCInstrument, realTestService);
-                        result = csb.Read(reader);
+                        result = csb.Read(reader, null, null);
                         break;
                     }
                 case CalibrationTypes.KCell:
                     {
                         csb = new KcellCalData(TheMercuryInstrument as IDSCInstrument, realTestService);
-                        result = csb.Read(reader);
+                        result = csb.Read(reader, null, null);
                         break;
                     }
                     // CP Furnace
@@ -538,19 +538,19 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 case CalibrationTypes.SapphireCp:
                     {
                         csb = new CpCalData(TheMercuryInstrument as IDSCInstrument, realTestService);
-                        result = csb.Read(reader);
+                        result = csb.Read(reader, null, null);
                         break;
                     }
                 case CalibrationTypes.IsothermalKCell:
                     {
                         csb = new IsothermalKcellCalData(TheMercuryInstrument as IDSCInstrument, realTestService);
-                        result = csb.Read(reader);
+                        result = csb.Read(reader, null, null);
                         break;
                     }
                 default:
                     {
                         csb = new DscCalData(TheMercuryInstrument as IDSCInstrument, realTestService);
-                        result = csb.Read(reader);
+                        result = csb.Read(reader, null, null);
                         break;
                     }
             }

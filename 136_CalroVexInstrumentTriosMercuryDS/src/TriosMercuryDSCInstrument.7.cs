@@ -359,7 +359,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             {
                 ["ExperimentId"] = test.RestExperimentId.ToString(),
                 ["Name"] = test.ProcedureName ?? test.SampleName ?? "",
-                ["Status"] = test.Status.ToThermalQueueApiString(),
+                ["Status"] = MercuryTestStatusOpenApiMapper.ToThermalQueueApiString(test.Status),
                 ["Position"] = zeroBasedPosition >= 0 ? zeroBasedPosition + 1 : (int?)null,
             };
 

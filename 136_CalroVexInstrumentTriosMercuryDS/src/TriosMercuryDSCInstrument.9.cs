@@ -275,12 +275,12 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 // neither.
                 if (GetDictDouble(dp, "ReferenceMass", out var refMg))
                 {
-                    TrySetReferencePanMassLogged(thermalTrayPan, referenceMass: true, refMg);
+                    TrySetReferencePanMassLogged(thermalTrayPan, sampleMass: true, refMg);
                 }
 
                 if (GetDictDouble(dp, "PanMass", out var massMg))
                 {
-                    TrySetReferencePanMassLogged(thermalTrayPan, referenceMass: false, massMg);
+                    TrySetReferencePanMassLogged(thermalTrayPan, sampleMass: false, massMg);
                 }
             }
 

@@ -223,11 +223,11 @@ namespace CalroVex.InstrumentMercuryTma
 
             // Set has no response action while Get has one; both wait up to 10000 before timing
             // out because the device builds the procedure.
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.SetProcedure, nameof(TMACmdSetProcedureAction),
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Set, nameof(TMACmdSetProcedureAction),
                                 new TMACmdSetProcedureAction(),
                                 null) { ResponseTimeout = 10000, }); // must build procedure on device.
 
-            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.GetProcedure, nameof(TMACmdGetProcedureAction),
+            CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, nameof(TMACmdGetProcedureAction),
                                 new TMACmdGetProcedureAction(),
                                 new TMACmdGetProcedureAction()) { ResponseTimeout = 10000, }); // must build procedure on device.
 

@@ -99,8 +99,8 @@ namespace CalroVex.InstrumentGeneralUI
         }
       }
       // Added as taggable, then switched to simple selection right after adding.
-      Graph.Curves.Add(resultsMatrix, GraphCurveSelectionType.TaggableCurve, GraphCurveMoveType.FixedSpotCurve, null);
-      Graph.Curves[0].SelectionType = GraphCurveSelectionType.SimpleCurve;
+      Graph.Curves.Add(resultsMatrix, GraphCurveSelectionType.Points, GraphCurveMoveType.None, null);
+      Graph.Curves[0].SelectionType = GraphCurveSelectionType.Curve;
     }
 
     /// <summary>
@@ -163,8 +163,8 @@ namespace CalroVex.InstrumentGeneralUI
 
       // Title
       Graph.Title.Visible = false;
-      Graph.Title.XPosition = XDisplayPosition.Centred;
-      Graph.Title.YPosition = YDisplayPosition.Below;
+      Graph.Title.XPosition = XDisplayPosition.Center;
+      Graph.Title.YPosition = YDisplayPosition.Bottom;
       Graph.Title.BorderStyle = CommonComponents.Graph.BorderStyle.None;
 
       // Curves
@@ -184,7 +184,11 @@ namespace CalroVex.InstrumentGeneralUI
       if(!doShowToolTip)
         Graph.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       else
-        Graph.BackgroundStyle = BackgroundStyle.White;
+      {
+        // A plain white background.
+        Graph.BackgroundStyle = BackgroundStyle.Solid;
+        Graph.BackgroundColor1 = System.Drawing.Color.White;
+      }
 
       // Generic XY plot properties
       Graph.BorderCurvesArea = CurvesBorderStyle.None;
@@ -300,7 +304,7 @@ namespace CalroVex.InstrumentGeneralUI
       if (graphDefinition.DisplayYAxisAtValue)
       {
         // A dashed line is drawn at YAxisAtValue; otherwise the axis line is hidden.
-        yAxis.Line.Style = GraphLineStyle.Longdash;
+        yAxis.Line.Style = GraphLineStyle.Dash;
         yAxis.Line.DisplayLineAtValue = true;
         yAxis.Line.LineAtValue = graphDefinition.YAxisAtValue;
       }
@@ -309,7 +313,7 @@ namespace CalroVex.InstrumentGeneralUI
         yAxis.Line.Style = GraphLineStyle.None;
       }
 
-      yAxis.TickMarkPresentation.LabelStyle = graphDefinition.DoDisplayTicksY ? TickLabelStyle.Outside : TickLabelStyle.None;
+      yAxis.TickMarkPresentation.LabelStyle = graphDefinition.DoDisplayTicksY ? TickLabelStyle.AllTicks : TickLabelStyle.None;
       // Zero sub-tick intervals, so only main ticks are placed.
       yAxis.TickMarkCalculation.LinearSubTickIntervalCount = 0;
     }
@@ -340,7 +344,7 @@ namespace CalroVex.InstrumentGeneralUI
 
     private void ActivateXTicks()
     {
-      Graph.AxisX1.TickMarkPresentation.LabelStyle = TickLabelStyle.Outside;
+      Graph.AxisX1.TickMarkPresentation.LabelStyle = TickLabelStyle.AllTicks;
       Graph.AxisX1.TickMarkPresentation.Style = TickMarkStyle.Outside;
     }
 
@@ -361,7 +365,8 @@ namespace CalroVex.InstrumentGeneralUI
       Graph.WhatCanBeSelected.Set(DrawingPart.AxisLabels, false);
       Graph.Capabilities.AllAllowed = false;
       Graph.Capabilities.ClearCommands();
-      Graph.Capabilities.AllowListedCommands = Capabilities.ListedCommands.None;
+      // Allow mode with the list cleared permits no command.
+      Graph.Capabilities.AllowListedCommands = Capabilities.ListedCommands.Allow;
     }
 
     /// <summary>
@@ -371,9 +376,9 @@ namespace CalroVex.InstrumentGeneralUI
     /// <param name="showTicks">if set to <c>true</c> shows ticks.</param>
     private void InitializeGraphWhatToDraw(bool showAxisLabel, bool showTicks)
     {
-      Graph.WhatToDraw.Set(DrawingPart.AxisNames,    showAxisLabel);
-      Graph.WhatToDraw.Set(DrawingPart.AxisTickText, showTicks);
-      Graph.WhatToDraw.Set(DrawingPart.AxisTicks,    showTicks);
+      Graph.WhatToDraw.Set(DrawingPart.AxisLabels,   showAxisLabel);
+      Graph.WhatToDraw.Set(DrawingPart.TickLabels,   showTicks);
+      Graph.WhatToDraw.Set(DrawingPart.TickMarks,    showTicks);
       Graph.WhatToDraw.Set(DrawingPart.TaggedPoints, false);
       Graph.WhatToDraw.Set(DrawingPart.TaggedLines,  false);
     }

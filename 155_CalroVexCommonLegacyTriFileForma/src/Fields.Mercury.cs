@@ -312,5 +312,15 @@ namespace CalroVex.Common.LegacyTriFileFormat
         public static readonly Field<float> UserTemperature = new Field<float>(Keyword.Intern(Namespace, "UserTemperature"));
         public static readonly Field<bool> WaitForWeightStabilization = new Field<bool>(Keyword.Intern(Namespace, "WaitForWeightStabilization"));
         public static readonly Field<float> WeightRatio = new Field<float>(Keyword.Intern(Namespace, "WeightRatio"));
+        public static readonly Field<Keyword> CoolerType = new Field<Keyword>(Keyword.Intern(Namespace, "CoolerType"));
+        public static readonly Field<Keyword> LidType = new Field<Keyword>(Keyword.Intern(Namespace, "LidType"));
+        public static readonly Field<long> Calibration = new Field<long>(Keyword.Intern(Namespace, "Calibration"));
+        public static readonly Field<long> MercuryHeatCpStandard = new Field<long>(Keyword.Intern(Namespace, "MercuryHeatCpStandard"));
+        public static readonly Field<long> MultiTempCalKCellAnalysis = new Field<long>(Keyword.Intern(Namespace, "MultiTempCalKCellAnalysis"));
+        public static readonly Field<long> TemperatureCalibrationKCellAnalysis = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationKCellAnalysis"));
+        public static readonly Field<long> TemperatureCalibrationKCellAnalysisByMaterialStandardType = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationKCellAnalysisByMaterialStandardType"));
+        public static readonly Field<long> TemperatureCalibrationKCellAnalysesByMaterialStandardType = TemperatureCalibrationKCellAnalysisByMaterialStandardType;
+        public static readonly Field<long> TemperatureCalibrationRuboAnalysis = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationRuboAnalysis"));
+        public static readonly Field<long> TemperatureCalibrationRuboAnalysisByMaterialStandardType = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationRuboAnalysisByMaterialStandardType"));
     }
 }

@@ -266,11 +266,11 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
             switch (exothermDirection)
             {
-                case MercuryExothermDirectionEnum.Down:
+                case MercuryExothermDirectionEnum.ExothermDown:
                     displayValue = Properties.Resources.Down;
                     break;
 
-                case MercuryExothermDirectionEnum.Up:
+                case MercuryExothermDirectionEnum.ExothermUp:
                     displayValue = Properties.Resources.Up;
                     break;
 

@@ -195,7 +195,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                         // The raw table is listed only when the user level is Advanced or lower.
                         // At other levels, the entry ends after the description and files.
-                        if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                        if (MainApp.App.UserLevel <= UserLevels.Advanced)
                         {
                             // Every table opened here is closed by the matching
                             // CreateCollectionEnd after the loop, so table rows stay nested in the
@@ -271,7 +271,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                         listToReturn.Add(ParameterInformation.CreateSingle(weightResponse.SampleWeight, Common.DataExportSchema.Calibration.SampleWeight, ThermalResources.Properties.Resources.SampleWeight, weightResponse.SampleWeight.ToString(), substituteName: "SampleWeight"));
 
                         // The GUID is listed only for users at the Advanced level or lower.
-                        if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                        if (MainApp.App.UserLevel <= UserLevels.Advanced)
                         {
                             listToReturn.Add(ParameterInformation.CreateString(weightResponse.GUID.ToString(), valueComment: ThermalResources.Properties.Resources.GUID, substituteName: "GUID"));
                         }
@@ -341,7 +341,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                         // Both the point table and the GUID are shown only at the Advanced user
                         // level or lower.
-                        if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                        if (MainApp.App.UserLevel <= UserLevels.Advanced)
                         {
                             listToReturn.Add(ParameterInformation.CreateCollectionStart(Common.DataExportSchema.Calibration.HeatFlowTable));
                             foreach (var item in heatFlowResponse.ListOfCalibrationPoints)
@@ -463,7 +463,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                             listToReturn.Add(ParameterInformation.CreateCollectionEnd(Common.DataExportSchema.Calibration.TemperatureTable));
 
                             // The GUID is listed only at the Advanced user level or lower.
-                            if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                            if (MainApp.App.UserLevel <= UserLevels.Advanced)
                             {
                                 listToReturn.Add(ParameterInformation.CreateString(tempResponse.GUID.ToString(), valueComment: ThermalResources.Properties.Resources.GUID, substituteName: "GUID"));
                             }
@@ -513,7 +513,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                         // The table and the GUID are listed only at the Advanced user level or
                         // lower. Otherwise the entry holds just the name and the date.
-                        if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                        if (MainApp.App.UserLevel <= UserLevels.Advanced)
                         {
                             listToReturn.Add(ParameterInformation.CreateCollectionStart(Common.DataExportSchema.Calibration.DualWeightTemperatureTable));
 
@@ -575,7 +575,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                         // The table and the GUID are listed only at the Advanced user level or
                         // lower.
-                        if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                        if (MainApp.App.UserLevel <= UserLevels.Advanced)
                         {
                             listToReturn.Add(ParameterInformation.CreateCollectionStart(Common.DataExportSchema.Calibration.DualDeltaTTemperatureTable));
                             foreach (var item in dualDeltaTResponse.DualDeltaTList)
@@ -669,7 +669,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                         listToReturn.Add(ParameterInformation.CreateCollectionEnd(Common.DataExportSchema.Calibration.CellConstantTemperatureTable));
 
                         // The GUID is listed only at the Advanced user level or lower.
-                        if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                        if (MainApp.App.UserLevel <= UserLevels.Advanced)
                         {
                             listToReturn.Add(ParameterInformation.CreateString(cellConstantResponse.GUID.ToString(), valueComment: ThermalResources.Properties.Resources.GUID));
                         }
@@ -763,7 +763,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                         // The table and the GUID are listed only at the Advanced user level or
                         // lower.
-                        if (MainApp.App.UserLevel <= UserLevel.Advanced)
+                        if (MainApp.App.UserLevel <= UserLevels.Advanced)
                         {
                             listToReturn.Add(ParameterInformation.CreateCollectionStart(Common.DataExportSchema.Calibration.HeatCapacityTable));
 

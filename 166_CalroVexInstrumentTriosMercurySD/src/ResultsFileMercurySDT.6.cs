@@ -101,7 +101,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 {
                                     ScalarPool.MainBucket.Add(ScalarIds.IsExothermDown);
                                 }
-                                ((SuperValue)ScalarPool.MainBucket[ScalarIds.IsExothermDown]).SetValue(getExothermDirection.ExothermDirection == MercuryExothermDirectionEnum.Down);
+                                ((SuperValue)ScalarPool.MainBucket[ScalarIds.IsExothermDown]).SetValue(getExothermDirection.ExothermDirection == MercuryExothermDirectionEnum.ExothermDown);
                                 break;
 
                             case (uint)Sdt.GetSubstatusEnum.DeltaTCalibration:
@@ -417,7 +417,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 InstrumentItemBase.FromBinary(getExothermDirection, record.Data.GetRange(4, record.Data.Count() - 4), InstrumentProtocolVersion, out error);
                 // Up stays Up, and every other decoded value, including a failed decode, becomes
                 // Down.
-                exothermDirection = getExothermDirection.ExothermDirection == MercuryExothermDirectionEnum.Up ? MercuryExothermDirectionEnum.Up : MercuryExothermDirectionEnum.Down;
+                exothermDirection = getExothermDirection.ExothermDirection == MercuryExothermDirectionEnum.ExothermUp ? MercuryExothermDirectionEnum.ExothermUp : MercuryExothermDirectionEnum.ExothermDown;
             }
             return exothermDirection;
         }
@@ -434,7 +434,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
             var exothermDirection = GetExothermDirection(getRecords);
             if (exothermDirection != MercuryExothermDirectionEnum.Unknown)
             {
-                exoThermDown = exothermDirection == MercuryExothermDirectionEnum.Down;
+                exoThermDown = exothermDirection == MercuryExothermDirectionEnum.ExothermDown;
                 isGoodDirectionValue = true;
             }
             return isGoodDirectionValue;

@@ -97,8 +97,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
         /// </summary>
         public List<MercuryHeatCpStandard> DefaultHeatCpStandards = new List<MercuryHeatCpStandard>()
         {
-            new MercuryHeatCpStandard(DefaultStandardsEnum.SapphireCp, Resources.Sapphire, 1500, 25, GetCpValuesSapphire()),
-            new MercuryHeatCpStandard(DefaultStandardsEnum.PolystyreneCp, Resources.Polystyrene, 1500, -25, new Dictionary<float, float>()
+            new MercuryHeatCpStandard(DefaultStandardsEnum.SapphireHeatCap, Resources.Sapphire, 1500, 25, GetCpValuesSapphire()),
+            new MercuryHeatCpStandard(DefaultStandardsEnum.PolystyreneHeatCap, Resources.Polystyrene, 1500, -25, new Dictionary<float, float>()
             {
                 {-200.00f, 0.36590f},
                 {-197.25f, 0.37590f},

@@ -191,6 +191,39 @@ namespace CalroVex.CommonComponents.UI
         }
 
         /// <summary>
+        /// Starts the browser engine and copies the page files when not done yet, then has
+        /// createBrowser make a browser on the Blockly page (with the messages of the program's
+        /// language) and binds an object whose onBlocklyChanged() the page calls on each change.
+        /// </summary>
+        public static T CreateAndInitializeWebBrowser<T>(Action onBlocklyChanged, Func<string, T> createBrowser) where T : IWebBrowser
+        {
+            InitializeCefSharpIfNecessary();
+            CopyFilesIfNecessary();
+            string page = AddMessagesFileToHtml(Path.Combine(BlocklyRoot, "index.html"), true);
+            T browser = createBrowser(page);
+            browser.JavascriptObjectRepository.Register("blocklyHost", new BlocklyHost(onBlocklyChanged));
+            return browser;
+        }
+
+        /// <summary>
+        /// The object the Blockly page calls when its blocks change.
+        /// </summary>
+        public sealed class BlocklyHost
+        {
+            private readonly Action _onBlocklyChanged;
+
+            public BlocklyHost(Action onBlocklyChanged)
+            {
+                _onBlocklyChanged = onBlocklyChanged;
+            }
+
+            public void onBlocklyChanged()
+            {
+                _onBlocklyChanged?.Invoke();
+            }
+        }
+
+        /// <summary>
         /// Writes a copy of filename with ".html" appended, replacing the line after the marker
         /// with a script tag for the locale. First throws if the marker is missing, and indexing
         /// throws if the marker is the last line.

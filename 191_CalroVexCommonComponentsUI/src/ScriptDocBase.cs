@@ -8,10 +8,9 @@ using System.Threading;
 using ActiproSoftware.UIStudio.Dock;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.TriosPythonScripting;
+using CalroVex.Common.TriosPythonScripting;
 using CalroVex.CommonComponents.UI;
 using CalroVex.Utils;
-using CalroVex.Utils.AppTab;
 using CalroVex.CommonComponents.TriosScripting;
 
 namespace CalroVex.CommonComponents.UI

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.Data;
 using System.IO;
 using System.IO.Compression;
 using System.ComponentModel;
@@ -12,13 +11,11 @@ using System.Windows.Controls.Primitives;
 using System.Xml.Linq;
 using CalroVex.Utils;
 using CefSharp;
-using CalroVex.TriosCommon;
 using CalroVex.CommonComponents.ApplicationSupport;
 using System.Drawing;
 using CalroVex.Common.VisualMethodBuilder.Properties;
 using CefSharp.WinForms;
 using CefSharp.WinForms.Internals;
-using CalroVex.Common.TATA;
 
 namespace CalroVex.CommonComponents.UI
 {

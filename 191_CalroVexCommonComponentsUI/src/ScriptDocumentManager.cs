@@ -661,9 +661,9 @@ namespace CalroVex.CommonComponents.UI
 
             string message = string.Empty;
 
-            using (DialogWrapper<SaveFileDialog> dialogWrapper = DialogWrapper.CreateFromCommonDialog(new SaveFileDialog()))
+            var dlg = new SaveFileDialog();
+            using (DialogWrapper<SaveFileDialog> dialogWrapper = DialogWrapper.CreateFromCommonDialog(dlg))
             {
-                var dlg = dialogWrapper.CommonDialog;
                 dlg.FileName = Path.GetFileName(doc.FileName);
                 dlg.InitialDirectory = Path.GetDirectoryName(doc.FileName);
                 // Visual script documents get the script filter. Every other document type gets

@@ -12,7 +12,6 @@ namespace CalroVex.CommonComponents.UI
     using CalroVex.Common.TriosPythonScripting;
     using CalroVex.CommonComponents.TriosScripting;
     using CalroVex.CommonComponents.ApplicationSupport;
-    using CalroVex.Common.PublicInterfaces.CommonComponents.TriosScripting;
     using CalroVex.Common.VisualMethodBuilder.Properties;
 
     // This is our "singleton" class for launching scripts.  It does several "Instance" type things.  It can run a script and

@@ -88,9 +88,9 @@ namespace CalroVex.CommonComponents.UI {
 
     private void ScriptManager_ActiveDocumentChanged(object sender, DocumentEventArgs e) {
       IDocViewApp app = MainApp.App as IDocViewApp;
-      // Only script files and example scripts are mirrored into the list; other document types
+      // Only script documents (script files and example scripts) are mirrored into the list; other document types
       // leave the selection as it was.
-      if (e.Document != null && (((IAppDocEx)e.Document).Type == DocType.ScriptFile || ((IAppDocEx)e.Document).Type == DocType.ScriptExample)) {
+      if (e.Document != null && ((IAppDocEx)e.Document).Type == (int)AppType.Script) {
         this.ScriptList.SelectScript(e.Document);
       }
     }

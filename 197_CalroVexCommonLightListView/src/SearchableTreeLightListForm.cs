@@ -72,7 +72,7 @@ namespace CalroVex.Common.LightListView
         /// <param name="stringFormatter">stringFormatter for display output</param>
         /// <param name="alignment">alignment of the cell contents</param>
         /// <returns>Header new LightListViewHeader item</returns>
-        public LightListViewHeader AddColumn(string title, int width, bool visible, int dataColumnNumber, IComparer compare, IStringFormatter stringFormatter, StringAlignment alignment)
+        public LightListViewHeader AddColumn(string title, int width, bool visible, int dataColumnNumber, IComparer compare, IStringFormatter stringFormatter, StringAlignment alignment = StringAlignment.Near)
         {
             // The list's own alignment arguments are fixed at Near, and the requested alignment is
             // then applied only to ColumnAlignment.

@@ -339,5 +339,14 @@ namespace CalroVex.MercuryCommonTestService.Model
         {
             RaisePropertyChanged("RemainingRunningQueueTime");
         }
+
+        /// <summary>
+        /// Runs on each real-time signal status while a procedure runs: the running queue's
+        /// remaining time follows the running procedure's progress.
+        /// </summary>
+        private void CheckStatus()
+        {
+            RaiseRemainingRunningQueueTimeChanged();
+        }
     }
 }

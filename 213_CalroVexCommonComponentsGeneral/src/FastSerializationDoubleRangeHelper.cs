@@ -1,5 +1,7 @@
 using System.Linq;
 using System.IO;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Fields = CalroVex.Common.LegacyTriFileFormat.Fields;
 
 namespace CalroVex.CommonComponents.General
 {
@@ -20,6 +22,16 @@ namespace CalroVex.CommonComponents.General
         {
             writer.Write(range.Min);
             writer.Write(range.Max);
+        }
+
+        /// <summary>
+        /// Writes Min then Max as fields of the given entity, so the legacy layout is the same as
+        /// the BinaryWriter overload's and Read reads it back.
+        /// </summary>
+        public static void Write(IWriter writer, EntityId entityId, DoubleRange range)
+        {
+            writer.WriteField(entityId, Fields.MinDouble, range.Min);
+            writer.WriteField(entityId, Fields.MaxDouble, range.Max);
         }
 
         /// <summary>

@@ -3,6 +3,9 @@ using System.Globalization;
 using System.IO;
 using System.Xml;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using Immutable2;
+using DataFormatFunctions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.Variables
 {
@@ -606,6 +609,33 @@ namespace CalroVex.CommonComponents.Variables
             FastWriteContent(writer, o);
 
             writeHelper.PostWrite();
+        }
+
+        /// <summary>
+        /// Writes the dictionary through an IWriter in the layout FastRead reads: the framed block
+        /// with the entry count, then per language the key followed by that VariableText's own
+        /// framed block (written by its FastWrite, so both layouts stay the same).
+        /// </summary>
+        public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
+        {
+            return DataFormatFunctions.WriteObject(writer, context, entityIdToUse,
+                ObjectTypeId, Version, WriteContent);
+        }
+
+        private void WriteContent(IWriter writer, EntityId entityId, object context)
+        {
+            writer.WriteLegacyFormatOnly(Count);
+            foreach (String key in Dictionary.Keys)
+            {
+                writer.WriteLegacyFormatOnly(key);
+                using (MemoryStream stream = new MemoryStream())
+                using (BinaryWriter binaryWriter = new BinaryWriter(stream))
+                {
+                    this[key].FastWrite(binaryWriter, context);
+                    binaryWriter.Flush();
+                    writer.WriteLegacyFormatOnly(stream.ToArray());
+                }
+            }
         }
 
         #endregion

@@ -68,8 +68,31 @@ namespace CefSharp
     {
     }
 
+    /// <summary>The objects a page's scripts may call, by the name they are bound under.</summary>
+    public interface IJavascriptObjectRepository
+    {
+        void Register(string name, object objectToBind);
+    }
+
+    internal sealed class JavascriptObjectRepository : IJavascriptObjectRepository
+    {
+        private readonly Dictionary<string, object> _objects = new Dictionary<string, object>();
+
+        public void Register(string name, object objectToBind)
+        {
+            if (name == null)
+                throw new ArgumentNullException(nameof(name));
+            if (objectToBind == null)
+                throw new ArgumentNullException(nameof(objectToBind));
+            if (_objects.ContainsKey(name))
+                throw new ArgumentException("An object is already bound under the name " + name + ".", nameof(name));
+            _objects.Add(name, objectToBind);
+        }
+    }
+
     public interface IWebBrowser : IDisposable
     {
+        IJavascriptObjectRepository JavascriptObjectRepository { get; }
         event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
         event EventHandler<LoadingStateChangedEventArgs> LoadingStateChanged;
         Task<JavascriptResponse> EvaluateScriptAsync(string script);
@@ -128,6 +151,7 @@ namespace CefSharp.WinForms
 
         public bool IsBrowserInitialized { get; private set; }
         public IContextMenuHandler MenuHandler { get; set; }
+        public IJavascriptObjectRepository JavascriptObjectRepository { get; } = new JavascriptObjectRepository();
 
         /// <summary>There are no developer tools without a web engine.</summary>
         public void ShowDevTools()
@@ -181,6 +205,8 @@ namespace CefSharp.OffScreen
 
         public event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
         public event EventHandler<LoadingStateChangedEventArgs> LoadingStateChanged;
+
+        public IJavascriptObjectRepository JavascriptObjectRepository { get; } = new JavascriptObjectRepository();
 
         public void CreateBrowser()
         {

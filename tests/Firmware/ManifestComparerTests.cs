@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using CalroVex.Rheology.ARES.Common.InstrumentAres;
+using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestComparer;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareShared;
 using CalroVex.Rheology.ARES.G3.Firmware.FirmwareShared.Models;
+using Microsoft.Extensions.Configuration;
 using Xunit;
 using Version = CalroVex.Rheology.ARES.G3.Firmware.FirmwareShared.Models.Version;
 
@@ -47,6 +49,40 @@ namespace CalroVex.Tests.Firmware
 
             Assert.False(response.Ok);
             Assert.Equal(ManifestComparerErrors.UnsupportedVersion, response.Error.Code);
+        }
+        static IConfiguration ManifestFile(string checksum)
+        {
+            var values = new Dictionary<string, string>
+            {
+                ["header:version"] = "1",
+                ["header:instrument"] = "AresG3",
+                ["header:releasedate"] = "2020-03-04",
+                ["header:instrumentRebootRequired"] = "true",
+            };
+            foreach (string key in ManifestV1Constants.REQUIRED_COMPONENT_KEYS)
+            {
+                values["versions:" + key] = "1.2.3.4";
+                values["files:" + key] = key + ".bin";
+                values["sha1checksums:" + key] = checksum;
+                values["forcereload:" + key] = "false";
+            }
+            return new ConfigurationBuilder().AddInMemoryCollection(values).Build();
+        }
+
+        [Fact]
+        public void ManifestIsBuiltFromItsFileAndAClientChecksumMustHoldTwentyBytes()
+        {
+            ManifestBuilderResponse built = ManifestBuilderVersion1.BuildManifest(ManifestFile(new string('a', 40)), true);
+
+            Assert.True(built.Ok);
+            Assert.Equal(new DateTime(2020, 3, 4), built.Data.ReleaseDate);
+            built.Data.FirmwareComponents.TryGet(FirmwareComponents.Core, out FirmwareComponent core);
+            Assert.Equal(new Version(1, 2, 3, 4), core.Version);
+            Assert.Equal(20, core.Checksum.Count);
+
+            ManifestBuilderResponse shortChecksum = ManifestBuilderVersion1.BuildManifest(ManifestFile(new string('a', 38)), true);
+            Assert.False(shortChecksum.Ok);
+            Assert.Equal(ManifestBuilderErrors.InvalidFormat, shortChecksum.Error.Code);
         }
     }
 }

@@ -203,7 +203,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
                             break;
 
                         // when stationary, determine last motion that was sent
-                        case MercuryMotionState.Stationary:
+                        case MercuryMotionState.Stopped:
                             // Opening is the fallback when no closing motion was recorded,
                             // including on first use, when _lastMotionState still holds its
                             // default value.
@@ -231,7 +231,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
         {
             // A busy instrument still allows the furnace button when the busy state is the furnace
             // motion itself, so a moving furnace can be stopped.
-            if (Model.Cortex.InstrumentIsBusy && !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.FurnaceMotion))
+            if (Model.Cortex.InstrumentIsBusy && !Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBFurnaceInMotion))
                 return false;
 
             // The furnace may be moved only while the PCU is online and the control temperature is
@@ -493,7 +493,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
                                 case MercuryMotionState.Opening:
                                     return Resources.StopTheFurnace;
 
-                                case MercuryMotionState.Stationary:
+                                case MercuryMotionState.Stopped:
                                     if (_lastMotionState == MercuryMotionState.Closing)
                                     {
                                         return Resources.CloseTheFurnace;

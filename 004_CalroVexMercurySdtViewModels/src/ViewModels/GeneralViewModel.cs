@@ -295,7 +295,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 			switch ((Model.PCU as ISDTPCU).FurnacePositionState)
 			{
 				//  Close the closed furnace
-				case MercuryFurnacePositionState.Close:
+				case MercuryFurnacePositionState.Closed:
 					stateName = Resources.Close; // "Close";
 					Model.PCU.CloseFurnace(b => { });
 					break;
@@ -305,27 +305,27 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 					Model.PCU.OpenFurnace(b => { });
 					break;
 				//  Furnace position state initialized so we rely on Motion State to determine what to do 
-				case MercuryFurnacePositionState.Initialized:
+				case MercuryFurnacePositionState.Moving:
 					switch ((Model.PCU as ISDTPCU).FurnaceMotionState)
 					{
 						//  Stop the moving furnace that was closing
-						case MercuryMotionState.MovingClosed:
+						case MercuryMotionState.Closing:
 							// Remembers the direction before stopping so the next press while
 							// Stopped resumes it, and FurnaceState offers the matching label.
-							_lastMotionState = MercuryMotionState.MovingClosed;
+							_lastMotionState = MercuryMotionState.Closing;
 							stateName = Resources.stop; // "Stop";
 							Model.PCU.StopMotion();
 							break;
-						case MercuryMotionState.MovingOpen:
+						case MercuryMotionState.Opening:
 							stateName = Resources.stop; // "Stop";
-							_lastMotionState = MercuryMotionState.MovingOpen;
+							_lastMotionState = MercuryMotionState.Opening;
 							Model.PCU.StopMotion();
 							break;
 						// stopped furnace that was closing stopped between fully open and fully closed
 						case MercuryMotionState.Stopped:
 							// Any last motion other than MovingClosed, including the default value
 							// before any stop, resumes by opening.
-							if (_lastMotionState == MercuryMotionState.MovingClosed)
+							if (_lastMotionState == MercuryMotionState.Closing)
 							{
 								stateName = Resources.Close; // "Close";
 								Model.PCU.CloseFurnace(b => { });
@@ -444,19 +444,19 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 					{
 						case MercuryFurnacePositionState.Open:
 							return Resources.OpenTheFurnace;// "Open the furnace";
-						case MercuryFurnacePositionState.Close:
+						case MercuryFurnacePositionState.Closed:
 							return Resources.CloseTheFurnace; // "Close the furnace";
-						case MercuryFurnacePositionState.Initialized:
+						case MercuryFurnacePositionState.Moving:
 							switch ((Model.PCU as ISDTPCU).FurnaceMotionState)
 							{
-								case MercuryMotionState.MovingClosed:
-								case MercuryMotionState.MovingOpen:
+								case MercuryMotionState.Closing:
+								case MercuryMotionState.Opening:
 									return Resources.StopTheFurnace;// "Stop the furnace";
 								// After a stop, offer to continue in the direction last moved. If
 								// the last move was not closing, offer to open.
 								case MercuryMotionState.Stopped:
 									// If the last state was closing offer to close again
-									if (_lastMotionState == MercuryMotionState.MovingClosed)
+									if (_lastMotionState == MercuryMotionState.Closing)
 										return Resources.CloseTheFurnace; // "Close the furnace";
 									return Resources.OpenTheFurnace; // "Open the furnace";
 								default:

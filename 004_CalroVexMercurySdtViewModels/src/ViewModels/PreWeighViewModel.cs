@@ -49,7 +49,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
                 // Runs only while pre-weigh is not in progress, so the running countdown from the
                 // timer is not overwritten. Reading this property also sets EstimatedRemainingTime
                 // as a side effect.
-                if (!SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.PreWeigh))
+                if (!SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBPreWeighInProgress))
                 {
                     var now = DateTime.Now;
                     // Each selected pan counts as one 160 s cycle, e.g. 4 selected pans give 640
@@ -172,7 +172,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
             {
                 // The timer starts only when ProgressMode changes into PreWeigh and the timer is
                 // idle, so repeated notifications do not restart the countdown.
-                if (propertyChangedEventArgs.PropertyName == "ProgressMode" && _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.PreWeigh))
+                if (propertyChangedEventArgs.PropertyName == "ProgressMode" && _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBPreWeighInProgress))
                 {
                     if (!runTimerUpdate.Enabled)
                     {
@@ -231,7 +231,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
         private void runTimerUpdate_Tick(object sender, EventArgs e)
         {
-            if (SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.PreWeigh))
+            if (SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBPreWeighInProgress))
             {
                 // The timer is stopped while the tick is handled and restarted afterwards, so a
                 // slow handler does not overlap the next Elapsed.
@@ -324,7 +324,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
         bool CanStop(Object arg)
         {
-            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.PreWeigh) && SdtInstrument.IsConnected;
+            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBPreWeighInProgress) && SdtInstrument.IsConnected;
         }
     }
 }

@@ -206,7 +206,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 			        // default-result provider supplies the answer when modal dialogs are
 			        // suppressed.
 			        if (TAMessageBox.ShowYesNOMessageBox("AutoSampler Options", "Are you sure you want to apply the Factory Defaults to this autosampler?",
-				        () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get()
+				        () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get()
 					        .Get<IThermal_Mercury_Sdt_MercurySdtViewModels_ModalDialogDefaultResultProvider>()
 					        .MercurySdtViewModels_ViewModels_ServicePageViewModel_PromptFactoryDefaultToAutoSampler()))
 			        {
@@ -226,7 +226,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 				                    dlg.RestoreDirectory = true;
 			                    },
 						        (res, dlg) => dlg.FileName,
-			                    () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get()
+			                    () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get()
 				                    .Get<IThermal_Mercury_Sdt_MercurySdtViewModels_ModalDialogDefaultResultProvider>()
 				                    .MercurySdtViewModels_ViewModels_ServicePageViewModel_PromptSaveFileDialogOnSaveAutoSamplerCSV());
 
@@ -262,7 +262,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 				                    dlg.RestoreDirectory = true;
 			                    },
 						        (res, dlg) => dlg.FileName,
-			                    () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get()
+			                    () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get()
 				                    .Get<IThermal_Mercury_Sdt_MercurySdtViewModels_ModalDialogDefaultResultProvider>()
 				                    .MercurySdtViewModels_ViewModels_ServicePageViewModel_PromptOpenFileDialogOnLoadAutoSamplerCSV());
 

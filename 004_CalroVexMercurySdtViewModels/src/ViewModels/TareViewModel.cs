@@ -68,7 +68,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
                 // While idle the estimate follows the selection. During taring it is left to the
                 // timer, so reading this property cannot reset the countdown.
-                if (!SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.TARING))
+                if (!SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress))
                 {
                     var now = DateTime.Now;
                     // Counts the transducer's tare items, not the tray pans returned below, so the
@@ -157,7 +157,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
                 if (propertyChangedEventArgs.PropertyName == "ProgressMode")
                 {
                     //if we are starting a run
-                    if (_sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.TARING) &&
+                    if (_sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress) &&
                         !runTimerUpdate.Enabled)
                     {
                         StartTimer();
@@ -278,12 +278,12 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
         private bool CanClearAll(object arg)
         {
-            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.IDLE) && SdtInstrument.IsConnected;
+            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.Idle) && SdtInstrument.IsConnected;
         }
 
         private bool CanStop(object arg)
         {
-            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.TARING) && SdtInstrument.IsConnected;
+            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress) && SdtInstrument.IsConnected;
         }
 
         private void StartTimer()
@@ -301,7 +301,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
         private void runTimerUpdate_Tick(object sender, EventArgs e)
         {
-            if (SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.TARING))
+            if (SdtInstrument.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress))
             {
                 // Stopped while updating so a slow handler cannot overlap the next Elapsed event.
                 runTimerUpdate.Stop();

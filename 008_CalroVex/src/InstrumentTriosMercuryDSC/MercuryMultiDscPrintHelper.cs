@@ -106,9 +106,9 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     temp.DoubleValue, temp.Value, Resources.mg, InstrumentConfiguration.ReferencePanMass);
                 this.AppendParameter(parameterList, Resources.PanType, CurrentTest.SelectedPanType.UserDescription, Sample.PanType);
                 this.AppendParameter(parameterList, Resources.Operator, sample.Operator, Operator.Name);
-                this.AppendParameter(parameterList, Resources.project, sample.Project);
+                this.AppendParameter(parameterList, Resources.project, sample.Project, null);
                 this.AppendParameter(parameterList, Resources.Notes, sample.Notes, Sample.Notes);
-                this.AppendParameter(parameterList, Resources.FileName, CurrentTest.AbsoluteFilePath);
+                this.AppendParameter(parameterList, Resources.FileName, CurrentTest.AbsoluteFilePath, null);
             }
 
             return parameterList;

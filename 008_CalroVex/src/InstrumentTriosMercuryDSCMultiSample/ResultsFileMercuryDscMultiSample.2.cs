@@ -391,7 +391,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                             // share the SampleTemperatureTable field and are told apart by index
                             // 0, 1 and 2. The lambdas build the measured/known labels for row i
                             // and the value text.
-                            DSCTemperatureOffsetTable.AddTemperatureTableItems(rc, temp.T0TemperatureTable, DataExportSchema.Calibration.T0TemperatureTable, i => $"{Resources.T0Temperature} {Resources.Measured} {i}", i => $"{Resources.T0Temperature} {Resources.Known} {i}", v => $"{v} {Resources.DegreesC}", Resources.DegreesC);
+                            DSCTemperatureOffsetTable.AddTemperatureTableItems(rc, temp.T0TemperatureTable, DataExportSchema.Calibration.T0TemperatureTable, i => $"{Resources.T0Temperature} {Resources.Measured} {i}", i => $"{Resources.T0Temperature} {Resources.Known} {i}", v => $"{v} {Resources.DegreesC}", Resources.DegreesC, null);
                             DSCTemperatureOffsetTable.AddTemperatureTableItems(rc, temp.SampleATemperatureTable, DataExportSchema.Calibration.SampleTemperatureTable, i => $"{Resources.A} {Resources.Offset} {i}", i => $"{Resources.A} {Resources.Known} {i}", v => $"{v} {Resources.DegreesC}", Resources.DegreesC, 0);
 
                             DSCTemperatureOffsetTable.AddTemperatureTableItems(rc, temp.SampleBTemperatureTable, DataExportSchema.Calibration.SampleTemperatureTable, i => $"{Resources.B} {Resources.Offset} {i}", i => $"{Resources.B} {Resources.Known} {i}", v => $"{v} {Resources.DegreesC}", Resources.DegreesC, 1);

@@ -138,7 +138,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                     calSum = new MultiTempCalData(TheMercuryInstrument as IDSCInstrument, serviceToUse);
                     try
                     {
-                        rtn = calSum.Read(reader);
+                        rtn = calSum.Read(reader, null, null);
                     }
                     catch
                     {
@@ -150,7 +150,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                     calSum = new MultiKcellCalData(TheMercuryInstrument as IDSCInstrument, serviceToUse);
                     try
                     {
-                        rtn = calSum.Read(reader);
+                        rtn = calSum.Read(reader, null, null);
                     }
                     catch
                     {
@@ -160,11 +160,11 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                 case CalibrationTypes.Cp:
                 case CalibrationTypes.MasterCp:
                     calSum = new CpCalData(TheMercuryInstrument as IDSCInstrument, serviceToUse);
-                    rtn = calSum.Read(reader);
+                    rtn = calSum.Read(reader, null, null);
                     break;
                 default:
                     calSum = new DscCalData(TheMercuryInstrument as IDSCInstrument, serviceToUse);
-                    rtn = calSum.Read(reader);
+                    rtn = calSum.Read(reader, null, null);
                     break;
             }
 

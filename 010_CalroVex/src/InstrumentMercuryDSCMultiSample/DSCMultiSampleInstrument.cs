@@ -216,7 +216,7 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample
             this.CommandDefinitions.Add(
                     new CommandDefinition(MercuryDeviceSupport.InstrumentCommandType.WriteOnly,
                                                     nameof(DSCCmdSetProcedureAction),
-                                                    new DSCCmdSetProcedureAction(isModeOfUse: true),
+                                                    new DSCCmdSetProcedureAction(isMultiSample: true),
                                                     null,
                                                     uint.MaxValue,
                                                     int.MaxValue)

@@ -105,7 +105,15 @@ namespace CalroVex.Mercury.DSCUI.ResultsFile
             MercuryDSCResultsExperimentView experimentView = new MercuryDSCResultsExperimentView(doc);
             this.elementHost1.Child = experimentView;
 
-            _printHelper = new InstrumentTriosMercuryDSC.MercuryDscPrintHelper(doc);
+            _printHelper = CreatePrintHelper(doc);
+        }
+
+        /// <summary>
+        /// Makes the print helper of the tab's test; a tab for another DSC kind gives its own.
+        /// </summary>
+        protected virtual MercuryPrintHelper CreatePrintHelper(IAppDoc doc)
+        {
+            return new InstrumentTriosMercuryDSC.MercuryDscPrintHelper(doc);
         }
 
         public override void Print(bool showPrintDialog)

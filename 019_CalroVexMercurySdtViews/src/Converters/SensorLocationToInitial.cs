@@ -17,9 +17,9 @@ internal class SensorLocationToInitial : IValueConverter
         {
             switch (sensorLocation)
             {
-                case MercurySensorLocation.Location1:
+                case MercurySensorLocation.A:
                     return Resources.A;
-                case MercurySensorLocation.Location2:
+                case MercurySensorLocation.B:
                     return Resources.B;
             }
         }
@@ -34,7 +34,7 @@ internal class SensorLocationToInitial : IValueConverter
         {
             // Any string other than the B initial, including empty text, converts back to
             // Location1.
-            return temp == Resources.B ? MercurySensorLocation.Location2 : MercurySensorLocation.Location1;
+            return temp == Resources.B ? MercurySensorLocation.B : MercurySensorLocation.A;
         }
 
         return null;

@@ -48,7 +48,7 @@ namespace CalroVex.MercurySdtViews.Views
                     number++;
 
                     UserControl cntrl = new UserControl();
-                    DataTemplate dataTemplate = (this.ViewModel.SdtInstrument.Cortex.SamplingMode == SampleModeEnum.Dual) ?
+                    DataTemplate dataTemplate = (((ISDTCortex)this.ViewModel.SdtInstrument.Cortex).SamplingMode == SampleModeEnum.Dual) ?
                         this.FindResource("MercurySdtPanDualSampleButton") as DataTemplate :
                         this.FindResource("MercurySdtPanSingleSampleButton") as DataTemplate;
                     cntrl.ContentTemplate = dataTemplate;
@@ -88,7 +88,7 @@ namespace CalroVex.MercurySdtViews.Views
 
         private void UpdateTextOnButton()
         {
-            DataTemplate dataTemplate = (this.ViewModel.SdtInstrument.Cortex.SamplingMode == SampleModeEnum.Dual) ?
+            DataTemplate dataTemplate = (((ISDTCortex)this.ViewModel.SdtInstrument.Cortex).SamplingMode == SampleModeEnum.Dual) ?
                 this.FindResource("MercurySdtPanDualSampleButton") as DataTemplate :
                 this.FindResource("MercurySdtPanSingleSampleButton") as DataTemplate;
 
@@ -117,7 +117,7 @@ namespace CalroVex.MercurySdtViews.Views
 
                 // In single sample mode a pan at the reference sensor position cannot be toggled;
                 // this throws if no tray entry has the same pan number.
-                if (this.ViewModel.Model.InstrumentService.Cortex.SamplingMode == SampleModeEnum.Single && this.ViewModel.Model.Tray.FirstOrDefault(x => x.PanNumber == pan.TrayNumber).SensorPosition == MercurySensorLocation.Ref)
+                if (((ISDTCortex)this.ViewModel.Model.InstrumentService.Cortex).SamplingMode == SampleModeEnum.Single && this.ViewModel.Model.Tray.FirstOrDefault(x => x.PanNumber == pan.TrayNumber).SensorPosition == MercurySensorLocation.Reference)
                 {
                     return;
                 }

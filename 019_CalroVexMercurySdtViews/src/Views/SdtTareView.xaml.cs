@@ -38,7 +38,7 @@ namespace CalroVex.MercurySdtViews.Views
         {
             // The tare view uses different resource keys from the pre-weigh view for the same
             // single and dual looks.
-            DataTemplate dataTemplate = (this.ViewModel.SdtInstrument.Cortex.SamplingMode == SampleModeEnum.Dual) ?
+            DataTemplate dataTemplate = (((ISDTCortex)this.ViewModel.SdtInstrument.Cortex).SamplingMode == SampleModeEnum.Dual) ?
                 this.FindResource("MercurySdtPanButtonDualSample") as DataTemplate :
                 this.FindResource("MercurySdtPanButtonSingleSample") as DataTemplate;
 
@@ -77,7 +77,7 @@ namespace CalroVex.MercurySdtViews.Views
                     number++;
 
                     UserControl cntrl = new UserControl();
-                    DataTemplate dataTemplate = (this.ViewModel.SdtInstrument.Cortex.SamplingMode == SampleModeEnum.Dual) ?
+                    DataTemplate dataTemplate = (((ISDTCortex)this.ViewModel.SdtInstrument.Cortex).SamplingMode == SampleModeEnum.Dual) ?
                         this.FindResource("MercurySdtPanButtonDualSample") as DataTemplate :
                         this.FindResource("MercurySdtPanButtonSingleSample") as DataTemplate;
                     cntrl.ContentTemplate = dataTemplate;

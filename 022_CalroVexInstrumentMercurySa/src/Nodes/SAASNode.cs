@@ -124,7 +124,7 @@ namespace CalroVex.InstrumentMercurySa.Nodes
         private bool _panPunchDisable;
 
         private MercuryFurnacePositionState _furnacePositionState;
-        private TrayTypeEnum _trayType = TrayTypeEnum.UndefinedTray;
+        private TrayTypeEnum _trayType = TrayTypeEnum.None;
 
         // force cal 
         private List<SAForceCalTable> _forceCalTable = new List<SAForceCalTable>();
@@ -671,7 +671,7 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                              // open sensor is checked first, then the close sensor. If neither is
                              // active, the position is Unknown.
                              case MovingStatuses.DoorStatus_Open:
-                               FurnaceMotionState = MercuryMotionState.Static;
+                               FurnaceMotionState = MercuryMotionState.Stopped;
                                if (motionstatus.FurnaceOpenSensor == CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.SensorStates.Active)
                                   FurnacePositionState = MercuryFurnacePositionState.Open;
                                else if (motionstatus.FurnaceCloseSensor == CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.SensorStates.Active)
@@ -682,11 +682,11 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                             // While the door is moving the position is Unknown, so it cannot be
                             // read as still open or closed.
                             case MovingStatuses.DoorStatus_Moving_Open:
-                                FurnaceMotionState = MercuryMotionState.IsOpening;
+                                FurnaceMotionState = MercuryMotionState.Opening;
                                 FurnacePositionState = MercuryFurnacePositionState.Unknown;
                                 break;
                             case MovingStatuses.DoorStatus_Moving_Close:
-                                FurnaceMotionState = MercuryMotionState.IsClosing;
+                                FurnaceMotionState = MercuryMotionState.Closing;
                                 FurnacePositionState = MercuryFurnacePositionState.Unknown;
                                 break;
                             case MovingStatuses.DoorStatus_NotDone:

@@ -38,8 +38,8 @@ namespace CalroVex.InstrumentMercurySa.Nodes
         bool _isHiResEnabled;
         bool _pumpEnable;
         bool _heatExchangerEnable = false;
-        StopRunEnum _saturatorOption = StopRunEnum.DontStop;
-        StopRunEnum _auxGasConcOption = StopRunEnum.DontStop;
+        StopRunEnum _saturatorOption = StopRunEnum.ContinueRunningQueue;
+        StopRunEnum _auxGasConcOption = StopRunEnum.ContinueRunningQueue;
 
         /// <summary>
         /// Sentinel readings that must never reach the flow-rate properties. When one arrives, the
@@ -152,7 +152,7 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                     if (result.Result == InstrumentCommandResult.Success)
                     {
                         SAGetMakeupPumpEnableResponse response = result.Response as SAGetMakeupPumpEnableResponse;
-                        _pumpEnable = response.PumpEnable == (float)SAPumpEnableEnum.Disable;
+                        _pumpEnable = response.PumpEnable == (float)SAPumpEnableEnum.Enable;
                         RaisePropertyChanged(nameof(PumpEnable));
                     }
                 }
@@ -373,11 +373,11 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                     // StopRun sends the stop-and-resume-on-fill code and ResumeProc sends the
                     // resume-without-fill code. Every other StopRunEnum value, including DontStop,
                     // sends the no-stop code.
-                    if (value == StopRunEnum.StopRun)
+                    if (value == StopRunEnum.StopImmediately)
                     {
                         command.StopOnError = (uint)SAStopOnSauratorFluidEnum.StopLowReservoirResumeOnFillSat;
                     }
-                    else if (value == StopRunEnum.ResumeProc)
+                    else if (value == StopRunEnum.StopAfterRun)
                     {
                         command.StopOnError = (uint)SAStopOnSauratorFluidEnum.StopLowReservoirResumeNoFill;
                     }
@@ -422,11 +422,11 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                     SASetStopOnAuxGasConcCommand command = new SASetStopOnAuxGasConcCommand();
                     // The mapping mirrors SaturatorOption. Any value that is neither StopRun nor
                     // ResumeProc sends DontStopLowConc.
-                    if (value == StopRunEnum.StopRun)
+                    if (value == StopRunEnum.StopImmediately)
                     {
                         command.StopOnError = (uint)SAStopOnAuxGasConcEnum.StopRunLowConc;
                     }
-                    else if (value == StopRunEnum.ResumeProc)
+                    else if (value == StopRunEnum.StopAfterRun)
                     {
                         command.StopOnError = (uint)SAStopOnAuxGasConcEnum.ResumeLowConc;
                     }
@@ -618,13 +618,13 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                     switch ((result.Response as SAGetStopOnSauratorFluidResponse).StopOnError)
                     {
                         case (int)SAStopOnSauratorFluidEnum.NoStopOnLowReservoir:
-                            _saturatorOption = StopRunEnum.DontStop;
+                            _saturatorOption = StopRunEnum.ContinueRunningQueue;
                             break;
                         case (int)SAStopOnSauratorFluidEnum.StopLowReservoirResumeNoFill:
-                            _saturatorOption = StopRunEnum.ResumeProc;
+                            _saturatorOption = StopRunEnum.StopAfterRun;
                             break;
                         case (int)SAStopOnSauratorFluidEnum.StopLowReservoirResumeOnFillSat:
-                            _saturatorOption = StopRunEnum.StopRun;
+                            _saturatorOption = StopRunEnum.StopImmediately;
                             break;
                     }
                 }
@@ -636,13 +636,13 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                     switch (((SAGetStopOnAuxGasConcResponse)result.Response).StopOnError)
                     {
                         case (int)SAStopOnAuxGasConcEnum.DontStopLowConc:
-                            _auxGasConcOption = StopRunEnum.DontStop;
+                            _auxGasConcOption = StopRunEnum.ContinueRunningQueue;
                             break;
                         case (int)SAStopOnAuxGasConcEnum.ResumeLowConc:
-                            _auxGasConcOption = StopRunEnum.ResumeProc;
+                            _auxGasConcOption = StopRunEnum.StopAfterRun;
                             break;
                         case (int)SAStopOnAuxGasConcEnum.StopRunLowConc:
-                            _auxGasConcOption = StopRunEnum.StopRun;
+                            _auxGasConcOption = StopRunEnum.StopImmediately;
                             break;
                     }
                 }

@@ -333,7 +333,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 
                 // The item is shown only when its WhenToShow includes Single or Multiple; with
                 // neither flag it never shows.
-                if ((infoItem.TextItem.WhenToShow & (SampleInformationWhen.Multiple | SampleInformationWhen.Single)) != 0)
+                if ((infoItem.TextItem.WhenToShow & (GraphTextShow.IfAllSame | GraphTextShow.SingleFileOnly)) != 0)
                 {
                     if (standardFileCount == 1)
                     {

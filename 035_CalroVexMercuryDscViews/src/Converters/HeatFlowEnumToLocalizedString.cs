@@ -61,7 +61,7 @@ namespace CalroVex.MercuryDscViews.Converters
         /// <param name="culture">The culture to use in the converter.</param>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (SelectedGas)value;
+            return (MercuryHeatFlowType)value;
         }
 
         #endregion // IValueConverter

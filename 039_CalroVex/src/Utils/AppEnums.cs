@@ -45,7 +45,8 @@ namespace CalroVex.Utils
         LocalMachine = AllUsers,
         Department = AllUsers,
         Shared = AllUsers,
-        Local = CurrentUser
+        Local = CurrentUser,
+        App = AllUsers
     }
 
     public enum DocumentType

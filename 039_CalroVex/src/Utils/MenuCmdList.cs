@@ -133,6 +133,7 @@ namespace CalroVex.Utils
         public const string ViewScope = "ViewScope";
 
         public const string ViewCamera = "ViewCamera";
+        public const string Automate = "Automate";
         public const string ViewNotifications = "ViewNotifications";
 
         public const string ViewVisualMethodBuilder = "ViewVisualMethodBuilder";

@@ -104,8 +104,13 @@ namespace CalroVex.Utils
 												string key = null,
 												string units = null,
 												ParameterInformationExportMode exportModes = ParameterInformationExportMode.OriginalText,
-												Int32? sampleIndex = null)
+												Int32? sampleIndex = null,
+														string substituteName = null, string optionName = null,
+														ParameterInformationExportMode? exportMode = null)
 		{
+			// substituteName and optionName stand for the resource ID, exportMode for exportModes.
+			resourceId = resourceId ?? substituteName ?? optionName;
+			exportModes = exportMode ?? exportModes;
 			// Section headers carry no export field and always store as String; the raw value is
 			// null here, so the base constructor falls back to the display text.
 			return new ParameterInformation(ParameterInformationType.Value, name, value,
@@ -230,14 +235,23 @@ namespace CalroVex.Utils
 		/// <summary>
 		/// Creates an export description with a string Value and a DataExportField
 		/// </summary>
-		public static ParameterInformation CreateString(string value, IField<String> dataExportField,
+		public static ParameterInformation CreateString(string value, IField<String> dataExportField = null,
 														OptionalArgument<string> name = default(OptionalArgument<string>),
 														Guid id = default(Guid),
 														string resourceId = null, bool isVisible = false,
 														string key = null, string units = null,
 														ParameterInformationExportMode exportModes = ParameterInformationExportMode.All,
-														Int32? sampleIndex = null)
+														Int32? sampleIndex = null,
+														string valueComment = null, string substituteName = null, string optionName = null,
+														ParameterInformationExportMode? exportMode = null, ParameterInformationExportMode? mode_p = null)
 		{
+			// substituteName and optionName stand for the resource ID, exportMode for exportModes.
+			resourceId = resourceId ?? substituteName ?? optionName;
+			exportModes = exportMode ?? mode_p ?? exportModes;
+			// valueComment is the text shown beside the value, i.e. the name, when no name is given.
+			string givenName;
+			if (!name.TryGetValue(out givenName) && valueComment != null)
+				name = valueComment;
 			// The string is used both as the display text and the raw value, so export and UI
 			// always agree.
 			return new ParameterInformation(ParameterInformationType.Value, name, value,
@@ -295,8 +309,13 @@ namespace CalroVex.Utils
 														string resourceId = null, bool isVisible = false,
 														string key = null, string units = null,
 														ParameterInformationExportMode exportModes = ParameterInformationExportMode.All,
-														Int32? sampleIndex = null)
+														Int32? sampleIndex = null,
+														string substituteName = null, string optionName = null,
+														ParameterInformationExportMode? exportMode = null)
 		{
+			// substituteName and optionName stand for the resource ID, exportMode for exportModes.
+			resourceId = resourceId ?? substituteName ?? optionName;
+			exportModes = exportMode ?? exportModes;
 			// The default display text uses the current culture's ToString(), so the decimal
 			// separator can differ between machines while the raw double stays exact.
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
@@ -315,8 +334,13 @@ namespace CalroVex.Utils
 														string resourceId = null, bool isVisible = false,
 														string key = null, string units = null,
 														ParameterInformationExportMode exportModes = ParameterInformationExportMode.All,
-														Int32? sampleIndex = null)
+														Int32? sampleIndex = null,
+														string substituteName = null, string optionName = null,
+														ParameterInformationExportMode? exportMode = null)
 		{
+			// substituteName and optionName stand for the resource ID, exportMode for exportModes.
+			resourceId = resourceId ?? substituteName ?? optionName;
+			exportModes = exportMode ?? exportModes;
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v => v.ToString()),
 											id, resourceId, false, isVisible, key, units,
 											dataExportField, exportModes, ValueStorageType.Float,
@@ -333,8 +357,13 @@ namespace CalroVex.Utils
 														string resourceId = null, bool isVisible = false,
 														string key = null, string units = null,
 														ParameterInformationExportMode exportModes = ParameterInformationExportMode.All,
-														Int32? sampleIndex = null)
+														Int32? sampleIndex = null,
+														string substituteName = null, string optionName = null,
+														ParameterInformationExportMode? exportMode = null)
 		{
+			// substituteName and optionName stand for the resource ID, exportMode for exportModes.
+			resourceId = resourceId ?? substituteName ?? optionName;
+			exportModes = exportMode ?? exportModes;
 			// The default display text uses the current culture's DateTime format; export reads
 			// the raw DateTime instead.
 			return new ParameterInformation(ParameterInformationType.Value, name, value.GetValueOrDefault(rawValue, v=>v.ToString()),

@@ -1233,7 +1233,7 @@ namespace CalroVex.InstrumentTriosJalraRix
             ICalibrationSummaryBase calibrationSummaryBase = new GartanorTempCalData((object)TheMercuryInstrument as IJalraRixInstrument, testService1);
             // The summary is returned only when it reads without error and holds a temperature
             // calibration polynomial response.
-            return !(calibrationSummaryBase.Read(reader, null) && calibrationSummaryBase.InstrumentResponse is GartanorCmdGetTemperatureCalibrationPolynomialResponse) ? null : calibrationSummaryBase;
+            return !(calibrationSummaryBase.Read(reader, null, null) && calibrationSummaryBase.InstrumentResponse is GartanorCmdGetTemperatureCalibrationPolynomialResponse) ? null : calibrationSummaryBase;
         }
 
         protected override void LoadInInstrumentSpecificUserViews()

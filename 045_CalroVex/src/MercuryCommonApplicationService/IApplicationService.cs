@@ -56,6 +56,9 @@ namespace CalroVex.MercuryCommonApplicationService
         JPNDSC25 = DSC25JPN,
         Invalid = Unknown,
         DSC2500M = 34,
+        QSampler05 = 35,
+        TechSample = 36,
+        MicroSample = 37,
     }
 
     public enum TarePreweigh { Tare, Preweigh, _preweigh = Preweigh }

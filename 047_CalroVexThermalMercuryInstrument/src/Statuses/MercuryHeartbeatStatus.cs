@@ -277,7 +277,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
    /// </remarks>  
    /// 
    public class MercuryGetHeartbeatStatusResponse
-      : MercuryResponse
+      : MercuryResponse, CalroVex.Common.MercuryDeviceSupport.IInstrumentItemBinaryWritable
    {
 	   public MercuryHeartbeatStatus MercuryHeartbeatStatus
 	   {

@@ -31,8 +31,8 @@ namespace CalroVex.MercurySaViews.Converters {
 				default: return false;
 			}
 
-			var visibleStep =  ( step == WeightCalStep.Point2 ) || ( step == WeightCalStep.Point3 );
-			var visibleWaiting = ( state == WeightCalibrationStates.waiting );
+			var visibleStep =  ( step == WeightCalStep.Lower ) || ( step == WeightCalStep.Upper );
+			var visibleWaiting = ( state == WeightCalibrationStates.WaitingForUser );
 			// For example, Point2 while waiting gives true, Point3 while not waiting gives false,
 			// and any other step gives true.
 			return !visibleStep || visibleWaiting;

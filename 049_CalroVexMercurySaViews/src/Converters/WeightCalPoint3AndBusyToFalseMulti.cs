@@ -32,8 +32,8 @@ namespace CalroVex.MercurySaViews.Converters {
 			}
 
 			// Point3 while not waiting gives false, and everything else gives true.
-			var visibleStep =  ( step == WeightCalStep.Point3);
-			var visibleWaiting = ( state == WeightCalibrationStates.waiting );
+			var visibleStep =  ( step == WeightCalStep.Upper);
+			var visibleWaiting = ( state == WeightCalibrationStates.WaitingForUser );
 			return !visibleStep || visibleWaiting;
 		}
 

@@ -45,7 +45,7 @@ namespace CalroVex.MercurySaViews.Converters {
 			switch ( calMode ){
 				// In manual mode the pan weight is real minus nominal for point 2. For example,
 				// 10.25 - 10.0 gives 0.25.
-				case WeightCalibrationModes.manual : return (realWeight2 -nominalWeight2);
+				case WeightCalibrationModes.Manual : return (realWeight2 -nominalWeight2);
 				// In direct mode the point 3 reading is shown as it is. Any other mode shows
 				// Unknown.
 				case WeightCalibrationModes.direct:  return realWeight3;

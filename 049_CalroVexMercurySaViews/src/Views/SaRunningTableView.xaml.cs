@@ -65,16 +65,16 @@ namespace CalroVex.MercurySaViews.Views
             switch (action)
             {
                 case "FillDownSelectedData":
-                    fill = FillType.FillDown;
+                    fill = FillType.FillDownSelectedData;
                     break;
                 case "FillUpSelectedData":
-                    fill = FillType.FillUp;
+                    fill = FillType.FillUpSelectedData;
                     break;
                 case "FillDownAndIncrement":
-                    fill = FillType.FillDownIncrement;
+                    fill = FillType.FillDownAndIncrement;
                     break;
                 case "FillUpAndDecrement":
-                    fill = FillType.FillUpDecrement;
+                    fill = FillType.FillUpAndDecrement;
                     break;
                 case "ApplyToAllRows":
                     fill = FillType.ApplyToAllRows;

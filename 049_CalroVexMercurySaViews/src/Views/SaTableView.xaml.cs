@@ -61,19 +61,19 @@ namespace CalroVex.MercurySaViews.Views
             switch (action)
             {
                 case "FillDownSelectedData":
-                    fillType = FillType.Down;
+                    fillType = FillType.FillDownSelectedData;
                     break;
                 case "FillUpSelectedData":
-                    fillType = FillType.Up;
+                    fillType = FillType.FillUpSelectedData;
                     break;
                 case "FillDownAndIncrement":
-                    fillType = FillType.DownInc;
+                    fillType = FillType.FillDownAndIncrement;
                     break;
                 case "FillUpAndDecrement":
-                    fillType = FillType.UpDec;
+                    fillType = FillType.FillUpAndDecrement;
                     break;
                 case "ApplyToAllRows":
-                    fillType = FillType.All;
+                    fillType = FillType.ApplyToAllRows;
                     break;
                 case "BoxSelectionFill":
                     innerCell = this.datagrid1.CurrentCell;

@@ -30,13 +30,13 @@ namespace CalroVex.TmaViews.Converters
                 {
                     // Force, strain and stress each map to one localized unit; NONE deliberately
                     // shows no unit, the same as an unlisted member.
-                    case ProcedureParameterTypeEnum.PROCEDURE_FORCE:
+                    case ProcedureParameterTypeEnum.Force:
                         return Resources.Newton;
-                    case ProcedureParameterTypeEnum.PROCEDURE_NONE:
+                    case ProcedureParameterTypeEnum.None:
                         return "";
-                    case ProcedureParameterTypeEnum.PROCEDURE_STRAIN:
+                    case ProcedureParameterTypeEnum.Strain:
                         return Resources.Percent;
-                    case ProcedureParameterTypeEnum.PROCEDURE_STRESS:
+                    case ProcedureParameterTypeEnum.Stress:
                         return Resources.MPa;
                 }
             }

@@ -60,10 +60,10 @@ namespace CalroVex.TmaViews.Views
             switch (action)
             {
                 case "FillDownSelectedData":
-                    fillType = FillType.FillDown;
+                    fillType = FillType.FillDownSelectedData;
                     break;
                 case "FillUpSelectedData":
-                    fillType = FillType.FillUp;
+                    fillType = FillType.FillUpSelectedData;
                     break;
                 case "FillDownAndIncrement":
                     fillType = FillType.FillDownAndIncrement;
@@ -72,7 +72,7 @@ namespace CalroVex.TmaViews.Views
                     fillType = FillType.FillUpAndDecrement;
                     break;
                 case "ApplyToAllRows":
-                    fillType = FillType.ApplyToAll;
+                    fillType = FillType.ApplyToAllRows;
                     break;
                 case "BoxSelectionFill":
                     // Box fill starts from the grid's StartCell and ignores the right-clicked

@@ -43,6 +43,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         DMATareDispl,
         Repeat,
         AutoTrim,
-        ImplantationBFD
+        ImplantationBFD,
+        Gap
     }
 }

@@ -14,6 +14,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         MotorFricChk = 6,
         PeakHold = 7,
         BearingTest = 8,
-        RampLoop = 9
+        RampLoop = 9,
+        Simple_Shear_Rate_Ramp = 10,
+        Simple_Stress_Ramp = 11,
+        Soak = 12
     }
 }

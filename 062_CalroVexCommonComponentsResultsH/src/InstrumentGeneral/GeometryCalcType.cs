@@ -9,5 +9,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Linear = 0x0001,
         MeanLinear = 0x0002,
         HarmonicLinear = 0x0003,
+        Constant = 0x0004,
     }
 }

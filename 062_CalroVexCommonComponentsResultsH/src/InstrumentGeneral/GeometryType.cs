@@ -99,6 +99,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         HighSensitivityPressureCell = 113,
         RheoImpedanceParallelPlate = 114,
         HelicbrivoTo = 120,
+        CompressionSphere_Geometry = 121,
 
         InterfacialDWR = 200,
 
@@ -108,6 +109,21 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         /// </summary>
         DMAClampBase = 300,
         ElectroForceClampBase = 400,
+        ForceLinearBendingBeam = ElectroForceClampBase + 1,
+        ForceLinearCantilever = ElectroForceClampBase + 2,
+        ForceLinearCantilever3Point = ElectroForceClampBase + 3,
+        ForceLinearCantilever3PointSx = ElectroForceClampBase + 4,
+        ForceLinearCompressionClamps = ElectroForceClampBase + 5,
+        ForceLinearCompressionPlatenHeldInPlace = ElectroForceClampBase + 6,
+        ForceLinearCompressionPlatenSphericalJoint = ElectroForceClampBase + 7,
+        ForceLinearExtensionPlatenSphericalJoint = ElectroForceClampBase + 8,
+        ForceLinearMultipleCantilevers = ElectroForceClampBase + 9,
+        ForceLinearSingleCantileverWithFixture = ElectroForceClampBase + 10,
+        ForceLinearTensionClamps = ElectroForceClampBase + 11,
+        ForceLinearTensionConstSsrOriginal = ElectroForceClampBase + 12,
+        ForceLinearTensionConstSsrVaryingCrossSection = ElectroForceClampBase + 13,
+        ForceLinearTensionInitSsrOriginal = ElectroForceClampBase + 14,
+        ForceLinearTensionInitSsrVaryingCrossSection = ElectroForceClampBase + 15,
     }
 
 }

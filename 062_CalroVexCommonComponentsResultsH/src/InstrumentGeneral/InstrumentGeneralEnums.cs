@@ -31,6 +31,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         /// This value is 8, not 2, which leaves a gap after FullScale.
         /// </summary>
         FullScaleExpanded = 8,
+        ZeroToMaxValue = 12,
+        ZeroCenter = 13,
     }
 
     /// <summary>

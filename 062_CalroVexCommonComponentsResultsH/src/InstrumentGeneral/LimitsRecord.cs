@@ -469,6 +469,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
       GreaterThan = 128,
       Negate = 256,
       SmallerThan = 512,
+      EnterMinNoGreater = 1024,
+      EnterMaxNoGreater = 2048,
+      NaNInvalid = 4096,
+      LimitRequired = 8192,
     };
 
     /// <summary>

@@ -21,12 +21,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
 
         public override string FileNameModifier
         {
-            get { return Properties.FileNameModifierCoxMerz; }
+            get { return Properties.Resources.FileNameModifierCoxMerz; }
         }
 
         public override string TransformationName
         {
-            get { return Properties.TransformationNameCoxMerz; }
+            get { return Properties.Resources.TransformationNameCoxMerz; }
         }
 
         #region Public Methods

@@ -25,12 +25,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
 
         public override string FileNameModifier
         {
-            get { return Properties.FileNameModifierParallelPlate; }
+            get { return Properties.Resources.FileNameModifierParallelPlate; }
         }
 
         public override string TransformationName
         {
-            get { return Properties.TransformationNameParallelPlate; }
+            get { return Properties.Resources.TransformationNameParallelPlate; }
         }
 
         #region Public Methods

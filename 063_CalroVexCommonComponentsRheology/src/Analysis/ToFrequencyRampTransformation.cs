@@ -131,7 +131,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
                         var tempNameDisplay = VariablesManager.Instance.FindVariable(VariableConstants.Temperature);
                         // The kelvin value is turned back to degrees before conversion to display
                         // units for the step name.
-                        var displayValue = tempNameDisplay.ConvertToDisplay(temperature + ZeroKelvin, ((IVariablesApp)MainApp.App).VariablesHandler.VariablePreferences);
+                        var displayValue = tempNameDisplay.ConvertToDisplay(temperature + ZeroKelvin, ((IVariablesApp)MainApp.App).VariablesHandler.VariablePreferences, null);
                         displayValue = Math.Round(displayValue * 10.0) / 10.0;
 
                         var displayUnits = displayValue.ToString("f1") + " " + tempNameDisplay.GetCurrentUnits(((IVariablesApp)MainApp.App).VariablesHandler.VariablePreferences);
@@ -235,7 +235,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
                                 step.Matrix.SetValue(sgDoublePrime, pointIndex, gDoublePrime[pointIndex]);
                             } 
                         }
-                        step.RampType = RampType.Frequency;
+                        step.RampType = (int)ResultsHandler.InstrumentGeneral.OscillationRampType.Frequency;
                         step.BackupPoints(0, step.Matrix.PointCount);
 
                     }

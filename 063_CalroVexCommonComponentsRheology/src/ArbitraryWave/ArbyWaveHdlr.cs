@@ -1,4 +1,6 @@
 using CalroVex.CommonComponents.General;
+using ArbyHdlr = CalroVex.CommonComponents.InstrumentAresG2.ArbyHdlr;
+using ArbyWave = CalroVex.CommonComponents.InstrumentAresG2.ArbyWave;
 
 namespace CalroVex.CommonComponents.RheologyGeneral.ArbitraryWave
 {

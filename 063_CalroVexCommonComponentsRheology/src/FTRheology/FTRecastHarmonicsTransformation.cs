@@ -84,7 +84,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
                     harmonics.Add(i + 1);
                 }
 
-                const RampType NEW_RAMPTYPE = RampType.Multiple_Frequency;
+                const CommonComponents.ResultsHandler.InstrumentGeneral.OscillationRampType NEW_RAMPTYPE = CommonComponents.ResultsHandler.InstrumentGeneral.OscillationRampType.Multiwave;
 
                 // When the interfacial stress column is present, the new steps copy the first
                 // step's variables instead of the fixed list, and calculated variables are not

@@ -129,7 +129,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 			// power spectrum.
 			if (FTRheologyOption.Present
 					&& (!(results[index].ProcedureType != ProcedureType.OscStrRam
-							|| ((results[index].RampType != (int)RampType.OscAmp && results[index].RampType != (int)RampType.Oscillation)
+							|| ((results[index].RampType != (int)OscillationRampType.Amplitude && results[index].RampType != (int)OscillationRampType.Frequency)
 									|| !CheckVariables(results[index], out error))) ||
 							results[index].ProcedureType == ProcedureType.OscManual))
 			{
@@ -1125,7 +1125,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 			// The output step is an oscillation step with a time ramp and no default variables,
 			// one row per harmonic.
 			IResultsZone newStep = newResults.AddZone(ProcedureType.OscStrPst, ResultsFile.AddDefaultVariables.None, false, false, false, false);
-			newStep.RampType = (int)RampType.OscTime;
+			newStep.RampType = (int)OscillationRampType.Time;
 			newStep.Name = string.Format("{0} {1}", step.Name, Properties.Resources.FileNameModifierOscillation);
 
 			newStep.Matrix.AddVariable(_isInterfacial ? RheologyVariableConstants.GPrimeInterfacial : VariableConstants.GPrime);
@@ -1359,7 +1359,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 			newStep.Matrix.AddVariable(RheologyVariableConstants.ChebishevE3Intensity);
 			newStep.Matrix.AddVariable(RheologyVariableConstants.ChebishevV3Intensity);
 
-			newStep.RampType = (int)RampType.Oscillation;
+			newStep.RampType = (int)OscillationRampType.Frequency;
 			newStep.Matrix.AddAvailableCalculatedVariables();
 
 			return newStep;
@@ -1403,11 +1403,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 				double oscStrain = summaryStep.Matrix.GetDouble(VariableConstants.OscillatoryStrain, 0);
 				if (Math.Abs(oscStrain / otherStrain - 1.0) > 0.03)
 				{
-					summaryStep.RampType = (int)RampType.OscAmp;
+					summaryStep.RampType = (int)OscillationRampType.Amplitude;
 				}
 				if (Math.Abs(firstAngularFrequency / firstAngularFrequency - 1.0) > 1.03)
 				{
-					summaryStep.RampType = (int)RampType.OscTime;
+					summaryStep.RampType = (int)OscillationRampType.Time;
 				}
 			}
 		}
@@ -1420,7 +1420,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 		{
 			get
 			{
-				ResultsDocDefaultViews defaultViews = new ResultsDocDefaultViews(available: false, preferred: ResultsDocDefaultViewType.Props);
+				ResultsDocDefaultViews defaultViews = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.Props);
 				return defaultViews;
 			}
 		}

@@ -260,7 +260,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
         {
             get
             {
-                var defaultViews = new ResultsDocDefaultViews (/*releaseOnChanges*/ false, ResultsDocDefaultViewType.XYScatterGraphDataViewSet);
+                var defaultViews = new ResultsDocDefaultViews (/*releaseOnChanges*/ false, ResultsDocDefaultViewType.XyPlot);
                 return defaultViews;
             }
         }

@@ -48,7 +48,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
     public GeometryPageType PageType
     {
-      get { return GeometryPageType.ConcentricCylinders; }
+      get { return GeometryPageType.Dimensions; }
     }
 
     public void CopyFromGeometry()

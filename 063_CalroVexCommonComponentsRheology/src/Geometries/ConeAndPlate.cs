@@ -96,7 +96,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         /// For a cone, the gap is the truncation. It ranges from 0 to 20 mm with a 2 mm default,
         /// and its limits are soft and apply both statically and dynamically.
         /// </summary>
-        private static GeometryParameterDefinition _truncationDimension = new GeometryParameterDefinition(RheologyScalarIds.Truncation, 0, 0.020, 0.002, LimitsRecord.LimitsFlags.Dynamic | LimitsRecord.LimitsFlags.Static | LimitsRecord.LimitsFlags.Soft);
+        private static GeometryParameterDefinition _truncationDimension = new GeometryParameterDefinition(RheologyScalarIds.Truncation, 0, 0.020, 0.002, LimitsRecord.LimitsFlags.HiWarn | LimitsRecord.LimitsFlags.LoWarn);
 
         /// <summary>
         /// Gap definition
@@ -169,7 +169,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             // Limits must be registered before SetDefaults, which writes dimension values that
             // those limits may check.
             AddLimits(Dimensions);
-            Type = GeometryType.CONE_AND_PLATE;
+            Type = GeometryType.ConeAndPlate;
             SetDefaults();
         }
 

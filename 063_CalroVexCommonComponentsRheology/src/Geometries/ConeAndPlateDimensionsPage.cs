@@ -156,7 +156,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         {
             get
             {
-                return GeometryPageType.ConeAndPlatePage;
+                return GeometryPageType.Dimensions;
             }
         }
 
@@ -292,7 +292,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         public void AutoFill(GeometryCodingEntry codingEntry)
         {
             // If the filled value is not of this type, just ignore it
-            if (codingEntry == null || codingEntry.GetFormGeometryType() != GeometryFormType.Cone)
+            if (codingEntry == null || codingEntry.GetFormGeometryType() != GeometryType.ConeAndPlate)
             {
                 return;
             }

@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         public GeometryPageType PageType
         {
-            get { return GeometryPageType.Constant; }
+            get { return GeometryPageType.Factors; }
         }
 
         /// <summary>

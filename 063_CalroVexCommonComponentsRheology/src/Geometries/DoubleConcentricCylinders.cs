@@ -195,7 +195,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         /// </summary>
         protected DoubleConcentricCylinders() : base()
         {
-            Type = InstrumentGeneral.GeometryType.DoubleConcentricCylinder;
+            Type = GeometryType.DoubleWallCouette;
             SetDefaults();
         }
         #endregion

@@ -100,7 +100,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         {
             get
             {
-                return GeometryPageType.Geometry;
+                return GeometryPageType.Dimensions;
             }
         }
 
@@ -245,7 +245,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
             GeometryType geometryType = codingEntry.GetFormGeometryType();
             // Only apply to Double Gap Cylinders.
-            if (!(geometryType == GeometryType.DoubleGapCylinderDIN || geometryType == GeometryType.DIN_Double_Gap_Cylinder_F))
+            if (!(geometryType == GeometryType.DoubleWallCouette || geometryType == GeometryType.DoubleWallCouette))
                 return;
 
             // Dimension A is the internal diameter

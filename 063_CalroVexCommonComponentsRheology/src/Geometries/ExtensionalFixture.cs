@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         #region Constructor
         protected ExtensionalFixture()
         {
-            Type = InstrumentGeneral.GeometryType.ExtensionalFixture;
+            Type = GeometryType.ExtensionalFixture;
             SetDefaults();
         }
 

@@ -86,7 +86,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         {
             get
             {
-                return GeometryPageType.ExtensionalFixture;
+                return GeometryPageType.Dimensions;
             }
         }
         #endregion

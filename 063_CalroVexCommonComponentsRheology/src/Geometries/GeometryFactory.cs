@@ -39,18 +39,18 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         /// Registry consulted in insertion order by every lookup; ClearDefinitions empties it.
         /// </summary>
         private readonly List<GeometryDefinition> _definitions = new List<GeometryDefinition>();
-        protected AvailableGeometry ConeAndPlateDefinition     = new AvailableGeometry(GeometryType.ConePlate_Geometry, Resources.ConeAndPlateType, Resources.ConeAndPlateDescription, ConeAndPlate.Icon, AvailableGeometry.ShowInNewGeometry.Automatic);
-        protected AvailableGeometry DoubleConcentricCylindersDefinition = new AvailableGeometry(GeometryType.DoubleWall_Geometry, Resources.DoubleWallCouetteType, Resources.DoubleWallCouetteDescription, DoubleConcentricCylinders.Icon, AvailableGeometry.ShowInNewGeometry.Automatic);
+        protected AvailableGeometry ConeAndPlateDefinition     = new AvailableGeometry(GeometryType.ConeAndPlate, Resources.ConeAndPlateType, Resources.ConeAndPlateDescription, ConeAndPlate.Icon, AvailableGeometry.ShowInNewGeometry.Yes);
+        protected AvailableGeometry DoubleConcentricCylindersDefinition = new AvailableGeometry(GeometryType.DoubleWallCouette, Resources.DoubleWallCouetteType, Resources.DoubleWallCouetteDescription, DoubleConcentricCylinders.Icon, AvailableGeometry.ShowInNewGeometry.Yes);
 
-        protected AvailableGeometry ExtensionalFixtureDefinition = new AvailableGeometry(GeometryType.Extensional_Geometry,
+        protected AvailableGeometry ExtensionalFixtureDefinition = new AvailableGeometry(GeometryType.ExtensionalFixture,
                                                                                          Resources.ExtensionalFixtureType,
                                                                                          Resources.ExtensionalFixtureDescription,
                                                                                          ExtensionalFixture.Icon,
-                                                                                         AvailableGeometry.ShowInNewGeometry.Automatic);
+                                                                                         AvailableGeometry.ShowInNewGeometry.Yes);
 
-        protected AvailableGeometry ManualFactorsDefinition = new AvailableGeometry(GeometryType.Manual_Geometry, Resources.ManualGeometryType, Resources.ManualGeometryDescription, ManualGeometry.Icon, AvailableGeometry.ShowInNewGeometry.Automatic);
-        protected AvailableGeometry ParallelPlateDefinition     = new AvailableGeometry(GeometryType.ParallelPlate_Geometry, Resources.ParallelPlateType, Resources.ParallelPlateDescription, ParallelPlate.Icon, AvailableGeometry.ShowInNewGeometry.Automatic);
-        protected AvailableGeometry TribologyDefinition = new AvailableGeometry(GeometryType.Tribology_Geometry, Resources.TribologyGeometryType, Resources.TribologyGeometryDescription, TribologyGeometry.Icon, AvailableGeometry.ShowInNewGeometry.Automatic);
+        protected AvailableGeometry ManualFactorsDefinition = new AvailableGeometry(GeometryType.ShearManual, Resources.ManualGeometryType, Resources.ManualGeometryDescription, ManualGeometry.Icon, AvailableGeometry.ShowInNewGeometry.Yes);
+        protected AvailableGeometry ParallelPlateDefinition     = new AvailableGeometry(GeometryType.ParallelPlate, Resources.ParallelPlateType, Resources.ParallelPlateDescription, ParallelPlate.Icon, AvailableGeometry.ShowInNewGeometry.Yes);
+        protected AvailableGeometry TribologyDefinition = new AvailableGeometry(GeometryType.Tribology, Resources.TribologyGeometryType, Resources.TribologyGeometryDescription, TribologyGeometry.Icon, AvailableGeometry.ShowInNewGeometry.Yes);
 
         #endregion Fields 
 
@@ -162,14 +162,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
             switch (geometry.Type)
             {
-                case GeometryType.SolidRectangular_Geometry:
-                case GeometryType.SolidCylindric_Geometry:
-                case GeometryType.Shear_Manual_Geometry:
+                case GeometryType.SolidSampleRectangular:
+                case GeometryType.SolidSampleCylindrical:
+                case GeometryType.ShearManual:
                 case GeometryType.CompressionSphere_Geometry:
                     deformation = RheoML_DatasetEquipmentDMA_RVMDeformationType.torsion;
                     break;
 
-                case GeometryType.Extensional_Geometry:
+                case GeometryType.ExtensionalFixture:
                     deformation = RheoML_DatasetEquipmentDMA_RVMDeformationType.shear;
                     break;
 
@@ -330,29 +330,29 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
             switch (geometry.Type)
             {
-                case GeometryType.ParallelPlate_Geometry:
+                case GeometryType.ParallelPlate:
                     item = GetParallelPlateXmlExport(geometry, isIUPACSchema, true);
                     break;
-                case GeometryType.ConePlate_Geometry:
+                case GeometryType.ConeAndPlate:
                     item = GetConeAndPlateXmlExport(geometry, isIUPACSchema);
                     break;
-                case GeometryType.SolidRectangular_Geometry:
+                case GeometryType.SolidSampleRectangular:
                     item = GetSolidSampleRectangularXmlExport(geometry, isIUPACSchema);
                     break;
-                case GeometryType.SolidCylindric_Geometry:
+                case GeometryType.SolidSampleCylindrical:
                     item = GetSolidSampleCylindricalXmlExport(geometry, isIUPACSchema);
                     break;
 
-                case GeometryType.Couette_Geometry:
+                case GeometryType.Couette:
                     item = GetConcentricCylindersXmlExport(geometry, isIUPACSchema);
                     break;
-                case GeometryType.Shear_Manual_Geometry:
+                case GeometryType.ShearManual:
                     item = GetShearManualXmlExport(geometry, isIUPACSchema);
                     break;
-                case GeometryType.Extensional_Geometry:
+                case GeometryType.ExtensionalFixture:
                     item = GetExtensionalFixtureXmlExport(geometry, isIUPACSchema);
                     break;
-                case GeometryType.DoubleWall_Geometry:
+                case GeometryType.DoubleWallCouette:
                     item = GetDoubleConcentricCylindersXmlExport(geometry, isIUPACSchema);
                     break;
 

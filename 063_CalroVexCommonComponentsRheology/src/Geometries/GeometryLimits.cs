@@ -14,8 +14,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         {
             // Every pool is preloaded with the general positive and positive-finite limits, keyed
             // by their GeneralLimitID.
-            AddLimits(GeneralLimitID.PositiveValue, (uint)(LimitsRecord.LimitsFlags.RequiresGuidType | LimitsRecord.LimitsFlags.PositiveLimits), GeneralLimits.PositiveLimits);
-            AddLimits(GeneralLimitID.PositiveFiniteValue, (uint)(LimitsRecord.LimitsFlags.RequiresGuidType | LimitsRecord.LimitsFlags.PositiveFiniteLimits), GeneralLimits.PositiveFiniteLimits);
+            AddLimits(GeneralLimitID.PositiveValue, (uint)(LimitsRecord.LimitsFlags.GreaterThan | LimitsRecord.LimitsFlags.LoErr), GeneralLimits.PositiveLimits);
+            AddLimits(GeneralLimitID.PositiveFiniteValue, (uint)(LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr), GeneralLimits.PositiveFiniteLimits);
         }
 
         /// <summary>

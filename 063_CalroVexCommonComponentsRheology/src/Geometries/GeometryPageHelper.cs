@@ -126,8 +126,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 					LimitsRecord limits = pageSettings.Geometry.GetLimits(dimension.ScalarId);
 					if (limits != null)
 					{
-						limits.GetLimit(LimitCheck.Min, ref minimumValue);
-						limits.GetLimit(LimitCheck.Max, ref maximumValue);
+						limits.GetLimit(LimitCheck.LoError, out minimumValue);
+						limits.GetLimit(LimitCheck.HiError, out maximumValue);
 						limitsFlags = (LimitsRecord.LimitsFlags)limits.Flags;
 					}
 				}
@@ -138,28 +138,28 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 					// Definition limits always get a lower bound; an upper bound is flagged only
 					// when the maximum is below double.MaxValue, so an unbounded maximum gives the
 					// "greater than" text instead of a range.
-					limitsFlags = dimension.LimitsFlags | LimitsRecord.LimitsFlags.MinValue;
+					limitsFlags = dimension.LimitsFlags | LimitsRecord.LimitsFlags.LoErr;
 					if (maximumValue < double.MaxValue)
-						limitsFlags |= LimitsRecord.LimitsFlags.MaxValue;
+						limitsFlags |= LimitsRecord.LimitsFlags.HiErr;
 				}
 
 				// With AbsoluteValue the range is symmetric about zero, so the shown minimum is
 				// the negated maximum and whatever minimum was read before is discarded. For
 				// example, a maximum of 5 displays as the range -5 to 5.
-				if ((limitsFlags & LimitsRecord.LimitsFlags.AbsoluteValue) != 0)
+				if ((limitsFlags & LimitsRecord.LimitsFlags.AbsFlag) != 0)
 					minimumValue = -maximumValue;
 				string minimumValueString = FormatValue(variable, minimumValue, pageSettings);
 				string maximumValueString = FormatValue(variable, maximumValue, pageSettings);
 				string format;
-				if ((limitsFlags & LimitsRecord.LimitsFlags.MaxValue) == 0)
-					format = (limitsFlags & LimitsRecord.LimitsFlags.StrictCompare) != 0 ? Resources.DimensionGreaterThan : Resources.DimensionGreaterThanOrEqual;
+				if ((limitsFlags & LimitsRecord.LimitsFlags.HiErr) == 0)
+					format = (limitsFlags & LimitsRecord.LimitsFlags.GreaterThan) != 0 ? Resources.DimensionGreaterThan : Resources.DimensionGreaterThanOrEqual;
 				else
 				{
 					// The "or zero" wording is used only when ZeroOrGreater is set and the minimum
 					// is not negative, because zero already lies inside a range that starts below
 					// zero.
-					if ((limitsFlags & LimitsRecord.LimitsFlags.ZeroOrGreater) == 0 || minimumValue < 0)
-						format = (limitsFlags & LimitsRecord.LimitsFlags.StrictCompare) != 0 ? Resources.DimensionRangeWithGreaterThan : Resources.DimensionRange;
+					if ((limitsFlags & LimitsRecord.LimitsFlags.ZeroFlag) == 0 || minimumValue < 0)
+						format = (limitsFlags & LimitsRecord.LimitsFlags.GreaterThan) != 0 ? Resources.DimensionRangeWithGreaterThan : Resources.DimensionRange;
 					else
 						format = Resources.DimensionRangeWithZero;
 				}
@@ -191,7 +191,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			{
 				// get the applicable values
 				comboBox.BeginUpdate();
-				string[] items = variable.GetSwitchText(pageSettings.Preferences);
+				string[] items = variable.GetSwitchText(pageSettings.Preferences, null);
 				foreach (string item in items)
 					comboBox.Items.Add(item);
 				comboBox.EndUpdate();
@@ -372,7 +372,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			{
 				// get the applicable values
 				comboBox.BeginUpdate();
-				string[] items = variable.GetSwitchText(pageSettings.Preferences);
+				string[] items = variable.GetSwitchText(pageSettings.Preferences, null);
 
 				// if the items are greater than the max value then cut it down - used for 1 and 2 frequency
 				if (hideItemsOutOfRange && items.Length > parameter.Maximum+1)
@@ -558,7 +558,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			// number but units that cannot be read.
 			if (!parse.TryParse(text, pageSettings.Preferences, null, out ValueSettings valueSettings, out double unconvertedValue, out NumberParseErrorCode error))
 			{
-				errorString = (error == NumberParseErrorCode.NotANumber) ? Resources.EnterNumber : Resources.EnterValidUnits;
+				errorString = (error == NumberParseErrorCode.InvalidNumber) ? Resources.EnterNumber : Resources.EnterValidUnits;
 				e.Cancel = true;
 			}
 			else
@@ -747,7 +747,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			IVariableParse parse = variable as IVariableParse;
 			if (!parse.TryParse(valueControl.Text, pageSettings.Preferences, null, out ValueSettings valueSettings, out double unconvertedValue, out NumberParseErrorCode error))
 			{
-				errorString = (error == NumberParseErrorCode.NotANumber) ? Resources.EnterNumber : Resources.EnterValidUnits;
+				errorString = (error == NumberParseErrorCode.InvalidNumber) ? Resources.EnterNumber : Resources.EnterValidUnits;
 				e.Cancel = true;
 			}
 			else
@@ -756,7 +756,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 				// definition limits; any limits held by the geometry are not consulted here.
 				double minimum = parameter.Minimum;
 				double maximum = parameter.Maximum;
-				if((parameter.LimitsFlags & LimitsRecord.LimitsFlags.AbsoluteValue) != 0)
+				if((parameter.LimitsFlags & LimitsRecord.LimitsFlags.AbsFlag) != 0)
 					minimum = -parameter.Maximum;
 
 				// convert the value to metric and see if in range
@@ -764,13 +764,13 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 				if(convertedValue < minimum || convertedValue > maximum)
 				{
 					// check to see if zero value
-					if((parameter.LimitsFlags & LimitsRecord.LimitsFlags.ZeroOrGreater) == 0 || Math.Abs(convertedValue) > 1e-35)
+					if((parameter.LimitsFlags & LimitsRecord.LimitsFlags.ZeroFlag) == 0 || Math.Abs(convertedValue) > 1e-35)
 					{
 						// display the range
 						string format;
 						// The "or zero" message is used only when zero is an extra allowed value,
 						// meaning the flag is set and the minimum is not negative.
-						if((parameter.LimitsFlags & LimitsRecord.LimitsFlags.ZeroOrGreater) == 0 || minimum < 0.0)
+						if((parameter.LimitsFlags & LimitsRecord.LimitsFlags.ZeroFlag) == 0 || minimum < 0.0)
 							format = Resources.EnterNumberRange;
 						else
 							format = Resources.EnterNumberRangeWithZero;

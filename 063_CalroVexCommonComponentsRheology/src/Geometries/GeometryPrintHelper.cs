@@ -35,16 +35,16 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             AddMustNotPrint(RheologyScalarIds.GeometryMass, showConstants.ShowMass, mustNotPrint);
 
             // rotational
-            var showRotationalConstants = showConstants.ShowRotationalConstants || geometryType == GeometryType.NoTool;
+            var showRotationalConstants = showConstants.ShowRotationalConstants || geometryType == GeometryType.ShearManual;
 
-            // NoTool geometries always print the rotational constants, whatever the flag says.
+            // ShearManual geometries always print the rotational constants, whatever the flag says.
             AddMustNotPrint(RheologyScalarIds.StressConstant, showRotationalConstants, mustNotPrint);
             AddMustNotPrint(RheologyScalarIds.StrainConstant, showRotationalConstants, mustNotPrint);
 
             // linear
-            var showLinearConstants = showConstants.ShowLinearConstants || geometryType == GeometryType.LinearNoTool;
+            var showLinearConstants = showConstants.ShowLinearConstants || geometryType == GeometryType.LinearManual;
 
-            // LinearNoTool geometries always print the linear constants, whatever the flag says.
+            // LinearManual geometries always print the linear constants, whatever the flag says.
             AddMustNotPrint(RheologyScalarIds.LinearStressConstant, showLinearConstants, mustNotPrint);
             AddMustNotPrint(RheologyScalarIds.LinearStrainConstant, showLinearConstants, mustNotPrint);
 

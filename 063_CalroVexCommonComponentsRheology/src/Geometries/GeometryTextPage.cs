@@ -208,14 +208,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         {
             // Only the two UTS geometry types get a default name; any other type leaves the name
             // unchanged.
-            if (codingEntry.GeomType == CTGeometryTypeEnum.UTS_PARALLEL_PLATE)
+            if (codingEntry.GeomType == CTGeometryTypeEnum.gtUTSPLATE)
             {
                 // The cast assumes the coding entry matches the geometry's actual class; a
                 // mismatch gives null and throws.
                 Geometry.Name = (Geometry as ParallelPlate).GetDefaultName(Resources.UTSParallelPlateNameFull, VariablesHandler, VariablesHandler.VariablePreferences);
                 textBoxName.Text = Geometry.Name;
             }
-            else if (codingEntry.GeomType == CTGeometryTypeEnum.UTS_CONE_PLATE)
+            else if (codingEntry.GeomType == CTGeometryTypeEnum.gtUTSCONE)
             {
                 Geometry.Name = (Geometry as ConeAndPlate).GetDefaultName(Resources.UTSConeAndPlateNameFull, VariablesHandler, VariablesHandler.VariablePreferences);
                 textBoxName.Text = Geometry.Name;

@@ -431,7 +431,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 		/// </summary>
 		protected InterfacialGeometry()
 		{
-			Type = GeometryType.InterfacialGeometry;
+			Type = GeometryType.Interfacial;
 			SetDefaults();
 		}
 		#endregion
@@ -673,7 +673,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			double bobCupRadii = (bobRadius * bobRadius) + (cupRadius * cupRadius);
 
 			factors[RheologyScalarIds.StrainConstant].SetValue(bobCupRadii / ((cupRadius * cupRadius) - (bobRadius * bobRadius)));
-			factors[RheologyScalarIds.StressConstant].SetValue(bobCupRadii / (4.0 * Pi * cupRadius * cupRadius * bobRadius * bobRadius));
+			factors[RheologyScalarIds.StressConstant].SetValue(bobCupRadii / (4.0 * Math.PI * cupRadius * cupRadius * bobRadius * bobRadius));
 
 			return factors;
 		}
@@ -754,7 +754,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			{
 				foreach (SingleEventArgs single in e)
 				{
-					Guid eventGuid = single.GetScalarIdFromEventArgs();
+					Guid eventGuid = ScalarEventHelper.GetScalarIdFromEventArgs(single);
 					// Events that carry no scalar id are skipped, but they still reach the base
 					// handler.
 					if (eventGuid != Guid.Empty)

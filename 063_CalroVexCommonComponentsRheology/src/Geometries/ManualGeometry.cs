@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             // the same definitions.
             InstrumentType = InstrumentType.Manual;
             AddLimits(Dimensions);
-            Type = GeometryType.Manual;
+            Type = GeometryType.ShearManual;
             SetDefaults();
         }
 

@@ -35,7 +35,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             0.0,
             0.050,
             0.001,
-            ResultsHandler.InstrumentGeneral.LimitsRecord.LimitsFlags.NonZero | ResultsHandler.InstrumentGeneral.LimitsRecord.LimitsFlags.Positive | ResultsHandler.InstrumentGeneral.LimitsRecord.LimitsFlags.StrictMinimum);
+            ResultsHandler.InstrumentGeneral.LimitsRecord.LimitsFlags.LoErr | ResultsHandler.InstrumentGeneral.LimitsRecord.LimitsFlags.GreaterThan);
 
         /// <summary>
         /// The dimensions for this geometry

@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         /// AutoFill ignores coding entries whose form geometry type is not in this list.
         /// </summary>
         private List<GeometryType> _validGeometryTypes = new List<GeometryType> {
-            GeometryType.PARALLEL_PLATE, GeometryType.PARALLEL_PLATE_8
+            GeometryType.ParallelPlate, GeometryType.ParallelPlate
         };
 
         private bool _initializing;
@@ -61,7 +61,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         public GeometryPageType PageType
         {
-            get { return GeometryPageType.DIMENSIONS; }
+            get { return GeometryPageType.Dimensions; }
         }
 
         public void CopyFromGeometry()
@@ -195,12 +195,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             else
             {
                 // set it to the default
-                comboBoxMaterial.SelectedIndex = (int)GeometryMaterialType.STEEL;
+                comboBoxMaterial.SelectedIndex = GeometryCodingEntry.EnumToMaterialIndex(CTMaterialEnum.mSTEEL);
             }
 
             // The coding entry's surface value is one-based and the combo is zero-based. For
             // example, Surface 1 selects index 0, and Surface 0 or a value above the item count
-            // selects the ROUGH_393_8 default.
+            // selects the default finish.
             if((int) codingEntry.Surface-1 >= 0 && ((int) codingEntry.Surface - 1) < comboBoxSurfaceFinish.Items.Count)
             {
                 comboBoxSurfaceFinish.SelectedIndex = (int) codingEntry.Surface - 1;
@@ -208,7 +208,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             else
             {
                 // set it to the default
-                comboBoxSurfaceFinish.SelectedIndex = (int)GeometrySurfaceType.ROUGH_393_8;
+                comboBoxSurfaceFinish.SelectedIndex = (int)ConnectedGeometry.SurfaceFinishDefinition.DefaultValue;
             }
 
             // These flags say whether the entry specifies the option at all. An unset option keeps

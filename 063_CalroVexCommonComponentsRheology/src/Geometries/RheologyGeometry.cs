@@ -1351,10 +1351,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             // maximum and the minimum would invert the range.
             double[] values = {parameter.DefaultValue, parameter.Maximum, parameter.Minimum, 0, 0};
             // The defaults are stored in value order as default, maximum, minimum, then two zeros.
-            // `EnterRange` is always set, and only three of the definition's entry flags are
-            // carried over. For example, the inertia definition yields `EnterRange |
+            // `HiErr | LoErr` is always set, and only three of the definition's entry flags are
+            // carried over. For example, the inertia definition yields `HiErr | LoErr |
             // EnterMinNoGreater | NaNInvalid`.
-            LimitsRecord.LimitsFlags flags = LimitsRecord.LimitsFlags.EnterRange | (parameter.LimitsFlags & (LimitsRecord.LimitsFlags.EnterMaxOnly | LimitsRecord.LimitsFlags.EnterMinNoGreater | LimitsRecord.LimitsFlags.EnterMaxNoGreater));
+            LimitsRecord.LimitsFlags flags = (LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr) | (parameter.LimitsFlags & (LimitsRecord.LimitsFlags.GreaterThan | LimitsRecord.LimitsFlags.EnterMinNoGreater | LimitsRecord.LimitsFlags.EnterMaxNoGreater));
             // A definition whose maximum is `double.MaxValue` counts as unbounded and does not get
             // `NaNInvalid`.
             if (!DoubleRange.AreValuesEqual(parameter.Maximum, double.MaxValue))
@@ -1375,12 +1375,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         protected void SetLimitMin(GeometryParameterDefinition parameter, double minValue)
         {
-            Limits.SetLimit(parameter.ScalarId, LimitCheck.Minimum, minValue);
+            Limits.SetLimit(parameter.ScalarId, LimitCheck.LoError, minValue);
         }
 
         protected void SetLimitMax(GeometryParameterDefinition parameter, double maxValue)
         {
-            Limits.SetLimit(parameter.ScalarId, LimitCheck.Maximum, maxValue);
+            Limits.SetLimit(parameter.ScalarId, LimitCheck.HiError, maxValue);
         }
 
         protected ScalarBucket CreateDefaultDimensions(GeometryParameterDefinition[] dimensionsToCreate)
@@ -2135,8 +2135,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 LimitsRecord record = Limits.GetLimits(parameter.ScalarId);
                 if (record != null)
                 {
-                    record.GetLimit(LimitCheck.Minimum, ref minimum);
-                    record.GetLimit(LimitCheck.Maximum, ref maximum);
+                    record.GetLimit(LimitCheck.LoError, out minimum);
+                    record.GetLimit(LimitCheck.HiError, out maximum);
                 }
             }
             else
@@ -2159,8 +2159,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 LimitsRecord record = Limits.GetLimits(dimension.ScalarId);
                 if (record != null)
                 {
-                    record.GetLimit(LimitCheck.Minimum, ref minimum);
-                    record.GetLimit(LimitCheck.Maximum, ref maximum);
+                    record.GetLimit(LimitCheck.LoError, out minimum);
+                    record.GetLimit(LimitCheck.HiError, out maximum);
                 }
             }
             else
@@ -2627,13 +2627,13 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         public override string ToString()
         {
-            return ToString(FileExportDetails.Summary.ToString(), CultureInfo.CurrentCulture);
+            return ToString(FileExportDetails.Headings.ToString(), CultureInfo.CurrentCulture);
         }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {
             // Check for empty format
-            if (format.StartsWith(FileExportDetails.Empty.ToString()))
+            if (format.StartsWith(FileExportDetails.None.ToString()))
             {
                 return string.Empty;
             }
@@ -2649,7 +2649,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             stringBuilder.Append(separator);
             stringBuilder.Append(Name);
             // List geometry notes
-            if (format.StartsWith(FileExportDetails.Full.ToString()))
+            if (format.StartsWith(FileExportDetails.HeadingsAndNotes.ToString()))
             {
                 stringBuilder.Append("\r\n");
                 stringBuilder.Append(Resources.GeometryNotes);
@@ -2730,7 +2730,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                     if (value < min)
                     {
                         // Not in range, below min: Enter a number greater than {0}
-                        errorMessage = ((flags & LimitsRecord.LimitsFlags.EnterMaxOnly) != 0 ? Resources.EnterNumberGreaterThanValue : Resources.EnterNumberGreaterThanOrEqualRange);
+                        errorMessage = ((flags & LimitsRecord.LimitsFlags.GreaterThan) != 0 ? Resources.EnterNumberGreaterThanValue : Resources.EnterNumberGreaterThanOrEqualRange);
                         return false;
                     }
                 }
@@ -2738,9 +2738,9 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 {
                     // Not in range, min and max out: Enter a number greater than {0}
                     // Not in range, min and max out: Enter a number from {0} to {1}
-                    if (!(((flags & LimitsRecord.LimitsFlags.EnterMaxOnly) != 0) ? (value > min) : (value >= min)) || (value > max))
+                    if (!(((flags & LimitsRecord.LimitsFlags.GreaterThan) != 0) ? (value > min) : (value >= min)) || (value > max))
                     {
-                        errorMessage = ((flags & LimitsRecord.LimitsFlags.EnterMaxOnly) != 0 ? Resources.EnterNumberRangeWithGreaterThan : Resources.EnterNumberRange);
+                        errorMessage = ((flags & LimitsRecord.LimitsFlags.GreaterThan) != 0 ? Resources.EnterNumberRangeWithGreaterThan : Resources.EnterNumberRange);
                         return false;
                     }
                 }
@@ -3128,8 +3128,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 switch (this.Type)
                 {
 
-                    // Every geometry type listed here is treated as a force geometry. All other
-                    // types, including those added later, fall to `Rfs`.
+                    // Every geometry type listed here is treated as a linear (force) geometry. All other
+                    // types, including those added later, fall to `Shear`.
                     case GeometryType.ForceLinearBendingBeam :
                     case GeometryType.ForceLinearCantilever  :
                     case GeometryType.ForceLinearCantilever3Point  :
@@ -3145,9 +3145,9 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                     case GeometryType.ForceLinearTensionConstSsrVaryingCrossSection  :
                     case GeometryType.ForceLinearTensionInitSsrOriginal:
                     case GeometryType.ForceLinearTensionInitSsrVaryingCrossSection:
-                        return GeometryCalcType.Force; 
+                        return GeometryCalcType.Linear; 
 
-                    default: return GeometryCalcType.Rfs;
+                    default: return GeometryCalcType.Shear;
                 }
             }
         }
@@ -3160,7 +3160,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 switch (this.Type)
                 {
                     // This list is narrower than the one in `CalcType`. Bending beam, three-point
-                    // and multiple-cantilever types count as `Rfs` here.
+                    // and multiple-cantilever types count as `Shear` here.
                     case GeometryType.ForceLinearCantilever :
                     case GeometryType.ForceLinearCompressionClamps:
                     case GeometryType.ForceLinearCompressionPlatenHeldInPlace:
@@ -3172,9 +3172,9 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                     case GeometryType.ForceLinearTensionConstSsrVaryingCrossSection:
                     case GeometryType.ForceLinearTensionInitSsrOriginal:
                     case GeometryType.ForceLinearTensionInitSsrVaryingCrossSection :
-                            return GeometryCalcType.Force; 
+                            return GeometryCalcType.Linear; 
 
-                    default: return GeometryCalcType.Rfs;
+                    default: return GeometryCalcType.Shear;
                 }
             }
         }

@@ -221,10 +221,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         /// SolidSample.LengthDimension and similar references therefore resolve here. The flags
         /// restrict input to positive finite values.
         /// </summary>
-        public new static GeometryParameterDefinition LengthDimension = new GeometryParameterDefinition(RheologyScalarIds.Length, 0, 0.1, 0.045, LimitsRecord.LimitsFlags.PositiveFiniteLimits | LimitsRecord.LimitsFlags.RequiresGuidType);
-        public new static GeometryParameterDefinition WidthDimension = new GeometryParameterDefinition(RheologyScalarIds.Width, 0, 0.05, 0.0125, LimitsRecord.LimitsFlags.PositiveFiniteLimits | LimitsRecord.LimitsFlags.RequiresGuidType);
-        public new static GeometryParameterDefinition ThicknessDimension = new GeometryParameterDefinition(RheologyScalarIds.Thickness, 0, 0.05, 0.00125, LimitsRecord.LimitsFlags.PositiveFiniteLimits | LimitsRecord.LimitsFlags.RequiresGuidType);
-        public new static GeometryParameterDefinition DiameterDimension = new GeometryParameterDefinition(RheologyScalarIds.Diameter, 0, 0.05, 0.025, LimitsRecord.LimitsFlags.PositiveFiniteLimits | LimitsRecord.LimitsFlags.RequiresGuidType);
+        public new static GeometryParameterDefinition LengthDimension = new GeometryParameterDefinition(RheologyScalarIds.Length, 0, 0.1, 0.045, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr);
+        public new static GeometryParameterDefinition WidthDimension = new GeometryParameterDefinition(RheologyScalarIds.Width, 0, 0.05, 0.0125, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr);
+        public new static GeometryParameterDefinition ThicknessDimension = new GeometryParameterDefinition(RheologyScalarIds.Thickness, 0, 0.05, 0.00125, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr);
+        public new static GeometryParameterDefinition DiameterDimension = new GeometryParameterDefinition(RheologyScalarIds.Diameter, 0, 0.05, 0.025, LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr);
         /// <summary>
         /// Shape selector: 0 means rectangular and 1 means cylindrical.
         /// </summary>

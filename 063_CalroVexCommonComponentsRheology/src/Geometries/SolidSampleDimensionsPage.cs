@@ -69,7 +69,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         public GeometryPageType PageType
         {
-            get { return GeometryPageType.SolidSample; }
+            get { return GeometryPageType.Dimensions; }
         }
 
         public void CopyFromGeometry()

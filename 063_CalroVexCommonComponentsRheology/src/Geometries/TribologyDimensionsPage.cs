@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         /// </summary>
         public void AutoFill(ResultsHandler.InstrumentGeneral.GeometryCodingEntry codingEntry)
         {
-            if (codingEntry == null || codingEntry.GetFormGeometryType() != ResultsHandler.InstrumentGeneral.GeometryType.TriboGeometry)
+            if (codingEntry == null || codingEntry.GetFormGeometryType() != ResultsHandler.InstrumentGeneral.GeometryType.Tribology)
             {
                 return;
             }
@@ -59,16 +59,16 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             // An unlisted tribology code leaves the current fixture radio unchanged.
             switch (codingEntry.GeomType)
             {
-                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.Tribo_RingOnPlate:
+                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.gtTRIBOLOGY_RINGPLATE:
                     ringOnPlateRadio.Checked = true;
                     break;
-                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.Tribo_Sphere3Plates:
+                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.gtTRIBOLOGY_BALL3PLATE:
                     sphere3PlatesRadio.Checked = true;
                     break;
-                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.Tribo_3SpheresPlate:
+                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.gtTRIBOLOGY_3BALLPLATE:
                     threeSphersPlateRadio.Checked = true;
                     break;
-                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.Tribo_4Spheres:
+                case ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum.gtTRIBOLOGY_4BALL:
                     fourSpheresRadio.Checked = true;
                     break;
             }
@@ -91,7 +91,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             #endregion
         }
 
-        public ResultsHandler.InstrumentGeneral.GeometryPageType PageType => ResultsHandler.InstrumentGeneral.GeometryPageType.Geometry;
+        public ResultsHandler.InstrumentGeneral.GeometryPageType PageType => ResultsHandler.InstrumentGeneral.GeometryPageType.Dimensions;
 
         public void CopyFromGeometry()
         {

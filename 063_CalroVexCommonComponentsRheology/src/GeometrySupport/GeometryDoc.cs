@@ -260,7 +260,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 			base.Write(writer, context, entityId);
 
 			// The instrument type is written as an enum field to both the fast and legacy formats.
-			writer.WriteEnumField(entityId, Fields.InstrumentType, typeof(InstrumentGeneral.InstrumentType), typeof(Common.LegacyTriFileFormat.InstrumentType), (int)this._instrumentType, TargetFormatFlags.FastFormat | TargetFormatFlags.LegacyEAV);
+			writer.WriteEnumField(entityId, Fields.InstrumentType, typeof(InstrumentGeneral.InstrumentType), typeof(Common.LegacyTriFileFormat.InstrumentType), (int)this._instrumentType, TargetFormatFlags.Both);
 
 			// The geometry knows how to write itself, so writer it into a entity and keep hold on the entity id.
 			EntityId? geometrtId = ((IWritable)this._geometry).Write(writer, context);
@@ -389,7 +389,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 		{
 			get
 			{
-				return (int)AppType.GeometryDoc;
+				return (int)DocumentType.Geometry;
 			}
 		}
 

@@ -2798,7 +2798,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 
             // Returns an empty string when the geometry has no parameter support or the id is not
             // among its exported parameters.
-            var ret = geometry is IGeometryParameters ? geometryParameters.GetGeometryParameters(GetOrCreateParametersHelper(), ParameterInformationExportMode.Export, EmptyDataExportFieldByScalarIdByBucketIdContainer.Instance).Where(p => p.Id == parameterId).FirstOrDefault()?.Value : null;
+            var ret = geometry is IGeometryParameters ? geometryParameters.GetGeometryParameters(GetOrCreateParametersHelper(), ParameterInformationExportMode.Export, EmptyDataExportFieldByScalarIdByBucketIdContainer.Instance).Where(p => p.Id == parameterId).FirstOrDefault().Value : null;
 
             if (ret == null)
             {
@@ -2828,6 +2828,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
         }
 
         static IGeometryParametersHelperBase _parametersHelper;
+
+        /// <summary>
+        /// Creates the helper the geometries use to build their parameter lists. Instruments
+        /// override this to supply their own helper.
+        /// </summary>
+        protected virtual IGeometryParametersHelperBase CreateParametersHelper()
+        {
+            return new GeometryParametersHelperBase();
+        }
 
         /// <summary>
         /// A user geometry whose name contains this marker is treated as external.

@@ -52,7 +52,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
         private void GeometrySelectPageLoad(object sender, EventArgs e)
         {
             // When the factory can't show a selective list, the box is hidden but checked, so
-            // FillTypesList always asks for the WithNoConnection list.
+            // FillTypesList always asks for the All list.
             if ((GeometryFactory != null) && GeometryFactory.CanShowSelectiveGeometryList)
             {
                 checkBoxShowAll.Visible = true;
@@ -86,7 +86,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
             {
                 FillTypesList(_geometryFactory.GetAvailableGeometries(
                     checkBoxShowAll.Checked ?
-                    GeometryListType.WithNoConnection : GeometryListType.Regular));
+                    GeometryListType.All : GeometryListType.CurrentAvailability));
             }
         }
         private void FillTypesList(AvailableGeometry[] types)

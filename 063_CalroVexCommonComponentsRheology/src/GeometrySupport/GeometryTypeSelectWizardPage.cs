@@ -11,7 +11,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
     public class GeometryTypeSelectWizardPage : WizardPage
     {
         public GeometryTypeSelectWizardPage(IGeometryFactory geometryFactory)
-            : base(WizardPageType.Page)
+            : base(WizardPageType.Inner)
         {
             InitializeComponent();
             // The inner page gets the factory before the page is loaded, because its Load handler

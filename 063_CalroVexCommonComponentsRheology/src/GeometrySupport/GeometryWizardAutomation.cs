@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 
                                 // The results page takes default name and notes instead of
                                 // advancing, since it is the last step.
-                                if (geometryWizardPage.GeometryPage.PageType == GeometryPageType.ShowResults)
+                                if (geometryWizardPage.GeometryPage.PageType == GeometryPageType.Text)
                                 {
                                     geometryWizardPage.GeometryPage.Geometry.Name = geometryWizardPage.GeometryPage.Geometry.GetDefaultName(variablesHandler, variablesHandler.VariablePreferences);
                                     geometryWizardPage.GeometryPage.Geometry.Notes = geometryWizardPage.GeometryPage.Geometry.GetDefaultNotes(variablesHandler, variablesHandler.VariablePreferences);

@@ -19,7 +19,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
         private System.ComponentModel.Container components = null;
 
         public GeometryWizardPage(IGeometryPage geometryPage) :
-            base(WizardPageType.Interior)
+            base(WizardPageType.Inner)
         {
             // The page is required: every member below dereferences it.
             CheckParameter.ForNull(geometryPage, null);

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
         private System.ComponentModel.Container components = null;
 
         public NewGeometryFinishWizardPage() :
-            base(WizardPageType.Finish)
+            base(WizardPageType.Welcome)
 		{
             InitializeComponent();
             WelcomeText = CommonComponents.RheologyGeneral.Properties.Resources.NewGeometryFinishPageText;

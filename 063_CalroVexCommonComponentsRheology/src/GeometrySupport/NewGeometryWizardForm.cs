@@ -56,7 +56,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 
             // The prefilled path needs both a decoded type and an autofill factory. A null name
             // falls back to the type-selection path.
-            if (_codingEntry != null && _codingEntry.GeomType != CTGeometryTypeEnum.None
+            if (_codingEntry != null && _codingEntry.GeomType != CTGeometryTypeEnum.gtNOTSPECIFIED
                 && geometryFactory is IGeometryFactoryAutoFill)
             {
                 string name = ((IGeometryFactoryAutoFill) geometryFactory).GetGeometryTypeString(_codingEntry.GetFormGeometryType());
@@ -119,7 +119,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
             if (typeSelectPage != null)
             {
                 // Next is refused while no type is selected.
-                if (typeSelectPage.SelectedGeometryType != GeometryType.None)
+                if (typeSelectPage.SelectedGeometryType != GeometryType.Unknown)
                 {
                     // Choosing a type again after going back creates a fresh geometry and replaces
                     // the previous type's pages.
@@ -162,7 +162,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                     }
                     else
                     {
-                        if (geometryPage.GeometryPage.PageType == GeometryPageType.Identification)
+                        if (geometryPage.GeometryPage.PageType == GeometryPageType.Dimensions)
                         {
                             using (Icon icon = new Icon(_newGeometry.TypeImage, new Size(64, 64)))
                                 wizardControl1.SmallImage = icon.ToBitmap();
@@ -209,7 +209,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
             GeometryWizardPage geometryPage = e.Page as GeometryWizardPage;
             if (geometryPage != null)
             {
-                if (geometryPage.GeometryPage.PageType == GeometryPageType.Constants)
+                if (geometryPage.GeometryPage.PageType == GeometryPageType.Factors)
                 {
                     IVariablesHandler handler = RheologyGeometry.VariablesHandler;
                     geometryPage.GeometryPage.Geometry.Name = geometryPage.GeometryPage.Geometry.GetDefaultName(handler, handler.VariablePreferences);
@@ -231,7 +231,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                 // every forward entry. This also applies in the type-select path when the serial
                 // number decoded but the factory gave no name.
                 if (_codingEntry != null &&
-                    _codingEntry.GeomType != CTGeometryTypeEnum.None &&
+                    _codingEntry.GeomType != CTGeometryTypeEnum.gtNOTSPECIFIED &&
                     geometryPage.GeometryPage is IGeometryPageAutoFill)
                 {
                     ((IGeometryPageAutoFill)geometryPage.GeometryPage).AutoFill(_codingEntry);

@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.PyThunk {
 			var id = toGuid(limitType);
 			if(id != Guid.Empty) {
 				try {
-					Limits.GetLimit(id, LimitCheck.Max, ref value);
+					Limits.GetLimit(id, LimitCheck.HiError, out value);
 				}
 				catch(ArgumentOutOfRangeException) {
 				}
@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.PyThunk {
 			var id = toGuid(limitType);
 			if(id != Guid.Empty) {
 				try {
-					Limits.GetLimit(id, LimitCheck.Min, ref value);
+					Limits.GetLimit(id, LimitCheck.LoError, out value);
 				}
 				catch(ArgumentOutOfRangeException) {
 				}
@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.PyThunk {
 			switch(limitType) {
 				case LimitType.Temperature:
 					return GeneralLimitID.Temperature;
-				case LimitType.Force:
+				case LimitType.AxialForce:
 					return RheologyLimitID.Force;
 				case LimitType.Stress:
 					return RheologyLimitID.Stress;
@@ -96,13 +96,13 @@ namespace CalroVex.CommonComponents.RheologyGeneral.PyThunk {
 					return RheologyLimitID.DynamicForce;
 				case LimitType.Frequency:
 					return FrequencyGuid;
-				case LimitType.StdyVelocity:
+				case LimitType.Velocity:
 					return RheologyLimitID.StdyVelocity;
 				case LimitType.Displacement:
 					return RheologyLimitID.Displacement;
 				case LimitType.Gap:
 					return RheologyLimitID.Gap;
-				case LimitType.ZeroOrPositiveValue:
+				case LimitType.ZeroOrPositive:
 					return GeneralLimitID.ZeroOrPositiveValue;
 				default:
 					return Guid.Empty;
@@ -118,7 +118,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.PyThunk {
 				case LimitType.StressFullRange:
 				case LimitType.StressFullRangeInstrument:
 				case LimitType.Torque:
-				case LimitType.StdyVelocity:
+				case LimitType.Velocity:
 				case LimitType.Displacement:
 					return true;
 				default:

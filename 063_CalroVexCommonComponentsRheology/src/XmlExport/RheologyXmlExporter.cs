@@ -65,7 +65,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.XmlExport
 				{
 					switch ((OtherRampType)rampType)
 					{
-						case OtherRampType.ExtensionalViscosity:
+						case OtherRampType.Extensional:
 						case OtherRampType.TensileOscillation:
 						case OtherRampType.Service:
 							exportable = false;

@@ -223,8 +223,7 @@ namespace CalroVex.Mercury.General.Transformations
         {
             try
             {
-                // Calls CalculateEndpointsOnset, which is not shown in this file, and then uses
-                // LeftTemp/RightTemp for the TGA melt calculation.
+                // CalculateEndpointsOnset sets LeftTemp/RightTemp for the TGA melt calculation.
                 CalculateEndpointsOnset(yVariable, xVariable, standardTemp, rf[rf.Count - 1]);
                 return AnalysisUtils.CalculateTgaMeltPtTemperature(rf[rf.Count - 1], yVariable, xVariable, LeftTemp, RightTemp);
             }
@@ -232,6 +231,15 @@ namespace CalroVex.Mercury.General.Transformations
             {
                 return double.NaN;
             }
+        }
+
+        /// <summary>
+        /// The onset window of the TGA melt: the window CalculateEndpoints finds with the derivative
+        /// inverted, as ValidateCurie's onset end points take it.
+        /// </summary>
+        private void CalculateEndpointsOnset(Guid yVariable, Guid xVariable, float standardTemp, IResultsZone rz)
+        {
+            CalculateEndpoints(yVariable, xVariable, standardTemp, rz, true);
         }
 
         private void CalculateEndpoints(Guid yVariable, Guid xVariable, float standardTemp, IResultsZone rz, bool invertDerivative = true)

@@ -85,7 +85,7 @@ namespace CalroVex.ThermalGeneral.Analysis
             {
                 // The last zone is checked, while Transform later reads zone 0 of each file.
                 int zoneIndex = info.Results.Count - 1; 
-                if (!ThermalCommon.Calibration.TZUtils.hasCalData(info, zoneIndex, 100))
+                if (!TZUtils.hasCalData(info, zoneIndex, 100))
                     return null;
             }
             // Order files - wtcal expects empty, sample, ref
@@ -257,7 +257,7 @@ namespace CalroVex.ThermalGeneral.Analysis
         {
             get
             {
-                ResultsDocDefaultViews retval = new ResultsDocDefaultViews(false);
+                ResultsDocDefaultViews retval = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AllZonesSpreadsheetAndGraph);
                 retval.AdditionalViews.Add(AppViewType.SignalDisplayWTC); 
                 return retval; 
             }

@@ -94,7 +94,7 @@ namespace CalroVex.ThermalGeneral.Analysis
       var ownsignals = new Dictionary<string, Guid>();
       foreach (var v in vv)
       {
-        foreach (var lang in v.VariableText.Keys)
+        foreach (string lang in v.VariableText.Keys)
         {
           var vt = v.VariableText[lang];
           for (var i = 0; i < vt.AlternativeNamesCount; i++)
@@ -157,7 +157,7 @@ namespace CalroVex.ThermalGeneral.Analysis
       var ownsignals = new Dictionary<string, Guid>();
       foreach (var v in vv)
       {
-        foreach (var lang in v.VariableText.Keys)
+        foreach (string lang in v.VariableText.Keys)
         {
           var vt = v.VariableText[lang];
           for (var i = 0; i < vt.AlternativeNamesCount; i++)

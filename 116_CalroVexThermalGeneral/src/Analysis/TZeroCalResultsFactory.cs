@@ -78,7 +78,7 @@ namespace CalroVex.ThermalGeneral.Analysis
                 }
 
 
-                if (!rf0.SameAs(rf1))
+                if (!CalmethodHelper.SameAs(rf0, rf1))
                 {
                     autoCal = AutoCalResult.ZeroFile2;
                     return false;
@@ -156,7 +156,7 @@ namespace CalroVex.ThermalGeneral.Analysis
                 var dfi1 = new NGDataFileInfo(files[1], true);
                 var rf1 = new ResultsFileThermalNG(dfi1) { };
 
-                if (!rf0.SameAs(rf1))
+                if (!CalmethodHelper.SameAs(rf0, rf1))
                     return false;
 
                 if (rf0.DatafileInfo == null || rf1.DatafileInfo == null)
@@ -481,7 +481,7 @@ namespace CalroVex.ThermalGeneral.Analysis
                     if (!System.IO.Directory.Exists(tzFilePath))
                         System.IO.Directory.CreateDirectory(tzFilePath);
                     var path = System.IO.Path.Combine(tzFilePath, csvFile);
-                    if (matrix.WriteCSVFile(path, tzeroCSVCols))
+                    if (ThermalUtils.WriteCSVFile(matrix, path, tzeroCSVCols))
                     {
                         string oob = Resources.TZeroCalResultsFactory_BuildTZeroCalDoc_Wrote_TZero_CSV_file__ + path;
                         MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Kind,
@@ -490,7 +490,7 @@ namespace CalroVex.ThermalGeneral.Analysis
                     }
                 }
 
-                if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevel.Basic)
+                if (MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Basic)
                 {
                     analysisHelper.WrapMatrixToZone(newRF, Resources.TZeroCalResultsFactory_BuildTZeroCalDoc_Baseline, baselineMatrix, TZCalMatrix.ColNames);
                     analysisHelper.WrapMatrixToZone(newRF, Resources.TZeroCalResultsFactory_BuildTZeroCalDoc_Sapphire, sapphireMatrix, TZCalMatrix.ColNames);
@@ -538,12 +538,12 @@ namespace CalroVex.ThermalGeneral.Analysis
             out double slope, out double xOffset, out double yOffset)
         {
             var iso = rf[0].Matrix;
-            double x1 = iso.AverageRange(xId, iso.PointCount - windowWidth, windowWidth);
-            double y1 = iso.AverageRange(yId, iso.PointCount - windowWidth, windowWidth);
+            double x1 = ThermalUtils.AverageRange(iso, xId, iso.PointCount - windowWidth, windowWidth);
+            double y1 = ThermalUtils.AverageRange(iso, yId, iso.PointCount - windowWidth, windowWidth);
 
             var ramp = rf[2].Matrix;
-            double x2 = ramp.AverageRange(xId, ramp.PointCount - windowWidth, windowWidth);
-            double y2 = ramp.AverageRange(yId, ramp.PointCount - windowWidth, windowWidth);
+            double x2 = ThermalUtils.AverageRange(ramp, xId, ramp.PointCount - windowWidth, windowWidth);
+            double y2 = ThermalUtils.AverageRange(ramp, yId, ramp.PointCount - windowWidth, windowWidth);
             slope = (y2 - y1) / (x2 - x1);
 
             yOffset = y1;

@@ -2196,8 +2196,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader2 = new System.Windows.Forms.ColumnHeader();
             this.lvTemplateMethod = new CalroVex.ThermalGeneral.TAMethodEditor.TAMethodEditListView();
-            this.TestInfoRpcDataLink = new CalroVex.UIComponents.TARpcDataLink(this.components);
-            this.MethodDataLink = new CalroVex.UIComponents.TARpcDataLink(this.components);
+            this.TestInfoRpcDataLink = new CalroVex.ThermalGeneral.TARpcDataLink(this.components);
+            this.MethodDataLink = new CalroVex.ThermalGeneral.TARpcDataLink(this.components);
             this.lvCopyOnlyMenuStrip.SuspendLayout();
             this.methodTabCtrl.SuspendLayout();
             this.tabMethod.SuspendLayout();

@@ -175,19 +175,19 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                 if (doc.Save(null))
                 {
                     var message = string.Format(Resources.CalFactory_SaveOk, calTypeStr, fullPathName);
-                    MainAppNotify.NotifyNoDialog(NotificationLevel.Information, (uint)AutoDiagnosticMessageId.NotifyUser, message);
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.Information, (ushort)AutoDiagnosticMessageId.NotifyUser, message);
                     isSaveOk = true;
                 }
                 else
                 {
                     var message = string.Format(Resources.CalFactory_SaveFailed, calTypeStr, fullPathName);
-                    MainAppNotify.NotifyDialog(NotificationLevel.Error, (uint)AutoDiagnosticMessageId.PromptUser, message);
+                    MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort)AutoDiagnosticMessageId.PromptUser, message);
                 }
             }
             else
             {
                 var message = string.Format(Resources.CalFactory_SaveException, calTypeStr);
-                MainAppNotify.NotifyDialog(NotificationLevel.Error, (uint)AutoDiagnosticMessageId.PromptUser, message);
+                MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort)AutoDiagnosticMessageId.PromptUser, message);
             }
 
             return isSaveOk;
@@ -308,7 +308,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                     // waiting for the user to dismiss the dialog.
                     Task.Factory.StartNew(() =>
                     {
-                        MainAppNotify.NotifyDialog(NotificationLevel.Severe, (uint)AutoDiagnosticMessageId.PromptUserCriticalDialog, applyIssueMessage);
+                        MainAppNotify.NotifyDialog(NotificationLevel.Severe, (ushort)AutoDiagnosticMessageId.PromptUserCriticalDialog, applyIssueMessage);
                     });
                     AppliedPressed = false;
                     AssertCanExecuteChanges();
@@ -318,7 +318,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                 {
                     Task.Factory.StartNew(() =>
                     {
-                        MainAppNotify.NotifyDialog(NotificationLevel.Severe, (uint)AutoDiagnosticMessageId.PromptUserCriticalDialog, applyIssueMessage);
+                        MainAppNotify.NotifyDialog(NotificationLevel.Severe, (ushort)AutoDiagnosticMessageId.PromptUserCriticalDialog, applyIssueMessage);
                     });
                     AppliedPressed = false;
                     AssertCanExecuteChanges();
@@ -403,7 +403,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
             {
                 Task.Factory.StartNew(() =>
                 {
-                    MainAppNotify.NotifyDialog(NotificationLevel.Severe, (uint)AutoDiagnosticMessageId.PromptUserCriticalAutoCalRes, errors);
+                    MainAppNotify.NotifyDialog(NotificationLevel.Severe, (ushort)AutoDiagnosticMessageId.PromptUserCriticalAutoCalRes, errors);
                 });
                 return false;
             }
@@ -690,7 +690,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                     if (analyseableView != null)
                     {
                         var analysisModel = AnalysisManager.Instance.Create(AnalysisModels.PeakIntegration) as PeakIntegrationModel;
-                        IAnalysis analysis;
+                        AnalysisModel analysis;
                         if (analysisModel != null)
                         {
                             var minStep = analysisModel.Step as PeakIntegrationStep;

@@ -92,7 +92,7 @@ namespace CalroVex.Mercury.TmaUI.Options
                     _instrument.TheSignalsService.Formatter.Format(
                     _instrument.TheApplicationService.VariablesHandler.VariablePreferences
                 , _temperatureVariable
-                , (double)((Statuses.MercuryRealTimeSignalsStatus)_instrument.TheMercuryInstrument.Cortex.RealTimeSignalsStatus).SignalList[5])));
+                , (double)((CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryRealTimeSignalsStatus)_instrument.TheMercuryInstrument.Cortex.RealTimeSignalsStatus).SignalList[5])));
             };
 
 
@@ -164,9 +164,9 @@ namespace CalroVex.Mercury.TmaUI.Options
         {
             MercuryTemperatureKCellStandard newStandard;
             if (_instrument.InstrumentType == InstrumentType.DiscoveryTMARH || _instrument.InstrumentType == InstrumentType.DiscoveryTMA)
-                newStandard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.UserValues, UniqueSampleName(Resources.NewStandard), 100, 25);  // made up values
+                newStandard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.CustomStandards, UniqueSampleName(Resources.NewStandard), 100, 25);  // made up values
             else
-                newStandard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.UserValues, UniqueSampleName(Resources.NewStandard), 0, 25);  // made up values
+                newStandard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.CustomStandards, UniqueSampleName(Resources.NewStandard), 0, 25);  // made up values
 
             if (_instrument.InstrumentType == InstrumentType.DiscoveryTMA)
             {
@@ -325,7 +325,7 @@ namespace CalroVex.Mercury.TmaUI.Options
         private bool isUserRow(int iRow)
         {
             MercuryStandard stds = mainPanel.ModifiedList.ElementAt(iRow);
-            return (stds).Standard == DefaultStandardsEnum.UserValues;
+            return (stds).Standard == DefaultStandardsEnum.CustomStandards;
         }
         private void FillRow(int iRow, MercuryTemperatureKCellStandard standard)
         {
@@ -343,7 +343,7 @@ namespace CalroVex.Mercury.TmaUI.Options
             standardsGrid[iMaterial, iRow].Value = standard.IsCurie ? Resources.CuriePoint : Resources.MeltPoint;
             // Only user-added standards can switch between Curie and melt point. For built-in ones
             // the combo is hidden and the cell is read-only.
-            if (standard.Standard != DefaultStandardsEnum.UserValues)
+            if (standard.Standard != DefaultStandardsEnum.CustomStandards)
             {
                 ((DataGridViewComboBoxCell)standardsGrid[iMaterial, iRow]).DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
                 standardsGrid[iMaterial, iRow].ReadOnly = true;

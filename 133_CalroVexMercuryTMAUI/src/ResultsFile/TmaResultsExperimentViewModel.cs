@@ -36,9 +36,9 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
     {
         #region ~Constants
         public Dictionary<DimensionChangeOffsetEnum, string> DimensionChangeOffsetSelections { get; } = new Dictionary<DimensionChangeOffsetEnum, string>() {
-                                                                                                                                                         { DimensionChangeOffsetEnum.BaseOffset, ThermalResources.Properties.Resources.None },
-                                                                                                                                                         { DimensionChangeOffsetEnum.DimensionAt25cOffset, ThermalResources.Properties.Resources.SizeAt25C },
-                                                                                                                                                         {DimensionChangeOffsetEnum.LengthAtGetTimeOffset, ThermalResources.Properties.Resources.Zero }
+                                                                                                                                                         { DimensionChangeOffsetEnum.None, ThermalResources.Properties.Resources.None },
+                                                                                                                                                         { DimensionChangeOffsetEnum.SizeAt25, ThermalResources.Properties.Resources.SizeAt25C },
+                                                                                                                                                         {DimensionChangeOffsetEnum.Zero, ThermalResources.Properties.Resources.Zero }
                                                                                                                                                      };
         #endregion
         
@@ -86,7 +86,7 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
             }
 
             // Initialized User Probe type from data file
-            ProbeTypeEnum type = ProbeTypeEnum.FilmTension; // Film/Tension probe is mandatory for HD25 so using that as default
+            ProbeTypeEnum type = ProbeTypeEnum.Tension; // Film/Tension probe is mandatory for HD25 so using that as default
             TmaCmdGetProbeTypeResponse response = new TmaCmdGetProbeTypeResponse();
             rec = desc.FirstOrDefault(x => x.Substatus == 0x0600_200D);
             if (rec != null)
@@ -99,7 +99,7 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
             // Initialize the user look 0ffset to default
             if (!Results.ScalarPool.ContainsScalar(ThermalCommon.ThermalScalarIds.DimensionChangeOffset))
             {
-                DimensionChangeOffsetEnum selectedOffset = (DimensionChangeOffsetEnum)MainApp.App.Prefs.GetUserSetting("DimensionChangeOffset", (int)DimensionChangeOffsetEnum.BaseOffset);
+                DimensionChangeOffsetEnum selectedOffset = (DimensionChangeOffsetEnum)MainApp.App.Prefs.GetUserSetting("DimensionChangeOffset", (int)DimensionChangeOffsetEnum.None);
                 (Results.ScalarPool.MainBucket[ThermalCommon.ThermalScalarIds.DimensionChangeOffset] as SuperValue).SetValue((int)selectedOffset);
                 (Results.ScalarPool.MainBucket[ThermalCommon.ThermalScalarIds.UserDimensionChangeOffset] as SuperValue).SetValue((int)selectedOffset);
                 OnPropertyChanged(nameof(SelectedDimensionChangeOffset));
@@ -592,7 +592,7 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
         private double _originalSize2 = double.NaN;
         private double _originalSize3 = double.NaN;
 
-        private ProbeTypeEnum _probeType = ProbeTypeEnum.FilmTension;
+        private ProbeTypeEnum _probeType = ProbeTypeEnum.Tension;
         #endregion
 
         public override void Dispose()

@@ -477,13 +477,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                     break;
                 case CalibrationTypes.KCellCalibration:
                     instrumentResponse = isMultiSample
-                        ? new DSCCmdGetMultiCellConstantCalibrationResponse(recordScalars: true)
-                        : (IMercuryCalibrationWritable)new DSCCmdGetCellConstantCalibrationResponse(recordScalars: true, _instrumentService.Cortex.Model);
+                        ? new DSCCmdGetMultiCellConstantCalibrationResponse(fromDisk: true)
+                        : (IMercuryCalibrationWritable)new DSCCmdGetCellConstantCalibrationResponse(fromDisk: true, _instrumentService.Cortex.Model);
                     break;
                 case CalibrationTypes.TemperatureCalibrationTransform:
                     instrumentResponse = isMultiSample ?
-                        (IMercuryCalibrationWritable)new DSCCmdGetMultiTemperatureCalibrationResponse(recordScalars: true)
-                        : (IMercuryCalibrationWritable)new DSCCmdGetTemperatureCalibrationResponse(recordScalars: true);
+                        (IMercuryCalibrationWritable)new DSCCmdGetMultiTemperatureCalibrationResponse(fromDisk: true)
+                        : (IMercuryCalibrationWritable)new DSCCmdGetTemperatureCalibrationResponse(fromDisk: true);
                     break;
                 case CalibrationTypes.DirectCpCalibration:
                     instrumentResponse = isMultiSample ?

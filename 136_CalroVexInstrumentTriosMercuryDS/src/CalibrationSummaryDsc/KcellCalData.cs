@@ -745,20 +745,20 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
             Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>> localKCellInputAnalysis = this.KCellInputAnalysis;
             // The write order must match FastReadContent: the standard count, then for each
             // standard its key, its row count and its rows, then SelectedStandard.
-            writer.WriteLegacyFormatOnly<int>(localKCellInputAnalysis.Count);
+            writer.WriteLegacyFormatOnly(localKCellInputAnalysis.Count);
             foreach (KeyValuePair<DefaultStandardsEnum, List<TempCalKCellAnalysis>> valuePair in localKCellInputAnalysis)
             {
                 EntityId entityId1 = writer.GetNextEntityId();
                 writer.WriteEnumField(entityId1, Common.LegacyTriFileFormat.Fields.MercuryDefaultStandard, typeof(DefaultStandardsEnum), typeof(Common.LegacyTriFileFormat.StandardMaterialType), (int)valuePair.Key, TargetFormatFlags.Text | TargetFormatFlags.Binary);
                 var listFroStandard = valuePair.Value;
                 int count = listFroStandard.Count;
-                writer.WriteLegacyFormatOnly<int>(count);
+                writer.WriteLegacyFormatOnly(count);
                 for (int index = 0; index < count; ++index)
                 {
                     EntityId? nullable = listFroStandard[index].Write((IWriter)writer, (object)null, new EntityId?(), (Keyword)null);
                     // The row position is written in text format only. In binary format, order is
                     // implied by the sequence.
-                    writer.WriteField<int>(nullable.Value, Common.LegacyTriFileFormat.Fields.PositionInParent, index, TargetFormatFlags.Text);
+                    writer.WriteField(nullable.Value, Common.LegacyTriFileFormat.Fields.PositionInParent, index, TargetFormatFlags.Text);
                     writer.WriteField<Field<long>>(entityId1, Common.LegacyTriFileFormat.Fields.TemperatureCalibrationKCellAnalysis, nullable);
                 }
                 writer.WriteField<Field<long>>(entityId, Common.LegacyTriFileFormat.Fields.TemperatureCalibrationKCellAnalysisByMaterialStandardType, new EntityId?(entityId1));

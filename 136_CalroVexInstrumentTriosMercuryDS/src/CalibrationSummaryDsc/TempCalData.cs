@@ -463,7 +463,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                 writer.WriteLegacyFormatOnly(calibrationKCellAnalyses.Count);
                 for (int i = 0; i < n; ++i)
                 {
-                    EntityId? kvp = calibrationKCellAnalyses[i].Write(writer);
+                    EntityId? kvp = calibrationKCellAnalyses[i].Write(writer, null);
                     // Each row records its index within its standard so the order can be restored.
                     // The row is linked to its standard entity, and the standard entity is linked
                     // to this object.

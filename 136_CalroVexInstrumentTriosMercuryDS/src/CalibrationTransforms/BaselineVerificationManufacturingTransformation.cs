@@ -91,7 +91,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
             bool res = false;
             // Only offered at or below the Expert user level and only for a non-empty list;
             // otherwise the result stays false.
-            if (Utils.MainApp.App.UserLevel <= UserLevelOptions.Expert && results.Count > 0)
+            if (Utils.MainApp.App.UserLevel <= CalroVex.Utils.UserLevels.Expert && results.Count > 0)
             {
                 res = true;
                 InstrumentType InstType = InstrumentType.DSC;
@@ -202,7 +202,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
                 // Pass values are converted to display units, while the test values are stored as
                 // passed in.
-                testPassValueT1 = v.ConvertToDisplay(testPassValueT1, preferences);
+                testPassValueT1 = v.ConvertToDisplay(testPassValueT1, preferences, null);
                 // T1 columns are written only when the T1 analysis is enabled.
                 if (_performT1)
                 {
@@ -213,11 +213,11 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                     summaryZone.Matrix.SetValue(ThermalVariableConstants.BaselineVerification_TestResultT1, pointIndex, testResultT1);
                 }
 
-                testPassValueT4 = v.ConvertToDisplay(testPassValueT4, preferences);
+                testPassValueT4 = v.ConvertToDisplay(testPassValueT4, preferences, null);
                 summaryZone.Matrix.SetValue(ThermalVariableConstants.BaselineVerification_TestPassValueT4, pointIndex, testPassValueT4);
                 summaryZone.Matrix.SetValue(ThermalVariableConstants.BaselineVerification_TestResultT4, pointIndex, testResultT4);
 
-                testPassValueT4P = v.ConvertToDisplay(testPassValueT4P, preferences);
+                testPassValueT4P = v.ConvertToDisplay(testPassValueT4P, preferences, null);
                 summaryZone.Matrix.SetValue(ThermalVariableConstants.BaselineVerification_TestPassValueT4P, pointIndex, testPassValueT4P);
                 summaryZone.Matrix.SetValue(ThermalVariableConstants.BaselineVerification_TestResultT4P, pointIndex, testResultT4P);
             }

@@ -341,7 +341,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
             {
                 var docManager = ((IDocViewApp)MainApp.App).DocumentManager;
 
-                IAppDoc[] docs = docManager.GetDocuments();
+                IAppDoc[] docs = docManager.GetDocuments().ToArray();
 
                 // If several calibration-analysis documents are open, the last one in the list is
                 // the one reused.

@@ -389,7 +389,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
 
                 //All moves should end with closing of the arm...
                 MercuryCmdASMoveLidAction action = new MercuryCmdASMoveLidAction();
-                action.MoveLid = MercuryMoveLidState.CLOSE;
+                action.MoveLid = MercuryMoveLidState.Close;
                 cmd = Instrument.SendCommand(action);
 
                 if (cmd.Result != InstrumentCommandResult.Success)
@@ -420,7 +420,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
 
                 //All moves should end with closing of the arm...
                 MercuryCmdASMoveLidAction action = new MercuryCmdASMoveLidAction();
-                action.MoveLid = MercuryMoveLidState.CLOSE;
+                action.MoveLid = MercuryMoveLidState.Close;
                 cmd = Instrument.SendCommand(action);
 
                 if (cmd.Result != InstrumentCommandResult.Success)
@@ -459,7 +459,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
 
                 //All moves should end with closing of the arm...
                 MercuryCmdASMoveLidAction action = new MercuryCmdASMoveLidAction();
-                action.MoveLid = MercuryMoveLidState.CLOSE;
+                action.MoveLid = MercuryMoveLidState.Close;
                 cmd = Instrument.SendCommand(action);
 
                 if (cmd.Result != InstrumentCommandResult.Success)
@@ -498,7 +498,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
 
                 //All moves should end with closing of the arm...
                 MercuryCmdASMoveLidAction action = new MercuryCmdASMoveLidAction();
-                action.MoveLid = MercuryMoveLidState.CLOSE;
+                action.MoveLid = MercuryMoveLidState.Close;
                 cmd = Instrument.SendCommand(action);
 
                 if (cmd.Result != InstrumentCommandResult.Success)
@@ -558,7 +558,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
                                 {
                                     Instrument.Log.Debug("Sending Park Command");
                                     MercuryCmdASMoveLidAction lidAction = new MercuryCmdASMoveLidAction();
-                                    lidAction.MoveLid = MercuryMoveLidState.CLOSE;
+                                    lidAction.MoveLid = MercuryMoveLidState.Close;
                                     cmd = Instrument.SendCommand(lidAction);
                                 }
                             }

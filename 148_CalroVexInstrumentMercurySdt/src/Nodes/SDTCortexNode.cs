@@ -15,7 +15,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
 {
     public class SDTCortexNode : MercuryCortexNode, ISDTCortex
     {
-        private MercuryExothermDirectionEnum _exothermDirection = MercuryExothermDirectionEnum.Bottom;
+        private MercuryExothermDirectionEnum _exothermDirection = MercuryExothermDirectionEnum.ExothermDown;
         private MercuryThermocoupleTypeEnum _thermocoupleType = MercuryThermocoupleTypeEnum.R;
         private bool _isHiResEnabled = false;
         private SampleModeEnum _samplingMode = SampleModeEnum.SINGLE;
@@ -126,14 +126,14 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
             // All other commands specific to the SDTInstrument, needs to be added here to this node.
 
             //Modify Procedure Command
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Settable, "SDTCmdModifyProcedureCommand", new SDTCmdModifyProcedureCommand())
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Set, "SDTCmdModifyProcedureCommand", new SDTCmdModifyProcedureCommand())
             {
                 //Commands such as ModifyProcedure can take a long time on the instrument, so use a very long response timeout of 10 seconds
                 ResponseTimeout = 10000
             });
 
             //Upload Modified Procedure Command
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Gettable, "SDTCmdGetModifiedProcedureAction",
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, "SDTCmdGetModifiedProcedureAction",
                 new MercuryGenericGet(0x03000001u, "SDTCmdGetModifiedProcedureAction"),
                 new SDTCmdModifyProcedureCommand())
             {
@@ -142,14 +142,14 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
             });
 
             //Set Ecal
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Settable, "SDTCmdSetEcalCommand", new SDTCmdSetEcalCommand())
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Set, "SDTCmdSetEcalCommand", new SDTCmdSetEcalCommand())
             {
                 //Commands such as ModifyProcedure can take a long time on the instrument, so use a very long response timeout of 10 seconds
                 ResponseTimeout = 10000
             });
 
             //Get Ecal
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Gettable, "SDTCmdGetEcalCommand",
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, "SDTCmdGetEcalCommand",
                 new SDTCmdGetEcalCommand(),
                 new SDTCmdGetEcalResponse())
             {
@@ -158,14 +158,14 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
             });
 
             //Set Room Temp
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Settable, "SDTCmdSetRoomTempCommand", new SDTCmdSetRoomTempCommand())
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Set, "SDTCmdSetRoomTempCommand", new SDTCmdSetRoomTempCommand())
             {
                 //Commands such as ModifyProcedure can take a long time on the instrument, so use a very long response timeout of 10 seconds
                 ResponseTimeout = 10000
             });
 
             //Get Converted Room Temp
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Gettable, "SDTCmdGetRoomTempCommand",
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, "SDTCmdGetRoomTempCommand",
                 new SDTCmdGetRoomTempCommand(),
                 new SDTCmdGetRoomTempResponse())
             {
@@ -174,7 +174,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
             });
 
             //Get Raw Room Temp
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Gettable, "SDTCmdGetFurnaceRoomTempCommand",
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Get, "SDTCmdGetFurnaceRoomTempCommand",
                 new SDTCmdGetFurnaceRoomTempCommand(),
                 new SDTCmdGetFurnaceRoomTempResponse())
             {
@@ -183,7 +183,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
             });
 
             //Set Thermocouple Type Command
-            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Settable, "SDTCmdSetThermocoupleTypeCommand", new SDTCmdSetThermocoupleTypeCommand())
+            Instrument.CommandDefinitions.Add(new CommandDefinition(InstrumentCommandType.Set, "SDTCmdSetThermocoupleTypeCommand", new SDTCmdSetThermocoupleTypeCommand())
             {
                 //Commands such as ModifyProcedure can take a long time on the instrument, so use a very long response timeout of 10 seconds
                 ResponseTimeout = 10000

@@ -59,7 +59,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             LoadSamplePanNumber = new ValidatablePropertyInclusions(0, 54, new List<double>(), Model.AutoSampler.SampleReturnLocation, -1);
             LoadSamplePanNumberB = new ValidatablePropertyInclusions(0, 54, new List<double>(), Model.AutoSampler is InstrumentMercuryDsc.Nodes.IMultiDSCAutoSampler ? ((InstrumentMercuryDsc.Nodes.IMultiDSCAutoSampler)Model.AutoSampler).SampleBReturnLocation : 0, -1);
             LoadSamplePanNumberC = new ValidatablePropertyInclusions(0, 54, new List<double>(), Model.AutoSampler is InstrumentMercuryDsc.Nodes.IMultiDSCAutoSampler ? ((InstrumentMercuryDsc.Nodes.IMultiDSCAutoSampler)Model.AutoSampler).SampleCReturnLocation : 0, -1);
-            LoadReferencePanNumber = new ValidatablePropertyInclusions(0, 54, new List<double>(), Model.AutoSampler.ReferenceReturnLocation, -1);
+            LoadReferencePanNumber = new ValidatablePropertyInclusions(0, 54, new List<double>(), Model.AutoSampler is IMercuryReferenceAutoSampler ? ((IMercuryReferenceAutoSampler)Model.AutoSampler).ReferenceReturnLocation : 0, -1);
 
             // All four location fields must be assigned before this call and before the Value
             // writes further down. Changing a Value raises _validation_PropertyChanged, which runs

@@ -272,7 +272,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             // Slot 0 is the stop trigger and slots 1 and 2 are the pending reads on the input and
             // output channels. WhenAny returns whichever finishes first, so each slot must be
             // refilled after it completes, or the loop would keep seeing the same finished task.
-            Task[] tasks = { completionTrigger, inputChannel.ReadAsync().AsTask(), outputChannel.ReadAsync().AsTask() };
+            Task[] tasks = { completionTrigger, inputChannel.ReadAsync(CancellationToken.None).AsTask(), outputChannel.ReadAsync(CancellationToken.None).AsTask() };
             // Keeps its own reference to the current input read so a finished task can be told
             // apart from the output read. It is reassigned together with tasks[1] every time that
             // slot is refilled.
@@ -292,12 +292,12 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                     Trace.Write("<< ");
                     // The next read is queued before the finished message is written out, so input
                     // traffic keeps being watched while this pass of the loop logs the line.
-                    inputReadTask = tasks[1] = inputChannel.ReadAsync().AsTask();
+                    inputReadTask = tasks[1] = inputChannel.ReadAsync(CancellationToken.None).AsTask();
                 }
                 else
                 {
                     Trace.Write(">> ");
-                    tasks[2] = outputChannel.ReadAsync().AsTask();
+                    tasks[2] = outputChannel.ReadAsync(CancellationToken.None).AsTask();
                 }
 
                 // The read task has already completed, so Result does not block here. Both channel
@@ -585,7 +585,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
 
         private static async Task StartDisplayingRealTimeMassAsync(IChannel<double> realTimeMassChannel, Task stopTrigger, Action<double> updateUIWithMass)
         {
-            Task[] tasks = { stopTrigger, realTimeMassChannel.ReadAsync().AsTask() };
+            Task[] tasks = { stopTrigger, realTimeMassChannel.ReadAsync(CancellationToken.None).AsTask() };
             while (true)
             {
                 var result = await Task.WhenAny(tasks).ConfigureAwait(false);
@@ -603,7 +603,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                     updateUIWithMass(mass);
                 }
 
-                tasks[1] = realTimeMassChannel.ReadAsync().AsTask();
+                tasks[1] = realTimeMassChannel.ReadAsync(CancellationToken.None).AsTask();
             }
         }
 

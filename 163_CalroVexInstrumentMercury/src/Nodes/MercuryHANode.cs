@@ -30,8 +30,8 @@ namespace CalroVex.InstrumentMercury.Nodes
         /// </param>
         public MercuryHANode(IMercuryInstrument instrument)
             : base(instrument,
-                   node_role: MercuryNodeRole.HEATING_AGENT,
-                   poll_cycle_ms: 4u)
+                   role: MercuryNodeRole.HEATING_AGENT,
+                   canAddress: 4u)
         {
         }
 

@@ -30,8 +30,8 @@ namespace CalroVex.InstrumentMercury.Nodes
         /// </param>
         public MercuryHCBNode(IMercuryInstrument instrument)
             : base(instrument,                   
-                   node_role: MercuryNodeRole.HUMIDITY,
-                   poll_cycle_ms: 4u)
+                   role: MercuryNodeRole.HUMIDITY,
+                   canAddress: 4u)
         {
         }
 

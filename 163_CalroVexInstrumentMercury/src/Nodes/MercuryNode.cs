@@ -90,7 +90,7 @@ namespace CalroVex.InstrumentMercury.Nodes
                 }
             }
         }
-        public List<IInstrumentItem> Errors { get; private set; }
+        public List<CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercurySyslogNotificationStatus> Errors { get; private set; }
         public MercuryNodeRole Role { get; private set; }
 
         private IMercuryNodeVersion _version;
@@ -434,7 +434,7 @@ namespace CalroVex.InstrumentMercury.Nodes
             // construction.
             this.Version = new MercuryNodeVersion();
             this.BootloaderVersion = new MercuryNodeVersion();
-            this.Errors = new List<IInstrumentItem>();
+            this.Errors = new List<CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercurySyslogNotificationStatus>();
             _canAddress = canAddress;
             // Placeholder heartbeat with id 0, until SetCommands registers the real heartbeat
             // status id.

@@ -148,4 +148,71 @@ namespace CalroVex.InstrumentMercuryTypesTma.Statuses
         STOPPED,
         StateDone,
     }
+
+    /// <summary>
+    /// Step of the force calibration reported by TMAForceCalibrationStatus.
+    /// </summary>
+    public enum ForceStateEnum : uint
+    {
+        Idle = 0,
+        StateInit,
+        WaitZeroStart,
+        ZeroingProbe,
+        Starting,
+        Raising,
+        Averaging,
+        Done,
+        WaitingForUser,
+        Failed,
+        UserStoppedCal,
+        WaitForUnclamp,
+        CalibrateAt0,
+        ClampAt0,
+        ApplyW1,
+        CalibrateAtW1,
+        ClampAtW1,
+        Steady,
+        W1toW2,
+        Cancelled,
+    }
+
+    /// <summary>
+    /// Weight phase of the force calibration.
+    /// </summary>
+    public enum ForceWeightPhaseEnum : uint
+    {
+        Weight0 = 0,
+        W1toW2,
+        Force1toForce2,
+    }
+
+    /// <summary>
+    /// Furnace motion reported by TMAFepSensorStatus (CurrentFurnaceState/PreviousFurnaceState).
+    /// </summary>
+    public enum FurnaceMotionStateEnum : uint
+    {
+        PositionEnumMin = 0,
+        FurnaceDownStateEnumMin,
+        Opened,
+        Closed,
+        Opening,
+        Closing,
+        OpeningFurnace,
+        ClosingFurnace,
+        FurnaceAtPosition,
+        MovingUp,
+        MovingDown,
+        SlippingUp,
+        SlippingDown,
+        TimedOut,
+        Unknown,
+        FurnaceDownStateEnumMax,
+    }
+
+    /// <summary>
+    /// Transition type shown on the TMA service page (TmaServicePageViewModel.TransitionTypeViewModel).
+    /// </summary>
+    public enum TransitionTypeEnum
+    {
+    }
 }

@@ -107,7 +107,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                     // standard with zero enthalpy, so they all share one key.
                     if (foundStandard == null)
                     {
-                        standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.NoneOfTheAbove, Resources.Unknown,
+                        standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.CustomStandards, Resources.Unknown,
                             sdtEnthalpyTable.Temperature, 0f);
                     }
                     else
@@ -185,10 +185,10 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 // are discarded, not merged.
                 sdtKcellResponse.TemperatureTableList.Clear();
 
-                //DefaultStandardsEnum.NoneOfTheAbove - user created so 1 set of data
+                //DefaultStandardsEnum.CustomStandards - user created so 1 set of data
                 foreach (var key in input.Keys)
                 {
-                    if (key == DefaultStandardsEnum.NoneOfTheAbove)
+                    if (key == DefaultStandardsEnum.CustomStandards)
                     {
                         // All user-created rows share the NoneOfTheAbove key, so they are split by
                         // enthalpy in AverageCustomStandards rather than averaged as one standard.
@@ -251,7 +251,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         {
             // When no NoneOfTheAbove key exists, customList is a default pair whose Value is null;
             // the caller only invokes this for that key.
-            var customList = tempList.FirstOrDefault(x => x.Key == DefaultStandardsEnum.NoneOfTheAbove);
+            var customList = tempList.FirstOrDefault(x => x.Key == DefaultStandardsEnum.CustomStandards);
             //This returns a list of grouped rows. Example would be a list of 5 against india tin that all have the same enthalpy.
             //we can avg this.
             foreach (List<TempCalKCellAnalysis> list in customList.Value

@@ -83,7 +83,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             if (firstFile.ScalarPool.MainBucket.Contains(ThermalScalarIds.ThermocoupleType_int))
             {
                 _isTypeR = firstFile.ScalarPool.MainBucket[ThermalScalarIds.ThermocoupleType_int].GetInt() ==
-                           (int) MercuryTemperatureSensorType.R;
+                           (int) MercuryThermocoupleTypeEnum.R;
             }
             else
             {
@@ -109,7 +109,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 if (firstFile.ScalarPool.MainBucket.Contains(ThermalScalarIds.ThermocoupleType_int))
                 {
                     _isTypeR = firstFile.ScalarPool.MainBucket[ThermalScalarIds.ThermocoupleType_int].GetInt() ==
-                               (int) MercuryTemperatureSensorType.R;
+                               (int) MercuryThermocoupleTypeEnum.R;
                 }
                 else
                 {
@@ -282,7 +282,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             // Writes true or false for type R into the scalar, not the type number itself.
             fileBucket[ThermalScalarIds.ThermocoupleType_int]
                 .SetValue(inputFiles[0].ScalarPool.MainBucket[ThermalScalarIds.ThermocoupleType_int].GetInt() ==
-                          (int)MercuryTemperatureSensorType.R);
+                          (int)MercuryThermocoupleTypeEnum.R);
             fileBucket[ThermalScalarIds.WeightRange_int].SetValue(
                 Convert.ToInt32(inputFilebucket[ThermalScalarIds.WeightRange_int].GetInt()));
 

@@ -49,7 +49,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                 foreach (var summary in Model.SelectedCalibrations)
                 {
                     // dont allow souper miner unless in factory mode
-                    if (_applicationService.UserLevel > UserLevel.OEMFlgMode && (summary.InstrumentResponse.CalibrationType == CalibrationTypes.SupperMiner || summary.InstrumentResponse.CalibrationType == CalibrationTypes.MinerInfo))
+                    if (_applicationService.UserLevel > ApplicationUserLevel.OEMFlgMode && (summary.InstrumentResponse.CalibrationType == CalibrationTypes.SupperMiner || summary.InstrumentResponse.CalibrationType == CalibrationTypes.MinerInfo))
                     {
                         continue;
                     }

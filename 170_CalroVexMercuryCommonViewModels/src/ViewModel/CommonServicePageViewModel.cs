@@ -1374,7 +1374,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
          // A failed write is only logged. The grid keeps the unsent edits because RefreshGDM is
          // skipped.
-         var success = Model.GDM.SetCalibrationTable(Sensor, (CalibrationGasType)Gas, table.ToDictionary(k => k.FlowRate, v => v.AdcValue));
+         var success = Model.GDM.SetCalibrationTable(Sensor, (CalibrationGasType)Gas, table.ToDictionary(k => k.FlowRate, v => (float)v.AdcValue));
          if (!success)
          {
             _notificationService.LogDebugMessage("Failed to send the GDM cal table to the instrument: Table: " + selectedTable.ToString(), true, null);

@@ -17,7 +17,12 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 		FillDownAndIncrement,
 		FillUpAndDecrement,
 		ApplyToAllRows,
-		BoxSelectionFill
+		BoxSelectionFill,
+		FillDown = FillDownSelectedData,
+		FillUp = FillUpSelectedData,
+		FillDownIncrement = FillDownAndIncrement,
+		FillUpDecrement = FillUpAndDecrement,
+		FillAll = ApplyToAllRows
 	}
 
 	/// <summary>

@@ -158,7 +158,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             _signalsService = Resolve<ISignalsService>();
             
             _applicationService = Resolve<IApplicationService>();
-            DisplayInstrumentName = _applicationService.UserLevel <= MercuryUserLevel.Applications;
+            DisplayInstrumentName = _applicationService.UserLevel <= ApplicationUserLevel.Applications;
 
 
             _unitsService = Resolve<IUnitsService>();
@@ -504,7 +504,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                             if (signal.EnumId <= status.SignalList.Count)
                             {
                                 // Applications/Representative Use prefers the significant figures format rather than the SwitchText format
-                                if (_applicationService.UserLevel <= MercuryUserLevel.Applications && (mv.VariableDisplay == null || !mv.VariableDisplay.IsSwitchText))
+                                if (_applicationService.UserLevel <= ApplicationUserLevel.Applications && (mv.VariableDisplay == null || !mv.VariableDisplay.IsSwitchText))
                                 {
                                     // "G9" gives up to nine significant digits, so 0.123456789012
                                     // shows as 0.123456789. The value is shown in base units, not

@@ -42,7 +42,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
             // The cell serial number token is offered only for the TGA analyzer and only when the
             // user's level, compared as an integer, is at or below the advanced level.
-            if(Model.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.MercuryTGA && (int)Model.ApplicationService.UserLevel <= (int)UserLevels.UserLevelAdvanced)
+            if(Model.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.MercuryTGA && (int)Model.ApplicationService.UserLevel <= (int)CalroVex.Utils.UserLevels.UserLevelAdvanced)
             {
                 Tokens.Add(Resources.CellSerialNumber1);
             }

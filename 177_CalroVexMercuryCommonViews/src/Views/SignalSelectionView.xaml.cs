@@ -17,7 +17,7 @@ namespace CalroVex.MercuryCommonViews.Views
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            if (this.ViewModel.Model.ApplicationService.UserLevel <= CalroVex.Thermal.Mercury.InstrumentSupport.UserLevel.Engineer)
+            if (this.ViewModel.Model.ApplicationService.UserLevel <= CalroVex.Thermal.Mercury.InstrumentSupport.ApplicationUserLevel.Engineer)
             {
                 this.MaxWidth = double.MaxValue;
                 this.ExtendedList.Width = DataGridLength.Auto;

@@ -119,6 +119,12 @@ namespace Infragistics.Win
             return null;
         }
 
+        /// <summary>The context of <paramref name="type"/> of this element, or (with <paramref name="searchAncestors"/>) of the nearest ancestor that has one.</summary>
+        public object GetContext(Type type, bool searchAncestors)
+        {
+            return searchAncestors ? GetContext(type) : FindContext(type);
+        }
+
         /// <summary>The context, or an object reachable from it (the row of a cell ...), of <paramref name="type"/>.</summary>
         internal virtual object FindContext(Type type)
         {

@@ -552,6 +552,46 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
             }
         }
     
+        /// <summary>
+        /// Restores the screen fields from a stored test (the isotherm flag and value, the ramp rate
+        /// and the calibration and verification choices) and makes a clone of the test the
+        /// template.
+        /// </summary>
+        private void LoadPropAndCommonWithTest(ITgaTest test)
+        {
+            // Backing fields are set directly so the setters do not rewrite the loaded lists.
+            _isothermalChecked = test.CheckBox1;
+            var isoSegment = test.Procedure.Segments.OfType<IsoThermalSegment>().FirstOrDefault();
+            if (isoSegment != null)
+            {
+                _isoThermValue = (float)isoSegment.DoubleValue;
+            }
+
+            var rampSegment = test.Procedure.Segments.OfType<RampSegment>().FirstOrDefault();
+            if (rampSegment != null)
+            {
+                _rampRate = (float)rampSegment.DoubleValue;
+            }
+
+            // Calibration mode means there are calibration tests that are not the verify-fails
+            // fallback; verification mode means verification tests that are not follow-ups after
+            // a calibration.
+            _calibrationRadioChecked = _tgaCalibrationService.CurieCalTests != null && !_tgaCalibrationService.CurieVerifyCalIfFail && _tgaCalibrationService.CurieCalTests.Count != 0;
+            _verifyAfterCalChecked = _tgaCalibrationService.CurieCalVerifyAfterCal;
+            _verificationRadioChecked = _tgaCalibrationService.CurieVerifyTests != null && !_tgaCalibrationService.CurieCalVerifyAfterCal && _tgaCalibrationService.CurieVerifyTests.Count != 0;
+            _calIfVerifyFailsChecked = _tgaCalibrationService.CurieVerifyCalIfFail;
+
+            CommonTest = (ITest)test.Clone();
+
+            RaisePropertyChanged("IsothermChecked");
+            RaisePropertyChanged("IsothermValue");
+            RaisePropertyChanged("RampRate");
+            RaisePropertyChanged("CalibrationRadioChecked");
+            RaisePropertyChanged("VerifyAfterCalChecked");
+            RaisePropertyChanged("VerificationRadioChecked");
+            RaisePropertyChanged("CalIfVerifyFailsChecked");
+        }
+
         private void LoadInTests()
         {
             // Calibration tests take precedence; verification tests are used only when there is no

@@ -317,7 +317,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiSampleTransforms
                 //   for the new file.  Make sure to only choose a non analysis graph that contains
                 //   both the sample being split out and the sample that belongs to this
                 //   new file.
-                var appViewSettingsList = ((IViewableDoc)file.Doc).GetViewsOfType(ViewType.Graph);
+                var appViewSettingsList = ((IViewableDoc)file.Doc).GetViewsOfType((int)AppViewType.Graph);
                 if (appViewSettingsList.Count > 0)
                     {
                     IAppViewSettings foundSettings = null;

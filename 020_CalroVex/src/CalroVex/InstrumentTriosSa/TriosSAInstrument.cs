@@ -721,7 +721,7 @@ namespace CalroVex.InstrumentTriosSa
                     {
                         switch((TheMercuryInstrument.AutoSampler as ISAASNode).FurnacePositionState)
                         {
-                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Close:
+                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Closed:
                                 s = ThermalResources.Properties.Resources.Close;
                                 (TheMercuryInstrument.AutoSampler as ISAASNode).FurnaceClose();
                                 break;
@@ -729,7 +729,7 @@ namespace CalroVex.InstrumentTriosSa
                                 s = ThermalResources.Properties.Resources.Open;
                                 (TheMercuryInstrument.AutoSampler as ISAASNode).FurnaceOpen();
                                 break;
-                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Middle:
+                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Moving:
                             switch ((TheMercuryInstrument.AutoSampler as ISAASNode).FurnaceMotionState)
                             {
                                 case Thermal.Mercury.InstrumentSupport.MercuryMotionState.Close:
@@ -744,7 +744,7 @@ namespace CalroVex.InstrumentTriosSa
                                     _lastMotionState = Thermal.Mercury.InstrumentSupport.MercuryMotionState.Open;
                                     (TheMercuryInstrument.AutoSampler as ISAASNode).StopMotion(null);
                                     break;
-                                case Thermal.Mercury.InstrumentSupport.MercuryMotionState.None:
+                                case Thermal.Mercury.InstrumentSupport.MercuryMotionState.Stopped:
                                         // When the furnace is between positions and not moving,
                                         // the last commanded direction is resumed: a stop during
                                         // closing resumes closing. If no stop was recorded here,

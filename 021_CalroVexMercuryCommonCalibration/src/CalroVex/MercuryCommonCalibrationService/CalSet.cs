@@ -58,6 +58,23 @@ namespace CalroVex.MercuryCommonCalibrationService
 
         public Dictionary<CalibrationTypes, Guid> Calibrations { get; }
 
+        public bool AreCalibrationsEqual(Dictionary<CalibrationTypes, Guid> calibrations)
+        {
+            if (calibrations == null)
+            {
+                return false;
+            }
+            foreach (KeyValuePair<CalibrationTypes, Guid> calibration in Calibrations)
+            {
+                Guid guid;
+                if (!calibrations.TryGetValue(calibration.Key, out guid) || guid != calibration.Value)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
         public void FastWrite(BinaryWriter writer, object o)
         {
             writer.Write((int)Type);

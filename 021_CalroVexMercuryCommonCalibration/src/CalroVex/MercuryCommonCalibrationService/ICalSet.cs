@@ -20,5 +20,11 @@ namespace CalroVex.MercuryCommonCalibrationService
         Dictionary<CalibrationTypes, Guid> Calibrations { get; }
 
         void FastWrite(BinaryWriter writer, object o);
+
+        /// <summary>
+        /// True when every calibration of the set is the one <paramref name="calibrations"/> gives
+        /// for its calibration type.
+        /// </summary>
+        bool AreCalibrationsEqual(Dictionary<CalibrationTypes, Guid> calibrations);
     }
 }

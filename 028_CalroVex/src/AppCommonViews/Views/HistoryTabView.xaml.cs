@@ -143,6 +143,14 @@ namespace CalroVex.AppCommonViews.Views {
             }
         }
 
+        /// <summary>
+        /// Restores the saved layout once the grid exists; changes after this are saved again.
+        /// </summary>
+        private void grid_Loaded(object sender, RoutedEventArgs e) {
+            LoadSettings();
+            _doneLoading = true;
+        }
+
         private void grid_ColumnFixedStateChanged(object sender, ColumnFixedStateEventArgs e) {
             // Skips saving until loading is done, so restoring a layout does not write it straight
             // back.

@@ -52,6 +52,8 @@ namespace CalroVex.CommonComponents.General
 
         /// <summary>Convert micro L to L</summary>
         public const double MicroLtoL = 1e-6;
+        /// <summary>Convert volts to microvolts.</summary>
+        public const double MicroVoltPerVolt = 1e6;
         /// <summary>Convert kg to milli g.</summary>
         public const double KgToMilliG = 1000000.0;
 

@@ -66,5 +66,6 @@ namespace CalroVex.Common.RenmeDor
         XmlOnly = 18014398509481984,
         DefaultAnalysisReportExport = 36028797018963968,
         ForReports = 72057594037927936,
+        ExportName = 144115188075855872,
     }
 }

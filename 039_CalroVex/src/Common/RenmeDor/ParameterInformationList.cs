@@ -18,6 +18,23 @@ namespace CalroVex.Common.RenmeDor
             ExportModes = exportModes;
         }
 
+        /// <summary>
+        /// A list holding the given entries that its export modes accept.
+        /// </summary>
+        public ParameterInformationList(ParameterInformationExportMode exportModes, IEnumerable<ParameterInformation> parameterInformation)
+            : this(exportModes)
+        {
+            AddRange(parameterInformation);
+        }
+
+        /// <summary>
+        /// A list holding the given entries that its export modes accept.
+        /// </summary>
+        public ParameterInformationList(ParameterInformationExportMode exportModes, params ParameterInformation[] parameterInformation)
+            : this(exportModes, (IEnumerable<ParameterInformation>)parameterInformation)
+        {
+        }
+
         public ParameterInformationExportMode ExportModes { get; private set; }
 
         public int Count

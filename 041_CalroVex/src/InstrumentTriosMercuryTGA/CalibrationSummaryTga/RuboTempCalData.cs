@@ -414,7 +414,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                 writer.WriteLegacyFormatOnly(count);
                 for (int i = 0; i < count; i++)
                 {
-                    EntityId? value3 = value2[i].Write(writer);
+                    EntityId? value3 = value2[i].Write(writer, null);
                     // Records each analysis's index so the list order survives the round trip.
                     writer.WriteField(value3.Value, Fields.PositionInParent, i);
                     writer.WriteField(nextEntityId, Fields.TemperatureCalibrationRuboAnalysis, value3);

@@ -33,6 +33,14 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
         /// Hide Start Button
         /// Hide Continue Button
         /// </summary>
-        NotReady
+        NotReady,
+
+        Idle,
+
+        WaitingForWeights,
+
+        Measurement,
+
+        Done
     }
 }

@@ -10,6 +10,7 @@ using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces;
 using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.ReportViews.Classes.UI;
+using CalroVex.Common.ReportViews.Classes.Util;
 using CalroVex.Common.ReportViews.Interfaces;
 using CalroVex.Common.ReportViews.Properties;
 using TXTextControl;
@@ -206,7 +207,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 						// load.
 						var idInsertFailed = ReportNotificationIds != null
 							? ReportNotificationIds.NotifyReportInsertTableFailed
-							: (UInt16)NotificationCalroVexId.Framework_Internal_Error;
+							: new DefaultReportNotificationIds().NotifyReportInsertTableFailed;
 						Notifier.NotifyNoDialog(
 							NotificationLevel.Debug,
 							idInsertFailed,
@@ -452,7 +453,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 						{
 							var idUpdateFailed = ReportNotificationIds != null
 								? ReportNotificationIds.NotifyReportUpdateFailed
-								: (UInt16)NotificationCalroVexId.Framework_File_SaveError;
+								: new DefaultReportNotificationIds().NotifyReportUpdateFailed;
 							Notifier.NotifyNoDialog(
 								NotificationLevel.Debug,
 								idUpdateFailed,
@@ -525,7 +526,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 				// A rejected add is only reported at developer level, and the table list stays in
 				// place without a highlight.
 				Notifier.NotifyNoDialog(NotificationLevel.Debug,
-						(UInt16)NotificationCalroVexId.Generic_Internal_Error,
+						(ReportNotificationIds ?? new DefaultReportNotificationIds()).NotifyReportAddSubTextPartFailed,
 						String.Format(Resources.NotifyReportAddSubTextPartFailed, txResult,
 							startLengthOrig, subTextPart.Start, subTextPart.Length, subTextPart.Name, "Table list add"));
 			}

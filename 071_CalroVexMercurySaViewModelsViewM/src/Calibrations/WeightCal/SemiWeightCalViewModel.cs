@@ -108,7 +108,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
         {
             // Low can be confirmed only while the node is in the manual state and at the Low step,
             // so the two buttons are never enabled together.
-            return FepNode.CurrentCalibrationState == WeightCalibrationStates.Manual && FepNode.WeightCal.CurrentCalibrationPoint == WeightCalStep.Low;
+            return FepNode.CurrentCalibrationState == WeightCalibrationStates.Manual && FepNode.WeightCal.CurrentCalibrationPoint == WeightCalStep.Lower;
         }
 
         private void OnCalibrateLow(object obj)
@@ -124,7 +124,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
         {
             // Enabled only in the manual state at the High step, after the node has moved past
             // Low.
-            return FepNode.CurrentCalibrationState == WeightCalibrationStates.Manual && FepNode.WeightCal.CurrentCalibrationPoint == WeightCalStep.High;
+            return FepNode.CurrentCalibrationState == WeightCalibrationStates.Manual && FepNode.WeightCal.CurrentCalibrationPoint == WeightCalStep.Upper;
         }
 
         private void OnCalibrateHigh(object obj)

@@ -164,7 +164,7 @@ namespace CalroVex.ElsaFen.NGDSC
                     parameters.Add(ParameterInformation.CreateString(segParam, 
                                                                      CalroVex.Common.DataExportSchema.ProcedureStep.Name,
                                                                      string.Format(Resources.SegmentNumber, i + 1),
-                                                                     displayMode: ParameterInformationExportMode.PdfMode | ParameterInformationExportMode.UaMode));
+                                                                     exportModes: ParameterInformationExportMode.PdfMode | ParameterInformationExportMode.UaMode));
                 }
 
                 parameters.Add(ParameterInformation.CreateCollectionEnd(CalroVex.Common.DataExportSchema.Procedure.Steps));

@@ -313,7 +313,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
 
             // Held back so the single recompute below does not trigger partial averages.
             this._skipUpdatingAverage = true;
-            if (e.Model is AlphaX1Model && e.Model.State == AnalysisStepState.StepComplete)
+            if (e.Model is AlphaX1Model && e.Model.State == AnalysisStepState.Completed)
             {
                 // A single-limit model keeps one limit; the two-limit models below keep lower and
                 // upper.
@@ -329,7 +329,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                     updateCteConstants.MeasuredCTE = e.Model.Step.OutputParameters[0].Value;
                 }
             }
-            else if (e.Model is AlphaX1ToX2Model && e.Model.State == AnalysisStepState.StepComplete)
+            else if (e.Model is AlphaX1ToX2Model && e.Model.State == AnalysisStepState.Completed)
             {
                 updateCteConstants.LowerAnalysisLimit = (float)e.Model.LimitParameters[0].Value;
                 updateCteConstants.UpperAnalysisLimit = (float)e.Model.LimitParameters[1].Value;
@@ -342,7 +342,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                     updateCteConstants.MeasuredCTE = e.Model.Step.OutputParameters[0].Value;
                 }
             }
-            else if (e.Model is AlphaFitX1ToX2Model && e.Model.State == AnalysisStepState.StepComplete)
+            else if (e.Model is AlphaFitX1ToX2Model && e.Model.State == AnalysisStepState.Completed)
             {
                 updateCteConstants.LowerAnalysisLimit = (float)e.Model.LimitParameters[0].Value;
                 updateCteConstants.UpperAnalysisLimit = (float)e.Model.LimitParameters[1].Value;
@@ -431,7 +431,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                     // document.
                     if (AnalysisDocument.PhysicalViews.Last() is IAnalyseableView analyseableView)
                     {
-                        var dataAxes = new AnalysisVariables(AnalysisAxesType.XAndY);
+                        var dataAxes = new AnalysisVariables(AnalysisAxesType.XY);
                         dataAxes.SetXAxis(analysedXVariable);
                         dataAxes.SetYAxis(analysedYVariable);
                         var model = SelectedAnalysis.CreateAnalysisModel();

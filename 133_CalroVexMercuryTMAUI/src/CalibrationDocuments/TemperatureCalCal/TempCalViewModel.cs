@@ -109,11 +109,11 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
             this.UpdateAverage();
             this.UpdateHasFlags();
 
-            if (this.AnalysisMode != AutoCalAction.ActionNone)
+            if (this.AnalysisMode != AutoCalAction.None)
             {
                 // The mode is reset after one run so auto calibration does not repeat.
                 DoAutoCal(this.AnalysisMode);
-                this.AnalysisMode = AutoCalAction.ActionNone;
+                this.AnalysisMode = AutoCalAction.None;
             }
         }
 
@@ -403,7 +403,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
             if (e.Model is Onset2Model)
             {
                 var model = e.Model as Onset2Model;
-                if (model != null && model.State == AnalysisStepState.Complete)
+                if (model != null && model.State == AnalysisStepState.Completed)
                 {
                     //zone equals Input zone for the FEP
                     IResultsZone inputZone = this.AnalysisDocument.GetZone(model.InputZoneId);

@@ -40,13 +40,13 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile.QSeries
         private bool _lengthUpdated;
         private SampleShapesEnum _userSampleShape = SampleShapesEnum.LftCylinderExpansion;
 
-        private ProbeTypeEnum _probeType = ProbeTypeEnum.LengthExpansionRod;
+        private ProbeTypeEnum _probeType = ProbeTypeEnum.Expansion;
 
         public Dictionary<DimensionChangeOffsetEnum, string> DimensionChangeOffsetSelections { get; } = new Dictionary<DimensionChangeOffsetEnum, string>
         {
             { DimensionChangeOffsetEnum.None, Resources.None },
-            { DimensionChangeOffsetEnum.SizeAtTemp25C, Resources.SizeAt25C },
-            { DimensionChangeOffsetEnum.InitialSize, Resources.Zero },
+            { DimensionChangeOffsetEnum.SizeAt25, Resources.SizeAt25C },
+            { DimensionChangeOffsetEnum.Zero, Resources.Zero },
         };
 
         public QTmaResultsExperimentViewModel(IAppDoc doc)
@@ -61,7 +61,7 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile.QSeries
             if (UserInitialLengthScalar != 0)
                 LengthUpdated = true;
 
-            ProbeType = ProbeTypeEnum.LengthExpansionRod;
+            ProbeType = ProbeTypeEnum.Expansion;
 
             // Only a file with no stored offset takes the user preference. The same value goes
             // into both the file offset and the user offset, so they start equal and

@@ -229,7 +229,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 
                 // Any result other than TA_SUCCESS logs the user error and, in the debug log, the
                 // raw result code.
-                if (cmdResult.Result == InstrumentCommandResult.TA_SUCCESS)
+                if (cmdResult.Result == InstrumentCommandResult.Success)
                 {
                     NotificationService.LogDebugMessage($"Compliance Calibration successfully started ");
                 }

@@ -79,7 +79,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                     FurnaceOpenText = Properties.Resources.Open;
                     WarningVisible1 = false;
                 }
-                else if (Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.FurnaceMotion))
+                else if (Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBFurnaceInMotion))
                 {
                     // In the motion case WarningVisible1 is left at its field default rather than
                     // set.
@@ -97,7 +97,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             }
             // The probe check runs after the furnace check. If the probe is not flexural, its
             // tooltip replaces any furnace tooltip set above.
-            if (fepNode.ProbeType == ProbeTypeEnum.eProbeFlexural)
+            if (fepNode.ProbeType == ProbeTypeEnum.Flexural)
             {
                 ProbeType = true;
                 WarningVisible = false;
@@ -193,7 +193,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                     // flexural probe allows calibration.
                     if (args.PropertyName == "ProbeType")
                     {
-                        if (fepNode.ProbeType == ProbeTypeEnum.eProbeFlexural)
+                        if (fepNode.ProbeType == ProbeTypeEnum.Flexural)
                         {
                             ProbeType = true;
                             WarningVisible = false;
@@ -208,25 +208,25 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                         // its main effect is to raise the change notification for the label.
                         switch (fepNode.ProbeType)
                         {
-                            case ProbeTypeEnum.eProbeExpansion:
+                            case ProbeTypeEnum.Expansion:
                                 ProbeTypeList = Properties.Resources.Expansion;
                                 break;
-                            case ProbeTypeEnum.eFilmFiber:
+                            case ProbeTypeEnum.FilmORFiber:
                                 ProbeTypeList = Properties.Resources.FilmORFiber;
                                 break;
-                            case ProbeTypeEnum.eProbePenetration:
+                            case ProbeTypeEnum.Penetration:
                                 ProbeTypeList = Properties.Resources.Penetration;
                                 break;
-                            case ProbeTypeEnum.eProbeSphere:
+                            case ProbeTypeEnum.Hemispherical:
                                 ProbeTypeList = Properties.Resources.Hemispherical;
                                 break;
-                            case ProbeTypeEnum.eProbeFlexural:
+                            case ProbeTypeEnum.Flexural:
                                 ProbeTypeList = Properties.Resources.Flexural;
                                 break;
-                            case ProbeTypeEnum.eProbeMacroExpansion:
+                            case ProbeTypeEnum.Macroexpansion:
                                 ProbeTypeList = Properties.Resources.Macroexpansion;
                                 break;
-                            case ProbeTypeEnum.eProbeVolumetric:
+                            case ProbeTypeEnum.Volumetric:
                                 ProbeTypeList = Properties.Resources.Volumetric;
                                 break;
                             default:
@@ -505,25 +505,25 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             {
                 switch (fepNode.ProbeType)
                 {
-                    case ProbeTypeEnum.eProbeExpansion:
+                    case ProbeTypeEnum.Expansion:
                         _probeTypeList = Properties.Resources.Expansion;
                         break;
-                    case ProbeTypeEnum.eFilmFiber:
+                    case ProbeTypeEnum.FilmORFiber:
                         _probeTypeList = Properties.Resources.FilmORFiber;
                         break;
-                    case ProbeTypeEnum.eProbePenetration:
+                    case ProbeTypeEnum.Penetration:
                         _probeTypeList = Properties.Resources.Penetration;
                         break;
-                    case ProbeTypeEnum.eProbeSphere:
+                    case ProbeTypeEnum.Hemispherical:
                         _probeTypeList = Properties.Resources.Hemispherical;
                         break;
-                    case ProbeTypeEnum.eProbeFlexural:
+                    case ProbeTypeEnum.Flexural:
                         _probeTypeList = Properties.Resources.Flexural;
                         break;
-                    case ProbeTypeEnum.eProbeMacroExpansion:
+                    case ProbeTypeEnum.Macroexpansion:
                         _probeTypeList = Properties.Resources.Macroexpansion;
                         break;
-                    case ProbeTypeEnum.eProbeVolumetric:
+                    case ProbeTypeEnum.Volumetric:
                         _probeTypeList = Properties.Resources.Volumetric;
                         break;
                     default:
@@ -613,7 +613,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
         private void UIState()
         {
             // Furnace Open and Closed Text display during Calibration.
-            if (Model.GetInstrumentType != MercuryInstrumentTypes.HalcyonAccessorySipper && Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.FurnaceMotion))
+            if (Model.GetInstrumentType != MercuryInstrumentTypes.HalcyonAccessorySipper && Model.Cortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBFurnaceInMotion))
             {
                 FurnaceOpen = false;
                 StartButtonToolTip = Properties.Resources.FurnaceInMotion;

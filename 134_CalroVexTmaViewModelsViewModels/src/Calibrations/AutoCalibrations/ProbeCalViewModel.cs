@@ -196,7 +196,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                     // This is keyed on a change to AutoOffsetValue, but it copies
                     // FFGaugeBlockLength into the box unconverted. The value is not multiplied by
                     // 1000 as it is on the send path.
-                    if (args.PropertyName == nameof(fepNode.AutoOffsetValue))
+                    if (args.PropertyName == "AutoOffsetValue")
                     {
                         AutoOffsetValue.DoubleValue = fepNode.FFGaugeBlockLength;
                     }
@@ -313,7 +313,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                                                                     string.Format("{0} {1}", Resources.ProbeType, Resources.Penetration)));
                 probeTypes.Add(new KeyValuePair<ProbeTypeEnum, string>(ProbeTypeEnum.Macroexpansion,
                                                                     string.Format("{0} {1}", Resources.ProbeType, Resources.Macroexpansion)));
-                probeTypes.Add(new KeyValuePair<ProbeTypeEnum, string>(ProbeTypeEnum.Hemispheral,
+                probeTypes.Add(new KeyValuePair<ProbeTypeEnum, string>(ProbeTypeEnum.Hemispherical,
                                                                     string.Format("{0} {1}", Resources.ProbeType, Resources.Hemispherical)));
                 probeTypes.Add(new KeyValuePair<ProbeTypeEnum, string>(ProbeTypeEnum.Flexural,
                                                                     string.Format("{0} {1}", Resources.ProbeType, Resources.Flexural)));

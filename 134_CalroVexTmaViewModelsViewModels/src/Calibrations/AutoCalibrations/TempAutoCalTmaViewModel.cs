@@ -774,7 +774,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
         /// </summary>
         private void Initialize()
         {
-            this._applicationService = this.Resolve<IApplicationService>();
+            this._applicationService = Resolve<IApplicationService>();
             ITmaTest test = (ITmaTest)this.TestService.CreateTest(MercuryTestStatus.Empty);
 
             test.VerificationCriteriaTemperature = 2;

@@ -32,12 +32,12 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 
         public TmaAutoCalibrationTabViewModel()
         {
-            TestService = this.Resolve<ITestService>();
-            _instrument = this.Resolve<IMercuryInstrument>();
-            regionManager = this.Resolve<IRegionManager>();
-            NotificationService = this.Resolve<INotificationService>();
-            AppService = this.Resolve<IApplicationService>();
-            InstrumentService = this.Resolve<IMercuryInstrument>();
+            TestService = Resolve<ITestService>();
+            _instrument = Resolve<IMercuryInstrument>();
+            regionManager = Resolve<IRegionManager>();
+            NotificationService = Resolve<INotificationService>();
+            AppService = Resolve<IApplicationService>();
+            InstrumentService = Resolve<IMercuryInstrument>();
 
 
             DefaultCommand = new StrongDelegateCommand<object>(OnDefaultCommand);

@@ -35,7 +35,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
         {
             // Only OscillatoryCal changes affect this screen. Other FEP property changes are
             // ignored.
-            if (e.PropertyName == nameof(Model.FEP.OscillatoryCal))
+            if (e.PropertyName == "OscillatoryCal")
             {
                 this.RaisePropertyChanged(nameof(HasAppliedOscillatoryCal));
             }

@@ -33,7 +33,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
         private void FEP_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only PhaseCal changes affect this screen. Other FEP property changes are ignored.
-            if (e.PropertyName == nameof(Model.FEP.PhaseCal))
+            if (e.PropertyName == "PhaseCal")
             {
                 this.RaisePropertyChanged(nameof(HasAppliedPhaseCal));
             }

@@ -24,14 +24,16 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
         private string _dynamicIndexValue;
         private Guid _variableGuid = Guid.Empty;
         private readonly bool _absoluteRange;
+        // Set from the constructor; no check in this class reads it.
+        private readonly bool _restrictGrayedRange;
         public string Range;
         /// <summary>
         /// Passes dynamicIndexValue through and sets no exclusion property.
         /// </summary>
         public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string variableConstant, string dynamicIndexValue) : this(minPropertyName, maxPropertyName, null, variableConstant, dynamicIndexValue, false) { }
-        public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string variableConstant, bool absoluteRange = false) : this(minPropertyName, maxPropertyName, null, variableConstant, null, absoluteRange) { }
+        public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string variableConstant, bool absoluteRange = false, bool restrictGrayedRange = true) : this(minPropertyName, maxPropertyName, null, variableConstant, null, absoluteRange, restrictGrayedRange) { }
         public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, bool absoluteRange = false) : this(minPropertyName, maxPropertyName, null, null, null, absoluteRange) { }
-        public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string exclusionPropertyName, string variableConstant, string dynamicIndexValue, bool absoluteRange = false) {
+        public DynamicRangeVariableValidator(string minPropertyName, string maxPropertyName, string exclusionPropertyName, string variableConstant, string dynamicIndexValue, bool absoluteRange = false, bool restrictGrayedRange = true) {
             _minPropertyName = minPropertyName;
             _maxPropertyName = maxPropertyName;
             // A guid string lands in _variableGuid and the stored name becomes the empty-guid
@@ -40,7 +42,13 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
             _exclusionPropertyName = exclusionPropertyName;
             _absoluteRange = absoluteRange;
             _dynamicIndexValue = dynamicIndexValue;
+            _restrictGrayedRange = restrictGrayedRange;
         }
+        /// <summary>
+        /// Whether the validated text must be a number of the variable. When false, text the
+        /// variable's parser rejects passes instead of being range checked.
+        /// </summary>
+        public bool Numeric { get; set; } = true;
         protected override ValidationResult IsValid(object value, ValidationContext validationContext) {
             var minProperty = validationContext.ObjectType.GetProperty(_minPropertyName);
             var maxProperty = validationContext.ObjectType.GetProperty(_maxPropertyName);
@@ -111,6 +119,9 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
                         return new ValidationResult(string.Format("Cannot get {0}", @"VariablesHandler"));
                     }
                     variableParse.TryParse((string)value, variablesHandler.VariablePreferences, null, out doubleValue, out errorCode);
+                    if(!Numeric && errorCode != NumberParseErrorCode.None) {
+                        return null;
+                    }
                     minValue = variable.Format(min, variablesHandler.VariablePreferences, variablesHandler.UserOverrides);
                     maxValue = variable.Format(max, variablesHandler.VariablePreferences, variablesHandler.UserOverrides);
                     unit = variable.GetCurrentUnits(variablesHandler.VariablePreferences, null);

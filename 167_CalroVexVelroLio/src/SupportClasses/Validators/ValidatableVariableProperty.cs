@@ -10,14 +10,20 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
     /// a plain ValidatableProperty.
     /// </summary>
     public class ValidatableVariableProperty : ValidatableProperty, IValidatableVariableProperty {
-        public ValidatableVariableProperty(double min, double max, double value, Guid variable, bool truncate = false, int precision = -1)
+        public ValidatableVariableProperty(double min, double max, double value, Guid variable, bool truncate = false, int precision = -1, bool isCritical = true)
             : base(min, max, value, precision) {
             VariableGuid = variable;
             Truncate = truncate;
+            IsCritical = isCritical;
             _lastInput = Value;
         }
 
         public Guid VariableGuid { get; }
+
+        /// <summary>
+        /// Set from the constructor; false marks a setting whose errors are not critical.
+        /// </summary>
+        public bool IsCritical { get; }
 
         /// <summary>
         /// When set, extra decimals of the entered text are cut at Precision before parsing.
@@ -67,7 +73,7 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
         }
 
         public override object Clone() {
-            var cloneObject = new ValidatableVariableProperty(MinValue, MaxValue, DoubleValue, VariableGuid, Truncate, Precision);
+            var cloneObject = new ValidatableVariableProperty(MinValue, MaxValue, DoubleValue, VariableGuid, Truncate, Precision, IsCritical);
             cloneObject.CopyFrom(this);
             return cloneObject;
         }

@@ -806,6 +806,13 @@ namespace CalroVex.Common.PyThunk
 
 
         #region Navigation and utility methods
+        private static IAppView getAnalysisView()
+        {
+            // Null when the app has no document views or the active view cannot be analysed.
+            IAppView view = (App as IDocViewApp)?.ActiveView;
+            return view is CommonComponents.Analysis.IAnalyseableView ? view : null;
+        }
+
         private Common.RenmeDor.PyThunk.IAnalysisFormHandler AnalysisFormHelper
         { get { return ((Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)App).PyThunkInterfaceFactory.AnalysisFormHelper; } }
 

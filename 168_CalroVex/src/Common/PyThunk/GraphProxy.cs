@@ -88,7 +88,7 @@ namespace CalroVex.Common.PyThunk
         /// <param name="bLog">True if log</param>
         public void SetAxisLog(AxisId axis, bool bLog)
         {
-            GraphHelper.SetAxisLog(axis, bLog);
+            GraphHelper.SetAxisLog((GraphAxisId)axis, bLog);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace CalroVex.Common.PyThunk
         /// <param name="axis">Y is left Y axis, Y2 is the right Y axis (if present)</param>
         public void SetAxisAutoScale(AxisId axis)
         {
-            GraphHelper.SetAxisAutoScale(axis);
+            GraphHelper.SetAxisAutoScale((GraphAxisId)axis);
         }
         /// <summary>
         /// Sets the axis to a manual min and max
@@ -107,7 +107,7 @@ namespace CalroVex.Common.PyThunk
         /// <param name="maxValue">Maximum value for the axis</param>
         public void SetAxisScale(AxisId axis, double minValue, double maxValue)
         {
-            GraphHelper.SetAxisScale(axis, minValue, maxValue);
+            GraphHelper.SetAxisScale((GraphAxisId)axis, minValue, maxValue);
         }
 
         public bool LoadGraphVariables(String fileName)
@@ -494,8 +494,8 @@ namespace CalroVex.Common.PyThunk
             }
             else
             {
-                // Any axis other than YL is treated as the right axis.
-                GraphAxisId a = axis == AxisId.YL ? GraphAxisId.Left : GraphAxisId.Right;
+                // Any axis other than YLeft is treated as the right axis.
+                GraphAxisId a = axis == AxisId.YLeft ? GraphAxisId.YLeft : GraphAxisId.YRight;
                 // Runs on the UI thread; brtn is read after the call, so this relies on
                 // InvokeForUI completing before it returns.
                 Utils.MainApp.App.InvokeForUI(new Action(() =>

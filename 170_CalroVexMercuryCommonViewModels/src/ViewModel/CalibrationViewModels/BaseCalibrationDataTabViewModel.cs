@@ -198,8 +198,8 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels
                     UpdateLists();
                     InitializeSelected();
                     break;
-                case nameof(ICalSetManagement.SelectedCalibrations):
-                case nameof(ICalSetManagement.UserCalibrationSets):
+                case nameof(ICalibrationService.SelectedCalibrations):
+                case nameof(ICalibrationService.UserCalibrationSets):
                     // Start with every user set, then drop any set that has at least one
                     // calibration type/GUID pair not found among the selected calibrations.
                     tmpSets = new List<ICalSet>(Model.UserCalibrationSets);

@@ -57,8 +57,8 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
             _mercuryVariable = _signalsService.Factory.Create(_applicationService.VariablesHandler, ThermalVariableConstants.mLPerMinOnly, "", "");
             // Total flow is limited to 0 to 500, and its display follows _mercuryVariable. The
             // percentage input is limited to 0 to 100 and starts at 50, which is an even split.
-            GDMFlowControlInput = new ValidatableVariableProperty(minValue: 0, maxValue: 500, initialValue: Model.GetDefaultGdmFlow(), validatorVariableGuid: _mercuryVariable.VariableDisplay.Id, isHidden: false, maxLength: -1);
-            GDMPercentBControlInput = new ValidatableVariableProperty(minValue: 0, maxValue: 100, initialValue: 50, validatorVariableGuid: Guid.Empty, isHidden: true, maxLength: 2);
+            GDMFlowControlInput = new ValidatableVariableProperty(0, 500, Model.GetDefaultGdmFlow(), _mercuryVariable.VariableDisplay.Id, false, -1);
+            GDMPercentBControlInput = new ValidatableVariableProperty(0, 100, 50, Guid.Empty, true, 2);
 
             FlowrateSetCommand = new StrongDelegateCommand<object>(arg => OnFlowrateSet(arg), arg => CanFlowrateSet(arg));
             PercentSetCommand = new StrongDelegateCommand<object>(arg => OnPercentSet(arg), arg => CanPercentSet(arg));

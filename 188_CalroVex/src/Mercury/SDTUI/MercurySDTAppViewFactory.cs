@@ -29,7 +29,7 @@ namespace CalroVex.Mercury.SDTUI
 		public override IDocTab CreateView (IAppDoc document, IAppViewSettings settings)
 		{
 			IDocTab view = null;
-			switch (settings.Type)
+			switch ((AppViewType)settings.Type)
 			{
 				// mercury SDT general
 				case AppViewType.MercurySDTCalibrationSet:

@@ -75,6 +75,12 @@ namespace CalroVex.MercuryCommonTestService
         MercuryProcedureType TestType { get; set; }
         void TestTypeField(MercuryProcedureType testType);
         string TestTypeName { get; }
+        float UpperLimit { get; }
+        float LowerLimit { get; }
+        void RefreshValidationFlags();
+        string GetFilePathFromTokens(string tokens, bool unique = true);
+        IMercuryProcedure CreateInstrumentProcedureFromUiProcedure(IMercuryInstrument instrument, IProcedure fromUiProcedure, bool allowInstrumentValuesToOverrideProvidedValues);
+        void LoadInstrumentProcedureSetupSectionIntoTest(IMercuryProcedure fromProcedureRequest, IProcedure toUiProcedure, IMercuryInstrument instrument);
         IMercuryProcedure ToInstrument(bool allowInstrumentValuesToOverrideProvidedValues);
         string Tokens { get; set; }
         bool UpdateTemplate { get; set; }

@@ -36,14 +36,14 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
             { SamplingRateG2.Points, SamplingRateG3.Points},
         };
         /// <summary>
-        /// Only Temperature, Frequency and FrequencyTime ramps are touched; all other ramp types
+        /// Only TemperatureRamp, Frequency and Time ramps are touched; all other ramp types
         /// pass through unchanged.
         /// </summary>
         internal static bool HandleSamplingRate(OscillationRampType rampType, ScalarBucket sb)
         {
-            if ((rampType == OscillationRampType.Temperature) ||
+            if ((rampType == OscillationRampType.TemperatureRamp) ||
                 (rampType == OscillationRampType.Frequency) ||
-                (rampType == OscillationRampType.FrequencyTime))
+                (rampType == OscillationRampType.Time))
             {
                  // A stored code outside 0..2 makes the dictionary lookup below throw
                  // KeyNotFoundException.
@@ -82,13 +82,13 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
         /// </summary>
         internal static bool HandleOscillationAxialControlledVariable(OscillationRampType rampType, ScalarBucket sb)
         {
-            if ((rampType == OscillationRampType.AmplitudeStrain) || 
-                (rampType == OscillationRampType.Temperature) ||
+            if ((rampType == OscillationRampType.Amplitude) || 
+                (rampType == OscillationRampType.TemperatureRamp) ||
                 (rampType == OscillationRampType.Frequency) ||
-                (rampType == OscillationRampType.FrequencyTime) ||
+                (rampType == OscillationRampType.Time) ||
                 (rampType == OscillationRampType.TimeTrace) ||
-                (rampType == OscillationRampType.DiscreteAmplitudes) ||
-                (rampType == OscillationRampType.FastSampling))
+                (rampType == OscillationRampType.TemperatureSweep) ||
+                (rampType == OscillationRampType.FastRamp))
             {                 
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillationAxialControlledVariable]).
                                              SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillationControlledVariable]).GetInt()); 
@@ -97,7 +97,7 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillatoryAxialStrainPercent]).
                                              SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrainPercent]).GetInt());
             }
-            if (rampType == OscillationRampType.AmplitudeStrain)
+            if (rampType == OscillationRampType.Amplitude)
             {
                 ((SuperValue)sb[TartScalarIds.ProcedureEndOscillatoryAxialStrain]).
                                              SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureEndOscillatoryStrain]).GetInt());
@@ -116,15 +116,15 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
                     ((SuperValue)sb[TartScalarIds.ProcedureDiscreteOscillatoryAxialStrainPercents]).
                                              SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureDiscreteOscillatoryStrainPercents]).GetInt());
             }
-            if ((rampType == OscillationRampType.Temperature) ||
+            if ((rampType == OscillationRampType.TemperatureRamp) ||
                (rampType == OscillationRampType.Frequency) ||
                (rampType == OscillationRampType.TimeTrace))
             {
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillatoryAxialDisplacement]).
                                              SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryDisplacement]).GetInt());
             }
-            // Discrete-amplitude steps get their temperature increment type reset to 0.
-            if (rampType == OscillationRampType.DiscreteAmplitudes)
+            // Temperature sweep (discrete-amplitude) steps get their temperature increment type reset to 0.
+            if (rampType == OscillationRampType.TemperatureSweep)
             {
                  ((SuperValue)sb[TartScalarIds.ProcedureTemperatureIncrementType]).
                                              SetValue(0);
@@ -150,7 +150,7 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
         /// </summary>
         internal static bool HandleFrequencyType(OscillationRampType rampType, ScalarBucket sb)
         {
-            if ((rampType == OscillationRampType.DiscreteAmplitudes) ||
+            if ((rampType == OscillationRampType.TemperatureSweep) ||
                 (rampType == OscillationRampType.Frequency))
             {
                 int val = ((SuperValue)sb[RheologyScalarIds.ProcedureFrequencyType]).GetInt();

@@ -56,6 +56,12 @@ namespace Infragistics.Win.UltraWinGrid
             get { return Band.Summaries.Select(s => new SummaryValue(s, s.Calculate(this))).ToList(); }
         }
 
+        /// <summary>All the rows, as an array of rows.</summary>
+        public object[] All
+        {
+            get { return _rows.ToArray(); }
+        }
+
         /// <summary>The first row shown.</summary>
         public UltraGridRow FirstVisibleCardRow
         {
@@ -215,6 +221,17 @@ namespace Infragistics.Win.UltraWinGrid
         public bool IsActiveRow
         {
             get { return Grid != null && Grid.ActiveRow == this; }
+        }
+
+        /// <summary>Whether the row is the active row; setting it activates (or deactivates) the row.</summary>
+        public bool Activated
+        {
+            get { return IsActiveRow; }
+            set
+            {
+                if (value) Activate();
+                else if (IsActiveRow) Grid.SetActiveRow(null);
+            }
         }
 
         /// <summary>The stand-in shows one band, so rows have no child rows.</summary>
@@ -521,6 +538,15 @@ namespace Infragistics.Win.UltraWinGrid
             return grid != null ? grid.UpdateCell(this, value) : WriteValue(value);
         }
 
+        /// <summary>Writes <paramref name="value"/> into the row's item; raises the update events only when <paramref name="raiseEvents"/> is set.</summary>
+        public bool SetValue(object value, bool storeInUndo, bool raiseEvents)
+        {
+            if (raiseEvents) return SetValue(value, storeInUndo);
+            bool written = WriteValue(value);
+            Grid?.InvalidateCell(this);
+            return written;
+        }
+
         internal bool WriteValue(object value)
         {
             PropertyDescriptor property = Column.Property;
@@ -582,6 +608,12 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         internal UltraGrid Grid { get; private set; }
+
+        /// <summary>The selected items, as an array of the item type.</summary>
+        public object[] All
+        {
+            get { return _items.ToArray(); }
+        }
 
         public int Count
         {

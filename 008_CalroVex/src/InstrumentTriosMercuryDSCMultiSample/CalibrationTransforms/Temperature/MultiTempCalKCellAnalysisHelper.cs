@@ -63,8 +63,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
                 }
             }
                 
-            StartTemp = GetStartTemp(rf);
-            RampRate = GetRampRate(rf);
+            StartTemp = MercuryTempCalKCellAnalysisHelper.GetStartTemp(rf);
+            RampRate = MercuryTempCalKCellAnalysisHelper.GetRampRate(rf);
 
             // The temperature reached after MinTimeBeforeLowerOffset seconds at the ramp rate. For
             // example, 25 C + 0.05 × 180 gives 34 C.

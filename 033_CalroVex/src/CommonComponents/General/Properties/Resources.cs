@@ -11,6 +11,9 @@ namespace CalroVex.CommonComponents.General.Properties
         internal static string FileToken_Geometry => "Geometry";
         internal static string InvalidChangeTransactionManagerOperationException_InvalidChangeTransactionManagerOperationException_Invalid_attempt_to_change_transaction_manager_while_transaction_active_ => "Invalid attempt to change transaction manager while transaction active.";
         internal static string No => "No";
+        internal static string PostTestTemplateFilePathsAreInvalidContinueExperiment => "One or more post-test template file paths are invalid. Continue the experiment?";
+        internal static string ProcedureStepId => "Procedure Step Id";
+        internal static string ResultsStepId => "Results Step Id";
         internal static string Yes => "Yes";
         internal static string ScalarDefinition_LoadEditable_Bad_Editable_in_scalar__0_ => "Bad Editable in scalar {0}.";
         internal static string ScalarDefinition_LoadIsFixedType_Bad_IsFixedType_in_scalar__0_ => "Bad IsFixedType in scalar {0}.";

@@ -306,6 +306,14 @@ namespace CalroVex.CommonComponents.General.RichText
         /// <param name="inFlag">whether to force special attributes.</param>
         /// <param name="overrideFont">select this font as the font to use.</param>
         /// <returns>the drawing size in pixels of the output string</returns>
+        public static RichTextSizes Measure(Graphics graphics, String text, int rotate, RectangleF textBounds, RichTextProcessingStates inFlag)
+        {
+            return Measure(graphics, text, rotate, textBounds, inFlag, null, StringAlignment.Near, StringAlignment.Near);
+        }
+
+        /// <summary>
+        /// Measure a rich text string in pixels with the reference fonts (no override font).
+        /// </summary>
         public static RichTextSizes Measure(Graphics graphics, String text, int rotate, RectangleF textBounds, RichTextProcessingStates inFlag, Font overrideFont)
         {
             return Measure(graphics, text, rotate, textBounds, inFlag, overrideFont, StringAlignment.Near, StringAlignment.Near);
@@ -379,6 +387,15 @@ namespace CalroVex.CommonComponents.General.RichText
         /// <param name="richTextRecords">the parsed objects to count</param>
         /// <param name="rotate">rotation angle</param>
         /// <returns>the drawing size in pixels of the output string</returns>
+        public static RichTextSizes Measure(RichTextRecordCollection richTextRecords)
+        {
+            CheckParameter.ForNull(richTextRecords, "richTextRecords");
+            return Measure(richTextRecords, richTextRecords.Angle);
+        }
+
+        /// <summary>
+        /// Measure parsed rich text records at the given rotation angle.
+        /// </summary>
         public static RichTextSizes Measure(RichTextRecordCollection richTextRecords, int rotate)
         {
             CheckParameter.ForNull(richTextRecords, "richTextRecords");
@@ -405,6 +422,22 @@ namespace CalroVex.CommonComponents.General.RichText
 
         #region Parsing Methods
 
+        /// <summary>
+        /// Parse with the reference fonts, the default colour, no bounds and no forced attributes.
+        /// </summary>
+        public static RichTextRecordCollection Parse(Graphics graphics, String text, int rotate)
+        {
+            return Parse(graphics, text, rotate, new ColorOverride(), RectangleF.Empty, RichTextProcessingStates.None, null, StringAlignment.Near, StringAlignment.Near);
+        }
+
+        /// <summary>
+        /// Parse with near alignment.
+        /// </summary>
+        public static RichTextRecordCollection Parse(Graphics graphics, String text, int rotate, ColorOverride foregroundColor, RectangleF textBounds, RichTextProcessingStates inFlag, Font overrideFont)
+        {
+            return Parse(graphics, text, rotate, foregroundColor, textBounds, inFlag, overrideFont, StringAlignment.Near, StringAlignment.Near);
+        }
+
         public static RichTextRecordCollection Parse(Graphics graphics, String text, int rotate, ColorOverride foregroundColor, Rectangle textBounds, RichTextProcessingStates inFlag, Font overrideFont, StringAlignment horizontalAlignment, StringAlignment verticalAlignment)
         {
             return Parse(graphics, text, rotate, foregroundColor, new RectangleF(textBounds.X, textBounds.Y, textBounds.Width, textBounds.Height), inFlag, overrideFont, horizontalAlignment, verticalAlignment);
@@ -418,7 +451,7 @@ namespace CalroVex.CommonComponents.General.RichText
 
             if (text.Length == 0)
             {
-                return new RichTextRecordCollection();
+                return new RichTextRecordCollection { Angle = rotate };
             }
 
             RichTextBuffer master = AllocateMasterBuffer(rotate, foregroundColor, inFlag, overrideFont, horizontalAlignment, verticalAlignment);
@@ -426,6 +459,7 @@ namespace CalroVex.CommonComponents.General.RichText
             // Unlike Draw and Measure, the bounds width is used even when the text is rotated.
             ParseAndPosition(graphics, text, textBounds.Width, master);
 
+            master.RichTextCollection.Angle = rotate;
             return master.RichTextCollection;
         }
 

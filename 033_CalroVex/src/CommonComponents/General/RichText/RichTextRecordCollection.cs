@@ -8,5 +8,9 @@ namespace CalroVex.CommonComponents.General.RichText
     /// </summary>
     public class RichTextRecordCollection : List<RichTextRecord>
     {
+        /// <summary>
+        /// The rotation angle the records were parsed for; Measure(records) measures with it.
+        /// </summary>
+        public int Angle { get; set; }
     }
 }

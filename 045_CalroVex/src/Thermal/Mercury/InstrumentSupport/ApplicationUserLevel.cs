@@ -73,5 +73,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Supervisor = 59,
         Production = 60,
         IntellegentAirSupport = 61,
+        OEMFlgMode = 62,
     };
 }

@@ -100,8 +100,8 @@ namespace CalroVex.Mercury.SAUI.Options
                 // same display strings, which SaveDataChanges depends on.
                 _trayTypeDictionary.Clear();
 
-                _trayTypeDictionary.Add(TrayTypeEnum.TRAY10, TrayTypeUserString(TrayTypeEnum.TRAY10));
-                _trayTypeDictionary.Add(TrayTypeEnum.TRAY25, TrayTypeUserString(TrayTypeEnum.TRAY25));
+                _trayTypeDictionary.Add(TrayTypeEnum.Position10, TrayTypeUserString(TrayTypeEnum.Position10));
+                _trayTypeDictionary.Add(TrayTypeEnum.Position25, TrayTypeUserString(TrayTypeEnum.Position25));
 
                 foreach (var keyValuePair in _trayTypeDictionary)
                 {
@@ -115,7 +115,7 @@ namespace CalroVex.Mercury.SAUI.Options
 
                 // This matches the rule in TrayTypeCombo_SelectedIndexChanged: a 10-pan tray locks
                 // the pan punch box.
-                PanPunchCB.Enabled = _asNode.TrayType != TrayTypeEnum.TRAY10;
+                PanPunchCB.Enabled = _asNode.TrayType != TrayTypeEnum.Position10;
             }
             else
             {
@@ -130,8 +130,8 @@ namespace CalroVex.Mercury.SAUI.Options
         {
             switch (value)
             {
-                case TrayTypeEnum.TRAY10: return Resources.Pan10;
-                case TrayTypeEnum.TRAY25: return Resources.Pan25;
+                case TrayTypeEnum.Position10: return Resources.Pan10;
+                case TrayTypeEnum.Position25: return Resources.Pan25;
                 default: return Resources.Unknown;
             }
         }

@@ -476,9 +476,9 @@ namespace CalroVex.Mercury.SAUI.Options
             saturatorCombo.Items.Clear();
             _saturatorDictionary.Clear();
 
-            _saturatorDictionary.Add(StopRunEnum.FAST_STOP, SaturatorOptionString(StopRunEnum.FAST_STOP));
-            _saturatorDictionary.Add(StopRunEnum.STOP, SaturatorOptionString(StopRunEnum.STOP));
-            _saturatorDictionary.Add(StopRunEnum.CONT, SaturatorOptionString(StopRunEnum.CONT));
+            _saturatorDictionary.Add(StopRunEnum.StopImmediately, SaturatorOptionString(StopRunEnum.StopImmediately));
+            _saturatorDictionary.Add(StopRunEnum.StopAfterRun, SaturatorOptionString(StopRunEnum.StopAfterRun));
+            _saturatorDictionary.Add(StopRunEnum.ContinueRunningQueue, SaturatorOptionString(StopRunEnum.ContinueRunningQueue));
 
             foreach (var item in _saturatorDictionary)
             {
@@ -506,9 +506,9 @@ namespace CalroVex.Mercury.SAUI.Options
             auxGasCB.Items.Clear();
             _auxGasDictionary.Clear();
 
-            _auxGasDictionary.Add(StopRunEnum.FAST_STOP, SaturatorOptionString(StopRunEnum.FAST_STOP));
-            _auxGasDictionary.Add(StopRunEnum.STOP, SaturatorOptionString(StopRunEnum.STOP));
-            _auxGasDictionary.Add(StopRunEnum.CONT, SaturatorOptionString(StopRunEnum.CONT));
+            _auxGasDictionary.Add(StopRunEnum.StopImmediately, SaturatorOptionString(StopRunEnum.StopImmediately));
+            _auxGasDictionary.Add(StopRunEnum.StopAfterRun, SaturatorOptionString(StopRunEnum.StopAfterRun));
+            _auxGasDictionary.Add(StopRunEnum.ContinueRunningQueue, SaturatorOptionString(StopRunEnum.ContinueRunningQueue));
 
             foreach (var item in _auxGasDictionary)
             {
@@ -528,11 +528,11 @@ namespace CalroVex.Mercury.SAUI.Options
         {
             switch (value)
             {
-                case StopRunEnum.FAST_STOP:
+                case StopRunEnum.StopImmediately:
                     return Resources.StopImmediately;
-                case StopRunEnum.STOP:
+                case StopRunEnum.StopAfterRun:
                     return Resources.StopAfterCurrentRun;
-                case StopRunEnum.CONT:
+                case StopRunEnum.ContinueRunningQueue:
                     return Resources.ContinueRunning;
             }
 

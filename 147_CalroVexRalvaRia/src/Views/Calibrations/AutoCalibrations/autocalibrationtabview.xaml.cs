@@ -12,7 +12,7 @@ namespace CalroVex.RalvaRia.Views.Calibrations.AutoCalibrations
     /// <summary>
     ///     Interaction logic for AutoCalibrationTabView.xaml
     /// </summary>
-    internal partial class AutoCalibrationTabView : View<IGartanorAutoCalibrationTabViewModel>
+    internal partial class AutoCalibrationTabView : View<IRuboAutoCalibrationTabViewModel>
     {
         #region Constructors
 

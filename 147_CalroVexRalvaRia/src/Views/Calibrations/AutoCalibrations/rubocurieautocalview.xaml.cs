@@ -39,7 +39,7 @@ namespace CalroVex.RalvaRia.Views.Calibrations.AutoCalibrations
     /// <summary>
     ///     Interaction logic for GartanorCurieAutoCalView.xaml
     /// </summary>
-    internal partial class GartanorCurieAutoCalView : View<IGartanorCurieAutoCalViewModel>
+    internal partial class GartanorCurieAutoCalView : View<IRuboCurieAutoCalViewModel>
     {
         #region Constructors
 

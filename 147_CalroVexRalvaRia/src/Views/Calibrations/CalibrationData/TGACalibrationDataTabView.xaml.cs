@@ -8,7 +8,7 @@ namespace CalroVex.RalvaRia.Views.Calibrations.CalibrationData
     /// <summary>
     /// Interaction logic for TgaCalibrationDataTabView.xaml
     /// </summary>
-    internal partial class TgaCalibrationDataTabView : View<IJalraRixCalibrationDataTabViewModel>
+    internal partial class TgaCalibrationDataTabView : View<IRuboTgaCalibrationDataTabViewModel>
     {
         /// <summary>
         /// Construcor for TgaCalibrationDataTab

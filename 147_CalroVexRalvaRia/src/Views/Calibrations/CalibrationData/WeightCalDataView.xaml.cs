@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using CalroVex.Common.PublicInterfaces.PrismUtility;
 using CalroVex.InstrumentJalraRix.Nodes;
+using CalroVex.InstrumentRuboTGA.Nodes;
 using CalroVex.GarvaRel.ViewModels.Calibrations.CalData;
 using CalroVex.Common.PrismUtility;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -11,7 +12,7 @@ namespace CalroVex.RalvaRia.Views.Calibrations.CalibrationData
     /// <summary>
     /// Interaction logic for WeightCalDataView.xaml
     /// </summary>
-    internal partial class WeightCalDataView : View<IGartanorWeightCalDataViewModel>
+    internal partial class WeightCalDataView : View<IRuboWeightCalDataViewModel>
     {
         public WeightCalDataView()
         {

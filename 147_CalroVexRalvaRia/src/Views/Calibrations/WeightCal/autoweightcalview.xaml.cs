@@ -8,7 +8,7 @@ namespace CalroVex.RalvaRia.Views.Calibrations.WeightCal
     /// <summary>
     ///     Interaction logic for AutoWeightCalView.xaml
     /// </summary>
-    internal partial class AutoWeightCalView : View<IGartanorAutoWeightCalViewModel>
+    internal partial class AutoWeightCalView : View<IRuboAutoWeightCalViewModel>
     {
         #region Constructors
 

@@ -109,7 +109,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
         /// </summary>
         private void ModelOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(_dscCalibrationService.LastUsedLoaded))
+            if (propertyChangedEventArgs.PropertyName == "LastUsedLoaded")
             {
                 // In T1 mode the Tzero, reversing Cp and direct Cp steps are cleared; otherwise
                 // only the T1 step is.
@@ -154,11 +154,11 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
         /// </summary>
         private void InstrumentServiceOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(_instrumentService.Model))
+            if (propertyChangedEventArgs.PropertyName == nameof(IMercuryCortex.Model))
             {
                 RaisePropertyChanged(nameof(TzeroLabel));
             }
-            else if (propertyChangedEventArgs.PropertyName == nameof(_instrumentService.Cortex.HeatFlowType))
+            else if (propertyChangedEventArgs.PropertyName == nameof(IMercurySupportsHeatFlowType.HeatFlowType))
             {
                 // Only DSC instruments carry a heat-flow type, so anything else is ignored.
                 if (!(InstrumentService is IDSCInstrument dscInstrument))

@@ -39,7 +39,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
         {
             // A reinitialize notification rebuilds the test only if the service has dropped it; an
             // existing test is kept.
-            if (propertyChangedEventArgs.PropertyName == nameof(Model.ReInitialize))
+            if (propertyChangedEventArgs.PropertyName == "ReInitialize")
                 Initialize();
         }
         private void Initialize()

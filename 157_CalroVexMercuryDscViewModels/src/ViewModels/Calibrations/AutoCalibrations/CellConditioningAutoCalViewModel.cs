@@ -38,7 +38,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 
         private void ModelOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(Model.ReInitialize))
+            if (propertyChangedEventArgs.PropertyName == "ReInitialize")
                 Initialize();
         }
 

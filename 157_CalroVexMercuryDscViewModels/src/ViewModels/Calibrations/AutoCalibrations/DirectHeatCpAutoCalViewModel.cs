@@ -55,7 +55,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
         /// <param name="propertyChangedEventArgs">The event args</param>
         private void ModelOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(IDscCalibrationService.ReInitialize))
+            if (propertyChangedEventArgs.PropertyName == "ReInitialize")
             {
                 Initialize();
             }

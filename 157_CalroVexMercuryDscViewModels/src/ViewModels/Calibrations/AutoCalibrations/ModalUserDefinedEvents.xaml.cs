@@ -178,7 +178,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 
             // Takes a snapshot of the signals from a clone, and every generated test gets this
             // same list, whatever the template's later state.
-            _calibrationSignals = new List<KeyValuePair<int, string>>(CommonTest.Clone().Procedure.Signals);
+            _calibrationSignals = new List<KeyValuePair<int, string>>(((ITest)CommonTest.Clone()).Procedure.Signals);
 
             PulseWidth.Value = _dscCalibrationService.IsothermalKCellPulseWidthSeconds.ToString();
             // Limits are set before the hold time is assigned so that the value is validated

@@ -98,7 +98,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             base.Model_OnPropertyChanged(sender, e);
             // Reloading last-used data can replace the list, so the default test and the checkbox
             // state are rebuilt then too.
-            if (e.PropertyName == nameof(_dscCalibrationService.ReInitialize) || e.PropertyName == nameof(_dscCalibrationService.LastUsedLoaded))
+            if (e.PropertyName == "ReInitialize" || e.PropertyName == "LastUsedLoaded")
             {
                 Initialize();
 

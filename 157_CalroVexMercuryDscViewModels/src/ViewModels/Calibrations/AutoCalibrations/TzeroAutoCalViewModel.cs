@@ -88,7 +88,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 
             // Any change to ReInitialize rebuilds both test sets, and replaces any edits made to
             // the previous ones.
-            if (e.PropertyName == nameof(IDscCalibrationService.ReInitialize))
+            if (e.PropertyName == "ReInitialize")
             {
                 Initialize();
             }

@@ -414,7 +414,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
                 {
                     // Add the new variable to the matrix for future calculations
                     if (!matrix.ContainsVariable(varId))
-                        matrix.AddVariable(varId, CommonComponents.ResultsHandler.ResultsColumn.DefaultValueType.IsCalculated);
+                        matrix.AddVariable(varId, CommonComponents.ResultsHandler.ResultsColumn.IsCalculated.Yes);
                 }
             }
             return new DataVector(this, varId);
@@ -450,7 +450,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
                 {
                     // Add the new variable to the matrix for future calculations
                     if (!matrix.ContainsVariable(varId))
-                        matrix.AddVariable(varId, CommonComponents.ResultsHandler.ResultsColumn.DefaultValueType.IsCalculated);
+                        matrix.AddVariable(varId, CommonComponents.ResultsHandler.ResultsColumn.IsCalculated.Yes);
                 }
             }
 
@@ -471,7 +471,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
                 // ignored; the equation is compiled only when a new variable is created.
                 varId = createUserVariable(varName, unitStr, eqnString);
                 if (!matrix.ContainsVariable(varId))
-                    matrix.AddVariable(varId, CommonComponents.ResultsHandler.ResultsColumn.DefaultValueType.IsCalculated);
+                    matrix.AddVariable(varId, CommonComponents.ResultsHandler.ResultsColumn.IsCalculated.Yes);
             }
             return new DataVector(this, varId);
         }  // AddUserEquation
@@ -592,7 +592,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
                 System.Collections.Generic.List<Guid> ids = new System.Collections.Generic.List<Guid>(varDict.Values.ToArray());
 
                 CommonComponents.Variables.UserDefinedVariable __uservariable = new CommonComponents.Variables.UserDefinedVariable(varName, eqnStr, cmt,
-                                                                                     CommonComponents.General.ValueStorageType.Extended, true,
+                                                                                     CommonComponents.General.ValueStorageType.Double, true,
                                                                                      shortNames, ids);
                 if (!__uservariable.Compiled)
                 {

@@ -402,7 +402,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
             {
                 // Only a name that is not already in use is added; the value is stored as the text
                 // of the double.
-                if (DataScalars.AddUserScalar(scalarName, value.ToString()) == ResultsHandler.ResultsScalars.AddUserScalarResult.success)
+                if (DataScalars.AddUserScalar(scalarName, value.ToString(), true) == ResultsHandler.ResultsScalars.AddUserScalarResult.Ok)
                     return true;
             }
             return false;

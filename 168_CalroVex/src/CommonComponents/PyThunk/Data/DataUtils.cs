@@ -26,7 +26,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
                 return null;
             }
 
-            if (s.StorageType == ValueStorageType.Integer)
+            if (s.StorageType == ValueStorageType.Int)
             {
                 return (s as Scalar).GetInt();
             }
@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
             Dictionary<string,Guid> ret = new Dictionary<string,Guid>();
             // True for user levels at or below engineering, so those users also see
             // engineering-only variables.
-            bool engineeringModeOnly = Utils.MainApp.App.UserLevel <= UserLevelType.eTAEngineering;
+            bool engineeringModeOnly = Utils.MainApp.App.UserLevel <= Utils.UserLevels.Engineering;
             List<Guid> variables = getStandardVisibleVariables(rm);
             // Standard variables come first, so on a key collision the standard variable wins.
             variables.AddRange(getExtendedVisibleVariables(rm));
@@ -102,12 +102,14 @@ namespace CalroVex.CommonComponents.PyThunk.Data
 
         private static List<Guid> getStandardVisibleVariables(ResultsMatrix.ResultsMatrix rm)
         {
-            return rm.GetVariables(ResultsMatrix.ModelVariableCategoryTypes.StandardModelVariablesVisible, false);
+            return rm.GetVariables((Int32)(ResultsMatrix.ResultsMatrix.GetVariablesFlags.Standard | ResultsMatrix.ResultsMatrix.GetVariablesFlags.VisibleToUser
+                | ResultsMatrix.ResultsMatrix.GetVariablesFlags.Stored | ResultsMatrix.ResultsMatrix.GetVariablesFlags.Unstored), false);
         }
 
         private static List<Guid> getExtendedVisibleVariables(ResultsMatrix.ResultsMatrix rm)
         {
-            return rm.GetVariables(ResultsMatrix.ModelVariableCategoryTypes.ModelSpecificInstrumentVariables, false);
+            return rm.GetVariables((Int32)(ResultsMatrix.ResultsMatrix.GetVariablesFlags.Extended | ResultsMatrix.ResultsMatrix.GetVariablesFlags.VisibleToUser
+                | ResultsMatrix.ResultsMatrix.GetVariablesFlags.Stored | ResultsMatrix.ResultsMatrix.GetVariablesFlags.Unstored), false);
         }
 
         private static IVariableDisplay getVariable(Guid scalarId)

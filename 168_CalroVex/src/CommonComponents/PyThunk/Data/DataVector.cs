@@ -71,7 +71,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
          {
             // A column added this way is flagged as calculated, because it holds script-written
             // values rather than measured data.
-            parentDMatrix.resultMatrix.AddVariable(variableId, ResultsColumn.IsCalculated.True);
+            parentDMatrix.resultMatrix.AddVariable(variableId, ResultsColumn.IsCalculated.Yes);
          }
 
       }

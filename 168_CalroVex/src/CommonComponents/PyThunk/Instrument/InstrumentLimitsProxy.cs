@@ -50,10 +50,9 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
         /// here to get limit values for calibration.
         public double GetMaxValue( Guid id)
         {
-            // NaN is the result whenever the pool leaves the ref value untouched, so callers must
-            // test with double.IsNaN, not equality.
+            // The maximum is the high error limit; the pool throws for an id it does not hold.
             double value = Double.NaN;
-            Limits.GetLimit(id, LimitCheck.Maximum, ref value);
+            Limits.GetLimit(id, LimitCheck.HiError, out value);
             return value;
         }
 
@@ -66,10 +65,9 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
         /// here to get limit values for calibration.
         public double GetMinValue( Guid id)
         {
-            // Same NaN default as the maximum, so a missing minimum compares false against any
-            // number.
+            // The minimum is the low error limit; the pool throws for an id it does not hold.
             double value = Double.NaN;
-            Limits.GetLimit(id, LimitCheck.Minimum, ref value);
+            Limits.GetLimit(id, LimitCheck.LoError, out value);
             return value;
         }
 

@@ -165,9 +165,9 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
         {
             if (this.InstrRunState != RunState.RunStateIdle)
             {
-                // A timeout of -1 waits for the sequence-end notification with no time limit, so
-                // this blocks until that notification is posted.
-                NotificationCenter.Manager.waitFor("ES_SEQUENCEEND", -1);
+                // Waits for the sequence-end notification with no time limit, so this blocks
+                // until that notification is posted.
+                NotificationCenter.Manager.waitFor("ES_SEQUENCEEND");
             }
 
             // Returns false if the instrument has left idle by the time the wait ends, for example
@@ -306,7 +306,14 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
             // Starts asynchronously; the wait below gives the start notification up to 1500 ms but
             // its outcome is ignored, so true is returned even if the start is never seen.
             _executionService.Start.Execute(this);
-            TANotificationCenter.NotificationCenter.Manager.waitFor("ES_START", 1500);
+            var manager = TANotificationCenter.NotificationCenter.Manager;
+            using (var started = new System.Threading.ManualResetEvent(false))
+            {
+                int session = manager.startSession();
+                manager.addObserver(session, "ES_START", n => started.Set());
+                started.WaitOne(1500);
+                manager.endSession(session);
+            }
             return true;
         }
 

@@ -3,6 +3,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Common.PyThunk;
 using CalroVex.CommonComponents.PyThunk.Data;
+using CalroVex.CommonComponents.PyThunk.GUI;
 using CalroVex.Utils;
 using Unity;
 

@@ -80,16 +80,16 @@ namespace CalroVex.CommonComponents.PyThunk.Units
       /// </summary>
       public void SetToDefault()
       {
-         this.General = GeneralUnits.DefaultUnit;
-         this.Temperature = TemperatureUnits.DefaultUnit;
-         this.Time = TimeUnits.DefaultUnit;
-         this.Gap = GapUnits.DefaultUnit;
-         this.Angle = AngleUnits.DefaultUnit;
-         this.Strain = StrainUnits.DefaultUnit;
-         this.Force = ForceUnits.DefaultUnit;
-         // Torque and frequency are fixed here rather than taken from DefaultUnit.
-         this.Torque = TorqueUnits.dN_m;
-         this.Frequency = FrequencyUnits.Hertz;
+         this.General = GeneralUnits.SI;
+         this.Temperature = TemperatureUnits.DegC;
+         this.Time = TimeUnits.Min;
+         this.Gap = GapUnits.MM;
+         this.Angle = AngleUnits.Rad;
+         this.Strain = StrainUnits.Strain;
+         this.Force = ForceUnits.N;
+         // Torque and frequency are fixed here as well.
+         this.Torque = TorqueUnits.NM;
+         this.Frequency = FrequencyUnits.Hz;
       }
 
       /// <summary>

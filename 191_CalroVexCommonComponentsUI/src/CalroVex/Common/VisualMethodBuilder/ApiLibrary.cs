@@ -366,7 +366,7 @@ namespace CalroVex.Common.VisualMethodBuilder {
         }
 
         public string getEnvironmentSettingList(string category) {
-            bool gotValues = ((Common.TAUtils.PyThunk.EnvironmentSettings.IHasAutoPilotEnvironmentSettings)((Common.TAUtils.PyThunk.IHasPyThunkInterfaceFactory)(MainApp.App)).PyThunkInterfaceFactory.AppHelper).TryCreateEnvironmentSettingList(category, out var envSettingsDictionary);
+            bool gotValues = ((Common.RenmeDor.PyThunk.EnvironmentSettings.IHasAutoPilotEnvironmentSettings)((Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)(MainApp.App)).PyThunkInterfaceFactory.AppHelper).TryCreateEnvironmentSettingList(category, out var envSettingsDictionary);
             var serializer = new JavaScriptSerializer();
             IReadOnlyDictionary<string, string> returnValue = !gotValues ? new Dictionary<string, string>() { { String.Empty, String.Empty } } : envSettingsDictionary;
             return serializer.Serialize(returnValue);
@@ -526,7 +526,7 @@ namespace CalroVex.Common.VisualMethodBuilder {
             var result =
                 Enum.TryParse<CommonComponents.ResultsHandler.InstrumentGeneral.GeometryType>(geometryType, out var geometryTypeEnum)
                 ? (((CommonComponents.ResultsHandler.InstrumentGeneral.IGeometryApp)(MainApp.App)).GeometryManager?
-                    .GetAvailableGeometryParameters(geometryTypeEnum, Common.TAUtils.ParameterInformationExportMode.ExportName, Common.General.DataExport.EmptyDataExportFieldByScalarIdByBucketIdContainer.Instance)
+                    .GetAvailableGeometryParameters(geometryTypeEnum, Common.RenmeDor.ParameterInformationExportMode.ExportName, Common.General.DataExport.EmptyDataExportFieldByScalarIdByBucketIdContainer.Instance)
                     .Aggregate(default(Dictionary<string, string>), AddParameterInformationToDictionaryIfNecessary))
                 : default;
             var serializer = new JavaScriptSerializer();
@@ -537,7 +537,7 @@ namespace CalroVex.Common.VisualMethodBuilder {
             var result =
                 Enum.TryParse<CommonComponents.ResultsHandler.InstrumentGeneral.GeometryType>(geometryType, out var geometryTypeEnum)
                 ? (((CommonComponents.ResultsHandler.InstrumentGeneral.IGeometryApp)(MainApp.App)).GeometryManager?
-                    .GetAvailableNumericGeometryDimensionParameters(geometryTypeEnum, Common.TAUtils.ParameterInformationExportMode.ExportName)
+                    .GetAvailableNumericGeometryDimensionParameters(geometryTypeEnum, Common.RenmeDor.ParameterInformationExportMode.ExportName)
                     .Aggregate(default(Dictionary<string, string>), AddParameterInformationToDictionaryIfNecessary))
                 : default;
             var serializer = new JavaScriptSerializer();

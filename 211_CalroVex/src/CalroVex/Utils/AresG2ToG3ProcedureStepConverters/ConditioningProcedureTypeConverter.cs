@@ -37,7 +37,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
                 // Control types not listed get only the common scalars.
                 switch (_rampType)
                 {
-                    case ConditioningCntrlType.DielectricSpectroscopy:
+                    case ConditioningCntrlType.Dielectric:
                         HandleDiElectricScalars(sb);
                         break;
                     case ConditioningCntrlType.Sample:

@@ -54,7 +54,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
                 case FlowRampType.Sweep:
                     HandleSweepRampType(sb);
                     break;
-                case FlowRampType.Temperature:
+                case FlowRampType.TemperatureRamp:
                     HandleTemperatureRampType(sb);
                     break;
             }

@@ -40,7 +40,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
                     case OscillationRampType.Amplitude:
                         this.HandleAmplitudeRampScalars(sb);
                         break;
-                    case OscillationRampType.Fast:
+                    case OscillationRampType.FastRamp:
                         this.HandleFastRampScalars(sb);
                         break;
                     case OscillationRampType.Frequency:
@@ -50,7 +50,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
                         // Intervalsweep returns before the common handlers below run, so those
                         // steps keep only the common scalars.
                         return false;
-                    case OscillationRampType.Temperature:
+                    case OscillationRampType.TemperatureRamp:
                         this.HandleTemperatureRampScalars(sb);
                         break;
                     case OscillationRampType.TemperatureSweep:
@@ -59,7 +59,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
                     case OscillationRampType.Time:
                         this.HandleTimeScalars(sb);
                         break;
-                    case OscillationRampType.CycleSweep:
+                    case OscillationRampType.Fatigue:
                         this.HandleCycleSweepScalars(sb);
                         break;
                 }
@@ -156,9 +156,9 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
             AddScalar(sb, RheologyScalarIds.ProcedureOscillatoryStrainRate);
             AddScalar(sb, RheologyScalarIds.ProcedureOscillatoryStress);
             AddScalar(sb, RheologyScalarIds.ProcedureOscillatoryTorque);
-            // Passes Temperature, not TemperatureSweep, so the frequency type is handled by the
+            // Passes TemperatureRamp, not TemperatureSweep, so the frequency type is handled by the
             // temperature ramp rules.
-            ScalarConverters.HandleFrequencyType(OscillationRampType.Temperature, sb);
+            ScalarConverters.HandleFrequencyType(OscillationRampType.TemperatureRamp, sb);
         }
 
         private void HandleFrequencyScalars(ScalarBucket sb)

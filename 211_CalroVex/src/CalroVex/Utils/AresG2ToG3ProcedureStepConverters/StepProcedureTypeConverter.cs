@@ -42,7 +42,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
                     case StepRampType.Creep:
                         HandleCreepScalars(sb);
                         break;
-                    case StepRampType.StrainOscillation:
+                    case StepRampType.SineStrain:
                         HandleSineStrainScalars(sb);
                         break;
                     case StepRampType.StressGrowth:
@@ -82,9 +82,9 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
             AddScalar(sb, RCE.ProcedureStepPointEstimate);
             AddScalar(sb, RGE.ProcedureDisplacement);
 
-            // Passes StrainOscillation rather than StressRelaxation, so relaxation steps get the
+            // Passes SineStrain rather than StressRelaxation, so relaxation steps get the
             // oscillation defaults for the axial controlled variable.
-            HandleOscillationAxialControlledVariable(StepRampType.StrainOscillation, sb);
+            HandleOscillationAxialControlledVariable(StepRampType.SineStrain, sb);
         }
 
         private void HandleStressGrowthScalars(ScalarBucket sb)
@@ -113,7 +113,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
             AddScalar(sb, RGE.ProcedureDiscreteOspFreqs);
 
             AddScalar(sb, RGE.ProcedureOscillatoryStrainRate);
-            HandleOscillationAxialControlledVariable(StepRampType.StrainOscillation, sb);
+            HandleOscillationAxialControlledVariable(StepRampType.SineStrain, sb);
         }
 
         private void HandleCreepScalars(ScalarBucket sb)

@@ -28,10 +28,10 @@ namespace CalroVex.Common.Variables.DataExport
                                                             IVariablePreferences variablePreferences,
                                                             string? name,
                                                             string value,
-                                                            string? units,
-                                                            string? resourceId,
-                                                            IDataExportFieldByScalarIdByBucketIdContainer dataExportFieldByScalarIdByScalarBucketIdContainer,
-                                                            Keyword? overriddenFieldKey)
+                                                            string? units = null,
+                                                            string? resourceId = null,
+                                                            IDataExportFieldByScalarIdByBucketIdContainer dataExportFieldByScalarIdByScalarBucketIdContainer = null,
+                                                            Keyword? overriddenFieldKey = null)
         {
             // The last entry of the bucket location is the innermost bucket and is the one looked
             // up; an empty location would index out of range.
@@ -59,10 +59,10 @@ namespace CalroVex.Common.Variables.DataExport
                                                             IVariablePreferences variablePreferences,
                                                             string? name,
                                                             string value, 
-                                                            string? units,
-                                                            string? resourceId,
-                                                            IDataExportFieldByScalarIdByBucketIdContainer dataExportFieldByScalarIdByScalarBucketIdContainer,
-                                                            Keyword? overriddenFieldKey)
+                                                            string? units = null,
+                                                            string? resourceId = null,
+                                                            IDataExportFieldByScalarIdByBucketIdContainer dataExportFieldByScalarIdByScalarBucketIdContainer = null,
+                                                            Keyword? overriddenFieldKey = null)
         {
             return CreateFromScalar(scalar,
                                     variableDisplay,
@@ -109,38 +109,13 @@ namespace CalroVex.Common.Variables.DataExport
         }
 
         /// <summary>
-        /// Doubles are converted to display units with the given preferences before export.
-        /// </summary>
-        public static ParameterInformation CreateFromScalar(IReadOnlyScalar scalar, 
-                                                            IVariableDisplay variableDisplay, 
-                                                            IVariablePreferences variablePreferences, 
-                                                            string? name, 
-                                                            string value,
-                                                            string? units,
-                                                            string? resourceId,
-                                                            IField? dataExportField,
-                                                            Keyword? overriddenFieldKey)
-        {
-            return CreateFromScalar(scalar,
-                                    variableDisplay,
-                                    variablePreferences,
-                                    name,
-                                    value,
-                                    units,
-                                    resourceId,
-                                    dataExportField,
-                                    overriddenFieldKey,
-                                    (double v) => variableDisplay.ConvertToDisplay(v, variablePreferences, null));
-                                                
-        }
-
-        /// <summary>
         /// Create parameter information from the scalar based on its underlying data type
         /// </summary>
         /// <param name="scalar">Scalar the parameter information is created from</param>
         /// <param name="name">Name for this parameter</param>
         /// <param name="value">Value of the scalar in string form</param>
         /// <param name="dataExportField">Data export file. Null if not data exportable. Cannot be switch text scalar type as switch text is delayed until file export</param>
+        /// <param name="convertValueForTextExport">Conversion of double and float values; null converts them to display units.</param>
         /// <exception cref="ArgumentException">Thrown if the scalar data type cannot be determined and converted to parameter information</exception>
         public static ParameterInformation CreateFromScalar(IReadOnlyScalar scalar, 
                                                             IVariableDisplay variableDisplay,
@@ -149,11 +124,15 @@ namespace CalroVex.Common.Variables.DataExport
                                                             string value,
                                                             string? units,
                                                             string? resourceId,
-                                                            IField? dataExportField, 
-                                                            Keyword? overriddenFieldKey,
-                                                            Func<double, double> convertDoubleValue)
+                                                            IField? dataExportField = null, 
+                                                            Keyword? overriddenFieldKey = null,
+                                                            Func<double, double>? convertValueForTextExport = null)
 
         {
+            // Without a conversion, doubles are converted to display units with the given
+            // preferences before export.
+            Func<double, double> convertDoubleValue = convertValueForTextExport ??
+                ((double v) => variableDisplay.ConvertToDisplay(v, variablePreferences, null));
             // The field's value type decides which typed creator runs, and each cast below must
             // match that type.
             var underlyingType = dataExportField?.ValueType;

@@ -20,6 +20,7 @@ using CalroVex.Mercury.General.CalibrationSummary;
 using CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.Utils;
 
 namespace CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell
 {
@@ -36,6 +37,45 @@ namespace CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell
         private List<MultiTempCalKCellAnalysis> _selectedInputFilesKCellAverageList;
         private bool _hasKCell;
         private bool _hasTempCal;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Takes the temperature and cell constant summaries of the calibration file, follows the
+        /// changes of their input analyses and starts on the summary page.
+        /// </summary>
+        public MultiTempKcellCalViewModel(IAppDoc doc) : base(doc)
+        {
+            InstrumentService = TriosMercuryCommonPlugin?.TheMercuryInstrument;
+            TempCalSummary = CalibrationSummaries?.OfType<IMultiTempCalData>().FirstOrDefault();
+            KCellCalSummary = CalibrationSummaries?.OfType<IMultiKcellCalData>().FirstOrDefault();
+            AllInputFilesList = TempCalSummary?.TemperatureKCellInputAnalysis ?? new List<MultiTempCalKCellAnalysis>();
+
+            if (TempCalSummary != null)
+            {
+                TempCalSummary.PropertyChanged += TempCalOnPropertyChanged;
+            }
+
+            if (KCellCalSummary != null)
+            {
+                KCellCalSummary.PropertyChanged += KCellCalOnPropertyChanged;
+                // The handler keeps the cell constant inputs in step with the temperature inputs,
+                // so it needs both summaries.
+                if (TempCalSummary != null)
+                {
+                    foreach (MultiTempCalKCellAnalysis analysis in AllInputFilesList)
+                    {
+                        analysis.PropertyChanged += OnTempAnalysisPropertyChanged;
+                    }
+                }
+            }
+
+            ShowSummaryCommand = new DelegateCommand<object>(arg => ShowSummary = true);
+            ShowDetailsCommand = new DelegateCommand<object>(arg => ShowSummary = false);
+            ShowSummary = true;
+        }
 
         #endregion
 

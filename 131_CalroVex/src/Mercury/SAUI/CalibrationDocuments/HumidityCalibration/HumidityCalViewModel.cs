@@ -275,7 +275,7 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
 
                     if(view!=null)
                     {
-                        AnalysisVariables analysisVariables = new AnalysisVariables(AnalysisAxesType.AxisXY);
+                        AnalysisVariables analysisVariables = new AnalysisVariables(AnalysisAxesType.XY);
                         analysisVariables[0] = xVariable;
                         analysisVariables[1] = yVariable;
                         var analysis = AnalysisManager.Instance.Create(AnalysisModels.SignalMax) as SignalMaxModel;
@@ -323,7 +323,7 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
             if (e.Model is SignalMaxModel)
             {
                 var analyzer = e.Model as SignalMaxModel;
-                if (analyzer != null && analyzer.State == AnalysisStepState.Complete)
+                if (analyzer != null && analyzer.State == AnalysisStepState.Completed)
                 {
                     var zone = (AnalysisDocument as IResultsDocEx).GetZone(analyzer.InputZoneId);
                     // Always writes to the first entry, whichever analysis opened the graph.

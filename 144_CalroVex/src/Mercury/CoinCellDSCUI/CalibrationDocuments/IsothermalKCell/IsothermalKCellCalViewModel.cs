@@ -440,7 +440,7 @@ namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
 
         private void RefreshApplyCalibrationCommand()
         {
-            ((StrongDelegateCommand<object>)ApplyCalibrationCommand).RaiseCanExecuteChanged(null);
+            ((StrongDelegateCommand<object>)ApplyCalibrationCommand).RaiseCanExecuteChanged();
             RefreshCalibrationSummary();
         }
 

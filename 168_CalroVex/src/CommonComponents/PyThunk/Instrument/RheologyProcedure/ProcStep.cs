@@ -133,7 +133,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
                         }
                         else if (scalar.IsNumeric)
                         {
-                            s = var.FormatFullPrecision(scalar.GetNumericValue(), varPref);
+                            s = var.FormatFullPrecision(scalar.GetNumericValue(), varPref, null);
                         }
                     }
                     else 

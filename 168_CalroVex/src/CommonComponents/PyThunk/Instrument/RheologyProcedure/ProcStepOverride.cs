@@ -110,12 +110,12 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
                     paramList.Add(ProcOverrideId.ProcedureOscillatoryStress);
                     paramList.Add(ProcOverrideId.ProcedureEndOscillatoryStress);
                     break;
-                case OscillationRampType.Temperature_Sweep:
+                case OscillationRampType.TemperatureSweep:
                     paramList.Add(ProcOverrideId.ProcedureTemperature);
                     paramList.Add(ProcOverrideId.ProcedureEndTemperature);
                     paramList.Add(ProcOverrideId.ProcedureTemperatureRampRate);
                     break;
-                case OscillationRampType.Temperature_Ramp:
+                case OscillationRampType.TemperatureRamp:
                     paramList.Add(ProcOverrideId.ProcedureTemperature);
                     paramList.Add(ProcOverrideId.ProcedureEndTemperature);
                     break;
@@ -180,11 +180,11 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
             switch (oscRamp)
             {
                 case OscillationRampType.Dma_Frequency_Sweep:
-                case OscillationRampType.Dma_Temp_Sweep:
-                case OscillationRampType.Dma_Temp_Ramp:
+                case OscillationRampType.DMATemperatureSweep:
+                case OscillationRampType.DMATemperatureRamp:
                 case OscillationRampType.Dma_Multi_Frequency_Temp_Ramp:
-                case OscillationRampType.Dma_Strain_Sweep:
-                case OscillationRampType.Dma_Stress_Sweep:
+                case OscillationRampType.DMAStrainSweep:
+                case OscillationRampType.DMAStressSweep:
                 case OscillationRampType.Dma_Soak:
                 case OscillationRampType.Dma_Time_Sweep:
                 case OscillationRampType.Dma_Temp_Step:
@@ -215,20 +215,20 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
                     // level.
                     HandleOscillation(OscillationRampType.Frequency_Sweep, paramList);
                     return;
-                case OscillationRampType.Dma_Temp_Sweep:
+                case OscillationRampType.DMATemperatureSweep:
                 case OscillationRampType.Dma_Temp_Step:
                 case OscillationRampType.Ts_Temp_Sweep:
-                    HandleOscillation(OscillationRampType.Temperature_Sweep, paramList);
+                    HandleOscillation(OscillationRampType.TemperatureSweep, paramList);
                     return;
-                case OscillationRampType.Dma_Temp_Ramp:
+                case OscillationRampType.DMATemperatureRamp:
                 case OscillationRampType.Ts_Temp_Ramp:
-                    HandleOscillation(OscillationRampType.Temperature_Ramp, paramList);
+                    HandleOscillation(OscillationRampType.TemperatureRamp, paramList);
                     return;
-                case OscillationRampType.Dma_Strain_Sweep:
+                case OscillationRampType.DMAStrainSweep:
                 case OscillationRampType.Ts_Strain_Sweep:
                     HandleOscillation(OscillationRampType.Strain_Sweep, paramList);
                     return;
-                case OscillationRampType.Dma_Stress_Sweep:
+                case OscillationRampType.DMAStressSweep:
                 case OscillationRampType.Ts_Stress_Sweep:
                     HandleOscillation(OscillationRampType.Strain_Sweep, paramList);
                     return;
@@ -249,7 +249,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
                     // FrequencyPointsPerDecade, OscillatoryStrainPercent, OscillatoryStress,
                     // Temperature, EndTemperature.
                     HandleOscillation(OscillationRampType.Frequency_Sweep, paramList);
-                    HandleOscillation(OscillationRampType.Temperature_Ramp, paramList);
+                    HandleOscillation(OscillationRampType.TemperatureRamp, paramList);
                     return;
                 default:
                     AddParameterIfNotPresent(ProcOverrideId.ProcedureAngularFrequency, paramList);
@@ -435,7 +435,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
         private static void HandleConditioning(ConditioningCntrlType condRamp, List<ProcOverrideId> paramList)
         {
             // End_Of_Test and Gap each add a single setting and return before the clear below.
-            if (condRamp == ConditioningCntrlType.End_Of_Test)
+            if (condRamp == ConditioningCntrlType.EndOfTest)
             {
                 paramList.Add(ProcOverrideId.ProcedureEquilibrationTime);
                 return;

@@ -541,7 +541,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
 
                 foreach (string candidate in candidates)
                 {
-                    if (variable.TryParse(candidate, ApplicationSupport.ApplicationHelper.VariablePreferences, (VariablesClass.VariableOverride)null, ref internalValue, ref parseErrorCode))
+                    if (variable.TryParse(candidate, ApplicationSupport.ApplicationHelper.VariablePreferences, (VariablesClass.VariableOverride)null, out internalValue, out parseErrorCode))
                     {
                         return true;
                     }

@@ -85,7 +85,7 @@ namespace CalroVex.Rheology.Common.RheologyGeneral.Analysis
                         foreach (var roundedFrequency in roundedFrequencies)
                         {
                             var zone = transformedFile.AddZone(ProcedureType.Oscillation,
-                                AddDefaultVariables.ControlVariableAndExperimentScalarsViews); // no point, just zone
+                                AddDefaultVariables.Default); // no point, just zone
                             zone.ScalarPool.CopyFrom(matrix.Zone.ScalarPool);
 
                             ResultsMatrix zoneMatrix = zone.Matrix;
@@ -240,16 +240,16 @@ namespace CalroVex.Rheology.Common.RheologyGeneral.Analysis
             if(procedureType == ProcedureType.Oscillation)
             {
                 var rampType = (OscillationRampType) resultsZone.RampType;
-                return rampType == OscillationRampType.FrequencySweep ||
-                       rampType == OscillationRampType.MultiJobFreqSweep ||
+                return rampType == OscillationRampType.Frequency ||
+                       rampType == OscillationRampType.Multiwave ||
                        rampType == OscillationRampType.HRFreqSweep;
             }
 
             if(procedureType == ProcedureType.OrthogonalOscillation)
             {
                 var rampType = (OrthogonalOscRampType)resultsZone.RampType;
-                return rampType == OrthogonalOscRampType.FiniteAngleOrOptOrFA ||
-                       rampType == OrthogonalOscRampType.FiniteStress;
+                return rampType == OrthogonalOscRampType.OSPFreqSwp ||
+                       rampType == OrthogonalOscRampType.OSPFreqSwpRot;
             }
 
             return false;
