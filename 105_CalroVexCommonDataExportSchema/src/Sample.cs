@@ -12,6 +12,8 @@ namespace CalroVex.Common.DataExportSchema
 
 		public static readonly IField<string> Name = new Field<string>(Keyword.Intern(Namespace, "Name"));
 		public static readonly IField<string> Notes = new Field<string>(Keyword.Intern(Namespace, "Notes"));
+		public static readonly IField<string> ProjectName = new Field<string>(Keyword.Intern(Namespace, "ProjectName"));
+		public static readonly IField<string> FileName = new Field<string>(Keyword.Intern(Namespace, "FileName"));
 		public static readonly IField<int> PanNumber = new Field<int>(Keyword.Intern(Namespace, "PanNumber"));
 		public static readonly IField<double> PanMass = new Field<double>(Keyword.Intern(Namespace, "PanMass"));
 		public static readonly IField<double> Mass = new Field<double>(Keyword.Intern(Namespace, "Mass"));

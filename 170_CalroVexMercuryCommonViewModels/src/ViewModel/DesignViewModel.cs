@@ -73,7 +73,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
         protected override void Model_OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // there is a backup here in case the view misses the abandon edits command
-            if (e.PropertyName == nameof(ITestService.DesignStatus))
+            if (e.PropertyName == "DesignStatus")
             {
                
                 // The handler is copied to a local so a subscriber leaving between the null check

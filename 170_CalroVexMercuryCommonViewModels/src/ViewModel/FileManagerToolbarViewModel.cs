@@ -55,12 +55,12 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
         /// </summary>
         private void ModelOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(ITestService.NumberOfTestsRunningQueue))
+            if (propertyChangedEventArgs.PropertyName == "NumberOfTestsRunningQueue")
             {
                 this.AssertCanExecuteChanges();
             }
 
-            if (propertyChangedEventArgs.PropertyName == nameof(ITestService.NumberOfTestsDesignQueue))
+            if (propertyChangedEventArgs.PropertyName == "NumberOfTestsDesignQueue")
             {
                 this.AssertCanExecuteChanges();
             }

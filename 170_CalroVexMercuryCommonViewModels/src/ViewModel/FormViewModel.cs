@@ -305,7 +305,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
         {
             // The available test modes depend on the heat flow type, so the list is re-read when
             // it changes.
-            if (args.PropertyName == nameof(IMercuryInstrument.HeatFlowType))
+            if (args.PropertyName == nameof(IMercurySupportsHeatFlowType.HeatFlowType))
                 RaisePropertyChanged(nameof(TestModeList));
         }
 

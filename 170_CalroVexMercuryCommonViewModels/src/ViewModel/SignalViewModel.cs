@@ -183,9 +183,9 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
             Model.Cortex.PropertyChanged += (sender, args) =>
                                                 {
-                                                    if (args.PropertyName == PropertySupport.ExtractPropertyName (() => Model.Cortex.HeatFlowType)
+                                                    if (args.PropertyName == nameof(IMercurySupportsHeatFlowType.HeatFlowType)
                                                         || args.PropertyName == PropertySupport.ExtractPropertyName (() => Model.Cortex.IsDtaEnabled)
-                                                        || args.PropertyName == PropertySupport.ExtractPropertyName (() => Model.Cortex.SamplingMode))
+                                                        || args.PropertyName == nameof(CalroVex.InstrumentMercurySdt.Nodes.ISDTCortex.SamplingMode))
                                                     {
                                                         // Changes to the heat flow type, DTA or sampling
                                                         // mode can change which real-time signals exist.

@@ -30,12 +30,12 @@ namespace CalroVex.GarvaRel
             Register<IQueuedViewModel, QueuedViewModel>(true);
             Register<IWeightCalMainViewModel, WeightCalMainViewModel>(true);
             Register<IRuboTgaServicePageViewModel, JalraRixServicePageViewModel>(true);
-            Register<IGartanorWeightCalDataViewModel, GartanorWeightCalDataViewModel>(true);
-            Register<IGartanorAutoCalibrationTabViewModel, GartanorAutoCalibrationTabViewModel>(true);
-            Register<IGartanorCurieAutoCalViewModel, GartanorCurieAutoCalViewModel>(true);
-            Register<IGartanorAutoWeightCalViewModel, GartanorAutoWeightCalViewModel>(true);
+            Register<IRuboWeightCalDataViewModel, RuboWeightCalDataViewModel>(true);
+            Register<IRuboAutoCalibrationTabViewModel, RuboAutoCalibrationTabViewModel>(true);
+            Register<IRuboCurieAutoCalViewModel, RuboCurieAutoCalViewModel>(true);
+            Register<IRuboAutoWeightCalViewModel, RuboAutoWeightCalViewModel>(true);
             Register<ISemiWeightCalViewModel, SemiWeightCalViewModel>(true);
-            Register<IJalraRixCalibrationDataTabViewModel, JalraRixCalibrationDataTabViewModel>(true);
+            Register<IRuboTgaCalibrationDataTabViewModel, RuboTgaCalibrationDataTabViewModel>(true);
         }
         #endregion
     }

@@ -117,6 +117,19 @@ namespace CalroVex.CommonComponents.Analysis
         }
 
         /// <summary>
+        /// The fitted polynomial's slope (first derivative) at x.
+        /// </summary>
+        public double GetSlope(double x)
+        {
+            double slope = 0.0;
+            for (int term = _coefficients.Count - 1; term >= 1; term--)
+            {
+                slope = slope * x + term * _coefficients[term];
+            }
+            return slope;
+        }
+
+        /// <summary>
         /// The least squares solution of design * a = y, through the pseudo-inverse, so singular
         /// directions get no weight.
         /// </summary>

@@ -367,9 +367,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
                         RaisePropertyChanged(nameof(GdmList));
                         RaisePropertyChanged(nameof(SelectedGas));
                         break;
-                    // The case matches the name SampleGasFlowRateSetting but copies
-                    // SampleFlowRateSetting into the input.
-                    case nameof(Model.GDM.SampleGasFlowRateSetting):
+                    case nameof(Model.GDM.SampleFlowRateSetting):
                         GDMFlowControlInput.DoubleValue = (float)Model.GDM.SampleFlowRateSetting;
                         break;
 

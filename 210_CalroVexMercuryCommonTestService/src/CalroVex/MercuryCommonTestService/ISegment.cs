@@ -13,10 +13,12 @@ namespace CalroVex.MercuryCommonTestService
     {
         bool AdjustableLimits { get; }
         string AsString { get; }
+        bool HasErrors { get; }
         IMercurySegment InstrumentItemSegment { get; set; }
         bool IsAvailableToUser { get; set; }
         bool IsInsideRepeat { get; }
         bool IsSelected { get; set; }
+        string Name { get; set; }
         TimeSpan RemainingTime { get; }
         ObservableCollection<ISegment> SegmentCollection { get; set; }
         float StartTemperature { get; set; }

@@ -65,6 +65,7 @@ namespace CalroVex.MercuryCommonTestService
         void LoadSequenceAsync(MercuryTestStatus status, string filename);
         bool LoadSequenceSequential(MercuryTestStatus status, string filename);
         void MoveTest(int oldIndex, int newIndex);
+        ObservableCollection<ISegment> ModifiedSegmentSource();
         INotificationService NotificationService { get; set; }
         void NotifyCurrent();
         void NotifyFirstScheduledIfPresent();
