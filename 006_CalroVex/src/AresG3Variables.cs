@@ -31,13 +31,13 @@ public class AresG3Variables
         // Unsigned entries are stored as Int variables, so the created variable never has Unsigned
         // storage.
         ValueStorageType valueStorageType = GetValueStorageType((TartCast)tc);
-        if (valueStorageType == ValueStorageType.Unsigned)
+        if (valueStorageType == ValueStorageType.UInt)
             valueStorageType = ValueStorageType.Int;
-        string tocName = GetName((TocDef)td);
+        string tocName = TartWrap.GetName((TocDef)td);
         string shortName = tocName;
         string symbolicName = string.Format("{0}[{1}]", td, (int)td);
 
-        VariableCollection vc = VariablesManager.Instance.GetVariables(VariableType.User);
+        VariableCollection vc = VariablesManager.Instance.GetVariables(VariableType.UserDefined);
 
         // Matching is by short name only, so a user variable with the same name is reused even if
         // its storage type differs.

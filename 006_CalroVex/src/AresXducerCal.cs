@@ -2,12 +2,9 @@ using System;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Rheology.Common;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
-using CalroVex.ISLCode.Enum;
-using CalroVex.Rheology.ARES.InstrumentAres;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.Common;
 using CalroVex.Utils;
@@ -154,8 +151,8 @@ namespace
         {
             base.initScalars();
             // super value identifiers
-            AppendScalar("CalState", CalStateG, ValueStorageType.NODB_STORAGE);
-            AppendScalar("CalStateCmd", CalStateCmdG, ValueStorageType.NODB_STORAGE);
+            AppendScalar("CalState", CalStateG, ValueStorageType.None);
+            AppendScalar("CalStateCmd", CalStateCmdG, ValueStorageType.None);
             AppendScalar("CurrTqFactor", CurrTqFactorG);
             AppendScalar("CurrNormFactor", CurrNormFactorG);
             AppendScalar("TorqueArmG", TorqueArmG);

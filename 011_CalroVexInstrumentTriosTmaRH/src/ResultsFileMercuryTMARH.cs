@@ -34,7 +34,7 @@ namespace CalroVex.InstrumentTriosTmaRH
             {
                 // This tag is what marks a raw results file as TMA RH rather than plain TMA, so it
                 // must not be shared with another file type.
-                return (short)ResultsFileTypes.TmaRHMercuryRaw;
+                return 13605;
             }
         }
 
@@ -77,8 +77,8 @@ namespace CalroVex.InstrumentTriosTmaRH
                 // The first four bytes of the record data are skipped and the rest is decoded, so
                 // a record of ten bytes yields six bytes for the response. Any decode exception is
                 // set in the out variable and not checked here.
-                InstrumentItemBase.FromBinary(haTemp, standbyTemp.Data.GetRange(startIndex: 4, standbyTemp.Data.Count() - 4), InstrumentProtocolVersion, out var exception);
-                items.Add(Utils.ParameterInformation.CreateSingle(haTemp.StandbyTemp, InstrumentConfiguration.StandByTemperature, ThermalResources.Properties.Resources.StandbyTemp, haTemp.StandbyTemp.ToString(), exportBinding: "Standbytemperature"));
+                InstrumentItemBase.FromBinary(haTemp, standbyTemp.Data.GetRange(4, standbyTemp.Data.Count() - 4), InstrumentProtocolVersion, out var exception);
+                items.Add(Utils.ParameterInformation.CreateSingle(haTemp.StandbyTemp, InstrumentConfiguration.StandByTemperature, ThermalResources.Properties.Resources.StandbyTemp, haTemp.StandbyTemp.ToString(), resourceId: "Standbytemperature"));
             }
             return items as IEnumerable<Utils.ParameterInformation>;
         }
@@ -90,7 +90,7 @@ namespace CalroVex.InstrumentTriosTmaRH
         {
             // The test type is always added, whatever the get records hold, as its name taken from
             // the procedure preamble.
-            tmaRHProcedureItems.Add(Utils.ParameterInformation.CreateString(TmaRHTestTypes.GetName(ProcedurePreamble.Test_TestType), fieldIdentifier: null, ThermalResources.Properties.Resources.TestType, exportBinding: "TestType"));
+            tmaRHProcedureItems.Add(Utils.ParameterInformation.CreateString(TmaRHTestTypes.GetName(ProcedurePreamble.Test_TestType), null, ThermalResources.Properties.Resources.TestType, resourceId: "TestType"));
             return tmaRHProcedureItems;
         }
 

@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
+using CalroVex.CommonComponents.FormHelper;
+using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.Variables;
 using CalroVex.Misc.CustomControls;
+using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.RheologyGeneralUI
 {
@@ -14,6 +21,9 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
         private ControlExpander _expander;
         private bool _showCalibration;
         private CalibrationRequiredState _state;
+        private ScalarPool _panelScalars;
+
+        private delegate void ScalarsChangedDelegate(object sender, MultipleEventArgs e);
 
         /// <summary>
         /// Raised when the section's expander opens, so the tab can close the other sections.
@@ -79,8 +89,142 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
         {
             if (_expander != null && !_expander.IsDisposed && _expander.ExpandedState)
             {
-                ExpanderOpened?.Invoke(this, EventArgs.Empty);
+                OnExpanderOpened();
             }
+        }
+
+        /// <summary>
+        /// Tells the tab that this section opened; sections with more than one expander call it
+        /// for their other expanders too.
+        /// </summary>
+        protected void OnExpanderOpened()
+        {
+            ExpanderOpened?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Panel whose inputs the panel helper binds; derived sections supply it.
+        /// </summary>
+        protected virtual Control MasterForm
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Binds MasterForm's inputs to the scalars; null until InitializePanelHelper has run
+        /// with a variables handler present.
+        /// </summary>
+        protected WinFormScalarFormControlHelper PanelHelper { get; private set; }
+
+        /// <summary>
+        /// Shows the panel helper's input errors; InitializePanelHelper makes one when a derived
+        /// section has set none.
+        /// </summary>
+        protected ErrorProvider ErrorProvider { get; set; }
+
+        /// <summary>
+        /// Builds the panel helper for MasterForm over the given scalars, checked against the
+        /// instrument's limits, and reports each changed scalar to OnScalarChanged.
+        /// </summary>
+        protected void InitializePanelHelper(IInstrument instrumentIn, IContainer components, ScalarPool scalarPool)
+        {
+            if (_panelScalars != null)
+            {
+                _panelScalars.Events.OnChanged -= ScalarsChanged;
+            }
+            _panelScalars = scalarPool;
+            if (scalarPool == null)
+            {
+                return;
+            }
+            scalarPool.Events.OnChanged += ScalarsChanged;
+
+            IVariablesApp va = MainApp.App as IVariablesApp;
+            if (va != null && va.VariablesHandler != null)
+            {
+                List<ILimitsPool> limits = new List<ILimitsPool>();
+                IInstrumentDataSupport ids = instrumentIn as IInstrumentDataSupport;
+                if (ids != null)
+                {
+                    limits.Add(ids.Limits);
+                }
+                IVariablesHandler variablesHandler = va.VariablesHandler;
+                if (PanelHelper != null)
+                {
+                    PanelHelper.Dispose();
+                }
+                PanelHelper = new WinFormScalarFormControlHelper(scalarPool, variablesHandler, variablesHandler.VariablePreferences,
+                                                                 limits, null, 0, this);
+                if (ErrorProvider == null)
+                {
+                    ErrorProvider = components != null ? new ErrorProvider(components) : new ErrorProvider();
+                    ErrorProvider.ContainerControl = this;
+                }
+                PanelHelper.ErrorProvider = ErrorProvider;
+                if (MasterForm != null)
+                {
+                    PanelHelper.InitializeForm(MasterForm);
+                }
+            }
+        }
+
+        private void ScalarsChanged(object sender, MultipleEventArgs e)
+        {
+            // The pool can raise events off the UI thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new ScalarsChangedDelegate(OnScalarsChanged), sender, e);
+            }
+            else
+            {
+                OnScalarsChanged(sender, e);
+            }
+        }
+
+        private void OnScalarsChanged(object sender, MultipleEventArgs e)
+        {
+            for (int n = 0; n < e.Count; n++)
+            {
+                Guid id = ScalarEventHelper.GetScalarIdFromEventArgs(e[n]);
+                if (id != Guid.Empty)
+                {
+                    OnScalarChanged(id);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A scalar of the pool given to InitializePanelHelper changed.
+        /// </summary>
+        protected virtual void OnScalarChanged(Guid scalarId)
+        {
+        }
+
+        /// <summary>
+        /// Brings the section's buttons and state up to date with the instrument.
+        /// </summary>
+        protected virtual void UpdateControls()
+        {
+        }
+
+        /// <summary>
+        /// Unhooks what the section hooked up in OnConnected; called when the section is disposed.
+        /// </summary>
+        protected virtual void Disconnect()
+        {
+        }
+
+        /// <summary>
+        /// Shows headerText in the header with {0} the value times factor, formatted in the
+        /// variable's current display units, and {1} those units.
+        /// </summary>
+        protected void ShowCurrentValueInHeader(double value, Guid variableId, string headerText, double factor)
+        {
+            IVariableDisplay variable = VariablesManager.Instance.FindVariable(variableId);
+            IVariablesHandler variablesHandler = ((IVariablesApp)MainApp.App).VariablesHandler;
+            string formattedValue = variable.Format(value * factor, variablesHandler.VariablePreferences, null, true, 0, false);
+            string units = variable.GetCurrentUnits(variablesHandler.VariablePreferences, null);
+            HeaderText = string.Format(CultureInfo.CurrentCulture, headerText, formattedValue, units);
         }
 
         /// <summary>
@@ -156,9 +300,10 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
             {
                 CloseExpander();
             }
+            UpdateControls();
         }
 
-        public void OpenExpander()
+        public virtual void OpenExpander()
         {
             if (_expander != null && !_expander.IsDisposed)
             {
@@ -166,7 +311,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
             }
         }
 
-        public void CloseExpander()
+        public virtual void CloseExpander()
         {
             if (_expander != null && !_expander.IsDisposed)
             {
@@ -181,6 +326,17 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
         {
             if (disposing)
             {
+                Disconnect();
+                if (_panelScalars != null)
+                {
+                    _panelScalars.Events.OnChanged -= ScalarsChanged;
+                    _panelScalars = null;
+                }
+                if (PanelHelper != null)
+                {
+                    PanelHelper.Dispose();
+                    PanelHelper = null;
+                }
                 Expander = null;
                 Instrument = null;
                 Geometry = null;

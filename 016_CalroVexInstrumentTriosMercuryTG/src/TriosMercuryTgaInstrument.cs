@@ -612,7 +612,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       {
         // The panel is created only online and only once; offline, key requests return null.
         if (this._panel == null && !this.InstAccess.offline)
-          this._panel = new MercuryRealTimePanel((System.Windows.UIElement) (this.Bootstrapper as CalroVex.MercuryCommonBootstrapper.Bootstrapper).ControlPanel)
+          this._panel = new MercuryRealTimePanel((this.Bootstrapper as CalroVex.MercuryCommonBootstrapper.Bootstrapper).ControlPanel)
           {
             InitialWidth = 275
           };

@@ -13,7 +13,15 @@ namespace CalroVex.CommonComponents.Graph
         public enum ListedCommands
         {
             Allow,
-            Disallow
+            Disallow,
+            None,
+            InvertAxis,
+            // Members the main program's callers use (issue 33).
+            AllowAll = 1000,
+            AllowAllListed = 1001,
+            AllowOnlyCommands = 1002,
+            ControlStandard = 1003,
+            HideCommands = 1004,
         }
 
         bool _allAllowed = true;

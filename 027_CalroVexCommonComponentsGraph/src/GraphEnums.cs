@@ -39,7 +39,17 @@ namespace CalroVex.CommonComponents.Graph
     {
         EntireControl,
         PlotAreaSeparate,
-        CurveArea
+        CurveArea,
+        Inside,
+        LowerGraphRegion,
+        PlotAndInformationArea,
+        ExtremityToLastAxis,
+        GraphArea,
+        GraphObjectArea,
+        SolidColor,
+        // Members the main program's callers use (issue 33).
+        PlotArea = 1000,
+        SimpleCanvas = 1001,
     }
 
     /// <summary>
@@ -54,7 +64,9 @@ namespace CalroVex.CommonComponents.Graph
         None = -1,
         Solid = 0,
         Gradient = 1,
-        Image = 2
+        Image = 2,
+        // Members the main program's callers use (issue 33).
+        ColorSimple = 1000,
     }
 
     /// <summary>
@@ -127,7 +139,14 @@ namespace CalroVex.CommonComponents.Graph
     {
         AllOutside,
         InsideAndOutside,
-        ContentBased
+        ContentBased,
+        Standard,
+        OneYAxisPerXAxis,
+        YAXESLAYOUT_TREEAXES,
+        Default,
+        None,
+        Normal,
+        Overlapped,
     }
 
     [System.ComponentModel.TypeConverter(typeof(Graph.PropertyHandling.GraphLocalizedEnumConverter))]
@@ -194,7 +213,9 @@ namespace CalroVex.CommonComponents.Graph
     public enum CoordinateSystem
     {
         General,
-        Axis
+        Axis,
+        // Members the main program's callers use (issue 33).
+        Physical = 1000,
     }
 
     [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
@@ -217,7 +238,10 @@ namespace CalroVex.CommonComponents.Graph
         Dot = 2,
         DashDot = 3,
         DashDotDot = 4,
-        None = 10
+        None = 10,
+        // Members the main program's callers use (issue 33).
+        DashDotDash = DashDotDot,
+        Dashed = Dash,
     }
 
     [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]

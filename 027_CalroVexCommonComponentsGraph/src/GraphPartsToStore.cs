@@ -41,5 +41,20 @@ namespace CalroVex.CommonComponents.Graph
         ObjectsMask = DrawingObjects | Cursors | InsetGraphs | Annotations | SpecialCurves | CurveOverrides | Shading,
         Settings = 0x4000,
         ViewSettings = 0x8000,
+        // Names the main program's callers use for the parts above (issue 33).
+        AxesScaling = AxisScaling,
+        AxesVariables = DisplayedVariables,
+        Variables = DisplayedVariables,
+        AxesProperties = LinearLog,
+        Axes = DisplayedVariables | LinearLog | AxisScaling,
+        ShapesAndGraphics = DrawingObjects,
+        Markers = Cursors,
+        CurveDisplaySettings = CurveOverrides,
+        Curves = SpecialCurves,
+        Preferences = Presentation,
+        TextPlotDefinitions = TitleText,
+        SettingsPersistAll = All,
+        DataProcSettings = Settings,
+        PrimaryGraph = ViewSettings,
     }
 }

@@ -66,7 +66,7 @@ namespace CalroVex.InstrumentARComms
         /// <param name="text">The message displayed to the operator</param>
         /// <param name="lastCommand">The command we were sending when the error ocurred</param>
         public ActualCommsError(UInt16 code, string text,
-                                 [Localizable(false)] string lastCommand)
+                                 [Localizable(false)] string lastCommand = null)
         {
             CheckParameter.ForMinimum(code, (int)ArCommsErrorCode.None);
 

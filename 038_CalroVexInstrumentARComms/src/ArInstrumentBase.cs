@@ -164,7 +164,7 @@ namespace CalroVex.InstrumentARComms
             Comms?.NotifyLastError();
         }
 
-        public ActualCommsError SendCommsRequest([Localizable(false)] string command, CommsRequestFlags flags)
+        public ActualCommsError SendCommsRequest([Localizable(false)] string command, CommsRequestFlags flags = CommsRequestFlags.None)
         {
             CommsRequest request = new CommsRequest(command, flags, Comms);
             ActualCommsError commsRequestError = request.Request();
@@ -215,7 +215,7 @@ namespace CalroVex.InstrumentARComms
 
         public ActualCommsError SendNewValue([Localizable(false)] string command,
                                              double value,
-                                             CommsRequestFlags flags)
+                                             CommsRequestFlags flags = CommsRequestFlags.None)
         {
             CheckParameter.ForNull(command);
             string commandToSend = command + " " + CommsRequest.FormatValueForComms(value);
@@ -227,7 +227,7 @@ namespace CalroVex.InstrumentARComms
 
         public ActualCommsError SendNewValue([Localizable(false)] string command,
                                              int value,
-                                             CommsRequestFlags flags)
+                                             CommsRequestFlags flags = CommsRequestFlags.None)
         {
             CheckParameter.ForNull(command);
             string commandToSend = command + " " + CommsRequest.FormatValueForComms(value);

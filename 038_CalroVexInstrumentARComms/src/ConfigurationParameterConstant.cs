@@ -31,6 +31,8 @@ namespace CalroVex.InstrumentARComms
 		/// Network address type - DHCP, or AutoIP
 		/// </summary>
 		NetworkAddressType = 18,
-		BearingMode = 21
+		BearingMode = 21,
+		UPP_CIRCULATOR_MODE = UppCirculatorMode,
+		UPP_COOLING_FLUID_TEMP_RANGE = UppCirculatorFluid
 	}
 }

@@ -26,5 +26,24 @@ namespace CalroVex.InstrumentARComms
 
         /// <summary>The motor mode changed while waiting.</summary>
         MotorModeChanged = 12,
+        Complete = 13,
+        Completed = 14,
+        Controlling = 15,
+        Data = 16,
+        Done = 17,
+        Error = 18,
+        Event = 19,
+        EventSignalled = 20,
+        HardwareFailure = 21,
+        NoTrigger = 22,
+        OperationComplete = 23,
+        PhysicalConditionMet = 24,
+        ReachedLimit = 25,
+        SatisfiedCriteria = 26,
+        StateCompleted = 27,
+        StopWaiting = 28,
+        Success = 29,
+        TimeToAct = 30,
+        WaitNextPoint = 31,
     }
 }

@@ -9,6 +9,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using System.Threading.Tasks;
 using System.Threading;
 using ILogMsg = CalroVex.AresLog.AresLogControlsG3.ILogMsg;
+using Properties = CalroVex.Rheology.ARES.AresLink.AresLogControlsG3.Properties;
 
 namespace CalroVex.AresLog.AresLogControls
 {

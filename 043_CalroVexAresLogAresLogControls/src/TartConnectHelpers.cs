@@ -12,6 +12,7 @@ using CalroVex.AresLink.Polltron;
 
 using QuadaRio;
 using CalroVex.AresLink.AresLink;
+using Properties = CalroVex.Rheology.ARES.AresLink.AresLogControlsG3.Properties;
 
 namespace CalroVex.AresLog.AresLogControls
 {

@@ -10,6 +10,7 @@ namespace CalroVex.CommonComponents.Variables
     /// No duplicate ids are allowed in the collection.
     /// </summary>
     No, // No duplicate ids allowed.
-    Yes // Yes duplicate ids allowed.
+    Yes, // Yes duplicate ids allowed.
+    DisAllow = No
   }
 }

@@ -14,6 +14,7 @@ namespace CalroVex.CommonComponents.Variables
     /// <summary>
     /// All sets every low 16 bits, so it covers any flag added below 0x10000.
     /// </summary>
+    BothBaseAndAlternative = Default | Alternatives,
     All = 0xffff // Returns the entire collection of units for this type (this combines all other values ORed together)
   }
 }

@@ -10,6 +10,7 @@ namespace CalroVex.CommonComponents.Variables
     /// The clone keeps the source id, so two objects share one id.
     /// </summary>
     CopyId, // Copy the id when cloning
-    NewId // Create a new id when cloning
+    NewId, // Create a new id when cloning
+    None = NewId // The id is not carried over
   }
 }

@@ -14,6 +14,11 @@ namespace CalroVex.CommonComponents.Variables
     SecondDerivative, // Second derivative
     Integral, // Integral
     Sensitivity, // Sensitivity
-    First = Derivative
+    First = Derivative,
+    FirstDerivative = Derivative,
+    NX = Derivative,
+    NXX = SecondDerivative,
+    Velocity = Sensitivity,
+    Data = Derivative
   }
 }

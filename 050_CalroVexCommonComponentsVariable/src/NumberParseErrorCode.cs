@@ -10,5 +10,6 @@ namespace CalroVex.CommonComponents.Variables
 		InvalidUnits,	// 2 = Invalid unit format
 		NoError = None,
 		InvalidNumberSubstring = InvalidNumber,
+		NotANumber = InvalidNumber,
 	}
 }

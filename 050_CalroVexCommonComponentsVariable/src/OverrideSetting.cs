@@ -24,5 +24,19 @@ namespace CalroVex.CommonComponents.Variables
 		DisplayedBinaryTypeName = 25,
 		DisplayUnits = Units,
 		DisplayPrecision = Precision,
+		DisplayName = Name,
+		NumberFormat = 26,
+		PreferredUnitMagnitude = 27,
+		// Members the main program's callers use (issue 33).
+		BypassConversion = 1000,
+		DoubleFormat = NumberFormat,
+		LocalNumericFormat = NumberFormat,
+		LocalNumericPrecision = Precision,
+		MainUnits = Units,
+		MultiplierType0 = UnitsMultiplier,
+		NumDecimalDigits = Precision,
+		Unit = Units,
+		Unit0 = Units,
+		UnitPreference = Units,
 	}
 }

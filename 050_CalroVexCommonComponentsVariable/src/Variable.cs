@@ -2526,7 +2526,8 @@ namespace CalroVex.CommonComponents.Variables
 		public enum CloneUnitType
 		{
 			ReferenceSame = 0,
-			MakeCopy = 1
+			MakeCopy = 1,
+			OriginalUnitSystem = ReferenceSame
 		}
 
 

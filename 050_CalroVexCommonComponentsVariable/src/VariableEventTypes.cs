@@ -34,6 +34,7 @@ namespace CalroVex.CommonComponents.Variables
 		Text = 0x0002,
 		UnitType = 0x0004,
 		Id = 0x0008,
+		NamesUnitsConstants = Text | UnitType,
 	}
 
 	/// <summary>
@@ -49,6 +50,7 @@ namespace CalroVex.CommonComponents.Variables
 		Standard = 0x0001,
 		Extended = 0x0002,
 		UserVariables = 0x0004,
+		UserDefined = UserVariables,
 	}
 
 
@@ -56,5 +58,6 @@ namespace CalroVex.CommonComponents.Variables
 	{
 		No = 0,
 		Yes = 1,
+		Name = Yes,
 	}
 }

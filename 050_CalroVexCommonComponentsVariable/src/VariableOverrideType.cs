@@ -19,6 +19,10 @@ namespace CalroVex.CommonComponents.Variables
 		/// <summary>
 		/// Local override that only applies to a specific instance - overrides are never saved off of local overrides.
 		/// </summary>
-		Local
+		Local,
+		// Members the main program's callers use (issue 33).
+		Axis = 1000,
+		Baseline = 1001,
+		Results = 1002,
 	}
 }

@@ -283,6 +283,33 @@ namespace CalroVex.CommonComponents.Variables
             return null;
         }
 
+        /// <summary>
+        /// The name without the "(n)" number a loader attaches to tell repeated names apart (for
+        /// example "G'(2)" gives "G'"), trimmed. The preferences do not change the result.
+        /// </summary>
+        public static string GetSanitizedStringOfNameWithoutNumberAttached(string name, IVariablePreferences preferences)
+        {
+            if (name == null)
+            {
+                return null;
+            }
+
+            string result = name.Trim();
+            while (result.EndsWith(")", StringComparison.Ordinal))
+            {
+                int open = result.LastIndexOf('(');
+                int number;
+                if (open < 0 || !int.TryParse(result.Substring(open + 1, result.Length - open - 2), NumberStyles.None, CultureInfo.InvariantCulture, out number))
+                {
+                    break;
+                }
+
+                result = result.Substring(0, open).TrimEnd();
+            }
+
+            return result;
+        }
+
         private IEnumerable<string> GetMatchCandidates()
         {
             yield return _name;

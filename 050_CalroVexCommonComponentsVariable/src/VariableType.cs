@@ -33,6 +33,12 @@ namespace CalroVex.CommonComponents.Variables
         String,
         Fundamental,
         Normalized,
-        Instrument
+        Instrument,
+        Analytical,
+        SYMBOLIC,
+        Time = TimeSeconds,
+        Standard = Normal,
+        UserDefinedVariable = UserDefined,
+        Result = Analytical,
     }
 }

@@ -16,5 +16,10 @@ namespace CalroVex.CommonComponents.Variables
 		/// All is 7, that is 1 | 2 | 4. A new flag has to be added to All as well.
 		/// </summary>
 		All = 7,
+		AllDefaults = All,
+		UserVariables = UserOverrides,
+		FigureOfMeritVariables = SystemOverrides,
+		UserVariableFormats = VariablePreferences,
+		VariablePrefs = VariablePreferences,
 	}
 }

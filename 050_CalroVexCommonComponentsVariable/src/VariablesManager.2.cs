@@ -55,7 +55,9 @@ namespace CalroVex.CommonComponents.Variables
         public enum ForceUpdateId
         {
             No = 0,
-            Yes = 1
+            Yes = 1,
+            None = No,
+            Force = Yes
         }
 
         #endregion // Enumerations

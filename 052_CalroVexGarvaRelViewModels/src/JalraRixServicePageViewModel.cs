@@ -52,7 +52,7 @@ namespace CalroVex.GarvaRel.ViewModels
             }
             // The editable table starts empty; rows are added with AddCurieCalibrationRow before
             // applying.
-            CurieCalToSet = new GartanorCmdGetTemperatureCalibrationResponse();
+            CurieCalToSet = new CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.RuboCmdGetTemperatureCalibrationResponse();
 
             if (Model.Cortex.IsOnline)
             {
@@ -134,7 +134,7 @@ namespace CalroVex.GarvaRel.ViewModels
         {
 
             _notificationService.LogDebugButtonPressMessage("Apply Temp Cal button pressed from service page");
-            var curieCal = (GartanorCmdGetTemperatureCalibrationResponse)CurieCalToSet;
+            var curieCal = (CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.RuboCmdGetTemperatureCalibrationResponse)CurieCalToSet;
             // NumberOfPoints must match the table rows; for example three added rows send
             // NumberOfPoints = 3.
             curieCal.NumberOfPoints = (uint)curieCal.TemperatureTableList.Count;
@@ -166,7 +166,7 @@ namespace CalroVex.GarvaRel.ViewModels
             var row = new JalraRixTemperatureOffsetTable();
             // New rows start with a zero correction, so an untouched row adds no offset.
             row.Correct = 0.0f;
-            (CurieCalToSet as GartanorCmdGetTemperatureCalibrationResponse).TemperatureTableList.Add(row);
+            (CurieCalToSet as CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.RuboCmdGetTemperatureCalibrationResponse).TemperatureTableList.Add(row);
             RaisePropertyChanged("CurieCalToSet");
         }
 

@@ -372,7 +372,7 @@ namespace CalroVex.InstrumentTriosTma
 			var stopOnFlowErrorResponse = new MercuryGDMGetStopOnFlowErrorResponse();
 			// instanceRecord is reassigned here, so nothing after this line may rely on the
 			// procedure or factor records.
-			instanceRecord = getBucket.FirstOrDefault(x => x.Substatus == (uint)Constants.GDM.StopOnFlowError);
+			instanceRecord = getBucket.FirstOrDefault(x => x.Substatus == 0x01008004u /*GDM_RES_STOP_ON_FLOW_ERR*/);
 			// The flow error row appears only when its record exists. There is no Unknown
 			// fallback, unlike the factor rows.
 			if (instanceRecord != null)

@@ -26,6 +26,16 @@ namespace CalroVex.InstrumentTriosTma
 {
     public partial class ResultsFileMercuryTMA : ResultsFileMercury
     {
+        // Substatus ids of the GET records read below; each name carries its own value.
+        private const uint _100671508_CTE_CORRECTION_DATUM_SUBSTATUS = 100671508u;
+        private const uint _100671501_GET_PROBE_TYPE_SUBSTATUS = 100671501u;
+        private const uint _100671517_CTE_LENGTH_CONSTANT_SUBSTATUS = 100671517u;
+        private const uint _100663297_CORTEX_PROCEDURE_SUBSTATUS = 100663297u;
+        private const uint _100663299_CORTEX_PREFERENCES_SUBSTATUS = 100663299u;
+        private const uint _100671519_GET_GEOMETRY_FACTOR_SUBSTATUS = 100671519u;
+        private const uint _100671520_GET_STRAIN_FACTOR_SUBSTATUS = 100671520u;
+        private const uint _100671521_GET_STRESS_FACTOR_SUBSTATUS = 100671521u;
+
         #region methods ***************************************************
 
         /// <summary>

@@ -196,7 +196,7 @@ namespace CalroVex.InstrumentTriosTma
                             // configuration key. In XML export the next call adds a second, keyed
                             // entry holding the raw value, so the exported file gets the
                             // configuration tag as well as the printed row.
-                            AppendParameter(list, Resources.EnableAirCool, Convert.ToInt32(tmaProc.UserAirCoolEnable));
+                            AppendParameter(list, Resources.EnableAirCool, Convert.ToInt32(tmaProc.UserAirCoolEnable), null);
                             if ((list.ExportModes & ParameterInformationExportMode.XmlExport) == ParameterInformationExportMode.XmlExport)
                             {
                                 AppendParameter(list, Resources.EnableAirCool, tmaProc.UserAirCoolEnable, InstrumentConfiguration.EnableAirCool, ParameterInformationExportMode.XmlExport);

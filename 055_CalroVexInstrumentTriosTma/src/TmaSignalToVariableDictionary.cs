@@ -170,7 +170,7 @@ namespace CalroVex.InstrumentTriosTma
 
 			// Units and description are passed explicitly by named argument only for some signals.
 			// The other calls leave those arguments to the defaults of Add.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 42, vh, ThermalCommon.ThermalVariableConstants.IdFepStrain_Percent, units: "%", descr: Resources.Strain);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 42, vh, ThermalCommon.ThermalVariableConstants.IdFepStrain_Percent, units: "%", description: Resources.Strain);
 
 			// Signal 43 is the strain slope per minute and pairs with strain signal 42.
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 43, vh, ThermalCommon.ThermalVariableConstants.IdFepStrainSlope_Percent_Min);
@@ -179,7 +179,7 @@ namespace CalroVex.InstrumentTriosTma
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 44, vh, ThermalCommon.ThermalVariableConstants.IdFepStainSetPoint_Percent);
 
 			// This signal is generated in the FEP. Calculated value.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 45, vh, ThermalCommon.ThermalVariableConstants.IdFepStress_MPa, units: "MPa", descr: Resources.Stress);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 45, vh, ThermalCommon.ThermalVariableConstants.IdFepStress_MPa, units: "MPa", description: Resources.Stress);
 
 			// Signal 46 is the stress slope per minute and pairs with stress signal 45.
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 46, vh, ThermalCommon.ThermalVariableConstants.IdFepStressSlope_MPa_Min);
@@ -192,13 +192,13 @@ namespace CalroVex.InstrumentTriosTma
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 48, vh, ThermalCommon.ThermalVariableConstants.IdFepTangentModulus_MPa);
 
 			// This signal is generated in the FEP. Calculated value.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 49, vh, ThermalCommon.ThermalVariableConstants.IdFepRelaxationModulus_MPa, descr: Resources.RelaxationModulus);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 49, vh, ThermalCommon.ThermalVariableConstants.IdFepRelaxationModulus_MPa, description: Resources.RelaxationModulus);
 
 			// This signal is generated in the FEP. Measures the rigidity of a material. Calculated value.
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 50, vh, ThermalCommon.ThermalVariableConstants.IdFepStiffness_MPa);
 
 			// This signal is generated in the FEP. Calculated value.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 51, vh, ThermalCommon.ThermalVariableConstants.IdFepCreepCompliance_1_MPa, descr: Resources.CreepCompliance);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 51, vh, ThermalCommon.ThermalVariableConstants.IdFepCreepCompliance_1_MPa, description: Resources.CreepCompliance);
 
 			// signal that represents the immediate change in length when stress is removed or applied. -Recorded in the FEP. Calculated value.
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 52, vh, ThermalCommon.ThermalVariableConstants.IdFepRecoveryCompliance_1_MPa);
@@ -328,7 +328,7 @@ namespace CalroVex.InstrumentTriosTma
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 100, vh, ThermalCommon.ThermalVariableConstants.IdFepQuartzCorrection_um);
 			// The normalized dimension change (delta L over initial L) gets an explicit
 			// description from the resources.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 101, vh, ThermalCommon.ThermalVariableConstants.IdFepDeltaLOverLo, descr: Resources.DimensionChangeNormalized);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 101, vh, ThermalCommon.ThermalVariableConstants.IdFepDeltaLOverLo, description: Resources.DimensionChangeNormalized);
 
 			// Fan speed is registered both as raw counts (102) and in RPM (103).
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 102, vh, ThermalCommon.ThermalVariableConstants.IdFcmFanSpeed_Counts);
@@ -340,9 +340,9 @@ namespace CalroVex.InstrumentTriosTma
 
 			// Dimension change (106) and modulated dimension change (107) carry resource
 			// descriptions.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 106, vh, ThermalCommon.ThermalVariableConstants.IdDimensionChange_um, descr: Resources.DimensionChange);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 106, vh, ThermalCommon.ThermalVariableConstants.IdDimensionChange_um, description: Resources.DimensionChange);
 
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 107, vh, ThermalCommon.ThermalVariableConstants.IdModulatedDimensionChange_um, descr: Resources.ModulatedDimensionChange);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 107, vh, ThermalCommon.ThermalVariableConstants.IdModulatedDimensionChange_um, description: Resources.ModulatedDimensionChange);
 			// The Avg and AvgAvg pairs are successive averaging stages of the same quantity.
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 108, vh, ThermalCommon.ThermalVariableConstants.IdModulatedLengthAvg_um);
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 109, vh, ThermalCommon.ThermalVariableConstants.IdModulatedLengthAvgAvg_um);
@@ -386,8 +386,8 @@ namespace CalroVex.InstrumentTriosTma
 
 			// Signals 137 and 138 are the storage and loss moduli that carry display descriptions.
 			// Signals 134 and 135 are registered without them.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 137, vh, ThermalCommon.ThermalVariableConstants.IdModulatedStorageModulus_MPa, descr: Resources.StorageModulus);
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 138, vh, ThermalCommon.ThermalVariableConstants.IdModulatedLossModulus_MPa, descr: Resources.LossModulus);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 137, vh, ThermalCommon.ThermalVariableConstants.IdModulatedStorageModulus_MPa, description: Resources.StorageModulus);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 138, vh, ThermalCommon.ThermalVariableConstants.IdModulatedLossModulus_MPa, description: Resources.LossModulus);
 
 			//MTMA Modulated signals
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 139, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedLength);
@@ -414,13 +414,13 @@ namespace CalroVex.InstrumentTriosTma
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 158, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedAverageAlpha);
 			// The per-point reversible dimension change is described with the uncalibrated
 			// resource string.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 159, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedReversibleDimensionChangePerPt, descr: Resources.RevDimensionChangeUncalibrated);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 159, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedReversibleDimensionChangePerPt, description: Resources.RevDimensionChangeUncalibrated);
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 160, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedAverageAverageLength);
 
 			// Signals 161 and 162 split the dimension change into reversible and non-reversible
 			// parts, each with its own description.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 161, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedReversibleDimensionChange, descr: Resources.RevDimensionChange);
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 162, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedNonReversibleDimensionChange, descr: Resources.NonRevDimensionChange);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 161, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedReversibleDimensionChange, description: Resources.RevDimensionChange);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 162, vh, ThermalCommon.ThermalVariableConstants.IdMTMAModulatedNonReversibleDimensionChange, description: Resources.NonRevDimensionChange);
 
 			// Signals 163 to 166 are averaged sine and cosine components of the
 			// baseline-subtracted length and force.
@@ -452,7 +452,7 @@ namespace CalroVex.InstrumentTriosTma
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 173, vh, ThermalCommon.ThermalVariableConstants.IdFepDeltaLength_um_without_CTE);
 			// Signal 174 is the averaged length change without CTE correction. It carries the
 			// uncalibrated dimension change description.
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 174, vh, ThermalCommon.ThermalVariableConstants.IdFepDeltaLengthAvg_um_without_CTE, descr: Resources.DimensionChangeUncalibrated);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 174, vh, ThermalCommon.ThermalVariableConstants.IdFepDeltaLengthAvg_um_without_CTE, description: Resources.DimensionChangeUncalibrated);
 			
 			// Signals 175 to 182 are filtered forms of the phase, modulus, tan delta and alpha
 			// signals registered earlier.

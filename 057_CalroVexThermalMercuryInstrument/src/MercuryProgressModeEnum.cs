@@ -38,5 +38,14 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         UserControl = 262144,
         HEATING_TO_FIXED_POINT = kHBDryingInProgress,
         STARTING_METHOD = kHBProcedureInProgress,
+        // Names the SA, SDT and TMA view models use: INACTIVE is the idle state, DryAir the drying flag
+        INACTIVE = kHBNormalOperation,
+        DryAir = kHBDryingInProgress,
+        Mercury_progress_mode_tga_standby = 524288,
+        STATUS_TEST = 1048576,
+        MercuryProgressMode_LoadingSample = 2097152,
+        MercuryProgressMode_Transition = 4194304,
+        DecomposeForceCal = 8388608,
+        SelfTestWithFurnace = 16777216,
     }
 }

@@ -19,5 +19,13 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         GasOne = Gas1,
         GasTwo = Gas2,
         Both = 11,
+        // Names the TMA and SDT parts use for the same inputs
+        SourceOneSelected = SourceOne,
+        GasTypeNotSet = UnSet,
+        Port1 = SourceOne,
+        Port2 = SourceTwo,
+        SampleGas1 = SourceOne,
+        SampleGas2 = SourceTwo,
+        Auxiliary = AuxiliaryInput,
     }
 }

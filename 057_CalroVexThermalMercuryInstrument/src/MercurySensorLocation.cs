@@ -28,5 +28,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         SampleAtFEP = 12,
         SamplePan = 13,
         TestSensor = 14,
+        TwoB = 15,
     }
 }

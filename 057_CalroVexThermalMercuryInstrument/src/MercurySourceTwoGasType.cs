@@ -29,6 +29,9 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Unset = UnSet,
         Carbon_Dioxide = CarbonDioxide,
         Carbon_Monoxide = CarbonMonoxide,
-        Forming_Gas = FormingGas
+        Forming_Gas = FormingGas,
+        GasTypeNotSet = UnSet,
+        Gas1 = 17,
+        Gas2Aux3 = 18
     }
 }

@@ -8,5 +8,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         None,
         MCA70,
         Gaseous,
+        // Names the TMA parts use
+        TMF38,
+        LN2,
+        Air,
+        Liquid = LN2,
     }
 }

@@ -15,5 +15,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         AutomaticVerifyEmptyLowHighPan,
         WeightCalSemiManual,
         WeightVerification,
+        // Names the SA weight calibration screens use
+        ReCalibration = 10,
+        direct = 11,
+        AutomaticEstimate = 12,
+        Calibration = 13,
+        Verify = 14,
     };
 }

@@ -36,5 +36,15 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         WeightCalibrationBegin,
         WeightRangeStabilize,
         WeightStabilize,
+        // Names the SA weight calibration screens use
+        Fail = Failed,
+        StateCycleComplete = CycleComplete,
+        Stabilizing = Stabilize,
+        CalibratingRange = SetRange,
+        UserInput = 31,
+        Calibrating = 32,
+        FurnaceOpen = 33,
+        UserFirstStepInput = 34,
+        Manual = 35,
     };
 }

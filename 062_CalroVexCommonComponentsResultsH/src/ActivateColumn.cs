@@ -6,5 +6,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	/// <summary>
 	/// Whether to return a results value.
 	/// </summary>
-	public enum ActivateColumn { No, Yes }
+	public enum ActivateColumn { No, Yes,
+ UnActivateColumn, }
 }

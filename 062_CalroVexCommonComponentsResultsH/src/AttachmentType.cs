@@ -11,6 +11,12 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		TextDocument = 3,
 		WordDocument = 4,
 		Native = 5,
-		Video = 6
+		Video = 6,
+		Data = 7,
+		Waveform = 8,
+		LogDataAttachment = Data,
+		PointData = Data,
+		JpegAttachment = Image,
+		Png = Image,
 	}
 }

@@ -8,6 +8,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		Avi = 0,
 		MultiPageTiff = 1,
 		Mpg4 = 2,
-		MultipleImages = 3
+		MultipleImages = 3,
+		Bitmap = 4,
 	}
 }

@@ -6,6 +6,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	public enum AttachmentVisualNotification : int
 	{
 		No = 0,
-		Yes = 1
+		Yes = 1,
+		InActiveView = 2,
+		Notify = Yes,
 	}
 }

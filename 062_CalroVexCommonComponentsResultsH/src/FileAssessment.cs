@@ -7,6 +7,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	{
 		Rejected = 0,
 		Approved = 1,
-		Inconclusive = 2
+		Inconclusive = 2,
+		Pass = Approved,
+		Good = Approved,
+		Cancel = 3
 	}
 }

@@ -15,6 +15,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		Zone = 5,
 		TrueValue = Yes,
 		StorageToMatrix = Yes,
-		CoordinateSystem = 6
+		CoordinateSystem = 6,
+		Current = 7,
+		// Members the main program's callers use (issue 33).
+		NormalRun = 1000,
+		SeparateView = 1001,
 	}
 }

@@ -20,6 +20,16 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		Procedure = 512,
 		Default = 1024,
 		Left = 2048,
-		ConditionAndSummary = 4096
+		ConditionAndSummary = 4096,
+		None = 0,
+		AsOnScreen = 8192,
+		CurveInformationOnly = 16384,
+		Main = 32768,
+		Zone = 65536,
+		CurrentValue = 131072,
+		Nothing = 262144,
+		UseFont3 = 524288,
+		WholeStringOnBottomLeft = 1048576,
+		nothing = 2097152,
 	}
 }

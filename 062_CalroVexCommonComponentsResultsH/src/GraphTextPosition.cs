@@ -14,6 +14,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		TopRight = 6,
 		BottomLeft = 7,
 		BottomRight = 8,
-		FooterLeft = 9
+		FooterLeft = 9,
+		UpperLeft = 10,
+		UpperRight = 11,
+		LowerLeft = 12,
+		UpperCenter = 13,
 	}
 }

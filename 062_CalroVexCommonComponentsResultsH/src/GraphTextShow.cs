@@ -18,6 +18,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		OnScreen = Screen,
 		OnPrinter = Printer,
 		Dialog = 64,
-		OnlyOnePointActive = 128
+		OnlyOnePointActive = 128,
+		PublishReportLegend = 0x100,
+		GraphManagerLegend = 0x200,
+		ResultsNode = 0x400,
 	}
 }

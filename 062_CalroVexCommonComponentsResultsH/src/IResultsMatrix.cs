@@ -96,7 +96,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         /// edit. The default is No.
         /// </summary>
         void                    SetValue                                                                        ( int variableIndex, int pointNumber, double newValue, FromExperiment fromExperiment = FromExperiment.No );
-        void                    SetValues                                                                       ( int variableIndex, int startPointNumber, int pointCount, double[] newValues, FromExperiment fromExperiment );
+        void                    SetValues                                                                       ( int variableIndex, int startPointNumber, int pointCount, double[] newValues, FromExperiment fromExperiment = FromExperiment.No );
         int                     AddVariable                                                                     ( Guid variable );
         int                     AddVariable                                                                     ( Guid variable, ResultsColumn.DefaultValueType defaultValue        );
         int                     AddVariable                                                                     ( Guid variable, ValueStorageType storageType       );

@@ -22,7 +22,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
         /// The explicit zero pins the base value. NameChanged follows as 1.
         /// </summary>
         NewInstrumentEventsMatrix                                           = 0
-        ,NameChanged
+        ,NameChanged,
+        // Members the main program's callers use (issue 33).
+        InstrumentEventsCreated = 1000,
+        IsReferenceZoneChanged = 1001,
     }
 
     /// <summary>

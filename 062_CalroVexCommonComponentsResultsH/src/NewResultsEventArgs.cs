@@ -45,6 +45,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		public readonly bool IsSynchronous;
 
 		/// <summary>
+		/// Whether automatic analysis should be skipped for these results.
+		/// </summary>
+		public readonly bool SuppressAutoAnalysis;
+
+		/// <summary>
 		/// Constructor.
 		/// </summary>
 		/// <param name="results"></param>
@@ -54,7 +59,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		/// <param name="dontAddToResultsManager"></param>
 		/// <param name="reconsileViews"></param>
 		/// <param name="isSynchronous"></param>
-		public NewResultsEventArgs(IResultsFile results, ResultsDocDefaultViewType defaultViewType = ResultsDocDefaultViewType.LastZoneSpreadsheetAndGraph, bool useResultsFileName = false, bool doPromptSaveFile = false, bool dontAddToResultsManager = false, bool reconsileViews = false, bool isSynchronous = false)
+		public NewResultsEventArgs(IResultsFile results, ResultsDocDefaultViewType defaultViewType = ResultsDocDefaultViewType.LastZoneSpreadsheetAndGraph, bool useResultsFileName = false, bool doPromptSaveFile = false, bool dontAddToResultsManager = false, bool reconsileViews = false, bool isSynchronous = false, bool suppressAutoAnalysis = false)
         {
             // Every field except IsSynchronous is public and writable, so handlers can change
             // these values after construction.
@@ -67,6 +72,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // IsSynchronous is readonly and can only be set through the constructor, unlike the
             // other flags.
             IsSynchronous = isSynchronous;
+            SuppressAutoAnalysis = suppressAutoAnalysis;
         }
 
 	}

@@ -36,6 +36,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
             LastValue,
             NotSpecified,
             AllNaN,
+            // Members the main program's callers use (issue 33).
+            IsCalculated = 1000,
+            NaN = AllNaN,
+            NotNumeric = 1002,
+            Single = 1003,
         }
 
         CommentList _comments = new CommentList();

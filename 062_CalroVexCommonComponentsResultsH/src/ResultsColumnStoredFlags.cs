@@ -17,6 +17,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         HasNoValues = 16,
         Left = 32,
         AdaptiveFlag=64,
-        StoredLastRun = 128
+        StoredLastRun = 128,
+        IsPrimaryColumn = 256
     }
 }

@@ -52,6 +52,21 @@ namespace CalroVex.CommonComponents.ResultsHandler
         Props = 32,
         UserDefinedMaybeOSC = 33,
         Graph2d = GraphView,
-        XyPlot = GraphView
+        XyPlot = GraphView,
+        Experiments = 34,
+        Recalc = 35,
+        Experiment = 36,
+        ReportView = Report,
+        CalibrationManualTemperature = 37,
+        ExperimentView = 38,
+        AllStepsInOneGraphView = 39,
+        AllGraphsAndAllRelatedSpreadsheetsINInOneView = 40,
+        AllGraphsINOneView = 41,
+        AllGraphsOfTheSameProcedureTypeIntoViews = 42,
+        EachFileGraphAndSpreadsheet = 43,
+        ExperimentViewOnly = 44,
+        LastStepOnlyGraphAndSpreadsheet = 45,
+        FirstStepOnlyGraphAndSpreadsheet = 46,
+        FirstAndLastStepGraphAndSpreadsheet = 47,
     }
 }

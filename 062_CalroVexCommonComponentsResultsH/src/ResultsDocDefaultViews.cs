@@ -43,7 +43,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         {
         }
 
-        public ResultsDocDefaultViews(bool displayExperimentView, ResultsDocDefaultViewType spreadsheetAndGraphViewsType)
+        public ResultsDocDefaultViews(bool displayExperimentView, ResultsDocDefaultViewType spreadsheetAndGraphViewsType = ResultsDocDefaultViewType.AllZonesSpreadsheetAndGraph)
         {
             this.DisplayExperimentView = displayExperimentView;
             this.SpreadsheetAndGraphViewsType = spreadsheetAndGraphViewsType;

@@ -48,7 +48,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
             CALIBRATION,
             None,
             UnplottableProcedure,
-            Default = StandardStored
+            Default = StandardStored,
+            DoNotAddDefaultVariables = No,
+            Full = StandardAndExtendedStoredAndCalculated,
+            Yes = StandardStored,
+            YesWithCalculatedVariables = StandardStoredAndCalculated
         }
 
         #region Private Fields

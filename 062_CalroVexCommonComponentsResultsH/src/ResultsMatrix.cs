@@ -2949,7 +2949,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         /// <param name="startPointNumber">The point number to update.</param>
         /// <param name="pointCount">How many points from <paramref name="startPointNumber"/> to update.</param>
         /// <param name="newValues">The new values.</param>
-        public void SetValues(int variableIndex, int startPointNumber, int pointCount, double[] newValues, FromExperiment fromExperiment)
+        public void SetValues(int variableIndex, int startPointNumber, int pointCount, double[] newValues, FromExperiment fromExperiment = FromExperiment.No)
         {
             SetValues(variableIndex, startPointNumber, pointCount, newValues, ActivateColumn.Yes, fromExperiment);
         }

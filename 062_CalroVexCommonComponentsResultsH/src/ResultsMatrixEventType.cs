@@ -23,6 +23,19 @@ namespace CalroVex.CommonComponents.ResultsHandler
         ,ModifiedVariableComments                                           = 10
 
         ,DirtyStateChanged                                                  = 11
-        ,Reloaded                                                           = 12
+        ,Reloaded                                                           = 12,
+        CellDSA = 13,
+        CellsAdded = 14,
+        NotesChanged = 15,
+        RowAdded = 16,
+        TitleChanged = 17,
+        // Members the main program's callers use (issue 33).
+        ColumnRemoved = 1000,
+        FormattingChanged = 1001,
+        MatrixChanged = 1002,
+        RangeChanged = 1003,
+        RowsInserted = 1004,
+        RowsRemoved = 1005,
+        ValueChanged = 1006,
     }
 }

@@ -15,5 +15,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
         Results = 7,
         Analyses = 8,
         Preferences = 9,
+        Identification = 10,
+        UserData = 11,
+        TestInformation = 12,
     }
 }

@@ -61,13 +61,18 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         Disabled = 0,
         SetNew = 1,
         HoldCurrent = 2,
-        ThermalComp = 3
+        ThermalComp = 3,
+        fromCommandedForce = 4,
+        fromCurrentForce = 5,
+        BackoffGap = 6,
+        ZeroGap = 7,
     }
 
     public enum GapForceDirType
     {
         Tension = 0,
-        Compression = 1
+        Compression = 1,
+        Compressive = 2,
     }
 
     public enum RheologyInstrumentActivity
@@ -75,7 +80,17 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         /// <summary>
         /// Explicit values, so the numbers do not change if the list is reordered.
         /// </summary>
-        Normal = 0, Calibration = 1, Manual = 2
+        Normal = 0, Calibration = 1, Manual = 2,
+        Calibrating = 3,
+        OscillationManual = 4,
+        Ideling = 5,
+        Idle = 6,
+        Nothing = 7,
+        SingleFrequencySweepTestRunning = 8,
+        ManualOscillation = 9,
+        None = 10,
+        RunningExperiment = 11,
+        ManualSegments = 12,
     }
 
     /// <summary>
@@ -107,7 +122,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         /// <summary>
         /// Text1 plus TimeLeft, which is 17.
         /// </summary>
-        TimeToGo = (1 << 0) + TimeLeft
+        TimeToGo = (1 << 0) + TimeLeft,
+        /// <summary>
+        /// Names the status panel uses for the single items above.
+        /// </summary>
+        Text1Line = Text1, Text2Line = Text2, Text3Line = Text3, PointInfoLine = PointNumber,
+        TimeLineWithOverrides = TimeLeft, TimeLineOverrideButton = Override, ValueLine = Values
     }
 
     /// <summary>

@@ -154,7 +154,7 @@ namespace Trios
 		{
 			// Host handlers are stripped and the reference cleared on every call, including
 			// finaliser calls where disposing is false.
-			EventFreeHelper.RemoveAllEventHandlers(_host);
+			EventFreeHelper.RemoveAllEventHandlers(_host as System.ComponentModel.Component);
             _host = null;
 
 			if (disposing)
@@ -429,12 +429,12 @@ namespace Trios
 			switch (mi.MenuCmd)
 			{
 				case "NewGraphTab":
-					mi.Enabled = Doc.AllowedNewViewTypes().Contains(AppViewType.Graph);
+					mi.Enabled = Doc.AllowedNewViewTypes().Contains((int)AppViewType.Graph);
 					mi.Visible = mi.Enabled;
 					break;
 
 				case "NewSpreadsheetTab":
-					mi.Enabled = Doc.AllowedNewViewTypes().Contains(AppViewType.Results);
+					mi.Enabled = Doc.AllowedNewViewTypes().Contains((int)AppViewType.Results);
 					mi.Visible = mi.Enabled;
 					break;
 
@@ -614,7 +614,7 @@ namespace Trios
 			{
 				// An out-of-range index or activation failure is reported without a dialog instead
 				// of thrown.
-				_host.MakeActive(_host[index]);
+				_host.MakeActive(_host[index], false);
 			}
 			catch (Exception ex)
 			{

@@ -121,7 +121,7 @@ namespace Trios
                     // The first dialog uses code 32767 and lists 32766. The timer then raises a
                     // second notification with code 32766.
                     MainAppNotify.NotifyDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.None, 32767, "Connection to instrument lost [waiting for 32766...]",
-                        new System.Collections.Generic.List<ushort>() {32766});
+                        new System.Collections.Generic.List<ushort>() {32766}, null, false, false);
                     break;
                 case "DumpVariables":
                     ResultsMatrixHelper.DumpVariables();

@@ -473,7 +473,7 @@ namespace Trios
             var app = EuphylliaAppWrap.Instance;
             if (app?._keyedOptionsManager != null)
             {
-                app._keyedOptionsManager.ReloadKeys(applyPricingValues: true);
+                app._keyedOptionsManager.ReloadKeys(true);
             }
         }
 

@@ -117,7 +117,7 @@ namespace Trios
                             // other non-empty export types do nothing here.
                             if (string.Compare(ExportType, "XML", true, CultureInfo.InvariantCulture) == 0)
                             {
-                                ResultsManager.ExportAllZonesToXml(document as ResultsDoc, false, autoSave: true, string.Empty, true);
+                                ResultsManager.ExportAllZonesToXml(document as ResultsDoc, false, true, string.Empty, true);
                             }
                         }
 
@@ -215,8 +215,8 @@ namespace Trios
                                         if (analysisModel is not null)
                                         {
                                             var success = analysisModel.SetInputData(
-                                                zoneView: null,
-                                                analyseable: zone,
+                                                view: null,
+                                                zone: zone,
                                                 document.FileName,
                                                 zone.Name,
                                                 analysisModel.RequiredInputVariables()[0]);
@@ -272,7 +272,7 @@ namespace Trios
         public bool ApplyBatchSelectionsToDoc(IResultsDoc doc)
         {
             // Apply method to doc - broadcast on instrument model interface.
-            InstrumentEOTBatching.ApplyBatching(doc, includingAuditDataPoint: true);
+            InstrumentEOTBatching.ApplyBatching(doc, true);
 
             // No checks.
             return true;

@@ -29,6 +29,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.RibbonSupport;
 using CalroVex.Utils;
 using Trios.DocumentManagers;
+using AppDefaults = CalroVex.Common.Guardian.AppDefaults;
 
 namespace Trios
 {

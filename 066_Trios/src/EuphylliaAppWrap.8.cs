@@ -179,7 +179,7 @@ namespace Trios
 				{
 					// A REST API failure is swallowed here, so it never aborts startup.
 					// RestApiIntegration then stays null.
-					if (IsOptionKeysEnabled((long)TAOption.RESTApi))
+					if (IsOptionKeysEnabled((long)OptionalKeyBits.RestApiAccess))
 					{
 						TryCreateRestApiIntegrationWhenLicensed();
 					}
@@ -295,7 +295,7 @@ namespace Trios
 			// This replaces any Documents instance that NonUiInit may have created earlier.
 			_documentsManager = new Documents();
 
-			ResultsTab.InitializeContextMenus();
+			SpreadTab.InitializeContextMenus();
 			GraphTab.InitializeContextMenus();
 		}
 
@@ -377,7 +377,7 @@ namespace Trios
 			catch (TypeInitializationException ex)
 			{
                 // Something in this class static initializer threw an exception far down the chain, have to search for it
-                DuplicateVariableIdException originalEx = ex.InnerException as DuplicateVariableIdException;
+                CalroVex.CommonComponents.Variables.Data.DuplicateVariableIdException originalEx = ex.InnerException as CalroVex.CommonComponents.Variables.Data.DuplicateVariableIdException;
 				// A duplicate variable id found inside a type initializer failure is reported
 				// directly instead of the wrapper exception.
 				if (originalEx != null)
@@ -701,7 +701,7 @@ namespace Trios
 						foreach (var obj in arr)
 						{
 							string f = obj as string;
-							if (f != null && Documents.CanLoad(DocumentType.Results, f))
+							if (f != null && Documents.CanLoad(DocumentType.Results, f, null))
 							{
 								docs.Add(f);
 							}
@@ -838,7 +838,7 @@ namespace Trios
 					if (!flag)
 					{
 						bool thermalResultsFile = clone.Results.IsThermalResultsFile;
-						OnRunFileFailed(clone.SaveAsFileName, (ushort)CalroVex.CommonComponents.FileManagement.FileErr.FileSaveAutoFailed,
+						OnRunFileFailed(clone.SaveAsFileName, Properties.NotificationNumber.NotifyFailedDocAutoSave,
 								string.Format(thermalResultsFile ? Properties.Resources.FailedToAutoSaveFileSequenceStopped : Properties.Resources.FailedToAutoSaveFile, clone.FileName));
 					}
 				}
@@ -858,7 +858,7 @@ namespace Trios
 		private void OnRunFileFailed(string fileName, ushort notificationNumber, string errorMessage)
 		{
 			// stop the instrument
-			Instrument.StopTest(notifyAutoSaveFail: true);
+			Instrument.StopTest(true);
 
 			// display the dialog
 			if (!FailDocumentAutoSaveDisplayed || String.Compare(FailDocumentFileName, fileName, CultureInfo.CurrentCulture, CompareOptions.IgnoreCase) != 0)

@@ -405,7 +405,7 @@ namespace Trios
             var extension = Path.GetExtension(fileName);
             if (string.IsNullOrEmpty(extension))
             {
-                extension = ProcedureSupport.ProcedureDocBase.DefaultExtension;
+                extension = CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport.ProcedureDocBase.DefaultExtension;
             }
 
             var retFileName = Path.Combine(retDirectory, fileNameWithoutExtension);

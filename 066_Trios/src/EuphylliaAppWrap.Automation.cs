@@ -128,10 +128,10 @@ namespace Trios
 										// Only zones that contain data points are exported; for
 										// example, zones with 0, 12 and 5 points give indexes 1
 										// and 2.
-										ResultsManager.ExportFileToText(singleExport: true, directory: null, fileSeparator: TextColumnSeparator.NoPreference, doc: doc, 
-											isPartial: false, zoneIndexes: CreateZoneIndexEnumerableForZonesWithDataPoints(doc), exportDetails: FileExportDetails.IndividualFileText, 
-											doExportInHeader: false, doAutoOverwriteExistingFile: false, doReconsileViews: false, 
-											doCreateWriteableCopy: false);
+										ResultsManager.ExportFileToText(true, null, TextColumnSeparator.NoPreference, doc, 
+											false, CreateZoneIndexEnumerableForZonesWithDataPoints(doc), FileExportDetails.IndividualFileText, 
+											false, false, false, 
+											false);
 										return true;
 									}
 								);
@@ -141,10 +141,10 @@ namespace Trios
 								ExportFiles(commandToProcess, includeAnalyses: true, folderFilePathFileExtensionToSearchFor: null, 
 									(doc) => 
 									{ 
-										ResultsManager.ExportFileToText(singleExport: true, directory: null, fileSeparator: TextColumnSeparator.NoPreference, doc: doc,
-											isPartial: false, zoneIndexes: CreateZoneIndexEnumerableForZonesWithDataPoints(doc), exportDetails: FileExportDetails.IndividualFileText, 
-											doExportInHeader: false, doAutoOverwriteExistingFile: true, doReconsileViews: true, 
-											doCreateWriteableCopy: true);
+										ResultsManager.ExportFileToText(true, null, TextColumnSeparator.NoPreference, doc,
+											false, CreateZoneIndexEnumerableForZonesWithDataPoints(doc), FileExportDetails.IndividualFileText, 
+											false, true, true, 
+											true);
 										return true;
 									}
 								);
@@ -153,7 +153,7 @@ namespace Trios
 							{
 								ExportFiles(commandToProcess, includeAnalyses: true, folderFilePathFileExtensionToSearchFor: null, 
 									(doc) => LimsExport.ResultsDocLimsExport.SaveIfNecessaryAndExportToText(doc, ResultsManager, 
-									suppressExportSuccessfulMessage: true, exportFileName: null));
+									false, null));
 							}
 							else if (commandToProcess.CommandMatch("LoadFileExportToJsonAndExit"))
 							{
@@ -222,7 +222,7 @@ namespace Trios
 										ResultsFileLoaderText.TemplateNameForNextLoad = null;
 
 									// A blank file parameter imports nothing and reports no error.
-									DocumentsManager.LoadFiles(DocumentType.ResultsDoc, new string[] { file.Trim() });
+									DocumentsManager.LoadFiles(DocumentType.Results, new string[] { file.Trim() });
 								}
 							}
 							if (!string.IsNullOrEmpty(tempErrorMessage))
@@ -524,7 +524,7 @@ namespace Trios
 			else
 			{
 				NotifyNoDialog(NotificationLevel.Information, 14452, string.Format(Resources.NotifyAutomationRunScript, filename));
-				ScriptLauncher.Instance().RunScript(filename, writeProcessExecutionErrorMessage: false);
+				ScriptLauncher.Instance().RunScript(filename);
 			}
 			return errorMessage;
 		}

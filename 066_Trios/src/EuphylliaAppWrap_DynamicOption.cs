@@ -762,7 +762,7 @@ namespace Trios
          foreach (var inst in _offlineInstruments)
          {
             if (inst == null) continue;
-            inst.Dispose();
+            (inst as IDisposable)?.Dispose();
          }
       }
 
@@ -815,7 +815,7 @@ namespace Trios
          {
             // An item is added when it works offline, when the instrument is online, or when the
             // user level is at or below Operator.
-            if ((itemToAdd.AvailableOffline || Instrument.IsOnline) || UserLevel <= UserManagement.TALevel.Operator)
+            if ((itemToAdd.AvailableOffline || Instrument.IsOnline) || UserLevel <= UserLevels.Operator)
             {
                OptionList.Add(itemToAdd);
             }

@@ -50,7 +50,7 @@ namespace Trios
             // Starts with an empty access record; an empty instSerialNo means "no instrument" for
             // the checks below.
             reconnAccess = new QuadaRio.INST_ACCESS();
-            QuadaRio.INSTRUMENT_DATA instrument = QuadaRio.ConnectionHelper.GetInstrumentInfoBySerialNumber(EuphylliaAppWrap.StartupParameters.InstSerialNo, out alreadyConnected);
+            QuadaRio.INSTRUMENT_DATA instrument = QuadaRio.ConnectionHelper.GetInstrumentInfoBySerialNumber(EuphylliaAppWrap.StartupParameters.InstSerialNo, out alreadyConnected, false);
             if (instrument != null)
                 reconnAccess = QuadaRio.ConnectionHelper.GetInstAccess(instrument);
             // The splash dialog is closed before the warning box is shown. The connection view is
@@ -81,7 +81,7 @@ namespace Trios
                 // The chosen access is stored and a shortcut is created before restarting, so the
                 // new process starts with these settings.
                 StartupParametersBase.SetAccessArgs(new CalroVex.XmlRpc.INST_ACCESS(newAccess));
-                QuadaRio.ConnectionHelper.CreateShortcut(newAccess);
+                QuadaRio.ConnectionHelper.CreateShortcut(newAccess, false);
                 var reconnArgs = new ProcessStartInfo("trios.exe") { UseShellExecute = false };
 
                 // Offline mode passes only the instrument type. Online mode passes the full

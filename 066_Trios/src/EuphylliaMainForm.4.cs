@@ -19,6 +19,8 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using Divelements.SandRibbon;
 using CalroVex.Utils.CommandLine;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
+using Trios.Bqr.ModalDialogDefaultResult;
+using AppDefaults = CalroVex.Common.Guardian.AppDefaults;
 
 namespace Trios
 {
@@ -41,8 +43,8 @@ namespace Trios
             ModalDialogSentinelSingleton.Sentinel.Reset(CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinel.Sentinel);
             // This wires the REST modal command scope factory before anything can raise a REST
             // command; the factory passes the force flag through unchanged.
-            CalroVex.CommonComponents.ApplicationSupport.RestApiModalCommandInterop.CreateModalCommandScope = (force) => new Selririx.RestApi.RestApiModalCommandScope(force);
-            CalroVex.CommonComponents.ApplicationSupport.RestApiApplicationSettingsInterop.Provider = new Selririx.RestApi.TriosApplicationSettingsProvider();
+            CalroVex.CommonComponents.ApplicationSupport.RestApiModalCommandInterop.CreateModalCommandScope = (force) => new Trios.Bqr.RestApi.RestApiModalCommandScope(force);
+            CalroVex.CommonComponents.ApplicationSupport.RestApiApplicationSettingsInterop.Provider = new Trios.Bqr.RestApi.TriosApplicationSettingsProvider();
 
             try
             {
@@ -282,7 +284,7 @@ namespace Trios
             EuphylliaAppWrap.StartupParameters = new StartupParameters();
 
             var hasAddedLibraryPath = false;
-            iJeffHelper.AddPathToTRIOSLibrary(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Contoso\TRIOS\Data"), ref hasAddedLibraryPath, null, true);
+            CalroVex.Utils.iElsavexHelper.AddPathToTRIOSLibrary(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Contoso\TRIOS\Data"), ref hasAddedLibraryPath, null, true);
 
             bool bOk = false;
             int optionsCount = args.Length;
@@ -340,7 +342,7 @@ namespace Trios
                     if (!options.Offline.Equals("true", StringComparison.OrdinalIgnoreCase) && !String.IsNullOrEmpty(options.IPAddress))
                     {
                         bool connectionFailed = false;
-                        instInfo = QuadaRio.ConnectionHelper.VerifyInstrumentInfoByIp(options.IPAddress, options.InstrumentSerial, ref connectionFailed);
+                        instInfo = QuadaRio.ConnectionHelper.VerifyInstrumentInfoByIp(options.IPAddress, options.InstrumentSerial, out connectionFailed);
                         if (instInfo != null && !connectionFailed)
                         {
                             options.InstrumentType = instInfo.sModel;
@@ -471,7 +473,7 @@ namespace Trios
 
                         if (!showForm)
                         {
-                            instInfo = QuadaRio.ConnectionHelper.VerifyInstrumentInfoByIp(EuphylliaAppWrap.StartupParameters.InstDotIP, strInstSerialNo, ref devRegistered);
+                            instInfo = QuadaRio.ConnectionHelper.VerifyInstrumentInfoByIp(EuphylliaAppWrap.StartupParameters.InstDotIP, strInstSerialNo, out devRegistered);
                             Trace.WriteLine(DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss.fff tt") + ": After verify by IP:PortNo.");
                         }
                         else

@@ -948,7 +948,7 @@ namespace Trios
             // document.
             if (e != null && e.Document != null && !diableUI)
             {
-                EuphylliaAppWrap.Instance.DocumentsManager.LoadFiles(DocumentType.Results, e.Document.Path);
+                EuphylliaAppWrap.Instance.DocumentsManager.LoadFiles(DocumentType.Results, new[] { e.Document.Path });
             }
         }
 

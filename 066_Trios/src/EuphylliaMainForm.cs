@@ -84,6 +84,15 @@ namespace Trios
 		/// The main dock manager control used on this form
 		/// </summary>
 		private ActiproSoftware.UIStudio.Dock.DockManager dockManager1;
+
+		/// <summary>
+		/// The form's dock manager, which holds the document and tool windows.
+		/// </summary>
+		public ActiproSoftware.UIStudio.Dock.DockManager DockManager
+		{
+			get { return dockManager1; }
+		}
+
 		private Divelements.SandRibbon.RibbonManager ribbonManager1;
 		private Divelements.SandRibbon.Ribbon ribbon1;
 		private Divelements.SandRibbon.RibbonTab ribbonTabHome;

@@ -24,6 +24,22 @@ namespace Trios
         public const int WM_DEVICECHANGE = 0x0219;
 
         /// <summary>
+        /// Application message posted to the main window when the instrument connection is lost,
+        /// regained or ended by the user; WParam holds an inst_conn_lost_type.
+        /// </summary>
+        public const int WM_INST_CONN_LOST = 0x8000 + 1;
+
+        /// <summary>
+        /// The WParam of WM_INST_CONN_LOST.
+        /// </summary>
+        public enum inst_conn_lost_type
+        {
+            INST_CONN_LOST = 0,
+            INST_CONN_LOST_RESUMED = 1,
+            INST_CONN_USER_TERMINATED = 2,
+        }
+
+        /// <summary>
         /// Ansi layout matches the LPStr field; CbData should count the string's bytes.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, CharSet=CharSet.Ansi)]

@@ -238,7 +238,7 @@ namespace Trios
 							category: "Units",
 							key: preference.PreferenceKeyName,
 							displayText: preference.PreferenceDisplayName,
-							fetchFuncDisplayText: () => { return this.GetPreferenceDisplayText( preference.PreferenceKeyName ); }
+							getter: () => { return this.GetPreferenceDisplayText( preference.PreferenceKeyName ); }
 							) );
 					}
 				}

@@ -284,7 +284,7 @@ namespace Trios
                 {
                     foreach (IAppViewSettings spreadsheetTabSetting in views)
                     {
-                        if (spreadsheetTabSetting.Type == AppViewType.Sheet && spreadsheetTabSetting.HasPhysicalView)
+                        if (spreadsheetTabSetting.Type == (int)AppViewType.Sheet && spreadsheetTabSetting.HasPhysicalView)
                         {
                             SpreadsheetDataSettings spreadsheetDataSettings = spreadsheetTabSetting.DataSettings as SpreadsheetDataSettings;
                             if (spreadsheetDataSettings != null && spreadsheetTabSetting.HasDataProcedureSettings)
@@ -302,7 +302,7 @@ namespace Trios
                 //Now for each graph view
                 foreach (IAppViewSettings view in views)
                 {
-                    if ((view.Type == AppViewType.Graph) && (view.HasPhysicalView))
+                    if ((view.Type == (int)AppViewType.Graph) && (view.HasPhysicalView))
                     {
                         // Analyses can be reconciled only on the active graph tab, so other graph
                         // tabs are activated one by one, and the original active view is restored
@@ -332,7 +332,7 @@ namespace Trios
 
                 foreach (IAppViewSettings view in views)
                 {
-                    if ((view.Type == AppViewType.Report) && (view.HasPhysicalView))
+                    if ((view.Type == (int)AppViewType.Report) && (view.HasPhysicalView))
                     {
                         ReportTab reportTab = view.PhysicalView as ReportTab;
                         if (reportTab != null)
@@ -360,7 +360,7 @@ namespace Trios
 
                 foreach (IAppViewSettings view in views)
                 {
-                    if ((view.Type == AppViewType.Graph) && (view.HasPhysicalView))
+                    if ((view.Type == (int)AppViewType.Graph) && (view.HasPhysicalView))
                     {
                         GraphTab graphTab = view.PhysicalView as GraphTab;
                         if (graphTab != null)
@@ -372,7 +372,7 @@ namespace Trios
 
                 foreach (IAppViewSettings view in views)
                 {
-                    if ((view.Type == AppViewType.Report) && (view.HasPhysicalView))
+                    if ((view.Type == (int)AppViewType.Report) && (view.HasPhysicalView))
                     {
                         ReportTab reportTab = view.PhysicalView as ReportTab;
                         if (reportTab != null)
@@ -884,15 +884,15 @@ namespace Trios
             {
                 if (!IsReportDoc)
                 {
-                    newViewTypes.Add(AppViewType.Graph);
+                    newViewTypes.Add((int)AppViewType.Graph);
                 }
 
                 if (!IsOverlayDoc && !IsReportDoc)
                 {
-                    newViewTypes.Add(AppViewType.Sheet);
+                    newViewTypes.Add((int)AppViewType.Sheet);
                 }
 
-                newViewTypes.Add(AppViewType.Report);
+                newViewTypes.Add((int)AppViewType.Report);
             }
 
             return newViewTypes;
@@ -912,7 +912,7 @@ namespace Trios
                         // Report documents keep their report views. Overlays always keep one view.
                         // Other documents keep their experiment-type views and any view that is
                         // running.
-                        return base.CanRemoveView(view) && !(view.Type == AppViewType.Report);
+                        return base.CanRemoveView(view) && !(view.Type == (int)AppViewType.Report);
                     }
                     else if (IsOverlayDoc)
                     {
@@ -920,7 +920,7 @@ namespace Trios
                     }
                     else
                     {
-                        bool excludedView = view.Type == AppViewType.ExperimentDetails || view.Type == AppViewType.ExpressSpectrum || view.Type == AppViewType.SimpleStepExperimentDetails;
+                        bool excludedView = view.Type == (int)AppViewType.ExperimentDetails || view.Type == (int)AppViewType.ExpressSpectrum || view.Type == (int)AppViewType.SimpleStepExperimentDetails;
                         return base.CanRemoveView(view) && !excludedView && !view.IsRunning;
                     }
                 }
@@ -1146,7 +1146,7 @@ namespace Trios
                 {
                     for (int i = 0; i < Views.Count; i++)
                     {
-                        if (Views[i].Type == AppViewType.Sheet)
+                        if (Views[i].Type == (int)AppViewType.Sheet)
                         {
                             SpreadsheetViewSettings sViewSettings = Views[i] as SpreadsheetViewSettings;
 
@@ -1213,7 +1213,7 @@ namespace Trios
                 {
                     for (int i = 0; i < Views.Count; i++)
                     {
-                        if (Views[i].Type == AppViewType.Sheet)
+                        if (Views[i].Type == (int)AppViewType.Sheet)
                         {
                             SpreadsheetViewSettings sViewSettings = Views[i] as SpreadsheetViewSettings;
 
@@ -1295,7 +1295,7 @@ namespace Trios
             IResultsZone zone = ((IResultsFileMain)this.Results)[zoneIndex];
 
             List<IVariableDisplay> variables = new List<IVariableDisplay>();
-            List<Guid> variableIds = ((IResultsZoneMain)zone).Matrix.GetVariables(AttributeType.Visible, false);
+            List<Guid> variableIds = ((IResultsZoneMain)zone).Matrix.GetVariables(ResultsVariableCriteria.LimsExportColumn, false);
 
             for (int i = 0; i < variableIds.Count; i++)
             {
@@ -1329,7 +1329,7 @@ namespace Trios
 
             for (int i = 0; i < Views.Count; i++)
             {
-                if (Views[i].Type == AppViewType.Sheet)
+                if (Views[i].Type == (int)AppViewType.Sheet)
                 {
                     SpreadsheetViewSettings cur = Views[i] as SpreadsheetViewSettings;
 
@@ -1610,7 +1610,7 @@ namespace Trios
             }
             if (canRun && checkInstrument && instrumentRun != null)
             {
-                canRun = instrumentRun.CheckCanRun(Results, false, ref message);
+                canRun = instrumentRun.CheckCanRun(Results, false, out message);
             }
             result.CanRun = canRun;
             result.Message = message;
@@ -1620,11 +1620,11 @@ namespace Trios
         {
             get
             {
-                CalroVex.Utils.IAppViewSettings viewSetting = FindFirstView(AppViewType.ExperimentDetails);
+                CalroVex.Utils.IAppViewSettings viewSetting = FindFirstView((int)AppViewType.ExperimentDetails);
 
                 // Falls back to the express spectrum view; simple-step experiment views are not
                 // found by this lookup.
-                return viewSetting != null ? viewSetting : FindFirstView(AppViewType.ExpressSpectrum);
+                return viewSetting != null ? viewSetting : FindFirstView((int)AppViewType.ExpressSpectrum);
             }
         }
 
@@ -1797,7 +1797,7 @@ namespace Trios
                 this.RefreshMetadata();
 
                 // maps all items with ids within the view settings
-                List<IAppViewSettings> graphViews = GetViewsOfType(AppViewType.Graph);
+                List<IAppViewSettings> graphViews = GetViewsOfType((int)AppViewType.Graph);
                 foreach (GraphViewSettings graphSettings in graphViews)
                 {
                     graphSettings.AdjustZoneIds(_adjustedZoneFromIds, _adjustedZoneToIds, true);
@@ -1810,7 +1810,7 @@ namespace Trios
             }
             else
             {
-                List<IAppViewSettings> graphViews = GetViewsOfType(AppViewType.Graph);
+                List<IAppViewSettings> graphViews = GetViewsOfType((int)AppViewType.Graph);
                 foreach (GraphViewSettings view in graphViews)
                 {
                     GraphDataSettings gs = view.DataSettings as GraphDataSettings;
@@ -1880,7 +1880,7 @@ namespace Trios
             }
 
             // restore our ids so that our views are correct once again..
-            List<IAppViewSettings> graphViews = GetViewsOfType(AppViewType.Graph);
+            List<IAppViewSettings> graphViews = GetViewsOfType((int)AppViewType.Graph);
             foreach (GraphViewSettings graphSettings in graphViews)
             {
                 graphSettings.AdjustZoneIds(_adjustedZoneToIds, _adjustedZoneFromIds, false);
@@ -1891,7 +1891,7 @@ namespace Trios
         
         protected override void RemoveProhibitedLegacyViews()
         {
-            List<IAppViewSettings> graphViewSettings = GetViewsOfType(AppViewType.Graph);
+            List<IAppViewSettings> graphViewSettings = GetViewsOfType((int)AppViewType.Graph);
             foreach (GraphViewSettings gViewSettings in graphViewSettings)
             {
                 GraphDataSettings gDataSettings = gViewSettings.DataSettings as GraphDataSettings;
@@ -1914,7 +1914,7 @@ namespace Trios
 
         protected override void RemoveUnsupportedViews()
         {
-            List<IAppViewSettings> resultsLogViewSettings = GetViewsOfType(AppViewType.ResultsLog);
+            List<IAppViewSettings> resultsLogViewSettings = GetViewsOfType((int)AppViewType.ResultsLog);
 
             if (resultsLogViewSettings.Count > 0)
             {
@@ -1947,9 +1947,9 @@ namespace Trios
                 {
                     // Only the first view is checked; an experiment view placed anywhere else does
                     // not count, and a new one is inserted at position 0.
-                    if (Views[0].Type == AppViewType.ExperimentDetails ||
-                        Views[0].Type == AppViewType.SimpleStepExperimentDetails ||
-                        Views[0].Type == AppViewType.ExpressSpectrum)
+                    if (Views[0].Type == (int)AppViewType.ExperimentDetails ||
+                        Views[0].Type == (int)AppViewType.SimpleStepExperimentDetails ||
+                        Views[0].Type == (int)AppViewType.ExpressSpectrum)
                     {
                         missingView = false;
                     }
@@ -2028,7 +2028,7 @@ namespace Trios
 
             // iterate over all zones contained in this doc or its variants
             // and find out which ones aren't ours
-            List<IAppViewSettings> graphViews = GetViewsOfType(AppViewType.Graph);
+            List<IAppViewSettings> graphViews = GetViewsOfType((int)AppViewType.Graph);
             foreach(GraphViewSettings view in graphViews)
             {
                 GraphDataSettings gs = view.DataSettings as GraphDataSettings;
@@ -2100,7 +2100,7 @@ namespace Trios
                     List<IAppViewSettings> views = this.Views;
                     foreach (IAppViewSettings spreadsheetViewSettings in views)
                     {
-                        if (spreadsheetViewSettings.Type == AppViewType.Sheet && spreadsheetViewSettings.HasPhysicalView)
+                        if (spreadsheetViewSettings.Type == (int)AppViewType.Sheet && spreadsheetViewSettings.HasPhysicalView)
                         {
                             SpreadsheetDataSettings spreadsheetDataSettings = spreadsheetViewSettings.DataSettings as SpreadsheetDataSettings;
                             if (spreadsheetDataSettings != null && spreadsheetViewSettings.HasDataProcedureSettings)
@@ -2190,7 +2190,7 @@ namespace Trios
             List<IAppViewSettings> views = this.Views;
             foreach (IAppViewSettings graphTabSetting in views)
             {
-                if ((graphTabSetting.Type == AppViewType.Graph) && graphTabSetting.HasPhysicalView)
+                if ((graphTabSetting.Type == (int)AppViewType.Graph) && graphTabSetting.HasPhysicalView)
                 {
                     GraphViewSettings graphViewSettings = graphTabSetting as GraphViewSettings;
                     GraphDataSettings graphDataSettings = graphTabSetting.DataSettings as GraphDataSettings;
@@ -2554,7 +2554,7 @@ namespace Trios
             // Stops at the first spreadsheet that cannot be exported.
             for (int i = 0; i < Views.Count && success; i++)
             {
-                if (Views[i].Type == AppViewType.Sheet)
+                if (Views[i].Type == (int)AppViewType.Sheet)
                 {
                     SpreadsheetViewSettings sViewSettings = Views[i] as SpreadsheetViewSettings;
 

@@ -1052,7 +1052,7 @@ namespace Trios
                     var log = new FastSerializationLog();
                     // A failed read still returns the wrapper, and callers must check loaded. Only
                     // the first logged error is reported.
-                    loaded = wrapper.Read(binaryReader, log);
+                    loaded = wrapper.Read(binaryReader, log, null);
 
                     // get the deserialization error log.
                     if (!loaded && log.HasErrors)

@@ -147,7 +147,7 @@ namespace Trios
           + ";" + EuphylliaAppWrap.StartupParameters.InstVersion);
 
       // Also add desktop shortcuts if nesessary.
-      QuadaRio.ConnectionHelper.CreateShortcut(new QuadaRio.INST_ACCESS(EuphylliaAppWrap.StartupParameters.AccessArgs));
+      QuadaRio.ConnectionHelper.CreateShortcut(new QuadaRio.INST_ACCESS(EuphylliaAppWrap.StartupParameters.AccessArgs), false);
 
     }
 
@@ -203,7 +203,7 @@ namespace Trios
       {
         case "/MASTER":
           nextArgumentUsed = true;
-          BeMaster = ParseBooleanParameter(nextArgument, ref parsingFailed);
+          BeMaster = ParseBooleanParameter(nextArgument, out parsingFailed);
           argIsUsed = true;
           break;
 
@@ -222,7 +222,7 @@ namespace Trios
 
         case "/HIDECONNFORM":
           nextArgumentUsed = true;
-          ForceHideConnectionForm = ParseBooleanParameter(nextArgument, ref parsingFailed);
+          ForceHideConnectionForm = ParseBooleanParameter(nextArgument, out parsingFailed);
           argIsUsed = true;
           break;
 

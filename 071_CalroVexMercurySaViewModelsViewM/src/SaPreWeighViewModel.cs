@@ -60,7 +60,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             // Create the required tray
             TrayProgressControl = new ProgressTrayControl(asNode.TrayType) { BackColor = Color.Transparent, Progress = 0 };
 
-            _saFep = Model.InstrumentService.FEP as SAFepNode;
+            _saFep = Model.InstrumentService.FEP as IMercurySAAFep;
             if (_saFep != null)
             {
                 // set the pans to be selected
@@ -310,7 +310,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 }
 
                 //when the pre weigh state reports 'Taring', then mark the current pan as tared
-                if (propertyChangedEventArgs.PropertyName.Equals(nameof(_saFep.PreWeigh.PreWeighStatus)))
+                if (propertyChangedEventArgs.PropertyName.Equals(nameof(_saFep.PreWeigh.PreWeighState)))
                 {
                     int currentPanPreWeighing = _saFep.PreWeigh.CurrentPanPreWeighing;
                     // Zero means no pan is being weighed, and it would give an index of -1.

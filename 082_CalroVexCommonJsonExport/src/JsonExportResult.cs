@@ -11,6 +11,16 @@ namespace CalroVex.Common.JsonExport
         /// <summary>
         /// Reported when another export is already running.
         /// </summary>
-        ExportInProgress
+        ExportInProgress,
+        /// <summary>
+        /// The user cancelled the export.
+        /// </summary>
+        Cancelled,
+        /// <summary>
+        /// The export failed and the failure has already been reported.
+        /// </summary>
+        FailSilently,
+        UnsupportedSchemaVersion = NotSupported,
+        InProgress = ExportInProgress
     }
 }

@@ -13,6 +13,12 @@ namespace CalroVex.Misc.CustomControls
             Warning = 1,
             Failure = 2,
             Success = 3,
+            Pass = Success,
+            Fail = Failure,
+            Hidden = 4,
+            Initial = 5,
+            ViewCalibrate = 6,
+            Done = 7,
         }
 
         public ViewState RunState { get; set; }

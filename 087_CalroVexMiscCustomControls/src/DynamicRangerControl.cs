@@ -17,7 +17,8 @@ namespace CalroVex.Misc.CustomControls
         {
             Idling,
             Ramping,
-            Equilibrating
+            Equilibrating,
+            Normal
         }
 
         #endregion

@@ -8,7 +8,8 @@ namespace CalroVex.CommonComponents.Wizard
     public enum WizardPageType
     {
         Welcome,
-        Inner
+        Inner,
+        Other1,
     }
 
     /// <summary>

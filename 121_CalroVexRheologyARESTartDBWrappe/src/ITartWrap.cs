@@ -89,13 +89,13 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         bool TraceCmd { get; set; }
         bool SetCmdOp(OpId id);
         bool SetCmdOp(OpId id, UVar uvar);
-        bool SetCmdOp(OpId id, UVar[] uvars);
+        bool SetCmdOp(OpId id, params UVar[] uvars);
         bool SetCmdOpLocal(OpId id);
         bool SetCmdOpLocal(OpId id, UVar uvar);
-        bool SetCmdOpLocal(OpId id, UVar[] uvars);
+        bool SetCmdOpLocal(OpId id, params UVar[] uvars);
         bool SetCmdOpRemote(OpId id);
         bool SetCmdOpRemote(OpId id, UVar uvar);
-        bool SetCmdOpRemote(OpId id, UVar[] uvars);
+        bool SetCmdOpRemote(OpId id, params UVar[] uvars);
         bool SendRemoteBinOp(BinOp op); 
 
         int SaveCalFile(string fileName); 

@@ -22,12 +22,12 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 
         public RegValue(int id, int segCnt, ITartWrap tartWrap)
-            : base(SuperValueType.VSUPERTYPE)
+            : base(SuperValueType.Value)
         {
             init(id, segCnt, TartValue.GetTartCast(StorageType), tartWrap);
         }
         public RegValue(int id, ITartWrap tartWrap, TartCast tc)
-            : base(TartValue.GetValueStorageType(tc), SuperValueType.VSUPERTYPE)
+            : base(TartValue.GetValueStorageType(tc), SuperValueType.Value)
         {
             init(id, 1, tc, tartWrap);
         }
@@ -274,7 +274,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
             else if (TC == TartCast.INT32 && hexFlag)
                 s = "0x" + GetInt(iViewId).ToString("X");
             else if (TC == TartCast.DOUBLE)
-                s = DoubleFormatter.Format(GetDouble(iViewId), DoubleFormatter.DoubleFormat.REG);
+                s = DoubleFormatter.Format(GetDouble(iViewId), DoubleFormatter.DoubleFormat.REG, 12, 6);
             else if (TC == TartCast.NONE)
                 s = "--uninit--";
             else

@@ -110,7 +110,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         public void AddRange(int startId, int endId)
         {
             for (int id = startId; id <= endId; ++id)
-                Add(id, ValueStorageType.INT32S);
+                Add(id, ValueStorageType.Int);
         }
         /// <summary>
         /// Update callback from the instrument. It may receive the range reversed, so the bounds

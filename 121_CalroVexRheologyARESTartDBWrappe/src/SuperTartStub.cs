@@ -5,14 +5,9 @@ using TartLibG3;
 
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
-using CalroVex.CommonComponents.Results;
-using CalroVex.CommonComponents.ResultsHandler.Procedure;
-using CalroVex.CommonComponents.TAAppBase;
 using CalroVex.ISLCode.BinOp;
 
-using CalroVex.CommonComponents.InstrumentData;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.TartDBWrapperG3.AresFileClient;
 using System.Reflection;
@@ -447,7 +442,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         {
             throw new SuperTartException();
         }
-        public bool SetCmdOp(OpId id, UVar[] uvars)
+        public bool SetCmdOp(OpId id, params UVar[] uvars)
         {
             throw new SuperTartException();
         }
@@ -460,7 +455,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         {
             throw new SuperTartException();
         }
-        public bool SetCmdOpLocal(OpId id, UVar[] uvars)
+        public bool SetCmdOpLocal(OpId id, params UVar[] uvars)
         {
             throw new SuperTartException();
         }
@@ -473,7 +468,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         {
             throw new SuperTartException();
         }
-        public bool SetCmdOpRemote(OpId id, UVar[] uvars)
+        public bool SetCmdOpRemote(OpId id, params UVar[] uvars)
         {
             throw new SuperTartException();
         }

@@ -1,10 +1,8 @@
 using System;
 using TartLibG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using Newtonsoft.Json;
-using CalroVex.CommonComponents.TAAppBase;
 
 namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 {

@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.General;
 
 using System.IO;
 
-using CalroVex.HI.G3TartClient;
 
 using System.Threading.Tasks;
 

@@ -7,7 +7,6 @@ using System.Linq;
 
 using CalroVex.CommonComponents.General;
 
-using CalroVex.HI.G3TartClient;
 
 using System.Threading.Tasks;
 

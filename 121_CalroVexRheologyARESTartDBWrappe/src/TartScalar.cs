@@ -5,7 +5,6 @@ using System;
 
 using CalroVex.CommonComponents.General;
 
-using CalroVex.HI.G3TartClient;
 
 
 
@@ -171,56 +170,56 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 				case TartCast.DOUBLE:
 
-					return ValueStorageType.Dbl;
+					return ValueStorageType.Double;
 
 
 
 				case TartCast.FLOAT:
 
-					return ValueStorageType.Single;
+					return ValueStorageType.Float;
 
 
 
 				case TartCast.INT16:
 
-					return ValueStorageType.Int16;
+					return ValueStorageType.Short;
 
 
 
 				case TartCast.INT32:
 
-					return ValueStorageType.Int32;
+					return ValueStorageType.Int;
 
 
 
 				case TartCast.INT64:
 
-					return ValueStorageType.Int64;
+					return ValueStorageType.Long;
 
 
 
 				case TartCast.UINT16:
 
-					return ValueStorageType.UInt16;
+					return ValueStorageType.UShort;
 
 
 
 				case TartCast.UINT32:
 
-					return ValueStorageType.UInt32;
+					return ValueStorageType.UInt;
 
 
 
 				case TartCast.UINT64:
 
-					return ValueStorageType.UInt64;
+					return ValueStorageType.ULong;
 
 
 
 				// Structs and unknown casts are stored as Int32.
 				case TartCast.STRUCT:
 
-					return ValueStorageType.Int32;
+					return ValueStorageType.Int;
 
 
 
@@ -232,7 +231,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 				default:
 
-					return ValueStorageType.Int32;
+					return ValueStorageType.Int;
 
 			}
 
@@ -282,15 +281,15 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 			if (tc == TartCast.STRUCT)
 
-				return SuperValueType.Composite;
+				return SuperValueType.List;
 
 			else if (st.GetObjQty(td) > 1)
 
-				return SuperValueType.Composite;
+				return SuperValueType.List;
 
 			else
 
-				return SuperValueType.Simple;
+				return SuperValueType.Value;
 
 		}
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-using CalroVex.HI.G3TartClient;
 
 using System.Threading.Tasks;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 
 
-using CalroVex.HI.G3TartClient;
 
 
 
@@ -62,7 +61,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 			// Hooks the trace trigger. The subscriptions below are set to Aperiodic, so trace data
 			// does not arrive on a timed period.
-			tart.SetRxTrig((int)TrigChng.Trace, traceUpdate);
+			tart.SetRxTrig((int)TartTrigEnum.ChngTrig.Trace, traceUpdate);
 
 
 

@@ -190,7 +190,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
                 // The child is built, and reads from the database, before the quantity check. A
                 // child that is then dropped has still been read.
-                var tSV = new TartValue((TocDef) t, this, childVST, SuperValueType.VARIABLE);
+                var tSV = new TartValue((TocDef) t, this, childVST, SuperValueType.List);
 
                 if (qty > 1 && childTC != TartCast.STRING)
                 {
@@ -429,24 +429,24 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                 case TartCast.FLOAT:
                     return ValueStorageType.Float;
                 case TartCast.INT16:
-                    return ValueStorageType.Int16;
+                    return ValueStorageType.Short;
                 case TartCast.INT32:
-                    return ValueStorageType.Int32;
+                    return ValueStorageType.Int;
                 case TartCast.INT64:
-                    return ValueStorageType.Int64;
+                    return ValueStorageType.Long;
                 case TartCast.UINT16:
-                    return ValueStorageType.UInt16;
+                    return ValueStorageType.UShort;
 				case TartCast.UINT32:
-		            return ValueStorageType.UInt32;
+		            return ValueStorageType.UInt;
 	            case TartCast.UINT64:
-		            return ValueStorageType.UInt64;
+		            return ValueStorageType.ULong;
 				case TartCast.STRUCT:	// STAC2
-		            return ValueStorageType.Int32; // this value is not used.
+		            return ValueStorageType.Int; // this value is not used.
 				case TartCast.STRING:
 		            return ValueStorageType.String;
 	            default:
 		            // UINT8, INT8 and unknown casts are all stored locally as Int32.
-		            return ValueStorageType.Int32;
+		            return ValueStorageType.Int;
             }
         }
 
@@ -462,17 +462,17 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                     return TartCast.DOUBLE;
                 case ValueStorageType.Float:
                     return TartCast.FLOAT;
-                case ValueStorageType.Int16:
+                case ValueStorageType.Short:
                     return TartCast.INT16;
-                case ValueStorageType.Int32:
+                case ValueStorageType.Int:
                     return TartCast.INT32;
-                case ValueStorageType.Int64:
+                case ValueStorageType.Long:
                     return TartCast.INT64;
-                case ValueStorageType.UInt16:
+                case ValueStorageType.UShort:
                     return TartCast.UINT16;
-                case ValueStorageType.UInt32:
+                case ValueStorageType.UInt:
                     return TartCast.UINT32;
-                case ValueStorageType.UInt64:
+                case ValueStorageType.ULong:
                     return TartCast.UINT64;
 				case ValueStorageType.String:
 					return TartCast.STRING;
@@ -485,9 +485,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         {
             // Structs and multi-element numerics hold several values; strings are one value
             // whatever their length.
-            if (tc == TartCast.STRUCT) return SuperValueType.VARIABLE;
-            if (tc == TartCast.STRING) return SuperValueType.FIXED;
-            return st.GetObjQty(td) > 1 ? SuperValueType.VARIABLE : SuperValueType.FIXED;
+            if (tc == TartCast.STRUCT) return SuperValueType.List;
+            if (tc == TartCast.STRING) return SuperValueType.Value;
+            return st.GetObjQty(td) > 1 ? SuperValueType.List : SuperValueType.Value;
         }
 
         /// <summary>

@@ -16,7 +16,6 @@ using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.Utils;
-using CalroVex.Utils.Utilities;
 using TartLibG3;
 
 namespace CalroVex.Rheology.ARES.TartDBWrapperG3;
@@ -1302,7 +1301,7 @@ public class TartWrap : ITartWrap
 		return IsServer ? SetCmdOpLocal(id, uvar) : SetCmdOpRemote(id, uvar);
 		}
 
-	public bool SetCmdOp(OpId id, UVar[] uvars)
+	public bool SetCmdOp(OpId id, params UVar[] uvars)
 		{
 		return IsServer ? SetCmdOpLocal(id, uvars) : SetCmdOpRemote(id, uvars);
 		}
@@ -1327,7 +1326,7 @@ public class TartWrap : ITartWrap
 		return sendLocalBinOp(op);
 		}
 
-	public bool SetCmdOpLocal(OpId id, UVar[] uvars)
+	public bool SetCmdOpLocal(OpId id, params UVar[] uvars)
 		{
 		BinOp op = new BinOp(id);
 		op.IsTrace = TraceCmd;
@@ -1355,7 +1354,7 @@ public class TartWrap : ITartWrap
 		return sendRemoteBinOp(op);
 		}
 
-	public bool SetCmdOpRemote(OpId id, UVar[] uvars)
+	public bool SetCmdOpRemote(OpId id, params UVar[] uvars)
 		{
 		BinOp op = new BinOp(id);
 		int ii = 0;

@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.CachedDataGraph.GraphDataProvider;
-using CalroVex.Common.PublicInterfaces.ResultsHandler;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.Variables;
 using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
@@ -299,7 +298,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 			{
 				return testSetup.MonotonicTest.TestStep.ControlChannel;
 			}
-			var firstBlockWithWaveFormSettings = testSetup.BlockWaveformSettings?.FirstOrDefault().setup;
+			var firstBlockWithWaveFormSettings = testSetup.BlockWaveformSettings?.FirstOrDefault().BlockSetup;
 			return firstBlockWithWaveFormSettings != null ? firstBlockWithWaveFormSettings.Feedback : 0;
 		}
 
@@ -758,7 +757,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 				}
 			}
 
-			_docViewApp?.LoadFiles(DocumentType.Results, fileInfo.FullName);
+			_docViewApp?.LoadFiles(DocumentType.Results, new[] { fileInfo.FullName });
 
 			// Step 2: Translate to CSV
 			string csvPath = Path.ChangeExtension(fileInfo.FullName, ".csv");
@@ -1446,7 +1445,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
 			// Falls back to an exact name match. When there is no match, the mover is queued so a
 			// new variable can be created.
-			var variables1 = variablesManager.FindVariableExactMatchingName(mover);
+			var variables1 = variablesManager.FindVariableExactMatchingName(mover, false);
 			if (variables1.Count > 0)
 			{
 				if (!moverIdsTarget.Contains(id))
@@ -1509,7 +1508,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 					continue;
 				}
 
-				var variables1 = variablesManager.FindVariableExactMatchingName(mover);
+				var variables1 = variablesManager.FindVariableExactMatchingName(mover, false);
 				if (variables1.Count > 0)
 				{
 					var variable = variables1.First();

@@ -188,9 +188,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
     {
       return ParameterInformation.CreateString(
         scalar.GetString(),
-        field: CalroVex.Common.DataExportSchema.Procedure.ProcedureField,
-        groupFormat: name,
-        sourceID: scalar.Id,
+        dataExportField: CalroVex.Common.DataExportSchema.Procedure.ProcedureField,
+        name: name,
+        id: scalar.Id,
         exportMode: ParameterInformationExportMode.TextAndReport);
     }
 
@@ -204,9 +204,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
       return ParameterInformation.CreateString(
         valueWithUnits,
-        field: CalroVex.Common.DataExportSchema.Procedure.ProcedureField,
-        groupFormat: name,
-        sourceID: scalar.Id,
+        dataExportField: CalroVex.Common.DataExportSchema.Procedure.ProcedureField,
+        name: name,
+        id: scalar.Id,
         exportMode: ParameterInformationExportMode.TextAndReport);
     }
 

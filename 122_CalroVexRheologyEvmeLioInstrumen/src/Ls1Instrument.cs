@@ -6,7 +6,6 @@ using CalroVex.Common.Analysis;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.Variables;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Documents;
 using CalroVex.CommonComponents.InstrumentElectroForce;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -78,8 +77,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                 () => (Name, SerialNumber, loggedInUser),
                 (IDocViewApp)MainApp.App,
                 ApexDataProcessor.SelectReducerByTestSetup,
-                results => ((IAppDocEx)results?.Doc)?.Save(),
-                viewModelFactory: null);
+                results => ((IAppDocEx)results?.Doc)?.Save());
         }
 
         /// <summary>

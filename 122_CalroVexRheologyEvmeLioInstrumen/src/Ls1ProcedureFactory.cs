@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.CommonComponents.ApplicationSupport.Analytics;
-using CalroVex.CommonComponents.InstrumentGeneralDataHandling;
-using CalroVex.CommonComponents.InstrumentGeneralDataHandling.ProcedureCreatorRules;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
@@ -41,6 +38,28 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
     {
       // Returns an empty list whatever type or includeAll is passed.
       return Enumerable.Empty<int>( ).ToList( );
+    }
+
+    public override bool IsAllowed( IProcedure p )
+    {
+      // Only the one permitted type is allowed.
+      return p != null && p.ProcedureType == ProcedureType.Unknown;
+    }
+
+    public override IProcedure CreateDefaultStep( )
+    {
+      // LS1 steps are set up on the instrument, so this factory builds none.
+      return null;
+    }
+
+    protected override List<IProcedure> CreateDefaultSteps( )
+    {
+      return new List<IProcedure>( );
+    }
+
+    protected override IProcedure CreateContainer( )
+    {
+      return null;
     }
   }
 }

@@ -16,6 +16,10 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
     public partial class ResultsFileSaverFactory : IResultsFileSaverFactory
     {
+        public IResultsFileSaver CreateResultsFileSaver()
+        {
+            return new ResultsFileLs1Factory();
+        }
     }
 
 

@@ -161,7 +161,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                             fileHeader = HeaderSerializer.Deserialize(block);
                             break;
 
-                        case EsgBlockType.GeometryScanInfo:
+                        case EsgBlockType.Timed_Scan_Info:
                             fileScanInfo = ScanInfoSerializer.Deserialize(block);
                             break;
 

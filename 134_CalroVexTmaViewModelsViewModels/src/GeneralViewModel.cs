@@ -1533,27 +1533,27 @@ namespace CalroVex.TmaViewModels.ViewModels
                 // the label and selection.
                 switch (args.PropertyName)
                 {
-                    case nameof(IMercuryTMAGDM.Gas2Type):
+                    case nameof(IMercuryGDM.Gas2Type):
                         {
                             RaisePropertyChanged(nameof(GdmList));
                             RaisePropertyChanged(nameof(SelectedGas));
                             RaisePropertyChanged(nameof(GasLabel));
                             break;
                         }
-                    case nameof(IMercuryTMAGDM.Gas1Type):
+                    case nameof(IMercuryGDM.Gas1Type):
                         {
                             RaisePropertyChanged(nameof(GdmList));
                             RaisePropertyChanged(nameof(SelectedGas));
                             RaisePropertyChanged(nameof(GasLabel));
                             break;
                         }
-                    case nameof(IMercuryTMAGDM.SampleGasInputState):
+                    case nameof(IMercuryGDM.SampleGasInputState):
                         {
                             RaisePropertyChanged(nameof(GasLabel));
                             RaisePropertyChanged(nameof(SelectedGas));
                             break;
                         }
-                    case nameof(IMercuryTMAGDM.AirCool):
+                    case nameof(IMercuryGDM.AirCool):
                         {
                             // Air cool notifications that repeat the last seen state do not
                             // refresh the tooltip. The cached state starts at the enum's default
@@ -1565,7 +1565,7 @@ namespace CalroVex.TmaViewModels.ViewModels
                             _lastState = Model.GDM.AirCool;
                             break;
                         }
-                    case nameof(IMercuryTMAGDM.IsOnline):
+                    case "IsOnline":
                         AssertCanExecuteChanges();
                         RaisePropertyChanged("AirCoolState");
                         RaisePropertyChanged(nameof(GasLabel));

@@ -37,6 +37,12 @@ namespace CalroVex.ISLCode
       }
     }
 
+    /// Writes the string and its terminating null from word ind on.
+    public void SetString(int ind, string str)
+    {
+      SetString(ind, str.Length + 1, str);
+    }
+
     public string GetString(int ind, int maxSize)
     {
       var chars = new List<char>();

@@ -7,6 +7,8 @@ namespace CalroVex.Rheology.EvmeLio.Ls1ClientComms {
       FailedToTransferData,
       Succeeded,
       Canceled,
-      Missing
+      Missing,
+      ExperimentClosed,
+      Error
    }
 }

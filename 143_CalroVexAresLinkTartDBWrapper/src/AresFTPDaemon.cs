@@ -26,7 +26,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 
 		}
 
-		public enum FileState {Missing, Error, Empty, Busy, Valid }
+		public enum FileState {Missing, Error, Empty, Busy, Valid, Updated }
 
 		public class AresFile {
 

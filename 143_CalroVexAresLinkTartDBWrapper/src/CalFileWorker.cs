@@ -85,7 +85,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 				calState = value;
 				if (WorkerReportsProgress)
 				{
-					int pct = 100*(int)calState / (int)CalStateTypes.ValidateError;
+					int pct = 100*(int)calState / (int)CalStateTypes.ValidateFail;
 					ProgressChangedEventArgs args = new ProgressChangedEventArgs(pct, calState);
 					ReportProgress(pct, args);
 				}
@@ -238,7 +238,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			while (needsSave);
 
 
-			CalState = isOk ? CalStateTypes.Validated : CalStateTypes.ValidateError;
+			CalState = isOk ? CalStateTypes.Done : CalStateTypes.ValidateFail;
 			return isOk;
 		}
 	}

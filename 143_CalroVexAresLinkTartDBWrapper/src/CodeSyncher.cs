@@ -264,7 +264,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			setBusy = false;
 			if (OnUpdateStatusChanged != null)
 			{
-				UpdateSyncStatus stat = (ret == FileSynchStatus.Valid) ? UpdateSyncStatus.FileValidated : UpdateSyncStatus.FileFailed;
+				UpdateSyncStatus stat = (ret == FileSynchStatus.Valid) ? UpdateSyncStatus.ValidateOk : UpdateSyncStatus.ValidateFailed;
 				OnUpdateStatusChanged(stat, fileName);
 			}
 

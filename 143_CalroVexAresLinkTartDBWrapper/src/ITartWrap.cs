@@ -165,19 +165,19 @@ namespace CalroVex.AresLink.TartDBWrapper
 
         bool SetCmdOp(CalroVex.ISLCode.BaseOp.OpId id, CalroVex.ISLCode.UVar uvar);
 
-        bool SetCmdOp(CalroVex.ISLCode.BaseOp.OpId id, CalroVex.ISLCode.UVar[] uvars);
+        bool SetCmdOp(CalroVex.ISLCode.BaseOp.OpId id, params CalroVex.ISLCode.UVar[] uvars);
 
         bool SetCmdOpLocal(CalroVex.ISLCode.BaseOp.OpId id);
 
         bool SetCmdOpLocal(CalroVex.ISLCode.BaseOp.OpId id, CalroVex.ISLCode.UVar uvar);
 
-        bool SetCmdOpLocal(CalroVex.ISLCode.BaseOp.OpId id, CalroVex.ISLCode.UVar[] uvars);
+        bool SetCmdOpLocal(CalroVex.ISLCode.BaseOp.OpId id, params CalroVex.ISLCode.UVar[] uvars);
 
         bool SetCmdOpRemote(CalroVex.ISLCode.BaseOp.OpId id);
 
         bool SetCmdOpRemote(CalroVex.ISLCode.BaseOp.OpId id, CalroVex.ISLCode.UVar uvar);
 
-        bool SetCmdOpRemote(CalroVex.ISLCode.BaseOp.OpId id, CalroVex.ISLCode.UVar[] uvars);
+        bool SetCmdOpRemote(CalroVex.ISLCode.BaseOp.OpId id, params CalroVex.ISLCode.UVar[] uvars);
 
         bool SendRemoteBinOp(CalroVex.ISLCode.BinOp.BinOp op);
 

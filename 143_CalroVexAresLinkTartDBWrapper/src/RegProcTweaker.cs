@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using CalroVex.AresLink.Toc09Def;
-using CalroVex.AresLink.AresLink64;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.Args;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
-using CalroVex.ISLCode.Feedback;
 
 namespace CalroVex.AresLink.TartDBWrapper
 {

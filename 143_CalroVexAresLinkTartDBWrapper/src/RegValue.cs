@@ -20,7 +20,7 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// segments.
         /// </summary>
         public RegValue(int id, int segCnt, ITartWrap tartWrap)
-            : base(SuperValueType.Scalar)
+            : base(SuperValueType.Value)
         {
             init(id, segCnt, TartValue.GetTartCast(StorageType), tartWrap);
         }
@@ -29,7 +29,7 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// The storage type follows tc, and the value always occupies exactly one segment.
         /// </summary>
         public RegValue(int id, ITartWrap tartWrap, TartCast tc)
-            : base(TartValue.GetValueStorageType(tc), SuperValueType.Scalar)
+            : base(TartValue.GetValueStorageType(tc), SuperValueType.Value)
         {
             init(id, 1, tc, tartWrap);
         }

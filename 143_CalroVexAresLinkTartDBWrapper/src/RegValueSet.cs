@@ -273,7 +273,7 @@ namespace CalroVex.AresLink.TartDBWrapper
         {
             // Both ends are included. Ids already present keep their old cast.
             for (int ix = startId; ix <= endId; ++ix)
-                Add(ix, ValueStorageType.DOUBLE);
+                Add(ix, ValueStorageType.Double);
         }
     }
 }

@@ -66,6 +66,19 @@ namespace CalroVex.AresLink.TartDBWrapper
     }
 
     /// <summary>
+    /// Record type codes as they stand in the low four bits of a record's first byte; the binary
+    /// digits of each code end its name.
+    /// </summary>
+    public enum TartDataRecordType
+    {
+        Nothing_e0000 = 0x0,
+        DataZone_e0001 = 0x1,
+        MeasuremntData_e0010 = 0x2,
+        LogEvent_e0011 = 0x3,
+        EndOfTrans_e1110 = 0xE
+    }
+
+    /// <summary>
     /// Values are powers of two, so categories can be combined as flags.
     /// </summary>
     public enum EvtCat

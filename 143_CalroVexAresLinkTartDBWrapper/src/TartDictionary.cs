@@ -143,8 +143,8 @@ namespace CalroVex.AresLink.TartDBWrapper
                 // Subscription and trigger registration follow the insert, so a callback arriving
                 // for this id already finds the entry.
                 this.tartDB.SetTimedSubscribe(tv.TD, 4);
-                this.tartDB.RegisterUpdTrig(tv.TD, TartTrigEnum.ChngTrig.TartValue);
-                this.tartDB.RegisterRxTrig(tv.TD, TartTrigEnum.RxTrig.TartValue);
+                this.tartDB.RegisterUpdTrig(tv.TD, (int)TartTrigEnum.ChngTrig.TartValue);
+                this.tartDB.RegisterRxTrig(tv.TD, (int)TartTrigEnum.RxTrig.TartValue);
                 // Strings are pulled over their whole range, and other values only at their own
                 // index.
                 if (tv.TC == TartCast.STRING) tartDB.PullObjectFromServer(tv.TD, -1, -1);
@@ -255,8 +255,8 @@ namespace CalroVex.AresLink.TartDBWrapper
         {
             foreach (ITartValue tv in this.Values)
             {
-                this.tartDB.RegisterUpdTrig(tv.TD, TartTrigEnum.ChngTrig.TartValue);
-                this.tartDB.RegisterRxTrig(tv.TD, TartTrigEnum.RxTrig.TartValue);
+                this.tartDB.RegisterUpdTrig(tv.TD, (int)TartTrigEnum.ChngTrig.TartValue);
+                this.tartDB.RegisterRxTrig(tv.TD, (int)TartTrigEnum.RxTrig.TartValue);
                 tv.FromTart();
             }
         }
@@ -401,7 +401,7 @@ namespace CalroVex.AresLink.TartDBWrapper
         {
             this.TartWrap.OnTartChanged += new TartWrap.TartChange(this.TartWrap_OnTartChanged);
             this.chngTrig = this.TartDicUpdate;
-            this.tartDB.SetUpdTrig(TartTrigEnum.ChngTrig.TartValue, this.chngTrig);
+            this.tartDB.SetUpdTrig((int)TartTrigEnum.ChngTrig.TartValue, this.chngTrig);
         }
 
         private void TartWrap_OnTartChanged(int id)

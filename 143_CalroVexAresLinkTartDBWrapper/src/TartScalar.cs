@@ -54,18 +54,18 @@ namespace CalroVex.AresLink.TartDBWrapper
         {
             switch (tc)
             {
-                case TartCast.DOUBLE: return ValueStorageType.DOUBLE;
-                case TartCast.FLOAT: return ValueStorageType.FLOAT;
-                case TartCast.INT16: return ValueStorageType.INT16;
-                case TartCast.INT32: return ValueStorageType.INT32;
-                case TartCast.INT64: return ValueStorageType.INT64;
-                case TartCast.UINT16: return ValueStorageType.UINT16;
-                case TartCast.UINT32: return ValueStorageType.UINT32;
-                case TartCast.UINT64: return ValueStorageType.UINT64;
+                case TartCast.DOUBLE: return ValueStorageType.Double;
+                case TartCast.FLOAT: return ValueStorageType.Float;
+                case TartCast.INT16: return ValueStorageType.Short;
+                case TartCast.INT32: return ValueStorageType.Int;
+                case TartCast.INT64: return ValueStorageType.Long;
+                case TartCast.UINT16: return ValueStorageType.UShort;
+                case TartCast.UINT32: return ValueStorageType.UInt;
+                case TartCast.UINT64: return ValueStorageType.ULong;
                 // Structs and unknown casts are stored as INT32.
-                case TartCast.STRUCT: return ValueStorageType.INT32;
-                case TartCast.STRING: return ValueStorageType.STRING;
-                default: return ValueStorageType.INT32;
+                case TartCast.STRUCT: return ValueStorageType.Int;
+                case TartCast.STRING: return ValueStorageType.String;
+                default: return ValueStorageType.Int;
             }
         }
 
@@ -79,9 +79,9 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// </summary>
         public static SuperValueType GetSuperValueType(TartCast tc, Toc09Def.TocDef td, ISuperTartDB st)
         {
-            if (tc == TartCast.STRUCT)   return SuperValueType.ARRAY;
-            if (st.GetObjQty(td) > 1)    return SuperValueType.ARRAY;
-            else                         return SuperValueType.SCALAR;
+            if (tc == TartCast.STRUCT)   return SuperValueType.List;
+            if (st.GetObjQty(td) > 1)    return SuperValueType.List;
+            else                         return SuperValueType.Value;
         }
     }
 }

@@ -72,10 +72,10 @@ namespace CalroVex.AresLink.TartDBWrapper
             if (tart.HasTocDef(Toc09Def.TocDef.SCALAR_TBL))
             {
                 this.rxTrig = this.tartScalarUpdate;
-                tart.SetRxTrig(TartTrigEnum.RxTrig.Scalars, this.rxTrig);
+                tart.SetRxTrig((int)TartTrigEnum.RxTrig.Scalars, this.rxTrig);
                 foreach (Toc09Def.TocDef td in this.tdScalars)
                 {
-                    tart.RegisterRxTrig(td, TartTrigEnum.RxTrig.Scalars);
+                    tart.RegisterRxTrig(td, (int)TartTrigEnum.RxTrig.Scalars);
                 }
 
                 this.IsEnabled = true;

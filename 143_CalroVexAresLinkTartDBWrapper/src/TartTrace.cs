@@ -25,8 +25,8 @@ namespace CalroVex.AresLink.TartDBWrapper
             this.tart = tart;
             this.lockFlag = new Object();
             this.rxTrig = this.traceUpdate;
-            tart.SetRxTrig(TartTrigEnum.RxTrig.Trace, this.rxTrig);
-            tart.RegisterRxTrig(Toc09Def.TocDef.TRACE_DATA, TartTrigEnum.RxTrig.Trace);
+            tart.SetRxTrig((int)TartTrigEnum.RxTrig.Trace, this.rxTrig);
+            tart.RegisterRxTrig(Toc09Def.TocDef.TRACE_DATA, (int)TartTrigEnum.RxTrig.Trace);
             tart.SetTimedSubscribe(Toc09Def.TocDef.TRACE_DATA, 0);
             tart.SetTimedSubscribe(Toc09Def.TocDef.TRACE_HEAD, 0);
             tart.SetTimedSubscribe(Toc09Def.TocDef.TRACE_TAIL, 0);

@@ -417,28 +417,28 @@ namespace CalroVex.AresLink.TartDBWrapper
 			switch (tc)
 			{
 				case TartCast.DOUBLE:
-					return ValueStorageType.DblData;
+					return ValueStorageType.Double;
 				case TartCast.FLOAT:
-					return ValueStorageType.FloatData;
+					return ValueStorageType.Float;
 				case TartCast.INT16:
-					return ValueStorageType.Int16Data;
+					return ValueStorageType.Short;
 				case TartCast.INT32:
-					return ValueStorageType.IntData;
+					return ValueStorageType.Int;
 				case TartCast.INT64:
-					return ValueStorageType.Int64Data;
+					return ValueStorageType.Long;
 				case TartCast.UINT16:
-					return ValueStorageType.UInt16Data;
+					return ValueStorageType.UShort;
 				case TartCast.UINT32:
-					return ValueStorageType.UIntData;
+					return ValueStorageType.UInt;
 				case TartCast.UINT64:
-					return ValueStorageType.UInt64Data;
+					return ValueStorageType.ULong;
 				case TartCast.STRUCT:
-					return ValueStorageType.IntData;
+					return ValueStorageType.Int;
 				case TartCast.STRING:
-					return ValueStorageType.StringData;
+					return ValueStorageType.String;
 
 				default:
-					return ValueStorageType.IntData;
+					return ValueStorageType.Int;
 			}
 
 		}
@@ -451,24 +451,24 @@ namespace CalroVex.AresLink.TartDBWrapper
 		{
 			switch (vst)
 			{
-				case ValueStorageType.DblData:
+				case ValueStorageType.Double:
 					return TartCast.DOUBLE;
-				case ValueStorageType.FloatData:
+				case ValueStorageType.Float:
 					return TartCast.FLOAT;
-				case ValueStorageType.Int16Data:
+				case ValueStorageType.Short:
 					return TartCast.INT16;
-				case ValueStorageType.IntData:
+				case ValueStorageType.Int:
 					return TartCast.INT32;
-				case ValueStorageType.Int64Data:
+				case ValueStorageType.Long:
 					return TartCast.INT64;
-				case ValueStorageType.UInt16Data:
+				case ValueStorageType.UShort:
 					return TartCast.UINT16;
-				case ValueStorageType.UIntData:
+				case ValueStorageType.UInt:
 					return TartCast.UINT32;
-				case ValueStorageType.UInt64Data:
+				case ValueStorageType.ULong:
 					return TartCast.UINT64;
 
-				case ValueStorageType.StringData:
+				case ValueStorageType.String:
 					return TartCast.STRING;
 
 				default:
@@ -486,12 +486,12 @@ namespace CalroVex.AresLink.TartDBWrapper
 				return SuperValueType.List;
 
 			if (tc == TartCast.STRING)
-				return SuperValueType.Scalar;
+				return SuperValueType.Value;
 
 			if (st.GetObjQty(td) > 1)
 				return SuperValueType.List;
 
-			return SuperValueType.Scalar;
+			return SuperValueType.Value;
 		}
 
 		/// <summary>

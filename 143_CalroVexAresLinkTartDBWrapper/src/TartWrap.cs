@@ -1103,7 +1103,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			{
 			return IsServer ? SetCmdOpLocal(id, uvar) : SetCmdOpRemote(id, uvar);
 			}
-		public bool SetCmdOp(OpId id, UVar[] uvars)
+		public bool SetCmdOp(OpId id, params UVar[] uvars)
 			{
 			return IsServer ? SetCmdOpLocal(id, uvars) : SetCmdOpRemote(id, uvars);
 			}
@@ -1123,7 +1123,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			OpHdrBuilder.SetChksum(op);
 			return sendLocalBinOp(op);
 			}
-		public bool SetCmdOpLocal(OpId id, UVar[] uvars)
+		public bool SetCmdOpLocal(OpId id, params UVar[] uvars)
 			{
 			BinOp op = new BinOp(id);
 			op.IsTrace = TraceCmd;
@@ -1148,7 +1148,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			OpHdrBuilder.SetChksum(op);
 			return sendRemoteBinOp(op);
 			}
-		public bool SetCmdOpRemote(OpId id, UVar[] uvars)
+		public bool SetCmdOpRemote(OpId id, params UVar[] uvars)
 			{
 			BinOp op = new BinOp(id);
 			int bix = 0;

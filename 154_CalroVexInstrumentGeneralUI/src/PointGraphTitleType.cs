@@ -9,6 +9,9 @@ namespace CalroVex.InstrumentGeneralUI
     PointNumber,
     TimeStamp,
     Title,
-    Label
+    Label,
+    // Members the main program's callers use (issue 33).
+    Date = 1000,
+    Time = 1001,
   }
 }

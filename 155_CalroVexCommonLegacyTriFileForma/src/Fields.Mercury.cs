@@ -322,5 +322,22 @@ namespace CalroVex.Common.LegacyTriFileFormat
         public static readonly Field<long> TemperatureCalibrationKCellAnalysesByMaterialStandardType = TemperatureCalibrationKCellAnalysisByMaterialStandardType;
         public static readonly Field<long> TemperatureCalibrationRuboAnalysis = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationRuboAnalysis"));
         public static readonly Field<long> TemperatureCalibrationRuboAnalysisByMaterialStandardType = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationRuboAnalysisByMaterialStandardType"));
+        public static readonly Field<float> DeliqPt = new Field<float>(Keyword.Intern(Namespace, "DeliqPt"));
+        public static readonly Field<long> HumidityStandard = new Field<long>(Keyword.Intern(Namespace, "HumidityStandard"));
+        public static readonly Field<float> MeasuredError = new Field<float>(Keyword.Intern(Namespace, "MeasuredError"));
+        public static readonly Field<long> HumidityVerifyAnalysis = new Field<long>(Keyword.Intern(Namespace, "HumidityVerifyAnalysis"));
+        public static readonly Field<long> HumidityVerifyAnalysisByDefaultStandard = new Field<long>(Keyword.Intern(Namespace, "HumidityVerifyAnalysisByDefaultStandard"));
+        public static readonly Field<long> MercuryCTEStandard = new Field<long>(Keyword.Intern(Namespace, "MercuryCTEStandard"));
+        public static readonly Field<bool> ApplyCTEConstant = new Field<bool>(Keyword.Intern(Namespace, "ApplyCTEConstant"));
+        public static readonly Field<double> MeasuredCTE = new Field<double>(Keyword.Intern(Namespace, "MeasuredCTE"));
+        public static readonly Field<float> SingleAnalysisLimit = new Field<float>(Keyword.Intern(Namespace, "SingleAnalysisLimit"));
+        public static readonly Field<double> MeasuredMTMACte = new Field<double>(Keyword.Intern(Namespace, "MeasuredMTMACte"));
+        public static readonly Field<Keyword> ProbeType = new Field<Keyword>(Keyword.Intern(Namespace, "ProbeType"));
+        public static readonly Field<long> CTECalibrationAnalysis = new Field<long>(Keyword.Intern(Namespace, "CTECalibrationAnalysis"));
+        public static readonly Field<float> Amplitude = new Field<float>(Keyword.Intern(Namespace, "Amplitude"));
+        public static readonly Field<float> Period = new Field<float>(Keyword.Intern(Namespace, "Period"));
+        public static readonly Field<long> TemperatureCalibrationAnalysis = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationAnalysis"));
+        public static readonly Field<long> TemperatureCalibrationAnalysesByDefaultStandardType = new Field<long>(Keyword.Intern(Namespace, "TemperatureCalibrationAnalysesByDefaultStandardType"));
+        public static readonly Field<Keyword> ThermocoupleType = new Field<Keyword>(Keyword.Intern(Namespace, "ThermocoupleType"));
     }
 }

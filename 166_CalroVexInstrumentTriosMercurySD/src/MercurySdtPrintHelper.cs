@@ -85,9 +85,9 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 }
 
                 AppendParameter( pil, Resources.Operator, sample.Operator, Operator.Name);
-                AppendParameter( pil, Resources.project, sample.Project );
+                AppendParameter( pil, Resources.project, sample.Project, null );
                 AppendParameter( pil, Resources.Notes, sample.Notes, Sample.Notes);
-                AppendParameter( pil, Resources.FileName, CurrentTest.AbsoluteFilePath );
+                AppendParameter( pil, Resources.FileName, CurrentTest.AbsoluteFilePath, null );
             }
             return pil;
         }

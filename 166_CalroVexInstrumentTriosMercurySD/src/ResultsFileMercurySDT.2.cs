@@ -124,7 +124,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         MercuryDeviceSupport.InstrumentItemBase.FromBinary(weightCommand, substatus.Data.GetRange(4, substatus.Data.Count() - 4), this.InstrumentProtocolVersion, out exManualResponse);
 
-                        // The mass entry keeps the same instrumentParameterName "SampleMass" in
+                        // The mass entry keeps the same resourceId "SampleMass" in
                         // both modes. Only the display label switches to "Sample A" in DSC mode.
                         parameterInformationResult.Add(ParameterInformation.CreateString(string.Format("{0} {1}", weightCommand.Weight_mg, ThermalModuleProperties.Resources.mg), null, isDsc ?
                             ThermalModuleProperties.Resources.SampleAMass : ThermalModuleProperties.Resources.SampleMass, default, "SampleMass"));
@@ -262,14 +262,14 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                                     null,
                                                     signalName,
                                                     id: default,
-                                                    instrumentParameterName: signalMethodName)
+                                                    resourceId: signalMethodName)
                                                :
                                                ParameterInformation.CreateString(
                                                     string.Format("{0} {1}", preWeigh.WeightReading.ToString("N3"), ThermalModuleProperties.Resources.mg),
-                                                    unit: null,
-                                                    optionalName: signalName,
+                                                    null,
+                                                    name: signalName,
                                                     id: default,
-                                                    instrumentParameterName: signalMethodName));
+                                                    resourceId: signalMethodName));
             }
             else
             {
@@ -280,7 +280,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                                     null,
                                                     signalName,
                                                     id: default,
-                                                    instrumentParameterName: signalMethodName));
+                                                    resourceId: signalMethodName));
             }
             // The reference pre-weigh is only looked up in DSC mode, where the reference crucible
             // holds sample B.
@@ -300,9 +300,9 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                                    ParameterInformation.CreateString(
                                                         string.Format("{0} {1}", referencePreWeigh.WeightReading.ToString("N3"), ThermalModuleProperties.Resources.mg),
                                                         null,
-                                                        optionalName: ThermalModuleProperties.Resources.SampleBMassPreWeigh,
+                                                        name: ThermalModuleProperties.Resources.SampleBMassPreWeigh,
                                                         id: default,
-                                                        instrumentParameterName: "SampleBMassPreWeigh")
+                                                        resourceId: "SampleBMassPreWeigh")
                                                    :
                                                    ParameterInformation.CreateString(
                                                         ThermalModuleProperties.Resources.ErrorReading,

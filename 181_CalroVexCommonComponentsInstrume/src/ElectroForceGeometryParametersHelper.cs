@@ -15,11 +15,11 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
         public override List<GeometryDimensionInformation> GetConstants(GeometryType geometryType)
         {
             return new List<GeometryDimensionInformation>() {
-                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Compliance, Resources.UpperCompliance, Geometry.UpperCompliance),
-                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Inertia, Resources.GeometryInertia, Geometry.Inertia),
-                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryMass, Resources.UpperGeometryMass, Geometry.UpperMass),
-                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStressConstant,Geometry.LinearStressConstant),
-                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStrainConstant, Geometry.LinearStrainConstant)
+                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Compliance, Resources.UpperCompliance, global::CalroVex.Common.DataExportSchema.Geometry.UpperCompliance),
+                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Inertia, Resources.GeometryInertia, global::CalroVex.Common.DataExportSchema.Geometry.Inertia),
+                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryMass, Resources.UpperGeometryMass, global::CalroVex.Common.DataExportSchema.Geometry.UpperMass),
+                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStressConstant,global::CalroVex.Common.DataExportSchema.Geometry.LinearStressConstant),
+                GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStrainConstant, global::CalroVex.Common.DataExportSchema.Geometry.LinearStrainConstant)
             };
         }
 

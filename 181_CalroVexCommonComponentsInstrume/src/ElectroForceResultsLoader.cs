@@ -1,5 +1,6 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using System;
 using System.Collections.Generic;
@@ -92,7 +93,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             // Files are read as Windows-1252 text.
             using (StreamReader sr1 = new StreamReader(fileName, Encoding.GetEncoding(1252)))
             {
-                ResultsFileELF rvResultsFileElf = new ResultsFileELF(Utils.MainApp.App);
+                ResultsFileELF rvResultsFileElf = new ResultsFileELF((INotifyable2)Utils.MainApp.App);
 
                 try
                 {

@@ -12,7 +12,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Converters;
 using CalroVex.Common.General.ModalDialogSentinel;
-using CalroVex.Common.General.Units;
 using CalroVex.CommonComponents.RheologyGeneral;
 using ElectroForce.FileSyncing.Tracking;
 using CalroVex.Rheology.EvmeLio.InstrumentElectroForce;
@@ -272,7 +271,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             // Starts from an oscillation frequency sweep, which is kept when none of the variables
             // below are present.
             ProcedureType procedureType = ProcedureType.Oscillate;
-            int rampType = (int)OscillateRampType.Frequency;
+            int rampType = (int)OscillationRampType.Frequency;
             // The oscillation check comes first, so a file holding both storage moduli and
             // compliance is imported as oscillation.
             if (variables.Contains(VariableConstants.GPrime) 
@@ -285,8 +284,8 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 // With oscillatory moduli or tan delta present, frequency data means a frequency
                 // sweep; without it the step is treated as a temperature ramp.
                 rampType = variables.Contains(VariableConstants.Frequency)
-                    ? (int)OscillateRampType.Frequency
-                    : (int)OscillateRampType.Temperature;
+                    ? (int)OscillationRampType.Frequency
+                    : (int)OscillationRampType.TemperatureSweep;
             }
             else if (variables.Contains(VariableConstants.Compliance)
                 || variables.Contains(VariableConstants.RecoverableCompliance)
@@ -300,8 +299,8 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 // alone selects creep.
                 procedureType = ProcedureType.StressRelaxation;
                 rampType = variables.Contains(VariableConstants.Modulus)|| variables.Contains(VariableConstants.ExtensionalModulus)
-                    ? (int)StressRelaxRampType.Modulus
-                    : (int)StressRelaxRampType.Creep;
+                    ? (int)StepRampType.StressRelaxation
+                    : (int)StepRampType.Creep;
                 
             }
             step.ProcedureType = procedureType;

@@ -7,14 +7,13 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
     using System.Linq;
     using System.Threading;
     using CalroVex.CommonComponents.General;
+    using CalroVex.CommonComponents.General.FastSerialization;
     using CalroVex.CommonComponents.InstrumentElectroForce.Geometry;
     using CalroVex.CommonComponents.InstrumentElectroForce.Results.Efd;
     using CalroVex.CommonComponents.RheologyGeneral;
     using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-    using CalroVex.CommonComponents.RheologyGeneral.Procedure;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-    using CalroVex.CommonComponents.ResultsHandler.NonTemperatureHandler;
     using CalroVex.Common.General;
     using CalroVex.Common.General.DataExport;
     using CalroVex.Common.General.EAVDataFormat;
@@ -194,7 +193,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             catch (Exception e)
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Warning,
-                    17004, $"Failed to sync changes for {filePath}.", e, requiresUIThread : false);
+                    17004, $"Failed to sync changes for {filePath}.", e);
             }
         }
 
@@ -318,7 +317,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             catch (IOException e)
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Warning,
-                    17004, $"Failed to gain access to {filePath}. Access type: {fileAccess}. Share type: {fileShare}.", e, requiresUIThread: false);
+                    17004, $"Failed to gain access to {filePath}. Access type: {fileAccess}. Share type: {fileShare}.", e);
                 return Stream.Null;
             }
         }
@@ -375,9 +374,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                     zonesAdded++;
 
                     resultsZone = InsertZone(Count, ProcedureType.Oscillation,
-                        AddDefaultVariables.Full, FromExperiment.True,
-                        placeAfterSelectedZone: false, alwaysExpandZone: false,
-                        suppressNotification: false, suppressZoneAutoSave: false);
+                        AddDefaultVariables.Full, FromExperiment.True);
 
                     setProcRampType(resultsZone);
 
@@ -541,7 +538,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             if (int.TryParse(pairLine, out var parsedMetadataPairCount) && parsedMetadataPairCount != MetadataPairCount)
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
-                    17003, $"Metadata pair count {parsedMetadataPairCount} doesn't match initial count {MetadataPairCount}.", null, requiresUIThread : false);
+                    17003, $"Metadata pair count {parsedMetadataPairCount} doesn't match initial count {MetadataPairCount}.", null);
             }
 
             var lineModified = false;
@@ -567,7 +564,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             }
 
             MainAppNotify.NotifyNoDialog(NotificationLevel.Warning,
-                17002, "Failed to find live flag info on time out. Aborting live flag update.", null, requiresUIThread: false);
+                17002, "Failed to find live flag info on time out. Aborting live flag update.", null);
             return null;
         }
 
@@ -648,7 +645,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             }
 
             MainAppNotify.NotifyNoDialog(
-                NotificationLevel.Warning, 17001, $"Failed to parse EFD header for point count at line 3. Received: \"{pointCountLine}\".", null, requiresUIThread: false);
+                NotificationLevel.Warning, 17001, $"Failed to parse EFD header for point count at line 3. Received: \"{pointCountLine}\".", null);
             return null;
         }
 
@@ -670,7 +667,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             if (int.TryParse(sr.ReadLine(), out var parsedMetadataPairCount) && parsedMetadataPairCount != metadataPairCount)
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
-                    17003, $"Metadata pair count {parsedMetadataPairCount} doesn't match initial count {metadataPairCount}.", null, requiresUIThread: false);
+                    17003, $"Metadata pair count {parsedMetadataPairCount} doesn't match initial count {metadataPairCount}.", null);
             }
 
             string keepAliveLine = null;
@@ -694,7 +691,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             if (keepAliveLine == null)
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Warning,
-                    17002, "Failed to find live flag info.", null, requiresUIThread: false);
+                    17002, "Failed to find live flag info.", null);
             }
             else
             {
@@ -702,7 +699,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 if (!parsed)
                 {
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Warning,
-                        17002, $"Found file live flag key, but failed to parse value {keepAliveLine}. Expected 0 or 1.", null, requiresUIThread: false);
+                        17002, $"Found file live flag key, but failed to parse value {keepAliveLine}. Expected 0 or 1.", null);
                 }
                 // The flag reads as live unless its value parses to something other than 1. A
                 // missing key or an unparsable value keeps the file live.
@@ -732,7 +729,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             else if (currentPointCount != oldPointCount)
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
-                    17006, $"Failed to parse valid point count from EFD file header. Previous point count: {oldPointCount}. Parsed point count: {(currentPointCount.HasValue ? currentPointCount.Value.ToString() : "Not found")}.", null, requiresUIThread: false);
+                    17006, $"Failed to parse valid point count from EFD file header. Previous point count: {oldPointCount}. Parsed point count: {(currentPointCount.HasValue ? currentPointCount.Value.ToString() : "Not found")}.", null);
             }
 
             return newPointLines;
@@ -939,7 +936,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             HashSet<ResultsParameterSection> excludedSections = null)
         {
             var fileParameters = base.GetFileParametersWithId(exportModes, excludedSections);
-            fileParameters.UpdateAll((pi, _) => pi.UpdateWith(stringId: pi.Id.ToString()));
+            fileParameters.UpdateAll((pi, _) => pi.UpdateWith(resourceId: pi.Id.ToString()));
 
             return fileParameters;
         }

@@ -393,7 +393,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             // populate time column
             var timeIndex = channelNameToVariableIndex["Time"];
             // This works only while we don't support Advanced mode with more than one rate(variable)
-            matrix.SetValues(timeIndex, offset, newPointsToAppend, data.ExperimentTime.ToArray(), FromExperiment.Value);
+            matrix.SetValues(timeIndex, offset, newPointsToAppend, data.ExperimentTime.ToArray(), FromExperiment.Yes);
 
             // populate each data column
             for (int i = 0; i < data.Channels.Count; i++)
@@ -402,7 +402,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 var variableIndex = channelNameToVariableIndex[name];
                 var values = data.Data[i];
 
-                matrix.SetValues(variableIndex, offset, newPointsToAppend, values.ToArray(), FromExperiment.Value);
+                matrix.SetValues(variableIndex, offset, newPointsToAppend, values.ToArray(), FromExperiment.Yes);
             }
 
             // populate each mover column
@@ -419,7 +419,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                         var variableIndex = matrix.GetVariableIndex(variableId);
                         // Writes only moverValues.Count values, which may be fewer than the points
                         // appended in this read.
-                        matrix.SetValues(variableIndex, offset, moverValues.Count, moverValues.ToArray(), FromExperiment.Value);
+                        matrix.SetValues(variableIndex, offset, moverValues.Count, moverValues.ToArray(), FromExperiment.Yes);
                     }
                     else
                     {

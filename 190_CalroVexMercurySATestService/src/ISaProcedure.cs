@@ -19,5 +19,9 @@ namespace CalroVex.MercurySATestService
         IValidatableProperty PretestDryingStabilizationTime { get; set; }
         bool SkipWeightStabilization { get; set; }
         bool UnloadSampleEndOfTest { get; set; }
+        /// <summary>
+        /// Resets the pretest parameters to their defaults once their Enable boxes are cleared.
+        /// </summary>
+        void ResetPretestValues();
     }
 }

@@ -16,6 +16,12 @@ namespace CalroVex.Asphalt
 {
     public class AsphaltConfigure : ActivityHandlerBase
     {
+        /// <summary>
+        /// Diameters, in metres, of the two asphalt parallel plates.
+        /// </summary>
+        public const double Asphalt8mmParallelPlateDiameter = 0.008;
+        public const double Asphalt25mmParallelPlateDiameter = 0.025;
+
         private AsphaltConfigurationType _configurationType = AsphaltConfigurationType.Select;
         public TestDefinition CurrentTest = null;
         private bool _settingsChanged;

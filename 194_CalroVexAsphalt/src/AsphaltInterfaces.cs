@@ -21,7 +21,7 @@ namespace CalroVex.Asphalt
 		/// The result and the directory selected when browsing for the default directory
 		/// </summary>
 		/// <param name="initialDirectory">The directory the browse starts in</param>
-		(DialogResult, string) Asphalt_Panels_ConfigurePanel_GetDefaultDirectory(string initialDirectory);
+		(DialogResult dialogResult, string selectedDirectory) Asphalt_Panels_ConfigurePanel_GetDefaultDirectory(string initialDirectory);
 
 		/// <summary>
 		/// The result of the password prompt

@@ -555,7 +555,7 @@ namespace CalroVex.Asphalt
 
     private bool GetGeometryInertiaCalibrationRequired(bool isPlate8, AsphaltCalibrateMonitor monitor, StringBuilder notDoneCalibrations, StringBuilder outOfDateCalibrations)
     {
-      var calibrationState = monitor.GetCalibrationState(isPlate8 ? AsphaltCalibrationType.GeometryInertiaPlate8 : AsphaltCalibrationType.GeometryInertiaPlate25);
+      var calibrationState = monitor.GetCalibrationState(isPlate8 ? AsphaltCalibrationType.Plate8Inertia : AsphaltCalibrationType.Plate25Inertia);
       if (calibrationState.CalibrationRequired)
       {
         string message;
@@ -569,7 +569,7 @@ namespace CalroVex.Asphalt
     {
       // Range 0 maps to Temperature1 and any other value maps to Temperature2. The name shown to
       // the operator is numbered from 1.
-      var calibrationState = monitor.GetCalibrationState(temperatureRange == 0 ? AsphaltCalibrationType.Temperature1 : AsphaltCalibrationType.Temperature2);
+      var calibrationState = monitor.GetCalibrationState(temperatureRange == 0 ? AsphaltCalibrationType.TemperatureRange1 : AsphaltCalibrationType.TemperatureRange2);
       if (calibrationState.CalibrationRequired)
       {
         AddMissingCalibration(string.Format(Resources.TemperatureRangeCalibration, temperatureRange + 1), calibrationState.OutOfDate ? outOfDateCalibrations : notDoneCalibrations);
@@ -592,7 +592,7 @@ namespace CalroVex.Asphalt
         // for additional temperatures.
         if (numberOfTests > 0 || promptForAdditionalTemperatures)
         {
-          var calibrationState = monitor.GetCalibrationState(isPlate8 ? AsphaltCalibrationType.TemperatureStepPlate8 : AsphaltCalibrationType.TemperatureStepPlate25);
+          var calibrationState = monitor.GetCalibrationState(isPlate8 ? AsphaltCalibrationType.Plate8GapTemperatureCompensation : AsphaltCalibrationType.Plate25GapTemperatureCompensation);
           result = calibrationState.CalibrationRequired;
           if (result)
           {

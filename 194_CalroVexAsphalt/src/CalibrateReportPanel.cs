@@ -160,13 +160,13 @@ namespace CalroVex.Asphalt
 
 		private void checkButton_Click(object sender, EventArgs e)
 		{
-			Handler.CalibrationType = CalibrationType == AsphaltCalibrationType.TemperatureRange1 ? AsphaltCalibrationType.CheckRange1 : AsphaltCalibrationType.CheckRange2;
+			Handler.CalibrationType = CalibrationType == AsphaltCalibrationType.TemperatureRange1 ? AsphaltCalibrationType.TemperatureCheckRange1 : AsphaltCalibrationType.TemperatureCheckRange2;
 			Handler.SetCalibrationPanel();
 			Handler.SetMarquee("Check in Progress");
 		}
 		private void verifyButton_Click(object sender, EventArgs e)
 		{
-			Handler.CalibrationType = CalibrationType == AsphaltCalibrationType.TemperatureRange1 ? AsphaltCalibrationType.VerifyRange1 : AsphaltCalibrationType.VerifyRange2;
+			Handler.CalibrationType = CalibrationType == AsphaltCalibrationType.TemperatureRange1 ? AsphaltCalibrationType.TemperatureVerifyRange1 : AsphaltCalibrationType.TemperatureVerifyRange2;
 			Handler.SetCalibrationPanel();
 			Handler.SetMarquee("Verify in Progress");
 		}

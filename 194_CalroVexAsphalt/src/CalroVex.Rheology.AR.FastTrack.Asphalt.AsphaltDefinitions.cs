@@ -348,6 +348,8 @@ namespace CalroVex.Asphalt
 		/// The interval is a number of months
 		/// </summary>
 		Months,
+		Off,
+		NonCalibrationTime,
 	}
 
 	/// <summary>
@@ -450,6 +452,9 @@ namespace CalroVex.Asphalt
 		/// A symbol of lowering the head when there is a sample is loaded
 		/// </summary>
 		LowerHeadWithSample,
+		FillCellSequence,
+		FillUpCell,
+		LoadSampleJulabo,
 	}
 
 	/// <summary>
@@ -506,6 +511,7 @@ namespace CalroVex.Asphalt
 		/// The panels for going to the geometry gap
 		/// </summary>
 		GoToGeometryGap,
+		None,
 	}
 
 	/// <summary>

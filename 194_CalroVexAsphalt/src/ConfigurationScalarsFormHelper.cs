@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
 using static CalroVex.Utils.MainApp;
 using System.Windows.Forms;
+using CalroVex.Asphalt.Panels;
 
 namespace CalroVex.Asphalt
 {

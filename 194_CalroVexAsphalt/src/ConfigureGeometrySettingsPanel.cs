@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace CalroVex.Asphalt
+namespace CalroVex.Asphalt.Panels
 {
 	/// <summary>
 	/// Settings page for plate diameters and back-off distances, bound through the Link_ named

@@ -3,7 +3,7 @@ namespace CalroVex.Asphalt
 	using System.Windows.Forms;
 	using CalroVex.Common.General;
 
-	internal sealed class ModalDialogDefaultResultProvider : ModalDialogSentinel.IModalDialogDefaultResultProviderLocator,
+	internal sealed class ModalDialogDefaultResultProvider : CalroVex.Common.General.ModalDialogSentinel.IModalDialogDefaultResultProviderLocator,
 															 IRheology_AR_FastTrack_ModalDialogDefaultResultProvider
 	{
 		/// <summary>

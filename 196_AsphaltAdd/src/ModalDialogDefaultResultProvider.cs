@@ -6,5 +6,10 @@ namespace AsphaltAdd
   /// </summary>
   internal sealed class ModalDialogDefaultResultProvider : IRheology_AR_FastTrackResources_ModalDialogDefaultResultProvider
   {
+    /// <summary>
+    /// Unattended, the head is left where it is.
+    /// </summary>
+    public System.Windows.Forms.DialogResult AsphaltAdd_FastTrackZeroGapControl_GetZeroGapChangedConfirmation()
+      => System.Windows.Forms.DialogResult.No;
   }
 }

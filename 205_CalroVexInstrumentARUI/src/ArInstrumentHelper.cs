@@ -84,7 +84,7 @@ namespace CalroVex.InstrumentARUI
     /// <summary>
     /// tries to cast the object to IInstrumentDataSupport
     /// </summary>
-    public static IInstrumentDataSupport GetInstrumentDataSupport(IInstrument instrument)
+    public static IInstrumentDataSupport GetInstrumentDataSupport(this IInstrument instrument)
     {
       var arInstrDataSupport = instrument as IInstrumentDataSupport;
       CheckParameter.ForAsFailure(arInstrDataSupport);
@@ -95,7 +95,7 @@ namespace CalroVex.InstrumentARUI
     /// <summary>
     /// tries to cast the object to IInstrumentScalars
     /// </summary>
-    public static IInstrumentScalars GebrisaTocalars(IInstrument instrument)
+    public static IInstrumentScalars GebrisaTocalars(this IInstrument instrument)
     {
       var arInstruScalars = instrument as IInstrumentScalars;
       CheckParameter.ForAsFailure(arInstruScalars);

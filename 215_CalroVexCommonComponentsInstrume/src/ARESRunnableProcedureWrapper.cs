@@ -158,7 +158,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // change these indexes.
             for (int ix = 0; ix < currRunProc.StepCount; ++ix)
             {
-                Procedure p = currRunProc.GetStep(ix);
+                Procedure p = (Procedure)currRunProc.GetStep(ix);
                 childRunnableList.Add(new ARESRunnableProcedureWrapper(ix, p, this));
             }
 
@@ -246,7 +246,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             for (int ix = 0; ix < currRunProc.StepCount; ++ix)
             {
-                Procedure p = currRunProc.GetStep(ix);
+                Procedure p = (Procedure)currRunProc.GetStep(ix);
             }
 
             // The whole execution order vector is rebuilt from the current step order rather than
@@ -264,7 +264,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             if (repeatIds.Contains(s.Id))
             {
-                Procedure p = currRunProc.GetStep(procId);
+                Procedure p = (Procedure)currRunProc.GetStep(procId);
 
                 // A step with no Disabled scalar is treated as enabled.
                 bool enabled = p.ScalarPool.ContainsScalar(ScalarIds.Disabled) ? !p.ScalarPool[ScalarIds.Disabled].GetBool() : true;
@@ -297,7 +297,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 int ix = stepTermIds.IndexOf(s.Id);
                 ScriptRegDef regDef = stepTermRegDef[ix];
-                Procedure p = currRunProc.GetStep(procId);
+                Procedure p = (Procedure)currRunProc.GetStep(procId);
 
                 double value = double.NaN;
                 Guid gvar;
@@ -385,7 +385,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 if (currRunProc.ContainsStep(location.GetId(ix)))
                 {
-                    Procedure p = currRunProc.GetStep(location.GetId(ix));
+                    Procedure p = (Procedure)currRunProc.GetStep(location.GetId(ix));
                     if (p != null)
                     {
                         step = p;
@@ -491,7 +491,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         internal Procedure getChildProc(int index)
         {
-            Procedure p = currRunProc.GetStep(index);
+            Procedure p = (Procedure)currRunProc.GetStep(index);
             return p;
         }
 
@@ -509,7 +509,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     {
                         // Matching is done on the original index, so the right child is found even
                         // after its position has been swapped.
-                        if (childRunnableList[ix].StepIndex == currIndex)
+                        if ((childRunnableList[ix] as ARESRunnableProcedureWrapper)?.StepIndex == currIndex)
                         {
                             proc = childRunnableList[ix];
                             break;
@@ -541,6 +541,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 return currRunProc;
             }
         }
+
+        IProcedure IRunnableProc.Proc => Proc;
 
 
         public IRunnableProc GetStep(int index)
@@ -652,7 +654,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 for (int ix = 0; ix < parentRunnable.childRunnableList.Count; ++ix)
                 {
                     IRunnableProc p = parentRunnable.childRunnableList[ix];
-                    if (p.StepIndex == procIndex)
+                    if ((p as ARESRunnableProcedureWrapper)?.StepIndex == procIndex)
                     {
                         indRunning = ix;
                         break;

@@ -6,7 +6,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.RheologyGeneral;
 
@@ -277,7 +277,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         	
         	ResultsMatrix rm = new ResultsMatrix();
         	foreach(Guid g in varGuids)
-        		rm.AddVariable(g,ValueStorageType.NumericString);
+        		rm.AddVariable(g,ValueStorageType.String);
         	
         	rm.AddPoint(waveBuffer.Length);
         	int cnt = waveBuffer.Length;

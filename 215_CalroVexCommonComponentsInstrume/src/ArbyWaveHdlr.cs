@@ -3,6 +3,7 @@ using AresProcedureCompiler;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 
 

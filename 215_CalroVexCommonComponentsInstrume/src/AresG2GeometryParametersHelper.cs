@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Analysis.Forms.PreTest;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentAresG2;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentRheometersGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using Convert = CalroVex.CommonComponents.General.ConvertUtilities;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {
@@ -39,10 +35,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // always lead the list returned to the caller, ahead of the branch-specific constants.
             List<GeometryDimensionInformation> geometryDimensionInformation = new List<GeometryDimensionInformation>
                 {
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.GapTemperatureCompensation, OverriddenName = Properties.Resources.ExpansionCoefficient},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.GeometryThermalCompMode, OverriddenName = Properties.Resources.MoveStage},
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GapTemperatureCompensation, Properties.Resources.ExpansionCoefficient, Common.DataExportSchema.Geometry.ExpansionCoefficient),
+                    GeometryDimensionInformation.CreateString(RheologyScalarIds.GeometryThermalCompMode, Properties.Resources.MoveStage, Common.DataExportSchema.Geometry.MoveStage),
 
                 };
 
@@ -56,19 +50,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // stress, strain, friction, normal-force or fluid-density entries.
                 geometryDimensionInformation.AddRange(new List<GeometryDimensionInformation>
                     {
-                        new GeometryDimensionInformation {ScalarId = RheologyScalarIds.GeometryOrientationAngle},
-                        new GeometryDimensionInformation
-                            {ScalarId = TartScalarIds.LinearUpperCompliance, OverriddenName = Properties.Resources.UpperCompliance},
-                        new GeometryDimensionInformation
-                            {ScalarId = TartScalarIds.LinearLowerCompliance, OverriddenName = Properties.Resources.LowerCompliance},
-                        new GeometryDimensionInformation
-                            {ScalarId = RheologyScalarIds.Inertia, OverriddenName = Properties.Resources.GeometryInertia},
-                        new GeometryDimensionInformation
-                            {ScalarId = RheologyScalarIds.GeometryMass, OverriddenName = Properties.Resources.UpperGeometryMass},
-                        new GeometryDimensionInformation
-                            {ScalarId = RheologyScalarIds.LinearStressConstant},
-                        new GeometryDimensionInformation
-                            {ScalarId = RheologyScalarIds.LinearStrainConstant}
+                        GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryOrientationAngle, Common.DataExportSchema.Geometry.OrientationAngle),
+                        GeometryDimensionInformation.CreateDouble(TartScalarIds.LinearUpperCompliance, Properties.Resources.UpperCompliance, Common.DataExportSchema.Geometry.UpperCompliance),
+                        GeometryDimensionInformation.CreateDouble(TartScalarIds.LinearLowerCompliance, Properties.Resources.LowerCompliance, Common.DataExportSchema.Geometry.LowerCompliance),
+                        GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Inertia, Properties.Resources.GeometryInertia, Common.DataExportSchema.Geometry.Inertia),
+                        GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryMass, Properties.Resources.UpperGeometryMass, Common.DataExportSchema.Geometry.UpperMass),
+                        GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStressConstant, Common.DataExportSchema.Geometry.LinearStressConstant),
+                        GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStrainConstant, Common.DataExportSchema.Geometry.LinearStrainConstant)
                     });
             }
             else
@@ -79,26 +67,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 geometryDimensionInformation.AddRange(new List<GeometryDimensionInformation>
                 {
                     // Rotational geoemetries.
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.Compliance, OverriddenName = Properties.Resources.UpperCompliance},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.LowerCompliance, OverriddenName = Properties.Resources.LowerCompliance},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.Inertia, OverriddenName = Properties.Resources.GeometryInertia},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.GeometryMass, OverriddenName = Properties.Resources.UpperGeometryMass},
-                    new GeometryDimensionInformation {ScalarId = RheologyScalarIds.GeometryOrientationAngle},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.GeometryStressConstantFactor, OverriddenName = Properties.Resources.FrictionEnabled},
-                    new GeometryDimensionInformation {ScalarId = RheologyScalarIds.StressConstant},
-                    new GeometryDimensionInformation {ScalarId = RheologyScalarIds.StrainConstant},
-                    new GeometryDimensionInformation {ScalarId = TartScalarIds.GeometryLinearStressConstantFactor},
-                    new GeometryDimensionInformation {ScalarId = RheologyScalarIds.LinearStressConstant},
-                    new GeometryDimensionInformation {ScalarId = RheologyScalarIds.LinearStrainConstant},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.NormalForceFactor, OverriddenName = Properties.Resources.NormalStressConstant},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.FluidDensityFactor, OverriddenName = Properties.Resources.FluidDensityConstant},
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Compliance, Properties.Resources.UpperCompliance, Common.DataExportSchema.Geometry.UpperCompliance),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LowerCompliance, Properties.Resources.LowerCompliance, Common.DataExportSchema.Geometry.LowerCompliance),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Inertia, Properties.Resources.GeometryInertia, Common.DataExportSchema.Geometry.Inertia),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryMass, Properties.Resources.UpperGeometryMass, Common.DataExportSchema.Geometry.UpperMass),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryOrientationAngle, Common.DataExportSchema.Geometry.OrientationAngle),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryStressConstantFactor, Properties.Resources.FrictionEnabled, Common.DataExportSchema.Geometry.FrictionEnabled),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.StressConstant, Common.DataExportSchema.Geometry.StressConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.StrainConstant, Common.DataExportSchema.Geometry.StrainConstant),
+                    GeometryDimensionInformation.CreateDouble(TartScalarIds.GeometryLinearStressConstantFactor, Common.DataExportSchema.Geometry.LinearStressConstantFactor),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStressConstant, Common.DataExportSchema.Geometry.LinearStressConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStrainConstant, Common.DataExportSchema.Geometry.LinearStrainConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.NormalForceFactor, Properties.Resources.NormalStressConstant, Common.DataExportSchema.Geometry.NormalStressConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.FluidDensityFactor, Properties.Resources.FluidDensityConstant, Common.DataExportSchema.Geometry.FluidDensityConstant),
                 });
             }
 

@@ -30,11 +30,13 @@ using CalroVex.ISLCode.BinOp;
 using CalroVex.ISLCode.CompOp;
 using CalroVex.ISLCode.ISLRecords;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using EventLog=System.Diagnostics.EventLog;
 using ResultsFile=CalroVex.CommonComponents.ResultsHandler.ResultsFile;
 using NotifyRecord = CalroVex.XmlRpc.Notify.NotifyRecord;
+using CalroVex.Common.ResultsHandler.InstrumentGeneral;
+using Toc09Def = CalroVex.AresLink.Toc09Def;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
     {
@@ -584,15 +586,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                 // if no event within TartTimeoutCnt seconds, must be failure
                 if (unitsIn > tartTimeoutCnt && RunState != RunState.Offline &&
-                    RunState != RunState.Timeout && !inTimeOut)
+                    RunState != RunState.TimeOut && !inTimeOut)
                     {
                     // set InTimeOut to put this gui into "protection mode"
                     inTimeOut = true;
                     aresTartScalars.FlushIseStateVectors();
                     Notify(NotificationLevel.Error, TartInstrError.TimeOutSet);
-                    RunState = RunState.Timeout;
+                    RunState = RunState.TimeOut;
                     }
-                else if (RunState == RunState.Timeout && unitsIn < tartTimeoutCnt)
+                else if (RunState == RunState.TimeOut && unitsIn < tartTimeoutCnt)
                     {
                     Notify(NotificationLevel.Status, TartInstrError.TimeOutClear);
                     RunState = RunState.Inactive;
@@ -2115,7 +2117,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // probably need a different UI for each instrument
                 if (InstrumentType == InstrumentType.Simple)
                     {
-                    if (RunState == RunState.Timeout)
+                    if (RunState == RunState.TimeOut)
                         return (Properties.Resources.StatusDMATimeOut);
 
                     if (RunState == RunState.Offline)

@@ -5,13 +5,11 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.InstrumentAresG2.InteropHelpers;
-using CalroVex.CommonComponents.InstrumentAresG2.TartValues;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using PI = PublicInterfaces;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
+using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {
@@ -142,7 +140,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // 100 * 343.23275 / 1000 = 34.323275. This RSA force maximum replaces whatever
                 // setForceLimits wrote earlier.
                 double checkForceRSA = 100.0 * 343.23275 / 1000.0;
-                this.SetLimit(RheologyLimitID.Force, LimitCheck.Max, checkForceRSA);
+                this.SetLimit(RheologyLimitID.Force, LimitCheck.HiError, checkForceRSA);
                 this.AddLimits(MotorPositionRange, 6u, motorPositionLimitsLinearRSA);
                 this.AddLimits(MotorStrainRange, 6u, strainLimits);
             }
@@ -238,11 +236,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             double detaMaxV = ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMaxVoltage]).GetDouble();
 
-            this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.Max, detaMaxV);
-            this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.Min, -detaMaxV);
+            this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.HiError, detaMaxV);
+            this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.LoError, -detaMaxV);
 
-            this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.Max, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMaxFrequency]).GetDouble());
-            this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.Min, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMinFrequency]).GetDouble());
+            this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.HiError, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMaxFrequency]).GetDouble());
+            this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.LoError, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMinFrequency]).GetDouble());
         }
 
         /// <summary>
@@ -253,11 +251,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             double hvMaxV = ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMaxERVolts]).GetDouble();
 
-            this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.Max, hvMaxV);
-            this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.Min, -hvMaxV);
+            this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.HiError, hvMaxV);
+            this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.LoError, -hvMaxV);
 
-            this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.Max, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMaxERFreq]).GetDouble());
-            this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.Min, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMinERFreq]).GetDouble());
+            this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.HiError, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMaxERFreq]).GetDouble());
+            this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.LoError, ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMinERFreq]).GetDouble());
         }
         #endregion
 
@@ -294,12 +292,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         maxTemp = maxExtFixtureTemp;
                 }
 
-                this.SetLimit(GeneralLimitID.Temperature, LimitCheck.Min, minTemp);
-                this.SetLimit(GeneralLimitID.Temperature, LimitCheck.Max, maxTemp);
-                this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.Max, maxRate);
+                this.SetLimit(GeneralLimitID.Temperature, LimitCheck.LoError, minTemp);
+                this.SetLimit(GeneralLimitID.Temperature, LimitCheck.HiError, maxTemp);
+                this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.HiError, maxRate);
                 // The minimum temperature rate is set to maxDMADispl (0.01), a displacement
                 // constant.
-                this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.Min, maxDMADispl);
+                this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.LoError, maxDMADispl);
             }
         }
 
@@ -321,17 +319,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         if (!ares.IsRSADMA) updateMaxFreqAres();
                         else
                         {
-                            this.SetLimit(RheologyLimitID.Frequency, LimitCheck.Max, newFreqLimit);
-                            this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.Max, newFreqLimit / (2.0 * Math.PI));
+                            this.SetLimit(RheologyLimitID.Frequency, LimitCheck.HiError, newFreqLimit);
+                            this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.HiError, newFreqLimit / (2.0 * Math.PI));
                         }
                         break;
                     case TocDef.CFG_MIN_FREQUENCY:
-                        this.SetLimit(RheologyLimitID.Frequency, LimitCheck.Min, newFreqLimit);
-                        this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.Min, newFreqLimit / (2.0 * Math.PI));
+                        this.SetLimit(RheologyLimitID.Frequency, LimitCheck.LoError, newFreqLimit);
+                        this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.LoError, newFreqLimit / (2.0 * Math.PI));
                         // Only the minimum follows the configuration for the orthogonal ranges;
                         // their maximum stays at the value set when they were added.
-                        this.SetLimit(OrthoFreqRange, LimitCheck.Min, newFreqLimit);
-                        this.SetLimit(OrthoFreqHzRange, LimitCheck.Min, newFreqLimit / (2.0 * Math.PI));
+                        this.SetLimit(OrthoFreqRange, LimitCheck.LoError, newFreqLimit);
+                        this.SetLimit(OrthoFreqHzRange, LimitCheck.LoError, newFreqLimit / (2.0 * Math.PI));
                         break;
                 }
             }
@@ -422,22 +420,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 if ((strainReceivedFlags & StrainLimitsFlags.MaxDynStrn) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.Max, max * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.HiError, max * this.strainFactor);
                     // Percent limits multiply by maxOspFreq (100). For example, a maximum of 55
                     // and a factor of 0.01 give a strain limit of 0.55 and a percent limit of 55.
-                    this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.Max, max * this.strainFactor * maxOspFreq);
+                    this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.HiError, max * this.strainFactor * maxOspFreq);
 
-                    this.SetLimit(DynamicStrainZero, LimitCheck.Max, max * this.strainFactor);
-                    this.SetLimit(DynamicStrainZeroPercent, LimitCheck.Max, max * this.strainFactor * maxOspFreq);
+                    this.SetLimit(DynamicStrainZero, LimitCheck.HiError, max * this.strainFactor);
+                    this.SetLimit(DynamicStrainZeroPercent, LimitCheck.HiError, max * this.strainFactor * maxOspFreq);
                 }
 
                 if ((strainReceivedFlags & StrainLimitsFlags.MinDynStrn) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.Min, min * this.strainFactor);
-                    this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.Min, min * this.strainFactor * maxOspFreq);
+                    this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.LoError, min * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.LoError, min * this.strainFactor * maxOspFreq);
 
-                    this.SetLimit(DynamicStrainZero, LimitCheck.Min, min * this.strainFactor);
-                    this.SetLimit(DynamicStrainZeroPercent, LimitCheck.Min, min * this.strainFactor * maxOspFreq);
+                    this.SetLimit(DynamicStrainZero, LimitCheck.LoError, min * this.strainFactor);
+                    this.SetLimit(DynamicStrainZeroPercent, LimitCheck.LoError, min * this.strainFactor * maxOspFreq);
                 }
 
                 // On non-RSA/DMA instruments with a TART geometry, the orthogonal strain ranges
@@ -450,10 +448,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
                     if (!double.IsNaN(lin))
                     {
-                        this.SetLimit(OrthoStrainRange, LimitCheck.Min, minOSPDisp * lin);
-                        this.SetLimit(OrthoStrainRange, LimitCheck.Max, maxOSPDisp * lin);
-                        this.SetLimit(OrthoStrainPercentRange, LimitCheck.Min, minOSPDisp * lin * maxOspFreq);
-                        this.SetLimit(OrthoStrainPercentRange, LimitCheck.Max, maxOSPDisp * lin * maxOspFreq);
+                        this.SetLimit(OrthoStrainRange, LimitCheck.LoError, minOSPDisp * lin);
+                        this.SetLimit(OrthoStrainRange, LimitCheck.HiError, maxOSPDisp * lin);
+                        this.SetLimit(OrthoStrainPercentRange, LimitCheck.LoError, minOSPDisp * lin * maxOspFreq);
+                        this.SetLimit(OrthoStrainPercentRange, LimitCheck.HiError, maxOSPDisp * lin * maxOspFreq);
                     }
 
                     // When an orientation angle is present, the orthogonal displacement replaces
@@ -463,23 +461,23 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         double maxLin = maxOSPDisp * lin;
                         double minLin = minOSPDisp * lin;
 
-                        SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.Max, maxLin);
-                        SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.Max, maxLin * maxOspFreq);
+                        SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.HiError, maxLin);
+                        SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.HiError, maxLin * maxOspFreq);
 
-                        SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.Min, minLin);
-                        SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.Min, minLin * maxOspFreq);
+                        SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.LoError, minLin);
+                        SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.LoError, minLin * maxOspFreq);
                     }
                 }
             }
 
             if ((strainReceivedFlags & StrainLimitsFlags.MaxDynStrn) != 0)
             {
-                this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.Max, max);
+                this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.HiError, max);
             }
 
             if ((strainReceivedFlags & StrainLimitsFlags.MinDynStrn) != 0)
             {
-                this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.Min, min);
+                this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.LoError, min);
             }
 
             this.setDynamicStrainLimitsInstrument();
@@ -494,8 +492,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             double displLimit = ares.IsRSADMA ? maxRSADispl : maxAresDispl;
             double constForLimit = gapWrap.StrainConstant < 0 ? 0.0 : gapWrap.StrainConstant;
 
-            SetLimit(MotorStrainRange, LimitCheck.Min, -displLimit * constForLimit);
-            SetLimit(MotorStrainRange, LimitCheck.Max, displLimit * constForLimit);
+            SetLimit(MotorStrainRange, LimitCheck.LoError, -displLimit * constForLimit);
+            SetLimit(MotorStrainRange, LimitCheck.HiError, displLimit * constForLimit);
         }
 
         /// <summary>
@@ -506,9 +504,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         void setDynamicStrainLimitsInstrument()
         {
             double insMax;
-            this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.Max, out insMax);
+            this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.HiError, out insMax);
             double insMin;
-            this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.Min, out insMin);
+            this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.LoError, out insMin);
 
             if (geomWrapper.IsValid)
             {
@@ -516,14 +514,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if ((strainReceivedFlags & StrainLimitsFlags.MaxDynStrn) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.Max, insMax * geomWrapper.StrainConstant);
-                        this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.Max, insMax * geomWrapper.StrainConstant * maxOspFreq);
+                        this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.HiError, insMax * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.HiError, insMax * geomWrapper.StrainConstant * maxOspFreq);
                     }
 
                     if ((strainReceivedFlags & StrainLimitsFlags.MinDynStrn) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.Min, insMin * geomWrapper.StrainConstant);
-                        this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.Min, insMin * geomWrapper.StrainConstant * maxOspFreq);
+                        this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.LoError, insMin * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.LoError, insMin * geomWrapper.StrainConstant * maxOspFreq);
                     }
                 }
             }
@@ -546,16 +544,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 if (max == 0.0) max = (this.ares.InstrumentType == InstrumentType.RSA) ? maxRSADispl : maxDMADispl;
 
                 if ((strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
-                    this.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.Max, max);
+                    this.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.HiError, max);
                 if ((strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
-                    this.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.Min, min);
+                    this.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.LoError, min);
 
                 if (TartInstrumentBase.IsDMA(this.tartType))
                 {
                     if ((strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
-                        this.SetLimit(RheologyLimitID.Displacement, LimitCheck.Max, max);
+                        this.SetLimit(RheologyLimitID.Displacement, LimitCheck.HiError, max);
                     if ((strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
-                        this.SetLimit(RheologyLimitID.Displacement, LimitCheck.Min, min);
+                        this.SetLimit(RheologyLimitID.Displacement, LimitCheck.LoError, min);
                 }
             }
             else
@@ -563,23 +561,23 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 if (max == 0.0) max = maxAresDispl;
 
                 if ((strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
-                    this.SetLimit(RheologyLimitID.Displacement, LimitCheck.Max, max);
+                    this.SetLimit(RheologyLimitID.Displacement, LimitCheck.HiError, max);
                 if ((strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
-                    this.SetLimit(RheologyLimitID.Displacement, LimitCheck.Min, min);
+                    this.SetLimit(RheologyLimitID.Displacement, LimitCheck.LoError, min);
             }
 
             if (!double.IsNaN(this.strainFactor))
             {
                 if ((strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.Strain, LimitCheck.Max, max * this.strainFactor);
-                    this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.Max, max * this.strainFactor * maxOspFreq);
+                    this.SetLimit(RheologyLimitID.Strain, LimitCheck.HiError, max * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.HiError, max * this.strainFactor * maxOspFreq);
                 }
 
                 if ((strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.Strain, LimitCheck.Min, min * this.strainFactor);
-                    this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.Min, min * this.strainFactor * maxOspFreq);
+                    this.SetLimit(RheologyLimitID.Strain, LimitCheck.LoError, min * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.LoError, min * this.strainFactor * maxOspFreq);
                 }
             }
 
@@ -594,9 +592,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         void setTransientStrainLimitsInstrument()
         {
             double insMax;
-            this.GetLimit(RheologyLimitID.Displacement, LimitCheck.Max, out insMax);
+            this.GetLimit(RheologyLimitID.Displacement, LimitCheck.HiError, out insMax);
             double insMin;
-            this.GetLimit(RheologyLimitID.Displacement, LimitCheck.Min, out insMin);
+            this.GetLimit(RheologyLimitID.Displacement, LimitCheck.LoError, out insMin);
 
             if (geomWrapper.IsValid)
             {
@@ -604,14 +602,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if ((strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.Max, insMax * geomWrapper.StrainConstant);
-                        this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.Max, insMax * geomWrapper.StrainConstant * maxOspFreq);
+                        this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.HiError, insMax * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.HiError, insMax * geomWrapper.StrainConstant * maxOspFreq);
                     }
 
                     if ((strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.Min, insMin * geomWrapper.StrainConstant);
-                        this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.Min, insMin * geomWrapper.StrainConstant * maxOspFreq);
+                        this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.LoError, insMin * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.LoError, insMin * geomWrapper.StrainConstant * maxOspFreq);
                     }
                 }
             }
@@ -634,15 +632,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (maxAxIso < 0.0) maxAxIso = 0.0;
 
             //Axial Strain in Percent from Isothermal
-            this.SetLimit(AxialStrainIso, LimitCheck.Max, maxAxIso);
-            this.SetLimit(AxialStrainPercentIso, LimitCheck.Max, maxAxIso * maxOspFreq);
+            this.SetLimit(AxialStrainIso, LimitCheck.HiError, maxAxIso);
+            this.SetLimit(AxialStrainPercentIso, LimitCheck.HiError, maxAxIso * maxOspFreq);
 
             double minAxIso = TartInstrumentBase.IsRSA(tartType) ? min * geomWrapper.StrainConstant : min / geomWrapper.GapToUse;
             if (minAxIso < 0.0) minAxIso = 0.0;
 
             //Axial Strain in Percent from Isothermal
-            this.SetLimit(AxialStrainIso, LimitCheck.Min, minAxIso);
-            this.SetLimit(AxialStrainPercentIso, LimitCheck.Min, minAxIso * maxOspFreq);
+            this.SetLimit(AxialStrainIso, LimitCheck.LoError, minAxIso);
+            this.SetLimit(AxialStrainPercentIso, LimitCheck.LoError, minAxIso * maxOspFreq);
         }
         #endregion
 
@@ -702,15 +700,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (!double.IsNaN(this.stressFactor))
             {
                 if ((stressReceivedFlags & StressLimitsFlags.MaxDynStress) != 0)
-                    this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.Max, max * this.stressFactor);
+                    this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.HiError, max * this.stressFactor);
                 if ((stressReceivedFlags & StressLimitsFlags.MinDynStress) != 0)
-                    this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.Min, min * this.stressFactor);
+                    this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.LoError, min * this.stressFactor);
             }
 
             if ((stressReceivedFlags & StressLimitsFlags.MaxDynStress) != 0)
-                this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.Max, max);
+                this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.HiError, max);
             if ((stressReceivedFlags & StressLimitsFlags.MinDynStress) != 0)
-                this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.Min, min);
+                this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.LoError, min);
 
             this.setDynamicStressLimitsInstrument();
         }
@@ -722,18 +720,18 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         void setDynamicStressLimitsInstrument()
         {
             double insMax;
-            this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.Max, out insMax);
+            this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.HiError, out insMax);
             double insMin;
-            this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.Min, out insMin);
+            this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.LoError, out insMin);
 
             if (geomWrapper.IsValid)
             {
                 if (!double.IsNaN(geomWrapper.StressConstant))
                 {
                     if ((stressReceivedFlags & StressLimitsFlags.MaxDynStress) != 0)
-                        this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.Max, insMax * geomWrapper.StressConstant);
+                        this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.HiError, insMax * geomWrapper.StressConstant);
                     if ((stressReceivedFlags & StressLimitsFlags.MinDynStress) != 0)
-                        this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.Min, insMin * geomWrapper.StressConstant);
+                        this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.LoError, insMin * geomWrapper.StressConstant);
                 }
             }
         }
@@ -749,21 +747,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 if ((stressReceivedFlags & StressLimitsFlags.MaxStdyStress) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.Stress, LimitCheck.Max, max * this.stressFactor);
-                    this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.Max, max * this.stressFactor);
+                    this.SetLimit(RheologyLimitID.Stress, LimitCheck.HiError, max * this.stressFactor);
+                    this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.HiError, max * this.stressFactor);
                 }
 
                 if ((stressReceivedFlags & StressLimitsFlags.MinStdyStress) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.Stress, LimitCheck.Min, min * this.stressFactor);
-                    this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.Min, min * this.stressFactor);
+                    this.SetLimit(RheologyLimitID.Stress, LimitCheck.LoError, min * this.stressFactor);
+                    this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.LoError, min * this.stressFactor);
                 }
             }
 
             if ((stressReceivedFlags & StressLimitsFlags.MaxStdyStress) != 0)
-                this.SetLimit(RheologyLimitID.Torque, LimitCheck.Max, max);
+                this.SetLimit(RheologyLimitID.Torque, LimitCheck.HiError, max);
             if ((stressReceivedFlags & StressLimitsFlags.MinStdyStress) != 0)
-                this.SetLimit(RheologyLimitID.Torque, LimitCheck.Min, min);
+                this.SetLimit(RheologyLimitID.Torque, LimitCheck.LoError, min);
 
             this.setSteadyStressLimitsInstrument();
         }
@@ -771,9 +769,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         void setSteadyStressLimitsInstrument()
         {
             double insMax;
-            this.GetLimit(RheologyLimitID.Torque, LimitCheck.Max, out insMax);
+            this.GetLimit(RheologyLimitID.Torque, LimitCheck.HiError, out insMax);
             double insMin;
-            this.GetLimit(RheologyLimitID.Torque, LimitCheck.Min, out insMin);
+            this.GetLimit(RheologyLimitID.Torque, LimitCheck.LoError, out insMin);
 
             if (geomWrapper.IsValid)
             {
@@ -781,14 +779,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if ((stressReceivedFlags & StressLimitsFlags.MaxStdyStress) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.Max, insMax * geomWrapper.StressConstant);
-                        this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.Max, insMax * geomWrapper.StressConstant);
+                        this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.HiError, insMax * geomWrapper.StressConstant);
+                        this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.HiError, insMax * geomWrapper.StressConstant);
                     }
 
                     if ((stressReceivedFlags & StressLimitsFlags.MinStdyStress) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.Min, insMin * geomWrapper.StressConstant);
-                        this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.Min, insMin * geomWrapper.StressConstant);
+                        this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.LoError, insMin * geomWrapper.StressConstant);
+                        this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.LoError, insMin * geomWrapper.StressConstant);
                     }
                 }
             }
@@ -836,21 +834,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 if ((rateReceivedFlags & RateLimitsFlags.MaxStdyRate) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.Max, max * this.strainFactor);
-                    this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.Max, max * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.HiError, max * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.HiError, max * this.strainFactor);
                 }
 
                 if ((rateReceivedFlags & RateLimitsFlags.MinStdyRate) != 0)
                 {
-                    this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.Min, minOSPDisp * this.strainFactor);
-                    this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.Min, minOSPDisp * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.LoError, minOSPDisp * this.strainFactor);
+                    this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.LoError, minOSPDisp * this.strainFactor);
                 }
             }
 
             if ((rateReceivedFlags & RateLimitsFlags.MaxStdyRate) != 0)
-                this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.Max, max);
+                this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.HiError, max);
             if ((rateReceivedFlags & RateLimitsFlags.MinStdyRate) != 0)
-                this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.Min, minOSPDisp);
+                this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.LoError, minOSPDisp);
 
             this.setRateLimitsInstrument();
         }
@@ -858,9 +856,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         void setRateLimitsInstrument()
         {
             double insMax;
-            this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.Max, out insMax);
+            this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.HiError, out insMax);
             double insMin;
-            this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.Min, out insMin);
+            this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.LoError, out insMin);
 
             if (geomWrapper.IsValid)
             {
@@ -868,14 +866,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if ((rateReceivedFlags & RateLimitsFlags.MaxStdyRate) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.Max, insMax * geomWrapper.StrainConstant);
-                        this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.Max, insMax * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.HiError, insMax * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.HiError, insMax * geomWrapper.StrainConstant);
                     }
 
                     if ((rateReceivedFlags & RateLimitsFlags.MinStdyRate) != 0)
                     {
-                        this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.Min, insMin * geomWrapper.StrainConstant);
-                        this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.Min, insMin * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.LoError, insMin * geomWrapper.StrainConstant);
+                        this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.LoError, insMin * geomWrapper.StrainConstant);
                     }
                 }
             }
@@ -898,7 +896,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             TocDef foStepMaxTd = (this.ares.IsRSADMA) ? TocDef.CFG_FORCE_MAX_RSA : TocDef.CFG_FORCE_MAX;
             double foStepMax = this.getTocDefDbl(foStepMaxTd) * TartInstrumentBase.F_GRAMS_PER_NEWTON_RSA;
 
-            this.SetLimit(RheologyLimitID.Force, LimitCheck.Max, foStepMax);
+            this.SetLimit(RheologyLimitID.Force, LimitCheck.HiError, foStepMax);
         }
 
         #endregion
@@ -1035,8 +1033,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     IRheologyGeometry analysisDependent = ag as IRheologyGeometry;
                     if (analysisDependent.CalcType == GeometryCalcType.OSP) maxFreq = maxOspFreq;
                 }
-                this.SetLimit(RheologyLimitID.Frequency, LimitCheck.Max, maxFreq);
-                this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.Max, maxFreq / (2.0 * Math.PI));
+                this.SetLimit(RheologyLimitID.Frequency, LimitCheck.HiError, maxFreq);
+                this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.HiError, maxFreq / (2.0 * Math.PI));
             }
         }
 

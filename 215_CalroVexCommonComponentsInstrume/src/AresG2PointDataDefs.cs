@@ -28,7 +28,7 @@ using CalroVex.CommonComponents.InstrumentAresG2.Properties;
             private static readonly Guid[] lissajousGraphVariables2 = { RheologyVariableConstants.WaveformNormalDisplacement, RheologyVariableConstants.WaveformNormalForce };
 
             private static readonly Guid[] stepFlowRateVariables = {RheologyVariableConstants.ProcedureMeasurementTime, TartScalarIds.CntrlXducerTorqueMeasG};
-            private static readonly Guid[] stepStressVariables = {RheologyVariableConstants.ProcedureMeasurementTime, MotorControlBase.CntrlMotorCurrVelG};
+            private static readonly Guid[] stepStressVariables = {RheologyVariableConstants.ProcedureMeasurementTime, TartScalarIds.CntrlMotorCurrVelG};
             private static readonly Guid[] levellingCalibrationVariables = { RheologyVariableConstants.ZonePointIndex,TartVariableConstants.DynCalcPhaseResidual};
 
             /// <summary>
@@ -124,6 +124,8 @@ using CalroVex.CommonComponents.InstrumentAresG2.Properties;
             }
 
             public Guid LastPointGraphType { get; set; }
+
+            public bool DefaultToLiveDisplay => false;
 
             /// <summary>
             /// Subscriptions are ignored, so this event never fires for handlers.

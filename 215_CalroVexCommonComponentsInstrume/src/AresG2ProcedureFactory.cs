@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Variables.Validators;
 using CalroVex.Vmb.ToolFactory;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Vmb;
@@ -64,7 +63,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
         private bool isSimpleStep { get { return ares.IsSimpleStep; } }
 
         #region overrides
-        public override Procedure CreateDefaultStep()
+        public override IProcedure CreateDefaultStep()
         {
             // Simple-step mode keeps its own remembered defaults, separate from the multi-step
             // ones, so switching modes does not overwrite the other mode's choice.
@@ -81,20 +80,20 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
                 curRampType = permRampTypes[0];
             
 
-            Procedure newStep = CreateProcedure(instrumentContext.InstrumentType, curProcType, curRampType, true);
+            IProcedure newStep = CreateProcedure(instrumentContext.InstrumentType, curProcType, curRampType, true);
             return newStep;
         }
 
-        public override Procedure CloneProcedure(Procedure p)
+        public override IProcedure CloneProcedure(IProcedure p)
         {
-           Procedure res =  base.CloneProcedure(p);
+           IProcedure res =  base.CloneProcedure(p);
 
-           ScalarFormTweaker.TweakProc(res, ares);
+           ScalarFormTweaker.TweakProc((Procedure)res, ares);
 
            return res;
         }
 
-        public override string GetFormName(Procedure procedure)
+        public override string GetFormName(IProcedure procedure)
         {
             ProcedureType type = procedure.ProcedureType;
             int sub_type = procedure.RampType;
@@ -123,7 +122,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
             return p;
         }
 
-        public override bool IsAllowed(Procedure p)
+        public override bool IsAllowed(IProcedure p)
         {
             
             // This override always returns false, for every procedure.
@@ -137,11 +136,11 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
         /// The procedure scalars are pushed to the linker only when the base class accepted the new
         /// default.
         /// </summary>
-        public override bool SetAsDefault(Procedure p)
+        public override bool SetAsDefault(IProcedure p)
         {
             bool ret = base.SetAsDefault(p);
             if (ret)
-                aresLinker.UpdateProcScalars(p);
+                aresLinker.UpdateProcScalars((Procedure)p);
 
             return ret;
         }
@@ -273,25 +272,25 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
             }
         }
 
-        protected override Procedure CreateContainer()
+        protected override IProcedure CreateContainer()
         {
             Procedure procedureContainer = new Procedure();
             procedureContainer.InstrumentType = ares.InstrumentType;
             return procedureContainer;
         }
 
-        protected override List<Procedure> CreateDefaultSteps()
+        protected override List<IProcedure> CreateDefaultSteps()
         {
-            List<Procedure> procedureSteps = new List<Procedure>();
+            List<IProcedure> procedureSteps = new List<IProcedure>();
             // A multi-step DMA procedure starts with a temperature conditioning step placed before
             // the default step.
             if (!isSimpleStep && instrumentContext.InstrumentType == InstrumentType.NGDMAMultistep)
             {
-                Procedure soakTemp = CreateProcedure(instrumentContext.InstrumentType, ProcedureType.Conditioning, ConditioningCntrlType.Temperature, false);
+                IProcedure soakTemp = CreateProcedure(instrumentContext.InstrumentType, ProcedureType.Conditioning, ConditioningCntrlType.Temperature, false);
                 procedureSteps.Add(soakTemp);
             }
 
-            Procedure defaultStep = CreateDefaultStep();
+            IProcedure defaultStep = CreateDefaultStep();
             procedureSteps.Add(defaultStep);
             return procedureSteps;
         }
@@ -347,11 +346,11 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
         /// type is permitted in single-step mode. On non-DMA instruments the permitted list is
         /// empty, so the result is always false.
         /// </summary>
-        public bool IsSimpleStepProcedure(Procedure p)
+        public bool IsSimpleStepProcedure(IProcedure p)
         {
             if(p.StepCount==1)
             {
-                Procedure step = p.GetStep(0);
+                IProcedure step = p.GetStep(0);
 
                 List<int> subtypes = GetPermittedSubTypesSingleStep(step.ProcedureType);
                 if (subtypes.Contains(step.RampType))
@@ -394,7 +393,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
                 return new List<ProcedureType>();
         }
 
-        public void InsureValidProcedureSteps(Procedure p)
+        public void InsureValidProcedureSteps(IProcedure p)
         {
             bool validationFailure = false;
             List<ProcedureType> permTypes = GetPermittedProcedureTypes();
@@ -402,7 +401,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
             // the steps still to be checked unchanged.
             for (int i = p.StepCount - 1; i >= 0; i--)
             {
-                Procedure step = p.GetStep(i);
+                IProcedure step = p.GetStep(i);
                 if (permTypes.Contains(step.ProcedureType))
                 {
                     List<int> permRampTypes = GetPermittedSubTypes(step.ProcedureType,false);
@@ -425,7 +424,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
             // because both sides are plain bools.
             if(p.StepCount==0 & validationFailure)
             {
-                    List<Procedure> defaultProcs = CreateDefaultSteps();
+                    List<IProcedure> defaultProcs = CreateDefaultSteps();
                     foreach (var d in defaultProcs) 
                         p.AddStep(d);
             }

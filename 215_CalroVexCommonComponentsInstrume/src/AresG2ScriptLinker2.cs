@@ -14,14 +14,12 @@ using CalroVex.ISLCode.BinOp;
 using CalroVex.ISLCode.ISLRecords;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAresG2.DMA;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
-using CalroVex.CommonComponents.InstrumentAresG2.SimpleStep;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Vmb.ToolFactory;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
@@ -122,7 +120,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 progMain.Add(ProgSub(OpId.ProgSub, subName, seqNum++));
                 progMain.Add(addSetInt(ScriptRegDef.ProcIndex, procNum, ref seqNum));  
 
-                Procedure p = proc.GetStep(procNum);
+                Procedure p = (Procedure)proc.GetStep(procNum);
 
                 bool bDesableState = proc.GetStepDisabledState(procNum) && !bRepeatAllowed;
                 int repeatCnt = 1;
@@ -359,7 +357,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if (proc.GetStepDisabledState(i)) continue;
 
-                    Procedure p = proc.GetStep(i);
+                    Procedure p = (Procedure)proc.GetStep(i);
                     if (p.ProcedureType == ProcedureType.Delay)
                     {
                         if (p.RampType == (int)DelayCntrlType.CustomPreHeat)
@@ -398,7 +396,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if (proc.GetStepDisabledState(i)) continue;
 
-                    Procedure p = proc.GetStep(i);
+                    Procedure p = (Procedure)proc.GetStep(i);
                     if (p.ProcedureType == ProcedureType.Delay) continue;
 
                     // 1 selects the FRT mode for this test and geometry, 2 the other mode; 0 is
@@ -413,7 +411,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if (proc.GetStepDisabledState(i)) continue;
 
-                    Procedure p = proc.GetStep(i);
+                    Procedure p = (Procedure)proc.GetStep(i);
                     if (p.ProcedureType == ProcedureType.Delay)
                     {
                         if (p.RampType == (int)DelayCntrlType.CustomPreHeat)
@@ -499,7 +497,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     {
                         if (proc.GetStepDisabledState(i)) continue;
 
-                        Procedure p = proc.GetStep(i);
+                        Procedure p = (Procedure)proc.GetStep(i);
                         // firstType doubles as the not-yet-found marker, so it records the first
                         // enabled non-delay step type.
                         if (p.ProcedureType != ProcedureType.Delay && firstType == ProcedureType.Temperature)
@@ -686,7 +684,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     regAssign.UVars[i + 1].F = (float)((ValueList)s).GetDouble(i);
 
                 break;
-            case ValueStorageType.EnumInt:
+            case ValueStorageType.Enum:
                 regAssign = new BinOp(OpId.Dat);
                 regAssign.RegLength = 1 + (elemCnt * 4) / 32;
                 regAssign.UVars[0].I = (elemCnt << 24) | reg;
@@ -853,7 +851,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             bool   idleSample = false;
             double idlePointRate = 1.0;
 
-            Procedure p0 = proc.GetStep(0);
+            Procedure p0 = (Procedure)proc.GetStep(0);
 
             handleMeasureToStartTransition(tartInstr, binOps, ref seqNum);
 
@@ -985,7 +983,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             bool   idleSample = false;
             double idlePointRate = 1.0;
 
-            Procedure p0 = proc.GetStep(0);
+            Procedure p0 = (Procedure)proc.GetStep(0);
             if (p0.ProcedureType == ProcedureType.Delay && 
                 p0.RampType == (int)AutoTensionRateCntrlType.Constant)
                 preLoad = 101.9716213 * ProcDouble(p0, RheologyScalarIds.ProcedureAutoTensionCommandedForce);
@@ -995,7 +993,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             for (int i = 1; i < proc.StepCount; ++i)
             {
                 if (proc.GetStepDisabledState(i)) continue;
-                Procedure p = proc.GetStep(i);
+                Procedure p = (Procedure)proc.GetStep(i);
                 if (p.ProcedureType == ProcedureType.Delay && 
                     p.RampType == (int)ChamberCntrlType.Humidity)
                     humidityOn = true;    
@@ -1004,7 +1002,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             for (int i = 1; i < proc.StepCount; ++i)
             {
                 if (proc.GetStepDisabledState(i)) continue;
-                Procedure p = proc.GetStep(i);
+                Procedure p = (Procedure)proc.GetStep(i);
 
                 if (p.ProcedureType == ProcedureType.Delay) continue;
 
@@ -1041,7 +1039,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // sampling state carries forward from one delay step to the next.
             for (int i=0; i < proc.StepCount; ++i)
             {
-                Procedure p = proc.GetStep(i);
+                Procedure p = (Procedure)proc.GetStep(i);
                 if (p.ProcedureType != ProcedureType.Delay) continue;
                 setConditioningMode(proc, i, ref bSamplingOn);
             }           
@@ -1177,7 +1175,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if (proc.GetStepDisabledState(i)) continue;
 
-                    Procedure p = proc.GetStep(i);
+                    Procedure p = (Procedure)proc.GetStep(i);
                     ProcedureType pType = p.ProcedureType;
 
                     if (pType == ProcedureType.Delay)
@@ -1207,7 +1205,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     if (proc.GetStepDisabledState(i)) continue;
 
-                    Procedure p = proc.GetStep(i);
+                    Procedure p = (Procedure)proc.GetStep(i);
                     ProcedureType pType = p.ProcedureType;
 
                     if (pType == ProcedureType.Delay && !checkConditioningStep(p))
@@ -1226,7 +1224,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // merge the new procedure with the original
             if (mode != CondMode.None && mode != CondMode.Time)
             {
-                Procedure otherProc = proc.GetStep(iScan);
+                Procedure otherProc = (Procedure)proc.GetStep(iScan);
                 foreach (Scalar s in otherProc.ScalarPool.MainBucket)
                 {
                     if (conditioningDataIds.Contains(s.Id))
@@ -1252,7 +1250,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // non-delay step ends the search as motor on.
             for (int i = stepIndex; i >= 0; i--)
             {
-                Procedure p = proc.GetStep(i);
+                Procedure p = (Procedure)proc.GetStep(i);
                 if (p.ProcedureType == ProcedureType.Delay && p.RampType == (int)DelayCntrlType.StopMotor)
                 {
                     // A stop-motor delay without a motor mode scalar does not decide, and the walk

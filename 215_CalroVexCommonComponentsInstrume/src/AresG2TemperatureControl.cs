@@ -700,8 +700,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				case TempCameraCmd.FocusStop:                               return DoTempAccy(TempAccyDevice.FCOCamFocus, 0x0);
 				// Sends the current CameraLightCmd value as the light state.
 				case TempCameraCmd.ToggleLight:                             	return DoTempAccy(TempAccyDevice.FCOCamLight, this.CameraLightCmd);
-				case TempCameraCmd.ToggleOvenLightOn:                      	return DoTempAccy(TempAccyDevice.FCOLight, 0x1);
-				case TempCameraCmd.ToggleOvenLightOff:                     	return DoTempAccy(TempAccyDevice.FCOLight, 0x0);
+				case TempCameraCmd.OvenLightOn:                      	return DoTempAccy(TempAccyDevice.FCOLight, 0x1);
+				case TempCameraCmd.OvenLightOff:                     	return DoTempAccy(TempAccyDevice.FCOLight, 0x0);
 
 				default: break;
 			}
@@ -770,7 +770,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		public bool DoOvenLightToggle()
 		{
 			// Chooses the opposite of the current oven light state.
-			return DoCmd(this.OvenLightOn == false ? TempCameraCmd.ToggleOvenLightOn : TempCameraCmd.ToggleOvenLightOff);
+			return DoCmd(this.OvenLightOn == false ? TempCameraCmd.OvenLightOn : TempCameraCmd.OvenLightOff);
 		}
 
 		public bool DoLN2FillToggle()

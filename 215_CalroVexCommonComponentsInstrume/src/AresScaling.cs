@@ -1,11 +1,7 @@
 using System.Linq;
-using CalroVex.CommonComponents.Storage;
 using CalroVex.AresLink;
 using CalroVex.AresLink.Toc09Def;
-using CalroVex.CommonComponents.Resource;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.XMLToCSV;
-using CalroVex.CommonComponents.Variable;
 using CalroVex.CommonComponents.SimpleStep;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -19,7 +19,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
   using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
   using CalroVex.CommonComponents.Variables;
   using CalroVex.ISLCode;
-  using CalroVex.PublicInterfaces.Utils.Enums;
+  using CalroVex.Common.PublicInterfaces.Utils.Enums;
   using CalroVex.Utils;
 
   public sealed class AresTartScalars : InstrControlBase, ITartInstrControlBase, IStatusScalars {

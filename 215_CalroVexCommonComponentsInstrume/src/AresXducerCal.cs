@@ -259,8 +259,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         protected override void initScalars()
         {
             base.initScalars();
-            AppendScalar("CalState", CalStateG, ValueStorageType.Int32);
-            AppendScalar("CalStateCmd", CalStateCmdG, ValueStorageType.Int32);
+            AppendScalar("CalState", CalStateG, ValueStorageType.Int);
+            AppendScalar("CalStateCmd", CalStateCmdG, ValueStorageType.Int);
 
             AppendScalar("CurrTqFactor", CurrTqFactorG, ValueStorageType.Double);
             AppendScalar("CurrNormFactor", CurrNormFactorG, ValueStorageType.Double);
@@ -774,7 +774,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <param name="msg">message string</param>
         private void Notify(string msg)
         {
-            ares.Notify(PublicInterfaces.Utils.Enums.NotificationLevel.Info, TartInstrError.XducerCal, msg);
+            ares.Notify(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Information, TartInstrError.XducerCal, msg);
         }
 
         /// <summary>

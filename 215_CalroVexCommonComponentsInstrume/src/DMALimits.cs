@@ -212,9 +212,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // setting temp ramp limits
             double maxRate = getTocDefDbl( TocDef.RheoOvenMaxTemperature, subClampTemp );
-			SetLimit(GeneralLimitID.Temperature, LimitCheck.Minimum, minTemperature);
-            SetLimit( GeneralLimitID.Temperature, LimitCheck.Maximum, maxAllowed );
-            SetLimit( GeneralLimitID.TemperatureRate, LimitCheck.Maximum, maxRate );
+			SetLimit(GeneralLimitID.Temperature, LimitCheck.LoError, minTemperature);
+            SetLimit( GeneralLimitID.Temperature, LimitCheck.HiError, maxAllowed );
+            SetLimit( GeneralLimitID.TemperatureRate, LimitCheck.HiError, maxRate );
         }
         /// <summary>
         /// Frequency is always recomputed; the strain, stress and rate limits below only change
@@ -247,10 +247,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // 0.006283 rad/s gives 0.001 Hz.
             double maxHZ = maxRAA / (2.0 * Math.PI);
             double minHZ = minRAA / (2.0 * Math.PI);
-            SetLimitRoundNice( RheologyLimitID.Frequency, LimitCheck.Maximum, maxRAA );
-            SetLimitRoundNice( RheologyLimitID.FrequencyHz, LimitCheck.Maximum, maxHZ );
-            SetLimitRoundNice( RheologyLimitID.Frequency, LimitCheck.Minimum, minRAA );
-            SetLimitRoundNice( RheologyLimitID.FrequencyHz, LimitCheck.Minimum, minHZ );
+            SetLimitRoundNice( RheologyLimitID.Frequency, LimitCheck.HiError, maxRAA );
+            SetLimitRoundNice( RheologyLimitID.FrequencyHz, LimitCheck.HiError, maxHZ );
+            SetLimitRoundNice( RheologyLimitID.Frequency, LimitCheck.LoError, minRAA );
+            SetLimitRoundNice( RheologyLimitID.FrequencyHz, LimitCheck.LoError, minHZ );
         }
         private void setDynamicStrainLimits()
         {
@@ -264,14 +264,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 return;
             }
-            SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.Minimum, minDisplRad);
-            SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.Maximum, maxDisplRad);
-            SetLimit(AutoRangeDispl, LimitCheck.Minimum, minDisplRad);
-            SetLimit(AutoRangeDispl, LimitCheck.Maximum, maxDisplRad);
-            SetLimitRoundNice( RheologyLimitID.DynamicStrain,        LimitCheck.Minimum, minDisplRad            * strainFactor );
-            SetLimitRoundNice( RheologyLimitID.DynamicStrain,        LimitCheck.Maximum, maxDisplRad            * strainFactor );
-            SetLimitRoundNice( RheologyLimitID.DynamicStrainPercent, LimitCheck.Minimum, minDisplRad* strainFactor * 100.0 );
-            SetLimitRoundNice( RheologyLimitID.DynamicStrainPercent, LimitCheck.Maximum, maxDisplRad* strainFactor * 100.0 );
+            SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.LoError, minDisplRad);
+            SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.HiError, maxDisplRad);
+            SetLimit(AutoRangeDispl, LimitCheck.LoError, minDisplRad);
+            SetLimit(AutoRangeDispl, LimitCheck.HiError, maxDisplRad);
+            SetLimitRoundNice( RheologyLimitID.DynamicStrain,        LimitCheck.LoError, minDisplRad            * strainFactor );
+            SetLimitRoundNice( RheologyLimitID.DynamicStrain,        LimitCheck.HiError, maxDisplRad            * strainFactor );
+            SetLimitRoundNice( RheologyLimitID.DynamicStrainPercent, LimitCheck.LoError, minDisplRad* strainFactor * 100.0 );
+            SetLimitRoundNice( RheologyLimitID.DynamicStrainPercent, LimitCheck.HiError, maxDisplRad* strainFactor * 100.0 );
         }
 
         private void setDynamicStressLimits()
@@ -285,10 +285,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 return;
             }
-            SetLimitRoundNice( RheologyLimitID.DynamicForce, LimitCheck.Minimum, minForceN );
-            SetLimitRoundNice( RheologyLimitID.DynamicForce, LimitCheck.Maximum, maxForceN );
-            SetLimitRoundNice( RheologyLimitID.DynamicStress, LimitCheck.Maximum, maxForceN * stressFactor );
-            SetLimitRoundNice( RheologyLimitID.DynamicStress, LimitCheck.Minimum, minForceN * stressFactor );
+            SetLimitRoundNice( RheologyLimitID.DynamicForce, LimitCheck.LoError, minForceN );
+            SetLimitRoundNice( RheologyLimitID.DynamicForce, LimitCheck.HiError, maxForceN );
+            SetLimitRoundNice( RheologyLimitID.DynamicStress, LimitCheck.HiError, maxForceN * stressFactor );
+            SetLimitRoundNice( RheologyLimitID.DynamicStress, LimitCheck.LoError, minForceN * stressFactor );
         }
       private void setSteadyStressLimits()
         {
@@ -300,8 +300,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // Force limits are applied before the NaN check, so they are updated even when no
             // stress factor exists.
-            SetLimitRoundNice( RheologyLimitID.Force, LimitCheck.Minimum, minForceN );
-            SetLimitRoundNice( RheologyLimitID.Force, LimitCheck.Maximum, maxForceN );
+            SetLimitRoundNice( RheologyLimitID.Force, LimitCheck.LoError, minForceN );
+            SetLimitRoundNice( RheologyLimitID.Force, LimitCheck.HiError, maxForceN );
             DoAllowZero( RheologyLimitID.Force );
 
             if( double.IsNaN( stressFactor ) )
@@ -309,16 +309,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 return;
             }
 
-            SetLimitRoundNice( RheologyLimitID.StressFullRange, LimitCheck.Maximum, maxForceN * stressFactor );
-            SetLimitRoundNice( RheologyLimitID.StressFullRange, LimitCheck.Minimum, minForceN * stressFactor );
+            SetLimitRoundNice( RheologyLimitID.StressFullRange, LimitCheck.HiError, maxForceN * stressFactor );
+            SetLimitRoundNice( RheologyLimitID.StressFullRange, LimitCheck.LoError, minForceN * stressFactor );
             // The stress ramp limits come from the fixed ramp-rate constants, not from controller
             // values: 4.1667 * 9.80665e-3 = 0.04086 N/s times the stress factor, and the minimum
             // is always 0.
             double maxSteadyForceN  = 9.80665e-3 * maxForceRampRate * stressFactor;
 
             double minSteadyForceN = 9.80665e-3 * minForceRampRate * stressFactor;
-            SetLimitRoundNice( StressRampRange, LimitCheck.Minimum, minSteadyForceN );
-            SetLimitRoundNice( StressRampRange, LimitCheck.Maximum, maxSteadyForceN );
+            SetLimitRoundNice( StressRampRange, LimitCheck.LoError, minSteadyForceN );
+            SetLimitRoundNice( StressRampRange, LimitCheck.HiError, maxSteadyForceN );
         }
         private void setTransientStrainLimits()
         {
@@ -326,8 +326,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // factor exists.
             double maxRotoMovDisplRad = 0.001  * getTocDefDbl( TocDef.OscillatoryLoadingMaxDisplDC, 0 );
             double minRotoMovDisplRad = 0.001  * getTocDefDbl( TocDef.OscillatoryLoadingMinDisplDC, 0 );
-            SetLimitRoundNice( RheologyLimitID.Displacement, LimitCheck.Maximum, maxRotoMovDisplRad );
-            SetLimitRoundNice( RheologyLimitID.Displacement, LimitCheck.Minimum, minRotoMovDisplRad );
+            SetLimitRoundNice( RheologyLimitID.Displacement, LimitCheck.HiError, maxRotoMovDisplRad );
+            SetLimitRoundNice( RheologyLimitID.Displacement, LimitCheck.LoError, minRotoMovDisplRad );
         }
         private void setRateLimits()
         {
@@ -335,8 +335,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             double maxStdyVelocity      =   0.001 * getTocDefDbl(TocDef.NickleLoadingMaxVelocityCmd, 0);
             double minStdyVelocity      =   0.001 * getTocDefDbl(TocDef.NickelLoadingMinVelocityCmd, 0);
 
-            SetLimitRoundNice( RheologyLimitID.StdyVelocity,    LimitCheck.Maximum, maxStdyVelocity );
-            SetLimitRoundNice( RheologyLimitID.StdyVelocity,     LimitCheck.Minimum, minStdyVelocity );
+            SetLimitRoundNice( RheologyLimitID.StdyVelocity,    LimitCheck.HiError, maxStdyVelocity );
+            SetLimitRoundNice( RheologyLimitID.StdyVelocity,     LimitCheck.LoError, minStdyVelocity );
 
             if( double.IsNaN( strainFactor ) )
             {
@@ -347,10 +347,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // StdyRate and StdyRateFullRange.
             double maxSteadyStrainRateRads   = maxStdyVelocity * strainFactor;
             double minSteadyStrainRateRads   = minStdyVelocity * strainFactor;
-            SetLimitRoundNice( RheologyLimitID.StdyRate, LimitCheck.Maximum, maxSteadyStrainRateRads );
-            SetLimitRoundNice( RheologyLimitID.StdyRateFullRange, LimitCheck.Maximum, maxSteadyStrainRateRads );
-            SetLimitRoundNice( RheologyLimitID.StdyRate, LimitCheck.Minimum, minSteadyStrainRateRads );
-            SetLimitRoundNice( RheologyLimitID.StdyRateFullRange, LimitCheck.Minimum, minSteadyStrainRateRads );
+            SetLimitRoundNice( RheologyLimitID.StdyRate, LimitCheck.HiError, maxSteadyStrainRateRads );
+            SetLimitRoundNice( RheologyLimitID.StdyRateFullRange, LimitCheck.HiError, maxSteadyStrainRateRads );
+            SetLimitRoundNice( RheologyLimitID.StdyRate, LimitCheck.LoError, minSteadyStrainRateRads );
+            SetLimitRoundNice( RheologyLimitID.StdyRateFullRange, LimitCheck.LoError, minSteadyStrainRateRads );
         }
 
        
@@ -373,9 +373,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             }
 
             SetLimitFlags( RheologyLimitID.AutoTensionFactor, LimitsRecord.LimitsFlags.Hide | LimitsRecord.LimitsFlags.InstrumentGeometry );
-            SetLimit( RheologyLimitID.AutoTensionFactor, LimitCheck.Minimum, 100 );
+            SetLimit( RheologyLimitID.AutoTensionFactor, LimitCheck.LoError, 100 );
             SetLimitFlags( RheologyLimitID.GeometryMass, LimitsRecord.LimitsFlags.Hide | LimitsRecord.LimitsFlags.InstrumentGeometry );
-            SetLimit(RheologyLimitID.Gap, LimitCheck.Maximum, 0.025);
+            SetLimit(RheologyLimitID.Gap, LimitCheck.HiError, 0.025);
             SetLimitFlags(RheologyLimitID.Gap, LimitsRecord.LimitsFlags.Axial | LimitsRecord.LimitsFlags.AllowZero);
 
             AddLimits(ClampRefDisplacementRange, (uint)(LimitsRecord.LimitsFlags.Hide | LimitsRecord.LimitsFlags.InstrumentGeometry| LimitsRecord.LimitsFlags.Axial),  _clampRefDisplacementLimits);

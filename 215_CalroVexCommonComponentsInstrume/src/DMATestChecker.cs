@@ -8,8 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
-using CalroVex.PublicInterfaces.Utils.Enums;
-using CalroVex.Utils.Log;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
@@ -84,7 +83,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			// scan for Range Repeat blocks, so each step knows how many loops it will actually execute...
 			for (int i = 0; i < p.StepCount; i++)
 			{
-				Procedure currentStep = p.GetStep(i);
+				Procedure currentStep = (Procedure)p.GetStep(i);
 				if (currentStep.ProcedureType == ProcedureType.Profile &&
 					(ProfileType)currentStep.RampType == ProfileType.RangeRepeat)
 				{
@@ -109,7 +108,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				for (int i = 0; i < p.StepCount; i++)
 				{
 					ptCount = 0;
-					Procedure currentStep = p.GetStep(i);
+					Procedure currentStep = (Procedure)p.GetStep(i);
 
 					if (currentStep.ProcedureType == ProcedureType.Profile)
 					{
@@ -181,7 +180,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			// enclosing (outer) repeat block first and deactivate it later..
 			for (int i = procedure.StepCount - 1; i >= 0; i--)
 			{
-				Procedure step = procedure.GetStep(i);
+				Procedure step = (Procedure)procedure.GetStep(i);
 				ScalarBucket stepBucket = step.ScalarPool.MainBucket;
 
 				if (step.ProcedureType == ProcedureType.Profile &&

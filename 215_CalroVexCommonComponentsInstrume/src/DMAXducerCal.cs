@@ -8,9 +8,8 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-using CalroVex.PublicInterfaces.PathMgr;
 using CalroVex.PublicInterfaces.Utils;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.ISLCode;
 using System.Diagnostics;
 using OpId = CalroVex.ISLCode.BaseOp.OpId;
@@ -92,8 +91,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     protected override void initScalars()
     {
       base.initScalars();
-      AppendScalar("CalStateDMA", CalStateDMAG, ValueStorageType.Enumerated);
-      AppendScalar("CalStateCmdDMA", CalStateCmdDMAG, ValueStorageType.Enumerated);
+      AppendScalar("CalStateDMA", CalStateDMAG, ValueStorageType.Enum);
+      AppendScalar("CalStateCmdDMA", CalStateCmdDMAG, ValueStorageType.Enum);
       AppendScalar("CurrNormFactorDMA", CurrForceFactorDMAG, ValueStorageType.Float);
       AppendScalar("ForceAppliedDMA", ForceAppliedDMAG, ValueStorageType.Float);
       AppendScalar("ForceMeasuredDMA", ForceMeasuredDMAG, ValueStorageType.Float);
@@ -415,7 +414,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
     private void Notify(String msg)
     {
-      ares.Notify(NotificationLevel.Info, TartInstrError.XducerNormCal, msg);
+      ares.Notify(NotificationLevel.Information, TartInstrError.XducerNormCal, msg);
     }
     
     //--------------------------------------------------------

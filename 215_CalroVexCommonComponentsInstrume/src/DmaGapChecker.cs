@@ -69,7 +69,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                                 Properties.Resources.ClampSizeMismatch,
                                 MessageBoxButtons.YesNo,
                                 MessageBoxIcon.Exclamation,
-                                string.Empty);
+                                string.Empty,
+                                () => DialogResult.No);
 
                             if (result == DialogResult.Yes)
                             {

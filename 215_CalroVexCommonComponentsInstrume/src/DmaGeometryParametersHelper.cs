@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.Analysis.Forms.PreTest;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentAresG2;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentRheometersGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using Convert = CalroVex.CommonComponents.General.ConvertUtilities;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {
@@ -28,17 +24,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             return new List<GeometryDimensionInformation>
                 {
                     // DMA geometries.
-                    new GeometryDimensionInformation {ScalarId = RheologyScalarIds.GeometryMass, OverriddenName = Properties.Resources.ClampMass},
-                    new GeometryDimensionInformation
-                        {ScalarId = TartScalarIds.ClampCompliance, OverriddenName = Properties.Resources.ClampCompliance},
-                    new GeometryDimensionInformation
-                        {ScalarId = TartScalarIds.FilmCompliance, OverriddenName = Properties.Resources.ClampCompliance},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.LinearStressConstant, OverriddenName = Properties.Resources.DMAStressConstant},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.LinearStrainConstant, OverriddenName = Properties.Resources.DMAStrainConstant},
-                    new GeometryDimensionInformation
-                        {ScalarId = RheologyScalarIds.ClampRefDisplacement, OverriddenName = Properties.Resources.DMAReferencePosition}
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.GeometryMass, Properties.Resources.ClampMass, Common.DataExportSchema.Geometry.ClampMass),
+                    GeometryDimensionInformation.CreateDouble(TartScalarIds.ClampCompliance, Properties.Resources.ClampCompliance, Common.DataExportSchema.Geometry.ClampCompliance),
+                    GeometryDimensionInformation.CreateDouble(TartScalarIds.FilmCompliance, Properties.Resources.ClampCompliance, Common.DataExportSchema.Geometry.ClampCompliance),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStressConstant, Properties.Resources.DMAStressConstant, Common.DataExportSchema.Geometry.StressConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStrainConstant, Properties.Resources.DMAStrainConstant, Common.DataExportSchema.Geometry.StrainConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.ClampRefDisplacement, Properties.Resources.DMAReferencePosition, Common.DataExportSchema.Geometry.ReferencePosition)
                 };
         }
 

@@ -46,7 +46,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 backOffPosn = dmaClamp.BackoffDistance;
                 PreloadDir = dmaClamp.PreloadDir;
                 if (dmaClamp.GeomType == SimpleStepGeomType.CantileverRotation)
-                    PreloadDir = dmaClamp.ClampMotorDirection == MotorDirectionOverride.Positive ? Preload.push : Preload.pull;
+                    PreloadDir = dmaClamp.ClampMotorDirection == MotorDirectionOverride.Positive ? Preload.Push : Preload.Pull;
                 SpacerThickness = spacerThickness;
 				pushState(GapZeroState.Initialize);
                 return true;
@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				case GapZeroState.Initialize: 
 					if (SkipInitialOffset)	{ waitTicks = 5;	pushState(GapZeroState.HoldPosn); }
 					else if (GapOp == BaseOp.OpId.idle)
-					{ doSteadyRate(PreloadDir == Preload.push ? offsetRate : -offsetRate); waitTicks = 10;	pushState(GapZeroState.HoldPosn); }
+					{ doSteadyRate(PreloadDir == Preload.Push ? offsetRate : -offsetRate); waitTicks = 10;	pushState(GapZeroState.HoldPosn); }
 					break;
 				case GapZeroState.HoldPosn:
 					doMotorStop(DMAMotorMode.Soft);
@@ -157,7 +157,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		{
 			// The back-off target lies on the side away from the sample: below the zero for pull,
 			// above it for push.
-			double bp = CalculatedZeroPosition + (PreloadDir == Preload.pull ? -backOffPosn : backOffPosn);
+			double bp = CalculatedZeroPosition + (PreloadDir == Preload.Pull ? -backOffPosn : backOffPosn);
 			return doAbsPos(bp);
 		}
 	}

@@ -1,11 +1,11 @@
 using System;
 using CalroVex.Utils;
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.CommonComponents.Analysis.Calculator;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

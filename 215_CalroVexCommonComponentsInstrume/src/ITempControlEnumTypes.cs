@@ -379,7 +379,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// Error.
         /// </summary>
-        Error
+        Error,
+        FillOn = 7,
+        FillWaitStable = 8,
+        AirRapidCool = 9,
+        GasRapidCool = 10,
+        RapidCool = 11,
 
     }
 }

@@ -120,26 +120,26 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             string sOut;
             switch (s.StorageType)
             {
-                case ValueStorageType.INT:
+                case ValueStorageType.Int:
                     sOut = s.GetInt().ToString();
                     break;
-                case ValueStorageType.LONG:
+                case ValueStorageType.Long:
                     sOut = s.GetLong().ToString() + "L";
                     break;
-                case ValueStorageType.SHORT:
+                case ValueStorageType.Short:
                     sOut = s.GetShort().ToString() + "s";
                     break;
-                case ValueStorageType.UINT:
+                case ValueStorageType.UInt:
                     sOut = "0x" + s.GetUInt().ToString("X");
                     break;
-                case ValueStorageType.ULONG:
+                case ValueStorageType.ULong:
                     sOut = this.formatULong(s.GetULong(), td);
                     break;
-                case ValueStorageType.USHORT:
+                case ValueStorageType.UShort:
                     sOut = "0x" + s.GetUShort().ToString("X") + "s";
                     break;
-                case ValueStorageType.FLOAT:
-                case ValueStorageType.DOUBLE:
+                case ValueStorageType.Float:
+                case ValueStorageType.Double:
                     // List items are joined with "|" and the last item is followed by a "|" too,
                     // so 1.5 and 2 give "1.5|2|". Unlike the scalar branch, these use the current
                     // culture.

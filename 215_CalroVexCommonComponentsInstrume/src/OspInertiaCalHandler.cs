@@ -8,7 +8,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     using CommonComponents.ResultsHandler.InstrumentGeneral;
     using CommonComponents.Variables;
 
-    using NotificationLevel = CalroVex.PublicInterfaces.Utils.Enums.NotificationLevel;
+    using NotificationLevel = CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel;
 
     using SimpleStep;
     using AresLink.TartDBWrapper;
@@ -199,7 +199,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // The comparison is done in float, because the instrument stores single precision.
             bool result = instrVal.EqualishTo((float)calcValue);
             if (result)
-                instr.Notify(NotificationLevel.Info, TartInstrError.CalValidated, td.ToString());
+                instr.Notify(NotificationLevel.Information, TartInstrError.CalValidated, td.ToString());
             else
                 instr.Notify(NotificationLevel.Error, TartInstrError.CalValidateFailed, td.ToString());
 

@@ -47,8 +47,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         public ResultsMatrix BuildMatrix(double scaleFactor)
         {
             ResultsMatrix rm = new ResultsMatrix();
-            rm.AddVariable(RheologyVariableConstants.ProcedureMeasurementTime, ValueStorageType.Float64);
-            rm.AddVariable(id, ValueStorageType.Float64);
+            rm.AddVariable(RheologyVariableConstants.ProcedureMeasurementTime, ValueStorageType.Double);
+            rm.AddVariable(id, ValueStorageType.Double);
             // The last logged sample is left out: five samples give four points; with fewer than
             // two samples the matrix has no points.
             int count = x.Count - 1;
@@ -80,8 +80,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // after it.
             this.ScaleFactor = 1.0; 
             rm = new ResultsMatrix();
-            rm.AddVariable(RheologyVariableConstants.ProcedureMeasurementTime, ValueStorageType.Float64);
-            rm.AddVariable(id, ValueStorageType.Float64);
+            rm.AddVariable(RheologyVariableConstants.ProcedureMeasurementTime, ValueStorageType.Double);
+            rm.AddVariable(id, ValueStorageType.Double);
         }
 
         public double ScaleFactor { get; set; }

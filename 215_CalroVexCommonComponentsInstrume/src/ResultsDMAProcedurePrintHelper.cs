@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     // switch and reaches the empty result at the end.
                     switch ((OscillationRampType)firstStep.RampType)
                     {
-                        case OscillationRampType.FREQUENCY:
+                        case OscillationRampType.Frequency:
                             // The list returned here is the shared static table, not a copy.
                             // Callers must only read it: adding or removing entries would change
                             // the labels for every later print of this test kind.
@@ -108,8 +108,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     {
                         // Creep and recovery print with the same table, so relabelling one also
                         // relabels the other.
-                        case StepRampType.CREEP:
-                        case StepRampType.RECOVERY:
+                        case StepRampType.Creep:
+                        case StepRampType.Recovery:
                             return _creep;
                         case StepRampType.CREEP_TTS:
                             return _creepTTS;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using Flee.PublicTypes;
-using TartDBWrapper;
+using CalroVex.AresLink.TartDBWrapper;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;

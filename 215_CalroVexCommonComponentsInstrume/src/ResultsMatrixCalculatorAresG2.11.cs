@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 
-using CalroVex.CommonComponents.InstrumentAresG2.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Variables;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.Variables;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.SimpleStep;

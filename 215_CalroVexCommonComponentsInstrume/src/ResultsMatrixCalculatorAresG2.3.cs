@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
@@ -661,11 +662,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 (variable == TartVariableConstants.AresG2NormalTransducerText) ||
                 (variable == TartVariableConstants.Bitflags2DataText))
             {
-                return ValueStorageType.binaryOriginal;
+                return ValueStorageType.Binary;
             }
             else if (variable == TartVariableConstants.AresG2TransducerRange)
             {
-                return ValueStorageType.integer;
+                return ValueStorageType.Int;
             }
             else
             {

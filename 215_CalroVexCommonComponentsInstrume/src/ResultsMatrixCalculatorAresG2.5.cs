@@ -3,7 +3,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.Analysis.CyclicData;  // For 3D Postprocessing Delegates
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

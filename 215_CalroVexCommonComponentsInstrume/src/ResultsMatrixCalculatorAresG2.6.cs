@@ -6,7 +6,6 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
-using AppCommonPublicInterfaces;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -513,11 +513,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // current gap.
             if ( isDmat )
             {
-                linearRate = GetLinearRateFactor( gapAtStart, ref linearRateOutput );
+                linearRate = GetLinearRateFactor( gapAtStart, out linearRateOutput );
             }
             else
             {
-                linearRate = GetLinearRateFactor( gapPosition, ref linearRateOutput );
+                linearRate = GetLinearRateFactor( gapPosition, out linearRateOutput );
             }
 
             RegisterResult( variableIndex, pointNumber, transducerPosition * linearRate );
@@ -652,11 +652,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             double linearRateOutput = 0;
             if ( isDmat )
             {
-                linearRate = GetLinearRateFactor( gapAtStart, ref linearRateOutput );
+                linearRate = GetLinearRateFactor( gapAtStart, out linearRateOutput );
             }
             else
             {
-                linearRate = GetLinearRateFactor( gap, ref linearRateOutput );
+                linearRate = GetLinearRateFactor( gap, out linearRateOutput );
             }
 			
             RegisterResult( variableIndex, pointNumber, transducerPosition * linearRate );

@@ -3,24 +3,13 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.Analysis.Vocabulary;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.LocalInstrumentControlsHandler;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.ProcedureSetup;
-using CalroVex.CommonComponents.Rheology;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.RheologyGeneral.Commands.Tzero;
-using CalroVex.CommonComponents.RheologyGeneral.ResultsHandler;
-using CalroVex.CommonComponents.RHECompAresG2;
-using CalroVex.CommonComponents.RheologyGeneral.Variables;
-using Common = CalroVex.CommonComponents.Rheology.Common;
-using IListSource = CalroVex.CommonComponents.RheologyGeneral.Procedures.IListSource;
 using ResultsMatrix = CalroVex.CommonComponents.ResultsHandler.ResultsMatrix;
-using Step = CalroVex.CommonComponents.RheologyGeneral.Procedures.Step;
 
 #endregion
 

@@ -6,6 +6,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     using CalroVex.CommonComponents.RheologyGeneral;
     using CalroVex.CommonComponents.ResultsHandler;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+    using Immutable2;
+    using CalroVex.Common.General.EAVDataFormat;
+    using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
     /// <summary>
     /// This class encapsulates the SampleAresG2 information (extends the base sample diagnostic info)
@@ -117,7 +120,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <param name="log">log to report to</param>
         /// <param name="o">optional object to add back reference</param>
         /// <returns>true if successful</returns>
-        public override bool FastRead(System.IO.BinaryReader reader, IFastSerializationLog log, object o)
+        public override bool Read(System.IO.BinaryReader reader, IFastSerializationLog log, object o)
         {
             lock (Key)
             {
@@ -144,16 +147,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         /// <param name="writer">writer to write to</param>
         /// <param name="o">optional object to add back reference</param>
-        public override void FastWrite(System.IO.BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (Key)
             {
-                // The written version is always 2, so reloading this data never repeats the
-                // density upgrade.
-                FastSerializationWriteHelper2 helper = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-                helper.PreWrite();
-                FastWriteContent(writer, o);
-                helper.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
@@ -168,7 +166,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <returns>true if successful</returns>
         private bool FastReadContent(System.IO.BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
-            bool returnVal = base.FastRead(reader, log, o);
+            bool returnVal = base.Read(reader, log, o);
 
             // upgrade scalar value from 1.0 to 1000 within FW
             if (thisVersion == 1)
@@ -185,9 +183,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         /// <param name="writer">writer to write to</param>
         /// <param name="o">optional object to add back reference</param>
-        private void FastWriteContent(System.IO.BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
 
         #region Private Fields

@@ -6,9 +6,8 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 
-using RenmeDor;
 
-using TartDB = CalroVex.AresLink.TartDBWrapper;
+using TartDBWrapper = CalroVex.AresLink.TartDBWrapper;
 using TdbSaveDef = CalroVex.AresLink.Toc09Def;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
@@ -75,9 +74,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         private bool pushTartDouble(TdbSaveDef.TocDef td, double d)
         {
-            TartDB.ISuperTartDB stb = (Instr as AresG2Instrument).SuperTart;
-            TartDB.TartCast tc = stb.GetObjType(td);
-            if (tc == TartDB.TartCast.TAR_FLOAT)
+            TartDBWrapper.ISuperTartDB stb = (Instr as AresG2Instrument).SuperTart;
+            TartDBWrapper.TartCast tc = stb.GetObjType(td);
+            if (tc == TartDBWrapper.TartCast.TAR_FLOAT)
             {
                 stb.SetObject(td, (float)d);
                 stb.PushObjectToServer(td);

@@ -292,8 +292,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // Scalars with no range id keep the infinite default limits.
                 if (def.RangeId != Guid.Empty)
                 {
-                    limits.GetLimit(def.RangeId, ResultsHandler.InstrumentGeneral.LimitCheck.HardLowLimit, out minValue);
-                    limits.GetLimit(def.RangeId, ResultsHandler.InstrumentGeneral.LimitCheck.HardHighLimit, out maxValue);
+                    limits.GetLimit(def.RangeId, ResultsHandler.InstrumentGeneral.LimitCheck.LoError, out minValue);
+                    limits.GetLimit(def.RangeId, ResultsHandler.InstrumentGeneral.LimitCheck.HiError, out maxValue);
                 }
             }
         }

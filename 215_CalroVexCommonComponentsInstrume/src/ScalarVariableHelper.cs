@@ -137,17 +137,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             switch (s.StorageType)
             {
-                case ValueStorageType.INT:
-                case ValueStorageType.FLOAT:
+                case ValueStorageType.Int:
+                case ValueStorageType.Float:
                     tb.Text = vDisp.Format(s.GetDouble(), this.variablesHandler.VariablePreferences,
                         null, false, 0, false);
                     break;
 
-                case ValueStorageType.BOOL:
+                case ValueStorageType.Bool:
                     tb.Text = s.GetInt().ToString();
                     break;
 
-                case ValueStorageType.STRING:
+                case ValueStorageType.String:
                     tb.Text = s.GetString();
                     break;
 
@@ -178,8 +178,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             switch (s.StorageType)
             {
-                case ValueStorageType.INT:
-                case ValueStorageType.FLOAT:
+                case ValueStorageType.Int:
+                case ValueStorageType.Float:
                     // The supplied value is used only if it is already the right boxed type; an
                     // int passed for a FLOAT scalar shows as 0, not its value.
                     double dVal = o is double ? (double)o : 0.0;
@@ -187,12 +187,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         null, false, 0, false);
                     break;
 
-                case ValueStorageType.BOOL:
+                case ValueStorageType.Bool:
                     int iVal = o is int ? (int)o : 0;
                     tb.Text = iVal.ToString();
                     break;
 
-                case ValueStorageType.STRING:
+                case ValueStorageType.String:
                     tb.Text = o is string ? (string)o : "";
                     break;
 

@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		{
 			for (int i = 0; i < proc.StepCount; i++)
 			{
-				Procedure nextStep = proc.GetStep(i);
+				Procedure nextStep = (Procedure)proc.GetStep(i);
 				if (nextStep.ProcedureType == procType
 					&& nextStep.RampType == rampType)
 					return nextStep;

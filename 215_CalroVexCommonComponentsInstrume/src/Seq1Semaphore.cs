@@ -1,5 +1,5 @@
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.SimpleStep;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.Common.PublicInterfaces.Guardian;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 

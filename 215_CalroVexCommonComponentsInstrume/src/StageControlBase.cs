@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using Geometries = CalroVex.CommonComponents.RheologyGeneral.Geometries;
+using RheologyGeometries = CalroVex.CommonComponents.RheologyGeneral.Geometries;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {
@@ -277,10 +277,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 if (HasTrimGap)
                 {
                     var geom = ((IInstrumentGeometry)Instr).GeometryManager.SelectedGeometry;
-                    if (geom is Geometries.ParallelPlate)
-                        return (geom as Geometries.ParallelPlate).TrimGap;
-                    else if (geom is Geometries.ConeAndPlate)
-                        return (geom as Geometries.ConeAndPlate).TrimGap;
+                    if (geom is RheologyGeometries.ParallelPlate)
+                        return (geom as RheologyGeometries.ParallelPlate).TrimGap;
+                    else if (geom is RheologyGeometries.ConeAndPlate)
+                        return (geom as RheologyGeometries.ConeAndPlate).TrimGap;
                 }
                 return 0;
             }
@@ -296,9 +296,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     var geom = (Instr as IInstrumentGeometry).GeometryManager.SelectedGeometry;
                     if (geom != null)
                     {
-                        if (geom is Geometries.ParallelPlate)
+                        if (geom is RheologyGeometries.ParallelPlate)
                             return true;
-                        else if (geom is Geometries.ConeAndPlate)
+                        else if (geom is RheologyGeometries.ConeAndPlate)
                             return true;
                     }
                 }
@@ -314,9 +314,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     var geomg = (Instr as IInstrumentGeometry).GeometryManager.SelectedGeometry;
                     // The is check already rules out null, so the null test that follows always
                     // passes.
-                    if (geomg is Geometries.RheologyGeometry)
+                    if (geomg is RheologyGeometries.RheologyGeometry)
                     {
-                        var geom = geomg as Geometries.RheologyGeometry;
+                        var geom = geomg as RheologyGeometries.RheologyGeometry;
                         if (geom != null)
                         {
                             // A geometry has a gap only when it defines a gap dimension id.

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using CalroVex.PublicInterfaces.Utils;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 #endregion // Namespace Using Directives
 

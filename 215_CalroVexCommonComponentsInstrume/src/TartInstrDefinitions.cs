@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         }
       try
         {
-        VariablesManager.Instance.LoadVariables("TartVariables.xml", "InstrumentAresG2", asm, GetType());
+        VariablesManager.Instance.LoadVariables("TartVariables.xml", "InstrumentAresG2", asm, GetType().Namespace);
         }
       catch (System.Exception e)
         {

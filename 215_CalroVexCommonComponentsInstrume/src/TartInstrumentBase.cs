@@ -8,16 +8,16 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Utils;
 using CalroVex.AresLink;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.PublicInterfaces.Utils;
 using CalroVex.Utils;
-using CalroVex.Vmb.Common;
 using CalroVex.ISLCode;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.ISLCode.BinOp;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using OpId = CalroVex.ISLCode.BaseOp.OpId;
 
 #pragma warning disable 1591, 67, 169
 namespace CalroVex.CommonComponents.InstrumentAresG2
@@ -234,10 +234,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
     public InstrumentType InstrumentType
     {
-      // Every type not listed here, including all AresG2 variants, maps to Ares.
-      get
-      {
-        switch( InstrType )
+      get { return GetInstrumentType( InstrType ); }
+    }
+
+    /// <summary>
+    /// Every type not listed here, including all AresG2 variants, maps to Ares.
+    /// </summary>
+    public static InstrumentType GetInstrumentType( TartInstrType tartType )
+    {
+        switch( tartType )
         {
           case TartInstrType.RSAG2:
           case TartInstrType.RSAG2Offline: 
@@ -252,22 +257,24 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
           default:
               return InstrumentType.Ares;
         }
-      }
     }
 
     public ScriptState InstrScriptState { get; set; }
 
     public string InstrumentTypeName
     {
-      get
-      {
-        // DMA850 is spelled out here; other types use the enum name, which also names the user
-        // sub-folder built in the constructor.
-        if (InstrumentType == InstrumentType.DMA850)
-          return "DMA850";
-        else
-        return InstrumentType.ToString();
-      }
+      get { return GetInstrumentTypeName( InstrType ); }
+    }
+
+    public static string GetInstrumentTypeName( TartInstrType tartType )
+    {
+      InstrumentType instrumentType = GetInstrumentType( tartType );
+      // DMA850 is spelled out here; other types use the enum name, which also names the user
+      // sub-folder built in the constructor.
+      if (instrumentType == InstrumentType.DMA850)
+        return "DMA850";
+      else
+        return instrumentType.ToString();
     }
 
     public string SerialNumber { get; set; }

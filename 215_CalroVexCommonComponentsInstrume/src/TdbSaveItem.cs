@@ -66,22 +66,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
           {
           switch (s.StorageType)
             {
-            case ValueStorageType.DoubleType:
-            case ValueStorageType.FloatType:
+            case ValueStorageType.Double:
+            case ValueStorageType.Float:
               double dVal = s.GetNumericValue();
               Value = dVal.ToString();
               break;
-            case ValueStorageType.IntegerType:
+            case ValueStorageType.Int:
               int iVal = s.GetInt();
               Value = iVal.ToString();
               break;
             case ValueStorageType.String:
               Value = s.GetString();
               break;
-            case ValueStorageType.UnsignedInteger:
+            case ValueStorageType.UInt:
               Value = "0x" + s.GetUInt().ToString("X");
               break;
-            case ValueStorageType.LongType:
+            case ValueStorageType.Long:
               // Info date tags store a file time in the long, so they are shown as a date rather
               // than as hex.
               if (isInfoDate(td))

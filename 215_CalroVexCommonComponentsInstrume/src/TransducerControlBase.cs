@@ -36,18 +36,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // The Contains checks let initScalars run for several instances without registering
             // the same scalar twice in the shared manager.
             if (!ScalarManager2.Instance.Contains(CntrlXducerTqMaxG))
-                ScalarManager2.Instance.Append(CntrlXducerTqMaxG, ValueStorageType.Floats,
-                                              SuperValueType.Torque, true);
+                ScalarManager2.Instance.Append(CntrlXducerTqMaxG, ValueStorageType.Float,
+                                              SuperValueType.Value, true);
 
             if (!ScalarManager2.Instance.Contains(CntrlXducerNormMaxG))
-                ScalarManager2.Instance.Append(CntrlXducerNormMaxG, ValueStorageType.Floats,
-                                               SuperValueType.Force, true);
+                ScalarManager2.Instance.Append(CntrlXducerNormMaxG, ValueStorageType.Float,
+                                               SuperValueType.Value, true);
 
-            // The id is stored as Integers; the Force type is only its registered type and not a
-            // force value.
             if (!ScalarManager2.Instance.Contains(CntrlXducerIdG))
-                ScalarManager2.Instance.Append(CntrlXducerIdG, ValueStorageType.Integers,
-                                               SuperValueType.Force, true);
+                ScalarManager2.Instance.Append(CntrlXducerIdG, ValueStorageType.Int,
+                                               SuperValueType.Value, true);
 
             //Shared
             Bucket.Add(TartScalarIds.CntrlXducerStatG);

@@ -250,14 +250,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
                 // A throwaway results file is used to find which variables a zone of this
                 // procedure and ramp type would hold; it is disposed at the end of the block.
-                ResultsZone newZone = dummyResults.AddZone(procedureType, ResultsFile.AddDefaultVariables.None, false, false);
+                IResultsZone newZone = dummyResults.AddZone(procedureType, ResultsFile.AddDefaultVariables.None, false, false);
 
                 ICloneable cln = geometry as ICloneable;
 
                 // The geometry is cloned so the dummy results never own the caller's geometry; a
                 // geometry that cannot be cloned leaves the default.
                 if (cln != null)
-                    dummyResults.Geometry = cln.Clone() as IGeometry;
+                    dummyResults.SetGeometry(cln.Clone() as IGeometry);
 
                 newZone.RampType = rampType;
 
@@ -311,7 +311,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         case OtherRampType.Extension:
                             retval.AddRange(extRepeatVars);
                             break;
-                        case OtherRampType.Deta:
+                        case OtherRampType.DETA:
                             //The DETA Repeat stuff is different since the variables don't all depend on the geometry.
                             break;
                     }
@@ -335,7 +335,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             V.SetVariableIds(varList);
         }
 
-        private static List<Guid> getVariables(ResultsZone zone)
+        private static List<Guid> getVariables(IResultsZone zone)
         {
             ResultsMatrix matrix = zone.Matrix;
 

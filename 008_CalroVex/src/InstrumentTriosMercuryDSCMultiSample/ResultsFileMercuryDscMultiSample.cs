@@ -337,10 +337,10 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
             // removed.
             return procedure.SignalSection
                 .Select(signal => new { signal, localizedString = signalDictionary.TryGetValue(signal, out var value) ? value : ((DSCSignalIds)signal).ToString().Remove(0, 2) })
-                .Select(e => ParameterInformation.CreateString(e.localizedString,
-                    exportName: string.Format(Resources.Signal,
+                .Select(e => ParameterInformation.CreateString(e.localizedString, null,
+                    string.Format(Resources.Signal,
                                     (procedure.SignalSection.IndexOf(e.signal) + 1)),
-                    exportCategory: "Signal"));
+                    Guid.Empty, "Signal"));
         }
     }
 }

@@ -15,6 +15,10 @@ namespace ElectroForce.FileSyncing.Syncing
         Ready,
         Syncing,
         Done,
-        Error
+        Error,
+        Complete = Done,
+        NotRunning = Ready,
+        Running = Syncing,
+        AlreadyCompleted
     }
 }

@@ -217,8 +217,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationTransforms
                 weightedPan = (ResultsFileMercuryTGA)fileList[1];
 
                 // Set file names. May be overridden later depending on OS preferences.
-                analysisFile.Zones[0].Name = fileList[0].Name;
-                analysisFile.Zones[1].Name = fileList[1].Name;
+                analysisFile[0].Name = fileList[0].Name;
+                analysisFile[1].Name = fileList[1].Name;
             }
             // These lookups depend on the zones created above carrying the same procedure GUIDs.
             // If two files share a GUID, both lookups may resolve to the same zone.
@@ -366,7 +366,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationTransforms
                     MainAppNotify.NotifyNoDialogDebug(String.Format("Right Limit in matrix {0}, Right limit from get Double {1}", zoneMatrix.GetFloat(xVar, zoneMatrix.PointCount - 1), zoneMatrix.GetDouble(xVar, zoneMatrix.PointCount - 1)));
 
                 }
-                model.Start();
+                model.Start(AnalysisModelThreading.Current);
 
 
                 // Parameter index 1 is read as the slope of the straight-line model. The fit runs

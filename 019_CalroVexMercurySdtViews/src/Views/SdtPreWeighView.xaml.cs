@@ -54,7 +54,7 @@ namespace CalroVex.MercurySdtViews.Views
                     cntrl.ContentTemplate = dataTemplate;
                     // PreWeighPans must hold at least rows times columns entries, or this index
                     // throws.
-                    cntrl.DataContext = this.ViewModel.Model.InstrumentService.Transducer.PreWeigh.PreWeighPans[number - 1];
+                    cntrl.DataContext = ((CalroVex.InstrumentMercurySdt.Nodes.Transducer.ISDTTransducer)this.ViewModel.Model.InstrumentService.Transducer).PreWeigh.PreWeighPans[number - 1];
 
                     if (cntrl.DataContext is IPreWeighPan pan)
                     {
@@ -123,7 +123,7 @@ namespace CalroVex.MercurySdtViews.Views
                 }
 
                 //// toggle the pan
-                IPreWeighPan selectedPan = this.ViewModel.Model.InstrumentService.Transducer.PreWeigh.PreWeighPans.Find(trayPan => trayPan.TrayNumber == pan.TrayNumber);
+                IPreWeighPan selectedPan = ((CalroVex.InstrumentMercurySdt.Nodes.Transducer.ISDTTransducer)this.ViewModel.Model.InstrumentService.Transducer).PreWeigh.PreWeighPans.Find(trayPan => trayPan.TrayNumber == pan.TrayNumber);
                 // The selection is toggled on the pan found in the model list by tray number, not
                 // on the data context object.
                 selectedPan.IsSelected = !selectedPan.IsSelected;

@@ -23,7 +23,11 @@ namespace CalroVex.InstrumentMercurySa.Nodes
     {
         Empty,
         Lower,
-        Upper
+        Upper,
+        // Names the weight calibration screens use for the same steps
+        Weight1 = Empty,
+        Weight2 = Lower,
+        Weight3 = Upper
     }
 
     /// <summary>
@@ -252,12 +256,12 @@ namespace CalroVex.InstrumentMercurySa.Nodes
         }
 
         /// <summary>
-        /// Throws if FEP is not an SAFepNode, because the cast result is used without a null check.
+        /// Throws if FEP is not an IMercurySAAFep, because the cast result is used without a null check.
         /// </summary>
         public void UpdateStatesFromGetStatus(SAFepGetWeightCalStatusResponse response)
         {
             CurrentCalMode = response.CalibrationType;
-            (_instrument.FEP as SAFepNode).CurrentCalibrationState = response.CalibrationState;
+            (_instrument.FEP as IMercurySAAFep).CurrentCalibrationState = response.CalibrationState;
             if (response.CalibrationPoint == WeightCalibrationPoint.Empty)
             {
                 CurrentCalibrationPoint = WeightCalStep.Empty;
@@ -276,7 +280,7 @@ namespace CalroVex.InstrumentMercurySa.Nodes
         public void UpdateStatesFromStatus(MercuryTransducerWeightCalStatus status)
         {
             CurrentCalMode = status.CalibrationType;
-            (_instrument.FEP as SAFepNode).CurrentCalibrationState = status.CalibrationState;
+            (_instrument.FEP as IMercurySAAFep).CurrentCalibrationState = status.CalibrationState;
             if (status.CalibrationPoint == WeightCalibrationPoint.Empty)
             {
                 CurrentCalibrationPoint = WeightCalStep.Empty;

@@ -65,6 +65,12 @@ namespace CalroVex.CommonComponents.Graph.Axis
         None,
         AllTicks,
         OuterTicksOnly,
+        Major,
+        ValuesAndUnits,
+        AllTicksLabeled,
+        LabelOnMajorTicks,
+        Normal,
+        Numeric,
     }
 
     [System.ComponentModel.TypeConverter(typeof(Graph.PropertyHandling.GraphLocalizedEnumConverter))]

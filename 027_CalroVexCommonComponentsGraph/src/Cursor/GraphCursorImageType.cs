@@ -9,6 +9,10 @@ namespace CalroVex.CommonComponents.Graph.Cursor
         Line = 0,
         Anchor,
         Rotate,
-        Analysis
+        Analysis,
+        VdownTriangle,
+        PointMarker,
+        LeftRight,
+        UpDown
     }
 }

@@ -27,5 +27,17 @@ namespace CalroVex.CommonComponents.Graph.Cursor
         StickyYCursor = 0x0400,
         DrawCrossHair = 0x0800,
         XAndY = X | Y,
+        ArbitraryLine = 4096,
+        Perpendicular2Axes = 8192,
+        // Styles the main program's callers use (issue 33).
+        Bit0 = X,
+        AddPlugin = 0x4000,
+        Dashed = 0x8000,
+        DownTriangleLine = 0x10000,
+        LineAnalysis = 0x20000,
+        LineVerticalTransient = 0x40000,
+        MinMaxValue = 0x80000,
+        OneWayVertical = 0x100000,
+        StyleV_DownTriangle = 0x200000,
     }
 }

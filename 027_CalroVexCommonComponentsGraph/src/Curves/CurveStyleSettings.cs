@@ -29,7 +29,13 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// <summary>
         /// Every bit, the highest valid value.
         /// </summary>
-        All = Color | Symbol | ExtraSymbol | LineStyle | Manual
+        All = Color | Symbol | ExtraSymbol | LineStyle | Manual,
+        Same = None,
+        Colors = Color,
+        Sequential = 32,
+        LineThicknesses = 64,
+        Invisibilites = 128,
+        FileLineTypes = 256
     }
     #endregion CurveStyleSettings - defines how automatic settings are used when a new results file is added
 
@@ -181,7 +187,26 @@ namespace CalroVex.CommonComponents.Graph.Curves
         Curve,
         Points,
         ContiguousPoints,
-        SinglePoint
+        SinglePoint,
+        AllShown,
+        Automatic,
+        File,
+        Hidden,
+        RedAsterisk,
+        All,
+        Associate,
+        AssociateAndAutoSegment,
+        CanBeSelected,
+        DoNotAllowMultiSelect,
+        Manual,
+        SnapToPoints,
+        // Members the main program's callers use (issue 33).
+        Cursor = 1000,
+        DataFile = 1001,
+        Multiple = 1002,
+        RangeOnly = 1003,
+        Single = 1004,
+        Yes = 1005,
     }
 
     public enum GraphCurveMoveType
@@ -192,7 +217,17 @@ namespace CalroVex.CommonComponents.Graph.Curves
         CurveXAndY,
         PointXOnly,
         PointYOnly,
-        PointXAndY
+        PointXAndY,
+        Active,
+        Independent,
+        Copy,
+        DoNotAllowMove,
+        Manual,
+        MoveNone,
+        OnlyX,
+        // Members the main program's callers use (issue 33).
+        Both = CurveXAndY,
+        Horizontal = CurveXOnly,
     }
 
     /// <summary>
@@ -249,6 +284,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
     [Flags]
     public enum PointStampContents
     {
+        None = 0,
         X = 0x00000001,
         Time = 0x00000002,
         Temperature = 0x00000004,

@@ -86,7 +86,29 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
     public enum GraphSuspendRedraw
     {
         No = 0,
-        Yes = 1
+        Yes = 1,
+        // Names the main program's callers use; each suspends the redraw like Yes, None like No.
+        None = No,
+        All = Yes,
+        Append = Yes,
+        Both = Yes,
+        Content = Yes,
+        DisableRedraw = Yes,
+        ForSelection = Yes,
+        Force = Yes,
+        High = Yes,
+        IfNotSuspended = Yes,
+        Lock = Yes,
+        LockUpdatesDuringRender = Yes,
+        Normal = Yes,
+        On = Yes,
+        RedrawAndLayout = Yes,
+        Self = Yes,
+        SuspendGraphAutoScaling = Yes,
+        SuspendRegenerateObjectsAndRedraw = Yes,
+        WhileLocked = Yes,
+        Y = Yes,
+        YesIfVisibleResumeOnUnlock = Yes,
     }
 
     /// <summary>
@@ -167,7 +189,11 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
     {
         ObjectChanged,
         SelectedPointsChanged,
-        ObjectRemoved
+        ObjectRemoved,
+        // Members the main program's callers use (issue 33).
+        Deselected = 1000,
+        DeselectedAll = 1001,
+        Selected = 1002,
     }
 
     public enum ObjectSelectionType

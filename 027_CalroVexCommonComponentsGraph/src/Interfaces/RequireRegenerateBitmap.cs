@@ -29,6 +29,8 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
 		/// <summary>
 		/// Only the background bitmap needs drawing again.
 		/// </summary>
-		Background = 4
+		Background = 4,
+		// Members the main program's callers use (issue 33).
+		CurvesOnly = 1000,
 	}
 }

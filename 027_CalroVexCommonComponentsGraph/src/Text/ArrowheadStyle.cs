@@ -43,5 +43,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 		/// Horizontal line.
 		/// </summary>
 		HorizontalLine = 6,
+		Filled = 7,
+		FilledArrow = 8,
 	}
 }

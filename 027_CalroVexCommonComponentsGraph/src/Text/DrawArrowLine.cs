@@ -22,6 +22,10 @@ namespace CalroVex.CommonComponents.Graph.Text
 		/// <summary>
 		/// Arrowhead positioned on a curve.
 		/// </summary>
-		ArrowheadOnly
+		ArrowheadOnly,
+		ToFirstPointInZone,
+		YAxisToEndPoint,
+		// Members the main program's callers use (issue 33).
+		UseDrawArrowLineValue = 1000,
 	}
 }

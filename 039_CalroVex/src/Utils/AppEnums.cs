@@ -8,7 +8,8 @@ namespace CalroVex.Utils
         Trios,
         FastTrack,
         Other,
-        Script
+        Script,
+        TabbedModern
     }
 
     /// <summary>
@@ -30,7 +31,9 @@ namespace CalroVex.Utils
         /// Save level for view settings, either minimal or full.
         /// </summary>
         Minimum,
-        Full
+        Full,
+        All = Full,
+        Temporary = Minimum
     }
 
     public enum ApplicationDataScope
@@ -46,7 +49,14 @@ namespace CalroVex.Utils
         Department = AllUsers,
         Shared = AllUsers,
         Local = CurrentUser,
-        App = AllUsers
+        App = AllUsers,
+        ApplicationData = CurrentUser,
+        Machine = AllUsers,
+        Global = AllUsers,
+        All = AllUsers,
+        System = AllUsers,
+        Local_User = CurrentUser,
+        ThisUser = CurrentUser
     }
 
     public enum DocumentType
@@ -69,7 +79,14 @@ namespace CalroVex.Utils
         BqrMethod,
         TriosMercuryData,
         ResultCopy = Results,
-        Thermal = 14
+        Thermal = 14,
+        Script = 15,
+        TaScript = Script,
+        Result = Results,
+        ResultsDocument = Results,
+        ResultsFile = Results,
+        Data = Results,
+        DataFile = Procedure
     }
 
     public enum DocumentViewType
@@ -82,7 +99,13 @@ namespace CalroVex.Utils
         ExperimentGeometryNotRun,
         ExperimentGeometryRun,
         SampleNotRun,
-        SampleRun
+        SampleRun,
+        // Members the main program's callers use (issue 33).
+        Dialog = 1000,
+        DialogPanelAdd = 1001,
+        DialogPanelEdit = 1002,
+        DialogPanelSampleAdd = 1003,
+        DialogPanelSampleEdit = 1004,
     }
 
     public enum FlowControlCommand

@@ -49,7 +49,7 @@ namespace CalroVex.Utils
 
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public string ImageName { get; protected set; }
+        public string ImageName { get; set; }
 
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]

@@ -130,6 +130,11 @@ namespace CalroVex.Utils
         /// Short is the file name alone. Long is the full path with the file name.
         /// </summary>
         Short,
-        Long
+        Long,
+        DocsTab,
+        // Members the main program's callers use (issue 33).
+        FileName = Short,
+        FullNameWithSessionModifiedIndicator = 1001,
+        FullPath = Long,
     }
 }

@@ -9,6 +9,9 @@ namespace CalroVex.Utils
   {
     Label = 0,
     Progress = 1,
+    StatusBarLabel = Label,
+    StatusLabel = Label,
+    ProgressBar = Progress,
   }
 
   public enum StatusBarPosition
@@ -17,6 +20,10 @@ namespace CalroVex.Utils
     Right = 1,
     left = Left,
     right = Right,
+    // Members the main program's callers use (issue 33).
+    Extended = 1000,
+    Main = 1001,
+    Middle = 1002,
   }
 
   /// <summary>

@@ -22,9 +22,17 @@ namespace CalroVex.Utils
             get { return MainApp.App as INotifyable2; }
         }
 
+        /// <summary>
+        /// With log false, a notification that has no running application to go to is dropped
+        /// instead of being written to the trace output.
+        /// </summary>
         public static void NotifyDialog(NotificationLevel level, ushort code, string message, Exception e = null,
-            bool addPleaseContactTA = false, bool waitForUserResponseIfNonUIThread = false, bool ensureDialogOnTop = true)
+            bool addPleaseContactTA = false, bool waitForUserResponseIfNonUIThread = false, bool ensureDialogOnTop = true, bool log = true)
         {
+            if (!log && Notifier == null)
+            {
+                return;
+            }
             NotifyDialog(level, code, message, null, e, addPleaseContactTA, waitForUserResponseIfNonUIThread, ensureDialogOnTop);
         }
 
@@ -76,12 +84,19 @@ namespace CalroVex.Utils
             NotifyDialog(NotificationLevel.Debug, DebugNotificationCode, message, clearingCodes, e, addPleaseContactTA, waitForUserResponseIfNonUIThread, true);
         }
 
-        public static void NotifyNoDialog(NotificationLevel level, ushort code, string message, Exception e = null, bool ensureControlVisible = false)
+        /// <summary>
+        /// With log false, a notification that has no running application to go to is dropped
+        /// instead of being written to the trace output.
+        /// </summary>
+        public static void NotifyNoDialog(NotificationLevel level, ushort code, string message, Exception e = null, bool ensureControlVisible = false, bool log = true)
         {
             INotifyable2 notifier = Notifier;
             if (notifier == null)
             {
-                TraceNotification(level, code, message, e);
+                if (log)
+                {
+                    TraceNotification(level, code, message, e);
+                }
                 return;
             }
 

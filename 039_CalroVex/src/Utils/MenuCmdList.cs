@@ -40,6 +40,10 @@ namespace CalroVex.Utils
         public const string FileClose = "FileClose";
         public const string FileCloseJelly = "FileCloseJelly";
         public const string FileCloseAll = "FileCloseAll";
+        public const string ShowOutputWindow = "ShowOutputWindow";
+        public const string BQRCommunicationTestForm = "BQRCommunicationTestForm";
+        public const string ScriptFileNew = "ScriptFileNew";
+        public const string AnalysisUserModels = "AnalysisUserModels";
         public const string FileSave = "FileSave";
         public const string FileSaveJelly = "FileSaveJelly";
         public const string FileSaveAs = "FileSaveAs";

@@ -9,5 +9,7 @@ namespace CalroVex.Utils
     Display = 1,
     NewFile = 2,
     CopyAndOpenInPlace = 3,
+    SwitchToResultsManager = 4,
+    AlwaysOpen = Display,
   }
 }

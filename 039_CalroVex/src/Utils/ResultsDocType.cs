@@ -9,5 +9,14 @@ namespace CalroVex.Utils
     Overlay = 1,
     Analysis = 2,
     Report = 3,
+    Thdb = 4,
+    ControlChart = 5,
+    Multi = 6,
+    Experiment = ResultsOrExperiment,
+    Results = ResultsOrExperiment,
+    ResultsDocument = ResultsOrExperiment,
+    Doc = ResultsOrExperiment,
+    Standard = ResultsOrExperiment,
+    ControlChartDoc = ControlChart,
   }
 }

@@ -7,5 +7,8 @@ namespace CalroVex.Utils
   {
     No = 0,
     Yes = 1,
+    SaveAs = Yes,
+    Always = Yes,
+    Neither = No,
   }
 }

@@ -168,6 +168,16 @@ namespace CalroVex.Utils
 			return Show(owner, caption, text, icon, "");
 		}
 
+		public static DialogResult Show(IWin32Window owner, string caption, string text, MessageBoxButtons buttons, MessageBoxIcon icon)
+		{
+			return Show(owner, caption, text, buttons, icon, "", () => DialogResult.OK);
+		}
+
+		public static DialogResult Show(IWin32Window owner, string caption, string text)
+		{
+			return Show(owner, caption, text, MessageBoxIcon.None);
+		}
+
 		/// <summary>
 		/// Must run on the UI thread. The opening request carries -1, the button value, the title,
 		/// the main instruction and the content. The closing request carries 1, and it is sent on
@@ -361,6 +371,10 @@ namespace CalroVex.Utils
         public static DialogResult ShowWithRequest(IWin32Window owner, string title, string mainInstructions, MessageBoxIcon icon)
         {
             return ShowWithRequest(owner, title, mainInstructions, icon, " ");
+        }
+        public static DialogResult ShowWithRequest(IWin32Window owner, string title, string mainInstructions)
+        {
+            return ShowWithRequest(owner, title, mainInstructions, MessageBoxIcon.None);
         }
 
         public static DialogResult ShowWithRequest(IWin32Window owner, string title, string mainInstructions, MessageBoxButtons buttons, MessageBoxIcon icon, Func<DialogResult> getNoShowDialogResult)

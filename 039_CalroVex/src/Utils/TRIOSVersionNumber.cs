@@ -13,4 +13,17 @@ namespace CalroVex.Utils
             return attribute != null ? attribute.Version : typeof(TRIOSVersionNumber).Assembly.GetName().Version.ToString();
         }
     }
+
+    /// <summary>
+    /// The version of the installed product, as the assembly's informational version gives it;
+    /// the build version when the assembly has none.
+    /// </summary>
+    public static class TRIOSInstallerVersionNumber
+    {
+        public new static string ToString()
+        {
+            var attribute = typeof(TRIOSInstallerVersionNumber).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>();
+            return attribute != null ? attribute.InformationalVersion : TRIOSVersionNumber.ToString();
+        }
+    }
 }

@@ -149,11 +149,11 @@ namespace CalroVex.InstrumentTriosRuboTGA
                         // Only ramp type 2 of a temperature calibration gets its own axes; other
                         // ramp types fall through to the base defaults.
                         case 2:
-                            variables.AddVariable((int)VariablePlotDefaultGroup.XPlot,
+                            variables.AddVariable(GraphAxisDefaultsCollection.X1,
                                                   VariableConstants.Temperature);
                             // Plotting the raw temperature signal against the measured temperature
                             // shows the mapping the temperature calibration works on.
-                            variables.AddVariable((int)VariablePlotDefaultGroup.YPlot1,
+                            variables.AddVariable(GraphAxisDefaultsCollection.Y1,
                                                   VariableConstants.TemperatureRawSignal);
                             handled = true;
                             break;
@@ -161,9 +161,9 @@ namespace CalroVex.InstrumentTriosRuboTGA
                     break;
                 // A weight calibration plots weight against experiment time for every ramp type.
                 case ProcedureType.CalWeight:
-                    variables.AddVariable((int)VariablePlotDefaultGroup.XPlot,
+                    variables.AddVariable(GraphAxisDefaultsCollection.X1,
                                           VariableConstants.ExperimentTimeSeconds);
-                    variables.AddVariable((int)VariablePlotDefaultGroup.YPlot1,
+                    variables.AddVariable(GraphAxisDefaultsCollection.Y1,
                                           ThermalVariableConstants.Weight);
                     handled = true;
                     break;

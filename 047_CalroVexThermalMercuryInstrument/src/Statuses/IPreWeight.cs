@@ -26,7 +26,15 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         /// <summary>
         /// When there is an error with the pre weigh
         /// </summary>
-        PreWgtStateFailed
+        PreWgtStateFailed,
+
+        // Names the SA and SDT pre-weigh screens use
+        BalanceStabilizing = PreWgtInProgress,
+        BalanceStabilized = PreWgtStateStable,
+        PreweighFailed = PreWgtStateFailed,
+        Running = 4,
+        Unstarted = 5,
+        Taring = 6
     }
 
     /// <summary>
@@ -56,5 +64,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         /// This is the tray number of the sample pan - read-only property
         /// </summary>
         int TrayNumber { get; }
+
+        /// <summary>
+        /// The sensor position of the pan on the tray
+        /// </summary>
+        CalroVex.Thermal.Mercury.InstrumentSupport.MercurySensorLocation SensorPosition { get; set; }
     }
 }

@@ -91,6 +91,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
                 }
             }
         }
+
+        public CalroVex.Thermal.Mercury.InstrumentSupport.MercurySensorLocation SensorPosition { get; set; }
         #endregion Public_Methods
 
         #region NotifyPropertyChaged

@@ -314,7 +314,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
                 writer.WriteLegacyFormatOnly(count);
                 for (var i = 0; i < count; i++)
                 {
-                    var entityIdTuple = tempCalAnalyses[i].Write(writer);
+                    var entityIdTuple = tempCalAnalyses[i].Write(writer, null);
                     // The position is recorded only for the legacy format; the other format links
                     // each entry through the TemperatureCalibrationAnalysis field.
                     writer.WriteField(entityIdTuple.Value, Fields.PositionInParent, i,
@@ -347,7 +347,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
                     var tempCalAnalysis = new TMATempCalAnalysis();
                     // An entry that fails to read is dropped, so a list can end up shorter than
                     // its stored count.
-                    if (tempCalAnalysis.Read(reader)) _temperatureInputAnalysis[defStandard].Add(tempCalAnalysis);
+                    if (tempCalAnalysis.Read(reader, log, o)) _temperatureInputAnalysis[defStandard].Add(tempCalAnalysis);
                 }
             }
         }

@@ -83,6 +83,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans
         StandardAluminum = 115,
         TGA_TopLoading_Alox90 = 116,
         Tzero2Aluminum = 117,
+        Aluminum_lidded = 118,
         CoinCell = COINCELL,
         SAMPLEPAN = Sample,
     }

@@ -44,6 +44,18 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Repeat,
         AutoTrim,
         ImplantationBFD,
-        Gap
+        Gap,
+        Manual,
+        Preshear,
+        Automatic,
+        COMPLIANCE,
+        DataLevel,
+        DttuTemp,
+        HeatOnRestart,
+        Maintain,
+        Temperature,
+        AutoSample,
+        StepRepeat,
+        Zeroing,
     }
 }

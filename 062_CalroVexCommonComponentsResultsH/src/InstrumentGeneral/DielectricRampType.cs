@@ -8,6 +8,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         PeakHold = 0,
         Sweep = 1,
         Transient = 2,
-        Ramp = 3
+        Ramp = 3,
+        FlowPeakHold = 4,
+        FlowRateRamp = 5,
+        FlowRateSweep = 6,
+        FlowTransient = 7,
     }
 }

@@ -6,6 +6,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
     public enum EndOfTestType
     {
         Instrument,
-        Analysis
+        Analysis,
+        EnableEndOfTest,
     }
 }

@@ -10,6 +10,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Scope = 2,
         LevelCrossing = 3,
         PeakValley = 4,
-        Rdr = 5
+        Rdr = 5,
+        Undefined = Unknown
     }
 }

@@ -10,5 +10,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         MeanLinear = 0x0002,
         HarmonicLinear = 0x0003,
         Constant = 0x0004,
+        T_ARM_NOMINAL = 5,
+        CalcTypeRSA = 6,
+        CalculatedForBuiltInProbes = 7,
+        OSP = 8,
     }
 }

@@ -10,5 +10,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         OneGraphPerProcedureType,
         OneGraphPerStepType,
         GraphsFromCurrentTestInAllRunningGraphViews,
+        ViewsCreatedByUser,
     }
 }

@@ -100,7 +100,26 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         /// gtNUMITEMS is the count sentinel. Append new geometries before it so that existing
         /// values keep their numbers.
         /// </summary>
-        gtNUMITEMS
+        gtNUMITEMS,
+        Am_Bicone = 1,
+        Am_DWR = 2,
+        Am_DuNouy = 3,
+        Am_SurfaceDiffusion = 4,
+        CTG_TA_RH_PC = 5,
+        CTG_TA_RH_PCS = 6,
+        CTG_TA_RH_PCV = 7,
+        ClampedBendingDual = 8,
+        ClampedBendingSingle = 9,
+        CompressionRheologyCylindricalRod = 10,
+        CompressionRheologyCylindricalRodDisposable = 11,
+        CompressionRheologyRectangularRod = 12,
+        CompressionRheologyRectangularRodDisposable = 13,
+        DIN = 14,
+        MixedClampBending1P = 15,
+        MixedClampBending2P = 16,
+        Recessed = 17,
+        Standard = 18,
+        Vane = 19,
     }
 
     public enum CameraSetting

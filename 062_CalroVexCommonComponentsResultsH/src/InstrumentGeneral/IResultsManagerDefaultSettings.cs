@@ -10,6 +10,11 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         No,
         Yes,
         GraphsFromCurrentTestInActiveRunningGraphView,
+        ForAnalysisRecalculation,
+        Delete = Yes,
+        RemovePreviousGraph = Yes,
+        Keep = No,
+        DoNotRemovePreviousGraphsDuringRun = No,
     }
 
     public enum RemovePreviousSpreadsheetsDuringRun
@@ -17,6 +22,11 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         No,
         Yes,
         AllSpreadsheetsFromPriorTests,
+        ForAnalysisRecalculation,
+        Delete = Yes,
+        Keep = No,
+        RetainOldViews = No,
+        DoNotRemovePreviousSpreadsheetsDuringRun = No,
     }
 
     public enum ToolTipBehaviour
@@ -24,6 +34,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         None,
         FilePath,
         ShowAll,
+        ReactivateForNewMessages,
     }
 
     /// <summary>

@@ -13,6 +13,14 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         ViewsOnly = 1,
         DefaultSpreadsheetVariables = 2,
         AllStandardVariables = 3,
+        Analyses = 4,
+        Views = ViewsOnly,
+        VisibleResults = ViewsOnly,
+        GraphVariables = ViewsOnly,
+        Spreadsheet = DefaultSpreadsheetVariables,
+        Variables = AllStandardVariables,
+        AllResults = AllStandardVariables,
+        SelectedAll = AllStandardVariables,
     }
 
     public interface IResultsXmlExporter

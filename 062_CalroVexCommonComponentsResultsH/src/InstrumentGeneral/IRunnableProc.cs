@@ -12,7 +12,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Pending,
         Running,
         Paused,
-        Finished
+        Finished,
+        Abort,
+        NotRunning,
     }
 
     /// <summary>

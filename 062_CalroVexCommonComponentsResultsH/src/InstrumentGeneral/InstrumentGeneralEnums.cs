@@ -51,6 +51,14 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         TimeToGo = Text1 | TimeLeft,
         PercentProgressBar = 128,
         PercentProgress = Text1 | PercentProgressBar,
+        NotInLimits = 0x100,
+        HumidityInLimits = 0x200,
+        AmplitudeSweepText = 0x400,
+        PointNumAndText = 0x800,
+        RunningAtConditionDisplayed = 0x1000,
+        StopWatch = 0x2000,
+        TemperatureCurrent = 0x4000,
+        TranducerGuageValue1 = 0x8000,
     }
 
     public enum TempCameraCmd
@@ -63,5 +71,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         OvenLightOn = 5,
         OvenLightOff = 6,
         PeripheralBrightness = 7,
+        CameraFocusIn = 8,
+        CameraFocusOut = 9,
+        CameraSetLight = 10,
+        NoCommand = 11,
+        PeripheralSetLight = 12,
     }
 }

@@ -473,6 +473,13 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
       EnterMaxNoGreater = 2048,
       NaNInvalid = 4096,
       LimitRequired = 8192,
+      Axial = 16384,
+      Hide = 32768,
+      InstrumentGeometry = 65536,
+      ForceLoad = 131072,
+      AllowZero = 262144,
+      DirectReceived = 524288,
+      HideResult = 1048576,
     };
 
     /// <summary>

@@ -44,7 +44,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             DIN,
             Recessed,
             Vane,
-            Other
+            Other,
+            RecessedEnd,
         };
         protected abstract CommonBobType BobType { get; }
         protected abstract string BobTypeName { get; }

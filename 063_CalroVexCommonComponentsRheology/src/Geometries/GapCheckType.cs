@@ -9,6 +9,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
     {
         None = 0,
         GapDefined = 1 << 0,
-        InTolerance = 1 << 1
+        InTolerance = 1 << 1,
+        RotationalGapPositionCheck = 1 << 2
     }
 }

@@ -92,7 +92,13 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			Bicone,
 			Dwr,
 			DuNoüyRing,
-			SurfaceDiffusion
+			SurfaceDiffusion,
+			Narrow,
+			DoubleWall,
+			DoubleWallRing,
+			DuNouyRing,
+			Wide,
+			SurfaceDiffusionMeasurement,
 		}
 		private static GeometryParameterDefinition _bobTypeDimension = new GeometryParameterDefinition(RheologyScalarIds.InterfacialBobType,
 																										RheologyVariableConstants.InterfacialBobType, 0, 3,

@@ -24,11 +24,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         //each surface plate or if there is an a surface plate to begin with.  I've written the
         //code as such such that modifying the constants via the configuration editor would be fairly
         //easy to do.
-        public enum FixtureType { RingOnPlate = 0, SphereOnThreePlates, ThreeSpheresOnPlate, FourSpheres }
+        public enum FixtureType { RingOnPlate = 0, SphereOnThreePlates, ThreeSpheresOnPlate, FourSpheres, Ring, CupCone, UpperAndLowerSphere }
         /// <summary>
-        /// The range 0 to 3 matches the four FixtureType values.
+        /// The range 0 to 6 matches the seven FixtureType values.
         /// </summary>
-        public static GeometryParameterDefinition FixtureTypeDef = new GeometryParameterDefinition(RheologyScalarIds.TribologyGeometryType, 0.0, 3.0, 0.0, LimitsFlags.None);
+        public static GeometryParameterDefinition FixtureTypeDef = new GeometryParameterDefinition(RheologyScalarIds.TribologyGeometryType, 0.0, 6.0, 0.0, LimitsFlags.None);
         public static GeometryParameterDefinition InnerDiameterTypeDef = new GeometryParameterDefinition(RheologyScalarIds.TribologyInnerDiameter, 1e-3, 1e-1, 0.029, LimitsFlags.None);
         public static GeometryParameterDefinition OuterDiameterTypeDef = new GeometryParameterDefinition(RheologyScalarIds.TribologyOuterDiameter, 1e-3, 1e-1, 0.032, LimitsFlags.None);
         public static GeometryParameterDefinition RingTypeDef = new GeometryParameterDefinition(RheologyScalarIds.TribologyRingType, 0.0, 1.0, 0.0, LimitsFlags.None);

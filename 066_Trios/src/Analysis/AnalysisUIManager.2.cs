@@ -1282,7 +1282,7 @@ public sealed partial class AnalysisUIManager
             case "KineticsConversionStart":
                 if (_activeView != null)
                 {
-                    _activeView.ExecuteCommand(mi.MenuCmd);
+                    _activeView.ExecuteCommand(mi.MenuCmd, null);
                 }
 
                 break;
@@ -1454,7 +1454,7 @@ public sealed partial class AnalysisUIManager
                 {
                     if (_activeView != null)
                     {
-                        _activeView.ExecuteCommand(mi.MenuCmd);
+                        _activeView.ExecuteCommand(mi.MenuCmd, null);
                     }
                 }
                 else if (mi.MenuCmd.Contains("AnalysisSendToStepUserScalar"))

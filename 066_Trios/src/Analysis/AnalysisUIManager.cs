@@ -289,7 +289,7 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
         _activeView.AnalysisModelId = model.TypeId;
         _activeView.AnalysisModel.InputParameters.CopyFrom(model.InputParameters);
         _activeView.AnalysisModel.Step.LimitParameters.CopyFrom(model.Step.LimitParameters);
-        _activeView.ExecuteCommand("AnalysisMacroStart");
+        _activeView.ExecuteCommand("AnalysisMacroStart", null);
     }
 
     /// <summary>

@@ -80,7 +80,7 @@ namespace Trios.Bqr
 
                 bqrDoc.Dispose();
             }
-            window.Dispose();
+            (window as IDisposable)?.Dispose();
         }
 
         public IReadOnlyCollection<(Guid, string, IBqrMethodDocument)> PeekDocumentsOnTrack()
@@ -210,7 +210,7 @@ namespace Trios.Bqr
                     //"window.Active == false" means we are closing app, not user closing.
                     if (window==null || window.Active == false)
                     {
-                        window?.Dispose();
+                        (window as IDisposable)?.Dispose();
                         methodDoc.Dispose();
                         _documentsOnTrack.Remove(methodId);
                         haveToClosedFromDataSource = true;

@@ -60,7 +60,7 @@ namespace Trios.Bqr
             /// a rebuilt section.
             /// </summary>
             public Visibility ScalarListVisibility =>
-                MainApp.App.UserLevel < UserLevel.Operator ? Visibility.Visible : Visibility.Collapsed;
+                MainApp.App.UserLevel < UserLevels.Operator ? Visibility.Visible : Visibility.Collapsed;
             public ObservableCollection<KeyValuePair<string, double>> GeometryType => _geometryType;
             public ObservableCollection<KeyValuePair<string, double>> PlateDiameters => _plateDiameters;
             public ObservableCollection<KeyValuePair<string, double>> ConeDiameters => _coneDiameters;

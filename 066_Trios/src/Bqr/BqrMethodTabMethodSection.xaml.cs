@@ -22,7 +22,7 @@ namespace Trios.Bqr
         /// </summary>
         private void Sample_AddToken_OnClick(object sender, RoutedEventArgs e)
         {
-            ExperimentTabHelper.ShowTokenDialog(SampleTemplate, _tokenHelper);
+            ExperimentTabHelper.ShowTokenDialog(SampleTemplate, _tokenHelper, EuphylliaAppWrap.Instance.MainForm);
         }
 
         /// <summary>

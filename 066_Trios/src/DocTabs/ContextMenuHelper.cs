@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using CalroVex.CommonComponents.GeneralUI;
+using CalroVex.Common.ReportViews.Classes.Extenders;
 
 namespace Trios.DocTabs
 {

@@ -434,7 +434,7 @@ namespace Trios.DocTabs
 
 				MainAppNotify.NotifyDialog(
 					CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
-					(ushort)ApplicationTaskCategories.DocumentAndView,
+					Properties.NotificationNumber.NotifyFailedToActivateDocTab,
 					info,
 					exc );
 			}

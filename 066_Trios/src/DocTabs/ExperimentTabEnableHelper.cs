@@ -35,7 +35,7 @@ namespace Trios.DocTabs
             // user may create geometries.
             doEnableGeometryForm = !EuphylliaAppWrap.Instance.Instrument.IsRunning &&
                                    !EuphylliaAppWrap.Instance.Instrument.IsBusy &&
-                                   CalroVex.Utils.EuphylliaAppWrap.Instance.Guardian.CurrentUser.IsEnabled(SettingConstants.CanCreateGeometriesSetting);
+                                   Trios.EuphylliaAppWrap.Instance.Guardian.CurrentUser.IsEnabled(SettingConstants.CanCreateGeometriesSetting);
           }
           else if (_resultsDoc.RunningState == RunningState.Running) // This means an opened results document that is running (other Trios has a document open that is running it)
           {
@@ -44,7 +44,7 @@ namespace Trios.DocTabs
           {
             // Any other state needs both the geometry-create and the modify-experiment-params
             // rights.
-            doEnableGeometryForm = CalroVex.Utils.EuphylliaAppWrap.Instance.Guardian.CurrentUser.IsEnabled(SettingConstants.CanCreateGeometriesSetting) &&
+            doEnableGeometryForm = Trios.EuphylliaAppWrap.Instance.Guardian.CurrentUser.IsEnabled(SettingConstants.CanCreateGeometriesSetting) &&
                                    MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.FileModifyExperimentParamsSetting);
           }
         }

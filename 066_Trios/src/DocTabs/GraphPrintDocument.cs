@@ -8,6 +8,7 @@ using Microsoft.Win32;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using TAProperties = CalroVex.Utils.Properties;
+using PrintHelper = CalroVex.Utils.PrintHelper;
 using System.Text;
 
 namespace Trios.DocTabs
@@ -120,21 +121,21 @@ namespace Trios.DocTabs
 			}
 
 			if (string.IsNullOrEmpty(version))
-				return TAProperties.Resources.PrintFooterWithoutVersion;
+				return global::Trios.Properties.Resources.PrintFooterWithoutVersion;
 
 			// Parse and format the version
 			string[] parts = version.Split('.');
 			// A version without any dot has no second part, so the footer omits the version.
 			if (parts.Length < 2)
-				return TAProperties.Resources.PrintFooterWithoutVersion;
+				return global::Trios.Properties.Resources.PrintFooterWithoutVersion;
 			string versionPart1 = parts[0];
 
-			string formatString = TAProperties.Resources.PrintFooterWithVersion;
+			string formatString = global::Trios.Properties.Resources.PrintFooterWithVersion;
 			string separator = GetVersionSeparator(formatString);
 
 			string versionPart2 = MakeBuildVersionPart2(parts, separator);
 
-			return string.Format(TAProperties.Resources.PrintFooterWithVersion, versionPart1, versionPart2);
+			return string.Format(global::Trios.Properties.Resources.PrintFooterWithVersion, versionPart1, versionPart2);
 		}
 
 		/// <summary>

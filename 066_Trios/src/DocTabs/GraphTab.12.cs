@@ -407,7 +407,7 @@ namespace Trios.DocTabs
                             VariableWithOverride vartags = MakeVariableOverride(vx, this.Graph.AllAxes[0]);
                             VariableOverrideCollection overrides = new VariableOverrideCollection();
                             if (vartags.GetOverride(VariableOverrideType.Baseline) != null)
-                                overrides.AddOverride(vartags.GetOverride(VariableOverrideType.Baseline));
+                                overrides.AddOverride(vartags.GetOverride(VariableOverrideType.Baseline), AllowDuplicateIds.No);
 
                             // The x start value is 1 in base units, converted to display units
                             // with the first axis preferences. When that axis is missing, the

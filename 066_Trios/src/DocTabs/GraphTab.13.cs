@@ -206,7 +206,7 @@ namespace Trios.DocTabs
                             // Analyses built on the step are removed before its points are
                             // restored, so no analysis is left holding results from data that no
                             // longer exists.
-                            RemoveAnalysesForZoneAnyGraph(zoneId);
+                            RemoveAnalysesForZoneAnyGraph(zoneId, Guid.Empty);
                             // Several steps can share one file. Each file is listed once so that
                             // its reload is completed only once, after every step has been
                             // restored.

@@ -309,7 +309,7 @@ namespace Trios.DocTabs
                     using (System.Drawing.Graphics g = CreateGraphics())
                     {
 
-                        RichTextRecordCollection records = RichText.RichTextHandler.Parse(g, Graph.Title.Text, 0, ColorOverride.None, Rectangle.Empty,
+                        RichTextRecordCollection records = RichTextHandler.Parse(g, Graph.Title.Text, 0, ColorOverride.None, Rectangle.Empty,
                                                   RichTextProcessingStates.None, null, StringAlignment.Near,
                                                   StringAlignment.Near);
                         StringBuilder builder = new StringBuilder();

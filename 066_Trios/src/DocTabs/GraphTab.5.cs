@@ -417,7 +417,7 @@ public partial class GraphTab : ResultsTabBase, IViewPreferences, IPropertiesVie
                     else
                     {
                         // find the one who has the analysis for that zone Id
-                        IList<IAppViewSettings> selectedViews = ((AppDocBase)_hostDocument).GetViewsOfType(AppViewType.Graph);
+                        IList<IAppViewSettings> selectedViews = ((AppDocBase)_hostDocument).GetViewsOfType((int)AppViewType.Graph);
                         // The analysis belongs to another graph view. If that view's tab is not
                         // built yet, deletion is deferred until it initialises; otherwise it is
                         // removed directly on that tab.

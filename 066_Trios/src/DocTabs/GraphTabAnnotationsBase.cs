@@ -248,7 +248,7 @@ namespace Trios.DocTabs
                         }
                         catch (Exception ex)
                         {
-                            MainAppNotify.NotifyNoDialog(NotificationLevel.Severe, (ushort)CalroVex.ErrorIds.DocTabsErrorIds.GraphTab_AnnotationLogFailed, Properties.Resources.GraphAnnotationTextLogFailed, ex);
+                            MainAppNotify.NotifyNoDialog(NotificationLevel.Severe, Properties.NotificationNumber.NotifyGraphAnnotationTextLogFailed, Properties.Resources.GraphAnnotationTextLogFailed, ex);
                         }
                     }
                 }

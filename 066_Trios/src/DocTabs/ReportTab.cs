@@ -1499,7 +1499,7 @@ namespace Trios.DocTabs
 					{
 						if (block.ViewId == item.Id)
 						{
-							viewsAndTypes.Add(item.Type, item.Id);
+							viewsAndTypes.Add((AppViewType)item.Type, item.Id);
 							list.Add(block.ViewId);
 						}
 					}
@@ -1516,7 +1516,7 @@ namespace Trios.DocTabs
 				List<IAppViewSettings> views = resultsDocReportService.GetViews();
 				foreach (IAppViewSettings item in views)
 				{
-					viewsAndTypes.Add(item.Type, item.Id);
+					viewsAndTypes.Add((AppViewType)item.Type, item.Id);
 				}
 			}
 			return viewsAndTypes;

@@ -159,7 +159,7 @@ namespace Trios.DocTabs
 
         private void Sample_AddToken_OnClick(object sender, RoutedEventArgs e)
         {
-            ExperimentTabHelper.ShowTokenDialog(Link_SampleTemplate_E, EuphylliaAppWrap.Instance.Instrument);
+            ExperimentTabHelper.ShowTokenDialog(Link_SampleTemplate_E, EuphylliaAppWrap.Instance.Instrument, EuphylliaAppWrap.Instance.MainForm);
         }
 
         /// <summary>

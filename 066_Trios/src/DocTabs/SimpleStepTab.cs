@@ -320,7 +320,7 @@ namespace Trios.DocTabs
             if (!_sampleButtonsAdded && TabHelper.IsDocumentRun)
             {
                 var sampleButtonMiscIconUris = new[] {
-                                            new Uri(String.Format("pack://application:,,,/{0};component/Resources/refresh.png", Constants.ThisAssemblyName))
+                                            new Uri(String.Format("pack://application:,,,/{0};component/Resources/refresh.png", CalroVex.Misc.CustomControls.XAMLDialogTreeControl.Constants.ThisAssemblyName))
                                         };
                 var sampleButtonMiscClickHandlers = new RoutedEventHandler[]
                                          {
@@ -568,7 +568,7 @@ namespace Trios.DocTabs
 				var procButtonUris = new Uri[iButtonCount];
 				var procedureButtonClickHandlers = new RoutedEventHandler[iButtonCount];
                 var procedureButtonClickTooltips = new string[iButtonCount];
-				string uri = Constants.ThisAssemblyName;
+				string uri = CalroVex.Misc.CustomControls.XAMLDialogTreeControl.Constants.ThisAssemblyName;
 				int index = 0;
                 procedureButtonClickTooltips[index] = Properties.Resources.ProcedureBarOpenTemplate;
                 procedureButtonClickHandlers[index] = ButtonOpenTemplateClick;
@@ -1086,6 +1086,11 @@ namespace Trios.DocTabs
         /// <summary>
         /// Makes the active view.
         /// </summary>
+        /// <summary>
+        /// True until the tab is first made the active view.
+        /// </summary>
+        private bool firstActive = true;
+
         public override void MakeActiveView(IDocTab oldTab = null)
         {
             // The heavy setup runs only the first time the tab becomes active. The designer

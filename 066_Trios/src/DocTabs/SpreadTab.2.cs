@@ -194,6 +194,11 @@ namespace Trios.DocTabs
         }
 
         /// <summary>
+        /// True until the tab is first made the active view.
+        /// </summary>
+        private bool firstActive = true;
+
+        /// <summary>
         /// Once the host document activates, this function initializes the spread
         /// control with its formating data so that you can view the document in a
         /// tabular fashion.

@@ -175,6 +175,14 @@ namespace Trios.DocTabs
             }
         }
 
+        /// <summary>
+        /// Typed characters are left to the grid, which starts editing the active cell with them;
+        /// the keys this tab acts on are handled on key-down and key-up.
+        /// </summary>
+        private void resultsGrid_KeyPress(object sender, KeyPressEventArgs e)
+        {
+        }
+
         private void resultsGrid_InitializeLayout(object sender, InitializeLayoutEventArgs e)
         {
             e.Layout.Appearance.BackColor = SystemColors.Window;

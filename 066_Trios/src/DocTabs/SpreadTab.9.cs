@@ -62,7 +62,7 @@ namespace Trios.DocTabs
 		{
 			SpreadsheetCommand spreadsheetCommand = new SpreadsheetCommand(this.ResultsGridWithThreadCheck, this._resultsGridData, Resources.SpreadsheetPresentationSettings_Undo);
 			SpreadsheetPresentationSettings spreadsheetPresentationSettings = new SpreadsheetPresentationSettings();
-			if (this.LoadPresentationSettings(fileName, spreadsheetPresentationSettings))
+			if (LoadPresentationSettings(fileName, spreadsheetPresentationSettings))
 			{
 				// The undo command holds a clone of the current presentation, so later edits do
 				// not change the undo state.
@@ -75,7 +75,7 @@ namespace Trios.DocTabs
 
 		private void SetAsDefaultPresentation()
 		{
-			this.SavePresentationSettings(base.Settings.PresentationSettings as SpreadsheetPresentationSettings);
+			SavePresentationSettings(base.Settings.PresentationSettings as SpreadsheetPresentationSettings);
 		}
 
 		public AttachmentList GetSelectedPointData(out IInstrumentPointData instrument)

@@ -104,7 +104,7 @@ namespace Trios.DocumentManagers
                     // shows as an empty gap.
                     var exportFile = outFiles.FirstOrDefault();
                     MainAppNotify.NotifyNoDialog(NotificationLevel.ConfigurationShowFirst, 10431, string.Format(Trios.Properties.Resources.SuccessfullyExportedDocumentAsJsonFile, exportFile), null);
-                    (resultsDocument as ResultsDoc)?.AddResultsLogRecord(ResultsLog.ResultsLogItemType.EventAdded, 12192, string.Format(Trios.Properties.Resources.ResultsLogExportToJson, exportFile));
+                    (resultsDocument as ResultsDoc)?.AddResultsLogRecord(ResultsLog.ResultsLogItemType.EventAdded, 12192, string.Format(Trios.Properties.Resources.ResultsLogExportToJson, exportFile), string.Empty);
 
                 }
                 else

@@ -542,7 +542,7 @@ namespace Trios.DocumentManagers
                 // gzip-compressed when that setting is on.
                 new PerformTaskProgressView(
                     () => JsonWriter.TryWrite(resultsDoc, VariablesManager.Instance, EuphylliaAppWrap.Instance.VariablesHandler.VariablePreferences, action => MainApp.App.InvokeForUI(action), settings.DoCompressJsonExportAsGzip),
-                    useCancelHandler: true, allowStartupDelayShield: true, taskCreationOptions: TaskCreationOptions.LongRunning, progressCallback: JsonWriter.ReportProgress, expectedJobMilliseconds: 1000);
+                    true, true, TaskCreationOptions.LongRunning, JsonWriter.ReportProgress, 1000);
             }
         }
 
@@ -738,7 +738,7 @@ namespace Trios.DocumentManagers
 
                 if (tab != null && tab.CanRemoveZones)
                 {
-                    List<ResultsDoc> docsOnGraph = GetFilesOnGraph(tab);
+                    List<ResultsDoc> docsOnGraph = GetFilesOnGraph(tab, null);
                     List<Guid> removeZoneIds = new List<Guid>();
                     // The selection is copied, so the loop is not affected by later changes to the
                     // selection.

@@ -98,7 +98,7 @@ namespace Trios.DocumentManagers
                         // The ScalarTab view is reused for the options as well as for the scalars.
                         if (scalarPoolType == ResultsScalarPoolType.Options && document.Results.HasParametersToShow)
                         {
-                            List<IAppViewSettings> scalarViews = document.GetViewsOfType(AppViewType.ScalarPool);
+                            List<IAppViewSettings> scalarViews = document.GetViewsOfType((int)AppViewType.ScalarPool);
 
                             if (scalarViews != null && scalarViews.Count > 0)
                             {
@@ -149,7 +149,7 @@ namespace Trios.DocumentManagers
         /// </summary>
         private IAppViewSettings FindScalarView(ResultsScalarPoolType scalarPoolType, IAppDoc document)
         {
-            List<IAppViewSettings> views = document.GetViewsOfType(AppViewType.Data);
+            List<IAppViewSettings> views = document.GetViewsOfType((int)AppViewType.Data);
             IAppViewSettings result = null;
 
             foreach (IAppViewSettings view in views)
@@ -203,7 +203,7 @@ namespace Trios.DocumentManagers
         /// </summary>
         private IAppViewSettings FindResultsLogView(IAppDoc document)
         {
-            List<IAppViewSettings> views = document.GetViewsOfType(AppViewType.TextEditor);
+            List<IAppViewSettings> views = document.GetViewsOfType((int)AppViewType.TextEditor);
             IAppViewSettings result = null;
 
             if (views.Count > 0)
@@ -282,7 +282,7 @@ namespace Trios.DocumentManagers
 
             if (doc != null)
             {
-                if (doc.AllowedNewViewTypes().Contains(AppViewType.Graph))
+                if (doc.AllowedNewViewTypes().Contains((int)AppViewType.Graph))
                 {
                     if (_expandedSelectedItemsData.Count > 0)
                     {
@@ -433,7 +433,7 @@ namespace Trios.DocumentManagers
 
             if(doc != null)
             {
-                if (doc.AllowedNewViewTypes().Contains(AppViewType.Sheet))
+                if (doc.AllowedNewViewTypes().Contains((int)AppViewType.Sheet))
                 {
                     if (_expandedSelectedItemsData.Count > 0)
                     {
@@ -469,7 +469,7 @@ namespace Trios.DocumentManagers
         {
             bool result = true;
 
-            if (EuphylliaAppWrap.Instance.Instrument.InstrumentType == AnalyzerType.DiscoveryTGA &&
+            if (EuphylliaAppWrap.Instance.Instrument.InstrumentType == InstrumentType.DiscoveryTGA &&
                 EuphylliaAppWrap.Instance.Instrument.RunState != RunState.Idle)
             {
                 result = EuphylliaAppWrap.Instance.ShowAndAllowNewSpreadsheetIfNotIdle;
@@ -927,7 +927,7 @@ namespace Trios.DocumentManagers
                                 for (int j = 0; j < frequencyCount; j++)
                                 {
                                     //Create a new zone
-                                    IResultsZone newZone = file.AddZone(ProcedureType.SpacesScan, AddDefaultVariables.False, false, false, false, false);
+                                    IResultsZone newZone = file.AddZone(ProcedureType.SpacesScan, AddDefaultVariables.No, false, false, false, false);
 
                                     //Copy in the frequency zone
                                     newZone.CopyFrom(zone);
@@ -1050,7 +1050,7 @@ namespace Trios.DocumentManagers
                 string txt = string.Format(Properties.Resources.ResultsLogFileCreatedTransformSingleFile,
                     intoTemperatureSweeps ? Properties.Resources.SplitTemperatureCycles : Properties.Resources.SplitFrequencyCycles,
                     document.FileName);
-                newDocument.AddResultsLogRecord(ResultsLogItemType.Transform, 12003, txt);
+                newDocument.AddResultsLogRecord(ResultsLogItemType.Transform, 12003, txt, string.Empty);
 
                 //Finally, alter the new document's filename so it's not the same as the original
                 string filename = document.FileName;

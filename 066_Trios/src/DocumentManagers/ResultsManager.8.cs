@@ -297,7 +297,7 @@ namespace Trios.DocumentManagers {
                   if (resultsListDoc.Load(fileName)) {
                     App.Instance.NotifyNoDialog(NotificationLevel.IndependentComponentAction, 10403, String.Format(CultureInfo.CurrentCulture, Properties.Resources.NotifyFileListOpened, fileName), null);
                     App.Instance.DocumentsManager.OnResultsListLoaded(resultsListDoc);
-                    App.Instance.DocumentsManager.LoadFiles(DocumentType.ResultsDocument, resultsListDoc.FileNames.ToArray(), withAnalysis: false, addToFileList: false);
+                    App.Instance.DocumentsManager.LoadFiles(DocumentType.ResultsDocument, resultsListDoc.FileNames.ToArray(), false, false);
                   }
                   else {
                     // A failed load with no error message is dropped without a message.
@@ -373,7 +373,7 @@ namespace Trios.DocumentManagers {
                 using (ResultsListDoc resultsListDoc = new ResultsListDoc()) {
                     if (resultsListDoc.Load(_activeResultsListDoc.FileName)) {
                         App.Instance.NotifyNoDialog(NotificationLevel.IndependentComponentAction, 10405, Properties.Resources.NotifyLastActiveFileListOpened, null);
-                        App.Instance.DocumentsManager.LoadFiles(DocumentType.ResultsDocument, resultsListDoc.FileNames.ToArray(), withAnalysis: false, addToFileList: true);
+                        App.Instance.DocumentsManager.LoadFiles(DocumentType.ResultsDocument, resultsListDoc.FileNames.ToArray(), false, true);
                     }
                     else {
                         if (!string.IsNullOrEmpty(resultsListDoc.ErrorMessage)) {
@@ -444,7 +444,7 @@ namespace Trios.DocumentManagers {
                     resultsDoc.Results is not null && resultsDoc.Results.Count > 0;
 
                 if (ret && isXML) {
-                    ret = resultsDoc.Instrument is InstrumentGeneral.IInstrumentXmlExport;
+                    ret = resultsDoc.Instrument is CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrumentXmlExport;
                 }
             }
             return ret;

@@ -116,7 +116,7 @@ namespace Trios.DocumentManagers
                 bool isCsv = (columnSeparator == TextColumnSeparator.Comma);
                 // The log entry records whether the file was CSV or plain text, matching the
                 // extension chosen above.
-                document.AddResultsLogRecord(ResultsLogItemType.Information, isCsv ? ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToCsv : ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToText, String.Format(isCsv ? Properties.Resources.ResultsLogExportToCsv : Properties.Resources.ResultsLogExportToText, tryName), "");
+                document.AddResultsLogRecord(ResultsLogItemType.Information, (ushort)(isCsv ? ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToCsv : ErrorConstants.ErrorDomain_View + ErrorConstants.ResultsLogExportedToText), String.Format(isCsv ? Properties.Resources.ResultsLogExportToCsv : Properties.Resources.ResultsLogExportToText, tryName), "");
 
 
             }

@@ -79,7 +79,7 @@ namespace Trios.Graph
         {
             Trios.Dialogs.DataTableExport exportSettings = null;
             var zones = GetZones();
-            var xAxisScale = _graphTab.Graph.AxisX1.Scaling.ScaleType.HasFlag(ScaleType.Linear);
+            var xAxisScale = _graphTab.Graph.AxisX1.Scaling.ScaleType.HasFlag(CalroVex.CommonComponents.General.AxisScaleTypes.Linear);
 
             // With several zones the dialog gets the zone list so the user can pick sources; with
             // exactly one it is built without zones, and with none no dialog is shown and null is

@@ -102,7 +102,7 @@ namespace Trios.Graph
                   {
                      // An empty X id means a derivative with no X variable, so no axis is looked
                      // up.
-                     IAxis xAxis = xVariableId == Guid.Empty ? null : graphTab.Graph.GetAxisIdFromVariableId(xVariableId);
+                     IAxis xAxis = xVariableId == Guid.Empty ? null : System.Linq.Enumerable.FirstOrDefault(graphTab.Graph.XAxes, axis => axis.DisplayedVariables.Ids.Contains(xVariableId));
                      graphTab.AddDerivative(zone.Id, type, yVariableId, xAxis,
                            xVariableId, graphTab.DerivativeWindow, false);
                   }

@@ -834,7 +834,7 @@ namespace Trios.Graph
 		private bool HideEnabled
         {
 			// When automatic recipe is running, users should not be able to hide from the graph. Hide Checkbox should be disabled
-			get { return !GraphTab.DelayedUpdateEnabled || MainApp.App.UserLevel <= UserLevel.Technician; }
+			get { return !GraphTab.DelayedUpdateEnabled || MainApp.App.UserLevel <= UserLevels.Technician; }
         }
 
 		private void TweakHideSelectedRange(CalroVex.Utils.MenuItemWrapper mi)

@@ -12,6 +12,7 @@ namespace Trios.Graph
     using CalroVex.CommonComponents.Variables;
     using CalroVex.Utils;
     using Trios.DocTabs;
+    using CalroVex.Common.ReportViews.Classes.Extenders;
 
 
 

@@ -13,6 +13,7 @@ using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.GeneralUI;
+using CalroVex.Common.ReportViews.Classes.Extenders;
 
 namespace Trios.Graph
 {

@@ -108,7 +108,7 @@ namespace Trios.LimsExport
             }
 
             MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 0x28B6, string.Format(Properties.Resources.LimsExportSucceeded, document.FileName));
-            document.AddResultsLogRecord(ResultsLogItemType.Auto, 0x2FA1, string.Format(Properties.Resources.ResultsLogExportToLims, document.FileName));
+            document.AddResultsLogRecord(ResultsLogItemType.Auto, 0x2FA1, string.Format(Properties.Resources.ResultsLogExportToLims, document.FileName), string.Empty);
             return true;
         }
 
@@ -125,7 +125,7 @@ namespace Trios.LimsExport
             }
 
             MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 0x28B8, string.Format(Properties.Resources.LimsExportToFullTextSucceeded, document.FileName));
-            document.AddResultsLogRecord(ResultsLogItemType.Auto, 0x2FA2, string.Format(Properties.Resources.ResultsLogExportToFullText, document.FileName));
+            document.AddResultsLogRecord(ResultsLogItemType.Auto, 0x2FA2, string.Format(Properties.Resources.ResultsLogExportToFullText, document.FileName), string.Empty);
             return true;
         }
 

@@ -3,7 +3,7 @@ using Divelements.SandRibbon;
 using CalroVex.RibbonSupport;
 
 namespace Trios.MenuCmd {
-	public class TriosRibbonGallery : TriosRibbonGalleryBase
+	public class TriosRibbonGallery : RibbonGallery
 	{
 		protected override void OnChildItemsChanged()
 		{

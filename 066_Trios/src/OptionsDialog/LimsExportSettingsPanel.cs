@@ -78,8 +78,8 @@ namespace Trios.OptionsDialog
     public void InitializeControls()
     {
       var settings = Trios.LimsExport.LimsExportSettings.Load(EuphylliaAppWrap.Instance.Prefs);
-      var folderPath = settings.FolderPath;
-      var automaticExport = settings.AutomaticExport;
+      var folderPath = settings.folderPath;
+      var automaticExport = settings.automaticExport;
 
       // Recorded before the controls are filled, so later edits in the panel do not move this
       // baseline.

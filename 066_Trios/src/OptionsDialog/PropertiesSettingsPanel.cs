@@ -65,7 +65,7 @@ namespace Trios.OptionsDialog
             {
                 if (EuphylliaAppWrap.Instance.VariablesHandler is FullVariablesHandler varHandler)
                 {
-                    varHandler.SaveSettings(VariablesHandlerSettingsType.VariablePrefs);
+                    varHandler.SaveSettings(VariablesHandlerSettingsType.VariablePrefs, EuphylliaAppWrap.Instance.Prefs);
                 }
             }
 

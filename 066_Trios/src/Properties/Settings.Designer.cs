@@ -91,6 +91,54 @@ namespace Trios.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool ApplyAnalysisTemplateBatching {
+            get {
+                return ((bool)(this["ApplyAnalysisTemplateBatching"]));
+            }
+            set {
+                this["ApplyAnalysisTemplateBatching"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool ApplyReportTemplateBatching {
+            get {
+                return ((bool)(this["ApplyReportTemplateBatching"]));
+            }
+            set {
+                this["ApplyReportTemplateBatching"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool ApplyControlChartBatching {
+            get {
+                return ((bool)(this["ApplyControlChartBatching"]));
+            }
+            set {
+                this["ApplyControlChartBatching"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string LastControlChartTemplateFile {
+            get {
+                return ((string)(this["LastControlChartTemplateFile"]));
+            }
+            set {
+                this["LastControlChartTemplateFile"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public global::System.Drawing.Printing.PaperSize SpreadsheetPageSetup_PaperSize {
             get {
                 return ((global::System.Drawing.Printing.PaperSize)(this["SpreadsheetPageSetup_PaperSize"]));

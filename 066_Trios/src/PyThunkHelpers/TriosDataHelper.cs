@@ -506,7 +506,7 @@ namespace Trios.PyThunkHelpers
 				string s = String.Format(Properties.Resources.ResultsLogExportToJson, fileName);
 				// Adds a completed entry to the document's results log and shows a notification
 				// without a dialog, both with the same text.
-				rd.AddResultsLogRecord(ResultsLogItemType.Completed, (ushort)12192, s);
+				rd.AddResultsLogRecord(ResultsLogItemType.Completed, (ushort)12192, s, string.Empty);
 				CalroVex.Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, 10431, s);
 			}
 
@@ -654,7 +654,7 @@ namespace Trios.PyThunkHelpers
 					// The log record and notification are written only after the file was written.
 					// Any exception, whether from building the text or from writing it, returns
 					// false with nothing logged.
-					doc2.AddResultsLogRecord(ResultsLogItemType.Completed, (ushort)12188, s);
+					doc2.AddResultsLogRecord(ResultsLogItemType.Completed, (ushort)12188, s, string.Empty);
 					CalroVex.Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, 10111, s);
 
 					return true;

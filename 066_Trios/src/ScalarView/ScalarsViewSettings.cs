@@ -32,7 +32,7 @@ namespace Trios.ScalarView
     }
 
     public ScalarsViewSettings(ResultsScalarPoolType scalarPoolType)
-        : base((int)AppViewName.ScalarView)
+        : base((int)CalroVex.Utils.AppViewType.ScalarPool)
     {
       _localDataSettings = new ScalarsDataSettings(scalarPoolType);
       DataSettings = _localDataSettings;

@@ -389,7 +389,7 @@ namespace Trios.Spreadsheet
             {
                 // These literals must stay equal to ObjectTypeId and Version or files written here
                 // will not read back.
-                return EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, 0x2303, 1, FastWriteContent);
+                return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, 0x2303, 1, FastWriteContent);
             }
         }
 

@@ -553,7 +553,7 @@ namespace Trios.ToolWindows
         {
             // Only the last ActiveViewChanged in a batch is used; other event types in the batch
             // are ignored.
-            SingleEventArgs singleArgs = e.GetLastOccurrence((int)DocEventArgs.DocEventType.ActiveViewChanged);
+            SingleEventArgs singleArgs = e.GetLastOccurrence((int)AppDocEventType.ActiveViewChanged);
             if (singleArgs != null)
             {
                 AppDocActiveViewChangedEventArgs aArgs = singleArgs as AppDocActiveViewChangedEventArgs;

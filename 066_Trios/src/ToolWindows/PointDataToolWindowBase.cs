@@ -163,7 +163,7 @@ namespace Trios.ToolWindows
         private void activeDocument_Changed(object sender, MultipleEventArgs e)
         {
             // A batch may hold several view changes; only the last one decides the current view.
-            if (e.GetLastOccurrence(AppDocEventType.ActiveViewChanged) is AppDocActiveViewChangedEventArgs av)
+            if (e.GetLastOccurrence((int)AppDocEventType.ActiveViewChanged) is AppDocActiveViewChangedEventArgs av)
             {
                 CurrentView = av.To.PhysicalView as IHasPointData;
             }

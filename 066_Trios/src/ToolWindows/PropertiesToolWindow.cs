@@ -342,7 +342,7 @@ namespace Trios.ToolWindows
 		{
 			// Only the last ActiveViewChanged in a batch of document events is used, so the view
 			// is switched once to its final target.
-			var args = e.GetLastOccurrence(IAppDocEventEnum.ActiveViewChanged) as AppDocActiveViewChangedEventArgs;
+			var args = e.GetLastOccurrence((int)AppDocEventType.ActiveViewChanged) as AppDocActiveViewChangedEventArgs;
 			if (args != null)
 			{
 				Trace.WriteLine("ActiveViewChanged");

@@ -11,5 +11,10 @@ namespace CalroVex.InstrumentJalraRix
         /// The number of the pressure signal, counted from 1.
         /// </summary>
         int GetPressureEnum();
+
+        /// <summary>
+        /// The TPVMFC node; null until the nodes are initialized.
+        /// </summary>
+        CalroVex.InstrumentRuboTga.Nodes.ITPVMFCNode TPVMFC { get; }
     }
 }

@@ -51,18 +51,18 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
         /// </summary>
         private Dictionary<Type, string> _blockTypeToTextMappings = new Dictionary<Type, string>
         {
-            {typeof(LevelCrossingChannelSetupViewModel), Properties.Resources.LevelCrossing},
-            {typeof(PeakValleyBlockSetupViewModel), Properties.Resources.PeakValley},
-            {typeof(TimeDataBlockSetupViewModel), Properties.Resources.TimeData},
-            {typeof(BlockWaveformSetupViewModel), Properties.Resources.BlockWaveform},
-            {typeof(BlockCyclicalIndirectSetupViewModel), Properties.Resources.CyclicalIndirect},
-            {typeof(BlockDOutSetupViewModel), Properties.Resources.DOut},
-            {typeof(BlockDwellSetupViewModel), Properties.Resources.Dwell},
-            {typeof(BlockHaversineSetupViewModel), Properties.Resources.Haversine},
-            {typeof(BlockRampSetupViewModel), Properties.Resources.Ramp},
-            {typeof(BlockRampToLevelSetupViewModel), Properties.Resources.RampToLevel},
-            {typeof(BlockRepeatSetupViewModel), Properties.Resources.Repeat},
-            {typeof(BlockSyncSetupViewModel), Properties.Resources.Sync},
+            {typeof(LevelCrossingChannelSetupViewModel), EvmeLio.Properties.Resources.LevelCrossing},
+            {typeof(PeakValleyBlockSetupViewModel), EvmeLio.Properties.Resources.PeakValley},
+            {typeof(TimeDataBlockSetupViewModel), EvmeLio.Properties.Resources.TimeData},
+            {typeof(BlockWaveformSetupViewModel), EvmeLio.Properties.Resources.BlockWaveform},
+            {typeof(BlockCyclicalIndirectSetupViewModel), EvmeLio.Properties.Resources.CyclicalIndirect},
+            {typeof(BlockDOutSetupViewModel), EvmeLio.Properties.Resources.DOut},
+            {typeof(BlockDwellSetupViewModel), EvmeLio.Properties.Resources.Dwell},
+            {typeof(BlockHaversineSetupViewModel), EvmeLio.Properties.Resources.Haversine},
+            {typeof(BlockRampSetupViewModel), EvmeLio.Properties.Resources.Ramp},
+            {typeof(BlockRampToLevelSetupViewModel), EvmeLio.Properties.Resources.RampToLevel},
+            {typeof(BlockRepeatSetupViewModel), EvmeLio.Properties.Resources.Repeat},
+            {typeof(BlockSyncSetupViewModel), EvmeLio.Properties.Resources.Sync},
         };
 
         /// <summary>
@@ -124,12 +124,12 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
             switch (blockSetup.BlockWaveType)
             {
                 case BlockWaveType.Sine:
-                case BlockWaveType.Triangular:
+                case BlockWaveType.Triangle:
                 case BlockWaveType.Square:
-                case BlockWaveType.Data:
+                case BlockWaveType.FastSine:
                     CreateBlockWaveFormViewModel(blockSetup);
                     break;
-                case BlockWaveType.CyclicalIndirect:
+                case BlockWaveType.CycleIndirect:
                     CreateCyclicalIndirectViewModel(blockSetup);
                     break;
                 case BlockWaveType.DOut:
@@ -139,7 +139,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
                     CreateDwellViewModel(blockSetup);
                     break;
                 case BlockWaveType.Haversine:
-                case BlockWaveType.ReferenceHaversine:
+                case BlockWaveType.HaverTriangle:
                     CreateHaversineViewModel(blockSetup);
                     break;
                 case BlockWaveType.Ramp:

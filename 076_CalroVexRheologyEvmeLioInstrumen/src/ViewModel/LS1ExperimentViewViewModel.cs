@@ -520,14 +520,14 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
             #region CylindricalShapeTypeViewModel
             aiv = new ShapeInfoViewModel(_ls1EventHub);
             aiv.ShapeTypeViewModel = new CylindricalShapeTypeViewModel(_ls1EventHub, new CylindricalSpecimen(999, 999, ShapeTypeEnum.Cylindrical, SpecimenDirection.Longitudinal));
-            aiv.ShapeTypeViewModel.ShapeTypeText = Properties.Resources.Cylindrical;
+            aiv.ShapeTypeViewModel.ShapeTypeText = EvmeLio.Properties.Resources.Cylindrical;
             ShapeInfoDebugViewModels.Add(aiv);
             #endregion
 
             #region ClampedBendingDualShapeTypeViewModel
             aiv = new ShapeInfoViewModel(_ls1EventHub);
             aiv.ShapeTypeViewModel = new ClampedBendingDualShapeTypeViewModel(_ls1EventHub, new ClampedBendingDualSpecimen(999, 999, 999, 999, ShapeTypeEnum.ClampedBendingDual, SpecimenDirection.Longitudinal));
-            aiv.ShapeTypeViewModel.ShapeTypeText = Properties.Resources.ClampedBendingDual;
+            aiv.ShapeTypeViewModel.ShapeTypeText = EvmeLio.Properties.Resources.ClampedBendingDual;
             ShapeInfoDebugViewModels.Add(aiv);
             #endregion
 
@@ -535,28 +535,28 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
             #region FourPointBendingShapeTypeViewModel
             aiv = new ShapeInfoViewModel(_ls1EventHub);
             aiv.ShapeTypeViewModel = new FourPointBendingShapeTypeViewModel(_ls1EventHub, new FourPointBendingSpecimen(999, 999, 999, 999,  SpecimenDirection.Longitudinal));
-            aiv.ShapeTypeViewModel.ShapeTypeText = Properties.Resources.FourPointBending;
+            aiv.ShapeTypeViewModel.ShapeTypeText = EvmeLio.Properties.Resources.FourPointBending;
             ShapeInfoDebugViewModels.Add(aiv);
             #endregion
 
             #region RectangularShapeTypeViewModel
             aiv = new ShapeInfoViewModel(_ls1EventHub);
             aiv.ShapeTypeViewModel = new RectangularShapeTypeViewModel(_ls1EventHub, new RectangularSpecimen(999, 999, 999, ShapeTypeEnum.Rectangular, SpecimenDirection.Longitudinal));
-            aiv.ShapeTypeViewModel.ShapeTypeText = Properties.Resources.Rectangular;
+            aiv.ShapeTypeViewModel.ShapeTypeText = EvmeLio.Properties.Resources.Rectangular;
             ShapeInfoDebugViewModels.Add(aiv);
             #endregion
 
             #region ShearSandwichShapeTypeViewModel
             aiv = new ShapeInfoViewModel(_ls1EventHub);
             aiv.ShapeTypeViewModel = new ShearSandwichShapeTypeViewModel(_ls1EventHub, new ShearSandwichSpecimen(999, 999, 999, SpecimenDirection.Longitudinal));
-            aiv.ShapeTypeViewModel.ShapeTypeText = Properties.Resources.ShearSandwich;
+            aiv.ShapeTypeViewModel.ShapeTypeText = EvmeLio.Properties.Resources.ShearSandwich;
             ShapeInfoDebugViewModels.Add(aiv);
             #endregion
 
             #region ThreePointBendingShapeTypeViewModel
             aiv = new ShapeInfoViewModel(_ls1EventHub);
             aiv.ShapeTypeViewModel = new ThreePointBendingShapeTypeViewModel(_ls1EventHub, new ThreePointBendingSpecimen(999, 999, 999, 999, SpecimenDirection.Longitudinal));
-            aiv.ShapeTypeViewModel.ShapeTypeText = Properties.Resources.ThreePointBending;
+            aiv.ShapeTypeViewModel.ShapeTypeText = EvmeLio.Properties.Resources.ThreePointBending;
             ShapeInfoDebugViewModels.Add(aiv);
             #endregion
 
@@ -564,7 +564,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
 
             aiv = new ShapeInfoViewModel(_ls1EventHub);
             aiv.ShapeTypeViewModel = new SpecialGeometryShapeTypeViewModel(_ls1EventHub, new SpecialGeometrySpecimen(999, 999, SpecimenDirection.Longitudinal));
-            aiv.ShapeTypeViewModel.ShapeTypeText = Properties.Resources.SpecialGeometry;
+            aiv.ShapeTypeViewModel.ShapeTypeText = EvmeLio.Properties.Resources.SpecialGeometry;
             ShapeInfoDebugViewModels.Add(aiv);
             #endregion
         }

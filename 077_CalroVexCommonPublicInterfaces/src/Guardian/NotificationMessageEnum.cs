@@ -33,6 +33,23 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         SettingImportStarted,
         SettingsExported,
         UserAssociatedToSignatureLevel,
-        UserRemovedFromSignatureLevel
+        UserRemovedFromSignatureLevel,
+        FileSaveFailure = 25,
+        MasterPasswordFailure = 26,
+        Timeout = 27,
+        UserRemoved = 28,
+        // Members the main program's callers use (issue 33).
+        ExportFileSuccess = 1000,
+        FailureSaving = 1001,
+        ImportFileCorrupted = 1002,
+        ImportFileLoaded = 1003,
+        SignatureAdded = 1004,
+        SignatureAddedTo = 1005,
+        SignatureChanged = 1006,
+        SignatureLevelAdded = 1007,
+        SignatureLevelChanged = 1008,
+        SignatureLevelRemoved = 1009,
+        SignatureRemoved = 1010,
+        SignatureRemovedFrom = 1011,
     }
 }

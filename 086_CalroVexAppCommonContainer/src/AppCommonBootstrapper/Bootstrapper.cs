@@ -8,6 +8,8 @@ using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonHistoryService;
 using CalroVex.MercuryCommonSchedulingService;
+using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonUnitsService;
 
 namespace CalroVex.AppCommonBootstrapper
 {
@@ -27,6 +29,10 @@ namespace CalroVex.AppCommonBootstrapper
       public IApplicationService ApplicationService { get; private set; }
 
       public IHistoryService HistoryService { get; private set; }
+
+      public ITestService TestService { get; private set; }
+
+      public IUnitsService UnitsService { get; private set; }
 
       public IExecutionService ExecutionService
       {
@@ -79,6 +85,8 @@ namespace CalroVex.AppCommonBootstrapper
          NotificationService = Container.TryResolve<INotificationService>();
          ApplicationService = Container.TryResolve<IApplicationService>();
          HistoryService = Container.TryResolve<IHistoryService>();
+         TestService = Container.TryResolve<ITestService>();
+         UnitsService = Container.TryResolve<IUnitsService>();
       }
 
       private UIElement CreateRegionPanel( string regionName )

@@ -26,6 +26,22 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
 		COMP_MISC_GEOM,			/*;Compression Misc*/
 		FF_MISC_GEOM,			/*;Tension Misc*/
 		SHEAR_MISC_GEOM,		/*;Shear Misc*/
-		KSKT_GEOM				/*;KSKT*/
+		KSKT_GEOM,				/*;KSKT*/
+		FilmCylinder = 218,
+		FilmCylinderShear = 219,
+		FilmRectShear = 220,
+		FilmRectTorsional75x8 = 221,
+		FilmStrip = 222,
+		FilmStripShear = 223,
+		FilmTubeShear = 224,
+		FluidConcentric = 225,
+		SolidCylinder = 226,
+		SolidRectTorsional = 227,
+		SolidRectTorsional75x8 = 228,
+		FilmCylinderShearPoke = 229,
+		FilmFiber = 230,
+		FilmRectShearPoke = 231,
+		FilmRectTorsional = 232,
+		FilmStripShearPoke = 233,
 	};
 }

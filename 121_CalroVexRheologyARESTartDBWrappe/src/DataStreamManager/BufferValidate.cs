@@ -37,7 +37,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
                             case IdentType.Event:
                             case IdentType.Data:
                             case IdentType.WaveData:
-                            case IdentType.EndAcquire:
+                            case IdentType.EndZone:
                                 break;
                             default:
                                 // bad record

@@ -1,6 +1,7 @@
 using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
@@ -118,7 +119,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
                 dumpZone(zoneRec);
             }
 
-            hasEndZone = ident == (byte)IdentType.EndAcquire;
+            hasEndZone = ident == (byte)IdentType.EndZone;
             if (hasEndZone)
             {
                 finalRecord = zoneRec != null ? zoneRec.EndIx - 1 : 0;

@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Renci.SshNet;
 using System.Threading;
-using CalroVex.Rheology.ARES.G3.ISLCode.Tart;
 
 
 using Newtonsoft.Json;

@@ -8,7 +8,6 @@ using System.Security.Permissions;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.ResultsWrap;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
-using Immutable.Utilities;
 using Microsoft.Win32.SafeHandles;
 using System.Security.Permissions;
-using CalroVex.Rheology.ARES.G3.ISLCode.Tart;
 
 using System.Text;
 

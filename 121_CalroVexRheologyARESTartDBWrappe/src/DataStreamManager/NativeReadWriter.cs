@@ -27,7 +27,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             var fullPath = Path.GetFullPath(fileName);
             new FileIOPermission(FileIOPermissionAccess.AllAccess, fullPath).Demand();
             // FileMode.Create truncates any file from an earlier run.
-            var handleValue = NativeMethods.CreateFile(fileName, NativeMethods.GenericWrite | NativeMethods.GenericRead, FileShare.Write, IntPtr.Zero, FileMode.Create, 0, IntPtr.Zero);
+            var handleValue = NativeMethods.CreateFile(fileName, NativeMethods.GENERIC_WRITE | NativeMethods.GENERIC_READ, FileShare.Write, IntPtr.Zero, FileMode.Create, 0, IntPtr.Zero);
             _handle = handleValue;
 
             if (_handle.IsInvalid) throw new Win32Exception(Marshal.GetLastWin32Error(), fileName);
@@ -121,7 +121,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             {
                 // Only the low 32 bits of offset are passed, so offsets above 4 GB are not
                 // reached.
-                pFlag = NativeMethods.SetFilePointer(_handle, (int)offset, out int highOrder, NativeMethods.EMoveMethod.Begin) != NativeMethods.InvalidSetFilePointer;
+                pFlag = NativeMethods.SetFilePointer(_handle, (int)offset, out int highOrder, NativeMethods.EMoveMethod.Begin) != NativeMethods.INVALID_SET_FILE_POINTER;
                 if (!pFlag)
                 {
                 }

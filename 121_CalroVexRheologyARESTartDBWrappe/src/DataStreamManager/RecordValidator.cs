@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Immutable.IO;
 
 namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
 {

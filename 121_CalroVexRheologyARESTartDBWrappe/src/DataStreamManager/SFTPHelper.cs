@@ -70,7 +70,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             bool ret = false;
             try
             {
-                SftpFile file = this.sftp.Get(FileNameRemote);
+                ISftpFile file = this.sftp.Get(FileNameRemote);
                 fileStream = sftp.OpenRead(FileNameRemote);
                 ret = true;
             }

@@ -188,7 +188,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
             // measured Cp is compared against.
             this.cpStd = new CpTempToCpStandard((double)standard.LowLimit, (double)standard.HighLimit, standard.Temps, standard.CPs);
 
-            ISample sample = mercDSCResFile.Sample;
+            Sample sample = mercDSCResFile.Sample;
 
             
 

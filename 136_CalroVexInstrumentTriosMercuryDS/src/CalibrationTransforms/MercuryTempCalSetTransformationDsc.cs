@@ -470,7 +470,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
         }
 
         public override ResultsDocDefaultViews DefaultViews =>
-            new ResultsDocDefaultViews(ignoreDataPointsView: false, type: ResultsDocDefaultViewType.AnalysisResultsView)
+            new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.AnalysisResultsView)
             { AdditionalViews = { AppViewType.MercuryCalibrationSetResultsView }
             };
 

@@ -162,7 +162,7 @@ public class Ls1EventHub : ILs1EventHub
     {
         // The four trailing values are left at their defaults; only shape and the four size values
         // come from this overload.
-        SpecimenParametersChanged?.Invoke( this, new SpecimenParameterEventArgs( shapeType, width, thickness, length, diameter, default, default, default, default ) );
+        SpecimenParametersChanged?.Invoke( this, new SpecimenParameterEventArgs( shapeType, length, width, thickness, diameter, default, default, default, default ) );
     }
 
     /// <inheritdoc />

@@ -35,7 +35,7 @@ public static class ModifiedBinarySearch
         GraphDataPoint dataAtIndexToCheck = new();
         // The probe is read before the cut-off test, so it is read even when only its index is
         // used.
-        dataSource.Read( indexToCheck, ref dataAtIndexToCheck );
+        dataSource.Read( indexToCheck, out dataAtIndexToCheck );
 
         // condition where the cut off has been reached
         if( count <= cutOffSize )

@@ -150,6 +150,15 @@ namespace CalroVex.VelroLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string named To.
+        /// </summary>
+        public static string To {
+            get {
+                return ResourceManager.GetString("To", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string named Unknown.
         /// </summary>
         public static string Unknown {

@@ -68,6 +68,10 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             PreWeighing = 14,
             Processing = 15,
             Unknown = 16,
+            // States the SA pre-weigh screen uses
+            Ready = 17,
+            NotAvailable = 18,
+            Taring = 19,
         }
         /// <summary>
         /// No initializer, so a new pan starts at the enum's zero value, UnTared.

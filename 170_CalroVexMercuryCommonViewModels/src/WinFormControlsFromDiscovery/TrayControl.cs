@@ -79,6 +79,8 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             StartEnabled = 8,
             StopDisabled = 9,
             StopEnabled = 10,
+            // The SA pre-weigh screen's button to reset the tray
+            Reset = 11,
         }
 
         /// <summary>

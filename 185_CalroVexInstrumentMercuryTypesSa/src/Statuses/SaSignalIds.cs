@@ -33,7 +33,16 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
         Measuring = 4,
         Done = 5,
         Stopped = 6,
-        Failed = 7
+        Failed = 7,
+        // Names the SA service page uses for the same states
+        ALLSTOP = Idle,
+        STARTING = Starting,
+        EQUILIBRATE = Equilibrating,
+        ISOTHERMAL = Isothermal,
+        MEASURING = Measuring,
+        FINISH = Done,
+        STOP = Stopped,
+        ERROR = Failed
     }
 
     /// <summary>
@@ -49,7 +58,17 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
         Measure = 5,
         Done = 6,
         Stopped = 7,
-        Failed = 8
+        Failed = 8,
+        // Names the SA service page uses for the same states
+        ALLSTOP = Idle,
+        STARTING = Start,
+        TARE = Tare,
+        SETPOINT = SetPoint,
+        STABILIZE = Stabilize,
+        MEASURE = Measure,
+        FINISH = Done,
+        STOP = Stopped,
+        ERROR = Failed
     }
 
     public enum SensorChannelEnum : int

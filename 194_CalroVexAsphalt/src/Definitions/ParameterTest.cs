@@ -67,7 +67,7 @@ namespace CalroVex.Asphalt.Definitions {
             // Values are matched to names by position, so the list order must follow
             // ParametersForTestOverride.
             foreach (var parameter in parameters) {
-                variablesForTest2.SetVariableValue(parameter, variables[i++]);
+                variablesForTest2[parameter] = variables[i++];
             }
 
             var evaluate = _testExpression.Evaluate();

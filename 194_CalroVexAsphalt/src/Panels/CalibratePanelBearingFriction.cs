@@ -129,7 +129,7 @@ namespace CalroVex.Asphalt.Panels
                 // (Plate8Friction for that handler type, Cone4Friction for every other type) and
                 // the instrument inertia calibration. The setup instructions show until both are
                 // done.
-                bool calibrationRequired = !Handler.CalibrationMonitor.GetCalibrationState(Handler.CalibrationType == AsphaltCalibrationType.Plate8Friction ? AsphaltCalibrationType.Plate8Friction : AsphaltCalibrationType.Cone4Friction).CalibrationRequired && !Handler.CalibrationMonitor.GetCalibrationState(AsphaltCalibrationType.InstrumentInertia).CalibrationRequired;
+                bool calibrationRequired = !Handler.CalibrationMonitor.GetCalibrationState(Handler.CalibrationType == AsphaltCalibrationType.Plate8Friction ? AsphaltCalibrationType.Plate8Friction : AsphaltCalibrationType.Plate25Friction).CalibrationRequired && !Handler.CalibrationMonitor.GetCalibrationState(AsphaltCalibrationType.InstrumentInertia).CalibrationRequired;
                 this.beforeCalibrationGroupBox.Visible = !calibrationRequired;
                 // The progress panel needs the prerequisites done and the handler in one of these
                 // four states. In any other state, both the progress panel and the instructions

@@ -332,7 +332,7 @@ using CalroVex.Common.General;
         {
             TAFolderBrowser dlg = new TAFolderBrowser();
             Func<(DialogResult, string)> selectedDirectoryGetter =
-                () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance
+                () => CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance
                     .Get()
                     .Get<IRheology_AR_FastTrack_ModalDialogDefaultResultProvider>()
                     .Asphalt_Panels_ConfigurePanel_GetDefaultDirectory(dlg.InitialDirectory);

@@ -122,9 +122,9 @@ namespace CalroVex.InstrumentARUI.ControlPanels
             if (errorProvider == null)
             {
                 errorProvider = new ErrorProvider(componentsToUse);
-                errorProvider.BeginInit();
+                ((System.ComponentModel.ISupportInitialize)errorProvider).BeginInit();
                 errorProvider.ContainerControl = this;
-                errorProvider.EndInit();
+                ((System.ComponentModel.ISupportInitialize)errorProvider).EndInit();
             }
 
             if (Instrument != null)

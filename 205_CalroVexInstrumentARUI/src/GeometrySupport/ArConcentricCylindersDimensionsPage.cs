@@ -167,7 +167,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             if (!double.IsNaN(codingEntry.DimensionA))
             {
                 string valueStrA = null;
-                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionA, ConcentricCylinders.BobDiameterDimension, _pageSettings, ref valueStrA);
+                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionA, ConcentricCylinders.BobDiameterDimension, _pageSettings, out valueStrA);
                 textBoxBobDiameter.Text = valueStrA;
                 // Setting Text does not raise Validated, so the handler is called directly with
                 // null arguments. It never reads sender or e. It also re-checks the cup diameter
@@ -179,7 +179,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             if (!double.IsNaN(codingEntry.DimensionB))
             {
                 string valueStrB = null;
-                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionB, ConcentricCylinders.BobLengthDimension, _pageSettings, ref valueStrB);
+                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionB, ConcentricCylinders.BobLengthDimension, _pageSettings, out valueStrB);
                 textBoxLength.Text = valueStrB;
                 // Length has no dependent fields, so only its own Validated step is needed.
                 TextBoxLengthValidated(null, null);

@@ -9,6 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARUI.NonGeometryCalibrations;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
+using UserLevel = CalroVex.Utils.UserLevels;
 
 namespace CalroVex.InstrumentARUI.GeometrySupport
 {

@@ -262,7 +262,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             string sInsideBobDiameter = null;
             if (!double.IsNaN(codingEntry.DimensionA))
             {
-                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionA, InterfacialGeometry.InsideBobDiameterDimension, _pageSettings, ref sInsideBobDiameter);
+                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionA, InterfacialGeometry.InsideBobDiameterDimension, _pageSettings, out sInsideBobDiameter);
                 textBoxInsideBobDiameter.Text = sInsideBobDiameter;
                 // The Validated handler is called directly, with a null sender, to store the text
                 // and recheck the related diameters. The Validating handler does not run for this
@@ -273,7 +273,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             string sOutsideBobDiameter = null;
             if (!double.IsNaN(codingEntry.DimensionA))
             {
-                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionA, InterfacialGeometry.OutsideBobDiameterDimension, _pageSettings, ref sOutsideBobDiameter);
+                GeometryPageHelper.ConvertValueToText(codingEntry.DimensionA, InterfacialGeometry.OutsideBobDiameterDimension, _pageSettings, out sOutsideBobDiameter);
                 textBoxOutsideBobDiameter.Text = sOutsideBobDiameter;
 
                 this.TextBoxOutsideBobDiameterValidated(null, null);

@@ -198,20 +198,20 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
         private MixedClampBendingType BendingType
         {
             // The dimension is held as a double, and the cast to the enum truncates any fraction.
-            get => (MixedClampBendingType)_pageSettings.Geometry.GetDimension(DhrMixedClampBendingFixture.BendingTypeDimension);
-            set => _pageSettings.Geometry.SetDimension(DhrMixedClampBendingFixture.BendingTypeDimension, (double)value);
+            get => (MixedClampBendingType)_pageSettings.Geometry.GetDimension(DhrMixedClampBendingFixture.BendingTypeDimension.ScalarId);
+            set => _pageSettings.Geometry.SetDimension(DhrMixedClampBendingFixture.BendingTypeDimension.ScalarId, (double)value);
         }
 
 
         private FreeBendingFrameType FrameType
         {
-            get => (FreeBendingFrameType)_pageSettings.Geometry.GetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension);
-            set => _pageSettings.Geometry.SetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension, (double)value);
+            get => (FreeBendingFrameType)_pageSettings.Geometry.GetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension.ScalarId);
+            set => _pageSettings.Geometry.SetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension.ScalarId, (double)value);
         }
 
         private MixedBendingClampType ClampType
         {
-            set => _pageSettings.Geometry.SetDimension(DhrFreeBendingFixtureBase.ClampTypeDimension, (double)value);
+            set => _pageSettings.Geometry.SetDimension(DhrFreeBendingFixtureBase.ClampTypeDimension.ScalarId, (double)value);
         }
 
         #endregion

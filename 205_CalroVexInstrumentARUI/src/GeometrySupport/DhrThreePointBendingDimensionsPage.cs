@@ -151,8 +151,8 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
 
         private FreeBendingFrameType FrameType
         {
-            get => (FreeBendingFrameType)_pageSettings.Geometry.GetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension);
-            set => _pageSettings.Geometry.SetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension, (double)value);
+            get => (FreeBendingFrameType)_pageSettings.Geometry.GetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension.ScalarId);
+            set => _pageSettings.Geometry.SetDimension(DhrFreeBendingFixtureBase.FrameTypeDimension.ScalarId, (double)value);
         }
         #endregion
 

@@ -18,6 +18,7 @@ using CalroVex.InstrumentARUI.NonGeometryCalibrations;
 using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Misc.CustomControls;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
+using static CalroVex.CommonComponents.Graph.Capabilities;
 
 namespace CalroVex.InstrumentARUI.GeometrySupport
 {

@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport {
 
         public IGeometry Geometry {
             get {
-                return _pageSettings.Geometry;
+                return _pageSettings.Geometry as IGeometry;
             }
             set {
                 // Throws InvalidCastException if the geometry does not implement IGeometryScalars,
@@ -122,7 +122,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport {
             double diameter = codingEntry.DimensionA;
             if (!double.IsNaN(diameter)) {
                 string diameterString = null;
-                GeometryPageHelper.ConvertValueToText(diameter, ConnectedGeometry.DiameterDimensionDefinition, _pageSettings, ref diameterString);
+                GeometryPageHelper.ConvertValueToText(diameter, ConnectedGeometry.DiameterDimensionDefinition, _pageSettings, out diameterString);
                 this.textBoxDiameter.Text = diameterString;
                 // Setting Text alone does not update the geometry, because Validated only fires
                 // when focus leaves the box. Calling the handler directly pushes the tag value
@@ -140,7 +140,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport {
             if ( (ConnectedGeometry.ShowHelixAngle) && ( !double.IsNaN(angleInRad) ) ) {
 
                 string angleString = null;
-                GeometryPageHelper.ConvertValueToText(angleInRad, ConnectedGeometry.HelixAngleDimensionDefinition, _pageSettings, ref angleString );
+                GeometryPageHelper.ConvertValueToText(angleInRad, ConnectedGeometry.HelixAngleDimensionDefinition, _pageSettings, out angleString);
                 this.textBoxHelixAngle.Text = angleString;
                 this.textBoxHelixAngle_Validated(null,null);
             }

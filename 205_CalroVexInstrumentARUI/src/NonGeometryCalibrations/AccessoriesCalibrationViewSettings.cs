@@ -7,6 +7,7 @@ using CalroVex.Utils;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General.FastSerialization;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

@@ -13,6 +13,7 @@ using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARUI.Panels;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
+using static CalroVex.CommonComponents.Graph.Capabilities;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

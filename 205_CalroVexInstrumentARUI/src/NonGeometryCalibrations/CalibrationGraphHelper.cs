@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
+using static CalroVex.CommonComponents.Graph.Capabilities;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

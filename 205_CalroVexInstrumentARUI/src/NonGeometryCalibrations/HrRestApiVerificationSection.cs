@@ -471,7 +471,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
             string url = null;
             string warning = null;
-            if (!host.TryGetHrInstrumentRestVerificationBaseUrl(ref url, ref warning))
+            if (!host.TryGetHrInstrumentRestVerificationBaseUrl(out url, out warning))
             {
                 statusMessage = warning ?? "";
                 return;

@@ -455,7 +455,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             // Close this section if calibration has failed... 
             if (CalibrationHandler.CalibratingState == CalibratingState.Error && !CalibrationHandler.FailReason.IsUserAborted)
             {
-                InformCalibrationFailed(Properties.Resources.OscillatoryMappingTitle, false);
+                InformCalibrationFailed(Resources.OscillatoryMappingTitle, false);
                 ShowCalibration = false;
             }
                 // Close this section if calibration is done. (for now)

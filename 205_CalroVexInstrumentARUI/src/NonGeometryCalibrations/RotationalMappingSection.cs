@@ -11,6 +11,7 @@ using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using Resources = CalroVex.Rheology.AR.InstrumentARUI.Properties.Resources;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

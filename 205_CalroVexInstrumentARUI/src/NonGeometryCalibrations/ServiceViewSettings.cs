@@ -8,6 +8,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
+using EAVDataFormat = CalroVex.Common.General.EAVDataFormat;
 
 namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 {

@@ -201,7 +201,7 @@ namespace CalroVex.InstrumentARUI.Options {
             this.additionalOptionsPanel.SuspendLayout();
             this.additionalOptionsTableLayoutPanel1.SuspendLayout();
             this.additionalOptionsTableLayoutPanel2.SuspendLayout();
-            this.errorProvider.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)this.errorProvider).BeginInit();
             this.SuspendLayout();
 
             bool needAdditionalControls = true;

@@ -144,8 +144,8 @@ namespace CalroVex.InstrumentARUI.Options
             {
                 // defaultResultProvider supplies the outcome when the dialog is answered without
                 // user interaction, so the prompt need not block.
-                var (dialogResult, text) = dialog.ShowDialog(getResult: (res, form) => form.GetValue(), 
-                                                             defaultResultProvider: () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_AR_InstrumentAR_ModalDialogDefaultResultProvider>().CalroVex_InstrumentARUI_Options_BqrListManagerOptions_PromptInput());
+                var (dialogResult, text) = dialog.ShowDialog(getShowDialogResult: (res, form) => form.GetValue(), 
+                                                             getNoShowDialogResult: () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_AR_InstrumentAR_ModalDialogDefaultResultProvider>().CalroVex_InstrumentARUI_Options_BqrListManagerOptions_PromptInput());
                 // Any result other than OK counts as a cancel.
                 if (dialogResult == DialogResult.OK)
                 {

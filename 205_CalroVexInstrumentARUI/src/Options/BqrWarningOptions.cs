@@ -41,7 +41,7 @@ namespace CalroVex.InstrumentARUI.Options
 
             if (!succeeded)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10307u,
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10307,
                     string.Format(Resources.NotifyFailedFileOpen, fullFilePath), exception);
             }
 
@@ -89,7 +89,7 @@ namespace CalroVex.InstrumentARUI.Options
             // the save did not happen.
             if (!saved)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10302u,
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10302,
                     string.Format(Resources.NotifyFailedFileSave, fullFilePath), exception);
             }
             return saved;

@@ -15,6 +15,7 @@ using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARUI.ControlPanels;
+using static CalroVex.CommonComponents.Graph.Capabilities;
 
 #endregion Using
 

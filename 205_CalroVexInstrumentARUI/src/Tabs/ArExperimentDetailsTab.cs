@@ -21,6 +21,15 @@ namespace CalroVex.InstrumentARUI.Tabs
     public class ArExperimentDetailsTab : DocTabBase, ISimpleRunTabParameters
     {
         /// <summary>
+        /// Column ids of the parameter list, in display order.
+        /// </summary>
+        private enum ColumnName
+        {
+            Description,
+            Value
+        }
+
+        /// <summary>
         /// Constructs and initializes the dialog box.
         /// </summary>
         /// <param name="doc">The main document object for this results document.</param>

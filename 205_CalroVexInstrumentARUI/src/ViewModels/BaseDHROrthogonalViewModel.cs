@@ -91,7 +91,7 @@ namespace CalroVex.InstrumentARUI.ViewModels
         {
             get
             {
-                return OSPMode.ValueAsInt == (int)OSPMethod.Shear2DOSP;
+                return OSPMode.ValueAsInt == (int)CommonComponents.InstrumentAR.Oscillation.OspMode.Osillation2D;
             }
         }
 

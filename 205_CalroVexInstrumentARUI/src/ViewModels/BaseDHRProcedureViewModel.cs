@@ -162,7 +162,7 @@ namespace CalroVex.InstrumentARUI.ViewModels
 		/// known oven state.
 		/// </summary>
 		public bool ETCConnected =>
-			SupportsOvenTemperatureSystem && (!_instrument.IsOnline || _instrument.OvenState != OvenStateType.Unknown);
+			SupportsOvenTemperatureSystem && (!_instrument.IsOnline || _instrument.OvenState != OvenState.NotFitted);
 
 		public bool LinearGeometryMode =>
 			ProcedureScalarBucket[RheologyScalarIds.ProcedureLinearGeometryMode].GetBool();

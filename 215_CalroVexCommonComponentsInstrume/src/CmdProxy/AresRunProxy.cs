@@ -15,6 +15,9 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.Variables;
 using System.Collections.Generic;
 using CalroVex.CommonComponents.RheologyGeneral.Pythunk;
+using CalroVex.Common.RenmeDor.PyThunk;
+using CalroVex.Common.RenmeDor.PyThunk.Units;
+using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 {

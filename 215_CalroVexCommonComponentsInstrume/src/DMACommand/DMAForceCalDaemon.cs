@@ -6,7 +6,7 @@ using CalroVex.AresLink.Toc09Rp;
 using CalroVex.AresLink.Toc09Def;
 
 using CalroVex.ISLCode;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using System.Threading.Tasks;
 using System.Threading;
 using OpId = CalroVex.ISLCode.BaseOp.OpId;

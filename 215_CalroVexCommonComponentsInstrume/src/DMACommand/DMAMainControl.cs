@@ -7,7 +7,6 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.General;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.AresResults;
 
 using CalroVex.ISLCode;
 using CalroVex.Utils;
@@ -16,8 +15,10 @@ using CalroVex.CommonComponents.SimpleStep;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
+using CalroVex.CommonComponents.ResultsHandler;
+using OpId = CalroVex.ISLCode.BaseOp.OpId;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
 {
@@ -738,7 +739,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         public bool ManualFlag
         {
             get { return ((this.Instr as ITartInstrument).MotorControl.ManualFlag); }
-            set { ((this.Instr as ITartInstrument).MotorControl.ManualFlag = value); }
+            set { (this.Instr as ITartInstrument).MotorControl.ManualFlag = value; }
         }
         public DMAOscCntrlParam ControlDMAOscMode
         {
@@ -1402,7 +1403,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                 if (LCDStatus == DMAStatus.Idle && stat != DMAStatus.Idle)
                 {
                     string dmaIdleFix = @"DMA not idle at EOT: Pushing idle status";
-                    MainAppNotify.NotifyNoDialog(NotificationLevel.Info, (ushort)1111, dmaIdleFix, null, false);
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.Information, (ushort)1111, dmaIdleFix, null, false);
                     PokeDMAStatus(DMAStatus.Idle);
                 }
             }

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using OpId = CalroVex.ISLCode.BaseOp.OpId;
@@ -80,7 +80,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             if (ManualOscMarshaller.ToManualOsc(dmaInstr, dmaCntrl, out procType))
             {
                 MainAppNotify.NotifyNoDialog(
-                    NotificationLevel.Info,
+                    NotificationLevel.Information,
                     29280,
                     Properties.Resources.DMAManualScalar_StartMeasure,
                     null, false);
@@ -104,7 +104,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         public bool UpdateManualOscillation()
         {
             MainAppNotify.NotifyNoDialog(
-                NotificationLevel.Info,
+                NotificationLevel.Information,
                 29281, Properties.Resources.DMAManualScalar_UpdateMeasure,
                 null, false);
 
@@ -167,7 +167,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             if (isDMAManual(out manualInstance))
             {
                 MainAppNotify.NotifyNoDialog(
-                    NotificationLevel.Info,
+                    NotificationLevel.Information,
                     29282, Properties.Resources.DMAManualScalar_StartTest,
                     null, false);
 
@@ -215,7 +215,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             if (isDMAManual(out manualInstance))
             {
                 MainAppNotify.NotifyNoDialog(
-                    NotificationLevel.Info,
+                    NotificationLevel.Information,
                     29283, Properties.Resources.DMAManualScalar_KillMeasure,
                     null, false);
                 manualInstance.dmaCntrl.DoCmd(DMAControlCmd.StopManualOsc);
@@ -447,13 +447,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                     timeTemp, timeLeft, timeCmd);
 
                 MainAppNotify.NotifyNoDialog(
-                    NotificationLevel.Info,
+                    NotificationLevel.Information,
                     29288, msg, null, false);
                 msg = String.Format("tempEnd = {0} tempRate = {1} timeCmdNew = {2}",
                     tempEnd, tempRate, timeCmdNew);
 
                 MainAppNotify.NotifyNoDialog(
-                    NotificationLevel.Info,
+                    NotificationLevel.Information,
                     29288, msg, null, false);
 
                 // The request is refused when finalTemp lies on the wrong side of the ramp start
@@ -474,7 +474,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                         NotificationLevel.Error,
                         29293,
                         Properties.Resources.ModifyTempRampInvalid,
-                        null, false, false, null);
+                        null, false, false);
                 }
                 else
                 {

@@ -13,6 +13,9 @@ using System.Linq;
 using CalroVex.Utils;
 using System.IO;
 using System.Collections.ObjectModel;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -485,7 +488,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             base.InvalidGeometryReason = GetBobAndCupValidityStatus(bobRadius, cupRadius, bobLength);
 
             // cup radius² - bob radius². It is zero or negative whenever
-            // GetBobAndCupValidityStatus reports BobCupRadiusCombination.
+            // GetBobAndCupValidityStatus reports InvalidGeometryBobBiggerThanCup.
             double difRadius = (cupRadius * cupRadius) - (bobRadius * bobRadius);
             double denom = 4 * (Math.PI * bobLength * cupRadius * cupRadius * bobRadius * bobRadius);
 
@@ -522,15 +525,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             // is checked first, then the bob length, then the cup radius, then the bob-against-cup
             // size.
             if (RheologyGeometry.ValueZero(bobRadius))
-                return (int)GeometryInvalidReason.BobRadiusZero;
+                return InvalidGeometryBobDiameterIsZero;
             else if (RheologyGeometry.ValueZero(bobLength))
-                return (int)GeometryInvalidReason.BobLengthZero;
+                return InvalidGeometryBobLengthIsZero;
             else if (RheologyGeometry.ValueZero(cupRadius))
-                return (int)GeometryInvalidReason.CupRadiusZero;
+                return InvalidGeometryCupDiameterIsZero;
             else if (RheologyGeometry.ValuesEqual(cupRadius, bobRadius) || bobRadius > cupRadius)
-                return (int)GeometryInvalidReason.BobCupRadiusCombination;
+                return InvalidGeometryBobBiggerThanCup;
             else
-                return (int)GeometryInvalidReason.None;
+                return 0;
         }
 
         private void SetDefaults()
@@ -860,7 +863,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         #region IFast methods
 
-        public override bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
+        public override bool Read(BinaryReader reader, IFastSerializationLog log, object o)
         {
             lock (key)
             {
@@ -879,20 +882,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             }
         }
 
-        public override void FastWrite(BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (key)
             {
-                FastSerializationWriteHelper2 helper = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-                helper.PreWrite();
-                FastWriteContent(writer, o);
-                helper.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
-            bool ok = base.FastRead(reader, log, o);
+            bool ok = base.Read(reader, log, o);
             if (ok)
             {
                 // In normal purposes already has written out the gap and reads it back in, but
@@ -906,9 +906,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             return ok;
         }
 
-        private void FastWriteContent(BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
         private Int16 ObjectTypeId
         {
@@ -958,11 +958,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 // The bob type comes first and the upper material last, around the base
                 // dimensions, which fixes their order in the transfer output.
                 List<GeometryDimensionInformation> dimensions = new List<GeometryDimensionInformation> {
-                    new GeometryDimensionInformation() { ScalarId = TartScalarIds.AresG2ConcentricCylinderBobType},
+                    GeometryDimensionInformation.CreateString(TartScalarIds.AresG2ConcentricCylinderBobType, Common.DataExportSchema.Geometry.ConcentricCylindersBobType),
                 };
                 dimensions.AddRange(base.DimensionScalars);
                 dimensions.AddRange(new List<GeometryDimensionInformation> {
-                    new GeometryDimensionInformation() { ScalarId = TartScalarIds.AresG2CylinderMaterialUpper}
+                    GeometryDimensionInformation.CreateString(TartScalarIds.AresG2CylinderMaterialUpper, Common.DataExportSchema.Geometry.CylinderMaterialUpper)
                 });
                 return dimensions;
             }

@@ -8,11 +8,12 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Tartworks.FileScalar;
-using CalroVex.CommonComponents.ResultsHandler.Tartworks.FileWrapper.XML;
-using CalroVex.CommonComponents.ResultsHandler.Tartworks.Runview;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Utils;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.RheologyGeneral;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
@@ -398,7 +399,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		}
 		#region Serialization
 
-		public override bool FastRead(BinaryReader reader, IFastSerializationLog log, Object o)
+		public override bool Read(BinaryReader reader, IFastSerializationLog log, Object o)
 		{
 			lock(key)
 			{
@@ -422,16 +423,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			}
 		}
 
-		public override void FastWrite(BinaryWriter writer, Object o)
+		public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
 		{
-			lock(key)
+			lock (key)
 			{
-				FastSerializationWriteHelper2 helper = new
-                    FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-
-				helper.PreWrite();
-				FastWriteContent(writer, o);
-				helper.PostWrite();
+				return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
 			}
 		}
 
@@ -439,7 +435,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		{
 			bool retVal;
 
-            retVal = base.FastRead(reader,log, o);
+            retVal = base.Read(reader,log, o);
 
             if (retVal)
             {
@@ -469,9 +465,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		}
 
 
-		private void FastWriteContent(BinaryWriter writer, Object o)
+		private void FastWriteContent(IWriter writer, EntityId entityId, object context)
 		{
-			base.FastWrite(writer, o);
+			base.Write(writer, context, entityId);
 		}
 
 		private short ObjectTypeId 

@@ -6,16 +6,13 @@ using System.IO;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.ResultsHandler.DataHandling;
-using CalroVex.CommonComponents.ResultsHandler.Exceptions;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Tartworks.FileScalar;
-using CalroVex.CommonComponents.ResultsHandler.Tartworks.FileWrapper.XML;
-using CalroVex.CommonComponents.ResultsHandler.Tartworks.Runview;
-using CalroVex.CommonComponents.ResultsHandler.Tartworks.Runview.Header;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.ResultsHandler.Instrument;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.RheologyGeneral;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
@@ -408,7 +405,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		}
 		#region Serialization
 
-		public override bool FastRead(BinaryReader reader, IFastSerializationLog log, Object o)
+		public override bool Read(BinaryReader reader, IFastSerializationLog log, Object o)
 		{
 			lock(key)
 			{
@@ -429,28 +426,23 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			}
 		}
 
-		public override void FastWrite(BinaryWriter writer, Object o)
+		public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
 		{
-			lock(key)
+			lock (key)
 			{
-				FastSerializationWriteHelper2 helper = new
-                    FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-
-				helper.PreWrite();
-				FastWriteContent(writer, o);
-				helper.PostWrite();
+				return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
 			}
 		}
 
 		private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, Object o)
 		{
-			return base.FastRead(reader,log, o);
+			return base.Read(reader,log, o);
 		}
 
 
-		private void FastWriteContent(BinaryWriter writer, Object o)
+		private void FastWriteContent(IWriter writer, EntityId entityId, object context)
 		{
-			base.FastWrite(writer, o);
+			base.Write(writer, context, entityId);
 		}
 
 		#endregion Serialization
@@ -492,12 +484,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 				List<GeometryDimensionInformation> retValue = 
 					new List<GeometryDimensionInformation>()
 					{
-						new GeometryDimensionInformation()
-						{
-							// The fixture type scalar is placed first, ahead of the base dimension
-							// scalars.
-							ScalarId = TartScalarIds.AresG2ExtensionalFixtureType
-						}
+						// The fixture type scalar is placed first, ahead of the base dimension
+						// scalars.
+						GeometryDimensionInformation.CreateString(TartScalarIds.AresG2ExtensionalFixtureType, Common.DataExportSchema.Geometry.ExtensionalFixtureType)
 					};
 				retValue.AddRange(base.DimensionScalars);
 				return retValue;

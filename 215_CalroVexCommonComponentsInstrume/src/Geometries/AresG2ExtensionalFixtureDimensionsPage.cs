@@ -94,8 +94,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             this.DrumDiameterVisible(this.ExtensionalFixtureGeometry.ShowDrumDiameter);
             // The stored fixture type is a double cast to the enum. A value that matches neither
             // type leaves both buttons unchecked.
-            this.radioButtonEVF.Checked = (AresG2ExtensionalFixture.FixtureType)this.pageSettings.Geometry.GetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId) == AresG2ExtensionalFixture.FixtureType.EVF;
-            this.radioButtonSER2.Checked = (AresG2ExtensionalFixture.FixtureType)this.pageSettings.Geometry.GetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId) == AresG2ExtensionalFixture.FixtureType.SER2;
+            this.radioButtonEVF.Checked = (AresG2ExtensionalFixture.ExtensionalFixtureType)this.pageSettings.Geometry.GetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId) == AresG2ExtensionalFixture.ExtensionalFixtureType.EVF;
+            this.radioButtonSER2.Checked = (AresG2ExtensionalFixture.ExtensionalFixtureType)this.pageSettings.Geometry.GetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId) == AresG2ExtensionalFixture.ExtensionalFixtureType.SER2;
             // Cleared before returning so that later edits by the user are validated and written
             // back again. An exception from an earlier step leaves the flag set.
             this.initializing = false;
@@ -167,7 +167,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             // became checked writes, so each switch stores the type once, as a double.
             if (!initializing && radioButtonEVF.Checked)
             {
-                pageSettings.Geometry.SetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId, (double)AresG2ExtensionalFixture.FixtureType.EVF);
+                pageSettings.Geometry.SetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId, (double)AresG2ExtensionalFixture.ExtensionalFixtureType.EVF);
             }
         }
 
@@ -175,7 +175,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         {
             if (!initializing && radioButtonSER2.Checked)
             {
-                pageSettings.Geometry.SetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId, (double)AresG2ExtensionalFixture.FixtureType.SER2);
+                pageSettings.Geometry.SetDimension(AresG2ExtensionalFixture.FixtureTypeDimension.ScalarId, (double)AresG2ExtensionalFixture.ExtensionalFixtureType.SER2);
             }
         }
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TartDBWrapper;
+using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;

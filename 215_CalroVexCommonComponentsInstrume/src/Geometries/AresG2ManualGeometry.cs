@@ -10,11 +10,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Resources;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
-using AppCommonPublicInterfaces;
 using System.IO;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.ResultsHandler.Manager;
 using CalroVex.CommonComponents.General.FastSerialization;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -250,7 +251,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         #region copy, clone, et. al.
 
-        public override bool FastRead(BinaryReader reader,
+        public override bool Read(BinaryReader reader,
     IFastSerializationLog log, object o)
         {
             lock (key)
@@ -281,19 +282,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             }
         }
 
-        public override void FastWrite(BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (key)
             {
-                FastSerializationWriteHelper2 helper =
-                    new FastSerializationWriteHelper2(ObjectTypeId,
-                    Version, writer);
-
-                helper.PreWrite();
-
-                FastWriteContent(writer, o);
-
-                helper.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
@@ -310,14 +303,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             bool result = true;
             if (result)
             {
-                result = base.FastRead(reader, log, o);
+                result = base.Read(reader, log, o);
             }
             return result;
         }
 
-        private void FastWriteContent(BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
 
         /// <summary>
@@ -475,7 +468,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             get
             {
                 List<Guid> scalars = base.ScalarsMustNotPrint;
-                scalars.AddRange(GeometryPrintHelper.GetScalarsMustNotPrint(this, Type));
+                scalars.AddRange(new AresG2GeometryPrintHelper().GetScalarsMustNotPrint(this, Type));
                 return scalars;
             }
         }
@@ -499,13 +492,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             {
                 return new List<GeometryDimensionInformation>()
                 {
-                   new GeometryDimensionInformation(){ScalarId = RheologyScalarIds.StressConstant},
-                   new GeometryDimensionInformation(){ScalarId = RheologyScalarIds.StrainConstant},
-                   new GeometryDimensionInformation(){ScalarId = RheologyScalarIds.LinearStressConstant},
-                   new GeometryDimensionInformation(){ScalarId = RheologyScalarIds.LinearStrainConstant},
-                   new GeometryDimensionInformation(){ScalarId = RheologyScalarIds.NormalForceFactor},
-                   new GeometryDimensionInformation(){ScalarId = RheologyScalarIds.Gap},
-                   new GeometryDimensionInformation(){ScalarId = RheologyScalarIds.BackoffDistance}
+                   GeometryDimensionInformation.CreateDouble(RheologyScalarIds.StressConstant, Common.DataExportSchema.Geometry.StressConstant),
+                   GeometryDimensionInformation.CreateDouble(RheologyScalarIds.StrainConstant, Common.DataExportSchema.Geometry.StrainConstant),
+                   GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStressConstant, Common.DataExportSchema.Geometry.LinearStressConstant),
+                   GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStrainConstant, Common.DataExportSchema.Geometry.LinearStrainConstant),
+                   GeometryDimensionInformation.CreateDouble(RheologyScalarIds.NormalForceFactor, Common.DataExportSchema.Geometry.NormalStressConstant),
+                   GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Gap, Common.DataExportSchema.Geometry.Gap),
+                   GeometryDimensionInformation.CreateDouble(RheologyScalarIds.BackoffDistance, Common.DataExportSchema.Geometry.LoadingGap)
                 };
             }
         }

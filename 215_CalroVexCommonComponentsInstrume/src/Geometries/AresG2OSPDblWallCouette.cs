@@ -9,6 +9,9 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -460,7 +463,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         private short ObjectTypeId { get { return 11057; } }
         private byte Version { get { return 1; } }
 
-        public override bool FastRead(BinaryReader reader, IFastSerializationLog log, Object o)
+        public override bool Read(BinaryReader reader, IFastSerializationLog log, Object o)
         {
             lock (key)
             {
@@ -480,7 +483,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, Object o)
         {
             // Gap and height are only backfilled when the base read succeeded.
-            bool returnVal = base.FastRead(reader, log, o);
+            bool returnVal = base.Read(reader, log, o);
 
             // The following reset of gap and H are necessary for backwards compatibility.
 
@@ -507,20 +510,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             return returnVal;
         }
 
-        public override void FastWrite(BinaryWriter writer, Object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (key)
             {
-                FastSerializationWriteHelper2 fswh = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-                fswh.PreWrite();
-                FastWriteContent(writer, o);
-                fswh.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
-        private void FastWriteContent(BinaryWriter writer, Object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
     }
 }

@@ -8,6 +8,9 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitsRecord;
 using CalroVex.Utils;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
@@ -322,7 +325,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             }
         }
 
-        public override bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
+        public override bool Read(BinaryReader reader, IFastSerializationLog log, object o)
         {
             lock (key)
             {
@@ -349,31 +352,27 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             }
         }
 
-        public override void FastWrite(BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (key)
             {
-                FastSerializationWriteHelper2 writeHelper = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-
-                writeHelper.PreWrite();
-                FastWriteContent(writer, o);
-                writeHelper.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log,
             byte thisVersion, Int32 thisByteCount, object o)
         {
-            bool success = base.FastRead(reader, log, o);
+            bool success = base.Read(reader, log, o);
             // After the base content loads, the cached names are rebuilt so that they match the
             // loaded values.
             UpdateCachedNames();
             return success;
         }
 
-        private void FastWriteContent(BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
 
         /// <summary>
@@ -391,10 +390,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
                 geometryList.AddRange(new List<GeometryDimensionInformation>
                 {
-                    new GeometryDimensionInformation
-                    {
-                        ScalarId = TartScalarIds.AresG2ParallelPlateMaterialUpper
-                    },
+                    GeometryDimensionInformation.CreateString(TartScalarIds.AresG2ParallelPlateMaterialUpper, Common.DataExportSchema.Geometry.UpperParallelPlateMaterial),
                 });
                 return geometryList;
             }

@@ -7,6 +7,9 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.Utils;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -133,7 +136,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         {
             get
             {
-                if (CalcType == GeometryCalcType.LINEAR)
+                if (CalcType == GeometryCalcType.Linear)
                 {
                     if (double.IsNaN(LinearStrainConstant) ||
                         LinearStrainConstant <= 0)
@@ -187,7 +190,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// Reads the header for this type and version, then the SolidSample content. Content and
         /// the post-load fixups run only when the header check succeeds.
         /// </summary>
-        public override bool FastRead(
+        public override bool Read(
             System.IO.BinaryReader reader,
             IFastSerializationLog log, object o)
         {
@@ -213,26 +216,20 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         /// <summary>
         /// Content is written between the header and the closing step, so the recorded size matches
-        /// what FastRead expects.
+        /// what Read expects.
         /// </summary>
-        public override void FastWrite(System.IO.BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (key)
             {
-                FastSerializationWriteHelper2 helper =
-                    new FastSerializationWriteHelper2(ObjectTypeId,
-                    Version, writer);
-
-                helper.PreWrite();
-                FastWriteContent(writer, o);
-                helper.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
         bool FastReadContent(System.IO.BinaryReader reader,
              IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
-            bool ret = base.FastRead(reader, log, o);
+            bool ret = base.Read(reader, log, o);
 
             if (ret)
             {
@@ -248,9 +245,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         {
         }
 
-        void FastWriteContent(System.IO.BinaryWriter writer, object o)
+        void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
 
         /// <summary>

@@ -10,6 +10,9 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using System;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -303,7 +306,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         #endregion
 
         #region FastSerialization members
-        public override bool FastRead(BinaryReader reader, IFastSerializationLog log, Object o) {
+        public override bool Read(BinaryReader reader, IFastSerializationLog log, Object o) {
             lock (key)
             {
                 bool retVal = true;
@@ -326,22 +329,20 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
-            return base.FastRead(reader, log, o);
+            return base.Read(reader, log, o);
         }
 
-        public override void FastWrite(BinaryWriter writer, Object o) {
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
+        {
             lock (key)
             {
-                FastSerializationWriteHelper2 fswh = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-                fswh.PreWrite();
-                FastWriteContent(writer, o);
-                fswh.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
-        private void FastWriteContent(BinaryWriter writer, Object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
 
         private const int ktID = 0;

@@ -10,6 +10,9 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -263,7 +266,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         }
 
         #region IFastSerialize
-        public override bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
+        public override bool Read(BinaryReader reader, IFastSerializationLog log, object o)
         {
             lock (key)
             {
@@ -285,28 +288,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 return toReturn;
             }
         }
-        public override void FastWrite(BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (key)
             {
-                FastSerializationWriteHelper2 fsWriter = new FastSerializationWriteHelper2(
-                    ObjectTypeId, Version, writer);
-                // The header and trailer written here wrap the base content, matching the PreRead
-                // and PostRead calls in FastRead.
-                fsWriter.PreWrite();
-                FastWriteContent(writer, o);
-                fsWriter.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
-            return base.FastRead(reader, log, o);
+            return base.Read(reader, log, o);
 
         }
-        private void FastWriteContent(BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
 
         private short ObjectTypeId

@@ -239,7 +239,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// <summary>
         /// id saved to database
         /// </summary>
-        protected override short ObjectTypeId => ObjectIds.RheologyAresG2ClampedBendingFixture;
+        protected override short ObjectTypeId => (short)ObjectTypeIds.GeometryAresG2ClampedBendingFixture;
 
         /// <summary>
         /// The xml file name defining gui for experiment file.
@@ -341,7 +341,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         public static IGeometry Create(GeometryType type)
         {
             // Every geometry type other than single cantilever is built as two-point bending.
-            var cfBendingType = type == GeometryType.RheologyAresG2SingleCantileverBendingFixture ? ClampedBendingType.SingleCantilever : ClampedBendingType.TwoPoints;
+            var cfBendingType = type == GeometryType.RheologyAresG2SingleCantileverBendingFixture ? ClampedBendingType.SingleCantilever : ClampedBendingType.DualCantilever;
             return new ClampedBendingFixture(cfBendingType);
         }
 
@@ -742,36 +742,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             {
                 return new List<GeometryDimensionInformation>
                           {
-                              new GeometryDimensionInformation()
-                              {
-                                  // This entry uses a different scalar id from
-                                  // BendingTypeDimension.
-                                  ScalarId = TartScalarIds.MixedClampBendingType
-                              },
-                              new GeometryDimensionInformation()
-                              {
-                                  ScalarId = TartScalarIds.ClampedBendingFrame
-                              },
-                              new GeometryDimensionInformation()
-                              {
-                                  ScalarId = TartScalarIds.ClampedBendingClamp
-                              },
-                              new GeometryDimensionInformation
-                                  {
-                                      ScalarId = RheologyScalarIds.Length
-                                  },
-                              new GeometryDimensionInformation
-                                  {
-                                      ScalarId = RheologyScalarIds.Width
-                                  },
-                              new GeometryDimensionInformation
-                                  {
-                                      ScalarId = RheologyScalarIds.Thickness
-                                  },
-                              new GeometryDimensionInformation
-                                  {
-                                      ScalarId = RheologyScalarIds.BackoffDistance
-                                  }
+                              // This entry uses a different scalar id from
+                              // BendingTypeDimension.
+                              GeometryDimensionInformation.CreateString(TartScalarIds.MixedClampBendingType, Common.DataExportSchema.Geometry.MixedClampBendingType),
+                              GeometryDimensionInformation.CreateString(TartScalarIds.ClampedBendingFrame, Common.DataExportSchema.Geometry.ClampedBendingFrame),
+                              GeometryDimensionInformation.CreateString(TartScalarIds.ClampedBendingClamp, Common.DataExportSchema.Geometry.ClampedBendingClamp),
+                              GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Length, Common.DataExportSchema.Geometry.Length),
+                              GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Width, Common.DataExportSchema.Geometry.Width),
+                              GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Thickness, Common.DataExportSchema.Geometry.Thickness),
+                              GeometryDimensionInformation.CreateDouble(RheologyScalarIds.BackoffDistance, Common.DataExportSchema.Geometry.LoadingGap)
                           };
             }
         }
@@ -781,7 +760,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// Done this way to avoid using thing like the base geometryType enum and to preserve the order
         /// </summary>
         public static GeometryParameterDefinition BendingTypeDimension =
-            new GeometryParameterDefinition(TartScalarIds.ClampedBendingType, 0, (int)ClampedBendingType.TwoPoints, 0);
+            new GeometryParameterDefinition(TartScalarIds.ClampedBendingType, 0, (int)ClampedBendingType.DualCantilever, 0);
 
         /// <summary>
         /// Enumeration of frame types geometry supports.  enums must start at 0 and be consecutive integers

@@ -36,7 +36,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 {
                     if( singleArgs is ScalarChangedInBucketEventArgs args)
                     {
-                        if(args.Id == RectangularOrCylinderFixture.RectangularOrCylindricalDimension.ScalarId)
+                        if(args.Id == RectangularOrCylindricalDimension.ScalarId)
                         {
                             // Only the rectangular-or-cylindrical flag changes the geometry type;
                             // length, width and thickness changes go straight to the base.
@@ -55,7 +55,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         {
             // A zero flag value means cylindrical and any nonzero value means rectangular, so Type
             // always follows the stored flag rather than a separate field.
-            Type = RheologyGeometry.ValueZero(GetDimension(RectangularOrCylinderFixture.RectangularOrCylindricalDimension.ScalarId)) ? 
+            Type = RheologyGeometry.ValueZero(GetDimension(RectangularOrCylindricalDimension.ScalarId)) ? 
                 GeometryType.RheologyAresG2CylinderCompressionFixture : 
                 GeometryType.RheologyAresG2RectangleCompressionFixture;
         }
@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// <summary>
         /// id saved to database
         /// </summary>
-        protected override short ObjectTypeId => ObjectIds.RheologyAresG2CompressionFixture;
+        protected override short ObjectTypeId => (short)ObjectTypeIds.GeometryAresG2CompressionFixture;
 
         /// <summary>
         /// The xml file name defining gui for experiment file.

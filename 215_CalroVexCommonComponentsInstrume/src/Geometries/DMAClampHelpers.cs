@@ -19,25 +19,25 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             switch (clampType)
             {
                 case SimpleStepGeomType.ShearPokeBlade:
-                    return DMAShapeBits.Rectangle | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylinder | DMAShapeBits.Strip;
+                    return DMAShapeBits.Rectangular | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylindrical | DMAShapeBits.Strip;
                 case SimpleStepGeomType.ShearPokeBladeFilm:
-                    return DMAShapeBits.Rectangle | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylinder | DMAShapeBits.Strip;
+                    return DMAShapeBits.Rectangular | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylindrical | DMAShapeBits.Strip;
                 case SimpleStepGeomType.ShearRectangularFilm:
                     return DMAShapeBits.Rectangular | DMAShapeBits.Cylindrical | DMAShapeBits.Tubular | DMAShapeBits.Strip;
                 case SimpleStepGeomType.TensionFilmThin:
                     return DMAShapeBits.Rectangular | DMAShapeBits.Cylindrical | DMAShapeBits.Strip;
                 case SimpleStepGeomType.ShearPokeRoundPlate:
-                    return DMAShapeBits.Rectangle | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylinder | DMAShapeBits.Strip;
+                    return DMAShapeBits.Rectangular | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylindrical | DMAShapeBits.Strip;
                 case SimpleStepGeomType.TensionFilmThick:
-                    return DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylinder | DMAShapeBits.Strip | DMAShapeBits.Fiber;
+                    return DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylindrical | DMAShapeBits.Strip | DMAShapeBits.Fiber;
                 case SimpleStepGeomType.ShearPokeCylindricalFilm:
                     return DMAShapeBits.Cylindrical | DMAShapeBits.Tubular | DMAShapeBits.Strip;
                 case SimpleStepGeomType.ShearPokeCylindricalFluid:
                     return DMAShapeBits.Custom;
                 case SimpleStepGeomType.ThreePointBend:
-                    return DMAShapeBits.Rectangle | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylinder | DMAShapeBits.Strip;
+                    return DMAShapeBits.Rectangular | DMAShapeBits.Rectangular75x8 | DMAShapeBits.Cylindrical | DMAShapeBits.Strip;
                 default:
-                    return DMAShapeBits.Rectangle | DMAShapeBits.Strip;
+                    return DMAShapeBits.Rectangular | DMAShapeBits.Strip;
             }
         }
 
@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 case SimpleStepGeomType.ShearPokeBlade:
                 case SimpleStepGeomType.ShearPokeBladeFilm:
                 case SimpleStepGeomType.ShearPokeRoundPlate:
-                    return DMAClampShape.Rectangle;
+                    return DMAClampShape.Rectangular;
 
                 case SimpleStepGeomType.ShearRectangularFilm:
                 case SimpleStepGeomType.TensionFilmThin:
@@ -69,10 +69,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                     return DMAClampShape.Custom;
 
                 case SimpleStepGeomType.ThreePointBend:
-                    return DMAClampShape.Rectangle;
+                    return DMAClampShape.Rectangular;
 
                 default:
-                    return DMAClampShape.Rectangle;
+                    return DMAClampShape.Rectangular;
             }
         }
 
@@ -265,14 +265,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 // has no entry here, so it falls through to FluidConcentric.
                 case SimpleStepGeomType.ShearPokeBlade:
                 case SimpleStepGeomType.ThreePointBend:
-                    if (customShapeType == DMAClampShape.Rectangle) return Q800GeomShape.SolidRectTorsional;
+                    if (customShapeType == DMAClampShape.Rectangular) return Q800GeomShape.SolidRectTorsional;
                     if (customShapeType == DMAClampShape.Rectangular75x8) return Q800GeomShape.SolidRectTorsional75x8;
-                    if (customShapeType == DMAClampShape.Cylinder) return Q800GeomShape.SolidCylinder;
+                    if (customShapeType == DMAClampShape.Cylindrical) return Q800GeomShape.SolidCylinder;
                     break;
                 case SimpleStepGeomType.ShearPokeBladeFilm:
-                    if (customShapeType == DMAClampShape.Rectangle) return Q800GeomShape.FilmRectTorsional;
+                    if (customShapeType == DMAClampShape.Rectangular) return Q800GeomShape.FilmRectTorsional;
                     if (customShapeType == DMAClampShape.Rectangular75x8) return Q800GeomShape.FilmRectTorsional75x8;
-                    if (customShapeType == DMAClampShape.Cylinder) return Q800GeomShape.FilmCylinder;
+                    if (customShapeType == DMAClampShape.Cylindrical) return Q800GeomShape.FilmCylinder;
                     if (customShapeType == DMAClampShape.Strip) return Q800GeomShape.FilmStrip;
                     break;
                 case SimpleStepGeomType.ShearRectangularFilm:
@@ -288,13 +288,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                     if (customShapeType == DMAClampShape.Strip) return Q800GeomShape.FilmStripShearPoke;
                     break;
                 case SimpleStepGeomType.ShearPokeRoundPlate:
-                    if (customShapeType == DMAClampShape.Rectangle) return Q800GeomShape.SolidRectTorsional;
+                    if (customShapeType == DMAClampShape.Rectangular) return Q800GeomShape.SolidRectTorsional;
                     if (customShapeType == DMAClampShape.Rectangular75x8) return Q800GeomShape.SolidRectTorsional75x8;
-                    if (customShapeType == DMAClampShape.Cylinder) return Q800GeomShape.SolidCylinder;
+                    if (customShapeType == DMAClampShape.Cylindrical) return Q800GeomShape.SolidCylinder;
                     break;
                 case SimpleStepGeomType.TensionFilmThick:
                     if (customShapeType == DMAClampShape.Rectangular75x8) return Q800GeomShape.FilmRectTorsional75x8;
-                    if (customShapeType == DMAClampShape.Cylinder) return Q800GeomShape.FilmCylinder;
+                    if (customShapeType == DMAClampShape.Cylindrical) return Q800GeomShape.FilmCylinder;
                     if (customShapeType == DMAClampShape.Fiber) return Q800GeomShape.FilmFiber;
                     if (customShapeType == DMAClampShape.Strip) return Q800GeomShape.FilmStrip;
                     break;

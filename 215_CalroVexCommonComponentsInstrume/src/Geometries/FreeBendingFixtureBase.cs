@@ -352,10 +352,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			{
 				return new List<GeometryDimensionInformation>
 				       {
-				       	new GeometryDimensionInformation{ScalarId = RheologyScalarIds.Length},
-				       	new GeometryDimensionInformation{ScalarId = RheologyScalarIds.Width},
-				       	new GeometryDimensionInformation{ScalarId = RheologyScalarIds.Thickness},
-				       	new GeometryDimensionInformation{ScalarId = RheologyScalarIds.BackoffDistance}
+				       	GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Length, Common.DataExportSchema.Geometry.Length),
+				       	GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Width, Common.DataExportSchema.Geometry.Width),
+				       	GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Thickness, Common.DataExportSchema.Geometry.Thickness),
+				       	GeometryDimensionInformation.CreateDouble(RheologyScalarIds.BackoffDistance, Common.DataExportSchema.Geometry.LoadingGap)
 				       };
 			}
 		}

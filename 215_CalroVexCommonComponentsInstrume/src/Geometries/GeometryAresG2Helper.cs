@@ -1,23 +1,14 @@
 using System;
-using CalroVex.AresG2;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.Instrument.Misc;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Metadata;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
-using CalroVex.RheologyUtils;
-using CalroVex.CommonComponents.DMARheoUtils;
-using CalroVex.CommonComponents.Analysis.VariablesHelpers;
-using CalroVex.CommonComponents.GeneralAppUI;
-using CalroVex.GenericPublicInterfaces;
-using CalroVex.CommonComponents.Instrument.Geometries;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -238,7 +229,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
             if (rGeom != null)
             {
-                if (rGeom.GapCheckType != Rheology.Progs.Velvet.GapCheckType.None)
+                if (rGeom.GapCheckType != CalroVex.CommonComponents.RheologyGeneral.Geometries.GapCheckType.None)
                 {
                     // Metres are sent as micrometres-scale units times 1000, so a 0.001 gap is
                     // sent as 1.
@@ -258,7 +249,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
             if (rgeom != null)
             {
-                if (rgeom.GapCheckType != Rheology.Progs.Velvet.GapCheckType.None)
+                if (rgeom.GapCheckType != CalroVex.CommonComponents.RheologyGeneral.Geometries.GapCheckType.None)
                 {
                     // A sentinel gap gives 0; otherwise the value is scaled back by 0.001.
                     rgeom.Gap = gf[geomGapId] != gapNaN ? gf[geomGapId] * 0.001 : 0;

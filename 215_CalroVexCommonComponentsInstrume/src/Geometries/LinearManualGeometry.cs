@@ -10,6 +10,9 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
+using Immutable2;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {
@@ -313,7 +316,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         #endregion Method Overrides
 
         #region Fast Serialize
-        public override bool FastRead(System.IO.BinaryReader reader, IFastSerializationLog log, object o)
+        public override bool Read(System.IO.BinaryReader reader, IFastSerializationLog log, object o)
         {
             lock (key)
             {
@@ -337,14 +340,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             }
         }
 
-        public override void FastWrite(System.IO.BinaryWriter writer, object o)
+        public override EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
             lock (key)
             {
-                FastSerializationWriteHelper2 writeHelper = new FastSerializationWriteHelper2(ObjectTypeId, Version, writer);
-                writeHelper.PreWrite();
-                FastWriteContent(writer, o);
-                writeHelper.PostWrite();
+                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
         /// <summary>
@@ -353,13 +353,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// </summary>
         private bool FastReadContent(System.IO.BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
-            bool ok = base.FastRead(reader, log, o);
+            bool ok = base.Read(reader, log, o);
             return ok;
         }
 
-        private void FastWriteContent(System.IO.BinaryWriter writer, object o)
+        private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
-            base.FastWrite(writer, o);
+            base.Write(writer, context, entityId);
         }
 
         private short ObjectTypeId
@@ -443,22 +443,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             {
                 return new List<GeometryDimensionInformation>()
                 {
-                    new GeometryDimensionInformation()
-                    {
-                        ScalarId = RheologyScalarIds.LinearStressConstant,
-                    },
-                    new GeometryDimensionInformation()
-                    {
-                        ScalarId = RheologyScalarIds.LinearStrainConstant,
-                    },
-                    new GeometryDimensionInformation()
-                    {
-                        ScalarId = RheologyScalarIds.Gap,
-                    },
-                    new GeometryDimensionInformation()
-                    {
-                        ScalarId = RheologyScalarIds.BackoffDistance,
-                    }
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStressConstant, Common.DataExportSchema.Geometry.LinearStressConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.LinearStrainConstant, Common.DataExportSchema.Geometry.LinearStrainConstant),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Gap, Common.DataExportSchema.Geometry.Gap),
+                    GeometryDimensionInformation.CreateDouble(RheologyScalarIds.BackoffDistance, Common.DataExportSchema.Geometry.LoadingGap)
                 };
             }
         }

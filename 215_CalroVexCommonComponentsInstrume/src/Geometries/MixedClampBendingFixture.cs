@@ -362,9 +362,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			{
 				var list = new List<GeometryDimensionInformation>
 				{
-					new GeometryDimensionInformation{ScalarId = TartScalarIds.MixedClampBendingType},
-					new GeometryDimensionInformation{ScalarId = TartScalarIds.FreeBendingFrame},
-					new GeometryDimensionInformation{ScalarId = TartScalarIds.FreeBendingClamp}
+					GeometryDimensionInformation.CreateString(TartScalarIds.MixedClampBendingType, Common.DataExportSchema.Geometry.MixedClampBendingType),
+					GeometryDimensionInformation.CreateString(TartScalarIds.FreeBendingFrame, Common.DataExportSchema.Geometry.FreeBendingFrame),
+					GeometryDimensionInformation.CreateString(TartScalarIds.FreeBendingClamp, Common.DataExportSchema.Geometry.FreeBendingClamp)
 				};
 				// Bending, frame and clamp come before the base dimensions.
 				list.AddRange( base.DimensionScalars );

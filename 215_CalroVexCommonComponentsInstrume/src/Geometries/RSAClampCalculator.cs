@@ -1,8 +1,6 @@
 #region Using directives
 
-using CalroVex.CommonComponents.InstrumentAresG2.GeometryComponents;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.Calibration;
 
 #endregion
 

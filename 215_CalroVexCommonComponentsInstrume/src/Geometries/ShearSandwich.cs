@@ -685,12 +685,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 dInfo.AddRange(
                     new List<GeometryDimensionInformation>()
                     {
-                        new GeometryDimensionInformation()
-                        {
-                            // The spacer is added to the base dimension list so it is handled
-                            // together with the sizes.
-                            ScalarId = TartScalarIds.ShearSandwichSpacer
-                        }
+                        // The spacer is added to the base dimension list so it is handled
+                        // together with the sizes.
+                        GeometryDimensionInformation.CreateDouble(TartScalarIds.ShearSandwichSpacer, Common.DataExportSchema.Geometry.Spacer)
                     }
                     );
                 return dInfo;

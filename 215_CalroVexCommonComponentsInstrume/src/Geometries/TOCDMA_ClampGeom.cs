@@ -8,24 +8,9 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.SimpleStep;
 
-using CalroVex.CommonComponents.ResultsHandler.AnalysisGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentCommunication;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-using CalroVex.CommonComponents.ResultsHandler.MemoryUnitGeneral;
-using CalroVex.CommonComponents.ResultsHandler.MessagePassing;
-using CalroVex.CommonComponents.ResultsHandler.MotorCalibrationGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Stepper;
-using CalroVex.CommonComponents.ResultsHandler.Transducer;
-using CalroVex.CommonComponents.ResultsHandler.TransducerGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ValidateControllerGeneral;
-using CalroVex.CommonComponents.ResultsHandler.Variables;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentStatus;
 
-using CalroVex.CommonComponents.InstrumentAresG2.Instrument;
-using CalroVex.CommonComponents.InstrumentAresG2.ResultsStorage;
-using CalroVex.CommonComponents.InstrumentAresG2.TransducerCalibration;
-using CalroVex.CommonComponents.InstrumentAresG2.Utilities;
 using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
@@ -76,7 +61,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 			// DMA sample dimensions
 
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Shear, SimpleStepGeometry.DMAClampShape.Disk);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Shear, SimpleStepGeometry.DMAClampShape.ThinDisk);
 			dmaClamp.Diameter = diameter;
 			dmaClamp.Thickness = thickness;
 
@@ -98,7 +83,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			testRSA.Width = width;
 			testRSA.Thickness = thickness;
 
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Extension, SimpleStepGeometry.DMAClampShape.Rectangle);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Extension, SimpleStepGeometry.DMAClampShape.Rectangular);
 			// buildDMAClamp has already set this ratio; setting it again keeps it explicit for the
 			// cases that depend on it.
 			dmaClamp.PoissonsRatio = poissonRatio;
@@ -121,7 +106,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			testRSA.Width = width;
 			testRSA.Thickness = thickness;
 
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Rectangle);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Rectangular);
 			dmaClamp.Length = length;
 			dmaClamp.Width = width;
 			dmaClamp.Thickness = thickness;
@@ -141,7 +126,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			testRSA.Width = width;
 			testRSA.Thickness = thickness;
 
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.ThreePtBending, SimpleStepGeometry.DMAClampShape.Rectangle);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.ThreePtBending, SimpleStepGeometry.DMAClampShape.Rectangular);
 			dmaClamp.Length = length;
 			dmaClamp.Width = width;
 			dmaClamp.Thickness = thickness;
@@ -154,7 +139,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		{
 			// This shape takes Ks and Kt directly as dimension inputs rather than deriving them
 			// from sample size.
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.LinearStressConst, SimpleStepGeometry.DMAClampShape.KsKt);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.LinearStressConst, SimpleStepGeometry.DMAClampShape.KSKT);
 			dmaClamp.LinearStrainConstDim = 111.111;
 			dmaClamp.LinearStressConstDim = 444.444;
 			checkGeomKsKt(dmaClamp);
@@ -162,7 +147,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 		public void DMAPenetration()
 		{
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Penetration, SimpleStepGeometry.DMAClampShape.Disk);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Penetration, SimpleStepGeometry.DMAClampShape.ThinDisk);
 			dmaClamp.PoissonsRatio = poissonRatio;
 			dmaClamp.Thickness = 5e-3;
 			dmaClamp.Diameter = 12e-3;
@@ -187,7 +172,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 		public void DMAShearSandwich()
 		{
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Shear, SimpleStepGeometry.DMAClampShape.Disk);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Shear, SimpleStepGeometry.DMAClampShape.ThinDisk);
 			dmaClamp.Diameter = 8e-3;
 			dmaClamp.Thickness = 1e-3;
 
@@ -209,20 +194,20 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 		public void DMADualCantilever()
 		{
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Rectangle);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Rectangular);
 			dmaClamp.Length = 45e-3;
 			dmaClamp.Width = 12e-3;
 			dmaClamp.Thickness = 1e-3;
 
 			checkGeomKsKt(dmaClamp);
 
-			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Cylinder);
+			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Cylindrical);
 			dmaClamp.Length = 45e-3;
 			dmaClamp.Diameter = 6e-3;
 
 			checkGeomKsKt(dmaClamp);
 
-			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Tube);
+			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.DualCantilever, SimpleStepGeometry.DMAClampShape.Tubular);
 			dmaClamp.Length = 45e-3;
 			dmaClamp.InnerDiameter = 8e-3;
 			dmaClamp.OuterDiameter = 10e-3;
@@ -233,20 +218,20 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 		public void DMAsingleCantilever()
 		{
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.SingleCantilever, SimpleStepGeometry.DMAClampShape.Rectangle);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.SingleCantilever, SimpleStepGeometry.DMAClampShape.Rectangular);
 			dmaClamp.Length = 22.5e-3;
 			dmaClamp.Width = 12e-3;
 			dmaClamp.Thickness = 1e-3;
 
 			checkGeomKsKt(dmaClamp);
 
-			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.SingleCantilever, SimpleStepGeometry.DMAClampShape.Cylinder);
+			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.SingleCantilever, SimpleStepGeometry.DMAClampShape.Cylindrical);
 			dmaClamp.Length = 22.5e-3;
 			dmaClamp.Diameter = 6e-3;
 
 			checkGeomKsKt(dmaClamp);
 
-			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.SingleCantilever, SimpleStepGeometry.DMAClampShape.Tube);
+			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.SingleCantilever, SimpleStepGeometry.DMAClampShape.Tubular);
 			dmaClamp.Length = 22.5e-3;
 			dmaClamp.InnerDiameter = 8e-3;
 			dmaClamp.OuterDiameter = 10e-3;
@@ -257,7 +242,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 		public void DMAFilm()
 		{
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Extension, SimpleStepGeometry.DMAClampShape.Rectangle);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Extension, SimpleStepGeometry.DMAClampShape.Rectangular);
 			dmaClamp.PoissonsRatio = poissonRatio;
 			dmaClamp.Length = 45e-3;
 			dmaClamp.Width = 12e-3;
@@ -275,7 +260,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 		public void DMACompression()
 		{
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Compression, SimpleStepGeometry.DMAClampShape.Disk);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Compression, SimpleStepGeometry.DMAClampShape.ThinDisk);
 			dmaClamp.Diameter = 12e-3;
 			dmaClamp.Thickness = 1e-3;
 
@@ -305,13 +290,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		public void DMAFiber()
 		{
 
-			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Tension, SimpleStepGeometry.DMAClampShape.Cylinder);
+			DMAClampGeometry dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Tension, SimpleStepGeometry.DMAClampShape.Cylindrical);
 			dmaClamp.Diameter = 2e-3;
 			dmaClamp.Length = 25e-3;
 
 			checkGeomKsKt(dmaClamp);
 
-			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Tension, SimpleStepGeometry.DMAClampShape.Tube);
+			dmaClamp = buildDMAClamp(SimpleStepGeometry.SimpleStepGeomType.Tension, SimpleStepGeometry.DMAClampShape.Tubular);
 			dmaClamp.InnerDiameter = 0.8e-3;
 			dmaClamp.OuterDiameter = 1e-3;
 			dmaClamp.Length = 25e-3;

@@ -5,11 +5,9 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
-using CalroVex.RheologyUtils;
 using static CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Instrument.Geometries;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 {

@@ -338,18 +338,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			{
 				List<GeometryDimensionInformation> list = new List<GeometryDimensionInformation>()
 				{
-					new 
-						GeometryDimensionInformation() { ScalarId = RheologyScalarIds.GeometryRectangularOrCylindrical },
-					new 
-						GeometryDimensionInformation() { ScalarId = RheologyScalarIds.Length },
-					new 
-						GeometryDimensionInformation() { ScalarId = RheologyScalarIds.Width },
-					new 
-						GeometryDimensionInformation() { ScalarId = RheologyScalarIds.Thickness }, 
-					new 
-						GeometryDimensionInformation() { ScalarId = RheologyScalarIds.Diameter },
-					new 
-						GeometryDimensionInformation() { ScalarId = RheologyScalarIds.BackoffDistance }
+					GeometryDimensionInformation.CreateString(RheologyScalarIds.GeometryRectangularOrCylindrical, Common.DataExportSchema.Geometry.RectangularOrCylindrical),
+					GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Length, Common.DataExportSchema.Geometry.Length),
+					GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Width, Common.DataExportSchema.Geometry.Width),
+					GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Thickness, Common.DataExportSchema.Geometry.Thickness), 
+					GeometryDimensionInformation.CreateDouble(RheologyScalarIds.Diameter, Common.DataExportSchema.Geometry.Diameter),
+					GeometryDimensionInformation.CreateDouble(RheologyScalarIds.BackoffDistance, Common.DataExportSchema.Geometry.LoadingGap)
 				};
 				return list;
 			}

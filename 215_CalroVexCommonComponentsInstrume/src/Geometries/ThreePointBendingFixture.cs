@@ -306,10 +306,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             {
                 List<GeometryDimensionInformation> ret = new List<GeometryDimensionInformation>
                 {
-                    new GeometryDimensionInformation
-                    {
-                        ScalarId = TartScalarIds.FreeBendingFrame,
-                    },
+                    GeometryDimensionInformation.CreateString(TartScalarIds.FreeBendingFrame, Common.DataExportSchema.Geometry.FreeBendingFrame),
                 };
 
                 ret.AddRange(base.DimensionScalars);

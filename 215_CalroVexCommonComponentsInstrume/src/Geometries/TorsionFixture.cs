@@ -219,8 +219,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// </summary>
         private General.ScalarBucket CalculateRectangularFactors(General.ScalarBucket dimensions)
         {
-            double thickness = ((double)dimensions[SolidSample.ThicknessDimension.ScalarId]);
-            double width = ((double)(dimensions[SolidSample.WidthDimension.ScalarId]));
+            double thickness = (((General.SuperValue)dimensions[SolidSample.ThicknessDimension.ScalarId]).GetDouble());
+            double width = (((General.SuperValue)dimensions[SolidSample.WidthDimension.ScalarId]).GetDouble());
             double length = GetLengthFromDimensions(dimensions);
             double a = width * thickness;
             int invalidGeometryReason = 0;
@@ -292,8 +292,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// </summary>
         private General.ScalarBucket CalculateRectangularFactorsEnhanced(General.ScalarBucket dimensions)
         {
-            double thickness = ((double)dimensions[SolidSample.ThicknessDimension.ScalarId]);
-            double width = ((double)(dimensions[SolidSample.WidthDimension.ScalarId]));
+            double thickness = (((General.SuperValue)dimensions[SolidSample.ThicknessDimension.ScalarId]).GetDouble());
+            double width = (((General.SuperValue)dimensions[SolidSample.WidthDimension.ScalarId]).GetDouble());
             double length = GetLengthFromDimensions(dimensions);
             double a = width * thickness;
             int invalidGeometryReason = 0;
@@ -356,7 +356,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// </summary>
         private General.ScalarBucket CalculateCylindricalFactors(General.ScalarBucket dimensions)
         {
-            double radius = ((double)dimensions[SolidSample.DiameterDimension.ScalarId]) / 2;
+            double radius = (((General.SuperValue)dimensions[SolidSample.DiameterDimension.ScalarId]).GetDouble()) / 2;
             double length = GetLengthFromDimensions(dimensions);
             double a = Math.PI * radius * radius;
             int invalidGeometryReason = 0;

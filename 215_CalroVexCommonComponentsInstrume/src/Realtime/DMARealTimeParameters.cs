@@ -12,7 +12,8 @@ using CalroVex.CommonComponents.SimpleStep;
 using CalroVex.Utils;
 using System.Globalization;
 using System.Windows.Forms;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using SimpleStepGeometry = CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 {

@@ -6,13 +6,12 @@ using CalroVex.AresLink.Toc09Def;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Rheometry;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.Utils;
 
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 {

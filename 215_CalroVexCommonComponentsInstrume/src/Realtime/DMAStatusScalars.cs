@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
-using CalroVex.PublicInterfaces.Utils.Enums;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime

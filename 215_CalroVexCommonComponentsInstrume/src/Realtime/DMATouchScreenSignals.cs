@@ -4,6 +4,7 @@ using System.Globalization;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.AresLink.Toc09Def;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.PublicInterfaces.DataManagement.CommonInterfaces;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 {

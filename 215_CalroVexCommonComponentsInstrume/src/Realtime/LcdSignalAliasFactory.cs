@@ -51,7 +51,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 
             // Tweak the scale and offset to match the hardware synch slot needs
             //
-            double tscale = AresScaling.TweakScaling( td, 1.0);
+            double tscale = AresScaling.TweakScaling( td, 1.0, InstrumentType.NGDMA);
             // The hardware tweak multiplies into the unit scale, e.g. a display factor of 1000
             // times a tweak of 0.001 gives 1.
             scale *= tscale;

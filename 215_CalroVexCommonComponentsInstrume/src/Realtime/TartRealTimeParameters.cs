@@ -16,7 +16,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         protected RealTimeScalarProvider viewProvider;
         protected List<IInstrControlBase> instrCntrlList = new List<IInstrControlBase>();
 
-        public TartRealTimeParameters( AresG2Instrument instr) : base( instr)
+        public TartRealTimeParameters( AresG2Instrument instr, CalroVex.Utils.IMainApp mainApp = null) : base( instr, mainApp)
         {
             ares = instr;
 	        geomWrapper = new AresGeometryGapWrapper( instr);
@@ -81,8 +81,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             // own values.
             if( ! instr.IsRunning){
                 realTimeSynch( ProcType, TartScalarIds.TempCntrlSampleTempG, VariableConstants.Temperature);
-                realTimeSynch( ProcType, MotorControlBase.CntrlMotorCurrDispG, VariableConstants.Displacement);
-                realTimeSynch( ProcType, MotorControlBase.CntrlMotorCurrVelG, VariableConstants.Velocity);
+                realTimeSynch( ProcType, TartScalarIds.CntrlMotorCurrDispG, VariableConstants.Displacement);
+                realTimeSynch( ProcType, TartScalarIds.CntrlMotorCurrVelG, VariableConstants.Velocity);
             }
 
             refreshInstrControl();
@@ -107,7 +107,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             if( ares.Results != null) {
                 int cnt = ares.Results.Count;
                 if( cnt > 0) {
-                    ResultsZone zone = ares.Results[ cnt - 1];
+                    IResultsZone zone = ares.Results[ cnt - 1];
                     // A new last zone rebuilds the last-point bucket inside one transaction, then
                     // resets the point count to -1 so its first point is always read.
                     if( zone.Id != CurrentZoneId) {

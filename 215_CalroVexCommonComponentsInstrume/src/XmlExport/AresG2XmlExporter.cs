@@ -1,7 +1,6 @@
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.XmlExport;
-using CalroVex.Utils.XmlExport;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.XmlExport
 {

@@ -325,7 +325,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
                     AssertCanExecuteChanges();
                     // The step text depends only on the point and range, so only those two changes
                     // refresh it. Every WeightCal change re-evaluates the commands.
-                    if (args.PropertyName == nameof(TransducerNode.WeightCal.CurrentCalibrationPoint) || args.PropertyName == nameof(TransducerNode.WeightCal.CurrentCalibrationRange))
+                    if (args.PropertyName == nameof(TransducerNode.WeightCal.CurrentCalibrationPoint) || args.PropertyName == "CurrentCalibrationRange")
                     {
                         RaisePropertyChanged(nameof(LocalizedStep));
                     }

@@ -490,7 +490,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         /// Only steps that have not yet started may be edited; calling this on the root throws,
         /// because RunState throws for the root.
         /// </summary>
-        public bool CanModify => RunState == ProcRunState.Incomplete;
+        public bool CanModify => RunState == ProcRunState.Pending;
 
         public virtual bool CanModifyId(Guid g)
         {
@@ -523,12 +523,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     var runningIndex = _parent.GetRunningStepIndex();
 
                     if (_excludeModify)
-                        return ProcRunState.Complete;
+                        return ProcRunState.Finished;
 
                     // With no running step the running index is -1, so every step is Incomplete.
                     if (myIndex < runningIndex)
                     {
-                        runState = ProcRunState.Complete;
+                        runState = ProcRunState.Finished;
                     }
                     else if (myIndex == runningIndex)
                     {
@@ -536,7 +536,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     }
                     else
                     {
-                        runState = ProcRunState.Incomplete;
+                        runState = ProcRunState.Pending;
                     }
 
                     return runState;

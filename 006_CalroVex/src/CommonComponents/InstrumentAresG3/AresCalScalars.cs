@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		public void InitScalarsDeferred()
 		{
 			// Kept apart from construction and run on a separate call after the object exists.
-			FTRheologyAres.SplinePhaseHelper.SendToBucket(tart, Bucket);
+			CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres.SplinePhaseHelper.SendToBucket(tart, Bucket);
 		}
 
 		public ISuperTartDB Tart

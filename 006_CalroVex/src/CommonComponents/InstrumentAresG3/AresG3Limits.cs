@@ -346,24 +346,24 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		#region Initialization methods
 		private void initAresG3Limits()
 		{
-			base.AddLimits(AresG3Limits.CorrelationCycles, (uint)LimitsFlags.HIGHER_RESOLUTION, this.correlationCyclesLimits);
+			base.AddLimits(AresG3Limits.CorrelationCycles, (uint)LimitsFlags.LoErr, this.correlationCyclesLimits);
 
-			base.AddLimits(RheologyLimitID.OrthoFreqRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.ospFreqLimits);
-			base.AddLimits(RheologyLimitID.OrthoFreqHzRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.ospFreqHzLimits);
+			base.AddLimits(RheologyLimitID.OrthoFreqRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.ospFreqLimits);
+			base.AddLimits(RheologyLimitID.OrthoFreqHzRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.ospFreqHzLimits);
 
-			base.AddLimits(RheologyLimitID.DisplacementZeroRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.UPPER_SENSITIVE), this.displacementZeroLimits);
-			base.AddLimits(RheologyLimitID.DisplacementOSPRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.displacementZeroLimits);
+			base.AddLimits(RheologyLimitID.DisplacementZeroRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.ZeroFlag), this.displacementZeroLimits);
+			base.AddLimits(RheologyLimitID.DisplacementOSPRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.displacementZeroLimits);
 
 			// The ares normal stress
-			base.AddLimits(AresG3Limits.NormalStressLimit, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this._normalForceLimitLimits);
+			base.AddLimits(AresG3Limits.NormalStressLimit, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this._normalForceLimitLimits);
 			
-			base.AddLimits(RepeatStepTempLimitRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.RepeatStepTempLimits);
+			base.AddLimits(RepeatStepTempLimitRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.RepeatStepTempLimits);
 
 			// Limits that point to height of gap of parallel plate decent.
-			base.AddLimits(AresG3Limits.gapStepRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), gapStepLimit);
-			base.AddLimits(AresG3Limits.gapSlewRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), gapSlewLimit);
+			base.AddLimits(AresG3Limits.gapStepRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), gapStepLimit);
+			base.AddLimits(AresG3Limits.gapSlewRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), gapSlewLimit);
 
-			base.SetLimitFlags(RheologyLimitID.StdyVelocity, LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE);
+			base.SetLimitFlags(RheologyLimitID.StdyVelocity, LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag);
 
 			if (tartType == TartInstrType.AresG3)
 			{
@@ -394,17 +394,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				this.onStressLimitChanged(null, TocDef.KEY_ARESG3_INT_ENG_LIMIT_UNIT_STRESS_STDY_POS_ID);
 				this.onStressLimitChanged(null, TocDef.KEY_ARESG3_INT_ENG_LIMIT_UNIT_STRESS_STDY_NEG_ID);
 
-				this.SetLimit(GeneralLimitID.SamplesPerSecondDefault, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, 25000.0);
-				this.SetLimitFlags(GeneralLimitID.SamplesPerSecondDefault, LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_RESOLUTION);
-				this.SetLimit(GeneralLimitID.SecondsPerSampleDefault, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, 0.00004);
-				this.SetLimitFlags(GeneralLimitID.SecondsPerSampleDefault, LimitsFlags.HIGHER_RESOLUTION);
+				this.SetLimit(GeneralLimitID.SamplesPerSecondDefault, LimitCheck.HiError, 25000.0);
+				this.SetLimitFlags(GeneralLimitID.SamplesPerSecondDefault, LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.GreaterThan);
+				this.SetLimit(GeneralLimitID.SecondsPerSampleDefault, LimitCheck.LoError, 0.00004);
+				this.SetLimitFlags(GeneralLimitID.SecondsPerSampleDefault, LimitsFlags.LoErr);
 			}
 
             // Motor axial position time scaling factor.
-            base.AddLimits(TimeScalingFactorRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.timeScalingFactorLimits);
-            base.AddLimits(AxialRateRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE), this.axialRateLimits);
-            base.AddLimits(PhaseDeltaRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE), this.phaseDeltaLimits);
-            base.AddLimits(RheologyLimitID.OversamplingFactorRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), oversamplingFactorLimits);
+            base.AddLimits(TimeScalingFactorRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.timeScalingFactorLimits);
+            base.AddLimits(AxialRateRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag), this.axialRateLimits);
+            base.AddLimits(PhaseDeltaRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag), this.phaseDeltaLimits);
+            base.AddLimits(RheologyLimitID.OversamplingFactorRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), oversamplingFactorLimits);
 
 			if (ares.GeneralScalars != null)
 			{// this may be null for InstrumentSetup.
@@ -418,26 +418,26 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				(ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETADeviceID] as SuperValue).SuperValueChanged += detaScalarChng;
 			}
 
-			base.SetLimitFlags(RheologyLimitID.Strain, LimitsFlags.IS_VALID | LimitsFlags.LOWER_SENSITIVE);
-			base.SetLimitFlags(RheologyLimitID.StrainPercent, LimitsFlags.IS_VALID | LimitsFlags.LOWER_SENSITIVE);
-			base.AddLimits(RheologyLimitID.DynamicStrainZero, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE), this.strainZeroLimits);
-			base.AddLimits(RheologyLimitID.DynamicStrainZeroPercent, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE), this.strainZeroPercentLimits);
+			base.SetLimitFlags(RheologyLimitID.Strain, LimitsFlags.HiErr | LimitsFlags.AbsFlag);
+			base.SetLimitFlags(RheologyLimitID.StrainPercent, LimitsFlags.HiErr | LimitsFlags.AbsFlag);
+			base.AddLimits(RheologyLimitID.DynamicStrainZero, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag), this.strainZeroLimits);
+			base.AddLimits(RheologyLimitID.DynamicStrainZeroPercent, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag), this.strainZeroPercentLimits);
             // Ares-G4 Live Single Definitions begin ==================================================
-			base.AddLimits(AresG3Limits.AxialStrainIso, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE), this._axialStrainIsoLimits);
-			base.AddLimits(AresG3Limits.AxialStrainPercentIso, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE), this._axialStrainPercentIsoLimits);
-			base.AddLimits(AresG3Limits.AxialDisplacementIso, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_SENSITIVE | LimitsFlags.UPPER_SENSITIVE), this._axialDisplacementIsoLimits);
+			base.AddLimits(AresG3Limits.AxialStrainIso, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag), this._axialStrainIsoLimits);
+			base.AddLimits(AresG3Limits.AxialStrainPercentIso, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag), this._axialStrainPercentIsoLimits);
+			base.AddLimits(AresG3Limits.AxialDisplacementIso, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.AbsFlag | LimitsFlags.ZeroFlag), this._axialDisplacementIsoLimits);
             // Ares-G4 Live Single Definitions end ==================================================
-			base.AddLimits(AresG3Limits.MotorPositionRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.motorPositionLimitsAngular);
-			base.AddLimits(AresG3Limits.MotorStrainRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.strainLimits);
-			base.AddLimits(RheologyLimitID.OrthoDisplacementRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.UPPER_SENSITIVE), this.ospDisplacementLimits);
-			base.AddLimits(RheologyLimitID.OrthoStrainRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.UPPER_SENSITIVE), this.ospStrainLimits);
-			base.AddLimits(RheologyLimitID.OrthoStrainPercentRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.UPPER_SENSITIVE), this.ospStrainLimits);
-         base.AddLimits(RheologyLimitID.OrthoStrainRatioRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.ospStrainRatio);
-			base.AddLimits(RheologyLimitID.OrthoResultantStrainRange, (uint)(LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_RESOLUTION), this.ospStrainRatio);
-			base.AddLimits(RheologyLimitID.OrthoResultantStrainPercentRange, (uint)(LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_RESOLUTION), this.ospStrainRatio);
-			base.AddLimits(RheologyLimitID.OrthoMaxStdyTimeRange, (uint)(LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION), this.ospMaxStdyTimeLimits);
-			base.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, DisplacementMinLimit);
-			base.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, DisplacementMaxLimit);
+			base.AddLimits(AresG3Limits.MotorPositionRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.motorPositionLimitsAngular);
+			base.AddLimits(AresG3Limits.MotorStrainRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.strainLimits);
+			base.AddLimits(RheologyLimitID.OrthoDisplacementRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.ZeroFlag), this.ospDisplacementLimits);
+			base.AddLimits(RheologyLimitID.OrthoStrainRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.ZeroFlag), this.ospStrainLimits);
+			base.AddLimits(RheologyLimitID.OrthoStrainPercentRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.ZeroFlag), this.ospStrainLimits);
+         base.AddLimits(RheologyLimitID.OrthoStrainRatioRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.ospStrainRatio);
+			base.AddLimits(RheologyLimitID.OrthoResultantStrainRange, (uint)(LimitsFlags.LoErr | LimitsFlags.GreaterThan), this.ospStrainRatio);
+			base.AddLimits(RheologyLimitID.OrthoResultantStrainPercentRange, (uint)(LimitsFlags.LoErr | LimitsFlags.GreaterThan), this.ospStrainRatio);
+			base.AddLimits(RheologyLimitID.OrthoMaxStdyTimeRange, (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr), this.ospMaxStdyTimeLimits);
+			base.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.LoError, DisplacementMinLimit);
+			base.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.HiError, DisplacementMaxLimit);
 		}
 		#endregion
 
@@ -531,10 +531,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			this.setDetaBridge();
 
 			var v1 = ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMaxVoltage].GetDouble();
-			this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, v1);
-			this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, -v1);
-			this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMaxFrequency].GetDouble());
-			this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMinFrequency].GetDouble());
+			this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.HiError, v1);
+			this.SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.LoError, -v1);
+			this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.HiError, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMaxFrequency].GetDouble());
+			this.SetLimit(RheologyLimitID.DetaFreqRange, LimitCheck.LoError, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETAMinFrequency].GetDouble());
 		}
 
 		/// <summary>
@@ -544,10 +544,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		public void setHVLimits()
 		{
 			var v1 = ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMaxERVolts].GetDouble();
-			this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, v1);
-			this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, -v1);
-			this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMaxERFreq].GetDouble());
-			this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMinERFreq].GetDouble());
+			this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.HiError, v1);
+			this.SetLimit(RheologyLimitID.HVVoltRange, LimitCheck.LoError, -v1);
+			this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.HiError, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMaxERFreq].GetDouble());
+			this.SetLimit(RheologyLimitID.HVFreqRange, LimitCheck.LoError, ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureMinERFreq].GetDouble());
 		}
 
 		private void onMaxAcqRateLimitChanged(TartDBWrapperG3.ITartWrap tw, TartDBWrapperG3.TocDef tdChng)
@@ -565,12 +565,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 							{
 								v1 = Math.Max(v1, 25000.0);
 							}
-							this.SetLimit(GeneralLimitID.SamplesPerSecondDefault, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, v1);
-							this.SetLimitFlags(GeneralLimitID.SamplesPerSecondDefault, LimitsFlags.IS_VALID | LimitsFlags.HIGHER_RESOLUTION | LimitsFlags.LOWER_RESOLUTION);
+							this.SetLimit(GeneralLimitID.SamplesPerSecondDefault, LimitCheck.HiError, v1);
+							this.SetLimitFlags(GeneralLimitID.SamplesPerSecondDefault, LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.GreaterThan);
 							// The seconds per sample lower limit is the reciprocal of the upper SPS limit.
 							double tocDefInt = 1.0 / v1;
-							this.SetLimit(GeneralLimitID.SecondsPerSampleDefault, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, tocDefInt);
-							this.SetLimitFlags(GeneralLimitID.SecondsPerSampleDefault, LimitsFlags.HIGHER_RESOLUTION);
+							this.SetLimit(GeneralLimitID.SecondsPerSampleDefault, LimitCheck.LoError, tocDefInt);
+							this.SetLimitFlags(GeneralLimitID.SecondsPerSampleDefault, LimitsFlags.LoErr);
 						}
 						break;
 
@@ -606,10 +606,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 						uL = tct;
 				}
 
-				this.SetLimit(GeneralLimitID.Temperature, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL);
-				this.SetLimit(GeneralLimitID.Temperature, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL);
-				this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, h);
-				this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, 0.01);
+				this.SetLimit(GeneralLimitID.Temperature, LimitCheck.LoError, lL);
+				this.SetLimit(GeneralLimitID.Temperature, LimitCheck.HiError, uL);
+				this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.HiError, h);
+				this.SetLimit(GeneralLimitID.TemperatureRate, LimitCheck.LoError, 0.01);
 			}
 		}
 
@@ -632,11 +632,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 						break;
 
 					case TocDef.KEY_ARESG3_INT_ENG_LIMIT_FREQ_MIN_ID:
-						this.SetLimit(RheologyLimitID.Frequency, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, v);
-						this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, v / (2.0 * Math.PI));
+						this.SetLimit(RheologyLimitID.Frequency, LimitCheck.LoError, v);
+						this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.LoError, v / (2.0 * Math.PI));
 
-						this.SetLimit(RheologyLimitID.OrthoFreqRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, v);
-						this.SetLimit(RheologyLimitID.OrthoFreqHzRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, v / (2.0 * Math.PI));
+						this.SetLimit(RheologyLimitID.OrthoFreqRange, LimitCheck.LoError, v);
+						this.SetLimit(RheologyLimitID.OrthoFreqHzRange, LimitCheck.LoError, v / (2.0 * Math.PI));
 						break;
 
 					default:
@@ -713,22 +713,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			{
 				if ((this.strainReceivedFlags & StrainLimitsFlags.MaxDynStrn) != 0)
 				{
-					this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor);
-					this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor * maxOspFreq);
-					this.SetLimit(RheologyLimitID.DynamicStrainZero, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor);
-					this.SetLimit(RheologyLimitID.DynamicStrainZeroPercent, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor * maxOspFreq);
-					this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor);
-					this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.HiError, uL * strainFactor);
+					this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.HiError, uL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.DynamicStrainZero, LimitCheck.HiError, uL * strainFactor);
+					this.SetLimit(RheologyLimitID.DynamicStrainZeroPercent, LimitCheck.HiError, uL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.HiError, uL * strainFactor);
+					this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.HiError, uL * strainFactor * maxOspFreq);
 				}
 
 				if ((this.strainReceivedFlags & StrainLimitsFlags.MinDynStrn) != 0)
 				{
-					this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor);
-					this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor * maxOspFreq);
-					this.SetLimit(RheologyLimitID.DynamicStrainZero, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor);
-					this.SetLimit(RheologyLimitID.DynamicStrainZeroPercent, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor * maxOspFreq);
-					this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor);
-					this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.LoError, lL * strainFactor);
+					this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.LoError, lL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.DynamicStrainZero, LimitCheck.LoError, lL * strainFactor);
+					this.SetLimit(RheologyLimitID.DynamicStrainZeroPercent, LimitCheck.LoError, lL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.LoError, lL * strainFactor);
+					this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.LoError, lL * strainFactor * maxOspFreq);
 				} // if flag
 
 				if (this.CurrentGeometry is ITartGeometry)
@@ -739,40 +739,40 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 					var C_L = tGeom.LinearStrainConstant;
 					if (!double.IsNaN(C_L))
 					{ // set strain limits to constant values for orthogonal superposition functions. 5e-7 .. 5e-5
-						this.SetLimit(RheologyLimitID.OrthoStrainRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, DisplacementMinLimit * C_L);
-						this.SetLimit(RheologyLimitID.OrthoStrainRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, DisplacementMaxLimit * C_L);
+						this.SetLimit(RheologyLimitID.OrthoStrainRange, LimitCheck.LoError, DisplacementMinLimit * C_L);
+						this.SetLimit(RheologyLimitID.OrthoStrainRange, LimitCheck.HiError, DisplacementMaxLimit * C_L);
 
-						this.SetLimit(RheologyLimitID.OrthoStrainPercentRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, DisplacementMinLimit * C_L * maxOspFreq);
-						this.SetLimit(RheologyLimitID.OrthoStrainPercentRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, DisplacementMaxLimit * C_L * maxOspFreq);
+						this.SetLimit(RheologyLimitID.OrthoStrainPercentRange, LimitCheck.LoError, DisplacementMinLimit * C_L * maxOspFreq);
+						this.SetLimit(RheologyLimitID.OrthoStrainPercentRange, LimitCheck.HiError, DisplacementMaxLimit * C_L * maxOspFreq);
 					}
 
 					if (geomWrapper.HasOrientationAngle)
 					{
 						var strain = DisplacementMaxLimit * C_L;
 						var strainMin = DisplacementMinLimit * C_L;
-						this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, strain);
-						this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, strain * maxOspFreq);
-						this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, strainMin);
-						this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, strainMin * maxOspFreq);
+						this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.HiError, strain);
+						this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.HiError, strain * maxOspFreq);
+						this.SetLimit(RheologyLimitID.DynamicStrain, LimitCheck.LoError, strainMin);
+						this.SetLimit(RheologyLimitID.DynamicStrainPercent, LimitCheck.LoError, strainMin * maxOspFreq);
 
-						this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, strain);
-						this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, strain * maxOspFreq);
-						this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, strainMin);
-						this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, strainMin * maxOspFreq);
+						this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.HiError, strain);
+						this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.HiError, strain * maxOspFreq);
+						this.SetLimit(RheologyLimitID.DynamicStrainLinear, LimitCheck.LoError, strainMin);
+						this.SetLimit(RheologyLimitID.DynamicStrainPercentLinear, LimitCheck.LoError, strainMin * maxOspFreq);
 					}
 				} // if is tart geometry
 			} // if valid strain factor.
 
 			if ((this.strainReceivedFlags & StrainLimitsFlags.MaxDynStrn) != 0)
 			{
-				this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL);
-				this.SetLimit(RheologyLimitID.DisplacementZeroRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL);
+				this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.HiError, uL);
+				this.SetLimit(RheologyLimitID.DisplacementZeroRange, LimitCheck.HiError, uL);
 			}
 
 			if ((this.strainReceivedFlags & StrainLimitsFlags.MinDynStrn) != 0)
 			{
-				this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL);
-				this.SetLimit(RheologyLimitID.DisplacementZeroRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL);
+				this.SetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.LoError, lL);
+				this.SetLimit(RheologyLimitID.DisplacementZeroRange, LimitCheck.LoError, lL);
 			}
 
 			this.setDynamicStrainLimitsInstrument();
@@ -787,8 +787,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			var uL = 55;
 			var C_S = gapWrap.StrainConstant;
 			C_S = (C_S < 0.0) ? 0.0 : C_S;
-			this.SetLimit(AresG3Limits.MotorStrainRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, -uL * C_S);
-			this.SetLimit(AresG3Limits.MotorStrainRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * C_S);
+			this.SetLimit(AresG3Limits.MotorStrainRange, LimitCheck.LoError, -uL * C_S);
+			this.SetLimit(AresG3Limits.MotorStrainRange, LimitCheck.HiError, uL * C_S);
 		}
   
 		/// <summary>
@@ -797,10 +797,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		private void setDynamicStrainLimitsInstrument()
 		{
 			double uL;
-			this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, out uL);
+			this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.HiError, out uL);
 
 			double lL;
-			this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, out lL);
+			this.GetLimit(RheologyLimitID.DynamicDisplacement, LimitCheck.LoError, out lL);
 
 			double C_S = this.GetStrainConstantForInstrumentLimits();
 			if (this.geomWrapper.IsValid)
@@ -809,14 +809,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				{
 					if ((this.strainReceivedFlags & StrainLimitsFlags.MaxDynStrn) != 0)
 					{
-						this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * C_S);
-						this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * C_S * maxOspFreq);
+						this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.HiError, uL * C_S);
+						this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.HiError, uL * C_S * maxOspFreq);
 					}
 
 					if ((this.strainReceivedFlags & StrainLimitsFlags.MinDynStrn) != 0)
 					{
-						this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * C_S);
-						this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * C_S * maxOspFreq);
+						this.SetLimit(RheologyLimitID.DynamicStrainInstrument, LimitCheck.LoError, lL * C_S);
+						this.SetLimit(RheologyLimitID.DynamicStrainPercentInstrument, LimitCheck.LoError, lL * C_S * maxOspFreq);
 					}
 				} // valid stain constant
 			}
@@ -834,21 +834,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				uL = 55;
 
 			if ((this.strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
-				this.SetLimit(RheologyLimitID.Displacement, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL);
+				this.SetLimit(RheologyLimitID.Displacement, LimitCheck.HiError, uL);
 			if ((this.strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
-				this.SetLimit(RheologyLimitID.Displacement, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL);
+				this.SetLimit(RheologyLimitID.Displacement, LimitCheck.LoError, lL);
 
 			if (!double.IsNaN(this.strainFactor))
 			{
 				if ((this.strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
 				{
-					this.SetLimit(RheologyLimitID.Strain, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor);
-					this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.Strain, LimitCheck.HiError, uL * strainFactor);
+					this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.HiError, uL * strainFactor * maxOspFreq);
 				}
 				if ((this.strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
 				{
-					this.SetLimit(RheologyLimitID.Strain, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor);
-					this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor * maxOspFreq);
+					this.SetLimit(RheologyLimitID.Strain, LimitCheck.LoError, lL * strainFactor);
+					this.SetLimit(RheologyLimitID.StrainPercent, LimitCheck.LoError, lL * strainFactor * maxOspFreq);
 				}
 			} // valid strain factor.
 
@@ -881,10 +881,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		private void setTransientStrainLimitsInstrument()
 		{
 			double uL;
-			this.GetLimit(RheologyLimitID.Displacement, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, out uL);
+			this.GetLimit(RheologyLimitID.Displacement, LimitCheck.HiError, out uL);
 
 			double lL;
-			this.GetLimit(RheologyLimitID.Displacement, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, out lL);
+			this.GetLimit(RheologyLimitID.Displacement, LimitCheck.LoError, out lL);
 
 			var C_S = GetStrainConstantForInstrumentLimits();
 			if (this.geomWrapper.IsValid)
@@ -893,14 +893,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				{
 					if ((this.strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
 					{
-						this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * C_S);
-						this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * C_S * maxOspFreq);
+						this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.HiError, uL * C_S);
+						this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.HiError, uL * C_S * maxOspFreq);
 					}
 
 					if ((this.strainReceivedFlags & StrainLimitsFlags.MinTransStrn) != 0)
 					{
-						this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * C_S);
-						this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * C_S * maxOspFreq);
+						this.SetLimit(RheologyLimitID.StrainInstrument, LimitCheck.LoError, lL * C_S);
+						this.SetLimit(RheologyLimitID.StrainPercentInstrument, LimitCheck.LoError, lL * C_S * maxOspFreq);
 					}
 				} // c_s valid
 			}
@@ -917,16 +917,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
 			double uL2 = maxStageDisplacement * linearStrainConstant;
 			uL2 = (uL2 < 0.0) ? 0.0 : uL2;
-            this.SetLimit(AxialStrainIso, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL2);
-			this.SetLimit(AxialStrainPercentIso, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL2 * maxOspFreq);
-		    this.SetLimit(AxialDisplacementIso, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, maxStageDisplacement);
+            this.SetLimit(AxialStrainIso, LimitCheck.HiError, uL2);
+			this.SetLimit(AxialStrainPercentIso, LimitCheck.HiError, uL2 * maxOspFreq);
+		    this.SetLimit(AxialDisplacementIso, LimitCheck.HiError, maxStageDisplacement);
 			// lower limits
 			const double uL = 0 * DisplacementMicroM;
 			var lL2 = uL * linearStrainConstant;
 			lL2 = (lL2 < 0.0) ? 0.0 : lL2;
-			this.SetLimit(AxialStrainIso, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL2);
-			this.SetLimit(AxialStrainPercentIso, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL2 * maxOspFreq);
-         this.SetLimit(AxialDisplacementIso, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, 0);
+			this.SetLimit(AxialStrainIso, LimitCheck.LoError, lL2);
+			this.SetLimit(AxialStrainPercentIso, LimitCheck.LoError, lL2 * maxOspFreq);
+         this.SetLimit(AxialDisplacementIso, LimitCheck.LoError, 0);
      }
 
 		/// <summary>
@@ -944,17 +944,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			if (!double.IsNaN(this.stressFactor))
 			{
 				if ((this.stressReceivedFlags & StressLimitsFlags.MaxDynStress) != 0)
-					this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * stressFactor);
+					this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.HiError, uL * stressFactor);
 
 				if ((this.stressReceivedFlags & StressLimitsFlags.MinDynStress) != 0)
-					this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * stressFactor);
+					this.SetLimit(RheologyLimitID.DynamicStress, LimitCheck.LoError, lL * stressFactor);
 			}
 			
 			if ((this.stressReceivedFlags & StressLimitsFlags.MaxDynStress) != 0)
-     		    this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL);
+     		    this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.HiError, uL);
 
 			if ((this.stressReceivedFlags & StressLimitsFlags.MinDynStress) != 0)
-     		    this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL);
+     		    this.SetLimit(RheologyLimitID.DynamicTorque, LimitCheck.LoError, lL);
 
    		    this.setDynamicStressLimitsInstrument();
         } // setDynamicStressLimit
@@ -965,19 +965,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		private void setDynamicStressLimitsInstrument()
 		{
 			double uL;
-			this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, out uL);
+			this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.HiError, out uL);
 
 			double lL;
-			this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, out lL);
+			this.GetLimit(RheologyLimitID.DynamicTorque, LimitCheck.LoError, out lL);
 			if (this.geomWrapper.IsValid)
 			{
 				if (!double.IsNaN(geomWrapper.StressConstant))
 				{
 					if ((this.stressReceivedFlags & StressLimitsFlags.MaxDynStress) != 0)
-						this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * geomWrapper.StressConstant);
+						this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.HiError, uL * geomWrapper.StressConstant);
 
 					if ((this.stressReceivedFlags & StressLimitsFlags.MinDynStress) != 0)
-						this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * geomWrapper.StressConstant);
+						this.SetLimit(RheologyLimitID.DynamicStressInstrument, LimitCheck.LoError, lL * geomWrapper.StressConstant);
 				}
 			}
 		}
@@ -994,20 +994,20 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			{
 				if ((this.stressReceivedFlags & StressLimitsFlags.MaxStdyStress) != 0)
 				{
-					this.SetLimit(RheologyLimitID.Stress, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * stressFactor);
-					this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * stressFactor);
+					this.SetLimit(RheologyLimitID.Stress, LimitCheck.HiError, uL * stressFactor);
+					this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.HiError, uL * stressFactor);
 				}
 				if ((this.stressReceivedFlags & StressLimitsFlags.MinStdyStress) != 0)
 				{
-					this.SetLimit(RheologyLimitID.Stress, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * stressFactor);
-					this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * stressFactor);
+					this.SetLimit(RheologyLimitID.Stress, LimitCheck.LoError, lL * stressFactor);
+					this.SetLimit(RheologyLimitID.StressFullRange, LimitCheck.LoError, lL * stressFactor);
 				}
 			}
 
 			if ((this.stressReceivedFlags & StressLimitsFlags.MaxStdyStress) != 0)
-				this.SetLimit(RheologyLimitID.Torque, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL);
+				this.SetLimit(RheologyLimitID.Torque, LimitCheck.HiError, uL);
 			if ((this.stressReceivedFlags & StressLimitsFlags.MinStdyStress) != 0)
-				this.SetLimit(RheologyLimitID.Torque, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL);
+				this.SetLimit(RheologyLimitID.Torque, LimitCheck.LoError, lL);
   
 			this.setSteadyStressLimitsInstrument();
 		}
@@ -1018,24 +1018,24 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		private void setSteadyStressLimitsInstrument()
 		{
 			double uL;
-			this.GetLimit(RheologyLimitID.Torque, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, out uL);
+			this.GetLimit(RheologyLimitID.Torque, LimitCheck.HiError, out uL);
 
 			double lL;
-			this.GetLimit(RheologyLimitID.Torque, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, out lL);
+			this.GetLimit(RheologyLimitID.Torque, LimitCheck.LoError, out lL);
 			if (this.geomWrapper.IsValid)
 			{
 				if (!double.IsNaN(this.geomWrapper.StressConstant))
 				{
 					if ((this.stressReceivedFlags & StressLimitsFlags.MaxStdyStress) != 0)
 					{
-						this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * geomWrapper.StressConstant);
-						this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * geomWrapper.StressConstant);
+						this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.HiError, uL * geomWrapper.StressConstant);
+						this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.HiError, uL * geomWrapper.StressConstant);
 					}
 
 					if ((this.stressReceivedFlags & StressLimitsFlags.MinStdyStress) != 0)
 					{
-						this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * geomWrapper.StressConstant);
-						this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * geomWrapper.StressConstant);
+						this.SetLimit(RheologyLimitID.StressInstrument, LimitCheck.LoError, lL * geomWrapper.StressConstant);
+						this.SetLimit(RheologyLimitID.StressFullRangeInstrument, LimitCheck.LoError, lL * geomWrapper.StressConstant);
 					}
 				}
 			}
@@ -1051,12 +1051,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			}
 
 			double uL;
-			this.GetLimit(RheologyLimitID.Force, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, out uL);
+			this.GetLimit(RheologyLimitID.Force, LimitCheck.HiError, out uL);
 
 			var uL1 = double.IsNaN(c_S) ? 0.0 : uL * c_S;
 
-			this.SetLimit(AresG3Limits.NormalStressLimit, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL1);
-			this.SetLimit(AresG3Limits.NormalStressLimit, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, 0);
+			this.SetLimit(AresG3Limits.NormalStressLimit, LimitCheck.HiError, uL1);
+			this.SetLimit(AresG3Limits.NormalStressLimit, LimitCheck.LoError, 0);
 		}
 
 		private void onStressLimitChanged(TartDBWrapperG3.ITartWrap tw, TartDBWrapperG3.TocDef tdChng)
@@ -1135,21 +1135,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			{
 				if ((this.rateReceivedFlags & RateLimitsFlags.MaxStdyRate) != 0)
 				{
-					this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor);
-					this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * strainFactor);
+					this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.HiError, uL * strainFactor);
+					this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.HiError, uL * strainFactor);
 				}
 
 				if ((this.rateReceivedFlags & RateLimitsFlags.MinStdyRate) != 0)
 				{
-					this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor);
-					this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * strainFactor);
+					this.SetLimit(RheologyLimitID.StdyRate, LimitCheck.LoError, lL * strainFactor);
+					this.SetLimit(RheologyLimitID.StdyRateFullRange, LimitCheck.LoError, lL * strainFactor);
 				}
 			}
 
 			if ((this.rateReceivedFlags & RateLimitsFlags.MaxStdyRate) != 0)
-				this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL);
+				this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.HiError, uL);
 			if ((this.rateReceivedFlags & RateLimitsFlags.MinStdyRate) != 0)
-				this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL);
+				this.SetLimit(RheologyLimitID.StdyVelocity, LimitCheck.LoError, lL);
 
 			this.setRateLimitsInstrument();
 		} // setRateLimits
@@ -1160,10 +1160,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		private void setRateLimitsInstrument()
 		{
 			double uL;
-			this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, out uL);
+			this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.HiError, out uL);
 
 			double lL;
-			this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, out lL);
+			this.GetLimit(RheologyLimitID.StdyVelocity, LimitCheck.LoError, out lL);
 
 			if (this.geomWrapper.IsValid)
 			{
@@ -1171,14 +1171,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				{
 					if ((this.rateReceivedFlags & RateLimitsFlags.MaxStdyRate) != 0)
 					{
-						this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * geomWrapper.StrainConstant);
-						this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, uL * geomWrapper.StrainConstant);
+						this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.HiError, uL * geomWrapper.StrainConstant);
+						this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.HiError, uL * geomWrapper.StrainConstant);
 					}
 
 					if ((this.rateReceivedFlags & RateLimitsFlags.MinStdyRate) != 0)
 					{
-						this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * geomWrapper.StrainConstant);
-						this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.LOWER_HIGHER_RESOLUTION_LIMIT, lL * geomWrapper.StrainConstant);
+						this.SetLimit(RheologyLimitID.StdyRateInstrument, LimitCheck.LoError, lL * geomWrapper.StrainConstant);
+						this.SetLimit(RheologyLimitID.StdyRateFullRangeInstrument, LimitCheck.LoError, lL * geomWrapper.StrainConstant);
 					}
 				}
 			}
@@ -1318,8 +1318,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 						freqLimitHz = (double)maxOspFreq;
 				}
    
-				this.SetLimit(RheologyLimitID.Frequency, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, freqLimitHz);
-				this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.UPPER_HIGHER_RESOLUTION_LIMIT, freqLimitHz / (2 * Math.PI));
+				this.SetLimit(RheologyLimitID.Frequency, LimitCheck.HiError, freqLimitHz);
+				this.SetLimit(RheologyLimitID.FrequencyHz, LimitCheck.HiError, freqLimitHz / (2 * Math.PI));
 			}
 		} // updateMaxFreqAres
 

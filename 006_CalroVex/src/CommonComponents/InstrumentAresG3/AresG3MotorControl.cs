@@ -4,24 +4,12 @@ using System.Diagnostics;
 using System.Threading;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.ResultsHandler.DataSet;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.TestResult;
-using CalroVex.CommonComponents.ResultsHandler.TestRun;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAres;
 
-using CalroVex.Rheology.Common.Dialog;
-using CalroVex.Rheology.Common.DataProviderWrapper;
-using CalroVex.Rheology.Common.RheologyDialogs.UMSECTool;
-using CalroVex.Rheology.Common.RheologyDialogs.ControlCenter;
-using CalroVex.Rheology.Common.RheologyScriptInterface;
-using CalroVex.Rheology.Common.Control;
 using CalroVex.Rheology.Common.RheologyGeneral;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.Rheology.ARES.Common.TartDBWrapper;
-using CalroVex.Rheology.Common.DataProviderWrapper.CascadeImpl;
-using CalroVex.Rheology.Common.DataProviderWrapper.CommonJson;
 
 using CalroVex.ISLCode;
 
@@ -514,7 +502,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             uv[0] = new UVar(optBits);
             uv[1] = new UVar((uint)0x01010000);
             uv[2] = new UVar(pos);
-            uv[3] = new UVar(0.0);
+            uv[3] = new UVar(0.0f);
             return tart.SetCmdOp(BaseOp.OpId.MotorTransStrainCmd, uv);
         }
 

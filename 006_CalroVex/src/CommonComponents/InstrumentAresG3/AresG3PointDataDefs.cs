@@ -1,9 +1,6 @@
 using System;
-using CalroVex.General.Commands;
-using CalroVex.CommonComponents.InstrumentAresG3.Data;
 using CalroVex.Rheology.ARES;
 using CalroVex.CommonComponents.General;
-using CalroVex.TAUtils.Commands;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 
 using CalroVex.CommonComponents.ResultsHandler;

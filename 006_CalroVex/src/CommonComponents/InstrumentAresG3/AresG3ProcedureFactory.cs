@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using TartDBWrapper = CalroVex.Rheology.ARES.TartDBWrapperG3;
 
 using ProcFacExceptionType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcFacExceptionType;
-using ProcFacException = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcFacException;
 using IInstrument = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument;
 using IProcedure = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IProcedure;
 using InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType;
@@ -18,7 +17,7 @@ using IProcedureFactoryEx = CalroVex.CommonComponents.ResultsHandler.InstrumentG
 using ProcRecord = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcRecord;
 using ProcedureFactoryGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureFactoryGeneral;
 
-using AresG3Instrument = CalroVex.Rheology.ARES.InstrumentAresG3.AresG3Instrument;
+using AresG3Instrument = CalroVex.CommonComponents.InstrumentAresG3.AresG3Instrument;
 using OscillationRampType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.OscillationRampType;
 using StepRampType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.StepRampType;
 using OtherRampType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.OtherRampType;

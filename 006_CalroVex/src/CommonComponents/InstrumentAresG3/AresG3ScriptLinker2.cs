@@ -7,7 +7,6 @@ using CalroVex.Utils;
 using CalroVex.Vmb;
 using CalroVex.Vmb.ToolFactory;
 using CalroVex.ISLCode;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.Args;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;

@@ -9,7 +9,6 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
     using CalroVex.CommonComponents.InstrumentAres;
     using CalroVex.ISLCode;
     using CalroVex.Rheology.ARES.TartDBWrapperG3;
-    using CalroVex.Rheology.ARES.TartDBWrapperG3.Ux;
     #endregion // Using Directives
 
     /// <summary>

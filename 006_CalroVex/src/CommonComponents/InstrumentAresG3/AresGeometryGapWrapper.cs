@@ -7,6 +7,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
     using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
+    using RheologyScalarIds = CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds;
 
     /// <summary>
     /// Wraps the geometry and gap for an ARES G3 instrument and converts stress and strain

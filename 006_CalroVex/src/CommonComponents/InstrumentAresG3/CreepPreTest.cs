@@ -17,6 +17,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 using TartVariables = CalroVex.CommonComponents.InstrumentAres.TartScalarIds;
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using Complex = CalroVex.CommonComponents.Analysis.Complex;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

@@ -6,14 +6,11 @@ using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.GeometryXml;
-using CalroVex.CommonComponents.RheologyGeneral.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.XmlExport;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler.XmlExport;
 using CalroVex.Rheology.ARES.Common.InstrumentAres;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.Rheology.ARES.Vmb.Geometries;
-using CalroVex.Rheology.Common.SimpleStep;
 using CalroVex.Utils;
 using Res = CalroVex.Rheology.ARES.InstrumentAresG3.Properties.Resources;
 

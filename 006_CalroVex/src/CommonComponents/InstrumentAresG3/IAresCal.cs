@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Utils;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3

@@ -4,14 +4,10 @@ using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
 using CalroVex.ISLCode;
-using CalroVex.CommonComponents.InstrumentAresG3.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAresG3.DataPump;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using FORMULAPROCESSOR_HRESULT = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.FORMULAPROCESSOR_HRESULT;
-using IRectifyInformation = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IRectifyInformation;
-using CalroVex.FormulaProcessor;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG3

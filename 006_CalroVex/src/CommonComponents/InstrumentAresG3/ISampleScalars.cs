@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.InstrumentAresG3.Variables;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3

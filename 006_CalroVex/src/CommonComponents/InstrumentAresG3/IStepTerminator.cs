@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.InstrumentAresG3.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;

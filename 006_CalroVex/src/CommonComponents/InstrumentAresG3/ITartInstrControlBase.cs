@@ -1,8 +1,6 @@
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAresG3.Variables;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Variables;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3

@@ -6,6 +6,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
     using CalroVex.Rheology.ARES.TartDBWrapperG3;
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.RheologyGeneral;
+    using TartScalarIds = CalroVex.CommonComponents.InstrumentAres.TartScalarIds;
 
     /// <summary>
     /// Mirrors the controller's jam vector (live test-step parameters) as editable scalars and
@@ -468,7 +469,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         public static string FormatScalar(Guid sid, double dv)
         {
             CalroVex.CommonComponents.Variables.IVariablesHandler vh =
-                CalroVex.Utils.MainApp.App.VariablesHandler;
+                ((CalroVex.CommonComponents.Variables.IVariablesApp)CalroVex.Utils.MainApp.App).VariablesHandler;
             var vPref = vh.VariablePreferences;
             var sd = ScalarManager2.Instance.GetScalarDefinition(sid);
             // Scalars without a variable have no units to format with, so a fixed text is
@@ -493,7 +494,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         public static string VariableName(Guid sid)
         {
             CalroVex.CommonComponents.Variables.IVariablesHandler vh =
-                CalroVex.Utils.MainApp.App.VariablesHandler;
+                ((CalroVex.CommonComponents.Variables.IVariablesApp)CalroVex.Utils.MainApp.App).VariablesHandler;
             var sd = ScalarManager2.Instance.GetScalarDefinition(sid);
             if (Guid.Empty != sd.VariableId)
             {

@@ -1,6 +1,5 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Variables;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

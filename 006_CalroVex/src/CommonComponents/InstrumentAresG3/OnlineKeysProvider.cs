@@ -5,7 +5,6 @@ using Immutable2;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.StaticFramework;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3

@@ -9,6 +9,7 @@ using Immutable2;
 using CalroVex.CommonComponents.General.FastSerialization;
 using System.IO;
 using CalroVex.Common.General.EAVDataFormat;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

@@ -102,22 +102,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             string value;
             switch (s.StorageType)
             {
-                case ValueStorageType.Int32:
+                case ValueStorageType.Int:
                     value = s.GetInt().ToString();
                     break;
-                case ValueStorageType.Int64:
+                case ValueStorageType.Long:
                     value = s.GetLong().ToString() + "L";
                     break;
-                case ValueStorageType.Int16:
+                case ValueStorageType.Short:
                     value = s.GetShort().ToString() + "s";
                     break;
-                case ValueStorageType.UInt32:
+                case ValueStorageType.UInt:
                     value = "0x" + s.GetUInt().ToString("X");
                     break;
-                case ValueStorageType.UInt64:
+                case ValueStorageType.ULong:
                     value = formatULong(s.GetULong(), td);
                     break;
-                case ValueStorageType.UInt16:
+                case ValueStorageType.UShort:
                     value = "0x" + s.GetUShort().ToString("X") + "s";
                     break;
                 case ValueStorageType.Float:

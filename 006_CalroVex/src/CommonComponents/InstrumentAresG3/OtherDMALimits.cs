@@ -88,8 +88,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // gives a maximum of 1.
             double voltage = freq > HiokiFrequencyGreaterThan ? HiokiMaxVoltageAtHighFrequency : HiokiMaxVoltageAtLowFrequency;
 
-            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.MaxSetLim, voltage);            
-            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.MinSetLim, HiokiMinVoltage);
+            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.HiError, voltage);            
+            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.LoError, HiokiMinVoltage);
         }
 
         /// <summary>
@@ -204,8 +204,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             double freq = scalars[RheologyScalarIds.ProcedureDETAFrequency].GetDouble();
             double voltage = freq > HiokiFrequencyGreaterThan ? HiokiMaxVoltageAtHighFrequency : HiokiMaxVoltageAtLowFrequency;
 
-            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.MaxSetLim, voltage);
-            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.MinSetLim, HiokiMinVoltage);
+            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.HiError, voltage);
+            SetLimit(RheologyLimitID.DetaVoltRange, LimitCheck.LoError, HiokiMinVoltage);
         }
         
         /// =================================================================

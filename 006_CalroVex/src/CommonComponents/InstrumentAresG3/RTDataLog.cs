@@ -8,7 +8,6 @@ using ResultsMatrix = CalroVex.CommonComponents.ResultsHandler.ResultsMatrix;
 using FromExperiment = CalroVex.CommonComponents.ResultsHandler.FromExperiment;
 using ITransactionable = CalroVex.CommonComponents.General.ITransactionable;
 using Transaction = CalroVex.CommonComponents.General.Transaction;
-using EnumerableUtils = CalroVex.CommonComponents.General.EnumerableUtils;
 using RheologyVariableConstants = CalroVex.CommonComponents.RheologyGeneral.RheologyVariableConstants;
 using IInstrumentPointData = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrumentPointData;
 using IInstrument = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument;

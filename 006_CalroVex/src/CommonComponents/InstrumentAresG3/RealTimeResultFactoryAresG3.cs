@@ -5,7 +5,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG3.DataPump;
 using CalroVex.Rheology.ARES.InstrumentAresG3.DataPump;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.TAUtils;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
@@ -13,9 +12,6 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.RheologyGeneral.PyThunk;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
-using CalroVex.TAUtils.Commands;
-using CalroVex.TAUtils.Dispatcher;
-using CalroVex.Utils.Timer;
 using Thread = System.Threading.Thread;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3

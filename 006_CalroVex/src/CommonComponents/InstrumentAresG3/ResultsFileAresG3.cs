@@ -8,7 +8,6 @@ using CalroVex.AliasService.Interfaces;
 using CalroVex.Common.General;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.PublicInterfaces.Utils.ConstantLabels;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.General;

@@ -1,6 +1,5 @@
 using System;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;

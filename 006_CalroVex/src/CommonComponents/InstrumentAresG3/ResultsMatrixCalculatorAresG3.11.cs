@@ -1,27 +1,15 @@
 using System;
 
-using SuperN = CalroVex.CommonComponents.General.SuperN;
-using ValueRange = CalroVex.CommonComponents.General.ValueRange;
 using Scalar = CalroVex.CommonComponents.General.Scalar;
-using SuperArray = CalroVex.CommonComponents.General.SuperArray;
 
 using ResultsMatrix = CalroVex.CommonComponents.ResultsHandler.ResultsMatrix;
 using FromReport = CalroVex.CommonComponents.ResultsHandler.FromExperiment;
-using IProcedureStateData = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IProcedureStateData;
-using ProcTypeProvider = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcTypeProvider;
 using IInstrument = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument;
 using IInstrumentPointData = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrumentPointData;
-using IInstrumentScalarData = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrumentScalarData;
-using Config = CalroVex.CommonComponents.ResultsHandler.PointData.Config;
 using RheologyVariableConstants = CalroVex.CommonComponents.RheologyGeneral.RheologyVariableConstants;
-using ScalarFormers = CalroVex.CommonComponents.Analysis.ScalarFormers;
-using BaseScalarFormer = CalroVex.CommonComponents.Analysis.BaseScalarFormer;
-using ScalarFormerEqVal = CalroVex.CommonComponents.Analysis.ScalarFormerEqVal;
 
 using CalroVex.CommonComponents.Analysis;
 
-using IMultiZoneScalarFormers = CalroVex.CommonComponents.Analysis.IMultiZoneScalarFormers;
-using ZoneScalars = CalroVex.CommonComponents.Analysis.ZoneScalars;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.ResultsHandler.Sources;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAres;
@@ -30,9 +29,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                         case 4:
                         case 5:
                         case 6:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Torque);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.Velocity);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Torque);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.Velocity);
                             break;
 
                         default:
@@ -45,14 +44,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     {
                         case 7:
                         case 8:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, RheologyVariableConstants.OspStress);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, RheologyVariableConstants.OspStrain);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, RheologyVariableConstants.OspStress);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, RheologyVariableConstants.OspStrain);
                             break;
 
                         case 9:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, RheologyVariableConstants.OspTransDispMagData);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.StdyNormalForce);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, RheologyVariableConstants.OspTransDispMagData);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.StdyNormalForce);
                             break;
 
                         case 4:
@@ -60,16 +59,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                             // the base defaults are used.
                             if (IsLinear)
                             {
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                                defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.ExtensionalStress);
-                                defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.ExtensionalStrain);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.ExtensionalStress);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.ExtensionalStrain);
                             }
                             break;
 
                         case 35:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.ExtensionalStress);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.ExtensionalStrain);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.ExtensionalStress);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.ExtensionalStrain);
                             break;
 
                         case 20:
@@ -78,8 +77,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                             // to the base defaults.
                             if (IsLinear)
                             {
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                                defaults.AddVariable(GRAPH_AXIS.Y2, TartVariableConstants.TransForceMagData);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y1, TartVariableConstants.TransForceMagData);
                             }
                             break;
 
@@ -101,71 +100,71 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                             {
                                 if (this.RecoveryScalarsPresent)
                                 {
-                                    defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
+                                    defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
                                 }
                                 else
                                 {
-                                    defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ExperimentTimeSeconds);
+                                    defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ExperimentTimeSeconds);
                                 }
                             }
                             else
                             {
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
                             }
                             // Both compliances share Y2 and the axis is log-scaled. The
                             // extensional forms are used only for linear geometry that is not
                             // shear sandwich. This is stricter than ramps 19, 31 and 32, which
                             // test IsLinear alone.
-                            defaults.AddVariable(GRAPH_AXIS.Y2, ((IsLinear && !isShearSandwich) ? VariableConstants.ExtensionalCompliance : VariableConstants.Compliance));
-                            defaults.AddVariable(GRAPH_AXIS.Y2, ((IsLinear && !isShearSandwich) ? VariableConstants.RecoverableExtensionalCompliance : VariableConstants.RecoverableCompliance));
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, ((IsLinear && !isShearSandwich) ? VariableConstants.ExtensionalCompliance : VariableConstants.Compliance));
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, ((IsLinear && !isShearSandwich) ? VariableConstants.RecoverableExtensionalCompliance : VariableConstants.RecoverableCompliance));
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
                             break;
 
                         case 19:
                         case 31:
                         case 32:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, (IsLinear ? VariableConstants.ExtensionalCompliance : VariableConstants.Compliance));
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, (IsLinear ? VariableConstants.ExtensionalCompliance : VariableConstants.Compliance));
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
                             break;
 
                         case 12:
                         case 23:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Modulus);
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Modulus);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
                             break;
 
                         case 15:
                         case 26:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Modulus);
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.Temperature);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Modulus);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.Temperature);
                             break;
 
                         case 17:
                         case 28:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, TartVariableConstants.TransForceMagData);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.Strain);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, TartVariableConstants.TransForceMagData);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.Strain);
                             break;
 
                         // Same variables as ramps 17 and 28, but force and strain swap between Y2
                         // and Y3.
                         case 18:
                         case 29:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, TartVariableConstants.TransForceMagData);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Strain);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, TartVariableConstants.TransForceMagData);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Strain);
                             break;
 
                         case 10:
                         case 11:
                         case 21:
                         case 22:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Strain);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.ExtensionalStress);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Strain);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.ExtensionalStress);
                             break;
                     }
                     break;
@@ -174,58 +173,58 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     switch(this.RampType)
                     {
                         case 10:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.AngularFrequency);
-                            defaults.SetScaleType(GRAPH_AXIS.Y1, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.AngularFrequency);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.X1, AxisScaleTypes.Logarithmic);
                             break;
 
                         case 6:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
                             break;
 
                         case 14:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, TartVariableConstants.FatigueCycles);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.GPrime);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, TartVariableConstants.FatigueCycles);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.GPrime);
                             break;
 
                         case 9:
                         case 11:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.AngularFrequency);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Delta);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.AngularFrequency);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Delta);
                             // Force is shown in place of torque when the instrument is RSA or DMA.
-                            defaults.AddVariable(GRAPH_AXIS.Y3, (this.isRSAOrDMA ? RheologyVariableConstants.OscForce : VariableConstants.OscillatoryTorque));
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, (this.isRSAOrDMA ? RheologyVariableConstants.OscForce : VariableConstants.OscillatoryTorque));
                             break;
 
                         case 15:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
                             // On RSA/DMA, Y3 receives a second gain index next to this one, and Y4
                             // holds both raw phases. Otherwise Y4 holds delta only.
-                            defaults.AddVariable(GRAPH_AXIS.Y3, TartVariableConstants.ADGainIndex);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, TartVariableConstants.ADGainIndex);
                             if(this.isRSAOrDMA)
                             {
-                                defaults.AddVariable(GRAPH_AXIS.Y2, RheologyVariableConstants.DynDispStrainCmdData);
-                                defaults.AddVariable(GRAPH_AXIS.Y3, TartVariableConstants.ADDispGainIndex);
-                                defaults.AddVariable(GRAPH_AXIS.Y4, RheologyVariableConstants.RawPhaseOscForce);
-                                defaults.AddVariable(GRAPH_AXIS.Y4, RheologyVariableConstants.RawPhaseAxialDisp);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y1, RheologyVariableConstants.DynDispStrainCmdData);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y2, TartVariableConstants.ADDispGainIndex);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y3, RheologyVariableConstants.RawPhaseOscForce);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y3, RheologyVariableConstants.RawPhaseAxialDisp);
                             }
                             else
                             {
-                                defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.OscillatoryDisplacementCommanded);
-                                defaults.AddVariable(GRAPH_AXIS.Y4, VariableConstants.Delta);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.OscillatoryDisplacementCommanded);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y3, VariableConstants.Delta);
                             }
                             // The log scale is set after the branch, so it covers whichever
                             // commanded variable went onto Y2.
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
                             break;
 
                         case 24:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.AngularFrequency);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Delta);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, RheologyVariableConstants.OscForce);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.AngularFrequency);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Delta);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, RheologyVariableConstants.OscForce);
                             break;
 
                         case 29:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ExperimentTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Delta);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ExperimentTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Delta);
                             break;
 
                         case 7:
@@ -240,7 +239,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     // ramp that sets Y1 and still gets them. Ramps 7, 8, 12 and 13 set nothing, so
                     // they fall to the second switch, where no case matches them, and the base
                     // defaults are used.
-                    if(defaults[GRAPH_AXIS.Y1].Active)
+                    if(defaults[GraphAxisDefaultsCollection.X1].Active)
                     {
                         // Ramp 10 is missing from this list even though it set Y1. It therefore
                         // gets G' and G'' on Y2 as well, on top of the log-scaled angular
@@ -252,10 +251,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                            this.RampType != 29 &&
                            this.RampType != 14)
                         {
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.GPrime);
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.GDoublePrime);
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.GPrime);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.GDoublePrime);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
                         }
                     }
                     else
@@ -268,87 +267,87 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                         {
                             case 16:
                             case 30:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Frequency);
-                                defaults.SetScaleType(GRAPH_AXIS.Y1, AxisScaleTypes.Logarithmic);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Frequency);
+                                defaults.SetScaleType(GraphAxisDefaultsCollection.X1, AxisScaleTypes.Logarithmic);
                                 extraTanDeltaGraphVariableNeeded = true;
                                 break;
 
                             case 17:
                             case 31:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
                                 extraTanDeltaGraphVariableNeeded = true;
                                 break;
 
                             case 18:
                             case 32:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
                                 extraTanDeltaGraphVariableNeeded = true;
                                 break;
 
                             case 19:
                             case 33:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Frequency);
-                                defaults.SetScaleType(GRAPH_AXIS.Y1, AxisScaleTypes.Logarithmic);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Frequency);
+                                defaults.SetScaleType(GraphAxisDefaultsCollection.X1, AxisScaleTypes.Logarithmic);
                                 extraTanDeltaGraphVariableNeeded = true;
                                 break;
 
                             case 38:
                             case 39:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
                                 extraTanDeltaGraphVariableNeeded = true;
                                 break;
 
                             case 20:
                             case 34:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.OscillatoryStrain);
-                                defaults.SetScaleType(GRAPH_AXIS.Y1, AxisScaleTypes.Logarithmic);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.OscillatoryStrain);
+                                defaults.SetScaleType(GraphAxisDefaultsCollection.X1, AxisScaleTypes.Logarithmic);
                                 break;
 
                             case 21:
                             case 35:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.OscillatoryStress);
-                                defaults.SetScaleType(GRAPH_AXIS.Y1, AxisScaleTypes.Logarithmic);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.OscillatoryStress);
+                                defaults.SetScaleType(GraphAxisDefaultsCollection.X1, AxisScaleTypes.Logarithmic);
                                 break;
 
                             case 22:
                             case 36:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
                                 break;
 
                             case 23:
                             case 37:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, TartVariableConstants.FatigueCycles);
-                                defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.GPrime);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, TartVariableConstants.FatigueCycles);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.GPrime);
                                 down = true;
                                 break;
 
                             case 26:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
                                 extraTanDeltaGraphVariableNeeded = true;
                                 break;
 
                             case 27:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
                                 break;
 
                             case 28:
-                                defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
                                 break;
                         }
                         // Y1 being inactive here means the ramp matched neither switch. G' and G''
                         // are then not added, so the method returns the base defaults.
-                        if(defaults[GRAPH_AXIS.Y1].Active && !down)
+                        if(defaults[GraphAxisDefaultsCollection.X1].Active && !down)
                         {
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.GPrime);
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.GDoublePrime);
-                            defaults.SetScaleType(GRAPH_AXIS.Y2, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.GPrime);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.GDoublePrime);
+                            defaults.SetScaleType(GraphAxisDefaultsCollection.Y1, AxisScaleTypes.Logarithmic);
                             // Tan delta is added on a log Y3 only for frequency and temperature
                             // sweeps. Strain, stress and time sweeps get G' and G'' only.
                             if(extraTanDeltaGraphVariableNeeded)
                             {
-                                defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.TanDelta);
-                                defaults.SetScaleType(GRAPH_AXIS.Y3, AxisScaleTypes.Logarithmic);
+                                defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.TanDelta);
+                                defaults.SetScaleType(GraphAxisDefaultsCollection.Y2, AxisScaleTypes.Logarithmic);
                             }
                         }
                     }
@@ -358,9 +357,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     switch(this.RampType)
                     {
                         case 4:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Torque);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.Displacement);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Torque);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.Displacement);
                             break;
 
                         // Ramps 5 and 6 add nothing, which leaves them on the base defaults.
@@ -369,22 +368,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                             break;
 
                         case 7:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.ExtensionalStrain);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.Gap);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.ExtensionalStrain);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.Gap);
                             break;
 
                         case 8:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.Temperature);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.NormalForce);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.NormalForce);
                             break;
 
                         case 3:
                         case 13:
                         case 14:
-                            defaults.AddVariable(GRAPH_AXIS.Y1, VariableConstants.ZoneTimeSeconds);
-                            defaults.AddVariable(GRAPH_AXIS.Y2, VariableConstants.Strain);
-                            defaults.AddVariable(GRAPH_AXIS.Y3, VariableConstants.ShearStress);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.ZoneTimeSeconds);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.Strain);
+                            defaults.AddVariable(GraphAxisDefaultsCollection.Y2, VariableConstants.ShearStress);
                             break;
                     }
                     break;
@@ -392,7 +391,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             // Y1 acts as the signal that this class made a choice. When no case set Y1, the base
             // class defaults are used and any Y2 or Y3 entries added here are dropped.
-            return (defaults[GRAPH_AXIS.Y1].Active ? defaults : base.GetDefaultGraphVariables());
+            return (defaults[GraphAxisDefaultsCollection.X1].Active ? defaults : base.GetDefaultGraphVariables());
         }
 
         /// <summary>
@@ -638,7 +637,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             else if(variable == TartVariableConstants.AresG2TransducerRange
                  || variable == TartVariableConstants.AresG2GasType)
             {
-                return ValueStorageType.Int32;
+                return ValueStorageType.Int;
             }
             return base.GetDefaultVariableStorageType(variable);
         }

@@ -329,7 +329,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // the strain constant is read per point from the matrix. For example, 500 Pa with a
             // stress constant of 1000 gives a torque of 0.5.
             double stressConstant = geometry.StressConstant;
-            Matrix.SetValue(VariableConstants.Torque, pointNumber, point / stressConstant, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.Torque, pointNumber, point / stressConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromShearRate(int pointNumber)
@@ -338,21 +338,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // The strain constant is read per point because it may vary during a test. It must
             // already be present for this point, or the velocity will be wrong.
             double strainConstant = Matrix.GetDouble(RheologyVariableConstants.StrainConstant, pointNumber);
-            Matrix.SetValue(VariableConstants.Velocity, pointNumber, point / strainConstant, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.Velocity, pointNumber, point / strainConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromShearStressZone(int pointNumber)
         {
             double point = InputValue.GetDouble();
             double stressConstant = geometry.StressConstant;
-            Matrix.SetValue(VariableConstants.TorqueZone, pointNumber, point / stressConstant, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.TorqueZone, pointNumber, point / stressConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromShearStressCommanded(int pointNumber)
         {
             double point = InputValue.GetDouble();
             double stressConstant = geometry.StressConstant;
-            Matrix.SetValue(VariableConstants.TorqueCommanded, pointNumber, point / stressConstant, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.TorqueCommanded, pointNumber, point / stressConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromShearRateCommanded(int pointNumber)
@@ -361,7 +361,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             double strainConstant = Matrix.GetDouble(RheologyVariableConstants.StrainConstant, pointNumber);
             // The commanded velocity is stored without activating the column, unlike the other
             // shear conversions here, which use ActivateRatio.
-            Matrix.SetValue(VariableConstants.VelocityCommanded, pointNumber, point / strainConstant, ActivateColumn.NoActivation, FromExperiment);
+            Matrix.SetValue(VariableConstants.VelocityCommanded, pointNumber, point / strainConstant, ActivateColumn.No, FromExperiment);
         }
 
         private void CalcFromAxialNormalStress(int pointNumber)
@@ -370,27 +370,27 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             double normalForceFactor = geometry.NormalForceFactor;
             // Axial, steady and oscillatory normal stress all divide by the same geometry normal
             // force factor. They differ only in the target column.
-            Matrix.SetValue(VariableConstants.NormalForce, pointNumber, point / normalForceFactor, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.NormalForce, pointNumber, point / normalForceFactor, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromNormalStress(int pointNumber)
         {
             double point = InputValue.GetDouble();
             double normalForceFactor = geometry.NormalForceFactor;
-            Matrix.SetValue(VariableConstants.StdyNormalForce, pointNumber, point / normalForceFactor, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.StdyNormalForce, pointNumber, point / normalForceFactor, ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromOscillatoryNormalStress(int pointNumber)
         {
             double point = InputValue.GetDouble();
             double normalForceFactor = geometry.NormalForceFactor;
-            Matrix.SetValue(VariableConstants.DynNormalMagDat, pointNumber, point / normalForceFactor, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.DynNormalMagDat, pointNumber, point / normalForceFactor, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromLinearDisplacement(int pointNumber)
         {
             double point = InputValue.GetDouble();
             // Displacement from delta L is already in raw units, so it is stored without scaling.
-            Matrix.SetValue(VariableConstants.DeltaLength, pointNumber, point, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.DeltaLength, pointNumber, point, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromStrainRate(int pointNumber)
@@ -404,7 +404,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             double result = point / linearRateFactor;
 
-            Matrix.SetValue(TartVariableConstants.AxialVelocity, pointNumber, result, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(TartVariableConstants.AxialVelocity, pointNumber, result, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromOscillatoryStress(int pointNumber)
@@ -413,7 +413,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             double stressConstant = geometry.StressConstant;
             // Oscillatory stress maps to oscillatory torque using the same geometry stress
             // constant as steady stress.
-            Matrix.SetValue(VariableConstants.OscillatoryTorque, pointNumber, point / stressConstant, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.OscillatoryTorque, pointNumber, point / stressConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromOscillatoryStrain(int pointNumber)
@@ -422,14 +422,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             double strainConstant = Matrix.GetDouble(RheologyVariableConstants.StrainConstant, pointNumber);
             // Oscillatory strain becomes displacement amplitude through the per-point strain
             // constant, as steady strain does.
-            Matrix.SetValue(VariableConstants.OscillatoryDisplacement, pointNumber, point / strainConstant, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.OscillatoryDisplacement, pointNumber, point / strainConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromStrain(int pointNumber)
         {
             double point = InputValue.GetDouble();
             double strainConstant = Matrix.GetDouble(RheologyVariableConstants.StrainConstant, pointNumber);
-            Matrix.SetValue(VariableConstants.Displacement, pointNumber, point / strainConstant, ActivateColumn.ActivateRatio, FromExperiment);
+            Matrix.SetValue(VariableConstants.Displacement, pointNumber, point / strainConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromStrainZone(int pointNumber)
@@ -447,7 +447,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // added back to get absolute displacement. For example, point = 0.5, strain constant =
             // 10 and a start of 0.02 give 0.05 + 0.02 = 0.07.
             Matrix.SetValue(VariableConstants.Displacement, pointNumber, point / strainConstant + displacementAtStart,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromRecoverableStrain(int pointNumber)
@@ -458,7 +458,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // the difference rather than from the input alone. For example, RecoveryStrain = 0.3,
             // point = 0.1 and a strain constant of 2 give (0.3 - 0.1) / 2 = 0.1.
             Matrix.SetValue(VariableConstants.Displacement, pointNumber,
-                (RecoveryStrain - point) / strainConstant, ActivateColumn.ActivateRatio, FromExperiment);
+                (RecoveryStrain - point) / strainConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromRecoverableExtensionalStrain(int pointNumber)
@@ -468,7 +468,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // This uses the same difference-from-RecoveryStrain form as shear recoverable strain,
             // but the result is stored in the extensional transducer displacement column.
             Matrix.SetValue(TartVariableConstants.TransDispMagData, pointNumber,
-                (RecoveryStrain - point) / strainConstant, ActivateColumn.ActivateRatio, FromExperiment);
+                (RecoveryStrain - point) / strainConstant, ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromRecoverableCompliance(int pointNumber)
@@ -476,7 +476,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             double point = InputValue.GetDouble();
             double result = RecoveryStress;
             Matrix.SetValue(VariableConstants.RecoverableStrain, pointNumber, result * point,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromRecoverableExtensionalCompliance(int pointNumber)
@@ -487,7 +487,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // example, a compliance of 0.002 and a RecoveryStress of 50 give 0.1.
             double result = RecoveryStress;
             Matrix.SetValue(VariableConstants.RecoverableExtensionalStrain, pointNumber, result * point,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromOscTorque2Ratio(int pointNumber)
@@ -501,7 +501,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque2, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromOscTorque3Ratio(int pointNumber)
         {
@@ -511,7 +511,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque3, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromOscTorque4Ratio(int pointNumber)
         {
@@ -521,7 +521,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque4, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromOscTorque5Ratio(int pointNumber)
         {
@@ -531,7 +531,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque5, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromOscTorque6Ratio(int pointNumber)
@@ -542,7 +542,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque6, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromOscTorque7Ratio(int pointNumber)
         {
@@ -552,7 +552,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque7, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromOscTorque8Ratio(int pointNumber)
         {
@@ -562,7 +562,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque8, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromOscTorque9Ratio(int pointNumber)
         {
@@ -572,7 +572,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque9, pointNumber,
                 point * oscTorque,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
 
 
@@ -587,7 +587,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // a value.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque2, pointNumber,
                 point + 2 * rawPhaseTorqueAngle,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromHarmonicPhaseAngle3(int pointNumber)
         {
@@ -601,7 +601,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // back into any range.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque3, pointNumber,
                 point + 3 * (rawPhaseTorqueAngle + Math.PI / 2) - Math.PI / 2,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromHarmonicPhaseAngle4(int pointNumber)
         {
@@ -611,7 +611,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // This is the even-harmonic form, the same as harmonic 2 with a factor of 4.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque4, pointNumber,
                 point + 4 * rawPhaseTorqueAngle,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromHarmonicPhaseAngle5(int pointNumber)
         {
@@ -621,7 +621,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // This is the odd-harmonic form, the same as harmonic 3 with a factor of 5.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque5, pointNumber,
                 point + 5 * (rawPhaseTorqueAngle + Math.PI / 2) - Math.PI / 2,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromHarmonicPhaseAngle6(int pointNumber)
         {
@@ -631,7 +631,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // This is the even-harmonic form, with a factor of 6.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque6, pointNumber,
                 point + 6 * rawPhaseTorqueAngle,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromHarmonicPhaseAngle7(int pointNumber)
         {
@@ -641,7 +641,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // This is the odd-harmonic form, with a factor of 7.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque7, pointNumber,
                 point + 7 * (rawPhaseTorqueAngle + Math.PI / 2) - Math.PI / 2,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromHarmonicPhaseAngle8(int pointNumber)
         {
@@ -651,7 +651,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // This is the even-harmonic form, with a factor of 8.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque8, pointNumber,
                 point + 8 * rawPhaseTorqueAngle,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
         private void CalcFromHarmonicPhaseAngle9(int pointNumber)
         {
@@ -661,7 +661,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // This is the odd-harmonic form, with a factor of 9.
             Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque9, pointNumber,
                 point + 9 * (rawPhaseTorqueAngle + Math.PI / 2) - Math.PI / 2,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
 
         private void CalcFromGPrime2(int pointNumber)
@@ -697,7 +697,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // yields Infinity or NaN instead of throwing.
             Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque2, pointNumber,
                 point * nonlinearStrain / Math.Cos(phiTorsion2) / geometry.StressConstant,
-                ActivateColumn.ActivateRatio, FromExperiment);
+                ActivateColumn.Yes, FromExperiment);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque2, pointNumber) - 2 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque2, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 		private void CalcFromGPrime3(int pointNumber)
 		{
@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			// of ±π/2 makes the result unbounded.
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque3, pointNumber,
 											 gPrime * strain / System.Math.Cos(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGDoublePrime3(int pointNumber)
@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque3, pointNumber) - 3 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque3, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGPrime4(int pointNumber)
@@ -59,7 +59,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque4, pointNumber) - 4 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque4, pointNumber,
 											 gPrime * strain / System.Math.Cos(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGDoublePrime4(int pointNumber)
@@ -69,7 +69,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque4, pointNumber) - 4 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque4, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGPrime5(int pointNumber)
@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque5, pointNumber) - 5 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque5, pointNumber,
 											 gPrime * strain / System.Math.Cos(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGDoublePrime5(int pointNumber)
@@ -89,7 +89,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque5, pointNumber) - 5 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque5, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGPrime6(int pointNumber)
@@ -99,7 +99,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque6, pointNumber) - 6 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque6, pointNumber,
 											 gPrime * strain / System.Math.Cos(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGDoublePrime6(int pointNumber)
@@ -109,7 +109,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque6, pointNumber) - 6 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque6, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGPrime7(int pointNumber)
@@ -119,7 +119,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque7, pointNumber) - 7 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque7, pointNumber,
 											 gPrime * strain / System.Math.Cos(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGDoublePrime7(int pointNumber)
@@ -129,7 +129,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque7, pointNumber) - 7 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque7, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGPrime8(int pointNumber)
@@ -139,7 +139,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque8, pointNumber) - 8 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque8, pointNumber,
 											 gPrime * strain / System.Math.Cos(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGDoublePrime8(int pointNumber)
@@ -149,7 +149,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque8, pointNumber) - 8 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque8, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGPrime9(int pointNumber)
@@ -159,7 +159,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque9, pointNumber) - 9 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque9, pointNumber,
 											 gPrime * strain / System.Math.Cos(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 
 		}
 		private void CalcFromGDoublePrime9(int pointNumber)
@@ -169,7 +169,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double cosOffAngle = Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque9, pointNumber) - 9 * Matrix.GetDouble(RheologyVariableConstants.RawPhaseDisplacement, pointNumber);
 			Matrix.SetValue(RheologyVariableConstants.OscillatoryTorque9, pointNumber,
 											 gDoublePrime * strain / System.Math.Sin(cosOffAngle) / geometry.StressConstant,
-											 ActivateColumn.ActivateThisWithDependents, FromExperiment);
+											 ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 		#endregion
 
@@ -183,7 +183,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			// stores 312 s.
 			double runtimeOffset = Matrix.Zone.ScalarPool.MainBucket.Contains(ScalarIds.RunTimeAtStart) ?
 			Matrix.Zone.ScalarPool.MainBucket[ScalarIds.RunTimeAtStart].GetDouble() : 0;
-			Matrix.SetValue(VariableConstants.TimeSeconds, pointNumber, zoneTime + runtimeOffset, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(VariableConstants.TimeSeconds, pointNumber, zoneTime + runtimeOffset, ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 
 		private void CalcFromExperimentTime(int pointNumber)
@@ -193,7 +193,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			// gives an offset of 0.
 			double runtimeOffset = Matrix.File.ScalarPool.MainBucket.Contains(ScalarIds.RunTimeAtStart) ?
 			Matrix.File.ScalarPool.MainBucket[ScalarIds.RunTimeAtStart].GetDouble() : 0;
-			Matrix.SetValue(VariableConstants.TimeSeconds, pointNumber, expTime + runtimeOffset, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(VariableConstants.TimeSeconds, pointNumber, expTime + runtimeOffset, ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 
 		#endregion
@@ -249,8 +249,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			// of 100 the torque is 0.001.
 			double torque = (double)Math.Sqrt((gPrime * gPrime) + (gDoublePrime * gDoublePrime)) * displacement * strainConstant / geometry.StressConstant;
 
-			Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque, pointNumber, phaseTorque, ActivateColumn.ActivateThisWithDependents, FromExperiment);
-			Matrix.SetValue(VariableConstants.OscillatoryTorque, pointNumber, torque, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(RheologyVariableConstants.RawPhaseTorque, pointNumber, phaseTorque, ActivateColumn.UnActivateColumn, FromExperiment);
+			Matrix.SetValue(VariableConstants.OscillatoryTorque, pointNumber, torque, ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 		#endregion
 
@@ -261,7 +261,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			// constant, so a rate of 0.4 with a strain constant of 2 gives 0.2.
 			double henckyRate = InputValue.GetDouble() / extensionalDirectionFactor;
 			double strainConstant = Matrix.GetDouble(RheologyVariableConstants.StrainConstant, pointNumber);
-			Matrix.SetValue(VariableConstants.Velocity, pointNumber, henckyRate / strainConstant, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(VariableConstants.Velocity, pointNumber, henckyRate / strainConstant, ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 		private void CalcFromHenckyStrain(int pointNumber)
 		{
@@ -269,7 +269,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double strainConstant = Matrix.GetDouble(RheologyVariableConstants.StrainConstant, pointNumber);
 			// Displacement = Hencky strain / strain constant. A strain constant of zero gives an
 			// infinite displacement.
-			Matrix.SetValue(VariableConstants.Displacement, pointNumber, henckyStrain / strainConstant, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(VariableConstants.Displacement, pointNumber, henckyStrain / strainConstant, ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 		private void CalcFromExtensionalViscosity(int pointNumber)
 		{
@@ -277,7 +277,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double henckyRate = Matrix.GetDouble(VariableConstants.HenckyRate, pointNumber);
 			// The stored Hencky rate is used, so the stress is η_E · rate. For example, 1000 · 0.5
 			// gives 500.
-			Matrix.SetValue(VariableConstants.ExtensionalStress, pointNumber, extensionalViscosity * henckyRate, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(VariableConstants.ExtensionalStress, pointNumber, extensionalViscosity * henckyRate, ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 		/// <summary>
 		/// There are three targets. RSA/DMA writes the transducer force, other axial modes write
@@ -294,7 +294,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 					double normalForceFactor = geometry.LinearStressConstant;
 					// The force is converted with the linear stress constant, without the
 					// direction factor.
-					Matrix.SetValue(VariableConstants.StdyNormalForce, pointNumber, extensionalForce / normalForceFactor, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+					Matrix.SetValue(VariableConstants.StdyNormalForce, pointNumber, extensionalForce / normalForceFactor, ActivateColumn.UnActivateColumn, FromExperiment);
 					return;
 				}
 				double extensionalTorque = InputValue.GetDouble() / extensionalDirectionFactor;
@@ -303,7 +303,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				// The stress is scaled by densityRatio^(2/3) · e^(-|ε|) before conversion to
 				// torque. For example, ε = 1 with a ratio of 1 gives a factor of about 0.368. The
 				// absolute value makes a negative strain scale the same way as a positive one.
-				Matrix.SetValue(VariableConstants.Torque, pointNumber, extensionalTorque / stressConstant * (Math.Pow(extensionalDensityRatio, 2.0 / 3.0) * Math.Exp(-Math.Abs(henckyStrain))), ActivateColumn.ActivateThisWithDependents, FromExperiment);
+				Matrix.SetValue(VariableConstants.Torque, pointNumber, extensionalTorque / stressConstant * (Math.Pow(extensionalDensityRatio, 2.0 / 3.0) * Math.Exp(-Math.Abs(henckyStrain))), ActivateColumn.UnActivateColumn, FromExperiment);
 			}
 			else
 			{
@@ -311,7 +311,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				double normalForceFactor = geometry.LinearStressConstant;
 				// The RSA/DMA force also uses the linear stress constant, but writes to the
 				// transducer force column.
-				Matrix.SetValue(TartVariableConstants.TransForceMagData, pointNumber, extensionalForce / normalForceFactor, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+				Matrix.SetValue(TartVariableConstants.TransForceMagData, pointNumber, extensionalForce / normalForceFactor, ActivateColumn.UnActivateColumn, FromExperiment);
 				return;
 			}
 		}
@@ -322,7 +322,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double normalForceFactor = geometry.NormalForceFactor;
 			// The force is converted with NormalForceFactor, not the linear stress constant, and
 			// is written to the torque column.
-			Matrix.SetValue(VariableConstants.Torque, pointNumber, extensionalForce / normalForceFactor, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(VariableConstants.Torque, pointNumber, extensionalForce / normalForceFactor, ActivateColumn.UnActivateColumn, FromExperiment);
 		}
 		private void CalcFromExtensionalStrain(int pointNumber)
 		{
@@ -366,7 +366,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			double strain = Matrix.GetDouble(VariableConstants.Strain, pointNumber);
 			// The interfacial shear stress is strain · G*. For example, a strain of 0.05 and a G*
 			// of 200 give a stress of 10.
-			Matrix.SetValue(RheologyVariableConstants.ShearStressInterfacial, pointNumber, strain * gStar, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+			Matrix.SetValue(RheologyVariableConstants.ShearStressInterfacial, pointNumber, strain * gStar, ActivateColumn.UnActivateColumn, FromExperiment);
         }
 
 		private void CalcFromJPrime(int pointNumber)
@@ -414,13 +414,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			{
 				double shearRate = Matrix.GetDouble(VariableConstants.ShearRate, pointNumber);
 				Matrix.SetValue(VariableConstants.ShearStress, pointNumber,
-								shearRate * eta, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+								shearRate * eta, ActivateColumn.UnActivateColumn, FromExperiment);
 			}
 			else
 			{
 				double stressTensorShear = Matrix.GetDouble(RheologyVariableConstants.ShearStressInterfacial, pointNumber);
 				Matrix.SetValue(VariableConstants.ShearRate, pointNumber,
-									   stressTensorShear / eta, ActivateColumn.ActivateThisWithDependents, FromExperiment);
+									   stressTensorShear / eta, ActivateColumn.UnActivateColumn, FromExperiment);
 			}
 		}
 

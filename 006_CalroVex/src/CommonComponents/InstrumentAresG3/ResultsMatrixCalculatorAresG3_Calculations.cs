@@ -1,16 +1,13 @@
 using System;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAres;
-using CalroVex.CommonComponents.InstrumentAresG3.ClampCommon;
 using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
-using CalroVex.CommonComponents.ISLCode;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry;
 using CalroVex.CommonComponents.Variables;
 using RheologyVariableConstants = CalroVex.CommonComponents.RheologyGeneral.RheologyVariableConstants;
 using InstrumentAresVariableConstants = CalroVex.CommonComponents.InstrumentAres.TartVariableConstants;
-using CalroVex.CommonComponents.InstrumentAres.TestSetup;
 using System.Linq;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
@@ -237,7 +234,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         private void CalcCellPressure(int variableIndex, int pointNumber)
         {
             double normalForce = Matrix.GetDouble(VariableConstants.NormalForce, pointNumber);
-            double cellPressure = AresG3Couette.ConvertNormalForceToPressure(normalForce);
+            double cellPressure = CalroVex.CommonComponents.InstrumentAresG2.Geometries.AresG2Couette.ConvertNormalForceToPressure(normalForce);
             RegisterResult(variableIndex, pointNumber, cellPressure);
         }
 
@@ -431,6 +428,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
         private int TrueStrainDirectionFactor { get {return 1; } }
 
+        /// <summary>
+        /// True stress is never used on this instrument (useTrueStressDMA is false), so the
+        /// engineering constant stands for the true one.
+        /// </summary>
+        private double trueStrainStressConstant(int pointNumber)
+        {
+            return geometry.LinearStressConstant;
+        }
+
 
 
 
@@ -521,6 +527,37 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             
             var initialDisplacement = Matrix.Zone.ScalarPool.MainBucket.Contains(ScalarIds.LinearDisplacementAtStart) ? ((SuperValue)Matrix.Zone.ScalarPool.MainBucket[ScalarIds.LinearDisplacementAtStart]).GetDouble() : 0;
             RegisterResult(variableIndex, pointNumber, liveDisplacement - initialDisplacement);
+        }
+
+        /// <summary>
+        /// DMA total displacement: the RSA motor position less the reference displacement offset,
+        /// signed by the reference preload direction (0 when that scalar is missing).
+        /// </summary>
+        private void CalcDMATotalDisplacement(int variableIndex, int pointNumber)
+        {
+            double referencePreloadDirection = Matrix.File.ScalarPool.MainBucket.Contains(TartScalarIds.ReferencePreloadDirection) ? ((SuperValue)Matrix.File.ScalarPool.MainBucket[TartScalarIds.ReferencePreloadDirection]).GetDouble() : 0;
+            double rsaMotorPosition = Matrix.GetDouble(InstrumentAresVariableConstants.RsaMotorPosData, pointNumber);
+            double referenceDisplacementOffset = Matrix.File.ScalarPool.MainBucket.Contains(TartScalarIds.ReferenceDisplacementOffset) ? ((SuperValue)Matrix.File.ScalarPool.MainBucket[TartScalarIds.ReferenceDisplacementOffset]).GetDouble() : 0;
+            RegisterResult(variableIndex, pointNumber, referencePreloadDirection * (rsaMotorPosition - referenceDisplacementOffset));
+        }
+
+        /// <summary>
+        /// DMA total force is the normal force.
+        /// </summary>
+        private void CalcDMATotalForce(int variableIndex, int pointNumber)
+        {
+            RegisterResult(variableIndex, pointNumber, Matrix.GetDouble(VariableConstants.NormalForce, pointNumber));
+        }
+
+        /// <summary>
+        /// DMA total stress: the total force times the linear stress constant (the true one when
+        /// true stress is in use).
+        /// </summary>
+        private void CalcDMATotalStress(int variableIndex, int pointNumber)
+        {
+            double dmaTotalForce = Matrix.GetDouble(InstrumentAresVariableConstants.DMATotalForce, pointNumber);
+            double dmaSampleStressConstant = useTrueStressDMA() ? trueStrainStressConstant(pointNumber) : geometry.LinearStressConstant;
+            RegisterResult(variableIndex, pointNumber, dmaTotalForce * dmaSampleStressConstant);
         }
 
         private void CalcEPrime(int variableIndex, int pointNumber)

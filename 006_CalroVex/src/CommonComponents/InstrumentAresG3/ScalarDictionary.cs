@@ -39,11 +39,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // The scalar manager is a process-wide singleton, so the Contains check stops a second
             // transducer instance from appending the same id twice.
             if (!ScalarManager2.Instance.Contains(CntrlXducerTqMaxG))
-                ScalarManager2.Instance.Append(CntrlXducerTqMaxG, ValueStorageType.R64, SuperValueType.Double, true);
+                ScalarManager2.Instance.Append(CntrlXducerTqMaxG, ValueStorageType.Double, SuperValueType.Value, true);
             if (!ScalarManager2.Instance.Contains(CntrlXducerNormMaxG))
-                ScalarManager2.Instance.Append(CntrlXducerNormMaxG, ValueStorageType.R64, SuperValueType.Float, true);
+                ScalarManager2.Instance.Append(CntrlXducerNormMaxG, ValueStorageType.Double, SuperValueType.Value, true);
             if (!ScalarManager2.Instance.Contains(CntrlXducerIdG))
-                ScalarManager2.Instance.Append(CntrlXducerIdG, ValueStorageType.I32, SuperValueType.Float, true);
+                ScalarManager2.Instance.Append(CntrlXducerIdG, ValueStorageType.Int, SuperValueType.Value, true);
 
             Bucket.Add(TartScalarIds.CntrlXducerStatG);
             Bucket.Add(CntrlXducerTqMaxG);

@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using MathNet.Numerics.LinearAlgebra.Factorization;
-using CalroVex.CommonComponents.InstrumentAresG3.ExtractEntities;
-using CalroVex.CommonComponents.InstrumentAresG3.Variables;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
-using CalroVex.ISLCode.Assembler;
 using CalroVex.ISLCode.BinOp;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 using CalroVex.Vmb.ToolFactory;

@@ -14,9 +14,7 @@ using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Payload;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.ResultsHandler.JsonData;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

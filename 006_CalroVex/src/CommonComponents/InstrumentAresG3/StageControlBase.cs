@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.JsonData;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Payload;
 
 using CalroVex.Common.RenmeDor;
 
@@ -142,7 +140,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 foreach (Guid ScalarID in scalarIntIDS)
                 {
                 if (!(ScalarManager2.Instance.Contains(ScalarID)))
-                    ScalarManager2.Instance.Append(ScalarID, ValueStorageType.IntegerDefaultUnit);
+                    ScalarManager2.Instance.Append(ScalarID, ValueStorageType.Int);
                     this.Bucket.Add(new Scalar(ScalarID));
                 }
             // since this won't be changed by Instrument Control, set it here

@@ -3,7 +3,6 @@ using System.IO;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.InstrumentAresG3.PrefKeysHandling;
 using CalroVex.Rheology.ARES.Common.InstrumentAres;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ResultsHandler;

@@ -9,7 +9,6 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
-using CalroVex.CommonComponents.InstrumentAresG3.ScriptsForm;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

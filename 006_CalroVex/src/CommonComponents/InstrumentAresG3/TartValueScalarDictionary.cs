@@ -97,11 +97,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 									// Scaling is undone before writing to the controller,
 									// mirroring TweakScaling on the way in. Scalars of any type
 									// other than DOUBLE, FLOAT or INT throw here.
-									if (scl.StorageType == ValueStorageType.DOUBLE)
+									if (scl.StorageType == ValueStorageType.Double)
 										tvObj.SetValue(AresScaling.UnTweakScaling(key, scl.GetNumericValue()));
-									else if (scl.StorageType == ValueStorageType.FLOAT)
+									else if (scl.StorageType == ValueStorageType.Float)
 										tvObj.SetValue(AresScaling.UnTweakScaling(key, (float)scl.GetNumericValue()));
-									else if (scl.StorageType == ValueStorageType.INT)
+									else if (scl.StorageType == ValueStorageType.Int)
 										tvObj.SetValue(scl.GetInt());
 									else
 										throw new NotImplementedException("ScalarToTart invalid type:" + scl.StorageType);
@@ -124,12 +124,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 					// set.
 					tdTartChng = tdChng;
 					Scalar s = scalarBucket[this[tdChng]];
-					if (s.StorageType == ValueStorageType.DOUBLE)
+					if (s.StorageType == ValueStorageType.Double)
 					{
 						double dVal = tartDic.GetTV(tdChng).GetDouble();
 						s.SetNumericValue(AresScaling.TweakScaling(tdChng, dVal, instrCntrl.InstrType));
 					}
-					else if (s.StorageType == ValueStorageType.FLOAT)
+					else if (s.StorageType == ValueStorageType.Float)
 					{
 						//
 						//	Problems starring here because of differences between 32 and 64 bit
@@ -138,7 +138,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 						float dVal = (float)tartDic.GetTV(tdChng).GetFloat();
 						s.SetNumericValue(AresScaling.TweakScaling(tdChng, dVal, instrCntrl.InstrType));
 					}
-					else if (s.StorageType == ValueStorageType.INT)
+					else if (s.StorageType == ValueStorageType.Int)
 					{
 						int valTart = tartDic.GetTV(tdChng).GetInt();
 						int valCurrent = s.GetInt();
@@ -146,18 +146,18 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 						// change events. STRING is always assigned, and other types are ignored.
 						if (valTart != valCurrent) s.SetValue(valTart);
 					}
-					else if (s.StorageType == ValueStorageType.UINT)
+					else if (s.StorageType == ValueStorageType.UInt)
 					{
 						uint valTart = tartDic.GetTV(tdChng).GetUInt();
 						uint valCurrent = s.GetUInt();
 						if (valTart != valCurrent) s.SetValue(valTart);
 					}
-					else if (s.StorageType == ValueStorageType.STRING)
+					else if (s.StorageType == ValueStorageType.String)
 					{
 						string valTart = tartDic.GetTV(tdChng).GetString();
 						s.SetValue(valTart);
 					}
-					else if (s.StorageType == ValueStorageType.ULONG)
+					else if (s.StorageType == ValueStorageType.ULong)
 					{
 						ulong valTart = tartDic.GetTV(tdChng).GetULong();
 						ulong valCurrent = s.GetULong();

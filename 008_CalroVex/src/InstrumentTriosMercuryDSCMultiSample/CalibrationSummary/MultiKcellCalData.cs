@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -133,7 +134,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
         /// <param name="triosInstrument"></param>
         /// <param name="instrumentResponse"></param>
         public MultiKcellCalData(TriosMercuryDSCMultiSampleInstrument triosInstrument, IMercuryCalibrationBinaryReadableWritable instrumentResponse) 
-            : base(triosInstrument.TheMercuryInstrument, instrumentResponse)
+            : base((IDSCInstrument)triosInstrument.TheMercuryInstrument, instrumentResponse)
         {
             // Rows rebuilt from a persisted response have no PropertyChanged handlers, so ticking
             // them does not re-average.

@@ -68,9 +68,9 @@ namespace CalroVex.InstrumentTriosSa
                     base.AppendParameter(parameterInformationList, Resources.InitialWeight, initialWeight, weightString, Resources.mg, Sample.Mass);
                 }
                 base.AppendParameter(parameterInformationList, Resources.Operator, sampleObj.Operator, Operator.Name);
-                base.AppendParameter(parameterInformationList, Resources.project, sampleObj.Project);
+                base.AppendParameter(parameterInformationList, Resources.project, sampleObj.Project, null);
                 base.AppendParameter(parameterInformationList, Resources.Notes, sampleObj.Notes, Sample.Notes);
-                base.AppendParameter(parameterInformationList, Resources.FilePath, CurrentTest.AbsoluteFilePath);
+                base.AppendParameter(parameterInformationList, Resources.FilePath, CurrentTest.AbsoluteFilePath, null);
             }
 
             return parameterInformationList;

@@ -15,6 +15,11 @@ namespace CalroVex.CommonComponents.General
         Absolute = 1 << 2,
         Inverted = 1 << 3,
         All = Log | Normalized | Absolute | Inverted,
-        Reciprocal = 1 << 4
+        Reciprocal = 1 << 4,
+        // Masks the main program tests each flag with.
+        LogMask = Log,
+        NormalizedMask = Normalized,
+        AbsoluteMask = Absolute,
+        InverseMask = Inverted
     }
 }

@@ -12,6 +12,12 @@ namespace CalroVex.CommonComponents.General
         Minimum,
         FormatActiveUserScalars,
         Default,
-        Basic
+        Basic,
+        Low,
+        Off,
+        expTypeAllInfo = FormatActiveUserScalars,
+        SelectedSettings = HeadingsAndNotes,
+        IndividualFileText = Default,
+        ViewOnly = None
     }
 }

@@ -3,5 +3,8 @@ namespace CalroVex.CommonComponents.General;
 public enum LogBase
 {
     Base10,
-    Natural
+    Natural,
+    // Members the main program's callers use (issue 33).
+    E = Natural,
+    Log10 = Base10,
 }

@@ -9,4 +9,7 @@ public enum SuperValueType
     List,
     String,
     Undefined,
+    Scalar = Value,
+    Default = Value,
+    BaseType,
 }

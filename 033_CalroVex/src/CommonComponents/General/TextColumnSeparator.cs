@@ -6,5 +6,8 @@ public enum TextColumnSeparator
     /// This selects the column separator used for text export.
     /// </summary>
     Tab,
-    Comma
+    Comma,
+    NoPreference,
+    tab = Tab,
+    TextTabSeparated = Tab
 }

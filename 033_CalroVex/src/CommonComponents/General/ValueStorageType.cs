@@ -30,5 +30,17 @@ namespace CalroVex.CommonComponents.General
         IntBits2,
         IntBits4,
         Qualifier,
+        ST_DOUBLE = Double,
+        SinglePrecision = Float,
+        Single = Float,
+        F64 = Double,
+        Int32 = Int,
+        Int16 = Short,
+        UInt16 = UShort,
+        UInt32 = UInt,
+        None,
+        DoubleVector,
+        Hdd,
+        RemoteStorage,
     }
 }

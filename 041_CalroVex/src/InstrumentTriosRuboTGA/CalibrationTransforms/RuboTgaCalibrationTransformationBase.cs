@@ -303,7 +303,7 @@ namespace CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms
         {
             get
             {
-                var views = new ResultsDocDefaultViews(isOfflineAvailable: false, type: ResultsDocDefaultViewType.PlotHidden);
+                var views = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.PlotHidden);
                 views.AdditionalViews.Add(AppViewType.HistoricalSummaryView);
                 return views;
             }

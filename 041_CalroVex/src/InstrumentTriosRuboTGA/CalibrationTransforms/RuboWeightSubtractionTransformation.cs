@@ -111,7 +111,7 @@ public class RuboWeightSubtractionTransformation : ResultsTransformation
 		return list;
 	}
 
-	public override ResultsDocDefaultViews DefaultViews => new ResultsDocDefaultViews(showTimesView: false, ResultsDocDefaultViewType.GraphView);
+	public override ResultsDocDefaultViews DefaultViews => new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.GraphView);
 
 	/// <summary>
 	/// Averages every non-NaN weight point across all zones of the first two files and returns the

@@ -474,6 +474,37 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
             }
         }
 
+        /// <summary>
+        /// Copies the gas flow into the gas segment of the common test and of every queued test,
+        /// switching each test to TemplateMode for the edit and locking it again.
+        /// </summary>
+        private void _gasFlow_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            CommonTest.Status = MercuryTestStatus.TemplateMode;
+            foreach (var t in CommonTest.Procedure.Segments)
+            {
+                if (t.Type == SegmentType.GasSegment && t is SegmentType3)
+                    ((SegmentType3)t).Value2 = GasFlow.Value;
+            }
+            CommonTest.Status = MercuryTestStatus.Locked;
+
+            foreach (var tests in new[] { _tgaCalibrationService.CurieCalTests, _tgaCalibrationService.CurieVerifyTests })
+            {
+                if (tests == null)
+                    continue;
+                foreach (var test in tests)
+                {
+                    test.Status = MercuryTestStatus.TemplateMode;
+                    foreach (var t in test.Procedure.Segments)
+                    {
+                        if (t.Type == SegmentType.GasSegment && t is SegmentType3)
+                            ((SegmentType3)t).Value2 = GasFlow.Value;
+                    }
+                    test.Status = MercuryTestStatus.Locked;
+                }
+            }
+        }
+
         public int GasLineComboIndex
         {
             get { return _gasLineComboIndex; }
@@ -647,6 +678,40 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
                     test.Status = MercuryTestStatus.Locked;
                 }
 
+        }
+
+        /// <summary>
+        /// Restores the screen fields from a stored test (the ramp rate, the gas flow and the
+        /// calibration and verification choices) and makes a clone of the test the common test.
+        /// </summary>
+        private void LoadPropAndCommonWithTest(IRuboTGATest test)
+        {
+            // Calibration mode means there are calibration tests that are not the verify-fails
+            // fallback; verification mode means verification tests that are not follow-ups after
+            // a calibration. Backing fields are set so the setters do not rebuild the loaded lists.
+            _calibrationRadioChecked = _tgaCalibrationService.CurieCalTests != null && !_tgaCalibrationService.CurieVerifyCalIfFail && _tgaCalibrationService.CurieCalTests.Count != 0;
+            _verifyAfterCalChecked = _tgaCalibrationService.CurieCalVerifyAfterCal;
+            _verificationRadioChecked = _tgaCalibrationService.CurieVerifyTests != null && !_tgaCalibrationService.CurieCalVerifyAfterCal && _tgaCalibrationService.CurieVerifyTests.Count != 0;
+            _calIfVerifyFailsChecked = _tgaCalibrationService.CurieVerifyCalIfFail;
+
+            CommonTest = (ITest)test.Clone();
+
+            var rampSegment = test.Procedure.Segments.OfType<RampSegment>().FirstOrDefault();
+            if (rampSegment != null && RampRate != null)
+            {
+                RampRate.Value = rampSegment.Value;
+            }
+
+            var gasSegment = test.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasSegment) as SegmentType3;
+            if (gasSegment != null && GasFlow != null)
+            {
+                GasFlow.Value = gasSegment.Value2;
+            }
+
+            RaisePropertyChanged("CalibrationRadioChecked");
+            RaisePropertyChanged("VerifyAfterCalChecked");
+            RaisePropertyChanged("VerificationRadioChecked");
+            RaisePropertyChanged("CalIfVerifyFailsChecked");
         }
 
         private void LoadInTests()

@@ -83,6 +83,22 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
 			set;
 		}
 
+		private BalanceStates _balanceState = BalanceStates.UNKNOWN;
+
+		/// <summary>
+		/// The balance state shown: its text as the gauge's tool tip and its colour on the needle.
+		/// </summary>
+		public BalanceStates BalanceState
+		{
+			get { return _balanceState; }
+			set
+			{
+				_balanceState = value;
+				toolTip1.SetToolTip(ultraGauge1, GetStatusText(value));
+				SetLinearGaugeMarkerColor(value);
+			}
+		}
+
 		public int TimerIntervalMs
 		{
 			get { return TimerInterval100Ms; }

@@ -81,6 +81,13 @@ namespace CalroVex.CommonComponents.Analysis
         Worker = 1,
         InternalThread = 2,
         Synchronous = 3,
+        // Members the main program's callers use (issue 33).
+        Foreground = Current,
+        MainThread = Current,
+        RunSynchronously = Synchronous,
+        SameThread = Current,
+        UsesUIThread = Current,
+        UsesWorkerThread = Worker,
     }
 
     /// <summary>
@@ -270,6 +277,15 @@ namespace CalroVex.CommonComponents.Analysis
         /// Specifies value on Y axis that will limit output zone.
         /// </summary>
         LimitValueY = 6,
+
+        // Names the main program's callers use: cursor positions and ranges are input values.
+        Geometry = InputValue,
+        XCursors = InputValue,
+        XPosition = InputValue,
+        YPosition = InputValue,
+        GraphRange = InputValue,
+        GraphCursorXPosition = InputValue,
+        Limit = LimitValue,
     }
 
     /// <summary>
@@ -452,7 +468,7 @@ namespace CalroVex.CommonComponents.Analysis
         /// <summary>
         /// Separated from the powder types but still sequential at 105, so the next type is 106.
         /// </summary>
-        RheoDeFrequencySweepTransformation = 105
+        RheoDeFrequencySweepTransformation = 105,
     }
 
     /// <summary>
@@ -543,6 +559,33 @@ namespace CalroVex.CommonComponents.Analysis
         Done = 9,
         FinishedSuccessfully = 10,
         Pass = 11,
+        // Members the main program's callers use (issue 33).
+        Adjusting = FinishedAndAdjusting,
+        Calculating = Running,
+        Closed = 1002,
+        Closing = 1003,
+        Complete = Completed,
+        CompleteBack = 1005,
+        DisplayingRange = 1006,
+        ExecutionCancelled = 1007,
+        Failed = 1008,
+        FailedPostStore = 1009,
+        NewStepPendingCompletion = 1010,
+        NotOnStep = 1011,
+        OnStepStarted = 1012,
+        PassedSuccessfully = FinishedSuccessfully,
+        PeakCalibration = 1014,
+        Playback = 1015,
+        PreviewingEnqueuedForRemoval = 1016,
+        ResultsLost = 1017,
+        RunningEditingXSecondaryCursors = 1018,
+        RunningEditingXTertiaryCursors = 1019,
+        RunningEditingYCursors = 1020,
+        SecondaryAdjusting = FinishedAndSecondaryAdjusting,
+        TertiaryAdjusting = FinishedAndTertiaryAdjusting,
+        UpdatingPreAnalysis = 1023,
+        WizardStepEnqueuedForRemoval = 1024,
+        WizardStepIsActive = 1025,
     }
 
     /// <summary>
@@ -574,6 +617,10 @@ namespace CalroVex.CommonComponents.Analysis
         /// Step failed.
         /// </summary>
         FatalError,
+
+        Failure = FatalError,
+        BadInput = FatalError,
+        Error = FatalError,
     }
 
     /// <summary>

@@ -10,7 +10,8 @@ namespace CalroVex.CommonComponents.Analysis
         XAxis,
         XY,
         Default,
-        XYAxes = XY
+        XYAxes = XY,
+        XYY = DoubleY
     }
 
     /// <summary>
@@ -30,5 +31,7 @@ namespace CalroVex.CommonComponents.Analysis
         Default
     }
 
-    public enum AnalysisCalculatedParameterInputStatus { Free, Guess, Locked }
+    public enum AnalysisCalculatedParameterInputStatus { Free, Guess, Locked,
+ // Members the main program's callers use (issue 33).
+ Set = 1000, }
 }

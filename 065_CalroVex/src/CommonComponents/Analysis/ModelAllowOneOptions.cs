@@ -9,6 +9,9 @@ namespace CalroVex.CommonComponents.Analysis
 	{
 		AllowMultiple,
 		AllowOnePerFile,
-		AllowOnePerZone
+		AllowOnePerZone,
+		// Members the main program's callers use (issue 33).
+		OneOnly = 1000,
+		OneOnlyPerZone = 1001,
 	}
 }

@@ -45,7 +45,7 @@ namespace Trios.Bqr.IntegrationTests
             InitializeComponent();
             InitializeProvider();
             _instrumentArFactory = new InstrumentArFactory();
-            _geometryFactory = new GeometryFactory(_instrumentArFactory);
+            _geometryFactory = new Trios.Bqr.TouchscreenLink.Shared.GeometryFactory(_instrumentArFactory);
             _bqrGeometryCalibrationWrapper =
                 new GeometryCalibrationHandlerWrapper(
                     new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentArFactory.GetInstrumentAr()), null);

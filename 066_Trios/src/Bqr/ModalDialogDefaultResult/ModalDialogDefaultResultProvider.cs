@@ -66,6 +66,7 @@ using CalroVex.Rheology.EvmeLio.InstrumentElectroForce;
 using CalroVex.Rheology.MvvmRheo.Container.RheoCommonContainer;
 using CalroVex.GarvaRel;
 using CalroVex.Thermal.Discovery.NGTGA;
+using CalroVex.Thermal.Discovery.NGDSC;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommonUI;
 using CalroVex.ThermalGeneral;
@@ -214,7 +215,7 @@ namespace Trios.Bqr.ModalDialogDefaultResult
         {
             // With None, the form counts as never closed. The nested tuple still carries an empty
             // zone list and empty GUIDs, so no slot is null except the final string.
-            return (DialogResult.None, (new List<IResultsZone>(), default(int), default(int), default(bool), Guid.Empty, default(int), default(bool), (Guid.Empty, double.NaN, false, true, (string)null)));
+            return (DialogResult.None, (new List<IResultsZone>(), default(int), default(int), default(bool), Guid.Empty, default(int), default(bool), Guid.Empty, double.NaN, false, true, (string)null));
         }
 
         public ValueTuple<DialogResult, string> CommonComponents_ApplicationSupport_Results_ResultsDocBase_GetNoteText()
@@ -1858,10 +1859,28 @@ namespace Trios.Bqr.ModalDialogDefaultResult
             return DialogResult.No;
         }
 
-        public ValueTuple<DialogResult, CloseAllAction> CommonComponents_UI_CheckSavedScriptForm_PromptCheckSaved()
+        public ValueTuple<DialogResult, CalroVex.CommonComponents.UI.CheckSavedScriptForm.CloseAllAction> CommonComponents_UI_CheckSavedScriptForm_PromptCheckSaved()
         {
-            // No is paired with AllClosed, so the caller sees nothing left open to save.
-            return (DialogResult.No, CloseAllAction.AllClosed);
+            // No is paired with Hide, so the scripts are closed without saving.
+            return (DialogResult.No, CalroVex.CommonComponents.UI.CheckSavedScriptForm.CloseAllAction.Hide);
+        }
+
+        public (DialogResult, (int[] savedCustomPaletteIndices, System.Drawing.Color newClickedColour)) CommonComponents_GeneralUI_OfficeStyleColorPicker_GetLogFileName()
+        {
+            // Cancel leaves the colour unchanged.
+            return (DialogResult.Cancel, (new int[0], System.Drawing.Color.Empty));
+        }
+
+        public (DialogResult, (int[] savedCustomPaletteIndices, System.Drawing.Color newClickedColour)) CommonComponents_GeneralUI_OfficeStyleColorPicker_OpenMoreColorDialogs()
+        {
+            // Cancel leaves the colour unchanged.
+            return (DialogResult.Cancel, (new int[0], System.Drawing.Color.Empty));
+        }
+
+        public (DialogResult, string) Analysis_TTS_GetSessionName()
+        {
+            // Cancel starts no session.
+            return (DialogResult.Cancel, string.Empty);
         }
 
         public ValueTuple<DialogResult, string> CommonComponents_UI_MenuCmdChooser_GetSelectedCommand()

@@ -119,5 +119,8 @@ namespace Trios.Bqr.RestApi
 
         public DialogResult CalroVex_Rheology_AR_InstrumentARUI_ArInstrumentUiWrapper_ShowPromptMapForm_PromptRotationalMappingForm()
             => _fallback.CalroVex_Rheology_AR_InstrumentARUI_ArInstrumentUiWrapper_ShowPromptMapForm_PromptRotationalMappingForm();
+
+        public DialogResult CommonComponents_InstrumentAR_Accessories_MagnetoRheology_MagnetoRheologyAccessory_WarnUnknownMagnetoCalibration()
+            => _fallback.CommonComponents_InstrumentAR_Accessories_MagnetoRheology_MagnetoRheologyAccessory_WarnUnknownMagnetoCalibration();
     }
 }

@@ -144,7 +144,7 @@ namespace Trios.Bqr.TouchscreenLink
                     checksum: new ChecksumCrc32(),
                     timeoutHelperFactory: timeoutHelperFactory,
                     dcrLogger: _dcrLoggerFactory.GetLogger(
-                        type: typeof(Communication.MailboxProtocol.Classes.MailboxProtocol)));
+                        classType: typeof(Communication.MailboxProtocol.Classes.MailboxProtocol)));
 
                 _incomingMultiMailboxProtocol = CreateMultiMailboxProtocol(
                     mailboxProtocol: _mailboxProtocol,
@@ -152,7 +152,7 @@ namespace Trios.Bqr.TouchscreenLink
                     checksum: new ChecksumCrc32(),
                     timeoutHelperFactory: timeoutHelperFactory,
                     dcrLogger: _dcrLoggerFactory.GetLogger(
-                        type: typeof(Communication.MailboxProtocol.Classes.MailboxProtocol)));
+                        classType: typeof(Communication.MailboxProtocol.Classes.MailboxProtocol)));
 
                 // Each guaranteed-delivery channel wraps the multi-mailbox protocol of the same
                 // direction. The outgoing channel must sit on the outgoing multi-mailbox and the
@@ -162,14 +162,14 @@ namespace Trios.Bqr.TouchscreenLink
                      checksum: new ChecksumCrc32(),
                     timeoutHelperFactory: timeoutHelperFactory,
                     dcrLogger: _dcrLoggerFactory.GetLogger(
-                        type: typeof(GuaranteedDeliveryChannel)));
+                        classType: typeof(GuaranteedDeliveryChannel)));
 
                 _incomingGuaranteedDeliveryChannel = CreateGuaranteedDeliveryChannel(
                       multiMailboxProtocol: _incomingMultiMailboxProtocol,
                       checksum: new ChecksumCrc32(),
                      timeoutHelperFactory: timeoutHelperFactory,
                      dcrLogger: _dcrLoggerFactory.GetLogger(
-                         type: typeof(GuaranteedDeliveryChannel)));
+                         classType: typeof(GuaranteedDeliveryChannel)));
 
                 // The guaranteed-delivery protocol pairs the two directional channels. The command
                 // protocol is layered on top of it, so the construction order is mailbox,
@@ -180,13 +180,13 @@ namespace Trios.Bqr.TouchscreenLink
                     timeProvider: timeProvider,
                     timeoutHelperFactory: timeoutHelperFactory,
                     dcrLogger: _dcrLoggerFactory.GetLogger(
-                        type: typeof(GuaranteedDeliveryProtocolNew.GuaranteedDeliveryProtocol)));
+                        classType: typeof(GuaranteedDeliveryProtocolNew.GuaranteedDeliveryProtocol)));
 
                 _commandProtocol = new CommandProtocol<SendCommands, RequestCommands>(
                     guaranteedDeliveryProtocol: _guaranteedDeliveryProtocol,
                     timeoutHelperFactory: timeoutHelperFactory,
                     logger: _dcrLoggerFactory.GetLogger(
-                        type: typeof(CommandProtocol<SendCommands, RequestCommands>)));
+                        classType: typeof(CommandProtocol<SendCommands, RequestCommands>)));
 
                 // From here on the code reads application-wide singletons (MainApp.App.Prefs and
                 // ApplicationHelper.Instrument). The call therefore needs the main application and
@@ -209,17 +209,17 @@ namespace Trios.Bqr.TouchscreenLink
                 Shared.IMethodProvider methodProvider = new Shared.MethodProviderFromFiles(
                     fileProvider: fileProvider,
                     prefs: Prefs,
-                    logger: _dcrLoggerFactory.GetLogger(type: typeof(Shared.MethodProviderFromFiles)));
+                    logger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.MethodProviderFromFiles)));
 
                 Shared.IProcedureProvider procedureProvider = new Shared.ProcedureProvider(
                     prefs: Prefs,
                     procedureFactory: procedureFactory,
-                    logger: _dcrLoggerFactory.GetLogger(type: typeof(Shared.ProcedureProvider)));
+                    logger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.ProcedureProvider)));
 
                 Shared.IGeometryCalibrationScheduleProvider geometryScheduleProvider = new Shared.GeometryCalibrationScheduleProviderFromFiles(
                     fileProvider: fileProvider,
                     prefs: Prefs,
-                    logger: _dcrLoggerFactory.GetLogger(type: typeof(Shared.GeometryCalibrationScheduleProviderFromFiles)));
+                    logger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.GeometryCalibrationScheduleProviderFromFiles)));
 
                 Shared.IWarningOptionsProviderFromFile warningOptionsProvider = new Shared.WarningOptionsProviderFromFile(
                     fileProvider: fileProvider,
@@ -261,7 +261,7 @@ namespace Trios.Bqr.TouchscreenLink
                         methodProvider: methodProvider,
                         defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
                         logger: _dcrLoggerFactory.GetLogger(
-                            type: typeof(Handlers.GetMethods.GetMethodsRequestHandler))));
+                            classType: typeof(Handlers.GetMethods.GetMethodsRequestHandler))));
 
                 _touchscreenLink.RegisterGetMethodDetailsRequestHandler(
                     getMethodDetailsRequestHandler: new Handlers.GetMethodDetails.GetMethodDetailsRequestHandler(
@@ -279,7 +279,7 @@ namespace Trios.Bqr.TouchscreenLink
                         bqrGeometryCalibrationWrapper: bqrGeometryCalibrationWrapper,
                         defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
                         logger: _dcrLoggerFactory.GetLogger(
-                            type: typeof(Handlers.MethodWorkflowInformation.MethodWorkflowInformationRequestHandler))));
+                            classType: typeof(Handlers.MethodWorkflowInformation.MethodWorkflowInformationRequestHandler))));
 
                 _touchscreenLink.RegisterGetRequiredGeometryCalibrationsRequestHandler(
                     getRequiredGeometryCalibrationsRequestHandler: new Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsRequestHandler(

@@ -513,16 +513,16 @@ namespace Trios.PyThunkHelpers.QCView
 				case "Discovery HR30":
 					return "DHR";
 
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.DSC25 ):
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.DSC25JPN):
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.DSC25L ):
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.DSC250 ):
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.DSC2500 ):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.DSC25 ):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.DSC25JPN):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.DSC25L ):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.DSC250 ):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.DSC2500 ):
 					return "DSC";
 
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.TGA55 ):
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.TGA550 ):
-				case nameof( CalroVex.Common.PublicInterfaces.Thermal.InstrumentID.TGA5500 ):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.TGA55 ):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.TGA550 ):
+				case nameof( CalroVex.Thermal.Mercury.InstrumentSupport.MercuryInstrumentModels.TGA5500 ):
 					return "TGA";
 				
 				default:

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using static Trios.PyThunkHelpers.QCView.QCGuidedMethodsViewModel;
 namespace Trios.PyThunkHelpers.QCView
 {
     /// <summary>

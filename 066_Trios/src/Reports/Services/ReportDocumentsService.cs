@@ -159,7 +159,7 @@ namespace Trios.Reports.Services
                 CalroVex.Utils.MainAppNotify.NotifyNoDialog(
                     CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 
                     12626,
-                    Resources.NotifyReportDocumentClosedFailed, ex: ex, doLogMsg: true);
+                    Resources.NotifyReportDocumentClosedFailed, e: ex);
             }
         }
 

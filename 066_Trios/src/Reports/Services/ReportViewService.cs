@@ -118,13 +118,13 @@ namespace Trios.Reports.Services
                 {
                     switch (viewInformation.View.Type)
                     {
-                        case AppViewType.Graph:
+                        case (int)AppViewType.Graph:
                             InsertGraphItem(id, ids, viewInformation);
                             break;
-                        case AppViewType.Sheet:
+                        case (int)AppViewType.Sheet:
                             InsertSpreadsheetItem(viewInformation);
                             break;
-                        case AppViewType.ProcedureVisual:
+                        case (int)AppViewType.ProcedureVisual:
                             // Procedure view selections are shown from the fixed results log view,
                             // not from the procedure view itself.
                             viewInformation = GetFixedViewInformation(ResultsDocReportService.ResultsLogViewId, viewInformation.ResultsDoc);
@@ -139,7 +139,7 @@ namespace Trios.Reports.Services
                                 CreateTableFromAdapter(new ResultsLogAdapter(viewInformation, -1, -1));
                             }
                             break;
-                        case AppViewType.Parameters: // fixed view
+                        case (int)AppViewType.Parameters: // fixed view
                             viewInformation = GetFixedViewInformation(ResultsDocReportService.ParametersViewId, viewInformation.ResultsDoc);
                             InsertParametersItem(viewInformation, id, ids[0].Type, ExportMode);
                             break;
@@ -166,15 +166,15 @@ namespace Trios.Reports.Services
             var viewId = Guid.Empty;
             switch (view.Type)
             {
-                case AppViewType.Graph:
-                case AppViewType.Sheet:
-                case AppViewType.Parameters:
-                case AppViewType.ProcedureVisual:
+                case (int)AppViewType.Graph:
+                case (int)AppViewType.Sheet:
+                case (int)AppViewType.Parameters:
+                case (int)AppViewType.ProcedureVisual:
                     viewId = view.Id;
                     break;
-                case AppViewType.TriosAga:
-                case AppViewType.Mdta:
-                case AppViewType.VideoCapture:
+                case (int)AppViewType.TriosAga:
+                case (int)AppViewType.Mdta:
+                case (int)AppViewType.VideoCapture:
                     // These view types have no report block of their own and map to the experiment
                     // node.
                     viewId = ResultsDocReportService.ExperimentViewId;
@@ -439,7 +439,7 @@ namespace Trios.Reports.Services
             {
                 switch (viewInformation.View.Type)
                 {
-                    case AppViewType.Graph:
+                    case (int)AppViewType.Graph:
                         try
                         {
                             tableAdapters.Add(GetGraphTableAdapter(viewInformation, definition));
@@ -450,7 +450,7 @@ namespace Trios.Reports.Services
                         }
 
                         break;
-                    case AppViewType.Sheet:
+                    case (int)AppViewType.Sheet:
                         tableAdapters.Add(GetSpreadsheetAdapter(definition, viewInformation));
                         break;
                 }
@@ -649,7 +649,7 @@ namespace Trios.Reports.Services
 #pragma warning disable CS0618 
                 switch (view.Type)
                 {
-                    case AppViewType.Graph:
+                    case (int)AppViewType.Graph:
                         // Graph views are loadable only for analysis or analysis summary tables.
                         // Every other table type is left unactivated.
                         result = definition.ElementType == ElementType.Analysis || definition.ElementType == ElementType.AnalysisSummary;

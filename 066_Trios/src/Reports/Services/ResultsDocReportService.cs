@@ -281,21 +281,21 @@ namespace Trios.Reports.Services
             // them.
             switch (view.Type)
             {
-                case AppViewType.Graph:
+                case (int)AppViewType.Graph:
                     OnGraphViewAdded(view);
                     break;
-                case AppViewType.Sheet:
+                case (int)AppViewType.Sheet:
                     OnSpreadsheetViewAdded(view);
                     break;
-                case AppViewType.SimpleRunView:
-                case AppViewType.SimpleRunCaptureView:
-                case AppViewType.DmaCreepCollectionView:
+                case (int)AppViewType.SimpleRunView:
+                case (int)AppViewType.SimpleRunCaptureView:
+                case (int)AppViewType.DmaCreepCollectionView:
                     AddExperimentView(view, ParameterInformationExportMode.FullValuesForExport);
                     break;
-                case AppViewType.ResultsLog:
+                case (int)AppViewType.ResultsLog:
                     AddResultsLog(view);
                     break;
-                case AppViewType.ParameterView:
+                case (int)AppViewType.ParameterView:
                     AddParametersView(view, ParameterInformationExportMode.FullValuesForExport);
                     break;
             }
@@ -538,7 +538,7 @@ namespace Trios.Reports.Services
                 return;
 
             // Is this the reports view view? If so, we need to remove us...
-            if (view.Type == AppViewType.Report)
+            if (view.Type == (int)AppViewType.Report)
             {
                 // Closing a report view removes that report view rather than any tree node, so the
                 // other handling is skipped.

@@ -725,7 +725,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (type == ProcedureType.Oscillation)
             {
                 OscillationRampType rampType = (OscillationRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
-                if (rampType == OscillationRampType.MULTIWAVE)
+                if (rampType == OscillationRampType.Multiwave)
                 {
                     ((SuperValue)scalarBucket[TartScalarIds.ProcedureHarmonicStrainImageText]).SetValue("");
                     ((SuperValue)scalarBucket[TartScalarIds.ProcedureHarmonicStrainMax]).SetValue(1e35f);
@@ -953,7 +953,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     CalculateTemperatureRampTime(scalarBucket);
                 }
-                else if (rampType == OscillationRampType.MULTIWAVE)
+                else if (rampType == OscillationRampType.Multiwave)
                 {
                     int mwrt = (int)((SuperValue)scalarBucket[RheologyScalarIds.ProcedureMultiwaveType]).GetInt();
                     if (mwrt == (int)MultiWaveRampType.TemperatureRamp)
@@ -991,7 +991,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (type == ProcedureType.Step || type == ProcedureType.Transient)
             {
                 StepRampType rampType = (StepRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
-                if (rampType == StepRampType.CREEP ||
+                if (rampType == StepRampType.Creep ||
                     rampType == StepRampType.CREEP_RECOVERY ||
                     rampType == StepRampType.N1_AUTO ||
                     rampType == StepRampType.N1_DYNAMIC)
@@ -1168,7 +1168,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (type == ProcedureType.Other)
             {
                 OtherRampType rampType = (OtherRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
-                if (rampType == OtherRampType.EXTENSIONAL)
+                if (rampType == OtherRampType.Extensional)
                 {
                     CalculateExtensionalPrestretchDetails(scalarBucket);
                 }

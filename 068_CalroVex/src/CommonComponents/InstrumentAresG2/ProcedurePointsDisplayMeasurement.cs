@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.ResultsHandler.Rheology.V3;
 using CalroVex.CommonComponents.InstrumentAres;
 using static CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds;
 using static CalroVex.CommonComponents.InstrumentAres.TartScalarIds;

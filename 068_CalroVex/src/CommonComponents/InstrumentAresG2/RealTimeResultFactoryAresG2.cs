@@ -3,8 +3,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.AnalysisGeneral;
-using CalroVex.Common.ResultsHandler.Loader;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Analysis;
@@ -25,11 +23,8 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.RheologyGeneral.PyThunk;
 
 using CalroVex.AresLink.InstrumentCallBackBase;
-using CalroVex.CommonComponents.RheologyGeneral.DataExport;
-using CalroVex.CommonComponents.BrivoTo;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.Common.ResultsHandler.LogNotify;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {

@@ -10,7 +10,6 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Internal;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.DataExportSchema.ScalarBasedFields;
@@ -147,7 +146,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			return (listParameter.Count > 0) ? listParameter : null;
 		}
 
-		protected override IEnumerable<(Guid BucketId, Guid ScalarId, IField Field)> CreateDataExportFieldsToInclude()
+		protected override IEnumerable<(Guid, Guid, IField)> CreateDataExportFieldsToInclude()
 		{
 			// Three fake scalar buckets are exported first, then the instrument configuration
 			// fields under the global bucket id.
@@ -257,7 +256,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		{
 			lock (Key)
 			{
-				SetProcedure(new Procedure());
+				SetProcedure(new CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Procedure());
 			}
 		}
 
@@ -306,7 +305,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         protected override Sample LoadSample(short objectTypeId, System.IO.BinaryReader reader, IFastSerializationLog log, object o)
 		{
 			//Create the appropriate sample
-			if (objectTypeId != (short)ObjectTypes.Ares2Sample)
+			if (objectTypeId != (short)ObjectTypeIds.SampleAresG2)
 			{
 				throw new ArgumentOutOfRangeException("objectTypeId", objectTypeId, "Wrong sample object id");
 			}
@@ -358,7 +357,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         protected override void LoadOptions(short objectTypeId, System.IO.BinaryReader reader, IFastSerializationLog log, object o)
 		{
 			//Create default options
-			if (objectTypeId != (short)ObjectTypes.Ares2Options)
+			if (objectTypeId != (short)ObjectTypeIds.OptionsAresG2)
 			{
 				throw new ArgumentOutOfRangeException("objectTypeId", objectTypeId, "Wrong options object id");
 			}
@@ -494,7 +493,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			{
 				// Content is written inside an object header that holds ObjectTypeId and Version,
 				// which Read checks through PreRead.
-				return Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
+				return writer.WriteObject(context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
 			}
 		}
 
@@ -510,7 +509,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         private short ObjectTypeId
 		{
-			get { return (short)ObjectTypes.Ares2ResultsFile; }
+			get { return (short)ObjectTypeIds.ResultsFileAresG2; }
 		}
 
 		private byte Version

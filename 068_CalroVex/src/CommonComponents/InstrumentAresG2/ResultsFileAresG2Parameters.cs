@@ -22,6 +22,7 @@ using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using Immutable2;
+using ScalarBasedFields = CalroVex.Common.DataExportSchema.ScalarBasedFields;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {
@@ -80,7 +81,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         private static readonly IReadOnlyDictionary<ValueStorageType, Func<Keyword, IField>> s_createFieldByValueStorageType = new Dictionary<ValueStorageType, Func<Keyword, IField>>
         {
-            { ValueStorageType.Boolean, kw => new Field<bool>(kw) },
+            { ValueStorageType.Bool, kw => new Field<bool>(kw) },
             { ValueStorageType.Byte, kw => new Field<byte>(kw) },
             { ValueStorageType.DateTime, kw => new Field<DateTime>(kw) },
             { ValueStorageType.Double, kw => new Field<double>(kw) },

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.RheologyGeneral.InstrumentCommands;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.Utils;
@@ -113,7 +112,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                                     // UnTweakScaling undoes the TweakScaling applied on the way
                                     // in, so a round trip gives back the database value.
                                     if (s.StorageType == ValueStorageType.Double) tv.SetValue(AresScaling.UnTweakScaling(kvp.Key, s.GetNumericValue()));
-                                    else if (s.StorageType == ValueStorageType.Single) tv.SetValue(AresScaling.UnTweakScaling(kvp.Key, (float)s.GetNumericValue()));
+                                    else if (s.StorageType == ValueStorageType.Float) tv.SetValue(AresScaling.UnTweakScaling(kvp.Key, (float)s.GetNumericValue()));
                                     else if (s.StorageType == ValueStorageType.Int) tv.SetValue(s.GetInt());
                                     else throw new NotImplementedException("ScalarToTart invalid type:" + s.StorageType.ToString());
                                 }
@@ -141,7 +140,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         double val = tartDic.GetTV(tdChng).GetDouble();
                         scalar.SetNumericValue(AresScaling.TweakScaling(tdChng, val, instrCntrl.InstrType));
                     }
-                    else if (scalar.StorageType == ValueStorageType.Single)
+                    else if (scalar.StorageType == ValueStorageType.Float)
                     {
                         float val = tartDic.GetTV(tdChng).GetFloat();
                         scalar.SetNumericValue(AresScaling.TweakScaling(tdChng, val, instrCntrl.InstrType));

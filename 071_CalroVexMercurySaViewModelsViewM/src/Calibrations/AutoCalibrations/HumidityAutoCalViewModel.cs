@@ -379,12 +379,12 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.AutoCalibrations
         {
             base.Model_OnPropertyChanged(sender, e);
 
-            if (e.PropertyName == nameof(CalibrationViewModel.LastUsedLoaded))
+            if (e.PropertyName == "LastUsedLoaded")
             {
                 LoadInTests();
             }
 
-            if (e.PropertyName == nameof(CalibrationViewModel.ReInitialize))
+            if (e.PropertyName == "ReInitialize")
             {
                 Initialize();
             }

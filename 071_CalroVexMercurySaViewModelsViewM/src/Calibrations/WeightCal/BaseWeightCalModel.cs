@@ -15,7 +15,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
         ViewModel<IMercuryInstrument>, IBaseWeightCalModel
     {
         protected readonly INotificationService NotificationService;
-        protected readonly SAFepNode FepNode;
+        protected readonly IMercurySAAFep FepNode;
         private static int _count;
         private bool _verifySeen;
         private float _lowError;
@@ -211,9 +211,9 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
         protected BaseWeightCalModel()
         {
             NotificationService = Resolve<INotificationService>();
-            // FepNode is null if the FEP is not an SAFepNode. The listeners skip the FEP wiring in
+            // FepNode is null if the FEP is not an IMercurySAAFep. The listeners skip the FEP wiring in
             // that case, but the status and step getters and OnStop will still dereference it.
-            FepNode = Model.FEP as SAFepNode;
+            FepNode = Model.FEP as IMercurySAAFep;
             ApplicationService = Resolve<IApplicationService>();
             // Both commands must exist before InitializeListeners, because the listeners
             // re-evaluate them.
@@ -254,7 +254,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
                     // range change refreshes the step text.
                     AssertCanExecuteChanges();
                     if (args.PropertyName == nameof(FepNode.WeightCal.CurrentCalibrationPoint) ||
-                    args.PropertyName == nameof(FepNode.WeightCal.CurrentCalibrationRange))
+                    args.PropertyName == "CurrentCalibrationRange")
                     {
                         RaisePropertyChanged(nameof(LocalizedStep));
                     }

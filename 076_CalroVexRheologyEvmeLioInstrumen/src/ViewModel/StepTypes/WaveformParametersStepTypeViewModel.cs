@@ -108,7 +108,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel.StepTypes
       { WaveType.Sine, Resources.Sine},
       { WaveType.CyclicalDirect, Resources.Sine},
       { WaveType.Ramp, Resources.Ramp},
-      { WaveType.CyclicalIndirect, Resources.CyclicalIndirect},
+      { WaveType.CycleIndirect, Resources.CyclicalIndirect},
       { WaveType.Triangle, Resources.Triangle},
       { WaveType.Square, Resources.Square}
     };

@@ -17,7 +17,7 @@ namespace CalroVex.CommonComponents.InstrumentNano
         #region Overrides of ResultsFile
         public override InstrumentRange InstrumentRange
         {
-            get { return InstrumentRange.NanoDSC; }
+            get { return InstrumentRange.Nano; }
         }
 
         #endregion
@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.InstrumentNano
                 foreach (StepData data in experiment)
                 {
                     // Some instruments use a Program zone... We don't.
-                    IResultsZone zone = doc.AddZone((ProcedureType)(CalroVex.Common.Variables.ProcedureId.NanoDSC), ResultsFile.AddDefaultVariables.Never, FromExperiment.True, false, false, false, false);
+                    IResultsZone zone = doc.AddZone(ProcedureType.NanoDSC, ResultsFile.AddDefaultVariables.No, FromExperiment.True, false, false, false, false);
 
                     // Add Variables to the zone matrix with [] metadata
                     zone.Matrix.AddVariable(VariableConstants.ExperimentTimeSeconds, CalroVex.CommonComponents.General.ValueStorageType.Float);
@@ -166,7 +166,7 @@ namespace CalroVex.CommonComponents.InstrumentNano
                 byte readVersion = 0;
                 int readByteCount = 0;
                 FastSerializationReadHelper2 helper = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, this);
-                bool success = helper.PreRead(ref readVersion, ref readByteCount);
+                bool success = helper.PreRead(out readVersion, out readByteCount);
                 // Content is read only when PreRead accepts the header; PostRead then runs after
                 // the base data is read.
                 if (success) { FastReadContent(reader, log, readVersion, readByteCount, o); helper.PostRead(); }

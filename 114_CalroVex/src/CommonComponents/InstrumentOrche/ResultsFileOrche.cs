@@ -394,7 +394,7 @@ namespace CalroVex.CommonComponents.InstrumentOrche
 
 		#region InstrumentSpecific
 		public override InstrumentRange InstrumentRange
-		{ get { return InstrumentRange.ARES; } }
+		{ get { return InstrumentRange.Ares; } }
 		#endregion
 	}
 }

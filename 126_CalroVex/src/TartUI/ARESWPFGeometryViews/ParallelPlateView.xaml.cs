@@ -51,8 +51,8 @@ namespace CalroVex.TartUI.ARESWPFGeometryViews
             sb.Append(tb.FormatScalar("ProcedureTemperature"))
                 .Append(tb.Separator)
                 .Append(tb.IsShear ? tb.ProcedureOscillationControlledVariable : tb.ProcedureOscillationAxialControlledVariable)
-                .Append(tb.ProcedureFrequencyTypeSelect == ThumbBuilder.FreqSweepType.Discrete ? string.Empty : tb.Separator)
-                .Append(tb.ProcedureFrequencyTypeSelect == ThumbBuilder.FreqSweepType.Discrete ? string.Empty : tb.ProcedureFrequencyType_Range);
+                .Append(tb.ProcedureFrequencyTypeSelect == ThumbBuilder.SelectType.Discrete ? string.Empty : tb.Separator)
+                .Append(tb.ProcedureFrequencyTypeSelect == ThumbBuilder.SelectType.Discrete ? string.Empty : tb.ProcedureFrequencyType_Range);
 
             return sb.ToString();
         }

@@ -8,7 +8,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
 			// returned.
 			string currentConnection = "";
 			bool popup = false;
-			System.Drawing.Image image = CalroVex.Rheology.ARES.AresLink.AresLogControlsG3.Properties.Resources.TRIOS;
+			System.Drawing.Icon image = CalroVex.Rheology.ARES.AresLink.AresLogControlsG3.Properties.Resources.TRIOS;
 			var r = QuadaRio.ConnectionHelper.ShowInstrumentView(currentConnection, "AresLog Instrument Debugger", null, false, "AresLog", popup, image);
 			return r.dotIP;
 		}

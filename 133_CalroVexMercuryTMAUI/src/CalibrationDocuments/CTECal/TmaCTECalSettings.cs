@@ -50,7 +50,7 @@ namespace CalroVex.Mercury.TmaUI.CalibrationDocuments.CTECal
 		#region Constructor
 
 		public TmaCteCalSettings()
-			: base(SearchableDocumentType.TmaCTECalibration)
+			: base((int)AppViewType.TMACTECalibration)
 		{
 		}
 

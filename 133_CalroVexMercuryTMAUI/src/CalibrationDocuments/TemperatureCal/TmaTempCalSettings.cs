@@ -50,7 +50,7 @@ namespace CalroVex.Mercury.TmaUI.CalibrationDocuments.TemperatureCal
 		#region Constructor
 
 		public TmaTempCalSettings()
-			: base(SearchableDocumentType.TmaTemperatureCalibration)
+			: base((int)AppViewType.TMATempCalibration)
 		{
 		}
 

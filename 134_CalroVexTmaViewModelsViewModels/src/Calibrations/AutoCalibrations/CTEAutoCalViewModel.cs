@@ -70,7 +70,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 
             // A ReInitialize notification replaces the calibration test with a fresh one, which
             // drops any configuration made on the previous test.
-            if (e.PropertyName == nameof(_tmaCalibrationService.ReInitialize))
+            if (e.PropertyName == "ReInitialize")
             {
                 Initialize();
             }

@@ -58,7 +58,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 
             // When the model signals ReInitialize, a fresh CTE test replaces the one held by the
             // calibration service.
-            if (e.PropertyName == nameof(Model.ReInitialize))
+            if (e.PropertyName == "ReInitialize")
             {
                 Initialize();
             }

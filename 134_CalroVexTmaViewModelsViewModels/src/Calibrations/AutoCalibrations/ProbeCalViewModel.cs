@@ -18,6 +18,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalResources.Properties;
 using IInstrumentItemBinaryWritable = CalroVex.Common.MercuryDeviceSupport.IInstrumentItemBinaryWritable;
+using MessageID = CalroVex.ThermalResources.NotificationNumber;
 
 namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 {
@@ -423,7 +424,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 
         private void OnCalibrateProbeCommand(object obj)
         {
-            NotificationService.LogDebugButtonPressMessage("Probe Calibration Start button pressed", debug: false);
+            NotificationService.LogDebugButtonPressMessage("Probe Calibration Start button pressed", showDialog: false);
             var fepProbeCalStart = new TmaCmdStartProbeCal();
             // The probe type comes from the FEP node, not from this view model's ProbeType
             // property, so a selection in ProbeTypeList does not affect the command.

@@ -162,7 +162,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
                 // The calibration ramp is taken to be the second-to-last zone. A file with two
                 // zones uses index 0.
                 var rampIndex = resultsFile.Count - 2;
-                if (!resultsFile.HasCalData(rampIndex, MinCalibrationPoints))
+                if (!MercuryTransformationBase.HasCalData(resultsFile, rampIndex, MinCalibrationPoints))
                 {
                     if (CanTransformLoggingEnabled)
                     {
@@ -176,7 +176,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
                 // Every required signal must be present in that ramp zone. The missing list is
                 // shown at Information level, even when debug logging is off.
                 if (
-                    !resultsFile.HasVariables(StaticRequiredSignals, rampIndex, out var missingVariables))
+                    !MercuryTransformationBase.HasVariables(resultsFile, StaticRequiredSignals, rampIndex, out var missingVariables))
                 {
                     LastResult = AutoCalResult.MissingAnalysisVariables;
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Information, 10000, "Failed TZero Analysis condition: " + missingVariables?.ToString(), null);
@@ -522,10 +522,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
                 }
             }
 
-            var x1 = matrix1.AverageRange(xId, matrix1.PointCount - windowWidth, windowWidth);
-            var y1 = matrix1.AverageRange(yId, matrix1.PointCount - windowWidth, windowWidth);
-            var x2 = matrix2.AverageRange(xId, matrix2.PointCount - windowWidth, windowWidth);
-            var y2 = matrix2.AverageRange(yId, matrix2.PointCount - windowWidth, windowWidth);
+            var x1 = ThermalUtils.AverageRange(matrix1, xId, matrix1.PointCount - windowWidth, windowWidth);
+            var y1 = ThermalUtils.AverageRange(matrix1, yId, matrix1.PointCount - windowWidth, windowWidth);
+            var x2 = ThermalUtils.AverageRange(matrix2, xId, matrix2.PointCount - windowWidth, windowWidth);
+            var y2 = ThermalUtils.AverageRange(matrix2, yId, matrix2.PointCount - windowWidth, windowWidth);
             // Equal x averages give an infinite or NaN slope, which goes on into the corrections
             // and scalars.
             slope = (y2 - y1) / (x2 - x1);

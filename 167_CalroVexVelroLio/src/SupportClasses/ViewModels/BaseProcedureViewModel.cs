@@ -198,6 +198,15 @@ namespace CalroVex.VelroLio.SupportClasses.ViewModels
             RaisePropertyChanged(nameof(StringProperties));
             RaisePropertyChanged(nameof(ListScalars));
             RaisePropertyChanged(nameof(ScalarListScalars));
+            OnScalarListsRefreshed();
+        }
+
+        /// <summary>
+        /// Called after the scalar lists were rebuilt, so derived view models can announce the
+        /// properties they read from the new lists.
+        /// </summary>
+        protected virtual void OnScalarListsRefreshed()
+        {
         }
 
         /// <summary>

@@ -20,6 +20,14 @@ namespace CalroVex.Common.PyThunk
             get { return (MainApp.App as IDocViewApp)?.ActiveDoc; }
         }
 
+        /// <summary>
+        /// The application's instrument with its proxies, or null when it has none.
+        /// </summary>
+        public CalroVex.Common.ResultsHandler.InstrumentGeneral.IInstrControlProxy instrument
+        {
+            get { return (MainApp.App as CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IHasInstrument)?.Instrument as CalroVex.Common.ResultsHandler.InstrumentGeneral.IInstrControlProxy; }
+        }
+
         private static IAppHelper AppHelper
         {
             get { return (MainApp.App as IHasPyThunkInterfaceFactory).PyThunkInterfaceFactory.AppHelper; }

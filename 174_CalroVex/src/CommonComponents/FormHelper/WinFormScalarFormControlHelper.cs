@@ -83,6 +83,24 @@ namespace CalroVex.CommonComponents.FormHelper
         }
 
         /// <summary>
+        /// Shows again the values of the scalars linked to the controls of the form (of Form when
+        /// form is null).
+        /// </summary>
+        public void UpdateForm(Control form)
+        {
+            foreach (Control control in LinkedControls(form ?? Form))
+            {
+                Scalar scalar = (control.Tag is Guid) ? GetScalar((Guid)control.Tag) : null;
+                if (scalar != null)
+                {
+                    string scalarName, part;
+                    ParseLinkName(control.Name, out scalarName, out part);
+                    DataToControl(control, scalar, part);
+                }
+            }
+        }
+
+        /// <summary>
         /// Enables each linked control of the form when its scalar may be edited.
         /// </summary>
         public void UpdateFormEnable(Control form)

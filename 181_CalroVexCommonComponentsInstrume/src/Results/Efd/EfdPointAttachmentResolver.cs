@@ -142,7 +142,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Results.Efd
             // every channel is written from row 0 with its own count and is assumed to fit in that
             // many rows.
             resultsMatrix.AddPoint(numDataPoints);
-            resultsMatrix.SetValues(elapsedTimeColumnIndex, 0, numDataPoints, esgData.ExperimentTime.ToArray());
+            resultsMatrix.SetValues(elapsedTimeColumnIndex, 0, numDataPoints, esgData.ExperimentTime.ToArray(), FromExperiment.Yes);
 
             EsgVariableParser esgVariableParser = new EsgVariableParser();
             
@@ -159,7 +159,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Results.Efd
                 // Data is indexed in parallel with Channels, so Data[ii] must belong to
                 // Channels[ii].
                 List<double> dataChannelData = esgData.Data[ii];
-                resultsMatrix.SetValues(channelColumnIndex, 0, dataChannelData.Count, dataChannelData.ToArray());
+                resultsMatrix.SetValues(channelColumnIndex, 0, dataChannelData.Count, dataChannelData.ToArray(), FromExperiment.Yes);
             }
 
             return resultsMatrix;

@@ -182,7 +182,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Results.Tdf
             // Raw file parsing and TDF interpretation happen in two stages. The raw reader is
             // created per call, while the TDF reader is reused.
             var rawFileReader = new EsgFileReader();
-            RawEsgData rawData = rawFileReader.ReadFile(fileName);
+            var rawData = rawFileReader.ReadFile(fileName);
             EsgData data = _tdfFileReader.ReadData(rawData);
             return data;
         }

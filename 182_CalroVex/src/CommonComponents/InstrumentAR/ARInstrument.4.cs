@@ -194,7 +194,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			return SupportsLock ? SendCommsRequest(KeyLockCommand, flags) : ActualCommsError.NoError;
 		}
 
-		public ActualCommsError InstrumentUnlock(CommsRequestFlags flags)
+		public ActualCommsError InstrumentUnlock(CommsRequestFlags flags = CommsRequestFlags.None)
 		{
 			return SupportsLock ? SendCommsRequest(KeyUnlockCommand, flags) : ActualCommsError.NoError;
 		}
@@ -221,7 +221,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			return SendNewCnfValue(ConfigurationParameterConstant.InertiaCorrect, ExperimentOptionsInternal.FlowOptions.InertiaCorrection ? 1 : 0, flags);
 		}
 
-		internal ActualCommsError SendTotalSystemInertia(CommsRequestFlags flags)
+		internal ActualCommsError SendTotalSystemInertia(CommsRequestFlags flags = CommsRequestFlags.None)
 		{
 			ActualCommsError error = ActualCommsError.NoError;
 			if (_geometryManager != null)
@@ -232,7 +232,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			return error;
 		}
 
-		internal ActualCommsError ReadUhpCalibrationSettings(CommsRequestFlags flags)
+		internal ActualCommsError ReadUhpCalibrationSettings(CommsRequestFlags flags = CommsRequestFlags.None)
 		{
 			double dblVal = 0.0;
 			// Read the Z gradient offset and span
@@ -565,7 +565,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			return GapControlBackground.ReadGap(flags);
 		}
 
-		public ActualCommsError SendGap(double gap, CommsRequestFlags flags)
+		public ActualCommsError SendGap(double gap, CommsRequestFlags flags = CommsRequestFlags.None)
 		{
 			return GapControlBackground.SendGap(gap, flags);
 		}

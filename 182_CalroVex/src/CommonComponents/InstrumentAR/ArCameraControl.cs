@@ -106,7 +106,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			bool cmdResult = true;
 			switch (cmd)
 			{
-				case TempCameraCmd.FocusOff:
+				case TempCameraCmd.FocusStop:
 					StopFocus();
 					break;
 
@@ -118,11 +118,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
 					StartFocus(-1);
 					break;
 
-				case TempCameraCmd.SetCameraLight:
+				case TempCameraCmd.LEDBrightness:
 					SendCameraLighting();
 					break;
 
-				case TempCameraCmd.SetAuxLight:
+				case TempCameraCmd.PeripheralBrightness:
 					SendPeripheralLighting();
 					break;
 

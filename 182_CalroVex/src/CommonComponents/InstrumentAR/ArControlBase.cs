@@ -22,7 +22,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
     /// place here and commands may be added to the scheduler to be sent at the next background
     /// refresh cycle of the instrument.  This object is inherited by all Ar programs.
     /// </summary>
-    public class ArControlBase : InstrControlBase, IArControlBase
+    public class ArControlBase : InstrControlBase, IArControlBase, IDisposable
     {
         #region WaitForCompletion Enum
 
@@ -113,6 +113,16 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // finished.
             get { return _commsSentEvent ?? (_commsSentEvent = new ManualResetEvent(false)); }
         }
+
+        /// <summary>
+        /// Limits included in common options.
+        /// </summary>
+        public IList<ArInstrumentControlLimits> CommonOptionsControlUpdates { get; } = new List<ArInstrumentControlLimits>();
+
+        /// <summary>
+        /// Limits included in advanced options (dynamic limits)
+        /// </summary>
+        public IList<ArInstrumentControlLimits> AdvancedOptionsControlUpdates { get; } = new List<ArInstrumentControlLimits>();
 
         #endregion
 

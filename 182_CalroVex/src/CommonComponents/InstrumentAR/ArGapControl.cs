@@ -17,7 +17,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
     using RheologyGeneral.Geometries;
     using Utils;
 
-    public class ArGapControl : ArControlBase, IArGapControl {
+    public class ArGapControl : ArControlBase, IArGapControl, Interfaces.IArGapControlBackground {
         public const double MaxGapForOven = 0.025; // Gap must be at 25.0mm or less if the oven is fitted and its doors are not fully open.
 
         private static readonly Guid GapBucketId = new Guid(0xD6B40073, 0x013E, 0x4076, 0xAE, 0xF4, 0x18, 0x61,
@@ -446,7 +446,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
         public ActualCommsError SendNormalForceControl(AutoTensionMode mode, TensionOrCompression tensionOrCompression,
                                                        double normalForce, double normalForceTolerance,
                                                        double gapChangeLimitDown, double gapChangeLimitUp,
-                                                       ControlNormalForceOptions options, CommsRequestFlags flags) {
+                                                       ControlNormalForceOptions options, CommsRequestFlags flags = CommsRequestFlags.None) {
             CheckParameter.ForNull(Instrument, null);
             ActualCommsError commsError = ActualCommsError.NoError;
             if (Instrument.HasNormalForceTransducer) {
@@ -511,7 +511,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
         /// <summary>
         /// Sends gap to the current instrument.
         /// </summary>
-        public ActualCommsError SendGap(double gap, CommsRequestFlags flags) {
+        public ActualCommsError SendGap(double gap, CommsRequestFlags flags = CommsRequestFlags.None) {
             CheckParameter.ForNull(Instrument, null);
             ActualCommsError commsError = ActualCommsError.NoError;
             // A NaN gap sends nothing and reports NoError.
@@ -1025,7 +1025,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
 
                 RequestSetGap();
                 // Gap options are read into the same bucket alongside the queued requests.
-                Instrument.InstrumentOptionsInternal.ReadGapOptions(Bucket);
+                Instrument.InstrumentOptionsInternal.ReadGapOptions(Bucket, UseBackgroundComms.No);
             }
         }
 
@@ -1387,7 +1387,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
                                 CopyNormalForceSetValues(scalarId);
 
                                 var sender = new CommonStep.StepScalarHandler(Instrument.ProcedureScalarHandler);
-                                sender.ProcedureScalarChanged(Bucket, scalarId);
+                                sender.ProcedureScalarChanged(Bucket, scalarId, 0);
 
                                 if (scalarId == RheologyScalarIds.ControlGap) {
                                     OnGapChanged();
@@ -1408,7 +1408,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
                     // Assumption is that the gap is read as an absolute.
                     SetValue(idEnteredValue, GetDouble(idSetPoint));
                     var sender = new CommonStep.StepScalarHandler(Instrument.ProcedureScalarHandler);
-                    sender.ProcedureScalarChanged(Bucket, idSetPoint);
+                    sender.ProcedureScalarChanged(Bucket, idSetPoint, 0);
                 }
             }
         }

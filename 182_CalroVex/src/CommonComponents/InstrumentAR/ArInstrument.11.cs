@@ -121,7 +121,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             var readError = this.GapControlInternal.GetLastSetNormalForce(out setpoint, out sens, out maxDown, out maxUp, out initialValueFlag);
             if (!readError.IsNoError)
             {
-                this.HrRestApplyCommsError(ex, readError);
+                HrRestApplyCommsError(ex, readError);
                 return true;
             }
 
@@ -143,7 +143,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 CommsRequestFlags.ReturnToAirBearingWindow);
 
             if (!commsError.IsNoError)
-                this.HrRestApplyCommsError(ex, commsError);
+                HrRestApplyCommsError(ex, commsError);
 
             return true;
         }

@@ -1,9 +1,3 @@
-using AgSC2014API;
-using Rt;
-using TA.Common.Application.Tri.File;
-using AlroRex.LegalText;
-using AlroRex.Utilities;
-using TI.Tools;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;

@@ -1,4 +1,3 @@
-using AliasFactoryCommon.Basic;
 using System;
 using System.IO;
 using System.Collections.Generic;

@@ -661,31 +661,31 @@ namespace  CalroVex.CommonComponents.InstrumentAR
             IActivityHandler handler = null;
             switch (commandName)
             {
-                case nameof(ArStandardCommands.ARBearingFrictionCorrection):
+                case ArMenuCommands.ArBearingFrictionCorrection:
                     handler = GeometryArHelper.GetBearingFrictionCalibrationHandler(this, geometry);
 
                     break;
 
-                case nameof(ArStandardCommands.ARCalibrateInstrumentInertia):
+                case ArMenuCommands.ArCalibrateInstrumentInertia:
                     handler = new InstrumentInertiaCalibrationHandler(this);
 
                     break;
 
-                case nameof(ArStandardCommands.ARCalibrateGeometryInertia):
+                case ArMenuCommands.ArCalibrateGeometryInertia:
                     handler = new GeometryInertiaCalibrationHandler(this, geometry);
 
                     break;
 
-                case nameof(ArStandardCommands.ARCalibrateCompliance):
+                case ArMenuCommands.ArCalibrateCompliance:
                     handler = new ComplianceCalibrationHandler(this, geometry);
 
                     break;
 
-                case nameof(ArStandardCommands.ARCalibrateGapTemperatureCompensation):
+                case ArMenuCommands.ArCalibrateGapTemperatureCompensation:
                     handler = new GapTemperatureCompensationCalibrationHandler(this, geometry);
 
                     break;
-                case nameof(ArStandardCommands.ARRotationalMapping):
+                case ArMenuCommands.ArRotationalMapping:
                     // Rotational mapping reuses one shared handler, while every other command
                     // builds a new one. Initialize therefore runs again on the same instance each
                     // time.
@@ -693,88 +693,88 @@ namespace  CalroVex.CommonComponents.InstrumentAR
 
                     break;
 
-                case nameof(ArStandardCommands.ARAxialMapping):
+                case ArMenuCommands.ArAxialMapping:
                     handler = new AxialMappingHandler(this);
 
                     break;
 
-                case nameof(ArStandardCommands.ARFrictionAdjustmentCorrection):
+                case ArMenuCommands.ArFrictionAdjustmentCorrection:
                     handler = new FrictionAdjustmentCalibrationHandler(this, geometry);
 
                     break;
 
-                case nameof(ArStandardCommands.ARStoreEventLog)         :
+                case ArMenuCommands.ArStoreEventLog         :
                 // Both store-event-log commands use the same handler type.
-                case nameof(ArStandardCommands.ArStoreEventLogShutDown):
+                case ArMenuCommands.ArStoreEventLogShutDown:
                    handler = new StoreEventLogHandler(this);
                    break;
 
-                case nameof(ArStandardCommands.ARZeroGap):
+                case ArMenuCommands.ArZeroGap:
                     handler = GeometryArHelper.CreateZeroGapHandler(this);
 
                     break;
 
-                case nameof(ArStandardCommands.ARBearingTest):
+                case ArMenuCommands.ArBearingTest:
                     handler = new BearingTestHandler(this);
 
                     break;
 
-                case nameof(ArStandardCommands.SmartSwapProgram):
+                case ArMenuCommands.SmartSwapProgram:
                     handler = new ProgramSmartSwap(this);
 
                     break;
 
-                case nameof(ArStandardCommands.ARUHPZeroHeatFlow):
+                case ArMenuCommands.AruhpZeroHeatFlow:
                     handler = new UhpZeroHeatFlowCalibrationHandler(this);
 
                     break;
 
-                case nameof(ArStandardCommands.AREHPZeroHeatFlow):
+                case ArMenuCommands.ArehpZeroHeatFlow:
                     handler = new EhpZeroHeatFlowCalibrationHandler(this);
 
                     break;
 
-                case nameof(ArStandardCommands.ARUVIrradiance):
+                case ArMenuCommands.ArUvIrradiance:
                     handler = new UvIrradianceCalibrationHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ARAsphaltTemperatureCalibration):
+                case ArMenuCommands.ArAsphaltTemperatureCalibration:
                     handler = new AutoAsphaltTemperatureCalibrationHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.AREncoderLinearization):
+                case ArMenuCommands.ArEncoderLinearization:
                     handler = new EncoderLinearizationHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ARSampleLoad):
+                case ArMenuCommands.ArSampleLoad:
                     handler = new SubmersionClampsSampleLoadHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ARNetworkIdsSetup):
+                case ArMenuCommands.ArNetworkIdsSetup:
                     handler = new NetworkIdsSetupHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ARSetInstrumentPassword):
+                case ArMenuCommands.ArSetInstrumentPassword:
                     handler = new SetPasswordHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ARCalibrateTorque):
+                case ArMenuCommands.ArCalibrateTorque:
                     handler = new TorqueCalibrationHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ARCalibrateAxialForce):
+                case ArMenuCommands.ArCalibrateAxialForce:
                     handler = new AxialForceCalibrationHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ArDielectricCalibration):
+                case ArMenuCommands.ArDielectricCalibration:
                     handler = new DielectricCalibrationHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ArMagnetoCalibration):
+                case ArMenuCommands.ArMagnetoCalibration:
                     handler = new MagnetoCalibrationHandler(this);
                     break;
 
-                case nameof(ArStandardCommands.ARCalibrateLinearCompliance):
+                case ArMenuCommands.ArCalibrateLinearCompliance:
                     handler = new LinearComplianceCalibrationHandler(this, geometry);
 
                     break;

@@ -298,12 +298,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             get
             {
-                int newFormat = (int)MainApp.App.Prefs.GetUserSetting(ArCameraKey, ImageFormatKey, (int)ExperimentImageStoreFormat.Jpg);
-                // Values outside the Zip..Jpg range fall back to Jpg. This relies on Zip and Jpg
+                int newFormat = (int)MainApp.App.Prefs.GetUserSetting(ArCameraKey, ImageFormatKey, (int)ExperimentImageStoreFormat.Color24Bit);
+                // Values outside the GreyScale8Bit..Color24Bit range fall back to Color24Bit. This relies on those two
                 // being the lowest and highest enum values.
-                if (newFormat > (int)ExperimentImageStoreFormat.Jpg || newFormat < (int)ExperimentImageStoreFormat.Zip)
+                if (newFormat > (int)ExperimentImageStoreFormat.Color24Bit || newFormat < (int)ExperimentImageStoreFormat.GreyScale8Bit)
                 {
-                    newFormat = (int)ExperimentImageStoreFormat.Jpg;
+                    newFormat = (int)ExperimentImageStoreFormat.Color24Bit;
                 }
 
                 return (ExperimentImageStoreFormat)newFormat;
@@ -328,10 +328,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             get
             {
-                int newFormat = (int)MainApp.App.Prefs.GetUserSetting(ArCameraKey, ImageFileFormatKey, (int)ExperimentImageFileFormat.Jpeg);
+                int newFormat = (int)MainApp.App.Prefs.GetUserSetting(ArCameraKey, ImageFileFormatKey, (int)ExperimentImageFileFormat.JPeg);
                 // A missing setting defaults to Jpeg, but a stored value outside the Jpeg..Bitmap
                 // range falls back to Bitmap.
-                if (newFormat > (int)ExperimentImageFileFormat.Bitmap || newFormat < (int)ExperimentImageFileFormat.Jpeg)
+                if (newFormat > (int)ExperimentImageFileFormat.Bitmap || newFormat < (int)ExperimentImageFileFormat.JPeg)
                 {
                     newFormat = (int)ExperimentImageFileFormat.Bitmap;
                 }

@@ -56,8 +56,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// Signals overriding user input event to abort waiting without error message.
         /// </summary>
         readonly ManualResetEvent _userOverrideEvent = new ManualResetEvent(false);
-        private const ExperimentImageFileFormat DefaultImageFileFormat = ExperimentImageFileFormat.Png;
-        private const ExperimentImageStoreFormat DefaultImageFormat = ExperimentImageStoreFormat.BinaryRotatedRgb96In8Hex;
+        private const ExperimentImageFileFormat DefaultImageFileFormat = ExperimentImageFileFormat.JPeg;
+        private const ExperimentImageStoreFormat DefaultImageFormat = ExperimentImageStoreFormat.Color24Bit;
         private const string ArCameraKey = "ARCamera";
         private const string ImageFileFormatKey = "ARImageFileFormat";
         private const string ImageFormatKey = "ARImageFormat";

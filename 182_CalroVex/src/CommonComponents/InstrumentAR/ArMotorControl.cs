@@ -160,7 +160,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             }
         }
 
-        public ActualCommsError StopSpindle(StopSpindleCommand command, CommsRequestFlags flags)
+        public ActualCommsError StopSpindle(StopSpindleCommand command, CommsRequestFlags flags = CommsRequestFlags.None)
         {
             ActualCommsError err = ActualCommsError.NoError;
             switch (command)
@@ -193,7 +193,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             return err;
         }
 
-        public ActualCommsError SendMotorMode(MotorMode motorMode, CommsRequestFlags flags)
+        public ActualCommsError SendMotorMode(MotorMode motorMode, CommsRequestFlags flags = CommsRequestFlags.None)
         {
             CheckParameter.ForNull(Instrument, null);
             return Instrument.SendNewCnfValue(ConfigurationParameterConstant.MotorMode, (int)motorMode, flags);
@@ -223,7 +223,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             return err;
         }
 
-        public ActualCommsError SetTorque(double value, CommsRequestFlags flags)
+        public ActualCommsError SetTorque(double value, CommsRequestFlags flags = CommsRequestFlags.None)
         {
             CheckParameter.ForNull(Instrument, null);
             return Instrument.Comms.SendNewValue("SET TORQUE", value, flags);
@@ -245,7 +245,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             return err;
         }
 
-        public ActualCommsError SetVelocity(double value, CommsRequestFlags flags)
+        public ActualCommsError SetVelocity(double value, CommsRequestFlags flags = CommsRequestFlags.None)
         {
             CheckParameter.ForNull(Instrument, null);
             return Instrument.Comms.SendNewValue("SET SPEED", value, flags);
@@ -265,7 +265,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             return err;
         }
 
-        public ActualCommsError SetDisplacement(double value, CommsRequestFlags flags)
+        public ActualCommsError SetDisplacement(double value, CommsRequestFlags flags = CommsRequestFlags.None)
         {
             CheckParameter.ForNull(Instrument, null);
             return Instrument.Comms.SendNewValue("SET STEPPOS", value, flags);

@@ -19,7 +19,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         /// <param name="tag">The motor control tag from the experiment</param>
         /// <returns>Returns the MotorControlCommand</returns>
-        public static MotorControlCommand GetCommandFromTag(string tag)
+        public static MotorControlCommand GetCommandFromTag(this string tag)
         {
             // Stays None when the tag is null or does not name a member, so callers get None
             // rather than an exception for an unsupported tag.

@@ -112,7 +112,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 IGeometryDoc geometry = GeometryManager.FindGeometry(geometryName);
                 if (geometry != null)
                 {
-                    GeometryManager.SelectGeometryDoc(geometry);
+                    GeometryManager.SelectGeometryDoc(geometry, 0);
                 }
                 else
                 {

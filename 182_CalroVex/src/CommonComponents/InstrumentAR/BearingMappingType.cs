@@ -8,6 +8,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         Standard,
         Fast,
-        Precision
+        Precision,
+        RotationOnly
     }
 }

@@ -14,5 +14,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
         ResidualsMapping,
         Residuals,
         Complete,
+        None = Start,
+        ClockWise = Clockwise,
+        CounterClockWise = CounterClockwise,
+        ClockWiseResiduals = ResidualsMapping,
+        CounterClockWiseResiduals = Residuals,
     }
 }

@@ -65,6 +65,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
         protected override double DefaultParallelPlateCompliance => 0.0009888;
 
         /// <summary>
+        /// The environmental test chamber compliance of the DHR instruments, which this one is.
+        /// </summary>
+        protected override double DefaultEtcParallelPlateCompliance => 0.00202;
+
+        /// <summary>
         /// Torque calibration is accepted only inside this range, from 67000.0 to 77000.0.
         /// </summary>
         public override (double min, double max) TorqueCalibrationValidationRange =>

@@ -109,7 +109,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         static void ShowTemperatureTooHighForm(ShowTemperatureFormSettings settings)
         {
-            using (var dialog = DialogWrapper.CreateFromForm(new YesNoForm(settings.Message, settings.Title, Resources.warning32, true, YesNoForm.ButtonsOption.YesNo)))
+            using (var dialog = DialogWrapper.CreateFromForm(new YesNoForm(settings.Message, settings.Title, Resources.warning32, true, YesNoForm.ButtonsOption.Yes | YesNoForm.ButtonsOption.No)))
             {
                 var content = dialog.ShowDialog(
                     MainApp.App.MainForm,

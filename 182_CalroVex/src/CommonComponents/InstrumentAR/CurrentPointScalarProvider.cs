@@ -41,6 +41,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 else
                     return new ReadOnlyCollection<Guid>(new System.Collections.Generic.List<Guid>());
             }
+            // The selection cannot be changed (CanChangeSelection is false).
+            set { throw new NotSupportedException(); }
+        }
+
+        public ReadOnlyCollection<Guid> DefaultVisibleScalars
+        {
+            get { throw new NotSupportedException(); }
         }
 
         public bool CanChangeSelection

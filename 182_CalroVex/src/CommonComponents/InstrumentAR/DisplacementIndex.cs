@@ -9,6 +9,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         Displacement,
         Strain,
-        PercentStrain
+        PercentStrain,
+        Stain = Strain,
+        StainPercent = PercentStrain,
+        StrainPercent = PercentStrain,
     }
 }

@@ -26,5 +26,6 @@ namespace CalroVex.CommonComponents.InstrumentAR
         TrimmerOff,
         TrimmerUp,
         TrimmerDown,
+        GoTo = SetGap,
     }
 }

@@ -27,6 +27,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <summary>
         /// The target normal force used to calibrate the compliance.
         /// </summary>
-        NormalForcePreload = 4
+        NormalForcePreload = 4,
+
+        /// <summary>
+        /// The highest mode in which normal force control is off; every mode above it controls normal force.
+        /// </summary>
+        GapControlDisabled = GapValue
     }
 }

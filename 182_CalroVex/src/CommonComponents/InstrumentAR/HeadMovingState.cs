@@ -13,5 +13,6 @@ namespace CalroVex.CommonComponents.InstrumentAR
         None = 0,
         Moving = 1,
         TriosManual = 2,
+        HeadMoving = Moving,
     }
 }

@@ -21,7 +21,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <summary>
         /// The returned ActualCommsError carries the comms outcome, so callers need to inspect it.
         /// </summary>
-        ActualCommsError SendDhrGeometryData(CommsRequestFlags flags);
+        ActualCommsError SendDhrGeometryData(CommsRequestFlags flags = CommsRequestFlags.None);
         void SelectGeometry(IGeometry geometry);
     }
 }

@@ -10,13 +10,15 @@ namespace CalroVex.CommonComponents.InstrumentAR
       Gap,
       ControlNormalForce,
       Information,
+      GapWaitOption = Gap,
    }
    public enum ArInstrumentDocumentType
    {
       InstrumentCalibrations,
       TemperatureSystemCalibrations,
       AccessoryCalibrations,
-      Service
+      Service,
+      AsphaltTemperatureHandler
    }
 
    /// <summary>

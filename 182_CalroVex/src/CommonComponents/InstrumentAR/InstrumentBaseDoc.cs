@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using CalroVex.Common.General;
+using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
@@ -79,7 +80,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             if (IsCalibrating)
             {
                 // The default-result provider answers the prompt when dialogs run unattended.
-                canCloseDocument = TAMessageBox.ShowWithRequest(MainApp.App.MainForm,DocumentMessageTitle, message, MessageBoxButtons.YesNo, MessageBoxIcon.None, ()=> ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_AR_InstrumentAR_ModalDialogDefaultResultProvider>().CommonComponents_InstrumentAR_InstrumentBaseDoc_PromptCanCloseDocument()) == DialogResult.Yes;
+                canCloseDocument = TAMessageBox.ShowWithRequest(MainApp.App.MainForm,DocumentMessageTitle, message, MessageBoxButtons.YesNo, MessageBoxIcon.None, ()=> ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_AR_InstrumentAR_ModalDialogDefaultResultProvider>().CommonComponents_InstrumentAR_InstrumentBaseDoc_PromptCanCloseDocument()) == DialogResult.Yes;
                 if (canCloseDocument)
                 {
                     if(ActiveHandler != null)

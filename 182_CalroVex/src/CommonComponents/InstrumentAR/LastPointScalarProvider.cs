@@ -111,6 +111,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
             }
         }
 
+        public override ReadOnlyCollection<Guid> DefaultVisibleScalars
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public override bool CanChangeSelection
         {
             get { return ArInstrument.Activity == RheologyInstrumentActivity.ManualSegments; }

@@ -20,6 +20,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         PerformManualOscillation,
         GoToDefaultMotorPosition,
         GoToHeadAlignmentPosition,
-        SetCounterRotation
+        SetCounterRotation,
+        SetBearingType = SetBearingMode,
+        HeadGoToPref = GoToHeadAlignmentPosition,
+        DisableMotor = 16,
     }
 }

@@ -7,6 +7,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         NotConnected = 0,
         PartiallyConnected = 1,
-        Connected = 2
+        Connected = 2,
+        NotConfigured = NotConnected,
+        PartialConnect = PartiallyConnected,
+        None = NotConnected,
     }
 }

@@ -11,6 +11,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
         EnterSerialNumber,
         Write,
         AfterWrite,
-        Completed
+        Completed,
+        Reading = Read,
+        ReadCompleted = AfterRead,
+        SelectAdapterSerialOrGeometry = EnterSerialNumber,
+        Writing = Write,
+        WriteCompleted = AfterWrite,
     }
 }

@@ -53,6 +53,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			}
 		}
 		/// <summary>
+		/// No scalars are visible by default.
+		/// </summary>
+		public ReadOnlyCollection<System.Guid> DefaultVisibleScalars
+		{
+			get { return new ReadOnlyCollection<System.Guid>(new List<System.Guid>()); }
+		}
+
+		/// <summary>
 		/// Gets a value indicating if the instrument supports selecting the available scalars
 		/// </summary>
 		public bool CanChangeSelection

@@ -355,8 +355,8 @@ partial class ResultsMatrixCalculatorAr
             var deltaLength = InputValue.GetDouble();
             var gapAtStart = this.Matrix.GetDouble(VariableConstants.GapAtTestStart, pointNumber);
             // The new gap is start gap plus the entered change. For example, 1.0 + 0.2 = 1.2.
-            // ActivateColumn.False writes the value without activating the column.
-            Matrix.SetValue(VariableConstants.Gap, pointNumber, deltaLength + gapAtStart, ActivateColumn.False, FromExperiment);
+            // ActivateColumn.No writes the value without activating the column.
+            Matrix.SetValue(VariableConstants.Gap, pointNumber, deltaLength + gapAtStart, ActivateColumn.No, FromExperiment);
         }
     }
 
@@ -380,7 +380,7 @@ partial class ResultsMatrixCalculatorAr
         // keeps its old value.
         if (!rate.IsZeroish())
         {
-            Matrix.SetValue(VariableConstants.Gap, pointNumber, strain / rate, ActivateColumn.False, FromExperiment);
+            Matrix.SetValue(VariableConstants.Gap, pointNumber, strain / rate, ActivateColumn.No, FromExperiment);
         }
     }
 
@@ -406,7 +406,7 @@ partial class ResultsMatrixCalculatorAr
             // The divisor must be rate × 100 to undo the percentage. For example, 2 % with a rate
             // factor of 2 gives 2 / 200 = 0.01.
             Matrix.SetValue(
-                VariableConstants.Gap, pointNumber, strainPercent / (rate * 100), ActivateColumn.False, FromExperiment);
+                VariableConstants.Gap, pointNumber, strainPercent / (rate * 100), ActivateColumn.No, FromExperiment);
         }
     }
 

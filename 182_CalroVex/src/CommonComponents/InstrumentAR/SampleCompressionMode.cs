@@ -9,6 +9,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
         Exponential,
         Linear,
         NormalForce,
-        NormalStress
+        NormalStress,
+        Compress,
+        Contacting,
+        Decompress,
+        Float,
+        Force,
+        LubrigatePlates
     }
 }

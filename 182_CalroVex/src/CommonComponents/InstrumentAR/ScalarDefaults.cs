@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentARSettings;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
+using CalroVex.XmlRpc.BaseInterface;
 using static CalroVex.Utils.MainApp;
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 

@@ -7,6 +7,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         AirCooled,
         ManuallyControlled,
-        RheometerControlled
+        RheometerControlled,
+        Controller = RheometerControlled,
+        Peltier = AirCooled,
+        Ambient = ManuallyControlled,
+        SetPoint = RheometerControlled,
     }
 }

@@ -8,6 +8,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// Velocity is first, so it is the default value.
         /// </summary>
         Velocity,
-        Rate
+        Rate,
+        ShearRate = Rate,
+        AngularVelocity = Velocity,
+        First = Velocity,
+        Second = Rate,
     }
 }

@@ -185,7 +185,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             // The action must be stored before Continue; the waiting thread reads RaiseHeadAction
             // as soon as it is released.
-            RaiseHeadAction = doRaiseHead ? ZeroGapRaiseHeadAction.Raise : ZeroGapRaiseHeadAction.DoNotRaise;
+            RaiseHeadAction = doRaiseHead ? ZeroGapRaiseHeadAction.Raise : ZeroGapRaiseHeadAction.None;
             _waitForUser.Continue();
         }
 
@@ -434,7 +434,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                  // The user is told the head cannot be raised only if raising was wanted or asked
                  // about; DoNotRaise stays silent.
-                 if (RaiseHeadAction != ZeroGapRaiseHeadAction.DoNotRaise)
+                 if (RaiseHeadAction != ZeroGapRaiseHeadAction.None)
                  {
                      GapState = GapStatus.PromptCannotRaiseHead;
                      FailReason = _waitForUser.WaitToContinue();
@@ -490,7 +490,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     Temperature,
                     true,
                     0, //maxTimeForStabilityMs (zero with this function takes it from from experimentOptions)
-                    AllowTemperatureOverride ? CommonStep.AllowUserOverride.DefaultMode : CommonStep.AllowUserOverride.FalseMode,
+                    AllowTemperatureOverride ? CommonStep.AllowUserOverride.Yes : CommonStep.AllowUserOverride.No,
                     InstrumentLocal.ExperimentOptionsInternal.TemperatureOptions.TemperatureWaitTolerance,
                     0d, //stabilityTimeFixed (zero with this function takes it from from experimentOptions)
                     true,   //checkMaxTemp

@@ -7,6 +7,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         None,
         Raise,
-        Prompt
+        Prompt,
+        IgnoreRaisedHead,
+        RaiseOnCompletion,
+        NeverRaiseHead = None,
     }
 }

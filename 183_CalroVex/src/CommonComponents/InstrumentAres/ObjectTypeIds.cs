@@ -67,5 +67,18 @@ namespace CalroVex.CommonComponents.InstrumentAres {
         /// Stored as short, so any id must stay within 32767.
         /// </summary>
         ResultsFileAresG3 = 11070,
+        // Names the ARES TartUI view settings use for the ids above (issue 31).
+        ADGain = ADGainCalDocTab,
+        AresExperimentDetailsViewSettings = ExperimentDetails,
+        AresParameterViewSettings = AresG2Parameters,
+        CalFilterCutoff = FilterCalDocTab,
+        CalScreenCoarseFt = SplinePhaseCalDocTab,
+        DMAEncoderCorrSpaceData = DMAEncoderCorrCalibration,
+        DMAInertiaMassCalAnalysisData = DMAInertiaMassCalDocTab,
+        DMAPositionForceAnalysis = DMAForcePosAnalysisDocTab,
+        DMAPositionForceCalibration = DMAForcePosCalDocTab,
+        DMAPositionForceInertiaPhase = DMAInertiaPhaseAnalysisDocTab,
+        OspPhaseCal = OspPhaseCalDocTab,
+        PHASE_CALVIEW = PhaseCalDocTab,
     }
 }

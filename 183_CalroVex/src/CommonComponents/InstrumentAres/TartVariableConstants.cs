@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using CalroVex.Common.ResultsHandler.DataObjects;
 
 namespace CalroVex.CommonComponents.InstrumentAres
 {

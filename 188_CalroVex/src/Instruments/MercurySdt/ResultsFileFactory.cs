@@ -26,12 +26,12 @@ namespace CalroVex.Instruments.MercurySdt
 			if (objectTypeId == 13808)
 				iResultsFile = new ResultsFileMercurySDT ();
 
-			if (objectTypeId == StandardObjectType.RESULTS_MERCURY_SDT_CAL_ANALYSIS_FILE)
+			if (objectTypeId == (short)ThermalCommon.ObjectTypeIds.ResultsFileMercurySdtCalAnalysis)
 				iResultsFile = new ResultsFileMercurySdtCalAnalysis ();
 
 			// Data import files return at once, always built as low force for this instrument.
-			if (objectTypeId == StandardObjectType.RESULTS_DATA_IMPORT_FILE)
-				return new ResultsFileDataImport (InstrumentRange.LOW_FORCE, InstrumentType.MERCURY_SDT, StandardObjectType.RESULTS_DATA_IMPORT_FILE);
+			if (objectTypeId == 13811)
+				return new ResultsFileDataImport (InstrumentRange.LOW_FORCE, InstrumentType.MERCURY_SDT, 13811);
 
 			return iResultsFile;
 		}

@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.TartUI
     {
       // The tab opens only for Supervisor level or lower values. For other levels the call does
       // nothing, with no message. Each call adds a new tab and does not reuse an existing one.
-      if ( instr.UserLevel <= UserLevel.Supervisor )
+      if ( instr.UserLevel <= UserLevels.Supervisor )
       {
         IAppViewSettings tab = ( instr as ITartInstrument ).AppViewFactory.CreateViewSettings( AppViewType.FilterCalCalc );
         doc.AddView( tab );
@@ -56,7 +56,7 @@ namespace CalroVex.CommonComponents.TartUI
 
     public static void DoADGainCalCalc( Form parentForm, IInstrument instr, IAppDoc doc )
     {
-      if ( instr.UserLevel <= UserLevel.Supervisor )
+      if ( instr.UserLevel <= UserLevels.Supervisor )
       {
         IAppViewSettings tab = ( instr as ITartInstrument ).AppViewFactory.CreateViewSettings( AppViewType.ADGainCalCalc );
         doc.AddView( tab );
@@ -301,7 +301,7 @@ namespace CalroVex.CommonComponents.TartUI
     {
       IResultsDoc resultsDoc = doc as IResultsDoc;
       ResultsFileAresG2 aresResults = resultsDoc.Results as ResultsFileAresG2;
-      if ( instr.UserLevel <= UserLevel.Supervisor )
+      if ( instr.UserLevel <= UserLevels.Supervisor )
       {
         // Both spline and non-spline instruments get a tab here, just of different types. The OSP
         // variant below opens nothing when spline is not supported.
@@ -334,7 +334,7 @@ namespace CalroVex.CommonComponents.TartUI
       bool hasSplineCal = OspPhaseCalTab.SupportsSplineCal( instr );
       // Without spline support, or above Supervisor level, the OSP call opens no tab and shows no
       // message.
-      if ( instr.UserLevel <= UserLevel.Supervisor && hasSplineCal )
+      if ( instr.UserLevel <= UserLevels.Supervisor && hasSplineCal )
       {
         AppViewType tabType = AppViewType.OSPPhaseLagCalCalcSpline;
 
@@ -680,7 +680,7 @@ namespace CalroVex.CommonComponents.TartUI
 
     public static void DoDMAInertiaMassCalc( Form parentForm, IInstrument instr, IAppDoc doc )
     {
-      if ( instr.UserLevel <= UserLevel.Supervisor )
+      if ( instr.UserLevel <= UserLevels.Supervisor )
       {
         IAppViewSettings tab = ( instr as ITartInstrument ).AppViewFactory.CreateViewSettings( AppViewType.CalcDMAInertiaMass );
         doc.AddView( tab );
@@ -692,7 +692,7 @@ namespace CalroVex.CommonComponents.TartUI
     #region ViewFactory Calc Activators for RSA/DMA Encoder Correction calibration
     public static void DoDMAEncoderCorrCalc( Form parentForm, IInstrument instr, IAppDoc doc )
     {
-      if ( instr.UserLevel <= UserLevel.Supervisor )
+      if ( instr.UserLevel <= UserLevels.Supervisor )
       {
         IAppViewSettings tab = ( instr as ITartInstrument ).AppViewFactory.CreateViewSettings( AppViewType.CalcDMAEncoderCorr );
         doc.AddView( tab );

@@ -5,6 +5,7 @@ namespace CalroVex.CommonComponents.TartUI
     using AresLink.TartDBWrapper;
     using AresLink.Toc09Def;
     using ISLCode;
+    using BaseOp = CalroVex.ISLCode.BaseOp;
     using ResultsHandler.InstrumentGeneral;
     using Utils;
 

@@ -23,7 +23,7 @@ namespace CalroVex.CommonComponents.TartUI
 	/// </summary>
 	public class ResultsFileDMAQS : ResultsFile
 	{
-		public ResultsFileDMAQS() : base(isRSA: false, isAres: false)
+		public ResultsFileDMAQS() : base(isThermalFile: false, isFromNativeFileFormat: false)
 		{
 			// Loads the instrument definitions before CreateDefault sets the instrument type.
 			TartInstrDefinitions.Instance.EnsureLoaded();

@@ -213,8 +213,8 @@ namespace CalroVex.CommonComponents.TartUI
 					var transForce = matrix.GetDoubles(TartVariableConstants.TransForceMagData, 0, pointCount);
 					var stress = matrix.GetDoubles(tmpStressId, 0, pointCount);
 
-					matrix.SetValues(matrix.GetVariableIndex(TartVariableConstants.DMATotalForce), 0, pointCount, transForce);
-					matrix.SetValues(matrix.GetVariableIndex(TartVariableConstants.DMATotalStress), 0, pointCount, stress);
+					matrix.SetValues(matrix.GetVariableIndex(TartVariableConstants.DMATotalForce), 0, pointCount, transForce, FromExperiment.Yes);
+					matrix.SetValues(matrix.GetVariableIndex(TartVariableConstants.DMATotalStress), 0, pointCount, stress, FromExperiment.Yes);
 
 
 					// calculate total transForce to get total strain
@@ -231,7 +231,7 @@ namespace CalroVex.CommonComponents.TartUI
 						{
 							transForce[j] -= staticF;
 						}
-						matrix.SetValues(transIndex, 0, pointCount, transForce);
+						matrix.SetValues(transIndex, 0, pointCount, transForce, FromExperiment.Yes);
 
 					}
 					else
@@ -242,7 +242,7 @@ namespace CalroVex.CommonComponents.TartUI
 						{
 							transForce[j] += staticF;
 						}
-						matrix.SetValues(forceIndex, 0, pointCount, transForce);
+						matrix.SetValues(forceIndex, 0, pointCount, transForce, FromExperiment.Yes);
 					}
 
 					// calculate Total Stress to get total Strain
@@ -254,7 +254,7 @@ namespace CalroVex.CommonComponents.TartUI
 						{
 							stress[j] -= stressOffset;
 						}
-						matrix.SetValues(stressIndex, 0, pointCount, stress);
+						matrix.SetValues(stressIndex, 0, pointCount, stress, FromExperiment.Yes);
 					}
 					else
 					{
@@ -262,7 +262,7 @@ namespace CalroVex.CommonComponents.TartUI
 						{
 							stress[j] += stressOffset;
 						}
-						matrix.SetValues(totstressIndex, 0, pointCount, stress);
+						matrix.SetValues(totstressIndex, 0, pointCount, stress, FromExperiment.Yes);
 					}
 
 				}

@@ -158,7 +158,7 @@ namespace CalroVex.CommonComponents.TartUI
                             this.variables[j].ConvertFromDisplay(points[j], pointCount, this.unitsSettings[j], null);
                         }
 
-                        matrix.SetValues(columnMap[j], resultsStartPoint, pointCount, points[j]);
+                        matrix.SetValues(columnMap[j], resultsStartPoint, pointCount, points[j], FromExperiment.Yes);
 
                         // Only the first mapped column supplies the start time, usually the time
                         // column when it comes first in the file.

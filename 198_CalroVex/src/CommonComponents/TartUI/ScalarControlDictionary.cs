@@ -171,16 +171,16 @@ namespace CalroVex.CommonComponents.TartUI
             // are shown raw, and any other type shows "invalid".
             switch (s.StorageType)
             {
-                case ValueStorageType.R64:
+                case ValueStorageType.Double:
                     return varDsp.Format(s.GetDouble(), this.varPrefs, null, false, 0, false);
 
-                case ValueStorageType.R32:
+                case ValueStorageType.Float:
                     return varDsp.Format(s.GetFloat(), this.varPrefs, null, false, 0, false);
 
-                case ValueStorageType.S32:
+                case ValueStorageType.Int:
                     return varDsp.Format(s.GetInt(), this.varPrefs, null, false, 0, false);
 
-                case ValueStorageType.wString:
+                case ValueStorageType.String:
                     return s.GetString();
 
                 default:
@@ -268,7 +268,7 @@ namespace CalroVex.CommonComponents.TartUI
 
             switch (s.StorageType)
             {
-                case ValueStorageType.R32:
+                case ValueStorageType.Float:
                     {
                         // Text that fails to parse leaves the scalar unchanged but still counts as
                         // success.
@@ -289,7 +289,7 @@ namespace CalroVex.CommonComponents.TartUI
                         break;
                     }
 
-                case ValueStorageType.R64:
+                case ValueStorageType.Double:
                     {
                         if (double.TryParse(str, out var d))
                         {
@@ -303,7 +303,7 @@ namespace CalroVex.CommonComponents.TartUI
 
                         break;
                     }
-                case ValueStorageType.S32:
+                case ValueStorageType.Int:
                     {
                         // Integer text is stored as typed with no unit conversion.
                         if (int.TryParse(str, out var i))

@@ -5,6 +5,6 @@ namespace CalroVex.CommonComponents.TartUI
 	/// disabled.
 	/// </summary>
 	public enum SynchState {
-		Unknown, Current, UpdateKernel, UpdatePIC, UpdateSupport, Disabled
+		Unknown, Current, UpdateKernel, UpdatePIC, UpdateSupport, Disabled, Synched = Current
 	}
 }

@@ -245,7 +245,7 @@ namespace CalroVex.CommonComponents.TartUI
             this.Cursor = Cursors.Default;
             // The status leaves Running before Close() is called, so the closing prompt is skipped
             // when the update closes the form itself.
-            UpdateStatus = errorFlag ? FormUpdateStatus.Error : FormUpdateStatus.Complete;
+            UpdateStatus = errorFlag ? FormUpdateStatus.DoneError : FormUpdateStatus.DoneSuccess;
             // The sync state is marked current only when every attempted file passed.
             if(!errorFlag)
                 synch.SynchStatus = SynchState.Current;

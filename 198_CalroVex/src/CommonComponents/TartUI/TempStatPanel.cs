@@ -13,7 +13,7 @@ namespace CalroVex.CommonComponents.TartUI
         public TempStatPanel(UserLevels level, IStatusBarLabel theLabelIn)
             : base(AresLink.Toc09Def.TocDef.tocTempStatBitmap, theLabelIn)
         {
-            ImageID = AresG2StatPanelBase.StatPanelImage.thermometer;
+            ImageID = StatPanelImage.thermometer;
             this.userLevel = level;
         }
 

@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
+using CalroVex.VelroLio.SupportClasses.Validators;
 using System.Linq;
 
 namespace CalroVex.TartUI.AresWPFProcedureViewModels

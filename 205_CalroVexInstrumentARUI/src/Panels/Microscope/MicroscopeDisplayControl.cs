@@ -13,6 +13,7 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler;
 using static CalroVex.Utils.MainApp;
+using ImageHelper = CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope.ImageHelper;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {
@@ -631,7 +632,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
         }
 
         /// New frame received
-        private void MicroscopeFrameReceived(object sender, CameraAccess.FrameEventArgs args)
+        private void MicroscopeFrameReceived(object sender, FrameEventArgs args)
         {
             if (ConnectedToCamera)
             {

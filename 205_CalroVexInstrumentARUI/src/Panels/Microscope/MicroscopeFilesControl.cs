@@ -14,6 +14,7 @@ using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ResultsHandler;
+using ImageHelper = CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope.ImageHelper;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {

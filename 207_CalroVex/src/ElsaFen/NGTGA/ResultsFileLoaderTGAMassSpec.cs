@@ -251,7 +251,7 @@ namespace CalroVex.ElsaFen.NGTGA
                     {
                         // Zones are created in the same order as massList, so index i links zone,
                         // mass and data column.
-                        resultZones.Add(resultFile.AddZone(ProcedureType.MassSpec, AddDefaultVariables.No, false, false, false, false));
+                        resultZones.Add(resultFile.AddZone(ProcedureType.MassSpec, ResultsFile.AddDefaultVariables.No, false, false, false, false));
 
                         IVariablesApp variablesApp = CalroVex.Utils.MainApp.App as IVariablesApp;
                         if (variablesApp != null)

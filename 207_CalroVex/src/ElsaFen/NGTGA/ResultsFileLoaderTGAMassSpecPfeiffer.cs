@@ -175,7 +175,7 @@ namespace CalroVex.ElsaFen.NGTGA
                 double v = GetValue(headerFields[fieldIndex]);
                 mass.Add(v);
 
-                resultZones.Add(file.AddZone(ProcedureType.MassSpec, AddDefaultVariables.No, false, false, false, false));
+                resultZones.Add(file.AddZone(ProcedureType.MassSpec, ResultsFile.AddDefaultVariables.No, false, false, false, false));
                 if (fieldIndex == sumIndex)
                 {
                     resultZones[zoneCountVariable].Name = Resources.PfeifferMSSum;

@@ -17,5 +17,9 @@ namespace CalroVex.MercuryCommonTestService
         void RefreshValidationFlags();
         CalroVex.VelroLio.SupportClasses.Validators.IValidatableProperty SampleMass { get; set; }
         Thermal.Mercury.InstrumentSupport.MercurySensorLocation SensorPosition { get; set; }
+        /// <summary>
+        /// The pan type as shown to the user.
+        /// </summary>
+        string UserStringPanType { get; }
     }
 }

@@ -171,8 +171,8 @@ namespace CalroVex.CommonComponents.InstrumentRAD
                     // RAD file has two sets of variables (storage and loss) G, E, J, D but the two sets 
                     // get converted to G' and G'' etc. To avoid name clashes convert to greeks.
                     string separateName = VariableText.GetSanitizedStringOfNameWithoutNumberAttached(variables[i].Name,
-                        resultsFile.VariablePreferences);
-                    string newName = VariableText.ConvertToGreek(separateName);
+                        (CalroVex.Utils.MainApp.App as IVariablesApp)?.VariablesHandler.VariablePreferences);
+                    string newName = VariableText.ConvertToGreekSymbol(separateName);
                     if (newName != null)
                     {
                         name = newName;

@@ -62,7 +62,7 @@ namespace CalroVex.CommonComponents.InstrumentRAD
                 FastSerializationReadHelper2 readHelper = new FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, this);
                 byte thisVersion = 0;
                 int thisByteCount = 0;
-                bool returnValue = readHelper.PreRead(ref thisVersion, ref thisByteCount);
+                bool returnValue = readHelper.PreRead(out thisVersion, out thisByteCount);
                 if (returnValue)
                 {
                     FastReadContent(reader, log, thisVersion, thisByteCount, o);

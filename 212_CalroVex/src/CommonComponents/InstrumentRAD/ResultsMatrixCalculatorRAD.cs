@@ -52,13 +52,13 @@ namespace CalroVex.CommonComponents.InstrumentRAD
             GraphAxisDefaultsCollection graphVars = new GraphAxisDefaultsCollection();
             // Column 0 is the default graph variable and column 1 the Y1 axis, so the matrix needs
             // at least two variables or these lookups fail.
-            graphVars.AddVariable((int)GraphAxisDefaults.Graph, this.Matrix.GetVariable(0));
-            graphVars.AddVariable((int)GraphAxisDefaults.Y1, this.Matrix.GetVariable(1));
+            graphVars.AddVariable(GraphAxisDefaultsCollection.X1, this.Matrix.GetVariable(0));
+            graphVars.AddVariable(GraphAxisDefaultsCollection.Y1, this.Matrix.GetVariable(1));
             // Y2 is only set when a third column exists, leaving two-column matrices with a single
             // Y axis.
             if (this.Matrix.VariableCount > 2)
             {
-                graphVars.AddVariable((int)GraphAxisDefaults.Y2, this.Matrix.GetVariable(2));
+                graphVars.AddVariable(GraphAxisDefaultsCollection.Y2, this.Matrix.GetVariable(2));
             }
 
             return graphVars;

@@ -378,7 +378,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
         {
             DebugNotify($"WriteRadFile({ident})");
             var contents = string.Empty;
-            if (tart.GetCalibrationFile(ident, ref contents))
+            if (tart.GetCalibrationFile(ident, out contents))
             {
                 DebugNotify($"WriteRadFile() read {contents.Length} bytes");
                 var ip = MainApp.App as IHasInstrument;
@@ -438,7 +438,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
                 if (SavedRadFile != null && File.Exists(SavedRadFile))
                 {
                     var app = MainApp.App as IDocViewApp;
-                    app.LoadFiles(DocumentType.Results, SavedRadFile);
+                    app.LoadFiles(DocumentType.Results, new[] { SavedRadFile });
                     return true;
                 }
             }

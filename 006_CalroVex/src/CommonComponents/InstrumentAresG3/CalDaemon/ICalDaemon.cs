@@ -1,9 +1,5 @@
 using System.Threading.Tasks;
-using CalroVex.Common.Interfaces.CommonComponents.General_Services.MovingAverage;
-using CalroVex.Common.Interfaces.CommonComponents.General.SubmitTask;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Instrument;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.Variables.InstrInterfaceVariables;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon

@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
 			currCalStatus = status;
 			if (currCalStatus == CalStatus.Done)
 			{
-				WriteRadFileEx(TartDBWrapperG3.AresFileClient.FileIdent.eFILE_MOTOR_TORQUE, "MotorTorque");
+				WriteRadFileEx(TartDBWrapperG3.AresFileClient.FileIdent.MOTOR_TORQUE_CORRECTION_RAD, "MotorTorque");
 			}
 		}
 	}

@@ -5,7 +5,6 @@ using System.IO;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.CommonComponents.InstrumentAresG3.CmdProxy;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy

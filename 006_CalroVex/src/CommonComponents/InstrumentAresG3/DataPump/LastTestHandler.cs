@@ -1,7 +1,6 @@
 using System.Threading.Channels;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.Rheology.ARES.G3.ISLCode;
 using CalroVex.Rheology.ARES.InstrumentAresG3.DataPump;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.DataPump

@@ -12,7 +12,6 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Conditions;
 using Immutable2;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.RheologyGeneral;

@@ -1,8 +1,5 @@
-using CalroVex.Common.BasicLogMessages;
-using CalroVex.Common.PublicInterfaces.CommonComponents.Instrument;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.InstrumentAresG3.FTRheologyAres;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
 {

@@ -325,7 +325,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
             {
                 var dimensionInformations = new List<GeometryDimensionInformation>
                 {
-                    GeometryDimensionInformation.CreateString(TartScalarIds.FreeBendingFrame, DataExportSchema.Geometry.FreeBendingFrame)
+                    GeometryDimensionInformation.CreateString(TartScalarIds.FreeBendingFrame, CalroVex.Common.DataExportSchema.Geometry.FreeBendingFrame)
                 };
                 dimensionInformations.AddRange(base.DimensionScalars);
                 return dimensionInformations;

@@ -2,17 +2,13 @@ using System;
 using System.Drawing;
 using System.Linq;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.InstrumentAresG3Parser;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using static CalroVex.CommonComponents.RheologyGeneral.Geometries.SolidSample;
 using CalroVex.Rheology.ARES;
-using CalroVex.Rheology.ARES.G3.ISLCode;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentOverview;
 using CalroVex.CommonComponents.Variables;
-using ResourceStringTable = CalroVex.CommonComponents.RheologyGeneral.ResourceStringTable;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
     {

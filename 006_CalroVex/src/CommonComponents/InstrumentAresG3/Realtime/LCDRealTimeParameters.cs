@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAres;
-using CalroVex.Rheology.ARES.G3.ISLCode;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 

@@ -68,7 +68,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
             {
                 // Selection can change only while the instrument is gathering data. Both casts
                 // throw if Parameters is not the expected instrument control type.
-                return ((AresG3Instrument)((InstrControlBase)this.Parameters).Instr).Activity == RheologyInstrumentActivity.GatheringData;
+                return ((AresG3Instrument)((InstrControlBase)this.Parameters).Instr).Activity == RheologyInstrumentActivity.RunningExperiment;
             }
         }
 

@@ -50,7 +50,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 
             foreach (var v in matrixVariable)
             {
-                rm.AddVariable(v, ValueStorageType.Floating);
+                rm.AddVariable(v, ValueStorageType.Float);
             }
 
             // Column 0 is the sample index 0..ptCnt-1, filled once; with ptCnt of 0 the matrix has

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-using Literal = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.StringLiteral;
 using Results = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime

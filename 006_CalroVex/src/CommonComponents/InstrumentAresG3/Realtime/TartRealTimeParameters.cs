@@ -8,6 +8,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAres;
 using Results = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using TartDBWrapperG3 = CalroVex.Rheology.ARES.TartDBWrapperG3;
+using RunStateEventArgs = CalroVex.CommonComponents.ResultsHandler.RunStateEventArgs;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 {

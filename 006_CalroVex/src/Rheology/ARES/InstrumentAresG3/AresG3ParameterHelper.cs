@@ -188,9 +188,9 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3
                 [ValueStorageType.Long] = kw => new Field<long>(kw),
                 [ValueStorageType.Short] = kw => new Field<short>(kw),
                 [ValueStorageType.String] = kw => new Field<string>(kw),
-                [ValueStorageType.Unsigned] = kw => new Field<uint>(kw),
-                [ValueStorageType.UnsignedLong] = kw => new Field<ulong>(kw),
-                [ValueStorageType.UnsignedShort] = kw => new Field<ushort>(kw)
+                [ValueStorageType.UInt] = kw => new Field<uint>(kw),
+                [ValueStorageType.ULong] = kw => new Field<ulong>(kw),
+                [ValueStorageType.UShort] = kw => new Field<ushort>(kw)
             };
 
 

@@ -1,9 +1,7 @@
 using MathNet.Numerics;
 using MathNet.Numerics.Interpolation;
-using CalroVex.AresG2.Enums;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.Instruments;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;

@@ -1,5 +1,4 @@
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.Variables.InstrInterfaceVariables;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3
 {

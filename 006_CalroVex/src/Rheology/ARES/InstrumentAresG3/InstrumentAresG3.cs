@@ -9,48 +9,19 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.V3Support;
-using CalroVex.CommonComponents.AliasService;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.Constants;
-using CalroVex.CommonComponents.EventHandler;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.InstrumentAresG3.DataExport;
-using CalroVex.CommonComponents.InstrumentAresG3.MasterCal;
-using CalroVex.CommonComponents.MvvmApp;
-using CalroVex.CommonComponents.MvvmApp.AppCommonPublicInterfaces;
-using CalroVex.CommonComponents.MvvmApp.Container.AppCommonContainerUI;
-using CalroVex.CommonComponents.MvvmApp.ViewModels.GenericFolder;
 using CalroVex.Common.PublicInterfaces;
-using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Rheology.Analysis;
-using CalroVex.Rheology.ARES.DeviceInterface;
-using CalroVex.Rheology.ARES.G3.ISLCode;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
-using CalroVex.Rheology.ARES.DataAcqControlsNameSpace;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.Rheology.PyThunk;
-using CalroVex.Rheology.SimpleStep;
-using CalroVex.Rheology.Vmb.TaIBase;
 using CalroVex.Rheology.ARES.Common.InstrumentAres;
-using CalroVex.Common.ResultsHandler.DataExport;
-using static CalroVex.Rheology.ARES.TartDBWrapperG3.TartDBWrapper3;
-using static CalroVex.Rheology.ARES.G3.ISLCode.ISLWrapper2;
 using CalroVex.Utils;
-using Step = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Step;
-using MasterDataType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.MasterDataType;
 
-using CalPtDef = CalroVex.Rheology.ARES.InstrumentAresG3.CalObjectDef.CalPtDef;
 using CalTocDef = CalroVex.Rheology.ARES.InstrumentAresG3.CalibrationTocDef;
 using DateTime = System.DateTime;
-using StaticMethods = CalroVex.Rheology.ARES.InstrumentAresG3.StaticMethodsG3;
 using TocDef = CalroVex.Rheology.ARES.TartDBWrapperG3.TocDef;
-using TypeDef = CalroVex.Rheology.ARES.TartDBWrapperG3.TypeDef;
-using vmbTest_Data = CalroVex.Rheology.ARES.InstrumentAresG3.TestData;
-using CalroVex.CommonComponents.InstrumentAresG3.AutoDetect;
-using CalroVex.Common.DataExport;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3
 {

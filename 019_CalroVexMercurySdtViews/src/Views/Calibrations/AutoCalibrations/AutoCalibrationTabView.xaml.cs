@@ -181,7 +181,7 @@ namespace CalroVex.MercurySdtViews.Views.Calibrations.AutoCalibrations
                         BaselineTab.Visibility = Visibility.Collapsed;
                         // Setting the model rather than the box assumes the box is bound to
                         // BaselineChecked, which fires Unchecked and collapses the tab again.
-                        ViewModel.Model.BaselineChecked = false;
+                        ((CalroVex.MercurySDTCalibrationService.ISdtCalibrationService)ViewModel.Model).BaselineChecked = false;
                         BaselineCheckBox.IsEnabled = false;
 
                         WeightCalTab.Focus();

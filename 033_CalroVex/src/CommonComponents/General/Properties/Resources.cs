@@ -15,6 +15,7 @@ namespace CalroVex.CommonComponents.General.Properties
         internal static string ProcedureStepId => "Procedure Step Id";
         internal static string ResultsStepId => "Results Step Id";
         internal static string Yes => "Yes";
+        internal static string Warning => "Warning";
         internal static string ScalarDefinition_LoadEditable_Bad_Editable_in_scalar__0_ => "Bad Editable in scalar {0}.";
         internal static string ScalarDefinition_LoadIsFixedType_Bad_IsFixedType_in_scalar__0_ => "Bad IsFixedType in scalar {0}.";
         internal static string ScalarDefinition_LoadIsFixedVariable_Bad_IsFixedVariable_in_scalar__0_ => "Bad IsFixedVariable in scalar {0}.";

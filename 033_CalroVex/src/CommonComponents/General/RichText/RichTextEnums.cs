@@ -52,7 +52,9 @@ namespace CalroVex.CommonComponents.General.RichText
         /// <summary> 
         /// Do not add Initial black entry.
         /// </summary>
-        No = 0
+        No = 0,
+        // Members the main program's callers use (issue 33).
+        DoAdd = 1000,
     }
 
     /// <summary>  

@@ -215,7 +215,9 @@ namespace CalroVex.Common.RenmeDor.PyThunk
         /// <summary>
         /// Once video playback mode
         /// </summary>
-        Once
+        Once,
+        CloseAfterEndOfVideo = Close,
+        AutoPlay = Loop
     }
     #endregion  // Public Types
 }

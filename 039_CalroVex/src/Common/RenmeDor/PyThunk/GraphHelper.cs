@@ -24,7 +24,10 @@ namespace CalroVex.Common.RenmeDor.PyThunk
         /// <summary>
         /// Stamp contains min, max, average values.
         /// </summary>
-        Statistics = 2
+        Statistics = 2,
+        // Members the main program's callers use (issue 33).
+        Current = 1000,
+        Zone = 1001,
     }
 
     #region Public Types

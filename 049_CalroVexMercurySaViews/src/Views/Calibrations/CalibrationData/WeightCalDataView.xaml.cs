@@ -49,7 +49,7 @@ namespace CalroVex.MercurySaViews.Views.Calibrations.CalibrationData
                 var response = instCommand.Response as MercuryTransducerGetWeightCalResponse;
                 if (response != null)
                 {
-                    (ViewModel.Model.FEP as InstrumentMercurySa.Nodes.SAFepNode).WeightCal.AppliedCalibration = response;
+                    (ViewModel.Model.FEP as InstrumentMercurySa.Nodes.IMercurySAAFep).WeightCal.AppliedCalibration = response;
 
                 }
                 else

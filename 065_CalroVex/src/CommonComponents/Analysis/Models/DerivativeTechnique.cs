@@ -7,6 +7,9 @@ namespace CalroVex.CommonComponents.Analysis.Models
 		CentralDifference,
 		CubicSpline,
 		LeastSquaresWindow,
-		FiveChanPoly
+		FiveChanPoly,
+		// Members the main program's callers use (issue 33).
+		WindowedPolynomial = 1000,
+		WithSmoothing = 1001,
 	}
 }

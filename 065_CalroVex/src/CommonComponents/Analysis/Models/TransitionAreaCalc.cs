@@ -98,7 +98,9 @@ public enum SmoothingType
 Polynomial,
 FFT,
 LeastSquaresWindow,
-Adjacent
+Adjacent,
+        // Members the main program's callers use (issue 33).
+        Shortpass = 1000,
 }
 
 /// <summary>
@@ -108,7 +110,9 @@ public enum DerivativeAndSmoothingWindowType
 {
 	Fixed,
 	Percent,
-	X
+	X,
+	SmoothingFunction = Percent,
+	Hz
 }
 }
 

@@ -46,7 +46,8 @@ namespace CalroVex.CommonComponents.Analysis.TTS
 
 	public enum TTSMasterCurveSuppressFrequency
 	{
-		No, Yes
+		No, Yes,
+		None = No
 	}
 	
 	public enum TTSMasterCurveGenerateAt
@@ -55,7 +56,10 @@ namespace CalroVex.CommonComponents.Analysis.TTS
 		/// Explicit options use a value the user supplies; ReferenceTemperature uses the model's
 		/// reference temperature.
 		/// </summary>
-		ExplicitTemperature, ReferenceTemperature, ExplicitFrequency, ExplicitAngularFrequency
+		ExplicitTemperature, ReferenceTemperature, ExplicitFrequency, ExplicitAngularFrequency,
+		TemperatureValue = ExplicitTemperature,
+		FrequencyValue = ExplicitFrequency,
+		AngularFrequencyValue = ExplicitAngularFrequency
 	}
 
 	public enum TTSYShiftBaseType

@@ -254,7 +254,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                         string loadMessage = default;
                         // The factory may return a different procedure object, and that result is
                         // the one returned to callers.
-                        procedure = _procedureFactory.TryGetLoadableProcedure(procedure, ref loadMessage, true);
+                        procedure = _procedureFactory.TryGetLoadableProcedure(procedure, out loadMessage, true);
                         // A non-empty load message is shown as a warning without a dialog. The
                         // procedure is still returned as a success.
                         if (loadMessage != string.Empty)

@@ -209,7 +209,7 @@ namespace Trios.Reports.Classes.Helpers
 					using (CalroVex.Common.General.EAVDataFormat.LegacyTriFileFormatWriter legacyWriter = new CalroVex.Common.General.EAVDataFormat.LegacyTriFileFormatWriter(writer, true))
 					{
 
-						reportViewSource.DataSettings.Write(legacyWriter);
+						reportViewSource.DataSettings.Write(legacyWriter, null, null, null);
 					}
 				}
 				// The write leaves the position at the end, so it must be rewound before the

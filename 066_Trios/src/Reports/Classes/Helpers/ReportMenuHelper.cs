@@ -284,7 +284,7 @@ namespace Trios.Reports.Classes.Helpers
             {
                 // The item shows whenever the document allows report views; it is enabled only
                 // when the document is also not running and the user may generate reports.
-                bVisible = resultsDoc.AllowedNewViewTypes().Contains(AppViewType.Report);
+                bVisible = resultsDoc.AllowedNewViewTypes().Contains((int)AppViewType.Report);
                 bEnabled = bVisible
                            && !resultsDoc.IsRunning
                            && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.GenerateReportsSetting);
@@ -312,7 +312,7 @@ namespace Trios.Reports.Classes.Helpers
 
             if (EuphylliaAppWrap.Instance.ActiveDoc is ResultsDoc resultsDoc)
             {
-                if (resultsDoc.GetViewsOfType(AppViewType.Graph).Count > 0)
+                if (resultsDoc.GetViewsOfType((int)AppViewType.Graph).Count > 0)
                 {
                     bEnabled = !resultsDoc.IsRunning
                                && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.AnalyzeDataSetting);
@@ -330,9 +330,9 @@ namespace Trios.Reports.Classes.Helpers
             if (resultsDoc != null)
             {
                 // Only views of these types can be added to a report
-                bool isReportView = resultsDoc.ActiveView != null && (new List<AppViewType> { AppViewType.Graph, AppViewType.IntegralStepAscii, AppViewType.Multi, AppViewType.Picture, AppViewType.Report, AppViewType.Section, AppViewType.Table }).Contains(resultsDoc.ActiveView.Type);
+                bool isReportView = resultsDoc.ActiveView != null && (new List<AppViewType> { AppViewType.Graph, AppViewType.IntegralStepAscii, AppViewType.Multi, AppViewType.Picture, AppViewType.Report, AppViewType.Section, AppViewType.Table }).Contains((AppViewType)resultsDoc.ActiveView.Type);
 
-                if (resultsDoc.AllowedNewViewTypes().Contains(AppViewType.Report) && !resultsDoc.IsReportDoc)
+                if (resultsDoc.AllowedNewViewTypes().Contains((int)AppViewType.Report) && !resultsDoc.IsReportDoc)
                 {
                     // Temporary views never make the item visible.
                     if (resultsDoc.ActiveView is IAppViewSettingsState viewState)
@@ -478,7 +478,7 @@ namespace Trios.Reports.Classes.Helpers
         private void AddNewReportTabFromAllGraphViews(IResultsDoc resultsDoc)
         {
             // store all the graph views
-            List<IAppViewSettings> allGraphViewSettings = resultsDoc.GetViewsOfType(AppViewType.Graph);
+            List<IAppViewSettings> allGraphViewSettings = resultsDoc.GetViewsOfType((int)AppViewType.Graph);
 
             // Add a new report tab
             AddNewReportTab(resultsDoc);
@@ -714,7 +714,7 @@ namespace Trios.Reports.Classes.Helpers
         {
             if (reportDoc != null)
             {
-                List<IAppViewSettings> docSettings = reportDoc.GetViewsOfType(AppViewType.Report);
+                List<IAppViewSettings> docSettings = reportDoc.GetViewsOfType((int)AppViewType.Report);
 
                 if (docSettings != null && docSettings.Count > 0)
                 {
@@ -979,7 +979,7 @@ namespace Trios.Reports.Classes.Helpers
             var numReports = 0;
             foreach (IAppViewSettings viewSettings in document.Views)
             {
-                if (viewSettings.Type == AppViewType.Report && viewSettings != settingsToIgnore)
+                if (viewSettings.Type == (int)AppViewType.Report && viewSettings != settingsToIgnore)
                 {
                     ++numReports;
                     if (viewSettings is ReportViewSettings reportViewSettings)

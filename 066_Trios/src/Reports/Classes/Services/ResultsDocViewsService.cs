@@ -75,7 +75,7 @@ namespace Trios.Reports.Classes.Services
                 {
                     using (LegacyTriFileFormatWriter written = new LegacyTriFileFormatWriter(bw, true))
                     {
-                        sourceView.Write(written);
+                        sourceView.Write(written, null, null, null);
                     }
                 }
                 // Rewind so the reader starts at the type id the writer put first.
@@ -91,7 +91,7 @@ namespace Trios.Reports.Classes.Services
                     if (viewClone != null)
                     {
                         FastSerializationLog log = new FastSerializationLog();
-                        if (viewClone.Read(br, log))
+                        if (viewClone.Read(br, log, null))
                         {
                             IAppViewSettingsState viewCloneState = viewClone as IAppViewSettingsState;
                             IAppViewSettingsState sourceStateGraph = sourceView as IAppViewSettingsState;

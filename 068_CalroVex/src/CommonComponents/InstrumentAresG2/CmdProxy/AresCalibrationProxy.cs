@@ -3,9 +3,7 @@ using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
-using CalroVex.CommonComponents.Resources;
 using CalroVex.CommonComponents.RheologyGeneral.PyThunk;
-using CalroVex.InstrumentAresG2.LocalResources;
 using CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalroVex.CommonComponents.Rheology.Scan;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAres;
-using CalroVex.CommonComponents.PhysicalQuantity;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
@@ -26,8 +24,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
             TartScalarIds.TempCntrlSetPtTempG,
             RheologyScalarIds.ControlGap      ,
             TartScalarIds.CntrlMotorCurrPosG      ,
-            MotorControlBase.CntrlMotorCurrDispG   ,
-            MotorControlBase.CntrlMotorCurrVelG     ,
+            TartScalarIds.CntrlMotorCurrDispG   ,
+            TartScalarIds.CntrlMotorCurrVelG     ,
             TartScalarIds.StdyEtaCalc                ,
             TartScalarIds.StdyStressCalc             ,
             TartScalarIds.StdyShearRateCalc          ,

@@ -3,17 +3,13 @@ using System.Linq;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.ISLCode;
 using CalroVex.Common.Analysis;
-using CalroVex.Common.AppResultsHandler;
-using CalroVex.CommonComponents.Geometries;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.InstrumentAresG2.SingletonDops.ConfigurationTest;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.ISLCode.BaseOp;
-using CalroVex.CommonComponents.InstrumentAresG2.View;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.InstrumentAres;
 

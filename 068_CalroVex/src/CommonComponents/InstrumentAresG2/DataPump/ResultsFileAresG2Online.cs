@@ -11,9 +11,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.RheologyGeneral;
-using CalroVex.CommonComponents.InstrumentAresG2.Jam;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.RequestCenter.UI;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.Utils;
 
@@ -592,7 +590,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                 IResultsZone resultsZone = Results.InsertZone(idx, currProcType, ResultsFile.AddDefaultVariables.None, FromExperiment.True, startDis, false, false);
                 resultsZone.InstrumentEvents = new ResultsMatrix();
                 resultsZone.InstrumentEvents.AddVariable(VariableConstants.TimeSeconds); // Add Time
-                resultsZone.InstrumentEvents.AddVariable(VariableConstants.EventId, ValueStorageType.Int32); // Add EventID
+                resultsZone.InstrumentEvents.AddVariable(VariableConstants.EventId, ValueStorageType.Int); // Add EventID
                 resultsZone.InstrumentEvents.AddVariable(VariableConstants.EventDescription, ValueStorageType.String); // Add Desc
 
                 if (instrType == InstrumentType.AresG2_TA && tart.TartScalars.IsEnabled)
@@ -697,7 +695,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
 
                             if (!matrix.ContainsVariable(guid))
                             {
-                                ValueStorageType vs = ValueStorageType.Int32;
+                                ValueStorageType vs = ValueStorageType.Int;
 
                                 matrix.AddVariable(guid, vs);
                             }

@@ -143,7 +143,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			GeometryToolMassCalDate = DateTime.MinValue;
 
 			// note: these are on top of the ones from RheologyGeometry
-			AddLimits(InnerDiameterTypeDef, OuterDiameterTypeDef, FiberDenierDef, FiberTexDef);
+			AddLimits(new[] { InnerDiameterTypeDef, OuterDiameterTypeDef, FiberDenierDef, FiberTexDef });
 		}
 
 		#region static Limits
@@ -551,7 +551,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 						// a length at or below zero is kept; only the reason is recorded
 						if (gap <= 0)
 						{
-							InvalidGeometryReason = MessagesEx.RheologyInvalidGeometry_InvalidLength;
+							InvalidGeometryReason = InvalidGeometryNegativeGapLength;
 						}
 						break;
 
@@ -568,7 +568,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 						CalculateAndStoreFactors();
 						if (gap <= 0)
 						{
-							InvalidGeometryReason = MessagesEx.RheologyInvalidGeometry_InvalidLength;
+							InvalidGeometryReason = InvalidGeometryNegativeGapLength;
 						}
 						break;
 
@@ -775,7 +775,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 				List<ScalarNameReplacement> retVal = base.ScalarNameReplacements;
 
 				retVal.Add(new ScalarNameReplacement(RheologyScalarIds.ClampSpacerThickness,
-					CalroVex.Rheology.ARES.InstrumentAresG2.Properties.Resources.DMAGeometryConstants_Referenceposition_5));
+					CalroVex.CommonComponents.InstrumentAresG2.Properties.Resources.DMAGeometryConstants_Referenceposition_5));
 
 				return retVal;
 			}
@@ -1508,6 +1508,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
 		double IDmaClamp.BackoffDistance
 		{
+			get { return BackoffDistance; }
 			set { BackoffDistance = value; }
 		}
 		#endregion

@@ -6,7 +6,6 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
     using General = CommonComponents.General;
     using InstrumentAres = CommonComponents.InstrumentAres;
     using InstrumentAresG2 = CommonComponents.InstrumentAresG2;
-    using IO = CommonComponents.InstrumentAresG2.IO;
     using ResultsHandler = CommonComponents.ResultsHandler;
     using RheologyGeneral = CommonComponents.RheologyGeneral;
     using Geometries = CommonComponents.InstrumentAresG2.Geometries;
@@ -25,8 +24,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             InstrumentAres.TartScalarIds.TempCntrlSetPtTempG,
             RheologyGeneral.RheologyScalarIds.ControlGap,
             InstrumentAres.TartScalarIds.CntrlMotorCurrPosG,
-            Realtime.MotorControlBase.CntrlMotorCurrDispG,
-            Realtime.MotorControlBase.CntrlMotorCurrVelG,
+            TartScalarIds.CntrlMotorCurrDispG,
+            TartScalarIds.CntrlMotorCurrVelG,
             InstrumentAres.TartScalarIds.StdyEtaCalc,
             InstrumentAres.TartScalarIds.StdyStressCalc,
             InstrumentAres.TartScalarIds.StdyShearRateCalc,
@@ -43,8 +42,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
                 InstrumentAres.TartScalarIds.TempCntrlSampleTempG,
                 InstrumentAres.TartScalarIds.TempCntrlSetPtTempG,
                 RheologyGeneral.RheologyScalarIds.ControlGap,
-                Realtime.MotorControlBase.CntrlMotorCurrVelG,
-                Realtime.MotorControlBase.CntrlMotorCurrDispG,
+                TartScalarIds.CntrlMotorCurrVelG,
+                TartScalarIds.CntrlMotorCurrDispG,
                 RheologyGeneral.RheologyScalarIds.CellPressure,
         };
 
@@ -89,7 +88,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             InstrumentAres.TartScalarIds.CntrlXducerTorqueMeasG,
             InstrumentAres.TartScalarIds.CntrlXducerNormalMeaseG,
             // We actually use this one to drive the motor
-            Realtime.MotorControlBase.CntrlMotorCurrVelG,
+            TartScalarIds.CntrlMotorCurrVelG,
         };
 
         private RTDataLogSet rtDataLog;
@@ -148,13 +147,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             double strainConstant = ( (General.SuperValue) ares.MotorControl.Bucket[ RheologyGeneral.RheologyScalarIds.StrainConstant ] ).GetDouble();
             double stressConstant = ( (General.SuperValue) ares.MotorControl.Bucket[ RheologyGeneral.RheologyScalarIds.StressConstant ] ).GetDouble();
             double torque = ( (General.SuperValue) ares.TransducerControl.Bucket[ InstrumentAres.TartScalarIds.CntrlXducerTorqueMeasG ] ).GetDouble();
-            double velocityDegPerSec = ( (General.SuperValue) ares.MotorControl.Bucket[ Realtime.MotorControlBase.CntrlMotorCurrVelG ] ).GetDouble();
-            double currDispDeg = ( (General.SuperValue) ares.MotorControl.Bucket[ Realtime.MotorControlBase.CntrlMotorCurrDispG ] ).GetDouble();
+            double velocityDegPerSec = ( (General.SuperValue) ares.MotorControl.Bucket[ TartScalarIds.CntrlMotorCurrVelG ] ).GetDouble();
+            double currDispDeg = ( (General.SuperValue) ares.MotorControl.Bucket[ TartScalarIds.CntrlMotorCurrDispG ] ).GetDouble();
 
-            ISLCode.BaseOp.OpId motorOp = (ISLCode.BaseOp.OpId) ( (General.SuperValue) ares.MotorControl.Bucket[ Realtime.MotorControlBase.CntrlMotorOpG ] ).GetInt();
+            ISLCode.BaseOp.OpId motorOp = (ISLCode.BaseOp.OpId) ( (General.SuperValue) ares.MotorControl.Bucket[ MotorControlBase.CntrlMotorOpG ] ).GetInt();
 
             // For conditioning the motor we need to cut the rate in both directions, otherwise the rate would be 2 times (TTS-53954).
-            if ( motorOp == Realtime.MotorControlBase.MOTOR_OPERATION_TYPE_CONDITION_MOTOR )
+            if ( motorOp == MotorControlBase.MOTOR_OPERATION_TYPE_CONDITION_MOTOR )
                 velocityDegPerSec = velocityDegPerSec * 0.5;
 
             // Shear rate and stress and viscosity
@@ -193,7 +192,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             double normalForce = ( (General.SuperValue) ares.TransducerControl.Bucket[ InstrumentAres.TartScalarIds.CntrlXducerNormalMeaseG ] ).GetDouble();
             double normalStress = normalForce * normalStressConstant;
 
-            double currDispMm = ( (General.SuperValue) ares.MotorControl.Bucket[ Realtime.MotorControlBase.CntrlMotorCurrDispG ] ).GetDouble();
+            double currDispMm = ( (General.SuperValue) ares.MotorControl.Bucket[ TartScalarIds.CntrlMotorCurrDispG ] ).GetDouble();
             double normalStrain = currDispMm * normalStrainConstant;
 
             ( (General.SuperValue) bucket[ InstrumentAres.TartScalarIds.StdyStressCalc ] ).SetNumericValue( normalStress );

@@ -50,7 +50,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             // SetValue column indices follow this array order: 0 WaveformX, 1 WaveformTorque, 2
             // WaveformDisplacement.
             foreach ( Guid g in waveMatrixVars )
-                rm.AddVariable( g, General.ValueStorageType.Large2DimensionVector );
+                rm.AddVariable( g, General.ValueStorageType.Binary );
 
             // Add points to the Matrix
             rm.AddPoint( ptCnt );

@@ -22,6 +22,7 @@ using RequestCenter;
 using CalroVex.Common.General;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils;
+using TartScalarIds = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG2
 {
@@ -649,7 +650,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG2
 
             if (selectActive)
             {
-                gm.SelectGeometryDoc(geoDoc);
+                gm.SelectGeometryDoc(geoDoc, 0);
                 if (instr.SuperTart != null)
                     GeometryAresG2Factory.RefreshGeometry(instr.SuperTart);
 
@@ -860,7 +861,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG2
                 if (candidate is null || ReferenceEquals(candidate, docToDelete))
                     continue;
 
-                gm.SelectGeometryDoc(candidate);
+                gm.SelectGeometryDoc(candidate, 0);
                 break;
             }
         }
@@ -1037,7 +1038,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG2
             if (!TryEnsureExperimentTabForGeometry(ex, instr))
                 return true;
 
-            gm.SelectGeometryDoc(doc);
+            gm.SelectGeometryDoc(doc, 0);
 
             if (GetClamp(instr) is null)
             {
@@ -1324,8 +1325,8 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG2
             error = null;
             // A NaN bound means no limit on that side. Only the magnitude is checked, so negative
             // values pass if |value| is in range.
-            limits.GetLimit(limitId, LimitCheck.AbsoluteMin, out double min);
-            limits.GetLimit(limitId, LimitCheck.AbsoluteMax, out double max);
+            limits.GetLimit(limitId, LimitCheck.LoError, out double min);
+            limits.GetLimit(limitId, LimitCheck.HiError, out double max);
             double magnitude = Math.Abs(value);
 
             if (!double.IsNaN(min) && magnitude < min)

@@ -457,13 +457,13 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                 return defaultSyncState;
             }
 
-            var kernelComponentDelta = manifestDelta.ComponentDeltas.Get(FirmwareComponents.Kernel);
+            var kernelComponentDelta = manifestDelta.ComponentDeltas.Get(FirmwareComponents.Core);
 
             if (UpdateComponent(kernelComponentDelta))
             {
                 return SynchState.UpdateKernel;
             }
-            if (manifestDelta.ComponentDeltas.Any(x => x.Key != FirmwareComponents.Kernel && UpdateComponent(x.Value)))
+            if (manifestDelta.ComponentDeltas.Any(x => x.Key != FirmwareComponents.Core && UpdateComponent(x.Value)))
             {
                 return SynchState.UpdateComponent;
             }
@@ -506,12 +506,12 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                 return false;
             }
 
-            if (componentDelta.UpdateStatus == UpdateStatus.UpdateAvailable)
+            if (componentDelta.UpdateStatus == UpdateStatus.ClientVersionNewer)
             {
                 MainAppNotify.NotifyNoDialogDebug($"UpdateComponent {componentDelta.FirmwareComponent} Server: {componentDelta.ServerVersion} Client{componentDelta.ClientVersion}");
             }
 
-            return componentDelta.ForceReload || componentDelta.UpdateStatus == UpdateStatus.UpdateAvailable;
+            return componentDelta.ForceReload || componentDelta.UpdateStatus == UpdateStatus.ClientVersionNewer;
         }
 
         public static async Task<ManifestDelta> GetManifestDeltaAsync(string manifestFilePath, string firmwareFolderPath, IPAddress ipAddress, UInt16 portNumber, bool validateServerCertificate, Func<IAresG3Instrument> getInstrument, Func<IAresG3Instrument, IFirmwareManagerFactory> getFirmwareManagerFactory, ITimeoutHelper timeoutHelper, CancellationToken cancellationToken)
@@ -576,15 +576,15 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         {
             _firmwareComponentNameMap = BuildComponentNameMap(GetScalarVariableHelper(), FIRMWARE_COMPONENT_TO_SCALARID_MAP);
             SynchStatus = GetSynchState(_manifestDelta, SynchState.Current);
-            PICUpdateCount = _manifestDelta?.ComponentDeltas.Where(x => x.Key != FirmwareComponents.Kernel && ShouldUploadComponent(x.Value)).Count() ?? 0;
+            PICUpdateCount = _manifestDelta?.ComponentDeltas.Where(x => x.Key != FirmwareComponents.Core && ShouldUploadComponent(x.Value)).Count() ?? 0;
             UpdateList =
                 _manifestDelta == null
                     ? ImmutableList<UpdateClassItem>.Empty
                     : ImmutableList<UpdateClassItem>.Create(_manifestDelta.ComponentDeltas.Where(x => ShouldUploadComponent(x.Value)).Select(y => BuildUpdateClassItem(y.Value, _manifestDelta.ClientManifest,_firmwareComponentNameMap)));
 
-            KernelVersions = _manifestDelta?.ComponentDeltas.Get(FirmwareComponents.Kernel);
+            KernelVersions = _manifestDelta?.ComponentDeltas.Get(FirmwareComponents.Core);
             IsKernalUpdateAvailable = KernelVersions != null && ShouldUploadComponent(KernelVersions);
-            IsComponentUpdateAvailable = _manifestDelta?.ComponentDeltas.Any(x => x.Key != FirmwareComponents.Kernel && ShouldUploadComponent(x.Value)) ?? false;
+            IsComponentUpdateAvailable = _manifestDelta?.ComponentDeltas.Any(x => x.Key != FirmwareComponents.Core && ShouldUploadComponent(x.Value)) ?? false;
         }
 
         public static IImmutableDictionary<FirmwareComponents, string> BuildComponentNameMap(IScalarVariableHelper scalarVariableHelper, IImmutableDictionary<FirmwareComponents, Guid> versionTocDefToScalarIdMap)
@@ -603,7 +603,7 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         public static UpdateClassItem BuildUpdateClassItem(ComponentDelta componentDelta, Manifest clientManifest, IImmutableDictionary<FirmwareComponents, string> firmwareComponentNameMap)
         {
             var clientVersion = clientManifest.FirmwareComponents.Get(componentDelta.FirmwareComponent).File;
-            return new UpdateClassItem(componentDelta.FirmwareComponent, firmwareComponentNameMap.Get(componentDelta.FirmwareComponent), clientVersion, componentDelta.ClientVersion.ToString(), componentDelta.ServerVersion.ToString(), isEnabled: true);
+            return new UpdateClassItem(componentDelta.FirmwareComponent, firmwareComponentNameMap.Get(componentDelta.FirmwareComponent), clientVersion, componentDelta.ClientVersion.ToString(), componentDelta.ServerVersion.ToString(), updateComponent: true);
         }
 
         private MessageBoxResult ShowMessage(string message, string caption)
@@ -644,7 +644,7 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                 return true;
             }
 
-            return componentDelta.UpdateStatus == UpdateStatus.UpdateAvailable;
+            return componentDelta.UpdateStatus == UpdateStatus.ClientVersionNewer;
         }
 
         public static async Task<(bool ok, string manifestFilePath, string errorMessage)> GetManifestFilePathAsync(string firmwareFolderPath, IFileProvider fileProvider, ITimeoutHelper timeoutHelper, CancellationToken cancellationToken)
@@ -674,6 +674,14 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
             return (ok: true, manifestFilePath, errorMessage: string.Empty);
         }
 
+        public async Task<ManifestDelta> GetManifestDeltaAsync(int timeoutMs, CancellationToken cancellationToken)
+        {
+            var timeoutHelper = _timeoutHelperFactory.CreateNew(timeoutMs);
+            var manifestFilePath = await GetManifestFilePathAsync(timeoutHelper.GetRemainingTime(), cancellationToken);
+            _manifestDelta = await GetManifestDeltaAsync(manifestFilePath, _firmwareFolderPath, _ipAddress, _portNumber, _validateServerCertificate, GetInstrument, _firmwareManagerFactoryFunc, timeoutHelper, cancellationToken);
+            return _manifestDelta;
+        }
+
         public async Task<(bool ok, string errorMessage)> UpdateFirmwareAsync(int timeoutMs, CancellationToken cancellationToken)
         {
             try
@@ -698,34 +706,34 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                 case ComponentProgressStatus.Unknown:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.Unknown, String.Empty);
                     break;
-                case ComponentProgressStatus.Preparing:
+                case ComponentProgressStatus.ManifestUploadInProgress:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.Preparing, String.Empty);
                     break;
-                case ComponentProgressStatus.PrepareSuccess:
+                case ComponentProgressStatus.ManifestUploadSuccess:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.PrepareSuccess, String.Empty);
                     break;
-                case ComponentProgressStatus.PrepareFailure:
+                case ComponentProgressStatus.ManifestUploadFailure:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.PrepareFailure, String.Empty);
                     break;
-                case ComponentProgressStatus.Uploading:
+                case ComponentProgressStatus.ComponentUploadInProgress:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.Uploading, componentName);
                     OnPercentDoneChanged?.Invoke(CalculatePercentComplete(componentProgress), componentName);
                     break;
-                case ComponentProgressStatus.UploadSuccess:
+                case ComponentProgressStatus.ComponentUploadSuccess:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.UploadSuccess, componentName);
                     OnPercentDoneChanged?.Invoke(100, componentName);
                     break;
-                case ComponentProgressStatus.UploadFailure:
+                case ComponentProgressStatus.ComponentUploadFailure:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.UploadFailure, componentName);
                     OnPercentDoneChanged?.Invoke(100, componentName);
                     break;
-                case ComponentProgressStatus.Applying:
+                case ComponentProgressStatus.ComponentApplyingInProgress:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.Applying, componentName);
                     break;
-                case ComponentProgressStatus.ApppliedSuccess:
+                case ComponentProgressStatus.ComponentAppliedSuccess:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.ApppliedSuccess, componentName);
                     break;
-                case ComponentProgressStatus.AppliedFailure:
+                case ComponentProgressStatus.ComponentAppliedFailure:
                     OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.AppliedFailure, componentName);
                     break;
                 case ComponentProgressStatus.Finalizing:

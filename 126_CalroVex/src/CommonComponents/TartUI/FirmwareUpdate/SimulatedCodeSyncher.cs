@@ -33,21 +33,21 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         /// </summary>
         public static IImmutableDictionary<FirmwareComponents, Guid> FirmwareCompomnentIdToScalarIdMap = ImmutableDictionary<FirmwareComponents, Guid>.Create(new AssociativeEntry<FirmwareComponents, Guid>[]
         {
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.KernelPackage, TartScalarIds.InfoVerG3Pkg),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.Display, TartScalarIds.InfoVerG3Display),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.Personality, TartScalarIds.InfoVerG3Personality),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.Pic17InstallerAndApplication, TartScalarIds.InfoVerG3Power17),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.InductionFurnaceController, TartScalarIds.InfoVerG3Supercharger18),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.InductionFurnace, TartScalarIds.InfoVerG3PhaseFire19),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.MotorDrive, TartScalarIds.AresMotorVer),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.TransducerBoard, TartScalarIds.AresXducerPRTVer),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.SampleTemperatureBoard, TartScalarIds.AresEnvVer),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.FlowForceController, TartScalarIds.AresFCOVer),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.GpibController, TartScalarIds.AresGPIBVer),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.ExtensionPerformanceModule10, TartScalarIds.InfoVerExtPrt10),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.ExtensionPerformanceModule11, TartScalarIds.InfoVerExtPrt11),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.ExtensionPerformanceModule12, TartScalarIds.InfoVerExtPrt12),
-            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.ExtensionPerformanceModule13, TartScalarIds.InfoVerExtPrt13)
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.Core, TartScalarIds.InfoVerG3Pkg),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.Touchscreen, TartScalarIds.InfoVerG3Display),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicPersonality, TartScalarIds.InfoVerG3Personality),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicPowerCtrlQ, TartScalarIds.InfoVerG3Power17),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicSuperchargerCtrlR, TartScalarIds.InfoVerG3Supercharger18),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicFcoPhaseFireCtrlS, TartScalarIds.InfoVerG3PhaseFire19),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicLowerPrtD, TartScalarIds.AresMotorVer),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicUpperPrtE, TartScalarIds.AresXducerPRTVer),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicEnvEhpG, TartScalarIds.AresEnvVer),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicFcoPrtH, TartScalarIds.AresFCOVer),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicGpibI, TartScalarIds.AresGPIBVer),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicExtBox0J, TartScalarIds.InfoVerExtPrt10),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicExtBox1K, TartScalarIds.InfoVerExtPrt11),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicExtBox2L, TartScalarIds.InfoVerExtPrt12),
+            new AssociativeEntry<FirmwareComponents, Guid>(FirmwareComponents.PicExtBox3M, TartScalarIds.InfoVerExtPrt13)
         });
 
         private readonly IPAddress _ipAddress;
@@ -135,29 +135,29 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                                 
             _updateList = ImmutableList<UpdateClassItem>.Create(new[]
             {
-                BuildUpdateClassItem(FirmwareComponents.KernelPackage, "4.5.6.7", "1.2.3.4", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.SampleTemperatureBoard, "5.5.6.7", "1.2.3.5", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule10, "6.5.6.7", "1.2.3.6", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule11, "7.5.6.7", "1.2.3.7", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule12, "8.5.6.7", "1.2.3.8", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule13, "9.5.6.7", "1.2.3.9", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.InductionFurnace, "10.5.6.7", "1.2.3.10", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.FlowForceController, "11.5.6.7", "1.2.3.11", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.GpibController, "12.5.6.7", "1.2.3.12", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.MotorDrive, "13.5.6.7", "1.2.3.13", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.Personality, "14.5.6.7", "1.2.3.14", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.Pic17InstallerAndApplication, "15.5.6.7", "1.2.3.15", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.InductionFurnaceController, "16.5.6.7", "1.2.3.16", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.TransducerBoard, "17.5.6.7", "1.2.3.17", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.Display, "18.5.6.7", "1.2.3.18", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.Core, "4.5.6.7", "1.2.3.4", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicEnvEhpG, "5.5.6.7", "1.2.3.5", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox0J, "6.5.6.7", "1.2.3.6", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox1K, "7.5.6.7", "1.2.3.7", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox2L, "8.5.6.7", "1.2.3.8", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox3M, "9.5.6.7", "1.2.3.9", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicFcoPhaseFireCtrlS, "10.5.6.7", "1.2.3.10", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicFcoPrtH, "11.5.6.7", "1.2.3.11", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicGpibI, "12.5.6.7", "1.2.3.12", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicLowerPrtD, "13.5.6.7", "1.2.3.13", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicPersonality, "14.5.6.7", "1.2.3.14", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicPowerCtrlQ, "15.5.6.7", "1.2.3.15", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicSuperchargerCtrlR, "16.5.6.7", "1.2.3.16", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicUpperPrtE, "17.5.6.7", "1.2.3.17", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.Touchscreen, "18.5.6.7", "1.2.3.18", true, GetScalarVariableHelper()),
             });
-            PICUpdateCount = _updateList.Where(x => x.FirmwareComponentId != FirmwareComponents.KernelPackage).Count();
-            IsKernalUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId == FirmwareComponents.KernelPackage);
-            IsComponentUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId != FirmwareComponents.KernelPackage);
+            PICUpdateCount = _updateList.Where(x => x.FirmwareComponentId != FirmwareComponents.Core).Count();
+            IsKernalUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId == FirmwareComponents.Core);
+            IsComponentUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId != FirmwareComponents.Core);
             // Kernel takes priority over components; only when neither is present does the state
             // become Current.
             SynchStatus = IsKernalUpdateAvailable ? SynchState.UpdateKernel : IsComponentUpdateAvailable ? SynchState.UpdateComponent : SynchState.Current;
-            KernelVersions = IsKernalUpdateAvailable ? new ComponentDelta(FirmwareComponents.KernelPackage, new Version(4, 5, 6, 7), new Version(1, 2, 3, 4), UpdateStatus.PrototypeVersion, false) : null;
+            KernelVersions = IsKernalUpdateAvailable ? new ComponentDelta(FirmwareComponents.Core, new Version(4, 5, 6, 7), new Version(1, 2, 3, 4), UpdateStatus.ClientVersionNewer, false) : null;
         }
 
         /// <summary>
@@ -168,26 +168,26 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         {
             _updateList = ImmutableList<UpdateClassItem>.Create(new[]
             {
-                BuildUpdateClassItem(FirmwareComponents.SampleTemperatureBoard, "5.5.6.7", "1.2.3.5", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule10, "6.5.6.7", "1.2.3.6", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule11, "7.5.6.7", "1.2.3.7", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule12, "8.5.6.7", "1.2.3.8", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.ExtensionPerformanceModule13, "9.5.6.7", "1.2.3.9", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.InductionFurnace, "10.5.6.7", "1.2.3.10", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.FlowForceController, "11.5.6.7", "1.2.3.11", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.GpibController, "12.5.6.7", "1.2.3.12", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.MotorDrive, "13.5.6.7", "1.2.3.13", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.Personality, "14.5.6.7", "1.2.3.14", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.Pic17InstallerAndApplication, "15.5.6.7", "1.2.3.15", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.InductionFurnaceController, "16.5.6.7", "1.2.3.16", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.TransducerBoard, "17.5.6.7", "1.2.3.17", true, GetScalarVariableHelper()),
-                BuildUpdateClassItem(FirmwareComponents.Display, "18.5.6.7", "1.2.3.18", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicEnvEhpG, "5.5.6.7", "1.2.3.5", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox0J, "6.5.6.7", "1.2.3.6", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox1K, "7.5.6.7", "1.2.3.7", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox2L, "8.5.6.7", "1.2.3.8", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicExtBox3M, "9.5.6.7", "1.2.3.9", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicFcoPhaseFireCtrlS, "10.5.6.7", "1.2.3.10", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicFcoPrtH, "11.5.6.7", "1.2.3.11", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicGpibI, "12.5.6.7", "1.2.3.12", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicLowerPrtD, "13.5.6.7", "1.2.3.13", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicPersonality, "14.5.6.7", "1.2.3.14", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicPowerCtrlQ, "15.5.6.7", "1.2.3.15", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicSuperchargerCtrlR, "16.5.6.7", "1.2.3.16", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.PicUpperPrtE, "17.5.6.7", "1.2.3.17", true, GetScalarVariableHelper()),
+                BuildUpdateClassItem(FirmwareComponents.Touchscreen, "18.5.6.7", "1.2.3.18", true, GetScalarVariableHelper()),
             });
-            PICUpdateCount = _updateList.Where(x => x.FirmwareComponentId != FirmwareComponents.KernelPackage).Count();
-            IsKernalUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId == FirmwareComponents.KernelPackage);
-            IsComponentUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId != FirmwareComponents.KernelPackage);
+            PICUpdateCount = _updateList.Where(x => x.FirmwareComponentId != FirmwareComponents.Core).Count();
+            IsKernalUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId == FirmwareComponents.Core);
+            IsComponentUpdateAvailable = _updateList.Any(x => x.FirmwareComponentId != FirmwareComponents.Core);
             SynchStatus = IsKernalUpdateAvailable ? SynchState.UpdateKernel : IsComponentUpdateAvailable ? SynchState.UpdateComponent : SynchState.Current;
-            KernelVersions = IsKernalUpdateAvailable ? new ComponentDelta(FirmwareComponents.KernelPackage, new Version(4, 5, 6, 7), new Version(1, 2, 3, 4), UpdateStatus.PrototypeVersion, false) : null;
+            KernelVersions = IsKernalUpdateAvailable ? new ComponentDelta(FirmwareComponents.Core, new Version(4, 5, 6, 7), new Version(1, 2, 3, 4), UpdateStatus.ClientVersionNewer, false) : null;
         }
 
         /// <summary>
@@ -564,7 +564,7 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                 return true;
             }
 
-            return componentDelta.UpdateStatus == UpdateStatus.PrototypeVersion;
+            return componentDelta.UpdateStatus == UpdateStatus.ClientVersionNewer;
         }
 
         // returns manifest path, or error message

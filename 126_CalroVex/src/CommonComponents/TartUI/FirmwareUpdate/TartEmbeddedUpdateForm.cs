@@ -257,11 +257,11 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
             UpdateUI(true);
             Cursor = Cursors.Default;
 
-            // Only a Failed sync run counts as Canceled; every other final status, including
-            // Running, maps to Done.
+            // Only a Failed sync run counts as DoneError; every other final status, including
+            // Running, maps to DoneSuccess.
             UpdateStatus = _aresCodeSynch.SynchRunStatus == SynchRunStatus.Failed
-                ? FormUpdateStatus.Canceled
-                : FormUpdateStatus.Done;
+                ? FormUpdateStatus.DoneError
+                : FormUpdateStatus.DoneSuccess;
 
             Updated = _aresCodeSynch.SynchRunStatus == SynchRunStatus.Success;
 

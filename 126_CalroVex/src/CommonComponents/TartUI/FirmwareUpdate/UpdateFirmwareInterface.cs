@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         /// <summary>
         /// Returns whether the update succeeded, together with a log text.
         /// </summary>
-        Task<(bool Success, string log)> UpdateFirmwareAsync(int timeoutMs, CancellationToken cancellationToken);
+        Task<(bool ok, string errorMessage)> UpdateFirmwareAsync(int timeoutMs, CancellationToken cancellationToken);
     }
 
     public interface ITartEmbeddedUpdateForm

@@ -27,7 +27,7 @@ namespace CalroVex.Rheology.ARES.TartUI
             {
                 string data = string.Empty;
                 // The viewer opens only when GetDSPCommandLog returns true.
-                if (tart.GetDSPCommandLog(ref data))
+                if (tart.GetDSPCommandLog(out data))
                 {
                     TempFileViewer.ViewTempFileText(data);
                 }

@@ -104,5 +104,8 @@ namespace CalroVex.CommonComponents.ElectroForceData.Blocks
         MonotonicTemperatureSoak = MonotonicTemperatureSoakStep,
         MonotonicPrecycle = MonotonicPrecycleStep,
         MonotonicTest = MonotonicTestStep,
+        FileHeader = Hdr,
+        TimeStamp = Time_Stamp,
+        PeakValleyData = PV_Dacq,
     }
 }

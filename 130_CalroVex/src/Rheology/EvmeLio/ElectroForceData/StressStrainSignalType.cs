@@ -6,6 +6,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData
     public enum StressStrainSignalType
     {
         Extensometer,
-        Displacement
+        Displacement,
+        Crosshead
     }
 }

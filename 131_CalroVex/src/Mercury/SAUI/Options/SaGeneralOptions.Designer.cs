@@ -54,7 +54,7 @@ namespace CalroVex.Mercury.SAUI.Options
         /// <summary>
         /// The fep Node.
         /// </summary>
-        private SAFepNode _fep;
+        private IMercurySAAFep _fep;
 
         /// <summary>
         /// The GDM Node.
@@ -246,7 +246,7 @@ namespace CalroVex.Mercury.SAUI.Options
 
             _notificationService = _instrument.TheNotificationService;
             _cortex = _saInstrument.Cortex as SACortexNode;
-            _fep = _saInstrument.FEP as SAFepNode;
+            _fep = _saInstrument.FEP as IMercurySAAFep;
             _gdm = _saInstrument.GDM as SAGdmNode;
 
             SetEnabled();

@@ -9,5 +9,13 @@ namespace CalroVex.AresLink.Toc09Def
         {
 
         }
+
+        /// <summary>
+        /// TocDef to container Guid table; the data channels' table is the one the project holds.
+        /// </summary>
+        public static TocGuidDef[] TartGuidID
+        {
+            get { return CalroVex.CommonComponents.InstrumentAresG2.DataTocDefGuid.TartGuidID; }
+        }
     }
 }

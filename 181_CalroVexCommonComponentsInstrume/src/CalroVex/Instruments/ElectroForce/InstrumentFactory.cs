@@ -14,7 +14,7 @@ namespace CalroVex.Instruments.ElectroForce
             // Each call builds a new instrument with its own MultiSyncTracker; instAccess is not
             // used.
             return new CommonComponents.InstrumentElectroForce.InstrumentElectroForce(
-                        new global::ElectroForce.FileSyncing.Tracking.MultiSyncTracker(MainApp.App, MainApp.App));
+                        new global::ElectroForce.FileSyncing.Tracking.MultiSyncTracker((IDocViewApp)MainApp.App, (INotifyable2)MainApp.App));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace CalroVex.Instruments.ElectroForce
         public IResultsFile CreateResultsFile()
         {
             return new global::CalroVex.CommonComponents.InstrumentElectroForce.ResultsFileELF(
-                        global::CalroVex.Utils.MainApp.App);
+                        (global::CalroVex.Utils.INotifyable2)global::CalroVex.Utils.MainApp.App);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace CalroVex.Instruments.ElectroForce
             {
                 case (short)CommonComponents.ResultsHandler.FileTypeId.ElectroForceData:
                     return new global::CalroVex.CommonComponents.InstrumentElectroForce.ResultsFileELF(
-                        global::CalroVex.Utils.MainApp.App);
+                        (global::CalroVex.Utils.INotifyable2)global::CalroVex.Utils.MainApp.App);
                 case (short)CommonComponents.ResultsHandler.FileTypeId.RheologyDataImport:
                     return new CommonComponents.ResultsHandler.ResultsFileDataImport(
                         CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentRange.RheologyElectroForce,

@@ -25,6 +25,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories
         /// <summary>
         /// An error has occurred in communications. Reconnect to try again.
         /// </summary>
-        Failed
+        Failed,
+        None,
+        NotConfigured,
+        NotInstalled,
     }
 }

@@ -17,6 +17,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories
         InterfacialPump,
         Raman,
         AutoTrim,
-        End
+        End,
+        ZeroGapOnSite,
+        LCRMeter = Dielectric,
+        Magneto = MagnetoRheology,
     }
 }

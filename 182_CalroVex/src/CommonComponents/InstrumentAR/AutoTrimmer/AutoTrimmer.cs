@@ -20,7 +20,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.AutoTrimmer
             ControllerNotOnline = 1,
             Off = 2,
             Up = 3,
-            Down = 4
+            Down = 4,
+            NotInstalled = AccessoryNotConnected,
+            Undefined = ControllerNotOnline,
+            None = Off,
+            Idle = Off,
+            IdlePendingNewCommand = Off,
         }
 
         /// <summary>
@@ -38,7 +43,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.AutoTrimmer
             FailedDown = 6,
             ErrorUp = 7,
             ErrorDown = 8,
-            ErrorInvalidSwitchState = 9
+            ErrorInvalidSwitchState = 9,
+            Idle = Up,
+            IdleLowered = Down,
         }
 
         public static ActualCommsError GoOffAndWait(ArInstrument inst, string statusText)
@@ -75,7 +82,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.AutoTrimmer
         {
             //Only show the warning message box when the oven is attached
             if (inst.RequiredControl.OvenStatus != OvenState.NotFitted &&
-               inst.RequiredControl.OvenStatus != OvenState.Closed)
+               inst.RequiredControl.OvenStatus != OvenState.DoorsClosed)
             {
                 // Warns about the cut hazard whenever an oven is fitted and not closed.
                 TAMessageBox.ShowWithRequest(MainApp.App.MainForm, Resources.AutoTrimTitle, Resources.AutoTrimCutHazardWarning, System.Windows.Forms.MessageBoxIcon.Exclamation);
@@ -217,7 +224,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.AutoTrimmer
         {
             // Trimming needs a closed oven and a trimmer in Off, Up or Down.
             return
-                instrument.RequiredControl.OvenStatus == OvenState.Closed &&
+                instrument.RequiredControl.OvenStatus == OvenState.DoorsClosed &&
                 (GetCommandState(instrument) == CommandState.Down ||
                     GetCommandState(instrument) == CommandState.Off ||
                     GetCommandState(instrument) == CommandState.Up);

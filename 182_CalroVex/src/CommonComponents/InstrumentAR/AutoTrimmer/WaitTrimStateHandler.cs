@@ -1,6 +1,7 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.InstrumentARComms;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAR.AutoTrimmer
 {

@@ -32,5 +32,21 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		Prompt = 10,
 
 		Completed = 11,
+		Complete = Completed,
+		Calibration = 12,
+		CalibrationCheckComplete = 13,
+		CollectingData = 14,
+		CollectingValues = 15,
+		EquilibrateTemperature = 16,
+		InstrumentCheck = 17,
+		MeasuringValues = 18,
+		PromptAccept = 19,
+		PromptLowTemperature = 20,
+		PromptValue = 21,
+		RangeConfiguration = 22,
+		SystemConfiguration = 23,
+		TemperatureReading = 24,
+		Waiting = 25,
+		Yes_NoConfirmation = 26,
 	}
 }

@@ -20,5 +20,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// Kept apart from the ordered stages so that new stages can be added in between.
 		/// </summary>
 		Cancel = 100,
+		Initial = Start,
+		NormalForce1 = ReadNormalForceWithoutWeight,
+		AttachFixture = AttachWeight,
+		NormalForce2 = ReadNormalForceWithWeight,
+		AcceptCalibrationStage = 4,
 	}
 }

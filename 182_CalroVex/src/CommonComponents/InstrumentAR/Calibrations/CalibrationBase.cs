@@ -579,7 +579,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			}
 		}
 
-		protected ActualCommsError StartCalibration(CommsRequestFlags flags)
+		protected ActualCommsError StartCalibration(CommsRequestFlags flags = CommsRequestFlags.None)
 		{
 			// The lock is taken only if the initialize command succeeded.
 			ActualCommsError failReason = this.InstrumentLocal.SendInstrumentInitializeCommand(flags, 4000);
@@ -590,7 +590,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			return failReason;
 		}
 
-		protected ActualCommsError EndCalibration(CommsRequestFlags flags)
+		protected ActualCommsError EndCalibration(CommsRequestFlags flags = CommsRequestFlags.None)
 		{
 			ActualCommsError failReason = this.InstrumentLocal.InstrumentUnlock(flags);
 			// The initialize command is sent even when unlock failed, and its error replaces the

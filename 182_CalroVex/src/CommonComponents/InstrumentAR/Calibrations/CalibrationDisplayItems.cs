@@ -34,5 +34,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// First value available to calibration specific display items.
 		/// </summary>
 		AdditionalItemStart = 256,
+		BeforeInformation = BeforeCalibrationInformation,
+		Values = 512,
+		ZeroGapSettings = 1024,
+		Measurement = 2048,
+		PreviousValues = 4096,
+		ProgressIndicator = ProgressBar,
+		Instructions = InformationText,
+		StatusText2 = 8192,
+		RepeatText = 16384,
+		ContinueText = 32768,
 	}
 }

@@ -35,6 +35,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         }
 
         /// <summary>
+        /// Initializes an instance for a scalar that has no registry key, so it is never loaded or stored.
+        /// </summary>
+        /// <param name="scalarId">The id of the scalar being represented.</param>
+        public CalibrationScalarDefinition(Guid scalarId)
+            : this(scalarId, null)
+        {
+        }
+
+        /// <summary>
         /// Gets the id of the scalar being represented.
         /// </summary>
         public Guid ScalarId { get; private set; }

@@ -13,5 +13,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		ZeroGap = 1,
 
 		PerformCalibration = 2,
+		TaCalZeroGapWait = ZeroGap,
+		TaCalRampingSample = 3,
 	}
 }

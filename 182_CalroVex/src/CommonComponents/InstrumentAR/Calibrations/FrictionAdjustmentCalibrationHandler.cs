@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
+using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

@@ -24,6 +24,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// Perform temperature ramp.
 		/// </summary>
 		PerformTemperatureRamp,
+		ApplyPoints,
+		EstablishZeroGap,
+		ReadyToReadUITValues,
+		Zero = ZeroGap,
+		RunningCompensation = PerformTemperatureRamp,
 
 	}
 }

@@ -135,18 +135,18 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 failReason = StartCalibration(CommsRequestFlags.CloseInstrument);
 
                 var oscillation = new ArStandaloneOscillationPoint(InstrumentLocal);
-                failReason = oscillation.DoAmplitudeOscillationPoint(angularDisplacementLabel: 4.0e-3,
-                    frequency: 30.0, preTest: 4.9e-3,
-                     preTestTime: 5.0, preTestTailTime: 5.0);
+                failReason = oscillation.DoAmplitudeOscillationPoint(amplitude: 4.0e-3,
+                    frequency: 30.0, oscillatoryTorque: 4.9e-3,
+                     settleTime: 5.0, sampleTime: 5.0);
 
                 if (!CheckContinue(failReason))
                 {
                     return;
                 }
 
-                var frequency = oscillation.GetFrequency();
-                var torque = oscillation.GetOscillatoryTorque();
-                var displacement = oscillation.GetOscillatoryDisplacement();
+                var frequency = oscillation.GetFrequency(0);
+                var torque = oscillation.GetOscillatoryTorque(0);
+                var displacement = oscillation.GetOscillatoryDisplacement(0);
 
                 // A zero frequency or displacement would divide by zero in the inertia formula, so
                 // the calibration fails instead.

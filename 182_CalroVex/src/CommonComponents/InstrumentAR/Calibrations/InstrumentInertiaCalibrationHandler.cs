@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 CalibratingState != CalibratingState.ReinstatingInstrument)
             {
                 InstrumentLocal.InstrumentInertia = inertia;
-                var result = InstrumentLocal.SendTotalSystemInertia();
+                var result = InstrumentLocal.SendTotalSystemInertia(CommsRequestFlags.None);
                 if (result.IsNoError)
                 {
                     // The previous value moves on only once the instrument has accepted the new

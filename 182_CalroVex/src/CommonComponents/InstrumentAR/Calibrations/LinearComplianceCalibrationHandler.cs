@@ -73,7 +73,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			{
 				OnCalibrationStarted();
 				SubState = ComplianceCalSubState.ZeroGap;
-				failReason = ZeroGap();
+				failReason = ZeroGap(false, 0.0, false, null);
 				if (CheckContinue(failReason))
 				{
 					base.TimeStarted = DateTime.UtcNow;
@@ -87,9 +87,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 						failReason = arStandaloneOscillationPoint.DoAxialOscillationPoint(1E-05, 1.0, 5.0, 5.0);
 						if (CheckContinue(failReason))
 						{
-							double oscillatoryTorque = arStandaloneOscillationPoint.GetOscillatoryTorque();
-							double oscillatoryDisplacement = arStandaloneOscillationPoint.GetOscillatoryDisplacement();
-							double phase = arStandaloneOscillationPoint.GetPhase();
+							double oscillatoryTorque = arStandaloneOscillationPoint.GetOscillatoryTorque(0);
+							double oscillatoryDisplacement = arStandaloneOscillationPoint.GetOscillatoryDisplacement(0);
+							double phase = arStandaloneOscillationPoint.GetPhase(0);
 							MainAppNotify.NotifyNoDialog(NotificationLevel.Information, 10000, "linear compliance calibration: " + phase);
 							// Zero torque leaves NewValue unchanged rather than dividing by zero;
 							// the finally block still reports completion.

@@ -34,5 +34,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// Failed - Wait for user and go to Idle.
 		/// </summary>
 		Failed,
+		MeasureFluxDensity = SetCurrent,
+		DegaussingComplete = 14,
+		Invalid = 15,
 	}
 }

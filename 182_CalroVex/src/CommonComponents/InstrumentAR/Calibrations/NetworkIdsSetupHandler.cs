@@ -17,6 +17,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 	internal class NetworkIdsSetupHandler : InstrumentCalibrationBase, INetworkIdsSetup
 	{
 		#region Constants
+		/// <summary>Characters one byte takes when written in hexadecimal.</summary>
+		private const int OneByteToHexStringLength = 2;
 		private static readonly Guid MacAddressId = ARScalarIds.ARMACAddress;
 		private static readonly Guid NetworkAddressTypeId = ARScalarIds.ARNetworkAddressType;
 		private static readonly Guid IpAddressId = ARScalarIds.ARIPAddress;
@@ -206,15 +208,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 						// Hyphens are inserted between byte pairs but never after the last one.
 						// For example, "0011AABBCCDD" becomes "00-11-AA-BB-CC-DD". The final
 						// group, whatever its length, is appended by the check after the loop.
-						while (i < macAddress.Length - Constants.OneByteToHexStringLength)
+						while (i < macAddress.Length - OneByteToHexStringLength)
 						{
-							if (macAddress.Length - i > Constants.OneByteToHexStringLength)
+							if (macAddress.Length - i > OneByteToHexStringLength)
 							{
-								builder.Append(macAddress.Substring(i, Constants.OneByteToHexStringLength));
+								builder.Append(macAddress.Substring(i, OneByteToHexStringLength));
 								builder.Append("-");
 							}
 
-							i += Constants.OneByteToHexStringLength;
+							i += OneByteToHexStringLength;
 						}
 
 						if (i < macAddress.Length)

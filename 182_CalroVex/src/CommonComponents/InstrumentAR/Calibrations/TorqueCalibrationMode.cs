@@ -11,5 +11,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		Calibrate = 0,
 
 		Check = 1,
+		NewCalibration = Calibrate,
 	}
 }

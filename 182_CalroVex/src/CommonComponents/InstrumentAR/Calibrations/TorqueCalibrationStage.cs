@@ -19,5 +19,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		CheckingCalibration = 4,
 
 		Cancel = 100,
+		BeforeCalibrating = Start,
+		PreparingInstrument = MeasureInstrumentInertia,
+		EnterFixtureInertia = MeasureFixtureInertia,
+		ValidateCalibration = CheckingCalibration,
+		AcceptCalibrationStage = 5,
 	}
 }

@@ -30,5 +30,17 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		CalibratingUpper = 21,
 
 		CalibratingLower = 22,
+		EquilibrateCrystal = 23,
+		LoadSample = 24,
+		LoweringProbeManual = 25,
+		SecondLoadAfterStabilization = 26,
+		Starting = 27,
+		WaitingForUserToResolveCalibrationError = 28,
+		AdjustGap = SetGapBeforeZeroGap,
+		GetReference = ReadingInitialValues,
+		ReverseProbe = ReverseSensor,
+		MeasuringCalibrationPoints = Calibrating,
+		MeasuringBlankUhpPoint = 29,
+		MeasuringReverseUhpPoint = 30,
 	}
 }

@@ -15,5 +15,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		RadiometerReading = 2,
 
 		Completed = 3,
+		Calibrate = RadiometerReading,
 	}
 }

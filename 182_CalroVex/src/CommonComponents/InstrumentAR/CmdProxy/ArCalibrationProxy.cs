@@ -32,7 +32,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
         {
             if (!arInstr.IsOnline)
             {
-                InstrControlNotify.PostForbiddenAbort(PyNotifyInstr.NotOnlineCalAborted, null);
+                InstrControlNotify.PostForbiddenAbort(PyNotifyInstr.InstrumentOffline, null);
                 return false;
             }
 
@@ -44,29 +44,29 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
             bool? runResult = false;
 
             // cal.11935 - pass the warning message to notification center for warning
-            if (calType != RheometerCalType.UnconstrainedInertia)
+            if (calType != RheometerCalType.INSTR_INERTIA)
             {
                 // CalibrationAge returns Int32.MaxValue only when no calibration date exists, so
                 // this means the instrument inertia has never been calibrated, not that it is old.
-                int age = CalibrationAge(RheometerCalType.UnconstrainedInertia);
+                int age = CalibrationAge(RheometerCalType.INSTR_INERTIA);
                 if (age == Int32.MaxValue)
                 {
-                    InstrControlNotify.PostForbiddenAbort(PyNotifyInstr.InertiaNotCalibrated, null);
+                    InstrControlNotify.PostForbiddenAbort(PyNotifyInstr.InstrumentCalMissing, null);
                     return false;
                 }
             }
 
             GeometryCalibrationHandler cal = new GeometryCalibrationHandler(arInstr);
             // check the type of calibration and execute the correct method
-            if (calType == RheometerCalType.Inertia)
+            if (calType == RheometerCalType.GEOM_INERTIA)
             {
                 runResult = cal.RunRotationalInertia();
             }
-            else if (calType == RheometerCalType.Friction)
+            else if (calType == RheometerCalType.GEOM_FRICTION)
             {
                 runResult = cal.RunFriction();
             }
-            else if (calType == RheometerCalType.RotationalMapping)
+            else if (calType == RheometerCalType.GEOM_ROTMAP)
             {
                 // For rotational mapping, obj must be a two-element array of mapping method and
                 // iteration count. Any other shape leaves runResult false and posts the
@@ -92,14 +92,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
                     }
                 }
             }
-            else if (calType == RheometerCalType.UnconstrainedInertia)
+            else if (calType == RheometerCalType.INSTR_INERTIA)
             {
                 runResult = cal.RunInstrumentInertia();
             }
 
             // A null result from the handler counts as failure, the same as false.
             if (!runResult.GetValueOrDefault())
-                InstrControlNotify.PostErrorAbort(PyNotifyInstr.CalAbortedUnkReason, null);
+                InstrControlNotify.PostErrorAbort(PyNotifyInstr.InstrumentCalError, null);
 
             return runResult.GetValueOrDefault();
         }
@@ -126,11 +126,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
         {
             switch (calType)
             {
-                case RheometerCalType.UnconstrainedInertia:
+                case RheometerCalType.INSTR_INERTIA:
                     return GetInstrumentInertiaDisplayValue();
-                case RheometerCalType.Inertia:
+                case RheometerCalType.GEOM_INERTIA:
                     return GetCalibrationValue(ArGeometryCalibrationState.Inertia);
-                case RheometerCalType.Friction:
+                case RheometerCalType.GEOM_FRICTION:
                     return GetCalibrationValue(ArGeometryCalibrationState.BearingFriction);
             }
             return 0;
@@ -164,13 +164,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
 
             switch (calType)
             {
-                case RheometerCalType.Friction:
+                case RheometerCalType.GEOM_FRICTION:
                     calDate = GeomCalDatetime(ArGeometryCalibrationState.BearingFriction);
                     break;
-                case RheometerCalType.Inertia:
+                case RheometerCalType.GEOM_INERTIA:
                     calDate = GeomCalDatetime(ArGeometryCalibrationState.Inertia);
                     break;
-                case RheometerCalType.RotationalMapping:
+                case RheometerCalType.GEOM_ROTMAP:
                     if (arInstr.IsConnected)
                     {
                         RotationalMappingHandler rotMapHandler = arInstr.GetHandler("ARRotationalMapping") as RotationalMappingHandler;
@@ -186,7 +186,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
                         calDate = rotMapHandler.LastMappingDate;
                     }
                     break;
-                case RheometerCalType.UnconstrainedInertia:
+                case RheometerCalType.INSTR_INERTIA:
                     calDate = InstrumentSettings.InstrumentInertiaCalibrationDate;
                     break;
             }

@@ -818,6 +818,31 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
             return NotifyNotSupported("UnloadReference");
         }
 
+        public object GetCalibrationForm(string calFormName)
+        {
+            NotifyNotSupported("GetCalibrationForm");
+            return null;
+        }
+
+        public MotorCmdMode MotorStatus
+        {
+            get
+            {
+                NotifyNotSupported("MotorStatus");
+                return MotorCmdMode.Invalid;
+            }
+        }
+
+        public bool SetAutoTension(double force, double sensitivity, double maxUp, double maxDown, int options)
+        {
+            return NotifyNotSupported("SetAutoTension");
+        }
+
+        public bool SetAutoTension(double force, double sensitivity = double.NaN)
+        {
+            return NotifyNotSupported("SetAutoTension");
+        }
+
         #endregion Support methods provided but notify not supported
 
         private bool NotifyNotSupported(string feature)

@@ -35,7 +35,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
 
         internal bool? RunRotationalInertia()
         {
-            calType = RheometerCalType.GeometryInertia;
+            calType = RheometerCalType.GEOM_INERTIA;
 
             // The handler is looked up by name and cast with "as"; a name that does not match the
             // registered handler type leaves it null and the next line throws.
@@ -69,7 +69,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
 
         internal bool? RunFriction()
         {
-            calType = RheometerCalType.Friction;
+            calType = RheometerCalType.GEOM_FRICTION;
 
             BearingFrictionCalibrationHandler fric = arInstrument.GetHandler("ARBearingFrictionCorrection") as BearingFrictionCalibrationHandler;
 
@@ -91,7 +91,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
 
         internal bool? RunRotationalMapping(BearingMappingType mapType, int iterationCount)
         {
-            calType = RheometerCalType.RotationalMapping;
+            calType = RheometerCalType.GEOM_ROTMAP;
 
             RotationalMappingHandler rmh = arInstrument.GetHandler("ARRotationalMapping") as RotationalMappingHandler;
 
@@ -118,7 +118,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
 
         internal bool? RunInstrumentInertia()
         {
-            calType = RheometerCalType.InstrumentInertia;
+            calType = RheometerCalType.INSTR_INERTIA;
 
             InstrumentInertiaCalibrationHandler iih = arInstrument.GetHandler("ARCalibrateInstrumentInertia") as InstrumentInertiaCalibrationHandler;
          

@@ -33,7 +33,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             get { return this._pointCount; }
             set
             {
-                value.ForMinimum(1, null);
+                CheckParameter.ForMinimum(value, 1, null);
                 this._pointCount = value;
             }
         }
@@ -43,7 +43,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             get { return this._fullPointCount; }
             set
             {
-                value.ForMinimum(1, null);
+                CheckParameter.ForMinimum(value, 1, null);
                 this._fullPointCount = value;
             }
         }
@@ -107,7 +107,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         /// </summary>
         public static int CountFromIncrement(double startValue, double endValue, double increment)
         {
-            if (increment.IsValueZero() || double.IsNaN(increment))
+            if (DoubleRange.IsValueZero(increment) || double.IsNaN(increment))
             {
                 return 2;
             }
@@ -136,7 +136,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             {
                 // Ranges with both ends negative run on their absolute values and are negated only
                 // when allowed; otherwise they return NaN.
-                if (startValue.ValueLessThan(0.0) && endValue.ValueLessThan(0.0))
+                if (DoubleRange.ValueLessThan(startValue, 0.0) && DoubleRange.ValueLessThan(endValue, 0.0))
                 {
                     if (allowReverseLogRamp)
                     {

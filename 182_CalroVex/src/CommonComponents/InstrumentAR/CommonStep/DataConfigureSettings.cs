@@ -115,5 +115,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 		/// Max setting allowed
 		/// </summary>
 		MaxSetting = GTCirculatorTemperature,
+		None = 0,
 	}
 }

@@ -603,7 +603,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         /// </summary>
         public bool HasStepEnded
         {
-            get { return this.terminationChecker.TerminationReason != StepTerminationReason.NotTerminated; }
+            get { return this.terminationChecker.TerminationReason != StepTerminationReason.Not; }
         }
 
         /// <summary>
@@ -1282,7 +1282,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                             this.TerminationReasonActualCommsError = this.InjectedCommsError;
 
                             this.AddResultsLogRecord(
-                                ResultsLog.ResultsLogItemType.Error,
+                                ResultsLogItemType.Error,
                                 this.InjectedCommsError.ErrorCode,
                                 this.InjectedCommsError.DisplayText);
                         }
@@ -1296,7 +1296,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                         this.Instrument.NotifyCommsFailure(error);
 
                         this.AddResultsLogRecord(
-                            ResultsLog.ResultsLogItemType.Error, 
+                            ResultsLogItemType.Error, 
                             error.ErrorCode,
                             error.DisplayText);
                     }
@@ -1313,7 +1313,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                         this.TerminationReasonActualCommsError = this.InjectedCommsError;
 
                         this.AddResultsLogRecord(
-                            ResultsLog.ResultsLogItemType.Error,
+                            ResultsLogItemType.Error,
                             this.InjectedCommsError.ErrorCode,
                             this.InjectedCommsError.DisplayText);
                     }
@@ -1335,7 +1335,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         /// <param name="messageCode">Comms error code.</param>
         /// <param name="message">message text from data document.</param>
         public void AddResultsLogRecord(
-            ResultsLog.ResultsLogItemType itemType,
+            ResultsLogItemType itemType,
             ushort messageCode,
             string message)
         {
@@ -1348,7 +1348,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 
                 if (document != null)
                 {
-                    document.AddResultsLogRecord(itemType, messageCode, message);
+                    document.AddResultsLogRecord(itemType, messageCode, message, this.Name);
                 }
             }
         }
@@ -2410,6 +2410,18 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         }
 
         /// <summary>
+        /// Creates the results with the specified name, procedure type and ramp type, with all of the
+        /// standard variables and the accessory variables for the run.
+        /// </summary>
+        /// <param name="name">Results zone name</param>
+        /// <param name="procedureType">Results.ProcedureType.</param>
+        /// <param name="rampType">Results.RampType.</param>
+        protected void AddResults(string name, ProcedureType procedureType, int rampType)
+        {
+            this.AddResults(name, procedureType, rampType, CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.Yes, true);
+        }
+
+        /// <summary>
         /// Gets the value to set for RampType in "AddResults" calls.
         /// Descendants can override to have a different value.
         /// </summary>
@@ -2634,7 +2646,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                 Image storedImage;
                 // The image is converted to grayscale only for images captured live. Images loaded
                 // from file are stored as they are.
-                if (imageStoreFormat == ExperimentImageStoreFormat.Grayscale && loadedFromFile == false)
+                if (imageStoreFormat == ExperimentImageStoreFormat.GreyScale8Bit && loadedFromFile == false)
                 {
                     storedImage = BitmapManipulator.ConvertToGrayScale(image as Bitmap, true);
                 }
@@ -2653,7 +2665,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                 for (int index = pointNumber; index < count; index++)
                 {
                     Attachment attachment = ImageHelper.MakeAttachment(
-                        storedImage, imageFormat, imageStoreFormat == ExperimentImageStoreFormat.Grayscale);
+                        storedImage, imageFormat, imageStoreFormat == ExperimentImageStoreFormat.GreyScale8Bit);
                     results.AddPointAttachment(pointNumber, attachment);
                 }
 

@@ -173,7 +173,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 			if (Step != null && !Step.IsFirstRepeat)
 			{
 				Guid variableId = Step.StepRepeatVariableId;
-				if (Step.StepRepeatOperatorType != RepeatOperatorType.NoRepeat &&
+				if (Step.StepRepeatOperatorType != StepRepeatOperator.None &&
 					variableId == RheologyVariableConstants.ProcedureTemperature)
 				{
 					inherit = TemperatureInherit.EnterValue;
@@ -301,7 +301,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 					if (Step.StepRepeatEnabled && // repeat on
 						Step.StepRepeatCount > 1 && // more than 1 repeat
 						Step.StepRepeatVariableId == RheologyVariableConstants.ProcedureTemperature && // repeat is on right temperature
-						Step.StepRepeatOperatorType != RepeatOperatorType.NoRepeat)// and a real repeat is on
+						Step.StepRepeatOperatorType != StepRepeatOperator.None)// and a real repeat is on
 					{
 						var repeat = new StepRepeat(Step);
 						var repeatValue = repeat.GetRepeatValueToApply();

@@ -37,11 +37,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning {
         public MicroscopeLimits(IProcedure step) : base(step) {
             AddLimits(
                 ArLimitId.MicroscopeFrameRate,
-                (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr),
+                (uint)(LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr),
                 ArLimits.MicroscopeFrameRateLimits);
             AddLimits(
                 ArLimitId.MicroscopeProcedureExposureTime,
-                (uint)(LimitsFlags.HiErr | LimitsFlags.LoErr),
+                (uint)(LimitsRecord.LimitsFlags.HiErr | LimitsRecord.LimitsFlags.LoErr),
                 ArLimits.MicroscopeExposureTimeLimits);
             // Called at construction so the exposure maximum reflects the current frame rate
             // before the first scalar change arrives.

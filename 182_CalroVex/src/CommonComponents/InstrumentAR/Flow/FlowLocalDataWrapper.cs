@@ -116,7 +116,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
 
         public override DataConfigureSettings DataFlags
         {
-            get { return DataConfigureSettings.GTNormalOnly; }
+            // The standard point values followed by the four local temperatures, as laid out in _values.
+            get { return DataConfigureSettings.PtAll |
+                         DataConfigureSettings.GTUppHeatSinkTemperature |
+                         DataConfigureSettings.GTLppHeatSinkTemperature |
+                         DataConfigureSettings.GTCirculatorSetTemperature |
+                         DataConfigureSettings.GTCirculatorTemperature; }
         }
 
         public override double GetValue(int index)

@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
                                     LastDataPointTime = ptData.GetValue(0);
                                 }
                                 if (Step.CheckStepEnded(
-                                      (pointStored ? TerminationValue.Yes : TerminationValue.No),
+                                      (pointStored ? TerminationValue.FromMatrix : TerminationValue.FromInstrument),
                                       StepTerminationTypes.All,
                                       DataStore.ResultsZone.Matrix))
                                 {

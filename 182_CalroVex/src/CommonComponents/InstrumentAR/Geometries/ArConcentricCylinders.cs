@@ -73,6 +73,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             Din,
             Recessed,
             Vane,
+            Standard = Din,
         }
 
         protected enum ConcentricCylindersMaterial
@@ -242,13 +243,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                 switch (LocalBobType)
                 {
                     case ArBobType.Recessed:
-                        return CommonBobType.ConcentricCylindersRecessedEndBob;
+                        return CommonBobType.RecessedEnd;
 
                     case ArBobType.Vane:
-                        return CommonBobType.ConcentricCylindersVaneBob;
+                        return CommonBobType.Vane;
                 }
 
-                return CommonBobType.ConcentricCylindersDINBob;
+                return CommonBobType.DIN;
             }
         }
 

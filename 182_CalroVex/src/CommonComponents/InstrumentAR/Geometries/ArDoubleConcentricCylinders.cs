@@ -429,8 +429,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                 var geometryDimensionInformation = new List<GeometryDimensionInformation>
                 {
                     GeometryDimensionInformation.CreateString(
-                        scalarName: ARScalarIds.ARConcentricCylindersBobType,
-                        rootElement: Geometry.ConcentricCylindersBobType)
+                        scalarId: ARScalarIds.ARConcentricCylindersBobType,
+                        dataExportField: Geometry.ConcentricCylindersBobType)
                 };
 
                 geometryDimensionInformation.AddRange(base.DimensionScalars);
@@ -439,14 +439,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                 {
                     GeometryDimensionInformation.CreateString(MaterialDefinition.ScalarId,
                         Resources.BobMaterial,
-                        rootElement: Geometry.BobMaterial),
+                        dataExportField: Geometry.BobMaterial),
                     GeometryDimensionInformation.CreateString(GeometryEnvironmentalSystemDefinition.ScalarId,
                         Resources.EnvironmentalSystem,
-                        rootElement: Geometry.EnvironmentalSystem),
+                        dataExportField: Geometry.EnvironmentalSystem),
                     GeometryDimensionInformation.CreateString(SurfaceFinishDefinition.ScalarId,
-                        rootElement: Geometry.SurfaceFinish),
+                        dataExportField: Geometry.SurfaceFinish),
                     GeometryDimensionInformation.CreateString(ScalarIds.SerialNumber,
-                        rootElement: Geometry.SerialNumber)
+                        dataExportField: Geometry.SerialNumber)
                 });
                 return geometryDimensionInformation;
             }

@@ -92,14 +92,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             }
         }
 
-        public override CalroVex.CommonComponents.RheologyGeneral.Geometries.GeometryEnvironmentalSystem
-            GeometryEnvironmentalSystem
+        public override int GeometryEnvironmentalSystem
         {
             get
             {
                 lock (key)
                 {
-                    return (GeometryEnvironmentalSystem)GetMiscellaneous(GeometryEnvironmentalSystemDefinition
+                    return (int)GetMiscellaneous(GeometryEnvironmentalSystemDefinition
                         .ScalarId);
                 }
             }
@@ -119,14 +118,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         public override GeometryParameterDefinition GeometryEnvironmentalSystemDefinition =>
             GeometryArHelper.ExtensionalEnvironmentalSystemDefinition;
 
-        public override CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentEnvironmentalSystem
-            InstrumentEnvironmentalSystem
+        public override int InstrumentEnvironmentalSystem
         {
             get
             {
                 lock (key)
                 {
-                    return GeometryArHelper.ConvertExtensionalGeometryToInstrumentEnvironmentalSystem(
+                    return (int)GeometryArHelper.ConvertExtensionalGeometryToInstrumentEnvironmentalSystem(
                         GeometryEnvironmentalSystem);
                 }
             }
@@ -196,7 +194,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             // The false argument is passed here, while the read path calls the same helper without
             // it.
             GeometryArHelper.AddArGeometryScalars(this, false);
-            GeometryEnvironmentalSystem = GeometryEnvironmentalSystem.None;
+            GeometryEnvironmentalSystem = 0;
             SetShowDefaults();
         }
 

@@ -22,5 +22,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 		FrictionAdjustment = 16,
 
 		LinearCompliance = 32,
+		Friction = BearingFriction,
 	}
 }

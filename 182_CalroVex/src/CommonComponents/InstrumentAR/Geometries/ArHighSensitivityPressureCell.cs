@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         public override string XAMLFileNameExperiment => "ARGeometry-HighSensitivityPressureCell";
         public override string XAMLFileNameGeometry => "ARGeometry-HighSensitivityPressureCell";
 
-        protected override CommonBobType BobType => CommonBobType.HighPressureCell;
+        protected override CommonBobType BobType => CommonBobType.Other;
 
 
         public override bool AllowControlNormalForce => true;

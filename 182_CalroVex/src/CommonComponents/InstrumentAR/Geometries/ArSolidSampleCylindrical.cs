@@ -96,16 +96,16 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                 // 2L/(πr⁴); with the defaults, 0.05 / (π · 3.906e-11) ≈ 4.07e8, giving a stress
                 // constant of about 4.07e7.
                 var volG = 2 * length / (Math.PI * radius * radius * radius * radius);
-                ((SuperValue)factors[StrainConstant]).SetValue(strainConstant);
-                ((SuperValue)factors[StressConstant]).SetValue(strainConstant * volG);
+                ((SuperValue)factors[RheologyGeneral.RheologyScalarIds.StrainConstant]).SetValue(strainConstant);
+                ((SuperValue)factors[RheologyGeneral.RheologyScalarIds.StressConstant]).SetValue(strainConstant * volG);
             }
             else
             {
-                ((SuperValue)factors[StrainConstant]).SetValue(double.NaN);
-                ((SuperValue)factors[StressConstant]).SetValue(double.NaN);
+                ((SuperValue)factors[RheologyGeneral.RheologyScalarIds.StrainConstant]).SetValue(double.NaN);
+                ((SuperValue)factors[RheologyGeneral.RheologyScalarIds.StressConstant]).SetValue(double.NaN);
             }
 
-            ((SuperValue)factors[FluidDensityFactor]).SetValue(Math.PI * radius * radius * radius * radius * length / 4);
+            ((SuperValue)factors[RheologyGeneral.RheologyScalarIds.FluidDensityFactor]).SetValue(Math.PI * radius * radius * radius * radius * length / 4);
             return factors;
         }
 

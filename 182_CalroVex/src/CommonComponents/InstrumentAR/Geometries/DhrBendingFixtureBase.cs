@@ -133,7 +133,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
       this.SetShowDefaults();
     }
 
-    protected void SetShowDefaults() => GeometryArHelper.SetShowDefaultsLinearGeometry((IGeometry) this, true, true);
+    protected void SetShowDefaults() => GeometryArHelper.SetShowDefaultsLinearGeometry((RheologyGeometry) this, true, true);
 
     protected override void UpdateShowDefaults()
     {

@@ -736,7 +736,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             return geometry is ArSubmersionClamps;
         }
 
-        public static bool IsBendingGeometry( RheologyGeometry geometry )
+        public static bool IsBendingGeometry( this RheologyGeometry geometry )
         {
             return geometry is DhrThreePointBendingFixture || geometry is DhrMixedClampBendingFixture ||
                    geometry is DhrClampedBendingFixture || geometry is DhrTensionOrCompressionFixture;
@@ -1208,7 +1208,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// <summary>
         /// Linear means both rotational constants are NaN; DMA fixtures are excluded even then.
         /// </summary>
-        public static bool GetIsLinearGeometry(RheologyGeometry geometry)
+        public static bool GetIsLinearGeometry(this RheologyGeometry geometry)
         {
             return geometry != null && Double.IsNaN(geometry.StressConstant) && Double.IsNaN(geometry.StrainConstant) &&
                    !(geometry.Type == GeometryType.DmaFixture);

@@ -11,5 +11,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 		Single,
 		
 		Dual,
+		OnePoint = Single,
+		TwoPoint = Dual,
 	}
 }

@@ -5,7 +5,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.GeometrySupport
 	/// <summary>
 	/// sample load handler interface.
 	/// </summary>
-	public interface ISubmersionClampsSampleLoadHandler : IActivityHandler
+	public interface ISubmersionClampsSampleLoadHandler : InstrumentAR.IActivityHandler
 	{
 		/// <summary>
 		/// Gets or sets the state.

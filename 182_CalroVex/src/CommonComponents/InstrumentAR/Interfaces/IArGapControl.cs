@@ -9,6 +9,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Interfaces
 	/// </summary>
 	public interface IArGapControl : IArControlBase
 	{
+		void StartRefresh();
+		void StopRefresh();
+
 		/// <summary>
 		/// Occurs when the gap has changed.
 		/// </summary>

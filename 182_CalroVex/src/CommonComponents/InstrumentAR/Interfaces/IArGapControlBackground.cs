@@ -22,7 +22,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Interfaces
         /// The gap change limits are split into down and up, so each direction of travel can be
         /// bounded on its own while the force is held.
         /// </summary>
-        ActualCommsError SendNormalForceControl(AutoTensionMode mode, TensionOrCompression tensionOrCompression, double normalForce, double normalForceTolerance, double gapChangeLimitDown, double gapChangeLimitUp, ControlNormalForceOptions options, CommsRequestFlags flags);
+        ActualCommsError SendNormalForceControl(AutoTensionMode mode, TensionOrCompression tensionOrCompression, double normalForce, double normalForceTolerance, double gapChangeLimitDown, double gapChangeLimitUp, ControlNormalForceOptions options, CommsRequestFlags flags = CommsRequestFlags.None);
 
         CommsReply<GapValue> ReadGap();
         CommsReply<GapValue> ReadGap(CommsRequestFlags flags);
@@ -31,7 +31,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Interfaces
         /// command string.
         /// </summary>
         CommsReply<GapValue> ReadGap(string gapCommand, CommsRequestFlags flags);
-        ActualCommsError SendGap(double gap, CommsRequestFlags flags);
+        ActualCommsError SendGap(double gap, CommsRequestFlags flags = CommsRequestFlags.None);
         /// <summary>
         /// The parameters are passed by ref, so the implementation can write back into the caller's
         /// copy; read them again after the call instead of trusting the values sent in.

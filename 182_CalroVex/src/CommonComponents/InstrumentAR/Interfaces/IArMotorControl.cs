@@ -11,6 +11,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Interfaces
         event EventHandler SpindleLockedChanged;
         event EventHandler MotorCommandSent;
 
+        void StartRefresh();
+        void StopRefresh();
+
         bool SpindleLocked { get; set; }
 
         double CurrentTorque { get; }

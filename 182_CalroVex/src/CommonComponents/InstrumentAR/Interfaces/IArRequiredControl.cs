@@ -8,6 +8,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Interfaces
     /// </summary>
     public interface IArRequiredControl : IArControlBase
     {
+        void StartRefresh();
+        void StopRefresh();
+
         event EventHandler<OvenStateEventArgs> OvenStateChanged;
 
 		OvenState OvenStatus { get; }

@@ -13,6 +13,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Interfaces
         WaitingForTemperature,
         InTolerance,
         WaitingForSoakTime,
+        Equilibrated = InTolerance,
+        IsSetting = SettingTemperature,
+        Failed,
+        Unknown,
     }
 
     public interface IArTemperatureControlMonitor

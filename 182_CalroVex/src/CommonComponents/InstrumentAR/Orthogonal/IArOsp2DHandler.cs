@@ -10,7 +10,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Orthogonal
 	{
 		Displacement,
 		Strain,
-		StrainPercent
+		StrainPercent,
+		ShearStrain = Strain,
+		PercentShear = StrainPercent,
 	}
 
 	public enum OspFrequencyRampTypeEntered

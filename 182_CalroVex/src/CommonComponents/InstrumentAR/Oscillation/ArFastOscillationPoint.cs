@@ -607,7 +607,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             }
 
                             // Read Diagnostic Data for upper heat sink temperature
-                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.UppHeatSinkTemperature) != DiagnosticSignals.NoSignals && !ThreadCloseRequested)
+                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.UppHeatSinkTemperature) != DiagnosticSignals.None && !ThreadCloseRequested)
                             {
                                 _lastFailReason = _valueComms.Request("UNIRD 262203");
                                 if (_lastFailReason.IsNoError)
@@ -617,7 +617,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             }
 
                             // Read Diagnostic Data for lower heat sink temperature
-                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.LppHeatSinkTemperature) != DiagnosticSignals.NoSignals && !ThreadCloseRequested)
+                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.LppHeatSinkTemperature) != DiagnosticSignals.None && !ThreadCloseRequested)
                             {
                                 _lastFailReason = _valueComms.Request("UNIRD 262205");
                                 if (_lastFailReason.IsNoError)
@@ -627,7 +627,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             }
 
                             // Read Diagnostic Data for circulator set point temperature
-                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.CirculatorSetTemperature) != DiagnosticSignals.NoSignals && !ThreadCloseRequested)
+                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.CirculatorSetTemperature) != DiagnosticSignals.None && !ThreadCloseRequested)
                             {
                                 _lastFailReason = _valueComms.Request("UNIRD 262344");
                                 if (_lastFailReason.IsNoError)
@@ -637,7 +637,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             }
 
                             // Read Diagnostic Data for circulator temperature
-                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.CirculatorTemperature) != DiagnosticSignals.NoSignals && !ThreadCloseRequested)
+                            if (_lastFailReason.IsNoError && (Step.DiagnosticSignals & DiagnosticSignals.CirculatorTemperature) != DiagnosticSignals.None && !ThreadCloseRequested)
                             {
                                 _lastFailReason = _valueComms.Request("UNIRD 262345");
                                 if (_lastFailReason.IsNoError)

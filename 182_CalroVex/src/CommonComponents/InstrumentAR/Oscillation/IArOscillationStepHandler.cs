@@ -58,7 +58,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
     {
         AxialDisplacement,
         AxialStrain,
-        AxialPercentStrain
+        AxialPercentStrain,
+        Displacement = AxialDisplacement,
+        Strain = AxialStrain,
+        PercentStrain = AxialPercentStrain,
+        ShearStrain = AxialStrain,
+        PercentShear = AxialPercentStrain,
     }
 
     /// <summary>

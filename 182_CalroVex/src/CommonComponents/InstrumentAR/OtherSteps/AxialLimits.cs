@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
         {
             // Registers the time limit first so UpdateAxialLimits has a limit to overwrite with
             // the value derived from speed.
-            AddLimits(GeneralLimitID.Time, 6, 60.0, 1000.0, 0.0, 1000.0, 0.0);
+            AddLimits(GeneralLimitID.Time, 6, new double[] { 60.0, 1000.0, 0.0, 1000.0, 0.0 });
 
             switch (step.InstrumentType)
             {

@@ -406,12 +406,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
       // one, as if the user had just edited them.
       ExtensionalStepScalarHandler handler = new ExtensionalStepScalarHandler(instrument.ProcedureScalarHandler);
       handler.ProcedureScalarChanged(procedure.ScalarPool.MainBucket,
-        RheologyScalarIds.ProcedureExtensionalControlledVariable);
-      handler.ProcedureScalarChanged(procedure.ScalarPool.MainBucket, RheologyScalarIds.ProcedureSolidDensity);
+        RheologyScalarIds.ProcedureExtensionalControlledVariable, 0);
+      handler.ProcedureScalarChanged(procedure.ScalarPool.MainBucket, RheologyScalarIds.ProcedureSolidDensity, 0);
       handler.ProcedureScalarChanged(procedure.ScalarPool.MainBucket,
-        ARScalarIds.ARProcedureExtensionalTerminationVariables);
+        ARScalarIds.ARProcedureExtensionalTerminationVariables, 0);
       handler.ProcedureScalarChanged(procedure.ScalarPool.MainBucket,
-        ARScalarIds.ARProcedureExtensionalEquilibriumVariables);
+        ARScalarIds.ARProcedureExtensionalEquilibriumVariables, 0);
     }
     #endregion // Public step methods
 

@@ -49,11 +49,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             var normalForceFactor = Step.ScalarPool[RheologyScalarIds.NormalForceFactor].GetDouble();
             // Converts the force limit into a stress limit, using the same factor the generator
             // divides stress by to get force.
-            SetLimit(PreshearStressLimitId, MaxLessThanEq, _axialForceMax * normalForceFactor);
+            SetLimit(PreshearStressLimitId, LimitCheck.HiError, _axialForceMax * normalForceFactor);
 
             var shearNormalStress = Step.ScalarPool[ARScalarIds.ArProcedurePowderPreShearStress].GetDouble();
             // Each shear normal stress must not exceed the preshear consolidation stress.
-            SetLimit(ShearStressLimitId, MaxLessThanEq, shearNormalStress);
+            SetLimit(ShearStressLimitId, LimitCheck.HiError, shearNormalStress);
         }
 
         protected override List<Guid> ScalarsToMonitor => Scalars;

@@ -1,4 +1,3 @@
-using Clojure.Service.Convert.Data;
 using System;
 using System.Collections.Generic;
 using System.IO;

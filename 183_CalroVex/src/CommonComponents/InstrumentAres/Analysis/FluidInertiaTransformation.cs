@@ -30,8 +30,8 @@ namespace CalroVex.CommonComponents.InstrumentAres.Analysis
         int iterations;
 
         public override string Type { get { return "FluidInertiaTransformation"; } }
-        public override string FileNameModifier { get { return CalroVex.Rheology.ARES.Common.InstrumentAres.Properties.Resources.FileNameModifierFluidInertia; } }
-        public override string TransformationName { get { return CalroVex.Rheology.ARES.Common.InstrumentAres.Properties.Resources.TransformationNameFluidInertia; } }
+        public override string FileNameModifier { get { return CalroVex.Rheology.ARES.InstrumentAresG3.Properties.Resources.FileNameModifierFluidInertia; } }
+        public override string TransformationName { get { return CalroVex.Rheology.ARES.InstrumentAresG3.Properties.Resources.TransformationNameFluidInertia; } }
 
         /// <summary>
         /// A step qualifies only if it is oscillatory, from an ARES G2 or G3, its geometry requests
@@ -227,9 +227,9 @@ namespace CalroVex.CommonComponents.InstrumentAres.Analysis
             double torque = System.Math.Sqrt((gPrime * gPrime) + (gDoublePrime * gDoublePrime)) * strain * strainConstant / stressConstant;
 
             matrix.SetValue(RheologyVariableConstants.RawPhaseTorque, pointNumber, angle,
-                ActivateColumn.OnlyDisplay, FromExperiment.NoButCanTransform);
+                ActivateColumn.UnActivateColumn, FromExperiment.No);
             matrix.SetValue(VariableConstants.OscillatoryTorque, pointNumber, torque,
-                ActivateColumn.OnlyDisplay, FromExperiment.NoButCanTransform);
+                ActivateColumn.UnActivateColumn, FromExperiment.No);
         }
 
         #region ISimplexClient Members

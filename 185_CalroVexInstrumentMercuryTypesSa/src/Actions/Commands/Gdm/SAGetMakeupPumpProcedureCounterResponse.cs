@@ -15,14 +15,20 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Gdm
             // parameterless constructor required by the command factory
         }
 
+        /// <summary>
+        /// The number of procedures the pump has run.
+        /// </summary>
+        public uint ProcedureWearCounter { get; private set; }
+
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {
             base.ReadFromBinary(reader, instrumentVersion);
+            ProcedureWearCounter = reader.ReadUInt32();
         }
 
         public override string ToString()
         {
-            return $"SAGetMakeupPumpProcedureCounterResponse: ";
+            return $"SAGetMakeupPumpProcedureCounterResponse: {ProcedureWearCounter}";
         }
 
         public override void CopyFrom(object o)
@@ -31,6 +37,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Gdm
             CheckParameter.ForNull(o);
             var castedO = o as SAGetMakeupPumpProcedureCounterResponse;
             CheckParameter.ForAsFailure(castedO);
+            ProcedureWearCounter = castedO.ProcedureWearCounter;
         }
 
         public override object Clone()

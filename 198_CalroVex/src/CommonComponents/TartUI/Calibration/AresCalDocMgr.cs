@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
         }
       }
       // CalDoc is setup based on instrument type ares and user level
-      if( App.UserLevel <= UserLevel.Dev )
+      if( App.UserLevel <= UserLevels.Dev )
       {
         if (((IInstrument)ares).IsMaster)
         {

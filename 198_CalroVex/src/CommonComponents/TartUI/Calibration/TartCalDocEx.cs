@@ -1,5 +1,6 @@
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using DMACommand = CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 
 namespace CalroVex.CommonComponents.TartUI.Calibration
 {
@@ -38,7 +39,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
                 // even when the base state did not change.
                 if (IsDMA)
                     DMAControl.LCDStatus = IsCalibrating ? 
-                        DMACommand.DMAStatus.Running : DMACommand.DMAStatus.Ready;
+                        DMACommand.DMAStatus.Running : DMACommand.DMAStatus.Idle;
             }
 		}
         /// <summary>

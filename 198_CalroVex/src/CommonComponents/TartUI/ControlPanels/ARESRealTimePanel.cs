@@ -82,7 +82,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
           {
             // A test can be changed mid-run only when both the user level check passes and the
             // current user holds the modify-running-method setting.
-            if (Instrument.UserLevel <= UserLevel.Supervisor)
+            if (Instrument.UserLevel <= UserLevels.Supervisor)
             {
                 if (MainApp.App.Guardian.CurrentUser.IsEnabled(CalroVex.Common.PublicInterfaces.Guardian.SettingConstants.ModifyRunningMethodSettingGuid))
                     paneIds.Add("DMA_TweakTest");
@@ -94,7 +94,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
             // tweak pane, whatever the user's rights.
             if (Instrument.MotorControl.ManualFlag)
                 paneIds.Add("ARESG2_Motor");
-            else if (Instrument.UserLevel <= UserLevel.Supervisor)
+            else if (Instrument.UserLevel <= UserLevels.Supervisor)
             {
                 if (MainApp.App.Guardian.CurrentUser.IsEnabled(CalroVex.Common.PublicInterfaces.Guardian.SettingConstants.ModifyRunningMethodSettingGuid))
                     paneIds.Add("ARESG2_TweakTest");

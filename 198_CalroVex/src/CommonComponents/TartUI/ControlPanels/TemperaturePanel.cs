@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
          OptionButton.Click += new EventHandler(OptionButton_Click);
          // The tag names the options page to open, built from the menu command and the panel name
          // with the menu parameter separator between them.
-         OptionButton.Tag = "ToolsOptions" + MenuItemWrapper.ParameterSeperator + TartUI.Options.AresMainOptions.PanelName;
+         OptionButton.Tag = "ToolsOptions" + MenuItemWrapper.ParameterSeperator + CalroVex.CommonComponents.TartUI.Options.AresMainOptions.PanelName;
          this.buttonToggleOvenLight.ToolTipText = Resources.LightOnOven;
          tempCntrl = instrument.TempControl;
 

@@ -116,17 +116,17 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration
         }
 
         /// <summary>
-        /// Calibrate and CalStart both report Calibrating, CalWaiting reports that a reference is
-        /// required, and every other state reports Ready.
+        /// Calibrate and CalStart both report Calibrating, CalWaiting reports Waiting (a reference is
+        /// required), and every other state reports Idle.
         /// </summary>
         protected void setLCDStatus(CalRunState runState)
         {
             if (runState == CalRunState.Calibrate || runState == CalRunState.CalStart)
                 PokeDMAStatus(DMAStatus.Calibrating);
             else if (runState == CalRunState.CalWaiting)
-                PokeDMAStatus(DMAStatus.CalRefRequired);
+                PokeDMAStatus(DMAStatus.Waiting);
             else
-                PokeDMAStatus(DMAStatus.Ready);
+                PokeDMAStatus(DMAStatus.Idle);
         }
         #endregion
         private void onParentChanged(object sender, EventArgs e)

@@ -60,7 +60,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration
 
             // Every status other than idle locks the sections, so any new status value also locks
             // them.
-            bool bLockFlag = (status != DMAStatus.DMAStatus_Idle);
+            bool bLockFlag = (status != DMAStatus.Idle);
 
             // The change can arrive off the UI thread. In that case each section gets its own
             // posted call, and this method returns before the locks are applied.

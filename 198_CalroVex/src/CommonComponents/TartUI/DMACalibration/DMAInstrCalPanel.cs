@@ -413,7 +413,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration {
             IDmaClamp clamp = new DMAClampGeometry();
             clamp.GeomSet = SimpleStepGeomSet.Auto;
             clamp.GeomType = SimpleStepGeomType.Dma;
-            clamp.GeomShape = DMAClampShape.Rectangle;
+            clamp.GeomShape = DMAClampShape.Rectangular;
             ((IGeometry)clamp).Name = "Phase Cal Clamp Name";
             return clamp;
         }

@@ -26,7 +26,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
     public class AresParameterViewSettings : AppViewSettingsBase
     {
         public AresParameterViewSettings()
-            : base(ObjectTypeIdsV.AresParameterViewSettings) {
+            : base((int)ObjectTypeIds.AresParameterViewSettings) {
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             // Writes only the object header and footer with type ID and version 1, and it must
             // stay matched with Read.
             lock (Key) {
-                return writer.WriteLegacyObjectHeaderAndFooterOnly(ObjectTypeId,
+                return CalroVex.Common.General.EAVDataFormat.Functions.WriteLegacyObjectHeaderAndFooterOnly(writer, ObjectTypeId,
                 Version, context);
             }
         }

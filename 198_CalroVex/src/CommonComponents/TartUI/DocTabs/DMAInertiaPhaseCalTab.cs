@@ -180,7 +180,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
 
 
         protected String formatDbl(double d) {
-            return DoubleFormatter.Format(d, DoubleFormatter.DoubleFormat.Significant);
+            return DoubleFormatter.Format(d, DoubleFormatter.DoubleFormat.Significant, 8, 4, false);
         }
 
         private void onCalValidationDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {

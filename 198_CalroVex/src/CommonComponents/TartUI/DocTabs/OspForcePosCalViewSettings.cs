@@ -12,7 +12,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
     public class OspForcePosCalViewSettings : CalDocTabSettings   
     {
         public OspForcePosCalViewSettings()
-            : base ( Utils.AppViewType.ForcePositionCalDisplay,ObjectTypeIds.ForcePositionCal )
+            : base ( Utils.AppViewType.ForcePositionCalDisplay,ObjectTypeIds.OspForcePosCalDocTab )
         {}
     }
 }

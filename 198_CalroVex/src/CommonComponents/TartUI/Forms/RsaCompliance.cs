@@ -14,6 +14,7 @@ namespace CalroVex.CommonComponents.TartUI.Forms
     using AresLink.TartDBWrapper;
     using AresLink.Toc09Def;
     using ISLCode;
+    using BaseOp = CalroVex.ISLCode.BaseOp;
    
     public class RsaCompliance : Form
     {

@@ -237,17 +237,17 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                 // DOUBLE and SINGLE values are written with 5 significant digits, so 3.14159265
                 // becomes 3.1416. UINT32 and UINT64 values are written as hex, so 255 becomes
                 // 0xFF. Any other storage type is written only as its type name.
-                if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.DOUBLE )
+                if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.Double )
                     sb.Append(((CalroVex.CommonComponents.General.SuperValue) sBase).GetNumericValue().ToString("G5"));
-                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.SINGLE )
+                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.Single )
                     sb.Append( ((CalroVex.CommonComponents.General.SuperValue)sBase).GetNumericValue().ToString( "G5" ) );
-                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.INT32 )
+                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.Int32 )
                     sb.Append(((CalroVex.CommonComponents.General.SuperValue)sBase).GetInt());
-                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.STRING )
+                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.String )
                     sb.Append(((CalroVex.CommonComponents.General.SuperValue) sBase).GetString());
-                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.UINT32 )
+                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.UInt32 )
                     sb.Append("0x" + ((CalroVex.CommonComponents.General.SuperValue)sBase).GetULong().ToString("X"));
-                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.UINT64 )
+                else if ( sBase.StorageType == CalroVex.CommonComponents.General.ValueStorageType.ULong )
                     sb.Append("0x" + ((CalroVex.CommonComponents.General.SuperValue)sBase).GetULong().ToString("X"));
                 else
                     sb.Append( " Other: " + sBase.StorageType.ToString() );

@@ -195,21 +195,21 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                                                                false);
                             break;
 
-                        case TartCast.SHORT:
-                        case TartCast.INT:
+                        case TartCast.INT16:
+                        case TartCast.INT32:
                             int ii = tv.GetInt();
                             // Signed values show decimal plus hex, for example 255 becomes "255 (
                             // 0xFF )".
                             s = ii.ToString() + " ( 0x" + ii.ToString("X") + " )";
                             break;
 
-                        case TartCast.USHORT:
-                        case TartCast.UINT:
+                        case TartCast.UINT16:
+                        case TartCast.UINT32:
                             uint uii = tv.GetUInt();
                             s = "0x" + uii.ToString("X");
                             break;
 
-                        case TartCast.STR:
+                        case TartCast.STRING:
                             s = tv.GetString();
                             break;
 

@@ -357,7 +357,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
 			ttList = toh.GetTables(tds);    // list of tables appropriate for this device
 			tempTblSetCombo.Items.Clear();
 			// address the resources by a reference to the master resource manager
-			System.Resources.ResourceManager rm = TartUI.Properties.Resources.ResourceManager;
+			System.Resources.ResourceManager rm = CalroVex.CommonComponents.TartUI.Properties.Resources.ResourceManager;
 			foreach (TempTableRev2Type t in ttList)    // list of strings for the combo box
 			{
 				// Table names come from resources keyed by the enum name; a missing key yields a

@@ -11,7 +11,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
     internal class DMAInstrHelper
     {
         /// <summary>
-        /// Reports the chiller attached to the DMA controller, or NONE when the instrument has no
+        /// Reports the chiller attached to the DMA controller, or None when the instrument has no
         /// DMA controller.
         /// </summary>
         internal static DMAChillerAccessory ChillerType
@@ -19,14 +19,14 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
             get
             {
                 AresG2Instrument instrument = ((IHasInstrument)MainApp.App).Instrument as AresG2Instrument;
-                DMAController dmaCntrl = instrument.DMAControl;
-                return dmaCntrl != null ? dmaCntrl.ChillerDevice : DMAChillerAccessory.NONE;
+                InstrumentAresG2.DMACommand.IDMAControl dmaCntrl = instrument.DMAControl;
+                return dmaCntrl != null ? dmaCntrl.ChillerDevice : DMAChillerAccessory.None;
             }
         }
 
         /// <summary>
         /// True only when the fitted chiller is the GCA accessory; every other value, including
-        /// NONE, gives false.
+        /// None, gives false.
         /// </summary>
         internal static bool IsGCA
         {

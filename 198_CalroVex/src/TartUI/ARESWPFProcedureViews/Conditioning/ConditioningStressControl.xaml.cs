@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
 {
@@ -79,7 +80,7 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
                 {
                     // First throws if no string property carries the creep file path scalar id; on
                     // cancel the stored path is left unchanged.
-                    ViewModel.StringProperties.Where(p => p.ScalarReference.VariableId == TartScalarIds.ProcedureCreepFilePath).First().Value = dlgResult.returnValue;
+                    ViewModel.StringProperties.Where(p => p.ScalarReference.VariableId == TartScalarIds.ProcedureCreepFilePath).First().Value = dlgResult.result;
                 }
             }
         }

@@ -41,7 +41,7 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Oscillation
 		/// </summary>
 		public override string GetThumbnailText()
 		{
-			ThumbBuilder tb = new ThumbBuilder(ViewModel);
+			ThumbBuilder tb = new ThumbBuilder(ViewModel, ", ");
 			return new StringBuilder()
 				.Append(tb.FormatScalar("ProcedureTemperature"))
 				.Append(tb.Separator)

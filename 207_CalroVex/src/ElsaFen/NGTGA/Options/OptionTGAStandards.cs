@@ -142,7 +142,7 @@ namespace CalroVex.ElsaFen.NGTGA.Options
 			// Update data display.
 
 			bool isUser = isUserRow(ssi);
-			standardsGrid[iName, iRow].Value = ssi.NameID.GetInstString(null);
+			standardsGrid[iName, iRow].Value = iiAccessor.GetInstString(ssi.NameID, null);
 			standardsGrid[iName, iRow].Style.Font = isUser ? boldFont : defFont;
 			// onAddStandard passes false and sets the name cell's ReadOnly itself.
 			if(setReadOnly)

@@ -4,7 +4,6 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.RheologyGeneral;
 
-using ISLCode;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG2.ProcPoints

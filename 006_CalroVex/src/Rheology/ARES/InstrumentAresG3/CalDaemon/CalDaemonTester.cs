@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 using CalroVex.CommonComponents.InstrumentAresG3.CalDaemon;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.Rheology.ARES.TartDBWrapperG3.SuperTartExtensions;
 using CalroVex.Utils;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon

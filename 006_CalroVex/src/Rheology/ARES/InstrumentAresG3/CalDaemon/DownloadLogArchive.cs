@@ -20,7 +20,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
     {
         public static void Download()
         {
-            FileIdent lastLogArchive = FileIdent.GzLogArchive;
+            FileIdent lastLogArchive = FileIdent.FW_LOG_ARCHIVE;
             string logArchiveExt = "gz";
 
             IAresG3Instrument instrument = (MainApp.App as IHasInstrument).Instrument as IAresG3Instrument;

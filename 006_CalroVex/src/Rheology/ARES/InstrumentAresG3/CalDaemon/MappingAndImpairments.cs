@@ -92,7 +92,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
             // downloaded file.
             if(currCalStatus == Done)
             {
-                WriteRadFileEx(FileIdent.EncoderMap, "ImpairmentsMapping");
+                WriteRadFileEx(FileIdent.ENCODER_MAP, "ImpairmentsMapping");
             }
 
         }

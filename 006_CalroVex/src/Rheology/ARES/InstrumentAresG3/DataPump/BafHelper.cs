@@ -1,7 +1,6 @@
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.InstrumentAresGeneral;
 using CalroVex.CommonComponents.Variables;
 using System.Collections.Generic;
 using System.IO;

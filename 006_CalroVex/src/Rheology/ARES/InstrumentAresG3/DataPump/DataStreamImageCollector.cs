@@ -135,7 +135,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             // Holds one pending zone; a write made while it is full is discarded, so a reader that
             // falls behind sees the older zone rather than the newest.
             IChannel<(int zoneIndex, double? imageCaptureInterval)> zoneDataChannel =
-                Channel.CreateBuffered<(int, double?)>(1, BufferFullBehavior.DiscardNewDataWrittenToBuffer);
+                Channel.CreateBuffered<(int, double?)>(1, BufferFullBehavior.DropNewest);
             try
             {
                 (bool cancelled, Stopwatch localExperimentExecutionTimeStopwatch) =

@@ -429,11 +429,11 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     }
 
                     // Figure out transactions
-                    if((record.RecordType == IdentType.data || record.RecordType == IdentType.eventt) && !_transactionInfo[currentManagedThreadId].TransactionInProgress)  
+                    if((record.RecordType == IdentType.Data || record.RecordType == IdentType.Event) && !_transactionInfo[currentManagedThreadId].TransactionInProgress)  
                     {
                         StartTransaction(resultsFile, $"Record type is {record.RecordType}");
                     }
-                    if((record.RecordType != IdentType.data && record.RecordType != IdentType.eventt) && _transactionInfo[currentManagedThreadId].TransactionInProgress)
+                    if((record.RecordType != IdentType.Data && record.RecordType != IdentType.Event) && _transactionInfo[currentManagedThreadId].TransactionInProgress)
                     {
                         EndTransaction($"Record type is {record.RecordType}");
                     }
@@ -580,8 +580,8 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             var recordType = record.RecordType;
             switch (recordType)
             {
-                case IdentType.data:
-                case IdentType.eventt:
+                case IdentType.Data:
+                case IdentType.Event:
                     bool result = AddRecord(record, nextDataRecordIsFirstPoint, currentZone, currentZone.ResultsZone, tartDB, tartNotify, dataPointImageRetriever, pointDataSink, channelId, creepState);
 
                     // The first-point flag is cleared after the first data or event record of a
@@ -596,7 +596,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     if(result)
                         FireAnalysisEvent(resultsFile, ref currentZone, channelId, tartNotify);
                     break;
-                case IdentType.end:
+                case IdentType.EndZone:
                     tartNotify.Notify(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, TartInstrError.DataDebugMsg, $"Channel {channelId} process EndZone");
 
                     HandleEndZoneAnalysis(resultsFile, ref currentZone, channelId, tartNotify);
@@ -605,11 +605,11 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     fileState = RemoteFileState.ClosedAndZoneFinished;
                     dataStreamRecordProcessorStateRecorder.UpdateDataStreamRecordProcessorState(DataStreamRecordProcessorState.Done);
                     break;
-                case IdentType.start:
+                case IdentType.StartZone:
                     
                     tartNotify.Notify(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, TartInstrError.DataDebugMsg, $"Channel {channelId} process StartZone");
                     break;
-                case IdentType.zone:
+                case IdentType.Zone:
                     
                     tartNotify.Notify(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, TartInstrError.DataDebugMsg, $"Channel {channelId} process Zone");
 
@@ -630,10 +630,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
         {
             switch (record.RecordType)
             {
-                case IdentType.data:
+                case IdentType.Data:
                     AddDataRecord(record, isFirstPoint, zone, resultsZone, dataPointImageRetriever, tartNotify, pointDataSink, creepState);
                     return false;
-                case IdentType.eventt:
+                case IdentType.Event:
                     return AddEventRecord(record, zone, resultsZone, tartDB, tartNotify, channelId);
                 default:
                     return false;
@@ -660,7 +660,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             uint waveFlags = 0; // used to determine if it is shear, linear, or osp
 
             rm.AddVariable(AresG3Variables.GetVariable(AresG3VariableIndex.Time), ValueStorageType.Float);
-            rm.AddVariable(RheologyVariableConstants.ZonePointIndex, ValueStorageType.Integer);
+            rm.AddVariable(RheologyVariableConstants.ZonePointIndex, ValueStorageType.Int);
 
             var remapMode = RemapMode.None;
             var procType = resultsZone.ProcedureType;
@@ -722,7 +722,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     sizeInBytes = elementCount * tartDB.GetObjSize(tocDef);
 
                     var varGuid = AresG3Variables.IsAresVariable(tocDefInt) ? AresG3Variables.GetVariable((AresG3VariableIndex)tocDefInt) : AresG3Variables.GetTartVariable(tocDef, castType);
-                    variableIndex = rm.AddVariable(varGuid, ValueStorageType.Integer);
+                    variableIndex = rm.AddVariable(varGuid, ValueStorageType.Int);
                 }
                 else
                 {

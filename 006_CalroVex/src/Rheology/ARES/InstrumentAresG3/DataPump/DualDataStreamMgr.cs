@@ -83,7 +83,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 // The split runs outside the using block, after both channels are done. A null Doc
                 // gives a null resource, which the using statement accepts, so the split then runs
                 // without a transaction.
-                using (rfPri.Doc == null ? null : Transaction.On(rfPri.Doc))
+                using (rfPri.Doc == null ? null : (IDisposable)Transaction.On(rfPri.Doc))
                     SecondStreamSplitter.SplitZones(rfPri, rfSec);
             }
             catch (Exception ex)

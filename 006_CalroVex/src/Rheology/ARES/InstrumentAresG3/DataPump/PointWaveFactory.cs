@@ -7,7 +7,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG3.DataPump;
 using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using TA.Common.Rheology.ARES_G3.TartDBWrapperG3;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.Utils;
 
@@ -72,7 +71,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             Guid[] vids = s_oscWaveformVariables;
             foreach (Guid vid in vids)
             {
-                resultsMatrix.AddVariable(vid, ValueStorageType.Array);
+                resultsMatrix.AddVariable(vid, ValueStorageType.DoubleVector);
             }
 
             // Extract required data to make RAW Waveform ResultsMatrix from the payload
@@ -127,7 +126,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             Guid[] vids = s_ospWaveformVariables;
             foreach (Guid vid in vids)
             {
-                resultsMatrix.AddVariable(vid, ValueStorageType.Array);
+                resultsMatrix.AddVariable(vid, ValueStorageType.DoubleVector);
             }
 
             // Extract required data to make RAW Waveform ResultsMatrix from the payload

@@ -5,14 +5,11 @@ using System.Threading.Tasks;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.StandardVariables;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.RequestCenter;
 using CalroVex.Utils;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.CommonComponents.InstrumentAresG3.DataPump;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using TA.Common.PublicInterfaces.Utils;
 using System.Collections.Concurrent;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump

@@ -82,7 +82,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
             bool linear = false;
             // The output zone starts with no variables; each column DoTransform writes is added
             // below.
-            IResultsZone destinationStep = newResults.AddZone(ProcedureType.LVE, ResultsFile.AddDefaultVariables.NoVariables);
+            IResultsZone destinationStep = newResults.AddZone(ProcedureType.LVE, ResultsFile.AddDefaultVariables.No);
 
             destinationStep.RampType = 1;
 

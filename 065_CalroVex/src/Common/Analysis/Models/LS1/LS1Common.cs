@@ -16,14 +16,18 @@ namespace CalroVex.Common.Analysis.Models.LS1
         None = 0,
         FirstMaximum = 1,
         ExtensionUnderLoad = 2,
-        Discontinuous = 3
+        Discontinuous = 3,
+        // Members the main program's callers use (issue 33).
+        FirstExtensionUnderLoad = 1000,
     }
 
     public enum MonotonicToeCompensationType
     {
         None = 0,
         LinearInitialClimb = 1,
-        InflectionPoint = 2
+        InflectionPoint = 2,
+        // Members the main program's callers use (issue 33).
+        LinearInitialInterpolation = 1000,
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartCalibration
         /// <summary>
         /// Only Data is serialized, so the wire payload is the DTO's JSON with no wrapper object.
         /// </summary>
-        public IImmutableList<byte> Serialize()=> ImmutableList.ToImmutableList(Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(Data)));
+        public IImmutableList<byte> Serialize()=> ImmutableList<byte>.Create(Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(Data)));
 
         public static bool operator ==(StartCalibrationActionModel leftSide, StartCalibrationActionModel rightSide)
         {

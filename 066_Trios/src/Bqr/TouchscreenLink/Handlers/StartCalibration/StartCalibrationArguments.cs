@@ -87,7 +87,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartCalibration
         /// </summary>
         public IImmutableList<byte> Serialize()
         {
-            return ImmutableList.ToImmutableList(Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(this)));
+            return ImmutableList<byte>.Create(Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(this)));
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartMethod
         /// </summary>
         public IImmutableList<byte> Serialize()
         {
-            return ImmutableList.ToImmutableList(Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(this)));
+            return ImmutableList<byte>.Create(Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(this)));
         }
 
         public static bool operator ==(StartMethodArguments leftSide, StartMethodArguments rightSide)

@@ -204,7 +204,12 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		LegacyFileWrite = LegacyFormat,
 		LegacyManualTest = LegacyFormat,
 		TriFileWithPositionInParentFormat = LegacyFormat,
-		V0only = LegacyFormat
+		V0only = LegacyFormat,
+		// Names used by the SA and TMA calibration summaries
+		Mils3_4Flag = Both,
+		min_max = Both,
+		FastUpgradeFormat = Csv,
+		legacy_format_only = LegacyFormat
 	}
 
 	/// <summary>

@@ -52,7 +52,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
             // The default point is used only to get the fixed record size the file cache needs to
             // find points by index.
             GraphDataPoint defaultPoint = new GraphDataPoint(0, 0, double.MinValue);
-            _dataSource = new FileCachedDataSource<GraphDataPoint>(cacheFile, defaultPoint.WriteSize, deleteExisting: deleteExistingFile);
+            _dataSource = new FileCachedDataSource<GraphDataPoint>(cacheFile, defaultPoint.WriteSize, deleteExistingFile: deleteExistingFile);
 
             // Subscribing before the existing-file check means readings that arrive during
             // construction go straight into the cache.
@@ -65,8 +65,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
             {
                 GraphDataPoint first = new GraphDataPoint();
                 GraphDataPoint last = new GraphDataPoint();
-                _dataSource?.Read(0, ref first);
-                _dataSource?.Read(_dataSource.Count - 1, ref last);
+                _dataSource?.Read(0, out first);
+                _dataSource?.Read(_dataSource.Count - 1, out last);
 
                 SetFirstDataPoint(first);
                 SetLastDataPoint(last);
@@ -88,7 +88,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
             long index = ModifiedBinarySearch.GetOffset(_dataSource, ticks, 0);
 
             GraphDataPoint point = new GraphDataPoint(double.MinValue, double.MinValue, double.MinValue);
-            _dataSource.Read(index, ref point);
+            _dataSource.Read(index, out point);
 
             return point;
         }
@@ -185,7 +185,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
 
             if (_dataSource != null)
             {
-                _dataSource.Read(index, ref point);
+                _dataSource.Read(index, out point);
             }
 
             return point;

@@ -104,7 +104,7 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers
         totalWriter.Write(dataLength);
 
         // Moves past the block header to the point where the payload begins.
-        totalStream.Position = BlockHeader.Length;
+        totalStream.Position = EsgDataBlock.BlockHeaderSize;
         dataStream.Position = 0;
 
         dataStream.CopyTo(totalStream);

@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers
 
         totalWriter.Write(dataLength);
 
-        totalStream.Position = BlockHeader.Length;
+        totalStream.Position = EsgDataBlock.BlockHeaderSize;
         dataStream.Position = 0;
 
         dataStream.CopyTo(totalStream);

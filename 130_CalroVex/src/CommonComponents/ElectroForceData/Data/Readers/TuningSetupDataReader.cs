@@ -22,7 +22,7 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers
         /// <returns>The tuning setup data read from the block.</returns>
         public static TuningSetupData Read(EsgDataBlock block)
         {
-            Rheology.ElectroForce.ElectroForceData.Data.Readers.DataReadHelper.ValidateBlock(block, EsgBlockType.TuningSetupData, MinimumSize);
+            Rheology.EvmeLio.ElectroForceData.Data.Readers.DataReadHelper.ValidateBlock(block, EsgBlockType.TuningSetupData, MinimumSize);
 
             using (var stream = new MemoryStream(block.Data))
             using (var reader = new BinaryReader(stream))
@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers
                 {
                     // The prefix check did not cover this trailing int, so the remaining length is
                     // checked before it is read.
-                    Rheology.ElectroForce.ElectroForceData.Data.Readers.DataReadHelper.AssertMinimumBytes(sizeof(int), "Int32", reader);
+                    Rheology.EvmeLio.ElectroForceData.Data.Readers.DataReadHelper.AssertMinimumBytes(sizeof(int), "Int32", reader);
                     var manualTuning = reader.ReadInt32();
                     return new TuningSetupData(forwardFrequency, coastFrequency, coastTime, glideTime, trackTime, manualTuning);
                 }
@@ -61,7 +61,7 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers
         private static AutoTuningSetup ReadAutoTuneSetup(BinaryReader reader)
         {
             // The auto tail is three doubles, so 24 bytes must remain.
-            Rheology.ElectroForce.ElectroForceData.Data.Readers.DataReadHelper.AssertMinimumBytes(3 * sizeof(double), "AutoTuningSetup", reader);
+            Rheology.EvmeLio.ElectroForceData.Data.Readers.DataReadHelper.AssertMinimumBytes(3 * sizeof(double), "AutoTuningSetup", reader);
             var setAndHold = reader.ReadDouble();
             var progressionRate = reader.ReadDouble();
             var progressionDamping = reader.ReadDouble();

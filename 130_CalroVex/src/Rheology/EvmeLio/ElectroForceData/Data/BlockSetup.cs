@@ -57,7 +57,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         /// <item><description><see cref="BlockWaveType.Sine"/> </description></item>
         /// <item><description><see cref="BlockWaveType.Square"/> </description></item>
         /// <item><description><see cref="BlockWaveType.Triangle"/> </description></item>
-        /// <item><description><see cref="BlockWaveType.Sawtooth"/></description></item>
+        /// <item><description><see cref="BlockWaveType.FastSine"/></description></item>
         /// </list>
         /// </summary>
         /// <param name="blockWaveType">The block wave type.</param>
@@ -81,7 +81,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
             if( blockWaveType != BlockWaveType.Sine
              && blockWaveType != BlockWaveType.Square
              && blockWaveType != BlockWaveType.Triangle
-             && blockWaveType != BlockWaveType.Sawtooth )
+             && blockWaveType != BlockWaveType.FastSine )
             {
                 throw new ArgumentException( nameof(blockWaveType) );
             }
@@ -206,7 +206,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         /// <item><description><see cref="BlockWaveType.Sine"/> </description></item>
         /// <item><description><see cref="BlockWaveType.Square"/> </description></item>
         /// <item><description><see cref="BlockWaveType.Triangle"/> </description></item>
-        /// <item><description><see cref="BlockWaveType.Sawtooth"/></description></item>
+        /// <item><description><see cref="BlockWaveType.FastSine"/></description></item>
         /// <item><description><see cref="BlockWaveType.Ramp"/> </description></item>
         /// <item><description><see cref="BlockWaveType.Dwell"/> </description></item>
         /// <item><description><see cref="BlockWaveType.HaverSine"/> </description></item>
@@ -249,7 +249,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         /// <item><description><see cref="BlockWaveType.Sine"/> </description></item>
         /// <item><description><see cref="BlockWaveType.Square"/> </description></item>
         /// <item><description><see cref="BlockWaveType.Triangle"/> </description></item>
-        /// <item><description><see cref="BlockWaveType.Sawtooth"/></description></item>
+        /// <item><description><see cref="BlockWaveType.FastSine"/></description></item>
         /// </list>
         /// </remarks>
         /// <param name="blockWaveformSetup">When this method returns, contains the <see cref="BlockWaveformSetup"/> if one was found; otherwise null</param>

@@ -349,17 +349,17 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
             {
                 var countStamp = _cachedBlocks.Where(b => b.BlockType == EsgBlockType.Count_Stamp)
                 .Select(b => new CountStampReader(b).ReadCountStamp())
-                .FirstOrDefault(s => s.MoverKey == AxialCountMover);
+                .FirstOrDefault(s => s.controlMode == AxialCountMover);
 
                 // A default tuple means no axial count stamp preceded this acquisition block;
                 // indexing stops here, and what was recorded so far is kept.
-                if ((countStamp.MoverKey, countStamp.MoverCount) == (0, 0u))
+                if ((countStamp.controlMode, countStamp.count) == (0, 0u))
                 {
                     _stopIndexing = true;
                     return;
                 }
 
-                uint stamp = countStamp.MoverCount;
+                uint stamp = countStamp.count;
                 if (!_previousStamp.HasValue)
                 {
                     _previousStamp = stamp;

@@ -59,9 +59,39 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         Stability = 17,
 
         /// <summary>
+        /// A data acquisition setup block.
+        /// </summary>
+        AcqSetup = 18,
+
+        /// <summary>
         /// Other spelling of HaverSine used by callers.
         /// </summary>
         Haversine = HaverSine,
+        Yield = 19,
+    }
+
+    /// <summary>
+    /// The ramp shape of a block, passed to BlockSetup as its feedback value.
+    /// </summary>
+    public enum BlockWaveRampType
+    {
+        Linear = 0
+    }
+
+    /// <summary>
+    /// The state a DOut block sets on its line, passed to DOutSetup as an int.
+    /// </summary>
+    public enum DigitalOutputType
+    {
+        FalseByte = 0
+    }
+
+    /// <summary>
+    /// The channel a ramp-to-level block ramps on, passed to RampToLevelSetup as its block channel.
+    /// </summary>
+    public enum RampToLevelType
+    {
+        Compliance = 0
     }
 
     /// <summary>
@@ -130,6 +160,12 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         Monotonic,   // data is direct function of time
         Dma,         // data is indirect function of time
         Unknown,
-        MONOTONIC = Monotonic
+        StartUp,
+        MONOTONIC = Monotonic,
+        None = 5,
+        Waveform = 6,
+        Block_Waveform = 7,
+        Hold = 8,
+        Modulus = 9
     }
 }

@@ -20,6 +20,18 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
 
         AD,
         MacSine,
-        Noise
+        Noise,
+
+        CyclicalDirect,
+
+        /// <summary>
+        /// The reader sends every type up to Stability to the WaveformSetup constructor, which
+        /// accepts Sine, Constant, Triangle, Stability and Square while values below 7 need a
+        /// section: so None (0) is the Constant wave and FastSine (4) the Stability wave.
+        /// </summary>
+        Constant = None,
+        Stability = FastSine,
+        Ad = AD,
+        Yield = 14
     }
 }

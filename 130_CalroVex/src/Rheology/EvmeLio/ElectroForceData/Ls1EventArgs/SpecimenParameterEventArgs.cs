@@ -80,11 +80,11 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs
             double length = 0.0,
             double width = 0.0,
             double thickness = 0.0,
-            double diameter = 0.0,
-            double length2 = 0.0,
-            double poissonsRatio = 0.0,
-            double stress = 0.0,
-            double strain = 0.0)
+            double outerDiameter = 0.0,
+            double outerLength = 0.0,
+            double poissonRatio = 0.0,
+            double stressConstant = 0.0,
+            double strainConstant = 0.0)
         {
             // Every argument has a default. A bare new() therefore gives the Invalid shape with
             // all dimensions and the stress and strain values at zero.
@@ -92,13 +92,13 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs
             Length = length;
             Width = width;
             Thickness = thickness;
-            Diameter = diameter;
+            Diameter = outerDiameter;
             // Length2 only has meaning for shapes that need a second length. For other shapes it
             // stays at its default of 0.0.
-            Length2 = length2;
-            PoissonsRatio = poissonsRatio;
-            Stress = stress;
-            Strain = strain;
+            Length2 = outerLength;
+            PoissonsRatio = poissonRatio;
+            Stress = stressConstant;
+            Strain = strainConstant;
         }
     }
 }

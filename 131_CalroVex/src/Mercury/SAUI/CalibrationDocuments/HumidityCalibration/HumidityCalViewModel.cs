@@ -287,7 +287,7 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
                         {
                             step.LimitParameters[0].Value = leftLimit;
                             step.LimitParameters[1].Value = rightLimit;
-                            analysis.Start();
+                            analysis.Start(AnalysisModelThreading.Current);
                             var maxX = step.OutputParameters[1].Value;
                         }
 

@@ -285,7 +285,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
                         // Calculate wait time
                         DateTime wakeUpTime = start + new TimeSpan(0, 0, 0, 0, 500);
                         TimeSpan adjWaitTime = wakeUpTime - DateTime.UtcNow;
-                        waitTime = adjWaitTime.TotalMilliseconds.ValueGreaterThan(0) ? (int)adjWaitTime.TotalMilliseconds : 0;
+                        waitTime = DoubleRange.ValueGreaterThan(adjWaitTime.TotalMilliseconds, 0) ? (int)adjWaitTime.TotalMilliseconds : 0;
                     }
                 }
                 while (!ThreadStopped && !_stopThread.WaitOne(0, false));

@@ -420,7 +420,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity
       {
          // There are only two states: Enabled while humidity reads as a number, NotFitted
          // otherwise.
-         get { return Connected ? ArAccessoryState.Enabled : ArAccessoryState.NotFitted; }
+         get { return Connected ? ArAccessoryState.Enabled : ArAccessoryState.NotAvailable; }
       }
       public string StatusText
       {

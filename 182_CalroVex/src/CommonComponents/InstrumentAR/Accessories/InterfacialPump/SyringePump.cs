@@ -121,7 +121,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
             {
                 ConnectionError = new ActualCommsError(
                     (ushort)35051,
-                    string.Format(Properties.InterfacialPumpFailConnect, (ex.Message.Clone())),
+                    string.Format(Properties.Resources.InterfacialPumpFailConnect, (ex.Message.Clone())),
                     String.Empty);
             }
 
@@ -216,7 +216,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 {
                     error = new ActualCommsError(
                         35068,
-                        string.Format(Properties.InterfacialPumpReadRateFailed, reply),
+                        string.Format(Properties.Resources.InterfacialPumpReadRateFailed, reply),
                         String.Empty);
                 }
             }
@@ -252,7 +252,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 {
                     error = new ActualCommsError(
                         35069,
-                        string.Format(Properties.InterfacialPumpReadRateRangeFailed, reply),
+                        string.Format(Properties.Resources.InterfacialPumpReadRateRangeFailed, reply),
                         String.Empty);
                 }
             }
@@ -492,7 +492,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 }
                 else
                 {
-                    var message = string.Format(Properties.NotifyInterfacialPumpVersionCheckFailed, versionInformation);
+                    var message = string.Format(Properties.Resources.NotifyInterfacialPumpVersionCheckFailed, versionInformation);
 
                     error = new ActualCommsError(35058, message, String.Empty);
 
@@ -540,7 +540,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 }
                 catch (InvalidOperationException ioException)
                 {
-                    var exceptionText = string.Format(Properties.NotifyInterfacialPumpSendInvalidOperation, (ioException.Message.Clone()));
+                    var exceptionText = string.Format(Properties.Resources.NotifyInterfacialPumpSendInvalidOperation, (ioException.Message.Clone()));
 
                     error = new ActualCommsError(35060, exceptionText, String.Empty);
 
@@ -549,7 +549,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 }
                 catch (TimeoutException toException)
                 {
-                    var exceptionText = string.Format(Properties.NotifyInterfacialPumpSendCommandTimeout, (toException.Message.Clone()));
+                    var exceptionText = string.Format(Properties.Resources.NotifyInterfacialPumpSendCommandTimeout, (toException.Message.Clone()));
 
                     error = new ActualCommsError(35057, exceptionText, String.Empty);
 
@@ -558,7 +558,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 }
                 catch (Exception unknownException)
                 {
-                    var exceptionText = string.Format(Properties.NotifyInterfacialPumpSendCommandFailed, (unknownException.Message.Clone()));
+                    var exceptionText = string.Format(Properties.Resources.NotifyInterfacialPumpSendCommandFailed, (unknownException.Message.Clone()));
 
                     error = new ActualCommsError(35052, exceptionText, String.Empty);
 
@@ -608,7 +608,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 }
                 catch (InvalidOperationException ioException)
                 {
-                    var exceptionText = string.Format(Properties.NotifyInterfacialPumpSendInvalidOperation, (ioException.Message.Clone()));
+                    var exceptionText = string.Format(Properties.Resources.NotifyInterfacialPumpSendInvalidOperation, (ioException.Message.Clone()));
 
                     error = new ActualCommsError(35060, exceptionText, String.Empty);
                     MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
@@ -616,7 +616,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 }
                 catch (TimeoutException toException)
                 {
-                    var exceptionText = string.Format(Properties.NotifyInterfacialPumpSendCommandTimeout, (toException.Message.Clone()));
+                    var exceptionText = string.Format(Properties.Resources.NotifyInterfacialPumpSendCommandTimeout, (toException.Message.Clone()));
 
                     error = new ActualCommsError(35057, exceptionText, String.Empty);
 
@@ -625,7 +625,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 }
                 catch (Exception unknownException)
                 {
-                    var exceptionText = string.Format(Properties.NotifyInterfacialPumpSendCommandFailed, (unknownException.Message.Clone()));
+                    var exceptionText = string.Format(Properties.Resources.NotifyInterfacialPumpSendCommandFailed, (unknownException.Message.Clone()));
 
                     error = new ActualCommsError(35052, exceptionText, String.Empty);
 
@@ -682,14 +682,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                         }
                         else
                         {
-                            actualError = new ActualCommsError(35056, string.Format(Properties.InterfacialPumpRequestTimedOut, command), String.Empty);
+                            actualError = new ActualCommsError(35056, string.Format(Properties.Resources.InterfacialPumpRequestTimedOut, command), String.Empty);
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                var exceptionText = string.Format(Properties.NotifyInterfacialPumpWaitReplyFailed, command, (ex.Message.Clone()));
+                var exceptionText = string.Format(Properties.Resources.NotifyInterfacialPumpWaitReplyFailed, command, (ex.Message.Clone()));
 
                 actualError = new ActualCommsError(35056, exceptionText, String.Empty);
 
@@ -882,7 +882,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                     int address;
                     if (!IdentifyPumpAddress(versionInformation, out address))
                     {
-                        var message = string.Format(Properties.NotifyInterfacialPumpVersionCheckFailed, versionInformation);
+                        var message = string.Format(Properties.Resources.NotifyInterfacialPumpVersionCheckFailed, versionInformation);
 
                         actualError = new ActualCommsError(35058, message, String.Empty);
                     }
@@ -904,7 +904,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
             }
             catch (Exception ex)
             {
-                var message = string.Format(Properties.NotifyInterfacialPumpVersionCheckFailed, string.Empty);
+                var message = string.Format(Properties.Resources.NotifyInterfacialPumpVersionCheckFailed, string.Empty);
                 actualError = new ActualCommsError(35058, message, ex.ToString());
             }
             finally

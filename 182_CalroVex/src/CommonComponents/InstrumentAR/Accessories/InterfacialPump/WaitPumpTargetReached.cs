@@ -19,7 +19,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
             {
                 using (Transaction.On(Instrument.StatusScalarPool))
                 {
-                    StatusText1 = Properties.WaitInterfacialPumpTarget;
+                    StatusText1 = Properties.Resources.WaitInterfacialPumpTarget;
                     StatusDisplay = StatusControlDisplayItems.StopWatch;
                 }
             }

@@ -33,6 +33,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
             Manual,
             TestExternal,
             TestAttachment,
+            OriginalFile = 3,
+            TemperaryMpgFile = 4,
         }
 
         private bool NameIncludesNumber

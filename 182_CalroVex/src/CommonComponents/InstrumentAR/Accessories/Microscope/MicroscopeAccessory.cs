@@ -845,7 +845,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                                 using var yesNoDialog = CalroVex.Common.General.ModalDialogSentinel.WinForms.DialogWrapper.CreateFromForm(new CalroVex.Utils.YesNoForm(
                                     Properties.Resources.WarnMissingCamera,
                                     Properties.Resources.ExperimentRunWithMicroscopeTitle,
-                                    Resources.Microscope, true, CalroVex.Utils.YesNoForm.ButtonsOption.YesNo));
+                                    Resources.Microscope, true, CalroVex.Utils.YesNoForm.ButtonsOption.Yes | YesNoForm.ButtonsOption.No));
                                 var (result, windowOptionsChecked) = yesNoDialog.ShowDialog(
                                     MainApp.App.MainForm, (res, dlg) => dlg.DoNotShowAgain, () => (DialogResult.No, Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<CalroVex.Rheology.AR.InstrumentAR.IRheology_AR_InstrumentAR_ModalDialogDefaultResultProvider>().CommonComponents_InstrumentAR_Accessories_Microscope_DoNotShowMissingCameraWarning()));
                                 if (result != DialogResult.Yes)

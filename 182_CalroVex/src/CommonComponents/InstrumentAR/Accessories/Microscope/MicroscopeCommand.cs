@@ -24,5 +24,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		/// Set the counter rotation.
 		/// </summary>
 		SetCounterRotation = 3,
+		Illumination = SetIllumination,
+		Focus = SetFocus,
 	}
 }

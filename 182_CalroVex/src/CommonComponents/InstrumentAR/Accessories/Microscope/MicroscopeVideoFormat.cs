@@ -19,5 +19,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		/// MPEG-4.
 		/// </summary>
 		Mpg4 = 2,
+		AVI = Avi,
 	}
 }

@@ -28,7 +28,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		/// <summary>
 		/// Waiting for microscope to start another stack (for 3d stack recording).
 		/// </summary>
-		WaitingNextStack
+		WaitingNextStack,
+		WaitingForStartTime = WaitingToStart,
+		NotSet = 5,
 
 
 	}

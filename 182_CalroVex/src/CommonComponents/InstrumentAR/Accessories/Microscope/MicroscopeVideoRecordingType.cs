@@ -24,5 +24,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		///	Obtain an image or images.
 		/// </summary>
 		ProcedureImageCapture,
+		Single = SingleVideo,
+		Timelapse = TimeLapseVideo,
+		Test = 4,
 	}
 }

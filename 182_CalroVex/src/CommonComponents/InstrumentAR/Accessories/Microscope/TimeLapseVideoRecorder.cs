@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 
         public void CreateRecordingFile()
         {
-            AddVideoFile(MicroscopeVideoRecordingType.TimeLapseVideo);
+            AddVideoFile(MicroscopeVideoRecordingType.TimeLapseVideo, string.Empty);
             CreateRecordingFile(FileDefinition.FileName);
         }
 
@@ -143,7 +143,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
         public void RecordingComplete()
         {
             // We may have had a stop called by outside world before end - in this case show the message
-            StopRecording(StopNotificationNumber > 0 ? StopNotificationMessageFormat : Resources.VideoCaptureCompleted, StopNotificationNumber > 0 ? StopNotificationNumber : (ushort)Notifications.VideoCaptureCompleted);
+            StopRecording(StopNotificationNumber > 0 ? StopNotificationMessageFormat : Resources.VideoCaptureCompleted, StopNotificationNumber > 0 ? StopNotificationNumber : (ushort)35455);
         }
 
         #endregion

@@ -297,7 +297,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         StatusOffline,
         StatusLoading,
         StatusCleanUp,
-        StatusUnknown
+        StatusUnknown,
+        None,
+        ManualOscillation = StatusManualOscillation,
     }
 
     /// <summary>

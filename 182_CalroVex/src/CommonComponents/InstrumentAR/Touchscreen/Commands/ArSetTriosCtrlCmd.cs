@@ -123,6 +123,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
             /// setup command end marker
             /// </summary>
             CommandEnd,
+            HeadGoToPrefAlign = ToHeadAlignmentPosition,
         }
         #endregion
 

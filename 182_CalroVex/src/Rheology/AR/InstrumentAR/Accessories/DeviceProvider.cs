@@ -19,6 +19,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories {
 		/// The device is provided by Hioki.
 		/// </summary>
 		[XmlEnum("Hioki")]
-		Hioki
+		Hioki,
+		[XmlEnum("Sentris")]
+		Sentris
 	} // enum DeviceProvider
 }

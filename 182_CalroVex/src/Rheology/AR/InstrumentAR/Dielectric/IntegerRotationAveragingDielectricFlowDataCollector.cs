@@ -1,4 +1,5 @@
 using System;
+using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -42,7 +43,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
                 {//Just check for integer number of rotations, data should not be fast enough to require the average time
                     // Absolute value makes the count independent of rotation direction; one
                     // rotation is two pi of displacement.
-                    var numberOfRotationFromFirstPoint = Math.Abs(dataRecord.Displacement - firstRotationDisplacement) / Norm.TwoPi;
+                    var numberOfRotationFromFirstPoint = Math.Abs(dataRecord.Displacement - firstRotationDisplacement) / MathConstants.TwoPi;
                     var pointIncomplete =  numberOfRotationFromFirstPoint < 1;
                     return !pointIncomplete;
                 }
@@ -52,12 +53,12 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
                     var currentRate = _sweepHandler.CurrentControlledValue;
                     // Time for one rotation at the current rate, e.g. a rate of pi per second
                     // gives 2 seconds per rotation.
-                    var averageRotation = Norm.TwoPi / currentRate;
+                    var averageRotation = MathConstants.TwoPi / currentRate;
 
                     // Rounds up so the wait always spans at least the averaging time, e.g. 5 s
                     // averaging at 2 s per rotation waits 3 rotations.
                     var totalRotationsToWait = Math.Ceiling(averageTime / averageRotation);
-                    var numberOfRotationFromFirstPoint = Math.Abs(dataRecord.Displacement - firstRotationDisplacement) / Norm.TwoPi;
+                    var numberOfRotationFromFirstPoint = Math.Abs(dataRecord.Displacement - firstRotationDisplacement) / MathConstants.TwoPi;
                     var pointIncomplete = numberOfRotationFromFirstPoint < totalRotationsToWait;
                     return !pointIncomplete;
                 }
@@ -76,14 +77,14 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
             var pointCount = matrix.PointCount;
             var firstRotationDisplacement = matrix.GetDouble(VariableConstants.Displacement, 0);
             var currentRotationDisplacement = matrix.GetDouble(VariableConstants.Displacement, pointCount - 1);
-            var currentNumberOfRotations = Math.Floor(Math.Abs(currentRotationDisplacement - firstRotationDisplacement) / Norm.TwoPi);
+            var currentNumberOfRotations = Math.Floor(Math.Abs(currentRotationDisplacement - firstRotationDisplacement) / MathConstants.TwoPi);
 
             // Only trims once at least one full rotation has been covered, and always keeps the
             // first point.
             while (pointCount > 1 && currentNumberOfRotations >= 1)
             {
                 currentRotationDisplacement = matrix.GetDouble(VariableConstants.Displacement, pointCount - 2);
-                if (Math.Floor(Math.Abs(currentRotationDisplacement - firstRotationDisplacement) / Norm.TwoPi) == currentNumberOfRotations) //Same rotation
+                if (Math.Floor(Math.Abs(currentRotationDisplacement - firstRotationDisplacement) / MathConstants.TwoPi) == currentNumberOfRotations) //Same rotation
                 {
                     matrix.RemovePoint(pointCount - 1);
                     --pointCount;

@@ -7,7 +7,10 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
     {
         NoAction = 0,
         SetGap = 1,
-        SetAxialForce = 2
+        SetAxialForce = 2,
+        None = NoAction,
+        Gap = SetGap,
+        AxialForce = SetAxialForce,
     }
 
     /// <summary>
@@ -17,7 +20,10 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
     {
         NoAction = 0,
         ZeroTorque = 1,
-        ZeroVelocity = 2
+        ZeroVelocity = 2,
+        None = NoAction,
+        Torque = ZeroTorque,
+        Velocity = ZeroVelocity,
     }
 
     /// <summary>
@@ -46,7 +52,10 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
     {
         Isothermal = 0,
         Step = 1,
-        Ramp = 2
+        Ramp = 2,
+        Time = Isothermal,
+        InsternalStep = Step,
+        FastProtocol = Ramp,
     }
 
     /// <summary>
@@ -55,7 +64,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
     public enum OWChWaveAlgorithm
     {
         Original = 0,
-        KevinEqs2And6 = 1
+        KevinEqs2And6 = 1,
+        PythonChirplet = 2,
     }
 
     /// <summary>

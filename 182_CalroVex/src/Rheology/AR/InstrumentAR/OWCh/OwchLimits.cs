@@ -14,7 +14,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
         public OwchLimits(IProcedure step) : base(step)
         {
             // Bounds the allowed number of analysed frequencies to 1..120.
-            AddLimits(GeneralLimitID.OneToOneHundredTwenty, 134u, 1, 120, 0, 120, 0);
+            AddLimits(GeneralLimitID.OneToOneHundredTwenty, 134u, new int[] { 1, 120, 0, 120, 0 });
         }
 
         /// <summary>

@@ -1302,12 +1302,12 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             ExperimentImageStoreFormat storeFormat = Instrument.ImageStoreFormat;
             ImageFormat imageFormat = Instrument.ImageFileFormat;
 
-            if (storeFormat == ExperimentImageStoreFormat.Color && !isVideoTapeImage)
+            if (storeFormat == ExperimentImageStoreFormat.Color24Bit && !isVideoTapeImage)
             {
                 image = BitmapManipulator.ConvertToGrayScale(image as Bitmap);
             }
 
-            return ImageHelper.MakeAttachment(image, imageFormat, storeFormat == ExperimentImageStoreFormat.Color);
+            return ImageHelper.MakeAttachment(image, imageFormat, storeFormat == ExperimentImageStoreFormat.Color24Bit);
         }
         #endregion
 

@@ -197,8 +197,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Touchscreen
             // even when the modes differ.
             await _remoteController.ReplyToCheckModeRequest(localMode, response.InstanceId).ConfigureAwait(false);
             UpdateState(response.Mode == localMode
-                ? RheoGuideHandleSwitchModeRequestState.AcceptedByRemoteConfirmation
-                : RheoGuideHandleSwitchModeRequestState.RejectedByRemoteConfirmation);
+                ? RheoGuideHandleSwitchModeRequestState.Complete
+                : RheoGuideHandleSwitchModeRequestState.WaitingForRemoteConfirmationModeMismatch);
         }
 
         private void UpdateState(RheoGuideHandleSwitchModeRequestState state)

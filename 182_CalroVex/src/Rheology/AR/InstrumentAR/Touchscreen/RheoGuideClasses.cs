@@ -22,7 +22,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Touchscreen
         CheckModeTimeout,
         CheckModeUnpairedReply,
         CheckModeMismatch,
-        Complete
+        Complete,
+        ModeSwitchSucceeded = Complete,
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using CalroVex.Misc.CustomControls.XAMLDialogTreeControl;
 using CalroVex.VelroLio;
 using CalroVex.VelroLio.Controls;
+using CalroVex.VelroLio.Properties;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
 using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.VelroLio.SupportClasses.ViewModels;

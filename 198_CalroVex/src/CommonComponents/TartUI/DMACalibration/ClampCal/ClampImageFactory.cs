@@ -13,7 +13,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
         /// </summary>
         static internal Bitmap MassCalImage(IDmaClamp clamp)
         {
-            bool flag = (clamp.GeomSet == SimpleStepGeomSet.DmaSubm);
+            bool flag = (clamp.GeomSet == SimpleStepGeomSet.Submersion);
             switch (clamp.GeomType)
             {
                 case SimpleStepGeomType.DmaSngl:
@@ -56,7 +56,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
         /// </summary>
         static internal Bitmap ComplianceCalImage(IDmaClamp clamp)
         {
-            bool flag = (clamp.GeomSet == SimpleStepGeomSet.DmaSubm);
+            bool flag = (clamp.GeomSet == SimpleStepGeomSet.Submersion);
             switch (clamp.GeomType)
             {
                 case SimpleStepGeomType.DmaSngl:

@@ -96,7 +96,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
                     break;
                 case CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.SimpleStepGeomType.SSS_FILM_TENSION:
                     CalPrompt = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalResources.ComplianceCal_PartOne;
-                    CalTimeLabel = calSection.DmaClamp.ScrewType == CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.FilmClampScrewType.SINGLE
+                    CalTimeLabel = calSection.DmaClamp.ScrewType == CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.FilmClampScrewType.Single
                                     ? DMACalResources.ComplianceCal_PartTwo
                                     : DMACalResources.ComplianceCal_PartTwo_dual;
                     break;

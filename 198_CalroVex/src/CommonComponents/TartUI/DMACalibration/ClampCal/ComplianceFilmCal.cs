@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
         public override void InitCalibrationText()
         {
             CalPrompt = DMACalResources.ComplianceFilmCal_PartOne;
-            CalTimeLabel = calSection.DmaClamp.ScrewType == CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.FilmClampScrewType.SINGLE
+            CalTimeLabel = calSection.DmaClamp.ScrewType == CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.FilmClampScrewType.Single
                           ? DMACalResources.ComplianceFilmCal_PartTwo
                           : DMACalResources.ComplianceFilmCal_PartTwo_dual;
 
@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
 
             SetImage(
                 bLinkerBar ? DMACalResources.Submersion_Film_Fiber_02
-                : calSection.DmaClamp.ScrewType == CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.FilmClampScrewType.DUAL
+                : calSection.DmaClamp.ScrewType == CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry.FilmClampScrewType.Double
                     ? DMACalResources.FilmTension_4_dual
                     : DMACalResources.FilmTension_4_single
                 );

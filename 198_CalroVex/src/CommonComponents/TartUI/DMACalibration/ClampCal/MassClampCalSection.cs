@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
         public override void ShowCurrentValueInHeader()
         {
             string label = DMACalResources.ClampMassHeaderStr;
-            ShowCurrentValueInHeader(DmaClamp.Mass, CalroVex.CommonComponents.RheologyGeneral.RheologyVariableConstants.GeometryMass, label);
+            ShowCurrentValueInHeader(DmaClamp.Mass, CalroVex.CommonComponents.RheologyGeneral.RheologyVariableConstants.GeometryMass, label, 1.0);
             // The section's own mass header is shown first, then the base header is updated.
             base.ShowCurrentValueInHeader();
         }

@@ -14,7 +14,10 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection
     /// </summary>
     public enum CalRunState
     {
-        None, Idle, CalStart, Calibrate, CalDone, CalWaiting, CalCommit, CalFailed, CalReset, CalComplete
+        None, Idle, CalStart, Calibrate, CalDone, CalWaiting, CalCommit, CalFailed, CalReset, CalComplete,
+        // Other names the calibrations use: a failure, an abort or re-initialisation (back through
+        // a reset to Idle) and the end of a run.
+        CalError = CalFailed, Error = CalFailed, CalAbort = CalReset, CalReInit = CalReset, CalEnd = CalComplete
     };
 
     /// <summary>

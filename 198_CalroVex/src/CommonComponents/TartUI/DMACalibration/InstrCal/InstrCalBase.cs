@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using DMACommand = CalroVex.CommonComponents.InstrumentAresG2.DMACommand;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection;
@@ -449,7 +450,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
             // again, and returns the touchscreen status to idle.
             ISuperTartDB stab = calSection.DmaInstr.SuperTart;
             stab.PushIntObject(TocDef.INFO_LCD_BUTTON, 0);
-            calSection.DmaInstr.DMAControl.LCDStatus = DMACommand.DMAStatus.IDLE;
+            calSection.DmaInstr.DMAControl.LCDStatus = DMACommand.DMAStatus.Idle;
 
             //let firmware know
             stab.PullIntObject(TocDef.STD_CALIBRATION_STATUS);
@@ -552,7 +553,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
             else if (runState == DMACalSection.CalRunState.Calibrate)
             {
                 ///TART_TOUCHSCREEN_WAITING....Showing instructions, waiting for his acknowledgement
-                PokeDMAStatus(DMACommand.DMAStatus.CALIBRATING);
+                PokeDMAStatus(DMACommand.DMAStatus.Calibrating);
                 tabControl1.SelectedIndex = 1;
                 CalStartFlag = true;
             }
@@ -562,13 +563,13 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                 // waits for acceptance.
                 calSection.DmaInstr.DMAControl.HandleLCDButtons = true;
                 ///TART_TOUCHSCREEN_CALCOMPLETE....Waiting for his acknowledgement
-                PokeDMAStatus(DMACommand.DMAStatus.CAL_DONE_WAITING);
+                PokeDMAStatus(DMACommand.DMAStatus.Waiting);
                 tabControl1.SelectedIndex = 2;
                 
             }
             else if(runState == DMACalSection.CalRunState.CalComplete)  //done - resets
             {
-                PokeDMAStatus(DMACommand.DMAStatus.IDLE);
+                PokeDMAStatus(DMACommand.DMAStatus.Idle);
                 tabControl1.SelectedIndex = 2;
             }
 

@@ -69,8 +69,8 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                         // the first kept reading is stored as index 0.
                         int i = rm.PointCount;
                         rm.AddPoint();
-                        rm.SetValue(0, i, i, FromExperiment.IsReal);
-                        rm.SetValue(1, i, d, FromExperiment.IsReal);
+                        rm.SetValue(0, i, i, FromExperiment.Yes);
+                        rm.SetValue(1, i, d, FromExperiment.Yes);
                     }
                 }
                 ptCnt++;

@@ -24,7 +24,16 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
         SecantStrain,
         SecantStress,
         TangentStrain,
-        TangentStress
+        TangentStress,
+        // Members the main program's callers use (issue 33).
+        ChordInDataRange = 1000,
+        ChordInFitRange = 1001,
+        ChordInStressRange = 1002,
+        SecantAtStress = 1003,
+        SecantInDataRange = 1004,
+        SecantInFitRange = 1005,
+        SecantInStressRange = 1006,
+        SecantInStressRangeThroughZero = 1007,
     }
 
     public enum MonotonicAutoTip

@@ -69,7 +69,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
         public override ILcrMeter Meter => _meter;
 
         /// <inheritdoc />        
-        public override ArAccessoryState Status => IsConnected ? ArAccessoryState.Up : ArAccessoryState.NotPresent;
+        public override ArAccessoryState Status => IsConnected ? ArAccessoryState.Enabled : ArAccessoryState.NotAvailable;
 
         /// <inheritdoc />        
         public override DeviceProvider DeviceProvider => DeviceProvider.Hioki;

@@ -8,7 +8,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Touchscreen.Commands
     {
         SwitchMode = 1,
         CurrentMode = 2,
-        ForceSwitchMode = 3
+        ForceSwitchMode = 3,
+        GetState = CurrentMode,
     }
 
     /// <summary>

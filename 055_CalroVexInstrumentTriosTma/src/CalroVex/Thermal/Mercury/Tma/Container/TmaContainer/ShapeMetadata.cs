@@ -26,6 +26,22 @@ namespace CalroVex.Thermal.Mercury.Tma.Container.TmaContainer
         public static readonly Field<IField<double>> Parameter3DataExportField = new Field<IField<double>>(new Keyword("Parameter3DataExportField"));
 
         /// <summary>
+        /// The header fields of a shape with two parameters, keyed by the first two export fields.
+        /// </summary>
+        private static IImmutableDictionary Create2ParameterShapeMetadata(IField<double> parameter1, IField<double> parameter2)
+        {
+            return ImmutableDictionary.Create(Parameter1DataExportField, parameter1, Parameter2DataExportField, parameter2);
+        }
+
+        /// <summary>
+        /// The header fields of a shape with three parameters, keyed by the three export fields.
+        /// </summary>
+        private static IImmutableDictionary Create3ParameterShapeMetadata(IField<double> parameter1, IField<double> parameter2, IField<double> parameter3)
+        {
+            return ImmutableDictionary.Create(Parameter1DataExportField, parameter1, Parameter2DataExportField, parameter2, Parameter3DataExportField, parameter3);
+        }
+
+        /// <summary>
         /// Map the shape items for the data file headers from the shape id we get back from Mercury.  
         /// Then if we write into one of the above fields on data export, the appropriate type/unit will be written into 
         /// the header in the data file

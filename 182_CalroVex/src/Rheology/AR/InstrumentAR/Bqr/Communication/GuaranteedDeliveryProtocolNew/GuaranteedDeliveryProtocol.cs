@@ -28,7 +28,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
     /// CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew
     /// </namespace>
     /// </svc>
-    public sealed class GuaranteedDeliveryProtocol : IGuaranteedDeliveryProtocol
+    public sealed class GuaranteedDeliveryProtocol : global::CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocol.Interfaces.IGuaranteedDeliveryProtocol
     {
         public GuaranteedDeliveryProtocol(
             IGuaranteedDeliveryChannel outgoingChannel, 
@@ -220,7 +220,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
         public static void EventProcessingWorker(
             BlockingCollection<IImmutableList<byte>> incomingEventQueue,
             Func<EventHandler<IImmutableList<byte>>> getBytesReceivedEvent,
-            IGuaranteedDeliveryProtocol source,
+            global::CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocol.Interfaces.IGuaranteedDeliveryProtocol source,
             IDcrLogger dcrLogger)
         {
             IImmutableList<byte> bytesReceived;
@@ -338,7 +338,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
                             if (!sendResponse.Ok)
                             {
                                 GuaranteedDeliveryProtocolSendResponse errorResponse =
-                                    new GuaranteedDeliveryProtocolSendResponse(GuaranteedDeliverySendErrorCodes.OutgoingChannelError, $"Code: {sendResponse.Error?.Code.ToString() ?? "n/a"}, Detail: '{sendResponse.Error?.Detail ?? "n/a"}'");
+                                    new GuaranteedDeliveryProtocolSendResponse(GuaranteedDeliverySendErrorCodes.Channel, $"Code: {sendResponse.Error?.Code.ToString() ?? "n/a"}, Detail: '{sendResponse.Error?.Detail ?? "n/a"}'");
                                 dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                                 return errorResponse;
                             }
@@ -442,7 +442,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
                     if (!respondResponse.Ok)
                     {
                         GuaranteedDeliveryProtocolRespondResponse errorResponse =
-                            new GuaranteedDeliveryProtocolRespondResponse(GuaranteedDeliveryRespondErrorCodes.IncomingChannelError, $"Code: {respondResponse.Error?.Code.ToString() ?? "n/a"}, Detail: '{respondResponse.Error?.Detail ?? "n/a"}'");
+                            new GuaranteedDeliveryProtocolRespondResponse(GuaranteedDeliveryRespondErrorCodes.Channel, $"Code: {respondResponse.Error?.Code.ToString() ?? "n/a"}, Detail: '{respondResponse.Error?.Detail ?? "n/a"}'");
                         dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}");
                         return errorResponse;
                     }

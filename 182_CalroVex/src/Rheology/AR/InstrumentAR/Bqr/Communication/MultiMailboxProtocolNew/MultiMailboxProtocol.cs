@@ -233,7 +233,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             // Each channel owns half of the transport's mailboxes, so with 8 mailboxes channel 0
             // uses indices 0..3 and channel 1 uses 4..7.
             _mailboxCount = _mailboxProtocol.MailboxCount / 2;
-            _baseMailboxIndex = multiMailboxChannel == MultiMailboxChannel.Channel0 ? 0 : _mailboxCount;
+            _baseMailboxIndex = multiMailboxChannel == MultiMailboxChannel.Channel1 ? 0 : _mailboxCount;
             // The payload limit is this channel's mailboxes times the mailbox size, minus one
             // header. For example, with 4 mailboxes of 58 bytes and a 24-byte header it is 4 * 58
             // - 24 = 208.
@@ -671,7 +671,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
                 dcrLogger.Info(() => $"Waiting for ACK/NAK, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                 // A null result is treated as a timeout. The wait only gets the time left after
                 // the chunks were written.
-                MultiMailboxHeaderBufferResponse acknowledgeResponse = acknowledgementMessageQueue.TimedTake(responseRemainingTime, cancellationToken);
+                MultiMailboxHeaderBufferResponse acknowledgeResponse = BlockingCollectionHelper.TimedTake(acknowledgementMessageQueue, responseRemainingTime, cancellationToken);
                 dcrLogger.Info(() => $"{nameof(acknowledgeResponse)}: {acknowledgeResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                 if (acknowledgeResponse == null)
                 {
@@ -842,7 +842,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
                             dcrLogger.Info(() => $"{nameof(sendResponse)}: {sendResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                             if (!sendResponse.Ok)
                             {
-                                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MailboxProtocolError, $"{nameof(mailboxProtocol)}.{nameof(MailboxProtocol.Models.MailboxProtocol.SendAsync)}() returned error {nameof(MailboxSendResponse.Error.Code)}: '{sendResponse.Error.Code}', {nameof(MailboxSendResponse.Error.Detail)}: '{sendResponse.Error.Detail}'");
+                                var errorResponse = new MultiMailboxErrorResponse(MultiMailboxStatusCodes.MailboxProtocolError, $"{nameof(mailboxProtocol)}.{nameof(IMailboxProtocol.SendAsync)}() returned error {nameof(MailboxSendResponse.Error.Code)}: '{sendResponse.Error.Code}', {nameof(MailboxSendResponse.Error.Detail)}: '{sendResponse.Error.Detail}'");
                                 dcrLogger.Error(() => $"{nameof(errorResponse)}: {errorResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
                                 return errorResponse;
                             }

@@ -51,13 +51,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
 
             switch (criteriaGeomType)
             {
-                case CTGeometryTypeEnum.Plate:
+                case CTGeometryTypeEnum.gtPLATE:
                     return ValidatePlate(geomCodingEntry, criteria, out failReason);
-                case CTGeometryTypeEnum.Cone:
+                case CTGeometryTypeEnum.gtCONE:
                     return ValidateCone(geomCodingEntry, criteria, out failReason);
-                case CTGeometryTypeEnum.DoubleCylinder:
+                case CTGeometryTypeEnum.gtDWCC:
                     return ValidateDoubleCylinder(geomCodingEntry, criteria, out failReason);
-                case CTGeometryTypeEnum.Din:
+                case CTGeometryTypeEnum.DIN:
                     return ValidateDinCylinder(geomCodingEntry, criteria, out failReason);
                 case CTGeometryTypeEnum.Recessed:
                     return ValidateRecessedCylinder(geomCodingEntry, criteria, out failReason);
@@ -104,13 +104,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
 
             switch (criteriaGeomType)
             {
-                case CTGeometryTypeEnum.Plate:
+                case CTGeometryTypeEnum.gtPLATE:
                     return ValidatePlate(geometry, criteria, out failReason);
-                case CTGeometryTypeEnum.Cone:
+                case CTGeometryTypeEnum.gtCONE:
                     return ValidateCone(geometry, criteria, out failReason);
-                case CTGeometryTypeEnum.DoubleCylinder:
+                case CTGeometryTypeEnum.gtDWCC:
                     return ValidateDoubleCylinder(geometry, criteria, out failReason);
-                case CTGeometryTypeEnum.Din:
+                case CTGeometryTypeEnum.DIN:
                     return ValidateDinCylinder(geometry, criteria, out failReason);
                 case CTGeometryTypeEnum.Recessed:
                     return ValidateRecessedCylinder(geometry, criteria, out failReason);

@@ -10,6 +10,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
     public enum BqrWarningSettings
     {
         DisplayInitialTemperatureWarning = 0,
-        DisplayCleaningTemperatureWarning = 1
+        DisplayCleaningTemperatureWarning = 1,
+        ShowInitialTempWarning = DisplayInitialTemperatureWarning,
+        ShowCleaningTempWarning = DisplayCleaningTemperatureWarning,
     }
 }

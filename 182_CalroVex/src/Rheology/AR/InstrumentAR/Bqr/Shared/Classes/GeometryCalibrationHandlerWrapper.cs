@@ -26,17 +26,17 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                 {
                     CalibrationType.Inertia,
                     new Func<IInstrumentAr, GeometrySchedulerModel, bool>((instr, sched) =>
-                        CheckIfCalibrationIsRequired(instr, RheometerCalType.Inertia, sched.Inertia))
+                        CheckIfCalibrationIsRequired(instr, RheometerCalType.GEOM_INERTIA, sched.Inertia))
                 },
                 {
                     CalibrationType.Friction,
                     new Func<IInstrumentAr, GeometrySchedulerModel, bool>((instr, sched) =>
-                        CheckIfCalibrationIsRequired(instr, RheometerCalType.Friction, sched.Friction))
+                        CheckIfCalibrationIsRequired(instr, RheometerCalType.GEOM_FRICTION, sched.Friction))
                 },
                 {
                     CalibrationType.RotationalMapping,
                     new Func<IInstrumentAr, GeometrySchedulerModel, bool>((instr, sched) =>
-                        CheckIfCalibrationIsRequired(instr, RheometerCalType.Mapping, sched.RotationalMapping))
+                        CheckIfCalibrationIsRequired(instr, RheometerCalType.GEOM_ROTMAP, sched.RotationalMapping))
                 },
                 {
                     CalibrationType.ZeroGap,
@@ -118,13 +118,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                 // changDone false and goes straight to the age check.
                 switch (calType)
                 {
-                    case RheometerCalType.Inertia:
+                    case RheometerCalType.GEOM_INERTIA:
                         changDone = !instrument.GeometryInertiaCalibrationPerformedFlag;
                         break;
-                    case RheometerCalType.Friction:
+                    case RheometerCalType.GEOM_FRICTION:
                         changDone = !instrument.GeometryFrictionCalibrationPerformedFlag;
                         break;
-                    case RheometerCalType.Mapping:
+                    case RheometerCalType.GEOM_ROTMAP:
                         changDone = !instrument.GeometryRotationalMappingCalibrationPerformedFlag;
                         break;
                 }

@@ -1490,7 +1490,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 							? messageType
 							: GuaranteedDeliveryMessageTypes.Unknown;
 
-						var processorFunction = processorMap[messageType];
+						var processorFunction = processorMap.Get(messageType);
 
 						// Handler results are not used here; each handler logs its own failures.
 						// Handlers run on this thread, so a slow handler delays the assembly of

@@ -120,7 +120,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
          }
 
          var errorCode =
-            _validateErrorCodesMap[ innerResponse.Error.Code ];
+            _validateErrorCodesMap.Get( innerResponse.Error.Code );
 
          var errorMessage =
             innerResponse.Error.Detail;

@@ -268,7 +268,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             return await Task.FromResult(new MultiMailboxGetResponseResponse(
                 new MultiMailboxGetResponseResponseData
                 (
-                    new MultiMailboxResponseHeader(MultiMailboxStatusCodes.Ok, 1, 1234, 0, 1),
+                    new MultiMailboxResponseHeader((byte)MultiMailboxProtocolNew.MultiMailboxStatusCodes.Ok, 1, 1234, 0, 1),
                     ImmutableList<byte>.Empty
                 )));
         }

@@ -119,7 +119,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
          }
 
          var errorCode =
-            _validateErrorCodesMap[ innerResponse.Error.Code ];
+            _validateErrorCodesMap.Get( innerResponse.Error.Code );
 
          // Some inner messages are composite format strings with a {0} placeholder; which ones is
          // decided by the switch below.

@@ -194,7 +194,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Cl
                 _dcrLogger.Error(() => $"Unexpected exception in {nameof(NotifyGeometryChangedAsync)} {ex}");
                 // Failures are reported to the notification handler as well as the log, so callers
                 // only get false and never see the exception.
-                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.ErrorCodes.UnExpectedException, ex: ex);
+                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.ErrorCodes.UnExpectedException, exception: ex);
                 // False stands both for a send that threw and for a touchscreen reply that was not
                 // Ok.
                 return false;
@@ -254,7 +254,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Cl
             catch (Exception ex)
             {
                 _dcrLogger.Error(() => $"Unexpected exception in {nameof(NotifyCalibrationStatusChangedAsync)} {ex}");
-                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.ErrorCodes.UnExpectedException, ex: ex);
+                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.ErrorCodes.UnExpectedException, exception: ex);
                 return false;
             }
             finally
@@ -293,7 +293,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Cl
                 // As with the other notifications, any exception is logged, reported as an
                 // unexpected exception and turned into false.
                 _dcrLogger.Error(() => $"Unexpected exception in {nameof(NotifyMethodRunResultAsync)} {ex}");
-                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.ErrorCodes.UnExpectedException, ex: ex);
+                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.ErrorCodes.UnExpectedException, exception: ex);
                 return false;
             }
             finally

@@ -11,7 +11,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Er
     /// </summary>
     public sealed class ErrorCodeDetails : IEquatable<ErrorCodeDetails>, IRequestActionError
     {
-        public ErrorCodeDetails(ErrorCodesEnum code, string message)
+        public ErrorCodeDetails(ErrorCodesEnum code, string message = null)
         {
             ErrorCode = code;
             ErrorMessage = message;

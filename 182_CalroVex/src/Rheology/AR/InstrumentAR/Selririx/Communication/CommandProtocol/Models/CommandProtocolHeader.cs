@@ -59,10 +59,10 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Mo
 			.ToArray());
 
 		public override string ToString() => "{ " +
-		                                     $"{nameof(ProtocolVersion)}: {ProtocolVersion.DualValues()}, " +
-		                                     $"{nameof(CommandId)}: {CommandId.DualValues()}, " +
-		                                     $"{nameof(BufferSize)}: {BufferSize.DualValues()}, " +
-		                                     $"{nameof(StatusCode)}: {StatusCode.DualValues()}" +
+		                                     $"{nameof(ProtocolVersion)}: {FormatHelper.DualValues(ProtocolVersion)}, " +
+		                                     $"{nameof(CommandId)}: {FormatHelper.DualValues(CommandId)}, " +
+		                                     $"{nameof(BufferSize)}: {FormatHelper.DualValues(BufferSize)}, " +
+		                                     $"{nameof(StatusCode)}: {FormatHelper.DualValues(StatusCode)}" +
 		                                     " }";
 	}
 }

@@ -22,7 +22,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
         /// Failure where the header is known but no bytes go with it; the buffer is set to an empty
         /// list rather than null.
         /// </summary>
-        public MultiMailboxHeaderBufferResponse(MultiMailboxHeader header, MultiMailboxStatusCodes errorCode, string errorMessage) : base(false, new MultiMailboxHeaderBufferModel(header, ImmutableList<byte>.Empty), new DetailedError<MultiMailboxStatusCodes, string>(errorCode, errorMessage), isProvidedWithErrorDescription: true)
+        public MultiMailboxHeaderBufferResponse(MultiMailboxHeader header, MultiMailboxStatusCodes errorCode, string errorMessage) : base(false, new MultiMailboxHeaderBufferModel(header, ImmutableList<byte>.Empty), new DetailedError<MultiMailboxStatusCodes, string>(errorCode, errorMessage), allowBoth: true)
         {
         }
 
@@ -30,7 +30,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
         /// Failure that keeps both the header and the bytes received, so the caller can inspect
         /// what arrived.
         /// </summary>
-        public MultiMailboxHeaderBufferResponse(MultiMailboxHeader header, IImmutableList<byte> buffer, MultiMailboxStatusCodes errorCode, string errorMessage) : base(false, new MultiMailboxHeaderBufferModel(header, buffer), new DetailedError<MultiMailboxStatusCodes, string>(errorCode, errorMessage), isProvidedWithErrorDescription: true)
+        public MultiMailboxHeaderBufferResponse(MultiMailboxHeader header, IImmutableList<byte> buffer, MultiMailboxStatusCodes errorCode, string errorMessage) : base(false, new MultiMailboxHeaderBufferModel(header, buffer), new DetailedError<MultiMailboxStatusCodes, string>(errorCode, errorMessage), allowBoth: true)
         {
         }
 
