@@ -798,7 +798,7 @@ namespace Trios
             var defaultDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             // On Windows 7 and later the default start folder is the application's Windows
             // library, which can span several folders and network locations.
-            if (CalroVex.Utils.iElsavexHelper.IsWindow7OrGreater)
+            if (iJeffHelper.IsWindow7OrGreater)
                 defaultDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Microsoft\Windows\Libraries\TRIOS.library-ms";
             
             var directory = (string)prefs.GetUserSetting(category, CalroVex.Utils.PreferencesText.Directory,
@@ -835,7 +835,7 @@ namespace Trios
                     bool tmpAsk = ResultsManagerSettings.AskToAddTRIOSDirectories;
                     // When the chosen folder is added to the library, the library itself is
                     // remembered as the start folder instead of the single folder.
-                    if (CalroVex.Utils.iElsavexHelper.AddPathToTRIOSLibrary(path, ref tmpAsk, EuphylliaAppWrap.Instance.MainForm, false))
+                    if (iJeffHelper.AddPathToTRIOSLibrary(path, ref tmpAsk, EuphylliaAppWrap.Instance.MainForm, false))
                         path = defaultDir;
                     // The ask-again choice is saved only when the user changed it, so settings are
                     // not written on every open.
@@ -857,7 +857,7 @@ namespace Trios
         {
             var category = GetPreferenceText(CalroVex.Utils.DocumentType.Results, PreferenceTextEntry.Category);
             var defaultDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            if (CalroVex.Utils.iElsavexHelper.IsWindow7OrGreater)
+            if (iJeffHelper.IsWindow7OrGreater)
                 defaultDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Microsoft\Windows\Libraries\TRIOS.library-ms";
 
             var directory = (string)prefs.GetUserSetting(category, CalroVex.Utils.PreferencesText.Directory,
@@ -1619,7 +1619,7 @@ namespace Trios
 
                                 bool tmpAsk = ResultsManagerSettings.AskToAddTRIOSDirectories;
                                 var path = Path.GetDirectoryName(document.FileName);
-                                CalroVex.Utils.iElsavexHelper.AddPathToTRIOSLibrary(path, ref tmpAsk, EuphylliaAppWrap.Instance.MainForm, false);
+                                iJeffHelper.AddPathToTRIOSLibrary(path, ref tmpAsk, EuphylliaAppWrap.Instance.MainForm, false);
                                 if (ResultsManagerSettings.AskToAddTRIOSDirectories != tmpAsk)
                                 {
                                     ResultsManagerSettings.AskToAddTRIOSDirectories = tmpAsk;

@@ -284,7 +284,7 @@ namespace Trios
             EuphylliaAppWrap.StartupParameters = new StartupParameters();
 
             var hasAddedLibraryPath = false;
-            CalroVex.Utils.iElsavexHelper.AddPathToTRIOSLibrary(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Contoso\TRIOS\Data"), ref hasAddedLibraryPath, null, true);
+            iJeffHelper.AddPathToTRIOSLibrary(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Contoso\TRIOS\Data"), ref hasAddedLibraryPath, null, true);
 
             bool bOk = false;
             int optionsCount = args.Length;

@@ -168,7 +168,7 @@ namespace Trios.OptionsDialog
 
             // The checkbox is shown only on Windows 7 or later. Otherwise it keeps its designer
             // default, yet SaveDataChanges still writes that default to AskToAddTRIOSDirectories.
-            checkBoxTriosAsk.Visible = CalroVex.Utils.iElsavexHelper.IsWindow7OrGreater;
+            checkBoxTriosAsk.Visible = CalroVex.Utils.iJeffHelper.IsWindow7OrGreater;
             if (checkBoxTriosAsk.Visible) checkBoxTriosAsk.Checked = resultsManagerSettings.AskToAddTRIOSDirectories;
             checkBoxExportSize.Checked = resultsManagerSettings.IsWYSIWIGDisabled;
             textBoxExportWidth.Text = resultsManagerSettings.ExportImageWidth.ToString(CultureInfo.CurrentCulture);

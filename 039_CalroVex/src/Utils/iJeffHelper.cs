@@ -10,7 +10,7 @@ namespace CalroVex.Utils
     /// Windows facts the application needs, and the TRIOS Windows library (TRIOS.library-ms in the
     /// user's Libraries folder) that the file dialogs open in.
     /// </summary>
-    public static class iElsavexHelper
+    public static class iJeffHelper
     {
         private static readonly XNamespace LibraryNs = "http://schemas.microsoft.com/windows/2009/library";
 
