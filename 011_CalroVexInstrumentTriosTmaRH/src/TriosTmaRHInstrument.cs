@@ -245,7 +245,7 @@ namespace CalroVex.InstrumentTriosTmaRH
                 // argument passed in has no effect on which tests are listed. Lower enum values
                 // rank higher here: service types appear for SERVICE and any level ordered before
                 // it.
-                if (UserLevel <= ApplicationUserLevel.SERVICE)
+                if (UserLevel <= UserLevels.SERVICE)
                     tests.AddRange(TmaRHTestTypes.GetServiceTypes());
                 return tests;
             }
@@ -516,7 +516,7 @@ namespace CalroVex.InstrumentTriosTmaRH
                         Exception exception;
                         IMercuryProcedure procedure = new TMACmdSetProcedureAction();
                         if (resultsFileMercury != null)
-                            procedure.FromBinary(getRecord.Data.GetRange(4, 
+                            InstrumentItemBase.FromBinary(procedure, getRecord.Data.GetRange(4, 
                                 getRecord.Data.Count - 4), resultsFileMercury.InstrumentProtocolVersion, out exception);
                     }
                     break;
@@ -662,13 +662,13 @@ namespace CalroVex.InstrumentTriosTmaRH
             if (type == CalibrationTypes.CTE_SINGLE_POINT_CAL_TYPE || type == CalibrationTypes.CTE_STANDARD_CAL_TYPE)
             {
                 summary = new CalroVex.InstrumentTriosTma.CalibrationSummaryTma.TmaCTECalData(this.TheMercuryInstrument as IMercuryTmaInstrument, testServiceToUse);
-                read = summary.Read(reader);
+                read = summary.Read(reader, null, null);
             }
             else
             {
                 // Every type that is not CTE is read as temperature calibration data.
                 summary = new CalroVex.InstrumentTriosTma.CalibrationSummaryTma.TmaTempCalData(this.TheMercuryInstrument as IMercuryTmaInstrument, testServiceToUse);
-                read = summary.Read(reader);
+                read = summary.Read(reader, null, null);
             }
 
             // A summary that fails to read is discarded, so a null return covers both read

@@ -31,8 +31,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         {
             // Temperature and heat-flow axes are only added for DTA and CT ramps; other ramp types
             // leave the list unchanged.
-            if ((RampType)rampTypeIn == RampType.DTA ||
-                (RampType)rampTypeIn == RampType.CT)
+            if ((RampType)rampTypeIn == InstrumentTriosMercuryTGA.RampType.DTA ||
+                (RampType)rampTypeIn == InstrumentTriosMercuryTGA.RampType.CT)
             {
                 defaultsList.AddVariable(GraphAxisDefaultsCollection.Y1, ThermalVariableConstants.SampleTempRawC);
                 defaultsList.AddVariable(GraphAxisDefaultsCollection.Y2, ThermalVariableConstants.HeatFlowDeltaTUV);

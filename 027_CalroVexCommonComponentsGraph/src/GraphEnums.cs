@@ -19,7 +19,8 @@ namespace CalroVex.CommonComponents.Graph
         None,
         X,
         Y,
-        Both
+        Both,
+        Height = Y,
     }
 
     /// <summary>

@@ -168,6 +168,39 @@ namespace CalroVex.InstrumentARComms
             return "Comms error " + _errorCode;
         }
 
+        #region Notification Numbers
+
+        // Accessory notification numbers (values of our own choosing, above the ArCommsErrorCode range).
+        public const UInt16 ARMicroscopeAccessoryNotReady = 31601;
+        public const UInt16 ARMicroscopeAccessoryUnavailable = 31602;
+        public const UInt16 ARMicroscopeAcquisitionError = 31603;
+        public const UInt16 ARMicroscopeBadFrameReceived = 31604;
+        public const UInt16 ARMicroscopeCameraStopError = 31605;
+        public const UInt16 ARMicroscopeCaptureStoppedAppClosing = 31606;
+        public const UInt16 ARMicroscopeFailSetCameraSettings = 31607;
+        public const UInt16 ARMicroscopeNewCameraFailed = 31608;
+        public const UInt16 ARMicroscopeObjectiveLoadFailed = 31609;
+        public const UInt16 ARMicroscopeObjectiveSaveFailed = 31610;
+        public const UInt16 ARMicroscopeRealTimeScalarChangedFailed = 31611;
+        public const UInt16 ARMicroscopeRecordingFailed = 31612;
+        public const UInt16 ARMicroscopeScalarChangedFailed = 31613;
+        public const UInt16 ARMicroscopeSingleConditioningStep = 31614;
+        public const UInt16 ARMicroscopeTempImageFailed = 31615;
+        public const UInt16 ARMicroscopeVideoEnded = 31616;
+        public const UInt16 ARMicroscopeVideoEndedByUser = 31617;
+        public const UInt16 ARMicroscopeVideoFailedToStop = 31618;
+        public const UInt16 ARMicroscopeVideoRecordingFailedStart = 31619;
+        public const UInt16 ARMicroscopeVideoStartedViaEvent = 31620;
+        public const UInt16 ARMicroscopeVideoStoppedViaEventClearud = 31621;
+        public const UInt16 ARMotorCommandFailed = 31622;
+
+        public enum ErrorNumbers : ushort
+        {
+            DielectricError = 31623,
+        }
+
+        #endregion //Notification Numbers
+
         #region Private Data
 
         private readonly UInt16 _errorCode;

@@ -26,6 +26,11 @@ namespace CalroVex.InstrumentARComms
 
         /// <summary>Don't set the InstrumentId and InstrumentType fields from GET, 68 and GET, 69 when we connect</summary>
         IgnoreInstrumentIds = 256,
+        AutoConnect = 512,
+        HardReset = 1024,
+        LiveTestTcp = 2048,
+        ProgramRun = 4096,
+        RecoverConnection = 8192,
     }
 
     //--------------------

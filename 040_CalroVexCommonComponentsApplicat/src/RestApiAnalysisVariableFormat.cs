@@ -10,6 +10,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport
 		/// </summary>
 		Decimal = 0,
 		SignificantFigures = 1,
-		Engineering = 2
+		Engineering = 2,
+		GFormat = 3,
+		SciFormat = 4,
 	}
 }

@@ -7,11 +7,8 @@ using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.CompOp;
 using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.Variables;
-using CalroVex.AresLink.Mipm;
-using CalroVex.AresLink.Polltron;
 
 using QuadaRio;
-using CalroVex.AresLink.AresLink;
 using Properties = CalroVex.Rheology.ARES.AresLink.AresLogControlsG3.Properties;
 
 namespace CalroVex.AresLog.AresLogControls

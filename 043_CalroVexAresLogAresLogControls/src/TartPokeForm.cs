@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 
-using CalroVex.AresLink.AresLink;
-using CalroVex.AresLink.Polltron;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using CalroVex.AresLink.AresLink;
-using CalroVex.AresLink.Polltron;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 

@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 
-using CalroVex.AresLink.AresLink;
-using CalroVex.AresLink.Mipm;
-using CalroVex.AresLink.Polltron;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
 

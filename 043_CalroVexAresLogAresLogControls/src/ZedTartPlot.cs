@@ -14,6 +14,7 @@ using ZedGraph;
 
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
+using ILogMsg = CalroVex.AresLog.AresLogControlsG3.ILogMsg;
 namespace CalroVex.AresLog.AresLogControls
 {
     public partial class ZedTartPlot : UserControl

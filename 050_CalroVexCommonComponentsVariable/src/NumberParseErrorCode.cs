@@ -11,5 +11,6 @@ namespace CalroVex.CommonComponents.Variables
 		NoError = None,
 		InvalidNumberSubstring = InvalidNumber,
 		NotANumber = InvalidNumber,
+		NoErrors = 3,
 	}
 }

@@ -51,6 +51,7 @@ namespace CalroVex.CommonComponents.Variables
 		Extended = 0x0002,
 		UserVariables = 0x0004,
 		UserDefined = UserVariables,
+		Parameter = 0x0008,
 	}
 
 

@@ -40,5 +40,6 @@ namespace CalroVex.CommonComponents.Variables
         Standard = Normal,
         UserDefinedVariable = UserDefined,
         Result = Analytical,
+        User = 12,
     }
 }

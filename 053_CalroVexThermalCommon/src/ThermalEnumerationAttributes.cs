@@ -439,7 +439,26 @@ namespace CalroVex.ThermalCommon
         /// <summary>Parallel Plate Rheometer</summary>
         ParallelPlateRheometer,
         /// <summary>Soda Lime Flex</summary>
-        FilmORFiber
+        FilmORFiber,
+        // Probe names the TMA results calculators return; values of our own choosing, numbered on from 9.
+        Undefined = 9,
+        Compression = 10,
+        ExpansionVIIFixture = 11,
+        ExpansionVIIMovable = 12,
+        PenetrationLWT = 13,
+        PenetrationMedium = 14,
+        PenetrationShort = 15,
+        Punch = 16,
+        kNoProbe = 17,
+        kNone = 18,
+        kUnknown = 19,
+        kReserved = 20,
+        kTension = 21,
+        kCompression0125Rigid = 22,
+        kCompression10mmFixture = 23,
+        kCompression6mmFixture = 24,
+        kCompressionLiquid = 25,
+        kExpansionCompression0250 = 26,
     }
 
     /// <summary>
@@ -466,6 +485,27 @@ namespace CalroVex.ThermalCommon
         /// <summary>
         /// geometric sample.
         /// </summary>
-        FFGeneric = 8
+        FFGeneric = 8,
+        // Shape names the TMA results calculators return; values of our own choosing, numbered on from 9.
+        Undefined = 9,
+        Beam = 10,
+        Cone = 11,
+        Custom = 12,
+        Cylinder = 13,
+        Disk = 14,
+        LWT = 15,
+        RectangularPrism = 16,
+        Spherical = 17,
+        Tube = 18,
+        kNoSampleShape = 19,
+        kUnknown = 20,
+        kBeam = 21,
+        kCantilever = 22,
+        kCompression = 23,
+        kCompressionLiquid = 24,
+        kSingleCantilever = 25,
+        kDualCantilever = 26,
+        kThreePointBend = 27,
+        kShearFilm = 28,
     }
 }

@@ -171,12 +171,12 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 
 	private readonly List<MercuryTemperatureKCellStandard> _defaultTempCal = new List<MercuryTemperatureKCellStandard>
 	{
-		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, Resources.Indium, 156.6f, readOnly: true),
-		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Tin, Resources.Tin, 231.93f, readOnly: true),
-		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Lead, Resources.Lead, 327.46f, readOnly: true),
-		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Zinc, Resources.Zinc, 419.53f, readOnly: true),
-		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Aluminum, Resources.Aluminum, 660.32f, readOnly: true),
-		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Silver, Resources.Silver, 961.78f, readOnly: true)
+		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, Resources.Indium, 156.6f),
+		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Tin, Resources.Tin, 231.93f),
+		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Lead, Resources.Lead, 327.46f),
+		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Zinc, Resources.Zinc, 419.53f),
+		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Aluminum, Resources.Aluminum, 660.32f),
+		new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Silver, Resources.Silver, 961.78f)
 	};
 
 	private ResultsFileMercuryTMA _previousResultsFile;
@@ -1655,7 +1655,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			}
 			// A lower user level value means higher privilege; service-level users and above also
 			// get the service test types.
-			if (base.UserLevel <= ApplicationUserLevel.Service)
+			if (base.UserLevel <= UserLevels.Service)
 			{
 				list.AddRange(TmaTestTypes.GetServiceTypes());
 			}
@@ -1872,7 +1872,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			// ramp type 100.
 			if ((int)templateType >= 87)
 			{
-				base.TheNotificationService.LogDebugMessage("Unknown Procedure Type found in InitializeZone: " + templateType, addMarker: false);
+				base.TheNotificationService.LogDebugMessage("Unknown Procedure Type found in InitializeZone: " + templateType, showDialog: false);
 			}
 		}
 		return resultsZone;
@@ -1954,7 +1954,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		List<IAppDoc> list = new List<IAppDoc>();
 		if (MainApp.App is IDocViewApp)
 		{
-			list = (MainApp.App as IDocViewApp).LoadFilesSynchronous(DocumentType.File, filenames.ToArray());
+			list = (MainApp.App as IDocViewApp).LoadFilesSynchronous(DocumentType.Results, filenames.ToArray());
 		}
 		((ITestsManagement)base.TheTestService).UnselectAll();
 		foreach (IAppDoc item in list)
@@ -2152,12 +2152,12 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 					{
 						// A connected instrument sends the copy to the running queue; otherwise it
 						// goes to design.
-						SendTestFromResultsFileToQueue(((IMercuryInstrumentBase)TheMercuryInstrument).IsConnected ? MercuryTestStatus.Scheduled : MercuryTestStatus.Design, resultsFileMercuryTMA, populateSample: true);
+						SendTestFromResultsFileToQueue(((IMercuryInstrumentBase)TheMercuryInstrument).IsConnected ? MercuryTestStatus.Scheduled : MercuryTestStatus.Design, resultsFileMercuryTMA, keepSampleInfo: true);
 						continue;
 					}
 					// A document that is not a TMA results file ends the loop early, so the
 					// documents already sent stay queued and NotifyCurrent is skipped.
-					base.TheNotificationService.LogDebugMessage("Wrong instrument type, could not send test from result file to queue", addMarker: false);
+					base.TheNotificationService.LogDebugMessage("Wrong instrument type, could not send test from result file to queue", showDialog: false);
 					return true;
 				}
 				((ICurrenTestSupport)base.TheTestService).NotifyCurrent();
@@ -2324,12 +2324,12 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			}
 			break;
 		case "StopAfterRun":
-			mi.Visible = TheMercuryInstrument.Cortex.SequencingEnabled && MainApp.App.UserLevel <= ApplicationUserLevel.Service;
+			mi.Visible = TheMercuryInstrument.Cortex.SequencingEnabled && MainApp.App.UserLevel <= UserLevels.Service;
 			mi.Enabled = IsRunning;
 			result = true;
 			break;
 		case "StopAndContinueNext":
-			mi.Visible = TheMercuryInstrument.Cortex.SequencingEnabled && MainApp.App.UserLevel <= ApplicationUserLevel.Service;
+			mi.Visible = TheMercuryInstrument.Cortex.SequencingEnabled && MainApp.App.UserLevel <= UserLevels.Service;
 			mi.Enabled = IsRunning;
 			result = true;
 			break;

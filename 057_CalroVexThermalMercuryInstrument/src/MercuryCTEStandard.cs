@@ -139,6 +139,14 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         }
 
         /// <summary>
+        /// Default standard analysed with the default model and the default analysis limits.
+        /// </summary>
+        public MercuryCTEStandard(DefaultStandardsEnum standard, string userName, float highTempLimit, float lowTempLimit, Dictionary<float, float> tempCTEDict)
+            : this(standard, userName, highTempLimit, lowTempLimit, tempCTEDict, CTEAnalysisModelSelection.DEFAULT, UpperCTELimit, LowerCTELimit, SinglePointValue)
+        {
+        }
+
+        /// <summary>
         /// Custom standard that starts with an empty table; analysis limits and the single point
         /// stay zero here.
         /// </summary>

@@ -17,5 +17,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Open = 9,
         Stop = 10,
         SupportDetect = 11,
+        // Values of our own choosing for the motion states the SA and SDT nodes name
+        Moving = 12,
+        UNINITIALIZED = 13,
     }
 }

@@ -794,5 +794,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         SaHumidityVerification = SAHumidityVerification,
         TMATempRamp = TMA_TempRamp,
         TGAIso = TgaIso,
+        BaselineVerification = 723,
+        BaselineVerificationManufacturing = 724,
     }
 }

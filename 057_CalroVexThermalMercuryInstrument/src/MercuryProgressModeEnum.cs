@@ -47,5 +47,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         MercuryProgressMode_Transition = 4194304,
         DecomposeForceCal = 8388608,
         SelfTestWithFurnace = 16777216,
+        Sequencing = 33554432,
+        MPME_HighTemp = 67108864,
     }
 }

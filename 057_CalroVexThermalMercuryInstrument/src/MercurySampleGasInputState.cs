@@ -18,6 +18,9 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         NoGas = 10,
         GasOne = Gas1,
         GasTwo = Gas2,
+        // SDT names: the sample gas is source one, the purge gas source two.
+        Sample = SourceOne,
+        Purge = SourceTwo,
         Both = 11,
         // Names the TMA and SDT parts use for the same inputs
         SourceOneSelected = SourceOne,

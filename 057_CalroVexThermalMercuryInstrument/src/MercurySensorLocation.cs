@@ -29,5 +29,6 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         SamplePan = 13,
         TestSensor = 14,
         TwoB = 15,
+        SampleSensor = Sample,
     }
 }

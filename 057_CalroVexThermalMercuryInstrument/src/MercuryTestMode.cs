@@ -26,5 +26,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Default = 11,
         Manufacturing = 12,
         FeperimentMenu = Calibration,
+        QUICK_CAL = 13,
+        DSC = 14,
+        MODULATED_DSC = 15,
     };
 }

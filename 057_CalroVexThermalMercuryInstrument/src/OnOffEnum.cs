@@ -6,6 +6,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
     public enum OnOffEnum
     {
         Off = 0,
-        On = 1
+        On = 1,
+        ON = On
     }
 }

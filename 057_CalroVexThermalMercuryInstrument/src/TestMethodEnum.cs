@@ -7,6 +7,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         CalibrateOnly,
         VerifyOnly,
-        CalibrateAndVerify
+        CalibrateAndVerify,
+        // The name the TMA RH FEP node routes calibration results by
+        Calibration = CalibrateOnly
     }
 }

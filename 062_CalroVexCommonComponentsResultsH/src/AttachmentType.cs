@@ -18,5 +18,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		PointData = Data,
 		JpegAttachment = Image,
 		Png = Image,
+		Matrix = 9,
+		RawData = 10,
+		TextFile = 11,
+		IMAGE = 12,
+		RampWaveform = 13,
+		WAVEFORM = 14,
+		Curve = 15,
+		Button = 16,
 	}
 }

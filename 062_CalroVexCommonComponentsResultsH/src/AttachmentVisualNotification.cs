@@ -9,5 +9,12 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		Yes = 1,
 		InActiveView = 2,
 		Notify = Yes,
+		PostPointNumberUpdate = 3,
+		ShowGraphType = 4,
+		ShowTrendingPlot = 5,
+		SuppressAlways = 6,
+		ReplaceMatrix = 7,
+		WaveformYForEachSeries = 8,
+		NotifyError = 9,
 	}
 }

@@ -20,5 +20,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		// Members the main program's callers use (issue 33).
 		NormalRun = 1000,
 		SeparateView = 1001,
+		WasSet = 1002,
+		Default = 1003,
+		LocalPlot1 = 1004,
+		PointValues = 1005,
+		SetUpdateFromMemory = 1006,
+		Value = 1007,
+		Calculated = 1008,
+		IGNORE_EXPERIMENT = 1009,
 	}
 }

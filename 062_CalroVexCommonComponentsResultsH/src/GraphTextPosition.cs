@@ -19,5 +19,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		UpperRight = 11,
 		LowerLeft = 12,
 		UpperCenter = 13,
+		TopCenter = 14,
+		Footer_Left = 15,
+		Footer_Right = 16,
+		Header_Left = 17,
+		Header_Right = 18,
 	}
 }

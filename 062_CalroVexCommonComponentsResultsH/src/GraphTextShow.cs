@@ -22,5 +22,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		PublishReportLegend = 0x100,
 		GraphManagerLegend = 0x200,
 		ResultsNode = 0x400,
+		ShowOnEveryPage = 2048,
+		OutputInput = 0x1000,
+		PrintModuleOnce = 0x2000,
+		PrintRangeOnce = 0x4000,
 	}
 }

@@ -24,6 +24,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         Done = Run,
         RUNNING = Running,
         NOT_RUNNING = NotRun,
+        NotRunning = NotRun,
         Paused = 8,
         Hold = 9,
         InputNotRun = 10,
@@ -43,5 +44,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
         RunCompleted = Run,
         Halted = Stopped,
         Idle = 16,
+        Completed = 17,
+        NoRun = 18,
+        Loaded = 19,
+        Offline = 20,
     }
 }

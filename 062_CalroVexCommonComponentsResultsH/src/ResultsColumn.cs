@@ -26,7 +26,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
         public enum IsCalculated
         {
             No,
-            Yes
+            Yes,
+            Calculated = Yes,
+            NotCalculated = No,
         }
 
         public enum DefaultValueType
@@ -41,6 +43,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             NaN = AllNaN,
             NotNumeric = 1002,
             Single = 1003,
+            Data = 1004,
         }
 
         CommentList _comments = new CommentList();

@@ -10,6 +10,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         OnlineStateChanged = 12289,
         NewResults = 12290,
         NameChanged = 12291,
+        Closed = 12292,
     }
 
     /// <summary>
@@ -68,5 +69,15 @@ namespace CalroVex.CommonComponents.ResultsHandler
         LastStepOnlyGraphAndSpreadsheet = 45,
         FirstStepOnlyGraphAndSpreadsheet = 46,
         FirstAndLastStepGraphAndSpreadsheet = 47,
+        TestRun = 48,
+        Equivalent = 49,
+        Hidden = 50,
+        OscillationVsFrequency = 51,
+        RealTime = 52,
+        // View types the thermal calibration transforms ask for; values of our own choosing
+        Tga = 53,
+        ThermalGeneric = 54,
+        Mercury = 55,
+        DiscontinuousXYDotted = 56,
     }
 }

@@ -50,9 +50,26 @@ namespace CalroVex.CommonComponents.ResultsHandler
             UnplottableProcedure,
             Default = StandardStored,
             DoNotAddDefaultVariables = No,
+            DontAdd = No,
             Full = StandardAndExtendedStoredAndCalculated,
             Yes = StandardStored,
-            YesWithCalculatedVariables = StandardStoredAndCalculated
+            YesWithCalculatedVariables = StandardStoredAndCalculated,
+            Always = StandardStored,
+            AddAll = Full,
+            MercuryDefaultVariables = AddMercuryZoneDefaults,
+            AddTimeAndNamedVariables = 10,
+            CalibrationVariables = CALIBRATION,
+            OscillatorySweep = 12,
+            Override = 13,
+            StaticCoordinates = 14,
+            StressStrain = 15,
+            TimeAndTemperature = 16,
+            False = No,
+            NotYet = 17,
+            Zone = 18,
+            // Time columns of a zone, combined with | (values chosen).
+            TIME_EFFECTIVE = 32,
+            TIME_ACTUAL = 64,
         }
 
         #region Private Fields

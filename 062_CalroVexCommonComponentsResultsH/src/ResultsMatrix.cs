@@ -7125,7 +7125,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
             VisibleToUser = 0x0008,
             NotVisibleToUser = 0x0010,
             Stored = 0x0020,
-            Unstored = 0x0040
+            Unstored = 0x0040,
+            IncludeCalculatedVariables = 128,
+            IncludeExtendedVariables = 256,
+            IncludeStandardVariables = 512,
+            IncludeStraightThroughVariables = 1024,
+            IncludeUserVariables = 2048,
+            NoErrors = 4096,
         }
         #endregion
     }

@@ -18,5 +18,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
         Identification = 10,
         UserData = 11,
         TestInformation = 12,
+        GeometryParameters = 13,
     }
 }

@@ -53,7 +53,101 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         GotoTrimGap = 31,
         GapForce = 32,
         GapHold = 33,
-        GapHoldStop = 34
+        GapHoldStop = 34,
+        ClearTransducerTare = 35,
+        DisableGap = 36,
+        GoToGeometryGap = 37,
+        GoToPosition = 38,
+        HeadDown = 39,
+        HeadStop = 40,
+        HeadUp = 41,
+        MoveToSafePos = 42,
+        None = 43,
+        SetGap = 44,
+        Tare = 45,
+        TareTransducer = 46,
+        TrimGap = 47,
+        AUTOTENSION = 48,
+        BACKOFF = 49,
+        BACKPRESSURE = 50,
+        CRCL = 51,
+        EITHERCLOSE = 52,
+        EITHERTENSION = 53,
+        FORCECLOSE = 54,
+        FORCEHOLD = 55,
+        GAPCMDS = 56,
+        GAPFORCE = 57,
+        GAPHENCKY = 58,
+        GAPRATE = 59,
+        GEOMGAPCMD = 60,
+        GEOMGAPTARE = 61,
+        GOTOZERO = 62,
+        GetGEOMGAPCMD = 63,
+        HOLD = 64,
+        HOLD_STOP = 65,
+        INCYCLE = 66,
+        INIT = 67,
+        MOVEP = 68,
+        MOVEV = 69,
+        NONE = 70,
+        NUDGE = 71,
+        SAFETENSION = 72,
+        SETLOADINGGAP = 73,
+        SETMAXFORCE = 74,
+        SETSLEW = 75,
+        SETTRIMGAP = 76,
+        TARE = 77,
+        TENSION = 78,
+        ZEROCNTL = 79,
+        GapJogDown = 80,
+        GapJogUp = 81,
+        GapNoop = 82,
+        GapSet = 83,
+        GapStop = 84,
+        GapTare = 85,
+        GapTranclude = 86,
+        GapZero = 87,
+        TareGap = 88,
+        Zero = 89,
+        MoveToFixtureAttachPosition = 90,
+        MoveToToolSpecificPosition = 91,
+        DoGapForce = 92,
+        DoTareGap = 93,
+        ForceSet = 94,
+        GapPosition = 95,
+        GoGapSmall = 96,
+        GoToGap = 97,
+        GoUpSmall = 98,
+        HardStop = 99,
+        LocateGap = 100,
+        ZeroForce = 101,
+        // Names the ARES G3 stage control uses; each alias is the same command as the member it names.
+        NoCommand = Idle,
+        DoGap = GotoGapCmd,
+        GapStopCmd = GapStop,
+        DoTension = TENSION,
+        RateGap = GAPRATE,
+        ForceGap = GAPFORCE,
+        HenckyGap = GAPHENCKY,
+        GapNudge = GapCloseNudge,
+        TrimGapCmd = GotoTrimGap,
+        SetMaxForceCmd = SetMaxForce,
+        GeomGapCmd = GotoGeomGap,
+        LoadingGapCmd = GotoLoadingGap,
+        GapStepSlewCmd = SetSlewRates,
+        GeomGapTareCmd = TareToGeom,
+        DoGapClose = GapClose,
+        TransducerClear = ClearTransducerTare,
+        ReturnZeroGap = GOTOZERO,
+        TransducerTare = 102,
+        SetPower = 103,
+        ActivatePowerCntl = 104,
+        DeactivatePowerCntl = 105,
+        EngageGap = 106,
+        DisengageGap = 107,
+        CloseGap = 108,
+        OpenGap = 109,
+        DoRate = 110,
     }
 
     public enum AutoTensionModeType
@@ -66,6 +160,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         fromCurrentForce = 5,
         BackoffGap = 6,
         ZeroGap = 7,
+        Hold = 8,
+        Off = 9,
+        Release = 10,
+        Set = 11,
     }
 
     public enum GapForceDirType
@@ -91,6 +189,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         None = 10,
         RunningExperiment = 11,
         ManualSegments = 12,
+        Recording = 13,
+        Oscillation = 14,
+        Acq_Calibration = 15,
+        RateControl = 16,
     }
 
     /// <summary>
@@ -98,7 +200,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral
     /// </summary>
     public enum GapSettingType
     {
-        UseMeasuredGap = 0, MatchGap = 1, TareGap = 2
+        UseMeasuredGap = 0, MatchGap = 1, TareGap = 2,
+        ByVelocity = 3,
+        DefaultSetting = 4,
+        Off = 5,
+        OnHardGap = 6,
     }
 
     // Control what is shown in the live data message pane
@@ -182,6 +288,31 @@ namespace CalroVex.CommonComponents.RheologyGeneral
     {
         Stress = 2,
         SweepRate = 3
+    }
+
+    /// <summary>
+    /// Orthogonal superposition amplitude mode (issue 31; value of our own choosing).
+    /// </summary>
+    public enum OSPAmplModes
+    {
+        FixedStrainMgnitude = 1,
+    }
+
+    /// <summary>
+    /// Orthogonal superposition shear mode (issue 31; value of our own choosing).
+    /// </summary>
+    public enum OSPShearModes
+    {
+        Orthogonal = 1,
+    }
+
+    /// <summary>
+    /// How the points of a sweep are spread (issue 31; values of our own choosing).
+    /// </summary>
+    public enum RheologyDataPointGenerationModes
+    {
+        Uniform = 1,
+        Log,
     }
 
     #endregion Enums

@@ -50,6 +50,11 @@ namespace Trios
         private bool CloseThermalFileAfterOpen { get; set; }
 
         /// <summary>
+        ///     Gets or sets the index of the active document.
+        /// </summary>
+        public int ActiveDocumentIndex { get; set; }
+
+        /// <summary>
         ///     Gets a value indicating whether the application is loading one or more documents.
         /// </summary>
         public bool Loading => _loading;

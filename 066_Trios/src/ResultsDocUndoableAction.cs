@@ -22,6 +22,7 @@ namespace Trios
         ModifyUserScalar,
         RemoveAllUserScalars,
         LoadUserScalars,
+        TriggerRefreshGraphs,
 
         ShowDialogAddition = 100,
     }

@@ -5,7 +5,7 @@ namespace CalroVex.CommonComponents.GeneralUI
 {
 	public class MenuButton : Button
 	{
-		public enum MenuPosition { Above, Below };
+		public enum MenuPosition { Above, Below, BelowRight };
 
 		public ContextMenuStrip Menu { get; set; }
 		public MenuPosition MenuPlacement { get; set; }

@@ -1,8 +1,8 @@
 using System;
 using Tri = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.ISLCode.ISLRecords;
 
 namespace CalroVex.Vmb.ToolFactory
 {

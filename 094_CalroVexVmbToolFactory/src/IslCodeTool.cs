@@ -1,9 +1,9 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using CalroVex.ISLCode.ISLRecords;
 
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.ISLCode.ISLRecords;
 
 namespace CalroVex.Vmb.ToolFactory
 {
@@ -19,7 +19,7 @@ namespace CalroVex.Vmb.ToolFactory
             {
                 // The file list is filled once here, so files added to the folder later are not
                 // seen by this instance.
-                addFiles(new DirectoryInfo(Directory));
+                addFiles(new DirectoryInfo(directoryString));
             }
             else
             {

@@ -5,20 +5,17 @@ using System.IO;
 using System.Text;
 
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.General.EAVDataFormat;
 using CalroVex.CommonComponents.General.FastSerialization;
-using CalroVex.CommonComponents.General.ManagedMathExtensions;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.Common.General.Misc;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.ISLCode;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
-using CalroVex.ISLCode.ISLRecords;
 using CalroVex.Utils;
 
 namespace CalroVex.Vmb.ToolFactory

@@ -41,5 +41,6 @@ namespace CalroVex.MercuryDeviceSupport
         Simulated,
         PERMANENTLY_DISCONNECTED,
         ConnectedOnline = 8,
+        Online = Connected,
     }
 }

@@ -19,6 +19,8 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
+// The instrument mode is the procedure template name (SampleThermal.InstrumentMode).
+using InstrumentModeTypes = System.String;
 
 namespace CalroVex.ThermalGeneral
 {

@@ -432,7 +432,7 @@ namespace CalroVex.ThermalGeneral
             // completed start-button status or a completed instrument.
             btnStart.Enabled = instAccessor != null && instAccessor.procedureGUIDs.Length != 0 &&
                 MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.ExecuteExperimentsSetting) &&
-                (iiAccessor.GetActualStatusValue("StartButton") == Discovery.Firmware.ProcedureState.Completed ||
+                (Equals(iiAccessor.GetActualStatusValue("StartButton"), ProcedureState.Completed) ||
                                    instAccessor.Startup.InstrumentState == ProcedureState.Completed);
 
             // Delete and Insert are disabled while the selected procedure is the one the online

@@ -3,6 +3,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommonUI;
+using CalroVex.ThermalGeneral.Scheduling;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 

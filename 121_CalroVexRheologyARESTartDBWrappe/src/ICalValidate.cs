@@ -22,7 +22,11 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         TriosSave,
         AresToTriosSave,
         TriosToAresSave,
-        ValidateAndSave
+        ValidateAndSave,
+        ConfigDownload = 5,
+        ConfigUpload = 6,
+        InstrCalFile = 7,
+        TrioCalFile = 8,
     }
    
         

@@ -4,6 +4,51 @@ using System;
 
 namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 {
+    /// <summary>
+    /// Tart database user ids; the master connection is user 1.
+    /// </summary>
+    public static class UserName
+    {
+        public enum UserId
+        {
+            Master = 1
+        }
+    }
+
+    /// <summary>
+    /// Test modes of the tart dictionary test info, compared with its int test mode (values of our
+    /// own choosing).
+    /// </summary>
+    public enum TestMode
+    {
+        TstmdStdy = 1,
+        TstmdDynaAdv,
+        TstmdAmplAdv,
+        TstmdAmplSteadyShear,
+        TstmdCrp,
+        TstmdCrpRecovery,
+        TstmdCrpRcv,
+        TstmdAxialOSC
+    }
+
+    /// <summary>
+    /// Procedure table ids of integrated (repeat) steps. PROCTYPE_RAMPRANGE is compared with a
+    /// step's ProcedureType, so it takes the value of ProcedureType.Ramp (72); INTEG_REPEAT_RAMP
+    /// is our own choosing.
+    /// </summary>
+    public static class IntegProcTableEnums
+    {
+        public enum procType
+        {
+            PROCTYPE_RAMPRANGE = 72
+        }
+
+        public enum IntegProcTypes
+        {
+            INTEG_REPEAT_RAMP = 1
+        }
+    }
+
     public enum SFtpState
     {
         None,

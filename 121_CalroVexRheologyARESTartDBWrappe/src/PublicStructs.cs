@@ -26,7 +26,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         Mot = 0x04,
         Temp = 0x08,
         Gap = 0x10,
-        Ise = 0x20
+        Ise = 0x20,
+        Script = 33,
     }
 }
 

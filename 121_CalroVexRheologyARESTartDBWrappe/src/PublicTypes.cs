@@ -14,12 +14,13 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
     public enum TartDBResult
     {
         Ok = 0,  BadParam = -1, BadID = -2, BadIx = -3, BadStruct = -4, MissingStructId = -5,
-        TimeOut = -6, ReQueue = -10, BadConvert = -100 
+        TimeOut = -6, ReQueue = -10, BadConvert = -100,
+        TartDB_Err_TransmissionFailed = -7
     }
 
     // TartCast defines the s/w variable type  -  values are as apparent in same-named elements in the C++ API - this is int based an not athritmetic - same as the c++ API lib
     // TartCast is used extensively in the methods of TartWrap.cs to determin the Get/Set type combination
-    public enum TartCast { NONE, INT8, UINT8, INT16, UINT16, INT32, UINT32, INT64, UINT64, FLOAT, DOUBLE, POINTER, STRUCT, FILE, MEMORY, STRING }
+    public enum TartCast { NONE, INT8, UINT8, INT16, UINT16, INT32, UINT32, INT64, UINT64, FLOAT, DOUBLE, POINTER, STRUCT, FILE, MEMORY, STRING, Real }
 
     public enum SFtpRtnCode { None, FileNotFound }
 

@@ -343,6 +343,12 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 			return csum;
 		}
 
+		// Writes a test-execution message to the debug notification log.
+		public static void Notify(string message)
+		{
+			MainAppNotify.NotifyNoDialogDebug(message);
+		}
+
 
 		#endregion
 	}

@@ -1,7 +1,6 @@
 using System.IO;
 using CalroVex.CommonComponents.ElectroForceData.Blocks;
 using CalroVex.CommonComponents.ElectroForceData.Data.Readers;
-using CalroVex.CommonComponents.ElectroForceData.Messages;
 using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.ElectroForceData.Readers;
 using CalroVex.Rheology.EvmeLio.Ls1ClientComms;

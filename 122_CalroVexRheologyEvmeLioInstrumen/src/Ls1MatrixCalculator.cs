@@ -4,15 +4,11 @@ using System.Linq;
 using System.Xml.Serialization;
 using CalroVex.CommonComponents;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.ApplicationSupport.ApplicationSupportLogging.Levels;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentElectroForce;
 using CalroVex.CommonComponents.InstrumentElectroForce.Geometry;
-using CalroVex.CommonComponents.InstrumentGeneralDataHandling;
-using CalroVex.CommonComponents.InstrumentGeneralDataHandling.ScalarTransport;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.ResultsHeaders.Data;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
@@ -150,11 +146,11 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
       if (ProcedureType == ProcedureType.CYC)
       {
-        // For cyclic tests RampType holds a CycleRampType; only PeakValley gets its own axes.
-        CycleRampType cyc = (CycleRampType)RampType;
+        // For cyclic tests RampType holds an EsgCaptureType; only PeakValley gets its own axes.
+        EsgCaptureType cyc = (EsgCaptureType)RampType;
         switch (cyc)
         {
-          case CycleRampType.PeakValley:
+          case EsgCaptureType.PeakValley:
             return CreatePeakValleyTestDefaultAxes();
           default:
             return CreateCyclicTestDefaultAxes();
@@ -268,7 +264,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
       {
         // This cyclic capture type gets the cycle count and peak/valley channels instead of the
         // continuous channels; every other combination gets the full continuous list.
-        if (rampType == EsgCaptureType.TimeAcTemperatureStressStrainModCompleximpedanceFrequency)
+        if (rampType == EsgCaptureType.PeakValley)
         {
           return new List<Guid>
                  {

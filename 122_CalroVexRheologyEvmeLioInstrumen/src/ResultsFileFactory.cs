@@ -23,15 +23,15 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             // The out values are fixed and do not depend on the type id.
             requiresInstrumentForResultsLoad = false;
             instrumentType = InstrumentType.Undefined;
-            if (objectTypeId == (short) LifeTimeObjectTypes.RheologyLs1ResultsFile)
+            if (objectTypeId == (short) ObjectTypeIds.ResultsFileLS1)
             {
                 return new ResultsFileLS1((INotifyable2)MainApp.App);
             }
             // Below is for when we move to import archived experiments
-            else if (objectTypeId == (short)LifeTimeObjectTypes.RheologyLs1ResultsImportFile)
+            else if (objectTypeId == (short)ObjectTypeIds.ResultsFileLS1Import)
             {
                 return new ResultsFileDataImport(InstrumentRange.RheologyLs1,
-                                                 InstrumentType.RheologyLS1COMM, (short)LifeTimeObjectTypes.RheologyLs1ResultsImportFile);
+                                                 InstrumentType.RheologyLS1COMM, (short)ObjectTypeIds.ResultsFileLS1Import);
             }
 
             // Unknown type ids give null instead of an exception, so callers have to check the

@@ -11,11 +11,9 @@ using System.Windows.Forms;
 
 using CalroVex.Common.CachedDataGraph.GraphDataProvider;
 
-using CalroVex.Common.ExtensionMethods;
 using CalroVex.Common.General.DataExport;
 using CalroVex.Common.PublicInterfaces;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
-using CalroVex.Common.TAUtils;
 
 using CommonComponents.Analysis;
 using CommonComponents.ElectroForceData.Blocks;
@@ -41,10 +39,7 @@ using CalroVex.AliasService.Interfaces;
 using CalroVex.Common.ApplicationSupport;
 
 using Utils;
-using Utils.Classes;
-using Utils.Enums;
 
-using Variables;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.RenmeDor;
 using Ls1EventArgs = CalroVex.Rheology.EvmeLio.ElectroForceData.Ls1EventArgs;

@@ -145,6 +145,62 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         }
 
         /// <summary>
+        /// The heat flow type the file's heat flow get record set (the SelectHeatFlow scalar);
+        /// Invalid when the file has none.
+        /// </summary>
+        protected MercuryHeatFlowType HeatFlowTypeDsc
+        {
+            get
+            {
+                MercuryHeatFlowType heatFlowType;
+                if (ScalarPool.MainBucket.Contains(ThermalScalarIds.SelectHeatFlow) &&
+                    Enum.TryParse(((CommonComponents.General.SuperValue)ScalarPool.MainBucket[ThermalScalarIds.SelectHeatFlow]).GetString(), out heatFlowType))
+                {
+                    return heatFlowType;
+                }
+                return MercuryHeatFlowType.Invalid;
+            }
+        }
+
+        /// <summary>
+        /// Adds to the test's applied calibrations one entry for each of the file's single-sample
+        /// calibration get records (T-zero, temperature, cell constant), labelled with the
+        /// instrument serial number from the serial number get record ("Unknown" without one).
+        /// </summary>
+        protected virtual void PopulateAppliedCalibrationsFromGetRecords()
+        {
+            List<MercuryGetRecord> getRecords = Records.OfType<MercuryGetRecord>().ToList();
+            Exception ex;
+            string serialNumber = "Unknown";
+            MercuryGetRecord record = getRecords.FirstOrDefault(x => x.Substatus == 2);
+            if (record != null)
+            {
+                var serialResponse = new Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.MercuryGetSerialNumberResponse();
+                InstrumentItemBase.FromBinary(serialResponse, record.Data.GetRange(4, record.Data.Count - 4), InstrumentProtocolVersion, out ex);
+                serialNumber = serialResponse.SerialNumber;
+            }
+
+            AddAppliedCalibrationFromGetRecord(getRecords, InstrumentMercuryTypesDsc.DSCCommsSubCommandId.DSCCmdGetTZeroCalibrationCommand, new DSCCmdGetTZeroCalibrationResponse(), serialNumber);
+            AddAppliedCalibrationFromGetRecord(getRecords, InstrumentMercuryTypesDsc.DSCCommsSubCommandId.DSCCmdGetTemperatureCalibrationCommand, new DSCCmdGetTemperatureCalibrationResponse(), serialNumber);
+            AddAppliedCalibrationFromGetRecord(getRecords, InstrumentMercuryTypesDsc.DSCCommsSubCommandId.DSCCmdGetCellConstantCalibrationCommand, CreateCellConstantResponseForThisInstrument(), serialNumber);
+        }
+
+        private void AddAppliedCalibrationFromGetRecord(List<MercuryGetRecord> getRecords, uint substatus, IMercuryCalibrationWritable response, string serialNumber)
+        {
+            MercuryGetRecord record = getRecords.FirstOrDefault(x => x.Substatus == substatus);
+            if (record == null)
+            {
+                return;
+            }
+            Exception ex;
+            InstrumentItemBase.FromBinary(response, record.Data.GetRange(4, record.Data.Count - 4), InstrumentProtocolVersion, out ex);
+            if (ex == null)
+            {
+                TestObject.AppliedCalibrations.Add(new CalibrationSummaryDsc.DscCalData(serialNumber, HeatFlowTypeDsc, response));
+            }
+        }
+
+        /// <summary>
         /// Prefers whichever source actually carries per-standard entries. The embedded record is
         /// used first, then the calibration summary, and if neither has any, the embedded record is
         /// returned even when it is null.

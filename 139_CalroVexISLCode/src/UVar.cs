@@ -48,6 +48,14 @@ namespace CalroVex.ISLCode
     public UVar(int i) { I = i; VarType = UVarType.Int; }
     public UVar(uint u) { U = u; VarType = UVarType.Uint; }
     public UVar(float f) { F = f; VarType = UVarType.Float; }
+    /// A boxed int, uint or float sets the word with its type; any other value is kept in Obj.
+    public UVar(object o)
+    {
+      if (o is int) { I = (int)o; VarType = UVarType.Int; }
+      else if (o is uint) { U = (uint)o; VarType = UVarType.Uint; }
+      else if (o is float) { F = (float)o; VarType = UVarType.Float; }
+      else Obj = o;
+    }
     public UVar(UVar src)
     {
       bits = src.bits;

@@ -23,6 +23,14 @@ namespace CalroVex.AresLink.TartDBWrapper
         ValidateFail = 6,
 
         UnDefined = 7,
+        CAL_STATE_NOT_ACTIVE = 8,
+        CalOk = 9,
+        CalStateNone = 10,
+        GoodCal = 11,
+        None = 12,
+        DefaultState = 13,
+        NotYetSaved = 14,
+        idle = 15,
     }
 
 
@@ -42,6 +50,19 @@ namespace CalroVex.AresLink.TartDBWrapper
         TriosToAresSave = 3,
 
         ValidateAndSave = 4,
+        ADC_DAC = 5,
+        Arg2Dma = 6,
+        CalModeBackupRestore = 7,
+        CalModeOnline = 8,
+        DMAInertiaPhase = 9,
+        DMAPhase = 10,
+        FilterCal = 11,
+        Manual = 12,
+        None = 13,
+        OspPhaseCorrection = 14,
+        UserPhase = 15,
+        configMode = 16,
+        ktInertiaPhaseDma = 17,
     }
 
 

@@ -522,6 +522,66 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// <summary>
         /// Size in bytes of one element for each cast; casts not listed count as 4.
         /// </summary>
+        /// <summary>
+        /// Reads the register record GetBigReg returns (the layout ToBytes writes: id, op id,
+        /// segment word, flag word, then the data) into this value without pushing it back. A
+        /// record of another register or another cast leaves the value as it was and marks it not
+        /// valid.
+        /// </summary>
+        public void Parse(byte[] bytes)
+        {
+            using (System.IO.MemoryStream ms = new System.IO.MemoryStream(bytes))
+            using (System.IO.BinaryReader br = new System.IO.BinaryReader(ms, System.Text.Encoding.Unicode))
+            {
+                if (bytes.Length < 16)
+                {
+                    isValid = false;
+                    return;
+                }
+                int regId = br.ReadInt32();
+                int opId = br.ReadInt32();
+                uint segWord = br.ReadUInt32();
+                br.ReadUInt32();    // flag word with the checksum
+                if (regId != ID || !IsSupportedTartCast(TC) || (int)OpIdFromTartCast(TC) != opId)
+                {
+                    isValid = false;
+                    return;
+                }
+                int segs = (int)(segWord >> 24) + 1;
+                if (TC == TartCast.STRING)
+                {
+                    int charCnt = Math.Min(segs * regIntSize * 2, (int)(ms.Length - ms.Position) / 2);
+                    string str = new string(br.ReadChars(charCnt));
+                    int end = str.IndexOf('\0');
+                    base.SetValue(0, end >= 0 ? str.Substring(0, end) : str);
+                }
+                else
+                {
+                    ReSize(segs);
+                    int size = ElementSize(TC);
+                    for (int i = 0; i < this.Count && ms.Position + size <= ms.Length; i++)
+                    {
+                        switch (TC)
+                        {
+                            case TartCast.INT32:
+                                base.SetValue(i, (object)br.ReadInt32());
+                                break;
+                            case TartCast.FLOAT:
+                                base.SetValue(i, (object)br.ReadSingle());
+                                break;
+                            case TartCast.DOUBLE:
+                                base.SetValue(i, (object)br.ReadDouble());
+                                break;
+                            default:
+                                br.ReadBytes(size);
+                                break;
+                        }
+                    }
+                }
+                isValid = true;
+            }
+        }
+
         public static int ElementSize(TartCast tc)
         {
             int eSize;

@@ -20,7 +20,8 @@ namespace CalroVex.AresLink.TartDBWrapper
         MissingStructId = -5,
         TimeOut = -6,
         ReQueue = -10,
-        BadConvert = -100
+        BadConvert = -100,
+        TersTxInProgress = 1,
     }
 
     public enum TartTxStatus
@@ -52,6 +53,15 @@ namespace CalroVex.AresLink.TartDBWrapper
         FILE,
         MEMORY,
         STRING,
+        DOUBLEARRAY = 16,
+        Real = 17,
+        IntegerArray = 18,
+        TC_CONSTCHAR = 19,
+        TC_BOOL32 = 20,
+        t_unit = 21,
+        t_error = 22,
+        TCAST_INTARR = 23,
+        TCAST_U08ARR = 24,
 
     }
 
@@ -62,7 +72,11 @@ namespace CalroVex.AresLink.TartDBWrapper
         Data = 2,
         Event = 3,
         EOT = 4,
-        Invalid = 5
+        Invalid = 5,
+        PostPt = 6,
+        StdPt = 7,
+        EventPt = 8,
+        JamPt = 9,
     }
 
     /// <summary>
@@ -88,7 +102,8 @@ namespace CalroVex.AresLink.TartDBWrapper
         Mot = 4,
         Temp = 8,
         Gap = 16,
-        Ise = 32
+        Ise = 32,
+        SCRIPT = 64
     }
 
     public enum EvtSeverity
@@ -100,7 +115,16 @@ namespace CalroVex.AresLink.TartDBWrapper
         ErrSys = 4,
         ErrEnv = 5,
         ErrCrit = 6,
-        ErrDebug = 7
+        ErrDebug = 7,
+        DEBUG = 8,
+        ERROR = 9,
+        FAIL = 10,
+        FATAL = 11,
+        INFO = Info,
+        PASS = 12,
+        RTF = 13,
+        STATUS = 14,
+        WARNING = 15,
     }
 
     
@@ -163,7 +187,10 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// Ids 81 to 84 are the int values listed in ScriptIntScalar.
         /// </summary>
         iDMAJamStart = 80,
-        iDMAJamEnd = 99
+        iDMAJamEnd = 99,
+        CurrentProc = 100,
+        FRICTION_FORCE_EST = 101,
+        DISPLACEMENT_OFFSET_EST = 102,
     }
     /// <summary>
     /// Ids inside the 60 to 79 double range for DMA jam.
@@ -181,6 +208,8 @@ namespace CalroVex.AresLink.TartDBWrapper
         dDMAJamStepTime = 69,
         dDMAJamEndTemp = 70,
         dDMAJamEndTime = 71,
+        TemperatureRampEndValue = 72,
+        TemperatureEquilibrationTimeAtEnd = 73,
     }
     /// <summary>
     /// Ids inside the 80 to 99 int range for DMA jam.
@@ -191,6 +220,8 @@ namespace CalroVex.AresLink.TartDBWrapper
         iDMAJamZoneId = 82,
         iDMAJamBits = 83,
         iDMATestId = 84,
+        ManOscTempZone = 85,
+        ManOscState = 86,
     }
     public enum UpdateSyncStatus
     {
@@ -209,7 +240,12 @@ namespace CalroVex.AresLink.TartDBWrapper
 
         Exception = 6,
 
-        Complete = 7
+        Complete = 7,
+        USS_INVALID = 8,
+        USS_UPLOADING = 9,
+        USS_UPLOAD_COMPLETE = 10,
+        USS_VALID = 11,
+        USS_VALIDATING = 12,
     }
 
     public enum FileSynchStatus
@@ -229,7 +265,11 @@ namespace CalroVex.AresLink.TartDBWrapper
 
         UploadFailed = 6,
 
-        Exception = 7
+        Exception = 7,
+        FSS_ERR_EXCEPTION = 8,
+        FSS_ERR_IO = 9,
+        FSS_NONE = 10,
+        FSS_OK = 11,
     }
     #endregion UserIdStructTypedef
 

@@ -18,6 +18,14 @@ namespace CalroVex.AresLink.TartDBWrapper
 {
 	public class TartWrap : ITartWrap
 		{
+		/// <summary>
+		/// Update intervals in milliseconds for SetTimedSubscribe.
+		/// </summary>
+		public static class SyncRate
+			{
+			public const int _100ms = 100;
+			}
+
 		#region properties and variables
 		private List<Delegate> delegateRefHolder;
 		private UpdTrig upDtChangeTrig;
@@ -977,7 +985,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			{
 			// One op-sized buffer; when the sequence is not found an Error op is returned in place
 			// of a decoded one.
-			byte[] ret = new byte[TartDBX.get_OpSize];
+			byte[] ret = new byte[TartDBX.OpSize];
 
 			bool res = false;
 			fixed (byte* pret = ret)
@@ -997,7 +1005,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			{
 			// Room for cnt ops plus one extra op-sized slot; the ReadNoOps op written into the
 			// front carries the requested count into the native call.
-			byte[] ret = new byte[(cnt + 1) * TartDBX.get_OpSize];
+			byte[] ret = new byte[(cnt + 1) * TartDBX.OpSize];
 
 			BinOp tmp = new BinOp(OpId.ReadNoOps);
 			tmp.ToBytes(cnt, ret);		// it takes in a byte array
@@ -1017,7 +1025,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 		public unsafe bool GetOpCodesArray(int seqNum, int cnt, out int[] ii)
 			{
 			// Same byte size as GetOpCodes, (cnt + 1) ops, expressed in 4-byte ints.
-			int ints = (cnt + 1) * TartDBX.get_OpSize / 4;
+			int ints = (cnt + 1) * TartDBX.OpSize / 4;
 			ii = new int[ints];
 			bool res = false;
 			fixed (int* pi = ii)

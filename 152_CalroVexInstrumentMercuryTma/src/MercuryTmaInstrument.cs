@@ -144,12 +144,12 @@ namespace CalroVex.InstrumentMercuryTma
                 case MercuryProcedureType.Tma_Modulated_Temp_Ramp:
                     // The modulated ramp and the dynamic ramp get fixed construction values here;
                     // callers of this method cannot change them.
-                    procedure = new TmaModulatedTempRamp(delta: 50, periodMin: 5, periodMax: 300, ampMin: 5, ampMax: 300);
+                    procedure = new TmaModulatedTempRamp(startTemp: 50, amplitude: 5, period: 300, rampRate: 5, upperTemperature: 300);
                     break;
                 case MercuryProcedureType.TmaDynamicTempRamp:
-                    procedure = new TmaDynamicTempRampProcedure(delta: 50,
-                        fundamentalFrequency: 0.1, normalForceFraction: 0.5f,
-                        minimumAmplitude: 5, maximumAmplitude: 300);
+                    procedure = new TmaDynamicTempRampProcedure(startTemp: 50,
+                        amplitude: 0.1, frequency: 0.5f,
+                        rampRate: 5, upperTemperature: 300);
                     break;
                 case MercuryProcedureType.SetProcedure:
                     procedure = new TMACmdSetProcedureAction();
@@ -376,7 +376,7 @@ namespace CalroVex.InstrumentMercuryTma
         }
         private void Cortex_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if(e.PropertyName == nameof(ICortex.Model))
+            if(e.PropertyName == nameof(IMercuryCortex.Model))
             {
                 // Enhanced mode depends only on the Cortex model, so a model change is raised as a
                 // change to IsEMMode for anything bound to it.

@@ -5,6 +5,7 @@ using CalroVex.Common.DataExportSchema;
 using CalroVex.Common.General;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.RenmeDor;
+using CalroVex.InstrumentMercuryTypesSdt;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryDeviceSupport;

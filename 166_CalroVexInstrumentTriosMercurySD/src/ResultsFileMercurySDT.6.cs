@@ -23,6 +23,7 @@ using Point = System.Windows.Point;
 using WeakReference = System.WeakReference;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Mercury.General;
+using GetSubstatusEnum = CalroVex.InstrumentTriosMercurySDT.Sdt.GetSubstatusEnum;
 
 namespace CalroVex.InstrumentTriosMercurySDT
 {

@@ -9,6 +9,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
     using CalroVex.InstrumentMercurySdt;
     using System.Linq;
     using CalroVex.InstrumentMercuryTypesSdt;
+    using AddDefaultVariables = CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables;
     using CalroVex.InstrumentTriosMercurySDT.AutoCalClasses;
     using CalroVex.MercuryCommonTestService;
     using CalroVex.MercuryCommonTestService.Model;

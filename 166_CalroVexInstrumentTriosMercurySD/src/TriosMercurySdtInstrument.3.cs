@@ -404,15 +404,15 @@ namespace CalroVex.InstrumentTriosMercurySDT
 			{
 				case CalibrationTypes.CALIBRATION_TYPE_KCALS:
 					calibrationSummaryBase = new SdtKCellCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
-					success = calibrationSummaryBase.Read(reader, null);
+					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
 				case CalibrationTypes.CALIBRATION_TYPE_TEMPERATURE:
 					calibrationSummaryBase = new SdtTempCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
-					success = calibrationSummaryBase.Read(reader, null);
+					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
 				case CalibrationTypes.CALIBRATION_TYPE_DIN_CP:
 					calibrationSummaryBase = new SdtCpCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
-					success = calibrationSummaryBase.Read(reader, null);
+					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
 				case CalibrationTypes.CALIBRATION_TYPE_UCAL_SAMPLE:
 				case CalibrationTypes.CALIBRATION_TYPE_FACTORY_UCAL_SAMPLE:
@@ -420,13 +420,13 @@ namespace CalroVex.InstrumentTriosMercurySDT
 				case CalibrationTypes.CALIBRATION_TYPE_TIAL_CP:
 				case CalibrationTypes.CALIBRATION_TYPE_TRANSDUCER_TARE:
 					calibrationSummaryBase = new SdtCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
-					success = calibrationSummaryBase.Read(reader, null);
+					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
 				// Unknown types are still read as the generic SdtCalData, unlike the create
 				// methods, which return null.
 				default:
 					calibrationSummaryBase = new SdtCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
-					success = calibrationSummaryBase.Read(reader, null);
+					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
 			}
 			// A failed read returns null rather than a partly filled summary.

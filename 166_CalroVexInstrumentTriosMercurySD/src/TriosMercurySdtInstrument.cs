@@ -352,7 +352,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                 // The file is loaded only when the app is a document-view app. Otherwise doc is
                 // null and _resultsFile stays unchanged.
-                IAppDoc doc = MainApp.App is IDocViewApp ? ((IDocViewApp)MainApp.App).LoadFileSynchronous(DocumentType.RESULTS_FILE,
+                IAppDoc doc = MainApp.App is IDocViewApp ? ((IDocViewApp)MainApp.App).LoadFileSynchronous(DocumentType.Results,
                     filename) : null;
 
 

@@ -17,6 +17,7 @@ namespace CalroVex.MercurySDTTestService
         int ReferencePanNumber { get; set; }
         IValidatableProperty SampleMassCal { get; }
         bool SkipWeightStabilization { get; set; }
+        string SampleBName { get; set; }
         float UpperLimit { get; }
     }
 }

@@ -7,5 +7,6 @@ namespace CalroVex.MercurySDTTestService
     /// </summary>
     public interface ISdtTestService : ITestService
     {
+        bool IgnorePanChanges { get; set; }
     }
 }

@@ -3,13 +3,10 @@ using System.Diagnostics;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler;
 
-using Di = CalroVex.CommonComponents.ResultsHandler.Data.Information;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.ResultsHandler.Data;
 using CalroVex.CommonComponents.InstrumentElectroForce.Properties;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.Properties;
-using CalroVex.CommonComponents.RheologyGeneral.Ranges;
 
 namespace CalroVex.CommonComponents.InstrumentElectroForce
 {

@@ -23,7 +23,6 @@ using CalroVex.CommonComponents.Variables;
 using System.Threading;
 using CalroVex.Common.Variables;
 using ElectroForce.FileSyncing.Syncing;
-using CalroVex.CommonComponents.Diagnostic;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
@@ -78,10 +77,10 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
         private static readonly Dictionary<string, EsgCaptureType> _fileExtensionToCaptureType =
             new Dictionary<string, EsgCaptureType>
             {
-                {".tdf", EsgCaptureType.Thermal_Applied_Field},
-                {".sco", EsgCaptureType.Static_Compression},
-                {".lcd", EsgCaptureType.Linear_Force_Control},
-                {".pvf", EsgCaptureType.Phase_Vector_Fatigue}
+                {".tdf", EsgCaptureType.TimedData},
+                {".sco", EsgCaptureType.Scope},
+                {".lcd", EsgCaptureType.LevelCrossing},
+                {".pvf", EsgCaptureType.PeakValley}
             };
 
         private bool _running;
@@ -172,7 +171,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
 
             if (_rdrPattern.IsMatch(fileName))
             {
-                return EsgCaptureType.Electroforce_Resonance_Dwell;
+                return EsgCaptureType.Rdr;
             }
 
             var extension = Path.GetExtension(fileName);

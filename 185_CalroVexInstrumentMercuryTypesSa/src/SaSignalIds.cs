@@ -167,6 +167,22 @@ namespace CalroVex.InstrumentMercuryTypesSa
         /// Must stay one past the highest real signal (0x6A) so it can bound the range; a new
         /// signal goes before it and this value moves up.
         /// </summary>
-        IdLastSaSignal = 0x6B
+        IdLastSaSignal = 0x6B,
+        // Names the SA model and the SA test service use. INVALID_ID is IdInvalid; the others are
+        // values of our own choosing, numbered on after IdLastSaSignal.
+        INVALID_ID = IdInvalid,
+        MEASURED_MASS_1 = 0x6C,
+        MEASURED_MASS_2 = 0x6D,
+        ACTUAL_TEMPERATURE = 0x6E,
+        CONTROL_TEMPERATURE = 0x6F,
+        CONTROL_HUMIDITY = 0x70,
+        HCB_TEMPERATURE = 0x71,
+        HCB_PROPORTIONAL_VALVE_DRIVE_VALUE = 0x72,
+        GDM_FLOW_RATE = 0x73,
+        GDM_GAS_HUMIDITY_IN = 0x74,
+        GDM_GAS_HUMIDITY_OUT = 0x75,
+        GDM_BLENDED_HUMIDITY_IN = 0x76,
+        GDM_BLENDED_HUMIDITY_OUT = 0x77,
+        SA_Pressure = 0x78,
     }
 }

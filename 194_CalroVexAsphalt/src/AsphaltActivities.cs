@@ -16,13 +16,10 @@ namespace CalroVex.Asphalt
     using Properties;
     using AsphaltAdd;
     using CalroVex.XmlRpc.BaseInterface;
-    using RequestCenter.Filter;
     using static RequestCenter.Request;
-    using QuadaRio.API;
     using CommonComponents.ResultsHandler.InstrumentGeneral;
     using Utils;
     using static CalroVex.Utils.MainApp;
-    using Utils.Prefs;
 
     /// <summary>
     /// This class controls the application's activities such as: startup, loading files, running tests.
@@ -930,7 +927,7 @@ namespace CalroVex.Asphalt
             AsphaltConfigure handler = sender as AsphaltConfigure;
             // Back only leaves Configure when no configuration page is open; otherwise it just
             // refreshes listeners.
-            if (handler != null && handler.ConfigurationType == AsphaltConfigureType.None)
+            if (handler != null && handler.ConfigurationType == AsphaltConfigurationType.Select)
             {
                 CurrentActivity = AsphaltActivityType.Main;
             }

@@ -14,20 +14,14 @@ using System.Threading;
 using System.Windows.Forms;
 using Flee.PublicTypes;
 using Microsoft.Win32;
-using CalroVex.Asphalt.Dialogs;
-using CalroVex.Asphalt.Preferences;
 using CalroVex.Asphalt.Properties;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
-using CalroVex.CommonComponents.ApplicationSupport.SetupViews;
-using CalroVex.CommonComponents.ApplicationSupport.SetupViews.Geometry;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
-using CalroVex.CommonComponents.InstrumentAR.FeatureTracking;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
-using CalroVex.CommonComponents.InstrumentAR.SetupViews.GeometryCheck;
 using CalroVex.CommonComponents.PdfPrinting;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -36,13 +30,11 @@ using CalroVex.Common.GuardianUI;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Common.PublicInterfaces.Utils.Interfaces;
-using CalroVex.Rheology.AR.FastTrack;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.Utils.CommandLine;
-using CalroVex.Utils.MenuCommand;
-using CalroVex.Utils.Scalar;
-using CalroVex.Utils.TATAArray;
+using Trios.Dialogs;
+using AppDefaults = CalroVex.Common.Guardian.AppDefaults;
 
 namespace CalroVex.Asphalt;
 
@@ -61,7 +53,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
 
     private static readonly AsphaltApp ApplicationInstance = new AsphaltApp();
 
-    private readonly XamlSupporter _xamlSupporter = new XamlSupporter();
+    private readonly Trios.AppXamlControls _xamlSupporter = new Trios.AppXamlControls();
 
     private readonly IPreferences _preferences;
 
@@ -294,7 +286,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
                 AsphaltResultsDoc onlineDoc = OnlineDoc;
                 if (onlineDoc != null)
                 {
-                    onlineDoc.EndRun();
+                    onlineDoc.EndRun(true);
                     onlineDoc.Save();
                 }
             }
@@ -416,7 +408,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
             if (!UseKeyCache)
             {
                 UseKeyCache = true;
-                _keyedOptionsManager.ReloadKeys();
+                _keyedOptionsManager.ReloadKeys(true);
                 foreach (TAKey key in _keyedOptionsManager.GetLocalKeysFromFile())
                 {
                     if ((key.Options & 4) == 4L)
@@ -1050,7 +1042,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
 
         if (!StartupParameters.HasCommandlineArgument && !string.Equals(options.Offline, bool.TrueString, StringComparison.OrdinalIgnoreCase) && !CalroVex.Asphalt.StartupParameters.InstInfoVerified && !string.IsNullOrEmpty(options.InstrumentSerial))
         {
-            QuadaRio.INSTRUMENT_DATA instrumentData = QuadaRio.ConnectionHelper.GetInstrumentInfoBySerialNumber(options.InstrumentSerial, out bool dataOutDated, serverFirst: false);
+            QuadaRio.INSTRUMENT_DATA instrumentData = QuadaRio.ConnectionHelper.GetInstrumentInfoBySerialNumber(options.InstrumentSerial, out bool dataOutDated, mustWait: false);
             if (instrumentData != null)
             {
                 options.InstrumentType = instrumentData.sModel;

@@ -8,7 +8,6 @@ using CalroVex.Asphalt.Panels;
 using CalroVex.Asphalt.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
-using CalroVex.RheologyCommon;
 using CalroVex.Utils;
 using ARScalarIds = CalroVex.CommonComponents.InstrumentAR.ARScalarIds;
 
@@ -358,7 +357,7 @@ namespace CalroVex.Asphalt
                     if (!pool.ReadFromFile(path, out failedVariableId))
                     {
                         string message = string.Format(Resources.FailLoadConfigurationSettings, path, failedVariableId);
-                        MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Normal, (ushort)Common.PublicInterfaces.Utils.Enums.NotificationNumber.InvalidConfigurationFile, message, null, false);
+                        MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Normal, (ushort)Common.PublicInterfaces.Utils.Enums.NotificationMessage.InvalidConfigurationFile, message, null, false);
                         return;
                     }
 

@@ -338,7 +338,7 @@ namespace CalroVex.Asphalt
                             {
                                 // add a meaningless warning to the message log to inform the customer that we found a geometry file that was copied
                                 // over to the FastTrack geometry directory only
-                                AsphaltApp.Instance.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, errorId: 34999, message: string.Format("No geometry {0} found - copied to {1}", geometryFileName, destinationFileName));
+                                AsphaltApp.Instance.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, notificationCode: 34999, message: string.Format("No geometry {0} found - copied to {1}", geometryFileName, destinationFileName));
 
                                 (instrumentGeometry.GeometryManager).AddGeometry(destinationFileName);
                                 geometryDocument = FindGeometryDocument(geometryDefinition, geometryFileName, geometryType, ref diameterDefinition);
@@ -349,7 +349,7 @@ namespace CalroVex.Asphalt
                                 Trace.WriteLine(message);
 
                                 // add a warning to the message log to inform the customer that we failed to either copy the geometry, or read the geometry into the manager
-                                AsphaltApp.Instance.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, errorId: 34999, message: string.Format("Failed to copy {0} from the FastTrack directory - {1}", geometryFileName, message));
+                                AsphaltApp.Instance.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, notificationCode: 34999, message: string.Format("Failed to copy {0} from the FastTrack directory - {1}", geometryFileName, message));
                             }
                             else
                             {

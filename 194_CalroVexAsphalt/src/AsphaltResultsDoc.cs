@@ -1,21 +1,5 @@
-using CalroVex.CommonComponents.ApplicationSupport.DataSharing;
 using CalroVex.CommonComponents.ApplicationSupport.Results;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentAR;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentARG2;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentC;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentCG2;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentDiscovery;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentHR;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentSmartRouter;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentT;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentTGA_Plus;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentTri;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentTriG2;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentUltraNano;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentUltraNanoG2;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentVTI;
-using CalroVex.CommonComponents.ResultsHandler.TARheologyResults;
 using CalroVex.Utils;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

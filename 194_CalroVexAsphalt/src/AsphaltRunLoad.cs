@@ -11,7 +11,6 @@ namespace CalroVex.Asphalt
   using CalroVex.CommonComponents.InstrumentAR.Interfaces;
   using CalroVex.CommonComponents.InstrumentAR.TemperatureSystems;
   using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-  using CalroVex.CommonComponents.RheologyGeneral.Geometries.Plates;
   using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
   using CalroVex.InstrumentARComms;
 

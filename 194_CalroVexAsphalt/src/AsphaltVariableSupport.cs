@@ -136,7 +136,7 @@ namespace CalroVex.Asphalt
 			_variablesHandler.SystemOverrides = systemOverrides;
 			_variablesHandler.UserOverrides = userOverrides;
 
-			_variablesHandler.LoadSettings(VariablesHandlerSettingsType.AllDefaults);
+			_variablesHandler.LoadSettings(VariablesHandlerSettingsType.AllDefaults, null);
 		}
 
 		#endregion Initialization Methods
@@ -323,7 +323,7 @@ namespace CalroVex.Asphalt
 		{
 			var newOverride = MakePrecisionVariableOverride(variableId, numberFormat, precision, index);
 
-			overrides.AddOverride(newOverride);
+			overrides.AddOverride(newOverride, AllowDuplicateIds.No);
 		}
 
 		/// <summary>
@@ -344,7 +344,7 @@ namespace CalroVex.Asphalt
 				if (existing == null)
 				{
 					existing = new VariableOverride(variableId);
-					overrides.AddOverride(existing);
+					overrides.AddOverride(existing, AllowDuplicateIds.No);
 				}
 
 				// The preferences are cloned, so the setting is tied to the preferences as they
@@ -368,7 +368,7 @@ namespace CalroVex.Asphalt
 			// add the k multiplier to it
 			newOverride.AddSetting(OverrideSetting.PreferredUnitMagnitude, 6); // set to "k"
 
-			overrides.AddOverride(newOverride);
+			overrides.AddOverride(newOverride, AllowDuplicateIds.No);
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace CalroVex.Asphalt {
     using System.IO;
     using System.Threading;
     using System.Windows.Forms;
-    using Asphalt.Dialogs;
+    using Trios.Dialogs;
     using Asphalt.Panels;
     using Asphalt.Properties;
     using AsphaltAdd;

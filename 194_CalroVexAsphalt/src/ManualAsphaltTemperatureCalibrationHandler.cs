@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
-using CalroVex.CommonComponents.InstrumentAR.Enums;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -17,7 +16,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
 using static CalroVex.Utils.MainApp;
 
-internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTemperatureCalibrationHandlerBase, IYesNoHandler
+internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTemperatureCalibrationHandlerBase, IYesNoHandler, IWaitHandler
 {
     private const double DefaultStartTemperatureRange1 = 46;
     private const double DefaultTemperatureStepRange1 = 6;
@@ -359,7 +358,7 @@ internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTempe
                         out var span,
                         out var offset))
                 {
-                    this.SetGeneralPrompt(Properties.Resources.TemperatureRangeNotCalibrated, Properties.Resources.PromptContinueWithCheck);
+                    this.SetGeneralPrompt(Properties.Resources.TemperatureRangeNotCalibrated, Properties.Resources.PromptContinueWithCheck, 0);
                     this.WaitForYesNo();
 
                     commsError = this.FailReason;
@@ -458,8 +457,8 @@ internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTempe
             // For example, a slope of 1.02 and a yield of -0.5 give a span of 1/1.02 ≈ 0.980 and
             // an offset of 0.5/1.02 ≈ 0.490. A zero slope falls back to a span of 1 so there is no
             // division by zero.
-            var span = fit.Slope.IsValueZero() ? 1.0 : 1.0 / fit.Slope;
-            var offset = fit.Slope.IsValueZero() ? fit.Yield : (-fit.Yield) / fit.Slope;
+            var span = DoubleRange.IsValueZero(fit.Slope) ? 1.0 : 1.0 / fit.Slope;
+            var offset = DoubleRange.IsValueZero(fit.Slope) ? fit.Yield : (-fit.Yield) / fit.Slope;
 
             // The three values are written as one transaction, so listeners never see a new
             // regression paired with the old span or offset.
@@ -652,7 +651,7 @@ internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTempe
                             this.Offset = newOffset;
                             this.DoSaveSettings = true;
 
-                            this.SetGeneralPrompt(Properties.Resources.TemperatureOffsetUpdated, Properties.Resources.PromptCompleteCheck);
+                            this.SetGeneralPrompt(Properties.Resources.TemperatureOffsetUpdated, Properties.Resources.PromptCompleteCheck, 0);
                             this.CalibrationAccepted = true;
                             commsError = this.WaitToContinue();
                         }
@@ -663,7 +662,7 @@ internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTempe
                         // restoring the settings fails.
                         this.ReinstateInstrumentSettings(commsError);
 
-                        this.SetGeneralPrompt(Properties.Resources.TemperatureOffsetNotUpdated, Properties.Resources.PromptCompleteCheck);
+                        this.SetGeneralPrompt(Properties.Resources.TemperatureOffsetNotUpdated, Properties.Resources.PromptCompleteCheck, 0);
                         commsError = this.WaitToContinue();
                     }
                 }
@@ -690,7 +689,7 @@ internal partial class ManualAsphaltTemperatureCalibrationHandler : AsphaltTempe
                 {
                     this.ReinstateInstrumentSettings(commsError);
 
-                    this.SetGeneralPrompt(Properties.Resources.TemperatureOffsetTooLarge, Properties.Resources.PromptCompleteCheck);
+                    this.SetGeneralPrompt(Properties.Resources.TemperatureOffsetTooLarge, Properties.Resources.PromptCompleteCheck, 0);
                     commsError = this.WaitToContinue();
                 }
             }

@@ -10,7 +10,6 @@ using Microsoft.Win32;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
-using CalroVex.CommonComponents.InstrumentAR.Simulation.Tracing;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
@@ -1091,7 +1090,7 @@ namespace CalroVex.Asphalt
             RegistryKey instrumentKey = GetInstrumentKey(instrumentAr);
             if (instrumentKey != null)
             {
-                var instrumentControllers = instrumentAr as Interfaces.IArInstrumentControllers;
+                var instrumentControllers = instrumentAr as CalroVex.CommonComponents.InstrumentAR.Interfaces.IArInstrumentControllers;
 
                 // The key depends on the active temperature system, so each system keeps its own
                 // calibration per range. Offline instruments, and those without controllers, all

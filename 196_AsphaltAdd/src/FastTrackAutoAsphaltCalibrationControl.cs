@@ -7,10 +7,9 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
-using CalroVex.CommonComponents.Graph.Tools;
 using static CalroVex.CommonComponents.Graph.Capabilities;
 using CalroVex.CommonComponents.Graph.Interfaces;
-using CalroVex.CommonComponents.InstrumentAR.Calibrations.Interfaces;
+using Axis = CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents;
 using Properties = CalroVex.Rheology.AR.FastTrackResources.Properties;
 

@@ -15,6 +15,15 @@ namespace CalroVex.Common.LightListView
 {
     public class LightListViewControl : UserControl, IComparer
     {
+        /// <summary>
+        /// Data positions of a name/value list: the name in position 0, the value in position 1.
+        /// </summary>
+        public enum ColumnDescription
+        {
+            NameDescription = 0,
+            NameValue = 1,
+        }
+
         public static IComparer DoubleComparer = new CompareDouble();
         public static IComparer IntComparer = new CompareInt();
         public static IComparer TimeComparer = new CompareTime();

@@ -75,6 +75,11 @@ namespace CalroVex.MercuryCommonTestService.Model
         #region Properties
 
         /// <summary>
+        /// The temperature band the sample must settle within before the segment counts as equilibrated.
+        /// </summary>
+        public EquilibrationParameter TempEquilibratedBandwidth { get; } = new EquilibrationParameter();
+
+        /// <summary>
         /// Return a value from the instrument measured against the destination units.
         /// </summary>
         [DynamicRangeVariableValidator("MinValue", "MaxValue", "TimeMinutes")]

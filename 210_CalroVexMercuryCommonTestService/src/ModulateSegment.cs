@@ -38,6 +38,16 @@ namespace CalroVex.MercuryCommonTestService.Model
         }
 
         /// <summary>
+        /// The temperature band the sample must settle within before the segment counts as equilibrated.
+        /// </summary>
+        public EquilibrationParameter TempEquilibratedBandwidth { get; } = new EquilibrationParameter();
+
+        /// <summary>
+        /// The longest time to wait for the temperature to settle.
+        /// </summary>
+        public EquilibrationParameter TempEquilibratedTimeout { get; } = new EquilibrationParameter();
+
+        /// <summary>
         /// Continuously true until value or value2 have been modified.
         /// When this is 'true', resulting 'times and dates' and send buttons should be suppressed.
         /// It gets set to false when the user modifies this segment.

@@ -87,6 +87,16 @@ namespace CalroVex.MercuryCommonTestService.Model
         #region Properties
 
         /// <summary>
+        /// The temperature band the sample must settle within before the segment counts as equilibrated.
+        /// </summary>
+        public EquilibrationParameter TempEquilibratedBandwidth { get; } = new EquilibrationParameter();
+
+        /// <summary>
+        /// The longest time to wait for the temperature to settle.
+        /// </summary>
+        public EquilibrationParameter TempEquilibratedTimeout { get; } = new EquilibrationParameter();
+
+        /// <summary>
         /// Return a value from the instrument measured against the destination units.
         /// </summary>
         [DynamicRangeVariableValidator("MinValue", "MaxValue", "TempRateCperMin")]

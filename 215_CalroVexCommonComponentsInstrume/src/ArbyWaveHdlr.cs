@@ -1,5 +1,4 @@
 using System;
-using AresProcedureCompiler;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

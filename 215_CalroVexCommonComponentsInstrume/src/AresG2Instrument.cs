@@ -245,7 +245,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 }
 
             procFactory = new AresG2ProcedureFactory(this, prefs, updateVmb);
-            procedureScalarHandler = new AresG2ProcedureScalarHandler(this);
+            procedureScalarHandler = new AresG2ProcedureScalarHandler(this, (IVariablesApp)MainApp.App);
 
             // There are only two cases that an instrument cannot be created with a
             // serial and part number, they are if the instrument is offline or
@@ -301,7 +301,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     }
                 else
                     {
-                    realtimeParam = new AresG2RealTimeParameters(this);
+                    realtimeParam = new AresG2RealTimeParameters(this, MainApp.App);
                     }
 
                 realTimeTemperature = new RealTimeTemperatureDisplay(realtimeParam.Scalars, TartScalarIds.TempCntrlSampleTempG);
@@ -330,7 +330,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             if (!SuperTart.IsServer)
                 {
-                resultsFactory = new RealTimeResultFactoryAresG2(this);
+                resultsFactory = new RealTimeResultFactoryAresG2(this, MainApp.App, (INotifyable2)MainApp.App);
                 resultsFactory.NewOnlineResults += resultsFactory_NewOnlineResults;
                 resultsFactory.PointDataSink = this;
                 resultsFactory.DataCalcEnabled = dataCalc;
@@ -532,7 +532,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         if (calScalars.EOTFtpState == AresCalScalars.FTPState.Idle)
                             {
                             // FTP has not been set to writing data up to this point, UpdateFTPScalars will set it to writing data
-                            calScalars.UpdateFTPScalars(resultsFactory.Results, false);
+                            calScalars.UpdateFTPScalars((ResultsFile)resultsFactory.Results, false);
                             //calScalars.EOTFtpState is Transferring for high speed with small file sizes when a file transfer is successful or encounters a minor error
                             }
                         else if(calScalars.EOTFtpState == AresCalScalars.FTPState.Done)
@@ -558,7 +558,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                             {
                             // We did a hard offline so the cached file is not entirely valid
                             resultsFactory.ResultsFileOnline.SetOffline();
-                            calScalars.UpdateFTPScalars(resultsFactory.Results, false);
+                            calScalars.UpdateFTPScalars((ResultsFile)resultsFactory.Results, false);
                             Notify(NotificationLevel.Status, TartInstrError.ForceOffline);
                             }
                         }
@@ -566,7 +566,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 else if (RunState == RunState.Error && resultsFactory.ResultsFileOnline != null && resultsFactory.ResultsFileOnline.IsOnline)
                     {
                     resultsFactory.ResultsFileOnline.SetOffline();
-                    calScalars.UpdateFTPScalars(resultsFactory.Results, false);
+                    calScalars.UpdateFTPScalars((ResultsFile)resultsFactory.Results, false);
                     Notify(NotificationLevel.Status, TartInstrError.ForceOffline);
                     }
                 }
@@ -665,7 +665,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 //aborted off line because instrument was power cycled
                 if (resultsFactory != null && resultsFactory.Results != null)
                     {    // Force a results file release
-                    calScalars.UpdateFTPScalars(resultsFactory.Results, false);
+                    calScalars.UpdateFTPScalars((ResultsFile)resultsFactory.Results, false);
                     Notify(NotificationLevel.Status, TartInstrError.ForceOffline);
                     }
                 }
@@ -857,7 +857,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // Null while offline or before an online results file exists.
                 if (resultsFactory.ResultsFileOnline == null)
                     return null;
-                return resultsFactory.ResultsFileOnline.Results;
+                return (ResultsFile)resultsFactory.ResultsFileOnline.Results;
                 }
             }
 
@@ -999,12 +999,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// Procedure geometry changed.
         /// </summary>
         /// <param name="procedure"> The modified procedure.</param>
-        public void ProcedureGeometryChanged(Procedure procedure)
+        public void ProcedureGeometryChanged(IProcedure procedure)
             {
             procedureScalarHandler.ProcedureGeometryChanged(procedure);
             }
 
-        public void ProcedureCreated(Procedure procedure)
+        public void ProcedureCreated(IProcedure procedure)
             {
             procedureScalarHandler.ProcedureCreated(procedure);
             }
@@ -1293,7 +1293,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // RunState is not Inactive.
             if (doc != null && (RunState == RunState.Inactive || sendScript))
                 {
-                runProcedure = doc.Procedure;
+                runProcedure = (Procedure)doc.Procedure;
                 // check dependencies against the geometry
                 runGeometry = doc.Geometry;
                 runSample = doc.Sample;
@@ -1305,12 +1305,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 
                 if (CanRunProc(runProcedure, runGeometry))
                     {
-                    if (motorControl.MotorOp != OpId.NoOp && !(InstrType == TartInstrType.NGDMA))
+                    if (motorControl.MotorOp != (int)OpId.NoOp && !(InstrType == TartInstrType.NGDMA))
                         motorControl.DoCmd(MotorControlCmd.Stop);
 
                     SetOptions(runDoc);
                     BinOpList oplist = null;
-                    ResultsTarget = doc.Results;
+                    ResultsTarget = (ResultsFile)doc.Results;
                     doc.Results.RunDateTime = DateTime.Now;
 
                     // Added to give the results file object a chance to store the scalars from
@@ -1459,7 +1459,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // FTP scalars are updated only while the end-of-test transfer is still Idle, so an
             // in-progress transfer is not restarted.
             if (calScalars.EOTFtpState == AresCalScalars.FTPState.Idle)
-                calScalars.UpdateFTPScalars(resultsFactory.Results, true);
+                calScalars.UpdateFTPScalars((ResultsFile)resultsFactory.Results, true);
             return base.StopTest(stopOnError);
             }
 
@@ -1622,7 +1622,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             List<Procedure> badsteps = new List<Procedure>();
             for (int x = 0; x < p.StepCount; x++)
                 {
-                Procedure pp = p.GetStep(x);
+                Procedure pp = (Procedure)p.GetStep(x);
                 if (!GeometryAresG2Factory.CanUseGeometry(g as RheologyGeometry, this, pp))
                     badsteps.Add(pp);
                 }
@@ -1778,7 +1778,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                 // fn is always null here; the peeked file name is used only to save after a
                 // successful send.
-                CreepPreTest cpt = new CreepPreTest(this, ResultsFactory.Results, fn);
+                CreepPreTest cpt = new CreepPreTest(this, (ResultsFile)ResultsFactory.Results, fn);
                 bool bRet = false;
 
                 // A pre-test for another instrument type stops the run.
@@ -1848,7 +1848,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
             get
                 {
-                return TartUI == null ? null : TartUI.CaptureImage;
+                return CreateCopyOfLastCapturedImage();
                 }
             }
 
@@ -2044,7 +2044,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // Find the max temperature.
             for (int i = 0; i < p.StepCount; i++)
                 {
-                Procedure p1 = p.GetStep(i);
+                Procedure p1 = (Procedure)p.GetStep(i);
 
                 // Disabled steps count toward neither the temperature maximum nor image capture.
                 if (p1.Disabled)
@@ -2187,7 +2187,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 IAppDoc editedDocument = (MainApp.App as IDocViewApp).ActiveDoc;
                 if (editedDocument is IResultsDoc && (editedDocument as IResultsDoc).Results != null)
                     {
-                    Procedure procedure = (editedDocument as IResultsDoc).Results.Procedure;
+                    Procedure procedure = (Procedure)(editedDocument as IResultsDoc).Results.Procedure;
                     if (procedure != null)
                         {
                         // An active results document with no procedure, or with zero steps, blocks
@@ -2377,12 +2377,95 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <value>
         /// true if supports iupac schema, false if not.
         /// </value>
+        /// <summary>
+        /// The limits of the instrument's data.
+        /// </summary>
+        public ITartLimits DataLimits
+            {
+            get { return testLimits; }
+            }
+
+        /// <summary>
+        /// Master changes are not reported by this instrument: handlers are not kept.
+        /// </summary>
+        public event EventHandler<EventArgs> MasterChanged
+            {
+            add { }
+            remove { }
+            }
+
+        IResultsFile IInstrument.Results
+            {
+            get { return Results; }
+            }
+
+        IResultsFile IInstrument.CreateExperiment()
+            {
+            return CreateExperiment();
+            }
+
+        IResultsFile IInstrumentDataImportSupport.CreateResultsFileForImport()
+            {
+            return CreateResultsFileForImport();
+            }
+
+        void IInstrumentDataImportSupport.SetProcedureAndRampTypeForImport(IResultsZone step, List<Guid> variables)
+            {
+            SetProcedureAndRampTypeForImport((ResultsZone)step, variables);
+            }
+
+        object IXAMLFormLoader.LoadXAMLFormFromProcedure(IResultsDoc doc, IProcedure procedure, List<ILimitsPool> limits)
+            {
+            return LoadXAMLFormFromProcedure(doc, (Procedure)procedure, limits);
+            }
+
+        /// <summary>
+        /// The instrument UI has no geometry XAML form loader: no form is made.
+        /// </summary>
+        public object LoadXAMLFormFromGeometry(string fileName, ScalarPool pool, IScalarsEditable scalarsEditable, ILimitsPool limitsPool, bool doEnableGeometryForm, DocumentViewType documentViewType)
+            {
+            return null;
+            }
+
+        public System.Drawing.Image CreateCopyOfLastCapturedImage()
+            {
+            IImageProvider imageProvider = TartUI as IImageProvider;
+            return imageProvider != null ? imageProvider.CreateCopyOfLastCapturedImage() : null;
+            }
+
+        public bool DefaultToLiveDisplay
+            {
+            get { return false; }
+            }
+
+        /// <summary>
+        /// Not supported on this instrument.
+        /// </summary>
+        public bool InstrumentIsInRheoGuideMode
+            {
+            get { return false; }
+            }
+
+        public string GetGeometryDirectory()
+            {
+            return MainApp.App.Prefs.GetApplicationDataPath(ApplicationDataScope.User, InstrumentTypeName, "Geometry");
+            }
+
+        public void ProcedureAccessoryChanged(IProcedure procedure)
+            {
+            }
+
+        public IRunnableProc GetRunnableProcedure(IProcedure step)
+            {
+            return GetRunnableProcedure((Procedure)step);
+            }
+
         public bool SupportsIUPACSchema
             {
             get { return true; }
             }
 
-        public bool CheckCanRun(ResultsFile testDefinition, bool atRunStart, out string message)
+        public bool CheckCanRun(IResultsFile testDefinition, bool atRunStart, out string message)
             {
             message = "";
             if (atRunStart)
@@ -2396,7 +2479,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             return true;
             }
 
-        private bool CheckGeometryCalibratedValues(ResultsFile testDefinition)
+        private bool CheckGeometryCalibratedValues(IResultsFile testDefinition)
             {
             DMAClampGeometry clampGeom = testDefinition.Geometry as DMAClampGeometry;
             if (clampGeom != null)
@@ -2499,7 +2582,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     toolStrip = GeometryManager.ToolStrip;
                     break;
                 case "History":
-                    control = UIHandler.GetOwnerDrawnPane(container, contextKey, ref addedByOwner, ref toolStrip);
+                    control = UIHandler.GetOwnerDrawnPane(container, contextKey, out addedByOwner, out toolStrip);
                     break;
             }
 

@@ -287,7 +287,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     // An extensional fixture caps the maximum again: 350 for the DMA fixture type
                     // and 300 for any other.
-                    double maxExtFixtureTemp = ((this.CurrentGeometry as AresG2ExtensionalFixture).FixtureType == ExtensionalFixtureType.DMA) ? 350.0 : 300.0;
+                    double maxExtFixtureTemp = ((this.CurrentGeometry as AresG2ExtensionalFixture).FixtureType == AresG2ExtensionalFixture.ExtensionalFixtureType.DMA) ? 350.0 : 300.0;
                     if (maxTemp > maxExtFixtureTemp)
                         maxTemp = maxExtFixtureTemp;
                 }

@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             loadResources(scriptResourceFile, rootDir);
 
             DirectoryInfo dirInfo = new DirectoryInfo(rootDir);
-            ((IslRecordGroup)this).addFiles(dirInfo);
+            addFiles(dirInfo);
         }
 
         public List<string> ErrorStrings
@@ -1156,7 +1156,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         private void setConditioningMode(IProcedure proc, int iStart, ref bool bSamplingOn)
         {
-            Procedure     cProc = proc.GetStep(iStart);
+            Procedure     cProc = (Procedure)proc.GetStep(iStart);
             CondMode      mode = CondMode.None;
             int           iScan = -1;
             ConditioningCntrlType cType = (ConditioningCntrlType)cProc.RampType;

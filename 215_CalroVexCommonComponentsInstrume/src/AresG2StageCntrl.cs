@@ -27,7 +27,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     public sealed class AresG2StageCntrl : StageControlBase, ITartInstrControlBase
     {
         #region "types"
-
+        /// <summary>
+        /// Window option bits of an auto-tension: whether the force is nulled (set) first.
+        /// NullYes is the track-and-set trigger SetWindow() sends.
+        /// </summary>
+        public enum GapAutoTensionOptions : uint
+        {
+            NullNo = 0x00000000,
+            NullYes = 0x00000800
+        }
         #endregion
 
         #region "private consts"
@@ -796,7 +804,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             return this.DoCmd(StageCommand.CRCL);
         }
 
-        public bool DoAutoTension(double force, double rate, double distance, double time)
+        public bool DoAutoTension(double force, double rate = 0, double distance = 0, double time = 0)
         {
             // The time argument is not sent, and the block carries only force, rate and distance.
             UVar[] atCmds = new UVar[5];

@@ -8,7 +8,6 @@ using SV = CalroVex.CommonComponents.General.SuperValue;
 using SB = CalroVex.CommonComponents.General.ScalarBucket;
 
 using CalroVex.ISLCode;
-using CalroVex.AresLink.AresCommon;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

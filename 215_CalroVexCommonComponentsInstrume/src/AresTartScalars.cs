@@ -380,7 +380,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
       string dspgument = ((SuperValue)Bucket[versionDic[TocDef.TOC09_TV_AppVerDSP]]).GetString();
       string notifyStr = string.Format(Resources.AresTartScalars_VersionNotify, cegument, dspgument);
       if (!Instr.IsMaster) notifyStr += Resources.AresTartScalars_NonMaster;
-      ares.Notify(29005, EvtSeverity.Informational, notifyStr, false);
+      ares.Notify(29005, EvtSeverity.Info, notifyStr, false);
     }
 
     // converts the version scalar into its display string

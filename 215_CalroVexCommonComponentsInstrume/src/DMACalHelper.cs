@@ -91,7 +91,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // Unlike TareClampGap, gapRefMM is passed as given, so the caller supplies it already
             // in the units the tare expects.
-            bool bOK = dmaControl.DoTareGap((uint)TareGapOptions.TAREGAP_WITH_OFFSET, gapRefMM);
+            bool bOK = dmaControl.DoTareGap((int)TareGapOptions.TAREGAP_WITH_OFFSET, gapRefMM);
             return bOK;
         }
 
@@ -101,7 +101,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             IDMAControl dmaControl = getDmaControl(tartInstr);
 
-            bool bOK = dmaControl.DoTareGap((uint)TareGapOptions.TAREGAP_WITH_OFFSET, gapRefMM);
+            bool bOK = dmaControl.DoTareGap((int)TareGapOptions.TAREGAP_WITH_OFFSET, gapRefMM);
             return bOK;
         }
 

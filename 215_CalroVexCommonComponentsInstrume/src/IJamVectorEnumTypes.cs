@@ -30,7 +30,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// Applied and finished.
         /// </summary>
-        Done
+        Done,
+        Overridden = 5,
 
     }
 

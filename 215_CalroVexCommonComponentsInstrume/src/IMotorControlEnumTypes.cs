@@ -60,7 +60,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// Last entry; marks a command not yet applied.
         /// </summary>
-        Pending
+        Pending,
+        GotoOrientificationAngleCmd = 29,
+        Lock = 30,
+        ManualOscilliation = 31,
+        MotorResetCmd = 32,
+        NoCmd = 33,
+        RSET_POSN = 34,
+        Release = 35,
+        SetPosition = 36,
+        SetPositionAngular = 37,
+        SetPositionStrain = 38,
+        SetVelocity = 39,
+        Unlock = 40,
+        Velocity = 41,
+        ZeroMotorPosition = 42,
 
     }
 
@@ -83,7 +97,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         OpenLoop,
         Damped,
         Off,
-        Disabled
+        Disabled,
+        Lock = 6,
 
     }
 

@@ -82,7 +82,18 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// Purge gas 1 and 2.
         /// </summary>
-        PurgeGas12
+        PurgeGas12,
+        FCO_Chiller = 17,
+        FCO_Standard = 18,
+        GOF_Solenoid = 19,
+        LG_Solenoid = 20,
+        LN2_OptFlash = 21,
+        LN2_Rapid = 22,
+        None = 23,
+        OvenOff = 24,
+        OvenOn = 25,
+        Oven_Solenoid = 26,
+        Toggle_OvenLight = 27,
 
     }
 
@@ -192,7 +203,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// Temp power off.
         /// </summary>
-        TempPwrOff
+        TempPwrOff,
+        LN2insufficient = 16,
+        Off = 17,
 
     }
 
@@ -308,7 +321,25 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// Shares 0 with FCOLight.
         /// </summary>
-        TCCorrUnDef = 0
+        TCCorrUnDef = 0,
+        AccyCorr = 27,
+        AccyNoCorr = 28,
+        ChillerCorr = 29,
+        ChillerNoCorr = 30,
+        LowerToolCorr = 31,
+        LowerToolNoCorr = 32,
+        OvenCorr = 33,
+        OvenNoCorr = 34,
+        UpperToolCorr = 35,
+        UpperToolNoCorr = 36,
+        Lower_TableOff = 37,
+        Lower_TableOn = 38,
+        Middle_TableOff = 39,
+        Middle_TableOn = 40,
+        Peltier_TableOff = 41,
+        Peltier_TableOn = 42,
+        Upper_TableOff = 43,
+        Upper_TableOn = 44,
 
     }
 
@@ -337,7 +368,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// Ares chiller.
         /// </summary>
-        AresChiller
+        AresChiller,
+        Chiller = 5,
+        DewarAttached = 6,
+        Fixed = 7,
+        No = 8,
 
     }
 
@@ -385,6 +420,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         AirRapidCool = 9,
         GasRapidCool = 10,
         RapidCool = 11,
+        CompLN2Cooling = 12,
+        LN2Tank_Filled = 13,
+        LN2Tank_Filling = 14,
+        LN2_RapidChill = 15,
 
     }
 }

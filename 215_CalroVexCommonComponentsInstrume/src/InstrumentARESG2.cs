@@ -157,7 +157,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         DMSIdleTrans,
         // 161
-        Invalid = -1
+        Invalid = -1,
+        JAM = 161,
+        Time = 162,
     }
 
     /// <summary>
@@ -474,7 +476,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         DMAEncoderCalDone = 29,  // DMA Encoder
         DMALcdPreload   = 30,    // DMA LCD
         DMALcdCmdFail   = 31,
-        SendClearErrors = 32     // used to clear errors in DMA-SCM specifically
+        SendClearErrors = 32,     // used to clear errors in DMA-SCM specifically
+        ARES_INFO_CALIBRATION_UPLOADED = 33,
+        AresInfoMsg_Default = 34,
+        Tart_info_msg_xdcr_force_disp_cal = 35,
+        TempOffsetMigrated = 36,
+        DMALcdSequenceInvalid = 37,
     }
 
     /// <summary>
@@ -932,7 +939,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         SoftLock        = 11,
         Done            = 12,
         DoneFloat       = 13,
-        Abort           = 14
+        Abort           = 14,
+        ZS_DONE = 15,
     }
 
     /// <summary>
@@ -943,7 +951,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         GotoGap     = 0,    // Move motor to specified gap
         Rate        = 1,    // Move interface down at specified rate
         Force       = 2,    // Move interface to specified axial force
-        Hencky      = 3
+        Hencky      = 3,
+        ApplyCnstRate = 4,
+        ApplyConstForce = 5,
+        ApplyConstHencky = 6,
+        MaxDistance = 7,
     }
 
     /// <summary>
@@ -1022,7 +1034,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         BandWidthLow    = 0x1E,     // During Osc running in manual mode, commanded to reduce preload status mirrored with Controller at all times
         SendTestParameters = 0x1F,      // Send test packet to controller to act on it (used in AUTOZERO now)
         UpdateManualOsc = 0x20,
-        EncoderValidation = 0x21
+        EncoderValidation = 0x21,
+        CLOSE_DMA_MANUAL = 34,
+        DCCmd_Motor_MidPoint = 35,
+        DCCmd_State_Idle = 36,
+        DMACTRLCMD_SET_INIT = 37,
+        DMACTRLCMD_SET_MIDPOINT = 38,
+        DMACTRLCMD_SET_MTROFFSET = 39,
+        DMACTRLCMD_SET_NOP = 40,
+        INVOKE_DMA_MANUAL = 41,
+        UPDATE_DURING_MANUAL = 42,
 
     }
 
@@ -1048,7 +1069,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         ACS2        = 4,
         ACS3        = 5,
         ACS4        = 6,
-        RH          = 7
+        RH          = 7,
+        AccessoryElectricInChamberColdRestrike = 8,
+        AccessoryForcedAir = 9,
+        AccessoryNone = 10,
+        AccessoryPeltierII = 11,
+        AccessoryTest = 12,
+        Ln2ER = 13,
+        Ln2OvenEF = 14,
+        RHC = 15,
     }
 
     /// <summary>
@@ -1071,6 +1100,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         RHWithHumid     = 19,       // any other accessory combo with the RH option
         PurgeFurnaceOff = 20,
         NPCOnFurnaceOff = 21,
+        DMA_CHILLER_ON = 22,
+        DMA_CHILLER_PURGE = 23,
+        Pause = 24,
+        NPCOff = 25,
     }
 
     /// <summary>
@@ -1090,6 +1123,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         Amplitude       = 0,
         Strain          = 1,
         Force           = 2,
-        Stress          = 3
+        Stress          = 3,
+        None = 4,
     }
 }

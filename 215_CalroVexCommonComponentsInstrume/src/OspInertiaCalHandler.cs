@@ -84,7 +84,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             bool result = false;
             if (tartInstr.ResultsFactory != null)
             {
-                ResultsFile rf = tartInstr.ResultsFactory.Results;
+                ResultsFile rf = (ResultsFile)tartInstr.ResultsFactory.Results;
                 if (rf != null)
                 {
                     if (rf.Count == 1)

@@ -76,7 +76,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             TartDBWrapper.ISuperTartDB stb = (Instr as AresG2Instrument).SuperTart;
             TartDBWrapper.TartCast tc = stb.GetObjType(td);
-            if (tc == TartDBWrapper.TartCast.TAR_FLOAT)
+            if (tc == TartDBWrapper.TartCast.FLOAT)
             {
                 stb.SetObject(td, (float)d);
                 stb.PushObjectToServer(td);

@@ -224,7 +224,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 					}
 
 					newScript.ProcType = ProcedureType.Scripting;
-					newScript.TestSubMode = (int)ScriptProcRampEnum.ISL;
+					newScript.SetTestSubMode(ScriptProcRampEnum.ISL);
 					newScript.Save();
 
 					addVmtFile(newScript.FileName);

@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ISLCode.Arch3;
+using UVar = CalroVex.ISLCode.UVar;
 using CalroVex.ISLCode.Args;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
@@ -449,7 +450,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 						varId = varList[varValIx];
 
 						Variable stepTermVar = VariablesManager.Instance.FindVariable(varId);
-						stepTermValue = stepTermVar.ConvertFromDisplay(stepTermValue, varHandler.VariablePreferences);
+						stepTermValue = stepTermVar.ConvertFromDisplay(stepTermValue, varHandler.VariablePreferences, null);
 					}
 				}
 			}

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CalroVex.ISLCode.ISLRecords;
 using CalroVex.Vmb.ToolFactory;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.ISLCode.UseCodes;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 

@@ -328,6 +328,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// Upper end modulus limit.
         /// </summary>
         dpEOTEndModulusAbove = 2322,
+        StepIterations = 3932,
+        StepEstTime_s = 3933,
 
     };
 

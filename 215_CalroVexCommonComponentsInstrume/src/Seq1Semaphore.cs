@@ -171,6 +171,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// DMA measure oscillation start.
         /// </summary>
         DMAMeasureOscStart,
+        DMA_BEARING_PROCESS_RAMP = 40,
+        DMA_FORCE_POS_AWAITING_PROBE = 41,
+        DMA_FORCE_POS_COMPRESS_DONE = 42,
+        DMA_FORCE_POS_TENSION_DONE = 43,
+        DMA_INERTIA_PENDING_WT = 44,
+        DMA_INERTIA_PHASE_START = 45,
+        DMA_TEMP_PROMPT = DMATempPrompt,
+        MAG_TEMP_MSG_APPLY_FURN_TEMP = 46,
+        MAG_TEMP_MSG_END = 47,
+        MAG_TEMP_MSG_FURN_TEMP = 48,
+        MAG_TEMP_MSG_HANG_WT = 49,
+        OSP_FPOS_INPROGRESS = 50,
+        OSP_OSP_INERTIA_CAL = 51,
+        OSP_PHASE_CARRY_ON = 52,
+        RSA_DEFLECT_COMMIT = 53,
 
     };
 

@@ -22,6 +22,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using Complex = CalroVex.CommonComponents.Analysis.Complex;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2 {
 	[Serializable]
@@ -285,6 +286,75 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 			return false;
 		}
 		#endregion HandleFormLoad
+
+		#region Send
+		/// <summary>
+		/// Sends the calculated loop gains to the motor PID set of the temperature device the
+		/// pre-test was made with, and the torque filter to the motor.
+		/// </summary>
+		public bool Send(AresG2Instrument ares) {
+			// Start from a non-OK state so every early return and caught failure leaves State
+			// reporting an error.
+			State = CreepPreTestState.ErrorInit;
+			double kn = KoTau * GeomStiffness;
+			if (ares.InstrumentType != instrType) {
+				State = CreepPreTestState.ErrorInstrType;
+				return false;
+			}
+			// The gains are tuned for the temperature device found at pre-test time, so a
+			// different device now is refused.
+			AresG2TemperatureControl tc = ares.TempControl as AresG2TemperatureControl;
+			if (tc == null || tc.TempDeviceBase != tempDeviceId) {
+				State = CreepPreTestState.ErrorConfig;
+				return false;
+			}
+			try {
+				pushRegInt(ares, MotorRegs.iMEthetaTqAvFilter1DispCmdVertical, TqFilter);
+
+				if (MotorPID == MotorPidDef.iPidOven) {
+					pushTart(ares, TocDef.toc_motControlPID1in, KiTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpInAutoTune, KiTau);
+					pushTart(ares, TocDef.toc_motControlPID1kn, KoTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpKnAutoTune, kn);
+				}
+				else if (MotorPID == MotorPidDef.iPidBath) {
+					pushTart(ares, TocDef.toc_motControlBathPID1in, KiTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpInBathAutoTune, KiTau);
+					pushTart(ares, TocDef.toc_motControlBathPID1kn, KoTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpKnBathAutoTune, kn);
+				}
+				else if (MotorPID == MotorPidDef.iPidPeltier) {
+					pushTart(ares, TocDef.toc_motControlPeltierPID1in, KiTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpInPeltierAutoTune, KiTau);
+					pushTart(ares, TocDef.toc_motControlPeltierPID1kn, KoTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpKnPeltierAutoTune, kn);
+				}
+				else if (MotorPID == MotorPidDef.iPidPeltierCoupled) {
+					pushTart(ares, TocDef.toc_motControlPeltierCouPID1in, KiTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpInPeltierCouAutoTune, KiTau);
+					pushTart(ares, TocDef.toc_motControlPeltierCouPID1kn, KoTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpKnPeltierCouAutoTune, kn);
+				}
+				else if (MotorPID == MotorPidDef.iPidFCO) {
+					pushTart(ares, TocDef.toc_motControlFCOPID1in, KiTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpInFCOAutoTune, KiTau);
+					pushTart(ares, TocDef.toc_motControlFCOPID1kn, KoTau);
+					pushTart(ares, TocDef.toc_motFilteredErrorAmpKnFCOAutoTune, kn);
+				}
+				else {
+					// No PID set for this device: nothing is sent.
+					State = CreepPreTestState.ErrorConfig;
+					return false;
+				}
+			}
+			catch (TartDBExeception) {
+				State = CreepPreTestState.ErrorSend;
+				return false;
+			}
+			State = CreepPreTestState.OkSend;
+			return true;
+		}
+		#endregion Send
 
 		#region push Tart
 		private void pushTart(InstrumentGeneral.IInstrument instr, TocDef td, double d) {

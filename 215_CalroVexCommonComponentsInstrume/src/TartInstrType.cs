@@ -56,7 +56,23 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// <summary>
         /// NGDMA server.
         /// </summary>
-        NGDMAServer
+        NGDMAServer,
+        ARES_G2_DMA = 9,
+        ARES_G2_FT = 10,
+        ARES_ND_G2 = 11,
+        DMA = NGDMA,
+        RSA = 12,
+        RSA2 = 13,
+        RSA3_Ares = 14,
+        RSA_G2 = RSAG2,
+        RSA_G2_DMA = 15,
+        RSA_G2_SOLOIST = 16,
+        nInstrumentAresHW = 17,
+        nInstrumentRsaG2 = 18,
+        Ares2 = AresG2,
+        Ares3 = 19,
+        RSA3 = 20,
+        SIM_RAPIDE2000 = 21,
 
     };
 

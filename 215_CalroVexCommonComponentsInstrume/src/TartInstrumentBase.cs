@@ -127,6 +127,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
       return false;
     }
 
+    /// <summary>
+    /// Unit factors the limits use: newtons to grams-force (ARES and RSA), rad/s to mrad/s.
+    /// </summary>
+    public const double F_GRAMS_PER_NEWTON = AresScaling.GramsPerNewton;
+    public const double F_GRAMS_PER_NEWTON_RSA = AresScaling.GramsPerNewton;
+    public const double F_MILLIRADS_PER_SEC = 1000.0;
+
     public static bool IsRSA( TartInstrType tartType )
     {
       switch (tartType)

@@ -405,6 +405,10 @@ public static Guid ProcedureAutoTensionMode = new Guid(" 38983BCF-C718-4716-93C1
         public static Guid CntrlDSPTorqueMeasG = new Guid(" F4F8AC26-96D2-4384-8820-47DCFD3B3530");
 
         public static Guid MotorControlCmd = new Guid(" E22178DB-8F28-457b-879A-3EDB81C745DD");
+        /// <summary>
+        /// Screw type of a film clamp (FilmClampScrewType), kept with the geometry.
+        /// </summary>
+        public static Guid FilmClampScrewType = new Guid("9671c1ea-1f48-469d-8041-8cd36c4d6b77");
         public static Guid CntrlMotorCurrFreqG = new Guid(" 371FF424-7F1D-418b-818C-F747ED14AD69");
         public static Guid CntrlMotorCurrMagG = new Guid(" F66DE32E-EA4A-4871-A046-6AF11158616C");
         public static Guid CntrlMotorStateG = new Guid(" 3C85FF53-5ECC-481b-9D93-A64881DCC102");

@@ -17,6 +17,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		}
 
 		/// <summary>
+		/// Unit index of the frequency variable: 0 hertz, 1 radians per second.
+		/// </summary>
+		public enum IndexFrequency
+		{
+			Hertz = 0,
+			RadiansPerSecond = 1
+		}
+
+		/// <summary>
 		/// Parameter GUIDs
 		/// </summary>
 		public static Guid ScriptVersionId= new Guid(" 761d4cbc-85aa-4cf6-8482-e2874db8a9f9");

@@ -194,6 +194,28 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
           }
         }
       }
+    /// <summary>Convert a TartDb long file time to a date: zero gives MinValue (no date),
+    /// a value out of the file time range gives null.</summary>
+    public static DateTime? TryConvertToDateTime(long dtl)
+      {
+      if (dtl == 0)
+        return DateTime.MinValue;
+      try
+        {
+        return DateTime.FromFileTime(dtl);
+        }
+      catch (ArgumentOutOfRangeException)
+        {
+        return null;
+        }
+      }
+    /// <summary>
+    /// Test whether the tag is one of the info date tags.
+    /// </summary>
+    public static bool IsInfoDate(TocDef td)
+      {
+      return isInfoDate(td);
+      }
     /// <summary>
     /// Test whether the tag is one of the info date tags.
     /// </summary>

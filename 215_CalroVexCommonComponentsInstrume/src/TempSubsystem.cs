@@ -70,7 +70,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         UsaFcoLt = 36,
         UsaFcoLtLN2 = 37,
         UsaFcoLtOrg = 38,
-        UsaFcoOrgLn2 = 39
+        UsaFcoOrgLn2 = 39,
+        BTC0137 = 40,
+        EHP0044 = 41,
+        FCO0012 = 42,
+        FCO0012Generic = 43,
+        FTC0014 = 44,
+        Furnace1 = 45,
+        Furnace1Generic = 46,
+        Furnace2 = 47,
+        Furnace2Generic = 48,
+        GOF = 49,
+        LSTImmersionFluidCooling = 50,
+        NoDevice = 51,
+        Pelt0016 = 52,
+        RSA3_Bath = 53,
     }
 
     /// <summary>
@@ -90,7 +104,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         EnvGas1,     //	:	action	:=	8	;	setDevice( EnvGas1      |		|
         EnvGas2,     //	:	action	:=	9	;	setDevice( EnvGas2      |		|
         EnvGas12,    //	:	action	:=	10	;	setDevice( EnvGas1  |	EnvGas2)|		|
-        CircOn       //	:	action	:=	11	;	setDevice( CircOn )     ;		
+        CircOn,       //	:	action	:=	11	;	setDevice( CircOn )     ;
+        Oven = 12,		
     }
 
     /// <summary>

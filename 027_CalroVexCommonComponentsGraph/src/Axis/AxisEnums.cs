@@ -71,6 +71,9 @@ namespace CalroVex.CommonComponents.Graph.Axis
         LabelOnMajorTicks,
         Normal,
         Numeric,
+        EngineeringUnits,
+        NameAndUnit,
+        VariableName,
     }
 
     [System.ComponentModel.TypeConverter(typeof(Graph.PropertyHandling.GraphLocalizedEnumConverter))]

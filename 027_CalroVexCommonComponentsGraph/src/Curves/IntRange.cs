@@ -35,6 +35,27 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
+        /// Swaps Min and Max when Min is the greater, so Min comes first.
+        /// </summary>
+        public void Order()
+        {
+            if (_min > _max)
+            {
+                int min = _min;
+                _min = _max;
+                _max = min;
+            }
+        }
+
+        /// <summary>
+        /// The value clamped to Min..Max.
+        /// </summary>
+        public int LimitValue(int value)
+        {
+            return value < _min ? _min : (value > _max ? _max : value);
+        }
+
+        /// <summary>
         /// Max - Min; 0 while undefined.
         /// </summary>
         public int Range

@@ -56,7 +56,10 @@ namespace CalroVex.Utils
         All = AllUsers,
         System = AllUsers,
         Local_User = CurrentUser,
-        ThisUser = CurrentUser
+        ThisUser = CurrentUser,
+        GlobalUser = 2,
+        UserRelative = 3,
+        UserSpecific = 4,
     }
 
     public enum DocumentType

@@ -20,6 +20,7 @@ namespace CalroVex.Utils
         private object _key = new object();
         private IAppViewSettings _viewSettings;
         private bool _disposed;
+        private readonly System.Collections.Generic.List<AppViewSettingsChunkBase> _subObjects = new System.Collections.Generic.List<AppViewSettingsChunkBase>();
 
         protected AppViewSettingsChunkBase()
         {
@@ -85,7 +86,35 @@ namespace CalroVex.Utils
 
                     _transactionManager.OnStartTransaction += OnStartTransaction;
                     _transactionManager.OnEndTransaction += OnEndTransaction;
+
+                    foreach (AppViewSettingsChunkBase subObject in _subObjects)
+                    {
+                        subObject.TransactionManager = _transactionManager;
+                    }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Adds a chunk that belongs to this one: it takes part in this chunk's transactions.
+        /// </summary>
+        protected void AddSubObject(AppViewSettingsChunkBase subObject)
+        {
+            lock (Key)
+            {
+                _subObjects.Add(subObject);
+                subObject.TransactionManager = _transactionManager;
+            }
+        }
+
+        /// <summary>
+        /// Forgets the chunks added with AddSubObject.
+        /// </summary>
+        protected void ClearSubObjects()
+        {
+            lock (Key)
+            {
+                _subObjects.Clear();
             }
         }
 

@@ -271,6 +271,7 @@ namespace CalroVex.Utils
         InstrumentArCalibration = 202,
         ServiceTab = 203,
         TemperatureSystemsCalibrationAr = 204,
+        Overlay = 205,
     }
 
     /// <summary>

@@ -9,6 +9,13 @@ namespace CalroVex.Utils
     NotAvailable = 0,
     Optional = 1,
     Enforced = 2,
+    Classic = 3,
+    XTREME = 4,
+    Generic = 5,
+    Provider = Enforced,
+    Consumer = Optional,
+    Hi = Enforced,
+    Lo = Optional,
   }
 
   public interface IRheoGuideGeneralSettingsProvider

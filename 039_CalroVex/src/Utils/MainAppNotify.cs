@@ -37,6 +37,15 @@ namespace CalroVex.Utils
         }
 
         /// <summary>
+        /// The clearing codes, given last, name notifications that this one clears.
+        /// </summary>
+        public static void NotifyDialog(NotificationLevel level, ushort code, string message, Exception e,
+            bool addPleaseContactTA, bool waitForUserResponseIfNonUIThread, List<ushort> clearingCodes)
+        {
+            NotifyDialog(level, code, message, clearingCodes, e, addPleaseContactTA, waitForUserResponseIfNonUIThread, true);
+        }
+
+        /// <summary>
         /// The clearing codes name notifications that this one clears.
         /// </summary>
         public static void NotifyDialog(NotificationLevel level, ushort code, string message, List<ushort> clearingCodes,

@@ -78,5 +78,9 @@ namespace CalroVex.Utils
     Standard = 49,
     ResearchAndDevelopment = 50,
     USER_WITH_PASSWORD = 51,
+    Applications = Application,
+    Module = 52,
+    // Independent gates data only the most privileged levels see (value chosen: Engineering).
+    Independent = Engineering,
   }
 }

@@ -14,6 +14,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         /// </summary>
         Blocked,
         // Hall-effect sensors report on when blocked
-        SensorOn = Blocked
+        SensorOn = Blocked,
+        // The autosampler door sensors report active when blocked
+        Active = Blocked
     }
 }

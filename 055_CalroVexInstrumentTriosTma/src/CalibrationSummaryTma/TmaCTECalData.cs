@@ -9,6 +9,7 @@ using CalroVex.Common.LegacyTriFileFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.InstrumentMercuryTma;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.MTMACTECal;
@@ -79,6 +80,34 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
             CTEInputAnalysis = cteAnalysis;
             // IsMTMA depends on the response passed to the base constructor, so listeners are told
             // after the analysis list has been filled.
+            RaisePropertyChanged(nameof(IsMTMA));
+        }
+
+        /// <summary>
+        /// Builds the summary from a CTE calibration analysis file: the rows the transformation put
+        /// in the "CTECalRows" metadata, averaged into a new instrument response.
+        /// </summary>
+        public TmaCTECalData(IMercuryTmaInstrument instrumentService, ITestService testService, IResultsFile analysisFile,
+            CalibrationTypes type) : base(instrumentService, testService, analysisFile, type)
+        {
+            var rows = ((Dictionary<string, object>)analysisFile.MetadataEx)["CTECalRows"] as List<CTECalAnalysis>;
+            CTEInputAnalysis = rows;
+            if (rows != null && rows.Count > 0 && rows[0] is MTMACTECalAnalysis)
+            {
+                InstrumentResponse = new TmaCmdGetMTMACTECalConstantResponse();
+            }
+            else
+            {
+                InstrumentResponse = new TmaCmdGetCTECalConstantResponse();
+            }
+            FillResponseWithAverageApplied();
+
+            var guid = Guid.Empty;
+            if (analysisFile.Metadata.ContainsKey("procedureGUID"))
+            {
+                Guid.TryParse(analysisFile.Metadata["procedureGUID"], out guid);
+            }
+            InstrumentResponse.GUID = guid != Guid.Empty ? guid : Guid.NewGuid();
             RaisePropertyChanged(nameof(IsMTMA));
         }
 

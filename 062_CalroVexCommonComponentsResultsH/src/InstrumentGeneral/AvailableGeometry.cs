@@ -16,7 +16,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         {
             No,
             Yes,
-            For457Only
+            For457Only,
+            Never = 3,
         }
 
         readonly GeometryType _type;

@@ -13,5 +13,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         FlowRateRamp = 5,
         FlowRateSweep = 6,
         FlowTransient = 7,
+        FixedFrequency = 8,
+        FixedTemperature = 9,
+        FrequencySweep = 10,
+        TimeSweep = 11,
     }
 }

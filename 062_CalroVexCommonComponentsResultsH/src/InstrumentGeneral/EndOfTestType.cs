@@ -8,5 +8,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Instrument,
         Analysis,
         EnableEndOfTest,
+        ARESG2_ENDTYPE_SIMPLE_STEP = 3,
+        EOFType = 4,
+        LastInstrument = 5,
+        SampleEject = 6,
     }
 }

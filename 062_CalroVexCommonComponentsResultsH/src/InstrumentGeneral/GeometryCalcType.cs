@@ -14,5 +14,11 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CalcTypeRSA = 6,
         CalculatedForBuiltInProbes = 7,
         OSP = 8,
+        CLASSIC = 9,
+        EnterDirectly = 10,
+        Parallel = 11,
+        Rotational = 12,
+        RsaDma = 13,
+        SINUSOIDAL = 14,
     }
 }

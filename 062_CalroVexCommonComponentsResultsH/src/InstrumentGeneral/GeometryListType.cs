@@ -8,5 +8,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CurrentAvailability = 0,
         All = 1,
         Supported = 2,
+        AllSupported = 3,
+        CustomerList = 4,
+        Finder = 5,
     }
 }

@@ -11,5 +11,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         OneGraphPerStepType,
         GraphsFromCurrentTestInAllRunningGraphViews,
         ViewsCreatedByUser,
+        OneGraphMode = OneGraphOnly,
+        GraphPerZone = OneGraphPerStep,
+        GraphPerProcedure = OneGraphPerProcedureType,
+        GraphPerSequence = OneGraphPerStepType,
     }
 }

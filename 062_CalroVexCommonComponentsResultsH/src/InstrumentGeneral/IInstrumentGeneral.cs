@@ -96,6 +96,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         gtPOWDERCOMPRESSIBILITY,
         gtPOWDERWALLFRICTION,
         gtRHEOIS,
+        gtDWALLOUTER,
+        gtSTAINLESS_PLATE_TO_PLATE,
         /// <summary>
         /// gtNUMITEMS is the count sentinel. Append new geometries before it so that existing
         /// values keep their numbers.
@@ -137,5 +139,13 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         ADGain,
         SplinePhaseSource,
         SplinePhaseCalc,
+        CalRampInterpolated = 4,
+        CalRampPhase = 5,
+        CalibrationInterpolated = 6,
+        CalibrationPhase = 7,
+        CalibrationPhaseReference = 8,
+        CalibrationPhaseTemperature = 9,
+        CalibrationResult = 10,
+        SplineSource = 11,
     }
 }

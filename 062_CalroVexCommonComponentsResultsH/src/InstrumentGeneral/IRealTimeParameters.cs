@@ -85,6 +85,29 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Busy = 44,
         Inactive = 45,
         Terminating = 46,
+        Connect = 47,
+        MaintenanceMode = 48,
+        Off = 49,
+        RUN_STATE_COMPLETE = 50,
+        ReConnect = 51,
+        Soak = 52,
+        WorkOrder = 53,
+        Recording = 54,
+        Fault = 55,
+        Hold = 56,
+        Processing = 57,
+        ResultsMode = 58,
+        TimeSet = 59,
+        // Names the AR instrument uses; Testing through Stopping and Sweeping through Analyzing
+        // are the states the AR reports as a running procedure.
+        Testing = Test,
+        Normal = 60,
+        Wait = 61,
+        Starting = 62,
+        NotReady = 63,
+        CancelingRun = 64,
+        Sweeping = 65,
+        Analyzing = 66,
     }
 
     /// <summary>

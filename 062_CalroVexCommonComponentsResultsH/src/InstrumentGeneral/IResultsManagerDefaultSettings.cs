@@ -15,6 +15,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         RemovePreviousGraph = Yes,
         Keep = No,
         DoNotRemovePreviousGraphsDuringRun = No,
+        RemovePreviousGraphsDuringRun = Yes,
     }
 
     public enum RemovePreviousSpreadsheetsDuringRun
@@ -27,6 +28,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Keep = No,
         RetainOldViews = No,
         DoNotRemovePreviousSpreadsheetsDuringRun = No,
+        RemovePreviousSpreadsheetsDuringRun = Yes,
+        RemoveOldViewsAfterRefresh = Yes,
     }
 
     public enum ToolTipBehaviour

@@ -15,6 +15,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Finished,
         Abort,
         NotRunning,
+        Complete = 6,
+        Ready = 7,
     }
 
     /// <summary>

@@ -155,6 +155,14 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         }
 
         /// <summary>
+        /// A numeric scalar: stored as a double.
+        /// </summary>
+        public bool AppendScalar([Localizable( false )] string scalarName, Guid g)
+        {
+            return AppendScalar(scalarName, g, ValueStorageType.Double, Guid.Empty);
+        }
+
+        /// <summary>
         /// Returns false, with nothing registered, when ScalarManager2 already knows the ID;
         /// otherwise it registers a Variable first and then the scalar that refers to its Id.
         /// </summary>

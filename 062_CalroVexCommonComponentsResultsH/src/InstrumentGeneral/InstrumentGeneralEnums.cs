@@ -16,6 +16,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         HiError = 5,
         FmtError = 6,
         IsNaN = 7,
+        Default = 8,
     }
 
     public enum LimitsEventType
@@ -33,6 +34,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         FullScaleExpanded = 8,
         ZeroToMaxValue = 12,
         ZeroCenter = 13,
+        ScaleXWidthWindow = 14,
     }
 
     /// <summary>
@@ -76,5 +78,12 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CameraSetLight = 10,
         NoCommand = 11,
         PeripheralSetLight = 12,
+        ToggleLight = 13,
+        FocC = 14,
+        FocStop = 15,
+        FocW = 16,
+        LightCam = 17,
+        LightOff = 18,
+        LightOn = 19,
     }
 }

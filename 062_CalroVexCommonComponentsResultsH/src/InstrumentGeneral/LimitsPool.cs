@@ -1090,6 +1090,13 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
                 limitPool.Add(id, new LimitsRecord(flags, values));
             }
         }
+        /// <summary>
+        /// Same as AddLimits(id, flags, values) with the five limits given one by one.
+        /// </summary>
+        protected void AddLimits(Guid id, uint flags, double value, double hiError, double loError, double hiWarn, double loWarn)
+        {
+            AddLimits(id, flags, new[] { value, hiError, loError, hiWarn, loWarn });
+        }
         #endregion ^ Internal Methods ^
 
         #region  : Protected Methods

@@ -46,6 +46,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             Vane,
             Other,
             RecessedEnd,
+            Searle = 5,
         };
         protected abstract CommonBobType BobType { get; }
         protected abstract string BobTypeName { get; }

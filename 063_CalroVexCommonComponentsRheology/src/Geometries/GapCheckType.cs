@@ -10,6 +10,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         None = 0,
         GapDefined = 1 << 0,
         InTolerance = 1 << 1,
-        RotationalGapPositionCheck = 1 << 2
+        RotationalGapPositionCheck = 1 << 2,
+        Compression = 1 << 3
     }
 }

@@ -922,6 +922,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             }
         }
 
+        /// <summary>
+        /// Values of GeometryThermalCompMode (0 or 1; 0 is the default).
+        /// </summary>
+        public enum ThermalCompensationMode
+        {
+            VerificationMode = 0,
+            TestMode = 1
+        }
+
         public int GeometryThermalCompMode
         {
             get

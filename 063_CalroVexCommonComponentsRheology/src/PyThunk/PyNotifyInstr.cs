@@ -11,6 +11,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.PyThunk
         IntrumentLimitError = 303,
         InstrumentCalError = 304,
         InstrumentTimeOut = 305,
-        InstrumentCalMissing = 306
+        InstrumentCalMissing = 306,
+        NID_INSTR_MOTOR_STALLED = 307,
     }
 }

@@ -998,7 +998,7 @@ public sealed partial class AnalysisUIManager
                     var p = EuphylliaAppWrap.Instance.ActiveDoc;
                     if (p is ResultsDoc && (p as ResultsDoc).TTSView != null)
                     {
-                        var provider = (p as ResultsDoc).TTSView as IHasTTSView;
+                        var provider = (p as ResultsDoc).TTSView as TTS.IHasTTSView;
                         if (provider != null)
                         {
                             provider.TTS.TTSEndSession();

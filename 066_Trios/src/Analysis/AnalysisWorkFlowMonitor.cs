@@ -117,16 +117,16 @@ namespace Trios.Analysis
                 {
                     switch (lz.RampType) 
                     {
-                        case AnalysisRampType.Flow:
+                        case (int)PowderRampType.Flowability:
                             if (GetModelTypeId(modelId, view) == AnalysisModels.FlowEnergy)
                             {
                                 // Flow energy added, schedule flowability analysis.
                                 _consequentialAction = PowderFlowabilityAnalysisTransformation.TypeString;
                             }
                             break;
-                        case AnalysisRampType.Rotational:
+                        case (int)PowderRampType.Shear:
                         // Rotational and linear ramps share the shear cell rule.
-                        case AnalysisRampType.Linear:
+                        case (int)PowderRampType.PShear:
                             {
                                 Guid mtg = GetModelTypeId(modelId, view);
                                 if (mtg == AnalysisModels.ShearPeakStress || mtg == AnalysisModels.PreshearSteadyStateStress)
@@ -136,7 +136,7 @@ namespace Trios.Analysis
                                 }
                             }
                             break;
-                        case AnalysisRampType.Wall:
+                        case (int)PowderRampType.WallFriction:
                             if (GetModelTypeId(modelId, view) == AnalysisModels.PreshearSteadyStateStress)
                             {
                                 // Preshear SS added, run wall friction analysis

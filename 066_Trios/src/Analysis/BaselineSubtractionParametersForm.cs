@@ -405,7 +405,7 @@ namespace Trios.Analysis
         {
             var unchecked_items = new List<VariableWrapper>();
             var disabled_items = new List<VariableWrapper>();
-            var variablesToCheck = variablesToAdd.Select(variable => new VariableWrapper(variable, Preferences)).ToList();
+            var variablesToCheck = variablesToAdd.Select(variable => new VariableWrapper(variable, Preferences, null)).ToList();
             var checkedVariables = new List<IVariableDisplay>();
 
             variablesListView1.Fill(variablesToCheck, unchecked_items, disabled_items, checkedVariables, VariablesListContent.Parameter);

@@ -529,7 +529,7 @@ namespace Trios.Analysis {
             int settingsIndex = 0;
             foreach (ManipulatorVariableSettings settings in _ySettings) {
               ICurveDisplaySettings displaySettings = Graph.CurvesDisplaySettings.GetCurveDisplaySettings(settings.Axis, settings.VariableId, matrix, false);
-              CalroVex.CommonComponents.Graph.Curves.LineSettings lineSettings = CalroVex.CommonComponents.Graph.Curves.LineSettings.ThinDashed;
+              CalroVex.CommonComponents.Graph.LineSettings lineSettings = CalroVex.CommonComponents.Graph.LineSettings.ThinDashed;
               // Special settings names are built from the manipulator id and the y-setting index,
               // so they are unique for each manipulator, and Dispose can remove them by prefix.
               String childSettingsName = GetSpecialSettingsName(settingsIndex);
@@ -579,7 +579,7 @@ namespace Trios.Analysis {
     /// </summary>
     private Color GetCurveSettings(ICurveDisplaySettings displaySettings, out LineSettings lineSettings) {
       Color color = Color.Black;
-      lineSettings = CalroVex.CommonComponents.Graph.Curves.LineSettings.ThinDashed;
+      lineSettings = CalroVex.CommonComponents.Graph.LineSettings.ThinDashed;
       if (displaySettings != null) {
         GraphLineStyle lineStyle = GraphLineStyle.Dashed;
         // The adjusted curve uses a dash pattern that differs from the original curve's, so the

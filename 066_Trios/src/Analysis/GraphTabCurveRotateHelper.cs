@@ -108,9 +108,9 @@ namespace Trios.Analysis
             int     yVariableIndex = matrix.GetVariableIndex(yVariableId);
             Variable xVariable     = VariablesManager.Instance.FindVariable(xVariableId);
             Variable yVariable     = VariablesManager.Instance.FindVariable(yVariableId);
-            rotatePositionX        = xVariable.ConvertFromDisplay(rotateParams.RotatePositionX, pref);
-            anchorPositionX        = xVariable.ConvertFromDisplay(rotateParams.AnchorPositionX, pref);
-            double rotateToY       = yVariable.ConvertFromDisplay(rotateParams.RotateToY, pref);
+            rotatePositionX        = xVariable.ConvertFromDisplay(rotateParams.RotatePositionX, pref, null);
+            anchorPositionX        = xVariable.ConvertFromDisplay(rotateParams.AnchorPositionX, pref, null);
+            double rotateToY       = yVariable.ConvertFromDisplay(rotateParams.RotateToY, pref, null);
             double yValue          = GetYAtSpecifiedX(matrix, xVariableIndex, yVariableIndex, rotatePositionX);
 
             // rotatePositionXが全てのポイントの範囲外だった場合

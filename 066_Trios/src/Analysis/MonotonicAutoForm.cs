@@ -170,31 +170,31 @@ namespace Trios.Analysis
                     modulusOptions.NonAutoModulusType = (MonotonicAutoFallbackModulusType)comboBoxModulusTechnique.SelectedIndex;
                     // A strain or stress box that fails TryParse leaves the previous model value
                     // in place without any message. The plain-number boxes throw instead.
-                    if (StrainVariable.TryParse(textBoxModulusStrain1.Text, VariablePreferences, tempOverrideForParsing, out double doubleStrain1))
+                    if (StrainVariable.TryParse(textBoxModulusStrain1.Text, VariablePreferences, tempOverrideForParsing, out double doubleStrain1, out _))
                     {
                         modulusOptions.Strain1 = doubleStrain1;
                     }
-                    if (StrainVariable.TryParse(textBoxModulusStrain2.Text, VariablePreferences, tempOverrideForParsing, out double doubleStrain2))
+                    if (StrainVariable.TryParse(textBoxModulusStrain2.Text, VariablePreferences, tempOverrideForParsing, out double doubleStrain2, out _))
                     {
                         modulusOptions.Strain2 = doubleStrain2;
                     }
-                    if (StressVariable.TryParse(textBoxModulusStress1.Text, VariablePreferences, tempOverrideForParsing, out double doubleStress1))
+                    if (StressVariable.TryParse(textBoxModulusStress1.Text, VariablePreferences, tempOverrideForParsing, out double doubleStress1, out _))
                     {
                         modulusOptions.Stress1 = doubleStress1;
                     }
-                    if (StressVariable.TryParse(textBoxModulusStress2.Text, VariablePreferences, tempOverrideForParsing, out double doubleStress2))
+                    if (StressVariable.TryParse(textBoxModulusStress2.Text, VariablePreferences, tempOverrideForParsing, out double doubleStress2, out _))
                     {
                         modulusOptions.Stress2 = doubleStress2;
                     }
 
                     MonotonicYieldOptions yieldOptions = Options.YieldOptions;
                     yieldOptions.UseOffsetFromLinearRegionIfPresent = checkBoxYieldUseLinearRegion.Checked;
-                    if (StrainVariable.TryParse(textBoxYieldOffsetStrain.Text, VariablePreferences, tempOverrideForParsing, out double doubleOffsetStrain))
+                    if (StrainVariable.TryParse(textBoxYieldOffsetStrain.Text, VariablePreferences, tempOverrideForParsing, out double doubleOffsetStrain, out _))
                     {
                         yieldOptions.OffsetStrain = doubleOffsetStrain;
                     }
                     yieldOptions.NonOffsetYieldType = (MonotonicNonOffsetYieldType)comboBoxYieldType.SelectedIndex;
-                    if (StressVariable.TryParse(textBoxYieldExtensionUnderLoadStress.Text, VariablePreferences, tempOverrideForParsing, out double doubleExtensionUnderLoadStress))
+                    if (StressVariable.TryParse(textBoxYieldExtensionUnderLoadStress.Text, VariablePreferences, tempOverrideForParsing, out double doubleExtensionUnderLoadStress, out _))
                     {
                         yieldOptions.ExtensionUnderLoadStress = doubleExtensionUnderLoadStress;
                     }

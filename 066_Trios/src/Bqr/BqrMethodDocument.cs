@@ -338,8 +338,8 @@ namespace Trios.Bqr
         {
             var defaultGeometry = ImmutableDictionary<GeometryValidationItem, string>.Create
             (
-                GeometryGeometry, nameof(CTGeometryTypeEnum.gtPLATE),
-                GeometryPlateDiameter, "40"
+                GeometryValidationItem.GeometryType, nameof(CTGeometryTypeEnum.gtPLATE),
+                GeometryValidationItem.DimensionA, "40"
             );
 
             // A new method starts unpublished, with no description, a 40 plate and the
@@ -372,19 +372,19 @@ namespace Trios.Bqr
             scalars[ScalarIds.Notes].SetValue(methodModel.Description);
 
             var geometry = methodModel.Geometry;
-            // A missing material or surface finish key falls back to the Invalid member's name, so
+            // A missing material or surface finish key falls back to the NOTSPECIFIED member's name, so
             // the parse still succeeds.
             scalars[ARScalarIds.BqrMethodGeometryValidationMaterial].SetValue((int) Enum.Parse(typeof(CTMaterialEnum),
-                    geometry.Get(GeometryMaterial, CTMaterialEnum.cmtmInvalid.ToString())));
+                    geometry.Get(GeometryValidationItem.Material, CTMaterialEnum.mNOTSPECIFIED.ToString())));
             scalars[ARScalarIds.BqrMethodGeometryValidationSurfaceFinish].SetValue((int) Enum.Parse(typeof(CTSurfaceFinish),
-                    geometry.Get(GeometrySurfaceFinish, CTSurfaceFinish.stfInvalid.ToString())));
+                    geometry.Get(GeometryValidationItem.SurfaceFinish, CTSurfaceFinish.sfNOTSPECIFIED.ToString())));
 
             // Presence of the key alone means true, and the stored value is never read.
             // CreateGeometry writes the key only when the flag is set.
             scalars[ARScalarIds.BqrMethodGeometryValidationRequireDisposable].SetValue(
                     geometry.TryGet(RequireDisposable, out _));
 
-            scalars[ARScalarIds.BqrMethodGeometryValidationRequireSolventTrap].SetValue(geometry.TryGet(RequireSolventTrap, out _));
+            scalars[ARScalarIds.BqrMethodGeometryValidationRequireSolventTrap].SetValue(geometry.TryGet(GeometryValidationItem.InstallSolventTrap, out _));
 
             // Set the default values in case geometry validation is turned off. These scalars will not be linked until
             // geometry validation is turned back on.
@@ -398,37 +398,37 @@ namespace Trios.Bqr
             // The geometry key has no default, so a model without it, or with an unknown name,
             // fails here. Enum.Parse throws on names it does not know.
             var geometryType = (CTGeometryTypeEnum) Enum.Parse(typeof(CTGeometryTypeEnum),
-                     geometry.Get(GeometryGeometry));
+                     geometry.Get(GeometryValidationItem.GeometryType));
 
             // Plate, cone and inner double wall keep their own geometry type. Any other stored
-            // type is shown as gtCYLINDER, with the specific kind kept in CylinderType. For
-            // example, a file holding "gtDWALLOUTER" loads as GeometryType gtCYLINDER with
+            // type is shown as gtCC_GROUP, with the specific kind kept in CylinderType. For
+            // example, a file holding "gtDWALLOUTER" loads as GeometryType gtCC_GROUP with
             // CylinderType gtDWALLOUTER. CreateGeometry reverses this mapping.
             if (geometryType is CTGeometryTypeEnum.gtPLATE)
             {
                 scalars[ARScalarIds.BqrMethodGeometryValidationGeometryType].SetValue((int) geometryType);
-                scalars[ARScalarIds.BqrMethodGeometryValidationPlateDiameter].SetValue(double.Parse(geometry.Get(GeometryPlateDiameter), CultureInfo.InvariantCulture));
+                scalars[ARScalarIds.BqrMethodGeometryValidationPlateDiameter].SetValue(double.Parse(geometry.Get(GeometryValidationItem.DimensionA), CultureInfo.InvariantCulture));
             }
             else if (geometryType is CTGeometryTypeEnum.gtCONE)
             {
                 scalars[ARScalarIds.BqrMethodGeometryValidationGeometryType].SetValue((int) geometryType);
-                scalars[ARScalarIds.BqrMethodGeometryValidationConeDiameter].SetValue(double.Parse(geometry.Get(GeometryConeDiameter), CultureInfo.InvariantCulture));
-                scalars[ARScalarIds.BqrMethodGeometryValidationConeAngle].SetValue(double.Parse(geometry.Get(GeometryConeAngle), CultureInfo.InvariantCulture));
+                scalars[ARScalarIds.BqrMethodGeometryValidationConeDiameter].SetValue(double.Parse(geometry.Get(GeometryValidationItem.DimensionA), CultureInfo.InvariantCulture));
+                scalars[ARScalarIds.BqrMethodGeometryValidationConeAngle].SetValue(double.Parse(geometry.Get(GeometryValidationItem.DimensionB), CultureInfo.InvariantCulture));
             }
-            else if (geometryType is CTGeometryTypeEnum.gtDWALLINNER)
+            else if (geometryType is CTGeometryTypeEnum.gtDWCC)
             {
                 scalars[ARScalarIds.BqrMethodGeometryValidationGeometryType].SetValue((int) geometryType);
                 // The inner double wall bob diameter is held in the DoubleWallOutsideBobDiameter
                 // scalar. CreateGeometry writes it back from the same scalar under the inner key,
                 // so the round trip matches.
                 scalars[ARScalarIds.BqrMethodGeometryValidationDoubleWallOutsideBobDiameter].SetValue(
-                        double.Parse(geometry.Get(GeometryDoubleWallInnerBobDiameter), CultureInfo.InvariantCulture));
+                        double.Parse(geometry.Get(GeometryValidationItem.DimensionA), CultureInfo.InvariantCulture));
             }
             else
             {
-                scalars[ARScalarIds.BqrMethodGeometryValidationGeometryType].SetValue((int) CTGeometryTypeEnum.gtCYLINDER);
+                scalars[ARScalarIds.BqrMethodGeometryValidationGeometryType].SetValue((int) CTGeometryTypeEnum.gtCC_GROUP);
                 scalars[ARScalarIds.BqrMethodGeometryValidationCylinderType].SetValue((int) geometryType);
-                scalars[ARScalarIds.BqrMethodGeometryValidationCylinderBobDiameter].SetValue(double.Parse(geometry.Get(GeometryCylinderDiameter), CultureInfo.InvariantCulture));
+                scalars[ARScalarIds.BqrMethodGeometryValidationCylinderBobDiameter].SetValue(double.Parse(geometry.Get(GeometryValidationItem.DimensionA), CultureInfo.InvariantCulture));
             }
 
             // All screen scalars are registered up front, so each one exists even when the loaded
@@ -485,7 +485,7 @@ namespace Trios.Bqr
 
         private static void SetWorkflowScalarValues(ScalarBucket scalars, IImmutableDictionary<WorkflowScreen, BqrWorkFlowScreenModel> workflow)
         {
-            if (workflow.TryGet(WorkflowScreen.LoadingScreen, out var screen))
+            if (workflow.TryGet(WorkflowScreen.LoadSample, out var screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodLoadingScreenGap,
@@ -495,7 +495,7 @@ namespace Trios.Bqr
                     ARScalarIds.BqrMethodLoadingScreenAction);
             }
 
-            if (workflow.TryGet(WorkflowScreen.TrimScreen, out screen))
+            if (workflow.TryGet(WorkflowScreen.TrimSample, out screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodTrimScreenGap,
@@ -513,7 +513,7 @@ namespace Trios.Bqr
                 scalars[ARScalarIds.BqrMethodTrimScreenSkip].SetValue(true);
             }
 
-            if (workflow.TryGet(WorkflowScreen.VerifyStepScreen, out screen))
+            if (workflow.TryGet(WorkflowScreen.VerifyLoad, out screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodVerifyLoadingScreenGap,
@@ -523,7 +523,7 @@ namespace Trios.Bqr
                     ARScalarIds.BqrMethodVerifyLoadingScreenAction);
             }
 
-            if (workflow.TryGet(WorkflowScreen.CleanStep1, out screen))
+            if (workflow.TryGet(WorkflowScreen.Clean1, out screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodClean1ScreenGap,
@@ -533,7 +533,7 @@ namespace Trios.Bqr
                     ARScalarIds.BqrMethodClean1ScreenAction);
             }
 
-            if (workflow.TryGet(WorkflowScreen.CleanStep2, out screen))
+            if (workflow.TryGet(WorkflowScreen.Clean2, out screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodClean2ScreenGap,
@@ -543,7 +543,7 @@ namespace Trios.Bqr
                     ARScalarIds.BqrMethodClean2ScreenAction);
             }
 
-            if (workflow.TryGet(WorkflowScreen.CleanStep3, out screen))
+            if (workflow.TryGet(WorkflowScreen.Clean3, out screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodClean3ScreenGap,
@@ -553,7 +553,7 @@ namespace Trios.Bqr
                     ARScalarIds.BqrMethodClean3ScreenAction);
             }
 
-            if (workflow.TryGet(WorkflowScreen.CleanStep4, out screen))
+            if (workflow.TryGet(WorkflowScreen.Clean4, out screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodClean4ScreenGap,
@@ -563,7 +563,7 @@ namespace Trios.Bqr
                     ARScalarIds.BqrMethodClean4ScreenAction);
             }
 
-            if (workflow.TryGet(WorkflowScreen.ReinstallScreen, out screen))
+            if (workflow.TryGet(WorkflowScreen.Reinstall, out screen))
             {
                 SetScreenScalars(screen, scalars,
                     ARScalarIds.BqrMethodReinstallScreenGap,
@@ -612,7 +612,7 @@ namespace Trios.Bqr
                                            .CreateTransientCollection();
 
             workflow.Associate(
-                    WorkflowScreen.LoadingScreen,
+                    WorkflowScreen.LoadSample,
                     new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodLoadingScreenGap].GetDouble(),
                                                BqrWorkFlowGapAction.Home,
                                                scalars[ARScalarIds.BqrMethodLoadingScreenTitle].GetString(),
@@ -620,7 +620,7 @@ namespace Trios.Bqr
                                                scalars[ARScalarIds.BqrMethodLoadingScreenImageName].GetString(),
                                                scalars[ARScalarIds.BqrMethodLoadingScreenAction].GetString()));
             workflow.Associate(
-                    WorkflowScreen.VerifyStepScreen,
+                    WorkflowScreen.VerifyLoad,
                     new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodVerifyLoadingScreenGap].GetDouble(),
                                                gap,
                                                scalars[ARScalarIds.BqrMethodVerifyLoadingScreenTitle].GetString(),
@@ -633,7 +633,7 @@ namespace Trios.Bqr
                 if (!scalars[ARScalarIds.BqrMethodTrimScreenSkip].GetBool())
                 {
                     workflow.Associate(
-                            WorkflowScreen.TrimScreen,
+                            WorkflowScreen.TrimSample,
                             new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodTrimScreenGap].GetDouble(),
                                                        gap,
                                                        scalars[ARScalarIds.BqrMethodTrimScreenTitle].GetString(),
@@ -644,7 +644,7 @@ namespace Trios.Bqr
                     
 
                 workflow.Associate(
-                        WorkflowScreen.CleanStep1,
+                        WorkflowScreen.Clean1,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean3ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.None,
                                                    scalars[ARScalarIds.BqrMethodClean1ScreenTitle].GetString(),
@@ -652,7 +652,7 @@ namespace Trios.Bqr
                                                    scalars[ARScalarIds.BqrMethodClean1ScreenImageName].GetString(),
                                                    scalars[ARScalarIds.BqrMethodClean1ScreenAction].GetString()));
                 workflow.Associate(
-                        WorkflowScreen.CleanStep2,
+                        WorkflowScreen.Clean2,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean3ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.None,
                                                    scalars[ARScalarIds.BqrMethodClean2ScreenTitle].GetString(),
@@ -660,7 +660,7 @@ namespace Trios.Bqr
                                                    scalars[ARScalarIds.BqrMethodClean2ScreenImageName].GetString(),
                                                    scalars[ARScalarIds.BqrMethodClean2ScreenAction].GetString()));
                 workflow.Associate(
-                        WorkflowScreen.CleanStep3,
+                        WorkflowScreen.Clean3,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean3ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.Home,
                                                    scalars[ARScalarIds.BqrMethodClean3ScreenTitle].GetString(),
@@ -668,7 +668,7 @@ namespace Trios.Bqr
                                                    scalars[ARScalarIds.BqrMethodClean3ScreenImageName].GetString(),
                                                    scalars[ARScalarIds.BqrMethodClean3ScreenAction].GetString()));
                 workflow.Associate(
-                        WorkflowScreen.CleanStep4,
+                        WorkflowScreen.Clean4,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean3ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.None,
                                                    scalars[ARScalarIds.BqrMethodClean4ScreenTitle].GetString(),
@@ -676,7 +676,7 @@ namespace Trios.Bqr
                                                    scalars[ARScalarIds.BqrMethodClean4ScreenImageName].GetString(),
                                                    scalars[ARScalarIds.BqrMethodClean4ScreenAction].GetString()));
                 workflow.Associate(
-                        WorkflowScreen.ReinstallScreen,
+                        WorkflowScreen.Reinstall,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean3ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.None,
                                                    scalars[ARScalarIds.BqrMethodReinstallScreenTitle].GetString(),
@@ -687,7 +687,7 @@ namespace Trios.Bqr
             else
             {
                 workflow.Associate(
-                        WorkflowScreen.CleanStep1,
+                        WorkflowScreen.Clean1,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean2ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.None,
                                                    scalars[ARScalarIds.BqrMethodClean1ScreenTitle].GetString(),
@@ -696,7 +696,7 @@ namespace Trios.Bqr
                                                    scalars[ARScalarIds.BqrMethodClean1ScreenAction].GetString()));
 
                 workflow.Associate(
-                        WorkflowScreen.CleanStep2,
+                        WorkflowScreen.Clean2,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean2ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.Home,
                                                    scalars[ARScalarIds.BqrMethodClean2ScreenTitle].GetString(),
@@ -704,7 +704,7 @@ namespace Trios.Bqr
                                                    scalars[ARScalarIds.BqrMethodClean2ScreenImageName].GetString(),
                                                    scalars[ARScalarIds.BqrMethodClean2ScreenAction].GetString()));
                 workflow.Associate(
-                        WorkflowScreen.ReinstallScreen,
+                        WorkflowScreen.Reinstall,
                         new BqrWorkFlowScreenModel(scalars[ARScalarIds.BqrMethodClean2ScreenGap].GetDouble(),
                                                    BqrWorkFlowGapAction.None,
                                                    scalars[ARScalarIds.BqrMethodReinstallScreenTitle].GetString(),
@@ -728,11 +728,11 @@ namespace Trios.Bqr
             switch (geometryType)
             {
                 case CTGeometryTypeEnum.gtPLATE:
-                    geometry.Associate(GeometryGeometry, CTGeometryTypeEnum.gtPLATE.ToString());
+                    geometry.Associate(GeometryValidationItem.GeometryType, CTGeometryTypeEnum.gtPLATE.ToString());
                     // Diameters are written with at most two decimals and a culture-independent
                     // point, matching the invariant parse on load. For example, 40 becomes "40"
                     // and 25.456 becomes "25.46".
-                    geometry.Associate(GeometryPlateDiameter, scalars[ARScalarIds.BqrMethodGeometryValidationPlateDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
+                    geometry.Associate(GeometryValidationItem.DimensionA, scalars[ARScalarIds.BqrMethodGeometryValidationPlateDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
 
                     if (scalars[ARScalarIds.BqrMethodGeometryValidationRequireDisposable].GetBool())
                     {
@@ -741,70 +741,70 @@ namespace Trios.Bqr
 
                     if (scalars[ARScalarIds.BqrMethodGeometryValidationRequireSolventTrap].GetBool())
                     {
-                        geometry.Associate(RequireSolventTrap, "true");
+                        geometry.Associate(GeometryValidationItem.InstallSolventTrap, "true");
                     }
 
                     var material = (CTMaterialEnum) scalars[ARScalarIds.BqrMethodGeometryValidationMaterial].GetInt();
                     // Zero means no material was chosen, and the key is then left out. On the next
-                    // load the missing key parses as the Invalid member.
+                    // load the missing key parses as the NOTSPECIFIED member.
                     if (material != 0)
                     {
-                        geometry.Associate(GeometryMaterial, material.ToString());
+                        geometry.Associate(GeometryValidationItem.Material, material.ToString());
                     }
 
                     var surfaceFinish = (CTSurfaceFinish) scalars[ARScalarIds.BqrMethodGeometryValidationSurfaceFinish].GetInt();
                     if (surfaceFinish != 0)
                     {
-                        geometry.Associate(GeometrySurfaceFinish, surfaceFinish.ToString());
+                        geometry.Associate(GeometryValidationItem.SurfaceFinish, surfaceFinish.ToString());
                     }
 
                     break;
                 case CTGeometryTypeEnum.gtCONE:
-                    geometry.Associate(GeometryGeometry, CTGeometryTypeEnum.gtCONE.ToString());
-                    geometry.Associate(GeometryConeDiameter, scalars[ARScalarIds.BqrMethodGeometryValidationConeDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
-                    geometry.Associate(GeometryConeAngle, scalars[ARScalarIds.BqrMethodGeometryValidationConeAngle].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
+                    geometry.Associate(GeometryValidationItem.GeometryType, CTGeometryTypeEnum.gtCONE.ToString());
+                    geometry.Associate(GeometryValidationItem.DimensionA, scalars[ARScalarIds.BqrMethodGeometryValidationConeDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
+                    geometry.Associate(GeometryValidationItem.DimensionB, scalars[ARScalarIds.BqrMethodGeometryValidationConeAngle].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
 
                     if (scalars[ARScalarIds.BqrMethodGeometryValidationRequireSolventTrap].GetBool())
                     {
-                        geometry.Associate(RequireSolventTrap, "true");
+                        geometry.Associate(GeometryValidationItem.InstallSolventTrap, "true");
                     }
 
                     material = (CTMaterialEnum) scalars[ARScalarIds.BqrMethodGeometryValidationMaterial].GetInt();
                     if (material != 0)
                     {
-                        geometry.Associate(GeometryMaterial, material.ToString());
+                        geometry.Associate(GeometryValidationItem.Material, material.ToString());
                     }
 
                     break;
-                case CTGeometryTypeEnum.gtDWALLINNER:
-                    geometry.Associate(GeometryGeometry, CTGeometryTypeEnum.gtDWALLINNER.ToString());
-                    geometry.Associate(GeometryDoubleWallInnerBobDiameter, scalars[ARScalarIds.BqrMethodGeometryValidationDoubleWallOutsideBobDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
+                case CTGeometryTypeEnum.gtDWCC:
+                    geometry.Associate(GeometryValidationItem.GeometryType, CTGeometryTypeEnum.gtDWCC.ToString());
+                    geometry.Associate(GeometryValidationItem.DimensionA, scalars[ARScalarIds.BqrMethodGeometryValidationDoubleWallOutsideBobDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
 
                     material = (CTMaterialEnum) scalars[ARScalarIds.BqrMethodGeometryValidationMaterial].GetInt();
                     if (material != 0)
                     {
-                        geometry.Associate(GeometryMaterial, material.ToString());
+                        geometry.Associate(GeometryValidationItem.Material, material.ToString());
                     }
 
                     break;
                 // For cylinders the stored geometry name is the specific CylinderType, not
-                // gtCYLINDER. This mirrors the mapping applied on load.
-                case CTGeometryTypeEnum.gtCYLINDER:
-                    geometry.Associate(GeometryCylinderDiameter, scalars[ARScalarIds.BqrMethodGeometryValidationCylinderBobDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
+                // gtCC_GROUP. This mirrors the mapping applied on load.
+                case CTGeometryTypeEnum.gtCC_GROUP:
+                    geometry.Associate(GeometryValidationItem.DimensionA, scalars[ARScalarIds.BqrMethodGeometryValidationCylinderBobDiameter].GetDouble().ToString("0.##", CultureInfo.InvariantCulture));
                     var cylinderType = (CTGeometryTypeEnum) scalars[ARScalarIds.BqrMethodGeometryValidationCylinderType].GetInt();
-                    geometry.Associate(GeometryGeometry, cylinderType.ToString());
+                    geometry.Associate(GeometryValidationItem.GeometryType, cylinderType.ToString());
                     if (cylinderType == CTGeometryTypeEnum.gtDWALLOUTER)
                     {
                         material = (CTMaterialEnum) scalars[ARScalarIds.BqrMethodGeometryValidationMaterial].GetInt();
                         if (material != 0)
                         {
-                            geometry.Associate(GeometryMaterial, material.ToString());
+                            geometry.Associate(GeometryValidationItem.Material, material.ToString());
                         }
 
                         surfaceFinish = (CTSurfaceFinish) scalars[ARScalarIds.BqrMethodGeometryValidationSurfaceFinish].GetInt();
                         if (surfaceFinish != 0)
                         {
-                            geometry.Associate(GeometrySurfaceFinish, surfaceFinish.ToString());
+                            geometry.Associate(GeometryValidationItem.SurfaceFinish, surfaceFinish.ToString());
                         }
                     }
                     else if (cylinderType == CTGeometryTypeEnum.gtSTAINLESS_PLATE_TO_PLATE)
@@ -812,7 +812,7 @@ namespace Trios.Bqr
                         material = (CTMaterialEnum) scalars[ARScalarIds.BqrMethodGeometryValidationMaterial].GetInt();
                         if (material != 0)
                         {
-                            geometry.Associate(GeometryMaterial, material.ToString());
+                            geometry.Associate(GeometryValidationItem.Material, material.ToString());
                         }
                     }
                     break;
@@ -911,11 +911,11 @@ namespace Trios.Bqr
                             || (id == ARScalarIds.BqrMethodGeometryValidationPlateDiameter
                             && geometryType is CTGeometryTypeEnum.gtPLATE)
                             || (id == ARScalarIds.BqrMethodGeometryValidationCylinderBobDiameter
-                            && geometryType is CTGeometryTypeEnum.gtCYLINDER)
+                            && geometryType is CTGeometryTypeEnum.gtCC_GROUP)
                             || (id == ARScalarIds.BqrMethodGeometryValidationDoubleWallOutsideBobDiameter
-                            && geometryType is CTGeometryTypeEnum.gtDWALLINNER)
+                            && geometryType is CTGeometryTypeEnum.gtDWCC)
                             || id == ARScalarIds.BqrMethodGeometryValidationCylinderType
-                            && geometryType is CTGeometryTypeEnum.gtCYLINDER
+                            && geometryType is CTGeometryTypeEnum.gtCC_GROUP
                             || id == ARScalarIds.BqrMethodGeometryValidationSurfaceFinish
                             && geometryType is CTGeometryTypeEnum.gtPLATE)
                         {

@@ -527,7 +527,7 @@ namespace Trios.Bqr
             // The cylinder type is shifted down by 8 before the cast, so a stored 8 becomes bob
             // type 0 and 10 becomes 2.
             var localbobType = scalars[ARScalarIds.BqrMethodGeometryValidationCylinderType].GetInt() - 8;
-            var limitGeometry = (ArConcentricCylinders)geometryFactory.Create(GeometryType.geometryConcentricCylinders);
+            var limitGeometry = (ArConcentricCylinders)geometryFactory.Create(GeometryType.Couette);
             limitGeometry.BobLength = barrelHeigth;
             limitGeometry.BobDiameter = bobDiameter;
             limitGeometry.CupDiameter = cupDiameter;
@@ -540,7 +540,7 @@ namespace Trios.Bqr
         {
             // Every double wall dimension is derived from the outside bob diameter alone.
             var (cupDiameter, insideBob, outsideBob, outsideCup, barrelHeigth) = BqrMethodGeometryValues.GetNominalDoubleCylinderDimensions(scalars[ARScalarIds.BqrMethodGeometryValidationDoubleWallOutsideBobDiameter].GetDouble());
-            var limitGeometry = (DoubleConcentricCylinders)geometryFactory.Create(GeometryType.geometryDoubleConcentricCylinders);
+            var limitGeometry = (DoubleConcentricCylinders)geometryFactory.Create(GeometryType.DoubleWallCouette);
             limitGeometry.InsideBobDiameter = insideBob;
             limitGeometry.OutsideBobDiameter = outsideBob;
             limitGeometry.InsideCupDiameter = cupDiameter;
@@ -551,7 +551,7 @@ namespace Trios.Bqr
 
         private static IGeometry CreateConeAndPlateLimitGeometry(IGeometryFactory geometryFactory, ScalarBucket scalars)
         {
-            var limitGeometry = (ConeAndPlate)geometryFactory.Create(GeometryType.geometryConeAndPlate);
+            var limitGeometry = (ConeAndPlate)geometryFactory.Create(GeometryType.ConeAndPlate);
             // The scalar is scaled by 0.001, so a cone diameter of 40 becomes 0.04 in the
             // geometry.
             limitGeometry.Diameter = scalars[ARScalarIds.BqrMethodGeometryValidationConeDiameter].GetDouble() * 0.001;
@@ -563,7 +563,7 @@ namespace Trios.Bqr
 
         private static IGeometry CreateParallelPlateLimitGeometry(IGeometryFactory geometryFactory, ScalarBucket scalars)
         {
-            var limitGeometry = (ParallelPlate)geometryFactory.Create(GeometryType.geometryParallelPlate);
+            var limitGeometry = (ParallelPlate)geometryFactory.Create(GeometryType.ParallelPlate);
             // Same 0.001 scaling as the cone diameter, so 25 becomes 0.025.
             limitGeometry.Diameter = scalars[ARScalarIds.BqrMethodGeometryValidationPlateDiameter].GetDouble() * 0.001;
 

@@ -32,15 +32,15 @@ namespace Trios.Bqr
         public static readonly string SubType_Recessed = "RE";
 
         /// <summary>
-        /// Takes the two characters after the "CT" prefix of the enum name, so CT_SAND_BLASTED
+        /// Takes the two characters after the "sf" prefix of the enum name, so sfSANDBLASTED
         /// becomes "SA". This must use the same Substring(2, 2) rule as the surface finish text in
         /// GetGeometryDetail, or surface-specific images never match.
         /// </summary>
-        public static readonly string Surface_SandBlasted = CTSurfaceFinish.CT_SAND_BLASTED.ToString().Substring(2, 2);
+        public static readonly string Surface_SandBlasted = CTSurfaceFinish.sfSANDBLASTED.ToString().Substring(2, 2);
         /// <summary>
-        /// CT_CROSSHATCH becomes "CR" by the same two-character rule.
+        /// sfCROSSHATCHED becomes "CR" by the same two-character rule.
         /// </summary>
-        public static readonly string Surface_CrossHatch = CTSurfaceFinish.CT_CROSSHATCH.ToString().Substring(2, 2);
+        public static readonly string Surface_CrossHatch = CTSurfaceFinish.sfCROSSHATCHED.ToString().Substring(2, 2);
 
         public static readonly string BoolFlag_T = "T";
         public static readonly string BoolFlag_F = "F";
@@ -298,7 +298,7 @@ namespace Trios.Bqr
         /// </summary>
         public static string GetGeometryDetail(IImmutableDictionary<GeometryValidationItem, string> geometry)
         {
-            string instrumentGeometryType = geometry.Get(GeometryValidationItem.InstrumentGeometryType);
+            string instrumentGeometryType = geometry.Get(GeometryValidationItem.GeometryType);
             // Enum.Parse throws ArgumentException when the stored type name is not a
             // CTGeometryTypeEnum member. The name match is case-sensitive.
             CTGeometryTypeEnum geometryType = (CTGeometryTypeEnum)Enum.Parse(typeof(CTGeometryTypeEnum), instrumentGeometryType);
@@ -313,28 +313,28 @@ namespace Trios.Bqr
             // Counts as set only when the entry exists and parses as boolean true. Entries that
             // are missing or cannot be parsed become false and never cause a throw.
             bool isNST = geometry.TryGet(GeometryValidationItem.IsNST, out string nstValue) && bool.TryParse(nstValue, out bool nstFlag) && nstFlag;
-            bool hasSolventTrap = geometry.TryGet(GeometryValidationItem.HasSolventTrap, out string solventValue) && bool.TryParse(solventValue, out bool solventFlag) && solventFlag;
+            bool hasSolventTrap = geometry.TryGet(GeometryValidationItem.InstallSolventTrap, out string solventValue) && bool.TryParse(solventValue, out bool solventFlag) && solventFlag;
             switch (geometryType)
             {
-                case CTGeometryTypeEnum.CT_CYLINDER_DIN_STANDARD:
+                case CTGeometryTypeEnum.gtCC_DIN:
                     subTypeModifier = SubType_DIN;
                     // The cylinder sub types carry no flags. Their three trailing fields stay
                     // empty so that patterns using None in those positions can match.
                     solventTrapModifier = nstModifier = surfaceFinishModifier = string.Empty;
                     break;
-                case CTGeometryTypeEnum.CT_CYLINDER_VANE:
+                case CTGeometryTypeEnum.gtCC_VANE:
                     subTypeModifier = SubType_VANE;
                     solventTrapModifier = nstModifier = surfaceFinishModifier = string.Empty;
                     break;
-                case CTGeometryTypeEnum.CT_CYLINDER_RECESSEDEND:
+                case CTGeometryTypeEnum.gtCC_RECESSED_STANDARD:
                     subTypeModifier = SubType_Recessed;
                     solventTrapModifier = nstModifier = surfaceFinishModifier = string.Empty;
                     break;
-                case CTGeometryTypeEnum.CT_CYLINDER_DOUBLEWALL:
+                case CTGeometryTypeEnum.gtDWCC:
                     subTypeModifier = SubType_DWCC;
                     solventTrapModifier = nstModifier = surfaceFinishModifier = string.Empty;
                     break;
-                // Every type not listed above, including CT_CYLINDER_STANDARD, builds an empty sub
+                // Every type not listed above, including gtCC_GROUP, builds an empty sub
                 // type plus T/F flags.
                 default: // Plate and cone geometries
                     subTypeModifier = string.Empty;
@@ -362,24 +362,24 @@ namespace Trios.Bqr
 
             // This parses the type a second time (GetGeometryDetail already did), so an unknown
             // type name throws before either call returns.
-            string instrumentGeometryType =  geometry.Get(GeometryValidationItem.InstrumentGeometryType);
+            string instrumentGeometryType =  geometry.Get(GeometryValidationItem.GeometryType);
             CTGeometryTypeEnum geometryType = (CTGeometryTypeEnum)Enum.Parse(typeof(CTGeometryTypeEnum), instrumentGeometryType);
 
-            bool hasSolventTrap = geometry.TryGet(GeometryValidationItem.HasSolventTrap, out string solventValue) && bool.TryParse(solventValue, out bool solventFlag) && solventFlag;
+            bool hasSolventTrap = geometry.TryGet(GeometryValidationItem.InstallSolventTrap, out string solventValue) && bool.TryParse(solventValue, out bool solventFlag) && solventFlag;
 
             switch (geometryType)
             {
-                case CTGeometryTypeEnum.CT_PLATE:
+                case CTGeometryTypeEnum.gtPLATE:
                     {
                         return GetDefaultPlateWorkflow(geometryDetail, hasSolventTrap);
                     }
-                case CTGeometryTypeEnum.CT_CONE:
+                case CTGeometryTypeEnum.gtCONE:
                     {
                         return GetDefaultConeWorkflow(geometryDetail, hasSolventTrap);
                     }
                 // Every cylinder sub type, and any future type, uses the cylinder screens. Only
                 // the image token distinguishes between them.
-                case CTGeometryTypeEnum.CT_CYLINDER_STANDARD:
+                case CTGeometryTypeEnum.gtCC_GROUP:
                 default:
                     {
                         return GetDefaultCylinderWorkflow(geometryDetail);
@@ -454,7 +454,7 @@ namespace Trios.Bqr
                     Properties.Resources.BqrMethodPlateCleanStuckScreenDefaultInstructions,
                     GetWorkflowImage(WorkflowScreen.Clean4.ToString() + PlateOrConeImageGroup, geometryDetail),
                     Properties.Resources.BqrMethodFinalScreenDefaultAction),
-                WorkflowScreen.ReinstallGeometry,
+                WorkflowScreen.Reinstall,
                 new BqrWorkFlowScreenModel(
                     0.12,
                     BqrWorkFlowGapAction.Max,
@@ -531,7 +531,7 @@ namespace Trios.Bqr
                     Properties.Resources.BqrMethodPlateCleanStuckScreenDefaultInstructions,
                     GetWorkflowImage(WorkflowScreen.Clean4.ToString() + PlateOrConeImageGroup, geometryDetail),
                     Properties.Resources.BqrMethodFinalScreenDefaultAction),
-                WorkflowScreen.ReinstallGeometry,
+                WorkflowScreen.Reinstall,
                 new BqrWorkFlowScreenModel(
                     0.12,
                     BqrWorkFlowGapAction.Max,
@@ -580,7 +580,7 @@ namespace Trios.Bqr
                     Properties.Resources.BqrMethodCylinderCleanScreenDefaultInstructions,
                     GetWorkflowImage(WorkflowScreen.Clean2.ToString() + CylindersImageGroup, geometryDetail),
                     Properties.Resources.BqrMethodCylinderCleanScreenDefaultAction),
-                WorkflowScreen.ReinstallGeometry,
+                WorkflowScreen.Reinstall,
                 new BqrWorkFlowScreenModel(
                     0.115,
                     BqrWorkFlowGapAction.Max,

@@ -294,7 +294,7 @@ namespace Trios.DocTabs
                 }
                 // Get the list of possibly matching models.
                 List<Guid> guids = AnalysisManager.Instance.AvailableModels(Results.Matrix.GetVariables(),
-                    includeMultiY: true, includeWithXCursor: false, includeIntSelZones: false, libraryOnly: false,
+                    true, false, false, false,
                     out _);
                 if (SupportsAnalysis && AnalysisViewSettings != null)
                 {
@@ -376,7 +376,7 @@ namespace Trios.DocTabs
                 // Only the first required input is checked. The model must define at least one
                 // input.
                 AnalysisMatrixInputDefinition def = model.RequiredInputs()[0] as AnalysisMatrixInputDefinition;
-                res = CanStartModelAnalysis(def, model.AllowOneOnly, model.OriginalTypeId, checkProcedureType ? model.ApplicableProcedureType : 0);
+                res = CanStartModelAnalysis(def, model.AllowOneOnly, model.OriginalTypeId, (ProcedureType)(checkProcedureType ? model.ApplicableProcedureType : 0));
             }
             return res;
         }
@@ -568,7 +568,7 @@ namespace Trios.DocTabs
             double valueMax = double.MinValue;
             for (int i = 0; i < zone.Matrix.PointCount; i++)
             {
-                if (!zone.Matrix.GetPointFlag(i, ResultsPointStoredFlags.Invalidated))
+                if (!zone.Matrix.GetPointFlag(i, ResultsPointStoredFlags.MarkedInvalid))
                 {
                     if (!zone.Matrix.GetValueHidden(xVariable, i))
                     {

@@ -198,7 +198,7 @@ namespace Trios.DocTabs
             }
             else if (command == "AnalysisSensitivity")
             {
-                AddDerivative(DerivativeType.Velocity);
+                AnalysisAddDerivative(DerivativeType.Velocity, _selectedXVariableId, true);
             }
             else if (command == "AnalysisReduceData")
             {
@@ -523,7 +523,7 @@ namespace Trios.DocTabs
         }
 
         public static ResultsDocCommand GetResultsDocCommand(IResultsZone zone, string zoneName, ResultsDocUndoableAction action,
-            string commandText, MemoryStream oldStream, MemoryStream newStream)
+            string commandText, MemoryStream oldStream = null, MemoryStream newStream = null)
         {
             // commandText is a format string whose {0} receives the zone name. Stream contents are
             // copied to arrays, and a null stream leaves that side of the undo record empty.
@@ -536,7 +536,7 @@ namespace Trios.DocTabs
 
         // Added this method to aid in the unit testing of ResultsLogHelper
         public static ResultsDocCommand GetResultsDocCommand(string zoneName, ResultsDocUndoableAction action,
-            string commandText, byte[] oldData, byte[] newData)
+            string commandText, byte[] oldData = null, byte[] newData = null)
         {
             ResultsDocCommand cmd = new ResultsDocCommand(action, String.Format(commandText, zoneName))
             {

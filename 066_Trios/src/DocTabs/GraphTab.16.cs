@@ -68,9 +68,9 @@ namespace Trios.DocTabs
                 if (zone == null)
                     continue;
 
-                var comboboxAnalysisModel = AnalysisManager.Instance.AvailableModels(zone.File.InstrumentRange, 
-                                                                                           zone.File.InstrumentType, 
-                                                                                           zone.ProcedureType, zone.RampType, true, true, true, false, ref pythonScriptNames);
+                var comboboxAnalysisModel = AnalysisManager.Instance.AvailableModels((int)zone.File.InstrumentRange, 
+                                                                                           (int)zone.File.InstrumentType, 
+                                                                                           (int)zone.ProcedureType, zone.RampType, true, true, true, false, out pythonScriptNames);
                 // A zone is eligible only if the model appears in the list filtered by that zone's
                 // instrument range, instrument type, procedure type and ramp type.
                 if (comboboxAnalysisModel.Contains(modelId))

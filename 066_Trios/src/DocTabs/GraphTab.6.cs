@@ -316,7 +316,7 @@ namespace Trios.DocTabs
                                 {
                                     if (VariablesManager.Instance.Derivatives.IsDerivativeVariable(variableId))
                                     {
-                                        VariablesManager.Instance.Derivatives.FindVariableIdsFromDerivativeVariableId(variableId, ref independent, ref dependent, ref type);
+                                        VariablesManager.Instance.Derivatives.FindVariableIdsFromDerivativeVariableId(variableId, out independent, out dependent, out type);
                                         if ((independent == autoAnalysedYVariableId) &&
                                             (dependent == autoAnalysedXVariableId) &&
                                             (type == DerivativeType.FirstDerivative))
@@ -473,7 +473,7 @@ namespace Trios.DocTabs
                 int[] colors = null;
                 bool[] visible = null;
                 List<int>[] outputZoneIndices = null;
-                model.GetShading(ref lowerValues, ref upperValues, ref colors, ref visible, ref outputZoneIndices);
+                model.GetShading(out lowerValues, out upperValues, out colors, out visible, out outputZoneIndices);
                 if (lowerValues != null)
                 {
                     List<IShading> shadings = new List<IShading>();

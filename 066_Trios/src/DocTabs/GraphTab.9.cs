@@ -156,10 +156,10 @@ namespace Trios.DocTabs
                 var variableUnitOverride = definition.VariableUnits[ii];
                 switch (variableUnitOverride)
                 {
-                    case (int)AnalysisVariableUnitsOverriddenBy.ForcedToBaseValue:
+                    case (int)AnalysisVariableUnitsType.Internal:
                         needGraphValue[ii] = true;
                         break;
-                    case (int)AnalysisVariableUnitsOverriddenBy.ForcedToAxisValue:
+                    case (int)AnalysisVariableUnitsType.Graph:
                         needGraphValue[ii] = false;
                         break;
                 }

@@ -172,7 +172,7 @@ namespace Trios.DocTabs
                                                     }
                                                     else
                                                     {
-                                                        model.Start();
+                                                        model.Start(AnalysisModelThreading.Current);
                                                         if (model.TerminationReason == AnalysisStepTerminationReason.Error)
                                                         {
                                                             TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, model.ErrorTitle, model.ErrorMessage, MessageBoxIcon.Exclamation);
@@ -756,7 +756,7 @@ namespace Trios.DocTabs
                     if (SupportsAnalysis && AnalysisViewSettings != null && !(_mwdModel.State == AnalysisStepState.Running))
                     {
                         AnalysisMatrixInputDefinition inputDef = _mwdModel.RequiredInputs()[0] as AnalysisMatrixInputDefinition;
-                        ok = CanStartModelAnalysis(inputDef);
+                        ok = CanStartModelAnalysis(inputDef, _mwdModel.AllowOneOnly, _mwdModel.OriginalTypeId);
                     }
                 }
                 return (ok);

@@ -724,7 +724,7 @@ namespace Trios.DocTabs
                 var zone = _hostDocument.GetZone(zoneId);
                 if (zone != null)
                 {
-                    var zoneVariablesForZone = zone.Matrix.GetVariables(VariableVariation.All, false);
+                    var zoneVariablesForZone = zone.Matrix.GetVariables();
                     zoneVariables.Add(zoneVariablesForZone);
                 }
             }
@@ -861,7 +861,7 @@ namespace Trios.DocTabs
                         List<Guid> variablesRemoved = CopyAxisSettingsToGraph(checkForInvalid: true);
                         if (variablesRemoved.Count > 0)
                         {
-                            _derivativeHelper.CheckIfNeedToAddDerivatives(variablesRemoved, update: false);
+                            _derivativeHelper.CheckIfNeedToAddDerivatives(variablesRemoved, false);
                         }
 
                         // The file goes on the MRU list only when the caller asks, and only after

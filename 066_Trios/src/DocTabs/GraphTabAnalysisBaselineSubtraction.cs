@@ -33,6 +33,15 @@ namespace Trios.DocTabs
         /// </summary>
         private bool _showDialogs;
 
+        public GraphTabAnalysisBaselineSubtraction(GraphTab graphTab)
+            : base(graphTab)
+        {
+            // No procedure type groups or ramp type requirements are defined, so zones match
+            // only on equal procedure types.
+            _procedureTypeMatches = new ProcedureTypeMatch[0];
+            _rampTypeMatchNeeded = new InstrumentGeneral.ProcedureType[0];
+        }
+
         protected override ResultsDocUndoableAction Action => ResultsDocUndoableAction.BaselineSubtraction;
 
         /// <summary>
@@ -215,7 +224,7 @@ namespace Trios.DocTabs
                                     var newParameters = _parameterForm.Parameters;
                                     // The undo entry is added before the manipulation is accepted,
                                     // so the accepted state can be reverted in one step.
-                                    manipulatorFile.AddUndo(new ResultsDocCommand(ResultsDocUndoableAction.BaselineSubtraction), CurveManipulatorUndoableAction.None);
+                                    manipulatorFile.AddUndo(new ResultsDocCommand(ResultsDocUndoableAction.BaselineSubtraction, string.Empty), CurveManipulatorUndoableAction.None);
                                     _parameterForm = null;
                                     manipulatorFile.UpdateCurveColor();
                                     GraphTab.CurveManipulatorHelper.AcceptCurveManipulation(manipulatorFile, _showDialogs);
@@ -689,7 +698,7 @@ namespace Trios.DocTabs
         {
             List<IVariableDisplay> variableDisplays = new List<IVariableDisplay>();
             // first check Y axis variables
-            foreach (IAxis axis in GraphTab.Graph.YAxes)
+            foreach (CalroVex.CommonComponents.Graph.IAxis axis in GraphTab.Graph.YAxes)
             {
                 foreach (IVariableDisplay variableDisplay in axis.DisplayedVariables)
                 {
@@ -732,7 +741,7 @@ namespace Trios.DocTabs
             bool any = false;
 
             // At least one variable on an Y value must be editable for this feature to use the graph variables
-            foreach (IAxis axis in GraphTab.Graph.YAxes)
+            foreach (CalroVex.CommonComponents.Graph.IAxis axis in GraphTab.Graph.YAxes)
             {
                 // Does not break after a match; later axes are still scanned.
                 if (axis.DisplayedVariables.Any(displayedVariable => AnyVariablesUserEditable(displayedVariable.Id)))

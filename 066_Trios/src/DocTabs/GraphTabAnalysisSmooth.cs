@@ -142,7 +142,7 @@ namespace Trios.DocTabs
                         _smoothingForm.ShowDialog();
                         // Added only after the dialog closes, so the whole dialog session ends
                         // with one graph manipulation undo step.
-                        manipulator.AddUndo(new ResultsDocCommand(ResultsDocUndoableAction.Manipulate), CurveManipulatorUndoableAction.None);
+                        manipulator.AddUndo(new ResultsDocCommand(ResultsDocUndoableAction.Manipulate, string.Empty), CurveManipulatorUndoableAction.None);
 
                         // reset
                         _smoothingForm = null;

@@ -43,14 +43,14 @@ namespace Trios.DocTabs
 
             if (inputId != null)
             {
-                var reqVar = inputId.RequiredVariables as AnalysisAxesAttributes<Guid>;
+                var reqVar = inputId.RequiredVariables as AnalysisVariables;
 
                 // RequiredVariables is cast with 'as' and dereferenced without a null check, so
                 // every matrix input definition reaching here must carry
-                // AnalysisAxesAttributes<Guid>.
+                // AnalysisVariables.
                 if (reqVar.YCount == 1 && !reqVar.CanTakeAnyY)
                 {
-                    var yReqId = reqVar[AnalysisModelAxisId.Y1];
+                    var yReqId = reqVar[AnalysisAxis.Y];
 
                     Guid equivalentId = VariablesManager.Instance.GetEquivalent(yReqId, _selectedYVariablesId);
                     // A model that needs exactly one specific Y variable switches to an equivalent
@@ -705,7 +705,7 @@ namespace Trios.DocTabs
                     // models whose original type is a kinetics model. Its result list is not used
                     // otherwise. It must run before the filter below so derived kinetics models
                     // are hidden as well.
-                    List<Guid> availab = AnalysisManager.Instance.AvailableModels(variablesInUseAvailableAnalysisModels.ToList(), false, true, false, false, ref variableModelNames);
+                    List<Guid> availab = AnalysisManager.Instance.AvailableModels(variablesInUseAvailableAnalysisModels.ToList(), false, true, false, false, out variableModelNames);
                     foreach (Guid model in availab)
                     {
                         Guid typeofmodel = AnalysisManager.Instance.Create(model).OriginalTypeId;
@@ -728,7 +728,7 @@ namespace Trios.DocTabs
                         int instrumentRange = (int)zone.File.InstrumentRange;
                         var doc = EuphylliaAppWrap.Instance.ActiveDoc as IResults;
                         bool hasResult = doc != null && doc.Results != null;
-                        List<Guid> availableModelsInLibrary = AnalysisManager.Instance.AvailableModels(zone.Matrix.GetVariables(), includeNormal, includeLibrary, hasResult, false, ref availableModelNames);
+                        List<Guid> availableModelsInLibrary = AnalysisManager.Instance.AvailableModels(zone.Matrix.GetVariables(), includeNormal, includeLibrary, hasResult, false, out availableModelNames);
                         if (!AnalysisUIManager.Instance.KineticsTabSelected())
                         {
                             // Kinetics models appear only while the kinetics tab is selected.
@@ -736,7 +736,7 @@ namespace Trios.DocTabs
                         }
                         int procedureType = (int) zone.ProcedureType;
                         int rampType = zone.RampType;
-                        List<Guid> modelIds = AnalysisManager.Instance.AvailableModels(instrumentRange, instrumentType, procedureType, rampType, includeNormal, includeLibrary, hasResult, false, ref availableModelNames);
+                        List<Guid> modelIds = AnalysisManager.Instance.AvailableModels(instrumentRange, instrumentType, procedureType, rampType, includeNormal, includeLibrary, hasResult, false, out availableModelNames);
                         for (int i = 0; i < modelIds.Count; i++)
                         {
                             //filter models without the right data non data

@@ -399,7 +399,7 @@ namespace Trios.DocTabs
 					break;
 				case "ReportCmdTglBtnHorAlignCenter":
 					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
-					mi.Checked = (ReportView.RibbonSupport.Text.Alignment == Align.Center);
+					mi.Checked = (ReportView.RibbonSupport.Text.Alignment == Align.Centered);
 					break;
 				case "ReportCmdTglBtnHorAlignRight":
 					mi.Enabled = ReportAccess.IsAuthorized(AccessLevel.Partial);
@@ -649,7 +649,7 @@ namespace Trios.DocTabs
 				ReportView.RibbonSupport.Text.Alignment = Align.Left;
 				break;
 			case "ReportCmdTglBtnHorAlignCenter":
-				ReportView.RibbonSupport.Text.Alignment = Align.Center;
+				ReportView.RibbonSupport.Text.Alignment = Align.Centered;
 				break;
 			case "ReportCmdTglBtnHorAlignRight":
 				ReportView.RibbonSupport.Text.Alignment = Align.Right;
@@ -716,13 +716,13 @@ namespace Trios.DocTabs
 				ReportView.RibbonSupport.PageSetup.InsertBreak(BreakType.Column);
 				break;
 			case "ReportCmdPageLayoutBreakTextWrap":
-				ReportView.RibbonSupport.PageSetup.InsertBreak(BreakType.TextWrap);
+				ReportView.RibbonSupport.PageSetup.InsertBreak(BreakType.NextLine);
 				break;
 			case "ReportCmdPageLayoutBreakNextPage":
-				ReportView.RibbonSupport.PageSetup.InsertBreak(BreakType.NextPage);
+				ReportView.RibbonSupport.PageSetup.InsertBreak(BreakType.SectionNextPage);
 				break;
 			case "ReportCmdPageLayoutBreakContinuous":
-				ReportView.RibbonSupport.PageSetup.InsertBreak(BreakType.Continuous);
+				ReportView.RibbonSupport.PageSetup.InsertBreak(BreakType.SectionContinuous);
 				break;
 			case "ReportCmdInsertToken":
 				// The token id comes from the parameter of the menu item. A missing or non-numeric

@@ -77,10 +77,20 @@ namespace Trios.DocTabs
 		/// Gets the geometry node.
         /// </summary>
 		/// <value>The geometry node.</value>
-        private CDialogNode GeometryNode
+        protected CDialogNode GeometryNode
         {
             get { return GeometryNodeHelper != null ? GeometryNodeHelper.GeometryNode : null; }
         }
+
+        /// <summary>
+        /// Gets the sample node.
+        /// </summary>
+        protected CDialogNode SampleNode => _sampleNode;
+
+        /// <summary>
+        /// Gets the procedure node.
+        /// </summary>
+        protected CDialogNode ProcedureNode => _procNode;
 
         /// <summary>
         /// Prevent unwanted scalar changed events when reloading a file.

@@ -223,7 +223,7 @@ namespace Trios.DocTabs
 
 		public override void PrintPreview()
 		{
-			SpreadTabPrintSupport.PrintPreview(this.ResultsGridWithThreadCheck, this, base.Components);
+			SpreadTabPrintSupport.PrintPreview(this.ResultsGridWithThreadCheck, this, this.Container);
 		}
 
 		public override bool CanPrint
@@ -642,7 +642,7 @@ namespace Trios.DocTabs
 		private SelectedCells GetSelectedRows()
 		{
 			SelectedCells selectedCells = new SelectedCells();
-			IntRange rowRange = default(IntRange);
+			CalroVex.CommonComponents.Graph.Curves.IntRange rowRange = default(CalroVex.CommonComponents.Graph.Curves.IntRange);
 			List<int> indexList = new List<int>();
 			foreach (UltraGridRow row in this.ResultsGridWithThreadCheck.Selected.Rows)
 			{

@@ -445,7 +445,7 @@ namespace Trios.DocTabs
 
                 foreach (UltraGridRow row in this.ResultsGridWithThreadCheck.Selected.Rows)
                 {
-                    bool oldState = _resultsGridData.GetPointFlag(row.Index, ResultsPointStoredFlags.Invalid);
+                    bool oldState = _resultsGridData.GetPointFlag(row.Index, ResultsPointStoredFlags.MarkedInvalid);
                     // Rows already in the requested state get no sub-command. If no row changes,
                     // nothing is pushed, which keeps no-op entries off the undo stack.
                     if (oldState != newState)

@@ -675,7 +675,7 @@ namespace Trios.DocTabs
         {
             // The documents folder is created if it does not exist yet, so the file dialogs always
             // open on a directory that is there.
-            string initialDir = App.Prefs.GetDocumentsPath("Spreadsheet");
+            string initialDir = MainApp.App.Prefs.GetDocumentsPath("Spreadsheet");
             if (!Directory.Exists(initialDir))
             {
                 Directory.CreateDirectory(initialDir);

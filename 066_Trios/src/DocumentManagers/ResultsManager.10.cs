@@ -62,7 +62,7 @@ namespace Trios.DocumentManagers {
         public void ExportFileToXml(bool useIUPACSchema, bool useOriginalDirectory,
                                     string directory, ResultsDoc document,
                                     XmlExportVariableType whatToInclude,
-                                    List<int> stepIndices, bool includeHidden)
+                                    List<int> stepIndices, bool includeHidden = false)
         {
             bool exportAvailable = true;
             // An instrument that does not implement IInstrumentXmlExport is treated as able to

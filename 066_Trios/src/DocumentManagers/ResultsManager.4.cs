@@ -997,7 +997,7 @@ namespace Trios.DocumentManagers
             {
                 // The write runs as a long-running task behind a progress view, with JsonWriter
                 // reporting progress.
-                new PerformTaskProgressView(() => JsonWriter.Write(resultsDocuments, folder, useOriginalFolder), true, true, System.Threading.Tasks.TaskCreationOptions.LongRunning, JsonWriter.ReportProgress, 1000);
+                new PerformTaskProgressView(() => AttemptBatchJsonExport(resultsDocuments, this, useOriginalFolder, folder), true, true, System.Threading.Tasks.TaskCreationOptions.LongRunning, JsonWriter.ReportProgress, 1000);
             }
         }
 

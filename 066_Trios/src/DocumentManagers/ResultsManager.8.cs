@@ -134,7 +134,7 @@ namespace Trios.DocumentManagers {
 
                             // Sample identification is kept unless the options ask for it to be
                             // cleaned.
-                            if (!cleanDoc.SaveToUserSelectedPath(cleanPath, preserveSampleIdent: !options.CleanSampleIdentification, null)) {
+                            if (!cleanDoc.SaveToUserSelectedPath(cleanPath, syncResultsNameFromFileName: options.CleanSampleIdentification, null)) {
                                 TryDeleteCleanDataFileTarget(cleanPath);
                                 MessageBox.Show(
                                     MainApp.App.MainForm,

@@ -142,7 +142,7 @@ namespace Trios.DocumentManagers
             bool               includeHidden,
             bool               includeParameters,
             bool               includeAnalyses,
-            bool               allSignalsFullPrecision)
+            bool               allSignalsFullPrecision = false)
         {
 
             string extn = (columnSeparator == TextColumnSeparator.Comma) ? "csv" : "txt";

@@ -293,7 +293,7 @@ namespace Trios.OptionsDialog
             #endregion
 
 
-            IResultsManager resultsManager = EuphylliaAppWrap.Instance.ResultsManager;
+            Trios.DocumentManagers.ResultsManager resultsManager = EuphylliaAppWrap.Instance.ResultsManager;
 
             Trios.DocumentManagers.ResultsManagerSettings resultsManagerSettings = resultsManager.Settings as Trios.DocumentManagers.ResultsManagerSettings;
 

@@ -223,12 +223,12 @@ namespace Trios.OptionsDialog
             {
                 integration.Initialize(
                     (int)numericUpDownPort.Value,
-                    startImmediately: true,
+                    autoStart: true,
                     allowRemoteConnections: allowRemote,
-                    allowedIps: ParseAllowedIpsFromUi(),
+                    allowedIpAddresses: ParseAllowedIpsFromUi(),
                     jwtEnabled: false,
                     jwtSecretKey: null,
-                    jwtExpiryMinutes: 60);
+                    jwtExpirationMinutes: 60);
 
                 UpdateHelpLink();
                 return true;
@@ -1012,12 +1012,12 @@ namespace Trios.OptionsDialog
 
                     integration.Initialize(
                         _settings.Port,
-                        startImmediately: true,
+                        autoStart: true,
                         allowRemoteConnections: _settings.AllowRemoteConnections,
-                        allowedIps: _settings.AllowedIpAddresses.Count > 0 ? _settings.AllowedIpAddresses : null,
+                        allowedIpAddresses: _settings.AllowedIpAddresses.Count > 0 ? _settings.AllowedIpAddresses : null,
                         jwtEnabled: false,
                         jwtSecretKey: null,
-                        jwtExpiryMinutes: 60);
+                        jwtExpirationMinutes: 60);
                 }
 
                 // Update help link if needed

@@ -118,8 +118,8 @@ namespace Trios.OptionsDialog
                         theForm = new KeyPanel();
                     else if (PanelType == typeof(GraphSettingsPanel).ToString())
                         theForm = new GraphSettingsPanel();
-                    else if(PanelType  == typeof(AnalysisOptionsPanel).ToString())
-						theForm = new AnalysisOptionsPanel();
+                    else if(PanelType  == typeof(Trios.OptionsPanels.AnalysisOptionsPanel).ToString())
+						theForm = new Trios.OptionsPanels.AnalysisOptionsPanel();
                     else if (PanelType == EuphylliaAppWrap.Instance.Guardian.ToString())
                         theForm = new GuardianPanel(EuphylliaAppWrap.Instance.Guardian, SettingToString, "TAGSET", new TriosGuardianGroupSettingsForm(EuphylliaAppWrap.Instance.Guardian, CalroVex.Common.GuardianUI.Properties.Resources.UserLevelConfiguration, SettingToString), (IGuardianImportSupport)CalroVex.Utils.MainApp.App);
                     else if (PanelType == typeof(LanguagePanel).ToString())

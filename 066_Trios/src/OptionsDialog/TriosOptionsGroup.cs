@@ -77,7 +77,7 @@ namespace Trios.OptionsDialog
                 ComboListString = Trios.Properties.Resources.OptionsDialogAnalysisPanelListTitle,
                 LabelHeader = Trios.Properties.Resources.OptionsDialogAnalysisPanelTitle,
                 PictureHeader = Trios.Properties.Resources.AnalysisOutputParameters,
-                PanelType = typeof(Analysis.AnalysisOptionsPanel).ToString()
+                PanelType = typeof(OptionsPanels.AnalysisOptionsPanel).ToString()
             });
 
             this.optionItems.Add(item: new GenericOptionsSubForm

@@ -287,7 +287,7 @@ namespace Trios.Spreadsheet
             {
                 // Relies on the element sitting inside a row element of a grid whose data source
                 // is the spreadsheet text data.
-                RowUIElement rowElement = parentElement.Parent as RowUIElement;
+                RowUIElement rowElement = Parent.Parent as RowUIElement;
                 UltraGrid ultraGrid = rowElement.Control as UltraGrid;
                 TASpreadsheetTextData textData = ultraGrid.DataSource as TASpreadsheetTextData;
 

@@ -486,7 +486,7 @@ namespace Trios.Spreadsheet {
         }
 
         if (persist.IsFormatOverridden) {
-          o.AddSetting(OverrideSetting.Format, new VariablePreferences(), Convert.ToInt32(persist.OverriddenFormat));
+          o.AddSetting(OverrideSetting.OutputStyle, new VariablePreferences(), Convert.ToInt32(persist.OverriddenFormat));
         }
 
         if (persist.IsPrecisionOverridden) {

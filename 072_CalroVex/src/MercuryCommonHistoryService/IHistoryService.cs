@@ -52,6 +52,15 @@ namespace CalroVex.MercuryCommonHistoryService
         LoadSemResults,
         Load,
         Export,
+        // Actions the TMA and SDT instruments handle; appended so no value above moves
+        Scheduled,
+        ScheduledWithSample,
+        SelectedDesign,
+        SelectedDesignWithSample,
+        CopyToRunQueue,
+        CopyToRunQueueAndEditSample,
+        CopyToDesignQueue,
+        CopyToDesignQueueAndEditSample,
     }
 
     public interface IHistoryService : IService

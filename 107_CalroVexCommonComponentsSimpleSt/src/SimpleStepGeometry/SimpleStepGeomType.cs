@@ -16,6 +16,11 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
 		DmaTga = 8,
 		Immersion = 9,
 		SubmersionClamp = 10,
+		Auto = 11,
+		DMA = 12,
+		L1 = 13,
+		OneClamp = 14,
+		Set3 = 15,
 	};
 
 	/// <summary>
@@ -102,5 +107,17 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
 		PARALLEL_PLATE_DMA = 59,
 		SOLID_CYILNDRICAL_SHEAR_DMA = 60,
 		DUAL_CANTILEVER_1_MAPPING = 61,
+		Dma = 62,
+		InterStackZeroInert = 63,
+		ReadyFilm = 64,
+		ReadyPlate = 65,
+		ScrewDMA = 66,
+		Set2_DualCant = 67,
+		Set2_SS_Torsion = 68,
+		Set2_SingleCant = 69,
+		Dual_Cantilever = 70,
+		Single_Cantilever = 71,
+		Tension_Torsion = 72,
+		Three_Point_Bending = 73,
 	};
 }

@@ -130,9 +130,9 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                 {
                     try
                     {
-                        // CheckUpgrade can overwrite the code from Connect through ref. Only NONE
+                        // CheckUpgrade overwrites the code from Connect (out parameter). Only NONE
                         // afterwards lets the prompt appear.
-                        instrumentList = Instance.CheckUpgrade(EmbeddedUpgradeDirectory, ref errorCode);
+                        instrumentList = Instance.CheckUpgrade(EmbeddedUpgradeDirectory, out errorCode);
                     }
                     catch (Exception ex)
                     {
@@ -236,7 +236,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                 // connection. The callback reset stops an ongoing record stream before flashing.
                 startup.InstOffline = true;
                 //check if record stream from p5l class is ongoing and stop with isFlashing flag
-                TAXmlRpcProxyBase.ImplementCallback(false, string.Empty);
+                TAXmlRpcProxyBase.ImplementCallback(false, string.Empty, 0);
 
                 // Stops the real-time signals form from polling while the instrument is being
                 // flashed.

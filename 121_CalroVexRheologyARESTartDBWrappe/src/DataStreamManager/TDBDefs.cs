@@ -36,7 +36,20 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
         Event = 3,
         StartZone = 13,
         EndZone = 14,
-        Error = 15
+        Error = 15,
+        // Values 4 to 12 were free; the record type is read from the low 4 bits of Ident, so every
+        // member stays below 16. The *Type names are the names the data stream code uses.
+        ZoneType = Zone,
+        DataType = Data,
+        CheckpointType = 4,
+        EodType = 5,
+        StrreplType = 6,
+        InstrumentSend = 7,
+        PointWave = 8,
+        OPT = 9,
+        EOT = 10,
+        EOF = 11,
+        WaveData = 12
     }
 
     /// <summary>

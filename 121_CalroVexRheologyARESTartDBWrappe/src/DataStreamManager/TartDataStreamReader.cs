@@ -25,7 +25,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
         Open    = 2,
         Reading = 3,
         Closed  = 4,
-        Error   = 5
+        Error   = 5,
+        ClosedAndZoneFinished = 6,
+        Deleted = 7,
     }
 
     /// <summary>

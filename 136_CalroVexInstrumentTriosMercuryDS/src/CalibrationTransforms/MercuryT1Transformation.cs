@@ -406,6 +406,62 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
             }
            
         }
+
+        /// <summary>
+        /// Least-squares quadratic y = a*x^2 + b*x + c of the T1 signal (DeltaTUncUVFilt, in
+        /// microvolts) against the sample temperature over zone 1, trimmed at each end the same
+        /// way as GetT1IsoRampIsoSlope. Too few points, or a singular fit, give all zeros.
+        /// </summary>
+        private void GetT1QuadraticCoefficients(IResultsFile rf, out double a, out double b, out double c)
+        {
+            a = 0.0;
+            b = 0.0;
+            c = 0.0;
+            var zone = rf[1].Matrix;
+
+            float samplingRate = float.NaN;
+            var bucket = rf.ScalarPool.MainBucket;
+            if (bucket.Contains(ThermalScalarIds.DefaultSamplingRate))
+            {
+                samplingRate = bucket[ThermalScalarIds.DefaultSamplingRate].GetFloat();
+            }
+            var limiter = float.IsNaN(samplingRate) ? 1500 : (int)(150 * (1 / samplingRate));
+
+            // Sums of x^0..x^4 and of y*x^0..y*x^2 for the normal equations.
+            double s0 = 0, s1 = 0, s2 = 0, s3 = 0, s4 = 0, t0 = 0, t1 = 0, t2 = 0;
+            for (int i = limiter; i <= zone.PointCount - 1 - limiter; i++)
+            {
+                double x = zone.GetDouble(_sampleSensorGuid, i);
+                double y = zone.GetDouble(_deltaT, i) * Constants.MicroVoltPerVolt;
+                if (double.IsNaN(x) || double.IsNaN(y))
+                {
+                    continue;
+                }
+                double x2 = x * x;
+                s0 += 1;
+                s1 += x;
+                s2 += x2;
+                s3 += x2 * x;
+                s4 += x2 * x2;
+                t0 += y;
+                t1 += y * x;
+                t2 += y * x2;
+            }
+            if (s0 < 3)
+            {
+                return;
+            }
+
+            // Cramer's rule on [s4 s3 s2; s3 s2 s1; s2 s1 s0] * [a b c] = [t2 t1 t0].
+            double det = s4 * (s2 * s0 - s1 * s1) - s3 * (s3 * s0 - s1 * s2) + s2 * (s3 * s1 - s2 * s2);
+            if (det == 0.0 || double.IsNaN(det))
+            {
+                return;
+            }
+            a = (t2 * (s2 * s0 - s1 * s1) - s3 * (t1 * s0 - s1 * t0) + s2 * (t1 * s1 - s2 * t0)) / det;
+            b = (s4 * (t1 * s0 - s1 * t0) - t2 * (s3 * s0 - s1 * s2) + s2 * (s3 * t0 - t1 * s2)) / det;
+            c = (s4 * (s2 * t0 - t1 * s1) - s3 * (s3 * t0 - t1 * s2) + t2 * (s3 * s1 - s2 * s2)) / det;
+        }
         #endregion
 
         #region Fields

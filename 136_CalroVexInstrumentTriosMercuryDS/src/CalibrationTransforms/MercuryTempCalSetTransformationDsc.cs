@@ -24,6 +24,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.MercuryCommonTestService.Enums;
+using ProcedureType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType;
 
 namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 {

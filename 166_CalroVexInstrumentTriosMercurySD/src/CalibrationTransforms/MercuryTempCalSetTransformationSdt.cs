@@ -93,7 +93,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 var errors = new System.Text.StringBuilder();
 
-                if (!MercuryTransformationBase.HasVariables(file, RequiredSignals, rampIndex, ref errors))
+                if (!MercuryTransformationBase.HasVariables(file, RequiredSignals, rampIndex, out errors))
                 {
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Error, TAMessageId.TA10000ProcedureExecutionError, $"Failed TempCal Analysis condition: {errors}");
                     LastResult = AutoCalResult.MessageTempKCellCalFailed;
@@ -290,7 +290,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
         {
             get
             {
-                return new ResultsDocDefaultViews(additionalThermal: false, type: ResultsDocDefaultViewType.Mercury)
+                return new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.Mercury)
                 {
                     AdditionalViews = { AppViewType.MercuryCalibrationAnalysis }
                 };

@@ -227,7 +227,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 var errorList = new StringBuilder();
                 // Temperature and uncalibrated normalized Cp are both needed in the zone.
-                if (!Mercury.General.Transformations.MercuryTransformationBase.HasVariables(currRes, RequiredSignalsMDSC, iZone, ref errorList))
+                if (!Mercury.General.Transformations.MercuryTransformationBase.HasVariables(currRes, RequiredSignalsMDSC, iZone, out errorList))
                 {
                     MainAppNotify.NotifyNoDialog(
                         Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, (ushort)10000,

@@ -3,6 +3,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 	using System.Linq;
 	using System.Text;
 	using CalroVex.CommonComponents.ResultsHandler;
+	using CalroVex.CommonComponents.Analysis;
 	using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 	using CalroVex.MercuryCommonTestService.Enums;
 	using CalroVex.MercuryCommonTestService.Model;
@@ -127,7 +128,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 						if (this.CanTransformLoggingEnabled)
 						{
 							Utils.MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, A file's test is null or its test type is not heat flow",
-																							  innerException: null, flushInterval: false);
+																							  ex: null);
 						}
 						this.LastResult = ThermalCommon.Calibration.AutoCalResult.WRONG_FILE_TYPE;
 						return (false);
@@ -279,7 +280,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				if (this.CanTransformLoggingEnabled)
 				{
 					Utils.MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, Too many files selected for a heat flow (should be 2, found " + results.Count + ")",
-																						  innerException: null, flushInterval: false);
+																						  ex: null);
 				}
 				this.LastResult = ThermalCommon.Calibration.AutoCalResult.WRONG_NUMBER_FILES;
 			}
@@ -304,7 +305,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			if (!this.CanTransform(results))
 			{
 				Utils.MainAppNotify.NotifyNoDialogDebug("Failed the can transform, cannot transform",
-														  innerException: null, flushInterval: false);
+														  ex: null);
 				return (f);
 			}
 
@@ -354,11 +355,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			{
 				// Define temperature for this point
 				var temperature = this._startTemperature + (_temperatureIncrementForHeatFlowandWeight_C * i);
-				hfCalMatrix.SetValue(ThermalCommon.Analysis.SDTHeatFlowAnalysisVariables.TemperatureVariable, i, temperature, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				hfCalMatrix.SetValue(ThermalCommon.Analysis.SDTHeatFlowAnalysisVariables.TemperatureVariable, i, temperature, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 
 				// From temperature determine the heat capacity
 				var heatCapacity = CommonComponents.Analysis.ThermalUtils.CalculateSdtHeatCapacity(temperature);
-				hfCalMatrix.SetValue(ThermalCommon.ThermalVariableConstants.HeatCapacitySapphire, i, heatCapacity, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				hfCalMatrix.SetValue(ThermalCommon.ThermalVariableConstants.HeatCapacitySapphire, i, heatCapacity, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 
 				// Interpolate signals at the given temperature in empty and sapphire test
 				var emptyRun = format.LinearInterpolate(0, 2, temperature);
@@ -367,9 +368,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				// Divide the delta Ts, multiple it by the heat capacity of the sapphire, and normalization index
 				var eCurve = (sampleMass * heatCapacity * normalizationIndex) / (sapphireRun - emptyRun);
 
-				hfCalMatrix.SetValue(ThermalCommon.ThermalVariableConstants.MercurySDT_HeatFlowCalibration_ECurve, i, eCurve, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				hfCalMatrix.SetValue(ThermalCommon.ThermalVariableConstants.MercurySDT_HeatFlowCalibration_ECurve, i, eCurve, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 				// The empty-run delta T is stored beside each E' value.
-				hfCalMatrix.SetValue(ThermalCommon.Analysis.SDTHeatFlowAnalysisVariables.DeltaTVariable, i, emptyRun, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				hfCalMatrix.SetValue(ThermalCommon.Analysis.SDTHeatFlowAnalysisVariables.DeltaTVariable, i, emptyRun, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 			}
 
 			#endregion
@@ -406,25 +407,25 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
 			// Note - use temproary buffers to make calculation for a and b weight and save it in a cal file
 			Utils.MainAppNotify.NotifyNoDialogDebug("Dual Weight Cal Transform initial uncalibrated weight A = " + startWeightA + " mg",
-																					   innerException: null, flushInterval: false);
+																					   ex: null);
 			Utils.MainAppNotify.NotifyNoDialogDebug("Dual Weight Cal Transform initial uncalibrated weight B = " + startWeightB + " mg",
-																					   innerException: null, flushInterval: false);
+																					   ex: null);
 
 			for (var i = 0; i < pointCount; ++i)
 			{
 				// Set temperature for this point
 				var temperature = firstTemperature + (_temperatureIncrementForHeatFlowandWeight_C * i);
-				weightCalMatrix.SetValue(ThermalCommon.Analysis.SDTDualWeightAnalysisVariables.Temperature, i, temperature, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				weightCalMatrix.SetValue(ThermalCommon.Analysis.SDTDualWeightAnalysisVariables.Temperature, i, temperature, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 
 				// Calulcate the A and B weights at the given temperature.
 				// Convert to Kg
 				var weightA = (format.LinearInterpolate(3, 6, temperature) - startWeightA);
 				// The drift is stored scaled by 1e-6.
-				weightCalMatrix.SetValue(ThermalCommon.Analysis.SDTDualWeightAnalysisVariables.WeightA, i, weightA * 1e-6, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				weightCalMatrix.SetValue(ThermalCommon.Analysis.SDTDualWeightAnalysisVariables.WeightA, i, weightA * 1e-6, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 
 				// Convert to Kg
 				var weightB = (format.LinearInterpolate(3, 7, temperature) - startWeightB);
-				weightCalMatrix.SetValue(ThermalCommon.Analysis.SDTDualWeightAnalysisVariables.WeightB, i, weightB * 1e-6, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				weightCalMatrix.SetValue(ThermalCommon.Analysis.SDTDualWeightAnalysisVariables.WeightB, i, weightB * 1e-6, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 			}
 
 			#endregion
@@ -449,15 +450,15 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			{
 				// Define temperature for this point
 				var temperature = this._startTemperature + (_temperatureIncrementForDeltaT_C * i);
-				dualDeltaTMatrix.SetValue(ThermalCommon.Analysis.SDTDualDeltaTAnalysisVariables.Temperature, i, temperature, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				dualDeltaTMatrix.SetValue(ThermalCommon.Analysis.SDTDualDeltaTAnalysisVariables.Temperature, i, temperature, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 
 				// Columns 4 and 5 are delta T A and delta T B, read against dual temperature in
 				// column 3.
 				var deltaTA = format.LinearInterpolate(3, 4, temperature);
-				dualDeltaTMatrix.SetValue(ThermalCommon.Analysis.SDTDualDeltaTAnalysisVariables.DeltaTA, i, deltaTA, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				dualDeltaTMatrix.SetValue(ThermalCommon.Analysis.SDTDualDeltaTAnalysisVariables.DeltaTA, i, deltaTA, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 
 				var deltaTB = format.LinearInterpolate(3, 5, temperature);
-				dualDeltaTMatrix.SetValue(ThermalCommon.Analysis.SDTDualDeltaTAnalysisVariables.DeltaTB, i, deltaTB, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+				dualDeltaTMatrix.SetValue(ThermalCommon.Analysis.SDTDualDeltaTAnalysisVariables.DeltaTB, i, deltaTB, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 			}
 			#endregion
 
@@ -497,8 +498,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			// Points are added before SetValues so that both columns have the full length.
 			destMatrix.AddPoint(tgtMatrix.PointCount);
 
-			destMatrix.SetValues(0, 0, v1.Length, v1, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
-			destMatrix.SetValues(1, 0, v2.Length, v2, storageType: CommonComponents.ResultsHandler.FromExperiment.Yes);
+			destMatrix.SetValues(0, 0, v1.Length, v1, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
+			destMatrix.SetValues(1, 0, v2.Length, v2, fromExperiment: CommonComponents.ResultsHandler.FromExperiment.Yes);
 		}
 
 		public override CommonComponents.ResultsHandler.ResultsDocDefaultViews DefaultViews
@@ -506,8 +507,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			get
 			{
 				var defaultViews = new CommonComponents.ResultsHandler.ResultsDocDefaultViews(
-					changeToAnyResultsView: false,
-					resultsViewType: CommonComponents.ResultsHandler.ResultsDocDefaultViewType.DiscontinuousXYDotted)
+					displayExperimentView: false,
+					spreadsheetAndGraphViewsType: CommonComponents.ResultsHandler.ResultsDocDefaultViewType.DiscontinuousXYDotted)
 				{
 					AdditionalViews = { Utils.AppViewType.MercuryCalibrationService }
 				};

@@ -72,6 +72,10 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             Ready = 17,
             NotAvailable = 18,
             Taring = 19,
+            // States the SA tare screen uses; values of our own choosing
+            InCycle = 20,
+            Done = 21,
+            WaitingToStart = 22,
         }
         /// <summary>
         /// No initializer, so a new pan starts at the enum's zero value, UnTared.

@@ -81,6 +81,11 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             StopEnabled = 10,
             // The SA pre-weigh screen's button to reset the tray
             Reset = 11,
+            // The names the SA tare screen uses for the same buttons
+            start = Start,
+            disabled = Disabled,
+            hide = Blank,
+            inprocess = Running,
         }
 
         /// <summary>

@@ -7,16 +7,15 @@ using CalroVex.Asphalt.Properties;
 using CalroVex.CommonComponents.Graph;
 using static CalroVex.CommonComponents.Graph.Capabilities;
 using CalroVex.CommonComponents.Graph.Curves;
+using Axis = CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARUI;
-using CalroVex.Tracing;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
 using CalroVex.General;
 using CalroVex;
-using CalroVex.InstrumentAR;
 
 namespace CalroVex.Asphalt.ClonedComponents
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using AsphaltAdd;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.Variables.Procedures.Events;
 
 namespace CalroVex.Asphalt.ClonedComponents {
   /// <summary>

@@ -1,4 +1,3 @@
-using CalroVex.CommonComponents.Forms.DialogTemplates;
 using CalroVex.Utils;
 using CalroVex.Asphalt;
 

@@ -9,7 +9,6 @@ namespace CalroVex.Asphalt.Panels
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAR;
     using CalroVex.CommonComponents.InstrumentAR.Calibrations;
-    using CalroVex.CommonComponents.ResultsHandler.Calibrations;
     using CalroVex.Utils;
     using CalroVex.InstrumentARUI.Panels;
 

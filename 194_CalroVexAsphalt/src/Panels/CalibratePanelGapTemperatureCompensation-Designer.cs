@@ -112,7 +112,7 @@ namespace CalroVex.Asphalt.Panels
             this.gapTemperatureCompensationControl.CalibrationHandler = null;
             this.gapTemperatureCompensationControl.DoDisposeCalibrationHandler = false;
             this.gapTemperatureCompensationControl.DoHideBeforeInformation = true;
-            this.gapTemperatureCompensationControl.GraphAxisFontSize = 10F;
+            this.gapTemperatureCompensationControl.GraphAxisFontSize = 10;
             this.gapTemperatureCompensationControl.Name = "gapTemperatureCompensationControl";
             this.gapTemperatureCompensationControl.ShowCurrentValue = false;
             this.gapTemperatureCompensationControl.ShowPreviousValues = false;

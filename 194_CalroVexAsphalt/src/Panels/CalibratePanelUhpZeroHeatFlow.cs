@@ -2,15 +2,12 @@ using System;
 using CalroVex.CommonComponents.ResultsHandler;
 using System.Drawing;
 using System.Windows.Forms;
-using CalroVex.Asphalt.Panels.ZeroHeatFlow;
 using CalroVex.Asphalt.Properties;
-using CalroVex.Common.ScalarResult.Results;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using PanelHelper = CalroVex.Asphalt.Helpers.PanelHelper;
 
 namespace CalroVex.Asphalt.Panels
 {

@@ -2,9 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using static CalroVex.CommonComponents.General.DoubleFormatter;
+using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.Utils.ActionControllerContext;
 using static CalroVex.Utils.MainApp;
 
 namespace CalroVex.Asphalt.Panels {

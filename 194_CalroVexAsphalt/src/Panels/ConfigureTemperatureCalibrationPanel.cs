@@ -8,12 +8,8 @@ using System.Windows.Forms;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
-using CalroVex.Model.Asphalt;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.Model.Asphalt.AsphaltTestPlan;
-using CalroVex.Model.Asphalt.AsphaltUtilities;
-using CalroVex.CommonComponents.TAFormUtils;
 
 #endregion
 

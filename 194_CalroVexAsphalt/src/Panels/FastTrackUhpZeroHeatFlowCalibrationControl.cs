@@ -11,9 +11,7 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.InstrumentAR;
 using CalroVex.InstrumentARUI.Panels;
-using CalroVex.InstrumentARUI.States;
 using CalroVex.Rheology.AR.InstrumentAR;
 
 namespace CalroVex.Asphalt.Panels

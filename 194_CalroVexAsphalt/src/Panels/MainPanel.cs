@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CalroVex.Asphalt.Panels.Tests;
-using CalroVex.Common.ControlViewButton;
-using CalroVex.CommonInstrument;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using static CalroVex.Utils.MainApp;
 

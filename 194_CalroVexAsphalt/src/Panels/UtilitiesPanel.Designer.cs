@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using CalroVex.Asphalt.Dialogs;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.InstrumentAR;
-using CalroVex.CommonComponents.QuadaRio;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using CalroVex.Asphalt.Properties;

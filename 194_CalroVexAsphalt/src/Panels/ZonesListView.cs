@@ -4,13 +4,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.Common.LightListView;
-using CalroVex.CommonWPF.PreProgrammed;
 using CalroVex.Rheology.Common;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.General;
 using System.Linq;
-using CalroVex.Common.TAUIComponents;
 using static CalroVex.Utils.MainApp;
 using Maths = System.Math;
 

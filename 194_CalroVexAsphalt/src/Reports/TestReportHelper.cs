@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using CalroVex.Asphalt.Definitions;
 using CalroVex.Asphalt.Tests.LAS;
-using CalroVex.Asphalt.Tests.TimeSweep;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;

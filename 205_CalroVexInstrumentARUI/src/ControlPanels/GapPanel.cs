@@ -578,7 +578,7 @@ namespace CalroVex.InstrumentARUI.ControlPanels
                 var arGeometryCalibration = this.Instrument != null ? (InstrumentGeometry.CurrentGeometry as IArGeometryCalibration) : null;
                 // Zero gap follows moveToGapAllowed when there is no calibrated geometry, or when
                 // the geometry allows it. Any other AllowZeroGap value disables it.
-                if (arGeometryCalibration == null || arGeometryCalibration.AllowZeroGap == AllowZeroGapType.Allowed)
+                if (arGeometryCalibration == null || arGeometryCalibration.AllowZeroGap == ZeroGapStyle.Normal)
                 {
                     this.zeroGapButton.Enabled = moveToGapAllowed;
                 }

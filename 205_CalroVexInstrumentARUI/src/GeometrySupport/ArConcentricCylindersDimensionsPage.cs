@@ -88,7 +88,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
                 IHasInstrument hasInstrument = MainApp.App as IHasInstrument;
                 // Without an IHasInstrument application the combo stays editable. Otherwise it is
                 // locked only for the Discovery instrument model.
-                comboBoxEnvironmentalSystem.Enabled = hasInstrument == null || hasInstrument.Instrument.InstrumentType != InstrumentModelEnum.Discovery;
+                comboBoxEnvironmentalSystem.Enabled = hasInstrument == null || hasInstrument.Instrument.InstrumentType != InstrumentType.Discovery;
             }
 
             panelSurfaceFinish.Visible = comboBoxSurfaceFinish.Visible = ConnectedGeometry.ShowSurfaceFinish;

@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.Graph.Curves;
+using Axis = CalroVex.CommonComponents.Graph.Axis;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Variables;

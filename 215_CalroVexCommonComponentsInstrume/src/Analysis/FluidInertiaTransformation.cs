@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
@@ -54,12 +55,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Analysis
         /// <param name="results">File to transform</param>
         /// <param name="index">step to check</param>
         /// <returns>result indicates if transformation can be applied or not</returns>
-        protected override bool CanTransform(ResultsFile results, int index)
+        protected override bool CanTransform(IResultsFile resultsFile, int index)
         {
+            ResultsFile results = (ResultsFile)resultsFile;
             // A step qualifies only if it is an oscillatory amplitude step on a rheometer, has a
             // geometry that asks for the correction, has all the needed columns, and has not yet
             // been corrected.
-            ResultsZone step = results[index];
+            ResultsZone step = (ResultsZone)results[index];
             if (step.ProcedureType == InstrumentGeneral.ProcedureType.OscillatoryAmp
                 && results.InstrumentType == InstrumentGeneral.InstrumentType.Rheometer
                 && results.Geometry != null)
@@ -93,10 +95,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Analysis
         /// <param name="results">File to transform</param>
         /// <param name="stepIndices">indices of steps to transform. Should be null to transform all data</param>
         /// <returns>The list holds the cloned file, which contains the corrected zones only</returns>
-        protected override List<ResultsFile> Transform(ResultsFile results, List<int> stepIndices)
+        protected override List<IResultsFile> Transform(IResultsFile resultsFile, List<int> stepIndices)
         {
+            ResultsFile results = (ResultsFile)resultsFile;
             // Make a list for the output results files
-            List<ResultsFile> outList = new List<ResultsFile>();
+            List<IResultsFile> outList = new List<IResultsFile>();
 
             // All changes go to the clone, so the caller's file is never modified.
             ResultsFile transformFile = results.Clone() as ResultsFile;
@@ -125,11 +128,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Analysis
 
                 foreach (int stepIndex in stepIndices)
                 {
-                    ResultsZone test = transformFile[stepIndex];
+                    ResultsZone test = (ResultsZone)transformFile[stepIndex];
 
                     // AddZone appends after the originals, so stepIndex still points at the source
                     // zone.
-                    ResultsZone transformZone = transformFile.AddZone();
+                    ResultsZone transformZone = (ResultsZone)transformFile.AddZone();
                     transformZone.CopyFrom(test);
                     transformZone.Name = string.Format("{0} {1}", transformZone.Name, this.FileNameModifier);
 

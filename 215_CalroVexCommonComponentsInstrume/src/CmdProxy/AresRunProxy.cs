@@ -595,6 +595,60 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 
 			return false;
 		}
+
+		/// <summary>
+		/// Waits for waitTime seconds.
+		/// </summary>
+		public void Soak(double waitTime)
+		{
+			soakSeconds(waitTime);
+		}
+
+		/// <summary>
+		/// Waits for waitTime in the given time units.
+		/// </summary>
+		public void Soak(double waitTime, TimeUnits timeUnits)
+		{
+			soakSeconds(UnitsHandlerBase.ToInternal(waitTime, timeUnits));
+		}
+
+		void soakSeconds(double seconds)
+		{
+			// Zero, negative and NaN waits return at once.
+			if (seconds > 0.0)
+				Thread.Sleep((int)(1000.0 * seconds));
+		}
+
+		public bool SetTransducerRange(TransducerRange range)
+		{
+			return SetTranducerRange(range);
+		}
+
+		// The instrument features below are not on the ARES G2: each posts the forbidden notice
+		// and reports failure.
+		public bool SetTransducerMode(TransducerMode mode) { return notSupported(); }
+		public bool SetAutoTension(double force, double sensitivity, double maxUp, double maxDown, int options) { return notSupported(); }
+		public bool SetAutoTension(double force, double sensitivity = double.NaN) { return notSupported(); }
+		public bool SetStandbyTemperature(double temperature, TemperatureUnits units) { return notSupported(); }
+		public bool SetCoolerOn() { return notSupported(); }
+		public bool SetCoolerOff() { return notSupported(); }
+		public bool EventOneOn() { return notSupported(); }
+		public bool EventOneOff() { return notSupported(); }
+		public bool EventTwoOn() { return notSupported(); }
+		public bool EventTwoOff() { return notSupported(); }
+		public bool AirCoolOn() { return notSupported(); }
+		public bool AirCoolOff() { return notSupported(); }
+		public bool OpenLid() { return notSupported(); }
+		public bool CloseLid() { return notSupported(); }
+		public bool AutosamplerReset() { return notSupported(); }
+		public bool UnloadSample() { return notSupported(); }
+		public bool UnloadReference() { return notSupported(); }
+
+		bool notSupported()
+		{
+			InstrControlNotify.PostForbiddenAbort();
+			return false;
+		}
 		#endregion
 		#endregion
 

@@ -31,6 +31,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 
         public bool IsOnline { get; private set; }
 
+        /// <summary>
+        /// The ARES G2 has no touch screen: no prompt is shown and None is returned.
+        /// </summary>
+        public System.Windows.Forms.DialogResult ShowTouchScreenPrompt(string title, string message, string existingText, string sampleName, string opt, string project, string notes,
+            System.Windows.Forms.MessageBoxButtons buttons, int state, System.Windows.Forms.MessageBoxIcon mode, AlertType alertType, InputMode inputType)
+        {
+            return System.Windows.Forms.DialogResult.None;
+        }
+
         public int RunsState { get { return getTartInt(TocDef.TEST_RUN_STATE); } }
 
         public RunState InstrRunState

@@ -21,6 +21,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         Measuring,
         WarmUp,
         NoPosnCal,
+        DS_CAL = 9,
+        DS_CAL_DONE = 10,
+        DS_GAP_CHECKING = 11,
+        DS_READY = 12,
+        DmaCal = 13,
+        NoDMAStatus = 14,
+        None = 15,
+        TEST_COMPLETE = 16,
     }
 
     /// <summary>
@@ -37,6 +45,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         PhaseCalRSqr,
         PhaseCalMaxDev,
         PhaseCalStiffness,
+        CONST_PHASE_AVERAGE_STIFFNESS = 9,
+        CONST_PHASE_CHISQR = 10,
+        CONST_PHASE_MAXDEV = 11,
+        CONST_PHASE_RMSQR = 12,
+        MassClampCompliance = 13,
+        MassClampMass = 14,
+        kfDmaInertiaChiSqr = 15,
+        kfDmaInertiaDevMax = 16,
+        kfDmaInertiaRSqr = 17,
     }
 
     public interface IDMAControl

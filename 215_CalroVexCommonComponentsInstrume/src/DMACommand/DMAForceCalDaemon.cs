@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.AresLink.Toc09Rp;
 using CalroVex.AresLink.Toc09Def;
 
 using CalroVex.ISLCode;
@@ -51,7 +50,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             CommitDone, // command sent
             DoReset,    // stop steps
             Error,      // error - started a step sequence when one was running
-            Invalid
+            Invalid,
+            Calibrate = 22,
+            CalibrateDone = 23,
+            ForceZero = 24,
+            ForceZeroDone = 25,
+            ForceZeroRamp = 26,
+            ForceZeroWait = 27,
+            GetResult = 28,
+            JetStop = 29,
+            StoreResult = 30,
+            TareDone = 31,
         }
         /// <summary>Setup the calibration daemon for an instrument</summary>
         /// <param name="instr">instrument to calibrate</param>

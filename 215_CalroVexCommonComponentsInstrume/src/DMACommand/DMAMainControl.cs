@@ -1013,7 +1013,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         private bool DoZeroFixtureForm()
         {
             // if zero is in progress, abort it
-            if (zeroDaemon.ZeroState != TartNextStep.TNS_SUCCESS)
+            if (zeroDaemon.ZeroState != GapZeroState.Idle)
             {
                 return zeroDaemon.AbortZero();
             }

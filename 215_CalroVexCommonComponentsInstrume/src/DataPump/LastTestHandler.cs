@@ -1,4 +1,3 @@
-using CalroVex.AresLink.Analysis;
 using CalroVex.AresLink.TartDBWrapper;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump

@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		/// The numeric values of this enum are stored directly as the fixture type dimension: EVF
 		/// is 0 and SER2 is 1.
 		/// </summary>
-		public enum ExtensionalFixtureType {EVF, SER2};
+		public enum ExtensionalFixtureType {EVF, SER2, DMA};
 
 
 		/// <summary>

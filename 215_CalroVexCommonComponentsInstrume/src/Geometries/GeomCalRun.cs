@@ -23,5 +23,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         CalWaiting,
         CalFailed,
         CalDone,
+        Active = 7,
+        CALFAILED = CalFailed,
+        CALINPROGRESS = 8,
+        CALSUCCESS = 9,
+        Complete = 10,
+        JigExtended = 11,
+        NoOwnership = 12,
+        WaitForStart = 13,
+        Waiting = 14,
     }
 }

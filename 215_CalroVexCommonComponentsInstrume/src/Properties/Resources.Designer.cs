@@ -57,6 +57,24 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Properties {
                 return ResourceManager.GetString("AddNewGeometry", resourceCulture);
             }
         }
+
+        internal static string InvalidNewPageLogMessage {
+            get {
+                return ResourceManager.GetString("InvalidNewPageLogMessage", resourceCulture);
+            }
+        }
+
+        internal static string GeometryParameters_SectionTitleForDMAParameterViewAndTextExport {
+            get {
+                return ResourceManager.GetString("GeometryParameters_SectionTitleForDMAParameterViewAndTextExport", resourceCulture);
+            }
+        }
+
+        internal static string GeometryParameters_ExtendedSectionTitleForDMAParameterViewAndTextExport {
+            get {
+                return ResourceManager.GetString("GeometryParameters_ExtendedSectionTitleForDMAParameterViewAndTextExport", resourceCulture);
+            }
+        }
         
         internal static string AresG2GeometryManager_TweakMenuItem_Command___0__Message___1_ {
             get {

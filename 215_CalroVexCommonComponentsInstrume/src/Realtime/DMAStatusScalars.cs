@@ -691,7 +691,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             if (bFlash)
                 StatusWhatToDisplay |= (int)WhatToDisplay.WarningFlags;
             else
-                StatusWhatToDisplay &= (int)WhatToDisplay.WarningFlags;
+                StatusWhatToDisplay &= ~(int)WhatToDisplay.WarningFlags;
         }
 
         private void dumpTimeStatus()

@@ -295,7 +295,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			expContext.Variables.DefineVariable(dVar, typeof(Double));
 			// Imports the Math members so equations can call functions such as sin and exp without
 			// a class prefix.
-			expContext.Imports.ImportStaticMembers(typeof(Math));
+			expContext.Imports.AddType(typeof(Math));
 
 			waves = new List<ArbyWave>();
 		}
@@ -403,13 +403,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		{
 			if (bValid)
 			{
-				expContext.Variables.SetVariableValue(ArbyHdlr.TimeVar, time);
-				expContext.Variables.SetVariableValue(ArbyHdlr.TimeStepVar, stepTime);
+				expContext.Variables[ArbyHdlr.TimeVar] = time;
+				expContext.Variables[ArbyHdlr.TimeStepVar] = stepTime;
 				// constants must hold at least four values.
-				expContext.Variables.SetVariableValue(ArbyHdlr.aVar, constants[0]);
-				expContext.Variables.SetVariableValue(ArbyHdlr.bVar, constants[1]);
-				expContext.Variables.SetVariableValue(ArbyHdlr.cVar, constants[2]);
-				expContext.Variables.SetVariableValue(ArbyHdlr.dVar, constants[3]);
+				expContext.Variables[ArbyHdlr.aVar] = constants[0];
+				expContext.Variables[ArbyHdlr.bVar] = constants[1];
+				expContext.Variables[ArbyHdlr.cVar] = constants[2];
+				expContext.Variables[ArbyHdlr.dVar] = constants[3];
 
 				return genExp.Evaluate();
 			}

@@ -10,6 +10,7 @@ using CalroVex.ISLCode;
 using CalroVex.ISLCode.Args;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
+using CalroVex.ISLCode.ISLRecords;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral;

@@ -483,7 +483,7 @@ internal class AresG3ProcedureScalarHandler : RheologyProcedureScalarHandler
 			IVariableSettings variableSettings = variablesHandler.GetVariable(VariableConstants.Strain) as IVariableSettings;
 			if (!(variableSettings == null))
 			{
-				StrainIndex strainIndex = (StrainIndex)variableSettings.GetUnitsIndex(variablesHandler.VariablePreferences);
+				StrainIndex strainIndex = (StrainIndex)variableSettings.GetUnitsIndex(variablesHandler.VariablePreferences, null);
 				if (strainIndex == StrainIndex.PercentStrain)
 				{
 					FixStrainControlledVariable(strainIndex, RheologyScalarIds.ProcedureStrainControlledVariable, scalarBucket);
@@ -677,7 +677,7 @@ internal class AresG3ProcedureScalarHandler : RheologyProcedureScalarHandler
 		{
 			// Units index 0 sets frequency type 1 and any other index sets 0. The type then picks
 			// which side of each pair is the source, so the other side is recomputed from it.
-			int frequencyType = ((variableSettings.GetUnitsIndex(variablesHandler.VariablePreferences) != 0) ? 0 : 1);
+			int frequencyType = ((variableSettings.GetUnitsIndex(variablesHandler.VariablePreferences, null) != 0) ? 0 : 1);
 			scalarBucket[RheologyScalarIds.ProcedureFrequencyType].SetValue(frequencyType);
 			for (int i = 0; i < frequencyScalars.Count; i++)
 			{

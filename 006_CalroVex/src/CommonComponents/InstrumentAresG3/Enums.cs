@@ -268,6 +268,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
       [EnumDescription("TestID_StartZone")]                           StartZone        = 9998,
       /// <summary><c>9999</c></summary>
       [EnumDescription("TestID_EmptyZone")]                           EmptyZone        = 9999,
+      CalOSPInertial = 10000,
+      DMA_OscStep = 10001,
+      DMA_OscSweep = 10002,
+      RangeTest = 10003,
   }
 
   /// <summary>
@@ -561,6 +565,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
       AresLcdCmdFail,  //    tAresLcdCmdFail
       AresLcdStop,     //    tAresLcdStop
       AresLcdStart,    //    tAresLcdStart
+      NeedsAckFromHost = 39,
+      None = 40,
   }
 
   /// <summary>
@@ -690,4 +696,270 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
     OP_HOSTNEXTSTEP    = 0x1109
   }
 
+	// Controller values of our own choosing: no file in the tree holds them.
+
+	/// <summary>
+	/// Bits of the sequence status word (TartScalars.SeqStatus).
+	/// </summary>
+	[Flags]
+	public enum SeqStatusBit
+	{
+		SEQ_ACTV_BIT = 0x01,
+		SEQ_PAUSED_BIT = 0x02,
+		SM_SHOWTIME = 0x04,
+		EXC_STATUS_BIT = 0x08,
+		ANY_EXC_UNIT = 0x10,
+	}
+
+	/// <summary>
+	/// Flag bits of the step terminate data; the equilibrium on bit is the low bit of its flag word.
+	/// </summary>
+	[Flags]
+	public enum StepTermFlag
+	{
+		Abort = 0x01,
+		AbortLess = 0x02,
+		AbortGreater = 0x04,
+		Equil = 0x01,
+	}
+
+	/// <summary>
+	/// Int indexes into the step terminate data: the abort flag word, then the abort and
+	/// equilibrium variable guids (four ints each), then the equilibrium flag word.
+	/// </summary>
+	public enum StepTermCtrl
+	{
+		AbortVarID = 1,
+		EquilVarID = 5,
+		EquilFlag = 9,
+	}
+
+	/// <summary>
+	/// Indexes into the step terminate values.
+	/// </summary>
+	public enum StepTermReal
+	{
+		Abort = 0,
+		Equil = 1,
+	}
+
+	/// <summary>
+	/// What the status scalars display shows.
+	/// </summary>
+	public enum TriosStatScalarsFlags
+	{
+		Time = 1,
+		ScriptRunning = 2,
+		Flash = 4,
+	}
+
+	/// <summary>
+	/// Float indexes of the event parameters in an event record payload; index 0 holds the event id.
+	/// </summary>
+	public enum fetParam
+	{
+		OE1 = 1,
+		OE2 = 2,
+		OE3 = 3,
+		OE4 = 4,
+	}
+
+	// Ramp types, modes and ranges of the G3 procedures and instrument; values of our own
+	// choosing (numbered from 1 in each enum): no file in the tree holds them.
+	public enum TorqueXducerRange
+	{
+		TORQUE_XDUCER_100MIL = 1,
+	}
+
+	public enum MeterType
+	{
+		Hioki = 1,
+	}
+
+	public enum FlowRampTypes
+	{
+		HoldRampForever = 1,
+		HoldStep = 2,
+		TimeRamp = 3,
+	}
+
+	public enum SteadyFlowRampType
+	{
+		SteadyRate = 1,
+	}
+
+	public enum TartSweepControlType
+	{
+		DisplacementControl = 1,
+	}
+
+	public enum DynamicFrequencyRampType
+	{
+		DETA = 1,
+		DualCalibration = 2,
+		ER = 3,
+		FrequencyCascade = 4,
+		FrequencySweep = 5,
+		StepStrain = 6,
+		StepStress = 7,
+		TimeRamp = 8,
+		TorsGapSweep = 9,
+		UV = 10,
+	}
+
+	public enum TimeSweepRampType
+	{
+		AutoStrain = 1,
+		AutoStress = 2,
+		LAOS = 3,
+		StepShear = 4,
+		TimeRamp = 5,
+		TimeSweepStepStrain = 6,
+		TimeSweepStepStress = 7,
+		TorsGapSweep = 8,
+	}
+
+	public enum DynamicStrainRampType
+	{
+		AutoStrain = 1,
+		DetaStrainSweep = 2,
+		DetaStressSweep = 3,
+		LAOS = 4,
+		PhaseAngleSweep = 5,
+		StrainSweep = 6,
+		StressSweep = 7,
+	}
+
+	public enum StepShearRampType
+	{
+		Arbitrary = 1,
+		FlowStartup = 2,
+		MstrCurve = 3,
+		STV = 4,
+		StepSweep = 5,
+	}
+
+	public enum DynamicTemperatureRampType
+	{
+		DynamicSoak = 1,
+		DynamicTemperatureRamp = 2,
+		OSC_DMA = 3,
+		UserDefinedOsc = 4,
+	}
+
+	public enum StepStrainRampType
+	{
+		DoubleStep = 1,
+		Normal_Stress = 2,
+		Relaxation = 3,
+		Step = 4,
+	}
+
+	public enum OrthogonalOscType
+	{
+		FreqSweep = 1,
+		Frequency = 2,
+		PreShearStrainAmp = 3,
+		PreShearTemp = 4,
+		StrainTemp = 5,
+	}
+
+	public enum TransientStepType
+	{
+		FixedStrainFrequencySweep = 1,
+		Sine_strain = 2,
+	}
+
+	public enum RotaryRampType
+	{
+		RotaryContinuous = 1,
+		RotaryPeakHold = 2,
+	}
+
+	public enum OscillationStepType
+	{
+		Frequency_sweep = 1,
+	}
+
+	public enum TartFrequencyTypeSelect
+	{
+		Discrete = 1,
+		Log = 2,
+	}
+
+	public enum OscillationAcquisitionMode
+	{
+		Correlated = 1,
+		Simultaneous = 2,
+	}
+
+	public enum StressRelaxationRampType
+	{
+		StressRelax = 1,
+	}
+
+	public enum SinusoidalStrainSweepType
+	{
+		AdditionalWave = 1,
+	}
+
+	public enum CreepType
+	{
+		AdditionalWave = 1,
+	}
+
+	/// <summary>
+	/// Motor PID sets per temperature device; values of our own choosing (-1, used by the callers
+	/// for no set, stays free).
+	/// </summary>
+	public static class MotorPidDef
+	{
+		public const int iPidOven = 0;
+		public const int iPidPeltier = 1;
+		public const int iPidBath = 2;
+		public const int iPidPeltierCoupled = 3;
+		public const int iPidFCO = 4;
+	}
+
+	/// <summary>
+	/// Oscillation ramp types of the standard procedures (compared with a zone's int ramp type);
+	/// values of our own choosing.
+	/// </summary>
+	public static class StandardRampTypes
+	{
+		public const int StrainOscFrequency = 1;
+		public const int StressOscFrequency = 2;
+	}
+
+	/// <summary>
+	/// Motor register indexes; value of our own choosing.
+	/// </summary>
+	public static class MotorRegs
+	{
+		public const int iMEthetaTqAvFilter1DispCmdVertical = 0;
+	}
+
+	/// <summary>
+	/// Transient ramp procedures; ControlledRampType holds the ramp types of a controlled steady
+	/// ramp (values of our own choosing).
+	/// </summary>
+	public static class TransientRampBase
+	{
+		public enum ControlledRampType
+		{
+			CONTROLLED_STRESS_RAMP = 1,
+			CONTROLLED_NORMAL_STRESS_RAMP = 2,
+			CONTROLLED_FORCE_RAMP = 3,
+			CONTROLLED_EXT_STRESS_RAMP = 4,
+		}
+	}
+
+	/// <summary>
+	/// Ramp types of a time/temperature oscillation step (values of our own choosing).
+	/// </summary>
+	public enum TimeTemperatureRampType
+	{
+		MULTI_FREQUENCY_STRAIN = 1,
+		MULTI_STRAIN = 2,
+	}
 }

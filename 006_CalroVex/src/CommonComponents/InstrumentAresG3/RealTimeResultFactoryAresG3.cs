@@ -77,10 +77,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // EnableDataHandler and before the host page is pushed.
             if (!tart.TartDic.HasKey(TartIdNumbers.TocTiOperPageG)) tart.TartDic.Add(TartIdNumbers.TocTiOperPageG);
             if (!tart.TartDic.HasKey(TartIdNumbers.TocTiServPageG)) tart.TartDic.Add(TartIdNumbers.TocTiServPageG);
-            tart.SetTimedSubscribe(TartIdNumbers.TocTiZonePointIndG);
-            tart.SetTimedSubscribe(TartIdNumbers.TocTiZonePointCnt);
-            tart.SetTimedSubscribe(TartIdNumbers.TocTiZoneCGTo0);
-            tart.SetTimedSubscribe(TartIdNumbers.TocTiOperPageG);
+            tart.SetTimedSubscribe(TartIdNumbers.TocTiZonePointIndG, (int)TrigSub.Period0300);
+            tart.SetTimedSubscribe(TartIdNumbers.TocTiZonePointCnt, (int)TrigSub.Period0300);
+            tart.SetTimedSubscribe(TartIdNumbers.TocTiZoneCGTo0, (int)TrigSub.Period0300);
+            tart.SetTimedSubscribe(TartIdNumbers.TocTiOperPageG, (int)TrigSub.Period0300);
             // -1 marks that no page has been handled yet; NewPage uses it to tell the first pass
             // at start-up.
             lastPgInd = -1;

@@ -138,11 +138,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
               // A "|" marks a float array, which is formatted element by element. Any other value
               // goes through DoubleFormat.
               if (value.Contains("|"))
-                value = AresG3ParameterHelper.ParseFloatArray(value);
+                value = AresG3ParameterHelper.ParseFloatArray(value, false);
               else
               {
                 double dValue = 0;
-                value = ParameterHelper.DoubleFormat(value, ref dValue);
+                value = ParameterHelper.DoubleFormat(value, out dValue);
               }
 
               // The resource id gets the numeric key as a suffix, e.g. "TdbSave_Calibration_"

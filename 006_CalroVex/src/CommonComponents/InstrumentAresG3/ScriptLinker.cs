@@ -4,6 +4,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;

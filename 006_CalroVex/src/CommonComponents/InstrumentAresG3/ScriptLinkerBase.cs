@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ISLCode.BaseOp;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.Vmb.ToolFactory;
 using CalroVex.CommonComponents.RheologyGeneral;

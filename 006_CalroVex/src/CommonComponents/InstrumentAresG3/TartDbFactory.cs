@@ -5,6 +5,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 using CalroVex.Utils;
+using UserLevel = CalroVex.Utils.UserLevels;
 
 using System.Net;
 using System.Net.Sockets;

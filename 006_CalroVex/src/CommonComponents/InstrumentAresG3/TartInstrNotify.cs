@@ -88,7 +88,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         /// <summary>
         /// SemaphoreException is pinned at 134, directly after CalValidateFailed.
         /// </summary>
-        SemaphoreException = 134
+        SemaphoreException = 134,
+        CommonAciStatusUpdateResetRequired = 1000,
+        DebugNotifyMsg = 1001,
+        TartCodeConnection = 1002,
+        TartCodeUpdateNeedsExit = 1003,
+        TartEmbeddedUpdateForm_ON_DO_UPDATE_EXCEPTION = 1004,
+        TartEmbeddedUpdateForm_ON_DO_UPDATE_FAILED = 1005,
+        TartRevSynchCurrent = 1006,
     }
 
     public interface ITartInstrNotify

@@ -180,7 +180,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
 		public void InfoMsgDebug (AresInfoMsg msg)
 		{
-			if (tartUI != null) TartUI.InfoMsgDebug(msg);
+			if (tartUI != null) TartUI.InfoMsgDebug(msg, null);
 		}
 		public void InfoMsg(AresInfoMsg msg, string s)
 		{

@@ -169,7 +169,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         Filling,
         Run,
         RunRapid,
-        Error
+        Error,
+        LN2Idle,
+        FillLN2,
+        RapidCoolLN2,
+        PulsedFill
     }
 
     public enum OvenLN2Opt

@@ -449,7 +449,7 @@ namespace CalroVex.InstrumentTriosSa
                             // GetRange throws. For example, a 20-byte payload gives 16 bytes to
                             // FromBinary. Parse errors come back through the out exception instead
                             // of being thrown.
-                            procedure.FromBinary(getRecord.Data.GetRange(4, getRecord.Data.Count - 4), resultsFileMercury.InstrumentProtocolVersion, out exception);
+                            InstrumentItemBase.FromBinary(procedure, getRecord.Data.GetRange(4, getRecord.Data.Count - 4), resultsFileMercury.InstrumentProtocolVersion, out exception);
                         }
                     }
                     break;

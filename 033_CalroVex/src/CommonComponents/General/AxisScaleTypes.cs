@@ -20,6 +20,7 @@ namespace CalroVex.CommonComponents.General
         LogMask = Log,
         NormalizedMask = Normalized,
         AbsoluteMask = Absolute,
-        InverseMask = Inverted
+        InverseMask = Inverted,
+        SymmetricLog = 32,
     }
 }

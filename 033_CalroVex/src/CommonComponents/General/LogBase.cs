@@ -7,4 +7,5 @@ public enum LogBase
     // Members the main program's callers use (issue 33).
     E = Natural,
     Log10 = Base10,
+    Ten = Base10,
 }

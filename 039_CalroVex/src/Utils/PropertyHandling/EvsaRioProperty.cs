@@ -17,6 +17,11 @@ namespace CalroVex.Utils.PropertyHandling
             Color = color;
         }
 
+        public EvsaRioProperty(CalroVex.CommonComponents.General.EvsaRio color)
+            : this(color.Color)
+        {
+        }
+
         public Color Color { get; private set; }
 
         public override string ToString()

@@ -78,6 +78,16 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
     /// </summary>
 	public class MercuryReadFileResponse : CalroVex.MercuryDeviceSupport.MercuryResponse
 	{
+        /// <summary>
+        /// Largest record one read returns (MercuryDataFileReader: a max of 2048).
+        /// </summary>
+        public const uint MaxReadRecordSize = 2048;
+
+        /// <summary>
+        /// Sub-command id of the read file command.
+        /// </summary>
+        public const uint ReadFileSubCommandId = (uint)MercuryCommandType.ReadFile;
+
 		public List<byte> Data { get; set; }
 
         /// <summary>

@@ -12,6 +12,7 @@ using CalroVex.VelroLio.SupportClasses.Validators;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.InstrumentRuboTGA.Nodes;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
+using CalroVex.InstrumentGartanorTypesTga.Statuses;
 
 namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
 {

@@ -88,6 +88,7 @@ namespace CalroVex.CommonComponents.Analysis
         SameThread = Current,
         UsesUIThread = Current,
         UsesWorkerThread = Worker,
+        SingleThreaded = 4,
     }
 
     /// <summary>
@@ -469,6 +470,22 @@ namespace CalroVex.CommonComponents.Analysis
         /// Separated from the powder types but still sequential at 105, so the next type is 106.
         /// </summary>
         RheoDeFrequencySweepTransformation = 105,
+        Compressibility = 106,
+        FlowEnergy = 107,
+        PermeabilityShearStrain = 108,
+        RheologyARPowderAnalysisCompressibility = 109,
+        RheologyARPowderAnalysisFlowability = 110,
+        RheologyARPowderAnalysisShear = 111,
+        RheologyARPowderAnalysisYielding = 112,
+        RheologyArPowderAnalysisWallYielding = 113,
+        ShearCellAnalysis = 114,
+        WallFriction = 115,
+        YieldLocus = 116,
+        // SDT calibration zones (values chosen).
+        HeatFlowCalibrationRamp = 1026,
+        DualWeightCalibration = 1027,
+        DualDeltaTCalibration = 1028,
+        DirectCalibrationRamp = 1029,
     }
 
     /// <summary>
@@ -621,6 +638,9 @@ namespace CalroVex.CommonComponents.Analysis
         Failure = FatalError,
         BadInput = FatalError,
         Error = FatalError,
+        PythonScriptFailed,
+        ConditionNotMet,
+        Deleted,
     }
 
     /// <summary>

@@ -357,6 +357,19 @@ namespace CalroVex.CommonComponents.Analysis
 		/// characters map to the same file. LibraryDirectory has to end with a separator, as it is
 		/// joined by plain concatenation.
 		/// </summary>
+		/// <summary>
+		/// Deletes the library setup of the given name and reloads the library.
+		/// </summary>
+		public void Delete(string modelName)
+		{
+			string fileName = GetFileName(modelName);
+			if (File.Exists(fileName))
+			{
+				File.Delete(fileName);
+			}
+			ReloadModels();
+		}
+
 		private string GetFileName(string modelName)
 		{
 

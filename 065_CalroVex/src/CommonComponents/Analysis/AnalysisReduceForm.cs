@@ -350,7 +350,8 @@ namespace CalroVex.CommonComponents.Analysis
             PointRegions,
             EqualXRegions,
             EqualCurvePathRegions,
-            All
+            All,
+            LinearizeTime
         }
 
         public enum ScaleType

@@ -897,15 +897,15 @@ namespace Trios.Analysis.TTS
                 double referenceT = (ttsReferenceZone != Guid.Empty) ? ttsZone.Matrix.GetDouble(VariableConstants.Temperature, ttsZoneIdToShiftZonePointNumber[ttsReferenceZone]) - -273.15 : 1;
                 // Density only enters the ratio for the Density base type. For other types it
                 // stays 1 and cancels out.
-                double referenceRho = (ttsReferenceZone != Guid.Empty && type == TTSYShiftBaseType.Density) ? ttsZone.Matrix.GetDouble(VariableConstants.SampleDensity, ttsZoneIdToShiftZonePointNumber[ttsReferenceZone]) : 1;
+                double referenceRho = (ttsReferenceZone != Guid.Empty && type == TTSYShiftBaseType.TemperatureDensity) ? ttsZone.Matrix.GetDouble(VariableConstants.SampleDensity, ttsZoneIdToShiftZonePointNumber[ttsReferenceZone]) : 1;
                 // Only the Temperature and Density base types give a non-zero base shift, and only
                 // once a reference curve exists.
-                bool skeleton = (type == TTSYShiftBaseType.Temperature || type == TTSYShiftBaseType.Density) && ttsReferenceZone != Guid.Empty;
+                bool skeleton = (type == TTSYShiftBaseType.Temperature || type == TTSYShiftBaseType.TemperatureDensity) && ttsReferenceZone != Guid.Empty;
 
                 for (int i = 0; i < zonePointCount; i++)
                 {
                     double targetT = ttsZone.Matrix.GetDouble(VariableConstants.Temperature, i) - -273.15;
-                    double targetRho = (ttsReferenceZone != Guid.Empty && type == TTSYShiftBaseType.Density) ? ttsZone.Matrix.GetDouble(VariableConstants.SampleDensity, i) : 1;
+                    double targetRho = (ttsReferenceZone != Guid.Empty && type == TTSYShiftBaseType.TemperatureDensity) ? ttsZone.Matrix.GetDouble(VariableConstants.SampleDensity, i) : 1;
                     // Vertical base shift is log10(Tref·ρref / (T·ρ)). For example, with the
                     // reference at 25 °C (298.15 K), a curve at 75 °C (348.15 K) and densities of
                     // 1, the ratio is 0.8564, so YShiftBase is about -0.0673. If skeleton is
@@ -1133,7 +1133,7 @@ namespace Trios.Analysis.TTS
                 ttsZone.CanDelete = true;
 
 
-                if (_analysis.AnalysisViewSettings.TTSOptions.RemoveZoneOnEndSession == TTSRemoveZoneOnEndSessionType.Remove)
+                if (_analysis.AnalysisViewSettings.TTSOptions.RemoveZoneOnEndSession == TTSRemoveZoneOnEndSessionType.Yes)
                 {
                     // delete the zone
                     tab.HostDocument.AddResultsLogRecord(ResultsLogItemType.Action, 12038, Trios.Properties.Resources.ResultsLogDeleteStep, ttsZone.Name);

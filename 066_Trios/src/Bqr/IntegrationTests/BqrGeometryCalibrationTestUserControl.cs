@@ -14,6 +14,7 @@ using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibration;
 using CalroVex.Utils;
+using DcrLogger = CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.DcrLogger;
 using Trios.Bqr.Instrument.Geometry;
 using Trios.Bqr.Instrument.Temperature;
 using Trios.Bqr.Instrument.Temperature.Responses;
@@ -94,19 +95,19 @@ namespace Trios.Bqr.IntegrationTests
 
             foreach(var calibration in geometryCalibrations)
             {
-                if(calibration.Type == CalibrationType.GeometryFriction)
+                if(calibration.Type == CalibrationType.Friction)
                 {
                     btnFriction.BackColor = Color.Blue;
                 }
-                if(calibration.Type == CalibrationType.GeometryInertia)
+                if(calibration.Type == CalibrationType.Inertia)
                 {
                     btnInertia.BackColor = Color.Blue;
                 }
-                if(calibration.Type == CalibrationType.GeometryRotationalMapping)
+                if(calibration.Type == CalibrationType.RotationalMapping)
                 {
                     btnRotationalMapping.BackColor = Color.Blue;
                 }
-                if(calibration.Type == CalibrationType.GeometryZeroGap)
+                if(calibration.Type == CalibrationType.ZeroGap)
                 {
                     btnZeroGap.BackColor = Color.Blue;
                     btnZeroGap2.BackColor = Color.Blue;
@@ -121,7 +122,7 @@ namespace Trios.Bqr.IntegrationTests
         private void btnInertia_Click(object sender, EventArgs e)
         {
             lblCalibrationSelected.Text = "Geometry Inertia";
-            lblStatus.Text = $"{CalibrationStatus.Started}";
+            lblStatus.Text = $"{CalibrationStatus.Processing}";
 
             var geometrySerialNo = "500384123818";
             using var geometryManager = new GeometryManager();
@@ -134,19 +135,19 @@ namespace Trios.Bqr.IntegrationTests
             if (geometryDoc.Geometry is not RheologyGeometry rheologyGeometry) return;
             // Each click replaces the wrapper built in the constructor with a new one that has no
             // logger.
-            _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), logger: null);
+            _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), dcrLogger: null);
 
             lblStatus.Text = $"{CalibrationStatus.Processing}";
             var (runCalibrationResult, runCalibrationResultErrorDetails) = _bqrGeometryCalibrationWrapper.RunCalibration(
                 _instrumentAr,
-                CalibrationType.GeometryInertia,
+                CalibrationType.Inertia,
                 null);
 
             // Success is decided by this result alone, and only a success colours the button
             // green.
             if (runCalibrationResult == true)
             {
-                lblStatus.Text = $"{CalibrationStatus.Success}";
+                lblStatus.Text = $"{CalibrationStatus.Completed}";
                 btnInertia.BackColor = Color.Green;
             }
             else
@@ -160,7 +161,7 @@ namespace Trios.Bqr.IntegrationTests
         private void btnFriction_Click(object sender, EventArgs e)
         {
             lblCalibrationSelected.Text = "Geometry Friction";
-            lblStatus.Text = $"{CalibrationStatus.Started}";
+            lblStatus.Text = $"{CalibrationStatus.Processing}";
 
             var geometrySerialNo = "500384123818";
             using var geometryManager = new GeometryManager();
@@ -169,17 +170,17 @@ namespace Trios.Bqr.IntegrationTests
 
             if (geometryDoc.Geometry is not RheologyGeometry rheologyGeometry) return;
 
-            _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), logger: null);
+            _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), dcrLogger: null);
 
             lblStatus.Text = $"{CalibrationStatus.Processing}";
             var (runCalibrationResult, runCalibrationResultErrorDetails) = _bqrGeometryCalibrationWrapper.RunCalibration(
                 _instrumentAr,
-                CalibrationType.GeometryFriction,
+                CalibrationType.Friction,
                 null);
 
             if (runCalibrationResult == true)
             {
-                lblStatus.Text = $"{CalibrationStatus.Success}";
+                lblStatus.Text = $"{CalibrationStatus.Completed}";
                 btnFriction.BackColor = Color.Green;
             }
             else
@@ -191,14 +192,14 @@ namespace Trios.Bqr.IntegrationTests
         private void btnRotationalMapping_Click(object sender, EventArgs e)
         {
             lblCalibrationSelected.Text = "Geometry Rotational Mapping";
-            lblStatus.Text = $"{CalibrationStatus.Started}";
+            lblStatus.Text = $"{CalibrationStatus.Processing}";
 
             var geometrySerialNo = "500384123818";
             using var geometryManager = new GeometryManager();
             var geometryDoc = (GeometryDoc)geometryManager.FindGeometries(Convert.ToInt64(geometrySerialNo)).FirstOrDefault();
             if (geometryDoc is null) return;
 
-            _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), logger: null);
+            _bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy((CalroVex.CommonComponents.InstrumentAR.ArInstrument)_instrumentAr), dcrLogger: null);
 
             // Arguments for the rotational-mapping run, passed as untyped objects: the Full
             // mapping type and the value 1.
@@ -210,12 +211,12 @@ namespace Trios.Bqr.IntegrationTests
             lblStatus.Text = $"{CalibrationStatus.Processing}";
             var (runCalibrationResult, runCalibrationResultErrorDetails) = _bqrGeometryCalibrationWrapper.RunCalibration(
                 _instrumentAr,
-                CalibrationType.GeometryRotationalMapping,
+                CalibrationType.RotationalMapping,
                 calibrationArgs);
 
             if (runCalibrationResult == true)
             {
-                lblStatus.Text = $"{CalibrationStatus.Success}";
+                lblStatus.Text = $"{CalibrationStatus.Completed}";
                 btnRotationalMapping.BackColor = Color.Green;
             }
             else
@@ -275,7 +276,7 @@ namespace Trios.Bqr.IntegrationTests
                     case GapStatus.GapIsSetToZero_UserHasNotRaisedHead:
                         // The raise-head prompt is answered as complete straight away, so the
                         // sequence continues without a real user confirmation.
-                        zeroGapHandler.PromptRaiseHeadComplete(isComplete: true);
+                        zeroGapHandler.PromptRaiseHeadComplete(doRaiseHead: true);
                         break;
                     case GapStatus.CalibratingZeroGapInProgress:
                         // still in progress
@@ -379,7 +380,7 @@ namespace Trios.Bqr.IntegrationTests
                 _zeroGapCancellationTokenSource = new CancellationTokenSource();
                 btnCancelZeroGap.Enabled = true;
                 var response = await bqrGeometry.ZeroGapAsync(
-                    raiseHeadAction: ZeroGapRaiseHeadAction.WaitSignalOnUserInterface,
+                    zeroGapRaiseHeadAction: ZeroGapRaiseHeadAction.WaitSignalOnUserInterface,
                     timeoutInSec == -1 ? timeoutInSec : timeoutInSec * 1000,
                     cancellationToken: _zeroGapCancellationTokenSource.Token);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using Trios.Bqr.TouchscreenLink.Shared;
 using Trios.Bqr.TouchscreenLink.Handlers.GetMethods;
@@ -101,7 +102,7 @@ namespace Trios.Bqr.IntegrationTests
                 var selectedMethodGuid = lvMethods.SelectedItems[0].SubItems[1].Text;
                 if (Guid.TryParse(selectedMethodGuid, out var selectedGuid))
                 {
-                    var method = await _methodProvider.GetMethodByIdAsync(selectedGuid);
+                    var method = await _methodProvider.GetMethodByIdAsync(selectedGuid, CancellationToken.None);
                     var procedureFileFullPath = _procedureProvider.GetProcedureFileFullPath(method.Name);
                     // Without a procedure file no workflow information can be built, so the
                     // handler stops here and MethodSelected is not raised.
@@ -131,7 +132,7 @@ namespace Trios.Bqr.IntegrationTests
                     // is NaN.
                     var trimGap = test3 != default ? test3.TrimGap / 1e-6 + gap : double.NaN;
 
-                    var methodValid = BqrMethodGeometryValidation.Validate(activeGeometry, method.Geometry, out BqrMethodGeometryValidationFailReason? failReason);
+                    var methodValid = BqrMethodGeometryValidation.Validate(activeGeometry, method.Geometry, out BqrMethodGeometryValidationFailReason failReason);
                     var isHighTemperatureMethod = false;
                     var needCalibration = false;
                     // Calibration and temperature are only checked for a geometry that matches the
@@ -145,7 +146,7 @@ namespace Trios.Bqr.IntegrationTests
                     
                     var headstageGeometryDTO = new TouchscreenLink.Handlers.MethodWorkflowInformation.GeometryInformationDTO(
                         methodValid,
-                        failReason?.FailureMessage,
+                        method.Geometry,
                         BqrMethodWorkflowTemplates.GetGeometryImage(method.Geometry),
                         gap,
                         trimGap,
@@ -165,7 +166,7 @@ namespace Trios.Bqr.IntegrationTests
         /// </summary>
         private async Task<bool> RequiredGeometryCalibration(RheologyGeometry activeGeometry, IGeometryCalibrationScheduleProvider calibrationScheduleProvider)
         {
-            GeometrySchedulerModel? schedule = await calibrationScheduleProvider.GetGeometryCalibrationScheduleAsync().ConfigureAwait(false);
+            GeometrySchedulerModel? schedule = await calibrationScheduleProvider.GetGeometryCalibrationScheduleAsync(Timeout.Infinite, CancellationToken.None).ConfigureAwait(false);
             if (schedule is null)
             {
                 return false;
@@ -214,7 +215,7 @@ namespace Trios.Bqr.IntegrationTests
                 InitializeListView();
                 // Passing null asks for methods with no filter. The load runs on a worker thread,
                 // and the await comes back to the UI thread before the list is filled.
-                var methods = await Task.Run(async () =>  await _methodProvider.GetMatchingMethodsAsync(null).ConfigureAwait(false));
+                var methods = await Task.Run(async () =>  await _methodProvider.GetMatchingMethodsAsync(null, CancellationToken.None).ConfigureAwait(false));
                 PopulateListView(methods);
             }
             catch (Exception exception)
@@ -238,7 +239,7 @@ namespace Trios.Bqr.IntegrationTests
                 var methodGuid = item.SubItems[1].Text;
                 if (Guid.TryParse(methodGuid, out var selectedGuid))
                 {
-                    var method = await _methodProvider.GetMethodByIdAsync(selectedGuid);
+                    var method = await _methodProvider.GetMethodByIdAsync(selectedGuid, CancellationToken.None);
                     // Starting from null works because string += null gives the other operand. If
                     // the procedure has no steps, or fails to load, the steps line is empty.
                     string? steps = null;

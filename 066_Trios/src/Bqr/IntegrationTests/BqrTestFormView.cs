@@ -44,7 +44,7 @@ namespace Trios.Bqr.IntegrationTests
 		    }
 		    catch (Exception ex)
 		    {
-		        this.ShowError(ex);
+		        DcrTestHelper.ShowError(this, ex);
 		    }
 		}
 

@@ -286,7 +286,7 @@ internal sealed class TriosApplicationSettingsProvider : IRestApiApplicationSett
   /// </summary>
   public RestApiLimsSettings GetLimsPutDefaults()
   {
-    IApplicationPreferences prefs = EuphylliaAppWrap.Instance.Prefs;
+    IPreferences prefs = EuphylliaAppWrap.Instance.Prefs;
     return new RestApiLimsSettings
     {
       FolderPath = System.IO.Path.Combine(

@@ -28,7 +28,7 @@ using CalroVex.Utils;
 using Communication = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication;
 using GuaranteedDeliveryProtocolNew = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew;
 using BqrGeometry = CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry;
-using IGuaranteedDeliveryProtocol = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocolNew.IGuaranteedDeliveryProtocol;
+using IGuaranteedDeliveryProtocol = CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDeliveryProtocol.Interfaces.IGuaranteedDeliveryProtocol;
 
 namespace Trios.Bqr.TouchscreenLink
 {
@@ -124,23 +124,23 @@ namespace Trios.Bqr.TouchscreenLink
                 // No per-type overrides are configured, so every GetLogger call below resolves to
                 // the same console-and-file logger.
                 _dcrLoggerFactory = new DcrLoggerFactory(
-                    overridenLoggers: Immutable2.ImmutableDictionary<System.Type, IDcrLogger>.Empty,
+                    typeLoggerExceptionMap: Immutable2.ImmutableDictionary<System.Type, IDcrLogger>.Empty,
                     defaultLogger: dcrLogger);
 
                 var mailboxHandlerFactory = new IncomingRheoGuideMailboxHandlerFactory();
 
                 _mailboxProtocol = new Communication.MailboxProtocol.Classes.MailboxProtocol(
-                    incomingMailboxHandlerFactory: mailboxHandlerFactory,
+                    incomingRheoGuideMailboxHandlerFactory: mailboxHandlerFactory,
                     timeoutHelperFactory: timeoutHelperFactory,
-                    logger: _dcrLoggerFactory.GetLogger(typeof(Communication.MailboxProtocol.Classes.MailboxProtocol)));
+                    dcrLogger: _dcrLoggerFactory.GetLogger(typeof(Communication.MailboxProtocol.Classes.MailboxProtocol)));
 
                 // Both multi-mailbox protocols share the single _mailboxProtocol and are told
-                // apart only by their MultiMailboxChannel. The outgoing one uses To409Link and the
-                // incoming one uses From409Link. Swapping them would make each side listen on its
+                // apart only by their MultiMailboxChannel. The outgoing one uses Channel1 and the
+                // incoming one uses Channel2. Swapping them would make each side listen on its
                 // own send channel.
                 _outgoingMultiMailboxProtocol = CreateMultiMailboxProtocol(
                     mailboxProtocol: _mailboxProtocol,
-                    multiMailboxChannel: MultiMailboxChannel.To409Link, //send to rheoguide link
+                    multiMailboxChannel: MultiMailboxChannel.Channel1, //send to rheoguide link
                     checksum: new ChecksumCrc32(),
                     timeoutHelperFactory: timeoutHelperFactory,
                     dcrLogger: _dcrLoggerFactory.GetLogger(
@@ -148,7 +148,7 @@ namespace Trios.Bqr.TouchscreenLink
 
                 _incomingMultiMailboxProtocol = CreateMultiMailboxProtocol(
                     mailboxProtocol: _mailboxProtocol,
-                    multiMailboxChannel: MultiMailboxChannel.From409Link, //receive from rheoguide link
+                    multiMailboxChannel: MultiMailboxChannel.Channel2, //receive from rheoguide link
                     checksum: new ChecksumCrc32(),
                     timeoutHelperFactory: timeoutHelperFactory,
                     dcrLogger: _dcrLoggerFactory.GetLogger(
@@ -183,9 +183,9 @@ namespace Trios.Bqr.TouchscreenLink
                         classType: typeof(GuaranteedDeliveryProtocolNew.GuaranteedDeliveryProtocol)));
 
                 _commandProtocol = new CommandProtocol<SendCommands, RequestCommands>(
-                    guaranteedDeliveryProtocol: _guaranteedDeliveryProtocol,
+                    guaranteedDelivery: _guaranteedDeliveryProtocol,
                     timeoutHelperFactory: timeoutHelperFactory,
-                    logger: _dcrLoggerFactory.GetLogger(
+                    dcrLogger: _dcrLoggerFactory.GetLogger(
                         classType: typeof(CommandProtocol<SendCommands, RequestCommands>)));
 
                 // From here on the code reads application-wide singletons (MainApp.App.Prefs and
@@ -200,30 +200,30 @@ namespace Trios.Bqr.TouchscreenLink
 
                 Shared.IOperatorProvider operatorProvider = new Shared.OperatorProvider(
                     fileProvider: fileProvider,
-                    prefs: Prefs);
+                    preferences: Prefs);
 
                 Shared.IProjectProvider projectProvider = new Shared.ProjectProvider(
                     fileProvider: fileProvider,
-                    prefs: Prefs);
+                    preferences: Prefs);
 
                 Shared.IMethodProvider methodProvider = new Shared.MethodProviderFromFiles(
                     fileProvider: fileProvider,
-                    prefs: Prefs,
-                    logger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.MethodProviderFromFiles)));
+                    preferences: Prefs,
+                    dcrLogger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.MethodProviderFromFiles)));
 
                 Shared.IProcedureProvider procedureProvider = new Shared.ProcedureProvider(
-                    prefs: Prefs,
+                    preferences: Prefs,
                     procedureFactory: procedureFactory,
-                    logger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.ProcedureProvider)));
+                    dcrLogger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.ProcedureProvider)));
 
                 Shared.IGeometryCalibrationScheduleProvider geometryScheduleProvider = new Shared.GeometryCalibrationScheduleProviderFromFiles(
                     fileProvider: fileProvider,
-                    prefs: Prefs,
-                    logger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.GeometryCalibrationScheduleProviderFromFiles)));
+                    preferences: Prefs,
+                    dcrLogger: _dcrLoggerFactory.GetLogger(classType: typeof(Shared.GeometryCalibrationScheduleProviderFromFiles)));
 
                 Shared.IWarningOptionsProviderFromFile warningOptionsProvider = new Shared.WarningOptionsProviderFromFile(
                     fileProvider: fileProvider,
-                    prefs: Prefs);
+                    preferences: Prefs);
 
                 Instrument.IBqrInstrument bqrInstrument = new Instrument.BqrInstrument(
                     geometry: new Instrument.Geometry.BqrGeometry(
@@ -240,7 +240,7 @@ namespace Trios.Bqr.TouchscreenLink
 
                 IGeometryCalibrationHandlerWrapper bqrGeometryCalibrationWrapper = new GeometryCalibrationHandlerWrapper(
                     calibrationProxy: calibrationProxy,
-                    logger: _dcrLoggerFactory.GetLogger(typeof(GeometryCalibrationHandlerWrapper)));
+                    dcrLogger: _dcrLoggerFactory.GetLogger(typeof(GeometryCalibrationHandlerWrapper)));
 
                 // One unbuffered channel is shared by the start, pause and resume calibration
                 // handlers. It carries a function that cancels the current calibration and returns
@@ -252,42 +252,42 @@ namespace Trios.Bqr.TouchscreenLink
                 // StartRequiredCalibration receive this same instance so they can talk back to the
                 // touchscreen.
                 _touchscreenLink = new Communication.TouchscreenLink.Classes.TouchscreenLink(
-                    defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
+                    timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
                     commandProtocol: _commandProtocol,
-                    logger: _dcrLoggerFactory.GetLogger(typeof(Communication.TouchscreenLink.Classes.TouchscreenLink)));
+                    dcrLogger: _dcrLoggerFactory.GetLogger(typeof(Communication.TouchscreenLink.Classes.TouchscreenLink)));
 
                 _touchscreenLink.RegisterGetMethodsRequestHandler(
-                    getMethodsRequestHandler: new Handlers.GetMethods.GetMethodsRequestHandler(
+                    new Handlers.GetMethods.GetMethodsRequestHandler(
                         methodProvider: methodProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
-                        logger: _dcrLoggerFactory.GetLogger(
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
+                        dcrLogger: _dcrLoggerFactory.GetLogger(
                             classType: typeof(Handlers.GetMethods.GetMethodsRequestHandler))));
 
                 _touchscreenLink.RegisterGetMethodDetailsRequestHandler(
-                    getMethodDetailsRequestHandler: new Handlers.GetMethodDetails.GetMethodDetailsRequestHandler(
+                    new Handlers.GetMethodDetails.GetMethodDetailsRequestHandler(
                         methodProvider: methodProvider,
                         procedureProvider: procedureProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterMethodWorkflowInformationRequestHandler(
-                    methodWorkflowInformationRequestHandler: new Handlers.MethodWorkflowInformation.MethodWorkflowInformationRequestHandler(
+                    new Handlers.MethodWorkflowInformation.MethodWorkflowInformationRequestHandler(
                         instrumentArFactory: instrumentArFactory,
                         methodProvider: methodProvider,
                         procedureProvider: procedureProvider,
-                        geometryCalibrationScheduleProvider: geometryScheduleProvider,
+                        calibrationScheduleProvider: geometryScheduleProvider,
                         warningOptionsProvider: warningOptionsProvider,
                         bqrGeometryCalibrationWrapper: bqrGeometryCalibrationWrapper,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
-                        logger: _dcrLoggerFactory.GetLogger(
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
+                        dcrLogger: _dcrLoggerFactory.GetLogger(
                             classType: typeof(Handlers.MethodWorkflowInformation.MethodWorkflowInformationRequestHandler))));
 
                 _touchscreenLink.RegisterGetRequiredGeometryCalibrationsRequestHandler(
-                    getRequiredGeometryCalibrationsRequestHandler: new Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsRequestHandler(
+                    new Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsRequestHandler(
                         instrumentArFactory: instrumentArFactory,
-                        geometryScheduleProvider: geometryScheduleProvider,
+                        calibrationScheduleProvider: geometryScheduleProvider,
                         bqrGeometryCalibrationWrapper: bqrGeometryCalibrationWrapper,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
-                        logger: _dcrLoggerFactory.GetLogger(typeof(Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsRequestHandler))));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
+                        dcrLogger: _dcrLoggerFactory.GetLogger(typeof(Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsRequestHandler))));
 
 
                 // StartRequiredCalibration needs the link that already exists. It is shared by the
@@ -301,27 +301,27 @@ namespace Trios.Bqr.TouchscreenLink
                     instrumentArFactory.GetInstrumentAr().GapControl);
 
                 _touchscreenLink.RegisterStartCalibrationsRequestHandler(
-                    startCalibrationsRequestHandler: new Handlers.StartCalibration.StartCalibrationRequestHandler(
+                    new Handlers.StartCalibration.StartCalibrationRequestHandler(
                         instrumentArFactory: instrumentArFactory,
                         methodProvider: methodProvider,
                         procedureProvider: procedureProvider,
-                        geometryCalibrationScheduleProvider: geometryScheduleProvider,
+                        calibrationScheduleProvider: geometryScheduleProvider,
                         bqrGeometryCalibrationWrapper: bqrGeometryCalibrationWrapper,
                         startRequiredCalibration: startRequiredCalibration,
                         cancelCurrentCalibrationChannel: cancelCurrentCalibrationChannel,
                         touchscreenLink: _touchscreenLink,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
-                        logger: _dcrLoggerFactory.GetLogger(typeof(Handlers.StartCalibration.StartCalibrationRequestHandler))));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
+                        dcrLogger: _dcrLoggerFactory.GetLogger(typeof(Handlers.StartCalibration.StartCalibrationRequestHandler))));
 
                 _touchscreenLink.RegisterPauseCalibrationsRequestHandler(
-                    pauseCalibrationsRequestHandler: new Handlers.PauseCalibration.PauseCalibrationRequestHandler(
+                    new Handlers.PauseCalibration.PauseCalibrationRequestHandler(
                         touchscreenLink: _touchscreenLink,
                         cancelCurrentCalibrationChannel: cancelCurrentCalibrationChannel,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
-                        logger: _dcrLoggerFactory.GetLogger(typeof(Handlers.PauseCalibration.PauseCalibrationRequestHandler))));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
+                        dcrLogger: _dcrLoggerFactory.GetLogger(typeof(Handlers.PauseCalibration.PauseCalibrationRequestHandler))));
 
                 _touchscreenLink.RegisterResumeCalibrationsRequestHandler(
-                    resumeCalibrationsRequestHandler: new Handlers.ResumeCalibration.ResumeCalibrationRequestHandler(
+                    new Handlers.ResumeCalibration.ResumeCalibrationRequestHandler(
                         instrumentArFactory: instrumentArFactory,
                         methodProvider: methodProvider,
                         procedureProvider: procedureProvider,
@@ -329,76 +329,76 @@ namespace Trios.Bqr.TouchscreenLink
                         startRequiredCalibration: startRequiredCalibration,
                         cancelCurrentCalibrationChannel: cancelCurrentCalibrationChannel,
                         touchscreenLink: _touchscreenLink,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
-                        logger: _dcrLoggerFactory.GetLogger(typeof(Handlers.ResumeCalibration.ResumeCalibrationRequestHandler))));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS,
+                        dcrLogger: _dcrLoggerFactory.GetLogger(typeof(Handlers.ResumeCalibration.ResumeCalibrationRequestHandler))));
 
                 _touchscreenLink.RegisterGetOperatorsRequestHandler(
-                    getOperatorsRequestHandler: new Handlers.GetOperators.GetOperatorsRequestHandler(
+                    new Handlers.GetOperators.GetOperatorsRequestHandler(
                         operatorProvider: operatorProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterAddOperatorRequestHandler(
-                    addOperatorRequestHandler: new Handlers.AddOperator.AddOperatorRequestHandler(
+                    new Handlers.AddOperator.AddOperatorRequestHandler(
                         operatorProvider: operatorProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetProjectsRequestHandler(
-                    getProjectsRequestHandler: new Handlers.GetProjects.GetProjectsRequestHandler(
+                    new Handlers.GetProjects.GetProjectsRequestHandler(
                         projectProvider: projectProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 Shared.IWorkflowScreenProvider workflowScreenProvider = new Shared.WorkflowScreenProvider(
                     instrumentArFactory,
                     methodProvider);
 
                 _touchscreenLink.RegisterGetLoadSampleWorkflowScreenRequestHandler(
-                    getLoadSampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetLoadSampleWorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetLoadSampleWorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetTrimSampleWorkflowScreenRequestHandler(
-                    getTrimSampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetTrimSampleWorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetTrimSampleWorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetVerifyLoadWorkflowScreenRequestHandler(
-                    getVerifyLoadSampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetVerifyLoadWorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetVerifyLoadWorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetClean1WorkflowScreenRequestHandler(
-                    getClean1SampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetClean1WorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetClean1WorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetClean2WorkflowScreenRequestHandler(
-                    getClean2SampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetClean2WorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetClean2WorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetClean3WorkflowScreenRequestHandler(
-                    getClean3SampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetClean3WorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetClean3WorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetClean4WorkflowScreenRequestHandler(
-                    getClean4SampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetClean4WorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetClean4WorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 _touchscreenLink.RegisterGetReinstallGeometryWorkflowScreenRequestHandler(
-                    getReinstallGeometrySampleWorkflowScreenRequestHandler: new Handlers.SampleWorkflowScreenInformation.GetReinstallGeometryWorkflowScreenRequestHandler(
+                    new Handlers.SampleWorkflowScreenInformation.GetReinstallGeometryWorkflowScreenRequestHandler(
                         workflowScreenProvider: workflowScreenProvider,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 // This handler gets 120000 ms, twice the 60 s default that the other handlers use.
                 _touchscreenLink.RegisterGetRheoGuideDtoBundlesRequestHandler(
-                    getRheoGuideDtoBundlesRequestHandler: new Handlers.GetRheoGuideDtoBundle.GetRheoGuideDtoBundleRequestHandler(
+                    new Handlers.GetRheoGuideDtoBundle.GetRheoGuideDtoBundleRequestHandler(
                         methodProvider: methodProvider,
                         procedureProvider: procedureProvider,
                         projectProvider: projectProvider,
-                        defaultTimeoutMs: 120000,
-                        logger: _dcrLoggerFactory.GetLogger(typeof(Handlers.GetRheoGuideDtoBundle.GetRheoGuideDtoBundleRequestHandler))));
+                        timeoutMs: 120000,
+                        dcrLogger: _dcrLoggerFactory.GetLogger(typeof(Handlers.GetRheoGuideDtoBundle.GetRheoGuideDtoBundleRequestHandler))));
 
                 Shared.IValidateMethod validateMethod = new Shared.ValidateMethod();
 
@@ -416,7 +416,7 @@ namespace Trios.Bqr.TouchscreenLink
                     methodResultsDoc: methodResults,
                     methodAnalysisReportsProvider: methodAnalysisReportsProvider,
                     warningOptionsProvider: warningOptionsProvider,
-                    timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS);
+                    sendAnalysisResultsToTouchscreenTimeOutInMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS);
 
                 _touchscreenLink.RegisterStartMethodRequestHandler(new Handlers.StartMethod.StartMethodRequestHandler(
                         instrumentArFactory: instrumentArFactory,
@@ -425,7 +425,7 @@ namespace Trios.Bqr.TouchscreenLink
                         procedureProvider: procedureProvider,
                         //pass the startMethod instance
                         startMethod: _startMethod,
-                        defaultTimeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
+                        timeoutMs: DEFAULT_REQUEST_HANDLER_TIMEOUT_MS));
 
                 IGeometryManager geometryManager = instrumentArFactory.GetArGeometryManager();
 
@@ -479,11 +479,11 @@ namespace Trios.Bqr.TouchscreenLink
 
             IMultiMailboxValidator multiMailboxValidator = new MultiMailboxValidator(
                 checksumCalculator: multiMailboxChecksumCalculator,
-                logger: dcrLogger);
+                dcrLogger: dcrLogger);
 
             IMultiMailboxHeaderFactory multiMailboxHeaderFactory = new MultiMailboxHeaderFactory(
                 checksumCalculator: multiMailboxChecksumCalculator,
-                logger: dcrLogger);
+                dcrLogger: dcrLogger);
 
             IMultiMailboxProtocol output = new MultiMailboxProtocol(
                 mailboxProtocol: mailboxProtocol,
@@ -491,7 +491,7 @@ namespace Trios.Bqr.TouchscreenLink
                 multiMailboxHeaderFactory: multiMailboxHeaderFactory,
                 multiMailboxChannel: multiMailboxChannel,
                 timeoutHelperFactory: timeoutHelperFactory,
-                logger: dcrLogger);
+                dcrLogger: dcrLogger);
 
             return output;
         }
@@ -512,18 +512,18 @@ namespace Trios.Bqr.TouchscreenLink
 
             IGuaranteedDeliveryValidator guaranteedDeliveryValidator = new GuaranteedDeliveryValidator(
                 checksumCalculator: guaranteedDeliveryChecksumCalculator,
-                logger: dcrLogger);
+                dcrLogger: dcrLogger);
 
             IGuaranteedDeliveryHeaderFactory guaranteedDeliveryHeaderFactory = new GuaranteedDeliveryHeaderFactory(
                 checksumCalculator: guaranteedDeliveryChecksumCalculator,
-                logger: dcrLogger);
+                dcrLogger: dcrLogger);
 
             IGuaranteedDeliveryChannel output = new GuaranteedDeliveryChannel(
                 multiMailboxProtocol: multiMailboxProtocol,
                 guaranteedDeliveryValidator: guaranteedDeliveryValidator,
                 guaranteedDeliveryHeaderFactory: guaranteedDeliveryHeaderFactory,
                 timeoutHelperFactory: timeoutHelperFactory,
-                logger: dcrLogger);
+                dcrLogger: dcrLogger);
 
             return output;
         }

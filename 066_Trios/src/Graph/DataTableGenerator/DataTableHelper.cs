@@ -47,7 +47,7 @@ namespace Trios.Graph.DataTableGenerator
         #region Constructor
 
         public DataTableHelper(IResultsDoc resultsDoc, bool isThermalResultsFile, 
-            PostDataTableViewsHelper viewsHelper)
+            PostDataTableViewsHelper viewsHelper = null)
         {
             ResultsDoc = resultsDoc;
             IsThermalResultsFile = isThermalResultsFile;
@@ -254,10 +254,8 @@ namespace Trios.Graph.DataTableGenerator
                         if (interPolatedMatrix.ContainsVariable(varGuid))
                         {
                             //add the values
-                            var vals = interPolatedMatrix.GetDoubles(varGuid, startPt: 0, 
-                                                                              endPt: pointCount, takeZerosAsValid: true);
-                            newZone.Matrix.SetValues(variable, startPt: 0, endPt: pointCount, vals, 
-                                                     FromExperiment.False);
+                            var vals = interPolatedMatrix.GetDoubles(varGuid, 0, pointCount, false);
+                            newZone.Matrix.SetValues(variable, 0, pointCount, vals, FromExperiment.False);
                         }
                     }
                 }

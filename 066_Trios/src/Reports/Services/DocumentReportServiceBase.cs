@@ -384,17 +384,17 @@ internal abstract class DocumentReportServiceBase : IDocumentReportService
                 dstList.Add(pInfo.UpdateWith(
                     new OptionalArgument<string>()
                     , new OptionalArgument<string>()
-                    , dataTag: new OptionalArgument<Guid>()
-                    , displayName: new OptionalArgument<string>()
-                    , includeGraphToken: new OptionalArgument<bool>()
-                    , includeTokenToGraph: isVisible
-                    , unitText: new OptionalArgument<string>()
-                    , tokenName: new OptionalArgument<string>()
-                    , changeEventOverride: new OptionalArgument<IField>()
-                    , exportAs: new OptionalArgument<ParameterInformationExportMode>()
+                    , id: new OptionalArgument<Guid>()
+                    , resourceId: new OptionalArgument<string>()
+                    , isSection: new OptionalArgument<bool>()
+                    , isVisible: isVisible
+                    , key: new OptionalArgument<string>()
+                    , units: new OptionalArgument<string>()
+                    , dataExportField: new OptionalArgument<IField>()
+                    , exportModes: new OptionalArgument<ParameterInformationExportMode>()
                     , valueStorageType: new OptionalArgument<ValueStorageType>()
-                    , digitsOfPrecison: new OptionalArgument<int?>()
-                    , colorToUse: new OptionalArgument<object>()
+                    , sampleIndex: new OptionalArgument<int?>()
+                    , rawValue: new OptionalArgument<object>()
                 ));
             }
             else
@@ -402,17 +402,17 @@ internal abstract class DocumentReportServiceBase : IDocumentReportService
                 dstList.Add(pInfo.UpdateWith(
                     new OptionalArgument<string>()
                     , new OptionalArgument<string>()
-                    , dataTag: new OptionalArgument<Guid>()
-                    , displayName: new OptionalArgument<string>()
-                    , includeGraphToken: new OptionalArgument<bool>()
-                    , includeTokenToGraph: true
-                    , unitText: new OptionalArgument<string>()
-                    , tokenName: new OptionalArgument<string>()
-                    , changeEventOverride: new OptionalArgument<IField>()
-                    , exportAs: new OptionalArgument<ParameterInformationExportMode>()
+                    , id: new OptionalArgument<Guid>()
+                    , resourceId: new OptionalArgument<string>()
+                    , isSection: new OptionalArgument<bool>()
+                    , isVisible: true
+                    , key: new OptionalArgument<string>()
+                    , units: new OptionalArgument<string>()
+                    , dataExportField: new OptionalArgument<IField>()
+                    , exportModes: new OptionalArgument<ParameterInformationExportMode>()
                     , valueStorageType: new OptionalArgument<ValueStorageType>()
-                    , digitsOfPrecison: new OptionalArgument<int?>()
-                    , colorToUse: new OptionalArgument<object>()
+                    , sampleIndex: new OptionalArgument<int?>()
+                    , rawValue: new OptionalArgument<object>()
                 ));
             }
         }

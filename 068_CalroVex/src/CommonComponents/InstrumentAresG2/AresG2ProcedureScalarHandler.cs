@@ -10,6 +10,7 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
+using MultiWaveHdlr = CalroVex.CommonComponents.InstrumentAresG3.MultiWaveHdlr;
 
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
@@ -624,7 +625,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 DMAClampGeometry dgeo = CurrentAresGeom as DMAClampGeometry;
                 if (dgeo != null)
                 {
-                    bool canUseAutoTensionFor = dgeo.CanUseAutoTension();
+                    bool canUseAutoTensionFor = DMAClampHelpers.CanUseAutoTension(dgeo);
                     if (!p.ScalarPool.MainBucket.Contains(RheologyScalarIds.ProcedureAutoTensionMaskMode))
                         p.ScalarPool.MainBucket.Add(RheologyScalarIds.ProcedureAutoTensionMaskMode);
                     p.ScalarPool.MainBucket[RheologyScalarIds.ProcedureAutoTensionMaskMode].SetValue(canUseAutoTensionFor);
@@ -644,7 +645,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     // The result is only applied when the preferred unit is percent. Absolute
                     // strain preferences leave the procedure as it is.
-                    StrainIndex index = (StrainIndex)sv.GetUnitsIndex(variablesHandler.VariablePreferences);
+                    StrainIndex index = (StrainIndex)sv.GetUnitsIndex(variablesHandler.VariablePreferences, null);
                     if (index == StrainIndex.PercentStrain)
                     {
                         FixStrainControlledVariable(index, RheologyScalarIds.ProcedureStrainControlledVariable, scalarBucket);
@@ -821,7 +822,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 {
                     // Any preference other than Hertz is mapped to radians per second. The unit
                     // index then picks which side of each pair is the source.
-                    int unit = (sv.GetUnitsIndex(variablesHandler.VariablePreferences) == (int)TartVariableConstants.IndexFrequency.Hertz)
+                    int unit = (sv.GetUnitsIndex(variablesHandler.VariablePreferences, null) == (int)TartVariableConstants.IndexFrequency.Hertz)
                         ? (int)RheologyConstants.FrequencyType.Hertz
                         : (int)RheologyConstants.FrequencyType.RadiansPerSecond;
 

@@ -6,23 +6,14 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.AresLink.TartDBWrapper.DBEvtLogger;
 using CalroVex.CommonComponents.RheologyGeneral;
 
 using CalroVex.AresLink.TartDBWrapper;
-using CalroVex.AresLink.TartDBWrapper.Tgen;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.InstrumentAresG2.DataPump;
-using CalroVex.AresLink.TartDBWrapper.Tgen.Tc;
-using CalroVex.AresLink.TartDBWrapper.TwaveRaw;
-using CalroVex.AresLink.TartDBWrapper.TscanRaw;
-using CalroVex.AresLink.TartDBWrapper.TinstStatus;
-using CalroVex.AresLink.TartDBWrapper.TwaveStat;
-using CalroVex.AresLink.Toc09;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.RheologyGeneral.PyThunk;
 
-using CalroVex.AresLink.InstrumentCallBackBase;
 using CalroVex.CommonComponents.InstrumentAresG2.Properties;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 

@@ -329,7 +329,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			for (var i = Procedure.StepCount-1; i >= 0; i--)
 			{
 				var step = Procedure.GetStep(i);
-				if (!AresG2ProcedureFactory.isValidProc(step))
+				if (!AresG2ProcedureFactory.isValidProc((CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Procedure)step))
 				{
 					Procedure.RemoveStep(i);
 					badProc = true;
@@ -599,7 +599,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			{
 				// Name replacements are computed from the current procedure each time they are
 				// read.
-				return ResultsDMAProcedurePrintHelper.GetScalarNameReplacements(Procedure);	
+				return ResultsDMAProcedurePrintHelper.GetScalarNameReplacements((CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Procedure)Procedure);	
 			}
 		}
 		#endregion
@@ -639,7 +639,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 					if (step.ScalarPool.MainBucket.Contains(s.Id) == false)
 						step.ScalarPool.MainBucket.Add(s);
 				}
-				ScalarFormTweaker.TweakProc(step, step.InstrumentType);
+				ScalarFormTweaker.TweakProc((CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Procedure)step, step.InstrumentType);
 			}
 		}
         #endregion

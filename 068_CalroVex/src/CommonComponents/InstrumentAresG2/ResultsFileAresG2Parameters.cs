@@ -101,7 +101,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             InstrumentType = instrumentType;
             // Engineer-only sections (command log, DMA test, misc) depend on this. Levels that
             // compare at or below Engineer in the enum count as engineering.
-            EngineeringMode = (App.UserLevel <= Cfr11UserLevel.Engineer);
+            EngineeringMode = (App.UserLevel <= UserLevels.Engineering);
         }
 
         public IParameterInformationList GetListOfParametersWithId(IAppDoc doc, ParameterInformationExportMode exportModes, IVariablesManager variablesManager, IVariablePreferences variablePreferences, IDataExportFieldByScalarIdByBucketIdContainer dataExportFieldByScalarIdByBucketIdContainer, HashSet<ResultsParameterSection> excludedSections = null)
@@ -490,7 +490,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 if (!parameterIds.Contains(item.Id))
                     continue;
                 // Scalars for which no entry can be created are skipped silently.
-                if (ParameterHelper.TryCreateParameterInformationFromScalar(scalarBucketId, item, dataExportFieldByScalarIdByBucketIdContainer, ref parameterInformation))
+                if (ParameterHelper.TryCreateParameterInformationFromScalar(scalarBucketId, item, dataExportFieldByScalarIdByBucketIdContainer, out parameterInformation))
                 {
                     parameterList.Add(parameterInformation);
                 }
@@ -523,7 +523,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         private static IField CreateFieldFromTocDefAndScalar(ValueStorageType valueStorageType, string namespaceToUse, TocDef tocDef)
         {
-            TocDefName tocDefName = tocDef;
+            TocDefName tocDefName = (TocDefName)tocDef;
             // The indexer throws for a storage type that has no factory in
             // s_createFieldByValueStorageType.
             return s_createFieldByValueStorageType[valueStorageType](new Keyword(namespaceToUse, tocDefName.ToString()));

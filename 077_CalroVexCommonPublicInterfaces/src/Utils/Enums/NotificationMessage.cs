@@ -8,6 +8,11 @@ namespace CalroVex.Common.PublicInterfaces.Utils.Enums
         /// <summary>
         /// An axis holds a unit override whose unit is not valid for its variable.
         /// </summary>
-        InvalidUnitOverrideFound = 1
+        InvalidUnitOverrideFound = 1,
+
+        /// <summary>
+        /// A configuration settings file could not be read.
+        /// </summary>
+        InvalidConfigurationFile = 2
     }
 }

@@ -11,6 +11,26 @@ namespace CalroVex.InstrumentGartanorTypesTga.Statuses
     /// </summary>
     public class WeightCalibrationStatus : MercuryStatus
     {
+        /// <summary>
+        /// Values of State the weight calibration view model tells apart; of our own choosing.
+        /// </summary>
+        public static class EnumeratedState
+        {
+            public const int Failure = 1;
+            public const int Success = 2;
+        }
+
+        /// <summary>
+        /// Values of FailureReason; of our own choosing, None (0) being no reason given.
+        /// </summary>
+        public static class EnumeratedFailureReasonType
+        {
+            public const int None = 0;
+            public const int UserStop = 1;
+            public const int ModuleError = 2;
+            public const int SystemError = 3;
+        }
+
         private int _state;
         private int _failureReason; 
 

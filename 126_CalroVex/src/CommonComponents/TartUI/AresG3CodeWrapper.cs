@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 using CalroVex.ISLCode.CompOp;
+using CalroVex.ISLCode.ISLRecords;
 
 namespace CalroVex.CommonComponents.TartUI
 {

@@ -2,6 +2,7 @@ using System.Linq;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using Signals = CalroVex.InstrumentMercuryTypesSdt.SdtSignalIds;
 
 // These procedure classes use a similar convention: A constructor containing the optional default values for the template-related 
 // properties.  The other constructor accepts instrument-specific properties, and is used by the serialization scheme to create instances.

@@ -18,6 +18,14 @@ namespace CalroVex.VelroLio.Controls.BatchProcessing
     public partial class BatchApplyControl : UserControl, IDisposable
     {
         /// <summary>
+        /// Sub types of the test batching procedure step.
+        /// </summary>
+        public enum BatchModeTypes
+        {
+            BatchSubmit
+        }
+
+        /// <summary>
         /// With applyStyle true, the three check boxes get TaCheckBoxStyle explicitly; FindResource
         /// throws if no resource by that key can be found.
         /// </summary>

@@ -141,6 +141,37 @@ namespace CalroVex.VelroLio.SupportClasses.ViewModels
             return string.IsNullOrEmpty(units) ? value : value + " " + units;
         }
 
+        /// <summary>
+        /// The display name of the named scalar's variable; the scalar name itself when the
+        /// bucket holds no variable for it.
+        /// </summary>
+        protected string PropVariable(string name)
+        {
+            var property = ValidatableProperties[name];
+            if (property != null && property.Variable != null)
+            {
+                return property.Variable.GetCurrentName(property.VariablesHandler.VariablePreferences, null, property.VariablesHandler.UserOverrides);
+            }
+            return name;
+        }
+
+        /// <summary>
+        /// The units of the named numeric scalar; empty when it has none.
+        /// </summary>
+        protected string PropUnits(string name)
+        {
+            var property = ValidatableProperties[name];
+            return property != null && property.Units != null ? property.Units : string.Empty;
+        }
+
+        /// <summary>
+        /// Joins the non-empty items with the delimiter, so empty entries leave no doubled separators.
+        /// </summary>
+        protected static string DelimitNonEmptyStrings(string delimiter, params string[] items)
+        {
+            return string.Join(delimiter, items.Where(item => !string.IsNullOrEmpty(item)));
+        }
+
         protected int PropValueInt(string name)
         {
             return ValidatableProperties[name].ValueAsInt;

@@ -211,6 +211,8 @@ namespace CalroVex.CommonComponents.PyThunk
         ModelDataMissing = 406, // Model is missing required data
         CommandFailure = Failed, // Command not supported on this instrument
         FormatError = InvalidProcedure, // Procedure file could not be read for its format
+        NID_INVALID_OPERATION = 407,
+        ChoiceType_UsePopup = 408,
         }
 
 }

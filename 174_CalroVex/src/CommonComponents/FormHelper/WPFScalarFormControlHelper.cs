@@ -563,6 +563,77 @@ namespace CalroVex.CommonComponents.FormHelper
             }
         }
 
+        /// <summary>
+        /// Checks the values of the form's visible value elements against their scalars' limits.
+        /// Returns one entry for each element whose value is out of range.
+        /// </summary>
+        public List<WPFScalarFormErrorData> ValidateForm(Panel form)
+        {
+            List<WPFScalarFormErrorData> result = new List<WPFScalarFormErrorData>();
+            foreach (FrameworkElement element in LinkedElements(form ?? Form))
+            {
+                string scalarName, part;
+                if (!element.IsVisible || !ParseLinkName(element.Name, out scalarName, out part) || part != ValuePart)
+                {
+                    continue;
+                }
+                Scalar scalar = LinkedScalar(element);
+                if (scalar == null || !IsNumeric(scalar))
+                {
+                    continue;
+                }
+                double adjustedValue;
+                string error = CheckValueInRange(scalar.GetDouble(), scalar, GetVariable(scalar), Preferences, Limits, null, out adjustedValue);
+                if (error != null)
+                {
+                    result.Add(new WPFScalarFormErrorData(element, GetDescription(scalar), error));
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gives the keyboard focus to the element.
+        /// </summary>
+        public void SetFocusOnControl(FrameworkElement element)
+        {
+            if (element != null && element.Focusable)
+            {
+                element.Focus();
+                Keyboard.Focus(element);
+            }
+        }
+
+        /// <summary>
+        /// Whether the form holds elements linked to scalars.
+        /// </summary>
+        public static bool HasMasterPanel(Panel form)
+        {
+            using (IEnumerator<FrameworkElement> elements = LinkedElements(form).GetEnumerator())
+            {
+                return elements.MoveNext();
+            }
+        }
+
+        /// <summary>
+        /// Releases the elements of the form: they are unhooked and no longer linked.
+        /// </summary>
+        public void Dispose(Panel form)
+        {
+            foreach (FrameworkElement element in LinkedElements(form))
+            {
+                if (_hookedElements.Remove(element))
+                {
+                    Unhook(element);
+                }
+                foreach (List<FrameworkElement> elements in _linkedElements.Values)
+                {
+                    elements.Remove(element);
+                }
+                _errors.Remove(element);
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)

@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
+using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 

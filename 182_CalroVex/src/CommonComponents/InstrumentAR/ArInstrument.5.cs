@@ -697,7 +697,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 ForceTrackingHandler forceTrackingHandler = null;
                 if (runTrail != null)
                 {
-                    forceTrackingHandler = runTrail.FindLastItem() as ForceTrackingHandler;
+                    forceTrackingHandler = runTrail.FindLastItem(-1) as ForceTrackingHandler;
                 }
 
                 _testRunner.Dispose();

@@ -205,7 +205,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 // The active handler is cancelled only when something is actually in progress; a
                 // Yes answer while idle just allows the close.
-                if (ActiveHandler != null && Activity != InstrumentActivity.Idle)
+                if (ActiveHandler != null && Activity != RheologyInstrumentActivity.Idle)
                 {
                     ActiveHandler.Cancel();
                 }
@@ -559,6 +559,15 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             // With no variant loaded, every test type is reported as supported.
             return true;
+        }
+
+        /// <summary>
+        /// Checks whether the instrument supports the given test type, whatever its ramp type
+        /// (asked with the Undefined ramp type, 0).
+        /// </summary>
+        public bool CheckIfSupportsTestType(ProcedureType procedureType)
+        {
+            return CheckIfSupportsTestType(procedureType, 0);
         }
 
         /// <summary>

@@ -497,11 +497,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 // The upgrade runs once. The flag is cleared and saved straight afterwards, so
                 // later starts skip it, and a failure is reported without a dialog rather than
                 // thrown.
-                if (Settings.Default.UpgradeRequired)
+                if (Properties.Settings.Default.UpgradeRequired)
                 {
-                    Settings.Default.Upgrade();
-                    Settings.Default.UpgradeRequired = false;
-                    Settings.Default.Save();
+                    Properties.Settings.Default.Upgrade();
+                    Properties.Settings.Default.UpgradeRequired = false;
+                    Properties.Settings.Default.Save();
                 }
             }
             catch (Exception exp)
@@ -574,7 +574,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     toolStrip = GeometryManager.ToolStrip;
                     break;
                 case "History":
-                    pane = UIHandler.GetOwnerDrawnPane(container, contextKey, ref addedByOwner, ref toolStrip);
+                    pane = UIHandler.GetOwnerDrawnPane(container, contextKey, out addedByOwner, out toolStrip);
                     break;
             }
 

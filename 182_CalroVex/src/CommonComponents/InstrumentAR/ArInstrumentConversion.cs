@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// One hertz gives 2π, about 6.283 rad/s.
         /// </summary>
         public static double FrequencyToAngularFrequency(double frequencyValue) { return frequencyValue * MathConstants.TwoPi; }
-        public static double AngularFrequencyToFrequency(double angularFrequencyValue) { return angularFrequencyValue / MathConstants.TwoPi; }
+        public static double AngularFrequencyToFrequency(this double angularFrequencyValue) { return angularFrequencyValue / MathConstants.TwoPi; }
         /// <summary>
         /// Convert angulat displacement to strain using current geometry.
         /// </summary>

@@ -389,7 +389,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
 			var cr = new CommsRequest($"TCALRD {CommsRequest.FormatValueForComms((int)temperatureSystem)}", CommsRequestFlags.NoResponseCheck, this.Instrument);
 			ActualCommsError reply = cr.Request();
 			if (reply.IsNoError) {
-				string[] values = cr.SplitReply();
+				string[] values = cr.SplitReply(0);
 				bool readSucceeded = false;
 				if (values.Length >= 3) {
 					if (CommsRequest.TryParse(values[0], out offset)) {

@@ -571,7 +571,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
                     // If the procedure was changed and can no longer be run, the run stops with
                     // InvalidStep and the reason is reported.
-                    bool canRunStep = Instrument.Results.Doc.CheckCanRunStepIfModified(procedure, ref errorDescription);
+                    bool canRunStep = Instrument.Results.Doc.CheckCanRunStepIfModified(procedure, out errorDescription);
 
                     if (canRunStep)
                     {
@@ -842,7 +842,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
                         // The check is made against the top-level procedure, not against the
                         // decomposed sub-step.
-                        bool canRunStep = Instrument.Results.Doc.CheckCanRunStepIfModified(procedure, ref failMessage);
+                        bool canRunStep = Instrument.Results.Doc.CheckCanRunStepIfModified(procedure, out failMessage);
 
                         if (canRunStep)
                         {

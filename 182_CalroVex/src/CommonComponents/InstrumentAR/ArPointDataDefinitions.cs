@@ -106,14 +106,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // types that are not waveforms at all.
             if (pointDataType == PointGraphTypeWaveformTorque)
             {
-                defintion.AddWaveformGraphDefinition(WaveformVariablesTorque, Properties.Resources.PointDataTorqueDisplacement, resultsMatrix);
+                RheologyPointDataHelper.AddWaveformGraphDefinition(defintion, WaveformVariablesTorque, Properties.Resources.PointDataTorqueDisplacement, resultsMatrix);
                 // The Lissajous graph is given both its own variable order and the waveform order.
-                defintion.AddLissajousGraphDefinition(LissajousGraphVariablesTorque, WaveformVariablesTorque, Properties.Resources.PointDataLissajousTorqueDisplacement, resultsMatrix);
+                RheologyPointDataHelper.AddLissajousGraphDefinition(defintion, LissajousGraphVariablesTorque, WaveformVariablesTorque, Properties.Resources.PointDataLissajousTorqueDisplacement, resultsMatrix);
             }
             else
             {
-                defintion.AddWaveformGraphDefinition(WaveformVariablesForce, Properties.Resources.PointDataForceAmplitude, resultsMatrix);
-                defintion.AddLissajousGraphDefinition(LissajousGraphVariablesForce, WaveformVariablesForce, Properties.Resources.PointDataLissajousForceAmplitude, resultsMatrix);
+                RheologyPointDataHelper.AddWaveformGraphDefinition(defintion, WaveformVariablesForce, Properties.Resources.PointDataForceAmplitude, resultsMatrix);
+                RheologyPointDataHelper.AddLissajousGraphDefinition(defintion, LissajousGraphVariablesForce, WaveformVariablesForce, Properties.Resources.PointDataLissajousForceAmplitude, resultsMatrix);
             }
 
             return defintion;

@@ -864,8 +864,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 list.Remove(ProcedureType.OrthogonalOsc);
 
             //if the type is not support - remove it
-            if (_instrument.CurrentGeometry == null || ((int)_instrument.CurrentGeometry.Type > (int)GeometryCodes.AnnularShearCell ||
-                (int)_instrument.CurrentGeometry.Type < (int)GeometryCodes.DowsingPowder))
+            if (_instrument.CurrentGeometry == null || ((int)_instrument.CurrentGeometry.Type > (int)GeometryType.CompressibilityPowder ||
+                (int)_instrument.CurrentGeometry.Type < (int)GeometryType.ShearCellPowder))
                 list.Remove(ProcedureType.Powder);
 
             if (_instrument.InstrumentType == InstrumentType.Sys_ARG2)  // On G2 Axial is at the low-end tier

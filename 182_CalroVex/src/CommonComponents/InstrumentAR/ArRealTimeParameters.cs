@@ -410,7 +410,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             bool hasNormalForce = _instrumentAr.HasNormalForceTransducer;
             // && binds tighter than ||, so an imaging instrument with a transducer hides normal
             // force only for user levels above Developer.
-            _hideNormalForce = !hasNormalForce || _instrumentAr.InstrumentType == InstrumentType.ARImaging && MainApp.App.UserLevel > UserLevel.Developer;
+            _hideNormalForce = !hasNormalForce || _instrumentAr.InstrumentType == InstrumentType.ARImaging && MainApp.App.UserLevel > UserLevels.Developer;
             var stressProcScalars = new List<Guid>(StandardVariables);
             stressProcScalars.AddRange(OscillationScalars);
             AddVisibleVariables(ProcedureType.Oscillation, stressProcScalars);

@@ -224,7 +224,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <param name="instrument">Instrument object</param>
         public static bool OspLowerGeometryDetected(ArInstrument instrument)
         {
-            return ((OspStatus)instrument.RequiredControl.OspAccessoryStatus) != OspStatus.NotConnected;
+            return ((OspAccessoryStatus)instrument.RequiredControl.OspAccessoryStatus) != OspAccessoryStatus.NotConnected;
         }
 
         /// <summary>

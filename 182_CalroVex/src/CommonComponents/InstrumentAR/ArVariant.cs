@@ -40,6 +40,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         public abstract int MaxHarmonic { get; }
 
+        /// <summary>
+        /// The shared harmonic maximum of variants with additional harmonics (the same 100 the
+        /// DHR and ARG2 variants give).
+        /// </summary>
+        protected const int MaxAdditionalHarmonic = 100;
+
         public abstract int DefaultOscillatoryMapSlotNumber { get; }
 
         public abstract double WaveformDisplacementFactor { get; }

@@ -9,6 +9,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
         Standard,
         Fast,
         Precision,
-        RotationOnly
+        RotationOnly,
+        Full,
+        NotSet
     }
 }

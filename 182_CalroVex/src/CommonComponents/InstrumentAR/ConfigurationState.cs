@@ -13,5 +13,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         InvalidReply,
         WrongInstrumentId,
         ConfigurationProblem,
+        CannotUse21Cfr = 8,
+        Not21Cfr = 9,
     }
 }

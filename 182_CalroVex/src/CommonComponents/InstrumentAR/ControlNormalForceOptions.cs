@@ -29,6 +29,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// Boolean; set if we are controlling the normal in DMA mode but with a 
         /// predefinted fixed limit.
         /// </summary>
-        DmaModeAbsoluteLimits = 8
+        DmaModeAbsoluteLimits = 8,
+        None = 0,
     }
 }

@@ -88,7 +88,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 // DHR-family instruments choose their folder from the firmware instrument type;
                 // every other instrument reads from the AR folder under the executable path.
                 if (ArInstrument.IsDhrInstrument)
-                    switch (((ArControl) ArInstrument.RequiredControlInternal).FirmwareInstrumentType)
+                    switch (((ArRequiredControl) ArInstrument.RequiredControlInternal).FirmwareInstrumentType)
                     {
                         case "HRA": return
                                 System.IO.Path.Combine(ArInstrument.Preferences.ExePath, @"Firmware\DHR X0");
@@ -139,7 +139,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 // A touchscreen that reports no version is always offered the update, and users at
                 // Applications level or higher get it even when the version is not newer.
                 if (Touchscreen.TouchscreenAppVersion == null || NewTouchscreenVersionNumber > Touchscreen.TouchscreenAppVersion ||
-                    Utils.MainApp.App.UserLevel <= UserLevel.Applications)
+                    Utils.MainApp.App.UserLevel <= Utils.UserLevels.Applications)
                     return true;
                 else
                     return false;
@@ -227,7 +227,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     {
                         // Only privileged users get a version for this file; otherwise the empty
                         // version string fails to parse and 0.0.0.0 is returned.
-                        if (Utils.MainApp.App.UserLevel <= UserLevel.Applications)
+                        if (Utils.MainApp.App.UserLevel <= Utils.UserLevels.Applications)
                         {
                             // Set the version number in a correct format (for instance: "1.0.0.7")
                             newVersion = "1.0.0." + jarName.Substring(jarName.IndexOf("v") + 1);
@@ -265,7 +265,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
                 // Firmware files are named "<type>.<version>", and the numeric extension is the
                 // version, for example "ABC.123" gives 123.
-                var fileName = ((ArControl) ArInstrument.RequiredControlInternal).FirmwareInstrumentType + ".*";
+                var fileName = ((ArRequiredControl) ArInstrument.RequiredControlInternal).FirmwareInstrumentType + ".*";
 
                 var firmwareFiles = firmwareDir.GetFiles(fileName, SearchOption.TopDirectoryOnly);
 
@@ -353,7 +353,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             var newVersion = NewTouchscreenVersionNumber;
 
             if (Touchscreen.TouchscreenAppVersion == null || newVersion > Touchscreen.TouchscreenAppVersion ||
-                Utils.MainApp.App.UserLevel <= UserLevel.Applications)
+                Utils.MainApp.App.UserLevel <= Utils.UserLevels.Applications)
             {
                 Status = FirmwareUpdateState.StartingTouchscreen;
                 OnStatusChanged(FirmwareUpdateState.StartingTouchscreen, newVersion.ToString(), 0, 0);
@@ -397,7 +397,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
                 // Sending starts only if comms became available within the normal timeout;
                 // otherwise the method goes straight to Completed with no message.
-                var commsState = ArInstrument.Comms.WaitCommsAvailable(true, false, ArInstrument.Comms.GetTimeoutDuration());
+                var commsState = ArInstrument.Comms.WaitCommsAvailable(true, false, ArInstrument.Comms.GetTimeoutDuration(-1));
 
                 if (commsState == ArCommsErrorCode.None)
                 {
@@ -484,7 +484,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             Status = FirmwareUpdateState.SendingData;
 
-            var path = System.IO.Path.Combine(FirmwarePath, ((ArControl) ArInstrument.RequiredControlInternal).FirmwareInstrumentType + "." + version.ToString(CultureInfo.InvariantCulture));
+            var path = System.IO.Path.Combine(FirmwarePath, ((ArRequiredControl) ArInstrument.RequiredControlInternal).FirmwareInstrumentType + "." + version.ToString(CultureInfo.InvariantCulture));
 
             // 16-bit sum of every firmware byte; it wraps modulo 65536. For example, bytes 0xFF,
             // 0x02 give 0x0101.
@@ -761,7 +761,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     Comms.Disconnect();
                     // Each attempt waits 20 s, so three failed attempts take about a minute.
                     Thread.Sleep(20000); // Wait 20s before retrying
-                    Comms.Connect(ipAddr);
+                    Comms.Connect(ipAddr, ConnectionTypes.Normal);
 
                     tryCount++;
                 } while (!Comms.IsConnected && tryCount < MaxTryCount);
@@ -841,7 +841,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     if (jarName.Contains('v'))
                     {
                         // Verify user level
-                        if (Utils.MainApp.App.UserLevel > UserLevel.Applications)
+                        if (Utils.MainApp.App.UserLevel > Utils.UserLevels.Applications)
                             // Ignore "MercuryTouchscreen-v1.7.jar"
                             continue;
 

@@ -12,6 +12,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         Ok = 1,
         Warn = 2,
         Invalid = 3,
-        Failed = 4
+        Failed = 4,
+        // The installed version is the desired one, or only recommended for upgrade.
+        Current = Ok,
+        Recommended = Warn
     }
 }

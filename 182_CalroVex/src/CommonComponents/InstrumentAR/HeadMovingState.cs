@@ -14,5 +14,6 @@ namespace CalroVex.CommonComponents.InstrumentAR
         Moving = 1,
         TriosManual = 2,
         HeadMoving = Moving,
+        HeadMovingUp = 4,
     }
 }

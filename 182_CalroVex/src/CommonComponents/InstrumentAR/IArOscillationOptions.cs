@@ -19,6 +19,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         double RawPhaseLimit { get; set; }
 
+        double PhaseLimit { get; set; }
+
         double DisplacementTolerance { get; set; }
 
         double DisplacementLimit { get; set; }

@@ -233,6 +233,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// RampType together.
         /// </summary>
         bool CheckIfSupportsTestType(ProcedureType procedureType, int rampType);
+        bool CheckIfSupportsTestType(ProcedureType procedureType);
         bool CheckIfSupportsTemperatureSystem(TemperatureSystem temperatureSystem);
         /// <summary>
         /// Check RheoGuideCompatible before setting IsInRheoGuideMode to true.

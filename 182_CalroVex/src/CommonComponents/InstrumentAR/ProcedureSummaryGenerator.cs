@@ -741,7 +741,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                   var variable = variableHandler.GetVariable(ARScalarIds.SampleCompressionMode);
                   // The stored integer indexes the switch texts of the SampleCompressionMode
                   // variable, not the variable stored under the bucket key.
-                  sb.Append(variable.GetSwitchText(variablePreferences)[((SuperValue)sampleCompressionModeScalar).GetInt()]);
+                  sb.Append(variable.GetSwitchText(variablePreferences, null)[((SuperValue)sampleCompressionModeScalar).GetInt()]);
                   sb.Append(" ");
                }
                break;
@@ -751,7 +751,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                {
                   Scalar procedureControlledVariableScal = bucket[ARScalarIds.ArProcedureHumidityControlType];
                   // The end humidity is shown only in constant-humidity ramp mode.
-                  if(((SuperValue)procedureControlledVariableScal).GetInt() == (int)HumidityControlMode.CONST_HUM_RMP)
+                  if(((SuperValue)procedureControlledVariableScal).GetInt() == (int)CalroVex.CommonComponents.InstrumentAR.Conditioning.ConditioningHumidityStep.HumidityControlType.Sweep)
                   {
                      WriteScalarText(bucket, RheologyScalarIds.ProcedureEndHumidityCmd, variableHandler, sb);
                   }
@@ -850,7 +850,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             var scalar = scalarBucket[scalarId];
             var variablePreferences = ((IVariablesApp)Utils.MainApp.App).VariablesHandler.VariablePreferences;
             var variable = variableHandler.GetVariable(scalarId);
-            sb.Append(variable.GetSwitchText(variablePreferences)[((SuperValue)scalar).GetInt()]);
+            sb.Append(variable.GetSwitchText(variablePreferences, null)[((SuperValue)scalar).GetInt()]);
             sb.Append(" ");
          }
       }

@@ -11,6 +11,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
         Omnicure,
         HumidityChamber,
         TCubeEdge,
-        PolyScienceLS
+        PolyScienceLS,
+        IPUMP,
+        LAULA
     }
 }

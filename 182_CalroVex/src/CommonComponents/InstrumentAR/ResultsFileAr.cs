@@ -335,7 +335,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 this.CheckContent(stepObj);
             }
 
-            ArProcedureFactory.CheckStepContents(step);
+            ArProcedureFactory.CheckStepContents(step, null);
         }
 
         protected override void LoadOptions(short objectTypeId, BinaryReader reader, IFastSerializationLog log, object o)

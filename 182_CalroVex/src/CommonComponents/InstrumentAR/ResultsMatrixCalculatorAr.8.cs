@@ -193,7 +193,7 @@ partial class ResultsMatrixCalculatorAr
     private void GetFlowSpreadsheetVariables(List<Guid> variables)
     {
         // Powder flowability ramps show only displacement and torque, not the usual flow columns.
-        if (RampType != ARRampType.PowderFlowability)
+        if (RampType != (int)CommonStep.ArRampType.PowderFlowability)
         {
             variables.Add(VariableConstants.ShearStress);
             variables.Add(VariableConstants.ShearRate);

@@ -15,6 +15,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
         Decompress,
         Float,
         Force,
-        LubrigatePlates
+        LubrigatePlates,
+        PercentTarget,
+        GapSet
     }
 }

@@ -11,6 +11,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
         ToggleClampSpindle,
         ZeroTorqueWaitVelocity,
         ClampSpindle,
-        ZeroVelocityOnly
+        ZeroVelocityOnly,
+        Stop = 7,
+        StopAndDoNotUnlock = 8,
+        StopAndLockPosition = 9,
+        StopAndUnlock = 10,
+        TTZerosLockGap = 11,
+        ZeroTorqueGap = 12,
     }
 }

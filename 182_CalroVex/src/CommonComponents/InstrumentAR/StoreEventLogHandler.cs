@@ -5,6 +5,7 @@ using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Communications;
 using CalroVex.CommonComponents.InstrumentAR.Properties;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;

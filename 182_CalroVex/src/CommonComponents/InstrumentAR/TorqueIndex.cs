@@ -6,6 +6,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
     public enum TorqueIndex
     {
         Torque,
-        Stress
+        Stress,
+        First = 2,
+        Second = 3,
     }
 }

@@ -11,5 +11,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         IgnoreRaisedHead,
         RaiseOnCompletion,
         NeverRaiseHead = None,
+        WaitSignalOnUserInterface,
+        RaiseHeadAfterZeroGap = RaiseOnCompletion,
     }
 }

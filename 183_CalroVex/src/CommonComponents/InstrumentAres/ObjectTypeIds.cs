@@ -80,5 +80,27 @@ namespace CalroVex.CommonComponents.InstrumentAres {
         DMAPositionForceInertiaPhase = DMAInertiaPhaseAnalysisDocTab,
         OspPhaseCal = OspPhaseCalDocTab,
         PHASE_CALVIEW = PhaseCalDocTab,
+        // Names the TartUI results file factory uses (issue 31).
+        ARES = ResultsFileAresG2,
+        Tart = ResultsFileDMAQS,
+        IMPORT = ResultsFileAresRangeDataImport,
+        // Names the ARES G3 geometry factory uses; the G3 geometries persist under the same ids
+        // (their classes return these numbers, e.g. 11030 for the torsion fixture).
+        GeomConeAndPlate = GeometryAresG2ConeAndPlate,
+        GeomParallelPlate = GeometryAresG2ParallelPlate,
+        GeomAres_Torsion = GeometryAresG2TorsionFixture,
+        GeomAres_Couette = GeometryAresG2Couette,
+        GeomAresG3_DblWallCouette = GeometryAresG2DoubleWallCouette,
+        GeomAresG3_DblWallCouette_OSP = GeometryAresG2DoubleWallCouetteOSP,
+        GeomAresG3_Extensional = GeometryAresG2ExtensionalFixture,
+        GeomAresG3_TensionFix_RectangularSample = GeometryAresG2TensionFixture,
+        GeomAresG3_CompressionPlates = GeometryAresG2CompressionFixture,
+        GeomAres_Manual = GeometryAresG2Manual,
+        GeomTribology = GeometryAresG2Tribology,
+        GeomAresG3_ThreePointBending = GeometryAresG2Linear3ptBending,
+        GeomAresG3_MixedClamp = GeometryAresG2MixedClampBending,
+        GeomAresG3_ClampedBending = GeometryAresG2ClampedBendingFixture,
+        GeomAresG3_Interfacial = GeometryAresG2InterfacialGeometry,
+        GeomAresG3_LinearManual = GeometryRSAG2Manual,
     }
 }

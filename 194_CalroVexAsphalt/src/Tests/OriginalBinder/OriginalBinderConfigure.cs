@@ -11,6 +11,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using static CalroVex.Utils.MainApp;
+using CalroVex.Utils;
 
 using Control=System.Windows.Forms.Control;
 using AsphaltAdd;

@@ -6,8 +6,6 @@ using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.FormHelper;
 using AsphaltAdd;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.GuardianUI;
-using AsphaltAdd.ConfigureSupport;
 using CalroVex.CommonComponents.General;
 using static CalroVex.Utils.MainApp;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.ApplicationSupport;
-using CalroVex.CommonComponents.GuardianUI;
 using CalroVex.CommonComponents.General;
 using AsphaltAdd;
 

@@ -3,6 +3,7 @@ using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.CodeWrapper;
 using CalroVex.ISLCode.CompOp;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.Utils;
 
 namespace CalroVex.CommonComponents.TartUI

@@ -14,6 +14,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.ISLCode.CompOp;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.Vmb.ToolFactory;
 
@@ -57,7 +58,7 @@ namespace CalroVex.CommonComponents.TartUI
 
             // Open
             ISLFile source = new FileOpList(scriptFilename);
-            if (source.FileError != CalroVex.ISLCode.CompOp.CodeError.NoError)
+            if (source.FileError != CalroVex.ISLCode.CodeError.NoError)
             {
                 string s = OpFactory.Instance.CodeErrStr(source.FileError);
                 throw new ProcFactoryException(ProcFacExceptionType.FileReadErr, s, scriptFilename);

@@ -23,6 +23,10 @@ namespace CalroVex.CommonComponents.TartUI
 		Blue,
 		White,
 		End,
-		NoImage
+		NoImage,
+		Client = 18,
+		GraySphere = 19,
+		Master = 20,
+		Multi_x = 21,
 	}
 }

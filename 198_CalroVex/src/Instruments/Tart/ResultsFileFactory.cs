@@ -4,6 +4,7 @@ namespace CalroVex.Instruments.Tart
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
     using CalroVex.CommonComponents.TartUI;
     using CalroVex.CommonComponents.InstrumentAresG2;
+    using IRExperimentObjectTypeIds = CalroVex.CommonComponents.InstrumentAres.ObjectTypeIds;
 
     /// <summary>
     /// Factory to create the correct results file for a stored object type.

@@ -17,7 +17,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
     /// </summary>
     public class BaseAresProcedureViewModel : BaseProcedureViewModel
     {
-        private ITartInstrument _instrument;
+        private object _instrument;
 
         public BaseAresProcedureViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument) : base(doc, scalars, limits)
         {
@@ -75,6 +75,15 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     break;
             }
             PropertyChanged += OnTerminationVariableVarChanged;
+            _instrument = instrument;
+        }
+
+        /// <summary>
+        /// The same for the G3 view models, which pass the G3 instrument.
+        /// </summary>
+        public BaseAresProcedureViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+            : this(doc, scalars, limits, (ITartInstrument)null)
+        {
             _instrument = instrument;
         }
 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.Rheology.AR.InstrumentARUI.Properties;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope

@@ -859,7 +859,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
                             {
                                 bool highInclusive = false;
                                 DoubleRange exposureTimeRange =
-                                    limitsRecord.GetRange(ref highInclusive);
+                                    limitsRecord.GetRange(out highInclusive);
 
                                 double currentExposureTime =
                                     Microscope.ScalarPool[ARScalarIds.ArMicroscopeExposureTimeEntered]

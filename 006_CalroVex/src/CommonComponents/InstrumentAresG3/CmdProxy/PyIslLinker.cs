@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using CalroVex.ISLCode;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.CommonComponents.InstrumentAresG3.CmdProxy;

@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
             {
                 // Reads the run mode through the int getter, so it returns -1 when the entry is
                 // missing.
-                get { return getTartInt((int)TocDef.ID_Glob_RunMode); }
+                get { return getTartInt(TocDef.ID_Glob_RunMode); }
             }
 
             public RunState InstrRunState

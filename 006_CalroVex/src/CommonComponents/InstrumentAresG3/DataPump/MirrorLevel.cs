@@ -32,6 +32,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.DataPump
         /// </summary>
         Linear = 2,                             // <- LINEARS_TYPE,               
         Orthogonal = 3,                         // <- ORTHOGONAL_TYPE 
-        LinearOSP = 4,                          // <- LINEAR_OSP_rhlibpy 
+        LinearOSP = 4,                          // <- LINEAR_OSP_rhlibpy
+        DynamicMechanical = 5,
     }
 }

@@ -268,7 +268,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
             {
                 // Only one reason can be recorded. When width and thickness are both zero, width
                 // is reported.
-                invalidGeometryReason = (RheologyGeometry.ValueZero(width) ? (int)RheologyGeometry.InvalidGeometryReason.WidthIsZero : (int)RheologyGeometry.InvalidGeometryReason.ThicknessIsZero);
+                invalidGeometryReason = (RheologyGeometry.ValueZero(width) ? InvalidGeometryWidthIsZero : InvalidGeometryThicknessIsZero);
             }
 
 
@@ -311,7 +311,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
             if (RheologyGeometry.ValueZero(radius))
             {
                 stressConstant = double.NaN;
-                invalidGeometryReason = (int)RheologyGeometry.InvalidGeometryReason.DiameterIsZero;
+                invalidGeometryReason = InvalidGeometryDiameterIsZero;
             }
             else
                 stressConstant = 0.169711 / (radius * radius);

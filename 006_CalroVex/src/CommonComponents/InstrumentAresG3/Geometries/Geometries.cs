@@ -49,6 +49,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
     public enum ClampedBendingClampType
     {
         Size6 = 0,
+        Other = 1,
     }
 
     public enum MixedClampBendingType

@@ -155,7 +155,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         /// </summary>
         protected override short ObjectTypeId
             {
-            get { return (short)XmlIds.TorsionFixture; }
+            get { return 11030; }
             }
 
 

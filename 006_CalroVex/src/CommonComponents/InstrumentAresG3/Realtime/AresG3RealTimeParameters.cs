@@ -19,6 +19,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 {
    public class AresG3RealTimeParameters : LCDRealTimeParameters
    {
+      // Unit conversions: millimetres to metres, gram-force to newtons, gram-force centimetres
+      // to newton metres (standard gravity 9.80665 m/s^2).
+      private const double mm_2_m = 0.001;
+      private const double g_2_n = 9.80665e-3;
+      private const double gcm_2_nm = 9.80665e-5;
+
       private static readonly Guid[] dataLogVariables = new Guid[]
       {
             TartScalarIds.CntrlXducerTorqueMeasG,

@@ -16,7 +16,25 @@ namespace CalroVex.Common.RenmeDor.PyThunk
         GotoPosn,
         Wave,
         Error,
-        Pending
+        Pending,
+        ConstDispl,
+        ConstRate,
+        ConstTorque,
+        None,
+        OscDispl,
+        OscTorque,
+        Stop,
+        TranDispl,
+        Unknown,
+        WaveForm,
+        CustomWave = 21,
+        EMStop = 22,
+        GotoPosition = 23,
+        OscStrain = 24,
+        OscStress = 25,
+        StepPosition = 26,
+        StepRate = 27,
+        StepStress = 28,
     }
 
     /// <summary>
@@ -41,7 +59,11 @@ namespace CalroVex.Common.RenmeDor.PyThunk
         NormalFRT,
         NormalSpring,
         TorqueFRT,
-        TorqueSpring
+        TorqueSpring,
+        Auto = 4,
+        Precision = 5,
+        Shock = 6,
+        Standard = 7,
     }
 
     /// <summary>
@@ -51,6 +73,10 @@ namespace CalroVex.Common.RenmeDor.PyThunk
     {
         High,
         Mid,
-        Low
+        Low,
+        LowTorque,
+        HighTorque,
+        Hi = 5,
+        Lo = 6,
     }
 }

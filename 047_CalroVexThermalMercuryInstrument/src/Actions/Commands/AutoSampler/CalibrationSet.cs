@@ -26,6 +26,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoS
         /// Enumeration to use the latest active calibration. This is the most up to date results of autosampler calibrations. This set will
         /// only be written to flash after a stability period or after a move command that defines absolute positition
         /// </summary>
-        ActiveCalibration = 3
+        ActiveCalibration = 3,
+
+        // The names the SDT autosampler node uses: the manufacturer's stored set and the user's
+        // stored (current) set
+        StoredMfgCal = FactoryCalibration,
+        StoredCurrentCal = UserCalibration
     }
 }

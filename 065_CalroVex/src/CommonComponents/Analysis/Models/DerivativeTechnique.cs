@@ -11,5 +11,6 @@ namespace CalroVex.CommonComponents.Analysis.Models
 		// Members the main program's callers use (issue 33).
 		WindowedPolynomial = 1000,
 		WithSmoothing = 1001,
+		CenteredDifference = 1002,
 	}
 }

@@ -10,7 +10,9 @@ namespace CalroVex.CommonComponents.Analysis.Models
     {
         Time,
         Temperature,
-        Other
+        Other,
+        Sample,
+        TimeDepedentSample,
     }
 
     public enum AreaType

@@ -9,7 +9,7 @@ namespace CalroVex.CommonComponents.Analysis.TTS
 	/// </summary>
 	public enum TTSAutoShiftYVariableSelection
 	{
-		SelectedOnly, All
+		SelectedOnly, All, PriorSelection
 	}
 
 	/// <summary>
@@ -26,7 +26,8 @@ namespace CalroVex.CommonComponents.Analysis.TTS
 		/// <summary>
 		/// Rules that limit the direction of the Y shift; None places no limit.
 		/// </summary>
-		None, Positive, Negative, MinusX, PlusX, PositiveAndMinusX
+		None, Positive, Negative, MinusX, PlusX, PositiveAndMinusX,
+		Frequency, DEFrequency, JEstar, Compliance, Modulus, Temperature
 	}
 
 	public enum TTSXShiftRule

@@ -138,7 +138,7 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
         // Each channel gets its own logger, checksum, validator, header factory and timeout
         // factory, so the two ends share no state apart from the mailbox link.
         IDcrLogger logger = DcrTestHelper.GetTestLogger();
-        var checksum = new Shared.Classes.ChecksumCrc32();
+        var checksum = new CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes.ChecksumCrc32();
         IGuaranteedDeliveryChecksumCalculator checksumCalculator = new GuaranteedDeliveryChecksumCalculator(checksum);
         ITimeProvider timeProvider = new TimeProvider();
 
@@ -182,7 +182,7 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
 
       {
         IDcrLogger logger = DcrTestHelper.GetTestLogger();
-        var checksum = new Shared.Classes.ChecksumCrc32();
+        var checksum = new CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes.ChecksumCrc32();
         IGuaranteedDeliveryChecksumCalculator checksumCalculator = new GuaranteedDeliveryChecksumCalculator(checksum);
         ITimeProvider timeProvider = new TimeProvider();
 

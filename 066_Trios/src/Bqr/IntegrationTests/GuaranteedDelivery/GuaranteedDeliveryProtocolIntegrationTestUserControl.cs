@@ -65,8 +65,8 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
             var mailboxProtocol = new CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Classes.MailboxProtocol(incomingRheoGuideMailboxHandlerFactory, timeoutHelperFactory, _dcrLogger);
             // Both multi-mailbox protocols share the one mailbox protocol. Channel Zero carries
             // this panel's outgoing sends and channel One the messages arriving from the device.
-            var multiMailboxProtocol0 = MultiMailbox.MultiMailboxProtocolFactory.Create(mailboxProtocol, MultiMailboxChannel.Zero, _dcrLogger);
-            var multiMailboxProtocol1 = MultiMailbox.MultiMailboxProtocolFactory.Create(mailboxProtocol, MultiMailboxChannel.One, _dcrLogger);
+            var multiMailboxProtocol0 = MultiMailbox.MultiMailboxProtocolFactory.Create(mailboxProtocol, MultiMailboxChannel.Channel1, _dcrLogger);
+            var multiMailboxProtocol1 = MultiMailbox.MultiMailboxProtocolFactory.Create(mailboxProtocol, MultiMailboxChannel.Channel2, _dcrLogger);
             var sendChannel = MultiMailbox.GuaranteedDeliveryChannelFactory.Create(multiMailboxProtocol0, _dcrLogger);
             var receiveChannel = MultiMailbox.GuaranteedDeliveryChannelFactory.Create(multiMailboxProtocol1, _dcrLogger);
 

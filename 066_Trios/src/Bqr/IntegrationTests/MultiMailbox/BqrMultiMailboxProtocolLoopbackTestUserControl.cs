@@ -80,7 +80,7 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                 IMultiMailboxHeaderFactory factory = new MultiMailboxHeaderFactory(calc, logger);
                 ITimeoutHelperFactory timeoutHelperFactory = new TimeoutHelperFactory(timeProvider);
                 _triosMultiMailboxProtocol = new MultiMailboxProtocol(_triosMailboxProtocol, validator, factory,
-                MultiMailboxChannel.TriosChannel, timeoutHelperFactory, logger);
+                MultiMailboxChannel.Channel1, timeoutHelperFactory, logger);
                 // This handler can run off the UI thread, so each control update is marshalled
                 // through Invoke. An exception here is shown to the user and does not propagate
                 // into the protocol.
@@ -119,7 +119,7 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                 // the trios-side handler above. It is given the same channel value as the trios
                 // side.
                 _touchMultiMailboxProtocol = new MultiMailboxProtocol(_instrumentMailboxProtocol, validator, factory,
-                MultiMailboxChannel.TriosChannel, timeoutHelperFactory, logger);
+                MultiMailboxChannel.Channel1, timeoutHelperFactory, logger);
                 // Mirror of the trios handler. It fires when the trios side sends.
                 _touchMultiMailboxProtocol.RegisterDataReceivedHandler((buffer) =>
                 {

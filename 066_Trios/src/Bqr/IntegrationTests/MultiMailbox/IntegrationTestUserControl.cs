@@ -29,7 +29,7 @@ namespace Trios.Bqr.IntegrationTests.MultiMailbox
             _multiMailboxProtocol = multiMailboxProtocol;
 
             // Any channel other than ChannelA is shown as channel 2.
-            string channelText = string.Format("Channel {0} Integration Test", _multiMailboxProtocol.Channel == MultiMailboxChannel.ChannelA ? 1 : 2);
+            string channelText = string.Format("Channel {0} Integration Test", _multiMailboxProtocol.Channel == MultiMailboxChannel.Channel1 ? 1 : 2);
 
             lblTitle.Text = channelText;
 

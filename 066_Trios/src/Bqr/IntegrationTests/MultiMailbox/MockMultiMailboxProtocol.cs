@@ -28,7 +28,7 @@ namespace Trios.Bqr.IntegrationTests.MultiMailbox
         /// <summary>
         /// Channel ONE starts at mailbox index 0 and any other channel at 5.
         /// </summary>
-        public int BaseMailboxIndex => _channel == MultiMailboxChannel.ONE ? 0 : 5;
+        public int BaseMailboxIndex => _channel == MultiMailboxChannel.Channel1 ? 0 : 5;
 
         public ValueTask<MultiMailboxErrorResponse> SendAsync(IImmutableList<byte> buffer, int timeout, CancellationToken cancellationToken)
         {

@@ -101,18 +101,18 @@ public sealed class MethodAnalysisReportsProvider : IMethodAnalysisReportsProvid
 				}
 				if (userAborted)
 				{
-					methodRunStatus = MethodRunStatus.UserCancelled;
+					methodRunStatus = MethodRunStatus.Canceled;
 				}
 				return (Success: true, Result: new MethodResultsModel(methodRunStatus, ((IAppDocEx)document).SaveAsFileName, Immutable2.ImmutableList<ResultModel>.Create((IEnumerable<ResultModel>)results), displayCleaningTemperatureWarning), Error: error);
 			}
 			// Reached when the document is null, has no results, or does not expose analysis
 			// models.
-			methodRunStatus = (userAborted ? MethodRunStatus.UserCancelled : MethodRunStatus.Invalid);
+			methodRunStatus = (userAborted ? MethodRunStatus.Canceled : MethodRunStatus.Invalid);
 			return (Success: false, Result: new MethodResultsModel(methodRunStatus, ((IAppDocEx)document)?.SaveAsFileName, Immutable2.ImmutableList<ResultModel>.Create((IEnumerable<ResultModel>)results), displayCleaningTemperatureWarning), Error: CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes.ErrorCodes.NoAnalysisRecordFound);
 		}
 		catch (Exception ex)
 		{
-			return (Success: false, Result: new MethodResultsModel(userAborted ? MethodRunStatus.UserCancelled : MethodRunStatus.Invalid, ((IAppDocEx)document)?.SaveAsFileName, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning), Error: CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes.ErrorCodes.UnExpectedException.AppendToErrorMessage(ex.ToString()));
+			return (Success: false, Result: new MethodResultsModel(userAborted ? MethodRunStatus.Canceled : MethodRunStatus.Invalid, ((IAppDocEx)document)?.SaveAsFileName, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning), Error: CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes.ErrorCodes.UnExpectedException.AppendToErrorMessage(ex.ToString()));
 		}
 	}
 

@@ -51,7 +51,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
         {
             _dcrLogger.Info(() => $"Fetching all methods with timeout: {timeoutMs}ms");
             IEnumerable<BqrMethodModel> methods = await GetAllMethodsAsync(cancellationToken).ConfigureAwait(false);
-            return ImmutableList.Create(methods);
+            return ImmutableList<BqrMethodModel>.Create(methods);
         }
 
         public async ValueTask<IImmutableList<BqrMethodModel>> GetMatchingMethodsAsync(
@@ -61,7 +61,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             _dcrLogger.Info(() => $"Fetching matching methods with filter: {filter}");
             IEnumerable<BqrMethodModel> methods = await GetAllMethodsAsync(cancellationToken).ConfigureAwait(false);
             // The filter is only logged; only the Enabled flag decides which methods match.
-            return ImmutableList.Create(methods.Where(x => x.Enabled));
+            return ImmutableList<BqrMethodModel>.Create(methods.Where(x => x.Enabled));
         }
 
         public async ValueTask<BqrMethodModel> GetMethodByIdAsync(Guid methodId, CancellationToken cancellationToken)

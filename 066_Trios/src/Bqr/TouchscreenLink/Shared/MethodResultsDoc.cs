@@ -17,7 +17,7 @@ public class MethodResultsDoc : IMethodResultsDoc
 		{
 			procedure.InstrumentType = ((IInstrument)instrument).InstrumentType;
 		}
-		ResultsFileAr resultsFileAr = new ResultsFileAr(isSteady: true, procedure.Name);
+		ResultsFileAr resultsFileAr = new ResultsFileAr(isFromNativeFileFormat: true, procedure.Name);
 		((ResultsFile)resultsFileAr).CreateDefaultObjects();
 		((ResultsFile)resultsFileAr).SetProcedure(procedure);
 		Sample resultsSample = ((ResultsFile)resultsFileAr).Sample;

@@ -62,7 +62,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             // NotifyMethodRunResultAsync tolerating that.
             if (token.IsCancellationRequested)
             {
-                MethodResultsModel methodResultsModelCanceled = new MethodResultsModel(MethodRunStatus.Aborted, string.Empty, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning);
+                MethodResultsModel methodResultsModelCanceled = new MethodResultsModel(MethodRunStatus.Canceled, string.Empty, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning);
                 await this._touchscreenLink.NotifyMethodRunResultAsync(methodResultsModelCanceled, timeoutMs, token).ConfigureAwait(false);
                 return (true, null);
             }
@@ -76,7 +76,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             if (!isMethodRunStarted)
             {
                 errorCodeDetails = errorCodeDetailsRunExperiment;
-                MethodResultsModel methodResultsModel = new MethodResultsModel(MethodRunStatus.Failed, string.Empty, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning);
+                MethodResultsModel methodResultsModel = new MethodResultsModel(MethodRunStatus.Fail, string.Empty, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning);
                 await this._touchscreenLink.NotifyMethodRunResultAsync(methodResultsModel, timeoutMs, token).ConfigureAwait(false);
             }
 
@@ -153,7 +153,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             }
             catch (Exception ex)
             {
-                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.UnExpectedException, ex: ex);
+                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.UnExpectedException, exception: ex);
                 return (false, ErrorCodes.UnExpectedException);
             }
         }
@@ -185,10 +185,10 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             }
             catch (Exception ex)
             {
-                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.UnExpectedException, ex: ex);
+                TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.UnExpectedException, exception: ex);
 
                 using CancellationTokenSource cancellation = new CancellationTokenSource(sendAnalysisResultsToTouchscreenTimeOutInMs);
-                await this._touchscreenLink.NotifyMethodRunResultAsync(new MethodResultsModel(MethodRunStatus.Failed, string.Empty, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning), sendAnalysisResultsToTouchscreenTimeOutInMs, cancellation.Token).ConfigureAwait(false);
+                await this._touchscreenLink.NotifyMethodRunResultAsync(new MethodResultsModel(MethodRunStatus.Fail, string.Empty, Immutable2.ImmutableList<ResultModel>.Empty, displayCleaningTemperatureWarning), sendAnalysisResultsToTouchscreenTimeOutInMs, cancellation.Token).ConfigureAwait(false);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 default:
                     if (!isPowerOutageDetected)
                     {
-                        return new MethodResultsModel(MethodRunStatus.Failed,
+                        return new MethodResultsModel(MethodRunStatus.Fail,
                                                       string.Empty,
                                                       Immutable2.ImmutableList<ResultModel>.Empty,
                                                       displayCleaningTemperatureWarning);

@@ -87,7 +87,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             foreach (var calibration in requiredGeometryCalibrations.GeometryCalibration)
             {
                 // Calibration already performed.
-                if (calibration.Status == CalibrationStatus.Passed)
+                if (calibration.Status == CalibrationStatus.Completed)
                 {
                     // Entries that already passed are neither rerun nor reported again.
                     continue;
@@ -120,7 +120,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 // Check if the geometry calibration status validation had passed or failed.
                 if (isCalibrated == true)
                 {
-                    requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Passed, bqrCalibrationType);
+                    requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Completed, bqrCalibrationType);
                     await _touchscreenLink.NotifyCalibrationStatusChangedAsync(requiredGeometryCalibrations, timeoutMs, token).ConfigureAwait(false);
                 }
                 else
@@ -138,7 +138,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 }
             }
 
-            requiredGeometryCalibrations = ChangeAllCalibrationsStatus(requiredGeometryCalibrations, CalibrationStatus.Passed);
+            requiredGeometryCalibrations = ChangeAllCalibrationsStatus(requiredGeometryCalibrations, CalibrationStatus.Completed);
             _bqrInstrument.Temperature.DoMonitorTemperature = false;
             await _touchscreenLink.NotifyCalibrationStatusChangedAsync(requiredGeometryCalibrations, timeoutMs, token).ConfigureAwait(false);
             // The geometry changed flag is cleared only after every calibration has passed.
@@ -239,7 +239,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                         default:
                             // Any other calibration type is run by the wrapper with no extra
                             // arguments.
-                            return bqrGeometryCalibrationWrapper.RunCalibration(instrument, bqrCalibrationType, listObj: null);
+                            return bqrGeometryCalibrationWrapper.RunCalibration(instrument, bqrCalibrationType, additionalParams: null);
                     }
                 }
             }

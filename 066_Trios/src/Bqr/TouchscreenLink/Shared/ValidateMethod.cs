@@ -88,7 +88,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 return (false, ErrorCodes.InstrumentCreationFailedError);
             }
             
-            if (resultsDoc.RunningState != CommonRunStates.NotRun)
+            if (resultsDoc.RunningState != RunningState.NotRun)
             {
                 return (false, ErrorCodes.InvalidDocument.AppendToErrorMessage(" Results document is not in the 'NotRun' state."));
             }

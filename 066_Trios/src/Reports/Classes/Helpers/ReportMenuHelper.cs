@@ -1027,9 +1027,9 @@ namespace Trios.Reports.Classes.Helpers
                    }))
             {
                 // Show the dialog and return the selected file name
-                (DialogResult reportResult, string reportFilename) = reportODW.ShowDialog(resFunc: (res, dlg) => dlg.FileName,
+                (DialogResult reportResult, string reportFilename) = reportODW.ShowDialog(getShowDialogResult: (res, dlg) => dlg.FileName,
                                                                                             // Default result supplied by the registered provider when the dialog is not shown
-                                                                                          defResFunc: () => ModalDialogDefaultResultProviderLocatorSingleton
+                                                                                          getNoShowDialogResult: () => ModalDialogDefaultResultProviderLocatorSingleton
                                                                                                             .Instance.Get()
                                                                                                             .Get<ITriosModalDialogDefaultResultProvider>()
                                                                                                             .Reports_Classes_Helpers_ReportMenuHelper_PromptLoadReportTemplateFile(directory));
@@ -1111,9 +1111,9 @@ namespace Trios.Reports.Classes.Helpers
                        }))
                 {
                     // Show the dialog and return the selected file name
-                    (DialogResult analysisResult, string analysisFilename) = analysisODW.ShowDialog(resFunc: (res, dlg) => dlg.FileName,
+                    (DialogResult analysisResult, string analysisFilename) = analysisODW.ShowDialog(getShowDialogResult: (res, dlg) => dlg.FileName,
                                                                                                      // Default result supplied by the registered provider when the dialog is not shown
-                                                                                                     defResFunc: () => ModalDialogDefaultResultProviderLocatorSingleton
+                                                                                                     getNoShowDialogResult: () => ModalDialogDefaultResultProviderLocatorSingleton
                                                                                                                               .Instance.Get()
                                                                                                                               .Get<ITriosModalDialogDefaultResultProvider>()
                                                                                                                               .Reports_Classes_Helpers_ReportMenuHelper_PromptLoadAnalysisTemplateFile(directory));

@@ -117,16 +117,16 @@ namespace Trios.Reports.Classes.Monitors
 				{
 					case ResultsMatrixEventType.RowsInserted:
 					case ResultsMatrixEventType.RowsRemoved:
-						AddPropertyToList(nameof(Matrix.RowCount), propertiesToRaise);
+						AddPropertyToList("RowCount", propertiesToRaise);
 						break;
 					case ResultsMatrixEventType.ValueChanged:
 					case ResultsMatrixEventType.RangeChanged:
 					case ResultsMatrixEventType.MatrixChanged:
 					case ResultsMatrixEventType.FormattingChanged:
-						AddPropertyToList(nameof(Matrix.Values), propertiesToRaise);
+						AddPropertyToList("Values", propertiesToRaise);
 						break;
 					case ResultsMatrixEventType.ColumnRemoved:
-						AddPropertyToList(nameof(Matrix.ColumnCount), propertiesToRaise);
+						AddPropertyToList("ColumnCount", propertiesToRaise);
 						break;
 				}
 			}

@@ -20,7 +20,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         /// </summary>
         public enum calState
         {
-            None, Init, Position, Measure, MeasureLog, Commit, Reset, Done, Invalid
+            None, Init, Position, Measure, MeasureLog, Commit, Reset, Done, Invalid,
+            Error = 9,
         }
 
         #region delegate events

@@ -393,7 +393,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
             int valueBits = 0;
             int dataCnt = 0;
 
-            ret = tart.GetFlatDataRow(ind, ref testId, ref dataType, ref time, ref valueBits, dataRecBuf, ref dataCnt, zoneRecBuf);
+            ret = tart.GetFlatDataRow(ind, out testId, out dataType, out time, out valueBits, dataRecBuf, out dataCnt, zoneRecBuf);
 
             bool isAdded = ret == 1;
 
@@ -411,7 +411,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
             int valueBits = 0;
             int dataCnt = 0;
 
-            ret = tart.GetFlatDataRow(ind, ref testId, ref dataType, ref time, ref valueBits, dataRecBuf, ref dataCnt, zoneRecBuf);
+            ret = tart.GetFlatDataRow(ind, out testId, out dataType, out time, out valueBits, dataRecBuf, out dataCnt, zoneRecBuf);
 
             bool isAdded = ret == 1 || ret == -10;
 
@@ -678,7 +678,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                                 matrix.AddVariable(guid);
                         }
                     }
-                    else if (castType == TartCast.IntegerArray || castType == TartCast.DoubleArray)
+                    else if (castType == TartCast.IntegerArray || castType == TartCast.DOUBLEARRAY)
                     {
                         AresG2VariableIndex aresVar = (AresG2VariableIndex)tc;
 
@@ -905,7 +905,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                             }
 
                         }
-                        else if ((zf.tc == TartCast.IntegerArray || zf.tc == TartCast.DoubleArray) && zf.cnt == 1)
+                        else if ((zf.tc == TartCast.IntegerArray || zf.tc == TartCast.DOUBLEARRAY) && zf.cnt == 1)
                         {
                             int iVal = *(int*)(fb + i);
                             matrix.SetValue(j, ptCnt, iVal, FromExperiment.True);

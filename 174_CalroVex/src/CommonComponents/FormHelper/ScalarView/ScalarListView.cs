@@ -22,6 +22,14 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
 	public class ScalarListView : PrintableLightListView, ICanModify
 	{
 		/// <summary>
+		/// Column positions of a row's object data (see ScalarWrapper.GetColumnObjectData).
+		/// </summary>
+		public enum Column
+		{
+			ScalarID = 3
+		}
+
+		/// <summary>
 		/// A delegate to forward multiple events across threads.
 		/// </summary>
 		/// <param name="e">The multiple event args to pass across threads.</param>

@@ -35,15 +35,15 @@ namespace CalroVex.Instruments.ElectroForce
             instrumentType = CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RheologyElectroForce;
             switch (objectTypeId)
             {
-                case (short)CommonComponents.ResultsHandler.FileTypeId.ElectroForceData:
+                case (short)CommonComponents.InstrumentElectroForce.ObjectTypeIds.ResultsFileELF:
                     return new global::CalroVex.CommonComponents.InstrumentElectroForce.ResultsFileELF(
                         (global::CalroVex.Utils.INotifyable2)global::CalroVex.Utils.MainApp.App);
-                case (short)CommonComponents.ResultsHandler.FileTypeId.RheologyDataImport:
+                case (short)CommonComponents.InstrumentElectroForce.ObjectTypeIds.ResultsFileELFImport:
                     return new CommonComponents.ResultsHandler.ResultsFileDataImport(
                         CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentRange.RheologyElectroForce,
                         CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RheologyElectroForce,
-                        (short)CommonComponents.ResultsHandler.FileTypeId.RheologyDataImport);
-                case (short)CommonComponents.ResultsHandler.FileTypeId.EsgData:
+                        (short)CommonComponents.InstrumentElectroForce.ObjectTypeIds.ResultsFileELFImport);
+                case (short)CommonComponents.InstrumentElectroForce.ObjectTypeIds.ResultsFileEsg:
                     return new CommonComponents.InstrumentElectroForce.ResultsFileEsg();
                 default:
                     return null;

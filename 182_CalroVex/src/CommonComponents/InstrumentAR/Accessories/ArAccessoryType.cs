@@ -21,5 +21,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories
         ZeroGapOnSite,
         LCRMeter = Dielectric,
         Magneto = MagnetoRheology,
+        GapControl = 11,
     }
 }

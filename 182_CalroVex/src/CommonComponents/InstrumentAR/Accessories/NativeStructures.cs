@@ -157,6 +157,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories
         /// </summary>
         public const short FORMAT_MESSAGE_FROM_SYSTEM = 0x00001000;
 
+        // The names UsbMonitor uses for the constants above.
+        public const int DeviceChangeMessage = WM_DEVICECHANGE;
+        public const int ErrorSuccess = 0;
+        public const int ErrorNoMoreItems = ERROR_NO_MORE_ITEMS;
+        public const int ErrorInsufficientBuffer = ERROR_INSUFFICIENT_BUFFER;
+        public const long InvalidHandleValue = INVALID_HANDLE_VALUE;
+
+        /// <summary>
+        /// SetupDiGetClassDevs flags.
+        /// </summary>
+        public static class DigCflags
+        {
+            public const UInt32 Present = (UInt32)DIGCF_PRESENT;
+            public const UInt32 DeviceInterface = (UInt32)DIGCF_DEVICEINTERFACE;
+        }
+
         #endregion Constants
     }
 

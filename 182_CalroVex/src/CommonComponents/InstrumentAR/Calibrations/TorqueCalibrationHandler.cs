@@ -765,7 +765,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 			if (CheckContinue(error))
 			{
-				error = this.InstrumentLocal.ReadFlashValue(1, CommsRequestFlags.LongTimeout, ref this._originalCalibrationValue);
+				error = this.InstrumentLocal.ReadFlashValue(1, CommsRequestFlags.LongTimeout, out this._originalCalibrationValue);
 
 				if (CheckContinue(error))
 				{

@@ -1052,7 +1052,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
         /// <returns></returns>
         private double getTorque(double x, CreepUnits creepUnits)
         {
-            return x.GetTorque(this.StressConstant, creepUnits);
+            return UnitsHelpers.GetTorque(x, this.StressConstant, creepUnits);
         }
         #endregion Conversions
     }

@@ -44,5 +44,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 		/// The normal
 		/// </summary>
 		Normal,
+		NoData = 8,
 	}
 }

@@ -54,5 +54,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 		/// Terminated because of a general error happened processing.
 		/// </summary>
 		GeneralError,
+		CommunicationsError = 9,
+		ProgramAborted = 10,
 	}
 }

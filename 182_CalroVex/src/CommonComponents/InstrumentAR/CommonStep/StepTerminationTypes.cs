@@ -23,5 +23,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 
 		/// <summary>	All but <see cref="StepTerminationTypes.Equilibrium"/>.	</summary>
 		AllExceptEquilibrium = MaxTime | GreaterThanBound | LessThanBound,
+		SteadyState = 16,
+		TimeLimitReached = 17,
 	}
 }

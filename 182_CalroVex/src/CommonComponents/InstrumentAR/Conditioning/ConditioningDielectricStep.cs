@@ -176,7 +176,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
         protected override ActualCommsError PerformStep()
         {
             // The null check on Instrument below only matters if ForNull does not throw.
-            CheckParameter.ForNull(Instrument, NullInstrumentMessage);
+            CheckParameter.ForNull(Instrument, nameof(Instrument));
 
             if (this.Instrument != null)
             {

@@ -104,7 +104,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
             : base(stepToRun, instrumentToUse)
         {
             // Only conditioning-step procedures may build this step with an instrument.
-            CheckParameter.ForEquality((int)stepToRun.ProcedureType, (int)ProcedureTypeEx.ConditioningStep);
+            CheckParameter.ForEquality((int)stepToRun.ProcedureType, (int)ProcedureType.ConditioningStep);
         }
 
         public ConditioningHumidityStep()
@@ -122,7 +122,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
         /// </summary>
         public override ProcedureType ProcedureType
         {
-            get { return ProcedureTypeEx.ConditioningStep; }
+            get { return ProcedureType.ConditioningStep; }
         }
 
 

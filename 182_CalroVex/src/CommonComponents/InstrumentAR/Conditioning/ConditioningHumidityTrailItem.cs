@@ -24,7 +24,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
         public ProcedureType ProcedureType
         {
-            get { return ProcedureTypeEx.ConditioningStep; }
+            get { return ProcedureType.ConditioningStep; }
         }
 
         public int RampType
@@ -85,7 +85,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
             // A sweep set to begin at motor start is left for OnMotorCommandSent; all others start
             // before the first data step.
-            if (HumiditySweep != null  && step.ProcedureType != ProcedureTypeEx.ConditioningStep &&
+            if (HumiditySweep != null  && step.ProcedureType != ProcedureType.ConditioningStep &&
                 !HumiditySweep.BeginAtMotorStart)
             {
                 HumiditySweep.Start();

@@ -106,7 +106,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
             : base(stepToRun, instrumentToUse)
         {
             // This checks against ArProcedureType.Conditioning, unlike the humidity step, which
-            // checks ProcedureTypeEx.ConditioningStep.
+            // checks ProcedureType.ConditioningStep.
             CheckParameter.ForEquality((int)stepToRun.ProcedureType, (int)ArProcedureType.Conditioning);
         } 
 
@@ -128,7 +128,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
         /// </summary>
         public override ProcedureType ProcedureType
         {
-            get { return ProcedureTypeEx.ConditioningStep; }
+            get { return ProcedureType.ConditioningStep; }
         }
 
 

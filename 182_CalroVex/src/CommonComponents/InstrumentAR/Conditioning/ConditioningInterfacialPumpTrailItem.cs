@@ -45,7 +45,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
         public ProcedureType ProcedureType
         {
-            get { return ProcedureTypeEx.ConditioningStep; }
+            get { return ProcedureType.ConditioningStep; }
         }
 
         public int RampType

@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
 
-using Instr = CalroVex.CommonComponents.ResultsHandler.Instrument;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 {
@@ -86,12 +85,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
         public int RampType
         {
-            get { return (int)Instr.RampType.ConditioningMicroscope; }
+            get { return (int)ConditioningTypes.ConditioningMicroscope; }
         }
 
         public int AccessoryType
         {
-            get { return (int)Instr.AccessoryType.Microscope; }
+            get { return (int)ArAccessoryType.Microscope; }
         }
 
         public bool Enabled { get; set; }
@@ -390,7 +389,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
         {
             // The recording type is stored as a double value next to the frame count and frame
             // rate.
-            var valueList = new VideoWrapperValueList() { new VideoWrapperValueDouble() { Id = ARScalarIds.ArMicroscopeFrameCount, Value = scalars[ARScalarIds.ArMicroscopeFrameCount].GetDouble() }, new VideoWrapperValueDouble() { Id = ARScalarIds.ArMicroscopeFrameRate, Value = scalars[ARScalarIds.ArMicroscopeFrameRate].GetDouble() }, new VideoWrapperValueDouble() { Id = ARScalarIds.ArMicroscopeRecordingType, Value = (int)recordingType } };
+            var valueList = new VideoWrapperValueList() { Values = { new VideoWrapperValueDouble() { Id = ARScalarIds.ArMicroscopeFrameCount, Value = scalars[ARScalarIds.ArMicroscopeFrameCount].GetDouble() }, new VideoWrapperValueDouble() { Id = ARScalarIds.ArMicroscopeFrameRate, Value = scalars[ARScalarIds.ArMicroscopeFrameRate].GetDouble() }, new VideoWrapperValueDouble() { Id = ARScalarIds.ArMicroscopeRecordingType, Value = (int)recordingType } } };
             return valueList;
         }
 

@@ -245,10 +245,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
             // Tension is commanded as a negative force, so a 5 N tension setting waits for a
             // reading of -5 N.
-            double value = TensionOrCompression == TensionOrCompression.TensionActing
+            double value = TensionOrCompression == TensionOrCompression.Tension
                                ? -NormalForce
                                : NormalForce;
-            WaitValue waitValue = new WaitValueNormalForce(Instrument, value, Tolerance);
+            WaitValueRequesterBase waitValue = new WaitValueNormalForce(Instrument, value, Tolerance);
             // Users cannot cancel this wait; it finishes only when the value is reached or the
             // wait itself returns an error.
             using (WaitValueHandler handler = new WaitValueHandler(waitValue,

@@ -45,7 +45,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
         public override int RampType
         {
-            get { return (int)ArRampTypes.ProcedureConditioningRepeat30; }
+            get { return (int)ArRampType.ProcedureConditioningRepeat30; }
         }
 
         public double TemperatureSoakTime

@@ -41,7 +41,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
         }
 
         public ProcedureType ProcedureType => ProcedureType.Conditioning;
-        public int RampType => (int)RampGroupLogicHandler.RampLogic.ConditioningRepeat;
+        public int RampType => (int)ArRampType.ProcedureConditioningRepeat30;
         public int AccessoryType => 0;
         public bool Enabled { get; set; }
 

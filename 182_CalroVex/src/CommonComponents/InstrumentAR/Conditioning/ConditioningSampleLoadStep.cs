@@ -268,7 +268,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
         public override int RampType
         {
-            get { return (int)ArRampTypes.ProcedureConditioning; }
+            get { return (int)ArRampType.ProcedureConditioning; }
         }
 
         public override bool IsConditioningStep
@@ -318,7 +318,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
             // NaN means this step inherits the temperature and sets no maximum of its own.
             double maxTemperature = DoSetTemperature ? Temperature : double.NaN;
 
-            TraceX.WriteLine( "ConditioningSampleLoadStep::GetMaxTemperature - returning " + maxTemperature.ToString(CultureInfo.InvariantCulture) ) ;
+            System.Diagnostics.Trace.WriteLine( "ConditioningSampleLoadStep::GetMaxTemperature - returning " + maxTemperature.ToString(CultureInfo.InvariantCulture) ) ;
 
             return maxTemperature;
         }

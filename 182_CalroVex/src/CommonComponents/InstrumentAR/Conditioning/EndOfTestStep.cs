@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR;
+using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.InstrumentARComms;

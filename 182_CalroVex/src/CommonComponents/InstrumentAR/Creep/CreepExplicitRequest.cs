@@ -98,7 +98,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
             {
                 // DataRecord stays null after any failure, so callers must check for null or check
                 // RequestError.
-                DataRecord = new PtData(dataList);
+                DataRecord = new PtData(dataList, CommonStep.DataConfigureSettings.None, PtRequestIndex.Gap + 1);
             }
             else
 			{

@@ -157,12 +157,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
             if (ResultsFile != null && ResultsFile.Geometry != null && ResultsFile.Geometry.Type == GeometryType.Peel3PointStick)
             {
                 AddResults(GetUniqueStepName(this.Name), ProcedureType.PeelInstrument, 11,
-                    ResultsFile.AddDefaultVariables.StaticCoordinates,
+                    global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.StaticCoordinates,
                      true, false);
                 return;
             }
 
-            AddResults(GetUniqueStepName(this.Name), ResultsFile.AddDefaultVariables.StressStrain, true);
+            AddResults(GetUniqueStepName(this.Name), global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.StressStrain, true);
 
             if (IsRecoveryStep)
             {
@@ -210,7 +210,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
             ActualCommsError error = ActualCommsError.NoError;
             // Zero torque is sent first when the step waits on its own temperature or soaks, so
             // the sample is unloaded while it equilibrates.
-            if ((TemperatureHandler.DoInheritTemperature == InheritanceFlags.None && DoWaitForTemperature) || (this.SoakTime > 0))
+            if ((TemperatureHandler.DoInheritTemperature == TemperatureInherit.EnterValue && DoWaitForTemperature) || (this.SoakTime > 0))
             {
                 error = Instrument.MotorControlInternal.SetTorque(RheologyConstants.ZeroTorque, CommsRequestFlags.Mandatory);
             }

@@ -139,7 +139,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
 
         public override bool AllowsAccessoryData(Accessories.ArAccessoryType accessoryType)
         {
-            if (accessoryType == Accessories.ArAccessoryType.Dielectric)
+            if (accessoryType == global::CalroVex.CommonComponents.InstrumentAR.Accessories.ArAccessoryType.Dielectric)
             {
                 // Dielectric data is collected only with single-point sampling, not with fast
                 // block sampling.

@@ -521,7 +521,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
 
                 if (MainApp.App.UserLevel == UserLevels.Factory)
                 {
-                    AddResults(LastResultsZone.Name + "-raw", ProcedureType, RampType, ResultsFile.AddDefaultVariables.None, false, false);
+                    AddResults(LastResultsZone.Name + "-raw", ProcedureType, RampType, global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.None, false, false);
                     _rawDataMatrix = LastResults;
                 }
                 else

@@ -107,7 +107,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
             StressRelaxationStepScalarHandler procedureScalarHandler = new StressRelaxationStepScalarHandler(instrument.ProcedureScalarHandler);
             // Sends an initial change notice for ProcedureDisplacement so the handler can bring
             // its linked scalars into line before the termination scalars are derived.
-            procedureScalarHandler.ProcedureScalarChanged(procedure.ScalarPool.MainBucket, RheologyScalarIds.ProcedureDisplacement, 0.0);
+            procedureScalarHandler.ProcedureScalarChanged(procedure.ScalarPool.MainBucket, RheologyScalarIds.ProcedureDisplacement, 0);
 
             InitializeDerivedStepTerminationScalars(procedure, instrument);
         }

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
         private const Int32 FlowRampLoopRampType = 9;
 
         public FlowRampLoopStep(IProcedure stepToRun, ArInstrument instrumentToUse)
-            : base(stepToRun, instrumentToUse, alwaysInherit: true)
+            : base(stepToRun, instrumentToUse, skipSanityCheck: true)
         {
             // The procedure must already carry ramp type 9, the loop type this step reports.
             CheckParameter.ForEquality(stepToRun.RampType, RampType);

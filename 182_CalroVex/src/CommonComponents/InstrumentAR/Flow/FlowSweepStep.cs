@@ -714,7 +714,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
 
                 // Default, time and named variables are always added to the zone, ahead of the
                 // variables for the controlled quantity.
-                const ResultsFile.AddDefaultVariables AddMandatoryVariables = ResultsFile.AddDefaultVariables.AddDefaultVariables | ResultsFile.AddDefaultVariables.AddTimeAndNamedVariables;
+                const ResultsFile.AddDefaultVariables AddMandatoryVariables = global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.Default | global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.AddTimeAndNamedVariables;
                 IResultsZone rtZone = rtResultsFile.AddZone(InstrumentGeneral.ProcedureType.SteadyFlow, AddMandatoryVariables, FromExperiment.Default, false, false, false, false);
 
                 rtZone.RampType = RampType;

@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 	{
 		public ArElectroRheologyConcentricCylinders()
 		{
-			Type = ArGeometryType.ElectroRheologyConcentricCylinders;
+			Type = GeometryType.ErConcentricCylinderInstrument;
 			// Stored as true here, but the SupportsOnlyDin property reads and writes the inverted
 			// sense.
 			this.MiscellaneousBucket[ARScalarIds.SupportsOnlyDin].SetValue(true);

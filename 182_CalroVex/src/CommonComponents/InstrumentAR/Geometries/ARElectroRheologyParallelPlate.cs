@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 	{
 		public ArElectroRheologyParallelPlate()
 		{
-			Type = ArGeometryType.ElectroRheologyParallelPlate;
+			Type = GeometryType.ErParallelPlateInstrument;
 			// Type is assigned before the name defaults are set.
 			SetDefaults();
 		}

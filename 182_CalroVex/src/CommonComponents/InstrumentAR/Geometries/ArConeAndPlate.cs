@@ -240,7 +240,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 			Disposable = false;
 			Material = (int)GeometryArHelper.PlateMaterial.Quartz;
 			GeometryArHelper.AddArGeometryScalars(this);
-			GeometryEnvironmentalSystem = (int)GeometryArHelper.PlateEnvironmentalSystems.Peltier;
+			GeometryEnvironmentalSystem = (int)GeometryArHelper.PlateEnvironmentalSystem.PeltierPlate;
 			SetShowDefaults();
 		}
 

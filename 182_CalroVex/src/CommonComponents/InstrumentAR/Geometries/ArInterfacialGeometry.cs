@@ -401,7 +401,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         {
             lock (key)
             {
-                return writer.WriteObject(context, entityIdToUse, ObjectTypeId, CurrentVersion: Version, fastSerializable: FastWriteContent);
+                return CalroVex.Common.General.EAVDataFormat.Functions.WriteObject(writer, context, entityIdToUse, ObjectTypeId, Version, FastWriteContent);
             }
         }
 

@@ -435,7 +435,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             }
         }
 
-        protected override short ObjectTypeId { get { return (short)InstrObjectTypeId.ArOspDoubleConcentricCylinders; } }
+        protected override short ObjectTypeId { get { return (short)ObjectTypeIds.GeometryArOspDoubleConcentricCylinders; } }
 
         protected override CommonComponents.General.ScalarBucket CalculateFactors(CommonComponents.General.ScalarBucket dimensions)
         {

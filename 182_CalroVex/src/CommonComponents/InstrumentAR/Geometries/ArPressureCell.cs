@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries {
         #endregion --------======== Class Member Variables ========-------
         // ------========######## Properties ########========-------
         #region --------======== Properties ========-------
-        protected override short ObjectTypeId => (short)ARObjectTypeIds.PressureCell;
+        protected override short ObjectTypeId => (short)ObjectTypeIds.GeometryArPressureCell;
 
         public static Icon Icon => Properties.Resources.PressureCell;
 

@@ -10,6 +10,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 	/// </summary>
 	public static class ArSmartSwapHelper
 	{
+		public const long SmartSwapSerialNumberUndefined = (long)SmartSwapSerialNumber.Undefined;
+		public const long SmartSwapSerialNumberBetaUHP = (long)SmartSwapSerialNumber.Uhp;
+		public const long SmartSwapSerialNumberBetaAdapter = (long)SmartSwapSerialNumber.Adapter;
+		public const long SmartSwapSerialNumberBeta3rdGenDisposableShaft = (long)SmartSwapSerialNumber.EtcDisposableShaft;
+		public const long SmartSwapSerialNumberSubmersionClamp = (long)SmartSwapSerialNumber.SubmersionClamp;
+		public const long SmartSwapSerialNumberBetaDisposableShaft = (long)SmartSwapSerialNumber.StandardShaftDisposablePlate;
+
 		/// <summary>
 		/// Reserved Serial Numbers for geometries with Smart memory.
 		/// </summary>
@@ -104,6 +111,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 			/// Barcode Unique end.
 			/// </summary>
 			BarcodeUniqueEnd = 999999999999,
+			CannotTurn = 1000000000000,
+			None = 1000000000001,
+			Off = 1000000000002,
+			ReadingError = 1000000000003,
+			StartingUp = 1000000000004,
+			TempCorr = 1000000000005,
 		}
 	}
 }

@@ -66,7 +66,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         }
         protected override short ObjectTypeId
         {
-            get { return (short)InstrObjectTypeId.ArCompressiblityPowder; }
+            get { return (short)ObjectTypeIds.CompressibilityPowder; }
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// geometry type.
         /// </summary>
         protected CompressibilityPowder()
-            : base(GeometryTypeEx.AfrCompressibilityPowder)
+            : base(GeometryType.CompressibilityPowder)
         {
         }
 

@@ -37,7 +37,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 			// Limits must be registered before SetDefaults, which builds the default dimension
 			// bucket from the same Dimensions array.
 			AddLimits(Dimensions);
-			Type = ArGeometryType.DhrLinearManual;
+			Type = GeometryType.LinearManual;
 			SetDefaults();
 		}
 
@@ -447,7 +447,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 
 		private void SetShowDefaults()
 		{
-			GeometryArHelper.SetShowDefaultsLinearGeometry(this);
+			GeometryArHelper.SetShowDefaultsLinearGeometry(this, true);
 			ShowMaterial = true;
 			ShowSurfaceFinish = true;
 			ShowDisposable = true;

@@ -71,11 +71,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 
         protected override short ObjectTypeId
         {
-            get { return (short)InstrObjectTypeId.ArFlowCellPowder; }
+            get { return (short)ObjectTypeIds.FlowCellPowder; }
         }
 
         protected FlowCellPowder()
-            : base(GeometryTypeEx.AfrFlowCellPowder)
+            : base(GeometryType.FlowCellPowder)
         {
             
         }

@@ -113,7 +113,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 
             Other,
 
-            Aluminium
+            Aluminium,
+            Copper = 5,
+            Glass = 6,
+            Quartz = 7,
+            Steel_N2 = 8,
         }
 
         /// <summary>

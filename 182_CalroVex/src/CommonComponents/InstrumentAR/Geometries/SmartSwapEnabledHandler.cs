@@ -81,7 +81,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             try
             {
                 var cfgreq = SmartSwapHandler.Instrument.GetSendNewCnfValueRequest(ConfigurationParameterConstant.NewGeometryDetected,
-                                                                                   SmartSwapHandler.SmartSwapEnabledValue);
+                                                                                   SmartSwapHandler.SmartSwapEnabledValue, CommsRequestFlags.None);
 
                 FailReason = cfgreq.Request();
 

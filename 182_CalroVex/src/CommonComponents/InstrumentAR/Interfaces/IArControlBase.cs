@@ -17,5 +17,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Interfaces
 		/// Limits included in advanced options (dynamic limits)
 		/// </summary>
 		IList<ArInstrumentControlLimits> AdvancedOptionsControlUpdates { get; }
+
+		/// <summary>
+		/// StartRefresh and StopRefresh are a pair; stop any refresh you start.
+		/// </summary>
+		void StartRefresh();
+		void StopRefresh();
+		void DoCommand(string command);
 	}
 }

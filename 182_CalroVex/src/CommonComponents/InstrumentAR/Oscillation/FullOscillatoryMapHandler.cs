@@ -1,5 +1,6 @@
 namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 {
+	using System;
 	using System.Collections.ObjectModel;
 	using System.ComponentModel;
 	using System.IO;
@@ -151,7 +152,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 					foreach (OscillatoryMap map in this._maps)
 					{
 						// The first match in list order is returned.
-						if (map.MatchingMap(testType, constantValue, startValue, endValue))
+						if (map.MatchingMap(testType, constantValue, startValue, endValue, false))
 						{
 							matchingMap = map;
 							break;
@@ -257,7 +258,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 						OscillatoryMap[] maps = new OscillatoryMap[this._maps.Count];
 						this._maps.CopyTo(maps, 0);
 						var temp = new SuperList<OscillatoryMap>( this._maps, () => new OscillatoryMap());
-						formatter.FastSerialize(s, temp);
+						formatter.FastSerialize(s, temp, null);
 					} // using stream = new Filestream
 				} // if (this._maps != null)
 			}

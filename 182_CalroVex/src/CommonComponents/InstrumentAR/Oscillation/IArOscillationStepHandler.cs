@@ -13,7 +13,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
     public enum FrequencyType
     {
         Frequency,
-        AngularFrequency
+        AngularFrequency,
+        Hz = 2,
     }
 
     /// <summary>
@@ -76,6 +77,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         Discrete,
         Asphalt,
         Asphalt2,
+        FactorSweep = 5,
+        QuadraticPlus = 6,
+        SquareRoot = 7,
     }
 
     /// <summary>
@@ -87,7 +91,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         Log,
         Linear,
         Discrete,
-        Single
+        Single,
+        Continuous = 4,
+        OneWave = 5,
+        OrthogonalAmplitudeSweep = 6,
+        OrthogonalShearFlow = 7,
+        Logarithmic = 8,
     }
 
     public enum SplitOscillationData
@@ -127,7 +136,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         /// Requires Arbitrary Wave, as the description says.
         /// </summary>
         [Description("An Fourier transform algorithm will be applied during data collection. This option requires Arbitrary Wave.")]
-        ArbitraryWave = 3
+        ArbitraryWave = 3,
+        Force = 4,
+        GapAndForce = 5,
     }
 
     internal interface IStrainRateSettings

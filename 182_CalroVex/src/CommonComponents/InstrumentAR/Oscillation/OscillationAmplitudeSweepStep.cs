@@ -370,7 +370,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                     }
                     else
                     {
-                        status = this.Instrument.Comms.WaitForEvent(point.DataAvailableEvent);
+                        status = this.Instrument.Comms.WaitForEvent(point.DataAvailableEvent, null, true);
                     }
                 }
                 else
@@ -746,7 +746,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             results,
                             point,
                             i,
-                            new ValueAndFlags(point.GetTemperature(0)),
+                            new ValueAndFlags(point.GetTemperature(0), ResultsHandler.ResultsValueStoredFlags.Normal),
                             false,
                             true);
                     }

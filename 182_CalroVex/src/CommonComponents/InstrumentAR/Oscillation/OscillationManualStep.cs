@@ -436,7 +436,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
 				// This blocks until the user either requests a point through DoPoint or ends the
 				// step through EndStep.
-				WaitTerminationReason result = this.Instrument.Comms.WaitForEvent(this._doPointEvent, this._stepEndedEvent);
+				WaitTerminationReason result = this.Instrument.Comms.WaitForEvent(this._doPointEvent, this._stepEndedEvent, true);
 
 				// If we are not at the end of the step, then we are at the start of a point ready for user entry.
 				// In this case, change the WaitTerminationReason so that it looks the same as it would when
@@ -540,7 +540,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 		{
 			bool result = true;
 
-			IEnumerable<ILimitsPool> instrumentLimits = new List<ILimitsPool>() { Instrument.Limits };
+			List<ILimitsPool> instrumentLimits = new List<ILimitsPool>() { Instrument.Limits };
 			IVariablesHandler variablesHandler = ApplicationHelper.VariablesHandler;
 			IVariablePreferences variablePreferences = ApplicationHelper.VariablePreferences;
 

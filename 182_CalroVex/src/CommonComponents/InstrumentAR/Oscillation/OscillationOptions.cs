@@ -92,6 +92,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 			set { ScalarBucket[RawPhaseLimitScalarId].SetValue(value); }
 		}
 
+		/// <summary>
+		/// The options page binds the raw phase limit under this name; it is the same scalar as RawPhaseLimit.
+		/// </summary>
+		public double PhaseLimit
+		{
+			get { return RawPhaseLimit; }
+			set { RawPhaseLimit = value; }
+		}
+
 		public bool ResetAutoStrainAtStartOfStep
 		{
 			get => ScalarBucket[ResetAutoStrainAtStartOfStepScalarId].GetBool();

@@ -49,6 +49,24 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             Default = Standard,
         }
 
+        /// <summary>
+        /// Kinds of strain control stored in ARProcedureControlledStrainType (values of our own choosing).
+        /// </summary>
+        public enum ControlledStrainType
+        {
+            Amplitude,
+            Cole,
+        }
+
+        /// <summary>
+        /// Kinds of stress control stored in ARProcedureControlledStressType (values of our own choosing).
+        /// </summary>
+        public enum ControlledStressType
+        {
+            Amplitude,
+            Cole,
+        }
+
         public enum OscillationType
         {
             Stress,
@@ -2176,22 +2194,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             if (OspMode == OspMode.Osillation2D)
             {
                 AddResults(newResultsZoneName, ProcedureType.Transient, (int)SettingsListIdsOsp.OscillationSetting2dV1,
-                    addCalculated ? ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : ResultsFile.AddDefaultVariables.Yes, false);
+                    addCalculated ? global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.Yes, false);
             }
             else if (OspMode == OspMode.ShearFlow)
             {
                 AddResults(newResultsZoneName, ProcedureType.Transient, (int)SettingsListIdsOsp.OscillationSetting3dV1,
-                    addCalculated ? ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : ResultsFile.AddDefaultVariables.Yes, false);
+                    addCalculated ? global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.Yes, false);
             }
             else if (IsDmaOscillation)
             {
                 AddResults(newResultsZoneName, ProcedureType.Transient, (int)SettingsListIds.ArOscillationLinearTransientV1,
-                    addCalculated ? ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : ResultsFile.AddDefaultVariables.Yes, false);
+                    addCalculated ? global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.Yes, false);
             }
             else
             {
                 AddResults(newResultsZoneName, ProcedureType.Transient, (int)SettingsListIds.ArOscillationTransientV1,
-                    addCalculated ? ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : ResultsFile.AddDefaultVariables.Yes, false);
+                    addCalculated ? global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.YesWithCalculatedVariables : global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.Yes, false);
             }
 
             // This relies on AddResults appending the new zone at the end of the file.
@@ -3189,13 +3207,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         {
             // Displacement flags combine the global limit with the controlled variable's own
             // check.
-            var returnValue = TestValueLimits.CheckValueGreaterThanOrEqual(displacement, Instrument.ExperimentOptionsInternal.OscillationOptions.DisplacementLimit);
+            var returnValue = TestValueLimits.CheckValueGreaterThanOrEqual(displacement, Instrument.ExperimentOptionsInternal.OscillationOptions.DisplacementLimit, ResultsValueStoredFlags.GreaterThanLimit);
             return returnValue | _controlledVariable.CheckDisplacementResultValue(displacement, gap);
         }
 
         private CalroVex.CommonComponents.ResultsHandler.ResultsValueStoredFlags CheckPhaseResultValue(double phase)
         {
-            return TestValueLimits.CheckValueLessThanOrEqual(phase, Instrument.ExperimentOptionsInternal.OscillationOptions.RawPhaseLimit);
+            return TestValueLimits.CheckValueLessThanOrEqual(phase, Instrument.ExperimentOptionsInternal.OscillationOptions.RawPhaseLimit, ResultsValueStoredFlags.GreaterThanLimit);
         }
 
         private CalroVex.CommonComponents.ResultsHandler.ResultsValueStoredFlags CheckFlowVelocityResultValue(double velocity)
@@ -3215,7 +3233,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         {
             // Torque flags combine the global limit with the check for this harmonic by the
             // controlled variable.
-            var returnValue = TestValueLimits.CheckValueGreaterThanOrEqual(torque, Instrument.ExperimentOptionsInternal.OscillationOptions.TorqueLimit);
+            var returnValue = TestValueLimits.CheckValueGreaterThanOrEqual(torque, Instrument.ExperimentOptionsInternal.OscillationOptions.TorqueLimit, ResultsValueStoredFlags.GreaterThanLimit);
             return returnValue | _controlledVariable.CheckOscillatoryTorqueResultValue(torque, harmonicNumber, _harmonicProfile);
         }
 

@@ -25,6 +25,17 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
     /// </summary>
     internal class OscillatoryMapper : ICalibrationBase
     {
+        /// <summary>
+        /// Values of the map's controlled-variable scalar (of our own choosing); any other value
+        /// means percent strain.
+        /// </summary>
+        private enum ControlledVariable
+        {
+            Displacement,
+            Strain,
+            PercentStrain,
+        }
+
         private static readonly Guid MapTypeId = ARScalarIds.OscMapType;
         private static readonly Guid FrequencyTypeId = RheologyScalarIds.ProcedureFrequencyType;
         private static readonly Guid FrequencyId = RheologyScalarIds.ProcedureFrequency;

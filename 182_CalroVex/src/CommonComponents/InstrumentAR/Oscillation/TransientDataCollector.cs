@@ -576,7 +576,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             {
             return new ActualCommsError(
                     ArCommsErrorCode.TransientCollectorStartFailed,
-                    String.Format(Resources.TransientDataCollectionFailed, text));
+                    String.Format(Resources.TransientDataCollectionFailed, text), String.Empty);
             }
 
         #endregion // Start

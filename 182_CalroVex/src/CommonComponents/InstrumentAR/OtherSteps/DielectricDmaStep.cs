@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 			// Only a dielectric procedure whose ramp type is DielectricDMA may build this step;
 			// any other combination fails here.
 			CheckParameter.ForEquality((int)stepToRun.ProcedureType, (int)InstrumentGeneral.ProcedureType.DielectricStep);
-			CheckParameter.ForEquality(stepToRun.RampType, (int)InstrumentGeneral.RampType.DielectricDMA);
+			CheckParameter.ForEquality(stepToRun.RampType, (int)InstrumentGeneral.OtherRampType.DetaDma);
 
 			StepHelper = new DielectricStepHelper(this, instrumentToUse);
 
@@ -91,7 +91,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 		{
 			get
 			{
-				return (int)InstrumentGeneral.RampType.DielectricDMA;
+				return (int)InstrumentGeneral.OtherRampType.DetaDma;
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 		{
 			// Only a dielectric procedure with the DielectricStep ramp type is accepted.
 			CheckParameter.ForEquality((int)stepToRun.ProcedureType, (int)InstrumentGeneral.ProcedureType.DielectricStep);
-			CheckParameter.ForEquality(stepToRun.RampType, (int)InstrumentGeneral.RampType.DielectricStep);
+			CheckParameter.ForEquality(stepToRun.RampType, (int)InstrumentGeneral.OtherRampType.DETA);
 			StepHelper = new DielectricStepHelper(this, instrumentToUse);
 		}
 
@@ -87,7 +87,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 		{
 			get
 			{
-				return (int)InstrumentGeneral.RampType.DielectricStep;
+				return (int)InstrumentGeneral.OtherRampType.DETA;
 			}
 		}
 

@@ -294,7 +294,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             {
                 Name = name,
                 ProcedureType = ProcedureType.PowderTest,
-                RampType = RampType.Powder,
+                RampType = (int)ArRampType.PowderFlowability,
             };
 
             // Defaults that CreateFlowabilityProcedureList overrides for the first sub-step only.

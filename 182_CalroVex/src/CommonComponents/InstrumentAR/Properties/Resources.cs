@@ -881,6 +881,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string WaitingForNextPoint => "Waiting for next point";
         internal static string WaitingForNormalForce => "Waiting for normal force";
         internal static string WaitingForNormalStress => "Waiting for normal stress";
+        internal static string WaitingForOscillation => "Waiting for oscillation";
         internal static string WaitingForStartTemperature => "Waiting for start temperature";
         internal static string WaitingForTemperature => "Waiting for temperature";
         internal static string WaitingForTime => "Waiting for time";

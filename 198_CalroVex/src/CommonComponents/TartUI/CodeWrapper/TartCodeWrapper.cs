@@ -9,6 +9,7 @@ using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.Utils;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using System.Timers;
 using CalroVex.ISLCode;
+using CalroVex.ISLCode.ISLRecords;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.ISLCode.CompOp;

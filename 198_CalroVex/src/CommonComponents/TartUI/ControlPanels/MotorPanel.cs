@@ -281,7 +281,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels {
 
 		private void buttonLockMotor_Click(object sender, EventArgs e) {
 			if (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RSA) {
-				((AresG2MotorControl)motorCntrl).DoMotorStop(MotorControlCmd.MotorResetCmd);
+				((AresG2MotorControl)motorCntrl).DoMotorStop((int)MotorControlCmd.MotorResetCmd);
 			} else {
 				motorLockCommand(true);
 			}

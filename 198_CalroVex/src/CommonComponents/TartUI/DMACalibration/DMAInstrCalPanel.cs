@@ -323,16 +323,16 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration {
                     return;
                 }
 
-                // The completion callback may not run on the UI thread. invokeOnUi posts it with
+                // The completion callback may not run on the UI thread. marshalToUiThread posts it with
                 // BeginInvoke, so every control update and message box below runs on the UI
                 // thread.
                 RestApiVerificationProcessRunner.StartWaitAndNotify(process, TimeSpan.FromMinutes(10),
-                    verificationKind: "DMA",
-                    invokeOnUi: action => {
+                    statusBarInstrumentHint: "DMA",
+                    marshalToUiThread: action => {
                         if (InvokeRequired) BeginInvoke(action);
                         else action();
                     },
-                    onCompleted: (timedOut, exitCode) => {
+                    onCompletedOnUiThread: (timedOut, exitCode) => {
                         try {
                             if (timedOut) {
                                 setStatusMessage("Verification timed out after 10 minutes.");

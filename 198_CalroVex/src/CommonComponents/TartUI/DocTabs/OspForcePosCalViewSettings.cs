@@ -1,7 +1,7 @@
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG2;
-using ObjectTypeIds = CalroVex.CommonComponents.InstrumentAresG2.ObjectTypeIds;
+using ObjectTypeIds = CalroVex.CommonComponents.InstrumentAres.ObjectTypeIds;
 
 namespace CalroVex.CommonComponents.TartUI.DocTabs
 {

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.InstrumentAresG2;
-using ObjectTypeIds = CalroVex.CommonComponents.InstrumentAresG2.ObjectTypeIds;
+using ObjectTypeIds = CalroVex.CommonComponents.InstrumentAres.ObjectTypeIds;
 using TartVariableConstants = CalroVex.CommonComponents.InstrumentAresG2.TartVariableConstants;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.Analysis;
@@ -257,8 +257,8 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
 			try {
 				numTerms = (int)splineSpin.Value;
 				if( splSetCalc != null ) {
-					// The fit is computed in degrees, not radians.
-					TAMatrix matResult = splSetCalc.BuildSourceSplineVectors( numTerms, IsRadians: false );
+					// The spline points are spaced linearly in frequency, not in log space.
+					TAMatrix matResult = splSetCalc.BuildSourceSplineVectors( numTerms, logFlag: false );
 					splSetCalc.FillOutputMatrix( rzOutput.Matrix, rzSource.Matrix, matResult );
 
 					Double RsquaredPhase = 0;

@@ -5,6 +5,7 @@ using System.Linq;
 using CalroVex.AresLink;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.AresLink.Toc09Def;
+using Toc09 = CalroVex.AresLink.Toc09Def.TocDef;
 
 using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.CommonComponents.Variables;

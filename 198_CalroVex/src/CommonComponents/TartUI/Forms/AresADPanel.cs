@@ -14,5 +14,8 @@ namespace CalroVex.CommonComponents.TartUI.Forms
     /// <summary>
     /// None is the zero value, meaning no panel mode is set.
     /// </summary>
-    public enum ADPanelMode { None, Torque, Force, Disp}
+    public enum ADPanelMode { None, Torque, Force, Disp,
+ Ares = 4,
+ DMA = 5,
+ RSA = 6,}
 }

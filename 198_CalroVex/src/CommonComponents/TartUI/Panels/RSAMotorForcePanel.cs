@@ -12,6 +12,7 @@ using CalroVex.CommonComponents.TartUI;
 using CalroVex.CommonComponents.TartUI.Calibration;
 using CalroVex.CommonComponents.TartUI.Panels;
 using CalroVex.ISLCode;
+using CalroVex.ISLCode.BaseOp;
 using System.Diagnostics.CodeAnalysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG2.DMACommand;

@@ -7,6 +7,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
     {
         None = 0,
         Pass = 1,
-        Fail = 2
+        Fail = 2,
+        NotTested = 3,
     }
 }

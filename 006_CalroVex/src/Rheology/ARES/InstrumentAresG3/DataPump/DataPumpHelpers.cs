@@ -5,6 +5,7 @@ using R=CalroVex.Rheology.ARES.InstrumentAresG3.Properties.Resources;
 using D=CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using OrthogonalOscType = CalroVex.CommonComponents.InstrumentAresG3.OrthogonalOscType;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 {

@@ -13,6 +13,7 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 using DataStreamManager = CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
+using RampType = CalroVex.ISLCode.RampType;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 {

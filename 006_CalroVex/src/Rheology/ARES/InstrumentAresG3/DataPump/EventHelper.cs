@@ -85,7 +85,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 // For all other ids the database supplies both the text and the id, so the
                 // returned id can differ from the one read from the payload.
                 int eventIdOut = 0;
-                string eventStringShort = tart.GetEventString(payload, ref eventIdOut);
+                string eventStringShort = tart.GetEventString(payload, out eventIdOut);
                 return (eventStringShort, eventIdOut);
             }
         }

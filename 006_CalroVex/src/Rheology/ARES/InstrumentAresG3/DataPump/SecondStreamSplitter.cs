@@ -10,6 +10,8 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using static CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.StepRampType;
 using static CalroVex.CommonComponents.ResultsHandler.ResultsFile;
+using TartSweepControlType = CalroVex.CommonComponents.InstrumentAresG3.TartSweepControlType;
+using UserLevel = CalroVex.Utils.UserLevels;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 {

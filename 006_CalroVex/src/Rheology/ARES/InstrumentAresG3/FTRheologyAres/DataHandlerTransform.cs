@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Rheology.Common.RheologyGeneral.FTRheology;
 using CalroVex.Utils;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
 {

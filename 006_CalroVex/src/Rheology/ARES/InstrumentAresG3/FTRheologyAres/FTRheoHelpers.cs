@@ -287,7 +287,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
             // linear throws.
             if (step.ProcedureType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType.STD)
             {
-                StepRampType stepRampType = step.RampType;
+                StepRampType stepRampType = (StepRampType)step.RampType;
 
                 if (stepRampType == StepRampType.Logarithmic)  // was STDLOG
                     return false;

@@ -19,6 +19,7 @@ using CalroVex.Rheology.Common.RheologyGeneral.FTRheology;
 
 using CalroVex.Rheology.ARES.InstrumentAresG3.DataPump;
 using CalroVex.Utils;
+using RampType = CalroVex.ISLCode.RampType;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
 {

@@ -11,6 +11,8 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAres;
+using OscillationStepType = CalroVex.CommonComponents.InstrumentAresG3.OscillationStepType;
+using TransientStepType = CalroVex.CommonComponents.InstrumentAresG3.TransientStepType;
 
 namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
 {

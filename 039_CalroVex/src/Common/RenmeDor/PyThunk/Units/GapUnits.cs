@@ -22,7 +22,13 @@ namespace CalroVex.Common.RenmeDor.PyThunk.Units
 	{
                 RadPerSec,
                 ReciprocalSec,
-                RevPerSec
+                RevPerSec,
+                RPM,
+                HzUnits,
+                percent_shear_rate = 5,
+                rev_s = 6,
+                Hz = 7,
+                RadPerM = 8,
 	}
 
 	/// <summary>
@@ -36,7 +42,13 @@ namespace CalroVex.Common.RenmeDor.PyThunk.Units
         MicroNM,
         DynCm,
         GmCm,
-        NM
+        NM,
+        DYNE_CM2 = DynCm2,
+        MOHM = 7,
+        NM_M2 = 8,
+        OHM = 9,
+        PA = Pa,
+        UOHM = 11,
 	}
 
 	/// <summary>
@@ -48,7 +60,20 @@ namespace CalroVex.Common.RenmeDor.PyThunk.Units
         Percent,
         MM,
         Microns,
-        Rad
+        Rad,
+        Meters,
+        Degrees,
+        Unitless,
+        Radians,
+        degrees = 9,
+        microns = 10,
+        millimeters = 11,
+        percent_strain = 12,
+        radians = 13,
+        CM = 14,
+        DEGREE = Degrees,
+        METER = Meters,
+        RAD = Rad,
 	}
 
     /// <summary>
@@ -98,8 +123,8 @@ namespace CalroVex.Common.RenmeDor.PyThunk.Units
         /// <summary>
         /// strain percent mm microns dyne cgs units
         /// </summary>
-        cgs
-
+        cgs,
+        PA = 2,
 	}
 	/// <summary>
 	/// Only the dimensionless strain units, a subset of DisplacementUnits.
@@ -128,7 +153,9 @@ namespace CalroVex.Common.RenmeDor.PyThunk.Units
 	public enum TimeUnits
 	{
         Sec,
-        Min
+        Min,
+        minutes = 2,
+        seconds = 3,
 	}
 
 	/// <summary>
@@ -139,6 +166,9 @@ namespace CalroVex.Common.RenmeDor.PyThunk.Units
         MicroNM,
         DynCm,
         GmCm,
-        NM
+        NM,
+        DYNE_CM = DynCm,
+        MOHM = 5,
+        UOHM = 6,
 	}
 }

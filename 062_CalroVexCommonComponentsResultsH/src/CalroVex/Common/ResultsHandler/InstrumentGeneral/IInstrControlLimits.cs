@@ -71,6 +71,18 @@ namespace CalroVex.Common.ResultsHandler.InstrumentGeneral
         /// if constains the set {0...+number} uint only
         /// </summary>
         ZeroOrPositive,
+        Force = 16,
+        IsoTemp = 17,
+        MaxDistDown = 18,
+        Radians = 19,
+        RadiansVelocity = 20,
+        GapDist = 21,
+        GapForceC = 22,
+        MotorPosRel = 23,
+        MotorVelo = 24,
+        NormalForce = 25,
+        Strain = 26,
+        StrainRate = 27,
     };
 
     /// <summary>

@@ -109,12 +109,12 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetMethods
             catch (DirectoryNotFoundException dirEx)
             {
                 _dcrLogger.Error(() => $"Directory not found in {nameof(ActionAsync)}: {dirEx}");
-                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.GetMethods.ToString(), ErrorCodes.DirectoryAccessError, null, innerExceptionInfo: dirEx);
+                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.GetMethods.ToString(), ErrorCodes.DirectoryAccessError, null, exception: dirEx);
             }
             catch (Exception ex)
             {
                 _dcrLogger.Error(() => $"Unexpected exception in {nameof(ActionAsync)}: {ex}");
-                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.GetMethods.ToString(), ErrorCodes.UnExpectedException, null, innerExceptionInfo: ex);
+                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.GetMethods.ToString(), ErrorCodes.UnExpectedException, null, exception: ex);
             }
             finally
             {

@@ -76,7 +76,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetOperators
         {
             // This request carries no body, so the buffer is ignored and no arguments are
             // produced.
-            return new DeserializeRequestArgumentResponse(null);
+            return new DeserializeRequestArgumentResponse((ICommandArguments)null);
         }
     }
 }

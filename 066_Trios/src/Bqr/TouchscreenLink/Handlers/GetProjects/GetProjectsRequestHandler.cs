@@ -98,7 +98,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetProjects
         {
             // This request carries no arguments, so the buffer is ignored and a default argument
             // object is returned.
-            return new DeserializeRequestArgumentResponse(default);
+            return new DeserializeRequestArgumentResponse(default(ICommandArguments));
         }
 
         #endregion

@@ -171,7 +171,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations
             TouchscreenLinkNotificationHandler.NotifyDebug($"Total calibration required for geometry: {geometryCalibration?.Count}");
             // The status is always marked Complete, because the whole calculation has finished by
             // the time this line runs.
-            return (true, new GeometryCalibrationStatus(default, CalibrationStatus.Complete, geometryCalibration), default);
+            return (true, new GeometryCalibrationStatus(default, CalibrationStatus.Completed, geometryCalibration), default);
         }
 
         #endregion

@@ -113,7 +113,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRheoGuideDtoBundle
                             }).Where(x => x != null));
                         _dcrLogger.Info(() => $"{methodDtoBoundles.Count} methods found and sending to touchscreen in {nameof(ActionAsync)}");
                         // The count reported is after dropped methods are removed.
-                        _ = TouchscreenLinkNotificationHandler.NotifyInformation($"{methodDtoBoundles.Count} Methods sending to touchscreen.");
+                        TouchscreenLinkNotificationHandler.NotifyInformation($"{methodDtoBoundles.Count} Methods sending to touchscreen.");
                     }
                     else
                     {

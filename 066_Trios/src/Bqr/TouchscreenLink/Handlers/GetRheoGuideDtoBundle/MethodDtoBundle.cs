@@ -33,13 +33,13 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRheoGuideDtoBundle
             // four clean screens map in order to arm Z clean, sample cleaning, top onto bottom and
             // top sample.
             var workFlow = methodModel.Workflow;
-            LoadScreen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Loading);
-            TrimScreen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Trimming);
-            VerifyScreen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Verify);
-            Clean1Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Post_Measure_Arm_Z_Clean);
-            Clean2Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Post_Measure_Sample_Cleaning);
-            Clean3Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Clean_Top_Onto_Bottom);
-            Clean4Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Clean_Top_Sample);
+            LoadScreen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.LoadSample);
+            TrimScreen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.TrimSample);
+            VerifyScreen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.VerifyLoad);
+            Clean1Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Clean1);
+            Clean2Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Clean2);
+            Clean3Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Clean3);
+            Clean4Screen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Clean4);
             ReinstallScreen = WorkflowScreenHelper.GetWorkflowScreenDtoFromWorkflow(workFlow, WorkflowScreen.Reinstall);        
         }
 

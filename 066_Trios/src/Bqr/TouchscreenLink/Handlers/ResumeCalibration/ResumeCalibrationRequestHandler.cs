@@ -129,17 +129,17 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.ResumeCalibration
             catch (System.IO.DirectoryNotFoundException dirEx)
             {
                 _dcrLogger.Error(() => $"Directory not found in {nameof(ActionAsync)}: {dirEx}");
-                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.DirectoryAccessError, ex: dirEx);
+                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.DirectoryAccessError, exception: dirEx);
             }
             catch (System.IO.FileNotFoundException fileEx)
             {
                 _dcrLogger.Error(() => $"File not found in {nameof(ActionAsync)}: {fileEx}");
-                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.FileNotFound, ex: fileEx);
+                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.FileNotFound, exception: fileEx);
             }
             catch (Exception ex)
             {
                 _dcrLogger.Error(() => $"Unexpected exception in {nameof(ActionAsync)}: {ex}");
-                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.UnExpectedException, ex: ex);
+                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.UnExpectedException, exception: ex);
             }
 
             // The calibration task is created here but waits on resumeCalibrationTrigger, so it
@@ -166,7 +166,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.ResumeCalibration
             catch (Exception ex)
             {
                 _dcrLogger.Error(() => $"Unexpected exception in {nameof(ActionAsync)}: {ex}");
-                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.UnExpectedException, ex: ex);
+                return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.Unknown.ToString(), ErrorCodes.UnExpectedException, exception: ex);
             }
             
             // Released only after the channel write succeeds. If the write throws, the trigger is
@@ -202,7 +202,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.ResumeCalibration
                 catch (Exception ex)
                 {
                     _dcrLogger.Error(() => $"Unexpected exception in {nameof(ResumeCalibrationsAsync)}: {ex}");
-                    TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.UnExpectedException, ex: ex);
+                    TouchscreenLinkNotificationHandler.NotifyError(ErrorCodes.UnExpectedException, exception: ex);
 
                     // A calibration that throws after the response was sent is reported to the
                     // touchscreen as NoValidCalibration for the same method and geometry.
@@ -242,7 +242,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.ResumeCalibration
 
             // A failure without details is still reported, as an unexpected exception.
             errorCodeDetails = errorCodeDetails ?? ErrorCodes.UnExpectedException;
-            TouchscreenLinkNotificationHandler.NotifyError(errorCodeDetails, callerName: "ResumeRequiredGeometryCalibration");
+            TouchscreenLinkNotificationHandler.NotifyError(errorCodeDetails, commandName: "ResumeRequiredGeometryCalibration");
             _dcrLogger.Error(() => $"Calibration failed in {nameof(ResumeRequiredGeometryCalibrationAsync)}, errorCodeDetails: {errorCodeDetails}");
 
             return null;

@@ -21,7 +21,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.SampleWorkflowScreenInformation
         /// Binds the ReinstallGeometry screen, so this class differs from its siblings only in
         /// which screen it asks for.
         /// </summary>
-        public GetReinstallGeometryWorkflowScreenRequestHandler(IWorkflowScreenProvider workflowScreenProvider, int timeoutMs) : this(new WorkflowScreenRequestHandler(workflowScreenProvider, WorkflowScreen.ReinstallGeometry, timeoutMs))
+        public GetReinstallGeometryWorkflowScreenRequestHandler(IWorkflowScreenProvider workflowScreenProvider, int timeoutMs) : this(new WorkflowScreenRequestHandler(workflowScreenProvider, WorkflowScreen.Reinstall, timeoutMs))
         {
         }
 

@@ -135,7 +135,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartCalibration
                 var geometryCalibration = _bqrGeometryCalibrationWrapper.GetRequiredGeometryCalibrations(instrument, schedule);
                 // Carries the method id and the required calibrations; the error notification in
                 // StartCalibrationsAsync reuses the same id and list.
-                requiredGeometryCalibrations = new GeometryCalibrationStatus(methodId, CalibrationStatus.Started, geometryCalibration);
+                requiredGeometryCalibrations = new GeometryCalibrationStatus(methodId, CalibrationStatus.Processing, geometryCalibration);
             } 
             catch (DirectoryNotFoundException dirEx)
             {
@@ -242,7 +242,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartCalibration
                 // The touchscreen is told explicitly that the run ended in Error, with the same
                 // method id and calibration list it was started with. CancellationToken.None keeps
                 // the notification from being skipped.
-                await _touchscreenLink.NotifyCalibrationStatusChangedAsync(new GeometryCalibrationStatus(requiredGeometryCalibrations.MethodId, CalibrationStatus.Error, requiredGeometryCalibrations.GeometryCalibration), timeoutMs, CancellationToken.None).ConfigureAwait(false);
+                await _touchscreenLink.NotifyCalibrationStatusChangedAsync(new GeometryCalibrationStatus(requiredGeometryCalibrations.MethodId, CalibrationStatus.Errored, requiredGeometryCalibrations.GeometryCalibration), timeoutMs, CancellationToken.None).ConfigureAwait(false);
                 result = null;
             }
             finally

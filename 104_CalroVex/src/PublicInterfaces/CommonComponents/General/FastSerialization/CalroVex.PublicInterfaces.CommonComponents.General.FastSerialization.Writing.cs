@@ -209,7 +209,10 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		Mils3_4Flag = Both,
 		min_max = Both,
 		FastUpgradeFormat = Csv,
-		legacy_format_only = LegacyFormat
+		legacy_format_only = LegacyFormat,
+		EAVDataSet = Csv,
+		Performance = 128,
+		Diagnostic = 256,
 	}
 
 	/// <summary>

@@ -62,8 +62,8 @@ namespace CalroVex.Rheology.ARES.AresLink.AresLogControlsG3
             long nPts = End;
             Stopwatch watch = Stopwatch.StartNew();
             long iCount = (localSourceFileName == null) ?
-                TartDB.GetFlatDataRange(Channel, Start, ref nPts, ref settlingflag, ref flag, ref time, ref zone, datablock, ref datacount, dataDef) :
-                TartDB.GetFlatDataRangeLocal(localSourceFileName, Channel, Start, ref nPts, ref settlingflag, ref flag, ref time, ref zone, datablock, ref datacount, dataDef);
+                TartDB.GetFlatDataRange(Channel, Start, ref nPts, out settlingflag, out flag, out time, out zone, datablock, out datacount, dataDef) :
+                TartDB.GetFlatDataRangeLocal(localSourceFileName, Channel, Start, ref nPts, out settlingflag, out flag, out time, out zone, datablock, out datacount, dataDef);
             // Header layout: version, name, flags, row count, column count, then one name line and
             // one unit line per column.
             using (StreamWriter w = new StreamWriter(filename))

@@ -110,7 +110,17 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
       /// <summary>
       /// ProcedureGapEnd
       /// </summary>
-      ProcedureGapEnd = 20
+      ProcedureGapEnd = 20,
+      AngularFrequency = 21,
+      FrequencyOffset = 22,
+      StrainPct = 23,
+      StrainOffset = 24,
+      AmplitudeStrainPct = 25,
+      DynamicStrainPct = 26,
+      StressOffset = 27,
+      DynamicStress = 28,
+      StaticStress = 29,
+      CreepStress = 30,
 
    }
 

@@ -35,6 +35,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
             TestAttachment,
             OriginalFile = 3,
             TemperaryMpgFile = 4,
+            Attachment = 5,
+            External = 6,
         }
 
         private bool NameIncludesNumber

@@ -14,5 +14,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		///	Full condition not yet set.
 		/// </summary>
 		NotReady,
+		NotInstalled = 2,
 	}
 }

@@ -229,7 +229,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Raman
         public string Name { get { return Resources.RamanAccessoryName; } }
         public string SerialNumber { get { return String.Empty; } }
         public ArAccessoryState Status { get { return ConnectionType == RamanAccessoryConnectionType.NotConnected ? ArAccessoryState.Disabled : ArAccessoryState.Enabled; } }
-        public string StatusText { get { return ARVariableConstants.AccessoryState.FormatValue((int)Status); } }
+        public string StatusText { get { return ArAccessories.FormatValue(ARVariableConstants.AccessoryState, (int)Status); } }
         public ArAccessoryType AccessoryType { get { return ArAccessoryType.Raman; } }
         public bool Enabled { get { return ArAccessoryState.Enabled == Status; } }
         public ReadOnlyCollection<Guid> LimitsIds { get { return new ReadOnlyCollection<Guid>(new List<Guid>()); } }
@@ -314,7 +314,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Raman
         {
             // The accessory is needed only by an ambient conditioning step of the Raman ramp type,
             // and such a step may not be repeated.
-            return (procedureType == ProcedureType.AMBIENT && rampType == ConditioningStep.Raman);
+            return (procedureType == ProcedureType.AMBIENT && rampType == (int)CalroVex.CommonComponents.InstrumentAR.Conditioning.RampTypeId.Raman);
         }
 
         public void StoreOptions(ScalarBucket scalarBucket)

@@ -1,5 +1,6 @@
 using System;
 using CalroVex.MercuryDeviceSupport;
+using static CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands.ArMercuryCommsSubCommandId;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 {

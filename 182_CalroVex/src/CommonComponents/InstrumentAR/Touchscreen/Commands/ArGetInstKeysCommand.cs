@@ -1,4 +1,5 @@
 using CalroVex.MercuryDeviceSupport;
+using static CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands.ArMercuryCommsSubCommandId;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 {

@@ -22,6 +22,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
             LoaderReady = 5,
         }
 
+        /// <summary>
+        /// Kind of upgrade a start-upgrade request announces (values of our own choosing).
+        /// </summary>
+        public enum UpgradeType
+        {
+            MercuryUpgrade = 0,
+        }
+
         #region Public Properties
         public int FileId { get; private set; }
         public AckStatusCode StatusCode { get; private set; }

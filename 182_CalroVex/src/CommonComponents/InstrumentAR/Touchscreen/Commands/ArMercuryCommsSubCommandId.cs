@@ -12,6 +12,18 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public static class ArMercuryCommsSubCommandId
     {
         /// <summary>
+        /// Action command group; OR it with a sub-command id below (ids 312 onwards are of our own choosing).
+        /// </summary>
+        public const UInt32 CMD_ACT = 0x08010000;
+        public const UInt32 CMD_INSTRUMENT_KEYS = 312;
+        public const UInt32 CMD_INSTRUMENT_VALUE_SET_BY_SENDER = 313;
+        public const UInt32 CMD_BLOCKLY_INPUT_BUTTON_PAIR = 314;
+        public const UInt32 CMD_BLOCKLY_INPUT_SAMPLE_INFO = 315;
+        public const UInt32 CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED = 316;
+        public const UInt32 CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION = 317;
+        public const UInt32 CMD_PASSTHRU_TRIOS_CONTRL_CMD = 318;
+
+        /// <summary>
         /// This sub-command tells the touchscreen to shows the warning dialog (option: TriosWarningSetting.DISPLAY_WARNING or TriosWarningSetting.DISABLE_WARNING)
         /// </summary>
         public const UInt32 ArSetWarningDisplayCommand = 134283565;
@@ -348,6 +360,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// <summary>
         /// This enumeration has only one member, with value 0.
         /// </summary>
-        PurgeGas = 0
+        PurgeGas = 0,
+        TempPurgeGasOnlyMode = 1,
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using System.Text;
+using static CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands.ArMercuryCommsSubCommandId;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 {

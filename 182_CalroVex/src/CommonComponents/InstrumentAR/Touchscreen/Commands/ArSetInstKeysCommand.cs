@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Utils;
+using static CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands.ArMercuryCommsSubCommandId;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 {

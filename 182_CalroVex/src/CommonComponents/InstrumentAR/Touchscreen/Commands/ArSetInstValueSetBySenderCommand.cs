@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using CalroVex.MercuryDeviceSupport;
+using static CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands.ArMercuryCommsSubCommandId;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 {

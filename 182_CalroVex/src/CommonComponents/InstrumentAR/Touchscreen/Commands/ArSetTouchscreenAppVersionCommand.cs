@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using CalroVex.MercuryDeviceSupport;
+using static CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands.ArMercuryCommsSubCommandId;
 
 namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 {

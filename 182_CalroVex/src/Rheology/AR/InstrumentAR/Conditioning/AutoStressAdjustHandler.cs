@@ -66,7 +66,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Conditioning
         public bool TorqueAdjusted { get; set; }
 
         public ProcedureType ProcedureType => ProcedureType.LimitGroup;
-        public int RampType => (int)ARRampType.NoControl;
+        public int RampType => (int)ArRampType.NoControl;
         public int AccessoryType => (int)ArAccessoryType.None;
         public bool Enabled { get; set; }
         #endregion

@@ -20,7 +20,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Conditioning
     internal class AxialForceTrailItem : IRunTrailItem, INormalForceControlParameters
     {
         public ProcedureType ProcedureType => ProcedureType.LimitGroup;
-        public int RampType => (int)ARRampType.NoControl;
+        public int RampType => (int)ArRampType.NoControl;
         public int AccessoryType => (int)ArAccessoryType.GapControl;
         public bool Enabled { get; set; }
 

@@ -38,7 +38,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
 
         public override ProcedureType ProcedureType => ProcedureType.DielectricFrequencySweep;
 
-        public override int RampType => (int)Frequency.Logarithmic;
+        public override int RampType => (int)DielectricRampType.FrequencySweep;
 
         protected override Guid TerminationVariablesId => ARScalarIds.ARProcedureDielectricFlowTerminationVariables;
 

@@ -385,9 +385,9 @@ public static class OWChReplicatePythonAnalysis
         var encoderSubComplex = encoderSub.Select(x => new Complex(x, 0)).ToArray();
         var torqueSubComplex = torqueSub.Select(x => new Complex(x, 0)).ToArray();
         var velocitySubComplex = velocitySub.Select(x => new Complex(x, 0)).ToArray();
-        FFTBluestein.Transform(torqueSubComplex, false);
-        FFTBluestein.Transform(encoderSubComplex, false);
-        FFTBluestein.Transform(velocitySubComplex, false);
+        MathNet.Numerics.IntegralTransforms.Fourier.Forward(torqueSubComplex, MathNet.Numerics.IntegralTransforms.FourierOptions.NoScaling);
+        MathNet.Numerics.IntegralTransforms.Fourier.Forward(encoderSubComplex, MathNet.Numerics.IntegralTransforms.FourierOptions.NoScaling);
+        MathNet.Numerics.IntegralTransforms.Fourier.Forward(velocitySubComplex, MathNet.Numerics.IntegralTransforms.FourierOptions.NoScaling);
 
         var freq = FrequencyScale(pointCount, deltaT);
 

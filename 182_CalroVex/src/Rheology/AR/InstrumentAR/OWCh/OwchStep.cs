@@ -348,7 +348,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             // Control-frequency points go to a cloned results file, so they never appear in the
             // experiment. CalcControlValues and the GetControl* accessors read that clone.
             var zone = _resultsAtControlFrequency.InsertZone(0, ProcedureType.ControlledOscillationStep,
-                1, ResultsFile.AddDefaultVariables.OscillatorySweep, FromExperiment.No, false, false, false, false);
+                1, global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.OscillatorySweep, FromExperiment.No, false, false, false, false);
             zone.ScalarPool.MainBucket[RheologyScalarIds.ProcedureOwchCorrelationVariable].SetValue(_useStrainRate);
 
             _controlMatrix = zone.Matrix;
@@ -760,7 +760,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
 
             // The raw file is deleted only above Module user level. A failed delete only raises a
             // warning.
-            if (MainApp.App.UserLevel > UserLevel.Module)
+            if (MainApp.App.UserLevel > UserLevels.Module)
             {
                 try
                 {
@@ -780,7 +780,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                 AddResults(
                     GetUniqueZoneName(Name, zoneStartTime, rawTemperature),
                     ProcedureType.StandardAnalysis,
-                    DataRampType, ResultsFile.AddDefaultVariables.OscillatorySweep, true, false);
+                    DataRampType, global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.OscillatorySweep, true, false);
                 ResultsMatrix rawMatrix = LastResults;
                 rawMatrix.Zone.ScalarPool.MainBucket[ScalarIds.RunTimeAtStart].SetValue(runTimeAtStart);
                 int timeID = rawMatrix.GetVariableIndex(VariableConstants.ZoneTimeSeconds);
@@ -825,7 +825,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                 AddResults(
                     GetUniqueZoneName("Correlated", zoneStartTime, rawTemperature),
                     ProcedureType.ControlledOscillationStep,
-                    1, ResultsFile.AddDefaultVariables.OscillatorySweep, true, false);
+                    1, global::CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.OscillatorySweep, true, false);
                 ResultsMatrix correlatedMatrix = LastResults;
                 correlatedMatrix.Zone.ScalarPool.MainBucket[ScalarIds.RunTimeAtStart].SetValue(runTimeAtStart);
                 correlatedMatrix.Zone.ScalarPool.MainBucket[

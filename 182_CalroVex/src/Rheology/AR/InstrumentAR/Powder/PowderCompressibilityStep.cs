@@ -59,7 +59,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Powder
 
         public override ProcedureType ProcedureType => ProcedureType.PowderCompressibilityStep;
 
-        public override int RampType => (int)ArRampTypes.PowderCompressibilityStep;
+        public override int RampType => (int)ArRampType.PowderCompressibilityStep;
         public override Guid[] RealTimeVariables => CompressibilityRealTimeVariables;
 
         public bool InheritNormalStress => GetBoolParameter(ARScalarIds.ARProcedurePowderCompressibilityInheritNornalStress);
@@ -182,7 +182,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Powder
                 }
                 catch (Exception ex)
                 {
-                    MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.ERROR, 10126, "", ex, false);
+                    MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.ERROR, 10126, "", ex, false);
                 }
                 finally
                 {
@@ -388,7 +388,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Powder
             }
             catch (Exception ex)
             {
-                MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.ERROR, 35213,
+                MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.ERROR, 35213,
                                         Resources.PTDataReadFailed, ex, false);
                 _dataReadFailReason = new ActualCommsError(ArCommsErrorCode.ExplicitDataReadFailed,
                                         Resources.PTDataReadFailed, "");

@@ -32,7 +32,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Powder
         #endregion
         #region IProcedureStep Implementation
 
-        public override int RampType => (int)ArRampTypes.PowderFlowStep;
+        public override int RampType => (int)ArRampType.PowderFlowStep;
 
         #endregion
 

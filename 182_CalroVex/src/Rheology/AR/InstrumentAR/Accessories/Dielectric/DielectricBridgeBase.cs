@@ -384,9 +384,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
             // Only these step kinds need the bridge: frequency or dielectric oscillation ramps,
             // dielectric conditioning, and any transient oscillation.
             return (
-                (procedureType == ProcedureType.Oscillation && rampType == (int)OscillationStepData.Frequency) ||  // ProcedureType.Oscillation + OscillationRampType.Frequency
-                (procedureType == ProcedureType.Oscillation && rampType == (int)OscillationStepData.Dielectric) ||  // ProcedureType.Oscillation + OscillationRampType.Dielectric
-                (procedureType == ProcedureType.ConditioningStep && rampType == (int)ConditionTypes.ConditioningDielectric) || // ConditioningStep + ConditionTypes.ConditioningDielectric
+                (procedureType == ProcedureType.Oscillation && rampType == (int)OscillationRampType.Frequency) ||  // ProcedureType.Oscillation + OscillationRampType.Frequency
+                (procedureType == ProcedureType.Oscillation && rampType == (int)OscillationRampType.Dielectric) ||  // ProcedureType.Oscillation + OscillationRampType.Dielectric
+                (procedureType == ProcedureType.ConditioningStep && rampType == (int)ControlRampType.Dielectric) || // ConditioningStep + ControlRampType.Dielectric
                 procedureType == ProcedureType.TransientOscillation
                 );
         }
@@ -428,7 +428,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
                 bool LcrMeterControl = (Meter != null);
 
                 // In this case, we need to check conditioning so I case the condition type is dielectric:
-                if (procedureType == ProcedureType.ConditioningStep && rampType == (int)ConditionTypes.ConditioningDielectric)
+                if (procedureType == ProcedureType.ConditioningStep && rampType == (int)ControlRampType.Dielectric)
                 {
                     ConditioningDielectricStep dielectricStep = new ConditioningDielectricStep(step);
                     // A dielectric conditioning step with the dielectric part switched off runs

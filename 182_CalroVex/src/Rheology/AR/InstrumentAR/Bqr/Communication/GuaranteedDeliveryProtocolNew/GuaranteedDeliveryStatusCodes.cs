@@ -22,6 +22,10 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
         Timeout,
         SendWhenExpectingAcknowledge,
         InvalidBlockIndex,
-        Cancelled
+        Cancelled,
+        PingHandlerCrash,
+        OperationTimedOut,
+        UnsupportedOperation,
+        UnexpectedException
     }
 }

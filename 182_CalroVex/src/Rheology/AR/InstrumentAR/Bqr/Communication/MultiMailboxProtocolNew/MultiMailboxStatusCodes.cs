@@ -23,6 +23,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
         SendWhenExpectingAcknowledge,
         NullReference,
         Cancelled,
-        InvalidSendOnlyMode
+        InvalidSendOnlyMode,
+        UnhandledException,
+        MALFORMED_PACKET
     }
 }

@@ -29,5 +29,6 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MailboxProtocol.Er
         ResponseMessagePayloadSizeMismatch,
         Exception,
         Timeout,
+        MailboxS4DSessionRestarted,
     }
 }

@@ -26,7 +26,11 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Cl
         GetClean3Workflow = 18,
         GetClean4Workflow = 19,
         GetReinstallGeometryWorkflow = 20,
-        GetRheoGuideDtoBundle = 21
+        GetRheoGuideDtoBundle = 21,
+        Unknown = 0,
+        GetMethodWorkflowInformation = MethodWorkflowInformation,
+        GetOperatorsOnPc = GetOperators,
+        PauseCalibrationRequest = PauseCalibration
     }
 
     /// <summary>

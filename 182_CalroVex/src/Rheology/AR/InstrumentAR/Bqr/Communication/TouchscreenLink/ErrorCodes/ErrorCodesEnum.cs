@@ -40,6 +40,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Er
         NoAnalysisRecordFound = 32,
         MethodRunNotCompleted = 33,
         CommsError = 34,
-        DocumentValidationFailed = 35
+        DocumentValidationFailed = 35,
+        ZeroGapCalibrationFailed = ZeroGapCalibrationError
     }
 }

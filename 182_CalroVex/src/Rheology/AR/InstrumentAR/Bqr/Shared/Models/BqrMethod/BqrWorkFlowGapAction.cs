@@ -11,6 +11,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod
     {
         None = 0,
         ApplyGeometryFileValue = 1,
-        ApplyWorkflowScreenValue = 2
+        ApplyWorkflowScreenValue = 2,
+        Zero = 3,
+        Max = 4,
+        Gap = 5,
+        Home = 6,
+        Expand = 7,
+        Derived = 8,
+        Absolute = 9
     }
 }

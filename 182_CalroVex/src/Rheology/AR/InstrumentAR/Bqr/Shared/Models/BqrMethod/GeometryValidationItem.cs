@@ -16,6 +16,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod
         Material = 4,
         SurfaceFinish = 5,
         InstallSolventTrap = 6,
-        RequireDisposable = 7
+        RequireDisposable = 7,
+        GapValue = 8,
+        InstrumentGap = 9,
+        IsNST = 10
     }
 }

@@ -57,6 +57,30 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod
         /// The value of reinstall geometry workflow
         /// </summary>
         [EnumMember(Value = "Reinstall")]
-        Reinstall = 7
+        Reinstall = 7,
+
+        [EnumMember(Value = "BeforeZero")]
+        BeforeZero = 8,
+
+        [EnumMember(Value = "AtZeroPrepare")]
+        AtZeroPrepare = 9,
+
+        [EnumMember(Value = "SampleMethodGap")]
+        SampleMethodGap = 10,
+
+        [EnumMember(Value = "UnlockSample")]
+        UnlockSample = 11,
+
+        [EnumMember(Value = "AtHome")]
+        AtHome = 12,
+
+        [EnumMember(Value = "CleanAfterSampleRun")]
+        CleanAfterSampleRun = 13,
+
+        [EnumMember(Value = "CleanAfterSampleFailure")]
+        CleanAfterSampleFailure = 14,
+
+        [EnumMember(Value = "Finish")]
+        Finish = 15
     }
 }

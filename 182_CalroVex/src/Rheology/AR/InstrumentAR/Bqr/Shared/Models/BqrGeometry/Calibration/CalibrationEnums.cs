@@ -13,7 +13,10 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibr
         Processing = 1,
         Completed = 2,
         Errored = 3,
-        Paused = 4
+        Paused = 4,
+        Skipped = 5,
+        Unknown = 6,
+        NoValidCalibration = 7
     }
 
     [JsonConverter(typeof(StringEnumConverter))]
@@ -22,7 +25,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibr
         Inertia = 0,
         Friction = 1,
         RotationalMapping = 2,
-        ZeroGap = 3
+        ZeroGap = 3,
+        Temperature = 4
     }
 
     /// <summary>

@@ -14,6 +14,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod.MethodRe
         Fail = 1,
         Completed = 2,
         Canceled = 3,
-        Errored = 4
+        Errored = 4,
+        Eliminated = 5,
+        Invalid = 6
     }
 }
