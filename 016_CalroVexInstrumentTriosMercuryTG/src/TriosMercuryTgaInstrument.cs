@@ -957,6 +957,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           return (ICalibrationSummaryBase) new TgaMagnetCalData(this.TheMercuryInstrument as ITGAInstrument, this.TheTestService, analysisFile);
         case CalibrationTypes.TempCal:
           return (ICalibrationSummaryBase) new TgaCalData((IMercuryInstrument) (this.TheMercuryInstrument as ITGAInstrument), this.TheTestService, analysisFile, CalibrationTypes.TempCal);
+        case CalibrationTypes.TGADTA:
+          return (ICalibrationSummaryBase) new TgaCalData((IMercuryInstrument) (this.TheMercuryInstrument as ITGAInstrument), this.TheTestService, analysisFile, CalibrationTypes.TGADTA);
         default:
           return (ICalibrationSummaryBase) null;
       }

@@ -18,6 +18,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         Over = 7,
         Unknown = 8,
         FaultsDetected = 9,
+        // States of the SA balance (SA FEP node); values of our own choosing, numbered on.
+        StartupInProcess = 10,
+        ShutDownInProcess = 11,
+        ShutDown = 12,
+        Running = 13,
         Balanced = Stable,
     }
 }

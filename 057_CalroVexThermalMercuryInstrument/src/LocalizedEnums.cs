@@ -82,7 +82,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// Full gas names for display; OutsidePurge and UnSet have no case here and display as
         /// "Unknown", unlike the abbreviated form below.
         /// </summary>
-        public static string GasSourceTypeToUserString(MercurySourceTwoGasType value)
+        public static string GasSourceTypeToUserString(this MercurySourceTwoGasType value)
         {
             switch (value)
             {

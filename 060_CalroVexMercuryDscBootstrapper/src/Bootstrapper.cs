@@ -78,7 +78,7 @@ namespace CalroVex.MercuryDscBootstrapper
 		{
 			InitApp();
 
-			_theshell = Container.Resolve<MercuryCommonBootstrapper.ControlPanel>();
+			_theshell = Container.Resolve<MercuryCommonBootstrapper.Shell>();
 			return _theshell;
 		}
 

@@ -34,5 +34,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt
         SCSAMPLEMASSERROR,
         TempProgFCp,
         TempProgRcp,
+        IdPrimaryGasAFlowRate_percent,
+        IdSecondaryGasBFlowRate_percent,
     }
 }

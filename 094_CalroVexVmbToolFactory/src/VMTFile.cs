@@ -64,7 +64,7 @@ namespace CalroVex.Vmb.ToolFactory
             _formCntrlID = 0;
             parseInstrSepChars = new char[] { ' ', '=' };
 
-            procScalars = new ScalarPool( InstrumentGeneral.ScalarBucketIdsInstrument.Procedure );
+            procScalars = new ScalarPool( ScalarBucketIdsInstrument.Procedure );
 
             regScalars = new Dictionary<int, Guid>();
             regNames = new Dictionary<int, string>();
@@ -207,7 +207,7 @@ namespace CalroVex.Vmb.ToolFactory
             catch ( Exception e ) {
                 string text = "VMT file load failed: " + fileName;
                 CalroVex.Utils.MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure,
-                    vmtLoadFileBinaryNotify, text, e, notifyHdr: false );
+                    vmtLoadFileBinaryNotify, text, e, ensureControlVisible: false );
             }
             return null;
         }
@@ -665,7 +665,7 @@ namespace CalroVex.Vmb.ToolFactory
             } 
             catch ( Exception e ) {
                 MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure,
-                    vmtSaveFastNotify, "VMT SaveFast failed", e, notifyHdr: false );
+                    vmtSaveFastNotify, "VMT SaveFast failed", e, ensureControlVisible: false );
                 Valid = false;
             }
 
@@ -691,14 +691,14 @@ namespace CalroVex.Vmb.ToolFactory
                         } 
                         catch ( Exception e ) {
                             MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure,
-                                vmtFastDeserializeNotify, "VMT FastDeserialize failed", e, notifyHdr: false );
+                                vmtFastDeserializeNotify, "VMT FastDeserialize failed", e, ensureControlVisible: false );
                         }
                     }
                 }
             } 
             catch ( Exception e ) {
                 MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure,
-                    vmtLoadFastNotify, "VMT LoadFast failed", e, notifyHdr: false );
+                    vmtLoadFastNotify, "VMT LoadFast failed", e, ensureControlVisible: false );
                 return false;
             }
 

@@ -46,7 +46,7 @@ namespace CalroVex.ThermalGeneral {
                 resultsFile.RunDateTime = fInfo.ExperimentStartTime;
             }
 
-            if (fInfo.InstType != CalroVex.Common.DataExportSchema.InstrumentType.Unknown)
+            if (fInfo.InstType != CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.Unknown)
             {
                 resultsFile.InstrumentType = fInfo.InstType;
             }

@@ -38,7 +38,7 @@ namespace CalroVex.ThermalGeneral
             Guid flowId = VariableConstants.HeatFlow;
             // Temperature and HeatFlow remain the defaults when the channel is missing, has no
             // selection, has an out-of-range index, or has an unrecognised name.
-            if (rampTypeIn == (int)RampType.Cp || rampTypeIn == (int)RampType.Cp2)
+            if (rampTypeIn == (int)DataFileInfoConstants.RampType.Cp || rampTypeIn == (int)DataFileInfoConstants.RampType.Cp2)
             {
                 if (Matrix.Zone != null && ((IResultsZoneMain)Matrix.Zone).File is ResultsFileThermalNG)
                 {

@@ -29,6 +29,8 @@ namespace CalroVex.ThermalGeneral
         public enum RampType
         {
             ConstantRateOfChange = 1,
+            Cp = 2,
+            Cp2 = 3,
         }
     }
 }

@@ -724,7 +724,7 @@ namespace CalroVex.ThermalGeneral
 			writer.Close();
 		}
 
-		private string[] InsertProcedureFromXmlFile(string insertAtGuid, string SequenceGuid, string xmlFileName)
+		internal string[] InsertProcedureFromXmlFile(string insertAtGuid, string SequenceGuid, string xmlFileName)
 		{
 			if (!File.Exists(xmlFileName))
 			{

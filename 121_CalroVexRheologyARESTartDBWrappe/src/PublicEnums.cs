@@ -85,5 +85,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
     public enum ScriptIntScalar {
         iDMAJamEnabled = 81, iDMAJamZoneId, iDMAJamBits, iDMATestId
     }
+    // Ramp types of the A/D gain calibration zones (source and result); values of our own choosing.
+    public enum RampType { GainCalTqAv2 = 1, GainCalResult }
 
 }

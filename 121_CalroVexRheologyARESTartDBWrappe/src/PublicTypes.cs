@@ -24,4 +24,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
     public enum SFtpRtnCode { None, FileNotFound }
 
+    /// <summary>Log state read from LogStat; DataLog (7) is the state while data is being logged.</summary>
+    public enum TartLogStat { DataLog = 7 }
+
 }

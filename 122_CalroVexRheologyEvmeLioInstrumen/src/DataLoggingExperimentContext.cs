@@ -1,5 +1,6 @@
 using System.IO;
 using CalroVex.CommonComponents.ElectroForceData.Blocks;
+using CalroVex.CommonComponents.ElectroForceData.Data;
 using CalroVex.CommonComponents.ElectroForceData.Data.Readers;
 using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.ElectroForceData.Readers;

@@ -8,6 +8,8 @@ using CalroVex.CommonComponents.ElectroForceData.Data.Readers;
 using CalroVex.CommonComponents.ElectroForceData.Blocks;
 using CalroVex.CommonComponents.InstrumentElectroForce.ChannelVariables;
 using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.EvmeLio.ElectroForceData.Data;
 using CalroVex.Rheology.EvmeLio.InstrumentLS1.DataReduction;
@@ -91,7 +93,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                 var pvZone = _results.AddZone(ProcedureType.PeakValley, false, false, false, false);
                 pvZone.Name = "Peak-valley";
                 pvZone.ProcedureType = ProcedureType.PeakValley;
-                pvZone.RampType = (int)RampType.Undefined;
+                pvZone.RampType = (int)OscillationRampType.Undefined;
                 /* add channels to variable manager*/
                 var dataChannels = testSetup.Channels;
                 var moverNames = testSetup.Movers;
@@ -133,7 +135,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             using (var stm = pvFile.OpenWrite())
             {
                 var header = HeaderSerializer.Serialize(timedHeader);
-                var peakValleyScanInfo = ScanInfoSerializer.Serialize(newScanInfo, EsgBlockType.PeakValleyData);                
+                var peakValleyScanInfo = ScanInfoSerializer.Serialize(newScanInfo, EsgBlockType.PV_Points_Info);                
                 stm.Write(header, 0, header.Length);
                 stm.Write(peakValleyScanInfo, 0, peakValleyScanInfo.Length);
             }
@@ -315,14 +317,14 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             // Each block is a short type, a ushort byte length and then the payload: 8 bytes for
             // the timestamp block.
             ushort timeStampBytesTotal = sizeof(long); // just one long
-            writer.Write((short)DataBlockTypes.TimeStamp);
+            writer.Write((short)EsgBlockType.Time_Stamp);
             writer.Write(timeStampBytesTotal);
             writer.Write(timeStamp);
             
             // The payload is a 2-byte mover id followed by the 4-byte cycle count, 6 bytes in
             // total.
             ushort cycleCountStampBytesTotal = 4 + 2; // uint + short
-            writer.Write((short)DataBlockTypes.CycleCountStamp);
+            writer.Write((short)EsgBlockType.Count_Stamp);
             writer.Write(cycleCountStampBytesTotal);
             writer.Write(countMoverId);
             writer.Write(cycleCount);
@@ -330,7 +332,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             // The length is a ushort, so more than 16383 ints would wrap around; for example, 4
             // channels give 8 ints and 32 bytes.
             ushort channelDataBytesTotal = (ushort)(pvPairs.Length * sizeof(int));
-            writer.Write((short)DataBlockTypes.ChannelData);
+            writer.Write((short)EsgBlockType.PV_Dacq);
             writer.Write(channelDataBytesTotal);
             for (int dataPt = 0; dataPt < pvPairs.Length; dataPt++)
             {

@@ -787,7 +787,7 @@ public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSamp
             result.ReplaceAt(0, result[0].UpdateWith(
                 legacyUnits: "FileParameters"));
 
-            var translationService = Factory.Resolve<IAliasService>();
+            var translationService = (IAliasService)Factory.Resolve<IAliasService>();
 
             // Count is taken once; ReplaceAt keeps the length unchanged, so the bound stays valid.
             var count = result.Count;
@@ -852,7 +852,7 @@ public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSamp
         if (all ||
             !excludedSections.Contains(ResultsParameterSection.Procedure))
         {
-            LS1ProcedureParameterHelper.AddProcedureParameters(result, this.Procedure, isForReportInclusion: true);
+            LS1ProcedureParameterHelper.AddProcedureParameters(result, this.Procedure, forParameterViewOrTextExport: false);
         }
 
         return result.Count <= 0 ? null : result;
@@ -1605,7 +1605,7 @@ public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSamp
             var result = CalroVex.Utils.TAMessageBox.Show(
                 Properties.Resources.WarningBeforeZeroStressOrStrainAdjust,
                 Properties.Resources.Warning, buttonsToDisplay, 
-                () => CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<InstrumentElectroForce.IRheology_ElectroForce_InstrumentElectroForce_ModalDialogDefaultResultProvider>().CommonComponents_InstrumentElectroForce_PromptWarningBeforeZeroStressOrStrainAdjust(), 
+                () => CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<global::CalroVex.Rheology.EvmeLio.InstrumentElectroForce.IRheology_ElectroForce_InstrumentElectroForce_ModalDialogDefaultResultProvider>().CommonComponents_InstrumentElectroForce_PromptWarningBeforeZeroStressOrStrainAdjust(), 
                 MessageBoxIcon.Warning);
 
             if (result == DialogResult.Yes)

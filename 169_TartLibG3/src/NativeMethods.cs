@@ -256,6 +256,14 @@ namespace TartLibG3
         internal static extern int TdbParseData(TDB_CONTEXT_DEF* Tcx, long PointIndex, byte* Record, int Cnt, float* Data, double* PtTime, byte* Ident);
 
         /// <summary>
+        /// Formats the point at Point (DataCount values laid out as DataDef says) as one text line,
+        /// its fields joined by Separators; Line gets a newly allocated C string (freed by the caller
+        /// with free). Returns the start of the next point, or null when there is none.
+        /// </summary>
+        [DllImport(TartDll, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, BestFitMapping = false)]
+        internal static extern void* TdbParsePoint(TDB_CONTEXT_DEF* Tcx, void* Point, int DataCount, int* DataDef, string Separators, sbyte** Line);
+
+        /// <summary>
         /// Fills Hdr with zone iZone's header and copies up to MaxIds of its data ids to DataIds;
         /// returns 0 on success.
         /// </summary>

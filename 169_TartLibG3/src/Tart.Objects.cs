@@ -426,6 +426,23 @@ namespace TartLibG3
             return i;
         }
 
+        /// <summary>
+        /// Formats the point at point as one text line (fields joined by separators) into line and
+        /// returns the start of the next point, or null when there is none.
+        /// </summary>
+        public void* ParsePoint(void* point, int dataCount, int* dataDef, string separators, ref string line)
+        {
+            sbyte* s = null;
+            void* next = NativeMethods.TdbParsePoint(Tcx, point, dataCount, dataDef, separators, &s);
+            if (s != null)
+            {
+                line = new string(s);
+                NativeMethods.free(s);
+            }
+            GC.KeepAlive(this);
+            return next;
+        }
+
         #endregion
     }
 }

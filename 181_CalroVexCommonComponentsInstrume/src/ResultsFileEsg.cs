@@ -142,7 +142,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
         public void ImportFile()
         {
             // The zone must exist before ReadEsgData, which takes its matrix from this[0].
-            var resultsZone = AddZone<InstrumentZone>(ProcedureType.EsgTest);
+            var resultsZone = AddZone(ProcedureType.EsgTest);
             resultsZone.Name = "Results";
             resultsZone.RampType = (int) ParseEsgCaptureType();
             ReadEsgData();

@@ -299,9 +299,9 @@ namespace CalroVex.Asphalt
         {
             var results = document.Results;
 
-            if (results.Results.Count > 0 && results.Results[0].ScalarPool.ContainsScalar(ScalarIds.Temperature))
+            if (results.Count > 0 && results[0].ScalarPool.ContainsScalar(ScalarIds.Temperature))
             {
-                double temp = results.Results[0].ScalarPool[ScalarIds.Temperature].GetDouble();
+                double temp = results[0].ScalarPool[ScalarIds.Temperature].GetDouble();
                 scalars.SetString(
                 AsphaltScalarIds.AsphaltTestTemperatureValue,
                 AsphaltVariableSupport.Instance.FormatValueOnly(temp, ScalarIds.Temperature));
@@ -424,15 +424,15 @@ namespace CalroVex.Asphalt
             value.Append('\t');
             // Columns are tab separated in the order start, creep end, recovery end, e1, e10, all
             // formatted with the strain variable's preferences.
-            value.Append(strainVariable.Format(startStrain, resources.VariablePreferences, resources.SystemOverrides, false, FormatVariable.NoneA));
+            value.Append(strainVariable.Format(startStrain, resources.VariablePreferences, resources.SystemOverrides, false, 0));
             value.Append('\t');
-            value.Append(strainVariable.Format(endStrainCreep, resources.VariablePreferences, resources.SystemOverrides, false, FormatVariable.NoneA));
+            value.Append(strainVariable.Format(endStrainCreep, resources.VariablePreferences, resources.SystemOverrides, false, 0));
             value.Append('\t');
-            value.Append(strainVariable.Format(endStrainRecovery, resources.VariablePreferences, resources.SystemOverrides, false, FormatVariable.NoneA));
+            value.Append(strainVariable.Format(endStrainRecovery, resources.VariablePreferences, resources.SystemOverrides, false, 0));
             value.Append('\t');
-            value.Append(strainVariable.Format(e1, resources.VariablePreferences, resources.SystemOverrides, false, FormatVariable.NoneA));
+            value.Append(strainVariable.Format(e1, resources.VariablePreferences, resources.SystemOverrides, false, 0));
             value.Append('\t');
-            value.Append(strainVariable.Format(e10, resources.VariablePreferences, resources.SystemOverrides, false, FormatVariable.NoneA));
+            value.Append(strainVariable.Format(e10, resources.VariablePreferences, resources.SystemOverrides, false, 0));
             return value.ToString();
         }
 
@@ -590,11 +590,11 @@ namespace CalroVex.Asphalt
             var variables = this.FailureVariables;
             if (document != null && this.IsFailureTest && variables != null)
             {
-                int count = document.Results.Results.Count;
+                int count = document.Results.Count;
                 if (count > 0)
                 {
                     // Only the last zone of the document is summarised.
-                    var lastZone = document.Results.Results[count - 1];
+                    var lastZone = document.Results[count - 1];
                     if (lastZone.Matrix.PointCount > 0)
                     {
                         List<string> valueTexts = new List<string>();
@@ -691,10 +691,10 @@ namespace CalroVex.Asphalt
                     // from its first row.
                     if (TestHelper.IsMainTestFile(result))
                     {
-                        int count = result.Results.Results.Count;
+                        int count = result.Results.Count;
                         for (int index = 0; index < count; index++)
                         {
-                            var zone = result.Results.Results[index];
+                            var zone = result.Results[index];
                             if (zone.Matrix.PointCount > 0)
                             {
                                 double temperature = zone.Matrix.GetDouble(VariableConstants.Temperature, 0);
@@ -777,13 +777,13 @@ namespace CalroVex.Asphalt
 
             // At least six points are needed so that index 5 exists; otherwise the error message
             // is set and the result is not failed.
-            if (!string.IsNullOrEmpty(gStarVariableName) && resultsDocument.Results.Results.Count>0 && resultsDocument.Results.Results[0].Matrix.PointCount > LinearityCheckPointIndex)
+            if (!string.IsNullOrEmpty(gStarVariableName) && resultsDocument.Results.Count>0 && resultsDocument.Results[0].Matrix.PointCount > LinearityCheckPointIndex)
             {
                 IVariableDisplay gStarVariable = AsphaltVariableSupport.Instance.FindVariable(gStarVariableName);
                 if (gStarVariable != null)
                 {
-                    double startGStarValue = resultsDocument.Results.Results[0].Matrix.GetDouble(gStarVariable.Id, 0);
-                    double endGStarValue = resultsDocument.Results.Results[0].Matrix.GetDouble(gStarVariable.Id, LinearityCheckPointIndex);
+                    double startGStarValue = resultsDocument.Results[0].Matrix.GetDouble(gStarVariable.Id, 0);
+                    double endGStarValue = resultsDocument.Results[0].Matrix.GetDouble(gStarVariable.Id, LinearityCheckPointIndex);
                     // Fails when G* at point 5 is still above 90% of its first value. Values of
                     // 100 and 95 fail, and 100 and 85 pass.
                     failed = (endGStarValue > (startGStarValue * LinearityCheckRatio));
@@ -822,18 +822,18 @@ namespace CalroVex.Asphalt
                 {
                     scalars.SetString(AsphaltScalarIds.AsphaltOptionalProcedureFileName, optionalProcedureDocument.FileName);
 
-                    if (optionalProcedureDocument.Results.Results.Count > 0)
+                    if (optionalProcedureDocument.Results.Count > 0)
                     {
-                        if (optionalProcedureDocument.Results.Results[0].ScalarPool.ContainsScalar(ScalarIds.Temperature))
+                        if (optionalProcedureDocument.Results[0].ScalarPool.ContainsScalar(ScalarIds.Temperature))
                         {
-                            double temperatureValue = optionalProcedureDocument.Results.Results[0].ScalarPool[ScalarIds.Temperature].GetDouble();
+                            double temperatureValue = optionalProcedureDocument.Results[0].ScalarPool[ScalarIds.Temperature].GetDouble();
                             scalars.SetString(AsphaltScalarIds.AsphaltOptionalProcedureTemperature, AsphaltVariableSupport.Instance.FormatValueAndUnits(temperatureValue, VariableConstants.Temperature));
                         }
 
                         // Frequency is stored as Hz and displayed as angular frequency.
-                        if (optionalProcedureDocument.Results.Results[0].Matrix.PointCount > 0 && optionalProcedureDocument.Results.Results[0].Matrix.ContainsVariable(VariableConstants.Frequency))
+                        if (optionalProcedureDocument.Results[0].Matrix.PointCount > 0 && optionalProcedureDocument.Results[0].Matrix.ContainsVariable(VariableConstants.Frequency))
                         {
-                            double frequencyValue = optionalProcedureDocument.Results.Results[0].Matrix.GetDouble(VariableConstants.Frequency, 0);
+                            double frequencyValue = optionalProcedureDocument.Results[0].Matrix.GetDouble(VariableConstants.Frequency, 0);
                             scalars.SetString(AsphaltScalarIds.AsphaltOptionalProcedureFrequency, AsphaltVariableSupport.Instance.FormatValueAndUnits(RheologyProcedureScalarHandler.FrequencyToAngularFrequency(frequencyValue), VariableConstants.AngularFrequency));
                         }
                     }

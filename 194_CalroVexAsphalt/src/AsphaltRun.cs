@@ -991,15 +991,15 @@ namespace CalroVex.Asphalt {
         public static string GetTestName(IResultsDoc document, out string extraName) {
             extraName = null;
             string testName = null;
-            if ((document != null) && (document.Results != null) && (document.Results.Results != null) && (document.Results.Results.ScalarPool != null) &&
-                document.Results.Results.ScalarPool.ContainsScalar(ScalarIds.AdditionalFileInformation1)) {
-                testName = document.Results.Results.ScalarPool[ScalarIds.AdditionalFileInformation1].GetString();
+            if ((document != null) && (document.Results != null) && (document.Results.ScalarPool != null) &&
+                document.Results.ScalarPool.ContainsScalar(ScalarIds.AdditionalFileInformation1)) {
+                testName = document.Results.ScalarPool[ScalarIds.AdditionalFileInformation1].GetString();
                 // Only files whose first information scalar starts with "Asphalt" give a name; the
                 // extra name is read only for those files.
                 if ((string.IsNullOrEmpty(testName) == false) && (testName.StartsWith(AsphaltTestInformationName, StringComparison.InvariantCultureIgnoreCase))) {
                     testName = testName.Substring(AsphaltTestInformationName.Length);
-                    if (document.Results.Results.ScalarPool.ContainsScalar(ScalarIds.AdditionalFileInformation2)) {
-                        extraName = (document.Results.Results.ScalarPool[ScalarIds.AdditionalFileInformation2].GetString());
+                    if (document.Results.ScalarPool.ContainsScalar(ScalarIds.AdditionalFileInformation2)) {
+                        extraName = (document.Results.ScalarPool[ScalarIds.AdditionalFileInformation2].GetString());
                     }
                 }
             }
@@ -1511,7 +1511,7 @@ namespace CalroVex.Asphalt {
         /// </summary>
         private void UnlockInstrumentKeyboard() {
             if (InstrumentAr is IInstrumentArRun instrumentArRun) {
-                instrumentArRun.InstrumentUnlock();
+                instrumentArRun.InstrumentUnlock(CommsRequestFlags.None);
                 instrumentArRun.DoUnlockKeyboardAtEndOfRun = true;
             }
         }

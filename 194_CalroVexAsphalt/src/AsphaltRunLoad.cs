@@ -748,11 +748,11 @@ namespace CalroVex.Asphalt
         {
           if (this.NewSampleAction != SampleAction.SampleAvailable)
           {
-            this.FailReason = AsphaltUtilities.DrainCell(this.InstrumentControllers, this, AsphaltImage.FillCellSequence);
+            this.FailReason = AsphaltUtilities.DrainCell(this.InstrumentControllers, this, -1);
           }
           else
           {
-            this.FailReason = AsphaltUtilities.FillCell(this.InstrumentControllers, this, AsphaltImage.FillCellSequence);
+            this.FailReason = AsphaltUtilities.FillCell(this.InstrumentControllers, this, -1);
           }
         }
       }
@@ -771,7 +771,7 @@ namespace CalroVex.Asphalt
           {
             var helper = new AsphaltGeometryHelper();
             helper.CopySettingsToGeometries(null);
-            instrument.GeometryManager.SelectGeometryDoc(doc);
+            instrument.GeometryManager.SelectGeometryDoc(doc, 0);
             this.Geometry = doc.Geometry as RheologyGeometry;
             this.CreateLocalScalars(this._runHandler.CurrentTest);
             this.CopyTestParameters(this._runHandler.CurrentTest.Test.Parameters, ParameterIsPartOf.GeometryMiscellaneous);
@@ -886,7 +886,7 @@ namespace CalroVex.Asphalt
               this.FailReason = parameters.FailReason;
               if (this.FailReason.IsNoError)
               {
-                AsphaltUtilities.FillCell(instrumentControllers, this, AsphaltImage.FillCellSequence);
+                AsphaltUtilities.FillCell(instrumentControllers, this, -1);
               }
             }
             else
@@ -1104,7 +1104,7 @@ namespace CalroVex.Asphalt
         }
         if (this.FailReason.IsNoError && this.IsJulabo)
         {
-          this.FailReason = AsphaltUtilities.FillCell(instrumentControllers, this, AsphaltImage.FillUpCell);
+          this.FailReason = AsphaltUtilities.FillCell(instrumentControllers, this, -1);
         }
         if (this.FailReason.IsNoError)
         {

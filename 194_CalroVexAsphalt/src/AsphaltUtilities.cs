@@ -298,7 +298,7 @@ namespace CalroVex.Asphalt
 		/// <param name="instrument">The instrument.</param>
 		/// <param name="handler">The handler.</param>
 		/// <param name="stage">The stage.</param>
-		public static ActualCommsError FillCell(IArInstrumentControllers instrument, IWaitHandler handler, int stage)
+		public static ActualCommsError FillCell(IArInstrumentControllers instrument, IWaitHandler handler, int stage = -1)
 		{
 			// When there is no instrument, the system reads as None with no error, so nothing is
 			// filled and no prompt is shown.
@@ -343,7 +343,7 @@ namespace CalroVex.Asphalt
 		/// <param name="instrument">The instrument.</param>
 		/// <param name="handler">The handler.</param>
 		/// <param name="stage">The stage.</param>
-		public static ActualCommsError DrainCell(IArInstrumentControllers instrument, IWaitHandler handler, int stage)
+		public static ActualCommsError DrainCell(IArInstrumentControllers instrument, IWaitHandler handler, int stage = -1)
 		{
 			TemperatureSystem temperatureSystem;
 			var failReason = ReadTemperatureSystem(instrument, out temperatureSystem);
@@ -402,7 +402,7 @@ namespace CalroVex.Asphalt
 		/// </summary>
 		/// <param name="handler">The handler.</param>
 		/// <param name="stage">The stage.</param>
-		public static void PromptCloseOvenDoors(IWaitHandler handler, int stage)
+		public static void PromptCloseOvenDoors(IWaitHandler handler, int stage = -1)
 		{
 			handler.WaitForContinue(Resources.CloseOvenDoors, stage, 3);
 		}
@@ -412,7 +412,7 @@ namespace CalroVex.Asphalt
 		/// </summary>
 		/// <param name="handler">The handler.</param>
 		/// <param name="stage">The stage.</param>
-		public static void PromptOpenOvenDoors(IWaitHandler handler, int stage)
+		public static void PromptOpenOvenDoors(IWaitHandler handler, int stage = -1)
 		{
 			handler.WaitForContinue(Resources.OpenOvenDoors, stage, 2);
 		}
@@ -862,7 +862,7 @@ namespace CalroVex.Asphalt
 			// temperature. Any other answer abandons the change, leaving FailReason as NoError.
 			if (InstrumentControllers.TemperatureControl.CurrentTemperatureSystem == TemperatureSystem.UppForcedConvection)
 			{
-				var options = InstrumentAr.InstrumentOptions;
+				var options = ((IArOptions)InstrumentAr).InstrumentOptions;
 				var upperLimit = options.GetUppContTempUpperLimit(options.UppCirculatingMode, options.UppCirculatorSetTemperature);
 				if (temperature > upperLimit)
 				{
@@ -1432,9 +1432,9 @@ namespace CalroVex.Asphalt
 				{
 					// Each call is skipped once an earlier one has failed, so the first error is
 					// the one returned.
-					failReason = SendConfigurationParameter(ARScalarIds.CoolingWaterOrUHPRange, ARConstant.UHP_RANGE, failReason, InstrumentComms);
-					failReason = SendConfigurationParameter(ARScalarIds.CoolingWaterOrUHPTemperature, ARConstant.UHP_COOLING_WATER_TEMP, failReason, InstrumentComms);
-					failReason = SendConfigurationParameter(ARScalarIds.UHPThermalMass, ARConstant.UHP_THERMAL_MASS, failReason, InstrumentComms);
+					failReason = SendConfigurationParameter(ARScalarIds.CoolingWaterOrUHPRange, ParameterConstant.CoolingWaterOrUhpRange, failReason, InstrumentComms);
+					failReason = SendConfigurationParameter(ARScalarIds.CoolingWaterOrUHPTemperature, ParameterConstant.CoolingWaterOrUhpTemperature, failReason, InstrumentComms);
+					failReason = SendConfigurationParameter(ARScalarIds.UHPThermalMass, ParameterConstant.UhpThermalMass, failReason, InstrumentComms);
 				}
 
 				return failReason;
@@ -1449,7 +1449,7 @@ namespace CalroVex.Asphalt
 
 				if (InstrumentComms != null)
 				{
-					failReason = SendConfigurationParameter(ARScalarIds.UPPCirculatorSetTemperature, ARConstant.UPP_CIRCULATOR_SET_TEMPERATURE, failReason, InstrumentComms);
+					failReason = SendConfigurationParameter(ARScalarIds.UPPCirculatorSetTemperature, ParameterConstant.UppCirculatorTemperature, failReason, InstrumentComms);
 					failReason = SendConfigurationParameter(ARScalarIds.UPPFluidCirculatorOperatingMode, ConfigurationParameterConstant.UPP_CIRCULATOR_MODE, failReason, InstrumentComms);
 					failReason = SendConfigurationParameter(ARScalarIds.UPPCoolingFluid, ConfigurationParameterConstant.UPP_COOLING_FLUID_TEMP_RANGE, failReason, InstrumentComms);
 				}
@@ -1546,12 +1546,12 @@ namespace CalroVex.Asphalt
 					// All UHP and UPP settings are read, whatever system is fitted. Each value is
 					// stored in the configuration only if its read succeeded. The first failure
 					// skips every later read.
-					failReason = ReadConfigurationParameter(ARScalarIds.CoolingWaterOrUHPRange, ARConstant.UHP_RANGE, failReason, InstrumentComms);
-					failReason = ReadConfigurationParameter(ARScalarIds.CoolingWaterOrUHPTemperature, ARConstant.UHP_COOLING_WATER_TEMP, failReason, InstrumentComms);
-					failReason = ReadConfigurationParameter(ARScalarIds.UHPThermalMass, ARConstant.UHP_THERMAL_MASS, failReason, InstrumentComms);
-					failReason = ReadConfigurationParameter(ARScalarIds.UHPGradientCalibrationSpan, ARConstant.UHP_GRAD_CAL_SPAN, failReason, InstrumentComms);
-					failReason = ReadConfigurationParameter(ARScalarIds.UHPGradientCalibrationOffset, ARConstant.UHP_GRAD_CAL_OFFSET, failReason, InstrumentComms);
-					failReason = ReadConfigurationParameter(ARScalarIds.UPPCirculatorSetTemperature, ARConstant.UPP_CIRCULATOR_SET_TEMPERATURE, failReason, InstrumentComms);
+					failReason = ReadConfigurationParameter(ARScalarIds.CoolingWaterOrUHPRange, ParameterConstant.CoolingWaterOrUhpRange, failReason, InstrumentComms);
+					failReason = ReadConfigurationParameter(ARScalarIds.CoolingWaterOrUHPTemperature, ParameterConstant.CoolingWaterOrUhpTemperature, failReason, InstrumentComms);
+					failReason = ReadConfigurationParameter(ARScalarIds.UHPThermalMass, ParameterConstant.UhpThermalMass, failReason, InstrumentComms);
+					failReason = ReadConfigurationParameter(ARScalarIds.UHPGradientCalibrationSpan, ParameterConstant.UhpGradientCalibrationSpan, failReason, InstrumentComms);
+					failReason = ReadConfigurationParameter(ARScalarIds.UHPGradientCalibrationOffset, ParameterConstant.UhpGradientCalibrationOffset, failReason, InstrumentComms);
+					failReason = ReadConfigurationParameter(ARScalarIds.UPPCirculatorSetTemperature, ParameterConstant.UppCirculatorTemperature, failReason, InstrumentComms);
 					failReason = ReadConfigurationParameter(ARScalarIds.UPPFluidCirculatorOperatingMode, ConfigurationParameterConstant.UPP_CIRCULATOR_MODE, failReason, InstrumentComms);
 					failReason = ReadConfigurationParameter(ARScalarIds.UPPCoolingFluid, ConfigurationParameterConstant.UPP_COOLING_FLUID_TEMP_RANGE, failReason, InstrumentComms);
 				}

@@ -12,6 +12,7 @@ namespace CalroVex.Asphalt {
     using Asphalt.Properties;
     using AsphaltAdd;
     using CalroVex.Misc.CustomControls;
+    using ApplicationIdleData = CalroVex.Misc.CustomControls.ApplicationIdleData;
     using CalroVex.Rheology.AR;
     using CalroVex.CommonComponents.ApplicationSupport.Instrument;
     using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;

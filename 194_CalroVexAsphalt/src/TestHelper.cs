@@ -1098,7 +1098,7 @@ namespace CalroVex.Asphalt
                         {
                             // Only parameters shown in the run screen are copied. The lock
                             // parameter comes along, so the lock state matches its value.
-                            if (parameter.DisplayInRun != TestParameter.RunMode.None)
+                            if (parameter.DisplayInRun != DisplayParameterInRun.No)
                             {
                                 CopyConfigurationScalarToRunDefinition(parameter.Name);
                                 if (!string.IsNullOrEmpty(parameter.LockParameter))

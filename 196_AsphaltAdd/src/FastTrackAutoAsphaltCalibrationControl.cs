@@ -372,7 +372,7 @@ namespace AsphaltAdd
             {
                 // Curve 0 shows blue triangle markers with no line. Curve 1 is a thin black line
                 // with no markers.
-                manualSettings.SetManualSettings(0, new CurveSettings(System.Drawing.Color.Blue, (int)(CurvePointSettings.Visible | CurvePointSettings.Triangle | CurvePointSettings.WithLine | CurvePointSettings.NoFade), -1, LineSettings.NoLine));
+                manualSettings.SetManualSettings(0, new CurveSettings(System.Drawing.Color.Blue, (int)CalroVex.CommonComponents.Graph.Symbols.GraphSymbolId.TriangleUp, -1, LineSettings.NoLine));
                 manualSettings.SetManualSettings(1, new CurveSettings(System.Drawing.Color.Black, -1, -1, LineSettings.ThinSolid));
             }
         }

@@ -3826,4 +3826,6 @@ namespace CalroVex.Common.LightListView
             }
         }
     }
+    // Column numbers for ColumnSorted, HyperLinkColumnID and MoveRowItemToPosition of scalar lists (name 0, id 3, as ScalarWrapper lays them out).
+    public static class LightListViewEnums { public static class Identifier { public const int Title = 0, VariableId = 3; } public static class ListColumnTypes { public const int coCategory = 0; } }
 }

@@ -2404,6 +2404,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             return CreateExperiment();
             }
 
+        /// <summary>
+        /// Shows a results file the instrument made as a document of the application, with its
+        /// default views.
+        /// </summary>
+        public void PublishResultsToTriosUi(IResultsFile results)
+            {
+            if (MainApp.App is IDocViewApp app && app.Create(results, this) is IResultsDoc doc)
+                {
+                doc.CreateDefaultViews();
+                app.Add(doc);
+                }
+            }
+
         IResultsFile IInstrumentDataImportSupport.CreateResultsFileForImport()
             {
             return CreateResultsFileForImport();

@@ -113,6 +113,15 @@ namespace CalroVex.Utils
         }
 
         /// <summary>
+        /// The form the calibration transformations call: refreshLogBook brings the log book into
+        /// view to show the entry.
+        /// </summary>
+        public static void NotifyNoDialog(NotificationLevel level, ushort code, string message, Exception innerException, bool refreshLogBook)
+        {
+            NotifyNoDialog(level, code, message, innerException, ensureControlVisible: refreshLogBook);
+        }
+
+        /// <summary>
         /// Logs a debug message. With debugOnly set, the message is logged by debug builds only.
         /// </summary>
         public static void NotifyNoDialogDebug(string message, Exception ex = null, bool debugOnly = false)

@@ -88,6 +88,16 @@ namespace CalroVex.Utils
 		public readonly Int32? SampleIndex;
 
 		/// <summary>
+		/// Units text of the legacy report format
+		/// </summary>
+		public readonly string LegacyUnits;
+
+		/// <summary>
+		/// Guid the entry's resource id translates to for reports
+		/// </summary>
+		public readonly Guid ReferenceGuid;
+
+		/// <summary>
 		/// raw value
 		/// </summary>
 		private readonly object m_rawValue;
@@ -450,7 +460,7 @@ namespace CalroVex.Utils
 			OptionalArgument<string> value, Guid id, string resourceId,
 			bool isSection, bool isVisible, string key, string units, IField dataExportField,
 			ParameterInformationExportMode exportModes, ValueStorageType valueStorageType,
-			Int32? sampleIndex, object rawValue)
+			Int32? sampleIndex, object rawValue, string legacyUnits = null, Guid referenceGuid = default(Guid))
 		{
 			Type = type;
 			// An unspecified name or value becomes an empty string rather than null.
@@ -467,6 +477,8 @@ namespace CalroVex.Utils
 			ExportModes = exportModes;
 			ValueStorageType = valueStorageType;
 			SampleIndex = sampleIndex;
+			LegacyUnits = legacyUnits;
+			ReferenceGuid = referenceGuid;
 			// A null raw value falls back to the display text, so GetRawValueAs<string> still
 			// works for sections and markers.
 			m_rawValue = rawValue ?? tValue;
@@ -490,7 +502,9 @@ namespace CalroVex.Utils
 			OptionalArgument<ParameterInformationExportMode> exportModes = default(OptionalArgument<ParameterInformationExportMode>),
 			OptionalArgument<ValueStorageType> valueStorageType = default(OptionalArgument<ValueStorageType>),
 			OptionalArgument<int?> sampleIndex = default(OptionalArgument<int?>),
-			OptionalArgument<object> rawValue = default(OptionalArgument<object>)
+			OptionalArgument<object> rawValue = default(OptionalArgument<object>),
+			OptionalArgument<string> legacyUnits = default(OptionalArgument<string>),
+			OptionalArgument<Guid> referenceGuid = default(OptionalArgument<Guid>)
 			)
 		{
 			// Type is always copied and cannot be changed, so a marker cannot become a value entry
@@ -507,7 +521,9 @@ namespace CalroVex.Utils
 											exportModes.GetValueOrDefault(ExportModes),
 											valueStorageType.GetValueOrDefault(ValueStorageType),
 											sampleIndex.GetValueOrDefault(SampleIndex),
-											rawValue.GetValueOrDefault(m_rawValue));
+											rawValue.GetValueOrDefault(m_rawValue),
+											legacyUnits.GetValueOrDefault(LegacyUnits),
+											referenceGuid.GetValueOrDefault(ReferenceGuid));
 		}
 
 		/// <summary>

@@ -30,6 +30,9 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using Resources = CalroVex.ThermalResources.Properties.Resources;
+using TGASetupSectionData = CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.TGASetupSectionData;
+using ResultsMatrixCalculatorJalraRix = CalroVex.InstrumentTriosRuboTGA.ResultsMatrixCalculatorRuboTga;
+using JalraRixPrintHelper = CalroVex.InstrumentTriosMercuryTGA.MercuryTgaPrintHelper;
 
 namespace CalroVex.InstrumentTriosJalraRix
 {
@@ -928,14 +931,14 @@ namespace CalroVex.InstrumentTriosJalraRix
 
         public bool BuoyancyCorrectionApplied
         {
-            get { return ScalarPool.ContainsScalar(ThermalScalarIds.JalraRixBuoyancyCorrectedWeightCalculated) && ScalarPool[ThermalScalarIds.JalraRixBuoyancyCorrectedWeightCalculated].GetBool(); }
-            set { ScalarPool[ThermalScalarIds.JalraRixBuoyancyCorrectedWeightCalculated].SetValue(value); }
+            get { return ScalarPool.ContainsScalar(ThermalScalarIds.RuboTGABuoyancyCorrectedWeightCalculated) && ScalarPool[ThermalScalarIds.RuboTGABuoyancyCorrectedWeightCalculated].GetBool(); }
+            set { ScalarPool[ThermalScalarIds.RuboTGABuoyancyCorrectedWeightCalculated].SetValue(value); }
         }
 
         public bool BuoyancySecondaryCorrectionApplied
         {
-            get { return ScalarPool.ContainsScalar(ThermalScalarIds.JalraRixBuoyancyCorrectedWeightSecondaryCorrectionPerformed) && ScalarPool[ThermalScalarIds.JalraRixBuoyancyCorrectedWeightSecondaryCorrectionPerformed].GetBool(); }
-            set { ScalarPool[ThermalScalarIds.JalraRixBuoyancyCorrectedWeightSecondaryCorrectionPerformed].SetValue(value); }
+            get { return ScalarPool.ContainsScalar(ThermalScalarIds.RuboTGABuoyancyCorrectedWeightSecondaryCorrectionPerformed) && ScalarPool[ThermalScalarIds.RuboTGABuoyancyCorrectedWeightSecondaryCorrectionPerformed].GetBool(); }
+            set { ScalarPool[ThermalScalarIds.RuboTGABuoyancyCorrectedWeightSecondaryCorrectionPerformed].SetValue(value); }
         }
 
         #endregion
@@ -1482,6 +1485,12 @@ namespace CalroVex.InstrumentTriosJalraRix
 
         #region IDisposable Members
         
+        /// <summary>
+        /// OnFastReadComplete runs only at the end of the top level read, so the read it sees is
+        /// always the top level one.
+        /// </summary>
+        private readonly bool _topLevelRead = true;
+
         protected override void OnFastReadComplete()
         {
             // Called synchronously during top level execute of read

@@ -52,6 +52,10 @@ using CalroVex.XmlRpc;
 using MainApp = CalroVex.Utils.MainApp;
 using MainAppNotify = CalroVex.Utils.MainAppNotify;
 using UserLevel = CalroVex.Thermal.Mercury.InstrumentSupport.ApplicationUserLevel;
+using JalraRixSignalToVariableDictionary = CalroVex.InstrumentTriosRuboTGA.RuboTGASignalToVariableDictionary;
+using MercuryGartanorTemperatureStandard = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryRuboTemperatureStandard;
+using GartanorTempCalData = CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga.RuboTempCalData;
+using GartanorCmdGetTemperatureCalibrationPolynomialResponse = CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX.RuboCmdGetTemperatureCalibrationPolynomialResponse;
 
 namespace CalroVex.InstrumentTriosJalraRix
 {
@@ -78,10 +82,10 @@ namespace CalroVex.InstrumentTriosJalraRix
         static TriosJalraRixInstrument()
         {
             ThermalCommonVariablesLoader.Instance.EnsureLoaded();
-            AnalysisManager.Instance.RegisterTransformation(new CalibrationTransforms.GartanorTempCalSetTransformationTga());
+            AnalysisManager.Instance.RegisterTransformation(new CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms.RuboTempCalSetTransformationTga());
 
             AnalysisManager.Instance.RegisterTransformation(new ThermalCommon.Transformations.AddTGATemperatureTransformation());
-            AnalysisManager.Instance.RegisterTransformation(new CalibrationTransforms.GartanorWeightSubtractionTransformation());
+            AnalysisManager.Instance.RegisterTransformation(new CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms.RuboWeightSubtractionTransformation());
 
         }
 
@@ -370,7 +374,7 @@ namespace CalroVex.InstrumentTriosJalraRix
                 // A new list is built on each read, so callers may change it without touching the
                 // static defaults.
                 List<MercuryTemperatureKCellStandard> defaultStds = new List<MercuryTemperatureKCellStandard>();
-                foreach (MercuryGartanorTemperatureStandard std in MercuryGartanorTemperatureStandard.DefaultGartanorTempCal)
+                foreach (MercuryGartanorTemperatureStandard std in MercuryGartanorTemperatureStandard.DefaultRuboTempCal)
                     defaultStds.Add(std);
 
                 return defaultStds;
@@ -828,7 +832,7 @@ namespace CalroVex.InstrumentTriosJalraRix
                 // The resource text holds the singular and plural prompts split by a bar, chosen
                 // by how many documents were loaded and filled with the count of tests sent.
                 if (TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.SendHistoryTitle, string.Format(docs.Count == 1 ? strArray[0] : strArray[1], (object)cnt),
-                                               MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Mercury_JalraRix_Container_ValleTec_ModalDialogDefaultResultProvider>().InstrumentTriosJalraRix_TriosJalraRixInstrument_PromptSendHistory()) == DialogResult.Yes && MainApp.App is IDocViewApp)
+                                               MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<CalroVex.InstrumentTriosRuboTGA.IThermal_Mercury_RuboTga_Container_ValleTec_ModalDialogDefaultResultProvider>().InstrumentTriosRuboTGA_TriosRuboTGAInstrument_PromptSendHistory()) == DialogResult.Yes && MainApp.App is IDocViewApp)
                     (MainApp.App as IDocViewApp).CurrentContext = "Experiments";
             }
         }
@@ -1192,7 +1196,7 @@ namespace CalroVex.InstrumentTriosJalraRix
 
         public IResultsFile CreateResultsFileForImport()
         {
-            return new ResultsFileDataImport(InstrumentRange.HPTGA_7500Q, InstrumentType.HPTGA7500Q);
+            return new ResultsFileDataImport(InstrumentRange.HPTGA_7500Q, InstrumentType.HPTGA7500Q, (short)ObjectTypeIds.ResultsFileMercuryTGADataImport);
         }
 
         /// <summary>

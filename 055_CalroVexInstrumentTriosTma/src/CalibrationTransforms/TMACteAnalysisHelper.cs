@@ -1,5 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using CalroVex.CommonComponents.Analysis;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.Variables;
+using CalroVex.ThermalCommon;
 using CalroVex.InstrumentTriosTma.CalibrationSummaryTma;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -55,6 +60,62 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
             // gives 1.2. A measured CTE of 0 gives infinity or NaN, not an exception.
             analysisRow.CTEConstant = (float)(knownCteValue / analysisRow.MeasuredCTE);
             MainAppNotify.NotifyNoDialogDebug($"CTE Constant = {knownCteValue}/{analysisRow.MeasuredCTE} = {analysisRow.CTEConstant}");
+        }
+
+        /// <summary>
+        /// Measures the CTE of a calibration run: runs the analysis the standard selects over the
+        /// row's limits on the ramp zone (dimension change against temperature) and stores the
+        /// result in MeasuredCTE. An MTMA row also gets MeasuredMTMACte from the reversing
+        /// modulated dimension change. A missing zone or model gives NaN.
+        /// </summary>
+        /// <param name="analysisRow">The selected AnalysisRow</param>
+        /// <param name="zone">The ramp zone of the row's run</param>
+        public static void GenerateTmaCtePoint(CTECalAnalysis analysisRow, IResultsZone zone)
+        {
+            if (analysisRow is MTMACTECalAnalysis mtmaRow)
+            {
+                mtmaRow.MeasuredCTE = MeasureCte(analysisRow, zone, ThermalVariableConstants.NormalizedDimensionChange);
+                mtmaRow.MeasuredMTMACte = MeasureCte(analysisRow, zone, ThermalVariableConstants.NormalizedReversingModulatedDimensionChangeUncalibrated);
+            }
+            else
+            {
+                analysisRow.MeasuredCTE = MeasureCte(analysisRow, zone, ThermalVariableConstants.NormalizedDimensionChangeUncalibrated);
+            }
+            MainAppNotify.NotifyNoDialogDebug($"Measured CTE = {analysisRow.MeasuredCTE}");
+        }
+
+        private static double MeasureCte(CTECalAnalysis analysisRow, IResultsZone zone, Guid yVariable)
+        {
+            if (zone == null)
+            {
+                return double.NaN;
+            }
+
+            var model = analysisRow.Standard.AnalysisSelection.CreateAnalysisModel();
+            if (model == null)
+            {
+                return double.NaN;
+            }
+
+            model.SetInputData(null, zone, null, null, new AnalysisVariables(VariableConstants.Temperature, new List<Guid> { yVariable }));
+            var step = model.Step;
+            if (step == null)
+            {
+                return double.NaN;
+            }
+
+            if (analysisRow.Standard.AnalysisSelection == CTEAnalysisModelSelection.AlphaX1)
+            {
+                step.LimitParameters[0].Value = analysisRow.SingleAnalysisLimit;
+            }
+            else
+            {
+                step.LimitParameters[0].Value = analysisRow.LowerAnalysisLimit;
+                step.LimitParameters[1].Value = analysisRow.UpperAnalysisLimit;
+            }
+            model.Start(AnalysisModelThreading.Current);
+
+            return model.Step.OutputParameters[0].Value;
         }
 
         /// <summary>

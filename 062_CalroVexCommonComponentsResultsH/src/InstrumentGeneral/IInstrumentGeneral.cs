@@ -147,5 +147,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CalibrationPhaseTemperature = 9,
         CalibrationResult = 10,
         SplineSource = 11,
+        ADGainResult = 12,
     }
 }

@@ -567,6 +567,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         OscillatoryAmp = 522,
         Frequency_Sweep = 523,
         AnalysisCurvesMercury = 524,
+        PeakValley = 525,
     }
 
     /// <summary>
@@ -2104,6 +2105,15 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Ramp = 0,
         Curie = 1,
         IsothermalDeltaTMVFC = 2,
+    }
+
+    /// <summary>
+    /// Ramp types of the offset zones a Rubo TGA temperature calibration writes; the value is of
+    /// our own choosing.
+    /// </summary>
+    public enum SegmentRampType
+    {
+        Constant = 0,
     }
 
     /// <summary>

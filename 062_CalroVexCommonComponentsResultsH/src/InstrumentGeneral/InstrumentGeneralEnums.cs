@@ -61,6 +61,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         StopWatch = 0x2000,
         TemperatureCurrent = 0x4000,
         TranducerGuageValue1 = 0x8000,
+        TimeEstimate = 0x10000,
     }
 
     public enum TempCameraCmd

@@ -456,7 +456,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
     /// limitsOffsetToFlags. The remaining bits are options, not limits.
     /// </summary>
     [Flags()]
-    public enum LimitsFlags
+    public enum LimitsFlags : ulong
     {
       None     = 0,
       DefValue = 1,
@@ -480,7 +480,30 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
       AllowZero = 262144,
       DirectReceived = 524288,
       HideResult = 1048576,
+      Use4MeanWarningSettings = 2097152UL,
+      Use1MeanSettings = 4194304UL,
+      SetMaximum = 8388608UL,
+      Numeric = 16777216UL,
+      Readonly = 33554432UL,
+      ToolTip = 67108864UL,
+      Ignored = 134217728UL,
+      HighLessOrEqualLimit = 268435456UL,
+      LowGreaterOrEqualLimit = 536870912UL,
+      HighLimitFromFile = 1073741824UL,
+      LowLimitFromFile = 2147483648UL,
+      Release = 4294967296UL,
+      Factory = 8589934592UL,
+      ScientificNotation = 17179869184UL,
+      LimitActiveHigh = 34359738368UL,
+      LimitActiveLow = 68719476736UL,
+      LimitDisabled = 137438953472UL,
+      AbsoluteZeroish = 274877906944UL,
     };
+
+    /// <summary>
+    /// The limit bits (HiErr through LoWarn) a limit definition may change.
+    /// </summary>
+    public const LimitsFlags ModifyFlags = LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.HiWarn | LimitsFlags.LoWarn;
 
     /// <summary>
     /// These values are list indices, and checkValue uses the same numbers as literals.

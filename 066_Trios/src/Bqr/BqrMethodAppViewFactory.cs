@@ -11,7 +11,7 @@ namespace Trios.Bqr
     {
         public IDocTab CreateView(IAppDoc document, IAppViewSettings settings)
         {
-            if(settings.Type == BqrMethodApp.BqrTabType)
+            if(settings.Type == (int)BqrMethodApp.BqrTabType)
                 return new BqrMethodTab(document, settings);
             return null;    //it should not get here
         }

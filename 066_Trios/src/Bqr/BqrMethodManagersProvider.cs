@@ -44,16 +44,16 @@ namespace Trios.Bqr
 				{
 					// Shows the open form modally; the fallback selector supplies the result when
 					// the dialog cannot be shown interactively.
-					using (var dlg = ModalDialogSentinel.WinForms.DialogWrapper.CreateFromForm(new OpenBqrMethodForm(availables)))
+					using (var dlg = CalroVex.Common.General.ModalDialogSentinel.WinForms.DialogWrapper.CreateFromForm(new OpenBqrMethodForm(availables)))
 					{
 						var (dlgResult, method) = dlg.ShowDialog(
 							owner: MainApp.App.MainForm,
-							onCancelled: d =>
+							initializeDialog: d =>
 							{
 								// no initialization code needed
 							},
-							okSelector: (res, d) => d.SelectedFileNames,
-							fallbackSelector: () => ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance
+							getShowDialogResult: (res, d) => d.SelectedFileNames,
+							getNoShowDialogResult: () => ModalDialogDefaultResultProviderLocatorSingleton.Instance
 								.Get()
 								.Get<ITriosModalDialogDefaultResultProvider>()
 								.Trios_Bqr_PromptOpenBqrMethodForm()
@@ -77,11 +77,11 @@ namespace Trios.Bqr
 						return (
 							TAMessageBox.Show(
 								owner: MainApp.App.MainForm,
-								caption: Resources.CheckSavedTitle,
-								message: string.Format(Resources.CheckSavedMessage, firstFileName),
+								title: Resources.CheckSavedTitle,
+								mainInstructions: string.Format(Resources.CheckSavedMessage, firstFileName),
 								buttons: MessageBoxButtons.YesNoCancel,
 								icon: MessageBoxIcon.Exclamation,
-								fallback: () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ITriosModalDialogDefaultResultProvider>().DocumentManagers_ResultsManager_PromptReportDocSave()
+								getNoShowDialogResult: () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ITriosModalDialogDefaultResultProvider>().DocumentManagers_ResultsManager_PromptReportDocSave()
 							),
 							false);
 					}

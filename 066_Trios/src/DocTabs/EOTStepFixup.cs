@@ -6,6 +6,16 @@ namespace Trios.DocTabs
   internal class EOTStepFixup
   {
     /// <summary>
+    /// The step ramp types this fixup reads and writes (values of our own choosing; 1054 from the
+    /// defect note below).
+    /// </summary>
+    private static class RampType
+    {
+      public const int UNDEFINED = 0;
+      public const int ENDOFTHEST2 = 1054;
+    }
+
+    /// <summary>
     /// proc is dereferenced without a check and must be non-null when instr matches one of the
     /// listed types.
     /// </summary>

@@ -181,7 +181,7 @@ namespace Trios.DocTabs
                                         // are computed.
                                         currentResultsZone.Matrix.SetValue(savedYVariablesId, originalPointNumber, yVal, FromExperiment.No);
                                     }
-                                    string description = string.Format(TAProperties.Resources.UndoDesmear, desmearingDescriptor);
+                                    string description = string.Format(Trios.Properties.Resources.UndoDesmear, desmearingDescriptor);
                                     manipulator.AddUndo(GraphTab.GetResultsDocCommand(null, currentResultsZone.Name, 
                                         ResultsDocUndoableAction.Desmear, description, null, null), CurveManipulatorUndoableAction.AdjustData);
                                     IGraphCurveSelection curveSelection = GraphTab.Graph.CurveSelection;

@@ -366,7 +366,7 @@ namespace Trios.Graph
                 // Existing curves are removed first so that setting Results again replaces the
                 // curve instead of adding a second one.
                 Graph.Curves.RemoveAll();
-                IPlottingDataSource plottingDataSource = Results.PlottingDataSource;
+                IPlottingDataSource plottingDataSource = (Results as IResultsPlottingDataHandler)?.PlottingDataSource;
                 Graph.Curves.Add(Results.Matrix, GraphCurveSelectionType.RangeOnly, GraphCurveMoveType.None, plottingDataSource);
                 foreach (var axis in Graph.AllAxes)
                     AddVariables(axis);

@@ -71,7 +71,7 @@ namespace Trios.PyThunkHelpers
             GraphTab graph = getGraphTab();
             if (graph != null)
             {
-                EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                 {
                     // An unknown color name gives Color.FromName a color with zero components
                     // rather than an error.
@@ -90,7 +90,7 @@ namespace Trios.PyThunkHelpers
 
         public bool SetActiveGraphVariables(string xVar, List<string> yLeftVars, List<string> yRightVars, List<string> y2LeftVars, List<string> y2RightVars)
         {
-            ProxyHelpers.InvokeForUIRtn(delegate
+            ProxyHelpers.InvokeForUIRtn(delegate ()
             {
                 this.setActiveGraphVariables(
                     ProxyHelpers.GetVariableIdFromShortName(xVar),
@@ -106,7 +106,7 @@ namespace Trios.PyThunkHelpers
 
         public void SetAxisLog(GraphAxisId axisId, bool bLog)
         {
-            EuphylliaAppWrap.Instance.InvokeForUI(delegate
+            EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
             {
                 GraphTab graph = getGraphTab();
 
@@ -141,7 +141,7 @@ namespace Trios.PyThunkHelpers
 
         public void SetAxisAutoScale(GraphAxisId axisId)
         {
-            EuphylliaAppWrap.Instance.InvokeForUI(delegate
+            EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
             {
                 GraphTab graph = getGraphTab();
 
@@ -170,7 +170,7 @@ namespace Trios.PyThunkHelpers
 
         public void SetAxisScale(GraphAxisId axisId, double minValue, double maxValue)
         {
-            EuphylliaAppWrap.Instance.InvokeForUI(delegate
+            EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
             {
                 GraphTab graph = getGraphTab();
 
@@ -211,7 +211,7 @@ namespace Trios.PyThunkHelpers
             // the method returns false with nothing changed.
             if (this.IsGraphView && signalId != Guid.Empty)
             {
-                EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                 {
                     GraphTab graph = getGraphTab();
 
@@ -255,7 +255,7 @@ namespace Trios.PyThunkHelpers
             Guid signalId = ProxyHelpers.GetVariableIdFromShortName(signalName);
             if (this.IsGraphView && signalId != Guid.Empty)
             {
-                EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                 {
                     GraphTab graph = getGraphTab();
 
@@ -301,7 +301,7 @@ namespace Trios.PyThunkHelpers
             Guid signalId = ProxyHelpers.GetVariableIdFromShortName(signalName);
             if (this.IsGraphView && signalId != Guid.Empty)
             {
-                EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                 {
                     GraphTab graph = getGraphTab();
 
@@ -354,7 +354,7 @@ namespace Trios.PyThunkHelpers
                     IAppViewSettings newViewSettings = activeDoc.CreateViewSettings(AppViewType.Graph);
 
                     //Setting the active view should create the physical view
-                    EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                    EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                     {
                         activeDoc.AddView(newViewSettings);
                         activeDoc.ActiveView = newViewSettings;
@@ -425,7 +425,7 @@ namespace Trios.PyThunkHelpers
             IAppView realView = activeDoc.ActivePhysicalView;
             if (realView != null && realView.Settings is GraphViewSettings)
             {
-                EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                 {
 
                     GraphDataSettings gds = (realView.Settings as GraphViewSettings).DataSettings as GraphDataSettings;
@@ -527,7 +527,7 @@ namespace Trios.PyThunkHelpers
                     GraphTab gt = getGraphTab();
                     if (gt != null)
                     {
-                        EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                        EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                         {
                             try
                             {
@@ -557,7 +557,7 @@ namespace Trios.PyThunkHelpers
             bool brtn = false;
             if (this.IsGraphView && System.IO.File.Exists(fileName))
             {
-                EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                 {
                     IGraphTabHelper graphHelper = getGraphTab();
                     if (graphHelper != null)
@@ -574,7 +574,7 @@ namespace Trios.PyThunkHelpers
         public IAppDoc CreateNewOverlay()
         {
             IAppDoc overlayDoc = null;
-            EuphylliaAppWrap.Instance.InvokeForUI(delegate
+            EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
             {
                 // Creation runs on the UI thread and the result is captured for the caller.
                 overlayDoc = EuphylliaAppWrap.Instance.ResultsManager.Create(ResultsDocType.Doc, ResultsDocCreationType.NewOverlay);
@@ -585,7 +585,7 @@ namespace Trios.PyThunkHelpers
         public IAppDoc CreateNewControlChart()
         {
             IAppDoc overlayDoc = null;
-            EuphylliaAppWrap.Instance.InvokeForUI(delegate
+            EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
             {
                 overlayDoc = EuphylliaAppWrap.Instance.ResultsManager.Create(ResultsDocType.ControlChartDoc, ResultsDocCreationType.NewOverlay);
             });
@@ -659,7 +659,7 @@ namespace Trios.PyThunkHelpers
 
             // Registering and showing the document happen on the UI thread, after the settings are
             // complete.
-            EuphylliaAppWrap.Instance.InvokeForUI(delegate
+            EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
             {
                 EuphylliaAppWrap.Instance.Add(overlayDoc);
                 EuphylliaAppWrap.Instance.WindowManager.DisplayDocumentWindow(overlayDoc);
@@ -679,7 +679,7 @@ namespace Trios.PyThunkHelpers
                 IGraphCurveSelection graphCurveSelection = graphTab.Graph.Selection[0] as IGraphCurveSelection;
                 if (graphCurveSelection != null)
                 {
-                    EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                    EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                     {
                         try
                         {
@@ -705,7 +705,7 @@ namespace Trios.PyThunkHelpers
         {
             bool bSuccess = false;
 
-            EuphylliaAppWrap.Instance.InvokeForUI(delegate
+            EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
             {
                 GraphTab graphTab = getGraphTab();
                 if (graphTab != null)
@@ -900,7 +900,7 @@ namespace Trios.PyThunkHelpers
                 {
                     if (trailZone.Id == zone.Id)
                     {
-                        EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                        EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                         {
                             GraphTab gt = getGraphTab();
                             IGraphLock gl = gt.LockGraph(GraphSuspendRedraw.Yes);
@@ -932,7 +932,7 @@ namespace Trios.PyThunkHelpers
                     // Every overlay entry is a zone, since BuildOverlayZoneList adds nothing else.
                     if (trailZone.Id == zone.Id)
                     {
-                        EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                        EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                         {
                             GraphTab gt = getGraphTab();
                             IGraphLock gl = gt.LockGraph(GraphSuspendRedraw.Yes);
@@ -1075,7 +1075,7 @@ namespace Trios.PyThunkHelpers
             IAnalyseableView analysisView = getAnalysisView();
             if (analysisView != null)
             {
-                EuphylliaAppWrap.Instance.InvokeForUI(delegate
+                EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
                 {
                     if (analysisView.CanAnalysisSmooth())
                     {

@@ -5,7 +5,7 @@ namespace CalroVex.InstrumentJalraRix
     /// <summary>
     /// The JalraRix instrument as its view models and calibration summaries see it.
     /// </summary>
-    public interface IJalraRixInstrument : IMercuryInstrument
+    public interface IJalraRixInstrument : CalroVex.InstrumentRuboTga.IRuboTGAInstrument
     {
         /// <summary>
         /// The number of the pressure signal, counted from 1.

@@ -1083,7 +1083,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                 if (instrument != null)
                 {
                     //safer to make sure its not Thermal and make sure its Mercury
-                    return instrument.InstrumentType >= InstrumentTypes.Mercury && (int)instrument.InstrumentType <= (int)InstrumentTypes.Contour;
+                    return instrument.InstrumentType >= InstrumentType.MercuryFirst && (int)instrument.InstrumentType <= (int)InstrumentType.MercuryLast;
                 }
             }
             return false;

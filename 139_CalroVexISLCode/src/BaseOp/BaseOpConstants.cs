@@ -17,4 +17,6 @@ namespace CalroVex.ISLCode
         public const OpId OpId_zap_reg_set_double = (OpId)1006;
         public const OpId OpId_zo_set_var = (OpId)1007;
     }
+    // DMA motor status panel: op ids (continuing the numbering above) and motor state bits, values of our own choosing.
+    public static class TartOp { public const int TART_ISE_OP = 1008; } public static class OscOp { public const int OP_BITS = 1009; } public static class IseOsc2Op { public const int OP_BITS = 1010; } public static class MotorOp { public const uint MOT_STATE_BITS = 0xF; public enum MOT_STATE : uint { STATE_UNLOCK = 0, STATE_LOCK = 1, STATE_LOCK_MANUAL = 2, STATE_FLOAT = 3 } }
 }

@@ -374,7 +374,7 @@ namespace CalroVex.Asphalt.Panels
             HeadMovingState headState = default(HeadMovingState);
             bool state1 = false, state2 = false, state3 = false, state4 = false, state5 = false;
             if (Instrument != null && Instrument.IsOnline
-                && InstrumentControllers.GapControl.GetState(ref headState, ref state1, ref state2, ref state3, ref state4, ref state5))
+                && InstrumentControllers.GapControl.GetState(out headState, out state1, out state2, out state3, out state4, out state5))
             {
                 isMoving = (headState & HeadMovingState.Moving) != 0;
             }

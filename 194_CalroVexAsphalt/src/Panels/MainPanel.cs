@@ -31,7 +31,7 @@ namespace CalroVex.Asphalt.Panels
             // Add all of the panels we intend to use to our controls collection
             // but make them invisible so that they don't eat up CPU
 
-            UserControl newPanel = new TestsMenuPanel(Handler);
+            Control newPanel = new TestsMenuPanel(Handler);
             // The tests panel starts visible because SelectedPanel is set to it below; SetPanel
             // hides whatever SelectedPanel names, so the two must agree.
             newPanel.Visible = true;

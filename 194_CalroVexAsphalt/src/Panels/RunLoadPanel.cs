@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.Utils;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.Asphalt.Panels {
 	public class RunLoadPanel : UserControl {
@@ -227,7 +228,7 @@ namespace CalroVex.Asphalt.Panels {
 				CheckParameter.ForAsFailure(RotationalMappingHandler, "CalibrationHandler as ICalibrationBase");
 				if (RotationalMappingHandler != null) {
 					RotationalMappingHandler.CalibrationStateChanged += CalibrationHandlerCalibrationStateChanged;
-					this.ScalarPanelHelperMapping = CommonComponents.FormHelper.PanelHelper.InitializePanelHelper(
+					this.ScalarPanelHelperMapping = PanelHelper.InitializePanelHelper(
 						this.rotationalMappingPanel,
 						RotationalMappingHandler.ScalarPool,
 						this,

@@ -2078,7 +2078,7 @@ namespace CalroVex.Asphalt.Panels
 			this.dataTableViewFile.HideSelection = true;
 			this.dataTableViewFile.HotTracking = false;
 			this.dataTableViewFile.HyperLinkColumnID = 0;
-			this.dataTableViewFile.LightData = ((System.Collections.Generic.List<CalroVex.Common.LightListView.IObjectList>)(resources.GetObject("dataTableViewFile.LightData")));
+			this.dataTableViewFile.LightData = ((System.Collections.ArrayList)(resources.GetObject("dataTableViewFile.LightData")));
 			resources.ApplyResources(this.dataTableViewFile, "dataTableViewFile");
 			this.dataTableViewFile.LockPaintingToImage = false;
 			this.dataTableViewFile.MasterTitle = false;

@@ -248,7 +248,7 @@ namespace CalroVex.Asphalt.Panels
         {
             this.panelResetTemperature.Visible = false;
 
-            AboutBox about = new AboutBox();
+            global::Trios.Dialogs.AboutBox about = new global::Trios.Dialogs.AboutBox();
 
             about.ShowDialog();
         }
@@ -374,8 +374,8 @@ namespace CalroVex.Asphalt.Panels
             bool result = false;
 
             HeadMovingState headMovingState;
-            bool lowerIsInProgress, lowerIsInvalid, raiseIsInProgress, raiseIsInvalid, isNulling, isFlushing;
-            if (IsOnline && Handler.InstrumentControllers.GapControl.GetState(out headMovingState, out lowerIsInProgress, out lowerIsInvalid, out raiseIsInProgress, out raiseIsInvalid, out isNulling, out isFlushing))
+            bool lowerIsInProgress, lowerIsInvalid, raiseIsInProgress, raiseIsInvalid, isNulling;
+            if (IsOnline && Handler.InstrumentControllers.GapControl.GetState(out headMovingState, out lowerIsInProgress, out lowerIsInvalid, out raiseIsInProgress, out raiseIsInvalid, out isNulling))
             {
                 result = (headMovingState & HeadMovingState.Moving) != 0;
             }

@@ -176,7 +176,7 @@ namespace CalroVex.Asphalt.Panels
             List<int> widths = GetColumnWidths();
             for (int i = 0; i < widths.Count && i < LightHeaders.Count; i++)
             {
-                LightHeaders[i].Width = widths[i];
+                ((LightListViewHeader)LightHeaders[i]).Width = widths[i];
             }
         }
 
@@ -218,7 +218,7 @@ namespace CalroVex.Asphalt.Panels
 
                         if (variable.IsSwitchText)
                         {
-                            foreach (string text in variable.GetSwitchText(_preferences)) width = Maths.Max(width, (int)Maths.Ceiling(graphics.MeasureString(text, this.Font).Width));
+                            foreach (string text in variable.GetSwitchText(_preferences, null)) width = Maths.Max(width, (int)Maths.Ceiling(graphics.MeasureString(text, this.Font).Width));
                         }
                         else
                         {

@@ -29,10 +29,134 @@ namespace CalroVex.Asphalt.Reports
 
 		public ReportHelper ReportHelper { get; set; }
 
+        /// <summary>
+        /// The value-table grids and graph controls of the form, with the scalar each shows.
+        /// </summary>
+        private readonly Dictionary<FrameworkElement, Guid> _reportElements = new Dictionary<FrameworkElement, Guid>();
+
+        /// <summary>
+        /// Links the controls of the form: a grid is linked through InitializeGrid, a control
+        /// marked 'g' through InitializeOtherControl, any other control as on a plain form.
+        /// </summary>
+        public new string InitializeForm(Panel form, bool changingUnits)
+        {
+            if (form == null)
+            {
+                return string.Empty;
+            }
+            if (Form == null)
+            {
+                Form = form;
+            }
+
+            string errors = string.Empty;
+            foreach (FrameworkElement element in LinkedReportElements(form))
+            {
+                string name = element.Name;
+                Scalar scalar = GetScalar(element);
+                if (element is Grid)
+                {
+                    if (scalar != null)
+                    {
+                        _reportElements[element] = scalar.Id;
+                    }
+                    errors = InitializeGrid(element, errors, name);
+                }
+                else if (GetMarker(name) == 'g')
+                {
+                    if (scalar != null)
+                    {
+                        _reportElements[element] = scalar.Id;
+                    }
+                    errors = InitializeOtherControl(element, errors, name);
+                }
+                else
+                {
+                    errors = InitializeControl(element, errors, changingUnits);
+                }
+            }
+            return errors;
+        }
+
+        protected override void OnScalarsChanged(IList<Guid> changedScalarIds)
+        {
+            base.OnScalarsChanged(changedScalarIds);
+            foreach (KeyValuePair<FrameworkElement, Guid> reportElement in new List<KeyValuePair<FrameworkElement, Guid>>(_reportElements))
+            {
+                if (changedScalarIds == null || changedScalarIds.Contains(reportElement.Value))
+                {
+                    Grid grid = reportElement.Key as Grid;
+                    if (grid != null)
+                    {
+                        DataToGrid(grid);
+                    }
+                    else
+                    {
+                        DataToOtherControl(reportElement.Key);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The first letter of the part of the control's link name ('t' value table, 'g' graph),
+        /// or '\0' when the name is not a link name.
+        /// </summary>
+        protected static char GetMarker(string name)
+        {
+            string scalarName, part;
+            if (!ParseLinkName(name, out scalarName, out part) || string.IsNullOrEmpty(part))
+            {
+                return '\0';
+            }
+            return part[0];
+        }
+
+        /// <summary>
+        /// The scalar the control's link name stands for, or null.
+        /// </summary>
+        protected Scalar GetScalar(FrameworkElement control)
+        {
+            string scalarName, part;
+            if (control == null || !ParseLinkName(control.Name, out scalarName, out part) || !ScalarManager2.Instance.Contains(scalarName))
+            {
+                return null;
+            }
+            return GetScalar(ScalarManager2.Instance.Lookup(scalarName));
+        }
+
+        /// <summary>
+        /// The linked controls within the element, at any depth of the logical tree.
+        /// </summary>
+        private static IEnumerable<FrameworkElement> LinkedReportElements(DependencyObject parent)
+        {
+            if (parent == null)
+            {
+                yield break;
+            }
+            foreach (object child in LogicalTreeHelper.GetChildren(parent))
+            {
+                DependencyObject childObject = child as DependencyObject;
+                if (childObject == null)
+                {
+                    continue;
+                }
+                FrameworkElement element = childObject as FrameworkElement;
+                if (element != null && ControlIsLinked(element.Name))
+                {
+                    yield return element;
+                }
+                foreach (FrameworkElement descendant in LinkedReportElements(childObject))
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
         public int DpiX { get; set; }
         public int DpiY { get; set; }
 
-        protected override string InitializeGrid(FrameworkElement control, string errorMessage, string name)
+        protected virtual string InitializeGrid(FrameworkElement control, string errorMessage, string name)
         {
             if (GetMarker(name) == 't')
             {
@@ -40,13 +164,13 @@ namespace CalroVex.Asphalt.Reports
             }
             else
             {
-                errorMessage = base.InitializeGrid(control, errorMessage, name);
+                errorMessage = base.InitializeControl(control, errorMessage, false);
             }
 
             return errorMessage;
         }
 
-        protected override void DataToGrid(Grid control)
+        protected virtual void DataToGrid(Grid control)
         {
             if (GetMarker(control.Name) == 't')
             {
@@ -54,7 +178,7 @@ namespace CalroVex.Asphalt.Reports
                 return;
             }
 
-            base.DataToGrid(control);
+            DataToControl(control);
         }
 
 		/// <summary>
@@ -480,7 +604,7 @@ namespace CalroVex.Asphalt.Reports
             return count;
         }
 
-        protected override string InitializeOtherControl(FrameworkElement control, string errorMessage, string name)
+        protected virtual string InitializeOtherControl(FrameworkElement control, string errorMessage, string name)
         {
             Scalar scalar = GetScalar(control);
             if (scalar != null && GetMarker(name) == 'g')
@@ -507,7 +631,7 @@ namespace CalroVex.Asphalt.Reports
             return errorMessage;
         }
 
-        protected override void DataToOtherControl(FrameworkElement control)
+        protected virtual void DataToOtherControl(FrameworkElement control)
         {
             Scalar scalar = GetScalar(control);
             if (scalar != null && GetMarker(control.Name) == 'g')

@@ -29,7 +29,7 @@ namespace CalroVex.Mercury.RuboTGAUI
                     if ((document is IResultsDoc) && !((document as IResultsDoc).Results is ResultsFileMercury))
                         view = new UAExperimentTab(document, settings);
                     else
-                        view = new CalroVex.Mercury.RuboTGAUI.ResultsFile.RuboTGAResultsExperimentViewDocTab(document, settings);
+                        view = new CalroVex.Mercury.TGAUI.MercuryTGAResultsExperimentViewDocTab(document, settings);
                     break;
 
                 case AppViewType.InstrumentViewResults:

@@ -97,6 +97,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                                     IRequestHandler,
                                     IOnlineKeysProvider
     {
+        /// <summary>Receive trigger ids this instrument registers with the TartDB.</summary>
+        public enum RxVec
+        {
+            StepTermChng = (int)TartTrigEnum.RxTrig.StepTerm
+        }
+
         #region Fields
         private readonly AresG3ProcedureFactory procFactory;
         private readonly ITartLimits testLimits;
@@ -559,7 +565,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             bool satToTBA = false;
             // GetNextEvent above 1 means an event was read; i++ < 40 is checked second, so at most
             // 40 events are handled per tick.
-            while (SuperTart.GetNextEvent(3, ref lNumber, ref description, ref severity, ref category, ref newTime, ref satToTBA) > 1 && i++ < 40)
+            while (SuperTart.GetNextEvent(3, out lNumber, out description, out severity, out category, out newTime, out satToTBA) > 1 && i++ < 40)
             {
                 if (category == EvtCat.Script)
                     description = EventHelper.ParseScriptEvent(description);
@@ -1083,7 +1089,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 {
                     // A manual motor operation still in progress is stopped before the new script
                     // is loaded.
-                    if (motorControl.MotorOp != OpId.NullId)
+                    if (motorControl.MotorOp != (int)OpId.NullId)
                         motorControl.DoCmd(MotorControlCmd.Stop);
 
                     SetOptions(runDoc);
@@ -1877,7 +1883,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 SuperTart.GoToFirstEvent();
                 // Reads from the first event on; a filter is a case-sensitive substring match, and
                 // an empty filter matches all.
-                while (SuperTart.GetNextEvent(3, ref number, ref description, ref severity, ref category, ref eventTime) > 1)
+                while (SuperTart.GetNextEvent(3, out number, out description, out severity, out category, out eventTime) > 1)
                 {
                     bool matchesFilter = true;
                     if (filter.Length > 0 && !description.Contains(filter))
@@ -1891,7 +1897,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                         // wrap.
                         ushort id = (ushort)(AresG2InstrErrorBase + number);
                         NotifyRecord record = new NotifyRecord((byte)TartUI.NotificationFromTartSeverity(severity), id, description,
-                            0u, Guid.Empty, DateTime.Now, "", userName) { timeSent = eventTime.Ticks };
+                            0u, Guid.Empty, "", userName) { timeSent = eventTime.Ticks };
                         record.machineID = Name;
                         records.Add(record);
                     }
@@ -2032,7 +2038,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     toolStrip = GeometryManager.ToolStrip;
                     break;
                 case "History":
-                    pane = UIHandler.GetOwnerDrawnPane(container, contextKey, ref addedByOwner, ref toolStrip);
+                    pane = UIHandler.GetOwnerDrawnPane(container, contextKey, out addedByOwner, out toolStrip);
                     break;
             }
             return pane;

@@ -11,6 +11,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 	using Math = System.Math;
 	using TartDBWrapperG3 = CalroVex.Rheology.ARES.TartDBWrapperG3;
 	using LimitsFlags = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.LimitsRecord.LimitsFlags;
+	using JIGID = CalroVex.CommonComponents.InstrumentAresG3.Geometries.AresG3ExtensionalFixture.ExtensionalFixtureType;
 
 	/// <summary>
 	/// Provides support for handling limits on Ares-G3.
@@ -239,6 +240,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		private const double maxOspFreqHz = maxOspFreq / (2.0 * Math.PI);
 		private const double minOspFreqHz = minOspFreq / (2.0 * Math.PI);
 		private const double ospMaxStdyTime = 3200.0; // 3200 seconds
+		// Displacement in metres: one micrometre, and the 5e-7 .. 5e-5 range used for the OSP strain limits.
+		private const double DisplacementMicroM = 1.0e-6;
+		private const double DisplacementMinLimit = 0.5 * DisplacementMicroM;
+		private const double DisplacementMaxLimit = 50 * DisplacementMicroM;
 
 		/// <summary>
 		/// Flags that indicate information has been received dealing with owning TART limits for strain limits.

@@ -21,7 +21,7 @@ using GeometryEnum = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {
-    public sealed class AresG3ScriptLinker2: ScriptLinkerBase
+    public sealed class AresG3ScriptLinker2: ScriptLinkerBase, IScriptLinker
     {
         public const string UseFileNameMarker = "_UseFile";
         private readonly List<string> errorStrings;

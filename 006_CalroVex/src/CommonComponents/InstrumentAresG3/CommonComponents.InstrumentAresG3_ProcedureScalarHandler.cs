@@ -879,7 +879,7 @@ internal class AresG3ProcedureScalarHandler : RheologyProcedureScalarHandler
 		// clearing earlier results.
 		if (CurrentAresGeom is AresG3ExtensionalFixture aresG3ExtensionalFixture)
 		{
-			prestretchLength = aresG3ExtensionalFixture.CalculatePrestretchDetails(prestretchRate, densityRatio, ref prestretchTime);
+			prestretchLength = aresG3ExtensionalFixture.CalculatePrestretchDetails(prestretchRate, densityRatio, out prestretchTime);
 		}
 		scalarBucket[RheologyScalarIds.ProcedurePrestretchLength].SetValue(prestretchLength);
 		scalarBucket[RheologyScalarIds.ProcedurePrestretchTime].SetValue(prestretchTime);

@@ -196,10 +196,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // The pull uses an inclusive range, so with 4 slots it requests indices 0 to 3.
             int listIdx = numKeyedOptions - 1;
             this.instr.SuperTart.PullObjectFromServer(TocDef.CFG_IKEYED_OPTION,
-                index: 0, index2: listIdx, wait: false);
+                iStart: 0, iEnd: listIdx);
             // If the option read times out, the method returns early and leaves the cache as it
             // was, without the refresh notification.
-            if (!this.instr.SuperTart.WaitTx(TocDef.CFG_IKEYED_OPTION, index: 0, index2: listIdx))
+            if (!this.instr.SuperTart.WaitTx(TocDef.CFG_IKEYED_OPTION, iStart: 0, iEnd: listIdx))
             {
                 return;
             }
@@ -207,8 +207,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             //Now fetch the key dates
             this.instr.SuperTart.PullObjectFromServer(TocDef.CFG_IOP_EXPIRED_DATE,
-                index: 0, index2: listIdx, wait: false);
-            if (!this.instr.SuperTart.WaitTx(TocDef.CFG_IOP_EXPIRED_DATE, index: 0, index2: listIdx))
+                iStart: 0, iEnd: listIdx);
+            if (!this.instr.SuperTart.WaitTx(TocDef.CFG_IOP_EXPIRED_DATE, iStart: 0, iEnd: listIdx))
             {
                 return;
             }
@@ -398,10 +398,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 }
                 int listIdx = numKeyedOptions - 1;
                 this.instr.SuperTart.PullObjectFromServer(TocDef.CFG_IKEYED_OPTION,
-                    index: 0, index2: listIdx, wait: false);
+                    iStart: 0, iEnd: listIdx);
                 // The WaitTx result is not checked here, so the array may hold values from an
                 // earlier pull.
-                this.instr.SuperTart.WaitTx(TocDef.CFG_IKEYED_OPTION, index: 0, index2: listIdx);
+                this.instr.SuperTart.WaitTx(TocDef.CFG_IKEYED_OPTION, iStart: 0, iEnd: listIdx);
                 long[] instKeyedOptions = (long[])this.instr.SuperTart.GetObject(TocDef.CFG_IKEYED_OPTION);
 
                 for (int i = 0; i < numKeyedOptions; i++)

@@ -27,6 +27,8 @@ using CalroVex.Rheology.ARES.InstrumentAresG3.Properties;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 using Sample = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample;
+using Procedure = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Procedure;
+using Functions = CalroVex.Common.General.EAVDataFormat.Functions;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {
@@ -78,7 +80,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             IParameterInformationList parameters = GetListOfParametersWithId(doc, exportModes, excludedSections);
             if(parameters.Count > 0 && (exportModes & ParameterInformationExportMode.ExportAsCSharp) == ParameterInformationExportMode.ExportAsCSharp)
             {
-                IAliasService aliasService = Factory.Resolve<IAliasService>();
+                IAliasService aliasService = (IAliasService)Factory.Resolve<IAliasService>();
                 // Only for C# export: the first entry is given the resource id "FileParameters",
                 // and every entry then has its id remapped through the alias service.
                 parameters.ReplaceAt(0, parameters[0].UpdateWith(resourceId: "FileParameters"));
@@ -123,7 +125,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             if (i != -1)
             {
                 ParameterInformation oldPara = list.FirstOrDefault(p => p.Id == ScalarIds.InstrumentTypeName);
-                var updatedPara = oldPara.UpdateWith(resourceStringName: TartInstrumentBase.GetInstrumentTypeName(TartInstrType.AresG3));
+                var updatedPara = oldPara.UpdateWith(value: TartInstrumentBase.GetInstrumentTypeName(TartInstrType.AresG3));
                 list.ReplaceAt(i, updatedPara);
             }
 
@@ -168,8 +170,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 // the sample already present leaves them as they are.
                 if (Sample == null)
                 {
-                    string spName = (string)superTart.GetObject(TartObjectIDDef.SampleInfo_PageName);
-                    string testName = (string)superTart.GetObject(TartObjectIDDef.SampleInfo_TESTNAME);
+                    string spName = (string)superTart.GetObject(TocDef.INFO_PAGENAME);
+                    string testName = (string)superTart.GetObject(TocDef.INFO_TESTNAME);
                     string fileName = Path.GetFileNameWithoutExtension(testName);
                     // Do not refactor "name" since it may get translated, especially for PageName (it may say "Default"), log file will be hard to debug if needed.
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Info, (ushort)29299, "FromTart sets PageName  <" + Name + "> TestName: <" + testName + ">");

@@ -9,6 +9,7 @@ using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
 namespace CalroVex.CommonComponents.InstrumentAresG3
 {

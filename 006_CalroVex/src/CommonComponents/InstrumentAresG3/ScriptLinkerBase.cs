@@ -170,7 +170,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             {
             if (di.Name.StartsWith(".")) return; // skip dot directories (like .svn or .git)
 
-            string search = string.Format("*{0}", ISLCodeDefs.IsiExtension);
+            string search = string.Format("*{0}", VMTFile.IsiFileExt);
             FileInfo[] files = di.GetFiles(search);
             foreach (FileInfo file in files)
                 {
@@ -220,7 +220,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             {
             if (proc.ProcedureType == ProcedureType.Script)
                 {
-                IScalarPool scalars = proc.ScalarPool;
+                ScalarPool scalars = proc.ScalarPool;
                 var scriptPath = scalars[TartScalarIds.ISEScriptPath];
                 var scriptContents = scalars[TartScalarIds.ISEScriptContents];
 
@@ -246,7 +246,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
                         // A file-level error, such as an unreadable file, is reported with the
                         // code's message and stops here, before any compile error text is stored.
-                        if (theIslFile.FileError != ErrorCodes.SCC_OK)
+                        if (theIslFile.FileError != CodeError.NoError)
                             {
                             islErr = OpFactory.Instance.CodeErrStr(theIslFile.FileError);
                             throw new ProcFactoryException(ProcFacExceptionType.GenericScriptError,

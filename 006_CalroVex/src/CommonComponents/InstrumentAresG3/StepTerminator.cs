@@ -359,7 +359,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
         protected string getVarName(Variable var)
         {
-            return var.GetCurrentName();
+            return var.GetCurrentName(tartInstr.TartUI.VariablesHandler.VariablePreferences);
         }
 
         protected string formatDbl(double val)

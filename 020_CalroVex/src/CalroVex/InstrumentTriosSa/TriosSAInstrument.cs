@@ -459,7 +459,7 @@ namespace CalroVex.InstrumentTriosSa
                     if((statRecord.Substatus == (uint)Thermal.Mercury.InstrumentSupport.MercurySubstatus.MercuryStatus_ProcedureEnd))
                     {
                         Exception exception;
-                        Thermal.Mercury.InstrumentSupport.IMercuryStatus procedure =
+                        CalroVex.MercuryDeviceSupport.MercuryStatus procedure =
                             new CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryProcedureStatus();
                         // The same 4-byte skip applies as for GET records. Data must hold at least
                         // 4 bytes. Here the instrument's protocol version is used, not the results
@@ -703,7 +703,7 @@ namespace CalroVex.InstrumentTriosSa
                                     return true;
                                 }
                             }
-                            (TheTestService as MercuryCommonTestService.Model.ICurrenTestSupport).NotifyCurrent();
+                            (TheTestService as MercuryCommonTestService.ICurrenTestSupport).NotifyCurrent();
 
                             if (MainApp.App is IDocViewApp)
                             {

@@ -29,6 +29,9 @@ namespace CalroVex.CommonComponents.General
         /// <summary>Conversion factor from mm to m</summary>
         public const double MmToM = 0.001;
 
+        /// <summary>Number of millimeters in a meter</summary>
+        public const double MillimetersPerMeter = 1000;
+
         /// <summary>The ideal gas constant.</summary>
         public const double R = 8.31451;
 

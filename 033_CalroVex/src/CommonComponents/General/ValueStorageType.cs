@@ -43,6 +43,7 @@ namespace CalroVex.CommonComponents.General
         Hdd,
         RemoteStorage,
         Override,
+        DisplayUnit,
         // Other names callers use for the members above
         LongValues = Long,
         FloatValues = Float,

@@ -9,6 +9,10 @@ using CalroVex.InstrumentTriosJalraRix;
 using CalroVex.InstrumentTriosJalraRix.CalibrationTransforms;
 using CalroVex.InstrumentTriosJalraRix.LegacyResults;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.CommonComponents.Analysis;
+using CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX;
+using TempCalGartanorAnalysis = CalroVex.Mercury.General.CalibrationSummary.TempCalRuboAnalysis;
+using ResultsFileJalraRixCalAnalysis = CalroVex.InstrumentTriosRuboTGA.ResultsFileRuboTGACalAnalysis;
 
 namespace CalroVex.InstrumentTriosJalraRix.CalibrationTransforms
 {
@@ -76,6 +80,67 @@ namespace CalroVex.InstrumentTriosJalraRix.CalibrationTransforms
 				return;
 			}
 			zone.AddComment($"Polynomial,{count.ToString(CultureInfo.InvariantCulture)}");
+		}
+
+		/// <summary>
+		/// Fits the polynomial of each offset zone and stores it in the response: for the zone's
+		/// pressure (its "RuboCuriePressure" comment) the response gets the zone's Curie points
+		/// (reference and measured temperature, the room temperature anchor at point 0 left out)
+		/// and the coefficients of the correct temperature as a polynomial of the measured one,
+		/// with as many terms as the zone's "Polynomial" comment gives. Zones without both
+		/// comments are skipped.
+		/// </summary>
+		public static void SetPolynomialFits(ResultsFileJalraRixCalAnalysis analysisFile, RuboCmdGetTemperatureCalibrationPolynomialResponse response)
+		{
+			if (analysisFile == null || response == null)
+			{
+				return;
+			}
+
+			foreach (IResultsZone zone in analysisFile)
+			{
+				var comments = zone.GetComments();
+				int pressureIndex = comments.FindIndex((string x) => { return x.StartsWith("RuboCuriePressure"); });
+				int polynomialIndex = comments.FindIndex((string x) => { return x.Contains("Polynomial"); });
+				if (pressureIndex == -1 || polynomialIndex == -1)
+				{
+					continue;
+				}
+
+				float pressure = float.Parse(comments[pressureIndex].Split(',')[1], CultureInfo.InvariantCulture);
+				int terms = int.Parse(comments[polynomialIndex].Split(',')[1], CultureInfo.InvariantCulture);
+
+				PressurePoint point = response.CalibrationValues.Find(x => x.Pressure == pressure);
+				if (point == null)
+				{
+					point = new PressurePoint { Pressure = pressure };
+					response.CalibrationValues.Add(point);
+				}
+
+				var matrix = zone.Matrix;
+				var fitMatrix = new TAMatrix(matrix.PointCount, 2);
+				point.CuriePoints.Clear();
+				for (int i = 0; i < matrix.PointCount; i++)
+				{
+					double measured = matrix.GetDouble(VariableConstants.TemperatureRawSignal, i);
+					double correct = matrix.GetDouble(VariableConstants.Temperature, i);
+					fitMatrix[i, 0] = measured;
+					fitMatrix[i, 1] = correct;
+					if (i > 0)
+					{
+						point.CuriePoints.Add(new CuriePoint((float)correct, (float)measured));
+					}
+				}
+
+				var fit = new Polynomial(fitMatrix, 0, 1, terms);
+				var coefficients = new List<float>();
+				for (int term = 0; term < terms; term++)
+				{
+					coefficients.Add((float)fit.Coefficients[term]);
+				}
+				point.PolynomialCoeff = coefficients;
+			}
+			response.NumberOfPoints = (uint)response.CalibrationValues.Count;
 		}
 
 		#endregion Public

@@ -25,6 +25,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 using EAVDataFormat = CalroVex.Common.General.EAVDataFormat;
+using TriosRuboTGAInstrument = CalroVex.InstrumentTriosJalraRix.TriosJalraRixInstrument;
 
 namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
 {

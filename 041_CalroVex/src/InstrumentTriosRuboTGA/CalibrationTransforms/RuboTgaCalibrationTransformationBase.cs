@@ -26,6 +26,8 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using RuboPolynomialHelper = CalroVex.InstrumentTriosJalraRix.CalibrationTransforms.GartanorPolynomialHelper;
+using ResultsFileRuboTGA = CalroVex.InstrumentTriosJalraRix.ResultsFileJalraRix;
 
 namespace CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms
 {

@@ -7,6 +7,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.ThermalCommon;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using ResultsFileRuboTGA = CalroVex.InstrumentTriosJalraRix.ResultsFileJalraRix;
 
 namespace CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms;
 

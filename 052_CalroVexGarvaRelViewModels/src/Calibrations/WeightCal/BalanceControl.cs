@@ -24,6 +24,10 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
 			OPENED,
 			OVER,
 			UNKNOWN,
+			StartupInProcess,
+			ShutDownInProcess,
+			ShutDown,
+			Running,
 		};
 		#endregion Enums
 

@@ -108,6 +108,10 @@ namespace CalroVex.CommonComponents.Analysis
        {
        }
 
+       public void SetXAxis(Guid variable) { this[(int)AxisName.X] = variable; }
+
+       public void SetYAxis(Guid variable) { this[(int)AxisName.Y1] = variable; }
+
        /// <summary>
        /// Types must match. After that, only axes set on this instance must equal toCheck. Empty
        /// axes here match anything, so the check is not symmetric. For example, this {X=a,

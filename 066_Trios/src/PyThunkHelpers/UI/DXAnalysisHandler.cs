@@ -165,7 +165,7 @@ namespace Trios.PyThunkHelpers.UI
                         new System.Func<System.Windows.Forms.DialogResult>(() =>
                         {
                             return CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().
-                            Get<CalroVex.CommonComponents.Analysis.ITriosModalDialogDefaultResultProvider>().UI_AnalysisFormHolder_PromptQueryAnalysisForm(model);
+                            Get<Trios.ITriosModalDialogDefaultResultProvider>().UI_AnalysisFormHolder_PromptQueryAnalysisForm(model);
                         }));
 
                     if (d == System.Windows.Forms.DialogResult.OK)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CalroVex.AliasService.Classes;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
@@ -91,10 +92,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			if (listParameter.Count > 0 && (exportModes & ParameterInformationExportMode.Export) == ParameterInformationExportMode.Export)
 			{
 				//look up up the input aliases - default name space?
-				var aliasService = Factory.Resolve<CalroVex.AliasService.Interfaces.IAliasService>();
+				var aliasService = (CalroVex.AliasService.Interfaces.IAliasService)Factory.Resolve<CalroVex.AliasService.Interfaces.IAliasService>();
 
 				//Change the top level parameters to a container to allow provider to work with it
-				listParameter.ReplaceAt(0, listParameter[0].UpdateWith(idAsString: "FileParameters"));
+				listParameter.ReplaceAt(0, listParameter[0].UpdateWith(resourceId: "FileParameters"));
 				
 				//look up the scalars and resources
 				for (var i = 0; i < listParameter.Count; i++)
@@ -105,7 +106,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 					//are these aliases inside of the app? - app scope
 					if (id != System.Guid.Empty)
 					{
-						p = p.UpdateWith(idAsString: id.ToString());
+						p = p.UpdateWith(resourceId: id.ToString());
 					}
 
 					var resource = p.ResourceId;
@@ -116,7 +117,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 						// Resource ids are resolved in the "aresg2" alias scope, one lookup per
 						// parameter that has a resource.
 						var providerAlias = aliasService.Get("aresg2", resource);
-						p = p.UpdateWith(resourceId: providerAlias);
+						p = p.UpdateWith(id: providerAlias);
 					}
 
 					listParameter.ReplaceAt(i, p);

@@ -51,14 +51,14 @@ namespace CalroVex.InstrumentRuboTGA.Nodes
             this.Instrument.AddActionStatusDefinition(this, (MercuryCommand)new SetStandbyConditions750Command());
             this.Instrument.AddActionStatusDefinition(this, (MercuryCommand)new SetRoomConditions750Command());
 
-            Instrument.AddCommandDefinition(new RuboCmdSetTemperatureCalibrationCommand(), null);
-            Instrument.AddCommandDefinition(new RuboCmdGetTemperatureCalibrationCommand(), new RuboCmdGetTemperatureCalibrationResponse());
-            Instrument.AddCommandDefinition(new RuboCmdSetTemperatureCalibrationPolynomialCommand(), null);
-            Instrument.AddCommandDefinition(new RuboCmdGetTemperatureCalibrationPolynomialCommand(), new RuboCmdGetTemperatureCalibrationPolynomialResponse());
+            Instrument.AddCommandDefinition(new GartanorCmdSetTemperatureCalibrationCommand(), null);
+            Instrument.AddCommandDefinition(new GartanorCmdGetTemperatureCalibrationCommand(), new RuboCmdGetTemperatureCalibrationResponse());
+            Instrument.AddCommandDefinition(new GartanorCmdSetTemperatureCalibrationPolynomialCommand(), null);
+            Instrument.AddCommandDefinition(new GartanorCmdGetTemperatureCalibrationPolynomialCommand(), new RuboCmdGetTemperatureCalibrationPolynomialResponse());
 
             // Only these two calibration types are offered for get and set through this node.
             SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>{
-               { CalibrationTypes.TemperatureTableTga, new MercuryCalibrationCommand { GetRequest = new RuboCmdGetTemperatureCalibrationPolynomialCommand(), SetRequest = new RuboCmdSetTemperatureCalibrationPolynomialCommand() } },
+               { CalibrationTypes.TemperatureTableTga, new MercuryCalibrationCommand { GetRequest = new GartanorCmdGetTemperatureCalibrationPolynomialCommand(), SetRequest = new GartanorCmdSetTemperatureCalibrationPolynomialCommand() } },
                { CalibrationTypes.RoomTemperature, new MercuryCalibrationCommand { GetRequest = new TGACmdGetRoomTemperatureCommand(), SetRequest = new TGACmdSetRoomTemperatureCommand() } }
             };
         }

@@ -82,9 +82,9 @@ namespace CalroVex.InstrumentMercurySdt.ProcedureClasses.Calibrations
 			// Configure whatever signals are desired.
 			SignalSection.AddList(SdtSignalLists.FundamentalList);
 			// Add the optional signals
-			SignalSection.Add((uint)Signals.TempProgFCp);
+			SignalSection.Add((int)Signals.TempProgFCp);
 			// The two additional signals are recorded on top of the fundamental list.
-			SignalSection.Add((uint)Signals.TempProgRcp);
+			SignalSection.Add((int)Signals.TempProgRcp);
 
 
 		}

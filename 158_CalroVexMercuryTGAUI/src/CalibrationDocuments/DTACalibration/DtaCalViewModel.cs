@@ -17,6 +17,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using TGAGetDtaCalResponse = CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX.TGACmdGetDtaCalibrationResponse;
 
 namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
 {
@@ -65,7 +66,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
             DtaCalSummary = CalibrationSummaries.First(x =>
                     ((IMercuryCalibration)x.InstrumentResponse).
                     CalibrationType ==
-                    CalibrationTypes.DtaCalibration)
+                    CalibrationTypes.CalibrationTgaDta)
                 as ITgaCalData;
 
             // A pending automatic action runs once and is then reset so it does not run again.
@@ -108,7 +109,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
                 sb.AppendLine(Resources.InstrumentSerial + ": " + DtaCalSummary.InstrumentSerial);
                 // Only the time of day is printed, without the date part of the creation stamp.
                 sb.AppendLine(Resources.CalibrationDateAndTime + ": " +
-                              DtaCalSummary.CalRecord.Creation.TimeOfDay.ToString());
+                              DtaCalSummary.Date.TimeOfDay.ToString());
                 // The gain, factor and resistor lines appear only for a DTA calibration response;
                 // other responses print the header lines alone.
                 if (DtaCalSummary.InstrumentResponse is TGAGetDtaCalResponse)
@@ -147,8 +148,8 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.DTACalibration
             IResultsZone zone =
                 AnalysisDocument!.Results.GetZoneFromProcedureId(experimentSummary.ResultFileProcedureGuid);
 
-            var xColumnId = ThermalVariableConstants.ProgramTemperature;
-            var yColumnId = ThermalVariableConstants.Dta;
+            var xColumnId = InstrumentTriosMercuryTGA.CalibrationTransforms.TgaDtaCalTransformation.XVariableGuid;
+            var yColumnId = InstrumentTriosMercuryTGA.CalibrationTransforms.TgaDtaCalTransformation.YVariableGuid;
 
             var comments = ((ICommentable)zone).GetComments();
 

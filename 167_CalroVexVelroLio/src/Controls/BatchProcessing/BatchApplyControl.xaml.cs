@@ -29,9 +29,15 @@ namespace CalroVex.VelroLio.Controls.BatchProcessing
         /// With applyStyle true, the three check boxes get TaCheckBoxStyle explicitly; FindResource
         /// throws if no resource by that key can be found.
         /// </summary>
-        public BatchApplyControl(bool applyStyle = false)
+        public BatchApplyControl(bool applyStyle = false, bool withSelectAll = false)
         {
             this.InitializeComponent();
+
+            // withSelectAll puts a check box above the three that checks or clears all of them.
+            if (withSelectAll)
+            {
+                AddSelectAllCheckBox(applyStyle);
+            }
 
             // embedding this control in some other container (like a customized window) can cause the automatic style
             // to not apply correctly, so we can pass in this bool to apply it explicitly
@@ -46,6 +52,23 @@ namespace CalroVex.VelroLio.Controls.BatchProcessing
         public BatchApplyControl()
         {
             this.InitializeComponent();
+        }
+
+        private void AddSelectAllCheckBox(bool applyStyle)
+        {
+            var selectAll = new CheckBox { Content = "Select All" };
+            if (applyStyle)
+            {
+                selectAll.Style = this.FindResource("TaCheckBoxStyle") as Style;
+            }
+            selectAll.Click += (sender, e) =>
+            {
+                bool isChecked = selectAll.IsChecked == true;
+                this.AnalysisTemplateCheckBox.IsChecked = isChecked;
+                this.ResultsTemplateCheckBox.IsChecked = isChecked;
+                this.ControlTemplateCheckBox.IsChecked = isChecked;
+            };
+            (this.Content as Panel)?.Children.Insert(0, selectAll);
         }
 
         #region IDisposable Members

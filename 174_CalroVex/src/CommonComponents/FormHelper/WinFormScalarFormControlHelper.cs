@@ -38,6 +38,10 @@ namespace CalroVex.CommonComponents.FormHelper
 
         public ErrorProvider ErrorProvider { get; set; }
 
+        public bool KeepTrailingZeroes { get; set; }
+
+        public bool UseSystemOverrides { get; set; }
+
         /// <summary>
         /// Links every control of the form named for a scalar and shows the scalars' values.
         /// Returns the problems found (unknown scalar names), one a line; empty when none.

@@ -357,7 +357,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 						string bodyNSP = infoEx.TryGetValue("Body", out object oNSP) ? oNSP as string : null;
 						// The setpoint is recorded as the last normal-force control, so a later
 						// POST_NORMAL_FORCE_COMMAND with an empty body can reapply it.
-						return HrRestApplyNormalForceSetpoint(infoEx, bodyNSP, recordLastNormalForceControl: true);
+						return HrRestApplyNormalForceSetpoint(infoEx, bodyNSP, echoBodyAsJsonResult: true);
 					}
 
 					case "PUT_NORMAL_FORCE_CONFIGURATION":
@@ -403,7 +403,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 							return HrRestReapplyLastNormalForceControl(infoEx);
 						}
 
-						return HrRestApplyNormalForceSetpoint(infoEx, bodyNCmd, recordLastNormalForceControl: false);
+						return HrRestApplyNormalForceSetpoint(infoEx, bodyNCmd, echoBodyAsJsonResult: false);
 					}
 
 					case "GET_NORMAL_FORCE_MODE":

@@ -538,7 +538,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             // Creation runs on the UI thread through the holder, which carries the result or error
             // back to this thread.
-            var holder = new HrRestCreateResultsHolder
+            var holder = new HrRestRaiseButtonRequest
             {
                 instrument = this,
                 displayName = displayName,
@@ -548,7 +548,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 createErrorMessage = null,
                 createCanForce = false
             };
-            if (!HrRestTryRunOnUiThread(holder.Create, ex, out var errorCode, out var errorMessage))
+            if (!HrRestTryRunOnUiThread(holder.Run, ex, out var errorCode, out var errorMessage))
             {
                 ex["ErrorCode"] = errorCode;
                 ex["ErrorMessage"] = errorMessage;

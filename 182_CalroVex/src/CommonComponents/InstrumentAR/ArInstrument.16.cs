@@ -37,6 +37,7 @@ using CalroVex.CommonComponents.PyThunk;
 using Common = CalroVex.Utils;
 
 using CalroVex.Common.RenmeDor;
+using RheologyProcedure = CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure;
 
 namespace CalroVex.CommonComponents.InstrumentAR
 {
@@ -54,12 +55,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         private bool HrRestTryEnsureExperimentTabForGeometry(Dictionary<string, object> ex)
         {
-            // Reuses the tab already showing results when there is one; otherwise a new results
-            // tab is created on the UI thread, and only while the instrument is not busy.
+            // Reuses the experiment already showing results when there is one; otherwise a new
+            // not-run experiment is created on the UI thread, and only while the instrument is not busy.
             var created = HrRestTryGetExperimentResults();
             if (created == null)
             {
-                // A new tab cannot be made while the instrument is busy, so the caller gets
+                // A new experiment cannot be made while the instrument is busy, so the caller gets
                 // STATE_TRANSITION_NOT_ALLOWED and must create an experiment first.
                 if (HrRestInstrumentBusy())
                 {
@@ -68,92 +69,44 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return false;
                 }
 
-                // These are written inside the UI-thread lambda and read after the wait returns,
-                // so they must stay captured locals and not fields.
-                IResultsFile createdOnUi = null;
-                string createErrorCode = null;
-                string createErrorMessage = null;
-                string runErrorCode, runErrorMessage;
-
-                if (!HrRestTryRunOnUiThread(() =>
-                    {
-                        // Pristine metadata defaults are allowed only when this is true: there is
-                        // no access handler, the instrument does not have control, or the results
-                        // are not a precision-consumable object, no test is running and the
-                        // chamber is below 100.
-                        bool x0 =
-                            InstrumentAccessHandler == null || InstrumentAccessHandler.InstrumentHasControl == false ||
-                            (CalroVex.CommonComponents.ResultsHandler.RheologyPrecisionConsumable.PrecisionConsumableHandler
-                                .IsResultsObject(Results) == false && !IsRunning && Chamber_Temperature < 100);
-
-                        bool usePristineMetadataDefaults = false;
-                        // Reading PristineInstrument may throw; a failure leaves the defaults off
-                        // and does not stop tab creation.
-                        try
-                        {
-                            usePristineMetadataDefaults =
-                                x0 &&
-                                InstrumentAccessHandler != null &&
-                                InstrumentAccessHandler.PristineInstrument == true;
-                        }
-                        catch { }
-
-                        // Without Parameters, the tab is created from whether ParametersInternal
-                        // exists, and the pristine flag is not used.
-                        if (Parameters != null)
-                            NewArResultsTab.Create(Parameters, usePristineMetadataDefaults);
-                        else
-                            NewArResultsTab.Create(ParametersInternal != null);
-
-                        // The new tab is taken from CurrentUIResults, so this read must stay after
-                        // Create in the same UI-thread call.
-                        createdOnUi = CurrentUIResults;
-                    }, ex, out runErrorCode, out runErrorMessage))
+                // The request object carries the result or error written on the UI thread back
+                // to this thread.
+                var createRequest = new HrRestCreateExperimentRequest();
+                if (!HrRestTryRunOnUiThread(createRequest.CreateExperiment, ex, out string runErrorCode, out string runErrorMessage))
                 {
                     ex["ErrorCode"] = runErrorCode;
                     ex["ErrorMessage"] = runErrorMessage;
                     return false;
                 }
 
-                // Nothing in the lambda sets createErrorCode, so this branch only runs if a later
-                // change assigns it.
-                if (createErrorCode != null)
+                if (createRequest.created == null)
                 {
-                    ex["ErrorCode"] = createErrorCode;
-                    ex["ErrorMessage"] = createErrorMessage;
+                    ex["ErrorCode"] = createRequest.createErrorCode;
+                    ex["ErrorMessage"] = createRequest.createErrorMessage;
                     return false;
                 }
 
-                created = createdOnUi;
-                // The results are bound in both branches so the instrument always works against
-                // the tab being shown.
-                HrRestBindInstrumentResultsQuiet(created);
-            }
-            else
-            {
-                HrRestBindInstrumentResultsQuiet(created);
+                created = createRequest.created;
             }
 
-            string tabErrorCode = null, tabErrorMessage = null;
-            // Showing the geometry tab is a second UI round trip. A failure here reports its own
+            // The results are bound in both branches so the instrument always works against
+            // the experiment being shown.
+            HrRestBindInstrumentResultsQuiet(created);
+
+            // Showing the experiment tab is a second UI round trip. A failure here reports its own
             // error even when the results binding above succeeded.
-            if (!HrRestTryRunOnUiThread(() =>
-            {
-                TAAppContainer.ShowRheologyTab(() =>
-                    InstrumentControlPanel.ArResultsTabSection.TestResultsFileTabPage, false, true);
-            }, ex, out tabErrorCode, out tabErrorMessage))
+            var tabRequest = new HrRestUiOperationRequest();
+            if (!HrRestTryRunOnUiThread(tabRequest.ActivateExperimentTab, ex, out string tabErrorCode, out string tabErrorMessage))
             {
                 ex["ErrorCode"] = tabErrorCode;
                 ex["ErrorMessage"] = tabErrorMessage;
                 return false;
             }
 
-            // HrRestTryRunOnUiThread clears the error outputs whenever it returns true, so this
-            // check does not fire on the normal path.
-            if (tabErrorCode != null)
+            if (tabRequest.tabErrorCode != null)
             {
-                ex["ErrorCode"] = tabErrorCode;
-                ex["ErrorMessage"] = tabErrorMessage;
+                ex["ErrorCode"] = tabRequest.tabErrorCode;
+                ex["ErrorMessage"] = tabRequest.tabErrorMessage;
                 return false;
             }
 
@@ -194,7 +147,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // a string such as "true", or a null dictionary all mean false.
             return ex != null &&
                    ex.TryGetValue(
-                       RestApiOperationCapabilities.ForceModalCommand,
+                       CalroVex.Common.PublicInterfaces.RestApi.HrRestRequestCenterConstants.InfoExForceModalOverride,
                        out raw) &&
                    raw is bool &&
                    (bool)raw;

@@ -556,9 +556,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         public bool SupportsProgramGeometrySmartSwap
         {
-            // Program smart swap needs smart swap and an instrument type ordered before DHR_1_FA
+            // Program smart swap needs smart swap and an instrument type ordered before DHR1
             // in the enumeration.
-            get { return SupportsGeometrySmartSwap && InstrumentType < InstrumentTypes.DHR_1_FA; }
+            get { return SupportsGeometrySmartSwap && InstrumentType < InstrumentType.DHR1; }
         }
 
         public RheologyGeometry CurrentGeometry
@@ -646,7 +646,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         public bool IsLinearGeometry => GeometryArHelper.GetIsLinearGeometry(CurrentGeometry);
 
-        public bool IsOspGeometry => (CurrentGeometry != null && CurrentGeometry.Type == OscPlateStandard);
+        public bool IsOspGeometry => (CurrentGeometry != null && CurrentGeometry.Type == GeometryType.ArOscillatoryShearPotInstrument);
 
         #endregion
 

@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case "ControlStop":
                         // While a handler activity is in progress, Stop cancels that activity
                         // (only if it allows cancel) instead of stopping the test.
-                        if ((ActiveHandler != null) && (Activity != InstrumentGeneral.Activity.None))
+                        if ((ActiveHandler != null) && (Activity != RheologyInstrumentActivity.None))
                         {
                             if (ActiveHandler.AllowCancel)
                             {

@@ -10,6 +10,11 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentARComms;
 using CalroVex.Utils;
+using CalroVex.CommonComponents.ApplicationSupport;
+using CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure;
+using CalroVex.CommonComponents.RheologyGeneral;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 namespace CalroVex.CommonComponents.InstrumentAR
 {
     public partial class ArInstrument
@@ -301,6 +306,272 @@ namespace CalroVex.CommonComponents.InstrumentAR
             });
         }
 
+        /// <summary>
+        /// Reads the request body as a JSON object. A missing or blank body, or one that is not
+        /// valid JSON, fills ErrorCode/ErrorMessage with INVALID_PARAMETER and returns false.
+        /// </summary>
+        private static bool HrRestTryParseBody(Dictionary<string, object> ex, out JObject body)
+        {
+            body = null;
+            string text = ex.TryGetValue("Body", out object raw) ? raw as string : null;
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = "Request body is required.";
+                return false;
+            }
+
+            try
+            {
+                body = JObject.Parse(text);
+                return true;
+            }
+            catch (JsonException)
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = "Request body must be valid JSON.";
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Finds the experiment document REST work applies to: the running document, the active
+        /// document, the not-run experiment, then the document of the instrument's results.
+        /// </summary>
+        private IResultsDoc HrRestTryResolveExperimentResultsDoc()
+        {
+            if (MainApp.App is IDocViewApp app)
+            {
+                if (app.RunningDoc is IResultsDoc running && HrRestIsExperimentResultsDoc(running))
+                    return running;
+
+                if (app.ActiveDoc is IResultsDoc active && HrRestIsExperimentResultsDoc(active))
+                    return active;
+
+                if (app.DocumentManager?.GetNotRunExperiment() is IResultsDoc notRun && HrRestIsExperimentResultsDoc(notRun))
+                    return notRun;
+            }
+
+            IResultsDoc instrumentDoc = Results?.Doc;
+            if (instrumentDoc != null && HrRestIsExperimentResultsDoc(instrumentDoc))
+                return instrumentDoc;
+
+            return null;
+        }
+
+        /// <summary>
+        /// During a test only the results being run count; otherwise any experiment document with a
+        /// procedure counts.
+        /// </summary>
+        private bool HrRestIsExperimentResultsDoc(IResultsDoc doc)
+        {
+            IResultsFile results = doc?.Results;
+            if (results?.Procedure == null)
+                return false;
+
+            if (HrRestIsProcedureOrTestActive())
+                return results.InferredRunningState == RunningState.RunningSingle;
+
+            return doc.IsExperimentDoc || results.InferredRunningState == RunningState.InputNotRun;
+        }
+
+        /// <summary>
+        /// Returns true when a not-run (or active) document with a procedure was found and is an
+        /// experiment document; the caller resolves it again afterwards.
+        /// </summary>
+        private bool HrRestTryRepairNotRunExperiment()
+        {
+            if (!(MainApp.App is IDocViewApp app))
+                return false;
+
+            if (app.DocumentManager?.GetNotRunExperiment() is IResultsDoc notRun)
+                return notRun.IsExperimentDoc;
+
+            if (app.ActiveDoc is IResultsDoc active && active.Results?.Procedure != null)
+                return active.IsExperimentDoc;
+
+            return false;
+        }
+
+        /// <summary>
+        /// Brings the not-run experiment to the front. Must run on the UI thread.
+        /// </summary>
+        private static void HrRestActivateExperimentTabOnUi()
+        {
+            CalroVex.Common.RenmeDor.PyThunk.IProcedureHelper procedureHelper = (MainApp.App as CalroVex.Common.RenmeDor.PyThunk.IHasPyThunkInterfaceFactory)?.PyThunkInterfaceFactory?.ProcHelper;
+            if (procedureHelper == null)
+                return;
+
+            procedureHelper.SetFocusToExperiment();
+            procedureHelper.MakeExperimentActive();
+        }
+
+        /// <summary>PUT sample dimensions: the reported dimension is the instrument gap, so a new value moves to that gap.</summary>
+        private bool HrRestHandlePutSampleDimensions(Dictionary<string, object> ex)
+        {
+            var res = HrRestTryGetExperimentResultsOrError(ex);
+            if (res == null)
+            {
+                return true;
+            }
+
+            if (HrRestTrySetInstrumentBusyConflict(ex, null, null))
+            {
+                return true;
+            }
+
+            if (!HrRestTryParseBody(ex, out var body)) return true;
+            if (!HrRestTryParseLengthMeasurementInputToMeters(body["diameterValue"], out double meters))
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = "diameterValue requires value and a length unit.";
+                return true;
+            }
+
+            if (!HrRestValidateLimitMagnitude(RheologyLimitID.Gap, meters, "Gap", out string gapError))
+            {
+                ex["ErrorCode"] = "OUT_OF_RANGE";
+                ex["ErrorMessage"] = gapError;
+                return true;
+            }
+
+            var gapControl = GapControlInternal;
+            if (gapControl == null)
+            {
+                ex["ErrorCode"] = "FEATURE_NOT_SUPPORTED";
+                ex["ErrorMessage"] = "Gap control is not available.";
+                return true;
+            }
+
+            ActualCommsError err = gapControl.SendGap(meters, CommsRequestFlags.kShowMessageBoxOnError);
+            if (!err.IsNoError)
+            {
+                HrRestApplyCommsError(ex, err);
+                return true;
+            }
+
+            HrRestSetJson(ex, HrRestBuildSampleDimensions());
+            return true;
+        }
+
+        /// <summary>GET procedure: name, file path and summary text of the experiment's procedure.</summary>
+        private bool HrRestHandleGetProcedure(Dictionary<string, object> ex)
+        {
+            var res = HrRestTryGetExperimentResultsOrError(ex);
+            if (res == null)
+            {
+                return true;
+            }
+
+            IProcedure procedure = res.Procedure;
+            HrRestSetJson(ex, new
+            {
+                name = procedure?.Name ?? "",
+                path = res.Doc?.FileName ?? "",
+                summary = procedure?.ToString() ?? "",
+                procedureState = HrRestMapProcedureState(res)
+            });
+            return true;
+        }
+
+        /// <summary>
+        /// PUT procedure: body <c>path</c> names a procedure file, which is loaded into the not-run
+        /// experiment (one is created first when there is none).
+        /// </summary>
+        private bool HrRestHandlePutProcedure(Dictionary<string, object> ex)
+        {
+            if (HrRestInstrumentBusy())
+            {
+                ex["ErrorCode"] = "PROCEDURE_RUNNING";
+                ex["ErrorMessage"] = "Instrument is busy; the procedure cannot be replaced while a test is running.";
+                return true;
+            }
+
+            if (!HrRestTryParseBody(ex, out var body)) return true;
+            string path = body["path"]?.Value<string>();
+            if (string.IsNullOrWhiteSpace(path))
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = "Property 'path' is required.";
+                return true;
+            }
+
+            if (!(MainApp.App is IAppAutomation automation))
+            {
+                ex["ErrorCode"] = "UI_UNAVAILABLE";
+                ex["ErrorMessage"] = "Procedure load is not available.";
+                return true;
+            }
+
+            IResultsDoc doc = HrRestTryResolveExperimentResultsDoc();
+            if (doc == null)
+            {
+                var loadRequest = new HrRestLoadProcedureRequest();
+                if (!HrRestTryRunOnUiThread(loadRequest.CreateExperiment, ex, out var createCode, out var createMessage))
+                {
+                    ex["ErrorCode"] = createCode;
+                    ex["ErrorMessage"] = createMessage;
+                    return true;
+                }
+
+                if (loadRequest.resultsFile == null)
+                {
+                    ex["ErrorCode"] = loadRequest.createErrorCode;
+                    ex["ErrorMessage"] = loadRequest.createErrorMessage;
+                    return true;
+                }
+
+                HrRestBindInstrumentResultsQuiet(loadRequest.resultsFile);
+                doc = loadRequest.resultsFile.Doc ?? HrRestTryResolveExperimentResultsDoc();
+                if (doc == null)
+                {
+                    ex["ErrorCode"] = "NO_EXPERIMENT";
+                    ex["ErrorMessage"] = "No active results document.";
+                    return true;
+                }
+            }
+
+            // A non-empty return value is the load error message.
+            string loadError = null;
+            if (!HrRestTryRunOnUiThread(() => loadError = automation.LoadProcedureDocument(path, doc), ex, out var errorCode, out var errorMessage))
+            {
+                ex["ErrorCode"] = errorCode;
+                ex["ErrorMessage"] = errorMessage;
+                return true;
+            }
+
+            if (!string.IsNullOrEmpty(loadError))
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = loadError;
+                return true;
+            }
+
+            HrRestSetJson(ex, HrRestBuildExperimentMetadata(doc.Results));
+            return true;
+        }
+
+        /// <summary>PATCH procedure override: scalar overrides are checked against the instrument limits and applied as one batch.</summary>
+        private bool HrRestHandlePatchProcedureOverride(Dictionary<string, object> ex)
+        {
+            var res = HrRestTryGetExperimentResultsOrError(ex);
+            if (res == null)
+            {
+                return true;
+            }
+
+            string body = ex.TryGetValue("Body", out var bodyObj) ? bodyObj as string : null;
+            return RheologyProcedureRestOverride.TryApply(
+                res.Procedure,
+                body,
+                ex,
+                "HR_REST_JSON_RESULT",
+                HrRestValidateProcedureOverrideValue,
+                true,
+                (Action action, out string errorCode, out string errorMessage) =>
+                    HrRestTryRunOnUiThread(action, ex, out errorCode, out errorMessage));
+        }
+
         private class HrRestRaiseButtonRequest
         {
             public string createErrorCode;
@@ -321,7 +592,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return;
                 }
 
-                results = app.CreateBlankNotRunExperiment(displayName, forceReplaceDirty, ref createErrorCode, ref createErrorMessage, ref createCanForce);
+                results = app.CreateBlankNotRunExperiment(displayName, forceReplaceDirty, out createErrorCode, out createErrorMessage, out createCanForce);
                 // When create returns nothing, instrument results are rebound to whatever not-run
                 // experiment document still exists, or to null if there is none.
                 if (results == null)
@@ -365,7 +636,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 }
                 else
                 {
-                    resultsFile = app.CreateBlankNotRunExperiment("HR REST experiment", true, ref createErrorCode, ref createErrorMessage, ref canForce);
+                    resultsFile = app.CreateBlankNotRunExperiment("HR REST experiment", true, out createErrorCode, out createErrorMessage, out canForce);
                     if (resultsFile == null)
                     {
                         createErrorCode = createErrorCode ?? "INTERNAL_ERROR";
@@ -418,7 +689,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 }
                 else
                 {
-                    created = app.CreateBlankNotRunExperiment("HR REST geometry", true, ref createErrorCode, ref createErrorMessage, ref canForce);
+                    created = app.CreateBlankNotRunExperiment("HR REST geometry", true, out createErrorCode, out createErrorMessage, out canForce);
                     if (created == null)
                     {
                         createErrorCode = createErrorCode ?? "INTERNAL_ERROR";

@@ -26,6 +26,15 @@ namespace CalroVex.CommonComponents.InstrumentAR
     /// </summary>
     public class ArProcedureScalarHandler : RheologyProcedureScalarHandler
     {
+        /// <summary>
+        /// Sample compression mode scalar value for a plain (uncompressed) load (value of our own
+        /// choosing; 0 is SampleCompressionMode.None).
+        /// </summary>
+        public enum ProcedureSampleCompressionMode
+        {
+            Normal = 0,
+        }
+
         #region Guid Pairs / Triples
 
         public static GuidPair OscillatoryTorqueScalars = new GuidPair(RheologyScalarIds.ProcedureOscillatoryTorque, RheologyScalarIds.ProcedureOscillatoryStress);

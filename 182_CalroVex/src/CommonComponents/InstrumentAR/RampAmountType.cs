@@ -6,5 +6,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
     public enum RampAmountType
     {
         Cycles = 0,
+        Rate = 1,
+        Time = 2,
     }
 }

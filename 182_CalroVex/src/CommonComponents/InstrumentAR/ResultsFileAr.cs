@@ -140,9 +140,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
             if(parameters.Count > 0 && (exportModes & ParameterInformationExportMode.FileAndZoneAndDataParameters) == ParameterInformationExportMode.FileAndZoneAndDataParameters)
             {
                 // Replace the first entry's ResourceId with "FileParameters" (id of the xml resource)
-                parameters.ReplaceAt(0, parameters[0].UpdateWith(ResourceId: "FileParameters"));
+                parameters.ReplaceAt(0, parameters[0].UpdateWith(resourceId: "FileParameters"));
 
-                var aliasService = CalroVex.AliasService.Classes.Factory.Resolve<CalroVex.AliasService.Interfaces.IAliasService>();
+                var aliasService = (CalroVex.AliasService.Interfaces.IAliasService)CalroVex.AliasService.Classes.Factory.Resolve<CalroVex.AliasService.Interfaces.IAliasService>();
 
                 for (int i = 0; i < parameters.Count; i++)
                 {
@@ -154,7 +154,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // that entry has an id, so the alias lookup below uses the Guid text.
                     if (scalarId != Guid.Empty)
                     {
-                        p = p.UpdateWith(ResourceId: scalarId.ToString());
+                        p = p.UpdateWith(resourceId: scalarId.ToString());
                     }
 
                     // Replace ResourceId with an ALIAS id if needed
@@ -167,7 +167,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     {
                         var alias = aliasService.Get("ar", resourceId);
 
-                        p = p.UpdateWith(ScalarId: alias);
+                        p = p.UpdateWith(id: alias);
                     }
 
                     // The list is updated in place, one entry at a time. UpdateWith hands back the

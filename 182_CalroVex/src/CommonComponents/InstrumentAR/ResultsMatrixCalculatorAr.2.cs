@@ -308,9 +308,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <returns>true if the specified engineering variable should be hidden from the current user.</returns>
         public override bool IsSuppressedEngineeringVariable(Guid variable)
         {
-            // Users at Advanced level or below, by the ordering of AccessLevelId, see every
+            // Users at Advanced level or below, by the ordering of UserLevels, see every
             // variable, so nothing is suppressed for them.
-            if (App.UserLevel <= LevelId.AccessLevelId.Advanced)
+            if (App.UserLevel <= CalroVex.Utils.UserLevels.Advanced)
             {
                 return false;
             }

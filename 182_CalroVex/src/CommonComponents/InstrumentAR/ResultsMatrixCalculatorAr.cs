@@ -202,7 +202,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // The interfacial, axial and TMA flags are only ever set to true here, never cleared.
             // Running initialisation again with a different procedure keeps any earlier true
             // value.
-            if (geometry is ArInterfacialGeometry || geometry is LTSTGeometry)
+            if (geometry is ArInterfacialGeometry || geometry is RheologyGeneral.Geometries.InterfacialGeometry)
             {
                 _isInterfacial = true;
             }

@@ -40,7 +40,7 @@ namespace CalroVex.Asphalt.Tests.OriginalBinder
                 variablesHandler.VariablePreferences,
                 new List<ILimitsPool> { AsphaltApp.Instance.Limits },
                 scalarObject as IScalarsEditable,
-                TextBoxUnitSource.Text,
+                1,
                 this)
             {
                 IsEnabled = true, Form = mainPanel, ErrorProvider = errorProvider1

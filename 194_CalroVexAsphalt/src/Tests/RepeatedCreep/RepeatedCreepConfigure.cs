@@ -29,10 +29,10 @@ namespace CalroVex.Asphalt.Tests.RepeatedCreep
                                                     scalarObject.ScalarPool,
                                                     variablesHandler,
                                                     variablesHandler.VariablePreferences,
-                                                    pageLimitsList: new List<CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool>() { AsphaltApp.Instance.Limits},
-                                                    editScalarObj: scalarObject as IScalarsEditable,
-                                                    noOfEachControl: 1,
-                                                    me: this)
+                                                    limits: new List<CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool>() { AsphaltApp.Instance.Limits},
+                                                    scalarsEditable: scalarObject as IScalarsEditable,
+                                                    viewType: 1,
+                                                    parentControl: this)
             {
                 IsEnabled = true
             };
@@ -54,7 +54,7 @@ namespace CalroVex.Asphalt.Tests.RepeatedCreep
             string msg3 = temperatureRangeAndSampleConfigure.InitializeForm(scalarObject);
 
             // Joins the messages from both initializations into one string for the caller.
-            return AsphaltUtilities.CombineErrorMessages(new string[] { msg1, msg3 });
+            return AsphaltUtilities.CombineErrorMessages(msg1, msg3);
         }//InitializeForm
 
         public bool ValidateForm()

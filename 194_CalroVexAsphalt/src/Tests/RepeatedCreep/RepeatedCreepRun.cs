@@ -37,10 +37,10 @@ namespace CalroVex.Asphalt.Tests.RepeatedCreep
                                                     scalarObject.ScalarPool,
                                                     variablesHandler,
                                                     variablesHandler.VariablePreferences,
-                                                    pageLimitsList: new List<CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool>() { AsphaltApp.Instance.Limits},
-                                                    editScalarObj: scalarObject as IScalarsEditable,
-                                                    noOfEachControl: 1,
-                                                    me: this)
+                                                    limits: new List<CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool>() { AsphaltApp.Instance.Limits},
+                                                    scalarsEditable: scalarObject as IScalarsEditable,
+                                                    viewType: 1,
+                                                    parentControl: this)
             {
                 IsEnabled = true
             };

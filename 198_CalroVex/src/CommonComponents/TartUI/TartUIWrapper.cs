@@ -91,6 +91,32 @@ namespace CalroVex.CommonComponents.TartUI
         {
         }
 
+        /// <summary>
+        /// Builds the instrument this UI wraps. An empty IP address gives the offline form of the
+        /// instrument type; an online instrument is asked once for a firmware update (QueryUpdate).
+        /// </summary>
+        public TartUIWrapper(InstrumentType instrumentType, string ip, IPreferences prefs, IVariablesHandler variablesHandler, IClientScheduler idleScheduler)
+        {
+            mainApp = MainApp.App;
+            this.idleScheduler = idleScheduler;
+            VariablesHandler = variablesHandler;
+
+            bool offline = string.IsNullOrEmpty(ip);
+            TartInstrType tartType;
+            if (!Enum.TryParse(instrumentType.ToString(), out tartType))
+                tartType = TartInstrType.AresG2;
+            // Each online type is followed by its offline form.
+            if (offline && (tartType == TartInstrType.AresG2 || tartType == TartInstrType.RSAG2 || tartType == TartInstrType.NGDMA))
+                tartType = tartType + 1;
+
+            AresG2Instrument inst = new AresG2Instrument(ip, prefs, tartType);
+            inst.TartUI = this;
+            ares = inst;
+            synch = new AresCodeSyncher(inst);
+            calDocMgr = new AresCalDocMgr(inst);
+            requestEmbeddedUpdate = !offline;
+        }
+
         private object LoadXAMLFormFromProcedureForARES(IResultsDoc doc, IProcedure procedure , List<ILimitsPool> limits)
         {
             // ARES and other non-DMA instruments get one parameter form per procedure type and
@@ -1043,7 +1069,7 @@ namespace CalroVex.CommonComponents.TartUI
                     break;
 
                 case "CalibrateCommutation":
-                    (mainApp as IToolWindowHost).ToggleToolWindowViewState(CommutationCalPanel.CmdTag);
+                    (mainApp as IToolWindowHost).ToggleToolWindowViewState(CommutationCalPanel.KeyStr);
                     break;
                     
                 case "CalibrateTqNormal":
@@ -1097,7 +1123,7 @@ namespace CalroVex.CommonComponents.TartUI
                     break;
                 
                 case "InstrumentSetup":
-                    (mainApp as IToolWindowHost).ToggleToolWindowViewState(ControlScalarView.CmdTag);
+                    (mainApp as IToolWindowHost).ToggleToolWindowViewState(ControlScalarView.KeyStr);
                     break;
 
                 case "DataAppend": 
@@ -1583,7 +1609,7 @@ namespace CalroVex.CommonComponents.TartUI
             // otherwise null.
             if (CaptureEnabled)
             {
-                if ((mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.CmdTag) && _cameraPanel != null)
+                if ((mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.KeyStr) && _cameraPanel != null)
                 {
                     image = _cameraPanel.CreateCopyOfLastCapturedImage();
                 }
@@ -1642,7 +1668,7 @@ namespace CalroVex.CommonComponents.TartUI
             get
             {
                 bool bResult = false;
-                if((mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.CmdTag) && _cameraPanel!=null)
+                if((mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.KeyStr) && _cameraPanel!=null)
                 {
                     bResult = _cameraPanel.CaptureEnabled;
                 }
@@ -1655,13 +1681,13 @@ namespace CalroVex.CommonComponents.TartUI
                 {
                     // Turning capture on opens the camera window if needed; turning it off leaves
                     // the window open.
-                    if (!(mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.CmdTag))
-                        (mainApp as IToolWindowHost).ShowToolWindow(CameraPanel.CmdTag);
+                    if (!(mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.KeyStr))
+                        (mainApp as IToolWindowHost).ShowToolWindow(CameraPanel.KeyStr);
                 }
 
                 // The flag is kept even with no panel, so a panel created later starts capturing.
                 delayCaptureEnable = value;
-                if ((mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.CmdTag) && _cameraPanel != null)
+                if ((mainApp as IToolWindowHost).ToolWindowPresent(CameraPanel.KeyStr) && _cameraPanel != null)
                 {
                     _cameraPanel.CaptureEnabled = value;
                 }
@@ -1747,6 +1773,11 @@ namespace CalroVex.CommonComponents.TartUI
             }
 
             return LoadXAMLFormFromProcedureForARES(doc, procedure, limits);
+        }
+
+        object ITartUI.LoadXAMLFormFromProcedure(IResultsDoc doc, Procedure procedure, List<ILimitsPool> limits)
+        {
+            return LoadXAMLFormFromProcedure(doc, (IProcedure)procedure, limits);
         }
 
         /// <summary>
@@ -1943,34 +1974,34 @@ namespace CalroVex.CommonComponents.TartUI
         {
             switch(key)
             { 
-                case CommutationCalPanel.CmdTag:
+                case CommutationCalPanel.KeyStr:
                     return  new CommutationCalPanel( ares , null );
 
-                case RealTimeVariablePanel.CmdTag:
+                case RealTimeVariablePanel.KeyStr:
                     return new RealTimeVariablePanel(ares, VariablesHandler.VariablePreferences, idleScheduler);
 
-                 case ControlScalarView.CmdTag:
+                 case ControlScalarView.KeyStr:
                     return new ControlScalarView(ares, VariablesHandler.VariablePreferences);
 
-                case XducerCalPanel.CmdTag:
+                case XducerCalPanel.KeyStr:
                     return  new XducerCalPanel( ares , null );
 
-                case RSAXducerCalPanel.CmdTag:
+                case RSAXducerCalPanel.KeyStr:
                     return new RSAXducerCalPanel(ares, null);
 
-                case TartDBPanel.CmdTag:
+                case TartDBPanel.KeyStr:
                     return new TartDBPanel(ares);
                 
-                case DMAClampCalPanel.CmdTag:
+                case DMAClampCalPanel.KeyStr:
                     return new DMAClampCalPanel(ares, VariablesHandler.VariablePreferences);
 
-                case DMAInstrCalPanel.CmdTag:
+                case DMAInstrCalPanel.KeyStr:
                     return new DMAInstrCalPanel(ares, VariablesHandler.VariablePreferences);
                 
             }
 
             // Keys not handled here are passed to the bootstrapper plugin.
-            return ((IToolWindowProvider)(BootstrapperSingleton.TheBootstrapper as Bootstrapper).Plugin).CreateToolWindow(key);
+            return ((IToolWindowProvider)(BootstrapperSingleton.TheBootstrapper as RheoCommonBootstrapper.Bootstrapper).Plugin).CreateToolWindow(key);
         }
 
         public CameraPanel CameraForm
@@ -2000,17 +2031,17 @@ namespace CalroVex.CommonComponents.TartUI
             switch(key)
             { 
                     //as they are developed.
-                case CommutationCalPanel.CmdTag:
-                case RealTimeVariablePanel.CmdTag:
-                case ControlScalarView.CmdTag:
-                case XducerCalPanel.CmdTag:
-                case RSAXducerCalPanel.CmdTag:
-                case TartDBPanel.CmdTag:
-                case DMAClampCalPanel.CmdTag:
-                case DMAInstrCalPanel.CmdTag:
+                case CommutationCalPanel.KeyStr:
+                case RealTimeVariablePanel.KeyStr:
+                case ControlScalarView.KeyStr:
+                case XducerCalPanel.KeyStr:
+                case RSAXducerCalPanel.KeyStr:
+                case TartDBPanel.KeyStr:
+                case DMAClampCalPanel.KeyStr:
+                case DMAInstrCalPanel.KeyStr:
                     return true;
             }
-            return ((IToolWindowProvider)(BootstrapperSingleton.TheBootstrapper as Bootstrapper).Plugin).HandlesToolWindow(key);
+            return ((IToolWindowProvider)(BootstrapperSingleton.TheBootstrapper as RheoCommonBootstrapper.Bootstrapper).Plugin).HandlesToolWindow(key);
         }
         /// <summary>
         /// Ask client if we restore a certain tool window (only hold this while Instrument is online...)
@@ -2024,15 +2055,15 @@ namespace CalroVex.CommonComponents.TartUI
             switch (key)
             { 
                 //as they are developed.
-                case TartDBPanel.CmdTag:
-                case XducerCalPanel.CmdTag:
-                case RSAXducerCalPanel.CmdTag:
-                case CommutationCalPanel.CmdTag:
-                case DMAClampCalPanel.CmdTag:
-                case DMAInstrCalPanel.CmdTag:
+                case TartDBPanel.KeyStr:
+                case XducerCalPanel.KeyStr:
+                case RSAXducerCalPanel.KeyStr:
+                case CommutationCalPanel.KeyStr:
+                case DMAClampCalPanel.KeyStr:
+                case DMAInstrCalPanel.KeyStr:
                     return false;
             }
-            return ((IToolWindowProvider)(BootstrapperSingleton.TheBootstrapper as Bootstrapper).Plugin).ShouldRestoreToolWindow(key);
+            return ((IToolWindowProvider)(BootstrapperSingleton.TheBootstrapper as RheoCommonBootstrapper.Bootstrapper).Plugin).ShouldRestoreToolWindow(key);
         }
 
 

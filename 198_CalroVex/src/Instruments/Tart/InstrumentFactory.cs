@@ -57,7 +57,7 @@ namespace CalroVex.Instruments.Tart
             // shared bootstrapper; a renamed class silently skips it.
             if (MainApp.App.GetType().Name == "EuphylliaAppWrap")
             {
-                BootstrapperSingleton.TheBootstrapper = new Bootstrapper(rheoCommonInstrument);
+                BootstrapperSingleton.TheBootstrapper = new RheoCommonBootstrapper.Bootstrapper(rheoCommonInstrument);
             }
 
             return inst;

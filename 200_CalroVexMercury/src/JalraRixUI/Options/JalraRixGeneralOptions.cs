@@ -18,6 +18,8 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
+using TGACortexNode = CalroVex.InstrumentRuboTGA.Nodes.TGACortexNode;
+using GartanorConditions75Control = CalroVex.Mercury.RuboTGAUI.Options.RuboConditions.RuboConditions75Control;
 
 namespace CalroVex.Mercury.JalraRixUI.Options
 {

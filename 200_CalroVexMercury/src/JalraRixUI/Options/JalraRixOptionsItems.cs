@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using JalraRixOptions = CalroVex.Mercury.RuboTGAUI.Options.RuboTGAOptions;
 
 namespace CalroVex.Mercury.JalraRixUI.Options
 {

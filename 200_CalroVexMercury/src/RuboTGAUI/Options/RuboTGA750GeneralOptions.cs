@@ -15,6 +15,8 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX;
+using RuboTgaInstrument = CalroVex.InstrumentJalraRix.JalraRixInstrument;
+using TriosRuboTGAInstrument = CalroVex.InstrumentTriosJalraRix.TriosJalraRixInstrument;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options
 {

@@ -11,6 +11,7 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.Utils;
 using MercuryPanTypes = CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans.MercuryPanTypesEnum;
+using TriosRuboTGAInstrument = CalroVex.InstrumentTriosJalraRix.TriosJalraRixInstrument;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options
 {

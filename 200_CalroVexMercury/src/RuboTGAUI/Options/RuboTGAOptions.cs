@@ -7,6 +7,9 @@ using CalroVex.Mercury.GeneralUI.Options;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using TgaTempOptions = CalroVex.Mercury.GeneralUI.Options.TempCalOptions;
+using RuboTGAGeneralOptions = CalroVex.Mercury.JalraRixUI.Options.JalraRixGeneralOptions;
+using TriosRuboTGAInstrument = CalroVex.InstrumentTriosJalraRix.TriosJalraRixInstrument;
 
 namespace CalroVex.Mercury.RuboTGAUI.Options
 {

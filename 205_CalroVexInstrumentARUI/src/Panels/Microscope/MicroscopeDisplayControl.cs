@@ -14,6 +14,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.ResultsHandler;
 using static CalroVex.Utils.MainApp;
 using ImageHelper = CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope.ImageHelper;
+using MicroscopePaletteType = CalroVex.InstrumentARUI.Panels.Microscope.FalseColorPalette.PaletteType;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {

@@ -15,6 +15,7 @@ using static CalroVex.Utils.MainApp;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.ResultsHandler;
 using ImageHelper = CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope.ImageHelper;
+using ColorPaletteType = CalroVex.InstrumentARUI.Panels.Microscope.FalseColorPalette.PaletteType;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {

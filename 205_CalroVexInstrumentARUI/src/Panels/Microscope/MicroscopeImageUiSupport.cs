@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.GeneralUI;
 using Resources = CalroVex.Rheology.AR.InstrumentARUI.Properties.Resources;
+using Settings = CalroVex.Rheology.AR.InstrumentARUI.Properties.Settings;
 
 namespace CalroVex.InstrumentARUI.Panels.Microscope
 {

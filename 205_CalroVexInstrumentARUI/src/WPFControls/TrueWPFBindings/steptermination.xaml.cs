@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
+using ArUiResources = CalroVex.Rheology.AR.InstrumentARUI.Properties.Resources;
 
 namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
 {
@@ -30,7 +31,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
                 var sb = new StringBuilder();
 
                 //Limit Checking
-                sb.Append(InstrumentARUI.Properties.InstrumentARUI.AxialStepTermination_Limitchecking_6);
+                sb.Append(ArUiResources.AxialStepTermination_Limitchecking_6);
                 sb.Append(" ");
                 
                 sb.Append(LimitCheckChkBox);
@@ -39,7 +40,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
                 // indeterminate state.
                 if (LimitCheckChkBox.IsChecked.Value)
                 {
-                    sb.Append(InstrumentARUI.Properties.InstrumentARUI.AxialStepTermination_Terminatestepwhen_1);
+                    sb.Append(ArUiResources.AxialStepTermination_Terminatestepwhen_1);
                     sb.Append(" ");
                     
                     sb.Append(TerminationVarCombo);
@@ -51,7 +52,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
 
                 }
                 //Equilibrium
-                sb.Append(InstrumentARUI.Properties.InstrumentARUI.AxialStepTermination_Equilibrium_7);
+                sb.Append(ArUiResources.AxialStepTermination_Equilibrium_7);
                 sb.Append(" ");
                 
                 sb.Append(EquilibiumCheckChkBox);
@@ -62,7 +63,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
                 if (EquilibiumCheckChkBox.IsChecked.Value)
                 {
                     
-                    sb.Append(InstrumentARUI.Properties.InstrumentARUI.AxialStepTermination_Variable_3);
+                    sb.Append(ArUiResources.AxialStepTermination_Variable_3);
                     sb.Append(" ");
                     
                     sb.Append(EqVarCombo);
@@ -76,7 +77,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
                 //Step - Repeat 
                 if (RepeatCheckChkBox.IsChecked.Value)
                 {
-                    sb.Append(InstrumentARUI.Properties.InstrumentARUI.StepTermination_StepRepeat_1);
+                    sb.Append(ArUiResources.StepTermination_StepRepeat_1);
                     sb.Append(" ");
                     
                     sb.Append(RepeatCheckChkBox);
@@ -86,7 +87,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
                     if (RepeatCheckChkBox.IsChecked.Value)
                     {
                         
-                        sb.Append(InstrumentARUI.Properties.InstrumentARUI.StepTerminationRepeat_Adjuststep_3);
+                        sb.Append(ArUiResources.StepTerminationRepeat_Adjuststep_3);
                         sb.Append(" ");  
                         
                         sb.Append(RepeatType);

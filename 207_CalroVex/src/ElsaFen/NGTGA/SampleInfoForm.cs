@@ -17,6 +17,8 @@ using CalroVex.ThermalResources.Properties;
 using CalroVex.Thermal.Discovery.NGTGA;
 using CalroVex.UIComponents;
 using CalroVex.Utils;
+using TAMethodEditor = CalroVex.ThermalGeneral.TAMethodEditor;
+using AppUserLevel = CalroVex.Utils.UserLevels;
 
 namespace CalroVex.ElsaFen.NGTGA
 {

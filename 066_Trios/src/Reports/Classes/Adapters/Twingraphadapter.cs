@@ -118,7 +118,7 @@ namespace Trios.Reports.Classes.Adapters
       get
       {
         // Until SetSize has run, the size of the main graph is used.
-        return SizeSet ? (EvilTwin as PreviewGraphControl).Size.Convert() : base.GraphSize;
+        return SizeSet ? ConvertSizeToISizeInt.Convert((EvilTwin as PreviewGraphControl).Size) : base.GraphSize;
       }
     }
 
@@ -168,7 +168,7 @@ namespace Trios.Reports.Classes.Adapters
               {
                 using (var writer = new LegacyTriFileFormatWriter(bw, true))
                 {
-                  Graph.Write(writer);
+                  Graph.Write(writer, null);
                 }
               }
               stream.Seek(0, SeekOrigin.Begin);

@@ -1193,6 +1193,120 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
             return "invalid JamEvent";
         }
 
+        // Waveform columns: 0 sample index, 1 torque, 2 displacement (osc); osp adds 3 normal force, 4 normal displacement
+        private static readonly Guid[] oscWaveformVariables = {
+            RheologyVariableConstants.WaveformX,
+            RheologyVariableConstants.WaveformTorque,
+            RheologyVariableConstants.WaveformDisplacement };
+        private static readonly Guid[] ospWaveformVariables = {
+            RheologyVariableConstants.WaveformX,
+            RheologyVariableConstants.WaveformTorque,
+            RheologyVariableConstants.WaveformDisplacement,
+            RheologyVariableConstants.WaveformNormalForce,
+            RheologyVariableConstants.WaveformNormalDisplacement };
+
+        // each set: torque (force) wave, its scale, displacement (strain) wave, its scale
+        private static readonly TocDef[] tdWaveShear = { TocDef.TORQ_WAVE_DATA, TocDef.SCALE_TORQWAVE_DATA, TocDef.STRN_WAVE_DATA, TocDef.SCALE_STRNWAVE_DATA };
+        private static readonly TocDef[] tdWaveLinear = { TocDef.FORCE_WAVE_DATA, TocDef.SCALE_FORCEWAVE_DATA, TocDef.DISP_WAVE_DATA, TocDef.SCALE_DISPWAVE_DATA };
+        private static readonly TocDef[] tdWaveOspDma = { TocDef.NORM_WAVE_DATA, TocDef.SCALE_NORMWAVE_DATA, TocDef.NORM_STRN_WAVE_DATA, TocDef.SCALE_NORMSTRNWAVE_DATA };
+
+        private ResultsMatrix buildOscWaveformMatrix(WaveType wt)
+        {
+            TocDef[] tdWave = wt == WaveType.Shear ? tdWaveShear : wt == WaveType.Linear ? tdWaveLinear : tdWaveOspDma;
+
+            ResultsMatrix m = new ResultsMatrix();
+            foreach (Guid vid in oscWaveformVariables)
+                m.AddVariable(vid, ValueStorageType.DoubleVector);
+
+            float torqueScale = getWaveScale(tdWave[1]);
+            float displScale = getWaveScale(tdWave[3]);
+            sbyte[] torqueRaw = getWaveData(tdWave[0]);
+            sbyte[] displRaw = getWaveData(tdWave[2]);
+
+            if (torqueRaw != null && displRaw != null)
+            {
+                int cnt = Math.Min(torqueRaw.Length, displRaw.Length);
+                using (Transaction trans = Transaction.On(m))
+                {
+                    m.AddPoint(cnt);
+                    for (int i = 0; i < cnt; i++)
+                    {
+                        m.SetValue(0, i, (double)i, FromExperiment.No);
+                        m.SetValue(1, i, (torqueRaw[i] / 128.0) * torqueScale, FromExperiment.No);
+                        m.SetValue(2, i, (displRaw[i] / 128.0) * displScale, FromExperiment.No);
+                    }
+                }
+            }
+
+            return m;
+        }
+
+        // Orthogonal superposition waves
+        private ResultsMatrix buildOspWaveformMatrix(WaveType wt)
+        {
+            ResultsMatrix m = new ResultsMatrix();
+            foreach (Guid vid in ospWaveformVariables)
+                m.AddVariable(vid, ValueStorageType.DoubleVector);
+
+            float torqueScale = getWaveScale(TocDef.SCALE_TORQWAVE_DATA);
+            float displScale = getWaveScale(TocDef.SCALE_STRNWAVE_DATA);
+            float normScale = getWaveScale(TocDef.SCALE_NORMWAVE_DATA);
+            float normDisplScale = getWaveScale(TocDef.SCALE_NORMSTRNWAVE_DATA);
+            sbyte[] torqueRaw = getWaveData(TocDef.TORQ_WAVE_DATA);
+            sbyte[] displRaw = getWaveData(TocDef.STRN_WAVE_DATA);
+            sbyte[] normRaw = getWaveData(TocDef.NORM_WAVE_DATA);
+            sbyte[] normDisplRaw = getWaveData(TocDef.NORM_STRN_WAVE_DATA);
+
+            if (torqueRaw != null && displRaw != null && normRaw != null && normDisplRaw != null)
+            {
+                int cnt = Math.Min(Math.Min(torqueRaw.Length, displRaw.Length), Math.Min(normRaw.Length, normDisplRaw.Length));
+                if (cnt > 0)
+                {
+                    using (Transaction trans = Transaction.On(m))
+                    {
+                        m.AddPoint(cnt);
+                        for (int i = 0; i < cnt; i++)
+                        {
+                            m.SetValue(0, i, (double)i, FromExperiment.No);
+                            m.SetValue(1, i, (torqueRaw[i] / 128.0) * torqueScale, FromExperiment.No);
+                            m.SetValue(2, i, (displRaw[i] / 128.0) * displScale, FromExperiment.No);
+                            m.SetValue(3, i, (normRaw[i] / 128.0) * normScale, FromExperiment.No);
+                            m.SetValue(4, i, (normDisplRaw[i] / 128.0) * normDisplScale, FromExperiment.No);
+                        }
+                    }
+                }
+            }
+
+            return m;
+        }
+
+        // raw wave samples are signed bytes (full scale 128); null if the TART has no such object
+        private sbyte[] getWaveData(TocDef td)
+        {
+            if (!tart.HasTocDef(td))
+                return null;
+
+            byte[] b = tart.GetObjectByteArray(td);
+            if (b == null)
+                return null;
+
+            sbyte[] s = new sbyte[b.Length];
+            for (int i = 0; i < b.Length; i++)
+                s[i] = (sbyte)b[i];
+            return s;
+        }
+
+        // a missing scale leaves the samples in their normalized range
+        private float getWaveScale(TocDef td)
+        {
+            if (!tart.HasTocDef(td))
+                return 1f;
+
+            if (!tart.TartDic.HasKey(td))
+                tart.TartDic.Add(td);
+            return tart.TartDic.GetTV(td).GetFloat();
+        }
+
         private ResultsMatrix buildStdyMatrix(out Guid waveId)
         {
             waveId = Guid.Empty;

@@ -126,7 +126,7 @@ namespace CalroVex.CommonComponents.TartUI.Forms
                     // The result zone is added inside the transaction on rf, together with the
                     // values the calculation writes into it.
                     zoneCalc = rf.AddZone(ResultsHandler.InstrumentGeneral.ProcedureType.GainCal, false, false, false, false);
-                    zoneCalc.RampType = (uint)Rheology.ARES.TartDBWrapperG3.RampType.GainCalResult;
+                    zoneCalc.RampType = (int)Rheology.ARES.TartDBWrapperG3.RampType.GainCalResult;
                     zoneCalc.Name = forceAresLbl;
 
                     ans = calculateADGain();

@@ -66,30 +66,12 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
     /// <summary>
     /// Constructor
     /// </summary>
-    public ConditioningEndOfTest()
-    {
-      // ViewModel is not assigned by this constructor.
-      InitializeComponent();
-    }
-
-    /// <summary>
-    /// Constructor
-    /// </summary>
     public ConditioningEndOfTest(CommonComponents.ResultsHandler.IResultsDoc doc, CommonComponents.General.ScalarBucket scalars, List<CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits, ITartInstrument instrument)
     {
       // The end-of-test view model is created before InitializeComponent, in the same order as the
       // express variant.
       ViewModel = new BaseAresEndOfTestViewModel(doc, scalars, limits, instrument);
       InitializeComponent();
-    }
-
-    /// <summary>
-    /// ToString
-    /// </summary>
-    public override string ToString()
-    {
-      // The display name comes from the shared end-of-test view model.
-      return ViewModel.ToString();
     }
 
     /// <summary>

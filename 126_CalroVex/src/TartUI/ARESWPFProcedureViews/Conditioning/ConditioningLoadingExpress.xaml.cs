@@ -63,30 +63,12 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
     /// <summary>
     /// Constructor
     /// </summary>
-    public ConditioningLoading()
-    {
-      // ViewModel is not assigned by this constructor.
-      InitializeComponent();
-    }
-
-    /// <summary>
-    /// Constructor
-    /// </summary>
     public ConditioningLoading(CommonComponents.ResultsHandler.IResultsDoc doc, CommonComponents.General.ScalarBucket scalars, List<CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits, ITartInstrument instrument)
     {
       // This builds the same conditioning view model as the express loading view. It is created
       // before InitializeComponent.
       ViewModel = new BaseAresConditioningViewModel(doc, scalars, limits, instrument);
       InitializeComponent();
-    }
-
-    /// <summary>
-    /// ToString
-    /// </summary>
-    public override string ToString()
-    {
-      // This delegates to the view model and throws if it was never set.
-      return ViewModel.ToString();
     }
 
     /// <summary>

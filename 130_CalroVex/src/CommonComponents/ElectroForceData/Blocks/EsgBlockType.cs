@@ -83,6 +83,13 @@ namespace CalroVex.CommonComponents.ElectroForceData.Blocks
         Text = 124,
         DateTime = 126,
 
+        // Blocks of the data-logging (LS1) file: its status, the key-value header and the end of
+        // the identification blocks.
+        Status = 127,
+        KeyValuePairs = 128,
+        EndOfIdBlocks = 129,
+        ResourceChanges = 130,
+
         /// <summary>
         /// Other spellings of the block types above, used by the block readers.
         /// </summary>
@@ -107,5 +114,6 @@ namespace CalroVex.CommonComponents.ElectroForceData.Blocks
         FileHeader = Hdr,
         TimeStamp = Time_Stamp,
         PeakValleyData = PV_Dacq,
+        ScanInfo = Timed_Scan_Info,
     }
 }

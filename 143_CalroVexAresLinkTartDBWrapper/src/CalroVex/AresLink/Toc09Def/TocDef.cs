@@ -9,6 +9,18 @@ namespace CalroVex.AresLink.Toc09Def
     public enum TocDef
     {
         NULL = 0,
+        TORQ_WAVE_DATA = 215,
+        STRN_WAVE_DATA = 216,
+        NORM_WAVE_DATA = 217,
+        SCALE_TORQWAVE_DATA = 223,
+        SCALE_STRNWAVE_DATA = 224,
+        SCALE_NORMWAVE_DATA = 225,
+        FORCE_WAVE_DATA = 366,
+        DISP_WAVE_DATA = 367,
+        SCALE_FORCEWAVE_DATA = 368,
+        SCALE_DISPWAVE_DATA = 369,
+        NORM_STRN_WAVE_DATA = 397,
+        SCALE_NORMSTRNWAVE_DATA = 398,
         AC3_FORCE = 1000,
         ACQ_TBL = 1100,
         ADV_7 = 1200,
@@ -1384,5 +1396,9 @@ namespace CalroVex.AresLink.Toc09Def
         NAresFreqArray = 137903,
         NAresPhaseArray = 137904,
         NAresPhaseDeriv = 137905,
+        RATNormalGain = 138000,
+        RATNormalOffset = 138100,
+        RATStrainTorqueGain = 138200,
+        RATStrainTorqueOffset = 138300,
     }
 }

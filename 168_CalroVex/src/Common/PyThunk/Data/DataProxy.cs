@@ -80,5 +80,14 @@ namespace CalroVex.Common.PyThunk.Data
             }
             return path;
         }
+
+        /// <summary>
+        /// The paths of the files in the directory that match the filter, in its subdirectories
+        /// too when recursive is set.
+        /// </summary>
+        public static string[] GetFileNames(string pathName, string filter, bool recursive)
+        {
+            return Directory.GetFiles(pathName, filter, recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+        }
     }
 }

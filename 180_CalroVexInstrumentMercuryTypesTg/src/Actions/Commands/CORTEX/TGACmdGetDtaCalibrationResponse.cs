@@ -32,6 +32,11 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         public DateTime TimeApplied { get; set; }
         private UInt32 NumberOfPoints { get; set; }
         public List<TGADtaTable> TemperatureTableList { get; set; }
+        public float CalGain { get; set; }
+        public float Gain { get; set; }
+        public float Factor { get; set; }
+        public float ReferenceResistor { get; set; }
+        public float ReferenceResistorOffset { get; set; }
 
         public bool IsValid
         {

@@ -4,6 +4,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Globalization;
+    using System.Runtime.InteropServices;
     using System.Threading;
 
     using CalroVex.InstrumentARComms;
@@ -126,7 +127,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 // calibration notification is used.
                 return
                     LocalNotificationNumber == 0
-                        ? NotificationChange.GapAutoAsphaltTempCalibration
+                        ? Properties.NotificationNumber.NotifyAutoAsphaltTemperatureCalibrated
                         : LocalNotificationNumber;
             }
         }
@@ -165,7 +166,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             {
                 SaveSettings();
                 CreateResults();
-                SetSubState(AsphaltTemperatureCalibrationSubState.Idle, StepSettings.None);
+                SetSubState(AsphaltTemperatureCalibrationSubState.Idle, (int)StepSettings.None);
                 OnCalibrationStarted();
 
                 failReason = RememberInstrumentSettings();
@@ -219,10 +220,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 }
                 else
                 {
-                    settings = AsphaltTemperatureCalibrationHandlerBase.InitialSettings;
+                    settings = (StepSettings)AsphaltTemperatureCalibrationHandlerBase.InitialSettings;
                 }
 
-                SetSubState(AsphaltTemperatureCalibrationSubState.Idle, settings);
+                SetSubState(AsphaltTemperatureCalibrationSubState.Idle, (int)settings);
 
                 FailReason = failReason;
             }
@@ -230,7 +231,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
         protected virtual ActualCommsError PerformTemperatureCalibration()
         {
-            SetSubState(AsphaltTemperatureCalibrationSubState.Calibrating, StepSettings.ReadyForPause | StepSettings.ReadyForAbort);
+            SetSubState(AsphaltTemperatureCalibrationSubState.Calibrating, (int)(StepSettings.ReadyForPause | StepSettings.ReadyForAbort));
             
             ResultsMatrix matrix = ((IResultsZoneMain)ResultsFile[0]).Matrix;
             InitializeProgressBar();
@@ -254,7 +255,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                     pointCounter,
                     InstrumentLocal.TemperatureControlBackground,
                     string.Format(CultureInfo.CurrentCulture, Properties.Resources.SettingTemperaturePoint, pointCounter + 1, NumberOfPoints),
-                    StepSettings.ReadyForPause,
+                    (int)StepSettings.ReadyForPause,
                     ref failReason);
 
                 if (CheckContinue(failReason))
@@ -466,7 +467,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                     {
                         SetSubState(
                             AsphaltTemperatureCalibrationSubState.ConnectToVoltmeter,
-                            StepSettings.ReadyForBack);
+                            (int)StepSettings.ReadyForBack);
 
                         ShowStatus(Properties.Resources.AutoAsphaltConnectingToVoltmeter);
 
@@ -709,6 +710,65 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 NativeMethods.ReleaseDVM64(_voltmeter);
                 _voltmeter = IntPtr.Zero;
             }
+        }
+
+        /// <summary>
+        /// Entry points of the native digital voltmeter library (DVM64.dll, not in the tree). Only
+        /// the calls this handler makes are declared.
+        /// </summary>
+        private static class NativeMethods
+        {
+            private const string DvmDll = "DVM64.dll";
+
+            /// <summary>
+            /// Called by the library when a connection attempt ends; success is non-zero when the
+            /// meter answered, and parameter is the value passed to ConnectDVM64.
+            /// </summary>
+            [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+            public delegate void CallBackDelegate(uint nId, int success, IntPtr parameter);
+
+            /// <summary>
+            /// Measuring function the meter is set to. Only two-wire resistance is used here.
+            /// </summary>
+            public enum DVMFunction
+            {
+                f_unknown = 0,
+                f_ohm2w = 1,
+            }
+
+            /// <summary>
+            /// One reading from the meter.
+            /// </summary>
+            [StructLayout(LayoutKind.Sequential)]
+            public struct DVMREADING
+            {
+                public double Value;
+            }
+
+            [DllImport(DvmDll, CharSet = CharSet.Ansi, BestFitMapping = false, ThrowOnUnmappableChar = true)]
+            public static extern IntPtr CreateDVM64(string deviceName);
+
+            [DllImport(DvmDll)]
+            [return: MarshalAs(UnmanagedType.Bool)]
+            public static extern bool ConnectDVM64(
+                IntPtr voltmeter,
+                int portNumber,
+                int baudRate,
+                int dataBits,
+                int stopBits,
+                int parity,
+                CallBackDelegate callBack,
+                int callBackData,
+                IntPtr window);
+
+            [DllImport(DvmDll)]
+            public static extern int GetDVMFunction64(IntPtr voltmeter);
+
+            [DllImport(DvmDll)]
+            public static extern void GetDVMValue64(IntPtr voltmeter, out DVMREADING reading);
+
+            [DllImport(DvmDll)]
+            public static extern void ReleaseDVM64(IntPtr voltmeter);
         }
     }
 }

@@ -19,6 +19,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 {
 	internal class BearingTestHandler : InstrumentCalibrationBase, IBearingTest
 	{
+		/// <summary>
+		/// Ramp type of the bearing test zones (value of our own choosing, as the friction
+		/// adjustment calibration zones use).
+		/// </summary>
+		private enum BasicVariableTable
+		{
+			Calibration = 8,
+		}
+
 		#region Private Class
 
 		private class InstrumentSettings
@@ -502,7 +511,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// <returns>Failure reason</returns>
 		private ActualCommsError SendBearingFrictionCorrectionEnabled(bool enabled)
 		{
-			return InstrumentLocal.SendNewCnfValue(ConfigurationParameterConstant.BearingFrictionConfigurationParameter, enabled ? 1 : 0);
+			return InstrumentLocal.SendNewCnfValue(ConfigurationParameterConstant.BearingFrictionConfigurationParameter, enabled ? 1 : 0, CommsRequestFlags.None);
 		}
 
 		/// <summary>
@@ -517,7 +526,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			const bool defaultEnabled = true;
 			enabled = defaultEnabled;
 			int intEnabled;
-			ActualCommsError failReason = InstrumentLocal.ReadCnfValue(ConfigurationParameterConstant.BearingFrictionConfigurationParameter, out intEnabled);
+			ActualCommsError failReason = InstrumentLocal.ReadCnfValue(ConfigurationParameterConstant.BearingFrictionConfigurationParameter, CommsRequestFlags.None, out intEnabled);
 			if (failReason.IsNoError)
 			{
 				enabled = intEnabled != 0;
@@ -532,7 +541,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// <returns>Failure reason</returns>
 		private ActualCommsError SendBearingFrictionCorrection(double value)
 		{
-			return InstrumentLocal.SendNewPrmValue(ParameterConstant.BearingFrictionParameter, value);
+			return InstrumentLocal.SendNewPrmValue(ParameterConstant.BearingFrictionParameter, value, CommsRequestFlags.None);
 		}
 
 		/// <summary>
@@ -542,7 +551,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// <returns>Failure reason</returns>
 		private ActualCommsError ReadBearingFrictionCorrection(out double value)
 		{
-			return InstrumentLocal.ReadPrmValue(ParameterConstant.BearingFrictionParameter, out value);
+			return InstrumentLocal.ReadPrmValue(ParameterConstant.BearingFrictionParameter, CommsRequestFlags.None, out value);
 		}
 		#endregion
 
@@ -552,7 +561,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 		private IResultsZone CreateResultsFile(out IResultsZone counterClockwiseZone)
 		{
-			ResultsFile = new ResultsFileAr(true,NCalcAntlr3Runtime.LibraryMarker.MarkerStr)
+			ResultsFile = new ResultsFileAr(true, "")
 			{
 				InstrumentType = ArInstrument.InstrumentType,
 				InstrumentName = Instrument.Name,
@@ -597,7 +606,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		{
 			// The zone is inserted at the end, so zones appear in the order they are created:
 			// clockwise, counter clockwise, then residuals.
-			IResultsZone zone = ResultsFile.InsertZone(ResultsFile.Count, ProcedureType.Flow, (uint)BasicVariableTable.Calibration,
+			IResultsZone zone = ResultsFile.InsertZone(ResultsFile.Count, ProcedureType.Flow, (int)BasicVariableTable.Calibration,
 				AddDefaultVariables.CalibrationVariables, FromExperiment.PointValues);
 			zone.Name = name;
 			return zone;
@@ -727,7 +736,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 				// Bias correction is turned off before the BIASSTART mapping passes. The loop runs
 				// MappingIterationCount passes and stops early on any error.
-				failReason = InstrumentLocal.SendNewCnfValue(ConfigurationParameterConstant.BiasCorrectionConfigurationParameter, 0);
+				failReason = InstrumentLocal.SendNewCnfValue(ConfigurationParameterConstant.BiasCorrectionConfigurationParameter, 0, CommsRequestFlags.None);
 				for (int mappingIndex = 0; mappingIndex < MappingIterationCount && CheckContinue(failReason); mappingIndex++)
 				{
 					failReason = InstrumentLocal.SendCommsRequest("BIASSTART");

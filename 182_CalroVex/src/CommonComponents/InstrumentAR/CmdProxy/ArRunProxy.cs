@@ -112,7 +112,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
                     {
                         // waitTime is cast to int, so any fractional part is dropped; for example,
                         // 2.9 becomes 2.
-                        return tempContrl.SetTemperatureAndWait(tempCmd, doWait, (int)waitTime).IsNoError;
+                        return tempContrl.SetTemperatureAndWait(tempCmd, doWait, (int)waitTime, false).IsNoError;
                     }
 
                     return false;

@@ -33,6 +33,16 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
     {
         #region Enums
         /// <summary>
+        /// Compression directions stored in the sample compression mode scalar (values of our own
+        /// choosing, numbered on from SampleCompressionMode).
+        /// </summary>
+        public enum CompressionType
+        {
+            CompressionAndExtension = 13,
+            ExtensionOnly = 14,
+        }
+
+        /// <summary>
         /// The stored prompt parameter is cast straight to this enum, so the member order has to
         /// match the stored integer values.
         /// </summary>

@@ -6,5 +6,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
     public enum NormalForceSignalType
     {
         NoSignal = 0,
+        Force = 1,
     }
 }

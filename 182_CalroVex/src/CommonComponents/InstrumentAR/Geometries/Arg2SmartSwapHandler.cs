@@ -922,4 +922,131 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         private delegate void SerialNumberChanged(long newSerialNumber, bool resetIgnoreEvent);
         private delegate void SmartSwapSerialNumberChangedDelegate(object sender, SmartSwapSerialNumberEventArgs e);
     }
+
+    /// <summary>
+    /// Asks the user what to do after the smart swap adapter reading changed: keep the geometry
+    /// that is loaded, select an existing geometry, or create a new one. The chosen action is
+    /// carried out through the smart swap handler when the dialog is accepted.
+    /// </summary>
+    internal class SmartSwapPromptGeometryChanged : Form
+    {
+        internal enum SmartSwapPromptAction
+        {
+            CurrentlyLoaded,
+            SelectExisting,
+            CreateNew,
+        }
+
+        private readonly RadioButton _currentlyLoadedButton;
+        private readonly RadioButton _selectExistingButton;
+        private readonly RadioButton _createNewButton;
+        private bool _allowContinueWithCurrentGeometry = true;
+
+        public SmartSwapPromptGeometryChanged()
+        {
+            Text = Resources.PromptSmartSwapTitle;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MinimizeBox = false;
+            MaximizeBox = false;
+            ShowInTaskbar = false;
+            ClientSize = new System.Drawing.Size(360, 150);
+
+            _currentlyLoadedButton = new RadioButton { Text = "Continue with the currently loaded geometry", Location = new System.Drawing.Point(12, 12), Size = new System.Drawing.Size(336, 24) };
+            _selectExistingButton = new RadioButton { Text = "Select an existing geometry", Location = new System.Drawing.Point(12, 40), Size = new System.Drawing.Size(336, 24) };
+            _createNewButton = new RadioButton { Text = "Create a new geometry", Location = new System.Drawing.Point(12, 68), Size = new System.Drawing.Size(336, 24) };
+            var okButton = new Button { Text = "OK", Location = new System.Drawing.Point(273, 112) };
+            okButton.Click += OkButtonClick;
+
+            Controls.Add(_currentlyLoadedButton);
+            Controls.Add(_selectExistingButton);
+            Controls.Add(_createNewButton);
+            Controls.Add(okButton);
+            AcceptButton = okButton;
+            DefaultAction = SmartSwapPromptAction.SelectExisting;
+        }
+
+        /// <summary>
+        /// Handler that selects or creates the geometry for the chosen action.
+        /// </summary>
+        internal Arg2SmartSwapHandler SmartSwapHandler { get; set; }
+
+        /// <summary>
+        /// Whether keeping the currently loaded geometry is offered.
+        /// </summary>
+        internal bool AllowContinueWithCurrentGeometry
+        {
+            get { return _allowContinueWithCurrentGeometry; }
+            set
+            {
+                _allowContinueWithCurrentGeometry = value;
+                _currentlyLoadedButton.Enabled = value;
+                if (!value && _currentlyLoadedButton.Checked)
+                {
+                    _selectExistingButton.Checked = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The action selected when the dialog opens.
+        /// </summary>
+        internal SmartSwapPromptAction DefaultAction
+        {
+            get { return SelectedAction; }
+            set
+            {
+                switch (value)
+                {
+                    case SmartSwapPromptAction.CurrentlyLoaded:
+                        _currentlyLoadedButton.Checked = true;
+                        break;
+                    case SmartSwapPromptAction.CreateNew:
+                        _createNewButton.Checked = true;
+                        break;
+                    default:
+                        _selectExistingButton.Checked = true;
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The action the user has selected.
+        /// </summary>
+        internal SmartSwapPromptAction SelectedAction
+        {
+            get
+            {
+                if (_currentlyLoadedButton.Checked)
+                    return SmartSwapPromptAction.CurrentlyLoaded;
+                if (_createNewButton.Checked)
+                    return SmartSwapPromptAction.CreateNew;
+                return SmartSwapPromptAction.SelectExisting;
+            }
+        }
+
+        private void OkButtonClick(object sender, EventArgs e)
+        {
+            if (SmartSwapHandler != null)
+            {
+                switch (SelectedAction)
+                {
+                    case SmartSwapPromptAction.SelectExisting:
+                        if (!SmartSwapHandler.SelectGeometry(this))
+                            return;
+                        break;
+                    case SmartSwapPromptAction.CreateNew:
+                        if (SmartSwapHandler.NewGeometry(this) == null)
+                            return;
+                        break;
+                }
+
+                SmartSwapHandler.PromptMapping(this);
+            }
+
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+    }
 }

@@ -171,7 +171,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
       // BendingType.
       this.BendingType = bendingType;
       this.SetType();
-      this.AddLimits((IEnumerable<GeometryParameterDefinition>) DhrClampedBendingFixture.Dimensions);
+      this.AddLimits(DhrClampedBendingFixture.Dimensions);
       // SetDefaults runs after AddLimits, so each default value is set against limits that already
       // exist.
       this.SetDefaults();
@@ -235,7 +235,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
     {
       using (Transaction.On((ITransactionable) this))
       {
-        foreach (SingleEventArgs singleEventArgs in (IMultipleEventArgs) e)
+        foreach (SingleEventArgs singleEventArgs in (MultipleEventArgs) e)
         {
           if (singleEventArgs is ScalarChangedInBucketEventArgs changedInBucketEventArgs)
           {
@@ -298,7 +298,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         DhrClampedBendingFixture clampedBendingFixture = o as DhrClampedBendingFixture;
         CheckParameter.ForAsFailure((object) clampedBendingFixture);
         base.CopyFrom((object) clampedBendingFixture);
-        GeometryArHelper.CopyDhrDataFrom((ISolidBending) clampedBendingFixture, (ISolidBending) this);
+        GeometryArHelper.CopyDhrDataFrom((IDhrGeometry) clampedBendingFixture, (IDhrGeometry) this);
       }
     }
 

@@ -322,22 +322,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// <summary>
         /// The Length Dimension for Tension Geometry
         /// </summary>
-        public static GeometryParameterDefinition LengthDimensionTension = new GeometryParameterDefinition(RheologyScalarIds.Length, 0, .035, .035, CommonComponents.ResultsHandler.InstrumentGeneral.GeometryDefinitionBase.All);
+        public static GeometryParameterDefinition LengthDimensionTension = new GeometryParameterDefinition(RheologyScalarIds.Length, 0, .035, .035, LimitsRecord.LimitsFlags.HighLessOrEqualLimit | LimitsRecord.LimitsFlags.LowGreaterOrEqualLimit | LimitsRecord.LimitsFlags.LowLimitFromFile | LimitsRecord.LimitsFlags.HighLimitFromFile);
 
         /// <summary>
         /// The Width Dimension
         /// </summary>
-        public static GeometryParameterDefinition WidthDimensionTension = new GeometryParameterDefinition(RheologyScalarIds.Width, 0, 0.0127, 0.0125, CommonComponents.ResultsHandler.InstrumentGeneral.GeometryDefinitionBase.All);
+        public static GeometryParameterDefinition WidthDimensionTension = new GeometryParameterDefinition(RheologyScalarIds.Width, 0, 0.0127, 0.0125, LimitsRecord.LimitsFlags.HighLessOrEqualLimit | LimitsRecord.LimitsFlags.LowGreaterOrEqualLimit | LimitsRecord.LimitsFlags.LowLimitFromFile | LimitsRecord.LimitsFlags.HighLimitFromFile);
 
         /// <summary>
         /// The ThicknessDimension
         /// </summary>
-        public static GeometryParameterDefinition ThicknessDimensionTemsion = new GeometryParameterDefinition(RheologyScalarIds.Thickness, 0, 0.0015, .00125, CommonComponents.ResultsHandler.InstrumentGeneral.GeometryDefinitionBase.All);
+        public static GeometryParameterDefinition ThicknessDimensionTemsion = new GeometryParameterDefinition(RheologyScalarIds.Thickness, 0, 0.0015, .00125, LimitsRecord.LimitsFlags.HighLessOrEqualLimit | LimitsRecord.LimitsFlags.LowGreaterOrEqualLimit | LimitsRecord.LimitsFlags.LowLimitFromFile | LimitsRecord.LimitsFlags.HighLimitFromFile);
 
         /// <summary>
         /// The DiameterDimensionTension
         /// </summary>
-        public static GeometryParameterDefinition DiameterDimensionTension = new GeometryParameterDefinition(RheologyScalarIds.Diameter, 0, 0.00175, .00175, CommonComponents.ResultsHandler.InstrumentGeneral.GeometryDefinitionBase.All);
+        public static GeometryParameterDefinition DiameterDimensionTension = new GeometryParameterDefinition(RheologyScalarIds.Diameter, 0, 0.00175, .00175, LimitsRecord.LimitsFlags.HighLessOrEqualLimit | LimitsRecord.LimitsFlags.LowGreaterOrEqualLimit | LimitsRecord.LimitsFlags.LowLimitFromFile | LimitsRecord.LimitsFlags.HighLimitFromFile);
 
         /// <summary>
         /// All dimensions

@@ -46,7 +46,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
                         // In transient acquisition the sampling time and cycle settings do not
                         // apply, so they are flagged as ignored.
-                        if (acqMode == (int)OscAcqMode.AcqTransient)
+                        if (acqMode == (int)OscillationAcquisitionMode.Transient)
                         {
                             SetLimitFlags(ArLimitId.OscillationSamplingTime, LimitsRecord.LimitsFlags.Ignored);
                             SetLimitFlags(ArLimitId.OscillationSamplingCycles, LimitsRecord.LimitsFlags.Ignored);

@@ -36,6 +36,24 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             PercentStrain,
         }
 
+        /// <summary>
+        /// Ramp type stored in the map's RampType scalar (value of our own choosing, numbered on
+        /// from OscillationRampType).
+        /// </summary>
+        private enum RampType
+        {
+            OscillatoryMapping = 211,
+        }
+
+        /// <summary>
+        /// OSCTYPE value sent for a mapping point (value of our own choosing, numbered on from
+        /// OscillationStep.OscillationType).
+        /// </summary>
+        private enum OscillatoryType
+        {
+            Dynamic = 8,
+        }
+
         private static readonly Guid MapTypeId = ARScalarIds.OscMapType;
         private static readonly Guid FrequencyTypeId = RheologyScalarIds.ProcedureFrequencyType;
         private static readonly Guid FrequencyId = RheologyScalarIds.ProcedureFrequency;
@@ -617,7 +635,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         /// </summary>
         private double GetFrequencyScalar(Guid frequencyId, Guid angularFrequencyId)
         {
-            if (_scalarPool[FrequencyTypeId].GetInt() == (int)FrequencyInputType.Frequency)
+            if (_scalarPool[FrequencyTypeId].GetInt() == (int)FrequencyType.Frequency)
             {
                 return _scalarPool[frequencyId].GetDouble();
             }

@@ -304,7 +304,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
         /// </summary>
         public double GetTemperature(int pointNumber, out ResultsValueFlags valueFlags)
         {
-            valueFlags = 0;
+            valueFlags = new ResultsValueFlags();
             return Temperature;
         }
 
@@ -377,7 +377,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
                     // If the Ar did not have a valid gap, use the gap from the geometry.
                     if (!reply.Value.IsGapValid)
                     {
-                        IHasGeometry geometryFile = ResultsFile.Geometry;
+                        IGeometry geometryFile = ResultsFile.Geometry;
                         if (geometryFile is RheologyGeometry temp)
                         {
                             TransientDataCollector.Gap = temp.Gap;
@@ -534,7 +534,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 
             // If the controlled variable matches no case in GetVariable, the variable is null and
             // this call throws.
-            double amplitude = variable.ConvertFromDisplay(maxValue, VariablePreferences, null);
+            double amplitude = variable.ConvertFromDisplay(maxValue, CalroVex.CommonComponents.ApplicationSupport.ApplicationHelper.VariablePreferences, null);
             switch (ControlledVariable)
             {
                 case ControlledOscillationVariable.Stress:
@@ -667,7 +667,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
                         // Diagnostic data is collected only when temperature control offers
                         // diagnostic signals or the magneto-rheology accessory is active;
                         // otherwise the collector stays null.
-                        if (Instrument.TemperatureControlInternal.AvailableDiagnosticSignals != DiagnosticSignal.None ||
+                        if (Instrument.TemperatureControlInternal.AvailableDiagnosticSignals != DiagnosticSignals.None ||
                             RunTrail.IsAccessoryActive(ArAccessoryType.MagnetoRheology, false))
                         {
                             DiagnosticDataCollector = new DiagnosticDataCollector(CommsRequestFlags.AvoidInterruption, this);
@@ -776,7 +776,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 
             // Only the peak is used here; the table itself is thrown away.
             GetTableData(out double maxVariableValue);
-            maxVariableValue = variable.ConvertFromDisplay(maxVariableValue, VariablePreferences, null);
+            maxVariableValue = variable.ConvertFromDisplay(maxVariableValue, CalroVex.CommonComponents.ApplicationSupport.ApplicationHelper.VariablePreferences, null);
 
             if (ControlledVariable == ControlledOscillationVariable.Torque ||
                 ControlledVariable == ControlledOscillationVariable.Stress)

@@ -6,5 +6,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
     public enum AxisStepDurationOrDistance
     {
         Duration = 0,
+        Distance = 1,
     }
 }

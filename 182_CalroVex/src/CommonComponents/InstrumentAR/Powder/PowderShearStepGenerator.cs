@@ -9,6 +9,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
 {
     public static class PowderShearStepGenerator
     {
+        /// <summary>
+        /// Motor direction scalar value (value of our own choosing).
+        /// </summary>
+        private enum MotorDirection
+        {
+            Clock = 0,
+        }
+
         public static readonly int ConsolidatingStressMode_15 = 0;
         public static readonly int ConsolidatingStressMode_9 = 1;
         public static readonly int ConsolidatingStressMode_6 = 2;
@@ -172,7 +180,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
         /// Builds one sub-procedure with force control, a fixed duration and clockwise rotation.
         /// displacementLag1 is used by the first stage and displacementLag2 by repeat stages.
         /// </summary>
-        private static IProcedure CreateSubProcedure(
+        internal static IProcedure CreateSubProcedure(
             bool isPreshear,
             double axialForce, double angularSpeed, double duration,
             bool steadyStateOn, bool repeatOn,
@@ -190,9 +198,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             subProcedure.ScalarPool[ScalarIds.DataRampType].SetValue(isPreshear ? (int)ArRampType.PowderShear : (int)ArRampType.Ra);
             subProcedure.ScalarPool[RheologyScalarIds.ProcedureInheritTemperature].SetValue(true);
             subProcedure.ScalarPool[RheologyScalarIds.ProcedureWaitForTemperature].SetValue(false);
-            subProcedure.ScalarPool[ARScalarIds.ARProcedureDurationOrDistance].SetValue((int)ConstantAngularMotorRamp.DurationOrDistanceValue.Duration);
+            subProcedure.ScalarPool[ARScalarIds.ARProcedureDurationOrDistance].SetValue((int)OtherSteps.AxisStepDurationOrDistance.Duration);
             subProcedure.ScalarPool[RheologyScalarIds.ProcedureTotalTime].SetValue(duration);
-            subProcedure.ScalarPool[RheologyScalarIds.ProcedureMotorDirection].SetValue((int)BidirectionalRotationRampBase.MotorDirection.Clock);
+            subProcedure.ScalarPool[RheologyScalarIds.ProcedureMotorDirection].SetValue((int)MotorDirection.Clock);
             subProcedure.ScalarPool[ARScalarIds.ArProcedureAxialControlledVariable].SetValue((int)PowderAxialStep.AxialControlledVariable.AxialForce);
             subProcedure.ScalarPool[RheologyScalarIds.ProcedureConstantForce].SetValue(axialForce);
             // Gap changes are limited to 0.05 each way, so force control cannot move the gap far
@@ -217,6 +225,74 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             // conditioning, and whether repeats are allowed.
             subProcedure.ScalarPool[ARScalarIds.ARProcedurePowderIsPreshearSubStep].SetValue(isPreshear);
             return subProcedure;
+        }
+    }
+
+    /// <summary>
+    /// Builds the sub-procedures of a powder wall friction test. It uses the powder shear test
+    /// parameters: the sample is consolidated once by a preshear at the preshear stress, then the
+    /// powder is sheared against the wall at each normal stress of the list in turn, without a
+    /// preshear between them.
+    /// </summary>
+    public static class PowderWallFrictionStepGenerator
+    {
+        public static void InitializeProcedure(IProcedure procedure)
+        {
+            PowderShearStepGenerator.InitializeProcedure(procedure);
+        }
+
+        /// <summary>
+        /// Expands one wall friction procedure into the consolidating preshear followed by one
+        /// shear per normal stress. Stresses are divided by the geometry's normal force factor to
+        /// get axial forces.
+        /// </summary>
+        public static List<IProcedure> CreateProcedureList(IProcedure procedure, RheologyGeometry geometry)
+        {
+            var procedures = new List<IProcedure>();
+
+            var normalForceFactor = geometry.NormalForceFactor;
+            var scalars = procedure.ScalarPool;
+
+            procedures.Add(PowderShearStepGenerator.CreateSubProcedure(true,
+                scalars[ARScalarIds.ArProcedurePowderPreShearStress].GetDouble() / normalForceFactor,
+                scalars[ARScalarIds.ArProcedurePowderFirstPreShearAngularVelocity].GetDouble(),
+                scalars[ARScalarIds.ArProcedurePowderFirstPreShearDuration].GetDouble(),
+                scalars[RheologyScalarIds.ProcedureSteadyStateSensing].GetBool(),
+                scalars[ARScalarIds.ArProcedurePowderPreShearRepeatOn].GetBool(),
+                scalars[ARScalarIds.ARProcedurePowderPeakDetectionDisplacementLagFirstPreshear].GetDouble(),
+                scalars[ARScalarIds.ARProcedurePowderPeakDetectionDisplacementLag].GetDouble()));
+
+            var numberOfStressPoints = scalars[ARScalarIds.ArProcedurePowderShearNormalStressList].Count;
+            for (var i = 0; i < numberOfStressPoints; i++)
+            {
+                procedures.Add(PowderShearStepGenerator.CreateSubProcedure(false,
+                    scalars[ARScalarIds.ArProcedurePowderShearNormalStressList].GetDouble(i) / normalForceFactor,
+                    scalars[ARScalarIds.ArProcedurePowderShearAngularVelocityList].GetDouble(i),
+                    scalars[ARScalarIds.ArProcedurePowderShearDurationList].GetDouble(i),
+                    scalars[ARScalarIds.ArProcedurePowderShearPeakDetectionOn].GetBool(),
+                    false,
+                    scalars[ARScalarIds.ARProcedurePowderPeakDetectionDisplacementLag].GetDouble(),
+                    scalars[ARScalarIds.ARProcedurePowderPeakDetectionDisplacementLag].GetDouble()));
+            }
+
+            // Image settings and the parent id go to every sub-procedure so results group under
+            // the user's procedure.
+            foreach (var iterProcedure in procedures)
+            {
+                iterProcedure.ScalarPool[RheologyScalarIds.ProcedureSaveImage].SetValue(scalars[RheologyScalarIds.ProcedureSaveImage].GetBool());
+                iterProcedure.ScalarPool[RheologyScalarIds.ProcedureImageTime].SetValue(scalars[RheologyScalarIds.ProcedureImageTime].GetInt());
+                iterProcedure.ScalarPool[ScalarIds.ProcedureStepId].SetValue(procedure.Id);
+            }
+
+            // Only the first sub-procedure takes the user's temperature, soak and wait settings;
+            // the others inherit the temperature.
+            var firstScalars = procedures[0].ScalarPool;
+            firstScalars[RheologyScalarIds.ProcedureTemperature].SetValue(scalars[RheologyScalarIds.ProcedureTemperature].GetDouble());
+            firstScalars[RheologyScalarIds.ProcedureInheritTemperature].SetValue(scalars[RheologyScalarIds.ProcedureInheritTemperature].GetBool());
+            firstScalars[RheologyScalarIds.ProcedureEquilibrationTime].SetValue(scalars[RheologyScalarIds.ProcedureEquilibrationTime].GetDouble());
+            firstScalars[RheologyScalarIds.ProcedureWaitForTemperature].SetValue(scalars[RheologyScalarIds.ProcedureWaitForTemperature].GetBool());
+
+            return procedures;
         }
     }
 }

@@ -88,7 +88,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string CannotLoadRSLTooOld => "Cannot load RSL too old";
         internal static string CannotRaiseHead => "Cannot raise head";
         internal static string CannotRunStepMicroscopeAccessoryNotReady => "Cannot run step microscope accessory not ready {0}";
+        internal static string CannotRunStepElectroRheologyAccessoryNotReady => "Cannot run step electro rheology accessory not ready {0}";
+        internal static string CannotRunStepMagnetoRheologyAccessoryNotReady => "Cannot run step magneto rheology accessory not ready {0}";
         internal static string CannotRunStepMissingDielectricBridge => "Cannot run step missing dielectric bridge {0}";
+        internal static string CannotRunStepMissingElectroRheologyAccessory => "Cannot run step missing electro rheology accessory {0}";
+        internal static string CannotRunStepMissingMagnetoRheologyAccessory => "Cannot run step missing magneto rheology accessory {0}";
         internal static string CannotRunStepMissingHumidityAccessory => "Cannot run step missing humidity accessory {0}";
         internal static string CannotRunStepMissingInterfacialPump => "Cannot run step missing interfacial pump {0}";
         internal static string CannotRunStepMissingMicroscopeAccessory => "Cannot run step missing microscope accessory {0}";
@@ -253,6 +257,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string EHPZeroheatFlowCalibrated => "EHP zeroheat flow calibrated";
         internal static string EhpZeroHeatFlowCalibrationTitle => "Ehp zero heat flow calibration title";
         internal static string ElectroRheologyConcentricCylindersDescription => "Electro rheology concentric cylinders description";
+        internal static string ElectroRheologyAccessoryName => "Electro rheology accessory name";
+        internal static string MagnetoRheologyAccessoryName => "Magneto rheology accessory name";
         internal static string ElectroRheologyConcentricCylindersFull => "Electro rheology concentric cylinders full";
         internal static string ElectroRheologyConcentricCylindersType => "Electro rheology concentric cylinders type";
         internal static string ElectroRheologyParallelPlateDescription => "Electro rheology parallel plate description";

@@ -103,9 +103,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
 
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("1")]
-        public double Microscope3dStackCount {
+        public int Microscope3dStackCount {
             get {
-                return ((double)(this["Microscope3dStackCount"]));
+                return ((int)(this["Microscope3dStackCount"]));
             }
             set {
                 this["Microscope3dStackCount"] = value;

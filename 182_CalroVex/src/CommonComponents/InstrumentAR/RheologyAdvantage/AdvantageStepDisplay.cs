@@ -9,6 +9,35 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
 {
     internal static class AdvantageStepDisplay
     {
+        /// <summary>
+        /// Values of the step scalars below that choose what is shown (values of our own choosing).
+        /// </summary>
+        private enum OscillationInitialStressType
+        {
+            Stress = 0,
+            Torque = 1,
+        }
+
+        private enum AdvantageOscillationEquilibiumVariables
+        {
+            None = 0,
+        }
+
+        private enum AdvantageStepEquiliumVariables
+        {
+            None = 0,
+        }
+
+        private enum AdvantageFlowEquilibiumVariables
+        {
+            None = 0,
+        }
+
+        private enum AdvantageAxialEquiliumVariables
+        {
+            None = 0,
+        }
+
         #region RheologyEnvironmentalStepDisplay
         /// <summary>
         /// Enviromental step display definition for all test and modes, unless specified when called different environmental step(s) display
@@ -114,7 +143,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 ARScalarIds.ARProcedureAutoTensionMode,
                 ScalarDisplayTestType.Equal,
-                (double)TAConstants.ARAutoTensionOptions.Force),
+                (double)Conditioning.NormalForceSignalType.Force),
             
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedurePurgeGasOnly),
 
@@ -229,7 +258,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 RheologyScalarIds.ProcedureAmplitudeRampType,
                 ScalarDisplayTestType.Equal,
-                (double)OscillationAmplitudeSweepType.StrainLogarithmicRamp),
+                (double)AmplitudeRampType.Log),
 
             new ScalarSectionDisplayDefinition(
                 new List<ScalarDisplayDefinition> 
@@ -323,7 +352,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 RheologyScalarIds.ProcedureAmplitudeRampType,
                 ScalarDisplayTestType.Equal,
-                (double)OscillationAmplitudeSweepType.StrainLinearRamp)
+                (double)AmplitudeRampType.Linear)
         };
 
         /// <summary>
@@ -388,7 +417,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 RheologyScalarIds.ProcedureFrequencyTypeSelect,
                 ScalarDisplayTestType.Equal,
-                (double)OscillationFrequencyStepType.LogarithmicFrequencyStep),
+                (double)FrequencyRampType.Log),
 
             new ScalarSectionDisplayDefinition(
                 new List<ScalarDisplayDefinition>
@@ -437,7 +466,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 RheologyScalarIds.ProcedureFrequencyTypeSelect,
                 ScalarDisplayTestType.Equal,
-                (double)OscillationFrequencyStepType.LinearFrequencyStep)
+                (double)FrequencyRampType.Linear)
         };
 
         /// <summary>
@@ -592,12 +621,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTemperatureRampRate,
                                                              ARScalarIds.ARProcedureTemperatureRampTimeType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)AROscillationTemperatureRampTimeType.Rate),
+                                                             (double)RampAmountType.Rate),
     
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTotalTime,
                                                              ARScalarIds.ARProcedureTemperatureRampTimeType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)AROscillationTemperatureRampTimeType.Time),
+                                                             (double)RampAmountType.Time),
 
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureSecondsPerSample, ARScalarIds.ARProcedureOscillationSamplingRateType, ScalarDisplayTestType.Equal, 0),
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureSamplePoints, ARScalarIds.ARProcedureOscillationSamplingRateType, ScalarDisplayTestType.Equal, 1),
@@ -1001,22 +1030,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureConditioningTime,
                                                              ARScalarIds.ARProcedureOscillationConditioningType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationConditioningType.Time),
+                                                             (double)OscillationStep.TimeOrCycles.Time),
 
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureConditioningCycles,
                                                              ARScalarIds.ARProcedureOscillationConditioningType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationConditioningType.Cycles),
+                                                             (double)OscillationStep.TimeOrCycles.Cycles),
     
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureSamplingTime,
                                                              ARScalarIds.ARProcedureOscillationSamplingType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationSamplingType.Time),
+                                                             (double)OscillationStep.TimeOrCycles.Time),
     
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureSamplingCycles,
                                                              ARScalarIds.ARProcedureOscillationSamplingType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OscillationSamplingType.Cycles)
+                                                             (double)OscillationStep.TimeOrCycles.Cycles)
         };
 
         /// <summary>
@@ -1428,7 +1457,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedurePointsPerDecade,
                                                              RheologyScalarIds.ProcedureAmplitudeRampType,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)RheologyRateSweepType.LogarithmicRamp),
+                                                             (double)FlowSweepType.Log),
 
             new ScalarSectionDisplayDefinition(
                 new List<ScalarDisplayDefinition> 
@@ -1467,7 +1496,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 RheologyScalarIds.ProcedureAmplitudeRampType,
                 ScalarDisplayTestType.Equal,
-                (double)RheologyRateSweepType.LinearRamp),
+                (double)FlowSweepType.Linear),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureSteadyStateSensing),
             new ScalarSectionDisplayDefinition(
@@ -1621,12 +1650,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTotalTime,
                                                              ARScalarIds.ARProcedureDurationOrDistance,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OtherStepRampType.Duration),
+                                                             (double)OtherSteps.AxisStepDurationOrDistance.Duration),
     
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureDistance,
                                                              ARScalarIds.ARProcedureDurationOrDistance,
                                                              ScalarDisplayTestType.Equal,
-                                                             (double)OtherStepRampType.Distance),
+                                                             (double)OtherSteps.AxisStepDurationOrDistance.Distance),
 
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureMotorDirection),
             new ScalarValueDisplayDefinition(                ARScalarIds.ARProcedureGapSpeed),

@@ -32,6 +32,213 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
     [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
     public class ResultsFileLoaderRsl
     {
+        #region Structured storage interop
+
+        /// <summary>
+        /// Type of an element in a structured storage (STGTY).
+        /// </summary>
+        private enum STGTY
+        {
+            STGTY_STORAGE = 1,
+            STGTY_STREAM = 2,
+            STGTY_LOCKBYTES = 3,
+            STGTY_PROPERTY = 4,
+        }
+
+        /// <summary>
+        /// The OLE structured storage calls (ole32) used to read Rheology Advantage files.
+        /// </summary>
+        private static class NativeMethods
+        {
+            /// <summary>
+            /// Storage access mode flags (STGM).
+            /// </summary>
+            [Flags]
+            internal enum STGM : uint
+            {
+                READ = 0x00000000,
+                WRITE = 0x00000001,
+                READWRITE = 0x00000002,
+                SHARE_DENY_NONE = 0x00000040,
+                SHARE_DENY_READ = 0x00000030,
+                SHARE_DENY_WRITE = 0x00000020,
+                SHARE_EXCLUSIVE = 0x00000010,
+                PRIORITY = 0x00040000,
+                CREATE = 0x00001000,
+                CONVERT = 0x00020000,
+                FAILIFTHERE = 0x00000000,
+                DIRECT = 0x00000000,
+                TRANSACTED = 0x00010000,
+                NOSCRATCH = 0x00100000,
+                NOSNAPSHOT = 0x00200000,
+                SIMPLE = 0x08000000,
+                DIRECT_SWMR = 0x00400000,
+                DELETEONRELEASE = 0x04000000,
+            }
+
+            /// <summary>
+            /// Variant type codes (VARENUM) of values stored in the file.
+            /// </summary>
+            internal enum VARENUM
+            {
+                VT_EMPTY = 0,
+                VT_NULL = 1,
+                VT_I2 = 2,
+                VT_I4 = 3,
+                VT_R4 = 4,
+                VT_R8 = 5,
+                VT_CY = 6,
+                VT_DATE = 7,
+                VT_BSTR = 8,
+                VT_DISPATCH = 9,
+                VT_ERROR = 10,
+                VT_BOOL = 11,
+                VT_VARIANT = 12,
+                VT_UNKNOWN = 13,
+                VT_DECIMAL = 14,
+                VT_I1 = 16,
+                VT_UI1 = 17,
+                VT_UI2 = 18,
+                VT_UI4 = 19,
+                VT_I8 = 20,
+                VT_UI8 = 21,
+                VT_INT = 22,
+                VT_UINT = 23,
+            }
+
+            /// <summary>
+            /// IStorage: a storage object, holding streams and nested storages.
+            /// </summary>
+            [ComImport]
+            [Guid("0000000B-0000-0000-C000-000000000046")]
+            [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+            internal interface IStorage
+            {
+                [PreserveSig]
+                int CreateStream([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, uint grfMode, uint reserved1, uint reserved2, out IStream ppstm);
+
+                [PreserveSig]
+                int OpenStream([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IntPtr reserved1, uint grfMode, uint reserved2, out IStream ppstm);
+
+                [PreserveSig]
+                int CreateStorage([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, uint grfMode, uint reserved1, uint reserved2, out IStorage ppstg);
+
+                [PreserveSig]
+                int OpenStorage([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IStorage pstgPriority, uint grfMode, IntPtr snbExclude, uint reserved, out IStorage ppstg);
+
+                [PreserveSig]
+                int CopyTo(uint ciidExclude, [MarshalAs(UnmanagedType.LPArray)] Guid[] rgiidExclude, IntPtr snbExclude, IStorage pstgDest);
+
+                [PreserveSig]
+                int MoveElementTo([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IStorage pstgDest, [MarshalAs(UnmanagedType.LPWStr)] string pwcsNewName, uint grfFlags);
+
+                [PreserveSig]
+                int Commit(uint grfCommitFlags);
+
+                [PreserveSig]
+                int Revert();
+
+                [PreserveSig]
+                int EnumElements(uint reserved1, IntPtr reserved2, uint reserved3, out IEnumSTATSTG ppenum);
+
+                [PreserveSig]
+                int DestroyElement([MarshalAs(UnmanagedType.LPWStr)] string pwcsName);
+
+                [PreserveSig]
+                int RenameElement([MarshalAs(UnmanagedType.LPWStr)] string pwcsOldName, [MarshalAs(UnmanagedType.LPWStr)] string pwcsNewName);
+
+                [PreserveSig]
+                int SetElementTimes([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, System.Runtime.InteropServices.ComTypes.FILETIME pctime, System.Runtime.InteropServices.ComTypes.FILETIME patime, System.Runtime.InteropServices.ComTypes.FILETIME pmtime);
+
+                [PreserveSig]
+                int SetClass(ref Guid clsid);
+
+                [PreserveSig]
+                int SetStateBits(uint grfStateBits, uint grfMask);
+
+                [PreserveSig]
+                int Stat(out System.Runtime.InteropServices.ComTypes.STATSTG pstatstg, uint grfStatFlag);
+            }
+
+            /// <summary>
+            /// IEnumSTATSTG: enumerates the elements of a storage.
+            /// </summary>
+            [ComImport]
+            [Guid("0000000D-0000-0000-C000-000000000046")]
+            [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+            internal interface IEnumSTATSTG
+            {
+                [PreserveSig]
+                int Next(uint celt, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0), Out] System.Runtime.InteropServices.ComTypes.STATSTG[] rgelt, out uint pceltFetched);
+
+                [PreserveSig]
+                int Skip(uint celt);
+
+                [PreserveSig]
+                int Reset();
+
+                [PreserveSig]
+                int Clone(out IEnumSTATSTG ppenum);
+            }
+
+            /// <summary>
+            /// Returns 0 (S_OK) when the file is a structured storage file.
+            /// </summary>
+            [DllImport("ole32.dll")]
+            internal static extern int StgIsStorageFile([MarshalAs(UnmanagedType.LPWStr)] string pwcsName);
+
+            /// <summary>
+            /// Opens a structured storage file; returns an HRESULT.
+            /// </summary>
+            [DllImport("ole32.dll")]
+            internal static extern int StgOpenStorage([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IStorage pstgPriority, STGM grfMode, IntPtr snbExclude, uint reserved, out IStorage ppstgOpen);
+        }
+
+        #endregion Structured storage interop
+
+        #region Rheology Advantage ids
+
+        /// <summary>
+        /// Rheology Advantage step parameter numbers and flags read by this loader. The values are
+        /// the matching RheologyAdvantageDefinitions ids (a mapping of our own choosing); the
+        /// one-side limit flag is numbered on from the STEPTERMINATION flags.
+        /// </summary>
+        private static class Definitions
+        {
+            internal enum TaParameters : short
+            {
+                ptr_EQUILIBRIUM_VAR = RheologyAdvantageDefinitions.PROCSTEP_EQUILIBRIUMVAR,
+                ptr_STEP_TERMINATION_VAR = RheologyAdvantageDefinitions.PROCSTEP_EXCEEDSBOUNDSVAR,
+                ptr_STEP_TERMINATION_FLAGS = RheologyAdvantageDefinitions.PROCSTEP_TERMINATIONTYPE,
+                ptr_SETTLING_TIME_ENABLE = RheologyAdvantageDefinitions.PREEXPSTEP_WAITFORTEMPERATURE,
+                ptr_SAMPLE_CONTROL_OPTION = RheologyAdvantageDefinitions.ARPREEXPSTEP_NORMALFORCEVARSWITCH,
+                ptr_NORMAL_VALUE = RheologyAdvantageDefinitions.PREEXPSTEP_NORMALFORCEVALUE,
+                ptr_SAMPLE_PRE_SHEAR_ENABLE = RheologyAdvantageDefinitions.PREEXPSTEP_PRESHEARCONTROLLEDVARIABLE,
+                ptr_SAMPLE_ROT_RATE_CONTROL_TYPE = RheologyAdvantageDefinitions.ARPREEXPSTEP_PRESHEARVARSWITCH1,
+                ptr_SAMPLE_PRE_SHEAR_VALUE = RheologyAdvantageDefinitions.ARPREEXPSTEP_PRESHEARVALUE1,
+                ptr_SAMPLE_RPM_OR_SHEAR_RATE = RheologyAdvantageDefinitions.ARPREEXPSTEP_PRESHEARVARSWITCH2,
+            }
+
+            [Flags]
+            internal enum TerminAxisCntrlEnum
+            {
+                onesidelimit = 16,
+            }
+        }
+
+        /// <summary>
+        /// Environmental systems of Rheology Advantage geometries, as instrument temperature
+        /// systems (a mapping of our own choosing): ETC is the plate-mode oven, EHD the
+        /// electrically heated plates.
+        /// </summary>
+        private static class InstrumentEnvironmentalSystems
+        {
+            internal const int ETC = (int)TemperatureSystem.OvenPlateMode;
+            internal const int EHD = (int)TemperatureSystem.Ehp;
+        }
+
+        #endregion Rheology Advantage ids
+
         #region Constants
 
         private const ushort BigObjectTag = 0x7FFF;

@@ -12,6 +12,8 @@ namespace CalroVex.Common.VisualMethodBuilder
 
         (DialogResult, string) CommonComponents_UI_ScriptFileHelper_GetSaveFileDirectory(string filePath);
 
+        (DialogResult, string) CommonComponents_UI_MenuCmdChooser_GetSelectedCommand();
+
         (DialogResult, string) CommonComponents_UI_SignalChooser_PromptChooseSignalName();
 
         (DialogResult, string) Common_VisualMethodBuilder_ApiLibrary_AutoPilotPrompt();

@@ -180,7 +180,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
             // pane under "ARESG2_TweakTest".
             if (Instrument.InstrumentType == InstrumentType.DMA)
             {
-                panes.Add(new PaneContents(new DMAPPanelMain(Instrument),
+                panes.Add(new PaneContents(new DMAControlPanel(Instrument),
                  "DMA_DMAPPanelMain",
                  Resources.DMAControlPanelTitle,
                  Resources.gears,

@@ -209,7 +209,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                     // Coefficients feed fill, which expects three of them as C0, C1 and C2.
                     Polynomial p = new Polynomial(m, iDisp, iForce, 3);
 
-                    fill(m,p.Coefficients );
+                    fill(m, new List<double>(p.Coefficients));
                 }
             }
             return true;
@@ -336,7 +336,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                 if (rz.ProcedureType == ProcedureType.ForcePositionCal)
                 {
                     // The first zone matching both the procedure and the ramp type is used.
-                    if (rz.RampType == (UInt32) CalroVex.CommonComponents.ResultsHandler.RampType.OscOscilTestRampType )
+                    if (rz.RampType == (UInt32) CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.OscillationRampType.OscTestGeneral )
                     {
                         target = rz;
                         break;

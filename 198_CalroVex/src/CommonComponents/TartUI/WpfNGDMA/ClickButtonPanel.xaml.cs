@@ -175,11 +175,11 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
                         if (initForm is ITestSettingsInitializeWithMaster)
                         {
                             ((ITestSettingsInitializeWithMaster)initForm).InitializeForm(cDialogNode.Procedure.GetStep(0).ScalarPool,
-                                this.OverrideLimits ?? cDialogNode.Instrument.Limits, this.Doc.Procedure);
+                                this.OverrideLimits ?? (cDialogNode.Instrument as IInstrumentDataSupport)?.Limits, this.Doc.Procedure);
                         }
                         else
                         {
-                            initForm.InitializeForm(cDialogNode.Procedure.GetStep(0).ScalarPool, this.OverrideLimits ?? cDialogNode.Instrument.Limits);
+                            initForm.InitializeForm(cDialogNode.Procedure.GetStep(0).ScalarPool, this.OverrideLimits ?? (cDialogNode.Instrument as IInstrumentDataSupport)?.Limits);
                         }
                     }
                     else
@@ -191,7 +191,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
                         }
                         else
                         {
-                            initForm.InitializeForm(this.Doc.Procedure.GetStep(0).ScalarPool, this.OverrideLimits ?? cDialogNode?.Instrument?.Limits);
+                            initForm.InitializeForm(this.Doc.Procedure.GetStep(0).ScalarPool, this.OverrideLimits ?? (cDialogNode?.Instrument as IInstrumentDataSupport)?.Limits);
                         }
                     }
                 }
@@ -258,7 +258,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
             // one that was assigned earlier.
             if (FindVisualParent<CDialogNode>(this) is CDialogNode dialogRootControl)
             {
-                if (dialogRootControl.DialogNodeElement is BaseView baseElement)
+                if (dialogRootControl.DialogNodeElement is CalroVex.VelroLio.Controls.BaseView baseElement)
                     this.Doc                      = baseElement.ViewModel.Doc;
             }
 

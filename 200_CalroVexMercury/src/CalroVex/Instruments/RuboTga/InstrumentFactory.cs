@@ -11,6 +11,7 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.XmlRpc;
+using TriosRuboTGAInstrument = CalroVex.InstrumentTriosJalraRix.TriosJalraRixInstrument;
 
 namespace CalroVex.Instruments.RuboTga
 {

@@ -5,6 +5,8 @@ using CalroVex.InstrumentTriosRuboTGA;
 using System;
 
 using CalroVex.Utils;
+using ResultsFileRuboTGALegacy = CalroVex.InstrumentTriosJalraRix.LegacyResults.ResultsFileJalraRixLegacy;
+using ResultsFileRuboTGA = CalroVex.InstrumentTriosJalraRix.ResultsFileJalraRix;
 namespace CalroVex.Instruments.RuboTga
 {
 	public class ResultsFileFactory : IResultsFileFactory, IResultsFileLoader

@@ -22,6 +22,9 @@ using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
+using RuboPolynomialHelper = CalroVex.InstrumentTriosJalraRix.CalibrationTransforms.GartanorPolynomialHelper;
+using RuboTgaInstrument = CalroVex.InstrumentJalraRix.JalraRixInstrument;
+using TriosRuboTGAInstrument = CalroVex.InstrumentTriosJalraRix.TriosJalraRixInstrument;
 
 namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
 {

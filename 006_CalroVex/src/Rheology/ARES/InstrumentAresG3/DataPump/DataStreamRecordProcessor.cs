@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
@@ -642,6 +643,67 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 
 
         /// <summary>
+        /// Starts a new zone from a zone record: the record header holds the zone index, the test
+        /// type and the zone options, the payload the TocDefs of each point. The results zone is
+        /// appended to the file with the procedure and ramp type of the test, and the creep state
+        /// is reset for it.
+        /// </summary>
+        static Zone AddZone(Record record, IResultsFile resultsFile, ISuperTartDB tartDB, DataChannel channelId, ITartInstrNotify tartNotify, CreepState creepState)
+        {
+            var header = MemoryMarshal.Read<TdbZoneSpecific>(record.UnsafeToCacheRemainderOfRecordHeader.Span);
+            var testType = (AresTestID)header.Type;
+            ProcedureType procType = AresTartTest.GetAresProcType(testType);
+            int rampType = AresTartTest.GetAresRampType(testType);
+
+            ReadOnlySpan<TocDef> tocDefs = MemoryMarshal.Cast<byte, TocDef>(record.UnsafeToCacheDataPayload.Span);
+            if (header.Count > 0 && header.Count < tocDefs.Length)
+                tocDefs = tocDefs.Slice(0, header.Count);
+
+            var resultsFileMain = (IResultsFileMain)resultsFile;
+            int resultsZoneIndex = resultsFileMain.Count;
+            IResultsZone resultsZone = resultsFileMain.InsertZone(resultsZoneIndex, procType, rampType, ResultsFile.AddDefaultVariables.No, FromExperiment.Yes);
+
+            creepState.CurrentZoneIsCreepZone = CheckIfIsCreepFlag(procType, rampType);
+            creepState.NeedRecoveryTime = false;
+            creepState.LastStress = 0.0;
+            creepState.OldTransStress = 0.0;
+            creepState.LastDisplacement = 0.0;
+            creepState.LastVelocity = 0.0;
+            creepState.LastTime = 0.0;
+            creepState.ZoneReferenceTime = record.Time;
+
+            var (formats, waveType) = AddZoneVariables(resultsZone, tartDB, testType, header.ZoneOpt, tocDefs, tartNotify);
+
+            return new Zone((int)header.ZoneIndex, resultsZoneIndex, header.ZoneOpt, waveType, formats, resultsZone, false);
+        }
+
+        /// <summary>
+        /// Adds the point of a data record to the zone; the record header holds the record index.
+        /// </summary>
+        static void AddDataRecord(Record record, bool isFirstPoint, Zone zone, IResultsZone resultsZone, IDataPointImageProvider dataPointImageRetriever, ITartInstrNotify tartNotify, IInstrumentPointData pointDataSink, CreepState creepState)
+        {
+            if (resultsZone is null)
+                return;
+
+            var header = MemoryMarshal.Read<TdbDataSpecific>(record.UnsafeToCacheRemainderOfRecordHeader.Span);
+            AddDataObjects(isFirstPoint, zone.ResultsZoneIndex, resultsZone, dataPointImageRetriever, zone.WaveType, header.RecordIndex, record.Time, zone.Opt, zone.Formats,
+                           record.UnsafeToCacheDataPayload.Span, tartNotify, pointDataSink, creepState, addBackupPoint: !zone.HideResultsZoneFromUserUntilFinishedLoading);
+        }
+
+        /// <summary>
+        /// Adds an instrument event to the zone; returns true when the event asks for analysis.
+        /// </summary>
+        static bool AddEventRecord(Record record, Zone zone, IResultsZone resultsZone, ISuperTartDB tartDB, ITartInstrNotify tartNotify, DataChannel channelId)
+        {
+            if (resultsZone is null)
+                return false;
+
+            var payload = record.UnsafeToCacheDataPayload.Span;
+            EventHelper.AddTartEvent(tartNotify, resultsZone, tartDB, record.Time, payload);
+            return EventHelper.FireAnalysisEvent(payload);
+        }
+
+        /// <summary>
         /// Builds the results matrix columns and the payload layout of a zone; column 0 is time and
         /// column 1 is the point index, and AddDataObjects writes to those fixed positions.
         /// </summary>
@@ -838,7 +900,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
         {
             // We know GetImageForDataPoint will lock transaction related structures (see _transactionDataLock), so we don't want
             // to do that within this method lest we will have hung until the IO timeout
-            var img = dataPointImageRetriever.GetImageForDataPoint(zoneIndex, ptIndex, time, maxTimeoutSeconds: 10d, tartInstrNotify);
+            var img = dataPointImageRetriever.GetImageForDataPoint(zoneIndex, ptIndex, time, 10d, tartInstrNotify);
 
             if (img is not null)
             {
@@ -1081,11 +1143,11 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             }
 
             // Only channel A wraps the insertion in a results transaction.
-            using var _ = channelId == DataChannel.A ? Transaction.On(resultsFile) : null;
+            using var _ = channelId == DataChannel.A ? (Transaction?)Transaction.On(resultsFile) : null;
 
             if (zone.HideResultsZoneFromUserUntilFinishedLoading && !ZoneDeleteMgr.IsMarkedForDelete(resultsZone))
             {
-                ((IResultsFileMain)resultsFile).InsertPreviouslyCreatedZoneForThisFile(((IResultsFileMain)resultsFile).Count, zone.ResultsZone!, FromExperiment.Yes, invalidateStageCache: false);
+                ((IResultsFileMain)resultsFile).InsertPreviouslyCreatedZoneForThisFile(((IResultsFileMain)resultsFile).Count, zone.ResultsZone!, FromExperiment.Yes);
             }
         }
 
@@ -1161,7 +1223,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     var t = _transactionInfo[currentManagedThreadId].Transaction;
                     // The disposed transaction is kept in the field; only TransactionInProgress
                     // tells whether it is still usable.
-                    t.Dispose();
+                    t?.Dispose();
                     _transactionInfo[currentManagedThreadId].Transaction = t;
                     _transactionInfo[currentManagedThreadId].TransactionInProgress = false;
                 }

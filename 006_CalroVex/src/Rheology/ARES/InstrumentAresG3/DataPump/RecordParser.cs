@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Threading;
 using D = CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 
@@ -123,6 +124,19 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     yield break;
                 }
             }
+        }
+
+        /// <summary>
+        /// Reads the fixed record header: the record type is the low 4 bits of Ident, and HdrSize
+        /// and DataSize count 4-byte words (header and whole record).
+        /// </summary>
+        private static void ReadRecordHeaderData(ReadOnlyMemory<byte> headerBytes, out D.IdentType recordType, out int headerSizeInBytes, out int recordSizeInBytes, out double time)
+        {
+            D.TdbRecordHeader header = MemoryMarshal.Read<D.TdbRecordHeader>(headerBytes.Span);
+            recordType = (D.IdentType)(header.Ident & 0x0f);
+            headerSizeInBytes = header.HdrSize * 4;
+            recordSizeInBytes = header.DataSize * 4;
+            time = header.Time;
         }
 
         /// <summary>

@@ -177,10 +177,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
 			var step = (newResults as IResultsFileMain).AddZone(
 				ProcedureType.TimeSweep, // G3 has no way of creating a step of different type then file, using TimeSweep for FreqSweep
 				AddDefaultVariables.No, 
-				createMatrixPoint: false, 
-				addId: false, 
-				geometry:false,
-				procedureName:false);
+				false, 
+				false, 
+				false,
+				false);
 
 			(step as IResultsZoneMain).RampType = (int)RampType.TimeSweep;
 			(step as IResultsZoneMain).Name = $"{(sourceStep as IResultsZoneMain).Name} {FileNameModifier}";

@@ -121,6 +121,21 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
       DynamicStress = 28,
       StaticStress = 29,
       CreepStress = 30,
+      ShearRate = 31,
+      ShearRateRampMax = 32,
+      ShearRateRampMin = 33,
+      StrainPercentMax = 34,
+      StrainPercent = 35,
+      StrainPercentMin = 36,
+      StrainTemperatureA = 37,
+      PeriodResult = 38,
+      FrequencyEditHz = 39,
+      StressMax = 40,
+      StressUamp = 41,
+      StressMin = 42,
+      StressTemperatureA = 43,
+      Torque = 44,
+      NomGap = 45,
 
    }
 

@@ -114,7 +114,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
 		{
 			// This step only makes sense with an interfacial pump in the setup.
 			var interfacialTensiometryStep = ( procedureType == InstrumentGeneral.ProcedureType.Transient &&
-			                                   rampType == ( int )AR.ArTransientType.InterfacialTension );
+			                                   rampType == ( int )ArTransientType.InterfacialTension );
 
 			return interfacialTensiometryStep;
 		}
@@ -130,7 +130,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
             if( this.StepNeedsAccessory( step.ProcedureType, step.RampType ) && !step.Disabled )
             {
 	            if( step.ProcedureType == InstrumentGeneral.ProcedureType.Transient &&
-	                step.RampType == ( int )AR.ArTransientType.InterfacialTension )
+	                step.RampType == ( int )ArTransientType.InterfacialTension )
 	            {
 		            canPerform = DeviceAvailable;
 	            }

@@ -796,7 +796,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 
         public bool StepNeedsAccessory(ProcedureType procedureType, int rampType)
         {
-            return procedureType == ProcedureType.Conditioning && rampType == (int)ConditioningType.Microscope;
+            return procedureType == ProcedureType.Conditioning && rampType == (int)CalroVex.CommonComponents.InstrumentAR.Conditioning.ArRamp.MicroscopeConditioning;
         }
 
         /// <summary>

@@ -277,7 +277,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
 
                 return new Func<int, string>(pointNumber =>
                 {
-                    // useReverseIndex is passed as true when the ramp value is worked out, and the
+                    // allowReverseLogRamp is passed as true when the ramp value is worked out, and the
                     // label is built from that value.
                     double discreteValueInDisplay = discreteValueVariable.ConvertToDisplay(
                         BaseRamp.CalculateRampValue(
@@ -286,7 +286,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
                             endValue,
                             pointNumber,
                             fullPointCount,
-                            useReverseIndex: true),
+                            allowReverseLogRamp: true),
                         prefs, null
                     );
                     return String.Format(

@@ -233,11 +233,11 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
         {
             // Dielectric frequency sweep coupled with constant stress/shear rate
             AddResults(GetUniqueStepName(Name), ProcedureType.FlowTransient, (int)FlowTransientType.StressGrowthRelaxation,
-                AddDefaultVariables.Yes, addToActiveList: true, select: false);
+                AddDefaultVariables.Yes, allowAdditionalVariables: true, suppressActiveViewSwitch: true);
 
             // Dielectric frequency sweeps
             AddResults(Resources.DielectricFrequencySweepsZoneName, ProcedureType, RampType,
-                AddDefaultVariables.Yes, addToActiveList: true, select: false);
+                AddDefaultVariables.Yes, allowAdditionalVariables: true, suppressActiveViewSwitch: true);
         }
 
         protected override ActualCommsError PostPerformStep(ActualCommsError failReason)

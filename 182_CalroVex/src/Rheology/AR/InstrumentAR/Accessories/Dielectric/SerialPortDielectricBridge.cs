@@ -18,7 +18,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
     /// Wraps a serial LCR meter as a dielectric bridge accessory; it counts as connected only while
     /// identity details from a successful Connect are held.
     /// </summary>
-    internal sealed class SerialPortDielectricBridge : DielectricBridgeBase, ISerialPortConnect, IDielectricBridgeCalibration
+    internal sealed class SerialPortDielectricBridge : DielectricBridgeBase, IArAccessoryInternal, ISerialPortConnect, IDielectricBridgeCalibration
     {
         /// <summary>
         /// Factory for the meter object, taking the port name ("COM" plus number) and baud rate, so

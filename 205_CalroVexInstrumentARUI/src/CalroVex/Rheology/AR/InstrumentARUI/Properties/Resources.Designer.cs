@@ -51,6 +51,60 @@ namespace CalroVex.Rheology.AR.InstrumentARUI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to the step termination text AxialStepTermination_Equilibrium_7.
+        /// </summary>
+        internal static string AxialStepTermination_Equilibrium_7 {
+            get {
+                return ResourceManager.GetString("AxialStepTermination_Equilibrium_7", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to the step termination text AxialStepTermination_Limitchecking_6.
+        /// </summary>
+        internal static string AxialStepTermination_Limitchecking_6 {
+            get {
+                return ResourceManager.GetString("AxialStepTermination_Limitchecking_6", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to the step termination text AxialStepTermination_Terminatestepwhen_1.
+        /// </summary>
+        internal static string AxialStepTermination_Terminatestepwhen_1 {
+            get {
+                return ResourceManager.GetString("AxialStepTermination_Terminatestepwhen_1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to the step termination text AxialStepTermination_Variable_3.
+        /// </summary>
+        internal static string AxialStepTermination_Variable_3 {
+            get {
+                return ResourceManager.GetString("AxialStepTermination_Variable_3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to the step termination text StepTerminationRepeat_Adjuststep_3.
+        /// </summary>
+        internal static string StepTerminationRepeat_Adjuststep_3 {
+            get {
+                return ResourceManager.GetString("StepTerminationRepeat_Adjuststep_3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to the step termination text StepTermination_StepRepeat_1.
+        /// </summary>
+        internal static string StepTermination_StepRepeat_1 {
+            get {
+                return ResourceManager.GetString("StepTermination_StepRepeat_1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap accessories_large {

@@ -1,0 +1,83 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.RheologyGeneral.Geometries;
+using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
+using CalroVex.CommonComponents.TartUI.Panels;
+using CalroVex.Misc.CustomControls;
+
+namespace CalroVex.CommonComponents.TartUI.GeometrySupport
+{
+    /// <summary>
+    /// Geometry section of the ARES G2 geometry calibration tab for the gap temperature compensation: hosts the GapTempCompPanel test and shows the current compensation in its heading.
+    /// </summary>
+    public class GeomGapTempCalSection : AresCalibrationSectionBase
+    {
+        private ControlExpander controlExpander;
+        private Panel panelCalibration;
+        private TartPanel tartPanel;
+
+        public GeomGapTempCalSection()
+        {
+            InitializeComponent();
+            CalMode = GeomCalMode.GapTempComp;
+            CalDateScalarId = CalroVex.CommonComponents.InstrumentAresG2.TartScalarIds.GeometryToolExpanCalDate;
+            calTartPanel = tartPanel;
+            Expander = controlExpander;
+        }
+
+        protected override void ShowCurrentValueInHeader()
+        {
+            IRheologyGeometry geom = calGeom as IRheologyGeometry;
+            // Without a rheology geometry there is no value to show, only the heading.
+            if (geom == null)
+                HeaderText = string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.GeomGapTempCalHeader, string.Empty, string.Empty);
+            else
+                ShowCurrentValueInHeader(geom.GapTemperatureCompensation, RheologyVariableConstants.GapTemperatureCompensation, Properties.Resources.GeomGapTempCalHeader, 1.0);
+        }
+
+        private void InitializeComponent()
+        {
+            this.controlExpander = new CalroVex.Misc.CustomControls.ControlExpander();
+            this.panelCalibration = new System.Windows.Forms.Panel();
+            this.tartPanel = new CalroVex.CommonComponents.TartUI.GeometrySupport.GapTempCompPanel();
+            this.panelCalibration.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // controlExpander
+            // 
+            this.controlExpander.AttachedPanel = this.panelCalibration;
+            this.controlExpander.BackColor = System.Drawing.Color.Transparent;
+            this.controlExpander.ExclusiveOpen = true;
+            this.controlExpander.ExpandedState = false;
+            this.controlExpander.ForwardFocus = false;
+            this.controlExpander.Location = new System.Drawing.Point(3, 37);
+            this.controlExpander.Name = "controlExpander";
+            this.controlExpander.SimpleExpander = true;
+            this.controlExpander.Size = new System.Drawing.Size(665, 20);
+            this.controlExpander.ExpanderText = "Gap Temperature Compensation";
+            // 
+            // panelCalibration
+            // 
+            this.panelCalibration.Controls.Add(this.tartPanel);
+            this.panelCalibration.Location = new System.Drawing.Point(3, 60);
+            this.panelCalibration.Name = "panelCalibration";
+            this.panelCalibration.Size = new System.Drawing.Size(392, 562);
+            // 
+            // tartPanel
+            // 
+            this.tartPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tartPanel.Name = "tartPanel";
+            // 
+            // GeomGapTempCalSection
+            // 
+            this.Controls.Add(this.controlExpander);
+            this.Controls.Add(this.panelCalibration);
+            this.Name = "GeomGapTempCalSection";
+            this.panelCalibration.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}
