@@ -97,7 +97,7 @@ namespace CalroVex.ThermalCommon.Transformations
             // The output is one combined file with no base input, so this index stays -1.
             baseFileIndex = -1;
 
-            IResultsFile newResultsFile = new AnalysisResultsFile(addTATv1Notes: true, addTATv2Notes: true);
+            IResultsFile newResultsFile = new AnalysisResultsFile(isThermalFile: true);
             // we need to let the user choose the conversion levels to which they wish to transform.
 
             //get the useful temperature range from one of the files:
@@ -106,9 +106,9 @@ namespace CalroVex.ThermalCommon.Transformations
             // are passed to the dialog as its bounds.
             foreach (IResultsFile file in results)
             {
-                if (analysisHelper.TryGetModelGivenId(file, kineticModelSource[0], out _, -1))
+                if (analysisHelper.TryGetModelGivenId(file, kineticModelSource[0], out AnalysisModel foundModel, -1))
                 {
-                    AnalysisModel kineticInstance = file.FindModel(kineticModelSource[0]);
+                    AnalysisModel kineticInstance = foundModel;
                     double maxTempOfA = kineticInstance.InputParameters[TGAKineticsParameterNames.UpperLimit].Value;
                     double minTempOfA = kineticInstance.InputParameters[TGAKineticsParameterNames.LowerLimit].Value;
 
