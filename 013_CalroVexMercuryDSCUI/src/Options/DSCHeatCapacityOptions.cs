@@ -9,7 +9,6 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.CommonComponents.General;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
-using CalroVex.Thermal.Mercury.Sdt.MercurySdtViewModels;
 using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 

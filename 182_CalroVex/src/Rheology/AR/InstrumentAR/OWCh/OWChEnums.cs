@@ -74,6 +74,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
     public enum ShearRelaxationType
     {
         Torque = 0,
-        AngularVelocity = 1
+        AngularVelocity = 1,
+        GStarRe = 2
     }
 }

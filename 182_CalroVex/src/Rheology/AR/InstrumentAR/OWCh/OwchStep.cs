@@ -139,11 +139,11 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             // relaxation time is included.
             _chirpDataCollectionMsMax = (int)((_chirpDuration + _baselineTimeSec*2 +_paddingAfterChirpDuration) * 1000);
 
-            bool isGStarRe = (ShearRelaxationValueType)scalars[ARScalarIds.ARProcedureShearRelaxationType].GetInt() ==
-                             ShearRelaxationValueType.GStarRe;
+            bool isGStarRe = (ShearRelaxationType)scalars[ARScalarIds.ARProcedureShearRelaxationType].GetInt() ==
+                             ShearRelaxationType.GStarRe;
             _relaxationTime = scalars[ARScalarIds.ARProcedureShearRelaxationTime].GetDouble();
             if (scalars[ARScalarIds.ARProcedureShearRelaxationMotorMode].GetInt() ==
-                ARScalarIds.ShearRelaxationMotorModeZeroVelocity)
+                (int)ShearRelaxationType.AngularVelocity)
             {
                 _relaxationHandler =  new OwchRelaxationZeroVelocityHandler(
                     _relaxationTime,
@@ -410,7 +410,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             {
                 // Not an instrument error. Even if something goes wrong will terminate
                 // gracefuly. We just send a critical message
-                MainAppNotify.NotifyDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
+                MainAppNotify.NotifyDialog(global::CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
                     MessageIds.RheometerAlert, ex.Message);
                 failReason = ActualCommsError.UserAbort;
             }
@@ -488,7 +488,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             Task lastDataProcessing = Task.CompletedTask;
             do
             {
-                failReason = _temperatureRamp.SendTemperature(currentTemp);
+                failReason = _temperatureRamp.SendTemperature(currentTemp, DoWaitForTemperature, SoakTime);
                 if (!CheckContinue(failReason))
                     break;
 
@@ -521,13 +521,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                     {
                         // Create a Data Sampling task
                         var dataCollectionTask = Task.Run(() => DataCollectorExtended.CollectData(
-                            commsChannel: simpleArComms,
-                            sampleRateDividerOverride: 0,  // Should be controlled from ParallelArComms
-                            sampleRateDivider: _sampleRateDivider,
-                            rampNumber: 0, // Automatic
+                            arComms: simpleArComms,
+                            sampleMode: 0,  // Should be controlled from ParallelArComms
+                            sampleRate: _sampleRateDivider,
+                            binaryMode: 0, // Automatic
                             extendedSignalsProvider,
-                            rawFilePath: rawDataFileName,
-                            baselineLengthInSeconds: _baselineTimeSec,
+                            fileName: rawDataFileName,
+                            baselineTimeSecOnMotorStop: _baselineTimeSec,
                             dataCollectionStartedEvent,
                             cts.Token));
 
@@ -576,7 +576,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
 
                         // With phase alternation on, odd-numbered chirps use a negated amplitude.
                         amplitude = _phaseAlternation && chirpNumber%2 == 1 ? -amplitude : amplitude;
-                        MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info,
+                        MainAppNotify.NotifyNoDialog(global::CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info,
                             ChirpAmplitudeMessageId,
                             $"{rawDataFileName} Chirp amplitude: {amplitude.ToString("E5")}");
 
@@ -618,7 +618,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                 }
                 catch (Exception ex)
                 {
-                    MainAppNotify.NotifyDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
+                    MainAppNotify.NotifyDialog(global::CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
                         MessageIds.RheometerAlert, ex.Message, ex);
                     return (ActualCommsError.UserAbort, DateTime.UtcNow, null);
                 }
@@ -768,7 +768,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                 }
                 catch (Exception)
                 {
-                    MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Warning, MessageIds.RheometerAlert,
+                    MainAppNotify.NotifyNoDialog(global::CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Warning, MessageIds.RheometerAlert,
                         $"Cannot delete temporary file {rawDataFileName}");
                 }
             }
@@ -801,7 +801,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                 int baselineStartIndex = chirpMarkers[0] - baselinePointCount;
                 if (baselineStartIndex < 0)
                 {
-                    MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Warning,
+                    MainAppNotify.NotifyNoDialog(global::CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Warning,
                         MessageIds.RheometerAlert, $"oscillation frequency chirp {rawDataFileName}: baseline is not fully collected");
                 }
 
@@ -863,7 +863,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             }
             else
             {
-                IVariablesApp va = MainApp.App;
+                IVariablesApp va = (IVariablesApp)MainApp.App;
                 IVariablesHandler vh = va.VariablesHandler;
                 IVariablePreferences vp = vh.VariablePreferences;
                 var xAxisVariable = _temperatureControlType == TemperatureControlType.Isothermal ? VariableConstants.ExperimentTimeSeconds : VariableConstants.Temperature;
@@ -923,7 +923,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             // handle that.
             if (chirpMarkers[1] == 0 || chirpEndIndex <= chirpStartIndex)
             {
-                MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, MessageIds.RheometerAlert, "Chirp markers not found " + rawDataName);
+                MainAppNotify.NotifyNoDialog(global::CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, MessageIds.RheometerAlert, "Chirp markers not found " + rawDataName);
                 return false;
             }
 
@@ -1086,7 +1086,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             int chirpEndIndex = _torqueControl ? rawTime.Count - 2 : chirpMarkers[1];
             if (chirpMarkers[1] == 0 || chirpEndIndex <= chirpStartIndex)
             {
-                MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, MessageIds.RheometerAlert, "Chirp markers not found " + rawDataName);
+                MainAppNotify.NotifyNoDialog(global::CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, MessageIds.RheometerAlert, "Chirp markers not found " + rawDataName);
                 return false;
             }
 
@@ -1318,9 +1318,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
 
             private readonly List<RefreshValueDefinition> _backgroudRefreshDefinitions = new List<RefreshValueDefinition>()
             {
-                new RefreshValueDefinition("READ TEMP", ARScalarIds.ARTemperature, 1, 0, true),
-                new RefreshValueDefinition("READ GAP", RheologyScalarIds.ControlGap, 1e-6, 0, true),
-                new RefreshValueDefinition("READ NF", ARScalarIds.NormalForce, 1, 0, true),
+                new RefreshValueDefinition("READ TEMP", ARScalarIds.ARTemperature, 1, 0, true, 6),
+                new RefreshValueDefinition("READ GAP", RheologyScalarIds.ControlGap, 1e-6, 0, true, 6),
+                new RefreshValueDefinition("READ NF", ARScalarIds.NormalForce, 1, 0, true, 6),
             };
 
             private readonly IEnumerable<Guid> _signalIds = new[]
