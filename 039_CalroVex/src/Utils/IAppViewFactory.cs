@@ -272,6 +272,14 @@ namespace CalroVex.Utils
         ServiceTab = 203,
         TemperatureSystemsCalibrationAr = 204,
         Overlay = 205,
+        // Discovery DSC (NGDSC) names of the calibration views above (issue 26).
+        GeneralCalib = InstrumentCalibration,
+        TempCalib = TemperatureSystemCalibration,
+        ServiceCalib = Service,
+        ExpCalib = ThermalCalExperiment,
+        DSCTZeroCalib = TZeroCalibration,
+        DSCTZeroCalSetup = TempCellConstSet,
+        DSCHeatCapCalib = HeatCapCalibration,
     }
 
     /// <summary>

@@ -414,6 +414,11 @@ namespace CalroVex.Utils
             return Show(MainApp.App?.MainForm, caption, message, icon, content);// For casting IWin32Owner, to have a unique metod
         }
 
+        public static DialogResult ShowDebug(string message)
+        {
+            return Show(message);
+        }
+
         #region NoShow WorkAround
 
         public static DialogResult Show(IWin32Window owner, string title, string mainInstructions, MessageBoxButtons buttons, MessageBoxIcon icon, string content, Func<DialogResult> getNoShowDialogResult)

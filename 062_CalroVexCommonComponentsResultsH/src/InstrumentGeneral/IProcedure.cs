@@ -621,6 +621,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         InstrumentRangeAresG2 = 33,
         Mercury = 34,
         Furnace = 35,
+        DiscoveryDSC = 36,
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace CalroVex.Common.PrismUtility
     /// otherwise the view takes the TVM its parent gives it as DataContext.
     /// XAML views derive from it with x:TypeArguments.
     /// </summary>
-    public class View<TVM> : UserControl
+    public class View<TVM> : View
     {
         public View()
         {

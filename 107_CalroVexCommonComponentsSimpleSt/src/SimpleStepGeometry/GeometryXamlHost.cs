@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.RheologyGeneral.TestRunData;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -215,6 +214,42 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
                 incoming.Visibility = Visibility.Collapsed;
             }
         }
+
+        #region ISimpleStepConsumer
+
+        /// <summary>
+        /// The geometry dialog has no step summary of its own, so the text is shown as given.
+        /// </summary>
+        public string GetSummaryFormatString()
+        {
+            return "{0}";
+        }
+
+        /// <summary>
+        /// The geometry dialog has no procedure or ramp type combos, so there is nothing to change.
+        /// </summary>
+        public void OnProcedureTypeComboChng(CDialogNode node, int selectedIndex)
+        {
+        }
+
+        public void OnRampTypeCombosChng(CDialogNode node, int selectedIndex)
+        {
+        }
+
+        /// <summary>
+        /// This host shows the one geometry dialog and sets up no sub forms.
+        /// </summary>
+        public bool InitializeSubForm(IModalOptionForm modalForm)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The host edits a geometry, not a document, so this is the app's active document.
+        /// </summary>
+        public IAppDoc ActiveDoc => (MainApp.App as IDocViewApp)?.ActiveDoc;
+
+        #endregion
 
         /// <summary>
         /// Gives StartupPath followed by TAF\English\, including the trailing separator.

@@ -13,7 +13,6 @@ using CalroVex.CommonComponents.SimpleStep.Properties;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using System.Windows;
-using CalroVex.CommonComponents.General.SimpleStepGeometry;
 using CalroVex.CommonComponents.SimpleStep;
 using CalroVex.CommonComponents.ResultsHandler;
 

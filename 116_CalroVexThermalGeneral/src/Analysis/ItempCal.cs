@@ -18,7 +18,8 @@ namespace CalroVex.ThermalGeneral.Analysis
     T4, // DHF
     T4P, // DHF
     TGA,
-    SA
+    SA,
+    HeatFlow
   }
 
   //================================================================

@@ -27,6 +27,9 @@ namespace CalroVex.ThermalGeneral.ThermalControls
 
         #region Constructors and Destructors
 
+        /// <summary>Pane form used by the instrument panes; the connection uses the instrument's address.</summary>
+        public AutoSampler(iiAccessor accessor) : this() { }
+
         /// <summary>Initializes a new instance of the <see cref="AutoSampler"/> class.</summary>
         public AutoSampler()
         {

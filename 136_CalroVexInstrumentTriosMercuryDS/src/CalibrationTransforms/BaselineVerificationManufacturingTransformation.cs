@@ -504,6 +504,44 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                 }
             }
         }
+
+        /// <summary>
+        /// Runs the verification on one results file: its cycles (low isotherm, ramp, high
+        /// isotherm) are averaged by PrepareMatrix and the mean temperature, mean heat flow,
+        /// standard deviation, best fit and difference are added to the file as a summary zone.
+        /// </summary>
+        /// <param name="file">The results file of one sample.</param>
+        protected void TransformIndividualFile(IResultsFile file)
+        {
+            _cycleCount = file.Count / 3;
+            if (_cycleCount == 0)
+            {
+                return;
+            }
+
+            PrepareMatrix(file);
+
+            using (CalroVex.CommonComponents.General.Transaction.On(file))
+            {
+                IResultsZone summaryZone = file.AddZone(ProcedureType.Summary);
+                summaryZone.Name = TransformationName;
+                int pointCount = _matrix.RowCount;
+                int temperatureColumn = summaryZone.Matrix.AddVariable(ThermalVariableConstants.BaselineVerification_TemperatureMean);
+                int meanColumn = summaryZone.Matrix.AddVariable(ThermalVariableConstants.BaselineVerification_HeatFlowMean);
+                int deviationColumn = summaryZone.Matrix.AddVariable(ThermalVariableConstants.BaselineVerification_HeatFlowStandardDeviation);
+                int bestFitColumn = summaryZone.Matrix.AddVariable(ThermalVariableConstants.BaselineVerification_HeatFlowBestFit);
+                int diffColumn = summaryZone.Matrix.AddVariable(ThermalVariableConstants.BaselineVerification_HeatFlowDiff);
+                if (pointCount > 0)
+                {
+                    summaryZone.Matrix.AddPoint(pointCount);
+                    summaryZone.Matrix.SetValues(temperatureColumn, 0, pointCount, _matrix.GetColumn(TemperatureMeanColumn).ToArray());
+                    summaryZone.Matrix.SetValues(meanColumn, 0, pointCount, _matrix.GetColumn(HeatFlowMeanColumn).ToArray());
+                    summaryZone.Matrix.SetValues(deviationColumn, 0, pointCount, _matrix.GetColumn(HeatFlowStandardDeviationColumn).ToArray());
+                    summaryZone.Matrix.SetValues(bestFitColumn, 0, pointCount, _matrix.GetColumn(HeatFlowBestFitColumn).ToArray());
+                    summaryZone.Matrix.SetValues(diffColumn, 0, pointCount, _matrix.GetColumn(HeatFlowDiffColumn).ToArray());
+                }
+            }
+        }
         #endregion
     }
 }

@@ -39,6 +39,27 @@ namespace CalroVex.VelroLio.Controls {
                 new PropertyMetadata(null, OnListScalarChanged));
 
         /// <summary>
+        /// Gets or sets the grid's scalar settings; a list scalar given here is handed on to ListScalar.
+        /// </summary>
+        public object Settings {
+            get { return GetValue(SettingsProperty); }
+            set { SetValue(SettingsProperty, value); }
+        }
+
+        /// <summary>
+        /// Registered dependency property.
+        /// </summary>
+        public static readonly DependencyProperty SettingsProperty =
+            DependencyProperty.Register("Settings", typeof (object), typeof (ScalarEntryGridEdit),
+                new PropertyMetadata(null, OnSettingsChanged));
+
+        private static void OnSettingsChanged (DependencyObject d, DependencyPropertyChangedEventArgs e) {
+            if ( e.NewValue is IScalarDoubleListProperty listScalar ) {
+                (d as ScalarEntryGridEdit).ListScalar = listScalar;
+            }
+        }
+
+        /// <summary>
         /// Called when [list scalar changed].
         /// </summary>
         /// <param name="d">The d.</param>

@@ -83,6 +83,30 @@ namespace CalroVex.VelroLio.Controls
             set { SetValue(ScalarProperty, value); }
         }
 
+        /// <summary>
+        /// Define dependency property for the control's scalar settings; a validatable scalar given
+        /// here is handed on to Scalar, other values leave Scalar as it is.
+        /// </summary>
+        public static readonly DependencyProperty SettingsProperty
+            = DependencyProperty.Register("Settings",
+                                          typeof(object),
+                                          typeof(ScalarTextEntry),
+                                          new PropertyMetadata(null, OnSettingsChanged));
+
+        public object Settings
+        {
+            get { return GetValue(SettingsProperty); }
+            set { SetValue(SettingsProperty, value); }
+        }
+
+        private static void OnSettingsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue is IValidatableScalarProperty scalar)
+            {
+                ((ScalarTextEntry)d).Scalar = scalar;
+            }
+        }
+
         public int TextBoxWidth
         {
             get { return (int)GetValue(TextBoxWidthProperty); }

@@ -145,6 +145,31 @@ namespace CalroVex.VelroLio.Controls
 			typeof(ScalarTextEntryRange));
 
 
+		/// <summary>
+		/// The range's scalar settings; a validatable scalar given here is handed on to ScalarFrom,
+		/// other values leave the ends as they are.
+		/// </summary>
+		public object Settings
+		{
+			get { return GetValue(SettingsProperty); }
+			set { SetValue(SettingsProperty, value); }
+		}
+
+
+		public static readonly DependencyProperty SettingsProperty =
+			DependencyProperty.Register("Settings", typeof(object),
+			typeof(ScalarTextEntryRange), new PropertyMetadata(null, OnSettingsChanged));
+
+
+		private static void OnSettingsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (e.NewValue is IValidatableScalarProperty scalar)
+			{
+				((ScalarTextEntryRange)d).ScalarFrom = scalar;
+			}
+		}
+
+
 		#endregion
 
 

@@ -1,5 +1,8 @@
 using System.Text;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using CalroVex.VelroLio.SupportClasses.ScalarWrappers;
 
 
 namespace CalroVex.VelroLio.Controls
@@ -11,6 +14,26 @@ namespace CalroVex.VelroLio.Controls
             // The style is looked up at construction; a missing key makes FindResource throw
             // rather than return null.
             Style = FindResource("TaCheckBoxStyle") as System.Windows.Style;
+        }
+
+        /// <summary>
+        /// The check box's scalar settings; a boolean scalar given here is bound two way to IsChecked.
+        /// </summary>
+        public object Settings
+        {
+            get { return GetValue(SettingsProperty); }
+            set { SetValue(SettingsProperty, value); }
+        }
+
+        public static readonly DependencyProperty SettingsProperty
+            = DependencyProperty.Register("Settings", typeof(object), typeof(TACheckBox), new PropertyMetadata(null, OnSettingsChanged));
+
+        private static void OnSettingsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue is IScalarBooleanProperty scalar)
+            {
+                ((TACheckBox)d).SetBinding(IsCheckedProperty, new Binding("Value") { Source = scalar, Mode = BindingMode.TwoWay });
+            }
         }
 
         public override string ToString()

@@ -4,6 +4,7 @@ using CalroVex.ThermalCommonUI;
 using CalroVex.ThermalGeneral.ExperimentHistory;
 using CalroVex.ElsaFen.NGDSC.Calibrations;
 using CalroVex.ThermalGeneral;
+using CalroVex.ThermalCommon;
 
 namespace CalroVex.ElsaFen.NGDSC
 {
@@ -103,11 +104,11 @@ namespace CalroVex.ElsaFen.NGDSC
         {
             switch(objectTypeId)
             {
-                case (short)ResultsFileObjectType.TARF_DSCTZeroCalibResultsFile:
+                case (short)ObjectTypeIds.TZeroCalibrationViewSettings:
                     return TZeroCalTab.CreateDefaultViewSettings();
-                case (short)ResultsFileObjectType.TARF_DSCHeatCapCalibResultsFile:
+                case (short)ObjectTypeIds.HeatCapCalViewSettings:
                     return HeatCapCalTab.CreateDefaultViewSettings();
-                case (short)ResultsFileObjectType.TARF_TempCalibrationResultsFileDefinition:
+                case (short)ObjectTypeIds.TempCalSetViewSettings:
                     return TempCalSetTab.CreateDefaultViewSettings();
             }
             return base.CreateViewSettings(objectTypeId);

@@ -97,15 +97,15 @@ namespace CalroVex.Instruments.NGDSC
             {
                 // Old QStar results are reopened as Discovery DSC NG results rather than with a
                 // type of their own.
-                case (short) ResultsFileObjectType.TARF_QStarHC: // backwards compatible load of results file for DSC QStar
+                case (short) ObjectTypeIds.ResultsFileNGDSC: // backwards compatible load of results file for DSC QStar
                     return new ResultsFileThermalNG(InstrumentType.DiscoveryDSC);
-                case (short) ResultsFileObjectType.TARF_TALegacyTriFile:
+                case (short) ObjectTypeIds.ResultsFileThermalQS:
                     return new CalroVex.ThermalCommon.Legacy.ResultsFileThermalQS();
-                case (short) ResultsFileObjectType.TARF_DAT_DSCSeiko:
+                case (short) ObjectTypeIds.DSCSeiko:
                     return new ResultsFileDSCSeiko();
-                case (short) ResultsFileObjectType.TARF_TextData: // Text Data from Text Import.
+                case (short) ObjectTypeIds.ResultsFileNGDSCDataImport: // Text Data from Text Import.
                     return new ResultsFileDataImport(InstrumentRange.DiscoveryDSC, InstrumentType.DiscoveryDSC,
-                        (short) ResultsFileObjectType.TARF_TextData);
+                        (short) ObjectTypeIds.ResultsFileNGDSCDataImport);
             }
             return null;
         }

@@ -1,5 +1,6 @@
 using System;
 using CalroVex.Mercury.General;
+using CalroVex.Mercury.SDTUI.CalibrationDocuments;
 using CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell;
 using CalroVex.Mercury.SDTUI.ResultsFile;
 using CalroVex.CommonComponents.ResultsHandler;

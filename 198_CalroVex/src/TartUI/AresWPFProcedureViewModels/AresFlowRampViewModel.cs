@@ -24,6 +24,21 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
       ITartInstrument instrument)
       : base(doc, scalars, limits, instrument)
     {
+      HookScalarHandlers();
+    }
+
+    public AresFlowRampViewModel(
+      IResultsDoc doc,
+      ScalarBucket scalars,
+      List<ILimitsPool> limits,
+      CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+      : base(doc, scalars, limits, instrument)
+    {
+      HookScalarHandlers();
+    }
+
+    private void HookScalarHandlers()
+    {
       // Each hook is guarded because the bucket may not hold every flow scalar. Dispose repeats
       // the same guards, so a scalar added here must also be unhooked there.
       if (ProcedureScalarBucket.Contains(RheologyScalarIds.ProcedureShearRate))

@@ -27,6 +27,15 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
       ValidatableProperties["ProcedureFlowControlledVariable"].PropertyChanged += ProcedureFlowControlledVariableChanged;
     }
 
+    public AresFlowSweepViewModel(IResultsDoc doc,
+      ScalarBucket scalars,
+      List<ILimitsPool> limits,
+      CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+      : base(doc, scalars, limits, instrument)
+    {
+      ValidatableProperties["ProcedureFlowControlledVariable"].PropertyChanged += ProcedureFlowControlledVariableChanged;
+    }
+
     /// <summary>
     /// The increment and discrete-list bindings both depend on the controlled variable, so both are
     /// told to re-read it.

@@ -33,6 +33,14 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
 
     }
 
+    public AresOscillationAmplitudeViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument,
+      bool supportContinuousOsc = true, bool supportTransientDataCollection = true)
+      : base(doc, scalars, limits, instrument, supportContinuousOsc, supportTransientDataCollection)
+    {
+      BooleanProperties["ProcedureLinearGeometryMode"].PropertyChanged += LinearGeometryModeChanged;
+      ValidatableProperties["ProcedureOscillationControlledVariable"].PropertyChanged += OscillationControlledVariableChanged;
+    }
+
     /// <summary>
     /// The list objects may be replaced on refresh, so the views must re-fetch both discrete
     /// properties. The axial one always yields null.

@@ -22,6 +22,14 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
       ValidatableProperties["ProcedureFrequencyType"].PropertyChanged += OscillationFrequencyTypeChanged;
     }
 
+    public AresOscillationFrequencyViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits,
+      CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument,
+      bool supportContinuousOsc = true, bool supportTransientDataCollection = true)
+      : base(doc, scalars, limits, instrument, supportContinuousOsc, supportTransientDataCollection)
+    {
+      ValidatableProperties["ProcedureFrequencyType"].PropertyChanged += OscillationFrequencyTypeChanged;
+    }
+
     private void OscillationFrequencyTypeChanged(object sender, PropertyChangedEventArgs e)
     {
       RaisePropertyChanged("FrequencyVariable");

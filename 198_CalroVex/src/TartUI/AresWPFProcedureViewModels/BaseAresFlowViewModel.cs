@@ -21,6 +21,10 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
             
         }
 
+        public BaseAresFlowViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument) : base(doc, scalars, limits, instrument)
+        {
+        }
+
         public IScalarScalarListProperty TerminationVariables
         {
             // The list is looked up again on each read, so a replaced ScalarListScalars is picked

@@ -32,6 +32,13 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
             SupportTransientDataCollection = supportTransientDataCollection;
         }
 
+        public BaseAresOscillationViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool supportContinuousOsc = true,
+            bool supportTransientDataCollection = true) : base(doc, scalars, limits, instrument)
+        {
+            SupportContinuousOsc = supportContinuousOsc;
+            SupportTransientDataCollection = supportTransientDataCollection;
+        }
+
         public bool SupportContinuousOsc
         {
             get

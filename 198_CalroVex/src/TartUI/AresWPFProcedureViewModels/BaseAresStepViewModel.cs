@@ -24,6 +24,10 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
             
         }
 
+        public BaseAresStepViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument) : base(doc, scalars, limits, instrument)
+        {
+        }
+
         public IScalarScalarListProperty TerminationVariables
         {
             // The list is looked up again on each read, so a replaced ScalarListScalars is picked

@@ -503,7 +503,7 @@ namespace CalroVex.ElsaFen.NGTGA
             {
                 // This value identifies the class in saved files, so changing it makes existing
                 // files unreadable as this type.
-                return 12550;
+                return (short)ThermalCommon.ObjectTypeIds.TGAPunchForceResults;
             }
         }
 
@@ -711,9 +711,7 @@ namespace CalroVex.ElsaFen.NGTGA
         {
             get
             {
-                // This type ID is the same as ResultsFileTGAPunchForce's, so the type ID alone
-                // does not tell the two apart in a saved file.
-                return 12550;
+                return (short)ThermalCommon.ObjectTypeIds.TGAMassSpecResults;
             }
         }
 

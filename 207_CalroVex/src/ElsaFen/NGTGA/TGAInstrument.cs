@@ -34,6 +34,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Thermal.Discovery.NGTGA;
 using RealTimeSignal = CalroVex.XmlRpc.BaseInterface.RealTimeSignal;
+using NotifyRecord = CalroVex.XmlRpc.Notify.NotifyRecord;
 using static CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton;
 using static CalroVex.Common.General.ModalDialogSentinel.WinForms.DialogWrapper;
 using static CalroVex.Thermal.Discovery.NGTGA.IThermal_Discovery_NGTGA_ModalDialogDefaultResultProvider;

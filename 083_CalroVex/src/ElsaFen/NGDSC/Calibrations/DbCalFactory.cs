@@ -102,11 +102,11 @@ namespace CalroVex.ElsaFen.NGDSC.Calibrations
         private bool setDSC() 
         {
             // The factory is only valid when the running application exposes an instrument of the
-            // NetzschDSCInstrument type; any other host makes every Build method return null.
+            // DiscoveryDSC type; any other host makes every Build method return null.
             IHasInstrument hi = Utils.MainApp.App as IHasInstrument;
 
             if ((hi != null) && 
-                (hi.Instrument.InstrumentType == InstrumentType.NetzschDSCInstrument)) 
+                (hi.Instrument.InstrumentType == InstrumentType.DiscoveryDSC)) 
                 return true;
 
             return false;

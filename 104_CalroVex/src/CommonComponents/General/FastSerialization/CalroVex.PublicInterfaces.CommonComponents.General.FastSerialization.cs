@@ -35,7 +35,11 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		/// <summary>
 		/// An operation was cancelled during serialization or deserialization.
 		/// </summary>
-		Cancelled
+		Cancelled,
+		/// <summary>
+		/// A debug-level note.
+		/// </summary>
+		Debug3
 	}
 }
 

@@ -20,6 +20,7 @@ using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using RealTimeSignal = CalroVex.XmlRpc.BaseInterface.RealTimeSignal;
+using ModalDialogSentinel = CalroVex.Common.General.ModalDialogSentinel;
 
 
 namespace CalroVex.ElsaFen.NGTGA.Calibrations

@@ -1,9 +1,13 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtocolNew;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Classes;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.ErrorCodes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Interfaces;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Models;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibration;
 using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod.MethodResults;
 using CalibrationResults = CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrGeometry.Calibration.GeometryCalibrationStatus;
@@ -12,7 +16,76 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.TouchscreenLink.Fa
 {
     public partial class TouchscreenLinkFacade : ITouchscreenLink
     {
+        #region [ Link ]
+
+        /// <summary>
+        /// The command protocol the facade sends events over and registers request handlers on.
+        /// </summary>
+        private readonly ICommandProtocol<SendCommands, RequestCommands> _commandProtocol;
+
+        public TouchscreenLinkFacade(ICommandProtocol<SendCommands, RequestCommands> commandProtocol)
+        {
+            _commandProtocol = commandProtocol.ThrowIfNull(nameof(commandProtocol));
+        }
+
+        /// <summary>
+        /// Binds the handler to the request code on the command protocol.
+        /// </summary>
+        private TouchscreenLinkRegisterRequestHandlerResponse RegisterRequestHandler(byte request, IRequestHandler handler)
+        {
+            _commandProtocol.RegisterRequestHandler((RequestCommands)request, handler);
+            return new TouchscreenLinkRegisterRequestHandlerResponse();
+        }
+
+        private ValueTask<bool> SendCalibrationStatusAsync(GeometryCalibrationStatus requiredGeometryCalibrations, int timeoutInMs, CancellationToken cancellationToken)
+        {
+            return new ValueTask<bool>(SendAsync(SendCommands.CalibrationStatus, requiredGeometryCalibrations, timeoutInMs, cancellationToken));
+        }
+
+        private ValueTask<bool> SendMethodResultsAsync(MethodResultsModel result, int timeoutInMs, CancellationToken cancellationToken)
+        {
+            return new ValueTask<bool>(SendAsync(SendCommands.MethodResults, result, timeoutInMs, cancellationToken));
+        }
+
+        /// <summary>
+        /// Sends one event to the touchscreen and returns whether it acknowledged it. A failure is
+        /// recorded as the pending error; on cancellation the error set by Abort is kept.
+        /// </summary>
+        private async Task<bool> SendAsync(SendCommands command, ICommandArguments arguments, int timeoutInMs, CancellationToken cancellationToken)
+        {
+            try
+            {
+                var response = await _commandProtocol.SendCommandAsync(command, arguments, timeoutInMs, cancellationToken).ConfigureAwait(false);
+
+                if (!response.Ok && !cancellationToken.IsCancellationRequested)
+                {
+                    SetError(ErrorCodesEnum.CommsError);
+                }
+
+                return response.Ok;
+            }
+            catch (OperationCanceledException)
+            {
+                return false;
+            }
+            catch (Exception)
+            {
+                SetError(ErrorCodesEnum.UnExpectedException);
+                return false;
+            }
+        }
+
+        #endregion
+
         #region [ ITouchscreenLink ]
+
+        /// <summary>
+        /// Sends the geometry-changed event, which carries no data.
+        /// </summary>
+        public Task<bool> NotifyGeometryChangedAsync(int timeoutInMs, CancellationToken cancellationToken)
+        {
+            return SendAsync(SendCommands.GeometryChangedEvent, null, timeoutInMs, cancellationToken);
+        }
 
         /// <summary>
         /// Forwards to the calibration status sender unchanged.
