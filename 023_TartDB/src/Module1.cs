@@ -5,178 +5,191 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
+using static TartDB.NativeMethods;
 
 internal unsafe partial class Module1
 {
-    [DllImport("")]
+    internal static int IseRunState;
+    internal static int IseStepPending;
+    internal static int IseStopRequest;
+    internal static int IseTerminated;
+    internal static int IsePaused;
+    internal static int LastTestTime;
+    internal static int TempTimerRunning;
+    internal static int TempTimeLeft;
+    internal static int TempTimeEnd;
+    internal static int TempTimerBase;
+    internal static int SoakTimerRunning;
+
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int gethostname(sbyte* name, int nameLength);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int setsockopt(ulong socketHandle, int level, int optionName, sbyte* optionValue, int optionLength);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern ulong socket(int addressFamily, int type, int protocol);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WSAStartup(ushort versionRequested, WSAData* data);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int PulseEvent(void* eventHandle);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int sendto(ulong socketHandle, sbyte* buffer, int length, int flags, sockaddr* to, int toLength);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern ushort htons(ushort value);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint htonl(uint value);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint WaitForSingleObject(void* handle, uint milliseconds);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern sbyte* inet_ntoa(in_addr address);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern ushort ntohs(ushort value);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint ntohl(uint value);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WSAGetLastError();
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int recvfrom(ulong socketHandle, sbyte* buffer, int length, int flags, sockaddr* from, int* fromLength);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WSAResetEvent(void* eventHandle);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint WSAWaitForMultipleEvents(uint count, void** events, int waitAll, uint timeout, int alertable);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int closesocket(ulong socketHandle);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int bind(ulong socketHandle, sockaddr* name, int nameLength);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern hostent* gethostbyname(sbyte* name);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint GetLastError();
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint GetTickCount();
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* HeapAlloc(void* heap, uint flags, ulong size);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void EnterCriticalSection(_RTL_CRITICAL_SECTION* criticalSection);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int TryEnterCriticalSection(_RTL_CRITICAL_SECTION* criticalSection);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int HeapDestroy(void* heap);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void LeaveCriticalSection(_RTL_CRITICAL_SECTION* criticalSection);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int HeapFree(void* heap, uint flags, void* memory);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* HeapReAlloc(void* heap, uint flags, void* memory, ulong size);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
@@ -197,397 +210,397 @@ internal unsafe partial class Module1
     [CLSCompliant(false)]
     internal static extern void delete(void* block, ulong size);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* LocalAlloc(uint flags, ulong size);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void Sleep(uint milliseconds);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern sbyte* strncpy(sbyte* destination, sbyte* source, ulong count);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* VirtualAlloc(void* address, ulong size, uint allocationType, uint protect);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void InitializeCriticalSection(_RTL_CRITICAL_SECTION* criticalSection);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int SetSystemTime(_SYSTEMTIME* systemTime);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int FileTimeToSystemTime(_FILETIME* fileTime, _SYSTEMTIME* systemTime);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int SetTimeZoneInformation(_TIME_ZONE_INFORMATION* timeZoneInformation);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int MoveFileW(char* existingFileName, char* newFileName);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int DeleteFileW(char* fileName);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern sbyte* strncat(sbyte* destination, sbyte* source, ulong count);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int TerminateThread(void* thread, uint exitCode);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int GetExitCodeThread(void* thread, uint* exitCode);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* CreateEventW(_SECURITY_ATTRIBUTES* attributes, int manualReset, int initialState, char* name);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int SetEvent(void* eventHandle);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int MultiByteToWideChar(uint codePage, uint flags, sbyte* multiByteStr, int multiByteLength, char* wideCharStr, int wideCharLength);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WriteFile(void* file, void* buffer, uint bytesToWrite, uint* bytesWritten, _OVERLAPPED* overlapped);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern double tanh(double value);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern double cosh(double value);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void __CxxUnregisterExceptionObject(void* exceptionObject, int result);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int __CxxQueryExceptionSize();
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int __CxxDetectRethrow(void* exceptionPointers);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int __CxxRegisterExceptionObject(void* exceptionPointers, void* storage);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int __CxxExceptionFilter(void* exceptionPointers, void* type, int flags, void* copy);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void _CxxThrowException(void* exceptionObject, _s__ThrowInfo* throwInfo);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WSACleanup();
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WSACloseEvent(void* eventHandle);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WSAEventSelect(ulong socketHandle, void* eventHandle, int networkEvents);
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* WSACreateEvent();
 
-    [DllImport("")]
+    [DllImport("ws2_32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int ioctlsocket(ulong socketHandle, int command, uint* argument);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern double strtod(sbyte* str, sbyte** end);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int strncmp(sbyte* first, sbyte* second, ulong count);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int _wtoi(char* str);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int SystemTimeToFileTime(_SYSTEMTIME* systemTime, _FILETIME* fileTime);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint strtoul(sbyte* str, sbyte** end, int radix);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern long _atoi64(sbyte* str);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int strtol(sbyte* str, sbyte** end, int radix);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern sbyte* strtok(sbyte* str, sbyte* delimiters);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int ReadFile(void* file, void* buffer, uint bytesToRead, uint* bytesRead, _OVERLAPPED* overlapped);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint SetFilePointer(void* file, int distance, int* distanceHigh, uint moveMethod);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int CloseHandle(void* handle);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern uint GetFileSize(void* file, uint* fileSizeHigh);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int WideCharToMultiByte(uint codePage, uint flags, char* wideCharStr, int wideCharLength, sbyte* multiByteStr, int multiByteLength, sbyte* defaultChar, int* usedDefaultChar);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* CreateFileW(char* fileName, uint desiredAccess, uint shareMode, _SECURITY_ATTRIBUTES* attributes, uint creationDisposition, uint flagsAndAttributes, void* templateFile);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int ftell(_iobuf* stream);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern ulong fread(void* buffer, ulong size, ulong count, _iobuf* stream);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int fseek(_iobuf* stream, int offset, int origin);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern _iobuf* fopen(sbyte* fileName, sbyte* mode);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void free(void* memory);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* calloc(ulong count, ulong size);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern char* wcsncat(char* destination, char* source, ulong count);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int wcsncmp(char* first, char* second, ulong count);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int FindClose(void* findHandle);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int FindNextFileW(void* findHandle, _WIN32_FIND_DATAW* findData);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void* FindFirstFileW(char* fileName, _WIN32_FIND_DATAW* findData);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int fclose(_iobuf* stream);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int _flushall();
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int fflush(_iobuf* stream);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern ulong fwrite(void* buffer, ulong size, ulong count, _iobuf* stream);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern _iobuf* _wfopen(char* fileName, char* mode);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern char* wcsncpy(char* destination, char* source, ulong count);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void GetSystemTime(_SYSTEMTIME* systemTime);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void __std_exception_destroy(__std_exception_data* data);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void __std_exception_copy(__std_exception_data* source, __std_exception_data* destination);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int mbstowcs_s(ulong* converted, char* destination, ulong destinationSize, sbyte* source, ulong count);
 
-    [DllImport("")]
+    [DllImport("kernel32.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
@@ -603,7 +616,7 @@ internal unsafe partial class Module1
     [CLSCompliant(false)]
     internal static extern void delete(void* block);
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
@@ -614,13 +627,13 @@ internal unsafe partial class Module1
     [CLSCompliant(false)]
     internal static extern void* _getFiberPtrId();
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void _cexit();
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
@@ -631,29 +644,83 @@ internal unsafe partial class Module1
     [CLSCompliant(false)]
     internal static extern void __security_init_cookie();
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void** __current_exception_context();
 
-    [DllImport("")]
+    [DllImport("ucrtbase.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void terminate();
 
-    [DllImport("")]
+    [DllImport("vcruntime140.dll")]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [CLSCompliant(false)]
     internal static extern void** __current_exception();
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern int TdbSaveInt(TDB_CONTEXT_DEF* Tcx, int ObjId, int Ix, int Value, int Who);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern int TdbSaveFloat(TDB_CONTEXT_DEF* Tcx, int ObjId, int Ix, float Value, int Who);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern int TdbSaveDouble(TDB_CONTEXT_DEF* Tcx, int ObjId, int Ix, double Value, int Who);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern double TdbGetDouble(TDB_CONTEXT_DEF* Tcx, int ObjId, int Ix);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern long TdbGetTime64(int Flags);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern int TdbSaveArrayObjectEx(TDB_CONTEXT_DEF* Tcx, int ObjId, int Ix, int Count, int Flags, void* Src, int SrcSize, int Who);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern int TdbIBitSetIx(TDB_CONTEXT_DEF* Tcx, int ObjId, int Ix, int AndMask, int OrMask, int Who);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern int TdbIBitTestIx(TDB_CONTEXT_DEF* Tcx, int ObjId, int Ix, int AndMask);
+
+    [DllImport("TartDB.dll")]
+    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    [CLSCompliant(false)]
+    internal static extern int CompressZoneAppend(TDB_CONTEXT_DEF* Tcx, int* Buffer);
 
     internal static int CanSendMessage(int Mailbox, byte* Dst, int Block)
     {
