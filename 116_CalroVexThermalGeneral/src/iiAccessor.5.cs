@@ -765,8 +765,18 @@ namespace CalroVex.ThermalGeneral
             }
         }
 
-        /// <summary>Routes the main navigation bar's selection changes to MainAppNavigationBarSelectionChanged (hooked once).</summary>
-        public void HookAppNavigationBarSelectionChangeEvent() { if ((MainApp.App as IDocViewApp)?.AppNavigationBar is ActiproSoftware.UIStudio.NavigationBar.NavigationBar bar) { bar.SelectionChanged -= MainAppNavigationBarSelectionChanged; bar.SelectionChanged += MainAppNavigationBarSelectionChanged; } }
+        /// <summary>
+        /// Routes the main navigation bar's selection changes to MainAppNavigationBarSelectionChanged
+        /// (hooked once).
+        /// </summary>
+        public void HookAppNavigationBarSelectionChangeEvent()
+        {
+            if ((MainApp.App as IDocViewApp)?.AppNavigationBar is ActiproSoftware.UIStudio.NavigationBar.NavigationBar bar)
+            {
+                bar.SelectionChanged -= MainAppNavigationBarSelectionChanged;
+                bar.SelectionChanged += MainAppNavigationBarSelectionChanged;
+            }
+        }
 
         public static void MainAppNavigationBarSelectionChanged(object sender, EventArgs e)
         {
