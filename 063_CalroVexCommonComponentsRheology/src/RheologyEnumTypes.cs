@@ -135,6 +135,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         GeomGapCmd = GotoGeomGap,
         LoadingGapCmd = GotoLoadingGap,
         GapStepSlewCmd = SetSlewRates,
+        SetStageStep = SetSlewRates,
+        SetStageSlew = SetSlewRates,
         GeomGapTareCmd = TareToGeom,
         DoGapClose = GapClose,
         TransducerClear = ClearTransducerTare,
@@ -148,6 +150,9 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         CloseGap = 108,
         OpenGap = 109,
         DoRate = 110,
+        // Names the ARES G3 control panel uses for its tare and remove-tare buttons.
+        SetToForceControlSmartTare = TransducerTare,
+        Default = ClearTransducerTare,
     }
 
     public enum AutoTensionModeType
@@ -193,6 +198,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         Oscillation = 14,
         Acq_Calibration = 15,
         RateControl = 16,
+        TransducerCalibration = 17,
+        ManualOscillationCritical = 18,
     }
 
     /// <summary>

@@ -16,7 +16,14 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         ErrSys,     //red
         ErrEnv,	    //red
         ErrCrit,    //red
-        ErrDebug    //green
+        ErrDebug,   //green
+        FatalError = 8,
+        FatalCalError = 9,
+        FatalMotorError = 10,
+        UnfixableError = 11,
+        SoftwareRestart = 12,
+        Warning = Warn,
+        Critical = ErrCrit,
     }
 
     public enum EvtCat

@@ -20,7 +20,10 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
     // TartCast defines the s/w variable type  -  values are as apparent in same-named elements in the C++ API - this is int based an not athritmetic - same as the c++ API lib
     // TartCast is used extensively in the methods of TartWrap.cs to determin the Get/Set type combination
-    public enum TartCast { NONE, INT8, UINT8, INT16, UINT16, INT32, UINT32, INT64, UINT64, FLOAT, DOUBLE, POINTER, STRUCT, FILE, MEMORY, STRING, Real }
+    public enum TartCast { NONE, INT8, UINT8, INT16, UINT16, INT32, UINT32, INT64, UINT64, FLOAT, DOUBLE, POINTER, STRUCT, FILE, MEMORY, STRING, Real,
+        // Names the G3 TartUI phase calibration tabs compare an object's type with: the spline arrays
+        // report the float type (Cast9 is the ninth cast, FLOAT).
+        Cast9 = FLOAT, ftDouble = FLOAT }
 
     public enum SFtpRtnCode { None, FileNotFound }
 

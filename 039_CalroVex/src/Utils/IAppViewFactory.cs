@@ -229,6 +229,19 @@ namespace CalroVex.Utils
         Experiment_Details = ExperimentDetails,
         AresExperimentDetailsTab = ExperimentDetails,
         AppView_SimpleMultiStep = SimpleStep,
+        // ARES G3 TartUI names of the calibration analysis views above (issue 31).
+        CalFilterAnalysis = FilterCalibration,
+        CalADGainAnalysis = ADGainCalibration,
+        CalRheoDirectAreaAnalysis = PhaseCalibration,
+        CalRheoSplineAreaAnalysis = SplinePhaseCalibration,
+        CalOspSplineAreaAnalysis = OspPhaseCalibration,
+        CalOspForcePositionAnalysis = OspForcePosCalibration,
+        CalDmaForcePositionAnalysis = DMAForcePosAnalysis,
+        CalDMAInertiaPhaseAnalysis = DMAInertiaPhaseAnalysis,
+        CalDmaInertiaMassAnalysis = DMAInertiaMassCalibration,
+        CalDmaEncoderCorrectionAnalysis = DMAEncoderCorrCalibration,
+        // The G3 calibration documents' view (their CalDocTab).
+        Calibrate = InstrumentCalibration,
         ExperimentParameters = 164,
         // View types of the main program (issue 33).
         All = 165,
@@ -280,6 +293,13 @@ namespace CalroVex.Utils
         DSCTZeroCalib = TZeroCalibration,
         DSCTZeroCalSetup = TempCellConstSet,
         DSCHeatCapCalib = HeatCapCalibration,
+        XcvMulti = SimpleStep,
+        // ARES G3 TartUI names of the calibration tab views above (issue 31).
+        ADGain = ADGainCalibration,
+        CalWizard = InstrumentCalibration,
+        OrthoForcePosCal = OspForcePosCalibration,
+        CalibrationSplinePhaseAngle = SplinePhaseCalibration,
+        DocTabOscPhaseCal = OspPhaseCalibration,
     }
 
     /// <summary>

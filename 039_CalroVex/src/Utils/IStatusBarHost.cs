@@ -12,6 +12,7 @@ namespace CalroVex.Utils
     StatusBarLabel = Label,
     StatusLabel = Label,
     ProgressBar = Progress,
+    StbLabel = Label,
   }
 
   public enum StatusBarPosition
@@ -24,6 +25,8 @@ namespace CalroVex.Utils
     Extended = 1000,
     Main = 1001,
     Middle = 1002,
+    StatusBarItemBegin = Left,
+    StatusBarItemCenter = Middle,
   }
 
   /// <summary>

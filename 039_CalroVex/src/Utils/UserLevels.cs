@@ -82,5 +82,6 @@ namespace CalroVex.Utils
     Module = 52,
     // Independent gates data only the most privileged levels see (value chosen: Engineering).
     Independent = Engineering,
+    Ta = TA,
   }
 }

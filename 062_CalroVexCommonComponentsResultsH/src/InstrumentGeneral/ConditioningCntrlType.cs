@@ -103,5 +103,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         PreshearRate = 79,
         Sample_Trim = 80,
         Temperature_Ramp = 81,
+        SampleConfig = Sample,
+        RepeatStep = StepRepeat,
+        Oscillator = ARESG2_CNDCNTRLTYPE_STRESS_CONTROL,
     }
 }

@@ -12,5 +12,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         EOFType = 4,
         LastInstrument = 5,
         SampleEject = 6,
+        Standard = ARESG2_ENDTYPE_SIMPLE_STEP,
     }
 }

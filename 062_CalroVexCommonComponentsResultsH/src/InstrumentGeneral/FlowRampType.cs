@@ -64,5 +64,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         FlowRampTestRotTwoStep = 51,
         LogShearRate = 52,
         StepRate = 53,
+        ShearRateRamp = Ramp,
+        ShearRateRampLoop = RampLoop,
+        ShearSwp = Sweep,
     }
 }

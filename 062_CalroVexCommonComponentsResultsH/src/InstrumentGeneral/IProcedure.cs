@@ -568,6 +568,14 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Frequency_Sweep = 523,
         AnalysisCurvesMercury = 524,
         PeakValley = 525,
+        TestData = 526,
+        CalibrationData = 527,
+        SteadyShear = Flow,
+        // Names the G3 TartUI calibration tabs give the zones they read and build (issue 31): the
+        // ARES calibration zones, and the user phase calibration zones the spline phase tab builds.
+        RheoCal = AresCalibration,
+        OscillatoryPhase = AresCalibration,
+        PhaseCalibration = UserPhaseCalibration,
     }
 
     /// <summary>
@@ -1460,6 +1468,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         aresDMAControlledStrainSinusoidalTemp = 167,
         controlledstrain = 168,
         orthogonaldynamic = 169,
+        RSACreep = 170,
+        RSASineStrain = SineStrain,
     }
 
     public enum OscillationRampType
@@ -1684,6 +1694,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         StrainDef = 208,
         Stress_Growth = 209,
         Dielectric = 210,
+        TemperatureStep = 211,
+        MeasurementTime = Time,
     }
 
     public enum OrthogonalOscRampType
@@ -1768,6 +1780,11 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         ThirdTempSweep = 74,
         TimeOrthogonal = 75,
         TimePrimary = 76,
+        TemperatureRamp = OSPTempRamp,
+        TemperatureStep = OSPTempSwp,
+        TimeSwp = OSPTimeSwp,
+        FreqSwp = OSPFreqSwp,
+        StrainSwp = OSPStrnSwp,
     }
 
     public enum OtherRampType
@@ -2139,6 +2156,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         ISEBinary = 2,
         Ramp = 3,
         ISEscript = 4,
+        Temperature = 5,
     }
 
     public enum ProcFacExceptionType
@@ -2161,6 +2179,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Noprog = 15,
         ScriptRampTypeNotSupported = 16,
         Unsupported = 17,
+        DuplicateProgName = 18,
+        OpFactory = 19,
+        AssemblerError = 20,
     }
 
     /// <summary>

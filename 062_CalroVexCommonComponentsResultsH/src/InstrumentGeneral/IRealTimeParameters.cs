@@ -80,6 +80,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         STOPPED = End,
         Standby = Idle,
         TestInProgress = Run,
+        Post_Test_Data_Processing = PerformPostProcess,
         Resetting = 42,
         Resuming = 43,
         Busy = 44,
@@ -108,6 +109,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CancelingRun = 64,
         Sweeping = 65,
         Analyzing = 66,
+        CalibratingPhase3 = 67,
+        NotInitialized = 68,
+        Holding = Hold,
     }
 
     /// <summary>

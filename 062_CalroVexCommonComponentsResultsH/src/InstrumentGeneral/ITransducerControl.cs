@@ -98,6 +98,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Off = 20,
         OnSubState = 21,
         Stitch = 22,
+        Fault = 23,
     }
 
     public interface ITransducerControl

@@ -567,6 +567,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
       AresLcdStart,    //    tAresLcdStart
       NeedsAckFromHost = 39,
       None = 40,
+      // Name the G3 orthogonal force/position calibration tab reports its applied coefficients
+      // under (issue 31): the same message as a finished force/position calibration.
+      DynamicNFCal = OSPForcePosDone,
   }
 
   /// <summary>
@@ -961,5 +964,26 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 	{
 		MULTI_FREQUENCY_STRAIN = 1,
 		MULTI_STRAIN = 2,
+	}
+
+	/// <summary>
+	/// Ramp types of the initial condition zones the calibrations run (compared with a zone's int
+	/// ramp type); values of our own choosing.
+	/// </summary>
+	public enum InitialRampType
+	{
+		AresForceTqCal = 1,
+		DmaForcePositionCal = 2,
+		FreeInertiaCal = 3,
+	}
+
+	/// <summary>
+	/// Ramp types of the oscillation position/force (OSP) calibration zones (compared with a zone's
+	/// int ramp type); values of our own choosing.
+	/// </summary>
+	public enum OspRampType
+	{
+		ExtendedFrequencyCal = 1,
+		PositionConstCal = 2,
 	}
 }

@@ -6,7 +6,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
   /// <summary>
   /// Explicit values, so each mode keeps its number if the list is reordered.
   /// </summary>
-  public enum GapCloseMode { GotoGap = 0, Rate = 1, Force = 2, Hencky = 3 }
+  public enum GapCloseMode { GotoGap = 0, Rate = 1, Force = 2, Hencky = 3,
+    GapCloseConstantRate = Rate, GapCloseConstantForce = Force, GapCloseConstantHenckyRate = Hencky }
 
   /// <summary>
   /// Gap checking settings, including the tolerance applied when checking the gap.

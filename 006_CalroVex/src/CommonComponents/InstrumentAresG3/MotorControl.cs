@@ -37,7 +37,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         ZeroDisplacement,
         LockHomePos,
         CmdDisplacement,
-        Pending
+        Pending,
+        // Names the G3 control panels use: each is the command above that does what the panel asks.
+        GotoOrientificationAngleCmd = LockHomePos,
+        Lock = MotorLock,
+        ManualOscilliation = DoManualOsc,
+        NoCmd = Stop,
+        Release = MotorDamped,
+        SetPosition = DoManualPos,
+        SetPositionAngular = DoManualPos,
+        SetPositionStrain = DoManualPos,
+        SetVelocity = DoManualStdy,
+        Unlock = Stop,
+        Velocity = DoManualStdy,
+        ZeroMotorPosition = ZeroMotor,
+        // Reset mode passed to DoMotorStop (value follows the G2 enum of the same name).
+        MotorResetCmd = 32
     }
 
     /// <summary>
@@ -51,7 +66,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         OpenLoop,
         Damped,
         Off,
-        Disabled
+        Disabled,
+        // Name the G3 motor panel uses for the locked state.
+        Lock = Locked
     }
 
     public interface IMotorControl : IInstrControlBase

@@ -206,6 +206,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 }
             }
         }
+        /// <summary>
+        /// No G3 temperature device reports an immersion fixture on the FCO.
+        /// </summary>
+        virtual public bool IsFCOImmersion { get { return false; } }
 
         virtual public bool IsTempCmdChecked(TempControlCmd cmd)
         {

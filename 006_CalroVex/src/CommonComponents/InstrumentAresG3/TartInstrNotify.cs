@@ -96,6 +96,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         TartEmbeddedUpdateForm_ON_DO_UPDATE_EXCEPTION = 1004,
         TartEmbeddedUpdateForm_ON_DO_UPDATE_FAILED = 1005,
         TartRevSynchCurrent = 1006,
+        TDB_SET_FAIL = 1007,
+        TDB_PLAIN_MSG = 1008,
+        UnknownError = Unknown,
+        ErrorTweakingMenu = AresTweakMenuEx,
+        ErrorHandlingCmd = AresHandleCmdEx,
+        // Names the G3 TartUI calibration tabs notify under (issue 31): the A/D gain result, the
+        // validated or failed save of a calibration, a spline that could not be pushed, and the
+        // plain TDB save message (TartPanel sends the same text under TDB_PLAIN_MSG).
+        ADGainSuccess = ADGainCal,
+        Saved = CalValidated,
+        ValidationFailed = CalValidateFailed,
+        CalFailedToSaveInDatabase = CalPushFailed,
+        N_CMD_RSP = TDB_PLAIN_MSG,
+        // Spline phase values the instrument did not take; the number in the name gives the value.
+        PhaseCalValueError_5312 = 5312,
     }
 
     public interface ITartInstrNotify

@@ -30,7 +30,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         RSAG2Server,
         NGDMAServer,
         AresG3Server,
-        AresRDAServer
+        AresRDAServer,
+        RSA3 = 16,
+        RSA3Offline,
+        DMA3,
+        DMA3Offline,
     }
 
     /// <summary>
@@ -74,7 +78,27 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         DMAMeasureOscStart,
         AresLoadingLoad,
         AresLoadingTrim,
-        AresLoadingClean
+        AresLoadingClean,
+        StretchTypeDefDoExtend,
+        StretchTypeDefDoRetract,
+        StretchTypeDefLoadRefJetAir,
+        StretchTypeDefLoadRefJetNitro,
+        StretchTypeDefRestoreNormalFixture,
+        StretchTypeDefReplaceNormalFixture,
+        StretchTypeDefRefHasBeenLoaded,
+        StretchTypeDefStretchIsComplete,
+        StretchTypeDefAbortFixtureRemoved,
+        StretchTypeDefAllCompleted,
+        SspmDoRaiseFixture,
+        SspmDoLowerFixture,
+        SspmRaiseFixtureComplete,
+        SspmLowerFixtureComplete,
+        OspForceCalCompleted = OspForcePos,
+        OspFilterCalCompleted = OspFilterCal,
+        OspInertiaCalCompleted = OspInertiaCal,
+        LoadingLoad = AresLoadingLoad,
+        LoadingTrim = AresLoadingTrim,
+        LoadingClean = AresLoadingClean,
     }
 
     /// <summary>

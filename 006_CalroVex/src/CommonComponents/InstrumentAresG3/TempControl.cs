@@ -21,7 +21,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         LN2RapidToggle,
         PurgeGas1,
         PurgeGas2,
-        PurgeGas12
+        PurgeGas12,
+        // Names the G3 control panels use; where a member above does what the panel asks, the name is that member.
+        FCO_Chiller = 17,
+        FCO_Standard = 18,
+        GOF_Solenoid = 19,
+        LG_Solenoid = 20,
+        LN2_OptFlash = LN2FillToggle,
+        LN2_Rapid = LN2RapidToggle,
+        None = 23,
+        OvenOff = TempOff,
+        OvenOn = TempOn,
+        Oven_Solenoid = 26,
+        Toggle_OvenLight = FCOLightToggle
     }
 
     public enum TempControlOp
@@ -56,7 +68,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         OverUserTemp,
         LowPressure,
         CircError,
-        TempPwrOff
+        TempPwrOff,
+        // Names the G3 control panels use; where a member above does what the panel asks, the name is that member.
+        LN2insufficient = 16,
+        Off = TempOff
     }
 
     /// <summary>
@@ -130,7 +145,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         FCP_LN2_p2,
         FCP_LN2_p3,
         FCP_LN2_TA0,
-        FCP_TA0
+        FCP_TA0,
+        // forced-convection oven (FCO) variants and APS; values follow on from FCP_TA0
+        FCO,
+        FCO_C,
+        FCO_H,
+        FCO_CH,
+        FCO_CL,
+        FCO_CM,
+        FCO_HM,
+        APS,
+        // Further names the G3 control panels use (values follow the G2 enum of the same name).
+        GOF = 49,
+        LSTImmersionFluidCooling = 50
     }
 
     public enum TempFCOOpt
@@ -146,7 +173,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         EnvGas1,
         EnvGas2,
         EnvGas12,
-        CircOn
+        CircOn,
+        // Further names the G3 control panels use (values follow the G2 enum of the same name).
+        Oven = 12
     }
 
     public enum TempOuterLoopCntrl
@@ -173,7 +202,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         LN2Idle,
         FillLN2,
         RapidCoolLN2,
-        PulsedFill
+        PulsedFill,
+        // Names the G3 temperature panel uses for the states above.
+        CompLN2Cooling = Run,
+        LN2Tank_Filled = Ready,
+        LN2Tank_Filling = Filling,
+        LN2_RapidChill = RunRapid
     }
 
     public enum OvenLN2Opt
@@ -182,7 +216,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         AresLN2,
         AresG2LN2,
         UnUsed3,
-        AresChiller
+        AresChiller,
+        // Names the G3 control panels use; where a member above does what the panel asks, the name is that member.
+        Chiller = AresChiller,
+        DewarAttached = 6,
+        Fixed = 7,
+        No = None
     }
 
     /// <summary>
@@ -233,6 +272,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         OvenLN2Opt LN2Opt { get; }
         bool IsFCO { get; }
         bool IsFCOLN2 { get; }
+        bool IsFCOImmersion { get; }
         bool IsTempCmdChecked(TempControlCmd cmd);
         /// <summary>
         /// SetPtTemp and RampRate report the values in effect. SetPtCmd and RampCmd are the

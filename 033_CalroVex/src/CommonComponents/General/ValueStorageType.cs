@@ -64,5 +64,7 @@ namespace CalroVex.CommonComponents.General
         ValueStorageBool = Bool,
         OvenDouble = Double,
         OvenInt32 = Int,
+        dDouble = Double,
+        sSingle = Float,
     }
 }

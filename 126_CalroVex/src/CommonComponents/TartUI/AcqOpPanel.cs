@@ -2,11 +2,12 @@ using System;
 using CalroVex.Utils;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.ISLCode;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 using CalroVex.Rheology.ARES.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.TartUI.Properties;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class AcqOpPanel : TartOpStatPanel
   {

@@ -6,8 +6,8 @@ using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.DocTabs;
-using CalroVex.CommonComponents.TartUI.Forms;
+using CalroVex.CommonComponents.TartUI.G3.DocTabs;
+using CalroVex.CommonComponents.TartUI.G3.Forms;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.Common;
@@ -15,7 +15,7 @@ using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Encapsulates all of the code to do various ARES, RSA and DMA(3-point bend) calibrations.
@@ -492,11 +492,11 @@ namespace CalroVex.CommonComponents.TartUI
 			}
 		}
 		/// <summary>
-		/// The default overload runs the script with no calibration TocDef (ITOC_TYPE_NONE).
+		/// The default overload runs the script with no calibration TocDef (NULL).
 		/// </summary>
 		public static void DoScript([Localizable(false)] string progName, IAresG3Instrument ares)
 		{
-			DoScript(progName, ares, TocDef.ITOC_TYPE_NONE);
+			DoScript(progName, ares, TocDef.NULL);
 		}
 
 		public static void DoScript([Localizable(false)] string progName, IAresG3Instrument ares, TocDef logTD)

@@ -3,6 +3,17 @@ using CalroVex.CommonComponents.RheologyGeneral;
 
 using CalroVex.CommonComponents.TartUI.GeometrySupport;
 using CalroVex.CommonComponents.TartUI.DocTabs;
+// The G3 calibration tabs and their settings (the G2 ones of the same names stand in TartUI.DocTabs).
+using CalDocTab = CalroVex.CommonComponents.TartUI.G3.DocTabs.CalDocTab;
+using CalDocTabSettings = CalroVex.CommonComponents.TartUI.G3.DocTabs.CalDocTabSettings;
+using SplinePhaseCalTab = CalroVex.CommonComponents.TartUI.G3.DocTabs.SplinePhaseCalTab;
+using SplinePhaseCalViewSettings = CalroVex.CommonComponents.TartUI.G3.DocTabs.SplinePhaseCalViewSettings;
+using OspPhaseCalTab = CalroVex.CommonComponents.TartUI.G3.DocTabs.OspPhaseCalTab;
+using OspPhaseCalViewSettings = CalroVex.CommonComponents.TartUI.G3.DocTabs.OspPhaseCalViewSettings;
+using OspForcePosCal = CalroVex.CommonComponents.TartUI.G3.DocTabs.OspForcePosCal;
+using OspForcePosCalViewSettings = CalroVex.CommonComponents.TartUI.G3.DocTabs.OspForcePosCalViewSettings;
+using ADGainCalTab = CalroVex.CommonComponents.TartUI.G3.DocTabs.ADGainCalTab;
+using ADGainCalViewSettings = CalroVex.CommonComponents.TartUI.G3.DocTabs.ADGainCalViewSettings;
 
 namespace CalroVex.CommonComponents.TartUI
 {

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode.CompOp;
 using CalroVex.ISLCode.ISLRecords;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   //-----------------------------------------------------------------------------
   public class AresG3CodeWrapper : CodeWrapper.TartCodeWrapper

@@ -1,9 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.TartUI.Options;
+using CalroVex.CommonComponents.TartUI.G3.Options;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     public class AresG3OfflineOptions : IOptionItem
     {

@@ -2,9 +2,9 @@ using CalroVex.Utils;
 
 using CalroVex.CommonComponents.InstrumentAresG3;
 
-using CalroVex.CommonComponents.TartUI.Options;
+using CalroVex.CommonComponents.TartUI.G3.Options;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   /// <summary>
   /// Option pages for one instrument, titled with the instrument's name.

@@ -4,7 +4,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.CommonComponents.TartUI.Properties;
 
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class ClientIDPanel : TriosStatBarPanel
   {

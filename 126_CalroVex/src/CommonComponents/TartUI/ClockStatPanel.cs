@@ -1,7 +1,7 @@
 using System;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class ClockStatPanel : AresG3StatPanelBase
   {

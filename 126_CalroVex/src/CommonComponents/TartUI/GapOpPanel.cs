@@ -1,11 +1,12 @@
 using System;
 using CalroVex.Utils;
 using CalroVex.ISLCode;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class GapOpPanel : TartOpStatPanel
   {

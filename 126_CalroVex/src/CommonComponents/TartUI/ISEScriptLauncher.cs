@@ -9,7 +9,7 @@ using CalroVex.ISLCode.ISLRecords;
 using CalroVex.Utils;
 using ProcFactoryException = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcFactoryException;
 
-namespace CalroVex.CommonComponents.TartUI {
+namespace CalroVex.CommonComponents.TartUI.G3 {
 
     //******  i s e S c r i p t L a u n c h e r
     //Executes user ISE files
@@ -72,7 +72,7 @@ namespace CalroVex.CommonComponents.TartUI {
 
                 //let's compile a few things.....
                 ISLFile islFile = new FileOpList(scriptFilename);
-                if (islFile.FileError != OpFactoryException.NoError) {
+                if (islFile.FileError != CalroVex.ISLCode.CodeError.NoError) {
                     string errStr = OpFactory.Instance.CodeErrStr(islFile.FileError);
                     throw new ProcFactoryException(ProcFacExceptionType.OpFactory, errStr, scriptFilename);
                 }

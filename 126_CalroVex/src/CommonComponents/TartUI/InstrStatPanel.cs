@@ -5,7 +5,7 @@ using CalroVex.Rheology.ARES.InstrumentAresG3.DataPump;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class InstrStatPanel : AresG3StatPanelBase
   {
@@ -56,7 +56,7 @@ namespace CalroVex.CommonComponents.TartUI
           else if (rs == RunState.Post_Test_Data_Processing)
           {
             ImageID = StatPanelImage.Blue;
-            if (StatBarHelpers.DataCounters.State == DataStreamRecordProcessorState.IsProcessing)
+            if (StatBarHelpers.DataCounters.State == DataStreamRecordProcessorState.Processing)
             {
               ImageID = StatPanelImage.Yellow;
               Double per = StatBarHelpers.DataCounters.ProcessingPercent;

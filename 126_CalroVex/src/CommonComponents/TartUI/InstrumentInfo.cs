@@ -3,14 +3,13 @@ using System.ComponentModel;
 using System.Text;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.NullT;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.Options;
+using CalroVex.CommonComponents.TartUI.G3.Options;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI {
+namespace CalroVex.CommonComponents.TartUI.G3 {
     /// <summary>
     /// Fills the instrument report template with identity fields, software versions and calibration
     /// dates.
@@ -100,7 +99,7 @@ namespace CalroVex.CommonComponents.TartUI {
             var sb = new StringBuilder();
             foreach (var calTD in CalTDs) {
                 if (ValidCalTD(calTD)) {
-                    Guid guid = calTD.toGuid();
+                    Guid guid = TartScalar.toGuid(calTD);
                     var value = _aresG3Instrument.ControlScalars[guid].GetLong();
                     string name = TartScalar.GetName(calTD); // Get the InfoDate thing or unnamed InfoDate (naive users only see what they have named)
                     // Removes the 8-character "InfoDate" prefix so the label shows only the

@@ -5,7 +5,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI {
+namespace CalroVex.CommonComponents.TartUI.G3 {
 	/// <summary>
 	/// This class manages the IseStr resources and the substitution of information (at locations determined by $i and $F
 	/// specifiers) into the strings based on tart stat information. Added April 2011

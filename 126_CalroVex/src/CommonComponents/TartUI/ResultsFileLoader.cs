@@ -5,7 +5,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.TextImport;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Only text result files are loaded. Any other file gives null, not an error.

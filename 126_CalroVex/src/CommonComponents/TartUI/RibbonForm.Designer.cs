@@ -1,6 +1,6 @@
 using System;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     public class RibbonForm : System.Windows.Forms.Form
     {
@@ -159,7 +159,7 @@ namespace CalroVex.CommonComponents.TartUI
             //Hard-coded tags
             object dummyTag;
 
-            button30.Tag = dummyTag = "ToolsOptions" + global::CalroVex.Utils.MenuItemWrapper.ParameterSeperator + CalroVex.CommonComponents.TartUI.Options.AresMainOptions.PanelName;
+            button30.Tag = dummyTag = "ToolsOptions" + global::CalroVex.Utils.MenuItemWrapper.ParameterSeperator + CalroVex.CommonComponents.TartUI.G3.Options.AresMainOptions.PanelName;
             button31.Tag = dummyTag;
         }
 

@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-namespace CalroVex.CommonComponents.TartUI {
+namespace CalroVex.CommonComponents.TartUI.G3 {
     /// <summary>
     /// Builds GraphicsPath outlines for rectangles whose corners can each be rounded or square,
     /// drawn whole or as one diagonal half.

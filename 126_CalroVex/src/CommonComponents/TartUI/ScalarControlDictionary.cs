@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   /// <summary>
   /// Maps each scalar id to the form control that shows it, and keeps the control text and

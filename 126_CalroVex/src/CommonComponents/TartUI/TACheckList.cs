@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// A list box with double buffering turned on to reduce flicker when items are redrawn.

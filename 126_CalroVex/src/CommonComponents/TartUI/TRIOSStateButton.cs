@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using Divelements.SandRibbon.Rendering;
 
-namespace CalroVex.CommonComponents.TartUI {
+namespace CalroVex.CommonComponents.TartUI.G3 {
     /// <summary>
     /// Define a sub-class of the basic SandRibbon Button class so that we can over-write the DrawBackground method.
     /// This sub-class is supposed to be used for buttons that are State buttons.

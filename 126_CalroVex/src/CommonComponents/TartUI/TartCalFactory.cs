@@ -2,7 +2,7 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Each check decides whether a calibration calculation may run from a results file: the
@@ -94,4 +94,4 @@ namespace CalroVex.CommonComponents.TartUI
         }
 
     } // TartCalFactory
-} // ns: CalroVex.CommonComponents.TartUI
+} // ns: CalroVex.CommonComponents.TartUI.G3

@@ -5,9 +5,9 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.TartUI.Calibration;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Command names used by calibration scripts. Each value equals its constant name, so renaming
@@ -157,4 +157,4 @@ namespace CalroVex.CommonComponents.TartUI
         /// </summary>
         public const string ConvertG2 = "ConvertG2";
     } // TartCmdMenu
-} // ns: CalroVex.CommonComponents.TartUI
+} // ns: CalroVex.CommonComponents.TartUI.G3

@@ -1,10 +1,11 @@
 using CalroVex.Utils;
 using CalroVex.ISLCode;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Rheology.ARES.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class TartOpStatPanel : TriosStatBarPanel
   {

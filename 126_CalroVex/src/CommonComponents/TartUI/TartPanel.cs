@@ -6,13 +6,14 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.Calibration;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
 using CalroVex.ISLCode;
+using BaseOp = CalroVex.ISLCode.BaseOp;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Convenience class for Calibration Panels
@@ -348,4 +349,4 @@ namespace CalroVex.CommonComponents.TartUI
         #endregion
     }
 
-} // ns: CalroVex.CommonComponents.TartUI
+} // ns: CalroVex.CommonComponents.TartUI.G3

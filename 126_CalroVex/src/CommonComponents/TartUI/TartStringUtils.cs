@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     public class TartStringUtils
     {
@@ -118,4 +118,4 @@ namespace CalroVex.CommonComponents.TartUI
         }
 
     }
-} // ns: CalroVex.CommonComponents.TartUI
+} // ns: CalroVex.CommonComponents.TartUI.G3

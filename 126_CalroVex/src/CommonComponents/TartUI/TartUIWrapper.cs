@@ -16,12 +16,12 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.Calibration;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
 using CalroVex.CommonComponents.TartUI.FirmwareUpdate;
-using CalroVex.CommonComponents.TartUI.Forms;
-using CalroVex.CommonComponents.TartUI.Panels;
+using CalroVex.CommonComponents.TartUI.G3.Forms;
+using CalroVex.CommonComponents.TartUI.G3.Panels;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.TartUI.ControlPanels;
+using CalroVex.CommonComponents.TartUI.G3.ControlPanels;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.FormHelper;
 using CalroVex.InstrumentGeneralUI;
@@ -32,7 +32,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using System.Drawing;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Utils;
-using CalroVex.Utils.MacroManager;
+using static CalroVex.Utils.MacroManager;
 using System.Reflection;
 using CalroVex.VelroLio.Controls;
 using CalroVex.TartUI.ARESWPFProcedureViews.Conditioning;
@@ -45,7 +45,7 @@ using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.AppCommonContainer;
 
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Bridges one rheometer or DMA instrument to the host app: menu enable state, command
@@ -73,20 +73,43 @@ namespace CalroVex.CommonComponents.TartUI
         private readonly IAresG3Instrument _aresG3Instrument;
         private readonly IClientScheduler _idleScheduler;
         private readonly IMainApp _mainApp;
-        private readonly IAresCodeSynch _aresCodeSynch;
+        private readonly CalroVex.CommonComponents.TartUI.FirmwareUpdate.IAresCodeSynch _aresCodeSynch;
         private readonly IAresCalDocMgr _calDocMgr;
         private readonly ISuperTartDB _superTartDB;
 
         private readonly TartInstrType _tartType;
-        private readonly Action<IAresCodeSynch> _queryUpdateFunc;
+        private readonly Action<CalroVex.CommonComponents.TartUI.FirmwareUpdate.IAresCodeSynch> _queryUpdateFunc;
         private bool requestEmbeddedUpdate;
 
         private bool delayCaptureEnable;
 
 
         #region System
-        private static CalroVex.CommonComponents.RheologyGeneral.CameraPanel _cameraPanel = null;
+        private static CalroVex.CommonComponents.RheologyGeneralUI.CameraPanel _cameraPanel = null;
         #endregion
+
+        /// <summary>
+        /// Builds the tart database and the instrument this UI wraps through the given factories.
+        /// An empty IP address gives the offline instrument; an online instrument is asked once for
+        /// a firmware update (QueryUpdate).
+        /// </summary>
+        public TartUIWrapper(Func<ISuperTartDB, string, IPreferences, TartInstrType, IMainApp, ITartUI, IAresG3Instrument> instrumentFactory,
+            Func<string, string, TartInstrType, bool, ISuperTartDB> tartDbFactory, IMainApp mainApp, string ip, IPreferences prefs,
+            IVariablesHandler variablesHandler, IClientScheduler idleScheduler, CalroVex.CommonComponents.TartUI.FirmwareUpdate.IAresCodeSynch codeSynch, Action<CalroVex.CommonComponents.TartUI.FirmwareUpdate.IAresCodeSynch> queryUpdateFunc)
+        {
+            _mainApp = mainApp;
+            _idleScheduler = idleScheduler;
+            VariablesHandler = variablesHandler;
+            _aresCodeSynch = codeSynch;
+            _queryUpdateFunc = queryUpdateFunc;
+
+            bool offline = string.IsNullOrEmpty(ip);
+            _tartType = GetTartInstrumentType(offline);
+            _superTartDB = tartDbFactory(ip, prefs.UserPath, _tartType, false);
+            _aresG3Instrument = instrumentFactory(_superTartDB, ip, prefs, _tartType, mainApp, this);
+            _calDocMgr = new AresCalDocMgr(_aresG3Instrument);
+            requestEmbeddedUpdate = !offline;
+        }
 
         #region Interface implementation
 
@@ -1012,11 +1035,11 @@ namespace CalroVex.CommonComponents.TartUI
                     break;
 
                 case "AresToolExpansionCal":
-                    _calDocMgr.ShowDocument((int)CalTypeId.ToolExpComp);
+                    _calDocMgr.ShowDocument((int)AresCalDocType.ToolExpansion);
                     break;
 
                 case "RSAToolMassCal":
-                    _calDocMgr.ShowDocument((int)CalTypeId.RsaToolMass);
+                    _calDocMgr.ShowDocument((int)AresCalDocType.ToolMass);
                     break;
                 case "CalibratePhaseResults":
                     AresCalFactory.DoPhaseCalCalc(_mainApp.MainForm, _aresG3Instrument, curDoc);
@@ -1058,7 +1081,7 @@ namespace CalroVex.CommonComponents.TartUI
                     (_mainApp as IToolWindowHost).ToggleToolWindowViewState("CommutationCalPanel");
                     break;
                 case "CalibrateTqNormal":
-                    _calDocMgr.ShowDocument((int)CalCategory.NormalTq);
+                    _calDocMgr.ShowDocument((int)AresCalDocType.AresXducerCal);
                     break;   
 
                 case "CalibrateLoadFile":
@@ -1459,7 +1482,7 @@ namespace CalroVex.CommonComponents.TartUI
             get { return TartInstrumentBase.GetInstrumentTypeName(_tartType); }
         }
 
-        public IAresCodeSynch Synch
+        public CalroVex.CommonComponents.TartUI.FirmwareUpdate.IAresCodeSynch Synch
         {
             get { return _aresCodeSynch; }
         }
@@ -1580,7 +1603,7 @@ namespace CalroVex.CommonComponents.TartUI
                 if (_cameraPanel == null || _cameraPanel.DisplayPanel.IsDisposed)
                 {
                     var ovenControl = _aresG3Instrument.TempControl as IOvenCameraControl;
-                    _cameraPanel = new CalroVex.CommonComponents.RheologyGeneral.CameraPanel(ovenControl);
+                    _cameraPanel = new CalroVex.CommonComponents.RheologyGeneralUI.CameraPanel(ovenControl);
                     if (_cameraPanel != null)
                     {
                         panel = _cameraPanel.DisplayPanel;
@@ -1843,7 +1866,7 @@ namespace CalroVex.CommonComponents.TartUI
             return ((IToolWindowProvider)(BootstrapperSingleton.TheBootstrapper as CalroVex.RheoCommonBootstrapper.Bootstrapper).Plugin).CreateToolWindow(key);           
         }
 
-        public CalroVex.CommonComponents.RheologyGeneral.CameraPanel CameraForm
+        public CalroVex.CommonComponents.RheologyGeneralUI.CameraPanel CameraForm
         {
             get
             {
@@ -1852,7 +1875,7 @@ namespace CalroVex.CommonComponents.TartUI
                     if (_cameraPanel == null || _cameraPanel.IsDisposed)
                     {
                         var ovenControl = _aresG3Instrument.TempControl as IOvenCameraControl;
-                        _cameraPanel = new CalroVex.CommonComponents.RheologyGeneral.CameraPanel(ovenControl);
+                        _cameraPanel = new CalroVex.CommonComponents.RheologyGeneralUI.CameraPanel(ovenControl);
                         if (delayCaptureEnable)
                             _cameraPanel.CaptureEnabled = true;
                     }

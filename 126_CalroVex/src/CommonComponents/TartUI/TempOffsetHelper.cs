@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Reads, writes and toggles the per-device temperature correction tables on the instrument.
@@ -246,7 +246,7 @@ namespace CalroVex.CommonComponents.TartUI
         /// for non-rev 2 instruments. A TartDBExeception is traced and stops further additions, but
         /// scalars already added remain.
         /// </summary>
-        public static void AddOffsetsToOptions(ITartInstrument instr, Options opts)
+        public static void AddOffsetsToOptions(ITartInstrument instr, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Options opts)
         {
 
             if (IsRev2(instr))

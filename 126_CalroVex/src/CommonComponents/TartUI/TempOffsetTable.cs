@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.General;
 using System.Windows.Forms.VisualStyles;
 using System.Diagnostics;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
     /// <summary>
     /// Grid editor for one temperature/offset table pair. Pulls run on pullWorker and pushes on
@@ -63,17 +63,17 @@ namespace CalroVex.CommonComponents.TartUI
         /// </summary>
         readonly TempAccyDevice[] tempCorrOffDev =
         {
-            TempAccyDevice.FCO_OFF,
-            TempAccyDevice.FCO_COLD_OFF,
-            TempAccyDevice.FCO_MID_OFF,
-            TempAccyDevice.PELTIER_OFF
+            TempAccyDevice.TCorrUpperOff,
+            TempAccyDevice.TCorrLowerOff,
+            TempAccyDevice.TCorrMidOff,
+            TempAccyDevice.TCorrPeltierOff
         };
         readonly TempAccyDevice[] tempCorrOnDev =
         {
-            TempAccyDevice.FCO_ON,
-            TempAccyDevice.FCO_COLD_ON,
-            TempAccyDevice.FCO_MID_ON,
-            TempAccyDevice.PELTIER_ON
+            TempAccyDevice.TCorrUpperOn,
+            TempAccyDevice.TCorrLowerOn,
+            TempAccyDevice.TCorrMidOn,
+            TempAccyDevice.TCorrPeltierOn
         };
         private readonly AresG3TemperatureControl tempCntrl;
 

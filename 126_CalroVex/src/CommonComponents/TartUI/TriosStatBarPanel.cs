@@ -1,7 +1,7 @@
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAresG3;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   /// <summary>
   /// Base for panels that read from the Tart instrument; TartInstrument is null when the instrument

@@ -5,7 +5,7 @@ using CalroVex.Rheology.ARES.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.TartUI.Properties;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class XducerPanel : AresG3StatPanelBase
   {

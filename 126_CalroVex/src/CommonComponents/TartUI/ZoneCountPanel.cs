@@ -4,7 +4,7 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.Rheology.ARES.InstrumentAresG3;
 using CalroVex.CommonComponents.TartUI.Properties;
 
-namespace CalroVex.CommonComponents.TartUI
+namespace CalroVex.CommonComponents.TartUI.G3
 {
   internal class ZoneCountPanel : AresG3StatPanelBase
   {

@@ -102,5 +102,10 @@ namespace CalroVex.CommonComponents.InstrumentAres {
         GeomAresG3_ClampedBending = GeometryAresG2ClampedBendingFixture,
         GeomAresG3_Interfacial = GeometryAresG2InterfacialGeometry,
         GeomAresG3_LinearManual = GeometryRSAG2Manual,
+        // Names the ARES G3 TartUI calibration tab view settings use for the ids above (issue 31).
+        ADGainCalViewSettings = ADGainCalDocTab,
+        TartOspForcePosCalVw = OspForcePosCalDocTab,
+        SplinePhaseCalibrationData = SplinePhaseCalDocTab,
+        IntwEasyCalDynRun = OspPhaseCalDocTab,
     }
 }

@@ -28,5 +28,7 @@ namespace CalroVex.CommonComponents.TartUI
 		GraySphere = 19,
 		Master = 20,
 		Multi_x = 21,
+		Check = 22,
+		Cross = 23,
 	}
 }

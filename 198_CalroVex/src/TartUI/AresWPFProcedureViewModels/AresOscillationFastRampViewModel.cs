@@ -43,5 +43,13 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
       // This is applied once, at construction. A later user change is not undone here.
       variablesToSetToContinuous.ForEach(s => s.DoubleValue = 1); //1 == "Continuous" 0 == "All Wave Forms 1", 2 == "Wave Form 1 Only"
     }
+
+    public AresOscillationFastRampViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool supportContinuousOsc = true)
+        : base(doc, scalars, limits, instrument, supportContinuousOsc, true)
+    {
+      //multiwave type and fast ramp always need to be continuous.
+      ValidatableProperties.Where(s =>
+        ((IValidatableVariableProperty)s).VariableGuid == RheologyScalarIds.ProcedureMultiwaveType).ToList().ForEach(s => s.DoubleValue = 1);
+    }
   }
 }

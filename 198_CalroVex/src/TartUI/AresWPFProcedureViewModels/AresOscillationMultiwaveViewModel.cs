@@ -21,6 +21,9 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
         public AresOscillationMultiwaveViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, ITartInstrument instrument, bool supportContinuousOsc = true,   bool supportTransientDataCollection = true) : base(doc,scalars, limits, instrument, supportContinuousOsc,supportTransientDataCollection)
         {
         }
+        public AresOscillationMultiwaveViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool supportContinuousOsc = true, bool supportTransientDataCollection = true) : base(doc, scalars, limits, instrument, supportContinuousOsc, supportTransientDataCollection)
+        {
+        }
         private Scalar _textScalar { get; set; }
         public string Text { get; private set; }
         private Scalar _imageTextScalar { get; set; }

@@ -28,6 +28,11 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
       
     }
 
+    public AresOtherArbitraryWaveViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+      : base(doc, scalars, limits, instrument)
+    {
+    }
+
     public IScalarScalarListProperty TerminationVariables
     {
       get

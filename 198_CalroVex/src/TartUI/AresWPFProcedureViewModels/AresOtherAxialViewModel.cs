@@ -22,6 +22,11 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
     {
     }
 
+    public AresOtherAxialViewModel(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+      : base(doc, scalars, limits, instrument)
+    {
+    }
+
     public IScalarScalarListProperty TerminationVariables
     {
       get

@@ -35,7 +35,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         Calibrate,
         CalWaiting,
         CalFailed,
-        CalDone
+        CalDone,
+        NotInProgress,
+        InProgress,
+        Calibrated,
+        GeometryChanged,
+        UsingGeometry,
+        CancelGeometry
 
     }
 

@@ -2,32 +2,21 @@ using System;
 using System.Collections.Generic;
 
 using CalroVex.CommonComponents.GeneralUI;
-using CalroVex.CommonComponents.LineControlPlugin;
-using CalroVex.CommonComponents.RequestIdentity;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.SupportPackage.IO;
-using CalroVex.CommonComponents.TartUI.CodeWrapper;
+using CalroVex.CommonComponents.TartUI.G3.CodeWrapper;
 
 using CalroVex.General;
 using CalroVex.ISLCode.ISLRecords;
-using CalroVex.RecordInterface;
 
 using CalroVex.Utils;
 using CalroVex.Vmb.ToolFactory;
 using CalroVex.CommonComponents;
 using CalroVex.CommonComponents.InstrumentAresG3;
-
-///////////////  Calibration Common
-using CalroVex.Rheology.ARES.TartCalUI;
-using CalroVex.Rheology.ARES.TartCalUI.G3;
+using PriorityLevel = CalroVex.Utils.UserLevels;
 
 
-using CalroVex.Rheology.G3.TartCalUI;
-
-
-
-namespace CalroVex.CommonComponents.TartUI.Calibration
+namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 {
     /// <summary>
     /// Lists the calibration procedures allowed for this instrument and user level, and keeps the
@@ -228,7 +217,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
             if ( exetype == AresCalExeType.Util )      // file access only
                 return true;
 
-            if ( Instrument.RunState != RunState.Stop ) // instrument running cal exp
+            if ( Instrument.RunState != RunState.Stopped ) // instrument running cal exp
                 return false;
 
             foreach (TartCalBaseDoc doc in documents)   // another exp  running

@@ -11,7 +11,7 @@ using CalroVex.CommonComponents.TartUI.Properties;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-namespace CalroVex.CommonComponents.TartUI.Calibration
+namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 {
 	/// <summary>
 	/// Static lookups keyed by AresCalDocType. Each switch lists its own set of kinds, so adding a
@@ -227,7 +227,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
 				// every other type gets the RSA title. The description is the RSA text for all
 				// types.
 				case AresCalDocType.MagTemp:
-					String magTempTitle = instrType == InstrumentGeneral.InstrumentType.InstrTypeARESG2 ? Resources.DMAMagCalTitle : Resources.RSAMagCalTitle;
+					String magTempTitle = instrType == InstrumentGeneral.InstrumentType.AresG2 ? Resources.DMAMagCalTitle : Resources.RSAMagCalTitle;
 					return new AresCalDocSettings(docTypeInt, magTempTitle, Resources.RSAMagCalDesc, TartCalBaseDoc.DocumentImage);
 
 				case AresCalDocType.RSADeflection:
@@ -389,4 +389,4 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
 			this.Description = descriptionBase + DateTimeTd.ToString();
 		}
 	}
-}       //  // end namespace CalroVex.CommonComponents.TartUI.Calibration
+}       //  // end namespace CalroVex.CommonComponents.TartUI.G3.Calibration

@@ -11,18 +11,12 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3.CalDaemon;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.CommonComponents.RheologyAppResources.Properties;
-using ResourcesRheology = CalroVex.CommonComponents.RheologyAppResources.Properties.Resources;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.TartUI.Calibration.Script;
-using CalroVex.CommonComponents.TartUI.Calibration.Data;
-using CalroVex.CommonComponents.TartUI.DocTabs;
-using CalroVex.CommonComponents.TartUI.Controls;
+using CalroVex.CommonComponents.TartUI.G3.DocTabs;
 using System.Windows.Controls;
-using CalroVex.CommonComponents.FirmwareManager;
 
-namespace CalroVex.CommonComponents.TartUI.Calibration
+namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 {
     /// <summary>
     /// Carries the new run state to RunStateChanged handlers; it is raised only when the state
@@ -52,7 +46,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
         /// <remarks>
         /// Set to invalid zero unless overridden.
         /// </remarks>
-        public virtual TocDef CalTD { get { return TocDef.TOC_INVALID; } }
+        public virtual TocDef CalTD { get { return TocDef.NULL; } }
 
 
         /// <remarks>
@@ -85,7 +79,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
         /// </summary>
         public override string DisplayFileName(DisplayFileNameType dispType)
         {
-            if (dispType == DisplayFileNameType.LongName)
+            if (dispType == DisplayFileNameType.Long)
                 return Description;
             else
                 return Title;

@@ -10,20 +10,12 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3.CalDaemon;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.CommonComponents.RheologyAppResources.Properties;
-using ResourcesRheology = CalroVex.CommonComponents.RheologyAppResources.Properties.Resources;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.TartUI.Calibration.Script;
-using CalroVex.CommonComponents.TartUI.Calibration.Data;
-using CalroVex.CommonComponents.TartUI.DocTabs;
-using CalroVex.CommonComponents.TartUI.Controls;
+using CalroVex.CommonComponents.TartUI.G3.DocTabs;
 using System.Windows.Controls;
-using CalroVex.VisualDisplayElements;
-using CalroVex.CommonComponents.FirmwareManager;
-using ResourcesGen = CalroVex.CommonComponents.GlobalImports.Properties.Resources;
 
-namespace CalroVex.CommonComponents.TartUI.Calibration
+namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 {
   /// <summary>
   /// Calibration document driven by the "DSPCal" script; the inherited constructor puts the

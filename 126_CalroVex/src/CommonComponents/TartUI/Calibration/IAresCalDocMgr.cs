@@ -2,7 +2,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI.Calibration
+namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 {
     public enum AresCalDocType
     {

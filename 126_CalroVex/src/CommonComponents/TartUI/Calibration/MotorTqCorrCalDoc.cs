@@ -9,20 +9,12 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3.CalDaemon;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
-using CalroVex.CommonComponents.RheologyAppResources.Properties;
-using ResourcesRheology = CalroVex.CommonComponents.RheologyAppResources.Properties.Resources;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
-using CalroVex.CommonComponents.TartUI.Calibration.Script;
-using CalroVex.CommonComponents.TartUI.Calibration.Data;
-using CalroVex.CommonComponents.TartUI.DocTabs;
-using CalroVex.CommonComponents.TartUI.Controls;
+using CalroVex.CommonComponents.TartUI.G3.DocTabs;
 using System.Windows.Controls;
-using CalroVex.VisualDisplayElements;
-using CalroVex.CommonComponents.FirmwareManager;
-using ResourcesGen = CalroVex.CommonComponents.GlobalImports.Properties.Resources;
 
-namespace CalroVex.CommonComponents.TartUI.Calibration
+namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 {
   /// <summary>
   /// Script-driven motor torque correction calibration that also names the table the calibration
@@ -61,7 +53,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
     }
 
     /// <summary>
-    /// Overrides the base value TOC_INVALID, so this is the document type here that names a real
+    /// Overrides the base value NULL, so this is the document type here that names a real
     /// table.
     /// </summary>
     public override Rheology.ARES.TartDBWrapperG3.TocDef CalTD

@@ -9,7 +9,7 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
 using CalroVex.CommonComponents.TartUI.Properties;
 
-namespace CalroVex.CommonComponents.TartUI.Calibration
+namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 {
 	/// <summary>
 	/// Base class for calibrations that run a TCL script. The base(true) argument marks these

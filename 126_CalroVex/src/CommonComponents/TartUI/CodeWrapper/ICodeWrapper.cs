@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.Variables;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
@@ -7,7 +8,7 @@ using CalroVex.ISLCode.BinOp;
 using CalroVex.Utils;
 using CalroVex.Vmb.ToolFactory;
 
-namespace CalroVex.CommonComponents.TartUI.CodeWrapper
+namespace CalroVex.CommonComponents.TartUI.G3.CodeWrapper
 {
     // not a flag enum, use int to set which
     public enum CodeType
@@ -187,7 +188,7 @@ namespace CalroVex.CommonComponents.TartUI.CodeWrapper
         /// Raised when an error is set on a source line; the delegate type is declared on
         /// codeWrapper.
         /// </summary>
-        event CalroVex.CommonComponents.TartUI.CodeWrapper.codeWrapper.SetSourceLineError OnSetErrorLine;
+        event CalroVex.CommonComponents.TartUI.G3.CodeWrapper.codeWrapper.SetSourceLineError OnSetErrorLine;
 
 
         // Vmb based

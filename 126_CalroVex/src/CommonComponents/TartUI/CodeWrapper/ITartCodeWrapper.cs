@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.ISLCode.BinOp;
 
-namespace CalroVex.CommonComponents.TartUI.CodeWrapper
+namespace CalroVex.CommonComponents.TartUI.G3.CodeWrapper
 {
     /// <summary>
     /// Interface for Tart based codewrapping system

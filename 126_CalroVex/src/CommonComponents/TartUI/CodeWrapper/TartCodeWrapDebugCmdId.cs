@@ -1,4 +1,4 @@
-namespace CalroVex.CommonComponents.TartUI.CodeWrapper
+namespace CalroVex.CommonComponents.TartUI.G3.CodeWrapper
 {
     public enum TartCodeWrapDebugCmdId
     {

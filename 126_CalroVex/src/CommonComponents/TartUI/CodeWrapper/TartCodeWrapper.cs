@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Windows.Forms;
-using CalroVex.CommonComponents.TartUI.CodeWrapper;
+using CalroVex.CommonComponents.TartUI.G3.CodeWrapper;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
@@ -13,7 +13,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 using CalroVex.Vmb.ToolFactory;
 
-namespace CalroVex.CommonComponents.TartUI.CodeWrapper
+namespace CalroVex.CommonComponents.TartUI.G3.CodeWrapper
 {
     /// <summary>
     /// Wraps the instrument database connection and the ISL linker, and turns program state

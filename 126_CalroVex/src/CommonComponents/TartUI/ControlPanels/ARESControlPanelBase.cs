@@ -12,7 +12,7 @@ using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.Misc.CustomControls;
 
-namespace CalroVex.CommonComponents.TartUI.ControlPanels
+namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels
 {
     public class ARESControlPanelBase : ControlStateViewBase, ISpecialDispose
     {

@@ -11,8 +11,9 @@ using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneralUI;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Utils;
+using UserLevel = CalroVex.Utils.UserLevels;
 
-namespace CalroVex.CommonComponents.TartUI.ControlPanels
+namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels
 {
     public class ARESRealTimePanel : DockCntrlBase
     {

@@ -13,7 +13,7 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.Forms;
+using CalroVex.CommonComponents.TartUI.G3.Forms;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Rheology.ARES.G3;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
@@ -21,7 +21,7 @@ using CalroVex.Utils;
 
 #endregion
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// Tab that computes new A/D gains from the results of the document, applies them to the
@@ -183,8 +183,8 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         private void InitializeComponent()
         {
             this.groupBox2 = new System.Windows.Forms.GroupBox();
-            this.adGainPanel2 = new CalroVex.CommonComponents.TartUI.Forms.AdGainPanel();
-            this.adGainPanel1 = new CalroVex.CommonComponents.TartUI.Forms.AdGainPanel();
+            this.adGainPanel2 = new CalroVex.CommonComponents.TartUI.G3.Forms.AdGainPanel();
+            this.adGainPanel1 = new CalroVex.CommonComponents.TartUI.G3.Forms.AdGainPanel();
             this.commitBtn = new System.Windows.Forms.Button();
             this.exitBtn = new System.Windows.Forms.Button();
             this.calFileWorker1 = new CalroVex.Rheology.ARES.TartDBWrapperG3.CalFileWorker();

@@ -2,15 +2,13 @@
 
 
 using CalroVex.Utils;
-using CalroVex.ObjectKey;
-using CalroVex.Results.DataPropTypes;
 using CalroVex.Common.LightListView;
 using CalroVex.CommonComponents.InstrumentAres;
-using CalroVex.CommonComponents.TartUI.DocTabs;
+using CalroVex.CommonComponents.TartUI.G3.DocTabs;
 
 #endregion
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// Settings for the A/D gain view, registered under their own view type and object type id.

@@ -14,12 +14,12 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.InstrumentGeneralUI;
-using CalroVex.CommonComponents.TartUI.Calibration;
-using CalroVex.CommonComponents.TartUI.Panels;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
+using CalroVex.CommonComponents.TartUI.G3.Panels;
 
 #endregion
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// Tab that hosts one calibration procedure panel under a header, chosen by the document's
@@ -35,7 +35,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         public CalDocTab(IAppDoc doc, IAppViewSettings settings)
             : base(doc, settings)
         {
-            calDoc = doc as CalroVex.CommonComponents.TartUI.Calibration.TartCalBaseDoc;
+            calDoc = doc as CalroVex.CommonComponents.TartUI.G3.Calibration.TartCalBaseDoc;
             InitializeComponent();
             // The header image is read before fillPanel checks calDoc for null, so a document that
             // is not a TartCalBaseDoc throws here rather than getting an empty tab.

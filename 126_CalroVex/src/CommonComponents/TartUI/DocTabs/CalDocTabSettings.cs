@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-using Immutable;
 using Immutable2;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG3;
@@ -9,14 +8,13 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.Common.General.EAVDataFormat;
-using CalroVex.Common.General.ImmutableData;
-using CalroVex.CommonComponents.TartUI.Calibration;
-using CalroVex.CommonComponents.TartUI.DocTabs;
-using CalroVex.CommonComponents.TartUI.Forms;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
+using CalroVex.CommonComponents.TartUI.G3.DocTabs;
+using CalroVex.CommonComponents.TartUI.G3.Forms;
 using CalroVex.Utils;
 using CalroVex.Common.LightListView;
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// View settings for a calibration tab. The calibration type is not written, so a restored view
@@ -70,7 +68,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             {
                 // Only the legacy header and footer are written, with no body, which matches
                 // FastReadContent reading nothing.
-                return Functions.WriteLegacyObjectHeaderAndFooterOnly(writer, ObjectTypeId, Version, context);
+                return CalroVex.Common.General.EAVDataFormat.Functions.WriteLegacyObjectHeaderAndFooterOnly(writer, ObjectTypeId, Version, context);
             }
         }
 

@@ -8,7 +8,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
 #endregion
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// Turns the result of a calibration-file check into user notifications.

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     partial class OspForcePosCal
     {

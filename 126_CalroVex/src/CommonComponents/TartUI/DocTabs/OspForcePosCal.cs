@@ -8,7 +8,6 @@ using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.ResultsHandler.VisualDataView;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.ISLCode.BaseOp;
@@ -16,7 +15,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.Analysis;
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     public partial class OspForcePosCal : DocTabBase, ISpecialDispose
     {
@@ -100,8 +99,8 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             List<double> retval = new List<double>();
             try
             {
-                retval.Add(tartDB.PullFloatObject(TocDef.OspDispSlope));
-                retval.Add(tartDB.PullFloatObject(TocDef.OspDispSlopeSqrd));
+                retval.Add(tartDB.PullFloatObject(TocDef.SP_NORM_POSN_CORR1));
+                retval.Add(tartDB.PullFloatObject(TocDef.SP_NORM_POSN_CORR2));
             }
             catch (TartDBExeception) { };
             return retval;
@@ -111,7 +110,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         {
             // Both coefficients must hold fitted values; C2 is sent only if C1 was acknowledged,
             // because && short-circuits.
-            if (!Single.IsNaN(c1) && !Single.IsNaN(c2)) return pushFloat(c1, TocDef.OspDispSlope) && pushFloat(c2, TocDef.OspDispSlopeSqrd);
+            if (!Single.IsNaN(c1) && !Single.IsNaN(c2)) return pushFloat(c1, TocDef.SP_NORM_POSN_CORR1) && pushFloat(c2, TocDef.SP_NORM_POSN_CORR2);
             return false;
         }
 
@@ -167,7 +166,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         private bool initCalculate(ResultsFileAresG3 aresResults)
         {
             ISuperTartDB tartDB = instr.SuperTart;
-            this.xducerMass = tartDB.PullFloatObject(TocDef.OspTransIsDetachedData);
+            this.xducerMass = tartDB.PullFloatObject(TocDef.SP_XDUCERMASS);
             // A zero from the instrument is treated as unset and replaced by 575, so the force
             // scale below never divides by zero.
             if (xducerMass == 0) xducerMass = 575;
@@ -194,7 +193,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                     // The fit asks for 3 coefficients, C0, C1 and C2; fill only shows them when
                     // exactly three come back.
                     Polynomial p = new CalroVex.CommonComponents.Analysis.Polynomial(m, iDisp, iForce , 3);
-                    fill(m, p.Coefficients);
+                    fill(m, new List<double>(p.Coefficients));
                 }
             }
             return true;
@@ -292,10 +291,10 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             // UpdateTestData must be acknowledged before SaveData is sent; the save reports true
             // only when both are acknowledged.
             tartDB.SetCmdOpRemote(OpId.UpdateTestData);
-            if (tartDB.WaitTx(TocDef.CmdOpRemote))
+            if (tartDB.WaitTx(TocDef.CMDT_OPCTRL))
             {
                 tartDB.SetCmdOpRemote(OpId.SaveData);
-                if (tartDB.WaitTx(TocDef.CmdOpRemote)) brtrn = true;
+                if (tartDB.WaitTx(TocDef.CMDT_OPCTRL)) brtrn = true;
             }
             instr.TartUI.Notify(NotificationLevel.Info, TartInstrError.N_CMD_RSP, string.Format(" Do TDBSave {0}", brtrn));
             return brtrn;

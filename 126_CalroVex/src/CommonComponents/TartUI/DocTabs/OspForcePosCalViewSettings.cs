@@ -1,6 +1,6 @@
 using CalroVex.CommonComponents.InstrumentAres;
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// Settings that tie this tab to its view type and object type id.

@@ -1,4 +1,4 @@
-namespace CalroVex.CommonComponents.TartUI.DocTabs {
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
     partial class OspPhaseCalTab {
         private System.ComponentModel.IContainer components = null;
 

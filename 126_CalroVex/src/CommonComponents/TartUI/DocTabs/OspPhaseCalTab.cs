@@ -20,7 +20,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
 
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs {
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
     public partial class OspPhaseCalTab : DocTabBase, ISpecialDispose {
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
             IResultsZone zCal7 = null;
             foreach (IResultsZone z in rf) {
                 if (z.ProcedureType == ProcedureType.Calibration) {
-                    if (z.RampType == (int)CalroVex.CommonComponents.InstrumentAres.AresCalibrationRampType.OscillatoryPhase) {    //dunno why enum not typed
+                    if (z.RampType == (int)AresCalibrationRampType.OscillatoryPhase) {    //dunno why enum not typed
                         zCal7 = z;
                         break;
                     }

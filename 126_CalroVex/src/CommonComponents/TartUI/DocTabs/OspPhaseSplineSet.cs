@@ -3,11 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     using CalroVex.CommonComponents.Analysis;
     using CalroVex.CommonComponents.Variables;
     using CalroVex.Rheology.ARES;
+    using TartDBWrapperG3 = CalroVex.Rheology.ARES.TartDBWrapperG3;
     using TocDef = CalroVex.Rheology.ARES.TartDBWrapperG3.TocDef;
     using ISuperTartDB = CalroVex.Rheology.ARES.TartDBWrapperG3.ISuperTartDB;
     using ICalValidate = CalroVex.Rheology.ARES.TartDBWrapperG3.ICalValidate;
@@ -26,9 +27,9 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
 
         protected readonly TartDBWrapperG3.TocDef[] tdSpline =
         {
-            TocDef.CalOsc_D1_SplineFreq,
-            TocDef.CalOsc_D1_SplinePhase,
-            TocDef.CalOsc_D1_SplinePhaseDer
+            TocDef.SP_SPL_NRM_FREQ,
+            TocDef.SP_SPL_NRM_PHASE,
+            TocDef.SP_SPL_NRM_PHASE_DERIV
         };
 
         public OspPhaseSplineSet(ResultsHandler.ResultsMatrix rm, List<Guid> varList, InstrumentAresG3.ITartInstrument instrument)
@@ -56,7 +57,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             // reports false.
             if (tartInstr.IsOnline)
             {
-                int splineMatrixPointCount = sTart.PullIntObject(TocDef.ti_CalOsc_d1_CalSplinesPoints);
+                int splineMatrixPointCount = sTart.PullIntObject(TocDef.SP_SPLINE_NORM_TBL_LEN);
                 LastSplineMatrix = buildInstrumentSplineVectors(splineMatrixPointCount);
             }
             DtCurrentCalibration = DateTime.MinValue;
@@ -282,11 +283,11 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             if (status)
             {
                 ISuperTartDB sTart = tartInstr.SuperTart;
-                sTart.SetObject(TocDef.ti_CalOsc_d1_CalSplinesPoints, nPoints);
-                sTart.PushObjectToServer(TocDef.ti_CalOsc_d1_CalSplinesPoints);
-                if (sTart.WaitTx(TocDef.ti_CalOsc_d1_CalSplinesPoints))
+                sTart.SetObject(TocDef.SP_SPLINE_NORM_TBL_LEN, nPoints);
+                sTart.PushObjectToServer(TocDef.SP_SPLINE_NORM_TBL_LEN);
+                if (sTart.WaitTx(TocDef.SP_SPLINE_NORM_TBL_LEN))
                 {
-                    calValidate.AddValidate(TocDef.ti_CalOsc_d1_CalSplinesPoints, nPoints);
+                    calValidate.AddValidate(TocDef.SP_SPLINE_NORM_TBL_LEN, nPoints);
                     // FILETIME value of the calibration time. When DtCurrentCalibration is left at
                     // MinValue, the current local time is used instead.
                     ulong now = (ulong)(DtCurrentCalibration == DateTime.MinValue ? DateTime.Now : DtCurrentCalibration).ToFileTime();

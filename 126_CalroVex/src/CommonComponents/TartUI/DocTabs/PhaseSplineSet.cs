@@ -9,7 +9,7 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.CommonComponents.General;
 #endregion
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     internal class PhaseSplineSet
     {
@@ -30,9 +30,9 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         const int iFreqInd = 0;
         const int iPhaseInd = 1;
         //Temas with descriptors for reading the cal spline data
-        readonly TocDef[] tdSpline = new TocDef[]{TocDef.TOCD_ARES_CAL_FREQ_ARR1, TocDef.TOCD_ARES_CAL_FREQ_ARR9,
-                                                TocDef.TOCD_ARES_CAL_PHASE_ARR1, TocDef.TOCD_ARES_CAL_PHASE_ARR9,
-                                                TocDef.TOCD_ARES_CAL_STIFF_ARR1};
+        readonly TocDef[] tdSpline = new TocDef[]{TocDef.SP_SPLINE_FREQ, TocDef.SP_SPLINE_PHASE,
+                                                TocDef.SP_SPLINE_MAG, TocDef.SP_SPLINE_PHASE_DERIV,
+                                                TocDef.SP_SPLINE_MAG_DERIV};
         double minPhaseOffset = 0;
 
         public PhaseSplineSet(ResultsMatrix rm, List<Guid> varList, ITartInstrument instrument)
@@ -64,10 +64,10 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                 // Spline tables are loaded only when the instrument reports calibration type 2.
                 // Otherwise, or when it is offline, LastSplineMatrix stays empty and
                 // ValidSplineMatrix is false.
-                int calType = (int)td.PullUIntObject(TocDef.TOCD_ARES_CAL_TYPE);
+                int calType = (int)td.PullUIntObject(TocDef.SP_PHASECORRSELECT);
                 if (calType == 2)
                 {
-                    int splLength = td.PullIntObject(TocDef.TOCD_ARES_CAL_SPLINE_LENGTH);
+                    int splLength = td.PullIntObject(TocDef.SP_SPLINE_TBL_LEN);
                     LastSplineMatrix = buildInstrumentSplineVectors(splLength);
                 }
             }
@@ -273,7 +273,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             {
                 // Differences are converted from radians to degrees, so diffMax and chiSqr are in
                 // degrees. The loop assumes rmCalc has at least as many points as rmSource.
-                double val = TriosGeneralConstants.RAD_TO_DEG * (phBuild[i] - phFluid[i]);
+                double val = CalroVex.CommonComponents.General.Constants.RadiansToDegrees * (phBuild[i] - phFluid[i]);
                 val = Math.Abs(val);
                 if (val > diffMax)
                     diffMax = val;
@@ -313,17 +313,17 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             if (result)
             {
                 ISuperTartDB spr = tartInstr.SuperTart;
-                spr.SetObject(TocDef.TOCD_ARES_CAL_TYPE, 2u);
-                spr.PushObjectToServer(TocDef.TOCD_ARES_CAL_TYPE);
-                bool r1 = spr.WaitTx(TocDef.TOCD_ARES_CAL_TYPE);
-                spr.SetObject(TocDef.TOCD_ARES_CAL_SPLINE_LENGTH, nRows);
-                spr.PushObjectToServer(TocDef.TOCD_ARES_CAL_SPLINE_LENGTH);
-                bool r2 = spr.WaitTx(TocDef.TOCD_ARES_CAL_SPLINE_LENGTH);
+                spr.SetObject(TocDef.SP_PHASECORRSELECT, 2u);
+                spr.PushObjectToServer(TocDef.SP_PHASECORRSELECT);
+                bool r1 = spr.WaitTx(TocDef.SP_PHASECORRSELECT);
+                spr.SetObject(TocDef.SP_SPLINE_TBL_LEN, nRows);
+                spr.PushObjectToServer(TocDef.SP_SPLINE_TBL_LEN);
+                bool r2 = spr.WaitTx(TocDef.SP_SPLINE_TBL_LEN);
                 if (r1 && r2)
                 {
                     //Save cal type and cal date
-                    calValidate.AddValidate(TocDef.TOCD_ARES_CAL_TYPE, 2u);
-                    calValidate.AddValidate(TocDef.TOCD_ARES_CAL_SPLINE_LENGTH, nRows);
+                    calValidate.AddValidate(TocDef.SP_PHASECORRSELECT, 2u);
+                    calValidate.AddValidate(TocDef.SP_SPLINE_TBL_LEN, nRows);
                     spr.SetObject(TocDef.TOCD_CALIBRATE_FILETIME, (ulong)DateTime.Now.ToFileTime());
                     spr.PushObjectToServer(TocDef.TOCD_CALIBRATE_FILETIME);
                     spr.WaitTx(TocDef.TOCD_CALIBRATE_FILETIME);

@@ -8,19 +8,17 @@ using System.Collections.Generic;
 using CalroVex.Utils;
 
 using CalroVex.CommonComponents.Analysis;
-using CalroVex.CommonComponents.Controls;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.CommonComponents.TartUI.Common.Controls;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     public class SplinePhaseCalTab : DocTabBase, ISpecialDispose
     {

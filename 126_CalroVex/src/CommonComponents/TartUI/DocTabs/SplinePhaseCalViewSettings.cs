@@ -1,7 +1,7 @@
 using CalroVex.Utils;
 using CalroVex.CommonComponents.InstrumentAres;
 
-namespace CalroVex.CommonComponents.TartUI.DocTabs
+namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// Settings for the spline phase-angle calibration view, tied to its view type and calibration

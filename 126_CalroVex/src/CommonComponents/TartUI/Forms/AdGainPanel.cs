@@ -10,7 +10,7 @@ using ResultsMatrix = CalroVex.CommonComponents.ResultsHandler.ResultsMatrix;
 using FromExperiment = CalroVex.CommonComponents.ResultsHandler.FromExperiment;
 using TaValidate = CalroVex.Rheology.ARES.TartDBWrapperG3.ICalValidate;
 
-namespace CalroVex.CommonComponents.TartUI.Forms
+namespace CalroVex.CommonComponents.TartUI.G3.Forms
 {
     /// <summary>
     /// This panel fits phase lag against input gain from a recorded calibration zone at the 100 Hz

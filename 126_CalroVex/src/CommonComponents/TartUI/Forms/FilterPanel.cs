@@ -15,7 +15,7 @@ using System.Collections.Generic;
 
 using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 
-namespace CalroVex.CommonComponents.TartUI.Forms
+namespace CalroVex.CommonComponents.TartUI.G3.Forms
 {
     /// <summary>
     /// Fits a filter slope from phase differences sampled over frequency octaves. It shows the

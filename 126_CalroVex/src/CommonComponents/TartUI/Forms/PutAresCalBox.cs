@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
-namespace CalroVex.CommonComponents.TartUI.Forms
+namespace CalroVex.CommonComponents.TartUI.G3.Forms
 {
     /// <summary>
     /// Progress dialog that runs a CalFileWorker and closes with OK on completion or on timeout.

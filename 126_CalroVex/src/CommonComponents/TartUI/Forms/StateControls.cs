@@ -1,4 +1,4 @@
-namespace CalroVex.CommonComponents.TartUI.Forms
+namespace CalroVex.CommonComponents.TartUI.G3.Forms
 {
     // Active Displacement state for controls
     public enum ADPanelMode

@@ -6,7 +6,7 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.TartUI.Properties;
 using System.Diagnostics;
 
-namespace CalroVex.CommonComponents.TartUI.Forms
+namespace CalroVex.CommonComponents.TartUI.G3.Forms
 {
     /// <summary>
     /// Dialog hosting a TempOffsetTable for the instrument. The add button stays enabled only while

@@ -1,5 +1,5 @@
 using CalroVex.CommonComponents.TartUI.Properties;
-namespace CalroVex.CommonComponents.TartUI.Options
+namespace CalroVex.CommonComponents.TartUI.G3.Options
 {
     partial class AresGapOptions
     {

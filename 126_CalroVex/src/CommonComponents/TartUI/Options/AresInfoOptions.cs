@@ -13,8 +13,11 @@ using CalroVex.Rheology.ARES.TartUI.FirmwareUpdate;
 using CalroVex.Utils;
 using Control = System.Windows.Forms.Control;
 
-namespace CalroVex.CommonComponents.TartUI.Options
+namespace CalroVex.CommonComponents.TartUI.G3.Options
 {
+  // The firmware update synchroniser's state, not the G2 SynchState of the enclosing TartUI namespace.
+  using SynchState = CalroVex.CommonComponents.TartUI.FirmwareUpdate.SynchState;
+
   /// <summary>
   /// Options page showing the instrument's identity, address and firmware versions. It lets
   /// permitted users edit the name and location, start a firmware update and print the details.
@@ -173,7 +176,7 @@ namespace CalroVex.CommonComponents.TartUI.Options
       }
 
       // Extra version rows are shown only at user levels up to Advanced.
-      if (MainApp.App.UserLevel <= TAModuleCommon.UserLevelTypes.Advanced)
+      if (MainApp.App.UserLevel <= UserLevels.Advanced)
       {
         foreach (Guid id in Constants.ExVersionScalarIds)
         {

@@ -1,4 +1,4 @@
-namespace CalroVex.CommonComponents.TartUI.Options
+namespace CalroVex.CommonComponents.TartUI.G3.Options
 {
     partial class AresMainOptions
     {

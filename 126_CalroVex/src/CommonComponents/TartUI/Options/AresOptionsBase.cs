@@ -1,4 +1,4 @@
-namespace CalroVex.CommonComponents.TartUI.Options
+namespace CalroVex.CommonComponents.TartUI.G3.Options
 {
     using CalroVex.CommonComponents.General;
     using CalroVex.CommonComponents.InstrumentAresG3;

@@ -7,7 +7,7 @@ using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.TartUI.Properties;
 
-namespace CalroVex.CommonComponents.TartUI.Options
+namespace CalroVex.CommonComponents.TartUI.G3.Options
 {
     /// <summary>
     /// Options page for the sample's material properties: fluid density, Poisson's ratio and
@@ -152,7 +152,7 @@ namespace CalroVex.CommonComponents.TartUI.Options
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AresSampleOptions));
-            this.aresOptionsPanel1 = new CalroVex.CommonComponents.TartUI.Options.AresOptionsPanel();
+            this.aresOptionsPanel1 = new CalroVex.CommonComponents.TartUI.G3.Options.AresOptionsPanel();
             this.optionsBorderBox3 = new CalroVex.Utils.OptionsBorderBox();
             this.materialPropPanel = new System.Windows.Forms.Panel();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();

@@ -1,7 +1,7 @@
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI.Options
+namespace CalroVex.CommonComponents.TartUI.G3.Options
 {
     public interface IAresPanelParent
     {

@@ -12,14 +12,14 @@ using CalroVex.Common.PublicInterfaces.Utils.Enums;
 
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.CommonComponents.TartUI;
+using CalroVex.CommonComponents.TartUI.G3;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using System.Globalization;
 using CalroVex.CommonComponents.InstrumentAresG3.Geometries;
 
 using CalroVex.Misc.CustomControls;
 
-namespace CalroVex.CommonComponents.TartUI.Panels
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
 {
     /// <summary>
     /// Derivatives for the base will implement the common control flow.

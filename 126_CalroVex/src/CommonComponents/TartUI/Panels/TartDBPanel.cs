@@ -10,7 +10,7 @@ using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Common.LightListView;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 
-namespace CalroVex.CommonComponents.TartUI.Panels
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
 {
     /// <summary>
     /// Lists the controller's parameter database grouped by numbered section, with one row per
@@ -31,7 +31,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         // 10/14/2017 prts 120
 
         public TartDBPanel(ITartInstrument instr)
-            : base(KeyStr, instr.SuperTart, instr.TartUI)
+            : base(KeyStr, instr.SuperTart, instr.TartUI, null)
         {
             InitializeComponent();
 
@@ -155,7 +155,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         /// </summary>
         private void onTdChng(ITartWrap tw, TocDef tdChng)
         {
-            foreach (var o in slv.LightList.LightData)
+            foreach (LightListObjectArrayItem o in slv.LightList.LightData)
             {
                 var objTd = o.GetColumnObjectData(0);
 
@@ -205,8 +205,8 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                 {
                     switch (tv.TC)
                     {
-                        case TartCast.Float:
-                        case TartCast.Double:
+                        case TartCast.FLOAT:
+                        case TartCast.DOUBLE:
                             {
                                 double x = tv.GetDouble();
                                 result = DoubleFormatter.Format(x,
@@ -215,8 +215,8 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                             }
                             break;
 
-                        case TartCast.Int:
-                        case TartCast.UChar:
+                        case TartCast.INT32:
+                        case TartCast.UINT8:
                             {
                                 int x = tv.GetInt();
 
@@ -225,8 +225,8 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                             }
                             break;
 
-                        case TartCast.UInt:
-                        case TartCast.UInt32:
+                        case TartCast.UINT16:
+                        case TartCast.UINT32:
                             {
                                 uint x = tv.GetUInt();
 
@@ -236,7 +236,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                             }
                             break;
 
-                        case TartCast.String:
+                        case TartCast.STRING:
                             {
                                 result = tv.GetString();
                             }

@@ -8,7 +8,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI.Panels
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
 {
     /// <summary>
     /// Base for dockable panels. It holds the database reference, a 500 ms UI timer, sizing to fit

@@ -1,6 +1,4 @@
-using CalroVex.Common.RheologyGeneral.Main;
-
-namespace CalroVex.CommonComponents.TartUI.Panels
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
 {
     internal interface ITartPanelPrint
     {

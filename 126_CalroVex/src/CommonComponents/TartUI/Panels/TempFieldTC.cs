@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.TartUI.Properties;
 
-namespace CalroVex.CommonComponents.TartUI.Panels
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
 {
     /// <summary>
     /// Temperature entry in °C with a range check and a freshness check. The check icon's

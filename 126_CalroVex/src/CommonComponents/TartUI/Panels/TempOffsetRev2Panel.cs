@@ -6,11 +6,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.TartUI.Calibration;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
 using CalroVex.CommonComponents.TartUI.Properties;
 using CalroVex.Utils;
 
-namespace CalroVex.CommonComponents.TartUI.Panels
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
 {
     /// <summary>
     /// Control for Rev 2 (ARES-G2) Temperature Corrections

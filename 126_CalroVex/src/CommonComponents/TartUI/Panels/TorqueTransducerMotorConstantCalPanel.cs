@@ -4,11 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.TartUI.Panels;
-using CalroVex.CommonComponents.TartUI.Calibration;
-using CalroVex.CommonComponents.TartUI.DocTabs;
+using CalroVex.CommonComponents.TartUI.G3.Panels;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
+using CalroVex.CommonComponents.TartUI.G3.DocTabs;
 
-namespace CalroVex.CommonComponents.TartUI.Panels
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
 {
     /// <summary>
     /// Calibration Panel to measure torque transducer motor constant

@@ -4,7 +4,7 @@ using CalroVex.AppCommonBootstrapper;
 using CalroVex.AppCommonContainer;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.FirmwareUpdate;
-using CalroVex.CommonComponents.TartUI;
+using CalroVex.CommonComponents.TartUI.G3;
 using IAresCodeSynch = CalroVex.CommonComponents.TartUI.FirmwareUpdate.IAresCodeSynch;
 using TartEmbeddedUpdateForm = CalroVex.CommonComponents.TartUI.FirmwareUpdate.TartEmbeddedUpdateForm;
 using CalroVex.Common.General;
@@ -46,7 +46,7 @@ namespace CalroVex.Instruments.Tart.G3
       // The syncher receives factories rather than instances, so it reads the instrument only when
       // it runs, by which time the assignment below has been made.
       HarmonyCodeSyncher harmonyCodeSyncher = new HarmonyCodeSyncher(dotIP, MainApp.App.Prefs, (IFileProvider) new FileProvider(), new TimeoutHelperFactory((ITimeProvider) new TimeProvider()), (Func<IAresG3Instrument>) (() => (IAresG3Instrument) aresG3Instrument), (Func<IAresG3Instrument, IScalarVariableHelper>) (i => (IScalarVariableHelper) new ScalarVariableHelper(((IInstrumentScalars) i).ControlScalars)), (Func<IAresG3Instrument, IFirmwareManagerFactory>) (x => (IFirmwareManagerFactory) new FirmwareManagerFactory(((ITartInstrument) x).SuperTart)), (Func<IAresG3Instrument, IAresCodeSynch, ITartEmbeddedUpdateForm>) ((i, s) => (ITartEmbeddedUpdateForm) new TartEmbeddedUpdateForm((ITartInstrument) i, (ITartInstrNotify) i, s)), (Func<string, string, MessageBoxResult>) ((text, caption) => MessageBox.Show(text, caption)), (Func<string, string, MessageBoxButton, MessageBoxImage, MessageBoxResult>) ((text, caption, button, icon) => MessageBox.Show(text, caption, button, icon)));
-      ITartInstrument ares = new TartUIWrapper((Func<ISuperTartDB, string, IPreferences, TartInstrType, IMainApp, ITartUI, IAresG3Instrument>) ((a, b, c, d, e, f) => (IAresG3Instrument) new AresG3Instrument(a, b, c, d, e, f)), (Func<string, string, TartInstrType, bool, ISuperTartDB>) ((a, b, c, d) => TartDbFactory.CreateTartDb(a, b, c, d)), MainApp.App, dotIP, MainApp.App.Prefs, (MainApp.App as IVariablesApp).VariablesHandler, MainApp.App.IdleScheduler, harmonyCodeSyncher, (Action<IAresCodeSynch>) (x => FirmwareUpdatePrompt.QueryUpdate(x))).Instrument;
+      ITartInstrument ares = new TartUIWrapper((Func<ISuperTartDB, string, IPreferences, TartInstrType, IMainApp, ITartUI, IAresG3Instrument>) ((a, b, c, d, e, f) => (IAresG3Instrument) new AresG3Instrument(a, b, c, d, e, f)), (Func<string, string, TartInstrType, bool, ISuperTartDB>) ((a, b, c, d) => TartDbFactory.CreateTartDb(a, b, c, d)), MainApp.App, dotIP, MainApp.App.Prefs, (MainApp.App as IVariablesApp).VariablesHandler, MainApp.App.IdleScheduler, harmonyCodeSyncher, (Action<IAresCodeSynch>) (x => CalroVex.CommonComponents.TartUI.FirmwareUpdatePrompt.QueryUpdate(x))).Instrument;
       // This assignment fills the variable the syncher's lambda captured; it must stay before any
       // firmware check.
       aresG3Instrument = ares as AresG3Instrument;

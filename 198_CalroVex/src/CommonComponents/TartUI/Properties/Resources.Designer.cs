@@ -47,6 +47,132 @@ internal class Resources {
         }
     }
     
+    internal static string Acq_OFF {
+        get {
+            return ResourceManager.GetString("Acq_OFF", resourceCulture);
+        }
+    }
+    
+    internal static string Acq {
+        get {
+            return ResourceManager.GetString("Acq", resourceCulture);
+        }
+    }
+    
+    internal static string I_O {
+        get {
+            return ResourceManager.GetString("I_O", resourceCulture);
+        }
+    }
+    
+    internal static string ER {
+        get {
+            return ResourceManager.GetString("ER", resourceCulture);
+        }
+    }
+    
+    internal static string UV {
+        get {
+            return ResourceManager.GetString("UV", resourceCulture);
+        }
+    }
+    
+    internal static string Cal {
+        get {
+            return ResourceManager.GetString("Cal", resourceCulture);
+        }
+    }
+    
+    internal static string PerentageSymbol {
+        get {
+            return ResourceManager.GetString("PerentageSymbol", resourceCulture);
+        }
+    }
+    
+    internal static string Processing {
+        get {
+            return ResourceManager.GetString("Processing", resourceCulture);
+        }
+    }
+    
+    internal static string Mot_OFF {
+        get {
+            return ResourceManager.GetString("Mot_OFF", resourceCulture);
+        }
+    }
+    
+    internal static string Mot {
+        get {
+            return ResourceManager.GetString("Mot", resourceCulture);
+        }
+    }
+    
+    internal static string TempOff {
+        get {
+            return ResourceManager.GetString("TempOff", resourceCulture);
+        }
+    }
+    
+    internal static string LN2Fill {
+        get {
+            return ResourceManager.GetString("LN2Fill", resourceCulture);
+        }
+    }
+    
+    internal static string TempLow {
+        get {
+            return ResourceManager.GetString("TempLow", resourceCulture);
+        }
+    }
+    
+    internal static string TempHi {
+        get {
+            return ResourceManager.GetString("TempHi", resourceCulture);
+        }
+    }
+    
+    internal static string OnTemp {
+        get {
+            return ResourceManager.GetString("OnTemp", resourceCulture);
+        }
+    }
+    
+    internal static string Spr {
+        get {
+            return ResourceManager.GetString("Spr", resourceCulture);
+        }
+    }
+    
+    internal static string FRT {
+        get {
+            return ResourceManager.GetString("FRT", resourceCulture);
+        }
+    }
+    
+    internal static string Ares3 {
+        get {
+            return ResourceManager.GetString("Ares3", resourceCulture);
+        }
+    }
+    
+    internal static string Auto {
+        get {
+            return ResourceManager.GetString("Auto", resourceCulture);
+        }
+    }
+    
+    internal static string Xducer {
+        get {
+            return ResourceManager.GetString("Xducer", resourceCulture);
+        }
+    }
+    
+    internal static string TartDBPanel_CalibParams {
+        get {
+            return ResourceManager.GetString("TartDBPanel_CalibParams", resourceCulture);
+        }
+    }
+    
     internal static string ADGainAresRSAForceMode {
         get {
             return ResourceManager.GetString("ADGainAresRSAForceMode", resourceCulture);
@@ -629,6 +755,24 @@ internal class Resources {
     internal static string AresG2System {
         get {
             return ResourceManager.GetString("AresG2System", resourceCulture);
+        }
+    }
+    
+    internal static string AresLoadingClean {
+        get {
+            return ResourceManager.GetString("AresLoadingClean", resourceCulture);
+        }
+    }
+    
+    internal static string AresLoadingLoad {
+        get {
+            return ResourceManager.GetString("AresLoadingLoad", resourceCulture);
+        }
+    }
+    
+    internal static string AresLoadingTrim {
+        get {
+            return ResourceManager.GetString("AresLoadingTrim", resourceCulture);
         }
     }
     
@@ -3203,6 +3347,18 @@ internal class Resources {
     internal static string InstrumentInformationAresG2Template {
         get {
             return ResourceManager.GetString("InstrumentInformationAresG2Template", resourceCulture);
+        }
+    }
+    
+    internal static string InstrumentInformationInvalid {
+        get {
+            return ResourceManager.GetString("InstrumentInformationInvalid", resourceCulture);
+        }
+    }
+    
+    internal static string InstrumentInformationUnknown {
+        get {
+            return ResourceManager.GetString("InstrumentInformationUnknown", resourceCulture);
         }
     }
     
@@ -5906,6 +6062,246 @@ internal class Resources {
     internal static string ToStringListFormat_5 {
         get {
             return ResourceManager.GetString("ToStringListFormat_5", resourceCulture);
+        }
+    }
+    
+    internal static string NormalPositionSpringOffsetCalDoc_Description {
+        get {
+            return ResourceManager.GetString("NormalPositionSpringOffsetCalDoc_Description", resourceCulture);
+        }
+    }
+    
+    internal static string NormalPositionSpringOffsetCalDoc_Header {
+        get {
+            return ResourceManager.GetString("NormalPositionSpringOffsetCalDoc_Header", resourceCulture);
+        }
+    }
+    
+    internal static string NormalPositionSpringOffsetCalDoc_ShortTitle {
+        get {
+            return ResourceManager.GetString("NormalPositionSpringOffsetCalDoc_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string NormalPositionSpringOffsetCalDoc_Title {
+        get {
+            return ResourceManager.GetString("NormalPositionSpringOffsetCalDoc_Title", resourceCulture);
+        }
+    }
+    
+    internal static string EncoderMappingCalDoc_Description {
+        get {
+            return ResourceManager.GetString("EncoderMappingCalDoc_Description", resourceCulture);
+        }
+    }
+    
+    internal static string EncoderMappingCalDoc_Header {
+        get {
+            return ResourceManager.GetString("EncoderMappingCalDoc_Header", resourceCulture);
+        }
+    }
+    
+    internal static string EncoderMappingCalDoc_ShortTitle {
+        get {
+            return ResourceManager.GetString("EncoderMappingCalDoc_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string EncoderMappingCalDoc_Title {
+        get {
+            return ResourceManager.GetString("EncoderMappingCalDoc_Title", resourceCulture);
+        }
+    }
+    
+    internal static string NormalGainBandwidthCalDoc_Description {
+        get {
+            return ResourceManager.GetString("NormalGainBandwidthCalDoc_Description", resourceCulture);
+        }
+    }
+    
+    internal static string NormalGainBandwidthCalDoc_Header {
+        get {
+            return ResourceManager.GetString("NormalGainBandwidthCalDoc_Header", resourceCulture);
+        }
+    }
+    
+    internal static string NormalGainBandwidthCalDoc_ShortTitle {
+        get {
+            return ResourceManager.GetString("NormalGainBandwidthCalDoc_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string NormalGainBandwidthCalDoc_Title {
+        get {
+            return ResourceManager.GetString("NormalGainBandwidthCalDoc_Title", resourceCulture);
+        }
+    }
+    
+    internal static string ResidualMotorTorqueCalDoc_Description {
+        get {
+            return ResourceManager.GetString("ResidualMotorTorqueCalDoc_Description", resourceCulture);
+        }
+    }
+    
+    internal static string ResidualMotorTorqueCalDoc_Header {
+        get {
+            return ResourceManager.GetString("ResidualMotorTorqueCalDoc_Header", resourceCulture);
+        }
+    }
+    
+    internal static string ResidualMotorTorqueCalDoc_ShortTitle {
+        get {
+            return ResourceManager.GetString("ResidualMotorTorqueCalDoc_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string ResidualMotorTorqueCalDoc_Title {
+        get {
+            return ResourceManager.GetString("ResidualMotorTorqueCalDoc_Title", resourceCulture);
+        }
+    }
+    
+    internal static string ShaftMassCompensationCalDoc_Description {
+        get {
+            return ResourceManager.GetString("ShaftMassCompensationCalDoc_Description", resourceCulture);
+        }
+    }
+    
+    internal static string ShaftMassCompensationCalDoc_Header {
+        get {
+            return ResourceManager.GetString("ShaftMassCompensationCalDoc_Header", resourceCulture);
+        }
+    }
+    
+    internal static string ShaftMassCompensationCalDoc_ShortTitle {
+        get {
+            return ResourceManager.GetString("ShaftMassCompensationCalDoc_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string ShaftMassCompensationCalDoc_Title {
+        get {
+            return ResourceManager.GetString("ShaftMassCompensationCalDoc_Title", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueGainBandwidthCalDoc_Description {
+        get {
+            return ResourceManager.GetString("TorqueGainBandwidthCalDoc_Description", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueGainBandwidthCalDoc_Header {
+        get {
+            return ResourceManager.GetString("TorqueGainBandwidthCalDoc_Header", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueGainBandwidthCalDoc_ShortTitle {
+        get {
+            return ResourceManager.GetString("TorqueGainBandwidthCalDoc_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueGainBandwidthCalDoc_Title {
+        get {
+            return ResourceManager.GetString("TorqueGainBandwidthCalDoc_Title", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueTransducerMotorTorqueConstant_Description {
+        get {
+            return ResourceManager.GetString("TorqueTransducerMotorTorqueConstant_Description", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueTransducerMotorTorqueConstant_Header {
+        get {
+            return ResourceManager.GetString("TorqueTransducerMotorTorqueConstant_Header", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueTransducerMotorTorqueConstant_ShortTitle {
+        get {
+            return ResourceManager.GetString("TorqueTransducerMotorTorqueConstant_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string TorqueTransducerMotorTorqueConstant_Title {
+        get {
+            return ResourceManager.GetString("TorqueTransducerMotorTorqueConstant_Title", resourceCulture);
+        }
+    }
+    
+    internal static string OrthogonalNormalPosition_Description {
+        get {
+            return ResourceManager.GetString("OrthogonalNormalPosition_Description", resourceCulture);
+        }
+    }
+    
+    internal static string OrthogonalNormalPosition_Header {
+        get {
+            return ResourceManager.GetString("OrthogonalNormalPosition_Header", resourceCulture);
+        }
+    }
+    
+    internal static string OrthogonalNormalPosition_ShortTitle {
+        get {
+            return ResourceManager.GetString("OrthogonalNormalPosition_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string OrthogonalNormalPosition_Title {
+        get {
+            return ResourceManager.GetString("OrthogonalNormalPosition_Title", resourceCulture);
+        }
+    }
+    
+    internal static string LoopBackTest_Description {
+        get {
+            return ResourceManager.GetString("LoopBackTest_Description", resourceCulture);
+        }
+    }
+    
+    internal static string LoopBackTest_Header {
+        get {
+            return ResourceManager.GetString("LoopBackTest_Header", resourceCulture);
+        }
+    }
+    
+    internal static string LoopBackTest_ShortTitle {
+        get {
+            return ResourceManager.GetString("LoopBackTest_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string LoopBackTest_Title {
+        get {
+            return ResourceManager.GetString("LoopBackTest_Title", resourceCulture);
+        }
+    }
+    
+    internal static string NormalTransducerMotorTorqueConstant_Description {
+        get {
+            return ResourceManager.GetString("NormalTransducerMotorTorqueConstant_Description", resourceCulture);
+        }
+    }
+    
+    internal static string NormalTransducerMotorTorqueConstant_Header {
+        get {
+            return ResourceManager.GetString("NormalTransducerMotorTorqueConstant_Header", resourceCulture);
+        }
+    }
+    
+    internal static string NormalTransducerMotorTorqueConstant_ShortTitle {
+        get {
+            return ResourceManager.GetString("NormalTransducerMotorTorqueConstant_ShortTitle", resourceCulture);
+        }
+    }
+    
+    internal static string NormalTransducerMotorTorqueConstant_Title {
+        get {
+            return ResourceManager.GetString("NormalTransducerMotorTorqueConstant_Title", resourceCulture);
         }
     }
 }

@@ -46,6 +46,14 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
             InitializeWithProcedure();
         }
 
+        /// <summary>
+        /// The same for the ARES-G3 instrument; this view's model takes no instrument.
+        /// </summary>
+        public ConditioningStepRepeat(IResultsDoc doc, ScalarBucket scalars, System.Collections.Generic.List<CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+            : this(doc, scalars, limits)
+        {
+        }
+
         #region Overrides of FrameworkElement
 
         /// <summary>Creates textual representation of this UI - used for creating Procedure summary text fields.</summary>

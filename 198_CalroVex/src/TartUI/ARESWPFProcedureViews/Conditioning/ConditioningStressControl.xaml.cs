@@ -45,6 +45,14 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Conditioning
         }
 
         /// <summary>
+        /// The same for the ARES-G3 instrument; this view's model takes no instrument.
+        /// </summary>
+        public ConditioningStressControl(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+            : this(doc, scalars, limits)
+        {
+        }
+
+        /// <summary>
         /// Returns the base class text unchanged.
         /// </summary>
         public override string ToString()

@@ -35,6 +35,15 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Flow
             // Must follow the ViewModel assignment so XAML bindings attach to the flow view model.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public FlowPeakHoldView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+        {
+            ViewModel = new BaseAresFlowViewModel(doc, scalars, limits, instrument);
+            InitializeComponent();
+        }
         #endregion CONSTRUCTORS
 
         /// <summary>

@@ -37,6 +37,16 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Flow
             ThixotropicLoop = thixotropicLoop;
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public FlowRampLoopView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool thixotropicLoop = false)
+        {
+            ViewModel = new AresFlowRampViewModel(doc, scalars, limits, instrument);
+            ThixotropicLoop = thixotropicLoop;
+            InitializeComponent();
+        }
         #endregion
 
         /// <summary>

@@ -36,6 +36,15 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Flow
             // load.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public FlowSweepView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+        {
+            ViewModel = new AresFlowSweepViewModel(doc, scalars, limits, instrument);
+            InitializeComponent();
+        }
         #endregion CONSTRUCTORS
 
         /// <summary>

@@ -38,6 +38,15 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Flow
 		}
 
 		/// <summary>
+		/// The same for the ARES-G3 instrument.
+		/// </summary>
+		public FlowTemperatureRampView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+		{
+			this.ViewModel = new AresWPFProcedureViewModels.BaseAresFlowViewModel(doc, scalars, limits, instrument);
+			this.InitializeComponent();
+		}
+
+		/// <summary>
 		/// Overrides only to defer to the base class and adds no text of its own.
 		/// </summary>
 		public override string ToString()

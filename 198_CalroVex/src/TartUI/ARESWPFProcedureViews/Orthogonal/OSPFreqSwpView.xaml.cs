@@ -29,6 +29,15 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Orthogonal
 		}
 
 		/// <summary>
+		/// The same for the ARES-G3 instrument.
+		/// </summary>
+		public OSPFreqSwpView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+		{
+			ViewModel = new BaseAresOrthogonalViewModel(doc, scalars, limits, instrument);
+			InitializeComponent();
+		}
+
+		/// <summary>
 		/// No thumbnail override here, so the summary comes from the base view.
 		/// </summary>
 		public override string ToString() => base.ToString();

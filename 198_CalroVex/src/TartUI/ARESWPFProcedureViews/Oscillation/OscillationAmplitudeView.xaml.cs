@@ -33,6 +33,16 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Oscillation
             InitializeComponent();
             
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OscillationAmplitudeView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool supportContinuousOsc = true, bool supportTransientDataCollection = true)
+        {
+            ViewModel = new AresOscillationAmplitudeViewModel(doc, scalars, limits, instrument, supportContinuousOsc, supportTransientDataCollection);
+            InitializeComponent();
+            
+        }
         #endregion
 
         #region Public Methods

@@ -32,6 +32,16 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Oscillation
             InitializeComponent();
 
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OscillationFastRampView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool supportContinuousOsc = true)
+        {
+            ViewModel = new AresOscillationFastRampViewModel(doc, scalars, limits, instrument, supportContinuousOsc);
+            InitializeComponent();
+
+        }
         #endregion
 
         #region Public Methods

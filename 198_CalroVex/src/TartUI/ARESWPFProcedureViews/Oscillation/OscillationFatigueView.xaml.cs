@@ -32,6 +32,17 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Oscillation
 
 
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OscillationFatigueView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool supportContinuousOsc = true, bool supportTransientDataCollection = true)
+        {
+            ViewModel = new BaseAresOscillationViewModel(doc, scalars, limits, instrument, supportContinuousOsc, supportTransientDataCollection);
+            InitializeComponent();
+
+
+        }
         #endregion
 
         #region Public Methods

@@ -36,6 +36,18 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Oscillation
             viewModel.SetTextScalar((string)expander1.Tag);
             viewModel.SetImageTextScalar(qpo.ImageGuidText);
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OscillationMultiwaveView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool supportContinuousOsc = true, bool supportTransientDataCollection = true)
+        {
+            AresOscillationMultiwaveViewModel viewModel = new AresOscillationMultiwaveViewModel(doc, scalars, limits, instrument, supportContinuousOsc, supportTransientDataCollection);
+            ViewModel = viewModel;
+            InitializeComponent();
+            viewModel.SetTextScalar((string)expander1.Tag);
+            viewModel.SetImageTextScalar(qpo.ImageGuidText);
+        }
         #endregion
 
         #region Public Methods

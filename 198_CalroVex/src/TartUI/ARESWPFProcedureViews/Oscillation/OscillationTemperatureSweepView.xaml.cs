@@ -36,6 +36,19 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Oscillation
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// The same for the ARES-G3 instrument.
+		/// </summary>
+		public OscillationTemperatureSweepView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument,
+			bool supportContinuousOsc = true,
+			bool supportTransientDataCollection = true)
+		{
+			ViewModel = new BaseAresOscillationViewModel(doc, scalars, limits, instrument,
+				supportContinuousOsc,
+				supportTransientDataCollection);
+			InitializeComponent();
+		}
+
 		public override string ToString() => base.ToString();
 
 		/// <summary>

@@ -33,6 +33,19 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Oscillation
 				supportTransientDataCollection);
             InitializeComponent();
         }
+
+		/// <summary>
+		/// The same for the ARES-G3 instrument.
+		/// </summary>
+		public OscillationTimeView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument,
+			bool supportContinuousOsc = true,
+			bool supportTransientDataCollection = true)
+		{
+			ViewModel = new BaseAresOscillationViewModel(doc, scalars, limits, instrument,
+				supportContinuousOsc,
+				supportTransientDataCollection);
+            InitializeComponent();
+        }
 		public override string ToString() => base.ToString();
 
 		/// <summary>

@@ -35,6 +35,21 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Other
             viewModel.SetImageTextScalar(qpo.ImageGuidText);
         }
 
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OtherArbitraryWave(CommonComponents.ResultsHandler.IResultsDoc doc, CommonComponents.General.ScalarBucket scalars,
+            List<CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits,
+            CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+        {
+            AresOtherArbitraryWaveViewModel viewModel = new AresOtherArbitraryWaveViewModel(doc, scalars, limits, instrument);
+            ViewModel = viewModel;
+
+            InitializeComponent();
+            viewModel.SetTextScalar((string)expander1.Tag);
+            viewModel.SetImageTextScalar(qpo.ImageGuidText);
+        }
+
         public override string ToString()
         {
             return base.ToString();

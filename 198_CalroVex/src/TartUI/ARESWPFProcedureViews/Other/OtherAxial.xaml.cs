@@ -28,6 +28,18 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Other
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OtherAxial(CommonComponents.ResultsHandler.IResultsDoc doc, CommonComponents.General.ScalarBucket scalars,
+            List<CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits,
+            CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+        {
+            ViewModel = new AresOtherAxialViewModel(doc, scalars, limits, instrument);
+
+            InitializeComponent();
+        }
+
         public override string ToString()
         {
             return base.ToString();

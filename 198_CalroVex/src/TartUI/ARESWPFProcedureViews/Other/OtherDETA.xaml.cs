@@ -45,6 +45,23 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Other
             }
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OtherDETA(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool isDMA = false)
+        {
+            IsDMA = isDMA;
+            if (IsDMA)
+            {
+                ViewModel = new AresOtherDETADMAViewModel(doc, scalars, limits, instrument);
+            }
+            else
+            {
+                ViewModel = new AresOtherDETAViewModel(doc, scalars, limits, instrument);
+            }
+            InitializeComponent();
+        }
         #endregion
 
         #region Properties

@@ -22,6 +22,15 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Other
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public OtherExtensional(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+        {
+            ViewModel = new AresOtherExtensionalViewModel(doc, scalars, limits, instrument);
+            InitializeComponent();
+        }
+
         #endregion
 
         #region Public Methods

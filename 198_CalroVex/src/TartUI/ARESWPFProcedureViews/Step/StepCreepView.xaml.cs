@@ -31,6 +31,16 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Step
             this.InitializeComponent();
         }
 
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public StepCreepView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument, bool isCreepRecovery = false)
+        {
+            this.ViewModel = new BaseAresStepViewModel(doc, scalars, limits, instrument);
+            this.IsCreepRecovery = isCreepRecovery;
+            this.InitializeComponent();
+        }
+
         #region Overrides of Object
 
         public override string ToString()

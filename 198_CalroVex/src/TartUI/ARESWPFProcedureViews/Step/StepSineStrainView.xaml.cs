@@ -27,6 +27,15 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Step
             this.InitializeComponent();
         }
 
+        /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public StepSineStrainView(IResultsDoc doc, ScalarBucket scalars, List<ILimitsPool> limits, CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+        {
+            this.ViewModel = new BaseAresStepViewModel(doc, scalars, limits, instrument);
+            this.InitializeComponent();
+        }
+
         #region Overrides of Object
         public override string ToString()
         {

@@ -28,6 +28,17 @@ namespace CalroVex.TartUI.ARESWPFProcedureViews.Step
         }
 
         /// <summary>
+        /// The same for the ARES-G3 instrument.
+        /// </summary>
+        public StepStressRelaxationView(CommonComponents.ResultsHandler.IResultsDoc doc, CommonComponents.General.ScalarBucket scalars,
+            List<CommonComponents.ResultsHandler.InstrumentGeneral.ILimitsPool> limits,
+            CalroVex.CommonComponents.InstrumentAresG3.ITartInstrument instrument)
+        {
+            ViewModel = new BaseAresStepViewModel(doc, scalars, limits, instrument);
+            InitializeComponent();
+        }
+
+        /// <summary>
         /// Defers to the base text unchanged; kept as an explicit override point.
         /// </summary>
         public override string ToString()

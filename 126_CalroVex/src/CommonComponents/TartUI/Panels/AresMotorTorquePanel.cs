@@ -1,0 +1,19 @@
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.TartUI.G3.Calibration;
+
+namespace CalroVex.CommonComponents.TartUI.G3.Panels
+{
+    /// <summary>
+    /// Calibration panel of the ARES-G3 motor torque, shown in a calibration document tab.
+    /// </summary>
+    public class AresMotorTorquePanel : TartPanel
+    {
+        public const string KeyStr = "AresMotorTorquePanel";
+
+        public AresMotorTorquePanel(ITartInstrument instr, TartCalBaseDoc doc)
+            : base(KeyStr, instr.SuperTart, instr.TartUI, doc)
+        {
+            Name = KeyStr;
+        }
+    }
+}
