@@ -568,8 +568,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Frequency_Sweep = 523,
         AnalysisCurvesMercury = 524,
         PeakValley = 525,
-        TestData = 526,
-        CalibrationData = 527,
+        // The G3 instrument writes its oscillation and flow-strain tests' zones (filter, AD gain,
+        // inertia, encoder calibrations among them) under these two data modes.
+        TestData = TestOscillation,
+        CalibrationData = TestFlowStrain,
         SteadyShear = Flow,
         // Names the G3 TartUI calibration tabs give the zones they read and build (issue 31): the
         // ARES calibration zones, and the user phase calibration zones the spline phase tab builds.

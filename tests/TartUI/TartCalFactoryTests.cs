@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.TartUI.G3;
+using Xunit;
+
+namespace CalroVex.Tests.TartUI
+{
+    public class TartCalFactoryTests
+    {
+        // Answers each property or method by name from a table (a function is called for its value).
+        class Answers : RealProxy, IRemotingTypeInfo
+        {
+            readonly Dictionary<string, object> values;
+            Answers(Type type, Dictionary<string, object> values) : base(type) { this.values = values; }
+            public static T Of<T>(Dictionary<string, object> values) => (T)new Answers(typeof(T), values).GetTransparentProxy();
+            public string TypeName { get; set; }
+            public bool CanCastTo(Type type, object o) => true;
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                string name = call.MethodName.StartsWith("get_") ? call.MethodName.Substring(4) : call.MethodName;
+                values.TryGetValue(name, out object value);
+                return new ReturnMessage(value is Func<object> f ? f() : value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        static IResultsFile FileOf(params OscillationRampType[] ramps)
+        {
+            // The G3 instrument writes its oscillation tests' zones, the calibrations among them, as TestOscillation.
+            var zones = ramps.Select(r => Answers.Of<IResultsZone>(new Dictionary<string, object>
+                { ["ProcedureType"] = ProcedureType.TestOscillation, ["RampType"] = (int)r })).ToList();
+            return Answers.Of<IResultsFile>(new Dictionary<string, object>
+                { ["GetEnumerator"] = (Func<object>)(() => zones.GetEnumerator()) });
+        }
+
+        [Fact]
+        public void FilterCalibrationIsRecalculatedOnlyFromExactlyThreeFilterZonesOfAnOnlineMaster()
+        {
+            var master = new Dictionary<string, object> { ["CanUserCalibrate"] = true, ["IsOnline"] = true, ["IsMaster"] = true };
+            var instrument = Answers.Of<ITartInstrument>(master);
+            var f = OscillationRampType.FilterCal;
+
+            Assert.True(TartCalFactory.CanDoFilterCalCalc(instrument, FileOf(f, f, OscillationRampType.Frequency, f)));
+            Assert.False(TartCalFactory.CanDoFilterCalCalc(instrument, FileOf(f, f)));
+            Assert.False(TartCalFactory.CanDoFilterCalCalc(instrument, FileOf(f, f, f, f)));
+            master["IsMaster"] = false;
+            Assert.False(TartCalFactory.CanDoFilterCalCalc(instrument, FileOf(f, f, f)));
+        }
+    }
+}
