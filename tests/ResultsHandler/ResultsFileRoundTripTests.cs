@@ -1,0 +1,40 @@
+using System.IO;
+using System.Text;
+using CalroVex.Common.General.EAVDataFormat;
+using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using Xunit;
+
+namespace CalroVex.Tests.ResultsHandler
+{
+    public class ResultsFileRoundTripTests
+    {
+        [Fact]
+        public void ResultsFileWrittenInTheLegacyFormatReadsBackWithItsZoneScalars()
+        {
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            file.Name = "run1";
+            var zone = file.AddZone(ProcedureType.TestOscillation);
+            zone.RampType = (int)OscillationRampType.Frequency;
+            ((SuperValue)zone.ScalarPool[ScalarIds.Temperature]).SetValue(25.0);
+
+            var stream = new MemoryStream();
+            using (var binary = new BinaryWriter(stream, Encoding.UTF8, true))
+            using (var writer = new LegacyTriFileFormatWriter(binary, true))
+                file.Write(writer, null);
+
+            stream.Position = 0;
+            var back = new ResultsFile();
+            Assert.True(((ILegacyFormatReadable)back).Read(new BinaryReader(stream), new FastSerializationLog(), null));
+            Assert.Equal("run1", back.Name);
+            Assert.Equal(1, back.Count);
+            Assert.Equal(ProcedureType.TestOscillation, back[0].ProcedureType);
+            Assert.Equal((int)OscillationRampType.Frequency, back[0].RampType);
+            Assert.Equal(25.0, ((SuperValue)back[0].ScalarPool[ScalarIds.Temperature]).GetDouble());
+        }
+    }
+}
