@@ -48,9 +48,9 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		FrnTri = LegacyFormat,
 		HlbFormatOnly = LegacyFormat,
 		V1Format = LegacyFormat,
-		TAIFormat2 = LegacyFormat,
 		// ... the entity/attribute/value format ...
 		Current = Csv,
+		TAIFormat2 = Csv,
 		NewFormat = Csv,
 		TriV2Msgpack = Csv,
 		Fressian = Csv,
