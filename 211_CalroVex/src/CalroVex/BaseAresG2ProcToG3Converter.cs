@@ -161,9 +161,8 @@ namespace CalroVex
 								if (RunConverter(converter, proc))
 								{
 									// The saved name gets the _G3 suffix, for example
-									// Dest/Flow.tprc becomes Dest/Flow_G3.tprc. The pair recorded
-									// below keeps the name without the suffix, so verification
-									// loads that path.
+									// Dest/Flow.tprc becomes Dest/Flow_G3.tprc, the name the pair
+									// recorded below gives verification.
 									proc.FileName = ToG3Filename(destFiles[pos]);
 									ConverterLog.LogDebug(string.Format(Strings.WritingG3ProcedureFile, proc.FileName, CultureInfo.InvariantCulture));
 
@@ -188,7 +187,7 @@ namespace CalroVex
 						}
 						// Every input is recorded, even when it was skipped or failed, so
 						// verification also visits files for which nothing was written.
-						origAndConvertedFileNames.Add((fi.FullName, destFiles[pos]));
+						origAndConvertedFileNames.Add((fi.FullName, ToG3Filename(destFiles[pos])));
 						pos++;
 
 					}
