@@ -1,6 +1,7 @@
 // Starts one of the programs that stand in CalroVex.dll: the first argument names the class that
 // holds the program's Main (e.g. ZalsaNex.Program); the other arguments go on to it. A program that
 // reads Environment.GetCommandLineArgs is named by CALROVEX_PROGRAM instead, so every argument is its own.
+// A device stand-in (stubs/, in CalroVex.Stubs.dll) is started the same way, by its class name.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -21,7 +22,7 @@ internal static class Start
             name = args[0];
             args = args.Skip(1).ToArray();
         }
-        Type program = Assembly.Load("CalroVex").GetType(name, false);
+        Type program = Assembly.Load("CalroVex").GetType(name, false) ?? Assembly.Load("CalroVex.Stubs").GetType(name, false);
         MethodInfo main = program?.GetMethod("Main", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
         if (main == null)
         {
