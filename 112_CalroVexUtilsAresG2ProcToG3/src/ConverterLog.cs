@@ -75,6 +75,8 @@ namespace CalroVex.Utils.AresG2ProcToG3 {
             _logStream?.Dispose();
             _fileStream?.Close();
             _fileStream?.Dispose();
+            _logStream = null;
+            _fileStream = null;
         }
 
         public static void LogHeader(string text) {

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using CalroVex.Utils.AresG2ProcToG3;
 
@@ -5,12 +6,19 @@ namespace AresG2ProcToG3
 {
     internal class Program
     {
+        // The converter app's registry value and default for the master G3 procedures folder.
+        const string ConversionRootPath = "%PROGRAMDATA%/CalroVex/TRIOS/Ares-G3/AresConversionResults";
+
+        static string MasterG3Path => RegUtils.GetRegString("ConversionRootPath", Environment.ExpandEnvironmentVariables(ConversionRootPath));
+
         private static void Main(string[] args)
         {
-            IAresG2ProcToG3Converter converter = null;
+            ConverterLog.FileLogPath = "Log.txt";
+            BaseAresG2ProcToG3Converter converter = null;
             if (args.Count() == 0)
             {
                 converter = new DefaultAresG2ProcToG3Converter();
+                converter.MasterG3Path = MasterG3Path;
                 converter.Convert(null, null, true);
             }
             else if (args.Count() > 1)
@@ -50,6 +58,7 @@ namespace AresG2ProcToG3
                         source = args[1];
                         destination = args[2];
                     }
+                    converter.MasterG3Path = MasterG3Path;
                     converter.Convert(source, destination, true);
                 }
                 else
@@ -61,6 +70,7 @@ namespace AresG2ProcToG3
             {
                 WriteErorrMessage();
             }
+            ConverterLog.Close();
         }
 
         private static void WriteErorrMessage()

@@ -162,13 +162,14 @@ namespace CalroVex
 								{
 									// The saved name gets the _G3 suffix, for example
 									// Dest/Flow.tprc becomes Dest/Flow_G3.tprc, the name the pair
-									// recorded below gives verification.
+									// recorded once it is saved gives verification.
 									proc.FileName = ToG3Filename(destFiles[pos]);
 									ConverterLog.LogDebug(string.Format(Strings.WritingG3ProcedureFile, proc.FileName, CultureInfo.InvariantCulture));
 
 									if (proc.Save(null))
 									{
 										ConverterLog.LogInfo(Strings.FileConvertedSuccessful + " - " + proc.FileName);
+										origAndConvertedFileNames.Add((fi.FullName, proc.FileName));
 									}
 								}
 								else
@@ -185,9 +186,6 @@ namespace CalroVex
 							ConverterLog.LogError(string.Format(Strings.ProcedureFileNotFound, fi.FullName, CultureInfo.InvariantCulture));
 
 						}
-						// Every input is recorded, even when it was skipped or failed, so
-						// verification also visits files for which nothing was written.
-						origAndConvertedFileNames.Add((fi.FullName, ToG3Filename(destFiles[pos])));
 						pos++;
 
 					}
@@ -628,7 +626,10 @@ namespace CalroVex
 					if (!string.IsNullOrEmpty(sourceFolder) && !string.IsNullOrWhiteSpace(sourceFolder))
 					{
 						DirectoryInfo g2Folder = new DirectoryInfo(sourceFolder);
-						g2FilesToConvert.AddRange(g2Folder.GetFiles().Where(x => x.Extension == Strings.ProcedureFileExtenstion).ToList());
+						if (!g2Folder.Exists)
+							ConverterLog.LogError(string.Format(Strings.ProcedureFileNotFound, g2Folder.FullName, CultureInfo.InvariantCulture));
+						else
+							g2FilesToConvert.AddRange(g2Folder.GetFiles().Where(x => x.Extension == Strings.ProcedureFileExtenstion).ToList());
 					}
 					return g2FilesToConvert;
 				}
