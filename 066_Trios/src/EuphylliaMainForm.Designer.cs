@@ -766,7 +766,197 @@ namespace Trios
 			this.button133 = new Divelements.SandRibbon.Button();
 			this.stripLayout6 = new Divelements.SandRibbon.StripLayout();
 			this.menuItem88 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup contextEdit = new Divelements.SandRibbon.Popup();
 			this.SuspendLayout();
+			// 
+			// contextEdit
+			// 
+			contextEdit.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItemAddToQuickAccessToolbar,
+			this.menuItemRemoveFromQuickAccessToolbar,
+			this.menuItemShowQuickAccessToolbarAboveRibbon,
+			this.menuItemShowQuickAccessToolbarBelowRibbon,
+			this.menuItemMinimizeRibbon,
+			this.menuItemAddScriptButton,
+			this.menuItemEditScriptButtonToolbar,
+			this.menuItemDeleteScriptButtonToolbar});
+			contextEdit.BeforePopup += new System.EventHandler<Divelements.SandRibbon.BeforePopupEventArgs>(this.contextEdit_BeforePopup);
+			// 
+			// dockManager1
+			// 
+			this.dockManager1.WindowActivated += new ActiproSoftware.UIStudio.Dock.TabbedMdiWindowEventHandler(this.DockManager1WindowActivated);
+			this.dockManager1.WindowFocused += new ActiproSoftware.UIStudio.Dock.TabbedMdiWindowEventHandler(this.OnWindowFocused);
+			this.dockManager1.WindowClosing += new ActiproSoftware.UIStudio.Dock.TabbedMdiWindowClosingEventHandler(this.DockManager1WindowClosing);
+			this.dockManager1.WindowClosed += new ActiproSoftware.UIStudio.Dock.TabbedMdiWindowEventHandler(this.OnDockWindowClosed);
+			this.dockManager1.SelectedDocumentChanged += new ActiproSoftware.UIStudio.Dock.TabbedMdiWindowEventHandler(this.OnSelectedDocumentChanged);
+			// 
+			// ribbonManager1
+			// 
+			this.ribbonManager1.LivePreview += new System.EventHandler<Divelements.SandRibbon.LivePreviewEventArgs>(this.RibbonManager1LivePreview);
+			// 
+			// ribbon1
+			// 
+			this.ribbon1.ApplicationMenu = this.applicationMenu1;
+			this.ribbon1.ContextPopup = contextEdit;
+			this.ribbon1.Manager = this.ribbonManager1;
+			this.ribbon1.ToolBar = this.quickAccessToolBar1;
+			this.ribbon1.SelectedTabChanged += new System.EventHandler(this.Ribbon1SelectedTabChanged);
+			this.ribbon1.VisibleChanged += new System.EventHandler(this.Ribbon1VisibleChanged);
+			// 
+			// applicationMenu1
+			// 
+			this.applicationMenu1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.mnuFileNew,
+			this.mnuFileOpen,
+			this.mnuFileImportText,
+			this.mnuFileSave,
+			this.mnuFileSaveAs,
+			this.mnuFileSaveAll,
+			this.mnuFileCloseDoc});
+			this.applicationMenu1.BeforePopup += new System.EventHandler<Divelements.SandRibbon.BeforePopupEventArgs>(this.ApplicationMenuBeforePopup);
+			this.applicationMenu1.OptionsButtonActivate += new System.EventHandler(this.JellyShowOptions);
+			this.applicationMenu1.ExitButtonActivate += new System.EventHandler(this.JellyExit);
+			this.applicationMenu1.LoadDocument += new System.EventHandler<Divelements.SandRibbon.DocumentInformationEventArgs>(this.JellyBeanMenuLoadDocument);
+			// 
+			// quickAccessToolBar1
+			// 
+			this.quickAccessToolBar1.ConfigureCustomizePopup += new System.EventHandler<Divelements.SandRibbon.CustomizePopupEventArgs>(this.quickAccessToolBar1_ConfigureCustomizePopup);
+			// 
+			// cmbFontFamily
+			// 
+			this.cmbFontFamily.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.cmbFontFamily.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.cmbFontFamily.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// cmbFontSize
+			// 
+			this.cmbFontSize.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.cmbFontSize.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.cmbFontSize.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// comboBox9
+			// 
+			this.comboBox9.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBox9.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBox9.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// comboBox10
+			// 
+			this.comboBox10.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBox10.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBox10.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// colorPicker5
+			// 
+			this.colorPicker5.ColorPicked += new System.EventHandler<Divelements.SandRibbon.ColorPickedEventArgs>(this.PickerColorPicked);
+			// 
+			// colorPicker8
+			// 
+			this.colorPicker8.ColorPicked += new System.EventHandler<Divelements.SandRibbon.ColorPickedEventArgs>(this.PickerColorPicked);
+			// 
+			// comboBox1
+			// 
+			this.comboBox1.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBox1.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBox1.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// comboBox3
+			// 
+			this.comboBox3.SelectedItemChanged += new System.EventHandler(this.comboBox3_SelectedItemChanged);
+			this.comboBox3.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBox3.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// comboBox2
+			// 
+			this.comboBox2.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBox2.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBox2.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// checkBox27
+			// 
+			this.checkBox27.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox28
+			// 
+			this.checkBox28.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox29
+			// 
+			this.checkBox29.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox1
+			// 
+			this.checkBox1.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox2
+			// 
+			this.checkBox2.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox3
+			// 
+			this.checkBox3.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox4
+			// 
+			this.checkBox4.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox5
+			// 
+			this.checkBox5.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox6
+			// 
+			this.checkBox6.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox9
+			// 
+			this.checkBox9.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox12
+			// 
+			this.checkBox12.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// checkBox13
+			// 
+			this.checkBox13.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// comboBoxFontSize
+			// 
+			this.comboBoxFontSize.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBoxFontSize.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBoxFontSize.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// checkBox7
+			// 
+			this.checkBox7.CheckedChanged += new System.EventHandler(this.RibbonCheckboxClick);
+			// 
+			// comboBoxKineticsPlots
+			// 
+			this.comboBoxKineticsPlots.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBoxKineticsPlots.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBoxKineticsPlots.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// comboBox4
+			// 
+			this.comboBox4.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBox4.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBox4.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// comboBox5
+			// 
+			this.comboBox5.SelectedItemChanged += new System.EventHandler(this.ComboboxSelectedItemChanged);
+			this.comboBox5.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
+			this.comboBox5.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
+			// 
+			// menuItemMinimizeRibbon
+			// 
+			this.menuItemMinimizeRibbon.Activate += new System.EventHandler(this.menuItemMinimizeRibbon_Activate);
+			// 
+			// m_beginInvokeTimer
+			// 
+			this.m_beginInvokeTimer.Enabled = true;
+			this.m_beginInvokeTimer.Interval = 10;
+			this.m_beginInvokeTimer.Tick += new System.EventHandler(this.m_beginInvokeTimer_Tick);
 			this.clientPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.dockManager1.HostContainerControl = this.clientPanel1;
 			this.ribbon1.Tabs.Add(this.ribbonTabHome);
@@ -791,6 +981,16 @@ namespace Trios
 			this.Controls.Add(this.clientPanel1);
 			this.Controls.Add(this.statBar1);
 			this.Controls.Add(this.ribbon1);
+			// 
+			// EuphylliaMainForm
+			// 
+			this.AllowDrop = true;
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.onClosing);
+			this.Closed += new System.EventHandler(this.onClosed);
+			this.Load += new System.EventHandler(this.EuphylliaMainFormLoad);
+			this.DragDrop += new System.Windows.Forms.DragEventHandler(this.EuphylliaMainFormDragDrop);
+			this.DragEnter += new System.Windows.Forms.DragEventHandler(this.EuphylliaMainFormDragEnter);
+			this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.EuphylliaMainFormHelpRequested);
 			this.ResumeLayout(false);
 		}
 	}

@@ -59,6 +59,9 @@ namespace Divelements.SandRibbon
             set { _chunkAreaSize = value; Height = DesiredHeight; PerformLayout(); }
         }
 
+        /// <summary>The popup a right click on the ribbon or its tabs opens, or null.</summary>
+        public Popup ContextPopup { get; set; }
+
         public QuickAccessToolBar ToolBar
         {
             get { return _toolBar; }
@@ -312,6 +315,8 @@ namespace Divelements.SandRibbon
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
+            if (e.Button == MouseButtons.Right)
+                ShowContextPopup(this, e.Location);
             if (e.Button != MouseButtons.Left)
                 return;
             RibbonTab tab = HeaderAt(e.Location);
@@ -322,6 +327,16 @@ namespace Divelements.SandRibbon
                 return;
             }
             _mouse.Click(e.Location);
+        }
+
+        /// <summary>Opens the context popup at the point of the host (the ribbon or one of its tabs).</summary>
+        internal void ShowContextPopup(Control host, Point p)
+        {
+            if (ContextPopup == null)
+                return;
+            ContextPopup.HostControl = host;
+            ContextPopup.Bounds = new Rectangle(p, Size.Empty);
+            PopupWindow.Show(ContextPopup, ContextPopup.Items, ContextPopup);
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
@@ -520,6 +535,8 @@ namespace Divelements.SandRibbon
             base.OnMouseUp(e);
             if (e.Button == MouseButtons.Left)
                 _mouse.Click(e.Location);
+            else if (e.Button == MouseButtons.Right)
+                (Parent as Ribbon)?.ShowContextPopup(this, e.Location);
         }
 
         protected override void Dispose(bool disposing)

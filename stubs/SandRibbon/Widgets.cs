@@ -320,6 +320,10 @@ namespace Divelements.SandRibbon
 
         public event EventHandler BeforeDropDown;
 
+        /// <summary>Raised when the user edits the box's text; this stand-in's box is a list only,
+        /// so it is never raised here.</summary>
+        public event EventHandler ValueEdited;
+
         public void InvalidateDrawing()
         {
             Changed();
