@@ -751,63 +751,63 @@ namespace Trios
 			this.button129 = new Divelements.SandRibbon.Button();
 			this.m_beginInvokeTimer = new System.Windows.Forms.Timer();
 			Divelements.SandRibbon.Popup contextEdit = new Divelements.SandRibbon.Popup();
-			Divelements.SandRibbon.Popup popupLocal1 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal1 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal2 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal2 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal3 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal1 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal3 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal4 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal2 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal4 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal5 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal3 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal5 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal6 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal4 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal6 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal7 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal5 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal7 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal8 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal6 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal8 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal9 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal7 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal9 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal10 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal8 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal10 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal11 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal9 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal11 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal12 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal10 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal12 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal13 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Popup popupLocal11 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal13 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal12 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal14 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal13 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal15 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal14 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal16 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal17 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal18 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal19 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal14 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal20 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal21 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal22 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal15 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal23 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal24 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal25 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal26 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal15 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal27 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal28 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal29 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal16 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal30 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal31 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal16 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal32 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal33 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal34 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.MenuItem menuItemLocal35 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal17 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.MenuItem menuItemLocal35 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal36 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal37 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal38 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.MenuItem menuItemLocal39 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal18 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.MenuItem menuItemLocal39 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal40 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal41 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal42 = new Divelements.SandRibbon.MenuItem();
@@ -817,36 +817,40 @@ namespace Trios
 			Divelements.SandRibbon.MenuItem menuItemLocal45 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal20 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal46 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal21 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal47 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal48 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal21 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal49 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal22 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal50 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal51 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal52 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal23 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal53 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal54 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal23 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal55 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal56 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal57 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal24 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal58 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal59 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal24 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal60 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal61 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal62 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal25 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal63 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal64 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal25 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal65 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal66 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal67 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal26 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal68 = new Divelements.SandRibbon.MenuItem();
-			Divelements.SandRibbon.Popup popupLocal27 = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal69 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.MenuItem menuItemLocal70 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal27 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.MenuItem menuItemLocal71 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Popup popupLocal28 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.MenuItem menuItemLocal72 = new Divelements.SandRibbon.MenuItem();
 			this.SuspendLayout();
 			// 
 			// dockManager1
@@ -2846,42 +2850,75 @@ namespace Trios
 			this.ribbonChunk34.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button147,
 			this.buttonGroup31});
-			this.ribbonChunk34.Tag = "SpreadsheetPresentationChunk";
-			this.ribbonChunk34.Text = "Presentation";
+			this.ribbonChunk34.Tag = "SpreadsheetHideChunk";
+			this.ribbonChunk34.Text = "Hide";
 			// 
 			// button147
 			// 
-			this.button147.Tag = "SpreadsheetLoadPresentation";
-			this.button147.Text = "Load Presentation";
+			this.button147.Tag = "SpreadsheetHideSelected";
+			this.button147.Text = "Hide Selected";
 			this.button147.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// buttonGroup31
 			// 
 			this.buttonGroup31.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button148,
-			this.button149,
-			this.button50});
+			this.button149});
 			this.buttonGroup31.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button148
 			// 
-			this.button148.Tag = "SpreadsheetPresentationTemplateMRU1";
-			this.button148.Text = "Presentation Template MRU 1";
+			this.button148.Tag = "SpreadsheetUnhideAll";
+			this.button148.Text = "Unhide All";
 			this.button148.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button149
 			// 
-			this.button149.Tag = "SpreadsheetPresentationTemplateMRU2";
-			this.button149.Text = "Presentation Template MRU 2";
+			this.button149.Tag = "SpreadsheetUnhideSelected";
+			this.button149.Text = "Unhide Selected";
 			this.button149.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// ribbonChunk36
+			// 
+			this.ribbonChunk36.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button50,
+			this.buttonGroup32});
+			this.ribbonChunk36.Tag = "SpreadsheetPresentationChunk";
+			this.ribbonChunk36.Text = "Presentation";
 			// 
 			// button50
 			// 
-			this.button50.Tag = "SpreadsheetPresentationTemplateMRU3";
-			this.button50.Text = "Presentation Template MRU 3";
-			this.button50.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button50.PopupWidget = this.popup13;
+			this.button50.Tag = "SpreadsheetLoadPresentation";
+			this.button50.Text = "Load Presentation";
 			this.button50.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup32
+			// 
+			this.buttonGroup32.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button58,
+			this.button137,
+			this.button150});
+			this.buttonGroup32.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button58
+			// 
+			this.button58.Tag = "SpreadsheetPresentationTemplateMRU1";
+			this.button58.Text = "Presentation Template MRU 1";
+			this.button58.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button137
+			// 
+			this.button137.Tag = "SpreadsheetPresentationTemplateMRU2";
+			this.button137.Text = "Presentation Template MRU 2";
+			this.button137.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button150
+			// 
+			this.button150.Tag = "SpreadsheetPresentationTemplateMRU3";
+			this.button150.Text = "Presentation Template MRU 3";
+			this.button150.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button150.PopupWidget = this.popup13;
+			this.button150.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// popup13
 			// 
@@ -2894,86 +2931,86 @@ namespace Trios
 			this.menuItem1.Text = "Presentation Template MRU 4";
 			this.menuItem1.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// ribbonChunk36
-			// 
-			this.ribbonChunk36.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button58,
-			this.buttonGroup32});
-			this.ribbonChunk36.Text = "Presentation";
-			// 
-			// button58
-			// 
-			this.button58.Tag = "SpreadsheetResetToFactoryDefaultPresentation";
-			this.button58.Text = "Reset To Factory Default Presentation";
-			this.button58.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// buttonGroup32
-			// 
-			this.buttonGroup32.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button137,
-			this.button150,
-			this.button67});
-			this.buttonGroup32.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
-			// button137
-			// 
-			this.button137.Tag = "SpreadsheetResetToUserDefaultPresentation";
-			this.button137.Text = "Reset To User Default Presentation";
-			this.button137.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// button150
-			// 
-			this.button150.Tag = "SpreadsheetSaveAsPresentation";
-			this.button150.Text = "Save As Presentation";
-			this.button150.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// button67
-			// 
-			this.button67.Tag = "SpreadsheetSetAsDefaultPresentation";
-			this.button67.Text = "Set As Default Presentation";
-			this.button67.Activate += new System.EventHandler(this.RibbonClick);
-			// 
 			// ribbonChunk35
 			// 
 			this.ribbonChunk35.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button98,
+			this.button67,
 			this.buttonGroup36});
-			this.ribbonChunk35.Tag = "SpreadsheetVariablesChunk";
-			this.ribbonChunk35.Text = "Variables";
+			this.ribbonChunk35.Text = "Presentation";
 			// 
-			// button98
+			// button67
 			// 
-			this.button98.Tag = "SpreadsheetLoadVariables";
-			this.button98.Text = "Load Variables";
-			this.button98.Activate += new System.EventHandler(this.RibbonClick);
+			this.button67.Tag = "SpreadsheetResetToFactoryDefaultPresentation";
+			this.button67.Text = "Reset To Factory Default Presentation";
+			this.button67.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// buttonGroup36
 			// 
 			this.buttonGroup36.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button98,
 			this.button151,
-			this.button158,
-			this.button69});
+			this.button158});
 			this.buttonGroup36.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button98
+			// 
+			this.button98.Tag = "SpreadsheetResetToUserDefaultPresentation";
+			this.button98.Text = "Reset To User Default Presentation";
+			this.button98.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button151
 			// 
-			this.button151.Tag = "SpreadsheetSaveAsVariables";
-			this.button151.Text = "Save As Variables";
+			this.button151.Tag = "SpreadsheetSaveAsPresentation";
+			this.button151.Text = "Save As Presentation";
 			this.button151.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button158
 			// 
-			this.button158.Tag = "SpreadsheetSetAsDefaultVariables";
-			this.button158.Text = "Set As Default Variables";
+			this.button158.Tag = "SpreadsheetSetAsDefaultPresentation";
+			this.button158.Text = "Set As Default Presentation";
 			this.button158.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// ribbonChunk37
+			// 
+			this.ribbonChunk37.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button69,
+			this.buttonGroup18});
+			this.ribbonChunk37.Tag = "SpreadsheetVariablesChunk";
+			this.ribbonChunk37.Text = "Variables";
 			// 
 			// button69
 			// 
-			this.button69.Tag = "SpreadsheetVariablesTemplateMRU1";
-			this.button69.Text = "Variables Template MRU 1";
-			this.button69.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button69.PopupWidget = this.popup49;
+			this.button69.Tag = "SpreadsheetLoadVariables";
+			this.button69.Text = "Load Variables";
 			this.button69.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup18
+			// 
+			this.buttonGroup18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button14,
+			this.button24,
+			this.button52});
+			this.buttonGroup18.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button14
+			// 
+			this.button14.Tag = "SpreadsheetSaveAsVariables";
+			this.button14.Text = "Save As Variables";
+			this.button14.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button24
+			// 
+			this.button24.Tag = "SpreadsheetSetAsDefaultVariables";
+			this.button24.Text = "Set As Default Variables";
+			this.button24.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button52
+			// 
+			this.button52.Tag = "SpreadsheetVariablesTemplateMRU1";
+			this.button52.Text = "Variables Template MRU 1";
+			this.button52.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button52.PopupWidget = this.popup49;
+			this.button52.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// popup49
 			// 
@@ -3014,11 +3051,6 @@ namespace Trios
 			this.menuItem5.Text = "Variable Load Drop Down Ribbon Button";
 			this.menuItem5.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// ribbonChunk37
-			// 
-			this.ribbonChunk37.Tag = "SpreadsheetHideChunk";
-			this.ribbonChunk37.Text = "Hide";
-			// 
 			// ribbonTabAnalysis
 			// 
 			this.ribbonTabAnalysis.Chunks.AddRange(new Divelements.SandRibbon.WidgetBase[] {
@@ -3035,8 +3067,8 @@ namespace Trios
 			this.apexRibbonChunk.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.apexGraph,
 			this.comboBox3,
-			this.button14,
-			this.buttonGroup18});
+			this.button53,
+			this.buttonGroup24});
 			this.apexRibbonChunk.Text = "Analysis";
 			// 
 			// apexGraph
@@ -3053,69 +3085,69 @@ namespace Trios
 			this.comboBox3.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
 			this.comboBox3.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
 			// 
-			// button14
-			// 
-			this.button14.Tag = "AnalysisAnalyze";
-			this.button14.Text = "Analyze";
-			this.button14.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// buttonGroup18
-			// 
-			this.buttonGroup18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button24,
-			this.button52,
-			this.button53});
-			this.buttonGroup18.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
-			// button24
-			// 
-			this.button24.Tag = "AnalysisAnalyzeRepeatLast";
-			this.button24.Text = "Analyze Repeat Last";
-			this.button24.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// button52
-			// 
-			this.button52.Tag = "AnalysisDelete";
-			this.button52.Text = "Delete";
-			this.button52.Activate += new System.EventHandler(this.RibbonClick);
-			// 
 			// button53
 			// 
-			this.button53.Tag = "AnalysisDeleteAll";
-			this.button53.Text = "Delete All";
+			this.button53.Tag = "AnalysisAnalyze";
+			this.button53.Text = "Analyze";
 			this.button53.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// ribbonChunk3
-			// 
-			this.ribbonChunk3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button152,
-			this.buttonGroup24});
-			this.ribbonChunk3.Text = "Analysis";
-			// 
-			// button152
-			// 
-			this.button152.Tag = "AnalysisEdit";
-			this.button152.Text = "Edit";
-			this.button152.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// buttonGroup24
 			// 
 			this.buttonGroup24.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button152,
 			this.button153,
 			this.button159});
 			this.buttonGroup24.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
+			// button152
+			// 
+			this.button152.Tag = "AnalysisAnalyzeRepeatLast";
+			this.button152.Text = "Analyze Repeat Last";
+			this.button152.Activate += new System.EventHandler(this.RibbonClick);
+			// 
 			// button153
 			// 
-			this.button153.Tag = "AnalysisHideAll";
-			this.button153.Text = "Hide All";
+			this.button153.Tag = "AnalysisDelete";
+			this.button153.Text = "Delete";
 			this.button153.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button159
 			// 
-			this.button159.Tag = "AnalysisStart";
-			this.button159.Text = "Start";
+			this.button159.Tag = "AnalysisDeleteAll";
+			this.button159.Text = "Delete All";
 			this.button159.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// ribbonChunk3
+			// 
+			this.ribbonChunk3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button160,
+			this.buttonGroup38});
+			this.ribbonChunk3.Text = "Analysis";
+			// 
+			// button160
+			// 
+			this.button160.Tag = "AnalysisEdit";
+			this.button160.Text = "Edit";
+			this.button160.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup38
+			// 
+			this.buttonGroup38.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button161,
+			this.button162});
+			this.buttonGroup38.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button161
+			// 
+			this.button161.Tag = "AnalysisHideAll";
+			this.button161.Text = "Hide All";
+			this.button161.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button162
+			// 
+			this.button162.Tag = "AnalysisStart";
+			this.button162.Text = "Start";
+			this.button162.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonTabAnalysisTools
 			// 
@@ -3138,43 +3170,43 @@ namespace Trios
 			// ribbonChunk41
 			// 
 			this.ribbonChunk41.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button160,
-			this.buttonGroup38});
+			this.button163,
+			this.buttonGroup42});
 			this.ribbonChunk41.Text = "Transformations";
-			// 
-			// button160
-			// 
-			this.button160.Tag = "AnalysisAllTransformations";
-			this.button160.Text = "All Transformations";
-			this.button160.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// buttonGroup38
-			// 
-			this.buttonGroup38.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button161,
-			this.button162,
-			this.button163});
-			this.buttonGroup38.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
-			// button161
-			// 
-			this.button161.Tag = "AnalysisAutoDSCBaselines";
-			this.button161.Text = "Auto DSC Baselines";
-			this.button161.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// button162
-			// 
-			this.button162.Tag = "AnalysisAutoShiftRotate";
-			this.button162.Text = "Auto Shift Rotate";
-			this.button162.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button163
 			// 
-			this.button163.Tag = "AnalysisBaselineSubtraction";
-			this.button163.Text = "Baseline Subtraction";
-			this.button163.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button163.PopupWidget = this.popup54;
+			this.button163.Tag = "AnalysisAllTransformations";
+			this.button163.Text = "All Transformations";
 			this.button163.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup42
+			// 
+			this.buttonGroup42.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button164,
+			this.button165,
+			this.button166});
+			this.buttonGroup42.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button164
+			// 
+			this.button164.Tag = "AnalysisAutoDSCBaselines";
+			this.button164.Text = "Auto DSC Baselines";
+			this.button164.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button165
+			// 
+			this.button165.Tag = "AnalysisAutoShiftRotate";
+			this.button165.Text = "Auto Shift Rotate";
+			this.button165.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button166
+			// 
+			this.button166.Tag = "AnalysisBaselineSubtraction";
+			this.button166.Text = "Baseline Subtraction";
+			this.button166.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button166.PopupWidget = this.popup54;
+			this.button166.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// popup54
 			// 
@@ -3190,43 +3222,43 @@ namespace Trios
 			// ribbonChunk12
 			// 
 			this.ribbonChunk12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button164,
-			this.buttonGroup42});
+			this.button173,
+			this.buttonGroup39});
 			this.ribbonChunk12.Text = "Transformations";
-			// 
-			// button164
-			// 
-			this.button164.Tag = "AnalysisForceFit";
-			this.button164.Text = "Force Fit";
-			this.button164.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// buttonGroup42
-			// 
-			this.buttonGroup42.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button165,
-			this.button166,
-			this.button173});
-			this.buttonGroup42.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
-			// button165
-			// 
-			this.button165.Tag = "AnalysisLinearTransform";
-			this.button165.Text = "Linear Transform";
-			this.button165.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// button166
-			// 
-			this.button166.Tag = "AnalysisLinearTransformX";
-			this.button166.Text = "Linear Transform X";
-			this.button166.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button173
 			// 
-			this.button173.Tag = "AnalysisLinearTransformY";
-			this.button173.Text = "Linear Transform Y";
-			this.button173.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button173.PopupWidget = this.popup55;
+			this.button173.Tag = "AnalysisForceFit";
+			this.button173.Text = "Force Fit";
 			this.button173.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup39
+			// 
+			this.buttonGroup39.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button169,
+			this.button170,
+			this.button171});
+			this.buttonGroup39.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button169
+			// 
+			this.button169.Tag = "AnalysisLinearTransform";
+			this.button169.Text = "Linear Transform";
+			this.button169.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button170
+			// 
+			this.button170.Tag = "AnalysisLinearTransformX";
+			this.button170.Text = "Linear Transform X";
+			this.button170.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button171
+			// 
+			this.button171.Tag = "AnalysisLinearTransformY";
+			this.button171.Text = "Linear Transform Y";
+			this.button171.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button171.PopupWidget = this.popup55;
+			this.button171.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// popup55
 			// 
@@ -3242,43 +3274,43 @@ namespace Trios
 			// ribbonChunk33
 			// 
 			this.ribbonChunk33.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button169,
-			this.buttonGroup39});
+			this.button172,
+			this.buttonGroup40});
 			this.ribbonChunk33.Text = "Transformations";
-			// 
-			// button169
-			// 
-			this.button169.Tag = "AnalysisShiftRotate";
-			this.button169.Text = "Shift Rotate";
-			this.button169.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// buttonGroup39
-			// 
-			this.buttonGroup39.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button170,
-			this.button171,
-			this.button172});
-			this.buttonGroup39.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
-			// button170
-			// 
-			this.button170.Tag = "AnalysisSmooth";
-			this.button170.Text = "Smooth";
-			this.button170.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// button171
-			// 
-			this.button171.Tag = "AnalysisTransform";
-			this.button171.Text = "Transform";
-			this.button171.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button172
 			// 
-			this.button172.Tag = "AnalysisTrimData";
-			this.button172.Text = "Trim Data";
-			this.button172.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button172.PopupWidget = this.popup16;
+			this.button172.Tag = "AnalysisShiftRotate";
+			this.button172.Text = "Shift Rotate";
 			this.button172.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup40
+			// 
+			this.buttonGroup40.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button178,
+			this.button180,
+			this.button181});
+			this.buttonGroup40.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button178
+			// 
+			this.button178.Tag = "AnalysisSmooth";
+			this.button178.Text = "Smooth";
+			this.button178.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button180
+			// 
+			this.button180.Tag = "AnalysisTransform";
+			this.button180.Text = "Transform";
+			this.button180.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button181
+			// 
+			this.button181.Tag = "AnalysisTrimData";
+			this.button181.Text = "Trim Data";
+			this.button181.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button181.PopupWidget = this.popup16;
+			this.button181.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// popup16
 			// 
@@ -3294,114 +3326,114 @@ namespace Trios
 			// ribbonChunk40
 			// 
 			this.ribbonChunk40.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button178,
-			this.buttonGroup40});
+			this.button177,
+			this.buttonGroup41});
 			this.ribbonChunk40.Text = "Transformations";
-			// 
-			// button178
-			// 
-			this.button178.Tag = "GraphAddDerivativeTemperature";
-			this.button178.Text = "Add Derivative Temperature";
-			this.button178.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// buttonGroup40
-			// 
-			this.buttonGroup40.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button180,
-			this.button181,
-			this.button177});
-			this.buttonGroup40.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
-			// button180
-			// 
-			this.button180.Tag = "GraphAddDerivativeTime";
-			this.button180.Text = "Add Derivative Time";
-			this.button180.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// button181
-			// 
-			this.button181.Tag = "GraphAddSecondDerivative";
-			this.button181.Text = "Add Second Derivative";
-			this.button181.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button177
 			// 
-			this.button177.Tag = "GraphAddSecondDerivativeTemperature";
-			this.button177.Text = "Add Second Derivative Temperature";
-			this.button177.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button177.PopupWidget = this.popup17;
+			this.button177.Tag = "GraphAddDerivativeTemperature";
+			this.button177.Text = "Add Derivative Temperature";
 			this.button177.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// popup17
-			// 
-			this.popup17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem18});
-			// 
-			// menuItem18
-			// 
-			this.menuItem18.Tag = "GraphAddSecondDerivativeTime";
-			this.menuItem18.Text = "Add Second Derivative Time";
-			this.menuItem18.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// ribbonChunk43
-			// 
-			this.ribbonChunk43.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button179,
-			this.buttonGroup41});
-			this.ribbonChunk43.Text = "Transformations";
-			// 
-			// button179
-			// 
-			this.button179.Tag = "GraphDerivative";
-			this.button179.Text = "Derivative";
-			this.button179.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// buttonGroup41
 			// 
 			this.buttonGroup41.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button22,
-			this.button20,
-			this.button77});
+			this.button179,
+			this.button22});
 			this.buttonGroup41.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			// 
+			// button179
+			// 
+			this.button179.Tag = "GraphAddDerivativeTime";
+			this.button179.Text = "Add Derivative Time";
+			this.button179.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button22
 			// 
-			this.button22.Tag = "GraphMergeByTime";
-			this.button22.Text = "Merge By Time";
+			this.button22.Tag = "GraphAddSecondDerivative";
+			this.button22.Text = "Add Second Derivative";
+			this.button22.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button22.PopupWidget = this.popup17;
 			this.button22.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// popup17
+			// 
+			this.popup17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem18,
+			this.menuItem19});
+			// 
+			// menuItem18
+			// 
+			this.menuItem18.Tag = "GraphAddSecondDerivativeTemperature";
+			this.menuItem18.Text = "Add Second Derivative Temperature";
+			this.menuItem18.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItem19
+			// 
+			this.menuItem19.Tag = "GraphAddSecondDerivativeTime";
+			this.menuItem19.Text = "Add Second Derivative Time";
+			this.menuItem19.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// ribbonChunk43
+			// 
+			this.ribbonChunk43.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button20,
+			this.buttonGroup43});
+			this.ribbonChunk43.Text = "Transformations";
 			// 
 			// button20
 			// 
-			this.button20.Tag = "GraphRemoveAllDerivatives";
-			this.button20.Text = "Remove All Derivatives";
+			this.button20.Tag = "GraphDerivative";
+			this.button20.Text = "Derivative";
 			this.button20.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup43
+			// 
+			this.buttonGroup43.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button77,
+			this.button97});
+			this.buttonGroup43.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button77
 			// 
-			this.button77.Tag = "GraphRemoveDerivativePopup";
-			this.button77.Text = "Remove Derivative Popup";
-			this.button77.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button77.PopupWidget = this.popup19;
+			this.button77.Tag = "GraphMergeByTime";
+			this.button77.Text = "Merge By Time";
 			this.button77.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// button97
+			// 
+			this.button97.Tag = "GraphRemoveAllDerivatives";
+			this.button97.Text = "Remove All Derivatives";
+			this.button97.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button97.PopupWidget = this.popup19;
+			this.button97.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// popup19
 			// 
 			this.popup19.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem19});
+			this.menuItem20,
+			this.menuItem22});
 			// 
-			// menuItem19
+			// menuItem20
 			// 
-			this.menuItem19.Tag = "GraphSecondDerivative";
-			this.menuItem19.Text = "Second Derivative";
-			this.menuItem19.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem20.Tag = "GraphRemoveDerivativePopup";
+			this.menuItem20.Text = "Remove Derivative Popup";
+			this.menuItem20.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItem22
+			// 
+			this.menuItem22.Tag = "GraphSecondDerivative";
+			this.menuItem22.Text = "Second Derivative";
+			this.menuItem22.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk44
 			// 
 			this.ribbonChunk44.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.comboBox2,
 			this.comboBox5,
-			this.button97,
-			this.buttonGroup43});
+			this.button111,
+			this.buttonGroup45});
 			this.ribbonChunk44.Text = "Analysis Tools";
 			// 
 			// comboBox2
@@ -3420,43 +3452,49 @@ namespace Trios
 			this.comboBox5.BeforeDropDown += new System.EventHandler(this.ComboboxBeforeDropDown);
 			this.comboBox5.ValueEdited += new System.EventHandler(this.ComboboxValueEdited);
 			// 
-			// button97
-			// 
-			this.button97.Tag = "AnalysisCreateSummaryResultsFile";
-			this.button97.Text = "Create Summary Results File";
-			this.button97.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// buttonGroup43
-			// 
-			this.buttonGroup43.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button111,
-			this.button183,
-			this.button184});
-			this.buttonGroup43.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
 			// button111
 			// 
-			this.button111.Tag = "AnalysisDatabaseAppendOnly";
-			this.button111.Text = "Database Append Only";
+			this.button111.Tag = "AnalysisCreateSummaryResultsFile";
+			this.button111.Text = "Create Summary Results File";
 			this.button111.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// buttonGroup45
+			// 
+			this.buttonGroup45.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.button183,
+			this.button184});
+			this.buttonGroup45.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button183
 			// 
-			this.button183.Tag = "AnalysisDatabaseCreateFromResults";
-			this.button183.Text = "Database Create From Results";
+			this.button183.Tag = "AnalysisDatabaseAppendOnly";
+			this.button183.Text = "Database Append Only";
 			this.button183.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// button184
 			// 
-			this.button184.Tag = "AnalysisDatabaseMirror";
-			this.button184.Text = "Database Mirror";
+			this.button184.Tag = "AnalysisDatabaseCreateFromResults";
+			this.button184.Text = "Database Create From Results";
+			this.button184.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button184.PopupWidget = this.popup20;
 			this.button184.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// popup20
+			// 
+			this.popup20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem23});
+			// 
+			// menuItem23
+			// 
+			this.menuItem23.Tag = "AnalysisDatabaseMirror";
+			this.menuItem23.Text = "Database Mirror";
+			this.menuItem23.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk49
 			// 
 			this.ribbonChunk49.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button188,
-			this.buttonGroup45});
+			this.buttonGroup47});
 			this.ribbonChunk49.Text = "Analysis Tools";
 			// 
 			// button188
@@ -3465,12 +3503,12 @@ namespace Trios
 			this.button188.Text = "Database Remove All";
 			this.button188.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup45
+			// buttonGroup47
 			// 
-			this.buttonGroup45.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup47.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button189,
 			this.button190});
-			this.buttonGroup45.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup47.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button189
 			// 
@@ -3483,25 +3521,25 @@ namespace Trios
 			this.button190.Tag = "AnalysisDatabaseSendAll";
 			this.button190.Text = "Database Send All";
 			this.button190.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button190.PopupWidget = this.popup20;
+			this.button190.PopupWidget = this.popup57;
 			this.button190.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup20
+			// popup57
 			// 
-			this.popup20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem20});
+			this.popup57.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem24});
 			// 
-			// menuItem20
+			// menuItem24
 			// 
-			this.menuItem20.Tag = "AnalysisLibraryManage";
-			this.menuItem20.Text = "Library Manage";
-			this.menuItem20.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem24.Tag = "AnalysisLibraryManage";
+			this.menuItem24.Text = "Library Manage";
+			this.menuItem24.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk45
 			// 
 			this.ribbonChunk45.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button191,
-			this.buttonGroup47});
+			this.buttonGroup55});
 			this.ribbonChunk45.Text = "Analysis Tools";
 			// 
 			// button191
@@ -3510,12 +3548,12 @@ namespace Trios
 			this.button191.Text = "Library Save";
 			this.button191.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup47
+			// buttonGroup55
 			// 
-			this.buttonGroup47.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup55.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button193,
 			this.button194});
-			this.buttonGroup47.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup55.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button193
 			// 
@@ -3528,25 +3566,25 @@ namespace Trios
 			this.button194.Tag = "AnalysisModelDialog";
 			this.button194.Text = "Model Dialog";
 			this.button194.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button194.PopupWidget = this.popup57;
+			this.button194.PopupWidget = this.popup61;
 			this.button194.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup57
+			// popup61
 			// 
-			this.popup57.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem22});
+			this.popup61.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem43});
 			// 
-			// menuItem22
+			// menuItem43
 			// 
-			this.menuItem22.Tag = "AnalysisOptions";
-			this.menuItem22.Text = "Options";
-			this.menuItem22.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem43.Tag = "AnalysisOptions";
+			this.menuItem43.Text = "Options";
+			this.menuItem43.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk48
 			// 
 			this.ribbonChunk48.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button195,
-			this.buttonGroup55});
+			this.buttonGroup56});
 			this.ribbonChunk48.Text = "Analysis Tools";
 			// 
 			// button195
@@ -3555,12 +3593,12 @@ namespace Trios
 			this.button195.Text = "Sensitivity";
 			this.button195.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup55
+			// buttonGroup56
 			// 
-			this.buttonGroup55.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup56.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button196,
 			this.button197});
-			this.buttonGroup55.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup56.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button196
 			// 
@@ -3573,19 +3611,19 @@ namespace Trios
 			this.button197.Tag = "IntelligentAnalysis";
 			this.button197.Text = "Intelligent Analysis";
 			this.button197.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button197.PopupWidget = this.popup61;
+			this.button197.PopupWidget = this.popup62;
 			this.button197.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup61
+			// popup62
 			// 
-			this.popup61.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem23});
+			this.popup62.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem44});
 			// 
-			// menuItem23
+			// menuItem44
 			// 
-			this.menuItem23.Tag = "LS1Mode";
-			this.menuItem23.Text = "LS 1 Mode";
-			this.menuItem23.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem44.Tag = "LS1Mode";
+			this.menuItem44.Text = "LS 1 Mode";
+			this.menuItem44.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonTabGraph
 			// 
@@ -3609,7 +3647,7 @@ namespace Trios
 			// 
 			this.ribbonChunk8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button198,
-			this.buttonGroup56});
+			this.buttonGroup54});
 			this.ribbonChunk8.Text = "Insert";
 			// 
 			// button198
@@ -3618,12 +3656,12 @@ namespace Trios
 			this.button198.Text = "Add Annotation";
 			this.button198.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup56
+			// buttonGroup54
 			// 
-			this.buttonGroup56.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup54.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button103,
 			this.button199});
-			this.buttonGroup56.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup54.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button103
 			// 
@@ -3636,32 +3674,32 @@ namespace Trios
 			this.button199.Tag = "GraphDeleteAllAnnotations";
 			this.button199.Text = "Delete All Annotations";
 			this.button199.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button199.PopupWidget = this.popup62;
+			this.button199.PopupWidget = this.popup63;
 			this.button199.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup62
+			// popup63
 			// 
-			this.popup62.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem24,
-			this.menuItem43});
+			this.popup63.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem45,
+			this.menuItem46});
 			// 
-			// menuItem24
+			// menuItem45
 			// 
-			this.menuItem24.Tag = "GraphDraw";
-			this.menuItem24.Text = "Draw";
-			this.menuItem24.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem45.Tag = "GraphDraw";
+			this.menuItem45.Text = "Draw";
+			this.menuItem45.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem43
+			// menuItem46
 			// 
-			this.menuItem43.Tag = "GraphDrawArrow";
-			this.menuItem43.Text = "Draw Arrow";
-			this.menuItem43.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem46.Tag = "GraphDrawArrow";
+			this.menuItem46.Text = "Draw Arrow";
+			this.menuItem46.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk51
 			// 
 			this.ribbonChunk51.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button200,
-			this.buttonGroup54});
+			this.buttonGroup48});
 			this.ribbonChunk51.Text = "Insert";
 			// 
 			// button200
@@ -3670,12 +3708,12 @@ namespace Trios
 			this.button200.Text = "Draw Ellipse";
 			this.button200.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup54
+			// buttonGroup48
 			// 
-			this.buttonGroup54.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup48.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button205,
 			this.button206});
-			this.buttonGroup54.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup48.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button205
 			// 
@@ -3688,26 +3726,26 @@ namespace Trios
 			this.button206.Tag = "GraphDrawRectangle";
 			this.button206.Text = "Draw Rectangle";
 			this.button206.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button206.PopupWidget = this.popup63;
+			this.button206.PopupWidget = this.popup11;
 			this.button206.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup63
+			// popup11
 			// 
-			this.popup63.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem44,
-			this.menuItem45});
+			this.popup11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem61,
+			this.menuItem69});
 			// 
-			// menuItem44
+			// menuItem61
 			// 
-			this.menuItem44.Tag = "GraphStampMenu";
-			this.menuItem44.Text = "Stamp Menu";
-			this.menuItem44.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem61.Tag = "GraphStampMenu";
+			this.menuItem61.Text = "Stamp Menu";
+			this.menuItem61.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem45
+			// menuItem69
 			// 
-			this.menuItem45.Tag = "GraphStampPoints";
-			this.menuItem45.Text = "Stamp Points";
-			this.menuItem45.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem69.Tag = "GraphStampPoints";
+			this.menuItem69.Text = "Stamp Points";
+			this.menuItem69.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk53
 			// 
@@ -3715,7 +3753,7 @@ namespace Trios
 			this.checkBox5,
 			this.checkBox6,
 			this.button204,
-			this.buttonGroup48});
+			this.buttonGroup49});
 			this.ribbonChunk53.Text = "Zoom";
 			// 
 			// checkBox5
@@ -3736,12 +3774,12 @@ namespace Trios
 			this.button204.Text = "First";
 			this.button204.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup48
+			// buttonGroup49
 			// 
-			this.buttonGroup48.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup49.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button203,
 			this.button209});
-			this.buttonGroup48.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup49.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button203
 			// 
@@ -3754,32 +3792,32 @@ namespace Trios
 			this.button209.Tag = "GraphFullScaleAxis";
 			this.button209.Text = "Full Scale Axis";
 			this.button209.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button209.PopupWidget = this.popup11;
+			this.button209.PopupWidget = this.popup47;
 			this.button209.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup11
+			// popup47
 			// 
-			this.popup11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem46,
-			this.menuItem61});
+			this.popup47.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem70,
+			this.menuItem75});
 			// 
-			// menuItem46
+			// menuItem70
 			// 
-			this.menuItem46.Tag = "GraphHide";
-			this.menuItem46.Text = "Hide";
-			this.menuItem46.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem70.Tag = "GraphHide";
+			this.menuItem70.Text = "Hide";
+			this.menuItem70.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem61
+			// menuItem75
 			// 
-			this.menuItem61.Tag = "GraphLast";
-			this.menuItem61.Text = "Last";
-			this.menuItem61.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem75.Tag = "GraphLast";
+			this.menuItem75.Text = "Last";
+			this.menuItem75.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk55
 			// 
 			this.ribbonChunk55.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button210,
-			this.buttonGroup49});
+			this.buttonGroup50});
 			this.ribbonChunk55.Text = "Zoom";
 			// 
 			// button210
@@ -3788,12 +3826,12 @@ namespace Trios
 			this.button210.Text = "Scaling";
 			this.button210.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup49
+			// buttonGroup50
 			// 
-			this.buttonGroup49.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup50.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button211,
 			this.button212});
-			this.buttonGroup49.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup50.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button211
 			// 
@@ -3806,32 +3844,32 @@ namespace Trios
 			this.button212.Tag = "GraphZoom";
 			this.button212.Text = "Zoom";
 			this.button212.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button212.PopupWidget = this.popup47;
+			this.button212.PopupWidget = this.popup5;
 			this.button212.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup47
+			// popup5
 			// 
-			this.popup47.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem69,
-			this.menuItem70});
+			this.popup5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem78,
+			this.menuItem79});
 			// 
-			// menuItem69
+			// menuItem78
 			// 
-			this.menuItem69.Tag = "GraphZoomAll";
-			this.menuItem69.Text = "Zoom All";
-			this.menuItem69.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem78.Tag = "GraphZoomAll";
+			this.menuItem78.Text = "Zoom All";
+			this.menuItem78.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem70
+			// menuItem79
 			// 
-			this.menuItem70.Tag = "GraphZoomExactScalingX";
-			this.menuItem70.Text = "Zoom Exact Scaling X";
-			this.menuItem70.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem79.Tag = "GraphZoomExactScalingX";
+			this.menuItem79.Text = "Zoom Exact Scaling X";
+			this.menuItem79.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk56
 			// 
 			this.ribbonChunk56.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button214,
-			this.buttonGroup50});
+			this.buttonGroup51});
 			this.ribbonChunk56.Text = "Zoom";
 			// 
 			// button214
@@ -3840,12 +3878,12 @@ namespace Trios
 			this.button214.Text = "Zoom Exact Scaling Y";
 			this.button214.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup50
+			// buttonGroup51
 			// 
-			this.buttonGroup50.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup51.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button213,
 			this.button215});
-			this.buttonGroup50.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup51.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button213
 			// 
@@ -3858,19 +3896,19 @@ namespace Trios
 			this.button215.Tag = "GraphZoomOut";
 			this.button215.Text = "Zoom Out";
 			this.button215.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button215.PopupWidget = this.popup5;
+			this.button215.PopupWidget = this.popup1;
 			this.button215.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup5
+			// popup1
 			// 
-			this.popup5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem75});
+			this.popup1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem71});
 			// 
-			// menuItem75
+			// menuItem71
 			// 
-			this.menuItem75.Tag = "GraphZoomUndo";
-			this.menuItem75.Text = "Zoom Undo";
-			this.menuItem75.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem71.Tag = "GraphZoomUndo";
+			this.menuItem71.Text = "Zoom Undo";
+			this.menuItem71.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk57
 			// 
@@ -3878,7 +3916,7 @@ namespace Trios
 			this.gallery12,
 			this.gallery5,
 			this.button253,
-			this.buttonGroup51});
+			this.buttonGroup52});
 			this.ribbonChunk57.Text = "Variables";
 			// 
 			// gallery12
@@ -3895,12 +3933,12 @@ namespace Trios
 			this.button253.Text = "Load Presentation";
 			this.button253.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup51
+			// buttonGroup52
 			// 
-			this.buttonGroup51.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup52.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button254,
 			this.button255});
-			this.buttonGroup51.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup52.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button254
 			// 
@@ -3913,32 +3951,32 @@ namespace Trios
 			this.button255.Tag = "GraphMatchVariables";
 			this.button255.Text = "Match Variables";
 			this.button255.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button255.PopupWidget = this.popup1;
+			this.button255.PopupWidget = this.popup3;
 			this.button255.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup1
+			// popup3
 			// 
-			this.popup1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem78,
-			this.menuItem79});
+			this.popup3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem72,
+			this.menuItem74});
 			// 
-			// menuItem78
+			// menuItem72
 			// 
-			this.menuItem78.Tag = "GraphOptions";
-			this.menuItem78.Text = "Options";
-			this.menuItem78.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem72.Tag = "GraphOptions";
+			this.menuItem72.Text = "Options";
+			this.menuItem72.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem79
+			// menuItem74
 			// 
-			this.menuItem79.Tag = "GraphPredefinedVariables";
-			this.menuItem79.Text = "Predefined Variables";
-			this.menuItem79.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem74.Tag = "GraphPredefinedVariables";
+			this.menuItem74.Text = "Predefined Variables";
+			this.menuItem74.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk69
 			// 
 			this.ribbonChunk69.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button256,
-			this.buttonGroup52});
+			this.buttonGroup53});
 			this.ribbonChunk69.Text = "Variables";
 			// 
 			// button256
@@ -3947,12 +3985,12 @@ namespace Trios
 			this.button256.Text = "Save As Presentation";
 			this.button256.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup52
+			// buttonGroup53
 			// 
-			this.buttonGroup52.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup53.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button257,
 			this.button258});
-			this.buttonGroup52.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup53.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button257
 			// 
@@ -3965,32 +4003,32 @@ namespace Trios
 			this.button258.Tag = "GraphVariablesApplySettingsToAllGraphs";
 			this.button258.Text = "Variables Apply Settings To All Graphs";
 			this.button258.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button258.PopupWidget = this.popup3;
+			this.button258.PopupWidget = this.popup10;
 			this.button258.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup3
+			// popup10
 			// 
-			this.popup3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem71,
-			this.menuItem72});
+			this.popup10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem32,
+			this.menuItem38});
 			// 
-			// menuItem71
+			// menuItem32
 			// 
-			this.menuItem71.Tag = "GraphVariablesExportSettings";
-			this.menuItem71.Text = "Variables Export Settings";
-			this.menuItem71.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem32.Tag = "GraphVariablesExportSettings";
+			this.menuItem32.Text = "Variables Export Settings";
+			this.menuItem32.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem72
+			// menuItem38
 			// 
-			this.menuItem72.Tag = "GraphVariablesImportSettings";
-			this.menuItem72.Text = "Variables Import Settings";
-			this.menuItem72.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem38.Tag = "GraphVariablesImportSettings";
+			this.menuItem38.Text = "Variables Import Settings";
+			this.menuItem38.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk70
 			// 
 			this.ribbonChunk70.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button269,
-			this.buttonGroup53});
+			this.buttonGroup57});
 			this.ribbonChunk70.Text = "Variables";
 			// 
 			// button269
@@ -3999,12 +4037,12 @@ namespace Trios
 			this.button269.Text = "Variables Reset To Factory Defaults";
 			this.button269.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup53
+			// buttonGroup57
 			// 
-			this.buttonGroup53.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup57.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button261,
 			this.button262});
-			this.buttonGroup53.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup57.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button261
 			// 
@@ -4017,19 +4055,19 @@ namespace Trios
 			this.button262.Tag = "GraphVariablesSaveAsDefaults";
 			this.button262.Text = "Variables Save As Defaults";
 			this.button262.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button262.PopupWidget = this.popup10;
+			this.button262.PopupWidget = this.popup12;
 			this.button262.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup10
+			// popup12
 			// 
-			this.popup10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem74});
+			this.popup12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem39});
 			// 
-			// menuItem74
+			// menuItem39
 			// 
-			this.menuItem74.Tag = "GraphVariablesSetup";
-			this.menuItem74.Text = "Variables Setup";
-			this.menuItem74.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem39.Tag = "GraphVariablesSetup";
+			this.menuItem39.Text = "Variables Setup";
+			this.menuItem39.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk71
 			// 
@@ -4091,7 +4129,7 @@ namespace Trios
 			this.colorPicker5,
 			this.colorPicker8,
 			this.button263,
-			this.buttonGroup57});
+			this.buttonGroup6});
 			this.ribbonChunk72.Text = "Text";
 			// 
 			// cmbFontFamily
@@ -4130,12 +4168,12 @@ namespace Trios
 			this.button263.Text = "Font Larger";
 			this.button263.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup57
+			// buttonGroup6
 			// 
-			this.buttonGroup57.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button264,
 			this.button265});
-			this.buttonGroup57.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup6.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button264
 			// 
@@ -4148,32 +4186,32 @@ namespace Trios
 			this.button265.Tag = "TextColor";
 			this.button265.Text = "Text Color";
 			this.button265.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button265.PopupWidget = this.popup12;
+			this.button265.PopupWidget = this.popup14;
 			this.button265.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup12
+			// popup14
 			// 
-			this.popup12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem32,
-			this.menuItem38});
+			this.popup14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem40,
+			this.menuItem41});
 			// 
-			// menuItem32
+			// menuItem40
 			// 
-			this.menuItem32.Tag = "AlignCenter";
-			this.menuItem32.Text = "Align Center";
-			this.menuItem32.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem40.Tag = "AlignCenter";
+			this.menuItem40.Text = "Align Center";
+			this.menuItem40.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem38
+			// menuItem41
 			// 
-			this.menuItem38.Tag = "AlignLeft";
-			this.menuItem38.Text = "Align Left";
-			this.menuItem38.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem41.Tag = "AlignLeft";
+			this.menuItem41.Text = "Align Left";
+			this.menuItem41.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk73
 			// 
 			this.ribbonChunk73.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button266,
-			this.buttonGroup6});
+			this.buttonGroup60});
 			this.ribbonChunk73.Text = "Text";
 			// 
 			// button266
@@ -4182,12 +4220,12 @@ namespace Trios
 			this.button266.Text = "Align Right";
 			this.button266.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup6
+			// buttonGroup60
 			// 
-			this.buttonGroup6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup60.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button267,
 			this.button268});
-			this.buttonGroup6.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup60.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button267
 			// 
@@ -4200,26 +4238,26 @@ namespace Trios
 			this.button268.Tag = "FontFamilyItem";
 			this.button268.Text = "Font Family Item";
 			this.button268.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button268.PopupWidget = this.popup14;
+			this.button268.PopupWidget = this.popup2;
 			this.button268.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup14
+			// popup2
 			// 
-			this.popup14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem39});
+			this.popup2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem42});
 			// 
-			// menuItem39
+			// menuItem42
 			// 
-			this.menuItem39.Tag = "TextColorPickerMenu";
-			this.menuItem39.Text = "Text Color Picker Menu";
-			this.menuItem39.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem42.Tag = "TextColorPickerMenu";
+			this.menuItem42.Text = "Text Color Picker Menu";
+			this.menuItem42.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk58
 			// 
 			this.ribbonChunk58.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.checkBox13,
 			this.button259,
-			this.buttonGroup60});
+			this.buttonGroup2});
 			this.ribbonChunk58.Text = "Axes";
 			// 
 			// checkBox13
@@ -4234,12 +4272,12 @@ namespace Trios
 			this.button259.Text = "Axis Absolute";
 			this.button259.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup60
+			// buttonGroup2
 			// 
-			this.buttonGroup60.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button260,
 			this.button270});
-			this.buttonGroup60.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup2.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button260
 			// 
@@ -4252,26 +4290,26 @@ namespace Trios
 			this.button270.Tag = "GraphAxisLog";
 			this.button270.Text = "Axis Log";
 			this.button270.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button270.PopupWidget = this.popup2;
+			this.button270.PopupWidget = this.popup4;
 			this.button270.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup2
+			// popup4
 			// 
-			this.popup2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem40,
-			this.menuItem41});
+			this.popup4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem81,
+			this.menuItem80});
 			// 
-			// menuItem40
+			// menuItem81
 			// 
-			this.menuItem40.Tag = "GraphAxisNormalize";
-			this.menuItem40.Text = "Axis Normalize";
-			this.menuItem40.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem81.Tag = "GraphAxisNormalize";
+			this.menuItem81.Text = "Axis Normalize";
+			this.menuItem81.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem41
+			// menuItem80
 			// 
-			this.menuItem41.Tag = "GraphAxisTickMarkSettingsToAllAxes";
-			this.menuItem41.Text = "Axis Tick Mark Settings To All Axes";
-			this.menuItem41.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem80.Tag = "GraphAxisTickMarkSettingsToAllAxes";
+			this.menuItem80.Text = "Axis Tick Mark Settings To All Axes";
+			this.menuItem80.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk59
 			// 
@@ -4281,7 +4319,7 @@ namespace Trios
 			this.checkBox9,
 			this.checkBox12,
 			this.button216,
-			this.buttonGroup2});
+			this.buttonGroup4});
 			this.ribbonChunk59.Text = "Legend";
 			// 
 			// legendTextColorGallery
@@ -4312,12 +4350,12 @@ namespace Trios
 			this.button216.Text = "Legend Display Items";
 			this.button216.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup2
+			// buttonGroup4
 			// 
-			this.buttonGroup2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button217,
 			this.button218});
-			this.buttonGroup2.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup4.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button217
 			// 
@@ -4330,39 +4368,39 @@ namespace Trios
 			this.button218.Tag = "GraphLegendEveryCurve";
 			this.button218.Text = "Legend Every Curve";
 			this.button218.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button218.PopupWidget = this.popup4;
+			this.button218.PopupWidget = this.popup7;
 			this.button218.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup4
+			// popup7
 			// 
-			this.popup4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem42,
-			this.menuItem81,
-			this.menuItem80});
+			this.popup7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem82,
+			this.menuItem83,
+			this.menuItem84});
 			// 
-			// menuItem42
+			// menuItem82
 			// 
-			this.menuItem42.Tag = "GraphLegendFileName";
-			this.menuItem42.Text = "Legend File Name";
-			this.menuItem42.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem82.Tag = "GraphLegendFileName";
+			this.menuItem82.Text = "Legend File Name";
+			this.menuItem82.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem81
+			// menuItem83
 			// 
-			this.menuItem81.Tag = "GraphLegendOnePerFile";
-			this.menuItem81.Text = "Legend One Per File";
-			this.menuItem81.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem83.Tag = "GraphLegendOnePerFile";
+			this.menuItem83.Text = "Legend One Per File";
+			this.menuItem83.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem80
+			// menuItem84
 			// 
-			this.menuItem80.Tag = "GraphLegendOnePerStep";
-			this.menuItem80.Text = "Legend One Per Step";
-			this.menuItem80.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem84.Tag = "GraphLegendOnePerStep";
+			this.menuItem84.Text = "Legend One Per Step";
+			this.menuItem84.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk60
 			// 
 			this.ribbonChunk60.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button219,
-			this.buttonGroup4});
+			this.buttonGroup5});
 			this.ribbonChunk60.Text = "Legend";
 			// 
 			// button219
@@ -4371,12 +4409,12 @@ namespace Trios
 			this.button219.Text = "Legend Sample Name";
 			this.button219.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup4
+			// buttonGroup5
 			// 
-			this.buttonGroup4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button220,
 			this.button221});
-			this.buttonGroup4.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup5.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button220
 			// 
@@ -4389,39 +4427,39 @@ namespace Trios
 			this.button221.Tag = "GraphLegendTextColor";
 			this.button221.Text = "Legend Text Color";
 			this.button221.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button221.PopupWidget = this.popup7;
+			this.button221.PopupWidget = this.popup15;
 			this.button221.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup7
+			// popup15
 			// 
-			this.popup7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem82,
-			this.menuItem83,
-			this.menuItem84});
+			this.popup15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem85,
+			this.menuItem86,
+			this.menuItem87});
 			// 
-			// menuItem82
+			// menuItem85
 			// 
-			this.menuItem82.Tag = "GraphLegendTextColorPicker";
-			this.menuItem82.Text = "Legend Text Color Picker";
-			this.menuItem82.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem85.Tag = "GraphLegendTextColorPicker";
+			this.menuItem85.Text = "Legend Text Color Picker";
+			this.menuItem85.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem83
+			// menuItem86
 			// 
-			this.menuItem83.Tag = "GraphLegendTitleJustifyCenter";
-			this.menuItem83.Text = "Legend Title Justify Center";
-			this.menuItem83.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem86.Tag = "GraphLegendTitleJustifyCenter";
+			this.menuItem86.Text = "Legend Title Justify Center";
+			this.menuItem86.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem84
+			// menuItem87
 			// 
-			this.menuItem84.Tag = "GraphLegendTitleJustifyLeft";
-			this.menuItem84.Text = "Legend Title Justify Left";
-			this.menuItem84.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem87.Tag = "GraphLegendTitleJustifyLeft";
+			this.menuItem87.Text = "Legend Title Justify Left";
+			this.menuItem87.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk61
 			// 
 			this.ribbonChunk61.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button222,
-			this.buttonGroup5});
+			this.buttonGroup8});
 			this.ribbonChunk61.Text = "Legend";
 			// 
 			// button222
@@ -4430,12 +4468,12 @@ namespace Trios
 			this.button222.Text = "Legend Title Justify Right";
 			this.button222.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup5
+			// buttonGroup8
 			// 
-			this.buttonGroup5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button223,
 			this.button224});
-			this.buttonGroup5.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup8.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button223
 			// 
@@ -4448,19 +4486,19 @@ namespace Trios
 			this.button224.Tag = "GraphLegendUseCurveColorMenu";
 			this.button224.Text = "Legend Use Curve Color Menu";
 			this.button224.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button224.PopupWidget = this.popup15;
+			this.button224.PopupWidget = this.popup21;
 			this.button224.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup15
+			// popup21
 			// 
-			this.popup15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem85});
+			this.popup21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem89});
 			// 
-			// menuItem85
+			// menuItem89
 			// 
-			this.menuItem85.Tag = "GraphLegendVariable";
-			this.menuItem85.Text = "Legend Variable";
-			this.menuItem85.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem89.Tag = "GraphLegendVariable";
+			this.menuItem89.Text = "Legend Variable";
+			this.menuItem89.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk62
 			// 
@@ -4468,7 +4506,7 @@ namespace Trios
 			this.gallery17,
 			this.gallery18,
 			this.button225,
-			this.buttonGroup8});
+			this.buttonGroup9});
 			this.ribbonChunk62.Text = "Shape";
 			// 
 			// gallery17
@@ -4485,12 +4523,12 @@ namespace Trios
 			this.button225.Text = "Shape Fill";
 			this.button225.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup8
+			// buttonGroup9
 			// 
-			this.buttonGroup8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button226,
 			this.button227});
-			this.buttonGroup8.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup9.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button226
 			// 
@@ -4503,39 +4541,39 @@ namespace Trios
 			this.button227.Tag = "GraphShapeFillGradients";
 			this.button227.Text = "Shape Fill Gradients";
 			this.button227.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button227.PopupWidget = this.popup21;
+			this.button227.PopupWidget = this.popup22;
 			this.button227.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup21
+			// popup22
 			// 
-			this.popup21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem86,
-			this.menuItem87,
-			this.menuItem89});
+			this.popup22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem90,
+			this.menuItem91,
+			this.menuItem92});
 			// 
-			// menuItem86
+			// menuItem90
 			// 
-			this.menuItem86.Tag = "GraphShapeFillMoreColors";
-			this.menuItem86.Text = "Shape Fill More Colors";
-			this.menuItem86.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem90.Tag = "GraphShapeFillMoreColors";
+			this.menuItem90.Text = "Shape Fill More Colors";
+			this.menuItem90.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem87
+			// menuItem91
 			// 
-			this.menuItem87.Tag = "GraphShapeFillNone";
-			this.menuItem87.Text = "Shape Fill None";
-			this.menuItem87.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem91.Tag = "GraphShapeFillNone";
+			this.menuItem91.Text = "Shape Fill None";
+			this.menuItem91.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem89
+			// menuItem92
 			// 
-			this.menuItem89.Tag = "GraphShapeFillRecentColors";
-			this.menuItem89.Text = "Shape Fill Recent Colors";
-			this.menuItem89.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem92.Tag = "GraphShapeFillRecentColors";
+			this.menuItem92.Text = "Shape Fill Recent Colors";
+			this.menuItem92.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk63
 			// 
 			this.ribbonChunk63.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button228,
-			this.buttonGroup9});
+			this.buttonGroup3});
 			this.ribbonChunk63.Text = "Shape";
 			// 
 			// button228
@@ -4544,12 +4582,12 @@ namespace Trios
 			this.button228.Text = "Shape Fill Standard Colors";
 			this.button228.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup9
+			// buttonGroup3
 			// 
-			this.buttonGroup9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button229,
 			this.button230});
-			this.buttonGroup9.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup3.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button229
 			// 
@@ -4562,39 +4600,39 @@ namespace Trios
 			this.button230.Tag = "GraphShapeMenu";
 			this.button230.Text = "Shape Menu";
 			this.button230.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button230.PopupWidget = this.popup22;
+			this.button230.PopupWidget = this.popup23;
 			this.button230.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup22
+			// popup23
 			// 
-			this.popup22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem90,
-			this.menuItem91,
-			this.menuItem92});
+			this.popup23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem93,
+			this.menuItem88,
+			menuItemLocal1});
 			// 
-			// menuItem90
+			// menuItem93
 			// 
-			this.menuItem90.Tag = "GraphShapeOutline";
-			this.menuItem90.Text = "Shape Outline";
-			this.menuItem90.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem93.Tag = "GraphShapeOutline";
+			this.menuItem93.Text = "Shape Outline";
+			this.menuItem93.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem91
+			// menuItem88
 			// 
-			this.menuItem91.Tag = "GraphShapeOutlineAutomatic";
-			this.menuItem91.Text = "Shape Outline Automatic";
-			this.menuItem91.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem88.Tag = "GraphShapeOutlineAutomatic";
+			this.menuItem88.Text = "Shape Outline Automatic";
+			this.menuItem88.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItem92
+			// menuItemLocal1
 			// 
-			this.menuItem92.Tag = "GraphShapeOutlineMoreColors";
-			this.menuItem92.Text = "Shape Outline More Colors";
-			this.menuItem92.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal1.Tag = "GraphShapeOutlineMoreColors";
+			menuItemLocal1.Text = "Shape Outline More Colors";
+			menuItemLocal1.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk64
 			// 
 			this.ribbonChunk64.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button231,
-			this.buttonGroup3});
+			this.buttonGroup11});
 			this.ribbonChunk64.Text = "Shape";
 			// 
 			// button231
@@ -4603,12 +4641,12 @@ namespace Trios
 			this.button231.Text = "Shape Outline None";
 			this.button231.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup3
+			// buttonGroup11
 			// 
-			this.buttonGroup3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.buttonGroup11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button232,
 			this.button233});
-			this.buttonGroup3.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
+			this.buttonGroup11.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
 			// 
 			// button232
 			// 
@@ -4621,19 +4659,19 @@ namespace Trios
 			this.button233.Tag = "GraphShapeOutlineStandardColors";
 			this.button233.Text = "Shape Outline Standard Colors";
 			this.button233.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button233.PopupWidget = this.popup23;
+			this.button233.PopupWidget = this.popup25;
 			this.button233.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup23
+			// popup25
 			// 
-			this.popup23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem93});
+			this.popup25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal2});
 			// 
-			// menuItem93
+			// menuItemLocal2
 			// 
-			this.menuItem93.Tag = "GraphShapeOutlineThemeColors";
-			this.menuItem93.Text = "Shape Outline Theme Colors";
-			this.menuItem93.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal2.Tag = "GraphShapeOutlineThemeColors";
+			menuItemLocal2.Text = "Shape Outline Theme Colors";
+			menuItemLocal2.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonTabTTS
 			// 
@@ -4654,7 +4692,8 @@ namespace Trios
 			this.ribbonChunk65.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.lnkSwitchDirection,
 			this.button234,
-			this.buttonGroup11});
+			this.button235,
+			this.button236});
 			this.ribbonChunk65.Text = "TTS";
 			// 
 			// lnkSwitchDirection
@@ -4669,13 +4708,6 @@ namespace Trios
 			this.button234.Text = "Begin Session";
 			this.button234.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// buttonGroup11
-			// 
-			this.buttonGroup11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.button235,
-			this.button236});
-			this.buttonGroup11.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
-			// 
 			// button235
 			// 
 			this.button235.Tag = "TTSDown";
@@ -4687,19 +4719,19 @@ namespace Trios
 			this.button236.Tag = "TTSEndSession";
 			this.button236.Text = "End Session";
 			this.button236.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button236.PopupWidget = this.popup25;
+			this.button236.PopupWidget = popupLocal1;
 			this.button236.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popup25
+			// popupLocal1
 			// 
-			this.popup25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.menuItem88});
+			popupLocal1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal3});
 			// 
-			// menuItem88
+			// menuItemLocal3
 			// 
-			this.menuItem88.Tag = "TTSGenerateMasterCurve";
-			this.menuItem88.Text = "Generate Master Curve";
-			this.menuItem88.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal3.Tag = "TTSGenerateMasterCurve";
+			menuItemLocal3.Text = "Generate Master Curve";
+			menuItemLocal3.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk66
 			// 
@@ -4726,19 +4758,19 @@ namespace Trios
 			this.button239.Tag = "TTSLargeRight";
 			this.button239.Text = "Large Right";
 			this.button239.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button239.PopupWidget = popupLocal1;
+			this.button239.PopupWidget = popupLocal2;
 			this.button239.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal1
+			// popupLocal2
 			// 
-			popupLocal1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal1});
+			popupLocal2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal4});
 			// 
-			// menuItemLocal1
+			// menuItemLocal4
 			// 
-			menuItemLocal1.Tag = "TTSLargeUp";
-			menuItemLocal1.Text = "Large Up";
-			menuItemLocal1.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal4.Tag = "TTSLargeUp";
+			menuItemLocal4.Text = "Large Up";
+			menuItemLocal4.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk67
 			// 
@@ -4765,19 +4797,19 @@ namespace Trios
 			this.button242.Tag = "TTSQuickWizard";
 			this.button242.Text = "Quick Wizard";
 			this.button242.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button242.PopupWidget = popupLocal2;
+			this.button242.PopupWidget = popupLocal3;
 			this.button242.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal2
+			// popupLocal3
 			// 
-			popupLocal2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal2});
+			popupLocal3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal5});
 			// 
-			// menuItemLocal2
+			// menuItemLocal5
 			// 
-			menuItemLocal2.Tag = "TTSResetFactors";
-			menuItemLocal2.Text = "Reset Factors";
-			menuItemLocal2.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal5.Tag = "TTSResetFactors";
+			menuItemLocal5.Text = "Reset Factors";
+			menuItemLocal5.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk68
 			// 
@@ -4804,19 +4836,19 @@ namespace Trios
 			this.button245.Tag = "TTSSetReferenceCurve";
 			this.button245.Text = "Set Reference Curve";
 			this.button245.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button245.PopupWidget = popupLocal3;
+			this.button245.PopupWidget = popupLocal4;
 			this.button245.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal3
+			// popupLocal4
 			// 
-			popupLocal3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal3});
+			popupLocal4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal6});
 			// 
-			// menuItemLocal3
+			// menuItemLocal6
 			// 
-			menuItemLocal3.Tag = "TTSShiftAllCurves";
-			menuItemLocal3.Text = "Shift All Curves";
-			menuItemLocal3.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal6.Tag = "TTSShiftAllCurves";
+			menuItemLocal6.Text = "Shift All Curves";
+			menuItemLocal6.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk75
 			// 
@@ -4957,19 +4989,19 @@ namespace Trios
 			this.button274.Tag = "ScriptExampleOpen";
 			this.button274.Text = "Example Open";
 			this.button274.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button274.PopupWidget = popupLocal4;
+			this.button274.PopupWidget = popupLocal5;
 			this.button274.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal4
+			// popupLocal5
 			// 
-			popupLocal4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal4});
+			popupLocal5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal7});
 			// 
-			// menuItemLocal4
+			// menuItemLocal7
 			// 
-			menuItemLocal4.Tag = "ScriptExportPackage";
-			menuItemLocal4.Text = "Export Package";
-			menuItemLocal4.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal7.Tag = "ScriptExportPackage";
+			menuItemLocal7.Text = "Export Package";
+			menuItemLocal7.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk100
 			// 
@@ -4996,19 +5028,19 @@ namespace Trios
 			this.button157.Tag = "ScriptFileOpenPython";
 			this.button157.Text = "File Open Python";
 			this.button157.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button157.PopupWidget = popupLocal5;
+			this.button157.PopupWidget = popupLocal6;
 			this.button157.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal5
+			// popupLocal6
 			// 
-			popupLocal5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal5});
+			popupLocal6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal8});
 			// 
-			// menuItemLocal5
+			// menuItemLocal8
 			// 
-			menuItemLocal5.Tag = "ScriptFileSave";
-			menuItemLocal5.Text = "File Save";
-			menuItemLocal5.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal8.Tag = "ScriptFileSave";
+			menuItemLocal8.Text = "File Save";
+			menuItemLocal8.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk74
 			// 
@@ -5035,19 +5067,19 @@ namespace Trios
 			this.button11.Tag = "ScriptPackageExtract";
 			this.button11.Text = "Package Extract";
 			this.button11.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button11.PopupWidget = popupLocal6;
+			this.button11.PopupWidget = popupLocal7;
 			this.button11.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal6
+			// popupLocal7
 			// 
-			popupLocal6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal6});
+			popupLocal7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal9});
 			// 
-			// menuItemLocal6
+			// menuItemLocal9
 			// 
-			menuItemLocal6.Tag = "ScriptPythonNew";
-			menuItemLocal6.Text = "Python New";
-			menuItemLocal6.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal9.Tag = "ScriptPythonNew";
+			menuItemLocal9.Text = "Python New";
+			menuItemLocal9.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk9
 			// 
@@ -5093,19 +5125,19 @@ namespace Trios
 			this.button61.Tag = "ScriptActivateFromQCGuidedMethods";
 			this.button61.Text = "Activate From QC Guided Methods";
 			this.button61.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button61.PopupWidget = popupLocal7;
+			this.button61.PopupWidget = popupLocal8;
 			this.button61.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal7
+			// popupLocal8
 			// 
-			popupLocal7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal7});
+			popupLocal8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal10});
 			// 
-			// menuItemLocal7
+			// menuItemLocal10
 			// 
-			menuItemLocal7.Tag = "ScriptRibbon";
-			menuItemLocal7.Text = "Ribbon";
-			menuItemLocal7.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal10.Tag = "ScriptRibbon";
+			menuItemLocal10.Text = "Ribbon";
+			menuItemLocal10.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk6
 			// 
@@ -5132,19 +5164,19 @@ namespace Trios
 			this.button57.Tag = "ScriptEnableUI";
 			this.button57.Text = "Enable UI";
 			this.button57.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button57.PopupWidget = popupLocal8;
+			this.button57.PopupWidget = popupLocal9;
 			this.button57.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal8
+			// popupLocal9
 			// 
-			popupLocal8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal8});
+			popupLocal9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal11});
 			// 
-			// menuItemLocal8
+			// menuItemLocal11
 			// 
-			menuItemLocal8.Tag = "ScriptEventStop";
-			menuItemLocal8.Text = "Event Stop";
-			menuItemLocal8.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal11.Tag = "ScriptEventStop";
+			menuItemLocal11.Text = "Event Stop";
+			menuItemLocal11.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk7
 			// 
@@ -5171,19 +5203,19 @@ namespace Trios
 			this.button2.Tag = "ScriptResume";
 			this.button2.Text = "Resume";
 			this.button2.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button2.PopupWidget = popupLocal9;
+			this.button2.PopupWidget = popupLocal10;
 			this.button2.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal9
+			// popupLocal10
 			// 
-			popupLocal9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal9});
+			popupLocal10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal12});
 			// 
-			// menuItemLocal9
+			// menuItemLocal12
 			// 
-			menuItemLocal9.Tag = "ScriptShowCodeView";
-			menuItemLocal9.Text = "Show Code View";
-			menuItemLocal9.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal12.Tag = "ScriptShowCodeView";
+			menuItemLocal12.Text = "Show Code View";
+			menuItemLocal12.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk14
 			// 
@@ -5210,19 +5242,19 @@ namespace Trios
 			this.button13.Tag = "ScriptShowPython";
 			this.button13.Text = "Show Python";
 			this.button13.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button13.PopupWidget = popupLocal10;
+			this.button13.PopupWidget = popupLocal11;
 			this.button13.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal10
+			// popupLocal11
 			// 
-			popupLocal10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal10});
+			popupLocal11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal13});
 			// 
-			// menuItemLocal10
+			// menuItemLocal13
 			// 
-			menuItemLocal10.Tag = "ScriptShowVariables";
-			menuItemLocal10.Text = "Show Variables";
-			menuItemLocal10.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal13.Tag = "ScriptShowVariables";
+			menuItemLocal13.Text = "Show Variables";
+			menuItemLocal13.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk38
 			// 
@@ -5249,19 +5281,19 @@ namespace Trios
 			this.button15.Tag = "ScriptStopInstrument";
 			this.button15.Text = "Stop Instrument";
 			this.button15.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button15.PopupWidget = popupLocal11;
+			this.button15.PopupWidget = popupLocal12;
 			this.button15.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal11
+			// popupLocal12
 			// 
-			popupLocal11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal11});
+			popupLocal12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal14});
 			// 
-			// menuItemLocal11
+			// menuItemLocal14
 			// 
-			menuItemLocal11.Tag = "ScriptToggleEvents";
-			menuItemLocal11.Text = "Toggle Events";
-			menuItemLocal11.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal14.Tag = "ScriptToggleEvents";
+			menuItemLocal14.Text = "Toggle Events";
+			menuItemLocal14.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonTab3
 			// 
@@ -5329,19 +5361,19 @@ namespace Trios
 			this.button31.Tag = "ReportCmdBtnReplace";
 			this.button31.Text = "Replace";
 			this.button31.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button31.PopupWidget = popupLocal12;
+			this.button31.PopupWidget = popupLocal13;
 			this.button31.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal12
+			// popupLocal13
 			// 
-			popupLocal12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal12});
+			popupLocal13.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal15});
 			// 
-			// menuItemLocal12
+			// menuItemLocal15
 			// 
-			menuItemLocal12.Tag = "ReportCmdBtnSelectAll";
-			menuItemLocal12.Text = "Select All";
-			menuItemLocal12.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal15.Tag = "ReportCmdBtnSelectAll";
+			menuItemLocal15.Text = "Select All";
+			menuItemLocal15.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk46
 			// 
@@ -5376,61 +5408,61 @@ namespace Trios
 			this.button49.Tag = "ReportCmdBtnFmtNumbering";
 			this.button49.Text = "Fmt Numbering";
 			this.button49.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button49.PopupWidget = popupLocal13;
+			this.button49.PopupWidget = popupLocal14;
 			this.button49.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal13
+			// popupLocal14
 			// 
-			popupLocal13.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal13,
-			menuItemLocal14,
-			menuItemLocal15,
+			popupLocal14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal16,
 			menuItemLocal17,
 			menuItemLocal18,
-			menuItemLocal19});
-			// 
-			// menuItemLocal13
-			// 
-			menuItemLocal13.Tag = "ReportCmdBtnIndDecr";
-			menuItemLocal13.Text = "Ind Decr";
-			menuItemLocal13.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal14
-			// 
-			menuItemLocal14.Tag = "ReportCmdBtnIndIncr";
-			menuItemLocal14.Text = "Ind Incr";
-			menuItemLocal14.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal15
-			// 
-			menuItemLocal15.Tag = "ReportCmdBtnLstMultiLvl";
-			menuItemLocal15.Text = "Lst Multi Lvl";
-			menuItemLocal15.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal19,
+			menuItemLocal20,
+			menuItemLocal21,
+			menuItemLocal22});
 			// 
 			// menuItemLocal16
 			// 
-			menuItemLocal16.Tag = "ReportCmdBtnLstOrdered";
-			menuItemLocal16.Text = "Lst Ordered";
+			menuItemLocal16.Tag = "ReportCmdBtnIndDecr";
+			menuItemLocal16.Text = "Ind Decr";
 			menuItemLocal16.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal17
 			// 
-			menuItemLocal17.Tag = "ReportCmdBtnLstUnordered";
-			menuItemLocal17.Text = "Lst Unordered";
+			menuItemLocal17.Tag = "ReportCmdBtnIndIncr";
+			menuItemLocal17.Text = "Ind Incr";
 			menuItemLocal17.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal18
 			// 
-			menuItemLocal18.Tag = "ReportCmdBtnParFormat";
-			menuItemLocal18.Text = "Par Format";
+			menuItemLocal18.Tag = "ReportCmdBtnLstMultiLvl";
+			menuItemLocal18.Text = "Lst Multi Lvl";
 			menuItemLocal18.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal19
 			// 
-			menuItemLocal19.Tag = "ReportCmdBtnTabPos";
-			menuItemLocal19.Text = "Tab Pos";
+			menuItemLocal19.Tag = "ReportCmdBtnLstOrdered";
+			menuItemLocal19.Text = "Lst Ordered";
 			menuItemLocal19.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal20
+			// 
+			menuItemLocal20.Tag = "ReportCmdBtnLstUnordered";
+			menuItemLocal20.Text = "Lst Unordered";
+			menuItemLocal20.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal21
+			// 
+			menuItemLocal21.Tag = "ReportCmdBtnParFormat";
+			menuItemLocal21.Text = "Par Format";
+			menuItemLocal21.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal22
+			// 
+			menuItemLocal22.Tag = "ReportCmdBtnTabPos";
+			menuItemLocal22.Text = "Tab Pos";
+			menuItemLocal22.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk82
 			// 
@@ -5457,61 +5489,61 @@ namespace Trios
 			this.button70.Tag = "ReportCmdChkBoxLnSpace_1_50";
 			this.button70.Text = "Ln Space 1 50";
 			this.button70.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button70.PopupWidget = popupLocal14;
+			this.button70.PopupWidget = popupLocal15;
 			this.button70.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal14
+			// popupLocal15
 			// 
-			popupLocal14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal20,
-			menuItemLocal21,
-			menuItemLocal22,
+			popupLocal15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal23,
 			menuItemLocal24,
 			menuItemLocal25,
-			menuItemLocal26});
-			// 
-			// menuItemLocal20
-			// 
-			menuItemLocal20.Tag = "ReportCmdChkBoxLnSpace_2_00";
-			menuItemLocal20.Text = "Ln Space 2 00";
-			menuItemLocal20.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal21
-			// 
-			menuItemLocal21.Tag = "ReportCmdChkBoxLnSpace_2_50";
-			menuItemLocal21.Text = "Ln Space 2 50";
-			menuItemLocal21.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal22
-			// 
-			menuItemLocal22.Tag = "ReportCmdChkBoxLnSpace_3_00";
-			menuItemLocal22.Text = "Ln Space 3 00";
-			menuItemLocal22.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal26,
+			menuItemLocal27,
+			menuItemLocal28,
+			menuItemLocal29});
 			// 
 			// menuItemLocal23
 			// 
-			menuItemLocal23.Tag = "ReportCmdDrpDnBtnLnSpace";
-			menuItemLocal23.Text = "Ln Space";
+			menuItemLocal23.Tag = "ReportCmdChkBoxLnSpace_2_00";
+			menuItemLocal23.Text = "Ln Space 2 00";
 			menuItemLocal23.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal24
 			// 
-			menuItemLocal24.Tag = "ReportCmdTglBtnHorAlignCenter";
-			menuItemLocal24.Text = "Hor Align Center";
+			menuItemLocal24.Tag = "ReportCmdChkBoxLnSpace_2_50";
+			menuItemLocal24.Text = "Ln Space 2 50";
 			menuItemLocal24.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal25
 			// 
-			menuItemLocal25.Tag = "ReportCmdTglBtnHorAlignJust";
-			menuItemLocal25.Text = "Hor Align Just";
+			menuItemLocal25.Tag = "ReportCmdChkBoxLnSpace_3_00";
+			menuItemLocal25.Text = "Ln Space 3 00";
 			menuItemLocal25.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal26
 			// 
-			menuItemLocal26.Tag = "ReportCmdTglBtnHorAlignLeft";
-			menuItemLocal26.Text = "Hor Align Left";
+			menuItemLocal26.Tag = "ReportCmdDrpDnBtnLnSpace";
+			menuItemLocal26.Text = "Ln Space";
 			menuItemLocal26.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal27
+			// 
+			menuItemLocal27.Tag = "ReportCmdTglBtnHorAlignCenter";
+			menuItemLocal27.Text = "Hor Align Center";
+			menuItemLocal27.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal28
+			// 
+			menuItemLocal28.Tag = "ReportCmdTglBtnHorAlignJust";
+			menuItemLocal28.Text = "Hor Align Just";
+			menuItemLocal28.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal29
+			// 
+			menuItemLocal29.Tag = "ReportCmdTglBtnHorAlignLeft";
+			menuItemLocal29.Text = "Hor Align Left";
+			menuItemLocal29.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk80
 			// 
@@ -5538,47 +5570,47 @@ namespace Trios
 			this.button88.Tag = "ReportCmdTglBtnTextDirRTL";
 			this.button88.Text = "Text Dir RTL";
 			this.button88.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button88.PopupWidget = popupLocal15;
+			this.button88.PopupWidget = popupLocal16;
 			this.button88.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal15
+			// popupLocal16
 			// 
-			popupLocal15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal27,
-			menuItemLocal28,
-			menuItemLocal29,
+			popupLocal16.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal30,
-			menuItemLocal31});
-			// 
-			// menuItemLocal27
-			// 
-			menuItemLocal27.Tag = "ReportCmdTglBtnULArrow";
-			menuItemLocal27.Text = "UL Arrow";
-			menuItemLocal27.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal28
-			// 
-			menuItemLocal28.Tag = "ReportCmdTglBtnULAsterisk";
-			menuItemLocal28.Text = "UL Asterisk";
-			menuItemLocal28.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal29
-			// 
-			menuItemLocal29.Tag = "ReportCmdTglBtnULBullet";
-			menuItemLocal29.Text = "UL Bullet";
-			menuItemLocal29.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal31,
+			menuItemLocal32,
+			menuItemLocal33,
+			menuItemLocal34});
 			// 
 			// menuItemLocal30
 			// 
-			menuItemLocal30.Tag = "ReportCmdTglBtnULDash";
-			menuItemLocal30.Text = "UL Dash";
+			menuItemLocal30.Tag = "ReportCmdTglBtnULArrow";
+			menuItemLocal30.Text = "UL Arrow";
 			menuItemLocal30.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal31
 			// 
-			menuItemLocal31.Tag = "ReportCmdTglBtnULDiamond";
-			menuItemLocal31.Text = "UL Diamond";
+			menuItemLocal31.Tag = "ReportCmdTglBtnULAsterisk";
+			menuItemLocal31.Text = "UL Asterisk";
 			menuItemLocal31.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal32
+			// 
+			menuItemLocal32.Tag = "ReportCmdTglBtnULBullet";
+			menuItemLocal32.Text = "UL Bullet";
+			menuItemLocal32.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal33
+			// 
+			menuItemLocal33.Tag = "ReportCmdTglBtnULDash";
+			menuItemLocal33.Text = "UL Dash";
+			menuItemLocal33.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal34
+			// 
+			menuItemLocal34.Tag = "ReportCmdTglBtnULDiamond";
+			menuItemLocal34.Text = "UL Diamond";
+			menuItemLocal34.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk81
 			// 
@@ -5716,40 +5748,40 @@ namespace Trios
 			this.button47.Tag = "ReportTextColorPickerMenu";
 			this.button47.Text = "Text Color Picker Menu";
 			this.button47.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button47.PopupWidget = popupLocal16;
+			this.button47.PopupWidget = popupLocal17;
 			this.button47.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal16
+			// popupLocal17
 			// 
-			popupLocal16.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal32,
-			menuItemLocal33,
-			menuItemLocal34,
-			menuItemLocal35});
-			// 
-			// menuItemLocal32
-			// 
-			menuItemLocal32.Tag = "ReportTextColorPickerMenuItem";
-			menuItemLocal32.Text = "Text Color Picker Menu Item";
-			menuItemLocal32.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal33
-			// 
-			menuItemLocal33.Tag = "ReportTextHighlightColor";
-			menuItemLocal33.Text = "Text Highlight Color";
-			menuItemLocal33.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal34
-			// 
-			menuItemLocal34.Tag = "ReportTextHighlightColorPickerMenu";
-			menuItemLocal34.Text = "Text Highlight Color Picker Menu";
-			menuItemLocal34.Activate += new System.EventHandler(this.RibbonClick);
+			popupLocal17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal35,
+			menuItemLocal36,
+			menuItemLocal37,
+			menuItemLocal38});
 			// 
 			// menuItemLocal35
 			// 
-			menuItemLocal35.Tag = "ReportTextHighlightColorPickerMenuItem";
-			menuItemLocal35.Text = "Text Highlight Color Picker Menu Item";
+			menuItemLocal35.Tag = "ReportTextColorPickerMenuItem";
+			menuItemLocal35.Text = "Text Color Picker Menu Item";
 			menuItemLocal35.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal36
+			// 
+			menuItemLocal36.Tag = "ReportTextHighlightColor";
+			menuItemLocal36.Text = "Text Highlight Color";
+			menuItemLocal36.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal37
+			// 
+			menuItemLocal37.Tag = "ReportTextHighlightColorPickerMenu";
+			menuItemLocal37.Text = "Text Highlight Color Picker Menu";
+			menuItemLocal37.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal38
+			// 
+			menuItemLocal38.Tag = "ReportTextHighlightColorPickerMenuItem";
+			menuItemLocal38.Text = "Text Highlight Color Picker Menu Item";
+			menuItemLocal38.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunkAllText
 			// 
@@ -5832,40 +5864,40 @@ namespace Trios
 			this.button63.Tag = "GenerateNewReportActive";
 			this.button63.Text = "Generate New Report Active";
 			this.button63.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button63.PopupWidget = popupLocal17;
+			this.button63.PopupWidget = popupLocal18;
 			this.button63.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal17
+			// popupLocal18
 			// 
-			popupLocal17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal36,
-			menuItemLocal37,
-			menuItemLocal38,
-			menuItemLocal39});
-			// 
-			// menuItemLocal36
-			// 
-			menuItemLocal36.Tag = "GenerateNewReportFromTemplateActive";
-			menuItemLocal36.Text = "Generate New Report From Template Active";
-			menuItemLocal36.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal37
-			// 
-			menuItemLocal37.Tag = "SaveNonEmbeddedReports";
-			menuItemLocal37.Text = "Save Non Embedded Reports";
-			menuItemLocal37.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal38
-			// 
-			menuItemLocal38.Tag = "SaveReportTemplateActive";
-			menuItemLocal38.Text = "Save Report Template Active";
-			menuItemLocal38.Activate += new System.EventHandler(this.RibbonClick);
+			popupLocal18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal39,
+			menuItemLocal40,
+			menuItemLocal41,
+			menuItemLocal42});
 			// 
 			// menuItemLocal39
 			// 
-			menuItemLocal39.Tag = "SaveReportView";
-			menuItemLocal39.Text = "Save Report View";
+			menuItemLocal39.Tag = "GenerateNewReportFromTemplateActive";
+			menuItemLocal39.Text = "Generate New Report From Template Active";
 			menuItemLocal39.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal40
+			// 
+			menuItemLocal40.Tag = "SaveNonEmbeddedReports";
+			menuItemLocal40.Text = "Save Non Embedded Reports";
+			menuItemLocal40.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal41
+			// 
+			menuItemLocal41.Tag = "SaveReportTemplateActive";
+			menuItemLocal41.Text = "Save Report Template Active";
+			menuItemLocal41.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal42
+			// 
+			menuItemLocal42.Tag = "SaveReportView";
+			menuItemLocal42.Text = "Save Report View";
+			menuItemLocal42.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk29
 			// 
@@ -5892,33 +5924,33 @@ namespace Trios
 			this.button72.Tag = "ReportCmdBtnPageNum";
 			this.button72.Text = "Page Num";
 			this.button72.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button72.PopupWidget = popupLocal18;
+			this.button72.PopupWidget = popupLocal19;
 			this.button72.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal18
+			// popupLocal19
 			// 
-			popupLocal18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal40,
-			menuItemLocal41,
-			menuItemLocal42});
+			popupLocal19.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal43,
+			menuItemLocal44,
+			menuItemLocal45});
 			// 
-			// menuItemLocal40
+			// menuItemLocal43
 			// 
-			menuItemLocal40.Tag = "ReportCmdBtnPgNumInsert";
-			menuItemLocal40.Text = "Pg Num Insert";
-			menuItemLocal40.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal43.Tag = "ReportCmdBtnPgNumInsert";
+			menuItemLocal43.Text = "Pg Num Insert";
+			menuItemLocal43.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal41
+			// menuItemLocal44
 			// 
-			menuItemLocal41.Tag = "ReportCmdBtnPgNumRemove";
-			menuItemLocal41.Text = "Pg Num Remove";
-			menuItemLocal41.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal44.Tag = "ReportCmdBtnPgNumRemove";
+			menuItemLocal44.Text = "Pg Num Remove";
+			menuItemLocal44.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal42
+			// menuItemLocal45
 			// 
-			menuItemLocal42.Tag = "ReportCmdBtnTimeInsert";
-			menuItemLocal42.Text = "Time Insert";
-			menuItemLocal42.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal45.Tag = "ReportCmdBtnTimeInsert";
+			menuItemLocal45.Text = "Time Insert";
+			menuItemLocal45.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk50
 			// 
@@ -5945,33 +5977,33 @@ namespace Trios
 			this.button82.Tag = "ReportCmdInsertEllipse";
 			this.button82.Text = "Insert Ellipse";
 			this.button82.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button82.PopupWidget = popupLocal19;
+			this.button82.PopupWidget = popupLocal20;
 			this.button82.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal19
+			// popupLocal20
 			// 
-			popupLocal19.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal43,
-			menuItemLocal44,
-			menuItemLocal45});
+			popupLocal20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal46,
+			menuItemLocal47,
+			menuItemLocal48});
 			// 
-			// menuItemLocal43
+			// menuItemLocal46
 			// 
-			menuItemLocal43.Tag = "ReportCmdInsertImage";
-			menuItemLocal43.Text = "Insert Image";
-			menuItemLocal43.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal46.Tag = "ReportCmdInsertImage";
+			menuItemLocal46.Text = "Insert Image";
+			menuItemLocal46.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal44
+			// menuItemLocal47
 			// 
-			menuItemLocal44.Tag = "ReportCmdInsertLine";
-			menuItemLocal44.Text = "Insert Line";
-			menuItemLocal44.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal47.Tag = "ReportCmdInsertLine";
+			menuItemLocal47.Text = "Insert Line";
+			menuItemLocal47.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal45
+			// menuItemLocal48
 			// 
-			menuItemLocal45.Tag = "ReportCmdInsertRectangle";
-			menuItemLocal45.Text = "Insert Rectangle";
-			menuItemLocal45.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal48.Tag = "ReportCmdInsertRectangle";
+			menuItemLocal48.Text = "Insert Rectangle";
+			menuItemLocal48.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk52
 			// 
@@ -5998,19 +6030,19 @@ namespace Trios
 			this.button91.Tag = "ReportCmdInsertToken";
 			this.button91.Text = "Insert Token";
 			this.button91.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button91.PopupWidget = popupLocal20;
+			this.button91.PopupWidget = popupLocal21;
 			this.button91.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal20
+			// popupLocal21
 			// 
-			popupLocal20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal46});
+			popupLocal21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal49});
 			// 
-			// menuItemLocal46
+			// menuItemLocal49
 			// 
-			menuItemLocal46.Tag = "ReportCmdShapeDefault";
-			menuItemLocal46.Text = "Shape Default";
-			menuItemLocal46.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal49.Tag = "ReportCmdShapeDefault";
+			menuItemLocal49.Text = "Shape Default";
+			menuItemLocal49.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk15
 			// 
@@ -6037,33 +6069,33 @@ namespace Trios
 			this.button84.Tag = "ReportCmdBtnFooter";
 			this.button84.Text = "Footer";
 			this.button84.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button84.PopupWidget = popupLocal21;
+			this.button84.PopupWidget = popupLocal22;
 			this.button84.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal21
+			// popupLocal22
 			// 
-			popupLocal21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal47,
-			menuItemLocal48,
-			menuItemLocal49});
+			popupLocal22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal50,
+			menuItemLocal51,
+			menuItemLocal52});
 			// 
-			// menuItemLocal47
+			// menuItemLocal50
 			// 
-			menuItemLocal47.Tag = "ReportCmdBtnHeader";
-			menuItemLocal47.Text = "Header";
-			menuItemLocal47.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal50.Tag = "ReportCmdBtnHeader";
+			menuItemLocal50.Text = "Header";
+			menuItemLocal50.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal48
+			// menuItemLocal51
 			// 
-			menuItemLocal48.Tag = "ReportCmdBtnRemoveFooter";
-			menuItemLocal48.Text = "Remove Footer";
-			menuItemLocal48.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal51.Tag = "ReportCmdBtnRemoveFooter";
+			menuItemLocal51.Text = "Remove Footer";
+			menuItemLocal51.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal49
+			// menuItemLocal52
 			// 
-			menuItemLocal49.Tag = "ReportCmdBtnRemoveHeader";
-			menuItemLocal49.Text = "Remove Header";
-			menuItemLocal49.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal52.Tag = "ReportCmdBtnRemoveHeader";
+			menuItemLocal52.Text = "Remove Header";
+			menuItemLocal52.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk20
 			// 
@@ -6090,47 +6122,47 @@ namespace Trios
 			this.button27.Tag = "ReportCmdPageLayoutBreakContinuous";
 			this.button27.Text = "Page Layout Break Continuous";
 			this.button27.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button27.PopupWidget = popupLocal22;
+			this.button27.PopupWidget = popupLocal23;
 			this.button27.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal22
+			// popupLocal23
 			// 
-			popupLocal22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal50,
-			menuItemLocal51,
-			menuItemLocal52,
+			popupLocal23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal53,
-			menuItemLocal54});
-			// 
-			// menuItemLocal50
-			// 
-			menuItemLocal50.Tag = "ReportCmdPageLayoutBreakNextPage";
-			menuItemLocal50.Text = "Page Layout Break Next Page";
-			menuItemLocal50.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal51
-			// 
-			menuItemLocal51.Tag = "ReportCmdPageLayoutBreakPage";
-			menuItemLocal51.Text = "Page Layout Break Page";
-			menuItemLocal51.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal52
-			// 
-			menuItemLocal52.Tag = "ReportCmdPageLayoutBreakPageBorders";
-			menuItemLocal52.Text = "Page Layout Break Page Borders";
-			menuItemLocal52.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal54,
+			menuItemLocal55,
+			menuItemLocal56,
+			menuItemLocal57});
 			// 
 			// menuItemLocal53
 			// 
-			menuItemLocal53.Tag = "ReportCmdPageLayoutBreakTextWrap";
-			menuItemLocal53.Text = "Page Layout Break Text Wrap";
+			menuItemLocal53.Tag = "ReportCmdPageLayoutBreakNextPage";
+			menuItemLocal53.Text = "Page Layout Break Next Page";
 			menuItemLocal53.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal54
 			// 
-			menuItemLocal54.Tag = "ReportCmdPageLayoutBreaks";
-			menuItemLocal54.Text = "Page Layout Breaks";
+			menuItemLocal54.Tag = "ReportCmdPageLayoutBreakPage";
+			menuItemLocal54.Text = "Page Layout Break Page";
 			menuItemLocal54.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal55
+			// 
+			menuItemLocal55.Tag = "ReportCmdPageLayoutBreakPageBorders";
+			menuItemLocal55.Text = "Page Layout Break Page Borders";
+			menuItemLocal55.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal56
+			// 
+			menuItemLocal56.Tag = "ReportCmdPageLayoutBreakTextWrap";
+			menuItemLocal56.Text = "Page Layout Break Text Wrap";
+			menuItemLocal56.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal57
+			// 
+			menuItemLocal57.Tag = "ReportCmdPageLayoutBreaks";
+			menuItemLocal57.Text = "Page Layout Breaks";
+			menuItemLocal57.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk17
 			// 
@@ -6157,47 +6189,47 @@ namespace Trios
 			this.button105.Tag = "ReportCmdPageLayoutMoreColumns";
 			this.button105.Text = "Page Layout More Columns";
 			this.button105.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button105.PopupWidget = popupLocal23;
+			this.button105.PopupWidget = popupLocal24;
 			this.button105.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal23
+			// popupLocal24
 			// 
-			popupLocal23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal55,
-			menuItemLocal56,
-			menuItemLocal57,
+			popupLocal24.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal58,
-			menuItemLocal59});
-			// 
-			// menuItemLocal55
-			// 
-			menuItemLocal55.Tag = "ReportCmdPageLayoutOneColumn";
-			menuItemLocal55.Text = "Page Layout One Column";
-			menuItemLocal55.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal56
-			// 
-			menuItemLocal56.Tag = "ReportCmdPageLayoutThreeColumns";
-			menuItemLocal56.Text = "Page Layout Three Columns";
-			menuItemLocal56.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal57
-			// 
-			menuItemLocal57.Tag = "ReportCmdPageLayoutTwoColumns";
-			menuItemLocal57.Text = "Page Layout Two Columns";
-			menuItemLocal57.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal59,
+			menuItemLocal60,
+			menuItemLocal61,
+			menuItemLocal62});
 			// 
 			// menuItemLocal58
 			// 
-			menuItemLocal58.Tag = "ReportCmdSectionBreaks";
-			menuItemLocal58.Text = "Section Breaks";
+			menuItemLocal58.Tag = "ReportCmdPageLayoutOneColumn";
+			menuItemLocal58.Text = "Page Layout One Column";
 			menuItemLocal58.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal59
 			// 
-			menuItemLocal59.Tag = "ReportCmdSpltBtnBorders";
-			menuItemLocal59.Text = "Borders";
+			menuItemLocal59.Tag = "ReportCmdPageLayoutThreeColumns";
+			menuItemLocal59.Text = "Page Layout Three Columns";
 			menuItemLocal59.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal60
+			// 
+			menuItemLocal60.Tag = "ReportCmdPageLayoutTwoColumns";
+			menuItemLocal60.Text = "Page Layout Two Columns";
+			menuItemLocal60.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal61
+			// 
+			menuItemLocal61.Tag = "ReportCmdSectionBreaks";
+			menuItemLocal61.Text = "Section Breaks";
+			menuItemLocal61.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal62
+			// 
+			menuItemLocal62.Tag = "ReportCmdSpltBtnBorders";
+			menuItemLocal62.Text = "Borders";
+			menuItemLocal62.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk42
 			// 
@@ -6224,47 +6256,47 @@ namespace Trios
 			this.button78.Tag = "ReportCmdTglBtnBorderInsideHor";
 			this.button78.Text = "Border Inside Hor";
 			this.button78.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button78.PopupWidget = popupLocal24;
+			this.button78.PopupWidget = popupLocal25;
 			this.button78.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal24
+			// popupLocal25
 			// 
-			popupLocal24.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal60,
-			menuItemLocal61,
-			menuItemLocal62,
+			popupLocal25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal63,
-			menuItemLocal64});
-			// 
-			// menuItemLocal60
-			// 
-			menuItemLocal60.Tag = "ReportCmdTglBtnBorderInsideVert";
-			menuItemLocal60.Text = "Border Inside Vert";
-			menuItemLocal60.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal61
-			// 
-			menuItemLocal61.Tag = "ReportCmdTglBtnBorderLeft";
-			menuItemLocal61.Text = "Border Left";
-			menuItemLocal61.Activate += new System.EventHandler(this.RibbonClick);
-			// 
-			// menuItemLocal62
-			// 
-			menuItemLocal62.Tag = "ReportCmdTglBtnBorderOutside";
-			menuItemLocal62.Text = "Border Outside";
-			menuItemLocal62.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal64,
+			menuItemLocal65,
+			menuItemLocal66,
+			menuItemLocal67});
 			// 
 			// menuItemLocal63
 			// 
-			menuItemLocal63.Tag = "ReportCmdTglBtnBorderRight";
-			menuItemLocal63.Text = "Border Right";
+			menuItemLocal63.Tag = "ReportCmdTglBtnBorderInsideVert";
+			menuItemLocal63.Text = "Border Inside Vert";
 			menuItemLocal63.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// menuItemLocal64
 			// 
-			menuItemLocal64.Tag = "ReportCmdTglBtnBorderTop";
-			menuItemLocal64.Text = "Border Top";
+			menuItemLocal64.Tag = "ReportCmdTglBtnBorderLeft";
+			menuItemLocal64.Text = "Border Left";
 			menuItemLocal64.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal65
+			// 
+			menuItemLocal65.Tag = "ReportCmdTglBtnBorderOutside";
+			menuItemLocal65.Text = "Border Outside";
+			menuItemLocal65.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal66
+			// 
+			menuItemLocal66.Tag = "ReportCmdTglBtnBorderRight";
+			menuItemLocal66.Text = "Border Right";
+			menuItemLocal66.Activate += new System.EventHandler(this.RibbonClick);
+			// 
+			// menuItemLocal67
+			// 
+			menuItemLocal67.Tag = "ReportCmdTglBtnBorderTop";
+			menuItemLocal67.Text = "Border Top";
+			menuItemLocal67.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk21
 			// 
@@ -6291,33 +6323,33 @@ namespace Trios
 			this.button30.Tag = "ReportPaperSize";
 			this.button30.Text = "Paper Size";
 			this.button30.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button30.PopupWidget = popupLocal25;
+			this.button30.PopupWidget = popupLocal26;
 			this.button30.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal25
+			// popupLocal26
 			// 
-			popupLocal25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal65,
-			menuItemLocal66,
-			menuItemLocal67});
+			popupLocal26.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal68,
+			menuItemLocal69,
+			menuItemLocal70});
 			// 
-			// menuItemLocal65
+			// menuItemLocal68
 			// 
-			menuItemLocal65.Tag = "ReportPaperSizeA4";
-			menuItemLocal65.Text = "Paper Size A 4";
-			menuItemLocal65.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal68.Tag = "ReportPaperSizeA4";
+			menuItemLocal68.Text = "Paper Size A 4";
+			menuItemLocal68.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal66
+			// menuItemLocal69
 			// 
-			menuItemLocal66.Tag = "ReportPaperSizeLetter";
-			menuItemLocal66.Text = "Paper Size Letter";
-			menuItemLocal66.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal69.Tag = "ReportPaperSizeLetter";
+			menuItemLocal69.Text = "Paper Size Letter";
+			menuItemLocal69.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// menuItemLocal67
+			// menuItemLocal70
 			// 
-			menuItemLocal67.Tag = "ReportPortrait";
-			menuItemLocal67.Text = "Portrait";
-			menuItemLocal67.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal70.Tag = "ReportPortrait";
+			menuItemLocal70.Text = "Portrait";
+			menuItemLocal70.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// userScriptButtonTab
 			// 
@@ -6400,19 +6432,19 @@ namespace Trios
 			this.button114.Tag = "KineticsSetIsoKineticsSetTransformation";
 			this.button114.Text = "Iso Kinetics Set Transformation";
 			this.button114.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button114.PopupWidget = popupLocal26;
+			this.button114.PopupWidget = popupLocal27;
 			this.button114.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal26
+			// popupLocal27
 			// 
-			popupLocal26.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal68});
+			popupLocal27.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal71});
 			// 
-			// menuItemLocal68
+			// menuItemLocal71
 			// 
-			menuItemLocal68.Tag = "KineticsSetTGAKineticsIsoConvTransformation";
-			menuItemLocal68.Text = "TGA Kinetics Iso Conv Transformation";
-			menuItemLocal68.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal71.Tag = "KineticsSetTGAKineticsIsoConvTransformation";
+			menuItemLocal71.Text = "TGA Kinetics Iso Conv Transformation";
+			menuItemLocal71.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// PowderTab
 			// 
@@ -6513,19 +6545,19 @@ namespace Trios
 			this.button131.Tag = "DataFileObjectBrowser";
 			this.button131.Text = "Data File Object Browser";
 			this.button131.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
-			this.button131.PopupWidget = popupLocal27;
+			this.button131.PopupWidget = popupLocal28;
 			this.button131.Activate += new System.EventHandler(this.RibbonClick);
 			// 
-			// popupLocal27
+			// popupLocal28
 			// 
-			popupLocal27.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			menuItemLocal69});
+			popupLocal28.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			menuItemLocal72});
 			// 
-			// menuItemLocal69
+			// menuItemLocal72
 			// 
-			menuItemLocal69.Tag = "DebugTesting";
-			menuItemLocal69.Text = "Debug Testing";
-			menuItemLocal69.Activate += new System.EventHandler(this.RibbonClick);
+			menuItemLocal72.Tag = "DebugTesting";
+			menuItemLocal72.Text = "Debug Testing";
+			menuItemLocal72.Activate += new System.EventHandler(this.RibbonClick);
 			// 
 			// ribbonChunk77
 			// 

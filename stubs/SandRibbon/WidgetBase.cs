@@ -118,10 +118,12 @@ namespace Divelements.SandRibbon
             Activate?.Invoke(this, e);
         }
 
-        /// <summary>Enabled, and every parent enabled too.</summary>
+        /// <summary>Enabled, and every parent enabled too; a chunk's own state greys only its
+        /// caption (the program disables a chunk whose tag no command consumer claims, and still
+        /// uses its items).</summary>
         internal bool EffectiveEnabled
         {
-            get { return Enabled && (ParentItem == null || ParentItem.EffectiveEnabled); }
+            get { return Enabled && (ParentItem == null || (ParentItem is RibbonChunk ? ParentItem.ParentItem == null || ParentItem.ParentItem.EffectiveEnabled : ParentItem.EffectiveEnabled)); }
         }
 
         /// <summary>Repaints (and so re-lays out) the nearest host that shows this widget.</summary>
