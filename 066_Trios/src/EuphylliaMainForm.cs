@@ -52,7 +52,7 @@ namespace Trios
 		/// Adding a key that already exists throws, while assigning through the indexer replaces
 		/// the old value.
 		/// </summary>
-		private Dictionary<string, string> _taggedRibbonTabs = new Dictionary<string, string>();
+		private Dictionary<string, string> _taggedRibbonTabs;
 
 		private InstrumentUIHelper _uiHelper;
 		/// <summary>
