@@ -19,6 +19,8 @@ namespace CalroVex.Tests.Resources
         [InlineData("CalroVex.Thermal.Mercury.Tma.Container.TmaContainer.ConverterOverrideList.xml")]
         [InlineData("CalroVex.Thermal.Discovery.ThermalGeneral.ConverterOverrideList.xml")]
         [InlineData("CalroVex.Common.MvvmApp.Container.AppCommonContainer.ConverterOverrideList.xml")]
+        [InlineData("CalroVex.Rheology.ElectroForce.InstrumentElectroForce.ConverterOverrideList.xml")]
+        [InlineData("CalroVex.Rheology.AR.InstrumentAR.ConverterOverrideList.xml")]
         [InlineData("CalroVex.Rheology.ARES.InstrumentAresG3.ConverterOverrideList.xml")]
         public void InstrumentConverterOverrideListLoads(string resource)
         {
