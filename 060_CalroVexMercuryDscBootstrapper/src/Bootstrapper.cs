@@ -54,7 +54,7 @@ namespace CalroVex.MercuryDscBootstrapper
             {
 				// The pack URI names the assembly that holds this code, so the catalog XAML must
 				// be embedded here as a component resource.
-				return new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/ModulesCatalog.xaml", UriKind.Relative);
+				return new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/060_CalroVexMercuryDscBootstrapper/src/ModulesCatalog.xaml", UriKind.Relative);
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace CalroVex.MercuryDscBootstrapper
 		{
 			get
 			{
-				return new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/ModulesCatalogCoinCell.xaml", UriKind.Relative);
+				return new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/060_CalroVexMercuryDscBootstrapper/src/ModulesCatalogCoinCell.xaml", UriKind.Relative);
 			}
 		}
 	}

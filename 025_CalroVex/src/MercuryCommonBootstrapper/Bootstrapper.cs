@@ -104,10 +104,10 @@ namespace CalroVex.MercuryCommonBootstrapper
         protected override IModuleCatalog CreateModuleCatalog()
         {
             ModuleCatalog catalog = base.CreateModuleCatalog() as ModuleCatalog;
-            // The module list comes from a ModulesCatalog.xaml compiled into this assembly, found
-            // by the assembly's own name in a pack URI. If that resource is not a ModuleCatalog,
-            // the cast gives null and the loop throws.
-            var moduleInfo = Application.LoadComponent(new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/ModulesCatalog.xaml", UriKind.Relative)) as ModuleCatalog;
+            // The module list comes from this part's ModulesCatalog.xaml compiled into this assembly,
+            // found by the assembly's own name and the part's path in a pack URI. If that resource
+            // is not a ModuleCatalog, the cast gives null and the loop throws.
+            var moduleInfo = Application.LoadComponent(new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/025_CalroVex/src/MercuryCommonBootstrapper/ModulesCatalog.xaml", UriKind.Relative)) as ModuleCatalog;
             // Modules are copied into the catalog from the base method so both sources end up in
             // one catalog.
             foreach (var module in moduleInfo.Modules)

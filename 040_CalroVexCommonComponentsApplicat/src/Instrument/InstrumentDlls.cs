@@ -30,6 +30,15 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
         private string _lastError;
         private InstrumentDllInfo _instrumentDll;
         private bool _initialized;
+
+        /// <summary>
+        /// The catalogs are read from <paramref name="dllDirectory"/>, by default the program's folder.
+        /// </summary>
+        public InstrumentDlls(string dllDirectory = null)
+        {
+            _dllDirectory = dllDirectory;
+        }
+
         public string LastError
         {
             get { return _lastError; }
@@ -66,7 +75,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
                     {
                         // Only instrument factories throw on a missing attribute; the error is
                         // caught below and recorded in LastError.
-                        instrumentFactory = TryCreateInstanceFromAssembly<IInstrumentFactory>(foundDll.Assembly, true);
+                        instrumentFactory = TryCreateInstanceFromAssembly<IInstrumentFactory>(foundDll, true);
                     }
                     catch (Exception e)
                     {
@@ -178,7 +187,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
                     {
                         try
                         {
-                            instrumentFactory = TryCreateInstanceFromAssembly<IResultsFileLoaderFactory>(foundDll.Assembly, false);
+                            instrumentFactory = TryCreateInstanceFromAssembly<IResultsFileLoaderFactory>(foundDll, false);
                         }
                         catch (Exception e)
                         {
@@ -221,7 +230,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
                     {
                         try
                         {
-                            instrumentFactory = TryCreateInstanceFromAssembly<IResultsFileSaverFactory>(foundDll.Assembly, false);
+                            instrumentFactory = TryCreateInstanceFromAssembly<IResultsFileSaverFactory>(foundDll, false);
                         }
                         catch (Exception e)
                         {
@@ -262,7 +271,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
                 {
                     try
                     {
-                        instrumentFactory = TryCreateInstanceFromAssembly<IResultsFileFactory>(foundDll.Assembly, false);
+                        instrumentFactory = TryCreateInstanceFromAssembly<IResultsFileFactory>(foundDll, false);
                     }
                     catch (Exception e)
                     {
@@ -336,7 +345,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
                 return;
             
             //Try finding the instrument dll path
-            var sb = new StringBuilder(Application.StartupPath);
+            var sb = new StringBuilder(_dllDirectory ?? Application.StartupPath);
             _dllDirectory = sb.ToString();
             foreach (string file in Directory.GetFiles(_dllDirectory, "Instrument*.xml"))
             {
@@ -436,13 +445,13 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
         private void LoadDll(InstrumentDllInfo foundDll)
         {
             // The assembly is expected beside the XML files, under the name given in its Name
-            // element.
+            // element; an instrument built into the program's own assembly has none there.
             var sb = new StringBuilder(_dllDirectory);
             sb.Append("\\");
             sb.Append(foundDll.Name);
             try
             {
-                Assembly dll = Assembly.LoadFile(sb.ToString());
+                Assembly dll = File.Exists(sb.ToString()) ? Assembly.LoadFile(sb.ToString()) : typeof(InstrumentDlls).Assembly;
                 foundDll.Assembly = dll;
             }
             catch (Exception e)
@@ -455,19 +464,27 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
 
         /// <summary>
         /// Try to locate the <see cref="ContainedImplementationTypeAttribute"/> on the given assembly,
-        /// identifying a type that implements the type described by the parameter <typeparamref name="TImplementedType"/>.
+        /// identifying a type that implements the type described by the parameter <typeparamref name="TImplementedType"/>;
+        /// without one, the type is the one named after it in the namespace the catalog's Name gives
+        /// (CalroVex.Instruments.NGDSC.dll: CalroVex.Instruments.NGDSC.InstrumentFactory).
         /// </summary>
         /// <exception cref="InvalidOperationException">
         /// On <paramref name="throwOnError"/>, when the instrumenting assembly did not declare a type in its <see cref="ContainedImplementationTypeAttribute"/>
         /// or when that declared type could not be instantiated.
         /// </exception>
-        private static TImplementedType TryCreateInstanceFromAssembly<TImplementedType>(Assembly assembly, bool throwOnError) where TImplementedType : class
+        private static TImplementedType TryCreateInstanceFromAssembly<TImplementedType>(InstrumentDllInfo dll, bool throwOnError) where TImplementedType : class
         {
+            Assembly assembly = dll.Assembly;
             // The plug-in declares its implementation through an assembly attribute, so no type
             // scanning is needed.
             ContainedImplementationTypeAttribute attribute =
                 assembly.GetCustomAttributes<ContainedImplementationTypeAttribute>()
                 .FirstOrDefault(a => a.ImplementedType == typeof(TImplementedType));
+            Type named = assembly.GetType(Path.GetFileNameWithoutExtension(dll.Name) + "." + typeof(TImplementedType).Name.Substring(1));
+            if (attribute == null && named != null)
+            {
+                return Activator.CreateInstance(named) as TImplementedType;
+            }
             if (attribute == null)
             {
                 if (throwOnError) throw new InvalidOperationException("Could not find assembly level attribute of type "+typeof(ContainedImplementationTypeAttribute).FullName+" with implemented type "+typeof(TImplementedType).FullName+" in assembly "+ assembly.FullName + " at "+ assembly.Location);

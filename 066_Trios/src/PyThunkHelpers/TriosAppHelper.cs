@@ -45,10 +45,11 @@ namespace Trios.PyThunkHelpers
 
 		public void SetUIEnabled(bool bEnabled)
 		{
-			AutoPilotSettings.Instance().DisableUI = !bEnabled;
+			if (EuphylliaAppWrap.Instance.ScriptHandler != null)
+				EuphylliaAppWrap.Instance.ScriptHandler.DisableUI = !bEnabled;
 		}
 
-		public bool UIEnabled => !AutoPilotSettings.Instance().DisableUI;
+		public bool UIEnabled => !(EuphylliaAppWrap.Instance.ScriptHandler?.DisableUI ?? false);
 
 		public void SetAutoPilotRibbon()
 		{
