@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xaml;
 using System.Xml.Linq;
 using CalroVex.AliasService.Classes;
 using CalroVex.AliasService.Interfaces;
@@ -105,15 +104,18 @@ namespace CalroVex.Tests.MainProgram
             {
                 root = Path.GetDirectoryName(root);
             }
-            var catalog = (ModuleCatalog)XamlServices.Parse(File.ReadAllText(Path.Combine(root, catalogPath)));
+            var catalog = XDocument.Load(Path.Combine(root, catalogPath)).Root;
+            XNamespace modularity = "clr-namespace:" + typeof(ModuleCatalog).Namespace + ";assembly=" + typeof(ModuleCatalog).Assembly.GetName().Name;
 
-            Assert.NotEmpty(catalog.Modules);
-            foreach (var module in catalog.Modules)
+            Assert.Equal(modularity + nameof(ModuleCatalog), catalog.Name);
+            Assert.NotEmpty(catalog.Elements(modularity + nameof(ModuleInfo)));
+            foreach (var module in catalog.Elements())
             {
-                string[] names = module.ModuleType.Split(',');
+                Assert.Equal(modularity + nameof(ModuleInfo), module.Name);
+                string[] names = module.Attribute(nameof(ModuleInfo.ModuleType)).Value.Split(',');
                 Assert.Equal(typeof(InstrumentDlls).Assembly.GetName().Name, names[1].Trim());
                 Type type = typeof(InstrumentDlls).Assembly.GetType(names[0]);
-                Assert.True(type != null && typeof(IModule).IsAssignableFrom(type) && !type.IsAbstract, module.ModuleType);
+                Assert.True(type != null && typeof(IModule).IsAssignableFrom(type) && !type.IsAbstract, names[0]);
             }
         }
     }
