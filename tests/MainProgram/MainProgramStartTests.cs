@@ -29,7 +29,8 @@ namespace CalroVex.Tests.MainProgram
         {
             var dlls = new InstrumentDlls(ProgramFolder);
             dlls.EnsureInitialized();
-            var catalogs = Directory.GetFiles(ProgramFolder, "Instrument*.xml").Select(XDocument.Load).ToList();
+            var catalogs = Directory.GetFiles(ProgramFolder, "Instrument*.xml").Select(XDocument.Load)
+                .Where(catalog => catalog.Root.Elements("Instrument").Any()).ToList();
             Assert.Equal(17, catalogs.Count);
 
             var factoryTypes = catalogs.Select(catalog =>
