@@ -194,7 +194,16 @@ namespace QuadaRio
         public static bool IsTamaServiceInstalled()
         {
             bool installed = false;
-            ServiceController[] services = ServiceController.GetServices();
+            ServiceController[] services;
+            try
+            {
+                services = ServiceController.GetServices();
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no Windows service manager: there the service is not installed.
+                return false;
+            }
             foreach (ServiceController sc in services)
             {
                 // verify it is Tama service not TAMASR.exe process

@@ -1705,9 +1705,15 @@ namespace QuadaRio
       });
     }
 
+    /// <summary>
+    /// The address the discovery queries go to: the broadcast address, or the one that the
+    /// variable CALROVEX_DISCOVERY_ADDRESS names; a loopback address keeps discovery on this machine.
+    /// </summary>
+    public static string DiscoveryAddress = Environment.GetEnvironmentVariable("CALROVEX_DISCOVERY_ADDRESS") ?? "255.255.255.255";
+
     static void SendUdpBroadcastMessage(string message, int portNumber)
     {
-      SendUdpDatagram(message,"255.255.255.255", portNumber);
+      SendUdpDatagram(message, DiscoveryAddress, portNumber);
     }
 
     public static void SendQueryByInstrumentSerialNumber(String instSerialNo)
@@ -1963,6 +1969,12 @@ namespace QuadaRio
     private static List<IPAddress> GetAllNetworkIps()
     {
       var addrs = new List<IPAddress>();
+      // Discovery pointed at this machine listens and asks on the loopback alone.
+      if (IPAddress.IsLoopback(IPAddress.Parse(DiscoveryAddress)))
+      {
+        addrs.Add(IPAddress.Loopback);
+        return addrs;
+      }
       foreach (NetworkInterface card in NetworkInterface.GetAllNetworkInterfaces())
       {
         // Only the first non-loopback IPv4 address of each interface that is up is used.
@@ -1993,8 +2005,11 @@ namespace QuadaRio
           // http://stackoverflow.com/questions/10332630/connection-reset-in-udp-socket-after-icmp-port-unreachable
           var udpClient = new UdpClient(AddressFamily.InterNetwork);
 
-          // -1744830452 is 0x9800000C
-          udpClient.Client.IOControl(unchecked((int) SIO_UDP_CONNRESET), new byte[] {0, 0, 0, 0}, null);
+          // -1744830452 is 0x9800000C; the control is Windows' own, other systems have no such reset.
+          if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+          {
+            udpClient.Client.IOControl(unchecked((int) SIO_UDP_CONNRESET), new byte[] {0, 0, 0, 0}, null);
+          }
 
           udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
           udpClient.Client.Bind(new IPEndPoint(ntAddr, port));

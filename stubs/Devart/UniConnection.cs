@@ -183,11 +183,13 @@ namespace Devart.Data.Universal
                   || provider.StartsWith("Microsoft.ACE.OLEDB", StringComparison.OrdinalIgnoreCase))
             {
                 _provider = UniProvider.Access;
-                var oleDb = new OleDbConnectionStringBuilder(_connectionString);
+                // Parsed by the general builder: OleDb's own builder throws where OleDb is missing
+                // (Mono), and an Access connection there fails at Open only.
+                var oleDb = new DbConnectionStringBuilder { ConnectionString = _connectionString };
                 if (provider.Equals("MS Access", StringComparison.OrdinalIgnoreCase))
-                    oleDb.Provider = "Microsoft.Jet.OLEDB.4.0";
+                    oleDb["Provider"] = "Microsoft.Jet.OLEDB.4.0";
                 _providerConnectionString = oleDb.ConnectionString;
-                _dataSource = oleDb.DataSource ?? string.Empty;
+                _dataSource = Value(oleDb, "data source") ?? string.Empty;
             }
         }
 
@@ -271,8 +273,10 @@ namespace Devart.Data.Universal
                 case UniDbType.Int:
                     return DbType.Int32;
                 case UniDbType.DateTime:
-                case UniDbType.TimeStamp:
                     return DbType.DateTime;
+                case UniDbType.TimeStamp:
+                    // A timestamp without time zone: Npgsql takes DbType.DateTime for one with it.
+                    return DbType.DateTime2;
                 default:
                     return DbType.String;
             }

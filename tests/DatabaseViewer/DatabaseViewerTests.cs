@@ -1,0 +1,112 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using Devart.Data.Universal;
+using Infragistics.Win.UltraWinGrid;
+using QuadaRio;
+using StandIns;
+using Xunit;
+using ZalsaNex;
+using static CalroVex.Tests.DatabaseViewer.Programs;
+
+namespace CalroVex.Tests.DatabaseViewer
+{
+    /// <summary>
+    /// The database viewer (018) with the stand-in instrument on the loopback and its database on
+    /// this machine's PostgreSQL (.ci/run makes it).
+    /// </summary>
+    [Collection("Programs")]
+    public class DatabaseViewerTests : IDisposable
+    {
+        private readonly NetworkInstrument instrument = new NetworkInstrument(IPAddress.Loopback);
+
+        public void Dispose() => instrument.Dispose();
+
+        [Fact]
+        public void DiscoveryListsTheThermalInstrumentThatAnswers()
+        {
+            ConnectionHelper.GetInstSerialDataDictionary().Clear();
+            Discover(instrument);
+            var menu = new ContextMenuStrip();
+            DatabaseViewerForm.InitialIPSerialNoDictionary(menu);
+            // The rheometer answers too, but the viewer lists the network thermal instruments only.
+            Assert.Equal("127.0.0.1:8080  S/N[DSC-0044]", Assert.Single(menu.Items.Cast<ToolStripItem>()).Text);
+        }
+
+        [Fact]
+        public void TheInstrumentsTablesAndRowsAreShownAndARowIsDeletedBehindTheAccessCode()
+        {
+            string message = "to be deleted " + Guid.NewGuid();
+            var connection = new UniConnection(DataBaseHelper.GetConnectionString("127.0.0.1:8080", "PostgreSQL", "", ""));
+            var insert = new UniCommand("INSERT INTO instrumentlog (datetime, message) VALUES (@datetime, @message)", connection);
+            insert.Parameters.Add("@datetime", new DateTime(2099, 1, 1, 12, 0, 0));
+            insert.Parameters.Add("@message", message);
+            insert.ExecuteNonQuery();
+            var settings = Get<System.Configuration.ApplicationSettingsBase>(typeof(DatabaseViewerForm).Assembly.GetType("ZalsaNex.Properties.Settings"), "Default");
+            settings["EncryptString"] = "";
+
+            Discover(instrument);
+            using (var form = new DatabaseViewerForm())
+            {
+                DatabaseViewerForm.InitialIPSerialNoDictionary(new ContextMenuStrip());
+                Get<ComboBox>(form, "cmbHostSerialNos").Text = instrument.ThermalSerial;
+                Call(form, "cmbTables_DropDown", form, EventArgs.Empty);
+                var tables = Get<ComboBox>(form, "cmbTables");
+                Assert.Equal(new[] { "history", "instrumentlog" }, tables.Items.Cast<string>().OrderBy(t => t));
+                tables.SelectedItem = "instrumentlog";
+                var grid = Get<UltraGrid>(form, "ultraGrid1");
+                UltraGridRow row = grid.Rows.Cast<UltraGridRow>().Single(r => (string)r.Cells["message"].Value == message);
+                Assert.Contains(grid.Rows.Cast<UltraGridRow>(), r => (string)r.Cells["message"].Value == "Instrument started");
+
+                // A wrong code is refused and nothing is deleted; a code that is a date still to come opens the delete.
+                row.Selected = true;
+                Assert.Equal(0, Answering(() => Call(form, "deleteSelectedRowsToolStripMenuItem_Click", form, EventArgs.Empty),
+                    Code("no code"), Press("Enter Code", "OK"), Press("Enter Code", "OK"), Press("Enter Code", "Cancel")));
+                Assert.Equal(1, Rows(connection, message));
+                Assert.Equal(0, Answering(() => Call(form, "deleteSelectedRowsToolStripMenuItem_Click", form, EventArgs.Empty),
+                    Code("12/31/2099"), Press("Enter Code", "OK"), Press("Warning", "Yes")));
+                Assert.Equal(0, Rows(connection, message));
+            }
+            settings["EncryptString"] = "";
+            settings.Save();
+        }
+
+        [Fact]
+        public void TheCleanUpClearsTheInstrumentsFolders()
+        {
+            // The instrument's share, \\127.0.0.1\TAShare, is this folder under MONO_IOMAP=all.
+            string folder = "/127.0.0.1/TAShare/standard";
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "run1.tri"), "data");
+
+            Discover(instrument);
+            using (var form = new DataStoreCleanUp())
+            {
+                DatabaseViewerForm.InitialIPSerialNoDictionary(new ContextMenuStrip());
+                Get<ComboBox>(form, "cmbHostSerialNos").Text = instrument.ThermalSerial;
+                Call(form, "cmbHostSerialNos_SelectedIndexChanged", form, EventArgs.Empty);
+                Assert.Equal(0, Answering(() => Call(form, "btnClearInstFolders_Click", form, EventArgs.Empty), Press("Warning", "Yes")));
+            }
+            Assert.True(Directory.Exists(folder));
+            Assert.Empty(Directory.GetFiles(folder));
+        }
+
+        private static Func<Form, bool> Code(string code) => form =>
+        {
+            if (!(form is EnterCodeForm))
+                return false;
+            All(form).OfType<TextBox>().Single().Text = code;
+            return true;
+        };
+
+        private static long Rows(UniConnection connection, string message)
+        {
+            var count = new UniCommand("SELECT COUNT(*) FROM instrumentlog WHERE message = @message", connection);
+            count.Parameters.Add("@message", message);
+            return Convert.ToInt64(count.ExecuteScalar());
+        }
+    }
+}
