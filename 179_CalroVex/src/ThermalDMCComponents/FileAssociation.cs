@@ -48,10 +48,15 @@ namespace CalroVex.ThermalDMCComponents
                     if (imageList.ImageSize.Width <= 16) flags |= NativeMethods.SHGFI_SMALLICON;
                     else flags |= NativeMethods.SHGFI_LARGEICON;
 
-                    NativeMethods.SHGetFileInfo(fileName, 0, ref fileShellInfo, (uint)Marshal.SizeOf(fileShellInfo), flags);
                     try
                     {
+                        NativeMethods.SHGetFileInfo(fileName, 0, ref fileShellInfo, (uint)Marshal.SizeOf(fileShellInfo), flags);
                         icon = Icon.FromHandle(fileShellInfo.hIcon);
+                    }
+                    catch (DllNotFoundException)
+                    {
+                        // No Windows shell (Mono) to ask: the file keeps the list's first icon.
+                        return iconIndex;
                     }
                     catch (System.ArgumentException argex)
                     {

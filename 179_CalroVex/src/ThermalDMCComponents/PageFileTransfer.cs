@@ -133,18 +133,13 @@ namespace CalroVex.ThermalDMCComponents
 			return fileName;
 		}
 		/// <summary>
-		/// Converts the packed FAT date and time fields from the instrument's directory listing.
-		/// The result is interpreted as UTC.
+		/// Converts the packed FAT date and time fields from the instrument's directory listing
+		/// (year since 1980, month and day; hours, minutes and seconds halved), read as UTC.
 		/// </summary>
 		private static DateTime ConvertDosDateTime(UInt16 DosDate, UInt16 DosTime) 
 		{
-			NativeMethods.UFILETIME t;
-			t = new NativeMethods.UFILETIME();
-			NativeMethods.DosDateTimeToFileTime(DosDate, DosTime, out t);
-			// FILETIME splits the 64-bit tick count into high and low 32-bit halves. They are
-			// recombined here before conversion.
-			Int64 ft = (((Int64) t.dwHighDateTime) << 32) + (Int64) t.dwLowDateTime;
-			return DateTime.FromFileTimeUtc(ft);
+			return new DateTime(1980 + (DosDate >> 9), (DosDate >> 5) & 0x0F, DosDate & 0x1F,
+				DosTime >> 11, (DosTime >> 5) & 0x3F, (DosTime & 0x1F) * 2, DateTimeKind.Utc);
 		}
 		private void UpdateTransferButtons()
 		{

@@ -1487,10 +1487,10 @@ namespace CalroVex.ThermalDMCComponents
 						return;
 
 					PageInstNotify instNotify = (PageInstNotify)page.Controls["PageInstNotify"];
-					PageInstNotify.LockWindowUpdate(instNotify.LvContent.Handle);
+					instNotify.LvContent.BeginUpdate();
 					instNotify.AdjustViewLength(instNotify.LvContent);
 					instNotify.AddCallbackNoteItem(e);
-					PageInstNotify.LockWindowUpdate(IntPtr.Zero);
+					instNotify.LvContent.EndUpdate();
 
 					instNotify.LvContent.Invalidate();
 				}
@@ -1517,7 +1517,14 @@ namespace CalroVex.ThermalDMCComponents
 				{
 					int X = Cursor.Position.X;
 					int Y = Cursor.Position.Y;
-					NativeMethods.mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, (uint)X, (uint)Y, 0, 0);
+					try
+					{
+						NativeMethods.mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, (uint)X, (uint)Y, 0, 0);
+					}
+					catch (DllNotFoundException)
+					{
+						// No Windows user32 (Mono): no click is made for the user.
+					}
 				}
 
 			}
