@@ -1,0 +1,303 @@
+// Stand-in for a thermal instrument's XML-RPC server (a device), which the DMC components program
+// (179) and the XML-RPC library (001) talk to. It serves plain, unencrypted XML-RPC over HTTP on
+// 127.0.0.1 only: the system calls the client makes (login with the instrument's serial number,
+// method list, definitions and descriptions, timeouts, keep-alive, strings, file listing, saving,
+// transfer and removal in a folder of its own) and a few instrument methods that compute their
+// result from their arguments. A client that gives a callback port at login is sent the
+// notifications it subscribed to ("Cell.Temperature", "serverTime") every two seconds.
+// Start it with CalroVex.Start.exe CalroVex.Stubs.ThermalInstrumentStandIn [port [folder]].
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Xml;
+
+namespace CalroVex.Stubs
+{
+    public sealed class ThermalInstrumentStandIn : IDisposable
+    {
+        private delegate object Method(object[] args);
+
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Dictionary<string, Method> methods = new Dictionary<string, Method>();
+        private readonly Dictionary<string, string[]> definitions = new Dictionary<string, string[]>();
+        private readonly Dictionary<string, string> descriptions = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> strings = new Dictionary<string, string> { { "System.Resource.VersionBuildNo", "1.0.0" } };
+        private readonly string folder;
+        private string instrumentName = "Stand-in DSC";
+        private double cellSetPoint = 25.0;
+        private int timeoutSeconds = 100;
+        private string callbackUrl;
+        private string[] notifications = new string[0];
+        private Timer notifier;
+
+        public int Port { get; private set; }
+        public string SerialNumber { get { return "DSC1-0001"; } }
+        public string Folder { get { return folder; } }
+
+        public static int Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 8080;
+            string folder = args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "thermal-instrument");
+            using (ThermalInstrumentStandIn instrument = new ThermalInstrumentStandIn(port, folder))
+            {
+                Console.WriteLine("Thermal instrument stand-in on http://127.0.0.1:{0}/system.fileXfer, files in {1}", instrument.Port, folder);
+                Thread.Sleep(Timeout.Infinite);
+            }
+            return 0;
+        }
+
+        public ThermalInstrumentStandIn(int port, string folder)
+        {
+            this.folder = Path.GetFullPath(folder);
+            Directory.CreateDirectory(this.folder);
+            Port = port;
+
+            Add("system.login", Login);
+            Add("system.logout", a => { Notify(null, null); return true; });
+            Add("system.methodList", a => definitions.Keys.Where(n => n.StartsWith("Instrument.")).ToArray());
+            Add("system.methodDefs", a => Definition((string)a[0]));
+            Add("system.methodInfo", a => { Definition((string)a[0]); return descriptions[(string)a[0]]; });
+            Add("system.setTimeout", a => timeoutSeconds = (int)a[0]);
+            Add("system.getTimeout", a => timeoutSeconds);
+            Add("system.keepAlive", a => timeoutSeconds * 10);
+            Add("system.getString", a => strings.TryGetValue((string)a[0], out string s) ? s : (string)a[0]);
+            Add("system.commands.ls", a => List((string)a[0]));
+            Add("system.commands.rm", a => { File.Delete(LocalPath((string)a[0])); return true; });
+            Add("system.saveFile", a => Save(LocalPath((string)a[0]), (byte[])a[1], (bool)a[2], (int)a[3]));
+            Add("system.fileXfer", a => Read(LocalPath((string)a[0]), (int)a[1], (int)a[2]));
+            Add("Instrument.Preferences.InstrumentName", a =>
+            {
+                if (Convert.ToInt32(a[0], CultureInfo.InvariantCulture) == 1)
+                    instrumentName = (string)((IDictionary)a[1])["value"];
+                return new Hashtable { { "value", instrumentName } };
+            });
+            Add("Instrument.Cell.SetPoint", a => (cellSetPoint = (double)a[0]) + 273.15,
+                "double", "double celsius", "Sets the cell temperature set point in degrees Celsius and returns it in kelvin.");
+            Add("Instrument.Cell.Temperature", a => cellSetPoint,
+                "double", "Returns the cell temperature in degrees Celsius.");
+            Add("Instrument.Heater.Power", a => (double)a[0] * (double)a[0] / (double)a[1],
+                "double", "double volts", "double ohms", "Returns the heater power in watts for the voltage across a heater of the given resistance.");
+
+            listener.Prefixes.Add(string.Format(CultureInfo.InvariantCulture, "http://127.0.0.1:{0}/", port));
+            listener.Start();
+            new Thread(Serve) { IsBackground = true, Name = "Thermal instrument stand-in" }.Start();
+        }
+
+        public void Dispose()
+        {
+            Notify(null, null);
+            listener.Close();
+        }
+
+        private void Add(string name, Method method, params string[] definition)
+        {
+            methods[name] = method;
+            if (definition.Length == 0)
+                return;
+            definitions[name] = definition.Take(definition.Length - 1).ToArray();
+            descriptions[name] = definition[definition.Length - 1];
+        }
+
+        private string[] Definition(string name)
+        {
+            if (!definitions.ContainsKey(name))
+                throw new ArgumentException("unknown method name " + name);
+            return definitions[name];
+        }
+
+        private void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (Exception) { return; }
+                string response;
+                try
+                {
+                    XmlDocument call = new XmlDocument();
+                    call.Load(context.Request.InputStream);
+                    string name = call.SelectSingleNode("methodCall/methodName").InnerText;
+                    XmlNode pars = call.SelectSingleNode("methodCall/params");
+                    object[] args = pars == null ? new object[0] : pars.ChildNodes.Cast<XmlNode>()
+                        .Select(p => p.Name == "param" ? FromXml(p.SelectSingleNode("value")) : null).ToArray();
+                    if (!methods.ContainsKey(name))
+                        throw new ArgumentException("unknown method name " + name);
+                    response = "<params><param>" + ToXml(methods[name](args)) + "</param></params>";
+                }
+                catch (Exception e)
+                {
+                    Exception inner = e.InnerException ?? e;
+                    response = "<fault>" + ToXml(new Hashtable { { "faultCode", -1 }, { "faultString", inner.Message } }) + "</fault>";
+                }
+                byte[] body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><methodResponse>" + response + "</methodResponse>");
+                context.Response.ContentType = "text/xml";
+                context.Response.ContentLength64 = body.Length;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }
+        }
+
+        private object Login(object[] args)
+        {
+            IDictionary login = (IDictionary)args[0];
+            int callbackPort = (int)login["callbackPort"];
+            Notify(callbackPort > 0 ? string.Format(CultureInfo.InvariantCulture, "http://{0}:{1}/ThermalInstCallback.rmt", login["callbackIP"], callbackPort) : null,
+                ((object[])login["notifications"] ?? new object[0]).Cast<string>().ToArray());
+            return new Hashtable
+            {
+                { "sessionID", Guid.NewGuid().ToString() }, { "master", login["master"] }, { "sessionTimeout", timeoutSeconds },
+                { "ID", 1 }, { "type", "DSC" }, { "name", instrumentName }, { "location", "127.0.0.1" }, { "serialNo", SerialNumber },
+                { "accessoryBits", 0 }, { "locale", "en-US" }, { "callbackEnabled", callbackPort > 0 }
+            };
+        }
+
+        private void Notify(string url, string[] names)
+        {
+            if (notifier != null)
+                notifier.Dispose();
+            notifier = null;
+            callbackUrl = url;
+            notifications = names ?? new string[0];
+            if (url != null)
+                notifier = new Timer(SendNotifications, null, 2000, 2000);
+        }
+
+        private void SendNotifications(object state)
+        {
+            string url = callbackUrl;
+            foreach (string name in notifications)
+            {
+                object[] args;
+                if (name == "serverTime")
+                    args = new object[] { instrumentName, DateTime.Now };
+                else if (name == "Cell.Temperature")
+                {
+                    byte[] data = BitConverter.GetBytes(cellSetPoint);
+                    args = new object[] { DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), name, instrumentName, "double", data.Length, data };
+                }
+                else
+                    continue;
+                try
+                {
+                    string call = "<?xml version=\"1.0\"?><methodCall><methodName>" + (name == "serverTime" ? "callback.serverTime" : "callback.notificationNote")
+                        + "</methodName><params>" + string.Concat(args.Select(a => "<param>" + ToXml(a) + "</param>")) + "</params></methodCall>";
+                    using (WebClient client = new WebClient())
+                    {
+                        client.Headers[HttpRequestHeader.ContentType] = "text/xml";
+                        client.UploadString(url, call);
+                    }
+                }
+                catch (WebException)
+                {
+                    // The client has gone; it is told again after its next login.
+                }
+            }
+        }
+
+        private string LocalPath(string instrumentPath)
+        {
+            string path = Path.GetFullPath(Path.Combine(folder, instrumentPath.TrimStart('/', '\\')));
+            if (!path.StartsWith(folder, StringComparison.Ordinal))
+                throw new ArgumentException("no such path " + instrumentPath);
+            return path;
+        }
+
+        private object[] List(string instrumentPath)
+        {
+            string path = LocalPath(instrumentPath);
+            DirectoryInfo dir = new DirectoryInfo(path);
+            IEnumerable<KeyValuePair<string, FileSystemInfo>> entries = dir.GetFileSystemInfos().Select(e => new KeyValuePair<string, FileSystemInfo>(e.Name, e));
+            if (path != folder)
+                entries = new[] { new KeyValuePair<string, FileSystemInfo>("..", dir.Parent) }.Concat(entries);
+            return entries.Select(e =>
+            {
+                DateTime t = e.Value.LastWriteTime;
+                return (object)new Hashtable
+                {
+                    { "name", e.Key }, { "attribute", e.Value is DirectoryInfo ? 0x10 : 0x20 },
+                    { "time", (t.Hour << 11) | (t.Minute << 5) | (t.Second / 2) },
+                    { "date", ((t.Year - 1980) << 9) | (t.Month << 5) | t.Day },
+                    { "length", e.Value is FileInfo ? (int)((FileInfo)e.Value).Length : 0 }
+                };
+            }).ToArray();
+        }
+
+        private static bool Save(string path, byte[] data, bool overwrite, int offset)
+        {
+            if (offset == 0 && File.Exists(path) && !overwrite)
+                return false;
+            using (FileStream fs = new FileStream(path, offset == 0 ? FileMode.Create : FileMode.Open, FileAccess.Write))
+            {
+                fs.Seek(offset, SeekOrigin.Begin);
+                fs.Write(data, 0, data.Length);
+            }
+            return true;
+        }
+
+        private static byte[] Read(string path, int offset, int size)
+        {
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                fs.Seek(offset, SeekOrigin.Begin);
+                byte[] data = new byte[Math.Max(0, Math.Min(size, fs.Length - offset))];
+                fs.Read(data, 0, data.Length);
+                return data;
+            }
+        }
+
+        private static object FromXml(XmlNode value)
+        {
+            XmlNode typed = value.FirstChild;
+            if (typed == null || typed.NodeType == XmlNodeType.Text)
+                return value.InnerText;
+            switch (typed.Name)
+            {
+                case "i4":
+                case "int": return int.Parse(typed.InnerText, CultureInfo.InvariantCulture);
+                case "double": return double.Parse(typed.InnerText, CultureInfo.InvariantCulture);
+                case "boolean": return typed.InnerText == "1" || typed.InnerText == "true";
+                case "base64": return Convert.FromBase64String(typed.InnerText);
+                case "nil": return null;
+                case "array": return typed.SelectNodes("data/value").Cast<XmlNode>().Select(FromXml).ToArray();
+                case "struct":
+                    Hashtable members = new Hashtable();
+                    foreach (XmlNode member in typed.SelectNodes("member"))
+                        members[member.SelectSingleNode("name").InnerText] = FromXml(member.SelectSingleNode("value"));
+                    return members;
+                default: return typed.InnerText;
+            }
+        }
+
+        private static string ToXml(object value)
+        {
+            string typed;
+            if (value == null)
+                typed = "<nil/>";
+            else if (value is bool)
+                typed = "<boolean>" + ((bool)value ? "1" : "0") + "</boolean>";
+            else if (value is int)
+                typed = "<i4>" + ((int)value).ToString(CultureInfo.InvariantCulture) + "</i4>";
+            else if (value is double)
+                typed = "<double>" + ((double)value).ToString("R", CultureInfo.InvariantCulture) + "</double>";
+            else if (value is DateTime)
+                typed = "<dateTime.iso8601>" + ((DateTime)value).ToString(@"yyyyMMdd\THH\:mm\:ss", CultureInfo.InvariantCulture) + "</dateTime.iso8601>";
+            else if (value is byte[])
+                typed = "<base64>" + Convert.ToBase64String((byte[])value) + "</base64>";
+            else if (value is IDictionary)
+                typed = "<struct>" + string.Concat(((IDictionary)value).Keys.Cast<string>().Select(k =>
+                    "<member><name>" + k + "</name>" + ToXml(((IDictionary)value)[k]) + "</member>")) + "</struct>";
+            else if (value is IEnumerable && !(value is string))
+                typed = "<array><data>" + string.Concat(((IEnumerable)value).Cast<object>().Select(ToXml)) + "</data></array>";
+            else
+                typed = "<string>" + System.Security.SecurityElement.Escape(value.ToString()) + "</string>";
+            return "<value>" + typed + "</value>";
+        }
+    }
+}
