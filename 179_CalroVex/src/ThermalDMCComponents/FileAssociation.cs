@@ -53,7 +53,7 @@ namespace CalroVex.ThermalDMCComponents
                         NativeMethods.SHGetFileInfo(fileName, 0, ref fileShellInfo, (uint)Marshal.SizeOf(fileShellInfo), flags);
                         icon = Icon.FromHandle(fileShellInfo.hIcon);
                     }
-                    catch (DllNotFoundException)
+                    catch (TypeLoadException)
                     {
                         // No Windows shell (Mono) to ask: the file keeps the list's first icon.
                         return iconIndex;

@@ -1521,7 +1521,7 @@ namespace CalroVex.ThermalDMCComponents
 					{
 						NativeMethods.mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, (uint)X, (uint)Y, 0, 0);
 					}
-					catch (DllNotFoundException)
+					catch (TypeLoadException)
 					{
 						// No Windows user32 (Mono): no click is made for the user.
 					}
