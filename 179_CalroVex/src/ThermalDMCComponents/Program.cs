@@ -85,6 +85,9 @@ namespace CalroVex.ThermalDMCComponents
 	            uri = "http://" + ipAddress +":"+ port + "/" +"system.fileXfer";
 
             Form mainForm = new VELLALORMainForm(uri);
+            // RestoreLastSession shows the program in the taskbar as it loads; set here, before the
+            // window is made, since Mono remakes a window whose taskbar setting changes while it loads.
+            mainForm.ShowInTaskbar = true;
             Application.Run(mainForm);
         }
 
