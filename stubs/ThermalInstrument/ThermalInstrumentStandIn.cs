@@ -54,7 +54,7 @@ namespace CalroVex.Stubs
 
         public ThermalInstrumentStandIn(int port, string folder)
         {
-            this.folder = Path.GetFullPath(folder);
+            this.folder = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
             Directory.CreateDirectory(this.folder);
             Port = port;
 
@@ -203,7 +203,7 @@ namespace CalroVex.Stubs
 
         private string LocalPath(string instrumentPath)
         {
-            string path = Path.GetFullPath(Path.Combine(folder, instrumentPath.TrimStart('/', '\\')));
+            string path = Path.GetFullPath(Path.Combine(folder, instrumentPath.TrimStart('/', '\\'))).TrimEnd(Path.DirectorySeparatorChar);
             if (!path.StartsWith(folder, StringComparison.Ordinal))
                 throw new ArgumentException("no such path " + instrumentPath);
             return path;
