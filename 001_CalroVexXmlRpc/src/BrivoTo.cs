@@ -513,7 +513,8 @@ namespace CalroVex.XmlRpc
             if (!rawXml.StartsWith("<?xml version=", StringComparison.Ordinal))
                 return sRet;
 
-            var stringWriter = new StringWriter();
+            // The log page splits the text at "\r\n", whichever platform writes it.
+            var stringWriter = new StringWriter { NewLine = "\r\n" };
             var xmlDocument = new XmlDocument { XmlResolver = null };
             xmlDocument.LoadXml(rawXml);
 

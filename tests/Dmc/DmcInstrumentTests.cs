@@ -86,7 +86,8 @@ namespace CalroVex.Tests.Dmc
             Assert.Contains("Instrument.Heater.Power", connection.Proxy.system_methodList());
             Assert.Equal(new object[] { "double", "double volts", "double ohms" }, connection.Proxy.system_methodDefs("Instrument.Heater.Power"));
             Assert.Equal(36.0, connection.Proxy.InvokDynamicRemoteCall("Instrument.Heater.Power", typeof(double), true, false, 12.0, 4.0));
-            Assert.Contains("Instrument.Heater.Power", connection.Proxy.RequestXmlContent);
+            string[] logLines = BrivoTo.FormateRawXmlString(connection.Proxy.RequestXmlContent, 4, ' ').Split(new[] { "\r\n" }, StringSplitOptions.None);
+            Assert.Contains("<methodName>Instrument.Heater.Power</methodName>", logLines.Select(l => l.Trim()));
         }
 
         [Fact]
