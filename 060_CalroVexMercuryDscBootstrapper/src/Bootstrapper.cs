@@ -8,6 +8,8 @@ using Prism.Regions;
 using CalroVex.Mercury.General;
 using CalroVex.Thermal.Mercury.Dsc.MercuryDscViewModels.ViewModels.Calibrations.PanType;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.MercuryCommonTestService;
 
 namespace CalroVex.MercuryDscBootstrapper
 {
@@ -29,6 +31,9 @@ namespace CalroVex.MercuryDscBootstrapper
 			// gets that same object.
 			Container.RegisterInstance(typeof(IMercuryInstrument), _plugin.TheMercuryInstrument);
 			Container.RegisterType(typeof(IPanTypeViewModel), typeof(PanTypeViewModel));
+			// The DSC's own test and calibration services, one object each, as the shared services use them.
+			RegisterTypeIfMissing(typeof(ITestService), typeof(MercuryDSCTestService.DscTestService), true);
+			RegisterTypeIfMissing(typeof(ICalibrationService), typeof(MercuryDSCCalibrationService.DscCalibrationService), true);
 		}
 
 		public override UserControl ControlPanel

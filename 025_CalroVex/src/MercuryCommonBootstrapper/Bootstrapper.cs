@@ -11,6 +11,10 @@ using CalroVex.MercuryCommonCalibrationService;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
+using CalroVex.MercuryCommonApplicationService;
+using CalroVex.MercuryCommonHistoryService;
+using CalroVex.MercuryCommonUnitsService;
 
 
 namespace CalroVex.MercuryCommonBootstrapper
@@ -100,6 +104,22 @@ namespace CalroVex.MercuryCommonBootstrapper
             }
         }
 
+
+        /// <summary>
+        /// The services every Mercury instrument shares, one object each, built from the container:
+        /// the instrument's bootstrapper registers the instrument and its own test and calibration
+        /// services.
+        /// </summary>
+        protected override void ConfigureContainer()
+        {
+            base.ConfigureContainer();
+            RegisterTypeIfMissing(typeof(IUnitsService), typeof(UnitsService), true);
+            RegisterTypeIfMissing(typeof(INotificationService), typeof(NotificationService.NotificationService), true);
+            RegisterTypeIfMissing(typeof(IApplicationService), typeof(ApplicationService), true);
+            RegisterTypeIfMissing(typeof(IHistoryService), typeof(HistoryService), true);
+            RegisterTypeIfMissing(typeof(IExecutionService), typeof(ExecutionService), true);
+            RegisterTypeIfMissing(typeof(ISchedulingService), typeof(SchedulingService), true);
+        }
 
         protected override IModuleCatalog CreateModuleCatalog()
         {

@@ -1,9 +1,14 @@
 // The TGA bootstrapper: wires the shared Mercury modules and the instrument into the container.
+using System;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using Unity;
 using Prism.Unity;
 using Prism.Regions;
+using Prism.Modularity;
+using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.MercuryCommonTestService;
 using CalroVex.Mercury.General;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
@@ -26,6 +31,22 @@ namespace CalroVex.MercuryTgaBootstrapper
 			// One instrument instance from the plugin is registered, so every resolved view model
 			// gets that same object.
 			Container.RegisterInstance<IMercuryInstrument>(_plugin.TheMercuryInstrument);
+			// The TGA's own test and calibration services, one object each, as the shared services use them.
+			RegisterTypeIfMissing(typeof(ITestService), typeof(MercuryTGATestService.TgaTestService), true);
+			RegisterTypeIfMissing(typeof(ICalibrationService), typeof(MercuryTGACalibrationService.TgaCalibrationService), true);
+		}
+
+		protected override IModuleCatalog CreateModuleCatalog()
+		{
+			// The instrument's modules (this folder's ModulesCatalog.xaml) are appended to the shared
+			// ones, so both lists load together.
+			var shared = base.CreateModuleCatalog() as ModuleCatalog;
+			var catalog = Application.LoadComponent(new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/016_CalroVexInstrumentTriosMercuryTG/src/CalroVex/MercuryTgaBootstrapper/ModulesCatalog.xaml", UriKind.Relative)) as ModuleCatalog;
+			foreach (var module in catalog.Modules)
+			{
+				shared.AddModule(module);
+			}
+			return shared;
 		}
 
 		public override UserControl ControlPanel
