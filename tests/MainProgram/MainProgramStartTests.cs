@@ -44,6 +44,28 @@ namespace CalroVex.Tests.MainProgram
             Assert.Null(dlls.GetInstrumentFactory("NoSuchInstrument"));
         }
 
+        /// <summary>
+        /// The instrument type names the start sets for a results file it opens offline
+        /// (EuphylliaHelpers.GetInstrumentTypeFromFirstFileToLoad) each find their instrument's factory.
+        /// </summary>
+        [Fact]
+        public void EachInstrumentTypeTheStartSetsGetsItsInstrumentsFactory()
+        {
+            var dlls = new InstrumentDlls(ProgramFolder);
+            dlls.EnsureInitialized();
+            var expected = new[]
+            {
+                "NGDSC NGDSC", "NGTGA NGTGA", "DHR1 AR", "DHR2 AR", "DHR3 AR", "HR10 AR", "HR20 AR", "HR30 AR",
+                "MercuryDSC MercuryDsc", "MercuryDSCMultiSample MercuryDscMultiSample", "MercuryTGA MercuryTga",
+                "MercurySDT MercurySdt", "MercurySA MercurySa", "MercuryTMA Tma", "HPTGA RuboTga", "NGDMA Tart",
+                "AresG3 Tart.G3", "ElectroForce ElectroForce",
+            };
+            foreach (var pair in expected.Select(e => e.Split(' ')))
+            {
+                Assert.Equal("CalroVex.Instruments." + pair[1] + ".InstrumentFactory", dlls.GetInstrumentFactory(pair[0])?.GetType().FullName);
+            }
+        }
+
         [Theory]
         [InlineData("ElectroForce", ".tdf", "CalroVex.Instruments.ElectroForce")]
         [InlineData("DHR", ".rsl", "CalroVex.Instruments.AR")]
@@ -98,6 +120,11 @@ namespace CalroVex.Tests.MainProgram
         [InlineData("025_CalroVex/src/MercuryCommonBootstrapper/ModulesCatalog.xaml")]
         [InlineData("060_CalroVexMercuryDscBootstrapper/src/ModulesCatalog.xaml")]
         [InlineData("060_CalroVexMercuryDscBootstrapper/src/ModulesCatalogCoinCell.xaml")]
+        [InlineData("016_CalroVexInstrumentTriosMercuryTG/src/CalroVex/MercuryTgaBootstrapper/ModulesCatalog.xaml")]
+        [InlineData("166_CalroVexInstrumentTriosMercurySD/src/CalroVex/MercurySdtBootstrapper/ModulesCatalog.xaml")]
+        [InlineData("020_CalroVex/src/CalroVex/MercurySaBootstrapper/ModulesCatalog.xaml")]
+        [InlineData("055_CalroVexInstrumentTriosTma/src/CalroVex/TmaBootstrapper/ModulesCatalog.xaml")]
+        [InlineData("041_CalroVex/src/CalroVex/JalraRixBootstrapper/ModulesCatalog.xaml")]
         public void EachModuleCatalogNamesOnlyModulesTheAssemblyHolds(string catalogPath)
         {
             string root = ProgramFolder;

@@ -44,9 +44,9 @@ namespace CalroVex.Instruments.MercurySa
                 return CreateAndConnect(instAccess);
             }
 
-            // The short names "SA" and "BCMSA" lead to the same creation path as the full type
-            // names.
-            if (instAccess.type.ToUpper() == "SA" || instAccess.type.ToUpper() == "BCMSA")
+            // The short names "SA" and "BCMSA", and "MercurySA" that the program's start gives, lead
+            // to the same creation path as the full type names.
+            if (instAccess.type.ToUpper() == "SA" || instAccess.type.ToUpper() == "BCMSA" || instAccess.type.ToUpper() == "MERCURYSA")
             {
                 return CreateAndConnect(instAccess);
             }

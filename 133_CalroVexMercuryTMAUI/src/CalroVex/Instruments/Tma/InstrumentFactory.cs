@@ -68,7 +68,8 @@ namespace CalroVex.Instruments.Tma
             else if (instAccess.type.ToUpper() == "MERCURY TMA" ||
                      instAccess.type.ToUpper() == "TMA450" ||
                      instAccess.type.ToUpper() == "TMA450EM" ||
-                     instAccess.type.ToUpper() == "TMA4500")
+                     instAccess.type.ToUpper() == "TMA4500" ||
+                     instAccess.type.ToUpper() == "MERCURYTMA")
             {
                 return CreateAndConnect(instAccess);
             }

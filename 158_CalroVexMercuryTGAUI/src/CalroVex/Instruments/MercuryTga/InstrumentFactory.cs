@@ -67,7 +67,7 @@ namespace CalroVex.Instruments.MercuryTga
 			{
 				// Also accepts these literal names, which the enum names above may not cover, for
 				// example "MERCURY TGA" with a space.
-				if (instAccess.type.ToUpper() == "MERCURY TGA" || instAccess.type.ToUpper() == "TGA55" || instAccess.type.ToUpper() == "TGA550" || instAccess.type.ToUpper() == "TGA5500")
+				if (instAccess.type.ToUpper() == "MERCURY TGA" || instAccess.type.ToUpper() == "TGA55" || instAccess.type.ToUpper() == "TGA550" || instAccess.type.ToUpper() == "TGA5500" || instAccess.type.ToUpper() == "MERCURYTGA")
 				{
 					return CreateAndConnect(instAccess);
 				}

@@ -65,7 +65,8 @@ namespace CalroVex.Instruments.RuboTga
 
 			if (instAccess.type.ToUpper() == HPTGA_750_TAG ||
 				instAccess.type.ToUpper() == HPTGA_7500_TAG ||
-				instAccess.type.ToUpper() == HPTGA_75_TAG)
+				instAccess.type.ToUpper() == HPTGA_75_TAG ||
+				instAccess.type.ToUpper() == "HPTGA")
 
 				return CreateAndConnect(instAccess);
 

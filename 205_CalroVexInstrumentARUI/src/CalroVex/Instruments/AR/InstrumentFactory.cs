@@ -55,6 +55,11 @@ namespace CalroVex.Instruments.AR
                case InstrumentType.TWIN_DHR_ADVANCED:
                case InstrumentType.TWIN_DHR_PLUS:
                case InstrumentType.HR30:
+               case InstrumentType.DHR1:
+               case InstrumentType.DHR2:
+               case InstrumentType.DHR3:
+               case InstrumentType.HR10:
+               case InstrumentType.HR20:
                // An offline instrument is passed an empty IP address, as set above.
                return new InstrumentARUI.ArInstrumentUiWrapper(theInstType,theIP,MainApp.App.Prefs, instAccess.instSerialNo).Instrument;
            }
