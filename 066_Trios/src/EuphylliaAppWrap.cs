@@ -419,7 +419,7 @@ namespace Trios
                     break;
 
                 case "FileOpen":
-                    _documentsManager.Open(DocumentType.Procedure, Prefs);
+                    _documentsManager.Open(DocumentType.Results, Prefs);
                     break;
 
                 case "FileImportTextJelly":
