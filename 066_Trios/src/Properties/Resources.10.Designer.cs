@@ -957,7 +957,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as Word with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as Word: {0}.
         /// </summary>
         public static string ResultsLogExportToWord {
             get {
@@ -966,7 +966,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as PDF with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as PDF: {0}.
         /// </summary>
         public static string ResultsLogExportToPdf {
             get {
@@ -975,7 +975,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as Text with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as Text: {0}.
         /// </summary>
         public static string ResultsLogExportToText {
             get {
@@ -984,7 +984,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as CSV with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as CSV: {0}.
         /// </summary>
         public static string ResultsLogExportToCsv {
             get {
@@ -993,7 +993,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as Excel with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as Excel: {0}.
         /// </summary>
         public static string ResultsLogExportToExcel {
             get {
@@ -1002,7 +1002,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as XML with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as XML: {0}.
         /// </summary>
         public static string ResultsLogExportToXml {
             get {
@@ -1011,7 +1011,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as JSON with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as JSON: {0}.
         /// </summary>
         public static string ResultsLogExportToJson {
             get {
@@ -1020,7 +1020,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as LIMS with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as LIMS: {0}.
         /// </summary>
         public static string ResultsLogExportToLims {
             get {
@@ -1029,7 +1029,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saved results as Full Text with Template {0} - Parameters, {1} - Path, {2} - File Name used: {3}, {4}, {5}.
+        ///   Looks up a localized string similar to Saved results as Full Text: {0}.
         /// </summary>
         public static string ResultsLogExportToFullText {
             get {
