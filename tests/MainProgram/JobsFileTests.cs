@@ -1,7 +1,5 @@
 using System.IO;
-using System.Linq;
 using CalroVex.Common.JsonExport;
-using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -27,8 +25,7 @@ namespace CalroVex.Tests.MainProgram
             file.CreateDefaultObjects();
             file.Name = name;
             file.InstrumentType = InstrumentType.DiscoveryDSC;
-            var zone = file.AddZone(ProcedureType.TestOscillation);
-            ((SuperValue)zone.ScalarPool[ScalarIds.Temperature]).SetValue(25.0);
+            file.AddZone(ProcedureType.TestOscillation);
             var doc = new ResultsDoc(file, null) { FileName = Path.Combine(host.Folder, name + ".tri") };
             doc.RunningState = RunningState.Run;
             return doc;

@@ -14,6 +14,14 @@ using CalroVex.Utils;
 namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
+    /// The jobs' tests share MainApp.App, so they run alone, after the others.
+    /// </summary>
+    [Xunit.CollectionDefinition("MainApp", DisableParallelization = true)]
+    public class MainAppCollection
+    {
+    }
+
+    /// <summary>
     /// Stands in for the main program's application object (066 EuphylliaAppWrap, which Mono cannot
     /// load: its IPdfPrinter members take WPF types) as MainApp.App, with the services the jobs'
     /// classes ask it for: preferences and the variables handler made as EuphylliaAppWrap makes them,
