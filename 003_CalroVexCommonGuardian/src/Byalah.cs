@@ -192,7 +192,7 @@ namespace CalroVex.Common.Guardian
 
         public void LogMessage(IGuardianEventArg arg)
         {
-            LoggingEvent?.Invoke(this, EventArgs.Empty);
+            LoggingEvent?.Invoke(this, (EventArgs)arg);
         }
 
         #endregion

@@ -196,7 +196,7 @@ namespace CalroVex.Common.Guardian.User
                         RaisePropertyChanged(nameof(Users));
 
                         // Log the event.
-                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserDeleted, usernames));
+                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserRemoved, usernames));
 
                         return true;
                 }
@@ -233,7 +233,7 @@ namespace CalroVex.Common.Guardian.User
                         RaisePropertyChanged(nameof(Users));
 
                         // Log the event.
-                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserDeleted, new List<string>() { user.Name }));
+                        Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.UserRemoved, new List<string>() { user.Name }));
 
                         return true;
                 }
