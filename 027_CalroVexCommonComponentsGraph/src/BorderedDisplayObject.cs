@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.Graph
 	{
 		private readonly BorderedGraphObject _borderDefinition;
 
-		protected BorderedDisplayObject( MainGraph parent, GraphBaseObject definition ) : base( parent, definition )
+		protected internal BorderedDisplayObject( MainGraph parent, GraphBaseObject definition ) : base( parent, definition )
 		{
 			// The cast yields null when definition is not a BorderedGraphObject; every member
 			// below reads _borderDefinition without a check, so such an object throws on first

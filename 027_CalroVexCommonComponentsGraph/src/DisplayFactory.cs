@@ -25,6 +25,7 @@ namespace CalroVex.CommonComponents.Graph
                 case AxisDefinition axis: return new AxisDisplay(parent, axis);
                 case LegendDefinition legend: return new LegendDisplay(parent, legend);
                 case Header header: return new HeaderDisplay(parent, header);
+                case Footer footer: return new BorderedDisplayObject(parent, footer);
                 case InformationText informationText: return new InformationTextDisplay(parent, informationText);
                 case Annotation annotation: return new AnnotationDisplay(parent, annotation);
                 case Title title: return new TitleDisplay(parent, title);

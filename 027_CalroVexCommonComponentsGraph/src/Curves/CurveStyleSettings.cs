@@ -108,9 +108,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// </summary>
         EntryCount = 0x00000010,                        //Number of enum elements so we dont have to change code if we add another
         /// <summary>
-        /// No curve settings, so no content type.
+        /// No curve settings yet: the content of a single file, variable and zone, as the curves'
+        /// display settings give without curves, so arrays indexed by content type hold it.
         /// </summary>
-        Empty = 0x00000011
+        Empty = SingleSingleSingle
     }
 
     internal delegate void MatrixChangedDelegate(MultipleEventArgs e);

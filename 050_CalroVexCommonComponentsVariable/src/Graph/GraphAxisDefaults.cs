@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
 		#region Constants
 
 		public const int DefaultPrecision = -1;
-		public const DoubleFormat DefaultNumberFormat = DoubleFormat.Auto;
+		public const DoubleFormat DefaultNumberFormat = DoubleFormat.Normal;
 
 		#endregion
 
