@@ -153,7 +153,7 @@ namespace CalroVex.CommonComponents.Analysis
       for (int index = 0; index < count1; ++index)
       {
         EntityId nextEntityId = writer.GetNextEntityId();
-        writer.WriteField(nextEntityId, Fields.PositionInParent, index, TargetFormatFlags.Legacy);
+        writer.WriteField(nextEntityId, Fields.PositionInParent, index, TargetFormatFlags.Csv);
         writer.WriteField(entityId, Fields.ColorBank, new EntityId?(nextEntityId));
         List<EvsaRio> evsaRioList = colorBanks[index];
         int count2 = evsaRioList.Count;
@@ -161,7 +161,7 @@ namespace CalroVex.CommonComponents.Analysis
         for (int index1 = 0; index1 < count2; ++index1)
         {
           EntityId? nullable = evsaRioList[index1].Write(writer, (object) null, new EntityId?(), (Keyword) null);
-          writer.WriteField(nullable.Value, Fields.PositionInParent, index1, TargetFormatFlags.Legacy);
+          writer.WriteField(nullable.Value, Fields.PositionInParent, index1, TargetFormatFlags.Csv);
           writer.WriteField(nextEntityId, Fields.ColorEntity, nullable);
         }
       }
