@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CalroVex.Common.GuardianUI;
+using CalroVex.Common.PublicInterfaces.Guardian;
+using CalroVex.CommonComponents.Analysis;
+using CalroVex.CommonComponents.Analysis.Models;
+using CalroVex.CommonComponents.ApplicationSupport.Results;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.Graph;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.Variables.Graph;
+using Trios;
+using Trios.OptionsPanels;
+using Xunit;
+
+namespace CalroVex.Tests.MainProgram
+{
+    /// <summary>
+    /// The main program's jobs 11 and 13 to 15 below its form and EuphylliaAppWrap: the options panel,
+    /// analysis model, graph and Guardian classes their commands hand on to, joined as the program
+    /// joins them. The README's table of the main program's jobs says where WPF stops jobs 9, 10, 12
+    /// and 16.
+    /// </summary>
+    [Collection("MainApp")]
+    public class Jobs9To16Tests
+    {
+        /// <summary>A results file of one zone: heat flow over temperature, peaking at 57 °C.</summary>
+        static ResultsFile Curve()
+        {
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            file.Name = "curve";
+            var matrix = file.AddZone(ProcedureType.TestOscillation).Matrix;
+            using (Transaction.On(file))
+            {
+                matrix.AddVariable(VariableConstants.Temperature);
+                matrix.AddVariable(VariableConstants.HeatFlow);
+                matrix.AddPoint(101);
+                for (int i = 0; i <= 100; i++)
+                {
+                    matrix.SetValue(0, i, 20.0 + i);
+                    matrix.SetValue(1, i, 5.0 - Math.Abs(i - 37) * 0.1);
+                }
+            }
+            return file;
+        }
+
+        static T Control<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+        /// <summary>Job 11: ToolsOptions; the analysis page's OK saves the analysis options, which are read back.</summary>
+        [Fact]
+        public void AnAnalysisPreferenceChangedInTheOptionsIsSavedAndReadBack()
+        {
+            using var host = new Jobs9To16Host();
+            Directory.CreateDirectory(Path.Combine(host.Folder, "Analysis"));
+            var options = AnalysisOptions.Instance;
+            bool adjust = options.AdjustBeforeAnalyze;
+            using (var panel = new AnalysisOptionsPanel())
+            {
+                Control<CheckBox>(panel, "checkBoxAdjustBeforeAnalyze").Checked = !adjust;
+                Control<TextBox>(panel, "textBoxSmoothWindowPoints").Text = "17";
+                Assert.True(panel.SaveDataChanges(true));
+            }
+
+            options.AdjustBeforeAnalyze = adjust;
+            options.SmoothingWindowPoints = 5;
+            options.LoadDefaults();
+
+            Assert.Equal(!adjust, options.AdjustBeforeAnalyze);
+            Assert.Equal(17, options.SmoothingWindowPoints);
+        }
+
+        /// <summary>Job 13: a user variable (UserDefinedVariables) as a column, and a built-in model run on its curve as the graph runs it.</summary>
+        [Fact]
+        public void ABuiltInModelFindsThePeakOfAUserVariablesCurve()
+        {
+            using var host = new Jobs9To16Host();
+            var zone = Curve()[0];
+            var twice = new UserDefinedVariable("Twice flow", "2*HeatFlow", true, ValueStorageType.Double, true,
+                new List<string> { "HeatFlow" }, new List<Guid> { VariableConstants.HeatFlow });
+            Assert.True(twice.Compiled, twice.FailureReason);
+            VariablesManager.Instance.AddVariable(twice);
+            zone.Matrix.CalculatorActive = true;
+            zone.Matrix.AddVariable(twice.Id, twice.StorageType, ResultsColumn.IsCalculated.Yes);
+
+            var model = (SignalMaxModel)AnalysisManager.Instance.Create(AnalysisModels.SignalMax);
+            var variables = ((AnalysisMatrixInputDefinition)model.Step.RequiredInputDefinitions[0]).RequiredVariables;
+            variables[0] = VariableConstants.Temperature;
+            variables[1] = twice.Id;
+            Assert.True(model.SetInputData(null, zone, "curve", zone.Name, variables));
+            var step = (SignalMaxStep)model.Step;
+            step.LimitParameters[0].Value = 20;
+            step.LimitParameters[1].Value = 120;
+
+            Assert.True(model.Start(AnalysisModelThreading.Current), model.ErrorMessage);
+            Assert.Equal(57.0, step.OutputParameters[SignalMaxStep.ExtremeXIndexOutput].Value, 6);
+            Assert.Equal(10.0, step.OutputParameters[SignalMaxStep.ExtremeYIndexOutput].Value, 6);
+        }
+
+        /// <summary>Job 14: a graph of a results document's zone, its curve added and its axes set as the graph tab does.</summary>
+        [Fact]
+        public void AGraphOfAResultsFileShowsItsCurveOnTheChosenAxes()
+        {
+            using var host = new Jobs9To16Host();
+            var doc = new ResultsDoc(Curve(), null);
+            var matrix = doc.Results[0].Matrix;
+            using var graph = new ElteVan();
+            // As the graph tab's panel takes its document (GraphPanel.ResultsDoc).
+            graph.VariablesHandler = doc.VariablesHandler;
+            graph.Preferences = doc.VariablePreferences;
+
+            graph.Curves.Add(matrix);
+            var axes = new GraphAxisDefaultsCollection();
+            axes.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
+            axes.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.HeatFlow);
+            Assert.Empty(graph.SetAxesToSettings(axes));
+
+            Assert.Equal(1, graph.Curves.Count);
+            var shown = graph.GetAxisVariables();
+            Assert.Equal(VariableConstants.Temperature, Assert.Single(shown[GraphAxisDefaultsCollection.X1].Variables));
+            Assert.Equal(VariableConstants.HeatFlow, Assert.Single(shown[GraphAxisDefaultsCollection.Y1].Variables));
+            var range = graph.ActiveXAxis.GetRange(matrix);
+            Assert.Equal(20.0, range.Min, 6);
+            Assert.Equal(120.0, range.Max, 6);
+        }
+
+        /// <summary>Job 15: the Guardian's users saved, a user's login, the audit entry of a removal, and a document signed.</summary>
+        [Fact]
+        public void AUserLogsInTheRemovalOfAnotherIsAuditedAndADocumentIsSigned()
+        {
+            using var host = new Jobs9To16Host();
+            var guardian = host.NewGuardian();
+            var group = guardian.GroupManager.Groups.First();
+            Assert.True(guardian.UserManager.AddUser(Jobs9To16Host.UserName, group.Id));
+            Assert.True(guardian.UserManager.AddUser("LAB\\other", group.Id));
+            // As the main form posts each Guardian log event (EuphylliaMainForm.PostGuardianLog).
+            var audit = new List<string>();
+            guardian.LoggingEvent += (sender, args) => audit.Add(GuardianLogging.GetLoggingText((IGuardianEventArg)args));
+            Assert.True(guardian.UserManager.RemoveUser("lab\\other")); // names are kept in lower case
+            Assert.Equal(string.Format(Trios.Properties.Resources.NotifyUserRemoved, "lab\\other"), Assert.Single(audit));
+            Assert.True(guardian.WriteFile());
+
+            host.Guardian = host.NewGuardian();
+            Assert.Equal(Jobs9To16Host.UserName, host.Guardian.CurrentUser.Name);
+            Assert.Equal(group.Id, host.Guardian.CurrentUser.GroupId);
+
+            var doc = new ResultsDoc(Curve(), null);
+            using var form = new ElectronicSignatureForm(host.Guardian, "CalroVex TRIOS", null);
+            T Field<T>(string name) => (T)typeof(ElectronicSignatureForm).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+            Field<TextBox>("_passwordTextBox").Text = Jobs9To16Host.Password;
+            Field<ComboBox>("_meaningComboBox").SelectedIndex = 0;
+            form.Show();
+            Field<Button>("_okButton").PerformClick();
+            doc.Sign(new TriosGuardianSignature(form.Signature));
+
+            Assert.True(doc.Signed);
+            Assert.Equal(Jobs9To16Host.UserName, doc.Signature.User);
+            Assert.Equal(host.Guardian.ElectronicSignatureManager.Levels.OrderBy(l => l.SignatureLevel).First().SignatureLevel, doc.Signature.SignatureLevel.SignatureLevel);
+        }
+    }
+}
