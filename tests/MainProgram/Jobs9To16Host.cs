@@ -15,10 +15,10 @@ namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
     /// In the place of the main program's application object (066 EuphylliaAppWrap, which Mono cannot
-    /// load: its IPdfPrinter members take WPF types) as MainApp.App, for jobs 9 to 16: preferences and
-    /// the variables handler and the idle scheduler made as EuphylliaAppWrap makes them, the Guardian made as the program's
-    /// Main makes it, unlicensed (no key passes), with this host as the sign-in service that resolves
-    /// the user and checks a signer's password, and the notifications it is sent.
+    /// load: its IPdfPrinter members take WPF types) as MainApp.App, for jobs 9 to 16: preferences, the
+    /// variables handler and the idle scheduler made as EuphylliaAppWrap makes them, the Guardian made
+    /// as the program's Main makes it, unlicensed (no key passes), with this host as the sign-in
+    /// service that resolves the user and checks a signer's password, and the notifications it is sent.
     /// </summary>
     public sealed class Jobs9To16Host : IMainApp, IVariablesApp, INotifyable2, IGuardianUserResolver, IGuardianLicensing, IDisposable
     {
