@@ -14,6 +14,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 using QuadaRio.Properties;
+using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.General.ModalDialogSentinel.WinForms;
 using CalroVex.Utils;
 
@@ -113,6 +114,11 @@ namespace QuadaRio
             // runs as the COM local server instead.
             if (Environment.CommandLine.ToLower().IndexOf("-i", StringComparison.Ordinal) > 0)
             {
+                // Run on its own, the view sets up what the main program's start sets before any
+                // dialog: the dialog sentinel, and a main application that holds the view.
+                ModalDialogSentinelSingleton.Sentinel.Reset(CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinel.Sentinel);
+                var app = new StandaloneApp();
+                MainApp.App = app;
                 try
                 {
                     ConnectionHelper.CreateListener(false);
@@ -129,7 +135,9 @@ namespace QuadaRio
                     }
                 }
 
-                using (var wrapper = DialogWrapper.CreateFromForm(new InstrumentVeiw()))
+                var view = new InstrumentVeiw();
+                app.MainForm = view;
+                using (var wrapper = DialogWrapper.CreateFromForm(view))
                 {
                     // The cancel path returns OK with two nulls, so the check below also has to
                     // test the button and its tag for null, not only the result.
@@ -809,9 +817,10 @@ namespace QuadaRio
 
             // atomically decrement the count
             int nLockCnt = System.Threading.Interlocked.Decrement(ref _nLockCnt);
-            // Only the transition to zero posts the quit. A count that is already zero and then
-            // decremented goes negative and posts nothing.
-            if (nLockCnt == 0)
+            // Only the transition to zero posts the quit, and only to the COM server's message
+            // loop: run with -i there is none. A count that is already zero and then decremented
+            // goes negative and posts nothing.
+            if (nLockCnt == 0 && _nMainThreadID != 0)
             {
                 // since the lock count has dropped to zero, we might need to shutdown the app
                 NativeMethod.PostThreadMessage(_nMainThreadID, WM_QUIT, new UIntPtr(0), new IntPtr(0));

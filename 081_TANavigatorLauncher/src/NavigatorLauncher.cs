@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using QuadaRio;
 using TANavigatorLauncher.Properties;
 using CalroVex.Utils;
+using CalroVex.Common.General.ModalDialogSentinel;
 
 namespace TANavigatorLauncher
 {
@@ -32,6 +33,10 @@ namespace TANavigatorLauncher
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // The launcher has no main program: it sets the dialog sentinel as the main program's
+            // start does, and a main application for its message boxes.
+            ModalDialogSentinelSingleton.Sentinel.Reset(CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinel.Sentinel);
+            MainApp.App = new StandaloneApp();
             // The installation check runs before the listener is created, so an uninstalled
             // product exits without touching the network.
             if (!GetIsNavigatorInstalled())

@@ -20,6 +20,7 @@ namespace CalroVex.Tests.DatabaseViewer
         public static void Discover(NetworkInstrument instrument)
         {
             UDPMessageListener.DiscoveryAddress = "127.0.0.1";
+            ConnectionHelper.StopListeningThreads(); // a listener another test left behind
             ConnectionHelper.CreateListener(true);
             var heard = ConnectionHelper.GetInstSerialDataDictionary();
             for (int i = 0; i < 50 && !(heard.ContainsKey(instrument.ThermalSerial) && heard.ContainsKey(instrument.RheometerSerial)); i++)
