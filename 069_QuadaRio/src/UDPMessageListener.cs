@@ -1630,7 +1630,9 @@ namespace QuadaRio
         Name ="UDP/IP Listening Thread"
       };
       iChkThread.Start();
-      while (!iChkThread.IsAlive)
+      // A thread that has already done its work (it only starts the receives) is no longer alive:
+      // the wait ends then too.
+      while (!iChkThread.IsAlive && (iChkThread.ThreadState & System.Threading.ThreadState.Stopped) == 0)
       {
         Thread.Sleep(10);
       }
@@ -1649,7 +1651,7 @@ namespace QuadaRio
         Name = "UDP Listening Thread"
       };
       thrd.Start();
-      while (!thrd.IsAlive)
+      while (!thrd.IsAlive && (thrd.ThreadState & System.Threading.ThreadState.Stopped) == 0)
       {
         Thread.Sleep(10);
       }
