@@ -56,7 +56,7 @@ namespace CalroVex.Tests.MainProgram
         [Fact]
         public void AnAnalysisPreferenceChangedInTheOptionsIsSavedAndReadBack()
         {
-            using var host = new Jobs9To16Host();
+            using var host = new JobsHost();
             Directory.CreateDirectory(Path.Combine(host.Folder, "Analysis"));
             var options = AnalysisOptions.Instance;
             bool adjust = options.AdjustBeforeAnalyze;
@@ -79,7 +79,7 @@ namespace CalroVex.Tests.MainProgram
         [Fact]
         public void ABuiltInModelFindsThePeakOfAUserVariablesCurve()
         {
-            using var host = new Jobs9To16Host();
+            using var host = new JobsHost();
             var zone = Curve()[0];
             var twice = new UserDefinedVariable("Twice flow", "2*HeatFlow", true, ValueStorageType.Double, true,
                 new List<string> { "HeatFlow" }, new List<Guid> { VariableConstants.HeatFlow });
@@ -106,7 +106,7 @@ namespace CalroVex.Tests.MainProgram
         [Fact]
         public void AGraphOfAResultsFileShowsItsCurveOnTheChosenAxes()
         {
-            using var host = new Jobs9To16Host();
+            using var host = new JobsHost();
             var doc = new ResultsDoc(Curve(), null);
             var matrix = doc.Results[0].Matrix;
             using var graph = new ElteVan();
@@ -133,10 +133,10 @@ namespace CalroVex.Tests.MainProgram
         [Fact]
         public void AUserLogsInTheRemovalOfAnotherIsAuditedAndADocumentIsSigned()
         {
-            using var host = new Jobs9To16Host();
+            using var host = new JobsHost();
             var guardian = host.NewGuardian();
             var group = guardian.GroupManager.Groups.First();
-            Assert.True(guardian.UserManager.AddUser(Jobs9To16Host.UserName, group.Id));
+            Assert.True(guardian.UserManager.AddUser(JobsHost.UserName, group.Id));
             Assert.True(guardian.UserManager.AddUser("LAB\\other", group.Id));
             // As the main form posts each Guardian log event (EuphylliaMainForm.PostGuardianLog).
             var audit = new List<string>();
@@ -146,20 +146,20 @@ namespace CalroVex.Tests.MainProgram
             Assert.True(guardian.WriteFile());
 
             host.Guardian = host.NewGuardian();
-            Assert.Equal(Jobs9To16Host.UserName, host.Guardian.CurrentUser.Name);
+            Assert.Equal(JobsHost.UserName, host.Guardian.CurrentUser.Name);
             Assert.Equal(group.Id, host.Guardian.CurrentUser.GroupId);
 
             var doc = new ResultsDoc(Curve(), null);
             using var form = new ElectronicSignatureForm(host.Guardian, "CalroVex TRIOS", null);
             T Field<T>(string name) => (T)typeof(ElectronicSignatureForm).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
-            Field<TextBox>("_passwordTextBox").Text = Jobs9To16Host.Password;
+            Field<TextBox>("_passwordTextBox").Text = JobsHost.Password;
             Field<ComboBox>("_meaningComboBox").SelectedIndex = 0;
             form.Show();
             Field<Button>("_okButton").PerformClick();
             doc.Sign(new TriosGuardianSignature(form.Signature));
 
             Assert.True(doc.Signed);
-            Assert.Equal(Jobs9To16Host.UserName, doc.Signature.User);
+            Assert.Equal(JobsHost.UserName, doc.Signature.User);
             Assert.Equal(host.Guardian.ElectronicSignatureManager.Levels.OrderBy(l => l.SignatureLevel).First().SignatureLevel, doc.Signature.SignatureLevel.SignatureLevel);
         }
     }

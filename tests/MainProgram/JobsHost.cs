@@ -24,13 +24,16 @@ namespace CalroVex.Tests.MainProgram
     /// <summary>
     /// Stands in for the main program's application object (066 EuphylliaAppWrap, which Mono cannot
     /// load: its IPdfPrinter members take WPF types) as MainApp.App, with the services the jobs'
-    /// classes ask it for: preferences and the variables handler made as EuphylliaAppWrap makes them,
+    /// classes ask it for: preferences, the variables handler and the idle scheduler made as
+    /// EuphylliaAppWrap makes them, the sign-in service that resolves the user and checks a signer's password,
     /// the Guardian made as the program's Main makes it (this host resolving its users and licensing
     /// it as the program does from the key files, which no key passes), the notifications it is sent
     /// and the active document.
     /// </summary>
     public sealed class JobsHost : IMainApp, IVariablesApp, IDocViewApp, INotifyable2, IGuardianUserResolver, IGuardianLicensing, IDisposable
     {
+        public const string UserName = "LAB\\analyst";
+        public const string Password = "pass-1";
         public readonly List<string> Notifications = new List<string>();
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "jobs" + Guid.NewGuid().ToString("N"));
 
@@ -60,10 +63,10 @@ namespace CalroVex.Tests.MainProgram
         public IVariablesHandler VariablesHandler { get; }
         public IGuardian Guardian { get; set; }
         public IAppDoc ActiveDoc { get; set; }
-        public string CurrentUserName => Environment.UserDomainName + "\\" + Environment.UserName;
+        public string CurrentUserName => UserName;
         public bool IsCurrentUserInGroup(IGuardianGroup group) => group.Users?.Any(u => u.Name == CurrentUserName) == true;
         public List<IGuardianUser> UsersLinkedToCurrentUser(IGuardianGroup group) => new List<IGuardianUser>();
-        public bool IsValidCredentials(string userName, string password) => false;
+        public bool IsValidCredentials(string userName, string password) => userName == UserName && password == Password;
 
         public void NotifyDialog(NotificationLevel level, ushort code, string message, Exception e = null, bool addPleaseContactTA = false,
             bool waitForUserResponseIfNonUIThread = false, List<ushort> clearingCodes = null) => Notifications.Add(code + " " + message + " " + e);
@@ -79,7 +82,7 @@ namespace CalroVex.Tests.MainProgram
         public Form MainForm => null;
         public UserLevels UserLevel => UserLevels.Administrator;
         public bool GuardianCanCalibrate => true;
-        public IClientScheduler IdleScheduler => null;
+        public IClientScheduler IdleScheduler { get; } = new Scheduler();
         public bool IsShuttingDown { get; set; }
         public bool InBatchAnalysis { get; set; }
         public bool InvokeRequiredForUI => false;
