@@ -114,6 +114,7 @@ namespace CalroVex.MercuryCommonBootstrapper
         {
             base.ConfigureContainer();
             RegisterTypeIfMissing(typeof(IUnitsService), typeof(UnitsService), true);
+            RegisterTypeIfMissing(typeof(MercuryCommonSignalsService.ISignalsService), typeof(MercuryCommonSignalsService.SignalsService), true);
             RegisterTypeIfMissing(typeof(INotificationService), typeof(NotificationService.NotificationService), true);
             RegisterTypeIfMissing(typeof(IApplicationService), typeof(ApplicationService), true);
             RegisterTypeIfMissing(typeof(IHistoryService), typeof(HistoryService), true);
