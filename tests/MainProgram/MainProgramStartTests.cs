@@ -31,7 +31,7 @@ namespace CalroVex.Tests.MainProgram
             dlls.EnsureInitialized();
             var catalogs = Directory.GetFiles(ProgramFolder, "Instrument*.xml").Select(XDocument.Load)
                 .Where(catalog => catalog.Root.Elements("Instrument").Any()).ToList();
-            Assert.Equal(17, catalogs.Count);
+            Assert.Equal(18, catalogs.Count);
 
             var factoryTypes = catalogs.Select(catalog =>
             {
