@@ -89,8 +89,7 @@ namespace CalroVex.MercuryCommonSignalsService
             {
                 return value.ToString("G9", CultureInfo.CurrentCulture);
             }
-            ToDisplay(variable, ref value);
-            return variable.VariableDisplay.FormatWithoutConvert(value, preferences);
+            return variable.VariableDisplay.Format(value, preferences, (variable as MercuryVariable)?.Overrides);
         }
 
         public ResultsValueStoredFlags FromDisplay(IMercuryVariable variable, ref double value)
@@ -112,8 +111,9 @@ namespace CalroVex.MercuryCommonSignalsService
         }
 
         /// <summary>
-        /// Converts between the variable's units (those the instrument reports it in) and the
-        /// units the results store it in; a value that is not a number is flagged out of range.
+        /// Converts between the unit the instrument reports the signal in and the unit the results
+        /// store it in; a signal without a unit of its own is reported in the stored unit. A value
+        /// that is not a number is flagged out of range.
         /// </summary>
         private static ResultsValueStoredFlags Convert(IMercuryVariable variable, ref double value, bool toDisplay)
         {
@@ -121,19 +121,13 @@ namespace CalroVex.MercuryCommonSignalsService
             {
                 return ResultsValueStoredFlags.OutOfRange;
             }
-            if (variable is MercuryVariable mercuryVariable && mercuryVariable.VariableDisplay != null)
+            if (variable is MercuryVariable mercuryVariable && mercuryVariable.UnitSettings != null)
             {
                 IVariableDisplay display = mercuryVariable.VariableDisplay;
-                IVariablePreferences preferences = mercuryVariable.Preferences;
                 ValueSettings units = mercuryVariable.UnitSettings;
-                if (units != null)
-                {
-                    value = toDisplay ? display.ConvertToDisplay(value, units, preferences) : display.ConvertFromDisplay(value, units, preferences);
-                }
-                else if (preferences != null)
-                {
-                    value = toDisplay ? display.ConvertToDisplay(value, preferences) : display.ConvertFromDisplay(value, preferences);
-                }
+                value = toDisplay
+                    ? display.ConvertToDisplay(value, units, mercuryVariable.Preferences)
+                    : display.ConvertFromDisplay(value, units, mercuryVariable.Preferences);
             }
             return ResultsValueStoredFlags.OK;
         }
@@ -165,8 +159,8 @@ namespace CalroVex.MercuryCommonSignalsService
         }
 
         /// <summary>
-        /// A signal's variable: its display from the variables handler and the unit the
-        /// instrument reports it in, the display unit of the preferences when none is given.
+        /// A signal's variable: its display from the variables handler, the unit the instrument
+        /// reports it in (the stored unit when none is given) and the unit the preferences show.
         /// </summary>
         private sealed class MercuryVariable : IMercuryVariable
         {
@@ -190,12 +184,12 @@ namespace CalroVex.MercuryCommonSignalsService
             public IVariableDisplay VariableDisplay { get; }
 
             public string Units =>
-                _units.Length != 0 || VariableDisplay == null || Preferences == null
-                    ? _units
-                    : VariableDisplay.GetCurrentUnits(Preferences, _variablesHandler.UserOverrides);
+                VariableDisplay == null || Preferences == null ? _units : VariableDisplay.GetCurrentUnits(Preferences, Overrides);
 
             public string BaseUnits =>
-                VariableDisplay == null ? _units : FindUnit(u => u.UnitSettings != null && u.UnitSettings.IsBaseUnits)?.Units ?? Units;
+                _units.Length != 0 || VariableDisplay == null
+                    ? _units
+                    : FindUnit(u => u.UnitSettings != null && u.UnitSettings.IsBaseUnits)?.Units ?? "";
 
             public string Description { get; }
 
@@ -207,6 +201,8 @@ namespace CalroVex.MercuryCommonSignalsService
             public ValueSettings UnitSettings { get; }
 
             public IVariablePreferences Preferences => _variablesHandler?.VariablePreferences;
+
+            public VariableOverrideCollection Overrides => _variablesHandler?.UserOverrides;
 
             private AlternativeUnit FindUnit(Func<AlternativeUnit, bool> match)
             {
