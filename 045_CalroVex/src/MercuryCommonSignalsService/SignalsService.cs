@@ -160,7 +160,8 @@ namespace CalroVex.MercuryCommonSignalsService
 
         /// <summary>
         /// A signal's variable: its display from the variables handler, the unit the instrument
-        /// reports it in (the stored unit when none is given) and the unit the preferences show.
+        /// reports it in (the stored unit when none is given) and the unit the preferences show
+        /// (the given unit when the variable has no such unit to convert from).
         /// </summary>
         private sealed class MercuryVariable : IMercuryVariable
         {
@@ -184,7 +185,9 @@ namespace CalroVex.MercuryCommonSignalsService
             public IVariableDisplay VariableDisplay { get; }
 
             public string Units =>
-                VariableDisplay == null || Preferences == null ? _units : VariableDisplay.GetCurrentUnits(Preferences, Overrides);
+                VariableDisplay == null || Preferences == null || (UnitSettings == null && _units.Length != 0)
+                    ? _units
+                    : VariableDisplay.GetCurrentUnits(Preferences, Overrides);
 
             public string BaseUnits =>
                 _units.Length != 0 || VariableDisplay == null
