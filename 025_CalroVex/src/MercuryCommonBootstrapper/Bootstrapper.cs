@@ -139,6 +139,20 @@ namespace CalroVex.MercuryCommonBootstrapper
             return catalog;
         }
 
+        /// <summary>
+        /// Appends the modules of a part's ModulesCatalog.xaml (its path in this assembly) to the
+        /// catalog, as this bootstrapper appends its own.
+        /// </summary>
+        protected static ModuleCatalog AddModules(ModuleCatalog catalog, string path)
+        {
+            var moduleInfo = Application.LoadComponent(new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/" + path, UriKind.Relative)) as ModuleCatalog;
+            foreach (var module in moduleInfo.Modules)
+            {
+                catalog.AddModule(module);
+            }
+            return catalog;
+        }
+
         public override void Init()
         {
             // The base Init must run first, since it sets up the container these services are

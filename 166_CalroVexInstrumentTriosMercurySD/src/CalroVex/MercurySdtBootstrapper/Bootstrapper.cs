@@ -40,13 +40,7 @@ namespace CalroVex.MercurySdtBootstrapper
 		{
 			// The instrument's modules (this folder's ModulesCatalog.xaml) are appended to the shared
 			// ones, so both lists load together.
-			var shared = base.CreateModuleCatalog() as ModuleCatalog;
-			var catalog = Application.LoadComponent(new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/166_CalroVexInstrumentTriosMercurySD/src/CalroVex/MercurySdtBootstrapper/ModulesCatalog.xaml", UriKind.Relative)) as ModuleCatalog;
-			foreach (var module in catalog.Modules)
-			{
-				shared.AddModule(module);
-			}
-			return shared;
+			return AddModules(base.CreateModuleCatalog() as ModuleCatalog, "166_CalroVexInstrumentTriosMercurySD/src/CalroVex/MercurySdtBootstrapper/ModulesCatalog.xaml");
 		}
 
 		public override UserControl ControlPanel
