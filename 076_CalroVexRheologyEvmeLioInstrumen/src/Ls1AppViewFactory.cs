@@ -27,6 +27,13 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
                 return null;
             }
 
+            // The view's styles come from the LS1 host's shared dictionary, which this program
+            // merges into its own resources as the host does.
+            var resources = System.Windows.Application.Current?.Resources;
+            if (resources != null && !resources.Contains("UIHeaderBackground"))
+            {
+                resources.MergedDictionaries.Add(new System.Windows.ResourceDictionary { Source = new Uri("pack://application:,,,/CytaNex;component/Global.xaml") });
+            }
             var view = new LS1ExperimentView(document, results.DataRouter, document.DisplayFileName(), _apexGraphDocumentIdService);
             _views.Add(view);
             var tab = new Ls1ExperimentTab(document, settings, view);
