@@ -12,6 +12,7 @@ namespace CalroVex.VelroLio
         public TASharedDictionary()
         {
             MergedDictionaries.Add(new TAConverterDictionary());
+            MergedDictionaries.Add(new TAStyleDictionary());
         }
     }
 }
