@@ -206,11 +206,12 @@ namespace CalroVex.ThermalGeneral
 
                 CompilerParameters compilerParameters = new CompilerParameters();
                 compilerParameters.ReferencedAssemblies.Add("System.dll");
-                compilerParameters.ReferencedAssemblies.Add("System.Windows.Forms.Dll");
-                compilerParameters.ReferencedAssemblies.Add("System.XML.Dll");
+                compilerParameters.ReferencedAssemblies.Add("System.Windows.Forms.dll");
+                compilerParameters.ReferencedAssemblies.Add("System.Xml.dll");
                 compilerParameters.ReferencedAssemblies.Add(typeof(Common.PublicInterfaces.Core.Enums.Align).Assembly.Location);
-                // add netstandard.Dll to avoid input error of '[?]'. 
-                compilerParameters.ReferencedAssemblies.Add("netstandard.Dll");
+                // add netstandard.dll to avoid input error of '[?]'; it stands beside the framework, or in its Facades folder (Mono).
+                string netstandard = Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "netstandard.dll");
+                compilerParameters.ReferencedAssemblies.Add(File.Exists(netstandard) ? netstandard : Path.Combine(Path.GetDirectoryName(netstandard), "Facades", "netstandard.dll"));
                 compilerParameters.OutputAssembly = outputPath;
                 compilerParameters.ReferencedAssemblies.Add(typeof(TAStringSet).Assembly.Location);
                 CompilerResults results = codeProvider.CompileAssemblyFromSource(compilerParameters, sources);
