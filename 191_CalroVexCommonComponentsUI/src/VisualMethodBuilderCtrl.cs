@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.UI
             this.ResumeLayout( false );
 
             BlocklyCopySingleton.CopyFilesIfNecessary();
-            _webBrowser.Navigate(new Uri(BlocklyCopySingleton.MethodBuilderRoot + "index.html"));
+            _webBrowser.Navigate(new Uri(System.IO.Path.Combine(BlocklyCopySingleton.BlocklyRoot, "index.html")));
         }
 
         private System.Windows.Forms.WebBrowser _webBrowser;
