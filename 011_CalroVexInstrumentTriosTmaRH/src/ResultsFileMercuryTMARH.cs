@@ -44,7 +44,7 @@ namespace CalroVex.InstrumentTriosTmaRH
         public ResultsFileMercuryTMARH()
         {
             // Set the InstrumentType :
-            this.InstrumentType = InstrumentType.TmaRH;
+            this.InstrumentType = InstrumentType.TMARH;
         }
 
         /// <summary>

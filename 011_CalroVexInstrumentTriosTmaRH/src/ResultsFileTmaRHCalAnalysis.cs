@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentTriosTmaRH
         public ResultsFileTmaRHCalAnalysis()
         {
             // Set the InstrumentType :
-            this.InstrumentType = InstrumentType.TmaRH;
+            this.InstrumentType = InstrumentType.TMARH;
         }
 
         /// <summary>

@@ -472,7 +472,7 @@ namespace CalroVex.InstrumentTriosTmaRH
         /// </summary>
         public override InstrumentType InstrumentType
         {
-            get { return InstrumentType.TMA_RH; }
+            get { return InstrumentType.TMARH; }
         }
 
         /// <summary>

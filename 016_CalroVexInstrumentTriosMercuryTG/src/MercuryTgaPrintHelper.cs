@@ -111,7 +111,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                         AppendParameter(result, Resources.AirCoolUntilTemperatureIsBelow, coolToTemperature.DoubleValue, coolToTemperature.Value, temperatureUnits, DataExportSchema.InstrumentConfiguration.AirCoolUntilTemperatureIsBelow);
                         // The air-cool time row is added only for Tga instruments, and only when
                         // air cooling is on.
-                        if (GetInstrumentType() == InstrumentType.Tga)
+                        if (GetInstrumentType() == InstrumentType.TGA)
                         {
                             var coolTime = procedure.CoolForTime;
                             AppendParameter(result, Resources.AirCoolTime, coolTime.DoubleValue, coolTime.Value, Resources.minutes, DataExportSchema.InstrumentConfiguration.AirCoolTime);
@@ -135,7 +135,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             var resultsDoc = AppDoc as IResultsDoc;
             // When AppDoc is not an IResultsDoc, this falls back to SdtQ600, so the air-cool time
             // row is left out of the report.
-            return resultsDoc != null ? resultsDoc.Instrument.InstrumentType : InstrumentType.SdtQ600;
+            return resultsDoc != null ? resultsDoc.Instrument.InstrumentType : InstrumentType.SDTQ600;
         }
         #endregion
     }

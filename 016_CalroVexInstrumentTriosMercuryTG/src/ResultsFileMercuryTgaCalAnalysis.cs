@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         {
             // The constructor sets the instrument type, so clones made through this constructor
             // carry the TGA type before any data is copied in.
-            InstrumentType = InstrumentType.MercuryTga;
+            InstrumentType = InstrumentType.MercuryTGA;
         }
 
         /// <summary>

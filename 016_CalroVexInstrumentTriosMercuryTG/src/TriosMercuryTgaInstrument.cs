@@ -491,7 +491,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           this.TheTestService.UnselectAll();
           foreach (IAppDoc iappDoc in iappDocList1)
           {
-            if (iappDoc is IResults results && results.Results is ResultsFileMercuryTGA resultsFile && this.InstrumentType == InstrumentType.MercuryTga)
+            if (iappDoc is IResults results && results.Results is ResultsFileMercuryTGA resultsFile && this.InstrumentType == InstrumentType.MercuryTGA)
               this.SendTestFromResultsFileToQueue(queue, (ResultsFileMercury) resultsFile, populateSample);
           }
           this.TheTestService.NotifyCurrent();
@@ -584,7 +584,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       return (IThermalPan) new CalroVex.MercuryCommonTestService.Model.TareablePan();
     }
 
-    public override InstrumentType InstrumentType => InstrumentType.MercuryTga;
+    public override InstrumentType InstrumentType => InstrumentType.MercuryTGA;
 
     public override bool Connect()
     {
@@ -691,7 +691,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                 if (appDoc is IResults results)
                 {
                   ResultsFileMercuryTGA resultsFile = results.Results as ResultsFileMercuryTGA;
-                  if (this.InstrumentType == InstrumentType.MercuryTga)
+                  if (this.InstrumentType == InstrumentType.MercuryTGA)
                   {
                     // When disconnected, copies go to the design list, since nothing can run.
                     this.SendTestFromResultsFileToQueue(this.TheMercuryInstrument.IsConnected ? MercuryTestStatus.Queued : MercuryTestStatus.Design, (ResultsFileMercury) resultsFile, true);
@@ -888,7 +888,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
 
     public IResultsFile CreateResultsFileForImport()
     {
-      return (IResultsFile) new ResultsFileDataImport(InstrumentRange.TGA, InstrumentType.MercuryTga, (short) 13812);
+      return (IResultsFile) new ResultsFileDataImport(InstrumentRange.TGA, InstrumentType.MercuryTGA, (short) 13812);
     }
 
     public void SetProcedureAndRampTypeForImport(IResultsZone step, List<System.Guid> variables)

@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentTriosTma
         /// </summary>
         public ResultsFileTmaCalAnalysis()
         {
-            InstrumentType = InstrumentType.Tma;
+            InstrumentType = InstrumentType.TMA;
         }
         #endregion
 

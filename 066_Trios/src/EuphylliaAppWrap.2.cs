@@ -42,11 +42,11 @@ namespace Trios
 				// to the "ARESG2" default set above.
 				switch (Instance.Instrument.InstrumentType)
 				{
-					case InstrumentType.ARES_G2:
+					case InstrumentType.AresG2:
 						helpInstrumentName = "ARESG2";
 						break;
 
-					case InstrumentType.ARES_G3:
+					case InstrumentType.AresG3:
 						helpInstrumentName = "ARESG3";
 						break;
 
@@ -70,7 +70,7 @@ namespace Trios
 						helpInstrumentName = "TMA";
 						break;
 
-					case InstrumentType.RSA_G2:
+					case InstrumentType.RSAG2:
 						helpInstrumentName = "RSAG2";
 						break;
 
@@ -97,8 +97,8 @@ namespace Trios
 					case InstrumentType.HR_1:
 					case InstrumentType.HR_2:
 					case InstrumentType.HR_3:
-					case InstrumentType.HR_10:
-					case InstrumentType.HR_20:
+					case InstrumentType.HR10:
+					case InstrumentType.HR20:
 					case InstrumentType.HR_Hybrid:
 					case InstrumentType.HR_Hybrid_LF:
 					case InstrumentType.HR_Hybrid_HF:
@@ -121,11 +121,11 @@ namespace Trios
 						helpInstrumentName = Instrument.InstrumentTypeName == "DSC25P" ? "DSC25P" : "DSC 25 250 2500";
 						break;
 
-					case InstrumentType.Coin_Cell_DSC:
+					case InstrumentType.COINCELLDSC:
 						helpInstrumentName = "Coin Cell DSC";
 						break;
 
-					case InstrumentType.X3_DSC:
+					case InstrumentType.X3DSC:
 						helpInstrumentName = "X3 DSC";
 						break;
 

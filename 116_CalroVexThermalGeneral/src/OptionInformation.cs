@@ -189,13 +189,13 @@ namespace CalroVex.ThermalGeneral
             string versionEntryTemplate;
             switch (Instrument.InstrumentType)
             {
-                case InstrumentType.InstrumentType_NGDSC:
+                case InstrumentType.NGDSC:
                     versionEntryTemplate = Properties.Resources.VersionTableEntry.Replace("\\n", "\n").Replace("\\t", "\t");
                     break;
-                case InstrumentType.InstrumentType_NGTGA:
+                case InstrumentType.NGTGA:
                     versionEntryTemplate = Properties.Resources.TGAVersionTableEntry.Replace("\\n", "\n").Replace("\\t", "\t");
                     break;
-                case InstrumentType.InstrumentType_NGSA:
+                case InstrumentType.NGSA:
                     versionEntryTemplate = Properties.Resources.SAVersionTableEntry.Replace("\\n", "\n").Replace("\\t", "\t");
                     break;
                 default:
@@ -227,13 +227,13 @@ namespace CalroVex.ThermalGeneral
                 string printFormat;
                 switch (Instrument.InstrumentType)
                 {
-                    case InstrumentType.InstrumentType_NGDSC:
+                    case InstrumentType.NGDSC:
                         printFormat = Properties.Resources.PrintInformationTemplate.Replace("\\n", "\n").Replace("\\t", "\t");
                         break;
-                    case InstrumentType.InstrumentType_NGTGA:
+                    case InstrumentType.NGTGA:
                         printFormat = Properties.Resources.TGAPrintInformationTemplate.Replace("\\n", "\n").Replace("\\t", "\t");
                         break;
-                    case InstrumentType.InstrumentType_NGSA:
+                    case InstrumentType.NGSA:
                         printFormat = Properties.Resources.SAPrintInformationTemplate.Replace("\\n", "\n").Replace("\\t", "\t");
                         break;
                     default:

@@ -431,7 +431,7 @@ namespace CalroVex.ThermalGeneral
                 // A block is at most 1000 rows and never more than the bytes left in the stream.
                 int byteBlockSize = Math.Min((int)(readerIn.BaseStream.Length - readerIn.BaseStream.Position), rowLength * 1000);
                 var row = 0;
-                InstrumentGeneral.InstrumentType fileInstrumentType = InstrumentGeneral.InstrumentType.NONE;
+                InstrumentGeneral.InstrumentType fileInstrumentType = InstrumentGeneral.InstrumentType.None;
                 var byteBlock = readerIn.ReadBytes(byteBlockSize);
                 long pos = readerIn.BaseStream.Position;
                 NGDataFileInfo fileInfo = new NGDataFileInfo();

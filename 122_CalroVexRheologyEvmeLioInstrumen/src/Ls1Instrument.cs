@@ -181,7 +181,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
         /// No single results file is exposed; each experiment's results arrive through NewResults.
         /// </summary>
         public IResultsFile Results => null;
-        public InstrumentType InstrumentType => InstrumentType.InstrumentLS1;
+        public InstrumentType InstrumentType => InstrumentType.LS1;
 
         public string InstrumentTypeName => "APEX 1";
 

@@ -501,7 +501,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                     // For coin-cell instruments, the entry to show may come from
                                     // the history record rather than the instrument, as chosen by
                                     // SelectCellConstForCoinCellT1MultiRowDisplay.
-                                    var cellConstantCalibrationResponse = InstrumentType == InstrumentGeneral.InstrumentType.DSC2500_CoinCell
+                                    var cellConstantCalibrationResponse = InstrumentType == InstrumentGeneral.InstrumentType.MercuryDSCCoinCell
                                         ? SelectCellConstForCoinCellT1MultiRowDisplay(kcellOnInstrument, kCellInHistory)
                                         : kcellOnInstrument;
 
@@ -510,7 +510,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                     // standard rows are used when there are more than one of them.
                                     // Otherwise a single T1 constant is listed, read from the
                                     // instrument record.
-                                    if (InstrumentType == InstrumentGeneral.InstrumentType.DSC2500_CoinCell &&
+                                    if (InstrumentType == InstrumentGeneral.InstrumentType.MercuryDSCCoinCell &&
                                         cellConstantCalibrationResponse.AdditionalEntries != null &&
                                         cellConstantCalibrationResponse.AdditionalEntries.Count > 0)
                                     {
@@ -518,7 +518,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                     }
                                     else
                                     {
-                                        if (InstrumentType == InstrumentGeneral.InstrumentType.DSC2500_CoinCell
+                                        if (InstrumentType == InstrumentGeneral.InstrumentType.MercuryDSCCoinCell
                                             && kCellInHistory is CalibrationSummaryDsc.KcellCalData coinDataForDisplay
                                             && coinDataForDisplay.CoinCellKCellT1StandardRows != null
                                             && coinDataForDisplay.CoinCellKCellT1StandardRows.Count > 1)
@@ -592,7 +592,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             }
 
             //Direct Cp Calibrations
-            if (fepResponse.CellType != InstrumentMercuryTypesDsc.Actions.Commands.FEP.CellTypes.CoinCell && InstrumentType != InstrumentGeneral.InstrumentType.DSC2500_CoinCell)
+            if (fepResponse.CellType != InstrumentMercuryTypesDsc.Actions.Commands.FEP.CellTypes.CoinCell && InstrumentType != InstrumentGeneral.InstrumentType.MercuryDSCCoinCell)
             {
                 resultList.Add(ParameterInformation.CreateSection(Resources.DirectCpCalibration, Guid.Empty, default(OptionalArgument<string>), "DirectCpCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
 
@@ -676,7 +676,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             // Reversing Cp is skipped only by instrument type. Unlike the other sections, nothing
             // is added when its record is absent from the bucket.
-            if (InstrumentType != InstrumentGeneral.InstrumentType.DSC2500_CoinCell)
+            if (InstrumentType != InstrumentGeneral.InstrumentType.MercuryDSCCoinCell)
             {
                 resultList.Add(ParameterInformation.CreateSection(Resources.RevCpCalibration, Guid.Empty, default(OptionalArgument<string>), "RevCpCalibration", exportMode: ParameterInformationExportMode.ShowParametersOnly));
 

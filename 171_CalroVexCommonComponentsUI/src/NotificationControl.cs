@@ -1330,13 +1330,13 @@ namespace CalroVex.CommonComponents.UI
 			{
 				switch (inst.InstrumentType)
 				{
-                    case InstrumentType.ARESG2:
+                    case InstrumentType.AresG2:
 					    retVal = "ARESG2";
 					    break;
-                    case InstrumentType.ARESG3:
+                    case InstrumentType.AresG3:
 						retVal = "ARESG3";
 					    break;
-				    case InstrumentType.ARESRDA:
+				    case InstrumentType.AresRDA:
 					    retVal = "ARESRDA";
 					    break;
                     case InstrumentType.DMA:
@@ -1383,7 +1383,7 @@ namespace CalroVex.CommonComponents.UI
 				    case InstrumentType.SA:
 					    retVal = "SA";
 					    break;
-				    case InstrumentType.TMA_RH:
+				    case InstrumentType.TMARH:
 					    retVal = "TMA-RH";
 					    break;
 				    case InstrumentType.SDT2:

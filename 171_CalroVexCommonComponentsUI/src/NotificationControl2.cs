@@ -1975,7 +1975,7 @@ namespace CalroVex.CommonComponents.UI
             {
                 switch (instrument.InstrumentType)
                 {
-                    case InstrumentType.ARESG2:
+                    case InstrumentType.AresG2:
                         instrumentName = "AresG2";
                         break;
                     case InstrumentType.AR1000:
@@ -1997,14 +1997,14 @@ namespace CalroVex.CommonComponents.UI
                         instrumentName = "RSAG2";
                         break;
                     case InstrumentType.DSC2910:
-                    case InstrumentType.DSC_2920:
+                    case InstrumentType.DSC2920:
                         instrumentName = "DSC";
                         break;
                     case InstrumentType.Discovery3950:
                     case InstrumentType.DSCQ2000:
                         instrumentName = "TGA";
                         break;
-                    case InstrumentType.RSA3:
+                    case InstrumentType.Rsa3:
                         instrumentName = "DSC 25 250 2500";
                         break;
                     case InstrumentType.RCS50:

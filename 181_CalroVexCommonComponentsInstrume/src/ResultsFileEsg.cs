@@ -109,7 +109,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             // A file that cannot be opened exclusively is taken to be still open by its writer,
             // and only such files are followed live.
             CanSync = IsLive();
-            InstrumentType = InstrumentType.Electroforce;
+            InstrumentType = InstrumentType.ElectroForce;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
         {
             _fileName = string.Empty;
             CanSync = false;
-            InstrumentType = InstrumentType.Electroforce;
+            InstrumentType = InstrumentType.ElectroForce;
         }
 
         public override RunningState InferredRunningState => _running ? RunningState.Running : RunningState.Stopped;

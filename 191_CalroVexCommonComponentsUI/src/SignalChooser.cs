@@ -154,7 +154,7 @@ namespace CalroVex.CommonComponents.UI {
                 case InstrumentType.HighPerfTGA:
                     procTypeList.Add( ProcedureType.HPTGAStandard );
                     break;
-                case InstrumentType.DSC_Multisample:
+                case InstrumentType.DSCMultiSample:
                     procTypeList.Add( ProcedureType.ConstantRateModulated );
                     procTypeList.Add( ProcedureType.ConstantTemperatureModulated );
                     break;

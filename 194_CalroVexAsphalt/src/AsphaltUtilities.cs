@@ -1246,7 +1246,7 @@ namespace CalroVex.Asphalt
 		/// <param name="testName">results files testname.</param>
 		private static void LoadResultsDocument(string fileName, ICollection<IResultsDoc> files, bool ignoreExtraName, out string testName)
 		{
-			AsphaltResultsDoc doc = new AsphaltResultsDoc(InstrumentType.Ar);
+			AsphaltResultsDoc doc = new AsphaltResultsDoc(InstrumentType.AR);
             IFastSerializationLog fastSerializationLog = new CalroVex.CommonComponents.General.FastSerialization.FastSerializationLog();
             if (doc.Load(fileName, fastSerializationLog))
 			{

@@ -443,7 +443,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 type = 0;
             bool bExit = false;
 
-            if (type == 1 && !(InstrumentType == InstrumentType.Ares))
+            if (type == 1 && !(InstrumentType == InstrumentType.ARES))
                 {
                 bExit = true;
                 }
@@ -2687,7 +2687,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
             // Imported data files are always made as extended-range Ares files, whatever this
             // instrument's type.
-            return new ResultsFileDataImport(InstrumentRange.Extended, InstrumentType.Ares, (short) 11066);
+            return new ResultsFileDataImport(InstrumentRange.Extended, InstrumentType.ARES, (short) 11066);
             }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 			// Only RSA_G2 maps the compliance scalars to the linear IDs. Every other type uses the
 			// shear IDs.
-			bool isNormalThermalCorrected = Instr.InstrumentType == InstrumentType.RSA_G2;
+			bool isNormalThermalCorrected = Instr.InstrumentType == InstrumentType.RSAG2;
 			Guid frmId, motId;
 
 			if (isNormalThermalCorrected)

@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				double result = 0.0;
 				if (IsValid)
 				{
-					if (InstrumentType == InstrumentType.ARES_G2)
+					if (InstrumentType == InstrumentType.AresG2)
 						result = StressConstant *
 							9.80665e-05 * siToCgs;
 					else if (isRSADMA)
@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				double result = 0.0;
 				if (IsValid)
 				{
-					if (InstrumentType == InstrumentType.ARES_G2)
+					if (InstrumentType == InstrumentType.AresG2)
 						result = StrainConstant; /* radians -> radians */
 					else if (isRSADMA)
 						result = StrainConstant * 0.001;

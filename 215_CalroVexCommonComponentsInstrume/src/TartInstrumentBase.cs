@@ -177,7 +177,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     {
       get
       {
-        return InstrumentType == InstrumentType.RSA3 || InstrumentType == InstrumentType.DMA850;
+        return InstrumentType == InstrumentType.Rsa3 || InstrumentType == InstrumentType.DMA850;
       }
     }
 
@@ -254,7 +254,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
           case TartInstrType.RSAG2:
           case TartInstrType.RSAG2Offline: 
           case TartInstrType.RSAG2Server: 
-              return InstrumentType.RSA3;
+              return InstrumentType.Rsa3;
 
           case TartInstrType.NGDMA: 
           case TartInstrType.NGDMAOffline:
@@ -262,7 +262,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
               return InstrumentType.DMA850;
 
           default:
-              return InstrumentType.Ares;
+              return InstrumentType.ARES;
         }
     }
 

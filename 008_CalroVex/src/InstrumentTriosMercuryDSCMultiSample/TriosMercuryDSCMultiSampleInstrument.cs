@@ -217,7 +217,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 
         #region Public Properties
 
-        public override InstrumentType InstrumentType => InstrumentType.DSC_MULTISAMPLE;
+        public override InstrumentType InstrumentType => InstrumentType.DSCMultiSample;
 
         public override string InstrumentTypeName => "X3 DSC";
         #endregion
@@ -288,7 +288,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 
         public override IResultsFile CreateResultsFileForImport()
         {
-            return new ResultsFileDataImport(InstrumentRange.INSTRUMENT_RANGE_X_500, InstrumentType.DSC_MULTISAMPLE, 13571);
+            return new ResultsFileDataImport(InstrumentRange.INSTRUMENT_RANGE_X_500, InstrumentType.DSCMultiSample, 13571);
         }
 
         protected override void PopulateResultsHeader(IResultsFile resultsFile, IInstrumentItem procedure)

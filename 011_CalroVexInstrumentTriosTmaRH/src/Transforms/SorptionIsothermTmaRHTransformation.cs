@@ -97,7 +97,7 @@ namespace CalroVex.InstrumentTriosTmaRH.Transforms
             // Stays false for an empty list or when no file is from a TriosTmaRh instrument.
             bool r = false;
             foreach (IResultsFile res in results)
-                if (res.InstrumentType == InstrumentType.TriosTmaRh)
+                if (res.InstrumentType == InstrumentType.TriosTMARH)
                 {
                     // Only TriosTmaRh files are scanned; files from other instruments are skipped
                     // without reading their zones.

@@ -335,13 +335,13 @@ namespace CalroVex.ThermalCommon.Legacy
                 switch (instType)
                 {
                     case InstrumentType.NG1041_DSC:
-                        instType = InstrumentType.NG_DSC;
+                        instType = InstrumentType.NGDSC;
                         break;
                     case InstrumentType.NG1043_DMA:
-                        instType = InstrumentType.NG_DMA;
+                        instType = InstrumentType.NGDMA;
                         break;
                     case InstrumentType.NG1040_TGA:
-                        instType = InstrumentType.NG_TGA;
+                        instType = InstrumentType.NGTGA;
                         break;
                     case InstrumentType.NG1013_DEA:
                         instType = InstrumentType.NG_DEA;
@@ -732,7 +732,7 @@ namespace CalroVex.ThermalCommon.Legacy
         {
             // This relies on the NG types lying between NG_TGA and QSeriesTma2940 in the enum, so
             // reordering InstrumentType changes the result.
-            get { return InstType >= InstrumentType.NG_TGA && InstType <= InstrumentType.QSeriesTma2940; }
+            get { return InstType >= InstrumentType.NGTGA && InstType <= InstrumentType.QSeriesTma2940; }
         }
 
         /// <summary>
@@ -743,7 +743,7 @@ namespace CalroVex.ThermalCommon.Legacy
             get
             {
                 return
-                    InstType >= InstrumentType.NG_TGA && InstType <= InstrumentType.QSeriesTma2940 ||
+                    InstType >= InstrumentType.NGTGA && InstType <= InstrumentType.QSeriesTma2940 ||
                     InstType > InstrumentType.CLASS_L2_Standalone && InstType < InstrumentType.CLASS_MechanicalDsc;
             }
         }

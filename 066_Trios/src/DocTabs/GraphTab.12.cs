@@ -583,10 +583,10 @@ namespace Trios.DocTabs
                            InstrumentType type = zone.File.InstrumentType;
                            if (type == InstrumentType.AR1000N ||
                                type == InstrumentType.AR2000 ||
-                               type == InstrumentType.AR2000ex ||
+                               type == InstrumentType.AR2000EX ||
                                type == InstrumentType.AR2000_G2 ||
                                (type >= InstrumentType.ARES &&
-                               type <= InstrumentType.ARES_G3) ||
+                               type <= InstrumentType.AresG3) ||
                                (type == InstrumentType.IRIS &&
                                zone.ProcedureType != ProcedureType.V5_Custom))
                            {

@@ -373,7 +373,7 @@ namespace Trios.PyThunkHelpers
 			// Script-side names are mapped onto enum names before parsing, e.g. "DMA850" becomes
 			// "NGDMA". Enum.Parse is case-sensitive, and a name that fails to parse leaves
 			// UNKNOWN, which yields no ramp types and so an empty list.
-			InstrumentType instrumentType = InstrumentType.UNKNOWN;
+			InstrumentType instrumentType = InstrumentType.Unknown;
 			try
 			{
 				instrumentType = (InstrumentType)Enum.Parse(typeof(InstrumentType), instrumentTypeName);

@@ -540,7 +540,7 @@ namespace CalroVex.MercuryCommonHistoryService
 
             // A model also matches the names of lower models in its range; for example,
             // DISCOVERY_HR3 accepts "discovery hr-1", "hr-2" and "hr-3".
-            if (InstrumentGeneral.InstrumentType.DISCOVERY_HR1 == type)
+            if (InstrumentGeneral.InstrumentType.DiscoveryHR1 == type)
             {
                 if (c == "Discovery HR-1".ToLower())
                 {
@@ -548,7 +548,7 @@ namespace CalroVex.MercuryCommonHistoryService
                 }
             }
 
-            if (InstrumentGeneral.InstrumentType.DISCOVERY_HR2 == type)
+            if (InstrumentGeneral.InstrumentType.DiscoveryHR2 == type)
             {
                 if (c == "Discovery HR-1".ToLower() || c == "Discovery HR-2".ToLower())
                 {
@@ -556,7 +556,7 @@ namespace CalroVex.MercuryCommonHistoryService
                 }
             }
 
-            if (InstrumentGeneral.InstrumentType.DISCOVERY_HR3 == type)
+            if (InstrumentGeneral.InstrumentType.DiscoveryHR3 == type)
             {
                 if (c == "Discovery HR-1".ToLower() || c == "Discovery HR-2".ToLower() || c == "Discovery HR-3".ToLower())
                 {
@@ -564,7 +564,7 @@ namespace CalroVex.MercuryCommonHistoryService
                 }
             }
 
-            if (InstrumentGeneral.InstrumentType.DISCOVERY_HR10 == type)
+            if (InstrumentGeneral.InstrumentType.DiscoveryHR10 == type)
             {
                 if (c == "Discovery HR10".ToLower())
                 {
@@ -573,7 +573,7 @@ namespace CalroVex.MercuryCommonHistoryService
                 }
             }
 
-            if (InstrumentGeneral.InstrumentType.DISCOVERY_HR20 == type)
+            if (InstrumentGeneral.InstrumentType.DiscoveryHR20 == type)
             {
                 if (c == "Discovery HR10".ToLower() || c == "Discovery HR20".ToLower())
                 {
@@ -581,7 +581,7 @@ namespace CalroVex.MercuryCommonHistoryService
                 }
             }
 
-            if (InstrumentGeneral.InstrumentType.DISCOVERY_HR30 == type)
+            if (InstrumentGeneral.InstrumentType.DiscoveryHR30 == type)
             {
                 if (c == "Discovery HR10".ToLower() || c == "Discovery HR20".ToLower() || c == "Discovery HR30".ToLower())
                 {

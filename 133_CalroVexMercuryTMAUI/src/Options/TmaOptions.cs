@@ -28,7 +28,7 @@ namespace CalroVex.Mercury.TmaUI.Options
 
             // The value is never used, and a null instrument would throw here despite the optional
             // parameter.
-            TriosMercuryCommonInstrument _Dsc = theInstrument.InstrumentType == InstrumentType.TMA_RH ?
+            TriosMercuryCommonInstrument _Dsc = theInstrument.InstrumentType == InstrumentType.TMARH ?
                 (TriosMercuryCommonInstrument)(theInstrument as TriosTmaRHInstrument) : (theInstrument as TriosTmaInstrument);
 
         }

@@ -26,7 +26,7 @@ namespace CalroVex.Mercury.TmaUI.Options
             _subForms.Add(new TmaOptions(Resources.InformationTitle, _instrument));
            _subForms.Add(new TmaOptions(Resources.DSCOptionDSC, _instrument));
             // The humidity model has no temperature calibration page; every other type gets one.
-            if (_instrument.InstrumentType != InstrumentType.TMA_RH)
+            if (_instrument.InstrumentType != InstrumentType.TMARH)
             {
                 _subForms.Add(new TmaTempCalOptions(_instrument));
             }

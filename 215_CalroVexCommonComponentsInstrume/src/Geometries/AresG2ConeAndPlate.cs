@@ -213,7 +213,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         public AresG2ConeAndPlate()
         {
-            InstrumentType = InstrumentType.Ares;
+            InstrumentType = InstrumentType.ARES;
             // Limits are registered before SetDefaults, so the defaults are set with the limits
             // already in place.
             AddLimits();

@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// </summary>
         public AresG2OSPDblWallCouette()
         {
-            InstrumentType = InstrumentType.Ares;
+            InstrumentType = InstrumentType.ARES;
             Type = GeometryType.DoubleWallCouetteOSP;
             SetDefaults();
         }

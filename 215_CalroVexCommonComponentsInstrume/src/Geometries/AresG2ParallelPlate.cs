@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         public AresG2ParallelPlate()
         {
-            InstrumentType = InstrumentType.Ares;
+            InstrumentType = InstrumentType.ARES;
 
             // Limits are registered before SetDefaults, so the defaults are set with the limits
             // already in place.

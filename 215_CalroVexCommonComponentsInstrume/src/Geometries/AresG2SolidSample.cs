@@ -84,7 +84,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         protected AresG2SolidSample(bool isRectangular)
         {
-            InstrumentType = InstrumentType.ARES_G2;
+            InstrumentType = InstrumentType.AresG2;
 
             // Limits are registered before the shape is set and the defaults are applied, so the
             // default dimensions can use them.

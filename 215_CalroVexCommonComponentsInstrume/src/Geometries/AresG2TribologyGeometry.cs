@@ -24,7 +24,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
     {
         public AresG2TribologyGeometry()
         {
-            InstrumentType = InstrumentType.Ares;
+            InstrumentType = InstrumentType.ARES;
         }
 
         /// <summary>

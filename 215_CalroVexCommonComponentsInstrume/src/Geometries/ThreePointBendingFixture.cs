@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// </summary>
         public ThreePointBendingFixture()
         {
-            InstrumentType = InstrumentType.ARES_G2;
+            InstrumentType = InstrumentType.AresG2;
             SetType();
             SetDefaults();
         }

@@ -452,7 +452,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             // AR_G2 reports the device type straight in bits 8 to 12. Other instruments combine
             // the base device id with the FCO option.
-            if (InstrType == InstrumentType.AR_G2)
+            if (InstrType == InstrumentType.ARG2)
                 TempDevice = (TempDeviceType)((ts & 0x1F00) >> 8);
             else
                 TempDevice = getTempDeviceType(TempDeviceBase, TempFCOOption);

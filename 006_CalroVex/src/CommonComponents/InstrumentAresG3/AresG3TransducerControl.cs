@@ -111,8 +111,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             tvsd.AddTartScalar(TocDef.BTD_XdcrNrmTQ, TartScalarIds.CntrlXducerNormalMeaseG); //2781
 
             // Only a real instrument reports transducer power through BIT_Active_Norm; with
-            // InstrumentType.NONE there is no such signal, so power is forced on for simulation.
-            if (InstrType != InstrumentType.NONE)
+            // InstrumentType.None there is no such signal, so power is forced on for simulation.
+            if (InstrType != InstrumentType.None)
                 tvsd.AppendScalar(TocDef.BIT_Active_Norm, onXducerPowerChanged);//5520
             else
                 XducerPower = true; //simulation values

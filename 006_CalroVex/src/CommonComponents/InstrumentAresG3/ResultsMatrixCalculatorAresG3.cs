@@ -213,10 +213,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			isRSAOrDMA = false;
 			if (base.Matrix.File != null)
 			{
-				if (base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.Rsa || base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.Dma)
+				if (base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.RSA || base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.DMA)
 				{
 					isRSAOrDMA = true;
-					isDMA = (base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.Dma);
+					isDMA = (base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.DMA);
 				}
 				else if (base.Matrix.File.Geometry is RheologyGeometry)
 				{

@@ -92,7 +92,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		public static string GetInstrumentTypeName(TartInstrType tartType)
 		{
 			InstrumentType t = GetInstrumentType(tartType);
-			return t == InstrumentType.ARESG3 ? "ARES-G3" : t.ToString();
+			return t == InstrumentType.AresG3 ? "ARES-G3" : t.ToString();
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		/// </summary>
 		static private InstrumentType GetInstrumentType(TartInstrType tartType)
 		{
-			return InstrumentType.ARESG3;
+			return InstrumentType.AresG3;
 		}
 
 		public ScriptState InstrScriptState { get; set; }

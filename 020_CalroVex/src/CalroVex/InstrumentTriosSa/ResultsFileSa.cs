@@ -69,7 +69,7 @@ namespace CalroVex.InstrumentTriosSa
 
         public ResultsFileSa()
         {
-            InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.Sa;
+            InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.SA;
         }
 
         public override CalroVex.MercuryCommonSignalsService.ISignalsService SignalsService

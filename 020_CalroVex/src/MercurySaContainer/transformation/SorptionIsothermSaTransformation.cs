@@ -187,7 +187,7 @@ namespace MercurySaContainer.transformation
                 // answer false. An empty list also gives false.
                 result = false;
                 //If instrument SA
-                if (file.InstrumentType == InstrumentType.Sa)
+                if (file.InstrumentType == InstrumentType.SA)
                 {
                     var segments = (file as CalroVex.Mercury.General.ResultsFileMercury).TestObject.Procedure.Segments;
                     foreach (IResultsZone zone in file)

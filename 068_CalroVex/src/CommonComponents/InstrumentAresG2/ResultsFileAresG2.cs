@@ -235,7 +235,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		{
 			lock (Key)
 			{
-				InstrumentType = InstrumentType.ARES_G2;
+				InstrumentType = InstrumentType.AresG2;
 			}
 		}
 

@@ -51,7 +51,7 @@ namespace CalroVex.Instruments.MercuryDscCoinCell
         public IInstrument CreateInstrument(INST_ACCESS instAccess)
         {
             // Both sides are upper-cased, so the enum name matches in any letter case.
-            if (String.CompareOrdinal(InstrumentType.DSC_COINCELL.ToString().ToUpper(), instAccess.type.ToUpper()) == 0)
+            if (String.CompareOrdinal(InstrumentType.DSC_CoinCell.ToString().ToUpper(), instAccess.type.ToUpper()) == 0)
             {
                 return CreateAndConnect(instAccess);
             }

@@ -28,7 +28,7 @@ namespace CalroVex.Instruments.MercuryDscCoinCell
             // Both out values are set before any branch, so they hold for every id, including
             // unknown ones.
             requiresInstrumentForResultsLoad = true;
-            instrumentType = InstrumentType.DSC_COINCELL;
+            instrumentType = InstrumentType.DSC_CoinCell;
 
             // The ids here must match the ids the results file classes write, or saved files will
             // not reopen.
@@ -43,7 +43,7 @@ namespace CalroVex.Instruments.MercuryDscCoinCell
             else if (objectTypeId == 13571)
             {
                 // This version can load any thermal format
-                return new ResultsFileDataImportThermal(InstrumentType.DSC_COINCELL, 13571);
+                return new ResultsFileDataImportThermal(InstrumentType.DSC_CoinCell, 13571);
             }
 
             return filefirst;

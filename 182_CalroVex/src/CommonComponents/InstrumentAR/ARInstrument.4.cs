@@ -662,10 +662,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			// call; the handler check then enforces that every variant has a smart swap handler.
 			switch (instrumentType)
 			{
-				case InstrumentType.AR2000Ex:
+				case InstrumentType.AR2000EX:
 					_variant = new Ar2000ExVariant(this);
 					break;
-				case InstrumentType.AR1500Ex:
+				case InstrumentType.AR1500EX:
 					_variant = new Ar1500ExVariant(this);
 					break;
 				case InstrumentType.ARG2:
@@ -680,13 +680,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
 				case InstrumentType.DHR3:
 					_variant = new Dhr3Variant(this);
 					break;
-				case InstrumentType.HR_10:
+				case InstrumentType.HR10:
 					_variant = new Hr10Variant(this);
 					break;
-				case InstrumentType.HR_20:
+				case InstrumentType.HR20:
 					_variant = new Hr20Variant(this);
 					break;
-				case InstrumentType.HR_30:
+				case InstrumentType.HR30:
 					_variant = new Hr30Variant(this);
 					break;
 				case InstrumentType.BQR1:

@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             InstrumentCapability.AdditionalHarmonics
         };
 
-        public Ar1500ExVariant(ArInstrument instrument) : base(InstrumentType.AR1500ex)
+        public Ar1500ExVariant(ArInstrument instrument) : base(InstrumentType.AR1500EX)
 		{
             // This model gets a handler that reports no smart swap support, rather than leaving
             // SmartSwapHandler unset.

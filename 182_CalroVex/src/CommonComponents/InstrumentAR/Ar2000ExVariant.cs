@@ -50,7 +50,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             InstrumentCapability.AdditionalHarmonics
         };
 
-        public Ar2000ExVariant(ArInstrument instrument) : base(InstrumentType.AR2000ex)
+        public Ar2000ExVariant(ArInstrument instrument) : base(InstrumentType.AR2000EX)
         {
             SmartSwapHandler = new SmartSwapHandlerNoSupport(instrument);
             LoadScalarDefaults("Ar2000ExScalarDefaults.xml");

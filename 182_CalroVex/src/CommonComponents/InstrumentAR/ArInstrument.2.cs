@@ -735,11 +735,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             get
             {
-                if (InstrumentType == InstrumentType.Ar1500EX)
+                if (InstrumentType == InstrumentType.AR1500EX)
                     return "AR1500EX";
-                if (InstrumentType == InstrumentType.Ar2000EX)
+                if (InstrumentType == InstrumentType.AR2000EX)
                     return "AR2000EX";
-                if (InstrumentType == InstrumentType.Ar500)
+                if (InstrumentType == InstrumentType.AR500)
                     return "ARG2";
                 if (InstrumentType == InstrumentType.DiscoveryHR1)
                     return "Discovery HR-1";

@@ -913,10 +913,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
             else
             {
                 result = ((instrumentType == InstrumentType.ARG2) || (instrumentType == InstrumentType.DiscoveryHr) ||
-                       (instrumentType == InstrumentType.AR2000) || (instrumentType == InstrumentType.AR2000ex) ||
-                       (instrumentType == InstrumentType.DiscoveryHr1) || (instrumentType == InstrumentType.DiscoveryHr2) ||
-                       (instrumentType == InstrumentType.DiscoveryHr3) || (instrumentType == InstrumentType.DiscoveryHr10) ||
-                       (instrumentType == InstrumentType.DiscoveryHr20) || (instrumentType == InstrumentType.DiscoveryHr30) ||
+                       (instrumentType == InstrumentType.AR2000) || (instrumentType == InstrumentType.AR2000EX) ||
+                       (instrumentType == InstrumentType.DiscoveryHR1) || (instrumentType == InstrumentType.DiscoveryHR2) ||
+                       (instrumentType == InstrumentType.DiscoveryHR3) || (instrumentType == InstrumentType.DiscoveryHR10) ||
+                       (instrumentType == InstrumentType.DiscoveryHR20) || (instrumentType == InstrumentType.DiscoveryHR30) ||
                        (instrumentType == InstrumentType.GenericAr));
             }
 

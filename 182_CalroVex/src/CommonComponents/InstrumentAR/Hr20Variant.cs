@@ -57,7 +57,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         };
 
         public Hr20Variant(ArInstrument instrument)
-            : base(instrument, InstrumentType.Hr20)
+            : base(instrument, InstrumentType.HR20)
         {
             LoadScalarDefaults(@"DHR2ScalarDefaults.xml");
         }

@@ -40,9 +40,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case ResultsHandler.InstrumentGeneral.InstrumentType.DHR1:
                     case ResultsHandler.InstrumentGeneral.InstrumentType.DHR2:
                     case ResultsHandler.InstrumentGeneral.InstrumentType.DHR3:
-                    case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentHr10:
-                    case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentHr20:
-                    case ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentHr30:
+                    case ResultsHandler.InstrumentGeneral.InstrumentType.HR10:
+                    case ResultsHandler.InstrumentGeneral.InstrumentType.HR20:
+                    case ResultsHandler.InstrumentGeneral.InstrumentType.HR30:
                         return true;
 
                     default:

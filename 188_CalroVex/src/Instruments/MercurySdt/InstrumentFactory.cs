@@ -38,7 +38,7 @@ namespace CalroVex.Instruments.MercurySdt
         {
             // Both sides are upper-cased, so the match ignores case. A null type throws here
             // before any comparison.
-            if (string.CompareOrdinal(InstrumentType.MERCURY_SDT.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
+            if (string.CompareOrdinal(InstrumentType.MercurySDT.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
                 string.CompareOrdinal(InstrumentType.TRIOS_SCHEMA_INSTRUMENT.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
                 string.CompareOrdinal(InstrumentType.TRIOS_SCHEMA_ANALYSIS.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
                 string.CompareOrdinal(InstrumentType.TRIOS_SCHEMA_USERLEVEL.ToString().ToUpper(), instAccess.type.ToUpper()) == 0)

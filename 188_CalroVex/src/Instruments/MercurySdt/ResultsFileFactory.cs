@@ -21,7 +21,7 @@ namespace CalroVex.Instruments.MercurySdt
 		{
 			IResultsFile iResultsFile = null;
 			requiresInstrumentForResultsLoad = true;
-			instrumentType = InstrumentType.MERCURY_SDT;
+			instrumentType = InstrumentType.MercurySDT;
 
 			if (objectTypeId == 13808)
 				iResultsFile = new ResultsFileMercurySDT ();
@@ -31,7 +31,7 @@ namespace CalroVex.Instruments.MercurySdt
 
 			// Data import files return at once, always built as low force for this instrument.
 			if (objectTypeId == 13811)
-				return new ResultsFileDataImport (InstrumentRange.LOW_FORCE, InstrumentType.MERCURY_SDT, 13811);
+				return new ResultsFileDataImport (InstrumentRange.LOW_FORCE, InstrumentType.MercurySDT, 13811);
 
 			return iResultsFile;
 		}

@@ -191,7 +191,7 @@ namespace CalroVex.CommonComponents.TartUI
 
             else if (this.ares.InstrumentType == ResultsHandler.InstrumentGeneral.InstrumentType.TriOne) ip = 2;
 
-            else if (this.ares.InstrumentType == ResultsHandler.InstrumentGeneral.InstrumentType.Hr) ip = 4;
+            else if (this.ares.InstrumentType == ResultsHandler.InstrumentGeneral.InstrumentType.HR) ip = 4;
             
             for (int c=0 ; c < CalTDs.Length; c++)
             {

@@ -169,14 +169,14 @@ namespace CalroVex.CommonComponents.TartUI
         
         public bool IsNGFile
         {
-            get{ return InstType >= InstrumentType.NG_DSC &&
-                        InstType <= InstrumentType.NG_DMA;}
+            get{ return InstType >= InstrumentType.NGDSC &&
+                        InstType <= InstrumentType.NGDMA;}
         }
         
         public bool IsThermalFile
         {
             // Thermal types are the NG range plus the enum values 1001 to 1043.
-            get{ return (InstType >= InstrumentType.NG_DSC && InstType <= InstrumentType.NG_DMA) ||
+            get{ return (InstType >= InstrumentType.NGDSC && InstType <= InstrumentType.NGDMA) ||
                         ((int)InstType > 1000 && (int)InstType < 1044);}
         }
 
@@ -341,11 +341,11 @@ namespace CalroVex.CommonComponents.TartUI
                 // Some older model names are mapped onto their NG equivalents.
                 switch (it)
                 {
-                    case InstrumentType.VTI: it = InstrumentType.NG_TGA; break;
-                    case InstrumentType.SDTQ600: it = InstrumentType.NG_SDT; break;
-                    case InstrumentType.DSC2000: it = InstrumentType.NG_DSC; break;
+                    case InstrumentType.VTI: it = InstrumentType.NGTGA; break;
+                    case InstrumentType.SDTQ600: it = InstrumentType.NGSDT; break;
+                    case InstrumentType.DSC2000: it = InstrumentType.NGDSC; break;
                     case InstrumentType.TGA1000: it = InstrumentType.NG_TGA3000; break;
-                    case InstrumentType.DMAQ800: it = InstrumentType.NG_DMA; break;
+                    case InstrumentType.DMAQ800: it = InstrumentType.NGDMA; break;
                 }
             }
             catch (ArgumentException) { }

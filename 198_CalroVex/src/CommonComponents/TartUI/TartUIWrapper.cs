@@ -847,7 +847,7 @@ namespace CalroVex.CommonComponents.TartUI
                 case "ToggleXamlTaf":
                     // For an ARES G2 these are left unhandled (b false) so the host decides; for
                     // other instruments they are hidden and disabled.
-                    if (ares.InstrumentType != InstrumentType.ARES_G2)
+                    if (ares.InstrumentType != InstrumentType.AresG2)
                     {
                         b = true;
                         mi.Enabled = false;

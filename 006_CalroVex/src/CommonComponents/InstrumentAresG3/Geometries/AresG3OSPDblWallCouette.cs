@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         /// </summary>
         public AresG3OSPDblWallCouette()
         {
-            InstrumentType = InstrumentType.Ares;
+            InstrumentType = InstrumentType.ARES;
             Type = GeometryType.DoubleWallCouetteOSP;
             SetDefaults();
         }

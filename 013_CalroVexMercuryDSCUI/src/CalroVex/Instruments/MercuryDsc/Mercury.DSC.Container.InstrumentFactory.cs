@@ -56,7 +56,7 @@ namespace CalroVex.Instruments.MercuryDsc
         {
             // Upper-casing both sides makes the ordinal comparison case-insensitive. A null type
             // throws NullReferenceException here.
-            if (string.CompareOrdinal(InstrumentType.MERCURY_DSC.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
+            if (string.CompareOrdinal(InstrumentType.MercuryDSC.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
                 string.CompareOrdinal(InstrumentType.DSC10.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
                 string.CompareOrdinal(InstrumentType.DSC25.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||
                 string.CompareOrdinal(InstrumentType.DSC250.ToString().ToUpper(), instAccess.type.ToUpper()) == 0 ||

@@ -27,7 +27,7 @@ namespace CalroVex.Instruments.MercuryDsc
             // they read true and MERCURY_DSC even when null is returned.
             IResultsFile resultsFile = null;
             requiresInstrumentForResultsLoad = true;
-            instrumentType = InstrumentType.MERCURY_DSC;
+            instrumentType = InstrumentType.MercuryDSC;
 
             if (objectTypeId == UID.RESULTS_FILE_MERCURY_DSC_OBJECT_TYPE_ID)        // 13568
             {
@@ -39,7 +39,7 @@ namespace CalroVex.Instruments.MercuryDsc
             }
             else if (objectTypeId == UID.RESULTS_DATA_IMPORT_DSC_MERCURY)        // 13571
             {
-                resultsFile = new ResultsFileDataImportThermal(InstrumentType.MERCURY_DSC, (short)UID.RESULTS_DATA_IMPORT_DSC_MERCURY);
+                resultsFile = new ResultsFileDataImportThermal(InstrumentType.MercuryDSC, (short)UID.RESULTS_DATA_IMPORT_DSC_MERCURY);
             }
 
             return resultsFile;

@@ -99,8 +99,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         {
             // Both RSA types take the RSA lists and the linear calculation in Refresh. Every other
             // instrument type is treated as ARES.
-            if ( this.InstrType == ResultsHandler.InstrumentGeneral.InstrumentType.Rsa
-                || this.InstrType == ResultsHandler.InstrumentGeneral.InstrumentType.Rsa_G2 )
+            if ( this.InstrType == ResultsHandler.InstrumentGeneral.InstrumentType.RSA
+                || this.InstrType == ResultsHandler.InstrumentGeneral.InstrumentType.RSAG2 )
             {
                 this.isRSADMA = true;
                 this.RealTimeVariables = rsaRealTimeVariables;

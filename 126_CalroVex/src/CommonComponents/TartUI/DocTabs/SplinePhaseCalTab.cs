@@ -380,7 +380,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
             ResultsMatrix rmSrc = z.Matrix;
             // ARESG2 data is cut at 1256 and every other instrument type at 680, in the frequency
             // units of the source data.
-            double freqLimit = instrType == InstrumentType.ARESG2 ? maxFreqDMA : maxFreq;
+            double freqLimit = instrType == InstrumentType.AresG2 ? maxFreqDMA : maxFreq;
 
             using (Transaction t = Transaction.On(rmSrc))
             {

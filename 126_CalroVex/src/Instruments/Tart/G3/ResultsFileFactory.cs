@@ -16,7 +16,7 @@ namespace CalroVex.Instruments.Tart.G3
     {
       IResultsFile resultsFile = (IResultsFile) null;
       requiresInstrumentForResultsLoad = false;
-      instrumentType = InstrumentType.INVALID;
+      instrumentType = InstrumentType.Invalid;
       // Only object type 11070 is handled by this plug-in.
       if (objectTypeId == (short) 11070)
         resultsFile = (IResultsFile) new ResultsFileAresG3();

@@ -56,7 +56,7 @@ namespace CalroVex.Instruments.MercuryTga
 		{
 			// Matches the instrument type names case-insensitively; the comparison is ordinal, so
 			// culture rules do not affect it.
-			if ((string.CompareOrdinal(InstrumentType.MERCURY_TGA.ToString().ToUpper(), instAccess.type.ToUpper()) == 0) ||
+			if ((string.CompareOrdinal(InstrumentType.MercuryTGA.ToString().ToUpper(), instAccess.type.ToUpper()) == 0) ||
 				(string.CompareOrdinal(InstrumentType.TRIOS_TGA.ToString().ToUpper(), instAccess.type.ToUpper()) == 0) ||
 				(string.CompareOrdinal(InstrumentType.TGA550_DEMO.ToString().ToUpper(), instAccess.type.ToUpper()) == 0) ||
 				(string.CompareOrdinal(InstrumentType.TGA55.ToString().ToUpper(), instAccess.type.ToUpper()) == 0))

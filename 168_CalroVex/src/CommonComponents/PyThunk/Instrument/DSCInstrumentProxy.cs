@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
             switch( this.Instrument.InstrumentType )
             {
                 
-                case InstrumentType.InstrumentDSC2500:
+                case InstrumentType.DSC2500:
                      dialog = new DSCSampleNameDialog();
                     break;
                 case InstrumentType.InstrumentDiscoveryMultiHeadAutosampler:

@@ -30,8 +30,8 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
             {
                 // Each case group maps models to the one proxy family that handles them; adding a
                 // model means adding its type to exactly one group.
-                case InstrumentType.InstrumentTypeMercuryTGA:
-                case InstrumentType.InstrumentTypeMercuryDSC:
+                case InstrumentType.MercuryTGA:
+                case InstrumentType.MercuryDSC:
                 case InstrumentType.InstrumentTypeMercuryTGAAdvanced:
                 case InstrumentType.InstrumentTypeMercuryTGAPremier:
                 case InstrumentType.InstrumentTypeMercuryTGARCVacuum:
@@ -42,19 +42,19 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
                 case InstrumentType.InstrumentTypeDTA:
                 case InstrumentType.InstrumentTypeAres:
                 case InstrumentType.InstrumentTypeRSA:
-                case InstrumentType.InstrumentAresG2:
-                case InstrumentType.InstrumentRSAG2:
+                case InstrumentType.AresG2:
+                case InstrumentType.RSAG2:
                     {
                         return new InstrumentAresProxy( instr );
                     }
 
                 case InstrumentType.InstrumentTypeAR:
-                case InstrumentType.InstrumentDHR1:
-                case InstrumentType.InstrumentDHR2:
-                case InstrumentType.InstrumentDHR3:
-                case InstrumentType.InstrumentHR10:
-                case InstrumentType.InstrumentHR20:
-                case InstrumentType.InstrumentHR30:
+                case InstrumentType.DHR1:
+                case InstrumentType.DHR2:
+                case InstrumentType.DHR3:
+                case InstrumentType.HR10:
+                case InstrumentType.HR20:
+                case InstrumentType.HR30:
                     {
                         return new InstrumentDHRProxy( instr );
                     }
@@ -65,7 +65,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
                         return new InstrumentDiscoveryProxy( instr );
                     }
 
-                case InstrumentType.InstrumentDSC2500:
+                case InstrumentType.DSC2500:
                 case InstrumentType.InstrumentDiscoveryMultiHeadAutosampler:
                     {
                         return new DSCInstrumentProxy( instr );

@@ -62,7 +62,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// </summary>
         public ArExtensionalFixture()
         {
-            InstrumentType = InstrumentType.InstrumentAR;
+            InstrumentType = InstrumentType.INSTRUMENT_AR;
             AddLimits(LocalDimensions);
             SetDefaults();
         }

@@ -210,7 +210,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         {
             // Must be set before SetDefaults, because the defaults depend on the instrument type
             // and bob type.
-            InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.InstrumentAr;
+            InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.INSTRUMENT_AR;
             AddLimits(Dimensions);
             SetDefaults();
         }

@@ -155,7 +155,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// </summary>
         public ArManualGeometry()
             {
-            InstrumentType = InstrumentType.Ar;
+            InstrumentType = InstrumentType.AR;
             Type = GeometryType.Manual;
 
             // SetDefaults relies on InstrumentType and Type being set by the two lines above, so

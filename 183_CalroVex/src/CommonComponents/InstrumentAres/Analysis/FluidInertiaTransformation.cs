@@ -42,8 +42,8 @@ namespace CalroVex.CommonComponents.InstrumentAres.Analysis
             IResultsZone zone = results[index];
             if (zone.ProcedureType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType.OSC)
             {
-                if (results.InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.ARES_G2
-                    || results.InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.ARES_G3)
+                if (results.InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.AresG2
+                    || results.InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.AresG3)
                 {
                     if (results.Geometry != null && ((RheologyGeometry)results.Geometry).FluidInertiaCorrectionRequired)
                     {

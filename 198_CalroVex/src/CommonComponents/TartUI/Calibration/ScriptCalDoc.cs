@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
         { get { return Ares != null && Ares.InstrumentType == InstrumentType.AresG2; } }
 
         protected bool IsRSA
-        { get { return Ares != null && Ares.InstrumentType == InstrumentType.AresRSA; } }
+        { get { return Ares != null && Ares.InstrumentType == InstrumentType.ARES_RSA; } }
 
         protected bool IsDMA
         {

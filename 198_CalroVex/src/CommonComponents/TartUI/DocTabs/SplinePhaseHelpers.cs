@@ -111,7 +111,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             sourceXformedZone.CanDelete = true;
 
             //get working values from old zone
-            Guid[] workingVars = instrType != InstrumentType.ARES_G2 ? rsaVars : aresVars;
+            Guid[] workingVars = instrType != InstrumentType.AresG2 ? rsaVars : aresVars;
             ResultsMatrix oldRM = z.Matrix;
 
 

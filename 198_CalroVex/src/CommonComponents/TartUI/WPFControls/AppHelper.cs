@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.TartUI.WPFControls
 		{
 			// Uses the active document's instrument, not the application's, so visibility follows
 			// the document in focus.
-			return AppHelper.ActiveDocInstrType == InstrumentType.ARES_G2
+			return AppHelper.ActiveDocInstrType == InstrumentType.AresG2
 				? AppHelper.Visible
 				: AppHelper.Collapsed;
 		}

@@ -46,8 +46,8 @@ namespace CalroVex.Instruments.AR
            switch (theInstType)
            {
                case InstrumentType.DHR:
-               case InstrumentType.ARES_G2:
-               case InstrumentType.ARES_G3:
+               case InstrumentType.AresG2:
+               case InstrumentType.AresG3:
                case InstrumentType.DHR_WHISPER:
                case InstrumentType.DHR_ADVANCED:
                case InstrumentType.DHR_PLUS:

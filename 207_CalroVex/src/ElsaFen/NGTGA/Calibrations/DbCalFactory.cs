@@ -70,7 +70,7 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
 		{
 			if (MainApp.App is IHasInstrument)
 			{
-				if ((MainApp.App as IHasInstrument).Instrument.InstrumentType == InstrumentType.NG_TGA)
+				if ((MainApp.App as IHasInstrument).Instrument.InstrumentType == InstrumentType.NGTGA)
 				{
 					return true;
 				}

@@ -1022,7 +1022,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
         {
             // The tweaked value is both stored and returned, so creep state and start scalars see
             // the same scaled value as the matrix.
-            var tweakedValue = AresScaling.TweakScaling(tocDef, value, InstrumentType.ARESG3);
+            var tweakedValue = AresScaling.TweakScaling(tocDef, value, InstrumentType.AresG3);
             resultsMatrix.SetValue(resultsColumnIndex, ptIndex, tweakedValue, FromExperiment.Yes);
 
             if (isFirstPoint)

@@ -823,7 +823,7 @@ namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
             if (Enum.TryParse<MercuryLidTypeEnum>(raw, out var lidEnum))
             {
                 MercuryInstrumentModels? rev = null;
-                if (_analysisFile?.InstrumentType == InstrumentType.TriosMercuryDsc)
+                if (_analysisFile?.InstrumentType == InstrumentType.TRIOSMercuryDSC)
                 {
                     rev = MercuryInstrumentModels.MercuryDsc;
                 }

@@ -196,7 +196,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
         private bool calculateCurrentPhaseCal()
         {
             var zoneCal = SplinePhaseHelpers.GetCalPhaseZone(aresResults);
-            rzSource = SplinePhaseHelpers.BuildSourceZone(aresResults, zoneCal, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.Dma);
+            rzSource = SplinePhaseHelpers.BuildSourceZone(aresResults, zoneCal, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.DMA);
             rzSource.Name = DMACalResources.DMAPhaseCalc_rzSource;
 
             //Calc average stiffness
