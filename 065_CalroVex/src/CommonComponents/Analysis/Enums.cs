@@ -6,10 +6,11 @@ namespace CalroVex.CommonComponents.Analysis
         SingleY,
         DoubleY,
         Arbitrary,
-        Standard,
-        XAxis,
-        XY,
-        Default,
+        // Other names that callers use: X with one Y, or (XAxis, whose callers fill Y1 and Y2) with two.
+        Standard = SingleY,
+        XAxis = DoubleY,
+        XY = SingleY,
+        Default = SingleY,
         XYAxes = XY,
         XYY = DoubleY
     }
