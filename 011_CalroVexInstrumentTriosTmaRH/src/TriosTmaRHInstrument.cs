@@ -336,7 +336,7 @@ namespace CalroVex.InstrumentTriosTmaRH
                     case MercuryProcedureType.Constant_Feed:
                         rz.RampType = (int)ResultsRampType.RF_RampType_ConstantForce_TMA;
                         break;
-                    case MercuryProcedureType.Stress_Relaxation:
+                    case MercuryProcedureType.StressRelaxation:
                         rz.RampType = (int)ResultsRampType.RF_RampType_StressRelaxation_TMA;
                         break;
                     case MercuryProcedureType.TENSILE:
@@ -369,7 +369,7 @@ namespace CalroVex.InstrumentTriosTmaRH
                     case MercuryProcedureType.Multi_Strain:
                         rz.RampType = (int)ResultsRampType.RF_RampType_MultiStrain_TMA;
                         break;
-                    case MercuryProcedureType.Multi_Frequency_Strain:
+                    case MercuryProcedureType.MultiFrequencyStrain:
                         rz.RampType = (int)ResultsRampType.RF_RampType_MultiFrequencyStrain_TMA;
                         break;
                     case MercuryProcedureType.Stress_Strain:

@@ -228,19 +228,19 @@ namespace CalroVex.InstrumentMercurySa
             IMercuryProcedure proc;
             switch (type)
             {
-                case MercuryProcedureType.CUSTOM:
+                case MercuryProcedureType.Custom:
                     proc = new SAStandardCustomProcedure();
                     break;
 
-                case MercuryProcedureType.HUMIDITY_RAMP:
+                case MercuryProcedureType.HumidityRamp:
                     proc = new SAHumidityRampProcedure();
                     break;
 
-                case MercuryProcedureType.ISOHUME:
+                case MercuryProcedureType.Isohume:
                     proc = new SAIsohumeProcedure();
                     break;
 
-                case MercuryProcedureType.ISOHUME_RAMP:
+                case MercuryProcedureType.IsohumeRamp:
                     proc = new SAIsohumeRampProcedure();
                     break;
 
@@ -252,7 +252,7 @@ namespace CalroVex.InstrumentMercurySa
                     proc = new SAAdsorptionDesorptionProcedure();
                     break;
 
-                case MercuryProcedureType.SALT_DELIQUESCENCE:
+                case MercuryProcedureType.SaltDeliquescence:
                     proc = new SASaltDeliquescenceProcedure();
                     break;
 

@@ -603,7 +603,7 @@ namespace CalroVex.TmaTestService
                 ((TmaProcedure)Procedure).ProcedureParameterType = ProcedureParameterTypeEnum.FORCE;
                 ((TmaProcedure)Procedure).UserMethodParameter.DoubleValue = 0.5;
             }
-            else if (TestType == MercuryProcedureType.FORCE_RAMP)
+            else if (TestType == MercuryProcedureType.ForceRamp)
             {
                 ((TmaProcedure)Procedure).ProcedureParameterType = ProcedureParameterTypeEnum.STRESS;
                 ((TmaProcedure)Procedure).UserMethodParameter.DoubleValue = 0.05;
@@ -1069,7 +1069,7 @@ namespace CalroVex.TmaTestService
                     }
                     break;
 
-                case MercuryProcedureType.FORCE_RAMP:
+                case MercuryProcedureType.ForceRamp:
                 case MercuryProcedureType.DISPLACE_RECOVER:
                 case MercuryProcedureType.SET_FORCE:
                 case MercuryProcedureType.STRESS_RAMP_UNCORRECTED_DIMENSION:

@@ -444,7 +444,7 @@ namespace CalroVex.ThermalCommon
                             break;
                     }
                     break;
-                case InstrumentGeneral.ProcedureType.TMACalibration:
+                case InstrumentGeneral.ProcedureType.TmaCalibration:
                     switch ((InstrumentGeneral.TMACalibrationRampType)RampType)
                     {
                         case InstrumentGeneral.TMACalibrationRampType.TmaMechanicalCalibrationModuleOffset:
@@ -534,7 +534,7 @@ namespace CalroVex.ThermalCommon
                             break;
                     }
                     break;
-                case InstrumentGeneral.ProcedureType.TMACalibration:
+                case InstrumentGeneral.ProcedureType.TmaCalibration:
                     switch ((InstrumentGeneral.TMACalibrationRampType)RampType)
                     {
                         case InstrumentGeneral.TMACalibrationRampType.TmaMechanicalCalibrationModuleOffset:
@@ -738,7 +738,7 @@ namespace CalroVex.ThermalCommon
                 case InstrumentGeneral.ProcedureType.TMA:
                     AddNormalizedStandardVariables();
                     break;
-                case InstrumentGeneral.ProcedureType.TMACalibration:
+                case InstrumentGeneral.ProcedureType.TmaCalibration:
                     switch ((InstrumentGeneral.TMACalibrationRampType)RampType)
                     {
                         case InstrumentGeneral.TMACalibrationRampType.TmaMechanicalCalibrationModuleOffset:

@@ -129,12 +129,12 @@ namespace CalroVex.Instruments.Spartan
 
         public List<ProcedureType> GetPermittedProcedureTypes()
         {
-            return new List<ProcedureType>() { ProcedureType.Noop };
+            return new List<ProcedureType>() { ProcedureType.AnalysisThermal };
         }
 
         public List<ProcedureType> GetAllProcedureTypes()
         {
-            return new List<ProcedureType>() { ProcedureType.Noop };
+            return new List<ProcedureType>() { ProcedureType.AnalysisThermal };
         }
 
         [Localizable(false)]
@@ -149,17 +149,17 @@ namespace CalroVex.Instruments.Spartan
         /// </summary>
         public List<string> GetProcedureTypeNames(List<ProcedureType> list)
         {
-            return new List<string>() { ProcedureType.Noop.ToString() };
+            return new List<string>() { ProcedureType.AnalysisThermal.ToString() };
         }
 
         public ProcedureType GetProcedureType(string name)
         {
-            return ProcedureType.Noop;
+            return ProcedureType.AnalysisThermal;
         }
 
         public List<ProcedureType> GetProcedureTypes(List<string> names)
         {
-            return new List<ProcedureType>() { ProcedureType.Noop };
+            return new List<ProcedureType>() { ProcedureType.AnalysisThermal };
         }
 
         public List<int> GetPermittedSubTypes(ProcedureType type, bool includeAll = false)

@@ -805,7 +805,7 @@ namespace CalroVex.ThermalGeneral
                 case InstrumentType.DiscoveryDSC:
                     return ProcedureType.DSC;
                 case InstrumentType.DiscoveryDMA:
-                    return ProcedureType.DMA;
+                    return ProcedureType.Dma;
                 case InstrumentType.DiscoverySDT:
                     return ProcedureType.SDT;
                 case InstrumentType.DiscoveryTGA:

@@ -95,25 +95,25 @@ namespace CalroVex.InstrumentMercuryTma
                 case MercuryProcedureType.TMA_TempRamp:
                     procedure = new TmaTempRampProcedure();
                     break;
-                case MercuryProcedureType.TMA_ForceRamp:
+                case MercuryProcedureType.TmaForceRamp:
                     procedure = new TmaForceRampProcedure();
                     break;
                 case MercuryProcedureType.TMA_IsostrainTempRamp:
                     procedure = new TmaIsoStrainTempRampProcedure();
                     break;
-                case MercuryProcedureType.TMA_StressRamp:
+                case MercuryProcedureType.TmaStressRamp:
                     procedure = new TmaStressRampProcedure();
                     break;
-                case MercuryProcedureType.TMA_StrainRamp:
+                case MercuryProcedureType.TmaStrainRamp:
                     procedure = new TmaStrainRampProcedure();
                     break;
-                case MercuryProcedureType.TMA_StressCreep:
+                case MercuryProcedureType.TmaStressCreep:
                     procedure = new TmaStressCreepProcedure();
                     break;
-                case MercuryProcedureType.TMA_ForceCreep:
+                case MercuryProcedureType.TmaForceCreep:
                     procedure = new TmaForceCreepProcedure();
                     break;
-                case MercuryProcedureType.TMA_StressRelaxation:
+                case MercuryProcedureType.TmaStressRelaxation:
                     procedure = new TmaStressRelaxationProcedure();
                     break;
                 case MercuryProcedureType.ProbeMotion:

@@ -168,7 +168,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 // sample size comes from the test's calibrated sample mass and the
                                 // weight in this record is ignored. When there is no test object,
                                 // the sample size is left unchanged.
-                                if (ProcedureTypeObj == MercuryProcedureType.Heatcapacity || ProcedureTypeObj == MercuryProcedureType.Kcell || ProcedureTypeObj == MercuryProcedureType.Modulated ||
+                                if (ProcedureTypeObj == MercuryProcedureType.HeatCapacity || ProcedureTypeObj == MercuryProcedureType.KCELL || ProcedureTypeObj == MercuryProcedureType.Modulated ||
                                     ProcedureTypeObj == MercuryProcedureType.Ramp)
                                 {
 

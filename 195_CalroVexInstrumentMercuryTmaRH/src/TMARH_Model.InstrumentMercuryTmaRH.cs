@@ -322,13 +322,13 @@ namespace CalroVex.InstrumentMercuryTmaRH
                 case MercuryProcedureType.HumidityRamp:
                     proc = new TmaRHHumidityRampProcedure();
                     break;
-                case MercuryProcedureType.SorptionIsotherm:
+                case MercuryProcedureType.SORPTION_ISOTHERM:
                     proc = new TmaRHSorptionIsothermProcedure();
                     break;
-                case MercuryProcedureType.IsoHume:
+                case MercuryProcedureType.Isohume:
                     proc = new TmaRHIsohumeProcedure();
                     break;
-                case MercuryProcedureType.AdsorptionDesorption:
+                case MercuryProcedureType.ADSORPTION_DESORPTION:
                     proc = new TmaRHAdsorptionDesorptionProcedure();
                     break;
                 case MercuryProcedureType.CTECalibration:

@@ -1836,7 +1836,7 @@ namespace CalroVex.InstrumentARUI
                     }
                     break;
 
-                case ProcedureType.Orthogonal:
+                case ProcedureType.ORTHOGONAL:
                     switch ((OrthogonalOscRampType)procedure.RampType)
                     {
                         case OrthogonalOscRampType.OrthoTemperatureRamp:

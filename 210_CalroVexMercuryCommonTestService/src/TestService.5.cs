@@ -628,7 +628,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             foreach (var test in selected)
             {
                 var test2 = (ITest)test.Clone();
-                if (test.TestType == MercuryProcedureType.AutoCal)
+                if (test.TestType == MercuryProcedureType.Autocal)
                 {
                     test2.AutoCalibrationGuid = test.AutoCalibrationGuid;
                 }

@@ -431,13 +431,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // Extension fixtures allow step procedures only for ramp types 2 and 4.
                 if (procType == ProcedureType.Step)
                     return proc.RampType == 2 || proc.RampType == 4;          
-                return procType == ProcedureType.Temperature_Ramp || procType == ProcedureType.Arbitrary || procType == ProcedureType.Flow_Procedure;
+                return procType == ProcedureType.TemperatureRamp || procType == ProcedureType.Arbitrary || procType == ProcedureType.Flow_Procedure;
             }
             else if (gt == GeometryType.CylindricalTorsionFixture)
             {
                 if (procType == ProcedureType.Temperature_Step) return true;
 				if (procType == ProcedureType.Temp_Freq && proc.RampType == 3) return true;
-                return procType == ProcedureType.Temperature_Ramp || procType == ProcedureType.Arbitrary || procType == ProcedureType.Flow_Procedure;
+                return procType == ProcedureType.TemperatureRamp || procType == ProcedureType.Arbitrary || procType == ProcedureType.Flow_Procedure;
             } 
             else
             {

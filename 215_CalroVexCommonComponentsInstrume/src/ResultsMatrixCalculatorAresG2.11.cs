@@ -397,7 +397,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			// Stress relaxation registers OSP strain and stress only for ramp types 7 or 8, and
 			// only on the couette, plate or torsion fixture. Manual geometry is not included here,
 			// unlike in the oscillation branch.
-			if (ProcedureType == ResultsHandler.InstrumentGeneral.ProcedureType.Stress_Relaxation)
+			if (ProcedureType == ResultsHandler.InstrumentGeneral.ProcedureType.StressRelaxation)
 			{
 				if((RampType == 7 || RampType == 8) &&
 					(geometry is AresG2OSPDblWallCouette || geometry is AresG2ParallelPlate || geometry is TorsionFixture))
@@ -462,7 +462,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 				// DMA stress relaxation adds relative extensional stress, which requires
 				// ExtensionalStress to be registered for the RSA or DMA case above.
-				if(ProcedureType == ResultsHandler.InstrumentGeneral.ProcedureType.Stress_Relaxation)
+				if(ProcedureType == ResultsHandler.InstrumentGeneral.ProcedureType.StressRelaxation)
 				{
 					// add requirement to create extensional stress
 					PopulateVariablesRequiredBy(TartVariableConstants.RelativeExtensionalStress, VariableConstants.ExtensionalStress);

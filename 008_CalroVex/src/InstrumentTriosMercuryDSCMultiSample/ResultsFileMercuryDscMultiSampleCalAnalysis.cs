@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 	        // A view is suppressed only when the zone is both a TGA procedure and ramp type 15;
 	        // any other zone defers to the base rule. The cast assumes every zone passed here is
 	        // an IResultsZoneMain.
-	        return (((IResultsZoneMain)zone).ProcedureType != ProcedureType.Tga ||
+	        return (((IResultsZoneMain)zone).ProcedureType != ProcedureType.TGA ||
 	                ((IResultsZoneMain)zone).RampType != 15) && base.ShouldAddView(zone);
         }
 

@@ -383,7 +383,7 @@ namespace Trios.PyThunkHelpers
 				//eat this, it's ok.
 			}
 			//convert from proc type string to enum
-			ProcedureType procType = ProcedureType.UNKNOWN;
+			ProcedureType procType = ProcedureType.Unknown;
 			try
 			{
 				procType = (ProcedureType)Enum.Parse(typeof(ProcedureType), procedureTypeString);

@@ -136,7 +136,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 if (testFile == null ||
                     testFile.ProcedurePreamble == null ||
-                    testFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.TMA)
+                    testFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.Tma)
                 {
                     return false;
                 }

@@ -26,7 +26,7 @@ namespace CalroVex.MercuryCommonViews.Converters
             {
                 index = 2;
             }
-            if (template == MercuryProcedureType.TGAIso)
+            if (template == MercuryProcedureType.TgaIso)
             {
                 index = 2;
             }

@@ -82,7 +82,7 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     return element.FindResource("HiResConstant") as DataTemplate;
                 case MercuryProcedureType.HiResDynamic:
                     return element.FindResource("HiResDynamic") as DataTemplate;
-                case MercuryProcedureType.StepWiseIso:
+                case MercuryProcedureType.StepwiseIso:
                     return element.FindResource("StepWiseIsothermal") as DataTemplate;
                 // Both Curie calibration kinds share the same model-based choice.
                 case MercuryProcedureType.CurieCalNoPreMelt:
@@ -187,31 +187,31 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     return element.FindResource("ModConventionalTemplate") as DataTemplate;
                 // The TMA ramp and creep kinds below each have a TMARH variant; every other
                 // instrument type gets the plain layout.
-                case MercuryProcedureType.TMATemperatureRamp:
+                case MercuryProcedureType.TmaTemperatureRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("TempRampTmaRHTemplate") as DataTemplate;
                     }
                     return element.FindResource("TempRampTemplate") as DataTemplate;
-                case MercuryProcedureType.TMAForceRamp:
+                case MercuryProcedureType.TmaForceRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("ForceRampTmaRHTemplate") as DataTemplate;
                     }
                     return element.FindResource("ForceRampTemplate") as DataTemplate;
-                case MercuryProcedureType.TMAIsoStrainTempRamp:
+                case MercuryProcedureType.TMA_IsostrainTempRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("IsoStrainTmaRHTemperatureRamp") as DataTemplate;
                     }
                     return element.FindResource("IsoStrainTemperatureRamp") as DataTemplate;
-                case MercuryProcedureType.TMAStressRamp:
+                case MercuryProcedureType.TmaStressRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("StressRampTmaRHTemplate") as DataTemplate;
                     }
                     return element.FindResource("StressRampTemplate") as DataTemplate;
-                case MercuryProcedureType.TMAStrainRamp:
+                case MercuryProcedureType.TmaStrainRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("StrainRampTmaRHTemplate") as DataTemplate;
@@ -219,7 +219,7 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     return element.FindResource("StrainRampTemplate") as DataTemplate;
                 // Stress relaxation, iso-strain standard and stress/strain creep all share one
                 // creep layout per instrument type.
-                case MercuryProcedureType.TMAStressRelaxation:
+                case MercuryProcedureType.TmaStressRelaxation:
                 case MercuryProcedureType.TMAIsoStrainStandard:
                 case MercuryProcedureType.TMAStressStrainCreep:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
@@ -245,17 +245,17 @@ namespace CalroVex.MercuryCommonViews.Selectors
                         return element.FindResource("DynamicTempRampTmaRH") as DataTemplate;
                     }
                     return element.FindResource("DynamicTempRamp") as DataTemplate;
-                case MercuryProcedureType.TMAMTMACTECalibration:
+                case MercuryProcedureType.TmaMTMACteCalibration:
                     return element.FindResource("TMAMTMACTECalTemplate") as DataTemplate;
                 case MercuryProcedureType.SaIsothermStandard:
                     return element.FindResource("AdsorptionDesorptionSaTemplate") as DataTemplate;
                 // TMAStandard maps to the TMARH adsorption/desorption layout whatever the
                 // instrument type.
-                case MercuryProcedureType.TMAStandard:
+                case MercuryProcedureType.TMA_STANDARD:
                     return element.FindResource("AdsorptionDesorptionTmaRHTemplate") as DataTemplate;
                 // SaHumidityRamp uses the TMARH layout on TMARH instruments and the Sa layout on
                 // all others.
-                case MercuryProcedureType.SaHumidityRamp:
+                case MercuryProcedureType.SAHumidityRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("HumidityRampTmaRHTemplate") as DataTemplate;
@@ -265,17 +265,17 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     return element.FindResource("IsohumeTemplate") as DataTemplate;
                 case MercuryProcedureType.MoistureSorptionSa:
                     return element.FindResource("IsohumeStepSaTemplate") as DataTemplate;
-                case MercuryProcedureType.SaIsohumeRamp:
+                case MercuryProcedureType.SAIsohumeRamp:
                     return element.FindResource("IsohumeRampSaTemplate") as DataTemplate;
-                case MercuryProcedureType.TMASorptionIsotherm:
+                case MercuryProcedureType.TmaSorptionIsotherm:
                     return element.FindResource("SorptionIsothermTmaRHTemplate") as DataTemplate;
-                case MercuryProcedureType.SaSorptionIsotherm:
+                case MercuryProcedureType.SASorptionIsotherm:
                     return element.FindResource("SorptionIsothermSaTemplate") as DataTemplate;
-                case MercuryProcedureType.SaSaltDeliquescence:
+                case MercuryProcedureType.SASaltDeliquescence:
                     return element.FindResource("SaltDeliquescenceSaTemplate") as DataTemplate;
-                case MercuryProcedureType.SaHumidityVerification:
+                case MercuryProcedureType.SAHumidityVerification:
                     return element.FindResource("HumidityVerificationSaTemplate") as DataTemplate;
-                case MercuryProcedureType.TMATempRamp:
+                case MercuryProcedureType.TMA_TempRamp:
                     return element.FindResource("TempStepTemplate") as DataTemplate;
                 case MercuryProcedureType.TMATempRampDynamic:
                     return element.FindResource("DynamicStepTemplate") as DataTemplate;

@@ -109,7 +109,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 }
                 else
                 {
-                    pType = ProcedureType.OSCILLATION;
+                    pType = ProcedureType.Oscillation;
                     rampType = (int)OscillationRampType.Freq_Amp;
                 }
             }
@@ -188,7 +188,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             {
                 switch (p.ProcedureType)
                 {
-                    case ProcedureType.OSCILLATION:
+                    case ProcedureType.Oscillation:
                         switch ((OscillationRampType)p.RampType)
                         {
                             case OscillationRampType.Multiwave:
@@ -198,7 +198,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                                 return false;
                         }
                         break;
-                    case ProcedureType.STEP:
+                    case ProcedureType.Step:
                         switch ((StepRampType)p.RampType)
                         {
                             case StepRampType.Stress_Relaxation:
@@ -208,7 +208,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                                 return false;
                         }
                         break;
-                    case ProcedureType.OTHER:
+                    case ProcedureType.Other:
                         switch ((OtherRampType)p.RampType)
                         {
                             case OtherRampType.Peak_Hold:
@@ -219,7 +219,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                                 return false;
                         }
                         break;
-                    case ProcedureType.CONDITIONING:
+                    case ProcedureType.Conditioning:
                         switch ((ConditioningCntrlType)p.RampType)
                         {
                             case ConditioningCntrlType.Preshear:
@@ -276,7 +276,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         public static bool isValidProc(IProcedure p)
         {
             // An environment-sync conditioning step is the only step this rejects.
-            if (p.ProcedureType == ProcedureType.CONDITIONING &&
+            if (p.ProcedureType == ProcedureType.Conditioning &&
                 p.RampType == (int)ConditioningCntrlType.Environment_Sync)
                 return false;
             else
@@ -315,10 +315,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         {
             base.init();
 
-            this.lastProcType = ProcedureType.OSCILLATION;
+            this.lastProcType = ProcedureType.Oscillation;
             this.lastRampType = (int)OscillationRampType.Freq_Amp;
 
-            string s_dt = (string)prefs.GetUserSetting(classPrefStr, procPrefStr, ProcedureType.OSCILLATION.ToString());
+            string s_dt = (string)prefs.GetUserSetting(classPrefStr, procPrefStr, ProcedureType.Oscillation.ToString());
 
             ProcedureType pType;
             if (Enum.TryParse(s_dt, out pType))
@@ -477,10 +477,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             switch (currentProcedureType)
             {
-                case ProcedureType.OTHER:
+                case ProcedureType.Other:
                     resultProcedure = CreateCompatibleOtherStepForLowerTierInstrument(procedure, instrumentType, ref incompatibleReason, forceLoad);
                     break;
-                case ProcedureType.OSCILLATION:
+                case ProcedureType.Oscillation:
                     resultProcedure = CreateCompatibleOscillationStepForLowerTierInstrument(procedure, instrumentType, ref incompatibleReason, forceLoad);
                     break;
                 case ProcedureType.ORTHOGONAL:

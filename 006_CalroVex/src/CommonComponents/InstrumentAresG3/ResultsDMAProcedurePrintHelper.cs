@@ -350,7 +350,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
                 // RampType is an Int32, so each case casts the matching enum member. A new enum
                 // member gets no labels until a case is added here.
-                if (FirstStep.ProcedureType == ProcedureType.TEST_OSCILLATION)
+                if (FirstStep.ProcedureType == ProcedureType.TestOscillation)
                 {
                     switch (FirstStep.RampType)
                     {

@@ -280,7 +280,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     // The three oscillation time, strain and temperature types never get a view;
                     // every other procedure type does.
                     return !((proctFromZone == ProcedureType.OSCILLATIONTIME)
-                        || (proctFromZone == ProcedureType.OSCILLATIONSTRAIN)
+                        || (proctFromZone == ProcedureType.OscillationStrain)
                         || (proctFromZone == ProcedureType.OSCILLATIONTEMPERATURE));
                 }
                 return false;

@@ -64,7 +64,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 					}
 					break;
 					
-				case (ProcedureType.FreqSweep):
+				case (ProcedureType.Freq_Sweep):
 					if (rampType == (int) PostFilterType.StepTemp ||
 					    rampType == (int) PostFilterType.RampTemp ||							// for frequency sweep ramp temp is unique
 					    rampType == (int) PostFilterType.Cool    ||

@@ -15,6 +15,6 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.MDSC
 
         public override bool IsCalibration => false;
 
-        public override MercuryProcedureType TemplateType => MercuryProcedureType.DSCStandardCustomMDSC;
+        public override MercuryProcedureType TemplateType => MercuryProcedureType.DSC_Standard_Custom_MDSC;
     }
 }

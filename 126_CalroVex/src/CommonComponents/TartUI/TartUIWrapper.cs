@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                                 return null;
                         }
 
-                    case ProcedureType.SteadyShear:
+                    case ProcedureType.Flow:
                         switch ((FlowRampType)procedure.RampType)
                         {
                             case FlowRampType.ShearRateRamp:
@@ -377,7 +377,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                                 return null;
                         }
 
-                    case ProcedureType.SteadyShear:
+                    case ProcedureType.Flow:
                         switch ((FlowRampType)procedure.RampType)
                         {
                             case FlowRampType.ShearRateRamp:

@@ -43,7 +43,7 @@ namespace CalroVex.InstrumentMercuryTma.ProcedureClasses.Calibrations
 
         public override MercuryProcedureType TemplateType
         {
-            get { return MercuryProcedureType.TmaIsoStrainTempRamp; }
+            get { return MercuryProcedureType.TMA_IsostrainTempRamp; }
         }
     }
 }

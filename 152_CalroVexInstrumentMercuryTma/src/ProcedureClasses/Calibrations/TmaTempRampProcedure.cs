@@ -42,7 +42,7 @@ namespace CalroVex.InstrumentMercuryTma.ProcedureClasses.Calibrations
 
         public override MercuryProcedureType TemplateType
         {
-            get { return MercuryProcedureType.TmaTempRamp; }
+            get { return MercuryProcedureType.TMA_TempRamp; }
         }
     }
 }

@@ -568,7 +568,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         cameraRequired = true;
                     }
                 }
-                else if (procedure.ProcedureType == ProcedureType.StepAndHold && procedure.RampType == 15)
+                else if (procedure.ProcedureType == ProcedureType.StepandHold && procedure.RampType == 15)
                 {
                     cameraRequired = ConditioningMicroscopeStep.GetStepRequiresCamera(procedure);
                 }

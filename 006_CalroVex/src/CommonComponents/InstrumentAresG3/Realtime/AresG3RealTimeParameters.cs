@@ -575,7 +575,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 
          RealTimeVisVariables = new HashSet<Guid>(RealTimeParameters.LoadGuidList(SettingsKey, GetProcedureKey(0), RealTimeCalcSet.GetDefaultVariableList(RTCalcSet.None), mainApp));
          WireRealTime();
-         var procBucket = ProcScalars(ProcedureType.Realtime);
+         var procBucket = ProcScalars(ProcedureType.RealTime);
          dmaSignals = new DMATouchScreenSignals( instr, geomWrapper);
          dmaSignals.InitTouchScreen( GetVisibleVariables( LastProcType), procBucket, mainApp);
          viewProvider.SetAvailableScalars(allVars);
@@ -600,9 +600,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
       {
          if (rtDataLog == null || !rtDataLog.LogOn) return;
          Scalar scalar = sender as Scalar;
-         if (null == scalar || !ProcBuckets.ContainsKey(ProcedureType.Realtime))
+         if (null == scalar || !ProcBuckets.ContainsKey(ProcedureType.RealTime))
             return;
-         ScalarBucket bucket = ProcBuckets[ProcedureType.Realtime];
+         ScalarBucket bucket = ProcBuckets[ProcedureType.RealTime];
          if (null == bucket || !bucket.Contains(scalar.Id)) return;
          // The value is added inside a transaction on the realtime bucket.
          using (Transaction.On(bucket))

@@ -60,7 +60,7 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample.ProcedureClasses.Calibrations
 
         public override bool IsCalibration => true;
 
-        public override MercuryProcedureType TemplateType => MercuryProcedureType.TZERO;
+        public override MercuryProcedureType TemplateType => MercuryProcedureType.TZero;
 
         /// <summary>
         /// Builds equilibrate, hold, ramp, hold in that order; the ramp rises from the equilibrated

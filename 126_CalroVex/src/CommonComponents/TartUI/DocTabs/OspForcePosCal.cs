@@ -273,7 +273,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
             IResultsZone z = null;
             foreach (IResultsZone z1 in rf)
             {
-                if (z1.ProcedureType == ProcedureType.RheoCal)
+                if (z1.ProcedureType == ProcedureType.AresCalibration)
                 {
                     if (z1.RampType == 9)
                     {

@@ -254,7 +254,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
         private IResultsZone getPhaseZone(IResultsFile rf, AresCalibrationRampType calRamp) {
             IResultsZone zOsp = null;
             foreach (IResultsZone z in rf) {
-                if (z.ProcedureType == ProcedureType.OscillatoryPhase) {
+                if (z.ProcedureType == ProcedureType.AresCalibration) {
                     if (z.RampType == (int)calRamp) {    
                         zOsp = z;
                         break;
@@ -269,7 +269,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
         /// </summary>
         private IResultsZone buildOutputZone(IResultsFile rf) {
             IResultsZone z = rf.AddZone();
-            z.ProcedureType = ProcedureType.OscillatoryPhase;
+            z.ProcedureType = ProcedureType.AresCalibration;
             z.RampType = (int)AresCalibrationRampType.CalOspOutput;
             z.Name = "Interpolated Data";
             ResultsMatrix rm = z.Matrix;
@@ -286,7 +286,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
         /// </summary>
         private IResultsZone buildSourceZone(IResultsFile rf, IResultsZone z) {
             IResultsZone zOsp = rf.AddZone();
-            zOsp.ProcedureType = ProcedureType.OscillatoryPhase;
+            zOsp.ProcedureType = ProcedureType.AresCalibration;
             zOsp.RampType = (int)AresCalibrationRampType.CalOspTemp;
             zOsp.Name = "Source Data";
             ResultsMatrix ctrmTemp = z.Matrix;

@@ -333,7 +333,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
             IResultsZone rz = null;
             foreach (IResultsZone z in rf)
             {
-                if (z.ProcedureType == ProcedureType.PhaseCalibration)
+                if (z.ProcedureType == ProcedureType.UserPhaseCalibration)
                     if (z.RampType == (int)calRamp)
                     {
                         rz = z;
@@ -350,7 +350,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
         static private IResultsZone buildOutputZone(IResultsFile rf)
         {
             IResultsZone rz = rf.AddZone();
-            rz.ProcedureType = ProcedureType.PhaseCalibration;
+            rz.ProcedureType = ProcedureType.UserPhaseCalibration;
             rz.RampType = (int)AresCalibrationRampType.Interpolated;
             rz.CanDelete = true;
             rz.Name = "Interpolated Data";
@@ -368,7 +368,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
         static private IResultsZone buildSourceZone(IResultsFile rf, IResultsZone z, InstrumentType instrType)
         {
             IResultsZone rz = rf.AddZone();
-            rz.ProcedureType = ProcedureType.PhaseCalibration;
+            rz.ProcedureType = ProcedureType.UserPhaseCalibration;
             rz.RampType = (int)AresCalibrationRampType.DataForMid;
             rz.Name = "Source Data";
             rz.CanDelete = true;

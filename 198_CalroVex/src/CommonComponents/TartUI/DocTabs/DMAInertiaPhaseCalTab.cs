@@ -152,7 +152,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
             foreach (IResultsZone rz in rf) {
                 // The first matching zone wins. An interpolated zone built earlier carries the
                 // same tags, so it can be picked as the source if it comes first.
-                if (rz.ProcedureType == ProcedureType.DMA && rz.RampType == SplineArrayLength)
+                if (rz.ProcedureType == ProcedureType.Dma && rz.RampType == SplineArrayLength)
                     return rz;
             }
             return null;
@@ -163,7 +163,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
             // The zone is marked deletable so the user can remove the derived data later.
             IResultsZone destZone = rf.AddZone();
             using (Transaction tr = Transaction.On(destZone)) {
-                destZone.ProcedureType = ProcedureType.DMA;
+                destZone.ProcedureType = ProcedureType.Dma;
                 destZone.RampType = SplineArrayLength;
                 destZone.CanDelete = true;
                 destZone.Name = "Interpolated Data";

@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         public static IResultsZone GetPhaseZone(IResultsFile rf, AresCalibrationRampType calRamp) {
             IResultsZone result = null;
             foreach (IResultsZone z in rf) {
-                if (z.ProcedureType == ProcedureType.Ares_Calibration) {
+                if (z.ProcedureType == ProcedureType.AresCalibration) {
                     if (z.RampType == (int)calRamp) {
                         result = z;
                         break;
@@ -84,7 +84,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         /// </summary>
         public static IResultsZone BuildOutputZone(IResultsFile rf) {
             IResultsZone destZone = rf.AddZone();
-            destZone.ProcedureType = ProcedureType.Ares_Calibration;
+            destZone.ProcedureType = ProcedureType.AresCalibration;
             destZone.RampType = (int)AresCalibrationRampType.CalibrationPhase;// 3;
             destZone.CanDelete = true;
             destZone.Name = "Interpolated Data";
@@ -105,7 +105,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         /// </summary>
         public static IResultsZone BuildSourceZone(IResultsFile rf, IResultsZone z, InstrumentType instrType) {
             IResultsZone sourceXformedZone = rf.AddZone();
-            sourceXformedZone.ProcedureType = ProcedureType.Ares_Calibration;
+            sourceXformedZone.ProcedureType = ProcedureType.AresCalibration;
             sourceXformedZone.RampType = (int)AresCalibrationRampType.CalibrationPhaseTemperature;//2;
             sourceXformedZone.Name = "Source Data";
             sourceXformedZone.CanDelete = true;

@@ -84,7 +84,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverter
             var stepConversion = ProcedureConversions.Conversions.Where(x => x.ProcedureType.ToLower() != Strings.All).ToList();
             foreach (var conv in stepConversion)
             {
-                ProcedureType procType = ProcedureType._UNKNOWN_;
+                ProcedureType procType = ProcedureType.Unknown;
                 try
                 {
                     procType = (ProcedureType)Enum.Parse(typeof(ProcedureType), conv.ProcedureType);
