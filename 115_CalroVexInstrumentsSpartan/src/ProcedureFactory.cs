@@ -129,12 +129,12 @@ namespace CalroVex.Instruments.Spartan
 
         public List<ProcedureType> GetPermittedProcedureTypes()
         {
-            return new List<ProcedureType>() { ProcedureType.AnalysisThermal };
+            return new List<ProcedureType>() { ProcedureType.Noop };
         }
 
         public List<ProcedureType> GetAllProcedureTypes()
         {
-            return new List<ProcedureType>() { ProcedureType.AnalysisThermal };
+            return new List<ProcedureType>() { ProcedureType.Noop };
         }
 
         [Localizable(false)]
@@ -149,17 +149,17 @@ namespace CalroVex.Instruments.Spartan
         /// </summary>
         public List<string> GetProcedureTypeNames(List<ProcedureType> list)
         {
-            return new List<string>() { ProcedureType.AnalysisThermal.ToString() };
+            return new List<string>() { ProcedureType.Noop.ToString() };
         }
 
         public ProcedureType GetProcedureType(string name)
         {
-            return ProcedureType.AnalysisThermal;
+            return ProcedureType.Noop;
         }
 
         public List<ProcedureType> GetProcedureTypes(List<string> names)
         {
-            return new List<ProcedureType>() { ProcedureType.AnalysisThermal };
+            return new List<ProcedureType>() { ProcedureType.Noop };
         }
 
         public List<int> GetPermittedSubTypes(ProcedureType type, bool includeAll = false)

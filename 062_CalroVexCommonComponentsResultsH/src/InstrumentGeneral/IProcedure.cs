@@ -548,6 +548,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Frequency_Sweep = 523,
         AnalysisCurvesMercury = 524,
         PeakValley = 525,
+        Noop = 526,
     }
 
     /// <summary>
