@@ -426,7 +426,7 @@ namespace CalroVex.InstrumentMercurySa
                     // These three user levels get every SA signal except INVALID_ID and
                     // MEASURED_MASS_2. The result follows the enum's declaration order.
                     signalList.AddRange(Enum.GetValues(typeof(InstrumentMercuryTypesSa.SaSignalIds)).Cast<object>()
-                          .Where(value => (InstrumentMercuryTypesSa.SaSignalIds)value != InstrumentMercuryTypesSa.SaSignalIds.INVALID_ID &&
+                          .Where(value => (InstrumentMercuryTypesSa.SaSignalIds)value != InstrumentMercuryTypesSa.SaSignalIds.IdInvalid &&
                                (InstrumentMercuryTypesSa.SaSignalIds)value != InstrumentMercuryTypesSa.SaSignalIds.MEASURED_MASS_2).Cast<int>());
                     break;
 

@@ -329,24 +329,24 @@ namespace CalroVex.InstrumentMercuryTga
                     // Privileged levels get every TgaSignalIds value except TIME_TIC_ID and the
                     // value 145.
                     signalList.AddRange(from object value in Enum.GetValues(typeof(TgaSignalIds))
-                                        where (TgaSignalIds)value != TgaSignalIds.TIME_TIC_ID && (int)(TgaSignalIds)value != 145
+                                        where (TgaSignalIds)value != TgaSignalIds.IdCommonTime && (int)(TgaSignalIds)value != 145
                                         select (int)(TgaSignalIds)value);
                     break;
                 case ApplicationUserLevel.Operator:
                 case ApplicationUserLevel.Supervisor:
                 case ApplicationUserLevel.LabManager:
-                    signalList.Add((int)TgaSignalIds.SAMPLE_CONTR_TEMP_ID);
-                    signalList.Add((int)TgaSignalIds.WEIGHT_ID);
+                    signalList.Add((int)TgaSignalIds.IdSetPointTemperature_C);
+                    signalList.Add((int)TgaSignalIds.IdWeight_mg);
                     // Optional signals are added only when the matching Cortex feature is enabled,
                     // so the length and order of the list change with instrument options.
-                    if (Cortex.IsDtaEnabled) signalList.Add((int)TgaSignalIds.DTA_ID);
-                    signalList.Add((int)TgaSignalIds.WEIGHT_PERCENT_ID);
-                    signalList.Add((int)TgaSignalIds.WEIGHT_DERIVED_ID);
+                    if (Cortex.IsDtaEnabled) signalList.Add((int)TgaSignalIds.IdDta_C);
+                    signalList.Add((int)TgaSignalIds.IdWeightChangePercent);
+                    signalList.Add((int)TgaSignalIds.IdWeightPercentDerivative);
                     signalList.Add((int)TgaSignalIds.PUMP_POS_ID);
                     signalList.Add((int)TgaSignalIds.LSD);
                     if (Cortex.IsModulationEnabled)
                         signalList.Add((int)TgaSignalIds.HEAT_FLOW_ID);
-                    signalList.Add((int)TgaSignalIds.PURGE_FLOW_ID);
+                    signalList.Add((int)TgaSignalIds.IdBasePurgeFlowRate_mLperMin);
                     if (Cortex.IsModulationEnabled)
                     {
                         signalList.Add((int)TgaSignalIds.MODFOURPHASE_ID);
@@ -368,11 +368,11 @@ namespace CalroVex.InstrumentMercuryTga
             return signalList;
         }
 
-        public override int GetTemperatureEnum() => (int)TgaSignalIds.SAMPLE_TEMP_ID;
+        public override int GetTemperatureEnum() => (int)TgaSignalIds.IdSampleTemperature_C;
 
-        public override int GetControlTemperatureEnum() => (int)TgaSignalIds.SAMPLE_CONTR_TEMP_ID;
+        public override int GetControlTemperatureEnum() => (int)TgaSignalIds.IdSetPointTemperature_C;
 
-        public override int GetWeightEnum() => (int)TgaSignalIds.WEIGHT_ID;
+        public override int GetWeightEnum() => (int)TgaSignalIds.IdWeight_mg;
 
         public override string GetSignalEnumToString(int signalEnum) => ((TgaSignalIds)signalEnum).ToString();
 

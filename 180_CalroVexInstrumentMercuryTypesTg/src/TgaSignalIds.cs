@@ -584,15 +584,7 @@ namespace CalroVex.InstrumentMercuryTypesTga
         /// common lfa last TGA signal - at end of growing enum to make sure we don't have duplicates
         /// </summary>
         IdLastTgaSignal  , //NEED FOR SIGNAL VALIDITY CHECK
-        // Short names the TGA instrument uses; where a signal above is meant, the name points at it
-        TIME_TIC_ID = IdCommonTime,
-        SAMPLE_TEMP_ID = IdSampleTemperature_C,
-        SAMPLE_CONTR_TEMP_ID = IdSetPointTemperature_C,
-        WEIGHT_ID = IdWeight_mg,
-        WEIGHT_PERCENT_ID = IdWeightChangePercent,
-        WEIGHT_DERIVED_ID = IdWeightPercentDerivative,
-        DTA_ID = IdDta_C,
-        PURGE_FLOW_ID = IdBasePurgeFlowRate_mLperMin,
+        // Short names the TGA instrument uses
         GDM_ANCILLARY_CURRENT_ID = 146,
         GDM_ANCILLARY_OUTPUT_ID = 147,
         GDM_TRANSDUCER_CURRENT_ID = 148,

@@ -168,9 +168,8 @@ namespace CalroVex.InstrumentMercuryTypesSa
         /// signal goes before it and this value moves up.
         /// </summary>
         IdLastSaSignal = 0x6B,
-        // Names the SA model and the SA test service use. INVALID_ID is IdInvalid; the others are
-        // values of our own choosing, numbered on after IdLastSaSignal.
-        INVALID_ID = IdInvalid,
+        // Names the SA model and the SA test service use, values of our own choosing, numbered on
+        // after IdLastSaSignal.
         MEASURED_MASS_1 = 0x6C,
         MEASURED_MASS_2 = 0x6D,
         ACTUAL_TEMPERATURE = 0x6E,

@@ -778,7 +778,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (procedureType == ProcedureType.Oscillation)
             {
                 var rampType = (OscillationRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
-                if (rampType == OscillationRampType.MultiWave)
+                if (rampType == OscillationRampType.Multiwave)
                 {
                     // if the wave fails to process, don't update the image
 
@@ -1012,7 +1012,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                          || rampType == OscillationRampType.Dynamic
                          || rampType == OscillationRampType.DynamicString)
                     base.CalculateTemperatureRampTime(scalarBucket);
-                else if (rampType == OscillationRampType.MultiWave)
+                else if (rampType == OscillationRampType.Multiwave)
                 {
                     int multiwaveType =
                         ((SuperValue)scalarBucket[RheologyScalarIds.ProcedureMultiwaveType]).GetInt();

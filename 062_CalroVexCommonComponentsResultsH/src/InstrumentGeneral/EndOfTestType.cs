@@ -12,6 +12,5 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         EOFType = 4,
         LastInstrument = 5,
         SampleEject = 6,
-        Standard = ARESG2_ENDTYPE_SIMPLE_STEP,
     }
 }

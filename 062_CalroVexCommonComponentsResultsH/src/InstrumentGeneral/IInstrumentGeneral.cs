@@ -148,13 +148,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         CalibrationResult = 10,
         SplineSource = 11,
         ADGainResult = 12,
-        // Names the G3 TartUI phase calibration tabs use (issue 31): the orthogonal phase source and
-        // interpolated zones, as the G2 tab names them, and the spline phase source and calculated
-        // zones.
-        CalOspTemp = CalRampPhase,
-        CalOspOutput = CalRampInterpolated,
-        DataForMid = SplinePhaseSource,
-        Interpolated = SplinePhaseCalc,
         // Ramp type of the raw orthogonal phase calibration zone the G3 tab fits; value of our own
         // choosing, the next free number.
         OscillatoryPhase = 13,

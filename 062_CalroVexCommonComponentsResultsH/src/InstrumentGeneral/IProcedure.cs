@@ -1354,12 +1354,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Relax = 142,
         SAOs = 143,
         SAOsActive = 144,
-        ARESG2_STEPRAMPTYPE_CREEP = Creep,
-        ARESG2_STEPRAMPTYPE_GROWTH = StressGrowth,
         ARESG2_STEPRAMPTYPE_ISOSTRESS = 145,
-        ARESG2_STEPRAMPTYPE_RELAXATION = StressRelaxation,
-        ARESG2_STEPRAMPTYPE_REPEAT = RepeatedCreep,
-        ARESG2_STEPRAMPTYPE_SINESTRAIN = SineStrain,
         StepTestCreep = 146,
         StepTestStressRelax = 147,
         StepTestThixo = 148,
@@ -1385,7 +1380,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         controlledstrain = 168,
         orthogonaldynamic = 169,
         RSACreep = 170,
-        RSASineStrain = SineStrain,
     }
 
     public enum OscillationRampType
@@ -1563,15 +1557,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         SurgeCreepFrequency = 170,
         Temp = 171,
         TemperatureRampForce = 172,
-        ARESG2_RAMPTYPE_FATIGUE = Fatigue,
-        ARESG2_RAMPTYPE_FREQUENCY_SWEEP = Frequency,
-        ARESG2_RAMPTYPE_MULTIWAVE = Multiwave,
-        ARESG2_RAMPTYPE_STRAIN_SWEEP = Amplitude,
-        ARESG2_RAMPTYPE_TEMPERATURE_RAMP = TemperatureRamp,
-        ARESG2_RAMPTYPE_TEMPERATURE_SWEEP = TemperatureSweep,
-        ARESG2_RAMPTYPE_TIME_FREQ_STRAIN_SWEEP = FastRamp,
-        ARESG2_RAMPTYPE_TIME_SWEEP = Time,
-        MultiWave = Multiwave,
         OscTestAmpSweep = 173,
         OscTestFreqSweep = 174,
         OscTestGeneral = 175,
@@ -1611,7 +1596,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Stress_Growth = 209,
         Dielectric = 210,
         TemperatureStep = 211,
-        MeasurementTime = Time,
     }
 
     public enum OrthogonalOscRampType
@@ -1670,9 +1654,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         TwoDimensionalAmplitudeSweep = 51,
         TwoDimensionalFreqSweepTempRamp = 52,
         TwoDimensionalOscillatorySurf = 53,
-        ARESG2_ORTHOSCI_RAMPTYPE_FREQ_SWEEP = OSPFreqSwp,
-        ARESG2_ORTHOSCI_RAMPTYPE_STRESS_SWEEP = OSPStrnSwp,
-        ARESG2_ORTHOSCI_RAMPTYPE_TEMP_RAMP = OSPTempRamp,
         AxialWave = 54,
         ContinuousWave = 55,
         FlexWave = 56,
@@ -1696,11 +1677,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         ThirdTempSweep = 74,
         TimeOrthogonal = 75,
         TimePrimary = 76,
-        TemperatureRamp = OSPTempRamp,
-        TemperatureStep = OSPTempSwp,
-        TimeSwp = OSPTimeSwp,
-        FreqSwp = OSPFreqSwp,
-        StrainSwp = OSPStrnSwp,
     }
 
     public enum OtherRampType
@@ -1785,14 +1761,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         TemperatureRampIsoForce = 77,
         TwoPoint = 78,
         VaneGap = 79,
-        ARESG2_OTHERRAMPTYPE_AXIAL = Axial,
-        ARESG2_OTHERRAMPTYPE_EXTENSIONAL = Extensional,
-        ARESG2_OTHERRAMPTYPE_RAMP_FORCE = TMAForce,
-        ARESG2_OTHERRAMPTYPE_RAMP_STRAIN = TMAStrain,
-        ARESG2_OTHERRAMPTYPE_WAVE_SINE = ArbitraryWave,
         AmplitudeSweep = 80,
         AxialTMA = 81,
-        DETADMA = DetaDma,
         ExtensionalTMA = 82,
         OtherTestFricCoeff = 83,
         OtherTestGPA = 84,

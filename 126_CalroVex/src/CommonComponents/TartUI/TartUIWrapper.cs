@@ -208,7 +208,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case OscillationRampType.TemperatureStep:
                                 return new OscillationTemperatureSweepViewExpress(doc, procedure.ScalarPool.MainBucket, limits,
                                      Instrument, true, true);
-                            case OscillationRampType.MeasurementTime:
+                            case OscillationRampType.Time:
                                 return new OscillationTimeViewExpress(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, true, true);
                             case OscillationRampType.Fast:
@@ -217,7 +217,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case OscillationRampType.Fatigue:
                                 throw new NotImplementedException("RampType is unavailable in express mode");
 
-                            case OscillationRampType.MultiWave:
+                            case OscillationRampType.Multiwave:
                                 throw new NotImplementedException("RampType is unavailable in express mode");
                             case OscillationRampType.Other:
                                 return new OtherOWCh(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
@@ -228,13 +228,13 @@ namespace CalroVex.CommonComponents.TartUI.G3
                     case ProcedureType.SteadyShear:
                         switch ((FlowRampType)procedure.RampType)
                         {
-                            case FlowRampType.ShearRateRamp:
+                            case FlowRampType.Ramp:
                                 return new FlowRampViewExpress(doc, procedure.ScalarPool.MainBucket, limits, Instrument, false);
 
-                            case FlowRampType.ShearRateRampLoop:
+                            case FlowRampType.RampLoop:
                                 return new FlowRampLoopViewExpress(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
 
-                            case FlowRampType.ShearSwp:
+                            case FlowRampType.Sweep:
                                 return new FlowSweepViewExpress(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                             case FlowRampType.PeakHold:
@@ -258,7 +258,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case StepRampType.Creep:
                             case StepRampType.RSACreep:
                             case StepRampType.RepeatedCreep:
-                            case StepRampType.RSASineStrain:
+                            case StepRampType.SineStrain:
                                 throw new NotImplementedException("RampType is unavailable in express mode");
                             default:
                                 return null;
@@ -270,7 +270,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case ConditioningCntrlType.Loading:
                               return new ConditioningLoadingExpress(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case ConditioningCntrlType.SampleConfig:
+                            case ConditioningCntrlType.Sample:
                                 return new ConditioningSampleExpress(doc, procedure.ScalarPool.MainBucket, limits);
 
                             case ConditioningCntrlType.Options:
@@ -309,7 +309,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                         EndOfTestType ettype = (EndOfTestType)procedure.RampType;
                         switch (ettype)
                         {
-                            case EndOfTestType.Standard:
+                            case EndOfTestType.ARESG2_ENDTYPE_SIMPLE_STEP:
                                 return new ConditioningEndOfTestExpress(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                         }
                         break;
@@ -322,19 +322,19 @@ namespace CalroVex.CommonComponents.TartUI.G3
                     case ProcedureType.OrthogonalSuperposition:
                         switch ((OrthogonalOscRampType)procedure.RampType)
                         {
-                            case OrthogonalOscRampType.TemperatureRamp:
+                            case OrthogonalOscRampType.OSPTempRamp:
                                 return new OSPTempRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OrthogonalOscRampType.TemperatureStep:
+                            case OrthogonalOscRampType.OSPTempSwp:
                                 return new OSPTempStepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OrthogonalOscRampType.TimeSwp:
+                            case OrthogonalOscRampType.OSPTimeSwp:
                                 return new OSPTimeSwpView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OrthogonalOscRampType.FreqSwp:
+                            case OrthogonalOscRampType.OSPFreqSwp:
                                 return new OSPFreqSwpView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OrthogonalOscRampType.StrainSwp:
+                            case OrthogonalOscRampType.OSPStrnSwp:
                                 return new OSPStrnSwpView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
 
@@ -357,7 +357,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case OscillationRampType.TemperatureStep:
                                 return new OscillationTemperatureSweepView(doc, procedure.ScalarPool.MainBucket, limits,
                                      Instrument, true, true);
-                            case OscillationRampType.MeasurementTime:
+                            case OscillationRampType.Time:
                                 return new OscillationTimeView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, true, true);
                             case OscillationRampType.Fast:
@@ -367,7 +367,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case OscillationRampType.Fatigue:
                                 return new OscillationFatigueView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
 
-                            case OscillationRampType.MultiWave:
+                            case OscillationRampType.Multiwave:
                                 return new OscillationMultiwaveView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, true, true);
                             case OscillationRampType.Other:
@@ -380,13 +380,13 @@ namespace CalroVex.CommonComponents.TartUI.G3
                     case ProcedureType.SteadyShear:
                         switch ((FlowRampType)procedure.RampType)
                         {
-                            case FlowRampType.ShearRateRamp:
+                            case FlowRampType.Ramp:
                                 return new FlowRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, false);
 
-                            case FlowRampType.ShearRateRampLoop:
+                            case FlowRampType.RampLoop:
                                 return new FlowRampLoopView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
 
-                            case FlowRampType.ShearSwp:
+                            case FlowRampType.Sweep:
                                 return new FlowSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                             case FlowRampType.PeakHold:
@@ -416,7 +416,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case StepRampType.RSACreep: 
                                 return new StepCreepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
 
-                            case StepRampType.RSASineStrain:
+                            case StepRampType.SineStrain:
                                 return new StepSineStrainView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                             default:
@@ -426,7 +426,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                     case ProcedureType.Conditioning:
                         switch ((ConditioningCntrlType)procedure.RampType)
                         {
-                            case ConditioningCntrlType.RepeatStep:
+                            case ConditioningCntrlType.StepRepeat:
                                 return new ConditioningStepRepeat(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                             case ConditioningCntrlType.UVCure:
@@ -441,7 +441,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case ConditioningCntrlType.Loading:
                                 return new ConditioningLoading(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case ConditioningCntrlType.SampleConfig:
+                            case ConditioningCntrlType.Sample:
                                 return new ConditioningSample(doc, procedure.ScalarPool.MainBucket, limits);
 
                             case ConditioningCntrlType.Options:
@@ -453,7 +453,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case ConditioningCntrlType.Advanced:
                                 return new ConditioningAdvanced(doc, procedure.ScalarPool.MainBucket, limits);
 
-                            case ConditioningCntrlType.Oscillator:
+                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_STRESS_CONTROL:
                                 return new ConditioningStressControl(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                             case ConditioningCntrlType.AutoTrim:
@@ -487,7 +487,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                             case OtherRampType.DETA:
                                 return new OtherDETA(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OtherRampType.DETADMA:
+                            case OtherRampType.DetaDma:
                                 return new OtherDETADMA(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                             default:
@@ -498,7 +498,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                         EndOfTestType ettype = (EndOfTestType)procedure.RampType;
                         switch (ettype)
                         {
-                            case EndOfTestType.Standard:
+                            case EndOfTestType.ARESG2_ENDTYPE_SIMPLE_STEP:
                                 return new ConditioningEndOfTest(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                         }
                         break;

@@ -128,7 +128,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     BuildStringForDielectric(rVal);
                     break;
 
-                case ConditioningCntrlType.Uvcure:
+                case ConditioningCntrlType.UVCure:
                     BuildStringForUVCure(rVal);
                     break;
 
@@ -958,7 +958,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     return string.Concat(BooleanProperties["ProcedureCreepPreTestMode"].Value ? PropValueUnits("ProcedureTemperature") : string.Empty);
                 case ConditioningCntrlType.Dielectric:
                     return string.Concat(ValidatableProperties["ProcedureDETAActiveAsInt"].ValueAsInt == 1 ? PropValueUnits("ProcedureDETAVoltage") + listSeparator + PropValueUnits("ProcedureDETAFrequency") : string.Empty);
-                case ConditioningCntrlType.Uvcure:
+                case ConditioningCntrlType.UVCure:
                     // ToStringListFormat_3 expects exactly three arguments. The order of the
                     // arguments here decides the order shown in the preview.
                     return string.Format(CalroVex.CommonComponents.TartUI.Properties.Resources.ToStringListFormat_3, BuildThumbnailStringForUVModeSuperComboBox(), PropValueUnits("ProcedureUVShutterDelayTime"), PropValueUnits("ProcedureUVShutterOpenTime"));

@@ -189,7 +189,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                         BuildStringForStepTerminationSection(sb);
                         break;
 
-                    case OtherRampType.DETADMA:
+                    case OtherRampType.DetaDma:
                         BuildStringForEnvironmentalSection(sb);
                         BuildStringForDETADMAParametersSection(sb);
                         BuildStringForDataAcquisitionSection(sb);
@@ -890,7 +890,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                             PropValueUnits("ProcedureTemperature"),
                             PropValueUnits("ProcedureDETAVoltage"));
                     }
-                case OtherRampType.DETADMA:
+                case OtherRampType.DetaDma:
                     // This uses the same multiwave rules as the DETA case above. Keep the two
                     // cases in step.
                     if (ProcedureScalarBucket.Contains(RheologyScalarIds.ProcedureMultiwaveType))

@@ -128,13 +128,13 @@ namespace CalroVex.CommonComponents.TartUI
                         // Transient procedures here are read as orthogonal oscillation ramps.
                         switch ((OrthogonalOscRampType)procedure.RampType)
                         {
-                            case OrthogonalOscRampType.ARESG2_ORTHOSCI_RAMPTYPE_TEMP_RAMP:
+                            case OrthogonalOscRampType.OSPTempRamp:
                                 return new OSPTempRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OrthogonalOscRampType.ARESG2_ORTHOSCI_RAMPTYPE_FREQ_SWEEP:
+                            case OrthogonalOscRampType.OSPFreqSwp:
                                 return new OSPFreqSwpView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OrthogonalOscRampType.ARESG2_ORTHOSCI_RAMPTYPE_STRESS_SWEEP:
+                            case OrthogonalOscRampType.OSPStrnSwp:
                                 return new OSPStrnSwpView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                         }
@@ -145,21 +145,21 @@ namespace CalroVex.CommonComponents.TartUI
                     {
                         switch ((OscillationRampType)procedure.RampType)
                         {
-                            case OscillationRampType.ARESG2_RAMPTYPE_FREQUENCY_SWEEP:
+                            case OscillationRampType.Frequency:
                                 return new OscillationFrequencyView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
-                            case OscillationRampType.ARESG2_RAMPTYPE_STRAIN_SWEEP:
+                            case OscillationRampType.Amplitude:
                                 return new OscillationAmplitudeView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
-                            case OscillationRampType.ARESG2_RAMPTYPE_TEMPERATURE_RAMP:
+                            case OscillationRampType.TemperatureRamp:
                                 return new CalroVex.TartUI.ARESWPFProcedureViews.Oscillation.OscillationTemperatureRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
-                            case OscillationRampType.ARESG2_RAMPTYPE_TEMPERATURE_SWEEP:
+                            case OscillationRampType.TemperatureSweep:
                                 return new CalroVex.TartUI.ARESWPFProcedureViews.Oscillation.OscillationTemperatureSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
-                            case OscillationRampType.ARESG2_RAMPTYPE_TIME_SWEEP:
+                            case OscillationRampType.Time:
                                 return new OscillationTimeView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
-                            case OscillationRampType.ARESG2_RAMPTYPE_TIME_FREQ_STRAIN_SWEEP:
+                            case OscillationRampType.FastRamp:
                                 return new OscillationFastRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
-                            case OscillationRampType.ARESG2_RAMPTYPE_FATIGUE:
+                            case OscillationRampType.Fatigue:
                                 return new CalroVex.TartUI.ARESWPFProcedureViews.Oscillation.OscillationFatigueView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
-                            case OscillationRampType.ARESG2_RAMPTYPE_MULTIWAVE:
+                            case OscillationRampType.Multiwave:
                                 return new OscillationMultiwaveView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
 
                         }
@@ -171,19 +171,19 @@ namespace CalroVex.CommonComponents.TartUI
                     {
                         switch ((FlowRampType)procedure.RampType)
                         {
-                            case FlowRampType.ARESG2_FLOWRAMPTYPE_RATERAMP:
+                            case FlowRampType.Ramp:
                                 return new FlowRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, false);
 
-                            case FlowRampType.ARESG2_FLOWRAMPTYPE_RATELOOP:
+                            case FlowRampType.RampLoop:
                                 return new FlowRampLoopView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
 
-                            case FlowRampType.ARESG2_FLOWRAMPTYPE_RATESWEEP:
+                            case FlowRampType.Sweep:
                                 return new FlowSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case FlowRampType.ARESG2_FLOWRAMPTYPE_TESTPEAKHOLD:
+                            case FlowRampType.PeakHold:
                                 return new FlowPeakHoldView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case FlowRampType.ARESG2_FLOWRAMPTYPE_TEMPTRAMP:
+                            case FlowRampType.TemperatureRamp:
                                 return new FlowTemperatureRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                         }
@@ -195,21 +195,21 @@ namespace CalroVex.CommonComponents.TartUI
                     {
                         switch ((OtherRampType)procedure.RampType)
                         {
-                            case OtherRampType.ARESG2_OTHERRAMPTYPE_AXIAL:
+                            case OtherRampType.Axial:
                                 return new OtherAxial(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
 
 
-                            case OtherRampType.ARESG2_OTHERRAMPTYPE_EXTENSIONAL:
+                            case OtherRampType.Extensional:
                                 return new OtherExtensional(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OtherRampType.ARESG2_OTHERRAMPTYPE_RAMP_FORCE:
+                            case OtherRampType.TMAForce:
                                 return new OtherTemperatureRampIsoForce(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OtherRampType.ARESG2_OTHERRAMPTYPE_RAMP_STRAIN:
+                            case OtherRampType.TMAStrain:
                                 return new OtherTemperatureRampIsoStrain(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                            case OtherRampType.ARESG2_OTHERRAMPTYPE_WAVE_SINE:
+                            case OtherRampType.ArbitraryWave:
                                 return new OtherArbitraryWave(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                         }
 
@@ -220,23 +220,23 @@ namespace CalroVex.CommonComponents.TartUI
                     {
                         switch ((StepRampType)procedure.RampType)
                         {
-                            case StepRampType.ARESG2_STEPRAMPTYPE_CREEP:
+                            case StepRampType.Creep:
                                 return new StepCreepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument,false);
                             
-                            case StepRampType.ARESG2_STEPRAMPTYPE_GROWTH:
+                            case StepRampType.StressGrowth:
                                 return new StepStressGrowthView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                             
-                            case StepRampType.ARESG2_STEPRAMPTYPE_RELAXATION:
+                            case StepRampType.StressRelaxation:
                                 return new StepStressRelaxationView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                             
-                            case StepRampType.ARESG2_STEPRAMPTYPE_REPEAT:
+                            case StepRampType.RepeatedCreep:
                                 return new StepRepeatedCreepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
                             case StepRampType.ARESG2_STEPRAMPTYPE_ISOSTRESS:
                                 // Iso-stress reuses the creep view with its flag set to true.
                                 return new StepCreepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
 
-                            case StepRampType.ARESG2_STEPRAMPTYPE_SINESTRAIN:
+                            case StepRampType.SineStrain:
                                 return new StepSineStrainView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
 	                        default:
@@ -250,31 +250,31 @@ namespace CalroVex.CommonComponents.TartUI
                     {
                         switch ((ConditioningCntrlType)procedure.RampType)
                         {
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_STEP_REPEAT:
+                            case ConditioningCntrlType.StepRepeat:
                                 return new ConditioningStepRepeat(doc, procedure.ScalarPool.MainBucket, limits);
 
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_UVCURE:
+                            case ConditioningCntrlType.UVCure:
                                 return new ConditioningUVCure(doc, procedure.ScalarPool.MainBucket, limits);
                             
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_DIELECTRIC:
+                            case ConditioningCntrlType.Dielectric:
                                 return new ConditioningDielectric(doc, procedure.ScalarPool.MainBucket, limits);
 
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_HIGH_VOLTAGE:
+                            case ConditioningCntrlType.HighVoltage:
                                 return new ConditioningHighVoltage(doc, procedure.ScalarPool.MainBucket, limits);
 
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_LOADING:
+                            case ConditioningCntrlType.Loading:
                                 return new ConditioningLoading( doc, procedure.ScalarPool.MainBucket, limits ,Instrument);
                             
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_SAMPLE_SETUP:
+                            case ConditioningCntrlType.Sample:
                                 return new ConditioningSample(doc, procedure.ScalarPool.MainBucket, limits);
                             
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_OPTION_SETUP:
+                            case ConditioningCntrlType.Options:
                                 return new ConditioningOptions(doc, procedure.ScalarPool.MainBucket, limits);
                             
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_SET_TRANSDUCER:
+                            case ConditioningCntrlType.Transducer:
                                 return new ConditioningTransducer(doc, procedure.ScalarPool.MainBucket, limits);
                             
-                            case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_ADVANCED_FEATURE:
+                            case ConditioningCntrlType.Advanced:
                                 return new ConditioningAdvanced(doc, procedure.ScalarPool.MainBucket, limits);
                             
                             case ConditioningCntrlType.ARESG2_CNDCNTRLTYPE_STRESS_CONTROL:

@@ -149,7 +149,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     handleTemperature(rv);
                     break;
 
-                case OscillationRampType.MultiWave:
+                case OscillationRampType.Multiwave:
                     var multiWaveUseTemperature = ValidatableProperties["ProcedureMultiWaveType"].ValueAsInt;
 
                     // A MultiWave type of 0 gives a fixed-temperature summary like the strain

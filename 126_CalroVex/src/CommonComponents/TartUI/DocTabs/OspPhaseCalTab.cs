@@ -146,7 +146,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
 
         private bool initCalculate(ResultsFileAresG3 aresResults) {
             using (Transaction ta = Transaction.On(aresResults)) {
-                rzSource = getPhaseZone(aresResults, AresCalibrationRampType.CalOspTemp);
+                rzSource = getPhaseZone(aresResults, AresCalibrationRampType.CalRampPhase);
                 // A stored source zone with fewer than 10 points is rebuilt from the raw
                 // calibration zone, which adds another source zone to the file.
                 if (rzSource == null || rzSource.Matrix.PointCount < 10) {
@@ -155,7 +155,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
                         rzSource = buildSourceZone(aresResults, getCalPhaseZone(aresResults));
                     }
                 }
-                rzOutput = getPhaseZone(aresResults, AresCalibrationRampType.CalOspOutput);
+                rzOutput = getPhaseZone(aresResults, AresCalibrationRampType.CalRampInterpolated);
                 // Reuses an existing output zone so repeated openings do not add more interpolated
                 // zones.
                 if (rzOutput == null) rzOutput = buildOutputZone(aresResults);
@@ -270,7 +270,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
         private IResultsZone buildOutputZone(IResultsFile rf) {
             IResultsZone z = rf.AddZone();
             z.ProcedureType = ProcedureType.OscillatoryPhase;
-            z.RampType = (int)AresCalibrationRampType.CalOspOutput;
+            z.RampType = (int)AresCalibrationRampType.CalRampInterpolated;
             z.Name = "Interpolated Data";
             ResultsMatrix rm = z.Matrix;
             using (Transaction ta = Transaction.On(rm)) {
@@ -287,7 +287,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
         private IResultsZone buildSourceZone(IResultsFile rf, IResultsZone z) {
             IResultsZone zOsp = rf.AddZone();
             zOsp.ProcedureType = ProcedureType.OscillatoryPhase;
-            zOsp.RampType = (int)AresCalibrationRampType.CalOspTemp;
+            zOsp.RampType = (int)AresCalibrationRampType.CalRampPhase;
             zOsp.Name = "Source Data";
             ResultsMatrix ctrmTemp = z.Matrix;
             using (Transaction ta = Transaction.On(ctrmTemp)) {                

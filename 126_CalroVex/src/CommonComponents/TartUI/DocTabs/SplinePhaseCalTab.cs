@@ -183,7 +183,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
         {
             using (Transaction t = Transaction.On(aresResults))
             {
-                rzSource = getPhaseZone(aresResults, AresCalibrationRampType.DataForMid);
+                rzSource = getPhaseZone(aresResults, AresCalibrationRampType.SplinePhaseSource);
                 // Fewer than 10 source points, or none at all, causes the source zone to be
                 // rebuilt from the external-file calibration zone. If that zone is also missing,
                 // rzCal is null here.
@@ -197,7 +197,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
                 }
                 // An existing interpolated zone is reused so that repeated opens do not add
                 // another output zone.
-                rzOutput = getPhaseZone(aresResults, AresCalibrationRampType.Interpolated) ?? buildOutputZone(aresResults);
+                rzOutput = getPhaseZone(aresResults, AresCalibrationRampType.SplinePhaseCalc) ?? buildOutputZone(aresResults);
                 splSetCalc = new PhaseSplineSet(rzSource.Matrix, new List<Guid>(outVars), instr);
             }
             return true;
@@ -351,7 +351,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
         {
             IResultsZone rz = rf.AddZone();
             rz.ProcedureType = ProcedureType.PhaseCalibration;
-            rz.RampType = (int)AresCalibrationRampType.Interpolated;
+            rz.RampType = (int)AresCalibrationRampType.SplinePhaseCalc;
             rz.CanDelete = true;
             rz.Name = "Interpolated Data";
 
@@ -369,7 +369,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
         {
             IResultsZone rz = rf.AddZone();
             rz.ProcedureType = ProcedureType.PhaseCalibration;
-            rz.RampType = (int)AresCalibrationRampType.DataForMid;
+            rz.RampType = (int)AresCalibrationRampType.SplinePhaseSource;
             rz.Name = "Source Data";
             rz.CanDelete = true;
             // Variable order in aresVars and rsaVars must match the index lookups below:
