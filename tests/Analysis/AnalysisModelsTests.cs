@@ -20,18 +20,44 @@ namespace CalroVex.Tests.Analysis
     [Collection("MainApp")]
     public class AnalysisModelsTests
     {
-        // Left out of the run stage. Purity: its method-A search over this curve's 1201 points
-        // runs for minutes. The others still fail at an index when run on this DSC curve (in their
-        // step code, output zones or data indexing, or for want of the rheology/TGA/kinetics
-        // variables or file that they read), which their definitions alone do not yet mend.
+        // Left out of the run stage, each still failing at an index there for a reason outside its
+        // definition. Purity: its method-A search over this curve's 1201 points runs for minutes.
+        // The rheology spectra, drift, crossover and Tg models, the multi-curve kinetics models,
+        // DSCHeatFlowPhase (modulated DSC columns) and PullTestAuto (a tensile curve) read data
+        // that these curves lack. FindMultiplePeaks, MonotonicDiscontinuousYield and
+        // PeakDeconvolution fail building their output zone (AnalysisStep.CreateOutputZone).
         private static readonly HashSet<string> NotRun = new HashSet<string>
         {
             "Purity", "DriftSubtraction", "StressRelaxationToDiscreteRelaxationSpectrum", "OscToDiscreteRelaxationSpectrum",
-            "OscToContinuousRelaxationSpectrum", "OxidationTemperature", "ASTMKinetics", "BDKinetics", "Spriggs",
-            "TGASignalChange", "TGAResidue", "TGAWeight", "TGAWeightLoss", "SAWeightChangeGain", "DSCHeatFlowPhase",
-            "TGAKineticsConversionLevel", "GCrossover", "FindMultiplePeaks", "RheologyTgAuto", "PullTestAuto",
-            "MonotonicDiscontinuousYield", "PeakDeconvolution",
+            "OscToContinuousRelaxationSpectrum", "GCrossover", "RheologyTgAuto", "ASTMKinetics", "BDKinetics", "Spriggs",
+            "DSCHeatFlowPhase", "PullTestAuto", "FindMultiplePeaks", "MonotonicDiscontinuousYield", "PeakDeconvolution",
         };
+
+        // The models whose step reads a weight and weight percent column (TGA and SA weight change).
+        private static readonly HashSet<string> WeightModels = new HashSet<string>
+        {
+            "TGASignalChange", "TGAResidue", "TGAWeight", "TGAWeightLoss", "SAWeightChangeGain", "TGAKineticsConversionLevel",
+        };
+
+        private static IResultsZone Curve(ResultsFile file, ProcedureType procedure, Guid y, Func<int, double> value)
+        {
+            var zone = file.AddZone(procedure);
+            var matrix = zone.Matrix;
+            matrix.AddVariable(VariableConstants.ExperimentTimeSeconds);
+            matrix.AddVariable(VariableConstants.Temperature);
+            matrix.AddVariable(y);
+            if (y == ThermalVariableConstants.Weight)
+                matrix.AddVariable(ThermalVariableConstants.WeightPercent);
+            const int points = 1201;
+            matrix.AddPoint(points);
+            for (int i = 0; i < points; i++)
+            {
+                matrix.SetValue(VariableConstants.ExperimentTimeSeconds, i, (double)i);
+                matrix.SetValue(VariableConstants.Temperature, i, 100.0 + i / 6.0);
+                matrix.SetValue(y, i, value(i));
+            }
+            return zone;
+        }
 
         [Fact]
         public void EveryBuiltInModelIsCreatedAndTakesACurve()
@@ -40,24 +66,18 @@ namespace CalroVex.Tests.Analysis
             ThermalCommonVariablesLoader.Instance.EnsureLoaded();
             var file = new ResultsFile();
             file.CreateDefaultObjects();
-            var zone = file.AddZone(ProcedureType.NGDSC);
-            var matrix = zone.Matrix;
-            matrix.AddVariable(VariableConstants.ExperimentTimeSeconds);
-            matrix.AddVariable(VariableConstants.Temperature);
-            matrix.AddVariable(ThermalVariableConstants.NormalizedHeatFlow);
-            const int points = 1201;
-            matrix.AddPoint(points);
-            for (int i = 0; i < points; i++)
-            {
-                matrix.SetValue(VariableConstants.ExperimentTimeSeconds, i, (double)i);
-                matrix.SetValue(VariableConstants.Temperature, i, 100.0 + i / 6.0);
-                matrix.SetValue(ThermalVariableConstants.NormalizedHeatFlow, i, 0.1 - Math.Exp(-(i - 600) * (i - 600) / (2.0 * 20 * 20)));
-            }
+            // A DSC curve (heat flow peak) and, for the weight models, a TGA curve (a weight loss step).
+            var zone = Curve(file, ProcedureType.NGDSC, ThermalVariableConstants.NormalizedHeatFlow, i => 0.1 - Math.Exp(-(i - 600) * (i - 600) / (2.0 * 20 * 20)));
+            var tgaZone = Curve(file, ProcedureType.NGDSC, ThermalVariableConstants.Weight, i => 10.0 - 4.0 / (1 + Math.Exp(-(i - 600) / 40.0)));
+            for (int i = 0; i < tgaZone.Matrix.PointCount; i++)
+                tgaZone.Matrix.SetValue(ThermalVariableConstants.WeightPercent, i, tgaZone.Matrix.GetDouble(ThermalVariableConstants.Weight, i) * 10);
             var variables = new AnalysisVariables(AnalysisAxesType.XYAxes);
             variables[0] = VariableConstants.Temperature;
             variables[1] = ThermalVariableConstants.NormalizedHeatFlow;
+            var tgaVariables = new AnalysisVariables(AnalysisAxesType.XYAxes);
+            tgaVariables[0] = VariableConstants.Temperature;
+            tgaVariables[1] = ThermalVariableConstants.Weight;
 
-            var displayed = new List<IVariableDisplay> { VariablesManager.Instance.FindVariable(VariableConstants.Temperature), VariablesManager.Instance.FindVariable(ThermalVariableConstants.NormalizedHeatFlow) };
             var failures = new List<string>();
             foreach (var member in typeof(AnalysisModels).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(Guid)))
             {
@@ -76,7 +96,10 @@ namespace CalroVex.Tests.Analysis
                 }
                 try
                 {
-                    model.SetInputData(null, zone, null, null, variables);
+                    if (WeightModels.Contains(member.Name))
+                        model.SetInputData(null, tgaZone, null, null, tgaVariables);
+                    else
+                        model.SetInputData(null, zone, null, null, variables);
                 }
                 // Only a parameter index the definition lacks: models that read what a DSC curve
                 // has not (rheology file options, other variables) fail here for their own reasons.
@@ -97,7 +120,8 @@ namespace CalroVex.Tests.Analysis
                     failures.Add($"{member.Name} (run): {n.Split('\n').FirstOrDefault(l => l.Contains(" at CalroVex"))?.Trim()}");
                 try
                 {
-                    model.GetLabel(displayed, out _, out _, out _, true);
+                    var y = WeightModels.Contains(member.Name) ? tgaVariables[1] : variables[1];
+                    model.GetLabel(new List<IVariableDisplay> { VariablesManager.Instance.FindVariable(variables[0]), VariablesManager.Instance.FindVariable(y) }, out _, out _, out _, true);
                 }
                 catch (Exception e) when (e is ArgumentOutOfRangeException || e is IndexOutOfRangeException)
                 {
