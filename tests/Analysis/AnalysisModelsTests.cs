@@ -28,7 +28,7 @@ namespace CalroVex.Tests.Analysis
         // PeakDeconvolution fail building their output zone (AnalysisStep.CreateOutputZone).
         private static readonly HashSet<string> NotRun = new HashSet<string>
         {
-            "Purity", "DriftSubtraction", "StressRelaxationToDiscreteRelaxationSpectrum", "OscToDiscreteRelaxationSpectrum",
+            "Purity", "DriftSubtraction", "OscToDiscreteRelaxationSpectrum",
             "OscToContinuousRelaxationSpectrum", "GCrossover", "RheologyTgAuto", "ASTMKinetics", "BDKinetics", "Spriggs",
             "DSCHeatFlowPhase", "PullTestAuto", "FindMultiplePeaks", "MonotonicDiscontinuousYield", "PeakDeconvolution",
         };
