@@ -22,13 +22,13 @@ namespace CalroVex.Tests.Analysis
     {
         // Left out of the run stage, each still failing at an index there for a reason outside its
         // definition. Purity: its method-A search over this curve's 1201 points runs for minutes.
-        // The rheology spectra, drift, crossover and Tg models, the multi-curve kinetics models,
+        // The oscillation spectra, crossover and Tg models, the multi-curve kinetics models,
         // DSCHeatFlowPhase (modulated DSC columns) and PullTestAuto (a tensile curve) read data
         // that these curves lack. FindMultiplePeaks, MonotonicDiscontinuousYield and
         // PeakDeconvolution fail building their output zone (AnalysisStep.CreateOutputZone).
         private static readonly HashSet<string> NotRun = new HashSet<string>
         {
-            "Purity", "DriftSubtraction", "OscToDiscreteRelaxationSpectrum",
+            "Purity", "OscToDiscreteRelaxationSpectrum",
             "OscToContinuousRelaxationSpectrum", "GCrossover", "RheologyTgAuto", "ASTMKinetics", "BDKinetics", "Spriggs",
             "DSCHeatFlowPhase", "PullTestAuto", "FindMultiplePeaks", "MonotonicDiscontinuousYield", "PeakDeconvolution",
         };
