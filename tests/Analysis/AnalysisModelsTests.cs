@@ -20,16 +20,18 @@ namespace CalroVex.Tests.Analysis
     [Collection("MainApp")]
     public class AnalysisModelsTests
     {
-        // Left out of the run stage, each still failing at an index there for a reason outside its
-        // definition. Purity: its method-A search over this curve's 1201 points runs for minutes.
-        // The oscillation spectra, crossover and Tg models, the multi-curve kinetics models,
-        // DSCHeatFlowPhase (modulated DSC columns) and PullTestAuto (a tensile curve) read data
-        // that these curves lack. FindMultiplePeaks, MonotonicDiscontinuousYield and
-        // PeakDeconvolution fail building their output zone (AnalysisStep.CreateOutputZone).
+        // Left out of the run stage, each still failing at an index there, but not at a definition
+        // parameter. Purity: its method-A search over this curve's 1201 points runs for minutes.
+        // The oscillation spectra, GCrossover, RheologyTgAuto, ASTMKinetics, Spriggs,
+        // DSCHeatFlowPhase and PullTestAuto fail inside their computation over these curves (matrix
+        // or array indices in TAMatrix, Statistics, ASTME3076, DSCHeatFlowPhaseStep): they want
+        // oscillation, kinetics, modulated DSC or tensile curves that this test does not make.
+        // FindMultiplePeaks, MonotonicDiscontinuousYield and PeakDeconvolution fail building their
+        // output zone (AnalysisStep.CreateOutputZone).
         private static readonly HashSet<string> NotRun = new HashSet<string>
         {
             "Purity", "OscToDiscreteRelaxationSpectrum",
-            "OscToContinuousRelaxationSpectrum", "GCrossover", "RheologyTgAuto", "ASTMKinetics", "BDKinetics", "Spriggs",
+            "OscToContinuousRelaxationSpectrum", "GCrossover", "RheologyTgAuto", "ASTMKinetics", "Spriggs",
             "DSCHeatFlowPhase", "PullTestAuto", "FindMultiplePeaks", "MonotonicDiscontinuousYield", "PeakDeconvolution",
         };
 
