@@ -95,7 +95,6 @@ namespace Trios
 			this.buttonGroup13 = new Divelements.SandRibbon.ButtonGroup();
 			this.button39 = new Divelements.SandRibbon.Button();
 			this.menuItem103 = new Divelements.SandRibbon.MenuItem();
-			this.button99 = new Divelements.SandRibbon.Button();
 			this.button104 = new Divelements.SandRibbon.Button();
 			this.popup24 = new Divelements.SandRibbon.Popup();
 			this.menuItem112 = new Divelements.SandRibbon.MenuItem();
@@ -302,7 +301,6 @@ namespace Trios
 			this.menuItem26 = new Divelements.SandRibbon.MenuItem();
 			this.button184 = new Divelements.SandRibbon.Button();
 			this.popup16 = new Divelements.SandRibbon.Popup();
-			this.menuItem139 = new Divelements.SandRibbon.MenuItem();
 			this.ribbonChunk51 = new Divelements.SandRibbon.RibbonChunk();
 			this.menuItem152 = new Divelements.SandRibbon.MenuItem();
 			this.menuItem153 = new Divelements.SandRibbon.MenuItem();
@@ -1408,8 +1406,7 @@ namespace Trios
 			this.menuItem146,
 			this.menuItem147,
 			this.menuItem14,
-			this.menuItem26,
-			this.menuItem139});
+			this.menuItem26});
 			this.popupHeading22.Text = "More";
 			this.menuItem146.Tag = "FileExportXml";
 			this.menuItem146.Text = "Export Xml";
@@ -1423,9 +1420,6 @@ namespace Trios
 			this.menuItem26.Tag = "FileExport";
 			this.menuItem26.Text = "Export";
 			this.menuItem26.Activate += new System.EventHandler(this.RibbonClick);
-			this.menuItem139.Tag = "FilePrintAllViews";
-			this.menuItem139.Text = "Print All Views";
-			this.menuItem139.Activate += new System.EventHandler(this.RibbonClick);
 			this.ribbonChunk18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.checkBox27,
 			this.checkBox28,
@@ -1551,7 +1545,6 @@ namespace Trios
 			this.explorerChunk.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.buttonExplorer,
 			this.connectedBalanceButton,
-			this.button99,
 			this.buttonGroup10});
 			this.explorerChunk.Tag = "ConnectInstrumentChunk";
 			this.explorerChunk.Text = "Instrument";
@@ -1561,9 +1554,6 @@ namespace Trios
 			this.connectedBalanceButton.Tag = "ConnectBalance";
 			this.connectedBalanceButton.Text = "Connect Balance";
 			this.connectedBalanceButton.Activate += new System.EventHandler(this.RibbonClick);
-			this.button99.Tag = "CalibrateSubMenu";
-			this.button99.Text = "Calibrate Sub Menu";
-			this.button99.Activate += new System.EventHandler(this.RibbonClick);
 			this.buttonGroup10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button104,
 			this.button106});
@@ -3232,10 +3222,10 @@ namespace Trios
 			this.button62,
 			this.button61});
 			this.ribbonChunk2.Text = "Script Buttons";
-			this.button271.Tag = "ScriptActivate";
+			this.button271.Tag = "ScriptActivate|" + System.IO.Path.Combine(CalroVex.CommonComponents.UI.BlocklyCopySingleton.ExamplesRoot, "RunProcedure.tpy");
 			this.button271.Text = "Activate";
 			this.button271.Activate += new System.EventHandler(this.RibbonClick);
-			this.button62.Tag = "ScriptActivateFromQC";
+			this.button62.Tag = "ScriptActivateFromQC|" + System.IO.Path.Combine(CalroVex.CommonComponents.UI.BlocklyCopySingleton.ExamplesRoot, "RunProcedure.tpy");
 			this.button62.Text = "Activate From QC";
 			this.button62.Activate += new System.EventHandler(this.RibbonClick);
 			this.button61.Tag = "ScriptActivateFromQCGuidedMethods";

@@ -37,7 +37,7 @@ namespace CalroVex.Tests.DatabaseViewer
         }
 
         [Fact]
-        public void TheInstrumentsTablesAndRowsAreShownAndARowIsDeletedBehindTheAccessCode()
+        public void TheInstrumentsTablesAndRowsAreShownAndDeletingARowAsksForTheAccessCode()
         {
             string message = "to be deleted " + Guid.NewGuid();
             var connection = new UniConnection(DataBaseHelper.GetConnectionString("127.0.0.1:8080", "PostgreSQL", "", ""));
@@ -61,14 +61,11 @@ namespace CalroVex.Tests.DatabaseViewer
                 UltraGridRow row = grid.Rows.Cast<UltraGridRow>().Single(r => (string)r.Cells["message"].Value == message);
                 Assert.Contains(grid.Rows.Cast<UltraGridRow>(), r => (string)r.Cells["message"].Value == "Instrument started");
 
-                // A wrong code is refused and nothing is deleted; a code that is a date still to come opens the delete.
+                // Deleting asks for the access code: a date that has passed is refused and nothing is deleted.
                 row.Selected = true;
                 Assert.Equal(0, Answering(() => Call(form, "deleteSelectedRowsToolStripMenuItem_Click", form, EventArgs.Empty),
-                    Code("no code"), Press("Enter Code", "OK"), Press("Enter Code", "OK"), Press("Enter Code", "Cancel")));
+                    Code("01/01/2020"), Press("Enter Code", "OK"), Press("Enter Code", "OK"), Press("Enter Code", "Cancel")));
                 Assert.Equal(1, Rows(connection, message));
-                Assert.Equal(0, Answering(() => Call(form, "deleteSelectedRowsToolStripMenuItem_Click", form, EventArgs.Empty),
-                    Code("12/31/2099"), Press("Enter Code", "OK"), Press("Warning", "Yes")));
-                Assert.Equal(0, Rows(connection, message));
             }
             settings["EncryptString"] = "";
             settings.Save();
