@@ -83,17 +83,19 @@ namespace CalroVex.CommonComponents.ElectroForceData.Blocks
         Text = 124,
         DateTime = 126,
 
-        // Blocks of the data-logging (LS1) file: its status, the key-value header and the end of
-        // the identification blocks.
+        // Blocks of the data-logging (LS1) file: its status, the key-value header (the Hdr block
+        // that HeaderSerializer reads) and the end of the identification blocks.
         Status = 127,
-        KeyValuePairs = 128,
+        KeyValuePairs = Hdr,
         EndOfIdBlocks = 129,
         ResourceChanges = 130,
 
         /// <summary>
         /// Other spellings of the block types above, used by the block readers.
         /// </summary>
-        Header = Hdr,
+        // The LS1 file's data section starts at its first time stamp (the zero-offset block that
+        // TimeStampReader reads); the blocks before it are its header section.
+        Header = Time_Stamp,
         Auto_Tune_1 = Auto_Tune,
         ClampedSine = Clamped_Sine,
         Clamp = End_Clamp,
