@@ -52,11 +52,13 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
        
         public void Append(Stream incomingStream)
         {
-            // AppendData rights open the file for appending only, so the incoming bytes go after
-            // the existing content; the file must already exist.
+            // AppendData rights open the file for appending only; the file must already exist.
+            // The stream starts at the end, so the incoming bytes go after the existing content
+            // also where the rights alone do not move writes there (Mono writes from the start).
             using (FileStream openStream = new FileStream(_wrappedFileInfo.FullName, FileMode.Open,
                 FileSystemRights.AppendData, FileShare.Read, 4096, FileOptions.None))
             {
+                openStream.Seek(0, SeekOrigin.End);
                 // Copies from the incoming stream's current position to its end.
                 incomingStream.CopyTo(openStream);
             }
