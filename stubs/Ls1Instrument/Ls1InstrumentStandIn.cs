@@ -1,8 +1,8 @@
 // Stand-in for the HTTP service of an LS1 instrument (a device), which 141's Ls1HttpClient follows
 // (122's Ls1InstrumentFactory makes it from the instrument's address and port). It holds tests
 // that run one after another: each records a header (the channels Disp and Load, the mover Axial,
-// the scan info) and then, as its time passes, one scan of a sine cycle a tenth of a second (a count
-// stamp, a time stamp and the points), in the instrument's block format. GET / answers the active
+// its sine waveform, the scan info) and then, as its time passes, one scan of a sine cycle a tenth
+// of a second (a count stamp, a time stamp and the points), in the instrument's block format. GET / answers the active
 // test (the first one held) as JSON, GET /tests/{ID} answers a byte range of what the test has
 // recorded so far (206 with "bytes from-to/*" while it runs, "/length" once it has ended; 416 when
 // nothing new is there), and DELETE /tests/{ID} removes an ended test (202), refuses a running one
@@ -136,6 +136,24 @@ namespace CalroVex.Stubs
                     b.Write((short)0);
                 });
                 Block(w, 20, b => b.Write((short)1));
+                // The waveform: a sine of the mover Axial controlling Disp (channel 1) between the
+                // amplitude and its negative, a cycle a scan, as many cycles as scans.
+                Block(w, 72, b =>
+                {
+                    b.Write(3);
+                    b.Write(8);
+                    b.Write(1);
+                    b.Write(1);
+                    b.Write(1);
+                    b.Write(0);
+                    b.Write(test.Amplitude);
+                    b.Write(-test.Amplitude);
+                    b.Write(1 / ScanSeconds);
+                    b.Write(test.Scans);
+                    b.Write(1 / ScanSeconds);
+                    b.Write(1 / ScanSeconds);
+                    b.Write(0.0);
+                });
                 Block(w, 8, b =>
                 {
                     b.Write(Channels.Length);
