@@ -1097,7 +1097,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
 				ResultsColumn resultsColumn;
 				switch (storageType)
 				{
+					// Doubles kept as a vector or on disk (the LS1 and ARES data) are a double column.
 					case ValueStorageType.Double:
+					case ValueStorageType.DoubleVector:
+					case ValueStorageType.Hdd:
 						resultsColumn = new ResultsColumn(variable, ValueStorageType.Double);
 						break;
 					case ValueStorageType.Float:
