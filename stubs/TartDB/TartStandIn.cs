@@ -1,0 +1,404 @@
+// Stand-in for the ARES rheometers' TartDB engine (TartDB.dll of the G2, TartLibG3.dll of the G3;
+// native libraries the tree lacks) and for the instrument it talks to (a device). Compiled into
+// CalroVex in place of 023's and 169's NativeMethods (stubs/TartDB/G2NativeMethods.cs and
+// G3NativeMethods.cs forward their entry points here). An instrument answers at an address once
+// Start has been called for it; a client (TartInit with that address) then reads and writes its
+// object store: typed objects (the catalogue gives each object's name, type and count; an object
+// the catalogue does not name holds one 32-bit integer), registers, scalars, the opcode table and
+// the sequencer's state. Reads answer with what was set. The sequencer runs the opcodes it was
+// sent from the start command's address, one op per tick, then marks the run ended in its status
+// object; an abort command ends a run at once. Each change the instrument makes, and each object a
+// client pulls, is handed to the client's registered update trigger, as the engine's receive does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace CalroVex.Stubs.TartDB
+{
+    /// <summary>The object dictionary an instrument holds: names, types (TartCast numbers) and counts.</summary>
+    public sealed class TartCatalogue
+    {
+        public readonly int[] Ids;
+        readonly Func<int, string> names;
+        readonly Dictionary<int, KeyValuePair<int, int>> types;
+        readonly Dictionary<int, int[]> members;
+
+        public TartCatalogue(int[] ids, Func<int, string> names, Dictionary<int, KeyValuePair<int, int>> types, Dictionary<int, int[]> members)
+        {
+            Ids = ids;
+            this.names = names;
+            this.types = types;
+            this.members = members;
+        }
+
+        /// <summary>The member objects of a structure object (a table), in order.</summary>
+        public int[] Members(int id) => members.TryGetValue(id, out var m) ? m : new int[0];
+
+        public string Name(int id) => names(id) ?? string.Empty;
+        public int Type(int id) => members.ContainsKey(id) ? Struct : types.TryGetValue(id, out var t) ? t.Key : Int32;
+        public int Qty(int id) => types.TryGetValue(id, out var t) ? t.Value : 1;
+
+        public const int Int8 = 1, UInt8 = 2, Int16 = 3, UInt16 = 4, Int32 = 5, UInt32 = 6, Int64 = 7, UInt64 = 8, Float = 9, Double = 10, Struct = 12, String = 15;
+
+        public static int ElementSize(int type)
+        {
+            switch (type)
+            {
+                case Int8: case UInt8: return 1;
+                case Int16: case UInt16: case String: return 2;
+                case Int64: case UInt64: case Double: return 8;
+                default: return 4;
+            }
+        }
+    }
+
+    /// <summary>The sequencer's commands, by the op ids the host sends them under.</summary>
+    public sealed class TartSequencerOps
+    {
+        public int Start, Abort, StatusObjectId;
+        /// <summary>Status bits: busy while a run goes, ended when it has stopped.</summary>
+        public int Busy = 0x0001, Ended = 0x0010;
+    }
+
+    /// <summary>A stand-in instrument at one address.</summary>
+    public sealed class TartStandInInstrument
+    {
+        public const int OpSize = 48, RegSize = 16;
+        public readonly string Address;
+        public readonly TartCatalogue Catalogue;
+        readonly TartSequencerOps ops;
+        readonly object sync = new object();
+        readonly Dictionary<int, byte[]> objects = new Dictionary<int, byte[]>();
+        readonly SortedDictionary<int, byte[]> opcodes = new SortedDictionary<int, byte[]>();
+        readonly Dictionary<int, byte[]> registers = new Dictionary<int, byte[]>();
+        readonly Dictionary<long, double> scalars = new Dictionary<long, double>();
+        internal readonly List<TartStandInContext> Clients = new List<TartStandInContext>();
+        Timer runTimer;
+        int pc;
+
+        /// <summary>The commands the instrument was sent, in order, by op id (a test reads what was asked of it).</summary>
+        public readonly List<int> Commands = new List<int>();
+        /// <summary>How many ops of the current or last run were executed.</summary>
+        public int OpsRun { get; private set; }
+        public int TickMs = 20;
+
+        static readonly Dictionary<string, TartStandInInstrument> instruments = new Dictionary<string, TartStandInInstrument>();
+
+        TartStandInInstrument(string address, TartCatalogue catalogue, TartSequencerOps ops)
+        {
+            Address = address;
+            Catalogue = catalogue;
+            this.ops = ops;
+        }
+
+        /// <summary>Starts an instrument answering at address (G2 or G3 catalogue as given).</summary>
+        public static TartStandInInstrument Start(string address, TartCatalogue catalogue, TartSequencerOps ops)
+        {
+            lock (instruments)
+                return instruments[address] = new TartStandInInstrument(address, catalogue, ops);
+        }
+
+        public static void Stop(string address)
+        {
+            lock (instruments)
+            {
+                if (instruments.TryGetValue(address, out var i))
+                    i.runTimer?.Dispose();
+                instruments.Remove(address);
+            }
+        }
+
+        internal static TartStandInInstrument At(string address)
+        {
+            lock (instruments)
+                return address != null && instruments.TryGetValue(address, out var i) ? i : null;
+        }
+
+        byte[] Obj(int id)
+        {
+            if (!objects.TryGetValue(id, out var b))
+                objects[id] = b = new byte[TartCatalogue.ElementSize(Catalogue.Type(id)) * Math.Max(1, Catalogue.Qty(id))];
+            return b;
+        }
+
+        /// <summary>Copies count elements from ix on (byte size given) out of the object; 0, or -3 for a bad index.</summary>
+        internal unsafe int Read(int id, int ix, int bytes, byte* dst)
+        {
+            lock (sync)
+            {
+                byte[] b = Obj(id);
+                int off = Math.Max(0, ix) * TartCatalogue.ElementSize(Catalogue.Type(id));
+                if (off > b.Length) return -3;
+                int n = Math.Min(bytes, b.Length - off);
+                Marshal.Copy(b, off, (IntPtr)dst, n);
+                for (int i = n; i < bytes; i++) dst[i] = 0;
+                return 0;
+            }
+        }
+
+        internal unsafe int Write(int id, int ix, int bytes, byte* src)
+        {
+            lock (sync)
+            {
+                byte[] b = Obj(id);
+                int off = Math.Max(0, ix) * TartCatalogue.ElementSize(Catalogue.Type(id));
+                if (off >= b.Length) return -3;
+                Marshal.Copy((IntPtr)src, b, off, Math.Min(bytes, b.Length - off));
+                return 0;
+            }
+        }
+
+        /// <summary>One element as a double, read in the object's own type.</summary>
+        internal unsafe double Value(int id, int ix)
+        {
+            byte* e = stackalloc byte[8];
+            Read(id, ix, TartCatalogue.ElementSize(Catalogue.Type(id)), e);
+            switch (Catalogue.Type(id))
+            {
+                case TartCatalogue.Int8: return *(sbyte*)e;
+                case TartCatalogue.UInt8: return *e;
+                case TartCatalogue.Int16: case TartCatalogue.String: return *(short*)e;
+                case TartCatalogue.UInt16: return *(ushort*)e;
+                case TartCatalogue.UInt32: return *(uint*)e;
+                case TartCatalogue.Int64: return *(long*)e;
+                case TartCatalogue.UInt64: return *(ulong*)e;
+                case TartCatalogue.Float: return *(float*)e;
+                case TartCatalogue.Double: return *(double*)e;
+                default: return *(int*)e;
+            }
+        }
+
+        /// <summary>Sets one element from a double, in the object's own type, and tells the clients.</summary>
+        public unsafe void SetValue(int id, int ix, double v)
+        {
+            byte* e = stackalloc byte[8];
+            Convert(v, Catalogue.Type(id), e);
+            Write(id, ix, TartCatalogue.ElementSize(Catalogue.Type(id)), e);
+            Changed(id, ix);
+        }
+
+        internal static unsafe void Convert(double v, int type, byte* dst)
+        {
+            switch (type)
+            {
+                case TartCatalogue.Int8: *(sbyte*)dst = (sbyte)v; break;
+                case TartCatalogue.UInt8: *dst = (byte)v; break;
+                case TartCatalogue.Int16: case TartCatalogue.String: *(short*)dst = (short)v; break;
+                case TartCatalogue.UInt16: *(ushort*)dst = (ushort)v; break;
+                case TartCatalogue.UInt32: *(uint*)dst = (uint)(long)v; break;
+                case TartCatalogue.Int64: *(long*)dst = (long)v; break;
+                case TartCatalogue.UInt64: *(ulong*)dst = (ulong)v; break;
+                case TartCatalogue.Float: *(float*)dst = (float)v; break;
+                case TartCatalogue.Double: *(double*)dst = v; break;
+                default: *(int*)dst = (int)(long)v; break;
+            }
+        }
+
+        void Changed(int id, int ix)
+        {
+            TartStandInContext[] clients;
+            lock (Clients) clients = Clients.ToArray();
+            foreach (var c in clients)
+                c.FireUpdate(id, ix, ix);
+        }
+
+        internal int SaveOpcodes(int count, IntPtr src)
+        {
+            lock (sync)
+                for (int i = 0; i < count; i++)
+                {
+                    byte[] op = new byte[OpSize];
+                    Marshal.Copy(src + i * OpSize, op, 0, OpSize);
+                    opcodes[BitConverter.ToInt32(op, 0)] = op;
+                }
+            return 0;
+        }
+
+        internal unsafe int GetOpcode(int seqNum, byte* dst)
+        {
+            lock (sync)
+            {
+                if (!opcodes.TryGetValue(seqNum, out var op)) return -2;
+                Marshal.Copy(op, 0, (IntPtr)dst, OpSize);
+                return 0;
+            }
+        }
+
+        internal unsafe int SaveRegister(int seq, byte* src, int size)
+        {
+            lock (sync)
+            {
+                byte[] r = new byte[size];
+                Marshal.Copy((IntPtr)src, r, 0, size);
+                registers[seq] = r;
+            }
+            return 0;
+        }
+
+        internal unsafe int GetRegister(int seq, byte* dst, int size)
+        {
+            lock (sync)
+            {
+                registers.TryGetValue(seq, out var r);
+                for (int i = 0; i < size; i++) dst[i] = r != null && i < r.Length ? r[i] : (byte)0;
+            }
+            return 0;
+        }
+
+        internal double Scalar(int id, int zone) { lock (sync) return scalars.TryGetValue((long)id << 32 | (uint)zone, out var v) ? v : double.NaN; }
+        internal void SetScalar(int id, int zone, double v) { lock (sync) scalars[(long)id << 32 | (uint)zone] = v; }
+
+        /// <summary>A command op (48 bytes: sequence, op id, flags, version, eight values): the sequencer's start and abort.</summary>
+        internal int Command(IntPtr cmd)
+        {
+            int id = Marshal.ReadInt32(cmd, 4);
+            int arg = Marshal.ReadInt32(cmd, 16);
+            lock (sync) Commands.Add(id);
+            if (id == ops.Start)
+            {
+                lock (sync)
+                {
+                    runTimer?.Dispose();
+                    pc = arg;
+                    OpsRun = 0;
+                }
+                SetValue(ops.StatusObjectId, 0, ops.Busy);
+                runTimer = new Timer(_ => Tick(), null, TickMs, TickMs);
+            }
+            else if (id == ops.Abort)
+                EndRun();
+            return 1;
+        }
+
+        void Tick()
+        {
+            bool more;
+            lock (sync)
+            {
+                int next = opcodes.Keys.FirstOrDefault(k => k >= pc);
+                more = opcodes.ContainsKey(next) && next >= pc;
+                if (more)
+                {
+                    pc = next + 1;
+                    OpsRun++;
+                }
+            }
+            if (!more)
+                EndRun();
+        }
+
+        void EndRun()
+        {
+            runTimer?.Dispose();
+            runTimer = null;
+            SetValue(ops.StatusObjectId, 0, ops.Ended);
+        }
+    }
+
+    /// <summary>A client's context (the TDB_CONTEXT_DEF pointer the wrappers hold): its instrument and triggers.</summary>
+    public sealed class TartStandInContext
+    {
+        /// <summary>A trigger function: int (context, object id, first index, last index).</summary>
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        delegate int Trigger(IntPtr tcx, int objId, int iStart, int iEnd);
+
+        // Mono hands back the delegate a function pointer was made from, whatever its type.
+        sealed class Fn
+        {
+            readonly Delegate d;
+            public Fn(IntPtr p) { d = Marshal.GetDelegateForFunctionPointer(p, typeof(Trigger)); }
+            public int Invoke(IntPtr tcx, int objId, int iStart, int iEnd) => (int)d.DynamicInvoke(tcx, objId, iStart, iEnd);
+        }
+
+        static readonly Dictionary<IntPtr, TartStandInContext> contexts = new Dictionary<IntPtr, TartStandInContext>();
+        public readonly IntPtr Handle;
+        public readonly TartStandInInstrument Instrument;
+        public readonly bool IsServer;
+        /// <summary>The client's user id: 1 (the master) for the first client connected, then the next free one.</summary>
+        public int Uid;
+        readonly Dictionary<int, Fn>[] triggers = { new Dictionary<int, Fn>(), new Dictionary<int, Fn>(), new Dictionary<int, Fn>() };
+        readonly Dictionary<int, int>[] registered = { new Dictionary<int, int>(), new Dictionary<int, int>(), new Dictionary<int, int>() };
+        readonly Dictionary<int, uint> subscribed = new Dictionary<int, uint>();
+
+        TartStandInContext(TartStandInInstrument instrument, bool isServer)
+        {
+            Handle = Marshal.AllocHGlobal(16);
+            Instrument = instrument;
+            IsServer = isServer;
+        }
+
+        /// <summary>A client of the instrument at serverIp (IntPtr.Zero where none answers there).</summary>
+        public static IntPtr Init(string serverIp)
+        {
+            var instrument = TartStandInInstrument.At(serverIp);
+            if (instrument == null)
+                return IntPtr.Zero;
+            var c = new TartStandInContext(instrument, false);
+            lock (contexts) contexts[c.Handle] = c;
+            lock (instrument.Clients)
+            {
+                c.Uid = Enumerable.Range(1, instrument.Clients.Count + 1).First(u => instrument.Clients.All(o => o.Uid != u));
+                instrument.Clients.Add(c);
+            }
+            return c.Handle;
+        }
+
+        public static TartStandInContext Of(IntPtr tcx)
+        {
+            lock (contexts)
+                return contexts.TryGetValue(tcx, out var c) ? c : throw new InvalidOperationException("No TartDB context");
+        }
+
+        public void Close()
+        {
+            lock (contexts) contexts.Remove(Handle);
+            lock (Instrument.Clients) Instrument.Clients.Remove(this);
+        }
+
+        public void SetTrigger(int type, int id, IntPtr func)
+        {
+            lock (triggers) triggers[type][id] = new Fn(func);
+        }
+
+        public void RegisterTrigger(int type, int objId, int trigId) { lock (triggers) registered[type][objId] = trigId; }
+
+        /// <summary>Runs the update trigger bound to objId (slot 1 where the object has none).</summary>
+        public void FireUpdate(int objId, int iStart, int iEnd)
+        {
+            Fn t;
+            lock (triggers)
+            {
+                if (!registered[2].TryGetValue(objId, out int slot)) slot = 1;
+                triggers[2].TryGetValue(slot, out t);
+            }
+            t?.Invoke(Handle, objId, iStart, iEnd);
+        }
+
+        public int FireTrigger(int type, int trigId, int objId, int iStart, int iEnd)
+        {
+            Fn t;
+            lock (triggers) triggers[type].TryGetValue(trigId, out t);
+            return t?.Invoke(Handle, objId, iStart, iEnd) ?? 0;
+        }
+
+        public void SetSubscribe(int objId, uint flags) { lock (subscribed) subscribed[objId] = flags; }
+        public uint GetSubscribe(int objId) { lock (subscribed) return subscribed.TryGetValue(objId, out var f) ? f : 0; }
+
+        /// <summary>Copies a string into memory the caller frees with free (as the engine's returned strings are).</summary>
+        public static IntPtr CString(string s) => s == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(s);
+
+        /// <summary>The catalogue's names, kept for the life of the process (the string pool the engine hands out).</summary>
+        static readonly Dictionary<string, IntPtr> pool = new Dictionary<string, IntPtr>();
+        public static IntPtr Pooled(string s)
+        {
+            lock (pool)
+            {
+                if (!pool.TryGetValue(s, out var p))
+                    pool[s] = p = Marshal.StringToHGlobalAnsi(s);
+                return p;
+            }
+        }
+    }
+}
