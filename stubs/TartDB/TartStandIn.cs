@@ -11,6 +11,7 @@
 // client pulls, is handed to the client's registered update trigger, as the engine's receive does.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -60,12 +61,16 @@ namespace CalroVex.Stubs.TartDB
         public int Start, Abort, StatusObjectId;
         /// <summary>Status bits: busy while a run goes, ended when it has stopped.</summary>
         public int Busy = 0x0001, Ended = 0x0010;
+        /// <summary>The stream files (channel 0, 1) a run's points are written to, where the instrument keeps them; none for the G2.</summary>
+        public string[] StreamFiles = new string[0];
     }
 
     /// <summary>A stand-in instrument at one address.</summary>
     public sealed class TartStandInInstrument
     {
         public const int OpSize = 48, RegSize = 16;
+        /// <summary>A point of a stream file: its time in seconds from the start (double), the op's sequence number and op id (floats).</summary>
+        public const int RecordSize = 16;
         public readonly string Address;
         public readonly TartCatalogue Catalogue;
         readonly TartSequencerOps ops;
@@ -77,6 +82,8 @@ namespace CalroVex.Stubs.TartDB
         internal readonly List<TartStandInContext> Clients = new List<TartStandInContext>();
         Timer runTimer;
         int pc;
+        DateTime started;
+        readonly List<double> pointTimes = new List<double>();
 
         /// <summary>The commands the instrument was sent, in order, by op id (a test reads what was asked of it).</summary>
         public readonly List<int> Commands = new List<int>();
@@ -263,6 +270,10 @@ namespace CalroVex.Stubs.TartDB
                     runTimer?.Dispose();
                     pc = arg;
                     OpsRun = 0;
+                    started = DateTime.UtcNow;
+                    pointTimes.Clear();
+                    foreach (string f in ops.StreamFiles)
+                        File.WriteAllBytes(f, new byte[0]);
                 }
                 SetValue(ops.StatusObjectId, 0, ops.Busy);
                 runTimer = new Timer(_ => Tick(), null, TickMs, TickMs);
@@ -283,10 +294,40 @@ namespace CalroVex.Stubs.TartDB
                 {
                     pc = next + 1;
                     OpsRun++;
+                    Record(next, BitConverter.ToInt32(opcodes[next], 4));
                 }
             }
             if (!more)
                 EndRun();
+        }
+
+        // Appends the point of the op run to the first stream file.
+        void Record(int seq, int opId)
+        {
+            if (ops.StreamFiles.Length == 0)
+                return;
+            double t = (DateTime.UtcNow - started).TotalSeconds;
+            using (var w = new BinaryWriter(new FileStream(ops.StreamFiles[0], FileMode.Append, FileAccess.Write, FileShare.ReadWrite)))
+            {
+                w.Write(t);
+                w.Write((float)seq);
+                w.Write((float)opId);
+            }
+            pointTimes.Add(t);
+        }
+
+        public long Points(int channel) { lock (sync) return channel == 0 ? pointTimes.Count : 0; }
+        public double PointTime(int channel, long point) { lock (sync) return pointTimes[(int)point]; }
+
+        /// <summary>Splits a record into its time, its values (up to cnt) and ident 0.</summary>
+        public static unsafe int Parse(byte* record, int cnt, float* data, double* time, byte* ident)
+        {
+            *time = *(double*)record;
+            int n = Math.Min(cnt, (RecordSize - 8) / 4);
+            for (int i = 0; i < n; i++)
+                data[i] = ((float*)(record + 8))[i];
+            *ident = 0;
+            return n;
         }
 
         void EndRun()
