@@ -2,9 +2,13 @@
 // program), for the Excel export of the results manager. No Excel is started: the application,
 // workbooks, worksheets and ranges keep cell values in memory, and SaveAs writes every worksheet
 // to the file as tab-separated text (a line "[sheet name]" before each sheet's rows); it writes
-// no Office Open XML. Hwnd is 0, since no Excel window exists.
+// no Office Open XML. Each application starts the stand-in's Excel host process (ExcelHost.exe,
+// beside this assembly), whose own window is the application's window: Hwnd is its handle, and
+// Visible shows or hides it. Ending that process, as the program does after a hidden export,
+// ends the application.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -29,17 +33,43 @@ namespace Microsoft.Office.Interop.Excel
     public class Application
     {
         private readonly Workbooks _workbooks = new Workbooks();
+        private readonly Process _host;
+        private readonly int _hwnd;
+        private bool _visible;
 
-        public bool Visible { get; set; }
+        /// <summary>Starts the host process and takes its window handle from its first line.</summary>
+        public Application()
+        {
+            _host = Process.Start(new ProcessStartInfo(Path.Combine(Path.GetDirectoryName(typeof(Application).Assembly.Location), "ExcelHost.exe"))
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                CreateNoWindow = true,
+            });
+            _hwnd = (int)long.Parse(_host.StandardOutput.ReadLine(), CultureInfo.InvariantCulture);
+        }
+
+        public bool Visible
+        {
+            get { return _visible; }
+            set
+            {
+                _visible = value;
+                if (!_host.HasExited)
+                    _host.StandardInput.WriteLine(value ? "1" : "0");
+            }
+        }
 
         public Workbooks Workbooks
         {
             get { return _workbooks; }
         }
 
+        /// <summary>The handle of the application's window, which the host process owns.</summary>
         public int Hwnd
         {
-            get { return 0; }
+            get { return _hwnd; }
         }
     }
 
