@@ -22,7 +22,7 @@ namespace TXTextControl
 
         internal static NotSupportedException Unsupported(StreamType type)
         {
-            return new NotSupportedException($"The {type} format cannot be read or written here; use InternalUnicodeFormat or XMLFormat.");
+            return new NotSupportedException($"The {type} format cannot be read or written here.");
         }
 
         internal static byte[] Save(TextDocument document)

@@ -4,8 +4,9 @@ using System;
 
 namespace TXTextControl
 {
-    /// <summary>File formats of Load and Save. Only InternalUnicodeFormat and XMLFormat (both the
-    /// stand-in's own XML document format) can be read and written.</summary>
+    /// <summary>File formats of Load and Save: InternalUnicodeFormat and XMLFormat are the
+    /// stand-in's own XML document format; MSWord and WordprocessingML are Word (DOCX) documents
+    /// and AdobePDF is PDF (see OfficeDocuments).</summary>
     public enum StreamType
     {
         InternalUnicodeFormat,

@@ -52,6 +52,11 @@ namespace TXTextControl
 
         internal static void Save(TextDocument document, string path, StreamType streamType)
         {
+            if (OfficeDocuments.IsOfficeFormat(streamType))
+            {
+                OfficeDocuments.Save(document, path, streamType);
+                return;
+            }
             if (!DocumentStorage.IsOwnFormat(streamType))
                 throw DocumentStorage.Unsupported(streamType);
             File.WriteAllBytes(path, DocumentStorage.Save(document));
@@ -59,6 +64,11 @@ namespace TXTextControl
 
         internal static void Load(TextDocument document, string path, StreamType streamType)
         {
+            if (OfficeDocuments.IsOfficeFormat(streamType))
+            {
+                OfficeDocuments.Load(document, path, streamType);
+                return;
+            }
             if (!DocumentStorage.IsOwnFormat(streamType))
                 throw DocumentStorage.Unsupported(streamType);
             DocumentStorage.Load(document, File.ReadAllBytes(path));
