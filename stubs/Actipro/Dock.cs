@@ -233,24 +233,17 @@ namespace ActiproSoftware.UIStudio.Dock
         public DefaultableBoolean CanBecomeDocument { get; set; }
 
         /// <summary>Floating while in its own tool form, else Visible. Setting Floating floats the
-        /// window; setting Visible shows a window not shown yet and leaves a shown one where it is
-        /// (DockTo docks it).</summary>
+        /// window; setting Visible docks a floating window to its side and shows a window not shown
+        /// yet; a window already placed in the state set stays where it is.</summary>
         public ToolWindowState State
         {
             get { return _state; }
             set
             {
-                if (value == ToolWindowState.Floating)
-                {
-                    if (_state == ToolWindowState.Floating && _placed)
-                        return;
-                    _state = ToolWindowState.Floating;
-                    DockManager.Place(this);
-                }
-                else if (!_placed)
-                {
-                    DockManager.Place(this);
-                }
+                if (_placed && _state == value)
+                    return;
+                _state = value;
+                DockManager.Place(this);
             }
         }
 
@@ -713,7 +706,7 @@ namespace ActiproSoftware.UIStudio.Dock
         }
 
         /// <summary>Reads a layout SaveToolWindowLayoutToFile wrote: each tool window listed is
-        /// created empty (or reused, by key) and placed as saved.</summary>
+        /// created empty (or reused, by key, when open) and placed as saved.</summary>
         public void LoadToolWindowLayoutFromFile(string fileName)
         {
             XElement root = XElement.Load(fileName);
@@ -727,6 +720,8 @@ namespace ActiproSoftware.UIStudio.Dock
                 w.DockedSize = new Size(docked.X, docked.Y);
                 w.FloatingSize = new Size(floating.X, floating.Y);
                 w.FloatingLocation = ParsePoint((string)e.Attribute("FloatingLocation"));
+                // An open window is placed again, so the saved side and sizes take effect.
+                w.Placed = false;
                 w.State = (ToolWindowState)Enum.Parse(typeof(ToolWindowState), (string)e.Attribute("State"));
             }
         }
