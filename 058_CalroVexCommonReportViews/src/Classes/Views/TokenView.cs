@@ -10,7 +10,8 @@ namespace CalroVex.Common.TokenViews
     /// <summary>
     /// Shows the report's tokens (the elements a report can take) as a tree: the rows of the
     /// source's tables (Text, Id, and ParentId where a table has it; a row whose parent is in no
-    /// table is a root), drawn with the given images and filled again whenever the rows change.
+    /// table is a root), each drawn with the image of its ElementType and filled again whenever the
+    /// rows change.
     /// A node is dragged as its token id (a long). A right click asks the source whether the node
     /// has a context menu; its Remove item, like the Delete key, asks the source to remove it.
     /// </summary>
@@ -94,7 +95,11 @@ namespace CalroVex.Common.TokenViews
                     .SelectMany(t => t.Rows.Cast<DataRow>()).Where(r => r.RowState != DataRowState.Deleted && r.RowState != DataRowState.Detached).ToList();
                 var nodes = new Dictionary<long, TreeNode>();
                 foreach (DataRow row in rows)
-                    nodes[(long)row["Id"]] = new TreeNode(row["Text"] as string) { Tag = (long)row["Id"] };
+                {
+                    // The images are in the order of the element types' values.
+                    int image = row.Table.Columns.Contains("ElementType") ? System.Convert.ToInt32(row["ElementType"]) : 0;
+                    nodes[(long)row["Id"]] = new TreeNode(row["Text"] as string, image, image) { Tag = (long)row["Id"] };
+                }
                 foreach (DataRow row in rows)
                 {
                     long parentId = row.Table.Columns.Contains("ParentId") && row["ParentId"] is long id ? id : -1;
