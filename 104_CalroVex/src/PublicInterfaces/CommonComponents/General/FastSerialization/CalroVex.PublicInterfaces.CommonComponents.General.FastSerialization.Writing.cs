@@ -201,7 +201,9 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		V2AndV3 = 32,
 		Verbose = 64,
 		TarFile = LegacyFormat,
-		LegacyFileWrite = LegacyFormat,
+		// A segment's position in its procedure: an attribute of the new format; the legacy layout
+		// (and the instrument's) keeps the order alone.
+		LegacyFileWrite = Csv,
 		LegacyManualTest = LegacyFormat,
 		TriFileWithPositionInParentFormat = LegacyFormat,
 		V0only = LegacyFormat,
