@@ -273,6 +273,7 @@ namespace CalroVex.Mercury.General
 
 			InitializeServices();
 			InitializeNotifications();
+			TheExecutionService.InstrumentDelegate = this;
 
 			CancellationTokenSource _tokenSource = null;
 

@@ -36,6 +36,7 @@ namespace CalroVex.MercuryCommonExecutionService
         ICommand Skip { get; }
         ICommand Start { get; }
         bool Started { get; }
+        IExecutionServiceInstrumentDelegate InstrumentDelegate { get; set; }
         ICommand Stop { get; }
         ICommand StopAfterCurrent { get; }
         ICommand StopCurrentContinueNext { get; }
