@@ -1,0 +1,404 @@
+// Stand-in for a Mercury thermal instrument (a device: DSC, TGA, SDT, TMA or SA) as the CII client
+// (stubs/CommonInstrumentInterface) reaches it: a TCP server on a loopback address, port 8600,
+// speaking that client's frames. It is not the instrument's firmware, only the least the program's
+// connect, start, status and stop need. It builds the tree's own instrument class of its type (with
+// no connection) and answers from that instrument's command definitions and nodes: it grants the
+// access level asked for, acknowledges every command, answers the version, each node's heartbeat
+// (the nodes the instrument requires are online and ready, the others offline), model, serial
+// number, procedure status and files (the settings file is the instrument's default settings,
+// written by its settings class; files written to it are kept), and naks the gets it does not serve.
+// A procedure sent to it is read with the tree's procedure class; a start runs it: the status goes
+// Idle, Running and Completed, and its segments (initial, equilibrate, ramp, isothermal) set the
+// temperature it reports in the real-time signals, one minute of the procedure taking
+// MillisecondsPerMinute; a stop ends the run as stopped by the user.
+// Start: CalroVex.Start.exe CalroVex.Stubs.MercuryInstrumentStandIn [address [DSC|TGA|SDT|TMA|SA]]
+// (127.0.0.1 and DSC by default).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using CalroVex.Common.MercuryDeviceSupport;
+using CalroVex.CommonInstrumentInterface;
+using CalroVex.InstrumentMercury;
+using CalroVex.InstrumentMercury.Nodes;
+using CalroVex.MercuryDeviceSupport;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+using Kind = CalroVex.CommonInstrumentInterface.CiiSocketClient.Kind;
+
+namespace CalroVex.Stubs
+{
+    public sealed class MercuryInstrumentStandIn : IDisposable
+    {
+        /// <summary>The protocol version the instrument reports (the minor number of its version).</summary>
+        public const int ProtocolVersion = 10;
+
+        private const uint NotServed = 1;
+        private const uint NoSuchFile = 2;
+        private const uint NoProcedure = 3;
+
+        private static readonly Dictionary<string, Tuple<Func<MercuryInstrument>, MercuryInstrumentModels>> Types =
+            new Dictionary<string, Tuple<Func<MercuryInstrument>, MercuryInstrumentModels>>(StringComparer.OrdinalIgnoreCase)
+            {
+                { "DSC", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryDSC.DSCInstrument(), MercuryInstrumentModels.Q2000) },
+                { "TGA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryTga.TGAInstrument(), MercuryInstrumentModels.TGAQ5000) },
+                { "SDT", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercurySdt.SDTInstrument(), MercuryInstrumentModels.SDTQ600) },
+                { "TMA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryTma.MercuryTmaInstrument(), MercuryInstrumentModels.TMAQ400) },
+                { "SA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercurySa.SAInstrument(), MercuryInstrumentModels.SAHUMIDYTLS) },
+            };
+
+        private readonly TcpListener _listener;
+        private readonly MercuryInstrument _instrument;
+        private readonly MercuryInstrumentModels _model;
+        private readonly Dictionary<string, List<byte>> _files = new Dictionary<string, List<byte>>(StringComparer.OrdinalIgnoreCase);
+        private readonly List<Stream> _clients = new List<Stream>();
+        private readonly object _runLock = new object();
+        private MercuryProcedure _procedure;
+        private MercuryProcedureRunStatus _runStatus = MercuryProcedureRunStatus.Idle;
+        private MercuryProcedureEndStatus _endStatus = MercuryProcedureEndStatus.NotRun;
+        private uint _segmentIndex;
+        private Guid _procedureId;
+        private float _temperature = 25;
+        private bool _stop;
+
+        public MercuryInstrumentStandIn(IPAddress address, string type = "DSC")
+        {
+            if (!IPAddress.IsLoopback(address))
+                throw new ArgumentException("The stand-in instrument listens on a loopback address only.");
+            _instrument = Types[type].Item1();
+            _model = Types[type].Item2;
+            // The settings file holds the instrument's default settings, as its settings class writes them.
+            var settings = InstrumentItemBase.ToBinary((IInstrumentItemBinaryWritable)_instrument.Settings, ProtocolVersion);
+            _files["Settings.dat"] = new List<byte>(BitConverter.GetBytes(settings.Count).Concat(settings));
+            _listener = new TcpListener(address, CiiSocketClient.Port);
+            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            _listener.Start();
+            new Thread(Accept) { IsBackground = true, Name = "Mercury stand-in" }.Start();
+        }
+
+        /// <summary>How long one minute of a procedure takes here.</summary>
+        public int MillisecondsPerMinute { get; set; } = 100;
+
+        public MercuryProcedureRunStatus RunStatus => _runStatus;
+
+        public float Temperature => _temperature;
+
+        public static void Main(string[] args)
+        {
+            var address = IPAddress.Parse(args.Length > 0 ? args[0] : "127.0.0.1");
+            string type = args.Length > 1 ? args[1] : "DSC";
+            using (new MercuryInstrumentStandIn(address, type))
+            {
+                Console.WriteLine("Stand-in Mercury {0} ({1}) listens on {2}:{3}.", type.ToUpper(), Types[type].Item2, address, CiiSocketClient.Port);
+                Thread.Sleep(Timeout.Infinite);
+            }
+        }
+
+        public void Dispose()
+        {
+            _stop = true;
+            _listener.Stop();
+            lock (_clients)
+            {
+                _clients.ForEach(c => c.Close());
+            }
+        }
+
+        private void Accept()
+        {
+            while (true)
+            {
+                TcpClient client;
+                try
+                {
+                    client = _listener.AcceptTcpClient();
+                }
+                catch (SocketException)
+                {
+                    return;
+                }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
+                lock (_clients)
+                {
+                    _clients.Add(client.GetStream());
+                }
+                new Thread(() => Serve(client.GetStream())) { IsBackground = true, Name = "Mercury stand-in client" }.Start();
+            }
+        }
+
+        private void Serve(Stream stream)
+        {
+            while (CiiSocketClient.ReadFrame(stream, out Kind kind, out uint sequenceNumber, out uint id, out uint status, out byte[] payload))
+            {
+                if (kind == Kind.Login)
+                {
+                    // Grants the level asked for.
+                    Write(stream, Kind.LoginReply, 0, 0, status, new byte[0]);
+                    continue;
+                }
+                byte[] answer = null;
+                uint code;
+                try
+                {
+                    code = Answer(id, payload, out answer);
+                }
+                catch (Exception)
+                {
+                    // A command it cannot read.
+                    code = NotServed;
+                }
+                if (code == NotServed)
+                {
+                    Write(stream, Kind.Nak, sequenceNumber, id, code, new byte[0]);
+                    continue;
+                }
+                Write(stream, Kind.Ack, sequenceNumber, id, 0, new byte[0]);
+                Write(stream, Kind.Response, sequenceNumber, id, code, answer);
+            }
+            lock (_clients)
+            {
+                _clients.Remove(stream);
+            }
+        }
+
+        private void Write(Stream stream, Kind kind, uint sequenceNumber, uint id, uint status, byte[] payload)
+        {
+            try
+            {
+                lock (stream)
+                {
+                    CiiSocketClient.WriteFrame(stream, kind, sequenceNumber, id, status, payload);
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            {
+            }
+        }
+
+        private void Broadcast(uint statusId, byte[] payload)
+        {
+            Stream[] clients;
+            lock (_clients)
+            {
+                clients = _clients.ToArray();
+            }
+            foreach (var client in clients)
+            {
+                Write(client, Kind.Status, 0, statusId, 0, payload);
+            }
+        }
+
+        /// <summary>The status code and payload of the answer to a command, or NotServed.</summary>
+        private uint Answer(uint id, byte[] payload, out byte[] answer)
+        {
+            answer = new byte[0];
+            var output = new MemoryStream();
+            var writer = new BinaryWriter(output);
+            var reader = new BinaryReader(new MemoryStream(payload));
+            var node = _instrument.Nodes.OfType<MercuryNode>().FirstOrDefault(n => id != 0 && n._getHeartbeatStatusId == id);
+            var definition = _instrument.CommandDefinitions.FirstOrDefault(d => d.SubCommandId == id);
+
+            if (node != null)
+            {
+                new Heartbeat(node._heartbeatStatusId, node.Role, node.RequiredForExperiment || node is IMercuryCortex).WriteToBinary(writer, ProtocolVersion);
+            }
+            else if (_instrument.Nodes.OfType<MercuryNode>().Any(n => n._versionId == id || n._versionBootloaderId == id))
+            {
+                new[] { 1, ProtocolVersion, 0, 0 }.ToList().ForEach(writer.Write);
+            }
+            else if (id == (uint)MercuryCommandType.SerialNumber)
+            {
+                new MercuryGetSerialNumberResponse { SerialNumber = _model + "-0001" }.WriteToBinary(writer, ProtocolVersion);
+            }
+            else if (definition?.CommandResponse is MercuryGetInstrumentModelCommandResponse)
+            {
+                writer.Write((uint)_model);
+            }
+            else if (id == (uint)MercuryCommandType.GetFileSize || id == (uint)MercuryCommandType.ReadFile)
+            {
+                int offset = id == (uint)MercuryCommandType.ReadFile ? reader.ReadInt32() : 0;
+                if (id == (uint)MercuryCommandType.ReadFile)
+                {
+                    reader.ReadUInt32();
+                    reader.ReadUInt32();
+                }
+                List<byte> file;
+                lock (_files)
+                {
+                    if (!_files.TryGetValue(ReadName(reader), out file))
+                        return NoSuchFile;
+                    if (id == (uint)MercuryCommandType.GetFileSize)
+                        writer.Write((uint)file.Count);
+                    else
+                        writer.Write(file.Skip(offset).ToArray());
+                }
+            }
+            else if (id == (uint)MercuryCommandType.WriteFile)
+            {
+                reader.ReadBytes(16);
+                string name = ReadName(reader);
+                lock (_files)
+                {
+                    _files[name] = new List<byte>(reader.ReadBytes(payload.Length - (int)reader.BaseStream.Position));
+                }
+            }
+            else if (definition?.CommandParameters is MercuryProcedure)
+            {
+                // The procedure is read with the instrument's own procedure class.
+                var procedure = (MercuryProcedure)((ICloneable)definition.CommandParameters).Clone();
+                if (!InstrumentItemBase.FromBinary(procedure, new List<byte>(payload), ProtocolVersion, out _))
+                    return NotServed;
+                lock (_runLock)
+                {
+                    _procedure = procedure;
+                    _procedureId = procedure.ProcedureGuid;
+                    _endStatus = MercuryProcedureEndStatus.NotRun;
+                    _segmentIndex = 0;
+                }
+                SendProcedureStatus();
+            }
+            else if (id == new MercuryStartProcedureAction().Id)
+            {
+                lock (_runLock)
+                {
+                    if (_procedure == null || _runStatus != MercuryProcedureRunStatus.Idle)
+                        return NoProcedure;
+                    _runStatus = MercuryProcedureRunStatus.Running;
+                    _endStatus = MercuryProcedureEndStatus.Running;
+                    _segmentIndex = 0;
+                }
+                new Thread(Run) { IsBackground = true, Name = "Mercury stand-in run" }.Start();
+            }
+            else if (id == new MercuryStopProcedureAction().Id)
+            {
+                lock (_runLock)
+                {
+                    if (_runStatus == MercuryProcedureRunStatus.Running)
+                        _endStatus = MercuryProcedureEndStatus.UserStoppedInTest;
+                    Monitor.PulseAll(_runLock);
+                }
+            }
+            else if (id == new MercuryGetProcedureStatusCommand().Id)
+            {
+                WriteProcedureStatus(writer);
+            }
+            else if (definition == null || (definition.CommandResponse != null && !(definition.CommandResponse is MercuryEmptyResponse)))
+            {
+                // A get this stand-in does not serve.
+                return NotServed;
+            }
+            writer.Flush();
+            answer = output.ToArray();
+            return 0;
+        }
+
+        private static string ReadName(BinaryReader reader)
+        {
+            var name = new StringBuilder();
+            for (char c; reader.BaseStream.Position + 1 < reader.BaseStream.Length && (c = (char)reader.ReadUInt16()) != 0;)
+                name.Append(c);
+            return name.ToString();
+        }
+
+        /// <summary>
+        /// Runs the procedure's segments one after another, reporting the segment and the
+        /// temperature each sets; a stop ends the segment at once.
+        /// </summary>
+        private void Run()
+        {
+            SendProcedureStatus();
+            lock (_runLock)
+            {
+                for (int i = 0; i < _procedure.Count && _endStatus == MercuryProcedureEndStatus.Running && !_stop; i++)
+                {
+                    _segmentIndex = (uint)i;
+                    var segment = _procedure[i];
+                    float start = _temperature, end = start, minutes = 0;
+                    if (segment is MercuryInitialSegment initial)
+                        end = initial.InitialTemperature;
+                    else if (segment is MercuryEquilibrateSegment equilibrate)
+                        end = equilibrate.EquilibrateTemperature;
+                    else if (segment is MercuryRampSegment ramp && ramp.DegreesPerMinute > 0)
+                    {
+                        end = ramp.FinalTemperature;
+                        minutes = Math.Abs(end - start) / ramp.DegreesPerMinute;
+                    }
+                    else if (segment is MercuryIsothermalSegment isothermal)
+                        minutes = isothermal.IsothermTime;
+                    SendProcedureStatus();
+                    var began = DateTime.Now;
+                    double total = minutes * MillisecondsPerMinute, elapsed;
+                    while ((elapsed = (DateTime.Now - began).TotalMilliseconds) < total && _endStatus == MercuryProcedureEndStatus.Running && !_stop)
+                    {
+                        _temperature = (float)(start + (end - start) * elapsed / total);
+                        SendSignals();
+                        Monitor.Wait(_runLock, Math.Max(1, Math.Min(MillisecondsPerMinute / 10, (int)(total - elapsed))));
+                    }
+                    if (_endStatus == MercuryProcedureEndStatus.Running)
+                        _temperature = end;
+                    SendSignals();
+                }
+                if (_endStatus == MercuryProcedureEndStatus.Running)
+                    _endStatus = MercuryProcedureEndStatus.Complete;
+                _runStatus = MercuryProcedureRunStatus.Completed;
+            }
+            SendProcedureStatus();
+            lock (_runLock)
+            {
+                _runStatus = MercuryProcedureRunStatus.Idle;
+            }
+            SendProcedureStatus();
+        }
+
+        private void SendProcedureStatus()
+        {
+            var output = new MemoryStream();
+            var writer = new BinaryWriter(output);
+            WriteProcedureStatus(writer);
+            writer.Flush();
+            Broadcast(new MercuryProcedureStatus().Id, output.ToArray());
+        }
+
+        /// <summary>The procedure status, laid out as MercuryProcedureStatus reads it.</summary>
+        private void WriteProcedureStatus(BinaryWriter writer)
+        {
+            lock (_runLock)
+            {
+                writer.Write((uint)_runStatus);
+                writer.Write((uint)_endStatus);
+                writer.Write(_segmentIndex);
+                writer.Write(_procedureId.ToByteArray());
+            }
+        }
+
+        /// <summary>The real-time signals, temperature and control temperature at the places the instrument reads them.</summary>
+        private void SendSignals()
+        {
+            var signals = new float[Math.Max(_instrument.GetTemperatureEnum(), _instrument.GetControlTemperatureEnum())];
+            signals[_instrument.GetTemperatureEnum() - 1] = _temperature;
+            signals[_instrument.GetControlTemperatureEnum() - 1] = _temperature;
+            Broadcast(new MercuryRealTimeSignalsStatus().Id, signals.SelectMany(BitConverter.GetBytes).ToArray());
+        }
+
+        /// <summary>A node's heartbeat, written by the tree's heartbeat class.</summary>
+        private sealed class Heartbeat : MercuryHeartbeatStatus
+        {
+            public Heartbeat(uint id, MercuryNodeRole role, bool online) : base(id, role)
+            {
+                IsOnline = online;
+                // Ready for an experiment.
+                ModeStatus = online ? (ushort)0x02 : (ushort)0;
+            }
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using CalroVex.InstrumentMercuryDSC;
+using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
+using CalroVex.MercuryDeviceSupport;
+using CalroVex.Stubs;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+using Xunit;
+
+namespace CalroVex.Tests.Mercury
+{
+    /// <summary>
+    /// A Mercury DSC connected to the instrument stand-in as the instrument's connect does it
+    /// (TriosMercuryCommonInstrument.Connect: a normal connection that waits for the nodes), with
+    /// the procedure set, started and stopped as the execution service sends them.
+    /// </summary>
+    public class MercuryRunTests
+    {
+        private static readonly IPAddress Address = IPAddress.Parse("127.0.0.62");
+
+        private static InstrumentConnectResult Connect(DSCInstrument dsc)
+        {
+            var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true));
+            Assert.True(connect.Wait(30000), "the connect did not finish");
+            return connect.Result;
+        }
+
+        private static void WaitFor(Func<bool> condition, string what)
+        {
+            var until = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < until, "timed out waiting for " + what);
+                Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void ADscConnectsRunsAProcedureToCompletionAndStopsASecondRunEarly()
+        {
+            using (var instrument = new MercuryInstrumentStandIn(Address) { MillisecondsPerMinute = 200 })
+            {
+                var dsc = new DSCInstrument();
+                Assert.Equal(InstrumentConnectResult.Ok, Connect(dsc));
+                Assert.True(dsc.IsConnected);
+                Assert.Equal(ConnectAs.Master, dsc.ConnectedAs);
+                Assert.Equal(MercuryInstrumentModels.Q2000, dsc.Cortex.Model);
+                Assert.True(dsc.ValidateInstrumentCanRun(), dsc.CanRunString);
+
+                // Equilibrate at 40 °C, ramp 10 °C/min to 60 °C (2 minutes).
+                var procedure = new DSCStandardCustomProcedure();
+                procedure.Add(new MercuryEquilibrateSegment(40f));
+                procedure.Add(new MercuryRampSegment(10f, 60f));
+                Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(procedure, null, null).Result);
+                WaitFor(() => dsc.Cortex.ProcedureStatus?.ProcedureID == procedure.ProcedureGuid, "the procedure's status");
+                Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking().Result);
+                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Running, "the run");
+                WaitFor(() => dsc.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.Complete, "the end of the run");
+                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the run");
+                Assert.Equal(1u, dsc.Cortex.ProcedureStatus.CurrentSegmentIndex);
+                WaitFor(() => dsc.Cortex.CurrentTemperature == 60f, "the ramp's final temperature");
+
+                // A second run of 60 minutes, stopped a little after it started.
+                var longRun = new DSCStandardCustomProcedure();
+                longRun.Add(new MercuryIsothermalSegment(60f));
+                Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(longRun, null, null).Result);
+                Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking().Result);
+                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Running, "the second run");
+                Assert.Equal(InstrumentCommandResult.Success, dsc.SendCommand(new MercuryStopProcedureAction()).Result);
+                WaitFor(() => dsc.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.UserStoppedInTest, "the stop");
+                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the stop");
+                dsc.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ADscRefusesAnInstrumentThatReportsAnotherModel()
+        {
+            using (new MercuryInstrumentStandIn(Address, "TGA"))
+            {
+                var dsc = new DSCInstrument();
+                Assert.Equal(InstrumentConnectResult.CommsConnectFailed, Connect(dsc));
+                Assert.Equal(MercuryInstrumentModels.TGAQ5000, dsc.Cortex.Model);
+                Assert.False(dsc.IsConnected);
+            }
+        }
+    }
+}
