@@ -74,9 +74,13 @@ namespace CalroVex.Stubs
                 throw new ArgumentException("The stand-in instrument listens on a loopback address only.");
             _instrument = Types[type].Item1();
             _model = Types[type].Item2;
-            // The settings file holds the instrument's default settings, as its settings class writes them.
-            var settings = InstrumentItemBase.ToBinary((IInstrumentItemBinaryWritable)_instrument.Settings, ProtocolVersion);
-            _files["Settings.dat"] = new List<byte>(BitConverter.GetBytes(settings.Count).Concat(settings));
+            // The settings file holds the instrument's default settings, as its settings class writes
+            // them (an instrument class without default settings has none).
+            if (_instrument.Settings != null)
+            {
+                var settings = InstrumentItemBase.ToBinary((IInstrumentItemBinaryWritable)_instrument.Settings, ProtocolVersion);
+                _files["Settings.dat"] = new List<byte>(BitConverter.GetBytes(settings.Count).Concat(settings));
+            }
             _listener = new TcpListener(address, CiiSocketClient.Port);
             _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _listener.Start();
