@@ -65,7 +65,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         TRIOSNativeHPTGA = 54,
         TRIOSNative = 55,
         FCM = 56,
-        PHOEBUS_SA = 57,
+        // The SA instrument's own name for its type.
+        PHOEBUS_SA = Sa,
         TMATestExpress = 58,
         RheologyAccessoryChamber = 59,
         Ddsc = 60,
