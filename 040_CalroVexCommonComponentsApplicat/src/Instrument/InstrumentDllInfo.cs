@@ -123,8 +123,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
             {
                 activeFilters.OpenFilters.Add(filter);
             }
-            // The extension is added even when no active filter set exists to hold the filter.
-            AddResultsFileExtension(GetExtensionFromFilter(filter));
+            // The extensions are added even when no active filter set exists to hold the filter.
+            AddResultsFileExtension(GetExtensionsFromFilter(filter));
         }
 
         public void AddObjectTypeId(string typeId)

@@ -20,9 +20,10 @@ namespace CalroVex.Instruments.NGTGA
         /// <returns>The instrument as instrument interface. The instance is part of the application.</returns>
         public InstrumentGeneral.IInstrument CreateInstrument(INST_ACCESS instAccess)
         {
-            // Ordinal, case-sensitive match against the enum name, or against "NGTGA", the name the
+            // Ordinal, case-sensitive match against the enum names, or against "NGTGA", the name the
             // program's start gives a Discovery TGA.
             if (string.CompareOrdinal(InstrumentType.TGA.ToString(), instAccess.type) == 0 ||
+                string.CompareOrdinal(InstrumentType.DiscoveryTGA.ToString(), instAccess.type) == 0 ||
                 string.CompareOrdinal("NGTGA", instAccess.type) == 0)
             {
                 return new ElsaFen.NGTGA.TGAInstrument(instAccess);

@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Text;
+using CalroVex.CommonComponents.ApplicationSupport.Instrument;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.ThermalGeneral;
+using Xunit;
+
+namespace CalroVex.Tests.MainProgram
+{
+    /// <summary>
+    /// A Discovery data file, its header written by NGDataFileInfo as a run saves it, opens offline:
+    /// its type gets its instrument from the catalogs, and its header is read through the interface
+    /// classes compiled for that type where the data file accessor looks for them.
+    /// </summary>
+    [Collection("MainApp")]
+    public class DiscoveryDataFileTests
+    {
+        [Theory]
+        [InlineData(InstrumentType.DiscoveryTGA, "TGA", "NGTGA")]
+        [InlineData(InstrumentType.DiscoveryDSC, "DSC", "NGDSC")]
+        public void ADiscoveryDataFileGetsItsOfflineInstrumentAndHeader(InstrumentType type, string model, string instrument)
+        {
+            using var host = new JobsHost();
+            string file = Path.Combine(host.Folder, "run.dsk");
+            File.Delete(iiAccessor.GetAssemblyPath(type.ToString(), "Offline-" + type)); // as on a new machine
+            string header = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<DataFileHeader xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
+                "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" HeaderBytes=\"{0:D10}\" TypeID=\"CalroVex Thermal Experiment File\" FileID=\"" + Guid.NewGuid() +
+                "\" FileState=\"CLOSED\" Language=\"en-US\" InstrumentModel=\"" + model + ".InstrumentType.Discovery\" InstrumentSerialNumber=\"" + model +
+                "1-0042\" ExperimentTimeStamp=\"12/14/2026 09:00:00 AM\">\r\n  <ExperimentProcedure />\r\n  <Preferences />\r\n  <Configuration />\r\n</DataFileHeader>";
+            header = string.Format(header, Encoding.UTF8.GetByteCount(string.Format(header, 0)));
+
+            var written = new NGDataFileInfo { DataHeader = header };
+            Assert.False(written.LoadFailed);
+            written.SaveHeaderToFile(file);
+            written.Clear();
+
+            var read = new NGDataFileInfo(file, true);
+            Assert.False(read.LoadFailed);
+            Assert.Equal(model + "1-0042", iiAccessor.GetObjectField("InstrumentSerialNumber", read.Header));
+            Assert.Equal(type, read.GetFileInstrumentType(file, out bool _));
+
+            // The offline instrument ResultsDocBase asks for (GetOfflineInstrument) is its factory's.
+            var dlls = new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location));
+            dlls.EnsureInitialized();
+            Assert.Equal("CalroVex.Instruments." + instrument + ".InstrumentFactory", dlls.GetInstrumentFactory(type.ToString())?.GetType().FullName);
+        }
+    }
+}
