@@ -83,12 +83,13 @@ namespace CalroVex.ThermalGeneral
 
         private static void LoadExperimentClassAssembly(iiAccessor accessor)
         {
-            // Offline, the type's interface assembly is compiled from the embedded sources where
+            // Offline, the type's interface assembly is compiled from its embedded sources where
             // TAXmlRpcProxyBase.GetAssembly and the offline branch below look, when it is not there yet.
             if (accessor.Startup != null && accessor.Startup.InstOffline)
             {
                 string offlinePath = GetAssemblyPath(accessor.Startup.InstType, "Offline-" + accessor.Startup.InstType);
-                if (!File.Exists(offlinePath))
+                if (!File.Exists(offlinePath) && Assembly.GetExecutingAssembly().GetManifestResourceInfo(
+                        $"CalroVex.Thermal.Discovery.ThermalGeneral.{accessor.Startup.InstType}ExperimentClasses.cs") != null)
                     CompileInstrumentClasses(offlinePath, accessor.Startup, false, false, out bool _);
             }
 
