@@ -14,27 +14,13 @@ namespace CalroVex.Tests.Analysis
 {
     /// <summary>
     /// Every built-in model (065's definition files) is made as the program makes it, through
-    /// AnalysisManager, and takes a curve: its step's parameter lists must be as many as the step
-    /// code indexes, or creating it, setting its input, running it or building its label throws.
+    /// AnalysisManager, and takes a curve of the kind it analyses: its step's parameter lists must
+    /// be as many as the step code indexes, or creating it, setting its input, running it or
+    /// building its label throws, and its run must give outputs computed from that curve.
     /// </summary>
     [Collection("MainApp")]
     public class AnalysisModelsTests
     {
-        // Left out of the run stage, each still failing at an index there, but not at a definition
-        // parameter. Purity: its method-A search over this curve's 1201 points runs for minutes.
-        // The oscillation spectra, GCrossover, RheologyTgAuto, ASTMKinetics, Spriggs,
-        // DSCHeatFlowPhase and PullTestAuto fail inside their computation over these curves (matrix
-        // or array indices in TAMatrix, Statistics, ASTME3076, DSCHeatFlowPhaseStep): they want
-        // oscillation, kinetics, modulated DSC or tensile curves that this test does not make.
-        // FindMultiplePeaks, MonotonicDiscontinuousYield and PeakDeconvolution fail building their
-        // output zone (AnalysisStep.CreateOutputZone).
-        private static readonly HashSet<string> NotRun = new HashSet<string>
-        {
-            "Purity", "OscToDiscreteRelaxationSpectrum",
-            "OscToContinuousRelaxationSpectrum", "GCrossover", "RheologyTgAuto", "ASTMKinetics", "Spriggs",
-            "DSCHeatFlowPhase", "PullTestAuto", "FindMultiplePeaks", "MonotonicDiscontinuousYield", "PeakDeconvolution",
-        };
-
         // The models whose step reads a weight and weight percent column (TGA and SA weight change).
         private static readonly HashSet<string> WeightModels = new HashSet<string>
         {
@@ -43,23 +29,89 @@ namespace CalroVex.Tests.Analysis
 
         private static IResultsZone Curve(ResultsFile file, ProcedureType procedure, Guid y, Func<int, double> value)
         {
+            var columns = new List<(Guid, Func<int, double>)> { (VariableConstants.ExperimentTimeSeconds, i => i), (VariableConstants.Temperature, i => 100.0 + i / 6.0), (y, value) };
+            if (y == ThermalVariableConstants.Weight)
+                columns.Add((ThermalVariableConstants.WeightPercent, i => value(i) * 10));
+            return Zone(file, procedure, 1201, columns.ToArray());
+        }
+
+        private static IResultsZone Zone(ResultsFile file, ProcedureType procedure, int points, params (Guid id, Func<int, double> value)[] columns)
+        {
             var zone = file.AddZone(procedure);
             var matrix = zone.Matrix;
-            matrix.AddVariable(VariableConstants.ExperimentTimeSeconds);
-            matrix.AddVariable(VariableConstants.Temperature);
-            matrix.AddVariable(y);
-            if (y == ThermalVariableConstants.Weight)
-                matrix.AddVariable(ThermalVariableConstants.WeightPercent);
-            const int points = 1201;
+            foreach (var column in columns)
+                matrix.AddVariable(column.id);
             matrix.AddPoint(points);
             for (int i = 0; i < points; i++)
-            {
-                matrix.SetValue(VariableConstants.ExperimentTimeSeconds, i, (double)i);
-                matrix.SetValue(VariableConstants.Temperature, i, 100.0 + i / 6.0);
-                matrix.SetValue(y, i, value(i));
-            }
+                foreach (var column in columns)
+                    matrix.SetValue(column.id, i, column.value(i));
             return zone;
         }
+
+        private static AnalysisVariables Axes(params Guid[] ids)
+        {
+            var variables = new AnalysisVariables(ids.Length == 3 ? AnalysisAxesType.DoubleY : AnalysisAxesType.SingleY);
+            for (int i = 0; i < ids.Length; i++)
+                variables[i] = ids[i];
+            return variables;
+        }
+
+        // The curves of the kinds that the models other than the DSC and TGA ones analyse, each
+        // made as the instrument's file holds it: a frequency sweep (G', G'', η', η'' of one
+        // Maxwell element, crossing at 1 rad/s), an oscillation temperature ramp through a glass
+        // transition, peak temperatures of DSC runs at four heating rates, a modulated DSC run,
+        // tensile pulls with a linear elastic start and with a discontinuous yield, a DSC curve
+        // of three peaks and a purity run's melting peak.
+        private static Dictionary<string, (IResultsZone zone, AnalysisVariables axes)> CurvesOfTheirKind(ResultsFile file)
+        {
+            Func<int, double> w = i => Math.Pow(10, -2 + i / 100.0);
+            Func<int, double> gPrime = i => 1e5 * w(i) * w(i) / (1 + w(i) * w(i)), gDoublePrime = i => 1e5 * w(i) / (1 + w(i) * w(i));
+            var sweep = Zone(file, ProcedureType.Oscillation, 401, (VariableConstants.ExperimentTimeSeconds, i => i), (VariableConstants.AngularFrequency, w),
+                (VariableConstants.GPrime, gPrime), (VariableConstants.GDoublePrime, gDoublePrime),
+                (VariableConstants.EtaPrime, i => gDoublePrime(i) / w(i)), (VariableConstants.EtaDoublePrime, i => gPrime(i) / w(i)));
+            Func<int, double> t = i => -50.0 + i / 4.0, step = i => 1 / (1 + Math.Exp((t(i) - 50) / 5.0));
+            var ramp = Zone(file, ProcedureType.Oscillation, 801, (VariableConstants.ExperimentTimeSeconds, i => 6.0 * i), (VariableConstants.Temperature, t),
+                (VariableConstants.GPrime, i => 1e6 + 1e9 * step(i)), (VariableConstants.GDoublePrime, i => 1e5 + 1e8 * Math.Exp(-Math.Pow((t(i) - 45) / 8, 2))),
+                (VariableConstants.TanDelta, i => 0.05 + 1.2 * Math.Exp(-Math.Pow((t(i) - 55) / 6, 2))));
+            double[] rates = { 1, 2, 5, 10 }, peaks = { 430.1, 437.6, 447.9, 456.1 };
+            var kinetics = Zone(file, ProcedureType.NGDSC, 4, (VariableConstants.HeatingRate, i => rates[i] / 60), (AnalysisThermalVariableConstants.OneOverPeakMaxTemp, i => 1 / peaks[i]));
+            var modulated = Zone(file, ProcedureType.NGDSC, 1201, (VariableConstants.ExperimentTimeSeconds, i => 3.0 * i), (VariableConstants.Temperature, i => 20 + i / 10.0),
+                (ThermalVariableConstants.Modulated_HeatFlowPhaseShift, i => -0.02 - 0.1 * Math.Exp(-Math.Pow((i - 600) / 40.0, 2))),
+                (ThermalVariableConstants.Modulated_ReversingHeatCapacityFinal, i => 1.5 + 0.3 / (1 + Math.Exp(-(i - 600) / 20.0))));
+            Func<int, double> pull = i => i < 2000 ? 200.0 * i / 2000 : 200 + 100 * (1 - Math.Exp(-(i - 2000) / 800.0));
+            var tensile = Zone(file, ProcedureType.Oscillation, 6000, (VariableConstants.ExperimentTimeSeconds, i => i / 10.0), (VariableConstants.Strain, i => i / 50000.0),
+                (VariableConstants.Stress, i => i < 5500 ? pull(i) : 0));
+            Func<int, double> yielding = i => i < 1500 ? 300.0 * i / 1500 : i < 2000 ? 300 - 40.0 * (i - 1500) / 500 : i < 3000 ? 260 + 5 * Math.Sin((i - 2000) * Math.PI / 250) : 260 + 80 * (1 - Math.Exp(-(i - 3000) / 1000.0));
+            var yieldPull = Zone(file, ProcedureType.Oscillation, 6000, (VariableConstants.ExperimentTimeSeconds, i => i / 10.0), (VariableConstants.Strain, i => i / 50000.0), (VariableConstants.Stress, yielding));
+            Func<int, double> g = i => Math.Exp(-Math.Pow((i - 300) / 25.0, 2)) + 0.6 * Math.Exp(-Math.Pow((i - 600) / 30.0, 2)) + 0.8 * Math.Exp(-Math.Pow((i - 900) / 20.0, 2));
+            var threePeaks = Curve(file, ProcedureType.NGDSC, ThermalVariableConstants.NormalizedHeatFlow, g);
+            // A purity run: the melting endotherm of a nearly pure sample, steepest at its end.
+            var melt = Zone(file, ProcedureType.NGDSC, 201, (VariableConstants.ExperimentTimeSeconds, i => 6.0 * i), (VariableConstants.Temperature, i => 150 + i / 20.0),
+                (ThermalVariableConstants.NormalizedHeatFlow, i => i < 160 ? -0.05 - 2.0 / Math.Pow(165 - i, 1.2) : -0.05 - 2.0 / Math.Pow(5, 1.2) * Math.Exp(-(i - 160) / 4.0)));
+            var sweepModuli = (sweep, Axes(VariableConstants.AngularFrequency, VariableConstants.GPrime, VariableConstants.GDoublePrime));
+            return new Dictionary<string, (IResultsZone, AnalysisVariables)>
+            {
+                ["GCrossover"] = sweepModuli,
+                ["OscToDiscreteRelaxationSpectrum"] = sweepModuli,
+                ["OscToContinuousRelaxationSpectrum"] = sweepModuli,
+                ["Spriggs"] = (sweep, Axes(VariableConstants.AngularFrequency, VariableConstants.EtaPrime, VariableConstants.EtaDoublePrime)),
+                ["RheologyTgAuto"] = (ramp, Axes(VariableConstants.Temperature, VariableConstants.TanDelta)),
+                ["ASTMKinetics"] = (kinetics, Axes(AnalysisThermalVariableConstants.OneOverPeakMaxTemp, VariableConstants.HeatingRate)),
+                ["DSCHeatFlowPhase"] = (modulated, Axes(VariableConstants.Temperature, ThermalVariableConstants.Modulated_HeatFlowPhaseShift)),
+                ["PullTestAuto"] = (tensile, Axes(VariableConstants.Strain, VariableConstants.Stress)),
+                ["MonotonicDiscontinuousYield"] = (yieldPull, Axes(VariableConstants.Strain, VariableConstants.Stress)),
+                ["FindMultiplePeaks"] = (threePeaks, Axes(VariableConstants.Temperature, ThermalVariableConstants.NormalizedHeatFlow)),
+                ["Purity"] = (melt, Axes(VariableConstants.Temperature, ThermalVariableConstants.NormalizedHeatFlow)),
+                ["PeakDeconvolution"] = (threePeaks, Axes(VariableConstants.Temperature, ThermalVariableConstants.NormalizedHeatFlow)),
+            };
+        }
+
+        // Its outputs: result values, fitted parameters or a computed curve, or those of the
+        // analyses it queues, run as the graph runs them.
+        private static bool Computed(AnalysisModel model) =>
+            model.OutputParameters.Any(o => o.IsNumeric && !double.IsNaN(o.Value)) || model.Parameters.Any(o => !double.IsNaN(o.OutputValue))
+            || ((AnalysisMatrixInputData)model.Step.InputData[0]).OutputData.Any(m => m != null && Enumerable.Range(0, m.RowCount).Any(r => Enumerable.Range(1, m.ColumnCount - 1).Any(c => !double.IsNaN(m[r, c]))))
+            || model.Step.QueuedAnalyses.Any(q => { q.Model.Start(AnalysisModelThreading.Current); return Computed(q.Model); });
 
         [Fact]
         public void EveryBuiltInModelIsCreatedAndTakesACurve()
@@ -71,8 +123,7 @@ namespace CalroVex.Tests.Analysis
             // A DSC curve (heat flow peak) and, for the weight models, a TGA curve (a weight loss step).
             var zone = Curve(file, ProcedureType.NGDSC, ThermalVariableConstants.NormalizedHeatFlow, i => 0.1 - Math.Exp(-(i - 600) * (i - 600) / (2.0 * 20 * 20)));
             var tgaZone = Curve(file, ProcedureType.NGDSC, ThermalVariableConstants.Weight, i => 10.0 - 4.0 / (1 + Math.Exp(-(i - 600) / 40.0)));
-            for (int i = 0; i < tgaZone.Matrix.PointCount; i++)
-                tgaZone.Matrix.SetValue(ThermalVariableConstants.WeightPercent, i, tgaZone.Matrix.GetDouble(ThermalVariableConstants.Weight, i) * 10);
+            var ofTheirKind = CurvesOfTheirKind(file);
             var variables = new AnalysisVariables(AnalysisAxesType.XYAxes);
             variables[0] = VariableConstants.Temperature;
             variables[1] = ThermalVariableConstants.NormalizedHeatFlow;
@@ -98,7 +149,9 @@ namespace CalroVex.Tests.Analysis
                 }
                 try
                 {
-                    if (WeightModels.Contains(member.Name))
+                    if (ofTheirKind.TryGetValue(member.Name, out var kind))
+                        model.SetInputData(null, kind.zone, null, null, kind.axes);
+                    else if (WeightModels.Contains(member.Name))
                         model.SetInputData(null, tgaZone, null, null, tgaVariables);
                     else
                         model.SetInputData(null, zone, null, null, variables);
@@ -112,18 +165,30 @@ namespace CalroVex.Tests.Analysis
                 catch (Exception)
                 {
                 }
+                // What the user enters in a model's dialog before it runs: the purity method A
+                // settings (areas, peak fractions) and the sample's molecular weight.
+                if (member.Name == "Purity")
+                {
+                    var purity = new AnalysisParameterHelper(model.Step);
+                    purity.SetInput(AnalysisThermalScalarIds.Purity_MethodType, 0);
+                    purity.SetInput(AnalysisThermalScalarIds.Purity_NumAreas, 6);
+                    purity.SetInput(AnalysisThermalScalarIds.Purity_MinPeakFrac, 0.1);
+                    purity.SetInput(AnalysisThermalScalarIds.Purity_MaxPeakFrac, 0.5);
+                    purity.SetInput(AnalysisThermalScalarIds.Purity_ContrainCorr, 0);
+                    purity.SetInput(AnalysisThermalScalarIds.Purity_MW, 180.0);
+                }
                 // Then as the graph does when the user applies it: run it, then build its label.
-                if (NotRun.Contains(member.Name))
-                    continue;
                 host.Notifications.Clear();
                 model.Start(AnalysisModelThreading.Current);
                 // The model reports what its run throws as a notification.
+                if (!Computed(model))
+                    failures.Add($"{member.Name} (no output): {string.Join(" | ", host.Notifications.Select(n => n.Split('\n')[0]))}");
                 foreach (var n in host.Notifications.Where(n => n.Contains(nameof(ArgumentOutOfRangeException)) || n.Contains(nameof(IndexOutOfRangeException))))
-                    failures.Add($"{member.Name} (run): {n.Split('\n').FirstOrDefault(l => l.Contains(" at CalroVex"))?.Trim()}");
+                    failures.Add($"{member.Name} (run): {n.Split('\n').FirstOrDefault(l => l.Contains("Exception"))} {string.Join(" / ", n.Split('\n').Where(l => l.Contains(" at CalroVex")).Take(5).Select(l => l.Trim().Split('(')[0]))}");
                 try
                 {
-                    var y = WeightModels.Contains(member.Name) ? tgaVariables[1] : variables[1];
-                    model.GetLabel(new List<IVariableDisplay> { VariablesManager.Instance.FindVariable(variables[0]), VariablesManager.Instance.FindVariable(y) }, out _, out _, out _, true);
+                    var axes = ofTheirKind.TryGetValue(member.Name, out var kind) ? kind.axes : WeightModels.Contains(member.Name) ? tgaVariables : variables;
+                    model.GetLabel(new List<IVariableDisplay> { VariablesManager.Instance.FindVariable(axes[0]), VariablesManager.Instance.FindVariable(axes[1]) }, out _, out _, out _, true);
                 }
                 catch (Exception e) when (e is ArgumentOutOfRangeException || e is IndexOutOfRangeException)
                 {
