@@ -434,7 +434,7 @@ namespace Trios
 					break;
 
 				case "NewSpreadsheetTab":
-					mi.Enabled = Doc.AllowedNewViewTypes().Contains((int)AppViewType.Results);
+					mi.Enabled = Doc.AllowedNewViewTypes().Contains((int)AppViewType.Sheet);
 					mi.Visible = mi.Enabled;
 					break;
 
@@ -516,7 +516,7 @@ namespace Trios
 					break;
 
 				case "NewSpreadsheetTab":
-					AddNewTab(AppViewType.Results);
+					AddNewTab(AppViewType.Sheet);
 					break;
 
 				case "TabExportToNewOverlayDocument":

@@ -48,7 +48,7 @@ namespace Trios
 					retVal = new GraphTab(document, settings);
 					break;
 
-				case AppViewType.Results:
+				case AppViewType.Sheet:
 					retVal = new SpreadTab(document, settings);
  					break;
 
@@ -58,16 +58,16 @@ namespace Trios
 				case AppViewType.Composition:
 					break;
 
-				case AppViewType.Experiment:
+				case AppViewType.ExperimentDetails:
 					retVal = new ExperimentTab(document, settings);
 					break;
 
-				case AppViewType.DynamicSpirometry:
+				case AppViewType.SimpleStep:
 					retVal = new SimpleStepTab(document, settings);
 					break;
 
-				// The InstrumentSettingsLog view type is shown with the results log tab.
-				case AppViewType.InstrumentSettingsLog:
+				// The results log view type is shown with the results log tab.
+				case AppViewType.ResultsLog:
 					retVal = new ResultsLogTab(document, settings);
 					break;
 
@@ -91,7 +91,7 @@ namespace Trios
 		public IAppViewSettings CreateViewSettings(AppViewType type)
 		{
 			IAppViewSettings retVal = null;
-			// Types not listed here, including InstrumentSettingsLog, return null, so views of
+			// Types not listed here, including ResultsLog, return null, so views of
 			// those types cannot be added new through this method.
 			switch (type)
 			{
@@ -99,15 +99,15 @@ namespace Trios
 					retVal = GraphTab.CreateDefaultViewSettings();
 					break;
 
-				case AppViewType.Results:
+				case AppViewType.Sheet:
 					retVal = SpreadTab.CreateDefaultViewSettings();
 					break;
 
-				case AppViewType.Experiment:
+				case AppViewType.ExperimentDetails:
 					retVal = ExperimentTab.CreateDefaultViewSettings();
 					break;
 
-				case AppViewType.DynamicSpirometry:
+				case AppViewType.SimpleStep:
 					retVal = SimpleStepTab.CreateDefaultViewSettings();
 					break;
 

@@ -31,28 +31,28 @@ namespace CalroVex.InstrumentARUI
       // to match.
       switch (( AppViewType ) settings.Type)
       {
-        case AppViewType.ArGeometryCalibration:
+        case AppViewType.GeometryCalibration:
           view = new GeometrySupport.ArGeometryCalibrationTab ( document , settings );
           break;
 
         // Non-geometry calibrations
-        case AppViewType.InstrumentArCalibration:
+        case AppViewType.InstrumentCalibration:
           view = new NonGeometryCalibrations.InstrumentCalibrationTab ( document , settings );
           break;
         
-        case AppViewType.TemperatureSystemsCalibrationAr:
+        case AppViewType.TemperatureSystemCalibration:
           view = new NonGeometryCalibrations.TemperatureSystemsCalibrationTab ( document , settings );
           break;
 
-        case AppViewType.AccessoriesCalibrationAr:
+        case AppViewType.AccessoryCalibration:
           view = new NonGeometryCalibrations.AccessoriesCalibrationTab ( document , settings );
           break;
 
-        case AppViewType.ServiceTab:
+        case AppViewType.Service:
           view = new NonGeometryCalibrations.ServiceTab(document, settings);
           break;
 
-        case AppViewType.ArExperiementDetails:
+        case AppViewType.ThermalExperimentDetails:
           view = new Tabs.ArExperimentDetailsTab(document, settings);
           break;
 
@@ -74,30 +74,30 @@ namespace CalroVex.InstrumentARUI
 
       switch (type)
       {
-        case AppViewType.ArGeometryCalibration:
+        case AppViewType.GeometryCalibration:
           // The geometry calibration settings come from the common GeometryCalibrationTab,
           // although CreateView builds the AR-specific geometry tab.
           settings = CommonComponents.RheologyGeneralUI.GeometrySupport.GeometryCalibrationTab.CreateDefaultViewSettings ( );
           break;
 
         // Non-geometry calibrations
-        case AppViewType.InstrumentArCalibration:
+        case AppViewType.InstrumentCalibration:
           settings = NonGeometryCalibrations.InstrumentCalibrationTab.CreateDefaultViewSettings ( );
           break;
 
-        case AppViewType.TemperatureSystemsCalibrationAr:
+        case AppViewType.TemperatureSystemCalibration:
           settings = NonGeometryCalibrations.TemperatureSystemsCalibrationTab.CreateDefaultViewSettings ( );
           break;
 
-        case AppViewType.AccessoriesCalibrationAr:
+        case AppViewType.AccessoryCalibration:
           settings = NonGeometryCalibrations.AccessoriesCalibrationTab.CreateDefaultViewSettings ( );
           break;
 
-        case AppViewType.ServiceTab:
+        case AppViewType.Service:
           settings = NonGeometryCalibrations.ServiceTab.CreateDefaultViewSettings();
           break;
 
-        case AppViewType.ArExperiementDetails:
+        case AppViewType.ThermalExperimentDetails:
           settings = Tabs.ArExperimentDetailsTab.CreateDefaultViewSettings();
           break;
 

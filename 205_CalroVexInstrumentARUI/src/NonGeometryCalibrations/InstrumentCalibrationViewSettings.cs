@@ -20,7 +20,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         /// Constructor.
         /// </summary>
         public InstrumentCalibrationViewSettings()
-            : base(CalroVex.Utils.AppViewType.InstrumentView)
+            : base(CalroVex.Utils.AppViewType.InstrumentCalibration)
         {
             // Do nothing
         }

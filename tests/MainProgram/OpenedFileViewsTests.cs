@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Reflection;
+using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.TartUI;
+using CalroVex.CommonComponents.TartUI.DocTabs;
+using CalroVex.InstrumentARUI;
+using CalroVex.InstrumentARUI.NonGeometryCalibrations;
+using CalroVex.InstrumentARUI.Tabs;
+using CalroVex.Utils;
+using Trios;
+using Trios.Spreadsheet;
+using Xunit;
+
+namespace CalroVex.Tests.MainProgram
+{
+    /// <summary>
+    /// The view types that an opened results file's views carry reach the view factories' cases, and a
+    /// batch run's document reaches its template (issue 60). The tabs are WPF classes, at which Mono
+    /// stops: a view type's answer is the settings its factory makes, else the tab class Mono stops at.
+    /// </summary>
+    [Collection("MainApp")]
+    public class OpenedFileViewsTests
+    {
+        static ResultsDoc Results(JobsHost host, InstrumentType type)
+        {
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            file.InstrumentType = type;
+            file.AddZone(ProcedureType.TestOscillation);
+            return new ResultsDoc(file, null) { FileName = Path.Combine(host.Folder, type + ".tri"), RunningState = RunningState.Run };
+        }
+
+        // Mono compiles a method only once each class it names that fails to load has failed once, one
+        // such class a call; so the factory is asked until its answer repeats.
+        static string Reached(Func<AppViewType, IAppViewSettings> createViewSettings, IAppViewSettings view)
+        {
+            string last = null;
+            for (int i = 0; i < 50; i++)
+            {
+                string now;
+                try { now = createViewSettings((AppViewType)view.Type)?.GetType().FullName ?? "null"; }
+                catch (TypeLoadException e) { now = e.TypeName; }
+                if (now == last)
+                    return now;
+                last = now;
+            }
+            return last;
+        }
+
+        /// <summary>Job 2: a Mercury DSC, an AR and an ARES G2 file's views, through ResultsDoc and the view factories.</summary>
+        [Fact]
+        public void EachViewOfAnOpenedFileGetsItsSettingsOrTabFromTheViewFactories()
+        {
+            using var host = new JobsHost();
+            // A Mercury DSC file's views are the main program's: the document's own factory makes them.
+            var dsc = Results(host, InstrumentType.MercuryDSC);
+            Assert.Equal("Trios.DocTabs.ExperimentTab", Reached(dsc.CreateViewSettings, new ExperimentDetailsViewSettings()));
+            Assert.Equal("Trios.DocTabs.SpreadTab", Reached(dsc.CreateViewSettings, new SpreadsheetViewSettings()));
+            Assert.Equal("Trios.DocTabs.SimpleStepTab", Reached(dsc.CreateViewSettings, new SimpleStepViewSettings()));
+
+            // The AR and ARES G2 instruments' own views, through their instruments' factories.
+            Assert.Equal(typeof(ArExperimentDetailsViewSettings).FullName, Reached(new ArAppViewFactory().CreateViewSettings, new ArExperimentDetailsViewSettings()));
+            Assert.Equal("CalroVex.InstrumentARUI.NonGeometryCalibrations.InstrumentCalibrationTab", Reached(new ArAppViewFactory().CreateViewSettings, new InstrumentCalibrationViewSettings()));
+            Assert.Equal(typeof(AresExperimentDetailsViewSettings).FullName, Reached(new AresG2AppViewFactory().CreateViewSettings, new AresExperimentDetailsViewSettings()));
+        }
+
+        /// <summary>Job 16: a batch run applies the chosen analysis template to a results file.</summary>
+        [Fact]
+        public void ABatchRunAppliesItsAnalysisTemplateToAResultsFile()
+        {
+            using var host = new JobsHost();
+            var doc = Results(host, InstrumentType.MercuryDSC);
+            string template = Path.Combine(host.Folder, "peaks.taant");
+            File.WriteAllText(template, "");
+            var scalars = doc.Results.ScalarPool.MainBucket;
+            scalars[ScalarIds.ApplyAnalysisTemplate].SetValue(true);
+            scalars[ScalarIds.AnalysisTemplatePath].SetValue(template);
+
+            var apply = typeof(ResultsDoc).Assembly.GetType("Trios.BatchProcessing.BatchProcessingHelpers").GetMethod("ApplyBatchSelectionsToDoc", BindingFlags.Static | BindingFlags.NonPublic);
+            // The template loader shows the document's window (EuphylliaAppWrap's window manager, WPF), where Mono stops.
+            var stop = Assert.Throws<TargetInvocationException>(() => apply.Invoke(null, new object[] { doc })).InnerException;
+            Assert.Contains("AnalysisTemplateLoadHelper.GenerateNewReportFromTemplate", stop.StackTrace);
+            Assert.Empty(host.Notifications);
+        }
+    }
+}
