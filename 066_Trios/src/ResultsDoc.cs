@@ -646,7 +646,7 @@ namespace Trios
                 // Each layout below decides which steps get graph and spreadsheet views; steps
                 // that the results file says should not get a view are skipped, except in the
                 // six-graph layout.
-                if (viewTypeForCreatingViews == ResultsDocDefaultViewType.AllStepsInOneGraphView)
+                if (viewTypeForCreatingViews == ResultsDocDefaultViewType.AllZonesOverlayGraph)
                 {
                     GraphViewSettings gView = (GraphViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Graph);
 
@@ -666,7 +666,7 @@ namespace Trios
 
                     this.AddView(gView);
                 }
-                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.AllGraphsAndAllRelatedSpreadsheetsINInOneView)
+                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.SecondFourthSixthZoneGraphOverlay)
                 {
                     GraphViewSettings gView = (GraphViewSettings)this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Graph);
 
@@ -698,7 +698,7 @@ namespace Trios
 
                     this.AddView(gView);
                 }
-                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.AllGraphsINOneView)
+                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.ModSixOverlay)
                 {
                     // Steps are spread round-robin over at most six graphs; for example 8 steps
                     // give graphs holding steps 0 and 6, 1 and 7, 2, 3, 4 and 5.
@@ -723,7 +723,7 @@ namespace Trios
                         this.AddView(gView);
                     }
                 }
-                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.AllGraphsOfTheSameProcedureTypeIntoViews)
+                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.SameZonesOverlayGraphs)
                 {
                     // Create a new graph for each zone is this case... we will later
                     // decide if there is any reason for this particular view... since we
@@ -765,7 +765,7 @@ namespace Trios
                         this.AddView(newGraphView);
                     }
                 }
-                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.EachFileGraphAndSpreadsheet)
+                else if (viewTypeForCreatingViews == ResultsDocDefaultViewType.AnalysisZonesSpreadsheetsAndGraphs)
                 {
                     // express procedure type special case examines
                     // step stepEnabled for files containing a single sub
@@ -794,16 +794,16 @@ namespace Trios
                         }
                     }
                 }
-                else if (viewTypeForCreatingViews != ResultsDocDefaultViewType.ExperimentViewOnly
-                      && viewTypeForCreatingViews != ResultsDocDefaultViewType.None)
+                else if (viewTypeForCreatingViews != ResultsDocDefaultViewType.NoSpreadsheetsAndGraphs
+                      && viewTypeForCreatingViews != ResultsDocDefaultViewType.NoViews)
                 {
                     // First-only gives range 0..0 and last-only gives count-1..count-1.
                     // First-and-last steps by count-1, which visits only 0 and the last step; with
                     // a single step the step is kept at least 1, so the loop still ends.
-                    int firstStep = viewTypeForCreatingViews == ResultsDocDefaultViewType.LastStepOnlyGraphAndSpreadsheet ? stepCount - 1 : 0;
+                    int firstStep = viewTypeForCreatingViews == ResultsDocDefaultViewType.LastZoneSpreadsheetAndGraph ? stepCount - 1 : 0;
 
-                    int lastStep = viewTypeForCreatingViews == ResultsDocDefaultViewType.FirstStepOnlyGraphAndSpreadsheet ? 0 : stepCount - 1;
-                    int stepinc = viewTypeForCreatingViews == ResultsDocDefaultViewType.FirstAndLastStepGraphAndSpreadsheet ? Math.Max(1, ((IResultsFileMain)this.Results).Count - 1) : 1;
+                    int lastStep = viewTypeForCreatingViews == ResultsDocDefaultViewType.FirstZoneSpreadsheetAndGraph ? 0 : stepCount - 1;
+                    int stepinc = viewTypeForCreatingViews == ResultsDocDefaultViewType.FirstAndLastZoneSpreadsheetAndGraph ? Math.Max(1, ((IResultsFileMain)this.Results).Count - 1) : 1;
 
                     for (int stepIndex = firstStep; stepIndex <= lastStep; stepIndex += stepinc)
                     {
@@ -2497,7 +2497,7 @@ namespace Trios
                 List<Guid> variables = null;
                 // Visible results use a temporary spreadsheet's default columns, not what the
                 // user's open spreadsheet shows.
-                if (whatToInclude == XmlExportVariableType.VisibleResults)
+                if (whatToInclude == XmlExportVariableType.DefaultSpreadsheetVariables)
                 {
                     //What is displayed in the spreadsheet is what is returned
                     SpreadsheetViewSettings sViewSettings = GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Sheet) as SpreadsheetViewSettings;

@@ -2906,7 +2906,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                             }
 
                             // Setup view
-                            CreateDefaultViews(ResultsDocDefaultViewType.ResultsFile);
+                            CreateDefaultViews(ResultsDocDefaultViewType.AllZonesSpreadsheetAndGraph);
 
                             return !log.HasErrorsOrFatalErrors;
                         }
@@ -2960,8 +2960,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                                 RunningState = RunningState.Run;
 
                                 CreateDefaultViews(Results.Count > 1
-                                                    ? ResultsDocDefaultViewType.Overlay
-                                                        : ResultsDocDefaultViewType.ResultsFile);
+                                                    ? ResultsDocDefaultViewType.AllZonesOverlayGraph
+                                                        : ResultsDocDefaultViewType.AllZonesSpreadsheetAndGraph);
                                 MustSaveAs = true;
                             }
                         }

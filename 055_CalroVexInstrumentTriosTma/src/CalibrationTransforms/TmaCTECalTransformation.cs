@@ -285,7 +285,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
         ///     Method to return the default views for a Calibration Analysis
         /// </summary>
         /// <returns>a structure of type ResultsDocDefaultViews containing the default views to show</returns>
-        public override ResultsDocDefaultViews DefaultViews => new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.None)
+        public override ResultsDocDefaultViews DefaultViews => new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.NoViews)
         { AdditionalViews = { AppViewType.MercuryCTECalibrationGraph } };
 
         /// <summary>

@@ -317,7 +317,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tz
         {
             get
             {
-                return new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.None)
+                return new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.NoViews)
                 {
                     AdditionalViews =
                         {
