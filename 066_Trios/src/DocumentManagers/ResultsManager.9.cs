@@ -879,9 +879,9 @@ namespace Trios.DocumentManagers
                         {
                             ResultsDoc document = form.ResultsDocs[i];
 
-                            // A views-only document exports view variables. Any other exports
-                            // analyses.
-                            XmlExportVariableType type = viewsOnly[i] ? XmlExportVariableType.Views : XmlExportVariableType.Analyses;
+                            // A views-only document exports view variables. Any other exports its
+                            // standard variables.
+                            XmlExportVariableType type = viewsOnly[i] ? XmlExportVariableType.Views : XmlExportVariableType.AllStandardVariables;
 
                             List<int> thisStepIndices = stepIndices[i];
 
