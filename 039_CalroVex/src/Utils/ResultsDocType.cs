@@ -11,7 +11,6 @@ namespace CalroVex.Utils
     Report = 3,
     Thdb = 4,
     ControlChart = 5,
-    Multi = 6,
     Experiment = ResultsOrExperiment,
     Results = ResultsOrExperiment,
     ResultsDocument = ResultsOrExperiment,

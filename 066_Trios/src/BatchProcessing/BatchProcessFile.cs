@@ -204,7 +204,7 @@ namespace Trios.BatchProcessing
 
 		/// <summary>
 		/// Applies the analysis and report templates whose flags and paths are stored in the
-		/// document scalars. Only Multi documents accept templates; overlay and control chart
+		/// document scalars. Only results documents accept templates; overlay and control chart
 		/// documents get an error notification and false.
 		/// </summary>
 		internal static bool ApplyBatchSelectionsToDoc(IResultsDoc doc)
@@ -218,7 +218,7 @@ namespace Trios.BatchProcessing
 
 			// For any type other than Overlay or ControlChart the suffix stays empty and only the
 			// generic failure text is shown.
-			if (resultsDoc.DocType != ResultsDocType.Multi)
+			if (resultsDoc.DocType != ResultsDocType.ResultsOrExperiment)
 			{
 				string templateType = string.Empty;
 				if (resultsDoc.DocType == ResultsDocType.Overlay)
