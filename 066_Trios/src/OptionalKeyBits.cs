@@ -15,7 +15,7 @@ namespace Trios
       Sollia = 0x10L,
       BendingDHRDMA = 0x8000L,
       AdvancedKinetics = 0x10000L,
-      Scripting = 0x20000L,
+      Scripting = 0x80000L,
       AutopilotPython = 0x40000L,
       ContinuousOscillation = 0x400000L,
       DHRAxial = 0x800000L,

@@ -8,7 +8,7 @@ namespace CalroVex.CommonComponents.UI
     /// </summary>
     public class AutoPilotSettings : IAutoPilotSettings
     {
-        // Option key bit for AutoPilot (a value of our own choosing: no key in the tree holds it).
+        // Option key bit for AutoPilot (OptionalKeyBits.Scripting).
         private const long AutoPilotOptionKey = 0x80000L;
 
         // Option key bit for AutoPilot Python (OptionalKeyBits.AutopilotPython).
