@@ -642,7 +642,7 @@ namespace Trios.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Results Files (*.tri)|*.tri|All Files|*.*.
+        ///   Looks up a localized string similar to Results File List (*.trfl)|*.trfl.
         /// </summary>
         public static string ResultsFileListFilter {
             get {
