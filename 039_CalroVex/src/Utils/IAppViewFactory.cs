@@ -246,7 +246,6 @@ namespace CalroVex.Utils
         // View types of the main program (issue 33).
         All = 165,
         Composition = 166,
-        Data = 167,
         DataTableGridView = 168,
         Default = 169,
         DmaCreepCollectionView = 170,
@@ -260,7 +259,6 @@ namespace CalroVex.Utils
         ParameterView = 180,
         Parameters = 181,
         Picture = 182,
-        Plot2dTab = 183,
         ProcedureVisual = 184,
         ReportDisplay = 185,
         Section = 187,

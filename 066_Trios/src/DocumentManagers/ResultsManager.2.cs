@@ -863,13 +863,13 @@ namespace Trios.DocumentManagers
                     // If it is running, make sure it has a designated display.
                     if (resultsDoc.RunningState == RunningState.Running)
                     {
-                        IAppViewSettings runningView = resultsDoc.GetRunningView(AppViewType.Table);
+                        IAppViewSettings runningView = resultsDoc.GetRunningView(AppViewType.Sheet);
 
-                        // A running document with no table running view gets the first table and
+                        // A running document with no spreadsheet running view gets the first spreadsheet and
                         // unitary views of each type, where such views exist.
                         if (null == runningView)
                         {
-                            SetRunningView(AppViewType.Table, resultsDoc);
+                            SetRunningView(AppViewType.Sheet, resultsDoc);
                            SetRunningView(AppViewType.Unitary, resultsDoc);
 
                         }

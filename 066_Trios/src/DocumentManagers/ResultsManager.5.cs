@@ -648,13 +648,13 @@ namespace Trios.DocumentManagers
 
         private bool CanViewExperimentDetails()
         {
-            bool result = CanSwitchToViewOfType(AppViewType.ExperimentView);
+            bool result = CanSwitchToViewOfType(AppViewType.ExperimentDetails);
             return result;
         }
 
         private void ViewExperimentDetails()
         {
-            SwitchToViewOfType(AppViewType.ExperimentView);
+            SwitchToViewOfType(AppViewType.ExperimentDetails);
         }
 
         private void SwitchToViewOfType(AppViewType type)

@@ -144,12 +144,12 @@ namespace Trios.DocumentManagers
         }
 
         /// <summary>
-        /// Returns the first Data view whose scalar pool type equals the one given, or null. Every
-        /// Data view is expected to carry ScalarsDataSettings.
+        /// Returns the first scalar view whose scalar pool type equals the one given, or null. Every
+        /// scalar view is expected to carry ScalarsDataSettings.
         /// </summary>
         private IAppViewSettings FindScalarView(ResultsScalarPoolType scalarPoolType, IAppDoc document)
         {
-            List<IAppViewSettings> views = document.GetViewsOfType((int)AppViewType.Data);
+            List<IAppViewSettings> views = document.GetViewsOfType((int)AppViewType.ScalarPool);
             IAppViewSettings result = null;
 
             foreach (IAppViewSettings view in views)
@@ -1043,7 +1043,7 @@ namespace Trios.DocumentManagers
                 }
 
                 // Express procedures open in the express tab and all others in the 2D plot tab.
-                AppViewType viewType = (newDocument.Procedure != null && newDocument.Procedure.IsExpress) ? AppViewType.ExpressTab : AppViewType.Plot2dTab;
+                AppViewType viewType = (newDocument.Procedure != null && newDocument.Procedure.IsExpress) ? AppViewType.ExpressTab : AppViewType.Graph;
                 newDocument.AddView(newDocument.CreateViewSettings(viewType));
 
                 //Add Results log message
