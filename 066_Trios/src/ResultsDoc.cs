@@ -628,7 +628,7 @@ namespace Trios
                         }
                         else if (((IHasScalars)this.Results).ScalarPool.MainBucket.Contains(ScalarIds.QSParameters))
                         {
-                            viewType = AppViewType.SimpleStepExperimentDetails;
+                            viewType = AppViewType.SimpleStep;
                         }
                     }
                     exViewSettings = this.GetOrCreateAppViewFactory().CreateViewSettings(viewType);
@@ -920,7 +920,7 @@ namespace Trios
                     }
                     else
                     {
-                        bool excludedView = view.Type == (int)AppViewType.ExperimentDetails || view.Type == (int)AppViewType.ExpressSpectrum || view.Type == (int)AppViewType.SimpleStepExperimentDetails;
+                        bool excludedView = view.Type == (int)AppViewType.ExperimentDetails || view.Type == (int)AppViewType.ExpressSpectrum || view.Type == (int)AppViewType.SimpleStep;
                         return base.CanRemoveView(view) && !excludedView && !view.IsRunning;
                     }
                 }
@@ -1948,7 +1948,7 @@ namespace Trios
                     // Only the first view is checked; an experiment view placed anywhere else does
                     // not count, and a new one is inserted at position 0.
                     if (Views[0].Type == (int)AppViewType.ExperimentDetails ||
-                        Views[0].Type == (int)AppViewType.SimpleStepExperimentDetails ||
+                        Views[0].Type == (int)AppViewType.SimpleStep ||
                         Views[0].Type == (int)AppViewType.ExpressSpectrum)
                     {
                         missingView = false;

@@ -264,7 +264,6 @@ namespace CalroVex.Utils
         Section = 187,
         SimpleRunCaptureView = 188,
         SimpleRunView = 189,
-        SimpleStepExperimentDetails = 190,
         Spirometry = 191,
         StaticDslData = 192,
         StaticXrdData = 193,
