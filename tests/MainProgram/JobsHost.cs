@@ -8,7 +8,6 @@ using CalroVex.Common.Guardian;
 using CalroVex.Common.Guardian.AppDefaults;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
-using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 
@@ -29,9 +28,9 @@ namespace CalroVex.Tests.MainProgram
     /// EuphylliaAppWrap makes them, the sign-in service that resolves the user and checks a signer's password,
     /// the Guardian made as the program's Main makes it (this host resolving its users and licensing
     /// it as the program does from the key files, which no key passes), the notifications it is sent
-    /// and the active document and instrument.
+    /// and the active document.
     /// </summary>
-    public sealed class JobsHost : IMainApp, IVariablesApp, IDocViewApp, INotifyable2, IGuardianUserResolver, IGuardianLicensing, IHasInstrument, IDisposable
+    public class JobsHost : IMainApp, IVariablesApp, IDocViewApp, INotifyable2, IGuardianUserResolver, IGuardianLicensing, IDisposable
     {
         public const string UserName = "LAB\\analyst";
         public const string Password = "pass-1";
@@ -64,8 +63,6 @@ namespace CalroVex.Tests.MainProgram
         public IVariablesHandler VariablesHandler { get; }
         public IGuardian Guardian { get; set; }
         public IAppDoc ActiveDoc { get; set; }
-        public IInstrument Instrument { get; set; }
-        public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
         public string CurrentUserName => UserName;
         public bool IsCurrentUserInGroup(IGuardianGroup group) => group.Users?.Any(u => u.Name == CurrentUserName) == true;
         public List<IGuardianUser> UsersLinkedToCurrentUser(IGuardianGroup group) => new List<IGuardianUser>();

@@ -33,7 +33,7 @@ namespace CalroVex.Tests.MainProgram
         [Fact]
         public void ADscRunsTextFileImportsIntoAResultsDocumentWithItsSignals()
         {
-            using var host = new JobsHost();
+            using var host = new ImportingHost();
             new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
             host.Instrument = new ImportingDsc();
             string file = Path.Combine(host.Folder, "dscrun.csv");
@@ -60,6 +60,13 @@ namespace CalroVex.Tests.MainProgram
             var matrix = doc.Results[0].Matrix;
             Assert.All(signals, signal => Assert.True(matrix.ContainsVariable(signal)));
             Assert.Equal(40, matrix.PointCount);
+        }
+
+        // The program with a current instrument (the host of the other jobs has none).
+        private sealed class ImportingHost : JobsHost, IHasInstrument
+        {
+            public IInstrument Instrument { get; set; }
+            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
         }
 
         private sealed class ImportingDsc : IInstrument, IInstrumentDataImportSupport
