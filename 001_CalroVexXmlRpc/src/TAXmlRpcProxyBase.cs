@@ -233,7 +233,7 @@ namespace CalroVex.XmlRpc
             string rootPath =
                 Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) +
                 @"\CalroVex\InstrumentInfoCache";
-            string[] offlineAssemblyPaths = Directory.GetFiles(rootPath, "*_Offline*_InstInterfaceCache.dll",
+            string[] offlineAssemblyPaths = Directory.GetFiles(rootPath, "*_Offline*_InstInterfaceCache.Dll",
                 SearchOption.TopDirectoryOnly);
             foreach (var p in offlineAssemblyPaths)
             {

@@ -83,6 +83,15 @@ namespace CalroVex.ThermalGeneral
 
         private static void LoadExperimentClassAssembly(iiAccessor accessor)
         {
+            // Offline, the type's interface assembly is compiled from the embedded sources where
+            // TAXmlRpcProxyBase.GetAssembly and the offline branch below look, when it is not there yet.
+            if (accessor.Startup != null && accessor.Startup.InstOffline)
+            {
+                string offlinePath = GetAssemblyPath(accessor.Startup.InstType, "Offline-" + accessor.Startup.InstType);
+                if (!File.Exists(offlinePath))
+                    CompileInstrumentClasses(offlinePath, accessor.Startup, false, false, out bool _);
+            }
+
             if (accessor.accessorType == AccessorTypes.DataFileAccessor && accessor.LinkedAssembly == null)
             {
                 return;
