@@ -5,7 +5,13 @@
 // transfer and removal in a folder of its own) and a few instrument methods that compute their
 // result from their arguments. A client that gives a callback port at login is sent the
 // notifications it subscribed to ("Cell.Temperature", "serverTime") every two seconds.
-// Start it with CalroVex.Start.exe CalroVex.Stubs.ThermalInstrumentStandIn [port [folder]].
+// As a Discovery instrument (serial number and type given at its start) it also serves its software
+// version, the source of its data types, its status and real-time blocks, an experiment queue that
+// takes a sequence as XML, and Start, Stop and Resume: a run steps through the queue's test segments
+// (ramps and isothermals, one run minute every SecondsPerMinute seconds), its temperature computed
+// from them, through the procedure states Idle, Test and Complete (Incomplete when stopped early),
+// each change told to a "Log" subscriber as a LogResult note.
+// Start it with CalroVex.Start.exe CalroVex.Stubs.ThermalInstrumentStandIn [port [folder [serial [type]]]].
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,28 +41,46 @@ namespace CalroVex.Stubs
         private string callbackUrl;
         private string[] notifications = new string[0];
         private Timer notifier;
+        private readonly string type;
+        private string queueXml = "";
+        private string procedureStatus = "Common.Procedure.State.Idle";
+        private string currentProcedureId = "";
+        private double statusUpdates = 1;
+        private List<double[]> profile = new List<double[]>();
+        private double runMinutes;
+        private DateTime runStarted;
+        private Timer runner;
 
         public int Port { get; private set; }
-        public string SerialNumber { get { return "DSC1-0001"; } }
+        public string SerialNumber { get; private set; }
         public string Folder { get { return folder; } }
+        public double SecondsPerMinute { get; set; } = 1.0;
 
         public static int Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 8080;
             string folder = args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "thermal-instrument");
-            using (ThermalInstrumentStandIn instrument = new ThermalInstrumentStandIn(port, folder))
+            using (ThermalInstrumentStandIn instrument = new ThermalInstrumentStandIn(port, folder, args.Length > 2 ? args[2] : "DSC1-0001", args.Length > 3 ? args[3] : "DSC"))
             {
-                Console.WriteLine("Thermal instrument stand-in on http://127.0.0.1:{0}/system.fileXfer, files in {1}", instrument.Port, folder);
+                Console.WriteLine("Thermal instrument stand-in {0} {1} on http://127.0.0.1:{2}/system.fileXfer, files in {3}", instrument.type, instrument.SerialNumber, instrument.Port, folder);
                 Thread.Sleep(Timeout.Infinite);
             }
             return 0;
         }
 
-        public ThermalInstrumentStandIn(int port, string folder)
+        public ThermalInstrumentStandIn(int port, string folder, string serialNumber = "DSC1-0001", string type = "DSC")
         {
             this.folder = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
             Directory.CreateDirectory(this.folder);
             Port = port;
+            SerialNumber = serialNumber;
+            this.type = type;
+            // The instrument's offline procedure template (a new procedure, its test empty), which the
+            // client copies from the instrument's share (its folder) for its offline design.
+            Directory.CreateDirectory(Path.Combine(this.folder, "Procedures"));
+            foreach (string level in new[] { "Normal", "Administrator" })
+                File.WriteAllText(Path.Combine(this.folder, "Procedures", type + "_OfflineProcedureTemplate_" + level + ".xml"),
+                    "<?xml version=\"1.0\"?>\r\n<Procedure type=\"Procedure\"><Test type=\"Method\"><Segments /></Test></Procedure>");
 
             Add("system.login", Login);
             Add("system.logout", a => { Notify(null, null); return true; });
@@ -83,6 +107,21 @@ namespace CalroVex.Stubs
                 "double", "Returns the cell temperature in degrees Celsius.");
             Add("Instrument.Heater.Power", a => (double)a[0] * (double)a[0] / (double)a[1],
                 "double", "double volts", "double ohms", "Returns the heater power in watts for the voltage across a heater of the given resistance.");
+            Add("Instrument.SoftwareVersionNumber", a => new Hashtable { { "value", strings["System.Resource.VersionBuildNo"] } });
+            Add("system.getDataTypeSourceParsed", a => DataTypeSource());
+            Add("Instrument.StatusBlock.Values", a => StatusBlock());
+            Add("Instrument.RealTimeBlock.Signals", a => "<RealTimeBlock><SignalList>" + string.Concat(Signals.Select(n =>
+                "<RealTimeSignal id=\"" + n + "\"><Data><value>0</value></Data></RealTimeSignal>")) + "</SignalList></RealTimeBlock>");
+            Add("Instrument.RealTimeBlock.Values", a => RealTimeValues());
+            Add("Instrument.Sequences.List", a => new[] { "ExperimentQueue" });
+            Add("Instrument.Sequences.Select", a => "ExperimentQueue");
+            Add("Instrument.Sequences.InsertFromXml", a => Queue((string)a[1]));
+            Add("Instrument.Sequences.ExperimentQueue.xml", a => queueXml);
+            Add("Instrument.Sequences.ExperimentQueue.Procedures.List", a => Procedures().Select(p => p.GetAttribute("id")).ToArray());
+            Add("Instrument.Sequences.ExperimentQueue.Start", a => Start());
+            Add("Instrument.Cmd.Start", a => Start());
+            Add("Instrument.Cmd.Resume", a => Start());
+            Add("Instrument.Cmd.Stop", a => Stop());
 
             listener.Prefixes.Add(string.Format(CultureInfo.InvariantCulture, "http://127.0.0.1:{0}/", port));
             listener.Start();
@@ -92,8 +131,155 @@ namespace CalroVex.Stubs
         public void Dispose()
         {
             Notify(null, null);
+            lock (methods)
+                if (runner != null)
+                    runner.Dispose();
             listener.Close();
         }
+
+        private static readonly string[] Signals = { "Signal.Common.ClockTime", "Signal.Common.LastStatusUpdateTime", "Signal.Common.Temperature", "Signal.Common.RunTime" };
+
+        /// <summary>
+        /// The source of the instrument's data types, which the client compiles when it is newer than its own.
+        /// </summary>
+        private static string DataTypeSource()
+        {
+            using (Stream stream = typeof(ThermalInstrumentStandIn).Assembly.GetManifestResourceStream("CalroVex.Stubs.ClassesFromInstrument.cs"))
+            using (StreamReader reader = new StreamReader(stream))
+                return reader.ReadToEnd();
+        }
+
+        private string StatusBlock()
+        {
+            lock (methods)
+                return "<StatusBlock><StatusParameters><CurrentSequenceId><value>ExperimentQueue</value></CurrentSequenceId><CurrentProcedureId><value>"
+                    + currentProcedureId + "</value></CurrentProcedureId><ProcedureStatus><value>" + procedureStatus
+                    + "</value></ProcedureStatus></StatusParameters></StatusBlock>";
+        }
+
+        private double[] RealTimeValues()
+        {
+            lock (methods)
+            {
+                double minutes = procedureStatus == "Common.Procedure.State.Test" ? Math.Min(profile.Sum(p => p[0]), (DateTime.Now - runStarted).TotalSeconds / SecondsPerMinute) : runMinutes;
+                return new[] { (DateTime.Now - DateTime.Today).TotalSeconds, statusUpdates, Temperature(minutes), minutes };
+            }
+        }
+
+        /// <summary>
+        /// The cell temperature after the given run minutes: each profile step is (minutes, from, to).
+        /// </summary>
+        private double Temperature(double minutes)
+        {
+            double temperature = cellSetPoint;
+            foreach (double[] step in profile)
+            {
+                double part = step[0] <= 0 ? 1 : Math.Min(1, Math.Max(0, minutes / step[0]));
+                if (minutes >= 0)
+                    temperature = step[1] + (step[2] - step[1]) * part;
+                minutes -= step[0];
+            }
+            return temperature;
+        }
+
+        private List<XmlElement> Procedures()
+        {
+            if (string.IsNullOrEmpty(queueXml))
+                return new List<XmlElement>();
+            XmlDocument queue = new XmlDocument { XmlResolver = null };
+            queue.LoadXml(queueXml);
+            return queue.SelectNodes("//Procedures/Procedure").Cast<XmlElement>().ToList();
+        }
+
+        /// <summary>
+        /// The given sequence becomes the experiment queue; its procedures' ids are returned.
+        /// </summary>
+        private string[] Queue(string sequenceXml)
+        {
+            lock (methods)
+            {
+                queueXml = sequenceXml.TrimStart('\ufeff');
+                return Procedures().Select(p => p.GetAttribute("id")).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Starts (or resumes) a run of the queue: its test segments give the temperature profile and the run time.
+        /// </summary>
+        private bool Start()
+        {
+            lock (methods)
+            {
+                List<XmlElement> procedures = Procedures();
+                if (procedures.Count == 0 || procedureStatus == "Common.Procedure.State.Test")
+                    return false;
+                if (procedureStatus != "Common.Procedure.State.Incomplete")
+                {
+                    profile = new List<double[]>();
+                    double temperature = cellSetPoint;
+                    foreach (XmlElement segment in procedures.SelectMany(p => p.SelectNodes("Test/Segments/Segment").Cast<XmlElement>()))
+                    {
+                        string name = (segment.SelectSingleNode("FormatString")?.InnerText ?? "").Split('|')[0].Trim();
+                        double[] values = segment.SelectNodes("Arguments/*").Cast<XmlNode>()
+                            .Select(v => double.TryParse(v.SelectSingleNode("value")?.InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : double.NaN).ToArray();
+                        if (name == "Ramp" && values.Length > 1 && values[0] > 0)
+                            profile.Add(new[] { Math.Abs(values[1] - temperature) / values[0], temperature, temperature = values[1] });
+                        else if (name == "Isothermal" && values.Length > 0)
+                            profile.Add(new[] { values[0], temperature, temperature });
+                        else if (name == "Equilibrate" && values.Length > 0)
+                            profile.Add(new[] { 0, temperature, temperature = values[0] });
+                    }
+                    runMinutes = 0;
+                }
+                runStarted = DateTime.Now.AddSeconds(-runMinutes * SecondsPerMinute);
+                double left = profile.Sum(p => p[0]) - runMinutes;
+                currentProcedureId = procedures[0].GetAttribute("id");
+                SetStatus("Common.Procedure.State.Test", "Procedure started");
+                runner = new Timer(s => Finish(), null, (int)Math.Max(0, left * SecondsPerMinute * 1000), Timeout.Infinite);
+                return true;
+            }
+        }
+
+        private void Finish()
+        {
+            lock (methods)
+                if (procedureStatus == "Common.Procedure.State.Test")
+                {
+                    runMinutes = profile.Sum(p => p[0]);
+                    SetStatus("Common.Procedure.State.Complete", "Procedure complete");
+                }
+        }
+
+        private bool Stop()
+        {
+            lock (methods)
+            {
+                if (procedureStatus != "Common.Procedure.State.Test")
+                    return false;
+                runner.Dispose();
+                runMinutes = (DateTime.Now - runStarted).TotalSeconds / SecondsPerMinute;
+                SetStatus("Common.Procedure.State.Incomplete", "Procedure stopped");
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// A new procedure state: the status update time advances and a "Log" subscriber is told.
+        /// </summary>
+        private void SetStatus(string status, string message)
+        {
+            procedureStatus = status;
+            statusUpdates++;
+            string url = callbackUrl;
+            if (url == null || !notifications.Contains(XmlRpcLog))
+                return;
+            string log = "<LogResult><messageNumber>" + (int)statusUpdates + "</messageNumber><formattedString>" + message
+                + "</formattedString><severity>information</severity></LogResult>";
+            object[] args = { DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), XmlRpcLog, type, "LogResult", log.Length, log };
+            ThreadPool.QueueUserWorkItem(o => Send(url, "callback.xmlNotification", args));
+        }
+
+        private const string XmlRpcLog = "Log";
 
         private void Add(string name, Method method, params string[] definition)
         {
@@ -153,7 +339,7 @@ namespace CalroVex.Stubs
             return new Hashtable
             {
                 { "sessionID", Guid.NewGuid().ToString() }, { "master", login["master"] }, { "sessionTimeout", timeoutSeconds },
-                { "ID", 1 }, { "type", "DSC" }, { "name", instrumentName }, { "location", "127.0.0.1" }, { "serialNo", SerialNumber },
+                { "ID", 1 }, { "type", type }, { "name", instrumentName }, { "location", "127.0.0.1" }, { "serialNo", SerialNumber },
                 { "accessoryBits", 0 }, { "locale", "en-US" }, { "callbackEnabled", callbackPort > 0 }
             };
         }
@@ -184,20 +370,25 @@ namespace CalroVex.Stubs
                 }
                 else
                     continue;
-                try
+                Send(url, name == "serverTime" ? "callback.serverTime" : "callback.notificationNote", args);
+            }
+        }
+
+        private static void Send(string url, string method, object[] args)
+        {
+            try
+            {
+                string call = "<?xml version=\"1.0\"?><methodCall><methodName>" + method
+                    + "</methodName><params>" + string.Concat(args.Select(a => "<param>" + ToXml(a) + "</param>")) + "</params></methodCall>";
+                using (WebClient client = new WebClient())
                 {
-                    string call = "<?xml version=\"1.0\"?><methodCall><methodName>" + (name == "serverTime" ? "callback.serverTime" : "callback.notificationNote")
-                        + "</methodName><params>" + string.Concat(args.Select(a => "<param>" + ToXml(a) + "</param>")) + "</params></methodCall>";
-                    using (WebClient client = new WebClient())
-                    {
-                        client.Headers[HttpRequestHeader.ContentType] = "text/xml";
-                        client.UploadString(url, call);
-                    }
+                    client.Headers[HttpRequestHeader.ContentType] = "text/xml";
+                    client.UploadString(url, call);
                 }
-                catch (WebException)
-                {
-                    // The client has gone; it is told again after its next login.
-                }
+            }
+            catch (WebException)
+            {
+                // The client has gone; it is told again after its next login.
             }
         }
 
