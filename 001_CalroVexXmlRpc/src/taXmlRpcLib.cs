@@ -138,7 +138,10 @@ namespace CalroVex.XmlRpc
 				}
 
 				ChannelServices.RegisterChannel(serverChannel, false);
-				RemotingConfiguration.RegisterWellKnownServiceType(
+				// The service stays registered when a listener is stopped; a new listener (a
+				// reconnection, another instrument) registers only its channel again.
+				if (Array.TrueForAll(RemotingConfiguration.GetRegisteredWellKnownServiceTypes(), t => t.ObjectUri != "ThermalInstCallback.rmt"))
+					RemotingConfiguration.RegisterWellKnownServiceType(
 						typeof(CallbackService),
 						"ThermalInstCallback.rmt",
 						WellKnownObjectMode.Singleton);

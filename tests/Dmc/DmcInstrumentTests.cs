@@ -47,7 +47,7 @@ namespace CalroVex.Tests.Dmc
         /// The proxy names its connection after the entry assembly, which a test's AppDomain lacks:
         /// an empty program is run in it first, as the starter runs the DMC program.
         /// </summary>
-        private static void RunAsProgram()
+        internal static void RunAsProgram()
         {
             if (Assembly.GetEntryAssembly() != null)
                 return;

@@ -79,7 +79,7 @@ namespace CalroVex.Tests.MainProgram
         public void ShowNext() { }
         public void ShowPrevious() { }
 
-        public Form MainForm => null;
+        public Form MainForm { get; set; }
         public UserLevels UserLevel => UserLevels.Administrator;
         public bool GuardianCanCalibrate => true;
         public IClientScheduler IdleScheduler { get; } = new Scheduler();

@@ -360,7 +360,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                     Resources.FailedToAcessInstrumentDatabase, MessageBoxIcon.Error);
                 return null;
             }
-            string dataSource = string.Format("Provider=PostgreSQL;server={0};User Id=ccode;password=DB_PASSWORD_PLACEHOLDER;Persist Security Info=True;Unicode=True;Character Set=UTF-8;database=Logs_8080", instIP);
+            string dataSource = string.Format("Provider=PostgreSQL;server={0};User Id=ccode;password=<db-password>;Persist Security Info=True;Unicode=True;Character Set=UTF-8;database=Logs_8080", instIP);
             try
             {
                 conn = ProcedureHistoryAccessor.ConnectToRemote(dataSource);

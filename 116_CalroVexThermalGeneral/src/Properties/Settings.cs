@@ -147,7 +147,7 @@ namespace CalroVex.ThermalGeneral.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("\\\\{0}\\TAShare")]
         public string InstrumentSharePathFormat {
             get {
                 return ((string)(this["InstrumentSharePathFormat"]));
@@ -158,7 +158,7 @@ namespace CalroVex.ThermalGeneral.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("\\\\{0}\\TAShare")]
         public string InstrumentSharePathDualFormat {
             get {
                 return ((string)(this["InstrumentSharePathDualFormat"]));
@@ -169,7 +169,7 @@ namespace CalroVex.ThermalGeneral.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("{0}\\Data")]
         public string InstrumentDataFilePathFormat {
             get {
                 return ((string)(this["InstrumentDataFilePathFormat"]));
@@ -191,7 +191,7 @@ namespace CalroVex.ThermalGeneral.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("{0}\\FavoriteProcedures")]
         public string InstrumentFavoriteProcPathFormat {
             get {
                 return ((string)(this["InstrumentFavoriteProcPathFormat"]));
@@ -202,7 +202,7 @@ namespace CalroVex.ThermalGeneral.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("{0}\\Misc")]
         public string InstrumentMiscPathFormat {
             get {
                 return ((string)(this["InstrumentMiscPathFormat"]));
@@ -213,7 +213,7 @@ namespace CalroVex.ThermalGeneral.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("{0}\\Procedures")]
         public string InstrumentProcedureXmlPathFormat {
             get {
                 return ((string)(this["InstrumentProcedureXmlPathFormat"]));

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using CalroVex.CommonComponents.ApplicationSupport.Instrument;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.Variables;
+using CalroVex.Stubs;
+using CalroVex.Tests.MainProgram;
+using CalroVex.ThermalGeneral;
+using CalroVex.XmlRpc;
+using CalroVex.XmlRpc.BaseInterface;
+using Xunit;
+
+namespace CalroVex.Tests.Discovery
+{
+    /// <summary>
+    /// The Discovery instruments (083's NGDSC, 207's NGTGA), made by their factories as the main
+    /// program makes them, against the XML-RPC instrument stand-in. The instrument stands at
+    /// 127.0.0.1, on a free port: the code opens its database (PostgreSQL Logs_8080, which .ci/run
+    /// makes for stubs/NetworkInstrument) and its share (\\127.0.0.1\TAShare, the stand-in's folder
+    /// under MONO_IOMAP=all) at the instrument's address, and this machine's PostgreSQL listens there.
+    /// </summary>
+    [Collection("MainApp")]
+    public class DiscoveryInstrumentTests : IDisposable
+    {
+        private readonly JobsHost host = new JobsHost();
+        private ThermalInstrumentStandIn standIn;
+        private ThermalInstrument instrument;
+
+        /// <summary>
+        /// The main program's form, by the name and with the application object (eu) through which
+        /// the XML-RPC library's notices reach the program.
+        /// </summary>
+        private sealed class EuphylliaMainForm : Form
+        {
+            public EuphylliaMainForm(JobsHost host)
+            {
+                Name = "EuphylliaMainForm";
+                eu = host;
+                ShowInTaskbar = false;
+            }
+
+            public object eu { get; }
+        }
+
+        public DiscoveryInstrumentTests()
+        {
+            Dmc.DmcInstrumentTests.RunAsProgram();
+            Directory.CreateDirectory("/127.0.0.1/TAShare");
+            host.MainForm = new EuphylliaMainForm(host);
+            host.MainForm.Show();
+            // A user.config written before the instrument share path formats had defaults holds them empty.
+            var settings = (SettingsBase)typeof(iiAccessor).Assembly.GetType("CalroVex.ThermalGeneral.Properties.Settings").GetProperty("Default").GetValue(null);
+            foreach (SettingsProperty setting in settings.Properties)
+                if (setting.Name.StartsWith("Instrument") && setting.Name.EndsWith("Format"))
+                    settings[setting.Name] = setting.DefaultValue;
+        }
+
+        public void Dispose()
+        {
+            if (instrument != null)
+                TAXmlRpcProxyBase.LogoutFromInstrument(instrument.Startup.GetUrl());
+            standIn?.Dispose();
+            host.MainForm.Dispose();
+            host.Dispose();
+        }
+
+        [Fact]
+        public void TheTgaRunsASequenceToItsEndAndStopsAnotherEarly()
+        {
+            RunsASequenceToItsEndAndStopsAnotherEarly(new Instruments.NGTGA.InstrumentFactory(), "NGTGA");
+        }
+
+        [Fact]
+        public void TheDscRunsASequenceToItsEndAndStopsAnotherEarly()
+        {
+            RunsASequenceToItsEndAndStopsAnotherEarly(new Instruments.NGDSC.InstrumentFactory(), "NGDSC");
+        }
+
+        [Fact]
+        public void AnInstrumentAnsweringAnotherSerialNumberIsRefused()
+        {
+            Exception e = Assert.ThrowsAny<Exception>(() => Connect(new Instruments.NGDSC.InstrumentFactory(), "NGDSC", "SN-OTHER"));
+            Assert.Equal(TAXmlRpcProxyBase.INCORRECTINSTSERIALNUMBER, e.Message);
+        }
+
+        /// <summary>
+        /// A DSC run's results get their offline instrument from the catalogs' factory, as the results
+        /// document gets it when it opens a file (ResultsDocBase.InitializeInstrument), and the
+        /// document's XML export, through that instrument's exporter, writes their data.
+        /// </summary>
+        [Fact]
+        public void AnNgdscResultsFileGetsItsOfflineDscInstrumentAndExportsToXml()
+        {
+            var results = new ResultsFileThermalNG(InstrumentType.NGDSC);
+            results.CreateDefaultObjects();
+            ResultsMatrix matrix = ((IResultsZoneMain)results.AddZone(ProcedureType.DSCStandard)).Matrix;
+            foreach (Guid variable in new[] { VariableConstants.TimeSeconds, VariableConstants.Temperature, VariableConstants.HeatFlow })
+                matrix.AddVariable(variable);
+            for (int point = 0; point < 3; point++)
+            {
+                matrix.AddPoint();
+                matrix.SetValue(VariableConstants.TimeSeconds, point, 60.0 * point);
+                matrix.SetValue(VariableConstants.Temperature, point, 25 + 10.0 * point);
+                matrix.SetValue(VariableConstants.HeatFlow, point, 0.125 * point);
+            }
+
+            // Offline, the instrument replays what it recorded while it was last connected.
+            Connect(new Instruments.NGDSC.InstrumentFactory(), "NGDSC", "SN-NGDSC").CloseConnection();
+            new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
+            IInstrument offline = InstrumentFactory.CreateInstrument(results.InstrumentType);
+            Assert.IsType<ElsaFen.NGDSC.DSCInstrument>(offline);
+            Assert.False(offline.IsOnline);
+
+            var doc = new Trios.ResultsDoc(results, offline);
+            object dataset = doc.GetXmlExportObject(false, XmlExportVariableType.AllResults, new List<int> { 0 }, false, out string styleSheet, out string error);
+            Assert.True(dataset != null, error);
+            var xml = new StringWriter();
+            new XmlSerializer(dataset.GetType()).Serialize(xml, dataset);
+            Assert.Contains("DifferentialScanningCalorimetry", xml.ToString());
+            Assert.Contains("45", xml.ToString());
+            Assert.Equal("TAThermal1html.xsl", styleSheet);
+        }
+
+        private void RunsASequenceToItsEndAndStopsAnotherEarly(IInstrumentFactory factory, string type)
+        {
+            try
+            {
+                ThermalInstrument instrument = Connect(factory, type, "SN-" + type);
+                Assert.True(instrument.IsOnline);
+                iiAccessor accessor = instrument.Accessor;
+                // A sequence of one procedure: a ramp at 20 °C/min to 45 °C, then 0.5 min isothermal.
+                string file = Path.Combine(host.Folder, "sequence.xml");
+                File.WriteAllText(file, Sequence(accessor, Segment(accessor, "Ramp|Ramp {0} °C/min to {1} °C", 20, 45), Segment(accessor, "Isothermal|Isothermal for {0} min", 0.5)));
+                Assert.Single(accessor.InsertSequenceFromXmlFile("ExperimentQueue", file));
+                accessor.GetSequence("ExperimentQueue", true);
+                accessor.SelectedSequenceGuid = "ExperimentQueue";
+
+                // The real-time form polls the instrument, which refreshes the status block.
+                using (new RealTimeSignalsForm(null, accessor))
+                {
+                    Assert.True(instrument.RunTest(null));
+                    Await(instrument, RunState.Running);
+                    Await(instrument, RunState.Stopped);
+                    Assert.Equal(45, accessor.GetRealTimeValue("Signal.Common.Temperature"), 3);
+                    Assert.Equal(1.5, accessor.GetRealTimeValue("Signal.Common.RunTime"), 3);
+
+                    Assert.True(instrument.RunTest(null));
+                    Await(instrument, RunState.Running);
+                    Assert.True(instrument.StopTest());
+                    Await(instrument, RunState.Discarded);
+                    Assert.InRange(accessor.GetRealTimeValue("Signal.Common.RunTime"), 0, 1.4);
+                }
+                Assert.Contains(host.Notifications, n => n.Contains("Procedure complete"));
+                instrument.CloseConnection();
+            }
+            finally
+            {
+                Console.WriteLine(string.Join("\n", host.Notifications));
+            }
+        }
+
+        private ThermalInstrument Connect(IInstrumentFactory factory, string type, string serial)
+        {
+            standIn = new ThermalInstrumentStandIn(FreePort(), "/127.0.0.1/TAShare", "SN-" + type, type) { SecondsPerMinute = 4 };
+            // One instrument a program: the accessors of an earlier test's instrument are let go.
+            iiAccessor.AccessorDictionary.Clear();
+            var access = new INST_ACCESS { type = type, dotIP = "127.0.0.1", portNo = standIn.Port, instSerialNo = serial, userLevel = "Administrator", name = type };
+            return instrument = (ThermalInstrument)factory.CreateInstrument(access);
+        }
+
+        /// <summary>
+        /// The instrument's run state, as the program follows it from the status block: the DSC's own
+        /// run state, and for the TGA the accessor's reading of the status.
+        /// </summary>
+        private static void Await(ThermalInstrument instrument, RunState state)
+        {
+            Func<RunState> current = instrument is ElsaFen.NGDSC.DSCInstrument ? () => instrument.RunState : (Func<RunState>)iiAccessor.GetTrioRunState;
+            for (DateTime end = DateTime.Now.AddSeconds(20); current() != state && DateTime.Now < end; Thread.Sleep(50))
+                Application.DoEvents();
+            Assert.Equal(state, current());
+        }
+
+        private static string Sequence(iiAccessor accessor, params object[] segments)
+        {
+            object sequence = accessor.CreateTypedExperimentObject("Sequence", false, null);
+            object procedure = accessor.CreateTypedExperimentObject("Procedure", false, null);
+            object method = accessor.CreateTypedExperimentObject("Method", false, null);
+            foreach (object segment in segments)
+                iiAccessor.CollectionAddItem(iiAccessor.GetObjectField("Segments", method), segment);
+            iiAccessor.SetObjectField("Test", procedure, method);
+            iiAccessor.SetObjectField("TestInfo", procedure, accessor.CreateTypedExperimentObject("TestInfo", false, null));
+            iiAccessor.CollectionAddItem(iiAccessor.GetObjectField("Procedures", sequence), procedure);
+            return iiAccessor.SerializeObjectToXmlString(sequence, accessor.Startup.InstType, false);
+        }
+
+        private static object Segment(iiAccessor accessor, string format, params double[] values)
+        {
+            object segment = accessor.CreateTypedExperimentObject("Segment", false, null);
+            iiAccessor.SetObjectField("FormatString", segment, format);
+            var arguments = (List<object>)iiAccessor.GetObjectField("Arguments", segment);
+            foreach (double value in values)
+                arguments.Add(new TADoubleSet(value));
+            return segment;
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
