@@ -50,6 +50,8 @@ namespace CalroVex.Stubs
         private double runMinutes;
         private DateTime runStarted;
         private Timer runner;
+        private int userMode = 2;
+        private static readonly string[] UserModes = { "Common.UserMode.Level.Director", "Common.UserMode.Level.Technician", "Common.UserMode.Level.Operator" };
 
         public int Port { get; private set; }
         public string SerialNumber { get; private set; }
@@ -107,6 +109,12 @@ namespace CalroVex.Stubs
                 "double", "Returns the cell temperature in degrees Celsius.");
             Add("Instrument.Heater.Power", a => (double)a[0] * (double)a[0] / (double)a[1],
                 "double", "double volts", "double ohms", "Returns the heater power in watts for the voltage across a heater of the given resistance.");
+            Add("Instrument.Preferences.UserMode", a =>
+            {
+                if (Convert.ToInt32(a[0], CultureInfo.InvariantCulture) == 1)
+                    userMode = Convert.ToInt32(((object[])((IDictionary)a[1])["selections"])[0], CultureInfo.InvariantCulture);
+                return new Hashtable { { "items", UserModes }, { "selections", new[] { userMode } } };
+            });
             Add("Instrument.SoftwareVersionNumber", a => new Hashtable { { "value", strings["System.Resource.VersionBuildNo"] } });
             Add("system.getDataTypeSourceParsed", a => DataTypeSource());
             Add("Instrument.StatusBlock.Values", a => StatusBlock());
