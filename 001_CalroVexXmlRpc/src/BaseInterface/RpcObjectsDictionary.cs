@@ -109,11 +109,12 @@ namespace CalroVex.XmlRpc.BaseInterface
                 TValue valueObject = this[key];
                 // The serializer is built from the runtime type, so the written element matches
                 // the concrete class. The type name in the key must name that same type, or
-                // ReadXml cannot read it back. A null value fails at GetType.
-                XmlSerializer valueSerializer = new XmlSerializer(valueObject.GetType());
-                valueSerializer.Serialize(writer, valueObject);
+                // ReadXml cannot read it back. A void method's entry holds no value: its element
+                // is written empty (not self-closed), as ReadXml reads it.
+                if (valueObject != null)
+                    new XmlSerializer(valueObject.GetType()).Serialize(writer, valueObject);
 
-                writer.WriteEndElement();
+                writer.WriteFullEndElement();
 
                 writer.WriteEndElement(); 
             }
@@ -139,6 +140,8 @@ namespace CalroVex.XmlRpc.BaseInterface
                 t = typeof(double[]);
             else if (fullName == "System.String[]")
                 t = typeof(string[]);
+            else if (fullName == "System.Boolean")
+                t = typeof(bool);
             else if (fullName != "System.Void")
             {
                 Assembly a = Assembly.GetAssembly(typeof(TADoubleSet));
