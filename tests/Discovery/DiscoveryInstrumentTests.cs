@@ -124,8 +124,7 @@ namespace CalroVex.Tests.Discovery
             Assert.True(dataset != null, error);
             var xml = new StringWriter();
             new XmlSerializer(dataset.GetType()).Serialize(xml, dataset);
-            Assert.Contains("DifferentialScanningCalorimetry", xml.ToString());
-            Assert.Contains("45", xml.ToString());
+            Assert.True(xml.ToString().Contains("DataType=\"Differential Scanning Calorimetry\"") && xml.ToString().Contains("45"), xml.ToString());
             Assert.Equal("TAThermal1html.xsl", styleSheet);
         }
 
@@ -159,7 +158,6 @@ namespace CalroVex.Tests.Discovery
                     Assert.InRange(accessor.GetRealTimeValue("Signal.Common.RunTime"), 0, 1.4);
                 }
                 Assert.Contains(host.Notifications, n => n.Contains("Procedure complete"));
-                instrument.CloseConnection();
             }
             finally
             {
