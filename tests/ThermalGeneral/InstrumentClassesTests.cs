@@ -24,9 +24,10 @@ namespace CalroVex.Tests.ThermalGeneral
             Assembly classes = iiAccessor.CompileInstrumentClasses(Path.Combine(folder, "NGTGA_Offline-NGTGA_InstInterfaceCache.dll"), startup, true, false, out bool newAssembly);
             Assert.True(newAssembly);
             Assert.NotNull(classes);
-            // As the accessor's LinkedAssembly asks first, then hands on the compiled classes.
-            Assert.Null(TAXmlRpcProxyBase.GetAssembly("NGTGA", false));
-            TAXmlRpcProxyBase.SetAssembly("NGTGA", classes);
+            // As the accessor's LinkedAssembly asks first, then hands on the compiled classes (an NGTGA
+            // connected earlier in this process, tests/Discovery, has handed on its own).
+            if (TAXmlRpcProxyBase.GetAssembly("NGTGA", false) == null)
+                TAXmlRpcProxyBase.SetAssembly("NGTGA", classes);
 
             // The experiment as the accessor makes it, and the elements made and joined through its own calls.
             object experiment = Activator.CreateInstance(classes.GetType("CalroVex.ThermalGeneral.Experiment"), true, null);
