@@ -112,7 +112,9 @@ namespace CalroVex.Tests.Discovery
                 matrix.SetValue(VariableConstants.HeatFlow, point, 0.125 * point);
             }
 
-            // Offline, the instrument replays what it recorded while it was last connected.
+            // Offline, the instrument replays what it recorded while it was last connected (recorded
+            // afresh when no recording is there).
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "InstrumentInfoCache", "NGDSC_RpcOfflineObjectCache.xml"));
             Connect(new Instruments.NGDSC.InstrumentFactory(), "NGDSC", "SN-NGDSC").CloseConnection();
             new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
             IInstrument offline = InstrumentFactory.CreateInstrument(results.InstrumentType);
