@@ -1114,6 +1114,7 @@ namespace CalroVex.InstrumentARComms {
                         string type;
                         result = ReadInstrumentType(out type);
                         if (ArInstrumentBase.IsErrorOkDuringConnection(result)) {
+                            CommsInUse = false; // the access and initialize hooks send their own requests
                             result = _instrument.CheckAccessAllowed(connectionType);
                             if (ArInstrumentBase.IsErrorOkDuringConnection(result)) {
                                 result = _instrument.FinishInitializeInstrument(connectionType);

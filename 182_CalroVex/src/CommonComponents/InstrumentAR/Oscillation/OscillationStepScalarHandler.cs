@@ -442,9 +442,19 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             // scalar is assumed to be present whenever the angular one is.
             if (bucket.Contains(angularFrequencyScalarId))
             {
-                ((SuperValue)bucket[frequencyScalarId]).SetValue(
-                    RheologyProcedureScalarHandler.AngularFrequencyToFrequency(
-                    ((SuperValue)bucket[angularFrequencyScalarId]).GetDouble()));
+                var angular = (SuperValue)bucket[angularFrequencyScalarId];
+                var frequency = (SuperValue)bucket[frequencyScalarId];
+                // A list pair (the discrete frequencies) is converted value by value.
+                if (angular.IsList)
+                {
+                    frequency.Count = angular.Count;
+                    for (int i = 0; i < angular.Count; i++)
+                        frequency.SetValue(i, RheologyProcedureScalarHandler.AngularFrequencyToFrequency(angular.GetDouble(i)));
+                }
+                else
+                {
+                    frequency.SetValue(RheologyProcedureScalarHandler.AngularFrequencyToFrequency(angular.GetDouble()));
+                }
             }
         }
 

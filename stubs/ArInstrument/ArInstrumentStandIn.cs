@@ -1,0 +1,309 @@
+// Stand-in for an AR rheometer (a device: the DHR-2 by default) on the AR protocol that 038's
+// ArComms speaks: ASCII over TCP port 20010, each command ended by CR and answered by "OK" and
+// one reply line, or by an error code alone (COMERR for a command it does not know or one named
+// in Refused). It keeps the parameters, configuration, calibration values and set points it is
+// sent and answers reads from them. A speed ramp (RAMPSPEED) or set speed drives its motor: each
+// data point (GTRAMP, in the order DATACONF asked for) is computed from the time since the ramp
+// started, the speed the ramp gives then, a Newtonian sample's torque for that speed, the
+// displacement turned since DISPZERO, the set temperature and the gap. RAMPABORT or INIT stops
+// the motor. Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
+// (127.0.0.1 and DHR-2 by default); it runs until its standard input ends.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace CalroVex.Stubs
+{
+    public sealed class ArInstrumentStandIn : IDisposable
+    {
+        public const int Port = 20010;
+
+        /// <summary>The sample's torque per unit of angular velocity (N·m·s/rad).</summary>
+        public const double TorquePerVelocity = 2e-5;
+
+        private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+        private readonly TcpListener listener;
+        private readonly List<TcpClient> clients = new List<TcpClient>();
+        private readonly Dictionary<string, string> stored = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly object key = new object();
+        private string name = "Stand-in DHR";
+        private string location = "Lab";
+        private long dataFlags = 0x7f;
+        private DateTime rampStart = DateTime.UtcNow;
+        private double rampFrom, rampTo, rampTime;
+        private double turned, displacementAtZero;
+
+        /// <summary>The commands received, in order.</summary>
+        public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
+
+        /// <summary>Command names refused with COMERR.</summary>
+        public readonly HashSet<string> Refused = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        public string InstrumentType { get; }
+
+        /// <summary>The instrument id (CFRID) that gives the serial number, e.g. 5332-4103.</summary>
+        public string InstrumentId { get; set; } = "5332-4103";
+
+        public static int Main(string[] args)
+        {
+            IPAddress address = args.Length > 0 ? IPAddress.Parse(args[0]) : IPAddress.Loopback;
+            using (var instrument = new ArInstrumentStandIn(address, args.Length > 1 ? args[1] : "DHR-2"))
+            {
+                Console.WriteLine("AR instrument stand-in ({0}) on {1}:{2}", instrument.InstrumentType, address, Port);
+                while (Console.In.ReadLine() != null)
+                {
+                }
+            }
+            return 0;
+        }
+
+        public ArInstrumentStandIn(IPAddress address, string instrumentType = "DHR-2")
+        {
+            InstrumentType = instrumentType;
+            listener = new TcpListener(address, Port);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            listener.Start();
+            new Thread(Accept) { IsBackground = true, Name = "AR stand-in" }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
+            lock (clients)
+                clients.ForEach(c => c.Close());
+        }
+
+        private void Accept()
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    lock (clients)
+                        clients.Add(client);
+                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                }
+            }
+            catch (SocketException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+
+        private void Serve(TcpClient client)
+        {
+            try
+            {
+                NetworkStream stream = client.GetStream();
+                var line = new StringBuilder();
+                int ch;
+                while ((ch = stream.ReadByte()) >= 0)
+                {
+                    // ESC ESC opens a connection; a command ends at CR.
+                    if (ch == 0x1b || ch == '\n')
+                        continue;
+                    if (ch != '\r')
+                    {
+                        line.Append((char)ch);
+                        continue;
+                    }
+                    string command = line.ToString().Trim();
+                    line.Clear();
+                    if (command.Length == 0)
+                        continue;
+                    Received.Enqueue(command);
+                    byte[] bytes = Encoding.ASCII.GetBytes(Answer(command));
+                    stream.Write(bytes, 0, bytes.Length);
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            finally
+            {
+                client.Close();
+            }
+        }
+
+        private string Answer(string command)
+        {
+            string[] words = command.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string reply = null;
+            if (!Refused.Contains(words[0]))
+            {
+                lock (key)
+                    reply = Reply(words[0].ToUpperInvariant(), words.Skip(1).ToArray());
+            }
+            return reply == null ? "COMERR\r" : "OK\r" + reply + "\r";
+        }
+
+        private string Reply(string command, string[] args)
+        {
+            switch (command)
+            {
+                case "NOP":
+                case "KEYLOCK":
+                case "KEYUNLOCK":
+                case "MAPON":
+                case "MAPOFF":
+                case "RESETNF":
+                case "RESETSG":
+                case "SETINSTSTATE":
+                    return string.Empty;
+                case "INIT":
+                case "RAMPABORT":
+                    Ramp(0, 0, 0);
+                    return string.Empty;
+                case "MTYPE":
+                    return InstrumentType;
+                case "VER":
+                    return "9.53";
+                case "FWID":
+                    return InstrumentType.Replace("-", string.Empty) + ",953";
+                case "CFRID":
+                    return InstrumentId + "," + InstrumentId + ",0";
+                case "GETNAME":
+                    return name;
+                case "GETLOCATION":
+                    return location;
+                case "SETNAME":
+                    name = string.Join(" ", args);
+                    return "0";
+                case "SETLOCATION":
+                    location = string.Join(" ", args);
+                    return "0";
+                case "CNFVER":
+                case "PRMVER":
+                    return "1";
+                case "DONGLE":
+                case "SMARTIINO":
+                case "UTSFITTED":
+                    return "0";
+                case "TCALACTIVE":
+                    // No temperature system fitted: control and read are both none.
+                    return "0,0";
+                case "PRMRD":
+                case "CNFRD":
+                case "FPRMRD":
+                case "UNIRD":
+                    return Stored(command.Substring(0, command.Length - 2) + " " + args[0], "0");
+                case "PRMWR":
+                case "CNFWR":
+                case "FPRMWR":
+                case "UNIWR":
+                    stored[command.Substring(0, command.Length - 2) + " " + args[0]] = args[1];
+                    return string.Empty;
+                case "TCALRD":
+                    return Stored("TCAL " + args[0], "0,1,0");
+                case "SET":
+                    if (args[0].Equals("SPEED", StringComparison.OrdinalIgnoreCase))
+                        Ramp(Number(args[1]), Number(args[1]), 0);
+                    stored["SET " + args[0]] = args[1];
+                    return string.Empty;
+                case "READ":
+                    return Read(args[0].ToUpperInvariant());
+                case "DISPZERO":
+                    displacementAtZero = Angle(Elapsed());
+                    return string.Empty;
+                case "DATACONF":
+                    dataFlags = long.Parse(args[0], Invariant);
+                    return string.Empty;
+                case "RAMPSPEED":
+                    // start end mode time: a linear ramp of the speed over the time.
+                    Ramp(Number(args[0]), Number(args[1]), Number(args[3]));
+                    return string.Empty;
+                case "GTRAMP":
+                    return Point();
+                default:
+                    return null;
+            }
+        }
+
+        private string Read(string what)
+        {
+            double t = Elapsed();
+            switch (what)
+            {
+                case "SPEED":
+                    return Format(Velocity(t));
+                case "SETSPEED":
+                    return Format(rampTo);
+                case "TORQUE":
+                    return Format(TorquePerVelocity * Velocity(t));
+                case "DISP":
+                    return Format(Angle(t) - displacementAtZero);
+                case "TEMP":
+                case "SETTEMP":
+                    return Stored("SET TEMP", "25");
+                case "NF":
+                    return "0";
+                case "GAP":
+                case "SETGAP":
+                    return Stored("SET GAP", "1000");
+                default:
+                    return Stored("SET " + what, "0");
+            }
+        }
+
+        /// <summary>The data point now, one value for each DATACONF bit, in bit order.</summary>
+        private string Point()
+        {
+            double t = Elapsed();
+            double v = Velocity(t);
+            var values = new[]
+            {
+                t, Number(Read("TEMP")), TorquePerVelocity * v, v, 0.0, Angle(t) - displacementAtZero, Number(Read("GAP")),
+            };
+            var reply = new List<string>();
+            for (int bit = 0; bit < 32; bit++)
+            {
+                if ((dataFlags & (1L << bit)) != 0)
+                    reply.Add(Format(bit < values.Length ? values[bit] : Number(Read("TEMP"))));
+            }
+            return string.Join(",", reply);
+        }
+
+        private void Ramp(double from, double to, double seconds)
+        {
+            turned += Displacement(Elapsed());
+            rampFrom = from;
+            rampTo = to;
+            rampTime = seconds;
+            rampStart = DateTime.UtcNow;
+        }
+
+        private double Angle(double t) => turned + Displacement(t);
+
+        private double Elapsed() => (DateTime.UtcNow - rampStart).TotalSeconds;
+
+        private double Velocity(double t) => rampTime <= 0 || t >= rampTime ? rampTo : rampFrom + (rampTo - rampFrom) * t / rampTime;
+
+        /// <summary>The angle turned since the ramp started (the integral of the velocity).</summary>
+        private double Displacement(double t)
+        {
+            if (rampTime <= 0)
+                return rampTo * t;
+            double inRamp = Math.Min(t, rampTime);
+            return rampFrom * inRamp + (rampTo - rampFrom) * inRamp * inRamp / (2 * rampTime) + rampTo * Math.Max(0, t - rampTime);
+        }
+
+        private string Stored(string name, string otherwise) => stored.TryGetValue(name, out string value) ? value : otherwise;
+
+        private static double Number(string text) => double.Parse(text, NumberStyles.Float, Invariant);
+
+        private static string Format(double value) => value.ToString("R", Invariant);
+    }
+}
