@@ -336,9 +336,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // This hooks a process-wide singleton event, so the handler keeps this instance
             // reachable until it is unhooked.
             VariablesManager.Instance.Events.OnChanged += VariablesChanged;
-            // The run state starts as Ready only online; offline it stays NotReady, so runs cannot
-            // start without an instrument.
-            _runState = IsOnline ? RunState.Ready : RunState.NotReady;
+            // The run state starts as Stopped (the state a run and the commands wait for) only
+            // online; offline it stays NotReady, so runs cannot start without an instrument.
+            _runState = IsOnline ? RunState.Stopped : RunState.NotReady;
 
             _imageFileManager = new ImageFileManager(IsOnline);
 

@@ -827,6 +827,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
                     if (!request.Disabled)
                     {
                         request.Flags |= CommsRequestFlags.BackgroundSend;   // Cal.9851 set even for high priority commands so that background sends aren't cancelled
+                        // The comms are already held (above): the request uses them and releases them.
+                        request.Flags |= CommsRequestFlags.AlreadyHaveComms | CommsRequestFlags.ClearCommsInUse;
                         failReason = SendRequest(request);
                         requestSent = true;
                     }
