@@ -189,6 +189,7 @@ namespace CalroVex.Stubs
                 case "PRMVER":
                     return "1";
                 case "DONGLE":
+                case "ETCCAM":
                 case "SMARTIINO":
                 case "UTSFITTED":
                     return "0";
