@@ -30,7 +30,7 @@ namespace CalroVex.Tests.Discovery
     [Collection("MainApp")]
     public class DiscoveryInstrumentTests : IDisposable
     {
-        private readonly JobsHost host = new JobsHost();
+        internal readonly JobsHost host = new JobsHost();
         private ThermalInstrumentStandIn standIn;
         private ThermalInstrument instrument;
 
@@ -167,7 +167,7 @@ namespace CalroVex.Tests.Discovery
             }
         }
 
-        private ThermalInstrument Connect(IInstrumentFactory factory, string type, string serial)
+        internal ThermalInstrument Connect(IInstrumentFactory factory, string type, string serial)
         {
             standIn = new ThermalInstrumentStandIn(FreePort(), "/127.0.0.1/TAShare", "SN-" + type, type) { SecondsPerMinute = 4 };
             // One instrument a program: the accessors of an earlier test's instrument are let go.

@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.Tests.Discovery;
 using CalroVex.ThermalGeneral;
 using Xunit;
 
@@ -21,9 +22,10 @@ namespace CalroVex.Tests.MainProgram
         [InlineData(InstrumentType.DiscoveryDSC, "DSC", "NGDSC")]
         public void ADiscoveryDataFileGetsItsOfflineInstrumentAndHeader(InstrumentType type, string model, string instrument)
         {
-            using var host = new JobsHost();
-            string file = Path.Combine(host.Folder, "run.dsk");
+            using var discovery = new DiscoveryInstrumentTests(); // the program's form and the instrument stand-in Connect starts
+            string file = Path.Combine(discovery.host.Folder, "run.dsk");
             File.Delete(iiAccessor.GetAssemblyPath(type.ToString(), "Offline-" + type)); // as on a new machine
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "InstrumentInfoCache", type + "_RpcOfflineObjectCache.xml"));
             string header = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<DataFileHeader xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
                 "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" HeaderBytes=\"{0:D10}\" TypeID=\"CalroVex Thermal Experiment File\" FileID=\"" + Guid.NewGuid() +
                 "\" FileState=\"CLOSED\" Language=\"en-US\" InstrumentModel=\"" + model + ".InstrumentType.Discovery\" InstrumentSerialNumber=\"" + model +
@@ -40,10 +42,17 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(model + "1-0042", iiAccessor.GetObjectField("InstrumentSerialNumber", read.Header));
             Assert.Equal(type, read.GetFileInstrumentType(file, out bool _));
 
-            // The offline instrument ResultsDocBase asks for (GetOfflineInstrument) is its factory's.
+            // The offline instrument ResultsDocBase asks for (GetOfflineInstrument) is its factory's. It
+            // replays what the instrument answered while this machine was connected to it (recorded
+            // then, when no recording is there).
             var dlls = new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location));
             dlls.EnsureInitialized();
-            Assert.Equal("CalroVex.Instruments." + instrument + ".InstrumentFactory", dlls.GetInstrumentFactory(type.ToString())?.GetType().FullName);
+            IInstrumentFactory factory = dlls.GetInstrumentFactory(type.ToString());
+            Assert.Equal("CalroVex.Instruments." + instrument + ".InstrumentFactory", factory?.GetType().FullName);
+            discovery.Connect(factory, instrument, "SN-" + instrument).CloseConnection();
+            new InstrumentFactory(dlls);
+            IInstrument offline = InstrumentFactory.CreateInstrument(type);
+            Assert.True(offline != null && !offline.IsOnline);
         }
     }
 }

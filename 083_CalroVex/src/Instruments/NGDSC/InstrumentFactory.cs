@@ -17,6 +17,9 @@ namespace CalroVex.Instruments.NGDSC
 			if (string.CompareOrdinal(InstrumentType.DiscoveryDSC.ToString(), instAccess.type) == 0 ||
 				string.CompareOrdinal("NGDSC", instAccess.type) == 0)
 			{
+				// A Discovery DSC data file's type gets the instrument the start names NGDSC, whose
+				// recording (<type>_RpcOfflineObjectCache.xml, written online) it replays offline.
+				instAccess.type = "NGDSC";
 				return new DSCInstrument(instAccess);
 			}
 			return null;

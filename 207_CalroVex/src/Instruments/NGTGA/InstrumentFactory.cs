@@ -26,6 +26,10 @@ namespace CalroVex.Instruments.NGTGA
                 string.CompareOrdinal(InstrumentType.DiscoveryTGA.ToString(), instAccess.type) == 0 ||
                 string.CompareOrdinal("NGTGA", instAccess.type) == 0)
             {
+                // A Discovery TGA data file's type gets the instrument the start names NGTGA, whose
+                // recording (<type>_RpcOfflineObjectCache.xml, written online) it replays offline.
+                if (string.CompareOrdinal(InstrumentType.DiscoveryTGA.ToString(), instAccess.type) == 0)
+                    instAccess.type = "NGTGA";
                 return new ElsaFen.NGTGA.TGAInstrument(instAccess);
             }
 
