@@ -100,10 +100,10 @@ namespace Trios.Analysis
         }
 
         /// <summary>
-        /// This Step is always "Accepted"
+        /// This Step is always "Finished"
         /// </summary>
-        public override AnalysisStepState State { get => AnalysisStepState.Accepted; 
-            // Assignments are discarded, so the state always reads Accepted and the step never
+        public override AnalysisStepState State { get => AnalysisStepState.Finished; 
+            // Assignments are discarded, so the state always reads Finished and the step never
             // waits for user acceptance.
             set { } }
     }

@@ -1056,7 +1056,7 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
                                         {
                                             TAModel model = (doc as IAnalysisDoc).GetAnalysis(modelId);
 
-                                            if (model != null && model.State == AnalysisStepState.Completed)
+                                            if (model != null && model.State == AnalysisStepState.Finished)
                                             {
                                                 model.AddToAnalysisZone((toUse as IResults).Results, true);
                                             }

@@ -55,9 +55,9 @@ namespace Trios.Analysis
 
                 if (model.IsWizard)
                 {
-                    // A wizard analysis counts as unfinished in any state other than Completed, so
+                    // A wizard analysis counts as unfinished in any state other than Finished, so
                     // partly run steps are dropped on save.
-                    if (model.State != AnalysisStepState.Completed)
+                    if (model.State != AnalysisStepState.Finished)
                     {
                         add = true;
 

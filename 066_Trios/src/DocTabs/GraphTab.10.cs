@@ -114,7 +114,7 @@ namespace Trios.DocTabs
                     // Shading and labels are refreshed only once the step has reached an end
                     // state, whether it passed, failed after storing, lost results or was
                     // cancelled.
-                    if (analysisModel.State == AnalysisStepState.PassedSuccessfully ||
+                    if (analysisModel.State == AnalysisStepState.Finished ||
                         analysisModel.State == AnalysisStepState.FailedPostStore ||
                         analysisModel.State == AnalysisStepState.ResultsLost ||
                         analysisModel.State == AnalysisStepState.ExecutionCancelled)
@@ -879,7 +879,7 @@ namespace Trios.DocTabs
                         var model = _hostDocument.GetAnalysis(AnalysisViewSettings.Analyses[j]);
                         // Only analyses that passed give a row; analysisCount is the row index and
                         // advances only for them, so rows have no gaps.
-                        if (model != null && model.State == AnalysisStepState.PassedSuccessfully)
+                        if (model != null && model.State == AnalysisStepState.Finished)
                         {
                             z.Matrix.AddPoint();
                             // Only visible input and output parameters become columns; each column

@@ -252,7 +252,7 @@ namespace Trios.DocTabs
 
                 //Need to do this in case we changed the Variable Indexes to lock
                 //Choosing first Y for now - potentially adding X as Y2 for G' routines
-                var yVariable = (model.AnalysedVariables.Count == 2 || (model.AnalysedVariables.Count == 3 && model.State == AnalysisStepState.Complete)) ? model.AnalysedYVariable : _selectedYVariablesId[0];
+                var yVariable = (model.AnalysedVariables.Count == 2 || (model.AnalysedVariables.Count == 3 && model.State == AnalysisStepState.Finished)) ? model.AnalysedYVariable : _selectedYVariablesId[0];
 
                 //Need to try and capture the cursor being moved from the graph
 

@@ -499,7 +499,7 @@ namespace Trios.DocTabs
                     if (model != null)
                     {
                         // Only finished analyses whose model supports control charts can be sent.
-                        if ((model.State == AnalysisStepState.Done) && model.SupportsControlChart)
+                        if ((model.State == AnalysisStepState.Finished) && model.SupportsControlChart)
                         {
                             result = true;
                         }
@@ -533,7 +533,7 @@ namespace Trios.DocTabs
 
                 // SelectedAnalysis is used without a null check here, unlike in
                 // CanSendToAnalysisDatabase.
-                if (model.State == AnalysisStepState.Done)
+                if (model.State == AnalysisStepState.Finished)
                 {
                     AddAnalysisToDatabase(model);
                 }   
@@ -615,7 +615,7 @@ namespace Trios.DocTabs
                                     }
                                 }
                             }
-                            if (result && model.State == AnalysisStepState.Done) // We do not want to fill the control chart with "current" analysis
+                            if (result && model.State == AnalysisStepState.Finished) // We do not want to fill the control chart with "current" analysis
                             {
                                 model.AddToAnalysisZone(analysisDb.Results, append);
                                 _hostDocument.AddResultsLogRecord(ResultsLogItemType.Instrument, 12106, string.Format(Trios.Properties.Resources.ResultsLogAddAnalysisToControlChartTemplate, model.Name), model.AnalyzedStepName);

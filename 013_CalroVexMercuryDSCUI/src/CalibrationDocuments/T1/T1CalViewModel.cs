@@ -206,7 +206,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
       }
 
       // only execute this if the user Accepted the Analysis.
-      if (lmAnalysis.State != AnalysisStepState.Accepted)
+      if (lmAnalysis.State != AnalysisStepState.Finished)
       {
         return;
       }

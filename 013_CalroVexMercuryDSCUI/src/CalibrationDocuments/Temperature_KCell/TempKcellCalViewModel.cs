@@ -887,7 +887,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
             double kcell = 0;
             double temp = 0;
             double onslope = 0;
-            if (e.Model is PeakIntegrationModel model && model.State == CommonComponents.Analysis.AnalysisStepState.Done)
+            if (e.Model is PeakIntegrationModel model && model.State == CommonComponents.Analysis.AnalysisStepState.Finished)
             {
                 var inputZone = ((IResultsDocEx)this.AnalysisDocument).GetZone(model.InputZoneId);
                 var file = AllInputFilesList.Find(x => x.ResultFileProcedureGuid == inputZone.ProcedureStepId);

@@ -313,7 +313,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
 
             // Held back so the single recompute below does not trigger partial averages.
             this._skipUpdatingAverage = true;
-            if (e.Model is AlphaX1Model && e.Model.State == AnalysisStepState.Completed)
+            if (e.Model is AlphaX1Model && e.Model.State == AnalysisStepState.Finished)
             {
                 // A single-limit model keeps one limit; the two-limit models below keep lower and
                 // upper.
@@ -329,7 +329,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                     updateCteConstants.MeasuredCTE = e.Model.Step.OutputParameters[0].Value;
                 }
             }
-            else if (e.Model is AlphaX1ToX2Model && e.Model.State == AnalysisStepState.Completed)
+            else if (e.Model is AlphaX1ToX2Model && e.Model.State == AnalysisStepState.Finished)
             {
                 updateCteConstants.LowerAnalysisLimit = (float)e.Model.LimitParameters[0].Value;
                 updateCteConstants.UpperAnalysisLimit = (float)e.Model.LimitParameters[1].Value;
@@ -342,7 +342,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                     updateCteConstants.MeasuredCTE = e.Model.Step.OutputParameters[0].Value;
                 }
             }
-            else if (e.Model is AlphaFitX1ToX2Model && e.Model.State == AnalysisStepState.Completed)
+            else if (e.Model is AlphaFitX1ToX2Model && e.Model.State == AnalysisStepState.Finished)
             {
                 updateCteConstants.LowerAnalysisLimit = (float)e.Model.LimitParameters[0].Value;
                 updateCteConstants.UpperAnalysisLimit = (float)e.Model.LimitParameters[1].Value;

@@ -403,7 +403,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
             if (e.Model is Onset2Model)
             {
                 var model = e.Model as Onset2Model;
-                if (model != null && model.State == AnalysisStepState.Completed)
+                if (model != null && model.State == AnalysisStepState.Finished)
                 {
                     //zone equals Input zone for the FEP
                     IResultsZone inputZone = this.AnalysisDocument.GetZone(model.InputZoneId);

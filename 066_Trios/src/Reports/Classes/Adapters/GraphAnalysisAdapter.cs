@@ -496,7 +496,7 @@ namespace Trios.Reports.Classes.Adapters
         {
             // Columns are rebuilt from the first model only when an analysis step completes,
             // because parameters may not exist before then.
-            if (e.NewState == AnalysisStepState.Completed)
+            if (e.NewState == AnalysisStepState.Finished)
             {
                 GetColumns(AnalysisHelper.Model);
 

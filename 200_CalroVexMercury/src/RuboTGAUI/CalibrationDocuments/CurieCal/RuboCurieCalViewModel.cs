@@ -630,7 +630,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             {
                 PolynomialModel polynomialModel = e.Model as PolynomialModel;
 
-                if (polynomialModel != null && polynomialModel.State == AnalysisStepState.FinishedSuccessfully)
+                if (polynomialModel != null && polynomialModel.State == AnalysisStepState.Finished)
                 {
                     IResultsZone zone = AnalysisDocument.GetZone(polynomialModel.InputZoneId);
 
@@ -678,7 +678,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             {
                 Endset2Model endset2Model = e.Model as Endset2Model;
 
-                if (endset2Model != null && endset2Model.State == AnalysisStepState.FinishedSuccessfully)
+                if (endset2Model != null && endset2Model.State == AnalysisStepState.Finished)
                 {
                     double endSetX = 0;
 

@@ -601,7 +601,7 @@ namespace CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell
         {
             double partialENormalized = 0, onsetX = 0, onsetSlope = 0;
             var model = e.Model as PeakIntegrationModel;
-            if (model != null && model.State == CommonComponents.Analysis.AnalysisStepState.Completed)
+            if (model != null && model.State == CommonComponents.Analysis.AnalysisStepState.Finished)
             {
                 var inputZone = AnalysisDocument.GetZone(model.InputZoneId);
                 var input = AllInputFilesList.Find(x => x.ResultFileProcedureGuid == inputZone.ProcedureStepId);

@@ -323,7 +323,7 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
             if (e.Model is SignalMaxModel)
             {
                 var analyzer = e.Model as SignalMaxModel;
-                if (analyzer != null && analyzer.State == AnalysisStepState.Completed)
+                if (analyzer != null && analyzer.State == AnalysisStepState.Finished)
                 {
                     var zone = (AnalysisDocument as IResultsDocEx).GetZone(analyzer.InputZoneId);
                     // Always writes to the first entry, whichever analysis opened the graph.

@@ -712,7 +712,7 @@ namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
             var model = e.Model as PeakIntegrationModel;
             // Only a passing integration updates the pulse. Other state changes leave the stored
             // limits alone.
-            if (model == null || model.State != AnalysisStepState.Pass)
+            if (model == null || model.State != AnalysisStepState.Finished)
                 return;
 
             if (_activePulseRow == null || _activeZoneRow == null)
