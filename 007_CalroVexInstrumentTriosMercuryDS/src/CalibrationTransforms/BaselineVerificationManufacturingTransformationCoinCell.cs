@@ -125,7 +125,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
                     }
 
                     // Double check that result is a valid data. If it is just started, the data matrix may not be loaded.
-                    if (file.Doc.RunningState == RunningState.Started)
+                    if (file.Doc.RunningState == RunningState.Running)
                     {
                         result = false;
                     }

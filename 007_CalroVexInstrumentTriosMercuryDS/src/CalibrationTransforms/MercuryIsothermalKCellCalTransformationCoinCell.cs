@@ -79,7 +79,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
                 }
 
                 // the test may be running
-                if (result.Doc?.RunningState == RunningState.RunningTest)
+                if (result.Doc?.RunningState == RunningState.Running)
                 {
                     return false;
                 }

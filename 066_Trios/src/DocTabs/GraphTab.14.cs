@@ -60,7 +60,7 @@ namespace Trios.DocTabs
                         for (var i = 0; i < _currentForeignResultsFiles.Count; i++)
                         {
                             var doc = _currentForeignResultsFiles[i].Doc;
-                            if (doc != null && doc.RunningState == RunningState.Started)
+                            if (doc != null && doc.RunningState == RunningState.Running)
                             {
                                 canExecute = false;
                             }

@@ -155,7 +155,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
         {
             // Only finished calorimetry runs are accepted, with at least one zone having points,
             // experiment time and a temperature variable.
-            if (file == null || file.Doc?.RunningState != RunningState.FINISHED)
+            if (file == null || file.Doc?.RunningState != RunningState.Run)
             {
                 return false;
             }

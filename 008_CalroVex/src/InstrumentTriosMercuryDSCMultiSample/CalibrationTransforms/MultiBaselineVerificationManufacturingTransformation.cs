@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
                         }
 
                         // A run that is still in progress cannot be converted.
-                        if (result.Doc.RunningState == RunningState.Yes)
+                        if (result.Doc.RunningState == RunningState.Running)
                         {
                             isValid = false;
                         }

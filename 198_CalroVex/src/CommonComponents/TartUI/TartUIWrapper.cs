@@ -703,7 +703,7 @@ namespace CalroVex.CommonComponents.TartUI
                 case "StartDMAManual":
                     if( ((ares.CanRun) && // The instrument could be run
                         (doc is IResultsDocEx) && // We have an active document
-                        ((doc as IResultsDocEx).RunningState == RunningState.NoRun)) ) // That document has not been run
+                        ((doc as IResultsDocEx).RunningState == RunningState.NotRun)) ) // That document has not been run
                         mi.Enabled = ((ares as AresG2Instrument).DMAControl != null);
                     else
                         mi.Enabled = false;
@@ -727,7 +727,7 @@ namespace CalroVex.CommonComponents.TartUI
                         mi.Enabled = false;
                     }
                     else if (((doc is IResultsDocEx) && 
-                            ((doc as IResultsDocEx).RunningState == RunningState.NoRun)) &&
+                            ((doc as IResultsDocEx).RunningState == RunningState.NotRun)) &&
                             ((ares as AresG2Instrument).DMAControl != null) &&
                             !ares.IsRunning && ares.IsOnline)
                     {
@@ -771,7 +771,7 @@ namespace CalroVex.CommonComponents.TartUI
                             // The log and TDB save views are offered only for a completed run
                             // whose options hold the matching scalar.
                             if ((resDoc.Options != null) &&
-                                ((resDoc.Results as IResultsFileEx).InferredRunningState == RunningState.Completed))
+                                ((resDoc.Results as IResultsFileEx).InferredRunningState == RunningState.Run))
                                 if (resDoc.Options.ScalarPool.MainBucket.Contains(scalarId))
                                     mi.Enabled = true;
                         }

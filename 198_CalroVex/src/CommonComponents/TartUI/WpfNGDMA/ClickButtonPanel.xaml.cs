@@ -273,7 +273,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
                     if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.Modify_SaveProceduresSetting))
                         postTestForm.DoEnable = false;
                     else
-                        postTestForm.DoEnable = Doc.RunningState != RunningState.Completed;
+                        postTestForm.DoEnable = Doc.RunningState != RunningState.Run;
                     postTestForm.IsRunningTest = (Doc.RunningState == RunningState.Running);
                     
                     if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.ModifyRunningMethodSetting))
@@ -295,7 +295,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
                         transientForm.DoEnable = false;
                     else
                     {
-                        if (Doc.RunningState == RunningState.Completed || Doc.RunningState == RunningState.Running)
+                        if (Doc.RunningState == RunningState.Run || Doc.RunningState == RunningState.Running)
                         {
                             transientForm.DoEnable = false;
                         }
@@ -313,7 +313,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
                         tsf.DoEnable = false;
                     else
                     {
-                        if (Doc.RunningState == RunningState.Completed || Doc.RunningState == RunningState.Running)
+                        if (Doc.RunningState == RunningState.Run || Doc.RunningState == RunningState.Running)
                         {
                             tsf.DoEnable = false;
                         }
