@@ -30,12 +30,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
         RowAdded = 16,
         TitleChanged = 17,
         // Members the main program's callers use (issue 33).
-        ColumnRemoved = 1000,
         FormattingChanged = 1001,
         MatrixChanged = 1002,
         RangeChanged = 1003,
-        RowsInserted = 1004,
-        RowsRemoved = 1005,
-        ValueChanged = 1006,
     }
 }

@@ -115,17 +115,17 @@ namespace Trios.Reports.Classes.Monitors
 				var type = (ResultsMatrixEventType) arg.Type;
 				switch (type)
 				{
-					case ResultsMatrixEventType.RowsInserted:
-					case ResultsMatrixEventType.RowsRemoved:
+					case ResultsMatrixEventType.InsertedPoints:
+					case ResultsMatrixEventType.RemovedPoints:
 						AddPropertyToList("RowCount", propertiesToRaise);
 						break;
-					case ResultsMatrixEventType.ValueChanged:
+					case ResultsMatrixEventType.ModifiedPointValues:
 					case ResultsMatrixEventType.RangeChanged:
 					case ResultsMatrixEventType.MatrixChanged:
 					case ResultsMatrixEventType.FormattingChanged:
 						AddPropertyToList("Values", propertiesToRaise);
 						break;
-					case ResultsMatrixEventType.ColumnRemoved:
+					case ResultsMatrixEventType.RemovedVariables:
 						AddPropertyToList("ColumnCount", propertiesToRaise);
 						break;
 				}
