@@ -24,7 +24,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
         NewInstrumentEventsMatrix                                           = 0
         ,NameChanged,
         // Members the main program's callers use (issue 33).
-        InstrumentEventsCreated = 1000,
         IsReferenceZoneChanged = 1001,
     }
 

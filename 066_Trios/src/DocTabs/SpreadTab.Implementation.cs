@@ -386,7 +386,7 @@ namespace Trios.DocTabs
                 ResultsZoneEventType resultsZoneEventType = (ResultsZoneEventType)singleEvtArgs.Type;
                 switch (resultsZoneEventType)
                 {
-                    case ResultsZoneEventType.InstrumentEventsCreated:
+                    case ResultsZoneEventType.NewInstrumentEventsMatrix:
                         Trace.WriteLine("OnInstrumentEventsCreated");
                         OnInstrumentEventsCreated();
                         break;
