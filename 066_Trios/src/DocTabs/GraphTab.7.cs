@@ -860,7 +860,7 @@ namespace Trios.DocTabs
 					bool canAddModel = true;
 					// Single-instance rules are skipped while report analyses are applied, so
 					// these can add repeated models.
-					if (allowOneOnly == ModelAllowOneOptions.OneOnly && 
+					if (allowOneOnly == ModelAllowOneOptions.AllowOnePerFile && 
 						false == _applyingReportAnalyses)
 					{
 						foreach (Guid analysisId in _analysisHelper.AnalysisViewSettings.Analyses)
@@ -873,7 +873,7 @@ namespace Trios.DocTabs
 							}
 						}
 					}
-					else if (allowOneOnly == ModelAllowOneOptions.OneOnlyPerZone && !_applyingReportAnalyses)
+					else if (allowOneOnly == ModelAllowOneOptions.AllowOnePerZone && !_applyingReportAnalyses)
 					{
 						foreach (Guid analysisId in _analysisHelper.AnalysisViewSettings.Analyses)
 						{

@@ -10,8 +10,5 @@ namespace CalroVex.CommonComponents.Analysis
 		AllowMultiple,
 		AllowOnePerFile,
 		AllowOnePerZone,
-		// Members the main program's callers use (issue 33).
-		OneOnly = 1000,
-		OneOnlyPerZone = 1001,
 	}
 }
