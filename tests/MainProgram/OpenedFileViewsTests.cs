@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Reflection;
+using CalroVex.CommonComponents.Analysis;
+using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -10,8 +12,10 @@ using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.InstrumentARUI;
 using CalroVex.InstrumentARUI.NonGeometryCalibrations;
 using CalroVex.InstrumentARUI.Tabs;
+using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using Trios;
+using Trios.Analysis;
 using Trios.Spreadsheet;
 using Xunit;
 
@@ -19,7 +23,7 @@ namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
     /// The view types that an opened results file's views carry reach the view factories' cases, and a
-    /// batch run's document reaches its template (issue 60). The tabs are WPF classes, at which Mono
+    /// batch run's document reaches its template, and a file keeps its finished analyses when saved (issue 60). The tabs are WPF classes, at which Mono
     /// stops: a view type's answer is the settings its factory makes, else the tab class Mono stops at.
     /// </summary>
     [Collection("MainApp")]
@@ -85,6 +89,32 @@ namespace CalroVex.Tests.MainProgram
             var stop = Assert.Throws<TargetInvocationException>(() => apply.Invoke(null, new object[] { doc })).InnerException;
             Assert.Contains("AnalysisTemplateLoadHelper.GenerateNewReportFromTemplate", stop.StackTrace);
             Assert.Empty(host.Notifications);
+        }
+
+        /// <summary>Job 5: a file saved with a finished wizard analysis (a DSC peak) keeps it: the save ignores only unfinished ones.</summary>
+        [Fact]
+        public void AFinishedWizardAnalysisIsSavedWithItsFile()
+        {
+            using var host = new JobsHost();
+            var doc = Results(host, InstrumentType.MercuryDSC);
+            var zone = doc.Results[0];
+            zone.Matrix.AddVariable(VariableConstants.Temperature);
+            zone.Matrix.AddVariable(VariableConstants.HeatFlow);
+            zone.Matrix.AddPoint(101);
+            for (int i = 0; i <= 100; i++)
+            {
+                zone.Matrix.SetValue(0, i, 20.0 + i);
+                zone.Matrix.SetValue(1, i, 5.0 - Math.Abs(i - 37) * 0.1);
+            }
+            var peak = AnalysisManager.Instance.Create(AnalysisModels.PeakMax);
+            var axes = new AnalysisVariables(AnalysisAxesType.SingleY) { [0] = VariableConstants.Temperature, [1] = VariableConstants.HeatFlow };
+            Assert.True(peak.SetInputData(null, zone, null, null, axes));
+            peak.Start(AnalysisModelThreading.Current);
+            Assert.True(peak.IsWizard);
+            ((IResultsAnalysisDoc)doc).AnalysisModels.Add(peak);
+
+            Assert.Equal(AnalysisStepState.Finished, peak.State);
+            Assert.DoesNotContain(peak.Id, ResultsDocAnalysisModelsHelper.GetIdsToIgnoreForSave(((IResultsAnalysisDoc)doc).AnalysisModels));
         }
     }
 }
