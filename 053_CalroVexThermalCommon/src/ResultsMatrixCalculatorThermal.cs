@@ -344,7 +344,7 @@ namespace CalroVex.ThermalCommon
             _normalizedHeatFlow = new Dictionary<Guid, Guid>();
             _normalizedHeatCapacity = new Dictionary<Guid, Guid>();
             _normalizedWeight = new Dictionary<Guid, Guid>();
-            foreach (Variable variable in VariablesManager.Instance.GetVariables(VariableType.Fundamental))
+            foreach (Variable variable in VariablesManager.Instance.GetVariables(VariableType.Normal))
             {
                 // A variable whose normalized relationship is not at index 0 is skipped.
                 if (!variable.HasRelationship(Variable.NormalizedRelationship) ||

@@ -796,7 +796,7 @@ namespace CalroVex.ThermalCommon
                 _calculatedCorrectedSignals = new List<CorrectionVariables>();
                 // Dictionary.Add throws on a duplicate key. Two normalized variables must
                 // therefore not name the same related variable within one subtype.
-                foreach (Variable variable in VariablesManager.Instance.GetVariables(VariableType.Normalized))
+                foreach (Variable variable in VariablesManager.Instance.GetVariables(VariableType.Normal))
                 {
                     if (variable.HasRelationship(Variable.NormalizedRelationship))
                     {
