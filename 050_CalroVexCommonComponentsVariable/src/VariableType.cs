@@ -40,6 +40,5 @@ namespace CalroVex.CommonComponents.Variables
         Standard = Normal,
         UserDefinedVariable = UserDefined,
         Result = Analytical,
-        User = 12,
     }
 }

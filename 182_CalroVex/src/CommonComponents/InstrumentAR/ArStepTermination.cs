@@ -324,7 +324,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 					IVariableDisplay variableDisplay = variable as IVariableDisplay;
 					if (IsVariableRequiredForTermination(varId, variableDisplay, zone))
 					{
-						if (variable.Type == VariableType.User)
+						if (variable.Type == VariableType.UserDefined)
 						{
 							if (!userVariablesList.Contains(varId))
 							{
