@@ -64,12 +64,12 @@ namespace CalroVex.InstrumentMercuryDSC
             // Attach event handler for connected state
             ConnectionStateChanged += (state) =>
             {
-                if (state == InstrumentConnectionState.ConnectedOnline)
+                if (state == InstrumentConnectionState.Connected)
                 {
                     Task.Factory.StartNew(() =>
                     {
                         // The settings file is loaded off the event thread each time the
-                        // connection reaches ConnectedOnline. If the load fails, the settings are
+                        // connection reaches Connected. If the load fails, the settings are
                         // replaced with defaults, so stale settings from a previous connection do
                         // not survive.
                         if (!LoadSettingsFile()) Settings = new DSCInstrumentSettings();

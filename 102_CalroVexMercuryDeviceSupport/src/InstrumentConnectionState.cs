@@ -40,7 +40,6 @@ namespace CalroVex.MercuryDeviceSupport
         Faulted = DisconnectedError,
         Simulated,
         PERMANENTLY_DISCONNECTED,
-        ConnectedOnline = 8,
         Online = Connected,
     }
 }
