@@ -25,12 +25,9 @@ namespace CalroVex.CommonComponents.Variables
 		DisplayUnits = Units,
 		DisplayPrecision = Precision,
 		DisplayName = Name,
-		NumberFormat = 26,
 		PreferredUnitMagnitude = 27,
 		// Members the main program's callers use (issue 33).
 		BypassConversion = 1000,
-		DoubleFormat = NumberFormat,
-		LocalNumericFormat = NumberFormat,
 		LocalNumericPrecision = Precision,
 		MainUnits = Units,
 		MultiplierType0 = UnitsMultiplier,

@@ -384,7 +384,7 @@ namespace CalroVex.Asphalt
 			// Each setting gets its own clone, so the two settings do not share one preferences
 			// object.
 			newOverride.AddSetting(OverrideSetting.Precision, _variablesHandler.VariablePreferences.Clone(), precision);
-			newOverride.AddSetting(OverrideSetting.NumberFormat, _variablesHandler.VariablePreferences.Clone(), (int)numberFormat);
+			newOverride.AddSetting(OverrideSetting.OutputStyle, _variablesHandler.VariablePreferences.Clone(), (int)numberFormat);
 			return newOverride;
 		}
 

@@ -109,7 +109,7 @@ namespace Trios.DocTabs
                                         int newPrecision = (int) vso.OverrideValue;
                                         spreadColumn.SpreadsheetColumnPrecision = newPrecision;
                                     }
-                                    else if (vso.VariableSetting == OverrideSetting.LocalNumericFormat)
+                                    else if (vso.VariableSetting == OverrideSetting.OutputStyle)
                                     {
                                         int newNumericFormat = (int)vso.OverrideValue;
                                         DoubleFormat df;

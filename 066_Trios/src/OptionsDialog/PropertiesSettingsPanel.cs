@@ -364,14 +364,14 @@ namespace Trios.OptionsDialog
                 foreach (var over in overrides)
                 {
                     over.AddSetting(OverrideSetting.NumDecimalDigits, new VariablePreferences(), item.Precision);
-                    over.AddSetting(OverrideSetting.DoubleFormat, new VariablePreferences(), (int)item.OutputStyle);
+                    over.AddSetting(OverrideSetting.OutputStyle, new VariablePreferences(), (int)item.OutputStyle);
                 }
             }
             else
             {
                 var userOverride = new VariableOverride(item.VariableId);
                 userOverride.AddSetting(OverrideSetting.NumDecimalDigits, new VariablePreferences(), item.Precision);
-                userOverride.AddSetting(OverrideSetting.DoubleFormat, new VariablePreferences(), (int)item.OutputStyle);
+                userOverride.AddSetting(OverrideSetting.OutputStyle, new VariablePreferences(), (int)item.OutputStyle);
                 _userOverrides.AddOverride(userOverride, AllowDuplicateIds.No);
             }
         }
@@ -446,7 +446,7 @@ namespace Trios.OptionsDialog
                 if (ovr.VariableId == id)
                 {
                     var settings = ovr.ListSettings();
-                    var doubleFormat = settings.FirstOrDefault(o => o.VariableSetting == OverrideSetting.DoubleFormat);
+                    var doubleFormat = settings.FirstOrDefault(o => o.VariableSetting == OverrideSetting.OutputStyle);
                     var digits = settings.FirstOrDefault(p => p.VariableSetting == OverrideSetting.NumDecimalDigits);
                     // An override counts only when both the format and the digit count are
                     // present. Formats other than Decimal or SigFig are ignored, and the search
