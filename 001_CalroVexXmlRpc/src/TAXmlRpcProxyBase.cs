@@ -366,10 +366,7 @@ namespace CalroVex.XmlRpc
                     Name = "Xml RPC Callback Listening Thread"
                 };
                 ListeningThread.Start();
-                while (!ListeningThread.IsAlive)
-                    Thread.Sleep(10);
-                while (ListeningThread.IsAlive)
-                    Thread.Sleep(10);
+                ListeningThread.Join();
             }
         }
 
