@@ -1,11 +1,14 @@
 // Stand-in for an AR rheometer (a device: the DHR-2 by default) on the AR protocol that 038's
 // ArComms speaks: ASCII over TCP port 20010, each command ended by CR and answered by "OK" and
-// one reply line, or by an error code alone (COMERR for a command it does not know or one named
-// in Refused). It keeps the parameters, configuration, calibration values and set points it is
-// sent and answers reads from them. A speed ramp (RAMPSPEED) or set speed drives its motor: each
-// data point (GTRAMP, in the order DATACONF asked for) is computed from the time since the ramp
-// started, the speed the ramp gives then, a Newtonian sample's torque for that speed, the
-// displacement turned since DISPZERO, the set temperature and the gap. RAMPABORT or INIT stops
+// one reply line ("0" for a command that returns no value), or by an error code alone (COMERR for
+// a command it does not know or one named in Refused). It keeps the parameters, configuration,
+// calibration values, set points and normal force control (CONTROLNF, read back by LASTCONTROLNF
+// and GAPMONMODE) it is sent and answers reads from them; a sensor it lacks reads UNKNOWN. It has
+// no accessories: the ER/MR/MS status requests answer not connected, SMARTIDS no ids. A speed
+// ramp (RAMPSPEED) or set speed drives its motor: each data point (GTRAMP, in the order DATACONF
+// asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
+// Newtonian sample's torque for that speed, the displacement turned since DISPZERO, the set
+// temperature and the gap. RAMPABORT or INIT stops
 // the motor. Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
 // (127.0.0.1 and DHR-2 by default); it runs until its standard input ends.
 using System;
@@ -26,7 +29,10 @@ namespace CalroVex.Stubs
         public const int Port = 20010;
 
         /// <summary>The sample's torque per unit of angular velocity (N·m·s/rad).</summary>
-        public const double TorquePerVelocity = 2e-5;
+        public const double TorquePerVelocity = 2e-3;
+
+        /// <summary>The reply to a command that returns no value (the comms take an empty reply line for none yet).</summary>
+        private const string Done = "0";
 
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
         private readonly TcpListener listener;
@@ -39,6 +45,8 @@ namespace CalroVex.Stubs
         private DateTime rampStart = DateTime.UtcNow;
         private double rampFrom, rampTo, rampTime;
         private double turned, displacementAtZero;
+        private string normalForceControl = "0,0,0,0,0";
+        private int gapMonitorMode;
 
         /// <summary>The commands received, in order.</summary>
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
@@ -162,11 +170,11 @@ namespace CalroVex.Stubs
                 case "RESETNF":
                 case "RESETSG":
                 case "SETINSTSTATE":
-                    return string.Empty;
+                    return Done;
                 case "INIT":
                 case "RAMPABORT":
                     Ramp(0, 0, 0);
-                    return string.Empty;
+                    return Done;
                 case "MTYPE":
                     return InstrumentType;
                 case "VER":
@@ -206,28 +214,50 @@ namespace CalroVex.Stubs
                 case "FPRMWR":
                 case "UNIWR":
                     stored[command.Substring(0, command.Length - 2) + " " + args[0]] = args[1];
-                    return string.Empty;
+                    return Done;
                 case "TCALRD":
                     return Stored("TCAL " + args[0], "0,1,0");
                 case "SET":
                     if (args[0].Equals("SPEED", StringComparison.OrdinalIgnoreCase))
                         Ramp(Number(args[1]), Number(args[1]), 0);
                     stored["SET " + args[0]] = args[1];
-                    return string.Empty;
+                    return Done;
                 case "READ":
                     return Read(args[0].ToUpperInvariant());
                 case "DISPZERO":
                     displacementAtZero = Angle(Elapsed());
-                    return string.Empty;
+                    return Done;
                 case "DATACONF":
                     dataFlags = long.Parse(args[0], Invariant);
-                    return string.Empty;
+                    return Done;
                 case "RAMPSPEED":
                     // start end mode time: a linear ramp of the speed over the time.
                     Ramp(Number(args[0]), Number(args[1]), Number(args[3]));
-                    return string.Empty;
+                    return Done;
                 case "GTRAMP":
                     return Point();
+                case "CONTROLNF":
+                    // force tolerance gap-change-limits(µm) options: normal force control is on.
+                    normalForceControl = string.Join(",", args);
+                    gapMonitorMode = 2;
+                    return Done;
+                case "LASTCONTROLNF":
+                    return normalForceControl;
+                case "GAPMONOFF":
+                    gapMonitorMode = 0;
+                    return Done;
+                case "GAPMONMODE":
+                    return gapMonitorMode.ToString(Invariant);
+                // It has no accessories: the electro- and magneto-rheology status requests (-1)
+                // answer not ready and not connected, the microscope's status not fitted, and no
+                // smart-swap ids are fitted.
+                case "ER":
+                case "MR":
+                    return args[0] == "-1" ? "1,-1" : null;
+                case "MS":
+                    return "-1,-1,-1,-1,0,0,0,0,0";
+                case "SMARTIDS":
+                    return "0,0,0,0,0,0,0,0";
                 default:
                     return null;
             }
@@ -255,7 +285,8 @@ namespace CalroVex.Stubs
                 case "SETGAP":
                     return Stored("SET GAP", "1000");
                 default:
-                    return Stored("SET " + what, "0");
+                    // A set point it was sent, or a quantity it has no sensor for (no accessory fitted).
+                    return Stored("SET " + what, "UNKNOWN");
             }
         }
 

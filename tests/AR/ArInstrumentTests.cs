@@ -5,11 +5,19 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading;
+using CalroVex.Asphalt;
 using CalroVex.CommonComponents.InstrumentAR;
+using CalroVex.CommonComponents.InstrumentAR.CommonStep;
+using CalroVex.CommonComponents.InstrumentAR.Flow;
+using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
+using CalroVex.Utils;
 using Xunit;
 
 namespace CalroVex.Tests.AR
@@ -98,6 +106,110 @@ namespace CalroVex.Tests.AR
                 Assert.Contains("GETNAME", device.Received);
                 Assert.DoesNotContain("KEYUNLOCK", device.Received);
             }
+        }
+
+        [Fact]
+        public void AShortFlowRampRunsToItsEndWithThePointsTheInstrumentMeasured()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    // A 3 s ramp of the angular velocity from 1 to 5 rad/s, a point every 0.5 s.
+                    AsphaltResultsDoc doc = Experiment(host, instrument, 3);
+                    ManualResetEventSlim ended = Start(instrument, doc);
+                    Assert.True(ended.Wait(TimeSpan.FromSeconds(30)), "the run did not end");
+
+                    IResultsMatrixDataRead points = doc.Results[0].Matrix;
+                    Assert.Equal(6, points.PointCount);
+                    for (int i = 0; i < points.PointCount; i++)
+                    {
+                        double velocity = points.GetDouble(VariableConstants.Velocity, i);
+                        Assert.InRange(velocity, 1, 5.01);
+                        Assert.Equal(ArInstrumentStandIn.TorquePerVelocity * velocity, points.GetDouble(VariableConstants.Torque, i), 6);
+                    }
+                    Assert.True(points.GetDouble(VariableConstants.Velocity, 5) > 4.5);
+                    Assert.Contains("RAMPSPEED 1 5 0 3", device.Received);
+                    Assert.DoesNotContain(host.Notifications, n => n.StartsWith("10121") || n.StartsWith("10126") || n.StartsWith("30001"));
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        [Fact]
+        public void StopEndsARunEarly()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    AsphaltResultsDoc doc = Experiment(host, instrument, 60);
+                    ManualResetEventSlim ended = Start(instrument, doc);
+                    Assert.True(SpinWait.SpinUntil(() => doc.Results.Count > 0 && doc.Results[0].Matrix.PointCount >= 2, 20000), "no points came");
+
+                    // The Stop button of the instrument's control panel.
+                    Assert.True(instrument.HandleCmd(new MenuItemWrapper("ControlStop")));
+                    Assert.True(ended.Wait(TimeSpan.FromSeconds(15)), "the run did not stop");
+
+                    Assert.InRange(doc.Results[0].Matrix.PointCount, 2, 20);
+                    Assert.Contains("RAMPABORT", device.Received);
+                    Assert.Contains(host.Notifications, n => n.StartsWith("10121"));
+                }
+                finally
+                {
+                    instrument.StopTest();
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>The program, with the connected instrument as its current one, as the asphalt program runs it.</summary>
+        private sealed class RunningHost : JobsHost, IHasInstrument
+        {
+            public IInstrument Instrument { get; set; }
+            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+        }
+
+        /// <summary>
+        /// An experiment of one flow ramp (the angular velocity from 1 to 5 rad/s over the given time, a
+        /// point every 0.5 s) in the asphalt program's results document (the main program's one needs WPF).
+        /// </summary>
+        private static AsphaltResultsDoc Experiment(RunningHost host, ArInstrument instrument, double seconds)
+        {
+            Assert.True(instrument.IsOnline, instrument.Comms.LastError.DisplayText);
+            host.Instrument = instrument;
+            var doc = new AsphaltResultsDoc(instrument.InstrumentType);
+            doc.CreateExperiment();
+            IProcedure ramp = instrument.ProcedureFactory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Flow, FlowRampType.Ramp);
+            ramp.ScalarPool[ARScalarIds.ARProcedureFlowControlledVariable].SetValue((int)ControlledFlowVariable.Velocity);
+            ramp.ScalarPool[RheologyScalarIds.ProcedureAngularVelocity].SetValue(1.0);
+            ramp.ScalarPool[RheologyScalarIds.ProcedureEndAngularVelocity].SetValue(5.0);
+            ramp.ScalarPool[RheologyScalarIds.ProcedureTotalTime].SetValue(seconds);
+            ramp.ScalarPool[ARScalarIds.ARProcedureSamplingRateType].SetValue((int)ArSamplingRateType.SecondsPerSample);
+            ramp.ScalarPool[ARScalarIds.ARProcedureSecondsPerSample].SetValue(0.5);
+            doc.Procedure.RemoveStep(0);
+            doc.Procedure.AddStep(ramp);
+            return doc;
+        }
+
+        /// <summary>Starts the run; the event is set when it has ended.</summary>
+        private static ManualResetEventSlim Start(ArInstrument instrument, AsphaltResultsDoc doc)
+        {
+            var ended = new ManualResetEventSlim();
+            instrument.RunStateChanged += (sender, e) =>
+            {
+                if (e.NewRunState == RunState.Stopped)
+                    ended.Set();
+            };
+            Assert.True(instrument.RunTest(doc));
+            return ended;
         }
     }
 }

@@ -1,12 +1,15 @@
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+
 namespace CalroVex.CommonComponents.InstrumentAR
 {
     /// <summary>
-    /// RampTypes ids used by the AR instrument code (values of our own choosing).
+    /// RampTypes ids used by the AR instrument code: the procedure ramp types the procedure factory
+    /// makes these steps for.
     /// </summary>
     public enum RampTypes
     {
-        RampFlowSinusoidalTemperature = 0,
-        ManualOscillation = 1,
-        OscillationTimeSweep = 2,
+        RampFlowSinusoidalTemperature = (int)FlowRampType.TemperatureRamp,
+        ManualOscillation = (int)OscillationRampType.Manual,
+        OscillationTimeSweep = (int)OscillationRampType.Time,
     }
 }

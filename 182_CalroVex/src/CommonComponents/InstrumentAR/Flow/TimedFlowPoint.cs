@@ -59,14 +59,15 @@ class TimedFlowPoint : FlowPoint
 
         WaitTerminationReason reason = this.Step.WaitForNextPoint(timeOfPoint);
 
-        if (reason == WaitTerminationReason.UserOverride)
+        // The wait ends with TimeExpired when the point's time has come.
+        if (reason == WaitTerminationReason.TimeExpired)
         {
             // No need to send anything for Timed Sweep other then to get the data.
             failReason = this.DataRequest.Request();
         }
         else
         {
-            // A wait that ended for any reason other than a user continue is turned into a comms
+            // A wait that ended for any other reason (an abort, a step termination) is turned into a comms
             // error, so no data is requested.
             failReason = new ActualCommsError(reason);
         }
