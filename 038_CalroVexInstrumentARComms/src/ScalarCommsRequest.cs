@@ -299,10 +299,12 @@ namespace CalroVex.InstrumentARComms
 					// start with the same values for each id before the next reply.
 					if (_scalars.Count > 1)
 					{
-						// Init penultimate with the last for any param
-						using (Transaction.On(_scalars[0]))
+						// Init penultimate with the last for any param. The new bucket is taken
+						// first, as a refresh storing into it takes it before its change handlers
+						// read the others; the other order deadlocked with it.
+						using (Transaction.On(_scalars[_scalars.Count - 1]))
 						{
-							using (Transaction.On(_scalars[_scalars.Count - 1]))
+							using (Transaction.On(_scalars[0]))
 							{
 								// This loop needs the ids to be set first; adding a second bucket
 								// before any ids are assigned reaches a null array.
