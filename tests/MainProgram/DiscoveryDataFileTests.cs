@@ -25,7 +25,7 @@ namespace CalroVex.Tests.MainProgram
             using var discovery = new DiscoveryInstrumentTests(); // the program's form and the instrument stand-in Connect starts
             string file = Path.Combine(discovery.host.Folder, "run.dsk");
             File.Delete(iiAccessor.GetAssemblyPath(type.ToString(), "Offline-" + type)); // as on a new machine
-            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "InstrumentInfoCache", type + "_RpcOfflineObjectCache.xml"));
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "InstrumentInfoCache", instrument + "_RpcOfflineObjectCache.xml")); // recorded afresh on connecting
             string header = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<DataFileHeader xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
                 "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" HeaderBytes=\"{0:D10}\" TypeID=\"CalroVex Thermal Experiment File\" FileID=\"" + Guid.NewGuid() +
                 "\" FileState=\"CLOSED\" Language=\"en-US\" InstrumentModel=\"" + model + ".InstrumentType.Discovery\" InstrumentSerialNumber=\"" + model +
