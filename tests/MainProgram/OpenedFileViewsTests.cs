@@ -16,6 +16,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Utils;
 using Trios;
 using Trios.Analysis;
+using Trios.Graph;
 using Trios.Spreadsheet;
 using Xunit;
 
@@ -89,6 +90,12 @@ namespace CalroVex.Tests.MainProgram
             var stop = Assert.Throws<TargetInvocationException>(() => apply.Invoke(null, new object[] { doc })).InnerException;
             Assert.Contains("AnalysisTemplateLoadHelper.GenerateNewReportFromTemplate", stop.StackTrace);
             Assert.Empty(host.Notifications);
+
+            // Beneath the window the loader applies the analyses a template's graph views hold (the save takes them from
+            // the document's graph views). A graph view's settings are made by the WPF GraphTab, where Mono stops; beneath
+            // it, the settings make their analysis settings from EuphylliaAppWrap's preferences, which Mono does not load.
+            Assert.Equal("Trios.DocTabs.GraphTab", Reached(doc.CreateViewSettings, new GraphViewSettings()));
+            Assert.Equal("Trios.EuphylliaAppWrap", Assert.Throws<TypeLoadException>(() => new GraphViewSettings(new GraphPresentationSettings())).TypeName);
         }
 
         /// <summary>Job 5: a file saved with a finished wizard analysis (a DSC peak) keeps it: the save ignores only unfinished ones.</summary>
