@@ -1947,7 +1947,7 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
     private void OnSkip(object obj)
     {
         _instrument.SendCommandAsync(_instrument.CreateCommandParameters(
-            InstrumentCommandType.None,
+            InstrumentCommandType.Action,
             "MercuryGoToNextSegmentAction"));
     }
 
@@ -1962,7 +1962,7 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
         this.StopSequence();
         this._stopButtonPressed = StopButton.Stop;
         _instrument.SendCommandAsync(_instrument.CreateCommandParameters(
-            InstrumentCommandType.None,
+            InstrumentCommandType.Action,
             "MercuryStopProcedureAction"));
     }
 
@@ -2002,7 +2002,7 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
         this._stopEvent.Reset();
         this._idleEvent.Reset();
         _instrument.SendCommandAsync(_instrument.CreateCommandParameters(
-            InstrumentCommandType.None,
+            InstrumentCommandType.Action,
             "MercuryStopProcedureAction"));
     }
 
