@@ -9,8 +9,8 @@
 // written by its settings class; files written to it are kept), and naks the gets it does not serve.
 // A procedure sent to it is read with the tree's procedure class; a start runs it: the status goes
 // Idle, Running and Completed, and its segments (initial, equilibrate, ramp, isothermal) set the
-// temperature it reports in the real-time signals, one minute of the procedure taking
-// MillisecondsPerMinute; a stop ends the run as stopped by the user.
+// temperature it reports in the real-time signals (sent every 50 ms), one minute of the procedure
+// taking MillisecondsPerMinute; a stop ends the run as stopped by the user.
 // Start: CalroVex.Start.exe CalroVex.Stubs.MercuryInstrumentStandIn [address [DSC|TGA|SDT|TMA|SA]]
 // (127.0.0.1 and DSC by default).
 using System;
@@ -85,6 +85,9 @@ namespace CalroVex.Stubs
             _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _listener.Start();
             new Thread(Accept) { IsBackground = true, Name = "Mercury stand-in" }.Start();
+            // The real-time signals go out all the time, as the instrument's do, so a reader that
+            // handles them out of order settles on the current values.
+            new Thread(() => { while (!_stop) { SendSignals(); Thread.Sleep(50); } }) { IsBackground = true, Name = "Mercury stand-in signals" }.Start();
         }
 
         /// <summary>How long one minute of a procedure takes here.</summary>
