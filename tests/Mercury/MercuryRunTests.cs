@@ -1,12 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
+using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Stubs;
-using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using Xunit;
@@ -14,9 +15,14 @@ using Xunit;
 namespace CalroVex.Tests.Mercury
 {
     /// <summary>
-    /// A Mercury DSC connected to the instrument stand-in as the instrument's connect does it
-    /// (TriosMercuryCommonInstrument.Connect: a normal connection that waits for the nodes), with
-    /// the procedure set, started and stopped as the execution service sends them.
+    /// A Mercury DSC connected to the instrument stand-in as 101's TriosMercuryCommonInstrument.Connect
+    /// connects it (a normal connection that waits for the nodes, with the user's name), with the
+    /// procedure set, started and stopped as 138's ExecutionService sends them (StartProcedure,
+    /// OnStop). Mono goes no higher: the factory's CreateAndConnect stops in the constructor of
+    /// 136's TriosMercuryDSCInstrument, at CreateBootstrapper (060's MercuryDscBootstrapper.Bootstrapper
+    /// holds a WPF UserControl field, from PresentationFramework), and ExecutionService, like every
+    /// Mercury service, stops in the constructor of its base SelfService, which reads WPF's
+    /// Application.Current; so neither HandleCmd nor ExecutionService.Start/Stop can run here.
     /// </summary>
     public class MercuryRunTests
     {
@@ -24,7 +30,7 @@ namespace CalroVex.Tests.Mercury
 
         private static InstrumentConnectResult Connect(DSCInstrument dsc)
         {
-            var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true));
+            var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
             Assert.True(connect.Wait(30000), "the connect did not finish");
             return connect.Result;
         }
@@ -57,7 +63,7 @@ namespace CalroVex.Tests.Mercury
                 procedure.Add(new MercuryRampSegment(10f, 60f));
                 Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(procedure, null, null).Result);
                 WaitFor(() => dsc.Cortex.ProcedureStatus?.ProcedureID == procedure.ProcedureGuid, "the procedure's status");
-                Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking().Result);
+                Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking(new List<IMercuryCalibrationBinaryReadableWritable>()).Result);
                 WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Running, "the run");
                 WaitFor(() => dsc.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.Complete, "the end of the run");
                 WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the run");
@@ -70,7 +76,7 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(longRun, null, null).Result);
                 Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking().Result);
                 WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Running, "the second run");
-                Assert.Equal(InstrumentCommandResult.Success, dsc.SendCommand(new MercuryStopProcedureAction()).Result);
+                dsc.SendCommandAsync(dsc.CreateCommandParameters(InstrumentCommandType.Action, "MercuryStopProcedureAction"));
                 WaitFor(() => dsc.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.UserStoppedInTest, "the stop");
                 WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the stop");
                 dsc.Disconnect();
