@@ -78,6 +78,10 @@ namespace Trios
                 case AppViewType.Report:
                     retVal = new ReportTab(document, settings);
                     break;
+
+				case AppViewType.ScalarPool:
+					retVal = new ScalarTab(document, settings);
+					break;
             }
 
             return retVal;
@@ -135,8 +139,6 @@ namespace Trios
 		public IAppViewSettings CreateViewSettings(short objectTypeId)
 		{
 			IAppViewSettings retVal = null;
-			// Scalar settings can be created from a stored type id, though CreateView has no case
-			// that makes a tab for them.
 			switch (objectTypeId)
 			{
 				case (short)CalroVex.CommonComponents.General.FastSerialization.ObjectType.GraphViewSettings:

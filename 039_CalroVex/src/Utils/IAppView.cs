@@ -69,6 +69,6 @@ namespace CalroVex.Utils
         Events,
         VariableData,
         Column,
-        ViewSettings
+        ViewSettings = Data
     }
 }

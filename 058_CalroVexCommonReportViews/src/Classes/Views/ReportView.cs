@@ -69,6 +69,7 @@ namespace CalroVex.Common.ReportViews.Classes.Views
         /// </summary>
         public ReportView(string documentName, ImageList imageList, IFastSerializationHelperFactory fastSerializationHelperFactory, INotifyable2 notifyable2, IReportNotificationIds reportNotificationIds)
         {
+            Dock = DockStyle.Fill;
             _tokenView = new TokenView { Dock = DockStyle.Fill };
             _reportControl = new ReportControl { Dock = DockStyle.Fill };
             _split = new SplitContainer { Dock = DockStyle.Fill };

@@ -24,6 +24,14 @@ namespace CalroVex.ElsaFen.NGTGA
 			get { return "TGA"; }
 		}
 
+		/// <summary>
+		/// Every TGA procedure exports in the TA schema; the IUPAC schema is not supported.
+		/// </summary>
+		public override bool CanExport(string schema, CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType procedureType, int rampType)
+		{
+			return !IsIUPACSchema(schema);
+		}
+
 		protected override object CreateTaDataset()
 		{
 			return CreateTaData();

@@ -1,13 +1,13 @@
 namespace CalroVex.Instruments.AR
 {
     /// <summary>
-    /// Object type ids of the result files this family's ResultsFileFactory creates. They follow
-    /// the AR object type ids (CalroVex.CommonComponents.InstrumentAR.ObjectTypeIds), taking the
-    /// next unused values after 0x2A3E.
+    /// Object type ids of the result files this family's ResultsFileFactory creates: CreepFile is
+    /// the id ResultsFileAr is written under (CalroVex.CommonComponents.InstrumentAR.ObjectTypeIds),
+    /// the import file takes an unused value after 0x2A3E.
     /// </summary>
     public enum ResultsFileObjectIds : short
     {
-        CreepFile = 0x2A3F,
+        CreepFile = 0x2A00,
         RheologyRawDataImportFile = 0x2A40
     }
 }
