@@ -92,33 +92,38 @@ namespace CalroVex.Tests.Discovery
         }
 
         /// <summary>
-        /// A DSC run's results get their offline instrument from the catalogs' factory, as the results
+        /// A DSC or TGA run's results get their offline instrument from the catalogs' factory, as the results
         /// document gets it when it opens a file (ResultsDocBase.InitializeInstrument), and the
         /// document's XML export, through that instrument's exporter, writes their data.
         /// </summary>
-        [Fact]
-        public void AnNgdscResultsFileGetsItsOfflineDscInstrumentAndExportsToXml()
+        [Theory]
+        [InlineData("NGDSC", ProcedureType.DSCStandard, "Differential Scanning Calorimetry")]
+        [InlineData("NGTGA", ProcedureType.TGAStandard, "Thermal Gravimetric Analysis")]
+        public void ADiscoveryResultsFileGetsItsOfflineInstrumentAndExportsToXml(string type, ProcedureType procedure, string dataType)
         {
-            var results = new ResultsFileThermalNG(InstrumentType.NGDSC);
+            var results = new ResultsFileThermalNG((InstrumentType)Enum.Parse(typeof(InstrumentType), type));
             results.CreateDefaultObjects();
-            ResultsMatrix matrix = ((IResultsZoneMain)results.AddZone(ProcedureType.DSCStandard)).Matrix;
-            foreach (Guid variable in new[] { VariableConstants.TimeSeconds, VariableConstants.Temperature, VariableConstants.HeatFlow })
+            ResultsMatrix matrix = ((IResultsZoneMain)results.AddZone(procedure)).Matrix;
+            Guid signal = type == "NGDSC" ? VariableConstants.HeatFlow : CalroVex.ThermalCommon.ThermalVariableConstants.Weight;
+            foreach (Guid variable in new[] { VariableConstants.TimeSeconds, VariableConstants.Temperature, signal })
                 matrix.AddVariable(variable);
             for (int point = 0; point < 3; point++)
             {
                 matrix.AddPoint();
                 matrix.SetValue(VariableConstants.TimeSeconds, point, 60.0 * point);
                 matrix.SetValue(VariableConstants.Temperature, point, 25 + 10.0 * point);
-                matrix.SetValue(VariableConstants.HeatFlow, point, 0.125 * point);
+                matrix.SetValue(signal, point, 0.125 * point);
             }
 
             // Offline, the instrument replays what it recorded while it was last connected (recorded
             // afresh when no recording is there).
-            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "InstrumentInfoCache", "NGDSC_RpcOfflineObjectCache.xml"));
-            Connect(new Instruments.NGDSC.InstrumentFactory(), "NGDSC", "SN-NGDSC").CloseConnection();
-            new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "InstrumentInfoCache", type + "_RpcOfflineObjectCache.xml"));
+            var dlls = new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location));
+            dlls.EnsureInitialized();
+            Connect(dlls.GetInstrumentFactory(type), type, "SN-" + type).CloseConnection();
+            new InstrumentFactory(dlls);
             IInstrument offline = InstrumentFactory.CreateInstrument(results.InstrumentType);
-            Assert.IsType<ElsaFen.NGDSC.DSCInstrument>(offline);
+            Assert.Equal($"CalroVex.ElsaFen.{type}.{type.Substring(2)}Instrument", offline.GetType().FullName);
             Assert.False(offline.IsOnline);
 
             var doc = new Trios.ResultsDoc(results, offline);
@@ -126,7 +131,7 @@ namespace CalroVex.Tests.Discovery
             Assert.True(dataset != null, error);
             var xml = new StringWriter();
             new XmlSerializer(dataset.GetType()).Serialize(xml, dataset);
-            Assert.True(xml.ToString().Contains("DataType=\"Differential Scanning Calorimetry\"") && xml.ToString().Contains("45"), xml.ToString());
+            Assert.True(xml.ToString().Contains($"DataType=\"{dataType}\"") && xml.ToString().Contains("45") && xml.ToString().Contains("0.25"), xml.ToString());
             Assert.Equal("TAThermal1html.xsl", styleSheet);
         }
 

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
+using CalroVex.CommonComponents.ApplicationSupport.Instrument;
+using CalroVex.CommonComponents.General.FastSerialization;
+using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -17,6 +21,7 @@ using CalroVex.Utils;
 using Trios;
 using Trios.Analysis;
 using Trios.Graph;
+using Trios.Reports.Classes.Settings;
 using Trios.Spreadsheet;
 using Xunit;
 
@@ -71,6 +76,55 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(typeof(ArExperimentDetailsViewSettings).FullName, Reached(new ArAppViewFactory().CreateViewSettings, new ArExperimentDetailsViewSettings()));
             Assert.Equal("CalroVex.InstrumentARUI.NonGeometryCalibrations.InstrumentCalibrationTab", Reached(new ArAppViewFactory().CreateViewSettings, new InstrumentCalibrationViewSettings()));
             Assert.Equal(typeof(AresExperimentDetailsViewSettings).FullName, Reached(new AresG2AppViewFactory().CreateViewSettings, new AresExperimentDetailsViewSettings()));
+        }
+
+        /// <summary>Job 2: an AR run's results file (182's ResultsFileAr) is read back by the document's reader with its zone.</summary>
+        [Fact]
+        public void AnArResultsFileIsReadBackWithItsZone()
+        {
+            using var host = new OpeningHost();
+            new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
+            var file = new ResultsFileAr();
+            file.CreateDefaultObjects();
+            file.InstrumentType = InstrumentType.DHR;
+            // A zone without points: points with their columns do not read back from any .tri here (ResultsMatrix's point flags fail to read after its columns).
+            file.AddZone(ProcedureType.TestOscillation);
+            string name = Path.Combine(host.Folder, "creep.tri");
+            Assert.True(new ResultsDoc(file, null) { FileName = name, RunningState = RunningState.Run }.Save(null));
+
+            var doc = new ResultsDoc();
+            // Mono stops at the offline instrument the document asks for after the results (row 4: 205's ArInstrumentUiWrapper names WPF).
+            Assert.IsType<TypeLoadException>(Record.Exception(() => doc.Load(name, new FastSerializationLog())));
+            Assert.IsType<ResultsFileAr>(doc.Results);
+            Assert.Equal(ProcedureType.TestOscillation, doc.Results[0].ProcedureType);
+        }
+
+        // The program, as far as opening a file asks it: no current instrument, offline instruments from the catalogs' factories (as EuphylliaAppWrap's GetOfflineInstrument).
+        private sealed class OpeningHost : JobsHost, IHasInstrument, IAppInstruments
+        {
+            public IInstrument Instrument => null;
+            public bool CanLoadProcedure(InstrumentType instrumentType) => false;
+            public StartupParametersBase StartupParametersBase => null;
+            public IInstrument GetOfflineInstrument(InstrumentType type) => InstrumentFactory.CreateInstrument(type);
+            public void DisposeOfflineInstruments() { }
+            public void ClearInstInfoCaches(bool clearAccessedData) { }
+        }
+
+        /// <summary>Job 8: files added to a report document raise the change its report tab (WPF) hands on to ReportDocReportService.SetResultsDocuments.</summary>
+        [Fact]
+        public void FilesAddedToAReportDocumentReachItsReportTabsDocumentsChange()
+        {
+            using var host = new JobsHost();
+            var report = new ResultsDoc(ResultsDocType.Report);
+            var settings = new ReportViewSettings();
+            report.AddView(settings);
+            var parts = new List<AppViewSettingsPart>();
+            settings.Events.OnChanged += (sender, e) => parts.Add(((AppViewSettingsEventArgs)e[0]).Part);
+            settings.AddResultsDocuments(new List<IResultsDoc> { Results(host, InstrumentType.MercuryDSC) });
+
+            // ReportTab.viewSettings_Changed calls OnDocumentsChanged for a report document's Data changes.
+            Assert.True(report.IsReportDoc);
+            Assert.Equal(AppViewSettingsPart.Data, Assert.Single(parts));
         }
 
         /// <summary>Job 16: a batch run applies the chosen analysis template to a results file.</summary>
