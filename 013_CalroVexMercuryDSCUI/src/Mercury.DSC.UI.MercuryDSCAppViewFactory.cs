@@ -27,7 +27,7 @@ namespace CalroVex.Mercury.DSCUI
 
             switch ((AppViewType)settings.Type)
             {
-                case AppViewType.RESULTS:
+                case AppViewType.ExperimentDetails:
                     // special case for now, pick view based on type of experiment
                     if ((document is IResultsDoc) && ((document as IResultsDoc).Results as ResultsFileMercury) == null)
                     {
@@ -49,19 +49,19 @@ namespace CalroVex.Mercury.DSCUI
                     // no view for these types
                     break;
 
-                case AppViewType.CAL_T1:
+                case AppViewType.T1Calibration:
                     docTab = new CalibrationDocuments.T1.T1CalTab(document, settings);
                     break;
 
-                case AppViewType.CAL_HEAT_CAPACITY:
+                case AppViewType.HeatCapCalibration:
                     docTab = new CalibrationDocuments.HeatCapacity.HeatCpCalTab(document, settings);
                     break;
 
-                case AppViewType.CAL_TEMP_KCELL:
+                case AppViewType.TempCellConstSet:
                     docTab = new CalibrationDocuments.Temperature_KCell.TempKcellCalTab(document, settings);
                     break;
 
-                case AppViewType.CAL_TZERO:
+                case AppViewType.TZeroCalibration:
                     docTab = new CalibrationDocuments.Tzero.TzeroCalTab(document, settings);
                     break;
 
@@ -85,19 +85,19 @@ namespace CalroVex.Mercury.DSCUI
                     // no view settings for these types
                     break;
 
-                case AppViewType.CAL_T1:
+                case AppViewType.T1Calibration:
                     settings = CalibrationDocuments.T1.T1CalTab.CreateDefaultViewSettings();
                     break;
                                     
-                case AppViewType.CAL_HEAT_CAPACITY:
+                case AppViewType.HeatCapCalibration:
                     settings = CalibrationDocuments.HeatCapacity.HeatCpCalTab.CreateDefaultViewSettings();
                     break;
 
-                case AppViewType.CAL_TEMP_KCELL:
+                case AppViewType.TempCellConstSet:
                     settings = CalibrationDocuments.Temperature_KCell.TempKcellCalTab.CreateDefaultViewSettings();
                     break;
 
-                case AppViewType.CAL_TZERO:
+                case AppViewType.TZeroCalibration:
                     settings = CalibrationDocuments.Tzero.TzeroCalTab.CreateDefaultViewSettings();
                     break;
 

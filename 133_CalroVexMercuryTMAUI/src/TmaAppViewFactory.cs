@@ -54,7 +54,7 @@ namespace CalroVex.Mercury.TmaUI
                 case AViewType.TMACTECalibration:
                     result = new CteCalTab(document, settings);
                     break;
-                case AViewType.QSeriesResultsView:
+                case AViewType.ExperimentDetails:
                     // A results document whose results are not a Mercury results file gets the Q
                     // Series tab. Other documents, including ones that are not results documents,
                     // get the TMA tab.

@@ -36,25 +36,25 @@ namespace CalroVex.Mercury.TGAUI
                         break;
 					}
 
-                case AppViewType.CALIBRATION_CURIE:
+                case AppViewType.TGATempCalibration:
                     {
                         result = new CalibrationDocuments.CurieCal.CurieCalTab(document, settings);
                         break;
                     }
 
-                case AppViewType.CALIBRATION_MAGNET:
+                case AppViewType.TGAMagnetCalibration:
                     {
                         result = new CalibrationDocuments.MagnetCal.MagnetCalTab(document, settings);
                         break;
                     }
 
-                case AppViewType.CALIBRATION_DIFFERENTIAL_THERMAL_ANALYSIS:
+                case AppViewType.TGADTACalibration:
                 {
                         result = new CalibrationDocuments.DTACalibration.DtaCalTab(document, settings);
                         break;
                     }
 
-				case AppViewType.RESULTS_FILE:
+				case AppViewType.ExperimentDetails:
 					{
 						// A results document whose results are not ResultsFileMercury, such as a
 						// text import, gets the generic experiment tab. Any other document,
@@ -114,19 +114,19 @@ namespace CalroVex.Mercury.TGAUI
             IAppViewSettings theSettings = null;
             switch (type)
             {
-                case AppViewType.CALIBRATION_CURIE:
+                case AppViewType.TGATempCalibration:
                     {
                         theSettings = CalibrationDocuments.CurieCal.CurieCalTab.CreateDefaultViewSettings();
                         break;
                     }
 
-                case AppViewType.CALIBRATION_MAGNET:
+                case AppViewType.TGAMagnetCalibration:
                     {
                         theSettings = CalibrationDocuments.MagnetCal.MagnetCalTab.CreateDefaultViewSettings();
                         break;
                     }
 
-                case AppViewType.CALIBRATION_DIFFERENTIAL_THERMAL_ANALYSIS:
+                case AppViewType.TGADTACalibration:
                     {
                         theSettings = CalibrationDocuments.DTACalibration.DtaCalTab.CreateDefaultViewSettings();
                         break;

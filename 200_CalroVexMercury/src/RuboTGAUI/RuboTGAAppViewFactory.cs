@@ -22,7 +22,7 @@ namespace CalroVex.Mercury.RuboTGAUI
 			// A view left null here means this instrument offers no view of that type.
 			switch ((AppViewType) settings.Type)
 			{
-                case AppViewType.ExperimentView:
+                case AppViewType.ExperimentDetails:
                     // Results that are not ResultsFileMercury get the generic experiment tab.
                     // Everything else, including non-results documents, gets the RuboTGA
                     // experiment tab.
@@ -49,7 +49,7 @@ namespace CalroVex.Mercury.RuboTGAUI
 				case AppViewType.CalStdCalibration:
 					view = new MercuryCalibrationTab(document, settings);
 					break;
-                case AppViewType.InstrumentViewCurieCalibrateApplication:
+                case AppViewType.TGATempCalibration:
                     view = new CalibrationDocuments.CurieCal.RuboCurieCalTab(document, settings);
                     break;
 				default:
@@ -69,7 +69,7 @@ namespace CalroVex.Mercury.RuboTGAUI
 
             switch (type)
             {
-                case AppViewType.ExperimentView:
+                case AppViewType.ExperimentDetails:
                 case AppViewType.CalStdCalibration:
                     settings = base.CreateViewSettings(type);
                     break;
@@ -81,7 +81,7 @@ namespace CalroVex.Mercury.RuboTGAUI
                 case AppViewType.PreslidSeriesSetup:
                 case AppViewType.InstrumentViewCalibrateApplication:
                     break;
-                case AppViewType.InstrumentViewCurieCalibrateApplication:
+                case AppViewType.TGATempCalibration:
                         settings = CalibrationDocuments.CurieCal.RuboCurieCalTab.CreateDefaultViewSettings();
                     break;
                 default:

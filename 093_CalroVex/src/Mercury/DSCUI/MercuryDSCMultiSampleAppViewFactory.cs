@@ -21,7 +21,7 @@ namespace CalroVex.Mercury.DSCUI {
             IDocTab tab = null;
 
             switch((AppViewType)settings.Type) {
-                case AppViewType.Doc_ExperimentView:
+                case AppViewType.ExperimentDetails:
                     // Documents that are not results docs, or whose results are
                     // ResultsFileMercury, get the Mercury experiment view; other results docs get
                     // the generic UA tab.

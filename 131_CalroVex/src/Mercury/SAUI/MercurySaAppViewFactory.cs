@@ -20,7 +20,7 @@ namespace CalroVex.Mercury.SAUI
             IDocTab docView = null;
             switch ((AppViewType)settings.Type)
             {
-                case AppViewType.ExperimentResults:
+                case AppViewType.ExperimentDetails:
                     // Results docs whose results are not ResultsFileMercury get the generic tab;
                     // everything else, including non-results docs, gets the SA experiment tab.
                     if (document is IResultsDoc && !(((IResultsDoc)document).Results is General.ResultsFileMercury))
@@ -31,7 +31,7 @@ namespace CalroVex.Mercury.SAUI
 
                 // Humidity calibration views are handled only here; every other type goes to the
                 // base factory.
-                case AppViewType.SaHumidityCalView:
+                case AppViewType.SAHumidityVerification:
                     docView = new HumidityCalTab(document, settings);
                     break;
 
@@ -48,7 +48,7 @@ namespace CalroVex.Mercury.SAUI
             IAppViewSettings viewSettings;
             switch (type)
             {
-                case AppViewType.SaHumidityCalView:
+                case AppViewType.SAHumidityVerification:
                     // Humidity calibration settings come from the tab's own defaults, not from the
                     // base factory.
                     viewSettings = HumidityCalTab.CreateDefaultViewSettings();

@@ -56,7 +56,7 @@ namespace CalroVex.Mercury.SDTUI
 				// Results documents whose results are not ResultsFileMercury, such as imported
 				// data, open in the generic UA tab. Mercury results, and documents that are not
 				// results documents, open in the SDT results tab.
-				case AppViewType.UaExperiment:
+				case AppViewType.ExperimentDetails:
 					if (document is IResultsDoc && !((document as IResultsDoc).Results is ResultsFileMercury))
 						view = new UAExperimentTab (document, settings);
 					else
@@ -105,7 +105,7 @@ namespace CalroVex.Mercury.SDTUI
 					break;
 				// use derived classes for the following view types
 				case AppViewType.MercurySDTExperiment:
-				case AppViewType.MercurySDTResultsExperiment:
+				case AppViewType.ExperimentDetails:
 				case AppViewType.Experiment:
 				case AppViewType.UaCalibration:
 				case AppViewType.PerformStaticTest:
