@@ -12,7 +12,18 @@ using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.InstrumentARUI;
 using CalroVex.InstrumentARUI.NonGeometryCalibrations;
 using CalroVex.InstrumentARUI.Tabs;
+using CalroVex.AppCommonContainerUI;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.Mercury.DSCUI;
+using CalroVex.Mercury.DSCUI.CalibrationDocuments.Tzero;
+using CalroVex.Mercury.General;
+using CalroVex.Mercury.GeneralUI;
+using CalroVex.Mercury.RuboTGAUI;
+using CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal;
+using CalroVex.Mercury.SAUI;
+using CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration;
+using CalroVex.Mercury.TGAUI;
+using CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal;
 using CalroVex.Utils;
 using Trios;
 using Trios.Analysis;
@@ -41,7 +52,7 @@ namespace CalroVex.Tests.MainProgram
 
         // Mono compiles a method only once each class it names that fails to load has failed once, one
         // such class a call; so the factory is asked until its answer repeats.
-        static string Reached(Func<AppViewType, IAppViewSettings> createViewSettings, IAppViewSettings view)
+        static string Reached(Func<AppViewType, object> createViewSettings, IAppViewSettings view)
         {
             string last = null;
             for (int i = 0; i < 50; i++)
@@ -71,6 +82,31 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(typeof(ArExperimentDetailsViewSettings).FullName, Reached(new ArAppViewFactory().CreateViewSettings, new ArExperimentDetailsViewSettings()));
             Assert.Equal("CalroVex.InstrumentARUI.NonGeometryCalibrations.InstrumentCalibrationTab", Reached(new ArAppViewFactory().CreateViewSettings, new InstrumentCalibrationViewSettings()));
             Assert.Equal(typeof(AresExperimentDetailsViewSettings).FullName, Reached(new AresG2AppViewFactory().CreateViewSettings, new AresExperimentDetailsViewSettings()));
+
+            // A Mercury file's calibration views reach their instrument factory's own tabs, through the instrument
+            // UI's factory (the tabs are WPF hosts, where Mono stops). Its experiment view is ExperimentDetails (above),
+            // whose tab each Mercury factory makes in CreateView, which Mono cannot compile (it makes the WPF hosts).
+            foreach (var (ui, view, tab) in new (AppInstrumentUI, IAppViewSettings, string)[]
+            {
+                (new MercuryInstrumentDSCUI(), new TzeroCalSettings(), "CalroVex.Mercury.DSCUI.CalibrationDocuments.Tzero.TzeroCalTab"),
+                (new MercuryInstrumentSAUI(), new HumidityCalSettings(), "CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration.HumidityCalTab"),
+                (new MercuryInstrumentTGAUI(), new TgaCurieCalSettings(), "CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal.CurieCalTab"),
+                (new RuboInstrumentTGAUI(), new RuboTGACurieCalSettings(), "CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal.RuboCurieCalTab"),
+            })
+                Assert.Equal(tab, Reached(ui.AppViewFactory.CreateViewSettings, view));
+        }
+
+        /// <summary>Jobs 4 and 9: a connected Mercury DSC's Experiments document gets its view from the instrument's view factory (issue 74).</summary>
+        [Fact]
+        public void AMercuryInstrumentsViewFactoryMakesTheExperimentsView()
+        {
+            using var host = new JobsHost();
+            // MercuryExperimentsDoc.CreateDefaultViews asks the instrument's factory, its UI handler's.
+            var factory = new MercuryInstrumentDSCUI().AppViewFactory;
+            var settings = new MercuryExperimentsViewSettings();
+            Assert.Equal(typeof(MercuryExperimentsViewSettings).FullName, Reached(factory.CreateViewSettings, settings));
+            // Its tab hosts the bootstrapper's WPF table panel in an element host, where Mono stops.
+            Assert.Equal("CalroVex.Mercury.GeneralUI.MercuryExperimentsTab", Reached(type => new MercuryAppViewFactory(null).CreateView(null, settings), settings));
         }
 
         /// <summary>Job 16: a batch run applies the chosen analysis template to a results file.</summary>
