@@ -187,7 +187,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         Calibrating = 3,
         OscillationManual = 4,
         Ideling = 5,
-        Idle = 6,
+        Idle = Normal,
         Nothing = 7,
         SingleFrequencySweepTestRunning = 8,
         ManualOscillation = 9,

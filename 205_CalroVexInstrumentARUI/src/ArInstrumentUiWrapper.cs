@@ -1685,12 +1685,12 @@ namespace CalroVex.InstrumentARUI
 
                     switch ((OscillationRampType)procedure.RampType)
                     {
-                        case OscillationRampType.FrequencySweep:
+                        case OscillationRampType.Frequency:
                             return
                                 new Oscillation.DHROscillationFrequencyView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, IsContinuousOscillationEnabled, diffSrsFeatureAvailable);
 
-                        case OscillationRampType.StrainSweep:
+                        case OscillationRampType.Amplitude:
                             return
                                 new Oscillation.DHROscillationAmplitudeView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, IsContinuousOscillationEnabled, diffSrsFeatureAvailable);
@@ -1705,7 +1705,7 @@ namespace CalroVex.InstrumentARUI
                                 new Oscillation.DHROscillationTemperatureSweepView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, IsContinuousOscillationEnabled, diffSrsFeatureAvailable);
 
-                        case OscillationRampType.TimeSweep:
+                        case OscillationRampType.Time:
                             return
                                 new Oscillation.DHROscillationTimeView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, IsContinuousOscillationEnabled, diffSrsFeatureAvailable);
@@ -1715,12 +1715,12 @@ namespace CalroVex.InstrumentARUI
                                 new Oscillation.DHROscillationFastRampView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, IsContinuousOscillationEnabled);
 
-                        case OscillationRampType.ManualMode:
+                        case OscillationRampType.Manual:
                             return
                                 new Oscillation.DHROscillationManualView(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument, IsContinuousOscillationEnabled);
 
-                        case OscillationRampType.Other:
+                        case OscillationRampType.FrequencyChirp:
                             return
                                 new Rheology.AR.InstrumentARUI.WPFProcedureViews.Other.DHROtherOwch(doc, procedure.ScalarPool.MainBucket, limits,
                                     Instrument);
@@ -1731,13 +1731,13 @@ namespace CalroVex.InstrumentARUI
                 case ProcedureType.Flow:
                     switch ((FlowRampType)procedure.RampType)
                     {
-                        case FlowRampType.RateRamp:
-                            // Rate and time ramps share one view. The flag selects the time-based
-                            // version.
+                        case FlowRampType.Ramp:
+                            // A ramp and a ramp loop share one view. The flag selects the
+                            // thixotropic loop.
                             return new DHRFlowRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, false);
-                        case FlowRampType.TimeRamp:
+                        case FlowRampType.RampLoop:
                             return new DHRFlowRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
-                        case FlowRampType.RateSweep:
+                        case FlowRampType.Sweep:
                             return new Flow.DHRFlowSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                         case FlowRampType.PeakHold:
                             return new Flow.DHRFlowPeakHoldView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
@@ -1749,7 +1749,7 @@ namespace CalroVex.InstrumentARUI
                 case ProcedureType.Step:
                     switch ((StepRampType)procedure.RampType)
                     {
-                        case StepRampType.GeneralStep:
+                        case StepRampType.Creep:
                             return new Step.DHRStepCreepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, false);
                         case StepRampType.StressGrowth:
                             return new Step.DHRStepStressGrowthView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
@@ -1758,7 +1758,7 @@ namespace CalroVex.InstrumentARUI
                         case StepRampType.RepeatedCreep:
                             return new Step.DHRStepRepeatedCreepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
 
-                        case StepRampType.BpsCreepRecovery:
+                        case StepRampType.CreepRecovery:
                             return new Step.DHRStepCreepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
                     }
                     break;
@@ -1770,18 +1770,18 @@ namespace CalroVex.InstrumentARUI
                             return new Other.DHROtherArbitraryWave(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                         case OtherRampType.Axial:
                             return new Other.DHROtherAxial(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case OtherRampType.DETABiaxial:
+                        case OtherRampType.DETA:
                             return new Other.DHROtherDETA(doc, procedure.ScalarPool.MainBucket, limits, Instrument, false);
-                        case OtherRampType.DETABiaxialAOS:
+                        case OtherRampType.DetaDma:
                             return new Other.DHROtherDETA(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true);
                         case OtherRampType.Event:
                             return new Other.DHROtherEvent(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                         case OtherRampType.Extensional:
                             return new Other.DHROtherExtensional(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case OtherRampType.TemperatureRampIso:
+                        case OtherRampType.TemperatureRampIsoForce:
                             return new Other.DHROtherTemperatureRampIso(doc, procedure.ScalarPool.MainBucket, limits,
                                 Instrument, true);
-                        case OtherRampType.TemperatureRampAniso:
+                        case OtherRampType.TemperatureRampIsoStrain:
                             return new Other.DHROtherTemperatureRampIso(doc, procedure.ScalarPool.MainBucket, limits,
                                 Instrument, false);
                     }
@@ -1794,10 +1794,10 @@ namespace CalroVex.InstrumentARUI
                                 limits, Instrument);
                     }
                     break;
-                case ProcedureType.StepRepeat:
+                case ProcedureType.Conditioning:
                     switch ((ConditioningCntrlType)procedure.RampType)
                     {
-                        case ConditioningCntrlType.StepRepeat:
+                        case ConditioningCntrlType.Repeat:
                             return new Conditioning.DHRConditioningStepRepeat(doc, procedure.ScalarPool.MainBucket,
                                 limits, Instrument);
                         case ConditioningCntrlType.Dielectric:
@@ -1827,27 +1827,27 @@ namespace CalroVex.InstrumentARUI
                         case ConditioningCntrlType.Raman:
                             return new Conditioning.DHRConditioningRaman(doc, procedure.ScalarPool.MainBucket,
                                 limits, Instrument);
-                        case ConditioningCntrlType.AutoSample:
+                        case ConditioningCntrlType.Sample:
                             return new Conditioning.DHRConditioningSample(doc, procedure.ScalarPool.MainBucket,
                                 limits, Instrument);
-                        case ConditioningCntrlType.Zeroing:
+                        case ConditioningCntrlType.AutoTrim:
                             return new Conditioning.DHRConditioningAutoTrim(doc, procedure.ScalarPool.MainBucket,
                                 limits, Instrument);
                     }
                     break;
 
-                case ProcedureType.ORTHOGONAL:
+                case ProcedureType.OrthogonalOsc:
                     switch ((OrthogonalOscRampType)procedure.RampType)
                     {
-                        case OrthogonalOscRampType.OrthoTemperatureRamp:
+                        case OrthogonalOscRampType.OSPTempRamp:
                             return new Orthogonal.DHROrthoTempRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case OrthogonalOscRampType.OrthoTemperatureSweep:
+                        case OrthogonalOscRampType.OSPTempSwp:
                             return new Orthogonal.DHROrthoTempSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case OrthogonalOscRampType.OrthoTimeSweep:
+                        case OrthogonalOscRampType.OSPTimeSwp:
                             return new Orthogonal.DHROrthoTimeSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case OrthogonalOscRampType.OrthoFrequencySweep:
+                        case OrthogonalOscRampType.OSPFreqSwp:
                             return new Orthogonal.DHROrthoFrequencySweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case OrthogonalOscRampType.AmplitudeSweep:
+                        case OrthogonalOscRampType.OSPStrnSwp:
                             return new Orthogonal.DHROrthoAmplitudeSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument, true, true);
                     }
                     break;

@@ -181,7 +181,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         Completed = Common_Procdeure_State_Complete,
         Stopped = Common_Procdeure_State_Incomplete,
         STOPPED = Common_Procdeure_State_Incomplete,
-        stStopped = Common_Procdeure_State_Incomplete,
+        stStopped = Common_Procdeure_State_Idle,
         Pending = Common_Procdeure_State_Setup,
         PostRun = Common_Procdeure_State_PostTest,
         Time_Out_Error = Timeout

@@ -38,7 +38,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         Complete = End,
         Failed = Error,
         UserCancelled = 18,
-        Started = 19,
+        Started = Run,
         InPreTest = PreTest,
         InPostTest = PostTest,
         Discarded = 20,
@@ -70,7 +70,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         runningExp = 38,
         EndCondition = 39,
         MethodComplete = 40,
-        Stopping = 41,
+        Stopping = PostTest,
         Preparing = PreTest,
         ExchangingData = PerformPostProcess,
         // Names the ARES TartUI uses
@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         // Names the AR instrument uses; Testing through Stopping and Sweeping through Analyzing
         // are the states the AR reports as a running procedure.
         Testing = Test,
-        Normal = 60,
+        Normal = End,
         Wait = 61,
         Starting = 62,
         NotReady = 63,

@@ -84,7 +84,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         TmaMercury = 72,
         MercuryHPTGA = 73,
         TA_THERMOMETER = 74,
-        T1Dsc = 75,
+        T1Dsc = Dsc,
         THERMAL = 76,
         MercuryAT = 77,
         ARESG3 = 78,
