@@ -119,8 +119,12 @@ namespace CalroVex.Tests.AR
                 {
                     // A 3 s ramp of the angular velocity from 1 to 5 rad/s, a point every 0.5 s.
                     AsphaltResultsDoc doc = Experiment(host, instrument, 3);
+                    Assert.True(instrument.CanStartRun);
                     ManualResetEventSlim ended = Start(instrument, doc);
+                    Assert.True(SpinWait.SpinUntil(() => doc.Results.Count > 0 && doc.Results[0].Matrix.PointCount > 0, 20000), "no points came");
+                    Assert.Contains(instrument.RunState, Discovery.DiscoveryInstrumentTests.StopEnabled);
                     Assert.True(ended.Wait(TimeSpan.FromSeconds(30)), "the run did not end");
+                    Assert.True(SpinWait.SpinUntil(() => instrument.CanStartRun, 5000));
 
                     IResultsMatrixDataRead points = doc.Results[0].Matrix;
                     Assert.Equal(6, points.PointCount);

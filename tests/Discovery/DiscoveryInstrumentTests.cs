@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -130,6 +131,9 @@ namespace CalroVex.Tests.Discovery
             Assert.Equal("TAThermal1html.xsl", styleSheet);
         }
 
+        /// <summary>The run states in which EuphylliaAppWrap's ribbon enables ControlStop.</summary>
+        internal static readonly RunState[] StopEnabled = { RunState.Started, RunState.Preparing, RunState.Stopping, RunState.Complete };
+
         private void RunsASequenceToItsEndAndStopsAnotherEarly(IInstrumentFactory factory, string type)
         {
             try
@@ -147,8 +151,13 @@ namespace CalroVex.Tests.Discovery
                 // The real-time form polls the instrument, which refreshes the status block.
                 using (new RealTimeSignalsForm(null, accessor))
                 {
+                    // The ribbon's Start and Stop rules (EuphylliaAppWrap), for the DSC, which follows its own run state.
+                    bool dsc = instrument is ElsaFen.NGDSC.DSCInstrument;
+                    Await(instrument, RunState.Idle);
+                    Assert.True(instrument.CanStartRun || !dsc);
                     Assert.True(instrument.RunTest(null));
                     Await(instrument, RunState.Running);
+                    Assert.True(StopEnabled.Contains(instrument.RunState) || !dsc);
                     Await(instrument, RunState.Stopped);
                     Assert.Equal(45, accessor.GetRealTimeValue("Signal.Common.Temperature"), 3);
                     Assert.Equal(1.5, accessor.GetRealTimeValue("Signal.Common.RunTime"), 3);
