@@ -9,8 +9,8 @@
 // version, the source of its data types, its status and real-time blocks, an experiment queue that
 // takes a sequence as XML, and Start, Stop and Resume: a run steps through the queue's test segments
 // (ramps and isothermals, one run minute every SecondsPerMinute seconds), its temperature computed
-// from them, through the procedure states Idle, Test and Complete (Incomplete when stopped early),
-// each change told to a "Log" subscriber as a LogResult note.
+// from them, through the procedure states Idle, Test and Complete, Idle again a run minute later
+// (Incomplete when stopped early), each change told to a "Log" subscriber as a LogResult note.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ThermalInstrumentStandIn [port [folder [serial [type]]]].
 using System;
 using System.Collections;
@@ -255,6 +255,9 @@ namespace CalroVex.Stubs
                 {
                     runMinutes = profile.Sum(p => p[0]);
                     SetStatus("Common.Procedure.State.Complete", "Procedure complete");
+                    // After a run minute's post-run pause the instrument is idle again, ready for the next run.
+                    runner = new Timer(s => { lock (methods) if (procedureStatus == "Common.Procedure.State.Complete") SetStatus("Common.Procedure.State.Idle", "Instrument idle"); },
+                        null, (int)(SecondsPerMinute * 1000), Timeout.Infinite);
                 }
         }
 

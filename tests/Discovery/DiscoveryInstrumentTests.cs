@@ -166,6 +166,8 @@ namespace CalroVex.Tests.Discovery
                     Await(instrument, RunState.Stopped);
                     Assert.Equal(45, accessor.GetRealTimeValue("Signal.Common.Temperature"), 3);
                     Assert.Equal(1.5, accessor.GetRealTimeValue("Signal.Common.RunTime"), 3);
+                    Await(instrument, RunState.Idle);
+                    Assert.True(instrument.CanStartRun || !dsc);
 
                     Assert.True(instrument.RunTest(null));
                     Await(instrument, RunState.Running);
