@@ -85,8 +85,14 @@ namespace CalroVex.Tests.AR
                 Assert.True(instrument.IsOnline, instrument.Comms.LastError.DisplayText);
                 Assert.Equal("5332-4103", instrument.SerialNumber);
                 Assert.Equal(new[] { "INIT", "MTYPE", "VER", "CFRID", "GETNAME" }, device.Received.Take(5));
-                IProcedure procedure = ((IHasProcedure)instrument.CreateExperiment()).Procedure;
+                var experiment = new Trios.ResultsDoc((ResultsFile)instrument.CreateExperiment(), instrument);
+                IProcedure procedure = experiment.Procedure;
                 Assert.Equal(1, procedure.StepCount);
+                // Jobs 4 and 9: its view; beneath it the step's node takes its names from the instrument's procedure factory.
+                OpenedFileViewsTests.ExperimentTabTakes(experiment, false);
+                IProcedureFactory factory = instrument.ProcedureFactory;
+                Assert.Contains(factory.GetProcedureTypeName(procedure.GetStep(0).ProcedureType), factory.GetProcedureTypeNames(factory.GetPermittedProcedureTypes()));
+                Assert.NotEmpty(factory.GetSubTypeName(procedure.GetStep(0).ProcedureType, procedure.GetStep(0).RampType));
                 instrument.Disconnect();
             }
         }

@@ -120,6 +120,8 @@ namespace CalroVex.Tests.Discovery
             IInstrument offline = InstrumentFactory.CreateInstrument(results.InstrumentType);
             Assert.IsType<ElsaFen.NGDSC.DSCInstrument>(offline);
             Assert.False(offline.IsOnline);
+            // Jobs 4 and 9: a new experiment of the DSC, whose instrument has no geometry, and its view.
+            OpenedFileViewsTests.ExperimentTabTakes(new Trios.ResultsDoc((ResultsFile)offline.CreateExperiment(), offline), false);
 
             var doc = new Trios.ResultsDoc(results, offline);
             object dataset = doc.GetXmlExportObject(false, XmlExportVariableType.AllResults, new List<int> { 0 }, false, out string styleSheet, out string error);

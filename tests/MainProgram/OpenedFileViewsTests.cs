@@ -63,7 +63,7 @@ namespace CalroVex.Tests.MainProgram
             using var host = new JobsHost();
             // A Mercury DSC file's views are the main program's: the document's own factory makes them.
             var dsc = Results(host, InstrumentType.MercuryDSC);
-            Assert.Equal("Trios.DocTabs.ExperimentTab", Reached(dsc.CreateViewSettings, new ExperimentDetailsViewSettings()));
+            ExperimentTabTakes(dsc, true);
             Assert.Equal("Trios.DocTabs.SpreadTab", Reached(dsc.CreateViewSettings, new SpreadsheetViewSettings()));
             Assert.Equal("Trios.DocTabs.SimpleStepTab", Reached(dsc.CreateViewSettings, new SimpleStepViewSettings()));
 
@@ -71,6 +71,18 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(typeof(ArExperimentDetailsViewSettings).FullName, Reached(new ArAppViewFactory().CreateViewSettings, new ArExperimentDetailsViewSettings()));
             Assert.Equal("CalroVex.InstrumentARUI.NonGeometryCalibrations.InstrumentCalibrationTab", Reached(new ArAppViewFactory().CreateViewSettings, new InstrumentCalibrationViewSettings()));
             Assert.Equal(typeof(AresExperimentDetailsViewSettings).FullName, Reached(new AresG2AppViewFactory().CreateViewSettings, new AresExperimentDetailsViewSettings()));
+        }
+
+        /// <summary>
+        /// Jobs 4 and 9: an experiment's view is the ExperimentTab, whose dialog tree (CDialogTreeControl) is a WPF control, so Mono
+        /// stops at the tab; beneath it the tab's first step, its enable helper, takes the experiment: a run one (an opened file)
+        /// gets its procedure nodes disabled, a new one keeps them.
+        /// </summary>
+        internal static void ExperimentTabTakes(ResultsDoc experiment, bool run)
+        {
+            Assert.Equal("Trios.DocTabs.ExperimentTab", Reached(experiment.CreateViewSettings, new ExperimentDetailsViewSettings()));
+            var tabHelper = new Trios.DocTabs.ExperimentTabEnableHelper(experiment);
+            Assert.Equal(run, tabHelper.IsDocumentRun || tabHelper.IsDocumentRunning);
         }
 
         /// <summary>Job 16: a batch run applies the chosen analysis template to a results file.</summary>

@@ -553,7 +553,7 @@ namespace Trios.DocTabs
             WPFScalarFormControlHelper wpfHelper;
             var extractor = new ExperimentTabDataExtractor(_resultsDoc.Sample, _geometry, _procedure, GetPanelAndHelper(_sampleNode, out wpfHelper),
                 GetPanelAndHelper(GeometryNode, out wpfHelper), GetPanelAndHelper(_procedureMasterNode, out wpfHelper), _resultsDoc);
-            return new ExperimentTabPrinting(extractor) { ProcedureName = _procedure.Name };
+            return new ExperimentTabPrinting(extractor);
         }
 
         protected override void Dispose(bool disposing)
