@@ -567,6 +567,9 @@ namespace Trios.DocTabs
                 _idleHandler.Dispose();
                 if (_dialogTreeControl != null)
                     _dialogTreeControl.Consumer = null;
+                var elementHost = EuphylliaAppWrap.Instance.XAMLFreeControl(this) as LifetimeProvidingElementHost;
+                if (elementHost != null)
+                    elementHost.Dispose();
             }
             base.Dispose(disposing);
         }
