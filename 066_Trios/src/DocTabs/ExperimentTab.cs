@@ -40,7 +40,7 @@ namespace Trios.DocTabs
         private IProcedureFactory _procedureFactory = null;
         private IProcedure _procedure = null;
         private IGeometry _geometry = null;
-        private CDialogTreeControl _dialogTreeControl = null;
+        private readonly CDialogTreeControl _dialogTreeControl;
         private CDialogNode _sampleNode = null;
         private CDialogNode _procedureMasterNode = null;
         private ExperimentPropertiesWrap _barSettings = null;
@@ -71,6 +71,7 @@ namespace Trios.DocTabs
             ToolTipText = Properties.Resources.ExperimentPanelToolTip;
             Image = Properties.Resources.experiment16;
             _resultsDoc = Doc as ResultsDoc;
+            _dialogTreeControl = new CDialogTreeControl(this) { Procedure = _resultsDoc.Procedure };
         }
 
         /// <summary>
@@ -315,10 +316,7 @@ namespace Trios.DocTabs
         /// </summary>
         public void SetBarFont(FontFamily font, double fontSize, System.Drawing.Color color)
         {
-            if (_dialogTreeControl != null)
-            {
-                _dialogTreeControl.SetFont(font, fontSize, new SolidColorBrush(Color.FromArgb(255, color.R, color.G, color.B)));
-            }
+            _dialogTreeControl.SetFont(font, fontSize, new SolidColorBrush(Color.FromArgb(255, color.R, color.G, color.B)));
         }
 
         /// <summary>
@@ -326,10 +324,7 @@ namespace Trios.DocTabs
         /// </summary>
         public void ToggleXamlTaf()
         {
-            if (_dialogTreeControl != null)
-            {
-                _dialogTreeControl.Visibility = _dialogTreeControl.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
-            }
+            _dialogTreeControl.Visibility = _dialogTreeControl.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
         }
 
         /// <summary>
@@ -510,9 +505,6 @@ namespace Trios.DocTabs
 
         protected override void SetXAMLControlChild(ElementHost xamlControl)
         {
-            if (_dialogTreeControl == null)
-                _dialogTreeControl = new CDialogTreeControl(this) { Procedure = _procedure };
-
             xamlControl.Child = _dialogTreeControl;
         }
 
@@ -565,8 +557,7 @@ namespace Trios.DocTabs
                 if (GeometryNodeHelper != null)
                     GeometryNodeHelper.Dispose();
                 _idleHandler.Dispose();
-                if (_dialogTreeControl != null)
-                    _dialogTreeControl.Consumer = null;
+                _dialogTreeControl.Consumer = null;
                 var elementHost = EuphylliaAppWrap.Instance.XAMLFreeControl(this) as LifetimeProvidingElementHost;
                 if (elementHost != null)
                     elementHost.Dispose();

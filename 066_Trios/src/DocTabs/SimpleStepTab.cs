@@ -77,20 +77,10 @@ namespace Trios.DocTabs
 		/// Gets the geometry node.
         /// </summary>
 		/// <value>The geometry node.</value>
-        protected CDialogNode GeometryNode
+        private CDialogNode GeometryNode
         {
             get { return GeometryNodeHelper != null ? GeometryNodeHelper.GeometryNode : null; }
         }
-
-        /// <summary>
-        /// Gets the sample node.
-        /// </summary>
-        protected CDialogNode SampleNode => _sampleNode;
-
-        /// <summary>
-        /// Gets the procedure node.
-        /// </summary>
-        protected CDialogNode ProcedureNode => _procNode;
 
         /// <summary>
         /// Prevent unwanted scalar changed events when reloading a file.
