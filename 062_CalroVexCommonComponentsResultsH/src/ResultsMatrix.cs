@@ -6800,7 +6800,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 EntityId? id = col.Write(writer, saveInFile);
                 // We need to write the position here because desiredVariables have optionally been used as a filter, so we need to store the index
                 // as it was originally so that we know to read it back that way, as rows will still be written where saveInFile is "no".
-                writer.WriteField(id.Value, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Legacy);      //LEGACY FORMAT only
+                writer.WriteField(id.Value, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 // The index i is the position in the unfiltered list, so a reader can put every
                 // column back in its original place even when some rows carry no data.
                 writer.WriteField(entityId, LegacyTriFileFormat.Fields.ResultsColumn, id);

@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
+using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.General;
@@ -114,25 +115,36 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal("CalroVex.Mercury.GeneralUI.MercuryExperimentsTab", Reached(type => new MercuryAppViewFactory(null).CreateView(null, settings), settings));
         }
 
-        /// <summary>Job 2: an AR run's results file (182's ResultsFileAr) is read back by the document's reader with its zone.</summary>
+        /// <summary>Job 2: an AR run's results file (182's ResultsFileAr) is read back by the document's reader with its zones and points.</summary>
         [Fact]
-        public void AnArResultsFileIsReadBackWithItsZone()
+        public void AnArResultsFileIsReadBackWithItsZonesAndPoints()
         {
             using var host = new OpeningHost();
             new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
             var file = new ResultsFileAr();
             file.CreateDefaultObjects();
             file.InstrumentType = InstrumentType.DHR;
-            // A zone without points: points with their columns do not read back from any .tri here (ResultsMatrix's point flags fail to read after its columns).
+            // A zone with a column of points, as an AR run adds its data.
+            file.AddZone(ProcedureType.TestOscillation).Matrix.AddVariable(VariableConstants.Temperature);
+            file[0].Matrix.AddPoint(3);
+            for (int i = 0; i < 3; i++)
+                file[0].Matrix.SetValue(0, i, 20.0 + i);
             file.AddZone(ProcedureType.TestOscillation);
-            string name = Path.Combine(host.Folder, "creep.tri");
-            Assert.True(new ResultsDoc(file, null) { FileName = name, RunningState = RunningState.Run }.Save(null));
+            // The document writes and reads itself as its WriteFile and ReadFile do, on memory: on a file stream the columns'
+            // bulk copy calls kernel32's WriteFile and ReadFile, which Mono does not have.
+            var saved = new MemoryStream();
+            using (var writer = new LegacyTriFileFormatWriter(new BinaryWriter(saved), true))
+                new ResultsDoc(file, null) { RunningState = RunningState.Run }.Write(writer, null);
+            saved.Position = 0;
 
             var doc = new ResultsDoc();
             // Mono stops at the offline instrument the document asks for after the results (row 4: 205's ArInstrumentUiWrapper names WPF).
-            Assert.IsType<TypeLoadException>(Record.Exception(() => doc.Load(name, new FastSerializationLog())));
+            Assert.IsType<TypeLoadException>(Record.Exception(() => doc.Read(new BinaryReader(saved), new FastSerializationLog(), null)));
             Assert.IsType<ResultsFileAr>(doc.Results);
+            Assert.Equal(2, doc.Results.Count);
             Assert.Equal(ProcedureType.TestOscillation, doc.Results[0].ProcedureType);
+            Assert.Equal(3, doc.Results[0].Matrix.PointCount);
+            Assert.Equal(22.0, doc.Results[0].Matrix.GetDouble(0, 2));
         }
 
         // The program, as far as opening a file asks it: no current instrument, offline instruments from the catalogs' factories (as EuphylliaAppWrap's GetOfflineInstrument).

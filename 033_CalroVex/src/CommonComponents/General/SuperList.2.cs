@@ -320,7 +320,7 @@ namespace CalroVex.CommonComponents.General
 
                 // Write out the position in the parent field (the 'normal' way would write it out as part
                 // of the subordinate field above. Here we do not write that FIRST.
-                writer.WriteField(objectEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                writer.WriteField(objectEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 // To save space write out the object Entity ID only.
                 writer.WriteField(entityId, field, objectEntityId);
