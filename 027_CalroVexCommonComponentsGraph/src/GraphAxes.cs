@@ -2379,14 +2379,14 @@ namespace CalroVex.CommonComponents.Graph
 
             for (int index = 0; index < axesNumber; index++)
             {
-                // Each axis is written as its own entity. Its position is recorded for the legacy
-                // format, and the parent entity gets a link to the axis under the x or y field.
+                // Each axis is written as its own entity. Its position is recorded for the
+                // entity/attribute/value format, and the parent entity gets a link to the axis under the x or y field.
                 EntityId? axisDefinitionId = axes[index].Write(writer, partsToStore, null);
                 writer.WriteField(
                     axisDefinitionId.Value,
                     Fields.PositionInParent,
                     index,
-                    TargetFormatFlags.LegacyFormatOnly);
+                    TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, axisDefinitionField, axisDefinitionId);
             }
         }

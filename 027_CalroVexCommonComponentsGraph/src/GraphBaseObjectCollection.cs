@@ -185,7 +185,7 @@ namespace CalroVex.CommonComponents.Graph
                 EntityId? subEntityId = ((IWritable)w).Write(writer, whatToStore);
                 // Value is taken without a check, so every element's Write has to return an id
                 // here.
-                writer.WriteField(subEntityId.Value, Fields.PositionInParent, i);
+                writer.WriteField(subEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.GraphBaseObject, subEntityId);
             }
         }

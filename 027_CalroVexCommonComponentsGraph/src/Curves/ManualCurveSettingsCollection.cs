@@ -86,14 +86,14 @@ namespace CalroVex.CommonComponents.Graph.Curves
             writer.WriteField(entityId, Fields.Name, Scheme.Name);
             CurveSettings[] curveSettingsCollection = Scheme.Values;
             int count = curveSettingsCollection.Length;
-            // The count exists only in the legacy format; tri-file readers rebuild the order from
-            // PositionInParent.
+            // The count exists only in the legacy format; the entity/attribute/value format rebuilds the
+            // order from PositionInParent.
             writer.WriteLegacyFormatOnly(count);
 
             for (int i = 0; i < count; i++)
             {
                 EntityId? curveSettingsEntityId = curveSettingsCollection[i].Write(writer, context);
-                writer.WriteField(curveSettingsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.TriFile);
+                writer.WriteField(curveSettingsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.CurveSettings, curveSettingsEntityId);
             }
 
@@ -218,7 +218,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 			for (int i = 0; i < count; i++)
             {
                 EntityId? lineSettingsEntityId = lineSettingsCollection[i].Write(writer, context);
-                writer.WriteField(lineSettingsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.TriFile);
+                writer.WriteField(lineSettingsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.LineSettings, lineSettingsEntityId);
             }
 
@@ -502,7 +502,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 // Write a wrapper object with the Name and CurveSettings
                 EntityId? entityIdManualScheme = new ManualSchemeWrapper(manualStyleSchemes[i]).Write(writer, context);
-                writer.WriteField(entityIdManualScheme.Value, Fields.PositionInParent, i, TargetFormatFlags.TriFile);
+                writer.WriteField(entityIdManualScheme.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.ManualSchemeCurveSettings, entityIdManualScheme);
             }
             // The active index is written after the schemes, and ReadManualSchemes expects it in

@@ -85,7 +85,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 EntityId symbolId = writer.GetNextEntityId();
                 writer.WriteField(symbolId, Fields.SymbolId, values[index], TargetFormatFlags.Fast | TargetFormatFlags.LegacyTri);
-                writer.WriteField(symbolId, Fields.PositionInParent, index, TargetFormatFlags.LegacyTri);
+                writer.WriteField(symbolId, Fields.PositionInParent, index, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField<Field<long>>(entityId, Fields.SymbolSchemeValueEntityId, symbolId);
             }
             writer.WriteField(entityId, Fields.SchemeId, Scheme.Id, TargetFormatFlags.Fast | TargetFormatFlags.LegacyTri);

@@ -963,7 +963,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
         EntityId? definitionId = definitions[i].Write(writer, context);
         // Records each definition's index so that the list can be rebuilt in CurveContentType
         // order.
-        writer.WriteField(definitionId.Value, Common.LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.LegacyFormatBinary);
+        writer.WriteField(definitionId.Value, Common.LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
         writer.WriteField(entityId, Common.LegacyTriFileFormat.Fields.LegendContentDefinition, definitionId);
       }
 

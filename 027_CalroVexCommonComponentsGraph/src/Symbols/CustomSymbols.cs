@@ -241,10 +241,10 @@ namespace CalroVex.CommonComponents.Graph.Symbols
                 writer.WriteField(childSymbol, Fields.SymbolId,
                     symbols[i], TargetFormatFlags.NonLegacyFormatOnly | TargetFormatFlags.LegacyFormatOnly);
 
-                // The position is written only to the legacy format, where the symbols are read
-                // back by their order.
+                // The position is written only to the entity/attribute/value format; the legacy
+                // format reads the symbols back by their order.
                 writer.WriteField(childSymbol, Fields.PositionInParent,
-                    i, TargetFormatFlags.LegacyFormatOnly);
+                    i, TargetFormatFlags.NonLegacyOnly);
 
                 // Each symbol becomes its own child entity, linked to the parent by id, once per
                 // symbol and in array order.

@@ -1193,7 +1193,7 @@ namespace CalroVex.Utils
                     {
                         // viewIndex counts only the views actually written, so positions stay
                         // consecutive even when views are excluded or Write returns null.
-                        writer.WriteField(id.Value, legacyFormatFields.PositionInParent, viewIndex, TargetFormatFlags.LegacyFormat);
+                        writer.WriteField(id.Value, legacyFormatFields.PositionInParent, viewIndex, TargetFormatFlags.NonLegacyOnly);
                         writer.WriteField(entityId, legacyFormatFields.View, id);
                         ++viewIndex;
                     }
