@@ -247,9 +247,9 @@ namespace CalroVex.CommonComponents.Variables
             for ( int i = 0; i < count; i++ )
             {
                 Nullable<EntityId> dsEid = this[ i ].Write( writer, context );
-                // The entry's position is written to the legacy format only, so the entries keep
-                // their order.
-                writer.WriteField( dsEid.Value, LegacyFields.PositionInParent, i, TargetFormatFlags.LegacyOnly );
+                // The entry's position is written to the entity/attribute/value format only, so the entries keep
+                // their order there; the legacy format keeps it by the order of the entries.
+                writer.WriteField( dsEid.Value, LegacyFields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly );
                 writer.WriteField( entityId, LegacyFields.DisplaySettings, dsEid );
             }
         }

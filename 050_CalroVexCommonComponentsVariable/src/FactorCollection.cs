@@ -270,9 +270,9 @@ namespace CalroVex.CommonComponents.Variables
             for ( int i = 0; i < count; i++ )
             {
                 Nullable<EntityId> fEid = this[ i ].Write( writer, context );
-                // The entry's position is written to the legacy format only, so the entries keep
-                // their order.
-                writer.WriteField( (EntityId)fEid.Value, LegacyFields.PositionInParent, i, TargetFormatFlags.LegacyOnly );
+                // The entry's position is written to the entity/attribute/value format only, so the entries keep
+                // their order there; the legacy format keeps it by the order of the entries.
+                writer.WriteField( (EntityId)fEid.Value, LegacyFields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly );
                 writer.WriteField( entityId, LegacyFields.Factor, fEid );
             }
         }

@@ -357,9 +357,9 @@ namespace CalroVex.CommonComponents.Variables.Graph
             {
                 EntityId? graphAxisDefaultsEntityId = axesToSerialize[i].Write(writer, context);
 
-                // In the legacy format each axis records its position, so the order of the axes is
+                // In the entity/attribute/value format each axis records its position, so the order of the axes is
                 // kept.
-                writer.WriteField(graphAxisDefaultsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                writer.WriteField(graphAxisDefaultsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.GraphAxisDefaults, graphAxisDefaultsEntityId);
             }
         }
