@@ -1789,7 +1789,7 @@ namespace CalroVex.InstrumentARUI
                 case ProcedureType.EndOfTest:
                     switch ((EndOfTestType)procedure.RampType)
                     {
-                        case EndOfTestType.EnableEndOfTest:
+                        case EndOfTestType.LastInstrument:
                             return new Conditioning.DHRConditioningEndOfTest(doc, procedure.ScalarPool.MainBucket,
                                 limits, Instrument);
                     }

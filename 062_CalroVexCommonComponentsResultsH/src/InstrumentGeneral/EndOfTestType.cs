@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         EnableEndOfTest,
         ARESG2_ENDTYPE_SIMPLE_STEP = 3,
         EOFType = 4,
-        LastInstrument = 5,
+        LastInstrument = Instrument,
         SampleEject = 6,
     }
 }
