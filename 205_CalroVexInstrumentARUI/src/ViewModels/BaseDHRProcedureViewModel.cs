@@ -63,24 +63,24 @@ namespace CalroVex.InstrumentARUI.ViewModels
 				case ProcedureType.Other:
 					switch ((OtherRampType)RampType)
 					{
-						case OtherRampType.ArbitraryWaveform:
+						case OtherRampType.ArbitraryWave:
 							RepeatVariables = ScalarListScalars["ARProcedureArbyWaveRepeatScalars"];
 							break;
-						case OtherRampType.CreepModeAxial:
+						case OtherRampType.Axial:
 							RepeatVariables = ScalarListScalars["ARProcedureAxialRepeatScalars"];
 							break;
-						case OtherRampType.DielectricResonanceFrequency:
+						case OtherRampType.DETA:
 							RepeatVariables = ScalarListScalars["ARProcedureDielectricRepeatScalars"];
 							break;
-						case OtherRampType.DielectricResonanceDma:
+						case OtherRampType.DetaDma:
 							RepeatVariables = ScalarListScalars["ARProcedureDielectricDmaRepeatScalars"];
 							break;
-						case OtherRampType.ExtensionalViscosity:
+						case OtherRampType.Extensional:
 							RepeatVariables = ScalarListScalars["ARProcedureExtensionalRepeatScalars"];
 							break;
 						// Both iso temperature ramps share the iso-strain repeat list.
 						case OtherRampType.TemperatureRampIsoStrain:
-						case OtherRampType.TemperatureRampIsoTime:
+						case OtherRampType.TemperatureRampIsoForce:
 							RepeatVariables = ScalarListScalars["ARProcedureTempRampIsoStrainRepeatScalars"];
 							break;
 					}
@@ -89,14 +89,14 @@ namespace CalroVex.InstrumentARUI.ViewModels
 				case ProcedureType.Flow:
 					switch ((FlowRampType)RampType)
 					{
-						case FlowRampType.FlowAmp:
-						case FlowRampType.AmplitudeSweep:
+						case FlowRampType.Ramp:
+						case FlowRampType.Sweep:
 							RepeatVariables = ScalarListScalars["ARProcedureFlowRepeatScalarsAmplitude"];
 							break;
 						case FlowRampType.Flow:
 							RepeatVariables = ScalarListScalars["ARProcedureFlowRepeatScalarsNoTemperature"];
 							break;
-						case FlowRampType.TempRamp:
+						case FlowRampType.TemperatureRamp:
 							RepeatVariables = ScalarListScalars["ARProcedureFlowRepeatScalars"];
 							break;
 					}
@@ -108,10 +108,10 @@ namespace CalroVex.InstrumentARUI.ViewModels
 						case StepRampType.Creep:
 							RepeatVariables = ScalarListScalars["ARProcedureCreepRepeatScalars"];
 							break;
-						case StepRampType.FlowInstationary:
+						case StepRampType.StressGrowth:
 							RepeatVariables = ScalarListScalars["ARProcedureStressGrowthRepeatScalars"];
 							break;
-						case StepRampType.StressRelax:
+						case StepRampType.StressRelaxation:
 							RepeatVariables = ScalarListScalars["ARProcedureStressRelaxationRepeatScalars"];
 							break;
 					}

@@ -212,7 +212,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // consolidation and compressibility.
             switch ((PowderRampType)step.RampType)
             {
-                case PowderRampType.FlowAbility:
+                case PowderRampType.Flowability:
                     {
                         pool = new PowderFlowabilityLimits(step, maxAxialSpeed, maxAngularSpeed);
                         break;

@@ -1589,7 +1589,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return new PowderFlowabilityStepScalarHandler(this);
                 case PowderRampType.FlowConditioning:
                     return new PowderFlowConditioningStepScalarHandler(this);
-                case PowderRampType.StepShear:
+                case PowderRampType.Shear:
                 case PowderRampType.RampShear:
                     return new PowderShearStepScalarhandler(this);
                 case PowderRampType.Consolidation:
@@ -1623,7 +1623,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             // Only the OSP amplitude sweep has its own handler. Every other OSP ramp shares the
             // general one.
-            return rampType == OrthogonalOscRampType.OspAmplSweep ? new OrthogonalAmplSwpStepScalarHandler(this) : new OrthogonalStepScalarHandler(this);
+            return rampType == OrthogonalOscRampType.OSPStrnSwp ? new OrthogonalAmplSwpStepScalarHandler(this) : new OrthogonalStepScalarHandler(this);
         }
 
         private StepScalarHandler CreateStepStepHandler(StepRampType rampType)
@@ -1631,7 +1631,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             switch (rampType)
             {
                 case StepRampType.Creep:
-                case StepRampType.CreepStepLoop:
+                case StepRampType.RepeatedCreep:
                 case StepRampType.CreepWithDisplacement:
                     return new CreepStepScalarHandler(this);
                 case StepRampType.StressRelaxation:
@@ -1655,7 +1655,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return new AxialStepScalarHandler(this);
                 case OtherRampType.Extensional:
                     return new ExtensionalStepScalarHandler(this);
-                case OtherRampType.TemperatureRampIso:
+                case OtherRampType.TemperatureRampIsoStrain:
                     return new TemperatureRampIsoStepScalarHandler(this);
                 case OtherRampType.TemperatureRampIsoForce:
                     return new TemperatureRampIsoForceStepScalarHandler(this);
@@ -1673,7 +1673,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         {
             switch (rampType)
             {
-                case ConditioningCntrlType.CyclingTemperatures:
+                case ConditioningCntrlType.Options:
                     return new ConditioningOptionsStepScalarHandler(this);
                 case ConditioningCntrlType.Microscope:
                     return new ConditioningMicroscopeStepScalarHandler(this);
@@ -1683,9 +1683,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // UV lamp conditioning uses the base handler, so it takes only the shared step
                     // behaviour.
                     return new StepScalarHandler(this);
-                case ConditioningCntrlType.WideGapAllowance:
+                case ConditioningCntrlType.AutoTrim:
                     return new ConditioningAutoTrimStepScalarHandler(this);
-                case ConditioningCntrlType.DielectricConditioning:
+                case ConditioningCntrlType.Dielectric:
                     // Dielectric conditioning reuses the dielectric step handler from the
                     // other-steps group.
                     return new CalroVex.Rheology.AR.InstrumentAR.OtherSteps.DielectricStepScalarHandler(this);
@@ -1705,7 +1705,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             else if (procType == ProcedureType.Flow)
             {
                 var rampType = (FlowRampType)scalarBucket[ScalarIds.RampType].GetInt();
-                if (rampType == FlowRampType.Temperature)
+                if (rampType == FlowRampType.TemperatureRamp)
                 {
                     CalculateTemperatureRampTime(scalarBucket);
                 }
@@ -1713,7 +1713,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             else if (procType == ProcedureType.Other)
             {
                 var rampType = (OtherRampType)scalarBucket[ScalarIds.RampType].GetInt();
-                if (rampType == OtherRampType.TemperatureRampIso || rampType == OtherRampType.TemperatureRampIsoForce)
+                if (rampType == OtherRampType.TemperatureRampIsoStrain || rampType == OtherRampType.TemperatureRampIsoForce)
                 {
                     CalculateTemperatureRampTime(scalarBucket);
                 }

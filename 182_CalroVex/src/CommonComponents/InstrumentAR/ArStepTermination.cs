@@ -284,10 +284,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
 						case StepRampType.Creep:
 							allVariables.AddRange(CreepRepeatVars);
 							break;
-						case StepRampType.Relax:
+						case StepRampType.StressRelaxation:
 							allVariables.AddRange(StressRelaxationRepeatVars);
 							break;
-						case StepRampType.Growth:
+						case StepRampType.StressGrowth:
 							allVariables.AddRange(StressGrowthRepeatVars);
 							break;
 					}

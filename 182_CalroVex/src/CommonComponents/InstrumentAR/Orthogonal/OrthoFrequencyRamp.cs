@@ -138,23 +138,23 @@ namespace CalroVex.CommonComponents.InstrumentAR.Orthogonal
             FrequencyRampType frequencyRampType = FrequencyRampType.Single;
             switch (rampType)
             {
-                case OrthogonalOscRampType.FrequencyAmpSweep:
+                case OrthogonalOscRampType.OSPFreqSwp:
                 case OrthogonalOscRampType.FrequencyOrthoAmpSweep:
                     frequencyRampType = OscillationFrequencySweepStep.GetFrequencyRampType(step);
                     break;
-                case OrthogonalOscRampType.FrequencyTempSweep:
+                case OrthogonalOscRampType.OSPTempRamp:
                 case OrthogonalOscRampType.FrequencyOrthoTempSweep:
                     frequencyRampType = OscillationTemperatureRampStep.GetFrequencyRampType(step);
                     break;
-                case OrthogonalOscRampType.AmpFrequencySweep:
+                case OrthogonalOscRampType.OSPStrnSwp:
                 case OrthogonalOscRampType.AmpFrequencyOrthoSweep:
                     frequencyRampType = OrthogonalAmplitudeSweepStep.GetFrequencyRampType(step);
                     break;
-                case OrthogonalOscRampType.TempFrequency:
+                case OrthogonalOscRampType.OSPTempSwp:
                 case OrthogonalOscRampType.TempOrthoFrequency:
                     frequencyRampType = OscillationTemperatureSweepStep.GetFrequencyRampType(step);
                     break;
-                case OrthogonalOscRampType.TimeFrequency:
+                case OrthogonalOscRampType.OSPTimeSwp:
                 case OrthogonalOscRampType.TimeOrthoFrequency:
                     frequencyRampType = OscillationTimeSweepStep.GetFrequencyRampType(step);
                     break;

@@ -96,7 +96,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         OneWave = 5,
         OrthogonalAmplitudeSweep = 6,
         OrthogonalShearFlow = 7,
-        Logarithmic = 8,
+        Logarithmic = Log,
     }
 
     public enum SplitOscillationData

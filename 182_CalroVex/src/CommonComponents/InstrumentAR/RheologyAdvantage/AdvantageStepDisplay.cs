@@ -1802,7 +1802,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             scalarDisplayDefintion.AddRange(AdvantageStepDisplay.OscillationStepTermination);
                             break;
                         }
-                        case OscillationRampType.Temperature:
+                        case OscillationRampType.TemperatureRamp:
                         {
                             // This array already starts with its own temperature, equilibration
                             // and wait fields. It is therefore not prefixed with
@@ -1852,7 +1852,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             scalarDisplayDefintion.AddRange(AdvantageStepDisplay.FlowStepTermination);
                             break;
                         }
-                        case FlowRampType.LinearRamp:
+                        case FlowRampType.Ramp:
                         {
                             scalarDisplayDefintion = new List<ScalarDisplayDefinition>(AdvantageStepDisplay.EnvironmentalDisplay);
                             scalarDisplayDefintion.AddRange(AdvantageStepDisplay.FlowRampStepDisplay);
@@ -1866,7 +1866,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             scalarDisplayDefintion.AddRange(AdvantageStepDisplay.FlowStepTermination);
                             break;
                         }
-                        case FlowRampType.Temperature:
+                        case FlowRampType.TemperatureRamp:
                         {
                             // The flow temperature ramp array supplies its own temperature block,
                             // so it is used as the list head instead of EnvironmentalDisplay.

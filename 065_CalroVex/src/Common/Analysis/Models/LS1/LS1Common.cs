@@ -18,7 +18,7 @@ namespace CalroVex.Common.Analysis.Models.LS1
         ExtensionUnderLoad = 2,
         Discontinuous = 3,
         // Members the main program's callers use (issue 33).
-        FirstExtensionUnderLoad = 1000,
+        FirstExtensionUnderLoad = ExtensionUnderLoad,
     }
 
     public enum MonotonicToeCompensationType
@@ -27,7 +27,7 @@ namespace CalroVex.Common.Analysis.Models.LS1
         LinearInitialClimb = 1,
         InflectionPoint = 2,
         // Members the main program's callers use (issue 33).
-        LinearInitialInterpolation = 1000,
+        LinearInitialInterpolation = LinearInitialClimb,
     }
 
     /// <summary>

@@ -26,14 +26,14 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
         TangentStrain,
         TangentStress,
         // Members the main program's callers use (issue 33).
-        ChordInDataRange = 1000,
-        ChordInFitRange = 1001,
-        ChordInStressRange = 1002,
-        SecantAtStress = 1003,
-        SecantInDataRange = 1004,
-        SecantInFitRange = 1005,
-        SecantInStressRange = 1006,
-        SecantInStressRangeThroughZero = 1007,
+        ChordInDataRange = ChordStrain,
+        ChordInFitRange = LinearStrain,
+        ChordInStressRange = ChordStress,
+        SecantAtStress = SecantStress,
+        SecantInDataRange = SecantStrain,
+        SecantInFitRange = TangentStrain,
+        SecantInStressRange = LinearStress,
+        SecantInStressRangeThroughZero = TangentStress,
     }
 
     public enum MonotonicAutoTip
