@@ -31,6 +31,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		UseFont3 = 524288,
 		WholeStringOnBottomLeft = 1048576,
 		nothing = 2097152,
-		Top = 4194304,
+		Top = Header,
 	}
 }

@@ -56,13 +56,13 @@ namespace CalroVex.Mercury.General
                             return InstrumentModels.DSC250;
                         case MercuryInstrumentModels.DSC25:
                             return InstrumentModels.DSC25;
-                        case MercuryInstrumentModels.JPNDSC25:
+                        case MercuryInstrumentModels.DSC25JPN:
                             return InstrumentModels.JPNDSC25;
                         case MercuryInstrumentModels.DSC25L:
                             return InstrumentModels.DSC25L;
                         case MercuryInstrumentModels.SDT650:
                             return InstrumentModels.SDT650;
-                        case MercuryInstrumentModels.TGA:
+                        case MercuryInstrumentModels.TGA5500:
                             return InstrumentModels.TGA5500;
                         case MercuryInstrumentModels.TGA550:
                             return InstrumentModels.TGA550;
@@ -74,21 +74,21 @@ namespace CalroVex.Mercury.General
                             return InstrumentModels.SDT65;
                         case MercuryInstrumentModels.DSC25P:
                             return InstrumentModels.DSC25P;
-                        case MercuryInstrumentModels.HiRes:
+                        case MercuryInstrumentModels.HPTGA75:
                             return InstrumentModels.HPTGA75;
-                        case MercuryInstrumentModels.HiResDefault:
+                        case MercuryInstrumentModels.HPTGA750:
                             return InstrumentModels.HPTGA750;
-                        case MercuryInstrumentModels.HiRes7500:
+                        case MercuryInstrumentModels.HPTGA7500:
                             return InstrumentModels.HPTGA7500;
-                        case MercuryInstrumentModels.DSCMulti:
+                        case MercuryInstrumentModels.DSC25M:
                             return InstrumentModels.DSC25M;
-                        case MercuryInstrumentModels.DSCMulti250:
+                        case MercuryInstrumentModels.DSC250M:
                             return InstrumentModels.DSC250M;
                         case MercuryInstrumentModels.DSCMulti2500:
                             return InstrumentModels.DSC2500M;
                         case MercuryInstrumentModels.TMA450:
                             return InstrumentModels.TMA450;
-                        case MercuryInstrumentModels.TMAemmott:
+                        case MercuryInstrumentModels.TMA450EM:
                             return InstrumentModels.TMA450EM;
                         case MercuryInstrumentModels.TMARH:
                             return InstrumentModels.TMARH;

@@ -454,7 +454,7 @@ namespace CalroVex.Mercury.General
             {
                 //If we haven't (re)loaded our options for determining the type of instrument, return the TypeName directly
                 //from config file attributes
-                if (TheMercuryInstrument.Cortex.Model == MercuryInstrumentModels.None)
+                if (TheMercuryInstrument.Cortex.Model == MercuryInstrumentModels.Invalid)
                 {
 #pragma warning disable 618
                     return InstAccess.type;

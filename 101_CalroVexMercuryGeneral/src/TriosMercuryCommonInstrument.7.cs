@@ -371,7 +371,7 @@ namespace CalroVex.Mercury.General
                 // Autosampler and TMA instruments have no text-driven tray file, so they always
                 // get the default tray.
                 if (TheMercuryInstrument.GetInstrumentType == MercuryInstrumentTypes.Autosampler ||
-                    TheMercuryInstrument.GetInstrumentType == MercuryInstrumentTypes.AnyTma)
+                    TheMercuryInstrument.GetInstrumentType == MercuryInstrumentTypes.Tma)
                 {
                     // No text driven tray for the Autosampler or TMA
                     tray = GetDefaultTray();

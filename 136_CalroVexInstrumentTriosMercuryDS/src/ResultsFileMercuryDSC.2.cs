@@ -62,16 +62,16 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 // failing.
                 switch (cortexHeatFlow.HeatFlowType)
                 {
-                    case MercuryHeatFlowType.DSCHeatFlow1:
+                    case MercuryHeatFlowType.HeatFlowT1:
                         heatFlowTypeLocalized = Resources.T1;
                         break;
-                    case MercuryHeatFlowType.DSCHeatFlow2:
+                    case MercuryHeatFlowType.HeatFlowT4:
                         heatFlowTypeLocalized = Resources.T4;
                         break;
-                    case MercuryHeatFlowType.DSCHeatFlow2P:
+                    case MercuryHeatFlowType.HeatFlowT4P:
                         heatFlowTypeLocalized = Resources.T4P;
                         break;
-                    case MercuryHeatFlowType.DSCHeatFlow2PX:
+                    case MercuryHeatFlowType.HeatFlowT4PX:
                         // The PX mode has no resource of its own, so its label is the P label with
                         // "X" appended.
                         heatFlowTypeLocalized = Resources.T4P + "X";
@@ -219,7 +219,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     // Cooler types that are not listed here are shown as Unknown.
                     switch (TCHarmonyapiGetFEPCoolerType.CoolerType)
                     {
-                        case MercuryCoolerTypeEnum.FinnedAirCooler:
+                        case MercuryCoolerTypeEnum.FinnedCooler:
                             coolerType = Resources.FinnedAirCooler;
                             break;
                         case MercuryCoolerTypeEnum.NitrogenPlus:

@@ -133,7 +133,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     // instrument record lacks. It takes the first applied calibration of the
                     // matching type, and it casts InstrumentResponse to IMercuryCalibration, so a
                     // response of any other type would throw here.
-                    t1CalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.T1Correction);
+                    t1CalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.T1);
                 }
 
                 var t1Calibration = getBucket.FirstOrDefault(x => x.Substatus == 16777229u);
@@ -250,7 +250,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
                 if (TestObject != null)
                 {
-                    t0CalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.T0Correction);
+                    t0CalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.Tzero);
                 }
                 var t0Calibration = getBucket.FirstOrDefault(x => x.Substatus == 16777218u);
 
@@ -326,7 +326,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             if (TestObject != null)
             {
-                tempCalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.TemperatureOffsetCorrection);
+                tempCalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.Temperature);
             }
 
             var tempCalibration = getBucket.FirstOrDefault(x => x.Substatus == 16777219u);
@@ -407,7 +407,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             if (TestObject != null)
             {
-                kCellInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.CellConstantCalibration);
+                kCellInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.KCell);
             }
             var kCellCalibration = getBucket.FirstOrDefault(x => x.Substatus == 16777220u);
 
@@ -602,7 +602,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
                 if (TestObject != null)
                 {
-                    cpCalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.HeatCapacityMeasurement);
+                    cpCalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.DirectCp);
                 }
 
                 var cpCal = getBucket.FirstOrDefault(x => x.Substatus == 16777221u);
@@ -686,7 +686,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
                 if (TestObject != null)
                 {
-                    cpCalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.ReversingHeatCapacityMeasurement);
+                    cpCalInHistory = TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.RevCp);
                 }
 
                 var cpCal = getBucket.FirstOrDefault(x => x.Substatus == 16777222u);

@@ -97,17 +97,17 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 							// unchanged.
 							switch (((IDSCInstrument)TheMercuryInstrument).DscCortex.HeatFlowType)
 							{
-								case MercuryHeatFlowType.Symmetric:
+								case MercuryHeatFlowType.HeatFlowT4P:
 								case MercuryHeatFlowType.SymmetricMulti:
 									_resultsFile.ScalarPool[ScalarIds.KCellOnsetSlope1].SetValue(
 										cmd.KcellEntry.OnsetSlopeT4P);
 									// Returning here ends ProcessRecord. Nothing follows the
 									// switch, so this has the same effect as break.
 									return;
-								case MercuryHeatFlowType.Dual:
+								case MercuryHeatFlowType.HeatFlowT4:
 									_resultsFile.ScalarPool[ScalarIds.KCellOnsetSlope1].SetValue(cmd.KcellEntry.OnsetSlopeT4);
 									return;
-								case MercuryHeatFlowType.NoT4:
+								case MercuryHeatFlowType.HeatFlowT1:
 									_resultsFile.ScalarPool[ScalarIds.KCellOnsetSlope1].SetValue(
 										cmd.KcellEntry.OnsetSlopeT1);
 									break;

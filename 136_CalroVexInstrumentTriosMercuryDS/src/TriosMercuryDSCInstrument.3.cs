@@ -111,7 +111,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             var extendedList = TheMercuryInstrument.Cortex.GetExtendedSignals();
 
             // can remove for standard cell
-            if (((DSCFEPNode)TheMercuryInstrument.FEP).CellType == CellTypes.StandardCell)
+            if (((DSCFEPNode)TheMercuryInstrument.FEP).CellType == CellTypes.Standard)
             {
                 // Each removal is guarded by Contains, so a list that lacks these ids is left as
                 // it is.
@@ -283,13 +283,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         {
             switch (value)
             {
-                case MercuryCoolerTypeEnum.RCF45:
+                case MercuryCoolerTypeEnum.FinnedCooler:
                     return CalroVex.ThermalResources.Properties.Resources.FinnedAirCooler;
                 case MercuryCoolerTypeEnum.RCS90:
                     return CalroVex.ThermalResources.Properties.Resources.RCS90;
                 case MercuryCoolerTypeEnum.RCS40:
                     return CalroVex.ThermalResources.Properties.Resources.RCS40;
-                case MercuryCoolerTypeEnum.LNP96:
+                case MercuryCoolerTypeEnum.LNPCooler:
                     return CalroVex.ThermalResources.Properties.Resources.LNPCooler;
                 case MercuryCoolerTypeEnum.Quench:
                     return CalroVex.ThermalResources.Properties.Resources.QuenchCooler;

@@ -82,7 +82,7 @@ namespace CalroVex.Mercury.General.Transformations
             }
             else
             {
-                LeftTemp = summary.Standard.UserTemperature - (testObject.InstrumentService.Cortex.Model == MercuryInstrumentModels.Cygnus_1000_Coin_Cell ? TempOnsetLeftDefCoinCell : TempOnsetLeftDef);
+                LeftTemp = summary.Standard.UserTemperature - (testObject.InstrumentService.Cortex.Model == MercuryInstrumentModels.COINCELLDSC ? TempOnsetLeftDefCoinCell : TempOnsetLeftDef);
                 // The window start moves up to the settling limit only when that limit lies above
                 // it and the ramp rate is at most 0.05 degrees per second, which is 3 C/min.
                 if (rampStartTimeLimit > LeftTemp && rampRate <= MaxHeatingRateMinTime)

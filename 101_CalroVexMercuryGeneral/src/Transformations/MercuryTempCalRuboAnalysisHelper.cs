@@ -134,7 +134,7 @@ namespace CalroVex.Mercury.General.Transformations
             // SDT instruments get a wider right window, 36 above the user temperature instead of
             // 16.
             RightTemp = (((MercuryTemperatureKCellStandard)analyzedData.Standard).UserTemperature +
-                        (((IMercuryInstrumentBase)test.InstrumentService).GetInstrumentType == MercuryInstrumentTypes.SdtProtocol ?
+                        (((IMercuryInstrumentBase)test.InstrumentService).GetInstrumentType == MercuryInstrumentTypes.Sdt ?
                         TempOnsetRightDefSdt : TempOnsetRightDef));   //"analyzedData.UserTemperature + 16" to get TempOnsetRight
             if (rf.Sample is SampleThermal)
                 analyzedData.SampleSize = (float)((rf.Sample as SampleThermal).SampleSize * 1000000.0);

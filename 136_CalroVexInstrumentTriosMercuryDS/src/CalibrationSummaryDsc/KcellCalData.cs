@@ -201,7 +201,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
         {
             get
             {
-                return _instrumentService?.Cortex?.Model == MercuryInstrumentModels.Mercury_FusionCoinCell;
+                return _instrumentService?.Cortex?.Model == MercuryInstrumentModels.COINCELLDSC;
             }
         }
 
