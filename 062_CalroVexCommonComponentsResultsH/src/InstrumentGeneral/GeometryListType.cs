@@ -9,7 +9,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         All = 1,
         Supported = 2,
         AllSupported = 3,
-        CustomerList = 4,
+        CustomerList = CurrentAvailability,
         Finder = 5,
     }
 }

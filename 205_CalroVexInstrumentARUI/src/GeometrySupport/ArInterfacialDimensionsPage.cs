@@ -237,7 +237,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
         public void AutoFill(GeometryCodingEntry codingEntry)
         {
             if (codingEntry == null ||
-                codingEntry.GetFormGeometryType() != GeometryType.ArInterfacial)
+                codingEntry.GetFormGeometryType() != GeometryType.Interfacial)
             {
                 return;
             }

@@ -145,7 +145,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
         {
             // Entries for other geometry types are ignored, and codes other than single or dual
             // leave the selection unchanged.
-            if (codingEntry == null || codingEntry.GetFormGeometryType() != GeometryType.DhrClampedBending)
+            if (codingEntry == null || codingEntry.GetFormGeometryType() != GeometryType.SingleCantilever)
                 return;
 
             switch (codingEntry.GeomType)

@@ -157,7 +157,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             if (codingEntry == null)
                 return;
 
-            if (codingEntry.GetFormGeometryType() != GeometryType.BendingDoubleCantilever)
+            if (codingEntry.GetFormGeometryType() != GeometryType.Linear2ptBending)
             {
                 return;
             }

@@ -287,7 +287,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
 
             // The Initialized state marks the start of a run, so the graph is set up and its
             // curves rebuilt before UpdateControls makes it visible.
-            if (CalibrationHandler.CalibratingState == CalibratingState.Initialized)
+            if (CalibrationHandler.CalibratingState == CalibratingState.Calibrating)
             {
                 // start of calibration
                 InitializeGraph();

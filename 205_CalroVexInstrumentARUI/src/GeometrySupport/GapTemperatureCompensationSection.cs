@@ -176,7 +176,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
                         InformCalibrationFailed(Properties.Resources.GapTemperatureCompensationCalibrationTitle, false /*hard fail*/);
                     }
                     break;
-                case CalibratingState.Active:
+                case CalibratingState.Calibrating:
                     var gapCalibrationHandler = GapTemperatureCalibrationHandler;
                     if (arInstr != null && gapCalibrationHandler != null)
                     {

@@ -158,7 +158,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         {
             // In the error state the usual refresh is skipped, and the failure branch below
             // handles the panel instead.
-            if (CalibrationHandler.CalibratingState != CalibratingState.ErrorState)
+            if (CalibrationHandler.CalibratingState != CalibratingState.Failed)
             {
                 UpdateOnCalibrationStateChanged();
             }
@@ -167,12 +167,12 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
             if (CalibrationHandler != null)
             {
-                if (CalibrationHandler.CalibratingState == CalibratingState.AcceptState)
+                if (CalibrationHandler.CalibratingState == CalibratingState.WaitingForAccept)
                     ShowCalibration = false;
 
                 // FailureShown makes sure the failure message appears once per error state, even
                 // if the event fires repeatedly. It is reset as soon as the state leaves error.
-                if (CalibrationHandler.CalibratingState == CalibratingState.ErrorState)
+                if (CalibrationHandler.CalibratingState == CalibratingState.Failed)
                 {
                     if (!FailureShown)
                     {

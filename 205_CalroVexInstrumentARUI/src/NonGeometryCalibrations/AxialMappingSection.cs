@@ -218,7 +218,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
       bool hasFailed = false;
 
       // Check for a failure and event state
-      if (CalibrationHandler.CalibratingState == CalibratingState.Error && !CalibrationHandler.FailReason.IsUserAborted)
+      if (CalibrationHandler.CalibratingState == CalibratingState.Failed && !CalibrationHandler.FailReason.IsUserAborted)
       {
         InformCalibrationFailed(Resources.AxialMappingTitle, true);
 

@@ -230,7 +230,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
             // Ready is the only state that rebuilds the graph and turns on delayed updates; every
             // other state stops the idle tick.
-            if (CalibrationHandler.CalibratingState == CalibratingState.Ready)
+            if (CalibrationHandler.CalibratingState == CalibratingState.Calibrating)
             {
                 InitializeGraph();
 
@@ -270,7 +270,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
                 InformCalibrationFailed(Resources.BearingTestTitle, false);
             }
-            else if (CalibrationHandler.CalibratingState == CalibratingState.WaitingForUserAccept)
+            else if (CalibrationHandler.CalibratingState == CalibratingState.Completed)
             {
                 // Graph updates stop while waiting for the user to accept the result.
                 DisposeDelayedUpdateHandler();

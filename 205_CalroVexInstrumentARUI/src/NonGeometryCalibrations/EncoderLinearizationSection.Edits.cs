@@ -99,7 +99,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
             switch( newState )
             {
-                case CalibratingState.NotCalibrating:
+                case CalibratingState.Idle:
                     FailMessageShown = false;
                     break;
                 case CalibratingState.CalibrationFailed:

@@ -158,7 +158,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
 			// Collapses the section once calibration has stopped, except when either the old or
 			// the new state is Aborted. In that case the expander keeps its current state.
-			if (!this.CalibrationHandler.IsCalibrating && (oldState != CalibratingState.Aborted && this.CalibrationHandler.CalibratingState != CalibratingState.Aborted))
+			if (!this.CalibrationHandler.IsCalibrating && (oldState != CalibratingState.UserAborted && this.CalibrationHandler.CalibratingState != CalibratingState.UserAborted))
 			{
 				this.ShowCalibration = false;
 			}

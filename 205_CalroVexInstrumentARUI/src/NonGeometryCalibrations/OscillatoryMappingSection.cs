@@ -453,13 +453,13 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             UpdateControls();
 
             // Close this section if calibration has failed... 
-            if (CalibrationHandler.CalibratingState == CalibratingState.Error && !CalibrationHandler.FailReason.IsUserAborted)
+            if (CalibrationHandler.CalibratingState == CalibratingState.Failed && !CalibrationHandler.FailReason.IsUserAborted)
             {
                 InformCalibrationFailed(Resources.OscillatoryMappingTitle, false);
                 ShowCalibration = false;
             }
                 // Close this section if calibration is done. (for now)
-            else if (CalibrationHandler.CalibratingState == CalibratingState.Calibrated)
+            else if (CalibrationHandler.CalibratingState == CalibratingState.Completed)
             {
                 ShowCalibration = false;
             }

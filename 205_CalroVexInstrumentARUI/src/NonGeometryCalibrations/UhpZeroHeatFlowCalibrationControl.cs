@@ -182,7 +182,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
       this.UpdateControls();
       switch (newState)
       {
-        case CalibratingState.Starting:
+        case CalibratingState.Calibrating:
           this.FailMessageShown = false;
           
           // The graph is built only once the sub-state has reached the calibration-point stage.
@@ -204,7 +204,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
     protected void UpdateOnCalibrationStateChanged()
     {
-      if (CalibrationHandler != null && (CalibrationHandler.CalibratingState == CalibratingState.Starting || CalibrationHandler.CalibratingState == CalibratingState.Idle))
+      if (CalibrationHandler != null && (CalibrationHandler.CalibratingState == CalibratingState.Calibrating || CalibrationHandler.CalibratingState == CalibratingState.Idle))
       {
         this.PromptDisplayedToUser = false;
         this.LastPromptDisplayedToUser = string.Empty;

@@ -219,7 +219,7 @@ namespace CalroVex.InstrumentARUI.Options {
                     this.FillCoolingFluidFields(systemType);
                     this.SetUPPOptionsVisible(false);
                     break;
-                case TemperatureSystem.StarchPasting:
+                case TemperatureSystem.StarchCell:
                     this.additionalOptionsBorderBox.LabelText = Resources.StarchCellTemperatureOptionsSection;
                     this.ThermalMassVisible(false);
                     this.UHPVisible(false);

@@ -222,7 +222,7 @@ namespace CalroVex.InstrumentARUI.Panels
                             StartIdleProcessing();
                         break;
 
-                    case CalibratingState.CalConfirmPending:
+                    case CalibratingState.WaitingForAccept:
                     case CalibratingState.CalWaitForOk:
                     case CalibratingState.CalFailed:
                     case CalibratingState.CalFailedSettingsNotSent:
@@ -318,7 +318,7 @@ namespace CalroVex.InstrumentARUI.Panels
         protected string GetCompletedLabelText(out bool doShow)
         {
             var result = CalibrationHandler.IsCompletingCalibration
-                ? (CalibrationHandler.CalibratingState == CalibratingState.CalReinstating
+                ? (CalibrationHandler.CalibratingState == CalibratingState.ReinstatingInstrument
                     ? Resources.CalibrationCompletedReinstatingInstrument
                     : Resources.CalibrationCompletedSendToInstrument)
                 : Resources.CalibrationCompleted;

@@ -203,7 +203,7 @@ namespace CalroVex.InstrumentARUI.Panels
 
                 switch (newState)
                 {
-                    case CalibratingState.Running:
+                    case CalibratingState.Calibrating:
 
                         // Clearing the flag at the start of each run lets a later failure in the
                         // same panel be reported again.

@@ -310,40 +310,40 @@ namespace CalroVex.CommonComponents.InstrumentAR
             switch (overrideId)
             {
                 // Shear rate family
-                case RheologyProcedure.ProcOverrideId.ShearRate:
-                case RheologyProcedure.ProcOverrideId.ShearRateRampMax:
+                case RheologyProcedure.ProcOverrideId.ProcedureShearRate:
+                case RheologyProcedure.ProcOverrideId.ProcedureEndShearRate:
                 case RheologyProcedure.ProcOverrideId.ShearRateRampMin:
                     return HrRestValidateShearRateRange(internalValue, out error);
 
                 // Strain family
-                case RheologyProcedure.ProcOverrideId.StrainPercentMax:
-                case RheologyProcedure.ProcOverrideId.StrainPercent:
-                case RheologyProcedure.ProcOverrideId.StrainPercentMin:
-                case RheologyProcedure.ProcOverrideId.StrainTemperatureA:
+                case RheologyProcedure.ProcOverrideId.ProcedureOscillatoryStrainPercent:
+                case RheologyProcedure.ProcOverrideId.ProcedureStrainPercent:
+                case RheologyProcedure.ProcOverrideId.ProcedureEndOscillatoryStrainPercent:
+                case RheologyProcedure.ProcOverrideId.ProcedureAxialStrainPercent:
                     return HrRestValidateStrainPercentRange(internalValue, out error);
 
                 // Frequency family — capped by RheologyLimitID.FrequencyHz.
                 // Internal stores rad/s; convert to Hz for limit comparison.
-                case RheologyProcedure.ProcOverrideId.PeriodResult:
-                case RheologyProcedure.ProcOverrideId.FrequencyEditHz:
+                case RheologyProcedure.ProcOverrideId.ProcedureEndAngularFrequency:
+                case RheologyProcedure.ProcOverrideId.ProcedureAngularFrequency:
                     // The stored value is in rad/s and the limit is in Hz, so it is divided by 2π
                     // first. For example, 62.83 rad/s is about 10 Hz.
                     return HrRestValidateLimitMagnitude(
                         RheologyLimitID.FrequencyHz, internalValue / (2 * Math.PI), "Angular frequency", out error);
 
                 // Stress family — all capped by RheologyLimitID.Stress
-                case RheologyProcedure.ProcOverrideId.StressMax:
-                case RheologyProcedure.ProcOverrideId.StressUamp:
-                case RheologyProcedure.ProcOverrideId.StressMin:
-                case RheologyProcedure.ProcOverrideId.StressTemperatureA:
+                case RheologyProcedure.ProcOverrideId.ProcedureStress:
+                case RheologyProcedure.ProcOverrideId.ProcedureOscillatoryStress:
+                case RheologyProcedure.ProcOverrideId.ProcedureEndStress:
+                case RheologyProcedure.ProcOverrideId.ProcedureEndOscillatoryStress:
                     return HrRestValidateLimitMagnitude(RheologyLimitID.Stress, internalValue, "Stress", out error);
 
-                // Torque — capped by RheologyLimitID.Force
-                case RheologyProcedure.ProcOverrideId.Torque:
+                // Constant force — capped by RheologyLimitID.Force
+                case RheologyProcedure.ProcOverrideId.ProcedureConstantForce:
                     return HrRestValidateLimitMagnitude(RheologyLimitID.Force, internalValue, "Force", out error);
 
                 // Gap
-                case RheologyProcedure.ProcOverrideId.NomGap:
+                case RheologyProcedure.ProcOverrideId.ProcedureGapEnd:
                     return HrRestValidateLimitMagnitude(RheologyLimitID.Gap, internalValue, "Gap", out error);
 
                 default:

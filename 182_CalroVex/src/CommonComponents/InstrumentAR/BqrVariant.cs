@@ -160,9 +160,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         public override bool IsGeometryTypeSupported(GeometryType type)
         {
-            if (type == GeometryType.Cone4 ||
+            if (type == GeometryType.ConeAndPlate ||
                 type == GeometryType.ParallelPlate ||
-                type == GeometryType.OcsCupAndBob ||
+                type == GeometryType.Couette ||
                 type == GeometryType.Etc ||
                 type == GeometryType.UppParallelPlate)
             {

@@ -16,7 +16,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         Float,
         Force,
         LubrigatePlates,
-        PercentTarget,
-        GapSet
+        PercentTarget = NormalForce,
+        GapSet = 12
     }
 }

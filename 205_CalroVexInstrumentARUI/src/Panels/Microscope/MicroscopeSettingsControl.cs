@@ -330,7 +330,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
             ShowOrHideExpander(captureExpander, (ConfigurationType & MicroscopeConfigurationType.Camera) != 0);
 
             //Show the Running information when the avi is running from a test or from the microscope manual tool
-            runningInformationPanel.Visible = Microscope.CapturingVideo || VideoRecordingTypeRunning == MicroscopeVideoRecordingType.Test;
+            runningInformationPanel.Visible = Microscope.CapturingVideo || VideoRecordingTypeRunning == MicroscopeVideoRecordingType.ProcedureImageCapture;
 
             //Label for if the test is running
             runningLabel.Text = isTestRunning ? Properties.Resources.MicroscopeTestRunning :  Properties.Resources.MicroscopeManualRunning;

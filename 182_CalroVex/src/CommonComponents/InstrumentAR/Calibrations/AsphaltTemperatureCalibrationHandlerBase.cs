@@ -1153,7 +1153,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                         closeDoorsPrompt = Resources.PeltierFitCover;
                         break;
 
-                    case TemperatureSystem.OvenChamberMode:
+                    case TemperatureSystem.OvenSolidSampleMode:
                     case TemperatureSystem.OvenPlateMode:
                         closeDoorsPrompt = Resources.CloseOvenDoors;
                         break;

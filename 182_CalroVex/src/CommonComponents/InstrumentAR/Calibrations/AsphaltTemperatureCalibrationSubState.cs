@@ -48,6 +48,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		TemperatureReading = 24,
 		Waiting = 25,
 		Yes_NoConfirmation = 26,
-		NoState = 27,
+		NoState = Idle,
 	}
 }

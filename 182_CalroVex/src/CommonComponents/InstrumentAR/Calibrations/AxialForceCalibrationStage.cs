@@ -24,6 +24,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		NormalForce1 = ReadNormalForceWithoutWeight,
 		AttachFixture = AttachWeight,
 		NormalForce2 = ReadNormalForceWithWeight,
-		AcceptCalibrationStage = 4,
+		AcceptCalibrationStage = AttachWeight,
 	}
 }

@@ -35,10 +35,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		/// </summary>
 		AdditionalItemStart = 256,
 		BeforeInformation = BeforeCalibrationInformation,
-		Values = 512,
+		Values = Results,
 		ZeroGapSettings = 1024,
-		Measurement = 2048,
-		PreviousValues = 4096,
+		Measurement = ProgressBar,
+		PreviousValues = BeforeCalibrationInformation,
 		ProgressIndicator = ProgressBar,
 		Instructions = InformationText,
 		StatusText2 = 8192,

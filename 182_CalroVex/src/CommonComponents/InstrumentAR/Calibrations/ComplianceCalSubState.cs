@@ -14,6 +14,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 		PerformCalibration = 2,
 		TaCalZeroGapWait = ZeroGap,
-		TaCalRampingSample = 3,
+		TaCalRampingSample = PerformCalibration,
 	}
 }

@@ -23,6 +23,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		PreparingInstrument = MeasureInstrumentInertia,
 		EnterFixtureInertia = MeasureFixtureInertia,
 		ValidateCalibration = CheckingCalibration,
-		AcceptCalibrationStage = 5,
+		AcceptCalibrationStage = AttachFixture,
 	}
 }

@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		GetReference = ReadingInitialValues,
 		ReverseProbe = ReverseSensor,
 		MeasuringCalibrationPoints = Calibrating,
-		MeasuringBlankUhpPoint = 29,
-		MeasuringReverseUhpPoint = 30,
+		MeasuringBlankUhpPoint = InsertProbe,
+		MeasuringReverseUhpPoint = ReverseSensor,
 	}
 }

@@ -13,6 +13,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
 		FromInstrument = 1,
 
 		FromStep = 2,
-		Calculated = 3,
+		Calculated = FromStep,
 	}
 }

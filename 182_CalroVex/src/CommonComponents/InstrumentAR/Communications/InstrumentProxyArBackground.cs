@@ -908,7 +908,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
                     }
                     else
                     {
-                        if (failReason.ErrorCode == (int)ArCommsErrorCode.CommsReplyInvalid)
+                        if (failReason.ErrorCode == (int)ArCommsErrorCode.InvalidReply)
                         {
                             // An invalid reply is reported once for the lifetime of this object.
                             // ClearMessageState does not reset this.

@@ -223,7 +223,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
                     case GeometryType.ARCoaxialCylindersJIS:
                     case GeometryType.ARCoaxialCylindersDIN:
                     case GeometryType.ARConcentricCylindersJIS:
-                    case GeometryType.ARConcentricCylindersDIN:
+                    case GeometryType.Couette:
                     case GeometryType.ARVaneWith4BladesDINExtushear:
                     case GeometryType.ARCurveWave5mmParallelPlate:
                     case GeometryType.ARVaneWith4Blades:
@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
                     // Plate, cone and clamp geometries allow either tension or compression; any
                     // geometry not listed keeps its current setting.
                     case GeometryType.ParallelPlate:
-                    case GeometryType.ARCone:
+                    case GeometryType.ConeAndPlate:
                     case GeometryType.PhAsymmetric:
                     case GeometryType.DobrindAsymetric:
                     case GeometryType.ArPlateClamp:

@@ -111,12 +111,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 			/// Barcode Unique end.
 			/// </summary>
 			BarcodeUniqueEnd = 999999999999,
-			CannotTurn = 1000000000000,
-			None = 1000000000001,
-			Off = 1000000000002,
-			ReadingError = 1000000000003,
-			StartingUp = 1000000000004,
-			TempCorr = 1000000000005,
+			CannotTurn = CouldNotTurnSpindle,
+			None = NoGeometryFitted,
+			Off = Disabled,
+			ReadingError = FailedReadData,
+			StartingUp = InstrumentStartup,
+			TempCorr = GeometryReadInProgress,
 		}
 	}
 }

@@ -11,6 +11,6 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 		Other,
 
 		Size34,
-		Material = 2,
+		Material = Other,
 	}
 }

@@ -702,7 +702,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// <returns></returns>
         public static bool IsExtensional( GeometryType geometryType )
         {
-            return geometryType == GeometryType.ExtensionalFixtureInstrument;
+            return geometryType == GeometryType.ExtensionalFixture;
         }
 
         /// <summary>
@@ -712,7 +712,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         /// <returns></returns>
         public static bool IsPressureCell( GeometryType geometryType )
         {
-            return geometryType == GeometryType.ExtensionalFixturePressureCell;
+            return geometryType == GeometryType.PressureCell;
         }
 
         /// <summary>
@@ -773,10 +773,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         {
             switch( type )
             {
-                case GeometryType.SinterPowder:
-                case GeometryType.SinterPowderPackFixture:
-                case GeometryType.PowderCompactionDie8:
-                case GeometryType.PowderCompactionDie10:
+                case GeometryType.ShearCellPowder:
+                case GeometryType.FlowCellPowder:
+                case GeometryType.WallFrictionPowder:
+                case GeometryType.CompressibilityPowder:
                     return true;
                 default:
                     return false;

@@ -597,12 +597,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.GeometrySupport
             TemperatureSystem geometrySystem = (TemperatureSystem)GeometryToCheck.InstrumentEnvironmentalSystem;
 
             // Some geometries allow themselves to be either temperature system
-            if (geometrySystem != TemperatureSystem.NotSet && geometrySystem != TemperatureSystem.NotConnected)
+            if (geometrySystem != TemperatureSystem.None && geometrySystem != TemperatureSystem.NotConnected)
             {
                 // A match with either the control system or the read system is enough to pass.
                 if (geometrySystem != temperatureControl && geometrySystem != temperatureRead)
                 {
-                    if (temperatureRead != TemperatureSystem.NotSet)
+                    if (temperatureRead != TemperatureSystem.None)
                     {
                         var variable = VariablesManager.Instance.FindVariable(ARVariableConstants.ARTemperatureSystemRead);
                         var preferences = ApplicationHelper.VariablePreferences;

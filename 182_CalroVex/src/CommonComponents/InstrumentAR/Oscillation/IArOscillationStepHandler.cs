@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
     {
         Frequency,
         AngularFrequency,
-        Hz = 2,
+        Hz = Frequency,
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
             {
                 case GeometryType.SplitPlates:
                 case GeometryType.Film:
-                case GeometryType.TorsionBarDma:
+                case GeometryType.SolidSampleRectangular:
                 case GeometryType.ThinFilmTension:
                     return true;
                 default:

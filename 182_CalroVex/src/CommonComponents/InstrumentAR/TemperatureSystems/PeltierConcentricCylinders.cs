@@ -8,14 +8,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.TemperatureSystems
     class PeltierConcentricCylinders : ITemperatureSystem
     {
         /// <summary>
-        /// TorsionBarDma is also accepted by OvenSolidSample, and Cylinder by
-        /// StarchCellTemperatureSystem. One type can therefore match several systems.
+        /// Cylinder is also accepted by StarchCellTemperatureSystem. One type can therefore match
+        /// several systems.
         /// </summary>
         public bool IsGeometryTypeSupported(GeometryType geometryType)
         {
-            return geometryType == GeometryType.Cylinder || geometryType == GeometryType.Concentric ||
+            return geometryType == GeometryType.Cylinder || geometryType == GeometryType.Couette ||
                    geometryType == GeometryType.TorsionRectangular || geometryType == GeometryType.VaneInCup ||
-                   geometryType == GeometryType.TorsionBarDma || geometryType == GeometryType.DoubleGapConcentric;
+                   geometryType == GeometryType.TorsionBarDma || geometryType == GeometryType.DoubleWallCouette;
         }
 
         /// <summary>

@@ -31,13 +31,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		/// </summary>
 		CameraConnected = 8,
 
-		Camera = 16,
+		Camera = CameraConnected,
 
 		NotPresent = 32,
 
 		Standard = 64,
 
-		Focus = 128,
+		Focus = PiezoPosition,
 
 		HasCameraConfiguration = 256,
 

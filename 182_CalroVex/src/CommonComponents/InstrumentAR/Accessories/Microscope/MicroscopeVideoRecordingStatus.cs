@@ -30,7 +30,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		/// </summary>
 		WaitingNextStack,
 		WaitingForStartTime = WaitingToStart,
-		NotSet = 5,
+		NotSet = Idle,
 
 
 	}
