@@ -94,9 +94,9 @@ namespace Trios
 						helpInstrumentName = "HP-TGA";
 						break;
 
-					case InstrumentType.HR_1:
-					case InstrumentType.HR_2:
-					case InstrumentType.HR_3:
+					case InstrumentType.DHR1:
+					case InstrumentType.DHR2:
+					case InstrumentType.DHR3:
 					case InstrumentType.HR10:
 					case InstrumentType.HR20:
 					case InstrumentType.HR_Hybrid:

@@ -93,6 +93,10 @@ namespace CalroVex.Tests.AR
                 IProcedureFactory factory = instrument.ProcedureFactory;
                 Assert.Contains(factory.GetProcedureTypeName(procedure.GetStep(0).ProcedureType), factory.GetProcedureTypeNames(factory.GetPermittedProcedureTypes()));
                 Assert.NotEmpty(factory.GetSubTypeName(procedure.GetStep(0).ProcedureType, procedure.GetStep(0).RampType));
+                // A powder step's zone, as the run adds it (ProcedureStep.AddResults), gets the powder columns.
+                IProcedure powder = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Powder, PowderRampType.Flowability);
+                using (var file = new ResultsFileAr())
+                    Assert.True(file.InsertZone(0, powder.ProcedureType, powder.RampType, ResultsFile.AddDefaultVariables.StandardStored, FromExperiment.Yes).Matrix.ContainsVariable(VariableConstants.Torque));
                 instrument.Disconnect();
             }
         }

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using CalroVex.Common.Guardian.Signatures;
 using CalroVex.Common.GuardianUI;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
+using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.CommonComponents.ApplicationSupport.Results;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
@@ -14,6 +16,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
+using CalroVex.Utils;
 using Trios;
 using Trios.OptionsPanels;
 using Xunit;
@@ -64,6 +67,8 @@ namespace CalroVex.Tests.MainProgram
             {
                 Control<CheckBox>(panel, "checkBoxAdjustBeforeAnalyze").Checked = !adjust;
                 Control<TextBox>(panel, "textBoxSmoothWindowPoints").Text = "17";
+                // The default technique, the least-squares window, takes a derivative window.
+                Assert.True(Control<TextBox>(panel, "textBoxDerivativeWindowPoints").Enabled);
                 Assert.True(panel.SaveDataChanges(true));
             }
 
@@ -102,6 +107,48 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(10.0, step.OutputParameters[SignalMaxStep.ExtremeYIndexOutput].Value, 6);
         }
 
+        /// <summary>
+        /// Job 13: Edit Analysis's rule (GraphTab.OnUpdateCommand: Playback and CanAdjust) takes a finished peak
+        /// integration; once its divided peak's drops are adjusted, a drop cursor moved is written where GraphTab's
+        /// cursor handler writes it in RunningEditingXSecondaryCursors: the step's first division slot.
+        /// </summary>
+        [Fact]
+        public void AFinishedPeakIntegrationCanBeEditedAndItsDropCursorMoved()
+        {
+            using var host = new JobsHost();
+            var file = Curve();
+            var zone = file[0];
+            using (Transaction.On(file))
+                zone.Matrix.AddVariable(VariableConstants.ExperimentTimeSeconds); // the thermal wizards read time and temperature
+            var model = AnalysisManager.Instance.Create(AnalysisModels.PeakIntegration);
+            Assert.True(model.SetInputData(null, zone, null, null, new AnalysisVariables(AnalysisAxesType.SingleY) { [0] = VariableConstants.Temperature, [1] = VariableConstants.HeatFlow }));
+            var step = (PeakIntegrationStep)model.Step;
+            step.DividePeak = true;
+            Assert.True(model.Start(AnalysisModelThreading.Current), model.ErrorMessage);
+            Assert.True(model.State == AnalysisStepState.Playback && model.CanAdjust);
+
+            Assert.True(model.CanSecondaryAdjust);
+            model.SecondaryAdjust();
+            Assert.Equal(AnalysisStepState.RunningEditingXSecondaryCursors, model.State);
+            model.SetParameter(AnalysisParameterType.XPosition, model.XCursorCount * 2, 45.0);
+            Assert.Equal(45.0, step.LimitParameters[model.XCursorCount * 2].Value);
+        }
+
+        /// <summary>Jobs 2 and 13: a file's loading label (added at the left) and the analysis progress (at the right) land on the main form's status bar (EuphylliaMainForm.CreateNewStatusBarItem).</summary>
+        [Fact]
+        public void StatusBarItemsAddedAtTheCallersPositionsLandOnTheStrips()
+        {
+            using var bar = new Divelements.SandRibbon.StatusBar { MainStrip = new Divelements.SandRibbon.StatusBarStrip(), ExtendedStrip = new Divelements.SandRibbon.StatusBarStrip() };
+            var loading = new Trios.StatusBar.StatusLabel(bar);
+            var progress = new Trios.StatusBar.ProgressBar(bar);
+            loading.Add(StatusBarPosition.Left);
+            progress.Add(StatusBarPosition.Right);
+            Assert.Same(loading.BaseUIItem, Assert.Single(bar.MainStrip.Items));
+            Assert.Same(progress.BaseUIItem, Assert.Single(bar.ExtendedStrip.Items));
+            progress.Remove();
+            Assert.Empty(bar.ExtendedStrip.Items);
+        }
+
         /// <summary>Job 14: a graph of a results document's zone, its curve added and its axes set as the graph tab does.</summary>
         [Fact]
         public void AGraphOfAResultsFileShowsItsCurveOnTheChosenAxes()
@@ -129,7 +176,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(120.0, range.Max, 6);
         }
 
-        /// <summary>Job 15: the Guardian's users saved, a user's login, the audit entry of a removal, and a document signed.</summary>
+        /// <summary>Job 15: the Guardian's users saved, a user's login, the audit entries of a removal, a signature level changed and a group added, and a document signed.</summary>
         [Fact]
         public void AUserLogsInTheRemovalOfAnotherIsAuditedAndADocumentIsSigned()
         {
@@ -161,6 +208,13 @@ namespace CalroVex.Tests.MainProgram
             Assert.True(doc.Signed);
             Assert.Equal(JobsHost.UserName, doc.Signature.User);
             Assert.Equal(host.Guardian.ElectronicSignatureManager.Levels.OrderBy(l => l.SignatureLevel).First().SignatureLevel, doc.Signature.SignatureLevel.SignatureLevel);
+
+            var level = guardian.ElectronicSignatureManager.Levels.First();
+            Assert.True(guardian.ElectronicSignatureManager.SetSignatureLevel(new GuardianSignatureLevel(level.UniqueIdentifier, "Reviewed", level.SignatureLevel)));
+            Assert.Equal(2, audit.Count);
+            Assert.NotEqual("", audit[1]);
+            // A group's entry names EuphylliaAppWrap's current user (GuardianLogging.GetLevelAddedText), where Mono stops.
+            Assert.Equal("Trios.EuphylliaAppWrap", Assert.Throws<TypeLoadException>(() => guardian.GroupManager.AddGroup("Reviewers", Guid.NewGuid(), null)).TypeName);
         }
     }
 }

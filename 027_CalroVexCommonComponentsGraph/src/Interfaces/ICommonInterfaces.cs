@@ -191,9 +191,9 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
         SelectedPointsChanged,
         ObjectRemoved,
         // Members the main program's callers use (issue 33).
-        Deselected = 1000,
+        Deselected = ObjectChanged,
         DeselectedAll = 1001,
-        Selected = 1002,
+        Selected = ObjectChanged,
     }
 
     public enum ObjectSelectionType

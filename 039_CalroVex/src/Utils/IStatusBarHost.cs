@@ -22,8 +22,8 @@ namespace CalroVex.Utils
     left = Left,
     right = Right,
     // Members the main program's callers use (issue 33).
-    Extended = 1000,
-    Main = 1001,
+    Extended = Right,
+    Main = Left,
     Middle = 1002,
     StatusBarItemBegin = Left,
     StatusBarItemCenter = Middle,

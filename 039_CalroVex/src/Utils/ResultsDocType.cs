@@ -9,7 +9,7 @@ namespace CalroVex.Utils
     Overlay = 1,
     Analysis = 2,
     Report = 3,
-    Thdb = 4,
+    Thdb = Analysis,
     ControlChart = 5,
     Experiment = ResultsOrExperiment,
     Results = ResultsOrExperiment,

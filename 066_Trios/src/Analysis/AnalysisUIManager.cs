@@ -150,7 +150,7 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
     /// on this.
     /// </summary>
     private bool DerivativeWindowActive =>
-        AnalysisOptions.Instance.DerivativeTechnique == DerivativeTechnique.WindowedPolynomial;
+        AnalysisOptions.Instance.DerivativeTechnique == DerivativeTechnique.LeastSquaresWindow;
 
     // Smoothing is ALWAYS enabled now
     private bool SmoothWindowActive => true;

@@ -253,9 +253,9 @@ namespace Trios.OptionsPanels
             textBoxDerivativeWindowPoints.Visible = !percentVisible;
             textBoxSecondDerivativeWindowPoints.Visible = !percentVisible;
 
-            // The derivative window boxes are editable only for the WithSmoothing technique. The
-            // smoothing window boxes are always editable.
-            var panelEnable = comboBoxDerivative.SelectedIndex == (int)DerivativeTechnique.WithSmoothing;
+            // The derivative window boxes are editable only for the least-squares window technique.
+            // The smoothing window boxes are always editable.
+            var panelEnable = comboBoxDerivative.SelectedIndex == (int)DerivativeTechnique.LeastSquaresWindow;
             textBoxDerivativeWindowPercent.Enabled = panelEnable;
             textBoxDerivativeWindowPoints.Enabled = panelEnable;
             textBoxSecondDerivativeWindowPercent.Enabled = panelEnable;

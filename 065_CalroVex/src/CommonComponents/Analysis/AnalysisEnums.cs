@@ -279,11 +279,12 @@ namespace CalroVex.CommonComponents.Analysis
         /// </summary>
         LimitValueY = 6,
 
-        // Names the main program's callers use: cursor positions and ranges are input values.
-        Geometry = InputValue,
-        XCursors = InputValue,
-        XPosition = InputValue,
-        YPosition = InputValue,
+        // Names the main program's callers use. Cursor positions are limit values (the X cursors,
+        // then their Y values, then the secondary and tertiary X cursors); ranges are input values.
+        Geometry = LimitValue,
+        XCursors = LimitValue,
+        XPosition = LimitValue,
+        YPosition = LimitValue,
         GraphRange = InputValue,
         GraphCursorXPosition = InputValue,
         Limit = LimitValue,
@@ -585,11 +586,11 @@ namespace CalroVex.CommonComponents.Analysis
         NotOnStep = 1011,
         OnStepStarted = 1012,
         PeakCalibration = 1014,
-        Playback = 1015,
+        Playback = Finished,
         PreviewingEnqueuedForRemoval = 1016,
         ResultsLost = 1017,
-        RunningEditingXSecondaryCursors = 1018,
-        RunningEditingXTertiaryCursors = 1019,
+        RunningEditingXSecondaryCursors = FinishedAndSecondaryAdjusting,
+        RunningEditingXTertiaryCursors = FinishedAndTertiaryAdjusting,
         RunningEditingYCursors = 1020,
         SecondaryAdjusting = FinishedAndSecondaryAdjusting,
         TertiaryAdjusting = FinishedAndTertiaryAdjusting,

@@ -145,7 +145,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 return m_ExtensionalDensityRatio;
             }
         }
-        protected bool IsConstantsFree => ProcedureType == ProcedureType.PowderRheometry &&
+        protected bool IsConstantsFree => ProcedureType == ProcedureType.Powder &&
                                           (RampType is ((int)PowderRampType.ConstantLoad or (int)PowderRampType.ConstantStrainRate) ||
                                            RampType == (int)PowderRampType.Ramp);
 
@@ -210,7 +210,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             _isHighSensitivityPressureCell = geometry is ArHighSensitivityPressureCell;
 
             if ((ProcedureType == ProcedureType.Flow && (RampType == (int)FlowRampType.Continuous || RampType == (int)FlowRampType.Steady))
-                || (ProcedureType == ProcedureType.PowderRheometry && RampType == (int)PowderRampType.Ramp))
+                || (ProcedureType == ProcedureType.Powder && RampType == (int)PowderRampType.Ramp))
             {
                 _isAxial = true;
             }
@@ -360,7 +360,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     }
 
                     break;
-                case ProcedureType.PowderRheometry:
+                case ProcedureType.Powder:
                     AddFlowVariables(storageTypes, variables, false);
                     break;
                 case ProcedureType.Dielectric:
@@ -533,7 +533,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     }
 
                     break;
-                case ProcedureType.PowderRheometry:
+                case ProcedureType.Powder:
                     switch ((PowderRampType)RampType)
                     {
                         case PowderRampType.ConstantLoad:
