@@ -603,13 +603,13 @@ namespace CalroVex.ThermalGeneral
                     result = RunState.InPostTest;
                     break;
 
-                // Incomplete maps to Discarded and Complete to Stopped, not to like-named states.
+                // Incomplete maps to Discarded, not to a like-named state.
                 case "Common.Procedure.State.Incomplete":
                     result = RunState.Discarded;
                     break;
 
                 case "Common.Procedure.State.Complete":
-                    result = RunState.Stopped;
+                    result = RunState.Complete;
                     break;
 
                 default:

@@ -125,14 +125,14 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                                   new RunStateEventArgs(RunState.Running, RunState.Idle)),
                         _connectionCancellationSource.Token);
 
-                    // A closed experiment ends polling with Idle to Stopped, while a transfer
-                    // error is reported as Running to Stopped.
+                    // A closed experiment ends polling with Idle to End, while a transfer
+                    // error is reported as Running to End.
                     if (recordResult == DataRetrievalStatus.ExperimentClosed)
                     {
                         _logger.NotifyNoDialogDebug("FindActiveExperimentAsync: failed to find active experiment.");
                         RunStateChanged?.Invoke(
                             this,
-                            new RunStateEventArgs(RunState.Idle, RunState.Stopped));
+                            new RunStateEventArgs(RunState.Idle, RunState.End));
                         return;
                     }
                     else if (recordResult == DataRetrievalStatus.Error)
@@ -140,7 +140,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                         _logger.NotifyNoDialogDebug("FindActiveExperimentAsync: failed to transfer data.");
                         RunStateChanged?.Invoke(
                             this,
-                            new RunStateEventArgs(RunState.Running, RunState.Stopped));
+                            new RunStateEventArgs(RunState.Running, RunState.End));
                     }
                 }
             }

@@ -1872,13 +1872,13 @@ namespace CalroVex.InstrumentARUI
                 case ProcedureType.Dielectric:
                     switch ((DielectricRampType)procedure.RampType)
                     {
-                        case DielectricRampType.FlowPeakHold:
+                        case DielectricRampType.PeakHold:
                             return new Dielectric.DHRDielectricFlowPeakHoldView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case DielectricRampType.FlowTransient:
+                        case DielectricRampType.TimeSweep:
                             return new Dielectric.DHRDielectricFlowTransientView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case DielectricRampType.FlowRateSweep:
+                        case DielectricRampType.FrequencySweep:
                             return new Dielectric.DHRDielectricFlowSweepView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
-                        case DielectricRampType.FlowRateRamp:
+                        case DielectricRampType.Ramp:
                             return new Dielectric.DHRDielectricFlowRampView(doc, procedure.ScalarPool.MainBucket, limits, Instrument);
                     }
                     break;

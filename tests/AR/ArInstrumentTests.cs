@@ -129,6 +129,8 @@ namespace CalroVex.Tests.AR
                     ManualResetEventSlim ended = Start(instrument, doc);
                     Assert.True(SpinWait.SpinUntil(() => doc.Results.Count > 0 && doc.Results[0].Matrix.PointCount > 0, 20000), "no points came");
                     Assert.Contains(instrument.RunState, Discovery.DiscoveryInstrumentTests.StopEnabled);
+                    var next = new MenuItemWrapper("GotoNext");
+                    Assert.True(instrument.TweakMenuItem(next) && next.Enabled, "Go To Next Step is not enabled while it runs");
                     Assert.True(ended.Wait(TimeSpan.FromSeconds(30)), "the run did not end");
                     Assert.True(SpinWait.SpinUntil(() => instrument.CanStartRun, 5000));
 
@@ -209,13 +211,13 @@ namespace CalroVex.Tests.AR
             return doc;
         }
 
-        /// <summary>Starts the run; the event is set when it has ended.</summary>
+        /// <summary>Starts the run; the event is set when EuphylliaAppWrap's end-of-run rule sees its end.</summary>
         private static ManualResetEventSlim Start(ArInstrument instrument, AsphaltResultsDoc doc)
         {
             var ended = new ManualResetEventSlim();
             instrument.RunStateChanged += (sender, e) =>
             {
-                if (e.NewRunState == RunState.Stopped)
+                if (e.NewRunState == RunState.Idle && Discovery.DiscoveryInstrumentTests.RunEndsFrom.Contains(e.OldRunState))
                     ended.Set();
             };
             Assert.True(instrument.RunTest(doc));

@@ -141,6 +141,32 @@ namespace CalroVex.Tests.Discovery
         /// <summary>The run states in which EuphylliaAppWrap's ribbon enables ControlStop.</summary>
         internal static readonly RunState[] StopEnabled = { RunState.Started, RunState.Preparing, RunState.Stopping, RunState.Complete };
 
+        /// <summary>The run states from which EuphylliaAppWrap.OnRunStateChanged ends the online document's run, on a change to Idle.</summary>
+        internal static readonly RunState[] RunEndsFrom = { RunState.Running, RunState.Paused, RunState.EndCondition, RunState.MethodComplete, RunState.ExchangingData };
+
+        /// <summary>Job 9: the program's end-of-run rule (Mono loads no EuphylliaAppWrap) sees a DSC run's end.</summary>
+        [Fact]
+        public void TheEndOfADscRunIsSeenByTheProgramsEndOfRunRule()
+        {
+            ThermalInstrument instrument = Connect(new Instruments.NGDSC.InstrumentFactory(), "NGDSC", "SN-NGDSC");
+            iiAccessor accessor = instrument.Accessor;
+            string file = Path.Combine(host.Folder, "sequence.xml");
+            File.WriteAllText(file, Sequence(accessor, Segment(accessor, "Isothermal|Isothermal for {0} min", 0.5)));
+            Assert.Single(accessor.InsertSequenceFromXmlFile("ExperimentQueue", file));
+            accessor.GetSequence("ExperimentQueue", true);
+            accessor.SelectedSequenceGuid = "ExperimentQueue";
+            var ends = new List<RunState>();
+            instrument.RunStateChanged += (sender, e) => { if (e.NewRunState == RunState.Idle && RunEndsFrom.Contains(e.OldRunState)) ends.Add(e.OldRunState); };
+            using (new RealTimeSignalsForm(null, accessor))
+            {
+                Await(instrument, RunState.Idle);
+                Assert.True(instrument.RunTest(null));
+                Await(instrument, RunState.Running);
+                Await(instrument, RunState.Idle);
+            }
+            Assert.Equal(RunState.Complete, Assert.Single(ends));
+        }
+
         private void RunsASequenceToItsEndAndStopsAnotherEarly(IInstrumentFactory factory, string type)
         {
             try
@@ -165,7 +191,7 @@ namespace CalroVex.Tests.Discovery
                     Assert.True(instrument.RunTest(null));
                     Await(instrument, RunState.Running);
                     Assert.True(StopEnabled.Contains(instrument.RunState) || !dsc);
-                    Await(instrument, RunState.Stopped);
+                    Await(instrument, RunState.Complete);
                     Assert.Equal(45, accessor.GetRealTimeValue("Signal.Common.Temperature"), 3);
                     Assert.Equal(1.5, accessor.GetRealTimeValue("Signal.Common.RunTime"), 3);
                     Await(instrument, RunState.Idle);

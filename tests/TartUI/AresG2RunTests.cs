@@ -8,6 +8,7 @@ using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.Stubs.TartDB;
 using CalroVex.Tests.MainProgram;
 using Xunit;
@@ -70,6 +71,9 @@ namespace CalroVex.Tests.TartUI
                 WaitFor(() => status.Contains(Ended));
                 Assert.Equal(new[] { 0x0001, Ended }, status);
                 Assert.Equal(5, instrument.OpsRun);
+                // The ribbon's Start rule, AresG2Instrument.CanStartRun, needs no activity (Nothing), connected and
+                // idle as after a run: the instrument's activity is left at its default by a run.
+                Assert.Equal(RheologyInstrumentActivity.Nothing, default(RheologyInstrumentActivity));
 
                 status.Clear();
                 instrument.TickMs = 200;

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
@@ -81,6 +82,9 @@ namespace CalroVex.Tests.TartUI
                 Assert.True(Run(tart, 5));
                 WaitFor(() => status.Contains(Stopped));
                 Assert.Equal(new[] { Active, Stopped }, status);
+                // The ribbon's Start rule, AresG3Instrument.CanStartRun, needs no activity (None), connected and
+                // idle as after a run: the instrument's activity is left at its default by a run.
+                Assert.Equal(RheologyInstrumentActivity.None, default(RheologyInstrumentActivity));
 
                 // Each op run is a point of channel 1's stream file: its time, then the op's sequence number and id.
                 var data = new float[8];

@@ -413,6 +413,15 @@ namespace Trios.DocTabs
             var position = _dialogTreeControl.PositionNumberFromNode(node);
             var procedureType = _procedureFactory.GetPermittedProcedureTypes()[indexOne];
             var step = _procedureFactory.CreateProcedure(_instrument.InstrumentType, procedureType, _procedureFactory.GetPermittedSubTypes(procedureType, true)[indexTwo], true);
+            if (step == null)
+            {
+                TAMessageBox.Show(MainApp.App.MainForm,
+                    Trios.DocumentManagers.DocumentManagerResources.ExperimentTab_OnDualComboSelectionChanged_Failed_to_Create,
+                    string.Format(Trios.DocumentManagers.DocumentManagerResources.ExperimentTab_OnDualComboSelectionChanged_Failed_to_create_a_step_of_type__0__ramp_type__1_, procedureType, indexTwo),
+                    System.Windows.Forms.MessageBoxIcon.Warning,
+                    "");
+                return;
+            }
             _procedure.RemoveStep(position);
             _procedure.InsertStep(position, step);
             _dialogTreeControl.SetNodeDialog(node, LoadStepForm(_procedure.GetStep(position)));

@@ -189,14 +189,14 @@ namespace CalroVex.ElsaFen.NGTGA
                 this.sequenceViewForm.UpdateButtonStates(uiSequenceForm.LvProcedures);
 
             // The procedure list is repainted on both entering and leaving a terminal state
-            // (Complete, Failed or UserCancelled). That way the run images change when a run ends
+            // (Complete, Failed or Discarded). That way the run images change when a run ends
             // and again when the next one starts.
             if (e.NewRunState == RunState.Complete ||
                 e.NewRunState == RunState.Failed ||
-                e.NewRunState == RunState.UserCancelled ||
+                e.NewRunState == RunState.Discarded ||
                 e.OldRunState == RunState.Complete ||
                 e.OldRunState == RunState.Failed ||
-                e.OldRunState == RunState.UserCancelled)
+                e.OldRunState == RunState.Discarded)
                 if (uiSequenceForm != null)
                 {
                     // The procedures list is refreshed.
