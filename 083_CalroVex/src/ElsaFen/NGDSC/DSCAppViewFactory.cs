@@ -37,9 +37,9 @@ namespace CalroVex.ElsaFen.NGDSC
 				case AppViewType.Verification:
 					return new VerificationTab(document, settings);
 
-				// The Report view is the experiment history tab, and its default settings depend
+				// The experiment history view (ThermalHistoryDoc's); its default settings depend
 				// on the type passed in.
-				case AppViewType.Report:
+				case AppViewType.ThermalHistoryView:
 					return new ThermalHistoryTab(document, settings);
 
 				case AppViewType.Parameters:
@@ -77,7 +77,7 @@ namespace CalroVex.ElsaFen.NGDSC
 				case AppViewType.Verification:
 					return VerificationTab.CreateDefaultViewSettings();
 
-				case AppViewType.Report:
+				case AppViewType.ThermalHistoryView:
 					return ThermalHistoryTab.CreateDefaultViewSettings(type);
 
 				case AppViewType.Parameters:

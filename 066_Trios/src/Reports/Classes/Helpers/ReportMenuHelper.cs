@@ -330,7 +330,7 @@ namespace Trios.Reports.Classes.Helpers
             if (resultsDoc != null)
             {
                 // Only views of these types can be added to a report
-                bool isReportView = resultsDoc.ActiveView != null && (new List<AppViewType> { AppViewType.Graph, AppViewType.IntegralStepAscii, AppViewType.Multi, AppViewType.Picture, AppViewType.Report, AppViewType.Section, AppViewType.Table }).Contains((AppViewType)resultsDoc.ActiveView.Type);
+                bool isReportView = resultsDoc.ActiveView != null && (new List<AppViewType> { AppViewType.Graph, AppViewType.IntegralStepAscii, AppViewType.Multi, AppViewType.Picture, AppViewType.Report, AppViewType.Section, AppViewType.Sheet }).Contains((AppViewType)resultsDoc.ActiveView.Type);
 
                 if (resultsDoc.AllowedNewViewTypes().Contains((int)AppViewType.Report) && !resultsDoc.IsReportDoc)
                 {

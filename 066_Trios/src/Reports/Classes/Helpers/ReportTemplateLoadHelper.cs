@@ -176,8 +176,10 @@ namespace Trios.Reports.Classes.Helpers
             (reportViewTarget.DataSettings as ReportDataSettings).Blocks_DoRemoveFromReport = (reportViewSource.DataSettings as ReportDataSettings).Blocks_DoRemoveFromReport;
 
             // Raise the change only after all data settings are in place, so listeners see the
-            // finished copy.
+            // finished copy; the text changed too, and an open report tab reloads its content on
+            // a Presentation change.
             reportViewTarget.Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.Data, reportViewTarget));
+            reportViewTarget.Events.Changed(new AppViewSettingsEventArgs(AppViewSettingsPart.Presentation, reportViewTarget));
         }
 
         #endregion
