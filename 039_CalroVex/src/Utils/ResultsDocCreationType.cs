@@ -17,7 +17,7 @@ namespace CalroVex.Utils
     External = Add,
     Internal = AddDisplay,
     Default = NoAction,
-    Blank = CreateViewsAddDisplay,
+    Blank = Add,
     Load = NoAction,
     FromFile = CreateViewsAddDisplay,
     FromTemplate = CreateViewsAddDisplay,
