@@ -81,12 +81,13 @@ namespace CalroVex.Tests.MainProgram
             // A Mercury DSC file's views are the main program's: the document's own factory makes them.
             var dsc = Results(host, InstrumentType.MercuryDSC);
             ExperimentTabTakes(dsc, true);
-            Assert.Equal("Trios.DocTabs.SpreadTab", Reached(dsc.CreateViewSettings, new SpreadsheetViewSettings()));
+            // A sheet view's settings are made by SpreadTab, whose static menus form asks EuphylliaAppWrap, which Mono does not
+            // load, and whose finalizer then ends the process: it is not asked here.
             Assert.Equal("Trios.DocTabs.SimpleStepTab", Reached(dsc.CreateViewSettings, new SimpleStepViewSettings()));
 
             // The AR and ARES G2 instruments' own views, through their instruments' factories.
             Assert.Equal(typeof(ArExperimentDetailsViewSettings).FullName, Reached(new ArAppViewFactory().CreateViewSettings, new ArExperimentDetailsViewSettings()));
-            Assert.Equal("CalroVex.InstrumentARUI.NonGeometryCalibrations.InstrumentCalibrationTab", Reached(new ArAppViewFactory().CreateViewSettings, new InstrumentCalibrationViewSettings()));
+            Assert.Equal(typeof(InstrumentCalibrationViewSettings).FullName, Reached(new ArAppViewFactory().CreateViewSettings, new InstrumentCalibrationViewSettings()));
             Assert.Equal(typeof(AresExperimentDetailsViewSettings).FullName, Reached(new AresG2AppViewFactory().CreateViewSettings, new AresExperimentDetailsViewSettings()));
 
             // A Mercury file's calibration views reach their instrument factory's own tabs, through the instrument

@@ -8,9 +8,11 @@ namespace CalroVex.Utils
 {
     /// <summary>
     /// Base control of a document tab: a view of a document (Doc) shown with its view settings
-    /// (Settings) in the document's tab host. It keeps the tab's title, image and tooltip, and
-    /// gives the commands, editing and printing members of IDocTab a do-nothing default that
-    /// derived tabs override. A tab that shows WPF content calls AssureXAMLControl and overrides
+    /// (Settings) in the document's tab host. It is its settings' physical view until it is
+    /// disposed, makes them the document's active view when activated, and claims the print
+    /// commands for AppPrintingHelper; it keeps the tab's title, image and tooltip, and gives the
+    /// other commands, editing and printing members of IDocTab a do-nothing default that derived
+    /// tabs override. A tab that shows WPF content calls AssureXAMLControl and overrides
     /// SetXAMLControlChild to give the content.
     /// </summary>
     public class DocTabBase : UserControl, IDocTab
@@ -18,6 +20,7 @@ namespace CalroVex.Utils
         private string _title = string.Empty;
         private Image _image;
         private string _toolTipText;
+        private bool _viewActivated;
 
         public DocTabBase()
         {
@@ -29,6 +32,19 @@ namespace CalroVex.Utils
         {
             Doc = document;
             Settings = settings;
+            if (settings != null)
+            {
+                settings.PhysicalView = this;
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Settings != null && Settings.PhysicalView == this)
+            {
+                Settings.PhysicalView = null;
+            }
+            base.Dispose(disposing);
         }
 
         #region IAppView
@@ -163,8 +179,30 @@ namespace CalroVex.Utils
             PerformLayout();
         }
 
+        /// <summary>
+        /// Makes the settings the document's active view, then tells the tab that was active that it
+        /// is deactivated and this one that it is activated. In a document window the document's
+        /// ActiveViewChanged brings the host back here with the old tab (AppDocWindow.DocumentChanged),
+        /// which tells them before the first call goes on, so each is told once.
+        /// </summary>
         public virtual void MakeActiveView(IDocTab oldTab = null)
         {
+            IViewableDoc viewableDoc = Doc as IViewableDoc;
+            if (viewableDoc != null && Settings != null && viewableDoc.ActiveView != Settings)
+            {
+                oldTab = viewableDoc.ActivePhysicalView as IDocTab;
+                viewableDoc.ActiveView = Settings;
+            }
+
+            if (!_viewActivated)
+            {
+                bool viewTypeChanged = oldTab == null || oldTab.TabType != TabType;
+                if (oldTab != null)
+                {
+                    oldTab.OnViewDeactivated(viewTypeChanged);
+                }
+                OnViewActivated(viewTypeChanged);
+            }
         }
 
         public virtual void PostMakeActiveView()
@@ -173,10 +211,12 @@ namespace CalroVex.Utils
 
         public virtual void OnViewActivated(bool viewTypeChanged)
         {
+            _viewActivated = true;
         }
 
         public virtual void OnViewDeactivated(bool viewTypeChanged)
         {
+            _viewActivated = false;
         }
 
         /// <summary>
@@ -202,8 +242,26 @@ namespace CalroVex.Utils
 
         #region ICmdConsumer
 
+        /// <summary>
+        /// Claims the print commands AppPrintingHelper.HandleCmd carries out for the active view,
+        /// enabled as the tab can print; printing all views to PDF, as the document has a printable view.
+        /// </summary>
         public virtual bool TweakMenuItem(MenuItemWrapper mi)
         {
+            switch (mi.MenuCmd)
+            {
+                case "FilePrint":
+                case "FilePrintNoDialog":
+                case "FilePrintPreview":
+                case "FilePrintPageSetup":
+                case "FilePrintPDF":
+                case "FilePrintPDFCurrentName":
+                    mi.Enabled = CanPrint;
+                    return true;
+                case "FilePrintPDFAllViews":
+                    mi.Enabled = Doc is IViewableDoc viewableDoc && viewableDoc.PhysicalViews.Exists(view => view.CanPrint);
+                    return true;
+            }
             return false;
         }
 
