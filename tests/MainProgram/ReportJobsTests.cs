@@ -23,8 +23,8 @@ using ReportElementType = CalroVex.Common.LegacyTriFileFormat.ReportElementType;
 namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
-    /// Job 8's report documents, overlays, report templates and report token trees (issue 78), beneath the WPF tabs
-    /// (ReportTab, GraphTab), where Mono stops.
+    /// Job 8's report documents, overlays, report templates and report token trees (issue 78), as far as Mono loads
+    /// (the WPF GraphTab, and EuphylliaAppWrap's window manager).
     /// </summary>
     [Collection("MainApp")]
     public class ReportJobsTests
@@ -55,8 +55,9 @@ namespace CalroVex.Tests.MainProgram
             var manager = (ResultsManager)FormatterServices.GetUninitializedObject(typeof(ResultsManager));
             typeof(ResultsManager).GetField("_modelData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, new ResultsManagerModel());
 
-            Assert.Equal("Trios.DocTabs.ReportTab", StopsAt(() => manager.Create(ResultsDocType.Report, ResultsDocCreationType.ExportReport)));
-            Assert.Equal("Trios.DocTabs.ReportTab", StopsAt(() => manager.Create(ResultsDocType.Report, ResultsDocCreationType.FromFile)));
+            // A report's views are made (ReportTab loads) and the document is added and shown: Mono stops at the window manager.
+            Assert.Equal("Trios.EuphylliaAppWrap", StopsAt(() => manager.Create(ResultsDocType.Report, ResultsDocCreationType.ExportReport)));
+            Assert.Equal("Trios.EuphylliaAppWrap", StopsAt(() => manager.Create(ResultsDocType.Report, ResultsDocCreationType.FromFile)));
             Assert.Equal("Trios.DocTabs.GraphTab", StopsAt(() => manager.Create(ResultsDocType.Overlay, ResultsDocCreationType.Manual)));
         }
 
@@ -71,7 +72,11 @@ namespace CalroVex.Tests.MainProgram
             Assert.Null(dsc.CreateViewSettings(AppViewType.Report));
             Assert.IsType<SyteRobleViewSettings>(dsc.CreateViewSettings(AppViewType.ThermalHistoryView));
             var report = new ResultsDoc(ResultsDocType.Report);
-            Assert.Equal("Trios.DocTabs.ReportTab", StopsAt(() => report.CreateViewSettings(AppViewType.ReportDisplay)));
+            // The program's view factory makes them; Mono's first tries at it stop at its WPF tabs, one at a time.
+            object settings = null;
+            for (int i = 0; i < 20 && settings == null; i++)
+                try { settings = report.CreateViewSettings(AppViewType.ReportDisplay); } catch (TypeLoadException) { }
+            Assert.IsType<ReportViewSettings>(settings);
 
             var helper = Trios.GetType("Trios.Reports.Classes.Helpers.ReportTemplateLoadHelper");
             var tab = new ReportViewSettings();
