@@ -7,8 +7,9 @@
 // notifications it subscribed to ("Cell.Temperature", "serverTime") every two seconds.
 // As a Discovery instrument (serial number and type given at its start) it also serves its software
 // version, the source of its data types, its status and real-time blocks, an experiment queue that
-// takes a sequence as XML, and Start, Stop and Resume: a run steps through the queue's test segments
-// (ramps and isothermals, one run minute every SecondsPerMinute seconds), its temperature computed
+// takes a sequence as XML (its first procedure the one selected), and Start, Stop and Resume: a run
+// steps through the queue's test segments (ramps and isothermals, one run minute every
+// SecondsPerMinute seconds), its temperature computed
 // from them, through the procedure states Idle, Test and Complete, Idle again a run minute later
 // (Incomplete when stopped early), each change told to a "Log" subscriber as a LogResult note.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ThermalInstrumentStandIn [port [folder [serial [type]]]].
@@ -126,6 +127,7 @@ namespace CalroVex.Stubs
             Add("Instrument.Sequences.InsertFromXml", a => Queue((string)a[1]));
             Add("Instrument.Sequences.ExperimentQueue.xml", a => queueXml);
             Add("Instrument.Sequences.ExperimentQueue.Procedures.List", a => Procedures().Select(p => p.GetAttribute("id")).ToArray());
+            Add("Instrument.Sequences.ExperimentQueue.Procedures.Select", a => Procedures().Select(p => p.GetAttribute("id")).FirstOrDefault() ?? "");
             Add("Instrument.Sequences.ExperimentQueue.Start", a => Start());
             Add("Instrument.Cmd.Start", a => Start());
             Add("Instrument.Cmd.Resume", a => Start());
@@ -200,13 +202,20 @@ namespace CalroVex.Stubs
         }
 
         /// <summary>
-        /// The given sequence becomes the experiment queue; its procedures' ids are returned.
+        /// The given sequence becomes the experiment queue; its procedures' ids are returned. Each procedure is
+        /// served as XML, and its method as it runs is its test.
         /// </summary>
         private string[] Queue(string sequenceXml)
         {
             lock (methods)
             {
                 queueXml = sequenceXml.TrimStart('\ufeff');
+                foreach (XmlElement procedure in Procedures())
+                {
+                    string xml = procedure.OuterXml, run = "<Method>" + procedure["Test"]?.InnerXml + "</Method>";
+                    Add("Instrument.Sequences.ExperimentQueue.Procedures." + procedure.GetAttribute("id") + ".xml", a => xml);
+                    Add("Instrument.Sequences.ExperimentQueue.Procedures." + procedure.GetAttribute("id") + ".Run.xml", a => run);
+                }
                 return Procedures().Select(p => p.GetAttribute("id")).ToArray();
             }
         }

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -15,6 +18,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
 using CalroVex.ThermalGeneral;
+using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using Xunit;
@@ -154,25 +158,37 @@ namespace CalroVex.Tests.Discovery
                 Assert.Single(accessor.InsertSequenceFromXmlFile("ExperimentQueue", file));
                 accessor.GetSequence("ExperimentQueue", true);
                 accessor.SelectedSequenceGuid = "ExperimentQueue";
+                // The sequence view's procedure list asks which procedure the instrument runs (UpdateRunImages).
+                accessor.ScheduledProcGuid = accessor.GetScheduledProcedure(accessor.Startup);
+
+                // The running queue's grid, which the TGA's running queue document makes (the DSC makes none), without
+                // errors: past its constructor, which stops at its generated resources (no font is "Bold As String").
+                var grid = (TATableViewForm)FormatterServices.GetUninitializedObject(typeof(TATableViewForm));
+                GC.SuppressFinalize(grid);
+                typeof(TATableViewForm).GetField("_table", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(grid, new DataTable());
+                accessor.LinkedTableView = grid;
 
                 // The real-time form polls the instrument, which refreshes the status block.
                 using (new RealTimeSignalsForm(null, accessor))
                 {
-                    // The ribbon's Start and Stop rules (EuphylliaAppWrap), for the DSC, which follows its own run state.
+                    // The ribbon's New Experiment, Start and Stop go to the instrument's TweakMenuItem and HandleCmd first.
                     bool dsc = instrument is ElsaFen.NGDSC.DSCInstrument;
+                    var item = new MenuItemWrapper("FileNewExperiment") { Enabled = true };
+                    Assert.True(instrument.TweakMenuItem(item) && !item.Enabled);
                     Await(instrument, RunState.Idle);
-                    Assert.True(instrument.CanStartRun || !dsc);
-                    Assert.True(instrument.RunTest(null));
+                    Start(instrument, dsc);
                     Await(instrument, RunState.Running);
-                    Assert.True(StopEnabled.Contains(instrument.RunState) || !dsc);
+                    item = new MenuItemWrapper("ControlStop");
+                    Assert.True(instrument.TweakMenuItem(item) && item.Enabled);
                     Await(instrument, RunState.Stopped);
                     Assert.Equal(45, accessor.GetRealTimeValue("Signal.Common.Temperature"), 3);
                     Assert.Equal(1.5, accessor.GetRealTimeValue("Signal.Common.RunTime"), 3);
                     Await(instrument, RunState.Idle);
-                    Assert.True(instrument.CanStartRun || !dsc);
 
-                    Assert.True(instrument.RunTest(null));
+                    Start(instrument, dsc);
                     Await(instrument, RunState.Running);
+                    // Stop is the program's: the instrument's StopTest.
+                    Assert.False(dsc && instrument.HandleCmd(item));
                     Assert.True(instrument.StopTest());
                     Await(instrument, RunState.Discarded);
                     Assert.InRange(accessor.GetRealTimeValue("Signal.Common.RunTime"), 0, 1.4);
@@ -183,6 +199,22 @@ namespace CalroVex.Tests.Discovery
             {
                 Console.WriteLine(string.Join("\n", host.Notifications));
             }
+        }
+
+        /// <summary>
+        /// The ribbon's Start: its rule for an idle instrument with the queue set up (the TGA follows no procedure
+        /// status of its own: its state is stored as its SetStatusValue stores it), then the TGA is run through
+        /// RunTest, and the DSC's HandleCmd starts the queue (StartRunSequence), which then has the program's
+        /// results manager count the file: EuphylliaAppWrap's, which Mono does not load (the host has none).
+        /// </summary>
+        private static void Start(ThermalInstrument instrument, bool dsc)
+        {
+            if (!dsc)
+                instrument.Startup.InstrumentState = (XmlRpc.BaseInterface.ProcedureState)iiAccessor.GetTrioRunState();
+            var start = new MenuItemWrapper("ControlStart");
+            Assert.True(instrument.TweakMenuItem(start) && start.Enabled);
+            Exception counted = dsc ? Record.Exception(() => instrument.HandleCmd(start)) : null;
+            Assert.True(dsc ? counted is NullReferenceException && counted.StackTrace.Contains("StartRunSequence") : instrument.RunTest(null), counted?.ToString());
         }
 
         internal ThermalInstrument Connect(IInstrumentFactory factory, string type, string serial)

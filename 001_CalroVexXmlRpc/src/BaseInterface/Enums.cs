@@ -160,8 +160,8 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// Setup
         /// </summary>
         Common_Procdeure_State_Setup,
-        NotRunning,
-        Skipping,
+        NotRunning = Common_Procdeure_State_Idle,
+        Skipping = 12,
         Start_Up_Error,
         Idle = Common_Procdeure_State_Idle,
         IDLE = Common_Procdeure_State_Idle,

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -182,14 +184,52 @@ namespace CalroVex.ElsaFen.NGDSC
 			return new RealTimePanes(new List<string>(), base.InstrumentType.ToString() + "RealTime", "NotRunningVisiblePanes", "NotRunningActivePane");
 		}
 
+		/// <summary>
+		/// As the TGA's: no new experiment from the menu, Start by the instrument's experiment queue
+		/// (the Start button, or the instrument not running), Stop while online.
+		/// </summary>
 		public override bool TweakMenuItem(MenuItemWrapper mi)
 		{
+			switch (mi.MenuCmd)
+			{
+				case "FileNewExperiment":
+					mi.Enabled = false;
+					return true;
+
+				case "ControlStart":
+					iiAccessor instAccessor = iiAccessor.GetInstAccessor(null);
+					mi.Enabled = MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.ExecuteExperimentsSetting) &&
+						instAccessor != null && instAccessor.procedureGUIDs.Length > 0 && instAccessor.SelectedSequenceGuid == "ExperimentQueue" &&
+						((int)iiAccessor.GetActualStatusValue("StartButton") == 1 || instAccessor.Startup.InstrumentState == ProcedureState.NotRunning);
+					return true;
+
+				case "ControlStop":
+					if (base.Startup.InstOffline)
+						return false;
+					mi.Enabled = true;
+					return true;
+			}
 			return false;
 		}
 
+		/// <summary>
+		/// Start as the TGA's: a running queue grid with errors is refused; otherwise a pending run is
+		/// resumed or the experiment queue started. Stop is the program's (the instrument's StopTest).
+		/// </summary>
 		public override bool HandleCmd(MenuItemWrapper mi)
 		{
-			return false;
+			iiAccessor.ApplyProcedureChanges();
+			if (mi.MenuCmd != "ControlStart")
+				return false;
+			DataTable dt = accessor.LinkedTableView.GridTable;
+			if (dt != null && dt.HasErrors)
+				TAMessageBox.Show(accessor.LinkedTableView, ThermalResources.Properties.Resources.DataError,
+					ThermalResources.Properties.Resources.CorrectRunningQueueErrorFirst, MessageBoxIcon.Error);
+			else if (dt != null && (int)iiAccessor.GetActualStatusValue("ResumeButton") == 1)
+				ResumeTest();
+			else if (dt != null)
+				LastRunSucceeded = accessor.StartRunSequence(accessor.Startup);
+			return true;
 		}
 
 		public override bool HandleCmd(string cmd, string parameter)
