@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -161,12 +158,17 @@ namespace CalroVex.Tests.Discovery
                 // The sequence view's procedure list asks which procedure the instrument runs (UpdateRunImages).
                 accessor.ScheduledProcGuid = accessor.GetScheduledProcedure(accessor.Startup);
 
-                // The running queue's grid, which the TGA's running queue document makes (the DSC makes none), without
-                // errors: past its constructor, which stops at its generated resources (no font is "Bold As String").
-                var grid = (TATableViewForm)FormatterServices.GetUninitializedObject(typeof(TATableViewForm));
-                GC.SuppressFinalize(grid);
-                typeof(TATableViewForm).GetField("_table", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(grid, new DataTable());
-                accessor.LinkedTableView = grid;
+                // The DSC's experiment documents, as the program asks for its UI: Mono stops at their tabs (DocTabBase holds
+                // WPF's form host). The running queue's tab shows its table view, whose load makes the grid's table (then
+                // stops at a column the run-time classes' TestInfo lacks, _testType), and the documents link it as the
+                // accessor's grid.
+                if (instrument is ElsaFen.NGDSC.DSCInstrument)
+                {
+                    Assert.Contains("CreateExperimentDocuments", Assert.ThrowsAny<TypeLoadException>(() => instrument.GetUIRequest()).StackTrace);
+                    var table = new TATableViewForm(host.MainForm, SyteRobleDoc.TableViewType.RunningQueue, accessor);
+                    table.Show();
+                    accessor.LinkedTableView = table;
+                }
 
                 // The real-time form polls the instrument, which refreshes the status block.
                 using (new RealTimeSignalsForm(null, accessor))

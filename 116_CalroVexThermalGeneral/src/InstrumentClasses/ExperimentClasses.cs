@@ -1,11 +1,11 @@
 // The experiment classes of a Discovery thermal instrument: experiment -> sequences -> procedures ->
 // methods -> segments, each with its id (a GUID), and the members that iiAccessor reaches by name
 // (its GetObjectByID, SetObjectByID, DeleteObjectByID, InsertObjectAtID, AddChildCollectionItem,
-// CreateExperimentObject and GetFullPath delegates, GetData/SetData, GetInstObjecTypeByName and the
+// CreateExperimentObject and GetFullPath delegates, GetData/SetData, GetInstObjecTypeByName, GetObjectFieldInfo and the
 // registered sequences and procedures). Not part of the main build: embedded as
 // CalroVex.Thermal.Discovery.ThermalGeneral.<InstType>ExperimentClasses.cs and compiled at run time
 // by iiAccessor.CompileInstrumentClasses, with the instrument's classes and RuntimeAssemblyInfo.cs.
-// lastmodified time : 12/14/2026 09:00:00 AM
+// lastmodified time : 12/15/2026 02:30:00 AM
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,6 +140,70 @@ namespace CalroVex.ThermalGeneral
             if (args.Length == 1)
                 return Activator.CreateInstance(type, args);
             return Activator.CreateInstance(type, (bool)args[0], args.Length > 1 ? args[1] : null);
+        }
+
+        /// <summary>
+        /// The fields of the named element type the table view shows (034 ExperimentBase's, which the accessor's
+        /// GetVariableList asks for by name).
+        /// </summary>
+        public TAList<FieldInfo> GetObjectFieldInfo(string typeName, string InstType)
+        {
+            var fieldInfoList = new TAList<FieldInfo>();
+            Type type = null;
+            // Both "TestInfo" and "PreTest" map to TestInfo, and "Test" maps to Method. An unknown
+            // name returns an empty list.
+            if (typeName == "Procedure")
+            { type = typeof(Procedure); }
+            else if (typeName == "Test")
+            { type = typeof(Method); }
+            else if (typeName == "TestInfo")
+            { type = typeof(TestInfo); }
+            else if (typeName == "SampleInfo")
+            { type = typeof(SampleInfo); }
+            else if (typeName == "PreTest")
+            { type = typeof(TestInfo); }
+            else if (typeName == "PostTestParams")
+            { type = typeof(PostTest); }
+            else if (typeName == "PreTestParams")
+            { type = typeof(PreTest); }
+            if (type == null)
+                return fieldInfoList;
+            // GetFields returns public fields including inherited ones, so the base fields are
+            // filtered out by name below.
+            FieldInfo[] fis = type.GetFields();
+            foreach (FieldInfo fi in fis)
+            {
+                // Internal bookkeeping and nested sections are never offered for editing, whatever
+                // the type.
+                if (fi.Name == "id" || fi.Name == "type" || fi.Name == "TestState" || fi.Name == "Layout" || fi.Name == "PreTest" || fi.Name == "PostTest" || fi.Name == "variableNames" || fi.Name == "keyChain" || fi.Name == "GuidTree" || fi.Name == "instOffline")
+                {
+                    continue;
+                }
+                if (type == typeof(Procedure))
+                {
+                    if ((fi.Name == "Name"))
+                        continue;
+                }
+                if (type == typeof(Method))
+                {
+                    if ((fi.Name == "Comments" || fi.Name == "Description"))
+                        continue;
+                }
+                if (type == typeof(TestInfo))
+                {
+                    if ((fi.Name == "SignalList" || fi.Name == "BasicSignalList" || fi.Name == "TemplateName") ||
+                        (fi.Name == "InstrumentMode" || fi.Name == "TestType" || fi.Name == "Name"))
+                        continue;          //BasicSignalList   output of Preferences.ParseTestInfoDefaults
+                }
+                if (type == typeof(SampleInfo))
+                {
+                    // EnablePanMass is always left out. The reference pan fields are kept only
+                    // when InstType is exactly "NGDSC".
+                    if (fi.Name == "EnablePanMass" || (InstType != "NGDSC" && (fi.Name == "ReferencePanNumber" || fi.Name == "ReferenceSize" || fi.Name == "ReferencePanMass"))) continue;
+                }
+                fieldInfoList.Add(fi);
+            }
+            return fieldInfoList;
         }
     }
 

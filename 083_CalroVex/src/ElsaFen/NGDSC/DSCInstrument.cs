@@ -123,11 +123,13 @@ namespace CalroVex.ElsaFen.NGDSC
 		}
 
 		/// <summary>
-		/// The DSC adds no ribbon of its own; online it keeps a hidden real-time form, whose polling
+		/// The DSC adds no ribbon of its own; it makes the experiment documents as the TGA does (their
+		/// table views link the accessors' grids); online it keeps a hidden real-time form, whose polling
 		/// keeps the real-time and status blocks (and so the run state) current.
 		/// </summary>
 		public override object GetUIRequest()
 		{
+			CreateExperimentDocuments();
 			if (!base.Startup.InstOffline && realTimeSignalsForm == null)
 				realTimeSignalsForm = new RealTimeSignalsForm(null, this.accessor) { Size = new Size(0, 0), Visible = false };
 			return null;

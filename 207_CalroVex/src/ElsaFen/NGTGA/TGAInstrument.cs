@@ -74,9 +74,6 @@ namespace CalroVex.ElsaFen.NGTGA
         /// </summary>
         List<Object> uiRequestQueue = null; // controls and forms that will be requested to be added, in sequence.  Needed when there is only one method of adding to the main window.
 
-        private SyteRobleDoc designTableDoc = null;
-        private SyteRobleDoc runningTableDoc = null;
-        private ThermalScheduleDoc scheduleDoc = null;
 
         private TARunningMethodForm runningmethodForm = null;
         private RealTimeSignalsForm realTimeSignalsForm = null;
@@ -92,10 +89,6 @@ namespace CalroVex.ElsaFen.NGTGA
         private readonly HistoryDocumentManager historyManager;
         private readonly TGASampleStandards standards;
 
-        /// <summary>
-        /// This is static and shared across every TGAInstrument in the process.
-        /// </summary>
-        static bool initialized = false;
         IResultsFile runResults = null;
         #endregion
 
@@ -692,120 +685,6 @@ namespace CalroVex.ElsaFen.NGTGA
                 options = new NGTGAOptionsParameters(this);
 
                 (MainApp.App as IOptionsHost).AddOptionItem(options);
-            }
-        }
-
-        private void CreateExperimentDocuments()
-        {
-            // initialized is static, so the documents are created once per process, not once per
-            // instrument object. A second TGAInstrument in the same process reuses nothing and
-            // creates no documents.
-            if (!initialized)
-            {
-                // Add the experiment documents
-                this.runDoc = new ThermalRunDoc(this)
-                {
-                    FileName = Resources.Run  // "Run"
-                };
-                // Setting ActiveDoc right after creating each document appears to be what gives
-                // that document its physical view. The view lookups below read ActivePhysicalView.
-                if (MainApp.App is IDocViewApp)
-                {
-                    (MainApp.App as IDocViewApp).ActiveDoc = this.runDoc;
-                }
-
-                // The design table is created next.
-                this.designTableDoc = new SyteRobleDoc(this, SyteRobleDoc.TableViewType.DesignView)
-                {
-                    FileName = Resources.Design, // "Design",
-                    TabImage = Resources.designview1
-                };
-                if (MainApp.App is IDocViewApp)
-                {
-                    (MainApp.App as IDocViewApp).ActiveDoc = this.designTableDoc;
-                }
-
-                // The design table view is linked.
-                SyteRobleTab syteRobleTab = this.designTableDoc.ActivePhysicalView as SyteRobleTab;
-                if (syteRobleTab != null)
-                {
-                    NGExperimentForm form = null;
-                    TATableViewForm tableform = syteRobleTab.ViewObject as TATableViewForm;
-                    if (tableform != null)
-                    {
-                        // Linking the table form to its accessor lets the accessor find its grid,
-                        // for example when ControlStart reads LinkedTableView.GridTable.
-                        tableform.Accessor.LinkedTableView = tableform;
-                        ThermalRunTab thermalRunTab = this.runDoc.ActivePhysicalView as ThermalRunTab;
-                        if (thermalRunTab != null)
-                        {
-                            if (thermalRunTab.ViewObject != null)
-                            {
-                                form = thermalRunTab.ViewObject as NGExperimentForm;
-                                if (form != null)
-                                {
-                                    // The experiment form subscribes to the design table here and
-                                    // to the running table below, so form stays in scope for both.
-                                    form.HookupTableViewEvent(tableform);
-                                }
-
-                            }
-                        }
-                    }
-
-                    // The running queue document exists only for online instruments. Later code
-                    // null-checks runningTableDoc for this reason.
-                    if (!this.accessor.Startup.InstOffline)
-                    {
-                        // The running queue is created only when online.
-                        this.runningTableDoc = new SyteRobleDoc(this, SyteRobleDoc.TableViewType.RunningQueue)
-                                                   {
-                                                       FileName = Resources.RunningQueue,  //// "RunningQueue",
-                                                       TabImage = Resources.runningview
-                                                   };
-                        if (MainApp.App is IDocViewApp)
-                        {
-                            (MainApp.App as IDocViewApp).ActiveDoc = this.runningTableDoc;
-                        }
-
-                        // Connect to the TATableViewForm and make a link to iiAccessor.
-                        SyteRobleTab syteRobleTab1 = this.runningTableDoc.ActivePhysicalView as SyteRobleTab;
-                        if (syteRobleTab1 != null)
-                        {
-                            TATableViewForm theTableViewForm = syteRobleTab1.ViewObject as TATableViewForm;
-                            if (theTableViewForm != null)
-                            {
-                                theTableViewForm.Accessor.LinkedTableView = theTableViewForm;
-                                if (form != null)
-                                {
-                                    form.HookupTableViewEvent(theTableViewForm);
-                                }
-                            }
-                        }
-                    }
-
-                }
-
-                // The schedule document is always created.
-                this.scheduleDoc = new ThermalScheduleDoc(this) { FileName = Resources.Schedule };
-                if (MainApp.App is IDocViewApp)
-                {
-                    (MainApp.App as IDocViewApp).ActiveDoc = this.scheduleDoc;
-                }
-
-                // The run document is made active again last, so it is the tab shown after
-                // startup.
-                if (MainApp.App is IDocViewApp)
-                {
-                    (MainApp.App as IDocViewApp).ActiveDoc = this.runDoc;
-                }
-
-                // Loading table rows is switched on only after all documents and links exist.
-                this.designTableDoc.AllowLoadTableRows = true;
-                if (!this.accessor.Startup.InstOffline && this.runningTableDoc != null)
-                    this.runningTableDoc.AllowLoadTableRows = true;
-                // Guarded by the static flag.
-                initialized = true;
             }
         }
 
