@@ -15,6 +15,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
 using CalroVex.ThermalGeneral;
+using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using CalroVex.XmlRpc.BaseInterface;
 using Xunit;
@@ -180,25 +181,42 @@ namespace CalroVex.Tests.Discovery
                 Assert.Single(accessor.InsertSequenceFromXmlFile("ExperimentQueue", file));
                 accessor.GetSequence("ExperimentQueue", true);
                 accessor.SelectedSequenceGuid = "ExperimentQueue";
+                // The sequence view's procedure list asks which procedure the instrument runs (UpdateRunImages).
+                accessor.ScheduledProcGuid = accessor.GetScheduledProcedure(accessor.Startup);
+
+                // The DSC's experiment documents, as the program asks for its UI: Mono stops at their tabs (DocTabBase holds
+                // WPF's form host). The running queue's tab shows its table view, whose load makes the grid's table (then
+                // stops at a column the run-time classes' TestInfo lacks, _testType), and the documents link it as the
+                // accessor's grid.
+                if (instrument is ElsaFen.NGDSC.DSCInstrument)
+                {
+                    Assert.Contains("CreateExperimentDocuments", Assert.ThrowsAny<TypeLoadException>(() => instrument.GetUIRequest()).StackTrace);
+                    var table = new TATableViewForm(host.MainForm, SyteRobleDoc.TableViewType.RunningQueue, accessor);
+                    table.Show();
+                    accessor.LinkedTableView = table;
+                }
 
                 // The real-time form polls the instrument, which refreshes the status block.
                 using (new RealTimeSignalsForm(null, accessor))
                 {
-                    // The ribbon's Start and Stop rules (EuphylliaAppWrap), for the DSC, which follows its own run state.
+                    // The ribbon's New Experiment, Start and Stop go to the instrument's TweakMenuItem and HandleCmd first.
                     bool dsc = instrument is ElsaFen.NGDSC.DSCInstrument;
+                    var item = new MenuItemWrapper("FileNewExperiment") { Enabled = true };
+                    Assert.True(instrument.TweakMenuItem(item) && !item.Enabled);
                     Await(instrument, RunState.Idle);
-                    Assert.True(instrument.CanStartRun || !dsc);
-                    Assert.True(instrument.RunTest(null));
+                    Start(instrument, dsc);
                     Await(instrument, RunState.Running);
-                    Assert.True(StopEnabled.Contains(instrument.RunState) || !dsc);
+                    item = new MenuItemWrapper("ControlStop");
+                    Assert.True(instrument.TweakMenuItem(item) && item.Enabled);
                     Await(instrument, RunState.Complete);
                     Assert.Equal(45, accessor.GetRealTimeValue("Signal.Common.Temperature"), 3);
                     Assert.Equal(1.5, accessor.GetRealTimeValue("Signal.Common.RunTime"), 3);
                     Await(instrument, RunState.Idle);
-                    Assert.True(instrument.CanStartRun || !dsc);
 
-                    Assert.True(instrument.RunTest(null));
+                    Start(instrument, dsc);
                     Await(instrument, RunState.Running);
+                    // Stop is the program's: the instrument's StopTest.
+                    Assert.False(dsc && instrument.HandleCmd(item));
                     Assert.True(instrument.StopTest());
                     Await(instrument, RunState.Discarded);
                     Assert.InRange(accessor.GetRealTimeValue("Signal.Common.RunTime"), 0, 1.4);
@@ -209,6 +227,22 @@ namespace CalroVex.Tests.Discovery
             {
                 Console.WriteLine(string.Join("\n", host.Notifications));
             }
+        }
+
+        /// <summary>
+        /// The ribbon's Start: its rule for an idle instrument with the queue set up (the TGA follows no procedure
+        /// status of its own: its state is stored as its SetStatusValue stores it), then the TGA is run through
+        /// RunTest, and the DSC's HandleCmd starts the queue (StartRunSequence), which then has the program's
+        /// results manager count the file: EuphylliaAppWrap's, which Mono does not load (the host has none).
+        /// </summary>
+        private static void Start(ThermalInstrument instrument, bool dsc)
+        {
+            if (!dsc)
+                instrument.Startup.InstrumentState = (XmlRpc.BaseInterface.ProcedureState)iiAccessor.GetTrioRunState();
+            var start = new MenuItemWrapper("ControlStart");
+            Assert.True(instrument.TweakMenuItem(start) && start.Enabled);
+            Exception counted = dsc ? Record.Exception(() => instrument.HandleCmd(start)) : null;
+            Assert.True(dsc ? counted is NullReferenceException && counted.StackTrace.Contains("StartRunSequence") : instrument.RunTest(null), counted?.ToString());
         }
 
         internal ThermalInstrument Connect(IInstrumentFactory factory, string type, string serial)
