@@ -281,7 +281,7 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     EntityId availableMultiplierId = writer.GetNextEntityId();
                     writer.WriteEnumField(availableMultiplierId, Fields.MultiplierType, typeof(MultiplierType), typeof(CalroVex.Common.LegacyTriFileFormat.MultiplierType), (int)availableMultipliers[i], TargetFormatFlags.Any);
-                    writer.WriteField(availableMultiplierId, Fields.PositionInParent, i, TargetFormatFlags.LegacyOnly);
+                    writer.WriteField(availableMultiplierId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField(entityId, Fields.MultiplierTypeEntity, (EntityId?)availableMultiplierId);
                 }
             }

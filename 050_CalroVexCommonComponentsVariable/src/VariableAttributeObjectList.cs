@@ -230,7 +230,7 @@ namespace CalroVex.CommonComponents.Variables
 
                 // Need to set the positions for all potential pieces coming in.
                 // (We do this here since we know the context of those concepts).
-                writer.WriteField(entity.Value, Fields.PositionInParent, i, TargetFormatFlags.Position);
+                writer.WriteField(entity.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.VariableAttributeObject, entity);
             }
         }

@@ -124,7 +124,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         // The legacy form stores each value as its ToString text, which LoadValue must be able to
         // parse back as "id=value".
         writer.WriteField(valueEntityId, Fields.VideoWrapperValueString, listToUse[i].ToString(), TargetFormatFlags.LegacySerializationFormat | TargetFormatFlags.LegacyIdsAsText);
-        writer.WriteField(valueEntityId, Fields.PositionInParent, i, TargetFormatFlags.LegacyIdsAsText);
+        writer.WriteField(valueEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
         writer.WriteField(entityId, Fields.VideoWrapperValueEntity, valueEntityId);
       }
     }

@@ -271,13 +271,13 @@ namespace CalroVex.Mercury.General
                     var summaryTypeVal = (int)summaryType;
                     writer.WriteLegacyFormatOnly(summaryTypeVal);
                     var summaryId = summary.Write(writer, null);
-                    // The position lets the legacy format restore the summaries in their original
+                    // The position lets the entity/attribute/value format restore the summaries in their original
                     // order.
-                    writer.WriteField(summaryId.Value, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                    writer.WriteField(summaryId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField(entityId, Fields.CalibrationSummary, summaryId);
                     // Every calibration type must have an entry in the keyword mapping, otherwise
                     // the lookup throws.
-                    writer.WriteConstantField(summaryId.Value, Fields.CalibrationType, summaryTypeVal, CalibrationTypesToKeyword.Mapping[summaryType], TargetFormatFlags.Legacy);
+                    writer.WriteConstantField(summaryId.Value, Fields.CalibrationType, summaryTypeVal, CalibrationTypesToKeyword.Mapping[summaryType], TargetFormatFlags.NonLegacyOnly);
                 }
             }
             // The applied flag is written after all summaries, matching where the version 2 reader

@@ -565,9 +565,9 @@ namespace CalroVex.MercuryCommonTestService.Model
                     var calTypeInt = (int)calType;
                     writer.WriteLegacyFormatOnly(calTypeInt);
                     var ciEntityId = appliedCalibration.Write(writer, context);
-                    writer.WriteField(ciEntityId.Value, LegacyFormatFields.PositionInParent, i, TargetFormatFlags.LegacyFormat);
+                    writer.WriteField(ciEntityId.Value, LegacyFormatFields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField<Field<long>>(entityId, LegacyFormatFields.CalibrationSummary, ciEntityId);
-                    writer.WriteConstantField(ciEntityId.Value, LegacyFormatFields.CalibrationType, calTypeInt, CalibrationTypesToKeyword.Mapping[calType], TargetFormatFlags.LegacyFormat);
+                    writer.WriteConstantField(ciEntityId.Value, LegacyFormatFields.CalibrationType, calTypeInt, CalibrationTypesToKeyword.Mapping[calType], TargetFormatFlags.NonLegacyOnly);
                 }
 
                 writer.WriteLegacyFormatOnly(UseRunBasedCalibrations ? 1u : 0u);

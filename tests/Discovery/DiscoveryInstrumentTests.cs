@@ -126,8 +126,9 @@ namespace CalroVex.Tests.Discovery
             IInstrument offline = InstrumentFactory.CreateInstrument(results.InstrumentType);
             Assert.Equal($"CalroVex.ElsaFen.{type}.{type.Substring(2)}Instrument", offline.GetType().FullName);
             Assert.False(offline.IsOnline);
-            // Jobs 4 and 9: a new experiment of the DSC, whose instrument has no geometry, and its view.
-            OpenedFileViewsTests.ExperimentTabTakes(new Trios.ResultsDoc((ResultsFile)offline.CreateExperiment(), offline), false);
+            // Jobs 4 and 9: a new experiment of the DSC, whose instrument has no geometry, and its view: the experiment view
+            // (ExperimentDetails) is the instrument's factory's thermal run view (its tab, where Mono stops), as a data file's.
+            Assert.Equal("CalroVex.ThermalGeneral.ThermalRunTab", OpenedFileViewsTests.Reached(new Trios.ResultsDoc((ResultsFile)offline.CreateExperiment(), offline).CreateViewSettings, new CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails.ExperimentDetailsViewSettings()));
 
             var doc = new Trios.ResultsDoc(results, offline);
             object dataset = doc.GetXmlExportObject(false, XmlExportVariableType.AllResults, new List<int> { 0 }, false, out string styleSheet, out string error);

@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Text;
+using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.Tests.Discovery;
 using CalroVex.ThermalGeneral;
+using CalroVex.Utils;
 using Xunit;
 
 namespace CalroVex.Tests.MainProgram
@@ -29,7 +31,7 @@ namespace CalroVex.Tests.MainProgram
             string header = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<DataFileHeader xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
                 "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" HeaderBytes=\"{0:D10}\" TypeID=\"CalroVex Thermal Experiment File\" FileID=\"" + Guid.NewGuid() +
                 "\" FileState=\"CLOSED\" Language=\"en-US\" InstrumentModel=\"" + model + ".InstrumentType.Discovery\" InstrumentSerialNumber=\"" + model +
-                "1-0042\" ExperimentTimeStamp=\"12/14/2026 09:00:00 AM\">\r\n  <ExperimentProcedure />\r\n  <Preferences />\r\n  <Configuration />\r\n</DataFileHeader>";
+                "1-0042\" ExperimentTimeStamp=\"2026-12-14 09:00:00\">\r\n  <ExperimentProcedure />\r\n  <Preferences />\r\n  <Configuration />\r\n</DataFileHeader>";
             header = string.Format(header, Encoding.UTF8.GetByteCount(string.Format(header, 0)));
 
             var written = new NGDataFileInfo { DataHeader = header };
@@ -53,6 +55,16 @@ namespace CalroVex.Tests.MainProgram
             new InstrumentFactory(dlls);
             IInstrument offline = InstrumentFactory.CreateInstrument(type);
             Assert.True(offline != null && !offline.IsOnline);
+
+            // Opened, its document (ResultsDoc.CreateDefaultViews) asks this owner-drawn instrument's view factory for the
+            // experiment view (ExperimentDetails) of a file with a header. The answer is the thermal run view's settings, made
+            // by its WinForms tab, ThermalRunTab, where Mono stops (its base DocTabBase names WPF's WindowsFormsIntegration);
+            // they carry the type a re-opened file's first view is to have (ResultsDoc.AddMissingRequiredViews), so
+            // re-opening adds no second one.
+            var opened = new ResultsFileThermalNG(read);
+            Assert.True(opened.ShouldAddExperimentView() && offline is IOwnerDrawInstrument);
+            Assert.Equal("CalroVex.ThermalGeneral.ThermalRunTab", OpenedFileViewsTests.Reached(offline.AppViewFactory.CreateViewSettings, new ExperimentDetailsViewSettings()));
+            Assert.Equal((int)AppViewType.ExperimentDetails, new ThermalRunViewSettings().Type);
         }
     }
 }

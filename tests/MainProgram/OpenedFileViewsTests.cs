@@ -2,14 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using CalroVex.Common.PublicInterfaces.Reports.View.Interfaces.Blocks;
+using CalroVex.Common.ReportViews.Classes;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
+using CalroVex.CommonComponents.ApplicationSupport.Results;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.Graph;
+using CalroVex.CommonComponents.Graph.Other;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI;
@@ -33,6 +38,7 @@ using CalroVex.Utils;
 using Trios;
 using Trios.Analysis;
 using Trios.Graph;
+using Trios.Reports.Enums;
 using Trios.Reports.Classes.Settings;
 using Trios.Spreadsheet;
 using Xunit;
@@ -58,7 +64,7 @@ namespace CalroVex.Tests.MainProgram
 
         // Mono compiles a method only once each class it names that fails to load has failed once, one
         // such class a call; so the factory is asked until its answer repeats.
-        static string Reached(Func<AppViewType, object> createViewSettings, IAppViewSettings view)
+        internal static string Reached(Func<AppViewType, object> createViewSettings, IAppViewSettings view)
         {
             string last = null;
             for (int i = 0; i < 50; i++)
@@ -145,6 +151,59 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(ProcedureType.TestOscillation, doc.Results[0].ProcedureType);
             Assert.Equal(3, doc.Results[0].Matrix.PointCount);
             Assert.Equal(22.0, doc.Results[0].Matrix.GetDouble(0, 2));
+        }
+
+        /// <summary>Job 2: an overlay document keeps the files its curves come from as foreign results (ResultsDoc.BeforeWrite);
+        /// written and read back by the document's reader (on memory, as above), it has both.</summary>
+        [Fact]
+        public void AnOverlayDocumentIsReadBackWithTheFilesItsCurvesComeFrom()
+        {
+            using var host = new OpeningHost();
+            new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
+            var foreignResults = typeof(ResultsDocBase).GetProperty("ForeignResults", BindingFlags.Instance | BindingFlags.NonPublic);
+            var overlay = new ResultsDoc(ResultsDocType.Overlay);
+            foreach (double temperature in new[] { 20.0, 30.0 })
+            {
+                var file = new ResultsFile();
+                file.CreateDefaultObjects();
+                file.AddZone(ProcedureType.TestOscillation).Matrix.AddVariable(VariableConstants.Temperature);
+                file[0].Matrix.AddPoint(1);
+                file[0].Matrix.SetValue(0, 0, temperature);
+                ((List<IResultsFile>)foreignResults.GetValue(overlay)).Add(file);
+            }
+            var saved = new MemoryStream();
+            using (var writer = new LegacyTriFileFormatWriter(new BinaryWriter(saved), true))
+                overlay.Write(writer, null);
+            saved.Position = 0;
+
+            var doc = new ResultsDoc();
+            Assert.True(doc.Read(new BinaryReader(saved), new FastSerializationLog(), null));
+            Assert.True(doc.IsOverlayDoc);
+            Assert.Equal(new[] { 20.0, 30.0 }, ((List<IResultsFile>)foreignResults.GetValue(doc)).ConvertAll(file => file[0].Matrix.GetDouble(0, 0)));
+        }
+
+        /// <summary>Job 2: a report's data settings (its view in a saved file; a .tarpt template too) are read back with all their
+        /// blocks, and a table block with its columns.</summary>
+        [Fact]
+        public void AReportsDataSettingsAreReadBackWithAllTheirBlocks()
+        {
+            using var host = new JobsHost();
+            var factory = new PublicFactory<ElementType, CalroVex.Common.LegacyTriFileFormat.ReportElementType, PreviewGraphControl, GraphPresentationLoadInformation>();
+            var data = new ReportDataSettings();
+            var table = factory.Resolve<IBlock<ElementType>>(null, null);
+            table.Columns = new List<string> { "Temperature", "Heat flow" };
+            data.Blocks.Add(factory.Resolve<IFieldBlock<ElementType>>(null, null));
+            data.Blocks.Add(table);
+            data.Blocks.Add(factory.Resolve<IFieldBlock<ElementType>>(null, null));
+            var saved = new MemoryStream();
+            using (var writer = new LegacyTriFileFormatWriter(new BinaryWriter(saved), true))
+                data.Write(writer, null);
+            saved.Position = 0;
+
+            var read = new ReportDataSettings();
+            Assert.True(read.Read(new BinaryReader(saved), new FastSerializationLog(), null));
+            Assert.Equal(3, read.Blocks.Count);
+            Assert.Equal(new[] { "Temperature", "Heat flow" }, ((ITableBlockDefinition<ElementType>)read.Blocks[1]).Columns);
         }
 
         // The program, as far as opening a file asks it: no current instrument, offline instruments from the catalogs' factories (as EuphylliaAppWrap's GetOfflineInstrument).

@@ -368,7 +368,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             List<CurveOverride> curveOverrides = _collection;
             int count = curveOverrides.Count;
-            // The count goes only into the legacy format; the tri-file format uses
+            // The count goes only into the legacy format; the entity/attribute/value format uses
             // PositionInParent on each child to keep the order.
             writer.WriteLegacyFormatOnly(count);
 
@@ -376,7 +376,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 // Write always returns an id here, so .Value does not throw.
                 EntityId? curveOverrideEntityId = curveOverrides[i].Write(writer, context);
-                writer.WriteField(curveOverrideEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.TriFile);
+                writer.WriteField(curveOverrideEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.CurveOverride, curveOverrideEntityId);
             }
         }

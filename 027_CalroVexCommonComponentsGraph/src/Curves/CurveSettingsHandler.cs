@@ -732,8 +732,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
             Immutable2.Field<long> elementField)
         {
             var count = settingsList.Count;
-            // The count and the PositionInParent field appear only in the legacy format. Other
-            // formats rely on the parent-to-child field links written below.
+            // The count appears only in the legacy format, the PositionInParent field only in the
+            // entity/attribute/value format, with the parent-to-child field links written below.
             writer.WriteLegacyFormatOnly(count);
 
             for (var i = 0; i < count; i++)
@@ -742,7 +742,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
                 // Child
                 writer.WriteField(childEntityId.Value, Fields.PositionInParent, i,
-                    TargetFormatFlags.LegacyWrite);
+                    TargetFormatFlags.NonLegacyOnly);
 
                 // Parent
                 writer.WriteField(entityId, elementField, childEntityId);

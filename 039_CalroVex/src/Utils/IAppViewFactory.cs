@@ -180,7 +180,7 @@ namespace CalroVex.Utils
         LineGraph = Graph,
         MethodEditor = SyteRobleView,
         Table = SyteRobleView,
-        Experiment = ThermalExperimentDetails,
+        Experiment = ExperimentDetails,
         InLineGraphEditor = ThermalSchedule,
         TitleSchedule = ThermalSchedule,
         SignalDisplayWTC = SDTWtCalibration,

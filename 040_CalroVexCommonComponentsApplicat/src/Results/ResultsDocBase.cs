@@ -4064,7 +4064,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 				for (int i = 0; i < count; ++i)
 				{
 					var dataTableDefinitionRef = validDefinitions[i].Write(writer, context);
-					writer.WriteField(dataTableDefinitionRef.Value, Fields.PositionInParent, i);
+					writer.WriteField(dataTableDefinitionRef.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 					writer.WriteField(entityId, Fields.DataTableDefinition, dataTableDefinitionRef);
 				}
 
@@ -4159,7 +4159,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                 writer.WriteLegacyFormatOnly(true); // Not null
 
                 var resultsRef = foreignResults.Write(writer, context);
-                writer.WriteField(resultsRef.Value, Fields.PositionInParent, i);
+                writer.WriteField(resultsRef.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField(entityId, Fields.ForeignResultsFile, resultsRef);
             }

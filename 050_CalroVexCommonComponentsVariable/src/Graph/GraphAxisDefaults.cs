@@ -210,7 +210,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
 			{
 				EntityId nextId = writer.GetNextEntityId();
 				writer.WriteField(nextId, LegacyTriFileFormat.Fields.VariableId, variables[i]);
-				writer.WriteField(nextId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Optional);
+				writer.WriteField(nextId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 				writer.WriteField(entityId, LegacyTriFileFormat.Fields.VariableReferenceEntity, nextId);
 			}
 
@@ -229,7 +229,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
 				{
 					EntityId mtEntityId = writer.GetNextEntityId();
 					writer.WriteEnumField(mtEntityId, LegacyTriFileFormat.Fields.MultiplierType, typeof(CalroVex.CommonComponents.Variables.MultiplierType), typeof(LegacyTriFileFormat.MultiplierType), (int)mts[i]);
-					writer.WriteField(mtEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Optional);
+					writer.WriteField(mtEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 					writer.WriteField(entityId, LegacyTriFileFormat.Fields.MultiplierTypeEntity, mtEntityId);
 				}
 			}

@@ -124,7 +124,7 @@ namespace CalroVex.CommonComponents.Variables.Graph
 					// Converts between the in-memory MultiplierType enum and the legacy file enum
 					// by name or value, so the two enums must stay in step.
 					writer.WriteEnumField(mtEntityId, LegacyTriFileFormat.Fields.MultiplierType, typeof(CalroVex.CommonComponents.Variables.MultiplierType), typeof(CalroVex.Common.LegacyTriFileFormat.MultiplierType), (int)mts[i]);
-					writer.WriteField(mtEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Optional);
+					writer.WriteField(mtEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 					writer.WriteField(entityId, LegacyTriFileFormat.Fields.MultiplierTypeEntity, mtEntityId);
 				}
 			}

@@ -315,10 +315,10 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
                 for (var i = 0; i < count; i++)
                 {
                     var entityIdTuple = tempCalAnalyses[i].Write(writer, null);
-                    // The position is recorded only for the legacy format; the other format links
+                    // The position is recorded only for the entity/attribute/value format, which links
                     // each entry through the TemperatureCalibrationAnalysis field.
                     writer.WriteField(entityIdTuple.Value, Fields.PositionInParent, i,
-                                 TargetFormatFlags.legacy_format_only);
+                                 TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField(defaultStandardEntityId, Fields.TemperatureCalibrationAnalysis,
                                  entityIdTuple);
                 }

@@ -467,7 +467,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                     // Each row records its index within its standard so the order can be restored.
                     // The row is linked to its standard entity, and the standard entity is linked
                     // to this object.
-                    writer.WriteField(kvp.Value, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                    writer.WriteField(kvp.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField(standardEntityId.Value, Fields.TemperatureCalibrationKCellAnalysis, kvp);
                 }
 

@@ -289,7 +289,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 
                     // Record the overall position/order of the entities in parallel to all other entities - irrespective of the 
                     // fact that some entities might have been record in inner-containment structures
-                    writer.WriteField(TempRowsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.LegacyFormatOnly);
+                    writer.WriteField(TempRowsEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField(metaDataWriterId, Fields.TemperatureCalibrationKCellAnalysis, TempRowsEntityId);
                 }
                 // The per-standard entity is attached to the parent after all its rows are linked.

@@ -787,7 +787,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
                        analysisEntityId.Value,
                        Fields.PositionInParent,
                        i,
-                       TargetFormatFlags.LegacyFormatOnly);
+                       TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField<Immutable2.Field<long>>(
                     entityId,

@@ -463,8 +463,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 			{
 				var item = kcellScalars[i];
 				var posId = item.Write(writer, null).Value;
-				// The index is recorded so that the item order is kept in the legacy result file.
-				writer.WriteField(posId, LegacyFields.PositionInParent, value: i, targetFormat: TargetFormatFlags.TriFile);
+				// The index is recorded so that the item order is kept in the entity/attribute/value format.
+				writer.WriteField(posId, LegacyFields.PositionInParent, value: i, targetFormat: TargetFormatFlags.NonLegacyOnly);
 				writer.WriteField(entityId, LegacyFields.MultiTempCalKCellAnalysis, posId);
 			}
 		}

@@ -211,9 +211,9 @@ namespace CalroVex.CommonComponents.General
             for (int i = 0; i < count; i++)
             {
                 EntityId? pointEntityId = this[i].Write(writer, context);
-                // Position in the parent is written only for the V1 format so legacy readers keep
-                // the range order.
-                writer.WriteField(pointEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.V1Format);
+                // Position in the parent is written only for the entity/attribute/value format; legacy
+                // readers keep the range order by the order of the ranges.
+                writer.WriteField(pointEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.PointRange, pointEntityId);
             }
         }

@@ -417,7 +417,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                 {
                     EntityId? value3 = value2[i].Write(writer, null);
                     // Records each analysis's index so the list order survives the round trip.
-                    writer.WriteField(value3.Value, Fields.PositionInParent, i);
+                    writer.WriteField(value3.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField(nextEntityId, Fields.TemperatureCalibrationRuboAnalysis, value3);
                 }
                 writer.WriteField(entityId, Fields.TemperatureCalibrationRuboAnalysisByMaterialStandardType, new EntityId?(nextEntityId));

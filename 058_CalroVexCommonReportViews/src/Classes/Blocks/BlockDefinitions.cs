@@ -144,9 +144,9 @@ namespace CalroVex.Common.ReportViews.Classes.Blocks
                 // id is used through .Value, so a child that returns null throws here.
                 var blockEntityId = ((IWritable)this[i]).Write(writer, context);
 
-                // The position is stored only for the legacy format, so the list order is kept,
+                // The position is stored only for the entity/attribute/value format, so the list order is kept,
                 // for example 0, 1, 2 for three blocks.
-                writer.WriteField(blockEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.LegacyFormat);
+                writer.WriteField(blockEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.BlockDefinition, blockEntityId);
             }
         }

@@ -155,9 +155,9 @@ namespace CalroVex.Common.ReportViews.Classes.Blocks
                 // table entity links to it through ColumnEntity, so the columns keep their list
                 // order.
                 writer.WriteField(newCol, Fields.ColumnName, cols[i]);
-                // The position is written only to the legacy format, so index i reads as 0 for the
+                // The position is written only to the entity/attribute/value format, so index i reads as 0 for the
                 // first column, 1 for the second and so on.
-                writer.WriteField(newCol, Fields.PositionInParent, i, TargetFormatFlags.LegacyFormat); // No longer used but we need to keep it for customer compatibility
+                writer.WriteField(newCol, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly); // No longer used but we need to keep it for customer compatibility
                 // Write the actual column reference as a new "Field" in the TableBlockDefinition entity.
                 writer.WriteField(entityId, Fields.ColumnEntity, newCol);
             }

@@ -117,10 +117,10 @@ namespace CalroVex.CommonComponents.Analysis
                 var eId = writer.GetNextEntityId();
 
                 // Each error becomes its own entity, linked to the list below; the position field
-                // exists only in the legacy format.
+                // exists only in the entity/attribute/value format.
                 writer.WriteEnumField(eId, Fields.AnalysisErrorType, typeof(AnalysisErrorType), typeof(Common.LegacyTriFileFormat.AnalysisErrorType), (int)error.Type, TargetFormatFlags.All);
                 writer.WriteField(eId, Fields.Message, error.Message, TargetFormatFlags.All);
-                writer.WriteField(eId, Fields.PositionInParent, i, TargetFormatFlags.LegacyFormat);
+                writer.WriteField(eId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.AnalysisException, eId);
             }
 

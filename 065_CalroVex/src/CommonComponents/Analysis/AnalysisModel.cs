@@ -1153,7 +1153,7 @@ namespace CalroVex.CommonComponents.Analysis
                 // PositionInParent records each step's index so the order can be restored by
                 // readers of the formats named in the flag.
                 writer.WriteField(stepId.Value, Fields.PositionInParent, index,
-                    TargetFormatFlags.V1to2RiftBinaryTriF);
+                    TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.AnalysisStep, stepId);
             }
             //Formerly the TransformDefinitions, TransformInputParameters, TransformLimitParameters, and

@@ -901,7 +901,7 @@ namespace CalroVex.CommonComponents.Analysis
 				var stepEntityId = definitions[ii].Write(writer,context);
 				writer.WriteField(stepEntityId.Value,
 							  Fields.PositionInParent,
-							  ii,TargetFormatFlags.Legacy);
+							  ii,TargetFormatFlags.NonLegacyOnly);
 
 				writer.WriteField(entityId, 
 					              Fields.AnalysisStepDefinition,

@@ -107,9 +107,9 @@ namespace CalroVex.CommonComponents.Analysis
                 EntityId kvEntityId = writer.GetNextEntityId();
                 writer.WriteField(kvEntityId, Fields.StringKey, GetName(i), TargetFormatFlags.LegacyAndFast);
                 writer.WriteField(kvEntityId, Fields.StringValue, GetValue(i), TargetFormatFlags.LegacyAndFast);
-                // Position is written only for the legacy format, where order has to be kept
+                // Position is written only for the entity/attribute/value format, where order has to be kept
                 // explicitly.
-                writer.WriteField(kvEntityId, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                writer.WriteField(kvEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.StringKeyValuePair, kvEntityId);
             }
         }

@@ -436,9 +436,9 @@ namespace CalroVex.CommonComponents.Analysis
             for (int i = 0; i < legacyCount; i++)
             {
                 var dictId = axis[i].Write(writer, context);
-                // The legacy stream records each axis's index so the axes can be read back in the
+                // The entity/attribute/value format records each axis's index so the axes can be read back in the
                 // same order.
-                writer.WriteField(dictId!.Value, Fields.PositionInParent, i, TargetFormatFlags.LegacyOnly);
+                writer.WriteField(dictId!.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.GraphLayoutAxisDefinition, dictId!);
             }
         }

@@ -64,7 +64,6 @@ namespace CalroVex.Mercury.SDTUI
 					break;
 
 				// use derived classes for the following view types
-				case AppViewType.Experiment:
 				case AppViewType.UaCalibration:
 				case AppViewType.PerformStaticTest:
 				case AppViewType.PreweighSet:
@@ -106,7 +105,6 @@ namespace CalroVex.Mercury.SDTUI
 				// use derived classes for the following view types
 				case AppViewType.MercurySDTExperiment:
 				case AppViewType.ExperimentDetails:
-				case AppViewType.Experiment:
 				case AppViewType.UaCalibration:
 				case AppViewType.PerformStaticTest:
 				case AppViewType.PreweighSet:

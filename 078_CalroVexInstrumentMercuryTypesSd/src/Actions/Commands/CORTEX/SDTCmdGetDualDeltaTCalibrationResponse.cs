@@ -109,7 +109,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
                 writer.WriteField(thePointEntityId, Fields.TemperatureSingle, point.Temperature);
                 writer.WriteField(thePointEntityId, Fields.SampleDeltaT, point.SampleDeltaT);
                 writer.WriteField(thePointEntityId, Fields.ReferenceDeltaT, point.ReferenceDeltaT);
-                writer.WriteField(thePointEntityId, Fields.PositionInParent, i);
+                writer.WriteField(thePointEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField(me, Fields.DualDeltaTPointEntity, thePointEntityId);
             }
@@ -124,7 +124,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
                     writer.WriteField(thePointEntityId, Fields.TemperatureSingle, pt.Temperature);
                     writer.WriteField(thePointEntityId, Fields.SampleDeltaT, pt.SampleDeltaT);
                     writer.WriteField(thePointEntityId, Fields.ReferenceDeltaT, pt.ReferenceDeltaT);
-                    writer.WriteField(thePointEntityId, Fields.PositionInParent, i);
+                    writer.WriteField(thePointEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                     writer.WriteField(me, Fields.DualDeltaTPointEntity, thePointEntityId);
                 }
@@ -286,7 +286,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
                 writer.WriteField(thePointEntityId, Fields.TemperatureSingle, point.Temp);
                 writer.WriteField(thePointEntityId, Fields.BaselineTemperature, point.Baseline);
-                writer.WriteField(thePointEntityId, Fields.PositionInParent, i);
+                writer.WriteField(thePointEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField(me, Fields.CalibrationPoint, thePointEntityId);
             }
@@ -300,7 +300,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
                     writer.WriteField(thePointEntityId, Fields.TemperatureSingle, pt.Temp);
                     writer.WriteField(thePointEntityId, Fields.BaselineTemperature, pt.Baseline);
-                    writer.WriteField(thePointEntityId, Fields.PositionInParent, i);
+                    writer.WriteField(thePointEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                     writer.WriteField(me, Fields.CalibrationPoint, thePointEntityId);
                 }

@@ -91,7 +91,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
                 writer.WriteField(thePointEntityId, Fields.TemperatureSingle, point.Temperature);
                 writer.WriteField(thePointEntityId, Fields.SampleWeight, point.SampleWeight);
                 writer.WriteField(thePointEntityId, Fields.ReferenceWeight, point.ReferenceWeight);
-                writer.WriteField(thePointEntityId, Fields.PositionInParent, i);
+                writer.WriteField(thePointEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField(me, Fields.DualWeightEntity, thePointEntityId);
             }

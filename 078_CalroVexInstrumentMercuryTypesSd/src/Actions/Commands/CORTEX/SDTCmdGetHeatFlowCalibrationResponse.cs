@@ -80,8 +80,8 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
                 writer.WriteField(pointEntityId, Fields.TemperatureSingle, point.Temperature, TargetFormatFlags.Both);
                 writer.WriteField(pointEntityId, Fields.ECurve, point.ECurve, TargetFormatFlags.Both);
                 writer.WriteField(pointEntityId, Fields.BaselineTemperature, point.Baseline, TargetFormatFlags.Both);
-                // The index is stored for the legacy format so point order survives a round trip.
-                writer.WriteField(pointEntityId, Fields.PositionInParent, i, TargetFormatFlags.LegacyOnly);
+                // The index is stored for the entity/attribute/value format so point order survives a round trip.
+                writer.WriteField(pointEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.CalibrationPoint, pointEntityId);
             }
 

@@ -143,9 +143,9 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
                 
                 writer.WriteField(heatCapEntityId, Fields.TemperatureSingle, heatCapItem.Temp);
                 writer.WriteField(heatCapEntityId, Fields.Capacity, heatCapItem.Cp);
-                // The row position is only needed for the legacy format; other formats keep the
-                // order of the children.
-                writer.WriteField(heatCapEntityId, Fields.PositionInParent, i, TargetFormatFlags.LegacyFormatOnly);
+                // The row position is only needed for the entity/attribute/value format; the legacy
+                // format keeps the order of the rows.
+                writer.WriteField(heatCapEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 //make HeatCap child of the message
                 writer.WriteField(entityId, Fields.HeatCapacityEntity, heatCapEntityId);

@@ -210,9 +210,9 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                 for (int i = 0; i < numResponsesWritten; i++)
                 {
                     EntityId? kCellpointEntityID =  kCellpoints[i].Write(writer: writer, context: null);
-                    // Records each point's index so that tri-file readers can restore the list
+                    // Records each point's index so that entity/attribute/value readers can restore the list
                     // order.
-                    writer.WriteField(kCellpointEntityID.Value, Fields.PositionInParent, i, TargetFormatFlags.TriFileWithPositionInParentFormat);
+                    writer.WriteField(kCellpointEntityID.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                     writer.WriteField(entityId, Fields.KCellPoint, kCellpointEntityID);
                 }
             }

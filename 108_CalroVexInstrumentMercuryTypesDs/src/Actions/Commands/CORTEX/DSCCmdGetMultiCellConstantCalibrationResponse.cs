@@ -143,7 +143,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
          for( int i = 0; i < pointCount; i++ )
          {
             var childEntityId = points[ i ].Write( writer, null );
-            writer.WriteField( childEntityId.Value, Fields.PositionInParent, i );
+            writer.WriteField( childEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly );
             writer.WriteField( entityId, entityField, childEntityId );
          }
       }

@@ -165,7 +165,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
          {
             var childEntityId = tables[ i ].Write( writer, null );
             // PositionInParent records the sorted index so readers can rebuild the order.
-            writer.WriteField( childEntityId.Value, Fields.PositionInParent, i );
+            writer.WriteField( childEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly );
             writer.WriteField( entityId, tableField, childEntityId );
          }
       }

@@ -125,9 +125,9 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                 var childEntityId = writer.GetNextEntityId();
                 writer.WriteField(childEntityId, Fields.TemperatureSingle, value.Temp, TargetFormatFlags.New | TargetFormatFlags.Legacy);
                 writer.WriteField(childEntityId, Fields.Capacity, value.Cp, TargetFormatFlags.New | TargetFormatFlags.Legacy);
-                // PositionInParent goes only to the legacy format, where row order is carried
+                // PositionInParent goes only to the entity/attribute/value format, where row order is carried
                 // explicitly.
-                writer.WriteField(childEntityId, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                writer.WriteField(childEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField(entityId, Fields.HeatCapacityEntity, childEntityId);
             }

@@ -192,7 +192,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
                 writer.WriteField(childEntityId, Fields.RsCoefficient, value.Rs, TargetFormatFlags.New | TargetFormatFlags.Legacy);
                 writer.WriteField(childEntityId, Fields.CrCoefficient, value.Cr, TargetFormatFlags.New | TargetFormatFlags.Legacy);
                 writer.WriteField(childEntityId, Fields.CsCoefficient, value.Cs, TargetFormatFlags.New | TargetFormatFlags.Legacy);
-                writer.WriteField(childEntityId, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                writer.WriteField(childEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField(entityId, Fields.TZeroCoefficientsEntity, childEntityId);
             }

@@ -131,8 +131,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
                 writer.WriteField(o, Fields.MeasuredTemperature, offset.Measured);
                 writer.WriteField(o, Fields.CorrectTemperature, offset.Correct);
-                // The position is written only in the legacy format to keep the point order there.
-                writer.WriteField(o, Fields.PositionInParent, i, TargetFormatFlags.Legacy);
+                // The position is written only in the entity/attribute/value format to keep the point order there.
+                writer.WriteField(o, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 
                 writer.WriteField(e, Fields.MeasuredTemperatureEntity, o);
             }

@@ -112,9 +112,9 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
                 var item = temperatureTable[i];
                 writer.WriteField(childEntityId, Fields.TemperatureSingle, item.Temperature);
                 writer.WriteField(childEntityId, Fields.BaselineTemperature, item.Baseline);
-                // PositionInParent keeps the table order in the tri-file, since child entities are
+                // PositionInParent keeps the table order in the entity/attribute/value format, since child entities are
                 // linked to the parent one by one.
-                writer.WriteField(childEntityId, Fields.PositionInParent, i, TargetFormatFlags.TriFile);
+                writer.WriteField(childEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.TemperaturesEntity, childEntityId);
             }
             // Mirrors the read side: the timestamp exists only for instrument version 1 and later.

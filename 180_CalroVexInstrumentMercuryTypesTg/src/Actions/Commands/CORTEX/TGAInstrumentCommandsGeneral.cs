@@ -163,13 +163,13 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
             for (int i = 0; i < numberOfPoints; i++)
             {
                 // Each point is its own entity linked back to this one, with its index recorded
-                // only in the V0 format to keep the order.
+                // only in the entity/attribute/value format to keep the order.
                 EntityId entityId = writer.GetNextEntityId();
                 TGATemperatureOffsetTable entry = temperatureTableList[i];
 
                 writer.WriteField(entityId, Fields.CorrectTemperature, entry.Correct, TargetFormatFlags.V1orNewer);
                 writer.WriteField(entityId, Fields.MeasuredTemperature, entry.Measured, TargetFormatFlags.V1orNewer);
-                writer.WriteField(entityId, Fields.PositionInParent, i, TargetFormatFlags.V0only);
+                writer.WriteField(entityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(localEntityId, Fields.MeasuredTemperatureEntity, entityId);
             }
 

@@ -320,7 +320,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                 writer.WriteField(itemEntityId, LegacyTriFileFormat.Fields.G, _g[i], TargetFormatFlags.Legacy_V10 | TargetFormatFlags.Legacy_V11);
                 writer.WriteField(itemEntityId, LegacyTriFileFormat.Fields.GError, _gError[i], TargetFormatFlags.Legacy_V10 | TargetFormatFlags.Legacy_V11);
                 writer.WriteField(itemEntityId, LegacyTriFileFormat.Fields.T, _t[i], TargetFormatFlags.Legacy_V10 | TargetFormatFlags.Legacy_V11);
-                writer.WriteField(itemEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.Legacy_V11);
+                writer.WriteField(itemEntityId, LegacyTriFileFormat.Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, LegacyTriFileFormat.Fields.CreepToContinuousRetardationStepElement, itemEntityId);
             }
             base.Write(writer, context, entityId);

@@ -246,7 +246,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
                     writer.WriteField(subEntityId, Fields.J, _j[i], TargetFormatFlags.FilterOutNonCSharpFormat);
                     writer.WriteField(subEntityId, Fields.JError, _jError[i], TargetFormatFlags.FilterOutNonCSharpFormat);
                     writer.WriteField(subEntityId, Fields.T, _t[i], TargetFormatFlags.FilterOutNonCSharpFormat);
-                    writer.WriteField(subEntityId, Fields.PositionInParent, i, TargetFormatFlags.FilterOutCSharpFormat);
+                    writer.WriteField(subEntityId, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
 	            writer.WriteField(entityId,
 	                              Fields.StressRelaxationToContinuousRelaxationStepElement, subEntityId);
 	        }
