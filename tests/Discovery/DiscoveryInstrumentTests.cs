@@ -128,8 +128,8 @@ namespace CalroVex.Tests.Discovery
             Assert.Equal($"CalroVex.ElsaFen.{type}.{type.Substring(2)}Instrument", offline.GetType().FullName);
             Assert.False(offline.IsOnline);
             // Jobs 4 and 9: a new experiment of the DSC, whose instrument has no geometry, and its view: the experiment view
-            // (ExperimentDetails) is the instrument's factory's thermal run view (its tab, where Mono stops), as a data file's.
-            Assert.Equal("CalroVex.ThermalGeneral.ThermalRunTab", OpenedFileViewsTests.Reached(new Trios.ResultsDoc((ResultsFile)offline.CreateExperiment(), offline).CreateViewSettings, new CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails.ExperimentDetailsViewSettings()));
+            // (ExperimentDetails) is the instrument's factory's thermal run view, as a data file's.
+            Assert.Equal("CalroVex.ThermalGeneral.ThermalRunViewSettings", OpenedFileViewsTests.Reached(new Trios.ResultsDoc((ResultsFile)offline.CreateExperiment(), offline).CreateViewSettings, new CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails.ExperimentDetailsViewSettings()));
 
             var doc = new Trios.ResultsDoc(results, offline);
             object dataset = doc.GetXmlExportObject(false, XmlExportVariableType.AllResults, new List<int> { 0 }, false, out string styleSheet, out string error);
@@ -185,13 +185,13 @@ namespace CalroVex.Tests.Discovery
                 // The sequence view's procedure list asks which procedure the instrument runs (UpdateRunImages).
                 accessor.ScheduledProcGuid = accessor.GetScheduledProcedure(accessor.Startup);
 
-                // The DSC's experiment documents, as the program asks for its UI: Mono stops at their tabs (DocTabBase holds
-                // WPF's form host). The running queue's tab shows its table view, whose load makes the grid's table (then
-                // stops at a column the run-time classes' TestInfo lacks, _testType), and the documents link it as the
-                // accessor's grid.
+                // The DSC's experiment documents, as the program asks for its UI; their windows and tabs are the program's
+                // window manager's, which the test host lacks. The running queue's tab shows its table view, whose load
+                // makes the grid's table (then stops at a column the run-time classes' TestInfo lacks, _testType), and the
+                // documents link it as the accessor's grid.
                 if (instrument is ElsaFen.NGDSC.DSCInstrument)
                 {
-                    Assert.Contains("CreateExperimentDocuments", Assert.ThrowsAny<TypeLoadException>(() => instrument.GetUIRequest()).StackTrace);
+                    instrument.GetUIRequest();
                     var table = new TATableViewForm(host.MainForm, SyteRobleDoc.TableViewType.RunningQueue, accessor);
                     table.Show();
                     accessor.LinkedTableView = table;
@@ -223,6 +223,9 @@ namespace CalroVex.Tests.Discovery
                     Assert.InRange(accessor.GetRealTimeValue("Signal.Common.RunTime"), 0, 1.4);
                 }
                 Assert.Contains(host.Notifications, n => n.Contains("Procedure complete"));
+                // Disconnecting closes the DSC's hidden real-time form, which its UI request made.
+                if (instrument is ElsaFen.NGDSC.DSCInstrument)
+                    instrument.CloseConnection();
             }
             finally
             {

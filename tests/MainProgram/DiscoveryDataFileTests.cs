@@ -57,13 +57,12 @@ namespace CalroVex.Tests.MainProgram
             Assert.True(offline != null && !offline.IsOnline);
 
             // Opened, its document (ResultsDoc.CreateDefaultViews) asks this owner-drawn instrument's view factory for the
-            // experiment view (ExperimentDetails) of a file with a header. The answer is the thermal run view's settings, made
-            // by its WinForms tab, ThermalRunTab, where Mono stops (its base DocTabBase names WPF's WindowsFormsIntegration);
-            // they carry the type a re-opened file's first view is to have (ResultsDoc.AddMissingRequiredViews), so
+            // experiment view (ExperimentDetails) of a file with a header. The answer is the thermal run view's settings (its tab
+            // is ThermalRunTab); they carry the type a re-opened file's first view is to have (ResultsDoc.AddMissingRequiredViews), so
             // re-opening adds no second one.
             var opened = new ResultsFileThermalNG(read);
             Assert.True(opened.ShouldAddExperimentView() && offline is IOwnerDrawInstrument);
-            Assert.Equal("CalroVex.ThermalGeneral.ThermalRunTab", OpenedFileViewsTests.Reached(offline.AppViewFactory.CreateViewSettings, new ExperimentDetailsViewSettings()));
+            Assert.Equal("CalroVex.ThermalGeneral.ThermalRunViewSettings", OpenedFileViewsTests.Reached(offline.AppViewFactory.CreateViewSettings, new ExperimentDetailsViewSettings()));
             Assert.Equal((int)AppViewType.ExperimentDetails, new ThermalRunViewSettings().Type);
         }
     }
