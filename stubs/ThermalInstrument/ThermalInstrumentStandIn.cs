@@ -9,8 +9,7 @@
 // version, the source of its data types, its status and real-time blocks, an experiment queue that
 // takes a sequence as XML (its first procedure the one selected), and Start, Stop and Resume: a run
 // steps through the queue's test segments (ramps and isothermals, one run minute every
-// SecondsPerMinute seconds), its temperature computed
-// from them, through the procedure states Idle, Test and Complete, Idle again a run minute later
+// SecondsPerMinute seconds), its temperature computed from them, through the procedure states Idle, Test and Complete, Idle again a run minute later
 // (Incomplete when stopped early), each change told to a "Log" subscriber as a LogResult note.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ThermalInstrumentStandIn [port [folder [serial [type]]]].
 using System;
