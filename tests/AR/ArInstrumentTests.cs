@@ -34,9 +34,12 @@ namespace CalroVex.Tests.AR
         /// <summary>
         /// Mono lacks WPF: ArInstrument's one WPF-typed member (IXAMLFormLoader.PushLimitsIntoNewForms,
         /// never called here) names PresentationFramework's UserControl, so that assembly is answered
-        /// with an empty one holding that type, and Mono loads the class.
+        /// with an empty one holding that type, and Mono loads the class. The ARES instruments' tests
+        /// answer it so too.
         /// </summary>
-        static ArInstrumentTests()
+        static ArInstrumentTests() { AnswerPresentationFramework(); }
+
+        internal static void AnswerPresentationFramework()
         {
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
             {
