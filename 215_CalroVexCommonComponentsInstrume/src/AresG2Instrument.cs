@@ -401,6 +401,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 SuperTart.PullObjectFromServer(Toc09Def.TocDef.InInAutoZero);
                 SuperTart.PullObjectFromServer(Toc09Def.TocDef.GEOM_INDEX);
                 SuperTart.PullObjectFromServer(Toc09Def.TocDef.KNOWN_STATE);
+                SuperTart.TartDic.Add(Toc09Def.TocDef.INST_TYPE);
 
                 // The mismatch check needs INST_TYPE, which must already be pulled from the
                 // server.

@@ -153,6 +153,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             
 
             //register for events
+            tart.TartDic.Add(TartToc009.stestpwr, true);
             tart.TartDic[TartToc009.stestpwr].OnValueChanged += onMotorPowerChanged;
 
             //do this conversion stuff 'cause we don't want to burden Geometry with knowing strain and strain rate.

@@ -51,6 +51,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         ApplicationException ex = new ApplicationException(Properties.Resources.TartInstrDefinitions_TartInstrDefinitions_Variable_xml_load_failed, e);
         throw ex;
         }
+      // The common ARES definitions hold the scalars and variables this catalogue leaves to them;
+      // loaded after it, so an id both define keeps the G2's definition.
+      CalroVex.CommonComponents.InstrumentAres.TartInstrDefinitions.Instance.EnsureLoaded();
       // regiter graph matrix transformations
       AnalysisManager.Instance.RegisterTransformation(new Analysis.FluidInertiaTransformation());
       // Every embedded resource whose name contains "GraphLayout" is registered as a layout, keyed

@@ -20,6 +20,10 @@ namespace CalroVex.Stubs.TartDB
         {
             [(int)TocDef.OP_TBL_1] = T(TartCatalogue.Int32, 4000),
             [(int)TocDef.REG_TBL] = T(TartCatalogue.Int32, 4000),
+            [(int)TocDef.INFODATE_SYNC] = T(TartCatalogue.UInt64, 1),
+            [(int)TocDef.TOC09_TV_INSTR_TEXT_S] = T(TartCatalogue.String, 64),
+            [(int)TocDef.TOC09_ACT_ISTAT] = T(TartCatalogue.Int32, 8),
+            [(int)TocDef.TOC09_ACT_FSTAT] = T(TartCatalogue.Float, 8),
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);

@@ -8,7 +8,8 @@ using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.CommonComponents.General;
-using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.TartUI;
 using CalroVex.Stubs.TartDB;
 using CalroVex.Tests.MainProgram;
 using Xunit;
@@ -16,16 +17,18 @@ using Xunit;
 namespace CalroVex.Tests.TartUI
 {
     /// <summary>
-    /// An ARES G2 connected to the stand-in instrument (stubs/TartDB). AresG2Instrument does not load
-    /// under Mono (a method of it takes WPF types), so the tests go as far as Mono loads: its base,
-    /// TartInstrumentBase, connects as it does, and a run sends through the SuperTartDB link what
-    /// AresG2Instrument.RunTest and StopTest send, watching SEQ_1_STAT as AresG2Instrument does.
+    /// An ARES G2 connected to the stand-in instrument (stubs/TartDB); Mono's missing WPF assembly is
+    /// answered as in the AR tests. A run sends through the instrument's SuperTartDB link what
+    /// AresG2Instrument.RunTest and StopTest send (RunTest's script links the script library of
+    /// ISECode.res, which ships empty), watching SEQ_1_STAT as AresG2Instrument does.
     /// </summary>
     [Collection("MainApp")]
     public class AresG2RunTests
     {
         const string Address = "127.0.0.65";
         const int Ended = 0x0010;
+
+        static AresG2RunTests() { AR.ArInstrumentTests.AnswerPresentationFramework(); }
 
         static void WaitFor(Func<bool> done)
         {
@@ -54,15 +57,35 @@ namespace CalroVex.Tests.TartUI
             return tart.SetCmdOpRemote(OpId.OpLbStart, new UVar(0u));
         }
 
+        /// <summary>The program, with the instrument it makes as its current one.</summary>
+        private sealed class Host : JobsHost, IHasInstrument
+        {
+            public IInstrument Instrument { get; set; }
+            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+        }
+
         [Fact]
         public void ConnectsRunsAShortProcedureToItsEndAndStopsAnotherEarly()
         {
-            using var host = new JobsHost();
+            using var host = new Host();
             var instrument = AresG2StandIn.Start(Address);
             try
             {
-                var g2 = new TartInstrumentBase(Address, host.Prefs, TartInstrType.AresG2);
-                var tart = g2.SuperTart;
+                // Made as the program's factory makes it (its TartUI), then set up as the program's start does.
+                var ares = (AresG2Instrument)new TartUIWrapper(InstrumentType.AresG2, Address, host.Prefs, host.VariablesHandler, host.IdleScheduler).Instrument;
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                // An experiment of one step (New Experiment's steps are the factory's templates from the script library,
+                // ISECode.res, which the tree does not hold).
+                var procedure = new Procedure();
+                procedure.AddStep(new Procedure { ProcedureType = ProcedureType.Dynamic, RampType = 1 });
+                var experiment = new ResultsFileAresG2();
+                experiment.SetProcedure(procedure);
+                host.ActiveDoc = new Trios.ResultsDoc(experiment, ares);
+                Assert.True(ares.CanStartRun);
+                var tart = ares.SuperTart;
                 Assert.False(tart.IsServer);
                 var status = new List<int>();
                 tart.TartDic[TocDef.SEQ_1_STAT].OnValueChanged += (tw, td) => status.Add(tart.TartDic.GetTV(TocDef.SEQ_1_STAT).GetInt());
@@ -71,9 +94,7 @@ namespace CalroVex.Tests.TartUI
                 WaitFor(() => status.Contains(Ended));
                 Assert.Equal(new[] { 0x0001, Ended }, status);
                 Assert.Equal(5, instrument.OpsRun);
-                // The ribbon's Start rule, AresG2Instrument.CanStartRun, needs no activity (Nothing), connected and
-                // idle as after a run: the instrument's activity is left at its default by a run.
-                Assert.Equal(RheologyInstrumentActivity.Nothing, default(RheologyInstrumentActivity));
+                Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
 
                 status.Clear();
                 instrument.TickMs = 200;
