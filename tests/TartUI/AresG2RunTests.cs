@@ -71,8 +71,8 @@ namespace CalroVex.Tests.TartUI
             var instrument = AresG2StandIn.Start(Address);
             try
             {
-                // Made as the program's factory makes it (its TartUI), then set up as the program's start does.
-                var ares = (AresG2Instrument)new TartUIWrapper(InstrumentType.AresG2, Address, host.Prefs, host.VariablesHandler, host.IdleScheduler).Instrument;
+                // Made as the program's factory makes it, then set up as the program's start does.
+                var ares = (AresG2Instrument)new CalroVex.Instruments.Tart.InstrumentFactory().CreateInstrument(new CalroVex.XmlRpc.INST_ACCESS { type = "AresG2", dotIP = Address });
                 host.Instrument = ares;
                 ares.InitializeGeometrySupport();
                 ares.PostDeferredNotifications();

@@ -22,6 +22,9 @@ namespace CalroVex.RheoCommonContainer
 
         public override string InstrumentTypeName { get { return instrumentType.ToString(); } }
 
+        /// <summary>Runs no test: its nodes (it has none, no Cortex either) are not checked.</summary>
+        public override bool ValidateInstrumentCanRun() { return false; }
+
         public override bool CanRunMode(MercuryTestMode mode, out string localizedReason)
         {
             localizedReason = string.Empty;
