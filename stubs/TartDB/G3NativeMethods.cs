@@ -20,7 +20,9 @@ namespace CalroVex.Stubs.TartDB
         public static readonly TartCatalogue Catalogue = new TartCatalogue(
             Enum.GetValues(typeof(TocDef)).Cast<int>().Concat(new[] { (int)TartScalars.OpTbl1, (int)TartScalars.RegTbl, (int)TartScalars.SeqStatus })
                 .Distinct().Where(i => i != 0).ToArray(),
-            id => Enum.GetName(typeof(TocDef), id) ?? typeof(TartScalars).GetFields().FirstOrDefault(f => f.IsLiteral && (int)(TocDef)f.GetValue(null) == id)?.Name,
+            // An object is named by its TocDef and its id: the engine's own names are not in the tree, and a bare
+            // TocDef name may be one of the program's scalars' names, which the instrument's scalars are not.
+            id => (Enum.GetName(typeof(TocDef), id) ?? typeof(TartScalars).GetFields().FirstOrDefault(f => f.IsLiteral && (int)(TocDef)f.GetValue(null) == id)?.Name) + "_" + id,
             new Dictionary<int, KeyValuePair<int, int>>
             {
                 [(int)TartScalars.OpTbl1] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),

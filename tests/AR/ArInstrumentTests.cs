@@ -50,8 +50,10 @@ namespace CalroVex.Tests.AR
                     if (presentationFramework == null)
                     {
                         presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-                        presentationFramework.DefineDynamicModule("PresentationFramework")
-                            .DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                        ModuleBuilder module = presentationFramework.DefineDynamicModule("PresentationFramework");
+                        module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                        foreach (string name in new[] { "System.Windows.MessageBoxResult", "System.Windows.MessageBoxButton", "System.Windows.MessageBoxImage" })
+                            module.DefineEnum(name, TypeAttributes.Public, typeof(int)).CreateType();
                     }
                     return presentationFramework;
                 }

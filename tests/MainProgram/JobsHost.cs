@@ -30,7 +30,7 @@ namespace CalroVex.Tests.MainProgram
     /// it as the program does from the key files, which no key passes), the notifications it is sent
     /// and the active document.
     /// </summary>
-    public class JobsHost : IMainApp, IVariablesApp, IDocViewApp, INotifyable2, IGuardianUserResolver, IGuardianLicensing, IDisposable
+    public class JobsHost : IMainApp, IVariablesApp, IDocViewApp, INotifyable2, IGuardianUserResolver, IGuardianLicensing, IKeyedOptionsApp, IDisposable
     {
         public const string UserName = "LAB\\analyst";
         public const string Password = "pass-1";
@@ -58,6 +58,11 @@ namespace CalroVex.Tests.MainProgram
 
         public bool IsGuardianLicensed => new KeyedOptionsManager(Path.Combine(Folder, "Keys")).GetLocalKeysFromFile()
             .Any(key => (key.Options & (long)Trios.OptionalKeyBits.Guardian) != 0);
+
+        // The keyed options as the program reads them from the key files, offline: no key, no option.
+        public bool IsOptionKeysEnabled(long options) => new KeyedOptionsManager(Path.Combine(Folder, "Keys")).IsOptionKeysEnabled(options);
+        public bool CanRunKeyedOptions(long options) => new KeyedOptionsManager(Path.Combine(Folder, "Keys")).CanRunKeyedOptions(KeyedOptionsManager.GenericInst, options);
+        public string GetKeyedOptionsString() => throw new NotSupportedException();
 
         public IPreferences Prefs { get; }
         public IVariablesHandler VariablesHandler { get; }
@@ -137,6 +142,7 @@ namespace CalroVex.Tests.MainProgram
         public event EventHandler<DocumentEventArgs> DocumentAdded;
         public event EventHandler<DocumentEventArgs> DocumentAboutToBeRemoved;
         public event EventHandler<EventArgs> FinishedLoading;
+        public event EventHandler KeyedOptionsChanged;
 #pragma warning restore 67
     }
 }

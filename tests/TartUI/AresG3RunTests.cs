@@ -4,13 +4,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using CalroVex.CommonComponents.InstrumentAresG3;
-using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Stubs.TartDB;
 using CalroVex.Tests.MainProgram;
+using CalroVex.XmlRpc;
 using Xunit;
 
 namespace CalroVex.Tests.TartUI
@@ -18,9 +18,10 @@ namespace CalroVex.Tests.TartUI
     /// <summary>
     /// An ARES G3 connected to the stand-in instrument (stubs/TartDB), whose run data the wrapper
     /// reads over SFTP from the instrument's stream files (stubs/TartDB/start serves them; run as
-    /// root). AresG3Instrument does not load under Mono, so the tests go as far as Mono loads: 006's
-    /// TartDbFactory connects as the instrument does, and a run sends through the SuperTartDB link
-    /// what AresG3Instrument.RunTest and StopTest send, watching the sequencer status as it does.
+    /// root). AresG3Instrument loads under Mono with WPF's assembly answered (as the AR tests answer it):
+    /// it is made by its factory (126's InstrumentFactory) and started as the main form starts it; a run
+    /// sends through its SuperTartDB link what its RunTest and StopTest send (the scripts RunTest links,
+    /// from ISECode.res, are not in the tree), watching the sequencer status as it does.
     /// </summary>
     [Collection("MainApp")]
     public class AresG3RunTests : IDisposable
@@ -28,6 +29,8 @@ namespace CalroVex.Tests.TartUI
         const string Address = "127.0.0.65";
         const string Root = "/run/calrovex-aresg3/root";
         const int Active = 0x01, Stopped = 0x08;
+
+        static AresG3RunTests() { CalroVex.Tests.AR.ArInstrumentTests.AnswerPresentationFramework(); }
 
         public AresG3RunTests() { Script("start"); }
 
@@ -75,16 +78,20 @@ namespace CalroVex.Tests.TartUI
             var instrument = AresG3StandIn.Start(Address, Root);
             try
             {
-                var tart = TartDbFactory.CreateTartDb(Address, host.Folder, TartInstrType.AresG3, false);
+                // Connected as the program connects it: its factory, then the main form's start.
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                host.ActiveDoc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
+                Assert.True(ares.CanStartRun);
+                var tart = ares.SuperTart;
                 var status = new List<int>();
                 tart.TartDic[TartScalars.SeqStatus].OnValueChanged += (tw, td) => status.Add(tart.TartDic.GetTV(TartScalars.SeqStatus).GetInt());
 
                 Assert.True(Run(tart, 5));
                 WaitFor(() => status.Contains(Stopped));
                 Assert.Equal(new[] { Active, Stopped }, status);
-                // The ribbon's Start rule, AresG3Instrument.CanStartRun, needs no activity (None), connected and
-                // idle as after a run: the instrument's activity is left at its default by a run.
-                Assert.Equal(RheologyInstrumentActivity.None, default(RheologyInstrumentActivity));
+                Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
 
                 // Each op run is a point of channel 1's stream file: its time, then the op's sequence number and id.
                 var data = new float[8];
