@@ -27,6 +27,7 @@ namespace CalroVex.Stubs.TartDB
             {
                 [(int)TartScalars.OpTbl1] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
                 [(int)TartScalars.RegTbl] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
+                [(int)TocDef.INFODATE_SYNC] = new KeyValuePair<int, int>(TartCatalogue.UInt64, 1),
             },
             new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TartScalars.SeqStatus }, [(int)TocDef.ACQ_TBL] = new int[0] });
 

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
@@ -69,17 +70,26 @@ namespace CalroVex.Tests.TartUI
             return tart.SetCmdOpRemote(OpId.Launch, new UVar(0u));
         }
 
+        /// <summary>The program, with the connected instrument as its current one.</summary>
+        private sealed class RunningHost : JobsHost, IHasInstrument
+        {
+            public IInstrument Instrument { get; set; }
+            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+        }
+
         [Fact]
         public void ConnectsRunsAShortProcedureWhoseDataComesOverSftpAndStopsAnotherEarly()
         {
             // The wrapper finds its folder beside the program (the entry assembly), which a test's AppDomain lacks.
             CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
-            using var host = new JobsHost();
+            using var host = new RunningHost();
             var instrument = AresG3StandIn.Start(Address, Root);
             try
             {
-                // Connected as the program connects it: its factory, then the main form's start.
+                // Connected as the program connects it: its factory, the program's instrument set-up, the main form's start.
                 var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
                 host.ActiveDoc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
