@@ -21,7 +21,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                 {
                     var data = CalroVex.CommonComponents.InstrumentAresG3.DataTocDefGuid.TartGuidID;
                     var named = new HashSet<TocDef>(data.Select(tg => tg.td));
-                    tartGuidID = data.Concat(((TocDef[])Enum.GetValues(typeof(TocDef))).Where(td => td != TocDef.NULL && !named.Contains(td))
+                    tartGuidID = data.Concat(((TocDef[])Enum.GetValues(typeof(TocDef))).Distinct().Where(td => td != TocDef.NULL && !named.Contains(td))
                         .Select(td => new TocGuidDef(td, typeof(CalroVex.CommonComponents.InstrumentAres.TartScalarIds).GetField(td.ToString())?.GetValue(null) as Guid?
                             ?? new Guid((int)td, 0x7A47, 0x3C01, 0x9E, 0x21, 0x40, 0x55, 0x0C, 0x6B, 0xA3, 0x18)))).ToArray();
                 }

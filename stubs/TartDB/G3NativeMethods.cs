@@ -28,6 +28,22 @@ namespace CalroVex.Stubs.TartDB
                 [(int)TartScalars.OpTbl1] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
                 [(int)TartScalars.RegTbl] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
                 [(int)TocDef.INFODATE_SYNC] = new KeyValuePair<int, int>(TartCatalogue.UInt64, 1),
+                [(int)TocDef.INFO_LOCATION] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
+                [(int)TocDef.INFO_SERIALNO] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
+                [(int)TocDef.DISP_TEST_STAT] = new KeyValuePair<int, int>(TartCatalogue.UInt32, 1),
+                [(int)TocDef.DISP_CONFIG_STAT] = new KeyValuePair<int, int>(TartCatalogue.UInt32, 1),
+                [(int)TocDef.DISP_TEST_STR] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
+                [(int)TocDef.SEQ1_INTSTAT] = new KeyValuePair<int, int>(TartCatalogue.Int32, 8),
+                [(int)TocDef.SEQ1_FLTSTAT] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                // The phase correction's spline tables (float arrays, which the calibration scalars read).
+                [(int)TocDef.cuSplineFreq] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                [(int)TocDef.cuSplinePhase] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                [(int)TocDef.cuSplinePhaseDer] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                [(int)TocDef.cuSplinePhaseDerNm] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                [(int)TocDef.cuSplinePhaseFreqNm] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                [(int)TocDef.cuSplinePhaseNm] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                [(int)TocDef.cuSplineStiffModulus] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                [(int)TocDef.cuSplineStiffModulusDer] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
             },
             new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TartScalars.SeqStatus }, [(int)TocDef.ACQ_TBL] = new int[0] });
 
@@ -133,8 +149,8 @@ namespace TartLibG3
         internal static void TartRequestObject(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int IxStart, int IxEnd, bool ForceFireTrigger) => C(Tcx).FireUpdate(ObjId, IxStart, IxEnd);
         internal static int TdbRefreshObject(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int IxStart, int IxEnd, int Flags) { C(Tcx).FireUpdate(ObjId, IxStart, IxEnd); return 0; }
         internal static int TartGetObjTxStatus(TDB_CONTEXT_DEF* Tcx, int ObjId, int IxStart, int IxEnd) => 0;
-        internal static void TartSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int Timer) => C(Tcx).SetSubscribe(ObjId, 1);
-        internal static void TartUnSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid) => C(Tcx).SetSubscribe(ObjId, 0);
+        internal static void TartSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int Timer) => C(Tcx).Subscribe(ObjId, Timer);
+        internal static void TartUnSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid) => C(Tcx).Subscribe(ObjId, -1);
         internal static void TdbSetSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, uint Flags) => C(Tcx).SetSubscribe(ObjId, Flags);
         internal static uint TdbGetSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId) => C(Tcx).GetSubscribe(ObjId);
         internal static void TartSetTrigger(TDB_CONTEXT_DEF* Tcx, int TrigType, int TrigId, void* Func) => C(Tcx).SetTrigger(TrigType, TrigId, (IntPtr)Func);

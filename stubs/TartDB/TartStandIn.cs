@@ -7,8 +7,9 @@
 // the catalogue does not name holds one 32-bit integer), registers, scalars, the opcode table and
 // the sequencer's state. Reads answer with what was set. The sequencer runs the opcodes it was
 // sent from the start command's address, one op per tick, then marks the run ended in its status
-// object; an abort command ends a run at once. Each change the instrument makes, and each object a
-// client pulls, is handed to the client's registered update trigger, as the engine's receive does.
+// object; an abort command ends a run at once. Each change the instrument makes, each object a client
+// pulls, and a timed subscription's object each period, is handed to the client's registered update
+// trigger, as the engine's receive does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -396,6 +397,7 @@ namespace CalroVex.Stubs.TartDB
         {
             lock (contexts) contexts.Remove(Handle);
             lock (Instrument.Clients) Instrument.Clients.Remove(this);
+            lock (timed) period?.Dispose();
         }
 
         public void SetTrigger(int type, int id, IntPtr func)
@@ -426,6 +428,37 @@ namespace CalroVex.Stubs.TartDB
 
         public void SetSubscribe(int objId, uint flags) { lock (subscribed) subscribed[objId] = flags; }
         public uint GetSubscribe(int objId) { lock (subscribed) return subscribed.TryGetValue(objId, out var f) ? f : 0; }
+
+        /// <summary>
+        /// A subscription with a timer (TartSubscribe): a period code above 0 has the instrument send the object
+        /// each period (every 300 ms here), 0 only as it changes; a negative one ends it.
+        /// </summary>
+        public void Subscribe(int objId, int timer)
+        {
+            SetSubscribe(objId, timer < 0 ? 0u : 1u);
+            lock (timed)
+            {
+                if (timer > 0) timed.Add(objId); else timed.Remove(objId);
+                period = period ?? new Timer(_ => Send(), null, 300, 300);
+            }
+        }
+
+        readonly HashSet<int> timed = new HashSet<int>();
+        Timer period;
+
+        // Sends the objects of the timed subscriptions while the instrument answers.
+        void Send()
+        {
+            bool answering = TartStandInInstrument.At(Instrument.Address) == Instrument;
+            int[] ids;
+            lock (timed)
+            {
+                if (!answering) period.Dispose();
+                ids = answering ? timed.ToArray() : new int[0];
+            }
+            foreach (int id in ids)
+                FireUpdate(id, 0, Instrument.Catalogue.Qty(id) - 1);
+        }
 
         /// <summary>Copies a string into memory the caller frees with free (as the engine's returned strings are).</summary>
         public static IntPtr CString(string s) => s == null ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(s);

@@ -3,15 +3,19 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using CalroVex.Common.General;
+using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.ISLCode.BinOp;
+using CalroVex.CommonComponents.TartUI.FirmwareUpdate;
+using CalroVex.CommonComponents.TartUI.G3;
+using CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Stubs.TartDB;
 using CalroVex.Tests.MainProgram;
-using CalroVex.XmlRpc;
 using Xunit;
 
 namespace CalroVex.Tests.TartUI
@@ -20,7 +24,8 @@ namespace CalroVex.Tests.TartUI
     /// An ARES G3 connected to the stand-in instrument (stubs/TartDB), whose run data the wrapper
     /// reads over SFTP from the instrument's stream files (stubs/TartDB/start serves them; run as
     /// root). AresG3Instrument loads under Mono with WPF's assembly answered (as the AR tests answer it):
-    /// it is made by its factory (126's InstrumentFactory) and started as the main form starts it; a run
+    /// it is made as its factory (126's InstrumentFactory) makes it, up to its TartUI (the factory's next step,
+    /// RheoMercuryInstrument, fails beneath it), and started as the main form starts it; a run
     /// sends through its SuperTartDB link what its RunTest and StopTest send (the scripts RunTest links,
     /// from ISECode.res, are not in the tree), watching the sequencer status as it does.
     /// </summary>
@@ -86,17 +91,30 @@ namespace CalroVex.Tests.TartUI
             var instrument = AresG3StandIn.Start(Address, Root);
             try
             {
-                // Connected as the program connects it: its factory, the program's instrument set-up, the main form's start.
-                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                // Made as the program's factory makes it (its code syncher and TartUI), then set up as the program's start does.
+                AresG3Instrument ares = null;
+                var synch = new HarmonyCodeSyncher(Address, host.Prefs, new FileProvider(), new TimeoutHelperFactory(new TimeProvider()), () => ares,
+                    i => new ScalarVariableHelper(((IInstrumentScalars)i).ControlScalars), x => new FirmwareManagerFactory(((ITartInstrument)x).SuperTart),
+                    (i, s) => new TartEmbeddedUpdateForm((ITartInstrument)i, (ITartInstrNotify)i, s), (text, caption) => default, (text, caption, button, icon) => default);
+                ares = (AresG3Instrument)new TartUIWrapper((a, b, c, d, e, f) => new AresG3Instrument(a, b, c, d, e, f), (a, b, c, d) => TartDbFactory.CreateTartDb(a, b, c, d),
+                    host, Address, host.Prefs, host.VariablesHandler, host.IdleScheduler, synch, x => CalroVex.CommonComponents.TartUI.FirmwareUpdatePrompt.QueryUpdate(x)).Instrument;
                 host.Instrument = ares;
                 ares.InitializeGeometrySupport();
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
-                host.ActiveDoc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
-                Assert.True(ares.CanStartRun);
+                // An experiment of one step (New Experiment's steps are the factory's templates from the script library,
+                // ISECode.res, which the tree does not hold).
+                var procedure = new Procedure();
+                procedure.AddStep(new Procedure { ProcedureType = ProcedureType.Dynamic, RampType = 1 });
+                var experiment = new ResultsFileAresG3();
+                experiment.SetProcedure(procedure);
+                host.ActiveDoc = new Trios.ResultsDoc(experiment, ares);
+                Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
                 var tart = ares.SuperTart;
                 var status = new List<int>();
-                tart.TartDic[TartScalars.SeqStatus].OnValueChanged += (tw, td) => status.Add(tart.TartDic.GetTV(TartScalars.SeqStatus).GetInt());
+                // The instrument sends the status each period (a timed subscription): its changes are kept.
+                int last = 0;
+                tart.TartDic[TartScalars.SeqStatus].OnValueChanged += (tw, td) => { lock (status) if (tart.TartDic.GetTV(TartScalars.SeqStatus).GetInt() is int v && v != last) status.Add(last = v); };
 
                 Assert.True(Run(tart, 5));
                 WaitFor(() => status.Contains(Stopped));

@@ -344,7 +344,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         FilmFiberRectangle = 714,
         FilmFiberRound = 715,
         LinearCompression = 716,
-        ParallelPlateStock = 717,
+        ParallelPlateStock = ParallelPlate,
         RectangularSolidSample = 718,
         RectangularSolidSampleEnhanced = 719,
         RectangularSolidSampleOscillatory = 720,
