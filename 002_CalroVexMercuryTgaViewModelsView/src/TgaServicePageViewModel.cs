@@ -82,10 +82,10 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             if (this.Model.Cortex.IsOnline)
             {
                 this.InstrumentSerialNumber = this.Model.Cortex.SerialNumber;
-                this.RoomTemperatureOnInstrument = this.Model.Cortex.GetCalibration(CalibrationTypes.CurieCal_RoomTemperature);
+                this.RoomTemperatureOnInstrument = this.Model.Cortex.GetCalibration(CalibrationTypes.RoomTemperature);
                 // The cast has no "as", so a DTA calibration of another type throws in the
                 // constructor. Null is allowed and leaves DtaCalOnInstrument unset.
-                var instrumentDtaCal = (TGACmdGetDtaCalibrationResponse)this.Model.Cortex.GetCalibration(CalibrationTypes.Tga_Dta);
+                var instrumentDtaCal = (TGACmdGetDtaCalibrationResponse)this.Model.Cortex.GetCalibration(CalibrationTypes.CalibrationTgaDta);
                 if (instrumentDtaCal != null)
                 {
                     // A clone is kept so that the page's copy is not shared with the node's cached
@@ -100,7 +100,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                 }
                 if (this.Model.Transducer.IsOnline)
                 {
-                    this.MagnetCalOnInstrument = this.Model.Transducer.GetCalibration(CalibrationTypes.MagnetTemperatureCalibrationType);
+                    this.MagnetCalOnInstrument = this.Model.Transducer.GetCalibration(CalibrationTypes.MagnetTemperature);
                 }
             }
 
@@ -416,7 +416,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             // Init reloads the calibrations before the read. The cast and Clone have no null guard
             // here, unlike the constructor, so a node that returns no DTA calibration throws at
             // this point.
-            this.DtaCalOnInstrument = (TGACmdGetDtaCalibrationResponse)((TGACmdGetDtaCalibrationResponse)this.Model.Cortex.GetCalibration(CalibrationTypes.Tga_Dta)).Clone();
+            this.DtaCalOnInstrument = (TGACmdGetDtaCalibrationResponse)((TGACmdGetDtaCalibrationResponse)this.Model.Cortex.GetCalibration(CalibrationTypes.CalibrationTgaDta)).Clone();
         }
 
         #region Properties
@@ -431,7 +431,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         {
             get
             {
-                return this.Model.Cortex.GetCalibration(CalibrationTypes.CurieCal_TemperatureTable);
+                return this.Model.Cortex.GetCalibration(CalibrationTypes.Temperature);
             }
         }
 

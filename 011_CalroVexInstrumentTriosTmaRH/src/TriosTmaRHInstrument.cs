@@ -636,7 +636,7 @@ namespace CalroVex.InstrumentTriosTmaRH
                 // Only the two CTE calibration types produce a summary. Any exception raised while
                 // building it is swallowed, and the method returns null, the same result as an
                 // unsupported type or no calibration on the instrument.
-                if (type == CalibrationTypes.CTE_STANDARD_CAL_TYPE || type == CalibrationTypes.CTE_SINGLE_POINT_CAL_TYPE)
+                if (type == CalibrationTypes.CTE || type == CalibrationTypes.MTMACTE)
                     return new CalroVex.InstrumentTriosTma.CalibrationSummaryTma.TmaCTECalData(this, cordexCalibration);
             }
             catch (Exception)
@@ -659,7 +659,7 @@ namespace CalroVex.InstrumentTriosTmaRH
             // When no test service is supplied, an instrument-specific one is created for this
             // read.
             var testServiceToUse = testService ?? CreateInstrumentSpecificTestService();
-            if (type == CalibrationTypes.CTE_SINGLE_POINT_CAL_TYPE || type == CalibrationTypes.CTE_STANDARD_CAL_TYPE)
+            if (type == CalibrationTypes.MTMACTE || type == CalibrationTypes.CTE)
             {
                 summary = new CalroVex.InstrumentTriosTma.CalibrationSummaryTma.TmaCTECalData(this.TheMercuryInstrument as IMercuryTmaInstrument, testServiceToUse);
                 read = summary.Read(reader, null, null);
@@ -701,7 +701,7 @@ namespace CalroVex.InstrumentTriosTmaRH
         public override ICalibrationSummaryBase CreateSpecificCalSummary(CalibrationTypes type, IResultsFile analysisFile)
         {
             // Only the CTE calibration types are supported; every other type yields null.
-            if (type == CalibrationTypes.CTE_SINGLE_POINT_CAL_TYPE || type == CalibrationTypes.CTE_STANDARD_CAL_TYPE)
+            if (type == CalibrationTypes.MTMACTE || type == CalibrationTypes.CTE)
                 return new CalroVex.InstrumentTriosTma.CalibrationSummaryTma.TmaCTECalData(TheMercuryInstrument as IMercuryTmaInstrument, TheTestService, analysisFile, type);
             
             return null;

@@ -924,7 +924,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                 // This looks for an applied calibration on the test whose response is a Curie TGA
                 // temperature calibration. It supplies the description, gas, pan and source files
                 // that the instrument record does not have.
-                var appliedCalObject = TestObject.AppliedCalibrations.FirstOrDefault(x => (x.InstrumentResponse as IMercuryCalibration).CalibrationType == CalibrationTypes.Temperature_TGA_Curie);
+                var appliedCalObject = TestObject.AppliedCalibrations.FirstOrDefault(x => (x.InstrumentResponse as IMercuryCalibration).CalibrationType == CalibrationTypes.Temperature);
 
                 MercuryGetRecord getRecord = getBucket.FirstOrDefault(x => x.Substatus == (uint)MercuryTextSubstatus.TGA_GET_TEMPERATURE_CALIBRATION);
                 if (getRecord != null)

@@ -909,7 +909,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       {
         // Only the Curie (RCS values) type builds a summary here; build errors and other types
         // give null.
-        return type == CalibrationTypes.RcsValuesCal ? (ICalibrationSummaryBase) new TgaCurieCalData(this, calibration) : (ICalibrationSummaryBase) null;
+        return type == CalibrationTypes.Temperature ? (ICalibrationSummaryBase) new TgaCurieCalData(this, calibration) : (ICalibrationSummaryBase) null;
       }
       catch (System.Exception ex)
       {
@@ -926,10 +926,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       ITestService testService1 = testService ?? this.CreateInstrumentSpecificTestService();
       switch (type)
       {
-        case CalibrationTypes.RcsValuesCal:
+        case CalibrationTypes.Temperature:
           calibrationSummaryBase = (ICalibrationSummaryBase) new TgaCurieCalData(this.TheMercuryInstrument as ITGAInstrument, testService1);
           break;
-        case CalibrationTypes.MagnetCal:
+        case CalibrationTypes.MagnetTemperature:
           calibrationSummaryBase = (ICalibrationSummaryBase) new TgaMagnetCalData(this.TheMercuryInstrument as ITGAInstrument, testService1);
           break;
         default:
@@ -951,9 +951,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
     {
       switch (type)
       {
-        case CalibrationTypes.RcsValuesCal:
+        case CalibrationTypes.TempCalKCell:
           return (ICalibrationSummaryBase) new TgaCurieCalData(this.TheMercuryInstrument as ITGAInstrument, this.TheTestService, analysisFile);
-        case CalibrationTypes.MagnetCal:
+        case CalibrationTypes.Magnet:
           return (ICalibrationSummaryBase) new TgaMagnetCalData(this.TheMercuryInstrument as ITGAInstrument, this.TheTestService, analysisFile);
         case CalibrationTypes.TempCal:
           return (ICalibrationSummaryBase) new TgaCalData((IMercuryInstrument) (this.TheMercuryInstrument as ITGAInstrument), this.TheTestService, analysisFile, CalibrationTypes.TempCal);

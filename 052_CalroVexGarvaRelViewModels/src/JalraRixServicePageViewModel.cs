@@ -240,7 +240,7 @@ namespace CalroVex.GarvaRel.ViewModels
         {
             get
             {
-                var result = Model.Cortex.GetCalibration(CalibrationTypes.Curie);
+                var result = Model.Cortex.GetCalibration(CalibrationTypes.Temperature);
                 return result;
             }
         }

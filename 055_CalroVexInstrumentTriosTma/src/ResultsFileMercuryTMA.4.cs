@@ -273,7 +273,7 @@ namespace CalroVex.InstrumentTriosTma
                 // IMercuryCalibration, or the match is not an ITmaCalData, the cast throws and the
                 // whole CTE block reports "error reading". No match leaves calTmp null, and the
                 // rows that depend on it are skipped.
-                var calTmp = (ITmaCalData)TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CTECalConst);
+                var calTmp = (ITmaCalData)TestObject.AppliedCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CTE);
                 var recordData = getBucket.FirstOrDefault(x => x.Substatus == (uint)MercuryCommandID.GetCTECalConstants);
                 if (recordData != null)
                 {

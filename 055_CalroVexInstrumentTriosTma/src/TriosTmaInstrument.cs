@@ -2469,8 +2469,8 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			{
 			case CalibrationTypes.Temperature:
 				return new TmaTempCalData(this, calibration);
-			case CalibrationTypes.ExpansionProbeCTE:
-			case CalibrationTypes.FilmProbeCTE:
+			case CalibrationTypes.CTE:
+			case CalibrationTypes.MTMACTE:
 				return new TmaCTECalData(this, calibration);
 			}
 		}
@@ -2485,7 +2485,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		ITestService testService2 = testService ?? CreateInstrumentSpecificTestService();
 		// Any type other than the two CTE types is read as temperature calibration data; a failed
 		// read returns null.
-		if (type == CalibrationTypes.ExpansionProbeCTE || type == CalibrationTypes.FilmProbeCTE)
+		if (type == CalibrationTypes.CTE || type == CalibrationTypes.MTMACTE)
 		{
 			TmaCTECalData tmaCTECalData = new TmaCTECalData(TheMercuryInstrument as IMercuryTmaInstrument, testService2);
 			if (!((ILegacyFormatReadable)tmaCTECalData).Read(reader, null, null))
@@ -2511,10 +2511,10 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 	{
 		switch (type)
 		{
-		case CalibrationTypes.Temperature:
+		case CalibrationTypes.TempCalibration:
 			return new TmaTempCalData(TheMercuryInstrument as IMercuryTmaInstrument, base.TheTestService, analysisFile);
-		case CalibrationTypes.ExpansionProbeCTE:
-		case CalibrationTypes.FilmProbeCTE:
+		case CalibrationTypes.CTE:
+		case CalibrationTypes.MTMACTE:
 			return new TmaCTECalData(TheMercuryInstrument as IMercuryTmaInstrument, base.TheTestService, analysisFile, type);
 		default:
 			return null;

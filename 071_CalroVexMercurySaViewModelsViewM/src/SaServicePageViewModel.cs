@@ -507,7 +507,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             // response.
             if (Model.Cortex.IsOnline && Model.FEP.IsOnline)
             {
-                MagnetCalOnInstrument = Model.FEP.GetCalibration(CalibrationTypes.Magnet);
+                MagnetCalOnInstrument = Model.FEP.GetCalibration(CalibrationTypes.MagnetTemperature);
             }
 
             MagnetCalToSend = new SAGetMagnetCalResponse();

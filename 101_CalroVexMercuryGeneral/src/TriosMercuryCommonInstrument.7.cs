@@ -86,8 +86,8 @@ namespace CalroVex.Mercury.General
                 // Send it
                 bool succeeded;
 
-                // The cross calibration goes to the transducer, all other calibrations to the cortex
-                if (((IMercuryCalibration)summary.InstrumentResponse).CalibrationType == CalibrationTypes.XCALIB)
+                // The magnet calibration goes to the transducer, all other calibrations to the cortex
+                if (((IMercuryCalibration)summary.InstrumentResponse).CalibrationType == CalibrationTypes.MagnetTemperature)
                     succeeded = _theMercuryInstrument.Transducer.SetCalibration(summary.InstrumentResponse);
                 else
                     succeeded = _theMercuryInstrument.Cortex.SetCalibration(summary.InstrumentResponse);

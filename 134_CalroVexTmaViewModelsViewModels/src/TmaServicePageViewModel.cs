@@ -648,7 +648,7 @@ namespace CalroVex.TmaViewModels.ViewModels
             _fepNode.OnGetPurgeFlowCalTable();
             ClearSp = new StrongDelegateCommand<object>(OnClearSpCal);
             tempcal = new ObservableCollection<TMATemperatureCalTable>();
-            TopPlateTempCalibration = Model.FEP.GetCalibration(CalibrationTypes.TMA_FEP_TOPPLATE_TEMPCAL);
+            TopPlateTempCalibration = Model.FEP.GetCalibration(CalibrationTypes.TopPlateTemperature);
             // An applied top plate calibration seeds the reference temperature. Otherwise an empty
             // response object is used, so OnTopPlateTempCal always has something to fill in.
             if (TopPlateTempCalibration != null)
@@ -707,27 +707,27 @@ namespace CalroVex.TmaViewModels.ViewModels
                     // change.
                     if (args.PropertyName == "ForceCal")
                     {
-                        AppliedForceCal = Model.FEP.GetCalibration(CalibrationTypes.ForceCalTask) as TMAFEPGetForceCalResponse;
+                        AppliedForceCal = Model.FEP.GetCalibration(CalibrationTypes.ForceCal) as TMAFEPGetForceCalResponse;
                     }
                     if (args.PropertyName == "ProbeCal")
                     {
-                        AppliedProbeCal = Model.FEP.GetCalibration(CalibrationTypes.ProbeCalTask) as TmaCmdGetProbeCalResponse;
+                        AppliedProbeCal = Model.FEP.GetCalibration(CalibrationTypes.ProbeCal) as TmaCmdGetProbeCalResponse;
                     }
                     if (args.PropertyName == "PhaseCal")
                     {
-                        AppliedPhaseCal = Model.FEP.GetCalibration(CalibrationTypes.FEP_DTMA_PhaseCalTask) as TMACmdGetPhaseCalResponse;
+                        AppliedPhaseCal = Model.FEP.GetCalibration(CalibrationTypes.PhaseCal) as TMACmdGetPhaseCalResponse;
                     }
                     if (args.PropertyName == "OscillatoryCal")
                     {
-                        AppliedOscillatoryCal = Model.FEP.GetCalibration(CalibrationTypes.FEP_DTMA_OscillatoryCalTask) as TMACmdGetOscillatoryCalResponse;
+                        AppliedOscillatoryCal = Model.FEP.GetCalibration(CalibrationTypes.OscillatoryCal) as TMACmdGetOscillatoryCalResponse;
                     }
                     if (args.PropertyName == "CTECal")
                     {
-                        AppliedCTECal = Model.FEP.GetCalibration(CalibrationTypes.FEP_TMA_CTE_CAL_TYPE) as TmaCmdGetCTECalConstantResponse;
+                        AppliedCTECal = Model.FEP.GetCalibration(CalibrationTypes.CTE) as TmaCmdGetCTECalConstantResponse;
                     }
                     if (args.PropertyName == "MTMACTECal")
                     {
-                        AppliedMTMACTECal = Model.FEP.GetCalibration(CalibrationTypes.FEP_TMA_MTMACTE_CAL_TYPE) as TmaCmdGetMTMACTECalConstantResponse;
+                        AppliedMTMACTECal = Model.FEP.GetCalibration(CalibrationTypes.MTMACTE) as TmaCmdGetMTMACTECalConstantResponse;
                     }
                     if (args.PropertyName == "PurgeValues")
                     {
@@ -802,7 +802,7 @@ namespace CalroVex.TmaViewModels.ViewModels
             // then filled from the applied calibration when the instrument has one. Otherwise it
             // gets default values and a fresh GUID, so it can be sent as a new calibration.
             ModifiedStageMotorCal = new TmaCmdGetStageMotorCalResponse();
-            AppliedStageMotorCal = Model.FEP.GetCalibration(CalibrationTypes.TMA_STAGE_MOTOR_CALTask) as TmaCmdGetStageMotorCalResponse;
+            AppliedStageMotorCal = Model.FEP.GetCalibration(CalibrationTypes.StageMotor) as TmaCmdGetStageMotorCalResponse;
             if (AppliedStageMotorCal != null)
             {
                 ModifiedStageMotorCal.CopyFrom(AppliedStageMotorCal);
@@ -823,7 +823,7 @@ namespace CalroVex.TmaViewModels.ViewModels
             // whether the edit is a new calibration needing a new GUID and time.
             _originalLoadedValue = ModifiedStageMotorCal.Clone() as TmaCmdGetStageMotorCalResponse;
             ModifiedForceCal = new TMAFEPGetForceCalResponse();
-            AppliedForceCal = Model.FEP.GetCalibration(CalibrationTypes.ForceCalTask) as TMAFEPGetForceCalResponse;
+            AppliedForceCal = Model.FEP.GetCalibration(CalibrationTypes.ForceCal) as TMAFEPGetForceCalResponse;
             if (AppliedForceCal != null)
             {
                 ModifiedForceCal.CopyFrom(AppliedForceCal);
@@ -839,7 +839,7 @@ namespace CalroVex.TmaViewModels.ViewModels
                 RaisePropertyChanged("ModifiedForceCal");
             }
             ModifiedProbeCal = new TmaCmdGetProbeCalResponse();
-            AppliedProbeCal = Model.FEP.GetCalibration(CalibrationTypes.ProbeCalTask) as TmaCmdGetProbeCalResponse;
+            AppliedProbeCal = Model.FEP.GetCalibration(CalibrationTypes.ProbeCal) as TmaCmdGetProbeCalResponse;
             if (AppliedProbeCal != null)
             {
                 ModifiedProbeCal.CopyFrom(AppliedProbeCal);
@@ -854,7 +854,7 @@ namespace CalroVex.TmaViewModels.ViewModels
                 RaisePropertyChanged("ModifiedProbeCal");
             }
             ModifiedPhaseCal = new TMACmdGetPhaseCalResponse();
-            AppliedPhaseCal = Model.FEP.GetCalibration(CalibrationTypes.FEP_DTMA_PhaseCalTask) as TMACmdGetPhaseCalResponse;
+            AppliedPhaseCal = Model.FEP.GetCalibration(CalibrationTypes.PhaseCal) as TMACmdGetPhaseCalResponse;
             if (AppliedPhaseCal != null)
             {
                 ModifiedPhaseCal.CopyFrom(AppliedPhaseCal);
@@ -869,7 +869,7 @@ namespace CalroVex.TmaViewModels.ViewModels
                 RaisePropertyChanged("ModifiedPhaseCal");
             }
             ModifiedOscillatoryCal = new TMACmdGetOscillatoryCalResponse();
-            AppliedOscillatoryCal = Model.FEP.GetCalibration(CalibrationTypes.FEP_DTMA_OscillatoryCalTask) as TMACmdGetOscillatoryCalResponse;
+            AppliedOscillatoryCal = Model.FEP.GetCalibration(CalibrationTypes.OscillatoryCal) as TMACmdGetOscillatoryCalResponse;
             if (AppliedOscillatoryCal != null)
             {
                 ModifiedOscillatoryCal.CopyFrom(AppliedOscillatoryCal);
@@ -884,7 +884,7 @@ namespace CalroVex.TmaViewModels.ViewModels
                 RaisePropertyChanged("ModifiedOscillatoryCal");
             }
             ModifiedCTECal = new TmaCmdGetCTECalConstantResponse();
-            AppliedCTECal = Model.FEP.GetCalibration(CalibrationTypes.FEP_TMA_CTE_CAL_TYPE) as TmaCmdGetCTECalConstantResponse;
+            AppliedCTECal = Model.FEP.GetCalibration(CalibrationTypes.CTE) as TmaCmdGetCTECalConstantResponse;
             if (AppliedCTECal != null)
             {
                 ModifiedCTECal.CopyFrom(AppliedCTECal);
@@ -899,7 +899,7 @@ namespace CalroVex.TmaViewModels.ViewModels
                 RaisePropertyChanged("ModifiedCTECal");
             }
             ModifiedMTMACTECal = new TmaCmdGetMTMACTECalConstantResponse();
-            AppliedMTMACTECal = Model.FEP.GetCalibration(CalibrationTypes.FEP_TMA_MTMACTE_CAL_TYPE) as TmaCmdGetMTMACTECalConstantResponse;
+            AppliedMTMACTECal = Model.FEP.GetCalibration(CalibrationTypes.MTMACTE) as TmaCmdGetMTMACTECalConstantResponse;
             if (AppliedMTMACTECal != null)
             {
                 ModifiedMTMACTECal.CopyFrom(AppliedMTMACTECal);
@@ -1119,12 +1119,12 @@ namespace CalroVex.TmaViewModels.ViewModels
 
         private void OnClearForceCal(object obj)
         {
-            _fepNode.UnsetCalibration(CalibrationTypes.ForceCalTask);
+            _fepNode.UnsetCalibration(CalibrationTypes.ForceCal);
         }
 
         private void OnClearProbeCal(object obj)
         {
-            _fepNode.UnsetCalibration(CalibrationTypes.ProbeCalTask);
+            _fepNode.UnsetCalibration(CalibrationTypes.ProbeCal);
         }
         private void OnProbeDown(object obj)
         {
@@ -1212,7 +1212,7 @@ namespace CalroVex.TmaViewModels.ViewModels
         }
         private void OnDTMAClearPhaseCal(object obj)
         {
-            _fepNode.UnsetCalibration(CalibrationTypes.FEP_DTMA_PhaseCalTask);
+            _fepNode.UnsetCalibration(CalibrationTypes.PhaseCal);
         }
 
         private void OnSetProbeCal(object obj)
@@ -1273,7 +1273,7 @@ namespace CalroVex.TmaViewModels.ViewModels
         }
         private void OnDTMAClearOscillatoryCal(object obj)
         {
-            _fepNode.UnsetCalibration(CalibrationTypes.FEP_DTMA_OscillatoryCalTask);
+            _fepNode.UnsetCalibration(CalibrationTypes.OscillatoryCal);
         }
         /// <summary>
         /// The observed temperature typed on the page is copied into the calibration just before

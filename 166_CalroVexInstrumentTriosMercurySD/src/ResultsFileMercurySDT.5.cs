@@ -717,7 +717,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
             // This takes the first applied RevHeatCap calibration, used for the fallback date, the
             // description, gas, pan and files. Every applied entry must expose an
             // IMercuryCalibration response.
-            var calRevHeatCap = TestObject.AppliedCalibrations.FirstOrDefault(x => (x.InstrumentResponse as IMercuryCalibration).CalibrationType == CalibrationTypes.RevHeatCap); //Get FIRST Calibration
+            var calRevHeatCap = TestObject.AppliedCalibrations.FirstOrDefault(x => (x.InstrumentResponse as IMercuryCalibration).CalibrationType == CalibrationTypes.RevCp); //Get FIRST Calibration
             // Only the first matching record is used, and a missing one reports NotApplied.
             var revHeatCapRecord = getBucket.FirstOrDefault(x => x.Substatus == 0x0300000Eu);
             if (revHeatCapRecord != null)

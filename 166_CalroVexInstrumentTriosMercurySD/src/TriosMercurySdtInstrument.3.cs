@@ -369,17 +369,17 @@ namespace CalroVex.InstrumentTriosMercurySDT
 			{
 				switch (type)
 				{
-					case CalibrationTypes.CALIBRATION_TYPE_KCALS:
+					case CalibrationTypes.KCell:
 						return new SdtKCellCalData(this, calibration);
 					case CalibrationTypes.CALIBRATION_TYPE_TEMPERATURE:
 						return new SdtTempCalData(this, calibration);
-					case CalibrationTypes.CALIBRATION_TYPE_DIN_CP:
+					case CalibrationTypes.RevCp:
 						return new SdtCpCalData(TheMercuryInstrument as ISDTInstrument, calibration);
-					case CalibrationTypes.CALIBRATION_TYPE_UCAL_SAMPLE:
-					case CalibrationTypes.CALIBRATION_TYPE_FACTORY_UCAL_SAMPLE:
-					case CalibrationTypes.CALIBRATION_TYPE_FACTORY_UCAL_ALUMINA:
-					case CalibrationTypes.CALIBRATION_TYPE_TIAL_CP:
-					case CalibrationTypes.CALIBRATION_TYPE_TRANSDUCER_TARE:
+					case CalibrationTypes.Weight:
+					case CalibrationTypes.Baseline:
+					case CalibrationTypes.HeatFlow:
+					case CalibrationTypes.DualDeltaT:
+					case CalibrationTypes.DualWeight:
 						return new SdtCalData(TheMercuryInstrument as ISDTInstrument, calibration);
 					default:
 						break;
@@ -402,7 +402,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 			bool success;
 			switch (type)
 			{
-				case CalibrationTypes.CALIBRATION_TYPE_KCALS:
+				case CalibrationTypes.KCell:
 					calibrationSummaryBase = new SdtKCellCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
 					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
@@ -410,15 +410,15 @@ namespace CalroVex.InstrumentTriosMercurySDT
 					calibrationSummaryBase = new SdtTempCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
 					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
-				case CalibrationTypes.CALIBRATION_TYPE_DIN_CP:
+				case CalibrationTypes.RevCp:
 					calibrationSummaryBase = new SdtCpCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
 					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
-				case CalibrationTypes.CALIBRATION_TYPE_UCAL_SAMPLE:
-				case CalibrationTypes.CALIBRATION_TYPE_FACTORY_UCAL_SAMPLE:
-				case CalibrationTypes.CALIBRATION_TYPE_FACTORY_UCAL_ALUMINA:
-				case CalibrationTypes.CALIBRATION_TYPE_TIAL_CP:
-				case CalibrationTypes.CALIBRATION_TYPE_TRANSDUCER_TARE:
+				case CalibrationTypes.Weight:
+				case CalibrationTypes.Baseline:
+				case CalibrationTypes.HeatFlow:
+				case CalibrationTypes.DualDeltaT:
+				case CalibrationTypes.DualWeight:
 					calibrationSummaryBase = new SdtCalData(this.TheMercuryInstrument as ISDTInstrument, testSvc);
 					success = calibrationSummaryBase.Read(reader, null, null);
 					break;
@@ -444,17 +444,17 @@ namespace CalroVex.InstrumentTriosMercurySDT
         {
 			switch (type)
 			{
-				case CalibrationTypes.CALIBRATION_TYPE_KCALS:
+				case CalibrationTypes.CellConstant:
 					return new SdtKCellCalData(TheMercuryInstrument as ISDTInstrument, TheTestService, analysisFile);
 				case CalibrationTypes.CALIBRATION_TYPE_TEMPERATURE:
 					return new SdtTempCalData(TheMercuryInstrument as ISDTInstrument, TheTestService, analysisFile);
-				case CalibrationTypes.CALIBRATION_TYPE_DIN_CP:
+				case CalibrationTypes.HeatCapacity:
 					return new SdtCpCalData(TheMercuryInstrument as ISDTInstrument, TheTestService, analysisFile, type);
-				case CalibrationTypes.CALIBRATION_TYPE_UCAL_SAMPLE:
-				case CalibrationTypes.CALIBRATION_TYPE_FACTORY_UCAL_SAMPLE:
-				case CalibrationTypes.CALIBRATION_TYPE_FACTORY_UCAL_ALUMINA:
-				case CalibrationTypes.CALIBRATION_TYPE_TIAL_CP:
-				case CalibrationTypes.CALIBRATION_TYPE_TRANSDUCER_TARE:
+				case CalibrationTypes.Weight:
+				case CalibrationTypes.Baseline:
+				case CalibrationTypes.HeatFlowProfile:
+				case CalibrationTypes.DualDeltaT:
+				case CalibrationTypes.DualWeight:
 					return new SdtCalData(TheMercuryInstrument as ISDTInstrument, TheTestService, analysisFile, type);
 				default:
 					break;

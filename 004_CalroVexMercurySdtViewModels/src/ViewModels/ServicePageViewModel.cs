@@ -85,7 +85,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 	        // and the zero defaults below apply.
 	        if (Model.Cortex.IsOnline) {
 		        Ecal = Model.Cortex.GetCalibration(CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.ECAL);
-		        RoomTemperatureOnInstrument = Model.Cortex.GetCalibration(CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.RoomTemp);
+		        RoomTemperatureOnInstrument = Model.Cortex.GetCalibration(CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.RoomTemperature);
 	        }
 
 		    // A zeroed ECAL gives the page something to bind to, and applying it unchanged sends

@@ -128,7 +128,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
         public TgaCalData(IMercuryInstrument theMercuryInstrument, IMercuryCalibrationBinaryReadableWritable instrumentResponse)
             : base(theMercuryInstrument, instrumentResponse)
         {
-            if (instrumentResponse.CalibrationType == CalibrationTypes.TGADTA)
+            if (instrumentResponse.CalibrationType == CalibrationTypes.CalibrationTgaDta)
             {
                 // For any other calibration type the response is left as the base constructor set
                 // it; for DTA a response that is not a TGACmdGetDtaCalibrationResponse makes the
@@ -162,7 +162,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
             {
                 // Only temperature calibrations get a localized name; other types show the enum
                 // name. Throws if no response has been set.
-                return InstrumentResponse.CalibrationType == CalibrationTypes.TGATemp ? Resources.TemperatureCalibration : InstrumentResponse.CalibrationType.ToString();
+                return InstrumentResponse.CalibrationType == CalibrationTypes.Temperature ? Resources.TemperatureCalibration : InstrumentResponse.CalibrationType.ToString();
             }
         }
 
@@ -287,13 +287,13 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
             IMercuryCalibrationWritable rsp = null;
             switch (type)
             {
-                case CalibrationTypes.TGATemp:
+                case CalibrationTypes.Temperature:
                     rsp = new TGACmdGetTemperatureCalibrationResponse();
                     break;
-                case CalibrationTypes.TGAMagnet:
+                case CalibrationTypes.MagnetTemperature:
                     rsp = new TGATransducerGetMagnetCalResponse();
                     break;
-                case CalibrationTypes.TGADTA:
+                case CalibrationTypes.CalibrationTgaDta:
                     rsp = new TGACmdGetDtaCalibrationResponse();
                     break;
                 // An unknown type leaves rsp null, so no body is read and InstrumentResponse keeps

@@ -1219,7 +1219,7 @@ namespace CalroVex.InstrumentTriosJalraRix
             // Only the temperature calibration is built; a failure while building it returns null.
             try
             {
-                if (type == CalibrationTypes.TgaGartanorTemperatureCal)
+                if (type == CalibrationTypes.Temperature)
                 {
                     return new GartanorTempCalData(this, calibration);
                 }
@@ -1249,7 +1249,7 @@ namespace CalroVex.InstrumentTriosJalraRix
         public override ICalibrationSummaryBase CreateSpecificCalSummary(CalibrationTypes type,
             IResultsFile analysisFile)
         {
-            if (type == CalibrationTypes.TgaGartanorTemperatureCal)
+            if (type == CalibrationTypes.CurieTemperature)
             {
                 return new GartanorTempCalData((object)TheMercuryInstrument as IJalraRixInstrument, this.TheTestService, analysisFile);
             }

@@ -100,21 +100,21 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
             SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>
             {
                 {
-                    CalibrationTypes.TemperatureCalibration, new MercuryCalibrationCommand()
+                    CalibrationTypes.Temperature, new MercuryCalibrationCommand()
                     {
                         GetRequest = new TGACmdGetTemperatureCalibrationCommand(),
                         SetRequest = new TGACmdSetTemperatureCalibrationCommand(),
                     }
                 },
                 {
-                    CalibrationTypes.RoomTemperatureCalibration, new MercuryCalibrationCommand()
+                    CalibrationTypes.RoomTemperature, new MercuryCalibrationCommand()
                     {
                         GetRequest = new TGACmdGetRoomTemperatureCommand(),
                         SetRequest = new TGACmdSetRoomTemperatureCommand(),
                     }
                 },
                 {
-                    CalibrationTypes.DtaCalibration, new MercuryCalibrationCommand()
+                    CalibrationTypes.CalibrationTgaDta, new MercuryCalibrationCommand()
                     {
                         GetRequest = new TGACmdGetDtaCalibrationCommand(),
                         SetRequest = new TGACmdSetDtaCalibrationCommand(),

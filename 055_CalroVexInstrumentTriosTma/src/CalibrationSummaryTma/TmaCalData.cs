@@ -49,7 +49,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
             : base(instrumentService, testService, analysisFile)
         {
             Guid procedureGuid = Guid.Empty;
-            if (type == CalibrationTypes.TmaTemperatureCal)
+            if (type == CalibrationTypes.Temperature)
             {
                 TmaCmdGetTempCalResponse response = new TmaCmdGetTempCalResponse();
 
@@ -138,7 +138,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
         {
             // For other calibration types InstrumentResponse is left as the base constructor set
             // it.
-            if (instrumentResponse.CalibrationType == CalibrationTypes.TmaTemperatureCal)
+            if (instrumentResponse.CalibrationType == CalibrationTypes.Temperature)
             {
                 InstrumentResponse = instrumentResponse as TmaCmdGetTempCalResponse;
             }
@@ -164,7 +164,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
             {
                 // Assumes InstrumentResponse is not null; other calibration types show their enum
                 // name.
-                if (InstrumentResponse.CalibrationType == CalibrationTypes.TmaTemperatureCal)
+                if (InstrumentResponse.CalibrationType == CalibrationTypes.Temperature)
                 {
                     return ThermalResources.Properties.Resources.TemperatureCalibration;
                 }
@@ -269,13 +269,13 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
             // and InstrumentResponse keeps its previous value.
             switch (type)
             {
-                case CalibrationTypes.TmaTemperatureCal:
+                case CalibrationTypes.Temperature:
                     calibration = new TmaCmdGetTempCalResponse();
                     break;
-                case CalibrationTypes.TmaCTECalConstant:
+                case CalibrationTypes.CTE:
                     calibration = new InstrumentMercuryTypesTma.Actions.Commands.FEP.CTECal.TmaCmdGetCTECalConstantResponse();
                     break;
-                case CalibrationTypes.TmaMTMACTECalConstant:
+                case CalibrationTypes.MTMACTE:
                     calibration = new InstrumentMercuryTypesTma.Actions.Commands.FEP.MTMACTECal.TmaCmdGetMTMACTECalConstantResponse();
                     break;
             }

@@ -225,7 +225,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
             // that property is left out of what is read back.
             SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>
             {
-                {CalibrationTypes.Enthalpy, new MercuryCalibrationCommand()
+                {CalibrationTypes.Ecal, new MercuryCalibrationCommand()
                 {
                     GetRequest = new SDTCmdGetEcalCommand()
                     {
@@ -238,7 +238,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
                     SetRequest = new SDTCmdSetEcalCommand()
                 }},
 
-                {CalibrationTypes.RoomTemp, new MercuryCalibrationCommand()
+                {CalibrationTypes.RoomTemperature, new MercuryCalibrationCommand()
                 {
                     GetRequest = new SDTCmdGetRoomTempCommand()
                     {
@@ -277,7 +277,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
                     SetRequest = new SDTCmdSetHeatFlowCalibrationCommand()
                 }},
 
-                {CalibrationTypes.DeltaTBaseline, new MercuryCalibrationCommand()
+                {CalibrationTypes.Baseline, new MercuryCalibrationCommand()
                 {
                     GetRequest = new SDTCmdGetDeltaTBaselineCalibrationCommand()
                     {
@@ -315,7 +315,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
                     },
                     SetRequest = new SDTCmdSetKCellCalibrationCommand()
                 }},
-                {CalibrationTypes.HeatCapacity, new MercuryCalibrationCommand()
+                {CalibrationTypes.RevCp, new MercuryCalibrationCommand()
                 {
                     GetRequest = new SDTCmdGetRevHeatCapacityCalibrationCommand()
                     {

@@ -748,28 +748,28 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
             {
   
                 SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>() {
-                    {CalibrationTypes.TMATopPlateTemperature, new MercuryCalibrationCommand() {GetRequest=new TmaRHGetTopPlateTempCal(), SetRequest=new TmaRHSetTopPlateTempCal() } },
-                    {CalibrationTypes.TMAForce, new MercuryCalibrationCommand() {GetRequest=new TMAFEPGetForceCal(), SetRequest = new TMAFEPSetForceCal() } },
-                    {CalibrationTypes.TMAProbe, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetProbeCal(), SetRequest = new TmaCmdSetProbeCal() } },
-                    {CalibrationTypes.TMAPhase, new MercuryCalibrationCommand(){GetRequest = new TMACmdGetPhaseCal(), SetRequest = new TMACmdSetPhaseCal() } },
-                    {CalibrationTypes.TMACTE, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetCTECalConstant(), SetRequest = new TmaCmdSetCTECalConstant() } },
-                    {CalibrationTypes.TMAOscillatory, new MercuryCalibrationCommand() {GetRequest = new TMACmdGetOscillatoryCal(), SetRequest = new TMACmdSetOscillatoryCal() } },
-                    {CalibrationTypes.TMAPurgeRing, new MercuryCalibrationCommand(){GetRequest = new TmaRHFEPGetPurgeRingFlowCal(),SetRequest = new TmaRHFEPSetPurgeRingFlowCal() } },
-                    {CalibrationTypes.TMAStageMotor, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetStageMotorCal(), SetRequest = new TMACmdSetStageMotorCal() } }
+                    {CalibrationTypes.TopPlateTemperature, new MercuryCalibrationCommand() {GetRequest=new TmaRHGetTopPlateTempCal(), SetRequest=new TmaRHSetTopPlateTempCal() } },
+                    {CalibrationTypes.ForceCal, new MercuryCalibrationCommand() {GetRequest=new TMAFEPGetForceCal(), SetRequest = new TMAFEPSetForceCal() } },
+                    {CalibrationTypes.ProbeCal, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetProbeCal(), SetRequest = new TmaCmdSetProbeCal() } },
+                    {CalibrationTypes.PhaseCal, new MercuryCalibrationCommand(){GetRequest = new TMACmdGetPhaseCal(), SetRequest = new TMACmdSetPhaseCal() } },
+                    {CalibrationTypes.CTE, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetCTECalConstant(), SetRequest = new TmaCmdSetCTECalConstant() } },
+                    {CalibrationTypes.OscillatoryCal, new MercuryCalibrationCommand() {GetRequest = new TMACmdGetOscillatoryCal(), SetRequest = new TMACmdSetOscillatoryCal() } },
+                    {CalibrationTypes.PurgeRingFlow, new MercuryCalibrationCommand(){GetRequest = new TmaRHFEPGetPurgeRingFlowCal(),SetRequest = new TmaRHFEPSetPurgeRingFlowCal() } },
+                    {CalibrationTypes.StageMotor, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetStageMotorCal(), SetRequest = new TMACmdSetStageMotorCal() } }
                 };  
             }
             else
             {
                 SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>() {
-                     {CalibrationTypes.TMAStageMotor, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetStageMotorCal(), SetRequest = new TMACmdSetStageMotorCal() } },
+                     {CalibrationTypes.StageMotor, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetStageMotorCal(), SetRequest = new TMACmdSetStageMotorCal() } },
                      {CalibrationTypes.TMASinglePointTemp, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetSinglePointTempCal(), SetRequest = new TmaCmdSinglePointTempCal() } },
-                     {CalibrationTypes.TMAForce, new MercuryCalibrationCommand() {GetRequest=new TMAFEPGetForceCal(), SetRequest = new TMAFEPSetForceCal() } },
-                    {CalibrationTypes.TMAProbe, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetProbeCal(), SetRequest = new TmaCmdSetProbeCal() } },
-                    {CalibrationTypes.TMAPhase, new MercuryCalibrationCommand(){GetRequest = new TMACmdGetPhaseCal(), SetRequest = new TMACmdSetPhaseCal() } },
-                    {CalibrationTypes.TMATemperature, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetTempCal(), SetRequest = new TmaCmdSetTempCal() } },
-                    {CalibrationTypes.TMACTE, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetCTECalConstant(), SetRequest = new TmaCmdSetCTECalConstant() } },
-                    {CalibrationTypes.TMAMethodTMAExpansion, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetMTMACTECalConstant(), SetRequest = new TmaCmdSetMTMACTECalConstant() } },
-                    {CalibrationTypes.TMAOscillatory, new MercuryCalibrationCommand() {GetRequest = new TMACmdGetOscillatoryCal(), SetRequest = new TMACmdSetOscillatoryCal() } }
+                     {CalibrationTypes.ForceCal, new MercuryCalibrationCommand() {GetRequest=new TMAFEPGetForceCal(), SetRequest = new TMAFEPSetForceCal() } },
+                    {CalibrationTypes.ProbeCal, new MercuryCalibrationCommand() {GetRequest = new TmaCmdGetProbeCal(), SetRequest = new TmaCmdSetProbeCal() } },
+                    {CalibrationTypes.PhaseCal, new MercuryCalibrationCommand(){GetRequest = new TMACmdGetPhaseCal(), SetRequest = new TMACmdSetPhaseCal() } },
+                    {CalibrationTypes.Temperature, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetTempCal(), SetRequest = new TmaCmdSetTempCal() } },
+                    {CalibrationTypes.CTE, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetCTECalConstant(), SetRequest = new TmaCmdSetCTECalConstant() } },
+                    {CalibrationTypes.MTMACTE, new MercuryCalibrationCommand(){GetRequest = new TmaCmdGetMTMACTECalConstant(), SetRequest = new TmaCmdSetMTMACTECalConstant() } },
+                    {CalibrationTypes.OscillatoryCal, new MercuryCalibrationCommand() {GetRequest = new TMACmdGetOscillatoryCal(), SetRequest = new TMACmdSetOscillatoryCal() } }
                 };
             }
         }
@@ -2011,7 +2011,7 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
                                 AppliedForceCalibration = response;
                                 ForceCalGUID = response.GUID;
 
-                                Calibrations[CalibrationTypes.TMAForce] = response;
+                                Calibrations[CalibrationTypes.ForceCal] = response;
                                 RaisePropertyChanged("ForceCal");
                             }
                             else
@@ -2083,7 +2083,7 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
                             ProbeCalGUID = response.GUID;
 
 
-                            Calibrations[CalibrationTypes.TMAProbe] = response;
+                            Calibrations[CalibrationTypes.ProbeCal] = response;
                             RaisePropertyChanged("ProbeCal");
                         }
                         else
@@ -2139,7 +2139,7 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
                         if (response != null)
                         {
                             AppliedPhaseCalibration = response;            
-                            Calibrations[CalibrationTypes.TMAPhase] = response;
+                            Calibrations[CalibrationTypes.PhaseCal] = response;
                             RaisePropertyChanged("PhaseCal");
                         }
                         else
@@ -2171,7 +2171,7 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
                         if (response != null)
                         {
                             AppliedOscillatoryCalibration = response;                    
-                            Calibrations[CalibrationTypes.TMAOscillatory] = response;
+                            Calibrations[CalibrationTypes.OscillatoryCal] = response;
                             RaisePropertyChanged("OscillatoryCal");
                         }
                         else

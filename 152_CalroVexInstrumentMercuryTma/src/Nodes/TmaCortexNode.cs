@@ -168,9 +168,9 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
             // request to its matching set request.
             SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>()
             {
-                { CalibrationTypes.TemperatureExtended, new MercuryCalibrationCommand{GetRequest = new TmaCmdGetTempCal(), SetRequest = new TmaCmdSetTempCal(null)} },
-                {CalibrationTypes.CTECalibrationConstant, new MercuryCalibrationCommand{GetRequest = new TmaCmdGetCTECalConstant(), SetRequest = new TmaCmdSetCTECalConstant(null)} },
-                {CalibrationTypes.MTMACTECalibrationConstant, new MercuryCalibrationCommand{GetRequest = new TmaCmdGetMTMACTECalConstant(), SetRequest = new TmaCmdSetMTMACTECalConstant(null)} }
+                { CalibrationTypes.Temperature, new MercuryCalibrationCommand{GetRequest = new TmaCmdGetTempCal(), SetRequest = new TmaCmdSetTempCal(null)} },
+                {CalibrationTypes.CTE, new MercuryCalibrationCommand{GetRequest = new TmaCmdGetCTECalConstant(), SetRequest = new TmaCmdSetCTECalConstant(null)} },
+                {CalibrationTypes.MTMACTE, new MercuryCalibrationCommand{GetRequest = new TmaCmdGetMTMACTECalConstant(), SetRequest = new TmaCmdSetMTMACTECalConstant(null)} }
             };
 
             // CoolerOn is a view of Event1On, so any Event1On change must also notify CoolerOn

@@ -78,7 +78,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                     };
                     InstrumentResponse = binWrite;
                     break;
-                case CalibrationTypes.DeltaTBaseline:
+                case CalibrationTypes.Baseline:
                     resultsMatrix =
                         analysisFile
                         .GetZone(ProcedureType.Calibration, CalProperty.Baseline)
@@ -124,7 +124,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                     binDTBase.NumberofPoints = binDTBase.CalPoints.Count;
                     InstrumentResponse = binDTBase;
                     break;
-                case CalibrationTypes.HeatFlow:
+                case CalibrationTypes.HeatFlowProfile:
                     resultsMatrix =
                         analysisFile
                         .GetZone(ProcedureType.Calibration, CalProperty.Cp)
@@ -347,7 +347,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                     case CalibrationTypes.Weight:
                         return Resources.WeightCalibration;
 
-                    case CalibrationTypes.DeltaTBaseline:
+                    case CalibrationTypes.Baseline:
                         return Resources.DTASignalSetup;
 
                     case CalibrationTypes.HeatFlow:
@@ -359,7 +359,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                     case CalibrationTypes.DualWeight:
                         return Resources.DualWeight;
 
-                    case CalibrationTypes.RevHeat:
+                    case CalibrationTypes.RevCp:
                         return Resources.RevCpCalibration;
 
                     default:
@@ -512,7 +512,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 case CalibrationTypes.Temperature:
                     calSummary = new SDTCmdGetTemperatureCalibrationResponse();
                     break;
-                case CalibrationTypes.DeltaTBaseline:
+                case CalibrationTypes.Baseline:
                     calSummary = new SDTCmdGetDeltaTBaselineCalibrationResponse();
                     break;
                 case CalibrationTypes.HeatFlow:
@@ -527,7 +527,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 case CalibrationTypes.DualDeltaT:
                     calSummary = new SDTCmdGetDualDeltaTCalibrationResponse();
                     break;
-                case CalibrationTypes.RevHeat:
+                case CalibrationTypes.RevCp:
                     calSummary = new SDTCmdGetRevHeatCapacityCalibrationResponse();
                     break;
                 case CalibrationTypes.Mas:

@@ -292,7 +292,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
                 // start of calibration
                 InitializeGraph();
                 // The handler is created once and reused for later runs; it is only released on
-                // Failed, Accepted or disposal, after which the next Initialized state creates a
+                // Failed, Idle or disposal, after which the next Initialized state creates a
                 // new one.
                 if (DelayedUpdateHandler == null)
                 {
@@ -306,14 +306,14 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
 
             UpdateControls();
 
-            // Failed and Accepted are final states, so the update handler is released; on Failed
+            // Failed and Idle are final states, so the update handler is released; on Failed
             // the user is also told the calibration failed.
             if (CalibrationHandler.CalibratingState == CalibratingState.Failed)
             {
                 DisposeDelayedUpdateHandler();
                 InformCalibrationFailed(Resources.FrictionAdjustmentTitle, false);
             }
-            else if (CalibrationHandler.CalibratingState == CalibratingState.Accepted)
+            else if (CalibrationHandler.CalibratingState == CalibratingState.Idle)
             {
                 // no more messages, so get rid of the thread
                 DisposeDelayedUpdateHandler();

@@ -177,9 +177,8 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             UpdateOnCalibrationStateChanged();
             UpdateControls();
 
-            // A user abort also ends in CalibrationFailed, but it is kept out of the failure
-            // message.
-            if (CalibrationHandler.CalibratingState == CalibratingState.CalibrationFailed && !CalibrationHandler.FailReason.IsUserAborted)
+            // A failure whose reason is a user abort is kept out of the failure message.
+            if (CalibrationHandler.CalibratingState == CalibratingState.Failed && !CalibrationHandler.FailReason.IsUserAborted)
             {
                 InformCalibrationFailed(Resources.RotationalMappingTitle, false);
             }
@@ -188,7 +187,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             {
                 ShowCalibration = true;
             }
-            else if (oldState != CalibratingState.Aborted && CalibrationHandler.CalibratingState != CalibratingState.Aborted)
+            else if (oldState != CalibratingState.UserAborted && CalibrationHandler.CalibratingState != CalibratingState.UserAborted)
             {
                 ShowCalibration = false;
             }

@@ -158,12 +158,12 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
             if (CalibrationHandler != null)
             {
-                if (CalibrationHandler.CalibratingState == CalibratingState.AcceptState)
+                if (CalibrationHandler.CalibratingState == CalibratingState.Completed)
                     ShowCalibration = false;
 
                 // Reports a failure once per entry into the error state. The flag is reset when
                 // the state changes.
-                if (CalibrationHandler.CalibratingState == CalibratingState.ErrorState)
+                if (CalibrationHandler.CalibratingState == CalibratingState.Failed)
                 {
                     if (!FailureShown)
                     {

@@ -237,9 +237,9 @@ namespace CalroVex.InstrumentARUI.Panels
         /// </summary>
         protected void UpdateOnCalibrationStateChanged()
         {
-            // Complete and None end a calibration, so the once-only message guard is cleared and
+            // Completed and Idle end a calibration, so the once-only message guard is cleared and
             // the next calibration can prompt again.
-            if (CalibrationHandler.CalibratingState == CalibratingState.Complete || CalibrationHandler.CalibratingState == CalibratingState.None)
+            if (CalibrationHandler.CalibratingState == CalibratingState.Completed || CalibrationHandler.CalibratingState == CalibratingState.Idle)
             {
                 this.PromptDisplayedToUser = false;
                 this.LastPromptDisplayedToUser = string.Empty;

@@ -119,7 +119,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData
             // another type throws here instead of being filtered out.
             List<ICalibrationSummaryBase> temp = new List<ICalibrationSummaryBase>();
 
-            foreach (ICalibrationSummaryBase item in (Model.AllCalibrations.Where(item => ((IMercuryCalibration)item.InstrumentResponse).CalibrationType == CalibrationTypes.CurieCal)))
+            foreach (ICalibrationSummaryBase item in (Model.AllCalibrations.Where(item => ((IMercuryCalibration)item.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature)))
             {
                 temp.Add(item);
             }
@@ -130,7 +130,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData
             RaisePropertyChanged("SelectedCurieCalData");
 
             temp = new List<ICalibrationSummaryBase>();
-            foreach (ICalibrationSummaryBase item in(Model.AllCalibrations.Where(item => ((IMercuryCalibration) item.InstrumentResponse).CalibrationType == CalibrationTypes.Dta)))
+            foreach (ICalibrationSummaryBase item in(Model.AllCalibrations.Where(item => ((IMercuryCalibration) item.InstrumentResponse).CalibrationType == CalibrationTypes.CalibrationTgaDta)))
             {
                 temp.Add(item);
             }
@@ -149,19 +149,19 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData
                 return;
             }
 
-            if (LInstrument.Calibrations.ContainsKey(CalibrationTypes.CurieCal))
+            if (LInstrument.Calibrations.ContainsKey(CalibrationTypes.Temperature))
             {
                 // When the instrument reports a Curie calibration, it is selected only if that
                 // GUID exists among the Curie entries; otherwise the previous selection stays.
-                if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CurieCal))
+                if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature))
                 {
                     var calSetIds = from temp in Model.AllCalibrations
-                        where (((IMercuryCalibration) temp.InstrumentResponse).CalibrationType == CalibrationTypes.CurieCal)
+                        where (((IMercuryCalibration) temp.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature)
                         select temp;
 
-                    if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.CurieCal]).GUID))
+                    if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.Temperature]).GUID))
                     {
-                        SelectedCurieCalData = calSetIds.First(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.CurieCal]).GUID);                        
+                        SelectedCurieCalData = calSetIds.First(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.Temperature]).GUID);                        
                     }
                 }
             }
@@ -175,24 +175,24 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData
                 }
                 else
                 {
-                    SelectedCurieCalData = ValidateLastUnsetCal(CalibrationTypes.CurieCal)
+                    SelectedCurieCalData = ValidateLastUnsetCal(CalibrationTypes.Temperature)
                         ? LastUnsetCal
                         : Model.AllCalibrations.FirstOrDefault(x =>
-                            ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CurieCal);
+                            ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature);
                 }
             }
 
-            if (LInstrument.Calibrations.ContainsKey(CalibrationTypes.Dta))
+            if (LInstrument.Calibrations.ContainsKey(CalibrationTypes.CalibrationTgaDta))
             {
-                if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.Dta))
+                if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CalibrationTgaDta))
                 {
                     var calSetIds = from temp in Model.AllCalibrations
-                                    where (((IMercuryCalibration)temp.InstrumentResponse).CalibrationType == CalibrationTypes.Dta)
+                                    where (((IMercuryCalibration)temp.InstrumentResponse).CalibrationType == CalibrationTypes.CalibrationTgaDta)
                                     select temp;
 
-                    if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.Dta]).GUID))
+                    if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.CalibrationTgaDta]).GUID))
                     {
-                        SelectedDtaCalibration = calSetIds.First(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.Dta]).GUID);
+                        SelectedDtaCalibration = calSetIds.First(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)LInstrument.Calibrations[CalibrationTypes.CalibrationTgaDta]).GUID);
                     }
                 }
             }
@@ -207,10 +207,10 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData
                 else
                 {
                     if (Model.AllCalibrations.Any(x =>
-                        ((IMercuryCalibration) x.InstrumentResponse).CalibrationType == CalibrationTypes.Dta))
+                        ((IMercuryCalibration) x.InstrumentResponse).CalibrationType == CalibrationTypes.CalibrationTgaDta))
                     {
                         SelectedDtaCalibration = Model.AllCalibrations.First(x =>
-                            ((IMercuryCalibration) x.InstrumentResponse).CalibrationType == CalibrationTypes.Dta);
+                            ((IMercuryCalibration) x.InstrumentResponse).CalibrationType == CalibrationTypes.CalibrationTgaDta);
                     }
                 }
             }
@@ -243,10 +243,10 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData
                 // Set entries with types other than Curie and DTA are ignored by this tab.
                 switch (cal.Key)
                 {
-                    case CalibrationTypes.CurieCal:
+                    case CalibrationTypes.Temperature:
                         SelectedCurieCalData = calSummary;
                         break;
-                    case CalibrationTypes.Dta:
+                    case CalibrationTypes.CalibrationTgaDta:
                         SelectedDtaCalibration = calSummary;
                         break;
                 }

@@ -441,7 +441,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations
                 .Where(item => item.InstrumentResponse.CalibrationType == CalibrationTypes.eCTDualWeight).ToList();
 
             AvailableRevHeatCpData = Model.AllCalibrations
-                .Where(item => item.InstrumentResponse.CalibrationType == CalibrationTypes.eCTCp).ToList();
+                .Where(item => item.InstrumentResponse.CalibrationType == CalibrationTypes.RevCp).ToList();
         }
 
         /// <summary>
@@ -571,7 +571,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations
                     case CalibrationTypes.eCTDualWeight:
                         SelectedDualWeightCal = summaryCal;
                         break;
-                    case CalibrationTypes.eCTCp:
+                    case CalibrationTypes.RevCp:
                         SelectedRevHeatCap = summaryCal;
                         break;
                 }
@@ -775,15 +775,15 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations
         {
             if (Model.AllCalibrations.Any(
                     x =>
-                        x.InstrumentResponse.CalibrationType == CalibrationTypes.eCTCp)
+                        x.InstrumentResponse.CalibrationType == CalibrationTypes.RevCp)
                 && Model.AllCalibrations.Any(
                     x =>
                         x.InstrumentResponse.GUID
-                        == InstrumentService.Cortex.Calibrations[CalibrationTypes.eCTCp].GUID))
+                        == InstrumentService.Cortex.Calibrations[CalibrationTypes.RevCp].GUID))
             {
                 SelectedRevHeatCap = Model.AllCalibrations.FirstOrDefault(
                     x => x.InstrumentResponse.GUID == InstrumentService.Cortex
-                             .Calibrations[CalibrationTypes.eCTCp].GUID);
+                             .Calibrations[CalibrationTypes.RevCp].GUID);
             }
         }
 
@@ -977,7 +977,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations
         /// </summary>
         private void InitializeRevCp()
         {
-            if (InstrumentService.Cortex.Calibrations.ContainsKey(CalibrationTypes.eCTCp))
+            if (InstrumentService.Cortex.Calibrations.ContainsKey(CalibrationTypes.RevCp))
             {
                 HandleRevCp();
             }
@@ -989,11 +989,11 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations
                 }
                 else
                 {
-                    SelectedRevHeatCap = ValidateLastUnsetCal(CalibrationTypes.eCTCp)
+                    SelectedRevHeatCap = ValidateLastUnsetCal(CalibrationTypes.RevCp)
                                              ? LastUnsetCal
                                              : Model.AllCalibrations.FirstOrDefault(
                                                  x => x.InstrumentResponse.CalibrationType
-                                                      == CalibrationTypes.eCTCp);
+                                                      == CalibrationTypes.RevCp);
                 }
             }
         }

@@ -263,8 +263,8 @@ namespace CalroVex.InstrumentTriosSa
         {
             CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase o = null;
 
-            // Only QCMHumidity produces a summary. Any other type returns null.
-            if (Thermal.Mercury.InstrumentSupport.CalibrationTypes.QCMHumidity == type)
+            // Only HumidityVerification produces a summary. Any other type returns null.
+            if (Thermal.Mercury.InstrumentSupport.CalibrationTypes.HumidityVerification == type)
             {
                 o = new CalroVex.InstrumentTriosSa.CalibrationSummarySa.HumidityVerifyData(TheMercuryInstrument as InstrumentMercurySa.ISAInstrument, this.TheTestService, analysisFile);
             }

@@ -92,7 +92,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
             {
                 // Only the TemperatureKCell type has a localized name; other types fall back to
                 // the enum name.
-                if (((IMercuryCalibration)base.InstrumentResponse).CalibrationType == CalibrationTypes.TemperatureKCell)
+                if (((IMercuryCalibration)base.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature)
                 {
                     return Resources.TemperatureCalibration;
                 }
@@ -431,7 +431,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
             // read here and InstrumentResponse keeps its earlier value.
             CalibrationTypes num = (CalibrationTypes)reader.ReadInt32();
             IMercuryCalibrationWritable mercuryCalibrationWritable = null;
-            if (num == CalibrationTypes.TemperatureKCell)
+            if (num == CalibrationTypes.Temperature)
             {
                 mercuryCalibrationWritable = new RuboCmdGetTemperatureCalibrationPolynomialResponse();
             }

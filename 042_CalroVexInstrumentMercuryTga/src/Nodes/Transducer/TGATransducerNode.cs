@@ -157,7 +157,7 @@ namespace CalroVex.InstrumentMercuryTga.Nodes.Transducer
             Dictionary<CalibrationTypes, MercuryCalibrationCommand> calibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>();
             // Magnet calibration gets with an ignore list holding 1; the set request has no ignore
             // list.
-            calibrations.Add(CalibrationTypes.Magnet, new MercuryCalibrationCommand() { GetRequest = new TGATransducerGetMagnetCalCommand(){IgnoreList = new List<uint>(){1} }, SetRequest = new TGATransducerSetMagnetCalCommand() });
+            calibrations.Add(CalibrationTypes.MagnetTemperature, new MercuryCalibrationCommand() { GetRequest = new TGATransducerGetMagnetCalCommand(){IgnoreList = new List<uint>(){1} }, SetRequest = new TGATransducerSetMagnetCalCommand() });
             SupportedCalibrations = calibrations;
 
         }

@@ -181,7 +181,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.CalData
             List<ICalibrationSummaryBase> newCurieCalibrations = new List<ICalibrationSummaryBase>();
 
             // Get a list of temperature calibrations.
-            foreach (ICalibrationSummaryBase item in Model.AllCalibrations.Where(item => ((IMercuryCalibration)item.InstrumentResponse).CalibrationType == CalibrationTypes.TemperatureCalibration))
+            foreach (ICalibrationSummaryBase item in Model.AllCalibrations.Where(item => ((IMercuryCalibration)item.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature))
             {
                 newCurieCalibrations.Add(item);
             }
@@ -206,17 +206,17 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.CalData
 
             // When the instrument has a temperature calibration loaded, it is selected only if a
             // summary with the same GUID exists; otherwise the selection stays unchanged.
-            if (cortex.Calibrations.ContainsKey(CalibrationTypes.TemperatureCalibration))
+            if (cortex.Calibrations.ContainsKey(CalibrationTypes.Temperature))
             {
-                if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TemperatureCalibration))
+                if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature))
                 {
                     IEnumerable<ICalibrationSummaryBase> curieCals = Model.AllCalibrations
-                                                                           .Where(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TemperatureCalibration);
-                    if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)cortex.Calibrations[CalibrationTypes.TemperatureCalibration]).GUID))
+                                                                           .Where(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature);
+                    if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == ((IMercuryCalibration)cortex.Calibrations[CalibrationTypes.Temperature]).GUID))
                     {
                         // The Any check on the line above is what keeps First from throwing here.
                         SelectedCurieCalData = curieCals.First(x => ((IMercuryCalibration)x.InstrumentResponse).GUID ==
-                            ((IMercuryCalibration)cortex.Calibrations[CalibrationTypes.TemperatureCalibration]).GUID);
+                            ((IMercuryCalibration)cortex.Calibrations[CalibrationTypes.Temperature]).GUID);
                     }
                 }
             }
@@ -231,7 +231,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.CalData
                 }
                 else
                 {
-                    SelectedCurieCalData = ValidateLastUnsetCal(CalibrationTypes.TemperatureCalibration) ? LastUnsetCal : Model.AllCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TemperatureCalibration);
+                    SelectedCurieCalData = ValidateLastUnsetCal(CalibrationTypes.Temperature) ? LastUnsetCal : Model.AllCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature);
                 }
             }
         }
@@ -259,7 +259,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.CalData
                 }
 
                 // Only the temperature entry of the set affects this tab; other types are skipped.
-                if (cal.Key == CalibrationTypes.TemperatureCalibration)
+                if (cal.Key == CalibrationTypes.Temperature)
                 {
                     SelectedCurieCalData = calSummary;
                 }

@@ -58,7 +58,7 @@ namespace CalroVex.InstrumentRuboTGA.Nodes
 
             // Only these two calibration types are offered for get and set through this node.
             SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>{
-               { CalibrationTypes.TemperatureTableTga, new MercuryCalibrationCommand { GetRequest = new GartanorCmdGetTemperatureCalibrationPolynomialCommand(), SetRequest = new GartanorCmdSetTemperatureCalibrationPolynomialCommand() } },
+               { CalibrationTypes.Temperature, new MercuryCalibrationCommand { GetRequest = new GartanorCmdGetTemperatureCalibrationPolynomialCommand(), SetRequest = new GartanorCmdSetTemperatureCalibrationPolynomialCommand() } },
                { CalibrationTypes.RoomTemperature, new MercuryCalibrationCommand { GetRequest = new TGACmdGetRoomTemperatureCommand(), SetRequest = new TGACmdSetRoomTemperatureCommand() } }
             };
         }

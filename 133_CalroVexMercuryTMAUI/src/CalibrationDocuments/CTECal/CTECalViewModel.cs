@@ -54,7 +54,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
             };
 
             // Throws if no CTE summary exists; the screen cannot work without one.
-            CTECalSummary = CalibrationSummaries.First(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TmaCte
+            CTECalSummary = CalibrationSummaries.First(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CTE
                 || ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.MtmaCte) as ITmaCTECalData;
             CTECalSummary.PropertyChanged += CTECalSummary_PropertyChanged;
 
@@ -396,10 +396,10 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
             // pushed with the rest.
             if (!HasCTECal)
             {
-                if (CalibrationSummaries.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TmaCte))
+                if (CalibrationSummaries.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CTE))
                 {
                     // Only the first matching TmaCte summary is removed.
-                    CalibrationSummaries.Remove(CalibrationSummaries.First(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TmaCte));
+                    CalibrationSummaries.Remove(CalibrationSummaries.First(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CTE));
                 }
             }
 

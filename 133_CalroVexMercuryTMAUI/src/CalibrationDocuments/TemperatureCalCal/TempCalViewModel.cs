@@ -81,7 +81,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
             // Throws if no summary of type TemperatureCal exists; the screen cannot work without
             // one. The cast yields null if the summary is not ITmaTempCalData, and the next line
             // would then fail.
-            this.TempCalSummary = CalibrationSummaries.First(x => x.InstrumentResponse.CalibrationType == CalibrationTypes.TemperatureCal) as ITmaTempCalData;
+            this.TempCalSummary = CalibrationSummaries.First(x => x.InstrumentResponse.CalibrationType == CalibrationTypes.Temperature) as ITmaTempCalData;
 
             // Any change on the summary re-evaluates HasTempCal, so the apply checks follow the
             // offset flags.
@@ -316,9 +316,9 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
             // nothing for temperature is sent to the instrument.
             if (false == this.HasTempCal)
             {
-                if (this.CalibrationSummaries.Any(x => x.InstrumentResponse.CalibrationType == CalibrationTypes.TemperatureCal))
+                if (this.CalibrationSummaries.Any(x => x.InstrumentResponse.CalibrationType == CalibrationTypes.Temperature))
                 {
-                    this.CalibrationSummaries.Remove(this.CalibrationSummaries.First(x => x.InstrumentResponse.CalibrationType == CalibrationTypes.TemperatureCal));
+                    this.CalibrationSummaries.Remove(this.CalibrationSummaries.First(x => x.InstrumentResponse.CalibrationType == CalibrationTypes.Temperature));
                 }
             }
 

@@ -45,7 +45,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
             // the unset throws.
             Model.Log.Debug("Button Press: Clear Oscillatory Cal pressed from cal data page");
 
-            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.Force);
+            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.ForceCal);
 
             // Raised directly, so the view refreshes even when no ForceCal change notification
             // arrives.
@@ -59,7 +59,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
         /// <summary>
         /// Read from the Calibrations dictionary on every access, so it needs no backing field.
         /// </summary>
-        public bool HasAppliedForceCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.Force);
+        public bool HasAppliedForceCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.ForceCal);
 
         public IApplicationService ApplicationService
         {

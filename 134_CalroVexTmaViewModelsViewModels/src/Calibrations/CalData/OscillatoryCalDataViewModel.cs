@@ -47,7 +47,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
             // the unset throws.
             Model.Log.Debug("Button Press: Clear Oscillatory Cal pressed from cal data page");
 
-            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.Osc);
+            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.OscillatoryCal);
 
             // Raised directly, so the view refreshes even when no OscillatoryCal change
             // notification arrives.
@@ -62,7 +62,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
         /// True only while the Osc key is in the node's Calibrations dictionary. It is checked on
         /// every read.
         /// </summary>
-        public bool HasAppliedOscillatoryCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.Osc);
+        public bool HasAppliedOscillatoryCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.OscillatoryCal);
 
         public IApplicationService ApplicationService
         {

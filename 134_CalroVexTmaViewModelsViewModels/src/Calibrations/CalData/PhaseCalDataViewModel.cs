@@ -45,7 +45,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
             // the unset throws.
             Model.Log.Debug("Button Press: Clear Phase Cal pressed from cal data page");
 
-            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.Phase);
+            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.PhaseCal);
 
             // Raised directly, so the view refreshes even when no PhaseCal change notification
             // arrives.
@@ -60,7 +60,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
         /// True only while the Phase key is in the node's Calibrations dictionary. It is checked on
         /// every read.
         /// </summary>
-        public bool HasAppliedPhaseCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.Phase);
+        public bool HasAppliedPhaseCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.PhaseCal);
 
         public IApplicationService ApplicationService
         {

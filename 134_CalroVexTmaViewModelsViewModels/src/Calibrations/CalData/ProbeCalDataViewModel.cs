@@ -45,7 +45,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
             // the unset throws.
             Model.Log.Debug("Button Press: Clear Probe Cal pressed from cal data page");
 
-            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.Probe);
+            ((TMAFEPNode)Model.FEP).UnsetCalibration(CalibrationTypes.ProbeCal);
 
             // Raised directly, so the view refreshes even when no ProbeCal change notification
             // arrives.
@@ -60,7 +60,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
         /// True only while the Probe key is in the node's Calibrations dictionary. It is checked on
         /// every read.
         /// </summary>
-        public bool HasAppliedProbeCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.Probe);
+        public bool HasAppliedProbeCal => Model.FEP.Calibrations.ContainsKey(CalibrationTypes.ProbeCal);
 
         public IApplicationService ApplicationService
         {

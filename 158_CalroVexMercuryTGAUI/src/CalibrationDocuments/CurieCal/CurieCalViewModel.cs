@@ -129,7 +129,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
             }
 
             // select the first summary
-            CurieCalSummary = (CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga.ITgaCurieCalData)CalibrationSummaries.First(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == MercuryCalibrationTypes.TgaCurieCal);
+            CurieCalSummary = (CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga.ITgaCurieCalData)CalibrationSummaries.First(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == MercuryCalibrationTypes.Temperature);
             ((INotifyPropertyChanged)CurieCalSummary).PropertyChanged += (sender,args) => UpdateHasFlags();
 
             // Every item from every key of the input analysis goes into one flat list, so each
@@ -351,9 +351,9 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
         public override bool PushCalibration()
         {
             // don't push the Curie calibration if no temperature offset is applied
-            if(!HasTempCal && CalibrationSummaries.Any(x => ((CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryCalibration)x.InstrumentResponse).CalibrationType == MercuryCalibrationTypes.TgaCurieCal))
+            if(!HasTempCal && CalibrationSummaries.Any(x => ((CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryCalibration)x.InstrumentResponse).CalibrationType == MercuryCalibrationTypes.Temperature))
             {
-                CalibrationSummaries.Remove(CalibrationSummaries.First(x => ((CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryCalibration)x.InstrumentResponse).CalibrationType == MercuryCalibrationTypes.TgaCurieCal));
+                CalibrationSummaries.Remove(CalibrationSummaries.First(x => ((CalroVex.Thermal.Mercury.InstrumentSupport.IMercuryCalibration)x.InstrumentResponse).CalibrationType == MercuryCalibrationTypes.Temperature));
             }
 
             return base.PushCalibration();

@@ -61,7 +61,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.MagnetCal
             // when the match is not ITgaCalData.
             MagnetCalSummary = (ITgaCalData)CalibrationSummaries.First(x =>
                 ((IMercuryCalibration)x.InstrumentResponse)
-                .CalibrationType == CalibrationTypes.MagnetCalibration);
+                .CalibrationType == CalibrationTypes.MagnetTemperature);
 
             // A pending automatic action runs once and is then reset so it does not run again.
             if (AnalysisMode == AutoCalAction.None)

@@ -98,7 +98,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             // Throws if no summary of type TemperatureCal exists; the rest of the constructor
             // depends on CurieCalSummary being set.
             CurieCalSummary = CalibrationSummaries.First(x => ((IMercuryCalibration) x.InstrumentResponse).CalibrationType ==
-                                                              CalibrationTypes.TemperatureCal) as IRuboTempCalData;
+                                                              CalibrationTypes.Temperature) as IRuboTempCalData;
 
             CurieCalSummary.PropertyChanged += (sender, args) =>
             {
@@ -172,7 +172,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
 
         private void Cortex_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            var type = CalibrationTypes.RoomTemp;
+            var type = CalibrationTypes.RoomTemperature;
 
             // Only a room-temperature calibration update from the instrument is handled; it is
             // copied into the results only while the calibration has not been applied.
@@ -180,7 +180,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             {
                 if (!CalIsApplied)
                 {
-                    ((ResultsFileRuboTGACalAnalysis) AnalysisDocument.Results).RoomTemperatureResponse = (TGACmdGetRoomTemperatureResponse) InstrumentService.Cortex.Calibrations.FirstOrDefault(x => x.Key == CalibrationTypes.RoomTemp).Value;
+                    ((ResultsFileRuboTGACalAnalysis) AnalysisDocument.Results).RoomTemperatureResponse = (TGACmdGetRoomTemperatureResponse) InstrumentService.Cortex.Calibrations.FirstOrDefault(x => x.Key == CalibrationTypes.RoomTemperature).Value;
                 }
                 RefreshZones();
             }
@@ -481,10 +481,10 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             // not send an empty calibration.
             if (!HasTempCal)
             {
-                if (CalibrationSummaries.Any(x => ((IMercuryCalibration) x.InstrumentResponse).CalibrationType == CalibrationTypes.TemperatureCal))
+                if (CalibrationSummaries.Any(x => ((IMercuryCalibration) x.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature))
                 {
                     CalibrationSummaries.Remove(CalibrationSummaries.First(x => ((IMercuryCalibration) x.InstrumentResponse).CalibrationType ==
-                                                                                CalibrationTypes.TemperatureCal));
+                                                                                CalibrationTypes.Temperature));
                 }
             }
 
