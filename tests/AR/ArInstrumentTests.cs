@@ -7,6 +7,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using CalroVex.Asphalt;
+using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
@@ -15,6 +16,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
+using CalroVex.InstrumentARUI.NonGeometryCalibrations;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
 using CalroVex.Utils;
@@ -186,6 +188,40 @@ namespace CalroVex.Tests.AR
                 finally
                 {
                     instrument.StopTest();
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        [Fact]
+        public void ATorqueCalibrationTheInstrumentRefusesIsReportedByItsSection()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            using (var section = new TorqueCalibrationSection())
+            {
+                ArInstrument instrument = Connect(host);
+                // Unattended, as the program runs with dialogs off: the section's failure dialog is logged instead.
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(false);
+                try
+                {
+                    device.Refused.Add("CNFWR");
+                    section.Connect(instrument);
+                    var handler = DatabaseViewer.Programs.Get<ICalibrationBase>(section, "CalibrationHandler");
+
+                    // The section's start, as its Start button starts it.
+                    DatabaseViewer.Programs.Call(section, "StartCalibration", false);
+
+                    Assert.True(SpinWait.SpinUntil(() => handler.CalibratingState == CalibratingState.Failed, 20000), "the calibration did not fail");
+                    // The section hears of it on its own (the UI) thread, as the program's message loop hands it on.
+                    string reported = " - " + handler.FailReason.DisplayText;
+                    Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return host.Notifications.ToArray().Any(n => n.Contains(reported)); }, 5000),
+                        "the section did not report the failure");
+                }
+                finally
+                {
+                    ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
                     instrument.Disconnect();
                 }
             }

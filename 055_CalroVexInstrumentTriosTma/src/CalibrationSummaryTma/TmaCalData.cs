@@ -49,7 +49,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
             : base(instrumentService, testService, analysisFile)
         {
             Guid procedureGuid = Guid.Empty;
-            if (type == CalibrationTypes.Temperature)
+            if (type == CalibrationTypes.TmaTemperatureCal)
             {
                 TmaCmdGetTempCalResponse response = new TmaCmdGetTempCalResponse();
 
