@@ -208,6 +208,7 @@ namespace CalroVex.Tests.AR
                 {
                     device.Refused.Add("CNFWR");
                     section.Connect(instrument);
+                    Assert.NotEqual(IntPtr.Zero, section.Handle); // shown, on this (the UI) thread
                     var handler = DatabaseViewer.Programs.Get<ICalibrationBase>(section, "CalibrationHandler");
 
                     // The section's start, as its Start button starts it.
