@@ -45,7 +45,6 @@ namespace Trios
 			this.menuItem17 = new Divelements.SandRibbon.MenuItem();
 			this.mnuFileSaveAll = new Divelements.SandRibbon.MainMenuItem();
 			this.popup18 = new Divelements.SandRibbon.Popup();
-			this.popupHeading2 = new Divelements.SandRibbon.PopupHeading();
 			this.mainMenuItem4 = new Divelements.SandRibbon.MainMenuItem();
 			this.quickAccessToolBar1 = new Divelements.SandRibbon.QuickAccessToolBar();
 			this.cmbFontFamily = new Divelements.SandRibbon.ComboBox();
@@ -106,13 +105,11 @@ namespace Trios
 			this.button110 = new Divelements.SandRibbon.Button();
 			this.popup40 = new Divelements.SandRibbon.Popup();
 			this.menuItem116 = new Divelements.SandRibbon.MenuItem();
-			this.popupHeading16 = new Divelements.SandRibbon.PopupHeading();
 			this.colorPicker5 = new Divelements.SandRibbon.ColorPicker();
 			this.menuItem117 = new Divelements.SandRibbon.MenuItem();
 			this.menuItem118 = new Divelements.SandRibbon.MenuItem();
 			this.popup41 = new Divelements.SandRibbon.Popup();
 			this.menuItem120 = new Divelements.SandRibbon.MenuItem();
-			this.popupHeading20 = new Divelements.SandRibbon.PopupHeading();
 			this.colorPicker8 = new Divelements.SandRibbon.ColorPicker();
 			this.menuItem123 = new Divelements.SandRibbon.MenuItem();
 			this.menuItem121 = new Divelements.SandRibbon.MenuItem();
@@ -161,10 +158,7 @@ namespace Trios
 			this.mnuFileCloseDoc = new Divelements.SandRibbon.MainMenuItem();
 			this.menuItem76 = new Divelements.SandRibbon.MainMenuItem();
 			this.mainMenuItem5 = new Divelements.SandRibbon.MainMenuItem();
-			this.popupHeading23 = new Divelements.SandRibbon.PopupHeading();
-			this.popupHeading22 = new Divelements.SandRibbon.PopupHeading();
 			this.mainMenuItemExport = new Divelements.SandRibbon.MainMenuItem();
-			this.popupHeading4 = new Divelements.SandRibbon.PopupHeading();
 			this.mainMenuItemMSWord = new Divelements.SandRibbon.MainMenuItem();
 			this.button4 = new Divelements.SandRibbon.Button();
 			this.popup35 = new Divelements.SandRibbon.Popup();
@@ -173,7 +167,6 @@ namespace Trios
 			this.menuItem140 = new Divelements.SandRibbon.MenuItem();
 			this.menuItem141 = new Divelements.SandRibbon.MenuItem();
 			this.mainMenuItemPrint = new Divelements.SandRibbon.MainMenuItem();
-			this.popupHeading17 = new Divelements.SandRibbon.PopupHeading();
 			this.mainMenuItemPrintView = new Divelements.SandRibbon.MainMenuItem();
 			this.mainMenuItemPrintPreviewView = new Divelements.SandRibbon.MainMenuItem();
 			this.mainMenuItemPrintPDF = new Divelements.SandRibbon.MainMenuItem();
@@ -748,36 +741,64 @@ namespace Trios
 			this.button121 = new Divelements.SandRibbon.Button();
 			this.button129 = new Divelements.SandRibbon.Button();
 			this.m_beginInvokeTimer = new System.Windows.Forms.Timer();
+			this.button130 = new Divelements.SandRibbon.Button();
+			this.button131 = new Divelements.SandRibbon.Button();
+			this.buttonCompressibilityAnalysis = new Divelements.SandRibbon.Button();
+			this.button167 = new Divelements.SandRibbon.Button();
+			this.comboBox5 = new Divelements.SandRibbon.ComboBox();
+			this.ribbonTab2 = new Divelements.SandRibbon.RibbonTab();
+			this.ribbonChunk76 = new Divelements.SandRibbon.RibbonChunk();
+			this.btnBQRTestForm = new Divelements.SandRibbon.Button();
+			this.button132 = new Divelements.SandRibbon.Button();
+			this.connectedBalanceButton = new Divelements.SandRibbon.Button();
+			this.mainMenuItemJson = new Divelements.SandRibbon.MainMenuItem();
+			this.ribbonChunk77 = new Divelements.SandRibbon.RibbonChunk();
+			this.button133 = new Divelements.SandRibbon.Button();
+			this.menuItem88 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup contextEdit = new Divelements.SandRibbon.Popup();
 			Divelements.SandRibbon.MenuItem menuItemLocal1 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal2 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal1 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal1 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal3 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal2 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal2 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal4 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal3 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal3 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal5 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal4 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal4 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal6 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal5 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal5 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal7 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal6 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal6 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal8 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal7 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal7 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal9 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal8 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal8 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal10 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal9 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal9 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal11 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal10 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal10 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal12 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal11 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal11 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal13 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal12 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal12 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal14 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal13 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal13 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal15 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal14 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal14 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal16 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal17 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal18 = new Divelements.SandRibbon.MenuItem();
@@ -786,6 +807,7 @@ namespace Trios
 			Divelements.SandRibbon.MenuItem menuItemLocal21 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal22 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal15 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal15 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal23 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal24 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal25 = new Divelements.SandRibbon.MenuItem();
@@ -794,61 +816,115 @@ namespace Trios
 			Divelements.SandRibbon.MenuItem menuItemLocal28 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal29 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal16 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal16 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal30 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal31 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal32 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal33 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal34 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal17 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal17 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal35 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal36 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal37 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal38 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal18 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal18 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal39 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal40 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal41 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal42 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal19 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal19 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal43 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal44 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal45 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal20 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal20 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal46 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal47 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal48 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal21 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal21 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal49 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal22 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal22 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal50 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal51 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal52 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal23 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal23 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal53 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal54 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal55 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal56 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal57 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal24 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal24 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal58 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal59 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal60 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal61 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal62 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal25 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal25 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal63 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal64 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal65 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal66 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal67 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal26 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal26 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal68 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal69 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.MenuItem menuItemLocal70 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal27 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal27 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal71 = new Divelements.SandRibbon.MenuItem();
 			Divelements.SandRibbon.Popup popupLocal28 = new Divelements.SandRibbon.Popup();
+			Divelements.SandRibbon.Menu menuPopupLocal28 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.MenuItem menuItemLocal72 = new Divelements.SandRibbon.MenuItem();
+			Divelements.SandRibbon.Menu menuPopup18 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup9 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup6 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup24 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup40 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup41 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup37 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup44 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup42 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup35 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup8 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup33 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup36 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup13 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup49 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup54 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup55 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup16 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup17 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup19 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup20 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup57 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup61 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup62 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup63 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup11 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup47 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup5 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup1 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup3 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup10 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup12 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup14 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup2 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup4 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup7 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup15 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup21 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup22 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup23 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup25 = new Divelements.SandRibbon.Menu();
 			this.SuspendLayout();
 			this.dockManager1.HostContainerControl = this.clientPanel1;
 			this.dockManager1.WindowActivated += new ActiproSoftware.UIStudio.Dock.TabbedMdiWindowEventHandler(this.DockManager1WindowActivated);
@@ -908,8 +984,6 @@ namespace Trios
 			this.mnuFileImportText,
 			this.mnuFileSave,
 			this.mnuFileSaveAs,
-			this.mainMenuItem5,
-			this.mainMenuItem4,
 			this.mnuFileSaveAll,
 			this.mainMenuItemNewReportDocument,
 			this.mainMenuItemSaveAsReportView,
@@ -939,6 +1013,9 @@ namespace Trios
 			this.mnuFileSaveAs.Tag = "FileSaveAsJelly";
 			this.mnuFileSaveAs.Text = "Save As";
 			this.mnuFileSaveAs.Activate += new System.EventHandler(this.RibbonClick);
+			this.mnuFileSaveAs.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.mainMenuItem5,
+			this.mainMenuItem4});
 			this.mainMenuItem5.Tag = "FileSaveAsJellyTrios";
 			this.mainMenuItem5.Text = "Save As";
 			this.mainMenuItem5.Activate += new System.EventHandler(this.RibbonClick);
@@ -1082,14 +1159,13 @@ namespace Trios
 			this.button28.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button28.PopupWidget = this.popupInstrument;
 			this.button28.Activate += new System.EventHandler(this.RibbonClick);
-			this.popupInstrument.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.popupHeading2,
+			this.popupInstrument.Items.Add(this.menuInstrument);
+			this.menuInstrument.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem2,
 			this.menuItem3,
 			this.menuItem4,
 			this.menuItem8,
 			this.menuItem9});
-			this.popupHeading2.Text = "More";
 			this.menuItem2.Tag = "GeometryShowCalibrations";
 			this.menuItem2.Text = "Show Calibrations";
 			this.menuItem2.Activate += new System.EventHandler(this.RibbonClick);
@@ -1128,8 +1204,8 @@ namespace Trios
 			this.button75.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button75.PopupWidget = this.popup18;
 			this.button75.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.popupHeading16,
+			this.popup18.Items.Add(menuPopup18);
+			menuPopup18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem10,
 			this.menuItem11,
 			this.menuItem12,
@@ -1139,7 +1215,6 @@ namespace Trios
 			this.menuItem21,
 			this.menuItem33,
 			this.menuItem35});
-			this.popupHeading16.Text = "More";
 			this.menuItem10.Tag = "DocumentTemplateActiveMRU2";
 			this.menuItem10.Text = "Document Template Active MRU 2";
 			this.menuItem10.Activate += new System.EventHandler(this.RibbonClick);
@@ -1190,8 +1265,8 @@ namespace Trios
 			this.button79.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button79.PopupWidget = this.popup9;
 			this.button79.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.popupHeading20,
+			this.popup9.Items.Add(menuPopup9);
+			menuPopup9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem25,
 			this.menuItem30,
 			this.menuItem34,
@@ -1220,7 +1295,6 @@ namespace Trios
 			this.menuItem127,
 			this.menuItem134,
 			this.menuItem136});
-			this.popupHeading20.Text = "More";
 			this.menuItem25.Tag = "GotoActiveDocument";
 			this.menuItem25.Text = "Goto Active Document";
 			this.menuItem25.Activate += new System.EventHandler(this.RibbonClick);
@@ -1331,8 +1405,8 @@ namespace Trios
 			this.button93.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button93.PopupWidget = this.popup6;
 			this.button93.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.popupHeading23,
+			this.popup6.Items.Add(menuPopup6);
+			menuPopup6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem73,
 			this.menuItem77,
 			this.menuItem94,
@@ -1344,7 +1418,6 @@ namespace Trios
 			this.menuItem106,
 			this.menuItem104,
 			this.menuItem109});
-			this.popupHeading23.Text = "More";
 			this.menuItem73.Tag = "FileOpenLocation";
 			this.menuItem73.Text = "Open Location";
 			this.menuItem73.Activate += new System.EventHandler(this.RibbonClick);
@@ -1401,13 +1474,12 @@ namespace Trios
 			this.button43.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button43.PopupWidget = this.popup24;
 			this.button43.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup24.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.popupHeading22,
+			this.popup24.Items.Add(menuPopup24);
+			menuPopup24.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem146,
 			this.menuItem147,
 			this.menuItem14,
 			this.menuItem26});
-			this.popupHeading22.Text = "More";
 			this.menuItem146.Tag = "FileExportXml";
 			this.menuItem146.Text = "Export Xml";
 			this.menuItem146.Activate += new System.EventHandler(this.RibbonClick);
@@ -1451,8 +1523,8 @@ namespace Trios
 			this.button39.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button39.PopupWidget = this.popup40;
 			this.button39.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup40.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.popupHeading4,
+			this.popup40.Items.Add(menuPopup40);
+			menuPopup40.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem152,
 			this.menuItem153,
 			this.menuItem154,
@@ -1475,7 +1547,6 @@ namespace Trios
 			this.menuItem177,
 			this.menuItem178,
 			this.menuItem179});
-			this.popupHeading4.Text = "More";
 			this.menuItem152.Tag = "HelpHelp";
 			this.menuItem152.Text = "Help Help";
 			this.menuItem152.Activate += new System.EventHandler(this.RibbonClick);
@@ -1589,8 +1660,8 @@ namespace Trios
 			this.button117.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button117.PopupWidget = this.popup41;
 			this.button117.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup41.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
-			this.popupHeading17,
+			this.popup41.Items.Add(menuPopup41);
+			menuPopup41.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem180,
 			this.menuItem181,
 			this.menuItem200,
@@ -1606,7 +1677,6 @@ namespace Trios
 			this.menuItem28,
 			this.menuItem29,
 			this.menuItem107});
-			this.popupHeading17.Text = "More";
 			this.menuItem180.Tag = "ControlResume";
 			this.menuItem180.Text = "Resume";
 			this.menuItem180.Activate += new System.EventHandler(this.RibbonClick);
@@ -1679,7 +1749,8 @@ namespace Trios
 			this.button122.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button122.PopupWidget = this.popup37;
 			this.button122.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup37.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup37.Items.Add(menuPopup37);
+			menuPopup37.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem110,
 			this.menuItem111,
 			this.menuItem115});
@@ -1717,7 +1788,8 @@ namespace Trios
 			this.button128.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button128.PopupWidget = this.popup44;
 			this.button128.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup44.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup44.Items.Add(menuPopup44);
+			menuPopup44.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem142,
 			this.menuItem143,
 			this.menuItem27,
@@ -1797,7 +1869,8 @@ namespace Trios
 			this.button134.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button134.PopupWidget = this.popup42;
 			this.button134.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup42.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup42.Items.Add(menuPopup42);
+			menuPopup42.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem55,
 			this.menuItem56,
 			this.menuItem57});
@@ -1833,7 +1906,8 @@ namespace Trios
 			this.button45.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button45.PopupWidget = this.popup35;
 			this.button45.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup35.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup35.Items.Add(menuPopup35);
+			menuPopup35.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem49,
 			this.menuItem52});
 			this.menuItem49.Tag = "SetBookmark";
@@ -1884,7 +1958,8 @@ namespace Trios
 			this.button138.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button138.PopupWidget = this.popup8;
 			this.button138.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup8.Items.Add(menuPopup8);
+			menuPopup8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem50,
 			this.menuItem53,
 			this.menuItem58});
@@ -1921,7 +1996,8 @@ namespace Trios
 			this.button142.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button142.PopupWidget = this.popup33;
 			this.button142.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup33.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup33.Items.Add(menuPopup33);
+			menuPopup33.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem59,
 			this.menuItem60,
 			this.menuItem62});
@@ -1957,7 +2033,8 @@ namespace Trios
 			this.button146.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button146.PopupWidget = this.popup36;
 			this.button146.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup36.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup36.Items.Add(menuPopup36);
+			menuPopup36.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem63,
 			this.menuItem64,
 			this.menuItem65});
@@ -2012,7 +2089,8 @@ namespace Trios
 			this.button150.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button150.PopupWidget = this.popup13;
 			this.button150.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup13.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup13.Items.Add(menuPopup13);
+			menuPopup13.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem1});
 			this.menuItem1.Tag = "SpreadsheetPresentationTemplateMRU4";
 			this.menuItem1.Text = "Presentation Template MRU 4";
@@ -2062,7 +2140,8 @@ namespace Trios
 			this.button52.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button52.PopupWidget = this.popup49;
 			this.button52.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup49.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup49.Items.Add(menuPopup49);
+			menuPopup49.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem7,
 			this.menuItem66,
 			this.menuItem67,
@@ -2177,7 +2256,8 @@ namespace Trios
 			this.button166.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button166.PopupWidget = this.popup54;
 			this.button166.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup54.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup54.Items.Add(menuPopup54);
+			menuPopup54.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem6});
 			this.menuItem6.Tag = "AnalysisDesmear";
 			this.menuItem6.Text = "Desmear";
@@ -2205,7 +2285,8 @@ namespace Trios
 			this.button171.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button171.PopupWidget = this.popup55;
 			this.button171.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup55.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup55.Items.Add(menuPopup55);
+			menuPopup55.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem15});
 			this.menuItem15.Tag = "AnalysisReduceData";
 			this.menuItem15.Text = "Reduce Data";
@@ -2233,7 +2314,8 @@ namespace Trios
 			this.button181.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button181.PopupWidget = this.popup16;
 			this.button181.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup16.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup16.Items.Add(menuPopup16);
+			menuPopup16.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem16});
 			this.menuItem16.Tag = "GraphAddDerivative";
 			this.menuItem16.Text = "Add Derivative";
@@ -2257,7 +2339,8 @@ namespace Trios
 			this.button22.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button22.PopupWidget = this.popup17;
 			this.button22.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup17.Items.Add(menuPopup17);
+			menuPopup17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem18,
 			this.menuItem19});
 			this.menuItem18.Tag = "GraphAddSecondDerivativeTemperature";
@@ -2285,7 +2368,8 @@ namespace Trios
 			this.button97.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button97.PopupWidget = this.popup19;
 			this.button97.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup19.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup19.Items.Add(menuPopup19);
+			menuPopup19.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem20,
 			this.menuItem22});
 			this.menuItem20.Tag = "GraphRemoveDerivativePopup";
@@ -2325,7 +2409,8 @@ namespace Trios
 			this.button184.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button184.PopupWidget = this.popup20;
 			this.button184.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup20.Items.Add(menuPopup20);
+			menuPopup20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem23});
 			this.menuItem23.Tag = "AnalysisDatabaseMirror";
 			this.menuItem23.Text = "Database Mirror";
@@ -2349,7 +2434,8 @@ namespace Trios
 			this.button190.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button190.PopupWidget = this.popup57;
 			this.button190.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup57.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup57.Items.Add(menuPopup57);
+			menuPopup57.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem24});
 			this.menuItem24.Tag = "AnalysisLibraryManage";
 			this.menuItem24.Text = "Library Manage";
@@ -2373,7 +2459,8 @@ namespace Trios
 			this.button194.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button194.PopupWidget = this.popup61;
 			this.button194.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup61.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup61.Items.Add(menuPopup61);
+			menuPopup61.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem43});
 			this.menuItem43.Tag = "AnalysisOptions";
 			this.menuItem43.Text = "Options";
@@ -2397,7 +2484,8 @@ namespace Trios
 			this.button197.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button197.PopupWidget = this.popup62;
 			this.button197.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup62.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup62.Items.Add(menuPopup62);
+			menuPopup62.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem44});
 			this.menuItem44.Tag = "LS1Mode";
 			this.menuItem44.Text = "LS 1 Mode";
@@ -2436,7 +2524,8 @@ namespace Trios
 			this.button199.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button199.PopupWidget = this.popup63;
 			this.button199.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup63.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup63.Items.Add(menuPopup63);
+			menuPopup63.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem45,
 			this.menuItem46});
 			this.menuItem45.Tag = "GraphDraw";
@@ -2464,7 +2553,8 @@ namespace Trios
 			this.button206.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button206.PopupWidget = this.popup11;
 			this.button206.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup11.Items.Add(menuPopup11);
+			menuPopup11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem61,
 			this.menuItem69});
 			this.menuItem61.Tag = "GraphStampMenu";
@@ -2500,7 +2590,8 @@ namespace Trios
 			this.button209.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button209.PopupWidget = this.popup47;
 			this.button209.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup47.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup47.Items.Add(menuPopup47);
+			menuPopup47.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem70,
 			this.menuItem75});
 			this.menuItem70.Tag = "GraphHide";
@@ -2528,7 +2619,8 @@ namespace Trios
 			this.button212.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button212.PopupWidget = this.popup5;
 			this.button212.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup5.Items.Add(menuPopup5);
+			menuPopup5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem78,
 			this.menuItem79});
 			this.menuItem78.Tag = "GraphZoomAll";
@@ -2556,7 +2648,8 @@ namespace Trios
 			this.button215.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button215.PopupWidget = this.popup1;
 			this.button215.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup1.Items.Add(menuPopup1);
+			menuPopup1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem71});
 			this.menuItem71.Tag = "GraphZoomUndo";
 			this.menuItem71.Text = "Zoom Undo";
@@ -2584,7 +2677,8 @@ namespace Trios
 			this.button255.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button255.PopupWidget = this.popup3;
 			this.button255.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup3.Items.Add(menuPopup3);
+			menuPopup3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem72,
 			this.menuItem74});
 			this.menuItem72.Tag = "GraphOptions";
@@ -2612,7 +2706,8 @@ namespace Trios
 			this.button258.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button258.PopupWidget = this.popup10;
 			this.button258.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup10.Items.Add(menuPopup10);
+			menuPopup10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem32,
 			this.menuItem38});
 			this.menuItem32.Tag = "GraphVariablesExportSettings";
@@ -2640,7 +2735,8 @@ namespace Trios
 			this.button262.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button262.PopupWidget = this.popup12;
 			this.button262.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup12.Items.Add(menuPopup12);
+			menuPopup12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem39});
 			this.menuItem39.Tag = "GraphVariablesSetup";
 			this.menuItem39.Text = "Variables Setup";
@@ -2717,7 +2813,8 @@ namespace Trios
 			this.button265.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button265.PopupWidget = this.popup14;
 			this.button265.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup14.Items.Add(menuPopup14);
+			menuPopup14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem40,
 			this.menuItem41});
 			this.menuItem40.Tag = "AlignCenter";
@@ -2745,7 +2842,8 @@ namespace Trios
 			this.button268.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button268.PopupWidget = this.popup2;
 			this.button268.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup2.Items.Add(menuPopup2);
+			menuPopup2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem42});
 			this.menuItem42.Tag = "TextColorPickerMenu";
 			this.menuItem42.Text = "Text Color Picker Menu";
@@ -2773,7 +2871,8 @@ namespace Trios
 			this.button270.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button270.PopupWidget = this.popup4;
 			this.button270.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup4.Items.Add(menuPopup4);
+			menuPopup4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem81,
 			this.menuItem80});
 			this.menuItem81.Tag = "GraphAxisNormalize";
@@ -2815,7 +2914,8 @@ namespace Trios
 			this.button218.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button218.PopupWidget = this.popup7;
 			this.button218.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup7.Items.Add(menuPopup7);
+			menuPopup7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem82,
 			this.menuItem83,
 			this.menuItem84});
@@ -2847,7 +2947,8 @@ namespace Trios
 			this.button221.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button221.PopupWidget = this.popup15;
 			this.button221.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup15.Items.Add(menuPopup15);
+			menuPopup15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem85,
 			this.menuItem86,
 			this.menuItem87});
@@ -2879,7 +2980,8 @@ namespace Trios
 			this.button224.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button224.PopupWidget = this.popup21;
 			this.button224.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup21.Items.Add(menuPopup21);
+			menuPopup21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem89});
 			this.menuItem89.Tag = "GraphLegendVariable";
 			this.menuItem89.Text = "Legend Variable";
@@ -2907,7 +3009,8 @@ namespace Trios
 			this.button227.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button227.PopupWidget = this.popup22;
 			this.button227.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup22.Items.Add(menuPopup22);
+			menuPopup22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem90,
 			this.menuItem91,
 			this.menuItem92});
@@ -2939,7 +3042,8 @@ namespace Trios
 			this.button230.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button230.PopupWidget = this.popup23;
 			this.button230.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup23.Items.Add(menuPopup23);
+			menuPopup23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.menuItem93,
 			this.menuItem88,
 			menuItemLocal1});
@@ -2971,7 +3075,8 @@ namespace Trios
 			this.button233.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button233.PopupWidget = this.popup25;
 			this.button233.Activate += new System.EventHandler(this.RibbonClick);
-			this.popup25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.popup25.Items.Add(menuPopup25);
+			menuPopup25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal2});
 			menuItemLocal2.Tag = "GraphShapeOutlineThemeColors";
 			menuItemLocal2.Text = "Shape Outline Theme Colors";
@@ -3007,7 +3112,8 @@ namespace Trios
 			this.button236.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button236.PopupWidget = popupLocal1;
 			this.button236.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal1.Items.Add(menuPopupLocal1);
+			menuPopupLocal1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal3});
 			menuItemLocal3.Tag = "TTSGenerateMasterCurve";
 			menuItemLocal3.Text = "Generate Master Curve";
@@ -3028,7 +3134,8 @@ namespace Trios
 			this.button239.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button239.PopupWidget = popupLocal2;
 			this.button239.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal2.Items.Add(menuPopupLocal2);
+			menuPopupLocal2.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal4});
 			menuItemLocal4.Tag = "TTSLargeUp";
 			menuItemLocal4.Text = "Large Up";
@@ -3049,7 +3156,8 @@ namespace Trios
 			this.button242.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button242.PopupWidget = popupLocal3;
 			this.button242.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal3.Items.Add(menuPopupLocal3);
+			menuPopupLocal3.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal5});
 			menuItemLocal5.Tag = "TTSResetFactors";
 			menuItemLocal5.Text = "Reset Factors";
@@ -3070,7 +3178,8 @@ namespace Trios
 			this.button245.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button245.PopupWidget = popupLocal4;
 			this.button245.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal4.Items.Add(menuPopupLocal4);
+			menuPopupLocal4.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal6});
 			menuItemLocal6.Tag = "TTSShiftAllCurves";
 			menuItemLocal6.Text = "Shift All Curves";
@@ -3160,7 +3269,8 @@ namespace Trios
 			this.button274.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button274.PopupWidget = popupLocal5;
 			this.button274.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal5.Items.Add(menuPopupLocal5);
+			menuPopupLocal5.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal7});
 			menuItemLocal7.Tag = "ScriptExportPackage";
 			menuItemLocal7.Text = "Export Package";
@@ -3181,7 +3291,8 @@ namespace Trios
 			this.button157.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button157.PopupWidget = popupLocal6;
 			this.button157.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal6.Items.Add(menuPopupLocal6);
+			menuPopupLocal6.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal8});
 			menuItemLocal8.Tag = "ScriptFileSave";
 			menuItemLocal8.Text = "File Save";
@@ -3202,7 +3313,8 @@ namespace Trios
 			this.button11.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button11.PopupWidget = popupLocal7;
 			this.button11.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal7.Items.Add(menuPopupLocal7);
+			menuPopupLocal7.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal9});
 			menuItemLocal9.Tag = "ScriptPythonNew";
 			menuItemLocal9.Text = "Python New";
@@ -3233,7 +3345,8 @@ namespace Trios
 			this.button61.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button61.PopupWidget = popupLocal8;
 			this.button61.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal8.Items.Add(menuPopupLocal8);
+			menuPopupLocal8.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal10});
 			menuItemLocal10.Tag = "ScriptRibbon";
 			menuItemLocal10.Text = "Ribbon";
@@ -3254,7 +3367,8 @@ namespace Trios
 			this.button57.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button57.PopupWidget = popupLocal9;
 			this.button57.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal9.Items.Add(menuPopupLocal9);
+			menuPopupLocal9.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal11});
 			menuItemLocal11.Tag = "ScriptEventStop";
 			menuItemLocal11.Text = "Event Stop";
@@ -3275,7 +3389,8 @@ namespace Trios
 			this.button2.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button2.PopupWidget = popupLocal10;
 			this.button2.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal10.Items.Add(menuPopupLocal10);
+			menuPopupLocal10.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal12});
 			menuItemLocal12.Tag = "ScriptShowCodeView";
 			menuItemLocal12.Text = "Show Code View";
@@ -3296,7 +3411,8 @@ namespace Trios
 			this.button13.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button13.PopupWidget = popupLocal11;
 			this.button13.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal11.Items.Add(menuPopupLocal11);
+			menuPopupLocal11.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal13});
 			menuItemLocal13.Tag = "ScriptShowVariables";
 			menuItemLocal13.Text = "Show Variables";
@@ -3317,7 +3433,8 @@ namespace Trios
 			this.button15.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button15.PopupWidget = popupLocal12;
 			this.button15.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal12.Items.Add(menuPopupLocal12);
+			menuPopupLocal12.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal14});
 			menuItemLocal14.Tag = "ScriptToggleEvents";
 			menuItemLocal14.Text = "Toggle Events";
@@ -3367,7 +3484,8 @@ namespace Trios
 			this.button31.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button31.PopupWidget = popupLocal13;
 			this.button31.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal13.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal13.Items.Add(menuPopupLocal13);
+			menuPopupLocal13.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal15});
 			menuItemLocal15.Tag = "ReportCmdBtnSelectAll";
 			menuItemLocal15.Text = "Select All";
@@ -3393,7 +3511,8 @@ namespace Trios
 			this.button49.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button49.PopupWidget = popupLocal14;
 			this.button49.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal14.Items.Add(menuPopupLocal14);
+			menuPopupLocal14.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal16,
 			menuItemLocal17,
 			menuItemLocal18,
@@ -3438,7 +3557,8 @@ namespace Trios
 			this.button70.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button70.PopupWidget = popupLocal15;
 			this.button70.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal15.Items.Add(menuPopupLocal15);
+			menuPopupLocal15.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal23,
 			menuItemLocal24,
 			menuItemLocal25,
@@ -3483,7 +3603,8 @@ namespace Trios
 			this.button88.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button88.PopupWidget = popupLocal16;
 			this.button88.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal16.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal16.Items.Add(menuPopupLocal16);
+			menuPopupLocal16.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal30,
 			menuItemLocal31,
 			menuItemLocal32,
@@ -3583,7 +3704,8 @@ namespace Trios
 			this.button47.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button47.PopupWidget = popupLocal17;
 			this.button47.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal17.Items.Add(menuPopupLocal17);
+			menuPopupLocal17.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal35,
 			menuItemLocal36,
 			menuItemLocal37,
@@ -3651,7 +3773,8 @@ namespace Trios
 			this.button63.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button63.PopupWidget = popupLocal18;
 			this.button63.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal18.Items.Add(menuPopupLocal18);
+			menuPopupLocal18.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal39,
 			menuItemLocal40,
 			menuItemLocal41,
@@ -3684,7 +3807,8 @@ namespace Trios
 			this.button72.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button72.PopupWidget = popupLocal19;
 			this.button72.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal19.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal19.Items.Add(menuPopupLocal19);
+			menuPopupLocal19.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal43,
 			menuItemLocal44,
 			menuItemLocal45});
@@ -3713,7 +3837,8 @@ namespace Trios
 			this.button82.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button82.PopupWidget = popupLocal20;
 			this.button82.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal20.Items.Add(menuPopupLocal20);
+			menuPopupLocal20.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal46,
 			menuItemLocal47,
 			menuItemLocal48});
@@ -3742,7 +3867,8 @@ namespace Trios
 			this.button91.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button91.PopupWidget = popupLocal21;
 			this.button91.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal21.Items.Add(menuPopupLocal21);
+			menuPopupLocal21.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal49});
 			menuItemLocal49.Tag = "ReportCmdShapeDefault";
 			menuItemLocal49.Text = "Shape Default";
@@ -3763,7 +3889,8 @@ namespace Trios
 			this.button84.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button84.PopupWidget = popupLocal22;
 			this.button84.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal22.Items.Add(menuPopupLocal22);
+			menuPopupLocal22.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal50,
 			menuItemLocal51,
 			menuItemLocal52});
@@ -3792,7 +3919,8 @@ namespace Trios
 			this.button27.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button27.PopupWidget = popupLocal23;
 			this.button27.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal23.Items.Add(menuPopupLocal23);
+			menuPopupLocal23.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal53,
 			menuItemLocal54,
 			menuItemLocal55,
@@ -3829,7 +3957,8 @@ namespace Trios
 			this.button105.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button105.PopupWidget = popupLocal24;
 			this.button105.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal24.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal24.Items.Add(menuPopupLocal24);
+			menuPopupLocal24.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal58,
 			menuItemLocal59,
 			menuItemLocal60,
@@ -3866,7 +3995,8 @@ namespace Trios
 			this.button78.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button78.PopupWidget = popupLocal25;
 			this.button78.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal25.Items.Add(menuPopupLocal25);
+			menuPopupLocal25.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal63,
 			menuItemLocal64,
 			menuItemLocal65,
@@ -3903,7 +4033,8 @@ namespace Trios
 			this.button30.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button30.PopupWidget = popupLocal26;
 			this.button30.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal26.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal26.Items.Add(menuPopupLocal26);
+			menuPopupLocal26.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal68,
 			menuItemLocal69,
 			menuItemLocal70});
@@ -3967,7 +4098,8 @@ namespace Trios
 			this.button114.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button114.PopupWidget = popupLocal27;
 			this.button114.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal27.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal27.Items.Add(menuPopupLocal27);
+			menuPopupLocal27.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal71});
 			menuItemLocal71.Tag = "KineticsSetTGAKineticsIsoConvTransformation";
 			menuItemLocal71.Text = "TGA Kinetics Iso Conv Transformation";
@@ -4032,7 +4164,8 @@ namespace Trios
 			this.button131.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
 			this.button131.PopupWidget = popupLocal28;
 			this.button131.Activate += new System.EventHandler(this.RibbonClick);
-			popupLocal28.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			popupLocal28.Items.Add(menuPopupLocal28);
+			menuPopupLocal28.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			menuItemLocal72});
 			menuItemLocal72.Tag = "DebugTesting";
 			menuItemLocal72.Text = "Debug Testing";

@@ -35,7 +35,7 @@ namespace CalroVex.Tests.AR
         /// Mono lacks WPF: ArInstrument's one WPF-typed member (IXAMLFormLoader.PushLimitsIntoNewForms,
         /// never called here) names PresentationFramework's UserControl, so that assembly is answered
         /// with an empty one holding that type, and Mono loads the class. The ARES instruments' tests
-        /// answer it so too.
+        /// answer it so too, and the main form's ribbon test (its form has a WPF Window field).
         /// </summary>
         static ArInstrumentTests() { AnswerPresentationFramework(); }
 
@@ -52,6 +52,7 @@ namespace CalroVex.Tests.AR
                         presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                         ModuleBuilder module = presentationFramework.DefineDynamicModule("PresentationFramework");
                         module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                        module.DefineType("System.Windows.Window", TypeAttributes.Public | TypeAttributes.Class).CreateType();
                         foreach (string name in new[] { "System.Windows.MessageBoxResult", "System.Windows.MessageBoxButton", "System.Windows.MessageBoxImage" })
                             module.DefineEnum(name, TypeAttributes.Public, typeof(int)).CreateType();
                     }
