@@ -54,7 +54,7 @@ namespace Trios
 						helpInstrumentName = "DMA";
 						break;
 
-					case InstrumentType.DSC:
+					case InstrumentType.NGDSC:
 						helpInstrumentName = "DSC";
 						break;
 
@@ -62,11 +62,11 @@ namespace Trios
 						helpInstrumentName = "SDT";
 						break;
 
-					case InstrumentType.TGA:
+					case InstrumentType.NGTGA:
 						helpInstrumentName = "TGA";
 						break;
 
-					case InstrumentType.TMA:
+					case InstrumentType.TMA450:
 						helpInstrumentName = "TMA";
 						break;
 
@@ -83,14 +83,11 @@ namespace Trios
 						helpInstrumentName = "TMA";
 						break;
 
-					case InstrumentType.RSA_TMA:
+					case InstrumentType.TMARH:
 						helpInstrumentName = "TMA-RH";
 						break;
 
-					case InstrumentType.Variable_Humidity_TGA:
-					case InstrumentType.TGA_Dx:
-					case InstrumentType.UD_TGA:
-					case InstrumentType.VTGA:
+					case InstrumentType.HPTGA750_7500:
 						helpInstrumentName = "HP-TGA";
 						break;
 
@@ -111,29 +108,29 @@ namespace Trios
 						helpInstrumentName = "DCR";
 						break;
 
-					case InstrumentType.Smart_Adaptor:
+					case InstrumentType.TriosSa:
 						helpInstrumentName = "SA";
 						break;
 
-					case InstrumentType.DSC25:
-						// DSC25 covers more than one model, so the type name string picks between
+					case InstrumentType.DSC:
+						// The Mercury DSC covers more than one model, so the type name string picks between
 						// the "DSC25P" topic and the shared "DSC 25 250 2500" topic.
 						helpInstrumentName = Instrument.InstrumentTypeName == "DSC25P" ? "DSC25P" : "DSC 25 250 2500";
 						break;
 
-					case InstrumentType.COINCELLDSC:
+					case InstrumentType.MercuryDSCCoinCell:
 						helpInstrumentName = "Coin Cell DSC";
 						break;
 
-					case InstrumentType.X3DSC:
+					case InstrumentType.DSCMultiSample:
 						helpInstrumentName = "X3 DSC";
 						break;
 
-					case InstrumentType.TGA55:
+					case InstrumentType.MercuryTGA:
 						helpInstrumentName = "TGA 55 550 5500";
 						break;
 
-					case InstrumentType.SDT650:
+					case InstrumentType.DiscoveryDSC:
 						helpInstrumentName = "SDT";
 						break;
 

@@ -35,7 +35,8 @@ namespace CalroVex.Tests.AR
         /// Mono lacks WPF: ArInstrument's one WPF-typed member (IXAMLFormLoader.PushLimitsIntoNewForms,
         /// never called here) names PresentationFramework's UserControl, so that assembly is answered
         /// with an empty one holding that type, and Mono loads the class. The ARES instruments' tests
-        /// answer it so too, and the main form's ribbon test (its form has a WPF Window field).
+        /// answer it so too, and the main form's ribbon and help tests (the form has a WPF Window field;
+        /// EuphylliaAppWrap names WPF's Application and, printing, FixedDocument).
         /// </summary>
         static ArInstrumentTests() { AnswerPresentationFramework(); }
 
@@ -52,7 +53,8 @@ namespace CalroVex.Tests.AR
                         presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                         ModuleBuilder module = presentationFramework.DefineDynamicModule("PresentationFramework");
                         module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-                        module.DefineType("System.Windows.Window", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                        foreach (string name in new[] { "System.Windows.Window", "System.Windows.Application", "System.Windows.Documents.FixedDocument" })
+                            module.DefineType(name, TypeAttributes.Public | TypeAttributes.Class).CreateType();
                         foreach (string name in new[] { "System.Windows.MessageBoxResult", "System.Windows.MessageBoxButton", "System.Windows.MessageBoxImage" })
                             module.DefineEnum(name, TypeAttributes.Public, typeof(int)).CreateType();
                     }
