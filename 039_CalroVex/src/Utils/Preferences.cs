@@ -83,6 +83,10 @@ namespace CalroVex.Utils
             using (RegistryKey regKey = Registry.CurrentUser.OpenSubKey(keyPath))
             {
                 object value = regKey?.GetValue(name);
+                // Write stores a bool as the number 1 or 0; read with a true/false default, it is
+                // true/false again, as the readers cast it.
+                if (defValue is bool && value is int number)
+                    return number != 0;
                 return value ?? defValue;
             }
         }
