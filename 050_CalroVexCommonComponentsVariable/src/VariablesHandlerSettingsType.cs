@@ -20,6 +20,7 @@ namespace CalroVex.CommonComponents.Variables
 		UserVariables = UserOverrides,
 		FigureOfMeritVariables = SystemOverrides,
 		UserVariableFormats = VariablePreferences,
-		VariablePrefs = VariablePreferences,
+		// What the options' units page changes: its precision overrides and its unit choices.
+		VariablePrefs = UserOverrides | VariablePreferences,
 	}
 }
