@@ -257,7 +257,7 @@ namespace CalroVex.Utils
         MethodTextView = 178,
         Multi = 179,
         ParameterView = ThermalExperimentDetails,
-        Parameters = 181,
+        Parameters = ParameterView,
         Picture = 182,
         ProcedureVisual = 184,
         ReportDisplay = Report,
