@@ -10,7 +10,7 @@ namespace CalroVex.Utils
     Analysis = 2,
     Report = 3,
     Thdb = Analysis,
-    ControlChart = 5,
+    ControlChart = Analysis,
     Experiment = ResultsOrExperiment,
     Results = ResultsOrExperiment,
     ResultsDocument = ResultsOrExperiment,
