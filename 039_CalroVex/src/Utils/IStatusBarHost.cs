@@ -24,7 +24,7 @@ namespace CalroVex.Utils
     // Members the main program's callers use (issue 33).
     Extended = Right,
     Main = Left,
-    Middle = 1002,
+    Middle = Right,
     StatusBarItemBegin = Left,
     StatusBarItemCenter = Middle,
   }
