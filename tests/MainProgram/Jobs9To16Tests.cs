@@ -18,6 +18,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.Utils;
 using Trios;
+using Trios.OptionsDialog;
 using Trios.OptionsPanels;
 using Xunit;
 
@@ -80,6 +81,45 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(17, options.SmoothingWindowPoints);
         }
 
+        /// <summary>
+        /// Job 11: the units page (PropertiesSettingsPanel): a precision chosen is written into the variables handler's user
+        /// overrides (SaveUserOverrides; SaveDataChanges and SavePrecisionValues, which call it, read EuphylliaAppWrap, where
+        /// Mono stops) and saved as SaveDataChanges saves them; the handler the next start makes and loads reads it back, as
+        /// the page shows it when it opens again.
+        /// </summary>
+        [Fact]
+        public void APrecisionChangedInTheOptionsIsSavedAndReadBack()
+        {
+            using var host = new JobsHost();
+            Directory.CreateDirectory(Path.Combine(host.Folder, "Settings"));
+            // As EuphylliaAppWrap loads the variables handler's settings at its start.
+            const VariablesHandlerSettingsType startSettings = VariablesHandlerSettingsType.UserVariables
+                | VariablesHandlerSettingsType.UserVariableFormats | VariablesHandlerSettingsType.FigureOfMeritVariables;
+            var handler = (FullVariablesHandler)host.VariablesHandler;
+            handler.LoadSettings(startSettings, host.Prefs);
+            // The temperature's unit type (the page's row names its converter's unit type).
+            var unitType = VariablesManager.Instance.FindVariable(VariableConstants.Temperature).UnitType.Id;
+            var itemType = typeof(PropertiesSettingsPanel).Assembly.GetType("Trios.OptionsDialog.PrecisionItems");
+            var chosen = Activator.CreateInstance(itemType, 4, unitType, DoubleFormatter.DoubleFormat.SigFig);
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
+            using (var panel = new PropertiesSettingsPanel())
+            {
+                typeof(PropertiesSettingsPanel).GetField("_userOverrides", flags).SetValue(panel, handler.UserOverrides); // as LoadUnitViewInOrder
+                typeof(PropertiesSettingsPanel).GetMethod("SaveUserOverrides", flags).Invoke(panel, new object[] { chosen });
+                Assert.True((bool)typeof(PropertiesSettingsPanel).GetField("_savePrecision", flags).GetValue(panel));
+            }
+            handler.SaveSettings(VariablesHandlerSettingsType.VariablePrefs, host.Prefs);
+
+            var next = new FullVariablesHandler();
+            next.LoadSettings(startSettings, host.Prefs);
+            using (var panel = new PropertiesSettingsPanel())
+            {
+                typeof(PropertiesSettingsPanel).GetField("_userOverrides", flags).SetValue(panel, next.UserOverrides);
+                Assert.Equal(chosen, typeof(PropertiesSettingsPanel).GetMethod("CheckUserOverride", flags).Invoke(panel, new object[] { unitType }));
+            }
+        }
+
         /// <summary>Job 13: a user variable (UserDefinedVariables) as a column, and a built-in model run on its curve as the graph runs it.</summary>
         [Fact]
         public void ABuiltInModelFindsThePeakOfAUserVariablesCurve()
@@ -134,7 +174,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(45.0, step.LimitParameters[model.XCursorCount * 2].Value);
         }
 
-        /// <summary>Jobs 2 and 13: a file's loading label (added at the left) and the analysis progress (at the right) land on the main form's status bar (EuphylliaMainForm.CreateNewStatusBarItem).</summary>
+        /// <summary>Jobs 2 and 13: a file's loading label (added at the left), the analysis progress (at the right) and the view-selection label (at the middle) land on the main form's status bar (EuphylliaMainForm.CreateNewStatusBarItem).</summary>
         [Fact]
         public void StatusBarItemsAddedAtTheCallersPositionsLandOnTheStrips()
         {
@@ -147,6 +187,27 @@ namespace CalroVex.Tests.MainProgram
             Assert.Same(progress.BaseUIItem, Assert.Single(bar.ExtendedStrip.Items));
             progress.Remove();
             Assert.Empty(bar.ExtendedStrip.Items);
+            // The view-selection label, added at the middle (AnalysisUIManager.AddStatusBarItems), lands on the extended strip.
+            var selection = new Trios.StatusBar.StatusLabel(bar);
+            new ViewSelectionStatusbarLabel(selection).Add(StatusBarPosition.Middle);
+            Assert.Same(selection.BaseUIItem, Assert.Single(bar.ExtendedStrip.Items));
+        }
+
+        /// <summary>
+        /// Job 16: the batch's true/false choices, stored as RunBatchProcessing.RunBatch stores them once the batch is confirmed,
+        /// are read back as it reads them to fill the next batch's dialog (the WPF BatchProcessingView, where Mono stops), cast
+        /// to bool.
+        /// </summary>
+        [Fact]
+        public void TheBatchsTrueFalseChoicesAreReadBackAsTrueFalse()
+        {
+            using var host = new JobsHost();
+            var prefs = host.Prefs;
+            prefs.SetUserSetting("BatchCloseAllViewsSetting", true);
+            prefs.SetUserSetting("BatchSaveFilesOnCompletionSetting", false);
+
+            Assert.True((bool)prefs.GetUserSetting("BatchCloseAllViewsSetting", false));
+            Assert.False((bool)prefs.GetUserSetting("BatchSaveFilesOnCompletionSetting", true));
         }
 
         /// <summary>Job 14: a graph of a results document's zone, its curve added and its axes set as the graph tab does.</summary>
