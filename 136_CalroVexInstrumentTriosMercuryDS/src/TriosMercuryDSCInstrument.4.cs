@@ -53,14 +53,14 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
         public override bool ApplyCalibration(List<ICalibrationSummaryBase> summaries, bool displayError = true)
         {
-            if (summaries.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.SingleTempCal))
+            if (summaries.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.TZero))
             {
                 if (TheApplicationService.UserLevel <= ApplicationUserLevel.Production)
                 {
                     return base.ApplyCalibration(summaries);
                 }
                 var filtered = summaries.Where(
-                    x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType != CalibrationTypes.MultipointRampCal).
+                    x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType != CalibrationTypes.T1).
                     ToList();
                 return base.ApplyCalibration(filtered, displayError);
             }
@@ -428,14 +428,14 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     switch (type)
                     {
                             // Furnace
-                        case CalibrationTypes.SingleTempCal:
-                        case CalibrationTypes.MultipointRampCal:
+                        case CalibrationTypes.TZero:
+                        case CalibrationTypes.T1:
                             {
                                 var fur = new DscCalData(TheMercuryInstrument as IDSCInstrument, resp);
                                 return fur;
                             }
                             // Sensor
-                        case CalibrationTypes.SensorCalibration:
+                        case CalibrationTypes.Temperature:
                             {
                                 var sens = new TempCalData(this, resp);
                                 return sens;
@@ -446,8 +446,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                                 return kcell;
                             }
                             // CP Furnace
-                        case CalibrationTypes.NitrogenCp:
-                        case CalibrationTypes.SapphireCp:
+                        case CalibrationTypes.HeatCapacity:
+                        case CalibrationTypes.ReversingHeatCapacity:
                             {
                                 var fur = new CpCalData(TheMercuryInstrument as IDSCInstrument, resp);
                                 return fur;
@@ -473,8 +473,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             switch (type)
             {
                         // Furnace
-                    case CalibrationTypes.SingleTempCal:
-                    case CalibrationTypes.MultipointRampCal:
+                    case CalibrationTypes.TZero:
+                    case CalibrationTypes.T1:
                         {
                             var fur = new DscCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, type);
                             return fur;
@@ -485,20 +485,20 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                             var kcell = new KcellCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile);
                             return kcell;
                         }
-                    case CalibrationTypes.SensorCalibration:
+                    case CalibrationTypes.Temperature:
                         {
                             var sens = new TempCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile);
                             return sens;
                         }
                         // CP Furnace
-                    case CalibrationTypes.NitrogenCp:
+                    case CalibrationTypes.HeatCapacity:
                         {
-                            var fur = new CpCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, CalibrationTypes.NitrogenCp);
+                            var fur = new CpCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, CalibrationTypes.HeatCapacity);
                             return fur;
                         }
-                    case CalibrationTypes.SapphireCp:
+                    case CalibrationTypes.ReversingHeatCapacity:
                         {
-                            var fur = new CpCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, CalibrationTypes.SapphireCp);
+                            var fur = new CpCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, CalibrationTypes.ReversingHeatCapacity);
                             return fur;
                         }
                     case CalibrationTypes.IsothermalKCell:
@@ -521,7 +521,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             switch (type)
             {
                     // Sensor
-                case CalibrationTypes.SensorCalibration:
+                case CalibrationTypes.Temperature:
                     {
                         csb = new TempCalData(TheMercuryInstrument as IDSCInstrument, realTestService);
                         result = csb.Read(reader, null, null);
@@ -534,8 +534,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         break;
                     }
                     // CP Furnace
-                case CalibrationTypes.NitrogenCp:
-                case CalibrationTypes.SapphireCp:
+                case CalibrationTypes.HeatCapacity:
+                case CalibrationTypes.ReversingHeatCapacity:
                     {
                         csb = new CpCalData(TheMercuryInstrument as IDSCInstrument, realTestService);
                         result = csb.Read(reader, null, null);

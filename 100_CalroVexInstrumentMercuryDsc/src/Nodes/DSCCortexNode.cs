@@ -174,16 +174,16 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
 				{CalibrationTypes.RevHeatCapacity, new MercuryCalibrationCommand() 
 					{GetRequest = new DSCCmdGetRevHeatCapacityCalibrationCommand() {IgnoreList = new List<uint>(){1}}, 
 					SetRequest = new DSCCmdSetRevHeatCapacityCalibrationCommand((IMercuryCalibration)null) }},
-				{CalibrationTypes.CellBaselineZero, new MercuryCalibrationCommand() 
+				{CalibrationTypes.Tzero, new MercuryCalibrationCommand() 
 					{GetRequest = new DSCCmdGetTZeroCalibrationCommand() {IgnoreList = new List<uint>(){1}}, 
 					SetRequest = new DSCCmdSetTZeroCalibrationCommand((IMercuryCalibration)null) }},
-				{CalibrationTypes.FurnaceTemperatureCalibration, new MercuryCalibrationCommand() 
+				{CalibrationTypes.Temperature, new MercuryCalibrationCommand() 
 					{GetRequest = new DSCCmdGetTemperatureCalibrationCommand() {IgnoreList = new List<uint>(){1}}, 
 					SetRequest = new DSCCmdSetTemperatureCalibrationCommand((IMercuryCalibration)null) }},
-				{CalibrationTypes.IsotemperaturalCellConstant, new MercuryCalibrationCommand() 
+				{CalibrationTypes.CellConstant, new MercuryCalibrationCommand() 
 					{GetRequest = new DSCCmdGetCellConstantCalibrationCommand() {IgnoreList = new List<uint>(){1}}, 
 					SetRequest = new DSCCmdSetCellConstantCalibrationCommand((IMercuryCalibration)null) }},
-				{CalibrationTypes.IsotemperalCellConstantAnalysisTemperature, new MercuryCalibrationCommand() 
+				{CalibrationTypes.IsothermalKCell, new MercuryCalibrationCommand() 
 					{GetRequest = new DSCCmdGetIsoKcellCalibrationCommand() {IgnoreList = new List<uint>(){1}}, 
 					SetRequest = new DSCCmdSetIsoKcellCalibrationCommand((IMercuryCalibration)null) }}
 			};

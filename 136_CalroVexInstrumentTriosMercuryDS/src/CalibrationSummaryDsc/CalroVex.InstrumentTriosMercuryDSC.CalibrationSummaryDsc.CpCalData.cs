@@ -44,7 +44,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
             {
                 SelectedStandard = null;
             }
-            if (type == CalibrationTypes.KCell) // build the table from the analysis file matrix.
+            if (type == CalibrationTypes.HeatCapacity) // build the table from the analysis file matrix.
             {
                 // Multi-sample cells store three factors per row; a sample not enabled in the
                 // procedure keeps the neutral factor 1.
@@ -92,7 +92,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                     var rm = analysisFile[0].Matrix;
                     for (int i = 0; i < rm.PointCount; ++i)
                     {
-                        // The single-cell KCell table is keyed on the sample pan temperature,
+                        // The single-cell direct Cp table is keyed on the sample pan temperature,
                         // while the other tables use Temperature.
                         var panTemp = rm.GetDouble(ThermalVariableConstants.SamplePanTC, i);
                         var calFactor = rm.GetDouble(ThermalVariableConstants.HeatCapacityCalFactor, i);
@@ -167,7 +167,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
             // them as a dependency in case there is a change in these calibrations
             // that will invalidate this calibration
 
-            if (type == CalibrationTypes.KCell)
+            if (type == CalibrationTypes.HeatCapacity)
             {
                 // Each of these scalars must hold a parsable Guid string, otherwise the Guid
                 // constructor throws.
@@ -175,7 +175,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                 {
                     { CalibrationTypes.TZero,       new System.Guid(scalars[ThermalScalarIds.TZereoCalId].GetString()) },
                     { CalibrationTypes.Temperature, new System.Guid(scalars[ThermalScalarIds.TempCalId].GetString()) },
-                    { CalibrationTypes.TauZero,     new System.Guid(scalars[ThermalScalarIds.KCellCalId].GetString()) }
+                    { CalibrationTypes.KCell,       new System.Guid(scalars[ThermalScalarIds.KCellCalId].GetString()) }
                 };
             }
             else
@@ -198,7 +198,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                 }
 
                 Dependencies.Add(CalibrationTypes.Temperature, new System.Guid(scalars[ThermalScalarIds.TempCalId].GetString()));
-                Dependencies.Add(CalibrationTypes.TauZero, new System.Guid(scalars[ThermalScalarIds.KCellCalId].GetString()));
+                Dependencies.Add(CalibrationTypes.KCell, new System.Guid(scalars[ThermalScalarIds.KCellCalId].GetString()));
             }
 
             System.Guid procGUID = System.Guid.Empty;

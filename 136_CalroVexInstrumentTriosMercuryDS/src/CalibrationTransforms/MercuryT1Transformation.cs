@@ -231,7 +231,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
         public override bool SetAnalysisSummarries(ResultsFileMercuryCalAnalysis file, TriosMercuryCommonInstrument instrument)
         {
-            var summary = instrument.CreateSpecificCalSummary(CalibrationTypes.ThermalTzero, file);
+            var summary = instrument.CreateSpecificCalSummary(CalibrationTypes.T1, file);
             if (summary == null)
             {
                 return false;

@@ -254,22 +254,22 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
         public override bool SetAnalysisSummarries(ResultsFileMercuryCalAnalysis file, TriosMercuryCommonInstrument instrument)
         {
-            // Both the TZero and T1 summaries must exist; if either is missing, the existing
+            // Both the temperature and cell constant summaries must exist; if either is missing, the existing
             // AnalysisSummaries are left untouched.
-            var tzero = instrument.CreateSpecificCalSummary(CalibrationTypes.TZero, file);
-            if (tzero == null)
+            var temperature = instrument.CreateSpecificCalSummary(CalibrationTypes.Temperature, file);
+            if (temperature == null)
             {
                 return false;
             }
 
-            var t1 = instrument.CreateSpecificCalSummary(CalibrationTypes.T1, file);
-            if (t1 == null)
+            var kcell = instrument.CreateSpecificCalSummary(CalibrationTypes.KCell, file);
+            if (kcell == null)
             {
                 return false;
             }
 
             //bring in our new calibration summaries
-            file.AnalysisSummaries = new List<ICalibrationSummaryBase>() { tzero, t1 };
+            file.AnalysisSummaries = new List<ICalibrationSummaryBase>() { temperature, kcell };
 
             return true;
         }

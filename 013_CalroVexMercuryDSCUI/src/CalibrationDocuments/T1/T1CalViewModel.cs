@@ -44,9 +44,9 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
     public T1CalViewModel(IAppDoc doc) : base(doc)
     {
       Title = ThermalResources.Properties.Resources.WeightCalibration;
-      // T1Summary stays null when no summary has the WeightCalibration type. The cast throws if a
+      // T1Summary stays null when no summary has the T1 type. The cast throws if a
       // summary's InstrumentResponse is not an IMercuryCalibration.
-      T1Summary = CalibrationSummaries.Find(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.WeightCalibration);
+      T1Summary = CalibrationSummaries.Find(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.T1);
 
       // After any AutoCal action is taken, reset state to None.  
       if (AnalysisMode == AutoCalAction.None)
