@@ -10,7 +10,8 @@
 // A procedure sent to it is read with the tree's procedure class; a start runs it: the status goes
 // Idle, Running and Completed, and its segments (initial, equilibrate, ramp, isothermal) set the
 // temperature it reports in the real-time signals (sent every 50 ms), one minute of the procedure
-// taking MillisecondsPerMinute; a stop ends the run as stopped by the user.
+// taking MillisecondsPerMinute; a stop ends the run as stopped by the user. A calibration set to it
+// is kept, read with the tree's class of its get's answer, and answers that get.
 // Start: CalroVex.Start.exe CalroVex.Stubs.MercuryInstrumentStandIn [address [DSC|TGA|SDT|TMA|SA]]
 // (127.0.0.1 and DSC by default).
 using System;
@@ -58,6 +59,7 @@ namespace CalroVex.Stubs
         private readonly MercuryInstrument _instrument;
         private readonly MercuryInstrumentModels _model;
         private readonly Dictionary<string, List<byte>> _files = new Dictionary<string, List<byte>>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Tuple<byte[], IMercuryCalibration>> _calibrations = new Dictionary<string, Tuple<byte[], IMercuryCalibration>>();
         private readonly List<Stream> _clients = new List<Stream>();
         private readonly object _runLock = new object();
         private MercuryProcedure _procedure;
@@ -96,6 +98,18 @@ namespace CalroVex.Stubs
         public MercuryProcedureRunStatus RunStatus => _runStatus;
 
         public float Temperature => _temperature;
+
+        /// <summary>The calibrations set to it, as its gets answer them.</summary>
+        public List<IMercuryCalibration> Calibrations
+        {
+            get
+            {
+                lock (_calibrations)
+                {
+                    return _calibrations.Values.Select(c => c.Item2).ToList();
+                }
+            }
+        }
 
         public static void Main(string[] args)
         {
@@ -299,6 +313,25 @@ namespace CalroVex.Stubs
             {
                 WriteProcedureStatus(writer);
             }
+            else if (definition?.CommandParameters is IMercuryCalibrationCommand)
+            {
+                // A calibration set: its get (the command of the same name with Get for Set) answers
+                // with what was sent, read here with the class of that get's answer.
+                var get = _instrument.CommandDefinitions.FirstOrDefault(d => d.CommandKey == definition.CommandKey.Replace("Set", "Get"));
+                if (!(get?.CommandResponse is IMercuryCalibration))
+                    return NotServed;
+                var calibration = (IInstrumentItemBinaryReadable)((ICloneable)get.CommandResponse).Clone();
+                if (!InstrumentItemBase.FromBinary(calibration, new List<byte>(payload), ProtocolVersion, out _))
+                    return NotServed;
+                lock (_calibrations)
+                {
+                    _calibrations[get.CommandKey] = Tuple.Create(payload, (IMercuryCalibration)calibration);
+                }
+            }
+            else if (definition != null && Held(definition.CommandKey) is byte[] sent)
+            {
+                writer.Write(sent);
+            }
             else if (definition == null || (definition.CommandResponse != null && !(definition.CommandResponse is MercuryEmptyResponse)))
             {
                 // A get this stand-in does not serve.
@@ -307,6 +340,14 @@ namespace CalroVex.Stubs
             writer.Flush();
             answer = output.ToArray();
             return 0;
+        }
+
+        private byte[] Held(string getKey)
+        {
+            lock (_calibrations)
+            {
+                return _calibrations.TryGetValue(getKey, out var held) ? held.Item1 : null;
+            }
         }
 
         private static string ReadName(BinaryReader reader)

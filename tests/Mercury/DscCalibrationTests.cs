@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Runtime.Serialization;
+using System.Security.Principal;
+using System.Threading.Tasks;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.Variables;
+using CalroVex.InstrumentMercuryDSC;
+using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
+using CalroVex.InstrumentTriosMercuryDSC;
+using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
+using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms;
+using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero;
+using CalroVex.Mercury.DSCUI.CalibrationDocuments.HeatCapacity;
+using CalroVex.Mercury.DSCUI.CalibrationDocuments.T1;
+using CalroVex.Mercury.General;
+using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.MercuryDeviceSupport;
+using CalroVex.Stubs;
+using CalroVex.Tests.MainProgram;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.ThermalCommon;
+using Trios;
+using Xunit;
+
+namespace CalroVex.Tests.Mercury
+{
+    /// <summary>
+    /// A Mercury DSC's calibrations (issue 87), from the calibration analysis to the instrument: the
+    /// analysis's summary made by 136's TriosMercuryDSCInstrument (CreateSpecificCalSummary, as the
+    /// transformation asks it), set on the instrument stand-in by the cortex node (the call
+    /// TriosMercuryCommonInstrument.ApplyCalibration sends each summary with), and the result tabs' view
+    /// models finding their summary. Mono goes no higher: the instrument's constructor stops at its WPF
+    /// bootstrapper (see MercuryRunTests), so the instrument here is one whose constructor has not run,
+    /// holding the connected DSC; and ApplyCalibration itself reads the services of that bootstrapper (the
+    /// user level, the calibration service), as does a heat-capacity analysis's summary, which reads its
+    /// source tests (its standard) through the test service.
+    /// </summary>
+    [Collection("MainApp")]
+    public class DscCalibrationTests
+    {
+        private static readonly IPAddress Address = IPAddress.Parse("127.0.0.63");
+
+        private static DSCInstrument Connect()
+        {
+            var dsc = new DSCInstrument();
+            var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+            Assert.True(connect.Wait(30000), "the connect did not finish");
+            Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
+            return dsc;
+        }
+
+        private static TriosMercuryDSCInstrument Instrument(DSCInstrument dsc)
+        {
+            // Its class constructor, run before the program's first instrument, loads the thermal
+            // variables and scalars and registers the DSC's transformations.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TriosMercuryDSCInstrument).TypeHandle);
+            var instrument = (TriosMercuryDSCInstrument)FormatterServices.GetUninitializedObject(typeof(TriosMercuryDSCInstrument));
+            typeof(TriosMercuryCommonInstrument).GetField("_theMercuryInstrument", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(instrument, dsc);
+            return instrument;
+        }
+
+        /// <summary>A calibration analysis file with the scalars its transformation sets and one zone of the given columns.</summary>
+        private static ResultsFileMercuryDscCalAnalysis Analysis(Dictionary<Guid, double> scalars, params Guid[] columns)
+        {
+            var file = new ResultsFileMercuryDscCalAnalysis();
+            var bucket = file.ScalarPool.MainBucket;
+            ((SuperValue)bucket[ThermalScalarIds.LowerTempLimit]).SetNumericValue(-80.0);
+            ((SuperValue)bucket[ThermalScalarIds.UpperTempLimit]).SetNumericValue(400.0);
+            ((SuperValue)bucket[ThermalScalarIds.TransducerSerialNumber]).SetValue("Q2000-0001");
+            ((SuperValue)bucket[ThermalScalarIds.ExperimentId]).SetValue(Guid.NewGuid().ToString());
+            foreach (var scalar in scalars)
+                ((SuperValue)bucket[scalar.Key]).SetNumericValue(scalar.Value);
+            // The analysis's input tests, as the transformation streams them (none here).
+            file.MetadataEx["InputFilesTestsStream"] = new byte[0];
+            var matrix = file.AddZone().Matrix;
+            foreach (var column in columns)
+                matrix.AddVariable(column);
+            matrix.AddPoint(2);
+            for (int i = 0; i < 2; i++)
+                for (int j = 0; j < columns.Length; j++)
+                    matrix.SetValue(j, i, j == 0 ? 100.0 + 200 * i : 0.5 + j + i);
+            return file;
+        }
+
+        /// <summary>Job: a T-zero calibration analysed, its summary made and applied.</summary>
+        [Fact]
+        public void ATZeroAnalysisGetsItsSummaryAndIsSetOnTheInstrument()
+        {
+            using (var standIn = new MercuryInstrumentStandIn(Address))
+            {
+                var dsc = Connect();
+                var instrument = Instrument(dsc);
+                var file = Analysis(new Dictionary<Guid, double>
+                    {
+                        [ThermalScalarIds.DeltaTCalSlope] = 2e-6, [ThermalScalarIds.DeltaTCalOffset] = 3e-6,
+                        [ThermalScalarIds.DeltaTZeroCalSlope] = 4e-6, [ThermalScalarIds.DeltaTZeroCalOffset] = 5e-6,
+                    },
+                    VariableConstants.Temperature, ThermalVariableConstants.CoefficientRr, ThermalVariableConstants.CoefficientRs,
+                    ThermalVariableConstants.CoefficientCr, ThermalVariableConstants.CoefficientCs);
+
+                // The T-zero transformation asks the instrument for the summary of its analysis.
+                Assert.True(new MercuryTZeroTransformation().SetAnalysisSummarries(file, instrument));
+                var summary = Assert.IsType<DscCalData>(Assert.Single(file.AnalysisSummaries));
+                var tzero = Assert.IsType<DSCCmdGetTZeroCalibrationResponse>(summary.InstrumentResponse);
+                Assert.Equal(4f, tzero.DeltaT0uVSlope, 3);
+                Assert.Equal(new[] { 100f, 300f }, tzero.TZeroCoefficientsTable.Select(x => x.Temp));
+                Assert.Equal(Guid.Parse(file.Metadata["procedureGUID"]), tzero.GUID);
+
+                // Applied: the cortex sends it with its set command, and the stand-in holds it.
+                Assert.True(dsc.Cortex.SetCalibration(summary.InstrumentResponse));
+                Assert.Same(tzero, dsc.Cortex.Calibrations[CalibrationTypes.Tzero]);
+                var held = Assert.IsType<DSCCmdGetTZeroCalibrationResponse>(Assert.Single(standIn.Calibrations));
+                Assert.Equal(tzero.GUID, held.GUID);
+                Assert.Equal(tzero.DeltaT0uVSlope, held.DeltaT0uVSlope);
+                dsc.Disconnect();
+            }
+        }
+
+        /// <summary>Job: a direct heat-capacity calibration applied, and the instrument's summary of it.</summary>
+        [Fact]
+        public void ADirectHeatCapacityCalibrationIsSetOnTheInstrumentAndSummarised()
+        {
+            using (var standIn = new MercuryInstrumentStandIn(Address))
+            {
+                var dsc = Connect();
+                // The direct-Cp table a heat-capacity analysis's summary makes (CpCalData).
+                var cp = new DSCCmdGetHeatCapacityCalibrationResponse
+                {
+                    HeatCapacityTable = new List<HeatCapacityValues> { new HeatCapacityValues(50f, 1.02f), new HeatCapacityValues(150f, 1.05f) },
+                    HeatCapacityTableRows = 2,
+                    GUID = Guid.NewGuid(),
+                };
+                Assert.True(dsc.Cortex.SetCalibration(cp));
+                var held = Assert.IsType<DSCCmdGetHeatCapacityCalibrationResponse>(Assert.Single(standIn.Calibrations));
+                Assert.Equal(cp.GUID, held.GUID);
+                Assert.Equal(new[] { 1.02f, 1.05f }, held.HeatCapacityTable.Select(x => x.Cp));
+
+                // The instrument's summary of the calibration it holds (its Calibration pane's).
+                var summary = Assert.IsType<CpCalData>(Instrument(dsc).CreateCalSummaryFromInstrument(CalibrationTypes.DirectCp));
+                Assert.Same(cp, summary.InstrumentResponse);
+                dsc.Disconnect();
+            }
+        }
+
+        /// <summary>Job: the T1 and heat-capacity result tabs find the summary of their analysis.</summary>
+        [Fact]
+        public void TheT1AndHeatCapacityResultTabsFindTheirSummaries()
+        {
+            using (var host = new JobsHost())
+            {
+                var dsc = new DSCInstrument();
+                var instrument = Instrument(dsc);
+                var t1File = Analysis(new Dictionary<Guid, double>
+                    {
+                        [ThermalScalarIds.DeltaTCalSlope] = 0.25, [ThermalScalarIds.DeltaTCalOffset] = 0.5, [ThermalScalarIds.DeltaTCalOffsetC] = 40,
+                    },
+                    ThermalVariableConstants.SampleTCUnc, ThermalVariableConstants.DeltaTUncUVFilt);
+                // The T1 transformation asks the instrument for the summary of its analysis.
+                Assert.True(new MercuryT1Transformation().SetAnalysisSummarries(t1File, instrument));
+                var t1 = new T1CalViewModel(new ResultsDoc(t1File, null));
+                Assert.Same(Assert.Single(t1File.AnalysisSummaries), t1.T1Summary);
+                Assert.Equal(0.25f, Assert.IsType<DSCCmdGetT1CalibrationResponse>(t1.T1Summary.InstrumentResponse).Slope);
+
+                var cpFile = Analysis(new Dictionary<Guid, double>());
+                cpFile.AnalysisSummaries = new List<ICalibrationSummaryBase>
+                {
+                    new CpCalData(dsc, new DSCCmdGetHeatCapacityCalibrationResponse { HeatCapacityTable = new List<HeatCapacityValues>() }),
+                };
+                var cp = new HeatCpCalViewModel(new ResultsDoc(cpFile, null));
+                Assert.Same(cpFile.AnalysisSummaries[0], cp.HeatCpSummary);
+            }
+        }
+    }
+}
