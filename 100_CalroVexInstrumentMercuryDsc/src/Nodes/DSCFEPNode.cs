@@ -47,7 +47,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
             SupportedCalibrations = new Dictionary<CalibrationTypes, MercuryCalibrationCommand>()
             {
                 {
-                    CalibrationTypes.ENERGY, new MercuryCalibrationCommand
+                    CalibrationTypes.Ecal, new MercuryCalibrationCommand
                     {
                         GetRequest = new DSCCmdGetFEPEcalCommand()
                         {
@@ -57,7 +57,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
                     }
                 },
                 {
-                    CalibrationTypes.TEMPERATURE, new MercuryCalibrationCommand
+                    CalibrationTypes.PressureCell, new MercuryCalibrationCommand
                     {
                         GetRequest = new DSCCmdGetFEPressureCalCommand()
                         {
@@ -67,7 +67,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
                     }
                 },
                 {
-                    CalibrationTypes.REFERENCE_TEMP_2, new MercuryCalibrationCommand
+                    CalibrationTypes.ExtEcal, new MercuryCalibrationCommand
                     {
                         GetRequest = new DSCCmdGetFEPExtendedEcalCommand()
                         {
