@@ -98,6 +98,13 @@ namespace CalroVex.Tests.AR
                 IProcedureFactory factory = instrument.ProcedureFactory;
                 Assert.Contains(factory.GetProcedureTypeName(procedure.GetStep(0).ProcedureType), factory.GetProcedureTypeNames(factory.GetPermittedProcedureTypes()));
                 Assert.NotEmpty(factory.GetSubTypeName(procedure.GetStep(0).ProcedureType, procedure.GetStep(0).RampType));
+                // Job 4: the procedure node's Add Step (WPF, README row 4), beneath the tab: the new experiment may take a step,
+                // and the one added is the factory's default step.
+                Assert.True(procedure.CanAddStep(procedure.StepCount));
+                IProcedure added = factory.CreateDefaultStep();
+                procedure.AddStep(added);
+                Assert.Equal(2, procedure.StepCount);
+                Assert.Equal((added.ProcedureType, added.RampType), (procedure.GetStep(1).ProcedureType, procedure.GetStep(1).RampType));
                 // A powder step's zone, as the run adds it (ProcedureStep.AddResults), gets the powder columns.
                 IProcedure powder = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Powder, PowderRampType.Flowability);
                 using (var file = new ResultsFileAr())

@@ -150,8 +150,11 @@ namespace Trios.DocTabs
             _procedureMasterNode = AddNode(_barSettings.ProcedureBarColor.Color, Properties.Resources.DialogTreeControlProcedureName);
             if (_procedureFactory != null)
             {
+                string iconSource = "pack://application:,,,/" + CalroVex.Misc.CustomControls.XAMLDialogTreeControl.Constants.ThisAssemblyName + ";component/Resources/";
                 _dialogTreeControl.SetParentNodeMisc(_procedureMasterNode, _procedureFactory.GetProcedureTypeNames(_procedureFactory.GetPermittedProcedureTypes()),
-                    new Uri[0], new RoutedEventHandler[0], new string[0]);
+                    new[] { new Uri(iconSource + "folder_Templates.png"), new Uri(iconSource + "open.png"), new Uri(iconSource + "step_add.png"), new Uri(iconSource + "step_delete.png") },
+                    new RoutedEventHandler[] { ButtonOpenTemplateClick, ButtonLoadProcedureClick, ButtonAddStepToProcedureClick, ButtonDeleteStepsInProcedureClick },
+                    new[] { Properties.Resources.ProcedureBarOpenTemplate, Properties.Resources.ProcedureBarOpenProcedure, Properties.Resources.ProcedureBarAddStep, Properties.Resources.ProcedureBarRemoveSteps });
                 AddStepsToTree();
             }
 
@@ -344,6 +347,53 @@ namespace Trios.DocTabs
             _procedure = _resultsDoc.Procedure;
             RefreshProcedureTree();
             return string.Empty;
+        }
+
+        private void ButtonOpenTemplateClick(object sender, RoutedEventArgs e)
+        {
+            LoadProcedureFile(true);
+        }
+
+        private void ButtonLoadProcedureClick(object sender, RoutedEventArgs e)
+        {
+            LoadProcedureFile(false);
+        }
+
+        /// <summary>
+        /// Attaches a procedure file or procedure template the user picks; a failure is shown and
+        /// logged.
+        /// </summary>
+        private void LoadProcedureFile(bool fromTemplate)
+        {
+            var docs = EuphylliaAppWrap.Instance.DocumentsManager.OpenSynchronous(DocumentType.Procedure, Documents.Multiselect.No, fromTemplate);
+            string errString = docs.Count > 0 ? AttachProcedure(docs[0] as ProcedureDocBase) : string.Empty;
+            if (!string.IsNullOrEmpty(errString))
+            {
+                TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.FailureTitleLoadSteps, errString, System.Windows.Forms.MessageBoxIcon.Error);
+                EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Error, 10117, errString, null);
+            }
+        }
+
+        private void ButtonAddStepToProcedureClick(object sender, RoutedEventArgs e)
+        {
+            if (_procedure.CanAddStep(_procedure.StepCount))
+            {
+                _procedure.AddStep(_procedureFactory.CreateDefaultStep());
+                AddStepToTree(_procedure.GetStep(_procedure.StepCount - 1));
+            }
+        }
+
+        private void ButtonDeleteStepsInProcedureClick(object sender, RoutedEventArgs e)
+        {
+            if (_procedure.StepCount > 0 && TAMessageBox.Show(EuphylliaAppWrap.Instance.MainForm, Properties.Resources.ProcedureDeleteAllStepsDiscriptionTitle,
+                    Properties.Resources.ProcedureDeleteAllStepsDiscriptionText, System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question,
+                    Properties.Resources.ProcedureDeleteAllStepsDescription, () => System.Windows.Forms.DialogResult.Cancel) == System.Windows.Forms.DialogResult.OK)
+            {
+                // Steps are removed from the end, so the indexes still to be visited stay valid.
+                for (int i = _procedure.StepCount - 1; i >= 0; --i)
+                    ConfirmDeleteNode(null, i);
+                _dialogTreeControl.DeleteAllSubNodes(_procedureMasterNode);
+            }
         }
 
         #region IExperimentTab
