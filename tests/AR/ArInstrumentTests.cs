@@ -10,6 +10,7 @@ using CalroVex.Asphalt;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
+using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
@@ -109,6 +110,32 @@ namespace CalroVex.Tests.AR
                 IProcedure powder = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Powder, PowderRampType.Flowability);
                 using (var file = new ResultsFileAr())
                     Assert.True(file.InsertZone(0, powder.ProcedureType, powder.RampType, ResultsFile.AddDefaultVariables.StandardStored, FromExperiment.Yes).Matrix.ContainsVariable(VariableConstants.Torque));
+                instrument.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// Job 9: an OSP strain sweep of the AR's procedure factory is made into the step the run runs, in either OSP
+        /// mode, under the ramp type the factory made it for (its data under the shear flow one in that mode).
+        /// </summary>
+        [Fact]
+        public void AnOspStrainSweepIsMadeToRunInEitherModeUnderTheFactorysRampType()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                IProcedureFactory factory = instrument.ProcedureFactory;
+                IProcedure sweep = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.OrthogonalOsc, OrthogonalOscRampType.OSPStrnSwp);
+                foreach (var (mode, dataRampType) in new[] { (OspMode.Osillation2D, OrthogonalOscRampType.OSPStrnSwp), (OspMode.ShearFlow, OrthogonalOscRampType.OSPStrnSwpRot) })
+                {
+                    sweep.ScalarPool[RheologyScalarIds.ProcedureOSPShearMode].SetValue((int)mode);
+                    using (var step = (IDisposable)factory.GetType().GetMethod("CreateStepToRun").Invoke(factory, new object[] { sweep, false }))
+                    {
+                        Assert.Equal((int)OrthogonalOscRampType.OSPStrnSwp, ((IProcedureStep)step).RampType);
+                        Assert.Equal((int)dataRampType, step.GetType().GetProperty("DataRampType").GetValue(step));
+                    }
+                }
                 instrument.Disconnect();
             }
         }

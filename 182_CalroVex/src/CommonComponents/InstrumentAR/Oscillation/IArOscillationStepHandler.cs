@@ -94,8 +94,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         Single,
         Continuous = 4,
         OneWave = 5,
-        OrthogonalAmplitudeSweep = 6,
-        OrthogonalShearFlow = 7,
+        OrthogonalAmplitudeSweep = (int)OrthogonalOscRampType.OSPStrnSwp,
+        OrthogonalShearFlow = (int)OrthogonalOscRampType.OSPStrnSwpRot,
         Logarithmic = Log,
     }
 
