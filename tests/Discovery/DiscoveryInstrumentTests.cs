@@ -187,13 +187,14 @@ namespace CalroVex.Tests.Discovery
 
                 // The DSC's experiment documents, as the program asks for its UI; their windows and tabs are the program's
                 // window manager's, which the test host lacks. The running queue's tab shows its table view, whose load
-                // makes the grid's table (then stops at a column the run-time classes' TestInfo lacks, _testType), and the
-                // documents link it as the accessor's grid.
+                // makes the grid's table, and the documents link it as the accessor's grid.
                 if (instrument is ElsaFen.NGDSC.DSCInstrument)
                 {
                     instrument.GetUIRequest();
                     var table = new TATableViewForm(host.MainForm, SyteRobleDoc.TableViewType.RunningQueue, accessor);
                     table.Show();
+                    // The load sets the test type column read-only by the user's rights: the grid has it.
+                    Assert.True(table.UltraGrid1.DisplayLayout.Bands[0].Columns.IndexOf("Procedure.TestInfo._testType") >= 0);
                     accessor.LinkedTableView = table;
                 }
 

@@ -26,6 +26,9 @@ namespace CalroVex.ThermalGeneral
         public PostTest PostTestParams;
         public PreTest PreTestParams;
 
+        [XmlIgnore]
+        public TATemplateListSet _testType;
+
         public TestInfo() { }
 
         public TestInfo(bool instOffline, object source) : base(instOffline, source) { }
