@@ -96,7 +96,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         {
             // Starts from the last remembered type. If that ramp is no longer permitted, it falls
             // back to the first permitted ramp of the same type. If the type has no permitted
-            // ramps at all, it falls back to oscillation frequency/amplitude.
+            // ramps at all, it falls back to the time sweep's time ramp, the first type and ramp
+            // the lists permit.
             ProcedureType pType = this.lastProcType;
             int rampType = this.lastRampType;
 
@@ -109,8 +110,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 }
                 else
                 {
-                    pType = ProcedureType.Oscillation;
-                    rampType = (int)OscillationRampType.Freq_Amp;
+                    pType = ProcedureType.TimeSweep;
+                    rampType = (int)TimeSweepRampType.TimeRamp;
                 }
             }
 
