@@ -226,8 +226,10 @@ namespace CalroVex.Utils
         DMAEncoderCorrTab = DMAEncoderCorrCalibration,
         ArEncoderDMAEncCalView = DMAEncoderCorrCalibration,
         CalcDMAEncoderCorr = DMAEncoderCorrCalibration,
-        Experiment_Details = ExperimentDetails,
-        AresExperimentDetailsTab = ExperimentDetails,
+        // The ARES parameters tab (AresExperimentDetails): a view of its own beside the experiment view
+        // (ExperimentDetails, the experiment tab), which an ARES document edits its steps in.
+        Experiment_Details = 206,
+        AresExperimentDetailsTab = Experiment_Details,
         AppView_SimpleMultiStep = SimpleStep,
         // ARES G3 TartUI names of the calibration analysis views above (issue 31).
         CalFilterAnalysis = FilterCalibration,

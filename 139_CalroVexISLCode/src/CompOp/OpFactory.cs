@@ -138,8 +138,12 @@ namespace CalroVex.ISLCode.CompOp
 
             try
             {
-                // The name match ignores case. A numeric string also parses as an enum value, even
-                // if it is not a defined member.
+                // A name as written comes first (the op set holds names that differ only in case, as
+                // CALL and Call), else the match ignores case. A numeric string also parses as an enum
+                // value, even if it is not a defined member.
+                OpId id;
+                if (Enum.TryParse (s, out id))
+                    return id;
                 return (OpId)Enum.Parse (typeof (OpId), s, true);
             }
             catch (ArgumentException)

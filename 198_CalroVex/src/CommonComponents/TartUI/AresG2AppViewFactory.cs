@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.TartUI
                     view = AresGeomCalTab.CreateDefaultViewSettings();
                     break;
                 
-                case AppViewType.ExperimentDetails:
+                case AppViewType.AresExperimentDetailsTab:
                     view = new AresExperimentDetailsViewSettings();
                     break;
                 
@@ -151,7 +151,7 @@ namespace CalroVex.CommonComponents.TartUI
                     view = new AresGeomCalTab(document, settings);
                     break;
 
-                case AppViewType.ExperimentDetails:
+                case AppViewType.AresExperimentDetailsTab:
                     view = new AresExperimentDetails(document, settings);
                     break;
 
