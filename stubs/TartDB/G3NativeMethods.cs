@@ -44,18 +44,42 @@ namespace CalroVex.Stubs.TartDB
                 [(int)TocDef.cuSplinePhaseNm] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
                 [(int)TocDef.cuSplineStiffModulus] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
                 [(int)TocDef.cuSplineStiffModulusDer] = new KeyValuePair<int, int>(TartCatalogue.Float, 8),
+                // What RunTest sends: the sample's page, test, sample and operator names, the display's step list
+                // (text, and per step its time, points, index and options) and the geometry (its parameters and tools).
+                [(int)TocDef.INFO_PAGENAME] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
+                [(int)TocDef.INFO_TESTNAME] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
+                [(int)TocDef.INFO_SAMPLE] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
+                [(int)TocDef.INFO_OPERATOR] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
+                [(int)TocDef.DISP_TEST_ZONE_TXT] = new KeyValuePair<int, int>(TartCatalogue.Int8, 1024),
+                [(int)TocDef.DISP_TEST_ZONE_TIME] = new KeyValuePair<int, int>(TartCatalogue.Float, 32),
+                [(int)TocDef.DISP_TEST_ZONE_POINTS] = new KeyValuePair<int, int>(TartCatalogue.Int32, 32),
+                [(int)TocDef.DISP_TEST_ZONE_INDEX] = new KeyValuePair<int, int>(TartCatalogue.Int32, 32),
+                [(int)TocDef.DISP_TEST_ZONE_OPT] = new KeyValuePair<int, int>(TartCatalogue.UInt32, 32),
+                [(int)TocDef.INFO_GEOM] = new KeyValuePair<int, int>(TartCatalogue.Float, 16),
+                [(int)TocDef.INFO_UPPERTOOLCOMPL] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                [(int)TocDef.INFO_LOWERTOOLCOMPL] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                [(int)TocDef.INFO_UPPERTOOLINERTIA] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                [(int)TocDef.INFO_LOWERTOOLINERTIA] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                [(int)TocDef.INFO_UPPERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                [(int)TocDef.INFO_LOWERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                [(int)TocDef.SP_TOOLMASS] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
             },
             new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TartScalars.SeqStatus }, [(int)TocDef.ACQ_TBL] = new int[0] });
 
         /// <summary>Where the stream files of channels 1 and 2 lie below the served root.</summary>
         public const string StreamFolder = "media/mmcblk1p1";
 
-        public static TartStandInInstrument Start(string address, string root) =>
-            TartStandInInstrument.Start(address, Catalogue, new TartSequencerOps
+        public static TartStandInInstrument Start(string address, string root)
+        {
+            var instrument = TartStandInInstrument.Start(address, Catalogue, new TartSequencerOps
             {
                 Start = (int)OpId.Launch, Abort = (int)OpId.mStop, StatusObjectId = (int)TartScalars.SeqStatus, Busy = 0x01, Ended = 0x08,
                 StreamFiles = new[] { Path.Combine(root, StreamFolder, "stream1Data.bin"), Path.Combine(root, StreamFolder, "stream2Data.bin") }
             });
+            // Switched on, its transducer is powered (both power bits of its active status word).
+            instrument.SetValue((int)TocDef.BIT_Active_Norm, 0, 0x600);
+            return instrument;
+        }
 
         public static void Stop(string address) => TartStandInInstrument.Stop(address);
     }

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.ISLCode;
-using CalroVex.ISLCode.BaseOp;
-using CalroVex.ISLCode.BinOp;
+using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Stubs.TartDB;
 using CalroVex.Tests.MainProgram;
+using CalroVex.Utils;
 using CalroVex.XmlRpc;
 using Xunit;
 
@@ -21,9 +21,9 @@ namespace CalroVex.Tests.TartUI
     /// An ARES G3 connected to the stand-in instrument (stubs/TartDB), whose run data the wrapper
     /// reads over SFTP from the instrument's stream files (stubs/TartDB/start serves them; run as
     /// root). AresG3Instrument loads under Mono with WPF's assembly answered (as the AR tests answer it):
-    /// it is made by its factory (126's InstrumentFactory) and started as the main form starts it; a run
-    /// sends through its SuperTartDB link what its RunTest and StopTest send (the scripts RunTest links,
-    /// from ISECode.res, are not in the tree), watching the sequencer status as it does.
+    /// it is made by its factory (126's InstrumentFactory) and started as the main form starts it; New
+    /// Experiment's step comes from the stand-in test-script library (ISECode.res), with which RunTest
+    /// links the experiment, and the run is watched through the sequencer status as the program does.
     /// </summary>
     [Collection("MainApp")]
     public class AresG3RunTests : IDisposable
@@ -55,31 +55,16 @@ namespace CalroVex.Tests.TartUI
                 Thread.Sleep(20);
         }
 
-        // RunTest's transfers, in its order: clear the op and register tables, the op codes, the launch at the base address.
-        static bool Run(ISuperTartDB tart, int steps)
-        {
-            var ops = new BinOpList();
-            for (int i = 0; i < steps; i++)
-                ops.Append(OpId.NOP);
-            tart.SetCmdOpRemote(OpId.Zap, new UVar(1u), new UVar(1201u), new UVar(1u), new UVar(20000u));
-            Assert.True(tart.WaitTx(TartScalars.OpTbl1));
-            tart.SetCmdOpRemote(OpId.Zap, new UVar(1u), new UVar(1202u), new UVar(0u), new UVar(4000u));
-            Assert.True(tart.WaitTx(TartScalars.RegTbl));
-            Assert.True(ops.Count <= tart.GetObjQty(TartScalars.OpTbl1));
-            Assert.True(tart.PutOpCodes(ops));
-            Assert.True(tart.WaitTxTime(TartScalars.OpTbl1, 16000));
-            return tart.SetCmdOpRemote(OpId.Launch, new UVar(0u));
-        }
-
         /// <summary>The program, with the connected instrument as its current one.</summary>
-        private sealed class RunningHost : JobsHost, IHasInstrument
+        private sealed class RunningHost : JobsHost, IHasInstrument, IGeometryApp
         {
             public IInstrument Instrument { get; set; }
             public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+            public IGeometryManager GeometryManager => (Instrument as IInstrumentGeometry)?.GeometryManager;
         }
 
         [Fact]
-        public void ConnectsRunsAShortProcedureWhoseDataComesOverSftpAndStopsAnotherEarly()
+        public void NewExperimentsStepFromTheLibraryRunsToItsEndWithItsDataOverSftpAndAnotherStopsEarly()
         {
             // The wrapper finds its folder beside the program (the entry assembly), which a test's AppDomain lacks.
             CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
@@ -93,51 +78,85 @@ namespace CalroVex.Tests.TartUI
                 ares.InitializeGeometrySupport();
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
-                // An experiment of one step (New Experiment's steps are the factory's templates from the script library,
-                // ISECode.res, which the tree does not hold).
-                var procedure = new Procedure();
-                procedure.AddStep(new Procedure { ProcedureType = ProcedureType.Dynamic, RampType = 1 });
-                var experiment = new ResultsFileAresG3();
-                experiment.SetProcedure(procedure);
-                host.ActiveDoc = new Trios.ResultsDoc(experiment, ares);
+
+                // New Experiment (NewEmptyExperimentFile): the experiment holds the factory's default step, made from the
+                // stand-in library's template.
+                var doc = NewExperiment(ares);
+                IProcedure step = doc.Procedure.GetStep(0);
+                Assert.Equal(1, doc.Procedure.StepCount);
+                Assert.Equal(ProcedureType.TimeSweep, step.ProcedureType);
+                Assert.Equal((int)TimeSweepRampType.TimeRamp, step.RampType);
+                Assert.Equal("Time sweep", step.Name);
+                host.ActiveDoc = doc;
+
+                // The document's experiment view is the experiment tab, where the step is edited (Mono stops at its WPF
+                // tree); the instrument's parameters tab is a view of its own.
+                MainProgram.OpenedFileViewsTests.ExperimentTabTakes(doc, false);
+                var parameters = ares.AppViewFactory.CreateViewSettings(AppViewType.AresExperimentDetailsTab);
+                Assert.IsType<AresExperimentDetailsViewSettings>(parameters);
+                Assert.Equal(typeof(AresExperimentDetails).FullName, MainProgram.OpenedFileViewsTests.Reached(type => ares.AppViewFactory.CreateView(doc, parameters), parameters));
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
+
                 var tart = ares.SuperTart;
                 var status = new List<int>();
                 // The instrument sends the status each period (a timed subscription): its changes are kept.
                 int last = 0;
                 tart.TartDic[TartScalars.SeqStatus].OnValueChanged += (tw, td) => { lock (status) if (tart.TartDic.GetTV(TartScalars.SeqStatus).GetInt() is int v && v != last) status.Add(last = v); };
 
-                Assert.True(Run(tart, 5));
+                // The program's end-of-run rule (EuphylliaAppWrap.OnRunStateChanged): a change to Idle from an active state.
+                var ends = new List<RunState>();
+                ares.RunStateChanged += (sender, e) => { if (e.NewRunState == RunState.Idle && Discovery.DiscoveryInstrumentTests.RunEndsFrom.Contains(e.OldRunState)) lock (ends) ends.Add(e.OldRunState); };
+
+                // Start (ControlStartMethod): the document starts its run and the instrument's RunTest links the
+                // experiment with the library and sends it; the stand-in runs it to its end.
+                doc.StartRun();
+                Assert.True(ares.RunTest(doc), string.Join("\n", host.Notifications));
                 WaitFor(() => status.Contains(Stopped));
                 Assert.Equal(new[] { Active, Stopped }, status);
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
+                Assert.Equal(RunState.Running, Assert.Single(ends));
 
                 // Each op run is a point of channel 1's stream file: its time, then the op's sequence number and id.
+                int ops = instrument.OpsRun;
+                Assert.True(ops > 0);
                 var data = new float[8];
                 var times = new List<double>();
-                for (long point = 0; point < 5; point++)
+                for (long point = 0; point < ops; point++)
                 {
                     Assert.Equal(1L, tart.GetFlatDataRow(0, point, out _, out _, out double time, out int bytes, data, out _, new int[4]));
                     Assert.Equal(TartStandInInstrument.RecordSize, bytes);
-                    Assert.Equal(point, (long)data[0]);
-                    Assert.Equal((float)OpId.NOP, data[1]);
                     times.Add(time);
                 }
                 Assert.Equal(times, new SortedSet<double>(times));
-                Assert.Equal(0L, tart.GetFlatDataRow(0, 5, out _, out _, out _, out _, data, out _, new int[4]));
+                Assert.Equal(0L, tart.GetFlatDataRow(0, ops, out _, out _, out _, out _, data, out _, new int[4]));
 
+                // Another experiment, stopped early as Stop does.
+                var another = NewExperiment(ares);
+                host.ActiveDoc = another;
                 status.Clear();
                 instrument.TickMs = 200;
-                Assert.True(Run(tart, 50));
-                Assert.True(tart.SetCmdOpRemote(OpId.mStop, new UVar(0u)));
+                another.StartRun();
+                Assert.True(ares.RunTest(another), string.Join("\n", host.Notifications));
+                Assert.True(ares.StopTest());
                 WaitFor(() => status.Contains(Stopped));
                 Assert.Equal(new[] { Active, Stopped }, status);
-                Assert.True(instrument.OpsRun < 50);
+                Assert.True(instrument.OpsRun < ops);
             }
             finally
             {
                 AresG3StandIn.Stop(Address);
             }
+        }
+
+        // New Experiment's document takes the instrument's experiment (ResultsDocBase.CreateExperiment, whose file naming,
+        // ResultsDoc.SavePath, reads EuphylliaAppWrap, which Mono does not load), then a copy of the selected geometry, as
+        // SourceGeometry takes it (a parallel plate from the instrument's geometry factory: a geometry document, which the
+        // geometry manager selects, fails to make its default view, GeometryCalibration, which its view factory lacks).
+        static Trios.ResultsDoc NewExperiment(AresG3Instrument ares)
+        {
+            var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
+            doc.Geometry = ares.GeometryFactory.Create(GeometryType.ParallelPlate);
+            return doc;
         }
     }
 }

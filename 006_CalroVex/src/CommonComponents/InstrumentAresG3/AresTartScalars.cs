@@ -101,6 +101,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             Tart.TartDic.Add(TocDef.SEQ1_STEPVECTOR);
             Tart.TartDic.Add(TocDef.INFO_LOCATION);
             Tart.TartDic.Add(TocDef.INFO_SERIALNO);
+            Tart.TartDic.Add(TocDef.ExpMaxRate);
         }
 
         public override List<Guid> SaveScalarSet
