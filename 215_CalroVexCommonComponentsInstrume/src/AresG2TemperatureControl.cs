@@ -214,6 +214,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			tvsd.AppendScalar(TocDef.STSetPt, this.onTempStandByChng);//2859
 			tvsd.AppendScalar(TocDef.SetTempOpMode, this.onTempOpChng);//2801
 
+			// The power bits updateTempStatus reads with the status.
+			Tart.TartDic.Add(TocDef.StatBitsHighR, true);
 			foreach (TocDef td in tdStat)
 				tvsd.AppendScalar(td, this.onTempStatusChng);
 
