@@ -24,6 +24,14 @@ namespace CalroVex.Stubs.TartDB
             [(int)TocDef.TOC09_TV_INSTR_TEXT_S] = T(TartCatalogue.String, 64),
             [(int)TocDef.TOC09_ACT_ISTAT] = T(TartCatalogue.Int32, 8),
             [(int)TocDef.TOC09_ACT_FSTAT] = T(TartCatalogue.Float, 8),
+            [(int)TocDef.GAP_GEOMETRY_DIMS] = T(TartCatalogue.Float, 16),
+            [(int)TocDef.GAP_THERMAL_EXP_COEF] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_SET_TEMP_C] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_COMPLIANCE_BC_MPN] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_COMPLIANCE2_BC_MPN] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_MOI_BC_G] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_UPPER_HEAD_LOW_MOI_BC_GM2] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.SS_GEO_MASS_G] = T(TartCatalogue.Float, 1),
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);

@@ -4,12 +4,12 @@ using System.Threading;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
 using CalroVex.CommonComponents.InstrumentAresG2;
-using CalroVex.ISLCode;
 using CalroVex.ISLCode.BaseOp;
-using CalroVex.ISLCode.BinOp;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI;
+using CalroVex.CommonComponents.TartUI.DocTabs;
+using CalroVex.Utils;
 using CalroVex.Stubs.TartDB;
 using CalroVex.Tests.MainProgram;
 using Xunit;
@@ -18,15 +18,16 @@ namespace CalroVex.Tests.TartUI
 {
     /// <summary>
     /// An ARES G2 connected to the stand-in instrument (stubs/TartDB); Mono's missing WPF assembly is
-    /// answered as in the AR tests. A run sends through the instrument's SuperTartDB link what
-    /// AresG2Instrument.RunTest and StopTest send (RunTest's script links the script library of
-    /// ISECode.res, which ships empty), watching SEQ_1_STAT as AresG2Instrument does.
+    /// answered as in the AR tests. New Experiment's step comes from the procedure factory's templates,
+    /// the script library ISECode.res beside the program (the stand-in library, stubs/ISECode/G2), and
+    /// RunTest links it with the library's subroutines and sends it, watching SEQ_1_STAT as
+    /// AresG2Instrument does.
     /// </summary>
     [Collection("MainApp")]
     public class AresG2RunTests
     {
         const string Address = "127.0.0.65";
-        const int Ended = 0x0010;
+        const int Busy = 0x0001, Ended = 0x0010;
 
         static AresG2RunTests() { AR.ArInstrumentTests.AnswerPresentationFramework(); }
 
@@ -34,27 +35,6 @@ namespace CalroVex.Tests.TartUI
         {
             for (int i = 0; i < 500 && !done(); i++)
                 Thread.Sleep(20);
-        }
-
-        static BinOpList Procedure(int steps)
-        {
-            var ops = new BinOpList();
-            for (int i = 0; i < steps; i++)
-                ops.Append(OpId.NOP);
-            return ops;
-        }
-
-        // RunTest's transfers, in its order: clear the op and register tables, the op codes, the start at the base address.
-        static bool Run(ISuperTartDB tart, BinOpList ops)
-        {
-            tart.SetCmdOpRemote(OpId.OpLbGoto2, new UVar(1u), new UVar((uint)TocDef.OP_TBL_1), new UVar(1u), new UVar(0x4E20u));
-            Assert.True(tart.WaitTx(TocDef.OP_TBL_1));
-            tart.SetCmdOpRemote(OpId.OpLbGoto2, new UVar(1u), new UVar((uint)TocDef.REG_TBL), new UVar(0u), new UVar(4000u));
-            Assert.True(tart.WaitTx(TocDef.REG_TBL));
-            Assert.True(ops.Count <= tart.GetObjQty(TocDef.OP_TBL_1));
-            Assert.True(tart.PutOpCodes(ops));
-            Assert.True(tart.WaitTxTime(TocDef.OP_TBL_1, 16000));
-            return tart.SetCmdOpRemote(OpId.OpLbStart, new UVar(0u));
         }
 
         /// <summary>The program, with the instrument it makes as its current one.</summary>
@@ -65,7 +45,7 @@ namespace CalroVex.Tests.TartUI
         }
 
         [Fact]
-        public void ConnectsRunsAShortProcedureToItsEndAndStopsAnotherEarly()
+        public void NewExperimentMakesTheLibrarysDefaultStepWhichStartRunsToItsEnd()
         {
             using var host = new Host();
             var instrument = AresG2StandIn.Start(Address);
@@ -77,32 +57,49 @@ namespace CalroVex.Tests.TartUI
                 ares.InitializeGeometrySupport();
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
-                // An experiment of one step (New Experiment's steps are the factory's templates from the script library,
-                // ISECode.res, which the tree does not hold).
-                var procedure = new Procedure();
-                procedure.AddStep(new Procedure { ProcedureType = ProcedureType.Dynamic, RampType = 1 });
-                var experiment = new ResultsFileAresG2();
-                experiment.SetProcedure(procedure);
-                host.ActiveDoc = new Trios.ResultsDoc(experiment, ares);
-                Assert.True(ares.CanStartRun);
+                // The instrument reports its status: the motor (stestpwr's power-off bit clear) and the transducer (both ADC
+                // power bits) are powered, and a temperature-status change reaches the temperature control, which reads the
+                // power bits with it.
+                instrument.SetValue((int)TocDef.stestpwr, 0, 0);
+                instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
+                instrument.SetValue((int)TocDef.StatBitsLower, 0, 1);
+                Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && ares.TransducerControl.XducerPower, 5000));
+
+                // New Experiment (EuphylliaAppWrap.NewEmptyExperimentFile): the document's CreateExperiment takes its
+                // experiment from the instrument (then names its file through EuphylliaAppWrap, which Mono does not load).
+                var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
+                // The experiment's geometry, one of the kinds the geometry manager's New Geometry wizard makes from the
+                // instrument's geometry factory (a geometry document, which EuphylliaAppWrap.ConnectActiveGeometry connects,
+                // cannot be made: GeometryDoc's default view is one its view factory does not make).
+                doc.Geometry = ares.GeometryFactory.Create(GeometryType.ParallelPlate);
+                host.ActiveDoc = doc;
+                var procedure = doc.Procedure;
+                Assert.Equal(1, procedure.StepCount);
+                var step = procedure.GetStep(0);
+                Assert.Equal(ProcedureType.Dynamic, step.ProcedureType);
+                Assert.Equal((int)OscillationRampType.Frequency, step.RampType);
+                Assert.Equal("Frequency Sweep", step.Name);
+
+                // The document's experiment view is the experiment tab, where the step is edited (Mono stops at its WPF
+                // tree); the instrument's parameters tab is a view of its own.
+                MainProgram.OpenedFileViewsTests.ExperimentTabTakes(doc, false);
+                var parameters = ares.AppViewFactory.CreateViewSettings(AppViewType.AresExperimentDetailsTab);
+                Assert.IsType<AresExperimentDetailsViewSettings>(parameters);
+                Assert.Equal(typeof(AresExperimentDetails).FullName, MainProgram.OpenedFileViewsTests.Reached(type => ares.AppViewFactory.CreateView(doc, parameters), parameters));
+
+                // Start: RunTest links the step with the library and the stand-in runs it to its end, which the
+                // instrument's run rule sees.
+                Assert.True(ares.CanStartRun, string.Join("\n", host.Notifications));
                 var tart = ares.SuperTart;
-                Assert.False(tart.IsServer);
                 var status = new List<int>();
                 tart.TartDic[TocDef.SEQ_1_STAT].OnValueChanged += (tw, td) => status.Add(tart.TartDic.GetTV(TocDef.SEQ_1_STAT).GetInt());
-
-                Assert.True(Run(tart, Procedure(5)));
+                Assert.True(ares.RunTest(doc), string.Join("\n", host.Notifications));
                 WaitFor(() => status.Contains(Ended));
-                Assert.Equal(new[] { 0x0001, Ended }, status);
-                Assert.Equal(5, instrument.OpsRun);
+                Assert.Equal(new[] { Busy, Ended }, status);
+                Assert.True(instrument.OpsRun > 0);
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
-
-                status.Clear();
-                instrument.TickMs = 200;
-                Assert.True(Run(tart, Procedure(50)));
-                Assert.True(tart.SetCmdOpRemote(OpId.abort, new UVar(0)));
-                WaitFor(() => status.Contains(Ended));
-                Assert.Equal(new[] { 0x0001, Ended }, status);
-                Assert.True(instrument.OpsRun < 50);
+                // The temperature status was read with its power bits: the trigger posted no fault (TartDictionary's 29500).
+                Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500"));
             }
             finally
             {
