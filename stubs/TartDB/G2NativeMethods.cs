@@ -24,12 +24,22 @@ namespace CalroVex.Stubs.TartDB
             [(int)TocDef.TOC09_TV_INSTR_TEXT_S] = T(TartCatalogue.String, 64),
             [(int)TocDef.TOC09_ACT_ISTAT] = T(TartCatalogue.Int32, 8),
             [(int)TocDef.TOC09_ACT_FSTAT] = T(TartCatalogue.Float, 8),
+            [(int)TocDef.GAP_GEOMETRY_DIMS] = T(TartCatalogue.Float, 16),
+            [(int)TocDef.GAP_THERMAL_EXP_COEF] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_SET_TEMP_C] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_COMPLIANCE_BC_MPN] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_COMPLIANCE2_BC_MPN] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_MOI_BC_G] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.GAP_UPPER_HEAD_LOW_MOI_BC_GM2] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.SS_GEO_MASS_G] = T(TartCatalogue.Float, 1),
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);
 
+        // The instrument's firmware has no automatic temperature correction (toc_TempCorrAutoMode), which a run's
+        // options read when the instrument has it.
         public static readonly TartCatalogue Catalogue = new TartCatalogue(
-            Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0).ToArray(),
+            Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0 && i != (int)TocDef.toc_TempCorrAutoMode).ToArray(),
             id => Enum.GetName(typeof(TocDef), id), types,
             new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TocDef.SEQ_1_STAT }, [(int)TocDef.ACQ_TBL] = new int[0] });
 
