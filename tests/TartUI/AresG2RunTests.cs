@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using CalroVex.AresLink.Toc09Def;
 using CalroVex.AresLink.TartDBWrapper;
@@ -93,9 +94,13 @@ namespace CalroVex.Tests.TartUI
                 var tart = ares.SuperTart;
                 var status = new List<int>();
                 tart.TartDic[TocDef.SEQ_1_STAT].OnValueChanged += (tw, td) => status.Add(tart.TartDic.GetTV(TocDef.SEQ_1_STAT).GetInt());
+                // The program's end-of-run rule (EuphylliaAppWrap.OnRunStateChanged): a change from an active state to Idle.
+                var ends = new List<RunState>();
+                ares.RunStateChanged += (sender, e) => { if (e.NewRunState == RunState.Idle && Discovery.DiscoveryInstrumentTests.RunEndsFrom.Contains(e.OldRunState)) ends.Add(e.OldRunState); };
                 Assert.True(ares.RunTest(doc), string.Join("\n", host.Notifications));
                 WaitFor(() => status.Contains(Ended));
                 Assert.Equal(new[] { Busy, Ended }, status);
+                Assert.True(SpinWait.SpinUntil(() => ends.Count == 1, 5000));
                 Assert.True(instrument.OpsRun > 0);
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
                 // The temperature status was read with its power bits: the trigger posted no fault (TartDictionary's 29500).
