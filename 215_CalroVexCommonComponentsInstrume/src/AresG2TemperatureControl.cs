@@ -216,6 +216,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 			// The power bits updateTempStatus reads with the status.
 			Tart.TartDic.Add(TocDef.StatBitsHighR, true);
+			// The temperature correction mode the offsets' options read (TempOffsetHelper.IsRev2), where the firmware has it.
+			if (Tart.HasTocDef(TocDef.toc_TempCorrAutoMode))
+				Tart.TartDic.Add(TocDef.toc_TempCorrAutoMode, true);
 			foreach (TocDef td in tdStat)
 				tvsd.AppendScalar(td, this.onTempStatusChng);
 

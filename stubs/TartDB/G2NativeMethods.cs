@@ -36,10 +36,8 @@ namespace CalroVex.Stubs.TartDB
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);
 
-        // The instrument's firmware has no automatic temperature correction (toc_TempCorrAutoMode), which a run's
-        // options read when the instrument has it.
         public static readonly TartCatalogue Catalogue = new TartCatalogue(
-            Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0 && i != (int)TocDef.toc_TempCorrAutoMode).ToArray(),
+            Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0).ToArray(),
             id => Enum.GetName(typeof(TocDef), id), types,
             new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TocDef.SEQ_1_STAT }, [(int)TocDef.ACQ_TBL] = new int[0] });
 
