@@ -11,6 +11,7 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
+using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
@@ -37,7 +38,8 @@ namespace CalroVex.Tests.AR
         /// Mono lacks WPF: ArInstrument's one WPF-typed member (IXAMLFormLoader.PushLimitsIntoNewForms,
         /// never called here) names PresentationFramework's UserControl, so that assembly is answered
         /// with an empty one holding that type, and Mono loads the class. The ARES instruments' tests
-        /// answer it so too.
+        /// answer it so too, and the main form's ribbon and help tests (the form has a WPF Window field;
+        /// EuphylliaAppWrap names WPF's Application and, printing, FixedDocument).
         /// </summary>
         static ArInstrumentTests() { AnswerPresentationFramework(); }
 
@@ -54,6 +56,8 @@ namespace CalroVex.Tests.AR
                         presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                         ModuleBuilder module = presentationFramework.DefineDynamicModule("PresentationFramework");
                         module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                        foreach (string name in new[] { "System.Windows.Window", "System.Windows.Application", "System.Windows.Documents.FixedDocument" })
+                            module.DefineType(name, TypeAttributes.Public | TypeAttributes.Class).CreateType();
                         foreach (string name in new[] { "System.Windows.MessageBoxResult", "System.Windows.MessageBoxButton", "System.Windows.MessageBoxImage" })
                             module.DefineEnum(name, TypeAttributes.Public, typeof(int)).CreateType();
                     }
@@ -100,10 +104,43 @@ namespace CalroVex.Tests.AR
                 IProcedureFactory factory = instrument.ProcedureFactory;
                 Assert.Contains(factory.GetProcedureTypeName(procedure.GetStep(0).ProcedureType), factory.GetProcedureTypeNames(factory.GetPermittedProcedureTypes()));
                 Assert.NotEmpty(factory.GetSubTypeName(procedure.GetStep(0).ProcedureType, procedure.GetStep(0).RampType));
+                // Job 4: the procedure node's Add Step (WPF, README row 4), beneath the tab: the new experiment may take a step,
+                // and the one added is the factory's default step.
+                Assert.True(procedure.CanAddStep(procedure.StepCount));
+                IProcedure added = factory.CreateDefaultStep();
+                procedure.AddStep(added);
+                Assert.Equal(2, procedure.StepCount);
+                Assert.Equal((added.ProcedureType, added.RampType), (procedure.GetStep(1).ProcedureType, procedure.GetStep(1).RampType));
                 // A powder step's zone, as the run adds it (ProcedureStep.AddResults), gets the powder columns.
                 IProcedure powder = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Powder, PowderRampType.Flowability);
                 using (var file = new ResultsFileAr())
                     Assert.True(file.InsertZone(0, powder.ProcedureType, powder.RampType, ResultsFile.AddDefaultVariables.StandardStored, FromExperiment.Yes).Matrix.ContainsVariable(VariableConstants.Torque));
+                instrument.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// Job 9: an OSP strain sweep of the AR's procedure factory is made into the step the run runs, in either OSP
+        /// mode, under the ramp type the factory made it for (its data under the shear flow one in that mode).
+        /// </summary>
+        [Fact]
+        public void AnOspStrainSweepIsMadeToRunInEitherModeUnderTheFactorysRampType()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                IProcedureFactory factory = instrument.ProcedureFactory;
+                IProcedure sweep = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.OrthogonalOsc, OrthogonalOscRampType.OSPStrnSwp);
+                foreach (var (mode, dataRampType) in new[] { (OspMode.Osillation2D, OrthogonalOscRampType.OSPStrnSwp), (OspMode.ShearFlow, OrthogonalOscRampType.OSPStrnSwpRot) })
+                {
+                    sweep.ScalarPool[RheologyScalarIds.ProcedureOSPShearMode].SetValue((int)mode);
+                    using (var step = (IDisposable)factory.GetType().GetMethod("CreateStepToRun").Invoke(factory, new object[] { sweep, false }))
+                    {
+                        Assert.Equal((int)OrthogonalOscRampType.OSPStrnSwp, ((IProcedureStep)step).RampType);
+                        Assert.Equal((int)dataRampType, step.GetType().GetProperty("DataRampType").GetValue(step));
+                    }
+                }
                 instrument.Disconnect();
             }
         }
