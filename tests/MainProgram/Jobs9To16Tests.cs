@@ -15,6 +15,7 @@ using CalroVex.CommonComponents.Graph;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.Variables.Converters;
 using CalroVex.CommonComponents.Variables.Graph;
 using CalroVex.Utils;
 using Trios;
@@ -82,10 +83,11 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
-        /// Job 11: the units page (PropertiesSettingsPanel): a precision chosen is written into the variables handler's user
-        /// overrides (SaveUserOverrides; SaveDataChanges and SavePrecisionValues, which call it, read EuphylliaAppWrap, where
-        /// Mono stops) and saved as SaveDataChanges saves them; the handler the next start makes and loads reads it back, as
-        /// the page shows it when it opens again.
+        /// Job 11: the units page (PropertiesSettingsPanel), laid out as LoadUnitViewInOrder lays it out over the application's
+        /// units (ApplicationPreferences.Units, the variables handler's preferences; both read EuphylliaAppWrap, where Mono
+        /// stops), shows a precision for each converter shown; one chosen is written into the user overrides as
+        /// SavePrecisionValues writes it (it reads EuphylliaAppWrap too) and saved as SaveDataChanges saves them. The handler the
+        /// next start makes and loads formats a temperature with it, and the page shows it when it opens again.
         /// </summary>
         [Fact]
         public void APrecisionChangedInTheOptionsIsSavedAndReadBack()
@@ -97,27 +99,40 @@ namespace CalroVex.Tests.MainProgram
                 | VariablesHandlerSettingsType.UserVariableFormats | VariablesHandlerSettingsType.FigureOfMeritVariables;
             var handler = (FullVariablesHandler)host.VariablesHandler;
             handler.LoadSettings(startSettings, host.Prefs);
-            // The temperature's unit type (the page's row names its converter's unit type).
-            var unitType = VariablesManager.Instance.FindVariable(VariableConstants.Temperature).UnitType.Id;
-            var itemType = typeof(PropertiesSettingsPanel).Assembly.GetType("Trios.OptionsDialog.PrecisionItems");
-            var chosen = Activator.CreateInstance(itemType, 4, unitType, DoubleFormatter.DoubleFormat.SigFig);
             var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            TableLayoutPanel Rows(PropertiesSettingsPanel panel, FullVariablesHandler variables)
+            {
+                var table = new TableLayoutPanel { AutoSize = true, ColumnCount = 3 };
+                panel.Controls.Add(table);
+                typeof(PropertiesSettingsPanel).GetField("_tableContents", flags).SetValue(panel, table);
+                typeof(PropertiesSettingsPanel).GetField("_userOverrides", flags).SetValue(panel, variables.UserOverrides);
+                typeof(PropertiesSettingsPanel).GetMethod("AddConverters", flags).Invoke(panel,
+                    new object[] { new PreferencesCollection(variables.VariablePreferences.Preferences), 2, null });
+                return table;
+            }
+            ComboBox Precision(TableLayoutPanel table, string converter) => table.Controls.OfType<ComboBox>().Single(c => table.GetColumn(c) == 2
+                && table.GetRow(c) == table.GetRow(table.Controls.OfType<ComboBox>().Single(u => (u.Tag as VariablePreference)?.PreferenceKeyName == converter)));
+            var shown = ConverterManager.Instance.ListConverters().OfType<CalroVex.CommonComponents.Variables.Converters.Converter>()
+                .Where(c => c.ShowToUser).ToList();
+            var unitType = shown.Single(c => c.Name == "Temperature").UnitType.Id;
+            var chosen = Activator.CreateInstance(typeof(PropertiesSettingsPanel).Assembly.GetType("Trios.OptionsDialog.PrecisionItems"),
+                4, unitType, DoubleFormatter.DoubleFormat.SigFig);
 
             using (var panel = new PropertiesSettingsPanel())
             {
-                typeof(PropertiesSettingsPanel).GetField("_userOverrides", flags).SetValue(panel, handler.UserOverrides); // as LoadUnitViewInOrder
-                typeof(PropertiesSettingsPanel).GetMethod("SaveUserOverrides", flags).Invoke(panel, new object[] { chosen });
-                Assert.True((bool)typeof(PropertiesSettingsPanel).GetField("_savePrecision", flags).GetValue(panel));
+                var table = Rows(panel, handler);
+                Assert.All(shown, c => Assert.NotNull(Precision(table, c.Name).SelectedItem));
+                var box = Precision(table, "Temperature");
+                box.SelectedItem = chosen;
+                typeof(PropertiesSettingsPanel).GetMethod("SaveUserOverrides", flags).Invoke(panel, new[] { box.SelectedItem });
             }
             handler.SaveSettings(VariablesHandlerSettingsType.VariablePrefs, host.Prefs);
 
             var next = new FullVariablesHandler();
             next.LoadSettings(startSettings, host.Prefs);
+            Assert.Equal("21.12", next.GetVariable(VariableConstants.Temperature).Format(21.123456, next.VariablePreferences, null));
             using (var panel = new PropertiesSettingsPanel())
-            {
-                typeof(PropertiesSettingsPanel).GetField("_userOverrides", flags).SetValue(panel, next.UserOverrides);
-                Assert.Equal(chosen, typeof(PropertiesSettingsPanel).GetMethod("CheckUserOverride", flags).Invoke(panel, new object[] { unitType }));
-            }
+                Assert.Equal(chosen, Precision(Rows(panel, next), "Temperature").SelectedItem);
         }
 
         /// <summary>Job 13: a user variable (UserDefinedVariables) as a column, and a built-in model run on its curve as the graph runs it.</summary>
