@@ -86,6 +86,8 @@ namespace CalroVex.MercuryCommonBootstrapper
                     IRegionManager regionManager = Container.TryResolve<IRegionManager>();
                     RegionManager.SetRegionManager(calibrationPanel, regionManager);
                     RegionManager.UpdateRegions();
+                    // The tab panel beside the selection list shows the tab the list chose.
+                    calibrationPanel.TabPanelHost.Content = CalibrationTabPanel;
                     return calibrationPanel;
                 }
 
