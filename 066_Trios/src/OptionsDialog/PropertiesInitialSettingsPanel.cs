@@ -149,9 +149,8 @@ namespace Trios.OptionsDialog
             // The checkbox reflects only Delete. Any other RemovePreviousGraphsDuringRun value
             // shows unchecked.
             checkRemovePreviousGraphs.Checked = (resultsManagerSettings.RemovePreviousGraphsDuringRun == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.RemovePreviousGraphsDuringRun.Delete ? true : false);   //Default to false
-            // This is a direct enum-to-index mapping onto the four designer items. A
-            // GraphViewsDuringRun value of 4 or more makes the SelectedIndex setter throw
-            // ArgumentOutOfRangeException.
+            // This is a direct enum-to-index mapping onto the designer items, one for each value
+            // in value order.
             comboBoxGraphViewsDurungRun.SelectedIndex = (int)resultsManagerSettings.GraphViewsDuringRun;                                                                                            //Initial state - Ovewrite
             
             checkRemovePreviousSpreadsheets.Checked = (resultsManagerSettings.RemovePreviousSpreadsheetsDuringRun == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.RemovePreviousSpreadsheetsDuringRun.Delete ? true : false);    //Default to false
@@ -709,7 +708,9 @@ namespace Trios.OptionsDialog
 			resources.GetString("comboBoxGraphViewsDurungRun.Items"),
 			resources.GetString("comboBoxGraphViewsDurungRun.Items1"),
 			resources.GetString("comboBoxGraphViewsDurungRun.Items2"),
-			resources.GetString("comboBoxGraphViewsDurungRun.Items3")});
+			resources.GetString("comboBoxGraphViewsDurungRun.Items3"),
+			resources.GetString("comboBoxGraphViewsDurungRun.Items4"),
+			resources.GetString("comboBoxGraphViewsDurungRun.Items5")});
 			resources.ApplyResources(this.comboBoxGraphViewsDurungRun, "comboBoxGraphViewsDurungRun");
 			this.comboBoxGraphViewsDurungRun.Name = "comboBoxGraphViewsDurungRun";
 			// 
