@@ -10,6 +10,6 @@ namespace CalroVex.Utils
     NewFile = 2,
     CopyAndOpenInPlace = 3,
     SwitchToResultsManager = 4,
-    AlwaysOpen = Display,
+    AlwaysOpen = 5,
   }
 }

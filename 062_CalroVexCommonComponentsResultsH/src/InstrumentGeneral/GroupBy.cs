@@ -12,6 +12,6 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         ProcedureType,
         DataTable,
         File,
-        Users = OperatorName,
+        Users,
     }
 }
