@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             // Only dynamic procedures with an arbitrary ramp use zone sets; all others leave the
             // procedure's index unchanged.
-            if (p.ProcedureType == ProcedureType.Dynamic && p.RampType == DynamicType.Arbitrary)
+            if (p.ProcedureType == ProcedureType.Oscillation && p.RampType == DynamicType.Arbitrary)
             {
                 var ars = new ArbySet(p);
 

@@ -2718,7 +2718,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                  || variables.Contains(VariableConstants.GDoublePrime) || variables.Contains(VariableConstants.EDoublePrime) )
                 || variables.Contains(VariableConstants.TanDelta))
                 {
-                procType = ProcedureType.Oscillatory;
+                procType = ProcedureType.Oscillation;
                 // Check for Frequency or G'/G'' convertable
                 if (variables.Contains(VariableConstants.Frequency) || variables.Contains(VariableConstants.AngularFrequency))
                     {

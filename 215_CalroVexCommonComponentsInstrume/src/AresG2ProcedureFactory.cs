@@ -215,7 +215,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
             base.init();
             // These fallbacks are set after base.init() so that they override whatever the base
             // class set, and before the preferences are read so that they act as defaults.
-            lastProcType = ProcedureType.Dynamic;
+            lastProcType = ProcedureType.Oscillation;
             if(TartInstrumentBase.IsDMA(ares.InstrType))
                 lastRampType = (int)DMARampSubType.Multi_Frequency_StrainFreeStrain;
             else

@@ -104,7 +104,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             List<ProcedureType> permittedTypes = new List<ProcedureType>();
 
-            ProcedureType[] potentialTypes = new ProcedureType[] { ProcedureType.Dynamic, ProcedureType.Flex, ProcedureType.StepandHold, 
+            ProcedureType[] potentialTypes = new ProcedureType[] { ProcedureType.Oscillation, ProcedureType.Flex, ProcedureType.StepandHold, 
                 ProcedureType.StepandHoldRamp, ProcedureType.Oscillatory, ProcedureType.SingleWaveform, ProcedureType.GeometryLabyrinth,
                 ProcedureType.AutoTension};
 
@@ -124,7 +124,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             List<ProcedureType> permittedTypes = new List<ProcedureType>();
 
             ProcedureType[] potentialTypes = new ProcedureType[] { ProcedureType.Oscillatory, ProcedureType.Flex, ProcedureType.StepandHold, 
-                ProcedureType.StepandHoldRamp, ProcedureType.Dynamic, ProcedureType.SingleWaveform, ProcedureType.GeometryLabyrinth, 
+                ProcedureType.StepandHoldRamp, ProcedureType.Oscillation, ProcedureType.SingleWaveform, ProcedureType.GeometryLabyrinth, 
                 ProcedureType.DMATCPrepStep, ProcedureType.DMATCPrepStepAndHold, ProcedureType.DMATCPrepHold};
 
             foreach (ProcedureType potentialType in potentialTypes)
@@ -143,7 +143,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             List<ProcedureType> permittedTypes = new List<ProcedureType>();
 
-            ProcedureType[] potentialTypes = new ProcedureType[] { ProcedureType.Dynamic, ProcedureType.Flex, ProcedureType.StepandHold, 
+            ProcedureType[] potentialTypes = new ProcedureType[] { ProcedureType.Oscillation, ProcedureType.Flex, ProcedureType.StepandHold, 
                 ProcedureType.StepandHoldRamp, ProcedureType.Oscillatory, ProcedureType.SingleWaveform, ProcedureType.GeometryLabyrinth,
                 ProcedureType.DMATCPrepStep, ProcedureType.DMATCPrepStepAndHold, ProcedureType.DMATCPrepHold};
 
@@ -171,7 +171,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             switch (type)
             {
-                case ProcedureType.Dynamic:
+                case ProcedureType.Oscillation:
 
                     // The Dynamic subtypes are plain numbers that do not come from an enum, so
                     // they have to be kept in step with whatever consumes them.
@@ -268,7 +268,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // when asked.
             switch (type)
             {
-                case ProcedureType.Dynamic:
+                case ProcedureType.Oscillation:
                     subTypes.Add((int)DmaWaveformTypes.OscFreqSweepGapStrain);              //30- Freq Sweep
                     subTypes.Add((int)DmaWaveformTypes.OscTempGapStrain);                   //34- Temp Ramp
                     subTypes.Add((int)DmaWaveformTypes.FlowRampGapStrain);                  //35- Ramp Shear Rate
@@ -321,7 +321,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 switch (type)
                 {
-                    case ProcedureType.Dynamic:
+                    case ProcedureType.Oscillation:
                         // Raw waveform ids in display order, not numeric order.
                         subTypes.Add(16);
                         subTypes.Add(20);

@@ -159,7 +159,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // Only the Aresg2Rheometer model shows these auto-tension fields for automatic
             // conditioning ramps.
             addRecord(
-                new tweakKey(ProcedureType.Ramp, ConditioningCntrlType.Automatic, InstrumentType.Aresg2Rheometer, TweakType.Show),
+                new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.Automatic, InstrumentType.Aresg2Rheometer, TweakType.Show),
                 new Guid[] { 
                        RheologyVariableConstants.ProcedureMinAutoTensionFactor, 
                        RheologyVariableConstants.ProcedureMinForceAutoTension,
@@ -178,10 +178,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                        
             };
             addRecord(
-                new tweakKey(ProcedureType.Ramp, ConditioningCntrlType.Preshear, InstrumentType.AresG2SN100023, TweakType.Hide),
+                new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.Preshear, InstrumentType.AresG2SN100023, TweakType.Hide),
                 ids);
             addRecord(
-                new tweakKey(ProcedureType.Ramp, ConditioningCntrlType.Preshear, InstrumentType.AresG2SN100024, TweakType.Hide),
+                new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.Preshear, InstrumentType.AresG2SN100024, TweakType.Hide),
                 ids);
 
             ids = new Guid[]{ 
@@ -192,13 +192,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             };
 
             addRecord(
-                new tweakKey(ProcedureType.Ramp, ConditioningCntrlType.Manual, InstrumentType.AresG2SN100023, TweakType.Hide),
+                new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.Manual, InstrumentType.AresG2SN100023, TweakType.Hide),
                 ids);
             addRecord(
-                new tweakKey(ProcedureType.Ramp, ConditioningCntrlType.Manual, InstrumentType.AresG2SN100024, TweakType.Hide),
+                new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.Manual, InstrumentType.AresG2SN100024, TweakType.Hide),
                 ids);
             addRecord(
-                new tweakKey(ProcedureType.Ramp, ConditioningCntrlType.Manual, InstrumentType.Aresg2Rheometer,  TweakType.Hide),
+                new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.Manual, InstrumentType.Aresg2Rheometer,  TweakType.Hide),
                 new Guid[] {TartVariableConstants.ProcedureRSAMotorLockState, 
                             TartVariableConstants.ProcedureRSAMotorPosition, 
                             TartVariableConstants.ProcedureRSATransducerRangeSelection });
@@ -243,12 +243,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // Stress Relaxation ARES-G2
             addRecord(
-                    new tweakKey(ProcedureType.MPA, OtherRampType.StressRelaxation, InstrumentType.AresG2SN100023, TweakType.Hide),
+                    new tweakKey(ProcedureType.Other, OtherRampType.StressRelaxation, InstrumentType.AresG2SN100023, TweakType.Hide),
                     new Guid[]{ TartVariableConstants.ProcedureATMaintain,  });
 
             // Stress Relaxation SmartSwitch
             addRecord(
-                    new tweakKey(ProcedureType.MPA, OtherRampType.StressRelaxation, InstrumentType.AresG2SN100024, TweakType.Hide),
+                    new tweakKey(ProcedureType.Other, OtherRampType.StressRelaxation, InstrumentType.AresG2SN100024, TweakType.Hide),
                     new Guid[]{ TartVariableConstants.ProcedureATMaintain,  });
 
             // Step Stress ARES-G2
@@ -258,7 +258,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // Multiwave Creep ARES-G2
             addRecord(
-                    new tweakKey(ProcedureType.MPA, OtherRampType.Multiwave, InstrumentType.Aresg2Rheometer, TweakType.Hide),
+                    new tweakKey(ProcedureType.Other, OtherRampType.Multiwave, InstrumentType.Aresg2Rheometer, TweakType.Hide),
                     new Guid[]{  RheologyVariableConstants.ProcedureAutoTensionStateType,  });
 
             // Steady-state sensing fields are hidden for rate steps on both listed models.

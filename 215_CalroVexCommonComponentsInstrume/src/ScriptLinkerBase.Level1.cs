@@ -257,15 +257,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		}
 
 		/// <summary>
-		/// Copies the step's scalars into its machine file and saves them; steps with no matching
-		/// file are left alone.
+		/// Copies the step's main scalars into its machine file's and saves them; steps with no
+		/// matching file are left alone.
 		/// </summary>
 		public void UpdateProcScalars(Procedure p)
 		{
 			IVMTFile vmtForProcedure = getVMT(p);
 			if (vmtForProcedure != null)
 			{
-				vmtForProcedure.ProcScalarPool.CopyFrom(p.ScalarPool);
+				vmtForProcedure.ProcScalars.CopyFrom(p.ScalarPool.MainBucket);
 				vmtForProcedure.Save();
 			}
 		}

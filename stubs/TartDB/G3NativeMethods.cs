@@ -78,6 +78,8 @@ namespace CalroVex.Stubs.TartDB
             });
             // Switched on, its transducer is powered (both power bits of its active status word).
             instrument.SetValue((int)TocDef.BIT_Active_Norm, 0, 0x600);
+            // The fastest rate it samples an experiment at, in points a second.
+            instrument.SetValue((int)TocDef.ExpMaxRate, 0, 1000);
             return instrument;
         }
 

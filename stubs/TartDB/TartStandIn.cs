@@ -6,16 +6,17 @@
 // object store: typed objects (the catalogue gives each object's name, type and count; an object
 // the catalogue does not name holds one 32-bit integer), registers, scalars, the opcode table and
 // the sequencer's state. Reads answer with what was set. The sequencer runs the opcodes it was
-// sent from the start command's address, one op per tick, then marks the run ended in its status
-// object; an abort command ends a run at once. Each change the instrument makes, each object a client
-// pulls, and a timed subscription's object each period, is handed to the client's registered update
-// trigger, as the engine's receive does.
+// sent from the start command's address, one op per tick (a set op writes its register), then
+// marks the run ended in its status object; an abort command ends a run at once. Each change the
+// instrument makes, each object a client pulls, and a timed subscription's object each period, is
+// handed to the client's registered update trigger, as the engine's receive does.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
+using CalroVex.ISLCode.BaseOp;
 
 namespace CalroVex.Stubs.TartDB
 {
@@ -90,6 +91,8 @@ namespace CalroVex.Stubs.TartDB
         public readonly List<int> Commands = new List<int>();
         /// <summary>How many ops of the current or last run were executed.</summary>
         public int OpsRun { get; private set; }
+        /// <summary>The registers the run's set ops wrote: the script's variables (SetVar, SET_GLOBAL) and the step's parameters (the data loads), by register.</summary>
+        public readonly Dictionary<int, double[]> Variables = new Dictionary<int, double[]>(), Parameters = new Dictionary<int, double[]>();
         public int TickMs = 20;
 
         static readonly Dictionary<string, TartStandInInstrument> instruments = new Dictionary<string, TartStandInInstrument>();
@@ -271,6 +274,8 @@ namespace CalroVex.Stubs.TartDB
                     runTimer?.Dispose();
                     pc = arg;
                     OpsRun = 0;
+                    Variables.Clear();
+                    Parameters.Clear();
                     started = DateTime.UtcNow;
                     pointTimes.Clear();
                     foreach (string f in ops.StreamFiles)
@@ -296,10 +301,26 @@ namespace CalroVex.Stubs.TartDB
                     pc = next + 1;
                     OpsRun++;
                     Record(next, BitConverter.ToInt32(opcodes[next], 4));
+                    Set(opcodes[next]);
                 }
             }
             if (!more)
                 EndRun();
+        }
+
+        // A set op: its first value packs the count (top byte) and the register; doubles follow a filler word, ints and floats follow it.
+        void Set(byte[] op)
+        {
+            var id = (OpId)BitConverter.ToInt32(op, 4);
+            int w = BitConverter.ToInt32(op, 16);
+            bool dbl = id == OpId.DsLg || id == OpId.LoadDataDouble, flt = id == OpId.DatSoT || id == OpId.LoadFloat;
+            bool variable = id == OpId.SetVar || id == OpId.SET_GLOBAL;
+            if (!dbl && !flt && !variable && id != OpId.Dat && id != OpId.LoadInt)
+                return;
+            var v = new double[Math.Min((int)((uint)w >> 24), dbl ? 3 : 7)];
+            for (int i = 0; i < v.Length; i++)
+                v[i] = dbl ? BitConverter.ToDouble(op, 24 + 8 * i) : flt ? BitConverter.ToSingle(op, 20 + 4 * i) : BitConverter.ToInt32(op, 20 + 4 * i);
+            (variable ? Variables : Parameters)[w & 0xFFFFFF] = v;
         }
 
         // Appends the point of the op run to the first stream file.

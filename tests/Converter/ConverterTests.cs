@@ -15,7 +15,7 @@ namespace CalroVex.Tests.Converter
             RheologyDefinitions.Instance.EnsureLoaded();
             CalroVex.CommonComponents.InstrumentAres.TartInstrDefinitions.Instance.EnsureLoaded();
             var procedure = new Procedure { InstrumentType = InstrumentType.AresG2, Name = name };
-            var step = new Procedure { InstrumentType = InstrumentType.AresG2, ProcedureType = ProcedureType.OscStep };
+            var step = new Procedure { InstrumentType = InstrumentType.AresG2, ProcedureType = ProcedureType.Oscillation };
             step.RampType = (int)OscillationRampType.Frequency;
             procedure.AddStep(step);
             Directory.CreateDirectory(dir);

@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.InstrumentAresG2;
 using CalroVex.ISLCode.BaseOp;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.TartUI;
 using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.Utils;
@@ -77,9 +78,15 @@ namespace CalroVex.Tests.TartUI
                 var procedure = doc.Procedure;
                 Assert.Equal(1, procedure.StepCount);
                 var step = procedure.GetStep(0);
-                Assert.Equal(ProcedureType.Dynamic, step.ProcedureType);
+                Assert.Equal(ProcedureType.Oscillation, step.ProcedureType);
                 Assert.Equal((int)OscillationRampType.Frequency, step.RampType);
                 Assert.Equal("Frequency Sweep", step.Name);
+                // It carries the parameters the template declares, and its form is named; a value set on it is sent.
+                foreach (var id in new[] { RheologyScalarIds.ProcedureTemperature, RheologyScalarIds.ProcedureOscillatoryStrain, RheologyScalarIds.ProcedureAngularFrequency,
+                    RheologyScalarIds.ProcedureEndAngularFrequency, RheologyScalarIds.ProcedureFrequencyTypeSelect, RheologyScalarIds.ProcedureFrequencyType, RheologyScalarIds.ProcedureFrequencyPointsPerDecade })
+                    Assert.True(step.ScalarPool.ContainsScalar(id), id.ToString());
+                Assert.Equal("Oscillation-Frequency.taf", ares.ProcedureFactory.GetFormName(step));
+                step.ScalarPool[RheologyScalarIds.ProcedureTemperature].SetValue(40.0);
 
                 // The document's experiment view is the experiment tab, where the step is edited (Mono stops at its WPF
                 // tree); the instrument's parameters tab is a view of its own.
@@ -102,9 +109,15 @@ namespace CalroVex.Tests.TartUI
                 Assert.Equal(new[] { Busy, Ended }, status);
                 Assert.True(SpinWait.SpinUntil(() => ends.Count == 1, 5000));
                 Assert.True(instrument.OpsRun > 0);
+                // The step's value reached its register, and the test type sent is the step's.
+                Assert.Equal(40.0, instrument.Parameters[1][0]);
+                Assert.Equal((int)AresTestID.FreqStrn, instrument.Variables[(int)ScriptRegDef.TestType][0]);
+                // Start saved the step as its type's default (its template's file), which a new factory reads back.
+                var again = new AresG2ProcedureFactory(ares, ares.Prefs, false).CreateDefaultStep();
+                Assert.Equal(40.0, again.ScalarPool[RheologyScalarIds.ProcedureTemperature].GetDouble());
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
-                // The temperature status was read with its power bits: the trigger posted no fault (TartDictionary's 29500).
-                Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500"));
+                // The temperature status was read with its power bits: the trigger posted no fault (TartDictionary's 29500), nor the template file its save or load fault (VMTFile's 2960x).
+                Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500") || n.StartsWith("2960"));
             }
             finally
             {

@@ -7,6 +7,7 @@ using System.Threading;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.Stubs.TartDB;
@@ -84,9 +85,15 @@ namespace CalroVex.Tests.TartUI
                 var doc = NewExperiment(ares);
                 IProcedure step = doc.Procedure.GetStep(0);
                 Assert.Equal(1, doc.Procedure.StepCount);
-                Assert.Equal(ProcedureType.TimeSweep, step.ProcedureType);
-                Assert.Equal((int)TimeSweepRampType.TimeRamp, step.RampType);
+                Assert.Equal(ProcedureType.Oscillation, step.ProcedureType);
+                Assert.Equal((int)OscillationRampType.Time, step.RampType);
                 Assert.Equal("Time sweep", step.Name);
+                // It carries the parameters the template declares, and its form is named; a value set on it is sent.
+                foreach (var id in new[] { RheologyScalarIds.ProcedureTotalTime, RheologyScalarIds.ProcedureSamplingRateType, RheologyScalarIds.ProcedureSecondsPerSample,
+                    RheologyScalarIds.ProcedureTemperature, RheologyScalarIds.ProcedureOscillatoryStrain })
+                    Assert.True(step.ScalarPool.ContainsScalar(id), id.ToString());
+                Assert.Equal("Oscillation-Time.taf", ares.ProcedureFactory.GetFormName(step));
+                step.ScalarPool[RheologyScalarIds.ProcedureTemperature].SetValue(35.0);
                 host.ActiveDoc = doc;
 
                 // The document's experiment view is the experiment tab, where the step is edited (Mono stops at its WPF
@@ -115,6 +122,9 @@ namespace CalroVex.Tests.TartUI
                 Assert.Equal(new[] { Active, Stopped }, status);
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
                 Assert.Equal(RunState.Running, Assert.Single(ends));
+                // The step's value reached its register, and the test type sent is the step's.
+                Assert.Equal(35.0, instrument.Parameters[4][0]);
+                Assert.Equal((int)AresTestID.TimeStrn, instrument.Variables[(int)ScriptRegDef.TestType][0]);
 
                 // Each op run is a point of channel 1's stream file: its time, then the op's sequence number and id.
                 int ops = instrument.OpsRun;
@@ -141,6 +151,14 @@ namespace CalroVex.Tests.TartUI
                 WaitFor(() => status.Contains(Stopped));
                 Assert.Equal(new[] { Active, Stopped }, status);
                 Assert.True(instrument.OpsRun < ops);
+
+                // The temperature status follows the instrument's: its status word, and the power button it reads with it.
+                instrument.SetValue((int)TocDef.TEMP_STATUS, 0, (int)TempStatBitDef.Error);
+                Assert.True(SpinWait.SpinUntil(() => ares.TempControl.TempStat == TempControlStat.Error, 5000));
+                instrument.SetValue((int)TocDef.BUTTON_MASK, 0, 0x0800);
+                instrument.SetValue((int)TocDef.TEMP_STATUS, 0, 0);
+                Assert.True(SpinWait.SpinUntil(() => ares.TempControl.TempStat == TempControlStat.TempPwrOff, 5000));
+                Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500"));
             }
             finally
             {

@@ -33,9 +33,9 @@ namespace CalroVex.Tests.TartUI
 
         static IResultsFile FileOf(params OscillationRampType[] ramps)
         {
-            // The G3 instrument writes its oscillation tests' zones, the calibrations among them, as TestOscillation.
+            // The G3 instrument writes its oscillation tests' zones, the calibrations among them, as Oscillation (AresTartTest).
             var zones = ramps.Select(r => Answers.Of<IResultsZone>(new Dictionary<string, object>
-                { ["ProcedureType"] = ProcedureType.TestOscillation, ["RampType"] = (int)r })).ToList();
+                { ["ProcedureType"] = ProcedureType.Oscillation, ["RampType"] = (int)r })).ToList();
             return Answers.Of<IResultsFile>(new Dictionary<string, object>
                 { ["GetEnumerator"] = (Func<object>)(() => zones.GetEnumerator()) });
         }

@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 }
                 else
                 {
-                    pType = ProcedureType.TimeSweep;
+                    pType = ProcedureType.Oscillation;
                     rampType = (int)TimeSweepRampType.TimeRamp;
                 }
             }
@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                                 return false;
                         }
                         break;
-                    case ProcedureType.ORTHOGONAL:
+                    case ProcedureType.OrthogonalOsc:
                         // Orthogonal steps are rejected whatever their ramp type.
                         return false;
                 }
@@ -484,7 +484,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 case ProcedureType.Oscillation:
                     resultProcedure = CreateCompatibleOscillationStepForLowerTierInstrument(procedure, instrumentType, ref incompatibleReason, forceLoad);
                     break;
-                case ProcedureType.ORTHOGONAL:
+                case ProcedureType.OrthogonalOsc:
                     resultProcedure = CreateCompatibleOrthogonalStepForLowerTierInstrument(procedure, instrumentType, ref incompatibleReason, forceLoad);
                     break;
                 default:

@@ -208,6 +208,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             tvsd.AppendScalar(TocDef.TEMP_STANDBY_SETPT, onTempStandByChng);
             tvsd.AppendScalar(TocDef.TEMP_OPCODE, onTempOpChng);
 
+            // The power button updateTempStatus reads with the status.
+            Tart.TartDic.Add(TocDef.BUTTON_MASK, true);
+
             // Only the status scalars get a change callback, so the combined TempStat is
             // recalculated only when one of these changes.
             foreach (var td in tdStat)

@@ -250,29 +250,29 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		/// <summary>
 		/// Shared lookup table for every mapping method. Lookups scan from the top and the first
 		/// match wins, so row order matters. Several rows share a procedure type and ramp value.
-		/// For example, FreqStrn and TempFreqStrn both pair TestOscillation with SingleWave, so
+		/// For example, FreqStrn and TempFreqStrn both pair Oscillation with SingleWave, so
 		/// GetAresTestID for that pair returns FreqStrn and never TempFreqStrn. CreepPreTest
-		/// appears twice, and the ID-based lookups always return its TestOscillation row.
+		/// appears twice, and the ID-based lookups always return its Oscillation row.
 		/// </summary>
 		private static readonly aresTestProc[] testProcTbl = new aresTestProc[]
 			{
-			new aresTestProc(AresTestID.SingleStrn, ProcedureType.TestOscillation, OscillationRampType.SingleWave, false),
-			new aresTestProc(AresTestID.FreqStrn, ProcedureType.TestOscillation, OscillationRampType.FrqSwpWave, false),
-			new aresTestProc(AresTestID.TempStrn, ProcedureType.TestOscillation, OscillationRampType.TempDepWave, false),
-			new aresTestProc(AresTestID.TempFreqStrn, ProcedureType.TestOscillation, OscillationRampType.SingleWave, false),
-			new aresTestProc(AresTestID.StrnStrn, ProcedureType.TestOscillation, OscillationRampType.StrainSweep, false),
-			new aresTestProc(AresTestID.TimeStrn, ProcedureType.TestOscillation, OscillationRampType.TimeDepWave, false),
-			new aresTestProc(AresTestID.TempRampStrn, ProcedureType.TestOscillation, OscillationRampType.TempRampWave, false),
-			new aresTestProc(AresTestID.FastRamp, ProcedureType.TestOscillation, OscillationRampType.FastTempRampWave, false),
-			new aresTestProc(AresTestID.MultiWaveRamp, ProcedureType.TestOscillation, OscillationRampType.MultiWaveTempRamp, false),
+			new aresTestProc(AresTestID.SingleStrn, ProcedureType.Oscillation, OscillationRampType.SingleWave, false),
+			new aresTestProc(AresTestID.FreqStrn, ProcedureType.Oscillation, OscillationRampType.Frequency, false),
+			new aresTestProc(AresTestID.TempStrn, ProcedureType.Oscillation, OscillationRampType.TemperatureSweep, false),
+			new aresTestProc(AresTestID.TempFreqStrn, ProcedureType.Oscillation, OscillationRampType.SingleWave, false),
+			new aresTestProc(AresTestID.StrnStrn, ProcedureType.Oscillation, OscillationRampType.Amplitude, false),
+			new aresTestProc(AresTestID.TimeStrn, ProcedureType.Oscillation, OscillationRampType.Time, false),
+			new aresTestProc(AresTestID.TempRampStrn, ProcedureType.Oscillation, OscillationRampType.TemperatureRamp, false),
+			new aresTestProc(AresTestID.FastRamp, ProcedureType.Oscillation, OscillationRampType.FastRamp, false),
+			new aresTestProc(AresTestID.MultiWaveRamp, ProcedureType.Oscillation, OscillationRampType.Multiwave, false),
 
 			new aresTestProc(AresTestID.ExtVisc, ProcedureType.TestOther, OtherRampType.ExtVisc, true),
 
-			new aresTestProc(AresTestID.FilterCal, ProcedureType.TestOscillation, OscillationRampType.FilterCal, false),
-			new aresTestProc(AresTestID.ADGainCal, ProcedureType.TestOscillation, OscillationRampType.ADGainCal, false),
-			new aresTestProc(AresTestID.PhaseCal, ProcedureType.TestOscillation, OscillationRampType.PhaseCal, false),
-			new aresTestProc(AresTestID.CreepPreTest, ProcedureType.TestOscillation, OscillationRampType.CreepPreTest, false),
-			new aresTestProc(AresTestID.Fatigue, ProcedureType.TestOscillation, OscillationRampType.Fatigue, false),
+			new aresTestProc(AresTestID.FilterCal, ProcedureType.Oscillation, OscillationRampType.FilterCal, false),
+			new aresTestProc(AresTestID.ADGainCal, ProcedureType.Oscillation, OscillationRampType.ADGainCal, false),
+			new aresTestProc(AresTestID.PhaseCal, ProcedureType.Oscillation, OscillationRampType.PhaseCal, false),
+			new aresTestProc(AresTestID.CreepPreTest, ProcedureType.Oscillation, OscillationRampType.CreepPreTestCal, false),
+			new aresTestProc(AresTestID.Fatigue, ProcedureType.Oscillation, OscillationRampType.Fatigue, false),
 
 			new aresTestProc(AresTestID.StepStrn, ProcedureType.TestFlowStrain, StepRampType.StepStrain, false),
 			new aresTestProc(AresTestID.Creep, ProcedureType.TestFlowStrain, StepRampType.Creep, true),
@@ -295,8 +295,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			new aresTestProc(AresTestID.MotorTqChk, ProcedureType.TestFlowRate, FlowRampType.MotTorqueChk, false),
 			new aresTestProc(AresTestID.MotorFricChk, ProcedureType.TestFlowRate, FlowRampType.MotFricChk, false),
 
-			new aresTestProc(AresTestID.MagTempCal, ProcedureType.TestOscillation, OscillationRampType.MagTempCal, false),
-			new aresTestProc(AresTestID.ManualOsc, ProcedureType.TestOscillation, OscillationRampType.ManualOsc, false),
+			new aresTestProc(AresTestID.MagTempCal, ProcedureType.Oscillation, OscillationRampType.MagTempCal, false),
+			new aresTestProc(AresTestID.ManualOsc, ProcedureType.Oscillation, OscillationRampType.Manual, false),
 			new aresTestProc(AresTestID.DetaDma, ProcedureType.TestOther, OtherRampType.DetaDma, false),
 			new aresTestProc(AresTestID.GapLoading, ProcedureType.TestOther, OtherRampType.GapLoading, false),
 			new aresTestProc(AresTestID.CreepPreTest, ProcedureType.Conditioning, ConditioningCntrlType.CreepPreTest, false),
@@ -319,31 +319,31 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			new aresTestProc(AresTestID.TribologyStep, ProcedureType.TestOther, OtherRampType.TribologyStep, false),
 			new aresTestProc(AresTestID.TribologySwp, ProcedureType.TestOther, OtherRampType.TribologySwep, false),
 
-			new aresTestProc(AresTestID.DMAFreqSwp, ProcedureType.TestOscillation, OscillationRampType.DmaFreqSwp, false),
-			new aresTestProc(AresTestID.DMATempSwp, ProcedureType.TestOscillation, OscillationRampType.DmaTempSwp, false),
-			new aresTestProc(AresTestID.DMATempRamp, ProcedureType.TestOscillation, OscillationRampType.DmaTempRamp, false),
-			new aresTestProc(AresTestID.DMATempFreqSwp, ProcedureType.TestOscillation, OscillationRampType.DmaTempFreSwp, false),
-			new aresTestProc(AresTestID.DMAStrainSweep, ProcedureType.TestOscillation, OscillationRampType.DmaStrainSwp, false),
-			new aresTestProc(AresTestID.DMAStressSweep, ProcedureType.TestOscillation, OscillationRampType.DmaStressSwp, false),
-			new aresTestProc(AresTestID.DMATimeSweep, ProcedureType.TestOscillation, OscillationRampType.DmaTimeSwp, false),
-			new aresTestProc(AresTestID.DMAFatigue, ProcedureType.TestOscillation, OscillationRampType.DMAFatigue, false),
-			new aresTestProc(AresTestID.DMATempFreqRamp, ProcedureType.TestOscillation, OscillationRampType.DmaTmpFrqRamp, false),
+			new aresTestProc(AresTestID.DMAFreqSwp, ProcedureType.Oscillation, OscillationRampType.DMAFrequency, false),
+			new aresTestProc(AresTestID.DMATempSwp, ProcedureType.Oscillation, OscillationRampType.DMATemperatureSweep, false),
+			new aresTestProc(AresTestID.DMATempRamp, ProcedureType.Oscillation, OscillationRampType.DMATemperatureRamp, false),
+			new aresTestProc(AresTestID.DMATempFreqSwp, ProcedureType.Oscillation, OscillationRampType.DMATempFreqSweep, false),
+			new aresTestProc(AresTestID.DMAStrainSweep, ProcedureType.Oscillation, OscillationRampType.DMAStrainSweep, false),
+			new aresTestProc(AresTestID.DMAStressSweep, ProcedureType.Oscillation, OscillationRampType.DMAStressSweep, false),
+			new aresTestProc(AresTestID.DMATimeSweep, ProcedureType.Oscillation, OscillationRampType.DMATime, false),
+			new aresTestProc(AresTestID.DMAFatigue, ProcedureType.Oscillation, OscillationRampType.DMAFatigue, false),
+			new aresTestProc(AresTestID.DMATempFreqRamp, ProcedureType.Oscillation, OscillationRampType.DMATempFreqRamp, false),
 
-			new aresTestProc(AresTestID.DMSFreqSwp, ProcedureType.TestOscillation, OscillationRampType.DmsFreqSwp, false),
-			new aresTestProc(AresTestID.DMSTempSwp, ProcedureType.TestOscillation, OscillationRampType.DmsTempSwp, false),
-			new aresTestProc(AresTestID.DMSTempRamp, ProcedureType.TestOscillation, OscillationRampType.DmsTempRamp, false),
-			new aresTestProc(AresTestID.DMSTempFreqSwp, ProcedureType.TestOscillation, OscillationRampType.DmsTempFreqSwp, false),
-			new aresTestProc(AresTestID.DMSStrainSweep, ProcedureType.TestOscillation, OscillationRampType.DmsStrainSwp, false),
-			new aresTestProc(AresTestID.DMSStressSweep, ProcedureType.TestOscillation, OscillationRampType.DmsStressSwp, false),
-			new aresTestProc(AresTestID.DMSTimeSweep, ProcedureType.TestOscillation, OscillationRampType.DmsTimeSwp, false),
-			new aresTestProc(AresTestID.DMSFatigue, ProcedureType.TestOscillation, OscillationRampType.DMSFatigue, false),
-			new aresTestProc(AresTestID.DMSTempFreqRamp, ProcedureType.TestOscillation, OscillationRampType.DMSTempFreqRamp, false),
+			new aresTestProc(AresTestID.DMSFreqSwp, ProcedureType.Oscillation, OscillationRampType.DMSFrequency, false),
+			new aresTestProc(AresTestID.DMSTempSwp, ProcedureType.Oscillation, OscillationRampType.DMSTemperatureSweep, false),
+			new aresTestProc(AresTestID.DMSTempRamp, ProcedureType.Oscillation, OscillationRampType.DMSTemperatureRamp, false),
+			new aresTestProc(AresTestID.DMSTempFreqSwp, ProcedureType.Oscillation, OscillationRampType.DMSTempFreqSweep, false),
+			new aresTestProc(AresTestID.DMSStrainSweep, ProcedureType.Oscillation, OscillationRampType.DMSStrainSweep, false),
+			new aresTestProc(AresTestID.DMSStressSweep, ProcedureType.Oscillation, OscillationRampType.DMSStressSweep, false),
+			new aresTestProc(AresTestID.DMSTimeSweep, ProcedureType.Oscillation, OscillationRampType.DMSTime, false),
+			new aresTestProc(AresTestID.DMSFatigue, ProcedureType.Oscillation, OscillationRampType.DMSFatigue, false),
+			new aresTestProc(AresTestID.DMSTempFreqRamp, ProcedureType.Oscillation, OscillationRampType.DMSTempFreqRamp, false),
 
-			new aresTestProc(AresTestID.DMATempRampMulti, ProcedureType.TestOscillation, OscillationRampType.DmaMTempRamp, false),
+			new aresTestProc(AresTestID.DMATempRampMulti, ProcedureType.Oscillation, OscillationRampType.DMATempRampMulti, false),
 
-			new aresTestProc(AresTestID.DMAInertiaCal, ProcedureType.TestOscillation, OscillationRampType.DmaInertiaCal, false),
-			new aresTestProc(AresTestID.DMAInertiaMass, ProcedureType.TestOscillation, OscillationRampType.DmaInertiaCalMass, false),
-			new aresTestProc(AresTestID.DMALeveling, ProcedureType.TestOscillation, OscillationRampType.DMALeveling, false),
+			new aresTestProc(AresTestID.DMAInertiaCal, ProcedureType.Oscillation, OscillationRampType.DMAInertiaPhase, false),
+			new aresTestProc(AresTestID.DMAInertiaMass, ProcedureType.Oscillation, OscillationRampType.DMAInertiaMass, false),
+			new aresTestProc(AresTestID.DMALeveling, ProcedureType.Oscillation, OscillationRampType.DMALeveling, false),
 
 			new aresTestProc(AresTestID.DMAStrainRamp, ProcedureType.TestFlowStrain, StepRampType.DmaStrain, false),
 			new aresTestProc(AresTestID.DMAStressRamp, ProcedureType.TestFlowStrain, StepRampType.DmaStress, false),
@@ -371,7 +371,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			new aresTestProc(AresTestID.DMSStepRelax, ProcedureType.TestFlowStrain, StepRampType.DmsStepRelaxation, false),
 			new aresTestProc(AresTestID.DMAManualStep, ProcedureType.TestFlowStrain, StepRampType.DMAManualStep, false),
 
-			new aresTestProc(AresTestID.DMSIdleOsc, ProcedureType.TestOscillation, OscillationRampType.DmaIdleOsc, false),
+			new aresTestProc(AresTestID.DMSIdleOsc, ProcedureType.Oscillation, OscillationRampType.DMSIdleOsc, false),
 		    new aresTestProc(AresTestID.DMSIdleTrans, ProcedureType.TestFlowStrain, StepRampType.DMSIdleTrans, false),
 		   };
 

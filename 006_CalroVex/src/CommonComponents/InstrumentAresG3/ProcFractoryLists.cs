@@ -31,7 +31,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
           ProcedureType[] typesToConsider = new ProcedureType[]
           {
-             ProcedureType.TimeSweep,
+             ProcedureType.Oscillation,
              ProcedureType.DynamicTemperature,
              ProcedureType.StepStrain,
              ProcedureType.DynamicStrain,
@@ -73,7 +73,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
           switch (type)
           {
-            case ProcedureType.TimeSweep:
+            case ProcedureType.Oscillation:
               rVal.Add((int)TimeSweepRampType.TimeRamp);
               rVal.Add((int)TimeSweepRampType.TimeSweepStepStrain);
               rVal.Add((int)TimeSweepRampType.TimeSweepStepStress);

@@ -12,7 +12,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // type is picked out by hand.
             AresTestID procId = AresTartTest.GetAresTestID(p.ProcedureType, p.RampType);
             if (procId == AresTestID.Unknown && 
-                p.ProcedureType == ProcedureType.Oscillatory &&
+                p.ProcedureType == ProcedureType.Oscillation &&
                 p.RampType == (int)AresTestID.OWCh)
                 procId = AresTestID.OWCh;
 

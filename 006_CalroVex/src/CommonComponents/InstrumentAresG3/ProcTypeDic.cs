@@ -72,7 +72,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         private ProcTypeDic()
         {
             // Auto-Compliance...
-            addRecord(new tweakKey(ProcedureType.Frequency, ConditioningCntrlType.AutoTension, InstrumentType.AresG3, TweakType.Show),
+            addRecord(new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.AutoTension, InstrumentType.AresG3, TweakType.Show),
                                         new Guid[] { RheologyVariableConstants.ProcedureMinAutoTensionFactor,
                                                       RheologyVariableConstants.ProcedureMinForceAutoTension,
                                                       RheologyVariableConstants.ProcedureAutoTensRSAMode,
@@ -86,19 +86,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                                                       RheologyVariableConstants.ProcedurePreshearEnabled};
             // The same array instance is shared by several keys; changing its contents affects all
             // of them.
-            addRecord(new tweakKey(ProcedureType.Frequency, ConditioningCntrlType.PreshearRate, InstrumentType.AresOvenG2, TweakType.Hide), noPreshearScalars); 
+            addRecord(new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.PreshearRate, InstrumentType.AresOvenG2, TweakType.Hide), noPreshearScalars); 
 
-            addRecord(new tweakKey(ProcedureType.Frequency, ConditioningCntrlType.PreshearRate, InstrumentType.ArtOvenG2, TweakType.Hide), noPreshearScalars);
+            addRecord(new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.PreshearRate, InstrumentType.ArtOvenG2, TweakType.Hide), noPreshearScalars);
 
             // Use this to limit an on screen form's visible element.
             Guid[] modeScalars = new Guid[] {   RheologyVariableConstants.ProcedureMotorLockState, 
                                                 TartVariableConstants.ProcedureTransducerRangeSelection,
                                                 TartVariableConstants.ProcedureTransducerZeroTorque,
                                                 TartVariableConstants.ProcedureTorqueXducerMode};
-            addRecord(new tweakKey(ProcedureType.Frequency, ConditioningCntrlType.PreshearMode, InstrumentType.AresOvenG2, TweakType.Hide), modeScalars);
-            addRecord(new tweakKey(ProcedureType.Frequency, ConditioningCntrlType.PreshearMode, InstrumentType.ArtOvenG2, TweakType.Hide), modeScalars);
+            addRecord(new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.PreshearMode, InstrumentType.AresOvenG2, TweakType.Hide), modeScalars);
+            addRecord(new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.PreshearMode, InstrumentType.ArtOvenG2, TweakType.Hide), modeScalars);
 
-            addRecord(new tweakKey(ProcedureType.Frequency, ConditioningCntrlType.PreshearMode, InstrumentType.AresG3, TweakType.Hide), 
+            addRecord(new tweakKey(ProcedureType.Conditioning, ConditioningCntrlType.PreshearMode, InstrumentType.AresG3, TweakType.Hide), 
                                 new Guid[] {TartVariableConstants.ProcedureRSAMotorLockState, 
                                             TartVariableConstants.ProcedureRSAMotorPosition,
                                             TartVariableConstants.ProcedureRSATransducerRangeSelection});

@@ -38,7 +38,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             {
                 // Oscillatory and temperature ramp share one list: harmonics 2 through 9 of each
                 // per-harmonic quantity, then the extra derived values, then the base variables.
-                case ProcedureType.Oscillatory:
+                case ProcedureType.Oscillation:
                 case ProcedureType.TemperatureRamp:
                     // multi-strain data
                     AddVariableToList(variables, RheologyVariableConstants.OscillatoryTorque2, storageTypes);

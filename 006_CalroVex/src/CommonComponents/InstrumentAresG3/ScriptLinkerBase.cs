@@ -611,10 +611,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             {
             Guid eqValId;
             // if the linker doesn't calculate it, we can do it so the UI looks nice
-            int totalPoints;
-            // GetStepPoints returns the sub-step point count and gives the total through the out
+            // GetStepPoints returns the total and gives the sub-step point count through the out
             // parameter. Both are sent to registers.
-            int subPoints = ProcPoints.GetStepPoints(p, out totalPoints);
+            int totalPoints = ProcPoints.GetStepPoints(p, out int subPoints);
             if (p.ScalarPool.ContainsScalar(TartScalarIds.ProcedureStepPointEstimate))
                 p.ScalarPool[TartScalarIds.ProcedureStepPointEstimate].SetValue(totalPoints);
 

@@ -24,7 +24,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
             // Only test data zones count; any other procedure type with ramp type 11 is ignored.
             foreach (IResultsZone z in rf) // cnt filter test zones within file
             {
-                if (z.ProcedureType == ProcedureType.TestOscillation)
+                if (z.ProcedureType == ProcedureType.Oscillation)
                 {
                     if (z.RampType == 11) cnt++;
                 }
@@ -44,7 +44,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
 
             foreach (IResultsZone z in rf)
             {
-                if (z.ProcedureType == ProcedureType.TestOscillation)
+                if (z.ProcedureType == ProcedureType.Oscillation)
                 {
                     if (z.RampType == 15) cnt++;
                 }
@@ -64,7 +64,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
 
             foreach (IResultsZone z in rf)
             {
-                if (z.ProcedureType == ProcedureType.TestOscillation)
+                if (z.ProcedureType == ProcedureType.Oscillation)
                 {
                     if (z.RampType == 25) cnt++;
                 }

@@ -78,22 +78,22 @@ namespace CalroVex.Utils.AresG2ProcToG3
             // Pick Converter for step based on ProcedureType
             switch (step.ProcedureType)
             {
-                case ProcedureType.OscStep:
+                case ProcedureType.Oscillation:
                     { 
                         procTypeConverter = new AresG2ToG3ProcedureStepConverters.OscillationProcedureTypeConverter((OscillationRampType)step.RampType); 
                         break;
                     }
-                case ProcedureType.Cond:
+                case ProcedureType.Conditioning:
                     { 
                         procTypeConverter = new AresG2ToG3ProcedureStepConverters.ConditioningProcedureTypeConverter((ConditioningCntrlType)step.RampType); 
                         break;
                     }
-                case ProcedureType.Stepped:
+                case ProcedureType.Step:
                     { 
                         procTypeConverter = new AresG2ToG3ProcedureStepConverters.StepProcedureTypeConverter((StepRampType)step.RampType); 
                         break;
                     }
-                case ProcedureType.FlowStep:
+                case ProcedureType.Flow:
                     { 
                         procTypeConverter = new AresG2ToG3ProcedureStepConverters.FlowProcedureTypeConverter((FlowRampType)step.RampType); 
                         break;
@@ -103,7 +103,7 @@ namespace CalroVex.Utils.AresG2ProcToG3
                         procTypeConverter = new AresG2ToG3ProcedureStepConverters.OtherProcedureTypeConverter((OtherRampType)step.RampType);
                         break;
                     }
-                case ProcedureType.EoTest:
+                case ProcedureType.EndOfTest:
                     { 
                         procTypeConverter = new AresG2ToG3ProcedureConverter.ProcedureTypeConverters.EndOfTestStepTypeConverter((EndOfTestType)step.RampType);
                         break;
