@@ -15,7 +15,7 @@ namespace CalroVex.Tests.ProcedureSupport
             RheologyDefinitions.Instance.EnsureLoaded();
             CalroVex.CommonComponents.InstrumentAres.TartInstrDefinitions.Instance.EnsureLoaded();
             var procedure = new Procedure { InstrumentType = InstrumentType.AresG2 };
-            var step = new Procedure { InstrumentType = InstrumentType.AresG2, ProcedureType = ProcedureType.OscStep };
+            var step = new Procedure { InstrumentType = InstrumentType.AresG2, ProcedureType = ProcedureType.Oscillation };
             step.RampType = (int)OscillationRampType.Frequency;
             procedure.AddStep(step);
             Assert.True(new ProcedureDocBase(null, procedure) { FileName = file }.Save(null));
@@ -37,7 +37,7 @@ namespace CalroVex.Tests.ProcedureSupport
                 SaveAresG2FrequencySweep(file);
                 var back = Load(file);
                 Assert.Equal(1, back.StepCount);
-                Assert.Equal(ProcedureType.OscStep, back.GetStep(0).ProcedureType);
+                Assert.Equal(ProcedureType.Oscillation, back.GetStep(0).ProcedureType);
                 Assert.Equal((int)OscillationRampType.Frequency, back.GetStep(0).RampType);
             }
             finally
