@@ -1149,9 +1149,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
 
 		private void AddDefaultViews()
 		{
-			// Creates the calibration view from this document's factory and makes it the active
-			// view.
-			IAppViewSettings settings = this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.GeometryCalibration);
+			// Creates the geometry view from this document's factory and makes it the active view.
+			IAppViewSettings settings = this.GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Geometry);
 
 			// Add to the doc.
 			base.AddView(settings);
