@@ -40,17 +40,17 @@ namespace CalroVex.CommonComponents.Graph
     {
         EntireControl,
         PlotAreaSeparate,
-        CurveArea,
-        Inside,
-        LowerGraphRegion,
-        PlotAndInformationArea,
-        ExtremityToLastAxis,
-        GraphArea,
-        GraphObjectArea,
-        SolidColor,
+        CurveArea = PlotAreaSeparate,
+        Inside = PlotAreaSeparate,
+        LowerGraphRegion = PlotAreaSeparate,
+        PlotAndInformationArea = EntireControl,
+        ExtremityToLastAxis = EntireControl,
+        GraphArea = EntireControl,
+        GraphObjectArea = EntireControl,
+        SolidColor = EntireControl,
         // Members the main program's callers use (issue 33).
-        PlotArea = 1000,
-        SimpleCanvas = 1001,
+        PlotArea = PlotAreaSeparate,
+        SimpleCanvas = EntireControl,
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.Graph
         Gradient = 1,
         Image = 2,
         // Members the main program's callers use (issue 33).
-        ColorSimple = 1000,
+        ColorSimple = Solid,
     }
 
     /// <summary>
@@ -141,13 +141,13 @@ namespace CalroVex.CommonComponents.Graph
         AllOutside,
         InsideAndOutside,
         ContentBased,
-        Standard,
-        OneYAxisPerXAxis,
-        YAXESLAYOUT_TREEAXES,
-        Default,
-        None,
-        Normal,
-        Overlapped,
+        Standard = AllOutside,
+        OneYAxisPerXAxis = AllOutside,
+        YAXESLAYOUT_TREEAXES = AllOutside,
+        Default = AllOutside,
+        None = AllOutside,
+        Normal = AllOutside,
+        Overlapped = InsideAndOutside,
     }
 
     [System.ComponentModel.TypeConverter(typeof(Graph.PropertyHandling.GraphLocalizedEnumConverter))]
@@ -216,7 +216,7 @@ namespace CalroVex.CommonComponents.Graph
         General,
         Axis,
         // Members the main program's callers use (issue 33).
-        Physical = 1000,
+        Physical = Axis,
     }
 
     [System.ComponentModel.TypeConverter(typeof(GraphLocalizedEnumConverter))]
