@@ -253,6 +253,9 @@ namespace CalroVex.CommonComponents.InstrumentAR
 					case "ShowService":
 						ShowService();
 						break;
+					case "AROscillatoryMapping":
+						ShowInstrumentCalibrations(mi.MenuCmd);
+						break;
 					case "ARRotationalMapping":
 						// On DHR instruments rotational mapping opens the current geometry view;
 						// on other instruments it opens the instrument calibrations document at
