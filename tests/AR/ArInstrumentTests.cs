@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -11,13 +12,17 @@ using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
+using CalroVex.CommonComponents.InstrumentAR.Geometries;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentARComms;
+using CalroVex.InstrumentARUI;
 using CalroVex.InstrumentARUI.NonGeometryCalibrations;
+using CalroVex.Rheology.Common.RheologyGeneral.GeometrySupport;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
 using CalroVex.Utils;
@@ -47,10 +52,16 @@ namespace CalroVex.Tests.AR
         {
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
             {
-                if (new AssemblyName(e.Name).Name != "PresentationFramework")
-                    return null;
+                string assembly = new AssemblyName(e.Name).Name;
                 lock (typeof(ArInstrumentTests))
                 {
+                    if (assembly == "WindowsFormsIntegration" && windowsFormsIntegration == null)
+                    {
+                        windowsFormsIntegration = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(assembly), AssemblyBuilderAccess.Run);
+                        windowsFormsIntegration.DefineDynamicModule(assembly).DefineType("System.Windows.Forms.Integration.ElementHost", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                    }
+                    if (assembly != "PresentationFramework")
+                        return assembly == "WindowsFormsIntegration" ? windowsFormsIntegration : null;
                     if (presentationFramework == null)
                     {
                         presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
@@ -66,7 +77,7 @@ namespace CalroVex.Tests.AR
             };
         }
 
-        private static AssemblyBuilder presentationFramework;
+        private static AssemblyBuilder presentationFramework, windowsFormsIntegration;
 
         /// <summary>The instrument's user interface (205's WPF wrapper) stands aside: every call answers a default.</summary>
         private sealed class NoUserInterface : RealProxy
@@ -78,6 +89,8 @@ namespace CalroVex.Tests.AR
                 var call = (IMethodCallMessage)message;
                 Type type = ((MethodInfo)call.MethodBase).ReturnType;
                 object value = type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+                if (call.MethodName == "get_AppViewFactory")
+                    value = new ArAppViewFactory(); // the wrapper's view factory
                 return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
             }
         }
@@ -262,6 +275,99 @@ namespace CalroVex.Tests.AR
                     ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
                     instrument.Disconnect();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Geometry > New: the document the New Geometry wizard makes from the instrument's geometry factory
+        /// (NewGeometryWizardForm.CreateGeometryDocument), saved, and loaded back as the geometry manager loads each stored
+        /// file (LoadFiles), with its default view, the geometry view its own factory makes.
+        /// </summary>
+        [Fact]
+        public void AGeometryDocumentIsSavedAndLoadedBackWithItsGeometryView()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                host.Instrument = instrument;
+                try
+                {
+                    var plate = (ArParallelPlate)instrument.GeometryFactory.Create(GeometryType.ParallelPlate);
+                    ((IGeometryWizard)plate).OnFinishNewGeometryWizard();
+                    plate.Diameter = 0.04;
+                    var doc = new GeometryDoc { Geometry = plate, InstrumentType = instrument.InstrumentType };
+                    string file = doc.NewFileName(host.Folder);
+                    Assert.True(doc.SaveAs(file, null));
+
+                    var loaded = (GeometryDoc)new GeometryDocLoader().Load(file, instrument.GeometryFactory);
+                    Assert.True(loaded != null, string.Join("\n", host.Notifications));
+                    Assert.Equal(0.04, ((ArParallelPlate)loaded.Geometry).Diameter);
+                    var view = Assert.IsType<GeometryViewSettings>(loaded.ActiveView);
+                    Assert.Equal(typeof(GeometryTab).FullName, OpenedFileViewsTests.Reached(type => new RheologyAppViewFactory().CreateView(loaded, view), view));
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>An AR whose geometry folder is empty makes its default parallel plate there, and selects it.</summary>
+        [Fact]
+        public void AnArWithAnEmptyGeometryFolderGetsItsDefaultPlate()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                host.Instrument = instrument;
+                try
+                {
+                    instrument.InitializeGeometrySupport();
+                    IGeometryManager manager = instrument.GeometryManager;
+                    Assert.Equal(1, manager.Count);
+                    Assert.IsType<ArParallelPlate>(manager.SelectedGeometry);
+                    Assert.Single(Directory.GetFiles(manager.UserGeometryDirectory, "*" + GeometryDoc.FileExtension));
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>Instrument > Rotational Mapping: the section gets the instrument's handler, whose progress holds its two values.</summary>
+        [Fact]
+        public void TheRotationalMappingSectionGetsItsHandlerWithItsProgress()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            using (var section = new RotationalMappingSection())
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    section.Connect(instrument);
+                    var handler = DatabaseViewer.Programs.Get<ICalibrationBase>(section, "CalibrationHandler");
+                    Assert.Equal("RotationalMappingHandler", handler.GetType().Name);
+                    Assert.Equal(2, handler.ScalarPool[ARScalarIds.ARProgress].Count);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>Instrument > Calibrations: the Temperature System tab's zero-heat-flow section and the Accessories tab's magneto section are made.</summary>
+        [Fact]
+        public void TheZeroHeatFlowAndMagnetoCalibrationSectionsAreMade()
+        {
+            using (new JobsHost())
+            using (new UhpZeroHeatFlowSection())
+            using (new MagnetoCalibrationSection())
+            {
             }
         }
 
