@@ -304,7 +304,8 @@ namespace CalroVex.Tests.AR
                     Assert.True(loaded != null, string.Join("\n", host.Notifications));
                     Assert.Equal(0.04, ((ArParallelPlate)loaded.Geometry).Diameter);
                     var view = Assert.IsType<GeometryViewSettings>(loaded.ActiveView);
-                    Assert.Equal(typeof(GeometryTab).FullName, OpenedFileViewsTests.Reached(type => new RheologyAppViewFactory().CreateView(loaded, view), view));
+                    // The view's tab, GeometryTab, hosts WPF (ElementHost): Mono stops at WindowsFormsIntegration's types.
+                    Assert.StartsWith("System.Windows.Forms.Integration.", OpenedFileViewsTests.Reached(type => new RheologyAppViewFactory().CreateView(loaded, view), view));
                 }
                 finally
                 {
