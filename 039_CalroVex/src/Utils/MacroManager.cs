@@ -2,6 +2,6 @@ namespace CalroVex.Utils
 {
     public static class MacroManager
     {
-        public static IMacroManager MacroMgr { get; set; }
+        public static IMacroManager MacroMgr { get; set; } = new IseMacroManager();
     }
 }

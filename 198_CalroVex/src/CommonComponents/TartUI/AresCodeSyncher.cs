@@ -52,6 +52,10 @@ namespace CalroVex.CommonComponents.TartUI
             this.SynchStatus = SynchState.Unknown;
             this.PICUpdateCount = 0;
             this.ares = ares;
+            // The version objects waitForVersionUpdate and doSynch read, where the firmware has them.
+            foreach (Toc09Def.TocDef td in TartStringUtils.PicVerId.Concat(new[] { Toc09Def.TocDef.TOCDEF_appVerIDodxStr, Toc09Def.TocDef.TOCDEF_appVerIDozxStr }))
+                if (ares.IsOnline && ares.SuperTart.HasTocDef(td))
+                    ares.SuperTart.TartDic.Add(td, true);
         }
 
         /// <summary>

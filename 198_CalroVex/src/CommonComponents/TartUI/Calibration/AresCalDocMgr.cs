@@ -230,15 +230,15 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
     }
 
     /// <summary>
-    /// Utility documents can always open. Any other document needs the instrument to be Busy and no
-    /// open ISECmd or Script document, so those run one at a time.
+    /// Utility documents can always open. Any other document needs the instrument to be idle (its
+    /// sequencer inactive) and no open ISECmd or Script document, so those run one at a time.
     /// </summary>
     private bool canCreateDoc( AresCalDocType docType )
     {
       AresCalExeType exeType = CalSettingsFactory.GetExeType( docType );
       if( exeType == AresCalExeType.Util ) // No Conflict issues for utilities
         return true;
-      if (Instrument.RunState != RunState.Busy)
+      if (Instrument.RunState != RunState.Inactive)
         return false;
       // Check for FInalize or some other document type that does a finalize
       foreach( TartCalBaseDoc doc in documents )
