@@ -71,8 +71,8 @@ namespace CalroVex.Tests.TartUI
                 // experiment from the instrument (then names its file through EuphylliaAppWrap, which Mono does not load).
                 var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
                 // The experiment's geometry, one of the kinds the geometry manager's New Geometry wizard makes from the
-                // instrument's geometry factory (a geometry document, which EuphylliaAppWrap.ConnectActiveGeometry connects,
-                // cannot be made: GeometryDoc's default view is one its view factory does not make).
+                // instrument's geometry factory (the geometry document, which EuphylliaAppWrap.ConnectActiveGeometry connects,
+                // is not made here).
                 doc.Geometry = ares.GeometryFactory.Create(GeometryType.ParallelPlate);
                 host.ActiveDoc = doc;
                 var procedure = doc.Procedure;
