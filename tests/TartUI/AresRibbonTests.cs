@@ -1,4 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using CalroVex.CommonComponents.InstrumentAresG2;
+using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI;
 using CalroVex.CommonComponents.TartUI.Calibration;
@@ -11,21 +16,25 @@ using Xunit;
 namespace CalroVex.Tests.TartUI
 {
     /// <summary>
-    /// The ARES G2 on the stand-in (stubs/TartDB), made by its factory, hands the main program the ARES ribbon
-    /// through its idle poll (GetUIRequest); the host has no options dialog (the options pages' combo boxes need
-    /// switch texts that the variables catalogue lacks).
+    /// The ARES G2 and G3 on the stand-in (stubs/TartDB), made by their factories, hand the main program their
+    /// ribbons through the idle poll (GetUIRequest), having added their option pages to the program's options
+    /// dialog first.
     /// </summary>
     [Collection("MainApp")]
     public class AresRibbonTests
     {
-        const string Address = "127.0.0.66";
+        const string Address = "127.0.0.66", G3Address = "127.0.0.67";
 
         static AresRibbonTests() { AR.ArInstrumentTests.AnswerPresentationFramework(); }
 
-        private sealed class Host : JobsHost, IHasInstrument
+        private sealed class Host : JobsHost, IHasInstrument, IOptionsHost
         {
             public IInstrument Instrument { get; set; }
             public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+            public List<IOptionItem> OptionList { get; } = new List<IOptionItem>();
+            public void AddOptionItem(IOptionItem itemToAdd) => OptionList.Add(itemToAdd);
+            public void RemoveOptionItem(IOptionItem itemToRemove) => OptionList.Remove(itemToRemove);
+            public void ShowOptionsDialog(string panelToDisplay) => throw new NotSupportedException();
         }
 
         [Fact]
@@ -41,7 +50,8 @@ namespace CalroVex.Tests.TartUI
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
                 var ribbon = Assert.IsType<Divelements.SandRibbon.Ribbon>(ares.GetUIRequest());
-                Assert.Equal("ribbonARESG2", ribbon.Name);
+                Assert.IsType<RibbonForm>(ribbon.Parent);
+                Assert.IsType<AresG2Options>(host.OptionList.Single());
 
                 // Calibrate (inertia): the instrument is idle, and the ARES inertia (motor torque) document is made.
                 Assert.Equal(RunState.Inactive, ares.RunState);
@@ -54,6 +64,29 @@ namespace CalroVex.Tests.TartUI
             finally
             {
                 AresG2StandIn.Stop(Address);
+            }
+        }
+
+        [Fact]
+        public void TheG3HandsOverItsRibbon()
+        {
+            CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
+            using var host = new Host();
+            AresG3StandIn.Start(G3Address, Path.GetTempPath());
+            try
+            {
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = G3Address });
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                var ribbon = Assert.IsType<Divelements.SandRibbon.Ribbon>(ares.GetUIRequest());
+                Assert.IsType<CalroVex.CommonComponents.TartUI.G3.RibbonForm>(ribbon.Parent);
+                Assert.IsType<CalroVex.CommonComponents.TartUI.G3.AresG3Options>(host.OptionList.Single());
+            }
+            finally
+            {
+                AresG3StandIn.Stop(G3Address);
             }
         }
     }
