@@ -24,6 +24,10 @@ namespace CalroVex.CommonComponents.TartUI.G3.Options
 		public AresHwOptions(IAresG3Instrument aresG3) : base(aresG3)
 		{
 			InitializeComponent();
+			// The GPIB option bits and the UV scale factor InitFields and SaveDataChanges read, where the firmware has them.
+			foreach (TocDef td in new[] { TocDef.GPIB_OPTBITS, TocDef.UV_SCALE })
+				if (aresG3.SuperTart.HasTocDef(td))
+					aresG3.SuperTart.TartDic.Add(td, true);
 			InitFields();
 
 			// These must follow InitializeComponent, which creates aresOptionsPanel1.

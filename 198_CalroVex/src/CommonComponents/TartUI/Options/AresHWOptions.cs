@@ -32,6 +32,9 @@ namespace CalroVex.CommonComponents.TartUI.Options
 		{
 
 			InitializeComponent();
+			// The UV scale factor InitFields and SaveDataChanges read, where the firmware has it.
+			if (ares.SuperTart.HasTocDef(TocDef.eCmd09UVScaleFactor))
+				ares.SuperTart.TartDic.Add(TocDef.eCmd09UVScaleFactor, true);
 			InitFields();
 
 			// These must follow InitializeComponent, which creates aresOptionsPanel1.
