@@ -252,6 +252,28 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(120.0, range.Max, 6);
         }
 
+        /// <summary>
+        /// Job 14: a graph's file transform (GraphTab.FileTransform, WPF, where Mono stops) first makes the x variable's
+        /// override from its axis's overridden units as GraphTab.MakeVariableOverride makes it (units and their index, on
+        /// the local layer). A date axis is formatted as a date before its scale is calculated.
+        /// </summary>
+        [Fact]
+        public void AGraphsFileTransformMakesItsVariableOverrideAndADateAxisFormatsDates()
+        {
+            using var host = new JobsHost();
+            var doc = new ResultsDoc(Curve(), null);
+            var variable = doc.VariablesHandler.GetVariable(VariableConstants.Temperature);
+            var kelvin = variable.GetAvailableUnits(System.Globalization.CultureInfo.InvariantCulture, AvailableUnitsTypes.All).First(u => u.Preference == 1);
+            var axisOverride = new VariableOverride();
+            axisOverride.AddSetting(OverrideSetting.MainUnits, doc.VariablePreferences.Clone(), kelvin.Units);
+            axisOverride.AddSetting(OverrideSetting.UnitsIndex, doc.VariablePreferences.Clone(), kelvin.Preference);
+            var withOverride = new VariableWithOverride(variable, null, null, null);
+            withOverride.SetOverride(VariableOverrideType.Local, axisOverride);
+            Assert.Same(axisOverride, withOverride.GetOverride(VariableOverrideType.Local));
+
+            Assert.Equal(DoubleFormatter.DoubleFormat.DateTime, new CalroVex.CommonComponents.Graph.Axis.AxisDefinition(AxisOrientation.Horizontal, 0).DateTimeNumberFormat);
+        }
+
         /// <summary>Job 15: the Guardian's users saved, a user's login, the audit entries of a removal, a signature level changed and a group added, and a document signed.</summary>
         [Fact]
         public void AUserLogsInTheRemovalOfAnotherIsAuditedAndADocumentIsSigned()

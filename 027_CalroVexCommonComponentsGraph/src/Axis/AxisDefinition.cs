@@ -919,14 +919,14 @@ namespace CalroVex.CommonComponents.Graph.Axis
         {
             get
             {
-                // Until the scale has been calculated, NormalDateTime is used.
+                // Until the scale has been calculated, DateTime is used.
                 if (ScaleCalculated)
                 {
                     CheckParameter.ForNull(_scaling);
                     return _scaling.DateTimeNumberFormat;
                 }
 
-                return DoubleFormatter.DoubleFormat.NormalDateTime;
+                return DoubleFormatter.DoubleFormat.DateTime;
             }
         }
 

@@ -176,7 +176,7 @@ namespace Trios.DocTabs
 
             if (axis != null)
             {
-                // The axis override copies main units, the bypass preference and one multiplier
+                // The axis override copies main units, the units preference index and one multiplier
                 // setting per multiplier type, taken from consecutive enum values starting at
                 // MultiplierType0. With no axis, or no override, any earlier axis override is
                 // cleared.
@@ -185,22 +185,22 @@ namespace Trios.DocTabs
                 {
                     VariableOverride varOverride = new VariableOverride();
                     varOverride.AddSetting(OverrideSetting.MainUnits, axis.Preferences.Clone(), axis.OverriddenUnits.Units);
-                    varOverride.AddSetting(OverrideSetting.BypassConversion, axis.Preferences.Clone(), axis.OverriddenUnits.Preference);
+                    varOverride.AddSetting(OverrideSetting.UnitsIndex, axis.Preferences.Clone(), axis.OverriddenUnits.Preference);
                     for (int ii = 0; ii < axis.OverriddenUnits.MultiplierTypes.Length; ii++)
                     {
                         varOverride.AddSetting(OverrideSetting.MultiplierType0 + ii, (int)axis.OverriddenUnits.MultiplierTypes[ii]);
                     }
 
-                    variableOverride.SetOverride(VariableOverrideType.Axis, varOverride);
+                    variableOverride.SetOverride(VariableOverrideType.Local, varOverride);
                 }
                 else
                 {
-                    variableOverride.SetOverride(VariableOverrideType.Axis, null);
+                    variableOverride.SetOverride(VariableOverrideType.Local, null);
                 }
             }
             else
             {
-                variableOverride.SetOverride(VariableOverrideType.Axis, null);
+                variableOverride.SetOverride(VariableOverrideType.Local, null);
             }
 
             return variableOverride;

@@ -212,7 +212,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 						ares.SetOptions(Options);
 
 						// Update for instrument running option scalars.
-						if (ares.RunState == RunState.RunningExternal)
+						if (ares.RunState == RunState.Running)
 						{
 							((AresCalScalars)ares.CalScalars).UpdateFTPScalars(this, true);
 						}
