@@ -228,7 +228,7 @@ namespace CalroVex.InstrumentMercurySa
             IMercuryProcedure proc;
             switch (type)
             {
-                case MercuryProcedureType.Custom:
+                case MercuryProcedureType.StandardCustom:
                     proc = new SAStandardCustomProcedure();
                     break;
 
@@ -236,7 +236,7 @@ namespace CalroVex.InstrumentMercurySa
                     proc = new SAHumidityRampProcedure();
                     break;
 
-                case MercuryProcedureType.Isohume:
+                case MercuryProcedureType.IsohumeStep:
                     proc = new SAIsohumeProcedure();
                     break;
 
@@ -244,11 +244,11 @@ namespace CalroVex.InstrumentMercurySa
                     proc = new SAIsohumeRampProcedure();
                     break;
 
-                case MercuryProcedureType.SORPTION_ISOTHERM:
+                case MercuryProcedureType.SorptionIsothermSA:
                     proc = new SASorptionIsothermProcedure();
                     break;
 
-                case MercuryProcedureType.ADSORPTION_DESORPTION:
+                case MercuryProcedureType.AdsorptionDesorptionSA:
                     proc = new SAAdsorptionDesorptionProcedure();
                     break;
 
@@ -256,7 +256,7 @@ namespace CalroVex.InstrumentMercurySa
                     proc = new SASaltDeliquescenceProcedure();
                     break;
 
-                case MercuryProcedureType.HUMIDITY_VERIFICATION:
+                case MercuryProcedureType.HumidityVerificationSA:
                     proc = new SAHumidityVerificationProcedure();
                     break;
 

@@ -152,28 +152,28 @@ namespace CalroVex.InstrumentMercuryTga
             switch (type)
             {
                 // Standard TGA
-                case MercuryProcedureType.Standard:
+                case MercuryProcedureType.StandardCustom:
                     procedure = new TGAStandardCustomProcedure();
                     break;
-                case MercuryProcedureType.HeatHold:
+                case MercuryProcedureType.StandardHeatHold:
                     procedure = new TGAHeatHoldStandardProcedure();
                     break;
-                case MercuryProcedureType.Ramp:
+                case MercuryProcedureType.StandardTGRamp:
                     procedure = new TGARampStandardProcedure(upperLimitC);
                     break;
-                case MercuryProcedureType.IrBulbCheck:
+                case MercuryProcedureType.BulbCheck:
                     procedure = new TGAIRBulbCheckStandardProcedure();
                     break;
-                case MercuryProcedureType.StepwiseIso:
+                case MercuryProcedureType.StandardStepwiseIsothermal:
                     procedure = new TGAStepwiseIsoStandardProcedure(upperLimitC);
                     break;
-                case MercuryProcedureType.CuriePoint:
+                case MercuryProcedureType.StandardVerifyCurie:
                     procedure = new TGACuriePointStandardProcedure(this);
                     break;
                 case MercuryProcedureType.HiResDynamic:
                     procedure = new TGAHiResDynamicStandardProcedure(upperLimitC);
                     break;
-                case MercuryProcedureType.HiResConstant:
+                case MercuryProcedureType.HiResConstantReactionRate:
                     procedure = new TGAHiResConstantStandardProcedure();
                     break;
                 case MercuryProcedureType.CalibrationCurie:
@@ -182,7 +182,7 @@ namespace CalroVex.InstrumentMercuryTga
                 case MercuryProcedureType.CalibrationMagnet:
                     procedure = new TGACalibrationMagnetProcedure(this);
                     break;
-                case MercuryProcedureType.CalibrationDta:
+                case MercuryProcedureType.CalibrationTgaDta:
                     procedure = new TGADTACalibrationProcedure(this);
                     break;
 

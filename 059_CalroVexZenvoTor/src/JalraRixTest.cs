@@ -60,7 +60,7 @@ namespace CalroVex.ZenvoTor
             if (instrumentService != null)
             {
                 // Create a default procedure 
-                IMercuryProcedure instrumentProcedure = instrumentService.GetProcedureOfType(MercuryProcedureType.GenericRamp, UpperLimit, LowerLimit);
+                IMercuryProcedure instrumentProcedure = instrumentService.GetProcedureOfType(MercuryProcedureType.StandardCustom, UpperLimit, LowerLimit);
 
                 // Set this test's properties to those ot the instrument.
                 FromInstrument(instrumentProcedure, instrumentService);

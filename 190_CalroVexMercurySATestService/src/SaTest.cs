@@ -44,7 +44,7 @@ namespace CalroVex.MercurySATestService
             //For some reason, when demo instrument is created and copies procedures from a file, the instrument gets as NULL here
             if (instrumentService != null)
             {
-                var procedure = instrumentService.GetProcedureOfType(MercuryProcedureType.SAScan, UpperLimit, LowerLimit);
+                var procedure = instrumentService.GetProcedureOfType(MercuryProcedureType.StandardCustom, UpperLimit, LowerLimit);
                 FromInstrument(procedure, instrumentService);
                 if (instrumentService.AutoSampler != null)
                     instrumentService.AutoSampler.PropertyChanged += AutoSampler_PropertyChanged;

@@ -41,7 +41,7 @@ namespace CalroVex.MercuryTGATestService
 
             if (instrumentService != null)
             {
-                IMercuryProcedure procedure = instrumentService.GetProcedureOfType(MercuryProcedureType.Autogen, UpperLimit, LowerLimit);
+                IMercuryProcedure procedure = instrumentService.GetProcedureOfType(MercuryProcedureType.StandardCustom, UpperLimit, LowerLimit);
                 FromInstrument(procedure, instrumentService);
                 // These subscriptions are removed in Dispose. Any new handler attached here must
                 // also be detached there, or the instrument keeps this test alive.

@@ -119,31 +119,31 @@ namespace CalroVex.InstrumentJalraRix
                     procedure = new TGAStandardCustomProcedure();
                     break;
 
-                case MercuryProcedureType.HeatHold:
+                case MercuryProcedureType.StandardHeatHold:
                     procedure = new TGAHeatHoldStandardProcedure();
                     break;
 
-                case MercuryProcedureType.Ramp:
+                case MercuryProcedureType.StandardTGRamp:
                     procedure = new TGARampStandardProcedure();
                     break;
 
-                case MercuryProcedureType.IBulbCheck:
+                case MercuryProcedureType.BulbCheck:
                     procedure = new TGAIRBulbCheckStandardProcedure();
                     break;
 
-                case MercuryProcedureType.StepwiseIso:
+                case MercuryProcedureType.StandardStepwiseIsothermal:
                     procedure = new TGAStepwiseIsoStandardProcedure();
                     break;
 
-                case MercuryProcedureType.CuriePoint:
+                case MercuryProcedureType.StandardVerifyCurie:
                     procedure = new TGACuriePointStandardProcedure(this);
                     break;
 
-                case MercuryProcedureType.HighResDynamic:
+                case MercuryProcedureType.HiResDynamic:
                     procedure = new TGAHiResDynamicStandardProcedure();
                     break;
 
-                case MercuryProcedureType.HighResConstant:
+                case MercuryProcedureType.HiResConstantReactionRate:
                     procedure = new TGAHiResConstantStandardProcedure();
                     break;
 
@@ -153,7 +153,7 @@ namespace CalroVex.InstrumentJalraRix
                 case MercuryProcedureType.CalibrationWeightPan:
                     throw new UnknownProcedureTypeException((int)type);
 
-                case MercuryProcedureType.CalibrationCurieMass2:
+                case MercuryProcedureType.CalibrationCurie:
                     procedure = new TGACalibrationCurieProcedure(this);
                     break;
 
@@ -161,7 +161,7 @@ namespace CalroVex.InstrumentJalraRix
                     procedure = new JalraRixCalibrationMagnetProcedure(this);
                     break;
 
-                case MercuryProcedureType.CalibrationTACurie:
+                case MercuryProcedureType.CalibrationTgaDta:
                     procedure = new TGADTACalibrationProcedure(this);
                     break;
 
@@ -174,7 +174,7 @@ namespace CalroVex.InstrumentJalraRix
                 case MercuryProcedureType.HardwareConfiguration:
                     throw new UnknownProcedureTypeException((int)type);
 
-                case MercuryProcedureType.ModulatedHiResDynamic:
+                case MercuryProcedureType.ModulatedHiRes:
                     procedure = new TGAModHiResProcedure();
                     break;
 
@@ -186,7 +186,7 @@ namespace CalroVex.InstrumentJalraRix
                     procedure = new TGACmdSetProcedureAction();
                     break;
 
-                case MercuryProcedureType.Custom:
+                case MercuryProcedureType.StandardCustom:
                     procedure = new TGAStandardCustomProcedure();
                     break;
 

@@ -90,9 +90,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
             currentTest.VerificationCriteriaTemperature = _defaultDegreePlusMinusCriteria;
     
             currentTest.FromInstrument(
-                InstrumentService.GetProcedureOfType(MercuryProcedureType.CurieTpCalibration, currentTest.UpperLimit,
+                InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationCurie, currentTest.UpperLimit,
                     currentTest.LowerLimit), null);
-            currentTest.TestType = MercuryProcedureType.CurieTpCalibration;
+            currentTest.TestType = MercuryProcedureType.CalibrationCurie;
             CommonTest = currentTest;
             // Signals are captured once from a clone so later edits to the common test do not
             // change the calibration signal set.
@@ -104,7 +104,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
             _tgaCalibrationService.CurieCalTests = new List<ITest> {(ITest)CommonTest.Clone()};
             var currentTest2 = TestService.CreateNew();
             currentTest2.FromInstrument(
-                InstrumentService.GetProcedureOfType(MercuryProcedureType.CurieTpVerification, currentTest.UpperLimit,
+                InstrumentService.GetProcedureOfType(MercuryProcedureType.StandardVerifyCurie, currentTest.UpperLimit,
                     currentTest.LowerLimit), null);
             _verificationSignals = new List<KeyValuePair<int, string>>(currentTest2.Procedure.Signals);
         }
@@ -182,9 +182,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
                         {
                             _tgaCalibrationService.CurieCalTests = new List<ITest> {(ITest) CommonTest.Clone()};
                             _tgaCalibrationService.CurieCalTests[0]
-                                .TestTypeField(MercuryProcedureType.CurieTpCalibration);
+                                .TestTypeField(MercuryProcedureType.CalibrationCurie);
                             _tgaCalibrationService.CurieCalTests[0].ProcedureName =
-                                TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CurieTpCalibration);
+                                TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationCurie);
                             _tgaCalibrationService.CurieCalTests[0].Standard = CommonTest.StandardList[0];
                             _tgaCalibrationService.CurieCalTests[0].Procedure.Signals = _calibrationSignals.ToArray();
                         }
@@ -220,9 +220,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
                         {
                             _tgaCalibrationService.CurieVerifyTests = new List<ITest> {(ITest) CommonTest.Clone()};
                             _tgaCalibrationService.CurieVerifyTests[0]
-                                .TestTypeField(MercuryProcedureType.CurieTpVerification);
+                                .TestTypeField(MercuryProcedureType.StandardVerifyCurie);
                             _tgaCalibrationService.CurieVerifyTests[0].ProcedureName =
-                                TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CurieTpVerification);
+                                TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyCurie);
                             _tgaCalibrationService.CurieVerifyTests[0].Standard = CommonTest.StandardList[0];
                             _tgaCalibrationService.CurieVerifyTests[0].Procedure.Signals =
                                 _verificationSignals.ToArray();
@@ -299,9 +299,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
             _tgaCalibrationService.CurieVerifyTests = TestService.DeepCloneTests(_tgaCalibrationService.CurieCalTests);
             for (int i = 0; i < _tgaCalibrationService.CurieCalTests.Count; i++)
             {
-                _tgaCalibrationService.CurieVerifyTests[i].TestTypeField(MercuryProcedureType.CurieTpVerification);
+                _tgaCalibrationService.CurieVerifyTests[i].TestTypeField(MercuryProcedureType.StandardVerifyCurie);
                 _tgaCalibrationService.CurieVerifyTests[i].ProcedureName =
-                    TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CurieTpVerification);
+                    TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyCurie);
                 // StandardField is used here rather than the Standard setter, which may react to
                 // the change.
                 _tgaCalibrationService.CurieVerifyTests[i].StandardField(_tgaCalibrationService.CurieCalTests[i].Standard);
@@ -320,9 +320,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
             for (int i = 0; i < _tgaCalibrationService.CurieVerifyTests.Count; i++)
             {
                 _tgaCalibrationService.CurieCalTests[i]
-                    .TestTypeField(MercuryProcedureType.CurieTpCalibration);
+                    .TestTypeField(MercuryProcedureType.CalibrationCurie);
                 _tgaCalibrationService.CurieCalTests[i].ProcedureName =
-                    TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CurieTpCalibration);
+                    TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationCurie);
                 _tgaCalibrationService.CurieCalTests[i].StandardField(_tgaCalibrationService.CurieVerifyTests[i].Standard);
                 _tgaCalibrationService.CurieCalTests[i].Procedure.Signals = _calibrationSignals.ToArray();
             }

@@ -31,7 +31,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
                 // Created locked and then marked as a calibration test on pan 1.
                 test.Status = MercuryTestStatus.Calibration;
                 test.SamplePanNumber = 1;
-                test.TestType = MercuryProcedureType.DtaCalibration;
+                test.TestType = MercuryProcedureType.CalibrationTgaDta;
                 test.UpdateTemplate = true;
                 // The service stores a clone, not the instance that was built.
                 _calService.DtaTest = (ITgaTest) test.Clone();

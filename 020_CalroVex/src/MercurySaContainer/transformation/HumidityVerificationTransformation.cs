@@ -77,7 +77,7 @@ namespace MercurySaContainer.transformation
 
                 // Humidity Verification transformation is only allowed on humidity verification
                 // procedure results.
-                if (((CalroVex.MercurySATestService.ISaTest)((ResultsFileMercury)r).TestObject).TestType != MercuryProcedureType.HUMIDITY_VERIFICATION)
+                if (((CalroVex.MercurySATestService.ISaTest)((ResultsFileMercury)r).TestObject).TestType != MercuryProcedureType.HumidityVerificationSA)
                 {
                     if (CanTransformLoggingEnabled)
                         MainAppNotify.NotifyNoDialogDebug("Humidity Verification options disabled, Test type is not Humidity Verification");

@@ -72,8 +72,8 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
             // TemplateMode and back to Locked.
             var verificationTest = TestService.CreateTest(MercuryTestStatus.Locked);
             verificationTest.VerificationCriteriaTemperature = _defaultDegreePlusMinusCriteria;
-            verificationTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.TgaCurieCalibration, verificationTest.UpperLimit, verificationTest.LowerLimit));
-            verificationTest.TestType = MercuryProcedureType.TgaCurieCalibration;
+            verificationTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationCurie, verificationTest.UpperLimit, verificationTest.LowerLimit));
+            verificationTest.TestType = MercuryProcedureType.CalibrationCurie;
             CommonTest = verificationTest;
 
             // The ramp rate limits come from the ramp segment definition, and the starting value
@@ -110,7 +110,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
             // This test is built only to capture the verification procedure's signals. It uses the
             // same temperature limits as the common test.
             var verificationTest2 = TestService.CreateNew(null);
-            verificationTest2.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.TgaCurieVerification, verificationTest.UpperLimit, verificationTest.LowerLimit));
+            verificationTest2.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.StandardVerifyCurie, verificationTest.UpperLimit, verificationTest.LowerLimit));
             // These signals replace the signals of any test converted into a verification test.
             _verificationSignals = new List<KeyValuePair<int, string>>(verificationTest2.Procedure.Signals);
         }
@@ -248,8 +248,8 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
                         else
                         {
                             _tgaCalibrationService.CurieCalTests = new List<ITest> { (ITest)((ITest)this.CommonTest).Clone() };
-                            _tgaCalibrationService.CurieCalTests[0].TestTypeField(MercuryProcedureType.TgaCurieCalibration);
-                            _tgaCalibrationService.CurieCalTests[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TgaCurieCalibration);
+                            _tgaCalibrationService.CurieCalTests[0].TestTypeField(MercuryProcedureType.CalibrationCurie);
+                            _tgaCalibrationService.CurieCalTests[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationCurie);
                             _tgaCalibrationService.CurieCalTests[0].Standard = CommonTest.StandardList[0];
                             _tgaCalibrationService.CurieCalTests[0].Procedure.Signals = _calibrationSignals.ToArray();
                         }
@@ -287,8 +287,8 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
                         else
                         {
                             _tgaCalibrationService.CurieVerifyTests = new List<ITest> { (ITest)((ITest)this.CommonTest).Clone() };
-                            _tgaCalibrationService.CurieVerifyTests[0].TestTypeField(MercuryProcedureType.TgaCurieVerification);
-                            _tgaCalibrationService.CurieVerifyTests[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TgaCurieVerification);
+                            _tgaCalibrationService.CurieVerifyTests[0].TestTypeField(MercuryProcedureType.StandardVerifyCurie);
+                            _tgaCalibrationService.CurieVerifyTests[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyCurie);
                             _tgaCalibrationService.CurieVerifyTests[0].Standard = CommonTest.StandardList[0];
                             _tgaCalibrationService.CurieVerifyTests[0].Procedure.Signals = _verificationSignals.ToArray();
                         }
@@ -363,8 +363,8 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
             _tgaCalibrationService.CurieVerifyTests = TestService.DeepCloneTests(_tgaCalibrationService.CurieCalTests);
             for (var i = 0; i < _tgaCalibrationService.CurieCalTests.Count; ++i)
             {
-                _tgaCalibrationService.CurieVerifyTests[i].TestTypeField(MercuryProcedureType.TgaCurieVerification);
-                _tgaCalibrationService.CurieVerifyTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TgaCurieVerification);
+                _tgaCalibrationService.CurieVerifyTests[i].TestTypeField(MercuryProcedureType.StandardVerifyCurie);
+                _tgaCalibrationService.CurieVerifyTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyCurie);
                 _tgaCalibrationService.CurieVerifyTests[i].StandardField(_tgaCalibrationService.CurieCalTests[i].Standard);
                 _tgaCalibrationService.CurieVerifyTests[i].Procedure.Signals = _verificationSignals.ToArray();
             }
@@ -379,8 +379,8 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
             _tgaCalibrationService.CurieCalTests = TestService.DeepCloneTests(_tgaCalibrationService.CurieVerifyTests);
             for (var i = 0; i < _tgaCalibrationService.CurieVerifyTests.Count; ++i)
             {
-                _tgaCalibrationService.CurieCalTests[i].TestTypeField(MercuryProcedureType.TgaCurieCalibration);
-                _tgaCalibrationService.CurieCalTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TgaCurieCalibration);
+                _tgaCalibrationService.CurieCalTests[i].TestTypeField(MercuryProcedureType.CalibrationCurie);
+                _tgaCalibrationService.CurieCalTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationCurie);
                 _tgaCalibrationService.CurieCalTests[i].StandardField(_tgaCalibrationService.CurieVerifyTests[i].Standard);
                 _tgaCalibrationService.CurieCalTests[i].Procedure.Signals = _calibrationSignals.ToArray();
             }
