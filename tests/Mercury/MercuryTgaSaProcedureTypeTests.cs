@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Security.Principal;
+using System.Threading.Tasks;
+using System.Windows.Threading;
+using CalroVex.InstrumentJalraRix;
+using CalroVex.InstrumentMercury;
+using CalroVex.InstrumentMercurySa;
+using CalroVex.InstrumentMercuryTga;
+using CalroVex.InstrumentMercuryTypesSa;
+using CalroVex.InstrumentMercuryTypesTga;
+using CalroVex.MercuryCommonApplicationService;
+using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonUnitsService;
+using CalroVex.MercuryDeviceSupport;
+using CalroVex.MercurySATestService;
+using CalroVex.MercuryTGATestService;
+using CalroVex.Stubs;
+using CalroVex.Tests.MainProgram;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+using Xunit;
+
+namespace CalroVex.Tests.Mercury
+{
+    /// <summary>
+    /// The procedure types the TGA (042), JalraRix (074) and SA (022) instruments build: a new TGA or
+    /// SA test (208's TgaTest, 190's SaTest) made, as the auto-calibration pages make it (Locked), with
+    /// its instrument connected to the stand-in, and each type of the test-type lists the Trios
+    /// instruments offer (180's TgaTestTypes for 016 and 041, 185's SaTestTypes for 020). The test
+    /// services that make the tests, and the units and application services, are services whose base
+    /// (077's SelfService) reads WPF's Application.Current, which Mono cannot load: they stand aside
+    /// here, every call answering a default.
+    /// </summary>
+    [Collection("MainApp")]
+    public class MercuryTgaSaProcedureTypeTests
+    {
+        private static readonly IPAddress Address = IPAddress.Parse("127.0.0.68");
+
+        private sealed class StandAside : RealProxy
+        {
+            private StandAside(Type type) : base(type) { }
+
+            public static T Of<T>() => (T)new StandAside(typeof(T)).GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                Type type = ((MethodInfo)call.MethodBase).ReturnType;
+                object value = type == typeof(void) ? null
+                    : type == typeof(string) ? ""
+                    : type.IsValueType ? Activator.CreateInstance(type)
+                    : type.IsInterface ? new StandAside(type).GetTransparentProxy()
+                    : type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
+                return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        private static void NewTestHasItsProcedure(MercuryInstrument instrument, string type,
+            Func<ITestService, Dispatcher, IUnitsService, IMercuryInstrument, IApplicationService, MercuryTestStatus, ITest> newTest)
+        {
+            using (new JobsHost())
+            using (new MercuryInstrumentStandIn(Address, type))
+            {
+                var connect = Task.Run(() => instrument.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+                Assert.True(connect.Wait(30000), "the connect did not finish");
+                Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
+
+                ITest test = newTest(StandAside.Of<ITestService>(), Dispatcher.CurrentDispatcher, StandAside.Of<IUnitsService>(), instrument,
+                    StandAside.Of<IApplicationService>(), MercuryTestStatus.Locked);
+                Assert.Equal(((ICortexSignalSelection)instrument.Cortex).GetBasicSignals(), test.Procedure.Signals.Select(signal => signal.Key));
+                instrument.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ANewTgaTestHasTheCustomProcedureOfItsTga()
+        {
+            NewTestHasItsProcedure(new TGAInstrument(), "TGA", (service, dispatcher, units, instrument, application, status) =>
+                new TgaTest(service, dispatcher, units, instrument, application, status));
+        }
+
+        [Fact]
+        public void ANewSaTestHasTheCustomProcedureOfItsSa()
+        {
+            NewTestHasItsProcedure(new SAInstrument(), "SA", (service, dispatcher, units, instrument, application, status) =>
+                new SaTest(service, dispatcher, units, instrument, application, status));
+        }
+
+        [Fact]
+        public void EveryTgaJalraRixAndSaTestTypeBuildsAProcedure()
+        {
+            var tga = new TGAInstrument();
+            var jalraRix = new JalraRixInstrument();
+            var sa = new SAInstrument();
+            foreach (var type in TgaTestTypes.GetAllTypes())
+            {
+                Assert.NotNull(tga.GetProcedureOfType(type.Key, 600f, 0f));
+                // Not the JalraRix's Curie calibration: 042's TGACalibrationCurieProcedure reads the
+                // instrument's PCU, which a JalraRix has not (074's own copy of the class is left
+                // out of the build, build/SecondCopies.props).
+                if (type.Key != MercuryProcedureType.CalibrationCurie)
+                    Assert.NotNull(jalraRix.GetProcedureOfType(type.Key, 600f, 0f));
+            }
+            foreach (var type in SaTestTypes.GetAllTypes())
+                Assert.NotNull(sa.GetProcedureOfType(type.Key, 600f, 0f));
+        }
+    }
+}
