@@ -81,7 +81,7 @@ namespace CalroVex.TmaTestService
 
             if (instrumentService != null)
             {
-                var newProcedure = instrumentService.GetProcedureOfType(MercuryProcedureType.TMA_TGA, UpperLimit, LowerLimit);
+                var newProcedure = instrumentService.GetProcedureOfType(MercuryProcedureType.StandardCustom, UpperLimit, LowerLimit);
                 FromInstrument(newProcedure, instrumentService);
                 // This handler is removed in Dispose. Any path that builds a TmaTest without
                 // disposing it keeps it alive through the FEP's event.

@@ -541,7 +541,7 @@ namespace CalroVex.TmaTestService
             if (instrumentType == MercuryInstrumentTypes.MercuryDMA_TMA ||
                 instrumentType == MercuryInstrumentTypes.MercuryDMA_TMARH)
             {
-                return InstrumentService.GetProcedureOfType(MercuryProcedureType.Tma, 0, 0);
+                return InstrumentService.GetProcedureOfType(MercuryProcedureType.StandardCustom, 0, 0);
             }
             else
             {

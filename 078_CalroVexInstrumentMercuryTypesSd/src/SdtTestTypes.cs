@@ -18,39 +18,39 @@ namespace CalroVex.InstrumentMercuryTypesSdt
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> TestTypeStandardList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Custom, Resources.Custom),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Ramp, Resources.Ramp),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Isothermal, Resources.Isothermal),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Cyclic, Resources.Cyclic),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HeatCoolHeat, Resources.HeatCoolHeat),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StepwiseIso, Resources.StepwiseIsothermal),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TemperatureVerification, Resources.TemperatureVerification),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardRamp, Resources.Ramp),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardIsothermal, Resources.Isothermal),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCyclic, Resources.Cyclic),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardHeatCoolHeat, Resources.HeatCoolHeat),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardStepwiseIsothermal, Resources.StepwiseIsothermal),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardVerifyTemperature, Resources.TemperatureVerification),
             };
 
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> TestTypeCalibrationList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TemperatureCalibration, Resources.TemperatureCalibration),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.WeightCalibration, Resources.WeightCalibration),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.BaselineOptimization, Resources.Baseline),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HeatFlowCalibration, Resources.HeatFlowCalibration),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Cp, Resources.HeatCapacity),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationTemperature, Resources.TemperatureCalibration),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationWeightCalibration, Resources.WeightCalibration),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationDeltaTBaseline, Resources.Baseline),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationHeatFlow, Resources.HeatFlowCalibration),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationRevHeatCapacity, Resources.HeatCapacity),
             };
 
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> TestTypeModulatedDscList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.MDSC, Resources.ModulatedConventional),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedDSCRamp, Resources.ModulatedHeatOnly),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.QuasiIsothermal, Resources.ModulatedQuasiIsothermal),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedConventional, Resources.ModulatedConventional),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedHeatOnly, Resources.ModulatedHeatOnly),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedQuasiIsothermal, Resources.ModulatedQuasiIsothermal),
             };
 
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> TestTypeModulatedTgaList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ConventionalModulatedTGA, Resources.ModulatedTGConventional),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.QuasiIsothermalTGA, Resources.ModulatedTGQuasi),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SdtHiResModulated, Resources.ModulatedHiResTGA),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedTGConventional, Resources.ModulatedTGConventional),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ModulatedTGQuasiIsothermal, Resources.ModulatedTGQuasi),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SdtModulatedHiRes, Resources.ModulatedHiResTGA),
             };
 
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> TestTypeModulatedList =
@@ -59,8 +59,8 @@ namespace CalroVex.InstrumentMercuryTypesSdt
         private static readonly List<KeyValuePair<MercuryProcedureType, string>> TestTypeHiResList =
             new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HighResDynamic, Resources.HiResDynamic),
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HighResConstant, Resources.HiResConstantReaction),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HiResDynamic, Resources.HiResDynamic),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HiResConstantReactionRate, Resources.HiResConstantReaction),
             };
 
         /// <summary>

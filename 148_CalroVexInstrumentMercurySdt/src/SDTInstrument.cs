@@ -147,17 +147,17 @@ namespace CalroVex.InstrumentMercurySdt
             IMercuryProcedure result;
             switch (type)
             {
-                case MercuryProcedureType.Custom:
+                case MercuryProcedureType.StandardCustom:
                 case MercuryProcedureType.UserDefined:
                     result = new SdtStandardCustomProcedure();
                     break;
-                case MercuryProcedureType.Cyclic:
+                case MercuryProcedureType.StandardCyclic:
                     result = new SdtCyclicStandardProcedure(lowerLimitC, 20, 10, upperLimitC);
                     break;
-                case MercuryProcedureType.Isothermal:
+                case MercuryProcedureType.StandardIsothermal:
                     result = new SdtIsothermalStandardProcedure();
                     break;           
-                case MercuryProcedureType.Ramp:
+                case MercuryProcedureType.StandardRamp:
                     // Ramp switches to the blending variant only while the blending GDM reports
                     // online, so the procedure returned depends on the accessory state at the
                     // moment of the call.
@@ -174,56 +174,56 @@ namespace CalroVex.InstrumentMercurySdt
                         result = new SdtRampStandardProcedure(lowerLimitC, 20, upperLimitC);
                     }
                     break;
-                case MercuryProcedureType.HeatCoolHeat:
+                case MercuryProcedureType.StandardHeatCoolHeat:
                     result = new SdtHeatCoolHeatStandardProcedure(35, 10, upperLimitC, 5, lowerLimitC);
                     break;
-                case MercuryProcedureType.TemperatureVerification:
+                case MercuryProcedureType.StandardVerifyTemperature:
                 // HighRes shares the temperature verification procedure rather than a high-res
                 // one.
                 case MercuryProcedureType.HighRes:
                     result = new SDTTempStandardVerificationProcedure();
                     break;
-                case MercuryProcedureType.HighResConstant:
+                case MercuryProcedureType.HiResConstantReactionRate:
                     result = new SDTHiResConstantStandardProcedure();
                     break;
-                case MercuryProcedureType.HighResDynamic:
+                case MercuryProcedureType.HiResDynamic:
                     result = new SDTHiResDynamicStandardProcedure();
                     break;
-                case MercuryProcedureType.TemperatureCalibration:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.TemperatureOptimization:
                     result = new SdtTempCalibrationProcedure(10, lowerLimitC, upperLimitC);
                     break;
-                case MercuryProcedureType.WeightCalibration:
+                case MercuryProcedureType.CalibrationWeightCalibration:
                     result = new SdtWeightCalibrationProcedure(this, 20, lowerLimitC, upperLimitC);
                     break;
-                case MercuryProcedureType.HeatFlowCalibration:
+                case MercuryProcedureType.CalibrationHeatFlow:
                     result = new SdtHeatFlowCalibrationProcedure(this, 20, lowerLimitC, upperLimitC);
                     break;           
-                case MercuryProcedureType.Cp:
+                case MercuryProcedureType.CalibrationRevHeatCapacity:
                     result = new SdtRevCpCalibrationProcedure(this, 2, 200, upperLimitC, 10, 200, 1);//8.2.1.3
                     break;
-                case MercuryProcedureType.BaselineOptimization:
+                case MercuryProcedureType.CalibrationDeltaTBaseline:
                     result = new SdtBaselineCalibrationProcedure(this, 20, lowerLimitC, upperLimitC);//8.2.1.2
                     break;
-                case MercuryProcedureType.MDSC:
+                case MercuryProcedureType.ModulatedConventional:
                     result = new SdtDscConventionalModulatedProcedure(1, 200, 2, 50, upperLimitC); //8.2.1.5
                     break;
-                case MercuryProcedureType.ModulatedDSCRamp:
+                case MercuryProcedureType.ModulatedHeatOnly:
                     result = new SdtHeatOnlyModulatedProcedure(200, 5, 50, upperLimitC);//8.2.1.6
                     break;
-                case MercuryProcedureType.QuasiIsothermal:
+                case MercuryProcedureType.ModulatedQuasiIsothermal:
                     result = new SdtDscQuasiIsothermalModulatedProcedure();//8.2.1.7
                     break;
-                case MercuryProcedureType.QuasiIsothermalTGA:
+                case MercuryProcedureType.ModulatedTGQuasiIsothermal:
                     result = new SdtTGQuasiIsothermalModulatedProcedure();//8.2.1.10
                     break;
-                case MercuryProcedureType.ConventionalModulatedTGA:
+                case MercuryProcedureType.ModulatedTGConventional:
                     result = new SdtTgaConventionalModulatedProcedure(1, 300, 2, 50, upperLimitC);//8.2.1.9
                     break;
-                case MercuryProcedureType.SdtHiResModulated:
+                case MercuryProcedureType.SdtModulatedHiRes:
                     result = new SdtHiResModulatedProcedure(1, 300, 2, 50, upperLimitC, 4, 1);//8.2.1.11
                     break;
-                case MercuryProcedureType.StepwiseIso:
+                case MercuryProcedureType.StandardStepwiseIsothermal:
                     result = new SDTStepwiseIsoStandardProcedure(20, upperLimitC, 1, 0.05f);
                     break;
                 case MercuryProcedureType.ModifiedCustom:
@@ -250,15 +250,15 @@ namespace CalroVex.InstrumentMercurySdt
                     // types and only when the procedure actually contains a modulate-temperature
                     // segment. Custom appears in both checks, so a custom procedure with
                     // modulation gets both the TGA and the DSC modulated lists.
-                    if (type == MercuryProcedureType.SdtHiResModulated || type == MercuryProcedureType.QuasiIsothermalTGA || type == MercuryProcedureType.ConventionalModulatedTGA || type == MercuryProcedureType.Custom)
+                    if (type == MercuryProcedureType.SdtModulatedHiRes || type == MercuryProcedureType.ModulatedTGQuasiIsothermal || type == MercuryProcedureType.ModulatedTGConventional || type == MercuryProcedureType.StandardCustom)
                     {
                         if (result.Any(x=> x is MercuryModulateTemperatureSegment))
                         {
                             result.SignalSection.AddList(SdtSignalLists.SingleModeModulatedTGAList);
                         }
                     }
-                    if (type == MercuryProcedureType.MDSC || type == MercuryProcedureType.ModulatedDSCRamp ||
-                        type == MercuryProcedureType.QuasiIsothermal || type == MercuryProcedureType.Custom)
+                    if (type == MercuryProcedureType.ModulatedConventional || type == MercuryProcedureType.ModulatedHeatOnly ||
+                        type == MercuryProcedureType.ModulatedQuasiIsothermal || type == MercuryProcedureType.StandardCustom)
                     {
                         if (result.Any(x => x is MercuryModulateTemperatureSegment))
                         {

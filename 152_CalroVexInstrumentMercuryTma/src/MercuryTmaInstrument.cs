@@ -80,40 +80,40 @@ namespace CalroVex.InstrumentMercuryTma
             IMercuryProcedure procedure;
             switch (type)
             {
-                case MercuryProcedureType.Custom:
+                case MercuryProcedureType.StandardCustom:
                     procedure = new TmaStandardCustomProcedure();
                     break;
-                case MercuryProcedureType.TemperatureCalibration:
+                case MercuryProcedureType.CalibrationTemperature:
                     procedure = new TMATempCalibrationProcedure();
                     break;
-                case MercuryProcedureType.TmaCteCalibration:
+                case MercuryProcedureType.CalibrationCTE:
                     procedure = new TMACTECalibrationProcedure();
                     break;
-                case MercuryProcedureType.TmaMTMACteCalibration:
+                case MercuryProcedureType.CalibrationMTMACTE:
                     procedure = new TMAMTMACTECalibrationProcedure();
                     break;
-                case MercuryProcedureType.TMA_TempRamp:
+                case MercuryProcedureType.TempRamp:
                     procedure = new TmaTempRampProcedure();
                     break;
-                case MercuryProcedureType.TmaForceRamp:
+                case MercuryProcedureType.ForceRamp:
                     procedure = new TmaForceRampProcedure();
                     break;
-                case MercuryProcedureType.TMA_IsostrainTempRamp:
+                case MercuryProcedureType.IsoStrainTempRamp:
                     procedure = new TmaIsoStrainTempRampProcedure();
                     break;
-                case MercuryProcedureType.TmaStressRamp:
+                case MercuryProcedureType.StressRamp:
                     procedure = new TmaStressRampProcedure();
                     break;
-                case MercuryProcedureType.TmaStrainRamp:
+                case MercuryProcedureType.StrainRamp:
                     procedure = new TmaStrainRampProcedure();
                     break;
-                case MercuryProcedureType.TmaStressCreep:
+                case MercuryProcedureType.StressCreep:
                     procedure = new TmaStressCreepProcedure();
                     break;
-                case MercuryProcedureType.TmaForceCreep:
+                case MercuryProcedureType.ForceCreep:
                     procedure = new TmaForceCreepProcedure();
                     break;
-                case MercuryProcedureType.TmaStressRelaxation:
+                case MercuryProcedureType.StressRelaxation:
                     procedure = new TmaStressRelaxationProcedure();
                     break;
                 case MercuryProcedureType.ProbeMotion:
@@ -124,7 +124,7 @@ namespace CalroVex.InstrumentMercuryTma
                 case MercuryProcedureType.Probe_Motion_Resume:
                     procedure = new TmaProbeMotionProcedure();
                     break;
-                case MercuryProcedureType.ProbeShuttle:
+                case MercuryProcedureType.ProbeShuttleMotion:
                     procedure = new TmaProbeShuttleProcedure();
                     break;
                 case MercuryProcedureType.FurnaceMotion:
@@ -133,20 +133,20 @@ namespace CalroVex.InstrumentMercuryTma
                 case MercuryProcedureType.AllMotion:
                     procedure = new TmaAllMotionProcedure();
                     break;
-                // CertifyInstrument and Verification build the same verification procedure with a
+                // CertifyInstrument and StandardVerifyTemperature build the same verification procedure with a
                 // first argument of 10 and the caller's temperature limits.
                 case MercuryProcedureType.CertifyInstrument:
                     procedure = new CalroVex.InstrumentMercuryTga.ProcedureClasses.Standard.TmaTempStandardVerificationProcedure(10.0f, LowerTemperatureLimit, upperTemperatureLimit);
                     break;
-                case MercuryProcedureType.Verification:
+                case MercuryProcedureType.StandardVerifyTemperature:
                     procedure = new CalroVex.InstrumentMercuryTga.ProcedureClasses.Standard.TmaTempStandardVerificationProcedure(10.0f, LowerTemperatureLimit, upperTemperatureLimit);
                     break;
-                case MercuryProcedureType.Tma_Modulated_Temp_Ramp:
+                case MercuryProcedureType.ModulatedTempRamp:
                     // The modulated ramp and the dynamic ramp get fixed construction values here;
                     // callers of this method cannot change them.
                     procedure = new TmaModulatedTempRamp(startTemp: 50, amplitude: 5, period: 300, rampRate: 5, upperTemperature: 300);
                     break;
-                case MercuryProcedureType.TmaDynamicTempRamp:
+                case MercuryProcedureType.DynamicTempRamp:
                     procedure = new TmaDynamicTempRampProcedure(startTemp: 50,
                         amplitude: 0.1, frequency: 0.5f,
                         rampRate: 5, upperTemperature: 300);

@@ -20,12 +20,12 @@ namespace CalroVex.InstrumentTriosMercurySDT
     /// </summary>
     public static class MercuryConstants
     {
-        public const MercuryProcedureType SDT_ISO_TYPE = MercuryProcedureType.QuasiIsothermalTGA;
-        public const MercuryProcedureType SDT_STEP_TYPE = MercuryProcedureType.StepwiseIso;
-        public const MercuryProcedureType SDT_HEAT_CAPACITY_TYPE = MercuryProcedureType.Cp;
-        public const MercuryProcedureType SDT_MDSC_TYPE = MercuryProcedureType.MDSC;
-        public const MercuryProcedureType DSC_STEP_TYPE = MercuryProcedureType.QuasiIsothermal;
-        public const MercuryProcedureType DSC_HEAT_TYPE = MercuryProcedureType.ModulatedDSCRamp;
-        public const MercuryProcedureType DSC_DOUBLE_STEP_TYPE = MercuryProcedureType.ConventionalModulatedTGA;
+        public const MercuryProcedureType SDT_ISO_TYPE = MercuryProcedureType.ModulatedTGQuasiIsothermal;
+        public const MercuryProcedureType SDT_STEP_TYPE = MercuryProcedureType.StandardStepwiseIsothermal;
+        public const MercuryProcedureType SDT_HEAT_CAPACITY_TYPE = MercuryProcedureType.CalibrationRevHeatCapacity;
+        public const MercuryProcedureType SDT_MDSC_TYPE = MercuryProcedureType.ModulatedConventional;
+        public const MercuryProcedureType DSC_STEP_TYPE = MercuryProcedureType.ModulatedQuasiIsothermal;
+        public const MercuryProcedureType DSC_HEAT_TYPE = MercuryProcedureType.ModulatedHeatOnly;
+        public const MercuryProcedureType DSC_DOUBLE_STEP_TYPE = MercuryProcedureType.ModulatedTGConventional;
     }
 }

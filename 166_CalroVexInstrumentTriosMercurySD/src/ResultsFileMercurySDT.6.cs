@@ -168,8 +168,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 // sample size comes from the test's calibrated sample mass and the
                                 // weight in this record is ignored. When there is no test object,
                                 // the sample size is left unchanged.
-                                if (ProcedureTypeObj == MercuryProcedureType.HeatCapacity || ProcedureTypeObj == MercuryProcedureType.KCELL || ProcedureTypeObj == MercuryProcedureType.Modulated ||
-                                    ProcedureTypeObj == MercuryProcedureType.Ramp)
+                                if (ProcedureTypeObj == MercuryProcedureType.CalibrationRevHeatCapacity || ProcedureTypeObj == MercuryProcedureType.KCELL || ProcedureTypeObj == MercuryProcedureType.Modulated ||
+                                    ProcedureTypeObj == MercuryProcedureType.StandardRamp)
                                 {
 
                                     // The calibrated mass is scaled by 1e-6, the same factor used

@@ -42,7 +42,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
             MercuryProcedureType procedureType = procedure.TemplateType;
             // Procedure types in this list get a calibration zone even when the procedure is not
             // flagged as a calibration.
-            List<MercuryProcedureType> EmbededTempConditioning = new List<MercuryProcedureType>() { MercuryProcedureType.Weight, MercuryProcedureType.HeatCapacity, MercuryProcedureType.TempCalibration, MercuryProcedureType.TempConditioningCool, MercuryProcedureType.HeatFlow, MercuryProcedureType.Baseline };
+            List<MercuryProcedureType> EmbededTempConditioning = new List<MercuryProcedureType>() { MercuryProcedureType.CalibrationWeightCalibration, MercuryProcedureType.CalibrationRevHeatCapacity, MercuryProcedureType.CalibrationTemperature, MercuryProcedureType.TempConditioningCool, MercuryProcedureType.CalibrationHeatFlow, MercuryProcedureType.CalibrationDeltaTBaseline };
 
             IResultsZone zone = null;
 
@@ -55,13 +55,13 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                 switch (procedureType)
                 {
-                    case MercuryProcedureType.Weight:
+                    case MercuryProcedureType.CalibrationWeightCalibration:
                         {
                             zone.RampType = 1;
                             break;
                         }
 
-                    case MercuryProcedureType.TempCalibration:
+                    case MercuryProcedureType.CalibrationTemperature:
                         {
                             // The cast assumes a temperature calibration always runs with a
                             // temperature cell standard; any other standard type throws here.
@@ -84,19 +84,19 @@ namespace CalroVex.InstrumentTriosMercurySDT
                             break;
                         }
 
-                    case MercuryProcedureType.HeatFlow:
+                    case MercuryProcedureType.CalibrationHeatFlow:
                         {
                             zone.RampType = 2;
                             break;
                         }
 
-                    case MercuryProcedureType.Baseline:
+                    case MercuryProcedureType.CalibrationDeltaTBaseline:
                         {
                             zone.RampType = 3;
                             break;
                         }
 
-                    case MercuryProcedureType.HeatCapacity:
+                    case MercuryProcedureType.CalibrationRevHeatCapacity:
                         {
                             zone.RampType = 13;
                             break;
@@ -372,22 +372,22 @@ namespace CalroVex.InstrumentTriosMercurySDT
         {
             switch (procedureType)
             {
-                case MercuryProcedureType.Weight:
+                case MercuryProcedureType.CalibrationWeightCalibration:
                     {
                         return new WeightAutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);
                     }
 
-                case MercuryProcedureType.Baseline:
+                case MercuryProcedureType.CalibrationDeltaTBaseline:
                     {
                         return new BaselineAutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);
                     }
 
-                case MercuryProcedureType.HeatFlow:
+                case MercuryProcedureType.CalibrationHeatFlow:
                     {
                         return new HeatFlowAutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);
                     }
 
-                case MercuryProcedureType.HeatCapacity:
+                case MercuryProcedureType.CalibrationRevHeatCapacity:
                     {
                         return new HeatCapacityAutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);
                     }
@@ -396,7 +396,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 // calibration class.
                 case MercuryProcedureType.StdTemp:
                 case MercuryProcedureType.StdTempPower:
-                case MercuryProcedureType.TempCalibration:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.TempConditioningCool:
                     {
                         return new TempAutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);

@@ -59,7 +59,7 @@ namespace CalroVex.MercurySDTTestService
             {
                 // FromInstrument runs before the mass calibrations are created below. Anything it
                 // triggers sees ReferenceMassCal and SampleMassCal still null.
-                var procedure = instrumentService.GetProcedureOfType(MercuryProcedureType.Advanced, this.UpperLimit, this.LowerLimit);
+                var procedure = instrumentService.GetProcedureOfType(MercuryProcedureType.StandardCustom, this.UpperLimit, this.LowerLimit);
 
                 this.FromInstrument(procedure, instrumentService);
             }

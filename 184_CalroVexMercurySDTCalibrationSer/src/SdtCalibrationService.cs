@@ -740,7 +740,7 @@ namespace CalroVex.MercurySDTCalibrationService
             // built.
             if (BaselineChecked)
             {
-                EnsureTestSignalsAndType(BaselineTest, MercuryProcedureType.MercuryProcedureType_SdtBaselineVerification);
+                EnsureTestSignalsAndType(BaselineTest, MercuryProcedureType.CalibrationDeltaTBaseline);
                 BaselineTest.SamplePan.PanType = MercuryPanTypesEnum.MercuryPanTypes_AluminumStandard;
                 _tests.Add(ApplyGUID((ISdtTest)((ICloneable)BaselineTest).Clone()));
             }

@@ -322,16 +322,16 @@ namespace CalroVex.InstrumentMercuryTmaRH
                 case MercuryProcedureType.HumidityRamp:
                     proc = new TmaRHHumidityRampProcedure();
                     break;
-                case MercuryProcedureType.SORPTION_ISOTHERM:
+                case MercuryProcedureType.SorptionIsothermTmaRH:
                     proc = new TmaRHSorptionIsothermProcedure();
                     break;
                 case MercuryProcedureType.Isohume:
                     proc = new TmaRHIsohumeProcedure();
                     break;
-                case MercuryProcedureType.ADSORPTION_DESORPTION:
+                case MercuryProcedureType.AdsorptionDesorptionTmaRH:
                     proc = new TmaRHAdsorptionDesorptionProcedure();
                     break;
-                case MercuryProcedureType.CTECalibration:
+                case MercuryProcedureType.CalibrationCTE:
                     proc = new TmaRHCTECalibrationProcedure();
                     break;
                 case MercuryProcedureType.TempStep:

@@ -16,7 +16,7 @@ namespace CalroVex.InstrumentMercuryTmaRH
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeStandardList =
              new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdvancedCx, Resources.Custom)
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom)
             };
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace CalroVex.InstrumentMercuryTmaRH
         public static List<KeyValuePair<MercuryProcedureType, string>> TestTypeCalibrationList =
              new List<KeyValuePair<MercuryProcedureType, string>>
             {
-                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaCteCalibration, Resources.CTECalibration),
+                new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCTE, Resources.CTECalibration),
             };
 
         /// <summary>
@@ -37,37 +37,37 @@ namespace CalroVex.InstrumentMercuryTmaRH
             AllTestTypesList =
                 new List<KeyValuePair<MercuryProcedureType, string>>
                 {
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdvancedCx, Resources.Custom),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaTemperatureRamp, Resources.TempRamp),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaForceRamp, Resources.ForceRamp),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStrainRamp, Resources.StrainRamp),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStressRamp, Resources.StressRamp),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TempRamp, Resources.TempRamp),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceRamp, Resources.ForceRamp),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StrainRamp, Resources.StrainRamp),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressRamp, Resources.StressRamp),
 
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsoStrainTemperatureRamp, Resources.IsoStrainTempRamp),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsoStrainTempRamp, Resources.IsoStrainTempRamp),
 
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStressCreep, Resources.StressCreep),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaForceCreep, Resources.ForceCreep),
-                     new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStressRelaxation, Resources.StressRelaxation),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressCreep, Resources.StressCreep),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceCreep, Resources.ForceCreep),
+                     new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressRelaxation, Resources.StressRelaxation),
                     
                      new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaMfgMotorCycle, Resources.MfgMotorCycle),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaProbeMotion, Resources.ProbeMotion),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaShuttleMotion, Resources.ProbeShuttleMotion),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ProbeMotion, Resources.ProbeMotion),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ProbeShuttleMotion, Resources.ProbeShuttleMotion),
 
-                   new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaHumidityRamp, Resources.HumidityRamp),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaSorptionIsotherm, Resources.SorptionIsotherm),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsothermalSteps, Resources.Isohume),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaAdsorptionDesorption, Resources.AdsorptionDesorption),
+                   new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityRamp, Resources.HumidityRamp),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SorptionIsothermTmaRH, Resources.SorptionIsotherm),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Isohume, Resources.Isohume),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdsorptionDesorptionTmaRH, Resources.AdsorptionDesorption),
                     
                     new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStaticDrift, Resources.StaticDrift),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicTemperatureRamp, Resources.TmaDynamicTempRamp),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaCteCalibration, Resources.CTECalibration),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicTempRamp, Resources.TmaDynamicTempRamp),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.CalibrationCTE, Resources.CTECalibration),
 
 
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaTemperatureStep, Resources.TempStep),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicStep, Resources.DynamicStep),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsoStrainStepForce, Resources.IsoStrainStep),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicIsoStrainStepForce, Resources.DynamicIsoStep),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsoStrainIsoForce, Resources.IsoStrainIso)
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TempStep, Resources.TempStep),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicStep, Resources.DynamicStep),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsoStrainStep, Resources.IsoStrainStep),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicIso, Resources.DynamicIsoStep),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsoStrainIso, Resources.IsoStrainIso)
                 };
 
        
@@ -78,29 +78,29 @@ namespace CalroVex.InstrumentMercuryTmaRH
           private static readonly List<KeyValuePair<MercuryProcedureType, string>> StandardTypesList =
              new List<KeyValuePair<MercuryProcedureType, string>>
          {
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdvancedCx, Resources.Custom),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaTemperatureRamp, Resources.TempRamp),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaForceRamp, Resources.ForceRamp),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStrainRamp, Resources.StrainRamp),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStressRamp, Resources.StressRamp),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StandardCustom, Resources.Custom),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TempRamp, Resources.TempRamp),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceRamp, Resources.ForceRamp),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StrainRamp, Resources.StrainRamp),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressRamp, Resources.StressRamp),
 
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStressCreep, Resources.StressCreep),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaForceCreep, Resources.ForceCreep),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaStressRelaxation, Resources.StressRelaxation),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsoStrainTemperatureRamp, Resources.IsoStrainTempRamp),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressCreep, Resources.StressCreep),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ForceCreep, Resources.ForceCreep),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.StressRelaxation, Resources.StressRelaxation),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsoStrainTempRamp, Resources.IsoStrainTempRamp),
 
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaHumidityRamp, Resources.HumidityRamp),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaSorptionIsotherm, Resources.SorptionIsotherm),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.HumidityRamp, Resources.HumidityRamp),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.SorptionIsothermTmaRH, Resources.SorptionIsotherm),
 
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicTemperatureRamp, Resources.TmaDynamicTempRamp),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsothermalSteps, Resources.Isohume),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaAdsorptionDesorption, Resources.AdsorptionDesorption),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicTempRamp, Resources.TmaDynamicTempRamp),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.Isohume, Resources.Isohume),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.AdsorptionDesorptionTmaRH, Resources.AdsorptionDesorption),
 
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaTemperatureStep, Resources.TempStep),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicStep, Resources.DynamicStep),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsoStrainStepForce, Resources.IsoStrainStep),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaDynamicIsoStrainStepForce, Resources.DynamicIsoStep),
-               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaIsoStrainIsoForce, Resources.IsoStrainIso)
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TempStep, Resources.TempStep),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicStep, Resources.DynamicStep),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsoStrainStep, Resources.IsoStrainStep),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.DynamicIso, Resources.DynamicIsoStep),
+               new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.IsoStrainIso, Resources.IsoStrainIso)
          };
 
         /// <summary>
@@ -111,8 +111,8 @@ namespace CalroVex.InstrumentMercuryTmaRH
            ServiceTestTypesList =
                new List<KeyValuePair<MercuryProcedureType, string>>
                {
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaProbeMotion, Resources.ProbeMotion),
-                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.TmaShuttleMotion, Resources.ProbeShuttleMotion)
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ProbeMotion, Resources.ProbeMotion),
+                    new KeyValuePair<MercuryProcedureType, string>(MercuryProcedureType.ProbeShuttleMotion, Resources.ProbeShuttleMotion)
                  };
 
         /// <summary>

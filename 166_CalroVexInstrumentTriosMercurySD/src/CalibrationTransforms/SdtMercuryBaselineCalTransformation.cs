@@ -93,11 +93,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             }
 
             var sdtFile = firstFile as ResultsFileMercurySDT;
-            // The test-type check reads as: not SDTTEST, not BASELCALTEST and not TGATEST. Any of
+            // The test-type check reads as: not SDTTEST, not CalibrationDeltaTBaseline and not TGATEST. Any of
             // the three passes.
             if (sdtFile == null || sdtFile.ProcedurePreamble == null || sdtFile.TestObject == null ||
                 ((sdtFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.SDTTEST &&
-                  sdtFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.BASELCALTEST)) &&
+                  sdtFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.CalibrationDeltaTBaseline)) &&
                 (sdtFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.TGATEST))
             {
                 LastResult = AutoCalResult.InvalidCalibration;

@@ -198,7 +198,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 }
 
                 // is it heat capacity?
-                if (test.TestType != MercuryProcedureType.HeatCapacity)
+                if (test.TestType != MercuryProcedureType.CalibrationRevHeatCapacity)
                 {
                     if (CanTransformLoggingEnabled)
                     {

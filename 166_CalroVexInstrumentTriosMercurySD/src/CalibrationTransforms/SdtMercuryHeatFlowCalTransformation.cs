@@ -123,7 +123,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 					// A wrong or untyped file ends the check at once. The later checks only clear
 					// canTransform, so every other problem in both files still gets logged.
 					if ((file1 == null) || (file1.ProcedurePreamble == null) ||
-						(file1.ProcedurePreamble.Test_TestType != MercuryProcedureType.HeatFlowCalibration))
+						(file1.ProcedurePreamble.Test_TestType != MercuryProcedureType.CalibrationHeatFlow))
 					{
 						if (this.CanTransformLoggingEnabled)
 						{
@@ -532,13 +532,13 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			}
 			file.AnalysisSummaries.Add(csHeatFlow);
 
-			MercuryCommonCalibrationService.ICalibrationSummaryBase csDcSlope = instrument.CreateSpecificCalSummary(CalibrationTypes.DcDeltaTCalibrationSlope, file);
+			MercuryCommonCalibrationService.ICalibrationSummaryBase csDcSlope = instrument.CreateSpecificCalSummary(CalibrationTypes.DualWeight, file);
 			if (csDcSlope == null)
 			{
 				return (false);
 			}
 
-			MercuryCommonCalibrationService.ICalibrationSummaryBase csDcOffset = instrument.CreateSpecificCalSummary(CalibrationTypes.DcDeltaTCalibrationOffset, file);
+			MercuryCommonCalibrationService.ICalibrationSummaryBase csDcOffset = instrument.CreateSpecificCalSummary(CalibrationTypes.DualDeltaT, file);
 			if (csDcOffset == null)
 			{
 				return (false);

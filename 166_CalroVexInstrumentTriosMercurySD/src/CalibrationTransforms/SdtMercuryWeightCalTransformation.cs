@@ -136,7 +136,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 if (testFile == null ||
                     testFile.ProcedurePreamble == null ||
-                    testFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.Tma)
+                    testFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.CalibrationWeightCalibration)
                 {
                     return false;
                 }

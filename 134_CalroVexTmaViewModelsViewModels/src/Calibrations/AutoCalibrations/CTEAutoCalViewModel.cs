@@ -89,7 +89,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             cteTest.Status = MercuryTestStatus.Configuring;
             // UpdateTemplate is set to true on every newly created CTE calibration test.
             cteTest.UpdateTemplate = true;
-            cteTest.TestType = Thermal.Mercury.InstrumentSupport.MercuryProcedureType.TmaCTECalTest;
+            cteTest.TestType = Thermal.Mercury.InstrumentSupport.MercuryProcedureType.CalibrationCTE;
             _tmaCalibrationService.CteTest = cteTest;
         }
 

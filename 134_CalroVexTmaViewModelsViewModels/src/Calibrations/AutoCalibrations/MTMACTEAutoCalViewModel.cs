@@ -76,7 +76,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 
             newTest.Status = MercuryTestStatus.Test;
             newTest.UpdateTemplate = true;
-            newTest.TestType = MercuryProcedureType.CTE_ANALYSIS;
+            newTest.TestType = MercuryProcedureType.CalibrationMTMACTE;
 
             _tmaCalibrationService.MTMACteTest = (ITmaTest)newTest.Clone();
 

@@ -273,9 +273,9 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                         else
                         {
                             this._tmaCalibrationService.TempCalTests = new List<ITest> { (ITest)this.CommonTest.Clone() };
-                            this._tmaCalibrationService.TempCalTests[0].TestTypeField(MercuryProcedureType.TemperatureCalibration);
+                            this._tmaCalibrationService.TempCalTests[0].TestTypeField(MercuryProcedureType.CalibrationTemperature);
                             this._tmaCalibrationService.TempCalTests[0].ProcedureName =
-                                this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TemperatureCalibration);
+                                this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationTemperature);
                             // StandardList must hold at least one entry; index 0 is the default
                             // standard.
                             this._tmaCalibrationService.TempCalTests[0].Standard = this.CommonTest.StandardList[0];
@@ -319,9 +319,9 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                         else
                         {
                             this._tmaCalibrationService.TempVerifyTests = new List<ITest> { (ITest)this.CommonTest.Clone() };
-                            this._tmaCalibrationService.TempVerifyTests[0].TestTypeField(MercuryProcedureType.TemperatureVerification);
+                            this._tmaCalibrationService.TempVerifyTests[0].TestTypeField(MercuryProcedureType.StandardVerifyTemperature);
                             this._tmaCalibrationService.TempVerifyTests[0].ProcedureName =
-                                this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TemperatureVerification);
+                                this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyTemperature);
                             this._tmaCalibrationService.TempVerifyTests[0].Standard = this.CommonTest.StandardList[0];
                             this._tmaCalibrationService.TempVerifyTests[0].Procedure.Signals = this._verificationSignals.ToArray();
                         }
@@ -408,9 +408,9 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             this._tmaCalibrationService.TempVerifyTests = this.TestService.DeepCloneTests(this._tmaCalibrationService.TempCalTests);
             for (int i = 0; i < this._tmaCalibrationService.TempCalTests.Count; i++)
             {
-                this._tmaCalibrationService.TempVerifyTests[i].TestTypeField(MercuryProcedureType.TemperatureVerification);
+                this._tmaCalibrationService.TempVerifyTests[i].TestTypeField(MercuryProcedureType.StandardVerifyTemperature);
                 this._tmaCalibrationService.TempVerifyTests[i].ProcedureName =
-                    this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TemperatureVerification);
+                    this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyTemperature);
                 this._tmaCalibrationService.TempVerifyTests[i].StandardField(this._tmaCalibrationService.TempCalTests[i].Standard);
                 this._tmaCalibrationService.TempVerifyTests[i].Procedure.Signals = this._verificationSignals.ToArray();
             }
@@ -423,9 +423,9 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
         {
             this._tmaCalibrationService.TempCalTests = this.TestService.DeepCloneTests(this._tmaCalibrationService.TempVerifyTests);
             for (int i = 0; i < this._tmaCalibrationService.TempVerifyTests.Count; i++) {
-                this._tmaCalibrationService.TempCalTests[i].TestTypeField(MercuryProcedureType.TemperatureCalibration);
+                this._tmaCalibrationService.TempCalTests[i].TestTypeField(MercuryProcedureType.CalibrationTemperature);
                 this._tmaCalibrationService.TempCalTests[i].ProcedureName =
-                    this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TemperatureCalibration);
+                    this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationTemperature);
                 this._tmaCalibrationService.TempCalTests[i].StandardField(this._tmaCalibrationService.TempVerifyTests[i].Standard);
                 this._tmaCalibrationService.TempCalTests[i].Procedure.Signals = this._calibrationSignals.ToArray();
             }
@@ -779,8 +779,8 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
 
             test.VerificationCriteriaTemperature = 2;
             test.Status = MercuryTestStatus.Idle;
-            test.FromInstrument(this.InstrumentService.GetProcedureOfType(MercuryProcedureType.TemperatureCalibration, test.UpperLimit, test.LowerLimit), null);
-            test.TestType = MercuryProcedureType.TemperatureCalibration;
+            test.FromInstrument(this.InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationTemperature, test.UpperLimit, test.LowerLimit), null);
+            test.TestType = MercuryProcedureType.CalibrationTemperature;
             this.CommonTest = test;
             this.VerificationCriteria = new ValidatableVariableProperty(0.001, 1500.0, this.CommonTest.VerificationCriteriaTemperature, VariableConstants.Temperature, false, -1);
             this.GlobalIsoSegment = new IsoThermalSegment(this.UnitsService, this.InstrumentService, 1.0);
@@ -808,7 +808,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             // A throwaway test built from the verification procedure supplies the verification
             // signal set, using the template's temperature limits.
             ITest verTest = this.TestService.CreateNew(null);
-            verTest.FromInstrument(this.InstrumentService.GetProcedureOfType(MercuryProcedureType.TemperatureVerification, test.UpperLimit, test.LowerLimit), null);
+            verTest.FromInstrument(this.InstrumentService.GetProcedureOfType(MercuryProcedureType.StandardVerifyTemperature, test.UpperLimit, test.LowerLimit), null);
             this._verificationSignals = new List<KeyValuePair<int, string>>(verTest.Procedure.Signals);
         }
 

@@ -80,13 +80,13 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
                 TestService.CreateTest(MercuryTestStatus.Running);
             baselineCalibrationTest.FromInstrument(
                 InstrumentService.GetProcedureOfType(
-                    MercuryProcedureType.BaselineCalibration,
+                    MercuryProcedureType.CalibrationDeltaTBaseline,
                     baselineCalibrationTest.UpperLimit, baselineCalibrationTest.LowerLimit), null);
             // Make sure these are set after FromInstrument as they overwrite the values.
             baselineCalibrationTest.Status = MercuryTestStatus.Completed;
             // TestType, pans and UpdateTemplate are also set after FromInstrument so the stored
             // procedure cannot change them.
-            baselineCalibrationTest.TestType = MercuryProcedureType.BaselineCalibration;
+            baselineCalibrationTest.TestType = MercuryProcedureType.CalibrationDeltaTBaseline;
             // Pan number 0 is used for both sample and reference; the sample pan type is fixed to
             // lidded aluminum.
             baselineCalibrationTest.SamplePanNumber = 0;

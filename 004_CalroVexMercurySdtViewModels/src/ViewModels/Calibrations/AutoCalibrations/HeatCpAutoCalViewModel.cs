@@ -51,7 +51,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
                 this._sdtCalibrationService.RevCpTest = procedure;
 
                 //Set test type as RevCp. Since no procedure parameters are loaded for test of type RevCp, set it after creation.
-                this._sdtCalibrationService.RevCpTest.TestType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType.SdtRevCp;
+                this._sdtCalibrationService.RevCpTest.TestType = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType.CalibrationRevHeatCapacity;
             }
         }
     }

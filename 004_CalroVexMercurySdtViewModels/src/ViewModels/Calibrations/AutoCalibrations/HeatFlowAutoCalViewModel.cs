@@ -97,9 +97,9 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
             // Builds a template test from the instrument's heat flow procedure, using the
             // template's own upper and lower limits to select it.
             var tempTest = (ISdtTest)TestService.CreateTest(MercuryTestStatus.TestRunSingle);
-            tempTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrateSDTHeatFlow, tempTest.UpperLimit, tempTest.LowerLimit), null);
+            tempTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationHeatFlow, tempTest.UpperLimit, tempTest.LowerLimit), null);
             tempTest.Status = MercuryTestStatus.StatusWaiting;
-            tempTest.TestType = MercuryProcedureType.CalibrateSDTHeatFlow;
+            tempTest.TestType = MercuryProcedureType.CalibrationHeatFlow;
             tempTest.UpdateTemplate = true;
             // Two separate clones are stored so that editing one test never changes the other or
             // the template. Only the first test's pans are set to 0 below; the second keeps

@@ -78,13 +78,13 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
             // Get the current settings.
             testWeightCal.FromInstrument(
                 this.InstrumentService.GetProcedureOfType(
-                    MercuryProcedureType.SdtWeightCal
+                    MercuryProcedureType.CalibrationWeightCalibration
                     , testWeightCal.UpperLimit
                     , testWeightCal.LowerLimit), null);
 
             testWeightCal.Status = MercuryTestStatus.Created;
 
-            testWeightCal.TestType = MercuryProcedureType.SdtWeightCal;
+            testWeightCal.TestType = MercuryProcedureType.CalibrationWeightCalibration;
 
             testWeightCal.UpdateTemplate = true;
 
