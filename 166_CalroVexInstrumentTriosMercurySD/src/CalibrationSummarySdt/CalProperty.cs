@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
     public static class CalProperty
     {
         public const int Baseline = 0;
-        public const int Cp = 14;
+        public const int Cp = (int)AnalysisRampType.HeatFlowCalibrationRamp;
         public const int DualWeight = (int)AnalysisRampType.DualWeightCalibration;
         public const int DualDeltaT = (int)AnalysisRampType.DualDeltaTCalibration;
     }

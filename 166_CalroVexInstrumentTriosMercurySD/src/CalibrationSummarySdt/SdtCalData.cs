@@ -127,7 +127,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 case CalibrationTypes.HeatFlowProfile:
                     resultsMatrix =
                         analysisFile
-                        .GetZone(ProcedureType.Calibration, CalProperty.Cp)
+                        .GetZone(ProcedureType.TWareCalibration, CalProperty.Cp)
                         .Matrix;
                     var binWrite1 = new SDTCmdGetHeatFlowCalibrationResponse();
                     var listOfHFCalData = new List<MercuryHeatFlowCalibrationPoint>();
@@ -152,7 +152,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 case CalibrationTypes.DualDeltaT:
                     resultsMatrix =
                         analysisFile
-                        .GetZone(ProcedureType.Calibration, CalProperty.DualDeltaT)
+                        .GetZone(ProcedureType.TWareCalibration, CalProperty.DualDeltaT)
                         .Matrix;
                     var binWrite3 = new SDTCmdGetDualDeltaTCalibrationResponse();
 
@@ -192,7 +192,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 case CalibrationTypes.DualWeight:
                     resultsMatrix =
                         analysisFile
-                        .GetZone(ProcedureType.Calibration, CalProperty.DualWeight)
+                        .GetZone(ProcedureType.TWareCalibration, CalProperty.DualWeight)
                         .Matrix;
                     var binWrite4 = new SDTCmdGetDualWeightCalibrationResponse();
 
