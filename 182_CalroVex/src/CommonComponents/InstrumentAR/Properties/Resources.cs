@@ -21,7 +21,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string Any => "Any";
         internal static string ArHspcDimensionsPageDescription => "Ar hspc dimensions page description";
         internal static string ArHspcNameFull => "Ar hspc name full {0}";
-        internal static string ArHspcVolumeRange => "Ar hspc volume range";
+        internal static string ArHspcVolumeRange => "Sample volume {0} ± {1} {2}";
         internal static string AutoAsphaltCalibrationTitle => "Auto asphalt calibration title";
         internal static string AutoAsphaltConnectPrompt => "Auto asphalt connect prompt";
         internal static string AutoAsphaltConnectingToVoltmeter => "Auto asphalt connecting to voltmeter";
@@ -60,7 +60,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string AxialForceCalibrated => "Axial force calibrated {0} {1}";
         internal static string AxialForceCalibrationInvalidMass => "Axial force calibration invalid mass {0} {1}";
         internal static string AxialForceCalibrationTitle => "Axial force calibration title";
-        internal static string AxialMappingDone => "Axial mapping done";
+        internal static string AxialMappingDone => "Axial mapping done {0}";
         internal static string AxialTestKey => "Axial test key";
         internal static string BearingFrictionCalibrated => "Bearing friction calibrated";
         internal static string BearingFrictionCalibratedLog => "Bearing friction calibrated log";
@@ -70,7 +70,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string BearingTestRun => "Bearing test run";
         internal static string BitmapFileFilter => "Bitmap files (*.bmp)|*.bmp";
         internal static string BitmapName => "Bitmap name";
-        internal static string BitmapNameWithNumber => "Bitmap name with number";
+        internal static string BitmapNameWithNumber => "Bitmap name {0}";
         internal static string BitmapRecordingType => "Bitmap recording type";
         internal static string BobDiameter => "Bob diameter";
         internal static string BobLength => "Bob length";
@@ -125,8 +125,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string CompressibilityPowderNameFull => "Compressibility powder name full {0}";
         internal static global::System.Drawing.Icon Compression => global::System.Drawing.SystemIcons.Application;
         internal static string CompressionFixtureDescription => "Compression fixture description";
-        internal static string CompressionFixtureNameFullCylinder => "Compression fixture name full cylinder";
-        internal static string CompressionFixtureNameFullRectangle => "Compression fixture name full rectangle";
+        internal static string CompressionFixtureNameFullCylinder => "Cylindrical compression fixture ({0})";
+        internal static string CompressionFixtureNameFullRectangle => "Rectangular compression fixture ({0})";
         internal static string CompressionFixtureType => "Compression fixture type";
         internal static string CompressionLengthText => "Compression length text";
         internal static string CompressionThicknessText => "Compression thickness text";
@@ -394,7 +394,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string GeometryWrongInstrument => "Geometry wrong instrument";
         internal static string GifFileFilter => "GIF files (*.gif)|*.gif";
         internal static string GifName => "Gif name";
-        internal static string GifNameWithNumber => "Gif name with number";
+        internal static string GifNameWithNumber => "Gif name {0}";
         internal static string GoToDefaultMotorPositionCommand => "Go to default motor position command";
         internal static string GoToHeadAlignmentPositionCommand => "Go to head alignment position command";
         internal static string GoToReferenceFailed => "Go to reference failed";
@@ -451,7 +451,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string InvalidPassword => "Invalid password";
         internal static string JpegFileFilter => "JPEG files (*.jpg)|*.jpg";
         internal static string JpegName => "Jpeg name";
-        internal static string JpegNameWithNumber => "Jpeg name with number";
+        internal static string JpegNameWithNumber => "Jpeg name {0}";
         internal static string KeyedOptionNotInstalledForInstrument => "Keyed option not installed for instrument {0} {1}";
         internal static string LinearManualGeometryDescription => "Linear manual geometry description";
         internal static string LinearManualGeometryNameFull => "Linear manual geometry name full";
@@ -493,8 +493,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string MicroscopeDelayTime => "Microscope delay time";
         internal static string MicroscopeErrorWhileStoppingAcquisition => "Microscope error while stopping acquisition";
         internal static string MicroscopeExposureTime => "Microscope exposure time";
-        internal static string MicroscopeExtractVideoMultiple => "Microscope extract video multiple";
-        internal static string MicroscopeExtractVideoSingle => "Microscope extract video single";
+        internal static string MicroscopeExtractVideoMultiple => "Extracted the video files:\n{0}";
+        internal static string MicroscopeExtractVideoSingle => "Extracted the video file:\n{0}";
         internal static string MicroscopeFailExtractMetadata => "Microscope fail extract metadata {0}";
         internal static string MicroscopeFailExtractVideo => "Microscope fail extract video {0}";
         internal static string MicroscopeFailSaveTemporaryImage => "Microscope fail save temporary image {0} {1}";
@@ -516,7 +516,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string MicroscopeInitialStackPosition => "Microscope initial stack position";
         internal static string MicroscopeLightSourceIntensity => "Microscope light source intensity";
         internal static string MicroscopeMetadataFileNotFound => "Microscope metadata file not found";
-        internal static string MicroscopeNotSupportedImageFile => "Microscope not supported image file";
+        internal static string MicroscopeNotSupportedImageFile => "The image file \"{0}\" is not supported.";
         internal static string MicroscopeObjectiveCalibrationValue => "Microscope objective calibration value";
         internal static string MicroscopeObjectivePosition => "Microscope objective position";
         internal static string MicroscopeOnlySingleConditioningStep => "Microscope only single conditioning step";
@@ -532,7 +532,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string MicroscopeTooManyFramesForRecording => "Microscope too many frames for recording {0} {1}";
         internal static string MicroscopeTooManyFramesForRun => "Microscope too many frames for run {0} {1}";
         internal static string MicroscopeViewTitle => "Microscope view title";
-        internal static string MinimumSampleVolume => "Minimum sample volume";
+        internal static string MinimumSampleVolume => "Minimum sample volume {0} {1}";
         internal static string MixedClampBendingFixtureDescription => "Mixed clamp bending fixture description";
         internal static string MixedClampBendingFixtureType => "Mixed clamp bending fixture type";
         internal static string MixedClampBendingNameFullOnePoint => "Mixed clamp bending name full one point";
@@ -551,10 +551,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string NormalStressConstant => "Normal stress constant";
         internal static string NotMicroscopeMetadata => "Not microscope metadata";
         internal static string NotSetMACAddress => "Not set MAC address";
-        internal static string NotifyAutomatedExperimentStarted => "Notify automated experiment started";
+        internal static string NotifyAutomatedExperimentStarted => "Automated experiment {0} started";
         internal static string NotifyAxialForceCalibrationOutOfRange => "Notify axial force calibration out of range {0}";
         internal static string NotifyCurrentTemperatureUsed => "Notify current temperature used";
-        internal static string NotifyExperimentStarted => "Notify experiment started";
+        internal static string NotifyExperimentStarted => "Experiment {0} started";
         internal static string NotifyFailedCreateToolWindow => "Notify failed create tool window {0}";
         internal static string NotifyFailedUpgradeArUserSettings => "Notify failed upgrade ar user settings";
         internal static string NotifyInterfacialPumpSendCommandFailed => "Notify interfacial pump send command failed {0}";
@@ -567,8 +567,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string Offline => "Offline";
         internal static string OffsetValueOutOfRange => "Offset value out of range";
         internal static string OrthogonalEndEffectFactor => "Orthogonal end effect factor";
-        internal static string OscMapConstantAmplitude => "Osc map constant amplitude";
-        internal static string OscMapConstantFrequency => "Osc map constant frequency";
+        internal static string OscMapConstantAmplitude => "Constant amplitude {0} {1}, frequency {2} to {3} {4}, {5} points";
+        internal static string OscMapConstantFrequency => "Constant frequency {0} {1}, displacement {2} to {3} {4}, {5} points";
         internal static string OscillatingStatus => "Oscillating status";
         internal static string OscillationTorqueValueTooLow => "Oscillation torque value too low";
         internal static string OscillatoryMappingDone => "Oscillatory mapping done {0}";
@@ -599,7 +599,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string PleaseEnterValueInRange => "Please enter value in range";
         internal static string PngFileFilter => "PNG files (*.png)|*.png";
         internal static string PngName => "Png name";
-        internal static string PngNameWithNumber => "Png name with number";
+        internal static string PngNameWithNumber => "Png name {0}";
         internal static string PointDataForceAmplitude => "Point data force amplitude";
         internal static string PointDataLissajousForceAmplitude => "Point data lissajous force amplitude";
         internal static string PointDataLissajousTorqueDisplacement => "Point data lissajous torque displacement";
@@ -648,8 +648,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string ReadingInstrumentOptions => "Reading instrument options";
         internal static string RebootRequired => "Reboot required";
         internal static string RebootYN => "Reboot YN";
-        internal static string RepeatedCreepRecoveryResultsName => "Repeated creep recovery results name";
-        internal static string RepeatedCreepResultsName => "Repeated creep results name";
+        internal static string RepeatedCreepRecoveryResultsName => "Repeated creep recovery {0}";
+        internal static string RepeatedCreepResultsName => "Repeated creep {0}";
         internal static string Reset => "Reset";
         internal static string ResidualsZoneName => "Residuals zone name";
         internal static string RestartTRIOSPromptAfterFirmwareUpdate => "Restart TRIOS prompt after firmware update {0}";
@@ -663,7 +663,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string RheoGuideSwtichModeUserRejected => "Rheo guide swtich mode user rejected";
         internal static string RheoImpedanceParallelPlateNameFull => "Rheo impedance parallel plate name full";
         internal static string RheoImpedanceParallelPlateType => "Rheo impedance parallel plate type";
-        internal static string RotationalMappingDone => "Rotational mapping done";
+        internal static string RotationalMappingDone => "Rotational mapping done {0}";
         internal static string RunStoppedAfterStepChanges => "Run stopped after step changes";
         internal static string RunStoppedAfterStepRepeatFailure => "Run stopped after step repeat failure {0}";
         internal static string SandBlasted => "Sand blasted";
@@ -778,9 +778,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string Temp => "Temp";
         internal static string TemperatureSoak => "Temperature soak";
         internal static string TemperatureSystemConnected => "Temperature system connected {0}";
-        internal static string TemperatureSystemIdle => "Temperature system idle";
+        internal static string TemperatureSystemIdle => "{0} idle";
         internal static string TemperatureSystemNameOvenOsp => "Temperature system name oven osp";
-        internal static string TemperatureSystemOn => "Temperature system on";
+        internal static string TemperatureSystemOn => "{0} on";
         internal static string TemperatureSystemRemoved => "Temperature system removed";
         internal static string TemperatureSystemsCalibrationsDescription => "Temperature systems calibrations description";
         internal static string TemperatureSystemsCalibrationsTitle => "Temperature systems calibrations title";
@@ -802,7 +802,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string ThreePointBendingNameFull => "Three point bending name full";
         internal static string TiffFileFilter => "TIFF files (*.tif)|*.tif";
         internal static string TiffName => "Tiff name";
-        internal static string TiffNameWithNumber => "Tiff name with number";
+        internal static string TiffNameWithNumber => "Tiff name {0}";
         internal static string TimeLapseFileAndImageName => "Time lapse file and image name";
         internal static string TimeLapseImageCaptureComplete => "Time lapse image capture complete {0}";
         internal static string TimeLapseImageCaptureStarted => "Time lapse image capture started";
@@ -906,12 +906,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string WizardTribologyConstantsTitle => "Wizard tribology constants title";
         internal static string WmfFileFilter => "WMF files (*.wmf)|*.wmf";
         internal static string WmfName => "Wmf name";
-        internal static string WmfNameWithNumber => "Wmf name with number";
+        internal static string WmfNameWithNumber => "Wmf name {0}";
         internal static string WrongFirmwareInform => "Wrong firmware inform";
         internal static string WrongFirmwarePromptUpdate => "Wrong firmware prompt update";
         internal static string WrongFirmwareTouchscreenInform => "Wrong firmware touchscreen inform";
         internal static string WrongFirmwareTouchscreenPromptUpdate => "Wrong firmware touchscreen prompt update";
-        internal static string WrongFirmwareWarn => "Wrong firmware warn";
+        internal static string WrongFirmwareWarn => "Firmware {1} is installed; version {0} is desired. Touchscreen version {3} (minimum {2}).";
         internal static string WrongTouchscreenInform => "Wrong touchscreen inform";
         internal static string WrongTouchscreenPromptUpdate => "Wrong touchscreen prompt update";
         internal static string Yes => "Yes";
