@@ -56,7 +56,7 @@ namespace CalroVex.InstrumentMercuryDSCCoinCell
         {
             switch (type)
             {
-                case MercuryProcedureType.GeneralTemperature:
+                case MercuryProcedureType.TemperatureRamp:
                     {
                         // The high end comes from the coin-cell template helper and the instrument
                         // limits; every preset starts at 30 °C.
@@ -67,7 +67,7 @@ namespace CalroVex.InstrumentMercuryDSCCoinCell
                         return result;
                     }
 
-                case MercuryProcedureType.Isothermal:
+                case MercuryProcedureType.IsothermalToRamp:
                     {
                         float upperTemp = CoinCellTemplateHighTemperature.ResolveDefaultHighC(upperLimitC, Limits);
                         // Holds 30 °C for 300 (unit set by the procedure), then ramps at 1 °C/min
@@ -76,14 +76,14 @@ namespace CalroVex.InstrumentMercuryDSCCoinCell
                         AttachBasicSignals(result);
                         return result;
                     }
-                case MercuryProcedureType.Isotherm:
+                case MercuryProcedureType.IsothermalCoinCell:
                     {
                         float upperTemp = CoinCellTemplateHighTemperature.ResolveDefaultHighC(upperLimitC, Limits);
                         var result = new DSCIsothermalProcedure(30f, upperTemp, false);
                         AttachBasicSignals(result);
                         return result;
                     }
-                case MercuryProcedureType.InstrumentT1Calibration:
+                case MercuryProcedureType.CalibrationT1:
                     {
                         float highTemp;
                         float lowTemp;
@@ -107,7 +107,7 @@ namespace CalroVex.InstrumentMercuryDSCCoinCell
                     }
 
                 // THigh and T4 share one preset, so a change here affects both calibrations.
-                case MercuryProcedureType.InstrumentTHighCalibration:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.InstrumentT4Calibration:
                     {
                         float highTemp;
@@ -125,7 +125,7 @@ namespace CalroVex.InstrumentMercuryDSCCoinCell
                         return proc;
                     }
 
-                case MercuryProcedureType.MfgBaselineStandard:
+                case MercuryProcedureType.MfgBaselineCycle:
                     {
                         float lowTemp;
                         float highTemp;

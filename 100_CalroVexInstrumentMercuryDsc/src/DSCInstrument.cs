@@ -276,22 +276,22 @@ namespace CalroVex.InstrumentMercuryDSC
             IMercuryProcedure procedure;
             switch (type)
             {
-                case MercuryProcedureType.DSC_Standard_Custom_MDSC:
+                case MercuryProcedureType.ModulatedCustom:
                     procedure = new DSCStandardCustomMDSCProcedure(false);
                     break;
-                case MercuryProcedureType.DSC_Standard_Custom:
+                case MercuryProcedureType.StandardCustom:
                     procedure = new DSCStandardCustomProcedure(false);
                     break;
-                case MercuryProcedureType.DSC_Standard_Cell_Conditioning:
+                case MercuryProcedureType.StandardCellConditioning:
                     procedure = new DSCCellConditioningStandardProcedure(false);
                     break;
-                case MercuryProcedureType.DSC_Standard_Cyclic:
+                case MercuryProcedureType.StandardCyclic:
                     procedure = new DSCCyclicStandardProcedure(lowerCoolerLimit, 5.0f, 20.0f, upperCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_MFG_Baseline:
+                case MercuryProcedureType.MfgBaselineCycle:
                     procedure = new DSCMfgBaselineStandardProcedure(lowerCoolerLimit, 5.0f, 20.0f, upperCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_MFG_Stabilizationg:
+                case MercuryProcedureType.MfgStabilization:
                     procedure = new DSCMfgStabilizationProcedure(lowerCoolerLimit, 5.0f, 20.0f, upperCoolerLimit, false);
                     break;
                 case MercuryProcedureType.DSC_Standard_TzeroSampleVerification:
@@ -313,48 +313,48 @@ namespace CalroVex.InstrumentMercuryDSC
                         equil.EquilibrateTemperature = equilTemp + (2 * ramp.DegreesPerMinute);
                     }
                     break;
-                case MercuryProcedureType.DSC_Standard_Isothermal:
+                case MercuryProcedureType.StandardIsothermal:
                     procedure = new DSCIsothermalStandardProcedure(false);
                     break;
-                case MercuryProcedureType.DSC_Standard_Ramp:
+                case MercuryProcedureType.StandardRamp:
                     procedure = new DSCRampStandardProcedure(lowerCoolerLimit, 10.0f, upperCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_Standard_HeatCoolHeat:
+                case MercuryProcedureType.StandardHeatCoolHeat:
                     procedure = new DSCHeatCoolHeatStandardProcedure(35.0f, 10.0f, upperCoolerLimit, 5.0f, lowerCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_Standard_TemperatureVerification:
+                case MercuryProcedureType.StandardVerifyTemperature:
                 case MercuryProcedureType.DSC_Standard_TempVerification2:
                     procedure = new DSCTempStandardVerificationProcedure(10.0f, lowerCoolerLimit, upperCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_Calibration_TZero:
+                case MercuryProcedureType.CalibrationTzero:
                     procedure = new DSCTZeroCalibrationProcedure(this, 20.0f, lowerCoolerLimit, upperCoolerLimit, 10.0f, false);
                     break;
-                case MercuryProcedureType.DSC_Calibration_T1:
+                case MercuryProcedureType.CalibrationT1:
                     //need to start equilibrate temp at 50 on if this is a p cell
                     float equilibrateTemp = ((DSCFEPNode)FEP).CellType == CellTypes.Pressure ? 50.0f : lowerCoolerLimit;
                     procedure = new DSCT1CalibrationProcedure(this, 20.0f, equilibrateTemp, upperCoolerLimit, 1f, false);
                     break;
-                case MercuryProcedureType.DSC_Calibration_Temperature:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.DSC_Calibration_Temperature2:
                     procedure = new DSCTempCalibrationProcedure(10.0f, lowerCoolerLimit, upperCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_Calibration_DirectCp:
+                case MercuryProcedureType.CalibrationStdHeatCapacity:
                     procedure = new DSCDirectCpCalibrationProcedure(this, 20.0f, lowerCoolerLimit, upperCoolerLimit, 10.0f, false);
                     break;
-                case MercuryProcedureType.DSC_Calibration_ReversingCP:
+                case MercuryProcedureType.CalibrationRevHeatCapacity:
                     procedure = new DSCRevCpCalibrationProcedure(this, 2.0f, lowerCoolerLimit, upperCoolerLimit, 10.0f, 120.0f, 1.0f, false);
                     break;
-                case MercuryProcedureType.DSC_MDSC_Conventional:
+                case MercuryProcedureType.ModulatedConventional:
                     procedure = new DSCConventionalMdscProcedure(1.0f, 120.0f, 2.0f, lowerCoolerLimit, upperCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_MDSC_HeatOnly:
+                case MercuryProcedureType.ModulatedHeatOnly:
                     procedure = new DSCHeatOnlyMdscProcedure(120.0f, 2.0f, lowerCoolerLimit, upperCoolerLimit, false);
                     break;
-                case MercuryProcedureType.DSC_MDSC_QuasiIsothermal:
+                case MercuryProcedureType.ModulatedQuasiIsothermal:
                     procedure = new DSCQuasiIsothermalMdscProcedure(false);
 
                     break;
-                case MercuryProcedureType.DSC_Calibration_IsoKCell:
+                case MercuryProcedureType.CalibrationIsothermalKCell:
                     {
                         procedure = new DSCIsothermalKCellCalibrationProcedure();
                     }

@@ -77,29 +77,29 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample
                 case MercuryProcedureType.Manufacturing:
                     newProcedure = new DSCStandardCustomProcedure();
                     break;
-                case MercuryProcedureType.Custom:
+                case MercuryProcedureType.StandardCustom:
                     newProcedure = new DSCStandardCustomProcedure();
                     break;
 
-                case MercuryProcedureType.CellConditioning:
+                case MercuryProcedureType.StandardCellConditioning:
                     newProcedure = new DSCCellConditioningStandardProcedure();
                     break;
 
-                case MercuryProcedureType.Cyclic:
+                case MercuryProcedureType.StandardCyclic:
                     // The standard procedures get the adjusted limits. The base class fallback at
                     // the default case gets the original upperLimitC and lowerLimitC instead.
                     newProcedure = new DSCCyclicStandardProcedure(lowerLimit, 5f, 20, upperLimit);
                     break;
 
-                case MercuryProcedureType.BaselineQual:
+                case MercuryProcedureType.MfgBaselineCycle:
                     newProcedure = new DSCMfgBaselineStandardProcedure(lowerLimit, 5f, 20, upperLimit);
                     break;
 
-                case MercuryProcedureType.StabilizationQual:
+                case MercuryProcedureType.MfgStabilization:
                     newProcedure = new DSCMfgStabilizationProcedure(lowerLimit, 5f, 20, upperLimit);
                     break;
 
-                case MercuryProcedureType.TZero:
+                case MercuryProcedureType.DSC_Standard_TzeroSampleVerification:
                     newProcedure = new DSCTzeroStandardVerificationProcedure(this, 20, lowerLimit, upperLimit, 10);
 
                     // High-temperature cells always start at 50 here, whatever lowerLimit holds.
@@ -121,57 +121,57 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample
                     }
 
                     break;
-                case MercuryProcedureType.Isothermal:
+                case MercuryProcedureType.StandardIsothermal:
                     newProcedure = new DSCIsothermalStandardProcedure();
                     break;
-                case MercuryProcedureType.Ramp:
+                case MercuryProcedureType.StandardRamp:
                     newProcedure = new DSCRampStandardProcedure(lowerLimit, 10, upperLimit);
                     break;
-                case MercuryProcedureType.HeatCoolHeat:
+                case MercuryProcedureType.StandardHeatCoolHeat:
                     newProcedure = new DSCHeatCoolHeatStandardProcedure(35, 10, upperLimit, 5, lowerLimit);
                     break;
-                case MercuryProcedureType.TemperatureWheel:
+                case MercuryProcedureType.StandardVerifyTemperature:
                 case MercuryProcedureType.TemperatureWheelAltAs:
                     newProcedure = new DSCTempStandardVerificationProcedure(10, lowerLimit, upperLimit);
                     break;
 
-                case MercuryProcedureType.TZeroCal:
+                case MercuryProcedureType.CalibrationTzero:
                     newProcedure = new DSCTZeroMultiSampleCalibrationProcedure(this, 20, lowerLimit, upperLimit, 10);
                     break;
 
-                case MercuryProcedureType.TCalibration:
+                case MercuryProcedureType.CalibrationT1:
                     // The T1 calibration uses the same 50-degree start for high-temperature cells
                     // as the Tzero verification does.
                     newProcedure = new DSCT1CalibrationProcedure(this, 20, (((DSCFEPNode)FEP).CellType == CellTypes.HighTemperature ? 50f : lowerLimit), upperLimit, 1);
                     break;
 
-                case MercuryProcedureType.TCalibrationWheel:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.TCalibrationWheelAltAs:
                     newProcedure = new DSCTempCalibrationProcedure(10, lowerLimit, upperLimit);
                     break;
 
-                case MercuryProcedureType.DirectCpCal:
+                case MercuryProcedureType.CalibrationStdHeatCapacity:
                     newProcedure = new DSCDirectCpCalibrationProcedure(this, 20, lowerLimit, upperLimit, 10);
                     break;
 
-                case MercuryProcedureType.RevCpCal:
+                case MercuryProcedureType.CalibrationRevHeatCapacity:
                     newProcedure = new DSCRevCpCalibrationProcedure(this, 2, lowerLimit, upperLimit, 10, 120, 1);
                     break;
 
-                case MercuryProcedureType.ConventionalMdsc:
+                case MercuryProcedureType.ModulatedConventional:
                     newProcedure = new DSCConventionalMdscProcedure(1, 120, 2, lowerLimit, upperLimit);
                     break;
 
-                case MercuryProcedureType.HeatOnlyMdsc:
+                case MercuryProcedureType.ModulatedHeatOnly:
                     newProcedure = new DSCHeatOnlyMdscProcedure(120, 2, lowerLimit, upperLimit);
                     break;
 
-                case MercuryProcedureType.QuasiIsothermalMdsc:
+                case MercuryProcedureType.ModulatedQuasiIsothermal:
                     newProcedure = new DSCQuasiIsothermalMdscProcedure();
                     break;
 
                 // Special XML Procedure
-                case MercuryProcedureType.XmlEditor:
+                case MercuryProcedureType.DSC_SetProcedure:
                     newProcedure = new DSCCmdSetProcedureAction(true);
                     break;
 
@@ -182,7 +182,7 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample
             }
 
             // Override the default signals IF this is NOT an XML file procedure
-            if (type != MercuryProcedureType.XmlEditor)
+            if (type != MercuryProcedureType.DSC_SetProcedure)
             {
                 newProcedure.SignalSection.AddList(Cortex.GetBasicSignals());
                 if (newProcedure.Any(x => x.Id == ModulatedSegmentId))
