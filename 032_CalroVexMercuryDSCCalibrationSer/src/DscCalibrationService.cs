@@ -352,7 +352,7 @@ namespace CalroVex.MercuryDSCCalibrationService
                     // 0.
                     if (TzeroTests.Count != 3)
                         TzeroTests.Add(TzeroTests[0].Clone() as IDscTest);
-                    TzeroTests[2].TestType = MercuryProcedureType.TZeroVerify;
+                    TzeroTests[2].TestType = MercuryProcedureType.DSC_Standard_TzeroSampleVerification;
 
                     // The signals are copied out before the procedure is replaced, because the
                     // assignment on the next lines would otherwise discard the verify-specific
@@ -409,7 +409,7 @@ namespace CalroVex.MercuryDSCCalibrationService
                     // Slot 1 is rebuilt from slot 0 on every gather while the T1 list has exactly
                     // two entries. Any list of another length is sent as stored.
                     T1CalibrationTest[1] = T1CalibrationTest[0].Clone() as IDscTest; // Make a verify test clone
-                    T1CalibrationTest[1].TestType = MercuryProcedureType.TZeroVerify;
+                    T1CalibrationTest[1].TestType = MercuryProcedureType.DSC_Standard_TzeroSampleVerification;
                     // Same pattern as the T-Zero verify: the signals of the existing slot 1 are
                     // taken before its procedure is replaced by a clone of slot 0.
                     var verifyClone = new List<KeyValuePair<int, string>>(T1CalibrationTest[1].Procedure.Signals);

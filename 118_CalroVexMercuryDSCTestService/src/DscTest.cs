@@ -1426,7 +1426,7 @@ namespace CalroVex.MercuryDSCTestService
                 TestService.NotificationService.LogDebugMessage(reason);
                 throw new Exception("fromUIProcedure is null!");
             }
-            var procedure = InstrumentService.GetProcedureOfType(MercuryProcedureType.DSCMethod, 0f, 0f);
+            var procedure = InstrumentService.GetProcedureOfType(MercuryProcedureType.DSC_SetProcedure, 0f, 0f);
             var procRequest = procedure.SetupSection;
             // Falls back to 30 when no online front-end processor is found.
             float temperature = 30f;

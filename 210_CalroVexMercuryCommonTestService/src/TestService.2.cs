@@ -282,7 +282,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     // TestType is set before any segment is written. The segment
                                     // indexes below assume this setting has already rebuilt the
                                     // procedure for the chosen template.
-                                    Current.TestType = MercuryProcedureType.DscCondition;
+                                    Current.TestType = MercuryProcedureType.StandardCellConditioning;
                                     ((_current.Procedure.Segments[1] as EquilibrateSegment)).Value = request.Info["temp"];
                                     ((_current.Procedure.Segments[2] as IsoThermalSegment)).Value = request.Info["time"];
                                     break;
@@ -365,10 +365,10 @@ namespace CalroVex.MercuryCommonTestService.Model
                                             Current.TestType = global::CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType.DscCalibrationCpCellk;
                                             break;
                                         case "DSC_VERIFY_TEMP":
-                                            Current.TestType = global::CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType.DscTemp;
+                                            Current.TestType = global::CalroVex.Thermal.Mercury.InstrumentSupport.MercuryProcedureType.StandardVerifyTemperature;
                                             break;
                                         case "DSC_TEMP":
-                                            Current.TestType = MercuryProcedureType.DscTemp;
+                                            Current.TestType = MercuryProcedureType.CalibrationTemperature;
                                             break;
 
                                     }

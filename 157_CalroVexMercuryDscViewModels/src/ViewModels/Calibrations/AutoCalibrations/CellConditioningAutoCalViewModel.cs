@@ -91,12 +91,12 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             {
                 var cellConditioningTest =
                     (IDscTest)TestService.CreateTest(MercuryTestStatus.LOADED);
-                cellConditioningTest.TestType = MercuryProcedureType.CELL_CONDITION_TYPE;
+                cellConditioningTest.TestType = MercuryProcedureType.StandardCellConditioning;
                 cellConditioningTest.Status = MercuryTestStatus.EXECUTING;
                 cellConditioningTest.ReferencePanNumber = 0;
                 cellConditioningTest.ReferencePan.SampleMass.DoubleValue = 0;
                 cellConditioningTest.ReferencePan.PanMass.DoubleValue = 0;
-                cellConditioningTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CELL_CONDITION_TYPE, cellConditioningTest.UpperLimit, cellConditioningTest.LowerLimit), null);
+                cellConditioningTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.StandardCellConditioning, cellConditioningTest.UpperLimit, cellConditioningTest.LowerLimit), null);
                 _dscCalibrationService.CellConditioningTest = cellConditioningTest;
             }
         }

@@ -93,7 +93,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 
                 // The test type is set after the assignment, on the stored instance.
                 _dscCalibrationService.DirectCpTest = test;
-                _dscCalibrationService.DirectCpTest.TestType = MercuryProcedureType.Calib_Direct_Cp;
+                _dscCalibrationService.DirectCpTest.TestType = MercuryProcedureType.CalibrationStdHeatCapacity;
 
 
             }

@@ -89,7 +89,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 
                 // The test type is set after the assignment, on the stored instance.
                 _dscCalibrationService.RevCpTest = test;
-                _dscCalibrationService.RevCpTest.TestType = MercuryProcedureType.MDSC_Heating_Cp_Calibration;
+                _dscCalibrationService.RevCpTest.TestType = MercuryProcedureType.CalibrationRevHeatCapacity;
 
             }
 

@@ -169,9 +169,9 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
 
             // The procedure limits come from the freshly created test, so CommonTest must be
             // assigned after this call and not before.
-            var proc = InstrumentService.GetProcedureOfType(MercuryProcedureType.TAC_ID_KCELL, commonTest.UpperLimit, commonTest.LowerLimit);
+            var proc = InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationIsothermalKCell, commonTest.UpperLimit, commonTest.LowerLimit);
             commonTest.FromInstrument(proc, null);
-            commonTest.TestType = MercuryProcedureType.TAC_ID_KCELL;
+            commonTest.TestType = MercuryProcedureType.CalibrationIsothermalKCell;
 
             CommonTest = commonTest;
             CommonTest.SampleName = "Coin Cell";
@@ -381,8 +381,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             foreach (var row in TemperatureRows)
             {
                 var t = (MercuryCommonTestService.ITest)CommonTest.Clone();
-                t.TestTypeField(MercuryProcedureType.TAC_ID_KCELL);
-                t.ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TAC_ID_KCELL);
+                t.TestTypeField(MercuryProcedureType.CalibrationIsothermalKCell);
+                t.ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationIsothermalKCell);
                 t.Procedure.Signals = _calibrationSignals.ToArray();
 
                 // Only the first equilibrate segment takes the row's temperature, and only the
@@ -473,7 +473,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             // replaces it. Its setup section is then loaded back, so the saved setup survives the
             // reset.
             var proc = CommonTest.CreateInstrumentProcedureFromUiProcedure(InstrumentService, CommonTest.Procedure, true);
-            CommonTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.TAC_ID_KCELL, CommonTest.UpperLimit, CommonTest.LowerLimit), null);
+            CommonTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationIsothermalKCell, CommonTest.UpperLimit, CommonTest.LowerLimit), null);
             CommonTest.LoadInstrumentProcedureSetupSectionIntoTest(proc, CommonTest.Procedure, InstrumentService);
             CommonTest.UpdateTemplate = true;
 

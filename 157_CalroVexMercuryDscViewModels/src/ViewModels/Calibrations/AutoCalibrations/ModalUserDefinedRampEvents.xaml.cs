@@ -66,7 +66,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             commonTest.ReferencePan.PanMass.DoubleValue = 0;
             commonTest.ReferencePan.SampleMass.DoubleValue = 0;
 
-            _dscCalibrationService.MfgStabilizationTest.TestType = MercuryProcedureType.TAC_ID_ST;
+            _dscCalibrationService.MfgStabilizationTest.TestType = MercuryProcedureType.MfgStabilization;
         }
         #region Fields
 

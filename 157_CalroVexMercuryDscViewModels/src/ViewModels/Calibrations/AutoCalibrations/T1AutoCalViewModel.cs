@@ -115,13 +115,13 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             if (_dscCalibrationService.T1CalibrationTest == null || _dscCalibrationService.T1CalibrationTest.Count == 0)
             {
                 var tempTest = (IDscTest)TestService.CreateTest(MercuryTestStatus.Success);
-                tempTest.TestType = MercuryProcedureType.T1_Calibration;
+                tempTest.TestType = MercuryProcedureType.CalibrationT1;
                 tempTest.Status = MercuryTestStatus.Started;
                 // FirstOrDefault gives null when the instrument lists no aluminum hermetic pan
                 // type.
                 tempTest.SelectedPanType = InstrumentService.PanTypesList.FirstOrDefault(x => x.PanType == MercuryPanTypesEnum.AluminumHermetic);
                 // Loads the instrument's T1 procedure using the new test's own temperature limits.
-                tempTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.T1_Calibration, ((ITest)tempTest).UpperLimit, ((ITest)tempTest).LowerLimit), null);
+                tempTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationT1, ((ITest)tempTest).UpperLimit, ((ITest)tempTest).LowerLimit), null);
                 // Pan numbers and masses start at zero, so the user fills them in before running.
                 tempTest.ReferencePanNumber = 0;
                 tempTest.ReferencePan.SampleMass.DoubleValue = 0;
@@ -137,7 +137,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
                 tempTest.SelectedPanType = InstrumentService.PanTypesList.FirstOrDefault(x => x.PanType == tempTest.ReferencePan.PanType);
                 // Set again after FromInstrument, so the loaded procedure cannot leave another
                 // type in place.
-                tempTest.TestType = MercuryProcedureType.T1_Calibration;
+                tempTest.TestType = MercuryProcedureType.CalibrationT1;
                 tempTest.UpdateTemplate = true;
 
                 // A new list replaces any empty one, so references held to the old list no longer

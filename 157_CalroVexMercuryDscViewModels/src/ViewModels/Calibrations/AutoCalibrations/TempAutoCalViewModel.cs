@@ -248,8 +248,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
                         else
                         {
                             var defaultTest = new List<ITest> { (ITest) CommonTest.Clone() };
-                            defaultTest[0].TestTypeField(MercuryProcedureType.TempCal);
-                            defaultTest[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TempCal);
+                            defaultTest[0].TestTypeField(MercuryProcedureType.CalibrationTemperature);
+                            defaultTest[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationTemperature);
                             defaultTest[0].Standard = CommonTest.StandardList[0];
                             // Each run gets its own copy of the signal array, so editing one run's
                             // signals does not change the others.
@@ -298,8 +298,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
                         else
                         {
                             _dscCalibrationService.TempVerifyTests = new List<ITest> {(ITest) CommonTest.Clone()};
-                            _dscCalibrationService.TempVerifyTests[0].TestTypeField(MercuryProcedureType.TempVer);
-                            _dscCalibrationService.TempVerifyTests[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TempVer);
+                            _dscCalibrationService.TempVerifyTests[0].TestTypeField(MercuryProcedureType.StandardVerifyTemperature);
+                            _dscCalibrationService.TempVerifyTests[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyTemperature);
                             _dscCalibrationService.TempVerifyTests[0].Standard = CommonTest.StandardList[0];
                             _dscCalibrationService.TempVerifyTests[0].Procedure.Signals = _verificationSignals.ToArray();
                         }
@@ -353,8 +353,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             _dscCalibrationService.TempVerifyTests = TestService.DeepCloneTests(_dscCalibrationService.TempCalTests);
             for (int i = 0; i < _dscCalibrationService.TempCalTests.Count; i++)
             {
-                _dscCalibrationService.TempVerifyTests[i].TestTypeField(MercuryProcedureType.TempVer);
-                _dscCalibrationService.TempVerifyTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TempVer);
+                _dscCalibrationService.TempVerifyTests[i].TestTypeField(MercuryProcedureType.StandardVerifyTemperature);
+                _dscCalibrationService.TempVerifyTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyTemperature);
                 // The standard is copied through StandardField rather than the Standard property,
                 // so that each run keeps its own standard.
                 _dscCalibrationService.TempVerifyTests[i].StandardField(_dscCalibrationService.TempCalTests[i].Standard);
@@ -369,8 +369,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             _dscCalibrationService.TempCalTests = TestService.DeepCloneTests(_dscCalibrationService.TempVerifyTests);
             for (int i = 0; i < _dscCalibrationService.TempVerifyTests.Count; i++)
             {
-                _dscCalibrationService.TempCalTests[i].TestTypeField(MercuryProcedureType.TempCal);
-                _dscCalibrationService.TempCalTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.TempCal);
+                _dscCalibrationService.TempCalTests[i].TestTypeField(MercuryProcedureType.CalibrationTemperature);
+                _dscCalibrationService.TempCalTests[i].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.CalibrationTemperature);
                 _dscCalibrationService.TempCalTests[i].StandardField(_dscCalibrationService.TempVerifyTests[i].Standard);
                 _dscCalibrationService.TempCalTests[i].Procedure.Signals = _calibrationSignals.ToArray();
             }
@@ -736,8 +736,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             test.VerificationCriteriaEnthalpy = 2;
             test.Status = MercuryTestStatus.Loaded;
 
-            test.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.TempCal, test.UpperLimit, test.LowerLimit));
-            test.TestType = MercuryProcedureType.TempCal;
+            test.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CalibrationTemperature, test.UpperLimit, test.LowerLimit));
+            test.TestType = MercuryProcedureType.CalibrationTemperature;
 
             test.VerificationCriteriaEnthalpy = decimal.ToSingle((decimal)-0.01);
 
@@ -772,7 +772,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             // Starts with one calibration run, to match the calibration radio default.
             _dscCalibrationService.TempCalTests = new List<ITest> { (ITest)CommonTest.Clone() };
             ITest tempVerTest = TestService.CreateNew(null);
-            tempVerTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.TempVer, test.UpperLimit, test.LowerLimit));
+            tempVerTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.StandardVerifyTemperature, test.UpperLimit, test.LowerLimit));
             _verificationSignals = new List<KeyValuePair<int, string>>(tempVerTest.Procedure.Signals);
         }
 

@@ -105,9 +105,9 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             var dscTest = (IDscTest)TestService.CreateTest(Thermal.Mercury.InstrumentSupport.MercuryTestStatus.Unknown);
             // The procedure is fetched using the template's own upper and lower limits, so those
             // limits must already be valid on a new test.
-            dscTest.FromInstrument(InstrumentService.GetProcedureOfType(Thermal.Mercury.InstrumentSupport.MercuryProcedureType.Baseline, dscTest.UpperLimit, dscTest.LowerLimit), null);
+            dscTest.FromInstrument(InstrumentService.GetProcedureOfType(Thermal.Mercury.InstrumentSupport.MercuryProcedureType.CalibrationTzero, dscTest.UpperLimit, dscTest.LowerLimit), null);
             dscTest.Status = Thermal.Mercury.InstrumentSupport.MercuryTestStatus.PostProcessed;
-            dscTest.TestType = Thermal.Mercury.InstrumentSupport.MercuryProcedureType.Baseline;
+            dscTest.TestType = Thermal.Mercury.InstrumentSupport.MercuryProcedureType.CalibrationTzero;
             dscTest.UpdateTemplate = true;
             // Pan number 0 together with zero masses marks an empty-cell run with no pans loaded.
             dscTest.ReferencePanNumber = 0;
@@ -145,7 +145,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             // This is a new test built without FromInstrument, so its procedure is the service
             // default rather than the instrument's baseline procedure.
             dscTest = (IDscTest)TestService.CreateTest(Thermal.Mercury.InstrumentSupport.MercuryTestStatus.Unknown);
-            dscTest.TestType = Thermal.Mercury.InstrumentSupport.MercuryProcedureType.Verification;
+            dscTest.TestType = Thermal.Mercury.InstrumentSupport.MercuryProcedureType.DSC_Standard_TzeroSampleVerification;
             dscTest.UpdateTemplate = true;
             dscTest.ReferencePanNumber = 0;
 
