@@ -177,7 +177,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 					{
 						// Tests found in the advanced superuser test list never get the
 						// calibration warnings. Only the remaining test types are checked.
-						if (GetTestList(MercuryTestMode.ADVANCED, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
+						if (GetTestList(MercuryTestMode.None, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
 						{
 							var t1Info = dscInst.Cortex.GetCalibration(CalibrationTypes.T1) as DSCCmdGetT1CalibrationResponse;
 							if (t1Info != null)
@@ -189,7 +189,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 					}
 					else
 					{
-						if (GetTestList(MercuryTestMode.ADVANCED, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
+						if (GetTestList(MercuryTestMode.None, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
 							MainAppNotify.NotifyNoDialog(NotificationLevel.WARNING, 2525, ThermalResources.Properties.Resources.NoT1Applied);
 					}
 				}
@@ -197,7 +197,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 				{
 					if (dscInst.Cortex.Calibrations.ContainsKey(CalibrationTypes.T0))
 					{
-						if (GetTestList(MercuryTestMode.ADVANCED, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
+						if (GetTestList(MercuryTestMode.None, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
 						{
 							var t0Info = dscInst.Cortex.GetCalibration(CalibrationTypes.T0) as DSCCmdGetTZeroCalibrationResponse;
 							if (t0Info != null)
@@ -209,7 +209,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 					}
 					else
 					{
-						if (GetTestList(MercuryTestMode.ADVANCED, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
+						if (GetTestList(MercuryTestMode.None, ApplicationUserLevel.SUPERUSER).All((x) => x.Key != test.TestType))
 							MainAppNotify.NotifyNoDialog(NotificationLevel.WARNING, 2524, ThermalResources.Properties.Resources.NoTZeroApplied);
 					}
 				}

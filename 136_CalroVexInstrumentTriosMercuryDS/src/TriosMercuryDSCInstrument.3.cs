@@ -191,10 +191,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         public override List<KeyValuePair<MercuryProcedureType, string>> GetTestList(MercuryTestMode testMode, ApplicationUserLevel userLevel = ApplicationUserLevel.AnalyzerHighPerf)
         {
             // On a T1 heat flow cell, a request for the Calibration mode is answered with the
-            // Contamination list, so callers asking for calibration tests on T1 receive that set.
+            // T1Calibration list, so callers asking for calibration tests on T1 receive that set.
             if (testMode == MercuryTestMode.Calibration && ((IDSCCortexNode)TheMercuryInstrument.Cortex).HeatFlowType == MercuryHeatFlowType.T1)
             {
-                return DscTestTypes.GetFilteredList(MercuryTestMode.Contamination, userLevel);
+                return DscTestTypes.GetFilteredList(MercuryTestMode.T1Calibration, userLevel);
             }
 
             return DscTestTypes.GetFilteredList(testMode, userLevel);

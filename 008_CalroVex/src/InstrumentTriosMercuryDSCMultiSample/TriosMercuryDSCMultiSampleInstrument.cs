@@ -157,7 +157,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                         rtn = false;
                     }
                     break;
-                case CalibrationTypes.Cp:
+                case CalibrationTypes.DirectCp:
+                case CalibrationTypes.RevCp:
                 case CalibrationTypes.MasterCp:
                     calSum = new CpCalData(TheMercuryInstrument as IDSCInstrument, serviceToUse);
                     rtn = calSum.Read(reader, null, null);
@@ -188,8 +189,9 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                     return new MultiKcellCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile);
                 case CalibrationTypes.Temperature:
                     return new MultiTempCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile);
-                case CalibrationTypes.Cp:
-                    return new CpCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, CalibrationTypes.Cp);
+                case CalibrationTypes.DirectCp:
+                case CalibrationTypes.RevCp:
+                    return new CpCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, type);
                 case CalibrationTypes.MasterCp:
                     return new CpCalData(TheMercuryInstrument as IDSCInstrument, TheTestService, analysisFile, CalibrationTypes.MasterCp);
                 default:
@@ -345,7 +347,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                          #pragma warning disable S1905
                             return new MultiKcellCalData(this, binaryData);
                         #pragma warning restore S1905
-                    case CalibrationTypes.Cp:
+                    case CalibrationTypes.DirectCp:
+                    case CalibrationTypes.RevCp:
                     case CalibrationTypes.MasterCp:
                         #pragma warning disable S1905
                             return new CpCalData(TheMercuryInstrument as IDSCInstrument, binaryData);

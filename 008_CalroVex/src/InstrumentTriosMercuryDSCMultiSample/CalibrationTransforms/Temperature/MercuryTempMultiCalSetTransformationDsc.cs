@@ -302,7 +302,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
         {
 
             ICalibrationSummaryBase kcellRow = instrument.CreateSpecificCalSummary(
-                    CalibrationTypes.KCellCal,
+                    CalibrationTypes.Kcell,
                     file);
 
             if (kcellRow == null)
@@ -311,7 +311,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
             }
 
             ICalibrationSummaryBase tCalRow = instrument.CreateSpecificCalSummary(
-                    CalibrationTypes.TempCal,
+                    CalibrationTypes.Temperature,
                     file);
 
             if (tCalRow == null)
