@@ -333,7 +333,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 				// Furnace motion is refused on this instrument type, and busy and in-motion states
 				// are refused as well. Each refusal is returned as an error code on a handled
 				// request, not as false.
-				if (InstrumentType == InstrumentType.DMA850)
+				if (InstrumentType == InstrumentType.DMA)
 				{
 					request.InfoEx["ErrorCode"] = "FEATURE_NOT_SUPPORTED";
 					return true;
@@ -381,7 +381,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 				return true;
 			case "FURNACE_OPEN":
 			case "FURNACE_CLOSE":
-				if (InstrumentType == InstrumentType.DMA850)
+				if (InstrumentType == InstrumentType.DMA)
 				{
 					request.InfoEx["ErrorCode"] = "FEATURE_NOT_SUPPORTED";
 					return true;

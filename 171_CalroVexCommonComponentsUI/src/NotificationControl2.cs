@@ -2004,9 +2004,6 @@ namespace CalroVex.CommonComponents.UI
                     case InstrumentType.DSCQ2000:
                         instrumentName = "TGA";
                         break;
-                    case InstrumentType.Rsa3:
-                        instrumentName = "DSC 25 250 2500";
-                        break;
                     case InstrumentType.RCS50:
                         instrumentName = "Coin Cell DSC";
                         break;

@@ -135,7 +135,6 @@ namespace CalroVex.CommonComponents.UI {
                 case InstrumentType.DSC:
                 case InstrumentType.DMA:
                 case InstrumentType.DHR:
-                case InstrumentType.RSA:
                 case InstrumentType.RSA_Gemini:
                     procTypeList.Add( ProcedureType.DSCStandard );
                     procTypeList.Add( ProcedureType.TGAStandard );

@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // AutoSaveOff is inverted: a stored 1 disables auto save, and any other value,
             // including the default 0, keeps it on.
             autoSaveOn = ((int) prefs.GetUserSetting(prefStr[0], prefStr[3], 0) == 1) ? false : true;
-            if (this.InstrumentType == InstrumentType.Simple)
+            if (this.InstrumentType == InstrumentType.DMA)
                 {
                 // Only Simple instruments read the stored mode, default on; all others are always
                 // off.
@@ -316,7 +316,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // happens on the server as well.
             loadScalars(ScalarFileOffline);
 
-            if (this.InstrumentType == InstrumentType.Simple)
+            if (this.InstrumentType == InstrumentType.DMA)
                 {
                 testLimits = new DMALimits(this);
                 }
@@ -409,7 +409,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
                 aresTartScalars.PostVersionNotification();
                 
-                if(dmaControl != null && this.InstrumentType == InstrumentType.Simple)
+                if(dmaControl != null && this.InstrumentType == InstrumentType.DMA)
                     {
                     dmaControl.HandleStartUp();
                     ((DMALimits)Limits).UpdateTemperatureRange();
@@ -444,15 +444,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 type = 0;
             bool bExit = false;
 
-            if (type == 1 && !(InstrumentType == InstrumentType.ARES))
+            if (type == 1 && !(InstrumentType == InstrumentType.AresG2))
                 {
                 bExit = true;
                 }
-            else if (type == 2 && !(InstrumentType == InstrumentType.RSA))
+            else if (type == 2 && !(InstrumentType == InstrumentType.RSAG2))
                 {
                 bExit = true;
                 }
-            else if (type == 3 && !(InstrumentType == InstrumentType.Simple))
+            else if (type == 3 && !(InstrumentType == InstrumentType.DMA))
                 bExit = true;
 
             if (bExit)
@@ -661,7 +661,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 //the instrument goes back to idle state
                 //don't resubmit etch rate if the last DMA task is to stop allowing ITS to maintain control of the axial centering
                 //notify user that bearing gas needs to be restarted after power cycle
-                if (this.InstrumentType == InstrumentType.Simple && dmaControl != null)
+                if (this.InstrumentType == InstrumentType.DMA && dmaControl != null)
                     dmaControl.PokeDMAStatus(DMAStatus.Idle);
                 //aborted off line because instrument was power cycled
                 if (resultsFactory != null && resultsFactory.Results != null)
@@ -677,7 +677,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 RunState = RunState.Error;
                 //set the run state to unknown state, wait for call to notify user after the modalform to launch bearing gas config file has been closed long enough
-                if(this.InstrumentType == InstrumentType.Simple && dmaControl != null)
+                if(this.InstrumentType == InstrumentType.DMA && dmaControl != null)
                     dmaControl.PokeDMAStatus(DMAStatus.Idle);
             }
             else if ((status & 0x0010) == 0x0010)
@@ -1108,7 +1108,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         public void InitializeGeometrySupport()
             {
-            if (this.InstrumentType == InstrumentType.Simple)
+            if (this.InstrumentType == InstrumentType.DMA)
                 {
                 geometryManager = new SimpleStepGeomMgr();
                 }
@@ -1251,7 +1251,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 bool bRet = runTestEx(runDoc);
                 // The open-furnace notice follows a run attempt whatever its result, and is
                 // skipped for scripts, Factory users and manual oscillation starts.
-                if (this.InstrumentType == InstrumentType.Simple)
+                if (this.InstrumentType == InstrumentType.DMA)
                     {
                     if (!DMAControl.IsFurnaceClosed && !(MainApp.App as IAppAutomation).IsScriptContext && UserLevel != UserLevels.Factory)
                         {
@@ -1287,7 +1287,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             IResultsDoc doc = runDoc as IResultsDoc;
             bool sendScript=false;
 
-            if (this.InstrumentType == InstrumentType.Simple && dmaControl.DMAManual.MeasureOscStartFlag)
+            if (this.InstrumentType == InstrumentType.DMA && dmaControl.DMAManual.MeasureOscStartFlag)
                 sendScript = true;
 
             // A manual oscillation start on a Simple instrument lets a run be sent even when
@@ -1469,7 +1469,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             get
                 {
                 // check for a manual osc
-                if (this.InstrumentType == InstrumentType.Simple && dmaControl != null && dmaControl.DMAManual.MeasureOscStartFlag)
+                if (this.InstrumentType == InstrumentType.DMA && dmaControl != null && dmaControl.DMAManual.MeasureOscStartFlag)
                     {
                     return true;
                     }
@@ -1986,7 +1986,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (!IsOnline)
                 return (false);
 
-            if (this.InstrumentType == InstrumentType.Simple)
+            if (this.InstrumentType == InstrumentType.DMA)
                 {
                 using (DmaGapChecker gc = new DmaGapChecker(geometry as RheologyGeometry, this))
                     {
@@ -2073,7 +2073,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // Method currently looped to run each procedure step into it's own instrument run, eventually it should be returned to the working model
             // but this needs to be done in an investigative basis until the simple steps work from the UI and we have 2 days to spare for testing. 
-            if (InstrumentType == InstrumentType.Simple)
+            if (InstrumentType == InstrumentType.DMA)
                 {
                 // Check the steps of the current procedure to see if any would, on their own, cause the cradle to heat too high, or apply too much force to the clamp
                 if (!DMATestChecker.FinalProcCheckDmaBearingGas(this.DMAControl, tmax)) return false;
@@ -2116,7 +2116,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 string str;
                 // Status codes for DMA LCD, we need to abstract for all instrument
                 // probably need a different UI for each instrument
-                if (InstrumentType == InstrumentType.Simple)
+                if (InstrumentType == InstrumentType.DMA)
                     {
                     if (RunState == RunState.TimeOut)
                         return (Properties.Resources.StatusDMATimeOut);
@@ -2178,7 +2178,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
             get
                 {
-                if (this.InstrumentType == InstrumentType.Simple)
+                if (this.InstrumentType == InstrumentType.DMA)
                     {
                     // A DMA that is not ready, or is rebooting, blocks any run.
                     if (dmaControl != null && (!dmaControl.IsDMAReady || DMAControl.IsDMAReboot) )
@@ -2203,7 +2203,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     }
 
                 // check for a manual osc
-                if (this.InstrumentType == InstrumentType.Simple && dmaControl != null && DMAControl.DMAManual.MeasureOscStartFlag)
+                if (this.InstrumentType == InstrumentType.DMA && dmaControl != null && DMAControl.DMAManual.MeasureOscStartFlag)
                     {
                     return (!IsBusy && IsMaster && !DMAControl.DMAManual.DirtyFlag);
                     }
@@ -2688,7 +2688,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
             // Imported data files are always made as extended-range Ares files, whatever this
             // instrument's type.
-            return new ResultsFileDataImport(InstrumentRange.Extended, InstrumentType.ARES, (short) 11066);
+            return new ResultsFileDataImport(InstrumentRange.Extended, InstrumentType.AresG2, (short) 11066);
             }
 
         /// <summary>
@@ -3061,7 +3061,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         public void MatchSimpleStep(IResultsFile rf)
             {
-            if (this.InstrumentType == InstrumentType.Simple && rf != null &&
+            if (this.InstrumentType == InstrumentType.DMA && rf != null &&
                 rf.Procedure != null && rf.Doc != null)
                 {
                 bool express = rf.Procedure.IsExpress;

@@ -135,7 +135,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 this.AddLimits(OrthoResultantStrainPercentRange, 132u, ospStrainRatio);
                 this.AddLimits(OrthoMaxStdyTimeRange, 6u, ospMaxStdyTimeLimits);
             }
-            else if (this.ares.InstrumentType == InstrumentType.RSA)
+            else if (this.ares.InstrumentType == InstrumentType.RSAG2)
             {
                 // 100 * 343.23275 / 1000 = 34.323275. This RSA force maximum replaces whatever
                 // setForceLimits wrote earlier.
@@ -393,8 +393,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (ares.IsRSADMA)
             {
                 // RSA/DMA instruments use fixed travel constants instead of the configured values.
-                max = (this.ares.InstrumentType == InstrumentType.RSA) ? maxRSADispl : maxDMADispl;
-                min = (this.ares.InstrumentType == InstrumentType.RSA) ? minRSADispl : minDMADispl;
+                max = (this.ares.InstrumentType == InstrumentType.RSAG2) ? maxRSADispl : maxDMADispl;
+                min = (this.ares.InstrumentType == InstrumentType.RSAG2) ? minRSADispl : minDMADispl;
             }
             else
             {
@@ -541,7 +541,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // For example, a configured maximum of 1.5 becomes 0.0015.
                 max *= (1.0 / 1000.0);
                 min *= (1.0 / 1000.0);
-                if (max == 0.0) max = (this.ares.InstrumentType == InstrumentType.RSA) ? maxRSADispl : maxDMADispl;
+                if (max == 0.0) max = (this.ares.InstrumentType == InstrumentType.RSAG2) ? maxRSADispl : maxDMADispl;
 
                 if ((strainReceivedFlags & StrainLimitsFlags.MaxTransStrn) != 0)
                     this.SetLimit(RheologyLimitID.DynamicDisplacementLinear, LimitCheck.HiError, max);

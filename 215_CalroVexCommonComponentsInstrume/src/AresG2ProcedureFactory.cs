@@ -148,7 +148,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
         public override List<ProcedureType> GetPermittedProcedureTypes()
         {
             List<ProcedureType> types;
-            if (ares.InstrumentType == InstrumentType.NGDMAMultistep)
+            if (ares.InstrumentType == InstrumentType.DMA)
             {
                 types = procFactoryLists.GetPermittedProcedureTypesDMAMultiStep();
             }
@@ -284,7 +284,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
             List<IProcedure> procedureSteps = new List<IProcedure>();
             // A multi-step DMA procedure starts with a temperature conditioning step placed before
             // the default step.
-            if (!isSimpleStep && instrumentContext.InstrumentType == InstrumentType.NGDMAMultistep)
+            if (!isSimpleStep && instrumentContext.InstrumentType == InstrumentType.DMA)
             {
                 IProcedure soakTemp = CreateProcedure(instrumentContext.InstrumentType, ProcedureType.Conditioning, ConditioningCntrlType.Temperature, false);
                 procedureSteps.Add(soakTemp);

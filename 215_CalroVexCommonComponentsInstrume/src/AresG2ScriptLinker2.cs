@@ -320,7 +320,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             binOps.Add(addSetInt(ScriptRegDef.ProcIndex, -1, ref seqNum)); 
 
             binOps.Add(addSetInt(ScriptRegDef.MergeZones, bMergeFlag ? 1 : 0, ref seqNum));
-            if (tartInstr.InstrumentType == InstrumentType.AresN2)
+            if (tartInstr.InstrumentType == InstrumentType.DMA)
             {
                 if (bRepeatAllowed)
                     setDmaOptionSingleStep(proc, geom, binOps, tartInstr, ref seqNum);
@@ -340,7 +340,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // check for start
             string callName;
-            if (this.instrType == InstrumentType.AresN2)
+            if (this.instrType == InstrumentType.DMA)
                 callName = bRepeatAllowed== true ? "utyWakeUpDma" : "utyWakeUpMS";
             else
                 callName = "utyWakeUp";
@@ -371,7 +371,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 }
                 if (bPreConditioning == true)
                 {
-                    string sName = instrType == InstrumentType.AresN2 ? "utyDefPreDma" : "utyDefPre";
+                    string sName = instrType == InstrumentType.DMA ? "utyDefPreDma" : "utyDefPre";
                     binOps.Add(ProgSub(OpId.Call, "setModBlock", seqNum++));
                     binOps.Add(ProgSub(OpId.Call, sName, seqNum++));
                 }
@@ -485,7 +485,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         private void creepZero(BinOpList binOps, Procedure proc, ref int seqNum)
         {
-            if (instrType != InstrumentType.AresN2)
+            if (instrType != InstrumentType.DMA)
             {
                 int acqFilter = 1;
                 ProcedureType firstType = ProcedureType.Temperature;

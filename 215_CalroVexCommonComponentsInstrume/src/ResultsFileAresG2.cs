@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             get
             {
-                return InstrumentType == InstrumentType.ARES_G2_DMA;
+                return InstrumentType == InstrumentType.DMA;
             }
         }
 
@@ -401,7 +401,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             // DMA files get their own header and footer layout with sample size and instrument
             // type. All other instrument types share the rheometer layout.
-            if (InstrumentType != InstrumentType.ARES_G2_DMA)
+            if (InstrumentType != InstrumentType.DMA)
             {
                 List<GraphTextItem> rfHeaderItems = new List<GraphTextItem>
                 {
@@ -731,7 +731,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             get
             {
                 // DMA files use a reduced sample parameter set.
-                if (InstrumentType == InstrumentType.ARES_G2_DMA)
+                if (InstrumentType == InstrumentType.DMA)
                 {
                     return new DMASampleParameters().GetSampleParameters(Sample as RheologySample);
                 }
@@ -770,7 +770,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             get
             {
                 //Remove FTP from parameters list for DMA Instrument
-                bool hasFTP = InstrumentType != InstrumentType.ARES_G2_DMA;
+                bool hasFTP = InstrumentType != InstrumentType.DMA;
 
                 return RheologyFileProcedureParameters.GetProcedureParameters(Procedure, hasFTP);
             }   
@@ -803,7 +803,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         public virtual string GeometryTitle
         {
             //Change DMA geometry title to Clamp
-            get { return (InstrumentType == InstrumentType.ARES_G2_DMA) ? Resources.ClampTitle : Resources.GeometryTitle; }
+            get { return (InstrumentType == InstrumentType.DMA) ? Resources.ClampTitle : Resources.GeometryTitle; }
         }
 
         /// <summary>
@@ -829,7 +829,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     IGeometryParameters geometry = Geometry as IGeometryParameters;
                     if (geometry != null)
                     {
-                        if (InstrumentType == InstrumentType.ARES_G2_DMA)
+                        if (InstrumentType == InstrumentType.DMA)
                         {
                             return geometry.GetGeometryParameters(new DmaGeometryParametersHelper());
                         }

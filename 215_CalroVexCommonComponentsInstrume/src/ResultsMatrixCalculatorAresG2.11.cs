@@ -192,7 +192,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			PopulateVariablesRequiredBy(TartVariableConstants.ADGainIndex, TartVariableConstants.AresG2InstrumentStatusBits); 
 			// The displacement gain index is registered only for ARES_RSA instrument files and is
 			// read from the second bitflags word.
-			if(Matrix.File.InstrumentType == InstrumentType.ARES_RSA )
+			if(Matrix.File.InstrumentType == InstrumentType.RSAG2 )
 				PopulateVariablesRequiredBy(TartVariableConstants.ADDispGainIndex, TartVariableConstants.Bitflags2Data); 
 			PopulateVariablesRequiredBy(TartVariableConstants.AresG2TransducerRange, TartVariableConstants.AresG2InstrumentStatusBits);
 			PopulateVariablesRequiredBy(TartVariableConstants.AresG2StdyAverging, TartVariableConstants.AresG2InstrumentStatusBits);

@@ -223,10 +223,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // An RSA or DMA instrument forces the flag. On other instruments, a rheology
                 // geometry with an RSA calculation type also sets it, but isDMA is then left
                 // unchanged.
-                if (Matrix.File.InstrumentType == InstrumentType.AresG2RSA || Matrix.File.InstrumentType == InstrumentType.ARES_G2_DMA)
+                if (Matrix.File.InstrumentType == InstrumentType.RSAG2 || Matrix.File.InstrumentType == InstrumentType.DMA)
                 {
                     this.isRSAOrDMA = true;
-                    this.isDMA = Matrix.File.InstrumentType == InstrumentType.ARES_G2_DMA;
+                    this.isDMA = Matrix.File.InstrumentType == InstrumentType.DMA;
                 }
                 else if (Matrix.File.Geometry is RheologyGeometry)
                     this.isRSAOrDMA = (Matrix.File.Geometry as RheologyGeometry).CalcTypeStrict == GeometryCalcType.CalcTypeRSA;

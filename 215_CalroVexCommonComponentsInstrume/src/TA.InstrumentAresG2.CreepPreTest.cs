@@ -391,12 +391,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 		private double getStiffness(ResultsZone rz, InstrumentGeneral.InstrumentType instr) {
 			ResultsMatrix rm = rz.Matrix;
 			int n = rm.PointCount;
-			double kg = (instr == InstrumentGeneral.InstrumentType.ARES ? aresGeom.StressConstant : aresGeom.LinearStressConstant);
-			Guid dk = (instr == InstrumentGeneral.InstrumentType.ARES ? RheologyVariableConstants.StrainConstant : RheologyVariableConstants.LinearStrainConstant);
+			double kg = (instr == InstrumentGeneral.InstrumentType.AresG2 ? aresGeom.StressConstant : aresGeom.LinearStressConstant);
+			Guid dk = (instr == InstrumentGeneral.InstrumentType.AresG2 ? RheologyVariableConstants.StrainConstant : RheologyVariableConstants.LinearStrainConstant);
 			// For ARES with kg = 10, newtonsPerGram = 9.80665E-04 and an average strain constant
 			// of 2, s = 10 * 9.80665E-04 / 2 = 4.903E-03.
-			double newtonsPerGram = (instr == InstrumentGeneral.InstrumentType.ARES ? 9.80665E-04 : 9.80665E-02);
-			double micronsPerMeter = (instr == InstrumentGeneral.InstrumentType.ARES ? 1.0 : 1.0E-03);
+			double newtonsPerGram = (instr == InstrumentGeneral.InstrumentType.AresG2 ? 9.80665E-04 : 9.80665E-02);
+			double micronsPerMeter = (instr == InstrumentGeneral.InstrumentType.AresG2 ? 1.0 : 1.0E-03);
 
 			double[] vdk = rm.GetDoubles(rm.GetVariableIndex(dk), 0, n, true);
 
@@ -418,7 +418,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 			GeomStiffness = getStiffness(rz, instr);
 			Trace.WriteLine("newway: geomStiffness = " + GeomStiffness.ToString());
 
-			if (instr == InstrumentGeneral.InstrumentType.ARES) {
+			if (instr == InstrumentGeneral.InstrumentType.AresG2) {
 				this.freqData = rm.GetDoubles(rm.GetVariableIndex(Variables.VariableConstants.AngularFrequency), 0, n, true);
 				this.tqMagData = rm.GetDoubles(rm.GetVariableIndex(Variables.VariableConstants.OscillatoryTorque), 0, n, true);
 				this.tqPhaseData = rm.GetDoubles(rm.GetVariableIndex(RheologyVariableConstants.RawPhaseTorque), 0, n, true);
@@ -440,7 +440,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 				if (useVisc == double.MinValue) useVisc = maxVisc;
 				GetGoalsAres();
 			}
-			else if (instr == InstrumentGeneral.InstrumentType.RSA) {
+			else if (instr == InstrumentGeneral.InstrumentType.RSAG2) {
 				this.freqData = rm.GetDoubles(rm.GetVariableIndex(Variables.VariableConstants.AngularFrequency), 0, n, true);
 				this.tqMagData = rm.GetDoubles(rm.GetVariableIndex(RheologyVariableConstants.OscForce), 0, n, true);
 				this.tqPhaseData = rm.GetDoubles(rm.GetVariableIndex(RheologyVariableConstants.RawPhaseOscForce), 0, n, true);
@@ -549,12 +549,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 
 			// On ARES the response at the loop-gain point is divided by s = j*omega. RSA uses it
 			// as it is.
-			Complex Ti = (instrType == InstrumentGeneral.InstrumentType.RSA ? g[iFreq] : (g[iFreq] / s[iFreq]));
+			Complex Ti = (instrType == InstrumentGeneral.InstrumentType.RSAG2 ? g[iFreq] : (g[iFreq] / s[iFreq]));
 
 			// calculate s values <flatCreep.doc 136>
 			int nPts = 61;
 
-			double factorS = (instrType == InstrumentGeneral.InstrumentType.RSA ? 5 : 1);
+			double factorS = (instrType == InstrumentGeneral.InstrumentType.RSAG2 ? 5 : 1);
 
 			// calculate fi(s)=H3(s) <flatCreep.doc 128>
 			double[] x = new double[nPts];

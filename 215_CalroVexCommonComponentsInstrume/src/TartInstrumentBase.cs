@@ -177,7 +177,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     {
       get
       {
-        return InstrumentType == InstrumentType.Rsa3 || InstrumentType == InstrumentType.DMA850;
+        return InstrumentType == InstrumentType.RSAG2 || InstrumentType == InstrumentType.DMA;
       }
     }
 
@@ -254,15 +254,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
           case TartInstrType.RSAG2:
           case TartInstrType.RSAG2Offline: 
           case TartInstrType.RSAG2Server: 
-              return InstrumentType.Rsa3;
+              return InstrumentType.RSAG2;
 
           case TartInstrType.NGDMA: 
           case TartInstrType.NGDMAOffline:
           case TartInstrType.NGDMAServer: 
-              return InstrumentType.DMA850;
+              return InstrumentType.DMA;
 
           default:
-              return InstrumentType.ARES;
+              return InstrumentType.AresG2;
         }
     }
 
@@ -276,12 +276,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     public static string GetInstrumentTypeName( TartInstrType tartType )
     {
       InstrumentType instrumentType = GetInstrumentType( tartType );
-      // DMA850 is spelled out here; other types use the enum name, which also names the user
-      // sub-folder built in the constructor.
-      if (instrumentType == InstrumentType.DMA850)
+      // DMA850, RSA3 and Ares are spelled out here; the name also names the user sub-folder built
+      // in the constructor.
+      if (instrumentType == InstrumentType.DMA)
         return "DMA850";
       else
-        return instrumentType.ToString();
+        return instrumentType == InstrumentType.RSAG2 ? "RSA3" : "Ares";
     }
 
     public string SerialNumber { get; set; }
@@ -629,7 +629,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
       
       // On DMA850 only: send the load-arm home command, then clear the error sent to the DMA, with
       // a one-second pause before each step.
-      if( InstrumentType == InstrumentType.DMA850 )
+      if( InstrumentType == InstrumentType.DMA )
       {
         // this is a hack for DMA - when re-opening the coil case, the load arm seems to still be out and HasErrors
         // is still asserted. I am trying this command to cure it

@@ -585,8 +585,7 @@ namespace Trios.DocTabs
                                type == InstrumentType.AR2000 ||
                                type == InstrumentType.AR2000EX ||
                                type == InstrumentType.AR2000_G2 ||
-                               (type >= InstrumentType.ARES &&
-                               type <= InstrumentType.AresG3) ||
+                               InstrumentHelper.IsTartInstrument(type) ||
                                (type == InstrumentType.IRIS &&
                                zone.ProcedureType != ProcedureType.V5_Custom))
                            {

@@ -475,7 +475,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 			double internalDisp = getDisplacement(strainCmd, displUnits);
             switch (tartInstr.InstrumentType)
             {
-                case InstrumentType.RSA:
+                case InstrumentType.RSAG2:
                     if (displUnits == DisplacementUnits.Degrees || displUnits == DisplacementUnits.Meters)
                         InstrControlNotify.PostForbiddenAbort();
                     break;

@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump {
 			zfIn = new List<ZoneFormat>();
 			zfOut = new List<ZoneFormat>();
 			offsetList = new List<int>();
-			TocDef[] zeroHarmId = instrType == InstrumentGeneral.InstrumentType.ARES ? dynTqMagId : dynForceMagId;
+			TocDef[] zeroHarmId = instrType == InstrumentGeneral.InstrumentType.AresG2 ? dynTqMagId : dynForceMagId;
 			harmList = new List<int>();
 			// Data offsets are counted in bytes and start at 4 because slot 0 of the data array
 			// holds temperature. Shifting right by 2 turns a byte offset into a float index, so a
@@ -146,7 +146,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump {
 		/// convenince function returns true if id is in a multi waveform area
 		/// </summary>
 		private bool isHarmID(int id) {
-			return instrType == InstrumentGeneral.InstrumentType.ARES ? isAresHarmID(id) : isRSAHarmID(id);
+			return instrType == InstrumentGeneral.InstrumentType.AresG2 ? isAresHarmID(id) : isRSAHarmID(id);
 		}
 
 		private bool isAresHarmID(int id) {
@@ -189,7 +189,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump {
 			return float.NaN;
 		}
 		private float getRemapValue(TocDef tdi, int harmInd, float[] d) {
-			return instrType == InstrumentGeneral.InstrumentType.ARES ? getAresRemapValue(tdi, harmInd, d) : getRSARemapValue(tdi, harmInd, d);
+			return instrType == InstrumentGeneral.InstrumentType.AresG2 ? getAresRemapValue(tdi, harmInd, d) : getRSARemapValue(tdi, harmInd, d);
 		}
 		private float getAresRemapValue(TocDef tdi, int harmInd, float[] d) {
 			switch (tdi) {

@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// </summary>
         public AresG2OSPDblWallCouette()
         {
-            InstrumentType = InstrumentType.ARES;
+            InstrumentType = InstrumentType.AresG2;
             Type = GeometryType.DoubleWallCouetteOSP;
             SetDefaults();
         }

@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         public AresG2ParallelPlate()
         {
-            InstrumentType = InstrumentType.ARES;
+            InstrumentType = InstrumentType.AresG2;
 
             // Limits are registered before SetDefaults, so the defaults are set with the limits
             // already in place.

@@ -24,7 +24,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
     {
         public AresG2TribologyGeometry()
         {
-            InstrumentType = InstrumentType.ARES;
+            InstrumentType = InstrumentType.AresG2;
         }
 
         /// <summary>

@@ -112,7 +112,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 tart.SetObject(TocDef.GAP_SET_TEMP_C, (Single)rgeoTemp);
                 tart.PushObjectToServer(TocDef.GAP_SET_TEMP_C);
 
-                if (tartInstr.InstrumentType == InstrumentType.Rsa3)
+                if (tartInstr.InstrumentType == InstrumentType.RSAG2)
                 {
                     // {body compliance} value is need here
                     Double bc = geom.Compliance * 9.80665e-05;
@@ -190,7 +190,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             // Reverses the 0.001 scaling applied in ToTart.
             rgeom.GapTemperatureCompensation = tart.TartDic[TocDef.GF_THERMAL_EXP_COEF].GetDouble() / 0.001;
             rgeom.PoissonsRatio = tart.TartDic[TocDef.GF_POISSON_RATIO].GetDouble();
-            if (instrumentType == InstrumentType.Rsa3)
+            if (instrumentType == InstrumentType.RSAG2)
             {
                 rgeom.Compliance = tart.TartDic[TocDef.GF_COMPLIANCE_BC_MPN].GetDouble() / 9.80665e-05;
                 rgeom.LowerCompliance = tart.TartDic[TocDef.GF_COMPLIANCE2_BC_MPN].GetDouble() / 9.80665e-05;
@@ -388,7 +388,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             if (app is CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IHasInstrument)
                 return (app as CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IHasInstrument).Instrument.InstrumentType;
 
-            else return InstrumentType.Rsa3;
+            else return InstrumentType.RSAG2;
         }
 
         public static Boolean CalcKsKtLocal(IGeometry geom, ITartInstrument tartInstr)
@@ -436,7 +436,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             {
                 // Only Rsa3 geometries count, and only when the show flag is set and the angle
                 // factor exists.
-                if (rgeom.InstrumentType == InstrumentType.Rsa3)
+                if (rgeom.InstrumentType == InstrumentType.RSAG2)
                     if (rgeom.MiscellaneousBucket.Contains(RheologyScalarIds.ShowGeometryOrientationAngle))
                         if (rgeom.MiscellaneousBucket[RheologyScalarIds.ShowGeometryOrientationAngle].GetBool() &&
                             rgeom.FactorsBucket.Contains(RheologyScalarIds.GeometryOrientationAngle))

@@ -137,7 +137,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 		{
 			// InstrumentType must be set before SetDefaults, which uses it to pick which items are
 			// shown.
-			InstrumentType = InstrumentType.RSA;
+			InstrumentType = InstrumentType.RSAG2;
 			IsRectangular = isRectangular;
 			SetDefaults();
 		}
@@ -263,8 +263,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			Diameter = DefaultDiameter;
 
 			// Orientation angle is shown and compliance hidden only for RSA instruments.
-			ShowOrientationAngle = (InstrumentType == InstrumentType.RSA);
-			ShowCompliance = (InstrumentType != InstrumentType.RSA);
+			ShowOrientationAngle = (InstrumentType == InstrumentType.RSAG2);
+			ShowCompliance = (InstrumentType != InstrumentType.RSAG2);
 			OrientationAngle = 0;
 
 			GeometryAresG2Helper.AddRSAGeometryScalars(this);

@@ -1311,7 +1311,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 return false;
 
             // Test for compatible geometries 
-            if ((InstrumentType != InstrumentType.AresG3 && g.InstrumentType != InstrumentType.ARES))
+            if ((InstrumentType != InstrumentType.AresG3 && g.InstrumentType != InstrumentType.AresG2))
             {
                 Notify(NotificationLevel.Fatal, TartInstrError.GeomInstrMismatch);
                 return false;

@@ -213,7 +213,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			isRSAOrDMA = false;
 			if (base.Matrix.File != null)
 			{
-				if (base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.RSA || base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.DMA)
+				if (base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.RSAG2 || base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.DMA)
 				{
 					isRSAOrDMA = true;
 					isDMA = (base.Matrix.File.InstrumentType == InstrumentGeneral.InstrumentType.DMA);

@@ -619,7 +619,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             // Auto tension is only evaluated for this instrument type with a DMA clamp. Otherwise
             // the mask scalar is left unchanged.
-            if (instrument.InstrumentType == InstrumentType.DMA_ARES_GM)
+            if (instrument.InstrumentType == InstrumentType.DMA)
             {
                 RheologyGeometry geo = CurrentAresGeom as RheologyGeometry;
                 DMAClampGeometry dgeo = CurrentAresGeom as DMAClampGeometry;

@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		#region IResultsFile Members
 
 		public override	InstrumentRange       InstrumentRange 	{ get { return InstrumentRange.InstrumentRangeAresG2; } }
-		public override	bool				  CanSaveAsUA		{ get { return (InstrumentType == InstrumentType.ARES_G2_DMA); } }
+		public override	bool				  CanSaveAsUA		{ get { return (InstrumentType == InstrumentType.DMA); } }
 
 		public override bool IsThermalResultsZone(IResultsZone zone)
 		{
@@ -375,7 +375,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		{
 			// DMA files get a different header set, which adds the clamp size, procedure name and
 			// an instrument type item shown only in the graph manager legend and results node.
-			if(InstrumentType != InstrumentType.ARES_G2_DMA)
+			if(InstrumentType != InstrumentType.DMA)
 			{
 				List<GraphTextItem> headerItems = new List<GraphTextItem>()
 				{
@@ -650,7 +650,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		
 		public virtual IParameterInformationList GetSampleParameters(ParameterInformationExportMode exportModes)
 		{
-			if(InstrumentType == InstrumentType.ARES_G2_DMA)
+			if(InstrumentType == InstrumentType.DMA)
 			{
 				var sampleParameterInformationFactory = new DMASampleParameters();
 				return sampleParameterInformationFactory.GetSampleParameters(Sample as RheologySample, exportModes);
@@ -671,7 +671,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		public virtual IParameterInformationList GetProcedureParameters(ParameterInformationExportMode exportModes)
 		{
 			// The third argument is true for every instrument type except ARES_G2_DMA.
-			return RheologyFileProcedureParameters.GetProcedureParameters(Procedure, exportModes, InstrumentType != InstrumentType.ARES_G2_DMA);
+			return RheologyFileProcedureParameters.GetProcedureParameters(Procedure, exportModes, InstrumentType != InstrumentType.DMA);
 		}
 		
 		public virtual IParametersChange GetProcedureMonitor()
@@ -682,7 +682,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 		#region GEOMETRY: IExperimentGeometryParameters - Mapped Parameters (based on IScalarsPrint)
 		public	virtual bool					 HasGeometry           { get { return (Geometry != null); } }
-        public	virtual string					 GeometryTitle         { get { return (InstrumentType == InstrumentType.ARES_G2_DMA) ? Resources.ClampTitle : Resources.GeometryTitle; } }
+        public	virtual string					 GeometryTitle         { get { return (InstrumentType == InstrumentType.DMA) ? Resources.ClampTitle : Resources.GeometryTitle; } }
 		public	virtual string					 GeometryTypeLabel     { get { return "Unknown"; } }
         
 		public	virtual IParameterInformationList GetGeometryParameters(ParameterInformationExportMode exportModes)
@@ -694,7 +694,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				{
 					// DMA and non-DMA geometries use different parameter helpers on the same
 					// geometry interface.
-					return InstrumentType == InstrumentType.ARES_G2_DMA ? 
+					return InstrumentType == InstrumentType.DMA ? 
 						geometryParameters.GetGeometryParameters(new DmaGeometryParametersHelper(), exportModes, this) : 
 						geometryParameters.GetGeometryParameters(new AresG2GeometryParametersHelper(), exportModes, this);
 				}

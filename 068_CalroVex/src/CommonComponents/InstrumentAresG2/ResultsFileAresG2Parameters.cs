@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 ScalarBucket sb = (doc as IHasOptions).Options.ScalarPool.MainBucket;
 
                 //Instrument configuration
-                if (InstrumentType != InstrumentType.DMAG2) //does not apply to G2 DMA
+                if (InstrumentType != InstrumentType.DMA) //does not apply to G2 DMA
                 {
                     AddInstrumentParameters("Instrument Parameters", parameterList, sb, dataExportFieldByScalarIdByBucketIdContainer);
                 }
@@ -214,7 +214,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             parameterList.Add(ParameterInformation.CreateCollectionElementStart());
             AddTartRange(Resources.TdbSave_CalibrationDate, "TdbSave_CalibrationDate", 6560, 6588, tdbDic, parameterList, ScalarBasedFields.TartScalarFields.CalibrationDataExportFakeScalarBucketId, variablesManager, variablePreferences, dataExportFieldByScalarIdByBucketIdContainer);
 
-            if (InstrumentType == InstrumentType.DMAG2)
+            if (InstrumentType == InstrumentType.DMA)
             {
                 //Calibration
                 AddTartRange(Resources.TdbSave_Calibration, "TdbSave_Calibration", tdbDic, parameterList, dmaCalTocDef, ScalarBasedFields.TartScalarFields.CalibrationDataExportFakeScalarBucketId, variablesManager, variablePreferences, dataExportFieldByScalarIdByBucketIdContainer);

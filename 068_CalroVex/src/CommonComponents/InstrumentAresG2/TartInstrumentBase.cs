@@ -159,7 +159,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
                     return InstrumentType.DMA;
             }
             // Every type not mapped to RSAG2 or DMA, unknown values included, counts as Ares.
-            return InstrumentType.ARES;
+            return InstrumentType.AresG2;
         }
         public ScriptState InstrScriptState { get; set; }
 

@@ -575,7 +575,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
         {
 			// RSA instruments need a three point bending fixture. Every other instrument type
 			// takes the ARES path, which needs a torsion fixture.
-			if (ares.InstrumentType == InstrumentType.RSA)
+			if (ares.InstrumentType == InstrumentType.RSAG2)
 			{
 				DoSteelCalRSA(parentForm, ares);
 			}
@@ -676,7 +676,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
 			string prompt;
 			// Only the prompt text depends on the instrument type. Every type then runs the same
 			// ADGainCal script.
-			if (ares.InstrumentType == InstrumentType.RSA)
+			if (ares.InstrumentType == InstrumentType.RSAG2)
 			{
 				prompt = Resources.AresCalADGainPromptRSA;
 			}

@@ -603,7 +603,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     break;
                 case OscillationRampType.Manual:
                     // Manual oscillation is refused only on Sys_ARG2; other types keep it.
-                    if (instrumentType == InstrumentType.Sys_ARG2)
+                    if (instrumentType == InstrumentType.ARG2)
                     {
                         modification |= ProcedureIncompatibleReason.ManualOcsillation;
                         return null;
@@ -684,27 +684,27 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case ConditioningCntrlType.Humidity:
                 case ConditioningCntrlType.InterfacialPump:
                 case ConditioningCntrlType.Raman:
-                    if (instrumentType == InstrumentType.Sys_MCR_CAP2 || instrumentType == InstrumentType.Sys_ARG2)
+                    if (instrumentType == InstrumentType.Sys_MCR_CAP2 || instrumentType == InstrumentType.ARG2)
                     {
                         modification |= ProcedureIncompatibleReason.Accessory;
                         return null;
                     }
                     break;
                 case ConditioningCntrlType.Options:
-                    if (instrumentType == InstrumentType.Sys_ARG2)
+                    if (instrumentType == InstrumentType.ARG2)
                     {
                         modification |= ProcedureIncompatibleReason.ConditioningOptions;
                         return null;
                     }
                     break;
                 case ConditioningCntrlType.Sample:
-                    if (instrumentType == InstrumentType.Sys_ARG2)
+                    if (instrumentType == InstrumentType.ARG2)
                     {
                         var newStep = (IProcedure)step.Clone();
                         var pool = newStep.ScalarPool;
                         // Wait for normal force is turned off on Sys_ARG2. The flag is set only
                         // when it had been on.
-                        if (instrumentType == InstrumentType.Sys_ARG2 && pool[ARScalarIds.ARProcedureWaitForNormalForceEnabled].GetBool())
+                        if (instrumentType == InstrumentType.ARG2 && pool[ARScalarIds.ARProcedureWaitForNormalForceEnabled].GetBool())
                         {
                             pool[ARScalarIds.ARProcedureWaitForNormalForceEnabled].SetValue(false);
                             modification |= ProcedureIncompatibleReason.ConditioningSample;
@@ -715,7 +715,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case ConditioningCntrlType.Loading:
                     // This check reads the factory's instrument type rather than the parameter;
                     // both come from the same instrument when called from TryGetLoadableProcedure.
-                    if (InstrumentType == InstrumentType.Sys_ARG2)
+                    if (InstrumentType == InstrumentType.ARG2)
                     {
                         var newStep = (IProcedure)step.Clone();
                         var pool = newStep.ScalarPool;
@@ -723,7 +723,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                         pool = newStep.ScalarPool;
                         // Extension only compression becomes compression and extension on
                         // Sys_ARG2. The other modes pass through unflagged.
-                        if (instrumentType == InstrumentType.Sys_ARG2 && pool[ARScalarIds.ArProcedureSampleCompressionMode].GetInt() == (int)ConditioningSampleLoadStep.CompressionType.ExtensionOnly)
+                        if (instrumentType == InstrumentType.ARG2 && pool[ARScalarIds.ArProcedureSampleCompressionMode].GetInt() == (int)ConditioningSampleLoadStep.CompressionType.ExtensionOnly)
                         {
                             pool[ARScalarIds.ArProcedureSampleCompressionMode].SetValue((int)ConditioningSampleLoadStep.CompressionType.CompressionAndExtension);
                             modification |= ProcedureIncompatibleReason.ConditioningLoading;
@@ -740,7 +740,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         private IProcedure CreateCompatibleStepStepForLowerTierInstrumet(IProcedure step, InstrumentType instrumentType, ref ProcedureIncompatibleReason modification)
         {
-            if ((instrumentType == InstrumentType.Sys_ARG2))
+            if ((instrumentType == InstrumentType.ARG2))
             {
                 switch ((StepRampType)step.RampType)
                 {
@@ -761,7 +761,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// </summary>
         private IProcedure CreateCompatibleOtherStepForLowerTierInstrument(IProcedure step, InstrumentType instrumentType, ref ProcedureIncompatibleReason modification)
         {
-            if (instrumentType == InstrumentType.Sys_ARG2)
+            if (instrumentType == InstrumentType.ARG2)
             {
                 modification |= ProcedureIncompatibleReason.Other;
                 return null;
@@ -868,7 +868,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 (int)_instrument.CurrentGeometry.Type < (int)GeometryType.ShearCellPowder))
                 list.Remove(ProcedureType.Powder);
 
-            if (_instrument.InstrumentType == InstrumentType.Sys_ARG2)  // On G2 Axial is at the low-end tier
+            if (_instrument.InstrumentType == InstrumentType.ARG2)  // On G2 Axial is at the low-end tier
                 list.Remove(ProcedureType.Other);
 
             // Dielectric needs both the capability and a selected dielectric accessory that

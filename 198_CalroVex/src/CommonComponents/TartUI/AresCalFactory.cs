@@ -504,7 +504,7 @@ namespace CalroVex.CommonComponents.TartUI
     {
       // RSA needs a three-point bending fixture. Every other instrument type takes the torsion
       // path.
-      if ( ares.InstrumentType == InstrumentType.RSA )
+      if ( ares.InstrumentType == InstrumentType.RSAG2 )
         DoSteelCalRSA( parentForm, ares );
       else
         DoSteelCalAres( parentForm, ares );
@@ -572,7 +572,7 @@ namespace CalroVex.CommonComponents.TartUI
 
       // Only the prompt text depends on the instrument type. The same ADGainCal script runs for
       // all of them.
-      if ( ares.InstrumentType == InstrumentType.RSA )
+      if ( ares.InstrumentType == InstrumentType.RSAG2 )
         prompt = Properties.Resources.AresCalADGainPromptRSA;
       else if ( ares.InstrumentType == InstrumentType.DMA )
         prompt = Properties.Resources.AresCalADGainPromptDMA;
@@ -588,8 +588,8 @@ namespace CalroVex.CommonComponents.TartUI
       // Clears the OnLine checkbox for RSA so we don't inadvertently update the existing CAL file data
       bool onlineInitiallyChecked = RsaMagTempForm.ClearMagTempForm( ares );
 
-      string prompt = ( ares.InstrumentType == InstrumentType.RSA ) ? Properties.Resources.RSAMagCalPrompt1 : Properties.Resources.DMAMagCalPrompt1;
-      string title = ( ares.InstrumentType == InstrumentType.RSA ) ? Properties.Resources.RSAMagCalTitle : Properties.Resources.DMAMagCalTitle;
+      string prompt = ( ares.InstrumentType == InstrumentType.RSAG2 ) ? Properties.Resources.RSAMagCalPrompt1 : Properties.Resources.DMAMagCalPrompt1;
+      string title = ( ares.InstrumentType == InstrumentType.RSAG2 ) ? Properties.Resources.RSAMagCalTitle : Properties.Resources.DMAMagCalTitle;
       if ( TAMessageBox.Show( parentForm, title, prompt, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptDoMagTempCal() ) == DialogResult.OK )
       {
         DoScript( "MagTempCal", ares );
@@ -601,8 +601,8 @@ namespace CalroVex.CommonComponents.TartUI
     /// </summary>
     public static void MagTempMessageHangWeight( ITartInstrument ares )
     {
-      string prompt = ( ares.InstrumentType == InstrumentType.RSA ) ? Properties.Resources.RSAMagCalPrompt2 : Properties.Resources.DMAMagCalPrompt2;
-      string title = ( ares.InstrumentType == InstrumentType.RSA ) ? Properties.Resources.RSAMagCalTitle : Properties.Resources.DMAMagCalTitle;
+      string prompt = ( ares.InstrumentType == InstrumentType.RSAG2 ) ? Properties.Resources.RSAMagCalPrompt2 : Properties.Resources.DMAMagCalPrompt2;
+      string title = ( ares.InstrumentType == InstrumentType.RSAG2 ) ? Properties.Resources.RSAMagCalTitle : Properties.Resources.DMAMagCalTitle;
       // The dialog is owned by App.MainForm because no parent form is passed in.
       DialogResult result = TAMessageBox.Show( App.MainForm, title, prompt, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptMagTempMessageHangWeight() );
       if ( result == DialogResult.Cancel )

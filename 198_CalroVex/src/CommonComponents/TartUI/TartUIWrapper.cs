@@ -468,7 +468,7 @@ namespace CalroVex.CommonComponents.TartUI
                 case "ControlStart": 
                     // Handled only for a DMA in manual mode; otherwise b stays false and the host
                     // keeps its own handling of ControlStart.
-                    if (ares.InstrumentType == InstrumentType.RSA_G2_DMA && ares.IsOnline && inst.DMAControl.ManualFlag)
+                    if (ares.InstrumentType == InstrumentType.DMA && ares.IsOnline && inst.DMAControl.ManualFlag)
                     {
                         // These tests are for a "start from manual mode" command for the RSA-G2 DMA.
                         mi.Enabled = inst.DMAControl.EquilibrationSkipEnabled
@@ -510,7 +510,7 @@ namespace CalroVex.CommonComponents.TartUI
                     break;
 
                 case "GotoNext":
-                    if (ares.InstrumentType == InstrumentType.RSA_G2_DMA)
+                    if (ares.InstrumentType == InstrumentType.DMA)
                     {
                         bool enabled = (Instrument.IsOnline && (ares as AresG2Instrument).DMAControl.EquilibrationSkipEnabled);
                         mi.Enabled = enabled;
@@ -802,7 +802,7 @@ namespace CalroVex.CommonComponents.TartUI
                         bool showReboot = false;
                         // The reboot item shows only for an online DMA850 with a non-zero encoder
                         // calibration state that reports ready.
-                        if (ares.InstrumentType == InstrumentType.RSA_G2_DMA && Instrument.IsOnline &&
+                        if (ares.InstrumentType == InstrumentType.DMA && Instrument.IsOnline &&
                             (ares as AresG2Instrument).DMAControl.DMAEncoderCalState != 0 &&
                             (ares as AresG2Instrument).DMAControl.IsDMAReady)
                             showReboot = true;
@@ -817,7 +817,7 @@ namespace CalroVex.CommonComponents.TartUI
                         MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.Modify_SaveProceduresSetting))
                     {
                         IDMAControl dmaControl = (ares as AresG2Instrument).DMAControl;
-                        bool canSkip = ares.InstrumentType == InstrumentType.RSA_G2_DMA && Instrument.IsOnline &&
+                        bool canSkip = ares.InstrumentType == InstrumentType.DMA && Instrument.IsOnline &&
                                        dmaControl.EquilibrationSkipEnabled && !dmaControl.ManualFlag;
                         mi.Enabled = canSkip;
                         mi.Visible = canSkip;
@@ -958,7 +958,7 @@ namespace CalroVex.CommonComponents.TartUI
                     break;
 
                 case "ControlStart":
-                    if ((ares.InstrumentType == InstrumentType.RSA_G2_DMA) && (inst.DMAControl.ManualFlag) &&
+                    if ((ares.InstrumentType == InstrumentType.DMA) && (inst.DMAControl.ManualFlag) &&
                         !inst.DMAControl.DMAManual.MeasureOscStartFlag)
                     {
                         inst.DMAControl.DMAManual.TransitionMeasureToStart();
@@ -1516,7 +1516,7 @@ namespace CalroVex.CommonComponents.TartUI
         {
             // The DMA850 name is fixed for the RSA G2 DMA type; other types use the instrument's
             // own type name.
-            get { return  ((Instrument.InstrumentType == InstrumentType.RSA_G2_DMA) ? "DMA850" : Instrument.InstrumentTypeName); }
+            get { return  ((Instrument.InstrumentType == InstrumentType.DMA) ? "DMA850" : Instrument.InstrumentTypeName); }
         }
 
 

@@ -45,7 +45,7 @@ namespace CalroVex.Instruments.Tart
             {
                 // Returns early, so the shared return below never sees imports; imported data is
                 // always tagged as ARES with an undefined range.
-                return new ResultsFileDataImport(InstrumentRange.Undefined, InstrumentType.ARES, (short)IRExperimentObjectTypeIds.IMPORT);
+                return new ResultsFileDataImport(InstrumentRange.Undefined, InstrumentType.AresG2, (short)IRExperimentObjectTypeIds.IMPORT);
             }
 
             // Null when the id matches none of the known types.

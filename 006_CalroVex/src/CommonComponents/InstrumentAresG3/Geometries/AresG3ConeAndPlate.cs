@@ -214,7 +214,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
 
         public AresG3ConeAndPlate()
         {
-            InstrumentType = InstrumentType.ARES;
+            InstrumentType = InstrumentType.AresG2;
             // Limits are registered before SetDefaults, so the defaults are set with the limits
             // already in place.
             AddLimits();

@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         /// </summary>
         public AresG3OSPDblWallCouette()
         {
-            InstrumentType = InstrumentType.ARES;
+            InstrumentType = InstrumentType.AresG2;
             Type = GeometryType.DoubleWallCouetteOSP;
             SetDefaults();
         }

@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
     {
         public AresG3TribologyGeometry()
         {
-            InstrumentType = InstrumentType.ARES;
+            InstrumentType = InstrumentType.AresG2;
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         {
             // Instrument type is set before SetType and the defaults so those steps see an Rsa3
             // geometry.
-            InstrumentType = InstrumentType.Rsa3;
+            InstrumentType = InstrumentType.RSAG2;
             IsRectangular = isRectangular;
             SetType();
             SetDefaults();

@@ -113,12 +113,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
         {
             switch (instrument.InstrumentType)
             {
-                case InstrumentType.ARES:
+                case InstrumentType.AresG2:
                     // The ARES and RSA cases return the same field array on every call, so a
                     // caller that writes into the result changes what later callers get.
                     return aresRealTimeVariables;
 
-                case InstrumentType.RSA:
+                case InstrumentType.RSAG2:
                     return rsaRealTimeVariables;
 
                 case InstrumentType.DMA:

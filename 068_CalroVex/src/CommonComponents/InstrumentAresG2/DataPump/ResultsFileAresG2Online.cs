@@ -593,7 +593,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                 resultsZone.InstrumentEvents.AddVariable(VariableConstants.EventId, ValueStorageType.Int); // Add EventID
                 resultsZone.InstrumentEvents.AddVariable(VariableConstants.EventDescription, ValueStorageType.String); // Add Desc
 
-                if (instrType == InstrumentType.AresG2_TA && tart.TartScalars.IsEnabled)
+                if (instrType == InstrumentType.DMA && tart.TartScalars.IsEnabled)
                 {
                     double prld = tart.TartScalars.GetDouble(ScriptScalar.FRICTION_FORCE_EST);
                     double displOffset = tart.TartScalars.GetDouble(ScriptScalar.DISPLACEMENT_OFFSET_EST);
@@ -819,7 +819,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                         if (zf.tc == TartCast.FLOAT)
                         {
                             float val = AresScaling.TweakScaling(zf.td, *(float*)(fb + i), instrType);
-                            if (instrType == InstrumentType.AresG2_TA)
+                            if (instrType == InstrumentType.DMA)
                             {
                                 if (geomInvert)
                                 {
@@ -899,7 +899,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
                                 }
                             }
 
-                            if (instrType == InstrumentType.AresG2_TA && zf.td == TocDef.ARCL_DISPLACEMENT)
+                            if (instrType == InstrumentType.DMA && zf.td == TocDef.ARCL_DISPLACEMENT)
                             {
                                 handleTransDispl(matrix, j - 1, ptCnt, val);
                             }
@@ -930,12 +930,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
 
                 if (creepFlag)
                 {
-                    if (firstPt && instrType == InstrumentType.AresG2_TA)
+                    if (firstPt && instrType == InstrumentType.DMA)
                     {
                         dmaRecoveryFlag = resultsZone.RampType == (int)DynamicTruanRamp.DynCreepKJ;
                     }
 
-                    bool recoveryFlag = instrType == InstrumentType.AresG2_TA ? dmaRecoveryFlag : (species & 0x00000080) != 0;
+                    bool recoveryFlag = instrType == InstrumentType.DMA ? dmaRecoveryFlag : (species & 0x00000080) != 0;
                     if (firstPt & recoveryFlag)
                     {
                         double recDeltaT = zoneStartTime - creepLastTime;
@@ -943,12 +943,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
 
                         recoveryTimeFind = true;
                         oldTransStress = recTorque;
-                        if (instrType == InstrumentType.AresG2_SHEAR)
+                        if (instrType == InstrumentType.AresG2)
                         {
                             resultsZone.ScalarPool.MainBucket[General.ScalarIds.RecoveryTorque].SetValue(creepLastStress);
                             resultsZone.ScalarPool.MainBucket[General.ScalarIds.RecoveryDisplacement].SetValue(recDelta);
                         }
-                        else if (instrType == InstrumentType.AresG2_AXIAL || instrType == InstrumentType.AresG2_TA)
+                        else if (instrType == InstrumentType.AresG2_AXIAL || instrType == InstrumentType.DMA)
                         {
                             resultsZone.ScalarPool.MainBucket[General.ScalarIds.RecoveryForce].SetValue(creepLastStress);
                             resultsZone.ScalarPool.MainBucket[General.ScalarIds.RecoveryLinearDisplacement].SetValue(recDelta);
@@ -1365,7 +1365,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
 
         private void handleDMAMeasureAgain(IResultsZone z, float displStart)
         {
-            if (instrType == InstrumentType.AresG2_TA)
+            if (instrType == InstrumentType.DMA)
             {
                 z.ScalarPool.MainBucket[TartScalarIds.ProcedureMeasureAgainAfterEquil].SetValue(zoneOpt2);
                 if (zoneOpt2 == 1) dmaDisplOffset = displStart;

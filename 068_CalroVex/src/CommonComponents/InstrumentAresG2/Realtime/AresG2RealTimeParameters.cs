@@ -99,7 +99,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         {
             // Both RSA types take the RSA lists and the linear calculation in Refresh. Every other
             // instrument type is treated as ARES.
-            if ( this.InstrType == ResultsHandler.InstrumentGeneral.InstrumentType.RSA
+            if ( this.InstrType == ResultsHandler.InstrumentGeneral.InstrumentType.RSAG2
                 || this.InstrType == ResultsHandler.InstrumentGeneral.InstrumentType.RSAG2 )
             {
                 this.isRSADMA = true;

@@ -124,8 +124,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels {
 		/// True for both RSA and DMA, which use linear rather than angular entry in manual
 		/// oscillation.
 		/// </summary>
-		bool isRSADMA { get { return (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RSA || ((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.DMA); } }
-		bool isRSA { get { return (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RSA); } }
+		bool isRSADMA { get { return (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RSAG2 || ((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.DMA); } }
+		bool isRSA { get { return (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RSAG2); } }
 		bool isDMA { get { return (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.DMA); } }
 		/// <summary>
 		/// OSP only applies to instruments that are neither RSA nor DMA.
@@ -280,7 +280,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels {
 		}
 
 		private void buttonLockMotor_Click(object sender, EventArgs e) {
-			if (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RSA) {
+			if (((TartInstrumentBase)Instrument).InstrumentType == CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.RSAG2) {
 				((AresG3MotorControl)motorCntrl).DoMotorStop((int)MotorControlCmd.MotorResetCmd);
 			} else {
 				motorLockCommand(true);

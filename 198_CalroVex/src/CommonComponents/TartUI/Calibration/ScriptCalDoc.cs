@@ -44,13 +44,13 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
         { get { return Ares != null && Ares.InstrumentType == InstrumentType.AresG2; } }
 
         protected bool IsRSA
-        { get { return Ares != null && Ares.InstrumentType == InstrumentType.ARES_RSA; } }
+        { get { return Ares != null && Ares.InstrumentType == InstrumentType.RSAG2; } }
 
         protected bool IsDMA
         {
             get
             {
-                return Ares != null && Ares.InstrumentType == InstrumentType.AresDMA;
+                return Ares != null && Ares.InstrumentType == InstrumentType.DMA;
             }
         }
 

@@ -46,8 +46,8 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                         InstrumentType it = resultsFile.InstrumentType ;
                         // ARES results use Ares mode, and anything else uses DMA; a second panel
                         // is used only for RSA.
-                        ADPanelMode panMode = (ADPanelMode)(it == InstrumentType.ARES ? ADPanelMode.Ares : ADPanelMode.DMA);
-                        ADPanelMode sbMode = (ADPanelMode)(it == InstrumentType.RSA ? ADPanelMode.RSA : ADPanelMode.None);
+                        ADPanelMode panMode = (ADPanelMode)(it == InstrumentType.AresG2 ? ADPanelMode.Ares : ADPanelMode.DMA);
+                        ADPanelMode sbMode = (ADPanelMode)(it == InstrumentType.RSAG2 ? ADPanelMode.RSA : ADPanelMode.None);
                         valid = adGainPanel1.Init( instr, resultsFile as ResultsFileAresG2, panMode );
                         if( sbMode == ADPanelMode.None )
                         {

@@ -689,7 +689,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
 
             // Every instrument type other than Ares takes the force and axial displacement
             // variables.
-            Guid[] varVect = instrType != InstrumentType.ARES ? rsaVars : aresVars;
+            Guid[] varVect = instrType != InstrumentType.AresG2 ? rsaVars : aresVars;
             // First find max usable freq
             ResultsMatrix rm = z.Matrix;
             // Ds instruments are allowed a higher upper frequency than the others.

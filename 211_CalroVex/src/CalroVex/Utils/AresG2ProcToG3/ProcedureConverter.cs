@@ -33,10 +33,10 @@ namespace CalroVex.Utils.AresG2ProcToG3
             proc.ScalarPool.MainBucket[RheologyScalarIds.ProcedureCreatedVersion].SetValue(CurrentVersion);
 
             // set the instrument type
-            proc.ScalarPool.MainBucket[RheologyScalarIds.ProcedureInstrumentType].SetValue((int)InstrumentType.G3ModularComLab);
+            proc.ScalarPool.MainBucket[RheologyScalarIds.ProcedureInstrumentType].SetValue((int)InstrumentType.AresG3);
 
             // set the instrument stype as well    
-            proc.ScalarPool.MainBucket[ScalarIds.InstrumentType].SetValue((int)InstrumentType.G3ModularComLab);
+            proc.ScalarPool.MainBucket[ScalarIds.InstrumentType].SetValue((int)InstrumentType.AresG3);
 
             return;
         }
@@ -53,7 +53,7 @@ namespace CalroVex.Utils.AresG2ProcToG3
             if (procDocToConvert.Procedure is Procedure proc)
             {
                 InitCurrVersion(proc);
-                proc.InstrumentType = InstrumentType.G3ModularComLab;
+                proc.InstrumentType = InstrumentType.AresG3;
 
                 // Each step is converted independently; this loop stops at no failed step.
                 for (int i = 0; i < proc.StepCount; i++)

@@ -46,7 +46,7 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverter
                 {
                     // Sets the instrument type on the procedure again on each pass; it does not
                     // depend on the step.
-                    procedure.InstrumentType = InstrumentType.InstrumentAres;
+                    procedure.InstrumentType = InstrumentType.AresG3;
                     var step = procedure.GetStep(stepNumber);
                     conversionResult = ConvertStep(step);
                 }

@@ -50,11 +50,11 @@ namespace CalroVex.Utils.AresG2ToG3ProcedureStepConverters
         protected void AddAndSetCommonG3Scalars(ScalarBucket sb)
         {
             AddScalar(sb, ScalarIds.InstrumentType);
-            ((SuperValue)sb[ScalarIds.InstrumentType]).SetValue((int)InstrumentType.ARES);
+            ((SuperValue)sb[ScalarIds.InstrumentType]).SetValue((int)InstrumentType.AresG3);
             AddScalar(sb, RheologyScalarIds.ProcedureCreatedVersion);
             ((SuperValue)sb[RheologyScalarIds.ProcedureCreatedVersion]).SetValue((int)ScriptVersionGenioId.Ares_G3);
             ((SuperValue)sb[TartScalarIds.ScriptVersionId]).SetValue((int)ScriptVersionGenioId.Ares_G3);
-            ((SuperValue)sb[RheologyScalarIds.ProcedureInstrumentType]).SetValue((int)InstrumentType.ARES);
+            ((SuperValue)sb[RheologyScalarIds.ProcedureInstrumentType]).SetValue((int)InstrumentType.AresG3);
         }
     }
 }

@@ -438,7 +438,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 var tartCast = tart.GetObjType(id);
                 if (tartCast == TartCast.Real) 
                 {
-                    double scaledValue = AresScaling.TweakScaling(id, *index, InstrumentType.ARES);
+                    double scaledValue = AresScaling.TweakScaling(id, *index, InstrumentType.AresG2);
                     matrix.SetValue(++varCol, pointRow, scaledValue, FromExperiment.True);
                 }
                 else if (tartCast == TartCast.INT32 || tartCast == TartCast.UINT16)

@@ -36,7 +36,7 @@ namespace CalroVex.Rheology.ARES.Common.InstrumentAres
             if (
                 ((instrumentId == INSTRUMENTID.AresG2) && (expectedInstrumentType == InstrumentType.AresG2)) ||
                 ((instrumentId == INSTRUMENTID.RSAG2) && (expectedInstrumentType == InstrumentType.RSAG2)) ||
-                ((instrumentId == INSTRUMENTID.DMA850) && (expectedInstrumentType == InstrumentType.DMA850)) ||
+                ((instrumentId == INSTRUMENTID.DMA850) && (expectedInstrumentType == InstrumentType.DMA)) ||
                 ((instrumentId == INSTRUMENTID.AresG3) && (expectedInstrumentType == InstrumentType.AresG3)) ||
                 ((instrumentId == INSTRUMENTID.AresRDA) && (expectedInstrumentType == InstrumentType.AresRDA)) 
                 )
