@@ -25,7 +25,7 @@ namespace CalroVex.Tests.Converter
         }
 
         // Runs the console converter as CalroVex.Start does and gives back its Log.txt.
-        static string RunConsoleConverter(params string[] args)
+        internal static string RunConsoleConverter(params string[] args)
         {
             typeof(BaseAresG2ProcToG3Converter).Assembly.GetType("AresG2ProcToG3.Program")
                 .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });

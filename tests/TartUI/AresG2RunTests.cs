@@ -40,10 +40,26 @@ namespace CalroVex.Tests.TartUI
         }
 
         /// <summary>The program, with the instrument it makes as its current one.</summary>
-        private sealed class Host : JobsHost, IHasInstrument
+        private sealed class Host : JobsHost, IHasInstrument, CalroVex.CommonComponents.ApplicationSupport.IAppInstruments
         {
+            public CalroVex.CommonComponents.ApplicationSupport.Instrument.StartupParametersBase StartupParametersBase => null;
+            public IInstrument GetOfflineInstrument(InstrumentType type) => null;
+            public void DisposeOfflineInstruments() { }
+            public void ClearInstInfoCaches(bool clearAccessedData) { }
             public IInstrument Instrument { get; set; }
-            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+            // As EuphylliaAppWrap.CanLoadProcedure: the instrument's own rule.
+            public bool CanLoadProcedure(InstrumentType instrumentType) => ((IInstrumentRunExtended)Instrument).IsProcedureInstrumentTypeValid(instrumentType);
+        }
+
+        /// <summary>An instrument made by the program's factory for the stand-in, then set up as the program's start does.</summary>
+        static AresG2Instrument Connect(Host host, string type = "AresG2")
+        {
+            var ares = (AresG2Instrument)new CalroVex.Instruments.Tart.InstrumentFactory().CreateInstrument(new CalroVex.XmlRpc.INST_ACCESS { type = type, dotIP = Address });
+            host.Instrument = ares;
+            ares.InitializeGeometrySupport();
+            ares.PostDeferredNotifications();
+            ares.OnInitializationComplete();
+            return ares;
         }
 
         [Fact]
@@ -53,12 +69,7 @@ namespace CalroVex.Tests.TartUI
             var instrument = AresG2StandIn.Start(Address);
             try
             {
-                // Made as the program's factory makes it, then set up as the program's start does.
-                var ares = (AresG2Instrument)new CalroVex.Instruments.Tart.InstrumentFactory().CreateInstrument(new CalroVex.XmlRpc.INST_ACCESS { type = "AresG2", dotIP = Address });
-                host.Instrument = ares;
-                ares.InitializeGeometrySupport();
-                ares.PostDeferredNotifications();
-                ares.OnInitializationComplete();
+                var ares = Connect(host);
                 // The instrument reports its status: the motor (stestpwr's power-off bit clear) and the transducer (both ADC
                 // power bits) are powered, and a temperature-status change reaches the temperature control, which reads the
                 // power bits with it.
@@ -118,6 +129,45 @@ namespace CalroVex.Tests.TartUI
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
                 // The temperature status was read with its power bits: the trigger posted no fault (TartDictionary's 29500), nor the template file its save or load fault (VMTFile's 2960x).
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500") || n.StartsWith("2960"));
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
+        /// <summary>The document the program makes for a G2 results file (ResultsDocBase for an instrument data file of its type,
+        /// which ResultsFileAresG2 stamps) gets the connected G2, whose rule (IsProcedureInstrumentTypeValid, as
+        /// EuphylliaAppWrap.CanLoadProcedure asks) takes that type.</summary>
+        [Fact]
+        public void AResultsFileOfTheG2LoadsOntoTheConnectedG2()
+        {
+            using var host = new Host();
+            AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                Assert.Same(ares, new Trios.ResultsDoc(new ResultsFileAresG2().InstrumentType).Instrument);
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
+        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program.</summary>
+        [Theory]
+        [InlineData("RSAG2", 2)]
+        [InlineData("NGDMA", 3)]
+        public void AnRsaG2AndADma850PassTheMismatchCheck(string type, int firmwareType)
+        {
+            using var host = new Host();
+            var instrument = AresG2StandIn.Start(Address);
+            try
+            {
+                instrument.SetValue((int)TocDef.INST_TYPE, 0, firmwareType);
+                Connect(host, type);
+                Assert.DoesNotContain(host.Notifications, n => n.StartsWith("1111"));
             }
             finally
             {

@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport;
 using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
@@ -159,6 +161,51 @@ namespace CalroVex.Tests.TartUI
                 instrument.SetValue((int)TocDef.TEMP_STATUS, 0, 0);
                 Assert.True(SpinWait.SpinUntil(() => ares.TempControl.TempStat == TempControlStat.TempPwrOff, 5000));
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500"));
+            }
+            finally
+            {
+                AresG3StandIn.Stop(Address);
+            }
+        }
+
+        /// <summary>New Experiment's procedure on the connected G2 (stubs/TartDB's G2 stand-in), saved, is taken by the console
+        /// converter, and the G3 takes the converted file's type (IsProcedureInstrumentTypeValid, as ExperimentTab.AttachProcedure asks).</summary>
+        [Fact]
+        public void AProcedureMadeOnTheG2ConvertsAndLoadsOnTheG3()
+        {
+            CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
+            using var host = new RunningHost();
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string file = Path.Combine(dir, "mine.tprc");
+            AresG2StandIn.Start(Address);
+            try
+            {
+                var g2 = (CalroVex.CommonComponents.InstrumentAresG2.AresG2Instrument)new CalroVex.Instruments.Tart.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "AresG2", dotIP = Address });
+                host.Instrument = g2;
+                g2.PostDeferredNotifications();
+                var experiment = new Trios.ResultsDoc(g2.CreateExperiment(), g2);
+                Assert.True(new ProcedureDocBase(g2, experiment.Procedure) { FileName = file }.Save(null));
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+            // The console converter takes the file and writes the G3 one; its check of that against the G2 file then stops at a list
+            // scalar with no values (044's CheckAndVerifyScalars reads its first value), as its check against a master does.
+            var stop = Record.Exception(() => Converter.ConverterTests.RunConsoleConverter(file, dir));
+            CalroVex.Utils.AresG2ProcToG3.ConverterLog.Close();
+            Assert.DoesNotContain("not a valid", File.ReadAllText("Log.txt"));
+            File.Delete("Log.txt");
+            Assert.IsType<ArgumentOutOfRangeException>(stop.InnerException);
+            var converted = new ProcedureDocBase { FileName = Path.Combine(dir, "mine_G3.tprc"), IsInstrumentRequired = false };
+            Assert.True(converted.Load(new FastSerializationLog()));
+            Directory.Delete(dir, true);
+
+            AresG3StandIn.Start(Address, Root);
+            try
+            {
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                Assert.True(ares.IsProcedureInstrumentTypeValid(converted.InstrumentType));
             }
             finally
             {

@@ -151,8 +151,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
 
 
             // chiller & temp watch variables
-            tvsd.AppendScalar(TocDef.TOC_MOTOR_STATUS_P, onMotorStatusChng);
+            // The switch status first: the motor handler reads it.
             tvsd.AppendScalar(TocDef.TOC_SWITCH_STATUS_P, onMotorStatusChng);
+            tvsd.AppendScalar(TocDef.TOC_MOTOR_STATUS_P, onMotorStatusChng);
+            // The chiller handler reads both of its objects, so the second is in the dictionary before the first is read.
+            Tart.TartDic.Add(TocDef.TOC_TEMP_CNTRL_MOD_P);
             tvsd.AppendScalar(TocDef.TOC_CHILLER_ACTIVE_P, onChillerChng);
             tvsd.AppendScalar(TocDef.TOC_TEMP_CNTRL_MOD_P, onChillerChng);
             tvsd.AppendScalar(TocDef.TOC_TEST_MISC);
