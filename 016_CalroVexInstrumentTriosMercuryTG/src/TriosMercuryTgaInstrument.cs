@@ -260,7 +260,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       // If the DTA item is not in the list, FirstOrDefault gives a default pair and Remove does
       // nothing.
       if (!this.TheMercuryInstrument.Cortex.IsDtaEnabled)
-        testList.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault<KeyValuePair<MercuryProcedureType, string>>((System.Func<KeyValuePair<MercuryProcedureType, string>, bool>) (x => x.Key == MercuryProcedureType.TgaDTACalibration)));
+        testList.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault<KeyValuePair<MercuryProcedureType, string>>((System.Func<KeyValuePair<MercuryProcedureType, string>, bool>) (x => x.Key == MercuryProcedureType.CalibrationTgaDta)));
       return testList;
     }
 
@@ -274,7 +274,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       if (!this.TheMercuryInstrument.Cortex.IsHiResEnabled)
         allTypes.RemoveAll((Predicate<KeyValuePair<MercuryProcedureType, string>>) (x => TgaTestTypes.TestTypeHiResList.Contains(x)));
       if (!this.TheMercuryInstrument.Cortex.IsDtaEnabled)
-        allTypes.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault<KeyValuePair<MercuryProcedureType, string>>((System.Func<KeyValuePair<MercuryProcedureType, string>, bool>) (x => x.Key == MercuryProcedureType.TgaDTACalibration)));
+        allTypes.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault<KeyValuePair<MercuryProcedureType, string>>((System.Func<KeyValuePair<MercuryProcedureType, string>, bool>) (x => x.Key == MercuryProcedureType.CalibrationTgaDta)));
       return allTypes;
     }
 
@@ -563,12 +563,12 @@ namespace CalroVex.InstrumentTriosMercuryTGA
     {
       switch (procedureType)
       {
-        case MercuryProcedureType.TgaCurieCalibration:
+        case MercuryProcedureType.CalibrationCurie:
         case MercuryProcedureType.TgaRampCalibration:
           return (IAutoCalInterface) new CurieAutoCal(this._theMercuryInstrument, this.TheExecutionService, guid, this.TheNotificationService);
-        case MercuryProcedureType.TgaMagnetCalibration:
+        case MercuryProcedureType.CalibrationMagnet:
           return (IAutoCalInterface) new MagnetAutoCal(this._theMercuryInstrument, this.TheExecutionService, guid, this.TheNotificationService);
-        case MercuryProcedureType.TgaDTACalibration:
+        case MercuryProcedureType.CalibrationTgaDta:
           return (IAutoCalInterface) new DtaAutoCal(this._theMercuryInstrument, this.TheExecutionService, guid, this.TheNotificationService);
         default:
           return (IAutoCalInterface) new EmptyAutoCal(this.TheExecutionService, guid);

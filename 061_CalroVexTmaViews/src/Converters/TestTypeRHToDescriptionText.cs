@@ -28,59 +28,57 @@ namespace CalroVex.TmaViews.Converters
             {
                 switch ((MercuryProcedureType)value)
                 {
-                    case MercuryProcedureType.TmaRhTempRamp:
+                    case MercuryProcedureType.TempRamp:
                         return Resources.TempRampRHDescription;
-                    case MercuryProcedureType.TmaRhForceRamp:
+                    case MercuryProcedureType.ForceRamp:
                         return Resources.ForceRampRHDescription;
-                    case MercuryProcedureType.TmaRhStrainRamp:
+                    case MercuryProcedureType.StrainRamp:
                         return Resources.StrainRampRHDescription;
-                    case MercuryProcedureType.TmaRhStressRamp:
+                    case MercuryProcedureType.StressRamp:
                         return Resources.StressRampRHDescription;
                     // Isostrain uses the temperature-ramp form of the isostrain description, not
                     // the step or PL forms further down.
-                    case MercuryProcedureType.TmaRhIsostrain:
+                    case MercuryProcedureType.IsoStrainTempRamp:
                         return Resources.IsostrainTempRampRHDescription;
-                    case MercuryProcedureType.TmaRhStressCreep:
+                    case MercuryProcedureType.StressCreep:
                         return Resources.StressCreepRHDescription;
-                    case MercuryProcedureType.TmaRhForceCreep:
+                    case MercuryProcedureType.ForceCreep:
                         return Resources.ForceCreepRHDescription;
-                    case MercuryProcedureType.TmaRhStressRelaxation:
+                    case MercuryProcedureType.StressRelaxation:
                         return Resources.StressRelaxationRHDescription;
-                    case MercuryProcedureType.TmaRhDynamicRamp:
+                    case MercuryProcedureType.DynamicTempRamp:
                         return Resources.DynamicTempRampRHDescription;
-                    case MercuryProcedureType.TmaRhModulatedRamp:
+                    case MercuryProcedureType.ModulatedTempRamp:
                         // The modulated ramp and the entries after CalibrationCTE use descriptions
                         // without the RH suffix, unlike the ramp and creep entries above.
                         return Resources.ModulatedTempRampDescription;
-                    case MercuryProcedureType.Custom:
+                    case MercuryProcedureType.StandardCustom:
                         return Resources.CustomDescription;
-                    case MercuryProcedureType.TmaRhCalibrationCTE:
+                    case MercuryProcedureType.CalibrationCTE:
                         return Resources.CalibrationCTEDescription;
                     // Isotherm, stress isotherm and strain isotherm all share one isohume
                     // description, so the text cannot tell these three procedures apart.
-                    case MercuryProcedureType.TmaRhIsotherm:
+                    case MercuryProcedureType.Isohume:
                     case MercuryProcedureType.TmaRhStressIsotherm:
                     case MercuryProcedureType.TmaRhStrainIsotherm:
                         return Resources.IsohumeDescription;
-                    case MercuryProcedureType.TmaRhAdsorptionIsotherm:
+                    case MercuryProcedureType.SorptionIsothermTmaRH:
                         return Resources.SorptionIsothermDescription;
-                    case MercuryProcedureType.TmaRhHumidityRamp:
+                    case MercuryProcedureType.HumidityRamp:
                         return Resources.HumidityRampDescription;
-                    // This member has no Rh in its name but still maps to the RH adsorption and
-                    // desorption description.
-                    case MercuryProcedureType.TmaAdsorptionDesorption:
+                    case MercuryProcedureType.AdsorptionDesorptionTmaRH:
                         return Resources.AdsorptionDesorptionTmaRHDescription;
                     case MercuryProcedureType.TmaRhSaltDeliquescence:
                         return Resources.SaltDeliquescenceDescription;
-                    case MercuryProcedureType.TmaPlTempStep:
+                    case MercuryProcedureType.TempStep:
                         return Resources.TempStepDescription;
-                    case MercuryProcedureType.TmaPlDynamicStep:
+                    case MercuryProcedureType.DynamicStep:
                         return Resources.DynamicStepDescription;
-                    case MercuryProcedureType.TmaPlIsoStrainStep:
+                    case MercuryProcedureType.IsoStrainStep:
                         return Resources.IsoStrainStepDescription;
-                    case MercuryProcedureType.TmaPlDynamicIso:
+                    case MercuryProcedureType.DynamicIso:
                         return Resources.DynamicIsoDescritpion;
-                    case MercuryProcedureType.TmaPlIsoStrain:
+                    case MercuryProcedureType.IsoStrainIso:
                         return Resources.IsoStrainDescription;
                     // Every procedure type without a case here, including new ones, shows the
                     // Unknown text rather than an empty string.

@@ -48,45 +48,45 @@ namespace CalroVex.MercuryCommonViews.Selectors
 
             switch (testType)
             {
-                case MercuryProcedureType.Standard:
+                case MercuryProcedureType.StandardCustom:
                     return element.FindResource("StandardTemplate") as DataTemplate;
-                case MercuryProcedureType.CellConditioning:
+                case MercuryProcedureType.StandardCellConditioning:
                     return element.FindResource("CellConditioningTemplate") as DataTemplate;
-                case MercuryProcedureType.Cyclic:
+                case MercuryProcedureType.StandardCyclic:
                     return element.FindResource("CyclicTemplate") as DataTemplate;
                 case MercuryProcedureType.Cyclic2:
                     return element.FindResource("CyclicTemplate2") as DataTemplate;
-                case MercuryProcedureType.MfgBaseline:
+                case MercuryProcedureType.MfgBaselineCycle:
                     return element.FindResource("MfgBaselineTemplate") as DataTemplate;
                 case MercuryProcedureType.MfgStabilization:
                     return element.FindResource("MfgStabilizationTemplate") as DataTemplate;
-                case MercuryProcedureType.HeatCoolHeat:
+                case MercuryProcedureType.StandardHeatCoolHeat:
                     return element.FindResource("HeatCoolHeatTemplate") as DataTemplate;
-                case MercuryProcedureType.Isothermal:
+                case MercuryProcedureType.StandardIsothermal:
                     return element.FindResource("IsothermalTemplate") as DataTemplate;
-                // Ramp and ExtendedRamp share one layout.
-                case MercuryProcedureType.Ramp:
+                // StandardRamp and ExtendedRamp share one layout.
+                case MercuryProcedureType.StandardRamp:
                 case MercuryProcedureType.ExtendedRamp:
                     return element.FindResource("RampTemplate") as DataTemplate;
-                case MercuryProcedureType.HeatFlow:
+                case MercuryProcedureType.CalibrationHeatFlow:
                     return element.FindResource("HeatFlowTemplate") as DataTemplate;
                 case MercuryProcedureType.Ramp2:
                     return element.FindResource("Ramp2Template") as DataTemplate;
-                case MercuryProcedureType.TGARamp:
+                case MercuryProcedureType.StandardTGRamp:
                     return element.FindResource("TGRamp") as DataTemplate;
                 case MercuryProcedureType.BulbCheck:
                     return element.FindResource("BulbCheck") as DataTemplate;
-                case MercuryProcedureType.HeatHold:
+                case MercuryProcedureType.StandardHeatHold:
                     return element.FindResource("HeatHold") as DataTemplate;
-                case MercuryProcedureType.HiResConstant:
+                case MercuryProcedureType.HiResConstantReactionRate:
                     return element.FindResource("HiResConstant") as DataTemplate;
                 case MercuryProcedureType.HiResDynamic:
                     return element.FindResource("HiResDynamic") as DataTemplate;
-                case MercuryProcedureType.StepwiseIso:
+                case MercuryProcedureType.StandardStepwiseIsothermal:
                     return element.FindResource("StepWiseIsothermal") as DataTemplate;
                 // Both Curie calibration kinds share the same model-based choice.
                 case MercuryProcedureType.CurieCalNoPreMelt:
-                case MercuryProcedureType.CurieCal:
+                case MercuryProcedureType.CalibrationCurie:
                     // Model is compared before the quad models, so RDSCX75 gets its own Curie
                     // layout; all other models fall back to the generic CuriePoint template.
                     if (test.InstrumentService.Cortex.Model == MercuryInstrumentModels.RDSCX75)
@@ -102,19 +102,19 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     }
 
                     return element.FindResource("CuriePoint") as DataTemplate;
-                case MercuryProcedureType.WeightCal:
+                case MercuryProcedureType.CalibrationWeightCalibration:
                     return element.FindResource("WeightCalTemplate") as DataTemplate;
-                case MercuryProcedureType.MagnetCal:
+                case MercuryProcedureType.CalibrationMagnet:
                     return element.FindResource("MagnetCal") as DataTemplate;
-                // All three ModTGADeltaCp kinds use the Tzero layout.
-                case MercuryProcedureType.ModTGADeltaCp:
+                // T-zero calibration and both ModTGADeltaCp kinds use the Tzero layout.
+                case MercuryProcedureType.CalibrationTzero:
                 case MercuryProcedureType.ModTGADeltaCp2:
                 case MercuryProcedureType.ModTGADeltaCp3:
                     return element.FindResource("TzeroTemplate") as DataTemplate;
-                // The three heat capacity calibration kinds pick a layout in this order: an SDT650
+                // The three temperature calibration kinds pick a layout in this order: an SDT650
                 // with a Curie temperature standard first, then any TMA, then the generic
                 // temperature calibration layout.
-                case MercuryProcedureType.HeatCapCalMethyl2Hcr:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.HeatCapCalMethyl3Quart:
                 case MercuryProcedureType.HeatCapCalMethylRuby:
                     // The cast to MercuryTemperatureKCellStandard is only reached after
@@ -137,7 +137,7 @@ namespace CalroVex.MercuryCommonViews.Selectors
                 // Follows the same instrument checks as the calibration kinds above, except that
                 // TMA and the default branch use verification layouts; an SDT650 with a Curie
                 // standard still gets the calibration layout with no pre-melt.
-                case MercuryProcedureType.ThermalVerificationCalCurie:
+                case MercuryProcedureType.StandardVerifyTemperature:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.SDT650 && test.Standard != null 
                         && test.Standard.StandardType == MercuryStandardType.Temperature && ((MercuryTemperatureKCellStandard)test.Standard).IsCurie)
                     {
@@ -151,11 +151,11 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     {
                         return element.FindResource("TemperatureVerifyTemplate") as DataTemplate;
                     }
-                case MercuryProcedureType.TmaTempCalibration:
+                case MercuryProcedureType.CalibrationCTE:
                     return element.FindResource("TMACTECalTemplate") as DataTemplate;
-                case MercuryProcedureType.HeatCapRevHeatCpCalMethylRuby: 
+                case MercuryProcedureType.CalibrationStdHeatCapacity: 
                    return element.FindResource("HeatCpCalTemplate") as DataTemplate;
-                case MercuryProcedureType.RevHeatCapCalMethyl3Quart:
+                case MercuryProcedureType.CalibrationRevHeatCapacity:
                     // Chooses by the test's own interface, not by the instrument type as the
                     // neighbouring cases do.
                     if (test is ISdtTest)
@@ -166,52 +166,52 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     {
                         return element.FindResource("RevHeatCpCalTemplate") as DataTemplate;
                     }
-                case MercuryProcedureType.ModTGAConventional:
+                case MercuryProcedureType.ModulatedConventional:
                     return element.FindResource("ModConventionalTemplate") as DataTemplate;
-                case MercuryProcedureType.ModTGAHeatOnly:
+                case MercuryProcedureType.ModulatedHeatOnly:
                     return element.FindResource("ModHeatOnlyTemplate") as DataTemplate;
-                case MercuryProcedureType.ModTGAQuasi:
+                case MercuryProcedureType.ModulatedQuasiIsothermal:
                     return element.FindResource("ModQuasiTemplate") as DataTemplate;
-                case MercuryProcedureType.ModTGAQuasi2:
+                case MercuryProcedureType.ModulatedTGQuasiIsothermal:
                     return element.FindResource("ModQuasiTemplate2") as DataTemplate;
-                case MercuryProcedureType.ModStandard:
+                case MercuryProcedureType.ModulatedStandard:
                     return element.FindResource("ModTGAStandard") as DataTemplate;
-                case MercuryProcedureType.ModHiRes:
+                case MercuryProcedureType.ModulatedHiRes:
                     return element.FindResource("ModHiRes") as DataTemplate;
-                case MercuryProcedureType.SdtModHiRes:
+                case MercuryProcedureType.SdtModulatedHiRes:
                     return element.FindResource("SdtModHiRes") as DataTemplate;
-                case MercuryProcedureType.TgaDtaCal:
+                case MercuryProcedureType.CalibrationTgaDta:
                     return element.FindResource("TgaDtaCal") as DataTemplate;
-                // MTGAMCTE reuses the ModTGAConventional layout.
-                case MercuryProcedureType.MTGAMCTE:
+                // ModulatedTGConventional reuses the ModulatedConventional layout.
+                case MercuryProcedureType.ModulatedTGConventional:
                     return element.FindResource("ModConventionalTemplate") as DataTemplate;
                 // The TMA ramp and creep kinds below each have a TMARH variant; every other
                 // instrument type gets the plain layout.
-                case MercuryProcedureType.TmaTemperatureRamp:
+                case MercuryProcedureType.TempRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("TempRampTmaRHTemplate") as DataTemplate;
                     }
                     return element.FindResource("TempRampTemplate") as DataTemplate;
-                case MercuryProcedureType.TmaForceRamp:
+                case MercuryProcedureType.ForceRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("ForceRampTmaRHTemplate") as DataTemplate;
                     }
                     return element.FindResource("ForceRampTemplate") as DataTemplate;
-                case MercuryProcedureType.TMA_IsostrainTempRamp:
+                case MercuryProcedureType.IsoStrainTempRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("IsoStrainTmaRHTemperatureRamp") as DataTemplate;
                     }
                     return element.FindResource("IsoStrainTemperatureRamp") as DataTemplate;
-                case MercuryProcedureType.TmaStressRamp:
+                case MercuryProcedureType.StressRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("StressRampTmaRHTemplate") as DataTemplate;
                     }
                     return element.FindResource("StressRampTemplate") as DataTemplate;
-                case MercuryProcedureType.TmaStrainRamp:
+                case MercuryProcedureType.StrainRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("StrainRampTmaRHTemplate") as DataTemplate;
@@ -219,7 +219,7 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     return element.FindResource("StrainRampTemplate") as DataTemplate;
                 // Stress relaxation, iso-strain standard and stress/strain creep all share one
                 // creep layout per instrument type.
-                case MercuryProcedureType.TmaStressRelaxation:
+                case MercuryProcedureType.StressRelaxation:
                 case MercuryProcedureType.TMAIsoStrainStandard:
                 case MercuryProcedureType.TMAStressStrainCreep:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
@@ -237,61 +237,61 @@ namespace CalroVex.MercuryCommonViews.Selectors
                     return element.FindResource("ProbeShuttleMotion") as DataTemplate;
                 case MercuryProcedureType.AllMotion:
                     return element.FindResource("AllMotion") as DataTemplate;
-                case MercuryProcedureType.TMATempRampMod:
+                case MercuryProcedureType.ModulatedTempRamp:
                     return element.FindResource("ModulatedTempRamp") as DataTemplate;
-                case MercuryProcedureType.TempModDynamicRamp:
+                case MercuryProcedureType.DynamicTempRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("DynamicTempRampTmaRH") as DataTemplate;
                     }
                     return element.FindResource("DynamicTempRamp") as DataTemplate;
-                case MercuryProcedureType.TmaMTMACteCalibration:
+                case MercuryProcedureType.CalibrationMTMACTE:
                     return element.FindResource("TMAMTMACTECalTemplate") as DataTemplate;
-                case MercuryProcedureType.SaIsothermStandard:
+                case MercuryProcedureType.AdsorptionDesorptionSA:
                     return element.FindResource("AdsorptionDesorptionSaTemplate") as DataTemplate;
-                // TMAStandard maps to the TMARH adsorption/desorption layout whatever the
+                // AdsorptionDesorptionTmaRH maps to the TMARH adsorption/desorption layout whatever the
                 // instrument type.
-                case MercuryProcedureType.TMA_STANDARD:
+                case MercuryProcedureType.AdsorptionDesorptionTmaRH:
                     return element.FindResource("AdsorptionDesorptionTmaRHTemplate") as DataTemplate;
-                // SaHumidityRamp uses the TMARH layout on TMARH instruments and the Sa layout on
+                // HumidityRamp uses the TMARH layout on TMARH instruments and the Sa layout on
                 // all others.
-                case MercuryProcedureType.SAHumidityRamp:
+                case MercuryProcedureType.HumidityRamp:
                     if (test.InstrumentService.GetInstrumentType == MercuryInstrumentTypes.TMARH)
                     {
                         return element.FindResource("HumidityRampTmaRHTemplate") as DataTemplate;
                     }
                     return element.FindResource("HumidityRampSaTemplate") as DataTemplate;
-                case MercuryProcedureType.TMAMoistureSorption:
+                case MercuryProcedureType.Isohume:
                     return element.FindResource("IsohumeTemplate") as DataTemplate;
-                case MercuryProcedureType.MoistureSorptionSa:
+                case MercuryProcedureType.IsohumeStep:
                     return element.FindResource("IsohumeStepSaTemplate") as DataTemplate;
-                case MercuryProcedureType.SAIsohumeRamp:
+                case MercuryProcedureType.IsohumeRamp:
                     return element.FindResource("IsohumeRampSaTemplate") as DataTemplate;
-                case MercuryProcedureType.TmaSorptionIsotherm:
+                case MercuryProcedureType.SorptionIsothermTmaRH:
                     return element.FindResource("SorptionIsothermTmaRHTemplate") as DataTemplate;
-                case MercuryProcedureType.SASorptionIsotherm:
+                case MercuryProcedureType.SorptionIsothermSA:
                     return element.FindResource("SorptionIsothermSaTemplate") as DataTemplate;
-                case MercuryProcedureType.SASaltDeliquescence:
+                case MercuryProcedureType.SaltDeliquescence:
                     return element.FindResource("SaltDeliquescenceSaTemplate") as DataTemplate;
-                case MercuryProcedureType.SAHumidityVerification:
+                case MercuryProcedureType.HumidityVerificationSA:
                     return element.FindResource("HumidityVerificationSaTemplate") as DataTemplate;
-                case MercuryProcedureType.TMA_TempRamp:
+                case MercuryProcedureType.TempStep:
                     return element.FindResource("TempStepTemplate") as DataTemplate;
-                case MercuryProcedureType.TMATempRampDynamic:
+                case MercuryProcedureType.DynamicStep:
                     return element.FindResource("DynamicStepTemplate") as DataTemplate;
-                case MercuryProcedureType.TMAIsoStrain:
+                case MercuryProcedureType.IsoStrainStep:
                     return element.FindResource("IsoStrainStepTemplate") as DataTemplate;
                 case MercuryProcedureType.DynamicIso:
                     return element.FindResource("DynamicIsothermalTemplate") as DataTemplate;
-                case MercuryProcedureType.TMAIsoStrainIsothermal:
+                case MercuryProcedureType.IsoStrainIso:
                     return element.FindResource("IsoStrainIsothermalTemplate") as DataTemplate;
-                case MercuryProcedureType.ThermocoupleCal:
+                case MercuryProcedureType.CalibrationIsothermalKCell:
                     return element.FindResource("IsothermalKCellCalTemplate") as DataTemplate;
                 case MercuryProcedureType.TemperatureRamp:
                     return element.FindResource("TemperatureRampTemplate") as DataTemplate;
-                case MercuryProcedureType.SaRamptoIsothermal:
+                case MercuryProcedureType.IsothermalToRamp:
                     return element.FindResource("IsothermalToRampTemplate") as DataTemplate;
-                case MercuryProcedureType.ThermocoupleCoinCell:
+                case MercuryProcedureType.IsothermalCoinCell:
                     return element.FindResource("IsothermalCoinCellTemplate") as DataTemplate;
             }
             // Procedure kinds with no case here get no template.
