@@ -252,7 +252,7 @@ namespace  CalroVex.CommonComponents.InstrumentAresG2
 
         private void initSimpleStep()
         {
-            lastProcTypeSS = ProcedureType.Ramp;
+            lastProcTypeSS = ProcedureType.Oscillation;
             lastRampTypeSS = (int)DMARampSubType.Temperature;
 
             string typeString = (string)prefs.GetUserSetting(classPrefStr, procPrefSSStr, ProcedureType.Ramp.ToString());

@@ -84,7 +84,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			for (int i = 0; i < p.StepCount; i++)
 			{
 				Procedure currentStep = (Procedure)p.GetStep(i);
-				if (currentStep.ProcedureType == ProcedureType.Profile &&
+				if (currentStep.ProcedureType == ProcedureType.Conditioning &&
 					(ProfileType)currentStep.RampType == ProfileType.RangeRepeat)
 				{
 					// GetRepeatCount fills effectiveDataRate with the repeat count and repeatId
@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 					ptCount = 0;
 					Procedure currentStep = (Procedure)p.GetStep(i);
 
-					if (currentStep.ProcedureType == ProcedureType.Profile)
+					if (currentStep.ProcedureType == ProcedureType.Conditioning)
 					{
 						ConditioningCntrlType ctype = (ConditioningCntrlType)currentStep.RampType;
 						if (ctype == ConditioningCntrlType.DataLevel)
@@ -183,7 +183,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				Procedure step = (Procedure)procedure.GetStep(i);
 				ScalarBucket stepBucket = step.ScalarPool.MainBucket;
 
-				if (step.ProcedureType == ProcedureType.Profile &&
+				if (step.ProcedureType == ProcedureType.Conditioning &&
 					step.RampType == (int)ProfileType.RangeRepeat)
 				{
 					//Do we have nested repeat ramps, if yes throw error

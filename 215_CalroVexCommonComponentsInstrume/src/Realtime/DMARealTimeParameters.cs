@@ -95,12 +95,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             WireRealTime();
 
             // Initialize our touchscreen controls
-            ScalarBucket rtBucket = ProcScalars(ProcedureType.RealTimeSweep);
+            ScalarBucket rtBucket = ProcScalars(ProcedureType.RealTime);
 
             // This needs geomWrapper, so it must come after the base constructor. It is primed
             // with the sweep list, which falls back to the non-NaN readings at this point.
             dmaSignals = new DMATouchScreenSignals(instr, geomWrapper);
-            dmaSignals.InitTouchScreen(GetVisibleVariables(ProcedureType.RealTimeSweep), rtBucket);
+            dmaSignals.InitTouchScreen(GetVisibleVariables(ProcedureType.RealTime), rtBucket);
 
             // Prime the touchscreen list of variables
             viewProvider.SetAvailableScalars(allVariables.ToList());
@@ -201,7 +201,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
                 // values just written.
                 showHideNaNScalars();
 
-                dmaSignals.Update(ProcScalars(ProcedureType.RealTimeSweep));
+                dmaSignals.Update(ProcScalars(ProcedureType.RealTime));
 
                 testVisibleCount();
             }
@@ -212,7 +212,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 
         public override List<Guid> GetVisibleVariables(ProcedureType procedureType)
         {
-            if (procedureType == ProcedureType.RealTimeSweep)
+            if (procedureType == ProcedureType.RealTime)
             {
                 var index = GetRealTimeVisibleIndex();
                 // Index 3 during leveling, 1 for oscillation, 2 for transient or sweep, and 0
@@ -230,7 +230,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 
         public override void SetVisibleVariables(ProcedureType procedureType, List<Guid> variables)
         {
-            if (procedureType == ProcedureType.RealTimeSweep)
+            if (procedureType == ProcedureType.RealTime)
             {
                 var index = GetRealTimeVisibleIndex();
                 _realTimeVisible[index] = variables;
@@ -244,7 +244,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 
         protected override void LoadVisibleVariables(ProcedureType procedureType, List<Guid> defaultVariables)
         {
-            if (procedureType == ProcedureType.RealTimeSweep)
+            if (procedureType == ProcedureType.RealTime)
             {
                 var index = GetRealTimeVisibleIndex();
 
@@ -265,12 +265,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 
         protected override void StoreVisibleVariables(ProcedureType procedureType)
         {
-            if (procedureType == ProcedureType.RealTimeSweep)
+            if (procedureType == ProcedureType.RealTime)
             {
                 var index = GetRealTimeVisibleIndex();
 
                 // The touchscreen is rebuilt before saving so the new selection shows at once.
-                dmaSignals.InitTouchScreen(_realTimeVisible[index], ProcScalars(ProcedureType.RealTimeSweep));
+                dmaSignals.InitTouchScreen(_realTimeVisible[index], ProcScalars(ProcedureType.RealTime));
                 RealTimeParameters.StoreGuidList(SettingsKey, GetRealTimeKey(index), _realTimeVisible[index]);
             }
             else
@@ -301,7 +301,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         {
             get
             {
-                return ProcScalars(ProcedureType.RealTimeSweep);
+                return ProcScalars(ProcedureType.RealTime);
             }
         }
         private void setRealtime(Guid id, double value)
@@ -334,8 +334,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
                 {
                     // Load the saved list, or use the current valid readings when no list is
                     // saved.
-                    LoadVisibleVariables(ProcedureType.RealTimeSweep, validVariables);
-                    dmaSignals.InitTouchScreen(_realTimeVisible[index], ProcScalars(ProcedureType.RealTimeSweep));
+                    LoadVisibleVariables(ProcedureType.RealTime, validVariables);
+                    dmaSignals.InitTouchScreen(_realTimeVisible[index], ProcScalars(ProcedureType.RealTime));
                 }
 
                 _lastRealTimeIndex = index;

@@ -350,23 +350,23 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
                 // RampType is an Int32, so each case casts the matching enum member. A new enum
                 // member gets no labels until a case is added here.
-                if (FirstStep.ProcedureType == ProcedureType.TestOscillation)
+                if (FirstStep.ProcedureType == ProcedureType.Oscillation)
                 {
                     switch (FirstStep.RampType)
                     {
-                        case (Int32)OscillationRampType.RAMP_FREQUENCY:
+                        case (Int32)OscillationRampType.DMAFrequency:
                             return _frequencyRamp;
 
-                        case (Int32)OscillationRampType.RAMP_TEMPERATURE:
+                        case (Int32)OscillationRampType.DMATemperatureRamp:
                             return _temperatureRamp;
 
-                        case (Int32)OscillationRampType.RAMP_TEMPERATURE_SWEEP:
+                        case (Int32)OscillationRampType.DMATemperatureSweep:
                             return _temperatureSweep;
 
-                        case (Int32)OscillationRampType.RAMP_TEMPERATURE_FREQUENCY_SWEEP:
+                        case (Int32)OscillationRampType.DMATempFreqSweep:
                             return _tempFreqSweep;
 
-                        case (Int32)OscillationRampType.RAMP_OSC_STRAIN_SWEEP:
+                        case (Int32)OscillationRampType.DMAStrainSweep:
                             return _oscillationStrainSweep;
 
                         // A displacement sweep deliberately gets no replacement list. The break
@@ -375,20 +375,20 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                         case (Int32)OscillationRampType.RAMP_OSC_DISPLACEMENT_SWEEP:
                             break;
 
-                        case (Int32)OscillationRampType.RAMP_OSC_STRESS_SWEEP:
+                        case (Int32)OscillationRampType.DMAStressSweep:
                             return _oscillationStressSweep; 
 
                         // Event detection also leaves the switch and ends with the empty list.
                         case (Int32)OscillationRampType.RAMP_EVENT_DETECT:
                             break;
 
-                        case (Int32)OscillationRampType.RAMP_TEMPERATURE_MULTI:
+                        case (Int32)OscillationRampType.DMATempRampMulti:
                             return _tempRampMulti;
 
-                        case (Int32)OscillationRampType.RAMP_TEMPERATURE_SWEEP_MULTI:
+                        case (Int32)OscillationRampType.DMATempSweepMulti:
                             return _tempSweepMulti;
 
-                        case (Int32)OscillationRampType.RAMP_TEMPERATURE_FREQUENCY_SWEEP_MULTI:
+                        case (Int32)OscillationRampType.DMATempFreqMulti:
                             return _tempFreqMulti;
                     }
                 }

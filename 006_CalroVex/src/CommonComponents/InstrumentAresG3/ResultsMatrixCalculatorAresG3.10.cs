@@ -614,10 +614,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 }
             }
 
-            // Steady orthogonal strain and stress are registered only for dynamic procedures with
+            // Steady orthogonal strain and stress are registered only for oscillation procedures with
             // ramp type 7 or 8. Couette uses the shear names. Parallel plate and torsion use the
             // extensional names. The manual geometry is not included here.
-            if (ProcedureType == InstrumentGeneral.ProcedureType.Dynamic && RampType is 7 or 8)
+            if (ProcedureType == InstrumentGeneral.ProcedureType.Oscillation && RampType is 7 or 8)
             {
                 if ((geometry is AresG3OSPDblWallCouette or AresG3ParallelPlate or TorsionFixture))
                 {
@@ -668,8 +668,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     }
                 }
 
-                // Relative extensional stress is registered only for DMA in dynamic procedures.
-                if (ProcedureType == InstrumentGeneral.ProcedureType.Dynamic)
+                // Relative extensional stress is registered only for DMA in oscillation procedures.
+                if (ProcedureType == InstrumentGeneral.ProcedureType.Oscillation)
                 {
                     PopulateVariablesRequiredBy(TartVariableConstants.RelativeExtensionalStress, VariableConstants.ExtensionalStress);
                 }

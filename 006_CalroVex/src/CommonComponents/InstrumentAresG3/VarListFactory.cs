@@ -182,7 +182,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 updateVarList(TartScalarIds.TartProcOscMultiWaveRepeatVars, varList);
 
                 // STEP VARS
-                varList = GetVariablesForProcedureType(ProcedureType.FlowStep, (int)FlowRampType.StepRate, geometry);
+                varList = GetVariablesForProcedureType(ProcedureType.Flow, (int)FlowRampType.StepRate, geometry);
 
                 if (!varList.Contains(VariableConstants.NormalForce))
                     varList.Add(VariableConstants.NormalForce);
@@ -190,7 +190,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 updateVarList(TartScalarIds.TartProcStepTermVars, varList);
                 updateVarList(TartScalarIds.TartProcStepEquilVars, varList);
 
-                varList = GetRepeatVariablesForProcedureType(ProcedureType.FlowStep, (int)FlowRampType.StepRate, geometry);
+                varList = GetRepeatVariablesForProcedureType(ProcedureType.Flow, (int)FlowRampType.StepRate, geometry);
                 updateVarList(TartScalarIds.TartProcStepRepeatVars, varList);
 
                 // FLOW VARS
@@ -337,7 +337,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                             break;
                     }
                     break;
-                case ProcedureType.FlowStep:
+                case ProcedureType.Flow:
                     guidList.AddRange(this.stepRepeatVars);
                     break;
                 case ProcedureType.FlowSteady:

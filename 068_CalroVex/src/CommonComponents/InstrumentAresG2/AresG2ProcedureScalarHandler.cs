@@ -1010,7 +1010,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 }
             }
 
-            if(type == ProcedureType.OrthogonalOscillatoryRheology)
+            if(type == ProcedureType.TestOrthoMode)
             {
                 OrthogonalOscRampType rampType = (OrthogonalOscRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
                 if(rampType == OrthogonalOscRampType.CONST)
@@ -1179,7 +1179,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         private void OSPScalarChanged(Guid scalarId, ScalarBucket scalarBucket)
         {
             ProcedureType type = (ProcedureType)((SuperValue)scalarBucket[ScalarIds.ProcedureType]).GetInt();
-            if (type == ProcedureType.OrthogonalOscillatoryRheology)
+            if (type == ProcedureType.TestOrthoMode)
             {
                 OrthogonalOscRampType rampType = (OrthogonalOscRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
                 if ((rampType == OrthogonalOscRampType.CONST || rampType == OrthogonalOscRampType.TIME))

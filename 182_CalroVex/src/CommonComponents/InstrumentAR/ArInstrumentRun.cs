@@ -420,7 +420,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                             CommsRequestFlags.None), errorStatus);
             _experimentStates = null;
 
-            // When the procedure contains an event ramp (ramp type 5), both event channels, 0 and
+            // When the procedure contains an event step (Other, ramp type 5), both event channels, 0 and
             // 1, are reset with zero values after the run.
             if (HasEventStep())
             {
@@ -455,7 +455,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             }
 
             // The recursion stops at the first event step found.
-            bool hasEvent = procType == ProcedureType.Ramp &&
+            bool hasEvent = procType == ProcedureType.Other &&
                             rampType == 5;
             for (int childIndex = 0; !hasEvent && childIndex < procedure.StepCount; childIndex++)
                 hasEvent = HasEventStep(procedure.GetStep(childIndex));

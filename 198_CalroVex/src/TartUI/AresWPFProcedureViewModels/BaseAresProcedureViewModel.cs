@@ -27,13 +27,13 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
             RampType = scalars.Contains(ScalarIds.RampType) ? (int) scalars[ScalarIds.RampType].GetNumericValue() : 0;
             switch (ProcedureType)
             {
-                case ProcedureType.SteadyStateOrthTest:
+                case ProcedureType.TestOrthoMode:
                     RepeatVariables = ScalarListScalars["TartProcStepRepeatVars"];
                     break;
-                case ProcedureType.OscillationTest:
+                case ProcedureType.Oscillation:
                     RepeatVariables = ScalarListScalars["TartProcOscRepeatVars"];
                     break;
-                case ProcedureType.OtherTest:
+                case ProcedureType.TestOther:
                     // Ramp types that are not listed below leave RepeatVariables null, and a view
                     // binding to it gets nothing.
                     switch ((OtherRampType)RampType)
@@ -51,7 +51,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                             break;
                     }
                     break;
-                case ProcedureType.FlowRamp:
+                case ProcedureType.TestFlowRate:
                     switch ((FlowRampType)RampType)
                     {
                         case FlowRampType.FlowRampTestRotSingle:
@@ -62,7 +62,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                             break;
                     }
                     break;
-                case ProcedureType.StepRampTest:
+                case ProcedureType.TestFlowStrain:
                     switch ((StepRampType)RampType)
                     {
                         case StepRampType.StepTestTransRotGeneral:

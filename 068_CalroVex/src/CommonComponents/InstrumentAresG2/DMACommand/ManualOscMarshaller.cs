@@ -143,7 +143,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             procType = step.ProcedureType;
             handlePreloadSingleStep(step, dmaCntrl);
 
-            if (procType == ProcedureType.Oscillatory)
+            if (procType == ProcedureType.Oscillation)
                 return handleOscRampType(step, dmaCntrl);
             else
                 return true;
@@ -184,7 +184,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
 
                 // Force tracking is enabled by the procedure flag whether or not the clamp
                 // supports auto tension; only the mode drops to None when it does not.
-                if (step.ProcedureType == ProcedureType.Oscillatory)
+                if (step.ProcedureType == ProcedureType.Oscillation)
                 {
                     if (!bForceTrackOkay)
                         dmaCntrl.ForceTrackMode = DMAForceTrackMode.None;

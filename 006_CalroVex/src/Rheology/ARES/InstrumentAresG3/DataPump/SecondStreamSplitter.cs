@@ -76,7 +76,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             if (isIndependent)
             {
                 var zr = primaryFile
-                    .InsertZone(primaryFile.Count, ProcedureType.FlowStep
+                    .InsertZone(primaryFile.Count, secondaryZone.ProcedureType
                         , AddDefaultVariables.No
                         , FromExperiment.Yes
                         , false

@@ -175,14 +175,14 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
 			bool traceFlag = false;
 
 			var step = (newResults as IResultsFileMain).AddZone(
-				ProcedureType.TimeSweep, // G3 has no way of creating a step of different type then file, using TimeSweep for FreqSweep
+				ProcedureType.Oscillation, // G3 has no way of creating a step of different type then file, using a time sweep for FreqSweep
 				AddDefaultVariables.No, 
 				false, 
 				false, 
 				false,
 				false);
 
-			(step as IResultsZoneMain).RampType = (int)RampType.TimeSweep;
+			(step as IResultsZoneMain).RampType = (int)OscillationRampType.Time;
 			(step as IResultsZoneMain).Name = $"{(sourceStep as IResultsZoneMain).Name} {FileNameModifier}";
 			(step as IResultsZoneEx).UseGenericCalculator = true;
 			var matrix = (step as IResultsZoneMain).Matrix;
@@ -766,10 +766,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
 				destinationMatrix.SetValue(TartVariableConstants.AresG2GasType, ii, gasType, FromExperiment.Yes);
 			}
 
-			// The zone name is always rebuilt as a TimeSweep step name, because the new step is
-			// created with that procedure type.
+			// The zone name is always rebuilt as a time sweep step name, because the new step is
+			// created with that procedure and ramp type.
 			var resultsZoneName = AnalysisZoneNamer.ZoneParameter(sourceMatrix.Zone, nameType);
-			(destinationStep as IResultsZoneMain).Name = AnalysisZoneNamer.BuildZoneName(ProcedureType.TimeSweep, (int)RampType.TimeSweep, (sourceMatrix.Zone as IResultsZoneMain).StepIndex, resultsZoneName);
+			(destinationStep as IResultsZoneMain).Name = AnalysisZoneNamer.BuildZoneName(ProcedureType.Oscillation, (int)OscillationRampType.Time, (sourceMatrix.Zone as IResultsZoneMain).StepIndex, resultsZoneName);
 		
 			if (sendToOverlay)
 				TransformViewWrangler.SendToOverlayGraph(sourceStep, destinationStep);

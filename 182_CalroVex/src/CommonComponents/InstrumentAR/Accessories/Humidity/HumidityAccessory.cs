@@ -322,7 +322,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity
 
       public bool StepNeedsAccessory(ProcedureType procedureType, int rampType)
       {
-         return (procedureType == ProcedureType.Ramp) && (rampType == (int)RampTypeNumber.HumiditySweep);
+         return (procedureType == ProcedureType.Conditioning) && (rampType == (int)ConditioningCntrlType.Humidity);
       }
       public bool CanPerformStep(IProcedure step, ArInstrument instrument, out string message, out ushort notificationCode)
       {
