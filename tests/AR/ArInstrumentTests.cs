@@ -19,6 +19,7 @@ using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.Variables.Converters;
 using CalroVex.InstrumentARComms;
 using CalroVex.InstrumentARUI;
 using CalroVex.InstrumentARUI.NonGeometryCalibrations;
@@ -128,6 +129,12 @@ namespace CalroVex.Tests.AR
                 IProcedure powder = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Powder, PowderRampType.Flowability);
                 using (var file = new ResultsFileAr())
                     Assert.True(file.InsertZone(0, powder.ProcedureType, powder.RampType, ResultsFile.AddDefaultVariables.StandardStored, FromExperiment.Yes).Matrix.ContainsVariable(VariableConstants.Torque));
+                // The factory's humidity step is refused on this AR, which reads no humidity (as the humidity accessory's
+                // background read of its bucket takes the stand-in's UNKNOWN).
+                instrument.ControlScalars.GetChildBucket(new Guid("7F1E68DE-FF79-4C00-8A14-EC322054FEC7"))[RheologyScalarIds.HumidityMeasured].SetValue(double.NaN);
+                IProcedure humidity = factory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Conditioning, ConditioningCntrlType.Humidity);
+                Assert.False(instrument.AccessoriesInternal.CanPerformStep(humidity, instrument, out _, out ushort code, out _));
+                Assert.Equal(33034, code);
                 instrument.Disconnect();
             }
         }
@@ -206,6 +213,28 @@ namespace CalroVex.Tests.AR
                     Assert.True(points.GetDouble(VariableConstants.Velocity, 5) > 4.5);
                     Assert.Contains("RAMPSPEED 1 5 0 3", device.Received);
                     Assert.DoesNotContain(host.Notifications, n => n.StartsWith("10121") || n.StartsWith("10126") || n.StartsWith("30001"));
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>After the run of a procedure holding an event step (the factory's), both event channels are reset.</summary>
+        [Fact]
+        public void ARunWithAnEventStepResetsBothEventChannels()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    AsphaltResultsDoc doc = Experiment(host, instrument, 1);
+                    doc.Procedure.AddStep(instrument.ProcedureFactory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Other, OtherRampType.Event));
+                    Assert.True(Start(instrument, doc).Wait(TimeSpan.FromSeconds(30)), "the run did not end");
+                    Assert.Equal(new[] { "EV 0 0 0 0", "EV 1 0 0 0" }, device.Received.Where(c => c.StartsWith("EV ")).Reverse().Take(2).Reverse());
                 }
                 finally
                 {
@@ -359,6 +388,16 @@ namespace CalroVex.Tests.AR
                     instrument.Disconnect();
                 }
             }
+        }
+
+        /// <summary>A compliance shown in cm²/dyn: 1e-3 1/Pa is 1e-4 cm²/dyn.</summary>
+        [Fact]
+        public void AComplianceInDynUnitsIsTheInverseOfAModulus()
+        {
+            using var host = new JobsHost();
+            IVariablePreferences preferences = ConverterManager.Instance.CreateDefaultPreferences();
+            preferences["Compliance"] = "dynem";
+            Assert.Equal(1e-4, host.VariablesHandler.GetVariable(VariableConstants.Compliance).ConvertToDisplay(1e-3, preferences, null), 15);
         }
 
         /// <summary>Instrument > Calibrations: the Temperature System tab's zero-heat-flow section and the Accessories tab's magneto section are made.</summary>

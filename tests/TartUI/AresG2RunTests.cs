@@ -125,6 +125,21 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>
+        /// A DMA in single-step mode: New Experiment's default step is asked for as the first oscillation its single-step
+        /// list offers, which it saves as its last (the stand-in library has no DMA template, so no step comes back).
+        /// </summary>
+        [Fact]
+        public void ADmasSingleStepDefaultIsItsFirstOscillation()
+        {
+            using var host = new JobsHost();
+            var dma = new AresG2Instrument("", host.Prefs, TartInstrType.NGDMAOffline);
+            dma.SetSimpleStepMode(true);
+            new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
+            Assert.Equal(nameof(ProcedureType.Oscillation), host.Prefs.GetUserSetting(nameof(AresG2ProcedureFactory), "ProcTypeSS", ""));
+            Assert.Equal(16, (int)host.Prefs.GetUserSetting(nameof(AresG2ProcedureFactory), "RampTypeSS", 0));
+        }
+
         [Fact]
         public void ConnectingWhereNoInstrumentAnswersFailsToReachItsDatabase()
         {

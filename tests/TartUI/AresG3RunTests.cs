@@ -166,6 +166,25 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>
+        /// A G3 oscillation zone (as the data pump types its zones) with the OSP double wall couette gets the OSP steady
+        /// strain and stress.
+        /// </summary>
+        [Fact]
+        public void AnOscillationZoneGetsTheOspSteadyStrainAndStress()
+        {
+            using var host = new JobsHost();
+            using var file = new ResultsFileAresG3();
+            file.CreateDefaultObjects();
+            file.SetGeometry(new CalroVex.CommonComponents.InstrumentAresG3.Geometries.AresG3OSPDblWallCouette());
+            var zone = file.InsertZone(0, ProcedureType.Oscillation, (int)OscillationRampType.FastRamp, CalroVex.CommonComponents.ResultsHandler.ResultsFile.AddDefaultVariables.No, CalroVex.CommonComponents.ResultsHandler.FromExperiment.Yes);
+            zone.Matrix.AddVariable(RheologyVariableConstants.OspTransDispMagData);
+            zone.Matrix.AddVariable(CalroVex.CommonComponents.Variables.VariableConstants.StdyNormalForce);
+            zone.Matrix.AddAvailableCalculatedVariables();
+            Assert.True(zone.Matrix.ContainsVariable(RheologyVariableConstants.OspStrain));
+            Assert.True(zone.Matrix.ContainsVariable(RheologyVariableConstants.OspStress));
+        }
+
         // New Experiment's document takes the instrument's experiment (ResultsDocBase.CreateExperiment, whose file naming,
         // ResultsDoc.SavePath, reads EuphylliaAppWrap, which Mono does not load), then a copy of the selected geometry, as
         // SourceGeometry takes it (a parallel plate from the instrument's geometry factory: a geometry document, which the
