@@ -190,13 +190,10 @@ namespace CalroVex.Tests.TartUI
             {
                 AresG2StandIn.Stop(Address);
             }
-            // The console converter takes the file and writes the G3 one; its check of that against the G2 file then stops at a list
-            // scalar with no values (044's CheckAndVerifyScalars reads its first value), as its check against a master does.
-            var stop = Record.Exception(() => Converter.ConverterTests.RunConsoleConverter(file, dir));
-            CalroVex.Utils.AresG2ProcToG3.ConverterLog.Close();
-            Assert.DoesNotContain("not a valid", File.ReadAllText("Log.txt"));
-            File.Delete("Log.txt");
-            Assert.IsType<ArgumentOutOfRangeException>(stop.InnerException);
+            // The console converter takes the file, writes the G3 one and checks it against the G2 file to its end.
+            string log = Converter.ConverterTests.RunConsoleConverter(file, dir);
+            Assert.DoesNotContain("not a valid", log);
+            Assert.Contains("Master file for mine_G3.tprc cannot be found", log);
             var converted = new ProcedureDocBase { FileName = Path.Combine(dir, "mine_G3.tprc"), IsInstrumentRequired = false };
             Assert.True(converted.Load(new FastSerializationLog()));
             Directory.Delete(dir, true);
