@@ -94,8 +94,10 @@ namespace CalroVex.Tests.TartUI
                 Assert.Equal("Frequency Sweep", step.Name);
                 // It carries the parameters the template declares, and its form is named; a value set on it is sent.
                 foreach (var id in new[] { RheologyScalarIds.ProcedureTemperature, RheologyScalarIds.ProcedureOscillatoryStrain, RheologyScalarIds.ProcedureAngularFrequency,
-                    RheologyScalarIds.ProcedureEndAngularFrequency, RheologyScalarIds.ProcedureFrequencyTypeSelect, RheologyScalarIds.ProcedureFrequencyType, RheologyScalarIds.ProcedureFrequencyPointsPerDecade })
+                    RheologyScalarIds.ProcedureEndAngularFrequency, RheologyScalarIds.ProcedureFrequencyTypeSelect, RheologyScalarIds.ProcedureFrequencyType, RheologyScalarIds.ProcedureFrequencyPointsPerDecade,
+                    RheologyScalarIds.ProcedureFrequency, RheologyScalarIds.ProcedureEndFrequency })
                     Assert.True(step.ScalarPool.ContainsScalar(id), id.ToString());
+                Assert.Equal(100.0, step.ScalarPool[RheologyScalarIds.ProcedureEndAngularFrequency].GetDouble(), 3);
                 Assert.Equal("Oscillation-Frequency.taf", ares.ProcedureFactory.GetFormName(step));
                 step.ScalarPool[RheologyScalarIds.ProcedureTemperature].SetValue(40.0);
 

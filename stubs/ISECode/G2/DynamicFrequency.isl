@@ -3,6 +3,8 @@
 // its step of this type from the ParamBlock's type comments, with the parameters the ParamBlock declares (each in its
 // register, by the guid VarGuid.targ names) and the InitBlock's defaults; RunTest calls the Block once it has set the
 // step's parameters; the stand-in instrument (stubs/TartDB) runs its ops.
+// It declares the start and end frequency in both units, as the factory fills the angular pair from the pair of the
+// frequency unit the user's preferences name.
 Block 0 "DynFreq"
 DESCRIPTION "Frequency Sweep"
 Return
@@ -17,6 +19,8 @@ FormDblScalar 4 {ProcedureEndAngularFrequency} "EndFrequency"
 FormIntScalar 5 {ProcedureFrequencyTypeSelect} "SweepMode"
 FormIntScalar 6 {ProcedureFrequencyType} "FrequencyUnit"
 FormIntScalar 7 {ProcedureFrequencyPointsPerDecade} "PointsPerDecade"
+FormDblScalar 8 {ProcedureFrequency} "StartFrequencyHz"
+FormDblScalar 9 {ProcedureEndFrequency} "EndFrequencyHz"
 Return
 InitBlock 0 "DynFreqInit"
 ScalarSetIfFlt 1 25.0f
@@ -26,4 +30,6 @@ ScalarSetIfFlt 4 100.0f
 ScalarSetIfInt 5 0
 ScalarSetIfInt 6 1
 ScalarSetIfInt 7 5
+ScalarSetIfFlt 8 0.1591549f
+ScalarSetIfFlt 9 15.91549f
 EndOfFunc
