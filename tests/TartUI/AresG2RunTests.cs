@@ -176,8 +176,8 @@ namespace CalroVex.Tests.TartUI
         }
 
         /// <summary>
-        /// A DMA in single-step mode: New Experiment's default step is asked for as the first oscillation its single-step
-        /// list offers, which it saves as its last (the stand-in library has no DMA template, so no step comes back).
+        /// A DMA in single-step mode: New Experiment's default step is the first oscillation its single-step list offers,
+        /// made from the stand-in library's DMA template.
         /// </summary>
         [Fact]
         public void ADmasSingleStepDefaultIsItsFirstOscillation()
@@ -185,9 +185,9 @@ namespace CalroVex.Tests.TartUI
             using var host = new JobsHost();
             var dma = new AresG2Instrument("", host.Prefs, TartInstrType.NGDMAOffline);
             dma.SetSimpleStepMode(true);
-            new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
-            Assert.Equal(nameof(ProcedureType.Oscillation), host.Prefs.GetUserSetting(nameof(AresG2ProcedureFactory), "ProcTypeSS", ""));
-            Assert.Equal(16, (int)host.Prefs.GetUserSetting(nameof(AresG2ProcedureFactory), "RampTypeSS", 0));
+            IProcedure step = new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
+            Assert.Equal(ProcedureType.Oscillation, step.ProcedureType);
+            Assert.Equal((int)OscillationRampType.DMAFrequency, step.RampType);
         }
 
         [Fact]
