@@ -190,6 +190,18 @@ namespace CalroVex.Tests.TartUI
             Assert.Equal((int)OscillationRampType.DMAFrequency, step.RampType);
         }
 
+        /// <summary>An ARES step view model made for a factory-made oscillation step has the step's repeat-variable list (its first entry the temperature).</summary>
+        [Fact]
+        public void AnAresStepViewModelForAFactoryMadeStepHasItsRepeatVariables()
+        {
+            using var host = new JobsHost();
+            var dma = new AresG2Instrument("", host.Prefs, TartInstrType.NGDMAOffline);
+            dma.SetSimpleStepMode(true);
+            IProcedure step = new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
+            var viewModel = new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, step.ScalarPool.MainBucket, new List<ILimitsPool>(), dma);
+            Assert.Equal(RheologyVariableConstants.ProcedureTemperature, viewModel.RepeatVariables.ScalarIds[0]);
+        }
+
         [Fact]
         public void ConnectingWhereNoInstrumentAnswersFailsToReachItsDatabase()
         {
