@@ -170,6 +170,7 @@ namespace CalroVex.Stubs
                 case "RESETNF":
                 case "RESETSG":
                 case "SETINSTSTATE":
+                case "EV":
                     return Done;
                 case "INIT":
                 case "RAMPABORT":
