@@ -235,6 +235,7 @@ namespace CalroVex.Tests.AR
                     doc.Procedure.AddStep(instrument.ProcedureFactory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Other, OtherRampType.Event));
                     Assert.True(Start(instrument, doc).Wait(TimeSpan.FromSeconds(30)), "the run did not end");
                     Assert.Equal(new[] { "EV 0 0 0 0", "EV 1 0 0 0" }, device.Received.Where(c => c.StartsWith("EV ")).Reverse().Take(2).Reverse());
+                    Assert.DoesNotContain(host.Notifications, n => n.StartsWith("10126"));
                 }
                 finally
                 {

@@ -22,9 +22,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 		public EventStep(IProcedure stepToRun, ArInstrument instrumentToUse)
 			: base(stepToRun, instrumentToUse)
 		{
-			// This constructor only accepts UV creep procedures; any other procedure type fails
-			// the check.
-			CheckParameter.ForEquality((int)stepToRun.ProcedureType, (int)ProcedureType.UvCreep, null);
+			// This constructor only accepts the factory's Other procedures; any other procedure type
+			// fails the check.
+			CheckParameter.ForEquality((int)stepToRun.ProcedureType, (int)ProcedureType.Other, null);
 		}
 
 		public EventStep()
