@@ -155,7 +155,7 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
-        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program.</summary>
+        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and the RSA-G2's real-time parameters refresh.</summary>
         [Theory]
         [InlineData("RSAG2", 2)]
         [InlineData("NGDMA", 3)]
@@ -166,8 +166,12 @@ namespace CalroVex.Tests.TartUI
             try
             {
                 instrument.SetValue((int)TocDef.INST_TYPE, 0, firmwareType);
-                Connect(host, type);
+                var ares = Connect(host, type);
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("1111"));
+                // The RSA-G2's real-time parameters refresh from its controls (the DMA 850's own refresh goes on to read the
+                // test configuration, which the stand-in's dictionary does not hold).
+                if (type == "RSAG2")
+                    ares.RealTimeParameters.Refresh();
             }
             finally
             {

@@ -19,6 +19,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         public TartRealTimeParameters( AresG2Instrument instr, CalroVex.Utils.IMainApp mainApp = null) : base( instr, mainApp)
         {
             ares = instr;
+            // The real-time kinds the subclasses read (RealTime; the ARES G2's Default) are the bucket RealTimeScalars returns.
+            ProcBuckets.Add( ProcedureType.RealTime, RealTimeScalars());
+            ProcBuckets.Add( ProcedureType.Default, RealTimeScalars());
 	        geomWrapper = new AresGeometryGapWrapper( instr);
 	        stepTerm = new StepTerminator( instr);
             viewProvider = new RealTimeScalarProvider( this);
