@@ -157,7 +157,7 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
-        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program.</summary>
+        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and the RSA-G2's real-time parameters refresh.</summary>
         [Theory]
         [InlineData("RSAG2", 2)]
         [InlineData("NGDMA", 3)]
@@ -168,8 +168,12 @@ namespace CalroVex.Tests.TartUI
             try
             {
                 instrument.SetValue((int)TocDef.INST_TYPE, 0, firmwareType);
-                Connect(host, type);
+                var ares = Connect(host, type);
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("1111"));
+                // The RSA-G2's real-time parameters refresh from its controls (the DMA 850's own refresh goes on to read the
+                // test configuration, which the stand-in's dictionary does not hold).
+                if (type == "RSAG2")
+                    ares.RealTimeParameters.Refresh();
             }
             finally
             {
@@ -178,8 +182,8 @@ namespace CalroVex.Tests.TartUI
         }
 
         /// <summary>
-        /// A DMA in single-step mode: New Experiment's default step is asked for as the first oscillation its single-step
-        /// list offers, which it saves as its last (the stand-in library has no DMA template, so no step comes back).
+        /// A DMA in single-step mode: New Experiment's default step is the first oscillation its single-step list offers,
+        /// made from the stand-in library's DMA template.
         /// </summary>
         [Fact]
         public void ADmasSingleStepDefaultIsItsFirstOscillation()
@@ -187,9 +191,21 @@ namespace CalroVex.Tests.TartUI
             using var host = new JobsHost();
             var dma = new AresG2Instrument("", host.Prefs, TartInstrType.NGDMAOffline);
             dma.SetSimpleStepMode(true);
-            new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
-            Assert.Equal(nameof(ProcedureType.Oscillation), host.Prefs.GetUserSetting(nameof(AresG2ProcedureFactory), "ProcTypeSS", ""));
-            Assert.Equal(16, (int)host.Prefs.GetUserSetting(nameof(AresG2ProcedureFactory), "RampTypeSS", 0));
+            IProcedure step = new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
+            Assert.Equal(ProcedureType.Oscillation, step.ProcedureType);
+            Assert.Equal((int)OscillationRampType.DMAFrequency, step.RampType);
+        }
+
+        /// <summary>An ARES step view model made for a factory-made oscillation step has the step's repeat-variable list (its first entry the temperature).</summary>
+        [Fact]
+        public void AnAresStepViewModelForAFactoryMadeStepHasItsRepeatVariables()
+        {
+            using var host = new JobsHost();
+            var dma = new AresG2Instrument("", host.Prefs, TartInstrType.NGDMAOffline);
+            dma.SetSimpleStepMode(true);
+            IProcedure step = new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
+            var viewModel = new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, step.ScalarPool.MainBucket, new List<ILimitsPool>(), dma);
+            Assert.Equal(RheologyVariableConstants.ProcedureTemperature, viewModel.RepeatVariables.ScalarIds[0]);
         }
 
         [Fact]
