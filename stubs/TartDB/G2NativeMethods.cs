@@ -1,8 +1,8 @@
 // Stand-in for the entry points of the ARES G2's TartDB engine (TartDB.dll, not in the tree), which
 // 023's NativeMethods.cs declares: the same class, built in its place, answering from the managed
 // stand-in instrument of TartStandIn.cs. Its catalogue is the G2 table of contents (143's TocDef):
-// the names are the member names, the types of the objects the connect, set-up and run paths read
-// in another form than one 32-bit integer are listed below.
+// the names are the member names, the types of the objects the connect, set-up, run and real-time
+// paths read in another form than one 32-bit integer are listed below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +35,13 @@ namespace CalroVex.Stubs.TartDB
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);
+
+        static AresG2StandIn()
+        {
+            // The DMA touchscreen's ten signal slots (215 LcdSignal): their scale, offset and value objects are floats.
+            for (int id = 6980; id < 7040; id++)
+                types[id] = T(TartCatalogue.Float, 1);
+        }
 
         public static readonly TartCatalogue Catalogue = new TartCatalogue(
             Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0).ToArray(),

@@ -157,7 +157,7 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
-        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and the RSA-G2's real-time parameters refresh.</summary>
+        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and its real-time parameters refresh.</summary>
         [Theory]
         [InlineData("RSAG2", 2)]
         [InlineData("NGDMA", 3)]
@@ -170,10 +170,7 @@ namespace CalroVex.Tests.TartUI
                 instrument.SetValue((int)TocDef.INST_TYPE, 0, firmwareType);
                 var ares = Connect(host, type);
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("1111"));
-                // The RSA-G2's real-time parameters refresh from its controls (the DMA 850's own refresh goes on to read the
-                // test configuration, which the stand-in's dictionary does not hold).
-                if (type == "RSAG2")
-                    ares.RealTimeParameters.Refresh();
+                ares.RealTimeParameters.Refresh();
             }
             finally
             {

@@ -159,6 +159,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             tvsd.AppendScalar(TocDef.TOC_CHILLER_ACTIVE_P, onChillerChng);
             tvsd.AppendScalar(TocDef.TOC_TEMP_CNTRL_MOD_P, onChillerChng);
             tvsd.AppendScalar(TocDef.TOC_TEST_MISC);
+            // The real-time parameters read the test configuration on every refresh.
+            Tart.TartDic.Add(TocDef.TestConfig);
             tvsd.AppendScalar(TocDef.TOC_XDCR_ERR_P);
             tvsd.AppendScalar(TocDef.TOC_OPT_DSP_STAT_P);
             tvsd.AppendScalar(TocDef.TOC_DMA_STAT_P, onDmaStatusChng);
