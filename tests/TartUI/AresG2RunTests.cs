@@ -193,7 +193,7 @@ namespace CalroVex.Tests.TartUI
             Assert.Equal((int)OscillationRampType.DMAFrequency, step.RampType);
         }
 
-        /// <summary>An ARES step view model made for a factory-made oscillation step has the step's repeat-variable list (its first entry the temperature).</summary>
+        /// <summary>An ARES step view model made for a factory-made oscillation step (the DMA's, the G2's default) has the step's repeat-variable list (its first entry the temperature).</summary>
         [Fact]
         public void AnAresStepViewModelForAFactoryMadeStepHasItsRepeatVariables()
         {
@@ -203,6 +203,7 @@ namespace CalroVex.Tests.TartUI
             IProcedure step = new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
             var viewModel = new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, step.ScalarPool.MainBucket, new List<ILimitsPool>(), dma);
             Assert.Equal(RheologyVariableConstants.ProcedureTemperature, viewModel.RepeatVariables.ScalarIds[0]);
+            Assert.NotNull(new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, new AresG2ProcedureFactory(new AresG2Instrument("", host.Prefs, TartInstrType.AresG2Offline), host.Prefs, false).CreateDefaultStep().ScalarPool.MainBucket, new List<ILimitsPool>(), dma).RepeatVariables);
         }
 
         [Fact]

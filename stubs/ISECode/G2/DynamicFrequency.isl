@@ -21,6 +21,7 @@ FormIntScalar 6 {ProcedureFrequencyType} "FrequencyUnit"
 FormIntScalar 7 {ProcedureFrequencyPointsPerDecade} "PointsPerDecade"
 FormDblScalar 8 {ProcedureFrequency} "StartFrequencyHz"
 FormDblScalar 9 {ProcedureEndFrequency} "EndFrequencyHz"
+FormDblScalar 10 {e874bdef-f3e4-4df7-9871-5f5fde752da6} "RepeatVariable"
 Return
 InitBlock 0 "DynFreqInit"
 ScalarSetIfFlt 1 25.0f

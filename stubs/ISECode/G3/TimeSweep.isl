@@ -15,6 +15,7 @@ FormIntScalar 2 {ProcedureSamplingRateType} "SamplingMode"
 FormDblScalar 3 {ProcedureSecondsPerSample} "SecondsPerPoint"
 FormDblScalar 4 {ProcedureTemperature} "Temperature"
 FormDblScalar 5 {ProcedureOscillatoryStrain} "Strain"
+FormDblScalar 6 {e874bdef-f3e4-4df7-9871-5f5fde752da6} "RepeatVariable"
 InitBlock 0 "TimeSweepInit"
 ScalarSetIfFlt 1 60.0f
 ScalarSetIfInt 2 0
