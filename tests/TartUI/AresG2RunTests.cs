@@ -157,7 +157,7 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
-        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and the RSA-G2's real-time parameters refresh.</summary>
+        /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and its real-time parameters refresh.</summary>
         [Theory]
         [InlineData("RSAG2", 2)]
         [InlineData("NGDMA", 3)]
@@ -170,10 +170,7 @@ namespace CalroVex.Tests.TartUI
                 instrument.SetValue((int)TocDef.INST_TYPE, 0, firmwareType);
                 var ares = Connect(host, type);
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("1111"));
-                // The RSA-G2's real-time parameters refresh from its controls (the DMA 850's own refresh goes on to read the
-                // test configuration, which the stand-in's dictionary does not hold).
-                if (type == "RSAG2")
-                    ares.RealTimeParameters.Refresh();
+                ares.RealTimeParameters.Refresh();
             }
             finally
             {
@@ -196,7 +193,7 @@ namespace CalroVex.Tests.TartUI
             Assert.Equal((int)OscillationRampType.DMAFrequency, step.RampType);
         }
 
-        /// <summary>An ARES step view model made for a factory-made oscillation step has the step's repeat-variable list (its first entry the temperature).</summary>
+        /// <summary>An ARES step view model made for a factory-made oscillation step (the DMA's, the G2's default) has the step's repeat-variable list (its first entry the temperature).</summary>
         [Fact]
         public void AnAresStepViewModelForAFactoryMadeStepHasItsRepeatVariables()
         {
@@ -206,6 +203,7 @@ namespace CalroVex.Tests.TartUI
             IProcedure step = new AresG2ProcedureFactory(dma, host.Prefs, false).CreateDefaultStep();
             var viewModel = new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, step.ScalarPool.MainBucket, new List<ILimitsPool>(), dma);
             Assert.Equal(RheologyVariableConstants.ProcedureTemperature, viewModel.RepeatVariables.ScalarIds[0]);
+            Assert.NotNull(new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, new AresG2ProcedureFactory(new AresG2Instrument("", host.Prefs, TartInstrType.AresG2Offline), host.Prefs, false).CreateDefaultStep().ScalarPool.MainBucket, new List<ILimitsPool>(), dma).RepeatVariables);
         }
 
         [Fact]
