@@ -174,22 +174,27 @@ namespace CalroVex.Tests.TartUI
         public void AProcedureMadeOnTheG2ConvertsAndLoadsOnTheG3()
         {
             CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
-            using var host = new RunningHost();
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             string file = Path.Combine(dir, "mine.tprc");
-            AresG2StandIn.Start(Address);
-            try
+            // The G2 is connected, saves the procedure and is disconnected, as the program closes its connection.
+            using (var host = new RunningHost())
             {
+                AresG2StandIn.Start(Address);
                 var g2 = (CalroVex.CommonComponents.InstrumentAresG2.AresG2Instrument)new CalroVex.Instruments.Tart.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "AresG2", dotIP = Address });
-                host.Instrument = g2;
-                g2.PostDeferredNotifications();
-                var experiment = new Trios.ResultsDoc(g2.CreateExperiment(), g2);
-                Assert.True(new ProcedureDocBase(g2, experiment.Procedure) { FileName = file }.Save(null));
+                try
+                {
+                    host.Instrument = g2;
+                    g2.PostDeferredNotifications();
+                    var experiment = new Trios.ResultsDoc(g2.CreateExperiment(), g2);
+                    Assert.True(new ProcedureDocBase(g2, experiment.Procedure) { FileName = file }.Save(null));
+                }
+                finally
+                {
+                    g2.CloseConnection();
+                    AresG2StandIn.Stop(Address);
+                }
             }
-            finally
-            {
-                AresG2StandIn.Stop(Address);
-            }
+            using var g3Host = new RunningHost();
             // The console converter takes the file, writes the G3 one and checks it against the G2 file to its end.
             string log = Converter.ConverterTests.RunConsoleConverter(file, dir);
             Assert.DoesNotContain("not a valid", log);
