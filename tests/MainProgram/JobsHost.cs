@@ -37,6 +37,11 @@ namespace CalroVex.Tests.MainProgram
         public readonly List<string> Notifications = new List<string>();
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "jobs" + Guid.NewGuid().ToString("N"));
 
+        // The tests leave the instruments they connected (the program has one at a time), whose commands to a
+        // stand-in that has stopped wait for their time-out on pool threads. On a machine of two cores they would
+        // take the pool's threads, and a later test's instrument would wait for one to handle its replies.
+        static JobsHost() { System.Threading.ThreadPool.SetMinThreads(64, 64); }
+
         public JobsHost()
         {
             Directory.CreateDirectory(Path.Combine(Folder, "Keys"));

@@ -66,16 +66,9 @@ namespace CalroVex.Tests.Mercury
             using (new JobsHost())
             using (new MercuryInstrumentStandIn(Address, type))
             {
-                // A login the instrument answers after the program's 5 s (a first connect on a slow machine) is
-                // tried once more, as the user connects again.
-                InstrumentConnectResult result = InstrumentConnectResult.LoginFailedTimeout;
-                for (int attempt = 0; attempt < 2 && result == InstrumentConnectResult.LoginFailedTimeout; attempt++)
-                {
-                    var connect = Task.Run(() => instrument.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
-                    Assert.True(connect.Wait(30000), "the connect did not finish");
-                    result = connect.Result;
-                }
-                Assert.Equal(InstrumentConnectResult.Ok, result);
+                var connect = Task.Run(() => instrument.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+                Assert.True(connect.Wait(30000), "the connect did not finish");
+                Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
 
                 ITest test = newTest(StandAside.Of<ITestService>(), Dispatcher.CurrentDispatcher, StandAside.Of<IUnitsService>(), instrument,
                     StandAside.Of<IApplicationService>(), MercuryTestStatus.Locked);
