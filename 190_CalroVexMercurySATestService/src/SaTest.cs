@@ -276,7 +276,7 @@ namespace CalroVex.MercurySATestService
                 case MercuryProcedureType.SAStep:
                 case MercuryProcedureType.SARamp:
                 case MercuryProcedureType.SAIso:
-                case MercuryProcedureType.SAScan:
+                case MercuryProcedureType.StandardCustom:
                     {
                         if (checkBox2Value)
                         {

@@ -146,7 +146,7 @@ namespace CalroVex.MercuryTGATestService
                     }
                     return;
                 }
-                if (TestType == MercuryProcedureType.TGAPostMagCal || TestType == MercuryProcedureType.TGAPreMagCal)
+                if (TestType == MercuryProcedureType.CalibrationMagnet)
                 {
                     // For magnet calibrations, the magnet segment goes at index 2 when CheckBox1
                     // is set and at index 1 otherwise. The procedure must already have at least
@@ -316,11 +316,12 @@ namespace CalroVex.MercuryTGATestService
         {
             base.UpdateProcedureFromTestType();
 
-            if (TestType == MercuryProcedureType.TGAPostMagCal || TestType == MercuryProcedureType.TGAPreMagCal)
+            if (TestType == MercuryProcedureType.CalibrationMagnet)
             {
-                // This assumes Standard is a MercuryTemperatureKCellStandard and not null. Magnet
-                // calibrations against a non-Curie standard lose all their magnet segments.
-                if (((MercuryTemperatureKCellStandard)Standard).IsCurie == false)
+                // This assumes Standard is a MercuryTemperatureKCellStandard; the type's change has
+                // just cleared it. Magnet calibrations against a non-Curie standard lose all their
+                // magnet segments.
+                if (Standard != null && ((MercuryTemperatureKCellStandard)Standard).IsCurie == false)
                 {
                     while (Procedure.Segments.Any(x => x is ElectroMagnetSegment))
                     {

@@ -447,7 +447,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     break;
                                 // Only the type is set; no request values are applied.
                                 case "TGA_VERIFY_TEMP":
-                                    Current.TestType = MercuryProcedureType.DscTemp;
+                                    Current.TestType = MercuryProcedureType.StandardVerifyCurie;
                                     break;
                                 // the following are TGA only support
                                 case "TGA_HEAT_HOLD":
@@ -513,7 +513,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     ((_current.Procedure.Segments[4] as RepeatUntilSegment)).Value2 = request.Info["finalTemp"];
                                     break;
                                 case "HI_RES_REACTION_RATE":
-                                    Current.TestType = MercuryProcedureType.TgaHiRes;
+                                    Current.TestType = MercuryProcedureType.HiResConstantReactionRate;
                                     ((_current.Procedure.Segments[0] as HiResSegment)).Value = request.Info["heatRate"];
                                     ((_current.Procedure.Segments[0] as HiResSegment)).Value2 = request.Info["finalTemp"];
                                     ((_current.Procedure.Segments[0] as HiResSegment)).Value3 = request.Info["resolution"];
@@ -542,14 +542,14 @@ namespace CalroVex.MercuryCommonTestService.Model
                                     }
                                     break;
                                 case "STANDARD_MODULATION":
-                                    Current.TestType = MercuryProcedureType.TgaModulation;
+                                    Current.TestType = MercuryProcedureType.ModulatedStandard;
                                     ((_current.Procedure.Segments[0] as ModulateTemperatureSegment)).Value = request.Info["modAmplitude"];
                                     ((_current.Procedure.Segments[0] as ModulateTemperatureSegment)).Value2 = request.Info["modPeriod"];
                                     ((_current.Procedure.Segments[1] as RampSegment)).Value = request.Info["heatRate"];
                                     ((_current.Procedure.Segments[1] as RampSegment)).Value2 = request.Info["finalTemp"];
                                     break;
                                 case "HI_RES_MODULATION":
-                                    Current.TestType = MercuryProcedureType.TgaHiResModulation;
+                                    Current.TestType = MercuryProcedureType.ModulatedHiRes;
                                     ((_current.Procedure.Segments[0] as ModulateTemperatureSegment)).Value = request.Info["modAmplitude"];
                                     ((_current.Procedure.Segments[0] as ModulateTemperatureSegment)).Value2 = request.Info["modPeriod"];
                                     ((_current.Procedure.Segments[1] as HiResSegment)).Value = request.Info["heatRate"];

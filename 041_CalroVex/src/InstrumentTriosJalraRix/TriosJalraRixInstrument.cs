@@ -493,7 +493,7 @@ namespace CalroVex.InstrumentTriosJalraRix
                 // The DTA test type is removed when DTA is not enabled; Remove does nothing when
                 // the entry is absent.
                 if (!TheMercuryInstrument.Cortex.IsDtaEnabled)
-                    tempList.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault(x => x.Key == MercuryProcedureType.GartanorDTA));
+                    tempList.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault(x => x.Key == MercuryProcedureType.CalibrationTgaDta));
 
                 return tempList;
             }
@@ -504,7 +504,7 @@ namespace CalroVex.InstrumentTriosJalraRix
             List<KeyValuePair<MercuryProcedureType, string>> tempList = TgaTestTypes.GetAllTypes();
 
             // This overload always leaves out the DTA test type.
-            tempList.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault(x => x.Key == MercuryProcedureType.GartanorDTA));
+            tempList.Remove(TgaTestTypes.GetAllTypes().FirstOrDefault(x => x.Key == MercuryProcedureType.CalibrationTgaDta));
 
             return tempList;
         }

@@ -437,8 +437,8 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.AutoCalibrations
             test.Status = MercuryTestStatus.LOADED;
 
             // Detect the procedure from the instrument
-            test.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CALIBRATE_HUMIDITY_PNT, test.UpperLimit, test.LowerLimit), null);
-            test.TestType = MercuryProcedureType.CALIBRATE_HUMIDITY_PNT;
+            test.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.HumidityVerificationSA, test.UpperLimit, test.LowerLimit), null);
+            test.TestType = MercuryProcedureType.HumidityVerificationSA;
             // Assign the common test
             CommonTest = test;
 
@@ -470,7 +470,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.AutoCalibrations
 
             // create a test for the signals
             ITest signalsTest = TestService.CreateNew(null);
-            signalsTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.CALIBRATE_HUMIDITY_PNT, test.UpperLimit, test.LowerLimit), null);
+            signalsTest.FromInstrument(InstrumentService.GetProcedureOfType(MercuryProcedureType.HumidityVerificationSA, test.UpperLimit, test.LowerLimit), null);
             _verificationSignals = new List<KeyValuePair<int, string>>(signalsTest.Procedure.Signals);
         }
 
