@@ -73,7 +73,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
                 }
 
                 // first, check that this is actually a Isothermal K Cell calibration file
-                if (mercuryFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.IsothermalKCellCoinCell)
+                if (mercuryFile.ProcedurePreamble.Test_TestType != MercuryProcedureType.CalibrationIsothermalKCell)
                 {
                     return false;
                 }

@@ -70,7 +70,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationTransforms
                     return false;
                 }
                 // Need to be given magnetcalset files
-                if ((file as ResultsFileMercury).TestObject.TestType != MercuryProcedureType.MagnetCalSet)
+                if ((file as ResultsFileMercury).TestObject.TestType != MercuryProcedureType.CalibrationMagnet)
                 {
                     return false;
                 }

@@ -70,7 +70,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
                     return false;
                 }
                 var mfile = (Mercury.General.ResultsFileMercury)file;
-                if (mfile.TestObject.TestType != MercuryProcedureType.TmaEcTemperature)
+                if (mfile.TestObject.TestType != MercuryProcedureType.CalibrationTemperature)
                 {
                     // profile improvement
                     if (CanTransformLoggingEnabled)

@@ -113,8 +113,8 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
                 // MTMA CTE; one bad file rejects the whole set.
                 if ((inputFile is ResultsFileMercuryTMA file == false) ||
                     (file.ProcedurePreamble == null) ||
-                    ((file.ProcedurePreamble.Test_TestType != MercuryProcedureType.CTE) &&
-                     (file.ProcedurePreamble.Test_TestType != MercuryProcedureType.MTMACTE)))
+                    ((file.ProcedurePreamble.Test_TestType != MercuryProcedureType.CalibrationCTE) &&
+                     (file.ProcedurePreamble.Test_TestType != MercuryProcedureType.CalibrationMTMACTE)))
                 {
                     if (CanTransformLoggingEnabled)
                     {
@@ -190,7 +190,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
             MercuryProcedurePreamble preamble = firstFile.ProcedurePreamble;
             // The first file's test type decides the mode for the whole set. The later steps,
             // including the row type, ramp type and summary type, all read this flag.
-            mTMAFlag = preamble.Test_TestType == MercuryProcedureType.MTMACTE;
+            mTMAFlag = preamble.Test_TestType == MercuryProcedureType.CalibrationMTMACTE;
             // Both modes copy time and temperature. The dimension-change signals added next depend
             // on the mode.
             List<Guid> signals = new List<Guid>

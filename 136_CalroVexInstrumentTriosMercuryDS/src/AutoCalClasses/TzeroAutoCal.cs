@@ -61,7 +61,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
 
                         // Other than Validation tests we need to do a TZERO Calibration
                         // We do not care how many results files we have
-                        if (nextTest != null && nextTest.TestType != MercuryProcedureType.Validation && ResultsFiles.Count > 0)
+                        if (nextTest != null && nextTest.TestType != MercuryProcedureType.DSC_Standard_TzeroSampleVerification && ResultsFiles.Count > 0)
                         {
                             // Any non-validation test waiting next means a calibration is due now,
                             // even with a single results file.

@@ -120,7 +120,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                     return false;
                 }
 
-                if (testObj.TestType != MercuryProcedureType.ReversingHeatCapacity && testObj.TestType != MercuryProcedureType.HeatCapacity )
+                if (testObj.TestType != MercuryProcedureType.CalibrationRevHeatCapacity && testObj.TestType != MercuryProcedureType.CalibrationStdHeatCapacity )
                 {
                     if (CanTransformLoggingEnabled)
                         MainAppNotify.NotifyNoDialogDebug("Calibration options disabled: Test type is not Heat Capacity or Reversing Heat Capacity");
@@ -131,7 +131,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                 // An Rsc instrument is refused even when the test type has passed the check above.
                 if( res.InstrumentType == InstrumentType.Rsc )
                 {
-                    if( testObj.TestType == MercuryProcedureType.ReversingHeatCapacity || testObj.TestType == MercuryProcedureType.HeatCapacity )
+                    if( testObj.TestType == MercuryProcedureType.CalibrationRevHeatCapacity || testObj.TestType == MercuryProcedureType.CalibrationStdHeatCapacity )
                     {
                         LastResult = AutoCalResult.BadInstrument;
                         return false;
@@ -154,7 +154,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                 // Reversing heat capacity runs need the temperature and reversing Cp signals, and
                 // other runs need the sample pan temperature and direct Cp. These lists also fix
                 // the column order used by iTemp and iCpMeas.
-                if (!MercuryTransformationBase.HasVariables(result, testObj.TestType == MercuryProcedureType.ReversingHeatCapacity ? RequiredSignalsMDSC : RequiredSignalsStd, iZone, out missingReqVars))
+                if (!MercuryTransformationBase.HasVariables(result, testObj.TestType == MercuryProcedureType.CalibrationRevHeatCapacity ? RequiredSignalsMDSC : RequiredSignalsStd, iZone, out missingReqVars))
                 {
                     MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info,
                         10000, "Failed DirectCp Analysis condition: " + missingReqVars?.ToString());
@@ -194,7 +194,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
             // mDSCFlag is set here and picks the signal list, ramp type, file name template and
             // summary type later on, so Transform must run before those members rely on it.
-            this.mDSCFlag = preamble.Test_TestType == MercuryProcedureType.ReversingHeatCapacity;
+            this.mDSCFlag = preamble.Test_TestType == MercuryProcedureType.CalibrationRevHeatCapacity;
             List<Guid> variableIds = new List<Guid>(mDSCFlag ? RequiredSignalsMDSC : RequiredSignalsStd);
             // The empty Guid adds a third column, used as iCpCalc, to hold the standard's Cp next
             // to the two measured signals.

@@ -94,8 +94,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                 }
 
                 var records = res.Records.OfType<MercuryGetRecord>().Select(item => item).ToList();
-                if (res.TestObject.TestType != MercuryProcedureType.Calibration_Kcell &&
-                    res.TestObject.TestType != MercuryProcedureType.TempertureCalibration)
+                if (res.TestObject.TestType != MercuryProcedureType.CalibrationCellConstant &&
+                    res.TestObject.TestType != MercuryProcedureType.CalibrationTemperature)
                 {
                     if (CanTransformLoggingEnabled)
                     {

@@ -99,7 +99,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                     {
                         var resultsFileMercury = resultsFile as ResultsFileMercuryDSC;
 
-                        if (resultsFileMercury == null || resultsFileMercury.ProcedurePreamble == null || resultsFileMercury.ProcedurePreamble.Test_TestType != MercuryProcedureType.StabilityVerificationManufacturing)
+                        if (resultsFileMercury == null || resultsFileMercury.ProcedurePreamble == null || resultsFileMercury.ProcedurePreamble.Test_TestType != MercuryProcedureType.MfgStabilization)
                             result = false;
 
                         if (result)

@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 // ResultsFileMercury throws here rather than being rejected.
                 var fileObj = file as ResultsFileMercury;
                 var fileType = fileObj.TestObject.TestType;
-                if (fileType != MercuryProcedureType.TempKcellCal && fileType != MercuryProcedureType.CellConstantCal)
+                if (fileType != MercuryProcedureType.CalibrationTemperature && fileType != MercuryProcedureType.CalibrationCellConstant)
                 {
                     LastResult = AutoCalResult.MessageCantPreCal;
                     return false;
@@ -131,7 +131,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             var summaryList = new List<ICalibrationSummaryBase>();
             // Only one summary is ever added, chosen by the last transformed file's type. A type
             // that is neither of these gives an empty list and still returns true.
-            if (type == MercuryProcedureType.CellConstantCal)
+            if (type == MercuryProcedureType.CalibrationCellConstant)
             {
                 ICalibrationSummaryBase cellConstantSummary = instrument.CreateSpecificCalSummary(CalibrationTypes.CellConstant,
                                                                                                     file);
@@ -143,7 +143,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 summaryList.Add(cellConstantSummary);
             }
 
-            if (type == MercuryProcedureType.TempKcellCal)
+            if (type == MercuryProcedureType.CalibrationTemperature)
             {
                 ICalibrationSummaryBase kCellConstantSummary = instrument.CreateSpecificCalSummary(CalibrationTypes.Temperature,
                                                                                                     file);
@@ -185,7 +185,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                     // matches the field type.
                     UpdateFileAnalysisOffsetsAndEnthalpy(rowSummary, file);
 
-                    if (file.TestObject.TestType == MercuryProcedureType.CellConstantCal)
+                    if (file.TestObject.TestType == MercuryProcedureType.CalibrationCellConstant)
                     {
                         // A measured value still at exactly 0 means
                         // UpdateFileAnalysisOffsetsAndEnthalpy left its initial value, so the run
@@ -197,7 +197,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                         }
                     }
 
-                    if (file.TestObject.TestType == MercuryProcedureType.TempKcellCal)
+                    if (file.TestObject.TestType == MercuryProcedureType.CalibrationTemperature)
                     {
                         if (rowSummary.KCellMeasured[MercuryHeatFlowType.Differential].Float.Equals(0f))
                         {
@@ -319,11 +319,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             // March 2024 at 09:07.
             var time = $"{d.Year}{d.Month.ToString("D2")}{d.Day.ToString("D2")}_{d.Hour.ToString("D2")}{d.Minute.ToString("D2")}";
 
-            // The template is picked by the last file's type: CellConstantCal uses
+            // The template is picked by the last file's type: CalibrationCellConstant uses
             // TempKCellCalFileNameTemplate and every other type uses
             // CellConstantCalibrationFileName. The format receives the serial number as {0} and
             // the timestamp as {1}.
-            var name = string.Format(type == MercuryProcedureType.CellConstantCal
+            var name = string.Format(type == MercuryProcedureType.CalibrationCellConstant
                 ? ThermalResources.Properties.Resources.TempKCellCalFileNameTemplate
                 : ThermalResources.Properties.Resources.CellConstantCalibrationFileName, GetSerialNumber(analysisFile), time);
 
@@ -365,9 +365,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                                                                                 };
 
             // Cell-constant runs record only an onset temperature. Every other type, including
-            // TempKcellCal, records enthalpy, onset temperature and onset slope, so the two ifs
+            // CalibrationTemperature, records enthalpy, onset temperature and onset slope, so the two ifs
             // below never both run.
-            if (type == MercuryProcedureType.CellConstantCal)
+            if (type == MercuryProcedureType.CalibrationCellConstant)
             {
                 bool isEndotherm = false;
                 // With protocol version 2 or lower the sample's exotherm direction is not read,
@@ -384,7 +384,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                     analysisHelper.GetTempOnset(rf, GetYVariableFromStandard(rf.TestObject), SDTTempCalAnalysisVariables.UncalibratedTemperature, isEndotherm);
                 rowSummary.TempMeasured[MercuryHeatFlowType.Differential].Float = Convert.ToSingle(onsetTemp);
             }
-            if (type != MercuryProcedureType.CellConstantCal)
+            if (type != MercuryProcedureType.CalibrationCellConstant)
             {
                 var results = analysisHelper.GetEnthalpyAndTempOnset(rf, SDTTempCalAnalysisVariables.UncalibratedHeatFlow,
                                                          SDTTempCalAnalysisVariables.TemperatureVariable);

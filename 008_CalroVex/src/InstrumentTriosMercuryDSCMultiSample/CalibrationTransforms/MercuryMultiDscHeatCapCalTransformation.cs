@@ -189,7 +189,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
             }
 
 
-            if (currentTest.TestType != MercuryProcedureType.HeatCapacity && currentTest.TestType != MercuryProcedureType.ReversingHeatCapacity)
+            if (currentTest.TestType != MercuryProcedureType.CalibrationStdHeatCapacity && currentTest.TestType != MercuryProcedureType.CalibrationRevHeatCapacity)
             {
                if (base.CanTransformLoggingEnabled)
                {
@@ -241,7 +241,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
 
          // Reversing runs use the reversing Cp signals; every other accepted test type uses the
          // direct Cp signals.
-         if (test.TestType != MercuryProcedureType.ReversingHeatCapacity)
+         if (test.TestType != MercuryProcedureType.CalibrationRevHeatCapacity)
          {
 
             if (procedure.UseSampleA)
@@ -334,7 +334,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
          cpStd = new CpTempToCpStandard(standard.LowLimit, standard.HighLimit, standard.Temps, standard.CPs);
 
          // Determine which calibration to run
-         mDSCFlag = (preamble.Test_TestType == MercuryProcedureType.ReversingHeatCapacity);
+         mDSCFlag = (preamble.Test_TestType == MercuryProcedureType.CalibrationRevHeatCapacity);
 
          IDscProcedure procedure = (IDscProcedure)file.TestObject.Procedure;
          int colNormCpA = 0;

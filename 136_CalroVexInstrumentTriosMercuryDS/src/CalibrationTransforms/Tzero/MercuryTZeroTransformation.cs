@@ -148,7 +148,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
                     return false;
                 }
 
-                if (result.TestObject.TestType != MercuryProcedureType.TZeroCalibration)
+                if (result.TestObject.TestType != MercuryProcedureType.CalibrationTzero)
                 {
                     if (CanTransformLoggingEnabled)
                     {

@@ -205,7 +205,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tz
                     return false;
                 }
 
-                if (resultsFile.TestObject.TestType != Thermal.Mercury.InstrumentSupport.MercuryProcedureType.TZeroMultiSample)
+                if (resultsFile.TestObject.TestType != Thermal.Mercury.InstrumentSupport.MercuryProcedureType.CalibrationTzero)
                 {
                     if (CanTransformLoggingEnabled)
                     {
