@@ -727,13 +727,13 @@ namespace CalroVex.ZenvoTor
             }
             else if (ApplicationService.PluginDelegate.Model == InstrumentModels.HPTGA750 || ApplicationService.PluginDelegate.Model == InstrumentModels.JalraRix750_150mlPerMinuteLimitedFlowPorts) // 750
             {
-                if (!Procedure.Segments.Any(x => x.Type == SegmentType.GasLine750))
+                if (!Procedure.Segments.Any(x => x.Type == SegmentType.GasLine750_Blend))
                 {
                     Procedure.ValidateEnabled = true;
                     return;
                 }
 
-                var gasLineAndPressureToClone = (GasLineSegment750)((ICloneable)Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasLine750)).Clone();
+                var gasLineAndPressureToClone = (GasLineSegment750)((ICloneable)Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasLine750_Blend)).Clone();
                 Procedure.ClearSegments();
                 Procedure.Segments.Add(new DataOnOffSegment(UnitsService, InstrumentService) { ValueAsBool = false });
                 Procedure.Segments.Add(gasLineAndPressureToClone);

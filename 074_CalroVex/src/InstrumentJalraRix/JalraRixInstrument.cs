@@ -154,7 +154,7 @@ namespace CalroVex.InstrumentJalraRix
                     throw new UnknownProcedureTypeException((int)type);
 
                 case MercuryProcedureType.CalibrationCurie:
-                    procedure = new TGACalibrationCurieProcedure(this);
+                    procedure = new JalraRixCalibrationCurieProcedure(this);
                     break;
 
                 case MercuryProcedureType.CalibrationMagnet:

@@ -90,7 +90,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
             }
             else
             {
-                var gasSegment = (GasLineSegment750)CommonTest.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasLineSegment750);
+                var gasSegment = (GasLineSegment750)CommonTest.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasLine750_Blend);
                 gasSegment.Gas2Enabled = false;
                 gasSegment.Gas3Enabled = false;
                 gasSegment.Gas4Enabled = false;
@@ -215,7 +215,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
                         if (isHPTGA75)
                             CommonGasSegment = (SegmentType3)_commonTest.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasSegment);
                         else
-                            CommonGasSegment = (SegmentType3)_commonTest.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasLineSegment750);
+                            CommonGasSegment = (SegmentType3)_commonTest.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.GasLine750_Blend);
                     }
                 }
                 RaisePropertyChanged();
