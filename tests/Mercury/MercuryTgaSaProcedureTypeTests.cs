@@ -100,11 +100,7 @@ namespace CalroVex.Tests.Mercury
             foreach (var type in TgaTestTypes.GetAllTypes())
             {
                 Assert.NotNull(tga.GetProcedureOfType(type.Key, 600f, 0f));
-                // Not the JalraRix's Curie calibration: 042's TGACalibrationCurieProcedure reads the
-                // instrument's PCU, which a JalraRix has not (074's own copy of the class is left
-                // out of the build, build/SecondCopies.props).
-                if (type.Key != MercuryProcedureType.CalibrationCurie)
-                    Assert.NotNull(jalraRix.GetProcedureOfType(type.Key, 600f, 0f));
+                Assert.NotNull(jalraRix.GetProcedureOfType(type.Key, 600f, 0f));
             }
             foreach (var type in SaTestTypes.GetAllTypes())
                 Assert.NotNull(sa.GetProcedureOfType(type.Key, 600f, 0f));

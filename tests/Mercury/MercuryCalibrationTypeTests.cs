@@ -1,0 +1,128 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Security.Principal;
+using System.Threading.Tasks;
+using System.Windows.Threading;
+using CalroVex.InstrumentGartanorTypesTga.Segments;
+using CalroVex.InstrumentJalraRix;
+using CalroVex.InstrumentMercury;
+using CalroVex.InstrumentMercuryDSC;
+using CalroVex.InstrumentMercuryTga;
+using CalroVex.InstrumentTriosMercuryDSC;
+using CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses;
+using CalroVex.MercuryCommonApplicationService;
+using CalroVex.MercuryCommonExecutionService;
+using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonTestService.Enums;
+using CalroVex.MercuryCommonTestService.Model;
+using CalroVex.MercuryCommonUnitsService;
+using CalroVex.MercuryDeviceSupport;
+using CalroVex.MercuryTGATestService;
+using CalroVex.Stubs;
+using CalroVex.Tests.MainProgram;
+using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
+using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.Utils;
+using Xunit;
+
+namespace CalroVex.Tests.Mercury
+{
+    /// <summary>
+    /// Mercury calibrations reading their test's type (issue 109): the DSC's T-zero auto-calibration,
+    /// the JalraRix's own Curie calibration procedure, and a TGA magnet calibration test (208's TgaTest,
+    /// its instrument connected to the stand-in). The services a test is made with stand aside here,
+    /// every call answering a default (see MercuryTgaSaProcedureTypeTests).
+    /// </summary>
+    [Collection("MainApp")]
+    public class MercuryCalibrationTypeTests
+    {
+        private static readonly IPAddress Address = IPAddress.Parse("127.0.0.73");
+
+        private sealed class Answering : RealProxy
+        {
+            private readonly Func<IMethodCallMessage, object> _answer;
+
+            private Answering(Type type, Func<IMethodCallMessage, object> answer) : base(type) { _answer = answer; }
+
+            public static T Of<T>(Func<IMethodCallMessage, object> answer = null) => (T)new Answering(typeof(T), answer ?? (_ => null)).GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                Type type = ((MethodInfo)call.MethodBase).ReturnType;
+                object value = _answer(call) ?? (type == typeof(void) ? null
+                    : type == typeof(string) ? ""
+                    : type.IsValueType ? Activator.CreateInstance(type)
+                    : type.IsInterface ? new Answering(type, _ => null).GetTransparentProxy()
+                    : type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null);
+                return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>An operator, for whom the T-zero auto-calibration decides when to analyse.</summary>
+        private sealed class OperatorHost : JobsHost, IMainApp
+        {
+            public new UserLevels UserLevel => UserLevels.Operator;
+        }
+
+        /// <summary>Job: a T-zero auto-calibration analyses its runs before another test, but not before its verification run.</summary>
+        [Fact]
+        public void ATZeroAutoCalibrationWaitsForItsVerificationRun()
+        {
+            using (new OperatorHost())
+            {
+                // The verification's type is the one 157's TzeroAutoCalViewModel gives it.
+                var next = MercuryProcedureType.DSC_Standard_TzeroSampleVerification;
+                var execution = Answering.Of<IExecutionService>(call => call.MethodName == "PeekTest"
+                    ? Answering.Of<ITest>(test => test.MethodName == "get_TestType" ? (object)next : null) : null);
+                var autoCal = new TZeroAutoCal(new DSCInstrument(), execution, Guid.NewGuid());
+                autoCal.ResultsFiles.Add(new ResultsFileMercuryDscCalAnalysis());
+                Assert.False(autoCal.IsReadyToAnalyze);
+                next = MercuryProcedureType.CalibrationTzero;
+                Assert.True(autoCal.IsReadyToAnalyze);
+            }
+        }
+
+        /// <summary>Job: the JalraRix's Curie calibration: its gas lines, its equilibrate, and the gas line its auto-calibration page (052) finds.</summary>
+        [Fact]
+        public void TheJalraRixCurieCalibrationHasItsGasLinesAndEquilibrate()
+        {
+            var jalraRix = new JalraRixInstrument();
+            var curie = jalraRix.GetProcedureOfType(MercuryProcedureType.CalibrationCurie, 600f, 0f);
+            Assert.Equal(new[] { typeof(MercuryDataOnOffSegment), typeof(JalraRixGasLineSegment750), typeof(JalraRixGasLineSegment),
+                typeof(JalraRixEquilibrateTPSegment750), typeof(MercuryDataOnOffSegment), typeof(MercuryRampSegment) }, curie.Select(x => x.GetType()));
+            var gasLine = TestService.GetUiSegmentFromInstrument(curie[1], Answering.Of<IUnitsService>(), jalraRix);
+            Assert.IsType<GasLineSegment750>(gasLine);
+            Assert.Equal(SegmentType.GasLine750_Blend, gasLine.Type);
+        }
+
+        /// <summary>Job: a TGA magnet calibration test gets its magnet segment when its TGA has the Curie magnet.</summary>
+        [Fact]
+        public void ATgaMagnetCalibrationTestInsertsItsMagnetSegment()
+        {
+            using (new JobsHost())
+            using (new MercuryInstrumentStandIn(Address, "TGA"))
+            {
+                var tga = new TGAInstrument();
+                var connect = Task.Run(() => tga.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+                Assert.True(connect.Wait(30000), "the connect did not finish");
+                Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
+                var test = new TgaTest(Answering.Of<ITestService>(), Dispatcher.CurrentDispatcher, Answering.Of<IUnitsService>(), tga,
+                    Answering.Of<IApplicationService>(), MercuryTestStatus.Locked);
+                // Chosen from the TGA's manufacturing test types (180's TgaTestTypes); no standard yet.
+                test.TestType = MercuryProcedureType.CalibrationMagnet;
+                Assert.DoesNotContain(test.Procedure.Segments, x => x is ElectroMagnetSegment);
+
+                // The TGA tells its tests of its magnet (the stand-in's PCU keeps the Curie furnace).
+                Assert.True(tga.PCU.HasCurieMagnet);
+                typeof(MercuryInstrument).GetMethod("OnPropertyChanged", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null).Invoke(tga, new object[] { "HasCurieMagnet" });
+                Assert.IsType<ElectroMagnetSegment>(test.Procedure.Segments[1]);
+                tga.Disconnect();
+            }
+        }
+    }
+}
