@@ -133,8 +133,7 @@ namespace CalroVex.InstrumentTriosTmaRH
 
             var r = rf as ResultsFileMercuryTMARH;
             if(r.TestObject == null) return false;
-            return r.TestObject.TestType == MercuryProcedureType.SORPTION_ISOTHERM_SLOW
-                || r.TestObject.TestType == MercuryProcedureType.SORPTION_ISOTHERM_FAST;
+            return r.TestObject.TestType == MercuryProcedureType.SorptionIsothermTmaRH;
         }
 
         #region overrides from Tri.Device
@@ -233,9 +232,9 @@ namespace CalroVex.InstrumentTriosTmaRH
             lock (lockObject)
             {
                 List<KeyValuePair<MercuryProcedureType, string>> tests = new List<KeyValuePair<MercuryProcedureType, string>>();
-                // Quick calibration mode lists only the calibration tests and skips the standard
+                // Calibration mode lists only the calibration tests and skips the standard
                 // and service types entirely.
-                if (testMode == MercuryTestMode.QUICK_CAL)
+                if (testMode == MercuryTestMode.Calibration)
                 {
                     tests.AddRange(TmaRHTestTypes.TestTypeCalibrationList);
                     return tests;
@@ -302,20 +301,20 @@ namespace CalroVex.InstrumentTriosTmaRH
             var procedureType = procedure.TemplateType;
             var isolatedCalibrationProcedures = new List<MercuryProcedureType>()
             {
-                MercuryProcedureType.RH_TEST_CAL
+                MercuryProcedureType.CalibrationCTE
             };
 
             IResultsZone rz;
 
-            // Calibration procedures, and RH_TEST_CAL even when it is not flagged as a
+            // Calibration procedures, and CalibrationCTE even when it is not flagged as a
             // calibration, get a time/temperature zone instead of a TMA zone; add any other type
             // that must be handled this way to the list above.
             if (procedure.IsCalibration || isolatedCalibrationProcedures.Contains(procedure.TemplateType))
             {
                 rz = resultsFile.AddZone(ProcedureType.TIME_TEMP_NON_TMA, ResultsFile.AddDefaultVariables.TIME_EFFECTIVE | ResultsFile.AddDefaultVariables.TIME_ACTUAL, FromExperiment.IGNORE_EXPERIMENT);
-                // Only RH_TEST_CAL receives a non-zero ramp type in the calibration branch; every
+                // Only CalibrationCTE receives a non-zero ramp type in the calibration branch; every
                 // other calibration zone keeps ramp type 0.
-                if (procedureType == MercuryProcedureType.RH_TEST_CAL)
+                if (procedureType == MercuryProcedureType.CalibrationCTE)
                     //Setting non-zero to stop the zone label from being shown as "ramp end and/or abortmode" 
                     rz.RampType = (int)ResultsRampType.RF_RampType_Time_TMA;
                 else
@@ -433,7 +432,7 @@ namespace CalroVex.InstrumentTriosTmaRH
             IAutoCalInterface returnType;
             switch (procedureType)
             {
-                case MercuryProcedureType.RH_TEST_CAL:
+                case MercuryProcedureType.CalibrationCTE:
 
                     // This uses the backing field directly, so it is null if TheMercuryInstrument
                     // has never been read.

@@ -355,9 +355,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       MercuryProcedureType templateType = procedure.TemplateType;
       List<MercuryProcedureType> mercuryProcedureTypeList = new List<MercuryProcedureType>()
       {
-        MercuryProcedureType.TgaRampCalibration,
-        MercuryProcedureType.TgaMagnetCalibration,
-        MercuryProcedureType.TgaDTACalibration
+        MercuryProcedureType.CalibrationCurie,
+        MercuryProcedureType.CalibrationMagnet,
+        MercuryProcedureType.CalibrationTgaDta
       };
       IResultsZone resultsZone;
       // The calibration branch handles only the three listed types; any other procedure flagged as
@@ -367,15 +367,15 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         resultsZone = resultsFile.AddZone(ProcedureType.Calibration, ResultsFile.AddDefaultVariables.AddMercuryZoneDefaults, FromExperiment.Zone, false, false, false, false);
         switch (templateType)
         {
-          case MercuryProcedureType.TgaRampCalibration:
+          case MercuryProcedureType.CalibrationCurie:
             // A Curie standard gives ramp type 1; any other temperature standard gives 7. The cast
             // throws if the current standard is not a temperature standard.
             resultsZone.RampType = ((MercuryTemperatureKCellStandard) this.TheExecutionService.CurrentTest.Standard).IsCurie ? 1 : 7;
             break;
-          case MercuryProcedureType.TgaMagnetCalibration:
+          case MercuryProcedureType.CalibrationMagnet:
             resultsZone.RampType = 3;
             break;
-          case MercuryProcedureType.TgaDTACalibration:
+          case MercuryProcedureType.CalibrationTgaDta:
             resultsZone.RampType = 5;
             break;
           default:
@@ -386,14 +386,20 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       {
         switch (templateType)
         {
-          case MercuryProcedureType.Ramp:
+          case MercuryProcedureType.StandardTGRamp:
           case MercuryProcedureType.TgaModulated:
           case MercuryProcedureType.TgaParameterized:
           case MercuryProcedureType.ExplosiveStudies:
           case MercuryProcedureType.TgaPurityAnalysis:
-          case MercuryProcedureType.TgaHiRes:
+          case MercuryProcedureType.HiResConstantReactionRate:
           case MercuryProcedureType.TgaCurieCalibration:
           case MercuryProcedureType.TgaReferenceDSCCalibration:
+          case MercuryProcedureType.StandardCustom:
+          case MercuryProcedureType.BulbCheck:
+          case MercuryProcedureType.HiResDynamic:
+          case MercuryProcedureType.ModulatedStandard:
+          case MercuryProcedureType.ModulatedHiRes:
+          case MercuryProcedureType.StandardVerifyCurie:
             resultsZone = resultsFile.AddZone(ProcedureType.Ramp, ResultsFile.AddDefaultVariables.AddMercuryZoneDefaults, FromExperiment.Zone, false, false, false, false);
             ITest currentTest = this.TheExecutionService.CurrentTest;
             if (currentTest != null)
@@ -411,6 +417,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           case MercuryProcedureType.Isothermal:
           case MercuryProcedureType.TgaSegmented:
           case MercuryProcedureType.SweepMethais:
+          case MercuryProcedureType.StandardHeatHold:
+          case MercuryProcedureType.StandardStepwiseIsothermal:
             resultsZone = resultsFile.AddZone(ProcedureType.Time, ResultsFile.AddDefaultVariables.AddMercuryZoneDefaults, FromExperiment.Zone, false, false, false, false);
             resultsZone.RampType = 100;
             break;

@@ -1789,8 +1789,8 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		List<MercuryProcedureType> source = new List<MercuryProcedureType>
 		{
 			MercuryProcedureType.Modulated,
-			MercuryProcedureType.Autostrain,
-			MercuryProcedureType.TMA450EM
+			MercuryProcedureType.CalibrationCTE,
+			MercuryProcedureType.CalibrationMTMACTE
 		};
 		IResultsZone resultsZone;
 		// Calibration runs and the listed templates go into non-standard zones; everything else
@@ -1803,10 +1803,10 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			case MercuryProcedureType.Modulated:
 				resultsZone.RampType = 7;
 				break;
-			case MercuryProcedureType.Autostrain:
+			case MercuryProcedureType.CalibrationCTE:
 				resultsZone.RampType = 28;
 				break;
-			case MercuryProcedureType.TMA450EM:
+			case MercuryProcedureType.CalibrationMTMACTE:
 				resultsZone.RampType = 29;
 				break;
 			default:
@@ -2034,10 +2034,10 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 	{
 		return procedureType switch
 		{
-			MercuryProcedureType.Step => new TempCalAutoCal(_theMercuryInstrument, base.TheExecutionService, guid, base.TheNotificationService), 
+			MercuryProcedureType.CalibrationTemperature => new TempCalAutoCal(_theMercuryInstrument, base.TheExecutionService, guid, base.TheNotificationService), 
 			MercuryProcedureType.Modulated => new TempCalAutoCal(_theMercuryInstrument, base.TheExecutionService, guid, base.TheNotificationService), 
-			MercuryProcedureType.Autostrain => new CTECalAutoCal(_theMercuryInstrument, base.TheExecutionService, guid, base.TheNotificationService), 
-			MercuryProcedureType.TMA450EM => new CTECalAutoCal(_theMercuryInstrument, base.TheExecutionService, guid, base.TheNotificationService), 
+			MercuryProcedureType.CalibrationCTE => new CTECalAutoCal(_theMercuryInstrument, base.TheExecutionService, guid, base.TheNotificationService), 
+			MercuryProcedureType.CalibrationMTMACTE => new CTECalAutoCal(_theMercuryInstrument, base.TheExecutionService, guid, base.TheNotificationService), 
 			_ => new EmptyAutoCal(base.TheExecutionService, guid), 
 		};
 	}

@@ -324,13 +324,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
 			var calibrations = new List<MercuryProcedureType>()
 			{
-				MercuryProcedureType.Calibration_COOLING,
-				MercuryProcedureType.Calibration_ISOTHERMAL,
-				MercuryProcedureType.Calibration_RAMP,
-				MercuryProcedureType.Calibration_RAMPWAIT_STEPANDHOLD,
-				MercuryProcedureType.Calibration_RAMPWAIT_MODULATEDSTEPANDHOLD,
-				MercuryProcedureType.Calibration_RAMPWAIT_STEPANDHOLD_SIM,
-				MercuryProcedureType.CalibrationOscillate
+				MercuryProcedureType.CalibrationT1,
+				MercuryProcedureType.CalibrationTzero,
+				MercuryProcedureType.CalibrationTemperature,
+				MercuryProcedureType.CalibrationCellConstant,
+				MercuryProcedureType.CalibrationStdHeatCapacity,
+				MercuryProcedureType.CalibrationRevHeatCapacity,
+				MercuryProcedureType.CalibrationIsothermalKCell
 			};
 			IResultsZone theZone = null;
 			// LIMIT the number of variables shown during a calibration
@@ -339,15 +339,15 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 				theZone = resultsFile.AddZone(ProcedureType.CALIBRATIONSEGMENT, ResultsFile.AddDefaultVariables.CALIBRATION, FromExperiment.COPY_FROM_EXPERIMENT, false, false, false, false);
 				switch (procType)
 				{
-					// Cooling and oscillate calibrations use the same ramp type whether or not the
+					// T1 and isothermal K-cell calibrations use the same ramp type whether or not the
 					// instrument is multi-sample.
-					case MercuryProcedureType.Calibration_COOLING:
+					case MercuryProcedureType.CalibrationT1:
 						theZone.RampType = 10;
 						break;
 
-					case MercuryProcedureType.Calibration_ISOTHERMAL:
+					case MercuryProcedureType.CalibrationTzero:
 						// Multi-sample instruments get their own ramp-type number for each
-						// calibration kind. For example, isothermal is 19 for multi-sample and 4
+						// calibration kind. For example, T-zero is 19 for multi-sample and 4
 						// for single-sample.
 						if (((DSCInstrument)TheMercuryInstrument).IsMultiSample)
 							theZone.RampType = 19;
@@ -355,35 +355,35 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 							theZone.RampType = 4;
 						break;
 
-					case MercuryProcedureType.Calibration_RAMP:
+					case MercuryProcedureType.CalibrationTemperature:
 						if (((DSCInstrument)TheMercuryInstrument).IsMultiSample)
 							theZone.RampType = 20;
 						else
 							theZone.RampType = 7;
 						break;
 
-					case MercuryProcedureType.Calibration_RAMPWAIT_STEPANDHOLD:
+					case MercuryProcedureType.CalibrationCellConstant:
 						if (((DSCInstrument)TheMercuryInstrument).IsMultiSample)
 							theZone.RampType = 21;
 						else
 							theZone.RampType = 8;
 						break;
 
-					case MercuryProcedureType.Calibration_RAMPWAIT_MODULATEDSTEPANDHOLD:
+					case MercuryProcedureType.CalibrationStdHeatCapacity:
 						if (((DSCInstrument)TheMercuryInstrument).IsMultiSample)
 							theZone.RampType = 25;
 						else
 							theZone.RampType = 5;
 						break;
 
-					case MercuryProcedureType.Calibration_RAMPWAIT_STEPANDHOLD_SIM:
+					case MercuryProcedureType.CalibrationRevHeatCapacity:
 						if (((DSCInstrument)TheMercuryInstrument).IsMultiSample)
 							theZone.RampType = 27;
 						else
 							theZone.RampType = 6;
 						break;
 
-					case MercuryProcedureType.CalibrationOscillate:
+					case MercuryProcedureType.CalibrationIsothermalKCell:
 						theZone.RampType = 28;
 						break;
 
@@ -396,13 +396,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 				switch (procType)
 				{
 					//TempRamp
-					case MercuryProcedureType.Test_StandardRamp:
+					case MercuryProcedureType.StandardRamp:
 					// ModulatedTempRamp
 					case MercuryProcedureType.Test_ModulatedRamp:
 					// Two indexed scans
 					case MercuryProcedureType.Test_IndexedScans:
 					// 	IsothermalTest
-					case MercuryProcedureType.Test_Isothermal:
+					case MercuryProcedureType.StandardIsothermal:
 					// TempRampIsothermal
 					case MercuryProcedureType.Test_StandardRampIsothermal:
 					// RampScan
@@ -418,6 +418,23 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 					case MercuryProcedureType.TemperatureControl_CT_Hold:
 					case MercuryProcedureType.TemperatureControl_CT_Hold_BT0:
 					case MercuryProcedureType.TemperatureControl_CT_Hold_BT1:
+					case MercuryProcedureType.StandardCustom:
+					case MercuryProcedureType.StandardCellConditioning:
+					case MercuryProcedureType.StandardCyclic:
+					case MercuryProcedureType.StandardHeatCoolHeat:
+					case MercuryProcedureType.StandardVerifyTemperature:
+					case MercuryProcedureType.StandardVerifyCellConstant:
+					case MercuryProcedureType.StandardVerifyHeatFlow:
+					case MercuryProcedureType.ModulatedCustom:
+					case MercuryProcedureType.ModulatedConventional:
+					case MercuryProcedureType.ModulatedHeatOnly:
+					case MercuryProcedureType.ModulatedQuasiIsothermal:
+					case MercuryProcedureType.MfgBaselineCycle:
+					case MercuryProcedureType.MfgStabilization:
+					case MercuryProcedureType.DSC_Standard_TzeroSampleVerification:
+					case MercuryProcedureType.TemperatureRamp:
+					case MercuryProcedureType.IsothermalToRamp:
+					case MercuryProcedureType.IsothermalCoinCell:
 						// All of these test and temperature-control types share one zone kind and
 						// ramp type 100. A new test type must be added to one of these case
 						// groups, or InitializeZone throws.

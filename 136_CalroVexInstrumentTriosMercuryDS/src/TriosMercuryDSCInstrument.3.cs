@@ -387,25 +387,25 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         {
             switch (procedureType)
             {
-                case MercuryProcedureType.AutoT1Cal:
+                case MercuryProcedureType.CalibrationT1:
                     return new T1AutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);
                 case MercuryProcedureType.AutoInHouseCalibration:
                     return new TZeroAutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);
                 case MercuryProcedureType.Tzcal1:
                 case MercuryProcedureType.TriosAutoTzero:
-                case MercuryProcedureType.AutoTzeroCal:
+                case MercuryProcedureType.CalibrationTzero:
                     return GetTzeroAutoCal(guid);
                 case MercuryProcedureType.TCal1:
-                case MercuryProcedureType.ThreePointTempCal:
+                case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.LowTempCal:
                 case MercuryProcedureType.HightTempCal:
                     return GetTempAutoCal(guid);
                 case MercuryProcedureType.TestApparatus:
                     return new EmptyAutoCal(TheExecutionService, guid);
-                case MercuryProcedureType.HeatCapacity:
-                case MercuryProcedureType.HeatCapacity3Pt:
+                case MercuryProcedureType.CalibrationStdHeatCapacity:
+                case MercuryProcedureType.CalibrationRevHeatCapacity:
                     return new HeatCapacityAutoCal(_theMercuryInstrument, TheExecutionService, guid, TheNotificationService);
-                case MercuryProcedureType.Stability:
+                case MercuryProcedureType.MfgStabilization:
                     return new StabilityAutoCal(_theMercuryInstrument, TheExecutionService, guid);
                 default:
                     return new EmptyAutoCal(TheExecutionService, guid);

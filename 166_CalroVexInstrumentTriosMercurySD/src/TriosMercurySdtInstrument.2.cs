@@ -118,7 +118,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 // not mean the same ramp.
                 switch (procedureType)
                 {
-                    case MercuryProcedureType.StdTemp:
+                    case MercuryProcedureType.StandardVerifyTemperature:
                         {
                             zone = resultsFile.AddZone(ProcedureType.StdTempSdt, AddDefaultVariables.Always, FromExperiment.Yes, false, false, false, false);
 
@@ -394,7 +394,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                 // Every temperature procedure, standard or calibration, shares one auto
                 // calibration class.
-                case MercuryProcedureType.StdTemp:
+                case MercuryProcedureType.StandardVerifyTemperature:
                 case MercuryProcedureType.StdTempPower:
                 case MercuryProcedureType.CalibrationTemperature:
                 case MercuryProcedureType.TempConditioningCool:

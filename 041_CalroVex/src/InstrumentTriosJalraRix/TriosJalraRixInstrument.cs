@@ -672,16 +672,16 @@ namespace CalroVex.InstrumentTriosJalraRix
             MercuryProcedureType type = procedure.TemplateType;
             List<MercuryProcedureType> plotlessProcedureTypes = new List<MercuryProcedureType>
             {
-                MercuryProcedureType.GartanorWeightChange                                       // 38
+                MercuryProcedureType.CalibrationCurie                                           // 38
             }; 
 
             IResultsZone zone;
-            // Calibration and weight change procedures get an unplottable zone; only weight change
-            // is expected here, anything else throws.
+            // Calibration and Curie calibration procedures get an unplottable zone; only the Curie
+            // calibration is expected here, anything else throws.
             if (procedure.IsCalibration || plotlessProcedureTypes.Contains(procedure.TemplateType))
             {
                 zone = resultsFile.AddZone(ProcedureType.UnplottableCtrl, ResultsFile.AddDefaultVariables.UnplottableProcedure);
-                if (type == MercuryProcedureType.GartanorWeightChange)
+                if (type == MercuryProcedureType.CalibrationCurie)
                 {
                     MercuryTemperatureKCellStandard tempStandard = (MercuryTemperatureKCellStandard)this.TheExecutionService.CurrentTest.Standard;
                     // A Curie standard marks the zone as a Curie ramp; otherwise the ramp type is

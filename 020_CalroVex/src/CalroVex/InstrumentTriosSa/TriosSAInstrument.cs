@@ -393,7 +393,7 @@ namespace CalroVex.InstrumentTriosSa
             {
                 // Only humidity verification analysis has a dedicated auto-cal. All other types
                 // get an empty one bound to the same guid.
-                case Thermal.Mercury.InstrumentSupport.MercuryProcedureType.HumidityVerAnalyze:
+                case Thermal.Mercury.InstrumentSupport.MercuryProcedureType.HumidityVerificationSA:
                     return new AutoCalClasses.HumidityVerAutoCal(_theMercuryInstrument, this.TheExecutionService, guid, TheNotificationService);
                 default:
                     return new Mercury.General.AutoCalClasses.EmptyAutoCal(TheExecutionService, guid);
@@ -595,7 +595,7 @@ namespace CalroVex.InstrumentTriosSa
                     case Thermal.Mercury.InstrumentSupport.MercuryProcedureType.CalFactor:
                         initialZone.RampType = (int)CalroVex.Thermal.Mercury.InstrumentSupport.MercuryRampType.Calibration;
                         break;
-                    case Thermal.Mercury.InstrumentSupport.MercuryProcedureType.HumidityVerAnalyze:
+                    case Thermal.Mercury.InstrumentSupport.MercuryProcedureType.HumidityVerificationSA:
                         initialZone.RampType = (int)CalroVex.Thermal.Mercury.InstrumentSupport.MercuryRampType.StepSquare;
                         break;
                     case Thermal.Mercury.InstrumentSupport.MercuryProcedureType.TempRampResUsingFreqReg:
