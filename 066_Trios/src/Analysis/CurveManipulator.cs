@@ -544,7 +544,7 @@ namespace Trios.Analysis {
               }
               int curveIndex = Graph.Curves.AddSpecialCurve(zone.Matrix,
                                                             childSettingsName,
-                                                            GraphCurveSelectionType.Yes,
+                                                            GraphCurveSelectionType.Curve,
                                                             curveDefinition.MoveType);
               Graph.Curves[curveIndex].OverriddenLegendText = zone.Name;
               Graph.Curves[curveIndex].UseOverriddenLegendText = true;

@@ -231,7 +231,7 @@ public partial class GraphTab : ResultsTabBase, IViewPreferences, IPropertiesVie
                                                             // The analysis output is plotted as a special curve
                                                             // hidden from the legend and from the properties
                                                             // view, labelled with the zone name.
-                                                            int graphIndex = this.Graph.Curves.AddSpecialCurve(zone.Matrix, model.Appearance.GraphSpecialCurveIndex.ToString(), GraphCurveSelectionType.Cursor,
+                                                            int graphIndex = this.Graph.Curves.AddSpecialCurve(zone.Matrix, model.Appearance.GraphSpecialCurveIndex.ToString(), GraphCurveSelectionType.SinglePoint,
                                                                 curveDefinition.MoveType, null);
 
                                                             this.Graph.Curves[graphIndex].OverriddenLegendText = zone.Name;

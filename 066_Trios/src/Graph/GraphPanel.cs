@@ -367,7 +367,7 @@ namespace Trios.Graph
                 // curve instead of adding a second one.
                 Graph.Curves.RemoveAll();
                 IPlottingDataSource plottingDataSource = (Results as IResultsPlottingDataHandler)?.PlottingDataSource;
-                Graph.Curves.Add(Results.Matrix, GraphCurveSelectionType.RangeOnly, GraphCurveMoveType.None, plottingDataSource);
+                Graph.Curves.Add(Results.Matrix, GraphCurveSelectionType.ContiguousPoints, GraphCurveMoveType.None, plottingDataSource);
                 foreach (var axis in Graph.AllAxes)
                     AddVariables(axis);
                 DefaultLayout();

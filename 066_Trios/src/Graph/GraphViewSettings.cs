@@ -518,10 +518,10 @@ namespace Trios.Graph
         }
 
         /// <summary>
-        /// With only a zone given, the selection type defaults to DataFile and the move type to
+        /// With only a zone given, the selection type defaults to Points and the move type to
         /// None.
         /// </summary>
-        public GraphCurveDefinition(Guid zoneId) : this(zoneId, GraphCurveSelectionType.DataFile, GraphCurveMoveType.None)
+        public GraphCurveDefinition(Guid zoneId) : this(zoneId, GraphCurveSelectionType.Points, GraphCurveMoveType.None)
         {
         }
 

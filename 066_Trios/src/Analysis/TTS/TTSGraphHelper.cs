@@ -347,7 +347,7 @@ namespace Trios.Analysis.TTS
                         IVariableDisplay variable = VariablesManager.Instance.FindVariable(variableId);
                         foreach (IGraphResultsMatrix matrix in tab.Graph.Curves)
                         {
-                            matrix.SelectionType = GraphCurveSelectionType.Single;
+                            matrix.SelectionType = GraphCurveSelectionType.SinglePoint;
                             double value = ttsZone.Matrix.GetDouble(variableId, ttsZoneIdToShiftZonePointNumber[matrix.ZoneId]);
                             if (variableId == VariableConstants.Temperature)
                             {
@@ -404,7 +404,7 @@ namespace Trios.Analysis.TTS
                         foreach (IGraphResultsMatrix matrix in tab.Graph.Curves)
                         {
 
-                            matrix.SelectionType = GraphCurveSelectionType.Multiple;
+                            matrix.SelectionType = GraphCurveSelectionType.Points;
                             matrix.MoveType = GraphCurveMoveType.None;
                             matrix.UseOverriddenLegendText = false;
                             (matrix as IGraphResultsMatrixShiftFactors).ResetShiftFactors();
