@@ -406,12 +406,12 @@ namespace Trios.DocTabs
                         {
                             VariableWithOverride vartags = MakeVariableOverride(vx, this.Graph.AllAxes[0]);
                             VariableOverrideCollection overrides = new VariableOverrideCollection();
-                            if (vartags.GetOverride(VariableOverrideType.Baseline) != null)
-                                overrides.AddOverride(vartags.GetOverride(VariableOverrideType.Baseline), AllowDuplicateIds.No);
+                            if (vartags.GetOverride(VariableOverrideType.Local) != null)
+                                overrides.AddOverride(vartags.GetOverride(VariableOverrideType.Local), AllowDuplicateIds.No);
 
                             // The x start value is 1 in base units, converted to display units
                             // with the first axis preferences. When that axis is missing, the
-                            // application preferences are used instead. Only a baseline override
+                            // application preferences are used instead. Only the axis's local override
                             // is carried into the conversion.
                             double xInitial =
                                 vx.ConvertToDisplay(1,

@@ -50,7 +50,7 @@ namespace Trios.Spreadsheet {
 
     private string _overriddenHeaderName;
     private AlternativeUnit _overriddenUnits;
-    private DoubleFormatter.DoubleFormat _overriddenFormat;
+    private DoubleFormatter.DoubleFormat _overriddenFormat = DefaultFormat;
     private int _overriddenPrecision = DefaultPrecision;
 
     private RichTextRecordCollection _cachedText;
@@ -476,12 +476,12 @@ namespace Trios.Spreadsheet {
 
         if (persist.IsUnitsOverridden) {
           o.AddSetting(OverrideSetting.Unit, new VariablePreferences(), persist.OverriddenUnits.Units);
-          o.AddSetting(OverrideSetting.UnitPreference, new VariablePreferences(), persist.OverriddenUnits.Preference);
+          o.AddSetting(OverrideSetting.UnitsIndex, new VariablePreferences(), persist.OverriddenUnits.Preference);
 
           for (int i = 0; i < persist.OverriddenUnits.MultiplierTypes.Length; i++) {
-            // Each multiplier type goes into consecutive settings starting at Unit0, so their
+            // Each multiplier type goes into consecutive settings starting at UnitsMultiplier, so their
             // order in the array matters.
-            o.AddSetting(OverrideSetting.Unit0 + i, (int)persist.OverriddenUnits.MultiplierTypes[i]);
+            o.AddSetting(OverrideSetting.UnitsMultiplier + i, (int)persist.OverriddenUnits.MultiplierTypes[i]);
           }
         }
 
@@ -493,7 +493,7 @@ namespace Trios.Spreadsheet {
           o.AddSetting(OverrideSetting.Precision, new VariablePreferences(), persist.OverriddenPrecision);
         }
 
-        variableWithOverride.SetOverride(VariableOverrideType.Results, o);
+        variableWithOverride.SetOverride(VariableOverrideType.Local, o);
       }
 
       return variableWithOverride as IVariableDisplay;
@@ -517,7 +517,7 @@ namespace Trios.Spreadsheet {
         }
         else {
           // Passing null tells the variable to go back to its own name, units and format.
-          _variableWithOverride.SetOverride(VariableOverrideType.Results, null);
+          _variableWithOverride.SetOverride(VariableOverrideType.Local, null);
         }
       }
     }
