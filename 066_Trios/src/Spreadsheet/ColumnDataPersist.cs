@@ -36,18 +36,21 @@ namespace Trios.Spreadsheet
 
         /// <summary>
         /// Takes the variable, letters and overrides of the column, and the header text, size,
-        /// index and display position the grid shows it with.
+        /// index and display position the grid shows it with. The hidden point-number column has
+        /// no column: it is kept with an empty variable.
         /// </summary>
         public ColumnDataPersist(SpreadsheetColumn column, string headerText, Size size, int columnIndex, int visiblePosition)
             : this()
         {
-            CheckParameter.ForNull(column, "column");
-            Variable = column.VariableId;
-            ColumnCharacters = column.ColumnCharacters;
-            OverriddenHeaderName = column.OverriddenHeaderName;
-            OverriddenUnits = column.OverriddenUnits;
-            OverriddenFormat = column.OverriddenFormat;
-            OverriddenPrecision = column.OverriddenPrecision;
+            if (column != null)
+            {
+                Variable = column.VariableId;
+                ColumnCharacters = column.ColumnCharacters;
+                OverriddenHeaderName = column.OverriddenHeaderName;
+                OverriddenUnits = column.OverriddenUnits;
+                OverriddenFormat = column.OverriddenFormat;
+                OverriddenPrecision = column.OverriddenPrecision;
+            }
             HeaderText = headerText;
             Size = size;
             ColumnIndex = columnIndex;
