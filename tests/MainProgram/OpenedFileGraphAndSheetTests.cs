@@ -48,9 +48,9 @@ namespace CalroVex.Tests.MainProgram
                 typeof(EuphylliaAppWrap).GetField("_theForm", Private).SetValue(app, form);
                 typeof(EuphylliaAppWrap).GetField("_variablesHandler", Private).SetValue(app, host.VariablesHandler);
                 typeof(ResultsManager).GetField("_docIdListOfActive", Private).SetValue(app.ResultsManager, new List<Guid>());
-                body();
+                try { body(); }
                 // The sheets' shared menus form asks EuphylliaAppWrap when it is finalized, after the application object is gone.
-                GC.SuppressFinalize(typeof(SpreadTab).GetField("ContextMenus", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+                finally { GC.SuppressFinalize(typeof(SpreadTab).GetField("ContextMenus", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)); }
             });
         }
 
