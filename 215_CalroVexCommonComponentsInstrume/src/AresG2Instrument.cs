@@ -884,6 +884,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         public override void CloseConnection()
             {
+            MainApp.App.IdleScheduler.RemoveClientForIdleProcessing(Application_Idle);
             // Leaving a manual DMA session takes the place of stopping a guarded busy run.
             if (dmaControl != null && dmaControl.ManualFlag)
                 dmaControl.DMAManual.HandleDMAExit();

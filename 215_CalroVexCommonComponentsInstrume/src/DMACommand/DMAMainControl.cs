@@ -159,8 +159,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             tvsd.AppendScalar(TocDef.TOC_CHILLER_ACTIVE_P, onChillerChng);
             tvsd.AppendScalar(TocDef.TOC_TEMP_CNTRL_MOD_P, onChillerChng);
             tvsd.AppendScalar(TocDef.TOC_TEST_MISC);
-            // The real-time parameters read the test configuration on every refresh.
+            // The real-time parameters read the test configuration on every refresh, and the oscillation, leveling and step objects.
             Tart.TartDic.Add(TocDef.TestConfig);
+            foreach (TocDef td in new[] { TocDef.CpCntrlDynamicFreq, TocDef.SampleForce, TocDef.SamplePhase, TocDef.SampleDispl, TocDef.LastDrivePhase, TocDef.SampleNormForce, TocDef.TtsStepLinearDispl, TocDef.ExecTtsStep })
+                Tart.TartDic.Add(td);
             tvsd.AppendScalar(TocDef.TOC_XDCR_ERR_P);
             tvsd.AppendScalar(TocDef.TOC_OPT_DSP_STAT_P);
             tvsd.AppendScalar(TocDef.TOC_DMA_STAT_P, onDmaStatusChng);

@@ -751,6 +751,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         #region CloseConnection
         public override void CloseConnection()
         {
+            mainApp.IdleScheduler.RemoveClientForIdleProcessing(Application_Idle);
             // if Guardian component is enabled and a Run is in progress
             if (((IGuardianOverrides)mainApp.Guardian).Active && RunState == RunState.Running)
             {

@@ -1013,7 +1013,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if(type == ProcedureType.TestOrthoMode)
             {
                 OrthogonalOscRampType rampType = (OrthogonalOscRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
-                if(rampType == OrthogonalOscRampType.CONST)
+                if(rampType == OrthogonalOscRampType.OrthoTempRamp)
                 {
                     CalculateTemperatureRampTime(scalarBucket);
                 }
@@ -1182,7 +1182,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (type == ProcedureType.TestOrthoMode)
             {
                 OrthogonalOscRampType rampType = (OrthogonalOscRampType)((SuperValue)scalarBucket[ScalarIds.RampType]).GetInt();
-                if ((rampType == OrthogonalOscRampType.CONST || rampType == OrthogonalOscRampType.TIME))
+                if ((rampType == OrthogonalOscRampType.OrthoTempRamp || rampType == OrthogonalOscRampType.TIME))
                 {
                     int ospStrainMode = ((SuperValue)scalarBucket[RheologyScalarIds.ProcedureOSPStrainMode]).GetInt();
                     // Which side is derived depends on the strain mode. In Ortho_Strain mode the

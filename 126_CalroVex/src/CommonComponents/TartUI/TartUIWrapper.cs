@@ -109,6 +109,8 @@ namespace CalroVex.CommonComponents.TartUI.G3
             _aresG3Instrument = instrumentFactory(_superTartDB, ip, prefs, _tartType, mainApp, this);
             _calDocMgr = new AresCalDocMgr(_aresG3Instrument);
             requestEmbeddedUpdate = !offline;
+            // The instrument's periodic work (real-time refresh, events, the end of a run) runs when the program is idle.
+            idleScheduler.AddClientForIdleProcessing(5, new TimeSpan(0, 0, 1), _aresG3Instrument.Application_Idle);
         }
 
         #region Interface implementation

@@ -115,6 +115,8 @@ namespace CalroVex.CommonComponents.TartUI
             synch = new AresCodeSyncher(inst);
             calDocMgr = new AresCalDocMgr(inst);
             requestEmbeddedUpdate = !offline;
+            // The instrument's periodic work (real-time refresh, events, the end of a run) runs when the program is idle.
+            idleScheduler.AddClientForIdleProcessing(5, new TimeSpan(0, 0, 1), ares.Application_Idle);
         }
 
         private object LoadXAMLFormFromProcedureForARES(IResultsDoc doc, IProcedure procedure , List<ILimitsPool> limits)

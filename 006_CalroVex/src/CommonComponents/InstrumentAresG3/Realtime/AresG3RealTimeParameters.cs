@@ -540,6 +540,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
          unitsHandler = new CalroVex.Rheology.ARES.InstrumentAresG3.Realtime.DisplayUnitsHandler( instr.SuperTart);
 
          ((ITartWrap)ares.SuperTart).TartDic.Add(TocDef.MotNormForceCalcOs);
+         // The test id and mode and the motor, transducer and run objects the calculations read.
+         foreach (TocDef td in new[] { TocDef.TestId, TocDef.DTC_DYNAMIC_TESTMODE, TocDef.MotXducerTorqueMeasG, TocDef.MotXducerNormalMeaseG, TocDef.MotXducerTorqueMeasG_TEMP, TocDef.MotXducerNormalMeaseG_TEMP,
+            TocDef.MotMotorCurrVelG, TocDef.MotorActVelocity, TocDef.MotFreqRadPerSecAbs, TocDef.MotGap, TocDef.MotLowTrapPos, TocDef.MotUpperTrapPos, TocDef.MotPositionRaw,
+            TocDef.MeasuredDisplacementMagOSC, TocDef.MeasuredForceMagnitudeMeasuredDisplacementMag, TocDef.MotorTorqueMeasuredForceMagOsc, TocDef.MotorTorqueMeasuredTorqueMagOsc, TocDef.Op, TocDef.RunTime })
+            ((ITartWrap)ares.SuperTart).TartDic.Add(td);
 
          ((ITartWrap)ares.SuperTart).TartDic.Add ( TocDef.StepStrainEntered);
          ((ITartWrap)ares.SuperTart).TartDic.Add( TocDef.StepStrainResult);

@@ -27,6 +27,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 		public TartRealTimeParameters(AresG3Instrument instr, IMainApp theMainApp) : base(instr, theMainApp)
         {
 			ares = instr;
+			// The real-time kind the refresh reads (NotApplicable) is the bucket RealTimeScalars returns.
+			ProcBuckets.Add(Results.ProcedureType.NotApplicable, RealTimeScalars());
 			geomWrapper = new AresGeometryGapWrapper(instr);
             stepTerm = new StepTerminator(instr);
             viewProvider = new RealTimeScalarProvider(this);

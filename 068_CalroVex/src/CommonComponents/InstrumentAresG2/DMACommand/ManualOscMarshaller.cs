@@ -153,11 +153,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         {
             IProcedure testStep = null;
             procType = ProcedureType.CreepRecovery;
-            // Step 0 is treated as the conditioning step; the first later non-Condition step is
+            // Step 0 is treated as the conditioning step; the first later non-Conditioning step is
             // the test step, or none if all are conditions.
             for (int i = 1; i < proc.StepCount; i++)
             {
-                if (proc.GetStep(i).ProcedureType == ProcedureType.Condition)
+                if (proc.GetStep(i).ProcedureType == ProcedureType.Conditioning)
                     continue;
 
                 testStep = proc.GetStep(i);
@@ -170,9 +170,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             // may be null here.
             handlePreloadMultiStep(condStep, testStep, dmaCntrl);
 
-            // Oscillatory is only set when a test step was found, so testStep is non-null inside
+            // Oscillation is only set when a test step was found, so testStep is non-null inside
             // this branch.
-            if (procType == ProcedureType.Oscillatory)
+            if (procType == ProcedureType.Oscillation)
                 return handleOscRampType(testStep, dmaCntrl);
             else
                 return true;
@@ -223,7 +223,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             bool bForceTrackOkay = DMAClampHelpers.CanUseAutoTension(dmaCntrl.DMAManual.DmaClampSelected);
                 // Multi-step ignores clamp support entirely and reads all preload settings from
                 // the conditioning step.
-                if ((testStep != null) && testStep.ProcedureType == ProcedureType.Oscillatory)
+                if ((testStep != null) && testStep.ProcedureType == ProcedureType.Oscillation)
                 {
                     if (ManualOscHelpers.getProcInt(condStep, RheologyScalarIds.ProcedureAutoTensRSAMode) == 1)
                         dmaCntrl.ForceTrackMode = DMAForceTrackMode.PreloadRatio;
