@@ -32,6 +32,9 @@ namespace CalroVex.Stubs.TartDB
             [(int)TocDef.GAP_MOI_BC_G] = T(TartCatalogue.Float, 1),
             [(int)TocDef.GAP_UPPER_HEAD_LOW_MOI_BC_GM2] = T(TartCatalogue.Float, 1),
             [(int)TocDef.SS_GEO_MASS_G] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.SamplePhase] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.LastDrivePhase] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.TestInfo_TestName] = T(TartCatalogue.String, 64),
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);
@@ -64,6 +67,9 @@ namespace TartDB
         static TartStandInInstrument I(TDB_CONTEXT_DEF* tcx) => C(tcx).Instrument;
         static int lifeLine;
         static readonly int* timeouts = (int*)Marshal.AllocHGlobal(4);
+
+        // The counter of time-outs (TimeOutCnt) starts at 0: the stand-in always answers.
+        static NativeMethods() { *timeouts = 0; }
 
         public static bool llEnable { get { return lifeLine != 0; } set { lifeLine = value ? 1 : 0; } }
         public static int* Timeouts { get { return timeouts; } }

@@ -96,6 +96,9 @@ namespace TartLibG3
         static int lifeLine;
         static readonly int* timeouts = (int*)Marshal.AllocHGlobal(4);
 
+        // The counter of time-outs (TimeOutCnt) starts at 0: the stand-in always answers.
+        static NativeMethods() { *timeouts = 0; }
+
         internal static void TartSetLifeLine(int enable) => lifeLine = enable;
         public static int* Timeouts { get { return timeouts; } }
 
