@@ -39,8 +39,18 @@ namespace CalroVex.Tests.TartUI
                 Thread.Sleep(20);
         }
 
+        /// <summary>Ticks the program's idle scheduler (which Application.Idle ticks) until done, for at most 30 s.</summary>
+        internal static void Tick(JobsHost host, Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                ((Scheduler)host.IdleScheduler).OnIdle(host, EventArgs.Empty);
+                Thread.Sleep(100);
+            }
+        }
+
         /// <summary>The program, with the instrument it makes as its current one.</summary>
-        private sealed class Host : JobsHost, IHasInstrument, CalroVex.CommonComponents.ApplicationSupport.IAppInstruments
+        private sealed class Host : JobsHost, IHasInstrument, CalroVex.CommonComponents.ApplicationSupport.IAppInstruments, IToolWindowHost
         {
             public CalroVex.CommonComponents.ApplicationSupport.Instrument.StartupParametersBase StartupParametersBase => null;
             public IInstrument GetOfflineInstrument(InstrumentType type) => null;
@@ -49,6 +59,11 @@ namespace CalroVex.Tests.TartUI
             public IInstrument Instrument { get; set; }
             // As EuphylliaAppWrap.CanLoadProcedure: the instrument's own rule.
             public bool CanLoadProcedure(InstrumentType instrumentType) => ((IInstrumentRunExtended)Instrument).IsProcedureInstrumentTypeValid(instrumentType);
+            // Its tool windows (the camera's, which the end of a run turns off): none open.
+            public bool ToolWindowPresent(string key) => false;
+            public void ToggleToolWindowViewState(string key) { }
+            public void ShowToolWindow(string key) { }
+            public void HideToolWindow(string key) { }
         }
 
         /// <summary>An instrument made by the program's factory for the stand-in, then set up as the program's start does.</summary>
@@ -129,6 +144,21 @@ namespace CalroVex.Tests.TartUI
                 var again = new AresG2ProcedureFactory(ares, ares.Prefs, false).CreateDefaultStep();
                 Assert.Equal(40.0, again.ScalarPool[RheologyScalarIds.ProcedureTemperature].GetDouble());
                 Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
+
+                // Another run, whose results file the instrument opens as it runs (its page, with the wipe-done bit): at its end the
+                // instrument is Terminating until the program's idle ticks see the file's data end, then Inactive, the end notified.
+                int notified = 0;
+                TANotificationCenter.NotificationCenter.Manager.addObserver("ES_COMPLETE", n => notified++);
+                status.Clear();
+                instrument.TickMs = 50;
+                Assert.True(ares.RunTest(doc), string.Join("\n", host.Notifications));
+                instrument.SetValue((int)TocDef.TV_PAGE_INDEX, 0, 0x10001);
+                Assert.True(ares.ResultsFactory.ResultsFileOnline.IsOnline);
+                Assert.True(SpinWait.SpinUntil(() => status.Contains(Ended), 30000));
+                Assert.Equal(RunState.Terminating, ares.RunState);
+                Tick(host, () => notified > 0);
+                Assert.Equal(RunState.Inactive, ares.RunState);
+                Assert.Equal(1, notified);
                 // The temperature status was read with its power bits: the trigger posted no fault (TartDictionary's 29500), nor the template file its save or load fault (VMTFile's 2960x).
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500") || n.StartsWith("2960"));
             }
@@ -171,6 +201,14 @@ namespace CalroVex.Tests.TartUI
                 var ares = Connect(host, type);
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("1111"));
                 ares.RealTimeParameters.Refresh();
+                // The DMA 850's refresh while it levels and while it runs an oscillation.
+                if (type == "NGDMA")
+                    foreach (var test in new[] { AresTestID.DMALeveling, AresTestID.DMAFreqSwp })
+                    {
+                        instrument.SetValue((int)TocDef.TestConfig, 0, (int)test);
+                        instrument.SetValue((int)TocDef.SEQ_1_STAT, 0, Busy);
+                        ares.RealTimeParameters.Refresh();
+                    }
             }
             finally
             {

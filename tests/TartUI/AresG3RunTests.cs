@@ -82,6 +82,12 @@ namespace CalroVex.Tests.TartUI
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
 
+                // The program's idle ticks refresh the real-time values from the instrument's controls.
+                instrument.SetValue((int)TocDef.TEMP_CONTROL_TEMP, 0, 42);
+                Func<double> temperature = () => ares.RealTimeParameters.RealTimeScalars()[CalroVex.CommonComponents.InstrumentAres.TartScalarIds.TempCntrlSampleTempG].GetDouble();
+                AresG2RunTests.Tick(host, () => temperature() == 42);
+                Assert.Equal(42, temperature());
+
                 // New Experiment (NewEmptyExperimentFile): the experiment holds the factory's default step, made from the
                 // stand-in library's template.
                 var doc = NewExperiment(ares);
@@ -203,11 +209,26 @@ namespace CalroVex.Tests.TartUI
             Assert.True(converted.Load(new FastSerializationLog()));
             Directory.Delete(dir, true);
 
-            AresG3StandIn.Start(Address, Root);
+            var instrument = AresG3StandIn.Start(Address, Root);
             try
             {
                 var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
                 Assert.True(ares.IsProcedureInstrumentTypeValid(converted.InstrumentType));
+                // The experiment takes the converted procedure's steps (ExperimentTab.AttachProcedure) and runs them to their end.
+                g3Host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                var doc = NewExperiment(ares);
+                doc.Procedure.CopyFrom(converted.Procedure);
+                g3Host.ActiveDoc = doc;
+                var ends = new List<RunState>();
+                ares.RunStateChanged += (sender, e) => { if (e.NewRunState == RunState.Idle && Discovery.DiscoveryInstrumentTests.RunEndsFrom.Contains(e.OldRunState)) lock (ends) ends.Add(e.OldRunState); };
+                Assert.True(SpinWait.SpinUntil(() => ares.CanStartRun, 5000));
+                doc.StartRun();
+                Assert.True(ares.RunTest(doc), string.Join("\n", g3Host.Notifications));
+                Assert.True(SpinWait.SpinUntil(() => { lock (ends) return ends.Count == 1; }, 10000));
+                Assert.Equal((int)AresTestID.FreqStrn, instrument.Variables[(int)ScriptRegDef.TestType][0]);
             }
             finally
             {
