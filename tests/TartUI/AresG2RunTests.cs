@@ -201,7 +201,8 @@ namespace CalroVex.Tests.TartUI
                 var ares = Connect(host, type);
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("1111"));
                 ares.RealTimeParameters.Refresh();
-                // The DMA 850's refresh while it levels and while it runs an oscillation.
+                // The DMA 850's refresh while it levels and while it runs an oscillation's first step.
+                ares.SuperTart.TartScalars.SetInt(ScriptScalar.CurrentProc, 1);
                 if (type == "NGDMA")
                     foreach (var test in new[] { AresTestID.DMALeveling, AresTestID.DMAFreqSwp })
                     {
