@@ -516,16 +516,16 @@ namespace CalroVex.MercuryCommonTestService.Model
                 writer.WriteLegacyFormatOnly(0.0);
 
                 var format = writer.CurrentTargetFormatFlags;
-                if ((format & TargetFormatFlags.NewFormat) == TargetFormatFlags.NewFormat)
+                if ((format & TargetFormatFlags.LegacyTargetFormatFlag) == TargetFormatFlags.LegacyTargetFormatFlag)
                 {
-                    // The text form of the GUID goes to the legacy stream only when the target
-                    // includes the new format. The field write below masks the new-format bit off
-                    // so that the id is emitted once per format.
+                    // The text form of the GUID goes to the legacy stream, as the reader reads it.
+                    // The field write below masks the legacy bit off so that the id is emitted
+                    // once per format.
                     writer.WriteLegacyFormatOnly(AutoCalibrationGuid.ToString());
                 }
-                // Clearing the NewFormat bit restricts the following field write to the remaining
+                // Clearing the legacy bit restricts the following field write to the remaining
                 // formats for the duration of the scope.
-                var flags = format & (~TargetFormatFlags.NewFormat);
+                var flags = format & (~TargetFormatFlags.LegacyTargetFormatFlag);
                 using (writer.BeginTargetFormatRestrictionScope(flags))
                 {
                     writer.WriteField(entityId, LegacyFormatFields.AutoCalibrationId, AutoCalibrationGuid, TargetFormatFlags.NewFormat | TargetFormatFlags.LegacyFormat);
