@@ -46,8 +46,23 @@ namespace CalroVex.Mercury.General
         protected ResultsFileMercury()
             : base()
         {
+            CreateDefaultSample();
         }
         #endregion
+
+        public override CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample GetDefaultSample() =>
+            new SampleThermal();
+
+        protected override CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.Sample LoadSample(short objectTypeId, BinaryReader reader, IFastSerializationLog log, object o)
+        {
+            // The object type id must be 12368; any other record type is rejected before reading,
+            // so the stream is never consumed as a thermal sample.
+            CheckParameter.ForEquality(objectTypeId, 12368, null);
+
+            var result = new SampleThermal();
+            result.Read(reader, log, o);
+            return result;
+        }
 
         #region Properties
 
