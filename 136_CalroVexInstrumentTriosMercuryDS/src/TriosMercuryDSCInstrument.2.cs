@@ -126,19 +126,19 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 		{
 			List<Guid> variablesToHide = new List<Guid>();
 			// Hides the two filtered heat-flow signals that do not belong to the cell's layout.
-			// Symmetric keeps T4P, Dual keeps T4, and NoT4 keeps T1. Any other heat-flow type,
+			// A T4P cell keeps T4P, a T4 cell keeps T4, and a T1 cell keeps T1. Any other heat-flow type,
 			// SymmetricMulti included, leaves the list empty, so nothing is hidden.
 			switch (((DSCCortexNode)TheMercuryInstrument.Cortex).HeatFlowType)
 			{
-				case MercuryHeatFlowType.Symmetric:
+				case MercuryHeatFlowType.HeatFlowT4P:
 					variablesToHide.Add(ThermalVariableConstants.HeatFlowT4Filt);
 					variablesToHide.Add(ThermalVariableConstants.HeatFlowT1Filt);
 					break;
-				case MercuryHeatFlowType.Dual:
+				case MercuryHeatFlowType.HeatFlowT4:
 					variablesToHide.Add(ThermalVariableConstants.HeatFlowT4PFilt);
 					variablesToHide.Add(ThermalVariableConstants.HeatFlowT1Filt);
 					break;
-				case MercuryHeatFlowType.NoT4:
+				case MercuryHeatFlowType.HeatFlowT1:
 					variablesToHide.Add(ThermalVariableConstants.HeatFlowT4PFilt);
 					variablesToHide.Add(ThermalVariableConstants.HeatFlowT4Filt);
 					break;
@@ -168,10 +168,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 			var dscInst = TheMercuryInstrument as DSCInstrument;
 			if (dscInst != null)
 			{
-				// A NoT4 cell needs a T1 calibration, and every other layout needs a T0
+				// A T1 cell needs a T1 calibration, and every other layout needs a T0
 				// calibration. When the required one is missing, a non-blocking warning is raised
 				// (2525 or 2524) and the procedure still starts.
-				if (((IDSCInstrument)dscInst).DscCortex.HeatFlowType == MercuryHeatFlowType.NoT4)
+				if (((IDSCInstrument)dscInst).DscCortex.HeatFlowType == MercuryHeatFlowType.HeatFlowT1)
 				{
 					if (dscInst.Cortex.Calibrations.ContainsKey(CalibrationTypes.T1))
 					{
@@ -215,18 +215,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 				}
 			}
 			//link all applicable tests to panmass, checks between 0.75 and 1.25 of the pan ratio sample/reference.
-			switch (TheMercuryInstrument.Cortex.Model)
+			switch (((DSCInstrument)TheMercuryInstrument).IsMultiSample)
 			{
-				case MercuryInstrumentModels.HighSensitivityDsc:
-				case MercuryInstrumentModels.FixedHeatPower:
-				case MercuryInstrumentModels.VariableHeatPower:
-				case MercuryInstrumentModels.TriosQuantum:
-				case MercuryInstrumentModels.TriosQuantumRc:
-				case MercuryInstrumentModels.HeatFluxDsc:
-					// Compares the enum by its integer value, so this depends on Symmetric and
+				case false:
+					// Compares the enum by its integer value, so this depends on HeatFlowT4P and
 					// every layout meant to be checked having values at or above it. A zero sample
 					// or reference mass skips the check, which also avoids dividing by zero.
-					if ((int)((IDSCInstrument)TheMercuryInstrument).DscCortex.HeatFlowType >= (int)MercuryHeatFlowType.Symmetric
+					if ((int)((IDSCInstrument)TheMercuryInstrument).DscCortex.HeatFlowType >= (int)MercuryHeatFlowType.HeatFlowT4P
 						&& test.SamplePan.PanMass.DoubleValue != 0 && ((IDscTest)test).ReferencePan.PanMass.DoubleValue != 0)
 					{
 						// Sample over reference pan mass. For example, 25.0 / 22.0 = 1.136 gives
@@ -240,7 +235,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 					}
 					break;
 				default:
-					// Every model not listed above is handled as a multi-sample cell. Samples A, B
+					// A multi-sample cell: samples A, B
 					// and C are each compared against the one shared reference pan.
 					var dscMultiSample = test as IDscMultiSampleSupport;
 					var dscProcedureMulti = test.Procedure as IDscProcedure;
