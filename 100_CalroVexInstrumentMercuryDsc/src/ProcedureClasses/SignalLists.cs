@@ -13,7 +13,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses
         /// </summary>
         public static readonly int[] FundamentalListCommon =
         {
-            (int)DSCSignalIds.Temperature, (int)DSCSignalIds.HeatFlow, (int)DSCSignalIds.SampleTC,
+            (int)DSCSignalIds.ExperimentTimeSeconds, (int)DSCSignalIds.Temperature, (int)DSCSignalIds.HeatFlow, (int)DSCSignalIds.SampleTC,
             (int)DSCSignalIds.T0C, (int)DSCSignalIds.DeltaTC, (int)DSCSignalIds.DeltaT0C
         };
 
@@ -30,7 +30,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses
         /// </summary>
         public static readonly int[] FundamentalMultiListCommon =
         {
-            (int)DSCSignalIds.Temperature, (int)DSCSignalIds.HeatFlow, (int)DSCSignalIds.SampleTC, (int)DSCSignalIds.T0C
+            (int)DSCSignalIds.ExperimentTimeSeconds, (int)DSCSignalIds.Temperature, (int)DSCSignalIds.HeatFlow, (int)DSCSignalIds.SampleTC, (int)DSCSignalIds.T0C
         };
 
         /// <summary>
