@@ -18,7 +18,7 @@ namespace CalroVex.Mercury.General
     /// <summary>
     /// Budget MercuryProcedureEpilogue - holds only the versioned instrument item header.
     /// </summary>
-    public class MercuryProcedureEpilogue : InstrumentItemBase, IInstrumentItemBinaryReadable
+    public class MercuryProcedureEpilogue : InstrumentItemBase, IInstrumentItemBinaryReadable, IInstrumentItemWritable
     {
 
         #region Methods
@@ -63,7 +63,7 @@ namespace CalroVex.Mercury.General
     /// <summary>
     /// MercuryProcedurePreamble holds the test settings written before a procedure, including the test definitions.
     /// </summary>
-    public class MercuryProcedurePreamble : InstrumentItemBase, IInstrumentItemBinaryWritable
+    public class MercuryProcedurePreamble : InstrumentItemBase, IInstrumentItemBinaryWritable, IInstrumentItemWritable
     {
         #region Properties
         public ITest Test;
