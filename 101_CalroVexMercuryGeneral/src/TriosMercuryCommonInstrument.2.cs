@@ -381,9 +381,7 @@ namespace CalroVex.Mercury.General
 
 
 
-                ITest test = TheTestService.CreateNew(null);
-
-                _procedurePreamble.Test.SerializeTo(test);
+                ITest test = _procedurePreamble.Test;
                 // Unlike the resume path, a fresh run loads instrument values from the procedure
                 // into the test before the results scalars are written.
                 test.FromInstrument(_procedure, null);

@@ -1,4 +1,5 @@
 using System;
+using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -92,13 +93,10 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             Add(new MercuryRampSegment() { DegreesPerMinute = rampRate, FinalTemperature = upperTemperature });
             Add(new MercuryIsothermalSegment() { IsothermTime = isothermalTime });
 
-            SignalSection.Add((UInt16)DSCSignalsID.SENSOR_DSC_HSPOWERAVG);
-            SignalSection.Add((UInt16)DSCSignalsID.SENSOR_IND_ABS);
-            SignalSection.Add((UInt16)DSCSignalsID.SENSOR_IND_ABS_3);
-
-            SignalSection.Add((UInt16)DSCSignalsID.SENSOR_RCP_ABS);
-            SignalSection.Add((UInt16)DSCSignalsID.SENSOR_HEATER_TEMPERATURE);
-            SignalSection.Add((UInt16)DSCSignalsID.CALC_FURNACE_TEMPERATURE);
+            SignalSection.Add((UInt16)DSCSignalIds.SampleTCUnc);
+            SignalSection.Add((UInt16)DSCSignalIds.DeltaTUncUvFilt);
+            SignalSection.Add((UInt16)DSCSignalIds.DeltaT0UncUvFilt);
+            SignalSection.Add((UInt16)DSCSignalIds.T0UncorrectedCFilt);
            
         }
     }
