@@ -127,7 +127,8 @@ namespace CalroVex.Tests.MainProgram
         public IAppDoc LoadFileSynchronous(DocumentType type, string fileName) => throw new NotSupportedException();
         public void LoadAndCloseThermalFiles(DocumentType type, string fileName) => throw new NotSupportedException();
         public bool SaveThermalFile(IAppDoc document) => throw new NotSupportedException();
-        public bool SaveFile(IAppDoc document, bool raiseNotification) => throw new NotSupportedException();
+        // A run's results document is saved, as the documents manager saves it, under its results' name.
+        public bool SaveFile(IAppDoc document, bool raiseNotification) => document.SaveAs(((CalroVex.CommonComponents.ResultsHandler.IResultsDoc)document).Results.FullFileName);
         public List<IAppDoc> GetSelectedDocuments() => new List<IAppDoc>();
         public string CurrentContext { get; set; }
         public void SetContextTitle(string context, string title) { }

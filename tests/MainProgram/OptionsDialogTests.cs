@@ -41,7 +41,7 @@ namespace CalroVex.Tests.MainProgram
         /// <summary>Runs the body with EuphylliaAppWrap.Instance holding preferences of a registry key of the test's own
         /// (removed afterwards), the host's data folder and Guardian, a results manager with the settings the start makes
         /// from them (no instrument).</summary>
-        static void WithApp(JobsHost host, Action<ResultsManagerSettings, IPreferences> body)
+        internal static void WithApp(JobsHost host, Action<ResultsManagerSettings, IPreferences> body)
         {
             string root = @"software\CalroVexTest" + Guid.NewGuid().ToString("N");
             var prefs = new Preferences(root, host.Folder, host.Folder);
