@@ -4561,7 +4561,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         TOCUserSWConstantTorqueConstant = 30857,
         TOC_CMD_STAT = 30858,
         TOC_DEF_ACTRSPNS_DEFLECTION_A = 30859,
-        TOC_DEF_DMA_DISPLAY_010_VALUE_F = 30860,
+        TOC_DEF_DMA_DISPLAY_010_VALUE_F = 20609,
         TOC_DEF_MOTOR_DISP_A = 30861,
         TOC_DEF_MOTOR_POS_A = 30862,
         TOC_DEF_MOTOR_VEL_A_S = 30863,

@@ -23,7 +23,9 @@ namespace CalroVex.Stubs.TartDB
             // An object is named by its TocDef and its id: the engine's own names are not in the tree, and a bare
             // TocDef name may be one of the program's scalars' names, which the instrument's scalars are not.
             id => (Enum.GetName(typeof(TocDef), id) ?? typeof(TartScalars).GetFields().FirstOrDefault(f => f.IsLiteral && (int)(TocDef)f.GetValue(null) == id)?.Name) + "_" + id,
-            new Dictionary<int, KeyValuePair<int, int>>
+            // The touchscreen's ten signal slots (006 LcdSignal): their scale, offset and value objects are floats.
+            new Dictionary<int, KeyValuePair<int, int>>(Enumerable.Range(0, 10).SelectMany(i => new[] { TocDef.TOC_DEF_DMA_DISPLAY_001_SCALE_F, TocDef.TOC_DEF_DMA_DISPLAY_001_OFFSET_F, TocDef.TOC_DEF_DMA_DISPLAY_001_VALUE_F }
+                .Select(td => (int)td + i)).ToDictionary(id => id, id => new KeyValuePair<int, int>(TartCatalogue.Float, 1)))
             {
                 [(int)TartScalars.OpTbl1] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
                 [(int)TartScalars.RegTbl] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),

@@ -87,6 +87,8 @@ namespace CalroVex.Tests.TartUI
                 Func<double> temperature = () => ares.RealTimeParameters.RealTimeScalars()[CalroVex.CommonComponents.InstrumentAres.TartScalarIds.TempCntrlSampleTempG].GetDouble();
                 AresG2RunTests.Tick(host, () => temperature() == 42);
                 Assert.Equal(42, temperature());
+                // The idle handler catches what its refresh throws; called directly, the refresh runs without exception.
+                ares.RealTimeParameters.Refresh();
 
                 // New Experiment (NewEmptyExperimentFile): the experiment holds the factory's default step, made from the
                 // stand-in library's template.

@@ -56,7 +56,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
         /// </summary>
         public override List<Guid> GetVisibleVariables(ProcedureType procedureType)
         {
-            if (procedureType == ProcedureType.Experiment)
+            if (procedureType == ProcedureType.None)
             {
                 int curRealTimeType = GetRealTimeVisibleIndex();
                 List<Guid> visible = _realTimeVisible[curRealTimeType];
@@ -76,7 +76,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
             int curRealTimeType = GetRealTimeVisibleIndex();
             _realTimeVisible[curRealTimeType] = variables;
 
-            if (procedureType == ProcedureType.Experiment)
+            if (procedureType == ProcedureType.None)
             {
                 this.StoreVisibleVariables(procedureType);
             }
@@ -99,7 +99,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
                 // GetDefaultVariableList returns a fresh list, so AddRange below never alters the
                 // shared static arrays.
                 variables = RealTimeCalcSet.GetDefaultVariableList(RealTimeCalcSet.CalcSetFromProcType(ProcedureType.Experiment));
-                if (procedureType != ProcedureType.Experiment && procedureType != ProcedureType.Idle)
+                if (procedureType != ProcedureType.None && procedureType != ProcedureType.Idle)
                 {
                     variables.AddRange(RealTimeCalcSet.GetDefaultVariableList(RealTimeCalcSet.CalcSetFromProcType(procedureType)));
                 }

@@ -275,23 +275,23 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 
         /// <summary>
         /// Shear and linear variants share one procedure type, so this is not the inverse of
-        /// CalcSetFromProcType. Unlisted sets give Unknown.
+        /// CalcSetFromProcType. Unlisted sets give Undefined.
         /// </summary>
         internal static ProcedureType ProcTypeFromCalcSet(RTCalcSet calcSet)
         {
             switch (calcSet)
             {
-                case RTCalcSet.None:        return ProcedureType.Experiment;
-                case RTCalcSet.OscShear:    return ProcedureType.Storage;
-                case RTCalcSet.OscLinear:   return ProcedureType.Storage;
-                case RTCalcSet.OSP:         return ProcedureType.OSC_PHASEANGLE;
-                case RTCalcSet.TransShear:  return ProcedureType.Relaxation;
-                case RTCalcSet.TransLinear: return ProcedureType.Relaxation;
+                case RTCalcSet.None:        return ProcedureType.None;
+                case RTCalcSet.OscShear:    return ProcedureType.Oscillation;
+                case RTCalcSet.OscLinear:   return ProcedureType.Oscillation;
+                case RTCalcSet.OSP:         return ProcedureType.Other;
+                case RTCalcSet.TransShear:  return ProcedureType.Step;
+                case RTCalcSet.TransLinear: return ProcedureType.Step;
                 case RTCalcSet.FlowShear:   return ProcedureType.Flow;
                 case RTCalcSet.FlowLinear:  return ProcedureType.Flow;
             }
 
-            return ProcedureType.Unknown;
+            return ProcedureType.Undefined;
         }
 
         /// <summary>
@@ -303,8 +303,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
             {
                 case ProcedureType.Experiment:
                 case ProcedureType.Idle:        return RTCalcSet.None;
-                case ProcedureType.Storage:     return RTCalcSet.OscShear;
-                case ProcedureType.Relaxation:  return RTCalcSet.TransShear;
+                case ProcedureType.Oscillation: return RTCalcSet.OscShear;
+                case ProcedureType.Step:        return RTCalcSet.TransShear;
                 case ProcedureType.Flow:        return RTCalcSet.FlowShear;
                 default:                        return RTCalcSet.None;
             }
