@@ -48,11 +48,11 @@ namespace CalroVex.Stubs
         private static readonly Dictionary<string, Tuple<Func<MercuryInstrument>, MercuryInstrumentModels>> Types =
             new Dictionary<string, Tuple<Func<MercuryInstrument>, MercuryInstrumentModels>>(StringComparer.OrdinalIgnoreCase)
             {
-                { "DSC", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryDSC.DSCInstrument(), MercuryInstrumentModels.Q2000) },
-                { "TGA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryTga.TGAInstrument(), MercuryInstrumentModels.TGAQ5000) },
-                { "SDT", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercurySdt.SDTInstrument(), MercuryInstrumentModels.SDTQ600) },
-                { "TMA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryTma.MercuryTmaInstrument(), MercuryInstrumentModels.TMAQ400) },
-                { "SA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercurySa.SAInstrument(), MercuryInstrumentModels.SAHUMIDYTLS) },
+                { "DSC", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryDSC.DSCInstrument(), MercuryInstrumentModels.DSC2500) },
+                { "TGA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryTga.TGAInstrument(), MercuryInstrumentModels.TGA5500) },
+                { "SDT", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercurySdt.SDTInstrument(), MercuryInstrumentModels.SDT650) },
+                { "TMA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercuryTma.MercuryTmaInstrument(), MercuryInstrumentModels.TMA450) },
+                { "SA", Tuple.Create<Func<MercuryInstrument>, MercuryInstrumentModels>(() => new CalroVex.InstrumentMercurySa.SAInstrument(), MercuryInstrumentModels.SA) },
             };
 
         private readonly TcpListener _listener;

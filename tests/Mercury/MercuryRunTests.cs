@@ -4,8 +4,10 @@ using System.Net;
 using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
+using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
+using CalroVex.InstrumentMercuryTga;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Stubs;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
@@ -28,9 +30,9 @@ namespace CalroVex.Tests.Mercury
     {
         private static readonly IPAddress Address = IPAddress.Parse("127.0.0.62");
 
-        private static InstrumentConnectResult Connect(DSCInstrument dsc)
+        private static InstrumentConnectResult Connect(MercuryInstrument instrument)
         {
-            var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+            var connect = Task.Run(() => instrument.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
             Assert.True(connect.Wait(30000), "the connect did not finish");
             return connect.Result;
         }
@@ -54,7 +56,7 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(InstrumentConnectResult.Ok, Connect(dsc));
                 Assert.True(dsc.IsConnected);
                 Assert.Equal(ConnectAs.Master, dsc.ConnectedAs);
-                Assert.Equal(MercuryInstrumentModels.Q2000, dsc.Cortex.Model);
+                Assert.Equal(MercuryInstrumentModels.DSC2500, dsc.Cortex.Model);
                 Assert.True(dsc.ValidateInstrumentCanRun(), dsc.CanRunString);
 
                 // Equilibrate at 40 °C, ramp 10 °C/min to 60 °C (2 minutes).
@@ -83,6 +85,24 @@ namespace CalroVex.Tests.Mercury
             }
         }
 
+        /// <summary>Job: a DSC and a TGA of the first commit's models connect and read back their model and localized type.</summary>
+        [Fact]
+        public void ADsc2500AndATga5500ConnectAndReadBackTheirModelAndType()
+        {
+            foreach (var (type, instrument, model, localized) in new (string, MercuryInstrument, MercuryInstrumentModels, string)[]
+            {
+                ("DSC", new DSCInstrument(), MercuryInstrumentModels.DSC2500, ThermalResources.Properties.Resources.DSC),
+                ("TGA", new TGAInstrument(), MercuryInstrumentModels.TGA5500, ThermalResources.Properties.Resources.TGA),
+            })
+            using (new MercuryInstrumentStandIn(Address, type))
+            {
+                Assert.Equal(InstrumentConnectResult.Ok, Connect(instrument));
+                Assert.Equal(model, instrument.Cortex.Model);
+                Assert.Equal(localized, instrument.GetLocalizedInstrumentTypeFromModel(instrument.Cortex.Model));
+                instrument.Disconnect();
+            }
+        }
+
         [Fact]
         public void ADscRefusesAnInstrumentThatReportsAnotherModel()
         {
@@ -90,7 +110,7 @@ namespace CalroVex.Tests.Mercury
             {
                 var dsc = new DSCInstrument();
                 Assert.Equal(InstrumentConnectResult.CommsConnectFailed, Connect(dsc));
-                Assert.Equal(MercuryInstrumentModels.TGAQ5000, dsc.Cortex.Model);
+                Assert.Equal(MercuryInstrumentModels.TGA5500, dsc.Cortex.Model);
                 Assert.False(dsc.IsConnected);
             }
         }
