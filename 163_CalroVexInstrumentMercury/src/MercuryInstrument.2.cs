@@ -412,42 +412,42 @@ namespace CalroVex.InstrumentMercury
         {
             switch (model)
             {
-                case MercuryInstrumentModels.DIL824WATER:
-                case MercuryInstrumentModels.DSC2300WATER:
-                case MercuryInstrumentModels.DIL824:
-                case MercuryInstrumentModels.DSC2300:
-                case MercuryInstrumentModels.Q20:
-                case MercuryInstrumentModels.Q2000:
-                case MercuryInstrumentModels.Q200WATER:
-                case MercuryInstrumentModels.Q200:
+                case MercuryInstrumentModels.DSC25P:
+                case MercuryInstrumentModels.DSC250M:
+                case MercuryInstrumentModels.DSC25M:
+                case MercuryInstrumentModels.DSC25JPN:
+                case MercuryInstrumentModels.DSC25:
+                case MercuryInstrumentModels.DSC2500:
+                case MercuryInstrumentModels.DSC25L:
+                case MercuryInstrumentModels.DSC250:
                     return ThermalResources.Properties.Resources.DSC;
-                case MercuryInstrumentModels.X3DSC2300:
+                case MercuryInstrumentModels.X3DSC:
                     return ThermalResources.Properties.Resources.X3DSC;
-                case MercuryInstrumentModels.SDT2960WATER:
-                case MercuryInstrumentModels.SDT2960:
-                case MercuryInstrumentModels.SDTQ600:
+                case MercuryInstrumentModels.SDT65:
+                case MercuryInstrumentModels.SDT650LT:
+                case MercuryInstrumentModels.SDT650:
                     return ThermalResources.Properties.Resources.SDT;
-                case MercuryInstrumentModels.SAHUMIDYTLS:
+                case MercuryInstrumentModels.SA:
                     return "SA";
-                case MercuryInstrumentModels.DMAQ800:
+                case MercuryInstrumentModels.DMA:
                     return "DMA";
-                case MercuryInstrumentModels.TMAQ400EM:
-                case MercuryInstrumentModels.TMAQ400WATER:
-                case MercuryInstrumentModels.TMAQ400:
+                case MercuryInstrumentModels.TMA450EM:
+                case MercuryInstrumentModels.TMA4500:
+                case MercuryInstrumentModels.TMA450:
                     return "TMA";
-                case MercuryInstrumentModels.TGA2950:
-                case MercuryInstrumentModels.TGAQ500:
-                case MercuryInstrumentModels.TGAQ5000:
+                case MercuryInstrumentModels.TGA55:
+                case MercuryInstrumentModels.TGA550:
+                case MercuryInstrumentModels.TGA5500:
                     return ThermalResources.Properties.Resources.TGA;
-                case MercuryInstrumentModels.TGAQ50:
-                case MercuryInstrumentModels.TGAQ50WATER:
-                case MercuryInstrumentModels.TGAQ5000SA:
+                case MercuryInstrumentModels.HPTGA750:
+                case MercuryInstrumentModels.HPTGA75:
+                case MercuryInstrumentModels.HPTGA7500:
                     return "HPTGA";
-                case MercuryInstrumentModels.DHRQ2000:
-                case MercuryInstrumentModels.DHRQ20000:
-                case MercuryInstrumentModels.DHRQ200:
+                case MercuryInstrumentModels.HR20:
+                case MercuryInstrumentModels.HR30:
+                case MercuryInstrumentModels.HR10:
                     return "DHR";
-                case MercuryInstrumentModels.TMAQ400HUMIDITY:
+                case MercuryInstrumentModels.TMARH:
                     return "TMARH";
                 default:
                     return ThermalResources.Properties.Resources.Unknown;

@@ -304,29 +304,29 @@ namespace CalroVex.InstrumentMercury
             switch (GetInstrumentType)
             {
                 case MercuryInstrumentTypes.DSC:
-                    return Cortex.Model == MercuryInstrumentModels.DIL824WATER ||
-                           Cortex.Model == MercuryInstrumentModels.DIL824 || Cortex.Model == MercuryInstrumentModels.DSC2300WATER ||
-                           Cortex.Model == MercuryInstrumentModels.DSC2300 || Cortex.Model == MercuryInstrumentModels.X3DSC2300 ||
-                           Cortex.Model == MercuryInstrumentModels.Q20 || Cortex.Model == MercuryInstrumentModels.Q2000 ||
-                           Cortex.Model == MercuryInstrumentModels.Q200WATER || Cortex.Model == MercuryInstrumentModels.Q200 || Cortex.Model == MercuryInstrumentModels.Q100;
+                    return Cortex.Model == MercuryInstrumentModels.DSC25P ||
+                           Cortex.Model == MercuryInstrumentModels.DSC25M || Cortex.Model == MercuryInstrumentModels.DSC250M ||
+                           Cortex.Model == MercuryInstrumentModels.DSC25JPN || Cortex.Model == MercuryInstrumentModels.X3DSC ||
+                           Cortex.Model == MercuryInstrumentModels.DSC25 || Cortex.Model == MercuryInstrumentModels.DSC2500 ||
+                           Cortex.Model == MercuryInstrumentModels.DSC25L || Cortex.Model == MercuryInstrumentModels.DSC250 || Cortex.Model == MercuryInstrumentModels.COINCELLDSC;
 
                 case MercuryInstrumentTypes.TGA:
-                    return Cortex.Model == MercuryInstrumentModels.TGAQ5000 || Cortex.Model == MercuryInstrumentModels.TGAQ500 || Cortex.Model == MercuryInstrumentModels.TGA2950;
+                    return Cortex.Model == MercuryInstrumentModels.TGA5500 || Cortex.Model == MercuryInstrumentModels.TGA550 || Cortex.Model == MercuryInstrumentModels.TGA55;
 
                 case MercuryInstrumentTypes.SDT:
-                    return Cortex.Model == MercuryInstrumentModels.SDTQ600 || Cortex.Model == MercuryInstrumentModels.SDT2960WATER || Cortex.Model == MercuryInstrumentModels.SDT2960;
+                    return Cortex.Model == MercuryInstrumentModels.SDT650 || Cortex.Model == MercuryInstrumentModels.SDT65 || Cortex.Model == MercuryInstrumentModels.SDT650LT;
 
                 case MercuryInstrumentTypes.DTGA:
-                    return Cortex.Model == MercuryInstrumentModels.TGAQ50 || Cortex.Model == MercuryInstrumentModels.TGAQ50WATER || Cortex.Model == MercuryInstrumentModels.TGAQ5000SA;
+                    return Cortex.Model == MercuryInstrumentModels.HPTGA750 || Cortex.Model == MercuryInstrumentModels.HPTGA75 || Cortex.Model == MercuryInstrumentModels.HPTGA7500;
 
                 case MercuryInstrumentTypes.TMA:
-                    return Cortex.Model == MercuryInstrumentModels.TMAQ400 || Cortex.Model == MercuryInstrumentModels.TMAQ400EM || Cortex.Model == MercuryInstrumentModels.TMAQ400WATER;
+                    return Cortex.Model == MercuryInstrumentModels.TMA450 || Cortex.Model == MercuryInstrumentModels.TMA450EM || Cortex.Model == MercuryInstrumentModels.TMA4500;
 
                 case MercuryInstrumentTypes.SA:
-                    return Cortex.Model == MercuryInstrumentModels.SAHUMIDYTLS;
+                    return Cortex.Model == MercuryInstrumentModels.SA;
                 
                 case MercuryInstrumentTypes.TMARH:
-                    return Cortex.Model == MercuryInstrumentModels.TMAQ400HUMIDITY;
+                    return Cortex.Model == MercuryInstrumentModels.TMARH;
                 
             };
             return false;
