@@ -493,6 +493,11 @@ namespace CalroVex.InstrumentMercuryTga
             // consumers see the new enabled state.
             if (sender is Thermal.Mercury.InstrumentSupport.IMercuryCortex && propertyChangedEventArgs.PropertyName == nameof(ITGACortex.IsInertPanTypeEnabled))
                 UpdateInertPanEnabledState();
+
+            // A change of the PCU's furnace is handed on as the instrument's own HasCurieMagnet
+            // change, so open tests add or remove their magnet segment.
+            if (sender is IMercuryPCU && propertyChangedEventArgs.PropertyName == nameof(IMercuryPCU.HasCurieMagnet))
+                OnPropertyChanged(nameof(IMercuryPCU.HasCurieMagnet));
         }
 
         private void UpdateInertPanEnabledState()

@@ -22,7 +22,7 @@ namespace CalroVex.CommonComponents.Variables
 		UnitsMultiplier4,
 		UnitsMultiplier5,
 		DisplayedBinaryTypeName = 25,
-		DisplayUnits = Units,
+		DisplayUnits = OutputStyle,
 		DisplayPrecision = Precision,
 		DisplayName = Name,
 		PreferredUnitMagnitude = 27,

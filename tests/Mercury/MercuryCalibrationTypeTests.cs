@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -7,13 +8,19 @@ using System.Runtime.Remoting.Proxies;
 using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Windows.Threading;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentGartanorTypesTga.Segments;
 using CalroVex.InstrumentJalraRix;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryTga;
+using CalroVex.InstrumentMercuryTga.Nodes;
+using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses;
+using CalroVex.InstrumentTriosMercuryDSCCoinCell;
+using CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonTestService;
@@ -33,8 +40,9 @@ namespace CalroVex.Tests.Mercury
 {
     /// <summary>
     /// Mercury calibrations reading their test's type (issue 109): the DSC's T-zero auto-calibration,
-    /// the JalraRix's own Curie calibration procedure, and a TGA magnet calibration test (208's TgaTest,
-    /// its instrument connected to the stand-in). The services a test is made with stand aside here,
+    /// the JalraRix's own Curie calibration procedure, the coin cell's K-cell analysis (and its file's
+    /// instrument type, issue 118), and a TGA magnet calibration test (208's TgaTest, its instrument
+    /// connected to the stand-in). The services a test is made with stand aside here,
     /// every call answering a default (see MercuryTgaSaProcedureTypeTests).
     /// </summary>
     [Collection("MainApp")]
@@ -100,7 +108,18 @@ namespace CalroVex.Tests.Mercury
             Assert.Equal(SegmentType.GasLine750_Blend, gasLine.Type);
         }
 
-        /// <summary>Job: a TGA magnet calibration test gets its magnet segment when its TGA has the Curie magnet.</summary>
+        /// <summary>Job: a coin-cell isothermal K-cell run's file, as the coin-cell results file makes it, is accepted by the coin-cell K-cell analysis.</summary>
+        [Fact]
+        public void ACoinCellKCellFileIsAcceptedByItsAnalysis()
+        {
+            var file = new ResultsFileMercuryDscCoinCell { ProcedurePreamble = new CoinCellMercuryProcedurePreamble { Test_TestType = MercuryProcedureType.CalibrationIsothermalKCell } };
+            var matrix = file.AddZone().Matrix;
+            matrix.AddVariable(VariableConstants.ExperimentTimeSeconds);
+            matrix.AddPoint(10);
+            Assert.True(new MercuryIsothermalKCellCalTransformationCoinCell().CanTransform(new List<IResultsFile> { file }));
+        }
+
+        /// <summary>Job: an open TGA magnet calibration test gets its magnet segment when its TGA's furnace becomes the Curie furnace.</summary>
         [Fact]
         public void ATgaMagnetCalibrationTestInsertsItsMagnetSegment()
         {
@@ -111,15 +130,17 @@ namespace CalroVex.Tests.Mercury
                 var connect = Task.Run(() => tga.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
                 Assert.True(connect.Wait(30000), "the connect did not finish");
                 Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
+                // The furnace the PCU node reads (the stand-in's answers none, so the node keeps the Curie furnace) is a standard one.
+                PropertyInfo furnace = typeof(TGAPCUNode).GetProperty(nameof(TGAPCUNode.FurnaceType));
+                furnace.SetValue(tga.PCU, TgaFurnaceTypes.STDFurnace);
                 var test = new TgaTest(Answering.Of<ITestService>(), Dispatcher.CurrentDispatcher, Answering.Of<IUnitsService>(), tga,
                     Answering.Of<IApplicationService>(), MercuryTestStatus.Locked);
                 // Chosen from the TGA's manufacturing test types (180's TgaTestTypes); no standard yet.
                 test.TestType = MercuryProcedureType.CalibrationMagnet;
                 Assert.DoesNotContain(test.Procedure.Segments, x => x is ElectroMagnetSegment);
 
-                // The TGA tells its tests of its magnet (the stand-in's PCU keeps the Curie furnace).
-                Assert.True(tga.PCU.HasCurieMagnet);
-                typeof(MercuryInstrument).GetMethod("OnPropertyChanged", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null).Invoke(tga, new object[] { "HasCurieMagnet" });
+                // The PCU node's furnace becomes the Curie furnace, and the TGA tells its tests of its magnet.
+                furnace.SetValue(tga.PCU, TgaFurnaceTypes.Curie);
                 Assert.IsType<ElectroMagnetSegment>(test.Procedure.Segments[1]);
                 tga.Disconnect();
             }

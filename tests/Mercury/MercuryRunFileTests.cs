@@ -26,6 +26,7 @@ using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonSignalsService;
 using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonTestService.Model;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.MercuryDSCTestService;
@@ -50,7 +51,8 @@ namespace CalroVex.Tests.Mercury
     /// signal section's order, ProcedureEnd). Mono goes no higher: the Trios instrument is one whose
     /// constructor has not run (see MercuryRunTests), holding the connected DSC, the program's signals
     /// service (its constructor reads WPF's Application.Current) filled by the DSC's own table, and
-    /// 118's DscTest; the other services, whose base is the same, answer with a default unless named.
+    /// 118's DscTest, which shows its values through the program's units service (made as the signals
+    /// service is; issue 118); the other services, whose base is the same, answer with a default unless named.
     /// The bootstrapper's type holds WPF types, answered as the AR tests answer them, so the class
     /// runs in its own process (tests/run).
     /// </summary>
@@ -149,8 +151,10 @@ namespace CalroVex.Tests.Mercury
 
                 DscTest current = null;
                 ITestService tests = null;
-                // Values shown as they are (101's units service asks 050 for an override its variables refuse).
-                var units = Service.Of<IUnitsService>(new Dictionary<string, Func<object[], object>> { ["ConvertToDisplay"] = call => call[1].ToString() });
+                // The program's units service (its base's constructor reads WPF's Application.Current).
+                ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+                var units = (UnitsService)FormatterServices.GetUninitializedObject(typeof(UnitsService));
+                units.VariablesHandler = new FullVariablesHandler();
                 Func<DscTest> newTest = () => new DscTest(tests, Dispatcher.CurrentDispatcher, units, dsc, application, MercuryTestStatus.Design);
                 // The DSC's test service writes and reads a test's copy (its constructor reads WPF's Application.Current).
                 var service = (DscTestService)FormatterServices.GetUninitializedObject(typeof(DscTestService));
@@ -220,6 +224,9 @@ namespace CalroVex.Tests.Mercury
                 var test = newTest();
                 test.TestType = MercuryProcedureType.StandardRamp;
                 test.SampleName = "indium";
+                // Its segments' values, as the program's units service shows them.
+                var ramp = Assert.IsType<RampSegment>(test.Procedure.Segments[1]);
+                Assert.Equal(new[] { "-180.000", "10.00", "600.000" }, new[] { ((SegmentType1)test.Procedure.Segments[0]).Value, ramp.Value, ramp.Value2 });
                 var procedure = test.ToInstrument(false);
                 Assert.Equal(2, procedure.Count);
                 Assert.Equal((int)CalroVex.InstrumentMercuryTypesDsc.DSCSignalIds.ExperimentTimeSeconds, procedure.SignalSection[0]);
