@@ -5,12 +5,14 @@
 // no connection) and answers from that instrument's command definitions and nodes: it grants the
 // access level asked for, acknowledges every command, answers the version, each node's heartbeat
 // (the nodes the instrument requires are online and ready, the others offline), model, serial
-// number, procedure status and files (the settings file is the instrument's default settings,
-// written by its settings class; files written to it are kept), and naks the gets it does not serve.
-// A procedure sent to it is read with the tree's procedure class; a start runs it: the status goes
-// Idle, Running and Completed, and its segments (initial, equilibrate, ramp, isothermal) set the
-// temperature it reports in the real-time signals (sent every 50 ms), one minute of the procedure
-// taking MillisecondsPerMinute; a stop ends the run as stopped by the user. A calibration set to it
+// number, procedure status, data file status (it keeps no data file) and files (the settings file is
+// the instrument's default settings, written by its settings class; files written to it are kept),
+// and naks the gets it does not serve. A procedure sent to it is read with the tree's procedure
+// class, and the procedure's get answers with it as sent; a start runs it: the status goes
+// Idle, PreTest, Test, PostTest and Idle, and its segments (initial, equilibrate, ramp, isothermal)
+// set the temperature it reports in the real-time signals (sent every 50 ms, as many as the
+// instrument's own: an SA's up to its IdLastSaSignal), one minute of the procedure taking
+// MillisecondsPerMinute; a stop ends the run as stopped by the user. A calibration set to it
 // is kept, read with the tree's class of its get's answer, and answers that get.
 // Start: CalroVex.Start.exe CalroVex.Stubs.MercuryInstrumentStandIn [address [DSC|TGA|SDT|TMA|SA]]
 // (127.0.0.1 and DSC by default).
@@ -63,6 +65,7 @@ namespace CalroVex.Stubs
         private readonly List<Stream> _clients = new List<Stream>();
         private readonly object _runLock = new object();
         private MercuryProcedure _procedure;
+        private byte[] _procedureSent;
         private MercuryProcedureRunStatus _runStatus = MercuryProcedureRunStatus.Idle;
         private MercuryProcedureEndStatus _endStatus = MercuryProcedureEndStatus.NotRun;
         private uint _segmentIndex;
@@ -98,6 +101,9 @@ namespace CalroVex.Stubs
         public MercuryProcedureRunStatus RunStatus => _runStatus;
 
         public float Temperature => _temperature;
+
+        /// <summary>The sample's weight it reports in the real-time signals (mg).</summary>
+        public float Weight { get; set; }
 
         /// <summary>The calibrations set to it, as its gets answer them.</summary>
         public List<IMercuryCalibration> Calibrations
@@ -273,6 +279,13 @@ namespace CalroVex.Stubs
                     _files[name] = new List<byte>(reader.ReadBytes(payload.Length - (int)reader.BaseStream.Position));
                 }
             }
+            else if (definition?.CommandParameters is MercuryProcedure && definition.CommandType == InstrumentCommandType.Get)
+            {
+                // The procedure's get answers with the procedure set to it, as it was sent.
+                if (_procedureSent == null)
+                    return NotServed;
+                writer.Write(_procedureSent);
+            }
             else if (definition?.CommandParameters is MercuryProcedure)
             {
                 // The procedure is read with the instrument's own procedure class.
@@ -282,6 +295,7 @@ namespace CalroVex.Stubs
                 lock (_runLock)
                 {
                     _procedure = procedure;
+                    _procedureSent = payload;
                     _procedureId = procedure.ProcedureGuid;
                     _endStatus = MercuryProcedureEndStatus.NotRun;
                     _segmentIndex = 0;
@@ -294,7 +308,7 @@ namespace CalroVex.Stubs
                 {
                     if (_procedure == null || _runStatus != MercuryProcedureRunStatus.Idle)
                         return NoProcedure;
-                    _runStatus = MercuryProcedureRunStatus.Running;
+                    _runStatus = MercuryProcedureRunStatus.PreTest;
                     _endStatus = MercuryProcedureEndStatus.Running;
                     _segmentIndex = 0;
                 }
@@ -304,7 +318,7 @@ namespace CalroVex.Stubs
             {
                 lock (_runLock)
                 {
-                    if (_runStatus == MercuryProcedureRunStatus.Running)
+                    if (_runStatus == MercuryProcedureRunStatus.Test)
                         _endStatus = MercuryProcedureEndStatus.UserStoppedInTest;
                     Monitor.PulseAll(_runLock);
                 }
@@ -312,6 +326,12 @@ namespace CalroVex.Stubs
             else if (id == new MercuryGetProcedureStatusCommand().Id)
             {
                 WriteProcedureStatus(writer);
+            }
+            else if (id == new MercuryGetDamelvoTortatusAction().Id)
+            {
+                // The data file status: it keeps no data file.
+                writer.Write(0u);
+                writer.Write((uint)MercuryDamelvoTortatus.StateType.Closed);
             }
             else if (definition?.CommandParameters is IMercuryCalibrationCommand)
             {
@@ -367,6 +387,7 @@ namespace CalroVex.Stubs
             SendProcedureStatus();
             lock (_runLock)
             {
+                _runStatus = MercuryProcedureRunStatus.Test;
                 for (int i = 0; i < _procedure.Count && _endStatus == MercuryProcedureEndStatus.Running && !_stop; i++)
                 {
                     _segmentIndex = (uint)i;
@@ -398,7 +419,7 @@ namespace CalroVex.Stubs
                 }
                 if (_endStatus == MercuryProcedureEndStatus.Running)
                     _endStatus = MercuryProcedureEndStatus.Complete;
-                _runStatus = MercuryProcedureRunStatus.Completed;
+                _runStatus = MercuryProcedureRunStatus.PostTest;
             }
             SendProcedureStatus();
             lock (_runLock)
@@ -429,12 +450,19 @@ namespace CalroVex.Stubs
             }
         }
 
-        /// <summary>The real-time signals, temperature and control temperature at the places the instrument reads them.</summary>
+        /// <summary>
+        /// The real-time signals, temperature, control temperature and weight at the places the
+        /// instrument reads them, in a list as long as the instrument's own (an SA's ends before its
+        /// IdLastSaSignal).
+        /// </summary>
         private void SendSignals()
         {
-            var signals = new float[Math.Max(_instrument.GetTemperatureEnum(), _instrument.GetControlTemperatureEnum())];
-            signals[_instrument.GetTemperatureEnum() - 1] = _temperature;
-            signals[_instrument.GetControlTemperatureEnum() - 1] = _temperature;
+            int temperature = _instrument.GetTemperatureEnum(), control = _instrument.GetControlTemperatureEnum(), weight = _instrument.GetWeightEnum();
+            var signals = new float[_instrument is CalroVex.InstrumentMercurySa.SAInstrument
+                ? (int)CalroVex.InstrumentMercuryTypesSa.SaSignalIds.IdLastSaSignal - 1 : Math.Max(Math.Max(temperature, control), weight)];
+            foreach (var signal in new[] { Tuple.Create(temperature, _temperature), Tuple.Create(control, _temperature), Tuple.Create(weight, Weight) })
+                if (signal.Item1 > 0 && signal.Item1 <= signals.Length)
+                    signals[signal.Item1 - 1] = signal.Item2;
             Broadcast(new MercuryRealTimeSignalsStatus().Id, signals.SelectMany(BitConverter.GetBytes).ToArray());
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,6 +18,7 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentMercuryDSC;
+using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero;
@@ -63,7 +65,7 @@ namespace CalroVex.Tests.Mercury
         private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
         /// <summary>A service that answers the named members and a default for every other (a service of the same kind for an interface).</summary>
-        private sealed class Service : RealProxy
+        internal sealed class Service : RealProxy
         {
             private readonly Dictionary<string, Func<object[], object>> _answers;
 
@@ -100,7 +102,7 @@ namespace CalroVex.Tests.Mercury
             public bool CanLoadProcedure(CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType instrumentType) => true;
         }
 
-        private static void Set(object target, string field, object value)
+        internal static void Set(object target, string field, object value)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
@@ -113,8 +115,9 @@ namespace CalroVex.Tests.Mercury
         private static object Call(TriosMercuryCommonInstrument instrument, string method, params object[] arguments) =>
             typeof(TriosMercuryCommonInstrument).GetMethod(method, Private).Invoke(instrument, arguments);
 
-        /// <summary>Runs the body with the DSC connected to the stand-in, its Trios instrument and the run's services.</summary>
-        private static void WithRun(Action<TriosMercuryDSCInstrument, Func<DscTest>, JobsHost> body)
+        /// <summary>Runs the body with the DSC connected to the stand-in, its Trios instrument and the run's services (the execution and application services answering the members named too).</summary>
+        private static void WithRun(Action<TriosMercuryDSCInstrument, Func<DscTest>, JobsHost> body,
+            Dictionary<string, Func<object[], object>> execution = null, Dictionary<string, Func<object[], object>> applicationAnswers = null)
         {
             using (var host = new RunHost())
             using (new MercuryInstrumentStandIn(Address))
@@ -141,7 +144,9 @@ namespace CalroVex.Tests.Mercury
                 var signals = (SignalsService)FormatterServices.GetUninitializedObject(typeof(SignalsService));
                 Set(signals, "_lock", new object());
                 Set(signals, "_signals", new Dictionary<MercuryInstrumentTypes, Dictionary<int, IMercuryVariable>>());
-                var application = Service.Of<IApplicationService>(new Dictionary<string, Func<object[], object>> { ["get_UserLevel"] = _ => ApplicationUserLevel.Advanced });
+                applicationAnswers = applicationAnswers ?? new Dictionary<string, Func<object[], object>>();
+                applicationAnswers["get_UserLevel"] = _ => ApplicationUserLevel.Advanced;
+                var application = Service.Of<IApplicationService>(applicationAnswers);
                 var locator = new Locator { Services = { [typeof(ISignalsService)] = signals, [typeof(IApplicationService)] = application } };
                 ServiceLocator.SetLocatorProvider(() => locator);
                 DscSignalToVariableDictionary.PopulateSignalToVariableDictionary();
@@ -163,7 +168,9 @@ namespace CalroVex.Tests.Mercury
                 FieldInfo singleton = typeof(BootstrapperSingleton).GetField("_theBootstrapper", BindingFlags.Static | BindingFlags.NonPublic);
                 object started = singleton.GetValue(null);
                 var bootstrapper = FormatterServices.GetUninitializedObject(typeof(CalroVex.MercuryDscBootstrapper.Bootstrapper));
-                Set(bootstrapper, "_theExecutionService", Service.Of<IExecutionService>(new Dictionary<string, Func<object[], object>> { ["get_CurrentTest"] = _ => current }));
+                execution = execution ?? new Dictionary<string, Func<object[], object>>();
+                execution["get_CurrentTest"] = _ => current;
+                Set(bootstrapper, "_theExecutionService", Service.Of<IExecutionService>(execution));
                 Set(bootstrapper, "_theCalibrationService", Service.Of<ICalibrationService>());
                 Set(bootstrapper, "<TestService>k__BackingField", tests);
                 Set(bootstrapper, "<NotificationService>k__BackingField", Service.Of<INotificationService>());
@@ -237,6 +244,38 @@ namespace CalroVex.Tests.Mercury
                 // Named from the test, as the first auto-save wrote it (the final save stops at 062's WriteFile, Windows' own).
                 Assert.True(File.Exists(Path.Combine(host.Folder, "run1")));
             });
+        }
+
+        /// <summary>
+        /// Job (issue 117): a DSC reconnected while the stand-in runs its procedure in Test (the
+        /// preamble sent as the execution service sends it, here an empty one), resumed as 101's
+        /// TriosMercuryCommonInstrument resumes it once the application is up: the execution
+        /// service is asked to resume the instrument's procedure.
+        /// </summary>
+        [Fact]
+        public void AMercuryReconnectedWhileItsRunIsInTestResumesIt()
+        {
+            IMercuryProcedure resumed = null;
+            WithRun((trios, newTest, host) =>
+            {
+                var dsc = (DSCInstrument)trios.TheMercuryInstrument;
+                var run = new DSCStandardCustomProcedure();
+                run.Add(new MercuryIsothermalSegment(600f));
+                var preamble = new MercuryProcedurePreamble(true);
+                Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(run, preamble, preamble).Result);
+                Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking().Result);
+                dsc.Disconnect();
+                var again = new DSCInstrument();
+                var connect = Task.Run(() => again.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+                Assert.True(connect.Wait(30000), "the reconnect did not finish");
+                Assert.Equal(MercuryProcedureRunStatus.Test, again.Cortex.ProcedureRunStatus);
+                Set(trios, "_theMercuryInstrument", again);
+
+                Call(trios, "TheApplicationServiceOnPropertyChanged", null, new PropertyChangedEventArgs("ApplicationInitialized"));
+                again.Disconnect();
+                Assert.Equal(run.ProcedureGuid, resumed?.ProcedureGuid);
+            }, new Dictionary<string, Func<object[], object>> { ["ResumeProcedure"] = call => { resumed = (IMercuryProcedure)call[0]; return null; } },
+               new Dictionary<string, Func<object[], object>> { ["get_ApplicationInitialized"] = _ => true });
         }
 
         /// <summary>Job: two T-zero runs (bare cell and sapphire) and the analysis of them, which makes its calibration summary.</summary>

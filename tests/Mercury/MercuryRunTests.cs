@@ -1,16 +1,30 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Net;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
+using CalroVex.Common.PublicInterfaces.Guardian;
+using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
+using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
+using CalroVex.InstrumentMercurySa;
+using CalroVex.InstrumentTriosMercuryDSC;
+using CalroVex.MercuryCommonApplicationService;
+using CalroVex.MercuryCommonExecutionService;
+using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Stubs;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using Xunit;
+using Answers = System.Collections.Generic.Dictionary<string, System.Func<object[], object>>;
+using Texts = CalroVex.ThermalResources.Properties.Resources;
+using Service = CalroVex.Tests.Mercury.MercuryRunFileTests.Service;
 
 namespace CalroVex.Tests.Mercury
 {
@@ -28,7 +42,7 @@ namespace CalroVex.Tests.Mercury
     {
         private static readonly IPAddress Address = IPAddress.Parse("127.0.0.62");
 
-        private static InstrumentConnectResult Connect(DSCInstrument dsc)
+        private static InstrumentConnectResult Connect(MercuryInstrument dsc)
         {
             var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
             Assert.True(connect.Wait(30000), "the connect did not finish");
@@ -64,7 +78,7 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(procedure, null, null).Result);
                 WaitFor(() => dsc.Cortex.ProcedureStatus?.ProcedureID == procedure.ProcedureGuid, "the procedure's status");
                 Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking(new List<IMercuryCalibrationBinaryReadableWritable>()).Result);
-                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Running, "the run");
+                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Test, "the run");
                 WaitFor(() => dsc.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.Complete, "the end of the run");
                 WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the run");
                 Assert.Equal(1u, dsc.Cortex.ProcedureStatus.CurrentSegmentIndex);
@@ -75,11 +89,96 @@ namespace CalroVex.Tests.Mercury
                 longRun.Add(new MercuryIsothermalSegment(60f));
                 Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(longRun, null, null).Result);
                 Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking().Result);
-                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Running, "the second run");
+                WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Test, "the second run");
                 dsc.SendCommandAsync(dsc.CreateCommandParameters(InstrumentCommandType.Action, "MercuryStopProcedureAction"));
                 WaitFor(() => dsc.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.UserStoppedInTest, "the stop");
                 WaitFor(() => dsc.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the stop");
                 dsc.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// Job (issue 117): a run on the stand-in, which reports PreTest, Test and PostTest, followed
+        /// by 138's ExecutionService from the cortex's ProcedureStatus changes (its constructor's
+        /// handler, called here as the constructor joins it: the constructor stops at SelfService)
+        /// and shown by 101's RealTimeStatus. Each phase is noted as the status arrives.
+        /// </summary>
+        [Fact]
+        public void AnExecutionServiceFollowsARunsPhasesAndTheStatusReadsThem()
+        {
+            using (new MercuryInstrumentStandIn(Address) { MillisecondsPerMinute = 200 })
+            {
+                var dsc = new DSCInstrument();
+                Assert.Equal(InstrumentConnectResult.Ok, Connect(dsc));
+                var segments = new ObservableCollection<ISegment> { Service.Of<ISegment>(), Service.Of<ISegment>() };
+                int postTest = 0;
+                var procedure = Service.Of<IProcedure>(new Answers { ["ApplyPostTestSegmentStatuses"] = _ => { postTest++; return null; } });
+                var user = Service.Of<ICurrentGuardianUser>(new Answers { ["IsEnabled"] = _ => true });
+                var application = Service.Of<IApplicationService>(new Answers { ["get_Guardian"] = _ => Service.Of<IGuardian>(new Answers { ["get_CurrentUser"] = _ => user }) });
+                var tests = Service.Of<ITestService>(new Answers { ["get_RunningSegmentCollection"] = _ => segments, ["get_FirstScheduled"] = _ => null, ["get_HasScheduled"] = _ => true });
+                Type type = typeof(IExecutionService).Assembly.GetType("CalroVex.MercuryCommonExecutionService.ExecutionService");
+                var execution = (IExecutionService)FormatterServices.GetUninitializedObject(type);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                    if (field.FieldType == typeof(object) || field.FieldType == typeof(ManualResetEvent))
+                        field.SetValue(execution, field.FieldType == typeof(object) ? new object() : new ManualResetEvent(true));
+                MercuryRunFileTests.Set(execution, "_instrument", dsc);
+                MercuryRunFileTests.Set(execution, "_testService", tests);
+                MercuryRunFileTests.Set(execution, "_notificationService", Service.Of<INotificationService>());
+                MercuryRunFileTests.Set(execution, "_applicationService", application);
+                MercuryRunFileTests.Set(execution, "_current", Service.Of<ITest>(new Answers { ["get_Procedure"] = _ => procedure }));
+                MercuryRunFileTests.Set(execution, "_instrumentDelegate", Service.Of<IExecutionServiceInstrumentDelegate>());
+                var trios = (TriosMercuryDSCInstrument)FormatterServices.GetUninitializedObject(typeof(TriosMercuryDSCInstrument));
+                GC.SuppressFinalize(trios);
+                MercuryRunFileTests.Set(trios, "_theMercuryInstrument", dsc);
+
+                var seen = new List<Tuple<MercuryProcedureRunStatus, bool, ISegment, string>>();
+                MethodInfo onStatus = type.GetMethod("InstrumentOnStatusChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+                dsc.Cortex.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName != "ProcedureStatus")
+                        return;
+                    onStatus.Invoke(execution, new object[] { dsc.Cortex.ProcedureStatus });
+                    lock (seen)
+                        seen.Add(Tuple.Create(execution.ProcedureRunStatus, execution.CanRun(true), execution.CurrentSegment, trios.RealTimeStatus));
+                };
+
+                var run = new DSCStandardCustomProcedure();
+                run.Add(new MercuryEquilibrateSegment(40f));
+                run.Add(new MercuryRampSegment(10f, 60f));
+                Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(run, null, null).Result);
+                WaitFor(() => dsc.Cortex.ProcedureStatus?.ProcedureID == run.ProcedureGuid, "the procedure's status");
+                Assert.True(execution.CanRun(true));
+                Assert.Equal(InstrumentCommandResult.Success, dsc.StartProcedureBlocking().Result);
+                WaitFor(() => { lock (seen) return seen.Count > 0 && seen[seen.Count - 1].Item1 == MercuryProcedureRunStatus.Idle && postTest > 0; }, "idle after the run");
+                dsc.Disconnect();
+
+                lock (seen)
+                {
+                    Assert.Contains(seen, s => s.Item1 == MercuryProcedureRunStatus.PreTest && s.Item4 == Texts.PreTest);
+                    Assert.Contains(seen, s => s.Item1 == MercuryProcedureRunStatus.Test && s.Item3 == segments[1]);
+                    Assert.All(seen.FindAll(s => s.Item1 == MercuryProcedureRunStatus.Test), s => Assert.Equal(Texts.Running, s.Item4));
+                    Assert.All(seen.FindAll(s => s.Item1 == MercuryProcedureRunStatus.Test || s.Item1 == MercuryProcedureRunStatus.PostTest), s => Assert.False(s.Item2));
+                    Assert.Contains(seen, s => s.Item1 == MercuryProcedureRunStatus.PostTest && s.Item4 == Texts.PostTest);
+                    Assert.True(seen[seen.Count - 1].Item2, "Start is allowed again after the run");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Job (issue 117): an SA's real-time values (163's cortex node reading the signals at the
+        /// places 022's SA names) from a stand-in that sends as many signals as a real SA.
+        /// </summary>
+        [Fact]
+        public void AnSasRealTimeTemperatureAndWeightUpdate()
+        {
+            using (new MercuryInstrumentStandIn(Address, "SA") { Weight = 12.5f })
+            {
+                var sa = new SAInstrument();
+                Assert.Equal(InstrumentConnectResult.Ok, Connect(sa));
+                WaitFor(() => sa.Cortex.CurrentWeightValue == 12.5f, "the weight");
+                Assert.Equal(25f, sa.Cortex.CurrentTemperature);
+                Assert.Equal(25f, sa.Cortex.CurrentControlTemperature);
+                sa.Disconnect();
             }
         }
 

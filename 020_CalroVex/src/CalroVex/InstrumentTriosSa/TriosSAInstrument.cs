@@ -285,7 +285,7 @@ namespace CalroVex.InstrumentTriosSa
             {
                 foreach (SaSignalIds sig in Enum.GetValues(typeof(SaSignalIds)))
                 {
-                    if ((int)sig != 0 && (int)sig != (int)SaSignalIds.SA_Pressure)
+                    if ((int)sig != 0 && (int)sig != (int)SaSignalIds.SA_Pressure && !tempList.ContainsKey((int)sig))
                     {
                         tempList.Add((int)sig, sig.ToString());
                     }
