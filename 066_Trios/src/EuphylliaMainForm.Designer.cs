@@ -251,6 +251,42 @@ namespace Trios
 			this.buttonGroup19 = new Divelements.SandRibbon.ButtonGroup();
 			this.button162 = new Divelements.SandRibbon.Button();
 			this.button163 = new Divelements.SandRibbon.Button();
+			this.popup64 = new Divelements.SandRibbon.Popup();
+			this.menuItem211 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem212 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem213 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem214 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem215 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem216 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem217 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem218 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem219 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem220 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem221 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem222 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem223 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem224 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem225 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem226 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem227 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem228 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem229 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem230 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem231 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem232 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem233 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem234 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem235 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem236 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem237 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem238 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem239 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem240 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem241 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem242 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem243 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem244 = new Divelements.SandRibbon.MenuItem();
+			this.menuItem245 = new Divelements.SandRibbon.MenuItem();
 			this.ribbonChunk44 = new Divelements.SandRibbon.RibbonChunk();
 			this.buttonGroup28 = new Divelements.SandRibbon.ButtonGroup();
 			this.button164 = new Divelements.SandRibbon.Button();
@@ -909,6 +945,8 @@ namespace Trios
 			Divelements.SandRibbon.Menu menuPopup61 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.Menu menuPopup62 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.Menu menuPopup63 = new Divelements.SandRibbon.Menu();
+			Divelements.SandRibbon.Menu menuPopup64 = new Divelements.SandRibbon.Menu();
+			System.ComponentModel.ComponentResourceManager resultsManagerResources = new System.ComponentModel.ComponentResourceManager(typeof(Trios.DocumentManagers.ResultsManager));
 			Divelements.SandRibbon.Menu menuPopup11 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.Menu menuPopup47 = new Divelements.SandRibbon.Menu();
 			Divelements.SandRibbon.Menu menuPopup5 = new Divelements.SandRibbon.Menu();
@@ -2239,7 +2277,151 @@ namespace Trios
 			this.ribbonChunk41.Text = "Transformations";
 			this.button163.Tag = "AnalysisAllTransformations";
 			this.button163.Text = "All Transformations";
+			this.button163.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButtonDropDown;
+			this.button163.PopupWidget = this.popup64;
 			this.button163.Activate += new System.EventHandler(this.RibbonClick);
+			this.popup64.Items.Add(menuPopup64);
+			menuPopup64.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
+			this.menuItem211,
+			this.menuItem212,
+			this.menuItem213,
+			this.menuItem214,
+			this.menuItem215,
+			this.menuItem216,
+			this.menuItem217,
+			this.menuItem218,
+			this.menuItem219,
+			this.menuItem220,
+			this.menuItem221,
+			this.menuItem222,
+			this.menuItem223,
+			this.menuItem224,
+			this.menuItem225,
+			this.menuItem226,
+			this.menuItem227,
+			this.menuItem228,
+			this.menuItem229,
+			this.menuItem230,
+			this.menuItem231,
+			this.menuItem232,
+			this.menuItem233,
+			this.menuItem234,
+			this.menuItem235,
+			this.menuItem236,
+			this.menuItem237,
+			this.menuItem238,
+			this.menuItem239,
+			this.menuItem240,
+			this.menuItem241,
+			this.menuItem242,
+			this.menuItem243,
+			this.menuItem244,
+			this.menuItem245});
+			this.menuItem211.Tag = "AnalysisManagerSplitTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem211, "splitToolStripMenuItem");
+			this.menuItem211.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem212.Tag = "AnalysisManagerMergeStepsTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem212, "toolStripMenuItem28");
+			this.menuItem212.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem213.Tag = "AnalysisManagerRearrangeFreqSweepsToTempRampsTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem213, "rearrangeFreqSweepsToTempRamps");
+			this.menuItem213.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem214.Tag = "AnalysisManagerCoxMerzTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem214, "toolStripMenuItem25");
+			this.menuItem214.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem215.Tag = "AnalysisManagerFluidInertiaTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem215, "toolStripMenuItem33");
+			this.menuItem215.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem216.Tag = "AnalysisManagerParallelPlateCorrectionTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem216, "toolStripMenuItem30");
+			this.menuItem216.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem217.Tag = "AnalysisManagerToOscillationTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem217, "toolStripMenuItem18");
+			this.menuItem217.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem218.Tag = "AnalysisManagerToOscillationDFTTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem218, "toolStripMenuItem41");
+			this.menuItem218.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem219.Tag = "AnalysisManagerToDFTTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem219, "toolStripMenuItem42");
+			this.menuItem219.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem220.Tag = "AnalysisManagerToCreepTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem220, "toolStripMenuItem19");
+			this.menuItem220.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem221.Tag = "AnalysisManagerToStressRelaxationTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem221, "toolStripMenuItem23");
+			this.menuItem221.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem222.Tag = "AnalysisManagerToStressGrowthTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem222, "toolStripMenuItem29");
+			this.menuItem222.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem223.Tag = "AnalysisManagerToMemoryFunctionTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem223, "toolStripMenuItem27");
+			this.menuItem223.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem224.Tag = "AnalysisManagerToRelaxationSpectrumTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem224, "toolStripMenuItem24");
+			this.menuItem224.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem225.Tag = "AnalysisManagerToRetardationSpectrumTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem225, "toolStripMenuItem26");
+			this.menuItem225.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem226.Tag = "AnalysisManagerFTToPowerSpectrumTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem226, "toolStripMenuItem32");
+			this.menuItem226.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem227.Tag = "AnalysisManagerFTToOscillationTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem227, "toolStripMenuItem31");
+			this.menuItem227.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem228.Tag = "AnalysisManagerFTRecastHarmonicsTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem228, "toolStripMenuItem43");
+			this.menuItem228.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem229.Tag = "AnalysisManagerFTToTransientTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem229, "toolStripMenuItem34");
+			this.menuItem229.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem230.Tag = "AnalysisManagerGeneralFFTTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem230, "GeneralFFTTransform");
+			this.menuItem230.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem231.Tag = "AnalysisManagerHeatCapacityThreeRunsTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem231, "toolStripMenuItem49");
+			this.menuItem231.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem232.Tag = "AnalysisManagerTempLagTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem232, "toolStripMenuItem38");
+			this.menuItem232.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem233.Tag = "AnalysisManagerModelFreeKineticsTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem233, "toolStripMenuItem39");
+			this.menuItem233.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem234.Tag = "AnalysisManagerAddTGATemperatureTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem234, "toolStripMenuItem47");
+			this.menuItem234.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem235.Tag = "AnalysisManagerMergePotentiostatDataTransformationDsc";
+			resultsManagerResources.ApplyResources(this.menuItem235, "mergePotentiostatDataToolStripMenuItem");
+			this.menuItem235.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem236.Tag = "AnalysisManagerDscMultiSampleFileSplitterTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem236, "multiSampleFileSplitTransformationItem");
+			this.menuItem236.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem237.Tag = "AnalysisManagerDscMultiSampleZoneSplitterTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem237, "multiSampleZoneSplitTransformationItem");
+			this.menuItem237.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem238.Tag = "AnalysisManagerToTemperatureRampTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem238, "convertToTempRampMenuItem");
+			this.menuItem238.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem239.Tag = "AnalysisManagerToFrequencyRampTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem239, "convertToFreqRampMenuItem");
+			this.menuItem239.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem240.Tag = "AnalysisManagerRuboWeightSubtractionTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem240, "HPTGABuoyancyCorrection");
+			this.menuItem240.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem241.Tag = "AnalysisManagerSorptionIsothermSaTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem241, "SorptionIsothermSaTransformation");
+			this.menuItem241.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem242.Tag = "AnalysisManagerSorptionIsothermTmaRHTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem242, "SorptionIsothermTmaRHTransformation");
+			this.menuItem242.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem243.Tag = "AnalysisManagerSorptionIsothermGas4Transformation";
+			resultsManagerResources.ApplyResources(this.menuItem243, "SorptionIsothermGas4Transformation");
+			this.menuItem243.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem244.Tag = "AnalysisManagerOWCh_OscDFTTransFreqCorrTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem244, "OWChToOscillation");
+			this.menuItem244.Activate += new System.EventHandler(this.RibbonClick);
+			this.menuItem245.Tag = "AnalysisManagerSineStrain_OscDFTTransformation";
+			resultsManagerResources.ApplyResources(this.menuItem245, "SineStrainToOscillation");
+			this.menuItem245.Activate += new System.EventHandler(this.RibbonClick);
 			this.buttonGroup42.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
 			this.button164,
 			this.button165,

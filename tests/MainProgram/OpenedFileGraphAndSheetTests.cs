@@ -1,18 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using CalroVex.CommonComponents.Analysis.Transformations;
+using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.ApplicationSupport;
+using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.RibbonSupport;
 using CalroVex.Tests.AR;
+using CalroVex.Tests.DatabaseViewer;
 using CalroVex.Utils;
+using Divelements.SandRibbon;
 using Infragistics.Win.UltraWinGrid;
 using Trios;
+using Trios.Analysis;
 using Trios.DocTabs;
 using Trios.DocumentManagers;
 using Trios.Graph;
@@ -35,7 +43,8 @@ namespace CalroVex.Tests.MainProgram
         private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
         /// <summary>Runs the body with the program's application object as the options tests make it, with the main form
-        /// (its ribbon form base), the variables handler, the user folder and the results manager's list of active documents.</summary>
+        /// (its ribbon form base), the variables handler, the user folder, the documents manager and the results manager's
+        /// lists of active and open documents.</summary>
         static void WithApp(Action body)
         {
             using var host = new JobsHost();
@@ -47,7 +56,9 @@ namespace CalroVex.Tests.MainProgram
                 typeof(EuphylliaRibbonForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
                 typeof(EuphylliaAppWrap).GetField("_theForm", Private).SetValue(app, form);
                 typeof(EuphylliaAppWrap).GetField("_variablesHandler", Private).SetValue(app, host.VariablesHandler);
+                typeof(EuphylliaAppWrap).GetField("_documentsManager", Private).SetValue(app, new Documents());
                 typeof(ResultsManager).GetField("_docIdListOfActive", Private).SetValue(app.ResultsManager, new List<Guid>());
+                typeof(ResultsManager).GetField("_modelData", Private).SetValue(app.ResultsManager, new ResultsManagerModel());
                 try { body(); }
                 // The sheets' shared menus form asks EuphylliaAppWrap when it is finalized, after the application object is gone.
                 finally { GC.SuppressFinalize(typeof(SpreadTab).GetField("ContextMenus", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)); }
@@ -56,8 +67,8 @@ namespace CalroVex.Tests.MainProgram
 
         static ResultsDoc Opened(ProcedureType type, params (Guid x, Guid y, double first)[] zones)
         {
+            // Its data alone, no procedure, sample or geometry: a document's experiment view is the WPF ExperimentTab.
             var file = new ResultsFile();
-            file.CreateDefaultObjects();
             file.InstrumentType = InstrumentType.DiscoveryDSC;
             foreach (var (x, y, first) in zones)
             {
@@ -106,6 +117,29 @@ namespace CalroVex.Tests.MainProgram
             return (UltraGrid)typeof(SpreadTab).GetField("resultsGrid", Private).GetValue(sheet);
         }
 
+        /// <summary>The documents the action gives the user, as the program hears of them (EuphylliaAppWrap.DocumentAdded).</summary>
+        static List<ResultsDoc> Added(Action action)
+        {
+            var added = new List<ResultsDoc>();
+            EventHandler<DocumentEventArgs> heard = (sender, e) => added.Add((ResultsDoc)e.Document);
+            EuphylliaAppWrap.Instance.DocumentAdded += heard;
+            try { action(); }
+            finally { EuphylliaAppWrap.Instance.DocumentAdded -= heard; }
+            return added;
+        }
+
+        /// <summary>A retardation spectrum file's graph (times 1, 2, 3 s, compliances 0.5, 1.5, 2.5, its instantaneous compliance
+        /// 0.1 and zero-shear viscosity 10), its analysis view's one region as an analysis of one region leaves it.</summary>
+        static GraphTab RetardationSpectrumGraph()
+        {
+            var doc = Opened(ProcedureType.RetardationSpectrum, (VariableConstants.RetardationTime, VariableConstants.RetardationJ, 1));
+            ((IHasScalars)doc.Results[0]).ScalarPool[ScalarIds.J0].SetValue(0.1);
+            ((IHasScalars)doc.Results[0]).ScalarPool[ScalarIds.Eta0].SetValue(10.0);
+            var graph = Graph(doc);
+            graph.AnalysisViewSettings.LimitsCount = 1;
+            return graph;
+        }
+
         static string Shown(UltraGrid grid) =>
             string.Join("|", grid.DisplayLayout.Bands[0].Columns.Cast<UltraGridColumn>().Select(c => c.Header.Caption.Replace("\n", " "))) + "|" +
             string.Join("|", grid.Rows.Cast<UltraGridRow>().Select(r => string.Join(";", r.Cells.Cast<UltraGridCell>().Select(c => c.Text))));
@@ -140,18 +174,71 @@ namespace CalroVex.Tests.MainProgram
         }
 
         [Fact]
-        public void AGraphsFileTransformRunsPastItsOverride()
+        public void AGraphsFileTransformGivesTheUserItsDocumentNamedForItsFileWithTheTransformedData()
         {
             WithApp(() =>
             {
-                var doc = Opened(ProcedureType.RetardationSpectrum, (VariableConstants.RetardationTime, VariableConstants.RetardationJ, 1));
-                var graph = Graph(doc);
-                // The analysis view's one region, as an analysis of one region leaves it.
-                graph.AnalysisViewSettings.LimitsCount = 1;
+                var graph = RetardationSpectrumGraph();
                 Assert.True(graph.CanFileTransform("ToRelaxationSpectrumTransformation"));
 
-                var stop = Record.Exception(() => graph.FileTransform("ToRelaxationSpectrumTransformation"));
-                Assert.DoesNotContain("VariableWithOverride", stop?.StackTrace ?? "");
+                var spectrum = Assert.Single(Added(() => graph.FileTransform("ToRelaxationSpectrumTransformation")));
+                Assert.Equal("opened " + new ToRelaxationSpectrumTransformation().FileNameModifier + spectrum.DefaultFileExtension, spectrum.FileName);
+                var zone = Assert.Single(spectrum.Results);
+                Assert.Equal(ProcedureType.RelaxationSpectrum, zone.ProcedureType);
+                // The roots of the spectrum's K(t) = 0.5/(t-1) + 1.5/(t-2) + 2.5/(t-3) + 0.1/t - 1/10, and their moduli.
+                Assert.Equal("0.0447128202,9.7606634;1.15853384,0.0326425122;2.39293465,0.0104111758;48.4038187,0.196282912", string.Join(";",
+                    Enumerable.Range(0, zone.Matrix.PointCount).Select(i => zone.Matrix.GetDouble(VariableConstants.RelaxationTime, i).ToString("G9", CultureInfo.InvariantCulture) + "," +
+                        zone.Matrix.GetDouble(VariableConstants.RelaxationG, i).ToString("G9", CultureInfo.InvariantCulture))));
+            });
+        }
+
+        /// <summary>The results manager's Merge Steps (its file-transformation menu's command) of an opened file of two zones,
+        /// the file selected in its tree and both zones chosen in the transformation's dialog.</summary>
+        [Fact]
+        public void AResultsManagerTransformationAddsItsNewDocument()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20), (VariableConstants.Temperature, VariableConstants.HeatFlow, 30));
+                var manager = EuphylliaAppWrap.Instance.ResultsManager;
+                manager.Add(doc);
+                // The file selected in the manager's tree (treeExisting_SelectionChanged), no pane of its navigation bar chosen.
+                typeof(ResultsManager).GetField("_selectedItemsData", Private).SetValue(manager, new List<SelectedItem> { new SelectedItem(doc, null) });
+                typeof(ResultsManager).GetField("navigationBar", Private).SetValue(manager, new ActiproSoftware.UIStudio.NavigationBar.NavigationBar());
+
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                List<ResultsDoc> added = null;
+                Assert.Equal(0, Programs.Answering(() => added = Added(() => manager.HandleCmd(new MenuItemWrapper("ResultsManagerMergeStepsTransformation"))),
+                    Programs.Press("Transform Merge Steps Form", "All"), Programs.Press("Transform Merge Steps Form", "Ok")));
+
+                var merged = Assert.Single(added);
+                Assert.Equal("opened " + new MergeStepsTransformation().FileNameModifier + merged.DefaultFileExtension, merged.FileName);
+                var zone = Assert.Single(merged.Results);
+                // Both zones' points in the first, sorted by the dialog's first variable, heat flow.
+                Assert.Equal(new[] { 20.0, 30, 21, 31, 22, 32 }, Enumerable.Range(0, zone.Matrix.PointCount).Select(i => zone.Matrix.GetDouble(VariableConstants.Temperature, i)));
+            });
+        }
+
+        /// <summary>The Analysis Tools tab's All Transformations drop-down, as the analysis tools (AnalysisUIManager) check it
+        /// for their active view, a graph of a file that its To Relaxation Spectrum item accepts, and that item's command as their
+        /// HandleCmd (which names the WPF PerformTaskProgressView) hands it to the view.</summary>
+        [Fact]
+        public void TheAllTransformationsDropDownIsEnabledForAGraphsFileAndItsItemRunsTheTransformation()
+        {
+            WithApp(() =>
+            {
+                var form = (EuphylliaMainForm)EuphylliaAppWrap.Instance.MainForm;
+                typeof(EuphylliaMainForm).GetMethod("InitializeComponent", Private).Invoke(form, null);
+                var allTransformations = (Button)SandRibbonUtilities.FindControl((Ribbon)typeof(EuphylliaMainForm).GetField("ribbon1", Private).GetValue(form), "AnalysisAllTransformations");
+                var graph = RetardationSpectrumGraph();
+                // The graph as the analysis tools' active view (ViewActivated, whose ribbon look-ups need the running program's ribbon host).
+                typeof(AnalysisUIManager).GetField("_activeView", Private).SetValue(AnalysisUIManager.Instance, graph);
+
+                Assert.True(AnalysisUIManager.Instance.TweakMenuItem(new MenuItemSandRibbonWrapper(allTransformations)));
+                Assert.True(allTransformations.Enabled);
+                var item = ((Menu)allTransformations.PopupWidget.Items[0]).Items.Cast<WidgetBase>().Single(i => i.Text == "To Relaxation Spectrum");
+                var spectrum = Assert.Single(Added(() => graph.FileTransform(new MenuItemSandRibbonWrapper(item).MenuCmd.Substring("AnalysisManager".Length))));
+                Assert.Equal(ProcedureType.RelaxationSpectrum, Assert.Single(spectrum.Results).ProcedureType);
             });
         }
     }

@@ -59,7 +59,7 @@ namespace CalroVex.Tests.MainProgram
                 Assert.True(Checked("HelpDmaClamps", "HelpHelp", "HelpKinetics"));
                 // Every drop-down button of the ribbon holds its popup's commands in one menu.
                 var dropDowns = Widgets(ribbon.Tabs.Cast<RibbonTab>().SelectMany(tab => tab.Chunks)).OfType<Button>().Where(b => b.PopupWidget != null).ToList();
-                Assert.Equal(70, dropDowns.Count);
+                Assert.Equal(71, dropDowns.Count);
                 Assert.All(dropDowns, b => Assert.NotEmpty(Assert.IsType<Menu>(Assert.Single(b.PopupWidget.Items)).Items));
 
                 var saveAs = Field<MainMenuItem>(form, "mnuFileSaveAs");
