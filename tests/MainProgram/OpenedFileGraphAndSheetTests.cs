@@ -6,8 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
-using CalroVex.CommonComponents.Analysis.Transformations;
 using CalroVex.Common.General.ModalDialogSentinel;
+using CalroVex.CommonComponents.Analysis.Transformations;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -31,7 +31,8 @@ namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
     /// Job 2: an opened results file's graph and sheet views (issue 111), made as the document window makes them (the view
-    /// factory's Graph and Sheet cases; the factory's CreateView names the WPF ExperimentTab, which Mono cannot compile).
+    /// factory's Graph and Sheet cases; the factory's CreateView names the WPF ExperimentTab, which Mono cannot compile),
+    /// and the documents its transformations give (issue 115).
     /// EuphylliaAppWrap and the main form name WPF types, answered by the AR tests' stand-in, so the class runs in a
     /// process of its own (tests/run).
     /// </summary>
