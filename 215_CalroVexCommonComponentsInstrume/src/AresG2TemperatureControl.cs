@@ -219,6 +219,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			// The temperature correction mode the offsets' options read (TempOffsetHelper.IsRev2), where the firmware has it.
 			if (Tart.HasTocDef(TocDef.toc_TempCorrAutoMode))
 				Tart.TartDic.Add(TocDef.toc_TempCorrAutoMode, true);
+			// The legacy tables' PRT status and start bits the offsets' migration reads (TempOffsetHelper.getEnablePRT), where the firmware has them.
+			foreach (TocDef td in new[] { TocDef.toc_PRTStat1, TocDef.toc_PRTStat2, TocDef.toc_PRTStat3, TocDef.toc_PRTStat4, TocDef.toc_PRTStat5, TocDef.toc_EnableSlaveMeasure })
+				if (Tart.HasTocDef(td))
+					Tart.TartDic.Add(td, true);
 			foreach (TocDef td in tdStat)
 				tvsd.AppendScalar(td, this.onTempStatusChng);
 

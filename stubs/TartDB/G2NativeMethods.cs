@@ -44,7 +44,19 @@ namespace CalroVex.Stubs.TartDB
             // The DMA touchscreen's ten signal slots (215 LcdSignal): their scale, offset and value objects are floats.
             for (int id = 6980; id < 7040; id++)
                 types[id] = T(TartCatalogue.Float, 1);
+            // The temperature offsets' tables are float arrays: the legacy tables, and each enhanced table's measured temperatures and offsets.
+            foreach (var td in new[] { TocDef.toc_TempOffsetTblUTemp, TocDef.toc_TempOffsetTblUOffset, TocDef.toc_TempOffsetTblLTemp, TocDef.toc_TempOffsetTblLOffset,
+                TocDef.toc_TempOffsetTblATemp, TocDef.toc_TempOffsetTblAOffset, TocDef.toc_TempOffsetTblPELTTemp, TocDef.toc_TempOffsetTblPELTOffset,
+                TocDef.toc_TempOffsetTblImmTemp, TocDef.toc_TempOffsetTblImmOffset })
+                types[(int)td] = T(TartCatalogue.Float, 16);
+            foreach (int set in offsetSets)
+                for (int k = 0; k < 15; k++)
+                    types[set + 3 * k + 1] = types[set + 3 * k + 2] = T(TartCatalogue.Float, 16);
         }
+
+        // The enhanced temperature offset tables (198 TempOffsetHelper): each of the four sets' 15 tables takes three ids from the set's
+        // base (its info word, measured temperatures and offsets).
+        static readonly int[] offsetSets = { (int)TocDef.toc_EHP0044TempInfo, (int)TocDef.toc_EHP0050TempInfo, (int)TocDef.toc_SaTempInfo, (int)TocDef.toc_SbTempInfo };
 
         public static readonly TartCatalogue Catalogue = new TartCatalogue(
             Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0).ToArray(),

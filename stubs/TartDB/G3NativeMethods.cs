@@ -1,7 +1,7 @@
 // Stand-in for the entry points of the ARES G3's TartDB engine (TartLibG3.dll, not in the tree), which
 // 169's NativeMethods.cs declares: the same class, built in its place, answering from the managed
-// stand-in instrument of TartStandIn.cs. Its catalogue is the G3 table of contents (121's TocDef and
-// the TartScalars ids); the run's points are records of the instrument's stream files, which the
+// stand-in instrument of TartStandIn.cs. Its catalogue is the G3 table of contents (121's TocDef, whose
+// first-commit objects it serves); the run's points are records of the instrument's stream files, which the
 // wrapper reads over SFTP (stubs/TartDB/start serves them).
 using System;
 using System.Collections.Generic;
@@ -18,8 +18,7 @@ namespace CalroVex.Stubs.TartDB
     public static class AresG3StandIn
     {
         public static readonly TartCatalogue Catalogue = new TartCatalogue(
-            Enum.GetValues(typeof(TocDef)).Cast<int>().Concat(new[] { (int)TartScalars.OpTbl1, (int)TartScalars.RegTbl, (int)TartScalars.SeqStatus })
-                .Distinct().Where(i => i != 0).ToArray(),
+            Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0).ToArray(),
             // An object is named by its TocDef and its id: the engine's own names are not in the tree, and a bare
             // TocDef name may be one of the program's scalars' names, which the instrument's scalars are not.
             id => (Enum.GetName(typeof(TocDef), id) ?? typeof(TartScalars).GetFields().FirstOrDefault(f => f.IsLiteral && (int)(TocDef)f.GetValue(null) == id)?.Name) + "_" + id,
@@ -27,8 +26,8 @@ namespace CalroVex.Stubs.TartDB
             new Dictionary<int, KeyValuePair<int, int>>(Enumerable.Range(0, 10).SelectMany(i => new[] { TocDef.TOC_DEF_DMA_DISPLAY_001_SCALE_F, TocDef.TOC_DEF_DMA_DISPLAY_001_OFFSET_F, TocDef.TOC_DEF_DMA_DISPLAY_001_VALUE_F }
                 .Select(td => (int)td + i)).ToDictionary(id => id, id => new KeyValuePair<int, int>(TartCatalogue.Float, 1)))
             {
-                [(int)TartScalars.OpTbl1] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
-                [(int)TartScalars.RegTbl] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
+                [(int)TocDef.OP_TBL] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
+                [(int)TocDef.REG_TBL] = new KeyValuePair<int, int>(TartCatalogue.Int32, 4000),
                 [(int)TocDef.INFODATE_SYNC] = new KeyValuePair<int, int>(TartCatalogue.UInt64, 1),
                 [(int)TocDef.INFO_LOCATION] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
                 [(int)TocDef.INFO_SERIALNO] = new KeyValuePair<int, int>(TartCatalogue.String, 64),
@@ -66,7 +65,7 @@ namespace CalroVex.Stubs.TartDB
                 [(int)TocDef.INFO_LOWERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 [(int)TocDef.SP_TOOLMASS] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
             },
-            new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TartScalars.SeqStatus }, [(int)TocDef.ACQ_TBL] = new int[0] });
+            new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TocDef.SEQ1_STAT }, [(int)TocDef.ACQ_TBL] = new int[0] });
 
         /// <summary>Where the stream files of channels 1 and 2 lie below the served root.</summary>
         public const string StreamFolder = "media/mmcblk1p1";
@@ -75,11 +74,11 @@ namespace CalroVex.Stubs.TartDB
         {
             var instrument = TartStandInInstrument.Start(address, Catalogue, new TartSequencerOps
             {
-                Start = (int)OpId.Launch, Abort = (int)OpId.mStop, StatusObjectId = (int)TartScalars.SeqStatus, Busy = 0x01, Ended = 0x08,
+                Start = (int)OpId.Launch, Abort = (int)OpId.mStop, StatusObjectId = (int)TocDef.SEQ1_STAT, Busy = 0x01, Ended = 0x08,
                 StreamFiles = new[] { Path.Combine(root, StreamFolder, "stream1Data.bin"), Path.Combine(root, StreamFolder, "stream2Data.bin") }
             });
-            // Switched on, its transducer is powered (both power bits of its active status word).
-            instrument.SetValue((int)TocDef.BIT_Active_Norm, 0, 0x600);
+            // Switched on, its transducer is powered (both power bits of its status word, STAT_BITS_STEPPER).
+            instrument.SetValue((int)TocDef.STAT_BITS_STEPPER, 0, 0x600);
             // The fastest rate it samples an experiment at, in points a second.
             instrument.SetValue((int)TocDef.ExpMaxRate, 0, 1000);
             return instrument;

@@ -168,6 +168,30 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>A G2 whose temperature offsets are in its legacy tables (the stand-in's correction mode, 0): the program's first idle
+        /// ticks after connect (TartUIWrapper.QueryUpdate, TempOffsetHelper.CheckMigrate) move them to the enhanced tables, switch the
+        /// mode and tell the user, and the idle call does not fail (the scheduler's 10470).</summary>
+        [Fact]
+        public void TheFirstIdleTicksAfterConnectMigrateALegacyG2sTemperatureOffsets()
+        {
+            using var host = new Host();
+            AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                Assert.False(TempOffsetHelper.IsRev2(ares));
+                string migrated = (TartUIWrapper.AresInfoMsgBase + (int)AresInfoMsg.TempOffsetMigrated) + " ";
+                Tick(host, () => host.Notifications.Any(n => n.StartsWith(migrated) || n.StartsWith("10470")));
+                Assert.Contains(host.Notifications, n => n.StartsWith(migrated));
+                Assert.DoesNotContain(host.Notifications, n => n.StartsWith("10470"));
+                Assert.True(TempOffsetHelper.IsRev2(ares));
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
         /// <summary>The document the program makes for a G2 results file (ResultsDocBase for an instrument data file of its type,
         /// which ResultsFileAresG2 stamps) gets the connected G2, whose rule (IsProcedureInstrumentTypeValid, as
         /// EuphylliaAppWrap.CanLoadProcedure asks) takes that type.</summary>

@@ -81,6 +81,9 @@ namespace CalroVex.Tests.TartUI
                 ares.InitializeGeometrySupport();
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
+                // The stand-in serves the first-commit objects (the instrument id, tables and sequence status, the transducer's
+                // status word, STAT_BITS_STEPPER): connected, the transducer shows its power.
+                Assert.True(SpinWait.SpinUntil(() => ares.TransducerControl.XducerPower, 5000));
 
                 // The program's idle ticks refresh the real-time values from the instrument's controls.
                 instrument.SetValue((int)TocDef.TEMP_CONTROL_TEMP, 0, 42);
