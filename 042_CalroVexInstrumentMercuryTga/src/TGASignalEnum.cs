@@ -9,7 +9,7 @@ namespace CalroVex.InstrumentMercuryTga
     public enum TGASignalEnum
     {
         TGASampleTempEnum = (int)TgaSignalIds.IdSampleTemperature_C,
-        TGAFurnaceEnum = (int)TgaSignalIds.IdMeterTemperature_C,
+        TGAFurnaceEnum = (int)TgaSignalIds.IdMeterTemperatureAvg_C,
         PercentChanAEnum = (int)TgaSignalIds.IdPrimaryGasAFlowRate_percent,
         PercentChanBEnum = (int)TgaSignalIds.IdSecondaryGasBFlowRate_percent,
     }

@@ -15,9 +15,9 @@ namespace CalroVex.InstrumentMercuryTga.ProcedureClasses
         public static List<int> FundamentalList = new List<int>
         {
             (int)TgaSignalIds.IdCommonTime,
-            (int)TgaSignalIds.IdSampleTemperature_C,
+            (int)TgaSignalIds.IdSampleDisplayTemperature_C,
             (int)TgaSignalIds.IdSetPointTemperature_C,
-            (int)TgaSignalIds.IdWeight_mg,
+            (int)TgaSignalIds.IdSampleDisplayWeight_mg,
             (int)TgaSignalIds.IdWeightChangePercent,
             (int)TgaSignalIds.IdWeightPercentDerivative,
             (int)TgaSignalIds.IdSampleGasFlowRate_mLperMin,
@@ -57,13 +57,15 @@ namespace CalroVex.InstrumentMercuryTga.ProcedureClasses
         };
 
         /// <summary>
-        /// Added by the DTA and Curie calibration procedures: the temperature and weight they
-        /// analyse.
+        /// Added by the DTA and Curie calibration procedures: the uncorrected temperature, weight,
+        /// corrected delta T and DTA signal they analyse.
         /// </summary>
         public static List<int> CalibrationSignals = new List<int>
         {
-            (int)TgaSignalIds.IdSampleTemperature_C,
-            (int)TgaSignalIds.IdWeight_mg,
+            (int)TgaSignalIds.IdSampleTemperatureRawUnc_C,
+            (int)TgaSignalIds.IdSampleDisplayWeight_mg,
+            (int)TgaSignalIds.IdDeltaTCorrected,
+            (int)TgaSignalIds.IdDta_C,
         };
     }
 }

@@ -40,9 +40,10 @@ namespace CalroVex.InstrumentMercuryTga.ProcedureClasses.Calibrations
 
             // Set signal values
             SignalSection.Add((int)TGASignalEnum.TGAFurnaceEnum);
-            // Only furnace and sample temperature are recorded, unlike the DTA and Curie programs,
-            // which use the shared calibration signal list.
+            // Only furnace and sample temperature and the weight ADC are recorded, unlike the DTA and
+            // Curie programs, which use the shared calibration signal list.
             SignalSection.Add((int)TGASignalEnum.TGASampleTempEnum);
+            SignalSection.Add((int)CalroVex.InstrumentMercuryTypesTga.TgaSignalIds.IdWeightADC_Avg);
         }
 
         #endregion
