@@ -1,3 +1,4 @@
+using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
@@ -62,6 +63,8 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             {
                 SignalSection.Add(74); // dcp, single holder
                 SignalSection.Add(85); // Direct Cp Single Calibration Step
+                SignalSection.Add((int)DSCSignalIds.SamplePanTc);
+                SignalSection.Add((int)DSCSignalIds.DirectHeatCapacityUnc);
             }
             else
             {
@@ -71,6 +74,9 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
                 SignalSection.Add(437); // Direct Cp Multi Calibration Step (Multi-Sample,1), multi holder,
                 SignalSection.Add(440); // Direct Cp Multi Calibration Step (Multi-Sample,2), multi holder,
                 SignalSection.Add(443); // Direct Cp Multi Calibration Step (Multi-Sample,3), multi holder,
+                SignalSection.Add((int)DSCSignalIds.IdTemperatureA);
+                SignalSection.Add((int)DSCSignalIds.IdTemperatureB);
+                SignalSection.Add((int)DSCSignalIds.IdTemperatureC);
             }
         }
     }

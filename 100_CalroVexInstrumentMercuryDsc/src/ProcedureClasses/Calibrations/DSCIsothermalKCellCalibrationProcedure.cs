@@ -1,3 +1,4 @@
+using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
@@ -61,6 +62,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             });
             // Signal 63 is also enabled by the T1 calibration.
             SignalSection.Add(63);
+            SignalSection.Add((int)DSCSignalIds.SampleTcUncalib);
         }
 
 

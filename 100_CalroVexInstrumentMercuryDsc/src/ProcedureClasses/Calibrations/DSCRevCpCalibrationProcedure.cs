@@ -1,4 +1,5 @@
 using System;
+using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -117,6 +118,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             {
                 SignalSection.Add(76); // Specific Heat (Single Sample)
                 SignalSection.Add(299); // REV CP/Direct-Cp Calibration Step
+                SignalSection.Add((int)DSCSignalIds.ModulatedHeatCapacityReversingUncFinal);
             }
             else
             {
@@ -127,6 +129,9 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
                 SignalSection.Add(514); // REV CP/Direct-Cp Calibration Step (Multi-Sample,1)
                 SignalSection.Add(515); // REV CP/Direct-Cp Calibration Step (Multi-Sample,2)
                 SignalSection.Add(516); // REV CP/Direct-Cp Calibration Step (Multi-Sample,3)
+                SignalSection.Add((int)DSCSignalIds.IdTemperatureA);
+                SignalSection.Add((int)DSCSignalIds.IdTemperatureB);
+                SignalSection.Add((int)DSCSignalIds.IdTemperatureC);
             }
         }
     }

@@ -1,3 +1,4 @@
+using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Statuses;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -91,6 +92,8 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             // instrument's signal numbering.
             SignalSection.Add(63); // Pre-Run Thermal Transition Test
             SignalSection.Add(31); // Standard Procedure Created
+            SignalSection.Add((int)DSCSignalIds.SampleTCUnc);
+            SignalSection.Add((int)DSCSignalIds.DeltaTUncUvFilt);
         }
     }
 }

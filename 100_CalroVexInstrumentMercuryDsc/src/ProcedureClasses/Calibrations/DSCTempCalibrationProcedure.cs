@@ -1,4 +1,5 @@
 using System;
+using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -31,25 +32,22 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
             // Add sections based on a single sample or multiple samples. IsMultiSample will determine if these sections are added or removed
             if (!isMultiSample)
             {
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_DSC_HSPOWERAVG);
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_RCP_ABS);
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_HEATER_TEMPERATURE);
-                SignalSection.Add((UInt16)DSCSignalsID.CALC_FURNACE_TEMPERATURE);
-                SignalSection.Add((UInt16)DSCSignalsID.CALC_SAMPLE_TEMPERATURE);
+                SignalSection.Add((UInt16)DSCSignalIds.HeatFlowT4PFilt);
+                SignalSection.Add((UInt16)DSCSignalIds.HeatFlowT4Filt);
+                SignalSection.Add((UInt16)DSCSignalIds.HeatFlowT1Filt);
+                SignalSection.Add((UInt16)DSCSignalIds.SamplePanTcUncalib);
+                SignalSection.Add((UInt16)DSCSignalIds.SampleTcUncalib);
             }
             else
             {
-                // The multi-sample set records indexed power, sensor and sample temperature
-                // signals in place of the single-sample ones; the furnace and heater temperatures
-                // are not requested here.
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_DSC_HSPOWERAVG_4);
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_RCP_ABS_2);
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_IND_ABS_2);
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_IND_ABS_3);
-                SignalSection.Add((UInt16)DSCSignalsID.SENSOR_IND_ABS_4);
-                SignalSection.Add((UInt16)DSCSignalsID.CALC_SAMPLE_TEMPERATURE_2);
-                SignalSection.Add((UInt16)DSCSignalsID.CALC_SAMPLE_TEMPERATURE_3);
-                SignalSection.Add((UInt16)DSCSignalsID.CALC_SAMPLE_TEMPERATURE_4);
+                // The multi-sample set records each sample's heat flow and uncalibrated
+                // temperature in place of the single-sample ones.
+                SignalSection.Add((UInt16)DSCSignalIds.IdT4PHeatFlowAUncal);
+                SignalSection.Add((UInt16)DSCSignalIds.IdT4PHeatFlowBUncal);
+                SignalSection.Add((UInt16)DSCSignalIds.IdT4PHeatFlowCUncal);
+                SignalSection.Add((UInt16)DSCSignalIds.IdTemperatureAUncalibrated);
+                SignalSection.Add((UInt16)DSCSignalIds.IdTemperatureBUncalibrated);
+                SignalSection.Add((UInt16)DSCSignalIds.IdTemperatureCUncalibrated);
             }
         }
 

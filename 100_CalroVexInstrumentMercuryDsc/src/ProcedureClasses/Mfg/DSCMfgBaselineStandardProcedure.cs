@@ -1,3 +1,4 @@
+using CalroVex.InstrumentMercuryTypesDsc;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -66,6 +67,9 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Mfg
                 RepeatIndex = 0,
                 Count = 5
             });
+
+            // The baseline verification reads the T1 heat flow.
+            SignalSection.Add((int)DSCSignalIds.HeatFlowT1);
         }
 
         public override bool IsCalibration => false;
