@@ -6,7 +6,8 @@ namespace CalroVex.InstrumentMercurySdt.ProcedureClasses
     /// <summary>
     /// Signal id lists the SDT procedure templates and the cortex node ask for. The lists are
     /// public, static and mutable, so a change made through one is seen by every user. Which
-    /// signal stands in which list is of our own choosing, from the signal names.
+    /// signal stands in which list is of our own choosing, from the signal names; the calibration
+    /// lists hold the ids of the SDT's signal-to-variable table whose variables their analyses read.
     /// </summary>
     public static class SdtSignalLists
     {
@@ -64,21 +65,30 @@ namespace CalroVex.InstrumentMercurySdt.ProcedureClasses
             (int)SdtSignalIds.ModulatedWeight, (int)SdtSignalIds.WeightUg
         };
 
+        // Sample temperature raw (°C), heat flow delta T (µV), uncalibrated heat flow average (mW).
         public static List<int> CalibrationSignals = new List<int>
         {
-            (int)SdtSignalIds.UncalibratedHeatFlowMw, (int)SdtSignalIds.UncalibratedHeatFlowMwA,
-            (int)SdtSignalIds.UncalibratedHeatFlowMwB
+            25, 173, 88
         };
 
+        // Sample temperature raw (°C), baseline delta T without exotherm (µV), sample temperature,
+        // dual sample and reference weights and delta Ts, uncalibrated.
+        public static List<int> HeatFlowCalibration = new List<int>
+        {
+            25, 182, 26, 167, 168, 169, 170
+        };
+
+        // Reference temperature raw (°C), delta T exotherm uncalibrated (µV).
         public static List<int> BaselineCalibration = new List<int>
         {
-            (int)SdtSignalIds.UncalibratedHeatFlowMwA, (int)SdtSignalIds.UncalibratedHeatFlowMwB,
-            (int)SdtSignalIds.WeightUg
+            15, 10
         };
 
+        // Sample and reference weight raw (mV), reference temperature raw (°C), delta T exotherm
+        // uncalibrated (µV).
         public static List<int> WeightCalibration = new List<int>
         {
-            (int)SdtSignalIds.Weight, (int)SdtSignalIds.WeightUg
+            33, 39, 15, 10
         };
 
         public static List<int> Manufacturing = new List<int>

@@ -3,7 +3,7 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 
 // Written from its caller (SDTInstrument.GetProcedureOfType) after the SDT baseline and weight
-// calibration procedures beside it: equilibrate, then one ramp, recording the calibration signals.
+// calibration procedures beside it: equilibrate, then one ramp, recording the heat-flow calibration signals.
 namespace CalroVex.InstrumentMercurySdt.ProcedureClasses.Calibrations
 {
     public class SdtHeatFlowCalibrationProcedure : SDTCmdSetProcedureAction
@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercurySdt.ProcedureClasses.Calibrations
             Add(new MercuryEquilibrateSegment() { EquilibrateTemperature = lowerTemperature });
             Add(new MercuryRampSegment() { DegreesPerMinute = rampRate, FinalTemperature = upperTemperature });
             SignalSection.AddList(SdtSignalLists.FundamentalList);
-            SignalSection.AddList(SdtSignalLists.CalibrationSignals);
+            SignalSection.AddList(SdtSignalLists.HeatFlowCalibration);
         }
 
         public override bool IsCalibration
