@@ -333,5 +333,17 @@ namespace CalroVex.InstrumentMercuryTypesDsc
         Temperature,
         Undefined,
         WpG,
+        // The multi-sample DSC's per-sample (A, B, C and reference) signals its calibration
+        // analyses read, numbered on past the DSC's own.
+        IdDeltaT0AuVUnc,
+        IdDeltaT0BuVUnc,
+        IdDeltaT0CuVUnc,
+        IdDeltaT0RuVUnc,
+        IdTemperatureA,
+        IdTemperatureB,
+        IdTemperatureC,
+        IdTemperatureAUncalibrated,
+        IdTemperatureBUncalibrated,
+        IdTemperatureCUncalibrated,
     }
 }

@@ -60,7 +60,7 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample.ProcedureClasses.Calibrations
 
         public override bool IsCalibration => true;
 
-        public override MercuryProcedureType TemplateType => MercuryProcedureType.TZero;
+        public override MercuryProcedureType TemplateType => MercuryProcedureType.CalibrationTzero;
 
         /// <summary>
         /// Builds equilibrate, hold, ramp, hold in that order; the ramp rises from the equilibrated
@@ -93,14 +93,11 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample.ProcedureClasses.Calibrations
 
             // Signals are appended, so calling this twice would record every signal twice; it is
             // only called once per constructor.
-            SignalSection.Add((int)SignalIndex.SIGNAL_REFERENCE_TEMPERATURE);
-            SignalSection.Add((int)SignalIndex.SIGNAL_SAMPLE_TEMPERATURE);
-            SignalSection.Add((int)SignalIndex.SIGNAL_PROGRAM_TEMPERATURE);
-            SignalSection.Add((int)SignalIndex.SIGNAL_REF_EXCITATION);
-            SignalSection.Add((int)SignalIndex.SIGNAL_SAM_EXCITATION);
-            SignalSection.Add((int)SignalIndex.SIGNAL_HEAT_FLOW);
-            SignalSection.Add((int)SignalIndex.SIGNAL_HF);
-            SignalSection.Add((int)SignalIndex.SIGNAL_EXT);
+            SignalSection.Add((int)DSCSignalIds.T0UncorrectedCFilt);
+            SignalSection.Add((int)DSCSignalIds.IdDeltaT0AuVUnc);
+            SignalSection.Add((int)DSCSignalIds.IdDeltaT0BuVUnc);
+            SignalSection.Add((int)DSCSignalIds.IdDeltaT0CuVUnc);
+            SignalSection.Add((int)DSCSignalIds.IdDeltaT0RuVUnc);
         }
     }
 }
