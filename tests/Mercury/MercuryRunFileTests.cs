@@ -17,9 +17,16 @@ using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializatio
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentMercuryDSC;
+using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
+using CalroVex.InstrumentMercurySdt;
+using CalroVex.InstrumentMercuryTga;
+using CalroVex.InstrumentMercuryTypesSdt;
+using CalroVex.InstrumentMercuryTypesTga;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero;
+using CalroVex.InstrumentTriosMercurySDT;
+using CalroVex.InstrumentTriosMercuryTGA;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonCalibrationService;
@@ -29,6 +36,8 @@ using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonUnitsService;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.MercuryDSCTestService;
+using CalroVex.MercurySDTTestService;
+using CalroVex.MercuryTGATestService;
 using CalroVex.Stubs;
 using CalroVex.Tests.AR;
 using CalroVex.Tests.MainProgram;
@@ -52,7 +61,8 @@ namespace CalroVex.Tests.Mercury
     /// service (its constructor reads WPF's Application.Current) filled by the DSC's own table, and
     /// 118's DscTest; the other services, whose base is the same, answer with a default unless named.
     /// The bootstrapper's type holds WPF types, answered as the AR tests answer them, so the class
-    /// runs in its own process (tests/run).
+    /// runs in its own process (tests/run). A TGA's and an SDT's run go the same way, through their
+    /// own instrument, Trios instrument, test, test service, bootstrapper and table (issue 119).
     /// </summary>
     [Collection("MainApp")]
     public class MercuryRunFileTests
@@ -114,18 +124,24 @@ namespace CalroVex.Tests.Mercury
             typeof(TriosMercuryCommonInstrument).GetMethod(method, Private).Invoke(instrument, arguments);
 
         /// <summary>Runs the body with the DSC connected to the stand-in, its Trios instrument and the run's services.</summary>
-        private static void WithRun(Action<TriosMercuryDSCInstrument, Func<DscTest>, JobsHost> body)
+        private static void WithRun(Action<TriosMercuryDSCInstrument, Func<DscTest>, JobsHost> body) =>
+            WithRun<DSCInstrument, TriosMercuryDSCInstrument, DscTest, DscTestService, CalroVex.MercuryDscBootstrapper.Bootstrapper>(
+                "DSC", DscSignalToVariableDictionary.PopulateSignalToVariableDictionary, body);
+
+        /// <summary>Runs the body with the instrument of the type connected to the stand-in, its Trios instrument (its signals service filled by its own table) and the run's services.</summary>
+        private static void WithRun<TInstrument, TTrios, TTest, TTestService, TBootstrapper>(string kind, Action populate, Action<TTrios, Func<TTest>, JobsHost> body)
+            where TInstrument : CalroVex.InstrumentMercury.MercuryInstrument, new() where TTrios : TriosMercuryCommonInstrument where TTest : CalroVex.MercuryCommonTestService.Model.Test
         {
             using (var host = new RunHost())
-            using (new MercuryInstrumentStandIn(Address))
+            using (new MercuryInstrumentStandIn(Address, kind))
             {
-                var dsc = new DSCInstrument();
+                var dsc = new TInstrument();
                 var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
                 Assert.True(connect.Wait(30000), "the connect did not finish");
                 Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
 
-                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TriosMercuryDSCInstrument).TypeHandle);
-                var trios = (TriosMercuryDSCInstrument)FormatterServices.GetUninitializedObject(typeof(TriosMercuryDSCInstrument));
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TTrios).TypeHandle);
+                var trios = (TTrios)FormatterServices.GetUninitializedObject(typeof(TTrios));
                 host.Instrument = trios;
                 GC.SuppressFinalize(trios);
                 // The fields its constructor would have set.
@@ -144,16 +160,16 @@ namespace CalroVex.Tests.Mercury
                 var application = Service.Of<IApplicationService>(new Dictionary<string, Func<object[], object>> { ["get_UserLevel"] = _ => ApplicationUserLevel.Advanced });
                 var locator = new Locator { Services = { [typeof(ISignalsService)] = signals, [typeof(IApplicationService)] = application } };
                 ServiceLocator.SetLocatorProvider(() => locator);
-                DscSignalToVariableDictionary.PopulateSignalToVariableDictionary();
+                populate();
                 Set(trios, "_theSignalsService", signals);
 
-                DscTest current = null;
+                TTest current = null;
                 ITestService tests = null;
                 // Values shown as they are (101's units service asks 050 for an override its variables refuse).
                 var units = Service.Of<IUnitsService>(new Dictionary<string, Func<object[], object>> { ["ConvertToDisplay"] = call => call[1].ToString() });
-                Func<DscTest> newTest = () => new DscTest(tests, Dispatcher.CurrentDispatcher, units, dsc, application, MercuryTestStatus.Design);
-                // The DSC's test service writes and reads a test's copy (its constructor reads WPF's Application.Current).
-                var service = (DscTestService)FormatterServices.GetUninitializedObject(typeof(DscTestService));
+                Func<TTest> newTest = () => (TTest)Activator.CreateInstance(typeof(TTest), tests, Dispatcher.CurrentDispatcher, units, dsc, application, MercuryTestStatus.Design);
+                // The instrument's test service writes and reads a test's copy (its constructor reads WPF's Application.Current).
+                var service = (CalroVex.MercuryCommonTestService.Model.TestService)FormatterServices.GetUninitializedObject(typeof(TTestService));
                 tests = Service.Of<ITestService>(new Dictionary<string, Func<object[], object>>
                 {
                     ["CreateNew"] = _ => newTest(), ["get_TriosPluginDelegate"] = _ => trios, ["get_InstrumentService"] = _ => dsc,
@@ -162,7 +178,7 @@ namespace CalroVex.Tests.Mercury
                 });
                 FieldInfo singleton = typeof(BootstrapperSingleton).GetField("_theBootstrapper", BindingFlags.Static | BindingFlags.NonPublic);
                 object started = singleton.GetValue(null);
-                var bootstrapper = FormatterServices.GetUninitializedObject(typeof(CalroVex.MercuryDscBootstrapper.Bootstrapper));
+                var bootstrapper = FormatterServices.GetUninitializedObject(typeof(TBootstrapper));
                 Set(bootstrapper, "_theExecutionService", Service.Of<IExecutionService>(new Dictionary<string, Func<object[], object>> { ["get_CurrentTest"] = _ => current }));
                 Set(bootstrapper, "_theCalibrationService", Service.Of<ICalibrationService>());
                 Set(bootstrapper, "<TestService>k__BackingField", tests);
@@ -184,18 +200,20 @@ namespace CalroVex.Tests.Mercury
             }
         }
 
-        /// <summary>A run of the test's procedure: each segment's record, then points of every signal of its signal section.</summary>
-        private static ResultsFileMercury Run(TriosMercuryDSCInstrument trios, DscTest test, IMercuryProcedure procedure, string name, int points)
+        /// <summary>A run of the test's procedure: the instrument's get records, then each segment's record and points of every signal of its signal section.</summary>
+        private static ResultsFileMercury Run(TriosMercuryCommonInstrument trios, CalroVex.MercuryCommonTestService.Model.Test test, IMercuryProcedure procedure, string name, int points, params MercuryRecord[] gets)
         {
             test.AbsoluteFilePath = name;
             Call(trios, "AboutToStartTest", test);
             Call(trios, "ProcedureStart", procedure, false);
             float time = 0;
             var dsc = trios.TheMercuryInstrument;
+            foreach (var get in gets)
+                Call(trios, "ProcessRecord", get, null, true);
             foreach (IMercurySegment segment in procedure)
             {
                 var data = InstrumentItemBase.ToBinary((IInstrumentItemBinaryWritable)segment, dsc.InstrumentProtocolVersion);
-                Call(trios, "ProcessRecord", new MercurySgmtRecord(DSCInstrumentItemSegmentFactory.Instance)
+                Call(trios, "ProcessRecord", new MercurySgmtRecord(dsc.SegmentFactory)
                 {
                     Tag = "SGMT", Data = data, Length = data.Count,
                     InstrumentItemPersistenceContraints = new InstrumentItemPersistenceContraints(dsc.Cortex.CommonIDDVersion, dsc.InstrumentProtocolVersion),
@@ -220,6 +238,7 @@ namespace CalroVex.Tests.Mercury
                 var test = newTest();
                 test.TestType = MercuryProcedureType.StandardRamp;
                 test.SampleName = "indium";
+                test.SamplePan.SampleMass.DoubleValue = 5000;
                 var procedure = test.ToInstrument(false);
                 Assert.Equal(2, procedure.Count);
                 Assert.Equal((int)CalroVex.InstrumentMercuryTypesDsc.DSCSignalIds.ExperimentTimeSeconds, procedure.SignalSection[0]);
@@ -234,6 +253,8 @@ namespace CalroVex.Tests.Mercury
                 }
                 // The heat flow, reported in mW (the third signal: 27 at the first point), is stored in W.
                 Assert.Equal(0.027, file[0].Matrix.GetDouble(VariableConstants.HeatFlow, 0), 6);
+                // Its normalized heat flow is the heat flow over the sample's mass (5000 µg).
+                Assert.Equal(0.027 / 0.005, file[0].Matrix.GetDouble(ThermalVariableConstants.NormalizedHeatFlow, 0), 6);
                 // Named from the test, as the first auto-save wrote it (the final save stops at 062's WriteFile, Windows' own).
                 Assert.True(File.Exists(Path.Combine(host.Folder, "run1")));
             });
@@ -263,6 +284,97 @@ namespace CalroVex.Tests.Mercury
                 var analysis = (ResultsFileMercuryCalAnalysis)Assert.Single(transformation.Transform(files, out _));
                 Assert.True(transformation.SetAnalysisSummarries(analysis, trios));
                 Assert.IsType<DscCalData>(analysis.AnalysisSummaries.Last());
+            });
+        }
+
+        /// <summary>Runs the body with the TGA connected to the stand-in, its Trios instrument and the run's services.</summary>
+        private static void WithTga(Action<TriosMercuryTgaInstrument, Func<TgaTest>, JobsHost> body) =>
+            WithRun<TGAInstrument, TriosMercuryTgaInstrument, TgaTest, TgaTestService, CalroVex.MercuryTgaBootstrapper.Bootstrapper>(
+                "TGA", TgaSignalToVariableDictionary.PopulateSignalToVariableDictionary, body);
+
+        /// <summary>The value Run gave a signal of the procedure at a point of the zone.</summary>
+        private static double Sent(IMercuryProcedure procedure, int signal, IResultsZone zone, int point) =>
+            25 + zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, point) / 6 + procedure.SignalSection.ToList().IndexOf(signal);
+
+        /// <summary>Job: a TGA run's file holds its temperature and weight, and the weight's percent of the sample's mass.</summary>
+        [Fact]
+        public void ATgaRunsFileHoldsTemperatureWeightAndWeightPercent()
+        {
+            WithTga((trios, newTest, host) =>
+            {
+                var test = newTest();
+                test.TestType = MercuryProcedureType.StandardTGRamp;
+                test.SampleName = "calcium oxalate";
+                test.SamplePan.SampleMass.DoubleValue = 40000;
+                var procedure = test.ToInstrument(false);
+                var zone = Run(trios, test, procedure, Path.Combine(host.Folder, "tga"), 3).Last();
+                Assert.Equal(Sent(procedure, (int)TgaSignalIds.IdSampleDisplayTemperature_C, zone, 1), zone.Matrix.GetDouble(VariableConstants.Temperature, 1), 3);
+                // The weight, reported in mg, is stored in g; its percent is of the sample's 40 mg.
+                double weight = zone.Matrix.GetDouble(ThermalVariableConstants.Weight, 1);
+                Assert.Equal(Sent(procedure, (int)TgaSignalIds.IdSampleDisplayWeight_mg, zone, 1) / 1000, weight, 6);
+                Assert.Equal(weight * 100 / 0.04, zone.Matrix.GetDouble(ThermalVariableConstants.WeightPercent, 1), 3);
+            });
+        }
+
+        /// <summary>Job: an SDT run's file holds its time, temperature, weight and heat flow.</summary>
+        [Fact]
+        public void AnSdtRunsFileHoldsTimeTemperatureWeightAndHeatFlow()
+        {
+            WithRun<SDTInstrument, TriosMercurySdtInstrument, SdtTest, SdtTestService, CalroVex.MercurySdtBootstrapper.Bootstrapper>(
+                "SDT", SdtSignalToVariableDictionary.PopulateSignalToVariableDictionary, (trios, newTest, host) =>
+            {
+                var test = newTest();
+                test.TestType = MercuryProcedureType.StandardRamp;
+                var procedure = test.ToInstrument(false);
+                var zone = Run(trios, test, procedure, Path.Combine(host.Folder, "sdt"), 3).Last();
+                Assert.Equal(6.0, zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 2) - zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 1));
+                Assert.Equal(Sent(procedure, (int)SdtSignalIds.TemperatureFractionalDegreesCelsius, zone, 1), zone.Matrix.GetDouble(VariableConstants.Temperature, 1), 3);
+                Assert.Equal(Sent(procedure, (int)SdtSignalIds.Weight, zone, 1) / 1000, zone.Matrix.GetDouble(ThermalVariableConstants.Weight, 1), 6);
+                Assert.Equal(Sent(procedure, (int)SdtSignalIds.CalibratedHeatFlowMw, zone, 1) / 1000, zone.Matrix.GetDouble(VariableConstants.HeatFlow, 1), 6);
+            });
+        }
+
+        /// <summary>Job: a DSC temperature calibration's run passes its analysis's check.</summary>
+        [Fact]
+        public void ADscTemperatureCalibrationRunPassesItsAnalysissCheck()
+        {
+            WithRun((trios, newTest, host) =>
+            {
+                var test = newTest();
+                test.TestType = MercuryProcedureType.CalibrationTemperature;
+                test.SamplePan.SampleMass.DoubleValue = 5000;
+                // The heat flow type and T-zero calibration the instrument reports at the run's start.
+                var dsc = trios.TheMercuryInstrument;
+                MercuryRecord Get(uint substatus, Action<BinaryWriter> response)
+                {
+                    var stream = new MemoryStream();
+                    using (var writer = new BinaryWriter(stream)) { writer.Write(substatus); response(writer); }
+                    var data = stream.ToArray().ToList();
+                    return new MercuryGetRecord { Tag = "GET ", Data = data, Length = data.Count };
+                }
+                var files = new List<IResultsFile> { Run(trios, test, test.ToInstrument(false), Path.Combine(host.Folder, "tempcal"), 210,
+                    Get(0x0100000A, writer => writer.Write((uint)MercuryHeatFlowType.HeatFlowT4P)),
+                    Get(0x01000002, writer => new DSCCmdGetTZeroCalibrationResponse { GUID = Guid.NewGuid() }.WriteToBinary(writer, dsc.InstrumentProtocolVersion))) };
+                var transformation = new CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.MercuryTempCalSetTransformationDsc();
+                Assert.True(transformation.CanTransform(files), transformation.LastResult.ToString());
+            });
+        }
+
+        /// <summary>Job: a multi-sample T-zero run's file holds the A, B, C and reference variables its analysis reads.</summary>
+        [Fact]
+        public void AMultiSampleTZeroRunsFileHoldsThePerSampleVariables()
+        {
+            WithRun((trios, newTest, host) =>
+            {
+                CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiDscSignalToVariableDictionary.PopulateSignalToVariableDictionary();
+                var test = newTest();
+                test.TestType = MercuryProcedureType.CalibrationTzero;
+                // The multi-sample instrument's T-zero procedure, with the signals the DSC attaches to every procedure.
+                var procedure = new CalroVex.InstrumentMercuryDSCMultiSample.ProcedureClasses.Calibrations.DSCTZeroMultiSampleCalibrationProcedure(trios.TheMercuryInstrument);
+                typeof(DSCInstrument).GetMethod("AttachDefaultProcedureSignals", Private).Invoke(trios.TheMercuryInstrument, new object[] { procedure });
+                var zone = Run(trios, test, procedure, Path.Combine(host.Folder, "tzero"), 3).Last();
+                Assert.All(CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tzero.MercuryTzeroMultiSampleTransformation.StaticRequiredSignals,
+                    variable => Assert.True(zone.Matrix.ContainsVariable(variable), variable.ToString()));
             });
         }
     }
