@@ -13,7 +13,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
     /// <summary>
     ///     Base class for Mercury standards. (calibration materials)
     /// </summary>
-    public class MercuryStandard : InstrumentItemBase, INotifyPropertyChanged
+    public class MercuryStandard : InstrumentItemBase, IInstrumentItemWritable, INotifyPropertyChanged
     {
         /// <summary>
         /// Lock object for Clone and CopyFrom. It is per instance, so it serializes only calls made

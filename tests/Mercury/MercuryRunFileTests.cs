@@ -316,6 +316,21 @@ namespace CalroVex.Tests.Mercury
             });
         }
 
+        /// <summary>Job: a TGA Curie calibration run (with a Curie standard) passes its analysis's check.</summary>
+        [Fact]
+        public void ATgaCurieCalibrationRunPassesItsAnalysissCheck()
+        {
+            WithTga((trios, newTest, host) =>
+            {
+                var test = newTest();
+                test.TestType = MercuryProcedureType.CalibrationCurie;
+                test.Standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Alumel, "Alumel", 152.6f, true);
+                var files = new List<IResultsFile> { Run(trios, test, test.ToInstrument(false), Path.Combine(host.Folder, "curie"), 210) };
+                var transformation = new CalroVex.InstrumentTriosMercuryTGA.CalibrationTransforms.MercuryTempCalSetTransformationTga();
+                Assert.True(transformation.CanTransform(files), transformation.LastResult.ToString());
+            });
+        }
+
         /// <summary>Job: an SDT run's file holds its time, temperature, weight and heat flow.</summary>
         [Fact]
         public void AnSdtRunsFileHoldsTimeTemperatureWeightAndHeatFlow()
