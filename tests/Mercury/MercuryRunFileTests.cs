@@ -396,7 +396,7 @@ namespace CalroVex.Tests.Mercury
             });
         }
 
-        /// <summary>Job: a DSC temperature calibration's run passes its analysis's check.</summary>
+        /// <summary>Job: a DSC temperature calibration's run (with its standard) passes its analysis's check, which reads its ramp's rate.</summary>
         [Fact]
         public void ADscTemperatureCalibrationRunPassesItsAnalysissCheck()
         {
@@ -405,6 +405,7 @@ namespace CalroVex.Tests.Mercury
                 var test = newTest();
                 test.TestType = MercuryProcedureType.CalibrationTemperature;
                 test.SamplePan.SampleMass.DoubleValue = 5000;
+                test.Standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, "Indium", 156.6f, 28.710f);
                 // The heat flow type and T-zero calibration the instrument reports at the run's start.
                 var dsc = trios.TheMercuryInstrument;
                 MercuryRecord Get(uint substatus, Action<BinaryWriter> response)
@@ -419,6 +420,8 @@ namespace CalroVex.Tests.Mercury
                     Get(0x01000002, writer => new DSCCmdGetTZeroCalibrationResponse { GUID = Guid.NewGuid() }.WriteToBinary(writer, dsc.InstrumentProtocolVersion))) };
                 var transformation = new CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.MercuryTempCalSetTransformationDsc();
                 Assert.True(transformation.CanTransform(files), transformation.LastResult.ToString());
+                // The analysis reads the rate of the run's ramp (°C/s).
+                Assert.Equal(10.0 / 60, CalroVex.Mercury.General.Transformations.MercuryTempCalKCellAnalysisHelper.GetRampRate((ResultsFileMercury)files[0]), 6);
             });
         }
 

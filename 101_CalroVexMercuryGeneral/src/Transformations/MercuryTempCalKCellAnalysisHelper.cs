@@ -123,7 +123,7 @@ namespace CalroVex.Mercury.General.Transformations
             {
                 return 0;
             }
-            var ramp = test.Procedure.Segments.First(x => x.Type == MercuryCommonTestService.Enums.SegmentType.RampSegment) as RampSegment;
+            var ramp = test.Procedure.Segments.First(x => x.Type == MercuryCommonTestService.Enums.SegmentType.Ramp) as RampSegment;
             return (((ramp).InstrumentItemSegment as MercuryRampSegment).DegreesPerMinute) / 60;
         }
 
@@ -153,7 +153,7 @@ namespace CalroVex.Mercury.General.Transformations
             {
                 return 0;
             }
-            var ramp = test.Procedure.Segments.First(x => x.Type == MercuryCommonTestService.Enums.SegmentType.RampSegment) as RampSegment;
+            var ramp = test.Procedure.Segments.First(x => x.Type == MercuryCommonTestService.Enums.SegmentType.Ramp) as RampSegment;
             return (((ramp).InstrumentItemSegment as MercuryRampSegment).FinalTemperature);
         }
 

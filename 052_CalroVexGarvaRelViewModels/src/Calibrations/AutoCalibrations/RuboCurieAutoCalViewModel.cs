@@ -78,7 +78,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
 
             // The ramp rate limits come from the ramp segment definition, and the starting value
             // is 20.
-            var rampSegment = (RampSegment)TestService.SegmentSource.FirstOrDefault(x => x.Type == SegmentType.RampSegment);
+            var rampSegment = (RampSegment)TestService.SegmentSource.FirstOrDefault(x => x.Type == SegmentType.Ramp);
             RampRate = new ValidatableVariableProperty(rampSegment.MinValue, rampSegment.MaxValue, 20, ThermalVariableConstants.TempRateCperMinFixedTime);
 
             // Only the Tga75 gets a gas flow property. Other models instead have gas lines 2 to 4
