@@ -23,7 +23,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         T4 = HeatFlowT4,
         Normal = 8,
         HF_2 = 9,
-        BothT1AndT4 = 10,
+        BothT1AndT4 = HeatFlowT4P,
         Differential = 11,
         HF_3 = 12,
         HF4Sec = 13,

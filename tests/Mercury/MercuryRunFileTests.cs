@@ -396,7 +396,7 @@ namespace CalroVex.Tests.Mercury
             });
         }
 
-        /// <summary>Job: a DSC temperature calibration's run (with its standard) passes its analysis's check, which reads its ramp's rate.</summary>
+        /// <summary>Job: a DSC temperature calibration's run (with its standard) passes its analysis's check, which reads its ramp's rate; without a melt the analysis refuses it.</summary>
         [Fact]
         public void ADscTemperatureCalibrationRunPassesItsAnalysissCheck()
         {
@@ -422,6 +422,9 @@ namespace CalroVex.Tests.Mercury
                 Assert.True(transformation.CanTransform(files), transformation.LastResult.ToString());
                 // The analysis reads the rate of the run's ramp (°C/s).
                 Assert.Equal(10.0 / 60, CalroVex.Mercury.General.Transformations.MercuryTempCalKCellAnalysisHelper.GetRampRate((ResultsFileMercury)files[0]), 6);
+                // Its data have no melt, so no enthalpy: the analysis refuses the run for the calibration.
+                Assert.Empty(transformation.Transform(files, out _));
+                Assert.Equal(CalroVex.ThermalCommon.Calibration.AutoCalResult.TAFileInvalidForCalibration, transformation.LastResult);
             });
         }
 
