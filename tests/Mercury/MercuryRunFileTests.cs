@@ -213,7 +213,8 @@ namespace CalroVex.Tests.Mercury
         }
 
         /// <summary>A run of the test's procedure: the instrument's get records, then each segment's record and points of every signal of its signal section.</summary>
-        private static ResultsFileMercury Run(TriosMercuryCommonInstrument trios, CalroVex.MercuryCommonTestService.Model.Test test, IMercuryProcedure procedure, string name, int points, params MercuryRecord[] gets)
+        private static ResultsFileMercury Run(TriosMercuryCommonInstrument trios, CalroVex.MercuryCommonTestService.Model.Test test, IMercuryProcedure procedure, string name, int points,
+            Func<int, float, float?> value = null, float step = 6, params MercuryRecord[] gets)
         {
             test.AbsoluteFilePath = name;
             Call(trios, "AboutToStartTest", test);
@@ -230,9 +231,9 @@ namespace CalroVex.Tests.Mercury
                     Tag = "SGMT", Data = data, Length = data.Count,
                     InstrumentItemPersistenceContraints = new InstrumentItemPersistenceContraints(dsc.Cortex.CommonIDDVersion, dsc.InstrumentProtocolVersion),
                 }, null, true);
-                for (int i = 0; i < points; i++, time += 6)
+                for (int i = 0; i < points; i++, time += step)
                 {
-                    var values = procedure.SignalSection.Select((signal, column) => column == 0 ? time : 25 + time / 6 + column).SelectMany(BitConverter.GetBytes).ToList();
+                    var values = procedure.SignalSection.Select((signal, column) => column == 0 ? time : value?.Invoke(signal, time) ?? 25 + time / 6 + column).SelectMany(BitConverter.GetBytes).ToList();
                     Call(trios, "ProcessRecord", new MercuryDataRecord { Tag = "DATA", Data = values, Length = values.Count }, null, true);
                 }
             }
@@ -268,7 +269,7 @@ namespace CalroVex.Tests.Mercury
                 }
                 // The heat flow, reported in mW (the third signal: 27 at the first point), is stored in W.
                 Assert.Equal(0.027, file[0].Matrix.GetDouble(VariableConstants.HeatFlow, 0), 6);
-                // Its normalized heat flow is the heat flow over the sample's mass (5000 µg).
+                // Its normalized heat flow is the heat flow over the sample's mass (5000 mg, 0.005 kg).
                 Assert.Equal(0.027 / 0.005, file[0].Matrix.GetDouble(ThermalVariableConstants.NormalizedHeatFlow, 0), 6);
                 // Named from the test, as the first auto-save wrote it (the final save stops at 062's WriteFile, Windows' own).
                 Assert.True(File.Exists(Path.Combine(host.Folder, "run1")));
@@ -396,15 +397,15 @@ namespace CalroVex.Tests.Mercury
             });
         }
 
-        /// <summary>Job: a DSC temperature calibration's run (with its standard) passes its analysis's check, which reads its ramp's rate; without a melt the analysis refuses it.</summary>
+        /// <summary>Job: a DSC temperature calibration's run of indium (its data holding the melt) passes its analysis's check and makes its calibration.</summary>
         [Fact]
-        public void ADscTemperatureCalibrationRunPassesItsAnalysissCheck()
+        public void ADscTemperatureCalibrationRunOfIndiumMakesItsCalibration()
         {
             WithRun((trios, newTest, host) =>
             {
                 var test = newTest();
                 test.TestType = MercuryProcedureType.CalibrationTemperature;
-                test.SamplePan.SampleMass.DoubleValue = 5000;
+                test.SamplePan.SampleMass.DoubleValue = 5; // mg
                 test.Standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, "Indium", 156.6f, 28.710f);
                 // The heat flow type and T-zero calibration the instrument reports at the run's start.
                 var dsc = trios.TheMercuryInstrument;
@@ -415,16 +416,34 @@ namespace CalroVex.Tests.Mercury
                     var data = stream.ToArray().ToList();
                     return new MercuryGetRecord { Tag = "GET ", Data = data, Length = data.Count };
                 }
-                var files = new List<IResultsFile> { Run(trios, test, test.ToInstrument(false), Path.Combine(host.Folder, "tempcal"), 210,
+                // A point a second: the sample holds at 100 °C, then ramps at 10 °C/min. Its uncalibrated temperature reads the
+                // melt's onset at 155.9 °C; the melt takes 7.98 mW at its peak (3 °C on) and ends 3 °C later: 0.5 × 36 s × 7.98 mW
+                // over 5 mg is 28.7 J/g. The liquid's heat flow lies 20 µW below the solid's.
+                Func<int, float, float?> melt = (signal, time) =>
+                {
+                    float temperature = 100 + Math.Max(0, time - 450) / 6;
+                    if (signal == (int)CalroVex.InstrumentMercuryTypesDsc.DSCSignalIds.SamplePanTcUncalib || signal == (int)CalroVex.InstrumentMercuryTypesDsc.DSCSignalIds.SampleTcUncalib)
+                        return temperature;
+                    return -7.98f * Math.Max(0, 1 - Math.Abs(temperature - 158.9f) / 3) - (temperature > 155.9f ? 0.02f : 0);
+                };
+                var files = new List<IResultsFile> { Run(trios, test, test.ToInstrument(false), Path.Combine(host.Folder, "tempcal"), 450, melt, 1,
                     Get(0x0100000A, writer => writer.Write((uint)MercuryHeatFlowType.HeatFlowT4P)),
                     Get(0x01000002, writer => new DSCCmdGetTZeroCalibrationResponse { GUID = Guid.NewGuid() }.WriteToBinary(writer, dsc.InstrumentProtocolVersion))) };
                 var transformation = new CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.MercuryTempCalSetTransformationDsc();
                 Assert.True(transformation.CanTransform(files), transformation.LastResult.ToString());
                 // The analysis reads the rate of the run's ramp (°C/s).
                 Assert.Equal(10.0 / 60, CalroVex.Mercury.General.Transformations.MercuryTempCalKCellAnalysisHelper.GetRampRate((ResultsFileMercury)files[0]), 6);
-                // Its data have no melt, so no enthalpy: the analysis refuses the run for the calibration.
-                Assert.Empty(transformation.Transform(files, out _));
-                Assert.Equal(CalroVex.ThermalCommon.Calibration.AutoCalResult.TAFileInvalidForCalibration, transformation.LastResult);
+
+                var calibration = Assert.Single(transformation.Transform(files, out _));
+                Assert.Equal(CalroVex.ThermalCommon.Calibration.AutoCalResult.Completed, transformation.LastResult);
+                var rows = (Dictionary<DefaultStandardsEnum, List<CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis>>)((ResultsFile)calibration).MetadataEx["TempCalRows"];
+                var row = Assert.Single(rows[DefaultStandardsEnum.Indium]);
+                // Its row holds the onset of the melt in the uncalibrated temperature and the enthalpy per gram (J/g), for T4P and T1.
+                foreach (var type in new[] { MercuryHeatFlowType.HeatFlowT4P, MercuryHeatFlowType.T1 })
+                {
+                    Assert.Equal(155.9, row.TempMeasured[type].Float, 0.05);
+                    Assert.Equal(28.71, row.KCellMeasured[type].Float, 0.1);
+                }
             });
         }
 
