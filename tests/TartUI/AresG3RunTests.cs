@@ -165,6 +165,22 @@ namespace CalroVex.Tests.TartUI
                 Assert.Equal(new[] { Active, Stopped }, status);
                 Assert.True(instrument.OpsRun < ops);
 
+                // A run whose results file the instrument opens as it runs (its page, with the wipe-done bit): when its data ends, the
+                // program's idle ticks set the file offline and post the data-complete note with its text.
+                var online = NewExperiment(ares);
+                host.ActiveDoc = online;
+                status.Clear();
+                instrument.TickMs = 50;
+                online.StartRun();
+                Assert.True(ares.RunTest(online), string.Join("\n", host.Notifications));
+                instrument.SetValue((int)TartIdNumbers.TocTiOperPageG, 0, 0x10001);
+                Assert.True(SpinWait.SpinUntil(() => ares.ResultsFactory.ResultsFileOnline?.IsOnline == true, 5000));
+                WaitFor(() => status.Contains(Stopped));
+                string complete = $"{CalroVex.CommonComponents.TartUI.G3.TartUIWrapper.AresInfoMsgBase + (int)AresInfoMsg.DataComplete} Acquisition completed with all valid data ";
+                AresG2RunTests.Tick(host, () => host.Notifications.Any(n => n.StartsWith(complete)));
+                Assert.Contains(host.Notifications, n => n.StartsWith(complete));
+                Assert.False(ares.ResultsFactory.ResultsFileOnline.IsOnline);
+
                 // The temperature status follows the instrument's: its status word, and the power button it reads with it.
                 instrument.SetValue((int)TocDef.TEMP_STATUS, 0, (int)TempStatBitDef.Error);
                 Assert.True(SpinWait.SpinUntil(() => ares.TempControl.TempStat == TempControlStat.Error, 5000));
