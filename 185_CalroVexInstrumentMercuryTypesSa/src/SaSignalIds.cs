@@ -169,13 +169,14 @@ namespace CalroVex.InstrumentMercuryTypesSa
         /// </summary>
         IdLastSaSignal = 0x6B,
         // Names the SA model and the SA test service use, values of our own choosing, numbered on
-        // after IdLastSaSignal; the weight and the temperatures the real-time values read are the
-        // SA's own signals (its fundamental list: weight 8, temperature 27, set point 41).
+        // after IdLastSaSignal; the weight, the temperatures and the humidity the real-time values
+        // read are the SA's own signals (its fundamental list: weight 8, temperature 27, set point 41,
+        // humidity set point 53).
         MEASURED_MASS_1 = IdWeightFilteredTared_mg,
         MEASURED_MASS_2 = 0x6D,
         ACTUAL_TEMPERATURE = 0x6E,
         CONTROL_TEMPERATURE = IdSetPointTemperature_C,
-        CONTROL_HUMIDITY = 0x70,
+        CONTROL_HUMIDITY = IdHumiditySetting_PercentRH,
         HCB_TEMPERATURE = IdSaturatorTopTemperatureCalFilt_C,
         HCB_PROPORTIONAL_VALVE_DRIVE_VALUE = 0x72,
         GDM_FLOW_RATE = 0x73,

@@ -105,6 +105,9 @@ namespace CalroVex.Stubs
         /// <summary>The sample's weight it reports in the real-time signals (mg).</summary>
         public float Weight { get; set; }
 
+        /// <summary>The control humidity it reports in the real-time signals (%RH).</summary>
+        public float Humidity { get; set; }
+
         /// <summary>The calibrations set to it, as its gets answer them.</summary>
         public List<IMercuryCalibration> Calibrations
         {
@@ -451,16 +454,16 @@ namespace CalroVex.Stubs
         }
 
         /// <summary>
-        /// The real-time signals, temperature, control temperature and weight at the places the
-        /// instrument reads them, in a list as long as the instrument's own (an SA's ends before its
-        /// IdLastSaSignal).
+        /// The real-time signals, temperature, control temperature, weight and control humidity at the
+        /// places the instrument reads them, in a list as long as the instrument's own (an SA's ends
+        /// before its IdLastSaSignal).
         /// </summary>
         private void SendSignals()
         {
-            int temperature = _instrument.GetTemperatureEnum(), control = _instrument.GetControlTemperatureEnum(), weight = _instrument.GetWeightEnum();
+            int temperature = _instrument.GetTemperatureEnum(), control = _instrument.GetControlTemperatureEnum(), weight = _instrument.GetWeightEnum(), humidity = _instrument.GetControlHumidityEnum();
             var signals = new float[_instrument is CalroVex.InstrumentMercurySa.SAInstrument
                 ? (int)CalroVex.InstrumentMercuryTypesSa.SaSignalIds.IdLastSaSignal - 1 : Math.Max(Math.Max(temperature, control), weight)];
-            foreach (var signal in new[] { Tuple.Create(temperature, _temperature), Tuple.Create(control, _temperature), Tuple.Create(weight, Weight) })
+            foreach (var signal in new[] { Tuple.Create(temperature, _temperature), Tuple.Create(control, _temperature), Tuple.Create(weight, Weight), Tuple.Create(humidity, Humidity) })
                 if (signal.Item1 > 0 && signal.Item1 <= signals.Length)
                     signals[signal.Item1 - 1] = signal.Item2;
             Broadcast(new MercuryRealTimeSignalsStatus().Id, signals.SelectMany(BitConverter.GetBytes).ToArray());

@@ -184,19 +184,20 @@ namespace CalroVex.Tests.Mercury
         }
 
         /// <summary>
-        /// Job (issue 117): an SA's real-time values (163's cortex node reading the signals at the
+        /// Job (issues 117, 126): an SA's real-time values (163's cortex node reading the signals at the
         /// places 022's SA names) from a stand-in that sends as many signals as a real SA.
         /// </summary>
         [Fact]
-        public void AnSasRealTimeTemperatureAndWeightUpdate()
+        public void AnSasRealTimeTemperatureWeightAndHumidityUpdate()
         {
-            using (new MercuryInstrumentStandIn(Address, "SA") { Weight = 12.5f })
+            using (new MercuryInstrumentStandIn(Address, "SA") { Weight = 12.5f, Humidity = 40f })
             {
                 var sa = new SAInstrument();
                 Assert.Equal(InstrumentConnectResult.Ok, Connect(sa));
                 WaitFor(() => sa.Cortex.CurrentWeightValue == 12.5f, "the weight");
                 Assert.Equal(25f, sa.Cortex.CurrentTemperature);
                 Assert.Equal(25f, sa.Cortex.CurrentControlTemperature);
+                WaitFor(() => sa.Cortex.CurrentControlHumidity == 40f, "the control humidity");
                 sa.Disconnect();
             }
         }
