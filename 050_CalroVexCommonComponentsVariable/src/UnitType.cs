@@ -890,10 +890,8 @@ namespace CalroVex.CommonComponents.Variables
                         // Each converter converts from its display slice to the matching slice of
                         // the return index. The return index itself is not shifted, so every
                         // converter receives the whole return index.
-                        value = converterData.Converter.Convert(value,
-                                unitsIndex % 16,
-                                returnValueUnits.UnitsIndex,
-                                converterData.ConversionType);
+                        value = ConvertUnits(converterData, value, unitsIndex % 16, false,
+                                returnValueUnits.UnitsIndex, returnValueUnits.IsBaseUnits);
                     }
                     unitsIndex >>= 4;
                 }
@@ -997,10 +995,8 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     if (converterData.IsDefinedConverter)
                     {
-                        value = converterData.Converter.Convert(value,
-                                displayUnitsIndex % 16,
-                                returnValueUnitIndex % 16,
-                                converterData.ConversionType);
+                        value = ConvertUnits(converterData, value, displayUnitsIndex % 16, false,
+                                returnValueUnitIndex % 16, returnValueUnits.IsBaseUnits);
                     }
                     // Display and return indices are shifted together, so each converter gets its
                     // own slice of both.
@@ -1070,10 +1066,8 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     if (converterData.IsDefinedConverter)
                     {
-                        value = converterData.Converter.Convert(value,
-                                                                displayUnitIndex % 16,
-                                                                returnValueUnitIndex % 16,
-                                                                converterData.ConversionType);
+                        value = ConvertUnits(converterData, value, displayUnitIndex % 16, displayUnits.IsBaseUnits,
+                                             returnValueUnitIndex % 16, returnValueUnits.IsBaseUnits);
                     }
                     displayUnitIndex >>= 4;
                     returnValueUnitIndex >>= 4;
@@ -1216,10 +1210,11 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     if (converterData.IsDefinedConverter)
                     {
-                        converterData.Converter.Convert(values, count,
-                                                                 displayUnitIndex % 16,
-                                                                 returnValueUnitIndex % 16,
-                                                                 converterData.ConversionType);
+                        for (int i = 0; i < count; ++i)
+                        {
+                            values[i] = ConvertUnits(converterData, values[i], displayUnitIndex % 16, displayUnits.IsBaseUnits,
+                                                     returnValueUnitIndex % 16, returnValueUnits.IsBaseUnits);
+                        }
                     }
                     displayUnitIndex >>= 4;
                     returnValueUnitIndex >>= 4;
@@ -1291,10 +1286,8 @@ namespace CalroVex.CommonComponents.Variables
                     {
                         if (converterData.IsDefinedConverter)
                         {
-                            values[i] = converterData.Converter.Convert(values[i],
-                                    displayIndex % 16,
-                                    returnValueUnitIndex % 16,
-                                    converterData.ConversionType);
+                            values[i] = ConvertUnits(converterData, values[i], displayIndex % 16, false,
+                                    returnValueUnitIndex % 16, returnValueUnits.IsBaseUnits);
                         }
                         displayIndex >>= 4;
                         returnValueUnitIndex >>= 4;
@@ -1385,10 +1378,8 @@ namespace CalroVex.CommonComponents.Variables
                     {
                         if (converterData.IsDefinedConverter)
                         {
-                            values[i] = converterData.Converter.Convert(values[i],
-                                    displayIndex % 16,
-                                    returnValueUnitIndex % 16,
-                                    converterData.ConversionType);
+                            values[i] = ConvertUnits(converterData, values[i], displayIndex % 16, false,
+                                    returnValueUnitIndex % 16, returnValueUnits.IsBaseUnits);
                         }
                         displayIndex >>= 4;
                         returnValueUnitIndex >>= 4;
@@ -1429,10 +1420,8 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     if (converterData.IsDefinedConverter)
                     {
-                        value = converterData.Converter.Convert(value,
-                                                                unitIndex % 16,
-                                                                returnValueUnitIndex % 16,
-                                                                converterData.ConversionType);
+                        value = ConvertUnits(converterData, value, unitIndex % 16, valueUnits.IsBaseUnits,
+                                             returnValueUnitIndex % 16, returnValueUnits.IsBaseUnits);
                     }
 
                     unitIndex >>= 4;
@@ -1470,6 +1459,24 @@ namespace CalroVex.CommonComponents.Variables
 		
 #region Internal Support Methods
 		
+        /// <summary>
+        /// Converts a value between two units of the converter. Base units are the units its factors
+        /// are relative to, the units ConvertToDisplay converts from, which need not be its first
+        /// unit (a weight is held in kilograms, its first unit is grams).
+        /// </summary>
+        private static double ConvertUnits(ConverterData converterData, double value, int unitsIndex, bool isBaseUnits,
+                                           int returnValueUnitsIndex, bool returnIsBaseUnits)
+        {
+            if (isBaseUnits == returnIsBaseUnits)
+            {
+                return isBaseUnits ? value
+                    : converterData.Converter.Convert(value, unitsIndex, returnValueUnitsIndex, converterData.ConversionType);
+            }
+            return returnIsBaseUnits
+                ? converterData.Converter.ConvertFromDisplay(value, unitsIndex, converterData.ConversionType)
+                : converterData.Converter.ConvertToDisplay(value, returnValueUnitsIndex, converterData.ConversionType);
+        }
+
         #region Multiplier Property
 
         /// <summary>

@@ -114,7 +114,8 @@ namespace CalroVex.Tests.Discovery
                 matrix.AddPoint();
                 matrix.SetValue(VariableConstants.TimeSeconds, point, 60.0 * point);
                 matrix.SetValue(VariableConstants.Temperature, point, 25 + 10.0 * point);
-                matrix.SetValue(signal, point, 0.125 * point);
+                // The weight is held in kg, and the export shows it in g (0.25 g at the third point).
+                matrix.SetValue(signal, point, (type == "NGDSC" ? 0.125 : 0.000125) * point);
             }
 
             // Offline, the instrument replays what it recorded while it was last connected (recorded

@@ -17,6 +17,7 @@ using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.CommonComponents.Variables.Converters;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
 using CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX;
@@ -344,7 +345,10 @@ namespace CalroVex.Tests.Mercury
         private static double Sent(IMercuryProcedure procedure, int signal, IResultsZone zone, int point) =>
             25 + zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, point) / 6 + procedure.SignalSection.ToList().IndexOf(signal);
 
-        /// <summary>Job: a TGA run's file holds its temperature and weight, and the weight's percent of the sample's mass.</summary>
+        /// <summary>
+        /// Job (issue 124): a TGA run's file holds its temperature and weight, held in the unit of the sample's size (kg):
+        /// a sample typed as 12 mg, its weight sent falling from 12 to 11.4 mg, has Weight % from 100 to 95 and its weight shown in mg as sent.
+        /// </summary>
         [Fact]
         public void ATgaRunsFileHoldsTemperatureWeightAndWeightPercent()
         {
@@ -352,15 +356,27 @@ namespace CalroVex.Tests.Mercury
             {
                 var test = newTest();
                 test.TestType = MercuryProcedureType.StandardTGRamp;
-                test.SampleName = "calcium oxalate";
-                test.SamplePan.SampleMass.DoubleValue = 40000;
+                test.SampleName = "copper sulfate pentahydrate";
+                test.SamplePan.SampleMass.DoubleValue = 12; // mg, as the sample field takes it
                 var procedure = test.ToInstrument(false);
-                var zone = Run(trios, test, procedure, Path.Combine(host.Folder, "tga"), 3).Last();
-                Assert.Equal(Sent(procedure, (int)TgaSignalIds.IdSampleDisplayTemperature_C, zone, 1), zone.Matrix.GetDouble(VariableConstants.Temperature, 1), 3);
-                // The weight, reported in mg, is stored in g; its percent is of the sample's 40 mg.
-                double weight = zone.Matrix.GetDouble(ThermalVariableConstants.Weight, 1);
-                Assert.Equal(Sent(procedure, (int)TgaSignalIds.IdSampleDisplayWeight_mg, zone, 1) / 1000, weight, 6);
-                Assert.Equal(weight * 100 / 0.04, zone.Matrix.GetDouble(ThermalVariableConstants.WeightPercent, 1), 3);
+                float end = 6 * (procedure.Count * 3 - 1);
+                Func<double, double> sent = time => 12 - 0.6 * time / end;
+                var file = Run(trios, test, procedure, Path.Combine(host.Folder, "tga"), 3,
+                    (signal, time) => signal == (int)TgaSignalIds.IdSampleDisplayWeight_mg ? (float)sent(time) : (float?)null);
+                IVariablePreferences mg = ConverterManager.Instance.CreateDefaultPreferences();
+                mg["Weight"] = "milligrams";
+                var weight = host.VariablesHandler.GetVariable(ThermalVariableConstants.Weight);
+                var percents = new List<double>();
+                foreach (var zone in file)
+                    for (int i = 0; i < zone.Matrix.PointCount; i++)
+                    {
+                        double time = zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, i);
+                        Assert.Equal(Sent(procedure, (int)TgaSignalIds.IdSampleDisplayTemperature_C, zone, i), zone.Matrix.GetDouble(VariableConstants.Temperature, i), 3);
+                        Assert.Equal(sent(time), weight.ConvertToDisplay(zone.Matrix.GetDouble(ThermalVariableConstants.Weight, i), mg, null), 4);
+                        percents.Add(zone.Matrix.GetDouble(ThermalVariableConstants.WeightPercent, i));
+                        Assert.Equal(sent(time) * 100 / 12, percents.Last(), 3);
+                    }
+                Assert.Equal(new[] { 100.0, 95.0 }, new[] { percents.First(), percents.Last() }.Select(p => Math.Round(p, 3)));
             });
         }
 
@@ -392,7 +408,8 @@ namespace CalroVex.Tests.Mercury
                 var zone = Run(trios, test, procedure, Path.Combine(host.Folder, "sdt"), 3).Last();
                 Assert.Equal(6.0, zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 2) - zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 1));
                 Assert.Equal(Sent(procedure, (int)SdtSignalIds.TemperatureFractionalDegreesCelsius, zone, 1), zone.Matrix.GetDouble(VariableConstants.Temperature, 1), 3);
-                Assert.Equal(Sent(procedure, (int)SdtSignalIds.Weight, zone, 1) / 1000, zone.Matrix.GetDouble(ThermalVariableConstants.Weight, 1), 6);
+                // The weight, reported in mg, is held in kg, the unit of the sample's size.
+                Assert.Equal(Sent(procedure, (int)SdtSignalIds.Weight, zone, 1) / 1e6, zone.Matrix.GetDouble(ThermalVariableConstants.Weight, 1), 10);
                 Assert.Equal(Sent(procedure, (int)SdtSignalIds.CalibratedHeatFlowMw, zone, 1) / 1000, zone.Matrix.GetDouble(VariableConstants.HeatFlow, 1), 6);
             });
         }
