@@ -571,7 +571,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 }
 
                 writer.WriteLegacyFormatOnly(UseRunBasedCalibrations ? 1u : 0u);
-                writer.WriteField(entityId, LegacyFormatFields.UseRunBasedCalibrations, UseRunBasedCalibrations, TargetFormatFlags.LegacyFormat);
+                writer.WriteField(entityId, LegacyFormatFields.UseRunBasedCalibrations, UseRunBasedCalibrations, TargetFormatFlags.NonLegacyOnly);
 
                 // This int and the two doubles that follow are 4 + 8 + 8 = 20 bytes. FastReadData
                 // skips exactly 20 bytes at version 8 and above, so the widths matter even though

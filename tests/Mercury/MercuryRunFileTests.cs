@@ -243,6 +243,15 @@ namespace CalroVex.Tests.Mercury
             return file;
         }
 
+        /// <summary>A get record the instrument sends at a run's start: its substatus and the response.</summary>
+        private static MercuryRecord Get(uint substatus, Action<BinaryWriter> response)
+        {
+            var stream = new MemoryStream();
+            using (var writer = new BinaryWriter(stream)) { writer.Write(substatus); response(writer); }
+            var data = stream.ToArray().ToList();
+            return new MercuryGetRecord { Tag = "GET ", Data = data, Length = data.Count };
+        }
+
         /// <summary>Job: a DSC standard run, from its start to its results file and the file's first save.</summary>
         [Fact]
         public void ADscRunMakesItsResultsFileAndSavesIt()
@@ -395,17 +404,27 @@ namespace CalroVex.Tests.Mercury
             });
         }
 
-        /// <summary>Job: an SDT run's file holds its time, temperature, weight and heat flow.</summary>
+        /// <summary>
+        /// Job: an SDT run's file holds its time, temperature, weight and heat flow; a ramp's sample size is the
+        /// sample mass typed in its test (issue 129), and its Weight % is the weight's percent of it.
+        /// </summary>
         [Fact]
-        public void AnSdtRunsFileHoldsTimeTemperatureWeightAndHeatFlow()
+        public void AnSdtRunsFileHoldsTimeTemperatureWeightHeatFlowAndWeightPercentOfItsTypedMass()
         {
             WithRun<SDTInstrument, TriosMercurySdtInstrument, SdtTest, SdtTestService, CalroVex.MercurySdtBootstrapper.Bootstrapper>(
                 "SDT", SdtSignalToVariableDictionary.PopulateSignalToVariableDictionary, (trios, newTest, host) =>
             {
                 var test = newTest();
                 test.TestType = MercuryProcedureType.StandardRamp;
+                test.SampleMassCal.DoubleValue = 40; // mg
                 var procedure = test.ToInstrument(false);
-                var zone = Run(trios, test, procedure, Path.Combine(host.Folder, "sdt"), 3).Last();
+                // The initial weight the instrument weighs (mg, as SDTCmdGetInitialWeightResponse reads it); a ramp's sample size is the typed mass.
+                var file = Run(trios, test, procedure, Path.Combine(host.Folder, "sdt"), 3, null, 6,
+                    Get((uint)CalroVex.InstrumentTriosMercurySDT.Sdt.GetSubstatus.InitialWeight, writer => writer.Write(38f)));
+                Assert.Equal(40e-6, ((SampleThermal)file.Sample).SampleSize, 12);
+                foreach (var each in file)
+                    Assert.Equal(each.Matrix.GetDouble(ThermalVariableConstants.Weight, 1) * 100 / 40e-6, each.Matrix.GetDouble(ThermalVariableConstants.WeightPercent, 1), 6);
+                var zone = file.Last();
                 Assert.Equal(6.0, zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 2) - zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 1));
                 Assert.Equal(Sent(procedure, (int)SdtSignalIds.TemperatureFractionalDegreesCelsius, zone, 1), zone.Matrix.GetDouble(VariableConstants.Temperature, 1), 3);
                 // The weight, reported in mg, is held in kg, the unit of the sample's size.
@@ -426,13 +445,6 @@ namespace CalroVex.Tests.Mercury
                 test.Standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, "Indium", 156.6f, 28.710f);
                 // The heat flow type and T-zero calibration the instrument reports at the run's start.
                 var dsc = trios.TheMercuryInstrument;
-                MercuryRecord Get(uint substatus, Action<BinaryWriter> response)
-                {
-                    var stream = new MemoryStream();
-                    using (var writer = new BinaryWriter(stream)) { writer.Write(substatus); response(writer); }
-                    var data = stream.ToArray().ToList();
-                    return new MercuryGetRecord { Tag = "GET ", Data = data, Length = data.Count };
-                }
                 // A point a second: the sample holds at 100 °C, then ramps at 10 °C/min. Its uncalibrated temperature reads the
                 // melt's onset at 155.9 °C; the melt takes 7.98 mW at its peak (3 °C on) and ends 3 °C later: 0.5 × 36 s × 7.98 mW
                 // over 5 mg is 28.7 J/g. The liquid's heat flow lies 20 µW below the solid's.

@@ -13,6 +13,8 @@ using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
 using CalroVex.InstrumentMercurySa;
+using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex;
+using CalroVex.InstrumentMercuryTypesSa.Segments;
 using CalroVex.InstrumentMercuryTga;
 using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.MercuryCommonApplicationService;
@@ -22,6 +24,7 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.Stubs;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using Xunit;
 using Answers = System.Collections.Generic.Dictionary<string, System.Func<object[], object>>;
 using Texts = CalroVex.ThermalResources.Properties.Resources;
@@ -198,6 +201,47 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(25f, sa.Cortex.CurrentTemperature);
                 Assert.Equal(25f, sa.Cortex.CurrentControlTemperature);
                 WaitFor(() => sa.Cortex.CurrentControlHumidity == 40f, "the control humidity");
+                sa.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// Job (issue 129): an SA run of a procedure of its own: the procedure the instrument gets (read back
+        /// as the SA's cortex reads it) holds its id, pan and drying settings and its segments, and runs to its end.
+        /// </summary>
+        [Fact]
+        public void AnSaRunsAProcedureOfItsOwnWithItsSetUp()
+        {
+            using (new MercuryInstrumentStandIn(Address, "SA") { MillisecondsPerMinute = 200 })
+            {
+                var sa = new SAInstrument();
+                Assert.Equal(InstrumentConnectResult.Ok, Connect(sa));
+                var procedure = sa.GetProcedureOfType(MercuryProcedureType.StandardCustom, 600f, 0f);
+                var setup = (SASetupSectionData)procedure.SetupSection;
+                setup.SamplePanNumberToLoad = 3;
+                setup.MercuryPanType = MercuryPanTypesEnum.Platinum;
+                setup.DryingTemperature = 60f;
+                setup.MaxStabilizationDwellTime = 30f;
+                setup.PretestDryingStabilizationPercent = 0.5f;
+                setup.PretestDryingStabilizationTime = 15f;
+                procedure.Add(new MercuryEquilibrateSegment(40f));
+                procedure.Add(new SAHumidity { Humidity = 60f });
+                procedure.Add(new MercuryIsothermalSegment(1f));
+                Assert.Equal(InstrumentCommandResult.Success, sa.SetProcedureBlocking(procedure, null, null).Result);
+
+                var got = sa.Cortex.GetInitialProcedure(null);
+                var gotSetup = (SASetupSectionData)got.SetupSection;
+                Assert.Equal(procedure.ProcedureGuid, got.ProcedureGuid);
+                Assert.Equal(new object[] { 3u, MercuryPanTypesEnum.Platinum, 60f, 30f, 0.5f, 15f }, new object[] { gotSetup.SamplePanNumberToLoad,
+                    gotSetup.MercuryPanType, gotSetup.DryingTemperature, gotSetup.MaxStabilizationDwellTime, gotSetup.PretestDryingStabilizationPercent, gotSetup.PretestDryingStabilizationTime });
+                Assert.Equal(new object[] { 40f, 60f, 1f }, new object[] { ((MercuryEquilibrateSegment)got[0]).EquilibrateTemperature,
+                    ((SAHumidity)got[1]).Humidity, ((MercuryIsothermalSegment)got[2]).IsothermTime });
+                Assert.Equal(3, got.Count);
+
+                Assert.Equal(InstrumentCommandResult.Success, sa.StartProcedureBlocking().Result);
+                WaitFor(() => sa.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.Complete, "the end of the run");
+                WaitFor(() => sa.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the run");
+                Assert.Equal(2u, sa.Cortex.ProcedureStatus.CurrentSegmentIndex);
                 sa.Disconnect();
             }
         }

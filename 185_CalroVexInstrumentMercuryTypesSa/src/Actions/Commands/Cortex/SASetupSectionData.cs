@@ -147,8 +147,8 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex
         #region IInstrumentItemBinaryWritable
 
         /// <summary>
-        /// Each field carries a TargetFormatFlags.MDIS tag, and the legacy stream only gets the raw
-        /// length and the boolean words written here.
+        /// Each field carries a TargetFormatFlags.MDIS tag, which holds the legacy format, so the
+        /// legacy stream gets every field ReadFromBinary reads, in its order.
         /// </summary>
         public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = default(EntityId?),
             Keyword elementKeyword = null)

@@ -144,12 +144,12 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		Eav = Csv,
 		EntityIdAndReadWrite = Csv,
 		FORMAT_FLAGS_TRIOSLAB = Csv,
-		FilterOutNonCSharpFormat = Csv,
+		FilterOutNonCSharpFormat = Both,
 		Immutable = Csv,
 		InMemory = Csv,
 		Native = Csv,
 		NewFormatOnly = Csv,
-		NotApplicableToLegacy = Csv,
+		NotApplicableToLegacy = Both,
 		Pyris = Csv,
 		SchemaOnlyDxtripod = Csv,
 		Text = Csv,
@@ -180,7 +180,7 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		Pulsar = Csv,
 		USER = Csv,
 		SharePoint = Csv,
-		MDIS = Csv,
+		MDIS = Both,
 		HostOnly = Csv,
 		EntityDataOnly = Csv,
 		V1orNewer = Both,
@@ -194,12 +194,12 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		COMPRESSED = Csv,
 		DATA = LegacyFormat,
 		Saved = Csv,
-		BJectFormat = Csv,
-		MercuryProject = 4,
-		TriFormat = 8,
+		BJectFormat = Both,
+		MercuryProject = LegacyFormat | 4,
+		TriFormat = LegacyFormat | 8,
 		TriOnly = 16,
-		V2AndV3 = 32,
-		Verbose = 64,
+		V2AndV3 = LegacyFormat | 32,
+		Verbose = LegacyFormat | 64,
 		TarFile = LegacyFormat,
 		// A segment's position in its procedure: an attribute of the new format; the legacy layout
 		// (and the instrument's) keeps the order alone.
@@ -213,8 +213,10 @@ namespace CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerializ
 		FastUpgradeFormat = Csv,
 		legacy_format_only = LegacyFormat,
 		EAVDataSet = Csv,
+		// Performance alone marks a section's position in its parent, which no legacy reader reads;
+		// Performance | Diagnostic marks fields the legacy readers read.
 		Performance = 128,
-		Diagnostic = 256,
+		Diagnostic = LegacyFormat | 256,
 	}
 
 	/// <summary>
