@@ -1,8 +1,9 @@
 // Stand-in for the entry points of the ARES G3's TartDB engine (TartLibG3.dll, not in the tree), which
 // 169's NativeMethods.cs declares: the same class, built in its place, answering from the managed
 // stand-in instrument of TartStandIn.cs. Its catalogue is the G3 table of contents (121's TocDef, whose
-// first-commit objects it serves); the run's points are records of the instrument's stream files, which the
-// wrapper reads over SFTP (stubs/TartDB/start serves them).
+// first-commit objects it serves, with its acquisition table's counters); the run's points are records of the
+// instrument's stream files, which the wrapper reads over SFTP (stubs/TartDB/start serves them) and the program
+// over TLS (AresG3FileServer.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,8 @@ namespace CalroVex.Stubs.TartDB
     /// <summary>Starts and stops a stand-in ARES G3 at an address, writing its stream files under streamFolder.</summary>
     public static class AresG3StandIn
     {
+        static readonly TocDef[] Counters = { TocDef.Numpoints_UDC, TocDef.Numrecords_UDC, TocDef.ZoneIndex_UDC };
+
         public static readonly TartCatalogue Catalogue = new TartCatalogue(
             Enum.GetValues(typeof(TocDef)).Cast<int>().Distinct().Where(i => i != 0).ToArray(),
             // An object is named by its TocDef and its id: the engine's own names are not in the tree, and a bare
@@ -65,18 +68,25 @@ namespace CalroVex.Stubs.TartDB
                 [(int)TocDef.INFO_LOWERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 [(int)TocDef.SP_TOOLMASS] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
             },
-            new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TocDef.SEQ1_STAT }, [(int)TocDef.ACQ_TBL] = new int[0] });
+            // The acquisition table: each stream's points, records and zone index.
+            new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TocDef.SEQ1_STAT }, [(int)TocDef.ACQ_TBL] = Counters.Concat(new[] { TocDef.Numpoints_SDC, TocDef.Numrecords_SDC, TocDef.ZoneIndex_SDC }).Cast<int>().ToArray() });
 
         /// <summary>Where the stream files of channels 1 and 2 lie below the served root.</summary>
         public const string StreamFolder = "media/mmcblk1p1";
 
         public static TartStandInInstrument Start(string address, string root)
         {
+            string[] streamFiles = { Path.Combine(root, StreamFolder, "stream1Data.bin"), Path.Combine(root, StreamFolder, "stream2Data.bin") };
             var instrument = TartStandInInstrument.Start(address, Catalogue, new TartSequencerOps
             {
                 Start = (int)OpId.Launch, Abort = (int)OpId.mStop, StatusObjectId = (int)TocDef.SEQ1_STAT, Busy = 0x01, Ended = 0x08,
-                StreamFiles = new[] { Path.Combine(root, StreamFolder, "stream1Data.bin"), Path.Combine(root, StreamFolder, "stream2Data.bin") }
+                StreamFiles = streamFiles,
+                // A step's zone starts where its test type is set; a point holds the op run (the sequencer's executing op's sequence number and id).
+                TestTypeRegister = (int)CalroVex.CommonComponents.InstrumentAresG3.ScriptRegDef.TestType,
+                PointObjects = new[] { (int)TocDef.SEQ1_EXECPC, (int)TocDef.SEQ1_EXECOP },
+                Counters = Counters.Cast<int>().ToArray()
             });
+            AresG3FileServer.Start(address, streamFiles);
             // Switched on, its transducer is powered (both power bits of its status word, STAT_BITS_STEPPER).
             instrument.SetValue((int)TocDef.STAT_BITS_STEPPER, 0, 0x600);
             // The fastest rate it samples an experiment at, in points a second.
@@ -84,7 +94,11 @@ namespace CalroVex.Stubs.TartDB
             return instrument;
         }
 
-        public static void Stop(string address) => TartStandInInstrument.Stop(address);
+        public static void Stop(string address)
+        {
+            AresG3FileServer.Stop(address);
+            TartStandInInstrument.Stop(address);
+        }
     }
 }
 
@@ -197,7 +211,7 @@ namespace TartLibG3
         internal static sbyte* TdbGetNextEvent(TDB_CONTEXT_DEF* Tcx, int* EvtNote, int* EvtId, int PrnOpt, int* Severity, int* Category, long* FileTime) => null;
         internal static sbyte* TdbGetEventString(TDB_CONTEXT_DEF* Tcx, int* EventRecord) => null;
 
-        // Zones are not kept; the run's points are records of the stream files (TartStandInInstrument.Parse).
+        // Zones are not kept; the run's points are data records of the stream files (TartStandInInstrument.Parse).
         internal static int TdbGetZoneBlock(TDB_CONTEXT_DEF* Tcx, int Channel, int Zone, TDB_ZONE_HDR* Hdr, int* DataIds, int MaxIds)
         {
             *Hdr = default(TDB_ZONE_HDR);
@@ -215,10 +229,16 @@ namespace TartLibG3
             *ZoneSize = 0;
             if (StartPoint < 0 || StartPoint >= n)
                 return false;
-            *EndPoint = Math.Min(*EndPoint, n - 1);
-            *PtTime = i.PointTime(Channel, StartPoint);
-            *FileOffset = StartPoint * TartStandInInstrument.RecordSize;
-            *FileLength = (*EndPoint - StartPoint + 1) * TartStandInInstrument.RecordSize;
+            // The points asked for in the start point's zone, whose data records follow each other.
+            var first = i.RecordedPoint(StartPoint);
+            long end = StartPoint;
+            while (end < Math.Min(*EndPoint, n - 1) && i.RecordedPoint(end + 1).Zone == first.Zone)
+                end++;
+            *EndPoint = end;
+            *ZoneIndex = first.Zone;
+            *PtTime = first.Time;
+            *FileOffset = first.Offset;
+            *FileLength = (end - StartPoint + 1) * i.DataRecordSize;
             return true;
         }
 

@@ -7,16 +7,21 @@
 // the catalogue does not name holds one 32-bit integer), registers, scalars, the opcode table and
 // the sequencer's state. Reads answer with what was set. The sequencer runs the opcodes it was
 // sent from the start command's address, one op per tick (a set op writes its register), then
-// marks the run ended in its status object; an abort command ends a run at once. Each change the
+// marks the run ended in its status object; an abort command ends a run at once. The G3 writes the
+// run to its stream files in the instrument's record layout (121's TDBDefs): a zone record where a
+// step sets its test type, a data record for each op run in a zone, and the end record when the run
+// ends, counting the points and the zone in its acquisition table. Each change the
 // instrument makes, each object a client pulls, and a timed subscription's object each period, is
 // handed to the client's registered update trigger, as the engine's receive does.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using CalroVex.ISLCode.BaseOp;
+using CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager;
 
 namespace CalroVex.Stubs.TartDB
 {
@@ -63,16 +68,17 @@ namespace CalroVex.Stubs.TartDB
         public int Start, Abort, StatusObjectId;
         /// <summary>Status bits: busy while a run goes, ended when it has stopped.</summary>
         public int Busy = 0x0001, Ended = 0x0010;
-        /// <summary>The stream files (channel 0, 1) a run's points are written to, where the instrument keeps them; none for the G2.</summary>
+        /// <summary>The stream files (channel 0, 1) a run's records are written to, where the instrument keeps them; none for the G2.</summary>
         public string[] StreamFiles = new string[0];
+        /// <summary>The register a step's test type is set in, which starts the step's zone; the objects a point holds; the objects counting the first stream's points, records and zone.</summary>
+        public int TestTypeRegister = -1;
+        public int[] PointObjects = new int[0], Counters = new int[0];
     }
 
     /// <summary>A stand-in instrument at one address.</summary>
     public sealed class TartStandInInstrument
     {
         public const int OpSize = 48, RegSize = 16;
-        /// <summary>A point of a stream file: its time in seconds from the start (double), the op's sequence number and op id (floats).</summary>
-        public const int RecordSize = 16;
         public readonly string Address;
         public readonly TartCatalogue Catalogue;
         readonly TartSequencerOps ops;
@@ -85,7 +91,14 @@ namespace CalroVex.Stubs.TartDB
         Timer runTimer;
         int pc;
         DateTime started;
-        readonly List<double> pointTimes = new List<double>();
+        int zone, zoneFirst;
+        readonly long[] written = new long[2];
+
+        /// <summary>A point of the first stream file: its zone, time in seconds from the start, values (the op's sequence number and id) and where its record lies.</summary>
+        public sealed class Point { public int Zone; public double Time; public int[] Values; public long Offset; }
+        /// <summary>The points of the current or last run.</summary>
+        public readonly List<Point> Recorded = new List<Point>();
+        public int DataRecordSize => Unsafe.SizeOf<TdbDataDef>() + 4 * ops.PointObjects.Length;
 
         /// <summary>The commands the instrument was sent, in order, by op id (a test reads what was asked of it).</summary>
         public readonly List<int> Commands = new List<int>();
@@ -277,10 +290,14 @@ namespace CalroVex.Stubs.TartDB
                     Variables.Clear();
                     Parameters.Clear();
                     started = DateTime.UtcNow;
-                    pointTimes.Clear();
+                    Recorded.Clear();
+                    zone = -1;
+                    written[0] = written[1] = 0;
                     foreach (string f in ops.StreamFiles)
                         File.WriteAllBytes(f, new byte[0]);
                 }
+                foreach (int counter in ops.Counters)
+                    SetValue(counter, 0, 0);
                 SetValue(ops.StatusObjectId, 0, ops.Busy);
                 runTimer = new Timer(_ => Tick(), null, TickMs, TickMs);
             }
@@ -300,9 +317,16 @@ namespace CalroVex.Stubs.TartDB
                 {
                     pc = next + 1;
                     OpsRun++;
-                    Record(next, BitConverter.ToInt32(opcodes[next], 4));
                     Set(opcodes[next]);
+                    Record(next, opcodes[next]);
                 }
+            }
+            // The first stream's counters: its points, its records (each point one) and its zone.
+            if (ops.Counters.Length == 3)
+            {
+                SetValue(ops.Counters[0], 0, Points(0));
+                SetValue(ops.Counters[1], 0, Points(0));
+                SetValue(ops.Counters[2], 0, Math.Max(zone, 0));
             }
             if (!more)
                 EndRun();
@@ -323,39 +347,76 @@ namespace CalroVex.Stubs.TartDB
             (variable ? Variables : Parameters)[w & 0xFFFFFF] = v;
         }
 
-        // Appends the point of the op run to the first stream file.
-        void Record(int seq, int opId)
+        // Writes the op run to the first stream file: the op that sets a step's test type starts the step's zone (a zone
+        // record of that test type, naming the objects of its points), any other op run in a zone is a point of it.
+        void Record(int seq, byte[] op)
         {
             if (ops.StreamFiles.Length == 0)
                 return;
             double t = (DateTime.UtcNow - started).TotalSeconds;
-            using (var w = new BinaryWriter(new FileStream(ops.StreamFiles[0], FileMode.Append, FileAccess.Write, FileShare.ReadWrite)))
+            var id = (OpId)BitConverter.ToInt32(op, 4);
+            if ((id == OpId.SetVar || id == OpId.SET_GLOBAL) && (BitConverter.ToInt32(op, 16) & 0xFFFFFF) == ops.TestTypeRegister)
             {
-                w.Write(t);
-                w.Write((float)seq);
-                w.Write((float)opId);
+                zoneFirst = Recorded.Count;
+                Write(0, IdentType.Zone, t, Bytes(new TdbZoneSpecific { ZoneIndex = ++zone, FirstRecordIx = zoneFirst, Type = (int)Variables[ops.TestTypeRegister][0],
+                    OffsetHere = written[0], Count = (byte)ops.PointObjects.Length }), ops.PointObjects);
             }
-            pointTimes.Add(t);
+            else if (zone >= 0)
+            {
+                var p = new Point { Zone = zone, Time = t, Values = new[] { seq, (int)id }, Offset = written[0] };
+                Write(0, IdentType.Data, t, Bytes(new TdbDataSpecific { PointIndex = Recorded.Count - zoneFirst, RecordIndex = Recorded.Count, ZoneIndex = zone }), p.Values);
+                Recorded.Add(p);
+            }
         }
 
-        public long Points(int channel) { lock (sync) return channel == 0 ? pointTimes.Count : 0; }
-        public double PointTime(int channel, long point) { lock (sync) return pointTimes[(int)point]; }
+        // Appends a record to a stream file: its header (kind, header and record sizes in words, time), its kind's part of
+        // the header, then its values.
+        void Write(int channel, IdentType kind, double time, byte[] part, int[] values)
+        {
+            int header = Unsafe.SizeOf<TdbRecordHeader>() + part.Length;
+            var record = new byte[header + 4 * values.Length];
+            Bytes(new TdbRecordHeader { Ident = (byte)kind, HdrSize = (byte)(header / 4), DataSize = (byte)(record.Length / 4), Time = time }).CopyTo(record, 0);
+            part.CopyTo(record, Unsafe.SizeOf<TdbRecordHeader>());
+            Buffer.BlockCopy(values, 0, record, header, 4 * values.Length);
+            using (var f = new FileStream(ops.StreamFiles[channel], FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                f.Write(record, 0, record.Length);
+            written[channel] += record.Length;
+        }
 
-        /// <summary>Splits a record into its time, its values (up to cnt) and ident 0.</summary>
+        static byte[] Bytes<T>(T part) where T : struct
+        {
+            var b = new byte[Unsafe.SizeOf<T>()];
+            MemoryMarshal.Write(b, ref part);
+            return b;
+        }
+
+        public long Points(int channel) { lock (sync) return channel == 0 ? Recorded.Count : 0; }
+        public Point RecordedPoint(long point) { lock (sync) return Recorded[(int)point]; }
+
+        /// <summary>Splits a data record into its time, its values (up to cnt) and its kind.</summary>
         public static unsafe int Parse(byte* record, int cnt, float* data, double* time, byte* ident)
         {
-            *time = *(double*)record;
-            int n = Math.Min(cnt, (RecordSize - 8) / 4);
+            var h = (TdbRecordHeader*)record;
+            *time = h->Time;
+            int n = Math.Min(cnt, h->DataSize - h->HdrSize);
             for (int i = 0; i < n; i++)
-                data[i] = ((float*)(record + 8))[i];
-            *ident = 0;
+                data[i] = ((int*)(record + 4 * h->HdrSize))[i];
+            *ident = h->Ident;
             return n;
         }
 
+        // Ends the run; a run that was going ends its stream files with the end record.
         void EndRun()
         {
-            runTimer?.Dispose();
-            runTimer = null;
+            Timer run;
+            lock (sync)
+            {
+                run = runTimer;
+                runTimer = null;
+                for (int c = 0; run != null && c < ops.StreamFiles.Length; c++)
+                    Write(c, IdentType.EndZone, (DateTime.UtcNow - started).TotalSeconds, new byte[0], new int[0]);
+            }
+            run?.Dispose();
             SetValue(ops.StatusObjectId, 0, ops.Ended);
         }
     }

@@ -23,7 +23,8 @@ namespace CalroVex.Tests.TartUI
     /// <summary>
     /// An ARES G3 connected to the stand-in instrument (stubs/TartDB), whose run data the wrapper
     /// reads over SFTP from the instrument's stream files (stubs/TartDB/start serves them; run as
-    /// root). AresG3Instrument loads under Mono with WPF's assembly answered (as the AR tests answer it):
+    /// root) and the program's data pump over TLS (the instrument's file download service).
+    /// AresG3Instrument loads under Mono with WPF's assembly answered (as the AR tests answer it):
     /// it is made by its factory (126's InstrumentFactory) and started as the main form starts it; New
     /// Experiment's step comes from the stand-in test-script library (ISECode.res), with which RunTest
     /// links the experiment, and the run is watched through the sequencer status as the program does.
@@ -139,19 +140,19 @@ namespace CalroVex.Tests.TartUI
                 Assert.Equal(35.0, instrument.Parameters[4][0]);
                 Assert.Equal((int)AresTestID.TimeStrn, instrument.Variables[(int)ScriptRegDef.TestType][0]);
 
-                // Each op run is a point of channel 1's stream file: its time, then the op's sequence number and id.
-                int ops = instrument.OpsRun;
-                Assert.True(ops > 0);
-                var data = new float[8];
-                var times = new List<double>();
-                for (long point = 0; point < ops; point++)
+                // Each op run in the step's zone is a point of channel 1's stream file, a data record: its time, then the op's
+                // sequence number and id.
+                int ops = instrument.OpsRun, points = instrument.Recorded.Count;
+                Assert.InRange(points, 1, ops - 1);
+                var data = new float[12];
+                for (int point = 0; point < points; point++)
                 {
                     Assert.Equal(1L, tart.GetFlatDataRow(0, point, out _, out _, out double time, out int bytes, data, out _, new int[4]));
-                    Assert.Equal(TartStandInInstrument.RecordSize, bytes);
-                    times.Add(time);
+                    Assert.Equal(instrument.DataRecordSize, bytes);
+                    Assert.Equal(instrument.Recorded[point].Time, time);
+                    Assert.Equal(instrument.Recorded[point].Values, new[] { (int)data[0], (int)data[1] });
                 }
-                Assert.Equal(times, new SortedSet<double>(times));
-                Assert.Equal(0L, tart.GetFlatDataRow(0, ops, out _, out _, out _, out _, data, out _, new int[4]));
+                Assert.Equal(0L, tart.GetFlatDataRow(0, points, out _, out _, out _, out _, data, out _, new int[4]));
 
                 // Another experiment, stopped early as Stop does.
                 var another = NewExperiment(ares);
@@ -165,9 +166,11 @@ namespace CalroVex.Tests.TartUI
                 Assert.Equal(new[] { Active, Stopped }, status);
                 Assert.True(instrument.OpsRun < ops);
 
-                // A run whose results file the instrument opens as it runs (its page, with the wipe-done bit): when its data ends, the
-                // program's idle ticks set the file offline and post the data-complete note with its text.
+                // A run of two steps whose results file the instrument opens as it runs (its page, with the wipe-done bit): the program
+                // reads the instrument's stream files as it records them; when its data ends, the program's idle ticks set the file
+                // offline and post the data-complete note with its text.
                 var online = NewExperiment(ares);
+                online.Procedure.AddStep(ares.ProcedureFactory.CreateDefaultStep());
                 host.ActiveDoc = online;
                 status.Clear();
                 instrument.TickMs = 50;
@@ -180,6 +183,21 @@ namespace CalroVex.Tests.TartUI
                 AresG2RunTests.Tick(host, () => host.Notifications.Any(n => n.StartsWith(complete)));
                 Assert.Contains(host.Notifications, n => n.StartsWith(complete));
                 Assert.False(ares.ResultsFactory.ResultsFileOnline.IsOnline);
+                // The run's document has a zone for each step, holding the points the instrument recorded in it: their times and values.
+                Assert.Equal(2, online.Results.Count);
+                for (int z = 0; z < 2; z++)
+                {
+                    var recorded = instrument.Recorded.Where(p => p.Zone == z).ToList();
+                    var matrix = online.Results[z].Matrix;
+                    Assert.Equal(ProcedureType.Oscillation, online.Results[z].ProcedureType);
+                    Assert.NotEmpty(recorded);
+                    Assert.Equal(recorded.Count, matrix.PointCount);
+                    for (int i = 0; i < recorded.Count; i++)
+                    {
+                        Assert.Equal((float)recorded[i].Time, (float)matrix.GetDouble(0, i));
+                        Assert.Equal(recorded[i].Values, new[] { (int)matrix.GetDouble(2, i), (int)matrix.GetDouble(3, i) });
+                    }
+                }
 
                 // The temperature status follows the instrument's: its status word, and the power button it reads with it.
                 instrument.SetValue((int)TocDef.TEMP_STATUS, 0, (int)TempStatBitDef.Error);

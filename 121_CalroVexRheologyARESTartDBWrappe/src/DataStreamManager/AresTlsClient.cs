@@ -84,7 +84,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             var cts = new CancellationTokenSource();
             try
             {
-                var (succeeded, fileSize) = QueryFileSize((uint)(int)_streamId, ref data, cts.Token);
+                var (succeeded, fileSize) = QueryFileSize((uint)(int)_streamId - 1, ref data, cts.Token);
                 if (fileSize != 0)
                 {
                     ulong actualSize = MemoryMarshal.Cast<byte, ulong>(data)[0];

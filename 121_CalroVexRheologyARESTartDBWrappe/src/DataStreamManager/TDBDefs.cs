@@ -44,11 +44,14 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
         CheckpointType = 4,
         EodType = 5,
         StrreplType = 6,
-        InstrumentSend = 7,
-        PointWave = 8,
-        OPT = 9,
-        EOT = 10,
-        EOF = 11,
+        // The record parser's names of the same kinds: the zone record (the objects the instrument
+        // sends with each point), a point, an event, the start and the end of the stream's zones
+        // (the last record, after which the parser stops).
+        InstrumentSend = Zone,
+        PointWave = Data,
+        OPT = Event,
+        EOT = StartZone,
+        EOF = EndZone,
         WaveData = 12
     }
 
