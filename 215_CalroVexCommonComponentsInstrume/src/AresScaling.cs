@@ -178,6 +178,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     return (dConvert * d);
 
 				case TocDef.AMPLITUDE:
+				case TocDef.TOC_GAP:
 					// Millimetres to metres, for example 2.5 becomes 0.0025.
 					return mmToMeters * d;
 				case TocDef.MAGNETICBEADCAL:
@@ -218,6 +219,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     return GramsPerNewton * d;
                 case TocDef.AIR_BEARING_TEMPERATURE:
                     return 0.001 * d;
+                case TocDef.TOC_GAP:
+                    return MetersToMM * d;
                 case TocDef.SINEWAVESTRESS:
                 case TocDef.TENSIONALCOMPLIANCE:
                     // Multiplies by about 10197.16, for example 0.0980665 becomes about 1000.

@@ -162,7 +162,7 @@ namespace CalroVex.Stubs.TartDB
         }
 
         /// <summary>One element as a double, read in the object's own type.</summary>
-        internal unsafe double Value(int id, int ix)
+        public unsafe double Value(int id, int ix)
         {
             byte* e = stackalloc byte[8];
             Read(id, ix, TartCatalogue.ElementSize(Catalogue.Type(id)), e);

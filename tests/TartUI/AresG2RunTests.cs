@@ -9,6 +9,7 @@ using CalroVex.ISLCode.BaseOp;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.TartUI;
 using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.Utils;
@@ -161,6 +162,54 @@ namespace CalroVex.Tests.TartUI
                 Assert.Equal(1, notified);
                 // The temperature status was read with its power bits: the trigger posted no fault (TartDictionary's 29500), nor the template file its save or load fault (VMTFile's 2960x).
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500") || n.StartsWith("2960"));
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
+        /// <summary>A parallel plate typed on the geometry page as the user types it (the New Geometry wizard's dimensions page, in
+        /// the units the G2 sets on connect), the stage's gap at 1 mm: the run sends the diameter and the measured gap in
+        /// millimetres, and the stage holds its gap in metres.</summary>
+        [Fact]
+        public void APlateTypedOnTheGeometryPageReachesTheG2InMillimetres()
+        {
+            using var host = new Host();
+            var instrument = AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                // As EuphylliaAppWrap.InitializeVariablesHandlerForInstrument on connect.
+                ares.SetInstrumentVariablePreferences(host.VariablesHandler.VariablePreferences);
+                instrument.SetValue((int)TocDef.stestpwr, 0, 0);
+                instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
+                instrument.SetValue((int)TocDef.TOC_GAP, 0, 1);
+                Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && ares.TransducerControl.XducerPower, 5000));
+
+                // The page bound as NewGeometryWizardForm.AddPages binds it (its fill from the plate, CopyFromGeometry, stops at the
+                // plate's material, whose scalar has no variable); each value typed and tabbed from, which validates it.
+                var plate = ares.GeometryFactory.Create(GeometryType.ParallelPlate);
+                var page = (ParallelPlateDimensionsPage)((RheologyGeometry)plate).GetWizardPages()[0].Page;
+                page.Geometry = plate;
+                page.Preferences = RheologyGeometry.VariablesHandler.VariablePreferences;
+                page.VariablesHandler = RheologyGeometry.VariablesHandler;
+                using var form = new System.Windows.Forms.Form();
+                form.Controls.Add(page);
+                form.Show();
+                foreach (var (name, text) in new[] { ("comboBoxDiameter", "20"), ("textBoxGap", "1.2"), ("textBoxBackoffDistance", null) })
+                {
+                    var box = page.Controls.Find(name, true).Single();
+                    Assert.True(box.Focus(), name);
+                    if (text != null) box.Text = text;
+                }
+
+                var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares) { Geometry = plate };
+                host.ActiveDoc = doc;
+                Assert.True(ares.RunTest(doc), string.Join("\n", host.Notifications));
+                Assert.Equal(0.001, ares.StageControl.CurrentGap, 6);
+                // The plate's diameter, measured gap and set gap.
+                Assert.Equal(new[] { 20.0, 1.0, 1.2 }, new[] { 0, 1, 14 }.Select(i => Math.Round(instrument.Value((int)TocDef.GAP_GEOMETRY_DIMS, i), 4)));
             }
             finally
             {
