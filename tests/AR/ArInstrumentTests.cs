@@ -441,14 +441,20 @@ namespace CalroVex.Tests.AR
             return doc;
         }
 
-        /// <summary>Starts the run; the event is set when EuphylliaAppWrap's end-of-run rule sees its end.</summary>
+        /// <summary>
+        /// Starts the run; the event is set when EuphylliaAppWrap's end-of-run rule sees its end and the run's thread,
+        /// which reads the motor's state after it, has ended (a test disconnects then).
+        /// </summary>
         private static ManualResetEventSlim Start(ArInstrument instrument, AsphaltResultsDoc doc)
         {
             var ended = new ManualResetEventSlim();
+            Thread run = null;
             instrument.RunStateChanged += (sender, e) =>
             {
+                if (e.NewRunState == RunState.Running && Thread.CurrentThread.Name == "AR Test Run")
+                    run = Thread.CurrentThread;
                 if (e.NewRunState == RunState.Idle && Discovery.DiscoveryInstrumentTests.RunEndsFrom.Contains(e.OldRunState))
-                    ended.Set();
+                    ThreadPool.QueueUserWorkItem(_ => { run?.Join(); ended.Set(); });
             };
             Assert.True(instrument.RunTest(doc));
             return ended;
