@@ -299,6 +299,15 @@ public class TartWrap : ITartWrap
 		return Tart.GetName(itd);
 		}
 
+	/// <summary>
+	/// The TocDef name an id is first declared under: a data channel's *_DATA name where a name
+	/// added later shares its number (ToString may give either name of a shared number).
+	/// </summary>
+	public static string GetTocDefName(int id)
+		{
+		return Array.Find(typeof(TocDef).GetFields(BindingFlags.Public | BindingFlags.Static), f => (int)f.GetValue(null) == id)?.Name ?? id.ToString();
+		}
+
 	public TartCast GetObjType(TocDef td)
 		{
 		return (TartCast)TartDBX.GetObjType((int)td);

@@ -191,13 +191,13 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             if (!isInBuffer((long)hdrSize * sizeof(int), (long)tocSize * sizeof(int)))
                 throw new ApplicationException("Invalid zone header size " + hdrSize.ToString() + " count " + tocSize.ToString());
 
-            sw.Write("Point, " + TocDef.TIME_DATA.ToString() + delim);
+            sw.Write("Point, " + TartWrap.GetTocDefName((int)TocDef.TIME_DATA) + delim);
 
             List<TocDef> toc = new List<TocDef>();
             for (int jter = 0; jter < tocSize; jter++)
             {
                 TocDef val = (TocDef)hdrPtr[jter];
-                sw.Write(val.ToString() + delim);
+                sw.Write(TartWrap.GetTocDefName((int)val) + delim);
                 toc.Add(val);
             }
 

@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
             }
             public string GetTocDefName(TocDef td)
             {
-                return td.ToString();
+                return TartWrap.GetTocDefName((int)td);
             }
             public int GetElementCount(int id)
             {
@@ -191,7 +191,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
             public static string GetTocDefName(int id)
             {
                 if (Enum.IsDefined(typeof(TocDef),id))
-                    return ((TocDef)id).ToString();
+                    return TartWrap.GetTocDefName(id);
                 else
                     return null;
             }

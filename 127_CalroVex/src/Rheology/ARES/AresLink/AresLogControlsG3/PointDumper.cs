@@ -83,8 +83,8 @@ namespace CalroVex.Rheology.ARES.AresLink.AresLogControlsG3
                 {
                     // Column type codes are shown by their TocDef enum name, then mapped to a
                     // display name and unit.
-                    w.WriteLine(getName(((TocDef)dataDef[i]).ToString()));
-                    w.WriteLine(getUnits(((TocDef)dataDef[i]).ToString()));
+                    w.WriteLine(getName(TartWrap.GetTocDefName(dataDef[i])));
+                    w.WriteLine(getUnits(TartWrap.GetTocDefName(dataDef[i])));
                 }
 
                 // Write the points
