@@ -678,7 +678,8 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
         }
 
         /// <summary>
-        /// Adds the point of a data record to the zone; the record header holds the record index.
+        /// Adds the point of a data record to the zone; the record header holds the point's index
+        /// in its zone.
         /// </summary>
         static void AddDataRecord(Record record, bool isFirstPoint, Zone zone, IResultsZone resultsZone, IDataPointImageProvider dataPointImageRetriever, ITartInstrNotify tartNotify, IInstrumentPointData pointDataSink, CreepState creepState)
         {
@@ -686,7 +687,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 return;
 
             var header = MemoryMarshal.Read<TdbDataSpecific>(record.UnsafeToCacheRemainderOfRecordHeader.Span);
-            AddDataObjects(isFirstPoint, zone.ResultsZoneIndex, resultsZone, dataPointImageRetriever, zone.WaveType, header.RecordIndex, record.Time, zone.Opt, zone.Formats,
+            AddDataObjects(isFirstPoint, zone.ResultsZoneIndex, resultsZone, dataPointImageRetriever, zone.WaveType, header.PointIndex, record.Time, zone.Opt, zone.Formats,
                            record.UnsafeToCacheDataPayload.Span, tartNotify, pointDataSink, creepState, addBackupPoint: !zone.HideResultsZoneFromUserUntilFinishedLoading);
         }
 
