@@ -662,6 +662,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             var resultsFileMain = (IResultsFileMain)resultsFile;
             int resultsZoneIndex = resultsFileMain.Count;
             IResultsZone resultsZone = resultsFileMain.InsertZone(resultsZoneIndex, procType, rampType, ResultsFile.AddDefaultVariables.No, FromExperiment.Yes);
+            // Named for its test and the instrument's zone index, as the G2's online file names its zones; an
+            // orthogonal zone as the data pump's OSP namer names it.
+            resultsZone.Name = procType == ProcedureType.OrthogonalOsc ? DataPumpHelpers.OrthognalZoneNamer(procType, rampType, (int)header.ZoneIndex)
+                : string.Format("{0} - {1}", ProcedureFactoryGeneral.GetSubTypeNameStatic(procType, rampType), header.ZoneIndex);
 
             creepState.CurrentZoneIsCreepZone = CheckIfIsCreepFlag(procType, rampType);
             creepState.NeedRecoveryTime = false;
