@@ -35,6 +35,8 @@ namespace CalroVex.Stubs.TartDB
             [(int)TocDef.SamplePhase] = T(TartCatalogue.Float, 1),
             [(int)TocDef.LastDrivePhase] = T(TartCatalogue.Float, 1),
             [(int)TocDef.TestInfo_TestName] = T(TartCatalogue.String, 64),
+            // The stage's gap, in millimetres (AresG2StageCntrl pulls it as a float).
+            [(int)TocDef.TOC_GAP] = T(TartCatalogue.Float, 1),
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);
