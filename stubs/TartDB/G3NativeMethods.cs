@@ -67,6 +67,12 @@ namespace CalroVex.Stubs.TartDB
                 [(int)TocDef.INFO_UPPERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 [(int)TocDef.INFO_LOWERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 [(int)TocDef.SP_TOOLMASS] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                // The display units the program pushes (DisplayUnitsHandler: a packed word), the step terminator's settings
+                // (StepTerminator.ReBuildInfo: its flags and variables' ids, then its limit values) and the temperature a point records.
+                [(int)TocDef.DISP_TRIOS_UNITS] = new KeyValuePair<int, int>(TartCatalogue.UInt32, 1),
+                [(int)TocDef.StepTerminateData] = new KeyValuePair<int, int>(TartCatalogue.Int32, 10),
+                [(int)TocDef.StepTerminateDataValues] = new KeyValuePair<int, int>(TartCatalogue.Float, 2),
+                [(int)TocDef.TEMP_DATA] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
             },
             // The acquisition table: each stream's points, records and zone index.
             new Dictionary<int, int[]> { [(int)TocDef.SEQ1_TBL] = new[] { (int)TocDef.SEQ1_STAT }, [(int)TocDef.ACQ_TBL] = Counters.Concat(new[] { TocDef.Numpoints_SDC, TocDef.Numrecords_SDC, TocDef.ZoneIndex_SDC }).Cast<int>().ToArray() });
@@ -81,9 +87,11 @@ namespace CalroVex.Stubs.TartDB
             {
                 Start = (int)OpId.Launch, Abort = (int)OpId.mStop, StatusObjectId = (int)TocDef.SEQ1_STAT, Busy = 0x01, Ended = 0x08,
                 StreamFiles = streamFiles,
-                // A step's zone starts where its test type is set; a point holds the op run (the sequencer's executing op's sequence number and id).
+                // A step's zone starts where its test type is set; a point holds the op run (the sequencer's executing op's sequence number
+                // and id) and the step's temperature (its data channel, TEMP_DATA: the temperature its parameters set).
                 TestTypeRegister = (int)CalroVex.CommonComponents.InstrumentAresG3.ScriptRegDef.TestType,
-                PointObjects = new[] { (int)TocDef.SEQ1_EXECPC, (int)TocDef.SEQ1_EXECOP },
+                PointObjects = new[] { (int)TocDef.SEQ1_EXECPC, (int)TocDef.SEQ1_EXECOP, (int)TocDef.TEMP_DATA },
+                PointParameter = CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds.ProcedureTemperature,
                 Counters = Counters.Cast<int>().ToArray()
             });
             AresG3FileServer.Start(address, streamFiles);
@@ -243,7 +251,7 @@ namespace TartLibG3
         }
 
         internal static int TdbParseData(TDB_CONTEXT_DEF* Tcx, long PointIndex, byte* Record, int Cnt, float* Data, double* PtTime, byte* Ident) =>
-            TartStandInInstrument.Parse(Record, Cnt, Data, PtTime, Ident);
+            I(Tcx).Parse(Record, Cnt, Data, PtTime, Ident);
 
         internal static void* TdbParsePoint(TDB_CONTEXT_DEF* Tcx, void* Point, int DataCount, int* DataDef, string Separators, sbyte** Line)
         {

@@ -9,7 +9,8 @@
 // sent from the start command's address, one op per tick (a set op writes its register), then
 // marks the run ended in its status object; an abort command ends a run at once. The G3 writes the
 // run to its stream files in the instrument's record layout (121's TDBDefs): a zone record where a
-// step sets its test type, a data record for each op run in a zone, and the end record when the run
+// step sets its test type, a data record for each op run in a zone (with, where one is named, the
+// step's value of a parameter its parameter block loads), and the end record when the run
 // ends, counting the points and the zone in its acquisition table. Each change the
 // instrument makes, each object a client pulls, and a timed subscription's object each period, is
 // handed to the client's registered update trigger, as the engine's receive does.
@@ -73,6 +74,10 @@ namespace CalroVex.Stubs.TartDB
         /// <summary>The register a step's test type is set in, which starts the step's zone; the objects a point holds; the objects counting the first stream's points, records and zone.</summary>
         public int TestTypeRegister = -1;
         public int[] PointObjects = new int[0], Counters = new int[0];
+        /// <summary>Where set, the last point object is a float data channel holding the step's value of the parameter of this guid:
+        /// the value the step's parameter block (the subroutine the step calls after setting its test type) loads in the register the
+        /// block names for that guid.</summary>
+        public Guid PointParameter;
     }
 
     /// <summary>A stand-in instrument at one address.</summary>
@@ -92,10 +97,12 @@ namespace CalroVex.Stubs.TartDB
         int pc;
         DateTime started;
         int zone, zoneFirst;
+        float zoneValue;
         readonly long[] written = new long[2];
 
-        /// <summary>A point of the first stream file: its zone, time in seconds from the start, values (the op's sequence number and id) and where its record lies.</summary>
-        public sealed class Point { public int Zone; public double Time; public int[] Values; public long Offset; }
+        /// <summary>A point of the first stream file: its zone, time in seconds from the start, values (the op's sequence number and id),
+        /// the step's value of the point's parameter (TartSequencerOps.PointParameter) and where its record lies.</summary>
+        public sealed class Point { public int Zone; public double Time; public int[] Values; public float Channel; public long Offset; }
         /// <summary>The points of the current or last run.</summary>
         public readonly List<Point> Recorded = new List<Point>();
         public int DataRecordSize => Unsafe.SizeOf<TdbDataDef>() + 4 * ops.PointObjects.Length;
@@ -335,16 +342,41 @@ namespace CalroVex.Stubs.TartDB
         // A set op: its first value packs the count (top byte) and the register; doubles follow a filler word, ints and floats follow it.
         void Set(byte[] op)
         {
+            var v = Load(op, out int register, out bool variable);
+            if (v != null)
+                (variable ? Variables : Parameters)[register] = v;
+        }
+
+        // The values a set op sets and its register (null for another op); a variable is set by the script, a parameter loaded.
+        static double[] Load(byte[] op, out int register, out bool variable)
+        {
             var id = (OpId)BitConverter.ToInt32(op, 4);
             int w = BitConverter.ToInt32(op, 16);
             bool dbl = id == OpId.DsLg || id == OpId.LoadDataDouble, flt = id == OpId.DatSoT || id == OpId.LoadFloat;
-            bool variable = id == OpId.SetVar || id == OpId.SET_GLOBAL;
+            variable = id == OpId.SetVar || id == OpId.SET_GLOBAL;
+            register = w & 0xFFFFFF;
             if (!dbl && !flt && !variable && id != OpId.Dat && id != OpId.LoadInt)
-                return;
+                return null;
             var v = new double[Math.Min((int)((uint)w >> 24), dbl ? 3 : 7)];
             for (int i = 0; i < v.Length; i++)
                 v[i] = dbl ? BitConverter.ToDouble(op, 24 + 8 * i) : flt ? BitConverter.ToSingle(op, 20 + 4 * i) : BitConverter.ToInt32(op, 20 + 4 * i);
-            (variable ? Variables : Parameters)[w & 0xFFFFFF] = v;
+            return v;
+        }
+
+        // The step's value of the point's parameter: in the parameter block the step calls first after the op at seq, the value loaded
+        // in the register that a cross-reference (a LoadData of kind 1: register, then the parameter's guid) names for the parameter.
+        float StepValue(int seq)
+        {
+            int call = opcodes.Keys.FirstOrDefault(k => k > seq && (OpId)BitConverter.ToInt32(opcodes[k], 4) == OpId.CallSub);
+            int block = call > seq ? BitConverter.ToInt32(opcodes[call], 16) : int.MaxValue, named = -1;
+            foreach (var op in opcodes.Where(o => o.Key > block).Select(o => o.Value).TakeWhile(op => (OpId)BitConverter.ToInt32(op, 4) != OpId.RetSub))
+            {
+                if ((OpId)BitConverter.ToInt32(op, 4) == OpId.LoadData && BitConverter.ToInt32(op, 16) == 1 && new Guid(op.Skip(24).Take(16).ToArray()) == ops.PointParameter)
+                    named = BitConverter.ToInt32(op, 20);
+                else if (named >= 0 && Load(op, out int register, out _) is double[] v && register == named && v.Length > 0)
+                    return (float)v[0];
+            }
+            return 0;
         }
 
         // Writes the op run to the first stream file: the op that sets a step's test type starts the step's zone (a zone
@@ -358,13 +390,15 @@ namespace CalroVex.Stubs.TartDB
             if ((id == OpId.SetVar || id == OpId.SET_GLOBAL) && (BitConverter.ToInt32(op, 16) & 0xFFFFFF) == ops.TestTypeRegister)
             {
                 zoneFirst = Recorded.Count;
+                zoneValue = ops.PointParameter == Guid.Empty ? 0 : StepValue(seq);
                 Write(0, IdentType.Zone, t, Bytes(new TdbZoneSpecific { ZoneIndex = ++zone, FirstRecordIx = zoneFirst, Type = (int)Variables[ops.TestTypeRegister][0],
                     OffsetHere = written[0], Count = (byte)ops.PointObjects.Length }), ops.PointObjects);
             }
             else if (zone >= 0)
             {
-                var p = new Point { Zone = zone, Time = t, Values = new[] { seq, (int)id }, Offset = written[0] };
-                Write(0, IdentType.Data, t, Bytes(new TdbDataSpecific { PointIndex = Recorded.Count - zoneFirst, RecordIndex = Recorded.Count, ZoneIndex = zone }), p.Values);
+                var p = new Point { Zone = zone, Time = t, Values = new[] { seq, (int)id }, Channel = zoneValue, Offset = written[0] };
+                Write(0, IdentType.Data, t, Bytes(new TdbDataSpecific { PointIndex = Recorded.Count - zoneFirst, RecordIndex = Recorded.Count, ZoneIndex = zone }),
+                    ops.PointParameter == Guid.Empty ? p.Values : p.Values.Concat(new[] { BitConverter.ToInt32(BitConverter.GetBytes(p.Channel), 0) }).ToArray());
                 Recorded.Add(p);
             }
         }
@@ -393,14 +427,15 @@ namespace CalroVex.Stubs.TartDB
         public long Points(int channel) { lock (sync) return channel == 0 ? Recorded.Count : 0; }
         public Point RecordedPoint(long point) { lock (sync) return Recorded[(int)point]; }
 
-        /// <summary>Splits a data record into its time, its values (up to cnt) and its kind.</summary>
-        public static unsafe int Parse(byte* record, int cnt, float* data, double* time, byte* ident)
+        /// <summary>Splits a data record into its time, its values (up to cnt; a point's float object as a float) and its kind.</summary>
+        public unsafe int Parse(byte* record, int cnt, float* data, double* time, byte* ident)
         {
             var h = (TdbRecordHeader*)record;
             *time = h->Time;
             int n = Math.Min(cnt, h->DataSize - h->HdrSize);
             for (int i = 0; i < n; i++)
-                data[i] = ((int*)(record + 4 * h->HdrSize))[i];
+                data[i] = h->Ident == (byte)IdentType.Data && i < ops.PointObjects.Length && Catalogue.Type(ops.PointObjects[i]) == TartCatalogue.Float
+                    ? ((float*)(record + 4 * h->HdrSize))[i] : ((int*)(record + 4 * h->HdrSize))[i];
             *ident = h->Ident;
             return n;
         }
