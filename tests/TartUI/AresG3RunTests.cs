@@ -85,6 +85,8 @@ namespace CalroVex.Tests.TartUI
                 // The stand-in serves the first-commit objects (the instrument id, tables and sequence status, the transducer's
                 // status word, STAT_BITS_STEPPER): connected, the transducer shows its power.
                 Assert.True(SpinWait.SpinUntil(() => ares.TransducerControl.XducerPower, 5000));
+                // Its units applied, as EuphylliaAppWrap.InitializeVariablesHandlerForInstrument on connect (the display units reach it).
+                ares.SetInstrumentVariablePreferences(host.VariablesHandler.VariablePreferences);
 
                 // The program's idle ticks refresh the real-time values from the instrument's controls.
                 instrument.SetValue((int)TocDef.TEMP_CONTROL_TEMP, 0, 42);
@@ -144,7 +146,7 @@ namespace CalroVex.Tests.TartUI
                 // sequence number and id.
                 int ops = instrument.OpsRun, points = instrument.Recorded.Count;
                 Assert.InRange(points, 1, ops - 1);
-                var data = new float[12];
+                var data = new float[16];
                 for (int point = 0; point < points; point++)
                 {
                     Assert.Equal(1L, tart.GetFlatDataRow(0, point, out _, out _, out double time, out int bytes, data, out _, new int[4]));
@@ -171,6 +173,9 @@ namespace CalroVex.Tests.TartUI
                 // offline and post the data-complete note with its text.
                 var online = NewExperiment(ares);
                 online.Procedure.AddStep(ares.ProcedureFactory.CreateDefaultStep());
+                double[] temperatures = { 45, 30 };
+                for (int z = 0; z < 2; z++)
+                    online.Procedure.GetStep(z).ScalarPool[RheologyScalarIds.ProcedureTemperature].SetValue(temperatures[z]);
                 host.ActiveDoc = online;
                 status.Clear();
                 instrument.TickMs = 50;
@@ -183,19 +188,27 @@ namespace CalroVex.Tests.TartUI
                 AresG2RunTests.Tick(host, () => host.Notifications.Any(n => n.StartsWith(complete)));
                 Assert.Contains(host.Notifications, n => n.StartsWith(complete));
                 Assert.False(ares.ResultsFactory.ResultsFileOnline.IsOnline);
-                // The run's document has a zone for each step, holding the points the instrument recorded in it: their times and values.
+                // The run's document has a zone for each step, named for its step, holding the points the instrument recorded in it:
+                // their times (in the program's time variable), their numbers in the zone, the op run's values and the temperature
+                // channel (as the program's temperature) at the step's temperature.
                 Assert.Equal(2, online.Results.Count);
                 for (int z = 0; z < 2; z++)
                 {
                     var recorded = instrument.Recorded.Where(p => p.Zone == z).ToList();
                     var matrix = online.Results[z].Matrix;
                     Assert.Equal(ProcedureType.Oscillation, online.Results[z].ProcedureType);
+                    Assert.Equal(ProcedureFactoryGeneral.GetSubTypeNameStatic(ProcedureType.Oscillation, (int)OscillationRampType.Time) + " - " + z, online.Results[z].Name);
+                    Assert.Equal(0, matrix.GetVariableIndex(CalroVex.CommonComponents.Variables.VariableConstants.TimeSeconds));
+                    int pointIndex = matrix.GetVariableIndex(RheologyVariableConstants.ZonePointIndex), temperatureColumn = matrix.GetVariableIndex(CalroVex.CommonComponents.Variables.VariableConstants.Temperature);
+                    Assert.Equal(4, temperatureColumn);
                     Assert.NotEmpty(recorded);
                     Assert.Equal(recorded.Count, matrix.PointCount);
                     for (int i = 0; i < recorded.Count; i++)
                     {
                         Assert.Equal((float)recorded[i].Time, (float)matrix.GetDouble(0, i));
+                        Assert.Equal(i + 1, (int)matrix.GetDouble(pointIndex, i));
                         Assert.Equal(recorded[i].Values, new[] { (int)matrix.GetDouble(2, i), (int)matrix.GetDouble(3, i) });
+                        Assert.Equal(temperatures[z], matrix.GetDouble(temperatureColumn, i));
                     }
                 }
 
@@ -206,6 +219,8 @@ namespace CalroVex.Tests.TartUI
                 instrument.SetValue((int)TocDef.TEMP_STATUS, 0, 0);
                 Assert.True(SpinWait.SpinUntil(() => ares.TempControl.TempStat == TempControlStat.TempPwrOff, 5000));
                 Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29500"));
+                // The step terminator's settings are read at each change of zone (StepTerminator.ReBuildInfo) without fault.
+                Assert.DoesNotContain(host.Notifications, n => n.Contains(nameof(InvalidCastException)));
             }
             finally
             {
