@@ -170,7 +170,7 @@ namespace CalroVex.Tests.TartUI
         }
 
         /// <summary>A parallel plate typed on the geometry page as the user types it (the New Geometry wizard's dimensions page, in
-        /// the units the G2 sets on connect), the stage's gap at 1 mm: the run sends the diameter and the measured gap in
+        /// the units the G2 sets on connect), the stage's gap at 0.5 mm: the run sends the diameter and the measured gap in
         /// millimetres, and the stage holds its gap in metres.</summary>
         [Fact]
         public void APlateTypedOnTheGeometryPageReachesTheG2InMillimetres()
@@ -184,7 +184,7 @@ namespace CalroVex.Tests.TartUI
                 ares.SetInstrumentVariablePreferences(host.VariablesHandler.VariablePreferences);
                 instrument.SetValue((int)TocDef.stestpwr, 0, 0);
                 instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
-                instrument.SetValue((int)TocDef.TOC_GAP, 0, 1);
+                instrument.SetValue((int)TocDef.TOC_GAP, 0, 0.5);
                 Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && ares.TransducerControl.XducerPower, 5000));
 
                 // The page bound as NewGeometryWizardForm.AddPages binds it (its fill from the plate, CopyFromGeometry, stops at the
@@ -207,9 +207,9 @@ namespace CalroVex.Tests.TartUI
                 var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares) { Geometry = plate };
                 host.ActiveDoc = doc;
                 Assert.True(ares.RunTest(doc), string.Join("\n", host.Notifications));
-                Assert.Equal(0.001, ares.StageControl.CurrentGap, 6);
+                Assert.Equal(0.0005, ares.StageControl.CurrentGap, 6);
                 // The plate's diameter, measured gap and set gap.
-                Assert.Equal(new[] { 20.0, 1.0, 1.2 }, new[] { 0, 1, 14 }.Select(i => Math.Round(instrument.Value((int)TocDef.GAP_GEOMETRY_DIMS, i), 4)));
+                Assert.Equal(new[] { 20.0, 0.5, 1.2 }, new[] { 0, 1, 14 }.Select(i => Math.Round(instrument.Value((int)TocDef.GAP_GEOMETRY_DIMS, i), 4)));
             }
             finally
             {
