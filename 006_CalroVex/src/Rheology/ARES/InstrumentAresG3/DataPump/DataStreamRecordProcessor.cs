@@ -662,6 +662,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             var resultsFileMain = (IResultsFileMain)resultsFile;
             int resultsZoneIndex = resultsFileMain.Count;
             IResultsZone resultsZone = resultsFileMain.InsertZone(resultsZoneIndex, procType, rampType, ResultsFile.AddDefaultVariables.No, FromExperiment.Yes);
+            // Named for its test and the instrument's zone index, as the G2's online file names its zones; an
+            // orthogonal zone as the data pump's OSP namer names it.
+            resultsZone.Name = procType == ProcedureType.OrthogonalOsc ? DataPumpHelpers.OrthognalZoneNamer(procType, rampType, (int)header.ZoneIndex)
+                : string.Format("{0} - {1}", ProcedureFactoryGeneral.GetSubTypeNameStatic(procType, rampType), header.ZoneIndex);
 
             creepState.CurrentZoneIsCreepZone = CheckIfIsCreepFlag(procType, rampType);
             creepState.NeedRecoveryTime = false;
@@ -678,7 +682,8 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
         }
 
         /// <summary>
-        /// Adds the point of a data record to the zone; the record header holds the record index.
+        /// Adds the point of a data record to the zone; the record header holds the point's index
+        /// in its zone.
         /// </summary>
         static void AddDataRecord(Record record, bool isFirstPoint, Zone zone, IResultsZone resultsZone, IDataPointImageProvider dataPointImageRetriever, ITartInstrNotify tartNotify, IInstrumentPointData pointDataSink, CreepState creepState)
         {
@@ -686,7 +691,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 return;
 
             var header = MemoryMarshal.Read<TdbDataSpecific>(record.UnsafeToCacheRemainderOfRecordHeader.Span);
-            AddDataObjects(isFirstPoint, zone.ResultsZoneIndex, resultsZone, dataPointImageRetriever, zone.WaveType, header.RecordIndex, record.Time, zone.Opt, zone.Formats,
+            AddDataObjects(isFirstPoint, zone.ResultsZoneIndex, resultsZone, dataPointImageRetriever, zone.WaveType, header.PointIndex, record.Time, zone.Opt, zone.Formats,
                            record.UnsafeToCacheDataPayload.Span, tartNotify, pointDataSink, creepState, addBackupPoint: !zone.HideResultsZoneFromUserUntilFinishedLoading);
         }
 
