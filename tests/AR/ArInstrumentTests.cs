@@ -80,7 +80,8 @@ namespace CalroVex.Tests.AR
 
         private static AssemblyBuilder presentationFramework, windowsFormsIntegration;
 
-        /// <summary>The instrument's user interface (205's WPF wrapper) stands aside: every call answers a default.</summary>
+        /// <summary>The instrument's user interface (205's WPF wrapper) stands aside: every call answers a default, but for its
+        /// view factory and its geometry pages (GeometryArUiHelper's, as the wrapper hands them).</summary>
         private sealed class NoUserInterface : RealProxy
         {
             public NoUserInterface() : base(typeof(IInstrumentArUserInterface)) { }
@@ -92,11 +93,14 @@ namespace CalroVex.Tests.AR
                 object value = type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
                 if (call.MethodName == "get_AppViewFactory")
                     value = new ArAppViewFactory(); // the wrapper's view factory
+                else if (call.MethodName.StartsWith("GetGeometry"))
+                    value = typeof(ArAppViewFactory).Assembly.GetType("CalroVex.InstrumentARUI.GeometrySupport.GeometryArUiHelper")
+                        .GetMethod(call.MethodName.Replace("GetGeometry", "Get")).Invoke(null, call.Args);
                 return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
             }
         }
 
-        private static ArInstrument Connect(JobsHost host) => (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, Address,
+        internal static ArInstrument Connect(JobsHost host) => (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, Address,
             host.Prefs, (IInstrumentArUserInterface)new NoUserInterface().GetTransparentProxy());
 
         [Fact]

@@ -187,8 +187,7 @@ namespace CalroVex.Tests.TartUI
                 instrument.SetValue((int)TocDef.TOC_GAP, 0, 1);
                 Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && ares.TransducerControl.XducerPower, 5000));
 
-                // The page bound as NewGeometryWizardForm.AddPages binds it (its fill from the plate, CopyFromGeometry, stops at the
-                // plate's material, whose scalar has no variable); each value typed and tabbed from, which validates it.
+                // The page bound as NewGeometryWizardForm.AddPages binds it; each value typed and tabbed from, which validates it.
                 var plate = ares.GeometryFactory.Create(GeometryType.ParallelPlate);
                 var page = (ParallelPlateDimensionsPage)((RheologyGeometry)plate).GetWizardPages()[0].Page;
                 page.Geometry = plate;

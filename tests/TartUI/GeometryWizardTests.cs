@@ -1,0 +1,193 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
+using CalroVex.Common.General.ModalDialogSentinel;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral.Geometries;
+using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
+using CalroVex.CommonComponents.Wizard;
+using CalroVex.Rheology.Common.RheologyGeneral.GeometrySupport;
+using CalroVex.Stubs;
+using CalroVex.Stubs.TartDB;
+using CalroVex.Tests.DatabaseViewer;
+using CalroVex.Tests.MainProgram;
+using CalroVex.Utils;
+using CalroVex.XmlRpc;
+using Xunit;
+
+namespace CalroVex.Tests.TartUI
+{
+    /// <summary>
+    /// Geometry > New, as the ribbon runs it (the geometry manager's HandleCmd("RibbonGeometryNew")), on an AR (DHR-2), a G2
+    /// and a G3 connected to their stand-ins as the program connects them: the New Geometry wizard, answered as a user answers it.
+    /// </summary>
+    [Collection("MainApp")]
+    public class GeometryWizardTests
+    {
+        const string G2Address = "127.0.0.75", G3Address = "127.0.0.76";
+
+        static GeometryWizardTests() { AR.ArInstrumentTests.AnswerPresentationFramework(); }
+
+        /// <summary>The program, with the connected instrument as its current one.</summary>
+        private sealed class Host : JobsHost, IHasInstrument, IGeometryApp
+        {
+            public IInstrument Instrument { get; set; }
+            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+            public IGeometryManager GeometryManager => (Instrument as IInstrumentGeometry)?.GeometryManager;
+        }
+
+        /// <summary>Runs the test with the instrument connected as the program connects it (its factory, then its geometry support).</summary>
+        static void On(string instrument, Action<Host> test)
+        {
+            using var host = new Host();
+            if (instrument == "AR")
+            {
+                using (new ArInstrumentStandIn(IPAddress.Parse("127.0.0.64")))
+                {
+                    var ar = AR.ArInstrumentTests.Connect(host);
+                    try { test(Geometry(host, ar)); }
+                    finally { ar.Disconnect(); }
+                }
+                return;
+            }
+            string address = instrument == "G2" ? G2Address : G3Address;
+            if (instrument == "G2")
+                AresG2StandIn.Start(address);
+            else
+            {
+                Dmc.DmcInstrumentTests.RunAsProgram();
+                AresG3StandIn.Start(address, Path.GetTempPath());
+            }
+            try
+            {
+                IInstrumentFactory factory = instrument == "G2" ? new Instruments.Tart.InstrumentFactory() : new Instruments.Tart.G3.InstrumentFactory();
+                test(Geometry(host, factory.CreateInstrument(new INST_ACCESS { type = instrument == "G2" ? "AresG2" : "ARES-G3", dotIP = address })));
+            }
+            finally
+            {
+                if (instrument == "G2") AresG2StandIn.Stop(address); else AresG3StandIn.Stop(address);
+            }
+        }
+
+        static Host Geometry(Host host, IInstrument instrument)
+        {
+            host.Instrument = instrument;
+            ((IInstrumentGeometry)instrument).InitializeGeometrySupport();
+            return host;
+        }
+
+        /// <summary>Geometry > New, the wizard answered by <paramref name="answer"/>; what the answer throws fails the test.</summary>
+        static void NewGeometry(Host host, Action<Form> answer)
+        {
+            ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+            ExceptionDispatchInfo failed = null;
+            Assert.Equal(0, Programs.Answering(() => host.GeometryManager.HandleCmd(new MenuItemWrapper("RibbonGeometryNew")), form =>
+            {
+                if (!(form is NewGeometryWizardForm))
+                    return false;
+                try { answer(form); }
+                catch (Exception e) { failed = ExceptionDispatchInfo.Capture(e); form.Hide(); }
+                return true;
+            }));
+            failed?.Throw();
+        }
+
+        static T Find<T>(Control form, string name) where T : Control => Programs.All(form).OfType<T>().Single(c => c.Name == name);
+
+        static WizardPage Shown(Form form) => Programs.All(form).OfType<WizardPage>().Single();
+
+        /// <summary>Presses the wizard's button, which is shown and enabled.</summary>
+        static void Press(Form form, string button)
+        {
+            var found = Find<Button>(form, button);
+            Assert.True(found.Visible && found.Enabled, button);
+            found.PerformClick();
+        }
+
+        /// <summary>Next from the welcome page, the type picked (as <paramref name="pick"/> picks it), Next: its pages are made and filled.</summary>
+        static void Pick(Form form, Func<ListView, ListViewItem> pick)
+        {
+            Press(form, "nextButton");
+            pick(Find<ListView>(form, "typesList")).Selected = true;
+            Press(form, "nextButton");
+            Assert.IsType<GeometryWizardPage>(Shown(form));
+        }
+
+        /// <summary>
+        /// Every type the wizard lists makes and fills its pages (NewGeometryWizardForm.AddPages), and Next shows them in turn up
+        /// to the finish page or to a page that asks for what its defaults leave out (a new geometry's zero compliance or
+        /// inertia on the constants page, an interfacial's name), which keeps the wizard where it is.
+        /// </summary>
+        [Theory]
+        [InlineData("AR")]
+        [InlineData("G2")]
+        [InlineData("G3")]
+        public void EveryTypeTheWizardListsOpensItsPages(string instrument)
+        {
+            On(instrument, host =>
+            {
+                int count = 1;
+                for (int i = 0; i < count; i++)
+                    NewGeometry(host, form =>
+                    {
+                        Pick(form, list => list.Items[(count = list.Items.Count) > i ? i : 0]);
+                        for (WizardPage page = null; page != Shown(form) && !Find<Button>(form, "finishButton").Visible;)
+                        {
+                            page = Shown(form);
+                            Press(form, "nextButton");
+                        }
+                        // Short of the finish page, back to the type page, from where Cancel closes the wizard (a page whose box
+                        // refused its value keeps it open).
+                        while (!Find<Button>(form, "finishButton").Visible && !(Shown(form) is GeometryTypeSelectWizardPage))
+                            Press(form, "backButton");
+                        Press(form, "cancelButton");
+                    });
+                Assert.Equal(new[] { 6, 11, 13 }[Array.IndexOf(new[] { "AR", "G2", "G3" }, instrument)], count);
+            });
+        }
+
+        /// <summary>
+        /// On the G2, a parallel plate with a typed diameter and gap and a picked material (and the constants that a new G2
+        /// geometry leaves at zero): Finish saves it (NewGeometryWizardForm.CreateGeometryDocument) in the user's geometry
+        /// folder, and the geometry read back from its file holds those values.
+        /// </summary>
+        [Fact]
+        public void TheG2sWizardMakesAParallelPlateThatIsSavedWithItsValues()
+        {
+            On("G2", host =>
+            {
+                NewGeometry(host, form =>
+                {
+                    Pick(form, list => list.Items.Cast<ListViewItem>().Single(item => ((AvailableGeometry)item.Tag).Type == GeometryType.ParallelPlate));
+                    var page = Shown(form);
+                    Find<ComboBox>(page, "comboBoxMaterial").SelectedIndex = 3;
+                    Type(page, ("comboBoxDiameter", "20"), ("textBoxGap", "1.2"));
+                    Press(form, "nextButton");
+                    Type(Shown(form), ("textBoxCompliance", "1e-5"), ("textBoxLowerCompliance", "1e-5"), ("textBoxInertia", "2e-6"));
+                    Press(form, "nextButton");
+                    Press(form, "nextButton");
+                    Press(form, "finishButton");
+                });
+
+                var saved = Directory.GetFiles(host.GeometryManager.UserGeometryDirectory, "*" + GeometryDoc.FileExtension).OrderBy(File.GetLastWriteTimeUtc).Last();
+                var plate = (ParallelPlate)((GeometryDoc)new GeometryDocLoader().Load(saved, ((IInstrumentGeometry)host.Instrument).GeometryFactory)).Geometry;
+                Assert.Equal(new[] { 0.02, 0.0012, 3, 1e-5, 2e-6 }, new[] { plate.Diameter, plate.Gap, plate.Material, plate.Compliance, plate.Inertia }.Select(v => Math.Round(v, 9)));
+            });
+        }
+
+        /// <summary>Types each text into its box and leaves the box, as a user tabs from it.</summary>
+        static void Type(Control page, params (string box, string text)[] texts)
+        {
+            foreach (var (box, text) in texts)
+            {
+                var control = Find<Control>(page, box);
+                Assert.True(control.Focus(), box);
+                control.Text = text;
+            }
+            Assert.True(Find<Control>(page, texts[0].box).Focus());
+        }
+    }
+}
