@@ -91,6 +91,18 @@ namespace CalroVex.Tests.Mercury
                 new SaTest(service, dispatcher, units, instrument, application, status));
         }
 
+        /// <summary>The SA's first UI request (as its Trios instrument passes it to its UI handler) is its ribbon, built on the SA's ribbon form.</summary>
+        [Fact]
+        public void TheSasUiRequestIsItsRibbon()
+        {
+            using (new JobsHost())
+            {
+                var ui = new CalroVex.Mercury.SAUI.MercuryInstrumentSAUI { Instrument = StandAside.Of<CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument>() };
+                var ribbon = Assert.IsType<Divelements.SandRibbon.Ribbon>(ui.GetUIRequest());
+                Assert.IsType<CalroVex.Mercury.SAUI.SaRibbonForm>(ribbon.Parent);
+            }
+        }
+
         [Fact]
         public void EveryTgaJalraRixAndSaTestTypeBuildsAProcedure()
         {
