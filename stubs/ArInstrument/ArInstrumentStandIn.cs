@@ -3,7 +3,8 @@
 // one reply line ("0" for a command that returns no value), or by an error code alone (COMERR for
 // a command it does not know or one named in Refused). It keeps the parameters, configuration,
 // calibration values, set points and normal force control (CONTROLNF, read back by LASTCONTROLNF
-// and GAPMONMODE) it is sent and answers reads from them; a sensor it lacks reads UNKNOWN. It has
+// and GAPMONMODE) it is sent and answers reads from them; a sensor it lacks reads UNKNOWN. TCALACTIVE
+// reports the temperature system a test sets (TemperatureSystem; none by default). It has
 // no accessories: the ER/MR/MS status requests answer not connected, SMARTIDS no ids. A speed
 // ramp (RAMPSPEED) or set speed drives its motor: each data point (GTRAMP, in the order DATACONF
 // asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
@@ -55,6 +56,9 @@ namespace CalroVex.Stubs
         public readonly HashSet<string> Refused = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public string InstrumentType { get; }
+
+        /// <summary>The temperature system fitted, by the number TCALACTIVE reports for it (0: none).</summary>
+        public int TemperatureSystem { get; set; }
 
         /// <summary>The instrument id (CFRID) that gives the serial number, e.g. 5332-4103.</summary>
         public string InstrumentId { get; set; } = "5332-4103";
@@ -203,8 +207,8 @@ namespace CalroVex.Stubs
                 case "UTSFITTED":
                     return "0";
                 case "TCALACTIVE":
-                    // No temperature system fitted: control and read are both none.
-                    return "0,0";
+                    // The fitted system both controls and reads the temperature.
+                    return TemperatureSystem.ToString(Invariant) + "," + TemperatureSystem.ToString(Invariant);
                 case "PRMRD":
                 case "CNFRD":
                 case "FPRMRD":
