@@ -843,6 +843,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
             foreach (var procType in ProcBuckets.Keys)
             {
                 List<Guid> visibles = GetVisibleVariables(procType);
+                // The real-time (Undefined) and the dielectric buckets have no visible list.
+                if (visibles == null)
+                {
+                    continue;
+                }
                 UpdateAdditionalScalars(visibles);
                 SetVisibleVariables(procType, visibles);
             }
