@@ -4,7 +4,10 @@
 // a command it does not know or one named in Refused). It keeps the parameters, configuration,
 // calibration values, set points and normal force control (CONTROLNF, read back by LASTCONTROLNF
 // and GAPMONMODE) it is sent and answers reads from them; a sensor it lacks reads UNKNOWN. TCALACTIVE
-// reports the temperature system a test sets (TemperatureSystem; none by default). It has
+// reports the temperature system a test sets (TemperatureSystem; none by default), ?SET TEMP its range
+// ("0,min,max" in °C: -40 to 200 for a Peltier-cooled system, else -150 to 600), UTSFITTED whether it is
+// the upper Peltier plate, OVENSTAT an oven's doors closed (else not fitted); TSYSOFF sets the system's
+// off bit (CNFRD 88) and SET TEMP clears it. No start button press (SB) or UV source (UVTYPE). It has
 // no accessories: the ER/MR/MS status requests answer not connected, SMARTIDS no ids. A speed
 // ramp (RAMPSPEED) or set speed drives its motor: each data point (GTRAMP, in the order DATACONF
 // asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
@@ -110,6 +113,10 @@ namespace CalroVex.Stubs
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // Stopped between two accepts.
+            }
         }
 
         private void Serve(TcpClient client)
@@ -204,11 +211,24 @@ namespace CalroVex.Stubs
                 case "DONGLE":
                 case "ETCCAM":
                 case "SMARTIINO":
-                case "UTSFITTED":
                     return "0";
                 case "TCALACTIVE":
                     // The fitted system both controls and reads the temperature.
                     return TemperatureSystem.ToString(Invariant) + "," + TemperatureSystem.ToString(Invariant);
+                case "?SET":
+                    // Peltier, Julabo, HOP, UPP and Peltier concentric cylinders are Peltier-cooled.
+                    return args[0].Equals("TEMP", StringComparison.OrdinalIgnoreCase)
+                        ? (new[] { 1, 4, 5, 6, 9 }.Contains(TemperatureSystem) ? "0,-40,200" : "0,-150,600") : null;
+                case "UTSFITTED":
+                    return TemperatureSystem == 6 ? "1" : "0";
+                case "OVENSTAT":
+                    return TemperatureSystem == 7 || TemperatureSystem == 8 ? "0" : "-1";
+                case "SB":
+                case "UVTYPE":
+                    return "-1";
+                case "TSYSOFF":
+                    stored["CNF 88"] = "1";
+                    return Done;
                 case "PRMRD":
                 case "CNFRD":
                 case "FPRMRD":
@@ -225,6 +245,8 @@ namespace CalroVex.Stubs
                 case "SET":
                     if (args[0].Equals("SPEED", StringComparison.OrdinalIgnoreCase))
                         Ramp(Number(args[1]), Number(args[1]), 0);
+                    if (args[0].Equals("TEMP", StringComparison.OrdinalIgnoreCase))
+                        stored["CNF 88"] = "0";
                     stored["SET " + args[0]] = args[1];
                     return Done;
                 case "READ":
