@@ -38,6 +38,16 @@ namespace CalroVex.InstrumentARUI.ControlPanels
             // Binds Link_ARTemperatureUserSetPoint_E to the set point the temperature control
             // sends.
             InitializePanelHelper(instrument, Components);
+
+            // Its load starts the control's refresh (the set point) and Disconnect stops it, as the
+            // gap, motor and normal force panels do theirs.
+            Load += (sender, e) => TemperatureControl?.StartRefresh();
+        }
+
+        protected override void Disconnect()
+        {
+            base.Disconnect();
+            TemperatureControl?.StopRefresh();
         }
 
         protected override Control MasterForm
