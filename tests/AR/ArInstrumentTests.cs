@@ -13,6 +13,7 @@ using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
+using CalroVex.CommonComponents.InstrumentAR.Interfaces;
 using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -22,6 +23,7 @@ using CalroVex.CommonComponents.Variables;
 using CalroVex.CommonComponents.Variables.Converters;
 using CalroVex.InstrumentARComms;
 using CalroVex.InstrumentARUI;
+using CalroVex.InstrumentARUI.ControlPanels;
 using CalroVex.InstrumentARUI.NonGeometryCalibrations;
 using CalroVex.Rheology.Common.RheologyGeneral.GeometrySupport;
 using CalroVex.Stubs;
@@ -387,6 +389,47 @@ namespace CalroVex.Tests.AR
                     var handler = DatabaseViewer.Programs.Get<ICalibrationBase>(section, "CalibrationHandler");
                     Assert.Equal("RotationalMappingHandler", handler.GetType().Name);
                     Assert.Equal(2, handler.ScalarPool[ARScalarIds.ARProgress].Count);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A DHR-2 fitted with a Peltier plate: a set point of 37 °C sent as the temperature panel sends it is read back in the
+        /// background, as its temperature and set point, and a flow ramp at 37 °C that waits for the temperature runs to its end.
+        /// </summary>
+        [Fact]
+        public void APeltierFittedDhr2ReadsBackItsSetPointAndWaitsForItsTemperature()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)) { TemperatureSystem = (int)TemperatureSystem.Peltier })
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    IArTemperatureControl control = instrument.TemperatureControl;
+                    Assert.True(SpinWait.SpinUntil(() => control.TemperatureSystemConnected, 10000), "no temperature system was seen");
+                    using (var panel = new TemperaturePanel(instrument))
+                    {
+                        panel.CreateControl(); // its load
+                        Assert.True(SpinWait.SpinUntil(() => control.CurrentTemperatureSetPoint == 25, 10000), "the set point was not read");
+                        // The panel's set point box, then its Set temperature button.
+                        ((InstrControlBase)control).Scalars[ARScalarIds.ARTemperatureUserSetPoint].SetValue(37.0);
+                        control.DoCommand(TemperatureControlCommand.SetTemperature, true);
+                        Assert.True(SpinWait.SpinUntil(() => control.CurrentTemperature == 37 && control.CurrentTemperatureSetPoint == 37, 10000),
+                            "read back " + control.CurrentTemperature + " and " + control.CurrentTemperatureSetPoint);
+                    }
+                    Assert.Contains(host.Notifications, n => n.StartsWith("35151 Temperature system connected Peltier Plate"));
+
+                    AsphaltResultsDoc doc = Experiment(host, instrument, 1);
+                    doc.Procedure.GetStep(0).ScalarPool[RheologyScalarIds.ProcedureTemperature].SetValue(37.0);
+                    doc.Procedure.GetStep(0).ScalarPool[RheologyScalarIds.ProcedureWaitForTemperature].SetValue(true);
+                    Assert.True(Start(instrument, doc).Wait(TimeSpan.FromSeconds(30)), "the run did not end");
+                    Assert.Equal(2, doc.Results[0].Matrix.PointCount);
+                    Assert.DoesNotContain(host.Notifications, n => n.StartsWith("30001") || n.StartsWith("35212") || n.StartsWith("31008"));
                 }
                 finally
                 {
