@@ -596,7 +596,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string PeltierFitCover => "Peltier fit cover";
         internal static string PerformingPoint => "Performing point";
         internal static string PerformingPreshear => "Performing preshear";
-        internal static string PleaseEnterValueInRange => "Please enter value in range";
+        internal static string PleaseEnterValueInRange => "Please enter value in range {0}";
         internal static string PngFileFilter => "PNG files (*.png)|*.png";
         internal static string PngName => "Png name";
         internal static string PngNameWithNumber => "Png name {0}";
@@ -862,7 +862,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Properties {
         internal static string UnknownSerialNumber => "Unknown serial number";
         internal static string UsbFindError => "Usb find error {0}";
         internal static string UsbGetAttachedDeviceError => "Usb get attached device error {0}";
-        internal static string VariableEnterValueInRange => "Variable enter value in range";
+        internal static string VariableEnterValueInRange => "Variable enter value in range {0} {1}";
         internal static string VideoCaptureCompleted => "Video capture completed";
         internal static string VideoCaptureStarted => "Video capture started {0}";
         internal static string VideoCaptureStopped => "Video capture stopped";
