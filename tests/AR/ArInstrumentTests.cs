@@ -100,7 +100,7 @@ namespace CalroVex.Tests.AR
             }
         }
 
-        internal static ArInstrument Connect(JobsHost host) => (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, Address,
+        internal static ArInstrument Connect(JobsHost host, string address = Address) => (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, address,
             host.Prefs, (IInstrumentArUserInterface)new NoUserInterface().GetTransparentProxy());
 
         [Fact]

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.IO;
+using CalroVex.CommonComponents.InstrumentAresG3;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.Rheology.ARES.TartDBWrapperG3;
+using CalroVex.Stubs.TartDB;
+using CalroVex.Tests.MainProgram;
+using CalroVex.TartUI.AresWPFProcedureViewModels;
+using CalroVex.XmlRpc;
+using Xunit;
+
+namespace CalroVex.Tests.TartUI
+{
+    /// <summary>
+    /// The range of an ARES G3's step values, on the G3 stand-in (stubs/TartDB) at 127.0.0.81 connected as the program connects
+    /// it: the step form's check bounds them by the G3's limits.
+    /// </summary>
+    [Collection("MainApp")]
+    public class AresG3RangeTests
+    {
+        const string Address = "127.0.0.81";
+
+        static AresG3RangeTests() { AR.ArInstrumentTests.AnswerPresentationFramework(); }
+
+        /// <summary>The program, with the connected instrument as its current one.</summary>
+        private sealed class Host : JobsHost, IHasInstrument
+        {
+            public IInstrument Instrument { get; set; }
+            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+        }
+
+        /// <summary>
+        /// New Experiment's time sweep in the experiment tab: its form (OscillationTimeView's model, given the step's limits and
+        /// the instrument's, as ExperimentTab.LoadStepForm gives them) refuses a temperature outside the G3's range, naming the
+        /// range, and takes one inside it.
+        /// </summary>
+        [Fact]
+        public void AStepTemperatureOutsideTheG3sRangeIsRefusedNamingTheRangeAndOneInsideIsTaken()
+        {
+            Dmc.DmcInstrumentTests.RunAsProgram();
+            using var host = new Host();
+            var instrument = AresG3StandIn.Start(Address, Path.GetTempPath());
+            try
+            {
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                // The instrument's temperature range (its engineering limits), which the G3's limits follow.
+                instrument.SetValue((int)TocDef.KEY_ARESG3_INT_ENG_LIMIT_RANGE_TEMP_MIN_ID, 0, -150);
+                instrument.SetValue((int)TocDef.KEY_ARESG3_INT_ENG_LIMIT_RANGE_TEMP_MAX_ID, 0, 600);
+                instrument.SetValue((int)TocDef.KEY_ARESG3_CONST_LIMIT_TEMP_MAX_ID, 0, 600);
+                double low = 0, high = 0;
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    ares.Limits.GetLimit(GeneralLimitID.Temperature, LimitCheck.LoError, out low);
+                    ares.Limits.GetLimit(GeneralLimitID.Temperature, LimitCheck.HiError, out high);
+                    return (low, high) == (-150, 600);
+                }, 5000));
+                var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
+                IProcedure step = doc.Procedure.GetStep(0);
+                var limits = new List<ILimitsPool> { ares.GetProcedureLimits(step), ares.Limits };
+                limits.RemoveAll(pool => pool == null);
+                using var form = new BaseAresOscillationViewModel(doc, step.ScalarPool.MainBucket, limits, ares);
+                var temperature = form.ValidatableProperties["ProcedureTemperature"];
+                Func<double, string> format = value => temperature.Variable.Format(value, temperature.VariablesHandler.VariablePreferences, temperature.VariablesHandler.UserOverrides);
+                // Typed in the form (in its units, °C): above and below the range.
+                foreach (string typed in new[] { "700", "-200" })
+                {
+                    temperature.Value = typed;
+                    string error = Assert.Single(temperature.GetErrors("Value").Cast<string>());
+                    Assert.Contains(format(low), error);
+                    Assert.Contains(format(high), error);
+                }
+                temperature.Value = "35";
+                Assert.False(temperature.HasErrors);
+                Assert.Equal(35.0, step.ScalarPool[RheologyScalarIds.ProcedureTemperature].GetDouble());
+            }
+            finally
+            {
+                AresG3StandIn.Stop(Address);
+            }
+        }
+    }
+}
