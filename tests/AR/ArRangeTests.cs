@@ -70,11 +70,11 @@ namespace CalroVex.Tests.AR
                     var plate = (ArParallelPlate)instrument.GeometryFactory.Create(GeometryType.ParallelPlate);
                     ((IGeometryWizard)plate).OnFinishNewGeometryWizard();
                     doc.Geometry = plate;
-                    // A 1 s ramp of the angular velocity from 0.1 to 0.5 rad/s, a point every 0.5 s.
+                    // A 1 s ramp of the angular velocity from 1 to 10 rad/s, a point every 0.5 s.
                     IProcedure ramp = instrument.ProcedureFactory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Flow, FlowRampType.Ramp);
                     ramp.ScalarPool[ARScalarIds.ARProcedureFlowControlledVariable].SetValue((int)ControlledFlowVariable.Velocity);
-                    ramp.ScalarPool[RheologyScalarIds.ProcedureAngularVelocity].SetValue(0.1);
-                    ramp.ScalarPool[RheologyScalarIds.ProcedureEndAngularVelocity].SetValue(0.5);
+                    ramp.ScalarPool[RheologyScalarIds.ProcedureAngularVelocity].SetValue(1.0);
+                    ramp.ScalarPool[RheologyScalarIds.ProcedureEndAngularVelocity].SetValue(10.0);
                     ramp.ScalarPool[RheologyScalarIds.ProcedureTotalTime].SetValue(1.0);
                     ramp.ScalarPool[ARScalarIds.ARProcedureSamplingRateType].SetValue((int)ArSamplingRateType.SecondsPerSample);
                     ramp.ScalarPool[ARScalarIds.ARProcedureSecondsPerSample].SetValue(0.5);
