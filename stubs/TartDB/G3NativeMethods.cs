@@ -201,8 +201,10 @@ namespace TartLibG3
         internal static void TartRequestObject(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int IxStart, int IxEnd, bool ForceFireTrigger) => C(Tcx).FireUpdate(ObjId, IxStart, IxEnd);
         internal static int TdbRefreshObject(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int IxStart, int IxEnd, int Flags) { C(Tcx).FireUpdate(ObjId, IxStart, IxEnd); return 0; }
         internal static int TartGetObjTxStatus(TDB_CONTEXT_DEF* Tcx, int ObjId, int IxStart, int IxEnd) => 0;
-        internal static void TartSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int Timer) => C(Tcx).Subscribe(ObjId, Timer);
-        internal static void TartUnSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid) => C(Tcx).Subscribe(ObjId, -1);
+        internal static void TartSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid, int Timer) => C(Tcx).Subscribe(ObjId, Timer, PeriodMs(Timer));
+        // The period a timer asks for, in ms: the one the wrapper names it for (TrigSub.Period0300: 300 ms); Aperiodic asks for none.
+        static int PeriodMs(int timer) => Enum.GetName(typeof(TrigSub), timer) is string name && name.StartsWith("Period") ? int.Parse(name.Substring(6)) : 0;
+        internal static void TartUnSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, int GetFromUid) => C(Tcx).Subscribe(ObjId, -1, 0);
         internal static void TdbSetSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId, uint Flags) => C(Tcx).SetSubscribe(ObjId, Flags);
         internal static uint TdbGetSubscribe(TDB_CONTEXT_DEF* Tcx, int ObjId) => C(Tcx).GetSubscribe(ObjId);
         internal static void TartSetTrigger(TDB_CONTEXT_DEF* Tcx, int TrigType, int TrigId, void* Func) => C(Tcx).SetTrigger(TrigType, TrigId, (IntPtr)Func);

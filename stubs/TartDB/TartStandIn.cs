@@ -514,7 +514,7 @@ namespace CalroVex.Stubs.TartDB
         {
             lock (contexts) contexts.Remove(Handle);
             lock (Instrument.Clients) Instrument.Clients.Remove(this);
-            lock (timed) period?.Dispose();
+            lock (timed) { period?.Dispose(); period = null; }
         }
 
         public void SetTrigger(int type, int id, IntPtr func)
@@ -547,34 +547,55 @@ namespace CalroVex.Stubs.TartDB
         public uint GetSubscribe(int objId) { lock (subscribed) return subscribed.TryGetValue(objId, out var f) ? f : 0; }
 
         /// <summary>
-        /// A subscription with a timer (TartSubscribe): a period code above 0 has the instrument send the object
-        /// each period (every 300 ms here), 0 only as it changes; a negative one ends it.
+        /// A subscription with a timer (TartSubscribe): a timer that asks for a period (periodMs, above 0) has the instrument
+        /// send the object each period from the subscription on, one that asks for none only as the object changes; a
+        /// negative one ends it.
         /// </summary>
-        public void Subscribe(int objId, int timer)
+        public void Subscribe(int objId, int timer, int periodMs)
         {
             SetSubscribe(objId, timer < 0 ? 0u : 1u);
             lock (timed)
             {
-                if (timer > 0) timed.Add(objId); else timed.Remove(objId);
-                period = period ?? new Timer(_ => Send(), null, 300, 300);
+                if (timer > 0 && periodMs > 0) timed[objId] = (periodMs, DateTime.UtcNow.AddMilliseconds(periodMs)); else timed.Remove(objId);
+                period = period ?? new Timer(_ => Send());
+                if (!sending) Arm();
             }
         }
 
-        readonly HashSet<int> timed = new HashSet<int>();
+        readonly Dictionary<int, (int Ms, DateTime Due)> timed = new Dictionary<int, (int Ms, DateTime Due)>();
         Timer period;
+        bool sending;
 
-        // Sends the objects of the timed subscriptions while the instrument answers.
+        // Sets the timer for the next subscription due.
+        void Arm()
+        {
+            if (period != null && timed.Count > 0)
+                period.Change(Math.Max(0, (long)(timed.Values.Min(t => t.Due) - DateTime.UtcNow).TotalMilliseconds), Timeout.Infinite);
+        }
+
+        // Sends the objects of the timed subscriptions that are due and still subscribed while the instrument answers,
+        // one after another (as the engine's receive does), then waits for the next due.
         void Send()
         {
             bool answering = TartStandInInstrument.At(Instrument.Address) == Instrument;
             int[] ids;
             lock (timed)
             {
-                if (!answering) period.Dispose();
-                ids = answering ? timed.ToArray() : new int[0];
+                if (sending) return;
+                if (!answering) { period?.Dispose(); period = null; return; }
+                var now = DateTime.UtcNow;
+                ids = timed.Where(t => t.Value.Due <= now).Select(t => t.Key).ToArray();
+                foreach (int id in ids) timed[id] = (timed[id].Ms, now.AddMilliseconds(timed[id].Ms));
+                ids = ids.Where(id => GetSubscribe(id) != 0).ToArray();
+                sending = true;
             }
             foreach (int id in ids)
                 FireUpdate(id, 0, Instrument.Catalogue.Qty(id) - 1);
+            lock (timed)
+            {
+                sending = false;
+                Arm();
+            }
         }
 
         /// <summary>Copies a string into memory the caller frees with free (as the engine's returned strings are).</summary>
