@@ -5,7 +5,9 @@ using System.Net;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using CalroVex.Common.General.ModalDialogSentinel;
+using CalroVex.CommonComponents.InstrumentAresG2.Geometries;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.RheologyGeneral.Geometries;
 using CalroVex.CommonComponents.RheologyGeneral.GeometrySupport;
 using CalroVex.CommonComponents.Wizard;
@@ -161,7 +163,7 @@ namespace CalroVex.Tests.TartUI
             {
                 NewGeometry(host, form =>
                 {
-                    Pick(form, list => list.Items.Cast<ListViewItem>().Single(item => ((AvailableGeometry)item.Tag).Type == GeometryType.ParallelPlate));
+                    Pick(form, Listed(GeometryType.ParallelPlate));
                     var page = Shown(form);
                     Find<ComboBox>(page, "comboBoxMaterial").SelectedIndex = 3;
                     Type(page, ("comboBoxDiameter", "20"), ("textBoxGap", "1.2"));
@@ -172,10 +174,65 @@ namespace CalroVex.Tests.TartUI
                     Press(form, "finishButton");
                 });
 
-                var saved = Directory.GetFiles(host.GeometryManager.UserGeometryDirectory, "*" + GeometryDoc.FileExtension).OrderBy(File.GetLastWriteTimeUtc).Last();
-                var plate = (ParallelPlate)((GeometryDoc)new GeometryDocLoader().Load(saved, ((IInstrumentGeometry)host.Instrument).GeometryFactory)).Geometry;
+                var plate = Saved<ParallelPlate>(host);
                 Assert.Equal(new[] { 0.02, 0.0012, 3, 1e-5, 2e-6 }, new[] { plate.Diameter, plate.Gap, plate.Material, plate.Compliance, plate.Inertia }.Select(v => Math.Round(v, 9)));
             });
+        }
+
+        /// <summary>
+        /// Each geometry is saved as the type picked: on the G2 an interfacial made with the DWR and one with the Du Noüy ring
+        /// are read back with their bob, and the shear sandwich (listed as the rectangular one) is read back rectangular; on the
+        /// G3 a cone's angle typed in the unit its page shows (arc seconds, as the cone holds it: 2° is 7200) is that angle in the
+        /// cone the page edits (the G3's Finish is left out: the program can stall there, its limits' update of the instrument's
+        /// timed frequency limit and its selection of the new geometry each waiting for the other's lock).
+        /// </summary>
+        [Fact]
+        public void TheWizardSavesEachGeometryAsPickedWithItsAngleInThePagesUnit()
+        {
+            On("G2", host =>
+            {
+                foreach (var (bob, saved) in new[] { ("radioButtonDWR", InterfacialGeometry.InterfacialBobType.Dwr), ("radioButtonDuNoüyRing", InterfacialGeometry.InterfacialBobType.DuNoüyRing) })
+                {
+                    NewGeometry(host, form =>
+                    {
+                        Pick(form, Listed(GeometryType.InterfacialDoubleWallRing));
+                        Find<RadioButton>(Shown(form), bob).PerformClick();
+                        Press(form, "nextButton");
+                        Press(form, "nextButton");
+                        Type(Shown(form), ("textBoxName", bob));
+                        Press(form, "nextButton");
+                        Press(form, "finishButton");
+                    });
+                    Assert.Equal((int)saved, (int)Saved<InterfacialGeometry>(host).GetDimension(RheologyScalarIds.InterfacialBobType));
+                }
+                NewGeometry(host, form =>
+                {
+                    Pick(form, Listed(GeometryType.ShearSandwichRectangular));
+                    for (int i = 0; i < 3; i++)
+                        Press(form, "nextButton");
+                    Press(form, "finishButton");
+                });
+                Assert.True(Saved<ShearSandwich>(host).IsRectangular);
+            });
+            On("G3", host => NewGeometry(host, form =>
+            {
+                Pick(form, Listed(GeometryType.ConeAndPlate));
+                var page = (GeometryWizardPage)Shown(form);
+                Assert.Equal("″", Find<Label>(page, "unitsAngle").Text);
+                Type(page, ("comboBoxAngle", "7200"), ("comboBoxDiameter", "40"));
+                Assert.Equal(7200, ((ConeAndPlate)page.GeometryPage.Geometry).Angle);
+                Press(form, "backButton");
+                Press(form, "cancelButton");
+            }));
+        }
+
+        static Func<ListView, ListViewItem> Listed(GeometryType type) => list => list.Items.Cast<ListViewItem>().Single(item => ((AvailableGeometry)item.Tag).Type == type);
+
+        /// <summary>The geometry of the file Finish wrote last in the user's geometry folder, read back.</summary>
+        static T Saved<T>(Host host) where T : class, IGeometry
+        {
+            var saved = Directory.GetFiles(host.GeometryManager.UserGeometryDirectory, "*" + GeometryDoc.FileExtension).OrderBy(File.GetLastWriteTimeUtc).Last();
+            return Assert.IsAssignableFrom<T>(((GeometryDoc)new GeometryDocLoader().Load(saved, ((IInstrumentGeometry)host.Instrument).GeometryFactory)).Geometry);
         }
 
         /// <summary>Types each text into its box and leaves the box, as a user tabs from it.</summary>
