@@ -182,9 +182,10 @@ namespace CalroVex.Tests.TartUI
         /// <summary>
         /// Each geometry is saved as the type picked: on the G2 an interfacial made with the DWR and one with the Du Noüy ring
         /// are read back with their bob, and the shear sandwich (listed as the rectangular one) is read back rectangular; on the
-        /// G3 a cone's angle typed in the unit its page shows (arc seconds, as the cone holds it: 2° is 7200) is that angle in the
-        /// cone the page edits (the G3's Finish is left out: the program can stall there, its limits' update of the instrument's
-        /// timed frequency limit and its selection of the new geometry each waiting for the other's lock).
+        /// G3 a cone's angle typed in the unit its page shows (arc seconds, as the cone holds it: 2° is 7200) is read back as
+        /// that angle. The G3 stand-in stops before Finish, so that no timed update of the frequency limits comes while the
+        /// program selects the new geometry: the limits' update and the selection each wait for the other's lock (first-commit
+        /// AresG3Limits.onFreqLimitChanged against geometryFactors_Changed), and the program stalls.
         /// </summary>
         [Fact]
         public void TheWizardSavesEachGeometryAsPickedWithItsAngleInThePagesUnit()
@@ -214,16 +215,23 @@ namespace CalroVex.Tests.TartUI
                 });
                 Assert.True(Saved<ShearSandwich>(host).IsRectangular);
             });
-            On("G3", host => NewGeometry(host, form =>
+            On("G3", host =>
             {
-                Pick(form, Listed(GeometryType.ConeAndPlate));
-                var page = (GeometryWizardPage)Shown(form);
-                Assert.Equal("″", Find<Label>(page, "unitsAngle").Text);
-                Type(page, ("comboBoxAngle", "7200"), ("comboBoxDiameter", "40"));
-                Assert.Equal(7200, ((ConeAndPlate)page.GeometryPage.Geometry).Angle);
-                Press(form, "backButton");
-                Press(form, "cancelButton");
-            }));
+                NewGeometry(host, form =>
+                {
+                    Pick(form, Listed(GeometryType.ConeAndPlate));
+                    var page = (GeometryWizardPage)Shown(form);
+                    Assert.Equal("″", Find<Label>(page, "unitsAngle").Text);
+                    Type(page, ("comboBoxAngle", "7200"), ("comboBoxDiameter", "40"));
+                    Press(form, "nextButton");
+                    Type(Shown(form), ("textBoxCompliance", "1e-5"), ("textBoxLowerCompliance", "1e-5"), ("textBoxInertia", "2e-6"));
+                    Press(form, "nextButton");
+                    Press(form, "nextButton");
+                    AresG3StandIn.Stop(G3Address);
+                    Press(form, "finishButton");
+                });
+                Assert.Equal(7200, Saved<ConeAndPlate>(host).Angle);
+            });
         }
 
         static Func<ListView, ListViewItem> Listed(GeometryType type) => list => list.Items.Cast<ListViewItem>().Single(item => ((AvailableGeometry)item.Tag).Type == type);
