@@ -34,9 +34,9 @@ namespace CalroVex.Tests.TartUI
         }
 
         /// <summary>
-        /// New Experiment's time sweep in the experiment tab: its form (OscillationTimeView's model, given the step's limits and
+        /// A time sweep in New Experiment's experiment tab: its form (OscillationTimeView's model, given the step's limits and
         /// the instrument's, as ExperimentTab.LoadStepForm gives them) refuses a temperature outside the G3's range, naming the
-        /// range, and takes one inside it.
+        /// range, and takes one inside it; a duration, whose limit is open above, is taken however long.
         /// </summary>
         [Fact]
         public void AStepTemperatureOutsideTheG3sRangeIsRefusedNamingTheRangeAndOneInsideIsTaken()
@@ -63,7 +63,10 @@ namespace CalroVex.Tests.TartUI
                     return (low, high) == (-150, 600);
                 }, 5000));
                 var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
-                IProcedure step = doc.Procedure.GetStep(0);
+                // The time sweep picked for the first step, put in place as the experiment tab's step list puts it.
+                IProcedure step = ares.ProcedureFactory.CreateProcedure(ares.InstrumentType, ProcedureType.Oscillation, TimeSweepRampType.TimeRamp);
+                doc.Procedure.RemoveStep(0);
+                doc.Procedure.InsertStep(0, step);
                 var limits = new List<ILimitsPool> { ares.GetProcedureLimits(step), ares.Limits };
                 limits.RemoveAll(pool => pool == null);
                 using var form = new BaseAresOscillationViewModel(doc, step.ScalarPool.MainBucket, limits, ares);
@@ -80,6 +83,14 @@ namespace CalroVex.Tests.TartUI
                 temperature.Value = "35";
                 Assert.False(temperature.HasErrors);
                 Assert.Equal(35.0, step.ScalarPool[RheologyScalarIds.ProcedureTemperature].GetDouble());
+                // The duration's limit (GeneralLimitID.Time) sets only its low side: the form leaves its high side open.
+                var duration = form.ValidatableProperties["ProcedureTotalTime"];
+                foreach (string typed in new[] { "10", "3600" })
+                {
+                    duration.Value = typed;
+                    Assert.False(duration.HasErrors);
+                }
+                Assert.Equal(3600.0, step.ScalarPool[RheologyScalarIds.ProcedureTotalTime].GetDouble());
             }
             finally
             {

@@ -97,10 +97,10 @@ namespace CalroVex.VelroLio.SupportClasses.ScalarWrappers
             {
                 if (pool != null && pool.HasLimit(rangeId))
                 {
-                    pool.GetLimit(rangeId, LimitCheck.LoError, out double min);
-                    pool.GetLimit(rangeId, LimitCheck.HiError, out double max);
-                    MinValue = min;
-                    MaxValue = max;
+                    // A side whose error flag is off (NaN) is open, as the range validator reads an infinite bound.
+                    var range = pool.GetRange(rangeId, out _);
+                    MinValue = double.IsNaN(range.Min) ? double.NegativeInfinity : range.Min;
+                    MaxValue = double.IsNaN(range.Max) ? double.PositiveInfinity : range.Max;
                     return;
                 }
             }
