@@ -34,9 +34,10 @@ namespace CalroVex.Tests.TartUI
         }
 
         /// <summary>
-        /// A time sweep in New Experiment's experiment tab: its form (OscillationTimeView's model, given the step's limits and
-        /// the instrument's, as ExperimentTab.LoadStepForm gives them) refuses a temperature outside the G3's range, naming the
-        /// range, and takes one inside it; a duration, whose limit is open above, is taken however long.
+        /// Steps in New Experiment's experiment tab, each form given the step's limits and the instrument's, as
+        /// ExperimentTab.LoadStepForm gives them: the frequency sweep's form (OscillationFrequencyView's model) refuses a
+        /// temperature outside the G3's range, naming the range, and takes one inside it; the time sweep's form
+        /// (OscillationTimeView's model) takes a duration however long, its limit being open above.
         /// </summary>
         [Fact]
         public void AStepTemperatureOutsideTheG3sRangeIsRefusedNamingTheRangeAndOneInsideIsTaken()
@@ -63,34 +64,49 @@ namespace CalroVex.Tests.TartUI
                     return (low, high) == (-150, 600);
                 }, 5000));
                 var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
-                // The time sweep picked for the first step, put in place as the experiment tab's step list puts it.
-                IProcedure step = ares.ProcedureFactory.CreateProcedure(ares.InstrumentType, ProcedureType.Oscillation, TimeSweepRampType.TimeRamp);
-                doc.Procedure.RemoveStep(0);
-                doc.Procedure.InsertStep(0, step);
-                var limits = new List<ILimitsPool> { ares.GetProcedureLimits(step), ares.Limits };
-                limits.RemoveAll(pool => pool == null);
-                using var form = new BaseAresOscillationViewModel(doc, step.ScalarPool.MainBucket, limits, ares);
-                var temperature = form.ValidatableProperties["ProcedureTemperature"];
-                Func<double, string> format = value => temperature.Variable.Format(value, temperature.VariablesHandler.VariablePreferences, temperature.VariablesHandler.UserOverrides);
-                // Typed in the form (in its units, °C): above and below the range.
-                foreach (string typed in new[] { "700", "-200" })
+                // Each step picked as the experiment tab's step list puts it in place, and its form made.
+                Func<ProcedureType, object, IProcedure> pick = (type, ramp) =>
                 {
-                    temperature.Value = typed;
-                    string error = Assert.Single(temperature.GetErrors("Value").Cast<string>());
-                    Assert.Contains(format(low), error);
-                    Assert.Contains(format(high), error);
-                }
-                temperature.Value = "35";
-                Assert.False(temperature.HasErrors);
-                Assert.Equal(35.0, step.ScalarPool[RheologyScalarIds.ProcedureTemperature].GetDouble());
-                // The duration's limit (GeneralLimitID.Time) sets only its low side: the form leaves its high side open.
-                var duration = form.ValidatableProperties["ProcedureTotalTime"];
-                foreach (string typed in new[] { "10", "3600" })
+                    IProcedure picked = ares.ProcedureFactory.CreateProcedure(ares.InstrumentType, type, ramp);
+                    doc.Procedure.RemoveStep(0);
+                    doc.Procedure.InsertStep(0, picked);
+                    return picked;
+                };
+                Func<IProcedure, List<ILimitsPool>> limitsOf = picked =>
                 {
-                    duration.Value = typed;
-                    Assert.False(duration.HasErrors);
+                    var pools = new List<ILimitsPool> { ares.GetProcedureLimits(picked), ares.Limits };
+                    pools.RemoveAll(pool => pool == null);
+                    return pools;
+                };
+                IProcedure step = pick(ProcedureType.Oscillation, OscillationRampType.Frequency);
+                using (var form = new AresOscillationFrequencyViewModel(doc, step.ScalarPool.MainBucket, limitsOf(step), ares))
+                {
+                    var temperature = form.ValidatableProperties["ProcedureTemperature"];
+                    Func<double, string> format = value => temperature.Variable.Format(value, temperature.VariablesHandler.VariablePreferences, temperature.VariablesHandler.UserOverrides);
+                    // Typed in the form (in its units, °C): above and below the range.
+                    foreach (string typed in new[] { "650", "-170" })
+                    {
+                        temperature.Value = typed;
+                        string error = Assert.Single(temperature.GetErrors("Value").Cast<string>());
+                        Assert.Contains(format(low), error);
+                        Assert.Contains(format(high), error);
+                    }
+                    temperature.Value = "80";
+                    Assert.False(temperature.HasErrors);
+                    Assert.Equal(80.0, step.ScalarPool[RheologyScalarIds.ProcedureTemperature].GetDouble());
                 }
-                Assert.Equal(3600.0, step.ScalarPool[RheologyScalarIds.ProcedureTotalTime].GetDouble());
+                step = pick(ProcedureType.Oscillation, TimeSweepRampType.TimeRamp);
+                using (var form = new BaseAresOscillationViewModel(doc, step.ScalarPool.MainBucket, limitsOf(step), ares))
+                {
+                    // The duration's limit (GeneralLimitID.Time) sets only its low side: the form leaves its high side open.
+                    var duration = form.ValidatableProperties["ProcedureTotalTime"];
+                    foreach (string typed in new[] { "10", "3600" })
+                    {
+                        duration.Value = typed;
+                        Assert.False(duration.HasErrors);
+                    }
+                    Assert.Equal(3600.0, step.ScalarPool[RheologyScalarIds.ProcedureTotalTime].GetDouble());
+                }
             }
             finally
             {
