@@ -20,7 +20,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
     /// Interfacial ring and double-wall geometry for the AresG2; the bob type and the geometry type
     /// are kept in step with each other.
     /// </summary>
-    public class AreseG3InterfacialGeometry : InterfacialGeometry, IGeometryWizard, IGeometryChangeAfterRun
+    public class AreseG3InterfacialGeometry : InterfacialGeometry, IGeometryWizard, IGeometryChangeAfterRun, ITartGeometry
     {
         #region Class Constants
         //
