@@ -183,9 +183,11 @@ namespace CalroVex.Tests.TartUI
         /// Each geometry is saved as the type picked: on the G2 an interfacial made with the DWR and one with the Du Noüy ring
         /// are read back with their bob, and the shear sandwich (listed as the rectangular one) is read back rectangular; on the
         /// G3 a cone's angle typed in the unit its page shows (arc seconds, as the cone holds it: 2° is 7200) is read back as
-        /// that angle. The G3 stand-in stops before Finish, so that no timed update of the frequency limits comes while the
-        /// program selects the new geometry: the limits' update and the selection each wait for the other's lock (first-commit
-        /// AresG3Limits.onFreqLimitChanged against geometryFactors_Changed), and the program stalls.
+        /// that angle, and an interfacial made with the DWR is read back with its bob and is the instrument's selected geometry,
+        /// its selection run to its end (no 29127). The G3 stand-in stops before Finish, so that no timed update of the
+        /// frequency limits comes while the program selects the new geometry: the limits' update and the selection each wait
+        /// for the other's lock (first-commit AresG3Limits.onFreqLimitChanged against geometryFactors_Changed), and the program
+        /// stalls.
         /// </summary>
         [Fact]
         public void TheWizardSavesEachGeometryAsPickedWithItsAngleInThePagesUnit()
@@ -231,6 +233,19 @@ namespace CalroVex.Tests.TartUI
                     Press(form, "finishButton");
                 });
                 Assert.Equal(7200, Saved<ConeAndPlate>(host).Angle);
+                NewGeometry(host, form =>
+                {
+                    Pick(form, Listed(GeometryType.InterfacialAresDWR));
+                    Find<RadioButton>(Shown(form), "radioButtonDWR").PerformClick();
+                    Press(form, "nextButton");
+                    Press(form, "nextButton");
+                    Type(Shown(form), ("textBoxName", "radioButtonDWR"));
+                    Press(form, "nextButton");
+                    Press(form, "finishButton");
+                });
+                Assert.Equal((int)InterfacialGeometry.InterfacialBobType.Dwr, (int)Saved<InterfacialGeometry>(host).GetDimension(RheologyScalarIds.InterfacialBobType));
+                Assert.Equal("radioButtonDWR", host.GeometryManager.SelectedGeometry.Name);
+                Assert.DoesNotContain(host.Notifications, n => n.StartsWith("29127"));
             });
         }
 
