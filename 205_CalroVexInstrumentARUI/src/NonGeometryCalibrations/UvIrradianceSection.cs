@@ -461,7 +461,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 			// Link_ARARUVCalibrationPowerLevel_D
 			// 
 			resources.ApplyResources(this.Link_ARARUVCalibrationPowerLevel_D, "Link_ARARUVCalibrationPowerLevel_D");
-			this.Link_ARARUVCalibrationPowerLevel_D.Name = "Link_ARARUVCalibrationPowerLevel_D";
+			this.Link_ARARUVCalibrationPowerLevel_D.Name = "Link_ARUVCalibrationPowerLevel_D";
 			// 
 			// Link_ARUVCalibrationPowerLevel_E
 			// 
