@@ -47,7 +47,8 @@ namespace CalroVex.Tests.AR
         /// never called here) names PresentationFramework's UserControl, so that assembly is answered
         /// with an empty one holding that type, and Mono loads the class. The ARES instruments' tests
         /// answer it so too, and the main form's ribbon and help tests (the form has a WPF Window field;
-        /// EuphylliaAppWrap names WPF's Application and, printing, FixedDocument).
+        /// EuphylliaAppWrap names WPF's Application and, printing, FixedDocument), and the asphalt forms' tests (the asphalt
+        /// program's TestHelper gives its report page as a WPF Panel).
         /// </summary>
         static ArInstrumentTests() { AnswerPresentationFramework(); }
 
@@ -70,7 +71,7 @@ namespace CalroVex.Tests.AR
                         presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                         ModuleBuilder module = presentationFramework.DefineDynamicModule("PresentationFramework");
                         module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-                        foreach (string name in new[] { "System.Windows.Window", "System.Windows.Application", "System.Windows.Documents.FixedDocument" })
+                        foreach (string name in new[] { "System.Windows.Window", "System.Windows.Application", "System.Windows.Documents.FixedDocument", "System.Windows.Controls.Panel" })
                             module.DefineType(name, TypeAttributes.Public | TypeAttributes.Class).CreateType();
                         foreach (string name in new[] { "System.Windows.MessageBoxResult", "System.Windows.MessageBoxButton", "System.Windows.MessageBoxImage" })
                             module.DefineEnum(name, TypeAttributes.Public, typeof(int)).CreateType();
