@@ -197,8 +197,10 @@ namespace CalroVex.Tests.AR
                 ArInstrument instrument = Connect(host);
                 try
                 {
-                    // A 3 s ramp of the angular velocity from 1 to 5 rad/s, a point every 0.5 s.
+                    // A 3 s ramp of the angular velocity from 1 to 5 rad/s, a point every 0.5 s, with the AR's default parallel plate.
                     AsphaltResultsDoc doc = Experiment(host, instrument, 3);
+                    instrument.InitializeGeometrySupport();
+                    doc.SourceGeometry = instrument.GeometryManager.SelectedGeometryDoc; // as the program connects its active geometry
                     Assert.True(instrument.CanStartRun);
                     ManualResetEventSlim ended = Start(instrument, doc);
                     Assert.True(SpinWait.SpinUntil(() => doc.Results.Count > 0 && doc.Results[0].Matrix.PointCount > 0, 20000), "no points came");
@@ -210,6 +212,7 @@ namespace CalroVex.Tests.AR
 
                     IResultsMatrixDataRead points = doc.Results[0].Matrix;
                     Assert.Equal(6, points.PointCount);
+                    Assert.Contains(VariableConstants.Temperature, doc.Results[0].Matrix.GetVariables());
                     for (int i = 0; i < points.PointCount; i++)
                     {
                         double velocity = points.GetDouble(VariableConstants.Velocity, i);
@@ -459,11 +462,12 @@ namespace CalroVex.Tests.AR
             }
         }
 
-        /// <summary>The program, with the connected instrument as its current one, as the asphalt program runs it.</summary>
-        private sealed class RunningHost : JobsHost, IHasInstrument
+        /// <summary>The program, with the connected instrument as its current one and its geometries, as the asphalt program runs it.</summary>
+        private sealed class RunningHost : JobsHost, IHasInstrument, IGeometryApp
         {
             public IInstrument Instrument { get; set; }
             public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+            public IGeometryManager GeometryManager => (Instrument as IInstrumentGeometry)?.GeometryManager;
         }
 
         /// <summary>

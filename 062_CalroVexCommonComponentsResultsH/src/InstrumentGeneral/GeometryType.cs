@@ -355,6 +355,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         TorsionCylinders = 725,
         permGeom_MXB_Full = 726,
         permGeom_MXB_Single = 727,
+        ParallelPlates = 728,
     }
 
 }

@@ -217,7 +217,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
         }
         
         /// <summary>
-        /// Ramp types for which a parallel-plate flow step stores tribology results; see
+        /// Ramp types for which a ParallelPlates flow step stores tribology results; see
         /// CreateResults.
         /// </summary>
         public static bool IsTribologyAllowedRampType(int rampType)
@@ -886,11 +886,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
         #region UiStuff
         protected override void CreateResults()
         {
-            // A parallel-plate flow step with a tribology ramp type stores tribology shear-rate
+            // A ParallelPlates flow step with a tribology ramp type stores tribology shear-rate
             // results. All other steps use the standard results.
             if ((ResultsFile != null) &&
                 (ResultsFile.Geometry != null) &&
-                (ResultsFile.Geometry.Type == GeometryType.ParallelPlate) &&
+                (ResultsFile.Geometry.Type == GeometryType.ParallelPlates) &&
                 (ProcedureType == ProcedureType.Flow) &&
                 IsTribologyAllowedRampType(RampType))
             {
