@@ -193,6 +193,23 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>To Oscillation, as the graph offers it for its file's zone: it takes a relaxation spectrum (its first
+        /// commit's conditions: spectra, memory functions, creeps and stress relaxations), not an oscillation sweep.</summary>
+        [Fact]
+        public void ToOscillationIsOfferedForARelaxationSpectrumAndNotForAnOscillationSweep()
+        {
+            WithApp(() =>
+            {
+                Assert.True(Graph(Opened(ProcedureType.RelaxationSpectrum, (VariableConstants.RelaxationTime, VariableConstants.RelaxationG, 1))).CanFileTransform("ToOscillationTransformation"));
+                foreach (var ramp in new[] { OscillationRampType.Frequency, OscillationRampType.Amplitude })
+                {
+                    var sweep = Opened(ProcedureType.Oscillation, (VariableConstants.AngularFrequency, VariableConstants.GPrime, 1));
+                    sweep.Results[0].RampType = (int)ramp;
+                    Assert.False(Graph(sweep).CanFileTransform("ToOscillationTransformation"), ramp + " sweep");
+                }
+            });
+        }
+
         /// <summary>The results manager's Merge Steps (its file-transformation menu's command) of an opened file of two zones,
         /// the file selected in its tree and both zones chosen in the transformation's dialog.</summary>
         [Fact]

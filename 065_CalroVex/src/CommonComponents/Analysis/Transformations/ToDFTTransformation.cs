@@ -47,7 +47,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
 			ProcedureType type = results[index].ProcedureType;
 
-			if ((type == ProcedureType.Oscillation || type == ProcedureType.Oscillation))
+			if ((type == ProcedureType.Oscillation && (results[index].RampType == (int)OscillationRampType.Frequency || results[index].RampType == (int)OscillationRampType.TemperatureRamp)))
 			{
 				can = true;
 

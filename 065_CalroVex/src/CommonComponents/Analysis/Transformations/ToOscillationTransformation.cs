@@ -57,14 +57,14 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             ProcedureType procedureType = results[index].ProcedureType;
             int rampType = results[index].RampType;
 
-            if (procedureType == ProcedureType.Oscillation 
-                || procedureType == ProcedureType.Oscillation
-                || (procedureType == ProcedureType.Oscillation && (rampType == (int)OscillationRampType.Frequency || rampType == (int)OscillationRampType.Multiwave))
-                || procedureType == ProcedureType.Oscillation)
+            if (procedureType == ProcedureType.RelaxationSpectrum 
+                || procedureType == ProcedureType.ContinuousRelaxationSpectrum
+                || (procedureType == ProcedureType.Step && (rampType == (int)StepRampType.Creep || rampType == (int)StepRampType.StressRelaxation))
+                || procedureType == ProcedureType.MemoryFunction)
             {
                 canTransform = true;
-                if (procedureType == ProcedureType.Oscillation
-                    && rampType == (int)OscillationRampType.Frequency)
+                if (procedureType == ProcedureType.Step
+                    && rampType == (int)StepRampType.Creep)
                 {
                     // Steps that carry a recovery displacement are excluded even though the
                     // procedure and ramp type match.
@@ -87,8 +87,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             _maxValue = double.NaN;
             for (int i = 0; i < stepIndices.Count; i++)
             {
-                if (results[stepIndices[i]].ProcedureType == ProcedureType.Oscillation
-                    && results[stepIndices[i]].RampType == (int)OscillationRampType.Frequency)
+                if (results[stepIndices[i]].ProcedureType == ProcedureType.Step
+                    && results[stepIndices[i]].RampType == (int)StepRampType.Creep)
                 {
                     // The last point has the largest zone time, so its inverse is the lowest
                     // frequency for the dialog default, e.g. 1 / 100 s = 0.01.
@@ -163,12 +163,12 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 ProcedureType type = zone.ProcedureType;
                 int rampType = zone.RampType;
 
-                Boolean useComplianceData = (type == ProcedureType.Oscillation && rampType == (int)OscillationRampType.Frequency);
+                Boolean useComplianceData = (type == ProcedureType.Step && rampType == (int)StepRampType.Creep);
 
                 // figure out the variable name of the data we'll be transforming.
                 bool linearData;
                 Guid var = VariableConstants.MemoryFunction;
-                if (type == ProcedureType.Oscillation)
+                if (type == ProcedureType.Step)
                 {
                     var = useComplianceData ?
                         VariablesManager.Instance.GetEquivalent(VariableConstants.Compliance, zone.Matrix.GetVariables())
@@ -242,7 +242,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     temperature /= zone.Matrix.PointCount;
                 }
 
-                if (type == ProcedureType.Oscillation)
+                if (type == ProcedureType.MemoryFunction)
                 {
                     recoveryDisp = 0;
                     // Trapezoid rule over the memory function against time lapse; the total is
@@ -323,7 +323,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                         nextMag = sum.Real;
                         nextPhase = sum.Imag;
                     }
-                    else if (type == ProcedureType.Oscillation || type == ProcedureType.Oscillation)
+                    else if (type == ProcedureType.Step || type == ProcedureType.MemoryFunction)
                     {
                         // now we have to figure out the values.
                         for (int k = 0; k < numberOfZonePtsAvail - 1; k++)
@@ -332,9 +332,9 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             double modulus0 = zone.Matrix.GetDouble(var, k);
                             double modulus1 = zone.Matrix.GetDouble(var, k + 1);
                             double time0 = zone.Matrix.GetDouble(
-                                type == ProcedureType.Oscillation ? VariableConstants.ZoneTimeSeconds : VariableConstants.TimeLapse, k);
+                                type == ProcedureType.Step ? VariableConstants.ZoneTimeSeconds : VariableConstants.TimeLapse, k);
                             double time1 = zone.Matrix.GetDouble(
-                                type == ProcedureType.Oscillation ? VariableConstants.ZoneTimeSeconds : VariableConstants.TimeLapse, k + 1);
+                                type == ProcedureType.Step ? VariableConstants.ZoneTimeSeconds : VariableConstants.TimeLapse, k + 1);
                             // Each interval is treated as exponential decay between its two
                             // points, so the slope is ln(m0/m1) over the time step, e.g. m0 = 2,
                             // m1 = 1, dt = 1 s gives about 0.693 per second; equal times divide by
@@ -348,7 +348,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             double cos0 = Math.Exp(-modulusSlope * time0) * ((Math.Cos(wt0)) + modulusSlope * Math.Sin(wt0) / omega) / omega;
                             double cos1 = Math.Exp(-modulusSlope * time1) * ((Math.Cos(wt1)) + modulusSlope * Math.Sin(wt1) / omega) / omega;
 
-                            if (type == ProcedureType.Oscillation)
+                            if (type == ProcedureType.Step)
                                 nextMag += (cos0 - cos1) * E0
                                            / (1 + modulusSlope * modulusSlope / omega / omega); // equation 101 from DMTA V theory
                             else
@@ -357,7 +357,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             
                             double sin0 = Math.Exp(-modulusSlope * time0) * ((Math.Sin(wt0)) - modulusSlope * Math.Cos(wt0) / omega) / omega;
                             double sin1 = Math.Exp(-modulusSlope * time1) * ((Math.Sin(wt1)) - modulusSlope * Math.Cos(wt1) / omega) / omega;
-                            if (type == ProcedureType.Oscillation)
+                            if (type == ProcedureType.Step)
                                 nextPhase += (sin1 - sin0) * E0
                                              / (1 + modulusSlope * modulusSlope / omega / omega); // equation 102 from DMTA V theory (phase)
                             else
@@ -366,7 +366,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
                         }
 
-                        if (type == ProcedureType.Oscillation)
+                        if (type == ProcedureType.Step)
                         {
                             nextMag *= omega;
                             nextPhase *= omega;
@@ -378,7 +378,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             nextMag = recoveryDisp - nextMag;
                         }
                     }
-                    else if (type == ProcedureType.Oscillation)
+                    else if (type == ProcedureType.RelaxationSpectrum)
                     {
                         for (int k = 0; k < numberOfZonePtsAvail; k++)
                         {
@@ -395,7 +395,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                         nextMag += zone.ScalarPool[ScalarIds.Ge].GetDouble();
 
                     }
-                    else if (type == ProcedureType.Oscillation)
+                    else if (type == ProcedureType.ContinuousRelaxationSpectrum)
                     {
                         // This assumes the relaxation times are evenly spaced on a log scale, so
                         // the log ratio of the first two is the spacing weight for every spectrum
