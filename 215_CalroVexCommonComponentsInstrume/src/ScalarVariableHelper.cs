@@ -138,7 +138,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             switch (s.StorageType)
             {
                 case ValueStorageType.Int:
-                case ValueStorageType.Float:
+                case ValueStorageType.Double:
                     tb.Text = vDisp.Format(s.GetDouble(), this.variablesHandler.VariablePreferences,
                         null, false, 0, false);
                     break;
@@ -179,7 +179,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             switch (s.StorageType)
             {
                 case ValueStorageType.Int:
-                case ValueStorageType.Float:
+                case ValueStorageType.Double:
                     // The supplied value is used only if it is already the right boxed type; an
                     // int passed for a FLOAT scalar shows as 0, not its value.
                     double dVal = o is double ? (double)o : 0.0;

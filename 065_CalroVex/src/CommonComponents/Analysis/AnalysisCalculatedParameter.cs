@@ -392,9 +392,9 @@ namespace CalroVex.CommonComponents.Analysis
                 else
                 {
                     // Option-driven precision is skipped for variables with a converter and for
-                    // boolean storage; those use the variable's own formatting.
+                    // real-list storage; those use the variable's own formatting.
                     var effectiveApplyOtherPrecision = !variable.HasConverter && AnalysisOptions.Instance.ApplyOtherPrecision &&
-                                                       Scalar.StorageType != ValueStorageType.Bool;
+                                                       Scalar.StorageType != ValueStorageType.DoubleVector;
                     var effectivePrecision = AnalysisOptions.Instance.AnalysisVariablePrecision;
                     var effectiveFormat = AnalysisOptions.Instance.AnalysisVariableFormat;
 

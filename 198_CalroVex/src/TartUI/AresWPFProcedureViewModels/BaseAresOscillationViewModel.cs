@@ -90,13 +90,13 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
             var rv = new System.Text.StringBuilder();
             switch ((OscillationRampType)RampType)
             {
-                case OscillationRampType.OscTestStrainSweep: 
+                case OscillationRampType.Time: 
                 handleTemperature(rv);
                 oscParamString(rv);
                 addTime(rv);
                 break;
 
-                case OscillationRampType.OscTestFreqSweep:
+                case OscillationRampType.Frequency:
                 {
                     handleTemperature(rv);
                     rv.AppendFormat("{0}{1} ", PropValue("ProcedureFrequencyTypeSelect"), listSeparatorString);
@@ -117,7 +117,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     }
                     break;
 
-                case OscillationRampType.OscTestAmpSweep:
+                case OscillationRampType.Amplitude:
                     handleTemperature(rv);
                     rv.AppendFormat("{0}{1} ", PropValue("ProcedureAmplitudeRampType"), listSeparatorString);
                     // When the amplitude ramp type is 2 the summary shows "Discrete" in place of a
@@ -128,7 +128,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                         rv.AppendFormat("{0} → {1}{2} {3}", PropValue(GetCntrlParam()), PropValueUnits(GetCntrlParamEnd()), listSeparatorString, handleFrequency());
                     break;
 
-                case OscillationRampType.OscTestTempSweep:
+                case OscillationRampType.TemperatureRamp:
                 {
                     bool inheritTemp = BooleanProperties["ProcedureInheritTemperature"].Value;
                     oscParamString(rv);
@@ -140,7 +140,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                 }
                     break;
 
-                case OscillationRampType.OscTestTimeRamp:
+                case OscillationRampType.TemperatureSweep:
                     rv.AppendFormat("{0}{1} {2}{3} ", PropValueUnits(GetCntrlParam()), listSeparatorString, handleFrequency(), listSeparatorString);
                     rv.AppendFormat("{0} → {1}{2} {3}{4} {5}", PropValue("ProcedureTemperature"), PropValueUnits("ProcedureEndTemperature"), listSeparatorString, PropValueUnits("ProcedureTemperatureSteps"), listSeparatorString, PropValueUnits("ProcedureEquilibrationTime"));
                     break;
