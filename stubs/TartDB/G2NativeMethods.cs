@@ -37,6 +37,9 @@ namespace CalroVex.Stubs.TartDB
             [(int)TocDef.TestInfo_TestName] = T(TartCatalogue.String, 64),
             // The stage's gap, in millimetres (AresG2StageCntrl pulls it as a float).
             [(int)TocDef.TOC_GAP] = T(TartCatalogue.Float, 1),
+            // The stage's largest slew and step (AresG2StageCntrl reads them as floats).
+            [(int)TocDef.TOC_GAP_MAX_SLEW] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.TOC_GAP_MAX_STEP] = T(TartCatalogue.Float, 1),
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);

@@ -259,6 +259,34 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>The gap options page (one of the G2's pages of the options dialog, which TartUIWrapper.OptionsDialogAdditions adds) shows
+        /// the stage's step and slew that the instrument reports as numbers, and the defaults as numbers once Use Defaults is ticked.</summary>
+        [Fact]
+        public void TheGapOptionsPageShowsTheStagesStepAndSlewAsNumbers()
+        {
+            using var host = new Host();
+            var instrument = AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                ares.SetInstrumentVariablePreferences(host.VariablesHandler.VariablePreferences);
+                instrument.SetValue((int)TocDef.TOC_GAP_MAX_STEP, 0, 0.002);
+                instrument.SetValue((int)TocDef.TOC_GAP_MAX_SLEW, 0, 5);
+                var stage = ares.StageControl.Bucket;
+                Assert.True(SpinWait.SpinUntil(() => stage[RheologyScalarIds.ControlGapStageStep].GetDouble() > 0 && stage[RheologyScalarIds.ControlGapStageSlew].GetDouble() > 0, 5000));
+
+                var page = new AresG2Options(ares).OptionItems.OfType<CalroVex.CommonComponents.TartUI.Options.AresGapOptions>().Single();
+                Func<string, string> text = name => page.Controls.Find(name, true).Single().Text;
+                Assert.Equal(new[] { "2.00000e-3", "5.00000" }, new[] { text("Link_ControlGapStageStep_E"), text("Link_ControlGapStageSlew_E") });
+                ((System.Windows.Forms.CheckBox)page.Controls.Find("defaultCheckBox", true).Single()).Checked = true;
+                Assert.Equal(new[] { "1.00000e-5", "0.0100000" }, new[] { text("Link_ControlGapStageStep_E"), text("Link_ControlGapStageSlew_E") });
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
         /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and its real-time parameters refresh.</summary>
         [Theory]
         [InlineData("RSAG2", 2)]

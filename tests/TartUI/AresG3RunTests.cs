@@ -290,6 +290,43 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>The G3's time sweep (New Experiment's step) and frequency sweep (made from the library's template as the step editor,
+        /// RheologyStepEditor, makes it, not kept as the last step type): the summary of each step's form (OscillationTimeView's and
+        /// OscillationFrequencyView's models, given the step's limits and the instrument's) names the step's values.</summary>
+        [Fact]
+        public void ATimeSweepsAndAFrequencySweepsSummariesNameTheirValues()
+        {
+            CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
+            using var host = new RunningHost();
+            AresG3StandIn.Start(Address, Root);
+            try
+            {
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                ares.SetInstrumentVariablePreferences(host.VariablesHandler.VariablePreferences);
+                var doc = NewExperiment(ares);
+                IProcedure time = doc.Procedure.GetStep(0);
+                IProcedure frequency = ares.ProcedureFactory.CreateProcedure(ares.InstrumentType, ProcedureType.Oscillation, OscillationRampType.Frequency, false);
+                Assert.Equal((int)OscillationRampType.Time, time.RampType);
+                time.ScalarPool[RheologyScalarIds.ProcedureTemperature].SetValue(35.0);
+                frequency.ScalarPool[RheologyScalarIds.ProcedureTemperature].SetValue(45.0);
+                List<ILimitsPool> Limits(IProcedure step) => new List<ILimitsPool> { ares.GetProcedureLimits(step), ares.Limits }.Where(pool => pool != null).ToList();
+                using var timeForm = new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresOscillationViewModel(doc, time.ScalarPool.MainBucket, Limits(time), ares, true, true);
+                using var frequencyForm = new CalroVex.TartUI.AresWPFProcedureViewModels.AresOscillationFrequencyViewModel(doc, frequency.ScalarPool.MainBucket, Limits(frequency), ares, true, true);
+                // The time sweep's temperature, frequency, strain (in percent, the user's strain unit) and duration; the frequency sweep's
+                // temperature, sweep mode, frequency range and strain.
+                Assert.Equal("35.0000 °C 10.0000 1.00000 60.0000 s ", timeForm.ThumbnailString);
+                Assert.Equal("45.0000 °C 0.00000,  1.00000 → 100.000,  1.00000", frequencyForm.ThumbnailString);
+            }
+            finally
+            {
+                AresG3StandIn.Stop(Address);
+            }
+        }
+
         /// <summary>
         /// A G3 oscillation zone (as the data pump types its zones) with the OSP double wall couette gets the OSP steady
         /// strain and stress.
