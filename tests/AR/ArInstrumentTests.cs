@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -47,13 +48,14 @@ namespace CalroVex.Tests.AR
         /// never called here) names PresentationFramework's UserControl, so that assembly is answered
         /// with an empty one holding that type, and Mono loads the class. The ARES instruments' tests
         /// answer it so too, and the main form's ribbon and help tests (the form has a WPF Window field;
-        /// EuphylliaAppWrap names WPF's Application and, printing, FixedDocument), and the asphalt forms' tests (the asphalt
-        /// program's TestHelper gives its report page as a WPF Panel).
+        /// EuphylliaAppWrap names WPF's Application and, printing, FixedDocument). A class may name more of its types (the
+        /// asphalt forms' tests: TestHelper's report page is a WPF Panel), which its process alone then holds.
         /// </summary>
         static ArInstrumentTests() { AnswerPresentationFramework(); }
 
-        internal static void AnswerPresentationFramework()
+        internal static void AnswerPresentationFramework(params string[] more)
         {
+            presentationFrameworkTypes.AddRange(more);
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
             {
                 string assembly = new AssemblyName(e.Name).Name;
@@ -71,7 +73,7 @@ namespace CalroVex.Tests.AR
                         presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                         ModuleBuilder module = presentationFramework.DefineDynamicModule("PresentationFramework");
                         module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-                        foreach (string name in new[] { "System.Windows.Window", "System.Windows.Application", "System.Windows.Documents.FixedDocument", "System.Windows.Controls.Panel" })
+                        foreach (string name in new[] { "System.Windows.Window", "System.Windows.Application", "System.Windows.Documents.FixedDocument" }.Concat(presentationFrameworkTypes))
                             module.DefineType(name, TypeAttributes.Public | TypeAttributes.Class).CreateType();
                         foreach (string name in new[] { "System.Windows.MessageBoxResult", "System.Windows.MessageBoxButton", "System.Windows.MessageBoxImage" })
                             module.DefineEnum(name, TypeAttributes.Public, typeof(int)).CreateType();
@@ -82,6 +84,7 @@ namespace CalroVex.Tests.AR
         }
 
         private static AssemblyBuilder presentationFramework, windowsFormsIntegration;
+        private static readonly List<string> presentationFrameworkTypes = new List<string>();
 
         /// <summary>The instrument's user interface (205's WPF wrapper) stands aside: every call answers a default, but for its
         /// view factory and its geometry pages (GeometryArUiHelper's, as the wrapper hands them).</summary>

@@ -21,7 +21,7 @@ namespace CalroVex.Tests.Asphalt
     public class AsphaltTestFormTests
     {
         // The program's application object names WPF's FixedDocument (printing), its TestHelper WPF's Panel (a report page).
-        static AsphaltTestFormTests() { ArInstrumentTests.AnswerPresentationFramework(); }
+        static AsphaltTestFormTests() { ArInstrumentTests.AnswerPresentationFramework("System.Windows.Controls.Panel"); }
 
         /// <summary>
         /// The Original Binder test's Configure form: a temperature and an equilibration time typed into their boxes reach the

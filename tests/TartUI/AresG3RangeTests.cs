@@ -64,10 +64,10 @@ namespace CalroVex.Tests.TartUI
                     return (low, high) == (-150, 600);
                 }, 5000));
                 var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
-                // Each step picked as the experiment tab's step list puts it in place, and its form made.
+                // Each step made as the step editor makes it (RheologyStepEditor: not kept as the last type) and put in place.
                 Func<ProcedureType, object, IProcedure> pick = (type, ramp) =>
                 {
-                    IProcedure picked = ares.ProcedureFactory.CreateProcedure(ares.InstrumentType, type, ramp);
+                    IProcedure picked = ares.ProcedureFactory.CreateProcedure(ares.InstrumentType, type, ramp, false);
                     doc.Procedure.RemoveStep(0);
                     doc.Procedure.InsertStep(0, picked);
                     return picked;
