@@ -1097,10 +1097,14 @@ namespace CalroVex.CommonComponents.ResultsHandler
 				ResultsColumn resultsColumn;
 				switch (storageType)
 				{
-					// Doubles kept as a vector or on disk (the LS1 and ARES data) are a double column.
+					// Doubles kept as a vector or on disk (the LS1 and ARES data), a waveform (the AR's and
+					// the ARES G2's) and the LS1 peak-valley time are a double column.
 					case ValueStorageType.Double:
 					case ValueStorageType.DoubleVector:
 					case ValueStorageType.Hdd:
+					case ValueStorageType.Override:
+					case ValueStorageType.Binary:
+					case ValueStorageType.DisplayUnit:
 						resultsColumn = new ResultsColumn(variable, ValueStorageType.Double);
 						break;
 					case ValueStorageType.Float:

@@ -38,7 +38,7 @@ namespace CalroVex.CommonComponents.General
         Int16 = Short,
         UInt16 = UShort,
         UInt32 = UInt,
-        None,
+        None = Qualifier + 1,
         DoubleVector,
         Hdd,
         RemoteStorage,
