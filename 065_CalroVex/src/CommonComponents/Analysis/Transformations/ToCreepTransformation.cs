@@ -39,8 +39,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         protected override bool CanTransform(IResultsFile results, int index)
         {
             bool canTransform = 
-                results[index].ProcedureType == InstrumentGeneral.ProcedureType.Oscillation ||
-                results[index].ProcedureType == InstrumentGeneral.ProcedureType.Oscillation;
+                results[index].ProcedureType == InstrumentGeneral.ProcedureType.RetardationSpectrum ||
+                results[index].ProcedureType == InstrumentGeneral.ProcedureType.ContinuousRetardationSpectrum;
             return canTransform;
         }
 
@@ -141,7 +141,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 int pointCount = resultsZone.Matrix.PointCount;
 
                 double premultiply = 0;
-                if (procedure == InstrumentGeneral.ProcedureType.Oscillation)
+                if (procedure == InstrumentGeneral.ProcedureType.ContinuousRetardationSpectrum)
                 {
                     // For this procedure the spectrum holds L values on retardation times assumed
                     // evenly spaced in log. ln(τ1/τ0) is the width of one such step, which turns
@@ -162,7 +162,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     double time = creepResultsZone.Matrix.GetDouble(timeVariableGuid, i);
                     for (int j = 0; j < pointCount; j++)
                     {
-                        double retardationL = resultsZone.Matrix.GetDouble(procedure == InstrumentGeneral.ProcedureType.Oscillation ? VariableConstants.RetardationL : VariableConstants.RetardationJ, j);
+                        double retardationL = resultsZone.Matrix.GetDouble(procedure == InstrumentGeneral.ProcedureType.ContinuousRetardationSpectrum ? VariableConstants.RetardationL : VariableConstants.RetardationJ, j);
                         double retardationTime = resultsZone.Matrix.GetDouble(VariableConstants.RetardationTime, j);
                         double exponent = -time / retardationTime;
                         // exp(-50) is about 2e-22, so past this cutoff the factor (1 - e^(-t/τ))
@@ -173,7 +173,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             sum += retardationL * (1 - Math.Exp(exponent));
                     }
 
-                    if (procedure == InstrumentGeneral.ProcedureType.Oscillation)
+                    if (procedure == InstrumentGeneral.ProcedureType.ContinuousRetardationSpectrum)
                     {
                         sum *= premultiply;
                     }

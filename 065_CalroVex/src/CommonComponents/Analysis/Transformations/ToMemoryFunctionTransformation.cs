@@ -65,8 +65,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         protected override bool CanTransform(IResultsFile results, int index)
         {
             bool procedureTypesMatch =
-                results[index].ProcedureType == ProcedureType.Step ||
-                results[index].ProcedureType == ProcedureType.Flow;
+                results[index].ProcedureType == ProcedureType.RelaxationSpectrum ||
+                results[index].ProcedureType == ProcedureType.ContinuousRelaxationSpectrum;
             return procedureTypesMatch;
         }
 
@@ -85,7 +85,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             IResultsFile newResultsFile = results.Clone() as IResultsFile;
             returnFiles.Add(newResultsFile);
 
-            // With no steps given, every zone holding stress-relaxation or flow data is
+            // With no steps given, every zone holding a relaxation spectrum is
             // transformed.
             if (stepIndices == null)
             {
@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 ProcedureType procedureTypeOfZone = oldResultsZone.ProcedureType;
 
                 // Add empty output zone
-                IResultsZone newResultsZone = newResultsFile.AddZone(ProcedureType.Other, ResultsFile.AddDefaultVariables.No, false, false, false, false);
+                IResultsZone newResultsZone = newResultsFile.AddZone(ProcedureType.MemoryFunction, ResultsFile.AddDefaultVariables.No, false, false, false, false);
                 // Set Name
                 newResultsZone.Name = string.Format("{0} {1}", oldResultsZone.Name, this.FileNameModifier);
                 newResultsZone.UseGenericCalculator = true;
@@ -152,7 +152,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 double temperature = oldResultsZone.ScalarPool[ScalarIds.Temperature].GetDouble();
                 int pointCount = oldResultsZone.Matrix.PointCount;
                 // The first and last relaxation times set the overall log range used for
-                // integration in flow zones.
+                // integration in continuous spectra.
                 double firstTime = oldResultsZone.Matrix.GetDouble(VariableConstants.RelaxationTime, 0);
                 double lastTime = oldResultsZone.Matrix.GetDouble(VariableConstants.RelaxationTime, pointCount - 1);
 
@@ -165,7 +165,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     double memoryFunction = 0;
                     double vIDValue = newResultsZone.Matrix.GetDouble(vID, i);
                     // Calc actual point
-                    if (procedureTypeOfZone == ProcedureType.Step)
+                    if (procedureTypeOfZone == ProcedureType.RelaxationSpectrum)
                     {
                         for (int relaxationIndex = 0; relaxationIndex < pointCount; relaxationIndex++)
                         {
@@ -178,7 +178,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             memoryFunction += relaxationG * System.Math.Exp(exponentiation) / relaxationTime;
                         }
                     }
-                    else if (procedureTypeOfZone == ProcedureType.Flow)
+                    else if (procedureTypeOfZone == ProcedureType.ContinuousRelaxationSpectrum)
                     {
                         // The trapezoidal rule runs in log10 time over each pair of neighbouring
                         // relaxation points, so the last point only serves as the upper end of the

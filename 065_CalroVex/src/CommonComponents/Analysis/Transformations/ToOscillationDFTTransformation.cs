@@ -53,8 +53,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
             // Only temperature ramps and time sweeps can be converted.
             ProcedureType type = ((IResultsFileMain)results)[index].ProcedureType;
-            if ( type == ProcedureType.Oscillation ||
-                  type == ProcedureType.Oscillation )
+            if ( (type == ProcedureType.Oscillation && ((IResultsFileMain)results)[index].RampType == (int)OscillationRampType.TemperatureRamp) ||
+                  (type == ProcedureType.Oscillation && ((IResultsFileMain)results)[index].RampType == (int)OscillationRampType.Time) )
             {
                 canTransform = true;
 

@@ -50,8 +50,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         {
             // Only continuous and discrete relaxation-spectrum procedures can be turned into
             // stress growth.
-            return (results[index].ProcedureType == InstrumentGeneral.ProcedureType.Step)
-                  || (results[index].ProcedureType == InstrumentGeneral.ProcedureType.Step);
+            return (results[index].ProcedureType == InstrumentGeneral.ProcedureType.RelaxationSpectrum)
+                  || (results[index].ProcedureType == InstrumentGeneral.ProcedureType.ContinuousRelaxationSpectrum);
         }
 
         protected override List<IResultsFile> Transform(IResultsFile results, List<int> stepIndices, 
@@ -99,7 +99,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
                 InstrumentGeneral.ProcedureType procedureType = zone.ProcedureType;
 
-                IResultsZone zoneNew = resultsFileClone.AddZone(InstrumentGeneral.ProcedureType.Oscillation, ResultsFile.AddDefaultVariables.No, false, false, false, false);
+                IResultsZone zoneNew = resultsFileClone.AddZone(InstrumentGeneral.ProcedureType.Step, ResultsFile.AddDefaultVariables.No, false, false, false, false);
                 zoneNew.Name = String.Format("{0} {1}", zone.Name, FileNameModifier);
                 zoneNew.RampType = 3;
                 zoneNew.UseGenericCalculator = true;
@@ -156,7 +156,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                     double t = zoneNew.Matrix.GetDouble(colTime, i);
 
                     // Calculate stress and normal stress coefficient
-                    if (procedureType == InstrumentGeneral.ProcedureType.Step)
+                    if (procedureType == InstrumentGeneral.ProcedureType.RelaxationSpectrum)
                     {
                         // Sums the modes of the spectrum: eta+(t) = sum of H*L*(1 - e^(-t/L)), and
                         // the normal stress growth sum of H*L^2*(1 - (1 + t/L)*e^(-t/L)).
@@ -175,9 +175,9 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                             G2Diff += H1 * L1 * L1 * (1.0 - (1.0 + t / L1) * Math.Exp(xneg));
                         }
                     }
-                    else if (procedureType == InstrumentGeneral.ProcedureType.Step)
+                    else if (procedureType == InstrumentGeneral.ProcedureType.ContinuousRelaxationSpectrum)
                     {
-                        // A discrete spectrum on a log-spaced time grid is weighted by ln(L1/L0),
+                        // A continuous spectrum on a log-spaced time grid is weighted by ln(L1/L0),
                         // the spacing width, which needs at least two rows. Despite the variable's
                         // name, this is the natural logarithm.
                         double log10 = Math.Log(zone.Matrix.GetDouble(VariableConstants.RelaxationTime, 1) / zone.Matrix.GetDouble(VariableConstants.RelaxationTime, 0));
