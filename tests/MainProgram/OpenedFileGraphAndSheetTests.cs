@@ -210,6 +210,54 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>To Creep, To Stress Growth, To Memory Function and To Oscillation DFT, as the graph offers them for its file's
+        /// zone: each for the zones its first commit's two branches read (retardation or relaxation spectra, discrete and
+        /// continuous; oscillation temperature ramps and time sweeps), none for an oscillation frequency sweep or a flow zone
+        /// (every zone here holds the stress, strain and zone time the DFT reads); To Stress Growth of a spectrum sums its modes.</summary>
+        [Fact]
+        public void TheSpectrumTransformationsAreOfferedForTheZonesTheirBranchesReadAndToStressGrowthSumsASpectrumsModes()
+        {
+            WithApp(() =>
+            {
+                GraphTab Zone(ProcedureType type, OscillationRampType ramp)
+                {
+                    var doc = Opened(type, (VariableConstants.ShearStress, VariableConstants.Strain, 1));
+                    doc.Results[0].RampType = (int)ramp;
+                    doc.Results[0].Matrix.AddVariable(VariableConstants.ZoneTimeSeconds);
+                    return Graph(doc);
+                }
+                var none = OscillationRampType.Undefined;
+                foreach (var (name, type, ramp) in new[] {
+                    ("ToCreepTransformation", ProcedureType.RetardationSpectrum, none),
+                    ("ToCreepTransformation", ProcedureType.ContinuousRetardationSpectrum, none),
+                    ("ToStressGrowthTransformation", ProcedureType.RelaxationSpectrum, none),
+                    ("ToStressGrowthTransformation", ProcedureType.ContinuousRelaxationSpectrum, none),
+                    ("ToMemoryFunctionTransformation", ProcedureType.RelaxationSpectrum, none),
+                    ("ToMemoryFunctionTransformation", ProcedureType.ContinuousRelaxationSpectrum, none),
+                    ("ToOscillationDFTTransformation", ProcedureType.Oscillation, OscillationRampType.TemperatureRamp),
+                    ("ToOscillationDFTTransformation", ProcedureType.Oscillation, OscillationRampType.Time) })
+                {
+                    Assert.True(Zone(type, ramp).CanFileTransform(name), name + " " + type + " " + ramp);
+                    Assert.False(Zone(ProcedureType.Oscillation, OscillationRampType.Frequency).CanFileTransform(name), name + " frequency sweep");
+                    Assert.False(Zone(ProcedureType.Flow, none).CanFileTransform(name), name + " flow");
+                }
+
+                // Relaxation times 1, 2, 3 s with moduli 0.5, 1.5, 2.5; the dialog's 50 times from 1 to 100 s, shear rate 1.
+                var spectrum = Opened(ProcedureType.RelaxationSpectrum, (VariableConstants.RelaxationTime, VariableConstants.RelaxationG, 1));
+                ((IHasScalars)spectrum.Results[0]).ScalarPool[ScalarIds.Temperature].SetValue(25.0);
+                var graph = Graph(spectrum);
+                graph.AnalysisViewSettings.LimitsCount = 1;
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                List<ResultsDoc> added = null;
+                Assert.Equal(0, Programs.Answering(() => added = Added(() => graph.FileTransform("ToStressGrowthTransformation")), Programs.Press("", "OK")));
+                var zone = Assert.Single(Assert.Single(added).Results);
+                // Stress = shear rate x sum of G L (1 - e^(-t/L)): 0.5 (1 - e^-1) + 3 (1 - e^-1/2) + 7.5 (1 - e^-1/3) at 1 s, 11 at 100 s.
+                Assert.Equal("1,3.62248347;100,11", string.Join(";", new[] { 0, zone.Matrix.PointCount - 1 }.Select(i =>
+                    zone.Matrix.GetDouble(VariableConstants.TimeSeconds, i).ToString("G9", CultureInfo.InvariantCulture) + "," +
+                    zone.Matrix.GetDouble(VariableConstants.ShearStress, i).ToString("G9", CultureInfo.InvariantCulture))));
+            });
+        }
+
         /// <summary>The results manager's Merge Steps (its file-transformation menu's command) of an opened file of two zones,
         /// the file selected in its tree and both zones chosen in the transformation's dialog.</summary>
         [Fact]
