@@ -13,7 +13,10 @@
 // asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
 // Newtonian sample's torque for that speed, the displacement turned since DISPZERO, the set
 // temperature and the gap. RAMPABORT or INIT stops
-// the motor. Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
+// the motor. It keeps the geometry data GEOMWR sends after it (each section's item count, then its
+// items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
+// mapping table (the data's fourth section) where it holds one.
+// Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
 // (127.0.0.1 and DHR-2 by default); it runs until its standard input ends.
 using System;
 using System.Collections.Concurrent;
@@ -51,6 +54,8 @@ namespace CalroVex.Stubs
         private double turned, displacementAtZero;
         private string normalForceControl = "0,0,0,0,0";
         private int gapMonitorMode;
+        private readonly List<List<string>> geometry = new List<List<string>>();
+        private int geometryItemsLeft = -1; // -1: no GEOMWR data is coming
 
         /// <summary>The commands received, in order.</summary>
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
@@ -161,10 +166,14 @@ namespace CalroVex.Stubs
         {
             string[] words = command.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             string reply = null;
-            if (!Refused.Contains(words[0]))
+            lock (key)
             {
-                lock (key)
+                if (geometryItemsLeft >= 0)
+                    return Geometry(command);
+                if (!Refused.Contains(words[0]))
                     reply = Reply(words[0].ToUpperInvariant(), words.Skip(1).ToArray());
+                if (geometryItemsLeft >= 0)
+                    return string.Empty; // GEOMWR is answered when its data has come
             }
             return reply == null ? "COMERR\r" : "OK\r" + reply + "\r";
         }
@@ -182,6 +191,14 @@ namespace CalroVex.Stubs
                 case "RESETSG":
                 case "SETINSTSTATE":
                 case "EV":
+                    return Done;
+                case "BIASCLEAR":
+                    if (geometry.Count > 3)
+                        geometry[3].Clear();
+                    return Done;
+                case "GEOMWR":
+                    geometry.Clear();
+                    geometryItemsLeft = 0;
                     return Done;
                 case "INIT":
                 case "RAMPABORT":
@@ -288,6 +305,21 @@ namespace CalroVex.Stubs
                 default:
                     return null;
             }
+        }
+
+        /// <summary>A line of GEOMWR's data: a section's item count, one of its items, or -1 after the last section.</summary>
+        private string Geometry(string line)
+        {
+            if (geometryItemsLeft > 0)
+            {
+                geometry[geometry.Count - 1].Add(line);
+                geometryItemsLeft--;
+            }
+            else if ((geometryItemsLeft = int.Parse(line, Invariant)) >= 0)
+                geometry.Add(new List<string>());
+            else
+                return "OK\r" + Done + "\r"; // taken ("1" would refuse it)
+            return string.Empty;
         }
 
         private string Read(string what)

@@ -225,7 +225,11 @@ namespace CalroVex.Tests.AR
                     }
                     Assert.True(points.GetDouble(VariableConstants.Velocity, 5) > 4.5);
                     Assert.Contains("RAMPSPEED 1 5 0 3", device.Received);
-                    Assert.DoesNotContain(host.Notifications, n => n.StartsWith("10121") || n.StartsWith("10126") || n.StartsWith("30001"));
+                    // The plate's changed constants and gap are sent in the program's idle time (its main form's message loop):
+                    // the mapping table cleared (BIASCLEAR), then the geometry written (GEOMWR), or a 30001 if the AR refuses either.
+                    host.MainForm = new System.Windows.Forms.Form();
+                    Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return device.Received.Contains("GEOMWR") || host.Notifications.ToArray().Any(n => n.StartsWith("30001")); }, 10000), "the geometry was not sent");
+                    Assert.DoesNotContain(host.Notifications.ToArray(), n => n.StartsWith("10121") || n.StartsWith("10126") || n.StartsWith("30001"));
                 }
                 finally
                 {
