@@ -258,6 +258,34 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>To Memory Function of a relaxation spectrum, from the graph, its dialog's points and integration steps typed
+        /// and each box tabbed from (which validates it), then OK: the new zone has the points typed.</summary>
+        [Fact]
+        public void ToMemoryFunctionMakesThePointsTypedOnItsDialogWithTheStepsTyped()
+        {
+            WithApp(() =>
+            {
+                var graph = Graph(Opened(ProcedureType.RelaxationSpectrum, (VariableConstants.RelaxationTime, VariableConstants.RelaxationG, 1)));
+                graph.AnalysisViewSettings.LimitsCount = 1;
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                Func<System.Windows.Forms.Form, bool> typed = form =>
+                {
+                    if (form.Text != "Transform To Memory Function Form") return false;
+                    foreach (var (name, text) in new[] { ("numberOfPointsTextBox", "9"), ("stepsTextBox", "50"), ("numberOfPointsTextBox", null) })
+                    {
+                        var box = Programs.All(form).Single(c => c.Name == name);
+                        Assert.True(box.Focus(), name);
+                        if (text != null) box.Text = text;
+                    }
+                    return true;
+                };
+                List<ResultsDoc> added = null;
+                Assert.Equal(0, Programs.Answering(() => added = Added(() => graph.FileTransform("ToMemoryFunctionTransformation")),
+                    typed, Programs.Press("Transform To Memory Function Form", "OK")));
+                Assert.Equal(9, Assert.Single(Assert.Single(added).Results).Matrix.PointCount);
+            });
+        }
+
         /// <summary>The results manager's Merge Steps (its file-transformation menu's command) of an opened file of two zones,
         /// the file selected in its tree and both zones chosen in the transformation's dialog.</summary>
         [Fact]

@@ -13,6 +13,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         private static double _endValue = 100;
         private static int _numberOfPoints = 41;
         private static bool _isLog = true;
+        private static int _integrationSteps = 100;
 
         private Panel panel2;
         private Label labelUserVariablesHeader;
@@ -55,7 +56,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             get { return _isLog; }
         }
 
-        public int IntegrationSteps => 100;
+        public int IntegrationSteps => _integrationSteps;
 
         public TransformToMemoryFunctionForm()
         {
@@ -173,7 +174,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 }
                 else
                 {
-                    _numberOfPoints = value;
+                    _integrationSteps = value;
                 }
             }
             else
