@@ -196,9 +196,8 @@ namespace CalroVex.CommonComponents.Graph
 				{
 					switch(outputStyle)
 					{
-						// Both time styles share the same message.
+						// TimeMs is Time and shares its message.
 						case DoubleFormatter.DoubleFormat.Time:
-						case DoubleFormatter.DoubleFormat.TimeMs:
 							errorText = Res.EnterTime;
 							break;
 						case DoubleFormatter.DoubleFormat.Date:

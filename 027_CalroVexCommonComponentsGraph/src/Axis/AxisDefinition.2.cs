@@ -196,14 +196,12 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         DoubleFormatter.DoubleFormat doubleFormat = variableOverride.GetOutputStyle(_preferences, overrides);
 
                         // Only these formats count as date/time; all other formats, and an axis
-                        // with no variables, report false.
+                        // with no variables, report false. The day-month-year and plain date
+                        // forms share these two values (Date, DateTime).
                         switch (doubleFormat)
                         {
                             case DoubleFormatter.DoubleFormat.DateMonthDayYearBracketed:
                             case DoubleFormatter.DoubleFormat.DateMonthDayYear24HourBracketed:
-                            case DoubleFormatter.DoubleFormat.DateDayMonthYearBracketed:
-                            case DoubleFormatter.DoubleFormat.DateDayMonthYear24HourBracketed:
-                            case DoubleFormatter.DoubleFormat.DateMonthDayYear:
                                 isDateTimeDisplayed = true;
                                 break;
                         }

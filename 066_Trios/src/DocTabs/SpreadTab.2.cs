@@ -120,9 +120,8 @@ namespace Trios.DocTabs
                                         {
                                             switch (df)
                                             {
-                                                case DoubleFormat.DoubleFormatEng:
-                                                    spreadColumn.SpreadsheetColumnFormat = DoubleFormatForDisplay.Eng;
-                                                    break;
+                                                // DoubleFormatEng is Scientific, the value
+                                                // of DoubleFormatSci.
                                                 case DoubleFormat.DoubleFormatSci:
                                                     spreadColumn.SpreadsheetColumnFormat = DoubleFormatForDisplay.Sci;
                                                     break;

@@ -526,17 +526,13 @@ namespace Trios.Spreadsheet {
       switch (value) {
         case DoubleFormatter.DoubleFormat.Automatic:
         case DoubleFormatter.DoubleFormat.SignificantDigits:
+        // The fixed-place forms and Integer all share TwoPlaces' value (Decimal).
         case DoubleFormatter.DoubleFormat.TwoPlaces:
-        case DoubleFormatter.DoubleFormat.FourPlaces:
-        case DoubleFormatter.DoubleFormat.SixPlaces:
         case DoubleFormatter.DoubleFormat.Exponential:
-        case DoubleFormatter.DoubleFormat.ThreePlaces:
-        case DoubleFormatter.DoubleFormat.FivePlaces:
         case DoubleFormatter.DoubleFormat.DegreesMinutesSeconds:
         case DoubleFormatter.DoubleFormat.Degrees:
         case DoubleFormatter.DoubleFormat.Radians:
         case DoubleFormatter.DoubleFormat.Time:
-        case DoubleFormatter.DoubleFormat.Integer:
           break;
         default:
           throw new PropertyValueOutOfRangeException("OveriddenFormat", value, Resources.SpreadsheetColumn_Format_InvalidValue, Resources.SpreadsheetColumn_Title);

@@ -1,0 +1,36 @@
+using System.Globalization;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.Variables;
+using CalroVex.Tests.MainProgram;
+using Xunit;
+using DoubleFormat = CalroVex.CommonComponents.General.DoubleFormatter.DoubleFormat;
+
+namespace CalroVex.Tests.General
+{
+    [Collection("MainApp")]
+    public class DoubleFormatTests
+    {
+        /// <summary>
+        /// The format names the callers use reach the first commit's formats: 008 MultiSampleCalValidator's temperature
+        /// difference (Fixed, 8, 4) shows four decimals, and a variable given the asphalt program's display override
+        /// (AsphaltVariableSupport's MakePrecisionVariableOverride: precision 3, EngineeringNotation) takes it and shows
+        /// its values in scientific form.
+        /// </summary>
+        [Fact]
+        public void AddedFormatNamesFormatAsTheFormatTheyStandFor()
+        {
+            Assert.Equal("0.1235", DoubleFormatter.Format(0.12345678, DoubleFormat.Fixed, 8, 4, CultureInfo.InvariantCulture, false));
+
+            using var host = new JobsHost();
+            var handler = (FullVariablesHandler)host.VariablesHandler;
+            var gStar = handler.GetVariable(VariableConstants.GStar);
+            // As AsphaltVariableSupport's MakePrecisionVariableOverride makes it; the program's user overrides take it.
+            var display = new VariableOverride(VariableConstants.GStar);
+            display.AddSetting(OverrideSetting.Precision, handler.VariablePreferences.Clone(), 3);
+            display.AddSetting(OverrideSetting.OutputStyle, handler.VariablePreferences.Clone(), (int)DoubleFormat.EngineeringNotation);
+            handler.UserOverrides.AddOverride(display, AllowDuplicateIds.No);
+
+            Assert.Equal("1.235e5", gStar.Format(123456.789, handler.VariablePreferences, null));
+        }
+    }
+}
