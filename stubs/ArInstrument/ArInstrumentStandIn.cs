@@ -2,7 +2,8 @@
 // ArComms speaks: ASCII over TCP port 20010, each command ended by CR and answered by "OK" and
 // one reply line ("0" for a command that returns no value), or by an error code alone (COMERR for
 // a command it does not know or one named in Refused). It keeps the parameters, configuration,
-// calibration values, set points and normal force control (CONTROLNF, read back by LASTCONTROLNF
+// calibration values (TCALWR's offset, span and gap temperature compensation, read back by TCALRD),
+// set points and normal force control (CONTROLNF, read back by LASTCONTROLNF
 // and GAPMONMODE) it is sent and answers reads from them; a sensor it lacks reads UNKNOWN. TCALACTIVE
 // reports the temperature system a test sets (TemperatureSystem; none by default), ?SET TEMP its range
 // ("0,min,max" in °C: -40 to 200 for a Peltier-cooled system, else -150 to 600), UTSFITTED whether it is
@@ -259,6 +260,10 @@ namespace CalroVex.Stubs
                     return Done;
                 case "TCALRD":
                     return Stored("TCAL " + args[0], "0,1,0");
+                case "TCALWR":
+                    // system offset span compensation(ppm), read back by TCALRD.
+                    stored["TCAL " + args[0]] = string.Join(",", args.Skip(1));
+                    return Done;
                 case "SET":
                     if (args[0].Equals("SPEED", StringComparison.OrdinalIgnoreCase))
                         Ramp(Number(args[1]), Number(args[1]), 0);

@@ -6,9 +6,13 @@ using System.Threading;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.InstrumentARUI.ControlPanels;
+using CalroVex.Misc.CustomControls;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
+using CalroVex.Utils;
 using Xunit;
 using static CalroVex.Tests.DatabaseViewer.Programs;
 
@@ -64,12 +68,69 @@ namespace CalroVex.Tests.AR
             }
         }
 
-        /// <summary>Types the text into the box and presses Enter.</summary>
+        /// <summary>
+        /// With the AR's default plate (40 mm, at the 1 mm gap the gap panel beside it reads): Shear Rate chosen in the motor
+        /// panel's velocity/shear-rate list is kept with the instrument, so the panel opened again shows it and its shear-rate
+        /// box; 150 typed there and Enter send the velocity the plate gives for it (150 × 1 / 20 = 7.5 rad/s).
+        /// </summary>
+        [Fact]
+        public void AShearRateChosenAndTypedInTheMotorPanelSendsTheVelocityThePlateGivesForIt()
+        {
+            const string address = "127.0.0.89";
+            using (var host = new PanelHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(address)))
+            using (var form = new Form())
+            {
+                ArInstrument instrument = ArInstrumentTests.Connect(host, address);
+                host.Instrument = instrument;
+                try
+                {
+                    instrument.InitializeGeometrySupport();
+                    form.Controls.Add(new GapPanel(instrument) { Dock = DockStyle.Right });
+                    var first = new MotorPanel(instrument) { Dock = DockStyle.Fill };
+                    form.Controls.Add(first);
+                    form.Show();
+                    // The gap read (its panel's refresh) gives the plate's shear-rate range.
+                    ILimitsPool limits = ((IInstrumentDataSupport)instrument).Limits;
+                    Assert.True(SpinWait.SpinUntil(() => limits.CheckValue(RheologyLimitID.StdyRateInstrument, 150.0) == LimitCheck.Ok, 10000),
+                        "no shear-rate range came with the gap " + instrument.GapControl.CurrentGap);
+                    Get<ComboBox>(first, "Link_ArVelocityOrShearRateEntered_N").SelectedIndex = 1; // Shear Rate
+                    first.Dispose(); // closed, and opened again
+
+                    var panel = new MotorPanel(instrument) { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    Assert.Equal(1, Get<ComboBox>(panel, "Link_ArVelocityOrShearRateEntered_N").SelectedIndex);
+                    Get<ControlExpander>(panel, "expanderSetVelocity").ExpandedState = true;
+                    Type(Get<TextBox>(panel, "Link_ArShearRateEntered_E"), "150");
+                    // The motor control sends it on a thread of its own.
+                    Assert.True(SpinWait.SpinUntil(() => device.Received.Contains("SET SPEED 7.5"), 10000),
+                        "sent " + string.Join(", ", device.Received.Where(c => c.StartsWith("SET"))));
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>Types the text into the box and presses Enter (its key, then its character).</summary>
         private static void Type(TextBox box, string text)
         {
             Assert.True(box.Focus());
             box.Text = text;
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+        }
+
+        /// <summary>The program with the connected instrument and its geometries, whose main form routes the panels' toolbar commands.</summary>
+        private sealed class PanelHost : JobsHost, IHasInstrument, IGeometryApp, ICommandRouter
+        {
+            public IInstrument Instrument { get; set; }
+            public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
+            public IGeometryManager GeometryManager => (Instrument as IInstrumentGeometry)?.GeometryManager;
+            public void AttachContextMenu(ContextMenuStrip contextMenu) { }
+            public void DetachContextMenu(ContextMenuStrip contextMenu) { }
+            public void CheckAllVisibleButtons(object collectionToCheck) { }
         }
 
         /// <summary>Whether the label comes to show the temperature, as the panel's timer shows it.</summary>

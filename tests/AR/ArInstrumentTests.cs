@@ -385,6 +385,50 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>
+        /// With the program initialised (as after its start) and a Peltier plate fitted, a new plate selected (the AR's default
+        /// 40 mm plate, as the manager makes it when given none) is written once: its constants, mapping and geometry data,
+        /// then the gap temperature compensation (TCALWR), with no 30001, whose default answer (Yes) would send it all again.
+        /// </summary>
+        [Fact]
+        public void APlateSelectedOnceTheProgramIsInitialisedIsWrittenOnceWithItsGapTemperatureCompensation()
+        {
+            const string address = "127.0.0.88";
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(address)) { TemperatureSystem = (int)TemperatureSystem.Peltier })
+            using (var form = new System.Windows.Forms.Form())
+            {
+                host.MainForm = form;
+                Assert.NotEqual(IntPtr.Zero, form.Handle); // made on this (the UI) thread
+                ArInstrument instrument = Connect(host, address);
+                host.Instrument = instrument;
+                // Unattended, as the program runs with dialogs off: its message boxes are answered by its default results.
+                var defaults = ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get();
+                ModalDialogDefaultResultProviderLocatorSingleton.Instance.Reset((IModalDialogDefaultResultProviderLocator)Activator.CreateInstance(
+                    typeof(ArInstrument).Assembly.GetType("Trios.Bqr.ModalDialogDefaultResult.ModalDialogDefaultResultProvider"), true));
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(false);
+                try
+                {
+                    instrument.InitializeGeometrySupport();
+                    instrument.InitializationComplete = true; // as OnInitializationComplete sets it at the program's start
+                    // Selected beside this thread: a refused write answered Yes is sent again on the selecting thread, without end.
+                    var selected = System.Threading.Tasks.Task.Run(() => instrument.GeometryManager.SelectGeometryDoc(null, 0));
+                    Assert.True(SpinWait.SpinUntil(() => selected.IsCompleted || host.Notifications.ToArray().Any(n => n.StartsWith("30001")), 20000),
+                        "the plate was not sent");
+                    Assert.DoesNotContain(host.Notifications.ToArray(), n => n.StartsWith("30001"));
+                    Assert.Contains("TCALWR 1 0 1 1.1", device.Received);
+                    Assert.Single(device.Received, c => c == "GEOMWR");
+                }
+                finally
+                {
+                    ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
+                    ModalDialogDefaultResultProviderLocatorSingleton.Instance.Reset(defaults);
+                    instrument.Disconnect();
+                }
+            }
+        }
+
         /// <summary>Instrument > Rotational Mapping: the section gets the instrument's handler, whose progress holds its two values.</summary>
         [Fact]
         public void TheRotationalMappingSectionGetsItsHandlerWithItsProgress()

@@ -68,8 +68,9 @@ namespace CalroVex.CommonComponents.FormHelper
     /// Common part of the helpers that link the controls of a form to the scalars of a scalar
     /// pool. A control is linked by its name, "Link_&lt;scalar name&gt;_&lt;part&gt;": part E is the
     /// scalar's value, to show and edit; U the units the value is shown in; V and P the value,
-    /// shown only; a number n a choice that stands for the value n; D (or N, L) the scalar's
-    /// description, filled in when the control has no text. Numbers are shown in the display units of the scalar's
+    /// shown only; a number n a choice that stands for the value n; N on a list the index of the
+    /// item chosen, which is the value; D (or N, L) the scalar's description, filled in when the
+    /// control has no text. Numbers are shown in the display units of the scalar's
     /// variable and checked against the limits before they are stored.
     /// </summary>
     public abstract class CScalarFormControlHelper : IDisposable

@@ -236,6 +236,10 @@ namespace CalroVex.CommonComponents.FormHelper
                     ShowValue(control, scalar);
                     control.Enabled = IsScalarEditable(scalar);
                 }
+                else if (part == "N" && control is ComboBox)
+                {
+                    ShowValue(control, scalar);
+                }
                 else if (part == "V" || part == "P")
                 {
                     control.Text = FormatValue(scalar);
@@ -291,7 +295,7 @@ namespace CalroVex.CommonComponents.FormHelper
             {
                 ((RadioButton)control).CheckedChanged += OnValueChanged;
             }
-            else if (part != ValuePart)
+            else if (part != ValuePart && !(part == "N" && control is ComboBox))
             {
                 return;
             }
