@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.Variables
 		DisplayUnits = OutputStyle,
 		DisplayPrecision = Precision,
 		DisplayName = Name,
-		PreferredUnitMagnitude = 27,
+		PreferredUnitMagnitude = UnitsMultiplier,
 		// Members the main program's callers use (issue 33).
 		BypassConversion = 1000,
 		LocalNumericPrecision = Precision,

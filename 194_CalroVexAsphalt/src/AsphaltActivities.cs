@@ -626,6 +626,7 @@ namespace CalroVex.Asphalt
                     break;
 
                 case AsphaltActivityType.Calibrate:
+                case AsphaltActivityType.CalibrationSelection:
                     // The cached calibrate instance is reused, so its subscription must be removed
                     // when leaving, or events would be handled twice.
                     AsphaltCalibrate calibrateHandler = AsphaltCalibrate;

@@ -16,14 +16,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     {
         #region Constructor
         public ArTouchscreenDataCommand()
-            : base(ACT_FILE_DATA, InstrumentCommandType.None, "ArTouchscreenDataCommand")
+            : base(ACT_FILE_DATA, InstrumentCommandType.Set, "ArTouchscreenDataCommand")
         {
             // Left null so that Clone can fill it through CopyFrom; it must be set before writing.
             _bytes = null;
         }
 
         public ArTouchscreenDataCommand(byte[] bytes)
-            : base(ACT_FILE_DATA, InstrumentCommandType.None, "ArTouchscreenDataCommand")
+            : base(ACT_FILE_DATA, InstrumentCommandType.Set, "ArTouchscreenDataCommand")
         {
             _bytes = bytes;
         }

@@ -18,12 +18,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         #region Constructor
 
         public ArTouchscreenEndUpgradeCommand()
-            : base(ACT_FILE_END, InstrumentCommandType.None, "ArTouchscreenEndUpgradeCommand")
+            : base(ACT_FILE_END, InstrumentCommandType.Set, "ArTouchscreenEndUpgradeCommand")
         {
         }
 
         public ArTouchscreenEndUpgradeCommand(int filelength, int checksum)
-            : base(ACT_FILE_END, InstrumentCommandType.None, "ArTouchscreenEndUpgradeCommand")
+            : base(ACT_FILE_END, InstrumentCommandType.Set, "ArTouchscreenEndUpgradeCommand")
         {
             _filelength = filelength;
             _checksum = checksum;
