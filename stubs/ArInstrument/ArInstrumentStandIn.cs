@@ -13,7 +13,7 @@
 // asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
 // Newtonian sample's torque for that speed, the displacement turned since DISPZERO, the set
 // temperature and the gap. RAMPABORT or INIT stops
-// the motor. It keeps the geometry data GEOMWR sends after it (each section's item count, then its
+// the motor. Its firmware (VER, FWID) is 9.53, an HR's 11.39. It keeps the geometry data GEOMWR sends after it (each section's item count, then its
 // items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
 // mapping table (the data's fourth section) where it holds one.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
@@ -64,6 +64,9 @@ namespace CalroVex.Stubs
         public readonly HashSet<string> Refused = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public string InstrumentType { get; }
+
+        /// <summary>Its firmware version: an HR's (HR-10, HR-20, HR-30) is of the HR's line, 11.39; a DHR's 9.53.</summary>
+        private double Firmware => InstrumentType.StartsWith("HR") ? 11.39 : 9.53;
 
         /// <summary>The temperature system fitted, by the number TCALACTIVE reports for it (0: none).</summary>
         public int TemperatureSystem { get; set; }
@@ -207,9 +210,9 @@ namespace CalroVex.Stubs
                 case "MTYPE":
                     return InstrumentType;
                 case "VER":
-                    return "9.53";
+                    return Firmware.ToString("0.00", Invariant);
                 case "FWID":
-                    return InstrumentType.Replace("-", string.Empty) + ",953";
+                    return InstrumentType.Replace("-", string.Empty) + "," + Math.Round(Firmware * 100);
                 case "CFRID":
                     return InstrumentId + "," + InstrumentId + ",0";
                 case "GETNAME":

@@ -1,0 +1,128 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Windows.Forms;
+using CalroVex.Asphalt;
+using CalroVex.Asphalt.Panels;
+using CalroVex.CommonComponents.InstrumentAR;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using CalroVex.Stubs;
+using CalroVex.Tests.AR;
+using Xunit;
+using static CalroVex.Tests.DatabaseViewer.Programs;
+
+namespace CalroVex.Tests.Asphalt
+{
+    /// <summary>
+    /// The asphalt program's start, 194's Program.Main, run as a user runs it (its own command line, its program folder)
+    /// against the AR stand-in at 127.0.0.83, an HR-20.
+    /// </summary>
+    [Collection("MainApp")]
+    public class AsphaltStartTests
+    {
+        private const string Address = "127.0.0.83";
+
+        /// <summary>The stand-in is a TCP HR simulator, which has no touchscreen link (ArInstrumentUiWrapper makes none for
+        /// it): the program knows one by its serial number.</summary>
+        private const string Serial = HrTcpSimulatorConnection.SerialPrefix + "1";
+
+        /// <summary>
+        /// <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c>: the start reaches the window's UpdateUserInterface(true) with the AR made by
+        /// 205's factory and online, the plates copied from the program folder's FastTrack\Geometries into the AR's
+        /// geometry folder, the Utilities activity (which the start selects) showing its status panel, and no error notified.
+        /// </summary>
+        [Fact]
+        public void TheProgramStartsOnAnHr20WithItsPlates()
+        {
+            string folder = Path.GetDirectoryName(typeof(AsphaltStartTests).Assembly.Location);
+            string home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string host = Host(folder);
+            // A machine the program is installed on, which has its machine-wide keys folder (holding no key).
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
+            try
+            {
+                using (new ArInstrumentStandIn(IPAddress.Parse(Address), "HR-20"))
+                {
+                    var start = new ProcessStartInfo("mono", "\"" + host + "\" --ip " + Address + " --type HR20 --serial " + Serial)
+                    {
+                        UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = home
+                    };
+                    Directory.CreateDirectory(home);
+                    start.EnvironmentVariables["HOME"] = home; // a user who has not run it before
+                    start.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
+                    using (Process process = Process.Start(start))
+                    {
+                        string error = null;
+                        process.ErrorDataReceived += (sender, e) => error += e.Data + "\n";
+                        process.BeginErrorReadLine();
+                        string output = process.StandardOutput.ReadToEnd();
+                        Assert.True(process.WaitForExit(120000), "the program did not end");
+                        string[] lines = output.Split('\n');
+                        Assert.True(lines.Contains("instrument ArInstrument HR20 online ArInstrumentUiWrapper"), output + error);
+                        Assert.Contains("geometries Asphalt 25mm parallel plate, ETC.tgeo; Asphalt 25mm parallel plate, Peltier plate.tgeo; Asphalt 25mm parallel plate, UHP.tgeo; "
+                            + "Asphalt 8mm parallel plate, ETC.tgeo; Asphalt 8mm parallel plate, Peltier plate.tgeo; Asphalt 8mm parallel plate, UHP.tgeo", lines);
+                        Assert.Contains("activity Utilities UtilitiesStatusPanel", lines);
+                        Assert.Contains("errors none", lines);
+                    }
+                }
+            }
+            finally
+            {
+                File.Delete(host);
+                if (Directory.Exists(home)) Directory.Delete(home, true);
+            }
+        }
+
+        /// <summary>The program's process (see <see cref="Host"/>): WPF's assembly answered as the AR tests answer it,
+        /// and the window looked at once its start has finished, then closed.</summary>
+        public static void Program()
+        {
+            ArInstrumentTests.AnswerPresentationFramework();
+            Application.Idle += Look;
+            Call(typeof(AsphaltApp).Assembly.GetType("CalroVex.Asphalt.Program"), "Main");
+        }
+
+        private static void Look(object sender, EventArgs e)
+        {
+            AsphaltApp app = AsphaltApp.Instance;
+            MainAsphaltForm form = app.MainAsphaltForm;
+            if (form == null || !form.Visible || form.ActivitiesHandler.ApplicationStartingUp)
+                return;
+            Application.Idle -= Look;
+            IInstrument instrument = app.Instrument;
+            Console.WriteLine("instrument " + instrument.GetType().Name + " " + instrument.InstrumentType + (instrument.IsOnline ? " online " : " offline ")
+                              + Get<object>(instrument, "UserInterfaceHandler").GetType().Name);
+            Console.WriteLine("geometries " + string.Join("; ", app.GeometryManager.GetGeometries().Select(g => Path.GetFileName(g.FileName)).Where(n => n.StartsWith("Asphalt")).OrderBy(n => n, StringComparer.Ordinal)));
+            Console.WriteLine("activity " + form.ActivitiesHandler.CurrentActivity + " " + Get<Control>(form, "_currentActivityPanel").GetType().Name);
+            object handler = Get<object>(app, "_notificationHandler");
+            var records = new[] { "_notificationTool", "_headlessLogger" }.Select(name => handler.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(handler)).Where(tool => tool != null)
+                .SelectMany(tool => Get<ArrayList>(tool, "_notificationData").Cast<object>())
+                .Where(r => Get<byte>(r, "notificationType") == (byte)NotificationLevel.Error).Select(r => Get<string>(r, "message")).ToList();
+            Console.WriteLine("errors " + (records.Count == 0 ? "none" : string.Join(" | ", records)));
+            form.Close();
+        }
+
+        /// <summary>An exe beside the tests (the program folder), whose Main runs <see cref="Program"/>: the program then
+        /// has its own command line and its folder, as the starter gives them.</summary>
+        private static string Host(string folder)
+        {
+            string name = "AsphaltHost" + Guid.NewGuid().ToString("N");
+            AssemblyBuilder host = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name), AssemblyBuilderAccess.Save, folder);
+            TypeBuilder type = host.DefineDynamicModule(name, name + ".exe").DefineType("Host");
+            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), new[] { typeof(string[]) });
+            ILGenerator il = main.GetILGenerator();
+            il.Emit(OpCodes.Call, typeof(AsphaltStartTests).GetMethod(nameof(Program)));
+            il.Emit(OpCodes.Ret);
+            type.CreateType();
+            host.SetEntryPoint(main);
+            host.Save(name + ".exe");
+            return Path.Combine(folder, name + ".exe");
+        }
+    }
+}
