@@ -40,6 +40,32 @@ namespace CalroVex.Tests.Asphalt
         [Fact]
         public void TheProgramStartsOnAnHr20WithItsPlates()
         {
+            string[] lines = Start(null);
+            Assert.Contains("instrument ArInstrument HR20 online ArInstrumentUiWrapper", lines);
+            Assert.Contains("geometries Asphalt 25mm parallel plate, ETC.tgeo; Asphalt 25mm parallel plate, Peltier plate.tgeo; Asphalt 25mm parallel plate, UHP.tgeo; "
+                + "Asphalt 8mm parallel plate, ETC.tgeo; Asphalt 8mm parallel plate, Peltier plate.tgeo; Asphalt 8mm parallel plate, UHP.tgeo", lines);
+            Assert.Contains("activity Utilities UtilitiesStatusPanel", lines);
+            Assert.Contains("errors none", lines);
+        }
+
+        /// <summary>
+        /// Utilities' Help, with no help file beside the program (Help\Fast Track\FastTrack_Help.htm): the user is told so in a
+        /// message box, and nothing throws.
+        /// </summary>
+        [Fact]
+        public void HelpWithoutItsFileSaysSo()
+        {
+            string[] lines = Start("Help");
+            Assert.Contains("help Main Asphalt Form On Help Help File Missing: Main Asphalt Form On Help The help files are not found please reinstall to use help", lines);
+            Assert.Contains("errors none", lines);
+        }
+
+        /// <summary>
+        /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c> on the
+        /// stand-in, an HR-20, and returns what it saw once started and after the given job.
+        /// </summary>
+        private static string[] Start(string job)
+        {
             string folder = Path.GetDirectoryName(typeof(AsphaltStartTests).Assembly.Location);
             string home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string host = Host(folder);
@@ -56,6 +82,7 @@ namespace CalroVex.Tests.Asphalt
                     Directory.CreateDirectory(home);
                     start.EnvironmentVariables["HOME"] = home; // a user who has not run it before
                     start.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
+                    start.EnvironmentVariables["ASPHALT_JOB"] = job;
                     using (Process process = Process.Start(start))
                     {
                         string error = null;
@@ -63,12 +90,8 @@ namespace CalroVex.Tests.Asphalt
                         process.BeginErrorReadLine();
                         string output = process.StandardOutput.ReadToEnd();
                         Assert.True(process.WaitForExit(120000), "the program did not end");
-                        string[] lines = output.Split('\n');
-                        Assert.True(lines.Contains("instrument ArInstrument HR20 online ArInstrumentUiWrapper"), output + error);
-                        Assert.Contains("geometries Asphalt 25mm parallel plate, ETC.tgeo; Asphalt 25mm parallel plate, Peltier plate.tgeo; Asphalt 25mm parallel plate, UHP.tgeo; "
-                            + "Asphalt 8mm parallel plate, ETC.tgeo; Asphalt 8mm parallel plate, Peltier plate.tgeo; Asphalt 8mm parallel plate, UHP.tgeo", lines);
-                        Assert.Contains("activity Utilities UtilitiesStatusPanel", lines);
-                        Assert.Contains("errors none", lines);
+                        Assert.True(process.ExitCode == 0 && output.Contains("errors "), output + error);
+                        return output.Split('\n');
                     }
                 }
             }
@@ -100,6 +123,15 @@ namespace CalroVex.Tests.Asphalt
                               + Get<object>(instrument, "UserInterfaceHandler").GetType().Name);
             Console.WriteLine("geometries " + string.Join("; ", app.GeometryManager.GetGeometries().Select(g => Path.GetFileName(g.FileName)).Where(n => n.StartsWith("Asphalt")).OrderBy(n => n, StringComparer.Ordinal)));
             Console.WriteLine("activity " + form.ActivitiesHandler.CurrentActivity + " " + Get<Control>(form, "_currentActivityPanel").GetType().Name);
+            if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "Help")
+            {
+                // The Help button of the Utilities tab (Main activity), as its click calls it; a user answers the box.
+                var utilities = (UtilitiesPanel)form.ActivitiesHandler.UtilitiesHandler.GetMainPanel();
+                string seen = null;
+                Answering(() => Call(utilities, "HelpButtonClicked", utilities, EventArgs.Empty),
+                    box => { seen = box.Text + ": " + Get<string>(box, "msgbox_text"); return Press(box.Text, "OK")(box); });
+                Console.WriteLine("help " + seen);
+            }
             object handler = Get<object>(app, "_notificationHandler");
             var records = new[] { "_notificationTool", "_headlessLogger" }.Select(name => handler.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(handler)).Where(tool => tool != null)
                 .SelectMany(tool => Get<ArrayList>(tool, "_notificationData").Cast<object>())
