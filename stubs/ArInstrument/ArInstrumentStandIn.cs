@@ -13,7 +13,9 @@
 // asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
 // Newtonian sample's torque for that speed, the displacement turned since DISPZERO, the set
 // temperature and the gap. RAMPABORT or INIT stops
-// the motor. Its firmware (VER, FWID) is 9.53, an HR's 11.39. It keeps the geometry data GEOMWR sends after it (each section's item count, then its
+// the motor. Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
+// GAPCONT brings the head down to the plate, the gap's zero (GAP reads 0, GAPSTAT 101, complete).
+// It keeps the geometry data GEOMWR sends after it (each section's item count, then its
 // items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
 // mapping table (the data's fourth section) where it holds one.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
@@ -64,6 +66,9 @@ namespace CalroVex.Stubs
         public readonly HashSet<string> Refused = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public string InstrumentType { get; }
+
+        /// <summary>The gap's state (GAPSTAT): idle (0), zeroing in progress (7), zeroing complete (101).</summary>
+        private int gapState;
 
         /// <summary>Its firmware version: an HR's (HR-10, HR-20, HR-30) is of the HR's line, 11.39; a DHR's 9.53.</summary>
         private double Firmware => InstrumentType.StartsWith("HR") ? 11.39 : 9.53;
@@ -195,6 +200,19 @@ namespace CalroVex.Stubs
                 case "SETINSTSTATE":
                 case "EV":
                     return Done;
+                case "GAPZERO":
+                    gapState = 7; // zeroing in progress: the head comes down to the plate
+                    return Done;
+                case "GAPCONT":
+                    // The head has come down to the plate, which is the gap's zero: the gap reads 0, zeroing is complete.
+                    stored["SET GAP"] = "0";
+                    gapState = 101;
+                    return Done;
+                case "GAPABORT":
+                    gapState = 0;
+                    return Done;
+                case "GAPSTAT":
+                    return gapState.ToString(Invariant);
                 case "BIASCLEAR":
                     if (geometry.Count > 3)
                         geometry[3].Clear();

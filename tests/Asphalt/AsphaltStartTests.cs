@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Threading;
 using System.Windows.Forms;
 using CalroVex.Asphalt;
 using CalroVex.Asphalt.Panels;
@@ -61,6 +62,20 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
+        /// Utilities' Zero Gap: the zeroing reaches the stand-in (GAPZERO, then GAPCONT once it reports zeroing under way),
+        /// ends without a comms error, and the action goes on to raise the head; no error notified.
+        /// </summary>
+        [Fact]
+        public void ZeroGapReachesTheStandIn()
+        {
+            string[] lines = Start("ZeroGap");
+            Assert.True(lines.Contains("zero gap zeroed: Prompt Raising Head"), string.Join("\n", lines));
+            Assert.Contains("errors none", lines);
+            string[] received = lines.Last().Substring("received ".Length).Split(new[] { "; " }, StringSplitOptions.None);
+            Assert.True(Array.IndexOf(received, "GAPZERO") >= 0 && Array.IndexOf(received, "GAPCONT") > Array.IndexOf(received, "GAPZERO"), lines.Last());
+        }
+
+        /// <summary>
         /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c> on the
         /// stand-in, an HR-20, and returns what it saw once started and after the given job.
         /// </summary>
@@ -73,7 +88,7 @@ namespace CalroVex.Tests.Asphalt
             Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
             try
             {
-                using (new ArInstrumentStandIn(IPAddress.Parse(Address), "HR-20"))
+                using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address), "HR-20"))
                 {
                     var start = new ProcessStartInfo("mono", "\"" + host + "\" --ip " + Address + " --type HR20 --serial " + Serial)
                     {
@@ -91,7 +106,7 @@ namespace CalroVex.Tests.Asphalt
                         string output = process.StandardOutput.ReadToEnd();
                         Assert.True(process.WaitForExit(120000), "the program did not end");
                         Assert.True(process.ExitCode == 0 && output.Contains("errors "), output + error);
-                        return output.Split('\n');
+                        return output.Split('\n').Concat(new[] { "received " + string.Join("; ", device.Received) }).ToArray();
                     }
                 }
             }
@@ -132,12 +147,42 @@ namespace CalroVex.Tests.Asphalt
                     box => { seen = box.Text + ": " + Get<string>(box, "msgbox_text"); return Press(box.Text, "OK")(box); });
                 Console.WriteLine("help " + seen);
             }
+            if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "ZeroGap")
+            {
+                // Utilities' Zero Gap button, as its click calls it; its action runs on a thread of its own, and the program
+                // goes on until the gap is zeroed and the action raises the head (its prompt shows), or the action ends.
+                AsphaltUtilities utilities = form.ActivitiesHandler.UtilitiesHandler;
+                var watch = new System.Windows.Forms.Timer { Interval = 100 };
+                DateTime giveUp = DateTime.Now.AddSeconds(60);
+                bool ended = false;
+                utilities.ActionCompleted += (a, b) => ended = true;
+                watch.Tick += (a, b) =>
+                {
+                    if (utilities.CurrentPrompt == "Prompt Raising Head" || ended || DateTime.Now > giveUp)
+                    {
+                        watch.Stop();
+                        Finish(app, "zero gap " + (ended ? "ended" : "zeroed") + (utilities.FailReason.IsNoError ? "" : " " + utilities.FailReason) + ": " + utilities.CurrentPrompt);
+                    }
+                };
+                var panel = (UtilitiesPanel)utilities.GetMainPanel();
+                Call(panel, "ButtonClicked", All(panel).Single(c => c.Name == "zeroGapButton"), EventArgs.Empty);
+                watch.Start();
+                return;
+            }
+            Finish(app, null);
+        }
+
+        /// <summary>Says what the job ended with, and which errors were notified, and closes the window.</summary>
+        private static void Finish(AsphaltApp app, string job)
+        {
+            if (job != null)
+                Console.WriteLine(job);
             object handler = Get<object>(app, "_notificationHandler");
             var records = new[] { "_notificationTool", "_headlessLogger" }.Select(name => handler.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(handler)).Where(tool => tool != null)
                 .SelectMany(tool => Get<ArrayList>(tool, "_notificationData").Cast<object>())
                 .Where(r => Get<byte>(r, "notificationType") == (byte)NotificationLevel.Error).Select(r => Get<string>(r, "message")).ToList();
             Console.WriteLine("errors " + (records.Count == 0 ? "none" : string.Join(" | ", records)));
-            form.Close();
+            app.MainAsphaltForm.Close();
         }
 
         /// <summary>An exe beside the tests (the program folder), whose Main runs <see cref="Program"/>: the program then
