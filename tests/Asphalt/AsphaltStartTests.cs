@@ -1,0 +1,205 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Threading;
+using System.Windows.Forms;
+using CalroVex.Asphalt;
+using CalroVex.Asphalt.Panels;
+using CalroVex.CommonComponents.InstrumentAR;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.Common.PublicInterfaces.Utils.Enums;
+using CalroVex.Stubs;
+using CalroVex.Tests.AR;
+using Xunit;
+using static CalroVex.Tests.DatabaseViewer.Programs;
+
+namespace CalroVex.Tests.Asphalt
+{
+    /// <summary>
+    /// The asphalt program's start, 194's Program.Main, run as a user runs it (its own command line, its program folder)
+    /// against the AR stand-in at 127.0.0.83, an HR-20.
+    /// </summary>
+    [Collection("MainApp")]
+    public class AsphaltStartTests
+    {
+        private const string Address = "127.0.0.83";
+
+        /// <summary>The stand-in is a TCP HR simulator, which has no touchscreen link (ArInstrumentUiWrapper makes none for
+        /// it): the program knows one by its serial number.</summary>
+        private const string Serial = HrTcpSimulatorConnection.SerialPrefix + "1";
+
+        /// <summary>
+        /// <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c>: the start reaches the window's UpdateUserInterface(true) with the AR made by
+        /// 205's factory and online, the plates copied from the program folder's FastTrack\Geometries into the AR's
+        /// geometry folder, the Utilities activity (which the start selects) showing its status panel, and no error notified.
+        /// </summary>
+        [Fact]
+        public void TheProgramStartsOnAnHr20WithItsPlates()
+        {
+            string[] lines = Start(null);
+            Assert.Contains("instrument ArInstrument HR20 online ArInstrumentUiWrapper", lines);
+            Assert.Contains("geometries Asphalt 25mm parallel plate, ETC.tgeo; Asphalt 25mm parallel plate, Peltier plate.tgeo; Asphalt 25mm parallel plate, UHP.tgeo; "
+                + "Asphalt 8mm parallel plate, ETC.tgeo; Asphalt 8mm parallel plate, Peltier plate.tgeo; Asphalt 8mm parallel plate, UHP.tgeo", lines);
+            Assert.Contains("activity Utilities UtilitiesStatusPanel", lines);
+            Assert.Contains("errors none", lines);
+        }
+
+        /// <summary>
+        /// Utilities' Help, with no help file beside the program (Help\Fast Track\FastTrack_Help.htm): the user is told so in a
+        /// message box, and nothing throws.
+        /// </summary>
+        [Fact]
+        public void HelpWithoutItsFileSaysSo()
+        {
+            string[] lines = Start("Help");
+            Assert.Contains("help Main Asphalt Form On Help Help File Missing: Main Asphalt Form On Help The help files are not found please reinstall to use help", lines);
+            Assert.Contains("errors none", lines);
+        }
+
+        /// <summary>
+        /// Utilities' Zero Gap: the zeroing reaches the stand-in (GAPZERO, then GAPCONT once it reports zeroing under way),
+        /// ends without a comms error, and the action goes on to raise the head; no error notified.
+        /// </summary>
+        [Fact]
+        public void ZeroGapReachesTheStandIn()
+        {
+            string[] lines = Start("ZeroGap");
+            Assert.True(lines.Contains("zero gap zeroed: Prompt Raising Head"), string.Join("\n", lines));
+            Assert.Contains("errors none", lines);
+            string[] received = lines.Last().Substring("received ".Length).Split(new[] { "; " }, StringSplitOptions.None);
+            Assert.True(Array.IndexOf(received, "GAPZERO") >= 0 && Array.IndexOf(received, "GAPCONT") > Array.IndexOf(received, "GAPZERO"), lines.Last());
+        }
+
+        /// <summary>
+        /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c> on the
+        /// stand-in, an HR-20, and returns what it saw once started and after the given job.
+        /// </summary>
+        private static string[] Start(string job)
+        {
+            string folder = Path.GetDirectoryName(typeof(AsphaltStartTests).Assembly.Location);
+            string home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string host = Host(folder);
+            // A machine the program is installed on, which has its machine-wide keys folder (holding no key).
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
+            try
+            {
+                using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address), "HR-20"))
+                {
+                    var start = new ProcessStartInfo("mono", "\"" + host + "\" --ip " + Address + " --type HR20 --serial " + Serial)
+                    {
+                        UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = home
+                    };
+                    Directory.CreateDirectory(home);
+                    start.EnvironmentVariables["HOME"] = home; // a user who has not run it before
+                    start.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
+                    start.EnvironmentVariables["ASPHALT_JOB"] = job;
+                    using (Process process = Process.Start(start))
+                    {
+                        string error = null;
+                        process.ErrorDataReceived += (sender, e) => error += e.Data + "\n";
+                        process.BeginErrorReadLine();
+                        string output = process.StandardOutput.ReadToEnd();
+                        Assert.True(process.WaitForExit(120000), "the program did not end");
+                        Assert.True(process.ExitCode == 0 && output.Contains("errors "), output + error);
+                        return output.Split('\n').Concat(new[] { "received " + string.Join("; ", device.Received) }).ToArray();
+                    }
+                }
+            }
+            finally
+            {
+                File.Delete(host);
+                if (Directory.Exists(home)) Directory.Delete(home, true);
+            }
+        }
+
+        /// <summary>The program's process (see <see cref="Host"/>): WPF's assembly answered as the AR tests answer it,
+        /// and the window looked at once its start has finished, then closed.</summary>
+        public static void Program()
+        {
+            ArInstrumentTests.AnswerPresentationFramework();
+            Application.Idle += Look;
+            Call(typeof(AsphaltApp).Assembly.GetType("CalroVex.Asphalt.Program"), "Main");
+        }
+
+        private static void Look(object sender, EventArgs e)
+        {
+            AsphaltApp app = AsphaltApp.Instance;
+            MainAsphaltForm form = app.MainAsphaltForm;
+            if (form == null || !form.Visible || form.ActivitiesHandler.ApplicationStartingUp)
+                return;
+            Application.Idle -= Look;
+            IInstrument instrument = app.Instrument;
+            Console.WriteLine("instrument " + instrument.GetType().Name + " " + instrument.InstrumentType + (instrument.IsOnline ? " online " : " offline ")
+                              + Get<object>(instrument, "UserInterfaceHandler").GetType().Name);
+            Console.WriteLine("geometries " + string.Join("; ", app.GeometryManager.GetGeometries().Select(g => Path.GetFileName(g.FileName)).Where(n => n.StartsWith("Asphalt")).OrderBy(n => n, StringComparer.Ordinal)));
+            Console.WriteLine("activity " + form.ActivitiesHandler.CurrentActivity + " " + Get<Control>(form, "_currentActivityPanel").GetType().Name);
+            if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "Help")
+            {
+                // The Help button of the Utilities tab (Main activity), as its click calls it; a user answers the box.
+                var utilities = (UtilitiesPanel)form.ActivitiesHandler.UtilitiesHandler.GetMainPanel();
+                string seen = null;
+                Answering(() => Call(utilities, "HelpButtonClicked", utilities, EventArgs.Empty),
+                    box => { seen = box.Text + ": " + Get<string>(box, "msgbox_text"); return Press(box.Text, "OK")(box); });
+                Console.WriteLine("help " + seen);
+            }
+            if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "ZeroGap")
+            {
+                // Utilities' Zero Gap button, as its click calls it; its action runs on a thread of its own, and the program
+                // goes on until the gap is zeroed and the action raises the head (its prompt shows), or the action ends.
+                AsphaltUtilities utilities = form.ActivitiesHandler.UtilitiesHandler;
+                var watch = new System.Windows.Forms.Timer { Interval = 100 };
+                DateTime giveUp = DateTime.Now.AddSeconds(60);
+                bool ended = false;
+                utilities.ActionCompleted += (a, b) => ended = true;
+                watch.Tick += (a, b) =>
+                {
+                    if (utilities.CurrentPrompt == "Prompt Raising Head" || ended || DateTime.Now > giveUp)
+                    {
+                        watch.Stop();
+                        Finish(app, "zero gap " + (ended ? "ended" : "zeroed") + (utilities.FailReason.IsNoError ? "" : " " + utilities.FailReason) + ": " + utilities.CurrentPrompt);
+                    }
+                };
+                var panel = (UtilitiesPanel)utilities.GetMainPanel();
+                Call(panel, "ButtonClicked", All(panel).Single(c => c.Name == "zeroGapButton"), EventArgs.Empty);
+                watch.Start();
+                return;
+            }
+            Finish(app, null);
+        }
+
+        /// <summary>Says what the job ended with, and which errors were notified, and closes the window.</summary>
+        private static void Finish(AsphaltApp app, string job)
+        {
+            if (job != null)
+                Console.WriteLine(job);
+            object handler = Get<object>(app, "_notificationHandler");
+            var records = new[] { "_notificationTool", "_headlessLogger" }.Select(name => handler.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(handler)).Where(tool => tool != null)
+                .SelectMany(tool => Get<ArrayList>(tool, "_notificationData").Cast<object>())
+                .Where(r => Get<byte>(r, "notificationType") == (byte)NotificationLevel.Error).Select(r => Get<string>(r, "message")).ToList();
+            Console.WriteLine("errors " + (records.Count == 0 ? "none" : string.Join(" | ", records)));
+            app.MainAsphaltForm.Close();
+        }
+
+        /// <summary>An exe beside the tests (the program folder), whose Main runs <see cref="Program"/>: the program then
+        /// has its own command line and its folder, as the starter gives them.</summary>
+        private static string Host(string folder)
+        {
+            string name = "AsphaltHost" + Guid.NewGuid().ToString("N");
+            AssemblyBuilder host = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name), AssemblyBuilderAccess.Save, folder);
+            TypeBuilder type = host.DefineDynamicModule(name, name + ".exe").DefineType("Host");
+            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), new[] { typeof(string[]) });
+            ILGenerator il = main.GetILGenerator();
+            il.Emit(OpCodes.Call, typeof(AsphaltStartTests).GetMethod(nameof(Program)));
+            il.Emit(OpCodes.Ret);
+            type.CreateType();
+            host.SetEntryPoint(main);
+            host.Save(name + ".exe");
+            return Path.Combine(folder, name + ".exe");
+        }
+    }
+}
