@@ -511,7 +511,7 @@ namespace CalroVex.Asphalt
 		/// The panels for going to the geometry gap
 		/// </summary>
 		GoToGeometryGap,
-		None,
+		None = Select,
 	}
 
 	/// <summary>
