@@ -11,5 +11,7 @@ public enum SuperValueType
     Undefined,
     Scalar = Value,
     Default = Value,
-    BaseType,
+    // A single value of the storage type's base type (194's ScalarHelper registers a variable's scalar so): its own
+    // value, not List's, which the member after the aliases would take.
+    BaseType = Undefined + 1,
 }

@@ -1109,7 +1109,9 @@ namespace CalroVex.CommonComponents.General
         {
             // This relies on the storage types being the values 0 through 12, one for each case
             // below. Adding a storage type means raising this bound and adding a case, otherwise
-            // the switch leaves _theValues unchanged.
+            // the switch leaves _theValues unchanged. A scalar registered with remote storage (194's
+            // ScalarHelper, a variable's scalar) holds its variable's values here, which are doubles.
+            if (_storageType == ValueStorageType.RemoteStorage) _storageType = ValueStorageType.Double;
             CheckParameter.ForOutOfRange((int)_storageType, 0, 12);
             switch (_storageType)
             {

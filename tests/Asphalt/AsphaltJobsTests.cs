@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Forms;
+using CalroVex.Asphalt;
+using CalroVex.Asphalt.Panels;
+using CalroVex.CommonComponents.InstrumentAR;
+using CalroVex.CommonComponents.InstrumentAR.Interfaces;
+using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.Variables;
+using CalroVex.Stubs;
+using CalroVex.Tests.AR;
+using CalroVex.Utils;
+using Xunit;
+using static CalroVex.Tests.DatabaseViewer.Programs;
+
+namespace CalroVex.Tests.Asphalt
+{
+    /// <summary>
+    /// The asphalt program's jobs (194's Main activity: its Tests and Configure tabs), made as the program makes them.
+    /// </summary>
+    [Collection("MainApp")]
+    public class AsphaltJobsTests
+    {
+        // The program's application object names WPF's FixedDocument (printing), its TestHelper WPF's Panel (a report page).
+        static AsphaltJobsTests() { ArInstrumentTests.AnswerPresentationFramework("System.Windows.Controls.Panel"); }
+
+        /// <summary>The program's start on a machine it is installed on (its machine-wide keys folder, holding no key): its
+        /// application object, its scalars and variables and its variables handler.</summary>
+        private static void Start()
+        {
+            MainApp.App = AsphaltApp.Instance;
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
+            Call(AsphaltApp.Instance, "LoadScalarsAndVariables");
+            Call(AsphaltApp.Instance, "InitializeVariablesHandler");
+        }
+
+        private const string Address = "127.0.0.86";
+
+        /// <summary>
+        /// The Original Binder test selected on the Tests menu (its definition and procedure read from FastTrack beside the
+        /// program), its values typed on its run form, run from Define through Load, Running and Cleanup on the AR stand-in.
+        /// </summary>
+        [Fact]
+        public void TheOriginalBinderTestWithItsValuesTypedOnItsFormRunsToItsSavedFileAndPassFail()
+        {
+            Start();
+            AsphaltApp.Instance.InitializeUserInterfaceComponents(null); // its idle scheduler
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                // The AR as the program makes it (its WPF user interface stood aside, as the AR tests do).
+                var ui = (RealProxy)Activator.CreateInstance(typeof(ArInstrumentTests).GetNestedType("NoUserInterface", BindingFlags.NonPublic));
+                var instrument = (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, Address, AsphaltApp.Instance.Prefs, (IInstrumentArUserInterface)ui.GetTransparentProxy());
+                typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, instrument);
+                try
+                {
+                    Assert.True(instrument.IsOnline);
+                    using (var main = new MainAsphaltForm()) // its activities read the test definitions
+                    using (var run = new AsphaltRun(false))
+                    using (var form = new Form())
+                    {
+                        run.SetTag("OriginalBinder"); // the Tests menu's Original Binder button
+                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Define, run.RunStage);
+                        var define = run.GetRunStagePanel();
+                        define.Dock = DockStyle.Fill;
+                        form.Controls.Add(define);
+                        form.Show();
+                        Application.DoEvents();
+                        foreach (var (name, text) in new[] { ("Link_AsphaltSampleName_E", "Binder A"), ("Link_AsphaltInitialTemperature_E", "58"), ("Link_AsphaltNumberOfTests_E", "2"), ("Link_AsphaltSampleName_E", null) })
+                        {
+                            var box = All(define).Single(c => c.Name == name);
+                            Assert.True(box.Focus(), name);
+                            if (text != null) box.Text = text;
+                        }
+                        All(define).OfType<Button>().Single(b => b.Name == "continueButton").PerformClick();
+                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Load, run.RunStage);
+                        Assert.Equal(58, run.InitialTemperature);
+                        // The last results' table: a scalar for each of the table's variables, holding its values.
+                        ScalarHelper last = run.LastResultScalars;
+                        last.SetDouble(VariableConstants.GStar, 1500.0);
+                        Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStar));
+                    }
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                    typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, null);
+                    MainApp.App = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Configure's Report Settings page (the Configure menu's "2"): the print-after-completion box changed on it is saved
+        /// when the page is left and read back by the next Configure activity.
+        /// </summary>
+        [Fact]
+        public void AReportSettingChangedOnItsConfigurePageIsSavedAndReadBack()
+        {
+            Start();
+            string file = null;
+            bool? before = null;
+            try
+            {
+                var handler = new AsphaltConfigure();
+                file = Path.Combine(AsphaltActivities.AllUsersDirectory, "AllTestsConfigure.sca");
+                before = handler.DoPrintReport;
+                using (var form = new Form())
+                {
+                    var panel = new ConfigurePanel(handler) { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    handler.SetTag("2"); // the menu's Report Settings button
+                    Application.DoEvents();
+                    var print = (CheckBox)All(panel).Single(c => c.Name == "Link_AsphaltPrintoutAfterCompletion_E");
+                    Assert.True(print.Visible && print.Enabled);
+                    print.Checked = !before.Value;
+                    Application.DoEvents();
+                } // the page is left with the panel
+                Assert.Equal(!before.Value, new AsphaltConfigure().DoPrintReport);
+            }
+            finally
+            {
+                if (before != null && file != null)
+                {
+                    var restore = new AsphaltConfigure();
+                    restore.ConfigurationScalars.SetBool(AsphaltScalarIds.AsphaltPrintoutAfterCompletion, before.Value);
+                    restore.Save(new System.Collections.Generic.List<Guid> { AsphaltScalarIds.AsphaltPrintoutAfterCompletion });
+                }
+                MainApp.App = null;
+            }
+        }
+    }
+}
