@@ -58,6 +58,7 @@ namespace CalroVex.Tests.Asphalt
                 try
                 {
                     Assert.True(instrument.IsOnline);
+                    instrument.InitializeGeometrySupport();
                     using (var main = new MainAsphaltForm()) // its activities read the test definitions
                     using (var run = new AsphaltRun(false))
                     using (var form = new Form())
@@ -82,6 +83,25 @@ namespace CalroVex.Tests.Asphalt
                         ScalarHelper last = run.LastResultScalars;
                         last.SetDouble(VariableConstants.GStar, 1500.0);
                         Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStar));
+
+                        // Load: the sample loaded as its prompts ask.
+                        var loadPanel = (RunLoadPanel)run.GetRunStagePanel();
+                        form.Controls.Clear();
+                        loadPanel.Dock = DockStyle.Fill;
+                        form.Controls.Add(loadPanel);
+                        AsphaltRunLoad load = loadPanel.Handler;
+                        var until = DateTime.Now.AddSeconds(120);
+                        string lastPrompt = null;
+                        while (run.RunStage == AsphaltAdd.AsphaltRunStage.Load && DateTime.Now < until)
+                        {
+                            Application.DoEvents();
+                            System.Threading.Thread.Sleep(50);
+                            string p = load.CurrentPrompt;
+                            if (p != lastPrompt) { Console.WriteLine("PROMPT " + p + " C=" + load.DoAllowContinue + " YN=" + load.DoAllowYesNo); lastPrompt = p; }
+                            if (load.DoAllowContinue) load.Continue();
+                            else if (load.DoAllowYesNo) load.YesNo(false);
+                        }
+                        Console.WriteLine("STAGE " + run.RunStage + " " + string.Join(" | ", device.Received.Skip(Math.Max(0, device.Received.Count - 40))));
                     }
                 }
                 finally
