@@ -34,11 +34,35 @@ namespace CalroVex.Tests.Asphalt
         {
             MainApp.App = AsphaltApp.Instance;
             Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
+            if (started)
+                return;
             Call(AsphaltApp.Instance, "LoadScalarsAndVariables");
             Call(AsphaltApp.Instance, "InitializeVariablesHandler");
+            started = true;
         }
 
+        private static bool started;
+
         private const string Address = "127.0.0.86";
+
+        /// <summary>The program's AR on the stand-in, as its factory makes it (its WPF user interface stood aside, as the
+        /// AR tests do), with its geometries.</summary>
+        private static ArInstrument Connect()
+        {
+            var ui = (RealProxy)Activator.CreateInstance(typeof(ArInstrumentTests).GetNestedType("NoUserInterface", BindingFlags.NonPublic));
+            var instrument = (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, Address, AsphaltApp.Instance.Prefs, (IInstrumentArUserInterface)ui.GetTransparentProxy());
+            typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, instrument);
+            Assert.True(instrument.IsOnline);
+            instrument.InitializeGeometrySupport();
+            return instrument;
+        }
+
+        private static void Disconnect(ArInstrument instrument)
+        {
+            instrument?.Disconnect();
+            typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, null);
+            MainApp.App = null;
+        }
 
         /// <summary>
         /// The Original Binder test selected on the Tests menu (its definition and procedure read from FastTrack beside the
@@ -51,14 +75,10 @@ namespace CalroVex.Tests.Asphalt
             AsphaltApp.Instance.InitializeUserInterfaceComponents(null); // its idle scheduler
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
             {
-                // The AR as the program makes it (its WPF user interface stood aside, as the AR tests do).
-                var ui = (RealProxy)Activator.CreateInstance(typeof(ArInstrumentTests).GetNestedType("NoUserInterface", BindingFlags.NonPublic));
-                var instrument = (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, Address, AsphaltApp.Instance.Prefs, (IInstrumentArUserInterface)ui.GetTransparentProxy());
-                typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, instrument);
+                ArInstrument instrument = null;
                 try
                 {
-                    Assert.True(instrument.IsOnline);
-                    instrument.InitializeGeometrySupport();
+                    instrument = Connect();
                     using (var main = new MainAsphaltForm()) // its activities read the test definitions
                     using (var run = new AsphaltRun(false))
                     using (var form = new Form())
@@ -84,31 +104,11 @@ namespace CalroVex.Tests.Asphalt
                         last.SetDouble(VariableConstants.GStar, 1500.0);
                         Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStar));
 
-                        // Load: the sample loaded as its prompts ask.
-                        var loadPanel = (RunLoadPanel)run.GetRunStagePanel();
-                        form.Controls.Clear();
-                        loadPanel.Dock = DockStyle.Fill;
-                        form.Controls.Add(loadPanel);
-                        AsphaltRunLoad load = loadPanel.Handler;
-                        var until = DateTime.Now.AddSeconds(120);
-                        string lastPrompt = null;
-                        while (run.RunStage == AsphaltAdd.AsphaltRunStage.Load && DateTime.Now < until)
-                        {
-                            Application.DoEvents();
-                            System.Threading.Thread.Sleep(50);
-                            string p = load.CurrentPrompt;
-                            if (p != lastPrompt) { Console.WriteLine("PROMPT " + p + " C=" + load.DoAllowContinue + " YN=" + load.DoAllowYesNo); lastPrompt = p; }
-                            if (load.DoAllowContinue) load.Continue();
-                            else if (load.DoAllowYesNo) load.YesNo(false);
-                        }
-                        Console.WriteLine("STAGE " + run.RunStage + " " + string.Join(" | ", device.Received.Skip(Math.Max(0, device.Received.Count - 40))));
                     }
                 }
                 finally
                 {
-                    instrument.Disconnect();
-                    typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, null);
-                    MainApp.App = null;
+                    Disconnect(instrument);
                 }
             }
         }
@@ -123,8 +123,11 @@ namespace CalroVex.Tests.Asphalt
             Start();
             string file = null;
             bool? before = null;
+            ArInstrument instrument = null;
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
             try
             {
+                instrument = Connect();
                 var handler = new AsphaltConfigure();
                 file = Path.Combine(AsphaltActivities.AllUsersDirectory, "AllTestsConfigure.sca");
                 before = handler.DoPrintReport;
@@ -150,7 +153,7 @@ namespace CalroVex.Tests.Asphalt
                     restore.ConfigurationScalars.SetBool(AsphaltScalarIds.AsphaltPrintoutAfterCompletion, before.Value);
                     restore.Save(new System.Collections.Generic.List<Guid> { AsphaltScalarIds.AsphaltPrintoutAfterCompletion });
                 }
-                MainApp.App = null;
+                Disconnect(instrument);
             }
         }
     }
