@@ -38,6 +38,7 @@ namespace CalroVex.Tests.Asphalt
                 return;
             Call(AsphaltApp.Instance, "LoadScalarsAndVariables");
             Call(AsphaltApp.Instance, "InitializeVariablesHandler");
+            AsphaltApp.Instance.InitializeUserInterfaceComponents(null); // its idle scheduler
             started = true;
         }
 
@@ -72,7 +73,6 @@ namespace CalroVex.Tests.Asphalt
         public void TheOriginalBinderTestWithItsValuesTypedOnItsFormRunsToItsSavedFileAndPassFail()
         {
             Start();
-            AsphaltApp.Instance.InitializeUserInterfaceComponents(null); // its idle scheduler
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
             {
                 ArInstrument instrument = null;
