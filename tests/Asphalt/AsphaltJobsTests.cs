@@ -67,10 +67,11 @@ namespace CalroVex.Tests.Asphalt
 
         /// <summary>
         /// The Original Binder test selected on the Tests menu (its definition and procedure read from FastTrack beside the
-        /// program), its values typed on its run form, run from Define through Load, Running and Cleanup on the AR stand-in.
+        /// program), its values typed on its run form, goes on to Load with the run's values and its last-results table (a
+        /// scalar for each table variable, holding its value).
         /// </summary>
         [Fact]
-        public void TheOriginalBinderTestWithItsValuesTypedOnItsFormRunsToItsSavedFileAndPassFail()
+        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsRunFormGoesToLoadWithItsLastResultsTable()
         {
             Start();
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
@@ -99,11 +100,13 @@ namespace CalroVex.Tests.Asphalt
                         All(define).OfType<Button>().Single(b => b.Name == "continueButton").PerformClick();
                         Assert.Equal(AsphaltAdd.AsphaltRunStage.Load, run.RunStage);
                         Assert.Equal(58, run.InitialTemperature);
+                        Assert.Equal("Binder A", run.SampleName);
                         // The last results' table: a scalar for each of the table's variables, holding its values.
                         ScalarHelper last = run.LastResultScalars;
-                        last.SetDouble(VariableConstants.GStar, 1500.0);
-                        Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStar));
-
+                        Assert.All(new[] { VariableConstants.Temperature, VariableConstants.AngularFrequency, VariableConstants.OscillatoryStrain, VariableConstants.GStar, VariableConstants.Delta, VariableConstants.GStarOverSinDelta },
+                            id => Assert.True(last.ContainsScalar(id), id.ToString()));
+                        last.SetDouble(VariableConstants.GStarOverSinDelta, 1500.0);
+                        Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStarOverSinDelta));
                     }
                 }
                 finally
