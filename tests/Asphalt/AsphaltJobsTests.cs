@@ -117,11 +117,11 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
-        /// Configure's Report Settings page (the Configure menu's "2"): the print-after-completion box changed on it is saved
-        /// when the page is left and read back by the next Configure activity.
+        /// Configure's pages open; on its Report Settings page (the Configure menu's "2") the print-after-completion box
+        /// changed is saved when the page is left and read back by the next Configure activity.
         /// </summary>
         [Fact]
-        public void AReportSettingChangedOnItsConfigurePageIsSavedAndReadBack()
+        public void TheConfigurePagesOpenAndAReportSettingChangedOnOneIsSavedAndReadBack()
         {
             Start();
             string file = null;
@@ -131,9 +131,21 @@ namespace CalroVex.Tests.Asphalt
             try
             {
                 instrument = Connect();
+                using var main = new MainAsphaltForm(); // the program's main window, which the pages read
                 var handler = new AsphaltConfigure();
                 file = Path.Combine(AsphaltActivities.AllUsersDirectory, "AllTestsConfigure.sca");
                 before = handler.DoPrintReport;
+                // Each page of the Configure menu opens (ConfigureMenuPanel's tags).
+                foreach (string page in new[] { "1", "2", "3", "4", "7", "8", "9", "10" })
+                    using (var form = new Form())
+                    {
+                        var panel = new ConfigurePanel(handler) { Dock = DockStyle.Fill };
+                        form.Controls.Add(panel);
+                        form.Show();
+                        handler.SetTag(page);
+                        Application.DoEvents();
+                        Assert.True(panel.Controls.Count > 0, page);
+                    }
                 using (var form = new Form())
                 {
                     var panel = new ConfigurePanel(handler) { Dock = DockStyle.Fill };
