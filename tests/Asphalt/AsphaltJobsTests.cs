@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Threading;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using CalroVex.Asphalt;
@@ -68,10 +69,10 @@ namespace CalroVex.Tests.Asphalt
         /// <summary>
         /// The Original Binder test selected on the Tests menu (its definition and procedure read from FastTrack beside the
         /// program), its values typed on its run form, goes on to Load with the run's values and its last-results table (a
-        /// scalar for each table variable, holding its value).
+        /// scalar for each table variable, holding its value), and Load on the AR stand-in takes it to the typed temperature.
         /// </summary>
         [Fact]
-        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsRunFormGoesToLoadWithItsLastResultsTable()
+        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsRunFormLoadsToItsTemperatureWithItsLastResultsTable()
         {
             Start();
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
@@ -84,6 +85,7 @@ namespace CalroVex.Tests.Asphalt
                     using (var run = new AsphaltRun(false))
                     using (var form = new Form())
                     {
+                        Call(main, "CreateStatusPanel"); // as its start makes it, with the instrument
                         run.SetTag("OriginalBinder"); // the Tests menu's Original Binder button
                         Assert.Equal(AsphaltAdd.AsphaltRunStage.Define, run.RunStage);
                         var define = run.GetRunStagePanel();
@@ -107,6 +109,32 @@ namespace CalroVex.Tests.Asphalt
                             id => Assert.True(last.ContainsScalar(id), id.ToString()));
                         last.SetDouble(VariableConstants.GStarOverSinDelta, 1500.0);
                         Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStarOverSinDelta));
+
+                        // Load, its prompts answered as a user does (no sample is loaded; each step's Continue): the plate is
+                        // attached, the head raised and lowered again, and the instrument set to the temperature
+                        // typed on the run form, which the stand-in reaches at once. The load is then cancelled.
+                        var loadPanel = (RunLoadPanel)run.GetRunStagePanel();
+                        form.Controls.Clear();
+                        loadPanel.Dock = DockStyle.Fill;
+                        form.Controls.Add(loadPanel);
+                        AsphaltRunLoad load = loadPanel.Handler;
+                        try
+                        {
+                            Assert.True(SpinWait.SpinUntil(() =>
+                            {
+                                Application.DoEvents();
+                                if (load.DoAllowYesNo) load.YesNo(false);
+                                else if (load.DoAllowContinue) load.Continue();
+                                return device.Received.Contains("SET TEMP 58") || run.RunStage != AsphaltAdd.AsphaltRunStage.Load;
+                            }, 30000), "the load stopped at: " + load.CurrentPrompt);
+                            Assert.Contains("SET GAP 45000", device.Received); // the head raised to its back-off distance
+                            Assert.Contains("SET TEMP 58", device.Received);
+                        }
+                        finally
+                        {
+                            load.Cancel();
+                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage != AsphaltAdd.AsphaltRunStage.Load; }, 20000));
+                        }
                     }
                 }
                 finally
