@@ -37,7 +37,7 @@ namespace CalroVex.Tests.Asphalt
             Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
             if (started)
                 return;
-            Call(AsphaltApp.Instance, "LoadScalarsAndVariables");
+            Assert.True(AsphaltApp.Instance.Initialize()); // its scalars and variables, command line and Guardian
             Call(AsphaltApp.Instance, "InitializeVariablesHandler");
             AsphaltApp.Instance.InitializeUserInterfaceComponents(null); // its idle scheduler
             started = true;
@@ -69,10 +69,10 @@ namespace CalroVex.Tests.Asphalt
         /// <summary>
         /// The Original Binder test selected on the Tests menu (its definition and procedure read from FastTrack beside the
         /// program), its values typed on its run form, goes on to Load with the run's values and its last-results table (a
-        /// scalar for each table variable, holding its value), and Load on the AR stand-in takes it to the typed temperature.
+        /// scalar for each table variable, holding its value), and Load on the AR stand-in takes it to the run.
         /// </summary>
         [Fact]
-        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsRunFormLoadsToItsTemperatureWithItsLastResultsTable()
+        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsRunFormIsLoadedOnTheStandInAndStartsWithItsLastResultsTable()
         {
             Start();
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
@@ -111,8 +111,9 @@ namespace CalroVex.Tests.Asphalt
                         Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStarOverSinDelta));
 
                         // Load, its prompts answered as a user does (no sample is loaded; each step's Continue): the plate is
-                        // attached, the head raised and lowered again, and the instrument set to the temperature
-                        // typed on the run form, which the stand-in reaches at once. The load is then cancelled.
+                        // attached, the instrument set to the temperature typed on the run form (which the stand-in reaches at
+                        // once, and holds for the load's 30 s), the gap zeroed, the sample loaded and trimmed and the plate's
+                        // 1 mm gap set; then the run starts. It is cancelled there.
                         var loadPanel = (RunLoadPanel)run.GetRunStagePanel();
                         form.Controls.Clear();
                         loadPanel.Dock = DockStyle.Fill;
@@ -125,15 +126,18 @@ namespace CalroVex.Tests.Asphalt
                                 Application.DoEvents();
                                 if (load.DoAllowYesNo) load.YesNo(false);
                                 else if (load.DoAllowContinue) load.Continue();
-                                return device.Received.Contains("SET TEMP 58") || run.RunStage != AsphaltAdd.AsphaltRunStage.Load;
-                            }, 30000), "the load stopped at: " + load.CurrentPrompt);
+                                return run.RunStage != AsphaltAdd.AsphaltRunStage.Load;
+                            }, 90000), "the load stopped at: " + load.CurrentPrompt);
+                            Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, run.RunStage);
                             Assert.Contains("SET GAP 45000", device.Received); // the head raised to its back-off distance
                             Assert.Contains("SET TEMP 58", device.Received);
+                            Assert.Contains("GAPZERO", device.Received);
+                            Assert.Contains("SET GAP 1000", device.Received); // the plate's gap, in µm
                         }
                         finally
                         {
-                            load.Cancel();
-                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage != AsphaltAdd.AsphaltRunStage.Load; }, 20000));
+                            load.Cancel(); // the run with it
+                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage == AsphaltAdd.AsphaltRunStage.Select; }, 30000));
                         }
                     }
                 }
