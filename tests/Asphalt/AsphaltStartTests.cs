@@ -63,16 +63,17 @@ namespace CalroVex.Tests.Asphalt
 
         /// <summary>
         /// Utilities' Zero Gap: the zeroing reaches the stand-in (GAPZERO, then GAPCONT once it reports zeroing under way),
-        /// ends without a comms error, and the action goes on to raise the head; no error notified.
+        /// the head is raised to the back-off distance, and the action ends without an error and returns to Main.
         /// </summary>
         [Fact]
         public void ZeroGapReachesTheStandIn()
         {
             string[] lines = Start("ZeroGap");
-            Assert.True(lines.Contains("zero gap zeroed: Prompt Raising Head"), string.Join("\n", lines));
+            Assert.True(lines.Any(l => l.StartsWith("zero gap ended:") && l.EndsWith(" in Main")), string.Join("\n", lines));
             Assert.Contains("errors none", lines);
             string[] received = lines.Last().Substring("received ".Length).Split(new[] { "; " }, StringSplitOptions.None);
-            Assert.True(Array.IndexOf(received, "GAPZERO") >= 0 && Array.IndexOf(received, "GAPCONT") > Array.IndexOf(received, "GAPZERO"), lines.Last());
+            Assert.True(Array.IndexOf(received, "GAPZERO") >= 0 && Array.IndexOf(received, "GAPCONT") > Array.IndexOf(received, "GAPZERO")
+                && Array.LastIndexOf(received, "SET GAP 45000") > Array.IndexOf(received, "GAPCONT"), lines.Last());
         }
 
         /// <summary>
@@ -161,7 +162,7 @@ namespace CalroVex.Tests.Asphalt
                     if (utilities.CurrentPrompt == "Prompt Raising Head" || ended || DateTime.Now > giveUp)
                     {
                         watch.Stop();
-                        Finish(app, "zero gap " + (ended ? "ended" : "zeroed") + (utilities.FailReason.IsNoError ? "" : " " + utilities.FailReason) + ": " + utilities.CurrentPrompt);
+                        Finish(app, "zero gap " + (ended ? "ended" : "zeroed") + (utilities.FailReason.IsNoError ? "" : " " + utilities.FailReason) + ": " + utilities.CurrentPrompt + " in " + form.ActivitiesHandler.CurrentActivity);
                     }
                 };
                 var panel = (UtilitiesPanel)utilities.GetMainPanel();
