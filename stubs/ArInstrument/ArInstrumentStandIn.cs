@@ -18,7 +18,10 @@
 // GAPCONT brings the head down to the plate, the gap's zero (GAP reads 0, GAPSTAT 101, complete).
 // It keeps the geometry data GEOMWR sends after it (each section's item count, then its
 // items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
-// mapping table (the data's fourth section) where it holds one.
+// mapping table (the data's fourth section) where it holds one. A free oscillation (nothing attached,
+// the instrument inertia calibration's: OSCTYPE, SET OAMP and SET FREQ, OSCTRIG, OSCCHK READY, OSCREAD)
+// measures the torque that turns its Inertia through the amplitude at the frequency; the inertia
+// then written (PRMWR 88) is kept and read back as any parameter.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
 // (127.0.0.1 and DHR-2 by default); it runs until its standard input ends.
 using System;
@@ -328,9 +331,39 @@ namespace CalroVex.Stubs
                     return "-1,-1,-1,-1,0,0,0,0,0";
                 case "SMARTIDS":
                     return "0,0,0,0,0,0,0,0";
+                case "OSCTYPE":
+                case "OSCTRIG":
+                case "OSCCHK":
+                case "OSCREAD":
+                    return FreeOscillation(command);
                 default:
                     return null;
             }
+        }
+
+        /// <summary>The inertia of its moving parts (kg·m²), which a free oscillation measures.</summary>
+        public double Inertia { get; set; } = 1.8e-5;
+
+        private bool oscillated;
+
+        /// <summary>An oscillation with nothing attached (the instrument inertia calibration's): OSCTYPE and the
+        /// SET OAMP (rad) and SET FREQ (Hz) sent before OSCTRIG; OSCCHK is READY once triggered, and OSCREAD gives one
+        /// point: the frequency, the torque's cosine and sine parts (the torque that turns its inertia through the
+        /// amplitude at that frequency, Inertia·(2πf)²·amplitude, against the displacement), the displacement's
+        /// (the amplitude) and no phase correction.</summary>
+        private string FreeOscillation(string command)
+        {
+            if (command == "OSCTYPE")
+                oscillated = false;
+            if (command == "OSCTRIG")
+                oscillated = true;
+            if (command == "OSCCHK")
+                return oscillated ? "READY" : "BUSY";
+            if (command != "OSCREAD")
+                return Done;
+            double f = Number(Stored("SET FREQ", "1")), amplitude = Number(Stored("SET OAMP", "0"));
+            double torque = Inertia * Math.Pow(2 * Math.PI * f, 2) * amplitude;
+            return "1,0,0\r" + string.Join(",", Format(f), Format(-torque), "0", Format(amplitude), "0", "0");
         }
 
         /// <summary>A line of GEOMWR's data: a section's item count, one of its items, or -1 after the last section.</summary>
