@@ -256,10 +256,11 @@ namespace CalroVex.Asphalt.Panels
 
             if (disposing)
             {
-                // Child panels are disposed explicitly, then removed from the collection.
-                foreach (Control c in Controls)
+                // Child panels are disposed explicitly, then removed from the collection. Each leaves
+                // the collection as it is disposed, so they are taken last first.
+                for (int i = Controls.Count - 1; i >= 0; i--)
                 {
-                    c.Dispose();
+                    Controls[i].Dispose();
                 }
 
                 Controls.Clear();
