@@ -77,6 +77,58 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
+        /// The Main activity's Calibrate tab, Instrument inertia, Calibrate, Continue, then Accept once measured, as a user
+        /// clicks them, in this process on the stand-in at 127.0.0.99: the free oscillation runs on the stand-in, and the
+        /// inertia it measures (the stand-in's own) becomes the AR's and is written to it (with the selected plate's, none).
+        /// </summary>
+        [Fact]
+        public void TheInstrumentInertiaCalibratedOnTheStandInIsWrittenToIt()
+        {
+            // The program's application object as its Main starts it; the jobs tests' start answers WPF's assembly, which
+            // the AR (met only in Calibrate) names.
+            Call(typeof(AsphaltJobsTests), "Start");
+            Calibrate();
+
+            static void Calibrate()
+            {
+                ArInstrument instrument = null;
+                using var device = new ArInstrumentStandIn(IPAddress.Parse("127.0.0.99")) { Inertia = 2.5e-5, InstrumentId = "5332-4199" }; // a serial of its own: the calibrated inertia is saved in the settings file named by it
+                try
+                {
+                    var ui = (System.Runtime.Remoting.Proxies.RealProxy)Activator.CreateInstance(typeof(ArInstrumentTests).GetNestedType("NoUserInterface", BindingFlags.NonPublic));
+                    instrument = (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, "127.0.0.99", AsphaltApp.Instance.Prefs, (IInstrumentArUserInterface)ui.GetTransparentProxy());
+                    typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, instrument);
+                    instrument.InitializeGeometrySupport();
+                    using (var main = new MainAsphaltForm())
+                    using (var form = new Form())
+                    {
+                        Call(main, "CreateStatusPanel");
+                        main.ActivitiesHandler.CurrentActivity = AsphaltAdd.AsphaltActivityType.Utilities; // as the start leaves it
+                        main.ActivitiesHandler.CurrentActivity = AsphaltAdd.AsphaltActivityType.Main;
+                        var panel = (MainPanel)main.ActivitiesHandler.GetActivityPanel();
+                        panel.Dock = DockStyle.Fill;
+                        form.Controls.Add(panel);
+                        form.Show();
+                        foreach (string button in new[] { "CalibrateButton", "Instrument inertia", "calibrateButton", "continueButton", "acceptButton" })
+                        {
+                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return All(panel).Any(c => c is Button && (c.Name == button || c.Text == button) && c.Visible); }, 60000),
+                                "no " + button + ": " + string.Join("; ", device.Received.Where(c => c.StartsWith("OSC"))));
+                            Call(All(panel).OfType<Button>().Single(b => b.Name == button || b.Text == button), "OnClick", EventArgs.Empty);
+                        }
+                        Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return device.Received.Any(c => c.StartsWith("PRMWR 88 ")); }, 30000), "not written");
+                    }
+                    string written = device.Received.Last(c => c.StartsWith("PRMWR 88 ")).Substring("PRMWR 88 ".Length);
+                    Assert.Equal(2.5e-5, double.Parse(written, System.Globalization.CultureInfo.InvariantCulture), 9);
+                    Assert.Equal(2.5e-5, instrument.InstrumentInertia, 9);
+                }
+                finally
+                {
+                    Call(typeof(AsphaltJobsTests), "Disconnect", instrument);
+                }
+            }
+        }
+
+        /// <summary>
         /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c> on the
         /// stand-in, an HR-20, and returns what it saw once started and after the given job.
         /// </summary>
