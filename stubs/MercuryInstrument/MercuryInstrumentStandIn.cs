@@ -14,7 +14,12 @@
 // instrument's own: an SA's up to its IdLastSaSignal), one minute of the procedure taking
 // MillisecondsPerMinute; a stop ends the run as stopped by the user. A calibration set to it
 // is kept, read with the tree's class of its get's answer, and answers that get.
-// Start: CalroVex.Start.exe CalroVex.Stubs.MercuryInstrumentStandIn [address [DSC|TGA|SDT|TMA|SA]]
+// As DHR it is an HR rheometer's touchscreen link (the rheometer's own protocol is the AR stand-in's, on the
+// same address), answering from the definitions of the tree's DHRInstrument: it grants the level, acks each
+// command, answers the version, keeps each touchscreen mailbox set to it and answers that mailbox's get with
+// it (as sent by the touchscreen; an empty mailbox with its header alone, so no keys), and the touchscreen
+// application's version with an HR's (1.0.3.1931, the version the HR's variant asks for).
+// Start: CalroVex.Start.exe CalroVex.Stubs.MercuryInstrumentStandIn [address [DSC|TGA|SDT|TMA|SA|DHR]]
 // (127.0.0.1 and DSC by default).
 using System;
 using System.Collections.Generic;
@@ -25,6 +30,8 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using CalroVex.Common.MercuryDeviceSupport;
+using CalroVex.CommonComponents.InstrumentAR.Touchscreen;
+using CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands;
 using CalroVex.CommonInstrumentInterface;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercury.Nodes;
@@ -59,6 +66,10 @@ namespace CalroVex.Stubs
 
         private readonly TcpListener _listener;
         private readonly MercuryInstrument _instrument;
+        /// <summary>As DHR, the touchscreen link's instrument class (no connection), and the mailboxes set to it.</summary>
+        private readonly DHRInstrument _touchscreen;
+        private readonly Dictionary<uint, byte[]> _mailboxes = new Dictionary<uint, byte[]>();
+        private static readonly Version TouchscreenVersion = new Version(1, 0, 3, 1931);
         private readonly MercuryInstrumentModels _model;
         private readonly Dictionary<string, List<byte>> _files = new Dictionary<string, List<byte>>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Tuple<byte[], IMercuryCalibration>> _calibrations = new Dictionary<string, Tuple<byte[], IMercuryCalibration>>();
@@ -77,11 +88,12 @@ namespace CalroVex.Stubs
         {
             if (!IPAddress.IsLoopback(address))
                 throw new ArgumentException("The stand-in instrument listens on a loopback address only.");
-            _instrument = Types[type].Item1();
-            _model = Types[type].Item2;
+            _touchscreen = string.Equals(type, "DHR", StringComparison.OrdinalIgnoreCase) ? new DHRInstrument() : null;
+            _instrument = _touchscreen == null ? Types[type].Item1() : null;
+            _model = _touchscreen == null ? Types[type].Item2 : default(MercuryInstrumentModels);
             // The settings file holds the instrument's default settings, as its settings class writes
             // them (an instrument class without default settings has none).
-            if (_instrument.Settings != null)
+            if (_instrument?.Settings != null)
             {
                 var settings = InstrumentItemBase.ToBinary((IInstrumentItemBinaryWritable)_instrument.Settings, ProtocolVersion);
                 _files["Settings.dat"] = new List<byte>(BitConverter.GetBytes(settings.Count).Concat(settings));
@@ -92,7 +104,8 @@ namespace CalroVex.Stubs
             new Thread(Accept) { IsBackground = true, Name = "Mercury stand-in" }.Start();
             // The real-time signals go out all the time, as the instrument's do, so a reader that
             // handles them out of order settles on the current values.
-            new Thread(() => { while (!_stop) { SendSignals(); Thread.Sleep(50); } }) { IsBackground = true, Name = "Mercury stand-in signals" }.Start();
+            if (_touchscreen == null)
+                new Thread(() => { while (!_stop) { SendSignals(); Thread.Sleep(50); } }) { IsBackground = true, Name = "Mercury stand-in signals" }.Start();
         }
 
         /// <summary>How long one minute of a procedure takes here.</summary>
@@ -126,7 +139,7 @@ namespace CalroVex.Stubs
             string type = args.Length > 1 ? args[1] : "DSC";
             using (new MercuryInstrumentStandIn(address, type))
             {
-                Console.WriteLine("Stand-in Mercury {0} ({1}) listens on {2}:{3}.", type.ToUpper(), Types[type].Item2, address, CiiSocketClient.Port);
+                Console.WriteLine("Stand-in Mercury {0} ({1}) listens on {2}:{3}.", type.ToUpper(), Types.ContainsKey(type) ? Types[type].Item2.ToString() : "touchscreen link", address, CiiSocketClient.Port);
                 Thread.Sleep(Timeout.Infinite);
             }
         }
@@ -135,6 +148,7 @@ namespace CalroVex.Stubs
         {
             _stop = true;
             _listener.Stop();
+            _touchscreen?.Dispose();
             lock (_clients)
             {
                 _clients.ForEach(c => c.Close());
@@ -180,7 +194,7 @@ namespace CalroVex.Stubs
                 uint code;
                 try
                 {
-                    code = Answer(id, payload, out answer);
+                    code = _touchscreen != null ? AnswerTouchscreen(id, payload, out answer) : Answer(id, payload, out answer);
                 }
                 catch (Exception)
                 {
@@ -358,6 +372,51 @@ namespace CalroVex.Stubs
             else if (definition == null || (definition.CommandResponse != null && !(definition.CommandResponse is MercuryEmptyResponse)))
             {
                 // A get this stand-in does not serve.
+                return NotServed;
+            }
+            writer.Flush();
+            answer = output.ToArray();
+            return 0;
+        }
+
+        /// <summary>
+        /// The touchscreen link's answer to a command, from DHRInstrument's definitions, or NotServed: the version; a
+        /// mailbox set (an ArSetMercuryCommand) kept by its mailbox number; a mailbox get answered with the message box
+        /// version, the touchscreen as sender, and the touchscreen application's version or what was set to the mailbox.
+        /// </summary>
+        private uint AnswerTouchscreen(uint id, byte[] payload, out byte[] answer)
+        {
+            answer = new byte[0];
+            var output = new MemoryStream();
+            var writer = new BinaryWriter(output);
+            var definition = _touchscreen.CommandDefinitions.FirstOrDefault(d => d.SubCommandId == id);
+            if (definition?.CommandResponse is MercuryGetVersionResponse)
+            {
+                new[] { 1, ProtocolVersion, 0, 0 }.ToList().ForEach(writer.Write);
+            }
+            else if (definition?.CommandParameters is ArSetMercuryCommand && payload.Length >= 8)
+            {
+                lock (_mailboxes)
+                {
+                    _mailboxes[id & 0xFFFF] = payload;
+                }
+            }
+            else if (definition?.CommandResponse is ArGetMercuryResponse)
+            {
+                byte[] held;
+                lock (_mailboxes)
+                {
+                    _mailboxes.TryGetValue(id & 0xFFFF, out held);
+                }
+                writer.Write(held != null ? BitConverter.ToInt32(held, 0) : new ArSetInstKeysCommand().MessageBoxVersion);
+                writer.Write((int)CommandSender.Touchscreen);
+                if (definition.CommandResponse is ArGetTouchscreenAppVersionResponse)
+                    new[] { TouchscreenVersion.Major, TouchscreenVersion.Minor, TouchscreenVersion.Revision, TouchscreenVersion.Build }.ToList().ForEach(writer.Write);
+                else if (held != null)
+                    writer.Write(held, 8, held.Length - 8);
+            }
+            else if (definition == null || definition.CommandResponse != null)
+            {
                 return NotServed;
             }
             writer.Flush();

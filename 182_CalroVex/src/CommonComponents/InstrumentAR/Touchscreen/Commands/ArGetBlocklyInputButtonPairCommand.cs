@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetBlocklyInputButtonPairCommand object.
         /// </summary>
         public ArGetBlocklyInputButtonPairCommand()
-            : base(CMD_ACT | CMD_BLOCKLY_INPUT_BUTTON_PAIR, InstrumentCommandType.Get, "ArGetBlocklyInputButtonPairCommand")
+            : base(CMD_GET | CMD_BLOCKLY_INPUT_BUTTON_PAIR, InstrumentCommandType.Get, "ArGetBlocklyInputButtonPairCommand")
         {
         }
         #endregion

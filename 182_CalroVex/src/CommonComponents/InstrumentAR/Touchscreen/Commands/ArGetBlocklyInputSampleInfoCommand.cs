@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetBlocklyInputSampleInfoCommand object.
         /// </summary>
         public ArGetBlocklyInputSampleInfoCommand()
-            : base(CMD_ACT | CMD_BLOCKLY_INPUT_SAMPLE_INFO, InstrumentCommandType.Get, "ArGetBlocklyInputSampleInfoCommand")
+            : base(CMD_GET | CMD_BLOCKLY_INPUT_SAMPLE_INFO, InstrumentCommandType.Get, "ArGetBlocklyInputSampleInfoCommand")
         {
         }
         #endregion

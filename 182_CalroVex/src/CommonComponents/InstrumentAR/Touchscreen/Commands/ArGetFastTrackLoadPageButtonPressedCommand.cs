@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetFastTrackLoadPageButtonPressedCommand object.
         /// </summary>
         public ArGetFastTrackLoadPageButtonPressedCommand()
-            : base(CMD_ACT | CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED, InstrumentCommandType.Get, "ArGetFastTrackLoadPageButtonPressedCommand")
+            : base(CMD_GET | CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED, InstrumentCommandType.Get, "ArGetFastTrackLoadPageButtonPressedCommand")
         {
         }
         #endregion

@@ -14,7 +14,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetInstKeysCommand object.
         /// </summary>
         public ArGetInstKeysCommand()
-            : base(CMD_ACT | CMD_INSTRUMENT_KEYS, InstrumentCommandType.Get, "ArGetInstKeysCommand")
+            : base(CMD_GET | CMD_INSTRUMENT_KEYS, InstrumentCommandType.Get, "ArGetInstKeysCommand")
         {
         }
         #endregion

@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetInstValueSetBySenderCommand object.
         /// </summary>
         public ArGetInstValueSetBySenderCommand()
-            : base(CMD_ACT | CMD_INSTRUMENT_VALUE_SET_BY_SENDER, InstrumentCommandType.Get, "ArGetInstValueSetBySenderCommand")
+            : base(CMD_GET | CMD_INSTRUMENT_VALUE_SET_BY_SENDER, InstrumentCommandType.Get, "ArGetInstValueSetBySenderCommand")
         {
         }
         #endregion

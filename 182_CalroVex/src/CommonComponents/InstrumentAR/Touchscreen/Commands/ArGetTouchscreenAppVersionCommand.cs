@@ -15,7 +15,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetTouchscreenAppVersionCommand object.
         /// </summary>
         public ArGetTouchscreenAppVersionCommand()
-            : base(CMD_ACT | CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION, InstrumentCommandType.Get, "ArGetTouchscreenVersionCommand")
+            : base(CMD_GET | CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION, InstrumentCommandType.Get, "ArGetTouchscreenVersionCommand")
         {
         }
         #endregion

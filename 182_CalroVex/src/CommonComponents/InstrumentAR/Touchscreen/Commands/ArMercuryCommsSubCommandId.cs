@@ -12,16 +12,19 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
     public static class ArMercuryCommsSubCommandId
     {
         /// <summary>
-        /// Action command group; OR it with a sub-command id below (ids 312 onwards are of our own choosing).
+        /// Action (set) and get command groups; OR one with a sub-command id below. The ids are those of the Set/Get
+        /// pairs listed further down (e.g. the touchscreen version: 134283586 and 134218050, sub-command 322), which
+        /// the instrument's command definitions register.
         /// </summary>
         public const UInt32 CMD_ACT = 0x08010000;
-        public const UInt32 CMD_INSTRUMENT_KEYS = 312;
-        public const UInt32 CMD_INSTRUMENT_VALUE_SET_BY_SENDER = 313;
-        public const UInt32 CMD_BLOCKLY_INPUT_BUTTON_PAIR = 314;
-        public const UInt32 CMD_BLOCKLY_INPUT_SAMPLE_INFO = 315;
-        public const UInt32 CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED = 316;
-        public const UInt32 CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION = 317;
-        public const UInt32 CMD_PASSTHRU_TRIOS_CONTRL_CMD = 318;
+        public const UInt32 CMD_GET = 0x08000000;
+        public const UInt32 CMD_INSTRUMENT_KEYS = 341;
+        public const UInt32 CMD_INSTRUMENT_VALUE_SET_BY_SENDER = 316;
+        public const UInt32 CMD_BLOCKLY_INPUT_BUTTON_PAIR = 317;
+        public const UInt32 CMD_BLOCKLY_INPUT_SAMPLE_INFO = 318;
+        public const UInt32 CMD_FASTTRACK_LOAD_PAGE_BUTTON_PRESSED = 320;
+        public const UInt32 CMD_PASSTHRU_TOUCHSCREEN_APP_VERSION = 322;
+        public const UInt32 CMD_PASSTHRU_TRIOS_CONTRL_CMD = 323;
 
         /// <summary>
         /// This sub-command tells the touchscreen to shows the warning dialog (option: TriosWarningSetting.DISPLAY_WARNING or TriosWarningSetting.DISABLE_WARNING)

@@ -71,7 +71,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// Creates an ArGetTriosCtrlCommand object.
         /// </summary>
         public ArGetTriosCtrlCmdCommand()
-            : base(CMD_ACT | CMD_PASSTHRU_TRIOS_CONTRL_CMD, InstrumentCommandType.Get, "ArGetTriosCtrlCmdCommand")
+            : base(CMD_GET | CMD_PASSTHRU_TRIOS_CONTRL_CMD, InstrumentCommandType.Get, "ArGetTriosCtrlCmdCommand")
         {
         }
         #endregion
