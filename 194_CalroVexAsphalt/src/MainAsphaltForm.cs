@@ -645,6 +645,8 @@ namespace CalroVex.Asphalt {
                     TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.Error_Title, _nonUiErrorMessage, MessageBoxIcon.Error);
                 }
                 Close();
+                // Closing disposed the form and its panels: there is nothing left to draw.
+                return;
             }
             // Drawing is resumed for the three panels suspended in MainAsphaltFormLoad. The
             // exception rethrown above skips this.
