@@ -533,6 +533,9 @@ namespace CalroVex.Asphalt
             // This expects an activity to be set already; ActivityHandlerBase stays null until
             // CurrentActivity is first changed.
             ActivityHandlerBase.StartupCompleted();
+            // The start shows the Utilities activity (its status) while the instrument starts; once started, the program
+            // returns to Main, as it does after a utility action that shows its status, where MainPanel's tabs show.
+            CurrentActivity = AsphaltActivityType.Main;
         }
 
         /// <summary>

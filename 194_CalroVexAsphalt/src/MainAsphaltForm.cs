@@ -514,10 +514,10 @@ namespace CalroVex.Asphalt {
                     return;
                 }
 
-                // Any other change only rebuilds the panel when the new activity is Utilities and
-                // differs from what is shown.
+                // Any other change only rebuilds the panel when the new activity is Utilities, or Main (to which the
+                // activities return after a run, Configure's Back and a utility action), and differs from what is shown.
                 if ((handler.CurrentActivity != _currentDisplayedActivity) &&
-                        handler.CurrentActivity == AsphaltActivityType.Utilities) {
+                        (handler.CurrentActivity == AsphaltActivityType.Utilities || handler.CurrentActivity == AsphaltActivityType.Main)) {
                     SelectActivity(handler.CurrentActivity);
                 }
             }
