@@ -22,30 +22,26 @@ namespace CalroVex.Tests.Asphalt
 {
     /// <summary>
     /// The asphalt program's start, 194's Program.Main, run as a user runs it (its own command line, its program folder)
-    /// against the AR stand-in at 127.0.0.83, an HR-20.
+    /// against the AR stand-in at 127.0.0.83, an HR-20, with its touchscreen link (the Mercury stand-in as DHR there).
     /// </summary>
     [Collection("MainApp")]
     public class AsphaltStartTests
     {
         private const string Address = "127.0.0.83";
 
-        /// <summary>The stand-in is a TCP HR simulator, which has no touchscreen link (ArInstrumentUiWrapper makes none for
-        /// it): the program knows one by its serial number.</summary>
-        private const string Serial = HrTcpSimulatorConnection.SerialPrefix + "1";
-
         /// <summary>
-        /// <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c>: the start reaches the window's UpdateUserInterface(true) with the AR made by
-        /// 205's factory and online, the plates copied from the program folder's FastTrack\Geometries into the AR's
-        /// geometry folder, the Utilities activity (which the start selects) showing its status panel, and no error notified.
+        /// <c>--ip 127.0.0.83 --type HR20</c>: the start reaches the window's UpdateUserInterface(true) with the AR made by
+        /// 205's factory and online, its touchscreen link connected (its version read), the plates copied from the program
+        /// folder's FastTrack\Geometries into the AR's geometry folder, the Main activity showing its tabs, and no error notified.
         /// </summary>
         [Fact]
         public void TheProgramStartsOnAnHr20WithItsPlates()
         {
             string[] lines = Start(null);
-            Assert.Contains("instrument ArInstrument HR20 online ArInstrumentUiWrapper", lines);
+            Assert.Contains("instrument ArInstrument HR20 online ArInstrumentUiWrapper touchscreen 1.0.3.1931", lines);
             Assert.Contains("geometries Asphalt 25mm parallel plate, ETC.tgeo; Asphalt 25mm parallel plate, Peltier plate.tgeo; Asphalt 25mm parallel plate, UHP.tgeo; "
                 + "Asphalt 8mm parallel plate, ETC.tgeo; Asphalt 8mm parallel plate, Peltier plate.tgeo; Asphalt 8mm parallel plate, UHP.tgeo", lines);
-            Assert.Contains("activity Utilities UtilitiesStatusPanel", lines);
+            Assert.Contains("activity Main MainPanel: CalibrateButton ConfigureButton TestsButton UtilitiesButton", lines);
             Assert.Contains("errors none", lines);
         }
 
@@ -63,13 +59,14 @@ namespace CalroVex.Tests.Asphalt
 
         /// <summary>
         /// Utilities' Zero Gap: the zeroing reaches the stand-in (GAPZERO, then GAPCONT once it reports zeroing under way),
-        /// the head is raised to the back-off distance, and the action ends without an error and returns to Main.
+        /// the head is raised to the back-off distance, and the action ends without an error and returns to Main, which shows
+        /// its panel again.
         /// </summary>
         [Fact]
         public void ZeroGapReachesTheStandIn()
         {
             string[] lines = Start("ZeroGap");
-            Assert.True(lines.Any(l => l.StartsWith("zero gap ended:") && l.EndsWith(" in Main")), string.Join("\n", lines));
+            Assert.True(lines.Any(l => l.StartsWith("zero gap ended:") && l.EndsWith(" in Main MainPanel")), string.Join("\n", lines));
             Assert.Contains("errors none", lines);
             string[] received = lines.Last().Substring("received ".Length).Split(new[] { "; " }, StringSplitOptions.None);
             Assert.True(Array.IndexOf(received, "GAPZERO") >= 0 && Array.IndexOf(received, "GAPCONT") > Array.IndexOf(received, "GAPZERO")
@@ -77,8 +74,8 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
-        /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20 --serial HR-SIMULATOR:1</c> on the
-        /// stand-in, an HR-20, and returns what it saw once started and after the given job.
+        /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20</c> on the stand-in, an HR-20 with
+        /// its touchscreen link, and returns what it saw once started and after the given job.
         /// </summary>
         private static string[] Start(string job)
         {
@@ -90,8 +87,9 @@ namespace CalroVex.Tests.Asphalt
             try
             {
                 using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address), "HR-20"))
+                using (new MercuryInstrumentStandIn(IPAddress.Parse(Address), "DHR"))
                 {
-                    var start = new ProcessStartInfo("mono", "\"" + host + "\" --ip " + Address + " --type HR20 --serial " + Serial)
+                    var start = new ProcessStartInfo("mono", "\"" + host + "\" --ip " + Address + " --type HR20")
                     {
                         UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = home
                     };
@@ -104,9 +102,12 @@ namespace CalroVex.Tests.Asphalt
                         string error = null;
                         process.ErrorDataReceived += (sender, e) => error += e.Data + "\n";
                         process.BeginErrorReadLine();
-                        string output = process.StandardOutput.ReadToEnd();
-                        Assert.True(process.WaitForExit(120000), "the program did not end");
-                        Assert.True(process.ExitCode == 0 && output.Contains("errors "), output + error);
+                        var read = process.StandardOutput.ReadToEndAsync();
+                        bool ended = process.WaitForExit(120000);
+                        if (!ended)
+                            process.Kill(); // a window or box left open: what it wrote so far says where
+                        string output = read.Result;
+                        Assert.True(ended && process.ExitCode == 0 && output.Contains("errors "), (ended ? "" : "the program did not end\n") + output + error);
                         return output.Split('\n').Concat(new[] { "received " + string.Join("; ", device.Received) }).ToArray();
                     }
                 }
@@ -135,10 +136,14 @@ namespace CalroVex.Tests.Asphalt
                 return;
             Application.Idle -= Look;
             IInstrument instrument = app.Instrument;
+            object ui = Get<object>(instrument, "UserInterfaceHandler");
+            object touchscreen = ui.GetType().GetField("_touchscreen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ui);
             Console.WriteLine("instrument " + instrument.GetType().Name + " " + instrument.InstrumentType + (instrument.IsOnline ? " online " : " offline ")
-                              + Get<object>(instrument, "UserInterfaceHandler").GetType().Name);
+                              + ui.GetType().Name + " touchscreen " + (touchscreen == null ? "none" : Get<Version>(touchscreen, "_touchscreenAppVersion").ToString()));
             Console.WriteLine("geometries " + string.Join("; ", app.GeometryManager.GetGeometries().Select(g => Path.GetFileName(g.FileName)).Where(n => n.StartsWith("Asphalt")).OrderBy(n => n, StringComparer.Ordinal)));
-            Console.WriteLine("activity " + form.ActivitiesHandler.CurrentActivity + " " + Get<Control>(form, "_currentActivityPanel").GetType().Name);
+            var shown = Get<Control>(form, "_currentActivityPanel");
+            Console.WriteLine("activity " + form.ActivitiesHandler.CurrentActivity + " " + shown.GetType().Name + ": "
+                              + string.Join(" ", shown.Controls.OfType<Button>().Where(b => b.Visible).Select(b => b.Name).OrderBy(n => n, StringComparer.Ordinal)));
             if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "Help")
             {
                 // The Help button of the Utilities tab (Main activity), as its click calls it; a user answers the box.
@@ -151,7 +156,8 @@ namespace CalroVex.Tests.Asphalt
             if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "ZeroGap")
             {
                 // Utilities' Zero Gap button, as its click calls it; its action runs on a thread of its own, and the program
-                // goes on until the gap is zeroed and the action raises the head (its prompt shows), or the action ends.
+                // goes on until the gap is zeroed and the action raises the head (its prompt shows), or the action ends and
+                // the window shows the activity it returns to.
                 AsphaltUtilities utilities = form.ActivitiesHandler.UtilitiesHandler;
                 var watch = new System.Windows.Forms.Timer { Interval = 100 };
                 DateTime giveUp = DateTime.Now.AddSeconds(60);
@@ -159,10 +165,10 @@ namespace CalroVex.Tests.Asphalt
                 utilities.ActionCompleted += (a, b) => ended = true;
                 watch.Tick += (a, b) =>
                 {
-                    if (utilities.CurrentPrompt == "Prompt Raising Head" || ended || DateTime.Now > giveUp)
+                    if (utilities.CurrentPrompt == "Prompt Raising Head" || (ended && Get<Control>(form, "_currentActivityPanel") is MainPanel) || DateTime.Now > giveUp)
                     {
                         watch.Stop();
-                        Finish(app, "zero gap " + (ended ? "ended" : "zeroed") + (utilities.FailReason.IsNoError ? "" : " " + utilities.FailReason) + ": " + utilities.CurrentPrompt + " in " + form.ActivitiesHandler.CurrentActivity);
+                        Finish(app, "zero gap " + (ended ? "ended" : "zeroed") + (utilities.FailReason.IsNoError ? "" : " " + utilities.FailReason) + ": " + utilities.CurrentPrompt + " in " + form.ActivitiesHandler.CurrentActivity + " " + Get<Control>(form, "_currentActivityPanel").GetType().Name);
                     }
                 };
                 var panel = (UtilitiesPanel)utilities.GetMainPanel();
