@@ -514,10 +514,10 @@ namespace CalroVex.Asphalt {
                     return;
                 }
 
-                // Any other change only rebuilds the panel when the new activity is Utilities and
-                // differs from what is shown.
+                // Any other change only rebuilds the panel when the new activity is Utilities, or Main (to which the
+                // activities return after a run, Configure's Back and a utility action), and differs from what is shown.
                 if ((handler.CurrentActivity != _currentDisplayedActivity) &&
-                        handler.CurrentActivity == AsphaltActivityType.Utilities) {
+                        (handler.CurrentActivity == AsphaltActivityType.Utilities || handler.CurrentActivity == AsphaltActivityType.Main)) {
                     SelectActivity(handler.CurrentActivity);
                 }
             }
@@ -645,6 +645,8 @@ namespace CalroVex.Asphalt {
                     TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.Error_Title, _nonUiErrorMessage, MessageBoxIcon.Error);
                 }
                 Close();
+                // Closing disposed the form and its panels: there is nothing left to draw.
+                return;
             }
             // Drawing is resumed for the three panels suspended in MainAsphaltFormLoad. The
             // exception rethrown above skips this.
