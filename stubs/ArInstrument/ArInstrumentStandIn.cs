@@ -14,7 +14,11 @@
 // asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
 // Newtonian sample's torque for that speed, the displacement turned since DISPZERO, the set
 // temperature and the gap. RAMPABORT or INIT stops
-// the motor. Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
+// the motor. An oscillation (OSCTYPE: odd strain-, even stress-controlled; SET FREQ in Hz, SET OAMP the
+// displacement or SET OTORQUE the torque amplitude) of the same Newtonian sample starts at OSCTRIG; OSCCHK
+// then answers READY and OSCREAD its point: the set amplitude and the other computed from it (torque =
+// TorquePerVelocity·2πf·displacement), the displacement lagging the torque by 90°. HCLEAR, HRATIO and
+// OSCWAVEPTS are taken (no harmonics or waveform are recorded). Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
 // GAPCONT brings the head down to the plate, the gap's zero (GAP reads 0, GAPSTAT 101, complete).
 // It keeps the geometry data GEOMWR sends after it (each section's item count, then its
 // items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
@@ -59,6 +63,8 @@ namespace CalroVex.Stubs
         private int gapMonitorMode;
         private readonly List<List<string>> geometry = new List<List<string>>();
         private int geometryItemsLeft = -1; // -1: no GEOMWR data is coming
+        private int oscillationType;
+        private bool oscillating;
 
         /// <summary>The commands received, in order.</summary>
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
@@ -328,6 +334,27 @@ namespace CalroVex.Stubs
                     return "-1,-1,-1,-1,0,0,0,0,0";
                 case "SMARTIDS":
                     return "0,0,0,0,0,0,0,0";
+                // Oscillation: OSCTYPE sets its control (odd: strain, SET OAMP's displacement amplitude; even:
+                // stress, SET OTORQUE's torque amplitude), SET FREQ its frequency (Hz). OSCTRIG starts it, OSCCHK
+                // answers READY once it has, OSCREAD gives its point. HCLEAR and HRATIO set the harmonic table
+                // and OSCWAVEPTS the waveform's points, which it does not record (the fundamental alone).
+                case "OSCTYPE":
+                    oscillationType = int.Parse(args[0], Invariant);
+                    return Done;
+                case "HCLEAR":
+                case "HRATIO":
+                case "OSCWAVEPTS":
+                    return Done;
+                case "OSCTRIG":
+                    oscillating = true;
+                    return Done;
+                case "OSCABORT":
+                    oscillating = false;
+                    return Done;
+                case "OSCCHK":
+                    return oscillating ? "READY" : "BUSY";
+                case "OSCREAD":
+                    return Oscillation();
                 default:
                     return null;
             }
@@ -415,6 +442,20 @@ namespace CalroVex.Stubs
                 return rampTo * t;
             double inRamp = Math.Min(t, rampTime);
             return rampFrom * inRamp + (rampTo - rampFrom) * inRamp * inRamp / (2 * rampTime) + rampTo * Math.Max(0, t - rampTime);
+        }
+
+        /// <summary>
+        /// OSCREAD's point of the oscillation set: a line of its count and two flow values, then the frequency (Hz) and
+        /// the cosine and sine parts of the torque (N·m) and displacement (rad) and the phase correlation (cycles). The
+        /// sample is the Newtonian one of the speed ramps: its torque is TorquePerVelocity times the angular velocity,
+        /// so in phase with the torque the displacement lags by 90°, its amplitude the torque's over TorquePerVelocity·ω.
+        /// </summary>
+        private string Oscillation()
+        {
+            double frequency = Number(Stored("SET FREQ", "1"));
+            double torquePerDisplacement = TorquePerVelocity * 2 * Math.PI * frequency;
+            double displacement = oscillationType % 2 == 1 ? Number(Stored("SET OAMP", "0")) : Number(Stored("SET OTORQUE", "0")) / torquePerDisplacement;
+            return "1,0,0\r" + string.Join(",", Format(frequency), Format(torquePerDisplacement * displacement), "0", "0", Format(displacement), "0");
         }
 
         private string Stored(string name, string otherwise) => stored.TryGetValue(name, out string value) ? value : otherwise;
