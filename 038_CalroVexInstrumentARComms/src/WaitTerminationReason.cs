@@ -35,8 +35,8 @@ namespace CalroVex.InstrumentARComms
         Event = Event1,
         EventSignalled = Event1,
         HardwareFailure = 21,
-        NoTrigger = 22,
-        OperationComplete = 23,
+        NoTrigger = MotorModeChanged,
+        OperationComplete = MotorModeChanged,
         PhysicalConditionMet = 24,
         ReachedLimit = 25,
         SatisfiedCriteria = 26,
@@ -44,6 +44,6 @@ namespace CalroVex.InstrumentARComms
         StopWaiting = Event1,
         Success = TimeExpired,
         TimeToAct = 30,
-        WaitNextPoint = 31,
+        WaitNextPoint = MotorModeChanged,
     }
 }
