@@ -16,7 +16,7 @@
 // temperature and the gap. RAMPABORT or INIT stops
 // the motor. An oscillation (OSCTYPE: odd strain-, even stress-controlled; SET FREQ in Hz, SET OAMP the
 // displacement or SET OTORQUE the torque amplitude) of the same Newtonian sample starts at OSCTRIG; OSCCHK
-// then answers READY and OSCREAD its point: the set amplitude and the other computed from it (torque =
+// then answers READY, OSCWAVE a waveform of no points, and OSCREAD its point: the set amplitude and the other computed from it (torque =
 // TorquePerVelocity·2πf·displacement), the displacement lagging the torque by 90°. HCLEAR, HRATIO and
 // OSCWAVEPTS are taken (no harmonics or waveform are recorded). Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
 // GAPCONT brings the head down to the plate, the gap's zero (GAP reads 0, GAPSTAT 101, complete).
@@ -65,6 +65,7 @@ namespace CalroVex.Stubs
         private int geometryItemsLeft = -1; // -1: no GEOMWR data is coming
         private int oscillationType;
         private bool oscillating;
+        private int waveformAcknowledgements;
 
         /// <summary>The commands received, in order.</summary>
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
@@ -151,6 +152,12 @@ namespace CalroVex.Stubs
                     // ESC ESC opens a connection; a command ends at CR.
                     if (ch == 0x1b || ch == '\n')
                         continue;
+                    // The "N" (no CR) that asks for a waveform's next line; it has none (OSCWAVE).
+                    if (ch == 'N' && line.Length == 0 && waveformAcknowledgements > 0)
+                    {
+                        waveformAcknowledgements--;
+                        continue;
+                    }
                     if (ch != '\r')
                     {
                         line.Append((char)ch);
@@ -355,6 +362,10 @@ namespace CalroVex.Stubs
                     return oscillating ? "READY" : "BUSY";
                 case "OSCREAD":
                     return Oscillation();
+                case "OSCWAVE":
+                    // Its waveform: a header of no points, which the program acknowledges with an "N".
+                    waveformAcknowledgements = 1;
+                    return "0,0,0";
                 default:
                     return null;
             }
