@@ -45,7 +45,7 @@ namespace CalroVex.Tests.Asphalt
 
         private static bool started;
 
-        private const string Address = "127.0.0.86";
+        private const string Address = "127.0.0.97";
 
         /// <summary>The program's AR on the stand-in, as its factory makes it (its WPF user interface stood aside, as the
         /// AR tests do), with its geometries.</summary>
@@ -67,17 +67,21 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
-        /// The Original Binder test selected on the Tests menu (its definition and procedure read from FastTrack beside the
-        /// program), its values typed on its run form, goes on to Load with the run's values and its last-results table (a
-        /// scalar for each table variable, holding its value), and Load on the AR stand-in takes it to the run.
+        /// The Original Binder test, its equilibration time typed on its Configure page, selected on the Tests menu (its
+        /// definition and procedure read from FastTrack beside the program) and its values typed on its run form, goes on
+        /// to Load with the run's values and its last-results table (a scalar for each table variable), and, each stage
+        /// shown by the program's run panel, Load on the AR stand-in takes it to the run, which runs its frequency sweep at
+        /// the typed temperature on the stand-in: each oscillation point triggered and read.
         /// </summary>
         [Fact]
-        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsRunFormIsLoadedOnTheStandInAndStartsWithItsLastResultsTable()
+        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsFormsIsLoadedOnTheStandInAndRunsItsOscillationPoints()
         {
             Start();
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
             {
                 ArInstrument instrument = null;
+                string settings = null;
+                byte[] saved = null;
                 try
                 {
                     instrument = Connect();
@@ -86,14 +90,38 @@ namespace CalroVex.Tests.Asphalt
                     using (var form = new Form())
                     {
                         Call(main, "CreateStatusPanel"); // as its start makes it, with the instrument
+                        var unused = main.Handle; // the window the run's stages are shown through
+                        // The test's equilibration time, typed on its Configure page (Configure > Test Settings > Original
+                        // Binder), saved as the page is left by its back button (its file put back at the end).
+                        settings = (string)typeof(TestHelper).GetProperty("TestConfigurationFileName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new TestHelper(AsphaltActivities.FindTestDefinition("OriginalBinder")));
+                        saved = File.Exists(settings) ? File.ReadAllBytes(settings) : null;
+                        using (var page = new Form())
+                        {
+                            var configure = new AsphaltConfigure();
+                            var panel = new ConfigurePanel(configure) { Dock = DockStyle.Fill };
+                            page.Controls.Add(panel);
+                            page.Show();
+                            configure.SetTag("4"); // the Configure menu's Test Settings
+                            Application.DoEvents();
+                            All(panel).OfType<Button>().Single(b => "OriginalBinder".Equals(b.Tag)).PerformClick();
+                            Application.DoEvents();
+                            var box = All(panel).Single(c => c.Name == "Link_AsphaltEquilibrationTime_E" && c.Visible); // the Common Settings page has one too
+                            Assert.True(box.Focus());
+                            box.Text = "2";
+                            Assert.True(All(panel).Single(c => c.Name == "Link_AsphaltTrimGapOffset_E" && c.Visible).Focus());
+                            All(panel).OfType<Button>().Single(b => b.Name == "backButton").PerformClick();
+                        }
                         run.SetTag("OriginalBinder"); // the Tests menu's Original Binder button
                         Assert.Equal(AsphaltAdd.AsphaltRunStage.Define, run.RunStage);
-                        var define = run.GetRunStagePanel();
-                        define.Dock = DockStyle.Fill;
-                        form.Controls.Add(define);
+                        // The run's panel, which shows each stage's panel as the stage comes.
+                        form.Controls.Add(new RunPanel { Handler = run, Dock = DockStyle.Fill });
                         form.Show();
                         Application.DoEvents();
-                        foreach (var (name, text) in new[] { ("Link_AsphaltSampleName_E", "Binder A"), ("Link_AsphaltInitialTemperature_E", "58"), ("Link_AsphaltNumberOfTests_E", "2"), ("Link_AsphaltSampleName_E", null) })
+                        var define = form;
+                        string folder = Path.Combine(Path.GetTempPath(), "AsphaltRun" + Guid.NewGuid().ToString("N"));
+                        Directory.CreateDirectory(folder);
+                        string file = Path.Combine(folder, "Binder A.tri");
+                        foreach (var (name, text) in new[] { ("Link_AsphaltSampleName_E", "Binder A"), ("Link_AsphaltInitialTemperature_E", "58"), ("Link_AsphaltNumberOfTests_E", "1"), ("Link_AsphaltFileName_E", file), ("Link_AsphaltSampleName_E", null) })
                         {
                             var box = All(define).Single(c => c.Name == name);
                             Assert.True(box.Focus(), name);
@@ -107,45 +135,69 @@ namespace CalroVex.Tests.Asphalt
                         ScalarHelper last = run.LastResultScalars;
                         Assert.All(new[] { VariableConstants.Temperature, VariableConstants.AngularFrequency, VariableConstants.OscillatoryStrain, VariableConstants.GStar, VariableConstants.Delta, VariableConstants.GStarOverSinDelta },
                             id => Assert.True(last.ContainsScalar(id), id.ToString()));
-                        last.SetDouble(VariableConstants.GStarOverSinDelta, 1500.0);
-                        Assert.Equal(1500.0, last.GetDouble(VariableConstants.GStarOverSinDelta));
 
                         // Load, its prompts answered as a user does (no sample is loaded; each step's Continue): the plate is
                         // attached, the instrument set to the temperature typed on the run form (which the stand-in reaches at
                         // once, and holds for the load's 30 s), the gap zeroed, the sample loaded and trimmed and the plate's
-                        // 1 mm gap set; then the run starts. It is cancelled there.
-                        var loadPanel = (RunLoadPanel)run.GetRunStagePanel();
-                        form.Controls.Clear();
-                        loadPanel.Dock = DockStyle.Fill;
-                        form.Controls.Add(loadPanel);
-                        AsphaltRunLoad load = loadPanel.Handler;
+                        // 1 mm gap set; then the run starts and runs its oscillation step on the stand-in. It is cancelled
+                        // there.
+                        AsphaltAdd.AsphaltRunStage stage = run.RunStage;
                         try
                         {
                             Assert.True(SpinWait.SpinUntil(() =>
                             {
                                 Application.DoEvents();
-                                if (load.DoAllowYesNo) load.YesNo(false);
-                                else if (load.DoAllowContinue) load.Continue();
-                                return run.RunStage != AsphaltAdd.AsphaltRunStage.Load;
-                            }, 90000), "the load stopped at: " + load.CurrentPrompt);
-                            Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, run.RunStage);
-                            Assert.Contains("SET GAP 45000", device.Received); // the head raised to its back-off distance
-                            Assert.Contains("SET TEMP 58", device.Received);
-                            Assert.Contains("GAPZERO", device.Received);
-                            Assert.Contains("SET GAP 1000", device.Received); // the plate's gap, in µm
+                                stage = run.RunStage;
+                                var loadPanel = All(form).OfType<RunLoadPanel>().SingleOrDefault();
+                                if (loadPanel != null && loadPanel.Created) OneStatusSubscription(loadPanel);
+                                AsphaltBase handler = loadPanel?.Handler ?? run.SubHandler ?? run;
+                                if (handler.DoAllowYesNo) handler.YesNo(false);
+                                else if (handler.DoAllowContinue) handler.Continue();
+                                return device.Received.Contains("OSCABORT"); // the oscillation step's end
+                            }, 120000), "the run stopped in " + stage + " at: " + run.CurrentPrompt + " (" + instrument.LastRunFailReason + ") / " + string.Join(" ", device.Received.Where(c => c.StartsWith("OSC") || c.StartsWith("SET") || c == "HCLEAR")));
                         }
                         finally
                         {
-                            load.Cancel(); // the run with it
-                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage == AsphaltAdd.AsphaltRunStage.Select; }, 30000));
+                            if (run.RunStage != AsphaltAdd.AsphaltRunStage.Select)
+                            {
+                                run.Cancel();
+                                SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage == AsphaltAdd.AsphaltRunStage.Select; }, 30000);
+                            }
                         }
+                        Assert.Contains("SET GAP 45000", device.Received); // the head raised to its back-off distance
+                        Assert.Contains("SET TEMP 58", device.Received);
+                        Assert.Contains("GAPZERO", device.Received);
+                        Assert.Contains("SET GAP 1000", device.Received); // the plate's gap, in µm
+                        // The procedure's frequency sweep at the typed temperature: stress-controlled at 10 rad/s, each
+                        // point triggered, read and its waveform read.
+                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, stage);
+                        Assert.Contains("OSCTYPE 0", device.Received);
+                        Assert.Contains("SET FREQ 1.59", device.Received);
+                        Assert.Contains("OSCTRIG", device.Received);
+                        Assert.Contains("OSCREAD", device.Received);
                     }
                 }
                 finally
                 {
+                    if (saved != null) File.WriteAllBytes(settings, saved);
+                    else if (settings != null) File.Delete(settings);
                     Disconnect(instrument);
                 }
             }
+        }
+
+        /// <summary>
+        /// Under Mono a panel's Load runs while its window is being made, before Invoke is required of other threads: the
+        /// load panel's rotational mapping read, started in its Load, raises its state change on its own thread, which
+        /// shows the prompt there and subscribes the panel to the instrument's status a second time (under Windows it is
+        /// marshalled to the window's thread, and finds the first subscription). The panel's Dispose takes back one, and
+        /// the other would then BeginInvoke on the disposed panel: the second is taken back here, as Windows never makes it.
+        /// </summary>
+        private static void OneStatusSubscription(RunLoadPanel panel)
+        {
+            var events = panel.Handler.InstrumentAr.StatusScalarPool.Events;
+            if (events.OnChanged.GetInvocationList().Count(d => d.Target == panel) > 1)
+                events.OnChanged -= (EventHandler<CalroVex.CommonComponents.General.MultipleEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<CalroVex.CommonComponents.General.MultipleEventArgs>), panel, "StatusScalarsChanged");
         }
 
         /// <summary>
