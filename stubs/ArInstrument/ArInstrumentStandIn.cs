@@ -14,14 +14,17 @@
 // asked for) is computed from the time since the ramp started, the speed the ramp gives then, a
 // Newtonian sample's torque for that speed, the displacement turned since DISPZERO, the set
 // temperature and the gap. RAMPABORT or INIT stops
-// the motor. Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
+// the motor. An oscillation (OSCTYPE: odd strain-, even stress-controlled; SET FREQ in Hz, SET OAMP the
+// displacement or SET OTORQUE the torque amplitude) of the same Newtonian sample starts at OSCTRIG; OSCCHK
+// then answers READY, OSCWAVE a waveform of no points, and OSCREAD its point: the set amplitude and the other computed from it (the
+// sample's torque TorquePerVelocity·2πf·displacement, 90° ahead of the displacement, once a geometry is written, and the torque that turns its Inertia,
+// Inertia·(2πf)²·displacement, opposed to it). HCLEAR, HRATIO and
+// OSCWAVEPTS are taken (no harmonics or waveform are recorded). Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
 // GAPCONT brings the head down to the plate, the gap's zero (GAP reads 0, GAPSTAT 101, complete).
 // It keeps the geometry data GEOMWR sends after it (each section's item count, then its
 // items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
-// mapping table (the data's fourth section) where it holds one. A free oscillation (nothing attached,
-// the instrument inertia calibration's: OSCTYPE, SET OAMP and SET FREQ, OSCTRIG, OSCCHK READY, OSCREAD)
-// measures the torque that turns its Inertia through the amplitude at the frequency; the inertia
-// then written (PRMWR 88) is kept and read back as any parameter.
+// mapping table (the data's fourth section) where it holds one. The inertia the instrument inertia
+// calibration then writes (PRMWR 88) is kept and read back as any parameter.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
 // (127.0.0.1 and DHR-2 by default); it runs until its standard input ends.
 using System;
@@ -62,6 +65,9 @@ namespace CalroVex.Stubs
         private int gapMonitorMode;
         private readonly List<List<string>> geometry = new List<List<string>>();
         private int geometryItemsLeft = -1; // -1: no GEOMWR data is coming
+        private int oscillationType;
+        private bool oscillating;
+        private int waveformAcknowledgements;
 
         /// <summary>The commands received, in order.</summary>
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
@@ -148,6 +154,12 @@ namespace CalroVex.Stubs
                     // ESC ESC opens a connection; a command ends at CR.
                     if (ch == 0x1b || ch == '\n')
                         continue;
+                    // The "N" (no CR) that asks for a waveform's next line; it has none (OSCWAVE).
+                    if (ch == 'N' && line.Length == 0 && waveformAcknowledgements > 0)
+                    {
+                        waveformAcknowledgements--;
+                        continue;
+                    }
                     if (ch != '\r')
                     {
                         line.Append((char)ch);
@@ -331,11 +343,32 @@ namespace CalroVex.Stubs
                     return "-1,-1,-1,-1,0,0,0,0,0";
                 case "SMARTIDS":
                     return "0,0,0,0,0,0,0,0";
+                // Oscillation: OSCTYPE sets its control (odd: strain, SET OAMP's displacement amplitude; even:
+                // stress, SET OTORQUE's torque amplitude), SET FREQ its frequency (Hz). OSCTRIG starts it, OSCCHK
+                // answers READY once it has, OSCREAD gives its point. HCLEAR and HRATIO set the harmonic table
+                // and OSCWAVEPTS the waveform's points, which it does not record (the fundamental alone).
                 case "OSCTYPE":
+                    oscillationType = int.Parse(args[0], Invariant);
+                    oscillating = false;
+                    return Done;
+                case "HCLEAR":
+                case "HRATIO":
+                case "OSCWAVEPTS":
+                    return Done;
                 case "OSCTRIG":
+                    oscillating = true;
+                    return Done;
+                case "OSCABORT":
+                    oscillating = false;
+                    return Done;
                 case "OSCCHK":
+                    return oscillating ? "READY" : "BUSY";
                 case "OSCREAD":
-                    return FreeOscillation(command);
+                    return Oscillation();
+                case "OSCWAVE":
+                    // Its waveform: a header of no points, which the program acknowledges with an "N".
+                    waveformAcknowledgements = 1;
+                    return "0,0,0";
                 default:
                     return null;
             }
@@ -343,28 +376,6 @@ namespace CalroVex.Stubs
 
         /// <summary>The inertia of its moving parts (kg·m²), which a free oscillation measures.</summary>
         public double Inertia { get; set; } = 1.8e-5;
-
-        private bool oscillated;
-
-        /// <summary>An oscillation with nothing attached (the instrument inertia calibration's): OSCTYPE and the
-        /// SET OAMP (rad) and SET FREQ (Hz) sent before OSCTRIG; OSCCHK is READY once triggered, and OSCREAD gives one
-        /// point: the frequency, the torque's cosine and sine parts (the torque that turns its inertia through the
-        /// amplitude at that frequency, Inertia·(2πf)²·amplitude, against the displacement), the displacement's
-        /// (the amplitude) and no phase correction.</summary>
-        private string FreeOscillation(string command)
-        {
-            if (command == "OSCTYPE")
-                oscillated = false;
-            if (command == "OSCTRIG")
-                oscillated = true;
-            if (command == "OSCCHK")
-                return oscillated ? "READY" : "BUSY";
-            if (command != "OSCREAD")
-                return Done;
-            double f = Number(Stored("SET FREQ", "1")), amplitude = Number(Stored("SET OAMP", "0"));
-            double torque = Inertia * Math.Pow(2 * Math.PI * f, 2) * amplitude;
-            return "1,0,0\r" + string.Join(",", Format(f), Format(-torque), "0", Format(amplitude), "0", "0");
-        }
 
         /// <summary>A line of GEOMWR's data: a section's item count, one of its items, or -1 after the last section.</summary>
         private string Geometry(string line)
@@ -448,6 +459,23 @@ namespace CalroVex.Stubs
                 return rampTo * t;
             double inRamp = Math.Min(t, rampTime);
             return rampFrom * inRamp + (rampTo - rampFrom) * inRamp * inRamp / (2 * rampTime) + rampTo * Math.Max(0, t - rampTime);
+        }
+
+        /// <summary>
+        /// OSCREAD's point of the oscillation set: a line of its count and two flow values, then the frequency (Hz) and
+        /// the cosine and sine parts of the torque (N·m) and displacement (rad) and the phase correlation (cycles). The
+        /// sample is the Newtonian one of the speed ramps: its torque is TorquePerVelocity times the angular velocity,
+        /// so in phase with the torque the displacement lags by 90°, its amplitude the torque's over TorquePerVelocity·ω.
+        /// </summary>
+        private string Oscillation()
+        {
+            double frequency = Number(Stored("SET FREQ", "1")), omega = 2 * Math.PI * frequency;
+            // Per unit of displacement: the sample's torque, 90° ahead of the displacement, once a geometry holds one (its
+            // GEOMWR data), and the torque that turns its Inertia, opposed to it (a stress amplitude gives the displacement
+            // their sum needs).
+            double viscous = geometry.Count > 0 ? TorquePerVelocity * omega : 0, inertial = -Inertia * omega * omega;
+            double displacement = oscillationType % 2 == 1 ? Number(Stored("SET OAMP", "0")) : Number(Stored("SET OTORQUE", "0")) / Math.Sqrt(viscous * viscous + inertial * inertial);
+            return "1,0,0\r" + string.Join(",", Format(frequency), Format(viscous * displacement), Format(inertial * displacement), "0", Format(displacement), "0");
         }
 
         private string Stored(string name, string otherwise) => stored.TryGetValue(name, out string value) ? value : otherwise;
