@@ -1418,16 +1418,16 @@ namespace CalroVex.Asphalt {
         }
 
         private void InstrumentRunStateChanged(object sender, RunStateEventArgs e) {
-            // Only a change from an active state to NotStarted counts as a run end; this both
+            // Only a change from an active state to Stopped (the AR's state once its run ends) counts as a run end; this both
             // releases CancelRun and, while in the Running stage, completes the test.
             if (e.OldRunState == RunState.Running || e.OldRunState == RunState.Pausing || e.OldRunState == RunState.Paused || e.OldRunState == RunState.NoResultFile) {
-                if (e.NewRunState == RunState.NotStarted) {
+                if (e.NewRunState == RunState.Stopped) {
                     if (_runEndEvent != null) {
                         _runEndEvent.Set();
                     }
                 }
 
-                if (e.NewRunState == RunState.NotStarted && RunStage == AsphaltRunStage.Running) {
+                if (e.NewRunState == RunState.Stopped && RunStage == AsphaltRunStage.Running) {
                     ActualCommsError failReason = ActualCommsError.NoError;
                     if (InstrumentAr != null) {
                         failReason = InstrumentAr.LastRunFailReason;
@@ -1701,7 +1701,7 @@ namespace CalroVex.Asphalt {
                 // The event is reset before stopping so that only a run end reported after this
                 // point releases the wait.
                 _runEndEvent.Reset();
-                if (Instrument.RunState != RunState.NotStarted) {
+                if (Instrument.RunState != RunState.Stopped) {
                     waitForRunToEnd = true;
                     PromptMessage = Resources.WaitingForRunEnd;
                     OnStageChanged();

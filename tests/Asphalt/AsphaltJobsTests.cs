@@ -34,6 +34,10 @@ namespace CalroVex.Tests.Asphalt
         private static void Start()
         {
             MainApp.App = AsphaltApp.Instance;
+            // The dialogs' default results and sentinel, as the program's Main sets them, its dialogs not shown (unattended).
+            CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Reset((CalroVex.Common.General.ModalDialogSentinel.IModalDialogDefaultResultProviderLocator)Activator.CreateInstance(typeof(AsphaltApp).Assembly.GetType("CalroVex.Asphalt.ModalDialogDefaultResultProvider"), true));
+            CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinelSingleton.Sentinel.Reset(CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinel.Sentinel);
+            CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(false);
             Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
             if (started)
                 return;
@@ -71,7 +75,9 @@ namespace CalroVex.Tests.Asphalt
         /// definition and procedure read from FastTrack beside the program) and its values typed on its run form, goes on
         /// to Load with the run's values and its last-results table (a scalar for each table variable), and, each stage
         /// shown by the program's run panel, Load on the AR stand-in takes it to the run, which runs its frequency sweep at
-        /// the typed temperature on the stand-in: each oscillation point triggered and read.
+        /// the typed temperature on the stand-in: each oscillation point triggered and read. The sweep's end on the
+        /// instrument is taken by the run as its end: its results document saved (under Mono the save's column write
+        /// stops at kernel32's WriteFile) and the test no longer running.
         /// </summary>
         [Fact]
         public void TheOriginalBinderTestDefinedWithValuesTypedOnItsFormsIsLoadedOnTheStandInAndRunsItsOscillationPoints()
@@ -155,6 +161,8 @@ namespace CalroVex.Tests.Asphalt
                                 else if (handler.DoAllowContinue) handler.Continue();
                                 return device.Received.Contains("OSCABORT"); // the oscillation step's end
                             }, 120000), "the run stopped in " + stage + " at: " + run.CurrentPrompt + " (" + instrument.LastRunFailReason + ") / " + string.Join(" ", device.Received.Where(c => c.StartsWith("OSC") || c.StartsWith("SET") || c == "HCLEAR")));
+                            var running = typeof(AsphaltRun).GetProperty("TestRunning", BindingFlags.Instance | BindingFlags.NonPublic);
+                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return !(bool)running.GetValue(run); }, 20000), "the run's end on the instrument was not taken as the test's end");
                         }
                         finally
                         {
