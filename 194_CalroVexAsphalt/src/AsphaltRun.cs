@@ -2948,7 +2948,10 @@ namespace CalroVex.Asphalt {
             if (ResultsDocument != null) {
                 using (Transaction.On(ResultsDocument)) {
                     for (int index = 0; index < e.Count; index++) {
-                        if (e[index] is ZoneAddedEventArgs) {
+                        if (e[index] is ZoneAddedEventArgs added) {
+                            // The zone's calculated variables (G*, delta, G*/sin(delta) from the oscillation's torque and
+                            // displacement), which the last results and the failure check read from its first point.
+                            ResultsDocument.Results[added.Index].Matrix.AddAvailableCalculatedVariables();
                             // For failure tests each added zone gets the test temperature and no
                             // display change is raised; other tests raise one display change for
                             // the whole batch.

@@ -31,14 +31,14 @@ namespace CalroVex.Tests.Asphalt
 
         /// <summary>The program's start on a machine it is installed on (its machine-wide keys folder, holding no key): its
         /// application object, its scalars and variables and its variables handler.</summary>
-        private static void Start()
+        internal static void Start()
         {
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
             MainApp.App = AsphaltApp.Instance;
             // The dialogs' default results and sentinel, as the program's Main sets them, its dialogs not shown (unattended).
             CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Reset((CalroVex.Common.General.ModalDialogSentinel.IModalDialogDefaultResultProviderLocator)Activator.CreateInstance(typeof(AsphaltApp).Assembly.GetType("CalroVex.Asphalt.ModalDialogDefaultResultProvider"), true));
             CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinelSingleton.Sentinel.Reset(CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinel.Sentinel);
             CalroVex.Common.General.ModalDialogSentinel.ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(false);
-            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
             if (started)
                 return;
             Assert.True(AsphaltApp.Instance.Initialize()); // its scalars and variables, command line and Guardian
@@ -60,6 +60,7 @@ namespace CalroVex.Tests.Asphalt
             typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, instrument);
             Assert.True(instrument.IsOnline);
             instrument.InitializeGeometrySupport();
+            instrument.InitializationComplete = true; // as the program's start sets it (OnInitializationComplete)
             return instrument;
         }
 
@@ -75,12 +76,13 @@ namespace CalroVex.Tests.Asphalt
         /// definition and procedure read from FastTrack beside the program) and its values typed on its run form, goes on
         /// to Load with the run's values and its last-results table (a scalar for each table variable), and, each stage
         /// shown by the program's run panel, Load on the AR stand-in takes it to the run, which runs its frequency sweep at
-        /// the typed temperature on the stand-in: each oscillation point triggered and read. The sweep's end on the
-        /// instrument is taken by the run as its end: its results document saved (under Mono the save's column write
-        /// stops at kernel32's WriteFile) and the test no longer running.
+        /// the typed temperature on the stand-in: the torque for 12 % strain found by its tries, each triggered and read.
+        /// The sweep's end on the instrument is taken by the run as its end: its results document saved under the run's
+        /// name, its point's G*/sin(delta) checked against the test's limit (pass/fail) and its values put in the last
+        /// results; the report then made is WPF's, where Mono stops.
         /// </summary>
         [Fact]
-        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsFormsIsLoadedOnTheStandInAndRunsItsOscillationPoints()
+        public void TheOriginalBinderTestDefinedWithValuesTypedOnItsFormsRunsOnTheStandInToItsSavedFileAndPassFail()
         {
             Start();
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
@@ -88,6 +90,7 @@ namespace CalroVex.Tests.Asphalt
                 ArInstrument instrument = null;
                 string settings = null;
                 byte[] saved = null;
+                string target = null; // the run's results file
                 try
                 {
                     instrument = Connect();
@@ -124,10 +127,8 @@ namespace CalroVex.Tests.Asphalt
                         form.Show();
                         Application.DoEvents();
                         var define = form;
-                        string folder = Path.Combine(Path.GetTempPath(), "AsphaltRun" + Guid.NewGuid().ToString("N"));
-                        Directory.CreateDirectory(folder);
-                        string file = Path.Combine(folder, "Binder A.tri");
-                        foreach (var (name, text) in new[] { ("Link_AsphaltSampleName_E", "Binder A"), ("Link_AsphaltInitialTemperature_E", "58"), ("Link_AsphaltNumberOfTests_E", "1"), ("Link_AsphaltFileName_E", file), ("Link_AsphaltSampleName_E", null) })
+                        // (The run's file name is made from the sample name by the program's template: the form shows it.)
+                        foreach (var (name, text) in new[] { ("Link_AsphaltSampleName_E", "Binder A"), ("Link_AsphaltInitialTemperature_E", "58"), ("Link_AsphaltNumberOfTests_E", "1"), ("Link_AsphaltSampleName_E", null) })
                         {
                             var box = All(define).Single(c => c.Name == name);
                             Assert.True(box.Focus(), name);
@@ -145,9 +146,10 @@ namespace CalroVex.Tests.Asphalt
                         // Load, its prompts answered as a user does (no sample is loaded; each step's Continue): the plate is
                         // attached, the instrument set to the temperature typed on the run form (which the stand-in reaches at
                         // once, and holds for the load's 30 s), the gap zeroed, the sample loaded and trimmed and the plate's
-                        // 1 mm gap set; then the run starts and runs its oscillation step on the stand-in. It is cancelled
-                        // there.
+                        // 1 mm gap set; then the run starts and runs its oscillation step on the stand-in, to the run's end.
+                        // It is cancelled there.
                         AsphaltAdd.AsphaltRunStage stage = run.RunStage;
+                        bool passed = true;
                         try
                         {
                             Assert.True(SpinWait.SpinUntil(() =>
@@ -163,6 +165,13 @@ namespace CalroVex.Tests.Asphalt
                             }, 120000), "the run stopped in " + stage + " at: " + run.CurrentPrompt + " (" + instrument.LastRunFailReason + ") / " + string.Join(" ", device.Received.Where(c => c.StartsWith("OSC") || c.StartsWith("SET") || c == "HCLEAR")));
                             var running = typeof(AsphaltRun).GetProperty("TestRunning", BindingFlags.Instance | BindingFlags.NonPublic);
                             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return !(bool)running.GetValue(run); }, 20000), "the run's end on the instrument was not taken as the test's end");
+                            // Its G*/sin(delta) at 10 rad/s, from the zone's point, against the test's 1.00 kPa (the stand-in's
+                            // sample gives about 0.5 kPa: failed), the last results' table from the same point, then the
+                            // report, which is WPF's (Mono stops there).
+                            var local = (ScalarHelper)typeof(AsphaltBase).GetProperty("LocalScalars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run);
+                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return local.GetBool(AsphaltScalarIds.AsphaltLastResultAvailable); }, 20000), "no pass/fail was taken from the run's point");
+                            passed = local.GetBool(AsphaltScalarIds.AsphaltPassFail);
+                            target = ((CalroVex.Utils.IAppDoc)typeof(AsphaltRun).GetProperty("TargetResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)).FileName;
                         }
                         finally
                         {
@@ -172,21 +181,29 @@ namespace CalroVex.Tests.Asphalt
                                 SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage == AsphaltAdd.AsphaltRunStage.Select; }, 30000);
                             }
                         }
-                        Assert.Contains("SET GAP 45000", device.Received); // the head raised to its back-off distance
+                        Assert.Contains("SET GAP 45000", device.Received); // the head raised to the plate's back-off distance
                         Assert.Contains("SET TEMP 58", device.Received);
                         Assert.Contains("GAPZERO", device.Received);
                         Assert.Contains("SET GAP 1000", device.Received); // the plate's gap, in µm
-                        // The procedure's frequency sweep at the typed temperature: stress-controlled at 10 rad/s, each
-                        // point triggered, read and its waveform read.
+                        // The procedure's frequency sweep at the typed temperature: 12 % strain at 10 rad/s, the torque
+                        // that gives it found by its tries (each triggered and read), on the 25 mm plate written to it.
                         Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, stage);
-                        Assert.Contains("OSCTYPE 0", device.Received);
+                        Assert.Contains("GEOMWR", device.Received);
                         Assert.Contains("SET FREQ 1.59", device.Received);
                         Assert.Contains("OSCTRIG", device.Received);
                         Assert.Contains("OSCREAD", device.Received);
+                        Assert.Equal(0.12, last.GetDouble(VariableConstants.OscillatoryStrain), 3);
+                        // Saved under the run's file name, in the program's data folder, numbered where that name is taken.
+                        Assert.True(File.Exists(target), target);
+                        Assert.StartsWith("Binder A", Path.GetFileName(target));
+                        double gStar = last.GetDouble(VariableConstants.GStar), delta = last.GetDouble(VariableConstants.Delta);
+                        Assert.InRange(gStar / Math.Sin(delta), 100, 1000);
+                        Assert.False(passed);
                     }
                 }
                 finally
                 {
+                    if (target != null) File.Delete(target);
                     if (saved != null) File.WriteAllBytes(settings, saved);
                     else if (settings != null) File.Delete(settings);
                     Disconnect(instrument);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CalroVex.Asphalt;
@@ -30,11 +29,7 @@ namespace CalroVex.Tests.Asphalt
         [Fact]
         public void ATemperatureAndAnEquilibrationTimeTypedOnTheOriginalBinderConfigureFormReachTheTestsScalars()
         {
-            // The program's start on a machine it is installed on (which has its machine-wide keys folder, holding no key): its
-            // application object, its scalars and variables (Initialize) and its variables handler (InitializeNonUserInterfaceObjects).
-            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
-            Call(AsphaltApp.Instance, "LoadScalarsAndVariables");
-            Call(AsphaltApp.Instance, "InitializeVariablesHandler");
+            AsphaltJobsTests.Start(); // the program's start, once in the test run (its scalars and variables are loaded once)
             var test = new TestDefinition
             {
                 Name = "OriginalBinder",
