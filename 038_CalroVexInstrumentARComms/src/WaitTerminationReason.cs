@@ -41,6 +41,7 @@ namespace CalroVex.InstrumentARComms
         ReachedLimit = 25,
         SatisfiedCriteria = 26,
         StateCompleted = 27,
+        StepEnded = MotorModeChanged,
         StopWaiting = Event1,
         Success = TimeExpired,
         TimeToAct = 30,

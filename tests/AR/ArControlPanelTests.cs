@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Linq;
 using System.Net;
@@ -6,8 +7,11 @@ using System.Threading;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.InstrumentAR.Interfaces;
+using CalroVex.CommonComponents.InstrumentAR.Oscillation;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
+using CalroVex.Common.PublicInterfaces.Utils;
+using CalroVex.InstrumentARUI;
 using CalroVex.InstrumentARUI.ControlPanels;
 using CalroVex.Misc.CustomControls;
 using CalroVex.Stubs;
@@ -112,6 +116,64 @@ namespace CalroVex.Tests.AR
                 }
             }
         }
+
+        /// <summary>
+        /// The manual oscillation panel on the default plate (40 mm at the 1 mm gap), 3 tries set on the Manual Oscillation
+        /// options page: Percent Strain and Frequency chosen, 2 and 1.5 typed, Perform Manual Point sends the strain-controlled
+        /// oscillation, its displacement 0.02 × 1 / 20 = 0.001 rad at 1.5 Hz, and triggers and reads it without error.
+        /// </summary>
+        [Fact]
+        public void AManualOscillationPointTypedInItsPanelIsSentToTheInstrument()
+        {
+            const string address = "127.0.0.101";
+            using (var host = new PanelHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(address)))
+            using (var form = new Form())
+            {
+                ArInstrument instrument = ArInstrumentTests.Connect(host, address);
+                host.Instrument = instrument;
+                try
+                {
+                    instrument.InitializeGeometrySupport();
+                    form.Controls.Add(new GapPanel(instrument) { Dock = DockStyle.Right });
+                    var panel = new ManualOscillationPanel(instrument) { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    IOptionSubForm options = OptionsPage(instrument, "ArManualOscillationOptionsHelper");
+                    form.Controls.Add(options.OptionForm);
+                    form.Show();
+                    Type((TextBox)options.OptionForm.Controls.Find("Link_ARProcedureControlledStrainNumberOfTries_E", true).Single(), "3");
+                    Assert.True(((IOptionsPanel)options.OptionForm).SaveDataChanges(true));
+                    options.DialogClosed();
+                    Assert.True(SpinWait.SpinUntil(() => instrument.GapControl.CurrentGap.InstrumentGap > 0, 10000), "no gap was read");
+                    Get<ComboBox>(panel, "Link_ArProcedureManualOscillationControlledVariable_N").SelectedIndex = (int)ControlledOscillationVariable.PercentStrain;
+                    Get<ComboBox>(panel, "Link_ProcedureFrequencyType_N").SelectedIndex = (int)FrequencyType.Frequency;
+                    Type(Get<TextBox>(panel, "Link_ManualOscillatoryStrainPercent_E"), "2");
+                    Type(Get<TextBox>(panel, "Link_ProcedureFrequency_E"), "1.5");
+                    Get<Button>(panel, "buttonPerformManualPoint").PerformClick();
+
+                    var handler = instrument.ManualOscillationHandler;
+                    Assert.True(SpinWait.SpinUntil(() => device.Received.SkipWhile(c => c != "KEYLOCK").Contains("KEYUNLOCK") && handler.IsIdle, 20000),
+                        "the point did not end: " + string.Join(", ", device.Received));
+                    string[] sent = device.Received.SkipWhile(c => c != "KEYLOCK").ToArray();
+                    Assert.True(handler.FailReason.IsNoError, handler.FailReason.DisplayText);
+                    Assert.Contains(sent, c => c.StartsWith("OSCTYPE "));
+                    Assert.Contains("SET OAMP 0.001", sent);
+                    Assert.Contains("SET FREQ 1.5", sent);
+                    Assert.Contains("OSCTRIG", sent);
+                    Assert.Contains("OSCREAD", sent);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                    Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"software\CalroVex\Trios\1.0\ManualOscillation", false); // the settings it keeps
+                }
+            }
+        }
+
+        /// <summary>The AR's options page of the given helper, as Options shows the AR's options group.</summary>
+        private static IOptionSubForm OptionsPage(ArInstrument instrument, string helper) =>
+            ((IOptionItem)Activator.CreateInstance(typeof(ArAppViewFactory).Assembly.GetType("CalroVex.InstrumentARUI.Options.ArOptionsItems"), instrument))
+                .OptionItems.Single(page => page.GetType().Name == helper);
 
         /// <summary>Types the text into the box and presses Enter (its key, then its character).</summary>
         private static void Type(TextBox box, string text)

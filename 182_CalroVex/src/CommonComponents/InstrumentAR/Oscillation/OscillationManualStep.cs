@@ -421,7 +421,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 			{
 				//if our step is part of a larger procedure we want to wait for the step end and then move on to next
 				//step, not spin forever in a procedure once we have run the step the first time.
-				return WaitTerminationReason.StepTermination;
+				return WaitTerminationReason.StepEnded;
 			}
 			else
 			{
@@ -446,7 +446,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 					// EventSignalled is turned into StepEnded so the caller handles it the same
 					// way as the end of a ramp. PerformingPoint marks that this wait actually led
 					// to a point.
-					result = WaitTerminationReason.StepTermination;
+					result = WaitTerminationReason.StepEnded;
 					this.PerformingPoint = true;
 				}
 
