@@ -118,6 +118,47 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
+        /// Shear Rate chosen in the motor panel (the default plate, as above): 1e9 typed and Enter is refused, its error stays on
+        /// the box and nothing is sent; 150 typed then sends its velocity, the only SET SPEED.
+        /// </summary>
+        [Fact]
+        public void AnOutOfRangeShearRateInTheMotorPanelSendsNothingAndKeepsItsError()
+        {
+            const string address = "127.0.0.100";
+            using (var host = new PanelHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(address)))
+            using (var form = new Form())
+            {
+                ArInstrument instrument = ArInstrumentTests.Connect(host, address);
+                host.Instrument = instrument;
+                try
+                {
+                    instrument.InitializeGeometrySupport();
+                    form.Controls.Add(new GapPanel(instrument) { Dock = DockStyle.Right });
+                    var panel = new MotorPanel(instrument) { Dock = DockStyle.Fill };
+                    form.Controls.Add(panel);
+                    form.Show();
+                    ILimitsPool limits = ((IInstrumentDataSupport)instrument).Limits;
+                    Assert.True(SpinWait.SpinUntil(() => limits.CheckValue(RheologyLimitID.StdyRateInstrument, 150.0) == LimitCheck.Ok, 10000), "no shear-rate range");
+                    Get<ComboBox>(panel, "Link_ArVelocityOrShearRateEntered_N").SelectedIndex = 1; // Shear Rate
+                    Get<ControlExpander>(panel, "expanderSetVelocity").ExpandedState = true;
+                    var box = Get<TextBox>(panel, "Link_ArShearRateEntered_E");
+                    int before = device.Received.Count;
+
+                    Type(box, "1e9");
+                    Assert.NotEmpty(Get<ErrorProvider>(panel, "errorProvider").GetError(box));
+                    Type(box, "150");
+                    Assert.True(SpinWait.SpinUntil(() => device.Received.Contains("SET SPEED 7.5"), 10000), "150 was not sent");
+                    Assert.Equal(new[] { "SET SPEED 7.5" }, device.Received.Skip(before).Where(c => c.StartsWith("SET SPEED")));
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
         /// The manual oscillation panel on the default plate (40 mm at the 1 mm gap), 3 tries set on the Manual Oscillation
         /// options page: Percent Strain and Frequency chosen, 2 and 1.5 typed, Perform Manual Point sends the strain-controlled
         /// oscillation, its displacement 0.02 × 1 / 20 = 0.001 rad at 1.5 Hz, and triggers and reads it without error.

@@ -14,7 +14,8 @@ namespace CalroVex.CommonComponents.FormHelper
     /// CScalarFormControlHelper for the control names). Values typed into a text box are stored
     /// when the box is left or Enter is pressed; check boxes, combo boxes, numeric up-downs and
     /// radio buttons store their value at once. A value that cannot be stored is shown in the
-    /// error provider and counted in ControlsInError. The controls follow the scalars as they
+    /// error provider and counted in ControlsInError; a text box keeps the refused text, so the
+    /// value is not stored again until it is corrected. The controls follow the scalars as they
     /// change.
     /// </summary>
     public class WinFormScalarFormControlHelper : CScalarFormControlHelper
@@ -180,7 +181,7 @@ namespace CalroVex.CommonComponents.FormHelper
             }
 
             SetError(control, error);
-            if (error != null)
+            if (error != null && !(control is TextBoxBase))
             {
                 DataToControl(control, scalar, part);
             }
