@@ -211,6 +211,39 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>
+        /// Options, the AR's Gap page (its options group as the AR's UI adds it), once its options have been saved before
+        /// (here the gap zero setting mode, as the experiment options hold the gap handling once written): the third gap handling
+        /// item chosen and OK, the Gap page of the next Options shows it.
+        /// </summary>
+        [Fact]
+        public void AGapHandlingChosenOnTheGapOptionsPageIsSavedAndShownByTheNextOptions()
+        {
+            const string address = "127.0.0.100";
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(address)))
+            {
+                ArInstrument instrument = ArInstrumentTests.Connect(host, address);
+                try
+                {
+                    ComboBox List(IOptionSubForm page, string name) => Get<ComboBox>(page.OptionForm.Parent, name);
+                    void Ok(IOptionSubForm page) { Assert.True(((IOptionsPanel)page.OptionForm).SaveDataChanges(true)); page.DialogClosed(); }
+                    IOptionSubForm gap = OptionsPage(instrument, "ArGapOptionsHelper");
+                    Get<RadioButton>(gap.OptionForm.Parent, "Link_GapZeroSettingMode_1").Checked = true;
+                    Ok(gap);
+
+                    gap = OptionsPage(instrument, "ArGapOptionsHelper");
+                    List(gap, "Link_ARGapHandling_L").SelectedIndex = 2;
+                    Ok(gap);
+                    Assert.Equal(2, List(OptionsPage(instrument, "ArGapOptionsHelper"), "Link_ARGapHandling_L").SelectedIndex);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
         /// <summary>The AR's options page of the given helper, as Options shows the AR's options group.</summary>
         private static IOptionSubForm OptionsPage(ArInstrument instrument, string helper) =>
             ((IOptionItem)Activator.CreateInstance(typeof(ArAppViewFactory).Assembly.GetType("CalroVex.InstrumentARUI.Options.ArOptionsItems"), instrument))

@@ -17,8 +17,10 @@ namespace CalroVex.CommonComponents.FormHelper
     /// Links the WPF elements of a form to the scalars of a scalar pool (see
     /// CScalarFormControlHelper for the element names). Text typed into a text box is stored when
     /// the box loses focus or Enter is pressed; check boxes, radio buttons and combo boxes store
-    /// their value at once. Part D (or N, L) is the scalar's description, filled in when the
-    /// element has none; part B is a button: "&lt;name&gt;Clear_B" runs FilePathClearButtonClick, a
+    /// their value at once. Part L (for list) on a combo box is the scalar's choice: the index of
+    /// the item chosen is the value. Part D (or N, or L on another element) is the scalar's
+    /// description, filled in when the element has none; part B is a button:
+    /// "&lt;name&gt;Clear_B" runs FilePathClearButtonClick, a
     /// template scalar's button TemplateButtonClick, any other FilePathButtonClick. A value that
     /// cannot be stored shows in the element's tooltip and red border and is counted in
     /// ControlsInError.
@@ -196,6 +198,10 @@ namespace CalroVex.CommonComponents.FormHelper
                 {
                     ShowValue(control, scalar);
                     control.IsEnabled = IsScalarEditable(scalar);
+                }
+                else if (part == "L" && control is ComboBox)
+                {
+                    ShowValue(control, scalar);
                 }
                 else if (part == "V" || part == "P")
                 {
@@ -398,7 +404,7 @@ namespace CalroVex.CommonComponents.FormHelper
             {
                 ((RadioButton)element).Checked += OnValueChanged;
             }
-            else if (part != ValuePart)
+            else if (part != ValuePart && !(part == "L" && element is ComboBox))
             {
                 return;
             }

@@ -13,10 +13,11 @@ namespace CalroVex.CommonComponents.FormHelper
     /// Links the Windows Forms controls of a form to the scalars of a scalar pool (see
     /// CScalarFormControlHelper for the control names). Values typed into a text box are stored
     /// when the box is left or Enter is pressed; check boxes, combo boxes, numeric up-downs and
-    /// radio buttons store their value at once. A value that cannot be stored is shown in the
-    /// error provider and counted in ControlsInError; a text box keeps the refused text, so the
-    /// value is not stored again until it is corrected. The controls follow the scalars as they
-    /// change.
+    /// radio buttons store their value at once. A combo box whose part is N or L (L for list) is
+    /// the scalar's choice: the index of the item chosen is the value. A value that cannot be
+    /// stored is shown in the error provider and counted in ControlsInError; a text box keeps the
+    /// refused text, so the value is not stored again until it is corrected. The controls follow
+    /// the scalars as they change.
     /// </summary>
     public class WinFormScalarFormControlHelper : CScalarFormControlHelper
     {
@@ -237,7 +238,7 @@ namespace CalroVex.CommonComponents.FormHelper
                     ShowValue(control, scalar);
                     control.Enabled = IsScalarEditable(scalar);
                 }
-                else if (part == "N" && control is ComboBox)
+                else if ((part == "N" || part == "L") && control is ComboBox)
                 {
                     ShowValue(control, scalar);
                 }
@@ -296,7 +297,7 @@ namespace CalroVex.CommonComponents.FormHelper
             {
                 ((RadioButton)control).CheckedChanged += OnValueChanged;
             }
-            else if (part != ValuePart && !(part == "N" && control is ComboBox))
+            else if (part != ValuePart && !((part == "N" || part == "L") && control is ComboBox))
             {
                 return;
             }
