@@ -19,7 +19,9 @@
 // then answers READY, OSCWAVE a waveform of no points, and OSCREAD its point: the set amplitude and the other computed from it (the
 // sample's torque TorquePerVelocity·2πf·displacement, 90° ahead of the displacement, once a geometry is written, and the torque that turns its Inertia,
 // Inertia·(2πf)²·displacement, opposed to it). HCLEAR, HRATIO and
-// OSCWAVEPTS are taken (no harmonics or waveform are recorded). Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
+// OSCWAVEPTS are taken (no harmonics or waveform are recorded). Its type (MTYPE) is the one it is started as, named as the
+// program names the instrument (InstrumentType): HR-20, and DiscoveryHR1 and DiscoveryHR3 for an HR-10 and an HR-30 (182's
+// Hr10Variant, Hr30Variant). Its firmware (VER, FWID) is 9.53, an HR's 11.39. GAPZERO starts zeroing the gap (GAPSTAT 7),
 // GAPCONT brings the head down to the plate, the gap's zero (GAP reads 0, GAPSTAT 101, complete).
 // It keeps the geometry data GEOMWR sends after it (each section's item count, then its
 // items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
@@ -80,8 +82,8 @@ namespace CalroVex.Stubs
         /// <summary>The gap's state (GAPSTAT): idle (0), zeroing in progress (7), zeroing complete (101).</summary>
         private int gapState;
 
-        /// <summary>Its firmware version: an HR's (HR-10, HR-20, HR-30) is of the HR's line, 11.39; a DHR's 9.53.</summary>
-        private double Firmware => InstrumentType.StartsWith("HR") ? 11.39 : 9.53;
+        /// <summary>Its firmware version: an HR's (HR-20; DiscoveryHR1 and DiscoveryHR3, the HR-10 and HR-30) is of the HR's line, 11.39; a DHR's 9.53.</summary>
+        private double Firmware => InstrumentType.StartsWith("HR") || InstrumentType.StartsWith("DiscoveryHR") ? 11.39 : 9.53;
 
         /// <summary>The temperature system fitted, by the number TCALACTIVE reports for it (0: none).</summary>
         public int TemperatureSystem { get; set; }
