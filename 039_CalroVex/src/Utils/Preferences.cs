@@ -42,7 +42,7 @@ namespace CalroVex.Utils
 
         public string FirmwarePath
         {
-            get { return Path.Combine(_dataPath, "Firmware"); }
+            get { return Path.Combine(ExePath, "Firmware"); }
         }
 
         public string GetApplicationDataPath(ApplicationDataScope scope, params string[] additional)
