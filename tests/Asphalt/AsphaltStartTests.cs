@@ -12,6 +12,7 @@ using CalroVex.Asphalt;
 using CalroVex.Asphalt.Panels;
 using CalroVex.CommonComponents.InstrumentAR;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.Stubs;
 using CalroVex.Tests.AR;
@@ -55,6 +56,19 @@ namespace CalroVex.Tests.Asphalt
             string[] lines = Start("Help");
             Assert.Contains("help Main Asphalt Form On Help Help File Missing: Main Asphalt Form On Help The help files are not found please reinstall to use help", lines);
             Assert.Contains("errors none", lines);
+        }
+
+        /// <summary>
+        /// <c>--type HR99</c>, a type the program does not have: its start reads the command line before the main window is
+        /// there and shows the command line's message (its title and text as 040's resources hold them); the user's OK lets
+        /// the start go on, and the process ends without an exception.
+        /// </summary>
+        [Fact]
+        public void AWrongTypeSaysSo()
+        {
+            string[] lines = Start("WrongType", "127.0.0.98", "HR99");
+            Assert.Contains("command line »Error_CommandLine®|Command Line Error: »Error_TypeID®|Invalid instrument type.", lines);
+            Assert.Contains("initialized True", lines);
         }
 
         /// <summary>
@@ -126,10 +140,10 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
-        /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20</c> on the stand-in, an HR-20 with
-        /// its touchscreen link, and returns what it saw once started and after the given job.
+        /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20</c> (or the address and type given)
+        /// on the stand-in, an HR-20 with its touchscreen link, and returns what it saw once started and after the given job.
         /// </summary>
-        private static string[] Start(string job)
+        private static string[] Start(string job, string address = Address, string type = "HR20")
         {
             string folder = Path.GetDirectoryName(typeof(AsphaltStartTests).Assembly.Location);
             string home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -138,10 +152,10 @@ namespace CalroVex.Tests.Asphalt
             Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "TRIOS", "Keys"));
             try
             {
-                using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address), "HR-20"))
-                using (new MercuryInstrumentStandIn(IPAddress.Parse(Address), "DHR"))
+                using (var device = new ArInstrumentStandIn(IPAddress.Parse(address), "HR-20"))
+                using (new MercuryInstrumentStandIn(IPAddress.Parse(address), "DHR"))
                 {
-                    var start = new ProcessStartInfo("mono", "\"" + host + "\" --ip " + Address + " --type HR20")
+                    var start = new ProcessStartInfo("mono", "\"" + host + "\" --ip " + address + " --type " + type)
                     {
                         UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = home
                     };
@@ -159,7 +173,7 @@ namespace CalroVex.Tests.Asphalt
                         if (!ended)
                             process.Kill(); // a window or box left open: what it wrote so far says where
                         string output = read.Result;
-                        Assert.True(ended && process.ExitCode == 0 && output.Contains("errors "), (ended ? "" : "the program did not end\n") + output + error);
+                        Assert.True(ended && process.ExitCode == 0 && output.Contains("program ended"), (ended ? "" : "the program did not end\n") + output + error);
                         return output.Split('\n').Concat(new[] { "received " + string.Join("; ", device.Received) }).ToArray();
                     }
                 }
@@ -172,12 +186,23 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>The program's process (see <see cref="Host"/>): WPF's assembly answered as the AR tests answer it,
-        /// and the window looked at once its start has finished, then closed.</summary>
+        /// and the window looked at once its start has finished, then closed; it says when the program has ended.</summary>
         public static void Program()
         {
             ArInstrumentTests.AnswerPresentationFramework();
             Application.Idle += Look;
-            Call(typeof(AsphaltApp).Assembly.GetType("CalroVex.Asphalt.Program"), "Main");
+            if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "WrongType")
+            {
+                // The start as Main makes it, to its command line read (Initialize), its dialogs' sentinel set first, a
+                // user answering the box; no main window follows: with no type the start closes it in its Load, and Mono's
+                // Form, unlike .NET's, then reads the closed maximized window's handle.
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                Answering(() => Console.WriteLine("initialized " + AsphaltApp.Instance.Initialize()),
+                    box => { Console.WriteLine("command line " + box.Text + ": " + Get<string>(box, "msgbox_text")); return Press(box.Text, "OK")(box); });
+            }
+            else
+                Call(typeof(AsphaltApp).Assembly.GetType("CalroVex.Asphalt.Program"), "Main");
+            Console.WriteLine("program ended");
         }
 
         private static void Look(object sender, EventArgs e)

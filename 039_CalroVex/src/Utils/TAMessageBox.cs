@@ -186,8 +186,8 @@ namespace CalroVex.Utils
 		private static void ShowMe(IWin32Window owner, string title, string mainInstructions, MessageBoxButtons buttons, MessageBoxIcon icon, string content, Func<DialogResult> getNoShowDialogResult, out DialogResult returnResult)
 		{
 			_messageBoxTitle = title;
-			// Owner must not be null, because its handle is read here.
-			_parentWindowHandle = owner.Handle;
+			// A box shown before the main window is there (a command line's error) has no owner.
+			_parentWindowHandle = owner?.Handle ?? IntPtr.Zero;
 
             DoSendRequest(new object[] { -1, (int)buttons, title, mainInstructions, content});
 
@@ -217,7 +217,7 @@ namespace CalroVex.Utils
 				{
                     if (ModalDialogSentinelSingleton.Sentinel.Get().CheckIfShouldShowDialog())
                     {
-                        returnResult = DialogResultFromTaskResult(TaskDialog(owner.Handle, System.IntPtr.Zero, title, mainInstructions, content, TaskDialogButtonsFromMessageBoxButtons(buttons), TaskDialogIconFromMessageBoxIcon(icon)));
+                        returnResult = DialogResultFromTaskResult(TaskDialog(_parentWindowHandle, System.IntPtr.Zero, title, mainInstructions, content, TaskDialogButtonsFromMessageBoxButtons(buttons), TaskDialogIconFromMessageBoxIcon(icon)));
                     }
                     else
                     {
