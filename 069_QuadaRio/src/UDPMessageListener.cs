@@ -1128,7 +1128,11 @@ namespace QuadaRio
           return;
         }
 
-        ReceiveAsyncUdpData(udpIpListeners);
+        // Under the lock EndThread closes and clears the clients with, so a stop meanwhile leaves none.
+        lock (udpIpListenersLock)
+        {
+          ReceiveAsyncUdpData(udpIpListeners);
+        }
       }
       catch (SocketException e) 
       {
@@ -1175,7 +1179,10 @@ namespace QuadaRio
             // interfaces to port 5050.
             localUdpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             localUdpClient.Client.Bind(new IPEndPoint(IPAddress.Parse("0.0.0.0"), 5050));
-            udpListeners.Add(localUdpClient);
+            lock (udpListenersLock)
+            {
+              udpListeners.Add(localUdpClient);
+            }
           }
           catch
           {
@@ -1195,7 +1202,11 @@ namespace QuadaRio
           return;
         }
 
-        ReceiveAsyncUdpData(udpListeners);
+        // Under the lock EndThread closes and clears the clients with, so a stop meanwhile leaves none.
+        lock (udpListenersLock)
+        {
+          ReceiveAsyncUdpData(udpListeners);
+        }
       }
       catch (SocketException e)
       {
