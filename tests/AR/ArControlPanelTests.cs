@@ -212,8 +212,7 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
-        /// Options, the AR's Gap page (its options group as the AR's UI adds it), once its options have been saved before
-        /// (here the gap zero setting mode, as the experiment options hold the gap handling once written): the third gap handling
+        /// Options, the AR's Gap page (its options group as the AR's UI adds it) of a fresh instrument: the third gap handling
         /// item chosen and OK, the Gap page of the next Options shows it.
         /// </summary>
         [Fact]
@@ -227,14 +226,10 @@ namespace CalroVex.Tests.AR
                 try
                 {
                     ComboBox List(IOptionSubForm page, string name) => Get<ComboBox>(page.OptionForm.Parent, name);
-                    void Ok(IOptionSubForm page) { Assert.True(((IOptionsPanel)page.OptionForm).SaveDataChanges(true)); page.DialogClosed(); }
                     IOptionSubForm gap = OptionsPage(instrument, "ArGapOptionsHelper");
-                    Get<RadioButton>(gap.OptionForm.Parent, "Link_GapZeroSettingMode_1").Checked = true;
-                    Ok(gap);
-
-                    gap = OptionsPage(instrument, "ArGapOptionsHelper");
                     List(gap, "Link_ARGapHandling_L").SelectedIndex = 2;
-                    Ok(gap);
+                    Assert.True(((IOptionsPanel)gap.OptionForm).SaveDataChanges(true));
+                    gap.DialogClosed();
                     Assert.Equal(2, List(OptionsPage(instrument, "ArGapOptionsHelper"), "Link_ARGapHandling_L").SelectedIndex);
                 }
                 finally

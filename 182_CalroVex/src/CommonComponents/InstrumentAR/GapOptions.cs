@@ -148,11 +148,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
 		private void InitializeScalars(ArInstrument instrument)
 		{
-			// GapHandlingScalarId is not added here, though it is listed in ScalarIds and read by
-			// GapCheckingRequired.
 			AddScalar(GapWaitToleranceScalarId, instrument);
 			AddScalar(GapWaitDurationScalarId, instrument);
 			AddScalar(OverrideWaitForGapScalarId, instrument);
+			AddScalar(GapHandlingScalarId, instrument);
 		}
 
 		#region Private properties
