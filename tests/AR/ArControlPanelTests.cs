@@ -161,7 +161,8 @@ namespace CalroVex.Tests.AR
         /// <summary>
         /// The manual oscillation panel on the default plate (40 mm at the 1 mm gap), 3 tries set on the Manual Oscillation
         /// options page: Percent Strain and Frequency chosen, 2 and 1.5 typed, Perform Manual Point sends the strain-controlled
-        /// oscillation, its displacement 0.02 × 1 / 20 = 0.001 rad at 1.5 Hz, and triggers and reads it without error.
+        /// oscillation, its displacement 0.02 × 1 / 20 = 0.001 rad at 1.5 Hz, and triggers and reads it without error; its tries,
+        /// from the step's default initial torque, give the point (a zone with a point: the handler completed successfully).
         /// </summary>
         [Fact]
         public void AManualOscillationPointTypedInItsPanelIsSentToTheInstrument()
@@ -202,6 +203,7 @@ namespace CalroVex.Tests.AR
                     Assert.Contains("SET FREQ 1.5", sent);
                     Assert.Contains("OSCTRIG", sent);
                     Assert.Contains("OSCREAD", sent);
+                    Assert.True(handler.IsCompletedSuccessfully, "no point: " + string.Join(", ", sent));
                 }
                 finally
                 {

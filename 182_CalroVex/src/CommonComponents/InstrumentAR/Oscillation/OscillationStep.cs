@@ -1172,6 +1172,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             AddScalar(procedure, ARScalarIds.ARProcedureStoreHarmonicsSeparateZones, instrument);
             AddScalar(procedure, ARScalarIds.ARProcedureHarmonicRatioOrAnalysis, instrument);
             AddScalar(procedure, ARScalarIds.ARProcedureLowerTorqueLimit, instrument);
+            AddScalar(procedure, ARScalarIds.ARProcedureInitialOscillatoryTorque, DefaultInitialTorque);
             // Eight analysis slots cover harmonics 2 to 9, matching the harmonic variable tables.
             AddListScalar(procedure, ARScalarIds.ARProcedureHarmonicAnalysis, 8);
             // One ratio per harmonic above the fundamental, which gives the instrument's maximum
