@@ -161,7 +161,8 @@ namespace CalroVex.Tests.AR
         /// <summary>
         /// The manual oscillation panel on the default plate (40 mm at the 1 mm gap), 3 tries set on the Manual Oscillation
         /// options page: Percent Strain and Frequency chosen, 2 and 1.5 typed, Perform Manual Point sends the strain-controlled
-        /// oscillation, its displacement 0.02 × 1 / 20 = 0.001 rad at 1.5 Hz, and triggers and reads it without error.
+        /// oscillation, its displacement 0.02 × 1 / 20 = 0.001 rad at 1.5 Hz, and triggers and reads it without error; its tries,
+        /// from the step's default initial torque, give the point (a zone with a point: the handler completed successfully).
         /// </summary>
         [Fact]
         public void AManualOscillationPointTypedInItsPanelIsSentToTheInstrument()
@@ -202,6 +203,7 @@ namespace CalroVex.Tests.AR
                     Assert.Contains("SET FREQ 1.5", sent);
                     Assert.Contains("OSCTRIG", sent);
                     Assert.Contains("OSCREAD", sent);
+                    Assert.True(handler.IsCompletedSuccessfully, "no point: " + string.Join(", ", sent));
                 }
                 finally
                 {
@@ -212,8 +214,7 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
-        /// Options, the AR's Gap page (its options group as the AR's UI adds it), once its options have been saved before
-        /// (here the gap zero setting mode, as the experiment options hold the gap handling once written): the third gap handling
+        /// Options, the AR's Gap page (its options group as the AR's UI adds it) of a fresh instrument: the third gap handling
         /// item chosen and OK, the Gap page of the next Options shows it.
         /// </summary>
         [Fact]
@@ -227,14 +228,10 @@ namespace CalroVex.Tests.AR
                 try
                 {
                     ComboBox List(IOptionSubForm page, string name) => Get<ComboBox>(page.OptionForm.Parent, name);
-                    void Ok(IOptionSubForm page) { Assert.True(((IOptionsPanel)page.OptionForm).SaveDataChanges(true)); page.DialogClosed(); }
                     IOptionSubForm gap = OptionsPage(instrument, "ArGapOptionsHelper");
-                    Get<RadioButton>(gap.OptionForm.Parent, "Link_GapZeroSettingMode_1").Checked = true;
-                    Ok(gap);
-
-                    gap = OptionsPage(instrument, "ArGapOptionsHelper");
                     List(gap, "Link_ARGapHandling_L").SelectedIndex = 2;
-                    Ok(gap);
+                    Assert.True(((IOptionsPanel)gap.OptionForm).SaveDataChanges(true));
+                    gap.DialogClosed();
                     Assert.Equal(2, List(OptionsPage(instrument, "ArGapOptionsHelper"), "Link_ARGapHandling_L").SelectedIndex);
                 }
                 finally
