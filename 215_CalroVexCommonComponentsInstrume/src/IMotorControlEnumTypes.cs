@@ -61,20 +61,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// Last entry; marks a command not yet applied.
         /// </summary>
         Pending,
-        GotoOrientificationAngleCmd = 29,
-        Lock = 30,
-        ManualOscilliation = 31,
-        MotorResetCmd = 32,
-        NoCmd = 33,
-        RSET_POSN = 34,
-        Release = 35,
-        SetPosition = 36,
-        SetPositionAngular = 37,
-        SetPositionStrain = 38,
-        SetVelocity = 39,
-        Unlock = 40,
-        Velocity = 41,
-        ZeroMotorPosition = 42,
+        // Names the G2 control panels and menu use: each is the command above that does what they ask.
+        GotoOrientificationAngleCmd = LockHomePos,
+        Lock = MotorLock,
+        ManualOscilliation = DoManualOsc,
+        NoCmd = Stop,
+        RSET_POSN = ZeroMotor,
+        Release = MotorDamped,
+        SetPosition = DoManualPos,
+        SetPositionAngular = DoManualPos,
+        SetPositionStrain = DoManualPos,
+        SetVelocity = DoManualStdy,
+        Unlock = Stop,
+        Velocity = DoManualStdy,
+        ZeroMotorPosition = ZeroMotor,
+        // Not a command: the stop bits the RSA's reset button passes to DoMotorStop, the motor's zero (as doMotorZero sends).
+        MotorResetCmd = 0x0010,
 
     }
 

@@ -1,8 +1,8 @@
 // Stand-in for the entry points of the ARES G2's TartDB engine (TartDB.dll, not in the tree), which
 // 023's NativeMethods.cs declares: the same class, built in its place, answering from the managed
 // stand-in instrument of TartStandIn.cs. Its catalogue is the G2 table of contents (143's TocDef):
-// the names are the member names, the types of the objects the connect, set-up, run and real-time
-// paths read in another form than one 32-bit integer are listed below.
+// the names are the member names, the types of the objects the connect, set-up, run, real-time and
+// manual motor paths read or write in another form than one 32-bit integer are listed below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +40,9 @@ namespace CalroVex.Stubs.TartDB
             // The stage's largest slew and step (AresG2StageCntrl reads them as floats).
             [(int)TocDef.TOC_GAP_MAX_SLEW] = T(TartCatalogue.Float, 1),
             [(int)TocDef.TOC_GAP_MAX_STEP] = T(TartCatalogue.Float, 1),
+            // The geometry's strain and stress constants, which the motor control writes as floats before a manual command (PushGeometry).
+            [(int)TocDef.strainconstanthw] = T(TartCatalogue.Float, 1),
+            [(int)TocDef.stressconstanthw] = T(TartCatalogue.Float, 1),
         };
 
         static KeyValuePair<int, int> T(int type, int qty) => new KeyValuePair<int, int>(type, qty);

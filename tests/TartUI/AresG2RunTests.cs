@@ -15,6 +15,7 @@ using CalroVex.CommonComponents.TartUI.DocTabs;
 using CalroVex.Utils;
 using CalroVex.Stubs.TartDB;
 using CalroVex.Tests.MainProgram;
+using CalroVex.Tests.DatabaseViewer;
 using Xunit;
 
 namespace CalroVex.Tests.TartUI
@@ -343,6 +344,57 @@ namespace CalroVex.Tests.TartUI
             var viewModel = new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, step.ScalarPool.MainBucket, new List<ILimitsPool>(), dma);
             Assert.Equal(RheologyVariableConstants.ProcedureTemperature, viewModel.RepeatVariables.ScalarIds[0]);
             Assert.NotNull(new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, new AresG2ProcedureFactory(new AresG2Instrument("", host.Prefs, TartInstrType.AresG2Offline), host.Prefs, false).CreateDefaultStep().ScalarPool.MainBucket, new List<ILimitsPool>(), dma).RepeatVariables);
+        }
+
+        /// <summary>The motor panel (the real-time Motor pane) with a 20 mm plate selected at the stage's 0.5 mm gap: Shear Rate chosen,
+        /// 45 1/s typed and Enter, which clicks Set velocity, send the steady test at 45 × 0.5 / 10 = 2.25 rad/s.</summary>
+        [Fact]
+        public void SetVelocityWithAShearRateOnTheMotorPanelSendsTheSteadyTestAtThePlatesVelocity()
+        {
+            using var host = new Host();
+            var instrument = AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                instrument.SetValue((int)TocDef.stestpwr, 0, 0);
+                instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
+                instrument.SetValue((int)TocDef.TOC_GAP, 0, 0.5);
+                Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && ares.StageControl.CurrentGap == 0.0005, 5000));
+                SelectPlate(ares, 0.02);
+                EnterShearRate(new CalroVex.CommonComponents.TartUI.ControlPanels.MotorPanel(ares), "45");
+                Assert.Contains((int)OpId.STEST_MODE_STEADY, instrument.Commands);
+                Assert.Equal(2.25, ares.MotorControl.VelCmd, 6);
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
+        /// <summary>A plate of the diameter (m) made by the instrument's geometry factory, added to its geometries and selected.</summary>
+        internal static void SelectPlate(IInstrumentGeometry ares, double diameter)
+        {
+            var plate = (ParallelPlate)ares.GeometryFactory.Create(GeometryType.ParallelPlate);
+            plate.Diameter = diameter;
+            var doc = ares.GeometryManager.CreateNewDocument(plate, Guid.NewGuid());
+            ares.GeometryManager.AddGeometry(doc);
+            ares.GeometryManager.SelectedGeometryDoc = doc;
+        }
+
+        /// <summary>The motor panel shown; in its Set velocity section Shear Rate chosen, the rate typed and Enter pressed (its key, then its character).</summary>
+        internal static void EnterShearRate(System.Windows.Forms.Control panel, string rate)
+        {
+            using var form = new System.Windows.Forms.Form();
+            form.Controls.Add(panel);
+            form.Show();
+            Programs.Get<System.Windows.Forms.ComboBox>(panel, "Link_VelocityOrShearRateEntered_N").SelectedIndex = 1;
+            Programs.Get<CalroVex.Misc.CustomControls.ControlExpander>(panel, "expanderSetVelocity").ExpandedState = true;
+            var box = Programs.Get<System.Windows.Forms.TextBox>(panel, "Link_ShearRateEntered_E");
+            Assert.True(box.Focus());
+            box.Text = rate;
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", flags).Invoke(box, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Enter) });
+            typeof(System.Windows.Forms.Control).GetMethod("OnKeyPress", flags).Invoke(box, new object[] { new System.Windows.Forms.KeyPressEventArgs('\r') });
         }
 
         [Fact]
