@@ -1,9 +1,10 @@
 // Stand-in for the entry points of the ARES G3's TartDB engine (TartLibG3.dll, not in the tree), which
 // 169's NativeMethods.cs declares: the same class, built in its place, answering from the managed
 // stand-in instrument of TartStandIn.cs. Its catalogue is the G3 table of contents (121's TocDef, whose
-// first-commit objects it serves, with its acquisition table's counters); the run's points are records of the
-// instrument's stream files, which the wrapper reads over SFTP (stubs/TartDB/start serves them) and the program
-// over TLS (AresG3FileServer.cs).
+// first-commit objects it serves, with its acquisition table's counters; the geometry's strain and torque constants,
+// TOCUserSWConstantStrainConstant and TOCUserSWConstantTorqueConstant, are the floats the motor control writes); the
+// run's points are records of the instrument's stream files, which the wrapper reads over SFTP (stubs/TartDB/start
+// serves them) and the program over TLS (AresG3FileServer.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,6 +68,9 @@ namespace CalroVex.Stubs.TartDB
                 [(int)TocDef.INFO_UPPERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 [(int)TocDef.INFO_LOWERTOOLEXPANSION] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 [(int)TocDef.SP_TOOLMASS] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                // The geometry's strain and torque constants, which the motor control writes before a manual command (PushGeometry).
+                [(int)TocDef.TOCUserSWConstantStrainConstant] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                [(int)TocDef.TOCUserSWConstantTorqueConstant] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 // The display units the program pushes (DisplayUnitsHandler: a packed word), the step terminator's settings
                 // (StepTerminator.ReBuildInfo: its flags and variables' ids, then its limit values) and the temperature a point records.
                 [(int)TocDef.DISP_TRIOS_UNITS] = new KeyValuePair<int, int>(TartCatalogue.UInt32, 1),

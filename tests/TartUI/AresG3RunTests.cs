@@ -346,6 +346,34 @@ namespace CalroVex.Tests.TartUI
             Assert.True(zone.Matrix.ContainsVariable(RheologyVariableConstants.OspStress));
         }
 
+        /// <summary>The motor panel with a plate selected: Shear Rate chosen, 60 1/s typed and Enter send the plate's constants and the
+        /// steady test, without exception.</summary>
+        [Fact]
+        public void AShearRateOnTheMotorPanelWithAPlateSelectedIsSent()
+        {
+            CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
+            using var host = new RunningHost();
+            var instrument = AresG3StandIn.Start(Address, Root);
+            try
+            {
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                // Selected within the limits' transaction: the limits take it, then the geometry's, on each frequency limit the
+                // instrument sends (AresG3Limits.onFreqLimitChanged), while a selection takes them the other way round.
+                using (Transaction.On((ITransactionable)ares.Limits))
+                    AresG2RunTests.SelectPlate(ares, 0.02);
+                AresG2RunTests.EnterShearRate(new CalroVex.CommonComponents.TartUI.G3.ControlPanels.MotorPanel(ares), "60");
+                Assert.Contains((int)CalroVex.ISLCode.BaseOp.OpId.MotorSteadyRateCmd, instrument.Commands);
+            }
+            finally
+            {
+                AresG3StandIn.Stop(Address);
+            }
+        }
+
         // New Experiment's document takes the instrument's experiment (ResultsDocBase.CreateExperiment, whose file naming,
         // ResultsDoc.SavePath, reads EuphylliaAppWrap, which Mono does not load), then a copy of the selected geometry, as
         // SourceGeometry takes it (a parallel plate from the instrument's geometry factory: a geometry document, which the
