@@ -51,8 +51,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         Unlock = Stop,
         Velocity = DoManualStdy,
         ZeroMotorPosition = ZeroMotor,
-        // Reset mode passed to DoMotorStop (value follows the G2 enum of the same name).
-        MotorResetCmd = 32
+        // Reset mode passed to DoMotorStop (value follows the G2 enum of the same name: the motor's zero, as doMotorZero sends).
+        MotorResetCmd = 0x0010
     }
 
     /// <summary>
