@@ -100,7 +100,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         Damped,
         Off,
         Disabled,
-        Lock = 6,
+        Lock = Locked,
 
     }
 
