@@ -1471,6 +1471,7 @@ namespace CalroVex.Asphalt {
                                 CopyStandardTestData();
                                 DeleteTemporaryResultsFile();
                             }
+                            UpdateLastResult(false, true, false, false); // its table's values, as AddStandardTestScalars made them
                             testCompleted = true;
                         }
 

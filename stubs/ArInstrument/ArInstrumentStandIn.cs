@@ -25,6 +25,8 @@
 // items, and -1 after the last), answering once it has come; BIASCLEAR empties the rotational
 // mapping table (the data's fourth section) where it holds one. The inertia the instrument inertia
 // calibration then writes (PRMWR 88) is kept and read back as any parameter.
+// A repeated creep (REPASPH, REPASPHB) of the same Newtonian sample answers its creep's and recovery's point
+// counts, and PTBLK its points (ten a second of its time, as fast as they are read).
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
 // (127.0.0.1 and DHR-2 by default); it runs until its standard input ends.
 using System;
@@ -68,6 +70,7 @@ namespace CalroVex.Stubs
         private int oscillationType;
         private bool oscillating;
         private int waveformAcknowledgements;
+        private readonly Queue<string> creepPoints = new Queue<string>();
 
         /// <summary>The commands received, in order.</summary>
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
@@ -369,6 +372,17 @@ namespace CalroVex.Stubs
                     // Its waveform: a header of no points, which the program acknowledges with an "N".
                     waveformAcknowledgements = 1;
                     return "0,0,0";
+                case "REPASPH":
+                case "REPASPHB":
+                    return RepeatedCreep(args.Select(Number).ToArray());
+                case "PTBLK":
+                    // The repeated creep's next points, up to the count asked for; NOT READY where it has no more.
+                    var block = new List<string>();
+                    while (block.Count < int.Parse(args[0], Invariant) && creepPoints.Count > 0)
+                        block.Add(creepPoints.Dequeue());
+                    if (block.Count < int.Parse(args[0], Invariant))
+                        block.Add("NOT READY");
+                    return string.Join("\r", block);
                 default:
                     return null;
             }
@@ -424,9 +438,15 @@ namespace CalroVex.Stubs
         {
             double t = Elapsed();
             double v = Velocity(t);
+            return Point(t, TorquePerVelocity * v, v, Angle(t) - displacementAtZero);
+        }
+
+        /// <summary>A data point at the time, of the torque, velocity and displacement, at the set temperature and gap.</summary>
+        private string Point(double t, double torque, double v, double displacement)
+        {
             var values = new[]
             {
-                t, Number(Read("TEMP")), TorquePerVelocity * v, v, 0.0, Angle(t) - displacementAtZero, Number(Read("GAP")),
+                t, Number(Read("TEMP")), torque, v, 0.0, displacement, Number(Read("GAP")),
             };
             var reply = new List<string>();
             for (int bit = 0; bit < 32; bit++)
@@ -436,6 +456,35 @@ namespace CalroVex.Stubs
             }
             return string.Join(",", reply);
         }
+
+        /// <summary>
+        /// A repeated creep (REPASPH torque creep-time recovery-time repeats zero-displacement; REPASPHB adds a
+        /// multiplier and the repeats after which the torque is multiplied by it) of the Newtonian sample: each cycle
+        /// the torque for the creep time, then none for the recovery time, the displacement zeroed at the first
+        /// cycle's start (1). Its points, CreepSampling a second from the run's start, are all computed at once and
+        /// read by PTBLK; it answers the creep's and the recovery's point counts.
+        /// </summary>
+        private string RepeatedCreep(double[] args)
+        {
+            int creep = (int)Math.Round(args[1] * CreepSampling), recovery = (int)Math.Round(args[2] * CreepSampling);
+            double displacement = args[4] == 1 ? 0 : Angle(Elapsed()) - displacementAtZero, t = 0;
+            creepPoints.Clear();
+            for (int cycle = 0; cycle < args[3]; cycle++)
+            {
+                double torque = args.Length > 6 && cycle >= args[6] ? args[0] * args[5] : args[0];
+                for (int point = 0; point < creep + recovery; point++)
+                {
+                    double applied = point < creep ? torque : 0, v = applied / TorquePerVelocity;
+                    t += 1.0 / CreepSampling;
+                    displacement += v / CreepSampling;
+                    creepPoints.Enqueue(Point(t, applied, v, displacement));
+                }
+            }
+            return creep.ToString(Invariant) + "," + recovery.ToString(Invariant);
+        }
+
+        /// <summary>The repeated creep's points a second.</summary>
+        private const int CreepSampling = 10;
 
         private void Ramp(double from, double to, double seconds)
         {

@@ -53,10 +53,10 @@ namespace CalroVex.Tests.Asphalt
 
         /// <summary>The program's AR on the stand-in, as its factory makes it (its WPF user interface stood aside, as the
         /// AR tests do), with its geometries.</summary>
-        private static ArInstrument Connect()
+        private static ArInstrument Connect(string address = Address)
         {
             var ui = (RealProxy)Activator.CreateInstance(typeof(ArInstrumentTests).GetNestedType("NoUserInterface", BindingFlags.NonPublic));
-            var instrument = (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, Address, AsphaltApp.Instance.Prefs, (IInstrumentArUserInterface)ui.GetTransparentProxy());
+            var instrument = (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.DHR2, address, AsphaltApp.Instance.Prefs, (IInstrumentArUserInterface)ui.GetTransparentProxy());
             typeof(AsphaltApp).GetProperty("Instrument").SetValue(AsphaltApp.Instance, instrument);
             Assert.True(instrument.IsOnline);
             instrument.InitializeGeometrySupport();
@@ -88,8 +88,7 @@ namespace CalroVex.Tests.Asphalt
             using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
             {
                 ArInstrument instrument = null;
-                string settings = null;
-                byte[] saved = null;
+                (string, byte[]) settings = default;
                 string target = null; // the run's results file
                 try
                 {
@@ -100,42 +99,9 @@ namespace CalroVex.Tests.Asphalt
                     {
                         Call(main, "CreateStatusPanel"); // as its start makes it, with the instrument
                         var unused = main.Handle; // the window the run's stages are shown through
-                        // The test's equilibration time, typed on its Configure page (Configure > Test Settings > Original
-                        // Binder), saved as the page is left by its back button (its file put back at the end).
-                        settings = (string)typeof(TestHelper).GetProperty("TestConfigurationFileName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new TestHelper(AsphaltActivities.FindTestDefinition("OriginalBinder")));
-                        saved = File.Exists(settings) ? File.ReadAllBytes(settings) : null;
-                        using (var page = new Form())
-                        {
-                            var configure = new AsphaltConfigure();
-                            var panel = new ConfigurePanel(configure) { Dock = DockStyle.Fill };
-                            page.Controls.Add(panel);
-                            page.Show();
-                            configure.SetTag("4"); // the Configure menu's Test Settings
-                            Application.DoEvents();
-                            All(panel).OfType<Button>().Single(b => "OriginalBinder".Equals(b.Tag)).PerformClick();
-                            Application.DoEvents();
-                            var box = All(panel).Single(c => c.Name == "Link_AsphaltEquilibrationTime_E" && c.Visible); // the Common Settings page has one too
-                            Assert.True(box.Focus());
-                            box.Text = "2";
-                            Assert.True(All(panel).Single(c => c.Name == "Link_AsphaltTrimGapOffset_E" && c.Visible).Focus());
-                            All(panel).OfType<Button>().Single(b => b.Name == "backButton").PerformClick();
-                        }
-                        run.SetTag("OriginalBinder"); // the Tests menu's Original Binder button
-                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Define, run.RunStage);
-                        // The run's panel, which shows each stage's panel as the stage comes.
-                        form.Controls.Add(new RunPanel { Handler = run, Dock = DockStyle.Fill });
-                        form.Show();
-                        Application.DoEvents();
-                        var define = form;
+                        settings = TypeEquilibrationTime("OriginalBinder", "2");
                         // (The run's file name is made from the sample name by the program's template: the form shows it.)
-                        foreach (var (name, text) in new[] { ("Link_AsphaltSampleName_E", "Binder A"), ("Link_AsphaltInitialTemperature_E", "58"), ("Link_AsphaltNumberOfTests_E", "1"), ("Link_AsphaltSampleName_E", null) })
-                        {
-                            var box = All(define).Single(c => c.Name == name);
-                            Assert.True(box.Focus(), name);
-                            if (text != null) box.Text = text;
-                        }
-                        All(define).OfType<Button>().Single(b => b.Name == "continueButton").PerformClick();
-                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Load, run.RunStage);
+                        Define(run, form, "OriginalBinder", ("Link_AsphaltSampleName_E", "Binder A"), ("Link_AsphaltInitialTemperature_E", "58"), ("Link_AsphaltNumberOfTests_E", "1"), ("Link_AsphaltSampleName_E", null));
                         Assert.Equal(58, run.InitialTemperature);
                         Assert.Equal("Binder A", run.SampleName);
                         // The last results' table: a scalar for each of the table's variables, holding its values.
@@ -147,40 +113,10 @@ namespace CalroVex.Tests.Asphalt
                         // attached, the instrument set to the temperature typed on the run form (which the stand-in reaches at
                         // once, and holds for the load's 30 s), the gap zeroed, the sample loaded and trimmed and the plate's
                         // 1 mm gap set; then the run starts and runs its oscillation step on the stand-in, to the run's end.
-                        // It is cancelled there.
-                        AsphaltAdd.AsphaltRunStage stage = run.RunStage;
-                        bool passed = true;
-                        try
-                        {
-                            Assert.True(SpinWait.SpinUntil(() =>
-                            {
-                                Application.DoEvents();
-                                stage = run.RunStage;
-                                var loadPanel = All(form).OfType<RunLoadPanel>().SingleOrDefault();
-                                if (loadPanel != null && loadPanel.Created) OneStatusSubscription(loadPanel);
-                                AsphaltBase handler = loadPanel?.Handler ?? run.SubHandler ?? run;
-                                if (handler.DoAllowYesNo) handler.YesNo(false);
-                                else if (handler.DoAllowContinue) handler.Continue();
-                                return device.Received.Contains("OSCABORT"); // the oscillation step's end
-                            }, 120000), "the run stopped in " + stage + " at: " + run.CurrentPrompt + " (" + instrument.LastRunFailReason + ") / " + string.Join(" ", device.Received.Where(c => c.StartsWith("OSC") || c.StartsWith("SET") || c == "HCLEAR")));
-                            var running = typeof(AsphaltRun).GetProperty("TestRunning", BindingFlags.Instance | BindingFlags.NonPublic);
-                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return !(bool)running.GetValue(run); }, 20000), "the run's end on the instrument was not taken as the test's end");
-                            // Its G*/sin(delta) at 10 rad/s, from the zone's point, against the test's 1.00 kPa (the stand-in's
-                            // sample gives about 0.5 kPa: failed), the last results' table from the same point, then the
-                            // report, which is WPF's (Mono stops there).
-                            var local = (ScalarHelper)typeof(AsphaltBase).GetProperty("LocalScalars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run);
-                            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return local.GetBool(AsphaltScalarIds.AsphaltLastResultAvailable); }, 20000), "no pass/fail was taken from the run's point");
-                            passed = local.GetBool(AsphaltScalarIds.AsphaltPassFail);
-                            target = ((CalroVex.Utils.IAppDoc)typeof(AsphaltRun).GetProperty("TargetResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)).FileName;
-                        }
-                        finally
-                        {
-                            if (run.RunStage != AsphaltAdd.AsphaltRunStage.Select)
-                            {
-                                run.Cancel();
-                                SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage == AsphaltAdd.AsphaltRunStage.Select; }, 30000);
-                            }
-                        }
+                        // Its G*/sin(delta) at 10 rad/s, from the zone's point, against the test's 1.00 kPa (the stand-in's
+                        // sample gives about 0.5 kPa: failed), the last results' table from the same point, then the
+                        // report, which is WPF's (Mono stops there).
+                        var (stage, passed, _) = RunToEnd(run, form, device, instrument, "OSCABORT", out target); // the oscillation step's end
                         Assert.Contains("SET GAP 45000", device.Received); // the head raised to the plate's back-off distance
                         Assert.Contains("SET TEMP 58", device.Received);
                         Assert.Contains("GAPZERO", device.Received);
@@ -204,9 +140,147 @@ namespace CalroVex.Tests.Asphalt
                 finally
                 {
                     if (target != null) File.Delete(target);
-                    if (saved != null) File.WriteAllBytes(settings, saved);
-                    else if (settings != null) File.Delete(settings);
+                    PutBack(settings);
                     Disconnect(instrument);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The MSCR test, defined as the Original Binder test is (67 C typed on its run form), runs its procedure's
+        /// repeated creep on the stand-in at the typed temperature: 30 cycles of 1 s creep and 9 s recovery, 0.1 kPa
+        /// (a torque for the 25 mm plate), 3.2 kPa after 20. Its results are saved without the 10 conditioning cycles'
+        /// creep and recovery, and the last results are taken from the last recovery's first point (no stress).
+        /// </summary>
+        [Fact]
+        public void TheMscrTestRunsItsCreepAndRecoveryStepsOnTheStandInToItsSavedFileAndLastResults()
+        {
+            Start();
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse("127.0.0.94")))
+            {
+                ArInstrument instrument = null;
+                (string, byte[]) settings = default;
+                string target = null;
+                try
+                {
+                    instrument = Connect("127.0.0.94");
+                    using (var main = new MainAsphaltForm())
+                    using (var run = new AsphaltRun(false))
+                    using (var form = new Form())
+                    {
+                        Call(main, "CreateStatusPanel");
+                        var unused = main.Handle;
+                        settings = TypeEquilibrationTime("MSCR", "2");
+                        Define(run, form, "MSCR", ("Link_AsphaltSampleName_E", "Binder M"), ("Link_AsphaltInitialTemperature_E", "67"), ("Link_AsphaltSampleName_E", null));
+                        var (stage, _, zones) = RunToEnd(run, form, device, instrument, "REPASPHB", out target);
+                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, stage);
+                        Assert.Contains("SET TEMP 67", device.Received.SkipWhile(c => c != "SETINSTSTATE 2")); // the step's temperature
+                        Assert.Contains("REPASPHB 0.000306796157754271 1 9 30 1 32 20", device.Received);
+                        Assert.True(File.Exists(target), target);
+                        Assert.Equal(40, zones);
+                        ScalarHelper last = run.LastResultScalars;
+                        Assert.Equal(67, last.GetDouble(VariableConstants.Temperature), 1);
+                        Assert.Equal(0, last.GetDouble(VariableConstants.ShearStress));
+                        Assert.True(last.GetDouble(VariableConstants.Strain) > 0);
+                    }
+                }
+                finally
+                {
+                    if (target != null) File.Delete(target);
+                    PutBack(settings);
+                    Disconnect(instrument);
+                }
+            }
+        }
+
+        /// <summary>The test's equilibration time, typed on its Configure page (Configure > Test Settings > the test), saved
+        /// as the page is left by its back button; the page's file and what it held before (null: no file), to put back.</summary>
+        private static (string, byte[]) TypeEquilibrationTime(string test, string seconds)
+        {
+            string file = (string)typeof(TestHelper).GetProperty("TestConfigurationFileName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new TestHelper(AsphaltActivities.FindTestDefinition(test)));
+            var before = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            using (var page = new Form())
+            {
+                var configure = new AsphaltConfigure();
+                var panel = new ConfigurePanel(configure) { Dock = DockStyle.Fill };
+                page.Controls.Add(panel);
+                page.Show();
+                configure.SetTag("4"); // the Configure menu's Test Settings
+                Application.DoEvents();
+                All(panel).OfType<Button>().Single(b => test.Equals(b.Tag)).PerformClick();
+                Application.DoEvents();
+                var box = All(panel).Single(c => c.Name == "Link_AsphaltEquilibrationTime_E" && c.Visible); // the Common Settings page has one too
+                Assert.True(box.Focus());
+                box.Text = seconds;
+                Assert.True(All(panel).Single(c => c.Name == "Link_AsphaltTrimGapOffset_E" && c.Visible).Focus());
+                All(panel).OfType<Button>().Single(b => b.Name == "backButton").PerformClick();
+            }
+            return (file, before);
+        }
+
+        private static void PutBack((string file, byte[] before) settings)
+        {
+            if (settings.before != null) File.WriteAllBytes(settings.file, settings.before);
+            else if (settings.file != null) File.Delete(settings.file);
+        }
+
+        /// <summary>The test selected on the Tests menu (its definition and procedure read from FastTrack beside the
+        /// program), shown by the run's panel, which shows each stage's panel as the stage comes, and the values typed on
+        /// its run form (a null text: the box only entered), continued to Load.</summary>
+        private static void Define(AsphaltRun run, Form form, string test, params (string name, string text)[] typed)
+        {
+            run.SetTag(test); // the Tests menu's button
+            Assert.Equal(AsphaltAdd.AsphaltRunStage.Define, run.RunStage);
+            form.Controls.Add(new RunPanel { Handler = run, Dock = DockStyle.Fill });
+            form.Show();
+            Application.DoEvents();
+            foreach (var (name, text) in typed)
+            {
+                var box = All(form).Single(c => c.Name == name);
+                Assert.True(box.Focus(), name);
+                if (text != null) box.Text = text;
+            }
+            All(form).OfType<Button>().Single(b => b.Name == "continueButton").PerformClick();
+            Assert.Equal(AsphaltAdd.AsphaltRunStage.Load, run.RunStage);
+        }
+
+        /// <summary>Load, its prompts answered as a user does (no sample is loaded; each step's Continue), then the run on
+        /// the stand-in until it has received the step's last command; the run's end on the instrument is then taken as
+        /// the test's end, with its pass/fail or last results. The run is cancelled there if it has not gone on to Select.
+        /// Returns the stage the step's last command was received in, the pass/fail and the saved results' zones;
+        /// target: the run's results file.</summary>
+        private static (AsphaltAdd.AsphaltRunStage, bool, int) RunToEnd(AsphaltRun run, Form form, ArInstrumentStandIn device, ArInstrument instrument, string last, out string target)
+        {
+            target = null;
+            AsphaltAdd.AsphaltRunStage stage = run.RunStage;
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    Application.DoEvents();
+                    stage = run.RunStage;
+                    var loadPanel = All(form).OfType<RunLoadPanel>().SingleOrDefault();
+                    if (loadPanel != null && loadPanel.Created) OneStatusSubscription(loadPanel);
+                    AsphaltBase handler = loadPanel?.Handler ?? run.SubHandler ?? run;
+                    if (handler.DoAllowYesNo) handler.YesNo(false);
+                    else if (handler.DoAllowContinue) handler.Continue();
+                    return device.Received.Any(c => c.StartsWith(last));
+                }, 120000), "the run stopped in " + stage + " at: " + run.CurrentPrompt + " (" + instrument.LastRunFailReason + ") / " + string.Join(" ", device.Received.Where(c => c.StartsWith("OSC") || c.StartsWith("SET") || c.StartsWith("REP") || c == "HCLEAR")));
+                var running = typeof(AsphaltRun).GetProperty("TestRunning", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return !(bool)running.GetValue(run); }, 300000), "the run's end on the instrument was not taken as the test's end");
+                var local = (ScalarHelper)typeof(AsphaltBase).GetProperty("LocalScalars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run);
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return local.GetBool(AsphaltScalarIds.AsphaltLastResultAvailable); }, 20000), "no last results were taken from the run");
+                var saved = (AsphaltResultsDoc)(typeof(AsphaltRun).GetProperty("TargetResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)
+                    ?? typeof(AsphaltRun).GetProperty("ResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)); // a standard test's own where it discards no steps
+                target = saved.FileName;
+                return (stage, local.GetBool(AsphaltScalarIds.AsphaltPassFail), saved.Results.Count);
+            }
+            finally
+            {
+                if (run.RunStage != AsphaltAdd.AsphaltRunStage.Select)
+                {
+                    run.Cancel();
+                    SpinWait.SpinUntil(() => { Application.DoEvents(); return run.RunStage == AsphaltAdd.AsphaltRunStage.Select; }, 30000);
                 }
             }
         }

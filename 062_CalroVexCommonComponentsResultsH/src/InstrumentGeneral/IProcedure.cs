@@ -192,7 +192,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         ThermalAnalysis = 167,
         TriggerEvent = 168,
         UserPhaseCalibration = 169,
-        ARCreepRepeated = 170,
+        ARCreepRepeated = Step,
         AutoTension = 171,
         BakeOut = 172,
         CYC = 173,
