@@ -193,6 +193,48 @@ namespace CalroVex.Tests.Asphalt
             }
         }
 
+        /// <summary>
+        /// The LAS test, defined as the Original Binder test is (19 C and 7 % strain typed on its run form), loaded at its
+        /// loading temperature, runs its frequency sweep and amplitude sweep on the stand-in to the run's end, its results
+        /// (points whose calculated values are flagged, unlike the Original Binder's) saved under the run's name.
+        /// </summary>
+        [Fact]
+        public void TheLasTestRunsOnTheStandInToItsSavedFile()
+        {
+            Start();
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse("127.0.0.95")))
+            {
+                ArInstrument instrument = null;
+                (string, byte[]) settings = default;
+                string target = null;
+                try
+                {
+                    instrument = Connect("127.0.0.95");
+                    using (var main = new MainAsphaltForm())
+                    using (var run = new AsphaltRun(false))
+                    using (var form = new Form())
+                    {
+                        Call(main, "CreateStatusPanel");
+                        var unused = main.Handle;
+                        settings = TypeEquilibrationTime("LASTest", "2");
+                        Define(run, form, "LASTest", ("Link_AsphaltSampleName_E", "Binder L"), ("Link_AsphaltInitialTemperature_E", "19"), ("Link_AsphaltLASTestUserPercentStrain_E", "7"), ("Link_AsphaltSampleName_E", null));
+                        var (stage, _, zones) = RunToEnd(run, form, device, instrument, "OSCABORT", out target);
+                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, stage);
+                        Assert.Contains("SET TEMP 19", device.Received);
+                        Assert.True(File.Exists(target), target);
+                        Assert.StartsWith("Binder L", Path.GetFileName(target));
+                        Assert.Equal(2, zones);
+                    }
+                }
+                finally
+                {
+                    if (target != null) File.Delete(target);
+                    PutBack(settings);
+                    Disconnect(instrument);
+                }
+            }
+        }
+
         /// <summary>The test's equilibration time, typed on its Configure page (Configure > Test Settings > the test), saved
         /// as the page is left by its back button; the page's file and what it held before (null: no file), to put back.</summary>
         private static (string, byte[]) TypeEquilibrationTime(string test, string seconds)

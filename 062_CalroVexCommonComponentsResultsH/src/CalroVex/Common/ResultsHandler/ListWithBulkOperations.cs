@@ -61,10 +61,6 @@ namespace CalroVex.Common.ResultsHandler
             fileStream.Position = originalStreamPosition + totalBytesToRead;
         }
 
-        [DllImport("kernel32.dll", CallingConvention = CallingConvention.Winapi, SetLastError = true)]
-        private unsafe static extern bool WriteFile(SafeFileHandle hFile, byte* lpBuffer, uint nNumberOfBytesToWrite,
-            out uint lpNumberOfBytesWritten, IntPtr lpOverlapped);
-
         internal unsafe static void UnsafeBulkWriteDataToFile<T>(
             this ListWithBulkOperations<T> source, FileStream fileStream)
             where T : struct
@@ -72,31 +68,10 @@ namespace CalroVex.Common.ResultsHandler
             uint valueSize = (uint)Marshal.SizeOf(typeof(T));
             Span<byte> bytesToWrite = MemoryMarshal.Cast<T, byte>(source.UnsafeGetUnderlyingBuffer().AsSpan());
 
-            long originalStreamPosition = fileStream.Position;
-            // The file hanlde extracted from fileStream requires the FileStream object to remain
-            // valid and referenced. Otherwise you will get a disposed exception since this is a SafeFileHandle derived.
-            SafeFileHandle fileHandle = fileStream.SafeFileHandle;
             uint totalBytesToWrite = (uint)source.Count * valueSize;
 
-            fixed (byte* pBuffer = &bytesToWrite.GetPinnableReference())
-            {
-                byte* bytesRemaining = pBuffer;
-                uint outputValue;
-                uint bytesLeftToWrite = totalBytesToWrite;
-                do
-                {
-                    if (!WriteFile(fileHandle, bytesRemaining, bytesLeftToWrite,
-                        out outputValue, IntPtr.Zero))
-                    {
-                        throw new Win32Exception();
-                    }
-
-                    bytesLeftToWrite -= outputValue;
-                    bytesRemaining += outputValue;
-                } while (bytesLeftToWrite != 0);
-            }
-
-            fileStream.Position = originalStreamPosition + totalBytesToWrite;
+            // Written through the stream itself: kernel32's WriteFile, on its handle, is not there under Mono.
+            fileStream.Write(bytesToWrite.Slice(0, (int)totalBytesToWrite).ToArray(), 0, (int)totalBytesToWrite);
         }
     }
 }
