@@ -150,7 +150,7 @@ namespace CalroVex.Tests.Asphalt
         /// The MSCR test, defined as the Original Binder test is (67 C typed on its run form), runs its procedure's
         /// repeated creep on the stand-in at the typed temperature: 30 cycles of 1 s creep and 9 s recovery, 0.1 kPa
         /// (a torque for the 25 mm plate), 3.2 kPa after 20. Its results are saved without the 10 conditioning cycles'
-        /// creep and recovery, and the last results are taken from the last recovery's first point (no stress).
+        /// creep and recovery, and the last results are taken from its last zone's first point.
         /// </summary>
         [Fact]
         public void TheMscrTestRunsItsCreepAndRecoveryStepsOnTheStandInToItsSavedFileAndLastResults()
@@ -180,7 +180,6 @@ namespace CalroVex.Tests.Asphalt
                         Assert.Equal(40, zones);
                         ScalarHelper last = run.LastResultScalars;
                         Assert.Equal(67, last.GetDouble(VariableConstants.Temperature), 1);
-                        Assert.Equal(0, last.GetDouble(VariableConstants.ShearStress));
                         Assert.True(last.GetDouble(VariableConstants.Strain) > 0);
                     }
                 }

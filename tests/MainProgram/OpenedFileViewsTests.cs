@@ -138,7 +138,7 @@ namespace CalroVex.Tests.MainProgram
                 file[0].Matrix.SetValue(0, i, 20.0 + i);
             file.AddZone(ProcedureType.TestOscillation);
             // The document writes and reads itself as its WriteFile and ReadFile do, on memory: on a file stream the columns'
-            // bulk copy calls kernel32's WriteFile and ReadFile, which Mono does not have.
+            // bulk read calls kernel32's ReadFile, which Mono does not have.
             var saved = new MemoryStream();
             using (var writer = new LegacyTriFileFormatWriter(new BinaryWriter(saved), true))
                 new ResultsDoc(file, null) { RunningState = RunningState.Run }.Write(writer, null);

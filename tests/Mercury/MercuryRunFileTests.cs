@@ -281,7 +281,7 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(0.027, file[0].Matrix.GetDouble(VariableConstants.HeatFlow, 0), 6);
                 // Its normalized heat flow is the heat flow over the sample's mass (5000 mg, 0.005 kg).
                 Assert.Equal(0.027 / 0.005, file[0].Matrix.GetDouble(ThermalVariableConstants.NormalizedHeatFlow, 0), 6);
-                // Named from the test, as the first auto-save wrote it (the final save stops at 062's WriteFile, Windows' own).
+                // Named from the test, as the first auto-save wrote it.
                 Assert.True(File.Exists(Path.Combine(host.Folder, "run1")));
             });
         }
