@@ -454,8 +454,13 @@ namespace CalroVex.InstrumentARComms
 		protected virtual void StoreValuesToBucket()
 		{
 			// A copy is iterated so buckets can be added or removed meanwhile; the Contains check
-			// skips any removed since the copy was made.
-			var buckets = new List<ScalarBucket>(_scalars);
+			// skips any removed since the copy was made. The copy is taken under the list lock, as a
+			// bucket added while it is made overruns it (ArgumentException on the background thread).
+			List<ScalarBucket> buckets;
+			lock (this.Key)
+			{
+				buckets = new List<ScalarBucket>(_scalars);
+			}
 			foreach (var bucket in buckets)
 			{
 				if (_scalars.Contains(bucket))

@@ -484,7 +484,8 @@ namespace CalroVex.Tests.AR
                     doc.Procedure.GetStep(0).ScalarPool[RheologyScalarIds.ProcedureWaitForTemperature].SetValue(true);
                     Assert.True(Start(instrument, doc).Wait(TimeSpan.FromSeconds(30)), "the run did not end");
                     Assert.Equal(2, doc.Results[0].Matrix.PointCount);
-                    Assert.DoesNotContain(host.Notifications, n => n.StartsWith("30001") || n.StartsWith("35212") || n.StartsWith("31008"));
+                    string[] failures = host.Notifications.Where(n => n.StartsWith("30001") || n.StartsWith("35212") || n.StartsWith("31008")).ToArray();
+                    Assert.True(failures.Length == 0, string.Join(Environment.NewLine, failures)); // whole, with their stack traces
                 }
                 finally
                 {
