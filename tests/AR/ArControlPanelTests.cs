@@ -148,7 +148,7 @@ namespace CalroVex.Tests.AR
                     Type(box, "1e9");
                     Assert.NotEmpty(Get<ErrorProvider>(panel, "errorProvider").GetError(box));
                     Type(box, "150");
-                    Assert.True(SpinWait.SpinUntil(() => device.Received.Contains("SET SPEED 7.5"), 10000), "150 was not sent: " + string.Join(", ", device.Received.Skip(before)));
+                    Assert.True(SpinWait.SpinUntil(() => device.Received.Contains("SET SPEED 7.5"), 10000), "150 was not sent (online " + instrument.IsOnline + "): " + string.Join(", ", device.Received.Skip(before)));
                     Assert.Equal(new[] { "SET SPEED 7.5" }, device.Received.Skip(before).Where(c => c.StartsWith("SET SPEED")));
                 }
                 finally

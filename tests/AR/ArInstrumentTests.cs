@@ -184,11 +184,18 @@ namespace CalroVex.Tests.AR
                 device.Refused.Add("GETNAME");
 
                 ArInstrument instrument = Connect(host);
-
-                Assert.False(instrument.Comms.IsConnected);
-                Assert.Equal((ushort)ArCommsErrorCode.CommandError, instrument.Comms.LastErrorCode);
-                Assert.Contains("GETNAME", device.Received);
-                Assert.DoesNotContain("KEYUNLOCK", device.Received);
+                try
+                {
+                    Assert.False(instrument.Comms.IsConnected);
+                    Assert.Equal((ushort)ArCommsErrorCode.CommandError, instrument.Comms.LastErrorCode);
+                    Assert.Contains("GETNAME", device.Received);
+                    Assert.DoesNotContain("KEYUNLOCK", device.Received);
+                }
+                finally
+                {
+                    // As the other tests do, so that none of its threads outlives the test and its host.
+                    instrument.Disconnect();
+                }
             }
         }
 

@@ -308,11 +308,14 @@ namespace CalroVex.Tests.Asphalt
                     return device.Received.Any(c => c.StartsWith(last));
                 }, 120000), "the run stopped in " + stage + " at: " + run.CurrentPrompt + " (" + instrument.LastRunFailReason + ") / " + string.Join(" ", device.Received.Where(c => c.StartsWith("OSC") || c.StartsWith("SET") || c.StartsWith("REP") || c == "HCLEAR")));
                 var running = typeof(AsphaltRun).GetProperty("TestRunning", BindingFlags.Instance | BindingFlags.NonPublic);
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return !(bool)running.GetValue(run); }, 300000), "the run's end on the instrument was not taken as the test's end");
+                // The run's saved document, as the run holds it until it goes back to Select (which lets it go): a standard
+                // test's own where it discards no steps.
+                AsphaltResultsDoc saved = null;
+                void Held() => saved = (AsphaltResultsDoc)(typeof(AsphaltRun).GetProperty("TargetResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)
+                    ?? typeof(AsphaltRun).GetProperty("ResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)) ?? saved;
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); Held(); return !(bool)running.GetValue(run); }, 300000), "the run's end on the instrument was not taken as the test's end");
                 var local = (ScalarHelper)typeof(AsphaltBase).GetProperty("LocalScalars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run);
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return local.GetBool(AsphaltScalarIds.AsphaltLastResultAvailable); }, 20000), "no last results were taken from the run");
-                var saved = (AsphaltResultsDoc)(typeof(AsphaltRun).GetProperty("TargetResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)
-                    ?? typeof(AsphaltRun).GetProperty("ResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)); // a standard test's own where it discards no steps
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); Held(); return local.GetBool(AsphaltScalarIds.AsphaltLastResultAvailable); }, 20000), "no last results were taken from the run");
                 target = saved.FileName;
                 return (stage, local.GetBool(AsphaltScalarIds.AsphaltPassFail), saved.Results.Count);
             }
