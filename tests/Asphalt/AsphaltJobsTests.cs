@@ -308,8 +308,8 @@ namespace CalroVex.Tests.Asphalt
                     return device.Received.Any(c => c.StartsWith(last));
                 }, 120000), "the run stopped in " + stage + " at: " + run.CurrentPrompt + " (" + instrument.LastRunFailReason + ") / " + string.Join(" ", device.Received.Where(c => c.StartsWith("OSC") || c.StartsWith("SET") || c.StartsWith("REP") || c == "HCLEAR")));
                 var running = typeof(AsphaltRun).GetProperty("TestRunning", BindingFlags.Instance | BindingFlags.NonPublic);
-                // The run's saved document, as the run holds it until it goes back to Select (which lets it go): a standard
-                // test's own where it discards no steps.
+                // The run's saved document, kept as the run holds it while the test waits (its Cleanup stage lets it go): a
+                // standard test's own where it discards no steps.
                 AsphaltResultsDoc saved = null;
                 void Held() => saved = (AsphaltResultsDoc)(typeof(AsphaltRun).GetProperty("TargetResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)
                     ?? typeof(AsphaltRun).GetProperty("ResultsDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run)) ?? saved;
