@@ -2,7 +2,8 @@
 // 169's NativeMethods.cs declares: the same class, built in its place, answering from the managed
 // stand-in instrument of TartStandIn.cs. Its catalogue is the G3 table of contents (121's TocDef, whose
 // first-commit objects it serves, with its acquisition table's counters; the geometry's strain and torque constants,
-// TOCUserSWConstantStrainConstant and TOCUserSWConstantTorqueConstant, are the floats the motor control writes); the
+// TOCUserSWConstantStrainConstant and TOCUserSWConstantTorqueConstant, are the floats the motor control writes, and the
+// stage's gap, TOC_GP_POS, a float in metres); the
 // run's points are records of the instrument's stream files, which the wrapper reads over SFTP (stubs/TartDB/start
 // serves them) and the program over TLS (AresG3FileServer.cs).
 using System;
@@ -71,6 +72,8 @@ namespace CalroVex.Stubs.TartDB
                 // The geometry's strain and torque constants, which the motor control writes before a manual command (PushGeometry).
                 [(int)TocDef.TOCUserSWConstantStrainConstant] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 [(int)TocDef.TOCUserSWConstantTorqueConstant] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
+                // The stage's gap, in metres (AresG3StageCntrl's ControlGap, which the motor control's factors take).
+                [(int)TocDef.TOC_GP_POS] = new KeyValuePair<int, int>(TartCatalogue.Float, 1),
                 // The display units the program pushes (DisplayUnitsHandler: a packed word), the step terminator's settings
                 // (StepTerminator.ReBuildInfo: its flags and variables' ids, then its limit values) and the temperature a point records.
                 [(int)TocDef.DISP_TRIOS_UNITS] = new KeyValuePair<int, int>(TartCatalogue.UInt32, 1),

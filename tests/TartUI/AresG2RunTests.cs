@@ -346,8 +346,8 @@ namespace CalroVex.Tests.TartUI
             Assert.NotNull(new CalroVex.TartUI.AresWPFProcedureViewModels.BaseAresProcedureViewModel(null, new AresG2ProcedureFactory(new AresG2Instrument("", host.Prefs, TartInstrType.AresG2Offline), host.Prefs, false).CreateDefaultStep().ScalarPool.MainBucket, new List<ILimitsPool>(), dma).RepeatVariables);
         }
 
-        /// <summary>The motor panel (the real-time Motor pane) with a 20 mm plate selected at the stage's 0.5 mm gap: Shear Rate chosen,
-        /// 45 1/s typed and Enter, which clicks Set velocity, send the steady test at 45 × 0.5 / 10 = 2.25 rad/s.</summary>
+        /// <summary>The motor panel (the real-time Motor pane) with a plate left at its default 25 mm selected at the stage's 1.2 mm gap:
+        /// Shear Rate chosen, 30 1/s typed and Enter, which clicks Set velocity, send the steady test at 30 × 1.2 / 12.5 = 2.88 rad/s.</summary>
         [Fact]
         public void SetVelocityWithAShearRateOnTheMotorPanelSendsTheSteadyTestAtThePlatesVelocity()
         {
@@ -358,12 +358,12 @@ namespace CalroVex.Tests.TartUI
                 var ares = Connect(host);
                 instrument.SetValue((int)TocDef.stestpwr, 0, 0);
                 instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
-                instrument.SetValue((int)TocDef.TOC_GAP, 0, 0.5);
-                Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && ares.StageControl.CurrentGap == 0.0005, 5000));
-                SelectPlate(ares, 0.02);
-                EnterShearRate(new CalroVex.CommonComponents.TartUI.ControlPanels.MotorPanel(ares), "45");
+                instrument.SetValue((int)TocDef.TOC_GAP, 0, 1.2);
+                Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && Math.Abs(ares.StageControl.CurrentGap - 0.0012) < 1e-9, 5000));
+                SelectPlate(ares);
+                EnterShearRate(new CalroVex.CommonComponents.TartUI.ControlPanels.MotorPanel(ares), "30");
                 Assert.Contains((int)OpId.STEST_MODE_STEADY, instrument.Commands);
-                Assert.Equal(2.25, ares.MotorControl.VelCmd, 6);
+                Assert.Equal(2.88, ares.MotorControl.VelCmd, 6);
             }
             finally
             {
@@ -371,11 +371,11 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
-        /// <summary>A plate of the diameter (m) made by the instrument's geometry factory, added to its geometries and selected.</summary>
-        internal static void SelectPlate(IInstrumentGeometry ares, double diameter)
+        /// <summary>A plate made by the instrument's geometry factory with its default dimensions (as Geometry › New makes it with its
+        /// Dimensions page left as shown, or typed over with the same values), added to its geometries and selected.</summary>
+        internal static void SelectPlate(IInstrumentGeometry ares)
         {
-            var plate = (ParallelPlate)ares.GeometryFactory.Create(GeometryType.ParallelPlate);
-            plate.Diameter = diameter;
+            var plate = ares.GeometryFactory.Create(GeometryType.ParallelPlate);
             var doc = ares.GeometryManager.CreateNewDocument(plate, Guid.NewGuid());
             ares.GeometryManager.AddGeometry(doc);
             ares.GeometryManager.SelectedGeometryDoc = doc;

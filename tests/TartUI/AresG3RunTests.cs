@@ -346,10 +346,10 @@ namespace CalroVex.Tests.TartUI
             Assert.True(zone.Matrix.ContainsVariable(RheologyVariableConstants.OspStress));
         }
 
-        /// <summary>The motor panel with a plate selected: Shear Rate chosen, 60 1/s typed and Enter send the plate's constants and the
-        /// steady test, without exception.</summary>
+        /// <summary>The motor panel with a plate left at its default 25 mm selected at the stage's 1.2 mm gap (TOC_GP_POS, in metres):
+        /// Shear Rate chosen, 60 1/s typed and Enter send the plate's constants and the steady test at 60 × 1.2 / 12.5 = 5.76 rad/s.</summary>
         [Fact]
-        public void AShearRateOnTheMotorPanelWithAPlateSelectedIsSent()
+        public void AShearRateOnTheMotorPanelWithAPlateSelectedIsSentAtThePlatesVelocity()
         {
             CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
             using var host = new RunningHost();
@@ -361,12 +361,15 @@ namespace CalroVex.Tests.TartUI
                 ares.InitializeGeometrySupport();
                 ares.PostDeferredNotifications();
                 ares.OnInitializationComplete();
+                instrument.SetValue((int)TocDef.TOC_GP_POS, 0, 0.0012);
+                Assert.True(SpinWait.SpinUntil(() => Math.Abs(ares.StageControl.CurrentGap - 0.0012) < 1e-9, 5000));
                 // Selected within the limits' transaction: the limits take it, then the geometry's, on each frequency limit the
                 // instrument sends (AresG3Limits.onFreqLimitChanged), while a selection takes them the other way round.
                 using (Transaction.On((ITransactionable)ares.Limits))
-                    AresG2RunTests.SelectPlate(ares, 0.02);
+                    AresG2RunTests.SelectPlate(ares);
                 AresG2RunTests.EnterShearRate(new CalroVex.CommonComponents.TartUI.G3.ControlPanels.MotorPanel(ares), "60");
                 Assert.Contains((int)CalroVex.ISLCode.BaseOp.OpId.MotorSteadyRateCmd, instrument.Commands);
+                Assert.Equal(5.76, ares.MotorControl.VelCmd, 6);
             }
             finally
             {

@@ -1473,6 +1473,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 // Set values and calculate factors
                 DimensionsBucket.Clear();
                 DimensionsBucket.CopyFrom(dimensions);
+                CacheDimensions();
                 CalculateAndStoreFactors();
             }//lock (key)
         }
