@@ -29,6 +29,11 @@
 // calibration then writes (PRMWR 88) is kept and read back as any parameter.
 // A repeated creep (REPASPH, REPASPHB) of the same Newtonian sample answers its creep's and recovery's point
 // counts, and PTBLK its points (ten a second of its time, as fast as they are read).
+// Its asphalt program 2 (PROGRAM 2 and the displacement for a strain of 1), the LAS test's amplitude sweep (AASHTO TP
+// 101-14), ramps the same sample's strain from 0.1 to 30 % over 3100 cycles at 10 Hz; it answers the frequency and
+// its phase correction, and FOBLK the ramp's points (one each 10 cycles: time and the cosine and sine parts of the
+// torque and displacement, as OSCREAD's), a point's cycles passing between two reads (none at the first, NOT READY
+// after each point), then *END*.
 // Start it with CalroVex.Start.exe CalroVex.Stubs.ArInstrumentStandIn [address [type]]
 // (127.0.0.1 and DHR-2 by default); it runs until its standard input ends.
 using System;
@@ -73,6 +78,7 @@ namespace CalroVex.Stubs
         private bool oscillating;
         private int waveformAcknowledgements;
         private readonly Queue<string> creepPoints = new Queue<string>();
+        private readonly Queue<string> programPoints = new Queue<string>();
 
         /// <summary>The commands received, in order.</summary>
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
@@ -385,9 +391,38 @@ namespace CalroVex.Stubs
                     if (block.Count < int.Parse(args[0], Invariant))
                         block.Add("NOT READY");
                     return string.Join("\r", block);
+                case "PROGRAM":
+                    return args[0] == "2" ? AmplitudeRamp(Number(args[1])) : null;
+                case "FOBLK":
+                    // A point's 10 cycles pass between two reads: the first finds none yet (NOT READY), each later one
+                    // the point measured since; *END* after the last.
+                    if (programPoints.Count == 0)
+                        return "*END*";
+                    string measured = programPoints.Dequeue();
+                    return measured == null ? "NOT READY" : measured + "\rNOT READY";
                 default:
                     return null;
             }
+        }
+
+        /// <summary>
+        /// The asphalt program's amplitude ramp of the Newtonian sample (its displacement for a strain of 1 given): the
+        /// strain from 0.1 to 30 % over 3100 cycles at the program's 10 Hz, a point each 10 cycles, as OSCREAD's oscillation
+        /// gives it (the sample's torque 90° ahead of the displacement, the inertia's opposed to it). Its points are all
+        /// computed at once and read by FOBLK; it answers the frequency and the phase correction (none).
+        /// </summary>
+        private string AmplitudeRamp(double displacementPerStrain)
+        {
+            double frequency = 10, omega = 2 * Math.PI * frequency;
+            double viscous = geometry.Count > 0 ? TorquePerVelocity * omega : 0, inertial = -Inertia * omega * omega;
+            programPoints.Clear();
+            programPoints.Enqueue(null); // none measured at its start
+            for (int cycles = 10; cycles <= 3100; cycles += 10)
+            {
+                double displacement = (0.001 + (0.3 - 0.001) * cycles / 3100) * displacementPerStrain;
+                programPoints.Enqueue(string.Join(",", Format(cycles / frequency), Format(viscous * displacement), Format(inertial * displacement), "0", Format(displacement)));
+            }
+            return Format(frequency) + ",0";
         }
 
         /// <summary>The inertia of its moving parts (kg·m²), which a free oscillation measures.</summary>

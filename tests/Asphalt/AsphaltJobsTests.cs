@@ -195,7 +195,9 @@ namespace CalroVex.Tests.Asphalt
         /// <summary>
         /// The LAS test, defined as the Original Binder test is (19 C and 7 % strain typed on its run form), loaded at its
         /// loading temperature, runs its frequency sweep and amplitude sweep on the stand-in to the run's end, its results
-        /// (points whose calculated values are flagged, unlike the Original Binder's) saved under the run's name.
+        /// (points whose calculated values are flagged, unlike the Original Binder's) saved under the run's name: the
+        /// frequency sweep at its twelve frequencies, the amplitude sweep by the instrument's own program, read in blocks,
+        /// whose zone's first point gives the last results.
         /// </summary>
         [Fact]
         public void TheLasTestRunsOnTheStandInToItsSavedFile()
@@ -223,6 +225,11 @@ namespace CalroVex.Tests.Asphalt
                         Assert.True(File.Exists(target), target);
                         Assert.StartsWith("Binder L", Path.GetFileName(target));
                         Assert.Equal(2, zones);
+                        Assert.Equal(new[] { "0.2", "0.4", "0.6", "0.8", "1", "2", "4", "6", "8", "10", "20", "30" }, device.Received.Where(c => c.StartsWith("SET FREQ ")).Select(c => c.Substring(9)).Distinct());
+                        Assert.Contains("FOBLK", device.Received.Select(c => c.Split(' ')[0]));
+                        ScalarHelper last = run.LastResultScalars;
+                        Assert.All(new[] { VariableConstants.Temperature, VariableConstants.Frequency, VariableConstants.OscillatoryStrain, VariableConstants.GStar, VariableConstants.Delta },
+                            id => Assert.False(double.IsNaN(last.GetDouble(id)), id.ToString()));
                     }
                 }
                 finally

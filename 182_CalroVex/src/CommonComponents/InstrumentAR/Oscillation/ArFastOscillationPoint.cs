@@ -106,15 +106,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         {
             // Setup the object used for fast oscillation data requests
             _fastComms = new FastOscillationComms(Instrument);
-            // Cacheable lets repeated block reads reuse the same request setup instead of building
-            // a fresh command each time.
-            _fastComms.Flags |= CommsRequestFlags.Cacheable;
+            // Made on the channel the reader thread has claimed (RequestData), which releases it.
+            _fastComms.Flags |= CommsRequestFlags.AlreadyHaveComms;
 
             // Setup the object to read value requests
             _valueComms = new CommsValueRequest(Instrument);
             // Shared by the normal force, temperature and diagnostic reads, so these reads must
             // stay sequential on the reader thread.
-            _valueComms.Flags |= CommsRequestFlags.Cacheable;
+            _valueComms.Flags |= CommsRequestFlags.AlreadyHaveComms;
         }
 
         /// <summary>Protected constructor used for indirect release testing.</summary>
@@ -577,7 +576,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             // Read both the normal force and the gap but do so on alternate reads
                             if (_requestGapNext)
                             {
-                                CommsReply<GapValue> gap = Step.ReadGap(CommsRequestFlags.Valid | CommsRequestFlags.Cacheable);
+                                CommsReply<GapValue> gap = Step.ReadGap(CommsRequestFlags.Valid | CommsRequestFlags.AlreadyHaveComms);
                                 _lastFailReason = gap.CommsError;
                                 _gap = gap.Value;
                             }
