@@ -196,8 +196,8 @@ namespace CalroVex.Tests.Asphalt
         /// The LAS test, defined as the Original Binder test is (19 C and 7 % strain typed on its run form), loaded at its
         /// loading temperature, runs its frequency sweep and amplitude sweep on the stand-in to the run's end, its results
         /// (points whose calculated values are flagged, unlike the Original Binder's) saved under the run's name: the
-        /// frequency sweep at its twelve frequencies, the amplitude sweep by the instrument's own program, read in blocks,
-        /// whose zone's first point gives the last results.
+        /// frequency sweep at its twelve frequencies, the amplitude sweep by the instrument's own program, read in blocks, at
+        /// the typed temperature, whose zone's first point gives the last results.
         /// </summary>
         [Fact]
         public void TheLasTestRunsOnTheStandInToItsSavedFile()
@@ -230,6 +230,7 @@ namespace CalroVex.Tests.Asphalt
                         ScalarHelper last = run.LastResultScalars;
                         Assert.All(new[] { VariableConstants.Temperature, VariableConstants.Frequency, VariableConstants.OscillatoryStrain, VariableConstants.GStar, VariableConstants.Delta },
                             id => Assert.False(double.IsNaN(last.GetDouble(id)), id.ToString()));
+                        Assert.Equal(19, last.GetDouble(VariableConstants.Temperature), 1); // the amplitude sweep's, at the typed temperature
                     }
                 }
                 finally
