@@ -2000,7 +2000,7 @@ namespace CalroVex.Asphalt {
 
                     IResultsZone sourceZone = ResultsDocument.Results[testResultOffset - 1];
 
-                    IResultsZone targetZone = TargetResultsDocument.Results.AddZone(sourceZone.ProcedureType, AddDefaultVariables.DoNotAddDefaultVariables, FromExperiment.Yes, false, false, false, false);
+                    IResultsZone targetZone = TargetResultsDocument.Results.AddZone(sourceZone.ProcedureType, AddDefaultVariables.StandardStoredAndCalculated, FromExperiment.Yes, false, false, false, false);
 
                     if (targetZone != null) {
                         if (sourceZone.Matrix.PointCount > 0) {
