@@ -201,6 +201,46 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
+        /// The High Stress Repeated Creep test, defined as the MSCR test is (64 C typed on its run form), runs its own
+        /// procedure's repeated creep on the stand-in: 10 cycles of 1 s creep and 9 s recovery at one stress, with no
+        /// multiplier, the 10 kPa its analysis divides the non-recoverable strain by (the torque for the 25 mm plate).
+        /// </summary>
+        [Fact]
+        public void TheHighStressRepeatedCreepTestRunsItsCreepAtTheStressItsAnalysisDividesBy()
+        {
+            Start();
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse("127.0.0.108")))
+            {
+                ArInstrument instrument = null;
+                (string, byte[]) settings = default;
+                string target = null;
+                try
+                {
+                    instrument = Connect("127.0.0.108");
+                    using (var main = new MainAsphaltForm())
+                    using (var run = new AsphaltRun(false))
+                    using (var form = new Form())
+                    {
+                        Call(main, "CreateStatusPanel");
+                        var unused = main.Handle;
+                        settings = TypeEquilibrationTime("HighStressRepeatedCreep", "2");
+                        Define(run, form, "HighStressRepeatedCreep", ("Link_AsphaltSampleName_E", "Binder H"), ("Link_AsphaltInitialTemperature_E", "64"), ("Link_AsphaltSampleName_E", null));
+                        var (stage, _, _) = RunToEnd(run, form, device, instrument, "REPASPH ", out target);
+                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, stage);
+                        Assert.Contains("REPASPH 0.0306796157754271 1 9 10 1", device.Received);
+                        Assert.True(File.Exists(target), target);
+                    }
+                }
+                finally
+                {
+                    if (target != null) File.Delete(target);
+                    PutBack(settings);
+                    Disconnect(instrument);
+                }
+            }
+        }
+
+        /// <summary>
         /// The LAS test, defined as the Original Binder test is (19 C and 7 % strain typed on its run form), loaded at its
         /// loading temperature, runs its frequency sweep and amplitude sweep on the stand-in to the run's end, its results
         /// (points whose calculated values are flagged, unlike the Original Binder's) saved under the run's name.
