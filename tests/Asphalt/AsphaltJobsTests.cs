@@ -135,6 +135,14 @@ namespace CalroVex.Tests.Asphalt
                         double gStar = last.GetDouble(VariableConstants.GStar), delta = last.GetDouble(VariableConstants.Delta);
                         Assert.InRange(gStar / Math.Sin(delta), 100, 1000);
                         Assert.False(passed);
+                        // The saved file, read as the program reads a results file (ResultsDocBase.ReadFile's Read), on memory
+                        // as the results tests read it (on a file stream the columns' bulk read calls kernel32's ReadFile, which
+                        // Mono does not have): its temperature's zone holds the run's point.
+                        using (var file = new AsphaltResultsDoc(InstrumentType.AR))
+                        {
+                            Assert.True(file.Read(new BinaryReader(new MemoryStream(File.ReadAllBytes(target))), new CalroVex.CommonComponents.General.FastSerialization.FastSerializationLog(), null));
+                            Assert.Equal(gStar, file.Results[0].Matrix.GetDouble(VariableConstants.GStar, 0), 3);
+                        }
                     }
                 }
                 finally
@@ -181,6 +189,46 @@ namespace CalroVex.Tests.Asphalt
                         ScalarHelper last = run.LastResultScalars;
                         Assert.Equal(67, last.GetDouble(VariableConstants.Temperature), 1);
                         Assert.True(last.GetDouble(VariableConstants.Strain) > 0);
+                    }
+                }
+                finally
+                {
+                    if (target != null) File.Delete(target);
+                    PutBack(settings);
+                    Disconnect(instrument);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The High Stress Repeated Creep test, defined as the MSCR test is (64 C typed on its run form), runs its own
+        /// procedure's repeated creep on the stand-in: 10 cycles of 1 s creep and 9 s recovery at one stress, with no
+        /// multiplier, the 10 kPa its analysis divides the non-recoverable strain by (the torque for the 25 mm plate).
+        /// </summary>
+        [Fact]
+        public void TheHighStressRepeatedCreepTestRunsItsCreepAtTheStressItsAnalysisDividesBy()
+        {
+            Start();
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse("127.0.0.108")))
+            {
+                ArInstrument instrument = null;
+                (string, byte[]) settings = default;
+                string target = null;
+                try
+                {
+                    instrument = Connect("127.0.0.108");
+                    using (var main = new MainAsphaltForm())
+                    using (var run = new AsphaltRun(false))
+                    using (var form = new Form())
+                    {
+                        Call(main, "CreateStatusPanel");
+                        var unused = main.Handle;
+                        settings = TypeEquilibrationTime("HighStressRepeatedCreep", "2");
+                        Define(run, form, "HighStressRepeatedCreep", ("Link_AsphaltSampleName_E", "Binder H"), ("Link_AsphaltInitialTemperature_E", "64"), ("Link_AsphaltSampleName_E", null));
+                        var (stage, _, _) = RunToEnd(run, form, device, instrument, "REPASPH ", out target);
+                        Assert.Equal(AsphaltAdd.AsphaltRunStage.Running, stage);
+                        Assert.Contains("REPASPH 0.0306796157754271 1 9 10 1", device.Received);
+                        Assert.True(File.Exists(target), target);
                     }
                 }
                 finally
