@@ -135,12 +135,10 @@ namespace CalroVex.Tests.Asphalt
                         double gStar = last.GetDouble(VariableConstants.GStar), delta = last.GetDouble(VariableConstants.Delta);
                         Assert.InRange(gStar / Math.Sin(delta), 100, 1000);
                         Assert.False(passed);
-                        // The saved file, read as the program reads a results file (ResultsDocBase.ReadFile's Read), on memory
-                        // as the results tests read it (on a file stream the columns' bulk read calls kernel32's ReadFile, which
-                        // Mono does not have): its temperature's zone holds the run's point.
+                        // The saved file, opened again as the program loads a document: its temperature's zone holds the run's point.
                         using (var file = new AsphaltResultsDoc(InstrumentType.AR))
                         {
-                            Assert.True(file.Read(new BinaryReader(new MemoryStream(File.ReadAllBytes(target))), new CalroVex.CommonComponents.General.FastSerialization.FastSerializationLog(), null));
+                            Assert.True(file.Load(target, new CalroVex.CommonComponents.General.FastSerialization.FastSerializationLog()));
                             Assert.Equal(gStar, file.Results[0].Matrix.GetDouble(VariableConstants.GStar, 0), 3);
                         }
                     }

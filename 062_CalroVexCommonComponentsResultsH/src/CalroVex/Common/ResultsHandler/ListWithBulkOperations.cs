@@ -23,10 +23,6 @@ namespace CalroVex.Common.ResultsHandler
             return MemoryExtensions.SequenceEqual<byte>(untypedSource, untypedBackup);
         }
 
-        [DllImport("kernel32.dll", CallingConvention = CallingConvention.Winapi, SetLastError = true)]
-        private unsafe static extern bool ReadFile(SafeFileHandle hFile, byte* lpBuffer, uint nNumberOfBytesToRead,
-            out uint lpNumberOfBytesRead, IntPtr lpOverlapped);
-
         internal unsafe static void UnsafeBulkLoadDataFromFile<T>(
             this ListWithBulkOperations<T> destination, FileStream fileStream, int count)
             where T : struct
@@ -35,30 +31,18 @@ namespace CalroVex.Common.ResultsHandler
             Span<byte> bytesToLoad = MemoryMarshal.Cast<T, byte>(
                 destination.UnsafeGetUnderlyingBuffer().AsSpan());
 
-            SafeFileHandle fileHandle = fileStream.SafeFileHandle;
-            long originalStreamPosition = fileStream.Position;
             uint totalBytesToRead = (uint)count * valueSize;
 
-            fixed (byte* pBuffer = &bytesToLoad.GetPinnableReference())
+            // Read through the stream itself: kernel32's ReadFile, on its handle, is not there under Mono.
+            byte[] bytesRead = new byte[totalBytesToRead];
+            int bytesLeftToRead = (int)totalBytesToRead;
+            do
             {
-                byte* bytesRemaining = pBuffer;
-                uint outputValue;
-                uint bytesLeftToRead = totalBytesToRead;
-                do
-                {
-                    if (!ReadFile(fileHandle, bytesRemaining, bytesLeftToRead,
-                        out outputValue, IntPtr.Zero))
-                    {
-                        throw new Win32Exception();
-                    }
-
-                    bytesLeftToRead -= outputValue;
-                    bytesRemaining += outputValue;
-                } while (bytesLeftToRead != 0);
-            }
+                bytesLeftToRead -= fileStream.Read(bytesRead, bytesRead.Length - bytesLeftToRead, bytesLeftToRead);
+            } while (bytesLeftToRead != 0);
+            bytesRead.AsSpan().CopyTo(bytesToLoad);
 
             destination.UnsafeSetCount(count);
-            fileStream.Position = originalStreamPosition + totalBytesToRead;
         }
 
         internal unsafe static void UnsafeBulkWriteDataToFile<T>(
