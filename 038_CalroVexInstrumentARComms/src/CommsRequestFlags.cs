@@ -84,7 +84,6 @@ namespace CalroVex.InstrumentARComms
 		ImmediateCommand = 0, // no bit left; no code tests this flag
 		ForceWrite = 0, // no bit left; no code tests this flag
 		Critical = 0, // no bit left; no code tests this flag
-		Cacheable = 0, // no bit left; no code tests this flag
 		Async = 0, // no bit left; no code tests this flag
 		ApplyPlatformTemperatureAdjustment = 0, // no bit left; no code tests this flag
 		SupressQeFillOtherwiseQmIsSet = 0, // no bit left; no code tests this flag
