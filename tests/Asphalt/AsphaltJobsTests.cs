@@ -44,6 +44,10 @@ namespace CalroVex.Tests.Asphalt
             Assert.True(AsphaltApp.Instance.Initialize()); // its scalars and variables, command line and Guardian
             Call(AsphaltApp.Instance, "InitializeVariablesHandler");
             AsphaltApp.Instance.InitializeUserInterfaceComponents(null); // its idle scheduler
+            // An exception on the window's thread is shown and the program goes on, as it does run by a user (Mono's
+            // dialog, as Windows'); the test runner's process is not interactive, where Mono's answer is to close every
+            // form (Application.Exit). It is written out instead of shown.
+            Application.ThreadException += (sender, e) => Console.Error.WriteLine(e.Exception);
             started = true;
         }
 
