@@ -706,9 +706,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
 
         /// <summary>
-        /// Gets the variables of the matrix columns, in column order, that match any of the
-        /// given criteria. Suppressed engineering variables are left out unless
-        /// dontSuppressEngineering is set.
+        /// Gets the variables of the matrix columns, in column order, that match the given
+        /// criteria: data or calculated, numeric or attribute, each pair read as either of the
+        /// flags given (no flag of a pair: either); IsStored, only columns stored with the file;
+        /// LimsExportColumn, only columns visible to the user. Suppressed engineering variables
+        /// are left out unless dontSuppressEngineering is set.
         /// </summary>
         public List<Guid> GetVariables(ResultsVariableCriteria criteria, Boolean dontSuppressEngineering = false)
         {
@@ -719,12 +721,14 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 {
                     ResultsColumn column = _data[i];
                     bool matches =
-                        ((criteria & ResultsVariableCriteria.IsData) != 0 && !column.Calculated)
-                        || ((criteria & ResultsVariableCriteria.IsCalculated) != 0 && column.Calculated)
-                        || ((criteria & ResultsVariableCriteria.IsStored) != 0 && column.StoredWithFile)
-                        || ((criteria & ResultsVariableCriteria.IsAttribute) != 0 && !column.IsNumeric)
-                        || ((criteria & ResultsVariableCriteria.IsNumeric) != 0 && column.IsNumeric)
-                        || ((criteria & ResultsVariableCriteria.LimsExportColumn) != 0 && column.VisibleToUser);
+                        ((criteria & (ResultsVariableCriteria.IsData | ResultsVariableCriteria.IsCalculated)) == 0
+                            || ((criteria & ResultsVariableCriteria.IsData) != 0 && !column.Calculated)
+                            || ((criteria & ResultsVariableCriteria.IsCalculated) != 0 && column.Calculated))
+                        && ((criteria & ResultsVariableCriteria.IsStored) == 0 || column.StoredWithFile)
+                        && ((criteria & (ResultsVariableCriteria.IsAttribute | ResultsVariableCriteria.IsNumeric)) == 0
+                            || ((criteria & ResultsVariableCriteria.IsAttribute) != 0 && !column.IsNumeric)
+                            || ((criteria & ResultsVariableCriteria.IsNumeric) != 0 && column.IsNumeric))
+                        && ((criteria & ResultsVariableCriteria.LimsExportColumn) == 0 || column.VisibleToUser);
                     if (matches && (dontSuppressEngineering || _calculator == null || !_calculator.IsSuppressedEngineeringVariable(column.VariableId)))
                     {
                         order.Add(column.VariableId);

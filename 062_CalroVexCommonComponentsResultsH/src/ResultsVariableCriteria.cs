@@ -4,7 +4,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 {
     /// <summary>
     /// Criteria for ResultsMatrix.GetVariables. The values can be or'ed together: a column is
-    /// returned when it matches any of the criteria given.
+    /// returned when it matches each kind of criterion given (IsData or IsCalculated, IsStored,
+    /// IsAttribute or IsNumeric, LimsExportColumn).
     /// </summary>
     [Flags]
     public enum ResultsVariableCriteria

@@ -72,7 +72,8 @@ namespace CalroVex.Tests.Mercury
     [Collection("MainApp")]
     public class MercuryRunFileTests
     {
-        static MercuryRunFileTests() { ArInstrumentTests.AnswerPresentationFramework(); }
+        // An opened file's views: the experiment tab's type names WPF's Panel.
+        static MercuryRunFileTests() { ArInstrumentTests.AnswerPresentationFramework("System.Windows.Controls.Panel"); }
 
         private static readonly IPAddress Address = IPAddress.Parse("127.0.0.71");
         private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
@@ -252,7 +253,7 @@ namespace CalroVex.Tests.Mercury
             return new MercuryGetRecord { Tag = "GET ", Data = data, Length = data.Count };
         }
 
-        /// <summary>Job: a DSC standard run, from its start to its results file and the file's first save.</summary>
+        /// <summary>Job: a DSC standard run, from its start to its results file and the file's first save, which opens again.</summary>
         [Fact]
         public void ADscRunMakesItsResultsFileAndSavesIt()
         {
@@ -269,7 +270,7 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(2, procedure.Count);
                 Assert.Equal((int)CalroVex.InstrumentMercuryTypesDsc.DSCSignalIds.ExperimentTimeSeconds, procedure.SignalSection[0]);
 
-                var file = Run(trios, test, procedure, Path.Combine(host.Folder, "run1"), 3);
+                var file = Run(trios, test, procedure, Path.Combine(host.Folder, "run1.tri"), 3);
                 Assert.Equal("indium", ((SampleThermal)file.Sample).Name);
                 Assert.Equal(2, file.Count);
                 foreach (var zone in file)
@@ -282,7 +283,14 @@ namespace CalroVex.Tests.Mercury
                 // Its normalized heat flow is the heat flow over the sample's mass (5000 mg, 0.005 kg).
                 Assert.Equal(0.027 / 0.005, file[0].Matrix.GetDouble(ThermalVariableConstants.NormalizedHeatFlow, 0), 6);
                 // Named from the test, as the first auto-save wrote it.
-                Assert.True(File.Exists(Path.Combine(host.Folder, "run1")));
+                Assert.True(File.Exists(Path.Combine(host.Folder, "run1.tri")));
+                // Opened again as the program opens a document, the instrument given the user interface its factory hands it (the
+                // document's views): its zones hold their points (their backups, with stored columns only, read back).
+                Set(trios, "<UIHandler>k__BackingField", new CalroVex.Mercury.DSCUI.MercuryInstrumentDSCUI { Instrument = trios });
+                var doc = new ResultsDoc();
+                Assert.True(doc.Load(Path.Combine(host.Folder, "run1.tri"), new CalroVex.CommonComponents.General.FastSerialization.FastSerializationLog()));
+                Assert.Equal(new[] { 3, 3 }, doc.Results.Select(zone => zone.Matrix.PointCount));
+                Assert.Equal(0.027 / 0.005, doc.Results[0].Matrix.GetDouble(ThermalVariableConstants.NormalizedHeatFlow, 0), 6);
             });
         }
 
