@@ -160,7 +160,8 @@ namespace CalroVex.Tests.Asphalt
         /// The MSCR test, defined as the Original Binder test is (67 C typed on its run form), runs its procedure's
         /// repeated creep on the stand-in at the typed temperature: 30 cycles of 1 s creep and 9 s recovery, 0.1 kPa
         /// (a torque for the 25 mm plate), 3.2 kPa after 20. Its results are saved without the 10 conditioning cycles'
-        /// creep and recovery, and the last results are taken from its last zone's first point.
+        /// creep and recovery, the last results are taken from its last zone's first point, and its report's analysis
+        /// gives its Jnr.
         /// </summary>
         [Fact]
         public void TheMscrTestRunsItsCreepAndRecoveryStepsOnTheStandInToItsSavedFileAndLastResults()
@@ -191,6 +192,18 @@ namespace CalroVex.Tests.Asphalt
                         ScalarHelper last = run.LastResultScalars;
                         Assert.Equal(67, last.GetDouble(VariableConstants.Temperature), 1);
                         Assert.True(last.GetDouble(VariableConstants.Strain) > 0);
+                        // The report's scalars, built by its helper as the run builds them from its documents (which hold
+                        // its calibration warning's text), WPF's page aside: the analysis gives each stress's Jnr.
+                        var report = typeof(AsphaltRun).Assembly.GetType("CalroVex.Asphalt.Reports.TestReportHelper");
+                        using (var helper = (IDisposable)Activator.CreateInstance(report, true))
+                        {
+                            report.GetProperty("TestHelper").SetValue(helper, new TestHelper(run.CurrentTest));
+                            report.GetProperty("ResultsDocuments").SetValue(helper, typeof(AsphaltRun).GetProperty("ResultsDocumentList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(run));
+                            var scalars = new ScalarHelper();
+                            report.GetMethod("AddReportScalars").Invoke(helper, new object[] { scalars, null });
+                            Assert.All(new[] { AsphaltScalarIds.AsphaltNonRecoverableCompliance1, AsphaltScalarIds.AsphaltNonRecoverableCompliance2 },
+                                id => Assert.True(double.TryParse(scalars.GetString(id), out _), scalars.GetString(id)));
+                        }
                     }
                 }
                 finally
@@ -247,7 +260,7 @@ namespace CalroVex.Tests.Asphalt
         /// loading temperature, runs its frequency sweep and amplitude sweep on the stand-in to the run's end, its results
         /// (points whose calculated values are flagged, unlike the Original Binder's) saved under the run's name: the
         /// frequency sweep at its twelve frequencies, the amplitude sweep by the instrument's own program, read in blocks, at
-        /// the typed temperature, whose zone's first point gives the last results.
+        /// the typed temperature, whose zone's first point gives the last results; the file opens again with the typed strain.
         /// </summary>
         [Fact]
         public void TheLasTestRunsOnTheStandInToItsSavedFile()
@@ -281,6 +294,14 @@ namespace CalroVex.Tests.Asphalt
                         Assert.All(new[] { VariableConstants.Temperature, VariableConstants.Frequency, VariableConstants.OscillatoryStrain, VariableConstants.GStar, VariableConstants.Delta },
                             id => Assert.False(double.IsNaN(last.GetDouble(id)), id.ToString()));
                         Assert.Equal(19, last.GetDouble(VariableConstants.Temperature), 1); // the amplitude sweep's, at the typed temperature
+                        // The saved file, opened again as the program loads a document: its amplitude sweep's points, and
+                        // its sample's user strain, which the fatigue analysis reads.
+                        using (var file = new AsphaltResultsDoc(InstrumentType.AR))
+                        {
+                            Assert.True(file.Load(target, new CalroVex.CommonComponents.General.FastSerialization.FastSerializationLog()));
+                            Assert.True(file.Results[1].Matrix.PointCount > 100, file.Results[1].Matrix.PointCount.ToString());
+                            Assert.Equal(7, file.Sample.ScalarPool[AsphaltScalarIds.AsphaltLASTestUserPercentStrain].GetDouble());
+                        }
                     }
                 }
                 finally
