@@ -138,7 +138,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// <summary>
         /// Timer to keep the XML-RPC proxy alive by checking sessionID
         /// </summary>
-		public Timer TimerKeepAlive { get; set; }
+		public Timer TimerKeepAlive { get { return timerKeepAlive; } set { timerKeepAlive = value; } }
 
         public InstStartupInfo Startup;
         public ConnectionInfo()
@@ -323,15 +323,15 @@ namespace CalroVex.XmlRpc.BaseInterface
         public string InstTypeName { get { return instAccess.InstTypeName; } }
         public string InstLanguage { get { return instAccess.language; } set { instAccess.language = value; } }
         [System.ComponentModel.Localizable(false)]
-        public string InstDotIP { get { return instAccess.dotIP; } set { instAccess.dotIP = value; } }
-        public int InstPortNo { get { return instAccess.portNo; } set { instAccess.portNo = value; } }
+        public string InstDotIP { get { return instAccess.dotIP; } set { instAccess.dotIP = value; urlString = null; } }
+        public int InstPortNo { get { return instAccess.portNo; } set { instAccess.portNo = value; urlString = null; } }
         public int InstAccy { get { return instAccess.nAccy; } set { instAccess.nAccy = value; } }
         public bool BeMaster { get { return instAccess.beMaster; } set { instAccess.beMaster = value; } }
         public bool MyFavorite { get { return instAccess.myFavorite; } set { instAccess.myFavorite = value; } }
 
         public DateTime Connected { get { return instAccess.connected; } set { instAccess.connected = value; } }
         public string UserLevel { get { return instAccess.userLevel; } set { instAccess.userLevel = value; } }
-        public bool InstOffline { get { return instAccess.offline; } set { instAccess.offline = value; if (value) InstrumentState = ProcedureState.Offline; } }
+        public bool InstOffline { get { return instAccess.offline; } set { instAccess.offline = value; urlString = null; if (value) InstrumentState = ProcedureState.Offline; } }
         public string InstVersion { get { return instAccess.instVersion; } set { instAccess.instVersion = value; } }
         public string CabinetSerialNumber { get { return instAccess.CabinetSerialNumber; } set { instAccess.CabinetSerialNumber = value; } }
         public bool InstHasAutoSampler { get { return IsInstAccessoryInstalled(AccessoryBitmap.ACCY_AUTOSAMPLER); } }
