@@ -100,13 +100,14 @@ namespace CalroVex.XmlRpc.BaseInterface
                 Type type = obj.GetType();
                 XmlSerializer xmlSerializer = new XmlSerializer(type);
 
-                StreamWriter streamWriter =
-                    new StreamWriter(path: filePath, append: false, encoding: Encoding.UTF8);
+                using (StreamWriter streamWriter =
+                    new StreamWriter(path: filePath, append: false, encoding: Encoding.UTF8))
+                {
+                    xmlSerializer.Serialize(streamWriter, obj);
 
-                xmlSerializer.Serialize(streamWriter, obj);
-
-                //close the file stream
-                streamWriter.Close();
+                    //close the file stream
+                    streamWriter.Close();
+                }
             }
 
             catch (Exception ex)
@@ -127,6 +128,7 @@ namespace CalroVex.XmlRpc.BaseInterface
             finally
             {
                 mutex.ReleaseMutex();
+                mutex.Close();
             }
         }
 
@@ -173,10 +175,11 @@ namespace CalroVex.XmlRpc.BaseInterface
                     sr.Close();
 
                 mutex.ReleaseMutex();
+                mutex.Close();
             }
 
 
-            if (t.Equals(null))
+            if (t == null)
                 t = Activator.CreateInstance<T>(); 
 
             return t;
