@@ -66,6 +66,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 catch (Exception exc)
                 {
                     BrivoTo.NotifyNoDialog(NotificationLevel.Error, 4508, Properties.Resources.Helpers_CloneObjectBin_Exception_occured_in_CloneObjectBin_method__ + exc.Message, exc, false);
+                    throw;
                 }
                 finally
                 {
@@ -105,7 +106,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 {
                     pi.SetValue(inObj, Guid.NewGuid().ToString(), null);
                 }
-                FieldInfo[] fieldInfos = inObj.GetType().GetFields();
+                FieldInfo[] fieldInfos = inObj.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
                 foreach (FieldInfo fieldInfo in fieldInfos)
                 {
                     object fieldVal = fieldInfo.GetValue(inObj);
@@ -133,6 +134,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 catch (Exception exc)
                 {
                     BrivoTo.NotifyNoDialog(NotificationLevel.Error, 4510, String.Format(Properties.Resources.FailedConvertBetweenObjectAndByteArray, "ConvertObjectToByteArray", exc.Message), exc, false);
+                    throw;
                 }
                 finally
                 {
@@ -278,7 +280,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 {
                     int[] a1 = variable1 as int[];
                     int[] a2 = variable2 as int[];
-                    if (a2 != null && a1 != null && a1.Length != a2.Length)
+                    if (a1 != null && (a2 == null || a1.Length != a2.Length))
                         return false;
                     string elementDiff;
                     for (int i = 0; a1 != null && i < a1.Length; i++)
@@ -297,6 +299,8 @@ namespace CalroVex.XmlRpc.BaseInterface
                 {
                     string[] a1 = variable1 as string[];
                     string[] a2 = variable2 as string[];
+                    if (a1 != null && (a2 == null || a1.Length != a2.Length))
+                        return false;
                     string elementDiff;
                     for (int i = 0; a1 != null && i < a1.Length; i++)
                     {
