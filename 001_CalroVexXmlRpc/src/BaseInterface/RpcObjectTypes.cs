@@ -208,7 +208,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 PropertyInfo pinfo1 = obj.GetType().GetProperty("Id");
                 if (pinfo1 != null)
                     pinfo1.SetValue(obj, Guid.NewGuid().ToString(), null);
-                this.list = list;
+                this.list.Add((T)obj);
             }
         }
 
@@ -538,15 +538,15 @@ namespace CalroVex.XmlRpc.BaseInterface
         {
             get
             {
-                // Reading an element raises Modified. Writing one through the setter raises no
-                // event.
-                OnContentChanged(new TAListChangedArgs(changTypes.Modified, index));
-
                 return base[index];
             }
 
             set
             {
+                // Writing an element through the setter raises Modified. Reading one raises no
+                // event.
+                OnContentChanged(new TAListChangedArgs(changTypes.Modified, index));
+
                 base[index] = value;
             }
         }
@@ -594,9 +594,9 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// <param name="source"> Source</param>
         public TAMultiArray(TAMultiArray<T> source)
         {
-            // The outer list is shared, not copied. Rows added or removed through either object
-            // show up in both.
-            ArrayList = source.ArrayList;
+            // The outer list and each row are copied, so rows added or removed through one object
+            // do not show up in the other.
+            ArrayList = source.ArrayList.Select(row => new List<T>(row)).ToList();
         }
     }
     #endregion
@@ -839,13 +839,13 @@ namespace CalroVex.XmlRpc.BaseInterface
         {
             // The type tag is always "String", whatever the source's SetType0 held.
             SetType0 = typeof(string).Name;
-            Modified = source.Modified;
             Visible = source.Visible;
 
             selections = (int[])Helpers.CloneObjectBin(source.selections);
 
             // The source must have non-null items and selections.
             items = (string[])source.items.Clone();
+            Modified = source.Modified;
             foreach (string templateString in items)
             {
                 PropertyInfo pinfo = templateString.GetType().GetProperty("Id");
@@ -864,12 +864,12 @@ namespace CalroVex.XmlRpc.BaseInterface
         public TATemplateListSet(TATemplateListSet source)
         {
             SetType0 = typeof(string).Name;
-            Modified = source.Modified;
             Visible = source.Visible;
 
             selections = (int[])Helpers.CloneObjectBin(source.selections);
 
             items = (string[])source.items.Clone();
+            Modified = source.Modified;
             foreach (string templateString in items)
             {
                 PropertyInfo pinfo = templateString.GetType().GetProperty("Id");
@@ -907,8 +907,7 @@ namespace CalroVex.XmlRpc.BaseInterface
             {
                 if (items[i].Equals(itemText))
                 {
-                    selections = new Int32[1];
-                    selections[0] = i;
+                    selections = new Int32[] { i };
                     return i;
                 }
             }
@@ -1037,8 +1036,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 // Equals accepts a string. A boxed double never equals one.
                 if (items[i].Equals(itemText))
                 {
-                    selections = new Int32[1];
-                    selections[0] = i;
+                    selections = new Int32[] { i };
                     return i;
                 }
             }
@@ -1302,12 +1300,10 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// <param name="source"></param>
         public TADoubleArraySet(TADoubleArraySet source)
         {
-            // Array.Copy copies references, so both objects share the same TADoubleSet elements.
-            // Points gets its own instance through its copy constructor.
-            Measured = new TADoubleSet[source.Measured.Length];
-            Array.Copy(source.Measured, Measured, Measured.Length);
-            Correct = new TADoubleSet[source.Correct.Length];
-            Array.Copy(source.Correct, Correct, Correct.Length);
+            // Each TADoubleSet element is copied through its copy constructor, so both objects
+            // hold separate elements. Points gets its own instance through its copy constructor.
+            Measured = source.Measured.Select(m => m == null ? null : new TADoubleSet(m)).ToArray();
+            Correct = source.Correct.Select(c => c == null ? null : new TADoubleSet(c)).ToArray();
             Points = new TAIntSet(source.Points);
         }
 
@@ -1331,13 +1327,13 @@ namespace CalroVex.XmlRpc.BaseInterface
         {
             OrgTooltip = orgTooltip;
 
-            // Points must be strictly below the length of both arrays. With 5 Measured entries,
-            // Points 5 is an error. The message always quotes Measured.Length, even when Correct
+            // Points must not exceed the length of either array. With 5 Measured entries,
+            // Points 6 is an error. The message always quotes Measured.Length, even when Correct
             // is the shorter array.
             if (!validate)
                 ErrorPrompt = "";
 
-            else if (Points.value >= Measured.Length || Points.value >= Correct.Length)
+            else if (Points.value > Measured.Length || Points.value > Correct.Length)
             {
                 ErrorPrompt = string.Format(
                     System.Globalization.CultureInfo.CurrentCulture,
@@ -1371,22 +1367,27 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// <summary>
         /// File name
         /// </summary>
+        [DataMemberAttribute()]
         public string name;
         /// <summary>
         /// File attribute
         /// </summary>
+        [DataMemberAttribute()]
         public int attribute;
         /// <summary>
         /// File time
         /// </summary>
+        [DataMemberAttribute()]
         public int time;
         /// <summary>
         /// File date
         /// </summary>
+        [DataMemberAttribute()]
         public int date;
         /// <summary>
         /// File length
         /// </summary>
+        [DataMemberAttribute()]
         public int length;
 
         /// <summary>
