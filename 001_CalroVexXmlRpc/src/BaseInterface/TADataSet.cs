@@ -157,8 +157,8 @@ namespace CalroVex.XmlRpc.BaseInterface
                 // every set.
                 Modified = false;
                 // The first assignment to a null value is stored but raises no event. For types
-                // other than double, int, string or bool, Modified stays false and the new value
-                // is dropped unless the old value was null.
+                // other than double, float, int, string or bool, Modified stays false and the new
+                // value is dropped unless the old value was null.
                 if (this.value == null)
                 {
                     value0 = value;
@@ -167,6 +167,8 @@ namespace CalroVex.XmlRpc.BaseInterface
                 {
                     if (value is double)
                         Modified = !((double)(object)value).Equals((double)(object)value0);
+                    else if (value is float)
+                        Modified = !((float)(object)value).Equals((float)(object)value0);
                     else if (value is int)
                         Modified = (int)(object)value != (int)(object)value0;
                     else if (value is string)
@@ -292,7 +294,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                     errorPrompt = stringSet != null && ((Convert.ToInt32(stringSet.max) >= stringSet.value.Length &&
                              stringSet.value.Length >= Convert.ToInt32(stringSet.min)) || tooltipText == "") ? "" : string.Format(CultureInfo.CurrentCulture, Properties.Resources.TADataSet_UpdateDataSetObject_Number_of_characters_in_string_is_out_of_the_range___0____, tooltipText);
             }
-            else if (string.IsNullOrEmpty(errorPrompt))
+            else
             {
                 int dummy;
                 double dummy1;
