@@ -148,29 +148,32 @@ namespace CalroVex.XmlRpc.BaseInterface
         {
             setType0 = typeof(T).Name;
             units = source.units;
-            // Modified is copied after the selections and items setters have already set it, so
-            // the source's flag is what remains.
-            Modified = source.Modified;
             Visible = source.Visible;
             selections = (int[])Helpers.CloneObjectBin(source.selections);
             items = (T[])source.items.Clone();
-            foreach (T item in items)
+            // Modified is copied after the selections and items setters have already set it, so
+            // the source's flag is what remains.
+            Modified = source.Modified;
+            for (int i = 0; i < items.Length; i++)
             {
+                T item = CopyItem(items[i]);
                 var property = item.GetType().GetProperty("Id");
                 if (property != null)
                     property.SetValue(item, Guid.NewGuid().ToString(), null);
+                items[i] = item;
             }
         }
         public TAListBase(bool instOffline, TAListBase<T> source)
         {
             setType0 = typeof(T).Name;
             units = source.units;
-            Modified = source.Modified;
             Visible = source.Visible;
             selections = (int[])Helpers.CloneObjectBin(source.selections);
             items = (T[])source.items.Clone();
-            foreach (T item in items)
+            Modified = source.Modified;
+            for (int i = 0; i < items.Length; i++)
             {
+                T item = CopyItem(items[i]);
                 var property = item.GetType().GetProperty("Id");
                 if (property != null)
                     property.SetValue(item, Guid.NewGuid().ToString(), null);
@@ -179,7 +182,17 @@ namespace CalroVex.XmlRpc.BaseInterface
                 property = item.GetType().GetProperty("instOffline");
                 if (property != null)
                     property.SetValue(item, instOffline, null);
+                items[i] = item;
             }
+        }
+
+        private static T CopyItem(T item)
+        {
+            // Strings and values are never changed in place, so they are kept as they are.
+            if (item == null || item is string || item.GetType().IsValueType)
+                return item;
+            return (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(item, null);
         }
 
         public virtual object GetDataSetValue()
