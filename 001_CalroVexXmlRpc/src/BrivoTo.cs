@@ -113,7 +113,7 @@ namespace CalroVex.XmlRpc
             if(InstShareFolder.IndexOf("TAShare", StringComparison.Ordinal) > 0)
                 directoryName = Path.GetDirectoryName(InstShareFolder);
 
-            var proc = new Process
+            using (var proc = new Process
             {
                 StartInfo =
                 {
@@ -125,9 +125,11 @@ namespace CalroVex.XmlRpc
                     RedirectStandardOutput = true,
                     Arguments = String.Format("use {0} /delete", QuoteArgument(directoryName))
                 }
-            };
-
+            })
+            {
             proc.Start();
+            proc.StandardInput.Close();
+            proc.WaitForExit();
             proc.StartInfo.Arguments = String.Format(@"use {0} {1} /user:{2}", QuoteArgument(directoryName), QuoteArgument(passWord), QuoteArgument(userName));
             proc.Start();
             if (!proc.StandardError.EndOfStream)
@@ -145,6 +147,7 @@ namespace CalroVex.XmlRpc
             else
                 logInSucess = true;
             return logInSucess;
+            }
         }
 
         private static string QuoteArgument(string value)
@@ -200,6 +203,9 @@ namespace CalroVex.XmlRpc
                 }
                 catch (Exception e)
                 {
+                    var writer = StreamWriter;
+                    StreamWriter = null;
+                    try { writer?.Dispose(); } catch (IOException) { }
                     NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 4511, e.Message, e);
                     throw;
                 }
@@ -353,7 +359,7 @@ namespace CalroVex.XmlRpc
 
                     if (!stringType)
                     {
-                        Type elemType = arrayValue[0].GetType();
+                        Type elemType = arrayValue.Count > 0 ? arrayValue[0].GetType() : objType.GetElementType() ?? typeof(object);
                         retVal = arrayValue.ToArray(elemType);
                     }
                     else
@@ -606,9 +612,7 @@ namespace CalroVex.XmlRpc
                     {
                         wrt.WriteStartElement(@"member");
                         wrt.WriteElementString(@"name", key);
-                        wrt.WriteStartElement(@"value");
                         ParamToXml(wrt, hash[key], paramType);
-                        wrt.WriteEndElement();
                         wrt.WriteEndElement();
                     }
                     wrt.WriteEndElement();
@@ -827,13 +831,15 @@ namespace CalroVex.XmlRpc
         #region PingInstrument
         public static bool PingInstrument(IPAddress ip, int timeOutMilliSeconds)
         {
-            var pingSender = new Ping();
+            using (var pingSender = new Ping())
+            {
             var options = new PingOptions {DontFragment = true};
             var data = @"aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
             var buffer = Encoding.ASCII.GetBytes(data);
             var timeout = timeOutMilliSeconds;
             var reply = pingSender.Send(ip, timeout, buffer, options);
             return (reply.Status == IPStatus.Success);
+            }
         }
         #endregion PingInstrument
 
@@ -852,7 +858,7 @@ namespace CalroVex.XmlRpc
             switch (dataType)
             {
                 case "string":
-                    dataString = BitConverter.ToString(data, 0);
+                    dataString = Encoding.UTF8.GetString(data);
                     break;
                 case "double":
                     dataString = BitConverter.ToDouble(data, 0).ToString(@"N03", CultureInfo.CurrentCulture);
@@ -965,13 +971,6 @@ namespace CalroVex.XmlRpc
                         continue;
                     }
 
-                    if (!fileInfo.IsReadOnly && withExtensionOnly == ".tmp") //dump files
-                    {
-                        fileInfo.Delete();
-                        continue;
-
-                    }
-
                     if (!string.IsNullOrEmpty(nameContains) &&
                         !nameContains.Contains(@"*") &&
                         !fileFrom.ToUpper().Contains(nameContains) &&
@@ -989,13 +988,20 @@ namespace CalroVex.XmlRpc
                                 continue;
                         }
                     }
+
+                    if (!fileInfo.IsReadOnly && withExtensionOnly == ".tmp") //dump files
+                    {
+                        fileInfo.Delete();
+                        continue;
+
+                    }
                     var fileNameFrom = Path.GetFileName(fileFrom);
                     var fileTo = folderTo + @"\" + fileNameFrom;
                     var bFileToExists = (File.Exists(fileTo));
                     if (!bFileToExists && copyIfNotExist && (withExtensionOnly != ".tmp" || fileInfo.IsReadOnly && withExtensionOnly == ".tmp"))
                     {
                         var fileFromNameNoExtens = Path.GetFileNameWithoutExtension(fileNameFrom);
-                        if (fileFromNameNoExtens != null && (fileFrom.ToUpper().Contains(nameContains) && nameContains != "NODOTINNAME" || nameContains == "NODOTINNAME" && !fileFromNameNoExtens.Contains(@".")))
+                        if (fileFromNameNoExtens != null && ((nameContains.Contains(@"*") || fileFrom.ToUpper().Contains(nameContains)) && nameContains != "NODOTINNAME" || nameContains == "NODOTINNAME" && !fileFromNameNoExtens.Contains(@".")))
                             File.Copy(fileFrom, fileTo, true);
                         continue;
                     }
@@ -1065,7 +1071,7 @@ namespace CalroVex.XmlRpc
             if (mInfo != null)
             {
                 if (IsMethodSignatureIdentical(mInfo))
-                    mInfo.Invoke(EuphylliaMainApp, new object[] {level, notificationCode, message, e});
+                    mInfo.Invoke(EuphylliaMainApp, new object[] {level, notificationCode, message, e, addPleaseContactTA, waitForUserResponseIfNonUIThread});
             }
         }
         [CLSCompliant(false)]
@@ -1101,7 +1107,7 @@ namespace CalroVex.XmlRpc
             {
                 for (var i = 0; i < mSelfParamInfos.Length; i++)
                 {
-                    if (mSelfParamInfos[i].GetType() != mInfoParamInfos[i].GetType())
+                    if (mSelfParamInfos[i].ParameterType != mInfoParamInfos[i].ParameterType)
                     {
                         methodCheckedDic.Add(mInfo.Name, false);
                         return false;
