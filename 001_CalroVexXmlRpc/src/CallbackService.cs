@@ -85,10 +85,11 @@ namespace CalroVex.XmlRpc
         public bool callback_serverTime(string serverName,
                                         DateTime serverTime)
         {
-            if(ServerTimeReceived!=null)
+            ServerTimeHandler handler = ServerTimeReceived;
+            if(handler!=null)
             {
                 serverTimeArgs args = new serverTimeArgs(serverName,serverTime);
-                ServerTimeReceived(this, args);
+                handler(this, args);
             }
 
             return true;
@@ -138,11 +139,12 @@ namespace CalroVex.XmlRpc
                         int    dataSize, 
                         byte[] data   )
         {
-            if(ServerNoteReceived!=null)
+            ServerNoteHandler handler = ServerNoteReceived;
+            if(handler!=null)
             {
                 serverNoteArgs args = new serverNoteArgs(timeStamp, noteName, callerID, dataType, 
                                                          dataSize, data);
-                ServerNoteReceived(this, args);
+                handler(this, args);
             }
 
             return true;
@@ -193,7 +195,8 @@ namespace CalroVex.XmlRpc
                         int    dataSize, 
                         string data   )
         {
-            if( (ServerNoteReceived != null) &&
+            ServerNoteHandler handler = ServerNoteReceived;
+            if( (handler != null) &&
                 !TAXmlRpcProxyBase.ConnectErrorCloseApp)
             {
                 if (String.IsNullOrEmpty(Thread.CurrentThread.Name))
@@ -203,7 +206,7 @@ namespace CalroVex.XmlRpc
 
                 serverNoteArgs args = new serverNoteArgs(timeStamp, noteName, callerID, dataType,
                                                          dataSize, data);
-                ServerNoteReceived(this, args);
+                handler(this, args);
             }
 
             return true;
