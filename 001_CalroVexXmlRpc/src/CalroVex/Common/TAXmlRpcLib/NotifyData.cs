@@ -43,7 +43,7 @@ Usage:
         public Int64 timeSent { get; set; }
         public string TimeSentString
         {
-            get { return new DateTime(timeSent).ToString("yy-MM-dd") + " " + new DateTime(timeSent).ToString("hh:mm:ss.fff"); }
+            get { return new DateTime(timeSent).ToString("yy-MM-dd") + " " + new DateTime(timeSent).ToString("HH:mm:ss.fff"); }
         }
         public String message { get; set; }
         public String machineID;
@@ -160,10 +160,10 @@ Usage:
             UInt64 stringLength = 0;
 
             if (!String.IsNullOrEmpty(machineID))
-                stringLength += (UInt64)machineID.Length * 2;
+                stringLength += StringByteCount(machineID);
 
             if (!String.IsNullOrEmpty(userID))
-                stringLength += (UInt64)userID.Length * 2;
+                stringLength += StringByteCount(userID);
 
             if (messageID != 0)
             {
@@ -172,12 +172,23 @@ Usage:
             else if (!String.IsNullOrEmpty(message))
             {
                 stringLength += sizeof(UInt32);
-                stringLength += (UInt64)message.Length * 2;
+                stringLength += StringByteCount(message);
             }
             else
                 stringLength += sizeof(UInt32);
 
             return stringLength;
+        }
+
+        // Two bytes a character, or the length prefix and UTF-8 bytes that BinaryWriter writes where
+        // these are more (a character from U+0800 up takes three).
+        static UInt64 StringByteCount(String value)
+        {
+            UInt64 bytes = (UInt64)System.Text.Encoding.UTF8.GetByteCount(value);
+            UInt64 written = bytes + 1;
+            while ((bytes >>= 7) != 0)
+                written++;
+            return Math.Max((UInt64)value.Length * 2, written);
         }
 
         UInt32 ComputeChecksum(byte[] flatData, UInt64 bytes)
@@ -562,7 +573,7 @@ Usage:
                         // if this is a log file, then it is missing an octlet because
                         // the file recording occurs after the count is computed.
 
-                        if ((byteCount - requiredCount) == 4)
+                        if ((byteCount - requiredCount) == StringByteCount(machineID) + StringByteCount(userID) + sizeof(UInt32))
                         {
                             messageID = reader.ReadUInt32();
                         }
@@ -690,14 +701,16 @@ Usage:
             Boolean res = false;
             try
             {
-                System.Net.Sockets.UdpClient udpClient = new System.Net.Sockets.UdpClient();
-                IPEndPoint ep = new IPEndPoint(toAddress, port);
-                Byte[] data = SerializeDataToByteArray(false);
+                using (System.Net.Sockets.UdpClient udpClient = new System.Net.Sockets.UdpClient())
+                {
+                    IPEndPoint ep = new IPEndPoint(toAddress, port);
+                    Byte[] data = SerializeDataToByteArray(false);
 
-                if ((data != null) && (udpClient.Send(data, data.Length, ep) == data.Length))
-                    res = true;
+                    if ((data != null) && (udpClient.Send(data, data.Length, ep) == data.Length))
+                        res = true;
 
-                udpClient.Close();
+                    udpClient.Close();
+                }
             }
             catch (Exception)
             {
