@@ -57,7 +57,14 @@ namespace CalroVex.XmlRpc
     /// </summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      unchecked
+      {
+        int hash = 17;
+        hash = hash * 31 + (_localIPvalue == null ? 0 : _localIPvalue.GetHashCode());
+        hash = hash * 31 + (_remoteIPvalue == null ? 0 : _remoteIPvalue.GetHashCode());
+        hash = hash * 31 + _remotePortvalue;
+        return hash;
+      }
     }
 
     /// <summary>
@@ -89,7 +96,6 @@ namespace CalroVex.XmlRpc
     /// </summary>
     public static bool operator ==(EndpointTestStru obj1, EndpointTestStru obj2)
     {
-      CheckArgument.EnsureNotNull(obj1, obj2);
       return object.Equals(obj1, obj2);
     }
 
@@ -98,7 +104,6 @@ namespace CalroVex.XmlRpc
     /// </summary>
     public static bool operator !=(EndpointTestStru obj1, EndpointTestStru obj2)
     {
-      CheckArgument.EnsureNotNull(obj1, obj2);
       return !object.Equals(obj1, obj2);
     }
     /// <summary>
