@@ -144,8 +144,11 @@ namespace CalroVex.XmlRpc
             StreamReader stream   = new StreamReader(reqStream);
             string       methodXML   = stream.ReadToEnd();
 
-            encrypted = (methodXML.IndexOf("<?xml version=",
-                                           StringComparison.CurrentCulture) != 0);
+            string trimmedXML = methodXML.TrimStart();
+            encrypted = !(trimmedXML.StartsWith("<?xml", StringComparison.Ordinal) ||
+                          trimmedXML.StartsWith("<methodCall", StringComparison.Ordinal));
+            if(!encrypted)
+                methodXML = trimmedXML;
             if(encrypted)
             {
                 // key used in seeding the random number generator
@@ -182,6 +185,8 @@ namespace CalroVex.XmlRpc
             if(pars != null)
             {
                 ParameterInfo[] types = minfo.GetParameters();
+                if(pars.ChildNodes.Count > types.Length)
+                    throw new TAXmlRpcException(-1, string.Format("Method '{0}' expects {1} parameter(s) but received {2}.", strMethName, types.Length, pars.ChildNodes.Count));
                 for(int index = 0; index < pars.ChildNodes.Count; ++index)
                 {
                     XmlNode par1 = pars.ChildNodes[index].SelectSingleNode("value");
@@ -269,7 +274,9 @@ namespace CalroVex.XmlRpc
                 object retVal = ((ReturnMessage)responseMsg).ReturnValue ?? "";
 
                 MethodInfo minfo = (MethodInfo) call.MethodBase;
-                if (minfo != null && (((ReturnMessage) responseMsg).ReturnValue == null || ((ReturnMessage) responseMsg).ReturnValue.GetType() != minfo.ReturnType))
+                if (minfo != null && (((ReturnMessage) responseMsg).Exception != null ||
+                    (minfo.ReturnType != typeof(void) &&
+                     (((ReturnMessage) responseMsg).ReturnValue == null || !minfo.ReturnType.IsInstanceOfType(((ReturnMessage) responseMsg).ReturnValue)))))
                     throw new ApplicationException(
                         string.Format(Resources.ServerSinkDictionary_ProcessMessage_XML_RPC_call___0___has_failed_on_the_server,call.MethodName));
 
