@@ -151,6 +151,7 @@ namespace CalroVex.XmlRpc
         private void TAMessageBox_Load(object sender, EventArgs e)
 		{
 			BringToFront();//important!
+            var previousTimeoutSeconds = TAXmlRpcProxyBase.WebRequestTimeoutSeconds;
             TAXmlRpcProxyBase.WebRequestTimeoutSeconds = 3;
             // Reconnect attempts run on the UI thread inside the timer tick, so the request
             // timeout is kept short while the dialog is up. It is raised to 100 seconds once a
@@ -173,6 +174,8 @@ namespace CalroVex.XmlRpc
 			// shown.
 			ReconnectedState = connState.NotConnected;
 			dlgResult = MessageBox.Show(this, text, caption,buttons, icon, defaultButton);
+			if (ReconnectedState == connState.NotConnected)
+				TAXmlRpcProxyBase.WebRequestTimeoutSeconds = previousTimeoutSeconds;
 			// The button the user pressed is discarded. Only a successful reconnect gives
 			// defaultResult; every other outcome, including a wrong instrument, gives Cancel.
 			dlgResult = ReconnectedState == connState.Connected?defaultResult:DialogResult.Cancel;
@@ -226,9 +229,9 @@ namespace CalroVex.XmlRpc
                             }
                         }
                         TAXmlRpcProxyBase.WebRequestTimeoutSeconds = 100;
-                        // Polls every 2 seconds on the UI thread and stops at the first non-null
-                        // reply, even if its value is empty.
-                        while (string.IsNullOrEmpty(instSerial))
+                        // Polls every 2 seconds on the UI thread, at most retryIntervalSeocnds times,
+                        // and stops at the first non-null reply, even if its value is empty.
+                        for (int attempt = 0; attempt < retryIntervalSeocnds && string.IsNullOrEmpty(instSerial); attempt++)
                         {
                             System.Threading.Thread.Sleep(2000);
                             TAStringSet result = TAXmlRpcProxyBase.CallRemoteMethod("Instrument.Configuration.InstrumentSerialNumber", typeof(TAStringSet), startup, new object[] { TACommandType.TAGET_VALUE, null }) as TAStringSet;
