@@ -1124,9 +1124,14 @@ namespace CalroVex.XmlRpc
 
             XmlSerializer sr = new XmlSerializer(typeof(RpcObjectsDictionary<string, object>));
             TextWriter txtWrt = new StreamWriter(rpcCatcheFileName);
-
-            sr.Serialize(txtWrt, dicRpcObjectsCache);
-            txtWrt.Close();
+            try
+            {
+                sr.Serialize(txtWrt, dicRpcObjectsCache);
+            }
+            finally
+            {
+                txtWrt.Close();
+            }
         }
         public static void LoadRpcObjectsCache(InstStartupInfo startup)
         {
@@ -1135,9 +1140,14 @@ namespace CalroVex.XmlRpc
 
             XmlSerializer sr = new XmlSerializer(typeof(RpcObjectsDictionary<string, object>));
             StreamReader txtRead = new StreamReader(rpcCatcheFileName);
-
-            dicRpcObjectsCache = (RpcObjectsDictionary<string, object>)sr.Deserialize(txtRead);
-            txtRead.Close();
+            try
+            {
+                dicRpcObjectsCache = (RpcObjectsDictionary<string, object>)sr.Deserialize(txtRead);
+            }
+            finally
+            {
+                txtRead.Close();
+            }
         }
 
         private HttpWebRequest CreateWebRequest()
@@ -1171,8 +1181,9 @@ namespace CalroVex.XmlRpc
             {
                 webResp = (HttpWebResponse)webReq.GetResponse();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                (e as WebException)?.Response?.Close();
                 throw new TAXmlRpcException(-1, string.Format(CultureInfo.CurrentCulture,
                     CalroVex.XmlRpc.Properties.Resources.TAXmlRpcProxyBase_GetResponseFromServer_Status_Code__0____1_, System.Net.HttpStatusCode.RequestTimeout, "TIMEOUTERROR"));
             }
