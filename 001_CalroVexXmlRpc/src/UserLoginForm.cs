@@ -215,6 +215,7 @@ namespace CalroVex.XmlRpc
                 // nothing follows "Build No. " in appName.
                 if (myKey != null)
                     buildNumber = (string)myKey.GetValue("BuildNumber");
+                myKey?.Close();
 
                 TALoginStruct loginStruct = new TALoginStruct(0)
                 {
@@ -309,6 +310,7 @@ namespace CalroVex.XmlRpc
                 string buildNumber = Properties.Resources.PrivateText;
                 if (myKey != null)
                     buildNumber = (string)myKey.GetValue("BuildNumber");
+                myKey?.Close();
 
                 TALoginStruct loginStruct = new TALoginStruct(0)
                 {
@@ -426,7 +428,7 @@ namespace CalroVex.XmlRpc
             cmbURL.FormattingEnabled = true;
             cmbURL.Items.AddRange(new object[] { resources.GetString("cmbURL.Items"), resources.GetString("cmbURL.Items1"), resources.GetString("cmbURL.Items2"), resources.GetString("cmbURL.Items3"), resources.GetString("cmbURL.Items4"), resources.GetString("cmbURL.Items5") });
             cmbURL.Name = "cmbURL";
-            cmbURL.TextUpdate += new System.EventHandler(OnTextChanged);
+            cmbURL.TextChanged += new System.EventHandler(OnTextChanged);
             // 
             // pictureBox1
             // 
