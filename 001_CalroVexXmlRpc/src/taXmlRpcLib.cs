@@ -404,6 +404,7 @@ namespace CalroVex.XmlRpc
 			}
 			this.dlogType = type;
 			InitializeComponent();
+			btnOK.Enabled = false;
 
 			if( type == "CabinetSerial" )
 			{
