@@ -295,7 +295,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                 return false;
             }
             // A return location of 0 is treated as no pan loaded, so unloading is refused.
-            if (this._tgaAutoSampler.SampleReturnLocation == 0)
+            if (this._tgaAutoSampler == null || this._tgaAutoSampler.SampleReturnLocation == 0)
             {
                 return false;
             }
@@ -356,7 +356,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         public ICommand TarePageCommand { get; private set; }
         public ICommand TrayConfigCommand { get; private set; }
         public ICommand PreweighPageCommand { get; private set; }
-        public int SamplePanLoaded => this._tgaAutoSampler.SampleReturnLocation;
+        public int SamplePanLoaded => this._tgaAutoSampler?.SampleReturnLocation ?? 0;
         /// <summary>
         /// Button caption. While busy it shows the progress mode, or FurnaceInMotion during hard
         /// standby warmup. While idle it names the action that OnFurnace would take, so both must
@@ -434,7 +434,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             {
                 // The invariant culture keeps the pan number free of culture-specific formatting
                 // inside the localized template.
-                return string.Format(Resources.UnloadSamplePan, this._tgaAutoSampler.SampleReturnLocation.ToString(CultureInfo.InvariantCulture));
+                return string.Format(Resources.UnloadSamplePan, (this._tgaAutoSampler?.SampleReturnLocation ?? 0).ToString(CultureInfo.InvariantCulture));
             }
         }
         #endregion Properties

@@ -119,8 +119,8 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
                     AssertCanExecuteChanges();
             });
 
-            // The PCU subscription is skipped when there is no PCU, but CanFurnace still reads
-            // Model.PCU.IsOnline, so the furnace command relies on a PCU being present.
+            // The PCU subscription is skipped when there is no PCU; CanFurnace treats a missing
+            // PCU as offline.
             if (Model.PCU != null)
                 Model.PCU.PropertyChanged += (sender, args) => Task.Factory.StartNew(() =>
                 {
@@ -236,7 +236,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
             // The furnace may be moved only while the PCU is online and the control temperature is
             // below 600.
-            return Model.PCU.IsOnline && Model.Cortex.CurrentControlTemperature < 600;
+            return Model.PCU != null && Model.PCU.IsOnline && Model.Cortex.CurrentControlTemperature < 600;
         }
 
         #endregion OnFurnace

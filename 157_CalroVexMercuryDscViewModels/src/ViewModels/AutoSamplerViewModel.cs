@@ -35,6 +35,9 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         private bool _unloadingReference;
         private bool _loadingSample;
         private bool _loadingReference;
+        private PropertyChangedEventHandler _autoSamplerPropertyChanged;
+        private PropertyChangedEventHandler _cortexPropertyChanged;
+        private EventHandler _cortexModeChanged;
 
         public IApplicationService ApplicationService { get; set; }
 
@@ -73,7 +76,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 // Node events are handled on a task rather than on the raising thread. Command
                 // re-evaluation is handed to the Dispatcher inside AssertCanExecuteChanges, so it
                 // still reaches the UI thread.
-                _dscAutoSampler.PropertyChanged += (sender, args) =>
+                _dscAutoSampler.PropertyChanged += _autoSamplerPropertyChanged = (sender, args) =>
                 {
                     Task.Factory.StartNew(() =>
                     {
@@ -116,7 +119,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 }
             }
 
-            Model.Cortex.PropertyChanged += (sender, args) =>
+            Model.Cortex.PropertyChanged += _cortexPropertyChanged = (sender, args) =>
             {
                 Task.Factory.StartNew(() =>
                 {
@@ -129,7 +132,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
 
             // A sender that is not an IMercuryNode, or a node with no active experiment, clears
             // _testInProgress. Only an active experiment blocks load, unload and reset.
-            Model.Cortex.ModeChanged += (sender, args) =>
+            Model.Cortex.ModeChanged += _cortexModeChanged = (sender, args) =>
             {
                 Task.Factory.StartNew(() =>
                 {
@@ -744,6 +747,11 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         /// </summary>
         public override void Dispose()
         {
+            if (_dscAutoSampler != null)
+                _dscAutoSampler.PropertyChanged -= _autoSamplerPropertyChanged;
+            Model.Cortex.PropertyChanged -= _cortexPropertyChanged;
+            Model.Cortex.ModeChanged -= _cortexModeChanged;
+
             base.Dispose();
             SCommand = null;
             RCommand = null;
