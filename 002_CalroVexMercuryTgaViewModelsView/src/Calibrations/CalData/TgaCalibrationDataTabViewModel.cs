@@ -149,6 +149,12 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.CalData
                 return;
             }
 
+            //Can be null if the calibrationset is invalid
+            if (Model.AllCalibrations == null)
+            {
+                return;
+            }
+
             if (LInstrument.Calibrations.ContainsKey(CalibrationTypes.Temperature))
             {
                 // When the instrument reports a Curie calibration, it is selected only if that

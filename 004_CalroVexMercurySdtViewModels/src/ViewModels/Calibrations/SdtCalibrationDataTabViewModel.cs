@@ -459,6 +459,12 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations
                 return;
             }
 
+            //Can be null if the calibrationset is invalid
+            if (Model.AllCalibrations == null)
+            {
+                return;
+            }
+
             InitializeHeatFlow();
             InitializeDualDeltaT();
             InitializeDualWeight();

@@ -204,6 +204,12 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.CalData
                 return;
             }
 
+            //Can be null if the calibrationset is invalid
+            if (Model.AllCalibrations == null)
+            {
+                return;
+            }
+
             // When the instrument has a temperature calibration loaded, it is selected only if a
             // summary with the same GUID exists; otherwise the selection stays unchanged.
             if (cortex.Calibrations.ContainsKey(CalibrationTypes.Temperature))

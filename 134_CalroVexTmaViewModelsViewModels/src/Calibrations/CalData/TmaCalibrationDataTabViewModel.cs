@@ -190,6 +190,10 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
             if (!cortex.IsOnline)
                 return;
 
+            //Can be null if the calibrationset is invalid
+            if (Model.AllCalibrations == null)
+                return;
+
             if (cortex.Calibrations.ContainsKey(CalibrationTypes.Temperature))
             {
                 if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.Temperature))

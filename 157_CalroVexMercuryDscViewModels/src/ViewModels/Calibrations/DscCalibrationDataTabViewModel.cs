@@ -395,6 +395,10 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations
             if (!InstrumentService.Cortex.IsOnline)
                 return;
 
+            //Can be null if the calibrationset is invalid
+            if (Model.AllCalibrations == null)
+                return;
+
             // Preselect T1 calibration
             if (InstrumentService.Cortex.Calibrations.ContainsKey(CalibrationTypes.T1))
             {
