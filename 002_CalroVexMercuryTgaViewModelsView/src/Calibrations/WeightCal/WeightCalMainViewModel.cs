@@ -40,9 +40,13 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
                             }
                         });
                     } else {
-                        // When called on the UI thread the empty-weight offset is never applied,
-                        // whatever the calibration mode.
-                        BalanceUiControl.Weight = Model.Cortex.CurrentWeightValue;
+                        // When called on the UI thread the same empty-weight offset rule applies.
+                        if (_transducerNode.WeightCal.CurrentCalMode != WeightCalibrationModes.WeightCalSemiManual
+                            && _transducerNode.CurrentCalibrationState != WeightCalibrationStates.WeightCalIdle){
+                            BalanceUiControl.Weight = Model.Cortex.CurrentWeightValue + _transducerNode.WeightCal.AutoWeightParameters.AutoEmptyWeight;
+                        } else {
+                            BalanceUiControl.Weight = Model.Cortex.CurrentWeightValue;
+                        }
                     }
                 }
             };

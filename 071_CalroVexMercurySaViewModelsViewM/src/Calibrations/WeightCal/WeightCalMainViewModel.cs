@@ -59,9 +59,15 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
                     }
                     else
                     {
-                        // On the control's own thread the raw reading is shown without the
-                        // empty-weight offset, even in auto mode.
-                        BalanceUiControl.Weight = Model.Cortex.CurrentWeightValue;
+                        // On the control's own thread the same empty-weight offset rule applies.
+                        if (_fepNode.WeightCal.CurrentCalMode != WeightCalibrationModes.Manual && _fepNode.CurrentCalibrationState != WeightCalibrationStates.Idle)
+                        {
+                            BalanceUiControl.Weight = Model.Cortex.CurrentWeightValue+_fepNode.WeightCal.AutoWeightParameters.AutoEmptyWeight;
+                        }
+                        else
+                        {
+                            BalanceUiControl.Weight = Model.Cortex.CurrentWeightValue;
+                        }
                     }
                 }
             };
