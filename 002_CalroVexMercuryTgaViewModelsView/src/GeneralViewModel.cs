@@ -176,6 +176,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             };
 
             // The same region choice is made when the blending module itself changes online state.
+            if (Model.BlendingGdm != null)
             Model.BlendingGdm.PropertyChanged += (sender, args) =>
            {
                Task.Factory.StartNew(() =>
@@ -826,7 +827,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         /// </summary>
         private void InitializeGas()
         {
-            _regionManager.RequestNavigate("GdmRegion", Model.BlendingGdm.IsOnline ? "BlendingGdmView" : "BalanceGdmView");
+            _regionManager.RequestNavigate("GdmRegion", Model.BlendingGdm != null && Model.BlendingGdm.IsOnline ? "BlendingGdmView" : "BalanceGdmView");
         }
     }
 }
