@@ -143,7 +143,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                     MercuryTareStatusItem pan = (MercuryTareStatusItem)sender;
                     SetTraySelection(pan);
                     SetTrayControlPanState(pan);
-                    TrayProgressControl.Refresh();
+                    Dispatcher.BeginInvoke(new Action(() => TrayProgressControl.Refresh()));
                 }//end of execution  work-code
 
                 );//end of Thread
@@ -169,8 +169,11 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             {
                 if (propertyChangedEventArgs.PropertyName == "InstrumentIsBusy")
                 {
-                    TrayProgressControl.Tray.InstrumentIsBusy = Model.InstrumentService.Cortex.InstrumentIsBusy;
-                    UpdateButtonState();
+                    Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        TrayProgressControl.Tray.InstrumentIsBusy = Model.InstrumentService.Cortex.InstrumentIsBusy;
+                        UpdateButtonState();
+                    }));
                 }
             }//end of execution work-code.
 
@@ -236,9 +239,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
 
         private void OnStartStopFromTray(object sender, EventArgs e)
         {
-            // A disabled stop ignores the press. A disabled start is not caught here and falls
-            // through to the start branch.
-            if (TrayProgressControl.Tray.ButtonState == TrayControl.StartButtonState.StopDisabled)
+            // A disabled stop or a disabled start ignores the press.
+            if (TrayProgressControl.Tray.ButtonState == TrayControl.StartButtonState.StopDisabled ||
+                TrayProgressControl.Tray.ButtonState == TrayControl.StartButtonState.StartDisabled)
             {
                 return;
             }
@@ -470,6 +473,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
 
                         TrayProgressControl.Refresh();
                         _tickedOnce = false;
+                        _lastTaredPan = 0;
                     }
                 }
 

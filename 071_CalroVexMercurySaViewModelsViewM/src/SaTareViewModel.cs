@@ -108,8 +108,11 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             {
                 if (propertyChangedEventArgs.PropertyName == nameof(Model.InstrumentService.Cortex.InstrumentIsBusy))
                 {
-                    TrayProgressControl.Tray.InstrumentIsBusy = Model.InstrumentService.Cortex.InstrumentIsBusy;
-                    UpdateButtonState();
+                    Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        TrayProgressControl.Tray.InstrumentIsBusy = Model.InstrumentService.Cortex.InstrumentIsBusy;
+                        UpdateButtonState();
+                    }));
                 }
 
             });
@@ -274,6 +277,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                     }
                     TrayProgressControl.Refresh();
                     _tickedOnce = false;
+                    _lastTaredPan = 0;
                 }
             }));
         }
