@@ -118,9 +118,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
 
                 Model.InstrumentService.PCU.PropertyChanged += PcuOnPropertyChanged;
                 Model.InstrumentService.Cortex.PropertyChanged += CortexOnPropertyChanged;
+                OnTareSeqStateChanged();
+                UpdateButtonState();
             }
-            OnTareSeqStateChanged();
-            UpdateButtonState();
         }
         #endregion
 
@@ -183,13 +183,12 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
 
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                // Only selected pans are set here. Pans that the select-all change unticked keep
-                // their previous IsSelected value.
+                // Every pan's selection is rewritten from the tray, so pans that the select-all
+                // change unticked are cleared as well.
                 var selectedItems = TrayProgressControl.Tray.SelectedItems;
-                foreach (var pan in selectedItems)
+                foreach (var oPreWeighPan in _transducerNode.PreWeigh.PreWeighPans)
                 {
-                    var oPreWeighPan = _transducerNode.PreWeigh.PreWeighPans.FirstOrDefault(x => x.TrayNumber == pan + 1);
-                    if (oPreWeighPan != null) { oPreWeighPan.IsSelected = true;}
+                    oPreWeighPan.IsSelected = selectedItems.Contains(oPreWeighPan.TrayNumber - 1);
                 }
 
                 if (TrayProgressControl.Progress >= 100) { TrayProgressControl.Progress = 0; }
