@@ -46,16 +46,22 @@ namespace CalroVex.Common.Guardian
 				BinaryReader binaryReader = new BinaryReader(fs);
 				ulong existChecksum;
 				// If the file already ends with a trailer, the old trailer is excluded from the
-				// sum, but it stays in the file and a second trailer is appended after it.
+				// sum and is overwritten by the new trailer.
 				ulong checkSum = CheckSumOfFile(binaryReader,out existChecksum);
+				bool hasTrailer = false;
+				if (fs.Length >= sizeof(ulong)*2)
+				{
+					fs.Position = fs.Length - sizeof(ulong);
+					hasTrailer = binaryReader.ReadUInt64() == Checksummarker;
+				}
 				binaryReader.Close();
 				fs.Close();
 
 				FileStream fsw = new FileStream(fileName, FileMode.Open,FileAccess.ReadWrite);
 				BinaryWriter  binaryWriter = new BinaryWriter(fsw);
-				// Seeking to the end makes this an append; the first 16 bytes of any earlier
-				// trailer are never overwritten.
-				binaryWriter.BaseStream.Position=binaryWriter.BaseStream.Length;
+				// Seeking to the end makes this an append; an earlier trailer is overwritten
+				// in place.
+				binaryWriter.BaseStream.Position = hasTrailer ? binaryWriter.BaseStream.Length - sizeof(ulong)*2 : binaryWriter.BaseStream.Length;
 				binaryWriter.Write(checkSum);
 				binaryWriter.Write(Checksummarker);
 				binaryWriter.Close();
@@ -106,9 +112,9 @@ namespace CalroVex.Common.Guardian
 			if ((reader!=null) && (reader.BaseStream.Length>0) )
 			{
 				bool findTag=false;
-				// A trailer is looked for only in files longer than 16 bytes, so a file of exactly
-				// 16 bytes is always summed in full.
-				if (reader.BaseStream.Length>sizeof(ulong)*2)
+				// A trailer is looked for only in files of at least 16 bytes, so a file of exactly
+				// 16 bytes may be a bare trailer.
+				if (reader.BaseStream.Length>=sizeof(ulong)*2)
 				{
 					reader.BaseStream.Position = reader.BaseStream.Length-sizeof(ulong);
 					ulong marker = reader.ReadUInt64();

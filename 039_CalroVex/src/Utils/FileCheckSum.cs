@@ -42,8 +42,14 @@ namespace CalroVex.Utils
                 BinaryReader binaryReader = new BinaryReader(infile);
 
                 // The checksum is computed while excluding any checksum already appended, so
-                // re-applying adds a new pair holding the same value.
+                // re-applying replaces the pair with one holding the same value.
                 ulong cs = CheckSumOfFile(binaryReader, out existingCheckSum);
+                bool hasTrailer = false;
+                if (infile.Length >= sizeof(ulong) * 2)
+                {
+                    infile.Position = infile.Length - sizeof(ulong);
+                    hasTrailer = binaryReader.ReadUInt64() == Checksummarker;
+                }
 
                 binaryReader.Close();
                 infile.Close();
@@ -51,9 +57,9 @@ namespace CalroVex.Utils
                 infile = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
                 BinaryWriter binaryWriter = new BinaryWriter(infile);
 
-                // The checksum and marker are always appended at the end and never overwrite an
-                // existing pair.
-                binaryWriter.BaseStream.Position = binaryWriter.BaseStream.Length;
+                // The checksum and marker are appended at the end; an existing pair is overwritten
+                // in place.
+                binaryWriter.BaseStream.Position = hasTrailer ? binaryWriter.BaseStream.Length - sizeof(ulong) * 2 : binaryWriter.BaseStream.Length;
                 binaryWriter.Write(cs);
                 binaryWriter.Write(Checksummarker);
 
@@ -119,7 +125,7 @@ namespace CalroVex.Utils
 
                 // check to see if this file contains a checksum - this is true if
                 // the marker value is found
-                if (reader.BaseStream.Length > sizeof(ulong) * 2)
+                if (reader.BaseStream.Length >= sizeof(ulong) * 2)
                 {
                     reader.BaseStream.Position = reader.BaseStream.Length - sizeof(ulong);
                     if (reader.ReadUInt64() == Checksummarker)
