@@ -145,7 +145,7 @@ namespace CalroVex.Common.Guardian.Groups
 		#region IGuardianGroupsManager
 
 		/// <summary>
-		/// Removes the specified user group from the application (based on name).
+		/// Removes the specified user group from the application (based on id).
 		/// </summary>
 		/// <param name="group">The specific user group</param>
 		public bool RemoveGroup(IGuardianGroup group)
@@ -156,7 +156,7 @@ namespace CalroVex.Common.Guardian.Groups
 			}
 			else
 			{
-				return RemoveGroup(group.Name);
+				return RemoveGroup(group.Id);
 			}
 		}
 
@@ -245,13 +245,21 @@ namespace CalroVex.Common.Guardian.Groups
 		public bool RemoveGroup(Guid id)
 		{
 			// Returns false when the id is absent without checking permission; otherwise the
-			// permission check happens in the name overload, which then removes the first group
-			// with that name, possibly a different one with the same name.
+			// permission is checked and the group with that id is removed.
 			if (!_groups.Any(x => x.Id == id))
 			{
 				return false;
 			}
-			return RemoveGroup(_groups.First(x => x.Id == id).Name);
+			if (!_currentUser.IsEnabled(SettingConstants.CanUserModifyUsersSettingsGuid))
+			{
+				return false;
+			}
+			int index = _groups.FindIndex(x => x.Id == id);
+			string name = _groups[index].Name;
+			_groups.RemoveAt(index);
+			Logger.LogMessage(new GuardianEventArg(NotificationMessageEnum.LevelRemoved, name));
+			RaisePropertyChanged(nameof(Groups));
+			return true;
 		}
 
 
