@@ -52,8 +52,8 @@ namespace CalroVex.Common.Guardian.Legacy
         {
             get
             {
-                // Clones every level into clonedLevels, but the getter returns _levels itself, so
-                // callers can change the stored levels directly.
+                // Clones every level into clonedLevels and returns the clones, so callers cannot
+                // change the stored levels directly.
                 var clonedLevels = new List<IGuardianSignatureLevel>();
                 foreach (var l in _levels)
                 {
@@ -61,7 +61,7 @@ namespace CalroVex.Common.Guardian.Legacy
                     clonedLevels.Add(clonedLevel as IGuardianSignatureLevel);
                 }
 
-                return _levels;
+                return clonedLevels;
             }
             set
             {
@@ -114,9 +114,10 @@ namespace CalroVex.Common.Guardian.Legacy
                         new GuardianEventArg(NotificationMessageEnum.SettingFileCorrupted, ex));
 
                     // In case of an exception on read, we want to restore the result file to a clean state
-                    Levels.Add(new GuardianSignatureLevel(Resources.Completed, 1));
-                    Levels.Add(new GuardianSignatureLevel(Resources.Verified, 2));
-                    Levels.Add(new GuardianSignatureLevel(Resources.Authorized, 3));
+                    _levels.Clear();
+                    _levels.Add(new GuardianSignatureLevel(Resources.Completed, 1));
+                    _levels.Add(new GuardianSignatureLevel(Resources.Verified, 2));
+                    _levels.Add(new GuardianSignatureLevel(Resources.Authorized, 3));
                     SaveSignatureLevels();
                 }
             }
@@ -124,9 +125,9 @@ namespace CalroVex.Common.Guardian.Legacy
             {
                 // A missing file is seeded with levels 1 to 3 and written straight away, so the
                 // next load finds a file.
-                Levels.Add(new GuardianSignatureLevel(Resources.Completed, 1));
-                Levels.Add(new GuardianSignatureLevel(Resources.Verified, 2));
-                Levels.Add(new GuardianSignatureLevel(Resources.Authorized, 3));
+                _levels.Add(new GuardianSignatureLevel(Resources.Completed, 1));
+                _levels.Add(new GuardianSignatureLevel(Resources.Verified, 2));
+                _levels.Add(new GuardianSignatureLevel(Resources.Authorized, 3));
                 SaveSignatureLevels();
             }
 
@@ -164,11 +165,10 @@ namespace CalroVex.Common.Guardian.Legacy
 
         public bool AddSignatureLevel(string meaningOfSignature, int signatureLevel)
         {
-            // No check for a duplicate meaning or level number, and the result is always true even
-            // when the save fails.
+            // No check for a duplicate meaning or level number, and the result is false when the
+            // save fails.
             _levels.Add(new GuardianSignatureLevel(meaningOfSignature, signatureLevel));
-            SaveSignatureLevels();
-            return true;
+            return SaveSignatureLevels();
         }
         #endregion
 
