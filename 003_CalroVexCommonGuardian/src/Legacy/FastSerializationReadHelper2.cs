@@ -50,6 +50,7 @@ namespace CalroVex.Common.Guardian.Legacy
                 thisVersion = _reader.ReadByte();
 
                 _thisByteCount = _reader.ReadInt32();
+                thisByteCount = _thisByteCount;
                 _startPosition = _reader.BaseStream.Position;
             }
             return retval;
