@@ -198,6 +198,7 @@ namespace CalroVex.Common.Guardian.Legacy
 
             MeaningOfSignature = guardianSignatureLevel.MeaningOfSignature;
             SignatureLevel = guardianSignatureLevel.SignatureLevel;
+            UniqueIdentifier = guardianSignatureLevel.UniqueIdentifier;
 
 
 
