@@ -24,7 +24,12 @@ namespace CalroVex.Common.Guardian.Legacy
 
             string folderPath = Path.GetDirectoryName(legacyFilePath);
             var byalah = new OldByalah(folderPath, true);
-            byalah.ReadSettingsFile(String.Empty);
+            if (!byalah.ReadSettingsFile(String.Empty))
+            {
+                // lock it back up
+                ((User.CurrentGuardianUser)importTo.CurrentUser).OverrideAllowModifying = false;
+                return false;
+            }
 
             // deal with users
             foreach(var user in byalah.UserLevelStore.UserDictionary)
