@@ -224,12 +224,13 @@ namespace CalroVex.Common.Guardian.Settings
         /// <param name="e"></param>
         private void AllSettingsSettingChanged(object sender, ISettingChangedArgs e)
         {
-            if (_settingChanged != null)
+            var handler = _settingChanged;
+            if (handler != null)
             {
                 // The event is re-raised with this object as sender, so listeners subscribe here
                 // rather than to each copy.
                 var args = new SettingChangeArgs(e.NewSetting, e.OldSetting);
-                _settingChanged(this, args);
+                handler(this, args);
             }
         }
 
@@ -269,7 +270,11 @@ namespace CalroVex.Common.Guardian.Settings
         /// </summary>
         private void UpdateAssociatedGroups()
         {
-            // AssociatedUsers is only appended to, so users may repeat after each group change.
+            // Both lists are rebuilt on every group change, after detaching from the previously associated groups.
+            foreach (var group in AssociatedGroups)
+                group.Settings.SettingChanged -= GroupSettingChanged;
+            AssociatedGroups.Clear();
+            AssociatedUsers.Clear();
             foreach (var group in _groupManager.Groups)
             {
                 //If there is a user with the requested user name in the group
@@ -321,8 +326,10 @@ namespace CalroVex.Common.Guardian.Settings
             if (setting == null)
                 return;
 
-            // This ignores the global settings, so a group change can overwrite a value the global
-            // setting set for this id.
+            // A global setting with the same id always wins, so group changes are ignored for it.
+            if (_globalSettings.AllSettings.Any(x => x.ItemId == setting.ItemId))
+                return;
+
             foreach (var associatedGroup in AssociatedGroups)
             {
                 //If the associated group has this setting turned on, set it accordingly
@@ -350,6 +357,11 @@ namespace CalroVex.Common.Guardian.Settings
             // Unsubscribes from every group the manager currently holds, which covers all
             // associated groups that are still listed.
             foreach (var group in _groupManager.Groups)
+            {
+                group.Settings.SettingChanged -= GroupSettingChanged;
+            }
+
+            foreach (var group in AssociatedGroups)
             {
                 group.Settings.SettingChanged -= GroupSettingChanged;
             }
