@@ -100,10 +100,11 @@ namespace CalroVex.Common.Guardian.Settings
                 // value first.
                 RaisePropertyChanged("IsEnabled");
 
-                if (_settingChanged != null)
+                var handler = _settingChanged;
+                if (handler != null)
                 {
                     var args = new SettingChangeArgs(newSetting, oldSetting);
-                    _settingChanged(this, args);
+                    handler(this, args);
                 }
 
             }

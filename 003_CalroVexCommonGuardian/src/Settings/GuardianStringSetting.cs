@@ -102,11 +102,12 @@ namespace CalroVex.Common.Guardian.Settings
                 _value = value;
                 var newSetting = (IGuardianStringSetting)this.Clone();
                 RaisePropertyChanged("Value");
-                if (_settingChanged != null)
+                var handler = _settingChanged;
+                if (handler != null)
                 {
                     var args = new CalroVex.Common.Guardian.Events.StringSettingChangeArgs
                         (newSetting, oldSetting);
-                    _settingChanged(this, args);
+                    handler(this, args);
                 }
             }
         }
