@@ -143,9 +143,9 @@ namespace CalroVex.Common.Guardian.Settings
                         setting.SettingChanged -= Setting_SettingChanged;
                 }
 
-                // The value must be a List of IGuardianSetting; any other IReadOnlyList makes this
-                // cast throw.
-                _settings = (List<IGuardianSetting>) value;
+                // The value is used as is when it is a List of IGuardianSetting; any other
+                // IReadOnlyList is copied into a new List.
+                _settings = value as List<IGuardianSetting> ?? value.ToList();
                 foreach (var setting in _settings)
                     setting.SettingChanged += Setting_SettingChanged;
 
@@ -155,10 +155,11 @@ namespace CalroVex.Common.Guardian.Settings
 
         private void Setting_SettingChanged(object sender, ISettingChangedArgs e)
         {
-            if (_settingChanged != null)
+            var handler = _settingChanged;
+            if (handler != null)
             {
                 var args = new SettingChangeArgs(e.NewSetting, e.OldSetting);
-                _settingChanged(this, args);
+                handler(this, args);
             }
         }
 
