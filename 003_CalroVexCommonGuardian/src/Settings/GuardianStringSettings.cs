@@ -136,7 +136,7 @@ namespace CalroVex.Common.Guardian.Settings
                         setting.SettingChanged -= Setting_SettingChanged;
                     }
                 }
-                this._settings = (List<IGuardianStringSetting>)value;
+                this._settings = value as List<IGuardianStringSetting> ?? value.ToList();
                 foreach (var setting in _settings)
                 {
                     setting.SettingChanged += Setting_SettingChanged;
@@ -147,10 +147,11 @@ namespace CalroVex.Common.Guardian.Settings
 
         private void Setting_SettingChanged(object sender, IGuardianStringSettingChanged e)
         {
-            if (_settingChanged != null)
+            var handler = _settingChanged;
+            if (handler != null)
             {
                 var args = new StringSettingChangeArgs(e.NewSetting, e.OldSetting);
-                _settingChanged(this, args);
+                handler(this, args);
             }
 
         }
@@ -186,6 +187,8 @@ namespace CalroVex.Common.Guardian.Settings
 
         public bool ModifySetting(string internalDescription, string value)
         {
+            if (this[internalDescription] == null)
+                return false;
             return ModifySetting(this[internalDescription].ItemId,value);
         }
         #region ICloneable Members
