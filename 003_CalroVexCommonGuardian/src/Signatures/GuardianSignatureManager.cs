@@ -70,7 +70,7 @@ namespace CalroVex.Common.Guardian.Signatures
         {
             // Callers need the CanUserModifyUsersSettings right; without it nothing changes and
             // false is returned.
-            if (!_currentUser.IsEnabled(SettingConstants.CanUserModifyUsersSettings))
+            if (_currentUser == null || !_currentUser.IsEnabled(SettingConstants.CanUserModifyUsersSettings))
                 return false;
 
             GuardianSignatureLevel gl;
@@ -118,7 +118,7 @@ namespace CalroVex.Common.Guardian.Signatures
             // false.
             if (level == null) return false;
 
-            if (!_currentUser.IsEnabled(SettingConstants.CanUserModifyUsersSettings))
+            if (_currentUser == null || !_currentUser.IsEnabled(SettingConstants.CanUserModifyUsersSettings))
                 return false;
 
             if (!_levels.Any(x => x.UniqueIdentifier == level.UniqueIdentifier)) return false;
