@@ -182,9 +182,9 @@ namespace CalroVex.Common.Guardian.User
                         // revisit the same index without reading past the end.
                         for (Int32 i = 0, length = _users.Count(); i < length; i++)
                         {
-                                // Name comparisons here and below are case-sensitive. Stored names
-                                // are usually lower case, so mixed-case input may not match.
-                                if (_users[i].Name != _currentUser.Name)
+                                // This comparison ignores case; name comparisons below are case-sensitive.
+                                // Stored names are usually lower case, so mixed-case input may not match.
+                                if (!string.Equals(_users[i].Name, _currentUser.Name, StringComparison.OrdinalIgnoreCase))
                                 {
                                         usernames.Add(_users[i].Name);
                                         _users.Remove(_users[i]);
@@ -219,7 +219,7 @@ namespace CalroVex.Common.Guardian.User
 
                         // Blocks self-removal, so at least the acting user always stays in the
                         // list.
-                        if (user.Name == _currentUser.Name) // assures that someone can't delete themselves - users would just end up not being able to log in because no one could access the manager
+                        if (string.Equals(user.Name, _currentUser.Name, StringComparison.OrdinalIgnoreCase)) // assures that someone can't delete themselves - users would just end up not being able to log in because no one could access the manager
                         {
                                 return false;
                         }
@@ -278,7 +278,7 @@ namespace CalroVex.Common.Guardian.User
                         }
 
                         // Check if it already exists.
-                        if (_users.Any(x => x.Name == name))
+                        if (_users.Any(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase)))
                         {
                                 return false;
                         }
@@ -311,7 +311,7 @@ namespace CalroVex.Common.Guardian.User
                         }
 
                         // Check if it already exists.
-                        if (_users.Any(x => x.Name == name))
+                        if (_users.Any(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase)))
                         {
                                 return false;
                         }
