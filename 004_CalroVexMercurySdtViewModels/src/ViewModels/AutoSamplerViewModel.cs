@@ -38,6 +38,10 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
         private bool _unloadingSample;
         private bool _unloadingReference;
         private int _tarePanNumber;
+        private PropertyChangedEventHandler _cortexPropertyChanged;
+        private PropertyChangedEventHandler _autoSamplerPropertyChanged;
+        private PropertyChangedEventHandler _pcuPropertyChanged;
+        private Action<object> _cortexModeChanged;
 
         #endregion
 
@@ -67,7 +71,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
             // Handlers run on a new task, so they must never touch WPF objects directly; every
             // re-evaluation goes through the Dispatcher helper, which marshals CanExecute changes
             // to the UI thread.
-            Model.Cortex.PropertyChanged += (sender, args) => Task.Factory.StartNew(() =>
+            Model.Cortex.PropertyChanged += _cortexPropertyChanged = (sender, args) => Task.Factory.StartNew(() =>
             {
                 if (args.PropertyName == nameof(Model.Cortex.InstrumentIsBusy))
                     AssertCanExecuteChanges();
@@ -87,7 +91,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
             // assume this cast succeeds.
             _sdtAutoSampler = Model.AutoSampler as SDTASNode;
             if (_sdtAutoSampler != null)
-                _sdtAutoSampler.PropertyChanged += (sender, args) => Task.Factory.StartNew(() =>
+                _sdtAutoSampler.PropertyChanged += _autoSamplerPropertyChanged = (sender, args) => Task.Factory.StartNew(() =>
                 {
                     switch (args.PropertyName)
                     {
@@ -109,7 +113,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
                     AssertCanExecuteChanges();
                 });
 
-            Model.Cortex.ModeChanged += (sender, args) => Task.Factory.StartNew(() =>
+            _cortexModeChanged = sender => Task.Factory.StartNew(() =>
             {
                 // Both branches re-evaluate all commands, so any mode change refreshes the buttons
                 // whether or not an experiment is active.
@@ -118,11 +122,12 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
                 else
                     AssertCanExecuteChanges();
             });
+            Model.Cortex.ModeChanged += OnCortexModeChanged;
 
             // The PCU subscription is skipped when there is no PCU; CanFurnace treats a missing
             // PCU as offline.
             if (Model.PCU != null)
-                Model.PCU.PropertyChanged += (sender, args) => Task.Factory.StartNew(() =>
+                Model.PCU.PropertyChanged += _pcuPropertyChanged = (sender, args) => Task.Factory.StartNew(() =>
                 {
                     if (args.PropertyName == nameof(Model.PCU.FurnacePositionState) || args.PropertyName == nameof(Model.PCU.FurnaceMotionState))
                     {
@@ -138,6 +143,11 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
         private void OnTareEmptyBeams(object obj)
         {
             ((ISDTTransducer)Model.Transducer).ForceTare();
+        }
+
+        private void OnCortexModeChanged(object sender, EventArgs args)
+        {
+            _cortexModeChanged?.Invoke(sender);
         }
 
         #endregion
@@ -601,11 +611,18 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
         }
 
         /// <summary>
-        /// Only the unload and load commands are dropped here; the remaining commands and the event
-        /// subscriptions made in the constructor are left as they are.
+        /// Only the unload and load commands are dropped here, and the event subscriptions made in
+        /// the constructor are removed; the remaining commands are left as they are.
         /// </summary>
         public override void Dispose()
         {
+            Model.Cortex.PropertyChanged -= _cortexPropertyChanged;
+            Model.Cortex.ModeChanged -= OnCortexModeChanged;
+            if (_sdtAutoSampler != null)
+                _sdtAutoSampler.PropertyChanged -= _autoSamplerPropertyChanged;
+            if (Model.PCU != null)
+                Model.PCU.PropertyChanged -= _pcuPropertyChanged;
+
             base.Dispose();
 
             SCommand = null;
