@@ -77,7 +77,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 			Model.BlendingGdm.PropertyChanged += OnBlendingGdmPropertyChanged;
 			Model.AutoSampler.PropertyChanged += OnAutoSamplerPropertyChanged;
 			// PCU may be null here, so its handler is attached only when present. CanFurnace and
-			// CanFan still read Model.PCU.IsOnline without checking.
+			// CanFan treat a missing PCU as offline.
 			if (Model.PCU != null)
 			{
 				Model.PCU.PropertyChanged += OnPCUPropertyChanged;
@@ -356,7 +356,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 			// Furnace motion is refused at a control temperature of 600 or above. This method and
 			// CanFan are re-evaluated on each CurrentControlTemperature change so the buttons
 			// follow the reading.
-			return Model.PCU.IsOnline && Model.Cortex.CurrentControlTemperature < 600;
+			return Model.PCU != null && Model.PCU.IsOnline && Model.Cortex.CurrentControlTemperature < 600;
 		}
 		#endregion
 		#region Event Commands
@@ -387,7 +387,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 		bool CanFan(object arg)
 		{
 			return Model.Cortex.ProcedureRunStatus != MercuryProcedureRunStatus.DryAir
-			   && Model.PCU.IsOnline && Model.Cortex.CurrentControlTemperature < 600;// Issue:0002483
+			   && Model.PCU != null && Model.PCU.IsOnline && Model.Cortex.CurrentControlTemperature < 600;// Issue:0002483
 		}
 		#endregion
 		#region Settings Commands
