@@ -299,10 +299,15 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
         void OnPreWeighAllCommand(Object arg)
         {
             if (!SdtInstrument.IsOnline) return;
-            // Selects every pan, including reference pans in TGA mode, before starting.
+            // Selects every pan, except reference pans in TGA mode, before starting.
             foreach (var pan in _sdtTransducer.PreWeigh.PreWeighPans)
             {
                 pan.IsSelected = true;
+            }
+            if (_sdtCortex.SamplingMode == SampleModeEnum.TGA)
+            {
+                //TGA can't have a reference pan selected!
+                UnSelectReferencePans();
             }
             _sdtTransducer.PreWeigh.StartPreWeigh();
         }
