@@ -84,7 +84,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 	        // Calibrations are read only while the cortex is online. When offline, Ecal stays null
 	        // and the zero defaults below apply.
 	        if (Model.Cortex.IsOnline) {
-		        Ecal = Model.Cortex.GetCalibration(CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.ECAL);
+		        Ecal = (IMercuryCalibrationBinaryReadableWritable) ((ICloneable) Model.Cortex.GetCalibration(CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.ECAL))?.Clone();
 		        RoomTemperatureOnInstrument = Model.Cortex.GetCalibration(CalroVex.Thermal.Mercury.InstrumentSupport.CalibrationTypes.RoomTemperature);
 	        }
 
@@ -247,7 +247,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 				        builder.AppendLine(propertyInfo.Name + "," + propertyInfo.GetValue(userPositions)?.ToString());
 			        }
 
-			        File.WriteAllText(filePath + ".csv", builder.ToString());
+			        File.WriteAllText(filePath, builder.ToString());
 
 			        break;
 		        }
@@ -288,7 +288,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 					        // Convert.ChangeType parses the text into the property's type. Text
 					        // that does not parse throws, and the whole load stops before anything
 					        // reaches the instrument.
-					        property.SetValue(positions, Convert.ChangeType(line[1].Replace(@"/r", ""), property.PropertyType));
+					        property.SetValue(positions, Convert.ChangeType(line[1].Replace("\r", ""), property.PropertyType));
 				        }
 			        }
 
@@ -579,6 +579,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
             ApplyEcalCommand           .ReEvaluateCanExecuteCommand(Dispatcher);
             ApplyEcalSignalsCommand    .ReEvaluateCanExecuteCommand(Dispatcher);
+            ApplyRoomTemperatureCommand.ReEvaluateCanExecuteCommand(Dispatcher);
             _runSdtRestApiVerification .ReEvaluateCanExecuteCommand(Dispatcher);
 
             _runSdtRestApiVerificationConfigurationOnly.ReEvaluateCanExecuteCommand(Dispatcher);

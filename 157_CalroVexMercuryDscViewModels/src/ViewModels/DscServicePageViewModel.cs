@@ -1364,7 +1364,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                             {
                                 sb.AppendLine($"{pi.Name},{pi.GetValue((Model.AutoSampler as DSCASNode).UserMultiSampleCalibrationPoints)?.ToString()}");
                             }
-                            File.WriteAllText(fileName + ".csv", sb.ToString());
+                            File.WriteAllText(fileName, sb.ToString());
                         }
                     }
                     break;
