@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -52,7 +53,7 @@ namespace CalroVex.Rheology.AR.ArTransientExtended
                 int halfCycleCnt = 0;
                 for (int i = 0; i < numberOfTags; i++)
                 {
-                    multipliers[i] = double.Parse(multipliersArr[i]);
+                    multipliers[i] = double.Parse(multipliersArr[i], CultureInfo.InvariantCulture);
                     int val = int.Parse(structureArr[i]);
                     structure[i] = val;
                     // A negative size still means that many bytes; its sign only controls the
