@@ -266,7 +266,7 @@ namespace
                         sumSqr += v*v;
                     }
                     TqAvg = sum / measWidth;
-                    // This population spread is not divided by the mean, unlike NormRSD, so it is
+                    // This population spread is not divided by the mean, like NormRSD, so it is
                     // compared with RSDGoal in the same units as TqAvg.
                     TqRSD = Math.Sqrt((sumSqr - measWidth * TqAvg * TqAvg) / measWidth);
                     // cmdTick tests TqRSD against RSDGoal and advances the state when the readings
@@ -301,9 +301,9 @@ namespace
                         sumSqr += v * v;
                     }
                     NormAvg = sum / measWidth;
-                    // Dividing by NormAvg makes this a relative spread, so a mean of zero gives a
-                    // non-finite value that never passes the goal.
-                    NormRSD = Math.Sqrt((sumSqr - measWidth * NormAvg * NormAvg) / measWidth) / NormAvg;
+                    // This population spread is not divided by the mean, so a mean near zero
+                    // still settles and it is compared with RSDGoal in the same units as NormAvg.
+                    NormRSD = Math.Sqrt((sumSqr - measWidth * NormAvg * NormAvg) / measWidth);
                      cmdTick();
                 }
             }

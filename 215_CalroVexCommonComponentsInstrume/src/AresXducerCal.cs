@@ -395,7 +395,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     TqAvg = avg / measWidth;
                     // Population standard deviation from the sum and the sum of squares: sqrt((Σx²
                     // − n·avg²)/n). For readings 99, 101, 99, 101 this gives avg 100 and
-                    // sqrt((40004 − 40000)/4) = 1. Unlike NormRSD, this value is not divided by
+                    // sqrt((40004 − 40000)/4) = 1. Like NormRSD, this value is not divided by
                     // the average, so RSDGoal is compared against an absolute spread for torque.
                     TqRSD = Math.Sqrt((sum2 - measWidth * TqAvg * TqAvg) / measWidth);
                     cmdTick();
@@ -435,11 +435,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         sum2 += val * val;
                     }
                     NormAvg = avg / measWidth;
-                    // Normal RSD is divided by NormAvg, making it a relative spread, so the same
-                    // RSDGoal acts as an absolute limit for torque but a fractional one for normal
-                    // force. If NormAvg is zero, the result is infinite or NaN, and the comparison
-                    // against RSDGoal in cmdTick then fails, so the state does not advance.
-                    NormRSD = Math.Sqrt((sum2 - measWidth * NormAvg * NormAvg) / measWidth) / NormAvg;
+                    // Like TqRSD, this spread is not divided by the average, so a mean near zero
+                    // still settles and RSDGoal is an absolute limit for both channels.
+                    NormRSD = Math.Sqrt((sum2 - measWidth * NormAvg * NormAvg) / measWidth);
                     cmdTick();
                 }
             }
