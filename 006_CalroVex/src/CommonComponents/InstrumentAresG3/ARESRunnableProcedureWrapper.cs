@@ -416,8 +416,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             IProcedure p = findStep(remArgs.Location);
             int index = this.Proc.GetStepIndex(p);
 
-            // This prints the zero-based index, unlike the swap message.
-            string nfmt = string.Format("Remove step {0}", index);
+            // This prints the one-based step number, like the swap message.
+            string nfmt = string.Format("Remove step {0}", index + 1);
             _instrument.InfoMsg(AresInfoMsg.ProcTweak, nfmt);
         }
 
