@@ -151,6 +151,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 							// exactly on a boundary goes to the next wave.
 							if (t < floatTime[j]) break;
 						}
+						if (j == hitInd)
+							j = hitInd - 1;
 
 						ArbyWave awav = ahdlr.Waves[j];
 						// The second argument to Eval is the time since this wave started; with
@@ -238,8 +240,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             double w_end = bucket.Contains(RheologyScalarIds.ProcedureEndAngularFrequency) ? (bucket[RheologyScalarIds.ProcedureEndAngularFrequency]).GetDouble() : 0;
             StringBuilder builder = new StringBuilder();
             builder.Append(ArbitraryWaveEquationCulture.BuildOwChLogarithmicChirpSinMultiplierPrefix(w_start, osc_wave_total_time, w_end));
-            builder.Append("*");
+            builder.Append("*(");
             builder.Append(currentEquation);
+            builder.Append(")");
             return builder.ToString();
         }
 
@@ -483,10 +486,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 	class ArbySet
 	{
 		/// <summary>
-		/// Only the first four waves take part in the comparison, while BuildArbyWave reads all
+		/// All six waves take part in the comparison, as BuildArbyWave reads all
 		/// six.
 		/// </summary>
-		private const int nZones = 4;
+		private const int nZones = 6;
 		// ids for get, may not use the extracted value anyway
 		readonly Guid[] enabledIDS =
 		{
