@@ -488,8 +488,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         private void buildGeometryJson()
         {
           var selectedGeoDoc = SelectedGeometryDoc as GeometryDoc;
-          // This throws if no geometry is selected, because selectedGeoDoc is then null.
-          var geo = selectedGeoDoc.Geometry as RheologyGeometry;
+          // geo is null if no geometry is selected.
+          var geo = selectedGeoDoc?.Geometry as RheologyGeometry;
         }
 
 
@@ -499,6 +499,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+          if (disposing)
+          {
+            var myApp = MainApp.App as IKeyedOptionsApp;
+            if (myApp != null)
+            {
+              myApp.KeyedOptionsChanged -= new System.EventHandler(OnKeyedOptionsChanged);
+            }
+          }
           if (disposing && (components != null))
           {
             components.Dispose();
