@@ -1374,7 +1374,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				this.disconnectLimits(steadyStressTDSet, onStressLimitChanged);
 
 				this.disconnectLimits(rateTDSet, onRateLimitChanged);
+				this.disconnectLimits(maxAcqRateTDSet, onMaxAcqRateLimitChanged);
 				this.DisconnectGeometryEvents();
+
+				if (ares.GeneralScalars != null)
+				{
+					foreach (var scId in hvScalars)
+					{
+						(ares.GeneralScalars.Bucket[scId] as SuperValue).SuperValueChanged -= hvScalarChng;
+					}
+					(ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETADeviceID] as SuperValue).SuperValueChanged -= detaScalarChng;
+				}
 			}
 
 			this.alreadyDisposed = true;
