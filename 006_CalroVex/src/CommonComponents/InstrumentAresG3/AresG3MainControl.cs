@@ -123,7 +123,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				AresInfoMsg messageId = request == HostOpCodes.None ? AresInfoMsg.None : AresInfoMsg.NeedsAckFromHost;
 				if(request == HostOpCodes.OP_HOSTNEXTSTEP)
 				{
-					// Next-step requests are handled only when the instrument can run.
+					// Next-step requests are handled only while a test runs.
 					if(HandleCmd("GotoNext"))
 					{
 						messageId = AresInfoMsg.SendGotoNext;
@@ -162,7 +162,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             }
             else if (cmdString.Equals("GotoNext"))
             {
-                if (Instr.CanRun)
+                if (!Instr.CanRun)
                 {
                     doHandle = true;
                 }
