@@ -195,6 +195,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             {
                 MotorCmdStatus = MotorControlCmd.Disabled;
                 lastMotorCmd = MotorCmdStatus;
+                formatMotorStatus();
                 return;
             }
             
