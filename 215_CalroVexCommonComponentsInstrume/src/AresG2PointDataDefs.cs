@@ -101,9 +101,9 @@ using CalroVex.CommonComponents.InstrumentAresG2.Properties;
                 }
                 else if(pointDataType==PointGraphLevellingCalibration)
                 {
-                    // Built with the step-stress type id, so PointDataType reads as step stress
-                    // rather than levelling calibration.
-                    pdd = RheologyPointDataHelper.GetXYDataDefinition(PointGraphTypeStepStress, levellingCalibrationVariables);
+                    // Built with the levelling calibration type id, so PointDataType matches the
+                    // requested one.
+                    pdd = RheologyPointDataHelper.GetXYDataDefinition(PointGraphLevellingCalibration, levellingCalibrationVariables);
     
                      //Make Y axis use linear ticks for this graph
                     PointDataGraphDefinition point= pdd.GetGraphDefinition(0);

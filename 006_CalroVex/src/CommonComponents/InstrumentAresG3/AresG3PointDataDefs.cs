@@ -144,10 +144,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             }
             else if (pointDataType == PointGraphLevellingCalibration)
             {
-                // The definition is built with PointGraphTypeStepStress as its type id, not
-                // PointGraphLevellingCalibration, so the returned PointDataType differs from the
-                // requested one.
-                ret = RheologyPointDataHelper.GetXYDataDefinition(PointGraphTypeStepStress, levellingCalibrationVariables);
+                // The definition is built with PointGraphLevellingCalibration as its type id, so
+                // the returned PointDataType matches the requested one.
+                ret = RheologyPointDataHelper.GetXYDataDefinition(PointGraphLevellingCalibration, levellingCalibrationVariables);
                 // Graph 0 is the only graph GetXYDataDefinition is asked to build here, so index 0
                 // is the one whose Y ticks are turned on.
                 var xDef = ret.GetGraphDefinition(0);
