@@ -326,6 +326,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                          (procedure.RampType == 9 || procedure.RampType == 1) &&
                          !stepIsDisabled)
                 {
+                    if (!handleFlowRampSign(procedure, tartInstr))
+                        this.Errors.Add(-1, CodeError.ShearRateSignError);
                     if (((CalroVex.CommonComponents.General.IHasScalars)procedure).ScalarPool.ContainsScalar(CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds.ProcedureInitialType))
                     {
                         int samplingType = ((CalroVex.CommonComponents.General.SuperValue)((CalroVex.CommonComponents.General.IHasScalars)procedure).ScalarPool[CalroVex.CommonComponents.RheologyGeneral.RheologyScalarIds.ProcedureInitialType]).GetInt();
