@@ -325,9 +325,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 case XDucerCommand.tareTqKeepOffset:
                     return DoTareTorque(1);
                 case XDucerCommand.tareNormZero:
-                    return tart.SetCmdOp(BaseOp.OpId.OP_SET_CMD_A, new UVar(0));
+                    return DoTareNormal(0);
                 case XDucerCommand.tareNormKeepOffset:
-                    return tart.SetCmdOp(BaseOp.OpId.OP_SET_CMD_A, new UVar(1));
+                    return DoTareNormal(1);
                 case XDucerCommand.dataOn:
                     DoMeasure();
                     break;
