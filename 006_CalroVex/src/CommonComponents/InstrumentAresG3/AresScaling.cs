@@ -186,10 +186,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         // Converters to Newton-Meters
         // ------------------------------------------
         case TocDef.ARES_TORQUE_WAIT:
-          // Unlike the other torque items, this result has its sign flipped: 1000 gm-cm becomes
-          // -0.0980665 N·m. UnTweakScaling maps this item back with a positive factor, so a round
-          // trip does not return the original value.
-          return -GmCmToNewtonMeters * d;
+          // Like the other torque items: 1000 gm-cm becomes 0.0980665 N·m. UnTweakScaling maps
+          // this item back with NewtonMetersToGmCm, so a round trip returns the original value.
+          return GmCmToNewtonMeters * d;
 
         // ------------------------------------------
         // Converters to Gm-Cm
@@ -361,9 +360,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         // Converters to Meters
         // ------------------------------------------
         case AresSequenceDef.ARG_STRAIN_DISPLACEMENT:
-          // This multiplies by 0.001, the same direction as TweakScaling, so a round trip for this
-          // item scales by 1e-6 instead of returning the original value.
-          return mmToMeters * d;
+          // This multiplies by 1000, the inverse of TweakScaling, so a round trip for this
+          // item returns the original value.
+          return MetersToMM * d;
 
         // ------------------------------------------
         // Converters output to Newton Meters (ARES) or gm-cm (G2)  -> Gm-Cm
