@@ -159,7 +159,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		/// </summary>
 		internal static int GetPointCount(IProcedure p)
 		{
-			int partialPoints = 0;
+			long partialPoints = 0;
 			int repeatCount = 0;
 			int repeatStartIndex = 0;
 			// Per-step repeat count; steps outside any loop keep zero and are counted once.
@@ -197,7 +197,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
 					
 					// Example: 50 points in a loop repeated 3 times add 4 times 50 = 200.
-					partialPoints += (1 + repeatMultiplyer[i]) * pointCount;
+					partialPoints += (1L + repeatMultiplyer[i]) * pointCount;
 				}
 			}
 			catch (Exception x)
@@ -206,12 +206,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				MainAppNotify.NotifyDialog(NotificationLevel.Warning, pointCountNotificationId, x.Message, null, false, false);
 			}
 
-			return partialPoints;
+			return (int)Math.Min(partialPoints, (long)int.MaxValue);
 		}
 
 		internal static bool CheckPointCount(IProcedure p, TartDBWrapperG3.ITartDictionary tartDic, ref ProcessPointCountWarning ppcw)
 		{
-			int partialPoints = 0;
+			long partialPoints = 0;
 			int repeatCount = 0;
 			int repeatStartIndex = 0;
 			bool processMaxRampStep = false;
@@ -260,7 +260,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 					double stepTime = ProcPoints.GetStepTimeDouble(stepDoc);
 					double sampleRate = ProcPoints.GetStepDataRate(stepDoc);
 
-					partialPoints += (1 + repeatMultiplyer[i]) * pointCount;
+					partialPoints += (1L + repeatMultiplyer[i]) * pointCount;
 
 					// A single step above one million points only warns; it does not block the
 					// start.
