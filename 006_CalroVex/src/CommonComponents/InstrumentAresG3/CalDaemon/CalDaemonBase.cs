@@ -336,16 +336,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
         }
 
         /// <summary>
-        /// Runs on a pool thread; the semaphore is only released here when the op reads as invalid.
+        /// Runs on a pool thread; the semaphore is held only while the op value is read.
         /// </summary>
         private void OnAcqOpChng(ITartWrap tw, TocDef tdChng)
         {
-            Task.Run(() =>
+            Task.Run(async () =>
             {
-                tartSemaphore.WaitAsync();
-                OpId curOp = (OpId)tart.GetObject(tdChng);
-                this.AcqOp = curOp;
-                if (curOp == OpId.invalid)
+                await tartSemaphore.WaitAsync();
+                try
+                {
+                    OpId curOp = (OpId)tart.GetObject(tdChng);
+                    this.AcqOp = curOp;
+                }
+                finally
                 {
                     tartSemaphore.Release();
                 }
