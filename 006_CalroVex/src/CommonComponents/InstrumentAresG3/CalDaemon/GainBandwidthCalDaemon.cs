@@ -105,9 +105,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
             
             canCommit = false;
             IsCalibrating = true;
-            // This async void call is not awaited; CalXducerValue may still be stale when it is
-            // copied below, and the async method sets CurrentGainFactor again once the pull
-            // completes.
+            // The pull completes before this call returns, so CalXducerValue is current when it
+            // is copied below.
             GetRestoreTransducerCalAsync(false);
             CurrentGainFactor = CalXducerValue;
             CurrentAmplitude = AmplitudeStart;
@@ -162,7 +161,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
                 await Task.Delay(1000);
                 PutSettings();
                 await Task.Delay(1000);
-                SendDSPCalibrate(DSPCalMode.GainBandwidth, xDucerMode, 0, (float)CurrentAmplitude, FourHundredHz);
+                if (is400Hz)
+                    SendDSPCalibrate(DSPCalMode.GainBandwidth, xDucerMode, 0, (float)CurrentAmplitude, FourHundredHz);
             });
             // Set at once, before the background steps finish, so Commit or Restore can run while
             // they are still in flight.
@@ -274,7 +274,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
             if(!bRestore)
             {
                 // Get value
-                CalXducerValue = (float)await tart.PullAndGetObjectIgnoringTimeoutsAsync(CalXDucerTocDef, TimeoutDefault);
+                CalXducerValue = (float)Task.Run(() => tart.PullAndGetObjectIgnoringTimeoutsAsync(CalXDucerTocDef, TimeoutDefault)).GetAwaiter().GetResult();
                 CurrentGainFactor = CalXducerValue;
             }
             else
