@@ -40,6 +40,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
 		{
 			DebugNotify("MappingAndImpairments.Close()");
 			Reset();
+			OnCalStatusChanged -= MotorTorqueCal_OnCalStatusChanged;
 			MonitorCalibration(false);
 			IsCalibrating = false;
 			return true;
