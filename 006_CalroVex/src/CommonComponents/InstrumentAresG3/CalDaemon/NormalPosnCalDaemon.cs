@@ -99,6 +99,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
 				previousOffset = lastOffset;
 				SetCalDate();
 				DoTDBSave();
+				return true;
 			}
 			return false;
 		}
@@ -146,7 +147,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
 			double read = tart.TartDic[TartDBWrapperG3.TocDef.DSP_NRM_SPRNG_TOTAL_POS].GetDouble();
 			// Counts every change, including the ignored ones, so the settling count is measured
 			// in updates and not in time.
-			if (tickCnt++ > UpdateTicks)
+			if (Interlocked.Increment(ref tickCnt) - 1 > UpdateTicks)
 			{
 				CurrentOffset = read;
 				OnPositionChng?.Invoke(CurrentOffset ) ;
@@ -166,6 +167,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CalDaemon
 			double xb = 0.5 * (x1 + x2);
 
 			double ya = await dq(xa);
+			if (calcCancel.IsCancellationRequested) return xzero;
 			double yc = await dq(xc);
 			if (Math.Sign(ya) == Math.Sign(yc)) return xzero;
 			
