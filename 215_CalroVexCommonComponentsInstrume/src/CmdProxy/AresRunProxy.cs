@@ -477,13 +477,19 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
             {
                 case InstrumentType.RSAG2:
                     if (displUnits == DisplacementUnits.Degrees || displUnits == DisplacementUnits.Meters)
+                    {
                         InstrControlNotify.PostForbiddenAbort();
+                        return false;
+                    }
                     break;
 
                 case InstrumentType.RSAG2TorsionDMA:
                 case InstrumentType.RSAG2FTDMA:
                     if (displUnits == DisplacementUnits.Unitless)
+                    {
                         InstrControlNotify.PostForbiddenAbort();
+                        return false;
+                    }
                     break;
             }
 

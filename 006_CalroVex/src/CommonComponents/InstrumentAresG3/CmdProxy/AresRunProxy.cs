@@ -636,11 +636,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
             // by 0.001.
             var displ = getDisplacement( strainCmd, displUnits );
 
-            // A step given in millimeters or microns posts a forbidden notice, but the step is
-            // still sent to MotorStepPosition afterwards.
+            // A step given in millimeters or microns posts a forbidden notice and returns false
+            // without sending the step.
             if ( displUnits == DisplacementUnits.millimeters ||
                  displUnits == DisplacementUnits.microns )
+            {
                 CalroVex.CommonComponents.RheologyGeneral.PyThunk.InstrControlNotify.PostForbiddenAbort();
+                return false;
+            }
 
             return MotorStepPosition( displ );
         }
