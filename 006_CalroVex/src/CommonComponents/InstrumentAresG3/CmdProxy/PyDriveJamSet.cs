@@ -34,9 +34,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
             if (!tart.TartDic.HasKey(tdFloat))
                 tart.TartDic.Add(tdFloat);
             TartCast tcDscr2 = tart.GetObjType(tdFloat);
-            // The float count is read from the int table's id, so Flush zeroes as many float slots
-            // as there are int slots.
-            floatSize = tart.GetObjQty(tdInt);
+            // The float count is read from the float table's id, so Flush zeroes every float slot.
+            floatSize = tart.GetObjQty(tdFloat);
         }
 
         private void PyDriveInt_OnValueChanged(ITartWrap tw, TocDef tdChng)
