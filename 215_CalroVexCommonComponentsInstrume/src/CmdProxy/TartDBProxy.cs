@@ -174,15 +174,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
             int ubound = tart.GetObjCount() - 1;
             if (iStart < 0)
                 iStart = 0;
-            // A start at or past the bound falls back to 0 rather than being clamped.
-            if (iStart >= ubound)
+            // A start past the bound falls back to 0 rather than being clamped.
+            if (iStart > ubound)
                 iStart = 0;
             if (iEnd < 0)
-                iEnd = ubound -1;
-            // With a count of 10, ubound is 9 and iEnd is capped at 8, so the last element is
-            // never returned.
-            if (iEnd >= ubound)
-                iEnd = ubound - 1;
+                iEnd = ubound;
+            // With a count of 10, ubound is 9 and iEnd is capped at 9, the last element.
+            if (iEnd > ubound)
+                iEnd = ubound;
+            // A start after the end gives an empty range.
+            if (iEnd < iStart)
+                iEnd = iStart - 1;
             return true;
         }
 

@@ -169,15 +169,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
             public  bool SetTartString(int id,string str)
             {
                 TocDef td = (TocDef)id;
-                checkTartDic(td);
+                if (!checkTartDic(td))
+                    return false;
                 System.Text.Encoding enc = System.Text.Encoding.UTF8;
                 // The buffer is one byte longer than the UTF-8 text, so the last byte stays zero
                 // and terminates the string.
                 int ixNull = enc.GetByteCount(str);
                 byte[] byteAry = new byte[ixNull + 1];
                 enc.GetBytes(str, 0, str.Length, byteAry, 0);
-                // The push happens even when checkTartDic fails, and the method returns true in
-                // every case.
+                // The push happens only when checkTartDic succeeds; an unknown id returns false.
                 tart.PushStringObject(td, byteAry);
                 return true;
             }
@@ -213,20 +213,23 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
             }
             /// <summary>
             /// The bounds come from the total object count, not from the size of td. An
-            /// out-of-range start falls back to 0 and an out-of-range end to count minus 2; with 10
-            /// objects, start 12 becomes 0 and end 20 becomes 8.
+            /// out-of-range start falls back to 0 and an out-of-range end to count minus 1; with 10
+            /// objects, start 12 becomes 0 and end 20 becomes 9. A start after the end gives an
+            /// empty range.
             /// </summary>
             internal bool adjustRange(TocDef td,ref int iStart, ref int iEnd)
             {
                 int size2 = tart.GetObjCount() - 1;
                 if (iStart < 0)
                     iStart = 0;
-                if (!(iStart < size2))
+                if (iStart > size2)
                     iStart = 0;
                 if (iEnd < 0)
-                    iEnd = size2 - 1;
-                if (!(iEnd < size2))
-                    iEnd = size2 - 1;
+                    iEnd = size2;
+                if (iEnd > size2)
+                    iEnd = size2;
+                if (iEnd < iStart)
+                    iEnd = iStart - 1;
                 return true;
             }
             /// <summary>
