@@ -97,8 +97,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
         public bool StartTest()
         {
             Trace.WriteLine(" =========== StartTest =========== ");
-            // StartTest returns true only if runIseSub does, and runIseSub always returns false,
-            // so the idle-spin wait is skipped.
+            // StartTest waits for the idle spin only when runIseSub started the routine.
             return runIseSub(pydStartTest, false) && waitForIdleSpin();
         }
         public bool EndTest()
@@ -133,8 +132,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
                     return waitForIseIdle();
                 }
             }
-            // Returns true even when the subroutine could not be started.
-            return true;
+            // Returns false when the subroutine could not be started.
+            return false;
         }
         public bool SetIsoTemp(double tempCmd)
         {
@@ -199,6 +198,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 
         private bool runIseSub(string name, bool waitFlag)
         {
+            bool retc = false;
             if (waitForIseIdle())
             {
                 if (funcSeqNumDict.ContainsKey(name))
@@ -210,14 +210,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
                     if (tart.SetCmdOpRemote(OpId.Start, new UVar(sqNamMatch)))
                     {
                         Trace.WriteLine("Start sent");
+                        retc = true;
                         if (waitFlag)
-                            waitForIseIdle();
+                            retc = waitForIseIdle();
                     }
                 }
                 else
                     Trace.WriteLine("runIseSub(" + name + ") = MISSING");
             }
-            return false;
+            return retc;
         }
 
         private bool startIseSub(string name)

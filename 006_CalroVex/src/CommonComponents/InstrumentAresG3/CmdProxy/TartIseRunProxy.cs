@@ -106,8 +106,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
         public bool StartTest()
         {
             Trace.WriteLine(" =========== StartTest =========== ");
-            // Same here: runIseSub returns false, so StartTest never waits for the idle spin and
-            // returns false.
+            // Waits for the idle spin only when the routine was started.
             if (runIseSub(pydStartTest,false))
                 return waitForIdleSpin();
             return false;
@@ -150,8 +149,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
                     return waitForIseIdle();
                 }
             }
-            // Returns true when the routine could not be started.
-            return true;
+            // Returns false when the routine could not be started.
+            return false;
         }
 
         public bool SetIsoTemp(double tempCmd)
@@ -236,6 +235,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
         {
             // Waits for the script to stop running, pauses a second, then issues a remote CALL to
             // the routine's entry address.
+            bool retc = false;
             if (waitForIseIdle())
             {
                 if (funcSeqNumDict.ContainsKey(name))
@@ -246,16 +246,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
                     if (tart.SetCmdOpRemote(OpId.CALL,new UVar(idx)))
                     {
                         Trace.WriteLine("Start sent");
+                        retc = true;
                         if (waitFlag)
-                            waitForIseIdle();
+                            retc = waitForIseIdle();
                     }
                 }
                 else
                     Trace.WriteLine("runIseSub(" + name + ") = MISSING");
             }
 
-            // Always returns false whatever happened.
-            return false;
+            // Returns true when the call was sent (and, if asked, the script went idle).
+            return retc;
         }
 
         bool startIseSub(string name)
