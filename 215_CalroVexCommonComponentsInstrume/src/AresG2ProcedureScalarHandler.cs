@@ -367,7 +367,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         public override void ProcedureScalarChanged(ScalarBucket scalarBucket, Guid scalarId, int scalarIndex)
         {
             // This branch does not return, so a fatigue scalar still goes on to the checks below.
-            if (this.fatigueScalars.Contains(scalarId))
+            if (this.fatigueScalars.Contains(scalarId) && ProcedureScalarHandlerGeneral.ContainsScalars(this.fatigueScalars, scalarBucket))
                 CalculateFatigueTime(scalarBucket);
 
             // The checks run in order, and the first matching branch returns. Waves and harmonics

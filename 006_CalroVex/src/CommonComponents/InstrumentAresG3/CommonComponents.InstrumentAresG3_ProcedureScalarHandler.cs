@@ -237,7 +237,7 @@ internal class AresG3ProcedureScalarHandler : RheologyProcedureScalarHandler
 		{
 			TemperatureRampScalarChanged(scalarBucket);
 		}
-		if (fatigueScalars.Contains(scalarId))
+		if (fatigueScalars.Contains(scalarId) && ProcedureScalarHandlerGeneral.ContainsScalars(fatigueScalars, scalarBucket))
 		{
 			CalculateFatigueTime(scalarBucket);
 		}

@@ -356,7 +356,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // This runs first, for every changed scalar, before any of the dispatching below.
             ProcedureWaveEquationPersistence.TryPersistCanonicalEquationString(scalarBucket, scalarId);
 
-            if (fatigueScalars.Contains(scalarId))
+            if (fatigueScalars.Contains(scalarId) && ContainsScalars(fatigueScalars, scalarBucket))
                CalculateFatigueTime(scalarBucket);
 
             // A multiwave type change can switch a procedure into or out of a temperature-ramp
