@@ -379,7 +379,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     State = CreepPreTestState.OkSend;
                 }
                 else
+                {
                     State = CreepPreTestState.ErrorConfig; // No recovery, instrument is at the wrong config
+                    return false;
+                }
 
                 if (EnvironmentAnome)
                 {
