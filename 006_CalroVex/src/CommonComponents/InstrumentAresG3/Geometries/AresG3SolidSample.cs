@@ -188,7 +188,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 // If the header does not match, the content is left unread and false is returned.
                 if (read)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    read = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     // PostRead runs only after a successful header, so the stream position stays
                     // consistent with the stated byte count.
                     readHelper.PostRead();
