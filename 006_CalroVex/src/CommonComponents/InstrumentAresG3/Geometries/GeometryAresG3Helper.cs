@@ -94,7 +94,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries {
                         ((CalroVex.Rheology.ARES.TartDBWrapperG3.ITartWrap)tart).SetObject((CalroVex.Rheology.ARES.TartDBWrapperG3.TocDef)5263, (float)mass);
                         ((CalroVex.Rheology.ARES.TartDBWrapperG3.ITartWrap)tart).PushObjectToServer((CalroVex.Rheology.ARES.TartDBWrapperG3.TocDef)5263);
                     }
-                } else if (((CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument)tartInstr).InstrumentType == (CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType)9) {
+                } else if (((CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument)tartInstr).InstrumentType == (CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType)9 || ((CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrument)tartInstr).InstrumentType == (CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType)10) {
                     double compliance = GetUpperLinearCompliance(rheoGeom);
                     ((CalroVex.Rheology.ARES.TartDBWrapperG3.ITartWrap)tart).SetObject((CalroVex.Rheology.ARES.TartDBWrapperG3.TocDef)2674, (float)compliance);
                     ((CalroVex.Rheology.ARES.TartDBWrapperG3.ITartWrap)tart).PushObjectToServer((CalroVex.Rheology.ARES.TartDBWrapperG3.TocDef)2674);
