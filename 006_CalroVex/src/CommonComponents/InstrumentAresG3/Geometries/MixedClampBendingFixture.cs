@@ -315,15 +315,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 ClampType = FreeBendingClampType.Size6;
             }
 
-            // Data that lacks a clamp size scalar gets one here, so that UpdateClampType below has
-            // something to read.
+            // Data that lacks a clamp size scalar gets one here, so that UpdateClampSize below has
+            // something to write.
             if (!DimensionsBucket.Contains(ClampSizeDimension.ScalarId))
             {
                 DimensionsBucket.Add(ClampSizeDimension.ScalarId);
             }
 
-            // Snapping the clamp comes first, because the effective length uses ClampSize.
-            UpdateClampType();
+            // Setting the clamp size from the loaded clamp type comes first, because the effective
+            // length uses ClampSize.
+            UpdateClampSize();
             UpdateEffectiveLength();
         }
 
