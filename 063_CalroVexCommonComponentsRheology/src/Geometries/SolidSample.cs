@@ -210,10 +210,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         protected static double CalculateB2A(double width, double thickness)
         {
-            // At a ratio of 0.1, tanh is about 1, so B2A ≈ 1 − 194 × 0.1 / 306.02 ≈ 0.937.
+            // At a ratio of 0.1, tanh is about 1, so B2A ≈ 1 − 192 × 0.1 / 306.02 ≈ 0.937.
             var a2a = thickness / width;
 
-            return 1 - 194d * a2a / 306.01968478528136d * Math.Tanh(Math.PI / (2.0 * a2a));
+            return 1 - 192d * a2a / 306.01968478528136d * Math.Tanh(Math.PI / (2.0 * a2a));
         }
 
         /// <summary>

@@ -311,7 +311,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 // which the guard above ensures.
                 double a2 = thickness / width;
                 double Fs = 1 - 0.8105694691387022 / Math.Cosh(Math.PI / (2 * a2));
-                double Fn = 1 - 194 * a2 / 306.01968478528136 * Math.Tanh(Math.PI / (2 * a2));
+                double Fn = 1 - 192 * a2 / 306.01968478528136 * Math.Tanh(Math.PI / (2 * a2));
                 //Fs and Fn formulation come from "A General Solution for a Bar of any Rectangular Cross-Section Twisted Under Arbitrary End Conditions."
 
                 sc = thickness / length * Fs;
@@ -369,7 +369,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             if (!RheologyGeometry.ValueZero(radius))
             {
                 stc = 0.636619772 / (radius * radius * radius);
-                nfc = 1.273239545 * (radius * radius);
+                nfc = 1.0 / a;
                 if (!RheologyGeometry.ValueZero(length))
                 {
                     sc = radius / length;

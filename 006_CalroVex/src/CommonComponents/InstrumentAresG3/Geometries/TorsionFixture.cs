@@ -377,10 +377,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 // 1.
                 strainConstant = height / length * gx;
 
-                // h(x) = 1 - 194x/306.01968478528136 * tanh(π/(2x))
-                double hx = 1 - 194 * x / 306.01968478528136 * Math.Tanh(Math.PI / (2 * x));
+                // h(x) = 1 - 192x/306.01968478528136 * tanh(π/(2x))
+                double hx = 1 - 192 * x / 306.01968478528136 * Math.Tanh(Math.PI / (2 * x));
                 // The stress factor is 3 / (w h^2) scaled by g/h. With x = 0.1, tanh is about 1,
-                // so h(x) is about 1 - 19.4/306 = 0.937.
+                // so h(x) is about 1 - 19.2/306 = 0.937.
                 stressConstant = 3 / (width * height * height) * gx / hx;
 
                 // NormalForceFactor (inverse unit is [N^-1])
@@ -443,7 +443,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 stressconstant = .636619772 / (radius * radius * radius);
 
                 //forceconstant
-                forceconstant = 1.273239545 * (radius * radius);
+                forceconstant = 1.0 / area;
 
                 // Strain needs both radius and length; a zero length sets reason 7941 while the
                 // stress factor is still produced.
