@@ -307,6 +307,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             if (this.UpdateValueFlag)
             {
                 this.UpdateValueFlag = false;
+                bool editDone = this.UpdateEditFlag;
                 this.UpdateEditFlag = false;
 
                 // The value path runs only when jamTestUpdateRx recorded a changed element or
@@ -318,7 +319,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     int jv = this.JamVectorSize;
                     double[] jamVec = new double[jv];
 
-                    this.GetJamVector(jamVec); // do local get
+                    lock (this.seqTestLock)
+                    {
+                        this.GetJamVector(jamVec); // do local get
+                        this.jamParamUpdateBits = JamTestStateBits.None;
+                    }
                     JamTestStateBits jtStatusBits = this.JamBitsActive;
 
                     for (int i = 0; i < 25; i++)
@@ -344,10 +349,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                             }
                         }
                     }
-                    this.JamParamUpdate = JamTestStateBits.None;
                     scalarsChanged = true;
                 }
-                else if (this.UpdateEditFlag) // not bits changed ..maybe an edit or state change only
+                else if (editDone) // not bits changed ..maybe an edit or state change only
                 {
                     this.UpdateEditFlag = false;
                     scalarsChanged = true;
@@ -425,10 +429,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         }
         public void SetJamInt(JamTestInt jti, int ival)
         {
-            this.iSeqTest[(int)jti] = ival;
-            // Sends the whole integer vector, not just the changed slot.
-            this.tart.SetObject(TocDef.JAM_TEST_VAL_SET_TC, this.iSeqTest);
-            this.tart.PushObjectToServer(TocDef.JAM_TEST_VAL_SET_TC);
+            lock (this.seqTestLock)
+            {
+                this.iSeqTest[(int)jti] = ival;
+                // Sends the whole integer vector, not just the changed slot.
+                this.tart.SetObject(TocDef.JAM_TEST_VAL_SET_TC, this.iSeqTest);
+                this.tart.PushObjectToServer(TocDef.JAM_TEST_VAL_SET_TC);
+            }
         }
 
         private bool handleISEPoke(JamTestId jti, double x)
