@@ -73,10 +73,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 double[] wave = BuildMultiWave(493, amplitude, phase, out maxValue, out var minValue);
 
                 // A flat wave, for example when every amplitude is zero, makes scale zero, so the
-                // division gives NaN or infinity before the ushort cast.
+                // wave entries are then left at zero.
                 double scale = maxValue - minValue;
                 for (int i = 0; i < 493; i++)
-                    mw[i + 1] = (ushort)(1000 * (wave[i] - minValue) / scale);
+                    mw[i + 1] = scale != 0 ? (ushort)(1000 * (wave[i] - minValue) / scale) : (ushort)0;
                 // Entry 0 is fixed at 500, the midpoint of the 0 to 1000 range; the wave data
                 // starts at entry 1.
                 mw[0] = 500;
