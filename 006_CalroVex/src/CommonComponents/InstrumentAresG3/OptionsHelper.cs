@@ -75,13 +75,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     ScalarBucket bucket = (rf as IHasOptions).Options.ScalarPool.MainBucket; 
                     foreach (var s in bucket)
                     {
+                        if (s.Id == TartScalarIds.OptionTDBSave)
+                            continue;
                         sb.AppendLine(FormatScalar(s));
                     }
                     // add option info to a scalar for convenience
                     if (!bucket.Contains(TartScalarIds.OptionTDBSave))
                         bucket.Add(TartScalarIds.OptionTDBSave);
 
-                    // Holds one line per scalar in bucket order, as produced by FormatScalar.
+                    // Holds one line per other scalar in bucket order, as produced by FormatScalar.
                     bucket[TartScalarIds.OptionTDBSave].SetValue(sb.ToString());
                 }
             }
