@@ -126,9 +126,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 repeats += repeatCnt;
             }
 
-            // Unlike GetStepPoints, OWCh is not remapped from Unknown here, so an unmapped OWCh
-            // step gets 0 time.
+            // As in GetStepPoints, an oscillatory step with OWCh as its ramp type is picked out by
+            // hand.
             AresTestID testId = AresTartTest.GetAresTestID(p.ProcedureType, p.RampType);
+            if (testId == AresTestID.Unknown &&
+                p.ProcedureType == ProcedureType.Oscillation &&
+                p.RampType == (int)AresTestID.OWCh)
+                testId = AresTestID.OWCh;
 
             try
             {
