@@ -302,7 +302,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     ptsPerTemp = (int)(Math.Ceiling(freqDist / vals[2])) + 1;
                 }
                 else
-                    ptsPerTemp = GetInt(p,RheologyScalarIds.ProcedureNumberOfPoints);
+                    ptsPerTemp = GetInt(p,RheologyScalarIds.ProcedureFrequencyNumberOfPoints);
             }
             else if (ft == 3)
             {

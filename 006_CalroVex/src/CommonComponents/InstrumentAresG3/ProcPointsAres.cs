@@ -419,7 +419,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
           }
           else
           {
-            ptsPerTemp = GetInt(p, RheologyScalarIds.ProcedureNumberOfPoints);
+            ptsPerTemp = GetInt(p, RheologyScalarIds.ProcedureFrequencyNumberOfPoints);
           }
           break;
         }
