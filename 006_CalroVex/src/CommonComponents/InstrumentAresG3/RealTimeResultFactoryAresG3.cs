@@ -285,8 +285,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                         // the promise is cancelled instead, and the exception is not rethrown.
                         localExperimentExecutionTimeStopwatchPromise.TrySetResult(Stopwatch.StartNew());
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        logger.NotifyNoDialogDebug($"RealTimeResultFactoryAresG3.ProcessNewPage(): opening page {pgInd} failed: {ex}");
                         localExperimentExecutionTimeStopwatchPromise.TrySetCanceled();
                     }
                 }
