@@ -414,7 +414,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
          else  /*linear*/
          {
             gap = mm_2_m * getTartDicDbl( TocDef.LastLinearStepDelta );
-            torqueOrForce = gcm_2_nm * getTartDicDbl( TocDef.MotXducerNormalMeaseG_TEMP );
+            torqueOrForce = g_2_n * getTartDicDbl( TocDef.MotXducerNormalMeaseG_TEMP );
 
             strainConst = RheoGeom.LinearStrainConstant;
             stressConst = RheoGeom.LinearStressConstant;
