@@ -86,7 +86,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
             }
             else if (!TweakFlag)
                 _lastTouchLayoutScalarOrder = null;
-            else if (TweakFlag && visScalarIds != null && realTimeBucket == null)
+            else
                 _lastTouchLayoutScalarOrder = null;
 
             LcdSignal lcd_sig;
