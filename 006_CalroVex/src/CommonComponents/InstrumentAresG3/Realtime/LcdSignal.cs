@@ -479,10 +479,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
             var nameStr = variable.GetCurrentName(varPrefs, "{0}", null);
             var unitsStr = variable.GetCurrentUnits(varPrefs, null);
             var td = SignalAliasDictionary.AliasDict[id];
-            // Converting 1 gives the slope of the display conversion. The offset is always 0, so
-            // conversions that include an offset are not applied.
-            var scale = variable.ConvertToDisplay(1, varPrefs);
-            var offset = 0.0;
+            // Converting 0 gives the offset of the display conversion, and converting 1 minus that
+            // offset gives its slope.
+            var offset = variable.ConvertToDisplay(0, varPrefs);
+            var scale = variable.ConvertToDisplay(1, varPrefs) - offset;
             // The Ares 2K scaling for the property is multiplied into the display slope.
             var convScale = AresScaling.TweakScaling(td, 1.0, InstrumentType.Ares_2K);
             scale *= convScale;
