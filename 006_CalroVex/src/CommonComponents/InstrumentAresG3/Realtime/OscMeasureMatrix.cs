@@ -82,12 +82,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
         /// </summary>
         public void StartLog()
         {
+            // A change seen before logging started is discarded, so the first refresh waits for
+            // fresh data.
+            lock (lockObj)
+            {
+                updateFlag = false;
+            }
             tartDic[(TocDef)366].OnValueChanged +=
                                           new TartValue.ValueChanged(OscMeasureMatrix_OnValueChanged);
             logEnabled = true;
-            // A change seen before logging started is discarded, so the first refresh waits for
-            // fresh data.
-            updateFlag = false;
         }
 
         public void StopLog()
