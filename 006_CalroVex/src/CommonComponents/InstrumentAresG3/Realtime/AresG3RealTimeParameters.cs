@@ -715,10 +715,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
 
          // Sets other than the active one are nulled after the active one is computed, so stale
          // values from a previous test type cannot stay on screen. None is skipped because it has
-         // no calculation of its own.
+         // no calculation of its own. OSP shows the oscillation values, so they are kept for it.
          foreach (RTCalcSet cs in calcSets)
          {
-            if (cs != calcSet && cs != RTCalcSet.None)
+            if (cs != calcSet && cs != RTCalcSet.None && !(calcSet == RTCalcSet.OSP && cs == RTCalcSet.OscShear))
                nullSignalSet(cs);
          }
 

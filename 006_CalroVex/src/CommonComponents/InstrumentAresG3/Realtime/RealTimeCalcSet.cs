@@ -231,7 +231,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
                 case AresTestID.OSPTempSwp:
                 case AresTestID.OSPTimeSwpRot:
                 case AresTestID.OSPTempSwpRot:
-                    return calcType == GeometryCalcType.Parallel ? RTCalcSet.TransShear : RTCalcSet.TransLinear;
+                    return RTCalcSet.OSP;
 
                 default:
                     return RTCalcSet.None;
