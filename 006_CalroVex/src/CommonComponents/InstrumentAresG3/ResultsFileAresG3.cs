@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
         public override IParameterInformationList GetListOfParametersWithId(IAppDoc doc, ParameterInformationExportMode exportModes, HashSet<ResultsParameterSection> excludedSections = null)
         {
-            IParameterInformationList list = base.GetListOfParametersWithId(doc, exportModes);
+            IParameterInformationList list = base.GetListOfParametersWithId(doc, exportModes, excludedSections);
 
             // FindIndex and FirstOrDefault below use the same predicate, so oldPara is always the
             // entry at index i.
