@@ -232,7 +232,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			PopulateVariablesRequiredBy(VariableConstants.HenckyRate, VariableConstants.Velocity, RheologyVariableConstants.StrainConstant);
 
 			// Extensional stress takes its source from the mode. Axial tests use the steady normal
-			// force. Linear tests use torque together with the procedure and Hencky strain. RSA or
+			// force. Non-linear tests use torque together with the procedure and Hencky strain. RSA or
 			// DMA tests use the transverse force, except sandwich fixtures. In any other
 			// combination no source is registered here.
 			if(!isRSAOrDMA)
@@ -241,7 +241,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				{
 					PopulateVariablesRequiredBy(VariableConstants.ExtensionalStress, VariableConstants.StdyNormalForce, ResultsFileMonitorableObjects.Geometry);
 				}
-				else if (IsLinear)
+				else if (!IsLinear)
 				{
 					PopulateVariablesRequiredBy(VariableConstants.ExtensionalStress, VariableConstants.Torque, ResultsFileMonitorableObjects.Geometry, ResultsFileMonitorableObjects.Procedure, VariableConstants.HenckyStrain);
 				}

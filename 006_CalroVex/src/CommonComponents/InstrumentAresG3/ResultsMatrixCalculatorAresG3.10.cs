@@ -338,7 +338,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 }
                 else
                 {
-                    if (IsLinear)
+                    if (!IsLinear)
                     {
                         // This source depends on HenckyStrain, which is registered just above. It
                         // also needs the Procedure object in addition to the geometry.
