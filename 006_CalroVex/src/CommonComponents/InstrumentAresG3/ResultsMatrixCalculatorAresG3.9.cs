@@ -459,7 +459,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
 		private void CalcFromTanDelta(int pointNumber)
 		{
-			double tanDeltaRadians = Math.Atan(Matrix.GetDouble(VariableConstants.TanDelta, pointNumber));
+			double tanDeltaRadians = Math.Atan(InputValue.GetDouble());
 			double gStar = Matrix.GetDouble(RheologyVariableConstants.GStarInterfacial, pointNumber);
 
 			double gDoublePrime = gStar * Math.Sin(tanDeltaRadians);

@@ -593,7 +593,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
         }
 
         private void CalcFromTanDelta(int pointNumber) {
-            double delta = Math.Atan(Matrix.GetDouble(VariableConstants.TanDelta, pointNumber));
+            double delta = Math.Atan(InputValue.GetDouble());
             double gStar = Matrix.GetDouble(RheologyVariableConstants.GStarInterfacial, pointNumber);
 
             double imaginaryPart = gStar*Math.Sin(delta);
