@@ -23,7 +23,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		private SampleAresG2 sample;
 		/// <summary>
 		/// Defaults to 1.0 and changes only for axial ramp type 2 when a step stores a melt
-		/// density.
+		/// density and a solid density.
 		/// </summary>
 		private double extensionalDensityRatio;
 		private double extensionalDirectionFactor;
@@ -168,17 +168,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				IProcedure procedure = base.Matrix.File.Procedure;
 				int stepCount = procedure.StepCount;
 				bool flag = false;
-				// The loop stops at the first step that has a melt density, so a later step never
-				// overrides it.
+				// The loop stops at the first step that has both a melt and a solid density, so a
+				// later step never overrides it.
 				for (int i = 0; i < stepCount && !flag; i++)
 				{
 					IProcedure step = base.Matrix.File.Procedure.GetStep(i);
 					if (step.ScalarPool.MainBucket.Contains(RheologyScalarIds.ProcedureMeltDensity))
 					{
-						if (step.ScalarPool.MainBucket.Contains(RheologyScalarIds.ProcedureMeltDensity))
+						if (step.ScalarPool.MainBucket.Contains(RheologyScalarIds.ProcedureSolidDensity))
 						{
-							// This assumes the step that holds a melt density also holds a solid
-							// density.
+							// Both densities are present in this step.
 							double solidDensity = step.ScalarPool[RheologyScalarIds.ProcedureSolidDensity].GetDouble();
 							double meltDensity = step.ScalarPool[RheologyScalarIds.ProcedureMeltDensity].GetDouble();
 							// A zero melt density keeps the ratio at 1.0 rather than dividing by
