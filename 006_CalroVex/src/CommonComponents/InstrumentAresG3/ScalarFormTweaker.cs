@@ -18,12 +18,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         public static void TweakProc(IProcedure proc, InstrumentType instrType)
         {
             Guid[] guids;
-            // First pass uses the procedure's own ramp type. Hide and ReadOnly entries both set
-            // Visible to false, and Show entries run last, so Show wins over them.
+            // First pass uses the procedure's own ramp type. Hide entries set Visible to false,
+            // ReadOnly entries set Editable to false, and Show entries run last, so Show wins over Hide.
             ProcTypeDic.Instance.GetTweak(proc.ProcedureType, proc.RampType, instrType, TweakType.Hide, out guids);
             showHideScalar(proc, guids, false);
             ProcTypeDic.Instance.GetTweak(proc.ProcedureType, proc.RampType, instrType, TweakType.ReadOnly, out guids);
-            showHideScalar(proc, guids, false);
+            enableScalar(proc, guids, false);
             ProcTypeDic.Instance.GetTweak(proc.ProcedureType, proc.RampType, instrType, TweakType.Show, out guids);
             showHideScalar(proc, guids, true);
 
@@ -31,7 +31,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             ProcTypeDic.Instance.GetTweak(proc.ProcedureType, 0, instrType, TweakType.Hide, out guids);
             showHideScalar(proc, guids, false);
             ProcTypeDic.Instance.GetTweak(proc.ProcedureType, 0, instrType, TweakType.ReadOnly, out guids);
-            showHideScalar(proc, guids, false);
+            enableScalar(proc, guids, false);
         }
 
         /// <summary>
