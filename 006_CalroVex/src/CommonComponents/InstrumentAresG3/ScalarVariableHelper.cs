@@ -278,8 +278,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             string errorMessage = null;
             if (scalar.IsNumeric)
             {
-                // Text that does not parse leaves errorMessage null, so the error is cleared below
-                // rather than flagged.
+                // Text that does not parse is flagged as not a valid number.
                 if (double.TryParse(tb.Text, out double tbVal))
                 {
                     // The limits are checked in stored units, so the display value is converted
@@ -288,6 +287,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     errorMessage = LimitsPool.CheckValueInRange(tbValUnitless, scalar, variable, varPrefs.VariablePreferences, limitsPools, messageFormat, out _);
 
                 }
+                else
+                    errorMessage = CalroVex.Rheology.ARES.InstrumentAresG3.Properties.Resources.EnterNumber;
                 // An empty string removes the error icon from the ErrorProvider.
                 errorProvider.SetError(tb, errorMessage ?? string.Empty);
             }
