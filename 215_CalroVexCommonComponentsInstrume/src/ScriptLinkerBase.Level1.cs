@@ -27,6 +27,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		protected void loadResources(string resourceFileName, string destPath)
 		{
 			ResourceReader rr = new ResourceReader(resourceFileName);
+			try
+			{
 
 			IDictionaryEnumerator rrEnum = rr.GetEnumerator();
 			DateTime dateStamp = new DateTime();
@@ -102,7 +104,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				IslCodeTool ict = new IslCodeTool(destPath);
 				ict.BuildVMBFiles(instrType, false);
 			}
-			rr.Close();
+			}
+			finally
+			{
+				rr.Close();
+			}
 		}
 
 		protected override void addFiles(DirectoryInfo di)

@@ -55,6 +55,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // string of DateTime ticks. It is read twice: once here for the stamp, then again
             // after Reset for the files.
             ResourceReader rr = new ResourceReader(resourceFileName);
+            try
+                {
             IDictionaryEnumerator en = rr.GetEnumerator();
 
             // this mess of code reads the timestamp from the ISE file as a string. It
@@ -156,8 +158,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 islTool.BuildVMBFiles(instrType, false);
                 }
 
-            // we're done reading
-            rr.Close();
+                }
+            finally
+                {
+                // we're done reading
+                rr.Close();
+                }
             }
 
         #region IslLinker implementation
@@ -312,6 +318,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                         // The record is flagged as temporary only after it has been added to the
                         // linker.
                         tempVMT.IslRec.TempRecord = true; // mark it as a temporary record
+                        vmtFiles[vmtFiles.Count - 1].IslRec.TempRecord = true;
 
                         return tempVMT;
                         }
