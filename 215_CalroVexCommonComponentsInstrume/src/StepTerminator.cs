@@ -318,7 +318,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
       {
       // Needs strictly more points than equilCnt; with equilCnt 0 the list would be empty and
       // Max() would throw, so the count must be positive when enabled.
-      if (bEquilOn && rm.PointCount > equilCnt)
+      if (bEquilOn && rm.PointCount > equilCnt && ipt >= equilCnt)
         {
         equilList = new List<double>(equilCnt);
         for (int j = 0; j < equilCnt; j++)

@@ -280,7 +280,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         {
             // Needs more than equilCnt points, so ipt - i stays at 0 or above for the last
             // equilCnt points.
-            if (bEquilOn && rm.PointCount > equilCnt)
+            if (bEquilOn && rm.PointCount > equilCnt && ipt >= equilCnt)
             {
                 equilList = new List<double>(equilCnt);
                 for (int i = 0; i < equilCnt; i++)
