@@ -224,9 +224,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 updateVarList(TartScalarIds.TartProcExtTermVars, varList);
                 updateVarList(TartScalarIds.TartProcExtEquilVars, varList);
 
-                // Extension repeat variables are taken from the Gap ramp type, giving
-                // gapRepeatVars rather than extRepeatVars.
-                varList = GetRepeatVariablesForProcedureType(ProcedureType.Other, (int)OtherRampType.Gap, geometry);
+                // Extension repeat variables are taken from the Extension ramp type, giving
+                // extRepeatVars.
+                varList = GetRepeatVariablesForProcedureType(ProcedureType.Other, (int)OtherRampType.Extension, geometry);
                 updateVarList(TartScalarIds.TartProcExtRepeatVars, varList);
 
                 // Deta Uses Term time, equil comments        
