@@ -144,7 +144,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG2.ProcPoints
             double tmEdSmpl = 0.25 / hzFrequency;
 
             // Sample cycles
-            bool fcorr = p.ScalarPool.ContainsScalar(TartScalarIds.ProcedureCorrelationDelayTime)
+            bool fcorr = p.ScalarPool.ContainsScalar(TartScalarIds.ProcedureFrequencyCorrelation)
                 ? GetBool(p, TartScalarIds.ProcedureFrequencyCorrelation) : true;
 
             int cycles;
@@ -152,7 +152,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG2.ProcPoints
                 cycles = ProcPointsAres.sampleCyclPerfreqCorr(frequency);
             else
             {
-                cycles = p.ScalarPool.ContainsScalar(TartScalarIds.ProcedureCorrelationDelayTime)
+                cycles = p.ScalarPool.ContainsScalar(RheologyScalarIds.ProcedureSamplingCycles)
                     ? GetInt(p, RheologyScalarIds.ProcedureSamplingCycles) : 1;
             }
 
