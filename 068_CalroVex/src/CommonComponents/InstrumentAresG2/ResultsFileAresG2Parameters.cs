@@ -391,7 +391,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         sb.Append(str);
                     }
                     else
-                        sb.AppendFormat("{0} {1}", listSeparatorString, str);
+                        sb.AppendFormat("{0}{1}", listSeparatorString, str);
                 }
                 // A failed TryParse leaves val at 0. With bBreakOnZero, an unparsable element
                 // therefore also ends the list, just like a real zero. The zero element itself is

@@ -111,7 +111,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3
                         sb.Append(s2);
                     }
                     else
-                        sb.AppendFormat("{0} {1}", separator, s2);
+                        sb.AppendFormat("{0}{1}", separator, s2);
                 }
 
                 if (bBreakOnZero && d == 0)
