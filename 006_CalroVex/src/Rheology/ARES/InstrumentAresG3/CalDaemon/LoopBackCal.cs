@@ -36,8 +36,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
         {
             IsCalibrating = true;
             MonitorCalibration(true);
-            // The handler is added on every call to Start and is never removed in Close. Calling
-            // Start twice would decode each value twice.
+            // The handler is added on every call to Start and removed in Close.
             OnCalIntChanged += LoopBackCal_OnCalIntChanged;
 
             return true;
@@ -58,6 +57,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
 
         public override bool Close()
         {
+            OnCalIntChanged -= LoopBackCal_OnCalIntChanged;
             SendDSPCalibrate(None, 0, 0, 0, 0);
             MonitorCalibration(false);
             IsCalibrating = false;

@@ -46,6 +46,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
         public override bool Close()
         {
             DebugNotify("MappingAndImpairments.Close()");
+            OnCalStatusChanged -= MappingAndImpairments_OnCalStatusChanged;
             tart.PushIntObject(IMPAIRMENTS_ANALYSIS, 0);
             Reset();
             MonitorCalibration(false);
