@@ -16,6 +16,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
         public NormalGainAndLinearity(ISuperTartDB superTart) : base(superTart)
         {
             CalTocDef = CAL_DATE_NORMAL_GAIN_LINEARITY;
+            Linearity = double.NaN;
         }
 
         public double VRef500 { get; private set; }
@@ -58,7 +59,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
 
             // Both references are cleared after zeroing so that values from an earlier run cannot
             // combine with new ones.
-            VRef500 = VRef1000 = double.NaN;
+            VRef500 = VRef1000 = Linearity = double.NaN;
             return true;
         }
 
