@@ -31,8 +31,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.CalDaemon
 		
 			MonitorCalibration(true);
 			
-			// Handlers are attached on every Start and are never detached here, so repeated Starts
-			// add duplicate subscriptions.
+			// Handlers are detached before being attached on every Start, so repeated Starts
+			// keep a single subscription.
+			OnCalStatusChanged -= ShaftMassCompDaemon_OnCalStatusChanged;
+			OnCalIntChanged -= ShaftMassCompDaemon_OnCalIntChanged;
 			OnCalStatusChanged += ShaftMassCompDaemon_OnCalStatusChanged;
 			OnCalIntChanged += ShaftMassCompDaemon_OnCalIntChanged;
 
