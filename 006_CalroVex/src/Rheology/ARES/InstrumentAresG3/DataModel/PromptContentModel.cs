@@ -9,6 +9,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataModel
     {
         private string content;
 
+        [JsonConstructor]
         internal PromptContentModel(string content)
         {
             this.content = content;
