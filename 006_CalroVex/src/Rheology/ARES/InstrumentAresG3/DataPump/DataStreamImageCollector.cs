@@ -471,6 +471,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
         public Image GetImageForDataPoint(int zoneIndex, int pointIndex, double pointTime, double maxTimeDiff, ITartInstrNotify tartInstrNotify)
         {
             Image imageToReturn = null;
+            lock (_imageCollectionLock)
             if (_images.Count > 0 && _cameraImageCaptureInterval != null && _imageCaptureStopwatch.Elapsed.TotalSeconds > _cameraImageCaptureInterval.Value || _images.Count > 0 && pointIndex == 0)
             {
                 if (_images.Count > 0)
@@ -479,23 +480,22 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     // and the point; for example, point 10 s, oldest 4 s and interval 2 s give
                     // index 3.
                     var timeDifference = pointTime - _images.First().Seconds;
+                    double? captureInterval = _cameraImageCaptureInterval;
                     int indexToUse =
-                        Convert.ToInt32(timeDifference / _cameraImageCaptureInterval.Value);
+                        captureInterval == null ? -1 : Convert.ToInt32(timeDifference / captureInterval.Value);
                     if (indexToUse > 0 && indexToUse < _images.Count - 1)
                     {
                         imageToReturn = _images[indexToUse].Image;
 
-                        // Frames older than the returned one are disposed and removed in the
+                        // Frames older than the returned one are removed here and disposed in the
                         // background so the data path is not held up.
+                        List<ImageItem> staleImages = _images.GetRange(0, indexToUse - 1);
+                        _images.RemoveRange(0, indexToUse - 1);
                         Task.Factory.StartNew(() =>
                         {
-                            for (int i = 0; i < indexToUse - 1; i++)
+                            for (int i = 0; i < staleImages.Count; i++)
                             {
-                                _images[i].Image.Dispose();
-                            }
-                            lock (_imageCollectionLock)
-                            {
-                                _images.RemoveRange(0, indexToUse - 1);
+                                staleImages[i].Image.Dispose();
                             }
                         });
                     }
@@ -504,6 +504,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                         lock (_imageCollectionLock)
                         {
                             imageToReturn = _images.Last().Image;
+                            for (int i = 0; i < _images.Count - 1; i++)
+                            {
+                                _images[i].Image.Dispose();
+                            }
                             _images.Clear();
                         }
                     }
