@@ -99,7 +99,16 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             {
                 var stopwatch = Stopwatch.StartNew();
 
-                string localFileName = downloadDataStream(DataStreamManager.DataChannel.A);
+                string localFileName;
+                try
+                {
+                    localFileName = downloadDataStream(DataStreamManager.DataChannel.A);
+                }
+                catch (Exception ex)
+                {
+                    // ISL Code sets traps data thread so we can't launch a dialog
+                    return;
+                }
 
                 if (File.Exists(localFileName))
                 {
@@ -124,7 +133,16 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             {
                 var stopwatch = Stopwatch.StartNew();
 
-                string localFileName = downloadDataStream(DataStreamManager.DataChannel.B);
+                string localFileName;
+                try
+                {
+                    localFileName = downloadDataStream(DataStreamManager.DataChannel.B);
+                }
+                catch (Exception ex)
+                {
+                    // ISL Code sets traps data thread so we can't launch a dialog
+                    return;
+                }
 
                 if (File.Exists(localFileName))
                 {
@@ -158,20 +176,27 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             string serverIpAddress = tart.ServerString;
             SFTPConnector sftp = new SFTPConnector(serverIpAddress, DataPumpHelpers.SshPort, DataPumpHelpers.SshUserName, DataPumpHelpers.SshPassword);
             sftp.Client.Connect();
-            long remoteFileSize_long = sftp.Client.GetAttributes(remoteFile).Size;
-            string outStrX1 = "Download stream " + channel.ToString() + " size: " + (remoteFileSize_long.ToString("N0")) + " to " + localFileName;
-            tartNotify.Notify(NotificationLevel.Normal, TartInstrError.DataDebugMsg, outStrX1);
+            string outStrX1;
+            Stopwatch downloadingStreamDataStopwatch;
+            try
+            {
+                long remoteFileSize_long = sftp.Client.GetAttributes(remoteFile).Size;
+                outStrX1 = "Download stream " + channel.ToString() + " size: " + (remoteFileSize_long.ToString("N0")) + " to " + localFileName;
+                tartNotify.Notify(NotificationLevel.Normal, TartInstrError.DataDebugMsg, outStrX1);
 
-            Stopwatch downloadingStreamDataStopwatch = Stopwatch.StartNew();
+                downloadingStreamDataStopwatch = Stopwatch.StartNew();
 
-            sftp.CopyFile2(remoteFile, localFileName);
+                sftp.CopyFile2(remoteFile, localFileName);
 
 
-            // How much was actually transferred/downloaded?
-            FileInfo fileInfo = new FileInfo(localFileName);
-
-            // clean up
-            sftp.CloseConnector();
+                // How much was actually transferred/downloaded?
+                FileInfo fileInfo = new FileInfo(localFileName);
+            }
+            finally
+            {
+                // clean up
+                sftp.CloseConnector();
+            }
 
             // log the outcome
             outStrX1 = "Download completed in " + (0.001 * downloadingStreamDataStopwatch.ElapsedMilliseconds).ToString("N0") + "[s]";
@@ -346,7 +371,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             // if the zone already exists then don't parse it, just move along to the next set of raw data in the file
             if (zoneDesc.ContainsKey(zd->Data.ZoneIndex))
             {
-                return false;
+                return true;
             }
 
             // offset into the data, past the zone definition, to the description of the data
@@ -435,6 +460,13 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             int varCol = 1;
             foreach (var id in zoneDef)
             {
+                // Variables that handleZone left out have no column; skip their slot.
+                if (AresG3Variables.IsAresVariable((int)id) == false || id == TocDef.DataPoint_Zahl)
+                {
+                    index++;
+                    continue;
+                }
+
                 var tartCast = tart.GetObjType(id);
                 if (tartCast == TartCast.Real) 
                 {
