@@ -21,10 +21,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
                 string str = splits[ 1].Substring( 7);
                 // A value that fails to parse leaves 0, and a fraction is cut toward zero by the
                 // int cast.
-                Double.TryParse( str, out value);
+                Double.TryParse( str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
                 int param1 = (int) value;
                 str = splits[ 2].Substring( 7);
-                Double.TryParse( str, out value);
+                Double.TryParse( str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
                 int param2 = (int) value;
                 switch( param1) {
                     default:

@@ -1,5 +1,6 @@
 using System;
 using System.Buffers.Binary;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
@@ -105,9 +106,9 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 // Slot 0 stays zero and only slots 1 and 2 are filled. A value that fails to parse
                 // becomes 0.
                 float[] ff = new float[id1998TypeParameterCount];   // JamVector requires this format
-                float.TryParse(segments[1].Substring(Param1String.Length), out var val);
+                float.TryParse(segments[1].Substring(Param1String.Length), NumberStyles.Float, CultureInfo.InvariantCulture, out var val);
                 ff[1] = val;
-                float.TryParse(segments[2].Substring(Param2String.Length), out var val2);
+                float.TryParse(segments[2].Substring(Param2String.Length), NumberStyles.Float, CultureInfo.InvariantCulture, out var val2);
                 ff[2] = val2;
                 return parseJamEvent(ff);
             }
