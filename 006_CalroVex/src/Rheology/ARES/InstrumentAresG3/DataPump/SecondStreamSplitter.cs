@@ -154,7 +154,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     {
                         CopyToNewZone(primaryFile, secondaryZone
                             , isOSP, zoneName, varIds
-                            , frequency, correlateVarVal, startPoint, i - 1);
+                            , frequency, correlateVarVal, startPoint, Math.Max(startPoint, i - 1));
 
                         startedCopy = true;
 
@@ -286,6 +286,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                 }
                 catch ( Exception)
                 {
+                    throw;
                 }
             }
              
