@@ -65,7 +65,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
             int v2index = matrix.GetVariableIndex(var2);
             for (int i = 0; i < numOfFreqs; i++)
             {
-                var tup = CrossCorrelate(freqVector[i], deltaTime, matrix, v1index, v2index);
+                var tup = CrossCorrelateRange(freqVector[i], deltaTime, matrix, v1index, v2index, startPoint, endPoint);
                 result1[i] = tup.Item1;
                 result2[i] = tup.Item2;
             }
@@ -118,6 +118,38 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
             {
                 double d1 = matrix.GetDouble(ind1, j);
                 double d2 = matrix.GetDouble(ind2, j);
+
+                double ith_angle = cos_angle * j;
+
+                double sin_val = Math.Sin(ith_angle);
+                double cos_val = Math.Cos(ith_angle);
+                dft1.Imag += d1 * sin_val;
+                dft1.Real += d1 * cos_val;
+
+                dft2.Imag += d2 * sin_val;
+                dft2.Real += d2 * cos_val;
+            }
+
+            dft1 *= power; dft2 *= power;
+
+            return new Tuple<Complex, Complex>(dft1, dft2);
+        }
+
+        private Tuple<Complex, Complex> CrossCorrelateRange(double frequency, double deltaTime, ResultsMatrix matrix, int ind1, int ind2, int startPoint, int endPoint)
+        {
+            // Same as CrossCorrelate, but over points startPoint..endPoint only.
+            double cos_angle = -frequency * deltaTime;
+
+            int dataPoints = endPoint - startPoint + 1;
+
+            Complex dft1 = new Complex(0, 0);
+            Complex dft2 = new Complex(0, 0);
+
+            double power = 2d / dataPoints;
+            for (int j = 0; j < dataPoints; j++)
+            {
+                double d1 = matrix.GetDouble(ind1, startPoint + j);
+                double d2 = matrix.GetDouble(ind2, startPoint + j);
 
                 double ith_angle = cos_angle * j;
 
