@@ -292,6 +292,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 						suppressHarmonicVariablesInFundamental = frm.SuppressHarmonicVariablesInFundamental;
 						suppressModulusVariablesInHarmonics = frm.SuppressModulusVariablesInHarmonics;
 						additionalText = frm.AdditionalTextForResultsLog;
+						frm.Dispose();
 					}
 
 					if (good)
@@ -726,8 +727,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 			// The stress amplitude is the mean of the absolute extremes. For example, -98 and 102
 			// give 100.
 			inputStress = (Math.Abs(maximumStress) + Math.Abs(minimumStress)) / 2.0;
-			// The divisor is two fewer than the number of summed points.
-			inputTime = sumTime / (endPoint - startPoint - 1);
+			// The divisor is the number of summed points.
+			inputTime = sumTime / (endPoint - startPoint + 1);
 
 			DFT dft = new DFT();
 			Complex[] u = dft.Transform(step.Matrix, VariableConstants.Strain, startPoint, endPoint, harmonics, cycleCount, HarmonicsOnly);
@@ -915,7 +916,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 			}
 
 			inputStress = (Math.Abs(maximumStress) + Math.Abs(minimumStress)) / 2.0;
-			inputTime = sumTime / (endPoint - startPoint - 1);
+			inputTime = sumTime / (endPoint - startPoint + 1);
 
 			DFT dft = new DFT();
 			// AR uses displacement and torque directly; stress and strain are derived below.
@@ -1076,7 +1077,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 			xmod = new Complex[elementCount];
 			for (int i = 0; i < elementCount; ++i)
 			{
-				int that = (i + 1) * data;
+				int that = Math.Min((i + 1) * data, steps - 1);
 				stressMagnitudeHarmonic[i] = step.Matrix.GetDouble(sigmaId, that);
 				strainMagnitudeHarmonic[i] = step.Matrix.GetDouble(VariableConstants.OscillatoryStrain, that);
 				stressPhaseHarmonic[i] = step.Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque, that);

@@ -232,6 +232,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
                     suppressHarmonicVariablesInFundamental = form.SuppressHarmonicVariablesInFundamental;
                     suppressModulusVariablesInHarmonics = form.SuppressModulusVariablesInHarmonics;
                     additionalString = form.AdditionalTextForResultsLog;
+                    form.Dispose();
                 }
                 if (canProceed)
                 {
@@ -479,7 +480,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
                     cycleCount = 1;
                 }
             }
-            else
+            else if (numZero > 0)
             {
                 // An odd number n of crossings spans (n - 1) / 2 full cycles, from the first
                 // crossing to the point before the last. For example, 5 crossings give 2 cycles.
@@ -648,7 +649,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
             }
 
             inputStress = (Math.Abs(minValue) + Math.Abs(maxValue)) / 2.0;
-            inputTime = sumTime / (endPoint - startPoint - 1);
+            inputTime = sumTime / (endPoint - startPoint + 1);
                 
 
             //------------------------------------------------------------------
@@ -826,8 +827,8 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
             xmod = new Complex[elementCount];
             for (int harmonicIndex = 0; harmonicIndex < elementCount; harmonicIndex++)
             {
-                // Harmonic h is sampled at row (h + 1) * elementPos.
-                int sampleIndex = (harmonicIndex + 1) * elementPos;
+                // Harmonic h is sampled at row (h + 1) * elementPos, capped at the last row.
+                int sampleIndex = Math.Min((harmonicIndex + 1) * elementPos, numPoints - 1);
                 stressMagnitudeHarmonic[harmonicIndex] = step.Matrix.GetDouble(oscillatoryStress, sampleIndex);
                 strainMagnitudeHarmonic[harmonicIndex] = step.Matrix.GetDouble(VariableConstants.OscillatoryStrain, sampleIndex);
                 stressPhaseHarmonic[harmonicIndex] = step.Matrix.GetDouble(RheologyVariableConstants.RawPhaseTorque, sampleIndex);
@@ -1237,13 +1238,14 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
             if (index == 1)
             {
                 double frequency = summaryStep.Matrix.GetDouble(VariableConstants.AngularFrequency, 0);
+                double currFrequency = summaryStep.Matrix.GetDouble(VariableConstants.AngularFrequency, 1);
                 double currStrain = summaryStep.Matrix.GetDouble(VariableConstants.OscillatoryStrain, 1);
                 double prevStrain = summaryStep.Matrix.GetDouble(VariableConstants.OscillatoryStrain, 0);
                 if (Math.Abs((prevStrain / currStrain) - 1.0) > 0.03)
                 {
                     summaryStep.RampType = (int)OscillationRampType.Standard_SinusoidalPlus;
                 }
-                if (Math.Abs((frequency / frequency) - 1.0) > 1.03)
+                if (Math.Abs((frequency / currFrequency) - 1.0) > 1.03)
                 {
                     summaryStep.RampType = (int)OscillationRampType.StandardConstant;
                 }
