@@ -171,9 +171,9 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
                 // for i = startFreq; i<endFreq; i=i*y  lfRetVal << i
                 double y = Math.Pow(10, 1.0 / ppd);
                 // Multiplies by 10^(1/ppd) each step, e.g. ppd 5, 1 to 10 gives 1, 1.585, 2.512,
-                // 3.981, 6.310 and then 10 is appended; a startFreq of 0 or less never grows and
-                // never reaches endFreq.
-                for (double x = startFreq; x < endFreq; x *= y)
+                // 3.981, 6.310 and then 10 is appended; a startFreq of 0 or less adds no points
+                // before endFreq.
+                for (double x = startFreq; x > 0 && x < endFreq; x *= y)
                     lfRetVal.Add(x);
 
                 // all this rigmarole is to make up for numerical precision issues - see DE21311
