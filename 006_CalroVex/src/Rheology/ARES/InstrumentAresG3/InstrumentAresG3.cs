@@ -39,7 +39,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3
 
         static TocDef[] calValueList = new TocDef[]{TocDef.PrAutoCalMeasTc, TocDef.PrAutoCalMeasTc1, TocDef.PrAutoCalMeasTc2, TocDef.PrAutoCalMeasTc3, 
             TocDef.PrAutoCalCjMeasTc, TocDef.PrAutoCalTcInd,TocDef.PrCalZeroOffset, TocDef.PrCalGapZeroOffset, TocDef.PrCalGapScale, TocDef.PrCalAutoDcalZero, 
-            TocDef.PrCalAutoDcalSpan, TocDef.PrCalAutoDcalZeroTc, TocDef.PrCalAutoDcalSpanTc, TocDef.PrCalAutoDcalSpanTc, TocDef.PrCalAutoDcalZeroTc,
+            TocDef.PrCalAutoDcalSpan, TocDef.PrCalAutoDcalZeroTc, TocDef.PrCalAutoDcalSpanTc,
             TocDef.PrCalAutoDcalZeroH2O, TocDef.PrCalAutoDcalSpanH2O, TocDef.PrCalAutoDcalZeroGlycol, TocDef.PrCalAutoDcalSpanGlycol, 
             TocDef.PrCalAutoDcalZeroESK, TocDef.PrCalAutoDcalSpanESK, TocDef.PrCalAutoDcalEuro, TocDef.PrCalTToM1Cjc, TocDef.PrCalTToM2Cjc, 
             TocDef.PrCalAutoCjInd};
