@@ -59,9 +59,9 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.Realtime
         private uint IndexOf(string keyName, List<string> valueList)
         {
             var prefs = AppVariablesHelper.VariablePreferences;
-            // A missing key gives 0. A value that matches no entry gives FindIndex -1, which casts
-            // to 0xFFFFFFFF and, once shifted and ORed, sets every higher bit in the word.
-            return (uint)(prefs.KeyNames.Contains(keyName) ? valueList.FindIndex(x => x.StartsWith(prefs[keyName])) : 0);
+            // A missing key gives 0. A value that matches no entry (FindIndex -1) also gives 0,
+            // so no higher bit in the word is set.
+            return (uint)(prefs.KeyNames.Contains(keyName) ? Math.Max(0, valueList.FindIndex(x => x.StartsWith(prefs[keyName]))) : 0);
         }
 
     }
