@@ -1019,12 +1019,12 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
 
             ResultsMatrix rm = rf[zoneIndex]?.Matrix;
             if (rm == null || rm.PointCount < 2)
-                return SingleRegionFallback(rf, heatFlowVariable);
+                return SingleRegionFallback(rf, zoneIndex, heatFlowVariable);
 
             int timeIdx = rm.GetVariableIndex(VariableConstants.ExperimentTimeSeconds);
             int hfIdx = rm.GetVariableIndex(heatFlowVariable);
             if (timeIdx < 0 || hfIdx < 0)
-                return SingleRegionFallback(rf, heatFlowVariable);
+                return SingleRegionFallback(rf, zoneIndex, heatFlowVariable);
 
             int stabEnd = FindStabilizationEndIndex(rm, timeIdx, hfIdx);
             if (stabEnd < 0) stabEnd = 0;
@@ -1073,7 +1073,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
             }
 
             if (candidateIndices.Count == 0)
-                return SingleRegionFallback(rf, heatFlowVariable);
+                return SingleRegionFallback(rf, zoneIndex, heatFlowVariable);
 
             // Sorting by index lets each candidate's clamps be the midpoints to its neighbours.
             candidateIndices.Sort();
@@ -1137,7 +1137,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
             }
 
             if (candidates.Count == 0)
-                return SingleRegionFallback(rf, heatFlowVariable);
+                return SingleRegionFallback(rf, zoneIndex, heatFlowVariable);
 
             // Ranking is by area, largest first. Equal scores go to the earlier apex.
             var ranked = candidates.OrderByDescending(c => c.Score).ThenBy(c => c.ApexIdx);
@@ -1161,7 +1161,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
             }
 
             if (deduped.Count == 0)
-                return SingleRegionFallback(rf, heatFlowVariable);
+                return SingleRegionFallback(rf, zoneIndex, heatFlowVariable);
 
             // The survivors are returned in apex order, not in rank order.
             return deduped.OrderBy(c => c.ApexIdx).Select(ToPeakRegion).ToList();
@@ -1216,13 +1216,18 @@ namespace CalroVex.InstrumentTriosMercuryDSCCoinCell.CalibrationTransforms
         }
 
         /// <summary>
-        /// The fallback always reads the last zone of the file. It returns one region running from
+        /// The fallback reads the given zone, or the last zone of the file when no zone is given. It returns one region running from
         /// the stabilization point (or the first row) to the last row, with PeakValue 0. When there
         /// is no usable matrix or time channel, both limits are 0.
         /// </summary>
         private static List<PeakRegion> SingleRegionFallback(ResultsFileMercury rf, Guid heatFlowVariable)
         {
-            int lastZoneIdx = (rf?.Count ?? 0) - 1;
+            return SingleRegionFallback(rf, (rf?.Count ?? 0) - 1, heatFlowVariable);
+        }
+
+        private static List<PeakRegion> SingleRegionFallback(ResultsFileMercury rf, int zoneIndex, Guid heatFlowVariable)
+        {
+            int lastZoneIdx = zoneIndex;
             int stabIdx = 0;
             int lastIdx = 0;
             int stabTimeIdx = -1;
