@@ -182,9 +182,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
             }
             catch (Exception e1)
             {
-                // An exception during verification is logged but still returns true, and
+                // An exception during verification is logged and returns false, and
                 // lastVerificationResult keeps its earlier value.
-                NotificationService.LogDebugMessage("AutoCal verification failed: " + e1.InnerException);
+                NotificationService.LogDebugMessage("AutoCal verification failed: " + e1);
+                return false;
             }
             return true;
         }

@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.AutoCalClasses
         {
         }
         /// <summary>
-        /// Returns false only when the analysis ran and gave a non-Passed result.
+        /// Returns false when the analysis throws or gives a non-Passed result.
         /// </summary>
         public override bool DoValidation()
         {
@@ -50,7 +50,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.AutoCalClasses
             }
             catch (Exception exp)
             {
-                NotificationService.LogDebugMessage("AutoCal verification failed: " + exp.InnerException);
+                NotificationService.LogDebugMessage("AutoCal verification failed: " + exp);
+                return false;
             }
             return true;
         }
