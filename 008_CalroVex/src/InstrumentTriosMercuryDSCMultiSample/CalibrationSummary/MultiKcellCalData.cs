@@ -561,6 +561,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
                         }
                     }
                 }
+                FillResponseWithAverageApplied();
             }
         }
 
@@ -591,7 +592,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
                     // from a stored response still divide to infinity.
                     kcellResponse.LocationAPoints = new List<KCellPointX>
                     {
-                        new KCellPointX(float.NaN, 0, float.NaN, 0, float.NaN, 0, float.NaN, 0, analysis.Standard.UserTemperature)
+                        new KCellPointX(float.NaN, 0, float.NaN, 0, float.NaN, 0, float.NaN, 0, analysis.Standard?.UserTemperature ?? 0)
                     };
                 }
 
@@ -600,7 +601,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
                     // The standard is null only when the response had no points at any location
                     // and no standards list was passed. In that case the location A placeholder
                     // has already been read for its melt temperature, which has to come first. The
-                    // placeholder for A itself already dereferenced the null standard, however.
+                    // placeholder for A itself takes a zero melt temperature in that case.
                     if (analysis.Standard == null)
                     {
                         // An enthalpy of 1 makes each derived measured value the reciprocal of the
@@ -708,6 +709,13 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
             }
         }
 
+        private static Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>> CopyMeasured(Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>> source)
+        {
+            return source.ToDictionary(
+                x => x.Key,
+                x => x.Value?.ToDictionary(y => y.Key, y => y.Value == null ? null : new FloatPropertyChangeWrapper { Float = y.Value.Float }));
+        }
+
         public override void CopyFrom(object o)
         {
             lock (Key)
@@ -727,8 +735,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
                     newInputAnalysis.Add(new MultiTempCalKCellAnalysis
                     {
                         Standard = (MercuryTemperatureKCellStandard)multiTempCalKCellAnalysis.Standard.Clone(),
-                        TempMeasured = new Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>>(multiTempCalKCellAnalysis.TempMeasured),
-                        KCellMeasured = new Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>>(multiTempCalKCellAnalysis.KCellMeasured),
+                        TempMeasured = CopyMeasured(multiTempCalKCellAnalysis.TempMeasured),
+                        KCellMeasured = CopyMeasured(multiTempCalKCellAnalysis.KCellMeasured),
                         ApplyTempOffset = multiTempCalKCellAnalysis.ApplyTempOffset,
                         ApplyKCell = multiTempCalKCellAnalysis.ApplyKCell,
                         ResultFileProcedureGuid = multiTempCalKCellAnalysis.ResultFileProcedureGuid
