@@ -214,8 +214,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 				if (!float.IsNaN(sampleAavg))
 				{
 					// Each position's stored Measured value is the difference from the mean, not
-					// an absolute temperature. The rebuild adds T0 back to recover the position's
-					// average.
+					// an absolute temperature. The rebuild subtracts it from T0 to recover the
+					// position's average.
 					sampleAoffset = CreateOffset(sampleT0avg - sampleAavg, KnownTemperature);
 					response.SampleATemperatureTable.Add(sampleAoffset);
 				}
@@ -331,21 +331,21 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 				{
 					tempMeas[heatFlow].Add(SampleLocationEnum.SampleA, new FloatPropertyChangeWrapper()
 					{
-						Float = response.T0TemperatureTable[i].Measured + response.SampleATemperatureTable[i].Measured
+						Float = response.T0TemperatureTable[i].Measured - response.SampleATemperatureTable[i].Measured
 					});
 				}
 				if (response.SampleBTemperatureTable.Count != 0)
 				{
 					tempMeas[heatFlow].Add(SampleLocationEnum.SampleB, new FloatPropertyChangeWrapper()
 					{
-						Float = response.T0TemperatureTable[i].Measured + response.SampleBTemperatureTable[i].Measured
+						Float = response.T0TemperatureTable[i].Measured - response.SampleBTemperatureTable[i].Measured
 					});
 				}
 				if (response.SampleCTemperatureTable.Count != 0)
 				{
 					tempMeas[heatFlow].Add(SampleLocationEnum.SampleC, new FloatPropertyChangeWrapper()
 					{
-						Float = response.T0TemperatureTable[i].Measured + response.SampleCTemperatureTable[i].Measured
+						Float = response.T0TemperatureTable[i].Measured - response.SampleCTemperatureTable[i].Measured
 					});
 				}
 
@@ -366,9 +366,14 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 				return new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Customer, CalroVex.ThermalResources.Properties.Resources.Unknown, knownMelt, 0);
 			}
 
-			// A new standard is built from the matched one's default temperature, so a user
-			// temperature that differs from the default is not carried over.
-			return new MercuryTemperatureKCellStandard(matchingStandard.Standard, matchingStandard.UserName, matchingStandard.DefaultTemperature, matchingStandard.DefaultEnthalpy);
+			// A new standard is built from the matched one's user temperature, so a user
+			// temperature that differs from the default is carried over.
+			return new MercuryTemperatureKCellStandard(matchingStandard.Standard, matchingStandard.UserName, matchingStandard.UserTemperature, matchingStandard.DefaultEnthalpy);
+		}
+
+		private static Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>> CopyMeasured(IEnumerable<KeyValuePair<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>>> source)
+		{
+			return source.ToDictionary(h => h.Key, h => h.Value == null ? null : h.Value.ToDictionary(s => s.Key, s => s.Value == null ? null : new FloatPropertyChangeWrapper() { Float = s.Value.Float }));
 		}
 
 		public override Object Clone()
@@ -401,8 +406,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 						list.Add(new MultiTempCalKCellAnalysis()
 						{
 							Standard = item.Standard.Clone() as MercuryTemperatureKCellStandard,
-							TempMeasured = new Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>>(item.TempMeasured),
-							KCellMeasured = new Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>>(item.KCellMeasured),
+							TempMeasured = CopyMeasured(item.TempMeasured),
+							KCellMeasured = CopyMeasured(item.KCellMeasured),
 							ApplyTempOffset = item.ApplyTempOffset,
 							ApplyKCell = item.ApplyKCell,
 							ResultFileProcedureGuid = item.ResultFileProcedureGuid,
@@ -455,7 +460,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
 
 			var kcellScalars = this.TemperatureKCellInputAnalysis;
 
-			var count = kcellScalars.Count;
+			var count = kcellScalars == null ? 0 : kcellScalars.Count;
 			// The count is written ahead of the items because the reader reads an Int32 count
 			// before reading any items.
 			writer.WriteLegacyFormatOnly(count);
