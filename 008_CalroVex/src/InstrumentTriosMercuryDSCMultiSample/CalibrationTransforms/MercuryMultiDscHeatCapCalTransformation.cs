@@ -472,6 +472,14 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
          // valid data from here on. For example, starts of 31.2, 30.8 and 32.0 give 32.0. Math.Max
          // returns NaN if any used sample found no start.
          minTemp = Math.Max(evalStartTemp, Math.Max(startTempB, startTempC));
+         if (double.IsNaN(minTemp))
+         {
+            Utils.MainAppNotify.NotifyDialog(NotificationLevel.Severe,
+               (ushort)10818,
+               ThermalResources.Properties.Resources.HeatCapCal_DataRangeFailedNoStartTemp, null, false, false);
+            this.LastResult = ThermalCommon.Calibration.AutoCalResult.fail_InvalidTemperatureRange;
+            return new List<IResultsFile>();
+         }
 
          double evalTemp1 = procedure.UseSampleA ? double.NaN : -999;
          double evalTemp2 = procedure.UseSampleB ? double.NaN : -999;
@@ -481,7 +489,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms
          Boolean evalTemp2Found = false;
          Boolean evalTemp3Found = false;
          // determine the lowest maximum start temp
-         for (int j = (normalized.RowCount - 1); j > 0; j--)
+         for (int j = (normalized.RowCount - 1); j >= 0; j--)
          {
             if (procedure.UseSampleA && normalized[j, indA] < endTemp && normalized[j, indCp] > 0 && !evalTemp1Found && double.IsNaN(evalTemp1))
             {
