@@ -159,6 +159,13 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
                 if (record != null)
                 {
                     heatFlow.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), mercuryResult.InstrumentProtocolVersion, out ex);
+
+                    if (ex != null)
+                    {
+                        MainAppNotify.NotifyNoDialogDebug("Calibration options disabled: Selected Files heat flow selection could not be read");
+                        LastResult = AutoCalResult.Failed_Calibration_File_Does_Not_Contain_Valid_Data;
+                        return false;
+                    }
                 }
 
                 else
@@ -195,6 +202,13 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
                 if (record != null)
                 {
                     TZeroId.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), mercuryResult.InstrumentProtocolVersion, out ex);
+
+                    if (ex != null)
+                    {
+                        MainAppNotify.NotifyNoDialogDebug("Calibration options disabled: Selected Files TZero calibration could not be read");
+                        LastResult = AutoCalResult.Failed_No_Upper_Right_TZero_Detected;
+                        return false;
+                    }
                 }
 
                 else
