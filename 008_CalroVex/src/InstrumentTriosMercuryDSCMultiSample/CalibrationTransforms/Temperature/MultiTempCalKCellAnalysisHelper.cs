@@ -108,9 +108,9 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Te
             }
             catch (Exception ex)
             {
-                // On failure all three results become NaN. Only the inner exception is logged, so
-                // an empty message is possible.
-                MainAppNotify.NotifyNoDialogDebug("PeakIntegrationModel exception occured: " + ex.InnerException?.ToString());
+                // On failure all three results become NaN. The inner exception is logged when
+                // present, otherwise the exception itself.
+                MainAppNotify.NotifyNoDialogDebug("PeakIntegrationModel exception occured: " + (ex.InnerException ?? ex).ToString());
                 onsetTemp = float.NaN;
                 enthalpy = float.NaN;
                 tau = float.NaN;
