@@ -532,6 +532,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tz
                     matrix.FFTSmooth((int)CalCols.T0C, window);
                     matrix.FFTSmooth((int)CalCols.dTC, window);
                 }
+                matrix.FFTSmooth((int)CalCols.dTR, window);
             }
         }
 
