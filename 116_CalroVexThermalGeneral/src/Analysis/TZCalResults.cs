@@ -317,7 +317,7 @@ namespace CalroVex.ThermalGeneral.Analysis
                 double time = baseMat[i, TZCalMatrix.iTime] - time0;
                 if (time > 0)
                 {
-                    Tmin = baseMat[i, TZCalMatrix.iTemp];
+                    Tmin = Math.Max(Tmin, baseMat[i, TZCalMatrix.iTemp]);
                     break;
                 }
 

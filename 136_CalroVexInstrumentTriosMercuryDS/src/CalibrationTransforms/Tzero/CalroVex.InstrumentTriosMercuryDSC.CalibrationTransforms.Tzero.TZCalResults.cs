@@ -169,9 +169,9 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
             {
                 if ((baseMat[i, 0] - firstTime) > 0.0)
                 {
-                    // This replaces the intersected Tmin outright, so it can fall below the
-                    // sapphire run's lower limit.
-                    Tmin = baseMat[i, TZCalMatrix.iTemp];
+                    // This raises the intersected Tmin only, so it stays within the sapphire
+                    // run's lower limit.
+                    Tmin = System.Math.Max(Tmin, baseMat[i, TZCalMatrix.iTemp]);
                     break;
                 }
             }

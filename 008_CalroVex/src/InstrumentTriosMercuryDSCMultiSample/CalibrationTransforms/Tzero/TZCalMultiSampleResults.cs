@@ -149,13 +149,13 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationTransforms.Tz
 
             double startTime = baseMat[0, TZCalMultiSampleMatrix.iTime];
 
-            // Tmin is then moved to the baseline temperature at the first row whose time is later
-            // than row 0. This can undo the overlap limit set above.
+            // Tmin is then raised to the baseline temperature at the first row whose time is later
+            // than row 0, if that is higher. The overlap limit set above is kept.
             for (int row=1; row<baseMat.RowCount; row++)
             {
                 if (baseMat[row, TZCalMultiSampleMatrix.iTime] - startTime > 0)
                 {
-                    Tmin = baseMat[row, TZCalMultiSampleMatrix.iTZTemp];
+                    Tmin = System.Math.Max(Tmin, baseMat[row, TZCalMultiSampleMatrix.iTZTemp]);
                     break;
                 }
             }
