@@ -257,6 +257,9 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiSampleTransforms
             newFile.BackupObjects();
             //Set the test in the results file        
             newTest.IsBeingReadFromDisk = true;
+            // TestObject is the preamble's test, and CopyFromNoZones copies no preamble.
+            newFile.ProcedurePreamble = (MercuryProcedurePreamble)((ResultsFileMercury) (ResultsFileMercuryDscMultiSample) file).ProcedurePreamble.Clone();
+            newFile.ProcedurePreamble.Test = newTest;
             // In the new test, only the flag for this position stays set, which is how the new
             // file becomes a single-sample file.
             switch (location)
@@ -333,6 +336,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiSampleTransforms
                         if (foundZoneIds.Count > 0)
                             {
                             bool isCompatibleView = true;
+                            bool hasFileZone = false;
                             foreach (Guid id in foundZoneIds)
                                 {
                                 // Zone exists and is not deleted
@@ -341,9 +345,11 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiSampleTransforms
                                     isCompatibleView = false;
                                     break;
                                     }
+                                if (file.ZoneIds.Contains(id))
+                                    hasFileZone = true;
                                 }
 
-                            if(isCompatibleView)
+                            if(isCompatibleView && hasFileZone)
                                 foundSettings = viewSettings;
                             }
                         }
@@ -351,12 +357,18 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiSampleTransforms
                     if (foundSettings != null)
                         {
                         var newZoneIds = new List<Guid>();
+                        var keptZoneIds = new List<Guid>();
+                        foreach (Guid zoneId in file.ZoneIds)
+                            {
+                            if (!file.GetZone(zoneId).CanDelete)
+                                keptZoneIds.Add(zoneId);
+                            }
                         foreach (Guid foundZoneId in foundZoneIds)
                             {
-                            // A source zone index is mapped to the same index in newFile. This
-                            // assumes every earlier source zone was copied. IDs missing from the
-                            // source are dropped.
-                            int idIdx = file.IndexOf(foundZoneId);
+                            // A source zone's position among the copied zones is mapped to the
+                            // same index in newFile. IDs missing from the copied source zones
+                            // are dropped.
+                            int idIdx = keptZoneIds.IndexOf(foundZoneId);
                             if (idIdx != -1)
                                 newZoneIds.Add(newFile.ZoneIds[idIdx]);
                             }
