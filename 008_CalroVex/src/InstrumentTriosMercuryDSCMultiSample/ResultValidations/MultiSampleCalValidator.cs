@@ -39,6 +39,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations
                 bool failed = false;
                 foreach (CommonServices.IResultsFile file in fileList)
                 {
+                    calibrationResult = ThermalCommon.Calibration.AutoCalResult.Success;
                     // Each file must be a ResultsFileMercuryDscMultiSample holding a DscProcedure.
                     // The casts throw otherwise. Only the enabled positions are checked and
                     // reported.
@@ -252,9 +253,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultValidations
                         }
                     }
 
-                    // One notification is shown per file. Once any position has set Failure,
-                    // calibrationResult is never reset inside the loop, so every later file is
-                    // also reported at Warning level even if all its positions pass.
+                    // One notification is shown per file. calibrationResult is reset at the start
+                    // of each file, so the level reflects only this file's positions.
                     MainAppNotify.NotifyDialog(calibrationResult == ThermalCommon.Calibration.AutoCalResult.Failure ? AppUtils.Enums.NotificationLevel.Warning : AppUtils.Enums.NotificationLevel.Information, 10833, message.ToString(), null, false, false);
                 }
 
