@@ -146,7 +146,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
             // stays empty, so the header shows just the letter for that sample.
             if (scalar.VariableId != Guid.Empty)
             {
-                myVariable = VariablesManager.Instance.FindVariable(scalarId);
+                myVariable = VariablesManager.Instance.FindVariable(scalar.VariableId);
             }
 
             if (myVariable != null)
