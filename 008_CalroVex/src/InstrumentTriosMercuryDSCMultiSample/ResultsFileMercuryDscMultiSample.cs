@@ -125,6 +125,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                                 // than 4 bytes makes GetRange throw, which the catch below
                                 // reports.
                                 InstrumentItemBase.FromBinary(procedureGetAction, getRecord.Data.GetRange(4, getRecord.Data.Count - 4), InstrumentProtocolVersion, out ex);
+                                if (ex != null)
+                                    throw ex;
 
                                 // The scalar is added on first use so the cast and SetValue below
                                 // always find an entry; a later record overwrites the value.
@@ -257,6 +259,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                             case 16777227u:
                                 var getLidTypeResponse = new DSCCmdGetLidTypeResponse();
                                 InstrumentItemBase.FromBinary(getLidTypeResponse, getRecord.Data.GetRange(4, getRecord.Data.Count - 4), InstrumentProtocolVersion, out ex);
+                                if (ex != null)
+                                    throw ex;
 
                                 // The lid type scalar is created if absent, so each lid type
                                 // record leaves the latest value.
@@ -271,9 +275,9 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                     }
                     catch (Exception e)
                     {
-                        // Only the inner exception is put in the message, so an exception with no
-                        // inner exception is reported with an empty reason.
-                        MainAppNotify.NotifyNoDialogDebug("Exception creating scalar bucket in results file: " + e.InnerException, ex: null, debugOnly: false);
+                        // The inner exception is put in the message when present; otherwise the
+                        // exception itself is reported.
+                        MainAppNotify.NotifyNoDialogDebug("Exception creating scalar bucket in results file: " + (e.InnerException ?? e), ex: null, debugOnly: false);
                     }
                 }
             }
