@@ -112,7 +112,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                 MultiSampleVariableConstants.HeatCapacityCalFactorB,
                 MultiSampleVariableConstants.IdCoefficientCsb,
                 MultiSampleVariableConstants.IdCoefficientRsb,
-                MultiSampleVariableConstants.IdDeltaT0AC,
+                MultiSampleVariableConstants.IdDeltaT0BC,
                 MultiSampleVariableConstants.IdDeltaT0BuV,
                 MultiSampleVariableConstants.IdDeltaT0BuVUnc,
                 MultiSampleVariableConstants.IdDeltaT0BuVUncUnfilt,
@@ -179,8 +179,8 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
         private List<Guid> CSpecificVariables = new List<Guid>
             {
                 MultiSampleVariableConstants.HeatCapacityCalFactorC,
-                MultiSampleVariableConstants.IdCoefficientCsa,
-                MultiSampleVariableConstants.IdCoefficientRsa,
+                MultiSampleVariableConstants.IdCoefficientGarvanex,
+                MultiSampleVariableConstants.IdCoefficientRsc,
                 MultiSampleVariableConstants.IdDeltaT0CC,
                 MultiSampleVariableConstants.IdDeltaT0CuV,
                 MultiSampleVariableConstants.IdDeltaT0CuVUnc,
@@ -918,12 +918,11 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
             // This shouldn't happen, but has happened in the past so add a check for it.
             this.CheckProcedureAndRampTypeInitialized();
 
-            // These flags are read from the file each time, not taken from the fields set in the
-            // constructor. This method therefore relies on the file being a full multi-sample
-            // results file.
-            bool useSampleA = ((ResultsFileMercuryDscMultiSample)Matrix.Zone.File).ScalarPool.MainBucket[ThermalScalarIds.UseSampleA].GetBool();
-            bool useSampleB = ((ResultsFileMercuryDscMultiSample)Matrix.Zone.File).ScalarPool.MainBucket[ThermalScalarIds.UseSampleB].GetBool();
-            bool useSampleC = ((ResultsFileMercuryDscMultiSample)Matrix.Zone.File).ScalarPool.MainBucket[ThermalScalarIds.UseSampleC].GetBool();
+            // For a full multi-sample results file these flags are read from the file each time.
+            // Any other file type uses the flags set in the constructor.
+            bool useSampleA = Matrix.Zone.File is ResultsFileMercuryDscMultiSample ? ((ResultsFileMercuryDscMultiSample)Matrix.Zone.File).ScalarPool.MainBucket[ThermalScalarIds.UseSampleA].GetBool() : _useSampleA;
+            bool useSampleB = Matrix.Zone.File is ResultsFileMercuryDscMultiSample ? ((ResultsFileMercuryDscMultiSample)Matrix.Zone.File).ScalarPool.MainBucket[ThermalScalarIds.UseSampleB].GetBool() : _useSampleB;
+            bool useSampleC = Matrix.Zone.File is ResultsFileMercuryDscMultiSample ? ((ResultsFileMercuryDscMultiSample)Matrix.Zone.File).ScalarPool.MainBucket[ThermalScalarIds.UseSampleC].GetBool() : _useSampleC;
 
             bool foundSampleVariable = false;
             // Experiment time is always the first spreadsheet column, whatever branch follows.
@@ -1340,6 +1339,9 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                 variable == MultiSampleVariableConstants.IdT4PHeatFlowBUncal ||
                 variable == MultiSampleVariableConstants.IdT4PxHeatFlowBUncal ||
                 variable == MultiSampleVariableConstants.IdT4PxHeatFlowB ||
+                variable == MultiSampleVariableConstants.IdT1HeatFlowB ||
+                variable == MultiSampleVariableConstants.IdT4HeatFlowB ||
+                variable == MultiSampleVariableConstants.IdT4PHeatFlowB ||
                 variable == MultiSampleVariableConstants.NormalizedT4PXHeatFlowB ||
                 variable == MultiSampleVariableConstants.IdDirectHeatCapacityB ||
                 variable == MultiSampleVariableConstants.NormalizedDirectHeatCapacityB ||
