@@ -465,7 +465,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
                 }
                 catch (Exception e)
                 {
-                    TheNotificationService.LogDebugMessage(@"Perform end result file task threw exception in transformation MultiSampleFileSplitter: " + e.InnerException);
+                    TheNotificationService.LogDebugMessage(@"Perform end result file task threw exception in transformation MultiSampleFileSplitter: " + e);
                     return false;
                 }
             }
