@@ -294,11 +294,11 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample
                 ResponseTimeout = 10000
             });
 
-            // This definition and the reverse-heat-capacity one below reuse
-            // nameof(DSCCmdGetMultiTZeroCommand) as their name, the same name given to the Tzero
+            // This definition and the reverse-heat-capacity one below are each registered
+            // under the name of their own get command, distinct from the Tzero
             // get definition.
             this.CommandDefinitions.Add(new CommandDefinition(MercuryDeviceSupport.InstrumentCommandType.ReadWrite,
-                nameof(DSCCmdGetMultiTZeroCommand),
+                nameof(DSCCmdGetMultiSampleHeatCapacityCalibrationCommand),
                 new DSCCmdGetMultiSampleHeatCapacityCalibrationCommand(),
                 new DSCCmdGetMultiSampleHeatCapacityCalibrationResponse(),
                 uint.MaxValue,
@@ -318,7 +318,7 @@ namespace CalroVex.InstrumentMercuryDSCMultiSample
             });
 
             this.CommandDefinitions.Add(new CommandDefinition(MercuryDeviceSupport.InstrumentCommandType.ReadWrite,
-                nameof(DSCCmdGetMultiTZeroCommand),
+                nameof(DSCCmdGetMultiSampleRevHeatCapacityCalibrationCommand),
                 new DSCCmdGetMultiSampleRevHeatCapacityCalibrationCommand(),
                 new DSCCmdGetMultiSampleRevHeatCapacityCalibrationResponse(),
                 uint.MaxValue,
