@@ -172,7 +172,8 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
                {
                   // Runs on a worker thread, so listeners of this notification may be called off
                   // the UI thread.
-                  _heatFlowType = pastOne;
+                  if (_heatFlowType == value)
+                     _heatFlowType = pastOne;
                   Instrument.Log.Debug("Heat flow failed to set: "+result.Result.ToString());
                   RaisePropertyChanged("HeatFlowType");
                }
