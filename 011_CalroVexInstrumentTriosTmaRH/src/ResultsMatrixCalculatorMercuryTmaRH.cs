@@ -622,9 +622,10 @@ namespace CalroVex.InstrumentTriosTmaRH
                         variables.Add(ThermalVariableConstants.IdSampleSensirionHumidity_C);
                         break;
                     case TMAStandardRampType.kDerivativeThermomechanicalAnalysisHumidity:
-                        // Experiment time is already in the list, so this ramp type ends up with
-                        // that column twice.
-                        variables.Add(VariableConstants.ExperimentTimeSeconds);
+                        // Experiment time is already in the list, so it is added only when
+                        // missing.
+                        if (!variables.Contains(VariableConstants.ExperimentTimeSeconds))
+                            variables.Add(VariableConstants.ExperimentTimeSeconds);
                         variables.Add(ThermalVariableConstants.IdChamberHumidityControlPoint_RH);
                         variables.Add(VariableConstants.Temperature);
                         variables.Add(ThermalVariableConstants.IdDimensionChange_um);
