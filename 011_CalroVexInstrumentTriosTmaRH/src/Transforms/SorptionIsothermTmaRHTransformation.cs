@@ -110,11 +110,12 @@ namespace CalroVex.InstrumentTriosTmaRH.Transforms
                                  196698 ||
                                 z.ScalarPool[ThermalScalarIds.SegmentId].GetUInt() ==
                                 196739 ||
+                                z.ScalarPool[ThermalScalarIds.SegmentId].GetUInt() == 196612 ||
                                 z.ScalarPool[ThermalScalarIds.SegmentId].GetUInt() == 196618);
-                        // Stops scanning this file's zones at the first match, since one supported
+                        // Stops scanning all files at the first match, since one supported
                         // zone is enough.
                         if (r)
-                            break;
+                            return true;
                     }
                 }
             // Reports the value left by the last zone that set r.
