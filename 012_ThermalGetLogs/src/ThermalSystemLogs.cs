@@ -13,6 +13,7 @@ namespace ThermalGetLogs
         SshClient ssh;
         bool isConnected = false;
         SFTP sftp;
+        bool lastSaveSucceeded = false;
         public int numberUSBErrors = 0;
         //////////////////////////////////////////////////////////////////
 
@@ -60,9 +61,8 @@ namespace ThermalGetLogs
                 return;
             }
 
-            // net use is started without waiting for it to exit, so the share may not yet be
-            // mapped when the File.Exists checks run. The SSH script runs in between and usually
-            // gives it time.
+            // net use is waited on until it exits, so the share mapping has finished before the
+            // File.Exists checks run.
             try
             {
                 //Set up command call
@@ -70,7 +70,11 @@ namespace ThermalGetLogs
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
                 //Call command
-                Process.Start(startInfo);
+                using (Process netUse = Process.Start(startInfo))
+                {
+                    if (netUse != null)
+                        netUse.WaitForExit();
+                }
             }
             catch
             {
@@ -98,6 +102,7 @@ namespace ThermalGetLogs
             }
             catch
             {
+                isConnected = false;
                 MessageBox.Show("Lost Connection! \r\n SSH communication was interrupted","Error");
                 Status.Text = "Failed to run getlogs script";
                 Status.Refresh();
@@ -116,7 +121,7 @@ namespace ThermalGetLogs
                 // The default name is month-day-year with no padding, e.g. 6-1-2020logs.tgz for
                 // June 1, 2020.
                 SaveFile("\\\\" + IPEntry.Text + "\\TAShare" + "\\logs.tgz", "Log Files|*.tgz", DateTime.Today.Month.ToString() + "-" + DateTime.Today.Day.ToString() + "-" + DateTime.Today.Year.ToString() + "logs.tgz");
-                UpdateGetLogStatus("Logs Saved");
+                UpdateGetLogStatus(lastSaveSucceeded ? "Logs Saved" : "Logs not saved");
             }
             else
             {
@@ -126,13 +131,20 @@ namespace ThermalGetLogs
                 return;
             }
 
+            bool logsSaved = lastSaveSucceeded;
             if (File.Exists("\\\\" + IPEntry.Text + "\\TAShare" + "\\cores.tgz"))
             {
                 SaveFile("\\\\" + IPEntry.Text + "\\TAShare" + "\\cores.tgz", "Log Files|*.tgz", DateTime.Today.Month.ToString() + "-" + DateTime.Today.Day.ToString() + "-" + DateTime.Today.Year.ToString() + "cores.tgz");
+                if (!lastSaveSucceeded)
+                {
+                    UpdateGetLogStatus("Cores not saved");
+                    InitializeGetLogsEnd();
+                    return;
+                }
                 UpdateGetLogStatus("Logs Saved");
             }
             InitializeGetLogsEnd();
-            UpdateGetLogStatus("Complete");
+            UpdateGetLogStatus(logsSaved ? "Complete" : "Logs not saved");
             /////////////////////////////////////////////////////////////////
         }
 
@@ -156,6 +168,7 @@ namespace ThermalGetLogs
 
         private void SaveFile(string SourceFilePath, string Filter, string SaveFileName)
         {
+            lastSaveSucceeded = false;
             this.saveFileDialog1.Title = "Specify Destination Filename";
             this.saveFileDialog1.Filter = Filter;
             this.saveFileDialog1.FilterIndex = 1;
@@ -165,18 +178,19 @@ namespace ThermalGetLogs
             {
                 string DestFilePath = saveFileDialog1.FileName;
 
-                // Creating and then deleting the destination makes an unwritable path throw here,
-                // before the copy is tried.
-                using (File.Create(DestFilePath))
-                { };
-
-                File.Delete(DestFilePath);
-
                 try
                 {
+                    // Creating and then deleting the destination makes an unwritable path throw here,
+                    // before the copy is tried.
+                    using (File.Create(DestFilePath))
+                    { };
+
+                    File.Delete(DestFilePath);
+
                     // File.Copy without overwrite throws if the destination exists; the delete
                     // above clears the file the user agreed to overwrite.
                     File.Copy(SourceFilePath, DestFilePath);
+                    lastSaveSucceeded = true;
                 }
                 catch
                 {
