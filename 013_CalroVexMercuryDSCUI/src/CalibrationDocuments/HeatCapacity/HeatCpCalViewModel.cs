@@ -44,6 +44,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.HeatCapacity
             // The title follows the calibration type of the summary that was found.
             Title = ((IMercuryCalibration)summary.InstrumentResponse).CalibrationType == CalibrationTypes.HeatCap ? CommonResources.HeatCapacity : CommonResources.RevCpCalibration;
             HeatCpSummary = summary;
+            if (((IMercuryCalibration)summary.InstrumentResponse).CalibrationType == CalibrationTypes.HeatCap)
                 Title = CommonResources.HeatCapacity;
 
             HeatCpSummary = summary;
