@@ -307,7 +307,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
             
 
-            ((ICommentable)iZone).AddComment($"Limits,{xOffset},{xoffset2}");
+            ((ICommentable)iZone).AddComment($"Limits,{xOffset.ToString(System.Globalization.CultureInfo.InvariantCulture)},{xoffset2.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
             iZone.Name = result.Name;
 
             var bucket = analysis.ScalarPool.MainBucket;

@@ -128,7 +128,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
       string[] limitsComment =
           lastZone.GetComments().Find(x => x.Contains("Limits")).Split(',');
 
-      ShowExperiment(xVariable, yVariable, double.Parse(limitsComment[1]), double.Parse(limitsComment[2]));
+      ShowExperiment(xVariable, yVariable, double.Parse(limitsComment[1], CultureInfo.InvariantCulture), double.Parse(limitsComment[2], CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -181,13 +181,14 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.T1
             graph.UseUIThreadForNextAnalysis = true;
             graph.AcceptAnalysis();
 
+            if (analysis == null)
+              return;
+
             if (ShouldDisableCalibrationEditAfterGoTo())
             {
               analysis.EditingDisabled = true;
             }
 
-            if (analysis == null)
-              return;
             analysis.StateChanged += new System.EventHandler<CalroVex.CommonComponents.Analysis.AnalysisModelStateChangedEventArgs>(this.OnCalibrationAnalysisChng);
           }
         }
