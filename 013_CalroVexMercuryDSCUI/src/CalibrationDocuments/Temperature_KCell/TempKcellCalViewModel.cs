@@ -547,7 +547,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
 
                 if (_instrumentService.Cortex is InstrumentMercuryDsc.Nodes.DSCCortexNode cortex)
                 {
-                    // COND has no case here, so with COND active nothing is cleared.
+                    // COND clears the same cell constants as T4P.
                     switch (cortex.HeatFlowType)
                     {
                         case MercuryHeatFlowType.HeatFlowT1:
@@ -575,6 +575,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
                             }
                             break;
                         case MercuryHeatFlowType.HeatFlowT4P:
+                        case MercuryHeatFlowType.HeatFlowCOND:
                             response.KcellEntry.KCellT4 = float.NaN;
                             response.KcellEntry.KCellT1 = float.NaN;
                             if (response.AdditionalEntries.Count > 0)
@@ -785,9 +786,8 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
             if (TempCalSummary.Dependencies.ContainsKey(neededCalibration) && TempCalSummary.Dependencies[neededCalibration] != ((IMercuryCalibration)TriosMercuryCommonPlugin.TheMercuryInstrument.Cortex.Calibrations[neededCalibration]).GUID)
             {
                 error = MercuryTransformationErrors.Dependency;
-                // When the base check passed, the TZero mismatch text is used even if a T1
-                // calibration is needed.
-                reason = canApply ? Resources.TZeroMismatch : $"{reason} {(neededCalibration == CalibrationTypes.CalibrationTypeTZero ? Resources.TZeroMismatch : Resources.T1Mismatch)}";
+                // The mismatch text names the calibration type that is needed.
+                reason = canApply ? (neededCalibration == CalibrationTypes.CalibrationTypeTZero ? Resources.TZeroMismatch : Resources.T1Mismatch) : $"{reason} {(neededCalibration == CalibrationTypes.CalibrationTypeTZero ? Resources.TZeroMismatch : Resources.T1Mismatch)}";
                 return false;
             }
 
