@@ -119,6 +119,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Tzero
 
                     error = MercuryTransformationErrors.Unknown;
                     reason = Resources.DataError;
+                    return false;
                 }
 
                 return true;
