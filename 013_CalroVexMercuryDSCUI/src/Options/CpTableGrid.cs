@@ -193,7 +193,7 @@ namespace CalroVex.Mercury.DSCUI.Options
                 for (int i = 0; i < cellList.Count; i++)
                 {
                     string temp = (string)this.standardsGrid[0, cellList[i].RowIndex].Value; // get the cell value
-                    float tempFloat = float.Parse(temp);
+                    float tempFloat = this.Standard.TempCapacityDict.Keys.ElementAt(cellList[i].RowIndex);
                     eraseTemps.Add(tempFloat);
                 }
 
@@ -252,7 +252,7 @@ namespace CalroVex.Mercury.DSCUI.Options
                     if (colIndex == iCp)
                     {
                         // this one's easy - same row
-                        float temp = float.Parse((string)this.standardsGrid[0, e.RowIndex].Value);
+                        float temp = this.Standard.TempCapacityDict.Keys.ElementAt(rowIndex);
                         this.Standard.TempCapacityDict[temp] = fValue;
                     }
                     else if (colIndex == iTemp)
@@ -260,8 +260,11 @@ namespace CalroVex.Mercury.DSCUI.Options
                         // hard part - there could be row drags that would rearrange the arrays
                         float key = this.Standard.TempCapacityDict.ToList()[rowIndex].Key;
                         float value = this.Standard.TempCapacityDict.ToList()[rowIndex].Value;
-                        this.Standard.TempCapacityDict.Remove(key);
-                        this.Standard.TempCapacityDict.Add(fValue, value);
+                        if (!this.Standard.TempCapacityDict.ContainsKey(fValue))
+                        {
+                            this.Standard.TempCapacityDict.Remove(key);
+                            this.Standard.TempCapacityDict.Add(fValue, value);
+                        }
                     }
                 }
 

@@ -141,7 +141,7 @@ namespace CalroVex.Mercury.SDTUI.Options
                 {
                     // For each selected cell, mark the temperature value in column 0 (temperature), to delete from the
                     // Standard.TempCapacityDict variable.
-                    float temp = float.Parse((string)standardsGrid[0, sc[i].RowIndex].Value);
+                    float temp = Standard.TempCapacityDict.Keys.ElementAt(sc[i].RowIndex);
                     kill.Add(temp);
                 }
 
@@ -211,7 +211,7 @@ namespace CalroVex.Mercury.SDTUI.Options
                 if (colIndex == iCp)
                 {
                     // The Cp value is keyed by the temperature text in the same row.
-                    float tempValue = float.Parse((string)standardsGrid[0,e.RowIndex].Value);
+                    float tempValue = Standard.TempCapacityDict.Keys.ElementAt(rowIndex);
                     Standard.TempCapacityDict[tempValue] = valFloat;                    
                 }
                 else if (colIndex == iTemp)
@@ -222,8 +222,11 @@ namespace CalroVex.Mercury.SDTUI.Options
                     float oldCp = Standard.TempCapacityDict.ToList()[rowIndex].Value;
                     // Remove runs before Add, so entering the same temperature again does not
                     // collide with its own key.
-                    Standard.TempCapacityDict.Remove(oldTemp);
-                    Standard.TempCapacityDict.Add(valFloat, oldCp);
+                    if (!Standard.TempCapacityDict.ContainsKey(valFloat))
+                    {
+                        Standard.TempCapacityDict.Remove(oldTemp);
+                        Standard.TempCapacityDict.Add(valFloat, oldCp);
+                    }
                 }
             }
 
