@@ -62,9 +62,9 @@ namespace CalroVex.Mercury.DSCUI.Options
           Dock = DockStyle.Fill;
           Visible = true;
           chkEnableAutosamplerLid.Enabled = true;
-          chkEnableAutosamplerLid.CheckStateChanged += ChkEnableAutosamplerLidOnCheckStateChanged;
           chkHaltResumeOnError.Enabled = false;
           chkEnableAutosamplerLid.Checked = _triosTriosDSCInstrument.TheMercuryInstrument.AutoSampler.IsEnabled;
+          chkEnableAutosamplerLid.CheckStateChanged += ChkEnableAutosamplerLidOnCheckStateChanged;
           chkUnloadPans.Checked = _mercuryInstrument.Cortex.UnloadPansEndOfSequence;
 
           // Subscribe only after the initial values are loaded, so filling the boxes from the
@@ -88,9 +88,12 @@ namespace CalroVex.Mercury.DSCUI.Options
       }
 
       // Apply the busy and PCA/camera lock state before listening for later changes.
-      SetEnabled();
-      _mercuryInstrument.Cortex.PropertyChanged += CortexOnPropertyChanged;
-      _pcaNode.PropertyChanged += PcaNodeOnPropertyChanged;
+      if (_triosTriosDSCInstrument != null)
+      {
+        SetEnabled();
+        _mercuryInstrument.Cortex.PropertyChanged += CortexOnPropertyChanged;
+        _pcaNode.PropertyChanged += PcaNodeOnPropertyChanged;
+      }
     }
 
     private void PcaNodeOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
@@ -113,7 +116,13 @@ namespace CalroVex.Mercury.DSCUI.Options
         }
         if (propertyChangedEventArgs.PropertyName == "UnloadPansEndOfSequence")
         {
-          chkUnloadPans.Checked = _mercuryInstrument.Cortex.UnloadPansEndOfSequence;
+          BeginInvoke(new MethodInvoker(() =>
+          {
+            // Reflecting the instrument's value is not a user edit.
+            bool unloadPanModified = _unloadPanModified;
+            chkUnloadPans.Checked = _mercuryInstrument.Cortex.UnloadPansEndOfSequence;
+            _unloadPanModified = unloadPanModified;
+          }));
         }
 
         if (propertyChangedEventArgs.PropertyName == "CameraEnabled")
@@ -226,7 +235,11 @@ namespace CalroVex.Mercury.DSCUI.Options
         }
         // Detach from the long-lived instrument objects so they do not keep this panel alive after
         // disposal.
-        _mercuryInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+        if (_triosTriosDSCInstrument != null)
+        {
+          _mercuryInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+          _pcaNode.PropertyChanged -= PcaNodeOnPropertyChanged;
+        }
         chkEnableAutosamplerLid.CheckStateChanged -= ChkEnableAutosamplerLidOnCheckStateChanged;
         chkUnloadPans.CheckedChanged -= OnChecked;
         discardEndOfTestOption.CheckedChanged -= OnChecked;
