@@ -807,7 +807,7 @@ namespace CalroVex.Mercury.DSCUI.Options
                         _autosampler.IsEnabled = false;
                     }
                 }
-                );
+                ).Wait();
             }
 
             return ok;
@@ -841,7 +841,10 @@ namespace CalroVex.Mercury.DSCUI.Options
                     components.Dispose();
                 }
                 // cleanup Event subscription
-                ((INotifyPropertyChanged)_dscInstrument.Cortex).PropertyChanged -= CortexOnPropertyChanged;
+                if (_dscInstrument != null)
+                {
+                    ((INotifyPropertyChanged)_dscInstrument.Cortex).PropertyChanged -= CortexOnPropertyChanged;
+                }
                 txtStandbyTemp.TextChanged -= txtStandbyTemp_TextChanged;
                 rdExoDown.CheckedChanged -= RdExoDownOnCheckedChanged;
                 rdExoUp.CheckedChanged -= RdExoUpOnCheckedChanged;
