@@ -373,7 +373,7 @@ namespace CalroVex.Mercury.DSCUI.ResultsFile
             set
             {
                 _heatflow = value;
-                OnPropertyChanged("HeatFlow");
+                OnPropertyChanged(nameof(this.HeatFlowType));
             }
         }
     }
