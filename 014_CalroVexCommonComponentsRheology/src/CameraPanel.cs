@@ -256,6 +256,10 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 
 		protected void DisposeMain(bool disposing)
 		{
+			if (disposing && _cameraControl != null)
+			{
+				((SuperValue)_cameraControl.Bucket[ScalarIds.TempCntrlCameraLightG]).SuperValueChanged -= CameraLightIllumChng;
+			}
 		}
 
 		private void IlluminationTrackBarScroll(object sender, EventArgs e)
