@@ -240,7 +240,11 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 
                 if (variablesHandler != null && instrumentScalars != null)
                 {
-                    // The new helper replaces the previous one without disposing it.
+                    // The new helper replaces the previous one, which is disposed first.
+                    if (panelHelper != null)
+                    {
+                        ((CScalarFormControlHelper)panelHelper).Dispose();
+                    }
                     panelHelper = new WinFormScalarFormControlHelper(
                         instrumentScalars.ControlScalars,
                         variablesHandler,
