@@ -69,7 +69,10 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI.GeometrySupport
                     {
                         // The icon is rebuilt at 32 by 32 before conversion so the header image
                         // has a fixed size whatever sizes the source icon holds.
-                        headerControl.HeaderImage = new Icon(geometry.TypeImage, new Size(32, 32)).ToBitmap();
+                        using (var icon = new Icon(geometry.TypeImage, new Size(32, 32)))
+                        {
+                            headerControl.HeaderImage = icon.ToBitmap();
+                        }
                     }
                 }
                 ConnectEvents();
@@ -272,7 +275,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI.GeometrySupport
                 DisconnectEvents();
                 // Disconnects the settings from this view so they no longer refer to the disposed
                 // tab.
-                _viewSettings.DisconnectView();
+                _viewSettings?.DisconnectView();
             }
         }
 

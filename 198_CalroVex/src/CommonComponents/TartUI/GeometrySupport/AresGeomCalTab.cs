@@ -58,7 +58,12 @@ namespace CalroVex.CommonComponents.TartUI.GeometrySupport
                 // The type image is scaled to a 32 by 32 icon before being used as the header
                 // bitmap.
                 if (geomDoc.TypeImage != null)
-                    this.headerControl.HeaderImage = new Icon(geomDoc.TypeImage, new Size(32, 32)).ToBitmap();
+                {
+                    using (var icon = new Icon(geomDoc.TypeImage, new Size(32, 32)))
+                    {
+                        this.headerControl.HeaderImage = icon.ToBitmap();
+                    }
+                }
             }
 
             // Valid only after all three SetSectionDoc calls, since calSections is filled there.
