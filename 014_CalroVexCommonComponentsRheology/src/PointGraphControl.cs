@@ -141,8 +141,9 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
                     _instrument.OnWaveformChange -= new GeneralInstrument.WaveformMatrixChange(instrument_OnWaveformChange);
 
                 _instrument = value;
-                // A null value throws here after the field has already been replaced.
-                _instrument.OnWaveformChange += new GeneralInstrument.WaveformMatrixChange(instrument_OnWaveformChange);
+                // A null value detaches the control without subscribing.
+                if(_instrument != null)
+                    _instrument.OnWaveformChange += new GeneralInstrument.WaveformMatrixChange(instrument_OnWaveformChange);
             }
         }
 
@@ -572,9 +573,10 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
                     }
                     else
                     {
-                        // The clear flag is read but not reset, so every tick without a pending
-                        // waveform clears the data again while it stays set.
+                        // The clear flag is read and reset, so one clear request clears the data
+                        // once.
                         doClearData = _doClearLiveData;
+                        _doClearLiveData = false;
                     }
                 }
 
