@@ -23,6 +23,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 		public PointScalarsPanel()
 		{
 			InitializeComponent();
+			scalarListView.ContextMenuStrip.Closed += new ToolStripDropDownClosedEventHandler(ScalarContextMenuStripClosed);
 		}
 
 		#endregion // Initialization
@@ -285,6 +286,8 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
                 }
                 else
                 {
+                    CreateContextMenu();
+
                     UpdateRealTimeContextMenuAllVisible();
                 }
 
