@@ -335,10 +335,10 @@ namespace CalroVex.TmaCalibrationService
             }
             catch (Exception ex)
             {
-                // Any read failure logs only the inner exception text and raises ReInitialize; the
+                // Any read failure logs the exception text and raises ReInitialize; the
                 // lists may already be partly replaced by then.
                 NotificationService.LogDebugMessage("Could not load last used calibration file " +
-                    "due to exception, defaulting to new experiments: " + ex.InnerException?.ToString(), false, null);
+                    "due to exception, defaulting to new experiments: " + ex.ToString(), false, null);
 
                 RaisePropertyChanged("ReInitialize");
             }
@@ -472,7 +472,7 @@ namespace CalroVex.TmaCalibrationService
             }
             catch (Exception ex)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Failed to send last used cal to the instrument due to exception: " + ex.InnerException?.ToString(), null);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Failed to send last used cal to the instrument due to exception: " + ex.ToString(), null);
             }
         }
 

@@ -137,7 +137,7 @@ namespace CalroVex.MercuryCommonCalibrationService
                         {
                             // Load failures are logged and swallowed so switching tabs still
                             // works; the tab keeps whatever new experiments it already had.
-                            NotificationService.LogDebugMessage("Could not load last used calibration file due to exception, defaulting to new experiments: " + e.InnerException);
+                            NotificationService.LogDebugMessage("Could not load last used calibration file due to exception, defaulting to new experiments: " + e);
                         }
                     }
                 }

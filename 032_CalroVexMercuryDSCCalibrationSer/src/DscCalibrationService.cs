@@ -733,7 +733,7 @@ namespace CalroVex.MercuryDSCCalibrationService
             }
             catch (Exception ex)
             {
-                Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10000, "Failed to send last used cal to the instrument due to exception: " + ex.InnerException?.ToString());
+                Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10000, "Failed to send last used cal to the instrument due to exception: " + ex.ToString());
             }
         }
 
@@ -978,7 +978,7 @@ namespace CalroVex.MercuryDSCCalibrationService
             {
                 // Values read before the exception remain assigned. ReInitialize tells listeners
                 // to rebuild their defaults.
-                NotificationService.LogDebugMessage("Could not load last used calibration file due to exception, defaulting to new experiments: " + e.InnerException?.ToString(), false);
+                NotificationService.LogDebugMessage("Could not load last used calibration file due to exception, defaulting to new experiments: " + e.ToString(), false);
                 RaisePropertyChanged("ReInitialize");
             }
 

@@ -262,7 +262,7 @@ namespace CalroVex.MercuryTGACalibrationService
       {
         // A failure part way through can leave some lists already replaced; ReInitialize is raised
         // so the UI resets.
-        NotificationService.LogDebugMessage("Could not load last used calibration file due to exception, defaulting to new experiments: " + e.InnerException, false, null);
+        NotificationService.LogDebugMessage("Could not load last used calibration file due to exception, defaulting to new experiments: " + e, false, null);
         //If this failed, invoke the re-initialize events, don't want for there to be 1/2 filled in values.
         RaisePropertyChanged("ReInitialize");
       }
@@ -436,7 +436,7 @@ namespace CalroVex.MercuryTGACalibrationService
       catch (Exception e)
       {
         MainAppNotify.NotifyNoDialog(NotificationLevel.SevereFault, 10000,
-          "Failed to send last used cal to the instrument due to exception: " + e.InnerException, null, false);
+          "Failed to send last used cal to the instrument due to exception: " + e, null, false);
       }
     }
 

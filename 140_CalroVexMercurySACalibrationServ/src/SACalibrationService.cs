@@ -194,9 +194,8 @@ namespace CalroVex.MercurySACalibrationService
             }
             catch (Exception e)
             {
-                // Only the inner exception is shown, so an exception without one gives a message
-                // with no detail.
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Failed to send last used cal to the instrument due to exception: " + e.InnerException?.ToString(), null);
+                // The whole exception, with any inner exception, is shown.
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Failed to send last used cal to the instrument due to exception: " + e.ToString(), null);
             }
         }        
 

@@ -458,7 +458,7 @@ namespace CalroVex.MercurySDTCalibrationService
                 // stored file on the instrument is left as it was.
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                     10000,
-                    "Failed to send last used cal to the instrument due to exception: " + exception.InnerException?.ToString(), null);
+                    "Failed to send last used cal to the instrument due to exception: " + exception.ToString(), null);
             }
         }
 
@@ -645,7 +645,7 @@ namespace CalroVex.MercurySDTCalibrationService
                 // A damaged or truncated file leaves whatever was read so far. "ReInitialize"
                 // tells listeners to fall back to new experiments.
                 NotificationService.LogDebugMessage(
-                    "Could not load last used calibration file due to exception, defaulting to new experiments: " + ex.InnerException?.ToString(), false);
+                    "Could not load last used calibration file due to exception, defaulting to new experiments: " + ex.ToString(), false);
                 RaisePropertyChanged("ReInitialize");
             }
 
