@@ -107,6 +107,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 				// Only the inner exception is logged; with no inner exception the message ends
 				// after the colon.
 				NotificationService.LogDebugMessage("AutoCal verification failed: " + e.InnerException?.ToString());
+				_lastVerificationResult = CalroVex.ThermalCommon.Calibration.AutoCalResult.Cancelled;
+				return false;
 			}
 			return true;
 		}

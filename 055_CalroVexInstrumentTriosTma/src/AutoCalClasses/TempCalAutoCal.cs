@@ -135,9 +135,11 @@ namespace CalroVex.InstrumentTriosTma.AutoCalClasses
             }
             catch (Exception e)
             {
-                // An exception here is only logged and the method still returns true, so the
-                // calibration is treated as validated.
+                // An exception here is logged and counts as a failed verification, so the
+                // queued verification runs are not cleaned up.
                 NotificationService.LogDebugMessage($"AutoCal verification failed: {e.InnerException}");
+                _lastVerificationResult = AutoCalResult.Cancelled;
+                return false;
             }
             return true;
         }

@@ -166,10 +166,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
             }
             catch (Exception e)
             {
-                // Exceptions are swallowed and the method falls through to return true, so an
-                // exception counts as a passed validation. Only the inner exception is logged, and
-                // it may be null.
+                // An exception counts as a failed validation, so the queued verification tests are
+                // kept. Only the inner exception is logged, and it may be null.
                 NotificationService.LogDebugMessage("AutoCal verification failed: " + e.InnerException);
+                lastVerificationResult = CalroVex.ThermalCommon.Calibration.AutoCalResult.Cancelled;
+                return false;
             }
             return true;
         }

@@ -108,6 +108,8 @@ public class RuboCurieAutoCal : AutoCal
 		catch (Exception ex)
 		{
 			base.NotificationService.LogDebugMessage("AutoCal verification failed: " + ex.InnerException);
+			_lastVerificationResult = AutoCalResult.Cancelled;
+			return false;
 		}
 		return true;
 	}
