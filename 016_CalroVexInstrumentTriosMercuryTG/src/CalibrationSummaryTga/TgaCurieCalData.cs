@@ -291,7 +291,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                 // Deep-copies each analysis: the standard is cloned and the measurement
                 // dictionaries are rebuilt, so edits to the copy do not change the source's lists
                 // or dictionaries.
-                foreach (DefaultStandardsEnum key in from.TemperatureKCellInputAnalysis.Keys)
+                foreach (DefaultStandardsEnum key in from.TemperatureKCellInputAnalysis?.Keys ?? Enumerable.Empty<DefaultStandardsEnum>())
                 {
                     inputTemp.Add(key, new List<TempCalKCellAnalysis>());
                     foreach (TempCalKCellAnalysis analysis in from.TemperatureKCellInputAnalysis[key])
@@ -299,7 +299,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                         inputTemp[key].Add(new TempCalKCellAnalysis() { Standard = (MercuryTemperatureKCellStandard)analysis.Standard.Clone(), TempMeasured = new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper>(analysis.TempMeasured), KCellMeasured = new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper>(analysis.KCellMeasured), ApplyTempOffset = analysis.ApplyTempOffset, ApplyKCell = analysis.ApplyKCell, ResultFileProcedureGuid = analysis.ResultFileProcedureGuid });
                     }
                 }
-                TemperatureKCellInputAnalysis = inputTemp;
+                TemperatureKCellInputAnalysis = from.TemperatureKCellInputAnalysis == null ? null : inputTemp;
             }
 
         }
@@ -339,7 +339,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
             // keys in the same order.
             base.Write(writer, context, entityId);
 
-            Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>> dictionary = TemperatureKCellInputAnalysis;
+            Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>> dictionary = TemperatureKCellInputAnalysis ?? new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
             int svaCount = dictionary.Count;
 
             // The counts are written only in the legacy format, which is what FastReadContent
