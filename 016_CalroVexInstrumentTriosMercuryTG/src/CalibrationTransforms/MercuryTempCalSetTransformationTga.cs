@@ -424,7 +424,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationTransforms
             // Determine/define our starting point
             var startTime = fromEnd
                 ? matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, pointCount - 1) - secondsThreshold
-                : secondsThreshold;
+                : matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, 0) + secondsThreshold;
 
             // Start from the beginning
             // Iterate through the data points in the matrix
