@@ -191,8 +191,12 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             MercuryGetRecord getRecord = getBucket.FirstOrDefault(x => x.Substatus == (uint)MercuryTextSubstatus.TGA_PROCEDURE);
             var procedure = new TGACmdGetProcedureAction();
 
-            // The procedure record and the initial-weight record are decoded without first
-            // checking that they were found.
+            // Without a procedure record there is nothing to report. A missing initial-weight
+            // record leaves the weight undecoded.
+            if (getRecord == null)
+            {
+                return null;
+            }
             InstrumentItemBase.FromBinary(procedure, getRecord.Data.GetRange(4, getRecord.Data.Count() - 4), InstrumentProtocolVersion, out Exception exception);
 
             var setupSection = procedure.SetupSection as TGASetupSectionData;
@@ -207,7 +211,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             getRecord = getBucket.FirstOrDefault(x => x.Substatus == (uint)MercuryTextSubstatus.TGA_INITIAL_WEIGHT);
             var initialWeight = new TGACmdGetInitialWeightResponse();
 
-            InstrumentItemBase.FromBinary(initialWeight, getRecord.Data.GetRange(4, getRecord.Data.Count() - 4), InstrumentProtocolVersion, out exception);
+            if (getRecord != null)
+                InstrumentItemBase.FromBinary(initialWeight, getRecord.Data.GetRange(4, getRecord.Data.Count() - 4), InstrumentProtocolVersion, out exception);
 
             var paramList = new ParameterInformationList(exportModes);
 
@@ -364,6 +369,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             // Iterate through the GET objects to find the Procedure
             var getRecord = getBucket.FirstOrDefault(x => x.Substatus == (uint)MercuryTextSubstatus.TGA_PROCEDURE);
             var procedure = new TGACmdGetProcedureAction();
+            if (getRecord == null)
+            {
+                return null;
+            }
             InstrumentItemBase.FromBinary(procedure, getRecord.Data.GetRange(4, getRecord.Data.Count() - 4), InstrumentProtocolVersion, out Exception error);
 
             var signalDictionary = new Dictionary<int, string>();
@@ -581,8 +590,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                 {
                     paramList.Add(ParameterInformation.CreateString(TAResources.Unknown
                                                                   , null
-                                                                  , TAResources.Gas2Type
-                                                                  , key: "Gas2Type"));
+                                                                  , TAResources.SelectedGasChannel
+                                                                  , key: "SelectedGasChannel"));
                 }
             }
 
@@ -830,7 +839,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                                                                           , Calibration.LowReferenceWeight
                                                                           , TAResources.LowReferenceWeight
                                                                           , string.Format("{0} {1}", weightCal.AutoLowWeight.ToString("N3"), TAResources.mg)
-                                                                          , key: "ReferenceWeight"
+                                                                          , key: "LowReferenceWeight"
                                                                           , units: TAResources.mg));
 
                             paramList.Add(ParameterInformation.CreateInt32(checked((int)weightCal.AutoHighLocation)
@@ -842,7 +851,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                                                                           , Calibration.HighReferenceWeight
                                                                           , TAResources.HighReferenceWeight
                                                                           , string.Format("{0} {1}", weightCal.AutoHighWeight.ToString("N3"), TAResources.mg)
-                                                                          , key: "ReferenceWeight"
+                                                                          , key: "HighReferenceWeight"
                                                                           , units: TAResources.mg));
 
                         }
