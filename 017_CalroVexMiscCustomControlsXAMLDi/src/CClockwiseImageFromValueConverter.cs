@@ -26,8 +26,8 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             bitmapImage.BeginInit();
             
             // Any minus sign anywhere in the text selects the counter-clockwise image, so "-0.5"
-            // and "0" pick different arrows. A null value throws here.
-            bitmapImage.UriSource = new Uri(value.ToString().Contains("-") ? "pack://application:,,,/" + Constants.ThisAssemblyName + ";component/Resources/ClockCounter.png" : "pack://application:,,,/" + Constants.ThisAssemblyName + ";component/Resources/Clockwise.png");
+            // and "0" pick different arrows. A null value selects the clockwise image.
+            bitmapImage.UriSource = new Uri((value ?? string.Empty).ToString().Contains("-") ? "pack://application:,,,/" + Constants.ThisAssemblyName + ";component/Resources/ClockCounter.png" : "pack://application:,,,/" + Constants.ThisAssemblyName + ";component/Resources/Clockwise.png");
             
             // A resource that fails to load is swallowed so the binding still gets an Image, just
             // without a picture.
