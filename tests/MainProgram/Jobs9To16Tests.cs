@@ -288,6 +288,9 @@ namespace CalroVex.Tests.MainProgram
             guardian.LoggingEvent += (sender, args) => audit.Add(GuardianLogging.GetLoggingText((IGuardianEventArg)args));
             Assert.True(guardian.UserManager.RemoveUser("lab\\other")); // names are kept in lower case
             Assert.Equal(string.Format(Trios.Properties.Resources.NotifyUserRemoved, "lab\\other"), Assert.Single(audit));
+            // The user manager's dialog removes by the stored name (GuardianUserAddRemove); the current user cannot remove itself.
+            Assert.False(guardian.UserManager.RemoveUser("lab\\analyst"));
+            Assert.Equal("lab\\analyst", Assert.Single(guardian.UserManager.Users).Name);
             Assert.True(guardian.WriteFile());
 
             host.Guardian = host.NewGuardian();
