@@ -249,6 +249,34 @@ namespace CalroVex.Tests.TartUI
             });
         }
 
+        /// <summary>
+        /// On the G3, the torsion fixture made a cylinder (its page's cylindrical choice) with a typed 10 mm diameter: the
+        /// geometry read back from its file has the normal force factor 1 / (π r²), about 12 732 1/m².
+        /// </summary>
+        [Fact]
+        public void TheG3sWizardMakesATorsionCylinderWhoseNormalForceFactorIsOneOverItsArea()
+        {
+            On("G3", host =>
+            {
+                NewGeometry(host, form =>
+                {
+                    Pick(form, Listed(GeometryType.TorsionRectangular));
+                    var page = Shown(form);
+                    Find<RadioButton>(page, "radioButtonCylindrical").PerformClick();
+                    Type(page, ("textBoxDiameter", "10"));
+                    Press(form, "nextButton");
+                    Type(Shown(form), ("textBoxCompliance", "1e-5"), ("textBoxLowerCompliance", "1e-5"), ("textBoxInertia", "2e-6"));
+                    Press(form, "nextButton");
+                    Press(form, "nextButton");
+                    AresG3StandIn.Stop(G3Address);
+                    Press(form, "finishButton");
+                });
+                var cylinder = Saved<CalroVex.CommonComponents.InstrumentAresG3.Geometries.TorsionFixture>(host);
+                Assert.Equal(0.01, cylinder.Diameter, 9);
+                Assert.Equal(1 / (Math.PI * 0.005 * 0.005), cylinder.NormalForceFactor, 6);
+            });
+        }
+
         static Func<ListView, ListViewItem> Listed(GeometryType type) => list => list.Items.Cast<ListViewItem>().Single(item => ((AvailableGeometry)item.Tag).Type == type);
 
         /// <summary>The geometry of the file Finish wrote last in the user's geometry folder, read back.</summary>
