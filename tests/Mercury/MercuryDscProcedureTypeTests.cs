@@ -185,5 +185,30 @@ namespace CalroVex.Tests.Mercury
             Assert.IsType<MultiKcellCalData>(file.AnalysisSummaries[0]);
             Assert.IsType<MultiTempCalData>(file.AnalysisSummaries[1]);
         }
+
+        /// <summary>Job: the multi-sample DSC's summary of the temperature calibration it holds gives each position's temperature back.</summary>
+        [Fact]
+        public void TheMultiSampleTemperatureCalibrationOnTheInstrumentIsSummarised()
+        {
+            var dsc = new DSCMultiSampleInstrument();
+            var instrument = Trios<TriosMercuryDSCMultiSampleInstrument>(dsc);
+            // The instrument's temperature standards, as read from its standards file.
+            typeof(TriosMercuryDSCInstrument).GetField("_temperatureStandardList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(instrument, new List<MercuryTemperatureKCellStandard> { new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, "Indium", 156.598f, 28.71f) });
+            // An indium calibration as its summary stores it: A averaged 100.4 and B 100.0, so T0 is
+            // 100.2 and each position holds T0 less its average.
+            dsc.Cortex.Calibrations[CalibrationTypes.Temperature] = new DSCCmdGetMultiTemperatureCalibrationResponse
+            {
+                T0TemperatureTable = { new DSCTemperatureOffsetTable { Correct = 156.598f, Measured = 100.2f } },
+                SampleATemperatureTable = { new DSCTemperatureOffsetTable { Correct = 156.598f, Measured = -0.2f } },
+                SampleBTemperatureTable = { new DSCTemperatureOffsetTable { Correct = 156.598f, Measured = 0.2f } },
+            };
+
+            // The instrument's summary of the calibration it holds (its Calibration pane's).
+            var summary = Assert.IsType<MultiTempCalData>(instrument.CreateCalSummaryFromInstrument(CalibrationTypes.Temperature));
+            var measured = Assert.Single(summary.TemperatureKCellInputAnalysis).TempMeasured[dsc.DscCortex.HeatFlowType];
+            Assert.Equal(100.4, measured[SampleLocationEnum.SampleA].Float, 3);
+            Assert.Equal(100.0, measured[SampleLocationEnum.SampleB].Float, 3);
+        }
     }
 }
