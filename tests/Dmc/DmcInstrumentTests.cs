@@ -93,6 +93,19 @@ namespace CalroVex.Tests.Dmc
         [Fact]
         public void TransfersAFileBothWays()
         {
+            // An empty folder lists as no entries: the stand-in's root is emptied of its procedure
+            // templates for the listing, as the file transfer page lists it.
+            string templates = Path.Combine(connection.Instrument.Folder, "Procedures"), kept = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.Move(templates, kept);
+            try
+            {
+                Assert.Empty((object[])connection.Proxy.InvokDynamicRemoteCall("system.commands.ls", typeof(TADirectoryEntry), false, false, "./"));
+            }
+            finally
+            {
+                Directory.Move(kept, templates);
+            }
+
             byte[] made = Enumerable.Range(0, 300 * 1024).Select(i => (byte)(i * 7)).ToArray();
             Assert.True(connection.Proxy.system_saveFile("/made.bin", made.Take(128 * 1024).ToArray(), true, 0));
             Assert.True(connection.Proxy.system_saveFile("/made.bin", made.Skip(128 * 1024).ToArray(), true, 128 * 1024));
