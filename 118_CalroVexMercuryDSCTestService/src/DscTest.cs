@@ -37,7 +37,7 @@ namespace CalroVex.MercuryDSCTestService
     /// and C). It converts between the UI procedure and the instrument procedure, applies
     /// remote-interface overrides and rebuilds coin-cell segment variants.
     /// </summary>
-    public class DscTest : Test, IDscTest
+    public class DscTest : Test, IDscMultiSampleSupport
     {
         private double _nominalCapacityMah;
 

@@ -501,5 +501,27 @@ namespace CalroVex.Tests.Mercury
                     variable => Assert.True(zone.Matrix.ContainsVariable(variable), variable.ToString()));
             });
         }
+
+        /// <summary>Job: a multi-sample DSC standard run makes its multi-sample results file, its header holding sample B's name and the positions used.</summary>
+        [Fact]
+        public void AMultiSampleDscRunMakesItsFileWithSampleBsName()
+        {
+            WithRun<CalroVex.InstrumentMercuryDSCMultiSample.DSCMultiSampleInstrument, CalroVex.InstrumentTriosMercuryDSCMultiSample.TriosMercuryDSCMultiSampleInstrument, DscTest, DscTestService, CalroVex.MercuryDscBootstrapper.Bootstrapper>(
+                "DSC", CalroVex.InstrumentTriosMercuryDSCMultiSample.MultiDscSignalToVariableDictionary.PopulateSignalToVariableDictionary, (trios, newTest, host) =>
+            {
+                var test = newTest();
+                test.TestType = MercuryProcedureType.StandardRamp;
+                test.SampleName = "indium";
+                test.SampleBName = "tin";
+                var positions = (IDscProcedure)test.Procedure;
+                positions.UseSampleA = true;
+                positions.UseSampleB = true;
+                positions.UseSampleC = false;
+                var file = Run(trios, test, test.ToInstrument(false), Path.Combine(host.Folder, "multi"), 3);
+                Assert.IsType<CalroVex.InstrumentTriosMercuryDSCMultiSample.ResultsFileMercuryDscMultiSample>(file);
+                var sample = Assert.IsType<X3Sample>(file.Sample);
+                Assert.Equal(new object[] { "indium", "tin", true, true, false }, new object[] { sample.Name, sample.BName, sample.UseSampleA, sample.UseSampleB, sample.UseSampleC });
+            });
+        }
     }
 }
