@@ -319,18 +319,9 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 var endUtc = DateTime.UtcNow.AddSeconds(timeoutSec);
                 while (DateTime.UtcNow < endUtc)
                 {
-                    var statusJson = new JObject();
-                    // Any failure while reading status, including an offline instrument, leaves an
-                    // empty object. That reads as not busy, so such a failure ends the wait as
-                    // success.
-                    try
-                    {
-                        statusJson = JObject.Parse(GetLightweightStatusJson(context));
-                    }
-                    catch
-                    {
-                        // ignore
-                    }
+                    // Any failure while reading status, including an offline instrument, ends the
+                    // wait with that error, since the state is unknown.
+                    var statusJson = JObject.Parse(GetLightweightStatusJson(context));
 
                     // A status without instrumentIsBusy is treated as idle.
                     var busy = statusJson["instrumentIsBusy"]?.Value<bool>() ?? false;

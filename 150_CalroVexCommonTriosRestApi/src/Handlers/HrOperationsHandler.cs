@@ -213,6 +213,19 @@ namespace CalroVex.Common.TriosRestApi.Handlers
             return RestApiJsonSerializer.Serialize(new HrSuccessResponse { Success = true, Data = data, Warnings = warnings });
         }
 
+        /// <summary>Parses JSON returned by the driver; malformed text is a server-side error.</summary>
+        private static JToken ParseDriverJson(string json)
+        {
+            try
+            {
+                return JToken.Parse(json);
+            }
+            catch (JsonException jx)
+            {
+                throw new InvalidOperationException("The instrument returned malformed JSON.", jx);
+            }
+        }
+
         private static bool TryHrDriver(string command, Dictionary<string, object> infoEx, RequestContext context = null)
         {
             // The caller's dictionary is filled in place. The driver writes HR_REST_JSON_RESULT
@@ -435,7 +448,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 {
                     if (jr is string s)
                     {
-                        return SerializeHrSuccess(JToken.Parse(s), ex);
+                        return SerializeHrSuccess(ParseDriverJson(s), ex);
                     }
                 }
                 // A live instrument that gave no JSON gets 501 rather than placeholders, so
@@ -582,8 +595,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
             {
                 return string.Empty;
             }
-            // Only the first entry of a list such as `W/"a", W/"b"` is compared; later entries are
-            // ignored.
+            // Only the first entry of a list such as `W/"a", W/"b"` is kept; later entries are
+            // dropped.
             etag = etag.Trim();
             int comma = etag.IndexOf(',');
             if (comma >= 0)
@@ -666,9 +679,19 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     412);
             }
             string current = HrComputeWeakEtag(status);
-            // Ordinal comparison of the normalized tags. A strong tag without W/ never matches,
-            // because every computed tag is weak.
-            if (!string.Equals(HrNormalizeEtag(ifMatchHeader), HrNormalizeEtag(current), StringComparison.Ordinal))
+            // Ordinal comparison of each listed tag, normalized; "*" matches any current status. A
+            // strong tag without W/ never matches, because every computed tag is weak.
+            bool matched = false;
+            foreach (string candidate in ifMatchHeader.Split(','))
+            {
+                string tag = HrNormalizeEtag(candidate);
+                if (tag == "*" || string.Equals(tag, HrNormalizeEtag(current), StringComparison.Ordinal))
+                {
+                    matched = true;
+                    break;
+                }
+            }
+            if (!matched)
             {
                 return ErrorResponseJson(
                     context,
@@ -881,7 +904,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         return RestApiJsonSerializer.Serialize(new HrSuccessResponse
                         {
                             Success = true,
-                            Data = JToken.Parse(s)
+                            Data = ParseDriverJson(s)
                         });
                     }
                 }
@@ -966,16 +989,17 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     JObject st = new JObject();
                     try
                     {
-                        // Offline, not-implemented and parse failures are all caught here, so they
-                        // never reach HandleHrError from inside the loop.
-                        st = JObject.Parse(GetLightweightStatusForWait(context));
+                        // Offline, not-implemented and parse failures are rethrown here, so they
+                        // reach HandleHrError instead of ending the wait as idle.
+                        st = (JObject)ParseDriverJson(GetLightweightStatusForWait(context));
                     }
                     catch
                     {
-                        // status unavailable: treated as an empty status
+                        // status unavailable: the state is unknown, so the error is reported
+                        throw;
                     }
-                    // A status without instrumentIsBusy, including the empty object used after a
-                    // failed poll, reads as not busy and ends the wait with success.
+                    // A status without instrumentIsBusy reads as not busy and ends the wait with
+                    // success.
                     bool busy = st["instrumentIsBusy"]?.Value<bool>() ?? false;
                     if (!busy)
                     {
@@ -1293,7 +1317,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 {
                     if (jr is string js)
                     {
-                        JObject data = JObject.Parse(js);
+                        JObject data = (JObject)ParseDriverJson(js);
                         // The hash covers the parsed data object, not the envelope, matching what
                         // the setpoint check recomputes.
                         HrSetResponseEtag(context, HrComputeWeakEtag(data));
@@ -1532,7 +1556,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 {
                     if (jr is string s)
                     {
-                        var data = JObject.Parse(s);
+                        var data = (JObject)ParseDriverJson(s);
                         // Reuses the rotational status command and extracts its rheology part. A
                         // missing or non-object rheology falls back to the synthetic one.
                         return SerializeHrSuccess(data["rheology"] as JObject ?? DefaultRheology(), ex);
@@ -1801,7 +1825,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 {
                     if (jr is string s)
                     {
-                        return SerializeHrSuccess(JToken.Parse(s), ex);
+                        return SerializeHrSuccess(ParseDriverJson(s), ex);
                     }
                 }
                 // No synthetic fallback for paging reads; an offline instrument fails earlier with
@@ -1971,7 +1995,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 {
                     if (jr is string s)
                     {
-                        return SerializeHrSuccess(JToken.Parse(s), ex);
+                        return SerializeHrSuccess(ParseDriverJson(s), ex);
                     }
                 }
                 return ErrorResponseJson(
