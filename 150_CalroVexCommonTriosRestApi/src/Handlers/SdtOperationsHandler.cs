@@ -337,7 +337,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 ValidateSdtInstrument(context);
                 // A timeout of 0 or less falls back to 60 seconds. The loop polls every 500 ms and
                 // blocks the request thread until the furnace is open or the timeout passes.
-                // Backend errors in the poll are not checked, only IsOpen.
+                // A backend error reported by a poll ends the wait with that error.
                 var timeoutSeconds = QueryStringHelper.ParseQueryInt(context, "timeout", 60);
                 if (timeoutSeconds <= 0)
                     timeoutSeconds = 60;
@@ -351,6 +351,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
 
                     if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                         return BackendUnavailable(context);
+
+                    ThrowIfRequestError(request);
 
                     if (request.InfoEx != null &&
                         request.InfoEx.TryGetValue("IsOpen", out var v) &&
@@ -393,6 +395,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
 
                     if (!RequestCenter.RequestCenter.Manager.HandleRequest(request))
                         return BackendUnavailable(context);
+
+                    ThrowIfRequestError(request);
 
                     // A missing or unreadable IsOpen is taken as closed, so this wait can succeed
                     // on the first poll with an empty reply.
