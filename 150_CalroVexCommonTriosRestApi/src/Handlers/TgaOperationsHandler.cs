@@ -365,6 +365,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                         return BackendUnavailable(context);
                     }
 
+                    ThrowIfRequestError(request);
+
                     // Check if furnace is open
                     if (request.InfoEx != null && request.InfoEx.TryGetValue("IsOpen", out object isOpen) && SafeToBool(isOpen, false))
                     {
@@ -421,6 +423,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     {
                         return BackendUnavailable(context);
                     }
+
+                    ThrowIfRequestError(request);
 
                     // Check if furnace is closed
                     if (!(request.InfoEx != null && request.InfoEx.TryGetValue("IsOpen", out object isOpen) && SafeToBool(isOpen, false)))
