@@ -435,7 +435,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 // that value is present but not a string, the "as" cast yields null, and the id
                 // then falls back to the instrument name and finally to "TMA".
                 var instrumentId = context.Properties.TryGetValue("InstrumentId", out instrumentIdOverride)
-                    ? instrumentIdOverride as string : "TMA";
+                    ? instrumentIdOverride as string : null;
 
                 var instrument = (MainApp.App as IHasInstrument)?.Instrument;
                 bool instrumentIsBusy;
