@@ -420,10 +420,10 @@ namespace CalroVex.Common.TriosRestApi.Infrastructure
                     return "rectangular";
                 case "ktmasampleshaperounddisk":
                     return "roundDisk";
-                // Matches the correctly spelt "kTmaSampleShapeCylindrical"; the instrument's
-                // misspelt "Cyclindrical" token has no case here and falls through to default
-                // unchanged.
+                // Matches the correctly spelt "kTmaSampleShapeCylindrical" and the instrument's
+                // misspelt "Cyclindrical" token.
                 case "ktmasampleshapecylindrical":
+                case "ktmasampleshapecyclindrical":
                     return "cylindrical";
                 case "ktmasampleshapesquaredisk":
                     return "squareDisk";
