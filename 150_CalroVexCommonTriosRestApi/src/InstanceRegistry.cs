@@ -61,35 +61,38 @@ namespace CalroVex.Common.TriosRestApi
         {
             try
             {
-                var instances = LoadInstances();
-                CleanupStaleInstances(instances);
-
-                // Check if already registered
-                var existing = instances.FirstOrDefault(i => i.Port == port);
-
-                if (existing != null)
+                WithRegistryLock(() =>
                 {
-                    // Update existing instance
-                    existing.ProcessId = Process.GetCurrentProcess().Id;
-                    existing.InstanceName = instanceName;
-                    existing.InstrumentIp = instrumentIp ?? "offline";
-                    existing.LastUpdated = DateTime.UtcNow;
-                }
-                else
-                {
-                    // Add new instance
-                    instances.Add(new InstanceInfoInternal
+                    var instances = LoadInstances();
+                    CleanupStaleInstances(instances);
+
+                    // Check if already registered
+                    var existing = instances.FirstOrDefault(i => i.Port == port);
+
+                    if (existing != null)
                     {
-                        Port = port,
-                        ProcessId = Process.GetCurrentProcess().Id,
-                        InstanceName = instanceName,
-                        InstrumentIp = instrumentIp ?? "offline",
-                        RegisteredAt = DateTime.UtcNow,
-                        LastUpdated = DateTime.UtcNow
-                    });
-                }
+                        // Update existing instance
+                        existing.ProcessId = Process.GetCurrentProcess().Id;
+                        existing.InstanceName = instanceName;
+                        existing.InstrumentIp = instrumentIp ?? "offline";
+                        existing.LastUpdated = DateTime.UtcNow;
+                    }
+                    else
+                    {
+                        // Add new instance
+                        instances.Add(new InstanceInfoInternal
+                        {
+                            Port = port,
+                            ProcessId = Process.GetCurrentProcess().Id,
+                            InstanceName = instanceName,
+                            InstrumentIp = instrumentIp ?? "offline",
+                            RegisteredAt = DateTime.UtcNow,
+                            LastUpdated = DateTime.UtcNow
+                        });
+                    }
 
-                SaveInstances(instances);
+                    SaveInstances(instances);
+                });
             }
             catch (Exception ex)
             {
@@ -104,9 +107,12 @@ namespace CalroVex.Common.TriosRestApi
         {
             try
             {
-                var instances = LoadInstances();
-                instances.RemoveAll(i => i.Port == port);
-                SaveInstances(instances);
+                WithRegistryLock(() =>
+                {
+                    var instances = LoadInstances();
+                    instances.RemoveAll(i => i.Port == port);
+                    SaveInstances(instances);
+                });
             }
             catch (Exception ex)
             {
@@ -121,9 +127,13 @@ namespace CalroVex.Common.TriosRestApi
         {
             try
             {
-                var instances = LoadInstances();
-                CleanupStaleInstances(instances);
-                SaveInstances(instances); // Save cleaned list
+                List<InstanceInfoInternal> instances = null;
+                WithRegistryLock(() =>
+                {
+                    instances = LoadInstances();
+                    CleanupStaleInstances(instances);
+                    SaveInstances(instances); // Save cleaned list
+                });
 
                 return instances.Select(i => new InstanceInfo
                 {
@@ -141,6 +151,26 @@ namespace CalroVex.Common.TriosRestApi
             }
         }
 
+        private static void WithRegistryLock(Action action)
+        {
+            using (var mutex = new Mutex(false, RegistryFileMutexName))
+            {
+                if (!mutex.WaitOne(TimeSpan.FromSeconds(20), false))
+                {
+                    throw new TimeoutException("Timed out waiting for instance registry file mutex");
+                }
+
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
+            }
+        }
+
         private static List<InstanceInfoInternal> LoadInstances()
         {
             try
@@ -153,7 +183,7 @@ namespace CalroVex.Common.TriosRestApi
                     if (!mutex.WaitOne(TimeSpan.FromSeconds(20), false))
                     {
                         RestApiLogger.LogWarning("Timed out waiting for instance registry file mutex during load");
-                        return new List<InstanceInfoInternal>();
+                        throw new TimeoutException("Timed out waiting for instance registry file mutex during load");
                     }
 
                     try
@@ -176,7 +206,7 @@ namespace CalroVex.Common.TriosRestApi
             catch (Exception ex)
             {
                 RestApiLogger.LogWarning("Failed to load instances from registry file", ex);
-                return new List<InstanceInfoInternal>();
+                throw;
             }
         }
 
@@ -270,10 +300,12 @@ namespace CalroVex.Common.TriosRestApi
                 try
                 {
                     // Check if process still exists
-                    var process = Process.GetProcessById(instance.ProcessId);
-                    if (process == null || process.HasExited)
+                    using (var process = Process.GetProcessById(instance.ProcessId))
                     {
-                        instances.RemoveAt(i);
+                        if (process == null || process.HasExited)
+                        {
+                            instances.RemoveAt(i);
+                        }
                     }
                 }
                 catch (ArgumentException)
