@@ -20,6 +20,7 @@ namespace CalroVex.Common.TriosRestApi.Middleware
         private readonly bool _limitByIp;
         private readonly ConcurrentDictionary<string, RateLimitTracker> _rateLimitTrackers;
         private readonly Timer _cleanupTimer;
+        private readonly object _rateLimitLock = new object();
         private const int CleanupIntervalMinutes = 15;
         private const int TrackerExpirationHours = 2;
 
@@ -72,8 +73,16 @@ namespace CalroVex.Common.TriosRestApi.Middleware
                 return await next().ConfigureAwait(false);
             }
 
-            // Check rate limit
-            RateLimitResult limitResult = CheckRateLimit(rateLimitKey);
+            // Check rate limit and record the request in one step
+            RateLimitResult limitResult;
+            lock (_rateLimitLock)
+            {
+                limitResult = CheckRateLimit(rateLimitKey);
+                if (limitResult.Allowed)
+                {
+                    RecordRequest(rateLimitKey);
+                }
+            }
 
             if (!limitResult.Allowed)
             {
@@ -95,9 +104,6 @@ namespace CalroVex.Common.TriosRestApi.Middleware
                 // the response body is already set.
                 return false;
             }
-
-            // Record the request
-            RecordRequest(rateLimitKey);
 
             // Continue to next middleware
             return await next().ConfigureAwait(false);
