@@ -783,11 +783,32 @@ namespace CalroVex.Common.TriosRestApi.Middleware
                     $"Request body too large. Maximum size: {maxRequestSize / (1024 * 1024)} MB. Actual size: {context.Request.ContentLength64 / (1024 * 1024)} MB");
             }
 
+            // The raw bytes are read in chunks and counted against the byte limit as they arrive,
+            // so an oversized body is rejected before it is fully buffered. InputStream is
+            // disposed after this block, so nothing can read the raw stream afterwards.
+            var buffered = new System.IO.MemoryStream();
+            using (var input = context.Request.InputStream)
+            {
+                var chunk = new byte[81920];
+                int read;
+                while ((read = await input.ReadAsync(chunk, 0, chunk.Length).ConfigureAwait(false)) > 0)
+                {
+                    if (maxRequestSize > 0 && buffered.Length + read > maxRequestSize)
+                    {
+                        throw new InvalidOperationException(
+                            $"Request body too large. Maximum size: {maxRequestSize / (1024 * 1024)} MB.");
+                    }
+
+                    buffered.Write(chunk, 0, read);
+                }
+            }
+
+            buffered.Position = 0;
+
             // The request's own ContentEncoding decodes the bytes, so a charset that does not
-            // match the payload produces garbled text rather than an error. Disposing the reader
-            // also disposes InputStream, so nothing can read the raw stream after this block.
+            // match the payload produces garbled text rather than an error.
             using (var reader = new System.IO.StreamReader(
-                context.Request.InputStream,
+                buffered,
                 context.Request.ContentEncoding))
             {
                 // The assignment happens before the size check below, so the cached body is set
@@ -797,9 +818,8 @@ namespace CalroVex.Common.TriosRestApi.Middleware
                 // Check actual body size after reading, in case ContentLength64 is not set or is incorrect.
                 if (maxRequestSize > 0 && context.RequestBody != null && context.RequestBody.Length > maxRequestSize)
                 {
-                    // RequestBody.Length counts decoded UTF-16 characters, not bytes, so this
-                    // check compares a character count against the byte limit. It runs after the
-                    // whole stream has been read into memory. The body is already stored in
+                    // RequestBody.Length counts decoded UTF-16 characters; the byte limit itself
+                    // is enforced while the raw bytes are read above. The body is already stored in
                     // context.RequestBody at this point, so a later call to ReadRequestBodyAsync
                     // for the same context returns it from the check at the top without running
                     // this comparison again.
