@@ -697,7 +697,7 @@ namespace CalroVex.Common.TriosRestApi
             html.Append("\r\n");
             html.Append("  -H \"Content-Type: application/json\" \\");
             html.Append("\r\n");
-            html.Append("  -d \"{\"title\": \"Confirmation\", \"message\": \"Do you want to continue?\", \"buttons\": \"YesNo\", \"icon\": \"Question\"}\"</code></div>");
+            html.Append("  -d \"{\\\"title\\\": \\\"Confirmation\\\", \\\"message\\\": \\\"Do you want to continue?\\\", \\\"buttons\\\": \\\"YesNo\\\", \\\"icon\\\": \\\"Question\\\"}\"</code></div>");
             html.Append("            <p><strong>Note:</strong> This endpoint blocks until the user clicks a button — avoid in unattended automation.</p>");
             html.Append("        </div>");
             html.Append("        <div class=\"endpoint\">");
