@@ -332,7 +332,7 @@ namespace CalroVex.Common.TriosRestApi
             _cachedDscSpec = LoadElsaFenpec(
                 Path.Combine("Specs", "DSC", "dsc-api-spec.json"),
                 "TriosRestApi.dsc-api-spec.json",
-                "dsc-api-spec",
+                ".dsc-api-spec",
                 "DSC");
             return _cachedDscSpec;
         }
@@ -472,7 +472,7 @@ namespace CalroVex.Common.TriosRestApi
                     sb.Append(", \"fileLocation\": \"").Append(found.Replace("\\", "\\\\")).Append("\"");
                     // Size is optional; a failure here leaves the entry without fileSize instead
                     // of aborting the report.
-                    try { sb.Append(", \"fileSize\": ").Append(new FileInfo(found).Length); } catch { }
+                    try { long fileSize = new FileInfo(found).Length; sb.Append(", \"fileSize\": ").Append(fileSize); } catch { }
                 }
                 sb.Append(" }");
                 if (i < specCheck.Length - 1) sb.Append(",");
