@@ -144,9 +144,10 @@ namespace CalroVex.Common.TriosRestApi
         /// </summary>
         public void Shutdown()
         {
-            // Stop does not dispose the service. The instance is only released, and the next
+            // Stop does not dispose the service, so it is disposed here, and the next
             // Initialize creates a new one.
             Stop();
+            _service?.Dispose();
             _service = null;
             _isInitialized = false;
         }
