@@ -36,7 +36,8 @@ namespace CalroVex.Common.TriosRestApi
         {
             get
             {
-                if (_defaultSettings == null)
+                var current = _defaultSettings;
+                if (current == null)
                 {
                     lock (_lockObject)
                     {
@@ -44,11 +45,12 @@ namespace CalroVex.Common.TriosRestApi
                         {
                             _defaultSettings = CreateDefaultSettings();
                         }
+                        current = _defaultSettings;
                     }
                 }
                 // A copy is returned each time, so callers that change it cannot alter the shared
                 // instance. Each read therefore costs one allocation.
-                return new JsonSerializerSettings(_defaultSettings);
+                return new JsonSerializerSettings(current);
             }
         }
 
