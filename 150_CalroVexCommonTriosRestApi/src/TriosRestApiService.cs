@@ -135,8 +135,8 @@ namespace CalroVex.Common.TriosRestApi
         public TriosRestApiService(int port = 8080, bool allowRemoteConnections = false, List<string> allowedIpAddresses = null, bool jwtEnabled = false, string jwtSecretKey = null, int jwtExpirationMinutes = 60, string instrumentIpAddress = null, int maxConcurrentRequests = DefaultMaxConcurrentRequests)
         {
             _configuredPort = port;
-            // Routes are registered in the constructor using this value. They keep the configured
-            // port even if Start later falls back to another one.
+            // Routes are registered in the constructor using this value. Start registers them
+            // again with the port that actually binds.
             _actualPort = port; // Will be updated when we find an available port
             _allowRemoteConnections = allowRemoteConnections;
             _allowedIpAddresses = allowedIpAddresses ?? new List<string>();
@@ -207,7 +207,7 @@ namespace CalroVex.Common.TriosRestApi
 
             // Determine base URL for route registration
             string localIpAddressForRoutes = _allowRemoteConnections ? GetLocalIpAddress() : "localhost";
-            // This URL uses ActualPort, which still equals the configured port at this point.
+            // This URL uses ActualPort, the configured port until Start binds one.
             string serviceBaseUrl = $"http://{localIpAddressForRoutes}:{ActualPort}";
 
             // Register all routes
@@ -392,6 +392,10 @@ namespace CalroVex.Common.TriosRestApi
                 _baseUrl = RestApiUrlHelpers.BuildApiUrl("localhost", _actualPort, string.Empty, false);
             }
 
+            // Rebuild routes and middleware so generated URLs carry the bound port
+            _rateLimitingMiddleware?.Dispose();
+            InitializeMiddlewarePipeline();
+
             // Register instance in the registry
             RegisterInstance();
 
@@ -426,13 +430,6 @@ namespace CalroVex.Common.TriosRestApi
 
                 // Unregister instance from the registry
                 UnregisterInstance();
-
-                // Dispose rate limiting middleware
-                _rateLimitingMiddleware?.Dispose();
-                // The semaphore is disposed here but never recreated, so Start after Stop on the
-                // same instance would use a disposed limiter. RestApiIntegration always creates a
-                // new service after Shutdown.
-                _concurrencyLimiter?.Dispose();
 
                 // Stop the listener - this will cause GetContextAsync to throw
                 _listener?.Stop();
@@ -807,6 +804,9 @@ namespace CalroVex.Common.TriosRestApi
                 if (disposing)
                 {
                     Stop();
+                    // Released here rather than in Stop, so the service can start again after stopping.
+                    _rateLimitingMiddleware?.Dispose();
+                    _concurrencyLimiter?.Dispose();
                 }
                 _disposed = true;
             }
