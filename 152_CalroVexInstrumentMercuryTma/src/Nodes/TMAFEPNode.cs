@@ -1031,12 +1031,12 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
             get => _gotoStandbyTemperatureWhenIdle;
             set
             {
-                // When the cooler is liquid, the field is forced to true before the comparison
-                // below. The comparison is therefore made against true, whatever the field held
+                // When the cooler is liquid, the requested value is forced to true before the
+                // comparison below. The comparison is therefore made against what the field held
                 // before.
                 if (CoolerType == MercuryTMACoolerTypeEnum.Liquid)
                 {
-                    _gotoStandbyTemperatureWhenIdle = true;
+                    value = true;
                     RaisePropertyChanged(nameof(GotoStandbyTemperatureWhenIdle));
                 }
 
@@ -1202,8 +1202,10 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
                 // The equality guard stops a repeated value from sending another probe type
                 // command.
                 if (_probeType == value) return;
-                _probeType = value;
-                SetProbeType(_probeType);
+                if (SetProbeType(value))
+                {
+                    _probeType = value;
+                }
                 RaisePropertyChanged(nameof(this.ProbeType));
                 RaisePropertyChanged("ProbeUpVisibility");
                 RaisePropertyChanged("ProbeTypeList");
@@ -1257,8 +1259,8 @@ namespace CalroVex.InstrumentMercuryTma.Nodes
                 }
             }
 
-            // This returns true whether or not the query succeeded.
-            return true;
+            // This returns false when the query did not succeed.
+            return false;
         }
 
 
