@@ -175,9 +175,12 @@ namespace CalroVex.Common.TriosPythonScripting
 		/// <returns>a reference to the script host</returns>
         public static IPythonScriptHost RunScript(IMainApp app, Dictionary<string, object> varDict = null)
         {
-           // queryScriptFile returns null when the dialog is cancelled, and that null is passed
-           // straight on as the script file name.
-           return RunScript(app, queryScriptFile(app.MainForm), varDict, null);
+           // queryScriptFile returns null when the dialog is cancelled; then nothing is run and
+           // null is returned.
+           string scriptFileName = queryScriptFile(app.MainForm);
+           if (scriptFileName == null)
+               return null;
+           return RunScript(app, scriptFileName, varDict, null);
         }
 
 		/// <summary>
