@@ -66,9 +66,10 @@ namespace CalroVex.CommonComponents.TriosScripting.DebugUI
             {
                 this.BeginInvoke(new MethodInvoker(() =>
                 {
-                    // This posts behind any pending ScrollToLine; a scroll queued before a shorter
-                    // script arrives can index past the new rows.
+                    // This posts behind any pending ScrollToLine. currentLine is reset with the rows,
+                    // so a later scroll does not index past the new rows.
                     this.codeLineView.ClearList();
+                    this.currentLine = -1;
                     // Splitting on '\n' alone leaves any '\r' at the end of each line. A trailing
                     // newline adds one empty last row.
                     string[] lines = value.Split('\n');
@@ -181,7 +182,7 @@ namespace CalroVex.CommonComponents.TriosScripting.DebugUI
                 {
                     Host.BreakPoints.Add(rowClicked);
                 }
-                item.BackgroundColor = System.Drawing.SystemColors.Window;
+                item.BackgroundColor = this.currentLine + 1 == rowClicked ? System.Drawing.SystemColors.Highlight : System.Drawing.SystemColors.Window;
                 if (this.currentLine + 1 == rowClicked)
                 {
                     item.ImageIndex = Host.BreakPoints != null && Host.BreakPoints.Contains(rowClicked) ? 2 : 0;
