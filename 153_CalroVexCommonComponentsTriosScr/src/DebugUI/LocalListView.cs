@@ -22,27 +22,27 @@ namespace CalroVex.CommonComponents.TriosScripting.DebugUI
         /// </summary>
         protected virtual void updateVariableDictionary(Dictionary<string, string> localVars)
         {
-            List<string> removeItems = new List<string>();
+            List<ListViewItem> removeItems = new List<ListViewItem>();
             foreach (ListViewItem item in localsListView.Items)
             {
                 if (!localVars.ContainsKey(item.Name))
                 {
-                    // Names are gathered first and removed afterwards because changing Items while
+                    // Items are gathered first and removed afterwards because changing Items while
                     // enumerating it would break the loop.
-                    removeItems.Add(item.Name);
+                    removeItems.Add(item);
                 }
             }
             // little strange, but lsitviewItems could be null if I don't copy them into a new list.
-            foreach (string item in removeItems)
+            foreach (ListViewItem item in removeItems)
             {
-                localsListView.Items.RemoveByKey(item);
+                localsListView.Items.Remove(item);
             }
 
             //add any new items to the list
             bool sortRequired = false;
             foreach (string varname in localVars.Keys)
             {
-                if (!localsListView.Items.ContainsKey(varname))
+                if (!containsItemExact(varname))
                 {
                     // "empty" is only a placeholder; the value loop below overwrites it on this
                     // same call.
@@ -65,6 +65,18 @@ namespace CalroVex.CommonComponents.TriosScripting.DebugUI
                 string value = localVars[item.Name];
                 item.SubItems[1].Text = value;
             }
+        }
+
+        private bool containsItemExact(string name)
+        {
+            foreach (ListViewItem item in localsListView.Items)
+            {
+                if (string.Equals(item.Name, name, StringComparison.Ordinal))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }
