@@ -58,7 +58,7 @@ namespace CalroVex.CommonComponents.TriosScripting
 
         public override void Write(bool value)
         {
-            base.Write(value);
+            base.Write(value.ToString());
             LaunchEvent(value.ToString());
         }
 
