@@ -73,9 +73,9 @@ namespace CalroVex.CommonComponents.TriosScripting
             string name = "PyNotifyId_" + id;
             string defValue = "---- Missing ----";
             try{
-                // GetString returns null for a missing key, which overwrites the default. The
-                // placeholder text survives only if the lookup throws.
-                defValue = Resources.ResourceManager.GetString(name);
+                // GetString returns null for a missing key, in which case the placeholder
+                // text is kept, as it is if the lookup throws.
+                defValue = Resources.ResourceManager.GetString(name) ?? defValue;
             } catch{}
             return defValue;
         }
