@@ -165,6 +165,7 @@ namespace CalroVex.CommonComponents.TriosScripting
         // host sets when thread has stopped (after a main app request or error)
         public bool Stop(bool abort = false)
         {
+            Thread abortThread = null;
             lock (lockObj)
             {
                 // Stop runs both from the application and from the end of the script thread, so a
@@ -204,46 +205,48 @@ namespace CalroVex.CommonComponents.TriosScripting
                 // lookups by ScriptId stop finding a host that is shutting down.
                 ScriptHostFactory.Remove(ScriptId);
 
-                if (abort)
-                {
-                    //
-                    try
-                    {
-                        // Resume lets a suspended thread reach the KeyboardInterrupt below. Its
-                        // failure is ignored on purpose, and the finally block runs either way.
-                        _pythonThread.Resume();
-                    }
-                    catch (Exception)
-                    {
-                        // if _pythonThread is not suspended, Resume() throws
-                    }
-                    finally
-                    {
-                        try
-                        {
-                            using (Py.GIL())
-                            {
-                                // The interrupt is raised with the GIL held on the calling thread.
-                                // If the Python route throws, the .NET thread is aborted instead;
-                                // the thread's own ThreadAbortException handlers swallow the abort
-                                // so that it ends quietly.
-                                PythonEngine.Exec("raise KeyboardInterrupt()");
-                            }
-                        }
-                        catch
-                        {
-                            // _pythonThread may already be null here if this Stop call came from
-                            // the script thread itself, which passes no abort flag; only an abort
-                            // call reaches this line.
-                            _pythonThread.Abort();
-                        }
-                    }
-                }
-
                 // The thread reference and the stopped flag change together under lockObj, so a
                 // concurrent Stop sees either both old or both new values.
+                abortThread = _pythonThread;
                 _pythonThread = null;
                 _stopped = true;
+            }
+
+            // The thread is interrupted after lockObj is released, so the script thread can still
+            // take the lock while it holds the GIL.
+            if (abort)
+            {
+                //
+                try
+                {
+                    // Resume lets a suspended thread reach the KeyboardInterrupt below. Its
+                    // failure is ignored on purpose, and the finally block runs either way.
+                    abortThread.Resume();
+                }
+                catch (Exception)
+                {
+                    // if the thread is not suspended, Resume() throws
+                }
+                finally
+                {
+                    try
+                    {
+                        using (Py.GIL())
+                        {
+                            // The interrupt is raised with the GIL held on the calling thread.
+                            // If the Python route throws, the .NET thread is aborted instead;
+                            // the thread's own ThreadAbortException handlers swallow the abort
+                            // so that it ends quietly.
+                            PythonEngine.Exec("raise KeyboardInterrupt()");
+                        }
+                    }
+                    catch
+                    {
+                        // The script thread's own Stop call passes no abort flag; only an abort
+                        // call reaches this line.
+                        abortThread.Abort();
+                    }
+                }
             }
 
             // Done is set outside the lock, but the setter takes the lock itself. SetIdle only
@@ -503,11 +506,6 @@ namespace CalroVex.CommonComponents.TriosScripting
                     Trace.WriteLine("Python.NET: Warning - error setting PythonHome (will retry after initialization): " + ex.Message);
                 }
             }
-
-            // _stopped is cleared before the engine checks below. Any early return after this
-            // point leaves the host marked as running with no thread, and Stop will then
-            // dereference a null _pythonThread.
-            _stopped = false;
 
             // Change debug state to Start
             NotificationCenter.Manager.post("SH_ABOUTTOSTART", new Notification
@@ -823,6 +821,22 @@ namespace CalroVex.CommonComponents.TriosScripting
                                     scriptString = string.Format("__name__ = '__main__'\nta_script_id = '{0}'\n{1}", ScriptId, scriptString);
                                     
                                     Trace.WriteLine("Creating Python module from script (ScriptId: " + ScriptId + ")");
+
+                                    //   Host variables are placed in a module registered under ScriptId, which
+                                    //     FromString reuses, so the script's globals already hold them.
+                                    if (_variableDictonary.Count > 0)
+                                    {
+                                        using (Python.Runtime.PyObject sys = Python.Runtime.Py.Import("sys"))
+                                        using (Python.Runtime.PyObject modules = sys.GetAttr("modules"))
+                                        using (Python.Runtime.PyModule vars = Python.Runtime.Py.CreateScope(ScriptId))
+                                        {
+                                            foreach (KeyValuePair<string, object> kvp in _variableDictonary)
+                                            {
+                                                vars.Set(kvp.Key, kvp.Value);
+                                            }
+                                            modules[ScriptId] = vars;
+                                        }
+                                    }
                                     
                                     //   Add code to the module that may have been overwritten/replaced by user code
                                     using (Python.Runtime.PyModule scope = Python.Runtime.PyModule.FromString(ScriptId, scriptString))
@@ -953,6 +967,9 @@ namespace CalroVex.CommonComponents.TriosScripting
                 Name = string.Format("PythonnetScriptHost:{0}", ScriptId),
                 CurrentCulture = Thread.CurrentThread.CurrentCulture
             };
+            // The host counts as running only once its thread exists, so an early return above
+            // leaves it stopped.
+            _stopped = false;
             // RUNNING is reported after Start returns, so a very short script can report IDLE from
             // Stop before this RUNNING arrives.
             _pythonThread.Start();
@@ -1094,6 +1111,15 @@ namespace CalroVex.CommonComponents.TriosScripting
         //
         public void SaveBreakPoints()
         {
+            if (string.IsNullOrEmpty(_breakPointFileName) && !string.IsNullOrEmpty(FileName))
+            {
+                _breakPointFileName = FileName + breakPointFileExt;
+            }
+            if (string.IsNullOrEmpty(_breakPointFileName))
+            {
+                // Without a script file there is nowhere beside it to store the breakpoints.
+                return;
+            }
             // The old file is deleted first, so an empty breakpoint list leaves no .bkp file at
             // all instead of an empty one.
             if (System.IO.File.Exists(_breakPointFileName))
