@@ -455,7 +455,7 @@ namespace CalroVex.CommonComponents.TriosScripting
             bool status = false;
 
             // If there's a debug script, great, let's stop it.
-            if (ScriptHdlr.ScriptDebugHost != null)
+            if (ScriptHdlr.ScriptDebugHost != null && ScriptState == ScriptDebugState.Run)
             {
                 if (ScriptState == ScriptDebugState.Run)
                 {
@@ -569,9 +569,6 @@ namespace CalroVex.CommonComponents.TriosScripting
                         {
                             ScriptCmdConsumer._handlingGraphMergeByTime = true;
                             (MainApp.App as ICmdConsumer).HandleCmd(mi);
-                            // Blocks the calling thread for 10 seconds while the flag is held,
-                            // including the UI thread if called from a menu.
-                            Thread.Sleep(10000);
                         }
                         finally
                         {
