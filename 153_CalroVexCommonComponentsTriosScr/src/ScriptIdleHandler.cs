@@ -277,7 +277,7 @@ namespace CalroVex.CommonComponents.TriosScripting
                     var fileName = Path.Combine(scriptPath, lastScriptEvent.ScriptFile);
 
                     // A queued event whose file vanished is dropped silently and lastScriptEvent
-                    // stays set until the host next reports Done.
+                    // is cleared so later scans and events can proceed.
                     if (File.Exists(fileName))
                     {
                         System.Diagnostics.Trace.WriteLine(" ****** FireScriptQueue Script file: "
@@ -285,6 +285,10 @@ namespace CalroVex.CommonComponents.TriosScripting
 
                         _scriptEventHost.FileName = fileName;
                         _scriptEventHost.Execute();
+                    }
+                    else
+                    {
+                        lastScriptEvent = null;
                     }
                 }
                 else
@@ -306,7 +310,12 @@ namespace CalroVex.CommonComponents.TriosScripting
                         {
                             // Extension to signal as executed, avoid wildcards, if file exists.
                             if (File.Exists(lastScriptEvent.ScriptFile))
-                                File.Move(lastScriptEvent.ScriptFile, Path.ChangeExtension(lastScriptEvent.ScriptFile,"_py"));
+                            {
+                                var doneFile = Path.ChangeExtension(lastScriptEvent.ScriptFile, "_py");
+                                if (File.Exists(doneFile))
+                                    File.Delete(doneFile);
+                                File.Move(lastScriptEvent.ScriptFile, doneFile);
+                            }
                         }
                         lastScriptEvent = null;
                     }
