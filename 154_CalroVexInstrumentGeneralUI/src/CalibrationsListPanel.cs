@@ -208,6 +208,10 @@ namespace CalroVex.InstrumentGeneralUI
       {
         DocumentManager.CalibrationStateChanged -= DocumentManagerCalibrationStateChanged;
       }
+      if (disposing && ApplicationHelper.DocViewApp != null)
+      {
+        ApplicationHelper.DocViewApp.ActiveDocumentChanged -= CalibrationsListPanelActiveDocumentChanged;
+      }
     }
 
     protected override void Dispose(bool disposing)
