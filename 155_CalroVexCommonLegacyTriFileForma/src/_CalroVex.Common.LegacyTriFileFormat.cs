@@ -363,7 +363,7 @@ namespace CalroVex.Common.LegacyTriFileFormat
         /// the whole range that AttributeFields.DataType accepts; a data type left out of it is
         /// rejected by that field's predicate.
         /// </summary>
-        public static readonly Immutable2.IImmutableSet AllFields = Immutable2.ImmutableSet.Create(Boolean, String, DateTime, Keyword, Symbol, Int32, Int64, Double, Single, Guid, EntityReference, ExternalDataReference);
+        public static readonly Immutable2.IImmutableSet AllFields = Immutable2.ImmutableSet.Create(Boolean, String, DateTime, Keyword, Symbol, UInt8, Int16, UInt16, Int32, UInt32, Int64, Double, Single, Guid, EntityReference, ExternalDataReference);
     }
 
     #endregion Attribute Data Type
