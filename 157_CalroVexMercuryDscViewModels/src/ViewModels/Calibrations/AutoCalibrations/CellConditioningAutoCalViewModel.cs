@@ -55,9 +55,9 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
                 {
                     return PanTypeList.Find(item => item.PanType == MercuryPanTypesEnum.PAN_ALUMINUM);
                 }
-                // Throws if the test has no selected pan type, which the Initialize code never
-                // sets.
-                return PanTypeList.Find(item => item.PanType == _dscCalibrationService.CellConditioningTest.SelectedPanType.PanType);
+                // Returns null if the test has no selected pan type, which the Initialize code
+                // never sets.
+                return PanTypeList.Find(item => item.PanType == _dscCalibrationService.CellConditioningTest.SelectedPanType?.PanType);
             }
             set
             {
