@@ -690,6 +690,12 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             if (testList.Count == 0)
             {
                 testList = new List<ITest>() { CommonTest.Clone() as ITest };
+                if (!IsCalibrationGridParam((string)arg))
+                {
+                    testList[0].TestTypeField(MercuryProcedureType.Verification);
+                    testList[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.Verification);
+                    testList[0].Procedure.Signals = _verificationSignals.ToArray();
+                }
             }
             else
             {
