@@ -193,6 +193,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             var firstRow = new IsothermalTemperatureRow { RowNumber = 1, Segment = CreateSegment(DefaultTemperature) };
             SubscribeRow(firstRow);
             TemperatureRows.Add(firstRow);
+            RefreshRemoveCanExecute();
 
             SyncTestsFromRows();
         }
