@@ -582,6 +582,13 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             if (testsInList.Count == 0)
             {
                 testsInList = new List<ITest> { (ITest)CommonTest.Clone() };
+                if (!(((string)arg == "CalibrationRadioDataGrid")
+                    || ((string)arg == "CalibrationCheckBoxDataGrid")))
+                {
+                    testsInList[0].TestTypeField(MercuryProcedureType.StandardVerifyTemperature);
+                    testsInList[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyTemperature);
+                    testsInList[0].Procedure.Signals = _verificationSignals.ToArray();
+                }
             }
             else
                 listTest = new List<ITest>(testsInList);
@@ -817,8 +824,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             _verificationRadioChecked = (_dscCalibrationService.TempVerifyTests != null && !_dscCalibrationService.TempCalVerifyAfterCal && _dscCalibrationService.TempVerifyTests.Count != 0);
             _calIfVerifyFailsChecked = _dscCalibrationService.TempVerifyCalIfFail;
             // The criteria are taken from the first verification run when one exists. Otherwise
-            // only the temperature criterion on the current CommonTest is reset, and that test is
-            // then replaced on the next line.
+            // only the temperature criterion on the loaded test is reset before it is cloned into
+            // CommonTest.
             if (_dscCalibrationService.TempVerifyTests != null && _dscCalibrationService.TempVerifyTests.Count > 0)
             {
                 test.VerificationCriteriaTemperature = _dscCalibrationService.TempVerifyTests[0].VerificationCriteriaTemperature;
@@ -826,7 +833,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
             }
             else
             {
-                CommonTest.VerificationCriteriaTemperature = 0.1f;
+                test.VerificationCriteriaTemperature = 0.1f;
             }
             // CommonTest becomes a clone, so later edits to the shared settings never change the
             // loaded run directly.
