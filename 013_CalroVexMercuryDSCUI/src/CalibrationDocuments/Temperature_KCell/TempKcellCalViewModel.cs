@@ -620,8 +620,6 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
                     switch (kcellCortex.HeatFlowType)
                     {
                         case MercuryHeatFlowType.HeatFlowT1:
-                            // The null check covers only the value test. The validity flag below
-                            // is read either way.
                             if (response != null)
                             {
                                 // A cell constant of exactly 1 means no correction, and it is
@@ -635,7 +633,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
                             }
                             // The validity flag is the result of the residual check for this heat
                             // flow type.
-                            if (!response.T1valid)
+                            if (response != null && !response.T1valid)
                             {
                                 error = MercuryTransformationErrors.ResidualsExceedLimit;
                                 reason = string.Format(Resources.ValueIsOutOfRange, Resources.KCell);
@@ -653,7 +651,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
                                 }
                             }
 
-                            if (!response.T4valid)
+                            if (response != null && !response.T4valid)
                             {
                                 error = MercuryTransformationErrors.ResidualsExceedLimit;
                                 reason = string.Format(Resources.ValueIsOutOfRange, Resources.KCell);
@@ -673,7 +671,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
                                 }
                             }
 
-                            if (!response.T4Pvalid)
+                            if (response != null && !response.T4Pvalid)
                             {
                                 error = MercuryTransformationErrors.ResidualsExceedLimit;
                                 reason = string.Format(Resources.ValueIsOutOfRange, Resources.KCell);

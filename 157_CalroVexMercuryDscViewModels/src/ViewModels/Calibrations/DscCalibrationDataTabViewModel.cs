@@ -334,7 +334,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations
                     {
                         kCellList.Add(item);
                     }
-                    if (item.Dependencies.ContainsKey(CalibrationTypes.T1) && SelectedT1CalData != null 
+                    else if (item.Dependencies.ContainsKey(CalibrationTypes.T1) && SelectedT1CalData != null 
                         && InstrumentService.Cortex.Calibrations.ContainsKey(CalibrationTypes.T1) && ((IMercuryCalibration)InstrumentService.Cortex.Calibrations[CalibrationTypes.T1]).GUID == item.Dependencies[CalibrationTypes.T1])
                     {
                         kCellList.Add(item);
@@ -360,7 +360,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations
                     {
                         tempList.Add(item);
                     }
-                    if (item.Dependencies.ContainsKey(CalibrationTypes.T1) && SelectedT1CalData != null 
+                    else if (item.Dependencies.ContainsKey(CalibrationTypes.T1) && SelectedT1CalData != null 
                         && InstrumentService.Cortex.Calibrations.ContainsKey(CalibrationTypes.T1) && ((IMercuryCalibration)InstrumentService.Cortex.Calibrations[CalibrationTypes.T1]).GUID == item.Dependencies[CalibrationTypes.T1])
                     {
                         tempList.Add(item);
@@ -706,7 +706,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations
                             }
                             // This runs after the 1.0 check, so when both fail, the out-of-range
                             // message replaces the offset message.
-                            if (!response.T1valid)
+                            if (response != null && !response.T1valid)
                             {
                                 message = string.Format(Resources.ValueIsOutOfRange, (Resources.KCell));
                                 status = false;
@@ -722,7 +722,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations
                                     status = false;
                                 }
                             }
-                            if (!response.T4valid)
+                            if (response != null && !response.T4valid)
                             {
                                 message = string.Format(Resources.ValueIsOutOfRange, (Resources.KCell));
                                 status = false;
@@ -739,7 +739,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations
                                     status = false;
                                 }
                             }
-                            if (!response.T4Pvalid)
+                            if (response != null && !response.T4Pvalid)
                             {
                                 message = string.Format(Resources.ValueIsOutOfRange, (Resources.KCell));
                                 status = false;
