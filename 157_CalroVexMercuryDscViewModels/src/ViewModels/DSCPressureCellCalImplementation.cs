@@ -49,7 +49,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 if (value != null )
                 {
                     // Command states are re-evaluated only on the first non-null list, not on
-                    // every update. Going back to null clears the flag without re-evaluating.
+                    // every update. Going back to null clears the flag and re-evaluates.
                     if (_gotSignals != true)
                     {
                         _gotSignals = true;
@@ -58,6 +58,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 }
                 else {
                     _gotSignals = false;
+                    AssertCanExecuteChanges();
                 }
                 OnPropertyChanged("RealTimeSignals");
             }
@@ -125,7 +126,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 {
                     // Stores a clone, so the displayed instrument values are not the live
                     // calibration object held by FEP.
-                    PressureCellValuesOnInstrument = (DSCCmdGetFEPressureCalResponse)((ICloneable)InstrumentService.FEP.GetCalibration(CalibrationTypes.FEPressure)).Clone();
+                    var calibration = InstrumentService.FEP.GetCalibration(CalibrationTypes.FEPressure);
+                    PressureCellValuesOnInstrument = calibration != null ? (DSCCmdGetFEPressureCalResponse)((ICloneable)calibration).Clone() : null;
 
                 }
             };
