@@ -182,13 +182,17 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                     4096, 1, 2000, 500, 2000, MassUnit.Milligrams);
 
                 // This using declaration disposes cts when the outer try block exits. A
-                // continuation that fires after that point would be calling Cancel on a disposed
-                // source.
+                // continuation that fires after that point calls Cancel on a disposed source,
+                // and that error is caught there.
                 using var cts = new CancellationTokenSource();
                 // Bridges the stop trigger into a CancellationToken. Setting _stopWeighingTrigger
                 // cancels cts, and every later balance call and IsCancellationRequested check sees
                 // that token.
-                _stopWeighingTrigger.Task.ContinueWith(_ => cts.Cancel()); // Registers cts to call cancel after the task is triggered
+                _stopWeighingTrigger.Task.ContinueWith(_ =>
+                {
+                    try { cts.Cancel(); }
+                    catch (ObjectDisposedException) { }
+                }); // Registers cts to call cancel after the task is triggered
 
                 CancellationToken cancellationToken = cts.Token;
 
@@ -429,10 +433,14 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
 
                     // Sets the pan and lid mass as the tare value, so the next reading is the
                     // sample mass alone. A reference pan has no sample, so this step is skipped
-                    // for it. Any error returned by this call is not checked.
+                    // for it. Any error returned by this call ends the measuring.
                     if (!row.IsReferencePan)
                     {
-                        await SetTareMassAsync(balance, panLidMass, cancellationToken).ConfigureAwait(false);
+                        var setTareError = await SetTareMassAsync(balance, panLidMass, cancellationToken).ConfigureAwait(false);
+                        if (setTareError != null)
+                        {
+                            return setTareError;
+                        }
                     }
                 }
                 else
@@ -487,8 +495,14 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             // RowMeasuringCompleted is raised. When cancelled, the method returns at once.
             if (!cancellationToken.IsCancellationRequested)
             {
-                await Task.Delay(5000)
-                    .ConfigureAwait(false);
+                try
+                {
+                    await Task.Delay(5000, cancellationToken)
+                        .ConfigureAwait(false);
+                }
+                catch (OperationCanceledException)
+                {
+                }
             }
 
             return null;
