@@ -40,6 +40,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             get => _isReferencePan;
             set
             {
+                if (_isReferencePan == value) return;
                 SetProperty(ref _isReferencePan, value);
                 if (value)
                 {
