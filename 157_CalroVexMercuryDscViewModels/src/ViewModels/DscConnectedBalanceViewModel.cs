@@ -168,7 +168,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 UnSubscribeFromRowEvents(connectedBalanceRow);
             }
             ConnectedBalanceRows.Clear();
-            UpdateDeleteAllRowsCommand();
+            UpdateAllCommands();
         }
 
         /// <summary>
@@ -228,9 +228,10 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             {
                 panNumber = 1;
             }
-            // The new row's id is the current count, so after a deletion it can match an existing
-            // row's id.
-            var rowVm = new DscConnectedBalanceRowViewModel(ConnectedBalanceRows.Count, Model.InstrumentService.PanTypesList, panNumber);
+            // The new row's id is one more than the highest existing id, so it stays unique after
+            // a deletion.
+            int rowId = ConnectedBalanceRows.Count == 0 ? 0 : ConnectedBalanceRows.Max(x => x.RowId) + 1;
+            var rowVm = new DscConnectedBalanceRowViewModel(rowId, Model.InstrumentService.PanTypesList, panNumber);
             AddRowItemViewModel(rowVm);
         }
 
@@ -255,7 +256,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         }
 
         /// <summary>
-        /// Unlike Delete All, single-row removal does not refresh the commands here.
+        /// Like Delete All, single-row removal refreshes the commands here.
         /// </summary>
         private void OnRowDeletionRequested(object sender, int e)
         {
@@ -264,6 +265,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             {
                 UnSubscribeFromRowEvents(rowVm);
                 ConnectedBalanceRows.Remove(rowVm);
+                UpdateAllCommands();
             }
         }
 
