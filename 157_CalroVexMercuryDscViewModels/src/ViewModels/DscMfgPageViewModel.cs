@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows.Input;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentMercury;
@@ -17,6 +18,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         private IApplicationService _applicationService;
         private bool enableButton;
         private DSCInstrumentSettings _settings;
+        private INotifyPropertyChanged _trackedSettings;
         #endregion
 
         public DscMfgPageViewModel()
@@ -36,15 +38,37 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                {
                    AssertCanExecuteChanges();
                }
+               else if (args.PropertyName == nameof(Model.Settings))
+               {
+                   TrackModelSettings();
+                   Settings = (DSCInstrumentSettings) Model.Settings.Clone();
+               }
            };
 
             // Any change to the instrument's settings replaces the edited copy, so unapplied edits
             // are dropped.
-            Model.Settings.PropertyChanged +=
-                (sender, args) =>
-                {
-                    Settings = (DSCInstrumentSettings) Model.Settings.Clone();
-                };
+            TrackModelSettings();
+        }
+
+        private void TrackModelSettings()
+        {
+            if (ReferenceEquals(_trackedSettings, Model.Settings))
+            {
+                return;
+            }
+
+            if (_trackedSettings != null)
+            {
+                _trackedSettings.PropertyChanged -= OnModelSettingsChanged;
+            }
+
+            _trackedSettings = Model.Settings;
+            _trackedSettings.PropertyChanged += OnModelSettingsChanged;
+        }
+
+        private void OnModelSettingsChanged(object sender, PropertyChangedEventArgs args)
+        {
+            Settings = (DSCInstrumentSettings) Model.Settings.Clone();
         }
 
         private void AssertCanExecuteChanges()
@@ -87,7 +111,10 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
             if (!Model.WriteSettingsFile())
             {
                 Model.LoadSettingsFile();
+                Settings = (DSCInstrumentSettings) Model.Settings.Clone();
             }
+
+            TrackModelSettings();
         }
 
         public ICommand ApplyCommand { get; private set; }
