@@ -64,7 +64,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                         if (((DSCInstrument) Model).IsMultiSample)
                         {
                             // ReSharper disable once AssignNullToNotNullAttribute
-                            var list = _signalsService.Find(default(MercuryInstrumentTypes), id);
+                            var list = _signalsService.Find(((IMercuryInstrumentBase)Model).GetInstrumentType, id);
                             // The cast assumes the metadata implements
                             // IMercuryDSCVariableAssociations; any other type makes this null and
                             // the next line throws.
