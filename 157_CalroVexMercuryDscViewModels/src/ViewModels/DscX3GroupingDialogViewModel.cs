@@ -45,7 +45,10 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         public override void Dispose()
         {
             base.Dispose();
-            UnsubscribeEvents();
+            if (UngroupedViewModel != null)
+            {
+                UnsubscribeEvents();
+            }
         }
 
         /// <summary>
