@@ -313,14 +313,14 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                             {
                                 case "ON":
                                     Model.Cortex.Event1On = true;
-                                    while (Model.Cortex.Event1On != true)
+                                    if (Model.Cortex.Event1On != true)
                                     {
                                         Model.Cortex.Event1On = true;
                                     }
                                     break;
                                 case "OFF":
                                     Model.Cortex.Event1On = false;
-                                    while (Model.Cortex.Event1On != false)
+                                    if (Model.Cortex.Event1On != false)
                                     {
                                         Model.Cortex.Event1On = false;
                                     }

@@ -396,17 +396,16 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                         switch (request.Info["STATE"]) {
                             case "ON":
                                 this.Model.Cortex.Event1On = true;
-                                // The write is repeated until the Cortex reads back the requested
-                                // state. This blocks the request thread until the value sticks and
-                                // has no limit on retries.
-                                while (!Model.Cortex.Event1On)
+                                // The write is repeated once if the Cortex does not read back the
+                                // requested state.
+                                if (!Model.Cortex.Event1On)
                                 {
                                     Model.Cortex.Event1On = true;
                                 }
                                 break;
                             case "OFF":
                                 Model.Cortex.Event1On = false;
-                                while (Model.Cortex.Event1On)
+                                if (Model.Cortex.Event1On)
                                 {
                                     Model.Cortex.Event1On = false;
                                 }
