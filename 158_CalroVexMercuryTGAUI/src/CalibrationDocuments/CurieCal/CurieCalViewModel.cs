@@ -108,8 +108,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
 
 
             // The instrument is resolved only when the application exposes one; otherwise
-            // InstrumentService stays null and UpdateAverage, which reads
-            // InstrumentService.IsConnected, will throw.
+            // InstrumentService stays null.
             if (Utils.MainApp.App is IHasInstrument theApp)
             {
                 var inst = theApp.Instrument;
@@ -317,12 +316,12 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
 
          /// <summary>
          /// Both branches produce the same list, so the averages do not depend on whether the
-         /// instrument is connected; the connection check still requires InstrumentService to be
-         /// non-null.
+         /// instrument is connected; the connection check treats a null InstrumentService as not
+         /// connected.
          /// </summary>
          private void UpdateAverage()
          {
-             if (InstrumentService.IsConnected && InstrumentService is InstrumentMercuryTga.TGAInstrument instrumentTGA)
+             if (InstrumentService != null && InstrumentService.IsConnected && InstrumentService is InstrumentMercuryTga.TGAInstrument instrumentTGA)
              { 
                  SelectedInputFilesTempAverageList = CurieCalSummary.FillResponseWithAverageApplied();
              }
@@ -477,7 +476,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
 
                 UpdateAverage();
 
-                if (InstrumentService.IsConnected)
+                if (InstrumentService != null && InstrumentService.IsConnected)
                 {
                     // A redone analysis on a connected instrument clears AppliedPressed, so the
                     // new value has to be applied again.
@@ -509,7 +508,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
 
                 UpdateAverage();
 
-                if (InstrumentService.IsConnected)
+                if (InstrumentService != null && InstrumentService.IsConnected)
                 {
                     AppliedPressed = false;
                 }

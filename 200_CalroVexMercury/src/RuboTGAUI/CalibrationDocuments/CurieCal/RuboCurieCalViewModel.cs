@@ -134,8 +134,9 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             }
 
             // InstrumentService is set only on the branches above; if none applied it is null here
-            // and this line throws.
-            InstrumentService.Cortex.PropertyChanged += Cortex_PropertyChanged;
+            // and no instrument is followed.
+            if (InstrumentService != null)
+                InstrumentService.Cortex.PropertyChanged += Cortex_PropertyChanged;
 
             // AnalysisMode is set to None just before the check, so this method always returns
             // here and the auto-cal and polynomial-term restore below never run.
@@ -433,7 +434,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
 
         private void UpdateAverage()
         {
-            if (InstrumentService.IsConnected && InstrumentService is RuboTgaInstrument)
+            if (InstrumentService != null && InstrumentService.IsConnected && InstrumentService is RuboTgaInstrument)
             {
                 SelectedInputFilesTempAverageList = CurieCalSummary.FillResponseWithAverageApplied();
             }
@@ -665,7 +666,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
                     // index is passed on to SetComment unchecked.
                     zone.SetComment(index, $"Polynomial,{polynomials.Count.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
 
-                    if (InstrumentService.IsConnected)
+                    if (InstrumentService != null && InstrumentService.IsConnected)
                     {
                         // A new fit changes the calibration, so a connected instrument must be
                         // applied again.
@@ -741,7 +742,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
                     // file's PropertyChanged handler.
                     UpdateAverage();
 
-                    if (InstrumentService.IsConnected)
+                    if (InstrumentService != null && InstrumentService.IsConnected)
                     {
                         AppliedPressed = false;
                     }
@@ -753,7 +754,8 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
         {
             base.Dispose();
 
-            InstrumentService.Cortex.PropertyChanged -= Cortex_PropertyChanged;
+            if (InstrumentService != null)
+                InstrumentService.Cortex.PropertyChanged -= Cortex_PropertyChanged;
 
             foreach (var zone in AnalysisDocument.Results)
             {
