@@ -34,7 +34,10 @@ namespace CalroVex.Instruments.TmaRH
                 // Online, a user level other than None is rejected unless this session joined as a
                 // portal slave, so a second master connection is refused.
                 if (instAccess.offline == false && instrument.UserLevel != UserLevels.None && instrument.TheMercuryInstrument.ConnectedAs != ConnectAs.PortalSlave)
+                {
+                    instrument.TheMercuryInstrument.Disconnect();
                     throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
+                }
             }
             return instrument;
         }

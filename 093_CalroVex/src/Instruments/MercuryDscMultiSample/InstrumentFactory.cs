@@ -25,8 +25,10 @@ namespace CalroVex.Instruments.MercuryDscMultiSample {
                 // connection, so a second controlling client is refused.
                 if (!inst.Connect() && !instAccess.offline)
                     throw new Exception(Resources.InstrumentConnectionError);
-                else if (!instAccess.offline && inst.UserLevel != UserLevels.Basic && inst.TheMercuryInstrument.ConnectedAs != (CalroVex.MercuryDeviceSupport.ConnectAs)CalroVex.MercuryDeviceSupport.ConnectAs.Master)
+                else if (!instAccess.offline && inst.UserLevel != UserLevels.Basic && inst.TheMercuryInstrument.ConnectedAs != (CalroVex.MercuryDeviceSupport.ConnectAs)CalroVex.MercuryDeviceSupport.ConnectAs.Master) {
+                    inst.TheMercuryInstrument.Disconnect();
                     throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
+                }
             }
             return inst;
         }

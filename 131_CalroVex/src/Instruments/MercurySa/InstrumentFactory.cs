@@ -27,6 +27,7 @@ namespace CalroVex.Instruments.MercurySa
                 // rejected as a second master.
                 if (instAccess.offline == false && instrument.UserLevel != UserLevels.None && instrument.TheMercuryInstrument.ConnectedAs != MercuryDeviceSupport.ConnectAs.Monitor)
                 {
+                    instrument.TheMercuryInstrument.Disconnect();
                     throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
                 }
             }

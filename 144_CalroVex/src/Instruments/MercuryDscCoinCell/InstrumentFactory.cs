@@ -36,6 +36,7 @@ namespace CalroVex.Instruments.MercuryDscCoinCell
                 //if master, double check we are allowed, note connection query returns false if offline
                 if (!instAccess.offline && inst.UserLevel != Utils.UserLevels.LEVEL_MANUFACTURING && inst.TheMercuryInstrument.ConnectedAs != CalroVex.MercuryDeviceSupport.ConnectAs.Master)
                 {
+                    inst.TheMercuryInstrument.Disconnect();
                     throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
                 }
             }

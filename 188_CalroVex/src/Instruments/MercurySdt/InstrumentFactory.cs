@@ -28,7 +28,10 @@ namespace CalroVex.Instruments.MercurySdt
                 if (!instAccess.offline && 
                     instrument.UserLevel != UserLevels.USER_LEVEL_ADMIN &&
                     instrument.TheMercuryInstrument.ConnectedAs != MercuryDeviceSupport.ConnectAs.POLLING)
+                {
+                    instrument.TheMercuryInstrument.Disconnect();
                     throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
+                }
             }
 
             return instrument;

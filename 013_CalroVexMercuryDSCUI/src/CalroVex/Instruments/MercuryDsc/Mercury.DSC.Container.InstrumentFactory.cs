@@ -41,6 +41,7 @@ namespace CalroVex.Instruments.MercuryDsc
                 {
                     // After an online connect, any user below factory level must hold the master
                     // connection; any other connection type is refused.
+                    instrument.TheMercuryInstrument.Disconnect();
                     throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
                 } 
             }

@@ -43,6 +43,7 @@ namespace CalroVex.Instruments.Tma
                     if (!instAccess.offline &&
                     (((AppCommonInstrument)instrument).UserLevel != UserLevels.Master && ((AppCommonInstrument)instrument).TheMercuryInstrument.ConnectedAs != ConnectAs.Master))
                     {
+                        ((AppCommonInstrument)instrument).TheMercuryInstrument.Disconnect();
                         throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
                     }
                 }

@@ -43,6 +43,7 @@ namespace CalroVex.Instruments.MercuryTga
 				// another client already holds the master connection.
 				if ((instAccess.offline == false) && (theInstrument.UserLevel != UserLevels.None) && (theInstrument.TheMercuryInstrument.ConnectedAs != ConnectAs.Master))
 				{
+					theInstrument.TheMercuryInstrument.Disconnect();
 					throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
 				}
 			}

@@ -46,6 +46,7 @@ namespace CalroVex.Instruments.RuboTga
 				}
 				if (!instAccess.offline && instrument.UserLevel != UserLevels.Tarheel && instrument.TheMercuryInstrument.ConnectedAs != ConnectAs.Master)
 				{
+					instrument.TheMercuryInstrument.Disconnect();
 					string errorMessage = "A MASTER CONNECTION ALREADY EXISTS!";
 					throw new Exception(errorMessage);
 				}
