@@ -230,6 +230,9 @@ namespace CalroVex.Mercury.TGAUI.Options
 
                 // Detaches the handler attached in the constructor.
                 _mercuryInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+
+                _addIcon.Dispose();
+                _deleteIcon.Dispose();
             }
 
             base.Dispose(disposing);

@@ -194,6 +194,9 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
                     components.Dispose();
                 }
                 ((INotifyPropertyChanged)_mercuryInstrument.Cortex).PropertyChanged -= CortexOnPropertyChanged;
+
+                _addIcon.Dispose();
+                _deleteIcon.Dispose();
             }
             // Base disposal must come last so the child controls still exist while this class
             // releases its own resources.

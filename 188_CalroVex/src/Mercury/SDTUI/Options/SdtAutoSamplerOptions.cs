@@ -270,6 +270,9 @@ namespace CalroVex.Mercury.SDTUI.Options
                 _mercuryInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
 
                 _mercuryInstrument.AutoSampler.PropertyChanged -= AutoSamplerOnPropertyChanged;
+
+                _addIcon.Dispose();
+                _deleteIcon.Dispose();
             }
 
             base.Dispose(disposing);
