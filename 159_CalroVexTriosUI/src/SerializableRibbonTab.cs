@@ -59,10 +59,9 @@ namespace CalroVex.TriosUI
                 
                 var button = element as Button;
                 
-                xml += "<Text>" + button.Text + "</Text>";
-                // Text, tag and description are written unescaped, so a value containing < or &
-                // gives text that FromXML cannot parse.
-                xml += "<Tag>" + button.Tag?.ToString() + "</Tag>";
+                xml += "<Text>" + System.Security.SecurityElement.Escape(button.Text) + "</Text>";
+                // Text, tag and description are escaped so that FromXML can parse them back.
+                xml += "<Tag>" + System.Security.SecurityElement.Escape(button.Tag?.ToString()) + "</Tag>";
                 if (button.Image != null)
                 {
 	                MemoryStream stream = new MemoryStream();
@@ -75,7 +74,7 @@ namespace CalroVex.TriosUI
                 }
 				if(null != button.ToolTip)
 				{
-					xml += @"<DescriptionText>" + button.ToolTip.Description + "</DescriptionText>";
+					xml += @"<DescriptionText>" + System.Security.SecurityElement.Escape(button.ToolTip.Description) + "</DescriptionText>";
 				}
 
 				xml += "</Button>";
@@ -132,21 +131,24 @@ namespace CalroVex.TriosUI
 	            button.Guid = new Guid();
                 button.Text = element.ChildNodes[0].InnerText;
 				button.Tag = element.ChildNodes[1].InnerText;
-                // Reads children by position, so each button needs Text, Tag and Image in that
-                // order. A button without an Image, which ToXml can write, throws here.
-                MemoryStream stream = new MemoryStream(Convert.FromBase64String(element.ChildNodes[2].InnerText));
-	            Image img = Image.FromStream(stream);
+                // Text and Tag are read by position; Image and DescriptionText are optional.
+                XmlNode imageNode = element["Image"];
+                if (imageNode != null)
+                {
+                    MemoryStream stream = new MemoryStream(Convert.FromBase64String(imageNode.InnerText));
+	                Image img = Image.FromStream(stream);
                 
-                button.Image = img;
+                    button.Image = img;
+                }
                 button.TextContentRelation = TextContentRelation.SideBySide;
 	            button.Activate += buttonHandler;
 
 				// add tooltip if there is any
-				if(element.ChildNodes.Count > 3)
+				if(element["DescriptionText"] != null)
 				{
 					// The tooltip title reuses the button text from the first child; only the
 					// description is stored.
-					button.ToolTip = new SuperToolTip(element.ChildNodes[0].InnerText, element.ChildNodes[3].InnerText, null, false);
+					button.ToolTip = new SuperToolTip(element.ChildNodes[0].InnerText, element["DescriptionText"].InnerText, null, false);
 				}
 
 				// add this button to the parent control
