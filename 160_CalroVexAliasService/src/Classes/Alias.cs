@@ -16,7 +16,7 @@ namespace CalroVex.AliasService.Classes
     private const char _separator = '.';
     protected string Fullname
     {
-      get { return Namespace + '.' + Name; }
+      get { return Namespace == null ? Name : Namespace + '.' + Name; }
     }
 
     public Alias(string nspace, string name)
