@@ -667,10 +667,9 @@ namespace CalroVex.Vmb.ToolFactory
                 MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure,
                     vmtSaveFastNotify, "VMT SaveFast failed", e, ensureControlVisible: false );
                 Valid = false;
+                return false;
             }
 
-            // This returns true even when the write threw. Callers have to check Valid to see
-            // whether the failure happened.
             return true;
         }
 
@@ -686,12 +685,13 @@ namespace CalroVex.Vmb.ToolFactory
                     using ( BinaryReader br = new BinaryReader( stream, Encoding.UTF8 ) ) {
                         try {
                             // Deserialize exceptions are reported separately from open failures.
-                            // In that case result keeps its initial true.
+                            // In that case result becomes false.
                             result = FastRead( br, null, null ); // here to make sure that we catch fast deserialize exceptions
                         } 
                         catch ( Exception e ) {
                             MainAppNotify.NotifyNoDialog( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Failure,
                                 vmtFastDeserializeNotify, "VMT FastDeserialize failed", e, ensureControlVisible: false );
+                            result = false;
                         }
                     }
                 }

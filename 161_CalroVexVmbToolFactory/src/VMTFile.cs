@@ -76,6 +76,9 @@ namespace CalroVex.Vmb.ToolFactory
             IsiFilename  = f.IsiFilename;
             ToolName     = f.ToolName;
             ProcType     = f.procType;
+            InstrType    = f.instrType;
+            FormCntrlID  = f.FormCntrlID;
+            binOps       = f.binOps;
             testSubMode  = f.testSubMode;
             testSubModeEnumType = f.testSubModeEnumType;
 
@@ -170,9 +173,8 @@ namespace CalroVex.Vmb.ToolFactory
 
             try
             {
-                // OpenOrCreate does not truncate, so writing a shorter file than the existing one
-                // leaves old bytes at the end.
-                using (Stream vmbStream = new FileStream(BinaryFilename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+                // Create truncates any existing file, so no old bytes remain at the end.
+                using (Stream vmbStream = new FileStream(BinaryFilename, FileMode.Create, FileAccess.Write, FileShare.None))
                 using (BinaryWriter vmbWriter = new BinaryWriter(vmbStream, Encoding.UTF8))
                 using (var triWriter = new Common.General.EAVDataFormat.LegacyTriFileFormatWriter(vmbWriter, true))
                     Write(triWriter, null);
@@ -182,9 +184,9 @@ namespace CalroVex.Vmb.ToolFactory
             {
                 MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, vmtSaveFastNotify, "VMT SaveFast failed", ex, false);
                 bvalid = false;
+                return false;
             }
-            // Returns true even after a failed write; the failure is visible only through Valid
-            // becoming false.
+            // Returns false after a failed write, and Valid becomes false as well.
             return true;
         }
 
@@ -200,13 +202,14 @@ namespace CalroVex.Vmb.ToolFactory
                 {
                     try
                     {
-                        // A deserialization failure is reported separately and leaves
-                        // bLoadedProperly true, so the caller still sees success.
+                        // A deserialization failure is reported separately and sets
+                        // bLoadedProperly false, so the caller sees the failure.
                         bLoadedProperly = FastRead(vmbReader, null, null);
                     }
                     catch (Exception ex)
                     {
                         MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, vmtFastDeserializeNotify, "VMT FastDeserialize failed", ex, false);
+                        bLoadedProperly = false;
                     }
                 }
             }
