@@ -275,14 +275,14 @@ namespace CalroVex.InstrumentMercury
                     {
                         try
                         {
-                            // Takes a window as long as "1000.2220.3030.4004" (19 bytes). A
-                            // version line longer than that, or with no line feed inside the
-                            // window, or a file ending early, throws and gives null.
-                            List<byte> fileBytesVersion = fileBytes.GetRange(i + "#VERSION".Length, "1000.2220.3030.4004".Length);
+                            // Takes a window as long as "1000.2220.3030.4004" (19 bytes) plus the
+                            // separator and line end. A version line longer than that, or with no
+                            // line feed inside the window, throws and gives null.
+                            List<byte> fileBytesVersion = fileBytes.GetRange(i + "#VERSION".Length, Math.Min("1000.2220.3030.4004".Length + 3, fileBytes.Count - i - "#VERSION".Length));
                             int endLineFeedIndex = fileBytesVersion.FindIndex(c => c == 10);
 
-                            fileBytesVersion = fileBytesVersion.GetRange(1, endLineFeedIndex);
-                            versionFromStreamVersion = new MercuryNodeVersion(asciiEncoding.GetString(fileBytesVersion.ToArray()));
+                            fileBytesVersion = fileBytesVersion.GetRange(1, endLineFeedIndex - 1);
+                            versionFromStreamVersion = new MercuryNodeVersion(asciiEncoding.GetString(fileBytesVersion.ToArray()).Trim());
                         }
                         catch (Exception)
                         {
