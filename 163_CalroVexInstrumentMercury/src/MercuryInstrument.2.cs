@@ -146,8 +146,8 @@ namespace CalroVex.InstrumentMercury
 
 
                     // Nodes are brought up one at a time. Each one's heartbeat must mark it
-                    // initialised before the next is asked. The wait has no timeout, so a silent
-                    // node stops start-up here.
+                    // initialised before the next is asked. The wait is bounded, so a silent
+                    // node is skipped and start-up continues.
                     foreach (IMercuryNode node in Nodes)
                     {
                         // A new event is made per node because the shared initEvent field is what
@@ -157,7 +157,7 @@ namespace CalroVex.InstrumentMercury
 
                         node.RequestHeartbeatStatus();
                         if (!node.NodeInitialized)
-                            initEvent.WaitOne(); // wait if NodePropertyChangedDuringInit is not called quickly enough
+                            initEvent.WaitOne(LoginResponseTimeout); // wait if NodePropertyChangedDuringInit is not called quickly enough
 
                         node.PropertyChanged -= NodePropertyChangedDuringInit;
                     }
@@ -171,8 +171,10 @@ namespace CalroVex.InstrumentMercury
                         if (b)
                         {
                             Exception e;
-                            InstrumentItemBase.FromBinary(Settings, file.Data, InstrumentProtocolVersion, out e);
-                            OnPropertyChanged(nameof(Settings));
+                            if (InstrumentItemBase.FromBinary(Settings, file.Data, InstrumentProtocolVersion, out e))
+                                OnPropertyChanged(nameof(Settings));
+                            else
+                                Log.Debug("Error reading settings file", exception: e);
                         }
                     });
 
@@ -551,9 +553,10 @@ namespace CalroVex.InstrumentMercury
            {
               
                 ReceivedStatusItem rsi = null;
-                // Assumes every received id has a definition; an unknown id leaves
-                // statusDefinition null.
+                // An unknown id leaves statusDefinition null and the status is dropped.
                 var statusDefinition = StatusDefinitions.Find(subCommandId);
+                if (statusDefinition == null)
+                    return null;
 
                 var status = (IInstrumentItemBinaryReadable)((ICloneable)statusDefinition.Item).Clone();
                 Exception e;
