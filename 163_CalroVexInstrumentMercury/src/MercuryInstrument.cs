@@ -256,13 +256,17 @@ namespace CalroVex.InstrumentMercury
                     {
                         if (args.PropertyName == nameof(NodesInitialized))
                         {
-                            // The handler removes itself so it fires only once and the event can
-                            // be set exactly once.
+                            // The handler removes itself so it fires only once.
                             PropertyChanged -= handler;
                             waitForNodesInitializedEvent.Set();
                         }
                     };
                     PropertyChanged += handler;
+                    if (NodesInitialized)
+                    {
+                        PropertyChanged -= handler;
+                        waitForNodesInitializedEvent.Set();
+                    }
                     
                     waitForNodesInitializedEvent.WaitOne();
                     // Rejects an instrument whose reported model does not belong to this class's
@@ -365,12 +369,14 @@ namespace CalroVex.InstrumentMercury
             
             lock (_key)
             {
+                var acquired = false;
                 try
                 {
                     // The socket is only closed if the comms gate frees up within
                     // WaitForIdleTimeout. The finally block still marks the state Disconnected
                     // either way.
-                    if (WaitForIdle())
+                    acquired = WaitForIdle();
+                    if (acquired)
                     {
                         Exception e;
                         _comms.DisconnectFromInstrument(out e);
@@ -379,7 +385,8 @@ namespace CalroVex.InstrumentMercury
                 finally
                 {
                     ConnectionState = InstrumentConnectionState.Disconnected;
-                    IsBusy = false;
+                    if (acquired)
+                        IsBusy = false;
                     // Completes every pending command with NotConnected so threads blocked in
                     // SendCommand wake up instead of waiting for their response timeout.
                     _commandsInProgress.AllCommandsFinished(InstrumentCommandResult.NotConnected);
@@ -549,7 +556,16 @@ namespace CalroVex.InstrumentMercury
             {
                 Task.Factory.StartNew(() =>
                 {
-                    var res = SendCommandImpl(parameters);
+                    InstrumentCommand res = null;
+                    try
+                    {
+                        res = SendCommandImpl(parameters);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Debug("Failed to send command", exception: ex);
+                        res = new InstrumentCommand(parameters.Name, InstrumentCommandType.Action, parameters) { Result = InstrumentCommandResult.FailedException, Exception = ex };
+                    }
                     onCompletionDelegate(res);
                 });
             }
@@ -695,16 +711,19 @@ namespace CalroVex.InstrumentMercury
 
         public MercuryInstrumentLimits Limits { get; protected set; }
 
+        private PropertyChangedEventHandler _settingsChangedHandler;
+
         public IMercuryInstrumentSettings Settings
         {
             get { return _settings; }
             set
             {
+                if (_settings != null)
+                    _settings.PropertyChanged -= _settingsChangedHandler;
                 _settings = value;
-                // A new handler is attached on every set and none is ever removed, so replacing
-                // Settings keeps the old object's handler. Any property change writes the whole
-                // settings file back to the instrument.
-                _settings.PropertyChanged += (sender, args) =>
+                // The handler is moved from the old settings object to the new one on every set.
+                // Any property change writes the whole settings file back to the instrument.
+                _settingsChangedHandler = (sender, args) =>
                 {
                     if (args.PropertyName == nameof(IMercuryInstrumentSettings.AutoSamplerEnabled))
                     {
@@ -724,6 +743,7 @@ namespace CalroVex.InstrumentMercury
                     });
                     OnPropertyChanged("Settings");
                 };
+                _settings.PropertyChanged += _settingsChangedHandler;
             }
         }
 
