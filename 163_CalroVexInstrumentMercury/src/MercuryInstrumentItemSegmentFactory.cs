@@ -220,6 +220,7 @@ namespace CalroVex.InstrumentMercury
                     new MercuryAutoSamplerMovePanSegment() as InstrumentItemSegment,
                     new MercuryPunchPanSegment() as InstrumentItemSegment,
                     new MercuryBakeoutLidPositionSegment() as InstrumentItemSegment,
+                    new MercuryPerformEcalSegment() as InstrumentItemSegment,
                     new MercuryGasSelectSegment() as InstrumentItemSegment,
                     new MercuryEvent1Segment() as InstrumentItemSegment,
                     new MercuryEvent2Segment() as InstrumentItemSegment,
