@@ -268,8 +268,8 @@ namespace CalroVex.InstrumentMercury
             // The sections are cloned rather than assigned, so later edits to either procedure do
             // not reach the other. SetupSection must implement ICloneable for this cast to
             // succeed.
-            SetupSection = ((ICloneable)copyFrom.SetupSection).Clone() as IInstrumentItem;
-            SignalSection = copyFrom.SignalSection.Clone() as SignalSectionData;
+            SetupSection = copyFrom.SetupSection == null ? null : ((ICloneable)copyFrom.SetupSection).Clone() as IInstrumentItem;
+            SignalSection = copyFrom.SignalSection == null ? null : copyFrom.SignalSection.Clone() as SignalSectionData;
             
         }
         #endregion Overrides
