@@ -24,6 +24,8 @@ namespace CalroVex.InstrumentMercury.Nodes
 
         private bool _trayPresent = false;
         private bool _isEnabled;
+        private volatile bool _requestedEnabled;
+        private readonly object _enabledLock = new object();
         private bool _overrideIsAvailable = false;
         private bool _isInMotion = false;
         public Boolean IsPanErrorActive { get; set; }
@@ -141,7 +143,9 @@ namespace CalroVex.InstrumentMercury.Nodes
                 {
                     var response = cmd.Response as MercuryCmdASGetEnabledResponse;
                     _isEnabled = response.Enabled;
-                    RaisePropertyChanged("Enabled");
+                    RaisePropertyChanged(nameof(IsEnabled));
+                    RaisePropertyChanged(nameof(IsAvailable));
+                    RaisePropertyChanged(nameof(CanEditPanLocations));
                 }
             }
         }
@@ -266,32 +270,37 @@ namespace CalroVex.InstrumentMercury.Nodes
                 // The change runs in the background, so the getter keeps returning the old value
                 // until the instrument accepts it. The caller gets no result back; it only sees
                 // property-changed notifications.
+                _requestedEnabled = value;
                 Task.Factory.StartNew(() =>
                 {
+                    lock (_enabledLock)
+                    {
+                        // The comparison runs inside the task against the current field and the
+                        // latest requested value, so setting a value the node already holds sends
+                        // no command and raises no notifications.
+                        bool requested = _requestedEnabled;
+                        if (_isEnabled == requested)
+                        {
+                            //return here to prevent infinite loop
+                            return;
+                        }
 
-                    // The comparison runs inside the task against the current field, so setting a
-                    // value the node already holds sends no command and raises no notifications.
-                    if (_isEnabled == value)
-                    {
-                        //return here to prevent infinite loop
-                        return;
-                    }
-
-                    var cmd = Instrument.SendCommand(new MercuryCmdASSetEnabledCommand() { Enabled = value });
-                    if (cmd.Result == InstrumentCommandResult.Ok)
-                    {
-                        _isEnabled = value;
-                        RaisePropertyChanged(nameof(IsEnabled));
-                        RaisePropertyChanged(nameof(IsAvailable));
-                        RaisePropertyChanged(nameof(CanEditPanLocations));
-                    }
-                    else
-                    {
-                        //The change failed, so notify to set it back
-                        RaisePropertyChanged(nameof(IsEnabled));
-                        RaisePropertyChanged(nameof(IsAvailable));
-                        RaisePropertyChanged(nameof(CanEditPanLocations));
-                        Instrument.Log.Debug($"Failed to set AutoSampler enabled on instrument.  Result = {cmd.Result.ToString()} Value attempted to send: {value.ToString()}");
+                        var cmd = Instrument.SendCommand(new MercuryCmdASSetEnabledCommand() { Enabled = requested });
+                        if (cmd.Result == InstrumentCommandResult.Ok)
+                        {
+                            _isEnabled = requested;
+                            RaisePropertyChanged(nameof(IsEnabled));
+                            RaisePropertyChanged(nameof(IsAvailable));
+                            RaisePropertyChanged(nameof(CanEditPanLocations));
+                        }
+                        else
+                        {
+                            //The change failed, so notify to set it back
+                            RaisePropertyChanged(nameof(IsEnabled));
+                            RaisePropertyChanged(nameof(IsAvailable));
+                            RaisePropertyChanged(nameof(CanEditPanLocations));
+                            Instrument.Log.Debug($"Failed to set AutoSampler enabled on instrument.  Result = {cmd.Result.ToString()} Value attempted to send: {requested.ToString()}");
+                        }
                     }
                 });
             }
