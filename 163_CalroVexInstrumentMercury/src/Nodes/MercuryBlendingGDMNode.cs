@@ -236,6 +236,8 @@ namespace CalroVex.InstrumentMercury.Nodes
                             _primaryGasPercent = resp.PrimaryGasPercent;
                             RaisePropertyChanged("PrimaryGasPercent");
                         }
+
+                        UpdateGasAGasBTypes();
                     }
 
                     return c;
