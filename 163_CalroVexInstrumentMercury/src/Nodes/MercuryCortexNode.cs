@@ -486,11 +486,10 @@ namespace CalroVex.InstrumentMercury.Nodes
                 if (r.Result == InstrumentCommandResult.Success)
                 {
                     MercuryGetDefaultSamplingIntervalResponse response = r.Response as MercuryGetDefaultSamplingIntervalResponse;
-                    // This goes through the public setter rather than the field. When the value
-                    // changed, it sends MercurySetDefaultSamplingIntervalCommand with the value
-                    // just read and logs the change. Only the explicit RaisePropertyChanged below
-                    // runs when the value is unchanged.
-                    SamplingInterval = response.SamplingInterval;
+                    // This sets the field rather than going through the public setter, so the value
+                    // just read is not sent back and no change is logged. The explicit
+                    // RaisePropertyChanged below notifies listeners.
+                    _samplingInterval = response.SamplingInterval;
                     RaisePropertyChanged("SamplingInterval");
                 }
 
