@@ -772,8 +772,8 @@ namespace CalroVex.InstrumentMercury.Nodes
                         RaisePropertyChanged(nameof(BalanceFlowRateReading));
                     }
                     // The sample flow reading is updated only when the reported value differs from
-                    // the current sample setting.
-                    if (!_sampleFlowRateSetting.Equals(shortStatus.SampleGasFlowReading))
+                    // the current sample reading.
+                    if (!_sampleFlowRateReading.Equals(shortStatus.SampleGasFlowReading))
                     {
                         var val = shortStatus.SampleGasFlowReading;
                         if (_sampleFlowRateReading != val)
