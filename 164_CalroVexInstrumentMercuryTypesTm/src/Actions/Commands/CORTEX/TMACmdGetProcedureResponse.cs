@@ -77,8 +77,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
             ProcedureMode = reader.ReadUInt32();
             ProcedureMethod = reader.ReadUInt32();
             MethodParameter = reader.ReadSingle();
-            // Maps a raw wire value of 0 to true and every other value to false.
-            UsePostTestTempWindow = reader.ReadUInt32() == 0 ? true : false;
+            // Maps a raw wire value of 0 to false and every other value to true.
+            UsePostTestTempWindow = reader.ReadUInt32() != 0;
             MinPostTestTempWindowVal = reader.ReadSingle();
             MaxPostTestTempWindowVal = reader.ReadSingle();
             PostTestOpenFurnace = reader.ReadUInt32();
