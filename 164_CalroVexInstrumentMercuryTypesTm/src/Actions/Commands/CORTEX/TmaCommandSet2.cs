@@ -130,9 +130,9 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.CORTEX
         /// <param name="instrumentVersion">instrument version on Instrument</param>
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {
-            // The response payload is read as a 2-byte unsigned value and widened into the uint
+            // The response payload is read as a 4-byte unsigned value into the uint
             // property.
-            McaCoolerState = reader.ReadUInt16();
+            McaCoolerState = reader.ReadUInt32();
         }
 
         public override string ToString()
