@@ -93,6 +93,14 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             CheckParameter.ForNull(o);
             var cmd = o as TmaCmdSetProbeCal;
             CheckParameter.ForAsFailure(cmd);
+            GUID = cmd.GUID;
+            TimeApplied = cmd.TimeApplied;
+            AutoCellConstant = cmd.AutoCellConstant;
+            ProbeCompliance = cmd.ProbeCompliance;
+            ProbeType = cmd.ProbeType;
+            RegressionCoeff1 = cmd.RegressionCoeff1;
+            RegressionCoeff2 = cmd.RegressionCoeff2;
+            RegressionCoeff3 = cmd.RegressionCoeff3;
         }
 
         /// <summary>

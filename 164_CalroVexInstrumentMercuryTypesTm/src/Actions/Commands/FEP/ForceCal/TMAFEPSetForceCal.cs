@@ -156,8 +156,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
 
 
         /// <summary>
-        /// Only the base state is copied, not the calibration fields. A Clone therefore comes back
-        /// with an empty GUID and zeroed values.
+        /// The base state is copied, then the GUID, the time and all calibration fields.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -171,6 +170,23 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
 
 
             CheckParameter.ForAsFailure(resSource);
+
+            this.GUID = resSource.GUID;
+            this.TimeApplied = resSource.TimeApplied;
+            this.CalWeight1 = resSource.CalWeight1;
+            this.CalWeight2 = resSource.CalWeight2;
+            this.CalWeight3 = resSource.CalWeight3;
+            this.Force1 = resSource.Force1;
+            this.Force2 = resSource.Force2;
+            this.Force3 = resSource.Force3;
+            this.A1 = resSource.A1;
+            this.A2 = resSource.A2;
+            this.A3 = resSource.A3;
+            this.slopeLow = resSource.slopeLow;
+            this.offseteLow = resSource.offseteLow;
+            this.slopeHigh = resSource.slopeHigh;
+            this.offsetHigh = resSource.offsetHigh;
+            this.autoCellConstant = resSource.autoCellConstant;
         }
 
         public override object Clone()

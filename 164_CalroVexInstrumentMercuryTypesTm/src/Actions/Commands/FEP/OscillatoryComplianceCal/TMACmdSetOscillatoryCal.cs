@@ -81,7 +81,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
             return "TMACmdSetOscillatoryCal";
         }
         /// <summary>
-        /// Only checks the type; no values are copied, so a clone holds defaults.
+        /// Checks the type, then copies the GUID, the time and all three coefficients.
         /// </summary>
         public override void CopyFrom(Object o)
         {
@@ -90,6 +90,11 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
 
             var mySetOsc = o as TMACmdSetOscillatoryCal;
             CheckParameter.ForAsFailure(mySetOsc);
+            GUID = mySetOsc.GUID;
+            TimeApplied = mySetOsc.TimeApplied;
+            CalCoeff1 = mySetOsc.CalCoeff1;
+            CalCoeff2 = mySetOsc.CalCoeff2;
+            CalCoeff3 = mySetOsc.CalCoeff3;
         }
 
         public override object Clone()

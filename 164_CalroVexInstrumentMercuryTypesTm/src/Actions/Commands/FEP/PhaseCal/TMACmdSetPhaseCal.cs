@@ -125,13 +125,17 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         /// </summary>
         public override void CopyFrom(object o)
         {
-            // Only the base state is copied. GUID, time and the coefficients stay at their
-            // defaults in a copy or clone.
+            // The base state is copied, then GUID, time and the coefficients.
             base.CopyFrom(o);
 
             CheckParameter.ForNull(o);
             TMACmdSetPhaseCal source = o as TMACmdSetPhaseCal;
             CheckParameter.ForAsFailure(source);
+            this.GUID = source.GUID;
+            this.TimeApplied = source.TimeApplied;
+            this.CalCoeff1 = source.CalCoeff1;
+            this.CalCoeff2 = source.CalCoeff2;
+            this.CalCoeff3 = source.CalCoeff3;
         }
 
         /// <summary>

@@ -135,7 +135,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         }
 
         /// <summary>
-        /// Only checks the type; values are not copied, so a clone holds the defaults.
+        /// Checks the type, then copies all six values plus the GUID and TimeApplied.
         /// </summary>
         public override void CopyFrom(Object o)
         {
@@ -143,6 +143,14 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
             CheckParameter.ForNull(o);
             TMACmdSetStageMotorCal other = o as TMACmdSetStageMotorCal;
             CheckParameter.ForAsFailure(other);
+            GUID = other.GUID;
+            TimeApplied = other.TimeApplied;
+            Slope = other.Slope;
+            Offset = other.Offset;
+            Length1 = other.Length1;
+            Length2 = other.Length2;
+            Length3 = other.Length3;
+            Scalefactor = other.Scalefactor;
         }
 
         public override object Clone()
