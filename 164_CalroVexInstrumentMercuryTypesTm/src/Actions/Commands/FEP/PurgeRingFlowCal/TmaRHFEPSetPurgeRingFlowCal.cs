@@ -114,13 +114,20 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowC
         /// </summary>
         public override void CopyFrom(object o)
         {
-            // Only the base state and type are checked. The calibration properties are not copied,
-            // so a clone has an empty table, a new GUID and a default time.
+            // The base state and type are checked, then the calibration properties are copied,
+            // so a clone carries the same table, GUID and time.
             base.CopyFrom(o);
 
             CheckParameter.ForNull(o);
             TmaRHFEPSetPurgeRingFlowCal source = o as TmaRHFEPSetPurgeRingFlowCal;
             CheckParameter.ForAsFailure(source);
+
+            this.GUID = source.GUID;
+            this.TimeApplied = source.TimeApplied;
+            this.NumberOfPoints = source.NumberOfPoints;
+            this.PurgeFlowRingCalTable = source.PurgeFlowRingCalTable == null
+                ? null
+                : new List<TmaRHPurgeRingFlowTable>(source.PurgeFlowRingCalTable);
         }
 
         /// <summary>
