@@ -99,8 +99,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
 
 
         /// <summary>
-        /// The GUID, time and weights are not copied, so a clone keeps its own new GUID and zero
-        /// weights.
+        /// The weights are copied. The GUID and time are not, since each write stamps them again.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -110,6 +109,9 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.ForceCal
             CheckParameter.ForNull(o);
             TmaFEPStartForceCal other = o as TmaFEPStartForceCal;
             CheckParameter.ForAsFailure(other);
+            Weight0 = other.Weight0;
+            Weight1 = other.Weight1;
+            Weight2 = other.Weight2;
         }
 
         public override object Clone()

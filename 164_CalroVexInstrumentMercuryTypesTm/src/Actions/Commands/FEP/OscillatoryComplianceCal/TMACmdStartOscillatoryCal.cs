@@ -82,7 +82,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
         }
 
         /// <summary>
-        /// Only checks the type; no fields are copied.
+        /// Checks the type, then copies the coefficients; GUID and time are stamped again on each
+        /// write.
         /// </summary>
         public override void CopyFrom(Object o)
         {
@@ -90,6 +91,9 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.OscillatoryCom
             CheckParameter.ForNull(o);
             TMACmdStartOscillatoryCal other = o as TMACmdStartOscillatoryCal;
             CheckParameter.ForAsFailure(other);
+            CalCoeff1 = other.CalCoeff1;
+            CalCoeff2 = other.CalCoeff2;
+            CalCoeff3 = other.CalCoeff3;
         }
 
         public override object Clone()

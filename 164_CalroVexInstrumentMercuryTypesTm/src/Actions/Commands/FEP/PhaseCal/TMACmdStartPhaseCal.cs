@@ -75,8 +75,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
         }
 
         /// <summary>
-        /// Only checks the type; no GUID, time or coefficients are copied, so a clone keeps its own
-        /// constructor GUID.
+        /// Checks the type, then copies the coefficients; GUID and time are stamped again on each
+        /// write.
         /// </summary>
         public override void CopyFrom(Object o)
         {
@@ -84,6 +84,9 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PhaseCal
             CheckParameter.ForNull(o);
             TMACmdStartPhaseCal other = o as TMACmdStartPhaseCal;
             CheckParameter.ForAsFailure(other);
+            CalCoeff1 = other.CalCoeff1;
+            CalCoeff2 = other.CalCoeff2;
+            CalCoeff3 = other.CalCoeff3;
         }
 
         public override object Clone()

@@ -90,13 +90,14 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowC
         /// </summary>
         public override void CopyFrom(object o)
         {
-            // Only the base state is copied. TestMethod and VerificationCriteria are not, so a
-            // clone carries default values.
+            // The base state, TestMethod and VerificationCriteria are copied.
             base.CopyFrom(o);
 
             CheckParameter.ForNull(o);
             TmaRHFEPStartPurgeRingFlowCal source = o as TmaRHFEPStartPurgeRingFlowCal;
             CheckParameter.ForAsFailure(source);
+            this.TestMethod = source.TestMethod;
+            this.VerificationCriteria = source.VerificationCriteria;
         }
 
         /// <summary>
