@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 using CalroVex.CommonComponents.General;
 using CalroVex.Common.MercuryDeviceSupport;
 using CalroVex.MercuryDeviceSupport;
@@ -232,15 +233,14 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.StageMotorCal
             // The "F" pattern can itself contain commas, for example "Monday, June 15, 2009
             // 1:45:30 PM", so this row splits into more than two cells when read back.
             sb.AppendLine("TimeApplied," + TimeApplied.ToString("F"));
-            // The doubles use the current culture. A culture with a comma as the decimal separator
-            // would split the value across cells, and ReadCsv would then read only the integer
-            // part.
-            sb.AppendLine("Slope," + Slope.ToString());
-            sb.AppendLine("Offset," + Offset.ToString());
-            sb.AppendLine("Length1," + Length1.ToString());
-            sb.AppendLine("Length2," + Length2.ToString());
-            sb.AppendLine("Length3," + Length3.ToString());
-            sb.AppendLine("ScaleFactor," + ScaleFactor.ToString());
+            // The doubles use the invariant culture, so the decimal separator is never a comma
+            // and ReadCsv reads the whole value back.
+            sb.AppendLine("Slope," + Slope.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("Offset," + Offset.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("Length1," + Length1.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("Length2," + Length2.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("Length3," + Length3.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("ScaleFactor," + ScaleFactor.ToString(CultureInfo.InvariantCulture));
 
             return sb.ToString();
         }
@@ -267,31 +267,28 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.StageMotorCal
                     // includes one of these names is applied, and a later match overwrites an
                     // earlier one.
                     if (pair[0].Contains("Slope"))
-                        Slope = double.Parse(pair[1]);
+                        Slope = double.Parse(pair[1], CultureInfo.InvariantCulture);
                     if (pair[0].Contains("Offset"))
-                        Offset = double.Parse(pair[1]);
+                        Offset = double.Parse(pair[1], CultureInfo.InvariantCulture);
                     if (pair[0].Contains("Length1"))
-                        Length1 = double.Parse(pair[1]);
+                        Length1 = double.Parse(pair[1], CultureInfo.InvariantCulture);
                     if (pair[0].Contains("Length2"))
-                        Length2 = double.Parse(pair[1]); 
+                        Length2 = double.Parse(pair[1], CultureInfo.InvariantCulture); 
                     if (pair[0].Contains("Length3"))
-                        Length3 = double.Parse(pair[1]);
+                        Length3 = double.Parse(pair[1], CultureInfo.InvariantCulture);
                     if (pair[0].Contains("ScaleFactor"))
-                        ScaleFactor = double.Parse(pair[1]);
+                        ScaleFactor = double.Parse(pair[1], CultureInfo.InvariantCulture);
                     if (pair[0].Contains("GUID"))
                         GUID = new Guid(pair[1]);
                     if (pair[0].Contains("TimeApplied"))
                     {
-                        // because Daylight Saving strings in TimeAPlied have a comma in them
-                        // adding back the comma but need to remove 2 characters from the down
-                        // level timezone unnderstands the Daylight Saving
+                        // because strings in TimeAPlied have a comma in them
+                        // adding back the comma
                         try
                         {
-                            // The long date format splits into pair[1..3]. The commas are put
-                            // back, and the Remove drops two characters that start three from the
-                            // end of the last piece. A piece shorter than three characters throws
-                            // here and is caught below.
-                            DateTime result = DateTime.Parse(string.Format("{0},{1},{2}", pair[1], pair[2], pair[3].Remove(pair[3].Count() - 3, 2)));
+                            // The long date format splits into pair[1] onwards. The commas are put
+                            // back and the surrounding whitespace is trimmed.
+                            DateTime result = DateTime.Parse(string.Join(",", pair.Skip(1).ToArray()).Trim());
 
                             TimeApplied = result;
                         }
