@@ -53,7 +53,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         }
         #region IMergable Members
         /// <summary>
-        /// Copies the three bias values after the null and type checks.
+        /// Copies the time applied, the Guid and the three bias values after the null and type checks.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -62,6 +62,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             TmaCmdGetElectronicCalibrationResponse that = o as TmaCmdGetElectronicCalibrationResponse;
             CheckParameter.ForAsFailure(that);
 
+            GUID = that.GUID;
+            TimeApplied = that.TimeApplied;
             FurnaceBias = that.FurnaceBias;
             HeaterBias = that.HeaterBias;
             SampleBias = that.SampleBias;
