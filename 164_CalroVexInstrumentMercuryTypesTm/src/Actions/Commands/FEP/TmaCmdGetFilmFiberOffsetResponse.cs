@@ -44,7 +44,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         }
         #region IMergable Members
         /// <summary>
-        /// Copies OffsetValue after the null and type checks.
+        /// Copies GUID, TimeApplied and OffsetValue after the null and type checks.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -53,6 +53,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             TmaCmdGetFilmFiberOffsetResponse that = o as TmaCmdGetFilmFiberOffsetResponse;
             CheckParameter.ForAsFailure(that);
 
+            GUID = that.GUID;
+            TimeApplied = that.TimeApplied;
             OffsetValue = that.OffsetValue;
         }
 
