@@ -90,10 +90,13 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// <param name="instrumentVersion">Instrument version</param>  
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {
-            // The stored time comes first on the wire, before the GUID, so reading must consume
+            // From version 1 the stored time comes first on the wire, before the GUID, so reading must consume
             // eight bytes here before the sixteen GUID bytes.
-            var time = DateTime.FromBinary(reader.ReadInt64());
-            this.TimeApplied = time;
+            if (instrumentVersion >= 1)
+            {
+                var time = DateTime.FromBinary(reader.ReadInt64());
+                this.TimeApplied = time;
+            }
             var guid = new Guid(reader.ReadBytes(16));
             this.GUID = guid;
             // An empty GUID marks a record with no stored calibration; the four temperature floats
@@ -102,7 +105,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             {
                 return;
             }
-            // Four 4-byte floats follow the GUID, so a full record is 8 + 16 + 16 = 40 bytes.
+            // Four 4-byte floats follow the GUID, so a full version-1 record is 8 + 16 + 16 = 40 bytes.
             this.ObservedTemp = reader.ReadSingle();
             this.FurnaceTempCorr = reader.ReadSingle();
             this.HeaterTempCorr = reader.ReadSingle();
