@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// </summary>
         public TmaCmdGetTempCalResponse()
         {
-            // The list is created up front so that ReadFromBinary and CopyFrom can call Clear on
+            // The list is created up front so that ReadFromBinary can call Clear on
             // it without a null check.
             TemperatureTableList = new List<TMATemperatureCalTable>();
         }
@@ -52,10 +52,11 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             // instrument is ok to have empty responses
             if (reader.BaseStream.Length == 0)
             {
-                // A zero-length stream counts as "no calibration": GUID becomes Empty and
-                // TimeApplied and NumberOfPoints keep their earlier values. The check uses the
-                // whole stream length, not the bytes remaining.
+                // A zero-length stream counts as "no calibration": GUID becomes Empty,
+                // NumberOfPoints becomes zero and TimeApplied keeps its earlier value. The check
+                // uses the whole stream length, not the bytes remaining.
                 GUID = Guid.Empty;
+                NumberOfPoints = 0;
                 return;
             }
             // The layout is an 8-byte TimeApplied, a 16-byte GUID, a 4-byte point count, then one
@@ -65,9 +66,10 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             TimeApplied = incomingTimeApplied;
             GUID = new Guid(reader.ReadBytes(16));
             // An empty GUID marks a stored calibration with no table. The count and points are
-            // then not read, and NumberOfPoints keeps its earlier value.
+            // then not read, and NumberOfPoints is set to zero.
             if (GUID == Guid.Empty)
             {
+                NumberOfPoints = 0;
                 return;
             }
             NumberOfPoints = reader.ReadUInt32();
@@ -138,10 +140,9 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             // A Guid is a value type, so building it from the bytes yields an equal value.
             GUID = new Guid(castedO.GUID.ToByteArray());
             NumberOfPoints = castedO.NumberOfPoints;
-            TemperatureTableList.Clear();
-            // Clear empties the list object held before the replacement. Any other holder of that
-            // same reference, such as a command built through InitWithCalibration, sees that list
-            // emptied.
+            // The list object held before is replaced, not emptied. Any other holder of that
+            // same reference, such as a command built through InitWithCalibration, keeps its
+            // entries.
             TemperatureTableList = castedO.TemperatureTableList.Clone() as List<TMATemperatureCalTable>;
         }
 

@@ -168,9 +168,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.PurgeRingFlowC
             this.GUID = new Guid(source.GUID.ToByteArray());
             this.TimeApplied = source.TimeApplied;
             this.NumberOfPoints = source.NumberOfPoints;
-            // The old list is cleared before it is replaced. Any other holder of that list
-            // reference therefore sees it emptied.
-            this.PurgeFlowRingCalTable.Clear();
+            // The old list is replaced, not emptied, so any other holder of that list reference
+            // keeps its entries.
             // List<T> does not implement Clone. This resolves to an extension method whose copy
             // depth is defined elsewhere. If the result is not a List<TmaRHPurgeRingFlowTable>,
             // the property becomes null.
