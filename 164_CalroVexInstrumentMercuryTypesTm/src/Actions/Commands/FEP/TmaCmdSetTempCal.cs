@@ -142,9 +142,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             this.TimeApplied = castedO.TimeApplied;
             this.GUID = new Guid(castedO.GUID.ToByteArray());
             this.NumberOfPoints = castedO.NumberOfPoints;
-            // Clear acts on the list held before the replacement, which can be shared with the
-            // response given to InitWithCalibration.
-            this.TemperatureTableList.Clear();
+            // The list held before, which can be shared with the response given to
+            // InitWithCalibration, is replaced, not emptied.
             this.TemperatureTableList = castedO.TemperatureTableList.Clone() as List<TMATemperatureCalTable>;
         }
 
