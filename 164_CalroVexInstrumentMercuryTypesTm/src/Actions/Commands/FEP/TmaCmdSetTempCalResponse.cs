@@ -26,7 +26,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         /// <summary>
         /// get instrument GUID
         /// </summary>
-        public Guid GUID { get { return _guid; } set { _guid = Guid.NewGuid(); } }
+        public Guid GUID { get { return _guid; } set { _guid = value; } }
 
         /// <summary>
         /// see <see cref="ISupportTimeApplied"/>
@@ -69,8 +69,11 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         {
             base.CopyFrom(o);
             CheckParameter.ForNull(o);
-            // There are no fields of its own, so only the source type is checked.
-            CheckParameter.ForAsFailure(o as TmaCmdSetTempCalResponse);
+            // The source type is checked before its own fields are copied.
+            var source = o as TmaCmdSetTempCalResponse;
+            CheckParameter.ForAsFailure(source);
+            GUID = source.GUID;
+            TimeApplied = source.TimeApplied;
         }
 
         public override object Clone()
