@@ -97,8 +97,11 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
 
             var data = o as TmaCmdSinglePointTempCalResponse;
 
-            // No fields of its own to copy; the check only enforces the matching type.
+            // The check enforces the matching type before its own fields are copied.
             data.ForAsFailure();
+
+            GUID = data.GUID;
+            TimeApplied = data.TimeApplied;
         }
 
         /// <summary>
