@@ -143,9 +143,12 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
 
             var data = o as TmaCmdStartProbeCal;
 
-            // Only base state is copied; ProbeType, gauge length and the offset flag are not
-            // carried into a clone.
+            // ProbeType, gauge length and the offset flag are carried into a clone.
             data.ForAsFailure();
+
+            this.ProbeType = data.ProbeType;
+            this.FFGaugeBlockLength = data.FFGaugeBlockLength;
+            this.DoAutoOffsetCalculation = data.DoAutoOffsetCalculation;
 
         }
 
