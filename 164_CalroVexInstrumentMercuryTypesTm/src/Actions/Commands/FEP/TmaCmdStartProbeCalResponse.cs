@@ -19,7 +19,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
         #region Response properties
 
         ///<inheritdoc/>
-        public Guid GUID { get => _guid; set { _guid = Guid.NewGuid(); } }
+        public Guid GUID { get => _guid; set { _guid = value; } }
 
         ///<inheritdoc/>
         public DateTime TimeApplied { get; set; }
@@ -85,8 +85,11 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
 
             var data = o as TmaCmdStartProbeCalResponse;
 
-            // No fields of its own are copied; the check only enforces the matching type.
+            // The check enforces the matching type before its own fields are copied.
             data.ForAsFailure();
+
+            _guid = data._guid;
+            TimeApplied = data.TimeApplied;
         }
 
         /// <summary>
