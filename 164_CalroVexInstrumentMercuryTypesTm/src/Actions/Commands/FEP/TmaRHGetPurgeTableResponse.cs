@@ -82,8 +82,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
             var data = o as TmaRHGetPurgeTableResponse;
 
             data.ForAsFailure();
-            // The list reference is shared rather than copied.
-            PurgeValues = data.PurgeValues;
+            // The list is copied so the clone does not share it with the source.
+            PurgeValues = data.PurgeValues == null ? null : new List<float>(data.PurgeValues);
         }
 
         /// <summary>
