@@ -78,9 +78,8 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP
 
             var data = o as TmaRHSetPurgeTableCommand;
             data.ForAsFailure();
-            // The list reference is shared rather than copied, so later edits to either instance's
-            // list show in both.
-            this.PurgeValues = data.PurgeValues;
+            // The list is copied, so later edits to either instance's list do not show in the other.
+            this.PurgeValues = data.PurgeValues == null ? null : new List<float>(data.PurgeValues);
         }
 
         /// <summary>
