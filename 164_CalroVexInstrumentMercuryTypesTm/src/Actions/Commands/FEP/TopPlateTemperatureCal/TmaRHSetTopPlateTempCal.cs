@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
         /// <summary>
         /// Gets the observed temp as reported by the mercury board
         /// </summary>
-        public float MeasureTemp { get; } = 0.0f;
+        public float MeasureTemp { get; private set; } = 0.0f;
         /// <summary>
         /// Gets or sets the reference temp as by optional 3rd party thermocouple like a NIST thermocouple
         /// </summary>                                   
@@ -46,13 +46,13 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
                 throw new ArgumentException("WRONG CALIBRATION PASSED TO TmaRHSetTopPlateTempCal!");
             }
 
-            // Only ReferenceTemp is taken from the response; MeasureTemp is read-only here and
-            // stays zero.
+            // MeasureTemp and ReferenceTemp are both taken from the response.
             var calibration = response as TmaRHGetTopPlateTempCalResponse;
             this.TimeApplied = response.TimeApplied;
             // The calibration's GUID is reused, unlike probe calibration, which always makes a new
             // one.
             this.GUID = response.GUID;
+            this.MeasureTemp = calibration.MeasureTemp;
             this.ReferenceTemp = calibration.ReferenceTemp;
         }
 
@@ -95,7 +95,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
             // response reader expects.
             writer.Write(this.GUID.ToByteArray());
             writer.Write(this.TimeApplied.ToBinary());
-            // This is always zero, since the property has no setter.
+            // Taken from the calibration, or zero when none was given.
             writer.Write(this.MeasureTemp);
             writer.Write(this.ReferenceTemp);
         }
@@ -130,6 +130,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP.TopPlateTemper
             var data = o as TmaRHSetTopPlateTempCal;
 
             data.ForAsFailure();
+            this.MeasureTemp = data.MeasureTemp;
             this.ReferenceTemp = data.ReferenceTemp;
             this.GUID = data.GUID;
             this.TimeApplied = data.TimeApplied;
