@@ -27,7 +27,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Segments
         public TMACloseFurnace()
             : base((uint)SegmentMercuryEnum.TmaCloseFurnace)
         {
-            Name = "TMAOpenFurnace";
+            Name = "TMACloseFurnace";
             UserName = Resources.CloseFurnace;
         }
 
