@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Segments
         public TMAGDMDefaults()
             : base((uint)SegmentMercuryEnum.TmaGsamDefaults)
         {
-            Name = "TMAOpenFurnace";
+            Name = "TMAGDMDefaults";
             UserName = Resources.GDMDefaults;
         }
 
