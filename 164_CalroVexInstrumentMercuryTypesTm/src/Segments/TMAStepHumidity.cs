@@ -131,7 +131,7 @@ namespace CalroVex.InstrumentMercuryTypesTma.Segments
 		public override string ToString()
 		{
 			return
-				$"{UserName} {HumidityStep} {Resources.DegreesC} {Resources.For} {Time} {Resources.minutes} {Resources.to} {FinalHumidity} {Resources.DegreesC}";
+				$"{UserName} {HumidityStep} {Resources.PercentRHUnit} {Resources.For} {Time} {Resources.minutes} {Resources.to} {FinalHumidity} {Resources.PercentRHUnit}";
 		}
 
 		/// <summary>
