@@ -53,7 +53,7 @@ namespace CalroVex.InstrumentMercuryTypesTma
         /// decided here.
         /// </summary>
         public const uint TmaCmdSetMCACoolerCommand = 100728836u;
-        public const uint TmaCmdGetMCACoolerCommand = 100728836u;
+        public const uint TmaCmdGetMCACoolerCommand = 100663300u;
         public const uint TmaCmdGetEnhancedModeEnableCommand = 100663302u;
         public const uint TmaCmdGetAccessoryCommand = 100663303u;
 
