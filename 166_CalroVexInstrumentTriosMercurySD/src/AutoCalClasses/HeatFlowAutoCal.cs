@@ -47,17 +47,17 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
                 {
                     return false;
                 }
-                // Depends on PeekTest advancing. If it returns the same test each time, this loop
-                // never ends.
+                // Depends on PeekTest advancing. If it returns the same test again, the loop stops.
                 while (currentTest.AutoCalibrationGuid == Guid)
                 {
                     currentTest.Status = CalroVex.Thermal.Mercury.InstrumentSupport.MercuryTestStatus.Incomplete;
                     NotificationService.LogDebugMessage("Test Status changed to Incomplete from ContinueCalibration method");
-                    currentTest = ExecutionService.PeekTest();
-                    if (currentTest == null)
+                    ITest nextTest = ExecutionService.PeekTest();
+                    if (nextTest == null || ReferenceEquals(nextTest, currentTest))
                     {
                         break;
                     }
+                    currentTest = nextTest;
                 }
             }
             return result;
@@ -76,8 +76,12 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
                         ThermalResources.Properties.Resources.Analyzing,
                         CalroVex.ThermalResources.Properties.Resources.TransformationNameHeatFlowCalibration)));
                     
-            // A non-IDocViewApp host leaves manager null, and Transform would then throw.
+            // A non-IDocViewApp host leaves manager null; the step then returns quietly.
             IDocumentManager manager = MainApp.App is IDocViewApp ? ((IDocViewApp)MainApp.App).DocumentManager : null;
+            if (manager == null)
+            {
+                return;
+            }
             List<IAppDoc> appDocs = new List<IAppDoc>();
             foreach (IResultsFile results in ResultsFiles)
             {
