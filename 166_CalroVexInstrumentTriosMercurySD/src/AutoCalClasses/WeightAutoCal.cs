@@ -77,9 +77,12 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
                         CalroVex.ThermalResources.Properties.Resources.TransformationNameWeightCalibration)));
 
             // Unlike the baseline step, a host that is not IDocViewApp leaves manager null. The
-            // Transform call below then throws NullReferenceException instead of returning
-            // quietly.
+            // step then returns quietly without running the transform.
             IDocumentManager manager = MainApp.App is IDocViewApp ? ((IDocViewApp)MainApp.App).DocumentManager : null;
+            if (manager == null)
+            {
+                return;
+            }
             List<IAppDoc> appDocs = new List<IAppDoc>();
             foreach (IResultsFile results in ResultsFiles)
             {
