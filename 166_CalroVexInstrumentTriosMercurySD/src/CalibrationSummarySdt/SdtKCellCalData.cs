@@ -325,9 +325,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 
                 var newTempList = new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
                 SelectedStandard = rhs.SelectedStandard;
-                // Standards is shared with the source list, not copied, while the rows below are
+                // Standards is copied from the source list, while the rows below are
                 // rebuilt.
-                Standards = rhs.Standards;
+                Standards = rhs.Standards?.ToList();
                 foreach (var key in rhs.KCellInputAnalysis.Keys)
                 {
                     newTempList.Add(key, new List<TempCalKCellAnalysis>());
@@ -451,9 +451,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         public override void Dispose()
         {
             base.Dispose();
-            // Throws if KCellInputAnalysis is null, as it is after the parameterless constructor
+            // KCellInputAnalysis may be null, as it is after the parameterless constructor
             // until a copy or read sets it.
-            KCellInputAnalysis.Clear();
+            KCellInputAnalysis?.Clear();
         }
     }
 }
