@@ -61,10 +61,10 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                     return false;
                 }
 
-                // The cast is dereferenced without a null check, so a non-null file that is not a
-                // ResultsFileMercury throws here rather than being rejected.
+                // A non-null file that is not a ResultsFileMercury gives no test type and is
+                // rejected by the type check below.
                 var fileObj = file as ResultsFileMercury;
-                var fileType = fileObj.TestObject.TestType;
+                var fileType = fileObj?.TestObject.TestType;
                 if (fileType != MercuryProcedureType.CalibrationTemperature && fileType != MercuryProcedureType.CalibrationCellConstant)
                 {
                     LastResult = AutoCalResult.MessageCantPreCal;
