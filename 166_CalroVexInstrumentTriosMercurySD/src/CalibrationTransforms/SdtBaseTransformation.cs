@@ -133,39 +133,48 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             //Gets the GasType
             fileSDTCmdGetThermocoupleTypeResponse = getRecords.FirstOrDefault(x => x.Substatus == 0x01008007);
             var analysisBucket2 = analysisFile.ScalarPool;
-            var mercuryGDMGetSampleGasInputResponse = new CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSampleGasInputResponse();
-            InstrumentItemBase.FromBinary(mercuryGDMGetSampleGasInputResponse,
-                    fileSDTCmdGetThermocoupleTypeResponse.Data.GetRange(4, fileSDTCmdGetThermocoupleTypeResponse.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out nonBlockColumnCheckErr);
-
-            // Scalar ids are added only when absent, so the analysis file can be written to more
-            // than once without adding duplicate ids.
-            if (!analysisBucket2.MainBucket.Contains(ThermalCommon.ThermalScalarIds.GasSourceSelection))
+            if (fileSDTCmdGetThermocoupleTypeResponse != null)
             {
-                analysisBucket2.MainBucket.Add(ThermalCommon.ThermalScalarIds.GasSourceSelection);
+                var mercuryGDMGetSampleGasInputResponse = new CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSampleGasInputResponse();
+                InstrumentItemBase.FromBinary(mercuryGDMGetSampleGasInputResponse,
+                        fileSDTCmdGetThermocoupleTypeResponse.Data.GetRange(4, fileSDTCmdGetThermocoupleTypeResponse.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out nonBlockColumnCheckErr);
+
+                // Scalar ids are added only when absent, so the analysis file can be written to more
+                // than once without adding duplicate ids.
+                if (!analysisBucket2.MainBucket.Contains(ThermalCommon.ThermalScalarIds.GasSourceSelection))
+                {
+                    analysisBucket2.MainBucket.Add(ThermalCommon.ThermalScalarIds.GasSourceSelection);
+                }
+                analysisBucket2.MainBucket[ThermalCommon.ThermalScalarIds.GasSourceSelection].SetValue((int) mercuryGDMGetSampleGasInputResponse.SampleGasInput);
             }
-            analysisBucket2.MainBucket[ThermalCommon.ThermalScalarIds.GasSourceSelection].SetValue((int) mercuryGDMGetSampleGasInputResponse.SampleGasInput);
 
             fileSDTCmdGetThermocoupleTypeResponse = getRecords.FirstOrDefault(x => x.Substatus == 0x01008008);
-            var mercuryGDMGetSourceTwoGasTypeResponse = new CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceTwoGasTypeResponse();
-            InstrumentItemBase.FromBinary(mercuryGDMGetSourceTwoGasTypeResponse,
-                fileSDTCmdGetThermocoupleTypeResponse.Data.GetRange(4, fileSDTCmdGetThermocoupleTypeResponse.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out nonBlockColumnCheckErr);
-
-            if (!analysisBucket2.MainBucket.Contains(ThermalCommon.ThermalScalarIds.GasType2Id))
+            if (fileSDTCmdGetThermocoupleTypeResponse != null)
             {
-                analysisBucket2.MainBucket.Add(ThermalCommon.ThermalScalarIds.GasType2Id);
+                var mercuryGDMGetSourceTwoGasTypeResponse = new CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceTwoGasTypeResponse();
+                InstrumentItemBase.FromBinary(mercuryGDMGetSourceTwoGasTypeResponse,
+                    fileSDTCmdGetThermocoupleTypeResponse.Data.GetRange(4, fileSDTCmdGetThermocoupleTypeResponse.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out nonBlockColumnCheckErr);
+
+                if (!analysisBucket2.MainBucket.Contains(ThermalCommon.ThermalScalarIds.GasType2Id))
+                {
+                    analysisBucket2.MainBucket.Add(ThermalCommon.ThermalScalarIds.GasType2Id);
+                }
+                analysisBucket2.MainBucket[ThermalCommon.ThermalScalarIds.GasType2Id].SetValue((int)mercuryGDMGetSourceTwoGasTypeResponse.SourceTwoSampleGas);
             }
-            analysisBucket2.MainBucket[ThermalCommon.ThermalScalarIds.GasType2Id].SetValue((int)mercuryGDMGetSourceTwoGasTypeResponse.SourceTwoSampleGas);
 
             fileSDTCmdGetThermocoupleTypeResponse = getRecords.FirstOrDefault(x => x.Substatus == 0x0100800a);
-            var mercurySDTGetSourceOneGasResponse = new CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceOneGasResponse();
-            InstrumentItemBase.FromBinary(mercurySDTGetSourceOneGasResponse,
-                fileSDTCmdGetThermocoupleTypeResponse.Data.GetRange(4, fileSDTCmdGetThermocoupleTypeResponse.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out nonBlockColumnCheckErr);
-
-            if (!analysisBucket2.MainBucket.Contains(ThermalCommon.ThermalScalarIds.GasType1Id))
+            if (fileSDTCmdGetThermocoupleTypeResponse != null)
             {
-                analysisBucket2.MainBucket.Add(ThermalCommon.ThermalScalarIds.GasType1Id);
+                var mercurySDTGetSourceOneGasResponse = new CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceOneGasResponse();
+                InstrumentItemBase.FromBinary(mercurySDTGetSourceOneGasResponse,
+                    fileSDTCmdGetThermocoupleTypeResponse.Data.GetRange(4, fileSDTCmdGetThermocoupleTypeResponse.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out nonBlockColumnCheckErr);
+
+                if (!analysisBucket2.MainBucket.Contains(ThermalCommon.ThermalScalarIds.GasType1Id))
+                {
+                    analysisBucket2.MainBucket.Add(ThermalCommon.ThermalScalarIds.GasType1Id);
+                }
+                analysisBucket2.MainBucket[ThermalCommon.ThermalScalarIds.GasType1Id].SetValue((int)mercurySDTGetSourceOneGasResponse.SourceOneSampleGas);
             }
-            analysisBucket2.MainBucket[ThermalCommon.ThermalScalarIds.GasType1Id].SetValue((int)mercurySDTGetSourceOneGasResponse.SourceOneSampleGas);
         }
     }
 }
