@@ -178,7 +178,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 					}
 
 					StringBuilder missingVariablesMsgBuilder;
-					if (!HasVariables(file, _requiredSignals, out missingVariablesMsgBuilder))
+					if ((file.Count > 0) && !HasVariables(file, _requiredSignals, out missingVariablesMsgBuilder))
 					{
 						Utils.MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, ThermalCommon.Log.Error_LogBookDuringCalibration,
 														   missingVariablesMsgBuilder.ToString(),
@@ -321,6 +321,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			var format = new CommonComponents.Analysis.TAMatrix(results[this._emptyRunIndex][0].Matrix, _requiredSignals, false);
 			format.RemoveNaN();
 			var sapphireMatrix = new CommonComponents.Analysis.TAMatrix(results[this._sampleRunIndex][0].Matrix, _requiredSignals, false);
+			sapphireMatrix.RemoveNaN();
 
 			// determine a temperature range available within both sapphire and LDPE test so that we can normalize Imported LDPE test.
 			// normalized LDPE delta T will have 1:1 correspondence for adjusted_time and temperature signals with the Sapphire trace
