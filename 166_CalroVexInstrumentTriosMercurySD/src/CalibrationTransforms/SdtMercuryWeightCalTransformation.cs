@@ -211,7 +211,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                         LastResult = AutoCalResult.IncorrectStepCount;
                         MainAppNotify.NotifyNoDialog(NotificationLevel.Error, ErrorStatus.UnexpectedNotification, "Cannot transform Weight Calibration: Incorrect number of steps.");
                     }
-                    if (testFile[0].Matrix.ContainsVariables(_requiredSignals) == false)
+                    if (testFile.Count > 0 && testFile[0].Matrix.ContainsVariables(_requiredSignals) == false)
                     {
                         LastResult = AutoCalResult.IncorrectSignalMissing;
                         System.Text.StringBuilder missingValues = new System.Text.StringBuilder();
@@ -264,11 +264,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 var lastValidIndex = ((IResultsFileMain)results[_emptyRunIndex])[0].Matrix.GetLastValidDefinedAndNotHiddenIndex(SDTHeatFlowAnalysisVariables.TemperatureVariable);
 
                 // The last valid temperature is clamped to the shorter file's point count and
-                // truncated to an integer. It must reach 250, which leaves at least 50 degrees
-                // above the 200 degree lower fit point.
+                // truncated to an integer. Less 100, it must reach 250, so the upper fit point lies
+                // at least 50 degrees above the 200 degree lower fit point.
                 _lastTemperature = (int)tempData[Math.Min(lastValidIndex, pointCount - 1)];
                 //Make sure we have at least 50 degrees to fit.
-                if (_lastTemperature < 250)
+                if (_lastTemperature - 100 < 250)
                 {
                     LastResult = AutoCalResult.NotEnoughData;
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Error, ErrorStatus.UnexpectedNotification, "Cannot transform Weight Calibration: Not enough data in file");
@@ -458,14 +458,14 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error, ErrorStatus.UnexpectedNotification, "Weight Transformation: _sbw200  = " + _sbw200);
 
                 // A straight line is fitted through two points: the empty-run reference beam at
-                // 200 degrees and at the stop temperature. The slope is (y2 - y1) / (x2 - x1), so
+                // 200 degrees and at 100 degrees below the last temperature. The slope is (y2 - y1) / (x2 - x1), so
                 // 1.0 at 200 and 1.2 at 1100 give 0.2 / 900.
                 Statistics deltaT = new Statistics();
                 deltaT.AddPoint(LowerTemperature, xRbwAtLowerTemperature);
-                deltaT.AddPoint(_stopTemperature, xRbwAtUpperTemperature);
+                deltaT.AddPoint(_lastTemperature - 100, xRbwAtUpperTemperature);
 
                 _deltaTSlope = deltaT.Slope;
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, ErrorStatus.UnexpectedNotification, "Weight Transformation:Delta T Slope and offsets, x1 = " + LowerTemperature + " y1 = " + xRbwAtLowerTemperature + " x2 = " + _stopTemperature + " y2 = " + xRbwAtUpperTemperature);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, ErrorStatus.UnexpectedNotification, "Weight Transformation:Delta T Slope and offsets, x1 = " + LowerTemperature + " y1 = " + xRbwAtLowerTemperature + " x2 = " + (_lastTemperature - 100) + " y2 = " + xRbwAtUpperTemperature);
 
 
 
