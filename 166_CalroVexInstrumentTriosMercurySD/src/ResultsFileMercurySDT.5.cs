@@ -581,7 +581,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                             foreach (var item in dualDeltaTResponse.DualDeltaTList)
                             {
                                 listToReturn.Add(ParameterInformation.CreateCollectionElementStart());
-                                listToReturn.Add(ParameterInformation.CreateString(string.Format("{0} {1} {2}, {3} {4} {5}", "Delta T A", item.SampleDeltaT, ThermalResources.Properties.Resources.uV, "Delta T A", item.ReferenceDeltaT, ThermalResources.Properties.Resources.uV), valueComment: string.Format("{0} {1}", item.Temperature, ThermalResources.Properties.Resources.DegreesC), substituteName: "DegreesC"));
+                                listToReturn.Add(ParameterInformation.CreateString(string.Format("{0} {1} {2}, {3} {4} {5}", "Delta T A", item.SampleDeltaT, ThermalResources.Properties.Resources.uV, "Delta T B", item.ReferenceDeltaT, ThermalResources.Properties.Resources.uV), valueComment: string.Format("{0} {1}", item.Temperature, ThermalResources.Properties.Resources.DegreesC), substituteName: "DegreesC"));
                                 // The sample and reference values are exported as separate XmlOnly
                                 // fields in uV, with the temperature in °C.
                                 listToReturn.Add(ParameterInformation.CreateSingle(item.SampleDeltaT, Common.DataExportSchema.DualDeltaTTemperatureTableEntry.SampleDeltaT, units: ThermalResources.Properties.Resources.uV, exportModes: Common.RenmeDor.ParameterInformationExportMode.XmlOnly));
