@@ -1187,10 +1187,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             catch (Exception ex)
             {
                 // Failures here are only logged at debug level and do not stop record handling.
-                // Only the inner exception is logged, so the text is empty when there is none.
                 Utils.MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Debug
                                                  , 10000
-                                                 , "Exception creating scalar bucket in results file: " + ex.InnerException?.ToString());
+                                                 , "Exception creating scalar bucket in results file: " + ex.ToString());
             }
         }
 

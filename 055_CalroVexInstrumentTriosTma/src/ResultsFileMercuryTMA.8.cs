@@ -211,9 +211,7 @@ namespace CalroVex.InstrumentTriosTma
                     }
                     catch (Exception ex2)
                     {
-                        // Only the inner exception is logged; when it is null the message ends
-                        // with nothing after the colon.
-                        MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.WARN, 10000, "Exception creating scalar bucket in results file: " + ex2.InnerException, null);
+                        MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.WARN, 10000, "Exception creating scalar bucket in results file: " + ex2, null);
                     }
                 }
             }

@@ -322,9 +322,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     }
                     catch (Exception ex)
                     {
-                        // Only the inner exception is reported, so a failure with no inner
-                        // exception adds an empty detail to the message.
-                        MainAppNotify.NotifyNoDialog(NotificationLevel.Failure, 0x2710, "Exception creating scalar bucket in results file: " + ex.InnerException, null, false);
+                        MainAppNotify.NotifyNoDialog(NotificationLevel.Failure, 0x2710, "Exception creating scalar bucket in results file: " + ex, null, false);
                     }
                 }
             }

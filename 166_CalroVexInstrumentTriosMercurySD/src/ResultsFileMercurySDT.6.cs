@@ -220,7 +220,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         // All decode and parse failures for one record end here. They are reported
                         // without a dialog, and processing goes on with the next record.
-                        MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Exception creating scalar bucket in results file: " + ex.InnerException?.ToString(), null, false);
+                        MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Exception creating scalar bucket in results file: " + ex.ToString(), null, false);
                     }
                 }
             }

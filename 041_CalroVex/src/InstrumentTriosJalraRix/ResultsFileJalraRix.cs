@@ -878,7 +878,7 @@ namespace CalroVex.InstrumentTriosJalraRix
                     {
                         // Any decoding failure is reported without a dialog, and adding the record
                         // has already succeeded.
-                        MainAppNotify.NotifyNoDialog(NotificationLevel.High, (ushort)ApplicationError.CortexExceptionCreatingScalarBucket, "Exception creating scalar bucket in results file: " + ex.InnerException, null);
+                        MainAppNotify.NotifyNoDialog(NotificationLevel.High, (ushort)ApplicationError.CortexExceptionCreatingScalarBucket, "Exception creating scalar bucket in results file: " + ex, null);
                     }
                 }
             }

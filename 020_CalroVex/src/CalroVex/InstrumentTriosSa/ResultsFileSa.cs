@@ -761,7 +761,7 @@ namespace CalroVex.InstrumentTriosSa
                     catch (Exception ex)
                     {
                         // Just notify. This action is non-essential.
-                        MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Exception creating scalar bucket in results file: " + ex.InnerException?.ToString(), null, false);
+                        MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Exception creating scalar bucket in results file: " + ex.ToString(), null, false);
                     }
                 }
             }
