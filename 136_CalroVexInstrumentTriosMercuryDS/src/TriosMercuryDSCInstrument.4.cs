@@ -113,7 +113,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     _panel = new MercuryRealTimePanel((Bootstrapper as CalroVex.MercuryCommonBootstrapper.Bootstrapper).ControlPanel);
                     _panel.InitialWidth = 275;
                 }
-                _panel.ResetWidth();
+                _panel?.ResetWidth();
                 dockCntrl = _panel;
             }
             else

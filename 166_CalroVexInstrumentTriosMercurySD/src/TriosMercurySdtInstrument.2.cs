@@ -691,7 +691,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                 // The width is reset each time the panel is handed out, including when it is
                 // reused.
-                _panel.ResetWidth();
+                _panel?.ResetWidth();
                 tw = _panel;
             }
             else
