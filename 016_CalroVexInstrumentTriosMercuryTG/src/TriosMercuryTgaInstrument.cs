@@ -1306,8 +1306,11 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       }));
       // Waits at most 30 seconds; on timeout the reply reports SUCCESS false even if the reset
       // later succeeds, since resetDone stays false until the callback runs.
-      resetEvent.WaitOne(TimeSpan.FromSeconds(30.0));
+      bool resetSignalled = resetEvent.WaitOne(TimeSpan.FromSeconds(30.0));
       ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) System.Threading.Volatile.Read(ref resetDone);
+      // After a timeout the callback may still set the event later, so it is released only once signalled.
+      if (resetSignalled)
+        resetEvent.Dispose();
       return true;
     }
 

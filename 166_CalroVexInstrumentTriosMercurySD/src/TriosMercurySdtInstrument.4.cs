@@ -127,7 +127,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 }
                                 else
                                     request.InfoEx["SUCCESS"] = proxy.LoadReferencePan(pan);
-                                request.InfoEx["WAIT_FOR_LID"] = !restMotionAsync;
+                                request.InfoEx["WAIT_FOR_LID"] = !(restMotionAsync && sdtNode != null);
                             }
                         }
                         break;
@@ -145,7 +145,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                             }
                             else
                                 request.InfoEx["SUCCESS"] = proxy.UnloadReferencePan();
-                            request.InfoEx["WAIT_FOR_LID"] = !restMotionAsync;
+                            request.InfoEx["WAIT_FOR_LID"] = !(restMotionAsync && sdtNode != null);
                         }
                         break;
 
@@ -508,8 +508,11 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
             // The wait is capped at 30 seconds; after a timeout resetDone is still false, so
             // SUCCESS is false even if the reset later succeeds.
-            resetEvent.WaitOne(TimeSpan.FromSeconds(30));
+            bool resetSignalled = resetEvent.WaitOne(TimeSpan.FromSeconds(30));
             request.InfoEx["SUCCESS"] = System.Threading.Volatile.Read(ref resetDone);
+            // After a timeout the callback may still set the event later, so it is released only once signalled.
+            if (resetSignalled)
+                resetEvent.Dispose();
 
             return true;
         }
