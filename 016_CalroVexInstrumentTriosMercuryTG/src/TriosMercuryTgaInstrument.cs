@@ -1403,8 +1403,18 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         case "SET_GAS_FLOW_RATE":
           if (((System.Collections.Generic.Dictionary<string, object>) request.InfoEx).TryGetValue("FlowRateMlPerMin", out object obj))
           {
-            // Throws if the value cannot be converted to a single.
-            gdm.SampleFlowRateSetting = Convert.ToSingle(obj);
+            // A value that cannot be converted to a single gives INVALID_PARAMETER.
+            float rate;
+            try
+            {
+              rate = Convert.ToSingle(obj);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+            {
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
+              break;
+            }
+            gdm.SampleFlowRateSetting = rate;
             break;
           }
           ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
@@ -1774,12 +1784,19 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             // The match is removed before the insert index is worked out, so insertIndex counts
             // slots in the queue without it. Example: queue A,B,C and moving A to 2 gives B,C then
             // A appended, since 2 equals the remaining count.
+            int originalIndex = testService.Tests.IndexOf(match);
             testService.RemoveTest(match);
             List<ITest> remainingTests = testService.GetListFilteredTests(filteredTests);
             ReadOnlyCollection<ITest> tests = testService.Tests;
             // An index at or past the remaining count appends at the end of the full test list.
             int index = insertIndex < remainingTests.Count ? tests.IndexOf(remainingTests[insertIndex]) : tests.Count;
             testService.InsertTest(index, match);
+            // A rejected insert is detected with Contains, and the test is put back in its original slot.
+            if (!testService.Tests.Contains(match))
+            {
+              testService.InsertTest(originalIndex, match);
+              errorCode = "INVALID_PARAMETER";
+            }
           }
         }
       }));

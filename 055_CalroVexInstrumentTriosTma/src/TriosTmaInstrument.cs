@@ -874,6 +874,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			}
 			else
 			{
+				int originalIndex = ((ITestsManagement)testService).Tests.IndexOf(iTest);
 				((ITestsManagement)testService).RemoveTest(iTest);
 				List<ITest> listFilteredTests2 = testService.GetListFilteredTests(filterType);
 				ReadOnlyCollection<ITest> tests = ((ITestsManagement)testService).Tests;
@@ -881,6 +882,13 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 				// the full list.
 				int index = ((insertIndex < listFilteredTests2.Count) ? tests.IndexOf(listFilteredTests2[insertIndex]) : tests.Count);
 				((ITestsManagement)testService).InsertTest(index, iTest);
+				// A rejected insert is detected with Contains, and the test is put back in its
+				// original slot.
+				if (!((ITestsManagement)testService).Tests.Contains(iTest))
+				{
+					((ITestsManagement)testService).InsertTest(originalIndex, iTest);
+					errorCode = "INVALID_PARAMETER";
+				}
 			}
 		}, Array.Empty<object>());
 		if (errorCode != null)

@@ -357,6 +357,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 }
 
                 // The list-relative insert index refers to the filtered list after removal.
+                int originalIndex = testService.Tests.IndexOf(item);
                 testService.RemoveTest(item);
                 List<ITest> afterRemove = testService.GetListFilteredTests(listFilter);
                 ReadOnlyCollection<ITest> allTests = testService.Tests;
@@ -367,6 +368,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                     : allTests.Count;
 
                 testService.InsertTest(globalInsertIndex, item);
+                // A rejected insert is detected with Contains, and the test is put back in its
+                // original slot.
+                if (!testService.Tests.Contains(item))
+                {
+                    testService.InsertTest(originalIndex, item);
+                    errorCode = "INVALID_PARAMETER";
+                }
             }), Array.Empty<object>());
 
             if (errorCode != null)

@@ -189,8 +189,19 @@ namespace CalroVex.InstrumentTriosMercurySDT
                         break;
                     }
                     // Convert.ToSingle accepts numeric values and numeric strings. A value it
-                    // cannot convert throws instead of producing an INVALID_PARAMETER answer.
-                    gdm.SampleFlowRateSetting = Convert.ToSingle(fr);
+                    // cannot convert produces an INVALID_PARAMETER answer.
+                    float frValue;
+                    try
+                    {
+                        frValue = Convert.ToSingle(fr);
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+                    {
+                        request.InfoEx["ErrorCode"] = "INVALID_PARAMETER";
+                        request.InfoEx["ErrorMessage"] = "flowRateMlPerMin must be a number";
+                        break;
+                    }
+                    gdm.SampleFlowRateSetting = frValue;
                     break;
                 default:
                     return false;
@@ -569,6 +580,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 // without the moved test. For example, with 4 visible tests and InsertIndex 3,
                 // only 3 remain after removal, and the test is appended at the end of the full
                 // list.
+                int originalAllIdx = testService.Tests.IndexOf(sourceTest);
                 testService.RemoveTest(sourceTest);
                 var listAfterRemove = testService.GetListFilteredTests(filterType);
                 var allTests = testService.Tests;
@@ -576,8 +588,14 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     ? allTests.IndexOf(listAfterRemove[insertIndex])
                     : allTests.Count;
                 // The same test object is inserted again, so its RestExperimentId does not change.
-                // Nothing here checks whether InsertTest accepted it.
+                // A rejected insert is detected with Contains, and the test is put back in its
+                // original slot.
                 testService.InsertTest(insertAllIdx, sourceTest);
+                if (!testService.Tests.Contains(sourceTest))
+                {
+                    testService.InsertTest(originalAllIdx, sourceTest);
+                    errorCode = "INVALID_PARAMETER";
+                }
             });
             if (errorCode != null) request.InfoEx["ErrorCode"] = errorCode;
             return true;
