@@ -71,7 +71,7 @@ namespace CalroVex.Common.VelroLio.SupportClasses.ViewModels
         /// <summary>
         /// Gets an ordered list of all the scalars' names found in the scalar bucket
         /// </summary>
-        public IEnumerable<string> ScalarsSnapshot => _scalars.OrderBy(x => x.DisplayableName).Select(x => x.ToString());
+        public IEnumerable<string> ScalarsSnapshot => _scalars?.OrderBy(x => x.DisplayableName).Select(x => x.ToString()) ?? Enumerable.Empty<string>();
 
         /// <summary>
         /// Disposes the previous wrappers before replacing them, so old wrappers do not outlive the
