@@ -44,11 +44,11 @@ namespace CalroVex.VelroLio.Controls
 
         public static readonly DependencyProperty ErrorScalarProperty = DependencyProperty.Register("ErrorScalar", typeof(SupportClasses.ScalarWrappers.IScalarStringProperty), typeof(EquationEdit));
         /// <summary>
-        /// Reads EquationScalar, not ErrorScalar, and throws if EquationScalar is unset.
+        /// Reads ErrorScalar; returns an empty string if ErrorScalar is unset.
         /// </summary>
         public string Error
         {
-            get { return EquationScalar.Value; }
+            get { return ErrorScalar != null ? ErrorScalar.Value : string.Empty; }
         }
 
         private static void OnMaxWidthEquationTextBoxChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
