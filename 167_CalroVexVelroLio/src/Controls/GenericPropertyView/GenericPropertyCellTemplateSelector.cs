@@ -67,7 +67,7 @@ namespace CalroVex.VelroLio.Controls.GenericPropertyView
                     }
                     if (!IsSimpleType(keyType) && IsSimpleType(valueType))
                     {
-                        return element.FindResource("DictionarySimpleKey") as DataTemplate;
+                        return element.FindResource("Dictionary") as DataTemplate;
                     }
                     // Dictionaries with both key and value simple fall through to the List
                     // template.
