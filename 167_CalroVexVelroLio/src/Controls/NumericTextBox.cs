@@ -174,8 +174,8 @@ namespace CalroVex.VelroLio.Controls
             }
 
             // This is to handle the case with ';'.
-            if (Keyboard.IsKeyDown(Key.LeftShift)
-                || Keyboard.IsKeyDown(Key.RightShift)
+            if ((Keyboard.IsKeyDown(Key.LeftShift)
+                || Keyboard.IsKeyDown(Key.RightShift))
                     && e.Key == Key.Oem1)
             {
                 e.Handled = false;
