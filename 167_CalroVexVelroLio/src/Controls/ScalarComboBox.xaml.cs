@@ -11,17 +11,24 @@ namespace CalroVex.VelroLio.Controls
         #region Scalar Values
 
         /// <summary>
-        /// The owner type is ScalarTextEntry, not ScalarComboBox.
+        /// The owner type is ScalarComboBox.
         /// </summary>
-        public static readonly DependencyProperty ScalarProperty = DependencyProperty.Register("Scalar", typeof(IValidatableScalarProperty), typeof(ScalarTextEntry));
+        public static readonly DependencyProperty ScalarProperty = DependencyProperty.Register("Scalar", typeof(IValidatableScalarProperty), typeof(ScalarComboBox), new PropertyMetadata(OnScalarChanged));
         public IValidatableScalarProperty Scalar
         {
             get { return (IValidatableScalarProperty)GetValue(ScalarProperty); }
-            // The choice list is filled only through this setter; a value set by binding or
-            // styling does not reach it.
-            set
-            {
-                SetValue(ScalarProperty, value);
+            // The choice list is filled whenever the value changes, whether set directly,
+            // by binding or by styling.
+            set { SetValue(ScalarProperty, value); }
+        }
+
+        private static void OnScalarChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((ScalarComboBox)d).FillSwitchText();
+        }
+
+        private void FillSwitchText()
+        {
 
                 // Get our strings
                 var switchTextCollection = new ObservableCollection<string>();
@@ -37,7 +44,6 @@ namespace CalroVex.VelroLio.Controls
 
                 // Place our strings into the combo.
                 ScalarCombo.ItemsSource = switchTextCollection;                
-            }
         }
         #endregion
 
