@@ -54,7 +54,7 @@ namespace CalroVex.VelroLio.Controls {
             ScalarRichTextBox control = (ScalarRichTextBox) d;
 
             string oldValue = GetText(control.Document);
-            string newValue = control.Text;
+            string newValue = control.Text ?? string.Empty;
 
             // Rebuilding the document only when the text really differs stops the LostFocus
             // write-back from replacing the document the user is editing.
