@@ -17,13 +17,13 @@ namespace CalroVex.VelroLio.Controls
         }
 
         /// <summary>
-        /// True whenever a Scalar is set; no validation state of the string property is consulted.
+        /// True when the entry box reports a validation error on its binding.
         /// </summary>
         public bool HasError
         {
             get
             {
-                return Scalar != null;
+                return Validation.GetHasError(TextBoxControl);
             }
         }
 
