@@ -50,6 +50,10 @@ namespace CalroVex.VelroLio.Controls
             var target = FindVisualParent<DataGridRow>(e.OriginalSource as UIElement);
             if (target == null || !(target.Item is ISignal))
             {
+                if (_mOldRow != null)
+                {
+                    _mOldRow.BorderThickness = new Thickness(0);
+                }
                 e.Effects = DragDropEffects.None;
                 return;
             }
@@ -118,7 +122,12 @@ namespace CalroVex.VelroLio.Controls
                 var item = (ISignal) row.Item;
                 // DoDragDrop blocks until the drop ends; the move needs a Move result and a target
                 // set by the drop handler.
-                if (DragDrop.DoDragDrop(row, item, DragDropEffects.Move) == DragDropEffects.Move && _mTargetItem != null)
+                var result = DragDrop.DoDragDrop(row, item, DragDropEffects.Move);
+                if (_mOldRow != null)
+                {
+                    _mOldRow.BorderThickness = new Thickness(0);
+                }
+                if (result == DragDropEffects.Move && _mTargetItem != null)
                 {
                     // adjust the collection when the drag and drop is complete
                     var oldindex = vm.Signals.IndexOf(item);

@@ -12,7 +12,7 @@ namespace CalroVex.MercuryCommonViews.Views
     {
         /// <summary>
         /// Row currently showing the gold drop-indicator border; cleared before another row is
-        /// marked and on drop.
+        /// marked, off a row, on drop and when the drag ends.
         /// </summary>
         private System.Windows.Controls.DataGridRow _mOldRow;
         /// <summary>
@@ -67,6 +67,10 @@ namespace CalroVex.MercuryCommonViews.Views
             var row = FindVisualParent<DataGridRow>(e.OriginalSource as UIElement);
             if (row == null || !(row.Item is ISignal))
             {
+                if (_mOldRow != null)
+                {
+                    _mOldRow.BorderThickness = new Thickness(0);
+                }
                 e.Effects = DragDropEffects.None;
             }
             else
@@ -137,6 +141,10 @@ namespace CalroVex.MercuryCommonViews.Views
                 // DoDragDrop blocks until the drop completes, so the drop handler has already run
                 // by the next line.
                 var result = DragDrop.DoDragDrop(row, data, DragDropEffects.Move);
+                if (_mOldRow != null)
+                {
+                    _mOldRow.BorderThickness = new Thickness(0);
+                }
                 if (result == DragDropEffects.Move && _mTargetItem != null)
                 {
                     // Indices are looked up again in the collection because grid order need not
