@@ -26,8 +26,8 @@ namespace CalroVex.VelroLio.Controls
 
         public override string ToString()
         {
-            // Throws when Content is null.
-            return Content.ToString();
+            // Returns an empty string when Content is null.
+            return Content != null ? Content.ToString() : string.Empty;
         }
     }
 }
