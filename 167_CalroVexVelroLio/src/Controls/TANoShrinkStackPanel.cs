@@ -8,6 +8,11 @@ namespace CalroVex.VelroLio.Controls
     /// </summary>
     public class TANoShrinkStackPanel : StackPanel
     {
+        public TANoShrinkStackPanel()
+        {
+            SizeChanged += FrameworkElement_OnSizeChanged;
+        }
+
         private void FrameworkElement_OnSizeChanged(object sender, SizeChangedEventArgs e)
         {
             // Once Width is set it stays fixed, so later growth beyond it comes only from setting
