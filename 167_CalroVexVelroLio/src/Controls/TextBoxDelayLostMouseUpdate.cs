@@ -49,13 +49,14 @@ namespace CalroVex.VelroLio.Controls
             // cancelled, so fast typing causes several updates.
             if (CanBind(bindingExpression))
             {
-                _timer = new Timer(o =>
+                Timer timer = null;
+                _timer = timer = new Timer(o =>
                 {
                     // The callback runs on a thread pool thread, so the binding update is sent to
                     // the UI thread.
-                    _timer.Dispose();
+                    timer.Dispose();
 
-                    Application.Current.Dispatcher.Invoke(() =>
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         // Here a potential cross threading situation may arise. When the timer stops the
                         // controller on the gui thread may be disposed. In this case we shouldn't update.
@@ -69,12 +70,12 @@ namespace CalroVex.VelroLio.Controls
                         catch (Exception ex)
                         {
                             // The failure is rethrown with context, on the UI thread, through
-                            // Dispatcher.Invoke.
+                            // Dispatcher.BeginInvoke.
                             throw new Exception(
                             "An exception was thrown while executing a delayed property binding update. This may be due to the TextBoxDelayLostMouseUpdate instance being used in a context that doesn't use the LifetimeProvidingElementHost as the parent of the top most WPF UI element.",
                              ex);
                         }
-                    });
+                    }));
                 }, null, 200, Timeout.Infinite);
             }
             base.OnTextChanged(e);
