@@ -97,7 +97,7 @@ namespace CalroVex.VelroLio.Converters
                 {
                     // Enum editors hand back the member name as a string, which is parsed into the
                     // enum value.
-                    v = Enum.Parse(_propertyInfo.PropertyType, (string)value);
+                    v = Enum.Parse(Nullable.GetUnderlyingType(_propertyInfo.PropertyType) ?? _propertyInfo.PropertyType, (string)value);
                 }
                 else
                 {
