@@ -62,14 +62,14 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
             if(double.IsNegativeInfinity(min) || double.IsPositiveInfinity(max)) {
                 return null;
             }
-            Guid variableGuid = Guid.Empty;
+            Guid variableGuid = _variableGuid;
             double doubleValue = 0;
             string minValue = "";
             string maxValue = "";
             List<string> inclusionStringValues = new();
             // The name is tried first as a property of the validated object returning a Guid, then
             // as a static field on VariableConstants, then on ThermalVariableConstants. If none
-            // match, the guid stays empty and plain parsing is used.
+            // match, any guid passed to the constructor is kept; if that is empty, plain parsing is used.
             if(_variableConstant != null) {
                 var variableConstantPropertyInfo = validationContext.ObjectType.GetProperty(_variableConstant);
                 if(variableConstantPropertyInfo != null) {
@@ -97,7 +97,10 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
                 minValue = min.ToString();
                 maxValue = max.ToString();
             } else {
-                var variable = AppVariablesHelper.VariablesHandler.GetVariable(variableGuid);
+                if(variablesHandler == null) {
+                    return new ValidationResult("No Variable Handler found");
+                }
+                var variable = variablesHandler.GetVariable(variableGuid);
                 // When the variable is not IVariableParse, doubleValue stays 0 and the bound texts
                 // stay empty, so the range check below tests 0.
                 if(variable is IVariableParse variableParse && variablesHandler != null) {
@@ -107,7 +110,7 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
                     }
                     // The parse result is ignored; on failure doubleValue holds whatever TryParse
                     // left in it.
-                    variableParse.TryParse((string)value, variablesHandler.VariablePreferences, null, out doubleValue, out errorCode);
+                    variableParse.TryParse(value?.ToString(), variablesHandler.VariablePreferences, null, out doubleValue, out errorCode);
                     minValue = variable.Format(min, variablesHandler.VariablePreferences, variablesHandler.UserOverrides);
                     maxValue = variable.Format(max, variablesHandler.VariablePreferences, variablesHandler.UserOverrides);
                     foreach(var inclusion in inclusions) {
