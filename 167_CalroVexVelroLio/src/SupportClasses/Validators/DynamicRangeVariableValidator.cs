@@ -77,7 +77,7 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
             if(double.IsNegativeInfinity(min) || double.IsPositiveInfinity(max)) {
                 return null;
             }
-            Guid variableGuid = Guid.Empty;
+            Guid variableGuid = _variableGuid;
             double doubleValue = 0;
             string minValue = "";
             string maxValue = "";
