@@ -81,14 +81,16 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
         protected string TruncateStringValue(string value, int numberOfDecimal) {
             string result = value;
             bool hasDelim = false;
+            int removed = 0;
             string original = result;
             // Remove all but first delimiter
             for(int i = 0; i < original.Length; i++) {
-                // Indexes come from the original string, so once a dot is removed from result,
-                // later indexes are offset by one.
+                // Indexes come from the original string, so they are shifted back by the number
+                // of dots already removed from result.
                 if(original[i] == '.') {
                     if(hasDelim) {
-                        result = result.Remove(i, 1);
+                        result = result.Remove(i - removed, 1);
+                        removed++;
                     }
                     hasDelim = true;
                 }
@@ -196,6 +198,8 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
             // the revalidation.
             _value = newObject.DoubleValue;
             ReValidate();
+            RaisePropertyChanged("DoubleValue");
+            RaisePropertyChanged("Value");
         }
         public virtual void Dispose() {
         }
