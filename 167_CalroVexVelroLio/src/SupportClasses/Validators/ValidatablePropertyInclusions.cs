@@ -81,7 +81,7 @@ namespace CalroVex.VelroLio.SupportClasses.Validators {
                     int newPrecision = _precision;
                     newPrecision = Math.Max(newPrecision, 0);
                     var truncatedValue = _value;
-                    if(newPrecision < 0) {
+                    if(_precision >= 0) {
                         truncatedValue = TruncateToPrecision(_value, _precision);
                     }
                     var format = "f" + newPrecision.ToString(CultureInfo.InvariantCulture);
