@@ -196,9 +196,9 @@ namespace CalroVex.Common.PyThunk
                 string pyscript = ShortFileName(runCmd);
                 string pybase = ShortFileName(AppHelper.PythonPath);
                 runCmd = Path.Combine(pybase, "python.exe");
-                // Short 8.3 paths avoid spaces, so the script path needs no quoting when prepended
-                // to the arguments.
-                args = pyscript + " " + args;
+                // Short 8.3 paths may still contain spaces, so the script path is quoted when
+                // prepended to the arguments.
+                args = "\"" + pyscript + "\" " + args;
                 return true;
             }
             return false;
