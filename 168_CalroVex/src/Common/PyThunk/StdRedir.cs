@@ -101,8 +101,8 @@ namespace CalroVex.Common.PyThunk
     }
 
     /// <summary>
-    /// Python-style stdout object: write and writelines pass ToString of the argument; flush does
-    /// nothing.
+    /// Python-style stdout object: write passes ToString of the argument, writelines joins the
+    /// items of a sequence; flush does nothing.
     /// </summary>
     public class StdOutRedir
     {
@@ -126,6 +126,17 @@ namespace CalroVex.Common.PyThunk
         public void writelines(object obj)
         {
             var t = obj.GetType();
+            var seq = obj as System.Collections.IEnumerable;
+            if (seq != null && !(obj is string))
+            {
+                var sb = new System.Text.StringBuilder();
+                foreach (var line in seq)
+                {
+                    sb.Append(line);
+                }
+                textOutHelper.StdOutText(sb.ToString());
+                return;
+            }
             textOutHelper.StdOutText(obj.ToString());
         }
 
@@ -158,6 +169,17 @@ namespace CalroVex.Common.PyThunk
         public void writelines(object obj)
         {
             var t = obj.GetType();
+            var seq = obj as System.Collections.IEnumerable;
+            if (seq != null && !(obj is string))
+            {
+                var sb = new System.Text.StringBuilder();
+                foreach (var line in seq)
+                {
+                    sb.Append(line);
+                }
+                textOutHelper.StdErrText(sb.ToString());
+                return;
+            }
             textOutHelper.StdErrText(obj.ToString());
         }
 
