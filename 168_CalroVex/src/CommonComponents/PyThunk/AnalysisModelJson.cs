@@ -56,7 +56,7 @@ namespace CalroVex.CommonComponents.PyThunk
          count = modelWrapper.InputParameters.Count;
          for (int i = 0; i < count; i++)
          {
-            object obj = modelWrapper.GetLimitParameter(i);
+            object obj = modelWrapper.GetInputParameter(i);
             modelDictionary[AnalysisModelJson.AnalysisListType.InputParameters].Add(obj);
          }
 
