@@ -400,9 +400,9 @@ namespace CalroVex.CommonComponents.PyThunk.Data
                     if (!matrix.ContainsVariable(varId))
                         matrix.AddVariable(varId);
                     int vindex = matrix.GetVariableIndex(varId);
-                    // The test is 0 < vindex, so a variable sitting at column index 0 is never
-                    // filled.
-                    if (0 < vindex)
+                    // The test is 0 <= vindex, so a variable at any column index, including 0,
+                    // is filled.
+                    if (0 <= vindex)
                     {
                         // Fills only the rows that already exist; rows added later are not set to
                         // this value.
@@ -440,7 +440,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
                     if (!matrix.ContainsVariable(varId))
                         matrix.AddVariable(varId);
                     int vindex = matrix.GetVariableIndex(varId);
-                    if (0 < vindex)
+                    if (0 <= vindex)
                     {
                         for (int j = 0; j < matrix.PointCount; j++)
                             matrix.SetValue(vindex, j, dVal);
