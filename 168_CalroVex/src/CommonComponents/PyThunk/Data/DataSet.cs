@@ -88,7 +88,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
         /// <summary>
         /// How many zones are in the DataSet.
         /// </summary>
-        public int ZoneCount { get { return results.Count; } }
+        public int ZoneCount { get { return IsValid ? results.Count : 0; } }
 
         public bool MustSaveAs
         {
@@ -137,9 +137,10 @@ namespace CalroVex.CommonComponents.PyThunk.Data
             get
             {
                 System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
-                // Does not check IsValid, so this throws after Close.
-                foreach (string key in results.Doc.Metadata.Keys)
-                    names.Add(key);
+                // After Close, or on an invalid data set, an empty list is returned.
+                if (IsValid)
+                    foreach (string key in results.Doc.Metadata.Keys)
+                        names.Add(key);
                 return names.ToArray();
             }
         } // MetaDataKeys
@@ -398,7 +399,7 @@ namespace CalroVex.CommonComponents.PyThunk.Data
 
         public bool AddUserScalar(string scalarName, double value)
         {
-            if (null == getScalar(scalarName))
+            if (IsValid && null == getScalar(scalarName))
             {
                 // Only a name that is not already in use is added; the value is stored as the text
                 // of the double.
