@@ -32,14 +32,14 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
         public DateTime GetCalibrationLastApplied(CalibrationTypes calibrationType)
         {
             // If the calibration lookup throws, or the calibration is not ISupportTimeApplied, the
-            // catch returns the current time.
+            // exception is passed on to the caller.
             try
             {
-                return (_mercuryInstrument.Cortex.GetCalibration(calibrationType) as ISupportTimeApplied).TimeApplied;
+                return ((ISupportTimeApplied)_mercuryInstrument.Cortex.GetCalibration(calibrationType)).TimeApplied;
             }
-            catch(Exception e)
+            catch(Exception)
             {
-                return DateTime.Now;
+                throw;
             }
         }
 
