@@ -271,8 +271,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
             do
             {
                 System.Threading.Thread.Sleep( 2000 );
-            } while ( ( RunState.RunStateUnloading == InstrRunState ) ||
-                ( RunState.RunStateDesigning == InstrRunState ) );
+            } while ( RunState.RunStateIdle != InstrRunState );
 
             // The result is false whenever the loop ended on a state other than idle, so callers
             // can tell an idle finish from any other exit.
