@@ -57,9 +57,9 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
                 } ) );
             }
 
-            // Polls every 10 seconds while the instrument is neither paused nor running. The cast
-            // here is not null-checked, so a non-scriptable instrument throws at this point.
-            while ( !( _instrument as IScriptableInstrument ).Paused && ( _instrument.RunState != RunState.RunStateRunning ) )
+            // Polls every 10 seconds while the instrument is neither paused nor running. A
+            // non-scriptable instrument skips the wait and returns at once.
+            while ( ( _instrument as IScriptableInstrument ) != null && !( _instrument as IScriptableInstrument ).Paused && ( _instrument.RunState != RunState.RunStateRunning ) )
             {
                 Thread.Sleep( TimeSpan.FromSeconds( 10.0 ) );
             }
