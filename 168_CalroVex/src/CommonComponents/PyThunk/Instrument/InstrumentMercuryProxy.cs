@@ -336,13 +336,16 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
         {
             try
             {
-                // The load result is ignored, so RunTest is attempted even after a failed load.
-                LoadProcedureFile(procFileName);
+                // RunTest is attempted only after a successful load.
+                if (!LoadProcedureFile(procFileName))
+                {
+                    return false;
+                }
                 return RunTest();
             }
             catch (Exception ex)
             {
-                return true;
+                return false;
             }
         }
 
