@@ -91,8 +91,8 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
                         // type leaves rc false and aborts with InvalidZone.
                         if (paramValue.GetType() == typeof(float) || paramValue.GetType() == typeof(double))
                         {
-                            // Unboxing to double throws if paramValue is a boxed float.
-                            double val = DataUtils.ConvertFromDisplay(paramName, (double)paramValue);
+                            // Convert handles both a boxed float and a boxed double.
+                            double val = DataUtils.ConvertFromDisplay(paramName, Convert.ToDouble(paramValue));
                             rc = step.SetValue(pName, val);
                             // The converted value replaces the original so the logged message
                             // shows the value actually stored.
