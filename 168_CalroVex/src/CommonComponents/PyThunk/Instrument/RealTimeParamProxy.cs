@@ -180,7 +180,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
                 ScalarDefinition sDef = ScalarManager2.Instance.GetScalarDefinition(id);
                 IVariableDisplay variable = VariablesManager.Instance.FindVariable(sDef.VariableId);
                 // Dictionary.Add throws if two variables share a name differing only in case.
-                if (variable.Name != String.Empty)
+                if (variable != null && variable.Name != String.Empty)
                 {
                     dict.Add(variable.Name.ToLowerInvariant(), id);
                 }
