@@ -85,10 +85,10 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument
             int key = findKey(signalName);
 
             IMercuryVariable variable = _signalService.Find(_instrType, key);
-            if (variable.VariableDisplay != null)
+            if (variable != null && variable.VariableDisplay != null)
                 return variable.VariableDisplay.Id;
 
-            // Empty Guid signals that the variable has no display data.
+            // Empty Guid signals that the variable is unknown or has no display data.
             return Guid.Empty;
         }
 
