@@ -247,7 +247,7 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
                     }
                     else
                     {
-                        string value = (string)item.Value;
+                        string value = item.Value?.ToString();
                         rslt = scalar.SetValue(value);
                     }
                 }
