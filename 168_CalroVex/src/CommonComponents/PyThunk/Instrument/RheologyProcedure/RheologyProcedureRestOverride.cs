@@ -367,12 +367,19 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
                     (_ => ApplicationSupport.NullRestApiModalCommandScope.Instance);
                 object instrumentCommandSyncRoot = ApplicationSupport.RestApiModalCommandInterop.InstrumentCommandSyncRoot;
                 System.Threading.Tasks.Task<bool> task;
+                // 0 = waiting to run, 1 = started, 2 = abandoned after the wait timed out.
+                int runState = 0;
                 // Only the enqueue holds the lock, not the wait. This orders queued work against
                 // other instrument commands without holding the lock for up to 90 s.
                 lock (instrumentCommandSyncRoot)
                 {
                     task = CalroVex.Common.General.UIOperationQueue.Enqueue(() =>
                     {
+                        if (System.Threading.Interlocked.CompareExchange(ref runState, 1, 0) != 0)
+                        {
+                            return false;
+                        }
+
                         using (scopeFactory(false))
                         {
                             action();
@@ -382,13 +389,18 @@ namespace CalroVex.CommonComponents.PyThunk.Instrument.RheologyProcedure
                     });
                 }
 
-                // After a timeout the action is still queued and can run later, after the caller
-                // has already received UI_UNAVAILABLE.
+                // After a timeout an action that has not started yet is abandoned and will not run;
+                // one that has already started is waited for so its outcome is reported.
                 if (!task.Wait(UiOperationTimeout))
                 {
-                    errorCode = "UI_UNAVAILABLE";
-                    errorMessage = "Timed out waiting for the TRIOS UI to complete the operation. Ensure TRIOS is responsive, then retry.";
-                    return false;
+                    if (System.Threading.Interlocked.CompareExchange(ref runState, 2, 0) == 0)
+                    {
+                        errorCode = "UI_UNAVAILABLE";
+                        errorMessage = "Timed out waiting for the TRIOS UI to complete the operation. Ensure TRIOS is responsive, then retry.";
+                        return false;
+                    }
+
+                    task.Wait();
                 }
             }
             catch (AggregateException ex) when (ex.InnerException != null)
