@@ -222,8 +222,9 @@ namespace CalroVex.CommonComponents.PyThunk
       {
          get
          {
-            // NoInstrument is not Disconnected, so this reads true.
-            return _runState != RunState.Disconnected;
+            // Neither Disconnected nor NoInstrument counts as online.
+            return _runState != RunState.Disconnected &&
+                   _runState != RunState.NoInstrument;
          }
       }
 
