@@ -37,10 +37,11 @@ namespace CalroVex.CommonComponents.PyThunk
          // name.
          FileName = fileName;
          string fullFileName = getFullFileName(FileName);
+         settingsDict = new Dictionary<string, string>();
          if (File.Exists(fullFileName))
          {
             string jsonText = File.ReadAllText(fullFileName);
-            // A missing file keeps the previous dictionary; content that is not a string-to-string
+            // A missing file leaves the dictionary empty; content that is not a string-to-string
             // object makes this throw.
             settingsDict = JsonConvert.DeserializeObject<Dictionary<string, string>>(jsonText);
          }
