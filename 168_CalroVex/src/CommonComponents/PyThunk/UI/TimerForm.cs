@@ -174,6 +174,11 @@ namespace CalroVex.CommonComponents.PyThunk.UI
                                            }
                                        };
                         dtimer.Start();
+                        FormClosed += (cs, ca) =>
+                                      {
+                                          dtimer.Stop();
+                                          dtimer.Dispose();
+                                      };
                     };
 
             FormClosed += (s, a) => { };
