@@ -102,37 +102,42 @@ namespace CalroVex.CommonComponents.PyThunk.Units
 
          // General
          string strValue = prefs.Find("sicgs");
-         // A preference not in the list gives index -1, which is cast into the enum unchanged.
-         this.General = (GeneralUnits)Array.FindIndex(generalNames, x => x == strValue);
+         // A preference not in the list falls back to the default unit.
+         this.General = IndexOrDefault(generalNames, strValue, GeneralUnits.SI);
 
          // Temperature
          strValue = prefs.Find("temperature");
-         this.Temperature = (TemperatureUnits)Array.FindIndex(tempNames, x => x == strValue);
+         this.Temperature = IndexOrDefault(tempNames, strValue, TemperatureUnits.DegC);
 
          // Time
          strValue = prefs.Find("time");
-         this.Time = (TimeUnits)Array.FindIndex(timeNames, x => x == strValue);
+         this.Time = IndexOrDefault(timeNames, strValue, TimeUnits.Min);
 
          // Gap
          strValue = prefs.Find("gap");
-         this.Gap = (GapUnits)Array.FindIndex(gapNames, x => x == strValue);
+         this.Gap = IndexOrDefault(gapNames, strValue, GapUnits.MM);
 
          // Angle
          strValue = prefs.Find("angle");
-         this.Angle = (AngleUnits)Array.FindIndex(phaseNames, x => x == strValue);
+         this.Angle = IndexOrDefault(phaseNames, strValue, AngleUnits.Rad);
 
          // Strain
          strValue = prefs.Find("strain");
-         this.Strain = (StrainUnits)Array.FindIndex(strainNames, x => x == strValue);
+         this.Strain = IndexOrDefault(strainNames, strValue, StrainUnits.Strain);
 
          // Force
          strValue = prefs.Find("force");
-         this.Force = (ForceUnits)Array.FindIndex(forceNames, x => x == strValue);
+         this.Force = IndexOrDefault(forceNames, strValue, ForceUnits.N);
+      }
+
+      private static T IndexOrDefault<T>(string[] names, string value, T defaultUnit) where T : struct
+      {
+         int index = Array.FindIndex(names, x => x == value);
+         return index < 0 ? defaultUnit : (T)Enum.ToObject(typeof(T), index);
       }
 
       public void SetToJson(string json)
       {
-         // Frequency is not copied from the JSON, so it keeps its current value.
          var d = JsonConvert.DeserializeObject<UnitsHandler>(json);
          this.General = d.General;
          this.Temperature = d.Temperature;
@@ -142,6 +147,7 @@ namespace CalroVex.CommonComponents.PyThunk.Units
          this.Strain = d.Strain;
          this.Force = d.Force;
          this.Torque = d.Torque;
+         this.Frequency = d.Frequency;
       }
 
       public string ToJson()
