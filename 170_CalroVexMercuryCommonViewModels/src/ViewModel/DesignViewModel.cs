@@ -349,9 +349,13 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                 case FillType.FillDownAndIncrement:
 
                     // The selected row keeps its pan number. Returning here also skips the
-                    // revalidation and new ProcedureId below.
+                    // new ProcedureId below.
                     if (t == current)
+                    {
+                        t.ValidateTest();
+                        t.IsBeingReadFromDisk = false; // put it back to normal operation.
                         return;
+                    }
 
                     // Each row takes the previous row's pan number plus one and wraps to 1 after
                     // the maximum. For example, with a maximum of 110, a selected pan of 109 gives
