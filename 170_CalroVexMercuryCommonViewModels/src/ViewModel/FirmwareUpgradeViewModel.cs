@@ -265,7 +265,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             {
                 // _upgradeIndex is not reset here, so the install resumes at the item that failed.
                 HasErrors = false;
-                foreach (var item in UpgradeItems)
+                foreach (var item in UpgradeItems.Skip(_upgradeIndex))
                 {
                     item.Status = MercuryNodeUpgradeStatus.Busy;
                     item.LocalizedStatus = GetLocalizedStatus(item.Status);
@@ -425,7 +425,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             // Handling bootloader
             if (UpgradeItems[_upgradeIndex].InstrumentItemName.Contains("bootloader"))
             {
-                _notificationService.LogDebugMessage("Installing " + nodeRole + " bootloader from version " + UpgradeItems[_upgradeIndex].Node.BootloaderVersion + " to version " + ApplicationService.Manifest.OtherVersions["bootloader"]);
+                _notificationService.LogDebugMessage("Installing " + UpgradeItems[_upgradeIndex].InstrumentItemName.Split('.')[0] + " bootloader from version " + UpgradeItems[_upgradeIndex].Node.BootloaderVersion + " to version " + ApplicationService.Manifest.OtherVersions["bootloader"]);
                 UpgradeItems[_upgradeIndex].Node.Upgrade(ApplicationService.Manifest.OtherFilesBinary["bootloader"], ApplicationService.Manifest.OtherVersions["bootloader"], OnCompletion);
             }
 
@@ -434,7 +434,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             {
                 UpgradeItems[_upgradeIndex].LocalizedStatus = Resources.Installing;
                 UpgradeItems[_upgradeIndex].Status = MercuryNodeUpgradeStatus.InProgress;
-                _notificationService.LogDebugMessage("Installing Driver from version " + Model.InstrumentService.Cortex.BootloaderVersion + " to version " + ApplicationService.Manifest.OtherVersions["driver"]);
+                _notificationService.LogDebugMessage("Installing Driver from version " + ApplicationService.ItemsToUpgrade["driver"] + " to version " + ApplicationService.Manifest.OtherVersions["driver"]);
                 Model.InstrumentService.Cortex.Upgrade(ApplicationService.Manifest.OtherFilesBinary["driver"], ApplicationService.Manifest.OtherVersions["driver"], OnCompletion);
             }
 
@@ -579,6 +579,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
         public override void Dispose()
         {
+            InstrumentService.Cortex.PropertyChanged -= CortexOnPropertyChanged;
             base.Dispose();
         }
     }
