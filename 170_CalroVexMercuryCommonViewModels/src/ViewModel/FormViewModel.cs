@@ -481,12 +481,14 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             if (_applicationService != null)
             {
                 _applicationService.PropertyChanged -= ApplicationServicePropertyChanged;
+                _applicationService.Guardian.CurrentUser.SettingChanged -= CurrentUser_SettingChanged;
                 _applicationService = null;
             }
 
             if (InstrumentService != null)
             {
                 _instrumentService.PropertyChanged -= InstrumentService_PropertyChanged;
+                _instrumentService.Cortex.PropertyChanged -= Cortex_PropertyChanged;
                 // Setting the property to null raises PropertyChanged for it.
                 InstrumentService = null;
             }
