@@ -76,8 +76,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
 
             FlowrateSetCommand = new StrongDelegateCommand<object>(OnFlowrateSet, CanFlowrateSet);
 
-            // These subscriptions run for the life of the object; Dispose only calls the base, so
-            // they are never removed here.
+            // These subscriptions are removed in Dispose.
             Model.Cortex.RealTimeSignalStatusChanged += UpdateNotification;
             Model.Cortex.PropertyChanged += InstrumentService_PropertyChanged;
             Model.GDM.PropertyChanged += HandlePropertyChangeNotification;
@@ -295,6 +294,10 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel.GDMControl
         
 		public override void Dispose()
 		{
+			RequestCenter.RequestCenter.Manager.RemoveHandler(this);
+			Model.Cortex.RealTimeSignalStatusChanged -= UpdateNotification;
+			Model.Cortex.PropertyChanged -= InstrumentService_PropertyChanged;
+			Model.GDM.PropertyChanged -= HandlePropertyChangeNotification;
 			base.Dispose();
 		}
         
