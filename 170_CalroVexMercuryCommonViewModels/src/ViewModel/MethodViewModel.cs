@@ -18,8 +18,8 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
         public void AddSegment(Segment segment)
         {
             // While the running segments are being edited, added segments go to the running
-            // collection instead of the current one.
-            Model.AddSegment(segment, Model.IsEditingRunningSegments ? SegmentCollection.Running : SegmentCollection.Current);
+            // collection instead of the default one.
+            Model.AddSegment(segment, Model.IsEditingRunningSegments ? SegmentCollection.Running : DefaultCollection);
             
         }
     }
