@@ -318,7 +318,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                     // The selected row keeps the written value and becomes the base for the rows
                     // below it.
                     if (test == current)
-                        return;
+                        break;
 
                     // Pan numbers wrap from MaxPanNumber back to 1; with MaxPanNumber 50, rows
                     // after pan 49 get 50, then 1, then 2.
