@@ -259,8 +259,8 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                 _localizedStrings.Add(pair.Key, text);
             }
             IMercuryProcedure procedure = InstrumentService.GetProcedureOfType(Model.Current.TestType, Model.Current.UpperLimit, Model.Current.LowerLimit);
-            procedure.SignalSection.AddList(InstrumentService.Cortex.GetProcedureSegmentSignals((from segment in Model.Current.Procedure.Segments select segment.InstrumentItemSegment).ToList()));
-            procedure.SignalSection.AddList(InstrumentService.GetAccessoryBasedSignals());
+            procedure?.SignalSection.AddList(InstrumentService.Cortex.GetProcedureSegmentSignals((from segment in Model.Current.Procedure.Segments select segment.InstrumentItemSegment).ToList()));
+            procedure?.SignalSection.AddList(InstrumentService.GetAccessoryBasedSignals());
             DefaultSignalList.Clear();
             if (procedure != null)
             {
@@ -423,6 +423,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                             {
                                 signal.Selected = !signal.Selected;
                             }
+                            ExtraSignalList.View.Refresh();
                             return;
 
                         case "MultiSample":
@@ -448,6 +449,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                             // flipped. Because the flag starts false, the first press clears the
                             // group and the second press selects it.
                             multiToggledTrue = !multiToggledTrue;
+                            ExtraSignalList.View.Refresh();
                             return;
                         case "FilterConstants":
                             if (Model.ApplicationService.UserLevel == ApplicationUserLevel.Service) return;
@@ -462,6 +464,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
                             {
                                 signal.Selected = !signal.Selected;
                             }
+                            ExtraSignalList.View.Refresh();
                             return;
                     }
                 }
@@ -540,9 +543,8 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
                 if (signal.Selected)
                 {
-                    // Every selection that passes this test appends a new entry, so repeated
-                    // select clicks can add the same key more than once.
-                    if (Model.Current.Procedure.Signals.Any(item => item.Key != signal.IddEnum))
+                    // A selection appends a new entry only when its key is not already pending.
+                    if (!_tempAdditionalSignalList.Exists(item => item.Key == signal.IddEnum))
                     {
                         //The main model does know about this signal
                         _tempAdditionalSignalList.Add(new KeyValuePair<int, string>(signal.IddEnum, InstrumentService.SignalIdToName(signal.IddEnum)));
@@ -667,7 +669,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
 
         public IUiSignal Clone()
         {
-            return new UiSignal(UserString, IddString, IddEnum, Selected);
+            return new UiSignal(UserString, IddString, IddEnum, Selected) { IddString = this.IddString };
         }
 
         #endregion
