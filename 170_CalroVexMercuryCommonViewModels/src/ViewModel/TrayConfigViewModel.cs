@@ -122,7 +122,7 @@ namespace CalroVex.MercuryCommonViewModels.ViewModel
             {
                 // Clones of the current pans are taken before loading, so a failed load can put
                 // back a copy that the load did not change.
-                tray.AddRange(Model.Tray.Select(pan => pan.Clone() as IThermalPan));
+                tray.AddRange((Model.Tray ?? Enumerable.Empty<IThermalPan>()).Select(pan => pan.Clone() as IThermalPan));
                 _notificationService.LogDebugMessage($"Loading Tray File from disk: {fileName}");
 
                 // Loads the samplemanager configuration from disk...can fail, so revert if it does
