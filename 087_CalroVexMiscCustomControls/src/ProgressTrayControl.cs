@@ -93,7 +93,7 @@ namespace CalroVex.Misc.CustomControls
                 pulseTimer.Enabled = false;
                 if (BackgroundImage == null)
                     this.BackgroundImage = Properties.Resources.TrayProgressEmpty;
-                e.Graphics.DrawImage(Properties.Resources.TrayProgressFull, new Rectangle(0, 0, 350, 350));
+                using (Image full = Properties.Resources.TrayProgressFull) e.Graphics.DrawImage(full, new Rectangle(0, 0, 350, 350));
             }
             else if (Progress > 0)
             {
@@ -109,6 +109,7 @@ namespace CalroVex.Misc.CustomControls
                 // o'clock. 3.6 degrees per percent maps 100 to a full turn; 25% sweeps 90 degrees.
                 pie.AddPie(new Rectangle(0, 0, 350, 350), -180, (float)(3.6 * Progress));
                 e.Graphics.FillPath(progressBrush, pie);
+                pie.Dispose();
 
                 // A tick every 36 degrees marks every 10 percent.
                 for (int i = 0; i < 360; i += 36)
@@ -136,6 +137,7 @@ namespace CalroVex.Misc.CustomControls
                     pie = new GraphicsPath();
                     pie.AddPie(new Rectangle(0, 0, 350, 350), offset, 3.6F);
                     e.Graphics.FillPath(pulseBrush, pie);
+                    pie.Dispose();
 
                     // The pulse moves one degree per paint, not per timer tick, so any repaint
                     // also advances it.
@@ -143,8 +145,10 @@ namespace CalroVex.Misc.CustomControls
                     // The +180 turns the pulse angle into degrees swept from the start, and +3
                     // keeps the 3.6-degree slice inside the filled arc. At 50%, the arc is 180
                     // degrees, so the pulse turns back once offset passes -3.
-                    if (offset + 180 + 3 > 3.6f * Progress || offset < -180)
-                        forward = !forward;
+                    if (offset + 180 + 3 > 3.6f * Progress)
+                        forward = false;
+                    else if (offset < -180)
+                        forward = true;
                 }
             }
             else
@@ -162,6 +166,10 @@ namespace CalroVex.Misc.CustomControls
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && pulseTimer != null)
+            {
+                pulseTimer.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -115,7 +115,7 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
                 // 350 by 350.
                 pulseTimer.Enabled = false;
                 if (BackgroundImage == null) BackgroundImage = Resources.TrayProgressEmpty;
-                e.Graphics.DrawImage(Resources.TrayProgressFull, new Rectangle(0, 0, 350, 350));
+                using (Image full = Resources.TrayProgressFull) e.Graphics.DrawImage(full, new Rectangle(0, 0, 350, 350));
             }
             else if (Progress > 0)
             {
@@ -128,6 +128,7 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
                 // gives a 90 degree sweep ending at the top.
                 path.AddPie(new Rectangle(0, 0, 350, 350), -180, 3.6f * Progress);
                 e.Graphics.FillPath(progressBrush, path);
+                path.Dispose();
 
                 // Ten spokes are drawn at 36 degree steps, radius 157, around the centre
                 // (175,175). Each is drawn twice, one pixel apart, in two greens.
@@ -149,11 +150,16 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
                     path = new GraphicsPath();
                     path.AddPie(new Rectangle(0, 0, 350, 350), offset, 3.6f);
                     e.Graphics.FillPath(pulseBrush, path);
+                    path.Dispose();
 
                     offset += (forward) ? 1 : -1;
-                    if ((offset + 180 + 3 > (3.6f * Progress)) || offset < -180)
+                    if (offset + 180 + 3 > (3.6f * Progress))
                     {
-                        forward = !forward;
+                        forward = false;
+                    }
+                    else if (offset < -180)
+                    {
+                        forward = true;
                     }
                 }
             }
@@ -169,6 +175,10 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             if (disposing && (components != null)) 
             {
                 components.Dispose();
+            }
+            if (disposing && pulseTimer != null)
+            {
+                pulseTimer.Dispose();
             }
             base.Dispose (disposing);
         }
