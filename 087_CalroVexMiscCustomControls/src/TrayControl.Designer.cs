@@ -38,6 +38,7 @@ namespace CalroVex.Misc.CustomControls {
             }
 
             set {
+                if (InvokeRequired) { BeginInvoke((MethodInvoker)delegate { ButtonState = value; }); return; }
                 if (value == buttonState) return;
                 buttonState = value;
                 switch (buttonState) {
@@ -154,10 +155,10 @@ namespace CalroVex.Misc.CustomControls {
                     (item.SelectedState != PanState.Selectedstate.Selected && item.ActionState == PanState.Actionstate.UnPreweighed)) { }
                 else e.Graphics.DrawImage(item.StateImage, item.rectArea);
                 if (item == CurrentOver)
-                    e.Graphics.DrawImage(Properties.Resources.hover, item.rectArea);
+                    using (Image hoverImage = Properties.Resources.hover) e.Graphics.DrawImage(hoverImage, item.rectArea);
             }
             if (TimeRemaining.Ticks > 0) {
-                e.Graphics.DrawImage(Properties.Resources.TimeSlot, new Rectangle(120, 220, 60, 22));
+                using (Image timeSlotImage = Properties.Resources.TimeSlot) e.Graphics.DrawImage(timeSlotImage, new Rectangle(120, 220, 60, 22));
                 e.Graphics.DrawString(String.Format("{0:D2}:{1:D2}:{2:D2}", TimeRemaining.Hours, TimeRemaining.Minutes, TimeRemaining.Seconds),
                     TimeRemainingFont, Brushes.White, new Point(120, 224));
             }
@@ -241,6 +242,7 @@ namespace CalroVex.Misc.CustomControls {
             if (disposing && components != null) {
                 components.Dispose();
             }
+            if (disposing) TimeRemainingFont.Dispose();
             base.Dispose(disposing);
         }
 

@@ -46,6 +46,7 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             get { return _buttonState; }
             set
             {
+                if (InvokeRequired) { BeginInvoke((MethodInvoker)delegate { ButtonState = value; }); return; }
                 if (value != _buttonState)
                 {
                     _buttonState = value;

@@ -127,7 +127,8 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             set
             {
                 // Only an actual change swaps the background and repaints. When called from
-                // another thread, the repaint is posted to the UI thread.
+                // another thread, the change is posted to the UI thread.
+                if (InvokeRequired) { BeginInvoke((MethodInvoker)delegate { ButtonState = value; }); return; }
                 if (value != _buttonState)
                 {
                     _buttonState = value;
@@ -312,7 +313,7 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
 
                 if (p == CurrentOver)
                 {
-                    e.Graphics.DrawImage(Resources.hover, p.rectArea);
+                    using (Image hoverImage = Resources.hover) e.Graphics.DrawImage(hoverImage, p.rectArea);
                 }
             }
 
@@ -320,7 +321,7 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             // renders as 02:03:04.
             if (TimeRemaining.Ticks > 0)
             {
-                e.Graphics.DrawImage(Resources.TimeSlot, new Rectangle(120, 220, 60, 22));
+                using (Image timeSlotImage = Resources.TimeSlot) e.Graphics.DrawImage(timeSlotImage, new Rectangle(120, 220, 60, 22));
                 e.Graphics.DrawString(string.Format("{0:D2}:{1:D2}:{2:D2}", TimeRemaining.Hours, TimeRemaining.Minutes, TimeRemaining.Seconds), _timeRemainingFont, Brushes.White, new Point(120, 224));
             }
         }
@@ -522,6 +523,7 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             {
                 components.Dispose();
             }
+            if (disposing) _timeRemainingFont.Dispose();
             base.Dispose(disposing);
         }
 
