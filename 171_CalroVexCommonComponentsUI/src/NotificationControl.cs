@@ -394,7 +394,7 @@ namespace CalroVex.CommonComponents.UI
                     {
                         bool corrupt = false;
 
-                        Stream myStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        using Stream myStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         // Starts at the saved offset, which is reset to 0 after each file. Every
                         // queued file after the first is read from its start.
                         myStream.Position = _fileBytesRead;
@@ -443,6 +443,7 @@ namespace CalroVex.CommonComponents.UI
                                 }
                                 catch
                                 {
+                                    File.Delete(fileName);
                                 }
                             }
                             else
@@ -928,6 +929,7 @@ namespace CalroVex.CommonComponents.UI
 							    rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\CalroVex\" + ApplicationName);
 						    }
 						    NotifyVersionInformation(newRec, rk);
+						    rk?.Dispose();
 					    }
 
 					    // Optional XML mirror of the whole displayed list, written after every
@@ -1172,26 +1174,32 @@ namespace CalroVex.CommonComponents.UI
 	        {
 	            listView.SuspendLayout();
 	            Cursor = Cursors.WaitCursor;
-	            Stream myStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-	            myStream.Position = _fileBytesRead;
-	            _lastLogFileWrite = File.GetLastWriteTimeUtc(fileName);
-	            while (myStream.Length > myStream.Position)
+	            try
 	            {
-	                NotifyRecord rec = new NotifyRecord();
-	                if (rec.ReadDataFromFileStream(myStream))
+	                using Stream myStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+	                myStream.Position = _fileBytesRead;
+	                _lastLogFileWrite = File.GetLastWriteTimeUtc(fileName);
+	                while (myStream.Length > myStream.Position)
 	                {
-	                    AddNotificationRecord(rec, false, false);
+	                    NotifyRecord rec = new NotifyRecord();
+	                    if (rec.ReadDataFromFileStream(myStream))
+	                    {
+	                        AddNotificationRecord(rec, false, false);
+	                    }
+	                    else
+	                    {
+	                        Utils.TAMessageBox.Show(this, Properties.Resources.NotificationFailureTitle, String.Format(Properties.Resources.NotificationFailureMovedDescription, fileName), MessageBoxIcon.Error, Properties.Resources.NotificationFailureHint);
+	                        break;
+	                    }
 	                }
-	                else
-	                {
-	                    Utils.TAMessageBox.Show(this, Properties.Resources.NotificationFailureTitle, String.Format(Properties.Resources.NotificationFailureMovedDescription, fileName), MessageBoxIcon.Error, Properties.Resources.NotificationFailureHint);
-	                    break;
-	                }
+	                _fileBytesRead = myStream.Length;
+	                myStream.Close();
 	            }
-	            _fileBytesRead = myStream.Length;
-	            myStream.Close();
-	            Cursor = Cursors.Arrow;
-	            listView.ResumeLayout();
+	            finally
+	            {
+	                Cursor = Cursors.Arrow;
+	                listView.ResumeLayout();
+	            }
 	        }
 	    }
 

@@ -444,7 +444,7 @@ namespace CalroVex.CommonComponents.UI
                     bool fileCorrupt = false;
                     // FileShare.ReadWrite lets the writer keep appending to today's log while it
                     // is being read.
-                    Stream fileStream = new FileStream(_delayLoadedFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                    using Stream fileStream = new FileStream(_delayLoadedFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     fileStream.Position = _fileBytesRead;
                     // The write time is taken before the read, so a write during the read still
                     // looks like a change to the update timer.
@@ -491,7 +491,7 @@ namespace CalroVex.CommonComponents.UI
                                 // otherwise the deletion message below is reported.
                                 if (File.Exists(corruptFileName)) deleted = false;
                             }
-                            catch { }
+                            catch { File.Delete(_delayLoadedFileName); }
                         }
                         else
                         {
@@ -649,7 +649,6 @@ namespace CalroVex.CommonComponents.UI
                                     if (!tlogMutex.WaitOne(TimeSpan.FromSeconds(30), false))
                                     {
                                         TAMessageBox.Show("Failed to save the notification file: Process Timed Out!", "CalroVex TRIOS", MessageBoxIcon.Information, "");
-                                        tlogMutex.ReleaseMutex();
                                         return;
                                     }
                                 }
@@ -674,6 +673,7 @@ namespace CalroVex.CommonComponents.UI
                                     catch (Exception)
                                     {
                                         TAMessageBox.Show("Failed to save the notification file: Copy failed", "CalroVex TRIOS", MessageBoxIcon.Information, "");
+                                        return;
                                     }
                                 }
                                 finally
@@ -683,8 +683,8 @@ namespace CalroVex.CommonComponents.UI
                             }
                         }
                     }
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.InfoMinor, 10010, string.Format(Resources.NotifySavedNotificationFile, filename), null, false);
                 }
-                MainAppNotify.NotifyNoDialog(NotificationLevel.InfoMinor, 10010, string.Format(Resources.NotifySavedNotificationFile, filename), null, false);
             }
             finally
             {
@@ -1049,10 +1049,10 @@ namespace CalroVex.CommonComponents.UI
 
                 lock (_dataLock)
                 {
-                    // Every record is queued here, even with writeToFile false; the next WriteFile
-                    // flushes the whole queue, so records loaded from a file can be written along
-                    // with a later new record.
-                    _notificationData.Add(rec);
+                    // Only records to be written are queued here; the next WriteFile flushes the
+                    // whole queue.
+                    if (writeToFile)
+                        _notificationData.Add(rec);
                 }
                 if (writeToFile)
                 {
@@ -1165,6 +1165,7 @@ namespace CalroVex.CommonComponents.UI
                                     catch (Exception) { return; }
                                 }
                             }
+                            catch (AbandonedMutexException) { }
                             catch (Exception) { return; }
 
                             foreach (LightListViewNotifyRecord lightRec in failedWrite)
@@ -1218,7 +1219,7 @@ namespace CalroVex.CommonComponents.UI
                 {
                     // The 64-bit registry path is tried first, then the WOW6432Node path used by
                     // 32-bit installs.
-                    var regKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CalroVex\" + ApplicationName) ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\CalroVex\" + ApplicationName);
+                    using var regKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CalroVex\" + ApplicationName) ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\CalroVex\" + ApplicationName);
                     string build = Resources.NotificationControl_AddNotificationRecord_Private_Build;
                     if (regKey != null)
                         build = (string)regKey.GetValue("BuildNumber");
@@ -1429,29 +1430,34 @@ namespace CalroVex.CommonComponents.UI
                 {
                     listView.SuspendLayout();
                     Cursor = Cursors.WaitCursor;
-                    Stream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    fileStream.Position = _fileBytesRead;
-                    _lastLogFileWrite = File.GetLastWriteTimeUtc(fileName);
-                    while (fileStream.Length > fileStream.Position)
+                    try
                     {
-                        NotifyRecord newNoti = new NotifyRecord();
-                        if (newNoti.ReadDataFromFileStream(fileStream))
+                        using Stream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        fileStream.Position = _fileBytesRead;
+                        _lastLogFileWrite = File.GetLastWriteTimeUtc(fileName);
+                        while (fileStream.Length > fileStream.Position)
                         {
-                            // checkSelection is false, so these records are shown whatever day is
-                            // selected.
-                            AddNotificationRecord(newNoti, false, false);
+                            NotifyRecord newNoti = new NotifyRecord();
+                            if (newNoti.ReadDataFromFileStream(fileStream))
+                            {
+                                // checkSelection is false, so these records are shown whatever day is
+                                // selected.
+                                AddNotificationRecord(newNoti, false, false);
+                            }
+                            else
+                            {
+                                TAMessageBox.Show(this, Resources.NotificationFailureTitle, String.Format(Resources.NotificationFailureMovedDescription, fileName), MessageBoxIcon.Error, Resources.NotificationFailureHint);
+                                break;
+                            }
                         }
-                        else
-                        {
-                            TAMessageBox.Show(this, Resources.NotificationFailureTitle, String.Format(Resources.NotificationFailureMovedDescription, fileName), MessageBoxIcon.Error, Resources.NotificationFailureHint);
-                            break;
-                        }
+                        _fileBytesRead = fileStream.Length;
+                        fileStream.Close();
                     }
-                    _fileBytesRead = fileStream.Length;
-                    fileStream.Close();
-
-                    Cursor = Cursors.Arrow;
-                    listView.ResumeLayout();
+                    finally
+                    {
+                        Cursor = Cursors.Arrow;
+                        listView.ResumeLayout();
+                    }
                 }
             }
         }
