@@ -91,7 +91,8 @@ public partial class NotificationMessageBox : Form
         _viewed.Add(false);
         _count++;
         // _index is left alone, so the entry already on screen stays shown and only the count and
-        // buttons change.
+        // buttons change. When the box was empty, the new entry is shown.
+        if (_count == 1) ShowMessage();
         UpdateNavigation();
         Utils.Beeper.Beep();
         if (SendRequest)
@@ -146,6 +147,7 @@ public partial class NotificationMessageBox : Form
         else
             {
             //hide the box and signal to clear the icon
+            _index = 0;
             Hide();
             anyCleared = true;
             }
@@ -183,6 +185,7 @@ public partial class NotificationMessageBox : Form
 
     private void ClearMessages()
         {
+        pictureBoxIcon.Image = null;
         foreach (Bitmap b in _image)
             {
             b.Dispose();
