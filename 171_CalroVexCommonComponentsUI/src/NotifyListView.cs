@@ -76,7 +76,7 @@ public partial class NotifyListView : PrintableLightListView
         /// </summary>
         public void SaveDataToXMLFile(string fileName)
         {
-        var xmlw = new XmlTextWriter(fileName, null);
+        using var xmlw = new XmlTextWriter(fileName, null);
         xmlw.WriteStartDocument();
         // write comments
         xmlw.WriteComment(CalroVex.CommonComponents.UI.Properties.Resources.NotifyListView_SaveDataToXMLFile_Notification_Messages_sent_from_CalroVex_TRIOS_Application);
@@ -117,8 +117,8 @@ public partial class NotifyListView : PrintableLightListView
     /// </summary>
     public void SaveDataToHtmlFile(String fileName)
         {
-        Stream objStream = new FileStream( fileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
-        TextWriter objWriter = new StreamWriter(objStream);
+        using Stream objStream = new FileStream( fileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+        using TextWriter objWriter = new StreamWriter(objStream);
         // Write html code for checklistdatagrid
         objWriter.WriteLine("<html><head>");
         objWriter.WriteLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=UTF-8\" />");
@@ -162,15 +162,15 @@ public partial class NotifyListView : PrintableLightListView
                     {
                     if (o is LightListViewHeader header && header.Visible)
                         {
-                        // A visible column whose header has no IStringFormatter gets no cell in
-                        // this row.
+                        // A visible column whose header has no IStringFormatter gets an empty
+                        // cell in this row.
+                        objWriter.Write("<td align=center" +(bOdd ? " bgcolor=lightyellow" : "")+ " > <font size=2>");                            
                         if (header.StringFormatter is IStringFormatter formatter)
                             {
-                            objWriter.Write("<td align=center" +(bOdd ? " bgcolor=lightyellow" : "")+ " > <font size=2>");                            
                             // and actual cell data
                             objWriter.Write(formatter.GetString(record.GetColumnObjectData(header.DataColumnNumber)));
-                            objWriter.WriteLine("</font></td>");
                             }
+                        objWriter.WriteLine("</font></td>");
 
                         }
                     }
@@ -191,16 +191,18 @@ public partial class NotifyListView : PrintableLightListView
     /// </summary>
     public void SaveDataToCSVFile(string fileName)
         {
-        Stream objStream = new FileStream(fileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
-        TextWriter objWriter = new StreamWriter(objStream);
+        using Stream objStream = new FileStream(fileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+        using TextWriter objWriter = new StreamWriter(objStream);
         // write header
+        bool firstField = true;
         for (int i = 0; i < LightHeaders.Count; i++)
             {
             if (LightHeaders[i] is LightListViewHeader header && header.Visible)
                 {
-                // The comma depends on the column index, not on a field already being written.
-                // With column 0 hidden and titles A and B visible, the header reads ",A,B".
-                if (i > 0) objWriter.Write(",");
+                // The comma is written only after a field has already been written.
+                // With column 0 hidden and titles A and B visible, the header reads "A,B".
+                if (!firstField) objWriter.Write(",");
+                firstField = false;
                 objWriter.Write(header.Title);
                 }
             }
@@ -210,14 +212,16 @@ public partial class NotifyListView : PrintableLightListView
             if (GetRecord(j) is LightListViewNotifyRecord record)
                 {
                 objWriter.WriteLine("");
+                firstField = true;
                 for (int i = 0; i < LightHeaders.Count; i++)
                     {
                     if (LightHeaders[i] is LightListViewHeader header && header.Visible)
                         {
                         // get the string from the appropriate data column
+                        if (!firstField) objWriter.Write(",");
+                        firstField = false;
                         if (header.StringFormatter is IStringFormatter formatter)
                             {
-                            if (i > 0) objWriter.Write(",");
                             objWriter.Write(formatter.GetString(record.GetColumnObjectData(header.DataColumnNumber)));
                             }
                         }
