@@ -88,30 +88,32 @@ namespace CalroVex.CommonComponents.UI
 
                     // FileShare.ReadWrite lets the file stay open while appends from
                     // AddNotificationRecord may still be writing to it.
-                    Stream fileStream = new FileStream(GetFullDailyFileName(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    fileStream.Position = _fileBytesRead;
-                    _lastLogFileWrite = File.GetLastWriteTimeUtc(GetFullDailyFileName());
-
-                    while (fileStream.Length > fileStream.Position)
+                    using (Stream fileStream = new FileStream(GetFullDailyFileName(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
-                        NotifyRecord rec = new NotifyRecord();
-                        if (rec.ReadDataFromFileStream(fileStream))
+                        fileStream.Position = _fileBytesRead;
+                        _lastLogFileWrite = File.GetLastWriteTimeUtc(GetFullDailyFileName());
+
+                        while (fileStream.Length > fileStream.Position)
                         {
-                            AddNotificationRecordFromInitialLoad(rec);
+                            NotifyRecord rec = new NotifyRecord();
+                            if (rec.ReadDataFromFileStream(fileStream))
+                            {
+                                AddNotificationRecordFromInitialLoad(rec);
+                            }
+                            else
+                            {
+                                // There is probably more to read in the file but the advanced method of reading data failed
+                                fileCorrupt = true;
+                                break;
+                            }
                         }
-                        else
-                        {
-                            // There is probably more to read in the file but the advanced method of reading data failed
-                            fileCorrupt = true;
-                            break;
-                        }
+
+                        // This records the whole length as consumed, even after a corrupt record, so a
+                        // later read would never parse that tail again.
+                        _fileBytesRead = fileStream.Length;
+
+                        fileStream.Close();
                     }
-
-                    // This records the whole length as consumed, even after a corrupt record, so a
-                    // later read would never parse that tail again.
-                    _fileBytesRead = fileStream.Length;
-
-                    fileStream.Close();
                     // Close the file as soon as possible after we finish. No need to open it again if there is more to read in the future.
 
                     if (fileCorrupt)
@@ -136,6 +138,7 @@ namespace CalroVex.CommonComponents.UI
                             catch
                             {
                                 // Let the normal safe file deletion happen instead
+                                File.Delete(GetFullDailyFileName());
                             }
                         }
                         else
@@ -190,7 +193,7 @@ namespace CalroVex.CommonComponents.UI
             lock (_collectionLock)
             {
                 wpfControl.Records.Add(rec);
-                _lastSavedIndex = wpfControl.Records.Count - 1;
+                _lastSavedIndex = wpfControl.Records.Count;
             }
         }
 
@@ -222,9 +225,16 @@ namespace CalroVex.CommonComponents.UI
         /// </summary>
         public void AddNotificationRecord(NotifyRecord recIn, bool writeToFile, bool checkSelection, bool async = true)
         {
+            if (InvokeRequired)
+            {
+                // The whole add is posted to the UI thread, so the record is in Records before the
+                // save task below copies the collection.
+                BeginInvoke(new MethodInvoker(() => AddNotificationRecord(recIn, writeToFile, checkSelection, async)));
+                return;
+            }
             var rec = new LightListViewNotifyRecord(recIn);
 
-            // The checkSelection and async parameters are not read anywhere in this method.
+            // The checkSelection and async parameters have no effect in this method.
             string lastType = ((NotifyRecord.NotificationType)rec.notificationType).ToString();
 
             if (_firstEntryTime == DateTime.MinValue)
@@ -239,9 +249,7 @@ namespace CalroVex.CommonComponents.UI
 
             lock (_collectionLock)
             {
-                // BeginInvoke only queues the add, so this lock does not cover the Add itself. The
-                // save task can therefore run before the new record is in Records.
-                BeginInvoke(new MethodInvoker(() => wpfControl.Records.Add(rec)));
+                wpfControl.Records.Add(rec);
             }
             if (writeToFile)
             {
@@ -263,10 +271,9 @@ namespace CalroVex.CommonComponents.UI
                         {
                             //Copy all the records in to save
                             records = new ArrayList(wpfControl.Records.ToList().GetRange(_lastSavedIndex, wpfControl.Records.Count - _lastSavedIndex));
-                            // The slice starts at _lastSavedIndex, which includes that index, and
-                            // the saved index is then set to Count - 1. The last record saved is
-                            // therefore taken again at the start of the next slice.
-                            _lastSavedIndex = wpfControl.Records.Count - 1;
+                            // _lastSavedIndex holds the number of records already saved, so the
+                            // slice starts at the first record not yet saved.
+                            _lastSavedIndex = wpfControl.Records.Count;
                         }
 
 
@@ -300,7 +307,7 @@ namespace CalroVex.CommonComponents.UI
                                 }
                             }
                         }
-                        catch (Exception) { } //This catch will cover all operating system disk and rights access exceptions 
+                        catch (Exception) { lock (_collectionLock) { _lastSavedIndex -= records.Count; } } //This catch will cover all operating system disk and rights access exceptions 
                                               //without the need to handle each individually. Failures saving 
                                               //the log should not result in user notification.
                         finally
@@ -321,7 +328,8 @@ namespace CalroVex.CommonComponents.UI
                                     ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\CalroVex\" + ApplicationName);
                                 string buildNumber = Resources.NotificationControl_AddNotificationRecord_Private_Build;
                                 if (loc != null)
-                                    buildNumber = (string)loc.GetValue("BuildNumber");
+                                    using (loc)
+                                        buildNumber = (string)loc.GetValue("BuildNumber");
 
                                 if (string.IsNullOrEmpty(buildNumber))
                                     buildNumber = Resources.NotificationControl_AddNotificationRecord_Private_Build;
