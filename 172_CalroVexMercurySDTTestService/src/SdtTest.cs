@@ -467,10 +467,9 @@ namespace CalroVex.MercurySDTTestService
                     return null;
 
                 // When the sample pan's type is not in the instrument list, an ad-hoc entry is
-                // built. It takes its enum from the reference pan and its name from the sample
-                // pan.
+                // built. It takes its enum and its name from the sample pan.
                 if (InstrumentService.PanTypesList.All(x => x.PanType != SamplePan.PanType))
-                    return new MercuryPanType(this.ReferencePan.PanType,
+                    return new MercuryPanType(this.SamplePan.PanType,
                         MercuryPanTypes.GetName(this.SamplePan.PanType));
 
                 return InstrumentService.PanTypesList.FirstOrDefault(x => x.PanType == SamplePan.PanType);
@@ -654,7 +653,7 @@ namespace CalroVex.MercurySDTTestService
         protected override bool PanNumbersValid()
         {
             // if no autosampler, then no pan locations, so valid
-            if (!InstrumentService.AutoSampler.IsAvailable)
+            if (InstrumentService != null && !InstrumentService.AutoSampler.IsAvailable)
                 return true;
 
             if (InstrumentService == null)
