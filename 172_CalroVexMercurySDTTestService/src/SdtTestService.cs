@@ -52,9 +52,9 @@ namespace CalroVex.MercurySDTTestService
             // Sender must be a MercuryTareStatusItem and the args must be
             // PropertyChangedEventArgs; the casts throw otherwise.
             var item = (MercuryTareStatusItem)sender;
-            // Null when no tray pan has this tray location, and the property branches below
-            // dereference it without a check.
+            // Null when no tray pan has this tray location; nothing is updated then.
             var pan = this.Tray.FirstOrDefault(x => x.PanNumber == item.TrayLocation);
+            if (pan == null) return;
 
                 if (((PropertyChangedEventArgs)eventArgs).PropertyName == "Tare")
                     ((ITareablePan)pan).Tare = item.Tare;
