@@ -250,9 +250,8 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareManager.ManifestBuilder
 				}
 
 				bool forceReload = false;
-				// In server mode a failed lookup keeps forceReload false; a present but empty
-				// value still fails bool.TryParse and is rejected.
-				if(forceReloadPair.success && !bool.TryParse(forceReloadPair.value, out forceReload))
+				// In server mode a failed lookup or an empty value keeps forceReload false.
+				if(forceReloadPair.success && !String.IsNullOrWhiteSpace(forceReloadPair.value) && !bool.TryParse(forceReloadPair.value, out forceReload))
 				{
 					return (false, null, ManifestBuilderErrors.InvalidFormat, "The value for forcereload." + componentKey + " is invalid. Value: " + forceReloadPair.value);
 				}
