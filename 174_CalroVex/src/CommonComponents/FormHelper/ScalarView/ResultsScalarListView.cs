@@ -171,8 +171,8 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
         }
 
         /// <summary>
-        /// Saving failures are swallowed, so the user gets no message when the file cannot be
-        /// written.
+        /// Saving failures are reported in a warning box, so the user is told when the file cannot
+        /// be written.
         /// </summary>
         private void SaveSpecialScalars()
         {
@@ -203,8 +203,13 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                         {
                             ResultsScalars.SaveSpecialScalars(filename);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            TAMessageBox.Show(
+                                MainApp.App.MainForm,
+                                "Save Scalars",
+                                ex.Message,
+                                MessageBoxIcon.Warning);
                         }
                     }
                 }
@@ -251,8 +256,13 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
                                 var description = string.Format(Resources.ResultsLogUserScalarLoad, filename);
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            TAMessageBox.Show(
+                                MainApp.App.MainForm,
+                                "Load Scalars",
+                                ex.Message,
+                                MessageBoxIcon.Warning);
                         }
                     }
                 }
