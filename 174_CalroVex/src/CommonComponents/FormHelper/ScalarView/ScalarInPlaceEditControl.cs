@@ -17,10 +17,10 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
         #region Fields
         private bool _completeEdit;
         /// <summary>
-        /// Captured in the constructor, so an invalid entry reverts to the text the control had
-        /// when it was created.
+        /// Captured in the constructor and whenever Value is set, so an invalid entry reverts to
+        /// the text the editor was last given.
         /// </summary>
-        private readonly string _initialText;
+        private string _initialText;
         #endregion
 
         #region Properties
@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
         {
             // Parses with the current culture, so the decimal separator follows the user's locale.
             var isDouble = double.TryParse(content, out var doubleResult);
-            var isDate = DateTime.TryParseExact(content, "hh:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var datetimeResult);
+            var isDate = DateTime.TryParseExact(content, "HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var datetimeResult);
 
             return (!(NumericTextForbidden && isDouble) && (!NumericTextRequired || isDouble) && (!NoEmptyText || !string.IsNullOrWhiteSpace(content))) || isDate;
         }
@@ -156,7 +156,11 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
         public object Value
         {
             get => Text;
-            set => Text = value as string ?? string.Empty;
+            set
+            {
+                Text = value as string ?? string.Empty;
+                _initialText = Text;
+            }
         }
 
         Size IInplaceEditor.Size { get => Size; set => Size = value; }
