@@ -36,6 +36,11 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         private int _requestedSampleLocation = 1;
         private int _panToFrontNumber = 1;
         private int _tarePanNumber = 1;
+        private PropertyChangedEventHandler _cortexPropertyChanged;
+        private PropertyChangedEventHandler _transducerPropertyChanged;
+        private PropertyChangedEventHandler _autoSamplerPropertyChanged;
+        private EventHandler _cortexModeChanged;
+        private PropertyChangedEventHandler _pcuPropertyChanged;
         #region constructor
 
         public AutoSamplerViewModel(IApplicationService applicationService, INotificationService notificationService, ITestService testService)
@@ -58,7 +63,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             PanToFrontCommand = new StrongDelegateCommand<object>(this.OnPanToFrontCommand, this.CanPanToFrontCommand);
             // Busy, mode and calibration changes all affect CanExecute, so each one re-queries
             // every movement command. A temperature change affects only the furnace hot-block.
-            base.Model.Cortex.PropertyChanged += delegate (object sender, PropertyChangedEventArgs args)
+            base.Model.Cortex.PropertyChanged += _cortexPropertyChanged = delegate (object sender, PropertyChangedEventArgs args)
             {
                 Task.Factory.StartNew(delegate ()
                 {
@@ -77,7 +82,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                     }
                 });
             };
-            base.Model.Transducer.PropertyChanged += delegate (object sender, PropertyChangedEventArgs args)
+            base.Model.Transducer.PropertyChanged += _transducerPropertyChanged = delegate (object sender, PropertyChangedEventArgs args)
             {
                 Task.Factory.StartNew(delegate ()
                 {
@@ -93,7 +98,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             this._tgaAutoSampler = (base.Model.PCU as TGAPCUNode);
             if (this._tgaAutoSampler != null)
             {
-                this._tgaAutoSampler.PropertyChanged += delegate (object sender, PropertyChangedEventArgs args)
+                this._tgaAutoSampler.PropertyChanged += _autoSamplerPropertyChanged = delegate (object sender, PropertyChangedEventArgs args)
                 {
                     Task.Factory.StartNew(delegate ()
                     {
@@ -116,13 +121,13 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
             }
             // Mode changes can switch HardStandbyWarmup on or off, and CanFurnace depends on that
             // flag.
-            base.Model.Cortex.ModeChanged += delegate (object sender, EventArgs args)
+            base.Model.Cortex.ModeChanged += _cortexModeChanged = delegate (object sender, EventArgs args)
             {
                 Task.Factory.StartNew(new Action(this.AssertCanExecuteChanges));
             };
             if (base.Model.PCU != null)
             {
-                base.Model.PCU.PropertyChanged += delegate (object sender, PropertyChangedEventArgs args)
+                base.Model.PCU.PropertyChanged += _pcuPropertyChanged = delegate (object sender, PropertyChangedEventArgs args)
                 {
                     Task.Factory.StartNew(delegate ()
                     {
@@ -139,6 +144,22 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                     });
                 };
             }
+        }
+
+        public override void Dispose()
+        {
+            base.Model.Cortex.PropertyChanged -= _cortexPropertyChanged;
+            base.Model.Transducer.PropertyChanged -= _transducerPropertyChanged;
+            if (this._tgaAutoSampler != null)
+            {
+                this._tgaAutoSampler.PropertyChanged -= _autoSamplerPropertyChanged;
+            }
+            base.Model.Cortex.ModeChanged -= _cortexModeChanged;
+            if (base.Model.PCU != null)
+            {
+                base.Model.PCU.PropertyChanged -= _pcuPropertyChanged;
+            }
+            base.Dispose();
         }
         #endregion Constructor
 

@@ -400,6 +400,14 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 		}
 
 		public override void Dispose() {
+			Model.Cortex.PropertyChanged -= OnCortexChanged;
+			if (_saAutoSampler != null) {
+				_saAutoSampler.PropertyChanged -= OnAutoSamplerChanged;
+			}
+			Model.Cortex.ModeChanged -= OnCortexModeChanged;
+			if (Model.AutoSampler != null) {
+				Model.AutoSampler.PropertyChanged -= OnInstrumentAutoSamplerChanged;
+			}
 			base.Dispose();
 			((IDisposable)LoadSamplePanNumber)?.Dispose();
 			((IDisposable)PanToFrontNumber)?.Dispose();

@@ -502,8 +502,8 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
         }
 
         /// <summary>
-        /// On a multi-sample sampler, B and C must also be free of errors. The reference field is
-        /// not checked here, even though the multi-sample load passes its value.
+        /// On a multi-sample sampler, B, C and the reference field must also be free of errors,
+        /// because the multi-sample load passes all of their values.
         /// </summary>
         private bool CanLoadSamplePanNumber(object arg)
         {
@@ -519,6 +519,10 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                     return false;
                 }
                 if (_requestedSampleLocationC.HasErrors)
+                {
+                    return false;
+                }
+                if (_requestedReferenceLocation.HasErrors)
                 {
                     return false;
                 }
