@@ -1240,6 +1240,11 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                 case "ApplyEinsteinConstants":
                     {
                         _notificationService.LogDebugButtonPressMessage("Apply Einstein Constant button pressed from service page");
+                        if (_einsteinConstantsToSendResponse == null)
+                        {
+                            Utils.TAMessageBox.Show("No Einstein constants are available to send", "Failure", MessageBoxIcon.Hand);
+                            return;
+                        }
                         var cmd = new DSCCmdSetEinsteinConstantsCommand();
                         cmd.N2Temp1 = _einsteinConstantsToSendResponse.N2Temp1;
                         cmd.N2EC1 = _einsteinConstantsToSendResponse.N2EC1;
@@ -1462,7 +1467,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                     PressureCal.PressureCellValuesToSend.TimeApplied = DateTime.MinValue; // Has to be set to minimum to clear it
                     if (Model.FEP.SetCalibration(PressureCal.PressureCellValuesToSend))
                     {
-                        Utils.TAMessageBox.Show("Successfully cleared the pressure cell calibration", "Success!", MessageBoxIcon.Hand);
+                        Utils.TAMessageBox.Show("Successfully cleared the pressure cell calibration", "Success!", MessageBoxIcon.Information);
                     }
                     else
                     {
