@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Net;
 using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Threading.Tasks;
+using CalroVex.Common.PrismUtility;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.InstrumentMercuryDSC;
@@ -17,7 +19,9 @@ using CalroVex.Mercury.DSCUI.CalibrationDocuments.HeatCapacity;
 using CalroVex.Mercury.DSCUI.CalibrationDocuments.T1;
 using CalroVex.Mercury.General;
 using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 using CalroVex.MercuryDeviceSupport;
+using CalroVex.MercuryDscViewModels.ViewModels.Calibrations;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
@@ -171,6 +175,36 @@ namespace CalroVex.Tests.Mercury
                 };
                 var cp = new HeatCpCalViewModel(new ResultsDoc(cpFile, null));
                 Assert.Same(cpFile.AnalysisSummaries[0], cp.HeatCpSummary);
+            }
+        }
+
+        /// <summary>Job: the Calibration data tab offers a stored cell constant, recorded against both the T-zero and the T1 calibration the DSC holds, once.</summary>
+        [Fact]
+        public void TheCalibrationDataTabOffersAStoredCellConstantOnce()
+        {
+            using (new MercuryInstrumentStandIn(Address))
+            {
+                var dsc = Connect();
+                var tzero = new DSCCmdGetTZeroCalibrationResponse { GUID = Guid.NewGuid() };
+                var t1 = new DSCCmdGetT1CalibrationResponse { GUID = Guid.NewGuid() };
+                Assert.True(dsc.Cortex.SetCalibration(tzero));
+                Assert.True(dsc.Cortex.SetCalibration(t1));
+                var kcell = new DscCalData(dsc, new DSCCmdGetCellConstantCalibrationResponse { GUID = Guid.NewGuid() })
+                {
+                    Dependencies = new Dictionary<CalibrationTypes, Guid> { [CalibrationTypes.Tzero] = tzero.GUID, [CalibrationTypes.T1] = t1.GUID },
+                };
+                var stored = new List<ICalibrationSummaryBase> { new DscCalData(dsc, tzero), new DscCalData(dsc, t1), kcell };
+
+                // The tab (157) whose constructor has not run (its base reads WPF's Application.Current), holding the
+                // calibration service and instrument it resolves; its lists are built as a change of the stored calibrations builds them.
+                var tab = (DscCalibrationDataTabViewModel)FormatterServices.GetUninitializedObject(typeof(DscCalibrationDataTabViewModel));
+                typeof(ViewModel<ICalibrationService>).GetField("_model", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(tab,
+                    MercuryRunFileTests.Service.Of<ICalibrationService>(new Dictionary<string, Func<object[], object>> { ["get_AllCalibrations"] = _ => stored, ["get_Instrument"] = _ => dsc }));
+                tab.InstrumentService = dsc;
+                typeof(BaseCalibrationDataTabViewModel).GetMethod("CalibrationServiceOnPropertyChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(tab, new object[] { null, new PropertyChangedEventArgs(nameof(ICalibrationService.AllCalibrations)) });
+                Assert.Same(kcell, Assert.Single(tab.AvailableKCellData));
+                dsc.Disconnect();
             }
         }
     }
