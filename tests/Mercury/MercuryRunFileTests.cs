@@ -441,6 +441,39 @@ namespace CalroVex.Tests.Mercury
             });
         }
 
+        /// <summary>
+        /// Job: an SDT weight calibration's empty and weighted runs (a single ramp, recording the sample's raw temperature the
+        /// analysis reads) that end at 280 °C are too short for its analysis: its upper fit point, 100 °C below the end, lies
+        /// at 180 °C, below the lower one at 200 °C.
+        /// </summary>
+        [Fact]
+        public void AnSdtWeightCalibrationsRunsEndingAt280DegreesAreTooShortForItsAnalysis()
+        {
+            WithRun<SDTInstrument, TriosMercurySdtInstrument, SdtTest, SdtTestService, CalroVex.MercurySdtBootstrapper.Bootstrapper>(
+                "SDT", SdtSignalToVariableDictionary.PopulateSignalToVariableDictionary, (trios, newTest, host) =>
+            {
+                var files = new List<IResultsFile>();
+                foreach (double mass in new[] { 0.0, 20.0 }) // mg: the empty run, then the weighted one
+                {
+                    var test = newTest();
+                    test.TestType = MercuryProcedureType.CalibrationWeightCalibration;
+                    test.SampleMassCal.DoubleValue = mass;
+                    test.ReferenceMassCal.DoubleValue = mass;
+                    test.Procedure.Segments.RemoveAt(0);
+                    test.Procedure.Signals = test.Procedure.Signals.Append(new KeyValuePair<int, string>(25, "Sample Temperature Raw")).ToArray();
+                    // A point every 10 s at 1 °C/s, from 30 to 280 °C; the instrument reports a Platinel thermocouple.
+                    var file = Run(trios, test, test.ToInstrument(false), Path.Combine(host.Folder, "weight" + mass), 26,
+                        (signal, time) => signal == 103 || signal == 25 || signal == 15 ? 30 + time : (float?)null, 10,
+                        Get(0x03000002, writer => writer.Write((int)MercuryThermocoupleTypeEnum.Platinel)));
+                    Assert.Equal(280.0, file[0].Matrix.GetDouble(ThermalVariableConstants.SampleTempRawC, 25));
+                    files.Add(file);
+                }
+                var transformation = new CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms.SdtMercuryWeightCalTransformation();
+                Assert.False(transformation.CanTransform(files), transformation.LastResult.ToString());
+                Assert.Equal(CalroVex.ThermalCommon.Calibration.AutoCalResult.NotEnoughData, transformation.LastResult);
+            });
+        }
+
         /// <summary>Job: a DSC temperature calibration's run of indium (its data holding the melt) passes its analysis's check and makes its calibration.</summary>
         [Fact]
         public void ADscTemperatureCalibrationRunOfIndiumMakesItsCalibration()
