@@ -162,6 +162,11 @@ namespace CalroVex.CommonComponents.FormHelper.ScalarView
 				if (_scalars != null)
 				{
 					_scalars.Events.OnChanged -= new EventHandler<MultipleEventArgs>(this.ScalarsChanged);
+
+					if (VariablesHandler != null)
+					{
+						VariablesHandler.VariablePreferences.PreferenceChanged -= UserPreferenceChanged;
+					}
 				}
 
 				_scalars = value;
