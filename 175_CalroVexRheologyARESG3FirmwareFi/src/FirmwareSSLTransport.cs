@@ -88,6 +88,11 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareTransport
             try
             {
                 lockTaken = _lockSemaphore.Wait(DEFAULT_TIMEOUT);
+                if (!lockTaken)
+                {
+                    return new FirmwareTransportErrorResponse(FirmwareTransportErrorCodes.Timeout,
+                                                              $"Could not acquire the lock {nameof(_lockSemaphore)} in {DEFAULT_TIMEOUT} ms.");
+                }
                 FirmwareTransportErrorResponse response = ValidateConnectionOptions(connectionOptions!);
                 if (!response.Ok)
                 {
@@ -167,11 +172,18 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareTransport
                         }
                         catch (TimeoutException timeoutException)
                         {
+                            tcpClient.Dispose();
                             return new FirmwareTransportErrorResponse(FirmwareTransportErrorCodes.Timeout, $"{timeoutException}");
                         }
                         catch (OperationCanceledException operationCanceledException)
                         {
+                            tcpClient.Dispose();
                             return new FirmwareTransportErrorResponse(FirmwareTransportErrorCodes.Cancelled, $"{operationCanceledException}");
+                        }
+                        catch (Exception exception)
+                        {
+                            tcpClient.Dispose();
+                            return new FirmwareTransportErrorResponse(FirmwareTransportErrorCodes.Exception, $"{exception}");
                         }
                         
 
@@ -186,13 +198,17 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareTransport
                         // Authenticate as a client.
                         try
                         {
-                            sslStream.AuthenticateAsClient(_connectionOptions.IPAddress.ToString());
+                            await AsyncHelper.RunWithTimeoutAsync(ct => sslStream.AuthenticateAsClientAsync(_connectionOptions.IPAddress.ToString()),
+                                                                  timeoutHelper.GetRemainingTime(),
+                                                                  cancellationToken).ConfigureAwait(false);
 
                         }
                         catch (AuthenticationException)
                         {
                             //This can occur when the remote party goes away and the TCP connection fails while we are attempting to perform the SSL handshake).
                             // Return connection failure.
+                            sslStream.Dispose();
+                            tcpClient.Dispose();
                             return new FirmwareTransportErrorResponse(FirmwareTransportErrorCodes.Faulted,
                                                                       "Connection attempt failed.");
                         }
