@@ -265,7 +265,7 @@ namespace QCFramework
             label.Text = text;
             this.Controls.Add(label, col, row);
             _labels.Add(name, label);
-            label.Font = new Font("Ariel", 14);
+            label.Font = new Font("Arial", 14);
             return label;
         }
 
