@@ -20,10 +20,12 @@ namespace CalroVex.MercuryCommonViews.Controls
 
         #region Destructor
         /// <summary>
-        /// Removes the collection and size handlers when the grid is finalized.
+        /// Removes the collection and size handlers when the grid is finalized on its own dispatcher thread.
         /// </summary>
         ~AbsurdDataGrid()
         {
+            if (!CheckAccess()) { return; }
+
             INotifyCollectionChanged notifyCollectionChanged = this.ItemsSource as INotifyCollectionChanged;
             if (notifyCollectionChanged != null)
             {
