@@ -120,7 +120,7 @@ namespace CalroVex.MercuryCommonViews.Controls
 
             if (_startCell == null) { return; }
 
-            _adorner.Visibility = Visibility.Visible;
+            if (_adorner != null) { _adorner.Visibility = Visibility.Visible; }
 
             SelectionUnit = DataGridSelectionUnit.Cell;
         }
@@ -146,8 +146,7 @@ namespace CalroVex.MercuryCommonViews.Controls
                 SelectionUnit = DataGridSelectionUnit.FullRow;
             }
 
-            // Assumes the Loaded handler has created the adorner.
-            _adorner.Visibility = Visibility.Collapsed;
+            if (_adorner != null) { _adorner.Visibility = Visibility.Collapsed; }
         }
 
         private void TheGrid_SelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
@@ -214,7 +213,9 @@ namespace CalroVex.MercuryCommonViews.Controls
                 }
             }
 
-            // Fails if no selected cell has realized content, because topLeft stays null.
+            // Nothing is drawn if no selected cell has realized content.
+            if (topLeft == null) { return; }
+
             Rect selectionBox1 = new Rect(
                     topLeft.TranslatePoint(new Point(0, 0), this),
                     topLeft.TranslatePoint(new Point(topLeft.ActualWidth, topLeft.ActualHeight), this));
@@ -231,7 +232,9 @@ namespace CalroVex.MercuryCommonViews.Controls
             // Clamps the top edge to the rows area so the box does not cover the column headers.
             if (selectionBox1.Top < gridCells.Top)
             {
+                double bottom = selectionBox1.Bottom;
                 selectionBox1.Y = gridCells.Top;
+                selectionBox1.Height = Math.Max(0, bottom - gridCells.Top);
             }
 
             _adorner.Width = selectionBox1.Width;
