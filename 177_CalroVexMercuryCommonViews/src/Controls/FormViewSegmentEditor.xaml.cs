@@ -13,6 +13,8 @@ namespace CalroVex.MercuryCommonViews.Controls
     /// </summary>
     public partial class FormViewSegmentEditor : View<ITest>
     {
+        private FormViewModel subscribedVM;
+
         public FormViewSegmentEditor()
         {
             InitializeComponent();
@@ -31,11 +33,24 @@ namespace CalroVex.MercuryCommonViews.Controls
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             // Handlers are attached only when the DataContext is a FormViewModel at load time;
-            // they are never detached, so repeated Loaded events add duplicate subscriptions.
+            // any earlier subscription is detached first, so repeated Loaded events do not add
+            // duplicates.
+            DetachHandlers();
             if (DataContext is FormViewModel myVM)
             {
                 myVM.Model.CurrentTestTypeChanged += Model_CurrentTestTypeChanged;
                 myVM.PropertyChanged += ViewModel_PropertyChanged;
+                subscribedVM = myVM;
+            }
+        }
+
+        private void DetachHandlers()
+        {
+            if (subscribedVM != null)
+            {
+                subscribedVM.Model.CurrentTestTypeChanged -= Model_CurrentTestTypeChanged;
+                subscribedVM.PropertyChanged -= ViewModel_PropertyChanged;
+                subscribedVM = null;
             }
         }
 
