@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace CalroVex.MercuryCommonViews.Controls
 {
@@ -37,11 +38,21 @@ namespace CalroVex.MercuryCommonViews.Controls
         }
 
         /// <summary>
-        /// Marking every preview mouse-down as handled blocks the ListBox's default press-to-select
+        /// Marking a preview mouse-down on an item, outside any control inside that item, as handled
+        /// blocks the ListBox's default press-to-select
         /// behaviour for all buttons, not only the left one.
         /// </summary>
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
         {
+            var source = e.OriginalSource as DependencyObject;
+            if (source is null) return;
+            var item = ContainerFromElement(source);
+            if (item is null) return;
+            for (var d = source; d != null && d != item;
+                 d = d is Visual ? VisualTreeHelper.GetParent(d) : LogicalTreeHelper.GetParent(d))
+            {
+                if (d is Control) return;
+            }
             e.Handled = true;
             return;
         }
