@@ -71,7 +71,8 @@ namespace CalroVex.MercuryCommonViews.Controls
                         if (d is TimePicker && (d as TimePicker).DateTimePicker != null)
                         {
                             var dateTimePicker = (d as TimePicker).DateTimePicker;
-                            dateTimePicker.Value = (d.GetValue(e.Property) is DateTime ? (DateTime)(d.GetValue(e.Property)) : new DateTime());
+                            var value = (d.GetValue(e.Property) is DateTime ? (DateTime)(d.GetValue(e.Property)) : new DateTime());
+                            dateTimePicker.Value = value < dateTimePicker.MinDate ? dateTimePicker.MinDate : value;
                         }
                     }));
     }
