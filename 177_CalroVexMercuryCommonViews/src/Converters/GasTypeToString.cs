@@ -55,7 +55,7 @@ namespace CalroVex.MercuryCommonViews.Converters
                 }
             }
             // A gas type without a case here is shown as its numeric value.
-            return (int)value;
+            return value is MercurySourceTwoGasType ? (int)value : value;
         }
 
         /// <summary>
