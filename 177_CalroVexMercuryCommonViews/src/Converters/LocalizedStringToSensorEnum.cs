@@ -46,11 +46,11 @@ namespace CalroVex.MercuryCommonViews.Converters
 
                 if (strEnum == Resources.Sample)
                 {
-                    return Resources.Sample;
+                    return MercurySensorLocation.Sample;
                 }
                 else if (strEnum == Resources.Reference)
                 {
-                    return Resources.Reference;
+                    return MercurySensorLocation.Reference;
                 }
             }
 
