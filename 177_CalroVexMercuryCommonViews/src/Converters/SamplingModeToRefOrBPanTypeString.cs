@@ -36,7 +36,7 @@ namespace CalroVex.MercuryCommonViews.Converters
         }
 
         /// <summary>
-        /// Only an exact match with the SampleB resource string gives SampleB. Null, non-string and
+        /// Only an exact match with the SampleB or SampleB pan-type resource string gives SampleB. Null, non-string and
         /// unmatched text all give Normal.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -53,7 +53,7 @@ namespace CalroVex.MercuryCommonViews.Converters
             {
                 return SampleModeEnum.Normal;
             }
-            else if (stringValue == Resources.SampleB)
+            else if (stringValue == Resources.SampleB || stringValue == Resources.SampleBPanType)
             {
                 return SampleModeEnum.SampleB;
             }
