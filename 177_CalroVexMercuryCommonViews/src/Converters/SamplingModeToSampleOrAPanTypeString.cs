@@ -36,7 +36,7 @@ namespace CalroVex.MercuryCommonViews.Converters
         }
 
         /// <summary>
-        /// Only an exact match with the SampleA resource string gives SampleA. Null, non-string and
+        /// Only an exact match with the SampleA or SampleA pan-type resource string gives SampleA. Null, non-string and
         /// unmatched text all give Normal.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -53,7 +53,7 @@ namespace CalroVex.MercuryCommonViews.Converters
             {
                 return SampleModeEnum.Normal;
             }
-            else if (stringValue == Resources.SampleA)
+            else if (stringValue == Resources.SampleA || stringValue == Resources.SampleAPanType)
             {
                 return SampleModeEnum.SampleA;
             }
