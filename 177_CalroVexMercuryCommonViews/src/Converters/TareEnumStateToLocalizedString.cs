@@ -44,8 +44,8 @@ namespace CalroVex.MercuryCommonViews.Converters
 
             }
             // Values that are not a known tare state, including states with no case above such as
-            // Undefined, show their plain ToString text.
-            return value.ToString();
+            // Undefined, show their plain ToString text, or empty text when null.
+            return value == null ? string.Empty : value.ToString();
         }
 
         /// <summary>
