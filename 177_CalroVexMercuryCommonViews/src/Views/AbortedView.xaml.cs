@@ -25,11 +25,24 @@ namespace CalroVex.MercuryCommonViews.Views
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Handlers are attached on every Loaded event and never detached.
+            // Handlers are attached on every Loaded event and detached on Unloaded.
+            this.ViewModel.Model.PropertyChanged -= ModelOnPropertyChanged;
             this.ViewModel.Model.PropertyChanged += ModelOnPropertyChanged;
      
-            this.ViewModel.PropertyChanged += (o, args) =>
-            {
+            this.ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
+            this.ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
+            this.Unloaded -= OnUnloaded;
+            this.Unloaded += OnUnloaded;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            this.ViewModel.Model.PropertyChanged -= ModelOnPropertyChanged;
+            this.ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
+        }
+
+        private void ViewModelOnPropertyChanged(object o, PropertyChangedEventArgs args)
+        {
                 // Auto-expands on the first incomplete item, leaving a collapse by the user alone
                 // while items remain.
                 if ((o as BaseTestViewModel).ItemCount > 0)
@@ -40,7 +53,6 @@ namespace CalroVex.MercuryCommonViews.Views
                     }
                 }
                 _lastCount = ViewModel.ItemCount;
-            };
 
         }
 
