@@ -44,9 +44,10 @@ namespace CalroVex.MercuryCommonViews.Views
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            // int.Parse throws on empty or non-numeric text, and a zero or negative count pushes
+            // Empty or non-numeric text pushes nothing, and a zero or negative count pushes
             // no test messages at all.
-            int count = int.Parse(LogMessagesNumberTextBox.Text);
+            int count;
+            if (!int.TryParse(LogMessagesNumberTextBox.Text, out count)) return;
             var dt = DateTime.Now;
             ViewModel.Model.Log.Debug("About to push log messages for testing: " + DateTime.Now.ToString("HH:mm:ss.fff"));
             for (int i = 0; i < count; i++)
@@ -120,17 +121,16 @@ namespace CalroVex.MercuryCommonViews.Views
                                     {
                                         resultConverter += val + " | ";
                                     }
-
-                                    if (resultConverter.Contains("|"))
-                                    {
-                                        // This removes two characters starting three from the end,
-                                        // dropping " |" and keeping the final space. For example,
-                                        // "a | b | " becomes "a | b ". The trim runs after each
-                                        // converter, so names from later converters are appended
-                                        // to the string already trimmed.
-                                        resultConverter = resultConverter.Remove(resultConverter.Length - 3, 2);
-                                    }
                                 }
+                            }
+
+                            if (resultConverter.Contains("|"))
+                            {
+                                // This removes two characters starting three from the end,
+                                // dropping " |" and keeping the final space. For example,
+                                // "a | b | " becomes "a | b ". The trim runs once after all
+                                // converters, so names from every converter stay separated.
+                                resultConverter = resultConverter.Remove(resultConverter.Length - 3, 2);
                             }
                         }
                         catch (Exception)
