@@ -25,12 +25,13 @@ namespace CalroVex.MercuryCommonViews.Views
         private Point _startPoint;
         private int _originalIndex;
         private DataGridRow _previousRow;
+        private bool _sessionEnded;
 
         public CustomView()
         {
             InitializeComponent();
 
-            // The session is opened once per view instance and closed on Unload. A
+            // The session is opened here, closed on Unload and opened again on Load. A
             // "RefreshExperiment" notification rebinds the grid to the reloaded procedure.
             this._notificationSessionId = NotificationCenter.Manager.startSession();
             NotificationCenter.Manager.addObserver(_notificationSessionId, "RefreshExperiment",
@@ -81,6 +82,13 @@ namespace CalroVex.MercuryCommonViews.Views
             // Unsubscribed in CustomView_OnUnloaded, so each Loaded/Unloaded pair keeps one
             // subscription.
             ViewModel.Model.PropertyChanged += Model_OnPropertyChanged;
+            if (_sessionEnded)
+            {
+                this._notificationSessionId = NotificationCenter.Manager.startSession();
+                NotificationCenter.Manager.addObserver(_notificationSessionId, "RefreshExperiment",
+                    RefreshDataGridAfterProcedureLoad);
+                _sessionEnded = false;
+            }
             RefreshDataGrid();
         }
 
@@ -160,7 +168,8 @@ namespace CalroVex.MercuryCommonViews.Views
             Controls.DataGrid dataGrid = sender as Controls.DataGrid;
             // Index of the row being dragged, used in DragEnter to choose whether the drop marker
             // goes above or below the target row.
-            _originalIndex = dataGrid.SelectedIndex;
+            DataGridRow pressedRow = TryFindFromPoint<DataGridRow>(dataGrid, e.GetPosition(dataGrid));
+            _originalIndex = pressedRow != null ? pressedRow.GetIndex() : dataGrid.SelectedIndex;
         }
 
         private void dg1_MouseMove(object sender, MouseEventArgs e)
@@ -199,7 +208,13 @@ namespace CalroVex.MercuryCommonViews.Views
             // Find the row that this element is inside
             DataGridRow dataGridRow = FindAncestor<DataGridRow>((DependencyObject)e.OriginalSource);
             if (dataGridRow == null)
+            {
+                if (_previousRow != null)
+                {
+                    _previousRow.BorderThickness = new Thickness(0, 0, 0, 0);
+                }
                 return;
+            }
 
             int rowIndex = dataGridRow.GetIndex();
 
@@ -318,7 +333,9 @@ namespace CalroVex.MercuryCommonViews.Views
                 {
                     return (T)current;
                 }
-                current = VisualTreeHelper.GetParent(current);
+                current = (current is Visual || current is System.Windows.Media.Media3D.Visual3D)
+                    ? VisualTreeHelper.GetParent(current)
+                    : LogicalTreeHelper.GetParent(current);
             } while (current != null);
             return null;
         }
@@ -376,13 +393,14 @@ namespace CalroVex.MercuryCommonViews.Views
         }
 
         /// <summary>
-        /// Ends the notification session opened in the constructor, so no refresh is received after
+        /// Ends the notification session opened in the constructor or OnLoaded, so no refresh is received after
         /// Unload.
         /// </summary>
         private void CustomView_OnUnloaded(object sender, RoutedEventArgs e)
         {
             ViewModel.Model.PropertyChanged -= Model_OnPropertyChanged;
             NotificationCenter.Manager.endSession(_notificationSessionId);
+            _sessionEnded = true;
         }
     }
 }
