@@ -48,6 +48,7 @@ namespace CalroVex.MercuryCommonViews.Views.DebugViews
         public DebugDesignView()
         {
             this.InitializeComponent();
+            this.Unloaded += this.OnUnloaded;
         }
 
         #endregion
@@ -56,8 +57,16 @@ namespace CalroVex.MercuryCommonViews.Views.DebugViews
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            this.ViewModel.Model.PropertyChanged -= this.ModelOnPropertyChanged;
+            this.ViewModel.Tests.View.CollectionChanged -= View_CollectionChanged;
             this.ViewModel.Model.PropertyChanged += this.ModelOnPropertyChanged;
             this.ViewModel.Tests.View.CollectionChanged += View_CollectionChanged;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            this.ViewModel.Model.PropertyChanged -= this.ModelOnPropertyChanged;
+            this.ViewModel.Tests.View.CollectionChanged -= View_CollectionChanged;
         }
 
         private void View_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -204,7 +213,7 @@ namespace CalroVex.MercuryCommonViews.Views.DebugViews
                     {
                         // A drop outside any item sends the tests to the end of the list, then
                         // selects the last design-filtered test.
-                        foreach (var test in fileNames)
+                        foreach (var test in Enumerable.Reverse(fileNames))
                         {
                             this.ViewModel.Model.MoveTest(this.ViewModel.Model.Tests.IndexOf(test), this.ViewModel.Model.Tests.Count - 1);
                         }
@@ -399,7 +408,7 @@ namespace CalroVex.MercuryCommonViews.Views.DebugViews
                 {
                     item,
                     lbi = (ListBoxItem) this.DesignListView.ItemContainerGenerator.ContainerFromItem(item)
-                }).Where(d => d.lbi.IsFocused)
+                }).Where(d => d.lbi != null && d.lbi.IsFocused)
                 .Select(d => d.item);
 
             foreach (Model test in selectedItems)
@@ -423,7 +432,7 @@ namespace CalroVex.MercuryCommonViews.Views.DebugViews
                 {
                     item,
                     lbi = (ListBoxItem)this.DesignListView.ItemContainerGenerator.ContainerFromItem(item)
-                }).Where(d => d.lbi.IsFocused)
+                }).Where(d => d.lbi != null && d.lbi.IsFocused)
                 .Select(d => d.item);
 
             // Reassigning IsSelected on the focused, already selected item pushes the selection
