@@ -55,13 +55,23 @@ namespace CalroVex.MercuryCommonViews.Views.DebugViews
         }
 
         /// <summary>
-        /// Subscriptions are added on every Loaded and never removed, so a view loaded again gets
-        /// duplicate handlers.
+        /// Subscriptions are added on Loaded and removed on Unloaded, so a view loaded again keeps
+        /// a single set of handlers.
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            Unloaded -= OnUnloaded;
+            Unloaded += OnUnloaded;
+            ((INotifyPropertyChanged)ViewModel.Model).PropertyChanged -= ModelOnPropertyChanged;
+            ViewModel.Tests.View.CollectionChanged -= View_CollectionChanged;
             ((INotifyPropertyChanged)ViewModel.Model).PropertyChanged += ModelOnPropertyChanged;
             ViewModel.Tests.View.CollectionChanged += View_CollectionChanged;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            ((INotifyPropertyChanged)ViewModel.Model).PropertyChanged -= ModelOnPropertyChanged;
+            ViewModel.Tests.View.CollectionChanged -= View_CollectionChanged;
         }
 
         private void View_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -361,7 +371,7 @@ namespace CalroVex.MercuryCommonViews.Views.DebugViews
                 {
                     // A drop on empty space moves the tests to the end, then selects the last
                     // running test.
-                    foreach (var t in testContainer)
+                    foreach (var t in Enumerable.Reverse(testContainer))
                     {
                         ViewModel.Model.MoveTest(ViewModel.Model.Tests.IndexOf(t), ViewModel.Model.Tests.Count - 1);
                     }
