@@ -56,9 +56,11 @@ namespace CalroVex.MercuryCommonViews.Views
 
         private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Subscribed on every Loaded with no matching unsubscribe, so a view loaded again adds
-            // another handler.
+            // Removed before being added on every Loaded, so a view loaded again keeps a single
+            // handler.
+            ViewModel.Model.PropertyChanged -= ModelOnPropertyChanged;
             ViewModel.Model.PropertyChanged += ModelOnPropertyChanged;
+            ViewModel.Tests.View.CollectionChanged -= View_CollectionChanged;
             ViewModel.Tests.View.CollectionChanged += View_CollectionChanged;
             
         }
@@ -206,7 +208,7 @@ namespace CalroVex.MercuryCommonViews.Views
                         // Dropping below the last row appends each test to the end of the whole
                         // model list, then selects the last design test. Last() throws if the
                         // design filter yields nothing.
-                        foreach (ITest test in selectedDesignViewTests)
+                        foreach (ITest test in Enumerable.Reverse(selectedDesignViewTests))
                         {
                             if (test.Status!=MercuryTestStatus.TestPending)
                             {
@@ -347,11 +349,11 @@ namespace CalroVex.MercuryCommonViews.Views
 
                 ViewModel.Model.NotifyCurrent();
             }
-            // Assumes every item is a Test with a generated container; a row scrolled out of view
-            // can yield a null container and throw here.
+            // Assumes every item is a Test; a row scrolled out of view has no generated container
+            // and is skipped.
             foreach (Test item in DesignListView.Items.Cast<object>()
                 .Select(item => new { item, lbi = (ListBoxItem)DesignListView.ItemContainerGenerator.ContainerFromItem(item) })
-                .Where(d => d.lbi.IsFocused)
+                .Where(d => d.lbi != null && d.lbi.IsFocused)
                 .Select(d => d.item))
             {
                 if (!item.IsSelected)
@@ -366,7 +368,7 @@ namespace CalroVex.MercuryCommonViews.Views
 
             foreach (Test item in DesignListView.Items.Cast<object>()
                 .Select(item => new { item, lbi = (ListBoxItem)DesignListView.ItemContainerGenerator.ContainerFromItem(item) })
-                .Where(d => d.lbi.IsFocused)
+                .Where(d => d.lbi != null && d.lbi.IsFocused)
                 .Select(d => d.item)
                 .Where(item => ((Test)item).IsSelected))
             {
