@@ -81,7 +81,7 @@ namespace CalroVex.MercuryCommonViews.Views
         }
 
         /// <summary>
-        /// Walks up the visual tree from the hit element, starting with the element itself. Returns
+        /// Walks up the visual tree (logical tree for non-visual content such as text runs) from the hit element, starting with the element itself. Returns
         /// null when no ancestor has type T.
         /// </summary>
         private static T FindAncestor<T>(DependencyObject current) where T : DependencyObject
@@ -92,7 +92,9 @@ namespace CalroVex.MercuryCommonViews.Views
                 {
                     return (T)current;
                 }
-                current = VisualTreeHelper.GetParent(current);
+                current = (current is Visual || current is System.Windows.Media.Media3D.Visual3D)
+                    ? VisualTreeHelper.GetParent(current)
+                    : LogicalTreeHelper.GetParent(current);
             } while (current != null);
             return null;
         }
