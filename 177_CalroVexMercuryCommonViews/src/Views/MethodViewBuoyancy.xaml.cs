@@ -136,7 +136,9 @@ namespace CalroVex.MercuryCommonViews.Views
                 {
                     return (T)current;
                 }
-                current = VisualTreeHelper.GetParent(current);
+                current = current is Visual || current is System.Windows.Media.Media3D.Visual3D
+                    ? VisualTreeHelper.GetParent(current)
+                    : LogicalTreeHelper.GetParent(current);
             }
             while (current != null);
             return null;
