@@ -51,8 +51,9 @@ namespace CalroVex.MercuryCommonViews.Views
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Subscribes on every Loaded with no matching unsubscribe, so a view loaded more than
-            // once handles each model change repeatedly.
+            // Removes any earlier subscription first, so a view loaded more than once handles
+            // each model change only once.
+            ViewModel.Model.PropertyChanged -= Model_OnPropertyChanged;
             ViewModel.Model.PropertyChanged += Model_OnPropertyChanged;
         }
 
@@ -131,8 +132,9 @@ namespace CalroVex.MercuryCommonViews.Views
         {
             _startPoint = e.GetPosition(null);
             Controls.DataGrid senderDataGrid = sender as Controls.DataGrid;
-            // Index is taken in the preview phase, before the click can change the selection.
-            _originalIndex = senderDataGrid.SelectedIndex;
+            // Index of the pressed row, the one a drag moves; the selection may still be another row.
+            DataGridRow pressedRow = TryFindFromPoint<DataGridRow>(senderDataGrid, e.GetPosition(senderDataGrid));
+            _originalIndex = pressedRow != null ? pressedRow.GetIndex() : senderDataGrid.SelectedIndex;
         }
 
         private void dg1_MouseMove(object sender, MouseEventArgs e)
@@ -179,10 +181,21 @@ namespace CalroVex.MercuryCommonViews.Views
             {
                 e.Effects = DragDropEffects.None;
             }
+            // Data that is not a segment gets no effect and no row marker.
+            if (!e.Data.GetDataPresent("segmentFormat"))
+            {
+                return;
+            }
             DataGridRow row = FindAncestor<DataGridRow>((DependencyObject)e.OriginalSource);
             Controls.DataGrid dataGrid = sender as Controls.DataGrid;
             if (row == null)
+            {
+                if (_previousRow != null)
+                {
+                    _previousRow.BorderThickness = new Thickness(0, 0, 0, 0);
+                }
                 return;
+            }
 
             int currentIndex = row.GetIndex();
 
@@ -350,8 +363,8 @@ namespace CalroVex.MercuryCommonViews.Views
         }
 
         /// <summary>
-        /// Walks the visual tree upward from the element itself; returns null when no ancestor of
-        /// type T exists.
+        /// Walks the visual tree upward from the element itself (logical tree for non-visual
+        /// content such as text runs); returns null when no ancestor of type T exists.
         /// </summary>
         private static T FindAncestor<T>(DependencyObject current)
             where T : DependencyObject
@@ -362,7 +375,9 @@ namespace CalroVex.MercuryCommonViews.Views
                 {
                     return (T)current;
                 }
-                current = VisualTreeHelper.GetParent(current);
+                current = (current is Visual || current is System.Windows.Media.Media3D.Visual3D)
+                    ? VisualTreeHelper.GetParent(current)
+                    : LogicalTreeHelper.GetParent(current);
             }
             while (current != null);
             return null;
