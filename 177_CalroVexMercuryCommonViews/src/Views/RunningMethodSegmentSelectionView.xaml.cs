@@ -97,7 +97,7 @@ namespace CalroVex.MercuryCommonViews.Views
 
         /// <summary>
         /// This returns the nearest visual ancestor of type T, including the start element itself,
-        /// or null if none is found.
+        /// or null if none is found. Non-visual elements are walked through their logical parent.
         /// </summary>
         private static T FindAncestor<T>(DependencyObject current) where T : DependencyObject
         {
@@ -107,7 +107,9 @@ namespace CalroVex.MercuryCommonViews.Views
                 {
                     return (T)current;
                 }
-                current = VisualTreeHelper.GetParent(current);
+                current = (current is Visual || current is System.Windows.Media.Media3D.Visual3D)
+                    ? VisualTreeHelper.GetParent(current)
+                    : LogicalTreeHelper.GetParent(current);
             }
             while (current != null);
             return null;
