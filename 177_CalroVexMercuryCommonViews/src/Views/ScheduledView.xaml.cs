@@ -55,6 +55,7 @@ namespace CalroVex.MercuryCommonViews.Views
         public ScheduledView()
         {
             InitializeComponent();
+            Unloaded += OnViewUnloaded;
         }
         #endregion
 
@@ -66,6 +67,12 @@ namespace CalroVex.MercuryCommonViews.Views
             // Subscribes to the collection view so every queue change triggers the ItemsSource
             // rebind below.
             ViewModel.Tests.View.CollectionChanged += View_CollectionChanged;
+        }
+
+        private void OnViewUnloaded(object sender, RoutedEventArgs e)
+        {
+            ((ITestService)ViewModel.Model).PropertyChanged -= ModelOnPropertyChanged;
+            ViewModel.Tests.View.CollectionChanged -= View_CollectionChanged;
         }
 
         private void View_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -143,7 +150,7 @@ namespace CalroVex.MercuryCommonViews.Views
 
             // Finds the focused container's item; a test not already selected ends the handler
             // without changes.
-            foreach (var test in RunningListView.Items.Cast<object>().Select(item => new { item, lbi = RunningListView.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem }).Where(d => d.lbi.IsFocused).Select(d => d.item))
+            foreach (var test in RunningListView.Items.Cast<object>().Select(item => new { item, lbi = RunningListView.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem }).Where(d => d.lbi != null && d.lbi.IsFocused).Select(d => d.item))
             {
                 if (!((ITest) test).IsSelected)
                 {
@@ -158,7 +165,7 @@ namespace CalroVex.MercuryCommonViews.Views
             ViewModel.Model.UpdateCurrent = true;
             // Keyboard navigation re-marks the focused, already selected test so the model keeps
             // it current.
-            foreach (var dg in RunningListView.Items.Cast<object>().Select(item => new { item, lbi = RunningListView.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem }).Where(d => d.lbi.IsFocused).Select(d => d.item).Where(item => ((Test)item).IsSelected))
+            foreach (var dg in RunningListView.Items.Cast<object>().Select(item => new { item, lbi = RunningListView.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem }).Where(d => d.lbi != null && d.lbi.IsFocused).Select(d => d.item).Where(item => ((Test)item).IsSelected))
             {
                 ((ITest)dg).IsSelected = true;
             }
@@ -326,7 +333,7 @@ namespace CalroVex.MercuryCommonViews.Views
                     {
                         // A drop below the last item appends each test to the end of the queue,
                         // then selects the last test in the running-queue filter.
-                        foreach (var selectedTest in selectedTests)
+                        foreach (var selectedTest in Enumerable.Reverse(selectedTests))
                         {
                             if (selectedTest.Status != MercuryTestStatus.PENDING)
                             {
