@@ -25,6 +25,11 @@ namespace CalroVex.MercuryCommonViews.Views
             AutoSamplerButton.Tag = "Unselected";
             RunningMethodButton.Tag = "Unselected";
             EmptyButton.Tag = "Unselected";
+
+            if (this.seenOnce)
+            {
+                UpdateButtonSelections(this.ViewModel.SelectedView);
+            }
         }
 
         /// <summary>
