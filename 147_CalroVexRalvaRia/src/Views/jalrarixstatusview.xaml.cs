@@ -10,6 +10,7 @@ namespace CalroVex.RalvaRia.Views
     /// </summary>
     public partial class JalraRixStatusView : View<IRuboTgaStatusViewModel>
     {
+        private WindowsFormsHost host;
 
         #region Public Constructors
 
@@ -23,13 +24,18 @@ namespace CalroVex.RalvaRia.Views
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             // The progress control is a Windows Forms control, so it needs a WindowsFormsHost to
-            // appear in WPF. Each Loaded adds a new host to the grid.
-            var host = new WindowsFormsHost
+            // appear in WPF. The host is added once and kept across later Loaded events.
+            if (this.host != null)
+            {
+                return;
+            }
+
+            this.host = new WindowsFormsHost
             {
                 Child = ViewModel.Progress,
             };
 
-            this.ProgressGrid.Children.Add(host);
+            this.ProgressGrid.Children.Add(this.host);
         }
         #endregion
     }

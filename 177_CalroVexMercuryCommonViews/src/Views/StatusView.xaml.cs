@@ -7,6 +7,8 @@ namespace CalroVex.MercuryCommonViews.Views
 {
     public partial class StatusView:View<IStatusViewModel>
     {
+        private WindowsFormsHost host;
+
         public StatusView()
         {
             this.InitializeComponent();
@@ -14,11 +16,16 @@ namespace CalroVex.MercuryCommonViews.Views
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // The WinForms progress control needs a WindowsFormsHost to sit in the WPF grid; a new
-            // host is added on each Loaded event.
-            var host = new WindowsFormsHost();
-            host.Child = this.ViewModel.Progress;
-            ProgressGrid.Children.Add(host);
+            // The WinForms progress control needs a WindowsFormsHost to sit in the WPF grid; the
+            // host is added once and kept across later Loaded events.
+            if (this.host != null)
+            {
+                return;
+            }
+
+            this.host = new WindowsFormsHost();
+            this.host.Child = this.ViewModel.Progress;
+            ProgressGrid.Children.Add(this.host);
 
         }
     }
