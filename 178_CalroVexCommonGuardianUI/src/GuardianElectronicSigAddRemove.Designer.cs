@@ -61,7 +61,7 @@ namespace CalroVex.Common.GuardianUI
 
             AttachEventHandlers(true);
 
-            _signatureLevelHeader = signatureListView.AddColumn(Properties.Resources.MeaningOfSignature, 250, true, (int)UserListViewColumnId.SignatureLevel, LightListViewControl.StringComparer, LightListViewControl.IntFormat);
+            _signatureLevelHeader = signatureListView.AddColumn(Properties.Resources.MeaningOfSignature, 250, true, (int)UserListViewColumnId.SignatureLevel, LightListViewControl.StringComparer, LightListViewControl.StringFormat);
             _signatureNameHeader = signatureListView.AddColumn(Properties.Resources.Level, 250, true, (int)UserListViewColumnId.Level, LightListViewControl.StringComparer, LightListViewControl.StringFormat);
 
             //Allow editing if users role rights allows
@@ -379,9 +379,12 @@ namespace CalroVex.Common.GuardianUI
         {
             if (ValidateSignatures())
             {
-                SaveDataChanges();
-                _guardian.WriteFile("");
-                Close();
+                if (SaveDataChanges())
+                {
+                    _guardian.WriteFile("");
+                    OkPressed = true;
+                    Close();
+                }
             }
         }
 
