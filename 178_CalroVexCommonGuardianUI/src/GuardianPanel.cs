@@ -174,6 +174,7 @@ namespace CalroVex.Common.GuardianUI
                 this.forcePasswordCheckbox.CheckedChanged += new EventHandler(CheckBox_CheckedChanged);
                 this.resultsLogActiveCheckBox.CheckedChanged += new EventHandler(CheckBox_CheckedChanged);
                 this.strictEnforceCheckbox.CheckedChanged += new EventHandler(CheckBox_CheckedChanged);
+                this.autoFillOperatorNameCheckbox.CheckedChanged += new EventHandler(CheckBox_CheckedChanged);
             }
             else
             {
@@ -182,6 +183,7 @@ namespace CalroVex.Common.GuardianUI
                 this.forcePasswordCheckbox.CheckedChanged -= new EventHandler(CheckBox_CheckedChanged);
                 this.resultsLogActiveCheckBox.CheckedChanged -= new EventHandler(CheckBox_CheckedChanged);
                 this.strictEnforceCheckbox.CheckedChanged -= new EventHandler(CheckBox_CheckedChanged);
+                this.autoFillOperatorNameCheckbox.CheckedChanged -= new EventHandler(CheckBox_CheckedChanged);
             }
 
         }
@@ -348,9 +350,10 @@ namespace CalroVex.Common.GuardianUI
                 // previous page stopped.
                 _streamToPrint =
                     new StringReader(stringToPrint.ToString());
+                PrintDocument pd = null;
                 try
                 {
-                    PrintDocument pd = new PrintDocument();
+                    pd = new PrintDocument();
                     PrintDialog pdlg = new PrintDialog();
                     pdlg.Document = pd;
                     pdlg.AllowSomePages = false;
@@ -370,11 +373,15 @@ namespace CalroVex.Common.GuardianUI
                     // The reader is closed only after Print returns, because PrintPage handlers
                     // read from it while Print runs.
                     _streamToPrint.Close();
+                    pd?.Dispose();
+                    _printFont?.Dispose();
+                    _printFont = null;
                 }
             }
             catch (Exception exp)
             {
-                Trace.WriteLine($"Print failed in guardian Panel: {exp.InnerException}");
+                Trace.WriteLine($"Print failed in guardian Panel: {exp}");
+                TAMessageBox.Show(_mainForm, Properties.Resources.GuardianString, exp.Message, MessageBoxIcon.Error);
             }
         }
 
