@@ -300,9 +300,9 @@ namespace CalroVex.Common.GuardianUI
                             {
                                 group.RemoveUser(existingUser.Name);
                             }
-
-                            AddUserToGroupIfNecessary(existingUser, itemGroupId);
                         }
+
+                        AddUserToGroupIfNecessary(existingUser, itemGroupId);
                     }
 
 
