@@ -46,7 +46,7 @@ namespace CalroVex.Common.GuardianUI.WPF.GroupManager
                 }
 
                 return this._guardian.CurrentUser.IsEnabled(SettingConstants.CanUserModifyUsersSettingsGuid)
-                    && this.SelectedGroup.Name != GuardianUI.Properties.Resources.Administrator;
+                    && this.SelectedGroup.Id != AppDefaults.DefaultGroupId.Administrator;
             }
         }
 
@@ -242,7 +242,8 @@ namespace CalroVex.Common.GuardianUI.WPF.GroupManager
                     DisplayName = this.GetDisplayString(setting),
                     Enabled = setting.IsEnabled,
                     Id = setting.ItemId,
-                    ControlEnabled = true,
+                    ControlEnabled = !((setting.ItemId == SettingConstants.GenerateReportFromTemplateSettingGuid && group.Settings.AllSettings.Any((x) => x.ItemId == SettingConstants.GenerateReportsSettingGuid && x.IsEnabled))
+                        || (setting.ItemId == SettingConstants.ApplyAnalysisTemplateSettingGuid && group.Settings.AllSettings.Any((x) => x.ItemId == SettingConstants.AnalyzeDataSettingGuid && x.IsEnabled))),
                 });
             }
 
