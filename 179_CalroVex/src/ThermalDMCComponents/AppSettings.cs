@@ -51,11 +51,12 @@ namespace CalroVex.ThermalDMCComponents {
             string getStr = null;
             if( config.AppSettings.Settings[key] != null )
                 getStr = GetConfigValue( config, key );
-            if( getStr == value.ToString() ) return;
+            string valStr = ( value == null ) ? string.Empty : value.ToString();
+            if( getStr == valStr ) return;
             if(getStr != null )
-                SetConfigValue( config, key, value.ToString() );
+                SetConfigValue( config, key, valStr );
             else
-                AddConfigValue(config, key, value.ToString() );
+                AddConfigValue(config, key, valStr );
 
             config.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("AppSettings");
