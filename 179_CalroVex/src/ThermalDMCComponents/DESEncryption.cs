@@ -76,10 +76,11 @@ namespace CalroVex.ThermalDMCComponents
             var trans = DESProvidor.CreateEncryptor();
 
             // Convert the input string to a byte[]
-            var input = Encoding.ASCII.GetBytes( InputString );
+            var input = Encoding.UTF8.GetBytes( InputString );
 
             // Transform the specified region of bytes array to resultArray
             var resultArray = trans.TransformFinalBlock( input, 0, input.Length );
+            trans.Dispose();
 
             // Return the encrypted data as a string (Use base64 encoding to prevent problems with unprintable characters.)
             return Convert.ToBase64String( resultArray );
@@ -103,9 +104,10 @@ namespace CalroVex.ThermalDMCComponents
 
                 // Transform the specified region of bytes array to resultArray
                 var resultArray = trans.TransformFinalBlock( input, 0, input.Length );
+                trans.Dispose();
 
-                // Return the decrypted data as an ASCII string
-                return Encoding.ASCII.GetString( resultArray );
+                // Return the decrypted data as a UTF-8 string
+                return Encoding.UTF8.GetString( resultArray );
             }
             catch( CryptographicException ex )
             {
