@@ -442,6 +442,10 @@ namespace CalroVex.ThermalDMCComponents
         private void OnLoad(object sender, EventArgs e)
         {
             enableLogging.CheckedChanged += new EventHandler(OnEnableLoggingChanged);
+            if (!enableLogging.Checked)
+                enableSaveToStorage.Checked = false;
+            enableSaveToStorage.Enabled = enableLogging.Checked;
+            OnEnableAutoLoginChanged(this, EventArgs.Empty);
         }
         private void OnCancle(object sender, EventArgs e)
         {
