@@ -71,6 +71,7 @@ namespace CalroVex.ThermalDMCComponents
             // closes. Removing it with a new delegate works because delegates compare equal by
             // target and method.
             ParamEditForm<ListViewItem.ListViewSubItem>.EditorClosed += new EventHandler<EventArgs>(OnEditorClosed);
+            this.FormClosed += delegate { ParamEditForm<ListViewItem.ListViewSubItem>.EditorClosed -= new EventHandler<EventArgs>(OnEditorClosed); };
         }
 
         private void btCancel_Click(object sender, EventArgs e)
@@ -114,8 +115,7 @@ namespace CalroVex.ThermalDMCComponents
 
                 string interfaceName = "";
                 int i = contents.IndexOf("public interface ");
-                if (i < 0) return;
-                int j = contents.IndexOf("\r\n", i);
+                int j = (i < 0) ? -1 : contents.IndexOf("\r\n", i);
                 // 17 is the length of "public interface ", so the name is whatever follows it up
                 // to the end of that line. The check rejects an empty name.
                 if (j > i + 17)
@@ -126,7 +126,7 @@ namespace CalroVex.ThermalDMCComponents
                 // 10 is the length of "namespace ". A match at position 0 is skipped by the i > 0
                 // test, so the file must have text before the namespace line, such as the
                 // generated header.
-                i = contents.IndexOf("namespace ");
+                i = (i < 0) ? -1 : contents.IndexOf("namespace ");
                 if (i > 0)
                 {
                     j = contents.IndexOf("\r\n", i);
@@ -147,7 +147,10 @@ namespace CalroVex.ThermalDMCComponents
                 }
             }
             else if (this.lstLocations.Items[currentIndex].Text.Length == 0)
+            {
                 this.lstLocations.Items.RemoveAt(currentIndex);
+                this.currentIndex = this.lstLocations.Items.Count - 1;
+            }
 
             string saveContent = "";
             foreach (ListViewItem each in lstLocations.Items)
@@ -204,10 +207,10 @@ namespace CalroVex.ThermalDMCComponents
                     info = this.lstLocations.HitTest(e.Location);
                 }
                 this.currentIndex = selected.Index;
-                // A cell starting at X == 0 is the first column and is edited in a text box. The
-                // other column gets the browse-button editor.
+                // A cell starting at X == 0 is the first column and gets the browse-button editor.
+                // The other column is edited in a text box.
                 controlType type = (info.SubItem.Bounds.X == 0)? 
-                    controlType.textBox : controlType.browseButton;
+                    controlType.browseButton : controlType.textBox;
                 this.paramDlg = new ParamEditForm<ListViewItem.ListViewSubItem>(
                     this.lstLocations, info.SubItem, type);
                 this.paramDlg.Show(this);
