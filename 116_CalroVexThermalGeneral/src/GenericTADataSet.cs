@@ -67,6 +67,8 @@ namespace CalroVex.ThermalGeneral
                     int i = orgTooltip.IndexOf(" [", StringComparison.CurrentCulture);
                     if (i > 0)
                         orgTooltip = orgTooltip.Substring(0, i);
+                    else if (orgTooltip == tooltipText)
+                        orgTooltip = "";
                 }
 
                 tooltipText = (orgTooltip.Length > 0) ? string.Format(CultureInfo.CurrentCulture,"{0} [{1}]", orgTooltip, tooltipText) : tooltipText;
@@ -120,14 +122,14 @@ namespace CalroVex.ThermalGeneral
                 fmt = "9.3"; // set default format
             }
 
-            int significant, decimalPoint = 0;
+            int significant = 0, decimalPoint = 0;
             int n = fmt.IndexOf('.');
             if (n > 0)
             {
                 significant = Convert.ToInt32(fmt.Substring(0, n), CultureInfo.CurrentCulture);
                 decimalPoint = Convert.ToInt32(fmt.Substring(n + 1), CultureInfo.CurrentCulture);
             }
-            else significant = Convert.ToInt32(fmt, CultureInfo.CurrentCulture);
+            else if (n < 0) significant = Convert.ToInt32(fmt, CultureInfo.CurrentCulture);
 
             return ToString(valueIn, significant, decimalPoint);
         }

@@ -45,6 +45,7 @@ namespace CalroVex.ThermalDMCComponents
                 {
                     int idx = orgTooltip.IndexOf(" [", StringComparison.CurrentCulture);
                     if (idx > 0) orgTooltip = orgTooltip.Substring(0, idx);
+                    else if (orgTooltip == tooltipText) orgTooltip = "";
                 }
 
                 // With no base tooltip the hint is just the range, as in "0.000 - 10.000 V".
@@ -95,12 +96,13 @@ namespace CalroVex.ThermalDMCComponents
             catch (ArgumentNullException exp)
             {
                 // Only null-argument failures reach the caller; every other failure is written to
-                // the console and leaves later fields unset.
+                // the console and, when validating, reported through the error prompt.
                 throw new ArgumentNullException("Failed in cosntructor [CalroVex.XmlRpc.TAComponent.GenericTADataSet:Initial", exp);
             }
             catch (Exception exp)
             {
                 Console.WriteLine(exp.Message);
+                if (validate) errorPrompt = exp.Message;
             }
         }
 
@@ -137,8 +139,8 @@ namespace CalroVex.ThermalDMCComponents
         /// <returns>converted string value</returns> 
         public static string ToString(T valueIn, string fmt)
         {
-            // An empty format falls back to "9.3"; a null format throws here.
-            if (fmt.Length == 0)
+            // An empty or null format falls back to "9.3".
+            if (string.IsNullOrEmpty(fmt))
                 fmt = "9.3";
 
             int significant = 0;
@@ -153,7 +155,7 @@ namespace CalroVex.ThermalDMCComponents
                 significant = Convert.ToInt32(fmt.Substring(0, idx), CultureInfo.CurrentCulture);
                 decimalPoint = Convert.ToInt32(fmt.Substring(idx + 1), CultureInfo.CurrentCulture);
             }
-            else
+            else if (idx < 0)
                 significant = Convert.ToInt32(fmt, CultureInfo.CurrentCulture);
 
             return ToString(valueIn, significant, decimalPoint);
