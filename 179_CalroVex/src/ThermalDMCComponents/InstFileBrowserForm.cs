@@ -57,6 +57,7 @@ namespace CalroVex.ThermalDMCComponents
             set
             {
                 imageList1 = value;
+                treeFolders.ImageList = imageList1;
             }
         }
         
