@@ -281,6 +281,10 @@ namespace CalroVex.XmlRpc
                 {
                     continue;
                 }
+                else if (item.IsStatic && item.FieldType == type)
+                {
+                    continue;
+                }
                 DicFieldNameInfo.Add(path + "." + item.Name, item);
 
                 if (item.FieldType.IsGenericType)

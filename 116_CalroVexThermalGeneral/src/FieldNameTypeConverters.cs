@@ -136,6 +136,10 @@ namespace CalroVex.ThermalGeneral
                 {
                     continue;
                 }
+                if (fi.IsStatic && fi.FieldType == type)
+                {
+                    continue;
+                }
 
                 DicFieldNameInfo.Add(path + "." + fi.Name, fi);
 

@@ -58,6 +58,7 @@ namespace CalroVex.ThermalDMCComponents
                 if (ignoreAttributeArray.Length > 0) continue;
                 if (fInfo.FieldType.Name == "String" && fInfo.Name == "Empty") continue;
                 if (fInfo.FieldType.Name == "Boolean" && (fInfo.Name == "BooleanTrue" || fInfo.Name == "BooleanFalse")) continue;
+                if (fInfo.IsStatic && fInfo.FieldType == type) continue;
 
                 DicFieldNameInfo.Add(path + "." + fInfo.Name, fInfo);
 

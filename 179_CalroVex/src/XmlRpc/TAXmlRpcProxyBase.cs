@@ -351,6 +351,7 @@ namespace CalroVex.XmlRpc
                 if (ignoreAttribs.Length > 0) continue;
                 if (field.FieldType.Name == "String" && field.Name == "Empty") continue;
                 if (field.FieldType.Name == "Boolean" && (field.Name == "BooleanTrue" || field.Name == "BooleanFalse")) continue;
+                if (field.IsStatic && field.FieldType == type) continue;
                 DicFieldNameInfo.Add(path + "." + field.Name, field);
                 if (field.FieldType.IsGenericType)
                 {
