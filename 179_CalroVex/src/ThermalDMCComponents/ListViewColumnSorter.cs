@@ -71,9 +71,13 @@ namespace CalroVex.ThermalDMCComponents
             // Sort by data. Leave empty data to the end.
             else if (ColumnToSort == 1)
             {
-                // If either cell is empty the result stays 0, so empty cells compare equal to
-                // everything rather than being placed last.
-                if (listviewX.SubItems[ColumnToSort].Text != "" && listviewY.SubItems[ColumnToSort].Text != "")
+                // An empty cell sorts after any non-empty cell; two empty cells compare equal.
+                if (listviewX.SubItems[ColumnToSort].Text == "" || listviewY.SubItems[ColumnToSort].Text == "")
+                {
+                    compareResult = (listviewX.SubItems[ColumnToSort].Text == "" ? 1 : 0) -
+                    (listviewY.SubItems[ColumnToSort].Text == "" ? 1 : 0);
+                }
+                else
                 {
                     // Non-empty cells must parse as Int64 or Convert throws; numeric comparison
                     // puts 9 before 10, unlike text.
