@@ -61,6 +61,13 @@ namespace CalroVex.ThermalDMCComponents
             uint len = NativeMethods.SHGFI_ICON;
             StringBuilder sb = new StringBuilder((int)len);
             uint x = GetShortPathName(longName, sb, len);
+            if (x > len)
+            {
+                sb = new StringBuilder((int)x);
+                x = GetShortPathName(longName, sb, x);
+            }
+            if (x == 0)
+                throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
             return sb.ToString();
         }
         
