@@ -151,16 +151,21 @@ namespace CalroVex.ThermalDMCComponents
 			// The label is chosen by the list's Name, so renaming a list in the designer changes
 			// which label is updated.
 			Label lb = lv.Name == "lvPCFiles" ? lbNumPCFiles : lbNoInstFiles;
-			int extent = 0;
+			long extent = 0;
 			for(int i=0; i<lv.SelectedItems.Count; i++)
 			{
 				// Folders carry an empty size column and are left out of the sum.
 				if( lv.SelectedItems[i].SubItems[1].Text.Length > 0 )
-					extent += Convert.ToInt32(lv.SelectedItems[i].SubItems[1].Text);
+					extent += Convert.ToInt64(lv.SelectedItems[i].SubItems[1].Text);
 			}
-			// totalFileSize holds whichever list was refreshed last, so the total can belong to
-			// the other list.
-			lb.Text = string.Format("Selected {0} files ({1}) of {2} files ({3})", lv.SelectedItems.Count, GetFileSizeString(extent), lv.Items.Count, GetFileSizeString(totalFileSize));
+			// The total is summed from this list's own items.
+			long listTotal = 0;
+			for(int i=0; i<lv.Items.Count; i++)
+			{
+				if( lv.Items[i].SubItems[1].Text.Length > 0 )
+					listTotal += Convert.ToInt64(lv.Items[i].SubItems[1].Text);
+			}
+			lb.Text = string.Format("Selected {0} files ({1}) of {2} files ({3})", lv.SelectedItems.Count, GetFileSizeString(extent), lv.Items.Count, GetFileSizeString(listTotal));
 		}
 		string GetFileSizeString( long size )
 		{
@@ -463,7 +468,19 @@ namespace CalroVex.ThermalDMCComponents
 				else item.ImageIndex = FileAssociation.GetIconIndex(item.Text, item.Tag.ToString()=="D", ref smallIcons, false );
 				selectedItems[i] = item;
 			}
-			SendFilesToPC( selectedItems );
+			lvPCFiles.SelectedItems.Clear();
+			for(int i=0; i< selectedItems.Length; i++)
+			{
+				try
+				{
+					File.Copy(fileNames[i], GetPCFileFullName(Path.GetFileName(fileNames[i])), ckOverwritePCFile.Checked);
+					AddAndSelectCopiedItemAtDestinationList( lvPCFiles, selectedItems, i );
+				}
+				catch( Exception ex )
+				{
+					MessageBox.Show( ex.Message, "Failed to Copy the File", MessageBoxButtons.OK, MessageBoxIcon.Error );
+				}
+			}
 		}
 		
 		private void SendExternalFilesToInstrument(string[] fileNames)
@@ -538,7 +555,7 @@ namespace CalroVex.ThermalDMCComponents
 					continue;
 				}
 				string fileName = Path.GetFileName(selectedItems[i].Text);
-				string pcFilePathName = GetPCFileFullName( fileName );
+				string pcFilePathName = selectedItems[i].Text != fileName ? selectedItems[i].Text : GetPCFileFullName( fileName );
 				string instFilePathName = GetInstFileFullName( fileName );
 				bool overwrite = false;
 				// The existence check uses the destination list's item keys, so it is only as
@@ -583,6 +600,7 @@ namespace CalroVex.ThermalDMCComponents
 			int i = 0;
 			int InMemory = 0;
 			InMemory = i;
+			int offset = 0;
 			DateTime startTime = DateTime.Now;
 			// Only reads that fill the whole buffer are sent in this loop. The first short read,
 			// even a zero-length one, drops to the final send below. A 300 KB file goes out as 128
@@ -592,9 +610,10 @@ namespace CalroVex.ThermalDMCComponents
 				// The fourth argument is the byte offset used by the instrument. The overwrite
 				// flag is passed with every chunk.
 				if( !TAXmlRpcProxyBase.ConnInfo[VELLALORMainForm.LastURL].Proxy.
-					system_saveFile(instFilePathName, bytes, ckOverwriteInstFile.Checked||overwrite, TransferredBytes) )
+					system_saveFile(instFilePathName, bytes, ckOverwriteInstFile.Checked||overwrite, offset) )
 					throw new IOException("Server failed to save the file");
 				TransferredBytes += InMemory;
+				offset += InMemory;
 				lbTransferStatus.Text = string.Format("{0} File(s) and total {1} bytes have been sent to the instrument in {2} seconds", 
 					TransferredFiles, TransferredBytes, (DateTime.Now-startTime).TotalMilliseconds/1000.0f);
 			}
@@ -602,7 +621,7 @@ namespace CalroVex.ThermalDMCComponents
 			byte[] filecontent = new byte[InMemory];
 			Array.Copy(bytes, filecontent, InMemory);
 			if( !TAXmlRpcProxyBase.ConnInfo[VELLALORMainForm.LastURL].Proxy.
-				system_saveFile(instFilePathName, filecontent, ckOverwriteInstFile.Checked||overwrite, TransferredBytes) )
+				system_saveFile(instFilePathName, filecontent, ckOverwriteInstFile.Checked||overwrite, offset) )
 				throw new IOException("Server failed to save the file");
 			TransferredBytes += InMemory;
 			fs.Close();
@@ -730,6 +749,9 @@ namespace CalroVex.ThermalDMCComponents
 			catch( Exception exp )
 			{
 				MessageBox.Show(exp.Message);
+				// The partly written file is removed and the failure marker returned.
+				if( startTime != new DateTime(0) ) { fs.Close(); File.Delete(fs.Name); }
+				startTime = new DateTime(0);
 			}
 			finally
 			{
@@ -970,8 +992,11 @@ namespace CalroVex.ThermalDMCComponents
 			string selectedFileFullName;
 			if( lv.Name == "lvInstFiles" )
 			{
-				selectedFileFullName = GetInstFileFullName(lv.SelectedItems[0].Text);
-				exeList = FileAssociation.GetExplorerOpenWithList( selectedFileFullName );
+				if( lv.SelectedItems.Count > 0 )
+				{
+					selectedFileFullName = GetInstFileFullName(lv.SelectedItems[0].Text);
+					exeList = FileAssociation.GetExplorerOpenWithList( selectedFileFullName );
+				}
 				// While a copy from the other list is pending, this list offers Paste only, and
 				// Open, Copy and Delete are disabled.
 				openMenu.Enabled = !clickedPCFileCopy && lv.SelectedItems.Count==1;
@@ -981,8 +1006,11 @@ namespace CalroVex.ThermalDMCComponents
 			}
 			else if( lv.Name == "lvPCFiles" )
 			{
-				selectedFileFullName = GetPCFileFullName(lv.SelectedItems[0].Text);
-				exeList = FileAssociation.GetExplorerOpenWithList( selectedFileFullName );
+				if( lv.SelectedItems.Count > 0 )
+				{
+					selectedFileFullName = GetPCFileFullName(lv.SelectedItems[0].Text);
+					exeList = FileAssociation.GetExplorerOpenWithList( selectedFileFullName );
+				}
 				openMenu.Enabled = !clickedInstFileCopy && lv.SelectedItems.Count==1;
 				copyMenu.Enabled = !clickedInstFileCopy;
 				pasteMenu.Enabled = clickedInstFileCopy;
@@ -1045,7 +1073,10 @@ namespace CalroVex.ThermalDMCComponents
 				subItems[i].Name = displayName;
 				subItems[i].Text = displayName;
 				if( shinfo.hIcon != IntPtr.Zero )
+				{
 					subItems[i].Image = System.Drawing.Icon.FromHandle(shinfo.hIcon).ToBitmap();
+					DestroyIcon(shinfo.hIcon);
+				}
 				// A resolved executable is stored by full path. Otherwise the raw command line is
 				// kept, and the click handler treats it as a rundll32 command.
 				if( fi.Exists && fileExt != ".dll" )	// dll will not be accepted
@@ -1063,6 +1094,9 @@ namespace CalroVex.ThermalDMCComponents
 			subMenuOpenWith.DropDownItems.AddRange( subItems );
 			return fileFullName;
 		}
+
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
 
 		private void OnListMenuOpenFile(object sender, EventArgs e)
 		{
@@ -1112,7 +1146,9 @@ namespace CalroVex.ThermalDMCComponents
 				// A temp name with the instrument file's extension appended lets the PC's file
 				// association pick the program. A name without an extension is returned unchanged
 				// and nothing is downloaded.
-				fileName = Path.GetTempFileName() + instFileName.Substring(idx);
+				string tempFileName = Path.GetTempFileName();
+				File.Delete(tempFileName);
+				fileName = tempFileName + instFileName.Substring(idx);
 				FileStream fs = null;
 				int TransferredBytes = 0;
 				try
@@ -1196,6 +1232,8 @@ namespace CalroVex.ThermalDMCComponents
 			if( !File.Exists(fileName) ) return;
 			FileStream fs= new FileStream( fileName, FileMode.Open );
 			if( fs == null ) return;
+			try
+			{
 			byte [] bytes = new byte[4];
 			fs.Read(bytes, 0, bytes.Length);
 			int imgcount = BitConverter.ToInt32(bytes, 0);
@@ -1220,7 +1258,11 @@ namespace CalroVex.ThermalDMCComponents
 					bmp.Save(fileFullName);
 				}
 			}
-			fs.Close();
+			}
+			finally
+			{
+				fs.Close();
+			}
 		}
 		/// <summary>
 		/// Writes smallIcons in the format LoadImages reads. The designer wires it to a click on
