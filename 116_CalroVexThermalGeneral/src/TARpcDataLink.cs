@@ -1076,8 +1076,8 @@ namespace CalroVex.ThermalGeneral
             }
             else
             {
-                // The completed event fires only when a method is linked, so this start event can
-                // be left without a matching completion.
+                // With no linked method nothing is fetched, but the completed event still fires
+                // so listeners leave their wait state.
                 GetServerData?.Invoke(this, EventArgs.Empty);//Make sure no event is triggered at Startup
 
                 var methodInfo = controlInfoDic[ctrl].LinkedMethodInfo;
@@ -1085,8 +1085,8 @@ namespace CalroVex.ThermalGeneral
                 if (methodInfo != null)
                 {
                     CallRpcMethod(methodInfo, TACommandType.Get, ctrl);
-                    GetServerDataCompleted?.Invoke(this, EventArgs.Empty);
                 }
+                GetServerDataCompleted?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -1191,7 +1191,7 @@ namespace CalroVex.ThermalGeneral
             }
 
             // Error icons are shown only on controls that take part in validation.
-            if (theControl.CausesValidation && errProvider != null)
+            if (theControl.CausesValidation && errProvider != null && displayErrorIcon)
             {
                 valueTextPropInfo = dataSet.GetType().GetProperty("ErrorPrompt");
                 if (valueTextPropInfo != null)
@@ -1652,7 +1652,7 @@ namespace CalroVex.ThermalGeneral
             }
 
             //Handling the error icons for the control
-            if (theControl.CausesValidation && errProvider != null)
+            if (theControl.CausesValidation && errProvider != null && displayErrorIcon)
             {
                 valueTextBoxPropInfo = dataSet.GetType().GetProperty("ErrorPrompt");
                 if (valueTextBoxPropInfo != null)
@@ -1791,10 +1791,15 @@ namespace CalroVex.ThermalGeneral
             {
                 tooltipProvider.Dispose();
             }
+            if (errProvider != null && errProvider.Container == null)
+            {
+                errProvider.Dispose();
+            }
             // Setting the form to null detaches its Load handler and the control Validating
             // handlers.
             ParentForm = null;
             accessor = null;
+            base.Dispose();
         }
 
         /// <summary>

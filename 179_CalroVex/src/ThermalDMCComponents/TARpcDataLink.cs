@@ -582,15 +582,14 @@ namespace CalroVex.ThermalDMCComponents
                     GetServerData(this, EventArgs.Empty);
 
                 MethodInfo mi = controlInfoDic[ctrl].LinkedMethodInfo;
-                // When no method is linked, GetServerData has already fired but
-                // GetServerDataCompleted never does. Listeners that entered a wait state stay in
-                // it.
+                // When no method is linked, nothing is fetched, but GetServerDataCompleted still
+                // fires so listeners leave their wait state.
                 if (mi != null)
                 {
                     CallRpcMethod(mi, TACommandType.TAGET_VALUE, ctrl);
-                    if (GetServerDataCompleted != null)
-                        GetServerDataCompleted(this, EventArgs.Empty);
                 }
+                if (GetServerDataCompleted != null)
+                    GetServerDataCompleted(this, EventArgs.Empty);
             }
         }
 
@@ -705,7 +704,7 @@ namespace CalroVex.ThermalDMCComponents
             }
 
             // ErrorPrompt
-            if (theControl.CausesValidation && errProvider != null)
+            if (theControl.CausesValidation && errProvider != null && displayErrorIcon)
             {
                 pi = dataSet.GetType().GetProperty("ErrorPrompt");
                 if (pi != null)
@@ -813,7 +812,7 @@ namespace CalroVex.ThermalDMCComponents
             }
 
             // set error text if error provider exist
-            if (theControl.CausesValidation && errProvider != null)
+            if (theControl.CausesValidation && errProvider != null && displayErrorIcon)
             {
                 pi = dataSet.GetType().GetProperty("ErrorPrompt");
                 if (pi != null)
@@ -911,16 +910,22 @@ namespace CalroVex.ThermalDMCComponents
         }
 
         /// <summary>
-        /// Only event subscribers are released here. The static FireProxyUpdated subscription and
-        /// the providers are not released.
+        /// Event subscribers, the static FireProxyUpdated subscription and the providers created
+        /// by this component are released here.
         /// </summary>
         void IDisposable.Dispose()
         {
             // Unregister Events
+            TAXmlRpcProxyBase.FireProxyUpdated -= new EventHandler<EventArgs>(OnProxyUpdated);
             GetServerData = null;
             GetServerDataCompleted = null;
             SetServerDataCompleted = null;
             Load = null;
+            if (tooltipProvider != null && tooltipProvider.Container == null)
+                tooltipProvider.Dispose();
+            if (errProvider != null && errProvider.Container == null)
+                errProvider.Dispose();
+            base.Dispose();
         }
     }
 }
