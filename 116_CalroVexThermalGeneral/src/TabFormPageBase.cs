@@ -76,6 +76,15 @@ namespace CalroVex.ThermalGeneral
             this.Height = ((Panel)sender).Height - 10;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && parentPanel != null)
+                parentPanel.SizeChanged -= new EventHandler(OnParentSizechanged);
+            if (disposing && parentTabPage != null)
+                parentTabPage.SizeChanged -= new EventHandler(OnParentSizechanged);
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TabFormPageBase));

@@ -40,5 +40,12 @@ namespace CalroVex.ThermalDMCComponents
             this.Width = ((Panel)sender).Width - 10;
             this.Height = ((Panel)sender).Height - 10;
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && parentTabPage != null)
+                parentTabPage.SizeChanged -= new System.EventHandler(this.OnParentSizechanged);
+            base.Dispose(disposing);
+        }
     }
 }
