@@ -232,7 +232,7 @@ namespace CalroVex.ThermalDMCComponents
 					if (root.Tag != null && node.TreeView != null && node.TreeView.Name == "treeResult")
 					{
 						object memberData = getMemberdata(((NodeObj)root.Tag).nodeData, member);
-						newChild.Tag = new NodeObj("parameter-" + memberData.GetType(), memberData);
+						newChild.Tag = new NodeObj(memberData != null ? "parameter-" + memberData.GetType() : "parameter" + postFix, memberData);
 						root.Nodes.Add(newChild);
 						if (setString.Contains(root.Text) && newChild.Text.EndsWith(" value"))
 						{
@@ -627,7 +627,8 @@ namespace CalroVex.ThermalDMCComponents
 					break;
 				case "datetime":
 					eType = controlType.textBox;
-					((NodeObj)node.Tag).nodeData = new DateTime();
+					if (((NodeObj)node.Tag).nodeData == null)
+						((NodeObj)node.Tag).nodeData = new DateTime();
 					break;
 				case "tacommandtype":
 					eType = controlType.comboBox;
@@ -738,7 +739,7 @@ namespace CalroVex.ThermalDMCComponents
 			if (sender != null && !expending)
 			{
 				TreeViewHitTestInfo nodeClicked = treeMethodList.HitTest(((MouseEventArgs)e).Location);
-				if (nodeClicked == null)
+				if (nodeClicked == null || nodeClicked.Node == null)
 				{
 					return;
 				}
@@ -938,6 +939,7 @@ namespace CalroVex.ThermalDMCComponents
 									object[] content = (object[])subNodes;
 									TADoubleSet[] setContent = new TADoubleSet[content.Length];
 									Array.Copy(content, setContent, setContent.Length);
+									fields[index + 1].SetValue(((NodeObj)node.Nodes[i].Tag).nodeData, setContent);
 
 								}
 								else
@@ -1090,7 +1092,7 @@ namespace CalroVex.ThermalDMCComponents
 						startingIndex += tempBytes.Length;
 					}
 
-					if (values2.Length - startingIndex < tempBytes.Length)
+					if (values2.Length - startingIndex <= tempBytes.Length)
 					{
 						tempBytes = new byte[values2.Length - startingIndex];
 						System.Buffer.BlockCopy(values2, startingIndex, tempBytes, 0, tempBytes.Length);
@@ -1150,7 +1152,7 @@ namespace CalroVex.ThermalDMCComponents
 				int numberOfPoints = (int)GetObjectField("value", pointsObject);
 
 				object[] measured = (object[])GetObjectField("Measured", ObjToFill);
-				TADoubleSet[] mea;
+				TADoubleSet[] mea = null;
 				if (measured != null)
 				{
 					mea = new TADoubleSet[measured.Length];
@@ -1159,15 +1161,16 @@ namespace CalroVex.ThermalDMCComponents
 				}
 
 				object[] correct = (object[])GetObjectField("Correct", ObjToFill);
+				TADoubleSet[] corr = null;
 				if (correct != null)
 				{
-					TADoubleSet[] corr = new TADoubleSet[correct.Length];
+					corr = new TADoubleSet[correct.Length];
 					for (int i = 0; i < correct.Length; i++)
 						corr[i] = new TADoubleSet((double)GetObjectField("value", correct[i]));
 				}
 
-				SetObjectField("Measured", set, measured);
-				SetObjectField("Correct", set, correct);
+				SetObjectField("Measured", set, mea);
+				SetObjectField("Correct", set, corr);
 
 				SetObjectField("Points", set, new TAIntSet(numberOfPoints));
 
@@ -1357,23 +1360,27 @@ namespace CalroVex.ThermalDMCComponents
 		private void CacheSuccess()
 		{
 			string valueName = System.Reflection.Assembly.GetExecutingAssembly().ManifestModule.Name + "-SessionState";
-			RegistryKey rKey = Registry.CurrentUser.CreateSubKey("SessionInformation");
-			if (rKey != null)
-				rKey.SetValue(valueName, guid, RegistryValueKind.String);
+			using (RegistryKey rKey = Registry.CurrentUser.CreateSubKey("SessionInformation"))
+			{
+				if (rKey != null)
+					rKey.SetValue(valueName, guid, RegistryValueKind.String);
+			}
 		}
 
 		private bool WasSessionSuccess()
 		{
 			string valueName = System.Reflection.Assembly.GetExecutingAssembly().ManifestModule.Name + "-SessionState";
-			RegistryKey rKey = Registry.CurrentUser.OpenSubKey("SessionInformation");
-			if (rKey == null)
-				return false;
+			using (RegistryKey rKey = Registry.CurrentUser.OpenSubKey("SessionInformation"))
+			{
+				if (rKey == null)
+					return false;
 
-			string[] valuesName = rKey.GetValueNames();
-			if (valuesName.Contains(valueName))
-				return (string)rKey.GetValue(valueName) == guid;
-			else
-				return false;
+				string[] valuesName = rKey.GetValueNames();
+				if (valuesName.Contains(valueName))
+					return (string)rKey.GetValue(valueName) == guid;
+				else
+					return false;
+			}
 		}
 
 		private bool VerifyUserFromApplicationService()
@@ -1718,7 +1725,7 @@ namespace CalroVex.ThermalDMCComponents
 			TreeView view = (TreeView)sender;
 			TreeViewHitTestInfo nodeClicked = view.HitTest(((MouseEventArgs)e).Location);
 
-			if (nodeClicked == null)
+			if (nodeClicked == null || nodeClicked.Node == null)
 				return;
 
 			if (nodeClicked.Node.Parent == null)
@@ -1738,6 +1745,7 @@ namespace CalroVex.ThermalDMCComponents
 
 		private void butLocateInstrument_Click(object sender, System.EventArgs faultEventargs)
 		{
+#if DEBUG
 			if (System.IO.File.Exists(@"C:\CSharp\XmlSerialization\XmlSerialization\bin\Debug\XmlSerilization.exe"))
 			{
 				Assembly assembly = Assembly.LoadFile(@"C:\CSharp\XmlSerialization\XmlSerialization\bin\Debug\XmlSerilization.exe");
@@ -1754,6 +1762,7 @@ namespace CalroVex.ThermalDMCComponents
 					}
 				}
 			}
+#endif
 
 			Cursor = Cursors.WaitCursor;
 			try
@@ -1794,7 +1803,7 @@ namespace CalroVex.ThermalDMCComponents
 
 		public void OnExecuteMethodR(object sender, EventArgs e)
 		{
-			object[] paramObjs = getParamFromMethodNode(RPCMethodInfo.node);
+			object[] paramObjs = RPCMethodInfo.node != null ? getParamFromMethodNode(RPCMethodInfo.node) : new object[0];
 			if (paramObjs.Length > 0 && (TACommandType)paramObjs[0] == TACommandType.TAGET_VALUE)
 				( RPCMethodInfo.node.Nodes[0].Tag as NodeObj ).nodeData = TACommandType.TASET_VALUE;
 			OnExecuteMethod(sender, e);
@@ -1942,9 +1951,9 @@ namespace CalroVex.ThermalDMCComponents
 		private void OnExecTimesSelected(object sender, System.EventArgs e)
 		{
 			if (!radioRunMultipleTimes.Checked)
-				textExecutionTime.Text = "0";
+				textRunMultipleTimes.Text = "0";
 
-			textExecutionTime.Enabled = radioRunMultipleTimes.Checked;
+			textRunMultipleTimes.Enabled = radioRunMultipleTimes.Checked;
 		}
 
 		private void OnFormLoad(object sender, EventArgs e)
@@ -2090,7 +2099,7 @@ namespace CalroVex.ThermalDMCComponents
 		{
 			TreeView view = sender as TreeView;
 			TreeViewHitTestInfo info = view.HitTest(((MouseEventArgs)e).Location);
-			if (info == null)
+			if (info == null || info.Node == null)
 				return;
 			view.SelectedNode = info.Node;
 			if (view.SelectedNode.Parent == null)
