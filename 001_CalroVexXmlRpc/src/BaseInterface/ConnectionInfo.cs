@@ -199,7 +199,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 CodeDomProvider provider = CodeDomProvider.CreateProvider("CSharp");
                 CompilerParameters cplist = new CompilerParameters();
                 cplist.ReferencedAssemblies.Add("System.dll");
-                cplist.ReferencedAssemblies.Add("C:\\Program Files\\Reference Assemblies\\Microsoft\\Framework\\v3.0\\System.Runtime.Serialization.dll");
+                cplist.ReferencedAssemblies.Add(typeof(System.Runtime.Serialization.DataContractAttribute).Assembly.Location);
                 cplist.GenerateInMemory = true;
                 CompilerResults res = provider.CompileAssemblyFromSource(cplist, xmlTypeDefinition);
                 if (res.Errors.HasErrors)

@@ -173,7 +173,7 @@ namespace CalroVex.XmlRpc.BaseInterface
             endpoint = src.endpoint;
             commonDataTypes = new List<Type>(src.commonDataTypes);
             typesFromInstrument = src.typesFromInstrument;
-            timerKeepAlive = src.timerKeepAlive;
+            TimerKeepAlive = src.TimerKeepAlive;
         }
 
         ///<inheritdoc/>
@@ -185,7 +185,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         ///<inheritdoc/>
         public override bool Equals(object obj)
         {
-            return obj is ConnectionInfo;
+            return base.Equals(obj);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 CodeDomProvider codeProvider = CodeDomProvider.CreateProvider("CSharp");  //"C#", "CSharp
                 CompilerParameters options = new CompilerParameters();
                 options.ReferencedAssemblies.Add("System.dll");
-                options.ReferencedAssemblies.Add(@"C:\Program Files\Reference Assemblies\Microsoft\Framework\v3.0\System.Runtime.Serialization.dll");  //DataContract, DataMember
+                options.ReferencedAssemblies.Add(typeof(DataContractAttribute).Assembly.Location);  //DataContract, DataMember
                 options.GenerateInMemory = true;
                 CompilerResults result =
                    codeProvider.CompileAssemblyFromSource(options, DefinitionOfStructureAndEnum);
