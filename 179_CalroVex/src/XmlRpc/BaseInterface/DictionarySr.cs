@@ -102,9 +102,11 @@ namespace CalroVex.XmlRpc.BaseInterface
             {
                 Type type = obj.GetType();
                 XmlSerializer serializer = new XmlSerializer(type);
-                StreamWriter writer = new StreamWriter(filePath, false, Encoding.UTF8);
-                serializer.Serialize(writer, obj);
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(filePath, false, Encoding.UTF8))
+                {
+                    serializer.Serialize(writer, obj);
+                    writer.Close();
+                }
             }
             catch (Exception e)
             {
@@ -115,6 +117,7 @@ namespace CalroVex.XmlRpc.BaseInterface
             finally
             {
                 dict_mutex.ReleaseMutex();
+                dict_mutex.Close();
             }
         }
         public static T DeserializeXmlDocToObject<T>(string fPath, string multexName)
@@ -145,6 +148,7 @@ namespace CalroVex.XmlRpc.BaseInterface
             {
                 if (reader != null) reader.Close();
                 dict_mutex.ReleaseMutex();
+                dict_mutex.Close();
             }
 
             // On a read failure obj keeps the fresh instance created above.
@@ -204,6 +208,10 @@ namespace CalroVex.XmlRpc.BaseInterface
                         XmlSerializer valueSerializer = new XmlSerializer(targetType);
                         value = (TValue)valueSerializer.Deserialize(reader);
                     }
+                    else
+                    {
+                        while (reader.NodeType != System.Xml.XmlNodeType.EndElement) reader.Skip();
+                    }
                     reader.ReadEndElement();
                     this.Add(key, value);
                 }
@@ -227,11 +235,14 @@ namespace CalroVex.XmlRpc.BaseInterface
 
                 writer.WriteStartElement("value");
                 TValue val = this[key];
-                // Each value is serialized using its runtime type, so it must not be null. The
-                // reader recovers that type from the key.
-                XmlSerializer valueSerializer = new XmlSerializer(val.GetType());
-                valueSerializer.Serialize(writer, val);
-                writer.WriteEndElement();
+                // Each non-null value is serialized using its runtime type; a null value leaves the
+                // element empty. The reader recovers that type from the key.
+                if (val != null)
+                {
+                    XmlSerializer valueSerializer = new XmlSerializer(val.GetType());
+                    valueSerializer.Serialize(writer, val);
+                }
+                writer.WriteFullEndElement();
 
 
                 writer.WriteEndElement();
