@@ -108,7 +108,7 @@ namespace CalroVex.XmlRpc.BaseInterface {
                 if (InnerId != null) {
                     InnerId.SetValue(inObj, Guid.NewGuid().ToString(), null);
                 }
-                FieldInfo[] finfos = inObj.GetType().GetFields();
+                FieldInfo[] finfos = inObj.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
                 foreach (FieldInfo fInfo in finfos) {
                     object fieldObj = fInfo.GetValue(inObj);
                     if (!(fieldObj is string)) {
@@ -314,6 +314,7 @@ namespace CalroVex.XmlRpc.BaseInterface {
                 else if (variable1.GetType().GetElementType() == typeof(string)) {
                     string[] arr1 = variable1 as string[];
                     string[] arr2 = variable2 as string[];
+                    if (arr2 != null && arr1 != null && arr1.Length != arr2.Length) { return false; }
                     for (int i = 0; arr1 != null && i < arr1.Length; i++) {
                         if (arr2 != null && !IfObjectValueEqual(arr1[i], arr2[i], out itemDiff)) {
                             diffString += string.Format("Diff Index = {0}, Set = {1}, Get = {2}\r\n", i, arr1[i], arr2[i]);
