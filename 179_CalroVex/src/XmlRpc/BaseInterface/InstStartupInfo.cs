@@ -50,7 +50,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         {
             get 
             { 
-                if (string.IsNullOrEmpty(urlString)) urlString = GetUrlString();
+                urlString = GetUrlString();
                 return urlString; 
             }
         }
