@@ -492,6 +492,8 @@ namespace CalroVex.XmlRpc.BaseInterface
             List<string> signalUnits = new List<string>(signalList.Count);
             for (int i = 1; i < signalList.Count; i++)
             {
+                if (InExcludeList(signalList[i].signalName))
+                    continue;
                 string unitStr = signalList[i].Data.units;
                 if (visibleOnly == false)
                     signalUnits.Add(unitStr);
@@ -506,6 +508,8 @@ namespace CalroVex.XmlRpc.BaseInterface
             List<string> signalValues = new List<string>(signalList.Count);
             for (int i = 1; i < signalList.Count; i++)
             {
+                if (InExcludeList(signalList[i].signalName))
+                    continue;
                 if (visibleOnly == false)
                     signalValues.Add(GetSignalValue(signalList, i, includeUnit));
                 else if (signalList[i].Data.Visible == true)

@@ -106,6 +106,8 @@ namespace CalroVex.XmlRpc.BaseInterface
             List<string> ls = new List<string>(signalList.Count);
             for (int i = 1; i < signalList.Count; i++)
             {
+                if (InExcludeList(signalList[i].signalName))
+                    continue;
                 string unit = signalList[i].Data.units;
 
                 if (!visibleOnly)
@@ -121,6 +123,8 @@ namespace CalroVex.XmlRpc.BaseInterface
             List<string> ls = new List<string>(signalList.Count);
             for (int i = 1; i < signalList.Count; i++)
             {
+                if (InExcludeList(signalList[i].signalName))
+                    continue;
                 if (!visibleOnly)
                     ls.Add(GetSignalValue(signalList, i, includeUnit));
                 else if (signalList[i].Data.Visible)
