@@ -1164,8 +1164,8 @@ namespace CalroVex.XmlRpc.BaseInterface
             : base()
         {
             value = "";
-            // For strings, min and max are length limits held as text. "0" and "0" accept only the
-            // empty string.
+            // For strings, min and max are length limits held as text. "0" and "0" mean free
+            // length, as in UpdateDataSetObject.
             min = "0";
             max = "0";
         }
@@ -1197,7 +1197,9 @@ namespace CalroVex.XmlRpc.BaseInterface
         public override bool IsDataValid()
         {
             // min and max are parsed as integers, so non-numeric text throws FormatException. With
-            // min "1" and max "8", "abc" (length 3) is valid.
+            // min "1" and max "8", "abc" (length 3) is valid; with "0" and "0" any length is.
+            if (Convert.ToInt32(min) == 0 && Convert.ToInt32(max) == 0)
+                return true;
             return (value.Length >= Convert.ToInt32(min)
                 && value.Length <= Convert.ToInt32(max));
         }

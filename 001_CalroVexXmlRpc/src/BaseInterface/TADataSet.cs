@@ -367,10 +367,10 @@ namespace CalroVex.XmlRpc.BaseInterface
             {
                 return s;
             }
-            // Non-double types, or doubles without a precision, use plain ToString; a default
-            // value such as 0 or false gives null.
+            // Non-double types, or doubles without a precision, use plain ToString; a null value
+            // gives null.
             if (string.IsNullOrEmpty(precision) || typeof(T) != typeof(double))
-                return Equals(valueIn, default(T)) ? null : valueIn.ToString();
+                return valueIn == null ? null : valueIn.ToString();
             if (precision.EndsWith("f"))
                 return "??? " + valueIn;
             var point = precision.IndexOf(".", StringComparison.Ordinal);
@@ -392,7 +392,12 @@ namespace CalroVex.XmlRpc.BaseInterface
             }
             if (string.IsNullOrEmpty(fmt))
                 fmt = "9.3";
-            // Without a dot the text is marked "??? " and shown with 10 significant digits.
+            // A width alone, such as "8", gives that many significant digits and 0 decimals, as
+            // ToString(T) does. Any other format without a dot is marked "??? " and shown with 10
+            // significant digits.
+            int width;
+            if (int.TryParse(fmt, NumberStyles.None, CultureInfo.CurrentCulture, out width))
+                return ToString(valueIn, width, 0);
             if (fmt.EndsWith("f") || fmt.IndexOf('.') < 0)
                 return "??? " + ToString(valueIn, 10, 0);
             var significant = 0;

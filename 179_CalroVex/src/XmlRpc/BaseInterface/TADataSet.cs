@@ -233,6 +233,8 @@ namespace CalroVex.XmlRpc.BaseInterface
                         Modified = (value as string) != (value0 as string);
                     else if (value is bool)
                         Modified = !((bool)(object)value == (bool)(object)value0);
+                    else if (value is float)
+                        Modified = !Equals((float)(object)value, (float)(object)value0);
 
                     if (Modified)
                     {
@@ -483,10 +485,10 @@ namespace CalroVex.XmlRpc.BaseInterface
                 return instrumentValueString;
             }
 
-            // Non-double types, or an empty precision, fall back to plain ToString(). A value
-            // equal to default(T), such as 0, false or null, yields null rather than text.
+            // Non-double types, or an empty precision, fall back to plain ToString(). A null
+            // value yields null rather than text.
             if (string.IsNullOrEmpty(precision) || typeof(T) != typeof(double))
-                return Equals(valueIn, default(T)) ? null : valueIn.ToString();
+                return valueIn == null ? null : valueIn.ToString();
 
             // A precision ending in "f" is not parsed as width.decimals. The raw value is returned
             // behind a "???" marker.
@@ -528,6 +530,9 @@ namespace CalroVex.XmlRpc.BaseInterface
             if (string.IsNullOrEmpty(fmt))
                 fmt = "9.3";
 
+            int width;
+            if (int.TryParse(fmt, NumberStyles.None, CultureInfo.CurrentCulture, out width))
+                return ToString(valueIn, width, 0);
             if (fmt.EndsWith("f") || fmt.IndexOf('.') < 0)
                 return "??? " + ToString(valueIn, 10, 0);
             else
@@ -892,7 +897,9 @@ namespace CalroVex.XmlRpc.BaseInterface
         public override bool IsDataValid()
         {
             // The limits are stored as text and parsed as ints on every call. With min "0" and max
-            // "0", only the empty string passes here.
+            // "0", any length passes here.
+            if (Convert.ToInt32(min) == 0 && Convert.ToInt32(max) == 0)
+                return true;
             return ((value.Length < Convert.ToInt32(min)) || (value.Length > Convert.ToInt32(max))) ? false : true;
         }
         #endregion
@@ -1039,8 +1046,8 @@ namespace CalroVex.XmlRpc.BaseInterface
         }
 
         /// <summary>
-        /// Requires Points to be strictly less than the lengths of both arrays. With 5 measured
-        /// values, Points must be 0..4. The message reports only Measured's length even when
+        /// Requires Points to be no greater than the lengths of both arrays. With 5 measured
+        /// values, Points must be 0..5. The message reports only Measured's length even when
         /// Correct is the shorter array.
         /// </summary>
         public void UpdateDataSetObject(bool validate, String orgTooltip)
@@ -1050,7 +1057,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 ErrorPrompt = "";
             else
             {
-                if ((Points.value >= Measured.Length) || (Points.value >= Correct.Length))
+                if ((Points.value > Measured.Length) || (Points.value > Correct.Length))
                 {
                     ErrorPrompt = string.Format(CultureInfo.CurrentCulture, "Total points is {0} is out of the array size which is only {1}. ", Points.value, Measured.Length);
                 }
