@@ -713,18 +713,20 @@ namespace CalroVex.XmlRpc
         #region Encryption
         static int xorKey;
         static int savedKey;
+        static int savedPubKey;
         static string savedID;
 
         public static bool EncryptString(bool encrypt, ref string text, [Localizable(false)] string sessionId, int pubKey, int key)
         {
             if( key == 0) return true;
             if (text.Length == 0) return false;
-            if (xorKey == 0 || key != savedKey || (encrypt && sessionId != savedID))
+            if (xorKey == 0 || key != savedKey || pubKey != savedPubKey || (encrypt && sessionId != savedID))
             {
 
                 xorKey = 0;
                 if (encrypt) savedID = sessionId;
                 savedKey = key;
+                savedPubKey = pubKey;
 
                 string s = Convert.ToString(pubKey, 8);
                 foreach(char ch in s)
@@ -816,12 +818,13 @@ namespace CalroVex.XmlRpc
             {
                 return endpointTestStru;
             }
-            var splitEle = endpointTestStru.LocalIp.Split(':');
+            var sep = endpointTestStru.LocalIp.LastIndexOf(':');
+            var splitEle = new[] { endpointTestStru.LocalIp.Substring(0, sep).Trim('[', ']'), endpointTestStru.LocalIp.Substring(sep + 1) };
             endpointTestStru.LocalIp = splitEle[0];
             if (splitEle.Length > 0)
                 endpointTestStru.LocalPort = Convert.ToInt32(splitEle[1]);
-            splitEle = endpointTestStru.RemoteIp.Split(':');
-            endpointTestStru.RemoteIp = splitEle[0];
+            sep = endpointTestStru.RemoteIp.LastIndexOf(':');
+            endpointTestStru.RemoteIp = endpointTestStru.RemoteIp.Substring(0, sep).Trim('[', ']');
 
             return endpointTestStru;
         }

@@ -24,6 +24,7 @@ namespace CalroVex.XmlRpc
 		#region Variables
 		private static StreamWriter cb;
 		private static int savedKey;
+		private static int savedPubKey;
 		private static string savedID;
 		private static int xorKey;
 		#endregion
@@ -93,6 +94,8 @@ namespace CalroVex.XmlRpc
 			};
 
 			proc.Start();
+			proc.StandardInput.Close();
+			proc.WaitForExit();
 			proc.StartInfo.Arguments = string.Format("use {0} {1} /user:{2}", QuoteArgument(shortShareFolder), QuoteArgument(passWord), QuoteArgument(userName));
 			proc.Start();
 
@@ -115,6 +118,7 @@ namespace CalroVex.XmlRpc
 			else
 				bRet = true;
 
+			proc.Dispose();
 			return bRet;
 		}
 
@@ -187,6 +191,13 @@ namespace CalroVex.XmlRpc
 				}
 				catch (Exception e)
 				{
+					StreamWriter writer = StreamWriter;
+					StreamWriter = null;
+					if (writer != null)
+					{
+						try { writer.Dispose(); }
+						catch (IOException) { }
+					}
 					BrivoTo.NotifyNoDialog(Notify.NotificationLevel.Error, 4511,
 						e.Message, e);
 					throw;
@@ -348,7 +359,7 @@ namespace CalroVex.XmlRpc
 									nodeData.ChildNodes[i].InnerText.IndexOf("nan", StringComparison.Ordinal) >= 0)
 									alVal.Add(Double.NaN);
 								else
-									alVal.Add(Convert.ToDouble(nodeData.ChildNodes[i].InnerText));
+									alVal.Add(Convert.ToDouble(nodeData.ChildNodes[i].InnerText, CultureInfo.InvariantCulture));
 								stringArray = false;
 							}
 							else
@@ -361,7 +372,7 @@ namespace CalroVex.XmlRpc
 
 					if (!stringArray)
 					{
-						Type t = alVal[0].GetType();
+						Type t = alVal.Count > 0 ? alVal[0].GetType() : (objType.GetElementType() ?? typeof(object));
 						objVal = alVal.ToArray(t);
 					}
 					else
@@ -647,9 +658,7 @@ namespace CalroVex.XmlRpc
 					{
 						wrt.WriteStartElement("member");
 						wrt.WriteElementString("name", k);
-						wrt.WriteStartElement("value");
 						ParamToXml(wrt, h[k], t);
-						wrt.WriteEndElement();
 						wrt.WriteEndElement();
 					}
 					wrt.WriteEndElement();
@@ -779,7 +788,7 @@ namespace CalroVex.XmlRpc
 				return true;
 			if (text.Length == 0)
 				return false;
-			if (xorKey == 0 || key != savedKey || (encrypt && sessionId != savedID))
+			if (xorKey == 0 || key != savedKey || pubKey != savedPubKey || (encrypt && sessionId != savedID))
 			{
 				xorKey = 0;
 
@@ -787,6 +796,7 @@ namespace CalroVex.XmlRpc
 					savedID = sessionId;
 
 				savedKey=key;
+				savedPubKey = pubKey;
 
 				string octal = Convert.ToString(pubKey, 8);
 
@@ -883,15 +893,16 @@ namespace CalroVex.XmlRpc
 				ipes.RemoteIp.Length == 0)
 				return ipes;
 
-			string[] ips = ipes.LocalIp.Split(':');
+			int sep = ipes.LocalIp.LastIndexOf(':');
+			string[] ips = { ipes.LocalIp.Substring(0, sep).Trim('[', ']'), ipes.LocalIp.Substring(sep + 1) };
 			ipes.LocalIp = ips[0];
 
 			//make sure port is all there!
 			if (ips.Length > 0)
 				ipes.LocalPort = Convert.ToInt32(ips[1]);
 
-			ips = ipes.RemoteIp.Split(':');
-			ipes.RemoteIp = ips[0];
+			sep = ipes.RemoteIp.LastIndexOf(':');
+			ipes.RemoteIp = ipes.RemoteIp.Substring(0, sep).Trim('[', ']');
 			return ipes;
 		}
 
@@ -911,7 +922,7 @@ namespace CalroVex.XmlRpc
 			{
 
 				case "string":
-					result = BitConverter.ToString(data, 0);
+					result = Encoding.UTF8.GetString(data);
 					return result;
 				case "double":
 					result = BitConverter.ToDouble(data, 0).ToString("N03", CultureInfo.CurrentCulture);
@@ -1072,7 +1083,7 @@ namespace CalroVex.XmlRpc
 					{
 						continue;
 					}
-					if (!fi.IsReadOnly && withExtensionOnly == ".tmp")
+					if (!fi.IsReadOnly && withExtensionOnly == ".tmp" && string.Equals(Path.GetExtension(s), ".tmp", StringComparison.OrdinalIgnoreCase))
 					{
 						fi.Delete();
 						continue;
