@@ -63,12 +63,13 @@ namespace CalroVex.XmlRpc
         {
             // The events are static, so every CallbackService instance raises to the same set of
             // handlers.
-            if (ServerTimeReceived != null)
+            ServerTimeHandler timeHandler = ServerTimeReceived;
+            if (timeHandler != null)
             {
                 serverTimeArgs e = new serverTimeArgs(serverName, serverTime);
                 // Handlers run on the remoting thread that delivered the call; Windows Forms
                 // handlers must marshal to the UI thread themselves.
-                ServerTimeReceived(this, e);
+                timeHandler(this, e);
             }
 
             // The return value carries no meaning to the server, but it is sent back as the reply
@@ -114,11 +115,12 @@ namespace CalroVex.XmlRpc
 
             // If no handler is attached, the note is dropped without a trace and true is still
             // returned.
-            if (ServerNoteReceived != null)
+            ServerNoteHandler noteHandler = ServerNoteReceived;
+            if (noteHandler != null)
             {
                 serverNoteArgs e = new serverNoteArgs(timeStamp, noteName, callerID,
                                                             dataType, dataSize, data);
-                ServerNoteReceived(this, e);
+                noteHandler(this, e);
             }
 
             return true;
@@ -160,7 +162,8 @@ namespace CalroVex.XmlRpc
         {
             // Unlike the other callbacks, XML notes are also dropped once ConnectErrorCloseApp is
             // set, so handlers do not run while the application is closing.
-            if ((ServerNoteReceived != null) && !TAXmlRpcProxyBase.ConnectErrorCloseApp)
+            ServerNoteHandler noteHandler = ServerNoteReceived;
+            if ((noteHandler != null) && !TAXmlRpcProxyBase.ConnectErrorCloseApp)
             {
                 // The name is only set when empty, because a thread's name can be set just once
                 // and a second set throws.
@@ -171,7 +174,7 @@ namespace CalroVex.XmlRpc
                                                             dataType, dataSize, data);
                 // An exception thrown by a handler propagates back through the remote call instead
                 // of returning true.
-                ServerNoteReceived(this, e);
+                noteHandler(this, e);
             }
 
             return true;
