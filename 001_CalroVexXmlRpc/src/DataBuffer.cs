@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 using CalroVex.Common.General;
 
@@ -5,8 +6,8 @@ namespace CalroVex.XmlRpc
 {
     /// <summary>
     /// Both array references share offset 0, so Bytes and Floats are views of one array; writing
-    /// either replaces the other, and the array's length stays its element count, not scaled by
-    /// element size.
+    /// either replaces the other. An array stored through Bytes is read through Floats as a new
+    /// float array of its bytes.
     /// </summary>
     [StructLayout(LayoutKind.Explicit, Pack = 2)]
     public struct DataBuffer : IBytesConvert
@@ -30,6 +31,12 @@ namespace CalroVex.XmlRpc
         {
             get
             {
+                if ((object)floatBuffer is byte[])
+                {
+                    float[] converted = new float[byteBuffer.Length / sizeof(float)];
+                    Buffer.BlockCopy(byteBuffer, 0, converted, 0, converted.Length * sizeof(float));
+                    return converted;
+                }
                 return floatBuffer;
             }
             set

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 
@@ -38,9 +39,18 @@ namespace CalroVex.XmlRpc
         /// </summary>
         public  float[] Floats
         {
-            // Both fields share offset 0, so this returns whatever array was last stored through
-            // either property.
-            get { return floatBuffer; }
+            // Both fields share offset 0; an array last stored through Bytes is returned converted
+            // to a new float array, so Length is the real float count and Bytes keeps its array.
+            get
+            {
+                if ((object)floatBuffer is byte[])
+                {
+                    float[] converted = new float[byteBuffer.Length / sizeof(float)];
+                    Buffer.BlockCopy(byteBuffer, 0, converted, 0, converted.Length * sizeof(float));
+                    return converted;
+                }
+                return floatBuffer;
+            }
             set { floatBuffer = value; }
         }
     }
