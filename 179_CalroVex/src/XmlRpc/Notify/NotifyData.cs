@@ -314,9 +314,10 @@ namespace CalroVex.XmlRpc.Notify
                     if (!ReadChars(reader, machineIdLength, out machineID))
                         return false;
 
-                    if (byteCount - requiredSize == sizeof(uint))
+                    ulong stringBytes = (ulong)machineIdLength * sizeof(char);
+                    if (byteCount - requiredSize == stringBytes + sizeof(uint))
                         messageID = reader.ReadUInt32();
-                    else
+                    else if (byteCount - requiredSize > stringBytes + sizeof(uint))
                     {
                         // read the right length of string
                         uint length = reader.ReadUInt32();
@@ -443,9 +444,10 @@ namespace CalroVex.XmlRpc.Notify
                         if (!ReadChars(reader, userIdLength, out userID))
                             return false;
 
-                        if (byteCount - requiredSize == sizeof(uint))
+                        ulong stringBytes = ((ulong)machineIdLength + (ulong)userIdLength) * sizeof(char);
+                        if (byteCount - requiredSize == stringBytes + sizeof(uint))
                             messageID = reader.ReadUInt32();
-                        else
+                        else if (byteCount - requiredSize > stringBytes + sizeof(uint))
                         {
                             // read the right length of string
                             uint length = reader.ReadUInt32();
@@ -509,9 +511,10 @@ namespace CalroVex.XmlRpc.Notify
                         if (!ReadChars(reader, userIdLength, out userID))
                             return false;
 
-                        if (byteCount - requiredSize == sizeof(uint))
+                        ulong stringBytes = ((ulong)machineIdLength + (ulong)userIdLength) * sizeof(char);
+                        if (byteCount - requiredSize == stringBytes + sizeof(uint))
                             messageID = reader.ReadUInt32();
-                        else
+                        else if (byteCount - requiredSize > stringBytes + sizeof(uint))
                         {
                             // read the right length of string
                             uint length = reader.ReadUInt32();
@@ -605,8 +608,8 @@ namespace CalroVex.XmlRpc.Notify
 
             // description for each of the optional objects written after the ByteCountHeader
             // lengths of the settings strings
-            writer.Write((uint)machineID.Length);
-            writer.Write((uint)userID.Length);
+            writer.Write((uint)(machineID ?? "").Length);
+            writer.Write((uint)(userID ?? "").Length);
 
             // serialize the strings
             char achar;
@@ -651,13 +654,15 @@ namespace CalroVex.XmlRpc.Notify
 
             try
             {
-                UdpClient udpSendClient = new UdpClient();
-                IPEndPoint toEndPoint = new IPEndPoint(toAddress, port);
-                byte[] flatData = SerializeDataToByteArray(false);
-                if (null != flatData)
-                    if (udpSendClient.Send(flatData, flatData.Length, toEndPoint) == flatData.Length)
-                        dataSent = true;
-                udpSendClient.Close();
+                using (UdpClient udpSendClient = new UdpClient())
+                {
+                    IPEndPoint toEndPoint = new IPEndPoint(toAddress, port);
+                    byte[] flatData = SerializeDataToByteArray(false);
+                    if (null != flatData)
+                        if (udpSendClient.Send(flatData, flatData.Length, toEndPoint) == flatData.Length)
+                            dataSent = true;
+                    udpSendClient.Close();
+                }
             }
             catch (Exception ex)
             {
