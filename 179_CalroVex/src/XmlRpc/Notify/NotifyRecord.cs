@@ -177,6 +177,7 @@ namespace CalroVex.XmlRpc.Notify
 
         // message counter shared by all notify records; each record takes the next serial number
         private static ulong _instanceMessageCounter = 1;
+        private static readonly object _instanceMessageCounterLock = new object();
 
 
         #region Constructors
@@ -230,7 +231,10 @@ namespace CalroVex.XmlRpc.Notify
             ipAddress += (uint)bytes[0];
             // Shared static counter starting at 1: each record built through SetInternals takes
             // the next number.
-            this.messageCounter = _instanceMessageCounter++;
+            lock (_instanceMessageCounterLock)
+            {
+                this.messageCounter = _instanceMessageCounter++;
+            }
         }
         #endregion
 

@@ -854,6 +854,7 @@ Usage:
         /// (for Log sorting purpose).
         /// </summary>
         static UInt64 _instanceMessageCounter = 1;
+        static readonly object _instanceMessageCounterLock = new object();
 
         public const string ExceptionMarker = "\n#Exception#\n";
         public const string LifelineFileExtension = ".tlog";
@@ -1045,7 +1046,8 @@ Usage:
             this.ipAddress += (UInt32)(ba[1] << 8);
             this.ipAddress += (UInt32)ba[0];
 
-            this.messageCounter = _instanceMessageCounter++;
+            lock (_instanceMessageCounterLock)
+                this.messageCounter = _instanceMessageCounter++;
         }
 
 
