@@ -268,8 +268,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         public void Insert(int index, T item)
         {
             list.Insert(index, item);
-            // The event reports index -1, not the position the item was inserted at.
-            OnContentChanged(new TAListChangedEventArgs(changTypes.Insert, -1, item));
+            OnContentChanged(new TAListChangedEventArgs(changTypes.Insert, index, item));
         }
 
         public void RemoveAt(int index)

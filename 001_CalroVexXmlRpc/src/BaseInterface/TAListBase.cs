@@ -134,13 +134,14 @@ namespace CalroVex.XmlRpc.BaseInterface
             this.selections = selection;
             this.items = (T[])items.Clone();
             // Each copied item gets a fresh Id where its type has one, so copies never share Ids
-            // with the source items. The array clone is shallow, so the items are shared objects
-            // and their Ids are overwritten in place.
-            foreach (T item in this.items)
+            // with the source items. The items are copied first, so the caller's items keep theirs.
+            for (int i = 0; i < this.items.Length; i++)
             {
+                T item = CopyItem(this.items[i]);
                 var property = item.GetType().GetProperty("Id");
                 if (property != null)
                     property.SetValue(item, Guid.NewGuid().ToString(), null);
+                this.items[i] = item;
             }
         }
 

@@ -157,6 +157,8 @@ namespace CalroVex.XmlRpc.BaseInterface
         {
             selections = selection;
             this.items = (T[])items.Clone();
+            for (int i = 0; i < this.items.Length; i++)
+                this.items[i] = (T)Helpers.CloneObjectBin(this.items[i]);
             foreach (T item in this.items)
             {
                 System.Reflection.PropertyInfo pi = item.GetType().GetProperty("Id");
@@ -173,6 +175,8 @@ namespace CalroVex.XmlRpc.BaseInterface
             Visible = source.Visible;
             selections = (int[])Helpers.CloneObjectBin(source.selections);
             items = (T[])source.items.Clone();
+            for (int i = 0; i < items.Length; i++)
+                items[i] = (T)Helpers.CloneObjectBin(items[i]);
             foreach (T item in items)
             {
                 System.Reflection.PropertyInfo pi = item.GetType().GetProperty("Id");
@@ -189,6 +193,8 @@ namespace CalroVex.XmlRpc.BaseInterface
             Visible = source.Visible;
             selections = (int[])Helpers.CloneObjectBin(source.selections);
             items = (T[])source.items.Clone();
+            for (int i = 0; i < items.Length; i++)
+                items[i] = (T)Helpers.CloneObjectBin(items[i]);
             foreach (T item in items)
             {
                 System.Reflection.PropertyInfo pi = item.GetType().GetProperty("Id");
@@ -331,7 +337,7 @@ namespace CalroVex.XmlRpc.BaseInterface
                 System.Reflection.PropertyInfo pi = cloneOb.GetType().GetProperty("Id");
                 if (pi != null)
                     pi.SetValue(cloneOb, System.Guid.NewGuid().ToString(), null);
-                this.list = list;
+                this.list.Add((T)cloneOb);
             }
         }
         public TAList(TAList<T> source)
@@ -381,7 +387,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         public void Insert(int index, T item)
         {
             list.Insert(index, item);
-            OnContentChanged(new TAListChangedEventArgs(changTypes.Insert, -1, item));
+            OnContentChanged(new TAListChangedEventArgs(changTypes.Insert, index, item));
         }
 
         public void RemoveAt(int index)
@@ -547,11 +553,11 @@ namespace CalroVex.XmlRpc.BaseInterface
         {
             get
             {
-                OnContentChanged(new TAListChangedArgs(changTypes.Modified, index));
                 return base[index];
             }
             set
             {
+                OnContentChanged(new TAListChangedArgs(changTypes.Modified, index));
                 base[index] = value;
             }
         }
