@@ -178,8 +178,8 @@ namespace CalroVex.XmlRpc
                 object param = (((ReturnMessage)responseMsg).ReturnValue == null) ? "" : ((ReturnMessage)responseMsg).ReturnValue;
 
                 MethodInfo method = (MethodInfo)mcall.MethodBase;
-                if (method != null && (((ReturnMessage)responseMsg).ReturnValue == null ||
-                    ((ReturnMessage)responseMsg).ReturnValue.GetType() != method.ReturnType))
+                if (method != null && (((ReturnMessage)responseMsg).Exception != null || method.ReturnType != typeof(void) && (((ReturnMessage)responseMsg).ReturnValue == null ||
+                    !method.ReturnType.IsInstanceOfType(((ReturnMessage)responseMsg).ReturnValue))))
                     throw new System.ApplicationException(string.Format("XML-RPC call [{0}] has failed on the server", mcall.MethodName));
 
                 CreateXmlResponse(param, ref responseHeaders, ref responseStream, encrypted);
