@@ -176,9 +176,13 @@ namespace CalroVex.XmlRpc
 			dlgResult = MessageBox.Show(this, text, caption,buttons, icon, defaultButton);
 			if (ReconnectedState == connState.NotConnected)
 				TAXmlRpcProxyBase.WebRequestTimeoutSeconds = previousTimeoutSeconds;
-			// The button the user pressed is discarded. Only a successful reconnect gives
-			// defaultResult; every other outcome, including a wrong instrument, gives Cancel.
-			dlgResult = ReconnectedState == connState.Connected?defaultResult:DialogResult.Cancel;
+			// A reconnect dialog discards the button the user pressed: only a successful reconnect
+			// gives defaultResult; every other outcome, including a wrong instrument, gives Cancel.
+			// A plain box gives the button pressed, or defaultResult once it timed out.
+			if (startup != null)
+				dlgResult = ReconnectedState == connState.Connected?defaultResult:DialogResult.Cancel;
+			else if (tmCount < 0)
+				dlgResult = defaultResult;
 			Close();
 		}
 

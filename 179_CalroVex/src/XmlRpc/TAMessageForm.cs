@@ -81,7 +81,8 @@ namespace CalroVex.XmlRpc
         private void TAMessageBox_Load(object sender, EventArgs e)
         {
             BringToFront();
-            TAXmlRpcProxyBase.WebRequestTimeoutSeconds = 3;
+            if (asReconnectDialog)
+                TAXmlRpcProxyBase.WebRequestTimeoutSeconds = 3;
 
 
             if ((tmCount == 0 && !asReconnectDialog) || asReconnectDialog)
@@ -99,8 +100,11 @@ namespace CalroVex.XmlRpc
             // Show dialog here
             ReconnectedState = TAMessageForm.connState.NotConnected;
             dlgResult = System.Windows.Forms.MessageBox.Show(this, this.text, this.caption, this.buttons, this.icon, this.defaultButton);
-            dlgResult = ReconnectedState == TAMessageForm.connState.Connected ?
-                defaultResult : DialogResult.OK;
+            if (startup != null)
+                dlgResult = ReconnectedState == TAMessageForm.connState.Connected ?
+                    defaultResult : DialogResult.OK;
+            else if (tmCount < 0)
+                dlgResult = defaultResult;
             Close();
         }
 
