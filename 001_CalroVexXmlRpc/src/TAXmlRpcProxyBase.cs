@@ -399,6 +399,9 @@ namespace CalroVex.XmlRpc
                 {
                     try
                     {
+                        ConnectionInfo oldInfo;
+                        if (connInfoDic.TryGetValue(url, out oldInfo) && oldInfo != null && oldInfo.TimerKeepAlive != null)
+                            oldInfo.TimerKeepAlive.Dispose();
                         connInfoDic[url] = new ConnectionInfo(true);
 
                         using (var endpointTestStru = BrivoTo.GetEndpointIPsByUrl(url))
@@ -839,7 +842,10 @@ namespace CalroVex.XmlRpc
             object retObj;
             try
             {
-                retObj = InvokStaticRemoteCall(mi, parameters);
+                lock (this)
+                {
+                    retObj = InvokStaticRemoteCall(mi, parameters);
+                }
             }
             catch (WebException e)
             {
@@ -1489,8 +1495,8 @@ namespace CalroVex.XmlRpc
         {
             timerDelegate = OnTimerRegRefresh;
             Assembly myAssembly = Assembly.GetEntryAssembly();
-            if (!connInfoDic.ContainsKey(ServerUrl)) connInfoDic.Add(ServerUrl, new ConnectionInfo(true));
-            connInfoDic[ServerUrl].AppName = myAssembly.ManifestModule.ToString();
+            if (ServerUrl != null && !connInfoDic.ContainsKey(ServerUrl)) connInfoDic.Add(ServerUrl, new ConnectionInfo(true));
+            if (ServerUrl != null) connInfoDic[ServerUrl].AppName = myAssembly.ManifestModule.ToString();
 
             // Increase performance by some settings
             ServicePointManager.MaxServicePointIdleTime = 30 * 60 * 1000;
@@ -1499,8 +1505,9 @@ namespace CalroVex.XmlRpc
 
             if (BrivoTo.StreamWriter != null) BrivoTo.StreamWriter.Close();
 
-            sLogPathName = string.Format(CultureInfo.CurrentCulture,
-                @".\TAXmlRpcContentDump_{0}_{1}.txt", ServerUrl.Host, ServerUrl.Port);
+            if (ServerUrl != null)
+                sLogPathName = string.Format(CultureInfo.CurrentCulture,
+                    @".\TAXmlRpcContentDump_{0}_{1}.txt", ServerUrl.Host, ServerUrl.Port);
             if (logContent && saveLogToFile)
             {
                 FileInfo fi1 = new FileInfo(sLogPathName);

@@ -367,7 +367,7 @@ namespace CalroVex.XmlRpc
         /// Keep-alive timer callback
         /// </summary>
         /// <param name="state">Not used, always null</param>
-        /// <exception cref="Exception">If the keep alive call to the instrument fails</exception>
+        /// <remarks>If the keep alive call to the instrument fails, the failure is traced and the timer stopped</remarks>
         void OnTimerRegRefresh(object state)
         {
             if (!InstOffline)
@@ -392,7 +392,7 @@ namespace CalroVex.XmlRpc
                                 ConnInfo[serverUrl].TimerKeepAlive.Dispose();
                             timerTic = 0;
                             Trace.WriteLine(string.Format("Sent keep alive failed at {0}", DateTime.Now));
-                            throw new Exception("Exception in OnTimerRegRefresh: " + ex.Message, ex);
+                            Trace.WriteLine("Exception in OnTimerRegRefresh: " + ex.Message);
                         }
                     }
                 }
@@ -495,6 +495,9 @@ namespace CalroVex.XmlRpc
                 {
                     try
                     {
+                        ConnectionInfo oldInfo;
+                        if (connInfoDic.TryGetValue(url, out oldInfo) && oldInfo != null && oldInfo.TimerKeepAlive != null)
+                            oldInfo.TimerKeepAlive.Dispose();
                         connInfoDic[url] = new ConnectionInfo(true);
                         using (EndpointTestStru lep = BrivoTo.GetEndpointIPsByUrl(url))
                         {
@@ -887,7 +890,10 @@ namespace CalroVex.XmlRpc
             object result;
             try
             {
-                result = InvokStaticRemoteCall(mi, parameters);
+                lock (this)
+                {
+                    result = InvokStaticRemoteCall(mi, parameters);
+                }
             }
             catch (WebException e)
             {
@@ -1678,9 +1684,10 @@ namespace CalroVex.XmlRpc
         {
             timerDelegate = new TimerCallback(OnTimerRegRefresh);
             Assembly callingAssembly = Assembly.GetEntryAssembly();
-            if (!connInfoDic.ContainsKey(ServerUrl))
+            if (ServerUrl != null && !connInfoDic.ContainsKey(ServerUrl))
                 connInfoDic.Add(ServerUrl, new ConnectionInfo(true));
-            connInfoDic[ServerUrl].AppName = callingAssembly.ManifestModule.ToString();
+            if (ServerUrl != null)
+                connInfoDic[ServerUrl].AppName = callingAssembly.ManifestModule.ToString();
             // need to set the timeout otherwise client will be dropped automatically.
             ServicePointManager.MaxServicePointIdleTime = 1800000;
             ServicePointManager.SetTcpKeepAlive(true, 1800000, 30000);
@@ -1690,7 +1697,8 @@ namespace CalroVex.XmlRpc
 
             if (BrivoTo.StreamWriter != null) BrivoTo.StreamWriter.Close();
 
-            sLogPathName = ".\\TAXmlRpcContentDump_" + ServerUrl.Host + "_" + ServerUrl.Port + ".txt";
+            if (ServerUrl != null)
+                sLogPathName = ".\\TAXmlRpcContentDump_" + ServerUrl.Host + "_" + ServerUrl.Port + ".txt";
 
             if (logContent && saveLogToFile)
             {
