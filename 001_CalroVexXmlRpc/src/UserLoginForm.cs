@@ -191,8 +191,13 @@ namespace CalroVex.XmlRpc
         /// </summary>
         public void OnLogin(object sender, EventArgs e)
         {
-            // Text that is not an absolute URI throws here, before the wait cursor is set.
-            Uri rpcUri = new Uri(cmbURL.Text);
+            // Text that is not an absolute URI is refused with a message, before the wait cursor is set.
+            Uri rpcUri;
+            if (!Uri.TryCreate(cmbURL.Text, UriKind.Absolute, out rpcUri))
+            {
+                TAMessageBox.Show(Properties.Resources.IncorrectDataFormat, "CalroVex TRIOS", MessageBoxIcon.Information, "");
+                return;
+            }
 
             Cursor = Cursors.WaitCursor;
             try

@@ -143,7 +143,12 @@ namespace CalroVex.XmlRpc
         /// <param name="e"></param>
         public void OnLogin( object sender, EventArgs e )
         {
-            var triosSvrUrl = new Uri( this.cmbURL.Text );
+            Uri triosSvrUrl;
+            if( !Uri.TryCreate( this.cmbURL.Text, UriKind.Absolute, out triosSvrUrl ) )
+            {
+                MessageBox.Show( "The server address is not a valid URL." );
+                return;
+            }
             this.Cursor = Cursors.WaitCursor;
             try
             {
@@ -156,7 +161,7 @@ namespace CalroVex.XmlRpc
                 var subKey = Registry.LocalMachine.OpenSubKey( @"SOFTWARE\CalroVex\TRIOS" ) ??
                                          Registry.LocalMachine.OpenSubKey( @"SOFTWARE\WOW6432Node\CalroVex\TRIOS" );
                 var build = "Private Build";
-                if( null != subKey ) build = (string) subKey.GetValue( "BuildNumber" );
+                if( null != subKey ) using( subKey ) build = (string) subKey.GetValue( "BuildNumber" );
                 var loginProperty = new BaseInterface.TALoginStruct( 0 )
                                     {
                                         computerName = Environment.MachineName,
@@ -228,7 +233,7 @@ namespace CalroVex.XmlRpc
                 var subKey = Registry.LocalMachine.OpenSubKey( @"SOFTWARE\CalroVex\TRIOS" ) ??
                                          Registry.LocalMachine.OpenSubKey( @"SOFTWARE\WOW6432Node\CalroVex\TRIOS" );
                 var build = "Private Build";
-                if( null != subKey ) build = (string) subKey.GetValue( "BuildNumber" );
+                if( null != subKey ) using( subKey ) build = (string) subKey.GetValue( "BuildNumber" );
                 var loginProperty = new BaseInterface.TALoginStruct( 0 )
                                     {
                                         computerName = Environment.MachineName,
@@ -360,7 +365,7 @@ namespace CalroVex.XmlRpc
             this.cmbURL.Size = new System.Drawing.Size( 167, 21 );
             this.cmbURL.TabIndex = 3;
             this.cmbURL.Visible = false;
-            this.cmbURL.TextUpdate += new System.EventHandler( this.OnTextChanged );
+            this.cmbURL.TextChanged += new System.EventHandler( this.OnTextChanged );
             // 
             // pictureBox1
             // 
