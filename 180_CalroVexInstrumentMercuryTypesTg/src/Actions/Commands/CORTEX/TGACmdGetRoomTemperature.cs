@@ -74,12 +74,16 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         }
 
         /// <summary>
-        /// Unlike the reader, this always writes every field after the GUID, even when the GUID is
-        /// empty.
+        /// Like the reader, this writes nothing after the GUID when the GUID is empty.
         /// </summary>
         public void WriteToBinary(BinaryWriter writer, int instrumentVersion)
         {
             writer.Write(GUID.ToByteArray());
+
+            if (GUID.Equals(Guid.Empty))
+            {
+                return;
+            }
 
             writer.Write(Correct);
 

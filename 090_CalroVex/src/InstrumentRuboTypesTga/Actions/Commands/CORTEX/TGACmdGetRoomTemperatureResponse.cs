@@ -77,9 +77,13 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
                                     BinaryWriter writer,
                                     int instrumentVersion)
         {
-            // This mirrors ReadFromBinary but always writes every field, even when the GUID is
-            // empty, and writes no base header because none is read.
+            // This mirrors ReadFromBinary: nothing follows an empty GUID, and no base header is
+            // written because none is read.
             writer.Write(GUID.ToByteArray());
+            if (GUID.Equals(Guid.Empty) == true)
+            {
+                return;
+            }
             writer.Write(this.Correct);
             writer.Write(this.Measured);
             writer.Write(this.TimeApplied.ToBinary());
