@@ -49,6 +49,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         {
             // Cleared before reading so a reused instance never keeps points from an earlier read.
             TemperatureTableList.Clear();
+            NumberOfPoints = 0;
 
             base.ReadFromBinary(reader,instrumentVersion);
 

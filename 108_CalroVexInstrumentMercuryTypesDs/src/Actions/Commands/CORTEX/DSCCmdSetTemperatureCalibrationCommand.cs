@@ -89,9 +89,6 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
 			GUID = new Guid(compSrc.GUID.ToByteArray());
 			NumberOfPoints = compSrc.NumberOfPoints;
-			// Clear runs on this instance's list before it is replaced; if the list were null it
-			// would throw.
-			TemperatureTableList.Clear();
 			TemperatureTableList = compSrc.TemperatureTableList.Clone() as List<DSCTemperatureOffsetTable>;
 		}
 

@@ -138,9 +138,6 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
 
             GUID = new Guid(cmd.GUID.ToByteArray());
 
-            // Clear runs on this object's current list before it is swapped out, so any other
-            // holder of that list sees it emptied.
-            TemperatureTableList.Clear();
             // List has no public Clone, so this depends on an extension method from an imported
             // namespace.
             TemperatureTableList = (cmd.TemperatureTableList.Clone() as List<TGADtaTable>);

@@ -81,6 +81,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
             // Clear first so a reused response does not keep points from an earlier read,
             // including when the read stops early at an empty stream or empty GUID.
             TemperatureTableList.Clear();
+            NumberOfPoints = 0;
             base.ReadFromBinary(reader, instrumentVersion);
             // An empty stream means the instrument sent no calibration; GUID is forced to
             // Guid.Empty so callers can treat both cases the same way.
@@ -418,9 +419,8 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
             CheckParameter.ForAsFailure(r);
             GUID = new Guid(r.GUID.ToByteArray());
             NumberOfPoints = r.NumberOfPoints;
-            // The list is cleared and then replaced; the clear also empties any list shared
-            // through InitWithCalibration.
-            TemperatureTableList.Clear();
+            // The list is replaced with a copy; any list shared through InitWithCalibration is
+            // left untouched.
 
             TemperatureTableList =
               ((IList<TGATemperatureOffsetTable>)r.TemperatureTableList).Clone() as List

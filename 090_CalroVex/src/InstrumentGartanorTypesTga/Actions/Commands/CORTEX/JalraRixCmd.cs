@@ -378,9 +378,6 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
             CheckParameter.ForAsFailure(rhs);
 
             this.GUID = new Guid(rhs.GUID.ToByteArray());
-            // Clear runs on this instance's own list just before it is replaced, so the list must
-            // not be null when this is called.
-            this.TemperatureTableList.Clear();
             // The result of Clone is cast with "as"; if that cast fails, TemperatureTableList is
             // left null.
             this.TemperatureTableList = rhs.TemperatureTableList.Clone() as List<JalraRixTemperatureOffsetTable>;
