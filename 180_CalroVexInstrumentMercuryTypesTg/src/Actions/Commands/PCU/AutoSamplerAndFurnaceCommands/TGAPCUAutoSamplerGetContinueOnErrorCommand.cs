@@ -18,7 +18,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.PCU.AutoSamplerAnd
             : base(
                 0x02000015u,
                 InstrumentCommandType.GetProperty,
-                "TGAPCUGetAutoSamplerOption")
+                "TGAPCUAutoSamplerGetContinueOnErrorCommand")
         {
         }
 
