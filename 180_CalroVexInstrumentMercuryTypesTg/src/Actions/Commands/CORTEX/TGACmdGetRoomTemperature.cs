@@ -186,9 +186,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         {
             base.WriteToBinary(writer, instrumentVersion);
 
-            // Each write replaces GUID with a new one, so a GUID copied from a calibration is not
-            // what is sent.
-            GUID = Guid.NewGuid();
+            // The GUID sent is the one copied from the calibration or made by the constructor.
             writer.Write(GUID.ToByteArray());
 
             writer.Write(Correct);

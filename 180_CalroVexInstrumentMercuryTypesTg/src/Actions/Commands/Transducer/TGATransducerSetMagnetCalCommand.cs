@@ -52,9 +52,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)
         {
             base.WriteToBinary(writer, instrumentVersion);
-            // A new GUID is generated on every write. The GUID sent replaces any copied or initial
-            // one, and repeated writes send different GUIDs.
-            this.GUID = Guid.NewGuid();
+            // The GUID sent is the copied or initial one, so repeated writes send the same GUID.
             writer.Write(this.GUID.ToByteArray());
             writer.Write(this.MagnetTemperatureFactor);
             writer.Write(this.MagnetTemperatureAdcOffset);

@@ -51,7 +51,7 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
             SAGetMagnetCalResponse calibration = response as SAGetMagnetCalResponse;
             MagnetTemperatureFactor = calibration.MagnetTemperatureFactor;
             MagnetTemperatureAdcOffset = calibration.MagnetTemperatureAdcOffset;
-            // Keeps the response's identity and time, but WriteToBinary replaces both when the
+            // Keeps the response's identity and time, but WriteToBinary replaces the time when the
             // command is sent.
             GUID = response.GUID;
             TimeApplied = response.TimeApplied;
@@ -73,9 +73,8 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         {
             base.WriteToBinary(writer, instrumentVersion);
 
-            // A new GUID and the current time are set on each send, replacing the values taken
-            // from the response.
-            GUID = System.Guid.NewGuid();
+            // The GUID taken from the response is sent; the current time is set on each send,
+            // replacing the one taken from the response.
             writer.Write(GUID.ToByteArray());
 
             TimeApplied = DateTime.Now;

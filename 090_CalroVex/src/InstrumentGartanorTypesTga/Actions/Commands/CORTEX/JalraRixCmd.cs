@@ -202,9 +202,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         public override void WriteToBinary(BinaryWriter writer, int instrumentVersion)
         {
             base.WriteToBinary(writer, instrumentVersion);
-            // A new GUID is assigned on every serialization and stored back on this command, so
-            // the GUID sent always differs from the one it was initialized with.
-            GUID = Guid.NewGuid();
+            // The GUID sent is the one the command was initialized with.
             writer.Write(this.GUID.ToByteArray());
             writer.Write(this.Correct);
             writer.Write(this.Measured);
