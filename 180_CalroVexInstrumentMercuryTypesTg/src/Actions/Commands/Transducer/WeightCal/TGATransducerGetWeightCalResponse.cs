@@ -75,7 +75,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer.WeightC
             // and the meter readings.
             this.TimeApplied = DateTime.FromBinary(reader.ReadInt64());
             // unless configured, the TimeApplied field will always be 4/12/2016 by DEFAULT. We want to keep it as min date
-            if (this.TimeApplied.Year < 2016)
+            if (this.TimeApplied.Year <= 2016)
             {
                 this.TimeApplied = DateTime.MinValue;
             }
