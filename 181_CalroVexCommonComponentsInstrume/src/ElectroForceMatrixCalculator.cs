@@ -250,6 +250,16 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 this.CalcGDoublePrime(variableIndex, pointNumber);
                 ForwardCalculations.Add(var, new ForwardCalculation(CalcGDoublePrime));
             }
+            else if (var == VariableConstants.ExtensionalStress)
+            {
+                this.CalcExtensionalStress(variableIndex, pointNumber);
+                ForwardCalculations.Add(var, new ForwardCalculation(CalcExtensionalStress));
+            }
+            else if (var == VariableConstants.ExtensionalStrain)
+            {
+                this.CalcExtensionalStrain(variableIndex, pointNumber);
+                ForwardCalculations.Add(var, new ForwardCalculation(CalcExtensionalStrain));
+            }
             else // defer to base class
                 base.CalcValue(variableIndex, pointNumber);
         }
@@ -575,8 +585,8 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 }
                 else if (RampType == MixedRampTypes.DeflectionRamp.rtDeflectionRamp)
                 {
-                    // Deflection ramps plot against the desired mean force.
-                    g.AddVariable(0, ElectroForceVariableConstants.DesiredMeanForce);
+                    // Deflection ramps plot against the desired mean deflection.
+                    g.AddVariable(0, ElectroForceVariableConstants.DesiredMeanDeflection);
                 }
                 else
                 {
