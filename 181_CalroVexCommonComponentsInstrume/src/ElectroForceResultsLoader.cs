@@ -236,28 +236,26 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                             break;
                         }
 
-                        // A point is added even when the line fails to parse, so row r stays
-                        // aligned with the file; its values stay unset.
-                        rm.AddPoint();
-
+                        // A point is added only when the line parses; lines that fail are
+                        // skipped.
                         if (readDataLine(iColCnt, rv, sr))
                         {
+                            rm.AddPoint();
                             for (int c = 0; c < iColCnt; c++)
                             {
                                 if (extVarList[c] != -1)
                                 {
-                                    rm.SetValue(extVarList[c], r, scaleFactor[c] * rv[c]);
+                                    rm.SetValue(extVarList[c], iRCnt, scaleFactor[c] * rv[c]);
                                 }
                             }
+
+                            // The point id is the row number, 0-based.
+                            rm.SetValue(pointDisplayIdIndex, iRCnt, r);
                             ++iRCnt;
                         }
-
-                        // The point id is the row number, 0-based.
-                        rm.SetValue(pointDisplayIdIndex, r, r);
                     }
 
-                    // Only parsed lines count, so the point count is cut back to them; the last
-                    // added rows may then be dropped even when the bad lines were earlier.
+                    // Only parsed lines count, so the point count matches them.
                     if (iRCnt < iPoints)
                     {
                         Trace.WriteLine("Point count mismatch: " + iPoints + " expected " + iRCnt + " read ");
