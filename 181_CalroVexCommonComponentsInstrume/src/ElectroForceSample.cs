@@ -162,7 +162,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 var ok = helper.PreRead(out thisVersion, out thisByteCount);
                 if (ok)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    ok = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     helper.PostRead();
                 }
                 return ok;
