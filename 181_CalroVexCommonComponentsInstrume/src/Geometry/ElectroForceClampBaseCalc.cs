@@ -119,9 +119,14 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Geometry
             {
                 var effectiveLength = (geometry.Length - geometry.SpacerWidth);
                 // With effective length e and length L, K = e(3L - 4e). If e = 0.75L, K is zero
-                // and the strain constant becomes infinite. For example, L 20 and e 16 give 960 -
-                // 1024 = -64, a negative constant.
+                // and the factors are marked invalid. For example, L 20 and e 16 give 960 -
+                // 1024 = -64, which is also marked invalid.
                 var K = (3.0 * effectiveLength * geometry.Length) - (4.0 * effectiveLength * effectiveLength);
+                if (K <= 0)
+                {
+                    invalidLinear();
+                    return;
+                }
                 LinearStrainConstant = 3 * geometry.Thickness / K;
                 LinearStressConstant = 3 * effectiveLength / (geometry.Width * geometry.Thickness * geometry.Thickness);
             }
