@@ -292,9 +292,9 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Geometry
             get { return _transactionManager; }
             set
             {
-                // The old manager is unhooked only when it is being replaced, so assigning the
+                // The old manager is always unhooked before the hooks are added, so assigning the
                 // same manager again does not leave a duplicate subscription.
-                if (_transactionManager != null && _transactionManager != value)
+                if (_transactionManager != null)
                 {
                     // Unhook from transaction started/ended events
                     _transactionManager.OnStartTransaction -= this.onStartTransaction;
