@@ -31,7 +31,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Geometry
             var b = 1 + (0.6 * (1 + poisson) * 4 * thick * thick / (length * length));
             var EF_strain = 6;
             geom.LinearStrainConstant = EF_strain * thick / (b * length * length);
-            geom.LinearStressConstant = EF_strain * length / (width * thick * thick);
+            geom.LinearStressConstant = 1.5 * length / (width * thick * thick);
         }
         public void calcDualCantilever()
         {
