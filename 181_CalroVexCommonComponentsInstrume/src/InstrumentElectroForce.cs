@@ -497,9 +497,11 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             // copy.
             if (_unitsPrefOverride == null)
             {
-                Stream overrideStream = Assembly.GetExecutingAssembly()
-                    .GetManifestResourceStream("CalroVex.Rheology.ElectroForce.InstrumentElectroForce.ConverterOverrideList.xml");
-                _unitsPrefOverride = ConverterManager.Instance.GetConverterOderList(overrideStream);
+                using (Stream overrideStream = Assembly.GetExecutingAssembly()
+                    .GetManifestResourceStream("CalroVex.Rheology.ElectroForce.InstrumentElectroForce.ConverterOverrideList.xml"))
+                {
+                    _unitsPrefOverride = ConverterManager.Instance.GetConverterOderList(overrideStream);
+                }
             }
             return _unitsPrefOverride;
         }
