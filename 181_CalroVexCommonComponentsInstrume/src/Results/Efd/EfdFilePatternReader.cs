@@ -21,6 +21,8 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce.Results.Efd
             // "NZ-multi_201604121419_150807_efd", the parent is "NZ-multi_201604121419" and the
             // stamp is "150807".
             var tokens = fileName.Split('_');
+            if (tokens.Length < 2)
+                throw new ArgumentException($"File name '{fileName}' does not match the expected pattern.", nameof(fileName));
             // The last two tokens are the stamp and the suffix, so underscores inside the parent
             // name are preserved by rejoining the rest.
             var parentFilename = tokens.Length <= 3 ? tokens[0] : string.Join("_", tokens.Take(tokens.Length - 2));
