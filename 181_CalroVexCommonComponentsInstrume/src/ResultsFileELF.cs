@@ -175,7 +175,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             // The quiet-period timer is paused while a change is being handled. SyncFileChanges
             // restarts it only when the live flag is still set, so a finished file never restarts
             // it.
-            _timeOutMonitor.Stop();
+            _timeOutMonitor?.Stop();
             _logger.NotifyNoDialogDebug(
                 $"Updates found for {e.FullPath}. Previous point count: {FilePointCount}.");
             // This short pause gives the writer time to finish its write before the file is
@@ -365,6 +365,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                 .OrderBy(g => g.Key);
 
             var zonesAdded = 0;
+            var startPointCount = FilePointCount;
             foreach (var pointGroup in groupedPoints)
             {
                 var currentZoneCount = Count;
@@ -397,9 +398,14 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
                     setZoneName(resultsZone);
                 }
 
-                AddPointsSingleZone(resultsZone, pointGroup.ToList(),
+                var groupPoints = pointGroup.ToList();
+                AddPointsSingleZone(resultsZone, groupPoints,
                     columnCount, scaleList, variableIndices);
+                FilePointCount += groupPoints.Count;
             }
+
+            // The caller advances FilePointCount by the whole batch.
+            FilePointCount = startPointCount;
 
             // Make sure calculated variables are available.
             for (int i = Count - zonesAdded; i < this.Count; i++)
@@ -546,7 +552,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
             {
                 var currentLine = reader.ReadLine();
                 var currentValue = reader.ReadLine();
-                if (string.Equals(currentLine, _fileLiveFlagKey,
+                if (string.Equals(currentLine?.Split('\t').First(), _fileLiveFlagKey,
                         StringComparison.OrdinalIgnoreCase))
                 {
                     currentValue = "0";
