@@ -27,12 +27,12 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
         {
             // Checked before the extension switch, because these files also end in ".tdf" and need
             // RdrFileReader.
-            if (fileName.EndsWith("_rdr.tdf"))
+            if (fileName.EndsWith("_rdr.tdf", StringComparison.OrdinalIgnoreCase))
             {
                 return new RdrFileReader();
             }
 
-            var ext = Path.GetExtension(fileName);
+            var ext = Path.GetExtension(fileName).ToLowerInvariant();
             switch (ext)
             {
                 case ".tdf":

@@ -28,9 +28,8 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
 
         private IELFResultsLoader SelectLoaderType(string fileName)
         {
-            var extension = Path.GetExtension(fileName);
-            // The extension comparison is case-sensitive, so ".TDF" falls through to
-            // ELFResultsLoader.
+            var extension = Path.GetExtension(fileName)?.ToLowerInvariant();
+            // The extension is lowercased first, so ".TDF" also selects EsgResultsLoader.
             if (extension == ".tdf" || extension == ".sco" || extension == ".pvf" || extension == ".lcd")
             {
                 return new EsgResultsLoader();

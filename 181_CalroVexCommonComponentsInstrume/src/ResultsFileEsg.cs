@@ -72,10 +72,10 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
         /// Checked before the extension lookup, because "_rdr.tdf" files would otherwise map to
         /// Thermal_Applied_Field.
         /// </summary>
-        private static readonly Regex _rdrPattern = new Regex("rdr\\.tdf$");
+        private static readonly Regex _rdrPattern = new Regex("rdr\\.tdf$", RegexOptions.IgnoreCase);
 
         private static readonly Dictionary<string, EsgCaptureType> _fileExtensionToCaptureType =
-            new Dictionary<string, EsgCaptureType>
+            new Dictionary<string, EsgCaptureType>(StringComparer.OrdinalIgnoreCase)
             {
                 {".tdf", EsgCaptureType.TimedData},
                 {".sco", EsgCaptureType.Scope},
