@@ -599,7 +599,7 @@ namespace CalroVex.CommonComponents.InstrumentElectroForce
         }
 
         public bool CanSync { get; private set; }
-        public SyncStatus Status => !_running ? (CanSync && _running ? SyncStatus.NotRunning : SyncStatus.Complete) : SyncStatus.Running;
+        public SyncStatus Status => !_running ? (CanSync ? SyncStatus.NotRunning : SyncStatus.Complete) : SyncStatus.Running;
 
         protected override void Dispose(bool isDisposing)
         {
