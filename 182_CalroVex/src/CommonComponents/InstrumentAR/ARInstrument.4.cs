@@ -42,9 +42,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			{
 				// unlock the keys in prep to sending any data that would fit in a 16 character packet -
 				// since all request will be sending with data length 0 we need to unlock everything
-				InstrumentUnlock(CommsRequestFlags.LogError | CommsRequestFlags.ReportError);
+				error = InstrumentUnlock(CommsRequestFlags.LogError | CommsRequestFlags.ReportError);
 
-				error = SendInstrumentOptions();
+				if (error.IsNoError)
+				{
+					error = SendInstrumentOptions();
+				}
 				if (error.IsNoError)
 				{
 					// A hard reset stops after the instrument options are sent and skips inertia,
