@@ -155,7 +155,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
         }
 
         /// <summary>
-        /// Same as Stop, but it also drops the thread reference, so later calls skip the wait.
+        /// Like Stop, but it waits for the thread to end and drops the thread reference, so later
+        /// calls skip the wait.
         /// </summary>
         public void EndBackgroundThread()
         {
@@ -163,7 +164,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
             if (_backgroundThread != null)
             {
                 _stopThread.Set();
-                _threadComplete.WaitOne(100);
+                _backgroundThread.Join();
                 _backgroundThread = null;
             }
         }
@@ -218,6 +219,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
                                     // Oscillation sampling is enabled only after the point
                                     // initializes without error.
                                     BackgroundEnabled = true;
+                                }
+                                else
+                                {
+                                    Instrument.NotifyCommsFailure(initializeFailReason);
                                 }
                             }
                             else
@@ -310,10 +315,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
         {
             try
             {
-                IsPerforming = true;
                 // Reset before the work, so WaitForPerformComplete blocks until the finally block
                 // below runs.
                 _performComplete.Reset();
+                IsPerforming = true;
 
                 DielectricOscillationPoint oscillationPoint = DielectricBridge.OscillationPoint;
                 CheckParameter.ForNull(oscillationPoint, null);
@@ -385,7 +390,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
                 if (_backgroundThread != null)
                 {
                     _stopThread.Set();
-                    _threadComplete.WaitOne(100);
+                    _backgroundThread.Join();
                     _backgroundThread = null;
                 }
 
