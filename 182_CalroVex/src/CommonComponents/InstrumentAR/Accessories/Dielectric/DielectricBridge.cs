@@ -331,6 +331,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Dielectric
         /// </summary>
         private void ConnectDevice(UsbDeviceInformation device)
         {
+            DisconnectDevice(false);
             try
             {
                 Device = new UsbDeviceInformation(device);
