@@ -560,6 +560,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Humidity
             // event.
             if (Instrument != null)
                Instrument.MotorControl.MotorCommandSent -= MotorControl_MotorCommandSent;
+            // Detaches the bucket handlers and ends the background reads added by StartRefresh.
+            if (Bucket != null && Instrument != null)
+            {
+               Bucket[HumidityValueId].SuperValueChanged -= HumidityValueChanged;
+               Bucket[HumidityStatusId].SuperValueChanged -= HumidityStatusChanged;
+               Instrument.RemoveBackgroundRefresh(new List<RefreshValueDefinition> { HumidityValueDefinition, ChamberHumidityValueDefinition }, Bucket);
+               Instrument.RemoveBackgroundRefresh(new List<RefreshValueDefinition> { HumidityValueDefinition, ChamberHumidityValueDefinition }, Instrument.RealTimeScalars.Scalars);
+               StopRefreshAdditionalValues(Instrument);
+            }
             // Joins the sweep thread, so Dispose can block until the sweep finishes.
             StopHumiditySweep();
          }
