@@ -67,6 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
 		public InterfacialPumpAccessory(ArInstrument instrument)
 		{
 			Instrument = instrument;
+			this.InfusedVolume = Double.NaN;
             // This handler is detached in Dispose. Without that, the instrument would keep this
             // object alive after disposal.
             Instrument.MotorControl.MotorCommandSent += this.MotorControl_MotorCommandSent;
@@ -654,8 +655,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
 				}
 			}
 
-			// Any failed step returns false with the port possibly open and no background thread
+			// Any failed step closes the port again and returns false with no background thread
 			// running.
+			if ( serial != null && serial.IsConnected )
+			{
+				serial.Disconnect( false );
+			}
+
 			return false;
 		}
 
@@ -898,9 +904,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
 			{
 				this._stopThread.Set();
 
-				// The wait is capped at 100 ms. The thread may still be finishing its current
-				// status request when the reference is dropped.
-				this._threadComplete.WaitOne(100);
+				// The wait lasts until the thread has finished its current status request and
+				// exited, before the reference is dropped.
+				this._backgroundThread.Join();
 				this._backgroundThread = null;
 				this._stopThread.Reset();
 			}
@@ -967,6 +973,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
 		{
 			LastPumpStatus = string.Empty;
 			PumpStatusFlags = new InterfacialPumpFlags();
+			InfusedVolume = Double.NaN;
 		}
 
 		private void SetFlowRateRangeToDefault()
