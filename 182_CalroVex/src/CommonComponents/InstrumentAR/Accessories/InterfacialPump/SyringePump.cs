@@ -119,6 +119,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
             }
             catch (Exception ex)
             {
+                Disconnect(false);
                 ConnectionError = new ActualCommsError(
                     (ushort)35051,
                     string.Format(Properties.Resources.InterfacialPumpFailConnect, (ex.Message.Clone())),
@@ -532,6 +533,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                 ActualCommsError error;
                 try
                 {
+                    // Clear any prompt or responses
+                    ClearInput();
+
                     // Send the command terminated by CR LF
                     SerialPort.Write(command + "\r\n");
 
@@ -887,10 +891,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.InterfacialPump
                         actualError = new ActualCommsError(35058, message, String.Empty);
                     }
 
-                    // When parsing fails the address is -1, which also passes this check, so
-                    // "address 0" is sent and overwrites error 35058. The error returned by this
-                    // method is not checked by Connect.
-                    if (address != 0)
+                    // When parsing fails the address is -1 and error 35058 is kept. The error
+                    // returned by this method is not checked by Connect.
+                    else if (address != 0)
                     {
                         // instruct the pump to use no address (0) when in use along with the attached instrument.
                         actualError = SetPumpAddressZero();
