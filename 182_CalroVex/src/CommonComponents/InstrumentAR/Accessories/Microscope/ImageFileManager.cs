@@ -1723,9 +1723,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                     {
                         if(doDeleteFiles)
                         {
-                            // Files are deleted before the record leaves the list, so any failure
-                            // here keeps the record listed and is only reported.
-                            DeleteFiles(fileDefinition);
+                            // Files are deleted before the record leaves the list; a failure here is
+                            // only reported, and the record still leaves the list.
+                            string deleteErrorMessage = DeleteFiles(fileDefinition);
+                            if(!String.IsNullOrEmpty(deleteErrorMessage))
+                            {
+                                MainAppNotify.NotifyNoDialog(NotificationLevel.Medium, 35465, deleteErrorMessage);
+                            }
                         }
 
                         lock(_key)
@@ -1992,15 +1996,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
             }
             catch(PathTooLongException)
             {
-                MakeErrorMessageFile(fileDefinition.FileName, Properties.Resources.SaveImageListPathTooLong);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Medium, 35464, MakeErrorMessageFile(fileDefinition.FileName, Properties.Resources.SaveImageListPathTooLong));
             }
             catch(IOException exception)
             {
-                MakeErrorMessageFile(fileDefinition.FileName, Properties.Resources.SaveImageListIOException, exception.Message);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Medium, 35464, MakeErrorMessageFile(fileDefinition.FileName, Properties.Resources.SaveImageListIOException, exception.Message));
             }
             catch(UnauthorizedAccessException exception)
             {
-                MakeErrorMessageFile(fileDefinition.FileName, Properties.Resources.SaveImageListUnauthorizedAccess, exception.Message);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Medium, 35464, MakeErrorMessageFile(fileDefinition.FileName, Properties.Resources.SaveImageListUnauthorizedAccess, exception.Message));
             }
         }
 
