@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Runtime.Serialization;
 using System.Text;
 using CalroVex.CommonComponents.General;
@@ -51,8 +52,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
         public ImageMetadataWriter(string fileName)
         {
             FileName = fileName;
-            // The Bitmap keeps the source file open until it is disposed.
-            Bitmap = new Bitmap(fileName);
+            // The Bitmap is read from an in-memory copy so the source file stays free for saving.
+            Bitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(fileName)));
         }
 
         [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "Tiff")]
@@ -72,10 +73,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
             
             item.Id = id;
             item.Type = PropertyTagTypeAscii;
-            // The ASCII type counts a terminating zero. Len is one more than the bytes in Value
-            // here, while the static overload allocates that extra byte.
+            // The ASCII type counts a terminating zero. Value holds the text followed by that
+            // zero byte, as in the static overload.
             item.Len = text.Length + 1;
-            item.Value = Encoding.ASCII.GetBytes(text);
+            item.Value = Encoding.ASCII.GetBytes(text + "\0");
             Bitmap.SetPropertyItem(item);
         }
 
@@ -102,10 +103,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 
             item.Id = id;
             item.Type = PropertyTagTypeShort;
-            // The value holds all four bytes of the uint, with Len 4, even though the type is
-            // tagged as short.
-            item.Len = 4;
-            var bytes = BitConverter.GetBytes(shortValue);
+            // The value holds a single two-byte short, with Len 2.
+            item.Len = 2;
+            var bytes = BitConverter.GetBytes((ushort)shortValue);
             item.Value = bytes;
             image.SetPropertyItem(item);
         }
