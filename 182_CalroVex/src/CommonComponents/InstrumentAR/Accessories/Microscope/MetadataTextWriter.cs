@@ -69,11 +69,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		{
 			string metadataFileName = ImageFileManager.MakeMetadataFileName(resultsFileName, "log", additionalFileNameText);
 			string errorMessage = string.Empty;
+			TextWriter writer = null;
 			try
 			{
-				// The writer is closed only on success. When an exception is caught, the stream is
-				// left open until finalisation and the file may stay locked.
-				TextWriter writer = new StreamWriter(metadataFileName);
+				// The writer is also closed in the finally block, so the file is released even
+				// when an exception is caught.
+				writer = new StreamWriter(metadataFileName);
 				double angle, diameter, gap;
 				SettingsProvider.GetGeometrySettings(out diameter, out angle, out gap);
 				// The angle is divided by 3600 before it is written. Example: 7200 becomes 2.000.
@@ -111,6 +112,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 			{
 				errorMessage = exArg.Message;
 			}
+			finally
+			{
+				if (writer != null)
+				{
+					writer.Dispose();
+				}
+			}
 			return errorMessage;
 		}
 
@@ -131,11 +139,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 		{
 			string metadataFileName = ImageFileManager.MakeMetadataFileName(resultsFileName, "txt", additionalFileNameText);
 			string errorMessage = string.Empty;
+			TextWriter writer = null;
 			try
 			{
 				// The text file is overwritten, not appended, and is written as UTF-16 so that
 				// unit symbols survive. The log file uses the StreamWriter default encoding.
-				TextWriter writer = new StreamWriter(metadataFileName, false, Encoding.Unicode);
+				writer = new StreamWriter(metadataFileName, false, Encoding.Unicode);
 				var target = new TextWriterTarget(writer);
 				MakeMetaDataFileText(target, fileIndex);
 				writer.Close();
@@ -151,6 +160,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 			catch (System.ArgumentException exArg)
 			{
 				errorMessage = exArg.Message;
+			}
+			finally
+			{
+				if (writer != null)
+				{
+					writer.Dispose();
+				}
 			}
 			return errorMessage;
 		}
