@@ -101,7 +101,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                 var valueString = FindItem("FrameRate");
                 if (!string.IsNullOrEmpty(valueString))
                 {
-                    returnValue = (int) ReadValue(valueString, ARScalarIds.ArMicroscopeFrameRate);
+                    var parsedValue = ReadValue(valueString, ARScalarIds.ArMicroscopeFrameRate);
+                    returnValue = Double.IsNaN(parsedValue) ? parsedValue : (int) parsedValue;
                 }
                 return returnValue;
             }
