@@ -329,7 +329,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 
         private double VelocityToShearRate(double speed)
         {
-            var geometry = ((IHasGeometry)ResultsFile).Geometry as RheologyGeometry;
+            var geometry = ResultsFile != null ? ((IHasGeometry)ResultsFile).Geometry as RheologyGeometry : null;
             if (geometry != null)
             {
                 return ArInstrumentConversion.VelocityToShearRate(speed, new GapValue(Gap), geometry);
