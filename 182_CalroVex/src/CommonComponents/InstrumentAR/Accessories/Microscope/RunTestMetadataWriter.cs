@@ -94,6 +94,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
 			}
 			stacks++;
 			Zone.ScalarPool.MainBucket[ARScalarIds.ArMicroscope3dStackCount].SetValue(stacks);
+			if (!Zone.ScalarPool.ContainsScalar(ARScalarIds.ArMicroscopeStackPositionsCounts))
+			{
+				Zone.ScalarPool.MainBucket.Add(ARScalarIds.ArMicroscopeStackPositionsCounts);
+			}
 			// The counts array is grown to match the new stack count before its last slot is set.
 			Zone.ScalarPool.MainBucket[ARScalarIds.ArMicroscopeStackPositionsCounts].Count = stacks;
 			Zone.ScalarPool.MainBucket[ARScalarIds.ArMicroscopeStackPositionsCounts].SetValue(stacks - 1, piezoPositions.Count);
