@@ -418,7 +418,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                     DisposeTimeLeftDisplay();
                 }
 			}
-			return true;
+			return !StopRecordingRequested.WaitOne(0);
 		}
 
 		#endregion
