@@ -338,7 +338,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                         ImageNumber++;
 
                         // Write image to file
-                        image.Save(fileInfo.FileName);
+                        image.Save(fileInfo.FileName, ImageFormat);
 
                         // Immediately add it to the file definitions so if we bail it is still recorded
                         FileDefinitions.Add(fileInfo);
