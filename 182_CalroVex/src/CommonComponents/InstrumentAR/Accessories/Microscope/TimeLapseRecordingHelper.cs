@@ -99,9 +99,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
         {
             // Set before the Join so the waits in TimedRecording return and the thread can exit.
             StopRecordingRequested.Set();
-            if (RecordingThread != null && !RecordingCompleting)
+            Thread recordingThread = RecordingThread;
+            if (recordingThread != null && !RecordingCompleting)
             {
-                RecordingThread.Join();
+                recordingThread.Join();
                 RecordingThread = null;
             }
         }
@@ -136,12 +137,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                 IVideoRecorderError recorderError = null;
 
                 TimeSpan span = endTime - DateTime.UtcNow;
-                // Waits for the first frame no longer than the recording end; a negative span
-                // throws, and the catch below reports it.
-                if (_frameReceived.WaitOne(span))
+                // Waits for the first frame or a stop no longer than the recording end; a negative span
+                // throws, and the catch below reports it. A stop completes the recording with no image.
+                int firstHandle = WaitHandle.WaitAny(new WaitHandle[] { _stopRecordingRequested, _frameReceived }, span);
+                if (firstHandle != WaitHandle.WaitTimeout)
                 {
                     // Get first image - needed to complete the length and allow for the time lapse to be complete.
-                    if (StoreLastImage())
+                    if (firstHandle == 1 && StoreLastImage())
                     {
                         do
                         {
@@ -196,11 +198,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                                 WaitHandle[] waitHandles = new WaitHandle[] { _stopRecordingRequested, _frameReceived };
                                 // Index 0 is the stop event, so a stop takes priority when both
                                 // are set.
-                                int handleSet = WaitHandle.WaitAny(waitHandles);
+                                TimeSpan frameWait = endTime - DateTime.UtcNow;
+                                int handleSet = WaitHandle.WaitAny(waitHandles, frameWait < TimeSpan.Zero ? TimeSpan.Zero : frameWait);
                                 if (handleSet == 0)
                                     break;
 
-                                if (!StoreLastImage())
+                                if (!StoreLastImage() || handleSet == WaitHandle.WaitTimeout)
                                     break;
                             }
 
