@@ -59,6 +59,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Microscope
                             {
                                 addToList = false;
                                 previousImage.FrameCount += imageCount;
+                                // The queued frame itself (a gap fill) stays; only a separate copy
+                                // of it is released.
+                                if (previousImage != image)
+                                {
+                                    image.Dispose();
+                                }
                             }
                         }
                         if (addToList)
