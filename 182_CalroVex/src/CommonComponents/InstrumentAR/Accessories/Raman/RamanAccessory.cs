@@ -171,7 +171,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Raman
 
                                     if (lockTaken)
                                     {
-                                        var command = CollectSeriesSync;
+                                        var command = IsSynchronized ? CollectSeriesSync : CollectSeriesUnsync;
                                         Omnic.ExecuteCommand(ref command);
                                     }
                                     else
@@ -207,7 +207,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Raman
 
 
         /// <summary>
-        /// Only unhooks the motor command handler. Calls after the first do nothing.
+        /// Unhooks the motor command and bucket handlers and releases the OMNIC COM object. Calls after the first do nothing.
         /// </summary>
         private void Dispose(bool isDisposing)
         {
@@ -219,6 +219,18 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories.Raman
             if (Instrument != null)
             {
                 Instrument.MotorControl.MotorCommandSent -= MotorControl_MotorCommandSent;
+            }
+
+            if (Bucket != null)
+            {
+                Bucket[SmartSwapFrontId].SuperValueChanged -= ConnectionTypeChanged;
+                Bucket[SmartSwapFrontSubId].SuperValueChanged -= ConnectionTypeChanged;
+            }
+
+            if (Omnic != null)
+            {
+                Marshal.ReleaseComObject(Omnic);
+                Omnic = null;
             }
 
             _alreadyDisposed = true;
