@@ -217,6 +217,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories
 
             if (e.Error != null)
             {
+                _changeInformation = null;
                 MainAppNotify.NotifyDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
                     (ushort)AppNotifyCodes.UsbFindError, 
                     String.Format(Resources.UsbFindError, e.Error.Message), 
@@ -355,6 +356,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Accessories
             }
             else
             {
+                _changeInformation = null;
                 NotifyError(
                     (ushort)AppNotifyCodes.UsbGetAttachedDeviceError,
                     String.Format(Resources.UsbGetAttachedDeviceError, ApiDebugging.ResultOfApiCall("SetupDiClassDevs", " ")));
