@@ -627,8 +627,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // If disposing equals true, dispose all managed and unmanaged resources.
             if (isDisposing)
             {
-                // This closes the event only if it was created. A send thread still running would
-                // then set a closed handle in its finally block.
+                // This closes the event only if it was created. A send thread still running then
+                // finds a closed handle in its finally block and skips the signal.
                 if (_commsSentEvent != null)
                 {
                     _commsSentEvent.Close();
@@ -681,7 +681,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
             finally
             {
                 // Fire the reset event to allow any process that was wait for send to complete to continue
-                CommsSentEvent.Set();
+                try
+                {
+                    CommsSentEvent.Set();
+                }
+                catch (ObjectDisposedException)
+                {
+                    // The control was disposed while this send was running; nobody is waiting.
+                }
                 // This runs after Set, so a caller waiting for completion may resume before the
                 // overrides have updated their scalars.
                 OnSendCompleted();
@@ -857,7 +864,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// Construction and Destruction
         /// </summary> 
         /// <param name="command">The hardware command, not localised</param>
-        public RefreshValueDefinition(string command, IEnumerable<Guid> scalarIds, double[] factors, bool refreshDuringTest = true, int priority = 6)
+        public RefreshValueDefinition(string command, IEnumerable<Guid> scalarIds, double[] factors, bool refreshDuringTest = true, int priority = 0)
         {
             // Factors here apply per result scalar, while the single factor stays at 1.0 and the
             // offset at 0.

@@ -1182,7 +1182,12 @@ namespace CalroVex.CommonComponents.InstrumentAR {
             finally {
                 // The event is set in the finally block so SendGap's wait is released even when
                 // the send throws.
-                CommsSentEvent.Set();
+                try {
+                    CommsSentEvent.Set();
+                }
+                catch (ObjectDisposedException) {
+                    // The control was disposed while this send was running; nobody is waiting.
+                }
             }
         }
 
