@@ -581,8 +581,10 @@ namespace CalroVex.CommonComponents.InstrumentAR {
 
         public ActualCommsError SendGapTemperatureCompensationEnabled(CommsRequestFlags flags) {
             CheckParameter.ForNull(Instrument, null);
-            // This uses Instrument.CurrentGeometry without a null check, unlike the other
-            // compensation methods.
+            // With no geometry selected nothing is sent, like the other compensation methods.
+            if (Instrument.CurrentGeometry == null) {
+                return ActualCommsError.NoError;
+            }
             return SendGapTemperatureCompensationEnabled(Instrument.CurrentGeometry.GapTemperatureCompensationEnabled, flags);
         }
 
