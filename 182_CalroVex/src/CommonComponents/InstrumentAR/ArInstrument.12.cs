@@ -831,6 +831,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
 							return false;
 						}
 
+						if (HrRestTrySetInstrumentBusyConflict(infoEx, null, null))
+						{
+							return true;
+						}
+
 						string bodyD = infoEx.TryGetValue("Body", out object oD) ? oD as string : null;
 						if (string.IsNullOrWhiteSpace(bodyD))
 						{
@@ -1153,7 +1158,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
 						}
 
 						JObject joS = JObject.Parse(bodyS);
-						int? slotOrNull = joS["slot"]?.Value<int?>();
+						JToken slotTokS = joS["slot"];
+						int? slotOrNull = slotTokS?.Type == JTokenType.Float && slotTokS.Value<double>() % 1 != 0
+							? null
+							: slotTokS?.Value<int?>();
 						// Slots are one-based. Zero, negatives and non-integers are rejected.
 						if (!slotOrNull.HasValue || slotOrNull.Value < 1)
 						{
