@@ -221,9 +221,14 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 return true;
             }
 
-            // A missing or null value becomes NaN and is passed on to SetTemperature without a
-            // range check.
+            // A missing or null value becomes NaN and is rejected; no range check is applied.
             var value = (double?)tempObj["value"] ?? double.NaN;
+            if (double.IsNaN(value))
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = "Missing 'temperature.value' in request body.";
+                return true;
+            }
             // Any unit other than "degC" (compared case-insensitively) is treated as Kelvin,
             // including a missing unit; for example, 310.15 with unit "K" or with no unit becomes
             // 37 °C.
@@ -390,7 +395,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 fluidVolume = new
                 {
                     value = 0.0,
-                    unit = "m",
+                    unit = "m3",
                     timestamp
                 }
             };
@@ -657,20 +662,20 @@ namespace CalroVex.CommonComponents.InstrumentAR
             bool atLimit;
             switch (state)
             {
-                // Both transitioning states are reported with atLimit set to true, while the
-                // settled up and down states report false.
+                // Both transitioning states are reported with atLimit set to false, while the
+                // settled up and down states report true.
                 case AutoTrimmer.AutoTrimmer.OperatingState.TransitioningUp:
                 case AutoTrimmer.AutoTrimmer.OperatingState.TransitioningDown:
                     motion = "moving";
-                    atLimit = true;
+                    atLimit = false;
                     break;
                 case AutoTrimmer.AutoTrimmer.OperatingState.Up:
                     motion = "up";
-                    atLimit = false;
+                    atLimit = true;
                     break;
                 case AutoTrimmer.AutoTrimmer.OperatingState.Down:
                     motion = "down";
-                    atLimit = false;
+                    atLimit = true;
                     break;
                 case AutoTrimmer.AutoTrimmer.OperatingState.FailedUp:
                 case AutoTrimmer.AutoTrimmer.OperatingState.FailedDown:
