@@ -481,9 +481,18 @@ namespace CalroVex.CommonComponents.InstrumentAR
 				ex["ErrorMessage"] = "Request body is required.";
 				return true;
 			}
-			// A malformed body is not caught here, unlike the create and delete handlers, so the
-			// parse exception goes to the caller of this handler.
-			JObject req = JObject.Parse(bodyStr);
+			// A malformed body is reported as INVALID_PARAMETER, like the create and delete handlers.
+			JObject req;
+			try
+			{
+				req = JObject.Parse(bodyStr);
+			}
+			catch (Newtonsoft.Json.JsonReaderException jre)
+			{
+				ex["ErrorCode"] = "INVALID_PARAMETER";
+				ex["ErrorMessage"] = "Request body is not valid JSON: " + jre.Message;
+				return true;
+			}
 			String? idStr = req["geometryId"]?.Value<String>() ?? req["id"]?.Value<String>();
 			if (String.IsNullOrWhiteSpace(idStr) || !Guid.TryParse(idStr, out Guid geoId))
 			{
@@ -556,16 +565,25 @@ namespace CalroVex.CommonComponents.InstrumentAR
 				ex["ErrorMessage"] = "Request body is required.";
 				return true;
 			}
-			JObject jo = JObject.Parse(bodyStr);
-			// Every key is optional and is applied in this order; the reply is an empty object
-			// even when nothing matched.
-			HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "plateDiameter", RheologyScalarIds.Diameter);
-			HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "coneAngle", RheologyScalarIds.Angle);
-			HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "coneTruncation", RheologyScalarIds.Truncation);
-			HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "bobLength", RheologyScalarIds.GeometryBobLength);
-			HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "bobDiameter", RheologyScalarIds.GeometryBobDiameter);
-			HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "cupDiameter", RheologyScalarIds.GeometryCupDiameter);
-			HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "gapOffset", RheologyScalarIds.TrimGap);
+			try
+			{
+				JObject jo = JObject.Parse(bodyStr);
+				// Every key is optional and is applied in this order; the reply is an empty object
+				// even when nothing matched.
+				HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "plateDiameter", RheologyScalarIds.Diameter);
+				HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "coneAngle", RheologyScalarIds.Angle);
+				HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "coneTruncation", RheologyScalarIds.Truncation);
+				HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "bobLength", RheologyScalarIds.GeometryBobLength);
+				HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "bobDiameter", RheologyScalarIds.GeometryBobDiameter);
+				HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "cupDiameter", RheologyScalarIds.GeometryCupDiameter);
+				HrRestSetGeometryDimensionIfPresent(geomPatch, jo, "gapOffset", RheologyScalarIds.TrimGap);
+			}
+			catch (Exception pe) when (pe is Newtonsoft.Json.JsonReaderException or FormatException or InvalidCastException)
+			{
+				ex["ErrorCode"] = "INVALID_PARAMETER";
+				ex["ErrorMessage"] = "Request body is not valid: " + pe.Message;
+				return true;
+			}
 
 			HrRestSetJson(ex, new { });
 			return true;
