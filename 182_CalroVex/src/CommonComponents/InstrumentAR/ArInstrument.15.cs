@@ -61,8 +61,18 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 return true;
             }
 
-            // A malformed body throws here, because this handler has no JsonException catch.
-            JObject json = JObject.Parse(body);
+            // A malformed body is rejected as an invalid parameter.
+            JObject json;
+            try
+            {
+                json = JObject.Parse(body);
+            }
+            catch (JsonException)
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = "Request body must be valid JSON.";
+                return true;
+            }
 
             // Each field is applied only when its "value" is present, so a partial body leaves the
             // other setting as it was.
@@ -630,8 +640,18 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 return true;
             }
 
-            // A malformed body throws here, because this handler has no JsonException catch.
-            JObject json = JObject.Parse(body);
+            // A malformed body is rejected as an invalid parameter.
+            JObject json;
+            try
+            {
+                json = JObject.Parse(body);
+            }
+            catch (JsonException)
+            {
+                ex["ErrorCode"] = "INVALID_PARAMETER";
+                ex["ErrorMessage"] = "Request body must be valid JSON.";
+                return true;
+            }
             string name = json["name"]?.Value<string>();
             string op = json["operator"]?.Value<string>();
             string notes = json["notes"]?.Value<string>();
