@@ -268,8 +268,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         public int EndTransaction()
         {
-            // Unlike the start methods, this has no null guard on the transaction manager.
-            return _transactionManager.EndTransaction();
+            // Like the start methods, 0 is returned when there is no transaction manager.
+            if (_transactionManager != null)
+            {
+                return _transactionManager.EndTransaction();
+            }
+            return 0;
         }
 
         #endregion
