@@ -401,8 +401,7 @@ namespace  CalroVex.CommonComponents.InstrumentAR
 
         // Replaces _experimentOptions only after deserialization and AfterLoaded both succeed. On
         // an XML error the current options stay and the failure is only traced. A missing file is
-        // ignored. Errors other than InvalidOperationException propagate, and they can leave the
-        // reader open.
+        // ignored. Errors other than InvalidOperationException propagate.
         private void LoadExperimentOptions()
         {
             string configurationFilename = GetExperimentOptionsFileName();
@@ -411,9 +410,11 @@ namespace  CalroVex.CommonComponents.InstrumentAR
                 try
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(ExperimentOptions));
-                    TextReader reader = new StreamReader(configurationFilename);
-                    ExperimentOptions newOptions = (ExperimentOptions)serializer.Deserialize(reader);
-                    reader.Close();
+                    ExperimentOptions newOptions;
+                    using (TextReader reader = new StreamReader(configurationFilename))
+                    {
+                        newOptions = (ExperimentOptions)serializer.Deserialize(reader);
+                    }
 
                     //Initialize at loading
                     newOptions.AfterLoaded();
@@ -450,9 +451,10 @@ namespace  CalroVex.CommonComponents.InstrumentAR
                 try
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(ExperimentOptionsEx));
-                    TextReader reader = new StreamReader(configurationFilename);
-                    newOptions = (ExperimentOptionsEx)serializer.Deserialize(reader);
-                    reader.Close();
+                    using (TextReader reader = new StreamReader(configurationFilename))
+                    {
+                        newOptions = (ExperimentOptionsEx)serializer.Deserialize(reader);
+                    }
                 }
                 catch (InvalidOperationException ioEx)
                 {
@@ -511,9 +513,10 @@ namespace  CalroVex.CommonComponents.InstrumentAR
                 if (path == null || path == "")
                     path = GetExperimentOptionsFileName();
                 XmlSerializer serializer = new XmlSerializer(typeof(ExperimentOptions));
-                TextWriter writer = new StreamWriter(path);
-                serializer.Serialize(writer, ExperimentOptionsInternal);
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(path))
+                {
+                    serializer.Serialize(writer, ExperimentOptionsInternal);
+                }
             }
 
             catch (Exception ex)
@@ -537,9 +540,8 @@ namespace  CalroVex.CommonComponents.InstrumentAR
                 if (newPath == null || newPath == "")
                     newPath = GetExperimentOptionsExFileName();
                 XmlSerializer serializer = new XmlSerializer(typeof(ExperimentOptionsEx));
-                // The writer is opened before the instrument reads. If a read throws, the file may
-                // already have been created or truncated.
-                TextWriter writer = new StreamWriter(newPath);
+                // The writer is opened after the instrument reads, so a failed read leaves the
+                // file as it was.
 
                 ExperimentOptionsEx options = new ExperimentOptionsEx((IInstrumentAr)this);
 
@@ -583,8 +585,10 @@ namespace  CalroVex.CommonComponents.InstrumentAR
                 options.TemperatureOptions.CurrentTemperatureSystemOffset = offset;
                 options.TemperatureOptions.CurrentTemperatureSystemSpan = span;
 
-                serializer.Serialize(writer, options);
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(newPath))
+                {
+                    serializer.Serialize(writer, options);
+                }
             }
 
             catch (Exception ex)
