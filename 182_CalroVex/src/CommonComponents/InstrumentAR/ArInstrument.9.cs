@@ -474,11 +474,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             if (eRetVal.IsNoError)
             {
-                // The value sent is inverted against the flag: a fitted upper temperature system
-                // sends DISABLED and an absent one sends ENABLED. Any change to this mapping
+                // The value sent follows the flag: a fitted upper temperature system
+                // sends ENABLED and an absent one sends DISABLED. Any change to this mapping
                 // changes instrument behaviour on every connect, so it must match what the
                 // firmware expects for this parameter.
-                eRetVal = SendNewCnfValue(ConfigurationParameterConstant.CnEnableFCUModelling, uhpIsFitted ? (int)CnEnableFCUModelling.DISABLED : (int)CnEnableFCUModelling.ENABLED, CommsRequestFlags.FireAndForgetBackgroundDischargeCoalesce);
+                eRetVal = SendNewCnfValue(ConfigurationParameterConstant.CnEnableFCUModelling, uhpIsFitted ? (int)CnEnableFCUModelling.ENABLED : (int)CnEnableFCUModelling.DISABLED, CommsRequestFlags.FireAndForgetBackgroundDischargeCoalesce);
             }
 
             return eRetVal;
