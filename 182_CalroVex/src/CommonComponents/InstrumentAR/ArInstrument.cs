@@ -639,7 +639,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 // Oscillatory mapping is never reported for a pressure cell, even when the map
                 // handler supports it.
-                return OscillatoryMapHandlerInternal.SupportsOscillatoryMapping && !IsPressureCell;
+                return OscillatoryMapHandlerInternal?.SupportsOscillatoryMapping == true && !IsPressureCell;
             }
         }
 
