@@ -143,10 +143,12 @@ namespace CalroVex.CommonComponents.InstrumentAR {
 			if (reply.IsNoError && isUPP && currentTempSystem == TemperatureSystem.Upp) {
 				//upp options
 				reply = this.ReadOptions(TemperatureUppOptions, bucket, UseBackgroundComms.No);
-				// The cached mode and set temperature come from the bucket even if the read above
-				// failed, so they may hold stale bucket values.
-				this.UppCirculatingMode = (UppCirculatorOperatingMode)bucket[ARScalarIds.UPPFluidCirculatorOperatingMode].GetInt();
-				this.UppCirculatorSetTemperature = bucket[ARScalarIds.UPPCirculatorSetTemperature].GetDouble();
+				// The cached mode and set temperature are taken from the bucket only when the read
+				// above succeeded.
+				if (reply.IsNoError) {
+					this.UppCirculatingMode = (UppCirculatorOperatingMode)bucket[ARScalarIds.UPPFluidCirculatorOperatingMode].GetInt();
+					this.UppCirculatorSetTemperature = bucket[ARScalarIds.UPPCirculatorSetTemperature].GetDouble();
+				}
 				int coolingWater = bucket[ARScalarIds.UPPCoolingFluid].GetInt();
 				// Any positive cooling fluid value collapses to 1; zero and negative values pass
 				// through unchanged.
@@ -201,7 +203,7 @@ namespace CalroVex.CommonComponents.InstrumentAR {
 							}
 						}
 
-						if (always || newTempSystem == TemperatureSystem.Upp) {
+						if (reply.IsNoError && (always || newTempSystem == TemperatureSystem.Upp)) {
 							//upp options
 							reply = this.SendOptions(TemperatureUppOptions, bucket);
 							if (reply.IsNoError) {
@@ -668,7 +670,11 @@ namespace CalroVex.CommonComponents.InstrumentAR {
 					// parameters. The event is set in finally so an exception in a send still
 					// releases the waiting caller.
 					if (!optionsSettings.Disposed) {
-						optionsSettings.CompletedEvent.Set();
+						try {
+							optionsSettings.CompletedEvent.Set();
+						} catch (ObjectDisposedException) {
+							// The caller disposed the parameters after the check above.
+						}
 					}
 				}
 			}
