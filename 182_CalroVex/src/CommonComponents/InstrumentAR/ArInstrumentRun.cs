@@ -198,7 +198,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
                             if (RunTrail != null)
                                 if (Instrument.Accessories is ArAccessories arAccessories)
-                                    ActualCommsError.UpdateFailReason(arAccessories.BeforeEndRun(Instrument.Results, RunTrail), errorStatus);
+                                    errorStatus = ActualCommsError.UpdateFailReason(arAccessories.BeforeEndRun(Instrument.Results, RunTrail), errorStatus);
 
                             Instrument.RealTimeParametersInternal.OnTestEnded();
                         }
@@ -216,7 +216,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             {
                 // we finish then with these always so it restores - if they failed show the failure
                 // message
-                if (usingPreTestState && !errorStatus.IsActualCommsError)
+                if (usingPreTestState)
                     errorStatus = ActualCommsError.UpdateFailReason(ReinstateStateAfterExperiment(), errorStatus);
 
                 if (Instrument.DoUnlockKeyboardAtEndOfRun)
@@ -252,7 +252,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
                 if (RunTrail != null)
                     if (Instrument.Accessories is ArAccessories arAccessories)
-                        ActualCommsError.UpdateFailReason(arAccessories.OnEndRun(RunTrail), errorStatus);
+                        errorStatus = ActualCommsError.UpdateFailReason(arAccessories.OnEndRun(RunTrail), errorStatus);
 
                 FailReason = errorStatus;
 
