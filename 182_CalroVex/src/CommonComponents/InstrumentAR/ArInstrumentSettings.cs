@@ -419,25 +419,28 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // the required scalars at their defaults.
             Trace.WriteLine("ArInstrumentSettings.LoadFile: " + path);
 
-            // Clear out old scalars...
-            _scalars.MainBucket.Clear();
-
-            // Load the new ones from the saved file
-            if (File.Exists(path))
+            lock (_key)
             {
-                // FileMode.Open with the File.Exists check above; a file removed between the two
-                // would throw here.
-                using (FileStream fs = new FileStream(path, FileMode.Open))
-                using (BinaryReader reader = new BinaryReader(fs))
-                {
-                    // The outcome of Read is not used; success is judged only from the errors
-                    // recorded in log.
-                    Read(reader, log, null);
-                }
-            }
+                // Clear out old scalars...
+                _scalars.MainBucket.Clear();
 
-            // Runs after reading so files without some required scalars still provide them.
-            AddMissingScalars();
+                // Load the new ones from the saved file
+                if (File.Exists(path))
+                {
+                    // FileMode.Open with the File.Exists check above; a file removed between the two
+                    // would throw here.
+                    using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    using (BinaryReader reader = new BinaryReader(fs))
+                    {
+                        // The outcome of Read is not used; success is judged only from the errors
+                        // recorded in log.
+                        Read(reader, log, null);
+                    }
+                }
+
+                // Runs after reading so files without some required scalars still provide them.
+                AddMissingScalars();
+            }
 
             // A load with no file at all returns true, as nothing was logged.
             return !log.HasErrorsOrFatalErrors;
