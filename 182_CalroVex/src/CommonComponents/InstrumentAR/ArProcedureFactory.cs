@@ -2142,20 +2142,24 @@ namespace CalroVex.CommonComponents.InstrumentAR
         private void LoadFromResources(IProcedure procedure, string fileName)
         {
             Assembly assem = Assembly.GetExecutingAssembly();
-            System.IO.Stream paramList = assem.GetManifestResourceStream("CalroVex.Rheology.AR.InstrumentAR.Resources.AR" + fileName);
-            if (paramList != null)
+            using (System.IO.Stream paramList = assem.GetManifestResourceStream("CalroVex.Rheology.AR.InstrumentAR.Resources.AR" + fileName))
             {
-                XmlDocument doc = new XmlDocument();
-                doc.Load(paramList);
-                Load(procedure, doc);
+                if (paramList != null)
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(paramList);
+                    Load(procedure, doc);
+                }
             }
 
-            paramList = assem.GetManifestResourceStream("CalroVex.Rheology.AR.InstrumentAR.Resources." + _instrument.InstrumentType.ToString() + fileName);
-            if (paramList != null)
+            using (System.IO.Stream paramList = assem.GetManifestResourceStream("CalroVex.Rheology.AR.InstrumentAR.Resources." + _instrument.InstrumentType.ToString() + fileName))
             {
-                XmlDocument doc = new XmlDocument();
-                doc.Load(paramList);
-                Load(procedure, doc);
+                if (paramList != null)
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(paramList);
+                    Load(procedure, doc);
+                }
             }
         }
 
@@ -2288,7 +2292,6 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     case PowderRampType.Flowability:
                     case PowderRampType.Shear:
                     case PowderRampType.WallFriction:
-                    case PowderRampType.Compressibility:
                     case PowderRampType.FlowConditioning:
                         return true;
                 }
