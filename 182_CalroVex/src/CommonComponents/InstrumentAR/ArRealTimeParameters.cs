@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         private readonly bool _hideNormalForce;
         private bool _resultsMatrixChanged;
         private IResultsZone _currentZone;
-        private readonly double _stepStartGap;
+        private double _stepStartGap;
         #endregion Private variables
 
         #region Public properties
@@ -576,12 +576,16 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // The old zone is unsubscribed before the new one is connected. ConnectZone
                     // does nothing for the same zone, so a zone that is both disconnected and
                     // reconnected would otherwise stay unsubscribed.
-                    DisconnectZone();
+                    if (_currentZone != step.RealTimeResultsZone)
+                    {
+                        DisconnectZone();
+                    }
                     var newVariables = new List<Guid>(step.CurrentPointRealTimeVariables);
 
                     LastPointBucket.Clear();
 
                     ConnectZone(step.RealTimeResultsZone);
+                    _stepStartGap = GetDouble(ArGapControl.CurrentGapValueDefinition.ScalarIds[0]);
 
                     ReplaceVisibleVariables(ProcedureType.AutoReIdle, newVariables);
 
@@ -608,6 +612,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 var gm = _instrumentAr.GeometryManager;
                 if (gm != null)
                 {
+                    gm.GeometryChanged -= GeometryManagerGeometryChanged;
+                    gm.SelectedGeometryChanged -= GeometryManagerSelectedGeometryChanged;
                     gm.GeometryChanged += GeometryManagerGeometryChanged;
                     gm.SelectedGeometryChanged += GeometryManagerSelectedGeometryChanged;
                 }
@@ -982,8 +988,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
             }
             else
             {
-                // RealTimeHost is not null-checked on this path, unlike on the add path.
-                _instrumentAr.RealTimeHost.ForceDataUpdate();
+                // RealTimeHost is null-checked on this path, as on the add path.
+                if (_instrumentAr.RealTimeHost != null)
+                {
+                    _instrumentAr.RealTimeHost.ForceDataUpdate();
+                }
             }
         }
         #endregion accessory specific
@@ -1372,6 +1381,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // A gap change affects every geometry conversion, so all derived values are
                     // recomputed, not just one group.
                     CalculateDerivedParameters();
+                    CalculateDeltaGap();
                 }
                 else if (scalarId == ArGapControl.CurrentNormalForceDefinition.ScalarIds[0])
                 {
@@ -1540,7 +1550,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // without checking whether it is a defined OtherRampType value.
             if (ProcType == ProcedureType.Other && _axialRamps.Contains((OtherRampType)RampType))
             {
-                var gap = GetDouble(RheologyScalarIds.Gap);
+                var gap = GetDouble(ArGapControl.CurrentGapValueDefinition.ScalarIds[0]);
                 var dLength = gap - _stepStartGap;
                 SetValue(ARScalarIds.ARAxialDeltaLength, dLength);
             }
@@ -1837,9 +1847,22 @@ namespace CalroVex.CommonComponents.InstrumentAR
             else if (procType == ProcedureType.Conditioning &&
                 rampType == (int)ConditioningRealTimeRamp.Conditioning_AutoTrim)
                 bucket = ConditioningAutoTrimProcBucket;
+            else if (procType == ProcedureType.OrthogonalOsc &&
+                rampType == (int)OrthogonalOscRampType.OscillatorySurface2D)
+                bucket = Osp2DProcBucket;
+            else if (procType == ProcedureType.OrthogonalOsc &&
+                IsOspShearFlowRamp(rampType))
+                bucket = OspFlowProcBucket;
             else
                 bucket = base.ProcScalars(procType);
             return bucket;
+        }
+
+        private static bool IsOspShearFlowRamp(int rampType)
+        {
+            return rampType == (int)OrthogonalOscRampType.DynamicShearFlow_Frequency ||
+                   rampType == (int)OrthogonalOscRampType.DynamicShearFlow_Time ||
+                   rampType == (int)OrthogonalOscRampType.DynamicShearFlow_Velocity;
         }
 
         /// <summary>
@@ -1866,6 +1889,13 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     return _powderFlowRamps.Contains((PowderRampType)RampType) ? PowderFlowTestVisibleList : base.GetProcedureVisibleVariables();
                 case ProcedureType.Conditioning:
                     return RampType == (int)ConditioningRealTimeRamp.Conditioning_AutoTrim ? ConditioningAutoTrimVisibleList : base.GetProcedureVisibleVariables();
+                case ProcedureType.OrthogonalOsc:
+                    if (RampType == (int)OrthogonalOscRampType.OscillatorySurface2D)
+                        return Osp2DVisibleList;
+                    else if (IsOspShearFlowRamp(RampType))
+                        return OspFlowVisibleList;
+                    else
+                        return base.GetProcedureVisibleVariables();
                 case ProcedureType.AutoReIdle:
                     return IdleAvailableList;
             }
