@@ -57,8 +57,11 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
 		public override bool CanMoveTo(int newIndex)
 		{
-			// Assumes a current step exists; with no step running, CurrentStep is null and this
-			// throws before the pause check.
+			// With no step running, CurrentStep is null and no move is allowed.
+			if (InstrumentRun.CurrentStep == null)
+			{
+				return false;
+			}
 			int curIndex = InstrumentRun.GetStepIndex(InstrumentRun.CurrentStep.Step);
 			// Only forward moves are allowed, and only while paused; moving to the current or an
 			// earlier index is refused.
