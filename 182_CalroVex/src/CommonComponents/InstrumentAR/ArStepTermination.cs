@@ -59,8 +59,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
 				ARScalarIds.ARProcedureStressGrowthRepeatScalars, geometry);
 			
 			// Peak hold writes to the same step termination and equilibrium lists as the Steps
-			// call above and so replaces them.
-			UpdateTerminationVariables(ProcedureType.PeakHold, 2,
+			// call above, so both test types are combined into them.
+			UpdateTerminationVariables(new[] { (ProcedureType.Step, 1), (ProcedureType.PeakHold, 2) },
 				ARScalarIds.ARProcedureStepTerminationVariables, ARScalarIds.ARProcedureStepEquilibriumVariables,
 				geometry, instrument);
 			UpdateTerminationVariables(ProcedureType.Other, 1,
@@ -331,7 +331,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 								userVariablesList.Add(varId);
 							}
 						}
-						else
+						else if (!fullList.Contains(varId))
 						{
 							fullList.Add(varId);
 						}
