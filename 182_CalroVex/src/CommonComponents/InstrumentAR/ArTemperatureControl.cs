@@ -128,12 +128,15 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             // initScalars subscribes to bucket changes that can raise
             // CurrentTemperatureSystemChanged, and that handler replaces the wrapper. The
-            // constructor sets the default wrapper afterwards, so the property is never null once
-            // construction ends.
+            // constructor sets the default wrapper afterwards if none was set, so the property is
+            // never null once construction ends.
             initScalars();
 
             // do this before we start listening to things - by reading there must now always be a TemperatureSystemWrapper instance
-            TemperatureSystemWrapper = new OtherTemperatureSystem();
+            if (TemperatureSystemWrapper == null)
+            {
+                TemperatureSystemWrapper = new OtherTemperatureSystem();
+            }
             // Registered last, once the scalars and the wrapper are in place, so a request from
             // the RequestCenter never finds the control half built.
             RequestCenter.RequestCenter.Manager.RegisterHandler(this);
@@ -1698,7 +1701,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 SendCommand("SET HUMIDITY " + InstrumentARComms.CommsRequest.FormatValueForComms(humidity),
                     Properties.Resources.SendHumidityTitle, WaitForCompletion.No);
                 // refresh
-                RequestUserSetPointOnBackgroundThread();
+                AddBackgroundCommand(new InstrumentARComms.ScalarCommsRequest("READ SETHUMIDITY", InstrumentARComms.CommsRequestFlags.None, Instrument, 1), HumidityUserSetPointId);
             }
             else
             {
