@@ -699,7 +699,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             if (reply.CommsError.IsNoError)
             {
                 // if this is the first point and the operator has changed the temperature and pointIndex is non-zero, we don't jump the temperature to a different point
-                if (pointIndex > 0 || Math.Abs(temperature - StartTemperature) < TemperatureResolution)
+                if (pointIndex > 0 || Math.Abs(reply.Value - StartTemperature) < TemperatureResolution)
                 {
                     // Timing is reset both before and after the wait, so that TimeTaken counts
                     // from the moment this point reaches steady state.
@@ -902,9 +902,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             }
             finally
             {
-                // Unlike WaitForContinue, no state-changed event is raised here, so the Yes/No
-                // buttons go away only on the next change.
+                // As in WaitForContinue, a state-changed event is raised here so that the Yes/No
+                // buttons are cleared.
                 DoAllowYesNo = false;
+                OnCalibrationStateChanged(CalibratingState);
             }
         }
 
@@ -1333,9 +1334,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 }
                 else
                 {
-                    // The return value of ConvertToDisplay is not assigned, so difference keeps
-                    // its internal units here.
-                    adjustmentVariable.ConvertToDisplay(difference, preferences);
+                    // Both values are converted to display units before subtracting, so the
+                    // difference is in display units.
+                    difference = adjustmentVariable.ConvertToDisplay(linearRegressionValue, preferences) -
+                                 adjustmentVariable.ConvertToDisplay(calibratedValue, preferences);
                 }
                 AppendValueAttribute(document, "val", difference, 10, temperatureSystem);
             }
@@ -1409,10 +1411,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             catch (System.ComponentModel.Win32Exception ex)
             {
                 string message = String.Format(CultureInfo.CurrentCulture, Resources.AutoAsphaltFailRunBrowser, ex.Message);
-                // A browser launch failure is recorded only in FailReason and is not thrown.
-                // Accept has already checked FailReason before this point, so the completion that
-                // follows still reports NoError.
+                // A browser launch failure is recorded in FailReason and shown to the operator, and
+                // is not thrown. Accept has already checked FailReason before this point, so the
+                // completion that follows still reports NoError.
                 FailReason = new ActualCommsError((ushort)32054, message);
+                MainAppNotify.NotifyDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, (ushort)32054, message);
             }
         }
 
@@ -1455,11 +1458,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 bool isNonZeroFound = false;
                 foreach (char digit in formattedValue)
                 {
-                    // Once the first digit that is not '0' or '.' is seen, every later character
-                    // counts, including zeros and the decimal point. For example, 0.000123 at F6
-                    // gives "0.000123", which counts 3, so the loop moves to F7, F8 and so on. A
-                    // leading minus sign also counts as significant.
-                    if (isNonZeroFound || digit != '0' && digit != '.')
+                    // Once the first nonzero digit is seen, every later digit counts, including
+                    // zeros. For example, 0.000123 at F6 gives "0.000123", which counts 3, so the
+                    // loop moves to F7, F8 and so on. A minus sign and the decimal point are not
+                    // counted.
+                    if (Char.IsDigit(digit) && (isNonZeroFound || digit != '0'))
                     {
                         ++numberOfSignificantDigits;
                         isNonZeroFound = true;
