@@ -433,6 +433,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                         }
                     }
                 }
+
+                registryKey.Close();
             }
 
             return ports;
@@ -458,6 +460,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         {
             if (CheckContinue(failReason))
             {
+                FailReason = ActualCommsError.NoError;
                 try
                 {
 
@@ -529,9 +532,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                         Properties.Resources.AutoAsphaltDllMissing,
                         String.Empty);
                 }
+
+                failReason = FailReason;
             }
 
-            return FailReason;
+            return failReason;
         }
 
         private bool ConnectToDvm(int portNumberToTry)
@@ -547,7 +552,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             // OnConnect can run.
             HandlersForCallBack.Add(this);
 
-            return NativeMethods.ConnectDVM64(
+            bool connecting = NativeMethods.ConnectDVM64(
                 _voltmeter,
                 portNumberToTry,
                 _baudRate,
@@ -557,6 +562,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 _callBack,
                 0,
                 IntPtr.Zero);
+
+            if (!connecting)
+            {
+                HandlersForCallBack.RemoveAt(HandlersForCallBack.LastIndexOf(this));
+            }
+
+            return connecting;
         }
 
         private void OnConnect(int success)
