@@ -263,6 +263,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 						double num = Math.Abs(NormalForceValue2) - NormalForceValue1;
 						if (num.IsZeroish())
 						{
+							failReason = new ActualCommsError(32090, string.Format(Resources.NotifyAxialForceCalibrationOutOfRange, FormatValueAndUnitsFromScalar(CalibrationValue, CalibrationValueId, out _)));
 							return;
 						}
 						// Factor = mass times standard gravity over the measured force change.
@@ -315,7 +316,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			// Each reading waits 5 seconds before sampling; CalibrationTime drives the displayed
 			// progress.
 			CalibrationTime = 5;
-			Stage = AxialForceCalibrationStage.ReadNormalForceWithoutWeight;
+			Stage = Stage == AxialForceCalibrationStage.AttachWeight ? AxialForceCalibrationStage.ReadNormalForceWithWeight : AxialForceCalibrationStage.ReadNormalForceWithoutWeight;
 			ActualCommsError result = WaitForTime(5.0, ActualCommsError.NoError);
 			if (CheckContinue(result))
 			{
