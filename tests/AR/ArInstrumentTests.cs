@@ -199,6 +199,30 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>The DHR-2 takes its keys' unlock as the connection's step after its name: an unlock it refuses
+        /// fails the connection with its error.</summary>
+        [Fact]
+        public void AnUnlockTheInstrumentRefusesFailsTheConnection()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                device.Refused.Add("KEYUNLOCK");
+
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    Assert.Contains("KEYUNLOCK", device.Received);
+                    Assert.False(instrument.Comms.IsConnected);
+                    Assert.Equal((ushort)ArCommsErrorCode.CommandError, instrument.Comms.LastErrorCode);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
         [Fact]
         public void AShortFlowRampRunsToItsEndWithThePointsTheInstrumentMeasured()
         {
