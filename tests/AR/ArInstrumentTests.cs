@@ -292,6 +292,30 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>A run whose ramp the instrument refuses ends with its error, and its event channels are reset all the same.</summary>
+        [Fact]
+        public void ARunWhoseRampTheInstrumentRefusesStillResetsBothEventChannels()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    AsphaltResultsDoc doc = Experiment(host, instrument, 1);
+                    doc.Procedure.AddStep(instrument.ProcedureFactory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Other, OtherRampType.Event));
+                    device.Refused.Add("RAMPSPEED");
+                    Assert.True(Start(instrument, doc).Wait(TimeSpan.FromSeconds(30)), "the run did not end");
+                    Assert.False(instrument.LastRunSucceeded);
+                    Assert.Equal(new[] { "EV 0 0 0 0", "EV 1 0 0 0" }, device.Received.Where(c => c.StartsWith("EV ")).Reverse().Take(2).Reverse());
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
         [Fact]
         public void StopEndsARunEarly()
         {
