@@ -11,6 +11,7 @@ using System.Threading;
 using CalroVex.Asphalt;
 using CalroVex.Common.General.ModalDialogSentinel;
 using CalroVex.CommonComponents.InstrumentAR;
+using CalroVex.CommonComponents.InstrumentAR.Calibrations;
 using CalroVex.CommonComponents.InstrumentAR.CommonStep;
 using CalroVex.CommonComponents.InstrumentAR.Flow;
 using CalroVex.CommonComponents.InstrumentAR.Geometries;
@@ -371,6 +372,50 @@ namespace CalroVex.Tests.AR
                     string reported = " - " + handler.FailReason.DisplayText;
                     Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return host.Notifications.ToArray().Any(n => n.Contains(reported)); }, 5000),
                         "the section did not report the failure");
+                }
+                finally
+                {
+                    ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Instrument > Calibrations > Axial force, continued with no weight on (the stand-in's normal force stays 0): the second
+        /// force is read in the with-weight stage, and the calibration fails instead of waiting for its factor to be accepted.
+        /// </summary>
+        [Fact]
+        public void AnAxialForceCalibrationWhoseForceDoesNotChangeFails()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            using (var section = new AxialForceCalibrationSection())
+            {
+                ArInstrument instrument = Connect(host);
+                // Unattended, as the program runs with dialogs off: the section's failure dialog is logged instead.
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(false);
+                try
+                {
+                    section.Connect(instrument);
+                    Assert.NotEqual(IntPtr.Zero, section.Handle); // shown, on this (the UI) thread
+                    var handler = DatabaseViewer.Programs.Get<ICalibrationBase>(section, "CalibrationHandler");
+                    var axial = (IAxialForceCalibration)handler;
+                    var seen = new System.Collections.Concurrent.ConcurrentQueue<(CalibratingState, AxialForceCalibrationStage)>();
+                    handler.CalibrationStateChanged += (sender, e) => seen.Enqueue((handler.CalibratingState, axial.Stage));
+                    handler.ScalarPool[ARScalarIds.ArAxialForceCalibrationCertifiedMass].SetValue(1.0);
+
+                    // The section's Calibrate, then its Continue once it asks for the weight.
+                    DatabaseViewer.Programs.Call(section, "PerformCalibration");
+                    Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return axial.Stage == AxialForceCalibrationStage.AttachWeight; }, 20000),
+                        "the weight was not asked for");
+                    DatabaseViewer.Programs.Call(section, "ContinueButtonClick", null, EventArgs.Empty);
+
+                    Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents();
+                        return seen.Any(s => s.Item1 == CalibratingState.Failed || s.Item1 == CalibratingState.WaitingForAccept); }, 30000), "the calibration did not end");
+                    Assert.Contains(seen, s => s.Item2 == AxialForceCalibrationStage.ReadNormalForceWithWeight);
+                    Assert.Equal(CalibratingState.Failed, seen.First(s => s.Item1 == CalibratingState.Failed || s.Item1 == CalibratingState.WaitingForAccept).Item1);
                 }
                 finally
                 {
