@@ -8,6 +8,7 @@ using CalroVex.InstrumentMercuryTga;
 using CalroVex.InstrumentMercuryTma;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX;
+using CalroVex.InstrumentMercuryTypesTga.Actions.Commands.Transducer;
 using CalroVex.InstrumentMercuryTypesTma.Actions.Commands.FEP;
 using CalroVex.MercuryDeviceSupport;
 using CalroVex.Stubs;
@@ -47,6 +48,24 @@ namespace CalroVex.Tests.Mercury
         public void ATgaTemperatureCalibrationIsAppliedToItsCortex()
         {
             AppliedOnTheCortex(new TGAInstrument(), "TGA", new TGACmdGetTemperatureCalibrationResponse());
+        }
+
+        [Fact]
+        public void ATgaMagnetCalibrationReachesTheInstrumentWithItsGuid()
+        {
+            var instrument = new TGAInstrument();
+            using (new MercuryInstrumentStandIn(Address, "TGA"))
+            {
+                var connect = Task.Run(() => instrument.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+                Assert.True(connect.Wait(30000), "the connect did not finish");
+                Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
+
+                var calibration = new TGATransducerGetMagnetCalResponse { GUID = Guid.NewGuid() };
+                Assert.True(instrument.Transducer.SetCalibration(calibration));
+                var get = instrument.SendCommand(new TGATransducerGetMagnetCalCommand());
+                Assert.Equal(calibration.GUID, ((IMercuryCalibration)get.Response).GUID);
+                instrument.Disconnect();
+            }
         }
 
         [Fact]
