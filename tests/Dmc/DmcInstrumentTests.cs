@@ -116,6 +116,59 @@ namespace CalroVex.Tests.Dmc
             Assert.Equal(made, back);
         }
 
+        /// <summary>
+        /// The file transfer page sends the PC files selected together, each from its own start: a file
+        /// the instrument already holds is replaced by the PC's copy (overwrite checked). The page's
+        /// settings go to a configuration file of the test's own.
+        /// </summary>
+        [Fact]
+        public void SendsSeveralSelectedPCFilesToTheInstrument()
+        {
+            string pc = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()), config = pc + ".config";
+            Directory.CreateDirectory(pc);
+            byte[] first = Enumerable.Range(0, 200 * 1024).Select(i => (byte)(i * 3)).ToArray();
+            byte[] second = Enumerable.Range(0, 100 * 1024).Select(i => (byte)(i * 5 + 1)).ToArray();
+            File.WriteAllBytes(Path.Combine(pc, "first.bin"), first);
+            File.WriteAllBytes(Path.Combine(pc, "second.bin"), second);
+            File.WriteAllBytes(Path.Combine(connection.Instrument.Folder, "second.bin"), new byte[50 * 1024]);
+            System.Configuration.Configuration keptConfig = ThermalDMCComponents.AppSettings.config;
+            ThermalDMCComponents.AppSettings.config = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(
+                new System.Configuration.ExeConfigurationFileMap { ExeConfigFilename = config }, System.Configuration.ConfigurationUserLevel.None);
+            ThermalDMCComponents.VELLALORMainForm.LastURL = connection.Startup.GetUrl();
+            ThermalDMCComponents.VELLALORMainForm.DmcSettings = new ThermalDMCComponents.DMCSettings(null, null)
+            {
+                EnableLogging = connection.Proxy.LogContent, EnableSaveToStorage = connection.Proxy.SaveLogToFile, EnableEncrypt = connection.Proxy.XmlEncrypting
+            };
+            var page = new ThermalDMCComponents.PageFileTransfer(new System.Windows.Forms.TabPage(), null);
+            T Field<T>(string name) => (T)typeof(ThermalDMCComponents.PageFileTransfer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+            void Call(string name) => typeof(ThermalDMCComponents.PageFileTransfer).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
+            try
+            {
+                Field<System.Windows.Forms.TextBox>("txPCPath").Text = pc;
+                Field<System.Windows.Forms.TextBox>("txInstPath").Text = "/";
+                Field<System.Windows.Forms.CheckBox>("ckOverwriteInstFile").Checked = true;
+                Call("OnListPCFiles");
+                var pcFiles = Field<System.Windows.Forms.ListView>("lvPCFiles");
+                // As the page sends the PC list's selection (OnSendFileToInstrument, a drop on the instrument list).
+                typeof(ThermalDMCComponents.PageFileTransfer).GetMethod("SendFilesToInstrument", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(page, new object[] { new[] { pcFiles.Items["first.bin"], pcFiles.Items["second.bin"] } });
+
+                Assert.Equal(first, File.ReadAllBytes(Path.Combine(connection.Instrument.Folder, "first.bin")));
+                Assert.Equal(second, File.ReadAllBytes(Path.Combine(connection.Instrument.Folder, "second.bin")));
+            }
+            finally
+            {
+                page.Dispose();
+                ThermalDMCComponents.VELLALORMainForm.DmcSettings.Dispose();
+                ThermalDMCComponents.VELLALORMainForm.DmcSettings = null;
+                ThermalDMCComponents.AppSettings.config = keptConfig;
+                File.Delete(Path.Combine(connection.Instrument.Folder, "first.bin"));
+                File.Delete(Path.Combine(connection.Instrument.Folder, "second.bin"));
+                Directory.Delete(pc, true);
+                File.Delete(config);
+            }
+        }
+
         [Fact]
         public void ReceivesTheSubscribedNotification()
         {
