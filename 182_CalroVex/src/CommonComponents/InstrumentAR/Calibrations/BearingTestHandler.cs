@@ -334,16 +334,18 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 				}
 
 				#region Friction Calibration
-				// This branch runs even if StartCalibration or SaveInstrumentState failed. Its
-				// result replaces failReason, so an earlier error can be lost here.
-				if (FrictionCorrectionEnabled)
+				// This branch runs only if StartCalibration and SaveInstrumentState succeeded.
+				if (CheckContinue(failReason))
 				{
-					Stage = BearingTestStage.FrictionCalibration;
-					failReason = PerformBearingFrictionCalibration();
-				}
-				else
-				{
-					failReason = SendBearingFrictionCorrectionEnabled(false);
+					if (FrictionCorrectionEnabled)
+					{
+						Stage = BearingTestStage.FrictionCalibration;
+						failReason = PerformBearingFrictionCalibration();
+					}
+					else
+					{
+						failReason = SendBearingFrictionCorrectionEnabled(false);
+					}
 				}
 				#endregion
 
@@ -411,9 +413,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 				{
 					ArInstrument.RotationalMappingStateHandler.ForceMappingRequired();
 				}
-				// The result of EndCalibration is merged into a value that is thrown away, so an
-				// end failure does not change failReason or FailReason.
-				UpdateFailReason(EndCalibration(), failReason);
+				// The result of EndCalibration is merged into failReason, so an end failure is
+				// reported on completion.
+				failReason = UpdateFailReason(EndCalibration(), failReason);
 				Stage = BearingTestStage.Complete;
 				OnCalibrationCompleted(failReason, CalibratingState.Completed);
 			}
@@ -464,6 +466,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			// The motor is switched to Soft mode here and the earlier mode is remembered so it can
 			// be restored at the end.
 			ActualCommsError failReason = InstrumentLocal.MotorControlInternal.SendMotorModeAndRememberLast(MotorMode.Soft, out oldMotorMode);
+			bool motorModeChanged = failReason.IsNoError;
 			if (CheckContinue(failReason))
 			{
 				failReason = ReadBearingFrictionCorrectionEnabled(out oldBearingFrictionEnabled);
@@ -487,6 +490,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			{
 				// Null tells ReinstateInstrumentState to skip restoring, so values that were only
 				// partly read are never sent back.
+				if (motorModeChanged)
+				{
+					failReason = UpdateFailReason(InstrumentLocal.MotorControlInternal.SendMotorMode(oldMotorMode), failReason);
+				}
 				instrumentSettings = null;
 			}
 			return failReason;
