@@ -434,6 +434,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			{
 				string title = string.Format(Resources.CalibrationFailedException, this.CalibrationName);
 				MainAppNotify.NotifyDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, (ushort) 35210, title, e, true);
+				if (IsCalibrating)
+				{
+					this.OnCalibrationCompleted(new ActualCommsError((ushort) 35210, title, string.Empty), CalibratingState.Idle);
+				}
 			}
 			finally
 			{
@@ -1069,10 +1073,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			// object was disposed while waiting, and that is reported as a user abort.
 			WaitHandle.WaitAny(waitHandles);
 			ActualCommsError failReason;
-			if (_zeroGapHandler != null)
+			var zeroGapHandler = _zeroGapHandler;
+			if (zeroGapHandler != null)
 			{
-				failReason = _zeroGapHandler.CalibratingState == CalibratingState.UserAborted ? ActualCommsError.UserAbort : ZeroGapHandler.FailReason;
-				_zeroGapHandler.CalibrationStateChanged -= ZeroGapHandler_CalibrationStateChanged;
+				failReason = zeroGapHandler.CalibratingState == CalibratingState.UserAborted ? ActualCommsError.UserAbort : zeroGapHandler.FailReason;
+				zeroGapHandler.CalibrationStateChanged -= ZeroGapHandler_CalibrationStateChanged;
 			}
 			else
 			{
