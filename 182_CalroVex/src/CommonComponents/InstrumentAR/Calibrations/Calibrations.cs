@@ -438,14 +438,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 // combined into FailReason before completion is reported.
                 ActualCommsError errorError = ActualCommsError.NoError;
                 errorError = EndCalibration(CommsRequestFlags.None);
-                UpdateFailReason(errorError, calibrationError);
+                FailReason = UpdateFailReason(errorError, calibrationError);
                 // SubState is reset before completion is reported, so listeners see Idle when the
                 // completed state arrives.
                 SubState = ComplianceCalSubState.Idle;
                 // The calibration always completes into WaitingForAccept, whether it succeeded or
                 // failed. The override below therefore holds back the geometry manager's
                 // completion notice until the user accepts.
-                OnCalibrationCompleted(calibrationError, CalibratingState.WaitingForAccept);
+                OnCalibrationCompleted(FailReason, CalibratingState.WaitingForAccept);
             }
         }
         
