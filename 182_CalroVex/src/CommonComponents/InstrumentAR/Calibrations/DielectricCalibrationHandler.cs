@@ -301,7 +301,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         {
             // Manual mode leaves the meter temporarily disconnected at the end of
             // PerformCalibration, so it is reconnected before anything else.
-            if (IsManual)
+            if (IsManual && Meter != null)
             {
                 Meter.Reconnect();
             }
@@ -580,7 +580,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             Justification = "this method returns the guy that needs to be disposed.  We are not losing scope.")]
         protected override void CancelCalibration()
         {
-            if (IsManual)
+            if (IsManual && Meter != null)
             {
                 Meter.Reconnect();
             }
