@@ -62,7 +62,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 double parallel, series;
                 failReason = meter.FetchImpedance(out resistance, out parallel, out series);
 
-                if (CheckContinue(FailReason))
+                if (CheckContinue(failReason))
                 {
                     Capacitance = resistance;
 
