@@ -58,6 +58,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 		private readonly ManualResetEvent _completedEvent = new ManualResetEvent(false);
 
 		/// <summary>
+		/// Serializes reading the response file between the Exited handler and idle ticks.
+		/// </summary>
+		private readonly object _responseLock = new object();
+
+		/// <summary>
 		/// Initializes a new instance of the <see cref="EncoderLinearizationHandler"/> class.
 		/// </summary>
 		public EncoderLinearizationHandler(ArInstrument instrument)
@@ -183,6 +188,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			{
 				Process = null;
 				ResponseFileRead = false;
+				_completedEvent.Reset();
 
 				FailReason = ActualCommsError.NoError;
 
@@ -216,9 +222,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 					if (FailReason.IsNoError)
 					{
-						// Reset just before waiting; the wait has no timeout and ends only when
+						// Reset before the helper starts; the wait has no timeout and ends only when
 						// the event is set.
-						_completedEvent.Reset();
 						_completedEvent.WaitOne();
 					}
 				}
@@ -230,6 +235,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 				if (Process != null)
 				{
 					Process.Exited -= Process_Exited;
+					Process.Dispose();
 					Process = null;
 				}
 
@@ -298,18 +304,21 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 		private void Process_Exited(object sender, EventArgs e)
 		{
-			ReadResponseFileIfExists();
-
-			// Exiting without a readable response file counts as a failure, unless an earlier step
-			// already recorded a more specific reason.
-			if (!ResponseFileRead && FailReason.IsNoError)
+			lock (_responseLock)
 			{
-				MakeFailReason(ErrorCodeEncoderLinearizeFailRun,
-								Resources.EncoderLinearizationFailRun,
-								string.Empty, string.Empty);
-			}
+				ReadResponseFileIfExists();
 
-			_completedEvent.Set();
+				// Exiting without a readable response file counts as a failure, unless an earlier step
+				// already recorded a more specific reason.
+				if (!ResponseFileRead && FailReason.IsNoError)
+				{
+					MakeFailReason(ErrorCodeEncoderLinearizeFailRun,
+									Resources.EncoderLinearizationFailRun,
+									string.Empty, string.Empty);
+				}
+
+				_completedEvent.Set();
+			}
 		}
 
 		private void MakeFailReason(ushort errorCode, string fullMessage, string additionalText1,
@@ -380,26 +389,29 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 
 		private void ReadResponseFileIfExists()
 		{
-			if (File.Exists(ResponseFileFullName))
+			lock (_responseLock)
 			{
-				try
+				if (File.Exists(ResponseFileFullName))
 				{
-					// Any read or parse exception is turned into a fail reason; the event is set
-					// in every case so the wait ends.
-					using (TextReader reader = File.OpenText(ResponseFileFullName))
+					try
 					{
-						ReadResponseFile(reader);
+						// Any read or parse exception is turned into a fail reason; the event is set
+						// in every case so the wait ends.
+						using (TextReader reader = File.OpenText(ResponseFileFullName))
+						{
+							ReadResponseFile(reader);
+						}
 					}
-				}
-				catch (Exception e)
-				{
-					MakeFailReason(ErrorCodeEncoderLinearizeFailReadResponseFile,
-									Resources.EncoderLinearizationFailReadResponseFile,
-									ResponseFileFullName, e.Message);
-				}
-				finally
-				{
-					_completedEvent.Set();
+					catch (Exception e)
+					{
+						MakeFailReason(ErrorCodeEncoderLinearizeFailReadResponseFile,
+										Resources.EncoderLinearizationFailReadResponseFile,
+										ResponseFileFullName, e.Message);
+					}
+					finally
+					{
+						_completedEvent.Set();
+					}
 				}
 			}
 		}
