@@ -369,6 +369,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 SaveSettings();
 
                 //Set up the results class
+                if (ResultsFile != null)
+                {
+                    ResultsFile.Events.OnChanged -= ResultsFileChanged;
+                    ResultsFile.Dispose();
+                }
                 ResultsFile = new ResultsFileAr(true, string.Empty);
                 //Clone geometry onto our temporary file
                 var geometry = InstrumentLocal.CurrentGeometry;
@@ -751,7 +756,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                         SetSubState(GapTemperatureCompensationSubState.ZeroGap, WhatToDisplay | 4);
                         // The gap is zeroed again at each temperature, so each reading is taken at
                         // that temperature's contact point.
-                        ZeroGap(false, 0.0, false, null);
+                        failReason = ZeroGap(false, 0.0, false, null);
                         ResetTimeStartedAfterZeroGapIfRequired();
                         SetSubState(GapTemperatureCompensationSubState.ZeroGap, WhatToDisplay & ~4);
                         SetSubState(GapTemperatureCompensationSubState.PerformTemperatureRamp, WhatToDisplay);
