@@ -130,9 +130,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             {
                 OnCalibrationStarted();
 
-                // This result is overwritten by the oscillation result, so only the oscillation
-                // outcome is checked.
+                // The start result is checked before the oscillation runs.
                 failReason = StartCalibration(CommsRequestFlags.CloseInstrument);
+                if (!CheckContinue(failReason))
+                {
+                    return;
+                }
 
                 var oscillation = new ArStandaloneOscillationPoint(InstrumentLocal);
                 failReason = oscillation.DoAmplitudeOscillationPoint(amplitude: 4.0e-3,
@@ -168,7 +171,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             {
                 // Always ends the calibration and moves to waiting for accept, even after an early
                 // return or exception.
-                UpdateFailReason(EndCalibration(), failReason);
+                failReason = UpdateFailReason(EndCalibration(), failReason);
                 OnCalibrationCompleted(failReason, CalibratingState.WaitingForAccept);
             }
         }
