@@ -271,7 +271,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			}
 			else if ((ipAddress == "255.255.255.255") || (ipAddress == "0.0.0.0"))
 			{
-				ipAddress = IPAddress.None.ToString();
+				ipAddress = Properties.Resources.UnknownIPAddress;
 			}
 
 			this.ScalarPool[scalarId].SetValue(ipAddress);
