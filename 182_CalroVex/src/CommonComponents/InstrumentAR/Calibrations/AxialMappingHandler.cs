@@ -80,9 +80,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			}
 			finally
 			{
-				// Unlocks even on failure or exception, keeping the unlock error only if nothing
-				// failed earlier.
-				UpdateFailReason(InstrumentLocal.InstrumentUnlock(), failReason);
+				// Unlocks even on failure or exception; an unlock error is passed on to completion.
+				failReason = UpdateFailReason(InstrumentLocal.InstrumentUnlock(), failReason);
 				OnCalibrationCompleted(failReason, CalibratingState.Completed);
 			}
 		}

@@ -499,11 +499,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 // EndCalibration.
                 if (IsAxialCalibration)
                 {
-                    UpdateFailReason(InstrumentLocal.InstrumentUnlock(), fail);
+                    fail = UpdateFailReason(InstrumentLocal.InstrumentUnlock(), fail);
                 }
                 else
                 {
-                    UpdateFailReason(EndCalibration(), fail);
+                    fail = UpdateFailReason(EndCalibration(), fail);
                 }
                 OnCalibrationCompleted(fail, CalibratingState.Completed);
             }
@@ -883,8 +883,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         {
             if (ScalarPool != null)
             {
-                ScalarPool[LastMappingGeometryId].SetValue(InstrumentLocal.AxialMappingStateHandler.LastMappingGeometry);
-                ScalarPool[MappingDoneId].SetValue(InstrumentLocal.AxialMappingStateHandler.MappingDone);
+                ScalarPool[LastMappingGeometryId].SetValue(InstrumentLocal.RotationalMappingStateHandler.LastMappingGeometry);
+                ScalarPool[MappingDoneId].SetValue(InstrumentLocal.RotationalMappingStateHandler.MappingDone);
             }
         }
         
