@@ -284,9 +284,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			{
 				// Always runs, so the instrument is released and listeners are told the run ended
 				// even after an exception or early return.
-				UpdateFailReason(EndCalibration(), failReason);
+				failReason = UpdateFailReason(EndCalibration(), failReason);
 				OnCalibrationCompleted(failReason, CalibratingState.WaitingForAccept);
-				Stage = AxialForceCalibrationStage.Start;
+				_stage = AxialForceCalibrationStage.Start;
 			}
 		}
 

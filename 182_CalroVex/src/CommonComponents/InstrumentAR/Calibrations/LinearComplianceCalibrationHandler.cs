@@ -107,7 +107,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			}
 			finally
 			{
-				UpdateFailReason(EndCalibration(), failReason);
+				failReason = UpdateFailReason(EndCalibration(), failReason);
 				SubState = ComplianceCalSubState.Idle;
 				OnCalibrationCompleted(failReason, CalibratingState.WaitingForAccept);
 			}

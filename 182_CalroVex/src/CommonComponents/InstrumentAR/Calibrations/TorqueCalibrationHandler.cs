@@ -434,12 +434,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 				// The original settings are restored on every exit path, including failures and
 				// exceptions. UpdateFailReason is given the main error, so a restore failure takes
 				// part in the final result.
-				UpdateFailReason(this.ReplaceOriginalValues(), error);
-				UpdateFailReason(this.EndCalibration(CommsRequestFlags.None), error);
+				error = UpdateFailReason(this.ReplaceOriginalValues(), error);
+				error = UpdateFailReason(this.EndCalibration(CommsRequestFlags.None), error);
 				this.OnCalibrationCompleted(error, CalibratingState.Completed);
 				// Stage is reset only after completion has been reported, so listeners still see
 				// the final stage when they are notified.
-				this.Stage = TorqueCalibrationStage.Start;
+				this._stage = TorqueCalibrationStage.Start;
 			}
 		}
 
@@ -682,7 +682,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
 			if ((multiplier < 0.85) || (multiplier > 1.15))
 			{
 				string numericalCalibrationErrorString;
-				string calibrationErrorString = FormatValueAndUnitsFromScalar(multiplier, CalibrationErrorValueId, out numericalCalibrationErrorString);
+				string calibrationErrorString = FormatValueAndUnitsFromScalar(this.CalibrationError, CalibrationErrorValueId, out numericalCalibrationErrorString);
 				this.CalibrationWarning = string.Empty;
 				error = new ActualCommsError(32080, string.Format(CultureInfo.CurrentCulture, Properties.Resources.TorqueCalibrationLargeError, calibrationErrorString), string.Empty);
 			}
