@@ -89,6 +89,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
         // We keep a copy of the original settings that we change so that we can reset them after the calibration
         private bool _originalGapTemperatureCompensationEnabled;
         private int _originalUhpModellingEnabled;
+        private bool _originalUhpModellingRead;
         private TemperatureSystemSettings _originalTemperatureSettings;
         private readonly WaitForUser _waitForUser = new WaitForUser();
 
@@ -546,6 +547,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
        
             // This code logic should show up in the log file
             ActualCommsError failReason = InstrumentLocal.ReadCnfValue(ConfigurationParameterConstant.ConfigUHPModellingEnabled, CommsRequestFlags.Sync, out _originalUhpModellingEnabled);
+            _originalUhpModellingRead = failReason.IsNoError;
             if (CheckContinue(failReason))
             {
                 failReason = InstrumentLocal.MotorControlInternal.ReadBearingMode(out _originalBearingMode);
@@ -606,9 +608,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
             {
                 failReason = UpdateFailReason(InstrumentLocal.MotorControlInternal.SendBearingMode(_originalBearingMode, CommsRequestFlags.Sync), failReason);
             }
-            // If the modelling read never ran, _originalUhpModellingEnabled is still 0 and that
-            // value is sent.
-            failReason = UpdateFailReason(SendModellingMode((UhpModellingMode)_originalUhpModellingEnabled, ActualCommsError.NoError), failReason);
+            // The modelling mode is only sent back if it was read successfully.
+            if (_originalUhpModellingRead)
+            {
+                failReason = UpdateFailReason(SendModellingMode((UhpModellingMode)_originalUhpModellingEnabled, ActualCommsError.NoError), failReason);
+            }
 
             if (GradientSettingsModified)
             { 
@@ -718,7 +722,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                     int difference = (int)(DateTime.UtcNow - TimeElectronicsConnected).TotalSeconds;
                     if (difference < ElectronicsWarmUpTime)
                     {
-                        WaitForTime(ElectronicsWarmUpTime - difference, failReason);
+                        failReason = WaitForTime(ElectronicsWarmUpTime - difference, failReason);
                     }
                 }
 
@@ -761,9 +765,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Calibrations
                 else
                 {
                     SetSubState(UhpZeroHeatFlowSubState.SetGapBeforeZeroGap, WhatToDisplay & ~(int)UhpZeroHeatFlowWhatToDisplay.ShowAbort);
-                    // An invalid gap waits for the user. The result of that wait is thrown away,
-                    // so a cancel here is not passed back from this method.
-                    WaitToContinue();
+                    // An invalid gap waits for the user. The result of that wait is passed back
+                    // from this method.
+                    failReason = WaitToContinue();
                 }
             }
             else
