@@ -377,6 +377,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
                                 }
                             }
                         }
+
+                        if (tempInRange)
+                        {
+                            paramWarnings.Add(String.Format(Resources.CommandedTemperatureOutOfUPPContinuousOperationRangeWarning, parmeterValue));
+                            return;
+                        }
                     }
                     
                 }
