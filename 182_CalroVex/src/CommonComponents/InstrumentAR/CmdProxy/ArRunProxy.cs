@@ -949,7 +949,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
 
         /// <summary>
         /// gets the gap to zero; polls the gap state while the gap is reported fixed
-        /// (until the timeout) or while the head is still moving.
+        /// or while the head is still moving, until the timeout.
         /// </summary>
         /// <returns> true if the command is accepted, false otherwise </returns>
         private bool waitforGapZero()
@@ -981,7 +981,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CmdProxy
                 bool bSucceeded = gapContrl.GetState(out gapState, out bGapIsFixed, out bInRateOrPositionControl, out bHeadLoadingMotorStalled, out bGotConformedPointsFromMotor, out bGapIsBelowTransducerZeroRange);
                 bool isMoving = gapState == HeadMovingState.Moving;
 
-            } while (bGapIsFixed && (tm.ElapsedMilliseconds < cmdTimeout) || gapState == HeadMovingState.Moving);
+            } while ((bGapIsFixed || gapState == HeadMovingState.Moving) && (tm.ElapsedMilliseconds < cmdTimeout));
 
 
             if (gapState != HeadMovingState.None)
