@@ -466,8 +466,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
         }
 
         /// <summary>
-        /// Returns null the first time a variable is seen: the entry is only stored, so the first
-        /// calculated read gives NaN and later reads find the cached entry.
+        /// Returns the cached entry for a variable; the first time a variable is seen a new entry
+        /// is stored and returned, and later reads find the cached entry.
         /// </summary>
         private RequiredVariables FindRequiredVariables(Guid variableId)
         {
@@ -518,6 +518,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
                                             VariableConstants.Velocity,
                                             VariableConstants.NormalForce} ));
                 }
+                result = _requiredVariablesList[_requiredVariablesList.Count - 1];
             }
             return result;
         }
