@@ -130,7 +130,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.CommonStep
             StringBuilder commandBuilder = new StringBuilder();
             commandBuilder.Append(RampTemperatureCommand);
             commandBuilder.Append(" ");
-            CommsRequest.AppendValueForComms(InitialTemperature, ' ', commandBuilder);
+            double startTemperature = InitialTemperature;
+            if (double.IsNaN(startTemperature))
+                startTemperature = Step.StartTemperature;
+            CommsRequest.AppendValueForComms(startTemperature, ' ', commandBuilder);
             CommsRequest.AppendValueForComms(Step.EndTemperature, ' ', commandBuilder);
             // The ramp time is the step's MaxTime minus the end soak, so the ramp finishes in time
             // for the soak.
