@@ -221,7 +221,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
                         {
                             // Reinserts the item before the first normal item, or before the first
                             // high item with a larger number. If neither is found, the item is
-                            // dropped from the list entirely.
+                            // added at the end of the list.
                             _refreshList.RemoveAt(indexOfItem);
                             for (int i = 0; i < _refreshList.Count; i++)
                             {
@@ -235,6 +235,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
                                     _refreshList.Insert(i, refreshItem);
                                     break;
                                 }
+                            }
+                            if (!_refreshList.Contains(refreshItem))
+                            {
+                                _refreshList.Add(refreshItem);
                             }
                         }
                     }
@@ -443,14 +447,19 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
             {
                 _backgroundCommandList.Add(new BackgroundCommsRequest(command, sendOnceOnly));
             }
+            _backgroundSendRequiredEvent.Set();
         }
         
         public void ForceBackgroundCommand(string command)
         {
             lock (_keyBackgroundSend)
             {
-                // Looks up _refreshList while holding only _keyBackgroundSend, not _key.
-                CommsRequest request = FindRefreshRequest(command);
+                // Looks up _refreshList while holding _key inside _keyBackgroundSend.
+                CommsRequest request;
+                lock (_key)
+                {
+                    request = FindRefreshRequest(command);
+                }
                 if (request != null)
                 {
                     _backgroundCommandList.Add(new BackgroundCommsRequest(request, true));
@@ -654,6 +663,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
                         break;
                     }
 
+                    if (index == 2)
+                    {
+                        _backgroundSendRequiredEvent.Reset();
+                    }
+
                     if (BackgroundEnabled)
                     {
                         if (index == 2)
@@ -810,9 +824,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Communications
             if (errorCode == 0)
             {
                 CommsRequest request = null;
-                lock (_keyBackgroundSend)
+                lock (_key)
                 {
-                    // Reads _refreshList under _keyBackgroundSend, not _key. The index is checked
+                    // Reads _refreshList under _key. The index is checked
                     // again because the list may have shrunk since the caller read it.
                     if (_refreshList.Count > 0 && BackgroundEnabled)
                     {
