@@ -336,7 +336,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 						{
 							// A factor below the reduction limit means a bigger cut than allowed,
 							// so it is raised to the limit.
-							if (factor > strainRateFactor)
+							if (factor < strainRateFactor)
 							{
 								factor = strainRateFactor;
 							}
