@@ -32,6 +32,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
             Instrument = instrument;
 
             // A delay of zero or less is never stored, so DelayTime stays 0 in that case.
+            DelayTime = delayTime > 0 ? delayTime : 0;
             if (!StartOnMotorCommand && delayTime > 0)
             {
                 DelayTime = delayTime;
@@ -197,9 +198,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
             {
                 _stopThread.Set();
 
-                // Waits at most 100 ms; the thread may still be running when the reference is
-                // cleared.
-                _threadComplete.WaitOne(100);
+                // Waits until the thread has finished, so it no longer uses the events when the
+                // reference is cleared.
+                _backgroundThread.Join();
 
                 _backgroundThread = null;
 
@@ -219,7 +220,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
                     //if the timeout occurred(event not set) perform
                     if (!_stopThread.WaitOne((int)(DelayTime * 1000)))
                     {
-                        Pump.Start();
+                        ActualCommsError startError = Pump.Start();
+                        if (!startError.IsNoError)
+                        {
+                            MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 35063, Properties.Resources.InterfacialPumpBackgroundFailed, new InvalidOperationException(startError.ToString()), true);
+                        }
                         break;
                     }
 
