@@ -153,7 +153,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 
             // Must come after the scalars above are added, since it can fill the limits left null
             // here; it fails when the procedure has no geometry.
-            instrument.ProcedureGeometryChanged(procedure);  //Fails if geometry is not set
+            instrument?.ProcedureGeometryChanged(procedure);  //Fails if geometry is not set
             AddScalar(procedure, ARScalarIds.ARProcedurePurgeGasOnly, null);
             
         }
