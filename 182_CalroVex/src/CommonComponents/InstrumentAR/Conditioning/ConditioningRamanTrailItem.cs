@@ -87,7 +87,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
         public ActualCommsError OnMotorCommandSent(IResultsZone zone)
         {
             ActualCommsError error = ActualCommsError.NoError;
-            if (IsSynchronized)
+            if (IsSynchronized && Raman != null)
             {
                 // Raman is started only in synchronised mode; the error is always NoError, so a
                 // failed start is not reported to the step.
