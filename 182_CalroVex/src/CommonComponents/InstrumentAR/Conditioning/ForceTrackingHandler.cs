@@ -203,6 +203,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
 							CommsRequestFlags.Immediate);
 					}
 				}
+				this.FirstPointInStep = false;
 			}
 			// Before message has to catch this because it is not sent anywhere else
 			if (status.IsNoError)
