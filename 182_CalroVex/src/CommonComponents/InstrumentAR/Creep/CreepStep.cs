@@ -398,7 +398,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
             if (disposing && !_alreadyDisposed)
             {
                 if (_diagnositicDataRequestTimer != null)
+                {
                     _diagnositicDataRequestTimer.Elapsed -= OnTimerElapsed;
+                    _diagnositicDataRequestTimer.Dispose();
+                }
                 _alreadyDisposed = true;
             }
             base.Dispose(disposing);

@@ -83,6 +83,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
                 {
                     _diagnositicDataRequestTimer.Stop();
                     _diagnositicDataRequestTimer.Elapsed -= OnTimerElapsed; 
+                    _diagnositicDataRequestTimer.Dispose();
                 }
 
                 _alreadyDisposed = true;
