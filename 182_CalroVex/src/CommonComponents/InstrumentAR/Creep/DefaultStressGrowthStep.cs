@@ -359,7 +359,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
 
         private string GetTriobologyGeometryVelocityWarning()
         {
-            if (Instrument.CurrentGeometry is TribologyGeometry)
+            if (Instrument != null && Instrument.CurrentGeometry is TribologyGeometry)
             {
                 var controlledRateVariable =
                     (StressGrowthVariable)GetIntParameter(ARScalarIds.ARProcedureControlledRateVariable);

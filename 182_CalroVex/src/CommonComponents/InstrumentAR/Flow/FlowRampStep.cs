@@ -512,7 +512,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
         protected override string GetTriobologyGeometryVelocityWarning()
         {
             // The warning is given only for a tribology geometry under velocity control.
-            TribologyGeometry tribologyGeometry = this.Instrument.CurrentGeometry as TribologyGeometry;
+            TribologyGeometry tribologyGeometry = this.Instrument?.CurrentGeometry as TribologyGeometry;
             if (tribologyGeometry != null && this.Controlling == ControlledFlowVariable.Velocity)
             {
                 // It is raised when either the start or the end angular velocity is above 50.0.

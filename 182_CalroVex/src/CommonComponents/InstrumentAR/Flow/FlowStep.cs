@@ -962,7 +962,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
         protected virtual string GetTriobologyGeometryVelocityWarning()
         {
             string warning = String.Empty;
-            TribologyGeometry triGeom = Instrument.CurrentGeometry as TribologyGeometry;
+            TribologyGeometry triGeom = Instrument?.CurrentGeometry as TribologyGeometry;
 
             // The warning applies only to velocity control on a tribology geometry. The threshold
             // is an angular velocity above 50 in the scalar's units.

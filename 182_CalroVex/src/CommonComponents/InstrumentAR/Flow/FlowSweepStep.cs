@@ -805,7 +805,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
 
         protected override string GetTriobologyGeometryVelocityWarning()
         {
-            if (Instrument.CurrentGeometry is TribologyGeometry && Controlling == ControlledFlowVariable.Velocity)
+            if (Instrument != null && Instrument.CurrentGeometry is TribologyGeometry && Controlling == ControlledFlowVariable.Velocity)
             {
 
                 double endAngularVelocity = ((SuperValue)Scalars[RheologyScalarIds.ProcedureEndAngularVelocity]).GetDouble();
