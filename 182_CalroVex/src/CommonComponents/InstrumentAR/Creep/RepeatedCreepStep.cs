@@ -32,7 +32,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
         private bool _isRecovery;
         private int _creepPointCount;
         private int _recoveryPointCount;
-        private int _timeOffset;
+        private double _timeOffset;
         private int _numberOfPointsRequiredInCurve;
         private ResultsMatrix _currentResults;
         private int _numberOfPointsInCurve;
@@ -702,9 +702,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
         }
 
         /// <summary>
-        /// Alternates creep and recovery. The time offset grows by the whole seconds of the phase
-        /// that just ended, so each zone's times start near zero. The cast truncates, so a
-        /// fractional CreepTime such as 2.5 only adds 2. The repeat number goes up only after a
+        /// Alternates creep and recovery. The time offset grows by the duration of the phase
+        /// that just ended, so each zone's times start near zero. The repeat number goes up only after a
         /// recovery phase.
         /// </summary>
         private void CreateNextZone()
@@ -713,13 +712,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Creep
             {
                 _isRecovery = true;
                 _numberOfPointsRequiredInCurve = _recoveryPointCount;
-                _timeOffset += (int)CreepTime;
+                _timeOffset += CreepTime;
             }
             else
             {
                 _isRecovery = false;
                 _numberOfPointsRequiredInCurve = _creepPointCount;
-                _timeOffset += (int)RecoveryTime;
+                _timeOffset += RecoveryTime;
                 _repeatNumber++;
             }
             // CreateResults reads _isRecovery and _repeatNumber, so it has to run after they have
