@@ -586,6 +586,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
 						{
 							FlowPtDataWrapper flowRecord = new FlowPtDataWrapper(dataRecord);
 							StoreData(flowRecord);
+							_dataSynchronized = true;
 							if (CheckStepEnded(TerminationValue.FromMatrix, StepTerminationTypes.All))
 							{
 								// Remaining queued records are left unread once the step's end
