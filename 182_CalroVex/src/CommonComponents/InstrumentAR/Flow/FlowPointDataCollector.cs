@@ -202,7 +202,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
 			double velocity = CalculateAverageValue(VariableConstants.Velocity, startPointIndex);
 
 			//If we have multiple points and are below threshold, 
-			if (ResultsZone.Matrix.PointCount - startPointIndex > 1 && velocity < ThresholdVelocity)
+			if (ResultsZone.Matrix.PointCount - startPointIndex > 1 && Math.Abs(velocity) < ThresholdVelocity)
 			{
 				doCalculateVelocity = true;
 			}
