@@ -58,7 +58,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
             commsError = _request.Request();
             if (_diagnosticDataRequest != null && _diagnosticDataRequestAllowed)
             {
-                commsError = _diagnosticDataRequest.Request();
+                ActualCommsError diagnosticError = _diagnosticDataRequest.Request();
+                if (commsError.IsNoError)
+                {
+                    commsError = diagnosticError;
+                }
                 _diagnosticDataRequestAllowed = false;
             }
 
