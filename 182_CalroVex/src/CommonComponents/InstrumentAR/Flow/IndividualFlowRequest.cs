@@ -106,6 +106,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Flow
 
         protected void ReadGap()
         {
+            if (!RequestError.IsNoError)
+                return;
             CommsReply<GapValue> result = Step.Instrument.GapControlBackground.ReadGap(Flags);
 
             if (result.IsNoError)
