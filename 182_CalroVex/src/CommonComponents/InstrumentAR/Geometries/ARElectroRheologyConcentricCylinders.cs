@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 		public ArElectroRheologyConcentricCylinders()
 		{
 			Type = GeometryType.ErConcentricCylinderInstrument;
-			// Stored as true here, but the SupportsOnlyDin property reads and writes the inverted
+			// Stored as true here, and the SupportsOnlyDin property reads and writes the same
 			// sense.
 			this.MiscellaneousBucket[ARScalarIds.SupportsOnlyDin].SetValue(true);
 		}
@@ -60,16 +60,16 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 			{
 				lock (key)
 				{
-					// Returns true when the stored value is zero. The setter stores !value to
-					// match, so the stored flag is the inverse of the property.
-					return ValueZero(GetMiscellaneous(ARScalarIds.SupportsOnlyDin));
+					// Returns true when the stored value is non-zero. The setter stores value to
+					// match, so the stored flag is the same as the property.
+					return !ValueZero(GetMiscellaneous(ARScalarIds.SupportsOnlyDin));
 				}
 			}
 			set
 			{
 				lock (key)
 				{
-					SetMiscellaneous(ARScalarIds.SupportsOnlyDin, !value);
+					SetMiscellaneous(ARScalarIds.SupportsOnlyDin, value);
 				}
 			}
 		}
