@@ -272,7 +272,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             ShowFluidDensityConstant = true;
             ShowGap = true;
             ShowEnvironmentalSystem = true;
-            ShowCompliance = BobType == InterfacialBobType.DuNoüyRing;
+            ShowCompliance = BobType == InterfacialBobType.DuNoüyRing || IsDwr;
             // Bearing friction is always shown for AR geometries.
             SetMiscellaneous(ARScalarIds.ARShowBearingFriction, true);
         }
