@@ -364,7 +364,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             if (thickness >= 0.0005 && thickness <= 0.005)
             {
                 // the epsilon value here was really, really small.  let's toss some rounding at it
-                if (thickness <= 0.0001)
+                if (thickness <= 0.001)
                 {
                     thickness = Math.Round(thickness * 20000) / 20000;
                 }
