@@ -381,7 +381,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
             // The default bucket is released right after it has been applied and is not reused.
             defaultDimensions.Dispose();
 
-            Material = 5;
+            Material = (int)ConcentricCylindersMaterial.HighTemperature;
             // The AR-specific scalars are added here and again after every read, so both new and
             // loaded geometries carry them.
             GeometryArHelper.AddArGeometryScalars(this);
