@@ -262,9 +262,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
 
     private void UpdateEffectiveLength()
     {
-      // The "Other" frame (0) keeps whatever length the user entered. Only a standard frame
-      // overwrites it.
-      if ((uint) this.FrameType <= 0U)
+      // The "Other" frame (0), or any frame without a table size, keeps whatever length the user
+      // entered. Only a standard frame overwrites it.
+      if (this.FrameSize <= 0.0)
         return;
       // Single cantilever spans half the free frame opening and dual cantilever spans all of it.
       // Example: dual gives 0.034-0.002 = 0.032.
@@ -319,10 +319,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         bool flag = base.IsValueEditable(guid);
         if (flag)
         {
-          // Length can be edited only when the frame is "Other". Otherwise UpdateEffectiveLength
-          // sets it.
+          // Length can be edited only when the frame has no fixed size. Otherwise
+          // UpdateEffectiveLength sets it.
           if (guid == SolidSample.LengthDimension.ScalarId)
-            flag = this.FrameType == ClampedBendingFrameType.Other;
+            flag = this.FrameSize <= 0.0;
         }
         else
           flag = GeometryArHelper.IsValueEditable(guid);
