@@ -18,16 +18,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         Size6 = 0,
     };
 
-    /// <summary>
-    /// Size40 is set to 2 by hand, the same value Size25 gets implicitly, so these two names are
-    /// aliases and cannot be told apart at run time.
-    /// </summary>
     public enum FreeBendingFrameType : int
     {
         Other = 0,
         Size10, // clicamp size 
         Size25,
-        Size40 = 2
+        Size40 = 3
     };
 
     public enum ClampedBendingClampType : int

@@ -69,11 +69,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         Other = 0,
         Size10 = 1,
         Size25 = 2,
-        /// <summary>
-        /// Size40 shares the value 2 with Size25, so the two names cannot be told apart once stored
-        /// or compared as numbers.
-        /// </summary>
-        Size40 = Size25,
+        Size40 = 3,
     }
 
     public enum ClampedBendingFrameType
