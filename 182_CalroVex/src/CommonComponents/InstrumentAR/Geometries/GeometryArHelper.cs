@@ -928,7 +928,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                 geometry.ScalarPool[ ComplianceCalibrationDateDefinition.ScalarId ].SetValue( date );
 
                 var arInstrument = GetArInstrument( instrument );
-                arInstrument.LogGeometryValueCalibrated( value, 1.0, date, geometry.Name, Resources.GeometryComplianceCalibrated, 32006, Resources.GeometryComplianceCalibratedLog, RheologyVariableConstants.Inertia );
+                arInstrument.LogGeometryValueCalibrated( value, 1.0, date, geometry.Name, Resources.GeometryComplianceCalibrated, 32006, Resources.GeometryComplianceCalibratedLog, RheologyVariableConstants.InstrumentComplianceAres );
             }
         }
 
@@ -946,7 +946,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                     geometry.ScalarPool[LinearComplianceCalibrationDateDefinition.ScalarId].SetValue(date);
 
                     var arInstrument = GetArInstrument(instrument);
-                    arInstrument.LogGeometryValueCalibrated(value, 1.0, date, geometry.Name, Resources.GeometryLinearComplianceCalibrated, 32006, Resources.GeometryComplianceCalibratedLog, RheologyVariableConstants.Inertia);
+                    arInstrument.LogGeometryValueCalibrated(value, 1.0, date, geometry.Name, Resources.GeometryLinearComplianceCalibrated, 32006, Resources.GeometryComplianceCalibratedLog, ARVariableConstants.GeometryLinearCompliance);
                 }
             }
         }
