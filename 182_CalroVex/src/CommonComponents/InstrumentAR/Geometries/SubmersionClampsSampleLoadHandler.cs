@@ -153,6 +153,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
                                 FailReason = new ActualCommsError((ushort)ArCommsErrorCode.SubmersionClampsInvalidGap, Resources.SubmersionClampsInvalidGap, string.Empty);
                             }
                         }
+                        else
+                        {
+                            FailReason = gapValueReply.CommsError;
+                        }
 
                         break;
 
