@@ -155,6 +155,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.GeometrySupport
                     // Each read starts from an empty collection; sections are appended as their
                     // count lines arrive.
                     DhrData = new DhrGeometryData();
+                    ReadingSectionItems = false;
                 }
 
                 return base.Request(commandToSend);
@@ -295,7 +296,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.GeometrySupport
                 // the fixed constant.
                 if (Geometry.FactorsVary && !double.IsNaN(instrumentGap))
                 {
-                    if (Geometry.ShowLinearConstants)
+                    if (Geometry.ShowLinearConstants && !GeometryArHelper.IsOSP(Geometry.Type))
                     {
                         double factor = Geometry.GetFactor(RheologyScalarIds.LinearStrainConstant, Geometry.GapDimensionId, instrumentGap, RheologyScalarIds.FluidDensityFactor, out _);
                         DhrData.SetTriosDataItem(RheologyGeometrySectionIndex.StrainFactor, factor);
