@@ -65,7 +65,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
         /// <summary>
         /// Type number used when instrument ids are validated below.
         /// </summary>
-        public override int DhrTypeNumber => 3;
+        public override int DhrTypeNumber => 2;
         public override int CheckRunMinimumValuePercent => 30;
 
         public override void LoadLimits(LimitsPool limits)
