@@ -457,7 +457,7 @@ namespace CalroVex.Mercury.General
                             }
                             else
                             {
-                                result = MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting);
+                                result = MainApp.App.Guardian == null || MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting);
                             }
                             break;
                         }

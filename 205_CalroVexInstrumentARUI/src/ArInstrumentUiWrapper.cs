@@ -787,7 +787,7 @@ namespace CalroVex.InstrumentARUI
 
                 case "AROscillatoryMapping":
                 case "ARGoToReferencePosition":
-                    mi.Enabled = Instrument.CanPerformCommand(mi.MenuCmd) && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting);
+                    mi.Enabled = Instrument.CanPerformCommand(mi.MenuCmd) && (MainApp.App.Guardian == null || MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting));
                     break;
 
                 case "ARStoreEventLog":

@@ -535,7 +535,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 case "Script":
                     return true;
                 case "Calibration":
-                    return IsOnline && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting);
+                    return IsOnline && (MainApp.App.Guardian == null || MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting));
                 case "BqrMethod":
                     return RheoGuideCompatible;
                 default:

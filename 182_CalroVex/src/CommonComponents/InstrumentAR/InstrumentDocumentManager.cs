@@ -193,17 +193,16 @@ namespace CalroVex.CommonComponents.InstrumentAR
 					case "ShowTemperatureSystemCalibrations":
 					case "ShowAccessoriesCalibrations":
 					case "ShowService":
-						// The guardian is dereferenced here without the null check used in the
-						// constructor.
+						// No guardian means no access control, as in the constructor.
 						mi.Enabled = ArInstrument.IsOnline &&
-							MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting);
+							(MainApp.App.Guardian == null || MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting));
 						break;
 					case "AROscillatoryMappingButton":
 						// The oscillatory mapping button is hidden on instruments without support,
 						// but its enabled state is still computed.
 						mi.Visible = ArInstrument.SupportsOscillatoryMapping;
 						mi.Enabled = ArInstrument.CanPerformCommand(mi.MenuCmd) &&
-							MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting);
+							(MainApp.App.Guardian == null || MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting));
 						break;
 					case "ARRotationalMapping":
 							mi.Enabled = ArInstrument.CanPerformCommand(mi.MenuCmd);
