@@ -33,8 +33,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         private static readonly List<Guid> AvailableAxialManualVariables = new List<Guid>
                                                                       {
-                                                                          VariableConstants.GPrime,
-                                                                          VariableConstants.GStar,
+                                                                          VariableConstants.EPrime,
+                                                                          VariableConstants.EStar,
                                                                           RheologyVariableConstants.OscAxialDisp,
                                                                           VariableConstants.ExtensionalOscillatoryStrain,
                                                                           RheologyVariableConstants.OscForce,
@@ -170,9 +170,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         private static List<Guid> GetManualAxialOscillationDefaultVariables()
         {
-            // The axial defaults use E', E* and extensional quantities. Some of these, such as E'
-            // and E*, are not in AvailableAxialManualVariables, so a default can show a variable
-            // the user cannot pick.
+            // The axial defaults use E', E* and extensional quantities. All of these are in
+            // AvailableAxialManualVariables, so the user can pick every default variable.
             var variablesList = new List<Guid> { VariableConstants.EPrime, VariableConstants.EStar, VariableConstants.ExtensionalOscillatoryStress, VariableConstants.ExtensionalOscillatoryStrain, VariableConstants.Delta }.ToList<Guid>();
             return variablesList;
         }
