@@ -110,12 +110,18 @@ namespace CalroVex.CommonComponents.InstrumentAR.Orthogonal
                         minFrequency = Math.Min(GetStartFrequency(step), GetEndFrequency(step));
                         break;
                     case FrequencyRampType.Discrete:
-                        // The discrete case reads ProcedureDiscreteFrequencies, not the discrete
-                        // Osp ids used by the instance properties above.
-                        int numberOfDiscreteFrequencies = step.ScalarPool[RheologyScalarIds.ProcedureDiscreteFrequencies].Count;
+                        // The discrete case reads the discrete Osp ids that match the entered
+                        // frequency type, converting angular values to frequency.
+                        bool isAngularDiscrete = step.ScalarPool[RheologyScalarIds.ProcedureFrequencyType].GetInt() != (int)FrequencyType.Frequency;
+                        var discreteScalarId = isAngularDiscrete ? RheologyScalarIds.ProcedureDiscreteAngularOspFreqs : RheologyScalarIds.ProcedureDiscreteOspFreqs;
+                        int numberOfDiscreteFrequencies = step.ScalarPool[discreteScalarId].Count;
                         for (int i = 0; i < numberOfDiscreteFrequencies; i++)
                         {
-                            var frequency = step.ScalarPool[RheologyScalarIds.ProcedureDiscreteFrequencies].GetDouble(i);
+                            var frequency = step.ScalarPool[discreteScalarId].GetDouble(i);
+                            if (isAngularDiscrete)
+                            {
+                                frequency = frequency.AngularFrequencyToFrequency();
+                            }
                             // The first entry seeds the minimum, so the 1.0 default never takes
                             // part in the comparison.
                             minFrequency = i == 0 ? frequency : Math.Min(minFrequency, frequency);
