@@ -507,10 +507,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Orthogonal
 
                         if (error.IsNoError)
                         {
-                            // This check compares against AxialStrain, but the switch case only
-                            // admits Strain or PercentStrain. Both of those therefore take the
-                            // percent-strain conversion below.
-                            if (Step.Controlling == ControlledOscillationVariable.AxialStrain)
+                            // The switch case admits Strain or PercentStrain. Strain takes the
+                            // plain strain conversion and PercentStrain the percent-strain
+                            // conversion below.
+                            if (Step.Controlling == ControlledOscillationVariable.Strain)
                             {
                                 newValue = ArInstrumentConversion.AxialStrainToDisplacement(amplitude, reply.Value, Step.Instrument);
                             }
