@@ -475,9 +475,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 _dataPoints.RemoveRange(0, count);
 
                 // Trigger the thread to read more data, as necessary.
-                if (count < MaxDataPointCount)
+                if (_dataPoints.Count < MaxDataPointCount)
                 {
-                    // A partial removal below the cap re-arms reading, since the reader stops
+                    // Leaving the buffer below the cap re-arms reading, since the reader stops
                     // requesting once the buffer reached MaxDataPointCount.
                     RequestMoreData();
                 }
@@ -539,6 +539,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 if (_closeThreadEvent != null)
                 {
                     _closeThreadEvent.Close();
+                }
+
+                if (_threadHasClosedEvent != null)
+                {
+                    _threadHasClosedEvent.Close();
                 }
             }
 
@@ -699,8 +704,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                     _lastFailReason = new ActualCommsError(waitError, Resources.WaitTimeoutError, _fastComms.Command);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _lastFailReason = new ActualCommsError(ArCommsErrorCode.InvalidReply, ex.Message, _fastComms.Command);
+                _dataAvailableEvent.Set();
             }
             finally
             {
