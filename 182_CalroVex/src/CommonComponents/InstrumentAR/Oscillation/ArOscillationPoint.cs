@@ -103,7 +103,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 iPhase = Math.PI - iPhase;
             }
 
-            if (sine < 0 && cosine < 0)
+            if (sine <= 0 && cosine < 0)
             {
                 iPhase = Math.PI + iPhase;
             }
