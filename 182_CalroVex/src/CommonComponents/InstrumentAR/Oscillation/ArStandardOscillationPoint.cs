@@ -466,15 +466,15 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                         // Read the Torque
                         if (commsError.IsNoError)
                         {
-                            // The results of the torque and velocity reads are not checked; the
-                            // returned error stays from the diagnostic read.
-                            Instrument.MotorControlInternal.ReadTorque(out _stdyShearTorque);
+                            // The results of the torque and velocity reads are checked and
+                            // returned as the error.
+                            commsError = Instrument.MotorControlInternal.ReadTorque(out _stdyShearTorque);
                         }
 
                         // Read the Angular velocity
                         if (commsError.IsNoError)
                         {
-                            Instrument.MotorControlInternal.ReadVelocity(out _stdyShearVelocity);
+                            commsError = Instrument.MotorControlInternal.ReadVelocity(out _stdyShearVelocity);
                         }
                     }
                 }
