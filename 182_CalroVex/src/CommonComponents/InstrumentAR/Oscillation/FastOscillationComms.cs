@@ -82,6 +82,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         public override ActualCommsError Request()
         {
             _allDataReceived = false;
+            NotReadyReceived = false;
+            DataTerminationReceived = false;
 
             return base.Request();
         }
