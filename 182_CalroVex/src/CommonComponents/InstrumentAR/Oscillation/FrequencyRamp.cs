@@ -80,14 +80,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                         break;
                     case FrequencyRampType.Discrete:
                         {
-                            // Reads only the Hz list even when the user entered angular
-                            // frequencies, so the result can differ from GetMinFrequency for the
-                            // same step.
-                            Guid id = DiscreteFrequenciesScalarId;
-                            int nCount = Step.GetParameterCount(id);
+                            // Reads the list the user entered, with each value in Hz, as
+                            // GetMinFrequency does for the same step.
+                            int nCount = GetActualFrequencyCount(FullDecade.No);
                             for (int i = 0; i < nCount; i++)
                             {
-                                double value = Step.GetParameter(id, i);
+                                double value = GetDiscreteFrequency(i);
                                 // The first entry seeds the minimum, so a list of values all above
                                 // 1.0 is not clamped to 1.0.
                                 lowest = 0 == i ? value : Math.Min(lowest, value);
@@ -144,12 +142,16 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                         break;
                     case FrequencyRampType.Discrete:
                         {
-                            // Discrete lists are read from the Hz scalar only, whatever frequency
-                            // type was entered.
-                            int nCount = ((ValueList)step.ScalarPool[RheologyScalarIds.ProcedureDiscreteFrequencies]).Count;
+                            // Reads the list of the frequency type entered; angular values are
+                            // converted to Hz.
+                            bool isAngular = ((SuperValue)step.ScalarPool[RheologyScalarIds.ProcedureFrequencyType]).GetInt() != (int)FrequencyType.Frequency;
+                            Guid id = isAngular ? RheologyScalarIds.ProcedureDiscreteAngularFrequencies : RheologyScalarIds.ProcedureDiscreteFrequencies;
+                            int nCount = ((ValueList)step.ScalarPool[id]).Count;
                             for (int i = 0; i < nCount; i++)
                             {
-                                double value = ((ValueList)step.ScalarPool[RheologyScalarIds.ProcedureDiscreteFrequencies]).GetDouble(i);
+                                double value = ((ValueList)step.ScalarPool[id]).GetDouble(i);
+                                if (isAngular)
+                                    value = ArInstrumentConversion.AngularFrequencyToFrequency(value);
                                 lowest = 0 == i ? value : Math.Min(lowest, value);
                             }
                         }
