@@ -136,8 +136,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
 		public override void ClearMaps()
 		{
-			// Throws when no maps have been loaded or added, because _maps is still null.
-			this._maps.Clear();
+			// Maps loads the stored list first, or caches an empty one when nothing was stored.
+			this.Maps.Clear();
 			this.StoreMaps();
 		} // public override void ClearMaps ()
 
@@ -209,6 +209,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 		{
 			lock (this._key)
 			{
+				this.LoadMaps();
 				if (this._maps != null)
 				{
 					bool unmatched = true;
