@@ -267,6 +267,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             // are rebuilt only after ClearStep has set both fields to null.
             if ( _stepDefinition == null && Step == null )
             {
+                _resultsFile?.Dispose();
                 _resultsFile = new ResultsFileAr( true, "" );
 
                 if ( _instrument.GeometryManager is ArGeometryManager geometryManager )
