@@ -617,7 +617,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 {
                     errorMessage =
                         StepParameterChecker.AppendErrorVariable(
-                            null,
+                            errorMessage,
                             StepParameterChecker.CheckTorqueValue(
                                 this.GetControlledTorqueIndex(),
                                 RheologyScalarIds.ProcedureEndOscillatoryTorque,
@@ -665,7 +665,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 {
                     errorMessage =
                         StepParameterChecker.AppendErrorVariable(
-                            null,
+                            errorMessage,
                             StepParameterChecker.CheckDisplacementValue(
                                 this.GetControlledDisplacementIndex(),
                                 RheologyScalarIds.ProcedureEndOscillatoryDisplacement,
@@ -714,7 +714,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 {
                     errorMessage =
                         StepParameterChecker.AppendErrorVariable(
-                            null,
+                            errorMessage,
                             StepParameterChecker.CheckAxialDisplacementValue(
                                 this.GetControlledAxialDisplacementIndex(),
                                 ARScalarIds.ArProcedureEndOscillatoryAxialDisplacement,
