@@ -1398,13 +1398,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                                 // Each harmonic goes to its own zone: zone 0 is the fundamental
                                 // and zone n is the n-th profile harmonic. Each zone gets its own
                                 // transaction and a backup per point.
-                                results = GetResults(index);
-                                using (Transaction.On(results))
+                                var zoneResults = GetResults(index);
+                                using (Transaction.On(zoneResults))
                                 {
                                     // The fundamental zone's point is backed up after this loop
                                     // through results.Zone.BackupPoint. Harmonic zones back up
                                     // inside StoreOscillationResults.
-                                    StoreOscillationResults(results, Point, index, temperatureWithFlag, isIntermediatePoint, (index > 0));
+                                    StoreOscillationResults(zoneResults, Point, index, temperatureWithFlag, isIntermediatePoint, (index > 0));
                                 }
                             }
                         }
