@@ -400,6 +400,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
 
         private void PerformMapping()
         {
+            bool calibrationEnded = false;
             try
             {
                 OscillatoryMap map = new OscillatoryMap();
@@ -475,18 +476,19 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                         _failReason = _instrument.MotorControlInternal.SetTorque(0);
                     }
                     OnCalibrationEnded();
+                    calibrationEnded = true;
                 }
                 // The map is added and stored only when the sweep and the whole teardown
                 // succeeded. Completed is set before the notification so listeners see the final
                 // state first.
-                if (_failReason.IsNoError)
+                if (CheckContinue(_failReason))
                 {
                     _instrument.OscillatoryMapHandlerInternal.AddMap(map);
                     _instrument.OscillatoryMapHandlerInternal.StoreMaps();
                     CalibratingState = CalibratingState.Completed;
                     AddNotificationMessage(map);
                 }
-                else
+                else if (!RequireAbort)
                 {
                     CalibratingState = CalibratingState.Failed;
                 }
@@ -500,7 +502,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             }
             finally
             {
-                OnCalibrationEnded();
+                if (!calibrationEnded)
+                {
+                    OnCalibrationEnded();
+                }
             }
         }
 
