@@ -30,6 +30,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
         /// </summary>
         private double _requiredDisplacement = double.NaN;
         private double _lastFrequency = double.NaN;
+        /// <summary>
+        /// Communications error from sending the carried-over torque in UpdateTorque.
+        /// </summary>
+        private ActualCommsError _torqueCommsError = ActualCommsError.NoError;
         #endregion
 
         #region Constructors
@@ -675,6 +679,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
             {
                 // Find out the controlling index for the number of tries.
                 int actualPointNumber;
+                _torqueCommsError = ActualCommsError.NoError;
 
                 double torque = double.NaN;
 
@@ -724,7 +729,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 // The tries count is taken from the amplitude index, so subclasses can vary it per
                 // amplitude.
                 TryCount = GetNumberOfTries(actualPointNumber);
-                ActualCommsError error = SendNumberOfOscillationTries(TryCount);
+                ActualCommsError error = _torqueCommsError.IsNoError ?
+                    SendNumberOfOscillationTries(TryCount) :
+                    _torqueCommsError;
                 if (error.IsNoError)
                 {
                     error = UpdateDisplacement(pointNumber, torque);
@@ -780,7 +787,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                     results.GetDouble(VariableConstants.Frequency, pointNumber);
 
                 // Update the torque on the motor.
-                SetTorque(torque);
+                ActualCommsError torqueError = SetTorque(torque);
+                if (!torqueError.IsNoError)
+                {
+                    _torqueCommsError = torqueError;
+                    return double.NaN;
+                }
 
                 // Also save the torque and the frequency for future updates.
                 _initialTorque = torque;
