@@ -128,7 +128,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                     }
                     else
                     {
-                        Trace.WriteLine("SendSettingsToInstrument failed");
+                        Trace.WriteLine("WaitForNextPoint failed");
+                        error = new ActualCommsError(reason);
                     }
                 }
                 

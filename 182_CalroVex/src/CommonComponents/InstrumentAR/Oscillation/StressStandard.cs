@@ -112,6 +112,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                             }
                         }
                     }
+                    else
+                    {
+                        Trace.WriteLine("WaitForNextPoint failed");
+                        error = new ActualCommsError(reason);
+                    }
                 }
 
                 // Completion runs for any outcome after acquisition started, and it receives the
