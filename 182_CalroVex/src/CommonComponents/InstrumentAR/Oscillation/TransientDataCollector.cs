@@ -448,6 +448,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                     CollectionRate);
 
                 process.StartInfo = startInfo;
+                process.EnableRaisingEvents = true;
                 process.Exited += DataCollectorProcessExited;
 
                 try
@@ -789,6 +790,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                         if (DataCollectorProcess.HasExited)
                             {
                             DataCollectorProcess.Exited -= DataCollectorProcessExited;
+                            DataCollectorProcess.Dispose();
                             DataCollectorProcess = null;
                             }
                         }
@@ -2568,8 +2570,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 }
 
             // The top bit of the most significant byte sets the sign. A negative value is rebuilt
-            // by inverting every byte and negating the result, so the bytes FE FF give -1 and FF
-            // FF give -0.
+            // by inverting every byte, adding one and negating the result, so the bytes FE FF give
+            // -2 and FF FF give -1.
             negative = val[length - 1] > 127;
             if (negative)
                 {
@@ -2590,7 +2592,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 }
 
             if (negative)
-                outval = -outval;
+                outval = -outval - 1.0;
 
             return outval;
             }
