@@ -120,9 +120,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Oscillation
                 resMatrix.AddPoint();
                 resMatrix.SetValue(variables[0], index, index);
                 resMatrix.SetValue(variables[1], index, appliedValue);
-                // GetData has already divided the received value by the factor, so the stored
-                // displacement is divided twice; with a factor of 2, a reply of 8 is stored as 2.
-                resMatrix.SetValue(variables[2], index, receivedValue / DisplacementFactor);
+                // GetData has already divided the received value by the factor, so it is stored
+                // as is; with a factor of 2, a reply of 8 is stored as 4.
+                resMatrix.SetValue(variables[2], index, receivedValue);
             }
 
             return resMatrix;
