@@ -334,7 +334,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.OtherSteps
 
         protected override ActualCommsError InitializeParametersForRun()
         {
-            base.InitializeParametersForRun();
+            ActualCommsError failReason = base.InitializeParametersForRun();
+            if (!failReason.IsNoError)
+            {
+                return failReason;
+            }
             // Reaching the maximum time always ends this step; that time is the actual duration,
             // so in distance mode it comes from distance and speed.
             this.TerminateOnMaxTime = true;
