@@ -1,5 +1,6 @@
 using CalroVex.InstrumentARComms;
 using System.Threading;
+using System.Globalization;
 using CalroVex.CommonComponents.General;
 using CalroVex.Utils;
 using System.Windows.Forms;
@@ -86,6 +87,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             ActualCommsError error = Instrument.SendCommsRequest("SAMPLETRIG", CommsRequestFlags.NonQueued);
             const double investigateGap = .05;
             double averageSamplingFrequency = double.NaN;
+            bool fastSpeedSet = false;
 
             if (CheckStepCanContinue(error))
             {
@@ -99,6 +101,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
             {
                 // Fast far speed for the approach and back-off moves; restored before the second
                 // consolidation.
+                fastSpeedSet = true;
                 error = Instrument.SendNewPrmValue(ParameterConstant.MotorVelocityGapSettingFar, 330000, CommsRequestFlags.NonQueued);
             }
 
@@ -129,10 +132,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
                 error = Instrument.GapControlInternal.SetGapAndWait(initialGap + 5e-3);
             }
 
-            if (CheckStepCanContinue(error))
+            if (fastSpeedSet)
             {
-                error = Instrument.SendNewPrmValue(ParameterConstant.MotorVelocityGapSettingFar, averageSamplingFrequency,
+                ActualCommsError restoreError = Instrument.SendNewPrmValue(ParameterConstant.MotorVelocityGapSettingFar, averageSamplingFrequency,
                     CommsRequestFlags.NonQueued);
+                if (CheckStepCanContinue(error))
+                {
+                    error = restoreError;
+                }
             }
 
             if (CheckStepCanContinue(error))
@@ -209,7 +216,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
                 bool do_continue;
                 do
                 {
-                    error = Instrument.SendCommsRequest(string.Format(_normalForceCommandTemplate, normalForce, _timeoutSeconds), 
+                    error = Instrument.SendCommsRequest(string.Format(CultureInfo.InvariantCulture, _normalForceCommandTemplate, normalForce, _timeoutSeconds), 
                         CommsRequestFlags.NonQueued);
 
                     if (CheckStepCanContinue(error))
