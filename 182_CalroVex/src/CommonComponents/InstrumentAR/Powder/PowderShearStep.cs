@@ -71,6 +71,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
                 SetParameter(RheologyScalarIds.ProcedureEquilibrationTime, 0);
                 // An empty or absent zone leaves the carried stress as NaN, and the range check
                 // then fails, so another stage is requested.
+                _lastSteadyStateShearStress = double.NaN;
                 if (lastZone != null && lastZone.Matrix.PointCount > 0)
                 { 
                     _lastSteadyStateShearStress = lastZone.ScalarPool[ARScalarIds.PowderPreshearSteadyStateStress].GetDouble();
