@@ -59,11 +59,10 @@ namespace CalroVex.CommonComponents.InstrumentAR.Powder
         private void OnConsolidatingStressModeChanged(ScalarBucket scalarBucket)
         {
             int consolidatingStressMode = scalarBucket[ARScalarIds.ArProcedurePowderConsolidatingStressMode].GetInt();
-            // Custom stress mode is treated as mode 9, so it still receives that preset's stress
-            // lists.
+            // Custom stress mode keeps the stress lists the user entered.
             if (consolidatingStressMode == PowderShearStepGenerator.ConsolidatingStressMode_Custom)
             {
-                consolidatingStressMode = PowderShearStepGenerator.ConsolidatingStressMode_9;
+                return;
             }
 
             // Lists are refilled only for modes below Custom; other values leave the current lists
