@@ -329,14 +329,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         private void CalcRecoverableStrain(int variableIndex, int pointNumber)
         {
             // Recoverable strain is (startingStrain - strain)
-            double recoverableStrain = (float)RecoveryStrain - Matrix.GetDouble(VariableConstants.Strain, pointNumber);
+            double recoverableStrain = RecoveryStrain - Matrix.GetDouble(VariableConstants.Strain, pointNumber);
             RegisterResult(variableIndex, pointNumber, recoverableStrain);
         }
 
         private void CalcRecoverableExtensionalStrain(int variableIndex, int pointNumber)
         {
             // Recoverable strain is (startingStrain - strain)
-            double recoverableStrain = (float)RecoveryStrain - Matrix.GetDouble(VariableConstants.ExtensionalStrain, pointNumber);
+            double recoverableStrain = RecoveryStrain - Matrix.GetDouble(VariableConstants.ExtensionalStrain, pointNumber);
             RegisterResult(variableIndex, pointNumber, recoverableStrain);
         }
 

@@ -310,13 +310,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 		/// </summary>
 		private void CalcRecoverableStrain(int variableIndex, int pointNumber)
 		{
-			double value = (float)base.RecoveryStrain - base.Matrix.GetDouble(VariableConstants.Strain, pointNumber);
+			double value = base.RecoveryStrain - base.Matrix.GetDouble(VariableConstants.Strain, pointNumber);
 			RegisterResult(variableIndex, pointNumber, value);
 		}
 
 		private void CalcRecoverableExtensionalStrain(int variableIndex, int pointNumber)
 		{
-			double value = (float)base.RecoveryStrain - base.Matrix.GetDouble(VariableConstants.ExtensionalStrain, pointNumber);
+			double value = base.RecoveryStrain - base.Matrix.GetDouble(VariableConstants.ExtensionalStrain, pointNumber);
 			RegisterResult(variableIndex, pointNumber, value);
 		}
 

@@ -286,8 +286,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
         private void CalcRecoverableStrain(int variableIndex, int pointNumber)
         {
             // Recoverable strain is the strain reached at recovery minus the current strain.
-            // RecoveryStrain is narrowed to float before the subtraction.
-            var strain = (float)RecoveryStrain - (double)Matrix.GetDouble(VariableConstants.Strain, pointNumber);
+            // RecoveryStrain is kept in double precision for the subtraction.
+            var strain = (double)RecoveryStrain - (double)Matrix.GetDouble(VariableConstants.Strain, pointNumber);
 
             RegisterResult(variableIndex, pointNumber, strain);
         }
@@ -427,10 +427,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
             }
             else if(_isLinearOscTransient)
             {
-                // This uses the same engineering-strain inverse as the axial branch, not the rate
-                // factor that CalcExtensionalStrain applies to position in this mode.
-                Matrix.SetValue(ARVariableConstants.ARLinearOscTransientPosition, pointNumber, strain * startGap + startGap, ActivateColumn.No,
-                    FromExperiment);
+                // This divides by the rate factor that CalcExtensionalStrain applies to position
+                // in this mode. With a zero rate factor, nothing is written.
+                var positionRate = GetLinearRateFactor(startGap, out _);
+                if (!positionRate.IsZeroish())
+                    Matrix.SetValue(ARVariableConstants.ARLinearOscTransientPosition, pointNumber, strain / positionRate, ActivateColumn.No,
+                        FromExperiment);
             }
             else
             {
