@@ -138,8 +138,9 @@ namespace CalroVex.CommonComponents.InstrumentAR {
         }
 
         protected override void CalcOspDelta(int variableIndex, int pointNumber) {
-            double ePrime = Matrix.GetDouble(RheologyVariableConstants.OspGPrime, pointNumber);
-            double eDoublePrime = Matrix.GetDouble(RheologyVariableConstants.OspGDoublePrime, pointNumber);
+            bool isDcc = geometry is ArOspDoubleConcentricCylinders;
+            double ePrime = Matrix.GetDouble(isDcc ? RheologyVariableConstants.OspGPrime : RheologyVariableConstants.OspEPrime, pointNumber);
+            double eDoublePrime = Matrix.GetDouble(isDcc ? RheologyVariableConstants.OspGDoublePrime : RheologyVariableConstants.OspEDoublePrime, pointNumber);
             double ratio = eDoublePrime/ePrime;
 
             double delta = double.NaN;

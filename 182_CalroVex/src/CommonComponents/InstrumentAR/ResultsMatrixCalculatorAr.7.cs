@@ -383,12 +383,16 @@ namespace CalroVex.CommonComponents.InstrumentAR
                             ResultsFileMonitorableObjects.Geometry);
                     }
 
-                    // The optics delta is mapped from the shear G' and G'' names even on the plate
-                    // and manual path, where only the E values are registered above.
+                    // The optics delta is mapped from the G' and G'' names on the double concentric
+                    // cylinders path and from the E values on the plate and manual path.
                     PopulateVariablesRequiredBy(
                         Publics.OspDelta,
-                        Publics.OspGPrime,
-                        Publics.OspGDoublePrime);
+                        geometry is ArOspDoubleConcentricCylinders ?
+                            Publics.OspGPrime
+                        :   Publics.OspEPrime,
+                        geometry is ArOspDoubleConcentricCylinders ?
+                            Publics.OspGDoublePrime
+                        :   Publics.OspEDoublePrime);
 
                     PopulateVariablesRequiredBy(
                         Publics.OspTanDelta,
