@@ -158,7 +158,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureMinTorque, ARScalarIds.ARProcedureControlledStrainVariable, ScalarDisplayTestType.Equal, 0),
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureMaxTorque, ARScalarIds.ARProcedureControlledStrainVariable, ScalarDisplayTestType.Equal, 0),
             new ScalarValueDisplayDefinition(                ARScalarIds.ArProcedureMinStress, ARScalarIds.ARProcedureControlledStrainVariable, ScalarDisplayTestType.Equal, 1),
-            new ScalarValueDisplayDefinition(                ARScalarIds.ArProcedureMaxStrain, ARScalarIds.ARProcedureControlledStrainVariable, ScalarDisplayTestType.Equal, 1)           
+            new ScalarValueDisplayDefinition(                ARScalarIds.ArProcedureMaxStress, ARScalarIds.ARProcedureControlledStrainVariable, ScalarDisplayTestType.Equal, 1)           
         };
 
         /// <summary>
@@ -606,8 +606,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         /// Describes the oscillation temperature ramp. The ramp is given either as a rate or as a
         /// total time, chosen by ARProcedureTemperatureRampTimeType. Sampling is selected here by
         /// the oscillation-specific sampling rate type, not by ARProcedureSamplingRateType. The
-        /// frequency sections are keyed on ProcedureFrequencyType, so the fields in any section
-        /// whose value equals another section's value appear together with that section's.
+        /// frequency sections are keyed on ProcedureFrequencyType values 0, 1 and 2, so one
+        /// section shows at a time.
         /// </summary>
         private static readonly ScalarDisplayDefinition[] OscillationTemperatureRampStepDisplay = {
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTemperature),
@@ -750,7 +750,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 RheologyScalarIds.ProcedureFrequencyType,
                 ScalarDisplayTestType.Equal,
-                0)
+                2)
         };
 
         /// <summary>
@@ -896,7 +896,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 RheologyScalarIds.ProcedureFrequencyType,
                 ScalarDisplayTestType.Equal,
-                0)
+                2)
         };
         /// <summary>
         /// Manual oscillation shows only the controlled variable selector ahead of the shared
@@ -1308,8 +1308,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         /// <summary>
         /// Holds the flow ramp fields. The sampling fields show for ramp mode 0, and points per
         /// decade shows for ramp mode 1. ARProcedureOversampling is listed in two sections, one for
-        /// a controlled variable below 2 and one for a controlled variable of 1 or more. At value 1
-        /// both sections match, so the field is present twice in the list.
+        /// a controlled variable below 2 and one for a controlled variable of 2 or more, so exactly
+        /// one copy shows.
         /// </summary>
         private static readonly ScalarDisplayDefinition[] FlowRampStepDisplay = {
             new ScalarValueDisplayDefinition(                RheologyScalarIds.ProcedureTotalTime),
@@ -1401,7 +1401,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 },
                 ARScalarIds.ARProcedureFlowControlledVariable,
                 ScalarDisplayTestType.GreaterThanOrEqual,
-                1),
+                2),
 
             new ScalarValueDisplayDefinition(                ARScalarIds.ArProcedureFlowEndOfStep)
         };
@@ -1642,8 +1642,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
 
         /// <summary>
         /// Holds the axial step fields. Total time or distance is chosen by
-        /// ARProcedureDurationOrDistance. The fast-sampling detail fields are gated with IsFalse,
-        /// so they show while fast sampling is off. This is the opposite of the same block in
+        /// ARProcedureDurationOrDistance. The fast-sampling detail fields are gated with IsTrue,
+        /// so they show while fast sampling is on, as in the same block in
         /// CreepStepDisplay.
         /// </summary>
         private static readonly ScalarDisplayDefinition[] AxialStepDisplay = {
@@ -1672,7 +1672,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                                                             ScalarDisplayTestType.IsTrue)
                 },
                 ARScalarIds.ARProcedureFastSampling,
-                ScalarDisplayTestType.IsFalse)
+                ScalarDisplayTestType.IsTrue)
         };
 
         /// <summary>
