@@ -701,11 +701,18 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             if (result == 0)
             {                
                 NativeMethods.IStorage open;
-                result = NativeMethods.StgOpenStorage(fileName, null, NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE, IntPtr.Zero, 0, out open);
+                result = NativeMethods.StgOpenStorage(fileName, null, NativeMethods.STGM.SHARE_EXCLUSIVE, IntPtr.Zero, 0, out open);
                 if (result == 0)
                 {
                     OnUpdateProgress(0);
-                   ProcessStorage(open, string.Empty);
+                    try
+                    {
+                        ProcessStorage(open, string.Empty);
+                    }
+                    finally
+                    {
+                        Marshal.ReleaseComObject(open);
+                    }
                     if (_resultsFile.Geometry != null)
                     {
                         AddZones();
@@ -741,6 +748,8 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
             System.Runtime.InteropServices.ComTypes.STATSTG[] statstg = new System.Runtime.InteropServices.ComTypes.STATSTG[1];
             uint num;
             bool skipOptionsLoad=false;
+            try
+            {
             do
             {
                 storageInfo.Next(1, statstg, out num);
@@ -749,10 +758,17 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     if (statstg[0].type == (int) STGTY.STGTY_STORAGE) // a storage?
                     {
                         NativeMethods.IStorage childStorage;
-                        int hr = storage.OpenStorage(statstg[0].pwcsName, null, (uint) (NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE), IntPtr.Zero, 0, out childStorage);
+                        int hr = storage.OpenStorage(statstg[0].pwcsName, null, (uint) (NativeMethods.STGM.SHARE_EXCLUSIVE), IntPtr.Zero, 0, out childStorage);
                         if (hr == 0)
                         {
-                            ProcessStorage(childStorage, statstg[0].pwcsName);
+                            try
+                            {
+                                ProcessStorage(childStorage, statstg[0].pwcsName);
+                            }
+                            finally
+                            {
+                                Marshal.ReleaseComObject(childStorage);
+                            }
                         }
                         else
                         {
@@ -809,14 +825,21 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     }
                 }
             } while (num != 0);
+            }
+            finally
+            {
+                Marshal.ReleaseComObject(storageInfo);
+            }
         }
 
         private void LoadResults(NativeMethods.IStorage storage, string streamName)
         {
             IStream pstm;
-            int hr = storage.OpenStream(streamName, IntPtr.Zero, (uint) (NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
+            int hr = storage.OpenStream(streamName, IntPtr.Zero, (uint) (NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
             if (hr == 0 && pstm != null)
             {
+                try
+                {
                 ResultsDefinition zone = new ResultsDefinition();
                 zone.Version = ReadInt32(pstm);
                 Trace.WriteLine("Definition version " + zone.Version);
@@ -842,6 +865,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 zone.Results = ReadResultsArrays(pstm);
                 Trace.WriteLine("ResultsCount " + zone.Results.Count);
                 _zoneDefinitions.Add(zone);
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(pstm);
+                }
             }
         }
 
@@ -1397,9 +1425,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         private void LoadGeometry(NativeMethods.IStorage storage)
         {
             IStream pstm;
-            int hr = storage.OpenStream("Geometry", IntPtr.Zero, (uint) (NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
+            int hr = storage.OpenStream("Geometry", IntPtr.Zero, (uint) (NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
             if (hr == 0)
             {
+                try
+                {
                 Int32 version = ReadInt32(pstm);
 
                 Int16 geometryType = ReadInt16(pstm);
@@ -1443,6 +1473,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                     string msg = Resources.FileHasUnknownGeometry;
                     Trace.WriteLine(msg);
                     throw new InvalidOperationException(msg);
+                }
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(pstm);
                 }
             }
 
@@ -1705,9 +1740,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         private void LoadSample(NativeMethods.IStorage storage)
         {
             IStream pstm;
-            int hr = storage.OpenStream("Sample", IntPtr.Zero, (uint)(NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
+            int hr = storage.OpenStream("Sample", IntPtr.Zero, (uint)(NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
             if (hr == 0)
             {
+                try
+                {
                 _resultsFile.CreateDefaultSample();
                 Int32 version = ReadInt32(pstm);
 
@@ -1726,15 +1763,22 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 {
                     sample.SampleDensity = density;
                 }
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(pstm);
+                }
             }
         }
 
         private void LoadSampleOptions(NativeMethods.IStorage storage)
         {
             IStream pstm;
-            int hr = storage.OpenStream("Options", IntPtr.Zero, (uint)(NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
+            int hr = storage.OpenStream("Options", IntPtr.Zero, (uint)(NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
             if (hr == 0)
             {
+                try
+                {
                 Int32 version = ReadInt32(pstm);
 
                 List<Parameter> parameters = LoadParameters(pstm);
@@ -1753,6 +1797,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             }
                             break;
                     }
+                }
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(pstm);
                 }
             }
         }
@@ -1776,9 +1825,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         private void LoadOptions(NativeMethods.IStorage storage)
         {
             IStream pstm;
-            int hr = storage.OpenStream("Options", IntPtr.Zero, (uint)(NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
+            int hr = storage.OpenStream("Options", IntPtr.Zero, (uint)(NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
             if (hr == 0)
             {
+                try
+                {
                 _resultsFile.CreateDefaultOptions();
                 Int32 version = ReadInt32(pstm);
                 List<Parameter> parameters = LoadParameters(pstm);
@@ -1803,6 +1854,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                             _resultsFile.Options.ScalarPool[ArRequiredControl.FirmwareVersionId].SetValue(parameter.Value.StringValue);
                             break;
                     }
+                }
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(pstm);
                 }
             }
         }
@@ -1902,9 +1958,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
         private void LoadProcedure(NativeMethods.IStorage storage)
         {
             IStream pstm;
-            int hr = storage.OpenStream("Contents", IntPtr.Zero, (uint)(NativeMethods.STGM.READWRITE | NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
+            int hr = storage.OpenStream("Contents", IntPtr.Zero, (uint)(NativeMethods.STGM.SHARE_EXCLUSIVE), 0, out pstm);
             if (hr == 0)
             {
+                try
+                {
                 ReadInt16(pstm);
                 UInt16 marker = ReadUInt16(pstm);
                 if (marker != 0x9042)
@@ -1948,6 +2006,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 }
 
                 _resultsFile.CreateDefaultProcedure();
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(pstm);
+                }
             }
         }
 
@@ -2582,7 +2645,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.RheologyAdvantage
                 var linearLogType = FindParameter(0x9E5, step.Parameters);
                 if (linearLogType != null)
                 {
-                    triosStep.ScalarPool[ARScalarIds.ARProcedureSamplingRateType].SetValue((linearLogType.Value.IntValue != 0 ? 0 : 1));
+                    triosStep.ScalarPool[ARScalarIds.ARProcedureOscillationSamplingRateType].SetValue((linearLogType.Value.IntValue != 0 ? 0 : 1));
                 }
             }
 
