@@ -41,7 +41,10 @@ namespace CalroVex.CommonComponents.InstrumentAR
 			CheckParameter.ForNullOrEmpty(fileName);
 			// Embedded resource defaults are loaded first; a file of the same name next to the
 			// executable is loaded after it, so its entries override.
-			LoadScalarDefaults(InstrumentArData.Instance.GetResourceStream(fileName));
+			using (var resourceStream = InstrumentArData.Instance.GetResourceStream(fileName))
+			{
+				LoadScalarDefaults(resourceStream);
+			}
 
 			var path = App.Prefs.ExePath;
 			var filePath = Path.Combine(path, fileName);
