@@ -81,11 +81,12 @@ namespace CalroVex.CommonComponents.InstrumentAR
         public ActualCommsError FailReason { get; private set; }
 
         /// <summary>
-        /// This returns the current time on every read, not the start time.
+        /// This returns the time Perform was last called.
         /// </summary>
         public DateTime TimeStarted
         {
-            get { return DateTime.UtcNow; }
+            get;
+            private set;
         }
 
 
@@ -102,6 +103,8 @@ namespace CalroVex.CommonComponents.InstrumentAR
         public void Perform()
         {
             FailReason = ActualCommsError.NoError;
+            PasswordSent = false;
+            TimeStarted = DateTime.UtcNow;
             Instrument.Comms.ClearLastError();
             // Sending runs on its own thread so the caller returns at once. Completion is reported
             // only through ActivityStateChanged.
@@ -180,7 +183,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 }
                 // This is set on every path that returns normally, including local rejection, so
                 // IsCompleted and IsFailed turn true together. When an exception is thrown it
-                // stays false.
+                // is set in the catch block.
                 PasswordSent = true;
             }
             catch(Exception e)
@@ -188,6 +191,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 FailReason = new ActualCommsError(32074,
                                                                       Resources.SetPasswordFailed,
                                                                       string.Empty);
+                PasswordSent = true;
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error,
                                                                               32074,
                                                                               Resources.SetPasswordFailed,
