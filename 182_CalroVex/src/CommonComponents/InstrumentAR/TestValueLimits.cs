@@ -68,7 +68,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
             // Deviation is relative to requiredValue; 105 against 100 gives 5%. A requiredValue of
             // zero divides by zero, and the comparison then fails unless both values are zero,
             // which gives NaN and also fails.
-            var dev = Math.Abs(value - requiredValue) / requiredValue * 100;
+            var dev = Math.Abs(value - requiredValue) / Math.Abs(requiredValue) * 100;
             if (dev <= percentLimit)
             {
                 return ResultsValueStoredFlags.Stored_NoFlags;
