@@ -279,10 +279,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen
             ManualResetEvent wevent = new ManualResetEvent(false);
             // A fresh event and an Unknown status stop a stale ack from an earlier run satisfying
             // the first wait.
+            AutoResetEvent previousAckEvent = UpgradeAckReceivedEvent;
             UpgradeAckReceivedEvent = new AutoResetEvent(false);
+            previousAckEvent?.Dispose();
             _upgradeStatus = ArGetTouchscreenAckResponse.AckStatusCode.Unknown;
             Task.Factory.StartNew(() =>
             {
+                try
+                {
                 Stopwatch sw = Stopwatch.StartNew();
                 FletcherChecksum fch = new FletcherChecksum();
                 // Computed over the whole image before any packet is sent, and passed to the end
@@ -335,9 +339,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen
                     MainAppNotify.NotifyDialog(NotificationLevel.Alarm, 35620, string.Format(CultureInfo.CurrentCulture, CommonComponents.InstrumentAR.Properties.Resources.TouchscreenUpgradeFailedMessageTemplate, result), null);
                 }
                 long elapsed = sw.ElapsedMilliseconds;
-                wevent.Set();
+                }
+                finally
+                {
+                    wevent.Set();
+                }
             });
             wevent.WaitOne();
+            wevent.Dispose();
         }
 
 
