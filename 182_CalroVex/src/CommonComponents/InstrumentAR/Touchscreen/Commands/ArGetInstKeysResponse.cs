@@ -32,8 +32,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 
             Int32 numKeys = 0;
             
-            // The key count is only read when enough data remains.
-            if (reader.BaseStream.Length - reader.BaseStream.Position >= sizeof(Int32))
+            // On seekable streams the key count is only read when enough data remains.
+            if (!reader.BaseStream.CanSeek ||
+                reader.BaseStream.Length - reader.BaseStream.Position >= sizeof(Int32))
             {
                 numKeys = reader.ReadInt32();
             }
