@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 
         public override string ToString()
         {
-            return nameof(ArSetRunTestCommand) + " " + GetMethodString();
+            return nameof(ArSetMethodCommand) + " " + GetMethodString();
         }
 
         private string GetMethodString()

@@ -36,7 +36,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         
         public override string ToString()
         {
-            return $"{nameof(ArSetRunTestCommand)} {RealTimeStatus}, {LCRMeterStatus}";
+            return $"{nameof(ArSetRealTimeStatusCommand)} {RealTimeStatus}, {LCRMeterStatus}";
         }
 
         public override void CopyFrom(object o)

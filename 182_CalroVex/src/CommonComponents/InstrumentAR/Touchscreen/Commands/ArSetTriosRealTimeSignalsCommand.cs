@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 
         public override string ToString()
         {
-            return nameof(ArSetRunTestCommand) + " " + RealTimeSignals;
+            return nameof(ArSetTriosRealTimeSignalsCommand) + " " + RealTimeSignals;
         }
 
         public override void CopyFrom(object o)

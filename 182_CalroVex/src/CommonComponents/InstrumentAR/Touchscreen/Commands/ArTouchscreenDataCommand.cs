@@ -40,7 +40,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
 
         public override string ToString()
         {
-            return "ArTouchscreenStartUpgradeCommand ";
+            return "ArTouchscreenDataCommand ";
         }
 
         public override void CopyFrom(object o)
