@@ -53,6 +53,9 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
             CheckParameter.ForNull(o);
             ArTouchscreenEndUpgradeCommand command = o as ArTouchscreenEndUpgradeCommand;
             CheckParameter.ForAsFailure(command);
+
+            _filelength = command._filelength;
+            _checksum = command._checksum;
         }
 
         public override object Clone()
