@@ -74,11 +74,13 @@ namespace CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands
         /// </summary>
         public override void CopyFrom(object o)
         {
-            // _fileid and _filelength are not copied, so a clone sends zeros.
+            // _fileid and _filelength are copied along with the base fields.
             base.CopyFrom(o);
             CommonComponents.General.CheckParameter.ForNull(o, "o");
             ArTouchscreenStartUpgradeCommand rhs = o as ArTouchscreenStartUpgradeCommand;
             CommonComponents.General.CheckParameter.ForAsFailure(rhs, "rhs");
+            _fileid = rhs._fileid;
+            _filelength = rhs._filelength;
         }
 
         /// <summary>
