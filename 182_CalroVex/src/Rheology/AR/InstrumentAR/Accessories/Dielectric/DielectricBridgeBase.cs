@@ -777,9 +777,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
         public void StoreValuesIfRequired(ResultsMatrix results, int pointIndex, double elapsedTime, DateTime stepStartTime, 
             ArInstrumentRunTrail runTrail, IArBlockData dataRecord, bool doConvertInstrumentValues = true)
         {
-            // Returns early for steps that need the accessory, so values are only written here for
-            // other steps; those steps must store points some other way.
-            if (results.Zone != null && StepNeedsAccessory(results.Zone.ProcedureType, results.Zone.RampType))
+            // Returns early with no device, as documented, and for steps that do not need the
+            // accessory, so values are only written here for steps that measure with the bridge.
+            if (!DeviceAvailable || (results.Zone != null && !StepNeedsAccessory(results.Zone.ProcedureType, results.Zone.RampType)))
             {
                 return;
             }
@@ -800,8 +800,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
             {
                 if (results.ContainsVariable(id))
                 {
-                    // NaN is only a default: with no point, nothing is written for the variable,
-                    // so stored cells keep their existing value.
+                    // With no point, NaN is written for the variable.
                     double value = double.NaN;
                     if (oscillationPoint != null)
                     {
@@ -827,9 +826,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
                         {
                             value = this.DetaSetupBits;
                         }
-
-                        results.SetValue(id, pointIndex, value, FromExperiment.Yes);
                     }
+
+                    results.SetValue(id, pointIndex, value, FromExperiment.Yes);
                 }
             }
         }
