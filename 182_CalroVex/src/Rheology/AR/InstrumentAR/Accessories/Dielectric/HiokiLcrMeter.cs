@@ -635,9 +635,10 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
                         reply = string.Empty;
                         return new ActualCommsError(35701, Resources.HiokiLcrMeterResponseTimeout, command);
                     default:
-                        // Unlike the other send methods, a port failure here does not raise
+                        // As in the other send methods, a port failure here raises
                         // ConnectionErrorEncountered.
                         reply = string.Empty;
+                        OnConnectionErrorEncountered();
                         return new ActualCommsError(35703, Resources.HiokiLcrMeterPortClosed, command);
                 }
             }
