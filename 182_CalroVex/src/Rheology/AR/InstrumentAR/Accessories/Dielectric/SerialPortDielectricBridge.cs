@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using System.Threading;
 using CalroVex.Common.PublicInterfaces.Utils.Enums;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.InstrumentAR.Accessories;
@@ -174,13 +175,18 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Accessories.Dielectric
         {
             // Clearing the identity first makes IsConnected false before the background work stops
             // and the meter is released.
+            bool wasConnected = _deviceInfo != null;
             _deviceInfo = null;
             StopBackground();
-            if (_meter != null)
+            var meter = Interlocked.Exchange(ref _meter, null);
+            if (meter != null)
             {
-                _meter.Dispose();
-                _meter.ConnectionErrorEncountered -= OnConnectionError;
-                _meter = null;
+                meter.Dispose();
+                meter.ConnectionErrorEncountered -= OnConnectionError;
+            }
+            if (wasConnected)
+            {
+                OnStatusChanged();
             }
         }
 
