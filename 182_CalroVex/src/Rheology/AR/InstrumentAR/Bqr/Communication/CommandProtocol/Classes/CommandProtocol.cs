@@ -151,7 +151,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Cl
 		/// </summary>
 		/// <param name="commandHandler"></param>
 		public CommandProtocolRegisterRequestHandlerResponse RegisterRequestHandler(Treceive commandIdentifier, IRequestHandler commandHandler) {
-			_commandHandlers.Add(commandIdentifier, commandHandler);
+			lock (_commandHandlers) {
+				_commandHandlers.Add(commandIdentifier, commandHandler);
+			}
 			return new CommandProtocolRegisterRequestHandlerResponse();
 		}
 
@@ -214,7 +216,12 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Cl
 							continue;
 						}
 
-						if (!_commandHandlers.TryGetValue(commandId, out IRequestHandler requestHandler)) {
+						IRequestHandler requestHandler;
+						bool handlerFound;
+						lock (_commandHandlers) {
+							handlerFound = _commandHandlers.TryGetValue(commandId, out requestHandler);
+						}
+						if (!handlerFound) {
 							await ProcessRequestFailureAsync(UNKNOWN_COMMAND, STATUS_CODE_FAILURE, "FailedToFind", $"No RequestHandler is registered for {nameof(commandId)} {commandId}", UNKNOWN_COMMAND, CancellationToken.None);
 							continue;
 						}
@@ -370,6 +377,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Cl
 				message.Append("\"methodName\": \"" + methodName + "\",");
 				message.Append($"\"{nameof(lineNumber)}\": \"{lineNumber}\"");
 				message.Append("}");
+				_dcrLogger.Error(() => $"{message}");
 
 				// Only errorMessage goes into the reply body. The other fields are not sent.
 				var failureResponse = CreateFailureResponse(PROTOCOL_VERSION, commandId, statusCode, errorMessage);
@@ -395,6 +403,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Cl
 			message.Append("\"methodName\": \"" + methodName + "\",");
 			message.Append($"\"{nameof(lineNumber)}\": \"{lineNumber}\"");
 			message.Append("}");
+			_dcrLogger.Error(() => $"{message}");
 
 			// Only errorCode and errorMessage reach the caller. Caller file, member and line
 			// number are not returned.
