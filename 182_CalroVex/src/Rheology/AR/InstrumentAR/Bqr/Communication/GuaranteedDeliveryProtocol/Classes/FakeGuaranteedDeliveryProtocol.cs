@@ -87,8 +87,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
             bytes.Add(0);
             IImmutableList<byte> buffer = ImmutableList<byte>.Create(bytes);
 
-            // Fire and forget with no cancellation, so the loop runs for the life of the process
-            // even after the instance is no longer used.
+            // Fire and forget with no cancellation; the loop holds the instance only weakly and
+            // ends once the instance has been collected.
+            var weakSelf = new WeakReference<FakeGuaranteedDeliveryProtocol>(this);
             Task.Run(async () =>
             {
                 while (true)
@@ -96,9 +97,22 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
                     await Task.Delay(5000);
                     // Raised on a pool thread; with no subscriber at that moment the frame is
                     // dropped, not queued.
-                    BytesReceived?.Invoke(this, buffer);
+                    if (!RaiseBytesReceived(weakSelf, buffer))
+                    {
+                        break;
+                    }
                 }
             });
+        }
+
+        private static bool RaiseBytesReceived(WeakReference<FakeGuaranteedDeliveryProtocol> weakSelf, IImmutableList<byte> buffer)
+        {
+            if (!weakSelf.TryGetTarget(out var self))
+            {
+                return false;
+            }
+            self.BytesReceived?.Invoke(self, buffer);
+            return true;
         }
     }
 }
