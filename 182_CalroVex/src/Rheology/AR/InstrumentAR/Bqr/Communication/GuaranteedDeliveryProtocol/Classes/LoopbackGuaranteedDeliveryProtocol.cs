@@ -19,8 +19,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
         /// </summary>
         private readonly ManualResetEvent _responseReceivedEvt = new ManualResetEvent(false);
         /// <summary>
-        /// Holds the last reply given to RespondAsync and is not cleared after a send, so a send
-        /// that times out returns the previous reply.
+        /// Holds the last reply given to RespondAsync and is not cleared after a send; a send
+        /// that times out returns an error instead of this reply.
         /// </summary>
         private IImmutableList<byte> _responseBuffer = ImmutableList<byte>.Empty;
 
@@ -76,9 +76,11 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 
                     BytesReceived?.Invoke(this, buffer);
 
-                    // The result of the wait is ignored, so a timeout still returns a success
-                    // response carrying the stored buffer.
-                    _responseReceivedEvt.WaitOne(timeoutMs);
+                    // A timeout returns an error response rather than the stored buffer.
+                    if (!_responseReceivedEvt.WaitOne(timeoutMs))
+                    {
+                        return new GuaranteedDeliveryProtocolSendResponse(GuaranteedDeliverySendErrorCodes.Exception, "Timed out waiting for response");
+                    }
 
                     return new GuaranteedDeliveryProtocolSendResponse(_responseBuffer);
                 }
