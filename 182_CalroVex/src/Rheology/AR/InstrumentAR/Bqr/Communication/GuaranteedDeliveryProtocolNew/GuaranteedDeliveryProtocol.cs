@@ -204,7 +204,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
         {
             lock (this._lastSendTimeMSLock)
             {
-                return ((long)this._lastSendTimeMSHigh << 32) | this._lastSendTimeMSLow;
+                return ((long)this._lastSendTimeMSHigh << 32) | (uint)this._lastSendTimeMSLow;
             }
         }
 
@@ -346,7 +346,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
                             int waitForResponseTimeoutMS = sendTimeoutHelper.GetRemainingTime();
                             dcrLogger.Info(() => $"{nameof(waitForResponseTimeoutMS)}: {waitForResponseTimeoutMS}");
 
-                            responseReceivedEvt.WaitOne(waitForResponseTimeoutMS);
+                            if (!responseReceivedEvt.WaitOne(waitForResponseTimeoutMS))
+                            {
+                                GuaranteedDeliveryProtocolSendResponse timeoutResponse =
+                                    new GuaranteedDeliveryProtocolSendResponse(GuaranteedDeliverySendErrorCodes.Timeout, $"No response received in {timeoutMS} milliseconds.");
+                                dcrLogger.Error(() => $"{nameof(timeoutResponse)}: {timeoutResponse}");
+                                return timeoutResponse;
+                            }
 
                             dcrLogger.Info(() => $"Response received {nameof(responseBytes)}: {responseBytes.ToHex()}");
 
