@@ -106,8 +106,8 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 				}
 			});
 
-			_acknowledgementMessageQueue = new BlockingCollection<GuaranteedDeliveryHeaderBufferResponse>(MAX_ACKNOWLEDGE_QUEUE_SIZE);
-			_incomingEventQueue = new BlockingCollection<IImmutableList<byte>>(MAX_ACKNOWLEDGE_QUEUE_SIZE);
+			_acknowledgementMessageQueue = _acknowledgementMessageQueue ?? new BlockingCollection<GuaranteedDeliveryHeaderBufferResponse>(MAX_ACKNOWLEDGE_QUEUE_SIZE);
+			_incomingEventQueue = _incomingEventQueue ?? new BlockingCollection<IImmutableList<byte>>(MAX_ACKNOWLEDGE_QUEUE_SIZE);
 			_incomingMessageWorkerCancellationTokenSource = new CancellationTokenSource();
 
 			// BuildProcessorMap runs inside the worker lambda. A mismatch between the enum and the
@@ -1257,6 +1257,11 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.GuaranteedDelivery
 				{
 					while (true)
 					{
+						if (IsResponseValidSafe(receivedBlockMap, header.BlockCount, receiveSemaphore, channel, dcrLogger, timeoutMS))
+						{
+							break;
+						}
+
 						dcrLogger.Info(() => $"Waiting for {nameof(entryAddedToReceivedBlockMap)} to be set(), {nameof(channel)}: {channel}");
 
 						if (!entryAddedToReceivedBlockMap.WaitOne(timeoutMS))
