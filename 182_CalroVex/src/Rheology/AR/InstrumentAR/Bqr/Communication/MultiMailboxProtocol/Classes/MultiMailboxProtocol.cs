@@ -248,7 +248,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
 
                 // Wait for and get the response
 
-                var response = await GetResponse(timeoutInMs, cancellationToken);
+                var response = await GetResponse(timeoutHelper.GetRemainingTime(), cancellationToken);
 
                 var rawSendResponseData = new MultiMailboxRawSendResponseData(messageHeader, messagePayload, response.Data.Header, response.Data.Payload);
                 return new MultiMailboxRawSendResponse(rawSendResponseData);
@@ -280,12 +280,20 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
             try
             {
                 var createResponseHeaderResponse = _responseHeaderFactory.Deserialize(args.Data);
+                if (!createResponseHeaderResponse.Ok)
+                {
+                    return;
+                }
 
                 var header = createResponseHeaderResponse.Data;
 
                 var payload = args.Data.Slice(9, (int)header.TotalByteCount);
 
                 var validateResponse = _responseValidator.Validate(header, payload);
+                if (!validateResponse.Ok)
+                {
+                    return;
+                }
 
                 BytesReceived?.Invoke(this, payload);
             }
