@@ -744,7 +744,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.MultiMailboxProtoc
                     MultiMailboxMessageTypes.Acknowldege,
                     messageBytes,
                     MultiMailboxHeader.SIZE_IN_BYTES,
-                    992,
+                    mailboxProtocol.MailboxSize,
                     statusCode);
                 dcrLogger.Info(() => $"{nameof(headerResponse)}: {headerResponse}, {nameof(multiMailboxChannel)}: {multiMailboxChannel}");
 
