@@ -46,7 +46,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.Shared.Classes {
             var data = (typeof(Tdata) == typeof(IImmutableList<byte>)) 
                            ? ((IImmutableList<byte>) ((object) Data)).ToHex(100) 
                            : (Data?.ToString() ?? "<null>");
-            return $"{{ {nameof(Ok)}: {Ok}, {nameof(Data)}: {data}, {nameof(Error)}: {Error?.ToString() ?? "<null>"}";
+            return $"{{ {nameof(Ok)}: {Ok}, {nameof(Data)}: {data}, {nameof(Error)}: {Error?.ToString() ?? "<null>"} }}";
         }
     }
 }
