@@ -47,9 +47,18 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                     }
                 });
 
-                result = queue.Take(takeTokenSource.Token);
-                //If a result is taken, release the waiting task.
-                taskTokenSource.Cancel();
+                try
+                {
+                    result = queue.Take(takeTokenSource.Token);
+                }
+                finally
+                {
+                    //Whether a result is taken or the take throws, release the waiting task.
+                    taskTokenSource.Cancel();
+                    task.Wait();
+                    taskTokenSource.Dispose();
+                    takeTokenSource.Dispose();
+                }
                 return result;
             }
             catch
