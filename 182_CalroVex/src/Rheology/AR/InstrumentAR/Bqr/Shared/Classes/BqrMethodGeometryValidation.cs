@@ -136,21 +136,12 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                     return false;
                 }
 
-                // When disposability is required and the fixture is disposable, the plate passes
-                // at once and the size, material, surface and solvent trap criteria are never
-                // checked. A "false" value falls through to those checks without testing
-                // disposability at all. The scalar overload instead compares it as an exact bool
-                // and goes on to the remaining checks.
-                if (criteriaReqDisposable)
+                // Disposability is compared as an exact bool, as in the scalar overload, and
+                // checking goes on to the size, material, surface and solvent trap criteria.
+                if (criteriaReqDisposable != entry.Disposable)
                 {
-                    if (!entry.Disposable)
-                    {
-                        failReason = BqrMethodGeometryValidationFailReason.UnmetCriteria;
-                        return false;
-                    }
-
-                    failReason = BqrMethodGeometryValidationFailReason.None;
-                    return true;
+                    failReason = BqrMethodGeometryValidationFailReason.UnmetCriteria;
+                    return false;
                 }
             }
 
