@@ -227,7 +227,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.DcrLogger {
                     stringBuilder.Append(",\n");
                     logEntry = null;
                     currentLineCount++;
-                } while (logQueue.Count > 0 && currentLineCount <= maxLineCount);
+                } while (logQueue.Count > 0 && currentLineCount < maxLineCount);
                 
                 var concatStrings    = stringBuilder.ToString().Trim();
                 if (!String.IsNullOrEmpty(concatStrings)) {
