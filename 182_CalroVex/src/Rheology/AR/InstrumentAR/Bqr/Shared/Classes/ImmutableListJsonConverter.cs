@@ -67,5 +67,13 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                 return true;
             }
         }
+
+        public override bool CanWrite
+        {
+            get
+            {
+                return false;
+            }
+        }
     }
 }
