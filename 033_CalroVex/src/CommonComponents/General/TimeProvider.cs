@@ -21,11 +21,11 @@ namespace CalroVex.CommonComponents.General
 		}
 
         /// <summary>
-        /// Current local time in ticks divided by 1000.
+        /// Current local time in milliseconds.
         /// </summary>
         public long MilliSeconds
         {
-            get { return (DateTime.Now.Ticks/1000);  }
+            get { return (DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);  }
         }
     }
 }

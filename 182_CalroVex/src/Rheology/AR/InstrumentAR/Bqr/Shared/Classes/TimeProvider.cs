@@ -13,9 +13,9 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
         public DateTime UtcNow => DateTime.UtcNow;
 
         /// <summary>
-        /// Ticks are 100 ns units, so dividing by 1000 gives units of 0.1 ms, not milliseconds; for
-        /// example, 10,000 ticks give 10.
+        /// Ticks are 100 ns units, so dividing by TicksPerMillisecond gives milliseconds; for
+        /// example, 10,000 ticks give 1.
         /// </summary>
-        public long MilliSeconds => DateTime.Now.Ticks / 1000L;
+        public long MilliSeconds => DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
     }
 }
