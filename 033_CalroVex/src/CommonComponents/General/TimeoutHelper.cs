@@ -37,7 +37,7 @@ namespace CalroVex.CommonComponents.General
 			_timeProvider = timeProvider.ThrowIfNull("timeProvider");
 			// The start is taken once, so all later checks measure from construction, not from
 			// first use.
-			_start = _timeProvider.Now;
+			_start = _timeProvider.Now.ToUniversalTime();
 		}
 
 		private readonly DateTime _start;
@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.General
 			if (_timeoutMs == FOREVER)
 				return _timeoutMs;
 
-			var elapsed = _timeProvider.Now - _start;
+			var elapsed = _timeProvider.Now.ToUniversalTime() - _start;
 			// Truncated to whole milliseconds; the cast overflows after about 24 days of elapsed
 			// time.
 			int elapsedMs = (int)elapsed.TotalMilliseconds;
@@ -88,7 +88,7 @@ namespace CalroVex.CommonComponents.General
 			if (_timeoutMs == FOREVER)
 				return false;
 
-			var elapsed = _timeProvider.Now - _start;
+			var elapsed = _timeProvider.Now.ToUniversalTime() - _start;
 			int elapsedMs = (int)elapsed.TotalMilliseconds;
 
 			return elapsedMs >= _timeoutMs;

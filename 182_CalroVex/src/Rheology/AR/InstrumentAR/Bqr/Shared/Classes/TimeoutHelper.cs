@@ -19,7 +19,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
         {
             _timeoutMs = ThrowIfInvalid(timeoutMs, "timeoutMs");
             _timeProvider = timeProvider.ThrowIfNull<ITimeProvider>(nameof(timeProvider));
-            _start = _timeProvider.Now;
+            _start = _timeProvider.Now.ToUniversalTime();
         }
 
         public int GetRemainingTime(
@@ -33,7 +33,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
             }
             // Elapsed time is truncated to whole milliseconds; e.g. a 500 ms timeout with 120.9 ms
             // elapsed returns 380.
-            int elapsed = (int)(_timeProvider.Now - _start).TotalMilliseconds;
+            int elapsed = (int)(_timeProvider.Now.ToUniversalTime() - _start).TotalMilliseconds;
             // Reaching the timeout exactly counts as expired, so a positive return is always at
             // least 1 ms.
             if (elapsed >= _timeoutMs)
@@ -55,7 +55,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
                 return false;
             }
             // Unlike GetRemainingTime, this reports expiry without throwing.
-            int elapsed = (int)(_timeProvider.Now - _start).TotalMilliseconds;
+            int elapsed = (int)(_timeProvider.Now.ToUniversalTime() - _start).TotalMilliseconds;
             return (elapsed >= _timeoutMs);
         }
 
