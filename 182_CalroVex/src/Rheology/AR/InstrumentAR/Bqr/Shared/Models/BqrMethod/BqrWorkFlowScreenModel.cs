@@ -81,6 +81,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod
         public bool Equals(BqrWorkFlowScreenModel other) =>
                 other?.GetHashCode().Equals(GetHashCode()) == true &&
                 Gap.Equals(other.Gap) &&
+                GapAction.Equals(other.GapAction) &&
                 Title == other.Title &&
                 Instructions == other.Instructions &&
                 Image == other.Image &&
