@@ -73,7 +73,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod.MethodRe
         public bool Equals(MethodResultsModel other) =>
                 other?.GetHashCode().Equals(GetHashCode()) == true &&
                 Status.Equals(other.Status) &&
-                ResultFilePath.Equals(other.ResultFilePath) &&
+                string.Equals(ResultFilePath, other.ResultFilePath) &&
                 object.Equals(Results, other.Results) &&
                 DisplayCleaningTemperatureWarning.Equals(other.DisplayCleaningTemperatureWarning);
        
