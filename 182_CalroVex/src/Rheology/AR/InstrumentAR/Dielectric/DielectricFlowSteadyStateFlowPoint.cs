@@ -82,9 +82,14 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Dielectric
                                       !_dataCollector.GetIsPointComplete(dataWrapper, stepTime, timeOfPointEnds, timeOfLastPoint, pointNumber));
                     } while (doContinue);
                 }
-                // Taken even after a failed poll; the error it returns then replaces the earlier
-                // one.
-                _dataCollector.AverageTorque = SteppedFlowPoint.GetAverageTorque(_instrument, out failReason);
+                // Taken even after a failed poll; the error it returns is reported only when no
+                // earlier error occurred.
+                ActualCommsError torqueFailReason;
+                _dataCollector.AverageTorque = SteppedFlowPoint.GetAverageTorque(_instrument, out torqueFailReason);
+                if (failReason.IsNoError)
+                {
+                    failReason = torqueFailReason;
+                }
                 // Awaited in every case, so the sweep never outlives its point.
                 ActualCommsError dielectricFailReason = await dielectricSweepTask.ConfigureAwait(false); // wait for dielectric task to complete
                 // A flow error takes priority over a sweep error, which is reported only when flow
