@@ -168,7 +168,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             {
                 // Adding 0.5 before the cast rounds positive values. The cast truncates toward
                 // zero, so negative values are not rounded the same way.
-                waveAsInts[i] = (short)(wave[i] / maxWave * 32767.0 + 0.5);
+                waveAsInts[i] = (short)Math.Max(short.MinValue, wave[i] / maxWave * 32767.0 + 0.5);
             }
             return waveAsInts;
         }
