@@ -157,7 +157,8 @@ public static class OWChReplicatePythonAnalysis
                                 x = x + 1;
                             }
 
-                            start = i - x / 2;
+                            x = Math.Min(x, fftfreq.Length);
+                            start = Math.Max(0, Math.Min(i - x / 2, fftfreq.Length - x));
                         }
 
                         var aTorque = 0.0;
@@ -165,8 +166,7 @@ public static class OWChReplicatePythonAnalysis
                         var aPhase = 0.0;
                         for (var m = 0; m < x; m++)
                         {
-                            // ii may fall outside the arrays near either end, because start = i -
-                            // x/2 and nothing clamps it.
+                            // start is clamped so that ii stays inside the arrays near either end.
                             var ii = start + m;
                             f = fftfreq[ii];
                             var ang = f * Hz;
@@ -317,7 +317,7 @@ public static class OWChReplicatePythonAnalysis
             phs = phs + Hz;
         }
 
-        return (ABSG * geometryFactor, phs * Deg, Ph * Deg, ABSG);
+        return (ABSG * geometryFactor, phs * Deg, Ph * Deg, ABS1 * geometryFactor);
     }
 
     public static void Analyse(float fmin, float fmax, int fstep, float fsmult, float windowType, bool velocity,
@@ -418,7 +418,7 @@ public static class OWChReplicatePythonAnalysis
         var halfCount = pointCount / 2;
         var freq = new double[halfCount];
         var n1 = 1 / timeDelta / 2;
-        var n2 = n1 / halfCount;
+        var n2 = n1 * 2 / pointCount;
         for (var k = 0; k < halfCount; k++)
         {
             freq[k] = n2 * (k + 1);
