@@ -57,8 +57,24 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                 {
                     // A NaN cannot be compared, so the range is shrunk by one from an edge and the
                     // midpoint is retried.
-                    if (mid > low) low++;
-                    else if (mid < high) high--;
+                    if (mid > low)
+                    {
+                        if (!double.IsNaN(A[low]) && Math.Abs(A[low] - x) < minDiff)
+                        {
+                            minDiff = Math.Abs(A[low] - x);
+                            index = low;
+                        }
+                        low++;
+                    }
+                    else if (mid < high)
+                    {
+                        if (!double.IsNaN(A[high]) && Math.Abs(A[high] - x) < minDiff)
+                        {
+                            minDiff = Math.Abs(A[high] - x);
+                            index = high;
+                        }
+                        high--;
+                    }
                     else break; // All middle values are nan, exit loop
                     continue; // Start over!
                 }
@@ -129,7 +145,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                 // so a large overshoot shrinks the displacement by at most about 9% per call.
                 factor = 1 / factor;
                 var displaceFactor = maxTorque / torque;
-                if (!DoubleRange.AreValuesEqual(displacement, minDisplacement) && displaceFactor > factor)
+                if (!DoubleRange.AreValuesEqual(displacement, minDisplacement) && displaceFactor < factor)
                 {
                     displaceFactor = factor;
                 }
