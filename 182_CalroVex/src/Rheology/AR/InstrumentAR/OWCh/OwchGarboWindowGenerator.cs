@@ -49,7 +49,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
             var endPointExclusive = i + pointCount;
             // Windows reaching past either end of the signal get null weights and a zero skip
             // count, which callers must check for.
-            if (startPoint < 0 || endPointExclusive >= _signalPointCount)
+            if (startPoint < 0 || endPointExclusive > _signalPointCount)
             {
                 //Window out of bounds.
                 return (startPoint, endPointExclusive, 0, null, 0); 

@@ -1250,7 +1250,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
                     // When the window would run past either end of the data, the transform falls
                     // back to an unwindowed one over the whole record. That keeps the result
                     // defined at the edge frequencies.
-                    if (si < 0 || ei >= rawCount)
+                    if (si < 0 || ei > rawCount)
                     {
                         return WaveletAnalysis.DFTWCustomizedNormalization(times, signal, 
                             f, dftNormalizationFunction);

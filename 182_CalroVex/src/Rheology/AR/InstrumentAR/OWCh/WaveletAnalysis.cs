@@ -96,7 +96,7 @@ public static class WaveletAnalysis
             freq.Add(fTest);
             // A window that starts before 0 or ends past the last sample falls back to a
             // whole-record DFT. That point then has a different resolution from its neighbours.
-            if (indexStart >= 0 && indexEnd < sampleCount)
+            if (indexStart >= 0 && indexEnd <= sampleCount)
             {
                 values.Add(DFTWindowedW(t, signal, window, indexStart, indexEnd, deltaIndex, fTest, ampCorrection));
             }
