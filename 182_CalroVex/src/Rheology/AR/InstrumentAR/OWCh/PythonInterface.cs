@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -14,11 +15,11 @@ public class PythonInterface
     public static bool Load(IPAddress ip, int port, float w1, float w2, float f1, float f2, float T, float r,
         float phase, int maxPoints, out string arguments)
     {
-        var p = new Process();
+        using var p = new Process();
         var startInfo = new ProcessStartInfo("load.py");
         startInfo.UseShellExecute = true;
-        startInfo.Arguments = $"-ip=\"{ip}\" -port=\"{port}\" -w1=\"{w1}\" -w2=\"{w2}\" -f1=\"{f1}\" " +
-                              $"-f2=\"{f2}\" -T=\"{T}\" -r=\"{r}\" -phase=\"{phase}\" -maxpts=\"{maxPoints}\"";
+        startInfo.Arguments = FormattableString.Invariant($"-ip=\"{ip}\" -port=\"{port}\" -w1=\"{w1}\" -w2=\"{w2}\" -f1=\"{f1}\" ") +
+                              FormattableString.Invariant($"-f2=\"{f2}\" -T=\"{T}\" -r=\"{r}\" -phase=\"{phase}\" -maxpts=\"{maxPoints}\"");
         arguments = startInfo.Arguments;
         p.StartInfo = startInfo;
         var val = 0;
@@ -56,7 +57,7 @@ public class PythonInterface
             sw2.WriteLine($"{pointCount},{rateDiv}");
         }
 
-        var p = new Process();
+        using var p = new Process();
         var startInfo = new ProcessStartInfo("loadFromSavedInts.py");
         startInfo.UseShellExecute = true;
         startInfo.Arguments = $"-ip=\"{ip}\" -port=\"{port}\"";
@@ -80,11 +81,11 @@ public class PythonInterface
     public static bool Play(IPAddress ip, bool position, float tqamp, float posamp, float startpad, float endpad,
         float cycles, float motor, string file, bool doublerate, out string arguments)
     {
-        var p = new Process();
+        using var p = new Process();
         var startInfo = new ProcessStartInfo("play.py");
         startInfo.UseShellExecute = true;
-        startInfo.Arguments = $"-ip=\"{ip}\" -tqamp=\"{tqamp}\" -posamp=\"{posamp}\" " +
-                              $"-startpad=\"{startpad}\" -endpad=\"{endpad}\" -cycles=\"{cycles}\" -motor=\"{motor}\" " +
+        startInfo.Arguments = FormattableString.Invariant($"-ip=\"{ip}\" -tqamp=\"{tqamp}\" -posamp=\"{posamp}\" ") +
+                              FormattableString.Invariant($"-startpad=\"{startpad}\" -endpad=\"{endpad}\" -cycles=\"{cycles}\" -motor=\"{motor}\" ") +
                               $"-file=\"{EscapeArgument(file)}\"";
         // Flags are appended only when set, since the script treats their presence as true.
         startInfo.Arguments += position ? " -position" : string.Empty;
@@ -110,13 +111,13 @@ public class PythonInterface
         float iner, float fric, float cmpl, float rangelo, float rangehi, float geom, float avabove, string fin,
         string fout, out string arguments)
     {
-        var p = new Process();
+        using var p = new Process();
         var startInfo = new ProcessStartInfo("analysis.py");
         startInfo.UseShellExecute = true;
-        startInfo.Arguments = $"-fmin=\"{fmin}\" -fmax=\"{fmax}\" -fstep=\"{fstep}\" -fsmult=\"{fsmult}\" " +
-                              $"-window=\"{window}\" -iner=\"{iner}\" -fric=\"{fric}\" -cmpl=\"{cmpl}\" " +
-                              $"-rangelo=\"{rangelo}\" -rangehi=\"{rangehi}\" -geom=\"{geom}\" " +
-                              $"-avabove=\"{avabove}\" -fin=\"{EscapeArgument(fin)}\" -fout=\"{EscapeArgument(fout)}\"";
+        startInfo.Arguments = FormattableString.Invariant($"-fmin=\"{fmin}\" -fmax=\"{fmax}\" -fstep=\"{fstep}\" -fsmult=\"{fsmult}\" ") +
+                              FormattableString.Invariant($"-window=\"{window}\" -iner=\"{iner}\" -fric=\"{fric}\" -cmpl=\"{cmpl}\" ") +
+                              FormattableString.Invariant($"-rangelo=\"{rangelo}\" -rangehi=\"{rangehi}\" -geom=\"{geom}\" ") +
+                              FormattableString.Invariant($"-avabove=\"{avabove}\" -fin=\"{EscapeArgument(fin)}\" -fout=\"{EscapeArgument(fout)}\"");
         startInfo.Arguments += velocity ? " -velocity" : string.Empty;
         arguments = startInfo.Arguments;
         p.StartInfo = startInfo;
