@@ -55,7 +55,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.OWCh
 
 				case ControlledOscillationVariableNoStrainRate.Strain:
 					{
-						var strain = step.GetParameter(RheologyScalarIds.ProcedureOscillatoryStrainPercent);
+						var strain = step.GetParameter(RheologyScalarIds.ProcedureOscillatoryStrain);
 						_getDisplacement = instrument => ArInstrumentConversion.StrainToDisplacement(strain, instrument.GapControl.CurrentGap, instrument);
 						break;
 					}
