@@ -131,15 +131,15 @@ public static class WaveletAnalysis
         // never extends past the data.
         var waveletAnalysisWindowGenerator = new OwchGarboWindowGenerator(fmin, fmax, Math.Min(t[fullPointCount - 1], Tfmax),
             deltaT, fullPointCount, gaussianWidthFactor, gaussianRangeFactor, maxPointCountInWindow);
-        var (fftTorque, fftFreq) = DFTWindowed(t, torque, waveletAnalysisWindowGenerator);
+        var (fftTorque, fftFreq) = DFTWindowed(t, torque, waveletAnalysisWindowGenerator, countStep);
         // Only one displacement signal is transformed. The other list stays empty, and
         // GenerateCorrelatedData reads only the one selected by velocity.
         var fftVelocity = velocity
-            ? DFTWindowed(t, velocityProfile, waveletAnalysisWindowGenerator).values
+            ? DFTWindowed(t, velocityProfile, waveletAnalysisWindowGenerator, countStep).values
             : new List<Complex>();
         var fftEncoder = velocity
             ? new List<Complex>()
-            : DFTWindowed(t, encoder, waveletAnalysisWindowGenerator).values;
+            : DFTWindowed(t, encoder, waveletAnalysisWindowGenerator, countStep).values;
 
         // This path skips averaging and stepping: fstep 1, fsmult 1, avabove 0.
         OWChReplicatePythonAnalysis.GenerateCorrelatedData(fftEncoder.ToArray(), fftTorque.ToArray(),
