@@ -191,7 +191,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Powder
                     // only after the thread has stopped writing it.
                     EndDataCollection = true;
                     thread.Join();
-                    ActualCommsError.UpdateFailReason((ActualCommsError)_dataReadFailReason, failReason);
+                    failReason = ActualCommsError.UpdateFailReason((ActualCommsError)_dataReadFailReason, failReason);
                 }
             }
             return failReason;
