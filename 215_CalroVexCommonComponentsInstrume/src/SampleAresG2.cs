@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 //check for old style data
                 if (returnVal)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    returnVal = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     helper.PostRead();
                 }
 

@@ -126,7 +126,7 @@ namespace CalroVex.CommonComponents.InstrumentAres
                 bool retVal = helper.PreRead(out byteSwapFlags, out objectByteCount);
                 if (retVal == true)
                 {
-                    FastReadContent(reader, log, byteSwapFlags, objectByteCount, o);
+                    retVal = FastReadContent(reader, log, byteSwapFlags, objectByteCount, o);
                     helper.PostRead();
                 }
                 return (retVal);
