@@ -31,7 +31,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
       // refer to them.
       RheologyDefinitions.Instance.EnsureLoaded();
       Assembly asm = Assembly.GetExecutingAssembly();
-      Stream str = asm.GetManifestResourceStream(GetType(), "TartScalars.xml");
+      Stream str;
+      using (str = asm.GetManifestResourceStream(GetType(), "TartScalars.xml"))
       try
         {
         ScalarManager.Instance.LoadFromResources(str);

@@ -25,8 +25,11 @@ namespace CalroVex.CommonComponents.InstrumentAres
             Assembly assembly = Assembly.GetExecutingAssembly();
             // If the manifest resource name differs from the assembly's default namespace and
             // folder, no stream is found.
-            Stream stream = assembly.GetManifestResourceStream("CalroVex.Rheology.ARES.Common.InstrumentAres.TartScalars.xml");
-            ScalarManager2.Instance.LoadFromResources(stream);
+            Stream stream;
+            using (stream = assembly.GetManifestResourceStream("CalroVex.Rheology.ARES.Common.InstrumentAres.TartScalars.xml"))
+            {
+                ScalarManager2.Instance.LoadFromResources(stream);
+            }
             VariablesManager.Instance.LoadVariables("TartVariables.xml", TartVariablesLocalizedFolderName, assembly, "CalroVex.Rheology.ARES.Common.InstrumentAres");
             AnalysisManager.Instance.RegisterTransformation(new FluidInertiaTransformation());
 
