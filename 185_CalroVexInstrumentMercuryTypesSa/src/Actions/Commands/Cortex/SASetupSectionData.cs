@@ -184,11 +184,13 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex
 
             // Unboxing to int throws if context is null or not an int, so callers must pass an int
             // context.
-            _ = (int)context;
+            int instrumentVersion = (int)context;
 
-            // This field is written at every version, while ReadFromBinary reads it only for
-            // version 1 and later.
-            WriteBooleanAsUInt32(writer, entityId, PostTestGas4ConcMethod, CalroVex.Common.LegacyTriFileFormat.Fields.PostTestGas4ConcMethod);
+            // This field is written only for version 1 and later, matching ReadFromBinary.
+            if (instrumentVersion >= 1)
+            {
+                WriteBooleanAsUInt32(writer, entityId, PostTestGas4ConcMethod, CalroVex.Common.LegacyTriFileFormat.Fields.PostTestGas4ConcMethod);
+            }
 
             return entityId;
         }
