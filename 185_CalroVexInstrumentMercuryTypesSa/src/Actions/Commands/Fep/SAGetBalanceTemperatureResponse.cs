@@ -17,11 +17,11 @@ namespace CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep
         public float Temperature { get; set; }
 
         /// <summary>
-        /// The payload is read as a single float from the current position, with no base fields
-        /// read first.
+        /// The base fields are read first, and then the payload is read as a single float.
         /// </summary>
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {
+            base.ReadFromBinary(reader, instrumentVersion);
             // Needs 4 bytes; a short stream throws EndOfStreamException.
             Temperature = reader.ReadSingle();
         }
