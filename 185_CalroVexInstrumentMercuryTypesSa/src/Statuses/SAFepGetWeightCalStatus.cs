@@ -596,9 +596,9 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
 
             if (other.TareItems != null)
             {
-                // This copies the list but shares the item objects with the source, so changing an
-                // item through either object affects both.
-                TareItems = new List<MercuryTareStatusItem>(other.TareItems);
+                // The items are cloned along with the list, so changing an item in one object does
+                // not affect the other.
+                TareItems = other.TareItems.Clone() as List<MercuryTareStatusItem>;
             }
         }
 
@@ -846,12 +846,13 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
             var other = o as SAHCBGetTempCalStatusResponse;
             CheckParameter.ForAsFailure(other);
 
-            // The two sensor point lists are not copied, so a copy or clone has null lists even
-            // when the source has points.
+            // The two sensor point lists are copied into new lists.
             CalibrationMethod = other.CalibrationMethod;
             CalibrationState = other.CalibrationState;
             Step = other.Step;
             StepTemperature = other.StepTemperature;
+            TopSensorCalibrationPoints = other.TopSensorCalibrationPoints == null ? null : new List<Actions.Commands.HumidityChamber.Temperature_Calibration.SATemperatureTable>(other.TopSensorCalibrationPoints);
+            BottomSensorCalibrationPoints = other.BottomSensorCalibrationPoints == null ? null : new List<Actions.Commands.HumidityChamber.Temperature_Calibration.SATemperatureTable>(other.BottomSensorCalibrationPoints);
         }
 
         /// <summary>
@@ -967,12 +968,13 @@ namespace CalroVex.InstrumentMercuryTypesSa.Statuses
             var other = o as SAHCBTempCalStatus;
             CheckParameter.ForAsFailure(other);
 
-            // As in the Get response, the sensor point lists are left out, so clones lose the
-            // calibration tables.
+            // As in the Get response, the sensor point lists are copied into new lists.
             CalibrationMethod = other.CalibrationMethod;
             CalibrationState = other.CalibrationState;
             Step = other.Step;
             StepTemperature = other.StepTemperature;
+            TopSensorCalibrationPoints = other.TopSensorCalibrationPoints == null ? null : new List<Actions.Commands.HumidityChamber.Temperature_Calibration.SATemperatureTable>(other.TopSensorCalibrationPoints);
+            BottomSensorCalibrationPoints = other.BottomSensorCalibrationPoints == null ? null : new List<Actions.Commands.HumidityChamber.Temperature_Calibration.SATemperatureTable>(other.BottomSensorCalibrationPoints);
         }
 
         /// <summary>
