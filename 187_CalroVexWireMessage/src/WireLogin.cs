@@ -151,12 +151,12 @@ namespace CalroVex.WireMessage
 
             // Array.Resize zero-fills up to 64 bytes. For example, the ASCII name "lab" becomes 3
             // bytes followed by 61 null bytes.
-            byte[] userNameBytes = System.Text.Encoding.UTF8.GetBytes(UserName);
+            byte[] userNameBytes = ToFixedField(UserName, UserNameSize);
             // pad any unused bytes
             Array.Resize(ref userNameBytes, UserNameSize);
             byteList.AddRange(userNameBytes);
 
-            byte[] machineNameBytes = System.Text.Encoding.UTF8.GetBytes(MachineName);
+            byte[] machineNameBytes = ToFixedField(MachineName, MachineNameSize);
             // Same fixed 64-byte null-padded field as the user name. With IPv4 the whole message
             // is 4 + 4 + 4 + 64 + 64 = 140 bytes.
             Array.Resize(ref machineNameBytes, MachineNameSize);
@@ -165,5 +165,20 @@ namespace CalroVex.WireMessage
             return byteList;
         }
         #endregion
+
+        /// <summary>
+        /// Encodes a name as UTF-8, keeping at most size - 1 bytes on a character boundary, and
+        /// null-pads it to size bytes.
+        /// </summary>
+        private static byte[] ToFixedField(string value, int size)
+        {
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(value);
+            int length = Math.Min(bytes.Length, size - 1);
+            while (length > 0 && length < bytes.Length && (bytes[length] & 0xC0) == 0x80)
+                length--;
+            Array.Resize(ref bytes, length);
+            Array.Resize(ref bytes, size);
+            return bytes;
+        }
     }
 }
