@@ -429,7 +429,8 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
             {
                 // A checked KCell calibration must carry a KCell response. Any other response type
                 // is reported as a data error rather than passed.
-                if (((ICalibrationSummaryBase)KCellCalSummary).InstrumentResponse is SDTCmdGetKCellCalibrationResponse response)
+                if (((ICalibrationSummaryBase)KCellCalSummary ?? (ICalibrationSummaryBase)CalibrationSummaries.FirstOrDefault(x =>
+                    ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.KCell))?.InstrumentResponse is SDTCmdGetKCellCalibrationResponse response)
                 {
                     foreach (var item in response.TemperatureTableList)
                     {
@@ -743,7 +744,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
         {
             if (IsTempCalOnly)
             {
-                if (InstrumentService.IsConnected && InstrumentService is SDTInstrument)
+                if (InstrumentService?.IsConnected == true && InstrumentService is SDTInstrument)
                 {
                     SelectedInputFilesTempAverageList = TempCalSummary.FillResponseWithAverageApplied();             
                 }
