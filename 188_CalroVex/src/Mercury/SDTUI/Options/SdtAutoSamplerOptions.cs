@@ -134,13 +134,11 @@ namespace CalroVex.Mercury.SDTUI.Options
         /// <param name="propertyChangedEventArgs"></param>
         private void CortexOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            // Only the busy flag gets past this check.
-            if (propertyChangedEventArgs.PropertyName != "InstrumentIsBusy")
+            // The busy flag refreshes the enabled state.
+            if (propertyChangedEventArgs.PropertyName == "InstrumentIsBusy")
             {
-                return;
+                SetEnabled();
             }
-
-            SetEnabled();
 
             if (propertyChangedEventArgs.PropertyName == "UnloadPansEndOfSequence")
             {
@@ -153,12 +151,15 @@ namespace CalroVex.Mercury.SDTUI.Options
         {
             chkEnableAutosamplerLid.Enabled = true;
 
-            chkEnableAutosamplerLid.Checked = true;
+            if (!_enableAutoSamplerModified)
+            {
+                chkEnableAutosamplerLid.Checked = _mercuryInstrument.AutoSampler.IsEnabled;
+            }
         }
 
         /// <summary>
-        /// Each time visibility changes, the lid checkbox is enabled and checked. Because the
-        /// checkbox is wired to OnChecked, this also marks the enable setting as modified.
+        /// Each time visibility changes, the lid checkbox is enabled and, unless the user has
+        /// changed it, refreshed from the instrument's current setting.
         /// </summary>
         private void OptionAutoSampler_VisibleChanged(object sender, EventArgs e)
         {
