@@ -212,18 +212,21 @@ namespace CalroVex.Mercury.DSCUI.Options
     {
       if (cpStdCombo.SelectedIndex == -1) return;
       string name = (string)cpStdCombo.SelectedItem;
-      setActiveStandard(name);
+      setActiveStandard(mainPanel.ModifiedStandardList.Where(x => x != null).ElementAt(cpStdCombo.SelectedIndex));
     }
 
     void onLeave(object sender, EventArgs e)
     {
       ComboBox combo = sender as ComboBox;
       // Renames only when the text differs (case-sensitive) and the standard is editable. The
-      // refill then reselects the standard by its new name.
+      // refill then reselects the renamed standard.
       if (combo != null && activeCpi != null && !activeCpi.UserName.Equals(combo.Text) && !activeCpi.ReadOnly)
       {
+        var renamed = activeCpi;
         activeCpi.UserName = combo.Text;
+        mainPanel.Dirty = true;
         FillStandards(activeCpi.UserName);
+        cpStdCombo.SelectedIndex = mainPanel.ModifiedStandardList.Where(x => x != null).ToList().IndexOf(renamed);
       }
     }
 
@@ -260,12 +263,12 @@ namespace CalroVex.Mercury.DSCUI.Options
     {
       // Only a two-column matrix (temperature, heat capacity) is accepted. Anything else returns
       // false and leaves the table untouched. Rows are added in matrix order after the clear, so a
-      // repeated temperature makes Add throw with the table partly filled.
+      // repeated temperature keeps the value from its last row.
       if (!standard.ReadOnly && m.ColumnCount == 2)
       {
         standard.TempCapacityDict.Clear();
         for (int i = m.RowCount, j = 0; j < i; j++)
-          standard.TempCapacityDict.Add((float)m[j, 0], (float)m[j, 1]);
+          standard.TempCapacityDict[(float)m[j, 0]] = (float)m[j, 1];
 
         cpGrid.Standard = standard;
         mainPanel.Dirty = true;
@@ -301,12 +304,12 @@ namespace CalroVex.Mercury.DSCUI.Options
 
     private void OnLeaveLow(object sender, EventArgs e)
     {
-      if (activeCpi != null) activeCpi.LowLimit = (float)onLeaveTempBox(tempLoBox);
+      if (activeCpi != null) { activeCpi.LowLimit = (float)onLeaveTempBox(tempLoBox); mainPanel.Dirty = true; }
     }
 
     private void OnLeaveHigh(object sender, EventArgs e)
     {
-      if (activeCpi != null) activeCpi.HighLimit = (float)onLeaveTempBox(tempHighBox);
+      if (activeCpi != null) { activeCpi.HighLimit = (float)onLeaveTempBox(tempHighBox); mainPanel.Dirty = true; }
     }
 
     string formatTemp(double temp)
@@ -318,8 +321,10 @@ namespace CalroVex.Mercury.DSCUI.Options
     {
       // Appends a row 50 degrees above the last key in enumeration order, with a heat capacity of
       // 1. For example, a last key of 200 gives the row (250, 1). An empty table makes Last throw.
-      activeCpi.TempCapacityDict.Add(activeCpi.TempCapacityDict.Keys.Last() + 50, 1);
+      float lastKey = activeCpi.TempCapacityDict.Keys.Last();
+      activeCpi.TempCapacityDict.Add(float.IsNaN(lastKey) ? 0 : lastKey + 50, 1);
       cpGrid.Standard = activeCpi;
+      mainPanel.Dirty = true;
       if(activeCpi.TempCapacityDict.Count>1)
       {
         removeButton.Enabled = true;
@@ -332,6 +337,7 @@ namespace CalroVex.Mercury.DSCUI.Options
       if (activeCpi.TempCapacityDict.Count > 1)
       {
         cpGrid.DeleteSelectedRow();
+        mainPanel.Dirty = true;
       }
       if (activeCpi.TempCapacityDict.Count == 1)
       {
