@@ -417,6 +417,14 @@ namespace CalroVex.TmaTestService
         protected override void SegmentsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
 
+            if (args.OldItems != null)
+            {
+                foreach (ISegment removed in args.OldItems)
+                {
+                    removed.PropertyChanged -= SegmentOnPropertyChanged;
+                }
+            }
+
             foreach (ISegment seg in Segments)
             {
                 seg.SegmentCollection = Segments;

@@ -433,6 +433,14 @@ namespace CalroVex.ZenvoTor
         /// </summary>
         protected override void SegmentsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
+            if (args.OldItems != null)
+            {
+                foreach (ISegment removed in args.OldItems)
+                {
+                    removed.PropertyChanged -= this.SegmentOnPropertyChanged;
+                }
+            }
+
             foreach (var segment in Segments)
             {
                 segment.SegmentCollection = AllSegments;
@@ -1403,6 +1411,14 @@ namespace CalroVex.ZenvoTor
         /// </summary>
         protected virtual void PrepSegmentsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
+            if (args.OldItems != null)
+            {
+                foreach (ISegment removed in args.OldItems)
+                {
+                    removed.PropertyChanged -= this.PrepSegmentOnPropertyChanged;
+                }
+            }
+
             foreach (var segment in this.PrepSegments)
             {
                 segment.SegmentCollection = this.AllSegments;

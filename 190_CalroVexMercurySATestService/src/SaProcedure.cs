@@ -266,6 +266,14 @@ namespace CalroVex.MercurySATestService
         #region -------Public/Internal Methods-------
         protected override void SegmentsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
+            if (args.OldItems != null)
+            {
+                foreach (ISegment removed in args.OldItems)
+                {
+                    removed.PropertyChanged -= SegmentOnPropertyChanged;
+                }
+            }
+
             // Every segment is re-pointed at the current collection on any change, not only the
             // added items. This keeps all segments consistent after a replace, move or reset.
             foreach (ISegment o in Segments)
@@ -301,10 +309,10 @@ namespace CalroVex.MercurySATestService
             {
                 MaxStabilizationDwellTime.DoubleValue = 60;
                 DryingTemperature.DoubleValue = 60;
-                // The field is written directly, so no PropertyChanged is raised for
-                // EnablePretestDryingStabilization here. Bound views are not told that the flag
+                // The flag is cleared through its setter, so PropertyChanged is raised for
+                // EnablePretestDryingStabilization here. Bound views are told that the flag
                 // changed.
-                _enablePretestDryingStabilization = false;
+                EnablePretestDryingStabilization = false;
             }
 
             if (!_enablePretestDryingStabilization)

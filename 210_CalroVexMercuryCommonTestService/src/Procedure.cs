@@ -78,6 +78,14 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         protected virtual void SegmentsOnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
         {
+            if (args.OldItems != null)
+            {
+                foreach (ISegment removed in args.OldItems)
+                {
+                    removed.PropertyChanged -= SegmentOnPropertyChanged;
+                }
+            }
+
             foreach (var segment in Segments)
             {
                 // Every segment gets a reference to the shared list on each change. The handler is
