@@ -254,6 +254,7 @@ namespace CalroVex.MercurySATestService
 
         public override void Dispose()
         {
+            _saASNode.PropertyChanged -= AutoSamplerOnPropertyChanged;
             base.Dispose();
         }
     }
