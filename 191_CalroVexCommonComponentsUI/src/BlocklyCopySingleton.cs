@@ -144,10 +144,11 @@ namespace CalroVex.CommonComponents.UI
             };
         }
         /// <summary>
-        /// Set before copying starts. A second caller returns at once even while the first copy is
-        /// still running, and a failed copy is never retried.
+        /// Set after the copy has finished. A second caller waits while the first copy is still
+        /// running, and a failed copy is tried again on the next call.
         /// </summary>
         private static volatile bool _copied = false;
+        private static readonly object _copyLock = new object();
         /// <summary>
         /// Files named here are written only when missing, so a copy the user already has is not
         /// overwritten.
@@ -182,12 +183,17 @@ namespace CalroVex.CommonComponents.UI
         {
             if(_copied)
                 return;
-            _copied = true;
-            WriteFiles(BlocklyRoot, "CalroVex.Common.VisualMethodBuilder.BlocklyFiles.");
-            WriteFiles(TAPyRoot, "CalroVex.Common.VisualMethodBuilder.TAPyLib.");
-            WriteFiles(SettingsRoot, "CalroVex.Common.VisualMethodBuilder.Settings.");
-            WriteFiles(ExamplesRoot, "CalroVex.Common.VisualMethodBuilder.Examples.");
-            WriteFiles(Path.Combine(MethodBuilderRoot, "Help"), "CalroVex.Common.VisualMethodBuilder.Help.");
+            lock(_copyLock)
+            {
+                if(_copied)
+                    return;
+                WriteFiles(BlocklyRoot, "CalroVex.Common.VisualMethodBuilder.BlocklyFiles.");
+                WriteFiles(TAPyRoot, "CalroVex.Common.VisualMethodBuilder.TAPyLib.");
+                WriteFiles(SettingsRoot, "CalroVex.Common.VisualMethodBuilder.Settings.");
+                WriteFiles(ExamplesRoot, "CalroVex.Common.VisualMethodBuilder.Examples.");
+                WriteFiles(Path.Combine(MethodBuilderRoot, "Help"), "CalroVex.Common.VisualMethodBuilder.Help.");
+                _copied = true;
+            }
         }
 
         /// <summary>
