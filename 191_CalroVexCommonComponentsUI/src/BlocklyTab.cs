@@ -65,6 +65,7 @@ namespace CalroVex.CommonComponents.UI
                        catch (Exception e)
                        {
                            MainAppNotify.NotifyNoDialogDebug("Failed to load the blockly xml into the browser", e);
+                           return;
                        }
                        OnBlocklyLoaded?.Invoke();
                    });
