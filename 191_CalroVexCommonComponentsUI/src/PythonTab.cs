@@ -71,7 +71,7 @@ namespace CalroVex.CommonComponents.UI
         {
             _codeViewer.Location = new System.Drawing.Point(10, 10);
             // Keeps a 10-pixel margin, offset to match the Location of (10, 10) set above.
-            _codeViewer.Size = new System.Drawing.Size(this.Width-10, this.Height - 10);
+            _codeViewer.Size = new System.Drawing.Size(this.Width-20, this.Height - 20);
             base.OnSizeChanged(e);
         }
 
@@ -85,6 +85,8 @@ namespace CalroVex.CommonComponents.UI
             if ( doc != null && doc.IsBlockly ) 
             {
                 _codeViewer.IsReadOnly = false;
+                bool prevInitFlag = initFlag;
+                initFlag = false;
 
                 // Clearing the undo stack and bookmarks keeps them from referring to the replaced
                 // text.
@@ -93,6 +95,7 @@ namespace CalroVex.CommonComponents.UI
                 _codeViewer.Document.BookmarkManager.Clear();
                 _codeViewer.Document.HighlightingStrategy = HighlightingStrategyFactory.CreateHighlightingStrategy("Python");
                 _codeViewer.Document.Insert(0, doc.GeneratePythonSourceFromCurrentUIState());
+                initFlag = prevInitFlag;
 
                 _codeViewer.IsReadOnly = true;
             }
