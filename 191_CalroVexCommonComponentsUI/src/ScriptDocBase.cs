@@ -168,10 +168,10 @@ namespace CalroVex.CommonComponents.UI
             if (DebugState == ScriptDebugState.Completed)
             {
                 ScriptDocumentManager.Instance().HostList.Dump();
-                ScriptDocumentManager.Instance().HostList.Remove(Host);
+                ScriptDocumentManager.Instance().HostList.Remove((IPythonScriptHost)sender);
                 // A new delegate built from the same method and target compares equal, so this
                 // removes the earlier subscription.
-                Host.RunStateChanged -= new EventHandler<ScriptDebugState>(Host_RunStateChanged);
+                ((IPythonScriptHost)sender).RunStateChanged -= new EventHandler<ScriptDebugState>(Host_RunStateChanged);
                 DebugState = ScriptDebugState.Ready; // Reset the state output
                 DoCleanUp();
             }
@@ -429,13 +429,14 @@ namespace CalroVex.CommonComponents.UI
 
         protected void viewPythonSource()
         {
+            bool wasDirty = Dirty;
             bool hasPythonView = GetView(typeof(PythonViewSettings)) != null;
             if (!hasPythonView)
                 AddView(GetOrCreateAppViewFactory().CreateViewSettings(AppViewType.Python));
 
             ActiveView = GetView(typeof(PythonViewSettings));
-            // Switching to the Python view clears the dirty flag.
-            Dirty = false;
+            // Switching to the Python view keeps the dirty flag as it was.
+            Dirty = wasDirty;
         }
 
         /// <summary>
