@@ -230,6 +230,8 @@ namespace CalroVex.CommonComponents.UI
 			// Create a unique temp directory
 			var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Directory.CreateDirectory(path);
+			try
+			{
 			Console.WriteLine(path);
 
 			XElement source = XElement.Parse(this.BlocklySettings.BlocklyContent);
@@ -258,6 +260,8 @@ namespace CalroVex.CommonComponents.UI
 			{ 
 				Console.WriteLine(fileElement);
 				string filePath = fileElement.Value;
+				if (filePath.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
+					continue;
 				string fileName = Path.GetFileName(filePath);
 				//track content check
 				if (filenameCheck.ContainsKey(fileName))
@@ -324,13 +328,16 @@ namespace CalroVex.CommonComponents.UI
 					bool valid = IOHelper.CheckSignature(newFileName, 4, ScriptDocument.IOHelper.SignatureZip);
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				TAMessageBox.Show(ex.Message, "CalroVex TRIOS", System.Windows.Forms.MessageBoxIcon.Error, "");
 			}
-
-			// This runs after the try block. If any step before it throws, the temp directory
-			// stays behind.
-			Directory.Delete(path,true);
+			}
+			finally
+			{
+				// This runs whether or not any step above throws, so the temp directory is removed.
+				Directory.Delete(path,true);
+			}
 		}
 
 		public override bool TweakMenuItem(MenuItemWrapper mi)
