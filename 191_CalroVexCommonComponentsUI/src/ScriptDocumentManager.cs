@@ -310,7 +310,7 @@ namespace CalroVex.CommonComponents.UI
         public bool CloseAllFiles()
         {
             _closeAllMode = CheckSavedScriptForm.CloseAllAction.Ask;
-            List<IAppDoc> scriptItems = GetDocuments();
+            List<IAppDoc> scriptItems = new List<IAppDoc>(GetDocuments());
             bool cancel = false;
 
             foreach (IAppDoc doc in scriptItems)
@@ -343,8 +343,8 @@ namespace CalroVex.CommonComponents.UI
             {
                 // we want to save, but doc is ready only so we must do a save as.
                 PromptReadOnly();
-                SaveAsFile();
-                success = true;
+                success = ScriptFileHelper.SaveAs(doc);
+                if (success) updateDocTitle(doc);
             }
 
             return success;
@@ -389,10 +389,10 @@ namespace CalroVex.CommonComponents.UI
             if (doc.Dirty)
             {
                 if (_closeAllMode == CheckSavedScriptForm.CloseAllAction.SaveAll)
-                    doc.Save();
+                    cancel = doc.Save();
                 else if (_closeAllMode == CheckSavedScriptForm.CloseAllAction.Ask)
                 {
-                    if (CheckSavedScriptForm.CheckSaved(doc, ref _closeAllMode)) doc.Save();
+                    if (CheckSavedScriptForm.CheckSaved(doc, ref _closeAllMode)) cancel = doc.Save();
                     // A Cancel choice stays in _closeAllMode, so the close-all loops that follow
                     // this call see it and stop.
                     if (_closeAllMode == CheckSavedScriptForm.CloseAllAction.Cancel) cancel = false;
@@ -434,15 +434,15 @@ namespace CalroVex.CommonComponents.UI
         {
             string ext = Path.GetExtension(scriptFileName); // ext includes '.'
 
-            // Matching here is exact and case-sensitive. Any other extension throws
+            // Matching here ignores case. Any other extension throws
             // ApplicationException.
-            if (ext == ScriptDocument.FileExtension)
+            if (string.Compare(ext, ScriptDocument.FileExtension, StringComparison.OrdinalIgnoreCase) == 0)
                 return ScriptDocument.LoadFromFile(scriptFileName);
 
-            if (ext == PythonDocument.FileExtension)
+            if (string.Compare(ext, PythonDocument.FileExtension, StringComparison.OrdinalIgnoreCase) == 0)
                 return PythonDocument.LoadFromFile(scriptFileName);
 
-            if (ext == PackageDocument.FileExtension)
+            if (string.Compare(ext, PackageDocument.FileExtension, StringComparison.OrdinalIgnoreCase) == 0)
                 return PackageDocument.LoadFromFile(scriptFileName);
 
             throw new ApplicationException("LoadScriptFile: invalid type");
@@ -506,16 +506,16 @@ namespace CalroVex.CommonComponents.UI
         {
             string directory = useExamples ? ExampleScriptsRoot : ScriptsRoot;
             string filterStr = ScriptDocument.FileDialogFilter;
-            int indScriptFilter = 0;
+            int indScriptFilter = 1;
             int indPythonFilter = -1, indZippedPythonFilter = -1;
 
             if (ShowArchives)
             {
                 filterStr = filterStr + "|" + PackageDocument.FileDialogFilter;
                 // The slots are numbered in the order they are appended: the script filter is
-                // always slot 0, archives take the next slot, then Python. With both on, the
-                // filter string is "script|package|python", so the package slot is 1 and the
-                // Python slot is 2. With only Python on, Python is slot 1. A slot left at -1 never
+                // always slot 1, archives take the next slot, then Python. With both on, the
+                // filter string is "script|package|python", so the package slot is 2 and the
+                // Python slot is 3. With only Python on, Python is slot 2. A slot left at -1 never
                 // matches a returned index.
                 indZippedPythonFilter = indScriptFilter = indScriptFilter + 1;
             }
@@ -527,8 +527,8 @@ namespace CalroVex.CommonComponents.UI
             }
 
             // Preselects the filter that matches the last document type opened. The visual script
-            // type falls through to 0.
-            int filterIndex = 0;
+            // type falls through to 1.
+            int filterIndex = 1;
             if (docType == DocumentType.BlocklyPackage) filterIndex = indZippedPythonFilter;
             else if (docType == DocumentType.PythonSource) filterIndex = indPythonFilter;
 
@@ -747,11 +747,12 @@ namespace CalroVex.CommonComponents.UI
 
             // host may be reused, don't want to duplicate
             foreach (IPythonScriptHost host in _hosts)
-                if (host.FileName == fileName)
+                if (host != hostNew && host.FileName == fileName)
                     host.FileName = string.Empty;
 
             // Every tracked host stays subscribed until Remove is called. Remove ignores hosts
             // that are not in the list.
+            if (_hosts.Contains(hostNew)) return;
             hostNew.RunStateChanged += onRunStateChng;
             _hosts.Add(hostNew);
         }
