@@ -126,6 +126,15 @@ namespace CalroVex.CommonComponents.UI
                 doStartScript();
             else if (DebugState == ScriptDebugState.Finished)
             {
+                // A host replaced by a newer one only detaches itself; the tracked host stays.
+                if (sender != null && !ReferenceEquals(sender, host))
+                {
+                    var finishedHost = sender as IPythonScriptHost;
+                    if (finishedHost != null)
+                        finishedHost.RunStateChanged -= Host_RunStateChanged;
+                    return;
+                }
+
                 doCleanUp();
 
                 if (ExitTRIOSOnFinish)
