@@ -176,7 +176,7 @@ namespace CalroVex.CommonComponents.UI
             {
                 ScriptListViewItem scriptItem = item as ScriptListViewItem;
                 string tmp = (item as ScriptListViewItem).ScriptDoc.FileName;
-                if (scriptItem.ScriptDoc.Id == doc.Id)
+                if (doc != null && scriptItem.ScriptDoc.Id == doc.Id)
                 {
                     return scriptItem;
                 }
