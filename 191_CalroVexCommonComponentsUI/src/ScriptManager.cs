@@ -96,6 +96,9 @@ namespace CalroVex.CommonComponents.UI {
     }
     
     protected override void Dispose(bool disposing) {
+      if (disposing) {
+        (MainApp.App as IScriptApp).ActiveDocumentChanged -= this.ScriptManager_ActiveDocumentChanged;
+      }
       if (disposing && (this.components != null)) {
         this.components.Dispose();
       }
