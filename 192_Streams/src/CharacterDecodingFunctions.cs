@@ -61,7 +61,8 @@ namespace Streams {
         }
 
         private static async ValueTask<int> ReadStreamReaderAsync(StreamReader stream, char[] buffer, int length, CancellationToken ct) {
-            // NOTE: The cancellation token has no way to pass to this function yet
+            // NOTE: ReadBlockAsync takes no token here, so the token is checked before each read
+            ct.ThrowIfCancellationRequested();
             return await stream.ReadBlockAsync(buffer, 0, length).ConfigureAwait(false);
         }
     }
