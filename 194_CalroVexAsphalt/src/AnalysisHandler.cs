@@ -662,9 +662,9 @@ namespace CalroVex.Asphalt
         /// <returns><c>true</c> if the test status is pass or is not a failure test; otherwise, <c>false</c>.</returns>
         public bool GetPassFail(ResultsMatrix matrix)
         {
-            // This compares against resource text, so a non-failure test yields an empty string
-            // and returns false.
-            return (this.GetFailureAnalysis(matrix) == Resources.PassTextReport);
+            // This compares against resource text for failure tests; a non-failure test returns
+            // true.
+            return !this.IsFailureTest || (this.GetFailureAnalysis(matrix) == Resources.PassTextReport);
         }
 
         #endregion
@@ -818,7 +818,7 @@ namespace CalroVex.Asphalt
 
             if (optionalProcedureDocument != null)
             {
-                using (Transaction.On(optionalProcedureDocument))
+                using (Transaction.On(scalars.ScalarPool))
                 {
                     scalars.SetString(AsphaltScalarIds.AsphaltOptionalProcedureFileName, optionalProcedureDocument.FileName);
 
