@@ -1005,11 +1005,14 @@ namespace CalroVex.Asphalt
                     try
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(TestDefinition));
-                        // If Deserialize throws, this reader is not closed here before the catch
-                        // swallows the error.
-                        TextReader textReader = new StreamReader(file);
-                        TestDefinition testDefinition = (TestDefinition)serializer.Deserialize(textReader);
-                        textReader.Close();
+                        // The reader is closed even if Deserialize throws and the catch swallows
+                        // the error.
+                        TestDefinition testDefinition;
+                        using (TextReader textReader = new StreamReader(file))
+                        {
+                            testDefinition = (TestDefinition)serializer.Deserialize(textReader);
+                            textReader.Close();
+                        }
                         // When names clash ignoring case, the first file loaded wins; the file
                         // order comes from Directory.GetFiles.
                         if (FindTestDefinition(testDefinition.Name) == null)
