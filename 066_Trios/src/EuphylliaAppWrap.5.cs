@@ -595,9 +595,9 @@ namespace Trios
             {
                 try
                 {
-                    // BeginInvoke returns an IAsyncResult, not the delegate's result; this cast
-                    // succeeds only when TResult is compatible with IAsyncResult.
-                    result = (TResult)_theForm.BeginInvoke(func);
+                    // BeginInvoke returns an IAsyncResult, not the delegate's result, so no result is given.
+                    _theForm.BeginInvoke(func);
+                    result = default;
                 }
                 catch (ObjectDisposedException)
                 {

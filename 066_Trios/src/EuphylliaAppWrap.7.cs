@@ -394,7 +394,7 @@ namespace Trios
         {
             // An empty group never matches, not even through Windows group membership.
             if (group.Users.Count == 0) return false;
-            var currentUserIdentity = WindowsIdentity.GetCurrent();
+            using var currentUserIdentity = WindowsIdentity.GetCurrent();
 
             // Stored user names are compared against the lower-cased account name, so entries in
             // the group must already be lower case to match.
@@ -486,6 +486,8 @@ namespace Trios
             // Logon type 2 is an interactive logon and 0 selects the default provider; userToken
             // receives the handle on success.
             var loggedIn = LogonUser(userName, domain, password, 2, 0, ref userToken);
+            if (userToken != IntPtr.Zero)
+                CloseHandle(userToken);
             if (!loggedIn)
             {
                 //check to see if the account is locked

@@ -358,10 +358,7 @@ namespace Trios
                     }
                 }
 
-                // HasCommandlineArgument is always true inside this branch, so the serial-number
-                // lookup below never runs.
-                if (!EuphylliaAppWrap.StartupParameters.HasCommandlineArgument
-                    && !options.Offline.Equals("true", StringComparison.OrdinalIgnoreCase)
+                if (!options.Offline.Equals("true", StringComparison.OrdinalIgnoreCase)
                     && !StartupParameters.InstInfoVerified
                     && !String.IsNullOrEmpty(options.InstrumentSerial))
                 {

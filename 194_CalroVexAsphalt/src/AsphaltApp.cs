@@ -224,7 +224,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
         {
             try
             {
-                return (TResult)MainForm.BeginInvoke(func);
+                MainForm.BeginInvoke(func);
             }
             catch (ObjectDisposedException)
             {
@@ -249,6 +249,9 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
 
     [DllImport("advapi32.dll", EntryPoint = "LogonUser")]
     public static extern bool LogonUser(string pszUsername, string pszDomain, string pszPassword, int dwLogonType, int dwLogonProvider, ref nint phToken);
+
+    [DllImport("kernel32.dll", SetLastError = true)]
+    private static extern bool CloseHandle(nint hObject);
 
     private void InitializeVariablesHandler()
     {
@@ -727,7 +730,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
             return false;
         }
 
-        WindowsIdentity current = WindowsIdentity.GetCurrent();
+        using WindowsIdentity current = WindowsIdentity.GetCurrent();
         if (group.Users.Any((IGuardianUser x) => x.Name == current.Name.ToLower()))
         {
             return true;
@@ -784,7 +787,13 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
         }
 
         nint phToken = IntPtr.Zero;
-        return LogonUser(userName, pszDomain, password, 2, 0, ref phToken);
+        bool isValid = LogonUser(userName, pszDomain, password, 2, 0, ref phToken);
+        if (phToken != IntPtr.Zero)
+        {
+            CloseHandle(phToken);
+        }
+
+        return isValid;
     }
 
     public List<IGuardianUser> UsersLinkedToCurrentUser(IGuardianGroup group)
@@ -1040,7 +1049,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
             }
         }
 
-        if (!StartupParameters.HasCommandlineArgument && !string.Equals(options.Offline, bool.TrueString, StringComparison.OrdinalIgnoreCase) && !CalroVex.Asphalt.StartupParameters.InstInfoVerified && !string.IsNullOrEmpty(options.InstrumentSerial))
+        if (!string.Equals(options.Offline, bool.TrueString, StringComparison.OrdinalIgnoreCase) && !CalroVex.Asphalt.StartupParameters.InstInfoVerified && !string.IsNullOrEmpty(options.InstrumentSerial))
         {
             QuadaRio.INSTRUMENT_DATA instrumentData = QuadaRio.ConnectionHelper.GetInstrumentInfoBySerialNumber(options.InstrumentSerial, out bool dataOutDated, mustWait: false);
             if (instrumentData != null)
@@ -1421,6 +1430,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
     protected void OnUnitDisplayNamesChanged()
     {
         EventHandler unitDisplayNamesChanged = this.UnitDisplayNamesChanged;
+        unitDisplayNamesChanged?.Invoke(this, EventArgs.Empty);
     }
 
     private static string GetLastAccessedParams(ref string userLevels, ref string master, ref string serialNo, ref string instType, ref string instVersion)
