@@ -37,12 +37,16 @@ namespace CalroVex.Asphalt
                     var baseKey = "base" + backgroundColor;
                     if (!ButtonCache.ContainsKey(baseKey))
                     {
-                        var newImage = new Bitmap(Resources.ButtonBase);
+                        var baseResource = Resources.ButtonBase;
+                        var newImage = new Bitmap(baseResource);
+                        baseResource.Dispose();
                         // Black keeps the original base image; any other colour is tinted with
                         // ReplaceColor.
                         if (Color.Black != backgroundColor)
                         {
-                            newImage = ReplaceColor(newImage, backgroundColor);
+                            var untinted = newImage;
+                            newImage = ReplaceColor(untinted, backgroundColor);
+                            untinted.Dispose();
                         }
                         ButtonCache.Add(baseKey, newImage);
                     }
@@ -53,8 +57,11 @@ namespace CalroVex.Asphalt
                     var resourceObject = Resources.ResourceManager.GetObject("Adornment_" + adornmentName, CultureInfo.CurrentCulture);
                     if (resourceObject != null)
                     {
-                        var newImage = new Bitmap((Bitmap) resourceObject);
-                        g.DrawImage(newImage, 42 - (newImage.Width / 2), 42 - (newImage.Height / 2));
+                        using (var resourceBitmap = (Bitmap) resourceObject)
+                        using (var newImage = new Bitmap(resourceBitmap))
+                        {
+                            g.DrawImage(newImage, 42 - (newImage.Width / 2), 42 - (newImage.Height / 2));
+                        }
                     }
                     g.Save();
                 }
