@@ -72,8 +72,7 @@ namespace CalroVex.Asphalt
             if (geometry25 != null)
                 geometry25.Events.OnChanged += GeometryScalarChanged;
 
-            // Only the scalar events subscribed here are removed in Dispose; the instrument
-            // settings handler stays attached.
+            // The scalar events subscribed here are removed in Dispose.
             var settings = InstrumentAr as IArInstrumentSettings;
             if (settings != null)
             {
@@ -220,7 +219,7 @@ namespace CalroVex.Asphalt
         }
 
         /// <summary>
-        /// Detaches from the scheduler and geometry events so the monitor can be collected; the
+        /// Detaches from the scheduler, geometry and instrument settings events so the monitor can be collected; the
         /// geometry is looked up again, so a geometry added since construction is not detached.
         /// </summary>
         public void Dispose()
@@ -232,6 +231,9 @@ namespace CalroVex.Asphalt
             var geometry25 = GetGeometry(0.025);
             if (geometry25 != null)
                 geometry25.Events.OnChanged -= GeometryScalarChanged;
+            var settings = InstrumentAr as IArInstrumentSettings;
+            if (settings != null)
+                settings.InstrumentSettingsScalars.Events.OnChanged -= InstrumentSettingsScalarChanged;
         }
 
         private void OnIdle(object sender, EventArgs e)
@@ -332,8 +334,7 @@ namespace CalroVex.Asphalt
         }
 
         /// <summary>
-        /// Uses the NaN-checked date, unlike the plate checks below, which pass the raw geometry
-        /// date.
+        /// Uses the NaN-checked date, as do the plate checks below.
         /// </summary>
         private bool CheckInstrumentInertia()
         {
@@ -399,7 +400,7 @@ namespace CalroVex.Asphalt
             bool calibrationChanged = false;
             if (geometry != null)
             {
-                DateTime lastCalibrated = GeometryArHelper.GetCalibrationDate(ArGeometryCalibrationState.Inertia, geometry);
+                DateTime lastCalibrated = GetLastCalibrationDate(calibrationType);
                 calibrationChanged = CheckCalibrationRequiredStateChanged(calibrationType, lastCalibrated);
             }
             return calibrationChanged;
@@ -410,7 +411,7 @@ namespace CalroVex.Asphalt
             bool calibrationChanged = false;
             if (geometry != null)
             {
-                DateTime lastCalibrated = GeometryArHelper.GetCalibrationDate(ArGeometryCalibrationState.Friction, geometry);
+                DateTime lastCalibrated = GetLastCalibrationDate(calibrationType);
                 calibrationChanged = CheckCalibrationRequiredStateChanged(calibrationType, lastCalibrated);
             }
             return calibrationChanged;
@@ -421,7 +422,7 @@ namespace CalroVex.Asphalt
             bool calibrationChanged = false;
             if (geometry != null)
             {
-                DateTime lastCalibrated = GeometryArHelper.GetCalibrationDate(ArGeometryCalibrationState.GapTemperatureCompensation, geometry);
+                DateTime lastCalibrated = GetLastCalibrationDate(calibrationType);
                 calibrationChanged = CheckCalibrationRequiredStateChanged(calibrationType, lastCalibrated);
             }
             return calibrationChanged;
