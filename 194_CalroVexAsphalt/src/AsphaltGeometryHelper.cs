@@ -608,7 +608,7 @@ namespace CalroVex.Asphalt
             message = string.Empty;
 
             string sourceDirectory = GetGeometriesDirectory();
-            string[] allGeometryFiles = Directory.GetFiles(sourceDirectory, "*" + AsphaltGeometryHelper.GeometryFileExtension);
+            string[] allGeometryFiles = Directory.Exists(sourceDirectory) ? Directory.GetFiles(sourceDirectory, "*" + AsphaltGeometryHelper.GeometryFileExtension) : new string[0];
 
             // create a lower case string so that we can check for matches ignoring case
             geometryFileName = geometryFileName.ToLowerInvariant();
