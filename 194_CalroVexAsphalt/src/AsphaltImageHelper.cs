@@ -112,7 +112,7 @@ namespace CalroVex.Asphalt
                 case AsphaltImage.AttachGeometry:
                     // The plate size is already chosen through the sequence number here, so no
                     // size suffix is added.
-                    sequenceIndex = NominalGeometryDiameter == 25 ? 2 : 5;
+                    sequenceIndex = NominalGeometryDiameter == 25 ? 5 : 2;
                     includeGeometrySize = false;
                     break;
                 case AsphaltImage.Open:
