@@ -1748,6 +1748,7 @@ namespace CalroVex.Asphalt {
                     }
 
                     InstrumentAr.UserAborted = false;
+                    Instrument.RunStateChanged -= InstrumentRunStateChanged;
                     Instrument.RunStateChanged += InstrumentRunStateChanged;
 
                     CreateLocalScalars(CurrentTest);
@@ -1935,6 +1936,7 @@ namespace CalroVex.Asphalt {
 
         private void PerformRepeatTest(double temperature, int testCountForProgress) {
             NumberOfTestsForProgress = testCountForProgress;
+            TestTemperature = temperature;
             CountingTime = false;
             SubStage = RunSubStage.Running;
 
