@@ -103,7 +103,7 @@ namespace CalroVex.Asphalt
 		{
 			// While the zero gap is paused for the user to move the head, the handler itself must
 			// be cancelled, not only this activity.
-			if (CurrentType == AsphaltUtilityType.ZeroGap && WaitingForHeadMovement)
+			if (WaitingForHeadMovement)
 			{
 				if (ZeroGapHandler != null)
 					ZeroGapHandler.Cancel();
@@ -122,7 +122,7 @@ namespace CalroVex.Asphalt
 		/// </summary>
 		public override void Continue()
 		{
-			if (CurrentType == AsphaltUtilityType.ZeroGap && WaitingForHeadMovement)
+			if (WaitingForHeadMovement)
 			{
 				// The waiting state is cleared and the display reset before the handler is
 				// released, so the panel is already showing the zeroing stage when the handler
@@ -195,7 +195,7 @@ namespace CalroVex.Asphalt
 					{
 						// The handler must be attached before the worker thread starts, because
 						// the worker's ZeroGapStage reads it.
-						if (CurrentType == AsphaltUtilityType.ZeroGap)
+						if (CurrentType == AsphaltUtilityType.ZeroGap || CurrentType == AsphaltUtilityType.StartUp || CurrentType == AsphaltUtilityType.ShutDown)
 							SetZeroGapHandler(InstrumentAr.GetHandler("ARZeroGap") as IZeroGapHandler);
 
 						var mainForm = MainApp.App.MainForm as MainAsphaltForm;
@@ -1119,7 +1119,7 @@ namespace CalroVex.Asphalt
 				// ignored without an error.
 				if (InstrumentControllers.GapControl.CurrentGap.IsGapValid)
 				{
-					InstrumentControllers.GapControlBackground.RaiseHead(false);
+					FailReason = InstrumentControllers.GapControlBackground.RaiseHead(false);
 				}
 			}
 		}
@@ -1131,7 +1131,7 @@ namespace CalroVex.Asphalt
 			{
 				if (InstrumentControllers.GapControl.CurrentGap.IsGapValid)
 				{
-					InstrumentControllers.GapControlBackground.GoToCurrentGeometryGap(false);
+					FailReason = InstrumentControllers.GapControlBackground.GoToCurrentGeometryGap(false);
 				}
 			}
 		}
@@ -1185,6 +1185,8 @@ namespace CalroVex.Asphalt
 					LoadResultsDocument(fileName, files, false, out localTestName);
 					if (files.Count > 0)
 					{
+						try
+						{
 						var item = AsphaltActivities.FindTestDefinition(localTestName);
 						if (item != null)
 						{
@@ -1214,12 +1216,16 @@ namespace CalroVex.Asphalt
 							TAMessageBox.Show(MainApp.App.MainForm, Resources.AsphaltUtilities_OldFilePrintout_Old_file_printout, String.Format(Resources.AsphaltUtilities_OldFilePrintout_The_file__0__does_not_appear_to_be_an_Asphalt_file_for_a_known_test__1_, fileName, localTestName), MessageBoxIcon.Exclamation);
 						}
 
+						}
+						finally
+						{
 						// Dispose loaded files
 						foreach (var file in files)
 						{
 							var disposable = file as IDisposable;
 							if (disposable != null)
 								disposable.Dispose();
+						}
 						}
 					}
 					else
