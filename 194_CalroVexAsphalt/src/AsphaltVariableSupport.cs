@@ -76,7 +76,7 @@ namespace CalroVex.Asphalt
 				{
 					// The inner exception's message is shown when there is one, since it usually
 					// holds the real load failure rather than a wrapper message.
-					TAMessageBox.Show(e.InnerException != null ? e.InnerException.Message : e.Message, Properties.Resources.FailedToLoadUserVariables, MessageBoxIcon.Information);
+					TAMessageBox.Show(e.InnerException != null ? e.InnerException.Message : e.Message, Properties.Resources.FailedToLoadUserVariables, MessageBoxIcon.Error);
 					// Rethrown after the message so startup stops; the handler stays null, so a
 					// later call will try again.
 					throw;
