@@ -280,8 +280,13 @@ namespace CalroVex.Asphalt.ClonedComponents
             _limits = new List<ILimitsPool>() { ArInstrumentHelper.GetInstrumentDataSupport(ArInstrument).Limits };
 
             var variablesHandler = ApplicationHelper.VariablesHandler;
+            variablesHandler.VariablePreferences.PreferenceChanged -= VariablePreferencesOnPreferenceChanged;
             variablesHandler.VariablePreferences.PreferenceChanged += VariablePreferencesOnPreferenceChanged;
 
+            if (_panelHelper != null)
+            {
+                _panelHelper.Dispose();
+            }
             _panelHelper = new WinFormScalarFormControlHelper(scalars, variablesHandler, variablesHandler.VariablePreferences, _limits,
                 null, 0, this) { ErrorProvider = ErrorProvider };
 

@@ -274,7 +274,10 @@ namespace CalroVex.InstrumentARUI.Panels
         {
             _limits = new List<ILimitsPool> { ArInstrumentHelper.GetInstrumentDataSupport(ArInstrument).Limits };
             IVariablesHandler variablesProvider = ApplicationHelper.VariablesHandler;
+            variablesProvider.VariablePreferences.PreferenceChanged -= VariablePreferencesOnPreferenceChanged;
             variablesProvider.VariablePreferences.PreferenceChanged += VariablePreferencesOnPreferenceChanged;
+            if (_panelHelper != null)
+                _panelHelper.Dispose();
             _panelHelper = new WinFormScalarFormControlHelper(scalars,
                 variablesProvider,
                 variablesProvider.VariablePreferences,
