@@ -385,13 +385,13 @@ namespace CalroVex.MercurySDTCalibrationService
                         // Only the first cell-constant test goes in this block, keeping the older
                         // layout readable. The remaining tests are appended after the RevCp data
                         // further down.
-                        writer.Write(CellConstantCalTests != null ? 1 : 0);
+                        writer.Write(CellConstantCalTests != null && CellConstantCalTests.Count != 0 ? 1 : 0);
                         if (CellConstantCalTests != null && CellConstantCalTests.Count != 0)
                         {
                             AddTestToStream(writer, CellConstantCalTests[0]);
                         }
 
-                        writer.Write(CellConstantVerifyTests != null ? 1 : 0);
+                        writer.Write(CellConstantVerifyTests != null && CellConstantVerifyTests.Count != 0 ? 1 : 0);
                         if (CellConstantVerifyTests != null && CellConstantVerifyTests.Count != 0)
                         {
                             AddTestToStream(writer, CellConstantVerifyTests[0]);
@@ -406,7 +406,7 @@ namespace CalroVex.MercurySDTCalibrationService
                         // Version-4 tail: the count of the remaining verification tests and then
                         // the tests themselves, starting from index 1. For example, three verify
                         // tests write 2 here, followed by tests 1 and 2.
-                        if (CellConstantVerifyTests != null)
+                        if (CellConstantVerifyTests != null && CellConstantVerifyTests.Count != 0)
                         {
                             writer.Write(CellConstantVerifyTests.Count() - 1);
                             if (CellConstantVerifyTests.Count > 1)
@@ -420,7 +420,7 @@ namespace CalroVex.MercurySDTCalibrationService
 
                         // Same tail for the calibration list, written after the verification tail.
                         // The loader reads them in this order.
-                        if (CellConstantCalTests != null)
+                        if (CellConstantCalTests != null && CellConstantCalTests.Count != 0)
                         {
                             writer.Write(CellConstantCalTests.Count() - 1);
                             if (CellConstantCalTests.Count > 1)
@@ -615,7 +615,7 @@ namespace CalroVex.MercurySDTCalibrationService
 
                     // Version 4 appends the remaining cell-constant tests after RevCp. Each tail
                     // is read only when the list already has its first test, matching how the save
-                    // side writes a tail only for a non-null list.
+                    // side writes a tail only for a non-empty list.
                     if (version >= 4)
                     {
                         if (CellConstantVerifyTests != null && CellConstantVerifyTests.Count >= 1)
