@@ -220,8 +220,8 @@ namespace CalroVex.Mercury.SDTUI.Options
                     // every edit ends with Sort and fill.
                     float oldTemp = Standard.TempCapacityDict.ToList()[rowIndex].Key;
                     float oldCp = Standard.TempCapacityDict.ToList()[rowIndex].Value;
-                    // Remove runs before Add, so entering the same temperature again does not
-                    // collide with its own key.
+                    // A temperature that a row already holds, this row included, leaves the
+                    // table unchanged.
                     if (!Standard.TempCapacityDict.ContainsKey(valFloat))
                     {
                         Standard.TempCapacityDict.Remove(oldTemp);
