@@ -176,6 +176,26 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>An HR-20 whose instrument id is of its type (5332-) takes it as its serial number.</summary>
+        [Fact]
+        public void AnHr20TakesAnIdOfItsTypeAsItsSerialNumber()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address), "HR-20"))
+            {
+                var instrument = (ArInstrument)ArInstrumentFactory.CreateArInstrument(InstrumentType.HR20, Address,
+                    host.Prefs, (IInstrumentArUserInterface)new NoUserInterface().GetTransparentProxy());
+                try
+                {
+                    Assert.Equal("5332-4103", instrument.SerialNumber);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
         [Fact]
         public void ACommandTheInstrumentRefusesFailsTheConnectionWithItsError()
         {
