@@ -446,6 +446,41 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
+        /// Instrument > Calibrations > Compliance, whose measurement runs but whose end (the unlock) the instrument refuses:
+        /// the calibration fails with that error instead of waiting for its value to be accepted.
+        /// </summary>
+        [Fact]
+        public void AComplianceCalibrationWhoseEndTheInstrumentRefusesFails()
+        {
+            const string address = "127.0.0.131";
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(address)))
+            {
+                ArInstrument instrument = Connect(host, address);
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(false);
+                try
+                {
+                    var plate = (ArParallelPlate)instrument.GeometryFactory.Create(GeometryType.ParallelPlate);
+                    var handler = (ICalibrationBase)instrument.GetHandler(ArMenuCommands.ArCalibrateCompliance, plate);
+                    device.Refused.Add("KEYUNLOCK");
+                    handler.Perform();
+
+                    Assert.True(SpinWait.SpinUntil(() => handler.CalibratingState == CalibratingState.Failed || handler.CalibratingState == CalibratingState.WaitingForAccept, 30000),
+                        "the calibration did not end");
+                    Assert.Equal(CalibratingState.Failed, handler.CalibratingState);
+                    Assert.Contains("KEYUNLOCK", device.Received);
+                }
+                finally
+                {
+                    device.Refused.Remove("KEYUNLOCK");
+                    ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
         /// Geometry > New: the document the New Geometry wizard makes from the instrument's geometry factory
         /// (NewGeometryWizardForm.CreateGeometryDocument), saved, and loaded back as the geometry manager loads each stored
         /// file (LoadFiles), with its default view, the geometry view its own factory makes.
