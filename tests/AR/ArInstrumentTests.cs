@@ -649,6 +649,49 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>
+        /// Oscillatory maps as the mapper keeps them (AddMap, then StoreMaps), each by a handler made as at a start of the
+        /// program: a map added before the stored ones were read is stored beside them, not in their place.
+        /// </summary>
+        [Fact]
+        public void AMapAddedAfterAStartIsStoredBesideTheMapStoredBefore()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    OscillatoryMapHandler Started() => (OscillatoryMapHandler)Activator.CreateInstance(instrument.OscillatoryMapHandlerInternal.GetType(), instrument);
+                    foreach (double amplitude in new[] { 1.0, 2.0 })
+                    {
+                        var map = new OscillatoryMap { TestType = OscillatoryMap.MapTestType.ConstantAmplitude, ConstantValue = amplitude, StartValue = 1, EndValue = 10, NumberOfPoints = 1 };
+                        map.AppendValues(1, 1);
+                        OscillatoryMapHandler handler = Started();
+                        handler.AddMap(map);
+                        handler.StoreMaps();
+                    }
+                    Assert.Equal(new[] { 1.0, 2.0 }, Started().Maps.Select(map => map.ConstantValue));
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A row of the transient data file (little-endian integers, the time divisor first) as its reader splits it: a sample
+        /// whose bytes are all ones is -1, the instrument's two's complement.
+        /// </summary>
+        [Fact]
+        public void ATransientSampleOfAllOnesIsReadAsMinusOne()
+        {
+            MethodInfo extract = typeof(ArInstrument).Assembly.GetType("CalroVex.CommonComponents.InstrumentAR.Oscillation.TransientDataCollector", true).GetMethod("ExtractValues");
+            var values = (List<double>)extract.Invoke(null, new object[] { new byte[] { 0, 0, 0, 0, 0xFF, 0xFF, 0xFF, 0xFF }, new List<int> { 4, -4 }, new List<double> { 1, 1 } });
+            Assert.Equal(new[] { -1.0 }, values);
+        }
+
         /// <summary>A compliance shown in cm²/dyn: 1e-3 1/Pa is 1e-4 cm²/dyn.</summary>
         [Fact]
         public void AComplianceInDynUnitsIsTheInverseOfAModulus()
