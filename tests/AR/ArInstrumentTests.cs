@@ -702,6 +702,132 @@ namespace CalroVex.Tests.AR
             Assert.Equal(1e-4, host.VariablesHandler.GetVariable(VariableConstants.Compliance).ConvertToDisplay(1e-3, preferences, null), 15);
         }
 
+        /// <summary>
+        /// OWCh analysis averaging every fourth bin over five bins, up to the top bin of the spectrum: the last point
+        /// is written too (header and the points at 1, 5 and 9 Hz).
+        /// </summary>
+        [Fact]
+        public void AnOwchAnalysisAveragingUpToTheTopBinWritesItsLastPoint()
+        {
+            string fout = Path.Combine(Path.GetTempPath(), "owch-" + Guid.NewGuid().ToString("N"));
+            var bins = Enumerable.Repeat(new System.Numerics.Complex(1, 1), 10).ToArray();
+            try
+            {
+                CalroVex.Rheology.AR.InstrumentAR.OWCh.OWChReplicatePythonAnalysis.GenerateCorrelatedData(bins, bins, bins,
+                    Enumerable.Range(1, 10).Select(k => (double)k).ToArray(), 0.01, 1, 10, 4, 1, false, 0, 0, 0, 1, 0, fout);
+                Assert.Equal(4, File.ReadAllLines(fout + "-Trios-csharp.csv").Length);
+            }
+            finally
+            {
+                File.Delete(fout + "-csharp.csv");
+                File.Delete(fout + "-Trios-csharp.csv");
+            }
+        }
+
+        /// <summary>
+        /// Auto strain adjust (the conditioning options step's handler, called by an oscillation step before each point):
+        /// a torque above the maximum cuts the displacement by as much as it is over, but by no more than the step's
+        /// adjust (10%) per point.
+        /// </summary>
+        [Fact]
+        public void AutoStrainCutsTheDisplacementByTheTorqueExcessUpToItsAdjustPerPoint()
+        {
+            using var host = new JobsHost();
+            var scalars = new CalroVex.CommonComponents.General.ScalarPool();
+            scalars[ARScalarIds.ARProcedureControlledStrainVariable].SetValue(0); // displacement
+            scalars[ARScalarIds.ArProcedureMinDisplacement].SetValue(1e-6);
+            scalars[ARScalarIds.ArProcedureMaxDisplacement].SetValue(1.0);
+            scalars[ARScalarIds.ArProcedureAutoStrainAdjust].SetValue(10.0);
+            scalars[RheologyScalarIds.ProcedureMinTorque].SetValue(1e-6);
+            scalars[RheologyScalarIds.ProcedureMaxTorque].SetValue(1e-3);
+            object handler = Activator.CreateInstance(typeof(ArInstrument).Assembly.GetType("CalroVex.CommonComponents.InstrumentAR.Conditioning.AutoStrainAdjustHandler"), scalars);
+            handler.GetType().GetProperty("Enabled").SetValue(handler, true);
+            double BeforePoint(int point, double torque)
+            {
+                handler.GetType().GetMethod("BeforePoint").Invoke(handler, new object[] { point, null, torque, 0.01, double.NaN, false });
+                return (double)handler.GetType().GetProperty("CommandedDisplacement").GetValue(handler);
+            }
+            Assert.Equal(0.01, BeforePoint(0, 1e-3));
+            Assert.Equal(0.01 / 1.001, BeforePoint(1, 1.001e-3), 12); // 0.1% over: 0.1% less
+            Assert.Equal(0.01 / 1.001 / 1.1, BeforePoint(2, 1e-2), 12); // ten times over: 10% less, not 90%
+        }
+
+        /// <summary>A repeated creep of 1.5 s creep and 2.5 s recovery, twice: each zone's times run from its own phase's start to its length.</summary>
+        [Fact]
+        public void ARepeatedCreepWithHalfSecondsGivesEachZoneItsOwnPhasesTimes()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    AsphaltResultsDoc doc = Experiment(host, instrument, 1);
+                    IProcedure creep = instrument.ProcedureFactory.CreateProcedure(InstrumentType.DHR2, ProcedureType.Step, StepRampType.RepeatedCreep);
+                    creep.ScalarPool[ARScalarIds.ARProcedureControlledStressVariable].SetValue((int)CalroVex.CommonComponents.InstrumentAR.Creep.CreepVariable.Torque);
+                    creep.ScalarPool[RheologyScalarIds.ProcedureTorque].SetValue(1e-4);
+                    creep.ScalarPool[ARScalarIds.ARProcedureCreepTime].SetValue(1.5);
+                    creep.ScalarPool[ARScalarIds.ARProcedureRecoveryTime].SetValue(2.5);
+                    creep.ScalarPool[ARScalarIds.ARProcedureNumberOfRepeats].SetValue(2);
+                    doc.Procedure.RemoveStep(0);
+                    doc.Procedure.AddStep(creep);
+                    Assert.True(Start(instrument, doc).Wait(TimeSpan.FromSeconds(60)), "the run did not end");
+                    Assert.Contains("REPASPH 0.0001 1.5 2.5 2 1", device.Received);
+                    Assert.Equal(4, doc.Results.Count);
+                    for (int zone = 0; zone < 4; zone++)
+                    {
+                        // Its points on a 0.1 s grid, each placed a step ahead (RepeatedCreepStep.StoreInterpolatedData).
+                        double phase = zone % 2 == 0 ? 1.5 : 2.5;
+                        IResultsMatrixDataRead points = doc.Results[zone].Matrix;
+                        Assert.Equal(0.1, points.GetDouble(VariableConstants.ZoneTimeSeconds, 0), 6);
+                        Assert.InRange(points.GetDouble(VariableConstants.ZoneTimeSeconds, points.PointCount - 1), phase, phase + 0.1 + 1e-6);
+                    }
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A touchscreen upgrade (the firmware update's) whose link drops, so that a send throws, ends
+        /// instead of leaving its caller waiting for ever.
+        /// </summary>
+        [Fact]
+        public void ATouchscreenUpgradeWhoseLinkDropsEnds()
+        {
+            using var host = new JobsHost();
+            var touchscreen = new CalroVex.CommonComponents.InstrumentAR.Touchscreen.ArTouchscreen(null, "", new DroppingTouchscreenLink());
+            var upgrade = new Thread(() => touchscreen.Upgrade(new byte[16])) { IsBackground = true };
+            upgrade.Start();
+            Assert.True(upgrade.Join(TimeSpan.FromSeconds(20)), "the upgrade did not end");
+        }
+
+        /// <summary>A touchscreen link that drops when an upgrade stops the touchscreen: that send throws.</summary>
+        private sealed class DroppingTouchscreenLink : CalroVex.Rheology.AR.InstrumentAR.Touchscreen.IDhrInstrument
+        {
+            public bool IsConnected => true;
+            public void Disconnect() { }
+            public CalroVex.MercuryDeviceSupport.InstrumentConnectResult Connect(string ipAddress) => throw new NotSupportedException();
+            public CalroVex.MercuryDeviceSupport.InstrumentCommand SendCommand(CalroVex.Common.MercuryDeviceSupport.IInstrumentItemBinaryWritable parameters,
+                Action<CalroVex.MercuryDeviceSupport.InstrumentCommand> onCompletionDelegate = null) =>
+                parameters is CalroVex.CommonComponents.InstrumentAR.Touchscreen.Commands.ArTouchscreenStopCommand ? throw new IOException("the link dropped") : null;
+        }
+
+        /// <summary>
+        /// A reading more than the tolerance off a negative set value (a velocity or torque the other way) is
+        /// flagged, as one off the same positive value is (the checks of the oscillation and flow steps).
+        /// </summary>
+        [Fact]
+        public void AReadingOffANegativeSetValueBeyondItsToleranceIsFlagged()
+        {
+            var check = typeof(ArInstrument).Assembly.GetType("CalroVex.CommonComponents.InstrumentAR.TestValueLimits").GetMethod("CheckValuePercentDifference");
+            Assert.Equal(ResultsValueStoredFlags.Partial, check.Invoke(null, new object[] { 1.2, 1.0, 5.0, ResultsValueStoredFlags.Partial }));
+            Assert.Equal(ResultsValueStoredFlags.Partial, check.Invoke(null, new object[] { -1.2, -1.0, 5.0, ResultsValueStoredFlags.Partial }));
+            Assert.Equal(ResultsValueStoredFlags.Stored_NoFlags, check.Invoke(null, new object[] { -1.02, -1.0, 5.0, ResultsValueStoredFlags.Partial }));
+        }
+
         /// <summary>Instrument > Calibrations: the Temperature System tab's zero-heat-flow section and the Accessories tab's magneto section are made.</summary>
         [Fact]
         public void TheZeroHeatFlowAndMagnetoCalibrationSectionsAreMade()
