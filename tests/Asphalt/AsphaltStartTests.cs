@@ -88,6 +88,20 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
+        /// Utilities' Start Up, each of its prompts answered with Continue as a user does: after the instrument's INIT the gap
+        /// is zeroed on the stand-in (GAPZERO), and the action ends without an error.
+        /// </summary>
+        [Fact]
+        public void StartUpZeroesTheGapOnTheStandIn()
+        {
+            string[] lines = Start("StartUp");
+            Assert.True(lines.Any(l => l.StartsWith("start up ended")), string.Join("\n", lines));
+            Assert.Contains("errors none", lines);
+            string[] received = lines.Last().Substring("received ".Length).Split(new[] { "; " }, StringSplitOptions.None);
+            Assert.True(Array.IndexOf(received, "INIT") >= 0 && Array.IndexOf(received, "GAPZERO") > Array.IndexOf(received, "INIT"), lines.Last());
+        }
+
+        /// <summary>
         /// The Main activity's Calibrate tab, Instrument inertia, Calibrate, Continue, then Accept once measured, as a user
         /// clicks them, in this process on the stand-in at 127.0.0.99: the free oscillation runs on the stand-in, and the
         /// inertia it measures (the stand-in's own) becomes the AR's and is written to it (with the selected plate's, none).
@@ -250,6 +264,30 @@ namespace CalroVex.Tests.Asphalt
                 };
                 var panel = (UtilitiesPanel)utilities.GetMainPanel();
                 Call(panel, "ButtonClicked", All(panel).Single(c => c.Name == "zeroGapButton"), EventArgs.Empty);
+                watch.Start();
+                return;
+            }
+            if (Environment.GetEnvironmentVariable("ASPHALT_JOB") == "StartUp")
+            {
+                // Utilities' Start Up button, as its click calls it; its action runs on a thread of its own, and each prompt
+                // it waits at is answered with Continue, until the action ends.
+                AsphaltUtilities utilities = form.ActivitiesHandler.UtilitiesHandler;
+                var watch = new System.Windows.Forms.Timer { Interval = 100 };
+                DateTime giveUp = DateTime.Now.AddSeconds(60);
+                bool ended = false;
+                utilities.ActionCompleted += (a, b) => ended = true;
+                watch.Tick += (a, b) =>
+                {
+                    if (ended || DateTime.Now > giveUp)
+                    {
+                        watch.Stop();
+                        Finish(app, "start up " + (ended ? "ended" : "stopped") + (utilities.FailReason.IsNoError ? "" : " " + utilities.FailReason) + ": " + utilities.CurrentPrompt);
+                    }
+                    else if (utilities.DoAllowContinue)
+                        utilities.Continue();
+                };
+                var panel = (UtilitiesPanel)utilities.GetMainPanel();
+                Call(panel, "ButtonClicked", All(panel).Single(c => c.Name == "startUpButton"), EventArgs.Empty);
                 watch.Start();
                 return;
             }
