@@ -117,5 +117,20 @@ namespace CalroVex.Tests.Mercury
             foreach (var type in SaTestTypes.GetAllTypes())
                 Assert.NotNull(sa.GetProcedureOfType(type.Key, 600f, 0f));
         }
+
+        /// <summary>An SA procedure's setup section sent to a version-0 SA is read back by that version to its end.</summary>
+        [Fact]
+        public void ASetupSectionSentToAVersionZeroSaIsReadBackToItsEnd()
+        {
+            using (var stream = new System.IO.MemoryStream())
+            {
+                var writer = new System.IO.BinaryWriter(stream);
+                new InstrumentMercuryTypesSa.Actions.Commands.Cortex.SASetupSectionData().WriteToBinary(writer, 0);
+                writer.Flush();
+                stream.Position = 0;
+                new InstrumentMercuryTypesSa.Actions.Commands.Cortex.SASetupSectionData().ReadFromBinary(new System.IO.BinaryReader(stream), 0);
+                Assert.Equal(stream.Length, stream.Position);
+            }
+        }
     }
 }
