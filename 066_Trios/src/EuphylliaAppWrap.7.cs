@@ -487,7 +487,7 @@ namespace Trios
             // receives the handle on success.
             var loggedIn = LogonUser(userName, domain, password, 2, 0, ref userToken);
             if (userToken != IntPtr.Zero)
-                CloseHandle(userToken);
+                CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager.NativeMethods.CloseHandle(userToken);
             if (!loggedIn)
             {
                 //check to see if the account is locked

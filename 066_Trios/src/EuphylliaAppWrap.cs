@@ -838,9 +838,6 @@ namespace Trios
         public static extern bool LogonUser(string pszUsername, string pszDomain, string pszPassword,
             int dwLogonType, int dwLogonProvider, ref IntPtr phToken);
 
-        [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern bool CloseHandle(IntPtr hObject);
-
         #endregion
 
         #region Constants

@@ -250,9 +250,6 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
     [DllImport("advapi32.dll", EntryPoint = "LogonUser")]
     public static extern bool LogonUser(string pszUsername, string pszDomain, string pszPassword, int dwLogonType, int dwLogonProvider, ref nint phToken);
 
-    [DllImport("kernel32.dll", SetLastError = true)]
-    private static extern bool CloseHandle(nint hObject);
-
     private void InitializeVariablesHandler()
     {
         AsphaltVariableSupport.Instance.InitializeVariablesHandler();
@@ -790,7 +787,7 @@ public class AsphaltApp : IMainApp, IVariablesApp, IHasInstrument, IAppInstrumen
         bool isValid = LogonUser(userName, pszDomain, password, 2, 0, ref phToken);
         if (phToken != IntPtr.Zero)
         {
-            CloseHandle(phToken);
+            CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager.NativeMethods.CloseHandle(phToken);
         }
 
         return isValid;
