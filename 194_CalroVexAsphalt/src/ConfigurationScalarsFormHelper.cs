@@ -41,10 +41,12 @@ namespace CalroVex.Asphalt
 			}
 
 			//Setup the pane;
+			ScalarPanelHelper?.Dispose();
 			ScalarPanelHelper = PanelHelper.InitializePanelHelper(mainPanel, LocalScalars.ScalarPool, parent, errorProvider, keepTrailingZeroes, true);
 
 			if (ScalarPanelHelper != null)
 			{
+				LocalScalars.ScalarPool.Events.OnChanged -= ScalarsChanged;
 				LocalScalars.ScalarPool.Events.OnChanged += ScalarsChanged;
 			}
 		}
