@@ -631,13 +631,12 @@ namespace CalroVex.Asphalt {
                     try {
                         setup.OnInitializationComplete();
                     } catch (Exception exception) {
-                        // The failure is logged as a notification and traced, then rethrown so
-                        // startup does not pass over it.
+                        // The failure is logged as a notification and traced, and startup then
+                        // finishes so the panels are resumed.
                         if (AppInstance != null) {
                             AppInstance.NotifyNoDialog(NotificationLevel.Error, 10000, Resources.NotifyUnhandledException + exception.ToString().ToLower().Replace("unhandled", string.Empty), null, false);
                         }
                         Trace.WriteLine(exception.Message);
-                        throw;
                     }
                 }
             } else {
@@ -648,8 +647,7 @@ namespace CalroVex.Asphalt {
                 // Closing disposed the form and its panels: there is nothing left to draw.
                 return;
             }
-            // Drawing is resumed for the three panels suspended in MainAsphaltFormLoad. The
-            // exception rethrown above skips this.
+            // Drawing is resumed for the three panels suspended in MainAsphaltFormLoad.
             AsphaltUtilities.ResumeDrawing(activityPanel);
             AsphaltUtilities.ResumeDrawing(marqueePanel);
             AsphaltUtilities.ResumeDrawing(statusPanel);
@@ -688,6 +686,8 @@ namespace CalroVex.Asphalt {
 
                 if (stateType == FormWindowState.Maximized) {
                     WindowState = FormWindowState.Maximized;
+                } else {
+                    WindowState = FormWindowState.Normal;
                 }
             } catch (Exception) { }
         }
