@@ -25,6 +25,7 @@ namespace CalroVex.Asphalt.Panels
     {
         private readonly AsphaltActivities _activitiesHandler;
         private IInstrument _instrument;
+        private IArInstrumentControllers _hookedControllers;
         private ICalibrationBase _calibrationBase;
         private Timer _mrcVisibleTimer;
         private bool _showTimerForITDC;
@@ -88,12 +89,14 @@ namespace CalroVex.Asphalt.Panels
                 {
                     _instrument.RunStateChanged -= InstrumentRunStateChanged;
                     // Gap and temperature events are hooked only while the instrument is online.
-                    // Unsubscribing checks IsOnline again, so an instrument whose online state
-                    // changed in between may keep or miss those handlers.
-                    if (_instrument.IsOnline)
+                    // Unsubscribing does not depend on the online state, so the handlers are
+                    // removed even if that state changed in between; an instrument that was
+                    // offline has no controllers to create now.
+                    if (_hookedControllers != null)
                     {
-                        InstrumentControllers.GapControl.GapMovingStateChanged -= GapControl_GapMovingStateChanged;
-                        InstrumentControllers.TemperatureControl.TemperatureSystemChanged -= TemperatureControl_TemperatureSystemChanged;
+                        _hookedControllers.GapControl.GapMovingStateChanged -= GapControl_GapMovingStateChanged;
+                        _hookedControllers.TemperatureControl.TemperatureSystemChanged -= TemperatureControl_TemperatureSystemChanged;
+                        _hookedControllers = null;
                     }
                 }
 
@@ -104,8 +107,9 @@ namespace CalroVex.Asphalt.Panels
                     _instrument.RunStateChanged += InstrumentRunStateChanged;
                     if (_instrument.IsOnline)
                     {
-                        InstrumentControllers.GapControl.GapMovingStateChanged += GapControl_GapMovingStateChanged;
-                        InstrumentControllers.TemperatureControl.TemperatureSystemChanged += TemperatureControl_TemperatureSystemChanged;
+                        _hookedControllers = InstrumentControllers;
+                        _hookedControllers.GapControl.GapMovingStateChanged += GapControl_GapMovingStateChanged;
+                        _hookedControllers.TemperatureControl.TemperatureSystemChanged += TemperatureControl_TemperatureSystemChanged;
                     }
                     // Initializing is true while the scalar helper binds controls, so code that
                     // checks it can ignore changes made during setup.
@@ -183,7 +187,12 @@ namespace CalroVex.Asphalt.Panels
             _notifyTimeExpired = notifyTimeExpired;
             labViewControl1.InitialTime = (uint)duration;
             // Adding the timer to components means it is disposed with the panel. A second call
-            // creates a new timer without stopping the previous one.
+            // stops the previous timer before creating a new one.
+            if (TimerDisplayControllerTimer != null)
+            {
+                TimerDisplayControllerTimer.Tick -= TimerDisplayController_Tick;
+                TimerDisplayControllerTimer.Stop();
+            }
             TimerDisplayControllerTimer = new Timer(components) { Interval = 500 };
             TimerDisplayControllerTimer.Tick += TimerDisplayController_Tick;
             _showTimerForITDC = true;
@@ -501,7 +510,7 @@ namespace CalroVex.Asphalt.Panels
                 mrcBox1.Visible = true;
                 if (_mrcVisibleTimer == null)
                 {
-                    _mrcVisibleTimer = new Timer { Interval = 30 };
+                    _mrcVisibleTimer = new Timer(components) { Interval = 30 };
                     _mrcVisibleTimer.Tick += mrcVisibleTimer_Tick;
                 }
                 _mrcVisibleTimer.Start();
