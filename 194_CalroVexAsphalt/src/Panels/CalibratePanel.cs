@@ -105,8 +105,8 @@ namespace CalroVex.Asphalt.Panels
 		{
 			ClearPanelStack();
 			Handler.ShowingTopLevelPanel(true);
-			// The main menu replaces whatever PopPanel restored without disposing it.
-			SetPanel(new CalibrateMainMenuPanel(AsphaltCalibrationType.Select, Handler), false);
+			// The main menu replaces and disposes whatever PopPanel restored.
+			SetPanel(new CalibrateMainMenuPanel(AsphaltCalibrationType.Select, Handler), true);
 			Handler.SetMarquee();
 			Handler.SetWatermark();
 		}
