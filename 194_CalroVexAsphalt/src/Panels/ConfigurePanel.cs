@@ -129,6 +129,11 @@ using CalroVex.Common.General;
                 // The page's first child is moved onto this panel because tabControl1 is hidden
                 // from construction on. Whatever is in SelectedControl must be put back on its tab
                 // page before another page takes its place.
+                Controls.Remove(SelectedControl);
+                if (SelectedControl is ConfigureTestPanel)
+                    SelectedControl.Dispose();
+                else
+                    tabControl1.SelectedTab.Controls.Add(SelectedControl);
                 tabControl1.SelectedTab = tabControl1.TabPages[nextTabPageIndex];
                 SelectedControl = tabControl1.SelectedTab.Controls[0];
                 tabControl1.SelectedTab.Controls.Remove(SelectedControl);
@@ -158,7 +163,13 @@ using CalroVex.Common.General;
                 if (tabControl1 != null && tabControl1.SelectedIndex >= 0 && tabControl1.SelectedIndex < tabControl1.TabPages.Count)
                 {
                     Controls.Remove(SelectedControl);
-                    tabControl1.SelectedTab.Controls.Add(SelectedControl);
+                    if (SelectedControl is ConfigureTestPanel)
+                    {
+                        SaveConfigurationSettingsIfChanged(SelectedControl);
+                        SelectedControl.Dispose();
+                    }
+                    else
+                        tabControl1.SelectedTab.Controls.Add(SelectedControl);
                     SelectedControl = null;
 
                     TabPage tabPage = tabControl1.TabPages[tabControl1.SelectedIndex];
@@ -173,7 +184,8 @@ using CalroVex.Common.General;
                 }
 
                 SizeChanged -= this.PanelSizeChanged;
-                Handler.SelectionChanged -= Handler_SelectionChanged;
+                if (Handler != null)
+                    Handler.SelectionChanged -= Handler_SelectionChanged;
             }
             _alreadyDisposed = true;
             Handler = null;
@@ -208,6 +220,10 @@ using CalroVex.Common.General;
                 // is picked. Reordering these steps would save against the new page instead.
                 Controls.Remove(SelectedControl);
                 SaveConfigurationSettingsIfChanged(SelectedControl);
+                if (SelectedControl is ConfigureTestPanel)
+                    SelectedControl.Dispose();
+                else
+                    tabControl1.SelectedTab.Controls.Add(SelectedControl);
                 tabControl1.SelectedTab = tabControl1.TabPages[nextTabPageIndex];
                 SelectedControl = tabControl1.SelectedTab.Controls[0];
                 tabControl1.SelectedTab.Controls.Remove(SelectedControl);
@@ -324,8 +340,10 @@ using CalroVex.Common.General;
 
         void AddTokenClick(object sender, EventArgs e)
         {
-            TokenDialog dlg = new TokenDialog(textBoxDefaultTemplate, (FileTokenHelper)null);
-            dlg.ShowDialog(this);
+            using (TokenDialog dlg = new TokenDialog(textBoxDefaultTemplate, (FileTokenHelper)null))
+            {
+                dlg.ShowDialog(this);
+            }
         }
 
         void SetDirectoryClick(object sender, EventArgs e)
