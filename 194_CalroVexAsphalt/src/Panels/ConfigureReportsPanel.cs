@@ -214,7 +214,7 @@ namespace CalroVex.Asphalt.Panels {
             // radioButtonASTM
             // 
             resources.ApplyResources(radioButtonASTM, "radioButtonASTM");
-            radioButtonASTM.Checked = true;
+            radioButtonASTM.Checked = false;
             radioButtonASTM.Name = "radioButtonASTM";
             radioButtonASTM.TabStop = true;
             radioButtonASTM.UseVisualStyleBackColor = true;
