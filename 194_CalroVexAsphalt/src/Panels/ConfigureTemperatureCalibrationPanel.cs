@@ -409,7 +409,7 @@ namespace CalroVex.Asphalt.Panels {
 			this.uppTablePanel.Controls.Add(this.Link_UPPCoolingFluidAirCooled_E, 1, 2);
 			this.uppTablePanel.Controls.Add(this.Link_UPPCirculatorSetTemperature_D, 0, 3);
 			this.uppTablePanel.Controls.Add(this.Link_UPPCirculatorSetTemperature_U, 2, 3);
-			this.uppTablePanel.Controls.Add(this.ContTempOpRangeValue, 0, 4);
+			this.uppTablePanel.Controls.Add(this.ContTempOpRangeValue, 1, 4);
 			this.uppTablePanel.Controls.Add(this.ContTempOpRangeLabel, 0, 4);
 			this.uppTablePanel.Controls.Add(this.Link_UPPCirculatorSetTemperature__U, 2, 4);
 			this.uppTablePanel.Name = "uppTablePanel";
