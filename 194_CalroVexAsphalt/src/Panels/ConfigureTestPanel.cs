@@ -99,7 +99,7 @@ namespace CalroVex.Asphalt.Panels
 
         private void DisposeMain(bool disposing)
         {
-            if (disposing)
+            if (disposing && TestHelper != null)
             {             
                 // Unsubscribing a handler that was never attached has no effect, so this is fine
                 // even if no form loaded.
