@@ -26,7 +26,7 @@ namespace CalroVex.Asphalt.Panels
         }
 
         [System.ComponentModel.DefaultValue(8)]
-        public int GraphAxisFontSize { get; set; }
+        public int GraphAxisFontSize { get; set; } = 8;
 
         protected override Panel MainPanel
 		{
