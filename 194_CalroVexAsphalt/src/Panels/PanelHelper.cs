@@ -94,9 +94,9 @@ namespace CalroVex.Asphalt.Panels
 
                 space -= spaceBetween;
                 space /= 2;
-                // Adds parent.Left, unlike CenterControlInX, so the two results agree only when
-                // the parent sits at x 0.
-                primaryControl.Left = space + parent.Left;
+                // Left is parent-relative, as in CenterControlInX, so the two results agree
+                // wherever the parent sits.
+                primaryControl.Left = space;
                 secondaryControl.Left = primaryControl.Right + spaceBetween;
             }
 
@@ -123,7 +123,7 @@ namespace CalroVex.Asphalt.Panels
 
                     space -= (spaceBetween*(controls.Length - 1));
                     space /= 2;
-                    int left = space + parent.Left;
+                    int left = space;
 
                     foreach (Control control in orderedControls)
                     {
