@@ -44,10 +44,10 @@ namespace CalroVex.Asphalt.Panels {
 
 		private void RunCleanUpPanelLoad(object sender, EventArgs e) {
 			ForeColor = MainAsphaltForm.PrimaryButtonColor;
-			ShowPrompt();
 			if (Handler != null) {
 				Handler.StageChanged += HandlerStageChanged;
 			}
+			ShowPrompt();
 		}
 
 		private void HandlerStageChanged(object sender, EventArgs e) {

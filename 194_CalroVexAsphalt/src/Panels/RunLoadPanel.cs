@@ -186,8 +186,8 @@ namespace CalroVex.Asphalt.Panels {
 						int newTime = ((SuperValue)scalarPool[ScalarIds.StatusTimeLeft]).GetInt();
 						// A time-left value above the starting value is ignored, so the countdown
 						// never shows more time than it started with; with a starting value of 0
-						// only a time-left of 0 or less gets through.
-						if (newTime <= labViewControl1.InitialTime) {
+						// only a time-left of 0 gets through.
+						if (newTime >= 0 && newTime <= labViewControl1.InitialTime) {
 							labViewControl1.RemainingTime = (uint)newTime;
 						}
 					}
@@ -216,10 +216,10 @@ namespace CalroVex.Asphalt.Panels {
 			ForeColor = MainAsphaltForm.PrimaryButtonColor;
 			InitializeRotationalMapping();
 			CenterButtons();
-			ShowPrompt();
-			// Subscribing after the first ShowPrompt means that first call can't race with an
-			// incoming stage change.
+			// Subscribing before the first ShowPrompt means no stage change is missed; one that
+			// arrives meanwhile is queued onto this control's thread.
 			Handler.StageChanged += HandlerStageChanged;
+			ShowPrompt();
 		}
 
 		private void InitializeRotationalMapping() {
@@ -288,7 +288,7 @@ namespace CalroVex.Asphalt.Panels {
 					} else if (scalarId == ScalarIds.StatusTimeLeft && this.panelStatus.Visible)	{
 						ScalarPool scalars = Handler.InstrumentAr.StatusScalarPool;
 						using (Transaction.On(scalars)) {
-							labViewControl1.RemainingTime = (uint)((SuperValue)scalars[ScalarIds.StatusTimeLeft]).GetInt();
+							labViewControl1.RemainingTime = (uint)Math.Max(0, ((SuperValue)scalars[ScalarIds.StatusTimeLeft]).GetInt());
 						}
 					}
 				}
