@@ -65,7 +65,11 @@ namespace CalroVex.Asphalt.Panels
             // Unhooking Load here means a Load raised during teardown cannot resubscribe to the
             // run.
             this.Load -= this.RunPanelLoad;
-            this.DisposeMain();
+            if (disposing)
+            {
+                this.DisposeMain();
+            }
+
             base.Dispose(disposing);
         }
 
@@ -77,10 +81,9 @@ namespace CalroVex.Asphalt.Panels
             if (this.Handler != null)
             {
                 this.Handler.RunStageChanged -= this.HandlerRunStageChanged;
-                // Runs before Handler is cleared because ShowStage reads Handler.RunStage. With
-                // isLoading false it rebuilds the view only if the run's stage differs from the
-                // one last shown.
-                this.ShowStage(false);
+                // The stage control is hosted in currentStagePanel and is disposed with it by the
+                // base class, so only the reference is released here.
+                this.currentStageControl = null;
                 this.Handler = null;
             }
         }
@@ -110,7 +113,8 @@ namespace CalroVex.Asphalt.Panels
         {
             // The run can raise this after the panel is disposed or the run is stopped. Either
             // case would touch a disposed control or a cleared Handler, so the event is ignored.
-            if (!this.IsDisposed && !this.Handler.Stopped)
+            AsphaltRun handler = this.Handler;
+            if (!this.IsDisposed && handler != null && !handler.Stopped)
             {
                 if (MainApp.App.InvokeRequiredForUI)
                 {
@@ -134,6 +138,11 @@ namespace CalroVex.Asphalt.Panels
         /// </param>
         private void ShowStage(bool isLoading)
         {
+            if (this.IsDisposed || this.Handler == null)
+            {
+                return;
+            }
+
             AsphaltAdd.AsphaltRunStage stage = this.Handler.RunStage;
             bool stageChanged = this.currentDisplayedRunStage != stage;
 
