@@ -209,11 +209,9 @@ namespace CalroVex.Asphalt.Panels
 	        CenterButtons();
 
 	        // The scalar helper and the graph and tables are only set up when a test is already
-	        // running at load time. Otherwise ScalarPanelHelper stays null.
-	        if (_handler != null && _handler.RunningTest != null)
-	        {
-		        InitializePanelHelper();
-	        }
+	        // running at load time, unless a refresh before the load set them up already. Otherwise
+	        // they are set up on the first refresh once a test runs.
+	        EnsurePanelHelper();
         }
 
         #endregion
@@ -248,6 +246,17 @@ namespace CalroVex.Asphalt.Panels
 		    }
 	    }
 
+	    /// <summary>
+	    /// Set up the scalar helper if it was not set up at load time and a test is now running
+	    /// </summary>
+	    private void EnsurePanelHelper()
+	    {
+		    if (ScalarPanelHelper == null && _handler != null && _handler.RunningTest != null)
+		    {
+			    InitializePanelHelper();
+		    }
+	    }
+
         /// <summary>
         /// Update controls based on handler state
         /// </summary>
@@ -255,6 +264,7 @@ namespace CalroVex.Asphalt.Panels
         {
             // Every child panel is suspended so that the many visibility and text changes below
             // cause one layout pass. The finally block resumes layout even if an update throws.
+            EnsurePanelHelper();
             SuspendAllLayout();
 
             try
@@ -1665,6 +1675,7 @@ namespace CalroVex.Asphalt.Panels
 		private void SetTemperatureMethod(double value)
 		{
 			// This needs ScalarPanelHelper, which exists only after InitializePanelHelper has run.
+			EnsurePanelHelper();
 			ScalarPanelHelper.Scalars.GetScalar(AsphaltScalarIds.AsphaltInitialTemperature).SetValue(value);
 		}
 
