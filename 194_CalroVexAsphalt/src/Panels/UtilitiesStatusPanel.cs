@@ -172,10 +172,13 @@ namespace CalroVex.Asphalt.Panels
         {
             ForeColor = MainAsphaltForm.PrimaryButtonColor;
             CenterButtons();
+            // Subscribed before the first ShowPrompt, so no stage change is missed; it is skipped
+            // when Handler is not set, as with the parameterless constructor.
+            if (Handler != null)
+            {
+                Handler.StageChanged += HandlerStageChanged;
+            }
             ShowPrompt();
-            // Subscribed after the first ShowPrompt, so the first draw always comes from here;
-            // Load needs Handler set, which the parameterless constructor never does.
-            Handler.StageChanged += HandlerStageChanged;
         }
 
         private void CalibrationHandlerCalibrationStateChanged(object sender, CalibrationStateChangedEventArgs e)
