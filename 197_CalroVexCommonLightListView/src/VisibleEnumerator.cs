@@ -53,6 +53,7 @@ namespace CalroVex.Common.LightListView
             int listIndex = -1;
             if (startNumber < CountItems)
             {
+                currentItem = 0;
                 for (int i = 0; i < list.Count; i++)
                 {
                     IObjectList l = list[i] as IObjectList;

@@ -52,6 +52,7 @@ namespace CalroVex.Asphalt.Panels
                 // the increment), so it ends on the found index and GetNext returns that same item
                 // first. Example: items [hidden, visible], start 0 gives index 1 and leaves
                 // _currentItem at 1.
+                _currentItem = 0;
                 for (int index = 0; index < _list.Count; index++, _currentItem++)
                 {
                     IObjectList item = _list[index];
