@@ -232,13 +232,17 @@ namespace CalroVex.Asphalt.Reports
 									bool addedRow = false;
 									if (curveRow.Count == 0)
 									{
+										int firstNewChild = grid.Children.Count;
 										InsertRow(grid, row + curveDataStartRowNumber, headerRow);
+										TagInsertedControls(grid, firstNewChild, row);
 										curveRow = GetControlsForRowTagged(grid, row);
 										addedRow = true;
 									}
 									else if (textBlockCount == 0)
 									{
+										int firstNewChild = grid.Children.Count;
 										InsertRow(grid, row + curveDataStartRowNumber, headerRow); 
+										TagInsertedControls(grid, firstNewChild, row);
 										curveRow = GetControlsForRowTagged(grid, row);
                                         addedRow = true;
 									}
@@ -573,6 +577,18 @@ namespace CalroVex.Asphalt.Reports
 							AddControlToGrid(grid, rowNumber, newLine, columnNumber, line);
 						}
 					}
+				}
+			}
+		}
+
+		private static void TagInsertedControls(Panel grid, int firstChild, int rowNumber)
+		{
+			for (int child = firstChild; child < grid.Children.Count; child++)
+			{
+				var element = grid.Children[child] as FrameworkElement;
+				if (element != null)
+				{
+					element.Tag = "row" + rowNumber;
 				}
 			}
 		}
