@@ -243,12 +243,12 @@ namespace CalroVex.Asphalt.Reports
 
                 var reportPage = Handler.GetReportPage(index, pageIndex, pageSize, ReportScalars, dpiX, dpiY, out heading,
                     out errorMessage);
+                // Detaches the grid from its owning panel so it can become the child of a
+                // fixed page; an element may have only one visual parent.
+                parentPanel.Children.Remove(fullReportPage);
+
                 if (reportPage != null)
                 {
-                    // Detaches the grid from its owning panel so it can become the child of a
-                    // fixed page; an element may have only one visual parent.
-                    parentPanel.Children.Remove(fullReportPage);
-
                     reportContentPanel.Children.Add(reportPage);
                 }
 
@@ -294,7 +294,7 @@ namespace CalroVex.Asphalt.Reports
                 if (PanelHelper != null)
                 {
                     ((CScalarFormControlHelper)PanelHelper).Dispose();
-                    PanelHelper = null;
+                    _panelHelper = null;
                 }
             }
         }
