@@ -137,7 +137,7 @@ namespace CalroVex.Asphalt.Reports
                     if (doPrintReport || !string.IsNullOrEmpty(pdfFileName))
                     {
                         stage = ReportPrintStage.GenerateDocument;
-                        var doc = GenerateDocumentToPrint(reportHandler, pageWidth, pageHeight, pageRangeSelection, pageRange, dpiX,
+                        var doc = GenerateDocumentToPrint(reportHandler, pageHeight, pageWidth, pageRangeSelection, pageRange, dpiX,
                             dpiY);
                         if (doc.Pages.Count > 0)
                         {
@@ -166,6 +166,8 @@ namespace CalroVex.Asphalt.Reports
                                 try
                                 {
                                     PrintDocument(printQueue, doc.DocumentPaginator);
+                                    if (failedOutputs != string.Empty)
+                                        stage = ReportPrintStage.GeneratePdf;
                                 }
                                 catch (Exception ex)
                                 {
@@ -255,8 +257,7 @@ namespace CalroVex.Asphalt.Reports
             return printQueue;
         }
         /// <summary>
-        /// Parameters are height then width, while PrintReport passes width then height, so the two
-        /// values are swapped on the call.
+        /// Parameters are height then width, and PrintReport passes them in that order.
         /// </summary>
         public FixedDocument GenerateDocumentToPrint(IReportHandler reportHandler, double pageHeight, double pageWidth, PageRangeSelection pageRangeSelection, PageRange pageRange, int dpiX, int dpiY)
         {
@@ -279,10 +280,10 @@ namespace CalroVex.Asphalt.Reports
                         doc.DocumentPaginator.PageSize, null, dpiX, dpiY, out heading, out errorMessage);
                     if (panel != null)
                     {
-                        // Range filtering uses the handler index, not the produced page count, so
-                        // hidden pages still shift the range.
+                        // Range filtering uses the produced page count, so hidden pages do not
+                        // shift the range.
                         if (pageRangeSelection == PageRangeSelection.AllPages ||
-                            (index >= pageRange.PageFrom && index <= pageRange.PageTo))
+                            (failedTotalPageIndex >= pageRange.PageFrom && failedTotalPageIndex <= pageRange.PageTo))
                         {
                             var pageContent = GeneratePageContent(panel);
                             doc.Pages.Add(pageContent);
