@@ -35,7 +35,7 @@ namespace CalroVex.Asphalt.Reports
                         {
                             int act = (int)(paramValue / 100.0); 
 
-                            if (act > 10)
+                            if (act >= 10)
                             {
                                 defaultRepetitionCount = (int)(act / 10.0);
                                 headerRowCount = act % 10; 
