@@ -128,6 +128,7 @@ internal class TestReportHelper : ReportHelper
         var graphDefinition = TestHelper.Test.Report.Graph.GetZoneGraph(0);
         if (graphDefinition != null)
         {
+            GraphResultsFile?.Dispose();
             GraphResultsFile =
                 AsphaltGraph.InitializeRepeatTestResultsFile(graphDefinition, TestHelper.Test); // Release in Dispose
             if (GraphResultsFile != null)
@@ -283,6 +284,7 @@ internal class TestReportHelper : ReportHelper
             var graphDefinition = TestHelper.Test.Report.Graph.GetZoneGraph(0);
             if (graphDefinition != null)
             {
+                GraphResultsFile?.Dispose();
                 GraphResultsFile = InitializeDamageResultsFile(graphDefinition);
                 CopyValuesToDamageGraphResults(GraphResultsFile, TestHelper.Test, AnalysisHandler, ResultsDocuments);
                 bitmap = GetReportDamageGraph(width, height, dpiX, dpiY, GraphResultsFile);
@@ -435,6 +437,7 @@ internal class TestReportHelper : ReportHelper
         var graphDefinition = TestHelper.Test.Report.Graph.GetZoneGraph(0);
         if (graphDefinition != null)
         {
+            GraphResultsFile?.Dispose();
             GraphResultsFile =
                 AsphaltGraph.InitializeRepeatTestResultsFile(graphDefinition, TestHelper.Test); // Release in Dispose
             if (GraphResultsFile != null)
@@ -644,7 +647,9 @@ internal class TestReportHelper : ReportHelper
                     if (TestHelper.IsMainTestFile(results) &&
                         resultsFileZoneIndexForStartingGraphResult < maximumGraphZoneIndex &&
                         resultsFileZoneIndexForStartingGraphResult < zonesToDo)
-                        for (var resultsIndex = 0; resultsIndex < results.Results.Count; resultsIndex++)
+                        for (var resultsIndex = 0; resultsIndex < results.Results.Count &&
+                             resultsFileZoneIndexForStartingGraphResult < maximumGraphZoneIndex &&
+                             resultsFileZoneIndexForStartingGraphResult < zonesToDo; resultsIndex++)
                         {
                             var resultsZone = results.Results[resultsIndex];
                             if (resultsZone.Matrix.PointCount > 0)
