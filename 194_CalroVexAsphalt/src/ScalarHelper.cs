@@ -169,7 +169,7 @@ namespace CalroVex.Asphalt
             if (ScalarPool != null)
             {
                 ScalarPool.Dispose();
-                ScalarPool = null;
+                _scalarPool = null;
             }
 
             ScalarPool = new ScalarPool();
@@ -319,7 +319,7 @@ namespace CalroVex.Asphalt
         }
 
         /// <summary>
-        /// Setting the property to null after disposing leaves the helper without a pool, so later
+        /// Clearing the pool field after disposing leaves the helper without a pool, so later
         /// getters return defaults.
         /// </summary>
         protected void Dispose(bool isDisposing)
@@ -329,7 +329,7 @@ namespace CalroVex.Asphalt
                 if (ScalarPool != null)
                 {
                     ScalarPool.Dispose();
-                    ScalarPool = null;
+                    _scalarPool = null;
                 }
             }
         }
