@@ -225,7 +225,7 @@ namespace CalroVex.Asphalt
                 // IArInstrumentSettings instead.
                 if (rangeType != SpanAndOffsetType.UhpZeroheatFlow)
                 {
-                    RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType);
+                    using (RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType))
 
                     if (rangeKey != null)
                     {
@@ -299,7 +299,7 @@ namespace CalroVex.Asphalt
                 }
                 else
                 {
-                    RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType);
+                    using (RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType))
 
                     if (rangeKey != null)
                     {
@@ -347,7 +347,7 @@ namespace CalroVex.Asphalt
             try
             {
 
-                RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType);
+                using (RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType))
 
                 if (rangeKey != null)
                 {
@@ -376,7 +376,7 @@ namespace CalroVex.Asphalt
 
             try
             {
-                RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType);
+                using (RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType))
                 if (rangeKey != null)
                 {
                     dateCalibrated = LoadCalibrationDate(rangeKey);
@@ -410,7 +410,7 @@ namespace CalroVex.Asphalt
 
             try
             {
-                RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType);
+                using (RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType))
                 if (rangeKey != null)
                 {
                     dateCalibrated = LoadVerificationDate(rangeKey);
@@ -439,6 +439,7 @@ namespace CalroVex.Asphalt
                     return SpanAndOffsetType.UhpZeroheatFlow;
                 case AsphaltCalibrationType.TemperatureRange2:
                 case AsphaltCalibrationType.TemperatureCheckRange2:
+                case AsphaltCalibrationType.TemperatureVerifyRange2:
                     return SpanAndOffsetType.TemperatureRange2;
                 default:
                     return SpanAndOffsetType.TemperatureRange1;
@@ -553,7 +554,7 @@ namespace CalroVex.Asphalt
         {
             try
             {
-                RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType);
+                using (RegistryKey rangeKey = GetRangeKey(instrumentAr, rangeType))
                 if (rangeKey != null)
                 {
                     // Empty strings are written instead of deleting the values. GetDoubleValue
@@ -1008,14 +1009,14 @@ namespace CalroVex.Asphalt
 
                 DateTime calculatedDate;
                 LoadCalibrationDate(Instrument, GetRangeTypeFromCalibrationType(CalibrationType), out calculatedDate);
-                // Stores the date as ticks in a double. Both dates are written to the same scalar,
-                // so the verification date assigned next replaces this value. A missing date is
-                // stored as the ticks of DateTime.MinValue, that is 0.
+                // Stores the date as ticks in a double. The verification date has its own scalar,
+                // which the verify report shows. A missing date is stored as the ticks of
+                // DateTime.MinValue, that is 0.
                 scalars.SetDouble(AsphaltScalarIds.AsphaltTemperatureRangeCalibrationDate, calculatedDate.Ticks);
 
                 DateTime verificationDate;
                 LoadVerificationDate(Instrument, GetRangeTypeFromCalibrationType(CalibrationType), out verificationDate);
-                scalars.SetDouble(AsphaltScalarIds.AsphaltTemperatureRangeCalibrationDate, verificationDate.Ticks);
+                scalars.SetDouble(AsphaltScalarIds.AsphaltTemperatureRangeVerificationDate, verificationDate.Ticks);
 
                 scalars.SetDouble(AsphaltScalarIds.AsphaltOldTemperatureSpan, OldSpan);
                 scalars.SetDouble(AsphaltScalarIds.AsphaltOldTemperatureOffset, OldOffset);
@@ -1087,7 +1088,7 @@ namespace CalroVex.Asphalt
 
         private static RegistryKey GetRangeKey(IInstrument instrumentAr, SpanAndOffsetType rangeType)
         {
-            RegistryKey instrumentKey = GetInstrumentKey(instrumentAr);
+            using (RegistryKey instrumentKey = GetInstrumentKey(instrumentAr))
             if (instrumentKey != null)
             {
                 var instrumentControllers = instrumentAr as CalroVex.CommonComponents.InstrumentAR.Interfaces.IArInstrumentControllers;
