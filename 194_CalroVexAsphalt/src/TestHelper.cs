@@ -548,7 +548,7 @@ namespace CalroVex.Asphalt
                             {
                                 // This also strips every '<', so any later text such as "<a>"
                                 // loses its brackets and stays as literal text.
-                                fileName = fileName.Replace(fileName.Substring(start, 1), string.Empty);
+                                fileName = fileName.Replace("<", string.Empty);
                             }
                         }
                         else
