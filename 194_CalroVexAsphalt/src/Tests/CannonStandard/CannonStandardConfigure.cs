@@ -168,9 +168,8 @@ namespace CalroVex.Asphalt.Tests.CannonStandard
 			{
 				// Marshals the refresh onto the UI thread, because scalar change events can arrive
 				// on other threads and control properties must only be set on the thread that owns
-				// them. The event args are passed along, although UpdateControls takes no
-				// parameters.
-				App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[] { e });
+				// them. No arguments are passed, because UpdateControls takes no parameters.
+				App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[0]);
 			}
 			else
 			{

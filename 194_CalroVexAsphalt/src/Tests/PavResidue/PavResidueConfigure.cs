@@ -201,7 +201,7 @@ namespace CalroVex.Asphalt.Tests.PavResidue
                 // Scalar pool events can arrive off the UI thread, and Enabled must be set on the
                 // UI thread, so the update is queued there. BeginInvoke does not wait, so the
                 // enabled state can lag the scalars briefly.
-                MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), e);
+                MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[0]);
             }
             else
             {
