@@ -304,8 +304,11 @@ namespace CalroVex.Asphalt.Tests.LAS
         /// </summary>
         private static readonly List<Guid> LasTestScalars = new List<Guid>()
         {
+            AsphaltScalarIds.AsphaltFatigueModelAlpha,
             AsphaltScalarIds.AsphaltFatigueModelParameterA,
             AsphaltScalarIds.AsphaltFatigueModelParameterB,
+            AsphaltScalarIds.AsphaltFatiguePerformanceParameter2Point5,
+            AsphaltScalarIds.AsphaltFatiguePerformanceParameter5,
             AsphaltScalarIds.AsphaltFatiguePerformanceParameterUser
         };
 
