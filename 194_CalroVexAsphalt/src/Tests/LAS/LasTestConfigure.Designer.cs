@@ -110,7 +110,7 @@ namespace CalroVex.Asphalt.Tests.LAS
         {
             if (CalroVex.Utils.MainApp.App.InvokeRequiredForUI)
             {
-                CalroVex.Utils.MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[] { e });
+                CalroVex.Utils.MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[] { });
             }
             else
             {
