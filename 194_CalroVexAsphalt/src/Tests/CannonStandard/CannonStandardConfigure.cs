@@ -52,7 +52,7 @@ namespace CalroVex.Asphalt.Tests.CannonStandard
 			get
 			{
 				// False before InitializeForm, so an uninitialised panel never blocks saving.
-				return _helper !=null && _helper.HasControlsInError;
+				return _helper !=null && (_helper.HasControlsInError || temperatureRangeAndSampleConfigure.HasControlsInError);
 			}
 		}
 		#endregion

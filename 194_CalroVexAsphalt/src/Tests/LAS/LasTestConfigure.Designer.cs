@@ -27,7 +27,7 @@ namespace CalroVex.Asphalt.Tests.LAS
         {
             get
             {
-                return (_helper != null) ? _helper.HasControlsInError : false;
+                return (_helper != null) ? (_helper.HasControlsInError || temperatureRangeAndSampleConfigure.HasControlsInError) : false;
             }
         }
 

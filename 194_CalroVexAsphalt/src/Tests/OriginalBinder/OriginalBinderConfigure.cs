@@ -61,7 +61,7 @@ namespace CalroVex.Asphalt.Tests.OriginalBinder
             {
                 // This is false until InitializeForm has run and after disposal, because _helper
                 // is null then.
-                return ((_helper != null) && _helper.HasControlsInError);
+                return ((_helper != null) && (_helper.HasControlsInError || temperatureRangeAndSampleConfigure.HasControlsInError));
             }
         }
         // -----------------------------------------------------------------------
@@ -209,7 +209,7 @@ namespace CalroVex.Asphalt.Tests.OriginalBinder
             // that raised the change.
             if (MainApp.App.InvokeRequiredForUI)
             {
-                MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[] { e });
+                MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[] { });
             }
             else
             {

@@ -15,7 +15,7 @@ namespace CalroVex.Asphalt.Tests.RepeatedCreep
     {
         WinFormScalarFormControlHelper _helper;
 
-        public bool HasControlsInError { get { return _helper != null && _helper.HasControlsInError; } }
+        public bool HasControlsInError { get { return _helper != null && (_helper.HasControlsInError || temperatureRangeAndSampleConfigure.HasControlsInError); } }
 
         public RepeatedCreepConfigure()
         {

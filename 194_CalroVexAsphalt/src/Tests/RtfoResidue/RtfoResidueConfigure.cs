@@ -35,7 +35,7 @@ namespace CalroVex.Asphalt.Tests.RtfoResidue
         /// <summary>
         /// Indicates if any form control is in error.
         /// </summary>
-        public bool HasControlsInError => (_helper != null) && _helper.HasControlsInError;
+        public bool HasControlsInError => (_helper != null) && (_helper.HasControlsInError || temperatureRangeAndSampleConfigure.HasControlsInError);
 
         public string InitializeForm(IHasScalars scalarObject)
         {
