@@ -42,7 +42,7 @@ namespace CalroVex.Asphalt.Tests.PavResidue
         /// <value>
         /// <c>true</c> if this instance has controls in error; otherwise, <c>false</c>.
         /// </value>
-        public bool HasControlsInError => _helper != null && _helper.HasControlsInError;
+        public bool HasControlsInError => _helper != null && (_helper.HasControlsInError || temperatureRangeAndSampleConfigure.HasControlsInError);
 
         #endregion
 
