@@ -116,7 +116,7 @@ namespace CalroVex.Asphalt.Tests.RepeatedCreep
             // queued call on the UI thread, not directly.
             if (App.InvokeRequiredForUI)
             {
-                App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[] { e });
+                App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[0]);
             }//if
             else
             {
