@@ -148,7 +148,7 @@ namespace CalroVex.Asphalt.Tests.RtfoResidue
             {
                 // Off the UI thread, queue UpdateControls on the UI thread and return, so controls
                 // are only touched from that thread.
-                CalroVex.Utils.MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[] { e });
+                CalroVex.Utils.MainApp.App.BeginInvokeForUI(new NoParametersDelegate(UpdateControls), new object[0]);
                 return;
             }
 
