@@ -66,6 +66,7 @@ namespace CalroVex.InstrumentMercuryTmaRH.Nodes
             // The same ids are checked in StatusReceived; an id that is not registered here is
             // never reported to this node, so both places must change together.
             Instrument.AddActionStatusDefinition(this, new MercuryGenericAction(0x0601A008u, nameof(TmaHASetStandbyHumidityCommand)));
+            Instrument.AddActionStatusDefinition(this, new MercuryGenericAction(0x0601201Cu, nameof(TmaCmdsetStandByTemp)));
         }
 
         public override void Init()
@@ -167,8 +168,8 @@ namespace CalroVex.InstrumentMercuryTmaRH.Nodes
                     RaisePropertyChanged(nameof(StandbyTemperature));
                 }
 
-                // Standby-when-idle changes are picked up from this status, which is not one of
-                // the two registered in the constructor.
+                // Standby-when-idle changes are picked up from this status, which is registered
+                // in the constructor.
                 if (mStatus.Command.Id == 0x0601201Cu)
                 {
                     InstrumentCommand ic1 = Instrument.SendCommand(new TmaCmdGetStandByTemp());
@@ -270,16 +271,19 @@ namespace CalroVex.InstrumentMercuryTmaRH.Nodes
                     float humidity = _standbyHumidity;
                     _standbyHumidity = value;
                     RaisePropertyChanged(nameof(StandbyHumidity));
-                    // Two quick changes give two independent tasks; a failing earlier task can
-                    // restore its own older value after a later one succeeded.
+                    // Two quick changes give two independent tasks; a failing task restores its
+                    // older value only while no later change has replaced its own.
                     _ = Task.Factory.StartNew(() =>
                     {
                         TmaHASetStandbyHumidityCommand cmd = new TmaHASetStandbyHumidityCommand() { StandbyHumidity = value };
                         InstrumentCommand ic = Instrument.SendCommand(cmd);
                         if (ic.Result != InstrumentCommandResult.Success)
                         {
-                            _standbyHumidity = humidity;
-                            RaisePropertyChanged(nameof(StandbyHumidity));
+                            if (_standbyHumidity == value)
+                            {
+                                _standbyHumidity = humidity;
+                                RaisePropertyChanged(nameof(StandbyHumidity));
+                            }
                         }
                     });
                 }
@@ -306,8 +310,11 @@ namespace CalroVex.InstrumentMercuryTmaRH.Nodes
                         InstrumentCommand ic = Instrument.SendCommand(cmd);
                         if (ic.Result != InstrumentCommandResult.Success)
                         {
-                            _standbyTemp = temp;
-                            RaisePropertyChanged(nameof(StandbyTemperature));
+                            if (_standbyTemp == value)
+                            {
+                                _standbyTemp = temp;
+                                RaisePropertyChanged(nameof(StandbyTemperature));
+                            }
                         }
                     });
                 }
