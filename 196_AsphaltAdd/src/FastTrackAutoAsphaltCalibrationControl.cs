@@ -20,6 +20,7 @@ namespace AsphaltAdd
     {
         public FastTrackAutoAsphaltCalibrationControl()
         {
+            GraphAxisFontSize = 8;
             InitializeComponent();
             // The designer leaves the head-control buttons off. This line turns them on and must
             // run after InitializeComponent, or the designer value would overwrite it.
