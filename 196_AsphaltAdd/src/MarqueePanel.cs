@@ -79,9 +79,13 @@ namespace AsphaltAdd
     {
       set
       {
+        if (_activitiesHandler != null)
+        {
+          _activitiesHandler.ActivityChanged -= ActivityChanged;
+        }
+
         _activitiesHandler = value;
-        // Each assignment adds another subscription and never removes the handler from a
-        // previously assigned one.
+        // Each assignment first removes the handler from a previously assigned one.
         _activitiesHandler.ActivityChanged += ActivityChanged;
       }
     }
@@ -100,21 +104,27 @@ namespace AsphaltAdd
       {
         if (_instrument != value)
         {
-          // Subscriptions are made only while the instrument is online, so unsubscribing uses the
-          // same online check to balance them.
-          if (_instrument != null && _instrument.IsOnline)
+          // Removing a handler that was never added has no effect, so unsubscribing does not
+          // depend on the online state.
+          if (_instrument != null)
           {
             _instrument.RunStateChanged -= InstrumentRunStateChanged;
             // This still reads the old instrument, because _instrument is replaced only on the
             // next line.
-            InstrumentControllers.GapControl.GapMovingStateChanged -= GapControl_GapMovingStateChanged;
+            if (InstrumentControllers != null)
+            {
+              InstrumentControllers.GapControl.GapMovingStateChanged -= GapControl_GapMovingStateChanged;
+            }
           }
 
           _instrument = value;
           if (_instrument != null && _instrument.IsOnline)
           {
             _instrument.RunStateChanged += InstrumentRunStateChanged;
-            InstrumentControllers.GapControl.GapMovingStateChanged += GapControl_GapMovingStateChanged;
+            if (InstrumentControllers != null)
+            {
+              InstrumentControllers.GapControl.GapMovingStateChanged += GapControl_GapMovingStateChanged;
+            }
           }
         }
       }
@@ -171,9 +181,9 @@ namespace AsphaltAdd
       {
         _instrument.RunStateChanged -= InstrumentRunStateChanged;
 
-        // The gap handler was subscribed only when online, so it is removed only under the same
-        // condition.
-        if (InstrumentControllers != null && _instrument.IsOnline)
+        // Removing a handler that was never added has no effect, so the online state is not
+        // checked.
+        if (InstrumentControllers != null)
         {
           InstrumentControllers.GapControl.GapMovingStateChanged -= GapControl_GapMovingStateChanged;
         }
