@@ -108,7 +108,7 @@ namespace CalroVex.Common.LightListView
 			}
 			else
 			{
-				base.OnKeyUp(e);
+				base.OnKeyDown(e);
 			}
 		}
 	}
