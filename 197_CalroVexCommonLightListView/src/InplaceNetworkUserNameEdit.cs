@@ -165,10 +165,9 @@ namespace CalroVex.Common.LightListView
             }
             else
             {
-                // Only keys other than Tab, Return and Escape reach this call, and they go to
-                // OnKeyUp rather than OnKeyDown. That runs the drop list update and completion
-                // logic below on key down as well as on key up.
-                base.OnKeyUp(e);
+                // Only keys other than Tab, Return and Escape reach this call, so KeyDown
+                // handlers still run for ordinary keys.
+                base.OnKeyDown(e);
             }
         }
 
@@ -285,24 +284,27 @@ namespace CalroVex.Common.LightListView
             // local machine in the list.
             try
             {
-                DirectoryEntry configurationRegistry = new DirectoryEntry("LDAP://rootDSE");
-                string configurationLDAP = (string)configurationRegistry.Properties["configurationNamingContext"].Value;
-                DirectoryEntry domains =
-                    new DirectoryEntry("LDAP://" + configurationLDAP);
-                DirectorySearcher searcher = new DirectorySearcher(domains)
+                using (DirectoryEntry configurationRegistry = new DirectoryEntry("LDAP://rootDSE"))
                 {
-                    Filter = "(NETBIOSName=*)",
-                    PropertiesToLoad = { "NETBIOSName" }
-                };
-                SearchResultCollection allDomains = searcher.FindAll();
-
-                lock (DomainThreadLocker)
-                {
-                    foreach (SearchResult oneDomain in allDomains)
+                    string configurationLDAP = (string)configurationRegistry.Properties["configurationNamingContext"].Value;
+                    using (DirectoryEntry domains =
+                        new DirectoryEntry("LDAP://" + configurationLDAP))
+                    using (DirectorySearcher searcher = new DirectorySearcher(domains)
                     {
-                        // NetBIOS names are lower-cased so they match the lower-cased text that
-                        // the user types.
-                        DomainList.Add(oneDomain.Properties["NETBIOSName"][0].ToString().ToLower());
+                        Filter = "(NETBIOSName=*)",
+                        PropertiesToLoad = { "NETBIOSName" }
+                    })
+                    using (SearchResultCollection allDomains = searcher.FindAll())
+                    {
+                        lock (DomainThreadLocker)
+                        {
+                            foreach (SearchResult oneDomain in allDomains)
+                            {
+                                // NetBIOS names are lower-cased so they match the lower-cased text that
+                                // the user types.
+                                DomainList.Add(oneDomain.Properties["NETBIOSName"][0].ToString().ToLower());
+                            }
+                        }
                     }
                 }
             }
@@ -354,14 +356,23 @@ namespace CalroVex.Common.LightListView
                     {
                         // The WinNT provider lists the users and groups of a domain or machine by
                         // NetBIOS name. A failure leaves both lists empty for this pass.
-                        DirectoryEntry adConnection = new DirectoryEntry("WinNT://" + domain);
-                        userList.AddRange(adConnection.Children.Cast<DirectoryEntry>()
-                            .Where(child => child.SchemaClassName.Equals("User", StringComparison.OrdinalIgnoreCase))
-                            .Select(child => child.Name.ToLower()));
-
-                        groupList.AddRange(adConnection.Children.Cast<DirectoryEntry>()
-                            .Where(child => child.SchemaClassName.Equals("group", StringComparison.OrdinalIgnoreCase))
-                            .Select(child => child.Name.ToLower()));
+                        using (DirectoryEntry adConnection = new DirectoryEntry("WinNT://" + domain))
+                        {
+                            foreach (DirectoryEntry child in adConnection.Children)
+                            {
+                                using (child)
+                                {
+                                    if (child.SchemaClassName.Equals("User", StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        userList.Add(child.Name.ToLower());
+                                    }
+                                    else if (child.SchemaClassName.Equals("group", StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        groupList.Add(child.Name.ToLower());
+                                    }
+                                }
+                            }
+                        }
 
                         // Alphabetize the user and group lists before adding them.
                         userList.Sort();
@@ -478,7 +489,10 @@ namespace CalroVex.Common.LightListView
                             // at once.
                             Task.Factory.StartNew(() =>
                             {
-                                Thread.CurrentThread.Name = domain + ": DomainUsersCollectionThread";
+                                if (Thread.CurrentThread.Name == null)
+                                {
+                                    Thread.CurrentThread.Name = domain + ": DomainUsersCollectionThread";
+                                }
                                 LoadUserListFromDomainWorker(domain);
                             });
                         }
