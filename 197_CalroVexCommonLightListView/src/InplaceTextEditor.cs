@@ -102,9 +102,8 @@ namespace CalroVex.Common.LightListView
             // Pass through to typical handling.
             else
             {
-                // Keys that are not handled above go to OnKeyUp, not OnKeyDown, so the base
-                // key-down handling is skipped for them.
-                base.OnKeyUp(e);
+                // Keys that are not handled above go to the base key-down handling.
+                base.OnKeyDown(e);
             }
         }
         #endregion Public Methods
