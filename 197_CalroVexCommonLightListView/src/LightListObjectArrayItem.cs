@@ -151,9 +151,8 @@ namespace CalroVex.Common.LightListView
         /// <returns>String representation of the first object or rely on the underlying representation.</returns>
         public override string ToString()
         {
-            // With zero columns, the base object text is returned. A null in column 0 throws
-            // NullReferenceException.
-            if (dataArray.Length <= 0)
+            // With zero columns, or a null in column 0, the base object text is returned.
+            if (dataArray.Length <= 0 || dataArray[0] == null)
             {
                 return base.ToString();
             }
