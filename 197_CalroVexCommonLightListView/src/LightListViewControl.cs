@@ -663,7 +663,11 @@ namespace CalroVex.Common.LightListView
         public ImageList SmallImageList
         {
             get => _smallImageList;
-            set => _smallImageList = value;
+            set
+            {
+                _smallImageList = value;
+                CachedImages = null;
+            }
         }
 
         public Color MasterTitleColor
@@ -745,7 +749,7 @@ namespace CalroVex.Common.LightListView
             MasterTitleBackgroundColor1 = source.MasterTitleBackgroundColor1;
             MasterTitleBackgroundColor2 = source.MasterTitleBackgroundColor2;
             MasterTitleColor = source.MasterTitleColor;
-            MasterTitleFont = source.MasterTitleFont;
+            MasterTitleFont = source.MasterTitleFont != null ? (Font)source.MasterTitleFont.Clone() : null;
             UseTreeExpanders = source.UseTreeExpanders;
             Font = source.Font;
         }
@@ -1255,7 +1259,7 @@ namespace CalroVex.Common.LightListView
             {
                 if (lightHeader.Visible)
                 {
-                    SizeToFit(lightHeader.DataColumnNumber);
+                    SizeToFit(LightHeaders.IndexOf(lightHeader));
                 }
             }
         }
@@ -1440,13 +1444,13 @@ namespace CalroVex.Common.LightListView
             lock (dataLock)
             {
                 LightData.Add(o);
-            }
 
-            if (ColumnsSortable)
-            {
-                if ((Math.Abs(ColumnSorted) > 0) && (Math.Abs(ColumnSorted) <= _lightHeaders.Count))
+                if (ColumnsSortable)
                 {
-                    LightData.Sort(this);
+                    if ((Math.Abs(ColumnSorted) > 0) && (Math.Abs(ColumnSorted) <= _lightHeaders.Count))
+                    {
+                        LightData.Sort(this);
+                    }
                 }
             }
         }
@@ -1947,7 +1951,10 @@ namespace CalroVex.Common.LightListView
                 if (_frozenView == null)
                 {
                     _frozenView = new Bitmap(Width, Height);
-                    PaintElements(Graphics.FromImage(_frozenView));
+                    using (Graphics frozenGraphics = Graphics.FromImage(_frozenView))
+                    {
+                        PaintElements(frozenGraphics);
+                    }
                 }
                 e.Graphics.DrawImage(_frozenView, new Point(0, 0));
                 return;
@@ -2390,7 +2397,7 @@ namespace CalroVex.Common.LightListView
             Rectangle textRect = boundsGc;
             textRect.Inflate(0, -4);
 
-            if (ColumnsSortable && (col == Math.Abs(ColumnSorted) - 1) && ColumnsSizable)
+            if (ColumnsSortable && (col == Math.Abs(ColumnSorted) - 1))
             {
                 DrawSortIndicator(g, headerToDraw, boundsGc, textRect, stringFormat);
             }
@@ -2590,8 +2597,10 @@ namespace CalroVex.Common.LightListView
                                     // built during a paint. After this, _columnMouseDown is
                                     // cleared, so the bitmap is created only once per drag.
                                     _columnHeaderDragBitmap = new Bitmap(columnWidth, CellHeight);
-                                    Graphics gHeader = Graphics.FromImage(_columnHeaderDragBitmap);
-                                    PaintHeader(gHeader, lightHeader, 0, i, columnWidth);
+                                    using (Graphics gHeader = Graphics.FromImage(_columnHeaderDragBitmap))
+                                    {
+                                        PaintHeader(gHeader, lightHeader, 0, i, columnWidth);
+                                    }
                                     // _dragOffset held the x of the mouse-down point. Subtracting
                                     // the header's left edge turns it into the grab offset inside
                                     // the header, so the ghost image stays under the cursor.
@@ -2828,7 +2837,7 @@ namespace CalroVex.Common.LightListView
             }
             else if (DisableMouseInteraction == false)
             {
-                if (e.Y < CellHeight)
+                if ((!MasterTitle && e.Y < CellHeight) || (MasterTitle && e.Y >= CellHeight && e.Y < CellHeight * 2))
                 {
                     SortData(MouseHitTestColumn(e.X));
                     panelSpreadSheet.Refresh();
@@ -3380,6 +3389,9 @@ namespace CalroVex.Common.LightListView
                 case Keys.Escape:
                     ColumnSorted = 0;
                     CellSelected = new Point(-1, -1);
+                    cellSelected = CellSelected;
+                    panelSpreadSheet.Refresh();
+                    retVal = true;
                     break;
 
                 case Keys.Delete:
