@@ -17,6 +17,7 @@ namespace CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls
         #region ctor
         public BaseViewEx()
         {
+            Loaded += BaseViewEx_Loaded;
         }
         #endregion
 
@@ -101,8 +102,8 @@ namespace CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls
         #region EventHandlers
         #region Loaded
         /// <summary>
-        /// No handler is attached in the shown code, so NamedChildren stays null unless a subclass
-        /// or markup wires this handler up.
+        /// Collects the named descendants once the visual tree exists; before Loaded the tree has
+        /// no children to walk.
         /// </summary>
         private void BaseViewEx_Loaded(object sender, RoutedEventArgs e)
         {

@@ -21,6 +21,7 @@ namespace CalroVex.CommonComponents.TartUI.ARESWPFProcedureViews.Controls
         public static readonly DependencyProperty DebugModeProperty = DependencyProperty.Register("DebugMode", typeof(bool), typeof(BaseViewEx), new PropertyMetadata(false));
 
         public BaseViewEx() : base() {
+            Loaded += BaseViewEx_Loaded;
         }
 
         /// <summary>
