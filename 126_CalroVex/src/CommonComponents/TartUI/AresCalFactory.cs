@@ -479,16 +479,16 @@ namespace CalroVex.CommonComponents.TartUI.G3
 							Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>()
 							.CommonComponents_TartUI_AresCalFactory_PromptGetFilePathForSaveAresCalFile(calFile));
 
-				// When offline, nothing is saved even if the user picked a file and pressed OK.
 				if (result == DialogResult.OK && ares.IsOnline)
 				{
 					using (var calBox = DialogWrapper.CreateFromForm(
 						new PutAresCalBox(ares, CalModeTypes.CalData)))
 					{
 						calBox.ShowDialog(() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptPutAresCalBoxSave());
-						((ITartInstrument)ares).SuperTart.SaveCalFile(fileName);
 					}
 				}
+				if (result == DialogResult.OK)
+					((ITartInstrument)ares).SuperTart.SaveCalFile(fileName);
 			}
 		}
 		/// <summary>
@@ -750,12 +750,13 @@ namespace CalroVex.CommonComponents.TartUI.G3
 					                                                        return ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptDoAresXdCompliance();
 				                                                        }) == DialogResult.OK)
 			{
-				// The dialog is shown modally with no using block, and its result is ignored.
-				XdCompliance xdc = new XdCompliance(ares);
-
-				if (xdc.ShowDialog(parentForm) == DialogResult.OK)
-				{   // Turns out we do nothing
-                }
+				// The dialog is shown modally and its result is ignored.
+				using (XdCompliance xdc = new XdCompliance(ares))
+				{
+					if (xdc.ShowDialog(parentForm) == DialogResult.OK)
+					{   // Turns out we do nothing
+					}
+				}
 			}
         }
 
@@ -771,10 +772,11 @@ namespace CalroVex.CommonComponents.TartUI.G3
 			if (TAMessageBox.Show(parentForm, Resources.AresCalXdCompTitle, Resources.AresCalXdCompPrompt,
 				MessageBoxButtons.OKCancel, MessageBoxIcon.Information, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptDoRSACompliance()) == DialogResult.OK)
 			{
-				XdCompliance xdc = new XdCompliance(ares);
-
-				if (xdc.ShowDialog(parentForm) == DialogResult.OK)
-				{   // Turns out we do nothing
+				using (XdCompliance xdc = new XdCompliance(ares))
+				{
+					if (xdc.ShowDialog(parentForm) == DialogResult.OK)
+					{   // Turns out we do nothing
+					}
 				}
 			}
 		}

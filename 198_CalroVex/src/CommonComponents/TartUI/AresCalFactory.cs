@@ -434,11 +434,11 @@ namespace CalroVex.CommonComponents.TartUI
             using ( var curForm = DialogWrapper.CreateFromForm( new PutAresCalBox( ares, CalModeTypes.CalModeOnline ) ) )
             {
               curForm.ShowDialog( () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptPutAresCalBoxSave() );
-
-              // Do the work
-              ares.SuperTart.SaveCalFile( newPath );
             }
           }
+
+          // Do the work
+          ares.SuperTart.SaveCalFile( newPath );
         }
       }
     }
@@ -639,11 +639,13 @@ namespace CalroVex.CommonComponents.TartUI
       AresG2Instrument ares = instr as AresG2Instrument;
       if ( TAMessageBox.Show( parentForm, Properties.Resources.AresCalXdCompTitle, Properties.Resources.AresCalXdCompPrompt, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptDoAresXdCompliance() ) == DialogResult.OK )
       {
-        // Whatever the form returns, nothing else happens afterwards. The form is not disposed
+        // Whatever the form returns, nothing else happens afterwards. The form is disposed
         // here.
-        var xdCompForm = new XdCompliance( ares );
-        if ( xdCompForm.ShowDialog( parentForm ) == DialogResult.OK )
+        using ( var xdCompForm = new XdCompliance( ares ) )
         {
+          if ( xdCompForm.ShowDialog( parentForm ) == DialogResult.OK )
+          {
+          }
         }
       }
     }
@@ -655,9 +657,11 @@ namespace CalroVex.CommonComponents.TartUI
       // the fallback result provider differs.
       if ( TAMessageBox.Show( parentForm, Properties.Resources.AresCalXdCompTitle, Properties.Resources.AresCalXdCompPrompt, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IRheology_ARES_TartUI_ModalDialogDefaultResultProvider>().CommonComponents_TartUI_AresCalFactory_PromptDoRSACompliance() ) == DialogResult.OK )
       {
-        var xdCompForm = new XdCompliance( ares );
-        if ( xdCompForm.ShowDialog( parentForm ) == DialogResult.OK )
+        using ( var xdCompForm = new XdCompliance( ares ) )
         {
+          if ( xdCompForm.ShowDialog( parentForm ) == DialogResult.OK )
+          {
+          }
         }
       }
     }
