@@ -366,20 +366,17 @@ namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 		private readonly String descriptionBase;
 
 		/// <summary>
-		/// Is appended to the description by UpdateDescription. It starts as default(TocDef) unless
-		/// set after construction.
+		/// Is appended to the description by UpdateDescription. It starts as the constructor's dt,
+		/// default(TocDef) unless given.
 		/// </summary>
 		public TocDef DateTimeTd { get; set; }
 
-		/// <summary>
-		/// The dt argument is accepted but never assigned, so DateTimeTd stays at its default until
-		/// a caller sets the property.
-		/// </summary>
 		public AresCalDocSettings(int type, String title, String description, System.Drawing.Image image, TocDef dt = default(TocDef)) : base(type, title, description, image)
 		{
 			// The original description is kept so that UpdateDescription rebuilds the text from it
 			// each time. Appending to Description directly would repeat the suffix on every call.
 			descriptionBase = description;
+			DateTimeTd = dt;
 		}
 		/// <summary>
 		/// The ares argument is not read; the text comes only from descriptionBase and DateTimeTd.

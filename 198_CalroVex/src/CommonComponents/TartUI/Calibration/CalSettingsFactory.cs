@@ -534,6 +534,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
             :base(type, title, description, image)
         {
             descriptionBase = description;
+            DateTimeTd = dt;
         }
 
         /// <summary>
