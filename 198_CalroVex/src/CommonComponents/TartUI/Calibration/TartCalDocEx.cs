@@ -20,7 +20,7 @@ namespace CalroVex.CommonComponents.TartUI.Calibration
         /// </summary>
         public bool IsDMA
         {
-            get { return TartInstr.InstrumentType == InstrumentType.DMA; }
+            get { return TartInstr != null && TartInstr.InstrumentType == InstrumentType.DMA; }
         }
 
         /// <summary>
