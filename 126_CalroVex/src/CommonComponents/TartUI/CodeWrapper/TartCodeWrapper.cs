@@ -90,6 +90,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.CodeWrapper
 
             // assign initial (empty) Progops list
             ProgOps = new BinOpList();
+            linker = new IslLinker();
 
             //send valid toc at startup so trace log doenst get spammed with invalid toc errors 
             Tart.EnableLifeLine(true);
@@ -276,9 +277,6 @@ namespace CalroVex.CommonComponents.TartUI.G3.CodeWrapper
             get { return tart; }
         }
 
-        /// <summary>
-        /// Throws while linker is null. linker is only used here, never assigned.
-        /// </summary>
         public IList<string> ProgNames
         {
             get { return linker.GetProgNames(); }

@@ -52,6 +52,7 @@ namespace CalroVex.CommonComponents.TartUI.CodeWrapper
       loadSettings();
       fillDefTartDic();
       ProgOps = new BinOpList();
+      linker = new IslLinker();
       Tart.EnableLifeLine(true);
     }
 
