@@ -135,9 +135,9 @@ namespace CalroVex.CommonComponents.TartUI.G3.CodeWrapper
             // attach ISE, ISI or vmb to it, so all three files share one directory and stem.
             FileRoot = Path.ChangeExtension(fileName, null);
             string ext = Path.GetExtension(fileName);
-            // For a name with no extension, GetExtension returns an empty string, not null, and
-            // Substring(1) then throws.
-            if (ext != null)
+            // For a name with no extension, GetExtension returns an empty string, not null, so
+            // empty is skipped as well as null.
+            if (!string.IsNullOrEmpty(ext))
             {
                 ext = ext.Substring(1).ToUpper();
                 // The extension is upper-cased first, so "foo.ise" and "foo.ISE" open the same
