@@ -87,7 +87,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
         private string buildStepString()
             {
             string summary = slv.StepString;
-            if (slv.Enabled)
+            if (slv.EnabledFlag)
                 return "Temperature Ramp";
             else
                 return "Disabled";
