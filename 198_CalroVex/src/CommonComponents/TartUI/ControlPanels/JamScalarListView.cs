@@ -23,6 +23,8 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
 
         private readonly ITartInstrument instr;
 
+        private JamScalarList jamList;
+
         #endregion Private Members
 
         public JamScalarListView(ITartInstrument instr)
@@ -51,7 +53,8 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
             // JamVector reads instr.JamVector, so instr must be assigned above before this line
             // runs.
             Scalars = (IScalarsViewable)JamVector;
-            ((JamVector as JamScalarList)).OnScalarEditDone += new JamScalarList.ScalarEditDone(jsl_OnScalarEditDone);
+            jamList = (JamVector as JamScalarList);
+            jamList.OnScalarEditDone += new JamScalarList.ScalarEditDone(jsl_OnScalarEditDone);
 
 
             UseTreeExpanders = false;
@@ -61,6 +64,16 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
         private void jsl_OnScalarEditDone(JamTestId jti, Scalar s)
             {
             SetVis();
+            }
+
+        protected override void Dispose(bool disposing)
+            {
+            if (disposing && jamList != null)
+                {
+                jamList.OnScalarEditDone -= new JamScalarList.ScalarEditDone(jsl_OnScalarEditDone);
+                jamList = null;
+                }
+            base.Dispose(disposing);
             }
 
 
