@@ -146,7 +146,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels {
 			buttonLockMotor.Enabled = bob & ip;
 			buttonZeroDisplacement.Enabled = bob & ip;
 			buttonGotoZero.Enabled = bob & ip;
-			buttonMotorStop.Enabled = ip;
+			buttonMotorStop.Enabled = ip || motorCntrl.MotorCmdStatus == MotorControlCmd.ManualOscilliation;
 
 			var canDoManualOsc = motorCntrl.CanDoCmd(MotorControlCmd.ManualOscilliation);
 			buttonManualOscilliation.Enabled = bob & canDoManualOsc;
