@@ -91,7 +91,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
                 // Without an image list only the index is stored; the image is taken at paint
                 // time.
                 if (imageList != null)
-                    picBox.Image = imageList.Images[imageIndex];
+                    picBox.Image = imageIndex >= 0 && imageIndex < imageList.Images.Count ? imageList.Images[imageIndex] : null;
                 }
             }
 
@@ -136,7 +136,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
             e.Graphics.DrawRoundedRectangle(SystemPens.ActiveBorder, bounds, cornerRad);
 
             
-            // The index is range checked here because the setter does not check it.
+            // The index is range checked here because the image list may be set after the index.
             if (imageList != null && ImageIndex >= 0 && ImageIndex < imageList.Images.Count)
                 {
                 Image im = imageList.Images[imageIndex];
