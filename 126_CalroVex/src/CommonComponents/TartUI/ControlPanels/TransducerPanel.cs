@@ -95,6 +95,9 @@ namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels
             if (!rangeDropOpen)
             {
                 int range = transducerCntrl.XdRange;
+                // RSA list has no mid entry, so high range sits at index 1.
+                if (bIsRSA && range == 2)
+                    range = 1;
                 // Only writes on change, to avoid raising SelectedIndexChanged on every poll.
                 if (range != xducerRangeCombo.SelectedIndex)
                     xducerRangeCombo.SelectedIndex = range;
@@ -196,6 +199,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels
             if (!inUpdate)
             {
                 int index = xducerRangeCombo.SelectedIndex;
+                if (bIsRSA && index == 1)
+                    index = 2;
                 transducerCntrl.DoXducerRange(index);
                 xdModeSkip = 3; // skip next couple instr updates
             }
@@ -234,13 +239,19 @@ namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels
         /// Starts at -1 so the first poll always writes both modes.
         /// </summary>
         private int oldBitFlags = -1;
+        private int oldXdRange = -1;
+        private bool oldAutoRange;
         private void UpdateTransducerStatusText()
         {
             int bitFlags = transducerCntrl.BitFlags;
-            // Bucket modes are rewritten only when the flags change.
-            if (oldBitFlags == bitFlags)
+            int xdRange = transducerCntrl.XdRange;
+            bool autoRange = transducerCntrl.IsAutoRangeOn;
+            // Bucket modes are rewritten only when the flags, range or auto-range state change.
+            if (oldBitFlags == bitFlags && oldXdRange == xdRange && oldAutoRange == autoRange)
                 return;
             oldBitFlags = bitFlags;
+            oldXdRange = xdRange;
+            oldAutoRange = autoRange;
             bool isTorqueOn = (bitFlags & 1) == 1;
             bool isNormalForceOn = (bitFlags & 2) == 2;
             bool isTorqueTareOff = (bitFlags & 16) == 16;
