@@ -99,6 +99,10 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration
 
         private void DisposeMain()
         {
+            if (instrument == null)
+            {
+                return;
+            }
             IGeometryManager geomMgr = GetGeometryManager();
             geomMgr.SelectedGeometryChanged -= geomMgr_SelectedGeometryChanged;
         }
