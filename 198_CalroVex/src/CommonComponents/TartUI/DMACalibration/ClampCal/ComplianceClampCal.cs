@@ -444,10 +444,10 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
             if (val == (int)CalroVex.CommonComponents.InstrumentAresG2.TouchScreenControlButtons.TSCB_ABORT)
             {
                 complCal.AbortZero();
-                CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection.CalRunState calState = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection.CalRunState.Idle;
+                CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection.CalRunState calState = CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection.CalRunState.CalReset;
                 // This event arrives from the instrument database, so the state change is
-                // marshalled to the UI thread. Pushing Idle goes through the default case and does
-                // not detach handlers.
+                // marshalled to the UI thread. Pushing CalReset detaches handlers and then moves
+                // to Idle.
                 CalroVex.Utils.MainApp.App.BeginInvokeForUI(
                     new PushCalStateDelagete(this.PushCalState),
                     new object[] { calState });
