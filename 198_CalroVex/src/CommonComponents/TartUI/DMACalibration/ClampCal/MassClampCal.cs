@@ -102,6 +102,8 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
                 case DMACalSection.CalRunState.CalStart:        // user presses Start in the UI
                     CompletedFlag = false;
                     calSection.ZapTestType();
+                    if (daemonHandled)
+                        handleDaemonEvents(false);
                     massCal = new DMAMassCalDaemon(calSection.DmaInstr, calSection.DmaClamp);
                     // The clamp mass is in kilograms and the daemon works in grams, so 0.0125 kg
                     // becomes 12.5 g.
@@ -140,6 +142,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.ClampCal
                         handleDaemonEvents(false);
                         massCal = null;
                     }
+                    success = true;
                     nextState = DMACalSection.CalRunState.Idle;
                     break;
 
