@@ -92,6 +92,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.DMACalSection
             if (RunState == CalRunState.CalCommit)
             {
                 ShowCalibration = false;
+                RunState = runState;
             }
             if (OnCalRunStateChange != null)
                 OnCalRunStateChange(RunState);
