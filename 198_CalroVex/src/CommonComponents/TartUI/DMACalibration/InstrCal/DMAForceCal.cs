@@ -215,6 +215,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
             switch (runState)
             {
                 case DMACalSection.CalRunState.Idle:
+                case DMACalSection.CalRunState.Error:
                     rc = true;
                     break;
                 case DMACalSection.CalRunState.CalStart:
@@ -250,6 +251,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                     // CalDone is stored as CalWaiting, which keeps Accept usable until the result
                     // is committed.
                     runState = DMACalSection.CalRunState.CalWaiting;
+                    rc = true;
                     PokeDMAStatus(DMAStatus.Idle);
                     break;
 
@@ -259,6 +261,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                     // A failed store sends the section to Error, yet the jet stop and teardown
                     // below still run.
                     nextCalState = rc ? DMACalSection.CalRunState.Idle : DMACalSection.CalRunState.Error;
+                    rc = true;
                     forceDaemon.DoCmd(DMAForceCalDaemon.ForceCalSteps.JetStop);
                     HandleInstrRunStateEvents(false);
                     // The daemon is dropped after its events are unhooked, so a late event cannot
