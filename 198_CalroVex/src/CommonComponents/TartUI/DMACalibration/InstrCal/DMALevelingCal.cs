@@ -106,10 +106,10 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal {
             // commitFlag is cleared only at CalStart, so one commit keeps the state from reverting
             // to CalNeeded for the rest of that run.
             if (!commitFlag) calSection.CalState = CalibrationRequiredState.CalNeeded;
+            PokeDMAStatus(DMAStatus.NoDMAStatus);
+            oldState = CalRunState.None;
+            base.PushCalState(oldState);
           }
-          PokeDMAStatus(DMAStatus.NoDMAStatus);
-          oldState = CalRunState.None;
-          base.PushCalState(oldState);
           break;
       }
 
@@ -161,6 +161,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal {
 
     /* Data Log */
     private void startLog() {
+      if (levelingMatrix != null) levelingMatrix.StopLog();
       levelingMatrix = new LevelingMatrix(calSection.DmaInstr);
       levelingMatrix.StartLog();
       // The instrument is given the live leveling matrix as its last waveform, so point data can
