@@ -121,8 +121,9 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                     // writes through it.
                     calFileWorker1.Init(calSection.DmaInstr.SuperTart, CalModeTypes.DMAPhase);
                     bPass = doPhaseAngleCommit();
-                    // Well it's committed, so lets write the file
-                    doFileSave();
+                    // If it's committed, lets write the file
+                    if (bPass)
+                        doFileSave();
                     updateCalStateFlag = true;
                     calSection.ShowCurrentValueInHeader();
                     // CalCommit is pushed to the base first. The state then settles on Idle or

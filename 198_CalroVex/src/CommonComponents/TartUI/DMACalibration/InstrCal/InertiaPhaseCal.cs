@@ -106,9 +106,10 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal {
           // DoCommit and DoRevertToOld use it.
           calFileWorker1.Init(calSection.DmaInstr.SuperTart, CalModeTypes.ktInertiaPhaseDma);
           bStateResult = doInertiaPhaseCommit();
-          // The file save result is ignored; only the commit result decides whether the state
-          // becomes Idle or CalError.
-          doFileSave();
+          // The file is saved only once committed. The save result is ignored; only the commit
+          // result decides whether the state becomes Idle or CalError.
+          if (bStateResult)
+            doFileSave();
 
           // The next UpdateUI rebuilds the text and tab once from the post-commit state.
           updateCalStateFlag = true;
