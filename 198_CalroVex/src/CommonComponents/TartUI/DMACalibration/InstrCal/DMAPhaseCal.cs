@@ -99,6 +99,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                     HandleInstrRunStateEvents(true);
                     bPass = doScript("SteelCalDMA");
                     iTimerTicks = 0;
+                    TotalTicks = 1300;
                     // The tick counter is restarted for each run. A script that fails to start
                     // goes straight to CalFailed.
                     runState = bPass ? CalRunState.Calibrate : CalRunState.CalFailed;
@@ -130,6 +131,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                     // CalFailed in the common push below.
                     base.PushCalState(runState);
                     runState = bPass ? CalRunState.Idle : CalRunState.CalFailed;
+                    bPass = true;
                     HandleInstrRunStateEvents(false);
                     break;
                 case CalRunState.CalReset:

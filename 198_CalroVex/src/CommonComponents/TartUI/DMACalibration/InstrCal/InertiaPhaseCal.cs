@@ -89,6 +89,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal {
           HandleInstrRunStateEvents(true);  // handle instrument run state
           bStateResult = doScript("InertiaPhase");
           iTimerTicks = 0;
+          TotalTicks = 640;
           runState = bStateResult ? CalRunState.Calibrate : CalRunState.CalError;
           break;
         // Failure still reports success, so that the base records CalError. The queued CalReset
@@ -118,6 +119,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal {
 
           base.PushCalState(runState);
           runState = (bStateResult ? CalRunState.Idle : CalRunState.CalError);
+          bStateResult = true;
           HandleInstrRunStateEvents(false);  // handle instrument run state
           CompletedFlag = true;
           break;
