@@ -184,7 +184,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
             }
             return (false);
         }
-        void onSendTable(object sender, EventArgs e)
+        async void onSendTable(object sender, EventArgs e)
         {
             if (ActiveTC == ActiveTable.Sample)
                 toh.SetSampleOffsets(toiSample);
@@ -197,11 +197,11 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
 
             // Saving instrument state runs off the UI thread so the one-second wait and the reply
             // wait do not block the form.
-            Task.Run(() => tdbSerializeAction());
+            bool bSaved = await Task.Run(() => tdbSerializeAction());
 
-            notifyCommit();
+            if (bSaved) notifyCommit();
         }
-        void onClearTable(object sender, EventArgs e)
+        async void onClearTable(object sender, EventArgs e)
         {
             // Clears the edited list itself, so the emptied list is what is sent for the active
             // thermocouple before the instrument table is cleared.
@@ -213,9 +213,9 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration.InstrCal
                 toh.SetImmersionOffsets(toiActive);
             toh.ClearTable(ActiveTC);
 
-            Task.Run(() => tdbSerializeAction());
+            bool bSaved = await Task.Run(() => tdbSerializeAction());
 
-            notifyCommit();
+            if (bSaved) notifyCommit();
         }
         void onEnableTick(object sender, EventArgs e)
         {
