@@ -69,8 +69,8 @@ namespace CalroVex.CommonComponents.TartUI
             if (!string.IsNullOrEmpty(root = DMAFormHelper.LoadDMAProcedure(fileName)))
             {
                 XmlTextReader reader = new XmlTextReader(new StringReader(root));
-                // Any parse failure is swallowed and the method returns null, the same as a
-                // missing form.
+                // Any parse failure is passed on to the caller; only a missing form
+                // returns null.
                 try
                 {
                     obj = XamlReader.Load(reader);   
@@ -81,7 +81,7 @@ namespace CalroVex.CommonComponents.TartUI
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
             }
             return obj;
