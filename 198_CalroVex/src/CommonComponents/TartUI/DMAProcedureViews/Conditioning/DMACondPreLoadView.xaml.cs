@@ -128,8 +128,6 @@ namespace CalroVex.CommonComponents.TartUI.DMAProcedureViews.Conditioning
             // Removing a newly created delegate works because delegates with the same target and
             // method compare equal.
             IsVisibleChanged -= new System.Windows.DependencyPropertyChangedEventHandler(OnIsVisibleChanged);
-            Loaded -= new System.Windows.RoutedEventHandler(ClickButtonPanel_Loaded);
-            Unloaded -= new System.Windows.RoutedEventHandler(ClickButtonPanel_Unloaded);
             // Setting null goes through the setter, which detaches the layout handler so the tree
             // no longer keeps this view alive.
             tree = null; //removes the handler
