@@ -228,7 +228,7 @@ namespace CalroVex.CommonComponents.TartUI.DMAProcedures
             Int32 clampValue = tdb.PullIntObject(TocDef.TOC_EOT_IsClamped_D);
             Int32 clampMode  = 0;
             if (clampValue == 128) clampMode = 1;
-            else if (clampValue == 2) clampMode = 2;
+            else if (clampValue == 0) clampMode = 2;
 
             setScalar(TartScalarIds.ProcedureEOTClampMode, clampMode);
 
