@@ -95,8 +95,11 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
                     calFileWorker1.RunWorkerAsync();
                 else {
                     instr.TartUI.Notify(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, TartInstrError.BadInertiaPhaseCorrCoeffs);
+                    splinePhasePanel.Enabled = true;
                 }
             }
+            else
+                splinePhasePanel.Enabled = true;
             // The cursor is reset here straight away, even though the worker may still be running;
             // the completion handler resets it again.
             this.Cursor = Cursors.Default;
@@ -160,6 +163,10 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
 
         private IResultsZone buildOutputZone(IResultsFile rf) {
 
+            foreach (IResultsZone rz in rf) {
+                if (rz.ProcedureType == ProcedureType.Dma && rz.RampType == SplineArrayLength && rz.Name == "Interpolated Data")
+                    return rz;
+            }
             // The zone is marked deletable so the user can remove the derived data later.
             IResultsZone destZone = rf.AddZone();
             using (Transaction tr = Transaction.On(destZone)) {
