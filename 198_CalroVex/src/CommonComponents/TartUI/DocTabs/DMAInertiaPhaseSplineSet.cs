@@ -121,13 +121,13 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
                         double x1 = splineMatrix[jx - 1, 0];
                         double x2 = splineMatrix[jx, 0];
                         // Example: freq halfway between two knots gives t = 0.5. The derivatives
-                        // are per unit frequency, and HermiteSpline receives them unscaled by
-                        // (x2-x1).
+                        // are per unit frequency, so they are scaled by (x2-x1) before they reach
+                        // HermiteSpline.
                         double t = (freq - x1) / (x2 - x1);
                         double v1 = splineMatrix[jx - 1, 1];
                         double v2 = splineMatrix[jx, 1];
-                        double vp1 = splineMatrix[jx - 1, 2];
-                        double vp2 = splineMatrix[jx, 2];
+                        double vp1 = splineMatrix[jx - 1, 2] * (x2 - x1);
+                        double vp2 = splineMatrix[jx, 2] * (x2 - x1);
 
                         double phase = this.HermiteSpline(t, v1, v2, vp1, vp2) + Math.PI;
                         rmOut.SetValue(1, i, phase, FromExperiment.Yes);
