@@ -158,7 +158,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             // This skips a leading oscillation run, which is a different rule from the offset in
             // calculate, so the runs checked here can differ from the runs shown.
             var first = rf[0].ProcedureType == 
-                ProcedureType.Oscillation ? 1 : 0;
+                ProcedureType.Oscillation && rf.Count > 3 ? 1 : 0;
 
             return hasOsp(rf[first + 0]) && hasOsp(rf[first + 1]) &&
                 hasOsp(rf[first + 2]);
@@ -212,6 +212,9 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                 ifnot.Notify(NotificationLevel.Warning, TartInstrError.FilterCalUpdate,
                     string.Format(CommonComponents.TartUI.Properties.Resources.filterCalUpdateFailed,
                     filterPanel1.SummaryString));
+
+                commitBtn.Enabled = true;
+                exitBtn.Enabled = true;
             }
             else
             {
@@ -270,7 +273,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             //will not abort and re-enable the button. Fixed.
             if (!CalVerifyNotify.ValidationDone(instr, TocDef.tdCalStatus, calFileWorker1))
                 commitBtn.Enabled = true;
-            // Exit stays disabled during the whole commit and comes back only here, so the screen
+            // Exit stays disabled while the worker runs and comes back here, so the screen
             // cannot close while the worker runs.
             exitBtn.Enabled = true;
 
