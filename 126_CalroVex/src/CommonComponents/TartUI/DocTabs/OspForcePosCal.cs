@@ -173,14 +173,16 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
             using (Transaction t = Transaction.On(aresResults))
             {
                 IResultsZone z = getCalZone(aresResults);
+                if (z == null)
+                    return false;
                 using (Transaction t2 = Transaction.On(z))
                 {
                     // Column order follows ospVars: displacement, force, then an empty column that
                     // calcResidual fills with the corrected force.
                     TAMatrix m = new TAMatrix(z.Matrix, new List<Guid>(ospVars), false);
-                    // The first skipPtCnt rows are marked NaN so RemoveNaN drops them; this
-                    // assumes the zone holds at least 64 rows.
-                    for (int i = 0; i < skipPtCnt; i++) { m[i, iDisp] = double.NaN; m[i, iForce] = double.NaN; }
+                    // The first skipPtCnt rows (or all, when fewer) are marked NaN so RemoveNaN
+                    // drops them.
+                    for (int i = 0; i < skipPtCnt && i < m.RowCount; i++) { m[i, iDisp] = double.NaN; m[i, iForce] = double.NaN; }
                     m.RemoveNaN();
                     for (int i = 0; i < m.RowCount; i++)
                     {

@@ -180,12 +180,14 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                 // getCalZone returns null when no ForcePositionCal zone with the oscillation ramp
                 // type exists.
                 IResultsZone zone = getCalZone(aresResults);
+                if (zone == null)
+                    return false;
                 using (Transaction zt = Transaction.On(zone))
                 {
                     TAMatrix m = new TAMatrix(zone.Matrix, new List<Guid>(ospVars), false);
 
                     // remove skip points
-                    for (int i = 0; i < skipPtCnt; i++)
+                    for (int i = 0; i < skipPtCnt && i < m.RowCount; i++)
                     {
                         // Marking both columns NaN lets RemoveNaN drop these rows together with
                         // any rows already missing data.
