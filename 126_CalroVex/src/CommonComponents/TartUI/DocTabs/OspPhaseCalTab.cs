@@ -170,14 +170,21 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
             splinePhasePanel.Enabled = false;
             currentSplineBox.Enabled = false;
             Cursor = Cursors.WaitCursor;
-            // Controls disabled above are re-enabled only in onCalValidationDone; the cursor
-            // resets here because the worker runs asynchronously.
+            // Controls disabled above are re-enabled in onCalValidationDone, or below when the
+            // worker is not started; the cursor resets here because the worker runs asynchronously.
+            bool started = false;
             if (splSetCalc.ValidSplineMatrix) {
                 if (splSetCalc.CommitSplineMatrix(calFileWorker1)) {
                     calFileWorker1.RunWorkerAsync();
+                    started = true;
                 }else {
                     instr.TartUI.Notify(NotificationLevel.Error, TartInstrError.CalFailedToSaveInDatabase);                    
                 }
+            }
+            if (!started) {
+                applyButton.Enabled = true;
+                splinePhasePanel.Enabled = true;
+                currentSplineBox.Enabled = true;
             }
             Cursor = Cursors.Default;
         }
@@ -357,12 +364,13 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs {
         private void onCalValidationDone(object sender, RunWorkerCompletedEventArgs e) {
             Cursor = Cursors.Default;
             Trace.WriteLine("onCalValidationDone: " + calFileWorker1.CalState.ToString());
-            // Apply is re-enabled only when ValidationDone returns false; the panel is re-enabled
+            // Apply is re-enabled only when ValidationDone returns false; the panels are re-enabled
             // either way.
             if (!CalVerifyNotify.ValidationDone(instr, TocDef.ctPhaseTestLength, calFileWorker1)) {
                 applyButton.Enabled = true;             
             }
             splinePhasePanel.Enabled = true; 
+            currentSplineBox.Enabled = true;
         }
 
 

@@ -145,7 +145,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
 						currCntBox.Text = splSetInstr.LastSplineMatrix.RowCount.ToString();
 
 						IResultsFile rf = (Doc as IResults).Results;
-						if( rf is ResultsFileAresG2 ) {
+						if( rf is ResultsFileAresG2 && rzSource != null ) {
 
                             using ( Transaction.On(rf) ) {
                                 rzCurrent = buildOutputZone( rf );
@@ -224,12 +224,19 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
 			currentSplineBox.Enabled = false;
 			Cursor = Cursors.WaitCursor;
 
+			bool started = false;
 			if( splSetCalc.ValidSplineMatrix ) {
 				if( splSetCalc.CommitSplineMatrix( this.calFileWorker1 ) ) {
 					this.calFileWorker1.RunWorkerAsync();
+					started = true;
 				} else {
 					instr.TartUI.Notify( CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Status, TartInstrError.FactoryCalFileError );
 				}
+			}
+			if( !started ) {
+				applyButton.Enabled = true;
+				splinePhasePanel.Enabled = true;
+				currentSplineBox.Enabled = true;
 			}
 			Cursor = Cursors.Default;
 
@@ -435,7 +442,10 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
 		private void onRestore( object sender, EventArgs e ) {
 			if( splSetInstr != null ) {
 				if( splSetInstr.ValidSplineMatrix ) {
-					splSetInstr.CommitSplineMatrix(this.calFileWorker1 );
+					if( splSetInstr.CommitSplineMatrix(this.calFileWorker1 ) ) {
+						splinePhasePanel.Enabled = false;
+						this.calFileWorker1.RunWorkerAsync();
+					}
 					restoreBtn.Enabled = false;
 				}
 			}
@@ -451,6 +461,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs {
 			if( !CalVerifyNotify.ValidationDone( instr, TocDef.PhsCalData, this.calFileWorker1 ) )
 				this.applyButton.Enabled = true;
 			this.splinePhasePanel.Enabled = true;
+			this.currentSplineBox.Enabled = true;
 		}
 
 		protected override void Dispose( bool disposing ) {
