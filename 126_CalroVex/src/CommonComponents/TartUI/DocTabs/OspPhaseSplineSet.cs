@@ -203,8 +203,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
                         double lerp = (rmInFreqVal - valLeft) / (valRight - valLeft);
                         double phase_lft = splineMatrix[arr_index - 1, iPhase];
                         double phase_rht = splineMatrix[arr_index, iPhase];
-                        double phaseD_lft = splineMatrix[arr_index - 1, iPhaseDer];
-                        double phaseD_rht = splineMatrix[arr_index, iPhaseDer];
+                        double phaseD_lft = splineMatrix[arr_index - 1, iPhaseDer] * (valRight - valLeft);
+                        double phaseD_rht = splineMatrix[arr_index, iPhaseDer] * (valRight - valLeft);
                         double rm_phase = HermiteSpline(lerp, phase_lft, phase_rht, phaseD_lft, phaseD_rht);
                         rmOut.SetValue(iPhase, i, rm_phase, ResultsHandler.FromExperiment.Yes);
                     }

@@ -228,8 +228,8 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
               double y0 = splineMatrix[indice - 1, 1];
               double y1 = splineMatrix[indice, 1];
 
-              double dy0 = splineMatrix[indice - 1, 2];
-              double dy1 = splineMatrix[indice, 2];
+              double dy0 = splineMatrix[indice - 1, 2] * ( x1 - x0 );
+              double dy1 = splineMatrix[indice, 2] * ( x1 - x0 );
 
               // We use the HermitSpline to construct the functional form of the cubic spline that we need
               // at the point where we need it..
