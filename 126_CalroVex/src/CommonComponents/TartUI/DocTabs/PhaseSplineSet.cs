@@ -217,18 +217,17 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
                             //Phase calcs
                             double y0 = splineMatrix[gtIndex - 1, iPhase];
                             double y1 = splineMatrix[gtIndex, iPhase];
-                            // The derivatives are passed as tangents without scaling by (x1 - x0),
-                            // so they must already be per unit of the normalized x for the Hermite
-                            // form to match slopes at the knots.
-                            double t0 = splineMatrix[gtIndex - 1, iPhaseDer];
-                            double t1 = splineMatrix[gtIndex, iPhaseDer];
+                            // The derivatives are per unit frequency, so they are scaled by (x1 - x0)
+                            // to be per unit of the normalized x.
+                            double t0 = splineMatrix[gtIndex - 1, iPhaseDer] * (x1 - x0);
+                            double t1 = splineMatrix[gtIndex, iPhaseDer] * (x1 - x0);
                             double newPh = HermiteSpline(x, y0, y1, t0, t1);
                             rmOut.SetValue(iPhase, i, newPh, FromExperiment.True);
                             //Stiffness calcs
                             double s0 = splineMatrix[gtIndex - 1, iStiff];
                             double s1 = splineMatrix[gtIndex, iStiff];
-                            double st0 = splineMatrix[gtIndex - 1, iStiffDer];
-                            double st1 = splineMatrix[gtIndex, iStiffDer];
+                            double st0 = splineMatrix[gtIndex - 1, iStiffDer] * (x1 - x0);
+                            double st1 = splineMatrix[gtIndex, iStiffDer] * (x1 - x0);
                             double newSt = HermiteSpline(x, s0, s1, st0, st1);
                             rmOut.SetValue(iStiff, i, newSt, FromExperiment.True);
                         }

@@ -362,19 +362,20 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                             double xInterpolate = (freqQuery - freqBracket1) / (freqBracket2 - freqBracket1);
                             double yValue1 = splineMatrix[nextGreater - 1, 1];
                             double yValue2 = splineMatrix[nextGreater, 1];
-                            // These derivatives are taken with respect to frequency and are passed
-                            // without scaling by the bracket width, so the Hermite tangents are in
-                            // frequency units rather than the 0..1 units of xInterpolate.
-                            double yDeriv1 = splineMatrix[nextGreater - 1, 3];
-                            double yDeriv2 = splineMatrix[nextGreater, 3];
+                            // These derivatives are taken with respect to frequency and are scaled
+                            // by the bracket width, so the Hermite tangents are in the 0..1 units
+                            // of xInterpolate.
+                            double bracketWidth = freqBracket2 - freqBracket1;
+                            double yDeriv1 = splineMatrix[nextGreater - 1, 3] * bracketWidth;
+                            double yDeriv2 = splineMatrix[nextGreater, 3] * bracketWidth;
                             /* Phase Angle */
                             double yInterpolate = HermiteSpline(xInterpolate, yValue1, yValue2, yDeriv1, yDeriv2);
                             rmOut.SetValue(1, i, yInterpolate, FromExperiment.Yes);
                             /* Magnitude */
                             yValue1 = splineMatrix[nextGreater - 1, 2];
                             yValue2 = splineMatrix[nextGreater, 2];
-                            yDeriv1 = splineMatrix[nextGreater - 1, 4];
-                            yDeriv2 = splineMatrix[nextGreater, 4];
+                            yDeriv1 = splineMatrix[nextGreater - 1, 4] * bracketWidth;
+                            yDeriv2 = splineMatrix[nextGreater, 4] * bracketWidth;
                             yInterpolate = HermiteSpline(xInterpolate, yValue1, yValue2, yDeriv1, yDeriv2);
                             rmOut.SetValue(2, i, yInterpolate, FromExperiment.Yes);
                         }
