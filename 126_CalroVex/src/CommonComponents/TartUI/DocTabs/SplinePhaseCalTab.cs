@@ -125,7 +125,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
                         currCntBox.Text = splSetInstr.LastSplineMatrix.RowCount.ToString();
 
                         IResultsFile rf = (Doc as IResults).Results;
-                        if (rf is ResultsFileAresG3)
+                        if (rf is ResultsFileAresG3 && rzSource != null)
                         {
                             using (Transaction t = Transaction.On(rf))
                             {
@@ -186,10 +186,12 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
                 rzSource = getPhaseZone(aresResults, AresCalibrationRampType.SplinePhaseSource);
                 // Fewer than 10 source points, or none at all, causes the source zone to be
                 // rebuilt from the external-file calibration zone. If that zone is also missing,
-                // rzCal is null here.
+                // nothing is fitted.
                 if (rzSource == null || rzSource.Matrix.PointCount < 10)
                 {
                     IResultsZone rzCal = getCalPhaseZone(aresResults);
+                    if (rzCal == null)
+                        return false;
                     using (Transaction tc = Transaction.On(rzCal))
                     {
                         rzSource = buildSourceZone(aresResults, rzCal, aresResults.InstrumentType);
@@ -209,17 +211,24 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
             applyButton.Enabled = false;
             Cursor = Cursors.WaitCursor;
             splinePhasePanel.Enabled = false;
-            // If the matrix is invalid nothing is written, and the controls stay disabled until
-            // another terms or spacing change.
+            // If the matrix is invalid nothing is written, and the panel and cursor are restored
+            // below.
+            bool bWorker = false;
             if( splSetCalc.ValidSplineMatrix)
             {
                 // The write and validation run on the worker, and onCalValidationDone restores the
                 // cursor and the controls.
-                if( splSetCalc.CommitSplineMatrix(calFileWorker1))
+                bWorker = splSetCalc.CommitSplineMatrix(calFileWorker1);
+                if( bWorker)
                     calFileWorker1.RunWorkerAsync();
                 else
                     instr.TartUI.Notify(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Danger, TartInstrError.PhaseCalValueError_5312);
 
+            }
+            if (!bWorker)
+            {
+                Cursor = Cursors.Default;
+                splinePhasePanel.Enabled = true;
             }
         }
 
@@ -678,7 +687,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
             // 
             // currentSplineBox
             // 
-            this.currentSplineBox.Controls.Add(this.polynomialBox);
+            this.Controls.Add(this.polynomialBox);
             this.currentSplineBox.Controls.Add(this.label7);
             this.currentSplineBox.Controls.Add(this.currCntBox);
             this.currentSplineBox.Controls.Add(this.rSqrMagCurrBox);
@@ -698,7 +707,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
             // polynomialBox
             // 
             this.polynomialBox.Controls.Add(this.label8);
-            this.polynomialBox.Location = new System.Drawing.Point(0, 0);
+            this.polynomialBox.Location = new System.Drawing.Point(13, 261);
             this.polynomialBox.Margin = new System.Windows.Forms.Padding(4);
             this.polynomialBox.Name = "polynomialBox";
             this.polynomialBox.Padding = new System.Windows.Forms.Padding(4);

@@ -258,7 +258,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
 			// 
 			// currentSplineBox
 			// 
-			this.currentSplineBox.Controls.Add(this.polynomialBox);
+			this.Controls.Add(this.polynomialBox);
 			this.currentSplineBox.Controls.Add(this.label7);
 			this.currentSplineBox.Controls.Add(this.restoreBtn);
 			this.currentSplineBox.Controls.Add(this.currCntBox);
@@ -277,7 +277,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
 			// polynomialBox
 			// 
 			this.polynomialBox.Controls.Add(this.label8);
-			this.polynomialBox.Location = new System.Drawing.Point(0, 0);
+			this.polynomialBox.Location = new System.Drawing.Point(10, 212);
 			this.polynomialBox.Name = "polynomialBox";
 			this.polynomialBox.Size = new System.Drawing.Size(234, 87);
 			this.polynomialBox.TabIndex = 9;
@@ -451,7 +451,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                     {
                         currCntBox.Text = splSetInstr.LastSplineMatrix.RowCount.ToString();
                         IResultsFile rf = (Doc as IResults).Results;
-                        if (rf is ResultsFileAresG2)
+                        if (rf is ResultsFileAresG2 && rzSource != null)
                         {
                             using (CalroVex.CommonComponents.General.Transaction t = CalroVex.CommonComponents.General.Transaction.On((CalroVex.CommonComponents.General.ITransactionable)rf))
                             {
@@ -507,6 +507,8 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                     // If no matrix in the RezCalRampPhaseResult zone or too few points then use
                     // RezCalPhaseRef instead.
                     IResultsZone iz = getCalPhaseZone(aresResults);
+                    if (iz == null)
+                        return false;
                     using (CalroVex.CommonComponents.General.Transaction t2 = CalroVex.CommonComponents.General.Transaction.On((CalroVex.CommonComponents.General.ITransactionable)iz))
                     {
                         rzSource = buildSourceZone(aresResults, getCalPhaseZone(aresResults), aresResults.InstrumentType);
@@ -523,7 +525,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
         }
         /// <summary>
         /// Controls stay disabled until onCalValidationDone re-enables them after the worker
-        /// finishes.
+        /// finishes; when the worker is not started the panels are re-enabled here.
         /// </summary>
         private void onApply(object sender, EventArgs e)
         {
@@ -531,11 +533,11 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             splinePhasePanel.Enabled = false;
             currentSplineBox.Enabled = false;
-            // If the calculated matrix is not valid, nothing is committed and the panels remain
-            // disabled.
+            // If the calculated matrix is not valid, nothing is committed.
+            bool bWorker = false;
             if (splSetCalc.ValidSplineMatrix)
             {
-                bool bWorker = splSetCalc.CommitSplineMatrix(calFileWorker1);
+                bWorker = splSetCalc.CommitSplineMatrix(calFileWorker1);
                 if (bWorker)
                     calFileWorker1.RunWorkerAsync();
                 else 
@@ -543,6 +545,12 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                     instr.TartUI.Notify(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,
                            TartInstrError.InvalidPhaseSettings);
                 }
+            }
+            if (!bWorker)
+            {
+                this.Cursor = System.Windows.Forms.Cursors.Default;
+                splinePhasePanel.Enabled = true;
+                currentSplineBox.Enabled = true;
             }
             // Restore is offered only when the correction read from the instrument was valid.
             restoreBtn.Enabled = splSetInstr.ValidSplineMatrix;
@@ -789,7 +797,11 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
             {
                 if (splSetInstr.ValidSplineMatrix)
                 {
-                    splSetInstr.CommitSplineMatrix(calFileWorker1);
+                    if (splSetInstr.CommitSplineMatrix(calFileWorker1))
+                    {
+                        splinePhasePanel.Enabled = false;
+                        calFileWorker1.RunWorkerAsync();
+                    }
                     restoreBtn.Enabled = false;
                 }
             }
