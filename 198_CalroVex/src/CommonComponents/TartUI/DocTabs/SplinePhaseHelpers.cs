@@ -126,7 +126,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                 int iDispl2 = oldRM.GetVariableIndex(workingVars[4]);
 
                 // Stops at the first point above the limit and keeps only the points before it,
-                // e.g. with frequencies 10, 400, 700 and a limit of 680 the threshold index is 1.
+                // e.g. with frequencies 10, 400, 700 and a limit of 680 the point count is 2.
                 int freqThreshIdx = -1;
                 double phaseMaxFreq = double.NegativeInfinity;
                 int phaseMaxFreqIdx = 0;
@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                     double freq = oldRM.GetDouble(iFreq, i);
                     if (freq > phaseMaxFreq) { phaseMaxFreqIdx = i; phaseMaxFreq = freq; }
                     if (freq > maxFreqLocal) {
-                        freqThreshIdx = i - 1;
+                        freqThreshIdx = i;
                         break;
                     }
 
