@@ -137,6 +137,7 @@ namespace CalroVex.CommonComponents.TartUI.Forms
             // Pulls the factor again so the ratio scales the current instrument value, not the one
             // read when the dialog opened.
             this.ares.SuperTart.PullObjectFromServer(TocDef.eToc09CalValue89);
+            this.ares.SuperTart.WaitTx(TocDef.eToc09CalValue89);
             this.currFac = (float)this.ares.SuperTart.GetObject(TocDef.eToc09CalValue89);
                         
             // remove first minPts then calculate avg
@@ -180,7 +181,7 @@ namespace CalroVex.CommonComponents.TartUI.Forms
         {
             // Reaching maxPts stops the timer, so this tick is the last; the refresh below still
             // runs once with the same count and changes nothing.
-            if (this.lastCnt == maxPts) 
+            if (this.lastCnt >= maxPts) 
             {
                 this.timer1.Stop();
                 this.calcFactor();
@@ -203,7 +204,7 @@ namespace CalroVex.CommonComponents.TartUI.Forms
                 this.textBox2.Text = avgT.ToString(fmtStr);
                 this.textBox3.Text = diff.ToString(fmtStr);
                                     
-                this.progressBar1.Value = this.lastCnt;
+                this.progressBar1.Value = Math.Min(this.lastCnt, maxPts);
             }
         }
 
