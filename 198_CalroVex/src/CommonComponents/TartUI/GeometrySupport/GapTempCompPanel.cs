@@ -103,10 +103,12 @@ namespace CalroVex.CommonComponents.TartUI.GeometrySupport
             toolScalars.InitCal();
 			this.initSCD();
 
-			// CheckedChanged fires only when the value actually changes, so the handlers that set
-			// field visibility run only if the saved mode differs from the designer default.
+			// CheckedChanged fires only when the value actually changes, so both radios of each
+			// pair are set, letting the one that becomes checked run the visibility handler.
 			this.stepRadio.Checked	= this.toolScalars.IsStep;
+			this.rampRadio.Checked	= !this.stepRadio.Checked;
 			this.gapRadio.Checked	= this.toolScalars.IsGapMode;
+			this.zeroRadio.Checked	= !this.gapRadio.Checked;
 
 			// Subscribed after the radios are set, so the initial Checked assignments cannot
 			// trigger a UI refresh through this handler.
