@@ -37,10 +37,10 @@ namespace CalroVex.CommonComponents.TartUI.G3
           ImageID = StatPanelImage.White;
           if (Instrument != null)
           {
-            // Adds 0.5 to round; below 100 s one decimal is kept, e.g. 12.34 s gives 12.8, above
-            // it whole seconds, e.g. 150.7 s gives 151.
-            double d = (double)ti.RunTime.TotalSeconds + 0.5;
-            double runSec = d < 100 ? (int)(d * 10) / 10.0 : Math.Floor(d);
+            // Rounds to the nearest step; below 100 s one decimal is kept, e.g. 12.34 s gives 12.3,
+            // above it whole seconds, e.g. 150.7 s gives 151.
+            double d = (double)ti.RunTime.TotalSeconds;
+            double runSec = d < 100 ? (int)(d * 10 + 0.5) / 10.0 : Math.Floor(d + 0.5);
             TheLabel.Text = String.Format(Properties.Resources.InstrStatPanel_Tick_RunTime___0_, runSec);
           }
           break;

@@ -32,12 +32,12 @@ namespace CalroVex.CommonComponents.TartUI
                     ImageID = StatPanelImage.White;
                     if (instrument != null)
                     {
-                        // Adds 0.5 s and then truncates: under 100 s to tenths, e.g. 12.34 s
-                        // becomes 12.8; from 100 s to whole seconds.
-                        var t = instrument.RunTime.TotalSeconds + 0.5;
+                        // Rounds to the nearest step: under 100 s to tenths, e.g. 12.34 s
+                        // becomes 12.3; from 100 s to whole seconds.
+                        var t = instrument.RunTime.TotalSeconds;
                         var dispT = (t < 100)
-                                        ? ((int)(10 * t)) / 10.0
-                                        : Math.Floor(t);
+                                        ? ((int)(10 * t + 0.5)) / 10.0
+                                        : Math.Floor(t + 0.5);
                         TheLabel.Text = string.Format(Properties.Resources.InstrStatPanel_Tick_RunTime___0_, dispT);
                     }
                     break;
