@@ -30,7 +30,7 @@ namespace CalroVex.CommonComponents.TartUI.G3 {
 			var iStat = (int[])tart.GetObject(TocDef.N4ISLIntegerVariables);
 			var fStat = (float[])tart.GetObject(TocDef.N4ISLFloatVariables);
 			//tie up any floats - reads $F1 or $F1{577f3065-15be-4189-8f25-40379c17af23} 
-			for (int i = 0; i < iStat.Length; i++) {
+			for (int i = iStat.Length - 1; i >= 0; i--) {
 				string searchFor = "$F" + i;
 				if (retStr.Contains(searchFor)) {
 					int endOfVarId = retStr.IndexOf(searchFor, StringComparison.Ordinal) + searchFor.Length;

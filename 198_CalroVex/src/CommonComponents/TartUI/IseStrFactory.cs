@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.TartUI
             var fStat = (float[])tart.GetObject(AresLink.Toc09Def.TocDef.P0Runinfo_Fstat);
             // The loop runs over the integer status count, so a $F index at or beyond iStat.Length
             // is left unreplaced even if fStat is longer.
-            for (var i = 0; i < iStat.Length; i++)
+            for (var i = iStat.Length - 1; i >= 0; i--)
             {
                 var replaceStr = "$F" + i;
                 if (retString.Contains(replaceStr))
