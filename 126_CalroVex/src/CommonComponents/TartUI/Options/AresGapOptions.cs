@@ -347,7 +347,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Options
         {
             if (textbox != null)
             {
-                ToolTip toolTip = new ToolTip();
+                ToolTip toolTip = new ToolTip(this.components);
                 toolTip.SetToolTip(textbox, 
                     string.Format(Resources.MainOptionsToolTipString, 
                     minValue, maxValue, units));

@@ -107,6 +107,7 @@ namespace CalroVex.CommonComponents.TartUI.Options
 		public static string PanelName = "AresGapOptions";
 
 		private System.ComponentModel.IContainer components = null;
+		private ToolTip rangeToolTip;
 
 		public AresGapOptions()
 		{
@@ -307,10 +308,14 @@ namespace CalroVex.CommonComponents.TartUI.Options
 		{
 			if (textbox != null)
 			{
-				// A new ToolTip is created on each call and never disposed; it stays attached to
-				// the text box.
-				ToolTip t = new ToolTip();
-				t.SetToolTip(textbox, string.Format(Resources.MainOptionsToolTipString, minValue, maxValue, units));
+				// One ToolTip is shared by all calls and is disposed with the components container.
+				if (rangeToolTip == null)
+				{
+					if (components == null)
+						components = new System.ComponentModel.Container();
+					rangeToolTip = new ToolTip(components);
+				}
+				rangeToolTip.SetToolTip(textbox, string.Format(Resources.MainOptionsToolTipString, minValue, maxValue, units));
 			}
 		}
 
