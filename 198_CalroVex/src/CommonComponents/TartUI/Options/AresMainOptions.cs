@@ -213,7 +213,7 @@ namespace CalroVex.CommonComponents.TartUI.Options
       svh.FillTextBox(this.Link_TempControlLN2DnTemp_E, TartScalarIds.TempControlLN2DnTemp, AresMainOptions.tempOptSet, canCalibrate);
       svh.SetUnits(this.Link_TempControlLN2DnTemp_U, TartScalarIds.TempControlLN2DnTemp);
       svh.FillTextBox(this.tempEqBox, TartScalarIds.TempEqWindow, AresMainOptions.tempOptSet, canCalibrate);
-      svh.SetUnits(this.tempEqLbl, TartScalarIds.TempControlLN2DnTemp);
+      svh.SetUnits(this.tempEqLbl, TartScalarIds.TempEqWindow);
       // The combo index is the numeric value of OuterLoopCntrl, so the item order in the resources
       // must match the enum order.
       this.outerLoopSrcCombo.SelectedIndex = (int)(ares.TempControl as AresG2TemperatureControl).OuterLoopCntrl;
