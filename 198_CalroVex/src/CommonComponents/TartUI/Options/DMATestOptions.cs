@@ -248,6 +248,7 @@ namespace CalroVex.CommonComponents.TartUI.Options
             ((CalroVex.AresLink.TartDBWrapper.ITartWrap)ares.SuperTart).PushIntObject(CalroVex.AresLink.Toc09Def.TocDef.ctrl_mtr_mode_c,
                 val3Int);
 
+            _tartDictionary.GetTV(CalroVex.AresLink.Toc09Def.TocDef.tmd_g_temp_off_mode_c).SetValue(this.iTempOffsetMode);
             ((CalroVex.AresLink.TartDBWrapper.ITartWrap)this.ares.SuperTart).PushIntObject(
                 CalroVex.AresLink.Toc09Def.TocDef.tmd_g_temp_off_mode_c, this.iTempOffsetMode);
         }
