@@ -481,6 +481,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
             {
                 components.Dispose();
             }
+            base.Dispose(disposing);
         }
 
         /// <summary>

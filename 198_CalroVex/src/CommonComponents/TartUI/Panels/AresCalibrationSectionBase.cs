@@ -397,6 +397,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
 			{
 				components.Dispose();
 			}
+			base.Dispose(disposing);
 		}
 		#endregion
 
