@@ -198,11 +198,13 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
 			// touched here. The chosen bucket shows all its scalars and every other bucket in that
 			// range hides them, so each General..Cal bucket keeps the state from the last
 			// selection. When the instrument is offline, every index returns the same main bucket,
-			// so it ends up visible only when None is chosen.
+			// so it is made visible again after the loop.
 			for ( int i = 0; i < ( int )BucketSet.RealTime; i++ ) //sets the visible states of the buckets before RealTime
 			{
 				GetControlBucket( (BucketSet)i ).SetAllScalarsVisible( i == ( int )activeBucket ); //sets all visible true if i==ind or false
 			}
+			if ( !instrument.IsOnline )
+				GetControlBucket( this.activeBucket ).SetAllScalarsVisible( true );
 			this.scalarListView1.Scalars = GetControlBucket( this.activeBucket );
 		}
 
