@@ -101,9 +101,9 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                         massFitMat[zoneIndex, 3] = c2;
 
                         // Zones that are not oscillation DMA zones return an empty matrix, and the
-                        // loop stops there. Their row in massFitMat keeps NaN coefficients, so
+                        // loop moves on to the next zone. Their row in massFitMat keeps NaN coefficients, so
                         // RemoveNaN drops it before the fit.
-                        if (calMatrix.RowCount == 0) break;
+                        if (calMatrix.RowCount == 0) continue;
                         calMatrixLst.Add(calMatrix);
 
                         ResultsMatrix resMat = rf[zoneIndex].Matrix;
