@@ -72,8 +72,8 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         /// </summary>
         private int tareCountMax = 40;
         /// <summary>
-        /// Upper bound on the windowed average for a tare to count as good. The test is signed, so
-        /// any negative average also passes.
+        /// Upper bound on the windowed average for a tare to count as good. The test uses the
+        /// magnitude, so a large negative average fails too.
         /// </summary>
         private double maxTareValue = 0.200;
 
@@ -365,7 +365,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
 
                 double avg = forceQueue.Average();
 
-                if (avg < maxTareValue)
+                if (Math.Abs(avg) < maxTareValue)
                     return true;
             }
             return false;
