@@ -201,8 +201,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
             // against the rebound bucket.
             if (upDateSuperValues)
             {
-                ThreadSafeSuperValueChanged();
                 upDateSuperValues = false;
+                ThreadSafeSuperValueChanged();
             }
             if (updateScalarList)
             {
@@ -462,6 +462,14 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && instrument != null)
+            {
+                ((IHasProcedureFactory)instrument).RealTimeParameters.Bucket[ScalarIds.RealTimeProcTypeG].SuperValueChanged -=
+                    RealTimeVariablePanel_SuperValueChanged;
+                ((IHasProcedureFactory)instrument).RealTimeParameters.Bucket[ScalarIds.UpdateTickCnt].SuperValueChanged -=
+                    tickCountChanged;
+                instrument.RunStateChanged -= ThreadSafeRunStateChanged;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
