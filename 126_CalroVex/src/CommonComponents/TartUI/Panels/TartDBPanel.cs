@@ -65,9 +65,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
             {
                 fillSection(Resources.TartDBPanel_Info, 2600, 2699);
                 fillSection(Resources.TartDBPanel_Stat, 2700, 2799);
-                // Both bounds are inclusive, so 2900 falls into this section and also into the
-                // next one. A key there gets a row and a handler in each section.
-                fillSection(Resources.TartDBPanel_Temp, 2800, 2900);
+                fillSection(Resources.TartDBPanel_Temp, 2800, 2899);
                 fillSection(Resources.TartDBPanel_Gap, 2900, 2999);
                 fillSection(Resources.TartDBPanel_Motor, 3000, 3099);
                 fillSection(Resources.TartDBPanel_Acq, 3100, 3199);
@@ -149,36 +147,33 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
         }
 
         /// <summary>
-        /// Can run for any change of a subscribed entry. It finds the first row whose ID column
+        /// Can run for any change of a subscribed entry. It finds the row whose ID column
         /// matches and rewrites only its value column. Header rows hold a string in column 0 and
         /// are skipped by the int check.
         /// </summary>
         private void onTdChng(ITartWrap tw, TocDef tdChng)
         {
-            foreach (LightListObjectArrayItem o in slv.LightList.LightData)
+            lock (lockObj)
             {
-                var objTd = o.GetColumnObjectData(0);
-
-                if (objTd is int)
+                foreach (LightListObjectArrayItem o in slv.LightList.LightData)
                 {
-                    int td = (int) objTd;
+                    var objTd = o.GetColumnObjectData(0);
 
-                    if ((td == (int)tdChng) &&
-                        (tartDic.HasKey(tdChng)))
+                    if (objTd is int)
                     {
-                        // The value string is built outside the lock. Only the row write and the
-                        // refresh request happen under it.
-                        string osTart = getValueString(tartDic[tdChng] as TartValue);
+                        int td = (int) objTd;
 
-                        lock (lockObj)
+                        if ((td == (int)tdChng) &&
+                            (tartDic.HasKey(tdChng)))
                         {
+                            string osTart = getValueString(tartDic[tdChng] as TartValue);
+
                             o.SetColumnObjectData(2, osTart);
                             InvokeUpdateUI();
-                        }
 
-                        // Only the first matching row is updated. A key listed in two sections
-                        // (2900) refreshes only its first row.
-                        break;
+                            // Each key has one row, so the search stops at it.
+                            break;
+                        }
                     }
                 }
             }

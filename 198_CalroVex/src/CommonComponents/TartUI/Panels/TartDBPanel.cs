@@ -70,8 +70,8 @@ namespace CalroVex.CommonComponents.TartUI.Panels
 
 
         /// <summary>
-        /// Each range is inclusive at both ends, so an id on a shared bound (2900) is listed under
-        /// both Temp and Gap and is subscribed twice.
+        /// Each range is inclusive at both ends; ranges do not overlap, so each id is listed and
+        /// subscribed once.
         /// </summary>
         private void fillRows()
         {
@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             {
                 fillSection(Properties.Resources.TartDBPanel_Info, 2600, 2699);
                 fillSection(Properties.Resources.TartDBPanel_Stat, 2700, 2799);
-                fillSection(Properties.Resources.TartDBPanel_Temp, 2800, 2900);
+                fillSection(Properties.Resources.TartDBPanel_Temp, 2800, 2899);
                 fillSection(Properties.Resources.TartDBPanel_Gap, 2900, 2999);
                 fillSection(Properties.Resources.TartDBPanel_Motor, 3000, 3099);
                 fillSection(Properties.Resources.TartDBPanel_Acq, 3100, 3199);
@@ -144,23 +144,22 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         /// </summary>
         private void onTdChng(ITartWrap tw, TocDef tdChng)
         {
-            foreach (LightListObjectArrayItem tolow in slv.LightList.LightData)
+            lock (lockObj)
             {
-                object o = tolow.GetColumnObjectData(0);
-                if (o is Int32)
+                foreach (LightListObjectArrayItem tolow in slv.LightList.LightData)
                 {
-                    int itmId = (int)o;
-                    if (itmId == (int)tdChng && tartDic.HasKey(tdChng))
+                    object o = tolow.GetColumnObjectData(0);
+                    if (o is Int32)
                     {
-                        string s = getValueString(tartDic[tdChng] as TartValue);
-                        lock (lockObj)
+                        int itmId = (int)o;
+                        if (itmId == (int)tdChng && tartDic.HasKey(tdChng))
                         {
+                            string s = getValueString(tartDic[tdChng] as TartValue);
                             tolow.SetColumnObjectData(2, s);
                             InvokeUpdateUI();
+                            // Each id has one row, so the search stops at it.
+                            break;
                         }
-                        // Only the first matching row is updated, even when an id appears in two
-                        // sections.
-                        break;
                     }
                 }
             }
