@@ -116,9 +116,8 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             // steps would write the edits into the newly chosen table.
             tableToTart(tttLast);
             tempTableType nextTtt = (tempTableType)tempTblSetCombo.SelectedIndex;
-            tartToTable(nextTtt);
-
             tttLast = nextTtt;
+            tartToTable(nextTtt);
 
         }//eos
 
@@ -127,6 +126,14 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         {
             actTemps =  doPullObj(tempTblTemp[(int)ttt]);
             measOffsets = doPullObj(tempTblOffset[(int)ttt]);
+
+            if (actTemps == null || measOffsets == null)
+            {
+                iOffsetSize = -1;
+                bAllowCellValidation = false;
+                dataGridView1.Rows.Clear();
+                return;
+            }//if
 
             iOffsetSize = actTemps.Length;
 
@@ -152,20 +159,29 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             {
                 dataGridView1.Rows.Add(iUseRows);
 
-                // ii counts grid rows and i counts table slots; after this loop grid row n shows
-                // the nth nonzero slot, which is the row index onCellValidated uses into the
-                // arrays.
+                // ii counts grid rows and i counts table slots; the loop packs the nonzero slots
+                // to the front, so grid row n shows array slot n, which is the row index
+                // onCellValidated uses into the arrays.
                 int ii = 0;
                 for (int i = 0; i < iOffsetSize; i++)
                 {
 
                     if (actTemps[i].NotZeroish())
                     {                       
-                        dataGridView1[0, ii].Value = fmtCell(actTemps[i]);
-                        dataGridView1[1, ii].Value = fmtCell(obsTemps[i]);
-                        dataGridView1[2, ii].Value = fmtCell(measOffsets[i]);
+                        actTemps[ii] = actTemps[i];
+                        obsTemps[ii] = obsTemps[i];
+                        measOffsets[ii] = measOffsets[i];
+                        dataGridView1[0, ii].Value = fmtCell(actTemps[ii]);
+                        dataGridView1[1, ii].Value = fmtCell(obsTemps[ii]);
+                        dataGridView1[2, ii].Value = fmtCell(measOffsets[ii]);
                         ii++;
                     }//if
+                }//for
+                for (int j = ii; j < iOffsetSize; j++)
+                {
+                    actTemps[j] = 0;
+                    obsTemps[j] = 0;
+                    measOffsets[j] = 0;
                 }//for
             }//if
 
@@ -269,7 +285,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         }//eom
 
         /// <summary>
-        /// Returns null when the transfer does not complete, and callers use the result unchecked.
+        /// Returns null when the transfer does not complete, and callers check the result.
         /// </summary>
         private float[] doPullObj(CalroVex.AresLink.Toc09Def.TocDef td)
         {
@@ -310,8 +326,19 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         //user takes a row away. enable the allow user to add once again
         private void onRowRemoved(object sender, DataGridViewRowsRemovedEventArgs e)
         {
-            // Removing a row makes room under the slot limit again, unless the removal came from
-            // onRowValidated itself.
+            // Removing a row shifts the later slots up and makes room under the slot limit again,
+            // unless the removal came from onRowValidated itself.
+            if (bAllowCellValidation && !bValidateFlag && iOffsetSize > 0)
+            {
+                for (int i = e.RowIndex; i < iOffsetSize; i++)
+                {
+                    int k = i + e.RowCount;
+                    actTemps[i] = (k < iOffsetSize) ? actTemps[k] : 0;
+                    obsTemps[i] = (k < iOffsetSize) ? obsTemps[k] : 0;
+                    measOffsets[i] = (k < iOffsetSize) ? measOffsets[k] : 0;
+                }//for
+                bDirtyFlag = true;
+            }//if
             if (!bValidateFlag)
                 dataGridView1.AllowUserToAddRows = true;
         }
