@@ -52,7 +52,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
             // The device combo's items line up with the TempDeviceSet values, so the active
             // device's numeric value is used as its index.
             tempDeviceCombo.SelectedIndex = (int)toh.ActiveDevice;
-            tttLast = TempTableRev2Type.Tbl01;
+            tttLast = ttList[0];
 
             docTab.Leave += docTab_Leave;
 
@@ -156,7 +156,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
                 if (bDirtyFlag)  // only bother if something has changed...
                 {
                     // first, make sure any user-made gaps are shifted down where they belong
-                    var rowCount = dataGridView1.RowCount;
+                    var rowCount = dataGridView1.RowCount - (dataGridView1.AllowUserToAddRows ? 1 : 0);
                     var iOut = 0;
                     for (var i = 0; i < rowCount; i++)
                     {
@@ -202,7 +202,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
             {
                 // Once the grid has as many rows as the arrays hold, the new-row line is removed
                 // so no row can be added beyond the array length.
-                if (dataGridView1.RowCount >= iOffsetSize)
+                if (dataGridView1.RowCount - (dataGridView1.AllowUserToAddRows ? 1 : 0) >= iOffsetSize)
                 {
                     // Turning off AllowUserToAddRows removes the new-row line and raises
                     // RowsRemoved; this flag stops onRowRemoved from turning it straight back on.

@@ -202,7 +202,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             {
                 if (bDirtyFlag)
                 {
-                    int iGridRows = dataGridView1.RowCount;
+                    int iGridRows = dataGridView1.RowCount - (dataGridView1.AllowUserToAddRows ? 1 : 0);
 
                     //strip Nan's from tables that are being pushed to TART
                     int jj = 0;
@@ -314,7 +314,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             {
                 // The grid may hold at most as many rows as the instrument table has slots, since
                 // edits index straight into the fixed-size arrays.
-                if (dataGridView1.RowCount >= iOffsetSize)
+                if (dataGridView1.RowCount - (dataGridView1.AllowUserToAddRows ? 1 : 0) >= iOffsetSize)
                 {
                     //user in the dataTableEntry
                     bValidateFlag = true;

@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
 			// Setting the index raises onTempDeviceComboChng, which refills the table list and
 			// loads its first table.
 			tempDeviceCombo.SelectedIndex = (int)toh.ActiveDevice;
-			tttLast = TempTableRev2Type.Tbl01;
+			tttLast = ttList[0];
 
 			docTab.Leave += docTab_Leave;
 			// The instrument stays marked busy for as long as the panel is connected; disconnect
@@ -148,7 +148,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
 			if (iOffsetSize > 0 && bDirtyFlag)
 			{
 				// compact the actTemps and measOffsets arrays to remove any intervening NaNs
-				int n = dataGridView1.RowCount;
+				int n = dataGridView1.RowCount - (dataGridView1.AllowUserToAddRows ? 1 : 0);
 				int m = 0;
 				// copy valid points at the beginning of the list, and keep track of the number of valid points in m
 				for (int i = 0; i < n; ++i)
@@ -198,7 +198,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
 			{
 				// Once the grid holds as many rows as the instrument table has entries, adding
 				// more rows is blocked so row indices stay inside the arrays.
-				if (dataGridView1.RowCount >= iOffsetSize)
+				if (dataGridView1.RowCount - (dataGridView1.AllowUserToAddRows ? 1 : 0) >= iOffsetSize)
 				{
 					// Changing AllowUserToAddRows removes the new-row placeholder and raises
 					// RowsRemoved; the flag stops onRowRemoved from switching adding back on.
