@@ -493,7 +493,7 @@ namespace CalroVex.ThermalCommon.Legacy
             {
                 string iSerialNo = string.Empty;
                 Parameters.TryGetValue("InstSerial", out iSerialNo);
-                return iSerialNo;
+                return iSerialNo ?? string.Empty;
             }
         }
 
@@ -561,7 +561,7 @@ namespace CalroVex.ThermalCommon.Legacy
             {
                 string mName = string.Empty;
                 Parameters.TryGetValue("Method", out mName);
-                return mName;
+                return mName ?? string.Empty;
             }
         }
 
@@ -755,8 +755,8 @@ namespace CalroVex.ThermalCommon.Legacy
         {
             get
             {
-                // The indexer throws KeyNotFoundException when the file has no Size parameter.
-                string size = parameters["Size"];
+                string size;
+                parameters.TryGetValue("Size", out size);
 
                 // For Tzero, a valid sample will have a size. If it is a blank, no size will be recorded.
                 if (string.IsNullOrEmpty(size))
@@ -835,6 +835,7 @@ namespace CalroVex.ThermalCommon.Legacy
             this.binaryDataPosition = 0;
             this.instType = InstrumentType.Undefined;
             this.isUnicoded = true;
+            this.language = "";
             this.methodLogPosition = 0;
             this.methodLogRecordSize = 0;
             this.numOfColumns = 0;
@@ -924,6 +925,11 @@ namespace CalroVex.ThermalCommon.Legacy
                             }
                         }
 
+                        if (dataLine == null)
+                        {
+                            break;
+                        }
+
                         if (dataLine != null)
                         {
                             int strIndex = dataLine.IndexOfAny(delimiter);
@@ -974,6 +980,7 @@ namespace CalroVex.ThermalCommon.Legacy
         public void LoadDataFile(string fileName, bool headerOnly)
         {
             Clear();
+            DataFileName = fileName;
 
             FileStream fileStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             if (fileStream == null)
@@ -1072,6 +1079,10 @@ namespace CalroVex.ThermalCommon.Legacy
                             {
                                 continue;
                             }
+                        }
+                        if (dataLine == null)
+                        {
+                            return;
                         }
                         if (dataLine != null)
                         {
@@ -1342,9 +1353,8 @@ namespace CalroVex.ThermalCommon.Legacy
 
             foreach (string key in parameters.Keys)
             {
-                // Version is written first. Keys named NSig or starting with Sig are left out. The
-                // check is case-sensitive, so an "Nsig" key is still written.
-                if (key != "Version" && key != "NSig" && !key.StartsWith("Sig"))
+                // Version is written first. Keys named Nsig or starting with Sig are left out.
+                if (key != "Version" && key != "Nsig" && !key.StartsWith("Sig"))
                 {
                     AppendParameter(key, builder);
                 }

@@ -28,7 +28,7 @@ namespace CalroVex.CommonComponents.TartUI
             {
                 string instSerialNo=string.Empty;
                 Parameters.TryGetValue("InstSerial",out instSerialNo);
-                return instSerialNo;
+                return instSerialNo ?? string.Empty;
             }
         }
         
@@ -46,7 +46,7 @@ namespace CalroVex.CommonComponents.TartUI
             {
                 string methodName = string.Empty;
                 Parameters.TryGetValue("Method", out methodName);
-                return methodName;
+                return methodName ?? string.Empty;
             }
         }
         
@@ -184,9 +184,9 @@ namespace CalroVex.CommonComponents.TartUI
         {
             get
             {
-                // Throws if Size is missing, and a value that is not numeric throws a
-                // FormatException.
-                string size = parameters["Size"];
+                // A value that is not numeric throws a FormatException.
+                string size;
+                parameters.TryGetValue("Size", out size);
                 if (string.IsNullOrEmpty(size)) return true;
                 string[] row = size.Split(' ');
                 return Convert.ToDouble(row[0],CultureInfo.InvariantCulture)== 0f;
@@ -358,6 +358,7 @@ namespace CalroVex.CommonComponents.TartUI
             binaryDataPosition = 0L;
             instType = InstrumentType.DSCAutoSampler;
             isUnicoded=true;
+            language = "";
             methodLogPosition = 0L;
             methodLogRecordSize = 0;
             numOfColumns = 0;
@@ -423,7 +424,7 @@ namespace CalroVex.CommonComponents.TartUI
                                 continue;
                             }
                          }
-                        if (key == null) continue;
+                        if (key == null) break;
                         var j = key.IndexOfAny(tokens);
                         // Lines with no separator, or that start with one, carry no key and are
                         // ignored.
@@ -464,6 +465,7 @@ namespace CalroVex.CommonComponents.TartUI
             // Clears all state first so that a reload, or an early return on an empty or foreign
             // file, leaves no values from an earlier file.
             Clear();
+            DataFileName = fileName;
             var commonKeyCnt = new Dictionary<string,int>();
             var fileStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             if (fileStream == null) throw new IOException(string.Format("Failed to open file {0}", fileName));
@@ -524,7 +526,7 @@ namespace CalroVex.CommonComponents.TartUI
                                 continue;
                             }
                         }
-                        if (key == null) continue;
+                        if (key == null) return;
                         var j = key.IndexOfAny(tokens);
                         if (j <= 0) continue;
 
@@ -811,10 +813,10 @@ namespace CalroVex.CommonComponents.TartUI
             AppendLine("Version", parameters.ContainsKey("Version") ? parameters["Version"] : "1.0", builder);
             foreach (var key in parameters.Keys)
             {
-                // NSig is matched with that exact case, while the parser stores Nsig. Keys that
+                // Nsig is matched as the parser stores it. Keys that
                 // start with "Sig" are also left out of the rebuilt header.
                 if(key!="Version" && 
-                   key!="NSig" &&
+                   key!="Nsig" &&
                    !key.StartsWith("Sig"))
                     AppendParameter(key, builder);
             }
