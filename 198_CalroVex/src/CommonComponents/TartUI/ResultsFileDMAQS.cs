@@ -188,8 +188,9 @@ namespace CalroVex.CommonComponents.TartUI
 				{
 					bool content = FastReadContent(reader, log, thisVersion, thisByteCount, o);
 
-					if (content)
+					if (!content)
 					{
+						returnValue = false;
 					}
 
 					helper.PostRead();
