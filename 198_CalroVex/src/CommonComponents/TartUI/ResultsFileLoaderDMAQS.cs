@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
 using CalroVex.CommonComponents.General;
@@ -87,7 +88,7 @@ namespace CalroVex.CommonComponents.TartUI
 			bool isOscillation = false;
 			bool isCreep = false;
 			string method = string.Empty;
-			double staticF = double.NaN;
+			double staticF = 0.0;
 			double geomFactor = 0.0;
 
 			// Checks are in an else-if chain, so a value that contains "Frequency" or "Sandwich"
@@ -119,7 +120,7 @@ namespace CalroVex.CommonComponents.TartUI
 				{
 					// Reads the token after "StaticF" in the space-separated settings and strips
 					// "N", so "StaticF 0.1N" gives 0.1. When the token is missing or fails to
-					// parse, staticF is NaN or 0, and a NaN makes every corrected value below NaN.
+					// parse, staticF is 0 and no preload correction is applied.
 					string strStaticF = null;
 					string[] settings = parameter.Value.Split(' ');
 					for (int i3 = 0; i3 < settings.Length; i3++)
@@ -135,7 +136,7 @@ namespace CalroVex.CommonComponents.TartUI
 					if (strStaticF != null)
 					{
 						strStaticF = strStaticF.Replace("N", string.Empty);
-						double.TryParse(strStaticF, out staticF);
+						double.TryParse(strStaticF, NumberStyles.Float, CultureInfo.InvariantCulture, out staticF);
 					}
 
 				}
@@ -152,7 +153,7 @@ namespace CalroVex.CommonComponents.TartUI
 					if (geomFactorValues.Length >= 6)
 					{
 						String geomFactorString = geomFactorValues[4];
-						if (double.TryParse(geomFactorString, out geomFactor))
+						if (double.TryParse(geomFactorString, NumberStyles.Float, CultureInfo.InvariantCulture, out geomFactor))
 						{
 							geomFactor *= 1e6;
 						}
@@ -175,15 +176,21 @@ namespace CalroVex.CommonComponents.TartUI
 			zoneNumber = 0;
 			// Zone 0 gets its variables before reading; every extra zone that ReadQSDataEx creates
 			// calls SetVariables again for that zone.
-			SetVariables(fInfo.Parameters, fInfo.NumOfColumns, isShearSandwich, isOscillation, isCompression, isCreep);
-
-			/* Reposition the read head */
-			reader.BaseStream.Position = fInfo.BinaryDataPosition;
-			// Reader and stream are closed only when there are points left to read.
-			if (fInfo.NumOfDataPoints > numberOfRows)
+			try
 			{
-				numberOfRows = ReadQSDataEx(reader, resultsFile[0].Matrix, fInfo, numberOfRows
-										   , fInfo.NumOfDataPoints, isShearSandwich, isOscillation, isCompression, isCreep);
+				SetVariables(fInfo.Parameters, fInfo.NumOfColumns, isShearSandwich, isOscillation, isCompression, isCreep);
+
+				/* Reposition the read head */
+				reader.BaseStream.Position = fInfo.BinaryDataPosition;
+				// Reader and stream are closed once reading ends.
+				if (fInfo.NumOfDataPoints > numberOfRows)
+				{
+					numberOfRows = ReadQSDataEx(reader, resultsFile[0].Matrix, fInfo, numberOfRows
+											   , fInfo.NumOfDataPoints, isShearSandwich, isOscillation, isCompression, isCreep);
+				}
+			}
+			finally
+			{
 				reader.Close();
 				fs.Close();
 			}
