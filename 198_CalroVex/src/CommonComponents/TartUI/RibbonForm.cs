@@ -1096,6 +1096,7 @@ namespace CalroVex.CommonComponents.TartUI
             this.button2.Tag = "ViewCompiler";
             resources.ApplyResources(this.button2, "button2");
             this.button2.TextContentRelation = Divelements.SandRibbon.TextContentRelation.UnderneathImage;
+            this.button2.Activate += new System.EventHandler(this.item_Activate);
             // 
             // button29
             // 
@@ -1104,6 +1105,7 @@ namespace CalroVex.CommonComponents.TartUI
             this.button29.Tag = "AbortAcq";
             resources.ApplyResources(this.button29, "button29");
             this.button29.TextContentRelation = Divelements.SandRibbon.TextContentRelation.UnderneathImage;
+            this.button29.Activate += new System.EventHandler(this.item_Activate);
             // 
             // button43
             // 
