@@ -21,14 +21,14 @@ namespace CalroVex.CommonComponents.TartUI.G3 {
                 // The highlight is inset 5 pixels on every side, with corners of radius 5.
                 backRect.Inflate(-5, -5);
                 Region r = new Region(RoundedRectangle.Create(backRect, 5, RoundedRectangle.RectangleCorners.All));
-                // The gradient end point uses Height, not Y plus Height. It matches the bounds
-                // only when Y is zero.
+                // The gradient ends at the bottom of the bounds (Y plus Height).
                 var lgb = new LinearGradientBrush(new Point(DrawingBounds.X, DrawingBounds.Y),
-                        new Point(DrawingBounds.X, DrawingBounds.Height),
+                        new Point(DrawingBounds.X, DrawingBounds.Y + DrawingBounds.Height),
                         Color.FromArgb(255, 255, 216, 108),
                         Color.FromArgb(155, 255, 255, 255));
                 context.Graphics.FillRegion(lgb, r);
                 lgb.Dispose();
+                r.Dispose();
             }
         }
     }

@@ -22,12 +22,13 @@ namespace CalroVex.CommonComponents.TartUI
                 imgRect.Inflate(-5, -5);
                 Region bckgRegion = new Region(RoundedRectangle.Create(imgRect, 5)); // arc dimension
 
-                // The gradient ends at the bounds height, not at Y plus height, and fades from
+                // The gradient ends at the bottom of the bounds (Y plus height), and fades from
                 // opaque gold to translucent white.
-                LinearGradientBrush myB = new LinearGradientBrush(new Point(DrawingBounds.X, DrawingBounds.Y), new Point(DrawingBounds.X, DrawingBounds.Height),
+                LinearGradientBrush myB = new LinearGradientBrush(new Point(DrawingBounds.X, DrawingBounds.Y), new Point(DrawingBounds.X, DrawingBounds.Y + DrawingBounds.Height),
                     Color.FromArgb(255, 255, 216, 108), Color.FromArgb(155, 255, 255, 255));
                 context.Graphics.FillRegion(myB, bckgRegion);
                 myB.Dispose();
+                bckgRegion.Dispose();
             }
         }
     }
