@@ -84,6 +84,7 @@ namespace CalroVex.CommonComponents.TartUI
         /// </summary>
         private void onUpdate(object sender, EventArgs e)
         {
+            UpdateUI(false);
             (synch as CodeSyncher).OnPercentDoneChanged += synch_OnPercentDoneChanged;
             (synch as CodeSyncher).OnUpdateStatusChanged += synch_OnUpdateStatusChanged;
 
@@ -151,6 +152,7 @@ namespace CalroVex.CommonComponents.TartUI
             }
             catch (Exception)
             {
+                errorFlag = true;
                 ares.Notify(NotificationLevel.ERROR_HARD, TartInstrError.T_RHEOLOGY_ERROR_118);
             }
         }
@@ -274,7 +276,7 @@ namespace CalroVex.CommonComponents.TartUI
 
                 g.DrawImage(Resources.fileicon, new Point(bufferSpaceAroundObjects, bufferSpaceAroundObjects));
 
-                UpdateClassItem uci = (listBox1.Items[et.Index]) as UpdateClassItem;
+                UpdateClassItem uci = et.Index >= 0 ? (listBox1.Items[et.Index]) as UpdateClassItem : null;
                 if (uci != null)
                 {
                     //DRAW FILENAME

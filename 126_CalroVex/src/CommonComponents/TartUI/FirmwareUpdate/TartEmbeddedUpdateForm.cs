@@ -281,7 +281,7 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
 
             gbm.FillRectangle(SystemBrushes.Window, new Rectangle(0, 0, et.Bounds.Width, et.Bounds.Height));
             gbm.DrawImage(Resources.fileicon, new Point(5, 5));
-            var item = listBox1.Items[et.Index] as UpdateClassItem;
+            var item = et.Index >= 0 ? listBox1.Items[et.Index] as UpdateClassItem : null;
 
             if (item != null)
             {
