@@ -37,10 +37,11 @@ namespace CalroVex.CommonComponents.TartUI.G3
                 string d = s.Substring(5, 2);
 
                 int yr, mo, day;
-                if (Int32.TryParse(y, out yr) && Int32.TryParse(m, out mo) && Int32.TryParse(d, out day))
+                if (Int32.TryParse(y, out yr) && Int32.TryParse(m, out mo) && Int32.TryParse(d, out day)
+                    && mo >= 1 && mo <= 12 && day >= 1 && day <= DateTime.DaysInMonth(2000 + yr, mo))
                 {
                     // Two digit year in the 2000s, for example "A230415" gives 15 April 2023. An
-                    // invalid month or day throws rather than returning false.
+                    // invalid month or day returns false.
                     dt = new DateTime(2000 + yr, mo, day);
                     // Other letters leave td unchanged but still return true.
                     if (picIndex < PicVerId.Length)

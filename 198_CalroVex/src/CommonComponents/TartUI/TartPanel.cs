@@ -298,10 +298,12 @@ namespace CalroVex.CommonComponents.TartUI
 				int yy, mm, dd;
 				if (Int32.TryParse(yyStr, out yy)
 					&& Int32.TryParse(mmStr, out mm)
-					&& Int32.TryParse(ddStr, out dd))
+					&& Int32.TryParse(ddStr, out dd)
+					&& mm >= 1 && mm <= 12
+					&& dd >= 1 && dd <= DateTime.DaysInMonth(2000 + yy, mm))
 				{
-					// Throws ArgumentOutOfRangeException for digits that parse but are not a real
-					// date, such as month 13.
+					// Digits that parse but are not a real date, such as month 13, are rejected
+					// above and return false.
 					dt = new DateTime(2000 + yy, mm, dd);
                     // Letters whose index is past the table and are not W, X, V or Z still return
                     // true, leaving td unchanged.
