@@ -186,19 +186,20 @@ namespace CalroVex.CommonComponents.TartUI.G3
             llv.UpdateSort(0);
             int c = 0;
             float fl = 0;
+            bool first = true;
             for (int i = 0; i < num; i++)
             {
                 LightListObjectArrayItem lloaItem = llv.GetRecord(i) as LightListObjectArrayItem;
                 float f1 = getValue(lloaItem, 0);
                 float f2 = getValue(lloaItem, 1);
-                // Because fl starts at 0, a row with temperature 0 and a nonzero offset also
-                // matches fl and is dropped.
-                if ((f1.NotZeroish() || f2.NotZeroish()) && !f1.EqualishTo(fl))
+                // The first kept row is not compared with fl.
+                if ((f1.NotZeroish() || f2.NotZeroish()) && (first || !f1.EqualishTo(fl)))
                 {
                     tempSet[c] = f1;
                     offsetSet[c] = f2;
                     c++;
                     fl = f1;
+                    first = false;
                 }
             }
             pushWorker.RunWorkerAsync();
@@ -261,6 +262,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
 
             tempSet = pullObj(tempTblTemp[iSet]);
             offsetSet = pullObj(tempTblOffset[iSet]);
+            if (tempSet == null || offsetSet == null) return;
             for (int i = 0; i < offsetLength; i++)
             {
                 Trace.WriteLine(i.ToString() + " rcv temp= " + tempSet[i].ToString() + " offset: " + offsetSet[i].ToString());
@@ -273,6 +275,11 @@ namespace CalroVex.CommonComponents.TartUI.G3
         void onPullDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             llv.ClearList();
+            if (tempSet == null || offsetSet == null)
+            {
+                tableState = TempTableState.Empty;
+                return;
+            }
             int len = offsetSet.Length;
             for (int i=0; i<len; i++)
             {
@@ -314,7 +321,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
         void onPushDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             Trace.WriteLine("onPushDone....");
-            tableState = TempTableState.Clean;
+            tableState = e.Error == null ? TempTableState.Clean : TempTableState.Dirty;
         }
         #endregion
 
@@ -520,14 +527,16 @@ namespace CalroVex.CommonComponents.TartUI.G3
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            // Tab, Return and Escape all commit the edit. They are also withheld from the base
-            // TextBox handler.
+            // Tab and Return commit the edit and mark the table Dirty; Escape ends it without doing
+            // so. They are also withheld from the base TextBox handler.
             if(e.KeyCode == Keys.Tab || e.KeyCode == Keys.Return || e.KeyCode == Keys.Escape)
             { 
                 if (EditComplete != null && !completeEdit)
                 {
                     completeEdit = true;
                     EditComplete(this, e);
+                    if (e.KeyCode != Keys.Escape)
+                        parent.State = TempOffsetTable.TempTableState.Dirty;
                 }
             }
             else

@@ -153,6 +153,7 @@ namespace CalroVex.CommonComponents.TartUI {
 
             int psc = 0;
             float tprev = 0f;
+            bool first = true;
             for (int ii1 = 0; ii1 < ii; ii1++) {
                 Common.LightListView.LightListObjectArrayItem luai = llv.GetRecord(ii1) as Common.LightListView.LightListObjectArrayItem;
 
@@ -162,14 +163,14 @@ namespace CalroVex.CommonComponents.TartUI {
                 // A row with both values near zero counts as empty and is not written; such rows
                 // are left as trailing zeros in the pushed arrays.
                 if (temp.NotZeroish() || offset.NotZeroish()) {
-                    // For duplicate temperatures only the first row after the sort is kept. tprev
-                    // starts at zero, so a row whose temperature is near zero is also skipped here
-                    // even when its offset is not zero.
-                    if (!temp.EqualishTo(tprev)) {
+                    // For duplicate temperatures only the first row after the sort is kept. The
+                    // first kept row is not compared with tprev.
+                    if (first || !temp.EqualishTo(tprev)) {
                         tempSet[psc] = temp;
                         offsetSet[psc] = offset;
                         ++psc;
                         tprev = temp;
+                        first = false;
                     }
                 }
 
@@ -207,8 +208,7 @@ namespace CalroVex.CommonComponents.TartUI {
             offsetLength = tart.GetObjQty(td);
             float[] ff = null;
             tart.PullObjectFromServer(td, 0, offsetLength);
-            // If the transfer does not complete, this returns null and the caller's loops over the
-            // arrays will fail.
+            // If the transfer does not complete, this returns null and the callers check for it.
             if (tart.WaitTx(td)) {
                 var rr = tart.GetObject(td);
 
@@ -229,6 +229,7 @@ namespace CalroVex.CommonComponents.TartUI {
             int ise = (int)TableSet;
             tempSet = pullObj(tempTblTemp[ise]);
             offsetSet = pullObj(tempTblOffset[ise]);
+            if (tempSet == null || offsetSet == null) return;
 
             // Both arrays are taken to have offsetLength entries, meaning the temperature and
             // offset tables for a zone are the same length.
@@ -239,6 +240,10 @@ namespace CalroVex.CommonComponents.TartUI {
 
         private void onPullDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
             llv.ClearList();
+            if (tempSet == null || offsetSet == null) {
+                tableState = TempTableState.Empty;
+                return;
+            }
 
             // Only rows where a value is not near zero are shown, so the instrument's zero padding
             // never appears as rows.
@@ -282,7 +287,7 @@ namespace CalroVex.CommonComponents.TartUI {
         private void onPushDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
             Trace.WriteLine("onPushDone....");
             // As in onPullDone, the field is set directly and no change event is raised.
-            tableState = TempTableState.Clean;
+            tableState = e.Error == null ? TempTableState.Clean : TempTableState.Dirty;
         }
 
         private void onItemClick(object sender, ToolStripItemClickedEventArgs e) {
@@ -447,8 +452,8 @@ namespace CalroVex.CommonComponents.TartUI {
             if (null != EditComplete && !completeEdit) {
                 completeEdit = true;
                 EditComplete.Invoke(this, null);
-                // Only ending an edit by losing focus marks the table Dirty; Tab, Return or Escape
-                // end it without doing so.
+                // Ending an edit by losing focus, Tab or Return marks the table Dirty; Escape
+                // ends it without doing so.
                 parent.State = CalroVex.CommonComponents.TartUI.TempOffsetTable.TempTableState.Dirty;
             }
         }
@@ -458,6 +463,8 @@ namespace CalroVex.CommonComponents.TartUI {
                 if (null != EditComplete && !completeEdit) {
                     completeEdit = true;
                     EditComplete.Invoke(this, e);
+                    if (e.KeyCode != Keys.Escape)
+                        parent.State = CalroVex.CommonComponents.TartUI.TempOffsetTable.TempTableState.Dirty;
                 }
             } else base.OnKeyDown(e);
         }
@@ -581,7 +588,7 @@ namespace CalroVex.CommonComponents.TartUI {
         }
 
         public override string ToString() {
-            return string.Format(Name + " : " + FileName + " Curr-Tart: " + CurrentVersion + " New-File: " +
+            return string.Format("{0} : {1} Curr-Tart: {2} New-File: {3}", Name, FileName, CurrentVersion,
                                  NewVersion);
         }
 
