@@ -1009,6 +1009,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                     catch (Exception ex)
                     {
                         Trace.WriteLine("MenuCmdList.Override exception:" + ex.Message);
+                        Notify(NotificationLevel.Error, TartInstrError.ErrorHandlingCmd, "Command: " + mi.MenuCmd + " Message: " + ex.Message);
                     }
                     break;
 

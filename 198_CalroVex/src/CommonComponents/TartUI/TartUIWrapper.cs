@@ -1001,6 +1001,9 @@ namespace CalroVex.CommonComponents.TartUI
                     catch (System.Exception ex)
                     {
                         System.Diagnostics.Trace.WriteLine("MenuCmdList.Override exception:" + ex.Message);
+                        Notify(NotificationLevel.Debug,
+                            TartInstrError.TartResourceId_GenericError1,
+                            "Command: " + mi.MenuCmd + " Message: " + ex.Message);
                     }
                     break;
 
@@ -1955,9 +1958,9 @@ namespace CalroVex.CommonComponents.TartUI
 				case EvtSeverity.STATUS:
 					return NotificationLevel.Debug;
 				case EvtSeverity.FAIL:
-					return NotificationLevel.Info;
-				case EvtSeverity.PASS:
 					return NotificationLevel.Warn;
+				case EvtSeverity.PASS:
+					return NotificationLevel.Info;
 				case EvtSeverity.DEBUG:
 					return NotificationLevel.Trace;
 				default:
