@@ -21,9 +21,9 @@ namespace CalroVex.CommonComponents.TartUI
 		{
 			get
 			{
-				// Unknown when the application does not implement IHasInstrument; an instrument
-				// that is null is not guarded here.
-				return (MainApp.App is IHasInstrument) ? (MainApp.App as IHasInstrument).Instrument.InstrumentType : InstrumentType.Unknown;
+				// Unknown when the application does not implement IHasInstrument or has no
+				// instrument.
+				return (MainApp.App as IHasInstrument)?.Instrument?.InstrumentType ?? InstrumentType.Unknown;
 			}
 		}
 

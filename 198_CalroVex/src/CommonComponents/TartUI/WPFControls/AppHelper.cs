@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.TartUI.WPFControls
 				insur = (InstrumentType) tmp;
 
 			// if the instrument types match, then turn visibility on
-			if (insur == AppHelper.AppInstrType)
+			if (insur != InstrumentType.NULL && insur == AppHelper.AppInstrType)
 			{
 				retVal = AppHelper.Visible;
 			}
@@ -88,7 +88,11 @@ namespace CalroVex.CommonComponents.TartUI.WPFControls
 			get
 			{
 				if (MainApp.App is IHasInstrument)
-					return ((IHasInstrument)MainApp.App).Instrument.InstrumentType;
+				{
+					IInstrument appInstr = ((IHasInstrument)MainApp.App).Instrument;
+					if (appInstr != null)
+						return appInstr.InstrumentType;
+				}
 				return InstrumentType.NULL;
 			}
 		}
