@@ -186,7 +186,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
                     {
                         if (initForm is ITestSettingsInitializeWithMaster)
                         {
-                            ((ITestSettingsInitializeWithMaster)initForm).InitializeForm(this.Doc.Procedure.GetStep(0).ScalarPool, this.OverrideLimits ?? this.OverrideLimits,
+                            ((ITestSettingsInitializeWithMaster)initForm).InitializeForm(this.Doc.Procedure.GetStep(0).ScalarPool, this.OverrideLimits ?? (cDialogNode?.Instrument as IInstrumentDataSupport)?.Limits,
                                 this.Doc.Procedure);
                         }
                         else
