@@ -242,7 +242,7 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
                             if (index >= 0)
                             {
                                 txt.Select(index, s.Length);
-                                txt.Cut();
+                                txt.SelectedText = string.Empty;
                                 template = txt.Text;
                             }
                             else
