@@ -37,14 +37,12 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
         }
 
         /// <summary>
-        /// Drops every handler and reference so an unloaded control keeps nothing alive; a later
-        /// Loaded has nothing attached to it.
+        /// Drops the visibility and selection handlers and the references so an unloaded control
+        /// keeps nothing alive; a later Loaded attaches them again.
         /// </summary>
         private void ClickButtonPanel_Unloaded(object sender, RoutedEventArgs e)
         {
             this.IsVisibleChanged -= this.OnIsVisibleChanged;
-            this.Loaded -= this.ClickButtonPanel_Loaded;
-            this.Unloaded -= this.ClickButtonPanel_Unloaded;
             this.RepeatCombo.SelectionChanged -= this.RepeatCombo_SelectionChanged;
             this._currentNode = null;
             this._procedure = null;
@@ -62,13 +60,13 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
 
             if (int.TryParse(((ComboBox) sender).SelectedItem.ToString(), out repeatValue))
             {
-                // Zero is ignored, so the stored repeat index is never set to 0 from here.
+                // Zero is ignored, so the stored 0-based repeat index is never negative.
                 if (repeatValue == 0)
                 {
                     return;
                 }
 
-                this._procedure.ScalarPool.MainBucket[RheologyScalarIds.ProcedureRangeRepeatIndex].SetValue(repeatValue);
+                this._procedure.ScalarPool.MainBucket[RheologyScalarIds.ProcedureRangeRepeatIndex].SetValue(repeatValue - 1);
             }
         }
 
@@ -87,8 +85,8 @@ namespace CalroVex.CommonComponents.TartUI.WpfNGDMA
             {
                 this.RepeatCombo.Items.Add(i.ToString());
             }
-            // The stored repeat index is used as a position in the list, which holds item numbers
-            // starting at 1, so an index of 2 selects item "3".
+            // The stored repeat index is 0-based and item i holds step i + 1, so the index is the
+            // list position; an index of 2 selects item "3".
             this.RepeatCombo.SelectedIndex =
                 this._procedure.ScalarPool.MainBucket[RheologyScalarIds.ProcedureRangeRepeatIndex].GetInt();
             this.RepeatCombo.SelectionChanged += this.RepeatCombo_SelectionChanged;
