@@ -39,7 +39,9 @@ namespace CalroVex.CommonComponents.TartUI
                  instrument.InstrType == TartInstrType.RSA3 ||
                  instrument.InstrType == TartInstrType.Ares3))
             {
-                var rangeStr = instrument.InstrType == TartInstrType.Ares2 ? this.rangeStrAres : this.rangeStrRSA;
+                var rangeStr = instrument.InstrType == TartInstrType.Ares2 || instrument.InstrType == TartInstrType.Ares3
+                    ? this.rangeStrAres
+                    : this.rangeStrRSA;
 
                 var ac = instrument.TransducerControl as AresG2TransducerControl;
                 if (ac != null)
