@@ -26,15 +26,16 @@ namespace CalroVex.TAHelpFactory
             // folder.
             string mainPageFullPath = Path.Combine(Application.StartupPath, @"Help\" + language, mainPage);
             string specificPageLocation = mainPageFullPath + "#" + specificPage;
-            // Only the part before any '#' names a file; the rest is an anchor inside that page
-            // and is not checked on disk.
-            int tempindex = specificPage.IndexOf('#');
+            // Past any leading '#', only the part before the next '#' names a file; the rest is an
+            // anchor inside that page and is not checked on disk.
+            string pagePart = specificPage.TrimStart('#');
+            int tempindex = pagePart.IndexOf('#');
             string indexPage;
 
             if (tempindex != -1)
-                indexPage = specificPage.Substring(0, tempindex);
+                indexPage = pagePart.Substring(0, tempindex);
             else
-                indexPage = specificPage;
+                indexPage = pagePart;
 
 
             // Make sure that the help file exists first, or no help is available.
