@@ -256,7 +256,11 @@ namespace CalroVex.Mercury.JalraRixUI.Options
                 && !standbyCondition.ViewModel.IsModified) 
             {
                 if (_cortex.GasTypeRecords == null)
+                {
+                    intervalTextBox.Text = _cortex.SamplingInterval.ToString(CultureInfo.CurrentCulture);
+                    AddEventHandler();
                     return;
+                }
 
                 cmbGas1.DataSource = new BindingSource(_cortex.SupportedGases(1), null);
                 cmbGas1.DisplayMember = "Value";
@@ -283,7 +287,7 @@ namespace CalroVex.Mercury.JalraRixUI.Options
                 // chosen.
                 if (availableLine1Gases.ContainsKey(_cortex.GasLineDictionary[1]))
                 {
-                    cmbGas1.SelectedIndex = cmbGas1.FindString(availableLine1Gases[_cortex.GasLineDictionary[1]]);
+                    cmbGas1.SelectedIndex = cmbGas1.FindStringExact(availableLine1Gases[_cortex.GasLineDictionary[1]]);
                 }
                 else
                 {
@@ -292,7 +296,7 @@ namespace CalroVex.Mercury.JalraRixUI.Options
                 }
                 if (availableLine2Gases.ContainsKey(_cortex.GasLineDictionary[2]))
                 {
-                    cmbGas2.SelectedIndex = cmbGas2.FindString(availableLine2Gases[_cortex.GasLineDictionary[2]]);
+                    cmbGas2.SelectedIndex = cmbGas2.FindStringExact(availableLine2Gases[_cortex.GasLineDictionary[2]]);
                 }
                 else
                 {
@@ -301,7 +305,7 @@ namespace CalroVex.Mercury.JalraRixUI.Options
                 }
                 if (availableLine3Gases.ContainsKey(_cortex.GasLineDictionary[3]))
                 {
-                    cmbGas3.SelectedIndex = cmbGas3.FindString(availableLine3Gases[_cortex.GasLineDictionary[3]]);
+                    cmbGas3.SelectedIndex = cmbGas3.FindStringExact(availableLine3Gases[_cortex.GasLineDictionary[3]]);
                 }
                 else
                 {

@@ -155,7 +155,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
 
                 if (cb1Dic.ContainsKey(_cortex.GasLineDictionary[1]))
                 {
-                    cmbGas1.SelectedIndex = cmbGas1.FindString(cb1Dic[_cortex.GasLineDictionary[1]]);
+                    cmbGas1.SelectedIndex = cmbGas1.FindStringExact(cb1Dic[_cortex.GasLineDictionary[1]]);
                 }
                 else
                 {
@@ -167,7 +167,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
 
                 if (cb2Dic.ContainsKey(_cortex.GasLineDictionary[2]))
                 {
-                    cmbGas2.SelectedIndex = cmbGas2.FindString(cb2Dic[_cortex.GasLineDictionary[2]]);
+                    cmbGas2.SelectedIndex = cmbGas2.FindStringExact(cb2Dic[_cortex.GasLineDictionary[2]]);
                 }
                 else
                 {
@@ -177,7 +177,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
 
                 if (cb3Dic.ContainsKey(_cortex.GasLineDictionary[3]))
                 {
-                    cmbGas3.SelectedIndex = cmbGas3.FindString(cb3Dic[_cortex.GasLineDictionary[3]]);
+                    cmbGas3.SelectedIndex = cmbGas3.FindStringExact(cb3Dic[_cortex.GasLineDictionary[3]]);
                 }
                 else
                 {
@@ -187,7 +187,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
 
                 if (cb4Dic.ContainsKey(_cortex.GasLineDictionary[4]))
                 {
-                    cmbGas4.SelectedIndex = cmbGas4.FindString(cb4Dic[_cortex.GasLineDictionary[4]]);
+                    cmbGas4.SelectedIndex = cmbGas4.FindStringExact(cb4Dic[_cortex.GasLineDictionary[4]]);
                 }
                 else
                 {
