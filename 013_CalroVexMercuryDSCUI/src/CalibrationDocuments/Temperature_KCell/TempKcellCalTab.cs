@@ -86,7 +86,7 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
         }
         /// <summary>
         /// Order: designer components first, then the hosted view through SpecialDispose, then the
-        /// base class. SpecialDispose runs whether or not disposing is true.
+        /// base class. SpecialDispose runs only when disposing is true.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -94,7 +94,10 @@ namespace CalroVex.Mercury.DSCUI.CalibrationDocuments.Temperature_KCell
             {
                 components.Dispose();
             }
-            SpecialDispose(disposing);
+            if (disposing)
+            {
+                SpecialDispose(disposing);
+            }
             base.Dispose(disposing);
         }
     }

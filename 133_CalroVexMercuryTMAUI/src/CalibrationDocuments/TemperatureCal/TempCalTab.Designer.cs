@@ -31,8 +31,8 @@ namespace CalroVex.Mercury.TmaUI.CalibrationDocuments.TemperatureCal
 				{
 					components.Dispose();
 				}
+				SpecialDispose(disposing);
 			}
-			SpecialDispose(disposing);
 			
 			base.Dispose( disposing );
 		}

@@ -80,9 +80,12 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             {
                 components.Dispose();
             }
-            // This runs whether or not disposing is true, so the WPF view is released even on the
+            // This runs only when disposing is true, so the WPF view is never touched on the
             // finalizer path.
-            SpecialDispose(disposing);
+            if (disposing)
+            {
+                SpecialDispose(disposing);
+            }
             base.Dispose(disposing);
         }
         #endregion Dispose

@@ -62,9 +62,12 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
             {
                 components.Dispose();
             }
-            // Runs whether disposing is true or false, so finalizer paths also touch the managed
+            // Runs only when disposing is true, so the finalizer path never touches the managed
             // hosted view.
-            SpecialDispose(disposing);
+            if (disposing)
+            {
+                SpecialDispose(disposing);
+            }
             base.Dispose(disposing);
         }
 

@@ -82,9 +82,12 @@ namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
                     this.components.Dispose();
                 }
             }
-            // Runs whether or not disposing is true, so the hosted view is released on every path
-            // before the base dispose.
-            SpecialDispose(disposing);
+            // Runs only when disposing is true, so the hosted view is released before the base
+            // dispose and never touched on the finalizer path.
+            if (disposing)
+            {
+                SpecialDispose(disposing);
+            }
             base.Dispose(disposing);
         }
 
