@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows.Data;
+using System.Globalization;
 
 namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
 {
@@ -23,14 +24,14 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             foreach (Single pressure in ViewModel.Pressures)
             {
                 DataGridTemplateColumn headercol = new DataGridTemplateColumn();
-                // Both the header and the binding indexer use the same pressure.ToString(), so
-                // each column finds its own dictionary entry; a pressure of 1.5 becomes "1.5 bar"
-                // and the index [1.5].
+                // The header uses pressure.ToString() and the binding indexer uses the invariant
+                // form of the same pressure, so each column finds its own dictionary entry; a
+                // pressure of 1.5 becomes "1.5 bar" and the index [1.5].
                 headercol.Header = pressure.ToString() + " bar";
 
                 FrameworkElementFactory tblock = new FrameworkElementFactory(typeof(TextBlock));
                 
-                var binding = new Binding("PressureSettingToMeasuredCurie[" + pressure.ToString() + "].CurieMeasurement.Float");
+                var binding = new Binding("PressureSettingToMeasuredCurie[" + pressure.ToString(CultureInfo.InvariantCulture) + "].CurieMeasurement.Float");
                 binding.Mode = BindingMode.TwoWay;
                 binding.ValidatesOnExceptions = true;
                 // Each keystroke pushes to the source, and parse exceptions show up as validation
@@ -57,7 +58,7 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
 
                 FrameworkElementFactory tbox = new FrameworkElementFactory(typeof(TextBox));
 
-                var binding = new Binding("PressureSettingToMeasuredCurie[" + pressure.ToString() + "].CurieMeasurement.Float");
+                var binding = new Binding("PressureSettingToMeasuredCurie[" + pressure.ToString(CultureInfo.InvariantCulture) + "].CurieMeasurement.Float");
                 binding.Mode = BindingMode.TwoWay;
                 binding.ValidatesOnExceptions = true;
                 binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
