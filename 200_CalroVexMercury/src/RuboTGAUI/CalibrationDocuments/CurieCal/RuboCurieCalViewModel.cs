@@ -138,14 +138,13 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
             if (InstrumentService != null)
                 InstrumentService.Cortex.PropertyChanged += Cortex_PropertyChanged;
 
-            // AnalysisMode is set to None just before the check, so this method always returns
-            // here and the auto-cal and polynomial-term restore below never run.
-            AnalysisMode = AutoCalAction.None;
-            if (AnalysisMode == AutoCalAction.None)
-                return;
-
-            DoAutoCal(AnalysisMode);
-            AnalysisMode = AutoCalAction.None;
+            // Auto-cal runs only when an analysis mode was requested; the polynomial-term restore
+            // below always runs.
+            if (AnalysisMode != AutoCalAction.None)
+            {
+                DoAutoCal(AnalysisMode);
+                AnalysisMode = AutoCalAction.None;
+            }
 
             int numberPolynomials = 3;
 
@@ -662,9 +661,15 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
 
                     int index = comments.FindIndex(x => x.Contains("Polynomial"));
 
-                    // FindIndex returns -1 when the zone has no "Polynomial" comment, and that
-                    // index is passed on to SetComment unchecked.
-                    zone.SetComment(index, $"Polynomial,{polynomials.Count.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
+                    // An existing "Polynomial" comment is replaced; otherwise one is added.
+                    if (index != -1)
+                    {
+                        zone.SetComment(index, $"Polynomial,{polynomials.Count.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
+                    }
+                    else
+                    {
+                        zone.AddComment($"Polynomial,{polynomials.Count.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
+                    }
 
                     if (InstrumentService != null && InstrumentService.IsConnected)
                     {
@@ -707,9 +712,8 @@ namespace CalroVex.Mercury.RuboTGAUI.CalibrationDocuments.CurieCal
                         }
                     }
 
-                    // A default KeyValuePair has key 0, so 0 means no match was found; a real
-                    // pressure setting of 0 would also be treated as not found.
-                    if (modifiedKeyValuePair.Key == 0)
+                    // The found flag tells whether a matching entry exists for the zone.
+                    if (!found)
                     {
                         MainAppNotify.NotifyNoDialogDebug("Failed to find the analysis item for the modified zone in RuboCurieCalViewModel.OnCalibrationAnalysisChanged");
                         return;
