@@ -121,8 +121,12 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.CurieStandards
 
             OnPropertyChanged("Standards");
 
-            // If the selected standard was a removed Curie entry, SelectedStandard still points to
-            // it here.
+            // If the selected standard was a removed Curie entry, the first standard is selected
+            // instead.
+            if (!Standards.Contains(SelectedStandard))
+            {
+                SelectedStandard = Standards.First();
+            }
             SelectedStandardCuriePoint = new ValidatableProperty(_instrument.Limits.MinTemperature, 1200, SelectedStandard.UserTemperature, 2);
         }
 
@@ -317,12 +321,18 @@ namespace CalroVex.Mercury.RuboTGAUI.Options.CurieStandards
                     ((ValidatableProperty)item).Dispose();
                 }
             }
+            if (e.NewItems != null)
+            {
+                foreach (var item in e.NewItems)
+                {
+                    ((IValidatableProperty)item).PropertyChanged += Pressure_PropertyChanged;
+                }
+            }
             // The sorted list includes values that currently fail validation.
             var newPoints = new List<float>();
             foreach (var p in SelectedStandardPressurePoints)
             {
-                // New items are not subscribed here. Only a refresh through the setter hooks
-                // Pressure_PropertyChanged onto them.
+                // New items are subscribed to Pressure_PropertyChanged above.
                 newPoints.Add((float)p.DoubleValue);
             }
             newPoints.Sort();
