@@ -111,7 +111,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
             // setting DataSource or SelectedIndex would raise SelectedValueChanged and flag every
             // line as modified.
             RemoveGasEventHandlers();
-            SetEnabled(true);
+            SetEnabled(_tgaInstrument.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle);
             // Reload from the instrument only when no edit is pending, so reopening the panel
             // keeps the user's unsaved choices instead of overwriting them with instrument values.
             if (!(_gas1Modified || _gas2Modified || _gas3Modified || _gas4Modified || RoomConditionModified || StandbyConditionModified || _intervalModified))
@@ -445,7 +445,7 @@ namespace CalroVex.Mercury.RuboTGAUI.Options
                     components.Dispose();
                 }
                 RemoveGasEventHandlers();
-                _tgaInstrument.Cortex.PropertyChanged -= new PropertyChangedEventHandler(Cortex_PropertyChanged);
+                if (_tgaInstrument != null) _tgaInstrument.Cortex.PropertyChanged -= new PropertyChangedEventHandler(Cortex_PropertyChanged);
             }
 
             base.Dispose(disposing);
