@@ -1,6 +1,7 @@
 using System;
 using CalroVex.CommonComponents.Analysis;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 
 namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
@@ -78,12 +79,12 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
     /// </summary>
     public string GetInternalEquation(string equation, IList<CalculatedParameter> parameters)
     {
-      // Plain text replacement in list order: a coefficient that is a substring of another, such
-      // as "a" inside "ab", or of a function name in the equation, is also replaced.
+      // Replacement in list order of whole identifiers only: a coefficient that is a substring of
+      // another, such as "a" inside "ab", or of a function name in the equation, is left alone.
       string retval = equation;
       foreach (CalculatedParameter cp in parameters)
       {
-        retval = retval.Replace(cp.Coefficient, cp.Scalar);
+        retval = Regex.Replace(retval, @"(?<!\w)" + Regex.Escape(cp.Coefficient) + @"(?!\w)", m => cp.Scalar);
       }
 
       return retval;
