@@ -36,11 +36,13 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
                 try
                 {
                     var serializer = new XmlSerializer(typeof(AnalysisUserModelRepresentationList));
-                    // The writer is only closed on success, so an exception during Serialize
-                    // leaves the file handle open until finalization.
-                    TextWriter writer = new StreamWriter(fileName);
-                    serializer.Serialize(writer, this);
-                    writer.Close();
+                    // The writer is disposed even when Serialize throws, so the file handle
+                    // is released before the error is reported.
+                    using (TextWriter writer = new StreamWriter(fileName))
+                    {
+                        serializer.Serialize(writer, this);
+                        writer.Close();
+                    }
 
                     isSaved = true;
                 }
