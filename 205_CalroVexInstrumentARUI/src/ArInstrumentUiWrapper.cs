@@ -160,7 +160,7 @@ namespace CalroVex.InstrumentARUI
                 return false;
             bool retFlag = false;
             // do not accept any request when instrument is offline or touchscreen is not valid
-            if (!Instrument.IsOnline || !Instrument.HasTouchscreen)
+            if (!Instrument.IsOnline || !Instrument.HasTouchscreen || _touchscreen == null)
                 return true;
             switch (request.Command)
             {
@@ -640,7 +640,7 @@ namespace CalroVex.InstrumentARUI
 
         public ToolStrip RealTimeRunningToolStrip
         {
-            get { return _realTimePanelProvider.AdditionalRunningToolStrip; }
+            get { return RealTimePanelProvider.AdditionalRunningToolStrip; }
         }
 
         public Version TouchscreenAppVersion
@@ -1578,7 +1578,9 @@ namespace CalroVex.InstrumentARUI
 
                 _previousModifyRheoGuidePermissionState = modifyRheoGuideAccess;
 
-                // A new options item is added on each rebuild.
+                // A new options item replaces the previous one on each rebuild.
+                if (_optionsItems != null)
+                    ApplicationHelper.OptionsHost.RemoveOptionItem(_optionsItems);
                 _optionsItems = new ArOptionsItems(Instrument);
                 ApplicationHelper.OptionsHost.AddOptionItem(_optionsItems);
             }
