@@ -74,7 +74,15 @@ namespace CalroVex.Rheology.InstrumentARUI.OWCh
 
         private void buttonOk_Click(object sender, EventArgs e)
         {
-            Read();
+            try
+            {
+                Read();
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+            {
+                System.Windows.Forms.MessageBox.Show(this, ex.Message);
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
+            }
         }
 
         private void buttonCancel_Click(object sender, EventArgs e)

@@ -288,7 +288,15 @@ namespace CalroVex.Rheology.InstrumentARUI.OWCh
         /// </summary>
         private void buttonOk_Click(object sender, EventArgs e)
         {
-            Read();
+            try
+            {
+                Read();
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+            {
+                MessageBox.Show(this, ex.Message);
+                DialogResult = DialogResult.None;
+            }
         }
 
         /// <summary>
