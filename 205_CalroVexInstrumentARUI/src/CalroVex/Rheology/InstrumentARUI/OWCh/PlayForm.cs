@@ -300,12 +300,11 @@ namespace CalroVex.Rheology.InstrumentARUI.OWCh
         }
 
         /// <summary>
-        /// Cancel also runs Read, so values typed before cancelling are stored just as they are for
-        /// OK.
+        /// Cancel does not run Read, so values typed before cancelling are discarded and the stored
+        /// values stay as they were.
         /// </summary>
         private void buttonCancel_Click(object sender, EventArgs e)
         {
-            Read();
         }
 
         /// <summary>
@@ -733,12 +732,14 @@ namespace CalroVex.Rheology.InstrumentARUI.OWCh
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
-            var dialog = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog();
-            dialog.InitialDirectory = PlayForm.Folder;
-            dialog.IsFolderPicker = true;
-            if (dialog.ShowDialog() == Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok)
+            using (var dialog = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog())
             {
-                textBoxFolder.Text = dialog.FileName;
+                dialog.InitialDirectory = PlayForm.Folder;
+                dialog.IsFolderPicker = true;
+                if (dialog.ShowDialog() == Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok)
+                {
+                    textBoxFolder.Text = dialog.FileName;
+                }
             }
         }
 
