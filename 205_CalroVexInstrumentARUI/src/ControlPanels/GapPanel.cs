@@ -322,6 +322,9 @@ namespace CalroVex.InstrumentARUI.ControlPanels
 
                 if (this.Instrument != null)
                 {
+                    this.InstrumentControllers.RequiredControl.Scalars[RheologyScalarIds.AutoTrimmerOperatingState].SuperValueChanged -= this.AutoTrimmerOperatingState_SuperValueChanged;
+                    this.InstrumentControllers.RequiredControl.Scalars[RheologyScalarIds.AutoTrimmerCommandState].SuperValueChanged -= this.AutoTrimmerCommandState_SuperValueChanged;
+
                     var instrumentOptions = this.InstrumentOptions.ExperimentOptions;
                     if (instrumentOptions != null)
                     {
@@ -507,7 +510,7 @@ namespace CalroVex.InstrumentARUI.ControlPanels
 
                 bool moveToGapAllowed = false;
 
-                bool isMaster = this.Instrument.IsMaster;
+                bool isMaster = this.Instrument != null && this.Instrument.IsMaster;
 
                 if (this.Instrument != null && this._gapControl != null && this.Instrument.IsOnline)
                 {
