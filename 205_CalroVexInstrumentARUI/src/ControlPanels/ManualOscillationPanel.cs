@@ -521,8 +521,13 @@ namespace CalroVex.InstrumentARUI.ControlPanels
             {
                 var variablesHandler = ApplicationHelper.VariablesHandler;
 
+                if (PanelHelper != null)
+                {
+                    PanelHelper.Dispose();
+                }
+
                 PanelHelper = new WinFormScalarFormControlHelper(
-                    Instrument.GebrisaTocalars().ControlScalars,
+                    Instrument.ManualOscillationHandler.Scalars,
                     variablesHandler, variablesHandler.VariablePreferences, _limits,
                     null, 0, this)
                 {
