@@ -560,9 +560,16 @@ namespace CalroVex.InstrumentARUI.ControlPanels
         /// </summary>
         private void MotorControlSpindleLockedChanged(object sender, EventArgs e)
         {
-            // May be raised from the motor control thread. This handler does not marshal to the UI
-            // thread before setting the tooltip.
-            UpdateClampSpindleToolTip();
+            // May be raised from the motor control thread, so the tooltip update is posted to the
+            // UI thread without waiting.
+            if (App.InvokeRequiredForUI)
+            {
+                App.BeginInvokeForUI(new NoParametersDelegate (UpdateClampSpindleToolTip));
+            }
+            else
+            {
+                UpdateClampSpindleToolTip();
+            }
         }
 
         private void UpdateClampSpindleToolTip()
