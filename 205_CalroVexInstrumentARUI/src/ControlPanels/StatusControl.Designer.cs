@@ -196,8 +196,8 @@ namespace CalroVex.InstrumentARUI.ControlPanels {
       //
       resources.ApplyResources( this.valuesPanel, "valuesPanel" );
       this.valuesPanel.Controls.Add( this.label1, 0, 0 );
-      this.valuesPanel.Controls.Add( this.Link_StatusCurrentValue_E, 0, 0 );
-      this.valuesPanel.Controls.Add( this.label3, 0, 0 );
+      this.valuesPanel.Controls.Add( this.Link_StatusCurrentValue_E, 1, 0 );
+      this.valuesPanel.Controls.Add( this.label3, 0, 1 );
       this.valuesPanel.Controls.Add( this.Link_StatusRequiredValue_E, 1, 1 );
       this.valuesPanel.Name = "valuesPanel";
       //
