@@ -98,6 +98,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             }
 
             checkBoxDisposable.Visible = ConnectedGeometry.ShowDisposable;
+            checkBoxDisposable.Checked = ConnectedGeometry.Disposable;
             // The serial number is cast to long before formatting, so it is shown as a whole
             // number in the current culture.
             labelSerialNumber.Text = ((long)ConnectedGeometry.SerialNumber).ToString(System.Globalization.CultureInfo.CurrentCulture);
@@ -294,9 +295,10 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             // Need to validate the bob diameter because they have an interdependency
             // after we changed the value of the first one
             System.ComponentModel.CancelEventArgs eventArgs = new System.ComponentModel.CancelEventArgs();
-            // Mirrors the bob diameter handler in the other direction. The gap is not refreshed
-            // here, only after a bob diameter change.
+            // Mirrors the bob diameter handler in the other direction. The gap is refreshed
+            // here as well, since it depends on the cup diameter too.
             GeometryPageHelper.ValidatingDimension(textBoxBobDiameter, ConcentricCylinders.BobDiameterDimension, _pageSettings, textBoxCupDiameter, eventArgs, errorProvider);
+            CopyGapValue();
         }
         
         private void TextBoxGapValidating(object sender, System.ComponentModel.CancelEventArgs e)

@@ -111,6 +111,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
 			GeometryPageHelper.CopyMiscellaneousFromGeometry(comboBoxSurfaceFinish, ConnectedGeometry.SurfaceFinishDefinition, _pageSettings, false);
 
 			checkBoxDisposable.Visible = ConnectedGeometry.ShowDisposable;
+			checkBoxDisposable.Checked = ConnectedGeometry.Disposable;
 
 			// Left true if any copy above throws, after which the change handlers stop writing to
 			// the geometry.
