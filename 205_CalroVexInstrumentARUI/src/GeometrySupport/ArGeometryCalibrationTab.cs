@@ -66,9 +66,9 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             Unknown = -1,
             /// <summary>
             /// Must stay equal to the position of the rotational mapping section in the AddSection
-            /// order below (zero-based, fifth added).
+            /// order below (zero-based, sixth added).
             /// </summary>
-            RotationalMapping = 4
+            RotationalMapping = 5
         }
 
         private void ArGeometryCalibrationTabLoad(object sender, System.EventArgs e)
