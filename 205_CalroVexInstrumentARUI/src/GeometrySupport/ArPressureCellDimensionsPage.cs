@@ -408,7 +408,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             {
                 return;
             }
-            GeometryPageHelper.ValidatingDimension(textBoxStrainConstant, RheologyGeometry.StrainConstantDefinition, _pageSettings, sender, e, errorProvider);
+            GeometryPageHelper.ValidatingDimension(textBoxStrainConstant, RheologyGeometry.StrainConstantDimensionDefinition, _pageSettings, sender, e, errorProvider);
         }
 
         private void TextBoxStrainConstantValidated(object sender, EventArgs e)
