@@ -26,12 +26,15 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
         {
             get => _pageSettings.Geometry as IGeometry;
             // The value must also implement IGeometryScalars or the null check rejects it. Each
-            // assignment adds another OnChanged subscription, and none is removed from a geometry
-            // being replaced.
+            // assignment removes the OnChanged subscription from the geometry being replaced and
+            // adds one to the new geometry.
             set
             {
                 var CheckDescr = value as IGeometryScalars;
                 CheckParameter.ForNull(CheckDescr, null);
+
+                if (Geometry != null)
+                    DisposeMain(true);
 
                 _pageSettings.Geometry = CheckDescr;
                 solidSampleDimensions.Geometry = value;                        
