@@ -115,6 +115,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
 
             solidSampleDimensions.CopyValuesFromGeometry();
             radioButtonSingle.Checked = IsSingleCantilever;
+            radioButtonDual.Checked = !IsSingleCantilever;
             // The stored frame and clamp dimensions are used directly as combo indexes, so they
             // must lie within each combo's item count.
             comboBoxFrame.SelectedIndex = (int)_pageSettings.Geometry.GetDimension(DhrClampedBendingFixture.FrameTypeDimension.ScalarId);
