@@ -309,7 +309,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             // 
             resources.ApplyResources(tableLayoutPanelMain, "tableLayoutPanelMain");
             tableLayoutPanelMain.Controls.Add(labelEnvironmentalSystem, 0, 4);
-            tableLayoutPanelMain.Controls.Add(comboBoxEnvironmentalSystem, 0, 4);
+            tableLayoutPanelMain.Controls.Add(comboBoxEnvironmentalSystem, 1, 4);
             tableLayoutPanelMain.Controls.Add(flowLayoutPanel1, 0, 0);
             tableLayoutPanelMain.Controls.Add(comboBoxClamp, 1, 2);
             tableLayoutPanelMain.Controls.Add(solidSampleDimensions, 0, 3);

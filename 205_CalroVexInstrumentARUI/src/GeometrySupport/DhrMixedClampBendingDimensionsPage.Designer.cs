@@ -60,7 +60,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             this.tableLayoutPanelMain.Controls.Add(this.solidSampleDimensions, 0, 3);
             this.tableLayoutPanelMain.Controls.Add(this.comboBoxFrame, 1, 1);
             this.tableLayoutPanelMain.Controls.Add(this.labelFrame, 0, 1);
-            this.tableLayoutPanelMain.Controls.Add(this.comboBoxEnvironmentalSystem, 0, 4);
+            this.tableLayoutPanelMain.Controls.Add(this.comboBoxEnvironmentalSystem, 1, 4);
             this.tableLayoutPanelMain.Controls.Add(this.labelEnvironmentalSystem, 0, 4);
             this.tableLayoutPanelMain.Name = "tableLayoutPanelMain";
             // 
