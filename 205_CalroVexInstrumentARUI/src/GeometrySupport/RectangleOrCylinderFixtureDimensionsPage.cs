@@ -133,6 +133,7 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
             // Checking a radio button runs its CheckedChanged handler, which writes IsRectangular
             // back. While initializing, this only rewrites the value just read.
             radioButtonRectangular.Checked = IsRectangular;
+            radioButtonCylindrical.Checked = !IsRectangular;
             radioButtonCylindrical.Text = RodText;
             radioButtonRectangular.Text = RectangleText;
 
@@ -202,10 +203,12 @@ namespace CalroVex.InstrumentARUI.GeometrySupport
                 case CTGeometryTypeEnum.CompressionRheologyCylindricalRodDisposable:
                 case CTGeometryTypeEnum.CompressionRheologyCylindricalRod:
                     // Once a recognized fixture fixes the shape, the shape choice is locked.
+                    radioButtonCylindrical.Checked = true;
                     panel3.Enabled = false;
                     break;
                 case CTGeometryTypeEnum.CompressionRheologyRectangularRodDisposable:
                 case CTGeometryTypeEnum.CompressionRheologyRectangularRod:
+                    radioButtonRectangular.Checked = true;
                     panel3.Enabled = false;
                     break;
             }

@@ -71,6 +71,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             solidSampleDimensions.CopyValuesFromGeometry();
             
             radioButtonRectangular.Checked = IsRectangular;
+            radioButtonCylindrical.Checked = !IsRectangular;
 
             radioButtonCylindrical.Text = RodText;
             radioButtonRectangular.Text = RectangleText;

@@ -71,6 +71,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
             solidSampleDimensions.CopyValuesFromGeometry();
             
             radioButtonRectangular.Checked = IsRectangular;
+            radioButtonCylindrical.Checked = !IsRectangular;
 
             radioButtonCylindrical.Text = RodText;
             radioButtonRectangular.Text = RectangleText;
