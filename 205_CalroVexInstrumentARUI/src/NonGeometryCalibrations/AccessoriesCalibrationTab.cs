@@ -225,6 +225,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             dielectricCalibrationSection.Name = "dielectricCalibrationSection";
             dielectricCalibrationSection.ShowCalibration = false;
             dielectricCalibrationSection.State = CommonComponents.ResultsHandler.InstrumentGeneral.CalibrationRequiredState.CalibratedPass;
+            dielectricCalibrationSection.ExpanderOpened += SectionExpanderOpened;
             // 
             // magnetoCalibrationSection
             // 
@@ -233,6 +234,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             magnetoCalibrationSection.Name = "magnetoCalibrationSection";
             magnetoCalibrationSection.ShowCalibration = false;
             magnetoCalibrationSection.State = CommonComponents.ResultsHandler.InstrumentGeneral.CalibrationRequiredState.CalibratedPass;
+            magnetoCalibrationSection.ExpanderOpened += SectionExpanderOpened;
             // 
             // AccessoriesCalibrationTab
             // 
