@@ -891,7 +891,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
                 {
                     FileName = this.TgaRestApiVerificationLastReportPath,
                     UseShellExecute = true
-                });
+                })?.Dispose();
             }
             catch (Exception ex)
             {

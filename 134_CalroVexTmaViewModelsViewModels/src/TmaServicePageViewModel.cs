@@ -1495,7 +1495,7 @@ namespace CalroVex.TmaViewModels.ViewModels
         {
             try
             {
-                Process.Start(new ProcessStartInfo(TmaRestApiVerificationLastReportPath) { UseShellExecute = true });
+                Process.Start(new ProcessStartInfo(TmaRestApiVerificationLastReportPath) { UseShellExecute = true })?.Dispose();
             }
             catch (Exception exception)
             {

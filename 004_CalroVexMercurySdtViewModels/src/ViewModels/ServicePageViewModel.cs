@@ -692,7 +692,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 			        FileName        = SdtRestApiVerificationLastReportPath,
 			        UseShellExecute = true
 		        };
-		        Process.Start(psi);
+		        Process.Start(psi)?.Dispose();
 	        }
 	        catch (Exception ex)
 	        {

@@ -472,7 +472,7 @@ namespace CalroVex.MercuryDscViewModels.ViewModels
                     FileName = DscRestApiVerificationLastReportPath,
                     UseShellExecute = true,
                 };
-                Process.Start(psi);
+                Process.Start(psi)?.Dispose();
             }
             catch (Exception ex)
             {

@@ -723,7 +723,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
                 {
                     FileName = lastReportPath,
                     UseShellExecute = true
-                });
+                })?.Dispose();
             }
             catch (Exception ex)
             {

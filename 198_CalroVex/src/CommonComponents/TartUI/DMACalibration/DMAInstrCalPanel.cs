@@ -376,7 +376,7 @@ namespace CalroVex.CommonComponents.TartUI.DMACalibration {
                 Process.Start(new ProcessStartInfo {
                     FileName = lastReportPath,
                     UseShellExecute = true
-                });
+                })?.Dispose();
             }
             catch (Exception ex) {
                 TAMessageBox.Show(this, "REST API verification", "Could not open the report: " + ex.Message, MessageBoxIcon.Error);
