@@ -64,6 +64,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             {
                 // Set up an event to be notified when the user makes a selection.
                 geometryManager.SelectedGeometryChanged += this.GeometryManagerSelectedGeometryChanged;
+                this.subscribedGeometryManager = geometryManager;
             }
         }// InstrumentCalibrationTab
 
@@ -99,8 +100,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         {
             get
             {
-                // Dispose goes through this property too, so an instrument must still be
-                // resolvable at teardown.
+                // The instrument is resolved again on every access.
                 return ArInstrumentHelper.GetInstrumentGeometry(InstrumentCalibrationTab.Instrument);
             }
         }//InstrumentGeometry
@@ -148,6 +148,11 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         #endregion
 
         #region Internal Implementation
+
+        /// <summary>
+        /// The geometry manager whose SelectedGeometryChanged event was hooked in the constructor.
+        /// </summary>
+        private IGeometryManager subscribedGeometryManager;
 
         /// <summary>
         /// The numbers are section indices passed back through MenuCommandToSection.
@@ -216,8 +221,8 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
             // them stops the geometry manager from keeping this tab alive.
             if (disposing)
             {
-                // get the geometry manager so we can update the page
-                IGeometryManager geometryManager = this.InstrumentGeometry.GeometryManager;
+                // the geometry manager that was hooked in the constructor
+                IGeometryManager geometryManager = this.subscribedGeometryManager;
 
                 if (geometryManager != null)
                 {
