@@ -104,10 +104,14 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         this.tableLayoutValues.Visible = this.CalibrationHandler.IsWaitingForAccept;
         this.graph.Visible = this.panelGraphAndValues.Visible;
         this.panelCalibrationName.Visible = this.CalibrationHandler.IsWaitingForAccept;
-        // The fitted line is drawn only when a finished run awaits acceptance. GraphHelper must
-        // already exist here, which InitializeGraph sees to on entering the Calibrating state.
+        // The fitted line is drawn only when a finished run awaits acceptance. GraphHelper is
+        // created here by InitializeGraph if the Calibrating state was not seen on this connection.
         if (this.CalibrationHandler.IsWaitingForAccept)
-          this.GraphHelper.ShowFitLineLastZone(((ICalibrationWithResults) this.MagnetoCalibrationHandler).ResultsFile);
+        {
+          if (this.GraphHelper == null)
+            this.InitializeGraph();
+          this.GraphHelper?.ShowFitLineLastZone(((ICalibrationWithResults) this.MagnetoCalibrationHandler).ResultsFile);
+        }
         // Focus moves to the flux box so the technician can type the next reading straight away.
         if (this.CalibrationHandler.IsCalibrating && this.MagnetoCalibrationHandler.SubState == MagnetoCalibrationSubState.MeasureFluxDensity)
           this.Link_MagnetoRheologyFluxDensity_E.Focus();
