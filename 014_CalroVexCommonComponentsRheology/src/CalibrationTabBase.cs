@@ -18,6 +18,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 	{
 		private readonly List<CalibrationSectionBase> _sections;
 		private TriosHeaderControl triosHeaderControl1;
+		private IInstrument _eventInstrument;
 
 		public CalibrationTabBase(IAppDoc doc, IAppViewSettings settings)
 			: base(doc, settings)
@@ -70,13 +71,14 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
 		{
 			IInstrument instrument = ApplicationHelper.Instrument;
 			CheckParameter.ForNull(instrument, null);
+			_eventInstrument = instrument;
 			instrument.RunStateChanged += InstrumentOnRunStateChanged;
 			instrument.MasterChanged += InstrumentOnMasterChanged;
 		}
 
 		protected virtual void DisconnectEvents()
 		{
-			IInstrument instrument = ApplicationHelper.Instrument;
+			IInstrument instrument = _eventInstrument;
 			if (instrument != null)
 			{
 				instrument.RunStateChanged -= InstrumentOnRunStateChanged;

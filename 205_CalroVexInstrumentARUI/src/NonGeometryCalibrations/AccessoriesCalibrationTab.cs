@@ -21,6 +21,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         private Label noAccessoriesLabel;
         private DielectricCalibrationSection dielectricCalibrationSection;
         private MagnetoCalibrationSection magnetoCalibrationSection;
+        private IArAccessories _eventAccessories;
 
         public AccessoriesCalibrationTab(IAppDoc doc, IAppViewSettings settings) : base(doc, settings)
         {
@@ -80,7 +81,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         /// </summary>
         private void ConnectLocalEvents()
         {
-            IArAccessories accessories = Accessories;
+            IArAccessories accessories = _eventAccessories = Accessories;
             if (accessories != null)
             {
                 accessories.DeviceChanged += AccessoriesDeviceChanged;
@@ -111,7 +112,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         /// </summary>
         private void DisconnectLocalEvents()
         {
-            IArAccessories accessories = Accessories;
+            IArAccessories accessories = _eventAccessories;
             if (accessories != null)
             {
                 accessories.DeviceChanged -= AccessoriesDeviceChanged;

@@ -29,6 +29,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
         private readonly ServiceViewSettings _viewSettings;
         private readonly CalibrationSectionBase[] _sections;
+        private IInstrumentAr _eventInstrument;
 
         #endregion Private Fields
 
@@ -86,6 +87,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         private void ConnectEvents()
         {
             var instrument = ArUiApplicationHelper.ActiveInstrument;
+            _eventInstrument = instrument;
             instrument.RunStateChanged += InstrumentRunStateChanged;
             instrument.MasterChanged += InstrumentMasterChanged;
             var controllers = ArInstrumentHelper.GetInstrumentControllers(instrument);
@@ -94,7 +96,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
         private void DisconnectEvents()
         {
-            IInstrumentAr instrument = ArUiApplicationHelper.ActiveInstrument;
+            IInstrumentAr instrument = _eventInstrument;
             instrument.RunStateChanged -= InstrumentRunStateChanged;
             instrument.MasterChanged -= InstrumentMasterChanged;
             IArInstrumentControllers controllers = ArInstrumentHelper.GetInstrumentControllers(instrument);
@@ -340,8 +342,8 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         {
             if (disposing)
             {
-                // Events are unhooked from the current active instrument. If the active instrument
-                // changed after construction, the handlers stay on the original one.
+                // Events are unhooked from the instrument they were hooked to in ConnectEvents,
+                // even if the active instrument changed after construction.
                 DisconnectEvents();
                 _viewSettings.DisconnectView();
             }
