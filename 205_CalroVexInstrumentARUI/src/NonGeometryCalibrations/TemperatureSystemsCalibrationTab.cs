@@ -23,6 +23,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
         private readonly TemperatureSystemsCalibrationViewSettings _viewSettings;
         private readonly CalibrationSectionBase[] _sections;
+        private IInstrumentAr _connectedInstrument;
 
         #endregion Private Fields
 
@@ -38,7 +39,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         {
             Title = Properties.Resources.TemperatureSystemsCalibrationTabName;
             // Unlike the service tab, a mismatched settings type is not reported here.
-            // _viewSettings then stays null and fails later on load or dispose.
+            // _viewSettings then stays null and fails later on load.
             _viewSettings = settings as TemperatureSystemsCalibrationViewSettings;
             _viewSettings?.ConnectView(this);
             InitializeComponent();
@@ -62,6 +63,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         private void ConnectEvents()
         {
             var instrument = ArUiApplicationHelper.ActiveInstrument;
+            _connectedInstrument = instrument;
             instrument.RunStateChanged += InstrumentRunStateChanged;
             instrument.MasterChanged += InstrumentMasterChanged;
             var controllers = ArInstrumentHelper.GetInstrumentControllers(instrument);
@@ -70,7 +72,11 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
         private void DisconnectEvents()
         {
-            IInstrumentAr instrument = ArUiApplicationHelper.ActiveInstrument;
+            IInstrumentAr instrument = _connectedInstrument;
+            if (instrument == null)
+            {
+                return;
+            }
             instrument.RunStateChanged -= InstrumentRunStateChanged;
             instrument.MasterChanged -= InstrumentMasterChanged;
             IArInstrumentControllers controllers = ArInstrumentHelper.GetInstrumentControllers(instrument);
@@ -105,9 +111,9 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
         {
             if (disposing)
             {
-                // Handlers are removed from whichever instrument is active at dispose time.
+                // Handlers are removed from the instrument they were attached to.
                 DisconnectEvents();
-                _viewSettings.DisconnectView();
+                _viewSettings?.DisconnectView();
             }
         } // DisposeMain method
 
