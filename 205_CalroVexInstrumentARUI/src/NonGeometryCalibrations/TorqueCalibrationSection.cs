@@ -110,9 +110,8 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
                 // Check follows the same enabling rules as Calibrate, because both start a run.
                 checkButton.Enabled = calibrateButton.Enabled;
-                // Continue is live at the accept stage of a run or after a run has ended. Only
-                // after success does a click close the panel. After a failure it still goes to
-                // ContinueCalibration.
+                // Continue is live at the accept stage of a run or after a run has ended. After
+                // a run has ended, whether it succeeded or failed, a click closes the panel.
                 continueButton.Enabled = (CalibrationHandler.IsCalibrating && (torqueCalibration.Stage == TorqueCalibrationStage.AcceptCalibrationStage)) || CalibrationHandler.IsCompletedSuccessfully || (CalibrationHandler.IsFailed);
                 continueButton.Text = ((CalibrationHandler.IsCompletedSuccessfully) || (CalibrationHandler.IsFailed)) ? Resources.CloseButtonText : Resources.ContinueButtonText;
                 controlExpander.Visible = App.GuardianCanCalibrate;
@@ -211,7 +210,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
         private void ContinueButtonClick(object sender, EventArgs e)
         {
-            if (CalibrationHandler.IsCompletedSuccessfully)
+            if (CalibrationHandler.IsCompletedSuccessfully || CalibrationHandler.IsFailed)
             {
                 CloseCalibration();
             }
