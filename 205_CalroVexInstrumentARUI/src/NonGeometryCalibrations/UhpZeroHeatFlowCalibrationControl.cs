@@ -37,7 +37,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
 
     #region Fields...
     [DefaultValue(8)]
-    public int GraphAxisFontSize { get; set; }
+    public int GraphAxisFontSize { get; set; } = 8;
 
     #endregion
 
