@@ -243,6 +243,7 @@ namespace CalroVex.InstrumentARUI.Options
                 softwareList.Items.Add(item);
             }
             // From here on, version rows are refreshed from the pool's change events.
+            ScalarPool.Events.OnChanged -= ScalarChanged;
             ScalarPool.Events.OnChanged += ScalarChanged;
 
             // -1 sizes the column to its widest content and -2 fills the remaining width. Set
