@@ -209,6 +209,7 @@ namespace CalroVex.InstrumentARUI.Options
             conditioningTimeGroupBox.PerformLayout();
             samplingTimeGroupBox.ResumeLayout(false);
             samplingTimeGroupBox.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).EndInit();
             this.ResumeLayout(false);
         }
 
