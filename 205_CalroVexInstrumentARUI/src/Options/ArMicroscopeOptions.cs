@@ -37,7 +37,8 @@ namespace CalroVex.InstrumentARUI.Options
       ARScalarIds.ArMicroscopeStepPiezoDelay,
       ARScalarIds.ArMicroscopeInitialPiezoDelay,
       ARScalarIds.ArMicroscopeMaxFrames,
-      ARScalarIds.ArMicroscopeStoreVideoWithResults
+      ARScalarIds.ArMicroscopeStoreVideoWithResults,
+      ARScalarIds.ArMicroscopeLightingDelay
     };
 
     /// <summary>
@@ -221,8 +222,7 @@ namespace CalroVex.InstrumentARUI.Options
           _microscope.SaveMicroscopeObjectives();          
         }
 
-        // Only the ids in ScalarIds are copied back to the microscope bucket; the lighting delay
-        // box has no entry there, so it is not copied by this loop.
+        // Only the ids in ScalarIds are copied back to the microscope bucket.
         foreach (Guid id in ScalarIds)
         {
           // Every value is written as a double, including the store-video flag.
@@ -379,9 +379,9 @@ namespace CalroVex.InstrumentARUI.Options
       if (_microscope != null)
       {
         var newObjective = new MicroscopeObjective();
-        // The form is given the accessory's saved objectives, not the edited clone, so objectives
-        // added or changed earlier in this session are not among them.
-        var form = new MicroscopeObjectiveForm(newObjective, true, _microscope.Objectives, Instrument);
+        // The form is given the edited clone, so objectives added or changed earlier in this
+        // session are among them.
+        var form = new MicroscopeObjectiveForm(newObjective, true, _objectives, Instrument);
         if (form.ShowDialog(this) == DialogResult.OK)
         {
           // The objective is added only when the dialog returns OK; a cancelled dialog leaves the
@@ -428,7 +428,7 @@ namespace CalroVex.InstrumentARUI.Options
           // The form edits the tagged objective in place, so the clone holds the result even
           // before the list is refilled.
           var form = new MicroscopeObjectiveForm(originalObjective, 
-                      false, _microscope.Objectives, Instrument);
+                      false, _objectives, Instrument);
 
           if (form.ShowDialog(this) == DialogResult.OK)
           {
