@@ -158,7 +158,7 @@ namespace CalroVex.InstrumentARUI.Options
         /// <returns>True if valid data, else false</returns>
         bool IArPanelParent.Validate()
         {
-            return Validate();
+            return Validate() && (ErrorProvider == null || !AnyErrors());
         }
 
         /// <summary>
