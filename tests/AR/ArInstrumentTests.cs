@@ -402,6 +402,39 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
+        /// Instrument > Calibrations > Torque, failed: its Continue button reads Close, and a click closes the calibration.
+        /// </summary>
+        [Fact]
+        public void ATorqueCalibrationThatFailedIsClosedByItsCloseButton()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            using (var section = new TorqueCalibrationSection())
+            {
+                ArInstrument instrument = Connect(host);
+                ModalDialogSentinelSingleton.Sentinel.Reset(ModalDialogSentinel.Sentinel);
+                ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(false);
+                try
+                {
+                    device.Refused.Add("CNFWR");
+                    section.Connect(instrument);
+                    Assert.NotEqual(IntPtr.Zero, section.Handle);
+                    var handler = DatabaseViewer.Programs.Get<ICalibrationBase>(section, "CalibrationHandler");
+                    DatabaseViewer.Programs.Call(section, "StartCalibration", false);
+                    Assert.True(SpinWait.SpinUntil(() => handler.CalibratingState == CalibratingState.Failed, 20000), "the calibration did not fail");
+
+                    DatabaseViewer.Programs.Call(section, "ContinueButtonClick", null, EventArgs.Empty);
+                    Assert.Equal(CalibratingState.Idle, handler.CalibratingState);
+                }
+                finally
+                {
+                    ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
         /// Instrument > Calibrations > Axial force, continued with no weight on (the stand-in's normal force stays 0): the second
         /// force is read in the with-weight stage, and the calibration fails instead of waiting for its factor to be accepted.
         /// </summary>
