@@ -4,10 +4,12 @@ using System.Linq;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.TartUI.G3;
+using CalroVex.CommonComponents.Variables;
 using Xunit;
 
 namespace CalroVex.Tests.TartUI
@@ -52,6 +54,25 @@ namespace CalroVex.Tests.TartUI
             Assert.False(TartCalFactory.CanDoFilterCalCalc(instrument, FileOf(f, f, f, f)));
             master["IsMaster"] = false;
             Assert.False(TartCalFactory.CanDoFilterCalCalc(instrument, FileOf(f, f, f)));
+        }
+
+        /// <summary>The G2 phase calibration's curve between two spline knots follows their slopes: knots at 0 and 10 rad/s of the
+        /// phase x² (0 and 100, slopes 0 and 20 per rad/s) give 25 at 5 rad/s.</summary>
+        [Fact]
+        public void ThePhaseCalibrationsCurveBetweenTwoKnotsFollowsTheirSlopes()
+        {
+            var file = new ResultsFile();
+            var vars = new List<Guid> { VariableConstants.AngularFrequency, VariableConstants.Delta };
+            var input = file.AddZone().Matrix;
+            var output = file.AddZone().Matrix;
+            foreach (var v in vars) { input.AddVariable(v); output.AddVariable(v); }
+            input.AddPoint(1);
+            input.SetValue(0, 0, 5.0);
+            var knots = new TAMatrix(2, 3);
+            knots[1, 0] = 10; knots[1, 1] = 100; knots[1, 2] = 20;
+
+            new CalroVex.CommonComponents.TartUI.DocTabs.OspPhaseSplineSet(input, vars, null).FillOutputMatrix(output, input, knots);
+            Assert.Equal(25.0, output.GetDouble(1, 0), 9);
         }
     }
 }
