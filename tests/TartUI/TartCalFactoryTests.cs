@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.InstrumentAresG3;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
+using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.CommonComponents.TartUI.G3;
 using CalroVex.CommonComponents.Variables;
 using Xunit;
@@ -73,6 +74,25 @@ namespace CalroVex.Tests.TartUI
 
             new CalroVex.CommonComponents.TartUI.DocTabs.OspPhaseSplineSet(input, vars, null).FillOutputMatrix(output, input, knots);
             Assert.Equal(25.0, output.GetDouble(1, 0), 9);
+        }
+
+        /// <summary>The spline phase calibration's source data keeps every point before the first one above its limit: of a G2's
+        /// calibration at 10, 400 and 700 rad/s (limit 680) it keeps 10 and 400.</summary>
+        [Fact]
+        public void ThePhaseCalibrationsSourceKeepsEveryPointBelowItsFrequencyLimit()
+        {
+            var file = new ResultsFile();
+            var raw = file.AddZone().Matrix;
+            foreach (var v in new[] { VariableConstants.AngularFrequency, RheologyVariableConstants.RawPhaseTorque, RheologyVariableConstants.RawPhaseDisplacement,
+                VariableConstants.OscillatoryTorque, VariableConstants.OscillatoryDisplacement })
+                raw.AddVariable(v);
+            raw.AddPoint(3);
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 5; j++)
+                    raw.SetValue(j, i, j == 0 ? new[] { 10.0, 400, 700 }[i] : 1.0);
+
+            var source = CalroVex.CommonComponents.TartUI.DocTabs.SplinePhaseHelpers.BuildSourceZone(file, file[0], InstrumentType.AresG2).Matrix;
+            Assert.Equal(new[] { 10.0, 400 }, Enumerable.Range(0, source.PointCount).Select(i => source.GetDouble(0, i)));
         }
     }
 }
