@@ -758,6 +758,23 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
+        /// OWCh's play dialog (205's PlayForm), a torque amplitude mistyped as "abc": Cancel closes it as it was, the typed
+        /// text discarded and the stored amplitude (its default) kept.
+        /// </summary>
+        [Fact]
+        public void TheOwchPlayDialogCancelledWithTextInANumberBoxDiscardsIt()
+        {
+            using (var form = new CalroVex.Rheology.InstrumentARUI.OWCh.PlayForm("127.0.0.1"))
+            {
+                form.Show();
+                DatabaseViewer.Programs.Get<System.Windows.Forms.TextBox>(form, "textBoxTqAmp").Text = "abc";
+                DatabaseViewer.Programs.Get<System.Windows.Forms.Button>(form, "buttonCancel").PerformClick();
+                Assert.Equal(System.Windows.Forms.DialogResult.Cancel, form.DialogResult);
+                Assert.Equal(1e-6f, form.TqAmp);
+            }
+        }
+
+        /// <summary>
         /// Auto strain adjust (the conditioning options step's handler, called by an oscillation step before each point):
         /// a torque above the maximum cuts the displacement by as much as it is over, but by no more than the step's
         /// adjust (10%) per point.
