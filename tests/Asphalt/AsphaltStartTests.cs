@@ -154,6 +154,19 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>
+        /// The Calibrate tab's Verify for temperature range 2 (its report panel's Verify on range 2): the span and offset it
+        /// loads, saves and reports are range 2's, not range 1's calibration, which it would overwrite.
+        /// </summary>
+        [Fact]
+        public void VerifyingRange2WorksOnRange2sCalibration()
+        {
+            Call(typeof(AsphaltJobsTests), "Start"); // the jobs tests' start answers WPF's assembly, which the wrapper's report page names
+            MethodInfo range = typeof(AsphaltApp).Assembly.GetType("CalroVex.Asphalt.TemperatureCalibrationWrapper").GetMethod("GetRangeTypeFromCalibrationType");
+            Assert.Equal(SpanAndOffsetType.TemperatureRange2, range.Invoke(null, new object[] { AsphaltCalibrationType.TemperatureVerifyRange2 }));
+            Assert.Equal(SpanAndOffsetType.TemperatureRange1, range.Invoke(null, new object[] { AsphaltCalibrationType.TemperatureVerifyRange1 }));
+        }
+
+        /// <summary>
         /// Starts the program (<see cref="Program"/>) with <c>--ip 127.0.0.83 --type HR20</c> (or the address and type given)
         /// on the stand-in, an HR-20 with its touchscreen link, and returns what it saw once started and after the given job.
         /// </summary>
