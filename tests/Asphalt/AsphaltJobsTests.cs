@@ -314,8 +314,9 @@ namespace CalroVex.Tests.Asphalt
         }
 
         /// <summary>The test's equilibration time, typed on its Configure page (Configure > Test Settings > the test), saved
-        /// as the page is left by its back button; the page's file and what it held before (null: no file), to put back.</summary>
-        private static (string, byte[]) TypeEquilibrationTime(string test, string seconds)
+        /// as the page is left by its back button (or, not back, with the panel, its window closed); the page's file and
+        /// what it held before (null: no file), to put back.</summary>
+        private static (string, byte[]) TypeEquilibrationTime(string test, string seconds, bool back = true)
         {
             string file = (string)typeof(TestHelper).GetProperty("TestConfigurationFileName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(new TestHelper(AsphaltActivities.FindTestDefinition(test)));
             var before = File.Exists(file) ? File.ReadAllBytes(file) : null;
@@ -333,7 +334,7 @@ namespace CalroVex.Tests.Asphalt
                 Assert.True(box.Focus());
                 box.Text = seconds;
                 Assert.True(All(panel).Single(c => c.Name == "Link_AsphaltTrimGapOffset_E" && c.Visible).Focus());
-                All(panel).OfType<Button>().Single(b => b.Name == "backButton").PerformClick();
+                if (back) All(panel).OfType<Button>().Single(b => b.Name == "backButton").PerformClick();
             }
             return (file, before);
         }
@@ -420,6 +421,32 @@ namespace CalroVex.Tests.Asphalt
             var events = panel.Handler.InstrumentAr.StatusScalarPool.Events;
             if (events.OnChanged.GetInvocationList().Count(d => d.Target == panel) > 1)
                 events.OnChanged -= (EventHandler<CalroVex.CommonComponents.General.MultipleEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<CalroVex.CommonComponents.General.MultipleEventArgs>), panel, "StatusScalarsChanged");
+        }
+
+        /// <summary>
+        /// A test's equilibration time typed on its Configure page is saved when the page is left with the Configure panel
+        /// (its window closed), as it is by the page's back button, and read back by the test's next settings.
+        /// </summary>
+        [Fact]
+        public void ATestSettingTypedOnItsConfigurePageIsSavedWhenThePanelIsClosed()
+        {
+            Start();
+            (string, byte[]) settings = default;
+            ArInstrument instrument = null;
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            try
+            {
+                instrument = Connect();
+                using (var main = new MainAsphaltForm()) // the program's main window, which the pages read
+                    settings = TypeEquilibrationTime("OriginalBinder", "7", back: false);
+                var saved = new TestHelper(AsphaltActivities.FindTestDefinition("OriginalBinder"));
+                Assert.Equal(7, saved.ConfigurationScalars.GetDouble(AsphaltScalarIds.AsphaltEquilibrationTime));
+            }
+            finally
+            {
+                PutBack(settings);
+                Disconnect(instrument);
+            }
         }
 
         /// <summary>
