@@ -333,6 +333,26 @@ namespace CalroVex.Tests.TartUI
             Assert.Equal((int)OscillationRampType.DMAFrequency, step.RampType);
         }
 
+        /// <summary>A DMA QS data file whose header has no form feed after it (no data yet) loads its header, as
+        /// ResultsFileLoaderDMAQS opens it, instead of reading past its end for ever.</summary>
+        [Fact]
+        public void ADmaQsFileWithOnlyItsHeaderLoadsIt()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllText(file, "CLOSED\r\nSample film\r\n");
+                QSDataFileInfo info = null;
+                var load = System.Threading.Tasks.Task.Run(() => info = new QSDataFileInfo(file, false, true));
+                Assert.True(load.Wait(10000));
+                Assert.Equal("film", info.Parameters["Sample"]);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
         /// <summary>An ARES step view model made for a factory-made oscillation step (the DMA's, the G2's default) has the step's repeat-variable list (its first entry the temperature).</summary>
         [Fact]
         public void AnAresStepViewModelForAFactoryMadeStepHasItsRepeatVariables()
