@@ -59,7 +59,7 @@ namespace CalroVex.InstrumentARUI.Options
             // 
             resources.ApplyResources(tableLayoutPanel3, "tableLayoutPanel3");
             tableLayoutPanel3.Controls.Add(operatorsHeader, 0, 0);
-            tableLayoutPanel3.Controls.Add(operatorsEditor, 1, 0);
+            tableLayoutPanel3.Controls.Add(operatorsEditor, 0, 1);
             tableLayoutPanel3.Controls.Add(projectsHeader, 0, 2);
             tableLayoutPanel3.Controls.Add(projectsEditor, 0, 3);
             tableLayoutPanel3.Name = "tableLayoutPanel3";
