@@ -108,7 +108,7 @@ namespace CalroVex.InstrumentARUI.Panels
 			set
 			{
 				// The value is cached so it can be read back while no video control exists. It is
-				// only pushed to the video control if one has already been created.
+				// pushed to the video control now if one exists, or when one is created later.
 				_captureOn = value;
 
 				if (_videoControl != null)
@@ -146,6 +146,7 @@ namespace CalroVex.InstrumentARUI.Panels
 				_videoControl.SizeChanged += VideoControlSizeChanged;
 				_videoControl.Disposed += VideoControlDisposed;
 				_videoControl.Connected += VideoControlConnected;
+				_videoControl.CaptureOn = _captureOn;
 			}
 			finally
 			{
