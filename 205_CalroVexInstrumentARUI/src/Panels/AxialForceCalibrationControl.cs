@@ -217,7 +217,7 @@ namespace CalroVex.InstrumentARUI.Panels
         {
             if (FlashingControl != null)
             {
-                FlashingControl.BackColor = Color.White;
+                FlashingControl.BackColor = SystemColors.Control;
                 FlashingControl.ForeColor = SystemColors.ControlText;
                 FlashingControl = null;
             }

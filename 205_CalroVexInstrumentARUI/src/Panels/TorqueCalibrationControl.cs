@@ -155,14 +155,14 @@ namespace CalroVex.InstrumentARUI.Panels
 		}
 
 		/// <summary>
-		/// Resets to white, not the Control colour used by the flash, so a cleared label looks
-		/// different from one in its off phase.
+		/// Resets to the Control colour used by the flash, so a cleared label looks like one in
+		/// its off phase.
 		/// </summary>
 		private void ClearFlashingControl()
 		{
 			if (FlashingControl != null)
 			{
-				FlashingControl.BackColor = System.Drawing.Color.White;
+				FlashingControl.BackColor = System.Drawing.SystemColors.Control;
 				FlashingControl.ForeColor = System.Drawing.SystemColors.ControlText;
 				FlashingControl = null;
 			}
