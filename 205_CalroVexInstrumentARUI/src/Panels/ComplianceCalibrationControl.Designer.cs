@@ -75,7 +75,7 @@ namespace CalroVex.InstrumentARUI.Panels
             if (timeSpan > progressBar1.Maximum)
                 return;
 
-            progressBar1.Value = (int)(System.DateTime.UtcNow - CalibrationHandler.TimeStarted).TotalMilliseconds;
+            progressBar1.Value = timeSpan;
         }
 
         /// <summary>Called when the calibration state changes.</summary>
