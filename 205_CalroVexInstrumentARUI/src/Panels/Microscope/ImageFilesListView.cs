@@ -12,6 +12,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
 		{
 			SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 			SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+			OwnerDraw = true;
 			FullRowSelect = true;
 			GridLines = true;
 			HideSelection = false;
