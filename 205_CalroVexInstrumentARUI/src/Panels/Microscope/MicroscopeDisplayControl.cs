@@ -464,7 +464,10 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
                         }
                         microscopePlaybackControl.ImageControl.EndZoom();
                         //Setting false here means allocate a new bitmap buffers.
-                        microscopePlaybackControl.ImageControl.ShowImage(clone, false);
+                        lock (_imageLock)
+                        {
+                            SetImage(clone, microscopePlaybackControl.ImageControl);
+                        }
                     }
                 }
                 catch (OutOfMemoryException)

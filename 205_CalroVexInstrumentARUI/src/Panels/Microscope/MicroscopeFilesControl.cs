@@ -521,7 +521,9 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
               ImageSettingsSupport.ColorPalette.ReplaceColorPalette(clonedImage);
             }
             MicroscopePlaybackControl.ImageControl.EndZoom();
+            Image oldImage = MicroscopePlaybackControl.ImageControl.Image;
             MicroscopePlaybackControl.ImageControl.ShowImage(clonedImage, false);
+            oldImage?.Dispose();
           }
         }
         catch (OutOfMemoryException)
