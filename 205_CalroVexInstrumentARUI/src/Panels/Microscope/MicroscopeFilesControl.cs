@@ -434,9 +434,8 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
       toolStripMenuItemSave.Enabled = allowsOperations && CanSaveFile(selectedItems);
       toolStripMenuItemDelete.Enabled = allowsOperations && CanDeleteFile(selectedItems);
       toolStripMenuItemClose.Enabled = allowsOperations && CanCloseFile(selectedItems);
-      // Unlike the button, this item ignores the selection and only depends on the instrument
-      // being idle.
-      toolStripMenuItemShowMetadata.Enabled = allowsOperations;
+      // Like the button, this item depends on the selection and on the instrument being idle.
+      toolStripMenuItemShowMetadata.Enabled = allowsOperations && CanShowMetadata(selectedItems);
       toolStripMenuItemExtractVideo.Enabled = allowsOperations && CanExtractVideoAndMetadata(selectedItems);
       toolStripMenuItemLoad.Enabled = allowsOperations && !CapturingVideo;
     }
