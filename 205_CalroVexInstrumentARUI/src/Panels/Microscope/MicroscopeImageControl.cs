@@ -323,6 +323,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
         {
             this.ErrorText = text;
             this.IsInError = !string.IsNullOrEmpty(this.ErrorText);
+            this.Invalidate();
         }
 
         public void StartZoom()
@@ -383,10 +384,11 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
                 {
                     if (this.IsZoomed)
                     {
-                        // The zoom rectangle is in control coordinates but is used here as source
-                        // pixels of the image, so the two match only when the image is shown at
-                        // the control's size.
-                        e.Graphics.DrawImage(this.Image, this.ClientRectangle, this._zoomRectangle.X, this._zoomRectangle.Y, this._zoomRectangle.Width, this._zoomRectangle.Height, GraphicsUnit.Pixel);
+                        // The zoom rectangle is in control coordinates and is scaled here to
+                        // source pixels of the image.
+                        double scaleX = (double)this.Image.Width / this.ClientRectangle.Width;
+                        double scaleY = (double)this.Image.Height / this.ClientRectangle.Height;
+                        e.Graphics.DrawImage(this.Image, this.ClientRectangle, (float)(this._zoomRectangle.X * scaleX), (float)(this._zoomRectangle.Y * scaleY), (float)(this._zoomRectangle.Width * scaleX), (float)(this._zoomRectangle.Height * scaleY), GraphicsUnit.Pixel);
                     }
                     else
                     {
@@ -697,16 +699,16 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
             int dY = this.EndPosition.Y - this.StartPosition.Y;
 
             double length = Math.Sqrt(dX * dX + dY * dY);
-            // A vertical line (dX == 0) gives an Atan angle of 0 here; the quadrant branches below
-            // then report it as 180 or -180 depending on dY.
-            double angle = dX != 0 ? Math.Atan((double)dY / (double)dX) : 0;
+            // A vertical line (dX == 0) gives an angle of plus or minus a quarter turn here; the
+            // branches below then report it as 90 or -90 depending on dY.
+            double angle = dX != 0 ? Math.Atan((double)dY / (double)dX) : Math.Sign(dY) * Math.PI / 2;
 
             // Radians to degrees. Screen Y grows downward, so the branches below flip the sign to
             // report counter-clockwise angles. Rightward lines fall in (-90, 90) and leftward
             // lines are mapped onto the far side of 180.
             angle = angle / (Math.PI * 2) * 360;
 
-            if (dX > 0)
+            if (dX >= 0)
             {
                 angle = -angle;
             }
@@ -879,7 +881,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
             Rectangle zoomRectangle = this.MakeZoomRectangle();
             this.IsZooming = false;
 
-            if (!zoomRectangle.IsEmpty)
+            if (zoomRectangle.Width > 0 && zoomRectangle.Height > 0)
             {
                 this._zoomRectangle = zoomRectangle;
                 this.UpdateMagnification();
