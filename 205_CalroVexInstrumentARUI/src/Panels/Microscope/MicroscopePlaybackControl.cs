@@ -155,10 +155,10 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
 
 			// If we aren't playing back, we shouldn't be pausing
 			//   If an instrument exists, we have to consider whether the instrument is running or is busy.
-			bool canPause = false;
+			bool canPause = true;
 			if (this.Instrument != null)
 			{
-				// With no instrument the play button stays disabled. With an instrument it is
+				// With no instrument the play button follows IsVideo alone. With an instrument it is
 				// enabled only when the instrument is neither busy nor running.
 				canPause = !this.Instrument.IsBusy && !this.Instrument.IsRunning;
 			}
