@@ -128,6 +128,8 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
 
         private bool IsTestRunning => Instrument != null && Instrument.IsRunning;
 
+        private ILimitsPool subscribedLimitsPool;
+
         #endregion
 
         #region Event Handlers
@@ -176,6 +178,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
             PanelHelper = panelHelper;
 
             limitsPool.Events.OnChanged += limitsPool_Changed;
+            subscribedLimitsPool = limitsPool;
 
             // The entered illumination and focus values are seeded from the values the instrument
             // actually reports. The sliders then start where the hardware is. Because Initializing
@@ -186,6 +189,7 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
                     .SetValue(Microscope.ScalarPool[ARScalarIds.ArMicroscopeIllumination].GetDouble());
                 Microscope.ScalarPool[ARScalarIds.ArMicroscopePiezoPositionEntered]
                     .SetValue(Microscope.ScalarPool[ARScalarIds.ArMicroscopePiezoPosition].GetDouble());
+                Microscope.ScalarPool.Events.OnChanged -= ScalarsChanged;
                 Microscope.ScalarPool.Events.OnChanged += ScalarsChanged;
             }
 
@@ -467,6 +471,12 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
                 {
                     variablesHandler.VariablePreferences.PreferenceChanged -= VariablePreferencesOnPreferenceChanged;
                 }
+            }
+
+            if (subscribedLimitsPool != null)
+            {
+                subscribedLimitsPool.Events.OnChanged -= limitsPool_Changed;
+                subscribedLimitsPool = null;
             }
 
             if (PanelHelper != null)
