@@ -37,8 +37,11 @@ namespace CalroVex.InstrumentARUI.Panels
         private void ButtonEndStepClick(object sender, RoutedEventArgs e)
         {
             // CurrentStep is null once Disconnect has run, or when the panel's step was not a
-            // manual oscillation step, so a click then throws a null reference.
-            this.CurrentStep.EndStep();
+            // manual oscillation step, so a click then does nothing.
+            if (this.CurrentStep != null)
+            {
+                this.CurrentStep.EndStep();
+            }
         }
 
         /// <summary>
@@ -54,7 +57,10 @@ namespace CalroVex.InstrumentARUI.Panels
         {
             // Same null rule as End step; the panel's PerformingPoint property reads the step's
             // state while a point is being performed.
-            this.CurrentStep.DoPoint();
+            if (this.CurrentStep != null)
+            {
+                this.CurrentStep.DoPoint();
+            }
         }
         #endregion
         #region Public Methods

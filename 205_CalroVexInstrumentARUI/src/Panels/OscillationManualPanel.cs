@@ -61,8 +61,8 @@ namespace CalroVex.InstrumentARUI.Panels
             this.ImageName = "manualoscillationinput";
 
             // The as-cast gives null when the instrument's current step is not a manual
-            // oscillation step; every member below tolerates that except the control's button
-            // handlers.
+            // oscillation step; every member below and the control's button handlers tolerate
+            // that.
             this._currentStep = this.Instrument.CurrentStep as IManualOscillationStep;
 
             // The control and this panel share the same step reference; the panel never replaces
