@@ -200,6 +200,8 @@ namespace CalroVex.InstrumentARUI.Panels.Microscope
 					// reaching this control. The field is overwritten right after, in the
 					// shouldStart branch.
 					this.Player.Stopped -= this.Player_Stopped;
+					// The old player disposes its display bitmap, so the image is cleared first.
+					this.ImageControl.ShowImage(null, false);
 					this.Player.Dispose();
 				}
 			}

@@ -40,6 +40,7 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 		private readonly byte[][] _bufferedBitmapData = new byte[BufferedBitmapsCount][];
 
 		private Bitmap _currentBitmap;
+		private volatile int _bufferedFrameCount;
 
 		private readonly object _currentBitmapKey = new object();
 		private readonly ManualResetEvent _stopThreadEvent = new ManualResetEvent(false);
@@ -80,9 +81,14 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 			PlaybackTimer.Stop();
 			PlaybackTimer.Tick -= PlaybackTimer_Tick;
 
-			DisposeBufferedBitmaps();
 			StopAndWait();
+			DisposeBufferedBitmaps();
+			SetCurrentBitmap(null, 0);
+			DisplayBitmap?.Dispose();
+			DisplayBitmap = null;
 			_stopThreadEvent.Close();
+			_pauseThreadEvent.Close();
+			_dataReadThreadEvent.Close();
 			ColorPalette = null;
 		}
 		#endregion
@@ -241,6 +247,7 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 				else
 				{
 					StopAndWait();
+					_pauseThreadEvent.Reset();
 					if (OpenFile())
 					{
 						if (!ImageSize.IsEmpty)
@@ -486,15 +493,16 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 					// -1 means reading nothing is available
 					ReadNextIndex = -1;
 
-					ReadNextImageNumber = 0;
+					ReadNextImageNumber = StartFrameIndex;
+					_bufferedFrameCount = 0;
 					DataReadThreadEvent.Reset();
 
-					for (int frameIndex = 0; (frameIndex < FrameCount) && IsRunning;)
+					for (int frameIndex = StartFrameIndex; (frameIndex < FrameCount) && IsRunning;)
 					{
-						// When the fill index catches up with the read index, all 20 slots hold
-						// unread frames. For example, after 20 fills with nothing read,
-						// FillNextIndex wraps to 0, which equals ReadNextIndex 0.
-						if (FillNextIndex == ReadNextIndex)
+						// When all 20 slots hold unread frames the buffer is full. For example,
+						// after 20 fills with nothing read, FillNextIndex wraps to 0, which equals
+						// ReadNextIndex 0.
+						if (_bufferedFrameCount >= BufferedBitmapsCount)
 						{
 							// Buffer is full - waiting for user to catch up
 							var waitResult = WaitHandle.WaitAny(stopAndDataHandles);
@@ -545,6 +553,7 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 							frameIndex++;
 						}
 					} // End of video frame processing for loop
+					threadStopping |= !IsRunning;
 				}
 				finally
 				{
@@ -586,6 +595,7 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 			if (ReadNextIndex < 0)
 				ReadNextIndex = FillNextIndex;
 			// Cycle forwards around circular buffer
+			_bufferedFrameCount++;
 			FillNextIndex++;
 			// Wraps after slot 19 back to 0.
 			if (FillNextIndex >= BufferedBitmapsCount)
@@ -602,7 +612,8 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 				allFramesProcessed = ReadNextIndex >= 0
 					&& ReadNextImageNumber >= FrameCount;
 				return ReadNextIndex >= 0
-					&& ReadNextImageNumber < FrameCount;
+					&& ReadNextImageNumber < FrameCount
+					&& _bufferedFrameCount > 0;
 			}
 		}
 
@@ -632,6 +643,7 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 		{
 			// The frame number grows without bound, while the slot index wraps at 20.
 			ReadNextImageNumber++;
+			_bufferedFrameCount--;
 			ReadNextIndex++;
 			if (ReadNextIndex >= BufferedBitmapsCount)
 			{
@@ -961,7 +973,15 @@ namespace CalroVex.InstrumentARUI.Panels.Video
 				if (File.Exists(FileName))
 				{
 					FileStream = File.Open(FileName, FileMode.Open, FileAccess.Read);
-					MultiPageBitmap = (Bitmap)Image.FromStream(FileStream);
+					try
+					{
+						MultiPageBitmap = (Bitmap)Image.FromStream(FileStream);
+					}
+					catch (Exception)
+					{
+						CloseFileAndBitmap();
+						throw;
+					}
 					ImageSize = MultiPageBitmap.Size;
 					// Page count of the TIFF. It stays 0 until the file is first opened.
 					ActualFrameCount = MultiPageBitmap.GetFrameCount(FrameDimension.Page);
