@@ -688,6 +688,7 @@ namespace CalroVex.InstrumentARUI
 		    this.RheoGuideGreyButton.Tag = "RheoGuideModeGray";
 		    resources.ApplyResources(this.RheoGuideGreyButton, "RheoGuideGreyButton");
 		    this.RheoGuideGreyButton.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Underneath;
+		    this.RheoGuideGreyButton.Activate += new System.EventHandler(this.ItemActivate);
 		    // 
 		    // triosModeUncheckedButton
 		    // 
