@@ -195,6 +195,9 @@ namespace CalroVex.InstrumentARUI.StatusBar
         {
             _statusBarImages = new ImageList();
             _statusBarImages.ColorDepth = ColorDepth.Depth32Bit;
+            // The handle is created first, so Add copies each bitmap at once and the bitmaps below
+            // can be disposed. Without a handle the list keeps the bitmap to copy later.
+            IntPtr imageListHandle = _statusBarImages.Handle;
             // Order sets the image indices: clock is 0, instrument is 1. A missing icon shifts
             // later indices down.
             string[] imageNames = { "clock", "instrument" };
@@ -203,15 +206,20 @@ namespace CalroVex.InstrumentARUI.StatusBar
             {
                 Assembly a = Assembly.GetExecutingAssembly();
                 // The resource name is case sensitive and must match the embedded resource path.
-                Stream stream = a.GetManifestResourceStream("CalroVex.Rheology.AR.InstrumentARUI.Resources." + imageName + ".ico");
-                if (stream != null)
+                using (Stream stream = a.GetManifestResourceStream("CalroVex.Rheology.AR.InstrumentARUI.Resources." + imageName + ".ico"))
                 {
-                    _statusBarImages.Images.Add(new Bitmap(stream));
-                }
-                else
-                {
-                    // A missing icon is traced and skipped rather than thrown.
-                    Trace.WriteLine("Missing resource: " + imageName);
+                    if (stream != null)
+                    {
+                        using (Bitmap bitmap = new Bitmap(stream))
+                        {
+                            _statusBarImages.Images.Add(bitmap);
+                        }
+                    }
+                    else
+                    {
+                        // A missing icon is traced and skipped rather than thrown.
+                        Trace.WriteLine("Missing resource: " + imageName);
+                    }
                 }
             }
         }
