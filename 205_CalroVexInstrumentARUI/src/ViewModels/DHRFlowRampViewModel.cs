@@ -34,6 +34,7 @@ namespace CalroVex.InstrumentARUI.ViewModels
 			{
 				ProcedureScalarBucket.Get(ARScalarIds.ARProcedureRampMode).SuperValueChanged +=
 					ProcedureRampModeChanged;
+				ProcedureRampModeChanged(this, null);
 			}
 
 			if (ProcedureScalarBucket.Contains(RheologyScalarIds.ProcedureShearRate))
