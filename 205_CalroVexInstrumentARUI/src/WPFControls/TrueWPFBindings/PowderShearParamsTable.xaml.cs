@@ -298,7 +298,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
         {
             var sb = new StringBuilder();
             sb.AppendLine(string.Format(ParamsTemplate, WpfControlsResources.AR_Powder1stPreshear, PreshearStressScalar.Value, PreshearStressScalar.Units, FirstPreshearVelocityScalar.Value, FirstPreshearVelocityScalar.Units, FirstPreshearDurationScalar.Value, FirstPreshearDurationScalar.Units));
-            sb.AppendLine(string.Format(ParamsTemplate, WpfControlsResources.AR_PowderPreshear, PreshearStressScalar.Value, PreshearStressScalar.Units, PreshearVelocityScalar.Value, FirstPreshearVelocityScalar.Units, PreshearDurationScalar.Value, PreshearDurationScalar.Units));
+            sb.AppendLine(string.Format(ParamsTemplate, WpfControlsResources.AR_PowderPreshear, PreshearStressScalar.Value, PreshearStressScalar.Units, PreshearVelocityScalar.Value, PreshearVelocityScalar.Units, PreshearDurationScalar.Value, PreshearDurationScalar.Units));
             for (int i = 0; i < ShearVelocityListScalar.DoubleValues.Count; ++i)
             {
                 sb.AppendLine(string.Format(ParamsTemplate, WpfControlsResources.AR_PowderShear, ShearStressListScalar.DoubleValues[i].Value, ShearStressListScalar.DoubleValues[i].Units, ShearVelocityListScalar.DoubleValues[i].Value, ShearVelocityListScalar.DoubleValues[i].Units, ShearDurationListScalar.DoubleValues[i].Value, ShearDurationListScalar.DoubleValues[i].Units));
