@@ -28,14 +28,14 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
           strBuild.AppendLine();
           strBuild.Append( TimeBetween.ToString() );
           strBuild.AppendLine();
-          // The checkbox text is only shown while visible, but the next test reads its checked
-          // state even when it is hidden. A hidden but checked box still adds the point count.
+          // The checkbox text is only shown while visible, and the point count is only added
+          // when the box is both visible and checked.
           if ( SampleChk.IsVisible )
           {
             strBuild.Append( SampleChk.ToString() );
             strBuild.AppendLine();
           }
-          if ( SampleChk.IsChecked.Value )
+          if ( SampleChk.IsVisible && SampleChk.IsChecked.Value )
           {
             strBuild.Append( NumberPoints.ToString() );
             strBuild.AppendLine();
