@@ -114,6 +114,7 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Conditioning
             {
                 result.Append("\n");
                 result.Append(DataCollectionTypeSuperCombo.ToString());
+                result.Append("\n");
             }
             else
             {
