@@ -207,10 +207,9 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Oscillation
                         }
                         if (ViewModel.ValidatableProperties["ProcedureOscAcqMode"].ValueAsInt == 1)//procedureoscacqmode
                         {
-                            // Plain Append here, unlike the first group, so this checkbox's text
-                            // runs straight into the next one. The blank line added after the
-                            // second checkbox sets the rate block apart.
-                            sb.Append(ForceAndGapChk1.ToString());
+                            // AppendLine puts each checkbox's text on its own line. The blank
+                            // line added after the second checkbox sets the rate block apart.
+                            sb.AppendLine(ForceAndGapChk1.ToString());
                             sb.AppendLine(AllDataChk1.ToString());
                             sb.AppendLine();
                             sb.Append(RateBlock1.ToString());
