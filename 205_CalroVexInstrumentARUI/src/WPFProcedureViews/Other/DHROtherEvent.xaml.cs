@@ -78,9 +78,12 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Other
                 sb.AppendLine();
 
             }
-            // This combo sits inside the UV group box, but it is appended even when UV is off and
-            // that group is collapsed.
-            sb.Append(this.Link_ARProcedureEventUVCalibrationType_E.ToString());
+            // This combo sits inside the UV group box, so it is appended only when UV is on and
+            // that group is shown.
+            if (this.Link_ARProcedureEventUVCalibrationType_E.IsVisible)
+            {
+                sb.Append(this.Link_ARProcedureEventUVCalibrationType_E.ToString());
+            }
 
             return sb.ToString();
         }
