@@ -66,7 +66,7 @@ namespace CalroVex.InstrumentARUI.WPFProcedureViews.Powder
             sb.AppendLine(this.RepeatCheckBox.ToString());
             sb.AppendLine(this.SteadyStateCheckBox.ToString());
             sb.AppendLine(this.PeakDetectionCheckBox.ToString());
-            sb.Append(this.SaveImageCheckBox.ToString());
+            sb.AppendLine(this.SaveImageCheckBox.ToString());
 
             // The image time is reported only while image saving is selected, so the summary omits
             // a setting that has no effect.
