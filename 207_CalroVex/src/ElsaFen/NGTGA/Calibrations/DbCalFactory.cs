@@ -168,16 +168,16 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
 				// Only entries with UseTemp count toward the limit. For example, with 3 slots, the
 				// fourth used entry sets isTruncated and stops the loop.
 				if (usedTempSets == maxStandards) {isTruncated = true;break;}
-				usedTempSets ++;
-				// Rows are written at the calSet index t, not at usedTempSets, so skipped entries
-				// leave gaps; t must also stay below the table width.
-				tempTable.standardNames[0, t]	= tci.Name;
+				var slot = usedTempSets ++;
+				// Rows are written at the count of used entries, so skipped entries leave no gaps
+				// and the slot always stays below the table width.
+				tempTable.standardNames[0, slot]	= tci.Name;
 				var TMeltRef	= (double)tci.TMeltRef;
 				var TMelt		= (double)tci.TMelt;
-				tempTable.tempValues[0, t, 0]	= (float)TMeltRef;
+				tempTable.tempValues[0, slot, 0]	= (float)TMeltRef;
 				// A NaN measured value falls back to the reference, so Ref equals Meas for that
 				// standard.
-				tempTable.tempValues[0, t, 1]	= (float)(double.IsNaN(TMelt) ? TMeltRef : TMelt);
+				tempTable.tempValues[0, slot, 1]	= (float)(double.IsNaN(TMelt) ? TMeltRef : TMelt);
 			}
 			return usedTempSets;
 		}
