@@ -595,8 +595,9 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
 				else if (steps.Contains("Taring") || 
 						 steps.Contains("Zeroing"))
 				{
+					// Step + 2 skips the error member that follows each of these steps.
 					if (TareState.value == "TGA.State.Tare.NilCmd")
-						Step = Step + 1;
+						Step = Step + 2;
 				}
 			}
 		}
@@ -1573,13 +1574,20 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
 
         private void btnSchedule_Click(object sender, EventArgs e)
         {
+            double criteria, differential;
+            int pan1, pan2;
+            if (!double.TryParse(txtCriteria.Text, out criteria) ||
+                !int.TryParse(txtPan1.Text, out pan1) ||
+                !int.TryParse(tetPan2.Text, out pan2) ||
+                !double.TryParse(txtDifferential.Text, out differential))
+                return;
             SavedWeightCal cal = new SavedWeightCal(
                 radioCalibration.Checked,
                 radioVerification.Checked || chkAutoVerify.Checked,
-                Convert.ToDouble(txtCriteria.Text),
-                Convert.ToInt32(txtPan1.Text),
-                Convert.ToInt32(tetPan2.Text),
-                Convert.ToDouble(txtDifferential.Text)
+                criteria,
+                pan1,
+                pan2,
+                differential
                 );
 
             ScheduleForm.ScheduleSequence(cal);
@@ -1592,12 +1600,42 @@ namespace CalroVex.ElsaFen.NGTGA.Calibrations
 		{
 			if( disposing )
 			{
+				UnhookEvents();
 				if (components != null) 
 				{
 					components.Dispose();
 				}
 			}
 			base.Dispose( disposing );
+		}
+
+		private void UnhookEvents()
+		{
+			if (accessor == null)
+				return;
+			if (BalanceState != null)
+				BalanceState.ValueChanged -= OnBalanceStatusChanged;
+			if (TareState != null)
+				TareState.ValueChanged -= OnPreWeighTareStatusChanged;
+			if (WeightCalState != null)
+				WeightCalState.ValueChanged -= OnWeightCalStatusChanged;
+			foreach (string statusName in new[] { "SamplePanNumber", "FurnaceOpen", "ShortStatus", "InstrumentState" })
+			{
+				object obj = iiAccessor.GetObjectField(statusName, iiAccessor.StatusBlockParameters);
+				if (obj is TADataSet<string>)
+					(obj as TADataSet<string>).ValueChanged -= StatusStringValueChanged;
+				else if (obj is TADataSet<int>)
+					(obj as TADataSet<int>).ValueChanged -= StatusIntValueChanged;
+				else if (obj is TADataSet<bool>)
+					(obj as TADataSet<bool>).ValueChanged -= StatusBooleanValueChanged;
+			}
+			FieldInfo fieldInfo = accessor.RealTimeBlock.GetType().GetField("SignalList");
+			var signalList = fieldInfo == null ? null : fieldInfo.GetValue(accessor.RealTimeBlock) as TAList<RealTimeSignal>;
+			if (signalList == null)
+				return;
+			int signalIndex = signalList.Contains("Signal.TGA.WeightMg");
+			if (signalIndex >= 0)
+				signalList[signalIndex].Data.ValueChanged -= WeightCalForm_ValueChanged;
 		}
 
 		#region Windows Form Designer generated code
