@@ -132,28 +132,33 @@ namespace CalroVex.ElsaFen.NGTGA.ControlPanels
             {
                 // An edit still in progress has not reached the cell value yet, so the editor text
                 // is copied in. Setting null first makes CellValueChanged fire even when the
-                // parsed number equals the old value. If the text does not parse, the cell is left
-                // null and the later grids are skipped.
+                // parsed number equals the old value. Empty text clears the cell. If the text does
+                // not parse, the cell keeps its value and nothing is sent.
                 if (dgvTemperature.EditingControl != null && dgvTemperature.CurrentCell != null)
                 {
+                    object value = String.IsNullOrWhiteSpace(dgvTemperature.EditingControl.Text) ? null : (object)Convert.ToDouble(dgvTemperature.EditingControl.Text.Trim(), CultureInfo.InvariantCulture);
                     dgvTemperature.CurrentCell.Value = null;
-                    dgvTemperature.CurrentCell.Value = Convert.ToDouble(dgvTemperature.EditingControl.Text.Trim());
+                    dgvTemperature.CurrentCell.Value = value;
                 }
 
                 if (dgvMFCNitrogen.EditingControl != null && dgvMFCNitrogen.CurrentCell != null)
                 {
+                    object value = String.IsNullOrWhiteSpace(dgvMFCNitrogen.EditingControl.Text) ? null : (object)Convert.ToDouble(dgvMFCNitrogen.EditingControl.Text.Trim(), CultureInfo.InvariantCulture);
                     dgvMFCNitrogen.CurrentCell.Value = null;
-                    dgvMFCNitrogen.CurrentCell.Value = Convert.ToDouble(dgvMFCNitrogen.EditingControl.Text.Trim());
+                    dgvMFCNitrogen.CurrentCell.Value = value;
                 }
 
                 if (dgvMFCHelium.EditingControl != null && dgvMFCHelium.CurrentCell != null)
                 {
+                    object value = String.IsNullOrWhiteSpace(dgvMFCHelium.EditingControl.Text) ? null : (object)Convert.ToDouble(dgvMFCHelium.EditingControl.Text.Trim(), CultureInfo.InvariantCulture);
                     dgvMFCHelium.CurrentCell.Value = null;
-                    dgvMFCHelium.CurrentCell.Value = Convert.ToDouble(dgvMFCHelium.EditingControl.Text.Trim());
+                    dgvMFCHelium.CurrentCell.Value = value;
                 }
             }
             catch (FormatException)
-            {}
+            {
+                return;
+            }
 
             // Only tables flagged by OnCellValueChanged are sent.
             if (this.tempTableModified)
@@ -179,6 +184,8 @@ namespace CalroVex.ElsaFen.NGTGA.ControlPanels
         /// </summary>
         private void SetDoubleArraySet(ref TADoubleArraySet arraySet, ref System.Windows.Forms.DataGridView dgv)
         {
+            if (String.IsNullOrEmpty(getMethodName(dgv)))
+                return;
             // Points.value becomes the count of kept pairs. Points.max stays as the capacity.
             arraySet.Points.value = 0;
             for (int row = 0; row < arraySet.Points.max; row++)
@@ -187,10 +194,10 @@ namespace CalroVex.ElsaFen.NGTGA.ControlPanels
                 {
                     if (dgv.Rows[row].Cells[0].Value != null && dgv.Rows[row].Cells[1].Value != null)
                     {
-                        double Measured = Convert.ToDouble(dgv.Rows[row].Cells[0].Value.ToString().Trim());
-                        double Correct = Convert.ToDouble(dgv.Rows[row].Cells[1].Value.ToString().Trim());
+                        double Measured = Convert.ToDouble(Convert.ToString(dgv.Rows[row].Cells[0].Value, CultureInfo.InvariantCulture).Trim(), CultureInfo.InvariantCulture);
+                        double Correct = Convert.ToDouble(Convert.ToString(dgv.Rows[row].Cells[1].Value, CultureInfo.InvariantCulture).Trim(), CultureInfo.InvariantCulture);
 
-                        if ((dgv.Name == "dgvTemperature") && ((Measured != 0) || (Correct != 0)))
+                        if ((dgv.Name == "dgvTemperature") && ((Measured != 0) && (Correct != 0)))
                             arraySet.Points.value++;
                         else if ((Measured > 0) && (Correct > 0))
                             arraySet.Points.value++;
@@ -220,8 +227,8 @@ namespace CalroVex.ElsaFen.NGTGA.ControlPanels
                     {
                         if (dgv.Rows[ind].Cells[0].Value != null && dgv.Rows[ind].Cells[1].Value != null)
                         {
-                            Measured = Convert.ToDouble(dgv.Rows[ind].Cells[0].Value.ToString().Trim());
-                            Correct = Convert.ToDouble(dgv.Rows[ind].Cells[1].Value.ToString().Trim());
+                            Measured = Convert.ToDouble(Convert.ToString(dgv.Rows[ind].Cells[0].Value, CultureInfo.InvariantCulture).Trim(), CultureInfo.InvariantCulture);
+                            Correct = Convert.ToDouble(Convert.ToString(dgv.Rows[ind].Cells[1].Value, CultureInfo.InvariantCulture).Trim(), CultureInfo.InvariantCulture);
                         }
                     }
                     catch (FormatException)
