@@ -40,6 +40,7 @@ namespace CalroVex.ElsaFen.NGTGA.Options
 
 			boldFont = new Font(standardsGrid.Font, FontStyle.Bold);
 			defFont = new Font(standardsGrid.Font, FontStyle.Regular);
+			Disposed += (s, e) => { boldFont.Dispose(); defFont.Dispose(); };
 
 			// May be a little hackish, but it's useful to have this reference around in the nested panel.
 			mainPanel.TGA = tga;
@@ -178,10 +179,10 @@ namespace CalroVex.ElsaFen.NGTGA.Options
 				{
 					// Change the name, if appropriate.
 					case iName:
-						// Note that this only applies to items at iRow > iDefaultCnt.  Those items
-						// at iRow <= iDefaultCnt are instrument built-ins, so we won't mess with
+						// Note that this only applies to items at iRow >= iDefaultCnt.  Those items
+						// at iRow < iDefaultCnt are instrument built-ins, so we won't mess with
 						// the names.
-						if(iRow > iDefaultCnt)
+						if(iRow >= iDefaultCnt)
 						{
 							// Name change; update data.  A check has already been made in 
 							// onCellEndEdit to make sure it's unique.
@@ -245,7 +246,7 @@ namespace CalroVex.ElsaFen.NGTGA.Options
 		void onCellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
 			// Content click handles both delete and reset commands:
-			if(e.ColumnIndex == iBtnCol)
+			if(e.ColumnIndex == iBtnCol && e.RowIndex >= 0)
 				resetToReference(e.RowIndex);
 		}
 
@@ -255,9 +256,10 @@ namespace CalroVex.ElsaFen.NGTGA.Options
 			var empty = new SampleStandardItem(uniqueSampleName("NewStandard"), 0.0f, 25.0f);
 			tga.StandardsItems.Add(empty.NameID, empty);
 
-			// Always set this to the bottom:
-			var iRow = standardsGrid.RowCount;
+			// Place the row at the item's enumeration position:
+			var iRow = tga.StandardsItems.Keys.ToList().IndexOf(empty.NameID);
 			standardsGrid.Rows.Add();
+			fillStandards();
 			fillRow(iRow, empty, false);
 
 			// Ready for user entry:
@@ -327,11 +329,13 @@ namespace CalroVex.ElsaFen.NGTGA.Options
 		/// </summary>
 		void paintHidden(DataGridViewCellPaintingEventArgs e)
 		{
-			e.Graphics.FillRectangle(new SolidBrush(standardsGrid.BackgroundColor), e.CellBounds);
+			using(var brush = new SolidBrush(standardsGrid.BackgroundColor))
+				e.Graphics.FillRectangle(brush, e.CellBounds);
 			var rct = e.CellBounds;
 			rct.Width -= 1;
 			rct.Height -= 1;
-			e.Graphics.DrawRectangle(new Pen(standardsGrid.GridColor), rct);
+			using(var pen = new Pen(standardsGrid.GridColor))
+				e.Graphics.DrawRectangle(pen, rct);
 			// Marks the painting as done so the default button is not drawn.
 			e.Handled = true;
 		}
