@@ -79,12 +79,12 @@ namespace CalroVex.ElsaFen.NGTGA
             bool headerOK = false;
             thisVersion = 0;
 
-            // Opened with default sharing, so a file locked for writing by another process raises
-            // an exception here.
+            // Opened with FileShare.ReadWrite, so a file still open for writing by another process
+            // can be checked.
             StreamReader reader = null;
             try
             {
-                reader = new StreamReader(fileName);
+                reader = new StreamReader(new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                 string firstLine = reader.ReadLine();
 
                 // Only the first line is checked; an empty file gives null, which counts as not
@@ -289,15 +289,15 @@ namespace CalroVex.ElsaFen.NGTGA
                         {
                             string[] fields = line.Split(new[] { '\t' });
                             // The time field is column 3, not 1, and channel j is read from column
-                            // j + 4; int.Parse and double.Parse use the current culture and throw
+                            // j + 4; int.Parse and double.Parse use the invariant culture and throw
                             // on bad text.
-                            int cyc = int.Parse(fields[0]);
+                            int cyc = int.Parse(fields[0], CultureInfo.InvariantCulture);
 
                             // 4 + zoneCount cycle, time, temp, plus zoneCount of data
-                            double time = double.Parse(fields[3]);
+                            double time = double.Parse(fields[3], CultureInfo.InvariantCulture);
                             for (int j = 0; j < zoneCount; j++)
                             {
-                                double v = double.Parse(fields[j + 4]);
+                                double v = double.Parse(fields[j + 4], CultureInfo.InvariantCulture);
                                 resultZones[j].Matrix.SetValue(VariableConstants.ExperimentTimeSeconds, i, time, FromExperiment.Yes);
                                 resultZones[j].Matrix.SetValue(VariableConstants.CycleNumber, i, cyc, FromExperiment.Yes);
                                 resultZones[j].Matrix.SetValue(ThermalVariableConstants.MassSpecCurrent, i, v, FromExperiment.Yes);
