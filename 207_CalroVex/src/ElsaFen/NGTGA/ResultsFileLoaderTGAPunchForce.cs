@@ -150,11 +150,14 @@ namespace CalroVex.ElsaFen.NGTGA
                 do
                 {
                     line = reader.ReadLine();
+                    if (line == null)
+                    {
+                        return null;
+                    }
                     string marker;
                     string text;
-                    // GetMarkerAndText is given line before the loop test, so a file with no
-                    // data-points marker reaches here with a null line and throws from
-                    // line.Contains.
+                    // A file with no data-points marker returns null above, before a null line
+                    // can reach GetMarkerAndText.
                     GetMarkerAndText(line, out marker, out text);
                     if (marker == instrumentNameV2Marker)
                     {
@@ -279,14 +282,14 @@ namespace CalroVex.ElsaFen.NGTGA
                         // it is consumed before reading exactly numberOfPoints rows.
                         reader.ReadLine(); // Column header
                         // Each data row is tab-separated as time then force; Double.Parse uses the
-                        // current culture and throws on a malformed row, which escapes the finally
+                        // invariant culture and throws on a malformed row, which escapes the finally
                         // block rather than setting error.
                         for (int i = 0; i < numberOfPoints; i++)
                         {
                             workingLine = reader.ReadLine();
                             string[] parts = workingLine.Split(new char[] { '\t' });
-                            double time = Double.Parse(parts[0]);
-                            double force = Double.Parse(parts[1]);
+                            double time = Double.Parse(parts[0], CultureInfo.InvariantCulture);
+                            double force = Double.Parse(parts[1], CultureInfo.InvariantCulture);
                             zone.Matrix.SetValue(VariableConstants.TimeSeconds, i, time, FromExperiment.Yes);
                             zone.Matrix.SetValue(ThermalVariableConstants.Signal_TGA_PunchForcelbs, i, force, FromExperiment.Yes);
                         }
@@ -445,7 +448,7 @@ namespace CalroVex.ElsaFen.NGTGA
                 bool retVal = readHelper.PreRead(out byte thisVersion, out int thisByteCount);
                 if (retVal)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    retVal = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
                 return retVal;
@@ -657,7 +660,7 @@ namespace CalroVex.ElsaFen.NGTGA
                 bool retVal = readHelper.PreRead(out byte thisVersion, out int thisByteCount);
                 if (retVal)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    retVal = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
                 return retVal;
