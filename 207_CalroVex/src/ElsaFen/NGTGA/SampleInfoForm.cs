@@ -270,6 +270,10 @@ namespace CalroVex.ElsaFen.NGTGA
             {
                 MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 3502, "OnSelectedProcedureChanged function call failed.", ex);
             }
+            finally
+            {
+                gettingAllData = false;
+            }
 
             // The host experiment form is told that the run state changed before the read-only
             // state is applied here.
@@ -900,6 +904,9 @@ namespace CalroVex.ElsaFen.NGTGA
             if (disposing)
             {
                 MainApp.App.Guardian.CurrentUser.SettingChanged -= CurrentUser_SettingChanged;
+                TAStringSet statusData = iiAccessor.GetStatusObject("ProcedureStatus") as TAStringSet;
+                if (statusData != null)
+                    statusData.ValueChanged -= new TADataSet<string>.DataSetValueChangedHandler(status_ValueChanged);
                 SampleInfoRpcDataLink.ParentForm = null;
                 if (accessor != null && !accessor.IsDataFileAccessor())
                 {
