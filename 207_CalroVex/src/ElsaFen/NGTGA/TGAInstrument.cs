@@ -1603,8 +1603,8 @@ namespace CalroVex.ElsaFen.NGTGA
                 case "ControlStart":
                     // The instrument accessor is found with a null startup argument.
                     iiAccessor ssccInstAccessor = iiAccessor.GetInstAccessor(null);
-                    // This reads Guardian.CurrentUser without a null check.
-                    if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.ExecuteExperimentsSetting))
+                    // With no Guardian, the execute permission is not required.
+                    if (MainApp.App.Guardian != null && !MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.ExecuteExperimentsSetting))
                         mi.Enabled = false;
                     else
                         mi.Enabled = ssccInstAccessor != null && ssccInstAccessor.procedureGUIDs.Length > 0 &&
