@@ -362,8 +362,9 @@ namespace CalroVex.MercuryTGATestService
 
                 // A magnet segment is added only when no end-of-test method segment exists. It
                 // goes after the iso method segment (index 2) if one is present, otherwise at
-                // index 1. Calling this again can add a second magnet segment.
-                if (InstrumentService.PCU.HasCurieMagnet && Procedure.Segments.All(x => x.Type != SegmentType.EOTMethod))
+                // index 1. No magnet segment is added if one is already present.
+                if (InstrumentService.PCU.HasCurieMagnet && Procedure.Segments.All(x => x.Type != SegmentType.EOTMethod)
+                    && !Procedure.Segments.Any(x => x is ElectroMagnetSegment))
                 {
                     Procedure.Segments.Insert(Procedure.Segments.Any(x => x.Type == SegmentType.IsoMethod) ? 2 : 1, 
                         new ElectroMagnetSegment(UnitsService, InstrumentService));
