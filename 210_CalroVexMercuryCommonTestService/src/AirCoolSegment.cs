@@ -132,9 +132,9 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 if (index == "OnOff")
                 {
-                    // The incoming text "0" becomes "yes", which stores 1. Any other text stores
+                    // The incoming text "1" becomes "yes", which stores 1. Any other text stores
                     // 0.
-                    Value = value.Equals("0") ? "yes" : "no";
+                    Value = value.Equals("1") ? "yes" : "no";
                     return;
                 }
                 throw new ArgumentException(String.Format("Segment unknown parm:{0}", index));
