@@ -169,7 +169,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                         newSegment.Status = segment.Status;
                         newSegment.StartTimeField = segment.StartTime;
                         newSegment.StartTemperature = segment.StartTemperature;
-                        list.Add((Segment)segment.Clone());
+                        list.Add(newSegment);
                     }
                 }
 
@@ -251,6 +251,10 @@ namespace CalroVex.MercuryCommonTestService.Model
                                 }
                             }
                         }
+                    }
+                    else
+                    {
+                        StatusField = value;
                     }
 
                     RaisePropertyChanged("Status");
