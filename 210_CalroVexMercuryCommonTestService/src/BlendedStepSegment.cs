@@ -23,7 +23,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         /// with fixed limits: 0-100 percent, 0-10000 minutes, 0-100 percent.
         /// </summary>
         public BlendedStepSegment(IUnitsService unitService, IMercuryInstrument instrumentService, float stepSizeInPercent, float dwellTimeInMin, float endPercent)
-            : this(unitService, instrumentService, stepSizeInPercent, 0, 100, Resources.PrimaryPercent, dwellTimeInMin, 0, 10000, Resources.SecondaryGasSelection, endPercent, 0, 100)
+            : this(unitService, instrumentService, stepSizeInPercent, 0, 100, Resources.For, dwellTimeInMin, 0, 10000, Resources.until, endPercent, 0, 100)
         { }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         [DynamicRangeVariableValidator("MinValue2", "MaxValue2", "TimeMinutes", Numeric = false)]
         public override string Value2
         {
-            get { return UnitsService.ConvertToDisplay(UnitsGuid, _value2, true, 2); }
+            get { return UnitsService.ConvertToDisplay(UnitsGuid2, _value2, true, 2); }
             set
             {
                 NumberParseErrorCode numberParseError;
