@@ -126,9 +126,9 @@ namespace CalroVex.Thermal.Mercury.Common.Model.MercuryCommonTestService.Model.I
     {
       get
       {
-        // The dwell time is formatted through UnitsGuid, not the minutes unit passed to the base
+        // The dwell time is formatted through UnitsGuid2, the minutes unit passed to the base
         // type, and it is shown with 2 significant figures.
-        return UnitsService.ConvertToDisplay( UnitsGuid , _value2 ,
+        return UnitsService.ConvertToDisplay( UnitsGuid2 , _value2 ,
                                               true , 2 );
       }
       set
