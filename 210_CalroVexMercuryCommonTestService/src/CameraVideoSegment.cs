@@ -101,7 +101,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 if (index == "TurnOn")
                 {
-                    Value = value.Equals("0") ? "yes" : "no";
+                    Value = value.Equals("0") ? "Off" : "On";
                 }
                 else
                 {
