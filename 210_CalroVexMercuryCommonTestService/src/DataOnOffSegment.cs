@@ -103,7 +103,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 if (index == "OnOff")
                 {
-                    Value = value.Equals("0") ? "yes" : "no";
+                    Value = value.Equals("1") ? "yes" : "no";
                 }
                 else
                 {
