@@ -30,10 +30,11 @@ namespace CalroVex.MercuryCommonTestService.Model
         }
 
         /// <summary>
-        /// The range passed here is the instrument's temperature limits, not its pressure limits.
+        /// The range passed here is the instrument's pressure limits scaled by the same factor of
+        /// 100000.
         /// </summary>
         public EquilibratePressureSegment750(IUnitsService unitService, IMercuryInstrument instrumentService, double value)
-            : this(unitService, instrumentService, value, instrumentService.Limits.MinTemperature, instrumentService.Limits.MaxTemperature)
+            : this(unitService, instrumentService, value, instrumentService.Limits.MinPressure * 100000, instrumentService.Limits.MaxPressure * 100000)
         {
         }
 
