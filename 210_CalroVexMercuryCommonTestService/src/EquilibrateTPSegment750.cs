@@ -37,11 +37,11 @@ namespace CalroVex.MercuryCommonTestService.Model
         }
 
         /// <summary>
-        /// Here the pressure range is given the instrument's temperature limits, and the
+        /// Here the pressure range is given the instrument's pressure limits scaled by 100000, and the
         /// temperature range is fixed at 0.01 to 200.
         /// </summary>
         public EquilibrateTPSegment750(IUnitsService unitService, IMercuryInstrument instrumentService, double temperature, double pressure)
-            : this(unitService, instrumentService, temperature, 0.01, 200, "", pressure, instrumentService.Limits.MinTemperature, instrumentService.Limits.MaxTemperature)
+            : this(unitService, instrumentService, temperature, 0.01, 200, "", pressure, instrumentService.Limits.MinPressure * 100000, instrumentService.Limits.MaxPressure * 100000)
         {
         }
 
