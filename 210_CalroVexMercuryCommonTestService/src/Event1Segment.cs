@@ -86,9 +86,9 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 if (index == "OnOff")
                 {
-                    // The instrument's "0" is mapped to "yes" and so to on; any other text means
+                    // The instrument's "1" is mapped to "yes" and so to on; any other text means
                     // off.
-                    Value = value.Equals("0") ? "yes" : "no";
+                    Value = value.Equals("1") ? "yes" : "no";
                 }
                 else
                     throw new ArgumentException(string.Format("Segment unknown parm:{0}", index));
