@@ -42,7 +42,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                              double pressure)
             : this(unitsService, instrumentService, gas2Enabled, gas2RampTime, gas2RampToFlow, 0.0, 150.0, gas3Enabled,
                                 gas3RampTime, gas3RampToFlow, 0.0, 150.0, gas4Enabled, gas4RampTime,
-                                gas4RampToFlow, 0.0, 150.0, 0.0, 50.0, 300000,
+                                gas4RampToFlow, 0.0, 150.0, 0.0, 50.0, pressure,
                                 instrumentService.Limits.MinPressure * 100000, instrumentService.Limits.MaxPressure * 100000)
         {
         }
