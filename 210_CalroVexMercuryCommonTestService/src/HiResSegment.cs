@@ -51,7 +51,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 NumberParseErrorCode errorCode;
                 // Input is truncated to three decimals rather than rounded.
-                double unitValue = TruncateStringValueToDouble(value, 3, out errorCode, Guid.Empty);
+                double unitValue = TruncateStringValueToDouble(value, 3, out errorCode, UnitsGuid);
                 if (errorCode == NumberParseErrorCode.None)
                     SetProperty<double>(ref _value, unitValue, "Value");
                 else
@@ -128,8 +128,8 @@ namespace CalroVex.MercuryCommonTestService.Model
         }
 
         /// <summary>
-        /// Every getter key returns Value, the ramp rate, while the setter routes each key to a
-        /// different property.
+        /// Each key maps to its property: RampRate to Value, FinalTemperature to Value2,
+        /// Resolution to Value3 and Sensitivity to Value4.
         /// </summary>
         public override string this[string index]
         {
@@ -138,13 +138,13 @@ namespace CalroVex.MercuryCommonTestService.Model
                 switch (index)
                 {
                     case "Resolution":
-                        return Value;
+                        return Value3;
                     case "Sensitivity":
-                        return Value;
+                        return Value4;
                     case "RampRate":
                         return Value;
                     case "FinalTemperature":
-                        return Value;
+                        return Value2;
                     default:
                        throw new ArgumentException(string.Format("Segment unknown parm:{0}", index));
                 }
@@ -153,19 +153,19 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 switch (index)
                 {
-                    // The key mapping here differs from InstrumentItemSegment, where Value is
+                    // The key mapping here matches InstrumentItemSegment, where Value is
                     // RampRate and Value2 is FinalTemperature.
                     case "Resolution":
-                        Value = value;
-                        break;
-                    case "Sensitivity":
-                        Value2 = value;
-                        break;
-                    case "RampRate":
                         Value3 = value;
                         break;
-                    case "FinalTemperature":
+                    case "Sensitivity":
                         Value4 = value;
+                        break;
+                    case "RampRate":
+                        Value = value;
+                        break;
+                    case "FinalTemperature":
+                        Value2 = value;
                         break;
                     default:
                        throw new ArgumentException(string.Format("Segment unknown parm:{0}", index));
