@@ -28,11 +28,11 @@ namespace CalroVex.MercuryCommonTestService.Model
             : base(SegmentType.IncrementPressure, "Increment Pressure", unitsService, instrumentService, 196661u, false, ThermalVariableConstants.Pressure, value, minValue, maxValue)
         { }
         /// <summary>
-        /// The limits 0.1..40 are given in stored units, so they are far below the 10000..4000000
-        /// used by the default constructor.
+        /// The limits 10000..4000000 are given in stored units, the same as those used by the
+        /// default constructor.
         /// </summary>
         public IncrementPressureSegment(IUnitsService unitService, IMercuryInstrument instrumentService, double value)
-            : this(unitService, instrumentService, value, 0.1, 40)
+            : this(unitService, instrumentService, value, 10000, 4000000)
         { }
         #endregion
         #region Properties
