@@ -108,7 +108,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 if (index == "OnOff")
                 {
-                    Value = value.Equals("0") ? "yes" : "no";
+                    Value = value.Equals("0") ? "no" : "yes";
                 }
                 else
                 {
