@@ -139,6 +139,8 @@ namespace CalroVex.MercuryCommonTestService.Model
                 // Time is the humidity span divided by the rate. For example, going from 10 to 50
                 // at 0.4 gives 40 / 0.4 = 100 minutes. The 0.1 minimum rate keeps the divisor
                 // above zero while values stay in range.
+                if (_value == 0)
+                    return TimeSpan.Zero;
                 return TimeSpan.FromMinutes((Math.Abs(GetPreviousSetHumidity() - EndHumidity))/_value);
             }
         }
