@@ -168,6 +168,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 }
                 catch (Exception)
                 {
+                    RaisePropertyChanged("Value2");
                 }
 
                 RaisePropertyChanged("AsString");
