@@ -189,16 +189,20 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 TimeSpan remainingEstimatedTime;
 
-                // A completed segment reports the full 15 s. Otherwise the estimate is 15 s minus
-                // the time since StartTime: started 10 s ago gives 5 s, and past 15 s the result
-                // is negative.
-                if (Status == SegmentStatus.Complete)
+                // A completed or not yet started segment reports the full 15 s. Otherwise the estimate
+                // is 15 s minus the time since StartTime: started 10 s ago gives 5 s, and past 15 s the
+                // result is zero.
+                if (Status == SegmentStatus.Complete || StartTimeField == DateTime.MinValue)
                 {
                     remainingEstimatedTime = TimeSpan.FromSeconds(15);
                 }
                 else
                 {
                     remainingEstimatedTime = TimeSpan.FromSeconds(15) - (DateTime.Now - StartTime);
+                    if (remainingEstimatedTime < TimeSpan.Zero)
+                    {
+                        remainingEstimatedTime = TimeSpan.Zero;
+                    }
                 }
 
                 return remainingEstimatedTime;
