@@ -196,16 +196,20 @@ namespace CalroVex.MercuryCommonTestService.Model
             {
                 TimeSpan remainingEstimatedTime;
 
-                // A completed segment reports a full minute. Otherwise the estimate is one minute
-                // minus the time since StartTime: started 40 s ago gives 20 s, and past one minute
-                // the result is negative.
-                if (Status == SegmentStatus.Complete)
+                // A completed or not yet started segment reports a full minute. Otherwise the estimate
+                // is one minute minus the time since StartTime: started 40 s ago gives 20 s, and past
+                // one minute the result is zero.
+                if (Status == SegmentStatus.Complete || StartTimeField == DateTime.MinValue)
                 {
                     remainingEstimatedTime = TimeSpan.FromMinutes(1);
                 }
                 else
                 {
                     remainingEstimatedTime = TimeSpan.FromMinutes(1) - (DateTime.Now - StartTime);
+                    if (remainingEstimatedTime < TimeSpan.Zero)
+                    {
+                        remainingEstimatedTime = TimeSpan.Zero;
+                    }
                 }
 
                 return remainingEstimatedTime;
