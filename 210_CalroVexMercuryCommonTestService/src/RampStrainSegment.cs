@@ -111,9 +111,9 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         /// <summary>
         /// Minutes equal strain distance divided by rate, for example from 1 to 5 at 0.01 gives 400
-        /// minutes; a rate of zero gives an infinite double, which TimeSpan.FromMinutes rejects.
+        /// minutes; a rate of zero gives an estimate of zero.
         /// </summary>
-        protected override TimeSpan EstimatedTime => TimeSpan.FromMinutes((Math.Abs(GetPreviousSetStrain() - EndStrain) / _value));
+        protected override TimeSpan EstimatedTime => _value == 0 ? TimeSpan.Zero : TimeSpan.FromMinutes((Math.Abs(GetPreviousSetStrain() - EndStrain) / _value));
 
         public override string ToString()
         {
