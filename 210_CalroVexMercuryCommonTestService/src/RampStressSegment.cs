@@ -139,8 +139,10 @@ namespace CalroVex.MercuryCommonTestService.Model
             get
             {
                 // Minutes equal the stress change over the rate, e.g. 10 MPa to 50 MPa at 1
-                // MPa/min takes 40 minutes; a rate of 0, allowed by the minimum, gives infinity
-                // and TimeSpan.FromMinutes throws.
+                // MPa/min takes 40 minutes; a rate of 0, allowed by the minimum, gives a zero
+                // estimate.
+                if (_value == 0)
+                    return TimeSpan.Zero;
                 return TimeSpan.FromMinutes(Math.Abs(GetPreviousSetStress() - EndStress) / _value);
             }
         }
