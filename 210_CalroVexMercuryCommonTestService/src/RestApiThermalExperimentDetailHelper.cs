@@ -174,7 +174,7 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         /// <summary>
         /// Takes the ramp rate from the preceding ramp segment. The final temperature comes from the next ramp
-        /// segment, else from the preceding ramp, else from the segment's own start temperature.
+        /// segment, else from the preceding ramp, else it stays 0.0.
         /// </summary>
         private static void TryGetNeighborRamp(
             IReadOnlyList<ISegment> all,
@@ -183,13 +183,13 @@ namespace CalroVex.MercuryCommonTestService.Model
             out double finalTemperatureC)
         {
             // The defaults apply when neither side has a ramp. The rate stays 1.0, and the final
-            // temperature stays 0.0 until the start-temperature fallback runs.
+            // temperature stays 0.0.
             rampRateDegCPerMin = 1.0;
             finalTemperatureC = 0.0;
 
             if (index > 0)
             {
-                MercuryRampSegment ramp = all[index - 1].InstrumentItemSegment as MercuryRampSegment;
+                MercuryRampSegment ramp = all[index - 1]?.InstrumentItemSegment as MercuryRampSegment;
                 if (ramp != null)
                 {
                     rampRateDegCPerMin = ramp.DegreesPerMinute;
@@ -198,22 +198,15 @@ namespace CalroVex.MercuryCommonTestService.Model
             }
 
             // The first ramp after this segment wins and overrides the preceding ramp's final
-            // temperature. The early return skips the start-temperature fallback.
+            // temperature.
             for (int i = index + 1; i < all.Count; i++)
             {
-                MercuryRampSegment fwd = all[i].InstrumentItemSegment as MercuryRampSegment;
+                MercuryRampSegment fwd = all[i]?.InstrumentItemSegment as MercuryRampSegment;
                 if (fwd != null)
                 {
                     finalTemperatureC = fwd.FinalTemperature;
                     return;
                 }
-            }
-
-            // 0.0 marks "not set", so a neighbouring ramp whose real final temperature is 0 °C is
-            // also replaced by this segment's start temperature.
-            if (index >= 0 && index < all.Count && finalTemperatureC == 0.0)
-            {
-                finalTemperatureC = all[index].StartTemperature;
             }
         }
 
