@@ -747,6 +747,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 ResetRunNumberAtEnd = reader.ReadBoolean();
             }
 
+            (Templates as IDisposable)?.Dispose();
             Templates = new GuardianAnalysisAndReportingSelections(ApplicationService.Guardian);
             // Templates are replaced with fresh defaults before the version check. A stream older
             // than Version therefore leaves all analysis and report selections at their defaults
@@ -807,7 +808,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             _dispatcher = dispatcher;
             ApplicationService = applicationService ?? testService.ApplicationService;
             ApplicationService.Guardian.GlobalStringSettings.PropertyChanged += VersionExtChanged;
-            InstrumentService = instrumentService;
+            InstrumentService = instrumentService ?? testService.TriosPluginDelegate.TheMercuryInstrument;
             TestService = testService;
             Status = status;
 
@@ -1345,12 +1346,17 @@ namespace CalroVex.MercuryCommonTestService.Model
                     {
                         lock (that)
                         {
-                            // if we were not in the gui thread, we try again in the gui thread
-                            setTestType(testType);
-                            // The event is signalled inside the lock, after setTestType returns.
-                            // If setTestType throws, Set is never reached and the waiting thread
-                            // stays blocked.
-                            done.Set();
+                            try
+                            {
+                                // if we were not in the gui thread, we try again in the gui thread
+                                setTestType(testType);
+                            }
+                            finally
+                            {
+                                // The event is signalled inside the lock, after setTestType
+                                // returns or throws, so the waiting thread is always released.
+                                done.Set();
+                            }
                         }
                     };
                     _dispatcher.BeginInvoke(action, null);
@@ -3671,7 +3677,7 @@ namespace CalroVex.MercuryCommonTestService.Model
         /// <returns>System.String.</returns>
         protected virtual string GetResolvedPanTypeNameForToken()
         {
-            return SelectedPanType.UserDescription;
+            return SelectedPanType?.UserDescription ?? "";
         }
 
         /// <summary>
@@ -4032,12 +4038,12 @@ namespace CalroVex.MercuryCommonTestService.Model
 
             if (Procedure.Segments.OfType<MassFlowSegment>().Any() || Procedure.Segments.OfType<AirCoolSegment>().Any())
             {
-                // An offline gas device marks the test invalid but does not return false.
-                // Validation continues and a later check can overwrite the message.
+                // An offline gas device marks the test invalid and stops validation.
                 if (!InstrumentService.GDM.IsOnline)
                 {
                     IsValid = false;
                     IsValidInfo = ThermalResources.GDMOffline;
+                    return false;
                 }
             }
 
@@ -4582,6 +4588,7 @@ namespace CalroVex.MercuryCommonTestService.Model
             _isValidInfo = quickTest.IsValidInfo;
 
             _readOnly = quickTest.ReadOnly;
+            (Templates as IDisposable)?.Dispose();
             Templates = new GuardianAnalysisAndReportingSelections(ApplicationService.Guardian);
             Templates.ApplyAnalysisTemplate = quickTest.Templates.ApplyAnalysisTemplate;
             Templates.AnalysisTemplatePath = quickTest.Templates.AnalysisTemplatePath;
