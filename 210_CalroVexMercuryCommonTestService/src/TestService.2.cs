@@ -106,20 +106,25 @@ namespace CalroVex.MercuryCommonTestService.Model
                         if (Current == null)
                             break;
 
-                        // The edit is bracketed by BeginEdit and ApplyEdit. An exception from the
-                        // casts or the index in between leaves the test in edit mode without
-                        // ApplyEdit.
+                        // The edit is bracketed by BeginEdit and ApplyEdit. ApplyEdit still runs
+                        // when the casts or the index in between throw.
                         Current.BeginEdit();
-                        // "index" must be a boxed int and "value" a boxed double; the unboxing
-                        // casts throw for any other boxed type, such as a long or an int for
-                        // "value".
-                        var index = (int)(request.InfoEx["index"]);
-                        var name = request.InfoEx["name"] as string;
-                        // The double is turned into text with the current culture, so 1.5 becomes
-                        // "1,5" under a culture with a comma decimal separator.
-                        var val = ((double)(request.InfoEx["value"])).ToString();
-                        Current.Procedure.Segments[index][name] = val;
-                        Current.ApplyEdit();
+                        try
+                        {
+                            // "index" must be a boxed int and "value" a boxed double; the unboxing
+                            // casts throw for any other boxed type, such as a long or an int for
+                            // "value".
+                            var index = (int)(request.InfoEx["index"]);
+                            var name = request.InfoEx["name"] as string;
+                            // The double is turned into text with the current culture, so 1.5 becomes
+                            // "1,5" under a culture with a comma decimal separator.
+                            var val = ((double)(request.InfoEx["value"])).ToString();
+                            Current.Procedure.Segments[index][name] = val;
+                        }
+                        finally
+                        {
+                            Current.ApplyEdit();
+                        }
 
 
                         break;
