@@ -484,6 +484,10 @@ namespace CalroVex.MercuryCommonTestService.Model
 			}
 
 			List<ITest> itemsToRemove = GetListFilteredTests(FilterType.Scheduled);
+			if (itemsToRemove.Count == 0)
+			{
+				return;
+			}
 			ITest testFirstScheduled = itemsToRemove.First(); //there should be only one test at the schedule queue all the time.
 			itemsToRemove.Remove(testFirstScheduled);
 
@@ -786,9 +790,11 @@ namespace CalroVex.MercuryCommonTestService.Model
 				try
 				{
 					Mouse.OverrideCursor = Cursors.Wait;
-					FileStream sr = new FileStream(filename, FileMode.Open);
-					AddSequenceToQueueFromStream(status, sr, false);
-					sr.Close();
+					using (FileStream sr = new FileStream(filename, FileMode.Open))
+					{
+						AddSequenceToQueueFromStream(status, sr, false);
+						sr.Close();
+					}
 					NotificationService.LogInfoMessage((ushort)2039, String.Format(CalroVex.ThermalResources.Properties.Resources.LoadSequenceFileSuccess,
 					GetLocalizedStatusName(status), filename), false, null);
 				}
