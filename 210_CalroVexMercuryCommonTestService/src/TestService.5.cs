@@ -124,7 +124,7 @@ namespace CalroVex.MercuryCommonTestService.Model
                 if (!System.IO.File.Exists(filename))
                     return;
 
-                using (BinaryReader reader = new BinaryReader(System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read)))
+                using (BinaryReader reader = new BinaryReader(System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read)))
                 {
                     int procedureFileVersion = ReadProcedureFileVersion(reader);
 
