@@ -334,11 +334,16 @@ namespace CalroVex.MercuryCommonTestService.Model
                 {
                     // Every test's segments get the new gas names at once, not just the current
                     // test's, so all procedures stay consistent with the controller.
-                    foreach (var segment in _tests.Select(test => test.Procedure.Segments.Where(x => x is ISupportGdmChannelSelection)).SelectMany(segments => segments))
+                    List<ITest> tests;
+                    lock (TestListLock)
+                    {
+                        tests = _tests.Cast<ITest>().ToList();
+                    }
+                    foreach (var segment in tests.Select(test => test.Procedure.Segments.Where(x => x is ISupportGdmChannelSelection)).SelectMany(segments => segments))
                     {
                         ((ISupportGdmChannelSelection)segment).UpdateGasStrings(InstrumentService.GDM.Gas1Type, InstrumentService.GDM.Gas2Type, InstrumentService.BlendingGdm.Gas3Type, InstrumentService.BlendingGdm.Gas4Type);
                     }
-                    foreach (var segment in _tests.Select(test => test.Procedure.Segments.Where(x => x is IShowGasTypeB)).SelectMany(segments => segments))
+                    foreach (var segment in tests.Select(test => test.Procedure.Segments.Where(x => x is IShowGasTypeB)).SelectMany(segments => segments))
                     {
                         ((IShowGasTypeB)segment).GasTypeForChannelB = InstrumentService.BlendingGdm.GasBType;
                     }

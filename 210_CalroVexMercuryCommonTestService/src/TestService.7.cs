@@ -34,9 +34,12 @@ namespace CalroVex.MercuryCommonTestService.Model
           return;
         // Every test's segments that support channel selection get all four gas names. Two GDM gas
         // types and two blending GDM gas types are pushed in a single call.
-        foreach (ISegment segment in this._tests.Select<ITest, IEnumerable<ISegment>>((Func<ITest, IEnumerable<ISegment>>) (test => test.Procedure.Segments.Where<ISegment>((Func<ISegment, bool>) (x => x is ISupportGdmChannelSelection)))).SelectMany<IEnumerable<ISegment>, ISegment>((Func<IEnumerable<ISegment>, IEnumerable<ISegment>>) (segments => segments)))
+        List<ITest> tests;
+        lock (this.TestListLock)
+          tests = this._tests.ToList<ITest>();
+        foreach (ISegment segment in tests.Select<ITest, IEnumerable<ISegment>>((Func<ITest, IEnumerable<ISegment>>) (test => test.Procedure.Segments.Where<ISegment>((Func<ISegment, bool>) (x => x is ISupportGdmChannelSelection)))).SelectMany<IEnumerable<ISegment>, ISegment>((Func<IEnumerable<ISegment>, IEnumerable<ISegment>>) (segments => segments)))
           ((ISupportGdmChannelSelection) segment).UpdateGasStrings(this.InstrumentService.GDM.Gas1Type, this.InstrumentService.GDM.Gas2Type, this.InstrumentService.BlendingGdm.Gas3Type, this.InstrumentService.BlendingGdm.Gas4Type);
-        foreach (ISegment segment in this._tests.Select<ITest, IEnumerable<ISegment>>((Func<ITest, IEnumerable<ISegment>>) (test => test.Procedure.Segments.Where<ISegment>((Func<ISegment, bool>) (x => x is IShowGasTypeB)))).SelectMany<IEnumerable<ISegment>, ISegment>((Func<IEnumerable<ISegment>, IEnumerable<ISegment>>) (segments => segments)))
+        foreach (ISegment segment in tests.Select<ITest, IEnumerable<ISegment>>((Func<ITest, IEnumerable<ISegment>>) (test => test.Procedure.Segments.Where<ISegment>((Func<ISegment, bool>) (x => x is IShowGasTypeB)))).SelectMany<IEnumerable<ISegment>, ISegment>((Func<IEnumerable<ISegment>, IEnumerable<ISegment>>) (segments => segments)))
           ((IShowGasTypeB) segment).GasTypeForChannelB = this.InstrumentService.BlendingGdm.GasBType;
       }));
     }
