@@ -32,6 +32,8 @@ namespace CalroVex.MercuryCommonTestService.Model
           this.UpdateSegments();
         if (!(propertyChangedEventArgs.PropertyName == "Gas2Type") && !(propertyChangedEventArgs.PropertyName == "Gas1Type"))
           return;
+        if (this.InstrumentService.BlendingGdm == null)
+          return;
         // Every test's segments that support channel selection get all four gas names. Two GDM gas
         // types and two blending GDM gas types are pushed in a single call.
         List<ITest> tests;
