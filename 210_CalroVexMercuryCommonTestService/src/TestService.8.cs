@@ -283,13 +283,17 @@ namespace CalroVex.MercuryCommonTestService.Model
             ApplicationService = null;
             CalibrationService = null;
             _instrumentService.PropertyChanged -= InstrumentServiceOnPropertyChanged;
-            _instrumentService.Limits.PropertyChanged -= LimitsOnPropertyChanged;
+            if (_instrumentService.Limits != null)
+                _instrumentService.Limits.PropertyChanged -= LimitsOnPropertyChanged;
             if (_instrumentService.GDM != null)
                 _instrumentService.GDM.PropertyChanged -= GdmOnPropertyChanged;
             if (_instrumentService.BlendingGdm != null)
                 _instrumentService.BlendingGdm.PropertyChanged -= BlendingGdmOnPropertyChanged;
-            _instrumentService.Cortex.RealTimeSignalStatusChanged -= CortexOnRealTimeSignalStatusChanged;
-            _instrumentService.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+            if (_instrumentService.Cortex != null)
+            {
+                _instrumentService.Cortex.RealTimeSignalStatusChanged -= CortexOnRealTimeSignalStatusChanged;
+                _instrumentService.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+            }
             _instrumentService = null;
             if (_tests != null)
             {
@@ -305,16 +309,22 @@ namespace CalroVex.MercuryCommonTestService.Model
             }
             _readOnlyTests = null;
             Tray = null;
+            // Read before the dispatcher is cleared, because a thread holding the list lock may be
+            // waiting on this dispatcher.
+            var onDispatcherThread = Dispatcher.CheckAccess();
             Dispatcher = null;
             Container = null;
 
-			// adding lock statement here because otherwise threads may still fault for this being null
-			lock (TestListLock)
+			// adding lock statement here so that threads still inside the list lock can leave it
+			if (!onDispatcherThread)
 			{
+				lock (TestListLock)
+				{
+				}
 			}
-            // The empty lock above waits for any thread inside the list lock to leave before the
-            // lock object is cleared.
-            TestListLock = null;
+            // A fresh lock object replaces the old one so that later callers never lock on null;
+            // they see the _disposing flag inside the lock and return.
+            TestListLock = new object();
         }
         #region retired members
 
