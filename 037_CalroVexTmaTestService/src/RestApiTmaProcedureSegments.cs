@@ -209,39 +209,44 @@ namespace CalroVex.TmaTestService
             // Validation is paused so adding segments one by one does not revalidate a half-built
             // procedure after each add.
             procedure.ValidateEnabled = false;
-            procedure.ClearSegments();
-            foreach (Dictionary<string, object> sd in segmentDefinitions)
+            try
             {
-                // Definitions without a usable "type" string are skipped silently, so one bad
-                // entry does not abort the whole rebuild.
-                if (!RestApiThermalProcedureSegments.TryGetSegmentDefDictValue(sd, "type", out var t)) continue;
-                var type = (t as string)?.Trim();
-                if (string.IsNullOrEmpty(type)) continue;
+                procedure.ClearSegments();
+                foreach (Dictionary<string, object> sd in segmentDefinitions)
+                {
+                    // Definitions without a usable "type" string are skipped silently, so one bad
+                    // entry does not abort the whole rebuild.
+                    if (!RestApiThermalProcedureSegments.TryGetSegmentDefDictValue(sd, "type", out var t)) continue;
+                    var type = (t as string)?.Trim();
+                    if (string.IsNullOrEmpty(type)) continue;
 
-                var instrument = TryCreateTmaInstrumentSegment(sd, type);
-                // TMA types take priority, so a TMA name that matches a thermal type is never
-                // handled by the thermal factory.
-                if (instrument == null && !RestApiThermalProcedureSegments.TryCreateElsaFenegment(sd, type, out instrument))
-                    continue;
-                // The thermal factory can report success yet leave the segment null, and this
-                // guard covers that case.
-                if (instrument == null) continue;
+                    var instrument = TryCreateTmaInstrumentSegment(sd, type);
+                    // TMA types take priority, so a TMA name that matches a thermal type is never
+                    // handled by the thermal factory.
+                    if (instrument == null && !RestApiThermalProcedureSegments.TryCreateElsaFenegment(sd, type, out instrument))
+                        continue;
+                    // The thermal factory can report success yet leave the segment null, and this
+                    // guard covers that case.
+                    if (instrument == null) continue;
 
-                var uiSeg = TestService.GetUiSegmentFromInstrument(instrument, unitsService, instrumentService);
-                if (uiSeg == null) continue;
+                    var uiSeg = TestService.GetUiSegmentFromInstrument(instrument, unitsService, instrumentService);
+                    if (uiSeg == null) continue;
 
-                // Post-create runs after the UI segment exists because it works on the UI wrapper,
-                // not the instrument segment.
-                RestApiThermalProcedureSegments.ApplyThermalUiSegmentPostCreate(type, sd, uiSeg);
-                procedure.Segments.Add(uiSeg);
+                    // Post-create runs after the UI segment exists because it works on the UI wrapper,
+                    // not the instrument segment.
+                    RestApiThermalProcedureSegments.ApplyThermalUiSegmentPostCreate(type, sd, uiSeg);
+                    procedure.Segments.Add(uiSeg);
+                }
             }
-
-            // Validation is turned back on before Validate so the rebuilt list is checked once as
-            // a whole, keeping start permission current.
-            procedure.ValidateEnabled = true;
-            procedure.Validate(false);
-            // Remaining time is refreshed last so it reflects the final, validated segment list.
-            procedure.ForceRemainingTimeRefresh();
+            finally
+            {
+                // Validation is turned back on before Validate so the rebuilt list is checked once as
+                // a whole, keeping start permission current.
+                procedure.ValidateEnabled = true;
+                procedure.Validate(false);
+                // Remaining time is refreshed last so it reflects the final, validated segment list.
+                procedure.ForceRemainingTimeRefresh();
+            }
         }
     }
 }

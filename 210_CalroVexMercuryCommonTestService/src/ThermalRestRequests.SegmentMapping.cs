@@ -281,38 +281,44 @@ namespace CalroVex.MercuryCommonTestService.Model
                 || segmentDefinitions == null || segmentDefinitions.Count == 0)
                 return;
 
-            // Validation stays off while segments are cleared and re-added one by one, so a
-            // partial list is never validated. It is re-enabled and run once at the end.
+            // Validation stays off while segments are cleared and re-added one by one, so the
+            // list is not validated mid-rebuild. It is re-enabled and run once at the end, even
+            // if a definition cannot be read.
             procedure.ValidateEnabled = false;
-            procedure.ClearSegments();
-            // A definition with no type, a blank or non-string type, an unknown type, or no UI
-            // mapping is skipped. The order of the remaining segments follows the input.
-            foreach (Dictionary<string, object> sd in segmentDefinitions)
+            try
             {
-                if (!TryGetSegmentDefDictValue(sd, "type", out object typeObj))
-                    continue;
-                string type = typeObj as string;
-                type = type?.Trim();
-                if (string.IsNullOrEmpty(type))
-                    continue;
+                procedure.ClearSegments();
+                // A definition with no type, a blank or non-string type, an unknown type, or no UI
+                // mapping is skipped. The order of the remaining segments follows the input.
+                foreach (Dictionary<string, object> sd in segmentDefinitions)
+                {
+                    if (!TryGetSegmentDefDictValue(sd, "type", out object typeObj))
+                        continue;
+                    string type = typeObj as string;
+                    type = type?.Trim();
+                    if (string.IsNullOrEmpty(type))
+                        continue;
 
-                if (!TryCreateElsaFenegment(sd, type, out IMercurySegment instrumentSegment)
-                    || instrumentSegment == null)
-                    continue;
+                    if (!TryCreateElsaFenegment(sd, type, out IMercurySegment instrumentSegment)
+                        || instrumentSegment == null)
+                        continue;
 
-                ISegment uiSegment = TestService.GetUiSegmentFromInstrument(instrumentSegment, unitsService, instrumentService);
-                if (uiSegment == null)
-                    continue;
+                    ISegment uiSegment = TestService.GetUiSegmentFromInstrument(instrumentSegment, unitsService, instrumentService);
+                    if (uiSegment == null)
+                        continue;
 
-                ApplyThermalUiSegmentPostCreate(type, sd, uiSegment);
-                procedure.Segments.Add(uiSegment);
+                    ApplyThermalUiSegmentPostCreate(type, sd, uiSegment);
+                    procedure.Segments.Add(uiSegment);
+                }
             }
-
-            procedure.ValidateEnabled = true;
-            procedure.Validate(false);
-            // The remaining time is refreshed after the rebuild so that queue status reflects the
-            // new segment list.
-            procedure.ForceRemainingTimeRefresh();
+            finally
+            {
+                procedure.ValidateEnabled = true;
+                procedure.Validate(false);
+                // The remaining time is refreshed after the rebuild so that queue status reflects the
+                // new segment list.
+                procedure.ForceRemainingTimeRefresh();
+            }
         }
     }
 }
