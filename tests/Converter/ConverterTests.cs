@@ -1,6 +1,8 @@
 using System.IO;
 using System.Reflection;
 using CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport;
+using CalroVex.CommonComponents.General;
+using CalroVex.CommonComponents.InstrumentAres;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.RheologyGeneral;
 using CalroVex.Utils.AresG2ProcToG3;
@@ -52,6 +54,21 @@ namespace CalroVex.Tests.Converter
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void AFractionalStrainAmplitudeKeepsItsFractionOnTheAxialSide()
+        {
+            RheologyDefinitions.Instance.EnsureLoaded();
+            TartInstrDefinitions.Instance.EnsureLoaded();
+            var procedure = new Procedure { InstrumentType = InstrumentType.AresG2 };
+            var step = new Procedure { InstrumentType = InstrumentType.AresG2, ProcedureType = ProcedureType.Oscillation };
+            step.RampType = (int)OscillationRampType.Frequency;
+            procedure.AddStep(step);
+            ((SuperValue)procedure.GetStep(0).ScalarPool.MainBucket[RheologyScalarIds.ProcedureOscillatoryStrainPercent]).SetNumericValue(0.5);
+
+            Assert.True(new ProcedureConverter().Convert(new ProcedureDocBase(null, procedure)));
+            Assert.Equal(0.5, ((SuperValue)procedure.GetStep(0).ScalarPool.MainBucket[TartScalarIds.ProcedureOscillatoryAxialStrainPercent]).GetNumericValue());
         }
 
         [Fact]

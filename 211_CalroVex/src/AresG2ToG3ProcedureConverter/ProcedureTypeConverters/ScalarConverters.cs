@@ -77,8 +77,8 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
         }
         /// <summary>
         /// Copies the shear oscillation settings into the matching axial scalars, grouped by which
-        /// ramp types carry each parameter. Values are read with GetInt, so fractional amounts are
-        /// truncated.
+        /// ramp types carry each parameter. The controlled variable and the discrete lists are read
+        /// with GetInt, so fractional list values are truncated; the amounts keep their fractions.
         /// </summary>
         internal static bool HandleOscillationAxialControlledVariable(OscillationRampType rampType, ScalarBucket sb)
         {
@@ -93,20 +93,20 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillationAxialControlledVariable]).
                                              SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillationControlledVariable]).GetInt()); 
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillatoryAxialStrain]).
-                                             SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrain]).GetInt());
+                                             SetNumericValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrain]).GetNumericValue());
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillatoryAxialStrainPercent]).
-                                             SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrainPercent]).GetInt());
+                                             SetNumericValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrainPercent]).GetNumericValue());
             }
             if (rampType == OscillationRampType.Amplitude)
             {
                 ((SuperValue)sb[TartScalarIds.ProcedureEndOscillatoryAxialStrain]).
-                                             SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureEndOscillatoryStrain]).GetInt());
+                                             SetNumericValue(((SuperValue)sb[RheologyScalarIds.ProcedureEndOscillatoryStrain]).GetNumericValue());
                 ((SuperValue)sb[TartScalarIds.ProcedureEndOscillatoryAxialStrainPercent]).
-                                             SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureEndOscillatoryStrainPercent]).GetInt());
+                                             SetNumericValue(((SuperValue)sb[RheologyScalarIds.ProcedureEndOscillatoryStrainPercent]).GetNumericValue());
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillatoryAxialStrainIncrement]).
-                                             SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrainIncrement]).GetInt());
+                                             SetNumericValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrainIncrement]).GetNumericValue());
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillatoryAxialStrainPercentIncrement]).
-                                             SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrainPercentIncrement]).GetInt()); 
+                                             SetNumericValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryStrainPercentIncrement]).GetNumericValue()); 
                 // Discrete lists are copied only when non-empty, so an empty G2 list leaves the
                 // axial list at its existing value.
                 if (((ValueList)sb[RheologyScalarIds.ProcedureDiscreteOscillatoryStrains]).Count > 0)
@@ -121,7 +121,7 @@ namespace AresG2ToG3ProcedureConverter.ProcedureTypeConverters
                (rampType == OscillationRampType.TimeTrace))
             {
                 ((SuperValue)sb[TartScalarIds.ProcedureOscillatoryAxialDisplacement]).
-                                             SetValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryDisplacement]).GetInt());
+                                             SetNumericValue(((SuperValue)sb[RheologyScalarIds.ProcedureOscillatoryDisplacement]).GetNumericValue());
             }
             // Temperature sweep (discrete-amplitude) steps get their temperature increment type reset to 0.
             if (rampType == OscillationRampType.TemperatureSweep)
