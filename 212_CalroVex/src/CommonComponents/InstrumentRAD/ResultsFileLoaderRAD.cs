@@ -290,10 +290,13 @@ namespace CalroVex.CommonComponents.InstrumentRAD
 
                 for (int j = 0; j < numberOfColumns; j++)
                 {
-                    // A short row leaves its remaining columns holding the values from the same
-                    // slot in an earlier block.
+                    // A short row stores NaN in its remaining columns.
                     if (index >= temp.Length)
                     {
+                        for (int k = j; k < numberOfColumns; k++)
+                        {
+                            points[k][bufferIndex] = double.NaN;
+                        }
                         break;
                     }
 
