@@ -65,7 +65,7 @@ namespace CalroVex.CommonComponents.InstrumentRAD
                 bool returnValue = readHelper.PreRead(out thisVersion, out thisByteCount);
                 if (returnValue)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    returnValue = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
                 return returnValue;
