@@ -75,6 +75,7 @@ namespace CalroVex.CommonComponents.InstrumentRAD
                 {
                     log.Add(string.Format(Properties.Resources.ResultsFileRADFactory_SaveResultsFile_Failed_to_save_document__0__as_RAD_file__1____2_,
                         ((IAppDocEx)document).DisplayFileName(), filename, ex.Message), FastSerializationLogEventType.Error, this);
+                    System.IO.File.Delete(tempFileName);
                 }
 
                 if (returnValue)
