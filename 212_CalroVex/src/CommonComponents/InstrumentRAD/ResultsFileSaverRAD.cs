@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -233,9 +234,15 @@ namespace CalroVex.CommonComponents.InstrumentRAD
                 for (int i = 0; i < rm.VariableCount; i++)
                 {
                     if (rm.IsColumnNumeric(i))
-                        line.Append(string.Format("{0}\t", rm.GetDouble(i, j)));
+                    {
+                        double d = rm.GetDouble(i, j);
+                        Variable variable = VariablesManager.Instance.FindVariable(rm.GetVariable(i));
+                        if (variable != null)
+                            d = variable.ConvertToDisplay(d, varPrefs, null);
+                        line.Append(string.Format(CultureInfo.InvariantCulture, "{0}\t", d));
+                    }
                     else
-                        line.Append(string.Format("{0}\t", ResultsFileSaverRAD.nanValue));
+                        line.Append(string.Format(CultureInfo.InvariantCulture, "{0}\t", ResultsFileSaverRAD.nanValue));
                 }
 
                 sr.WriteLine(line.ToString());
@@ -265,15 +272,16 @@ namespace CalroVex.CommonComponents.InstrumentRAD
                         double d = rm.GetDouble(vi[i], j);
                         
                         // A requested Guid unknown to VariablesManager gives a null entry in vs,
-                        // and this call then throws for any numeric column.
-                        d = vs[i].ConvertToDisplay(d, varPrefs, null);
+                        // and its value is then written unconverted.
+                        if (vs[i] != null)
+                            d = vs[i].ConvertToDisplay(d, varPrefs, null);
 
                         // Every field, including the last, ends in a tab, so each row has a
                         // trailing tab.
-                        line.Append(string.Format("{0}\t", d));
+                        line.Append(string.Format(CultureInfo.InvariantCulture, "{0}\t", d));
                     }
                     else
-                        line.Append(string.Format("{0}\t", ResultsFileSaverRAD.nanValue));
+                        line.Append(string.Format(CultureInfo.InvariantCulture, "{0}\t", ResultsFileSaverRAD.nanValue));
                 }
 
                 sr.WriteLine(line.ToString());
