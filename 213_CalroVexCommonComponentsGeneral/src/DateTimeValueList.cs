@@ -167,13 +167,15 @@ namespace CalroVex.CommonComponents.General {
         public override bool SetValue( int index, string newValue ) {
             // Parsing uses the invariant culture, whatever the machine's settings. AssumeUniversal
             // reads text that has no offset as UTC. Without AdjustToUniversal, the parsed value is
-            // then converted to local time. The TryParse result is not checked: on failure val is
-            // default(DateTime), tick 0, and that value is stored.
-            DateTime.TryParse(
+            // then converted to local time. If the text cannot be parsed, the entry is left
+            // untouched and false is returned.
+            if ( !DateTime.TryParse(
                 newValue,
                 CultureInfo.InvariantCulture,
                 DateTimeStyles.AssumeUniversal,
-                out DateTime val );
+                out DateTime val ) ) {
+                return false;
+            }
 
             return SetValue( index, val );
         }

@@ -313,11 +313,12 @@ namespace CalroVex.CommonComponents.General
             DateTime set;
             // The text is parsed culture-invariantly, and text with no zone is assumed to be UTC.
             // Without AdjustToUniversal, the result is converted to local time. If parsing fails,
-            // set becomes DateTime.MinValue and no exception is thrown.
-            DateTime.TryParse(newValue,
-                              CultureInfo.InvariantCulture,
-                              DateTimeStyles.AssumeUniversal,
-                              out set);
+            // the entry is left untouched and false is returned.
+            if (!DateTime.TryParse(newValue,
+                                   CultureInfo.InvariantCulture,
+                                   DateTimeStyles.AssumeUniversal,
+                                   out set))
+                return false;
             return SetValueWithChangeDetection(index,
                                                set);
         }
