@@ -70,7 +70,7 @@ namespace CalroVex.CommonComponents.General
         /// <param name="source">The source.</param>
         [ExcludeFromCodeCoverage]
         public FontSettings(FontSettings source)
-            : this(source.FontName, source.Size, source.Style) { }
+            : this(source._fontName, source._size, source.Style) { }
 
         /// <summary>
         ///   Initializes a new instance of the <see cref="FontSettings" /> class.
@@ -340,9 +340,8 @@ namespace CalroVex.CommonComponents.General
 
         private void FastWriteContent(BinaryWriter writer)
         {
-            // This writes the getter's value, so under a zh-CN interface the written name is
-            // SimSun for non-symbol fonts.
-            writer.Write(FontName);
+            // This writes the stored name, so the zh-CN display name is never written back.
+            writer.Write(_fontName);
             writer.Write((int) Style);
             // The raw size is written so that reading it back and applying the 0.75 adjustment on
             // display does not add it twice.
@@ -426,7 +425,7 @@ namespace CalroVex.CommonComponents.General
             EntityId entityId = writer.GetNextEntityId(entityIdToUse);
             FastSerializationWriteHelperV2.Write(writer, entityId, ObjectTypeId, Version, (w, e, ctx) =>
             {
-                w.WriteField(e, CalroVex.Common.LegacyTriFileFormat.Fields.Name, FontName);
+                w.WriteField(e, CalroVex.Common.LegacyTriFileFormat.Fields.Name, _fontName);
                 w.WriteField(e, CalroVex.Common.LegacyTriFileFormat.Fields.FontStyle, (int) Style);
                 w.WriteField(e, CalroVex.Common.LegacyTriFileFormat.Fields.FontSize, _size);
             }, context);
@@ -485,7 +484,10 @@ namespace CalroVex.CommonComponents.General
         /// </summary>
         /// <returns>A hash code for the current <see cref="T:System.Object"/>.</returns>
         [ExcludeFromCodeCoverage]
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode()
+        {
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(FontName ?? string.Empty) ^ (int) Style;
+        }
 
         /// <summary>
         /// Gets the font of specified size.
@@ -513,7 +515,7 @@ namespace CalroVex.CommonComponents.General
                 // try fall backfont of requested style
                 try
                 {
-                    if ((Style & FontStyle.Regular) == 0)
+                    if (Style == FontStyle.Regular)
                     {
                         retVal = new Font(FontName, fontSize, FontStyle.Italic);
                     }
