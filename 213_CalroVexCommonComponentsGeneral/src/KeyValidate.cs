@@ -30,6 +30,8 @@ namespace CalroVex.CommonComponents.General
             {
                 case ValueStorageType.Int:
                 case ValueStorageType.Long:
+                case ValueStorageType.UInt:
+                case ValueStorageType.ULong:
                     if (numbers.IndexOf(key) == -1)
                         return false;
                     else
