@@ -66,9 +66,12 @@ namespace CalroVex.CommonComponents.General
                 // reads and checks that header again.
                 short objectTypeId = helper.PeekObjectTypeId(reader);
                 IVeryFastSerializable entryValue = _objectFactory.GetInstance(objectTypeId);
-                // A null log and context are passed, so failures inside an entry are not logged,
-                // and its boolean result is ignored.
-                entryValue.FastRead(reader,null,null);
+                // A null log and context are passed, so failures inside an entry are not logged;
+                // a failed entry stops the read and is not added.
+                if (!entryValue.FastRead(reader,null,null))
+                {
+                    throw new InvalidDataException("Metadata entry could not be read: " + key);
+                }
                 Add(key, entryValue);
             }
         }
@@ -128,7 +131,14 @@ namespace CalroVex.CommonComponents.General
             // Check for errors
             if (success)
             {
-                FastReadContent(reader);
+                try
+                {
+                    FastReadContent(reader);
+                }
+                catch (InvalidDataException)
+                {
+                    success = false;
+                }
                 // Check error condition for reading and purge read buffer        
                 readHelper.PostRead();
             }
