@@ -404,8 +404,9 @@ namespace CalroVex.CommonComponents.General
 				values = sb.ToString();
 			}
 
-			// Throws if no definition exists for _id, because the Name call has no null check.
-			return string.Format("{0}, {1}", ScalarManager2.Instance.GetScalarDefinition(_id).Name, values);
+			// The name is left empty when no definition exists for _id.
+			ScalarDefinition definition = ScalarManager2.Instance.GetScalarDefinition(_id);
+			return string.Format("{0}, {1}", definition != null ? definition.Name : String.Empty, values);
 		}
 
 		/// <summary>

@@ -413,7 +413,9 @@ namespace CalroVex.CommonComponents.General
                 }
                 value = sb.ToString();
             }
-            return String.Format("{0}, {1}", ScalarManager2.Instance.GetScalarDefinition(_id).Name, value);
+            // The name is left empty when no definition exists for _id.
+            ScalarDefinition definition = ScalarManager2.Instance.GetScalarDefinition(_id);
+            return String.Format("{0}, {1}", definition != null ? definition.Name : String.Empty, value);
         }
 
         #endregion
