@@ -27,7 +27,7 @@ namespace CalroVex.CommonComponents.General
 				if (len == 0) return new VSuperValue();	// array length=0
 
 				// dereference first element from Object type
-				if (t2 == typeof(Object))
+				if (t2 == typeof(Object) && a.GetValue(0) != null)
 					t2 = a.GetValue(0).GetType();
 
 				switch (Type.GetTypeCode(t2))
@@ -83,9 +83,10 @@ namespace CalroVex.CommonComponents.General
 						value = new VSuperValue(ValueStorageType.Long, SuperValueType.Value);
 						value.SetValue((long)temp);
 						break;
+					case TypeCode.Int16:
 					case TypeCode.Int64:
 						value = new VSuperValue(ValueStorageType.Long, SuperValueType.Value);
-						value.SetValue((long)obj);
+						value.SetValue(Convert.ToInt64(obj));
 						break;
 					case TypeCode.String:
 						value = new VSuperValue(ValueStorageType.String, SuperValueType.Value);
@@ -95,7 +96,7 @@ namespace CalroVex.CommonComponents.General
 					case TypeCode.Object:
 						throw new ApplicationException(objErrString);
 					default:
-						// Unlisted scalar types, such as Int16 or Boolean, give a blank value that
+						// Unlisted scalar types, such as Boolean or Byte, give a blank value that
 						// is still marked Valid.
 						value = new VSuperValue();
 						break;

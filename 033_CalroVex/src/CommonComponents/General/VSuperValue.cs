@@ -72,10 +72,10 @@ namespace CalroVex.CommonComponents.General
                 var len = o.GetLength(0);
                 // An empty array becomes an empty default value, still marked valid below.
                 if (len == 0) return new VSuperValue(); // empty array to empty SuperValue
-                if (elementType == typeof(object))
+                if (elementType == typeof(object) && o.GetValue(0) != null)
                 {
                     // An object[] takes its type from element 0; later elements of another type
-                    // fail in the casts below. A null first element throws.
+                    // fail in the casts below. A null first element is rejected as an object.
                     elementType = o.GetValue(0).GetType();      //this assumes all items are the same type
                 }
                 var elementTypeCode = Type.GetTypeCode(elementType);
@@ -124,16 +124,17 @@ namespace CalroVex.CommonComponents.General
                         newVal = new VSuperValue(ValueStorageType.Float, SuperValueType.Value);
                         newVal.SetValue((float)obj);
                         break;
-                    // Scalars of type Int16 and unsigned types are not listed here, so they fall
-                    // to the default empty value.
+                    // Scalars of unsigned types are not listed here, so they fall to the default
+                    // empty value.
                     case TypeCode.Int32:
                         var val2 = (int)obj;
                         newVal = new VSuperValue(ValueStorageType.Long, SuperValueType.Value);
                         newVal.SetValue((long)val2);
                         break;
+                    case TypeCode.Int16:
                     case TypeCode.Int64:
                         newVal = new VSuperValue(ValueStorageType.Long, SuperValueType.Value);
-                        newVal.SetValue((long)obj);
+                        newVal.SetValue(Convert.ToInt64(obj));
                         break;
                     case TypeCode.String:
                         newVal = new VSuperValue(ValueStorageType.String, SuperValueType.Value);
