@@ -78,8 +78,8 @@ namespace CalroVex.CommonComponents.General
 			// FontFamily.Families enumerates every installed family, which makes this call slow.
 			FontFamily[] families = FontFamily.Families;
 			int[] fontIndex = new int[3]; //0 unused, 1 for symbol, 2 for triosSymbol;
-			// Index 0 of the installed-families array is never checked.
-			for (int i = families.Length-1; i > 0; i--) //start at 1 because the main font is always the first index so we don't need to check it.
+			// Every entry of the installed-families array is checked, including index 0.
+			for (int i = families.Length-1; i >= 0; i--) //index 0 is checked too because it may be one of the symbol fonts.
 			{
 				FontFamily family = families[i];
 				// Names are lower-cased so that the comparison with the lower-case constants

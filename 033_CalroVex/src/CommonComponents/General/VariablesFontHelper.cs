@@ -69,8 +69,8 @@ namespace CalroVex.CommonComponents.General
         {
             var families = FontFamily.Families;
             var indices = new int[3];
-            // Index 0 is never tested because the loop stops at i > 0.
-            for (int i = families.Length - 1; i > 0; i--)
+            // Every installed family is tested, including index 0.
+            for (int i = families.Length - 1; i >= 0; i--)
             {
                 FontFamily f = families[i];
                 // Family names are compared lower-cased against the lower-case constants.
