@@ -205,8 +205,8 @@ namespace CalroVex.CommonComponents.Graph.Axis {
             destination._majorTickFont = new FontSettings(this._majorTickFont);
             destination._minorTickFontSize = this._minorTickFontSize;
 
-            // Fire a change event for updating the major tick font, and minor tick font on the ui
-            OnSettingsChanged(new LocalAxisEventArgs(AxisAction.Reposition, AxisPartChanged.Presentation, null));
+            // Fire a change event on the destination for updating the major tick font, and minor tick font on the ui
+            destination.OnSettingsChanged(new LocalAxisEventArgs(AxisAction.Reposition, AxisPartChanged.Presentation, null));
         }
 
         /// <summary>
@@ -226,8 +226,8 @@ namespace CalroVex.CommonComponents.Graph.Axis {
             var t = (GraphPartsToStore)reader.ReadInt32();
 
             if ((t & GraphPartsToStore.Presentation) != 0) {
-                // The label font is assigned through its field. The major font and minor size go
-                // through their setters, so loading them records undo commands and raises events.
+                // The fonts and minor size are assigned through their fields, so loading records no
+                // undo commands; one change event, with no command, follows a complete read.
                 _labelFont = null;
 
                 if (reader.ReadBoolean() == true) {
@@ -237,12 +237,18 @@ namespace CalroVex.CommonComponents.Graph.Axis {
 
                 if (success) {
                     if (reader.ReadBoolean() == true) {
-                        MajorTickFont = new FontSettings();
-                        success = MajorTickFont.Read(reader, log, o);
+                        _majorTickFont = new FontSettings();
+                        success = _majorTickFont.Read(reader, log, o);
                     }
 
                     if (success) {
-                        MinorTickFontSize = reader.ReadInt32();
+                        // A stored size outside the valid range fails the read.
+                        var minorSize = reader.ReadInt32();
+                        success = 0 == minorSize || FontHandler.IsValidFontSize(ref minorSize);
+                        if (success) {
+                            _minorTickFontSize = minorSize;
+                            OnSettingsChanged(new LocalAxisEventArgs(AxisAction.Reposition, AxisPartChanged.Presentation, null));
+                        }
                     }
                 }
             }

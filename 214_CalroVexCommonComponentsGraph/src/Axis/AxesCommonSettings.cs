@@ -210,17 +210,26 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 {
                     if (reader.ReadBoolean())
                     {
-                        // Assigned through the property, so reading creates an undo command and
-                        // raises SettingsChanged.
-                        this.MajorTickFont = new FontSettings();
-                        readOK = this.MajorTickFont.FastRead(reader, log, o);
+                        // Assigned to the field, so reading creates no undo command; SettingsChanged
+                        // is raised once, with no command, after the minor size is read.
+                        this._majorTickFont = new FontSettings();
+                        readOK = this._majorTickFont.FastRead(reader, log, o);
                     }
 
                     if (readOK)
                     {
-                        // Goes through the property setter, so a stored size outside the valid
-                        // range throws.
-                        this.MinorTickFontSize = reader.ReadInt32();
+                        // Assigned to the field; a stored size outside the valid range fails the
+                        // read.
+                        int minorSize = reader.ReadInt32();
+                        if (minorSize != 0 && !FontHandler.IsValidFontSize(ref minorSize))
+                        {
+                            readOK = false;
+                        }
+                        else
+                        {
+                            this._minorTickFontSize = minorSize;
+                            this.OnSettingsChanged(new LocalAxisEventArgs(AxisAction.Reposition, AxisPartChanged.Presentation, null));
+                        }
                     }
                 }
             }
@@ -307,11 +316,11 @@ namespace CalroVex.CommonComponents.Graph.Axis
         internal void CopyTo(AxesCommonSettings destination)
         {
             // Copies the fonts so the two objects do not share FontSettings instances; the event
-            // is raised on the source, not the destination.
+            // is raised on the destination, not the source.
             destination._labelFont = new FontSettings(this._labelFont);
             destination._majorTickFont = new FontSettings(this._majorTickFont);
             destination._minorTickFontSize = this._minorTickFontSize;
-            this.OnSettingsChanged(new LocalAxisEventArgs(AxisAction.Reposition, AxisPartChanged.Presentation, null));
+            destination.OnSettingsChanged(new LocalAxisEventArgs(AxisAction.Reposition, AxisPartChanged.Presentation, null));
         }
 
         private void OnSettingsChanged(LocalAxisEventArgs e)
