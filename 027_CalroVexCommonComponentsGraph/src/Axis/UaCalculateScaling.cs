@@ -63,10 +63,8 @@ namespace CalroVex.CommonComponents.Graph.Axis {
             AxisMax = dataMax;
 
             MakeValidAxisRange(ref _axisMin, ref _axisMax);
-            // The first call's return value is discarded, but it still snaps AxisMin and AxisMax
-            // outward to a tick multiple, so the second call works on the snapped range.
-            CalculateTicks(isXAxis, minTicks);
-
+            // CalculateTicks also snaps AxisMin and AxisMax outward to a multiple of the step it
+            // returns.
             var tick = CalculateTicks(isXAxis, minTicks);
             var range = AxisMax - AxisMin;
 

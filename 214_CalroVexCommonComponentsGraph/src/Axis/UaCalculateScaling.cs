@@ -61,10 +61,9 @@ namespace CalroVex.CommonComponents.Graph.Axis
             // example 5 to 5 becomes 4.75 to 5.25.
             MakeValidAxisRange(ref this._axisMin, ref this._axisMax);
 
-            this.CalculateTicks(isXAxis, minTicks);
+            double tick = this.CalculateTicks(isXAxis, minTicks);
             // CalculateTicks also snaps AxisMin and AxisMax outward to multiples of the step it
             // returns, so the range below is already a whole number of steps.
-            double tick = this.CalculateTicks(isXAxis, minTicks);
             double range = this.AxisMax - this.AxisMin;
             this.TickCount = (int)Math.Round(range / tick);
 
