@@ -347,8 +347,8 @@ namespace CalroVex.CommonComponents.Graph
         /// <summary>
         /// The read order must match FastWriteContent exactly. If either colour fails to read, the
         /// remaining fields are not read and false is returned. Enum values are cast without
-        /// validation. When the file flag is false, _imageFilename keeps whatever value it already
-        /// had.
+        /// validation. When the file flag is false, the file name is cleared; a new file name
+        /// discards the cached bitmap.
         /// </summary>
         bool FastReadContent(BinaryReader reader, Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o)
         {
@@ -367,10 +367,7 @@ namespace CalroVex.CommonComponents.Graph
                     _gradientAngle = reader.ReadInt32();
                     _transparency = reader.ReadInt32();
                     bool imageFile = reader.ReadBoolean();
-                    if (imageFile)
-                    {
-                        _imageFilename = reader.ReadString();
-                    }
+                    ImageFilename = imageFile ? reader.ReadString() : null;
 
                     _imageFillStyle = (ImageFillStyle)reader.ReadInt32();
                 }

@@ -508,10 +508,14 @@ namespace CalroVex.CommonComponents.Graph
                     this._transparency = reader.ReadInt32();
 
                     bool isImageFilename = reader.ReadBoolean();
-                    // When the flag is false, the current filename is left as it is.
+                    // When the flag is false, the filename is cleared.
                     if (isImageFilename)
                     {
-                        this._imageFilename = reader.ReadString();
+                        this.ImageFilename = reader.ReadString();
+                    }
+                    else
+                    {
+                        this.ImageFilename = null;
                     }
 
                     this._imageFillStyle = (ImageFillStyle)reader.ReadInt32();
