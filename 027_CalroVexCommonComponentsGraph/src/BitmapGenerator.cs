@@ -179,8 +179,10 @@ namespace CalroVex.CommonComponents.Graph
 
         public static bool IsBitmapGenerationPending(ElteVan control)
         {
-            // This reads the list without taking Key.
-            return PendingControls.Contains(control);
+            lock (Key)
+            {
+                return PendingControls.Contains(control);
+            }
         }
 
         /// <summary>

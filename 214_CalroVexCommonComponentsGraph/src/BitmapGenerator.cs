@@ -142,7 +142,9 @@ namespace CalroVex.CommonComponents.Graph {
         /// <param name="control">Control to check.</param>
         /// <returns>Boolean.</returns>
         public static bool IsBitmapGenerationPending(ElteVan control) {
-            return PendingControls.Contains(control);
+            lock (Key) {
+                return PendingControls.Contains(control);
+            }
         }
 
         /// <summary>
@@ -166,7 +168,7 @@ namespace CalroVex.CommonComponents.Graph {
         /// </summary>
         /// <param name="threadContext"></param>
         public void ThreadPoolCallback(object threadContext) {
-            CheckParameter.ForNull(UpdatingBitmap != null, "UpdatingBitmap");
+            CheckParameter.ForNull(UpdatingBitmap, "UpdatingBitmap");
             CheckParameter.ForNull(Control, "BitmapUpdate control");
             Stopwatch timer = new Stopwatch();
             timer.Start();
