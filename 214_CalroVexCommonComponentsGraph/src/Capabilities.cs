@@ -92,9 +92,8 @@ namespace CalroVex.CommonComponents.Graph {
         public void CopyFrom(Capabilities source) {
             _allAllowed = source._allAllowed;
             _allowListedCommands = source._allowListedCommands;
-            // The list is shared, not copied, so later command changes on either instance show up
-            // in both.
-            _commands = source._commands;
+            // The list is copied, so later command changes on either instance stay separate.
+            _commands = new List<string>(source._commands);
             OnChanged();
         }
 
