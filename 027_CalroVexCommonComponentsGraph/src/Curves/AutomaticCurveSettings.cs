@@ -432,9 +432,17 @@ namespace CalroVex.CommonComponents.Graph.Curves
     /// <returns>GetHashCode override.</returns>
     public override int GetHashCode()
     {
-      // The hash stays the reference hash, so instances that compare equal can give different hash
-      // codes in hashed collections.
-      return base.GetHashCode();
+      // Combines the same values that Equals compares, so equal instances give equal hash codes.
+      unchecked
+      {
+        int hash = 17;
+        hash = (hash * 31) + (int)AutomaticFileSelection;
+        hash = (hash * 31) + (int)AutomaticVariableSelection;
+        hash = (hash * 31) + (int)AutomaticZoneSelection;
+        hash = (hash * 31) + (int)IgnoreSelectionForSingleFile;
+        hash = (hash * 31) + (int)SingleStepStyle;
+        return hash;
+      }
     }
 
     #endregion // Object Overrides

@@ -530,9 +530,17 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// </returns>
         public override int GetHashCode()
         {
-            // Uses the reference hash, so two instances that Equals treats as equal can still give
-            // different hash codes.
-            return base.GetHashCode();
+            // Combines the same values that Equals compares, so equal instances give equal hash codes.
+            unchecked
+            {
+                int hash = 17;
+                hash = (hash * 31) + (int)AutomaticFileSelection;
+                hash = (hash * 31) + (int)AutomaticVariableSelection;
+                hash = (hash * 31) + (int)AutomaticZoneSelection;
+                hash = (hash * 31) + (int)IgnoreSelectionForSingleFile;
+                hash = (hash * 31) + (int)SingleStepStyle;
+                return hash;
+            }
         }
         #endregion Equals and GetHashCode
     }
