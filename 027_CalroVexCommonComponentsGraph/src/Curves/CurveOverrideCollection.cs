@@ -126,8 +126,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
-        /// If no override matches, nothing is replaced or added. The replacement is not subscribed
-        /// to change notifications and the old entry is not unsubscribed.
+        /// If no override matches, nothing is replaced or added. The replacement takes over the
+        /// change notification subscription from the old entry.
         /// </summary>
         public void Replace(IGraphCurve curve, CurveOverride replacement)
         {
@@ -136,7 +136,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 CurveOverride curveOverride = _collection[index];
                 if (curveOverride.Matches(curve))
                 {
+                    curveOverride.CurveSettingsChanged -= CurveOverrideCurveSettingsChanged;
                     _collection[index] = replacement;
+                    replacement.CurveSettingsChanged += CurveOverrideCurveSettingsChanged;
                     break;
                 }
             }
@@ -155,7 +157,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 {
                     if (!curveOverride.HasCurveDefinition)
                     {
+                        curveOverride.CurveSettingsChanged -= CurveOverrideCurveSettingsChanged;
                         _collection[index] = replacement;
+                        replacement.CurveSettingsChanged += CurveOverrideCurveSettingsChanged;
                         break;
                     }
                 }

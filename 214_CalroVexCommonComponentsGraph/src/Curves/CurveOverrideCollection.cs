@@ -107,8 +107,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
-        /// The replacement is put in without attaching the event handler, and the replaced entry
-        /// keeps its handler.
+        /// The replacement takes over the event handler from the replaced entry.
         /// </summary>
         public void Replace(IGraphCurve curve, CurveOverride replacement)
         {
@@ -117,7 +116,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 CurveOverride curveOverride = _collection[i];
                 if (curveOverride.Matches(curve))
                 {
+                    curveOverride.CurveSettingsChanged -= CurveOverrideCurveSettingsChanged;
                     _collection[i] = replacement;
+                    replacement.CurveSettingsChanged += CurveOverrideCurveSettingsChanged;
                     break;
                 }
             }
@@ -130,7 +131,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 CurveOverride curveOverride = _collection[i];
                 if (curveOverride.FileOrZoneId == fileOrZoneId && !curveOverride.HasCurveDefinition)
                 {
+                    curveOverride.CurveSettingsChanged -= CurveOverrideCurveSettingsChanged;
                     _collection[i] = replacement;
+                    replacement.CurveSettingsChanged += CurveOverrideCurveSettingsChanged;
                     break;
                 }
             }
