@@ -277,9 +277,16 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         public override int GetHashCode()
         {
-            // Uses the reference hash, so two Equals-equal instances can hash differently; hashed
-            // collections will treat them as separate keys.
-            return base.GetHashCode();
+            // Built from the values compared in Equals, leaving out the line style, so
+            // Equals-equal instances hash alike.
+            unchecked
+            {
+                int hash = Color.GetHashCode();
+                hash = hash * 31 + SymbolId;
+                hash = hash * 31 + ExtraSymbolId;
+                hash = hash * 31 + (IsContinuousCurve ? 1 : 0);
+                return hash;
+            }
         }
 
         /// <summary>
@@ -298,16 +305,26 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
-        /// Returns only 0 (equal) or 1, never a negative value, so this does not give an ordering
-        /// usable for sorting; a null or non-CurveSettings argument throws.
+        /// Orders by colour, symbol ids and the continuous-curve flag; entries differing only in
+        /// line style compare as 0. A null argument sorts first; a non-CurveSettings argument throws.
         /// </summary>
         public int CompareTo(object obj)
         {
             CurveSettings curves = (CurveSettings)obj;
             if (curves == this)
                 return 0;
+            if ((object)curves == null)
+                return 1;
 
-            return 1;
+            int result = Color.ToArgb().CompareTo(curves.Color.ToArgb());
+            if (result == 0)
+                result = SymbolId.CompareTo(curves.SymbolId);
+            if (result == 0)
+                result = ExtraSymbolId.CompareTo(curves.ExtraSymbolId);
+            if (result == 0)
+                result = IsContinuousCurve.CompareTo(curves.IsContinuousCurve);
+
+            return result;
         }
 
         #endregion Object Comparison
