@@ -506,9 +506,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             CheckParameter.ForNullOrEmpty(filename, null);
 
-            // OpenOrCreate does not truncate, so if the new content is shorter than the existing
-            // file, stale trailing bytes from the older, longer file remain.
-            using (Stream Stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+            // Create truncates an existing file, so no old bytes remain after the new content.
+            using (Stream Stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 var serializer = new FastBinaryFormatter();
                 serializer.FastSerialize(Stream, this, null);

@@ -406,9 +406,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
         public void SaveUserSettings(String filename)
         {
             CheckParameter.ForNullOrEmpty(filename, "filename");
-            // OpenOrCreate does not truncate the file. If the new content is shorter than the old,
-            // the old bytes remain after it.
-            using (Stream outputStream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+            // Create truncates an existing file, so no old bytes remain after the new content.
+            using (Stream outputStream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 var f = new FastBinaryFormatter();
                 f.FastSerialize(outputStream, this, null);
