@@ -415,7 +415,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return _manualSettings.Count;
         }
 
         #endregion Object Comparison
