@@ -136,8 +136,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
                             {
                                 if (numberOfVisiblePoints - count > symbolInterval)
                                 {
-                                    // The normal symbol is used here even when isGrey is set.
-                                    symbol.DrawWithoutInitialize(graphics, currentSymbolPoint, defaultSymbolSize, defaultSymbolMidWidth, defaultSymbolMidHeight, GraphRectangleUnits, FontRatio, useBitMap);
+                                    GraphSymbol symbolToDraw = isGrey ? greySymbol : symbol;    // select the grey or normal symbol as required
+                                    symbolToDraw.DrawWithoutInitialize(graphics, currentSymbolPoint, defaultSymbolSize, defaultSymbolMidWidth, defaultSymbolMidHeight, GraphRectangleUnits, FontRatio, useBitMap);
                                 }
                             }
 
@@ -180,7 +180,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             if (displaySettings.HasExtraSymbol && extraSymbolCount > 0)
             {
                 // work out the interval between the points...
-                int index1 = (numberOfVisiblePoints - 1) / (displaySettings.ExtraSymbolCount - 1);
+                int index1 = (numberOfVisiblePoints - 1) / System.Math.Max(1, displaySettings.ExtraSymbolCount - 1);
                 if (index1 == 0)
                 {
                     index1 = 1;

@@ -181,7 +181,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             if (displaySettings.HasExtraSymbol && extraSymbolCount > 0)
             {
                 // work out the interval between the points...
-                int index1 = (numberOfVisiblePoints - 1) / (displaySettings.ExtraSymbolCount - 1);
+                int index1 = (numberOfVisiblePoints - 1) / System.Math.Max(1, displaySettings.ExtraSymbolCount - 1);
                 if (index1 == 0)
                 {
                     index1 = 1;

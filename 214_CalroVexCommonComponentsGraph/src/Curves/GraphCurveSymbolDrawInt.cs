@@ -286,8 +286,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
 			}
 			if (displaySettings.HasExtraSymbol && extraSymbolCount > 0)
 			{
-				// ExtraSymbolCount must be at least 2 here, or the divisor is zero.
-				int interval = (numberOfVisiblePoints - 1) / (displaySettings.ExtraSymbolCount - 1);
+				// The divisor is kept at least 1 so a single extra symbol is allowed.
+				int interval = (numberOfVisiblePoints - 1) / Math.Max(1, displaySettings.ExtraSymbolCount - 1);
 				if (interval == 0) interval = 1;
 
 				// For example, 7 visible with 5 extras gives 6 / 4 = 1, but 7 / 1 = 7 exceeds 5,
