@@ -21,8 +21,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             int bisectPointIndex;
             int firstVisiblePoint;
-            // The last visible original index is reused as bisectPointIndex and then used as a
-            // display index.
+            // The last visible original index is returned as bisectPointIndex.
             int numberOfVisiblePoints = GraphCurvesDisplay.CountVisiblePointsInX(GraphCurve.GraphResultsMatrix as GraphResultsMatrix, bounds, out firstVisiblePoint, out bisectPointIndex);
             
             // Extra symbols are drawn first and their display indices are excluded from normal
@@ -146,12 +145,17 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     }
                 }
 
-                // Without extra symbols a symbol is also drawn at the last visible index.
+                // Without extra symbols a symbol is also drawn at the display point holding the last
+                // visible original index.
                 if (extraSymbolIndices.Length == 0 && numberOfVisiblePoints > 0)
                 {
-                    if (bisectPointIndex >= 0 && bisectPointIndex < positions.DisplayPointCount)
+                    for (int pointIndex = 0; pointIndex < positions.DisplayPointCount; pointIndex++)
                     {
-                        DrawSymbol(graphics, isGrey ? greySymbol : symbol, positions[bisectPointIndex].PointF, clipRectangle, whatToDraw);
+                        if (positions.GetFirstOriginalPointIndex(pointIndex) <= bisectPointIndex && bisectPointIndex <= positions.GetLastOriginalPointIndex(pointIndex))
+                        {
+                            DrawSymbol(graphics, isGrey ? greySymbol : symbol, positions[pointIndex].PointF, clipRectangle, whatToDraw);
+                            break;
+                        }
                     }
                 }
             }

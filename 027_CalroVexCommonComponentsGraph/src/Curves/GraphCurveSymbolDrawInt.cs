@@ -20,8 +20,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             int bisectPointIndex;
             int firstVisiblePoint;
-            // The last visible point is reused as bisectPointIndex, an original index, but is
-            // later used to index display positions.
+            // The last visible point is returned as bisectPointIndex, an original index.
             int numberOfVisiblePoints = GraphCurvesDisplay.CountVisiblePointsInX(GraphCurve.GraphResultsMatrix as GraphResultsMatrix, bounds, out firstVisiblePoint, out bisectPointIndex);
 
             // Extra symbols are drawn first, and their display indices are then skipped so a
@@ -136,8 +135,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
                             {
                                 if (numberOfVisiblePoints - count > symbolInterval)
                                 {
-                                    // Here the normal symbol is used even when isGrey is set.
-                                    symbol.DrawWithoutInitialize(graphics, currentSymbolPoint, defaultSymbolSize, defaultSymbolMidWidth, defaultSymbolMidHeight, GraphRectangleUnits, FontRatio, useBitMap);
+                                    GraphSymbol symbolToDraw = isGrey ? greySymbol : symbol;    // select the grey or normal symbol as required
+                                    symbolToDraw.DrawWithoutInitialize(graphics, currentSymbolPoint, defaultSymbolSize, defaultSymbolMidWidth, defaultSymbolMidHeight, GraphRectangleUnits, FontRatio, useBitMap);
                                 }
                             }
 
@@ -146,12 +145,17 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     }
                 }
 
-                // Without extra symbols a symbol is also drawn at the last visible index.
+                // Without extra symbols a symbol is also drawn at the display point holding the last
+                // visible original index.
                 if (extraSymbolIndices.Length == 0 && numberOfVisiblePoints > 0)
                 {
-                    if (bisectPointIndex >= 0 && bisectPointIndex < positions.DisplayPointCount)
+                    for (int pointIndex = 0; pointIndex < positions.DisplayPointCount; pointIndex++)
                     {
-                        DrawSymbol(graphics, isGrey ? greySymbol : symbol, positions[bisectPointIndex].Point, clipRectangle, whatToDraw);
+                        if (positions.GetFirstOriginalPointIndex(pointIndex) <= bisectPointIndex && bisectPointIndex <= positions.GetLastOriginalPointIndex(pointIndex))
+                        {
+                            DrawSymbol(graphics, isGrey ? greySymbol : symbol, positions[pointIndex].Point, clipRectangle, whatToDraw);
+                            break;
+                        }
                     }
                 }
             }

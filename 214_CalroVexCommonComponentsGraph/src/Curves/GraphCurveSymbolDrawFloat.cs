@@ -235,15 +235,25 @@ namespace CalroVex.CommonComponents.Graph.Curves
 					}
 				}
 				//we shall always draw the last symbol:
+				int lastDisplayIndex = -1;
+				for (int d = 0; d < positions.DisplayPointCount; d++)
+				{
+					if (positions.GetFirstOriginalPointIndex(d) <= lastIndex &&
+						lastIndex <= positions.GetLastOriginalPointIndex(d))
+					{
+						lastDisplayIndex = d;
+						break;
+					}
+				}
 				if ((extraSymbolIndex.Length == 0) &&
 					(totalPointsInAxis > 0) &&
-					(lastIndex >= 0) && (lastIndex < positions.DisplayPointCount))
+					(lastDisplayIndex >= 0))
 				{
 					// This is done only without extra symbols, since the extra pass always marks
-					// the last display point. lastIndex is an original index used as a display
-					// index, hence the range check.
+					// the last display point. lastIndex is an original index, so the display point
+					// holding it is used.
 					DrawSymbol(graphics, isGrey ? greySymbol : symbol,
-						positions[lastIndex].PointF,
+						positions[lastDisplayIndex].PointF,
 						clipRectangle, whatToDraw
 						);
 				}
