@@ -2712,7 +2712,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
                             if (_cachedInformationTextItems == null)
                             {
-                                _cachedInformationTextItems = GetInformationTextItems();
+                                _cachedInformationTextItems = _resultsMatrixOriginal.CalculatorPresent ? _resultsMatrixOriginal.GetInformationTextItems() : new List<GraphTextItem>();
                                 _mainGraph.OnInformationTextChanged(false);
                             }
 

@@ -419,7 +419,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 				{
 					for (int i = 0; i < resultsFile.Count; i++)
 					{
-						if (resultsFile[i].Matrix != _resultsMatrix)
+						if (resultsFile[i].Matrix != _resultsMatrixOriginal)
 						{
 							resultsZone = resultsFile[i];
 						}
@@ -3605,7 +3605,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
 							if (_cachedInformationTextItems == null)
 							{
-								_cachedInformationTextItems = GetInformationTextItems();
+								_cachedInformationTextItems = _resultsMatrixOriginal.CalculatorPresent ? _resultsMatrixOriginal.GetInformationTextItems() : new List<GraphTextItem>();
 								this._mainGraph.OnInformationTextChanged(false);
 							}
 
