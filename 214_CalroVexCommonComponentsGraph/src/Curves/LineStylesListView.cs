@@ -154,8 +154,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
             internal static int GetRequiredHeight()
             {
-                var lineComboBox = new LineStyleComboBox(LineSettings.ThinSolid);
-                return lineComboBox.Height + 1;
+                using (var lineComboBox = new LineStyleComboBox(LineSettings.ThinSolid))
+                {
+                    return lineComboBox.Height + 1;
+                }
             } // GetRequiredHeight()
 
 
