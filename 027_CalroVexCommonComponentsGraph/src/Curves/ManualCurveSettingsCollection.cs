@@ -287,7 +287,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         public ManualSettings(ManualSettings source)
         {
             // Deep-copies each scheme's settings so editing the copy does not change the source.
-            // Scheme ids are not passed on, and neither is the active index.
+            // Scheme ids and the active index are passed on.
             CopyManualSchemes(source);
 
             _usingStyles = source._usingStyles;
@@ -344,8 +344,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
             for (int index = 0; index < source.Count; index++)
             {
                 StyleScheme<CurveSettings> manualScheme = source.GetManualScheme(index);
-                _manualSchemes.Add(new StyleScheme<CurveSettings>(manualScheme.Name, CloneCurveSettings(manualScheme.Values)));
+                _manualSchemes.Add(new StyleScheme<CurveSettings>(manualScheme.Name, CloneCurveSettings(manualScheme.Values), manualScheme.Id));
             }
+            _manualSchemes.ActiveIndex = source._manualSchemes.ActiveIndex;
         }
 
         /// <summary>

@@ -136,8 +136,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 var scheme = source.GetManualScheme(i);
                 _manualSchemes.Add(new StyleScheme<CurveSettings>(
-                    scheme.Name, CloneCurveSettings(scheme.Values)));
+                    scheme.Name, CloneCurveSettings(scheme.Values), scheme.Id));
             }
+
+            _manualSchemes.ActiveIndex = source._manualSchemes.ActiveIndex;
         }
 
         /// <summary>
