@@ -119,8 +119,12 @@ namespace CalroVex.CommonComponents.Graph.Curves
             var count = reader.ReadInt32();
             var result = true;
 
-            // Old entries are discarded without unsubscribing; they keep a handler pointing at
+            // Old entries are unsubscribed before being discarded, so they no longer point at
             // this collection.
+            foreach (var oldSetting in _collection)
+            {
+                oldSetting.SettingsChanged -= SpecialCurveSettingSettingsChanged;
+            }
             _collection = new List<SpecialCurveSetting>();
             for (var i = 0; i < count; i++)
             {
