@@ -298,9 +298,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     _displayPositionsX = newDisplayPositionX;
                     _displayPositionsY = newDisplayPositionY;
 
-                    // KnownPointCount is adjusted by the old count minus the new one, which is
-                    // negative when points were inserted.
-                    KnownPointCount += originalCount - DisplayPointCount;
+                    // KnownPointCount is raised by the new count minus the old one, the number of
+                    // points inserted.
+                    KnownPointCount += DisplayPointCount - originalCount;
                 }
 
                 return rangesWithOffset;

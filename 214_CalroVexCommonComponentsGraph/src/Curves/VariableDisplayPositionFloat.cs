@@ -324,9 +324,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     _displayPositionsX = newX;
                     _displayPositionsY = newY;
 
-                    // knownPointCount minus the new count is minus the number of points inserted,
-                    // so KnownPointCount goes down by that number.
-                    KnownPointCount += knownPointCount - DisplayPointCount;
+                    // The new count minus knownPointCount is the number of points inserted,
+                    // so KnownPointCount goes up by that number.
+                    KnownPointCount += DisplayPointCount - knownPointCount;
                 }
 
                 return insertedPoints;
