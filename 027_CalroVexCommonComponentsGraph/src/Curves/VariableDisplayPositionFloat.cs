@@ -338,8 +338,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         /// <summary>
         /// Walks the range in either direction inclusively and keeps only points that differ from
-        /// the one before, so runs of repeated positions collapse to one; a point equal to
-        /// PointF.Empty is also skipped when it comes first.
+        /// the one before, so runs of repeated positions collapse to one; the first point is
+        /// always kept.
         /// </summary>
         public override List<PositionWrapper> GetUniquePoints(int fromPoint1, int toPoint1)
         {
@@ -353,7 +353,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 {
                     PositionWrapper wrapper = this[i];
                     PointF point = wrapper.PointF;
-                    if (point != lastValue)
+                    if (i == fromPoint1 || point != lastValue)
                     {
                         points.Add(new PositionWrapper()
                                        {
@@ -372,7 +372,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 {
                     PositionWrapper wrapper = this[i];
                     PointF point = wrapper.PointF;
-                    if (point != lastValue)
+                    if (i == fromPoint1 || point != lastValue)
                     {
                         points.Add(new PositionWrapper()
                                        {

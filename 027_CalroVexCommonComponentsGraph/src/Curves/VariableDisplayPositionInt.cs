@@ -347,8 +347,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
     {
       List<PositionWrapper> retList;
       // Equal bounds take the reverse branch and return one point. Only consecutive repeats are
-      // dropped, and a first point at (0,0) is dropped because compPoint starts there. Each index
-      // is locked on its own, not the whole scan.
+      // dropped; the first point is always kept. Each index is locked on its own, not the whole
+      // scan.
       if (fromPoint1 < toPoint1)   /// Forward Order
       {
         int count = toPoint1 - fromPoint1 + 1;
@@ -360,7 +360,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
           PositionWrapper pos = this[i];
           Point thisPoint = pos.Point;
-          if (thisPoint != compPoint)
+          if (i == fromPoint1 || thisPoint != compPoint)
           {
             retList.Add(new PositionWrapper { Point = thisPoint });
             compPoint = thisPoint;
@@ -378,7 +378,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
           PositionWrapper pos = this[i];
           Point thisPoint = pos.Point;
-          if (thisPoint != compPoint)
+          if (i == fromPoint1 || thisPoint != compPoint)
           {
             retList.Add(new PositionWrapper { Point = thisPoint });
             compPoint = thisPoint;

@@ -379,14 +379,13 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 length = toPoint1 - fromPoint1 + 1;
                 points = new List<PositionWrapper>(length);
-                // Starts at (0,0), so a first point exactly at the origin is dropped. Only
-                // consecutive duplicates are removed.
+                // The first point is always kept. Only consecutive duplicates are removed.
                 PointF previousPoint = PointF.Empty;
                 for (int i = fromPoint1; i <= toPoint1; i++)
                 {
                     PositionWrapper wrapper = this[i];
                     PointF thisPoint = wrapper.PointF;
-                    if (thisPoint != previousPoint)
+                    if (i == fromPoint1 || thisPoint != previousPoint)
                     {
                         // Only PointF is filled; the integer Point of the wrapper is left at its
                         // default.
@@ -407,7 +406,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 {
                     PositionWrapper wrapper = this[i];
                     PointF thisPoint = wrapper.PointF;
-                    if (thisPoint != previousPoint)
+                    if (i == fromPoint1 || thisPoint != previousPoint)
                     {
                         points.Add(new PositionWrapper
                         {

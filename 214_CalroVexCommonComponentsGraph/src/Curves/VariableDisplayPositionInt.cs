@@ -290,7 +290,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     } // end while
                     _displayPositionsX = xPositions;
                     _displayPositionsY = yPositions;
-                    KnownPointCount += previousPointCount - DisplayPointCount;
+                    KnownPointCount += DisplayPointCount - previousPointCount;
                 } // end else
                 return resultRanges;
             }
@@ -337,7 +337,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 {
                     PositionWrapper currentCurvePoint = this[currentPoint];
                     Point currentPoint2 = currentCurvePoint.Point;
-                    if (currentPoint2 != previousPoint)
+                    if (currentPoint == fromPoint1 || currentPoint2 != previousPoint)
                     {
                         result.Add(new PositionWrapper { Point = currentPoint2 });
                         previousPoint = currentPoint2;
@@ -353,7 +353,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 {
                     PositionWrapper currentCurvePoint = this[currentPoint];
                     Point currentPoint2 = currentCurvePoint.Point;
-                    if (currentPoint2 != previousPoint2)
+                    if (currentPoint == fromPoint1 || currentPoint2 != previousPoint2)
                     {
                         result.Add(new PositionWrapper { Point = currentPoint2 });
                         previousPoint2 = currentPoint2;
