@@ -31,7 +31,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     {
                         if (firstVisiblePoint < 0)
                         {
-                            firstVisiblePoint = displayPositions.GetLastOriginalPointIndex(index);
+                            firstVisiblePoint = displayPositions.GetFirstOriginalPointIndex(index);
                         }
 
                         lastVisiblePoint = displayPositions.GetLastOriginalPointIndex(index);

@@ -59,7 +59,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 					{
 						if (firstVisiblePoint < 0)
 						{
-							firstVisiblePoint = displayedPositions.GetLastOriginalPointIndex(i);
+							firstVisiblePoint = displayedPositions.GetFirstOriginalPointIndex(i);
 						}
 						lastVisiblePoint = displayedPositions.GetLastOriginalPointIndex(i);
 						returnValue += lastVisiblePoint - displayedPositions.GetFirstOriginalPointIndex(i) + 1;
