@@ -102,6 +102,8 @@ namespace CalroVex.CommonComponents.Graph
             @"RoundedRectangle",// DrawingObjectType.RoundedRectangle
             @"Ellipse",// DrawingObjectType.Ellipse
             @"Image",// DrawingObjectType.Image
+            @"Annotation",// DrawingObjectType.Annotation
+            @"Arrow",// DrawingObjectType.Arrow
         };
         #endregion
         #region Public Interface

@@ -1217,7 +1217,7 @@ namespace CalroVex.CommonComponents.Graph
 
         [Localizable(false)]
         readonly string[] _drawingTypeStrings = {"Line", "Rectangle", "RoundedRectangle",
-                                                 "Ellipse", "Image"};
+                                                 "Ellipse", "Image", "Annotation", "Arrow"};
         private bool _axisPositionSet;
         private bool _firstSinceLoad;
         private double _startValueX = double.NaN;
