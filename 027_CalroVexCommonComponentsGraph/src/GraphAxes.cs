@@ -922,7 +922,7 @@ namespace CalroVex.CommonComponents.Graph
             {
                 if (null != axis.FindVariable(variableId))
                 {
-                    axis.DisplayedVariables.Remove(axis.DisplayedVariables[0]);
+                    axis.DisplayedVariables.Remove(variableId);
                     break;
                 }
             }

@@ -814,10 +814,9 @@ namespace CalroVex.CommonComponents.Graph
             {
                 if (axis.FindVariable(variableId) != null)
                 {
-                    // The first variable on the x-axis is removed, not the one that was matched by
-                    // id. Only the first x-axis and the first y-axis found holding the variable
-                    // are changed.
-                    axis.DisplayedVariables.Remove(axis.DisplayedVariables[0]);
+                    // The variable matched by id is removed from the x-axis. Only the first x-axis
+                    // and the first y-axis found holding the variable are changed.
+                    axis.DisplayedVariables.Remove(variableId);
                     break;
                 }
             }
