@@ -131,7 +131,7 @@ namespace CalroVex.CommonComponents.Graph
                 case (short)GraphObjectTypeId.InsetGraph:
                     // An inset graph needs the parent control; without one the record is skipped,
                     // not loaded.
-                    if (MainGraph.ParentControl != null)
+                    if (MainGraph != null && MainGraph.ParentControl != null)
                     {
                         graphBaseObject = new InsetGraph(MainGraph.ParentControl); 
                     }

@@ -97,7 +97,7 @@ namespace CalroVex.CommonComponents.Graph
                     }
                 case 8733: {
                         // An inset needs the parent control; without one the entry is skipped.
-                        if (MainGraph.ParentControl != null) {
+                        if (MainGraph != null && MainGraph.ParentControl != null) {
                             gbo = new InsetGraph(MainGraph.ParentControl);
                         }
                         break;
