@@ -197,7 +197,7 @@ namespace CalroVex.CommonComponents.Graph
             bool ret = helper.PreRead(out byte thisVersion, out int dataSize);
             if (ret)
             {
-                ret = FastReadContent(reader);
+                ret = FastReadContent(reader) && base.Read(reader, log, o);
                 helper.PostRead();
             }
 

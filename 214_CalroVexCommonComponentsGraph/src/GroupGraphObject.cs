@@ -296,7 +296,7 @@ namespace CalroVex.CommonComponents.Graph
 			bool success = helper.PreRead(out thisVersion, out bytesRead);
 			if (success)
 			{
-				success = FastReadContent(reader);
+				success = FastReadContent(reader) && base.FastRead(reader, log, o);
 				helper.PostRead();
 			}
 
