@@ -1834,6 +1834,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
       {
         case "GraphObjectHide":
           Visible = false;
+          functionalityUsed = true;
           break;
 
         case "FontFamilyItem":

@@ -1582,6 +1582,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
             {
                 case "GraphObjectHide":
                     Visible = false;
+                    handled = true;
                     break;
 
                 case "FontFamilyItem":
