@@ -111,11 +111,13 @@ namespace CalroVex.CommonComponents.Graph.Legend
 
         public override void FinishInlineEdit(int itemIndex, LegendDefinition legend)
         {
-            // Commits the edited text to the legend. The override itself stays set.
+            // Commits the edited text to the legend and clears the override.
             if (_overriddenText != null)
             {
                 Legend.LegendTitle = _overriddenText;
+                _overriddenText = null;
             }
+            _textBeforeEdit = null;
             TitleHandler.FinishInlineEdit();
         }
 

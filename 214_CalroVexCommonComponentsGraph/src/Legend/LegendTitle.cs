@@ -158,7 +158,9 @@ namespace CalroVex.CommonComponents.Graph.Legend
 			{
 				// overridden text probably should never be null - but just to be sure...
 				this.Legend.LegendTitle = _overriddenText;
+				_overriddenText = null;
 			}
+			_textBeforeEdit = null;
 			// Selection is cleared on finish as well as on cancel, so the title never stays
 			// selected after an edit.
 			TitleHandler.FinishInlineEdit();
