@@ -363,7 +363,7 @@ namespace CalroVex.CommonComponents.Graph
 					var doc = graphObject as GraphBaseObject;
 					if (doc != null)
 					{
-						if (graphObject.IsDocked && doc.ShouldDraw(WhatToDraw))
+						if (graphObject.IsDocked && doc.ShouldDraw(whatToDraw))
 						{
 							if (xSide == XDisplayPosition.Left)
 							{
