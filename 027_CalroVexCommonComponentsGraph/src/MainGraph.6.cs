@@ -834,7 +834,7 @@ namespace CalroVex.CommonComponents.Graph
                 var handled = false;
                 // Every selected object that has a menu receives the command, but the stamp,
                 // annotate and statistics commands always work on the first selected item as a
-                // curve selection, once per such object.
+                // curve selection, once for the whole selection.
                 foreach (var obj in Selection)
                 {
                     // let the object itself handle it
@@ -851,19 +851,19 @@ namespace CalroVex.CommonComponents.Graph
                             case "GraphStampPointLastStyle":
                                 CheckParameter.ForNull( Annotations, null );
                                 Annotations.StampSelectedPoints( graphCurveSelection, cmd );
-                                break;
+                                return true;
 
                             case "GraphStampPointPrompt":
                                 StampPointPrompt( graphCurveSelection );
-                                break;
+                                return true;
 
                             case "GraphAnnotateCurve":
                                 AnnotateCurve( graphCurveSelection );
-                                break;
+                                return true;
 
                             case "GraphCurveStatistics":
                                 AddCurveStatistics( graphCurveSelection );
-                                break;
+                                return true;
 
                             default:
                                 result = objWithMenu.HandleCommand( mi, Selection );

@@ -534,8 +534,8 @@ namespace CalroVex.CommonComponents.Graph
                         // the default path reports what the object returned.
                         bool handled = true;
                         // The stamp, annotate and statistics commands always use the first
-                        // selected object as the curve selection, and run once per selected object
-                        // that has a menu. A selection of two such objects stamps twice.
+                        // selected object as the curve selection, and run once for the whole
+                        // selection.
                         IGraphCurveSelection curveSel = Selection[0] as IGraphCurveSelection;
                         switch (cmd)
                         {
@@ -543,16 +543,16 @@ namespace CalroVex.CommonComponents.Graph
                             case "GraphStampPointLastStyle":
                                 CheckParameter.ForNull(Annotations, "ActionCommandSelected: _annotations should not be null");
                                 Annotations.StampSelectedPoints(curveSel, cmd);
-                                break;
+                                return true;
                             case "GraphStampPointPrompt":
                                 StampPointPrompt(curveSel);
-                                break;
+                                return true;
                             case "GraphAnnotateCurve":
                                 AnnotateCurve(curveSel);
-                                break;
+                                return true;
                             case "GraphCurveStatistics":
                                 AddCurveStatistics(curveSel);
-                                break;
+                                return true;
                             default:
                                 handled = graphObjectMenu.HandleCommand(mi, Selection);
                                 break;
