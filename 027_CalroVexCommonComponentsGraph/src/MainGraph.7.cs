@@ -498,9 +498,9 @@ namespace CalroVex.CommonComponents.Graph
                 }
                 else
                 {
+                    SetActiveYAxis(AxesY[i]);
                     // The Y2 scroller range depends on which index group the found axis is in: 0
-                    // or 2 gives (1, 3), and any other index gives (0, 2). Note that the active
-                    // axis itself is not changed on this path.
+                    // or 2 gives (1, 3), and any other index gives (0, 2).
                     if (i == 0 || i == 2)
                     {
                         _scrollBars.UpdateScroller(ScrollerType.Y2, 1, 3);

@@ -132,11 +132,14 @@ namespace CalroVex.CommonComponents.Graph
 
 			lock (_key)
 			{
-				for (var i = 0; i < _graphObjects.Count; i++)
+				for (var i = _graphObjects.Count - 1; i >= 0; i--)
 				{
 					if (_graphObjects[i] is IHighlightRectangle)
 					{
+						IGraphBaseObject highlightObject = _graphObjects[i];
+						_mainGraphDisplay?.RemoveDisplayObject(_graphObjects[i] as GraphBaseObject);
 						_graphObjects.RemoveAt(i);
+						highlightObject.Redraw(ForceUpdate.Yes, RequireRegenerateBitmap.Foreground);
 					}
 				}
 			}

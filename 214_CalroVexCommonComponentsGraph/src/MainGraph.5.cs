@@ -57,6 +57,8 @@ namespace CalroVex.CommonComponents.Graph
                 }
                 else
                 {
+                    SetActiveYAxis(AxesY[nextIndex]);
+
                     // Set Y2 scroller visibility and y index
                     if (nextIndex == 0 || nextIndex == 2)
                     {
@@ -812,12 +814,18 @@ namespace CalroVex.CommonComponents.Graph
             CheckParameter.ForNull(_graphObjects, "_graphObjects");
             lock (_key)
             {
-                for (int i = 0; i < _graphObjects.Count; i++)
+                for (int i = _graphObjects.Count - 1; i >= 0; i--)
                 {
                     IHighlightRectangle myRectangle = _graphObjects[i] as IHighlightRectangle;
                     if (myRectangle != null)
                     {
+                        IGraphBaseObject highlightObject = _graphObjects[i];
+                        if (_mainGraphDisplay != null)
+                        {
+                            _mainGraphDisplay.RemoveDisplayObject(_graphObjects[i] as GraphBaseObject);
+                        }
                         _graphObjects.RemoveAt(i);
+                        highlightObject.Redraw(ForceUpdate.Yes, RequireRegenerateBitmap.Foreground);
                     }
                 }
             }
