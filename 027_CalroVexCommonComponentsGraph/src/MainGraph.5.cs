@@ -504,15 +504,14 @@ namespace CalroVex.CommonComponents.Graph
         }
 
         /// <summary>
-        /// Returns the index-th annotation with the given id, counting in collection order, or
-        /// null. FindAnnotationIndex counts in AnnotationComparer order, so the two agree only when
-        /// the collection order matches the sorted order.
+        /// Returns the index-th annotation with the given id, counting in AnnotationComparer order
+        /// as FindAnnotationIndex does, or null.
         /// </summary>
         private IGraphBaseObject FindAnnotationAtIndex(Guid id, int index)
         {
             int c = 0;
             IGraphBaseObject foundObject = null;
-            foreach (IGraphBaseObject graphBaseObject in _graphObjects)
+            foreach (IGraphBaseObject graphBaseObject in _graphObjects.OfType<Annotation>().OrderBy(a => a, new AnnotationComparer()))
             {
                 if (graphBaseObject.Id == id && graphBaseObject is Annotation)
                 {

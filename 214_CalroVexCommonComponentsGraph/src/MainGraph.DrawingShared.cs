@@ -445,7 +445,7 @@ namespace CalroVex.CommonComponents.Graph
         }
 
         /// <summary>
-        /// Returns the zero-based index-th annotation carrying the given Id, counted in collection
+        /// Returns the zero-based index-th annotation carrying the given Id, counted in InternalId
         /// order. Returns null when there are fewer such annotations.
         /// </summary>
         private IGraphBaseObject FindAnnotationAtIndex(Guid id, int index)
@@ -453,7 +453,7 @@ namespace CalroVex.CommonComponents.Graph
             int ourIndex = 0;
             IGraphBaseObject ourObject = null;
 
-            foreach (IGraphBaseObject graphBaseObject in _graphObjects)
+            foreach (IGraphBaseObject graphBaseObject in _graphObjects.OfType<Annotation>().OrderBy(a => a, new AnnotationComparer()))
             {
                 if ((graphBaseObject.Id == id) && (graphBaseObject is Annotation))
                 {
