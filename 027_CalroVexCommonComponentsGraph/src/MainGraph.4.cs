@@ -987,6 +987,7 @@ namespace CalroVex.CommonComponents.Graph
 			finally
 			{
 				UnlockResults(graphLock);
+				_loadingFromSerialization = false;
 			}
 
 			return success;

@@ -1004,6 +1004,7 @@ namespace CalroVex.CommonComponents.Graph
                 finally
                 {
                     UnlockResults(resultsLock);
+                    _loadingFromSerialization = false;
                 }
 
 
