@@ -173,7 +173,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                 }
                 else
                 {
-                    // The comparison uses the normalized text, but the raw value is what gets
+                    // The comparison uses the normalized text, and the normalized text is what gets
                     // stored below, so a normalized value equal to _text causes no change at all.
                     string updatedText = CalroVex.CommonComponents.General.RichText.RichTextHandler.FixNonRichText(value);
                     if (_text != updatedText)
@@ -195,7 +195,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                             _color = new EvsaRio(tempColor);
                         }
 
-                        SetTextNoEvents(value);
+                        SetTextNoEvents(updatedText);
 
                         CompleteChangeTextSettings(command, ObjectNeedsResizing.Yes);
                         OnTextChanged();
@@ -482,7 +482,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                                 // named color.
                                 if (!textColor.IsKnownColor)
                                 {
-                                    Color knownColor = ColorTranslator.FromOle(textColor.ToArgb());
+                                    Color knownColor = ColorTranslator.FromOle(ColorTranslator.ToOle(textColor));
                                     if (knownColor.IsKnownColor)
                                     {
                                         textColor = knownColor;

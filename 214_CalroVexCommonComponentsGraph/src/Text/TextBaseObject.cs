@@ -95,8 +95,8 @@ namespace CalroVex.CommonComponents.Graph.Text
                     return;
                 }
 
-                // The comparison uses the normalised text, but the raw value is stored below, so
-                // _text can differ from what TextMatches compares against.
+                // The comparison uses the normalised text, and the normalised text is stored below,
+                // so _text matches what TextMatches compares against.
                 var newValue = RichTextHandler.FixNonRichText(value);
                 if (_text != newValue)
                 {
@@ -118,7 +118,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                         _color = new EvsaRio(color);
                     }
 
-                    SetTextNoEvents(value);
+                    SetTextNoEvents(newValue);
 
                     CompleteChangeTextSettings(command, ObjectNeedsResizing.Yes);
                     OnTextChanged();
@@ -1454,7 +1454,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                             // form is tried so a known colour can be used when it matches.
                             if (!textColor.IsKnownColor)
                             {
-                                var color = ColorTranslator.FromOle(textColor.ToArgb());
+                                var color = ColorTranslator.FromOle(ColorTranslator.ToOle(textColor));
                                 if (color.IsKnownColor)
                                 {
                                     textColor = color;
