@@ -364,6 +364,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         private bool removeStep(Guid procId)
         {
             int ind = methDic.GetStepIndex(procId);
+            childRunnableList.Remove(GetStep(procId));
 
             // A step is removed by setting its repeat count to 0, so it stays in the vector and is
             // skipped. An unknown step (index -1) returns false.
@@ -444,8 +445,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
         private void notifyRemove(ScalarBucketRemovedEventArgs remArgs)
         {
-            Procedure p1 = findStep(remArgs.Location);
-            int index = currRunProc.GetStepIndex(p1);
+            int index = methDic.GetStepIndex(remArgs.Location[1].Id);
 
             string msg = string.Format("Remove step {0}", index + 1);
             aresInstr.InfoMsg(AresInfoMsg.ProcTweak, msg);

@@ -413,8 +413,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
         private void notifyRemove(ScalarBucketRemovedEventArgs remArgs)
         {
-            IProcedure p = findStep(remArgs.Location);
-            int index = this.Proc.GetStepIndex(p);
+            int index = _methodDict.GetStepIndex(remArgs.Location[1].Id);
 
             // This prints the one-based step number, like the swap message.
             string nfmt = string.Format("Remove step {0}", index + 1);
