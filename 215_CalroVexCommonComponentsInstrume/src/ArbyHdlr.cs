@@ -108,6 +108,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         			timeSet.Add( new RegValue(timeBaseId + i,tart,TartCast.DOUBLE));
         		}
         		double totalTime = 0;
+        		this.Waves.Clear();
         		try
         		{
         			for(int i=0;i<seqCnt;i++)
@@ -129,9 +130,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         					// timePointList holds cumulative end times, e.g. zone times 2 and 3
         					// give end points 2 and 5.
         					timePointList.Add(totalTime);
-        					// Waves is not cleared here, so waves already added through AddWave or
-        					// an earlier call stay ahead of these and shift the zone-to-wave
-        					// mapping.
+        					// Waves is cleared before this loop, so wave i belongs to the i-th
+        					// used zone.
         					this.Waves.Add(new ArbyWave(exp,expContext));
         				}
         			}
@@ -142,6 +142,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         				// to 0, so a bad zone gives a flat segment rather than stopping the build.
         				if(!w.Valid)
         					notify.Notify(NotificationLevel.Warning,TartInstrError.ArbyParse,w.ErrorString);
+        			}
+        			
+        			if(timePointList.Count == 0)
+        			{
+        				notify.Notify(NotificationLevel.Warning,TartInstrError.ArbyParse);
+        				return false;
         			}
         			
         			// Samples are evenly spaced over the total time, e.g. 5 s over 1000 points
