@@ -86,6 +86,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 							eqnErrorStr[usedWaves[i]] = ah.Waves[i].ErrorString;
 					}
 
+					var usedCount = aw;
 					var delsec = total1 / NumSegs;
 					var vals = new double[NumSegs];
 					for (i = 0; i < NumSegs; i++)
@@ -93,7 +94,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 						var tt = i * delsec;
 						// This picks the first wave whose end time is after tt; unused trailing
 						// slots have wsum 0 and are never chosen while tt is in range.
-						for (aw = 0; aw < numWaves; aw++)
+						for (aw = 0; aw < usedCount - 1; aw++)
 						{
 							if (tt < wsum[aw])
 								break;

@@ -100,13 +100,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral.ArbitraryWave
                     {
                         System.Double myTime = i * timeIncrement;
                         System.Int32 whichWave = 0;
-                        for (; whichWave < enabled; whichWave++)        // start with the time at the current place on the graph
+                        for (; whichWave < enabled - 1; whichWave++)        // start with the time at the current place on the graph
                             if (myTime < runningTotals[whichWave])      // want to find which wave that time corresponds to
                                 break;
                         // Every sample time is below total, so the search stops before whichWave
                         // reaches enabled. If all times are zero, total is zero and timeIncrement
-                        // is zero, so every sample falls past the last segment and this index is
-                        // out of range.
+                        // is zero, so every sample falls past the last segment and takes it.
                         ArbyWave wv = arbyHdlr.Waves[whichWave];         // this is the wave segment at the current time place
                         System.Double startTime = (whichWave == 0) ? 0.0 : runningTotals[whichWave - 1];
                         // The plot uses the negated strain, and it passes both absolute time and
@@ -243,7 +242,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.ArbitraryWave
                     {
                         double myTime = i * timeIncrement;
                         int whichWave = 0;
-                        for (; whichWave < enabled; whichWave++)        // start with the time at the current place on the graph
+                        for (; whichWave < enabled - 1; whichWave++)        // start with the time at the current place on the graph
                             if (myTime < runningTotals[whichWave])      // want to find which wave that time corresponds to
                                 break;
                         ArbyWave wv = arbyHdlr.Waves[whichWave];        // this is the wave segment at the current time place

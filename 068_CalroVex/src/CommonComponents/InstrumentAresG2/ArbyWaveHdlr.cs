@@ -94,7 +94,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         double evalTime = i * deltaTime;
 
                         int evalWaveIndex = 0;
-                        for (; evalWaveIndex < len; evalWaveIndex++)
+                        for (; evalWaveIndex < zoneCount - 1; evalWaveIndex++)
                         {
                             // The first zone whose end lies after the sample time holds that
                             // sample.
