@@ -1235,9 +1235,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     return true;
                 }
 
-            // Returns true both when a controller claims the id and when none does, and also while
-            // offline.
-            return true;
+            // Returns false when no controller claims the id; true while offline.
+            return !IsOnline;
             }
 
         private ITartInstrControlBase toITartInstrControlBase(IInstrControlBase cntrlBase)

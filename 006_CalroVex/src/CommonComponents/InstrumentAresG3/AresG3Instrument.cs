@@ -1029,8 +1029,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     return true;
             }
 
-            // Returns true on every path, so the online checks above never change the result.
-            return true;
+            // Returns false when no controller claims the id; true while offline.
+            return !IsOnline;
         }
 
         private ITartInstrControlBase ToITartInstrControlBase(IInstrControlBase cntrlBase)
