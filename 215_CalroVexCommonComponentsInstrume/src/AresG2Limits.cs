@@ -87,10 +87,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 onFreqLimitChanged(null, TocDef.CFG_MIN_FREQUENCY);
 
                 // Each call sets one received flag, and onStressLimitChanged then calls
-                // setStressLimits after its switch. After these two calls the steady stress flags
-                // are set, but the dynamic stress flags are not.
+                // setStressLimits after its switch. After these calls both the steady and the
+                // dynamic stress flags are set.
                 onStressLimitChanged(null, TocDef.CFG_STEADY_STRESS_MAX);
                 onStressLimitChanged(null, TocDef.CFG_STEADY_STRESS_MIN);
+                onStressLimitChanged(null, TocDef.CFG_DYNAMIC_STRESS_MAX);
+                onStressLimitChanged(null, TocDef.CFG_DYNAMIC_STRESS_MIN);
             }
 
             AddLimits(
@@ -1074,6 +1076,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 disconnectLimits(steadyStressTDSet, this.onStressLimitChanged);
                 disconnectLimits(rateTDSet, onRateLimitChanged);
                 disconnectLimits(forceTDSet, onForceLimitChanged);
+
+                if (ares.GeneralScalars != null)
+                {
+                    foreach (Guid hvScalar in hvScalars) ((SuperValue)ares.GeneralScalars.Bucket[hvScalar]).SuperValueChanged -= new EventHandler<SuperValueChangedEventArgs>(hvScalarChng);
+
+                    ((SuperValue)ares.GeneralScalars.Bucket[RheologyScalarIds.ProcedureDETADeviceID]).SuperValueChanged -= new EventHandler<SuperValueChangedEventArgs>(detaScalarChng);
+                }
 
                 DisconnectGeometryEvents();
             }

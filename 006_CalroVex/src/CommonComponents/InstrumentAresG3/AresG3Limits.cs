@@ -398,6 +398,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				this.onFreqLimitChanged(null, TocDef.KEY_ARESG3_INT_ENG_LIMIT_FREQ_MIN_ID);
 				this.onStressLimitChanged(null, TocDef.KEY_ARESG3_INT_ENG_LIMIT_UNIT_STRESS_STDY_POS_ID);
 				this.onStressLimitChanged(null, TocDef.KEY_ARESG3_INT_ENG_LIMIT_UNIT_STRESS_STDY_NEG_ID);
+				this.onStressLimitChanged(null, TocDef.KEY_ARESG3_INT_ENG_LIMIT_UNIT_STRESS_DYN_POS_ID);
+				this.onStressLimitChanged(null, TocDef.KEY_ARESG3_INT_ENG_LIMIT_UNIT_STRESS_DYN_NEG_ID);
 
 				this.SetLimit(GeneralLimitID.SamplesPerSecondDefault, LimitCheck.HiError, 25000.0);
 				this.SetLimitFlags(GeneralLimitID.SamplesPerSecondDefault, LimitsFlags.HiErr | LimitsFlags.LoErr | LimitsFlags.GreaterThan);
