@@ -416,7 +416,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     {
                         if (p.RampType == (int)DelayCntrlType.CustomPreHeat)
                         {
-                            Scalar manageScalar = proc.ScalarPool[TartScalarIds.ProcedureManageXducerMode];
+                            Scalar manageScalar = p.ScalarPool[TartScalarIds.ProcedureManageXducerMode];
                             bool bManage = manageScalar == null || ((SuperValue)manageScalar).GetInt() != 0;
                             if (bManage)
                             {
@@ -1027,7 +1027,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         egDelay = ProcInt(p, TartScalarIds.ProcedureOscCorrMode);
                 }
                 if (egDelay == 1) zeroType = AcqZeroType.Fast;
-                else if (egDelay == 2) zeroType = AcqZeroType.Standard;
+                else if (egDelay == 2) zeroType = AcqZeroType.Enhanced;
 
                 skipTempEq = false;
                 break; 

@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     }
                 }
                 // The second pass gives a nested RampType 5 step placed before any plain step the
-                // chance to reset both modes to 0. It applies only when the procedure's
+                // chance to reset both modes to 0. It applies only when that step's
                 // manage-transducer scalar is missing or non-zero.
                 for (int i = 0; i < stepCount; i++)
                 {
@@ -64,7 +64,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                         {
                             if (ptl.RampType == 5)
                             {
-                                CalroVex.CommonComponents.General.Scalar manageScalar = ((CalroVex.CommonComponents.General.IHasScalars)proc).ScalarPool[TartScalarIds.ProcedureManageXducerMode];
+                                CalroVex.CommonComponents.General.Scalar manageScalar = ((CalroVex.CommonComponents.General.IHasScalars)ptl).ScalarPool[TartScalarIds.ProcedureManageXducerMode];
                                 // A missing scalar is treated as on.
                                 bool manageXducer = manageScalar == null || ((CalroVex.CommonComponents.General.SuperValue)manageScalar).GetInt() != 0;
                                 if (manageXducer)

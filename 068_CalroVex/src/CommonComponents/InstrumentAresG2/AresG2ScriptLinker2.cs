@@ -675,7 +675,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 }
 
                 // The second pass overrides the first. If an enabled wait-time delay comes before
-                // the first enabled measuring step and the procedure has no manage-mode scalar or
+                // the first enabled measuring step and that delay has no manage-mode scalar or
                 // a nonzero one, both modes are cleared to 0.
                 for (int i = 0; i < numSteps; i++)
                 {
@@ -687,7 +687,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     {
                         if (step.RampType == (int)DelayCntrlType.WaitTime)
                         {
-                            Scalar sc = ((IHasScalars)proc).ScalarPool[TartScalarIds.ProcedureManageXducerMode];
+                            Scalar sc = ((IHasScalars)step).ScalarPool[TartScalarIds.ProcedureManageXducerMode];
                             // A missing scalar counts as force mode on.
                             bool bForceMode = sc == null ? true : (sc.GetInt() == 0 ? false : true);
                             if (bForceMode)
@@ -1003,7 +1003,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     }
 
                     if (iZeroMode == 1) zeroFlag = AcqZeroType.Fast;
-                    else if (iZeroMode == 2) zeroFlag = AcqZeroType.Standard;
+                    else if (iZeroMode == 2) zeroFlag = AcqZeroType.Enhanced;
 
                     bSkipTempEq = false;
                     // Only the first enabled non-delay step after step 0 sets the test ID, preload
