@@ -974,10 +974,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 return this.deferGapCmd(StageCommand.GAPHENCKY);
             else
             {
-                this.doDefGapCloseLog();
-                // Returns false even though the log close was sent. Callers cannot tell this apart
-                // from a failure.
-                return false;
+                return this.doDefGapCloseLog();
             }
         }
 
