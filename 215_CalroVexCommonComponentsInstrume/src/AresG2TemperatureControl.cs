@@ -825,9 +825,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 		public bool DoRamp()
 		{
-		    // Ramps to SetPtTemp at RampCmd with no time limit, where the isotherm default uses
-		    // SetPtCmd instead.
-		    return DoRamp(SetPtTemp, 0.0, RampCmd);
+		    // Ramps to SetPtCmd at RampCmd with no time limit, the same set point the isotherm
+		    // default uses.
+		    return DoRamp(SetPtCmd, 0.0, RampCmd);
 		}
 
 		public bool DoRamp(Double endTemp, Double maxTime, Double rampRate)

@@ -696,8 +696,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
         public bool DoRamp()
         {
-            // Ramps toward SetPtTemp, not SetPtCmd, with max time 0 and the current RampCmd rate.
-            return DoRamp(SetPtTemp, 0, RampCmd);
+            // Ramps toward SetPtCmd with max time 0 and the current RampCmd rate.
+            return DoRamp(SetPtCmd, 0, RampCmd);
         }
 
         public bool DoRamp(double endTemp, double maxTime, double rampRate)
