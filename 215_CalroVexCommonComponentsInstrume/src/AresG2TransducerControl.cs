@@ -19,7 +19,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 		private readonly ISuperTartDB tart = null;
 		private TartValueScalarDictionary tvsd = null;
 		/// <summary>
-		/// Tare values below this count as "no tare", so tiny residual offsets do not set the tare
+		/// Tare values smaller than this in magnitude count as "no tare", so tiny residual offsets do not set the tare
 		/// bits.
 		/// </summary>
 		private const double minTareOffset = 1e-3;
@@ -193,7 +193,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 			if (tdChng == TocDef.CntrlXducerTqModeG)
 			{
-				if (dVal < minTareOffset)
+				if (Math.Abs(dVal) < minTareOffset)
 					iVal &= ~tareTqBit;
 				else
 					iVal |= tareTqBit;
@@ -201,7 +201,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 			if (tdChng == TocDef.CntrlXducerNormModeG)
 			{
-				if (dVal < minTareOffset)
+				if (Math.Abs(dVal) < minTareOffset)
 					iVal &= ~tareNormBit;
 				else
 					iVal |= tareNormBit;

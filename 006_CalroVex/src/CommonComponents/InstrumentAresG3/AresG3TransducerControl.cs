@@ -230,9 +230,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             int tareBits =(Bucket[TartScalarIds.TransducerTareBits] as SuperValue).GetInt();
             if (tdChng == TocDef.BTD_TqXdcrTareVal)
             {
-                // Tare values below 0.001 clear the torque tare bit and larger ones set it, so a
-                // tare of 0.0005 reads as untared; negative values also clear it.
-                if(tareValue<minTareOffset)
+                // Tare values below 0.001 in magnitude clear the torque tare bit and larger ones
+                // set it, so a tare of 0.0005 reads as untared.
+                if(Math.Abs(tareValue)<minTareOffset)
                     tareBits &= ~tareTqBit;
                 else
                     tareBits |= tareTqBit;
@@ -241,7 +241,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
             // change, and only its own bit is touched.
             if (tdChng == TocDef.BTD_NrmXdcrTareVal)
             {
-                if (tareValue < minTareOffset)
+                if (Math.Abs(tareValue) < minTareOffset)
                     tareBits &= ~tareNormBit;
                 else
                     tareBits |= tareNormBit;
