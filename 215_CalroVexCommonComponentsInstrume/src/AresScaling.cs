@@ -218,13 +218,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     // Newtons to grams-force, for example 0.980665 becomes about 100.
                     return GramsPerNewton * d;
                 case TocDef.AIR_BEARING_TEMPERATURE:
-                    return 0.001 * d;
+                    return 1000 * d;
                 case TocDef.TOC_GAP:
                     return MetersToMM * d;
                 case TocDef.SINEWAVESTRESS:
-                case TocDef.TENSIONALCOMPLIANCE:
                     // Multiplies by about 10197.16, for example 0.0980665 becomes about 1000.
                     return NewtonMetersToGmCm * d;
+                case TocDef.TENSIONALCOMPLIANCE:
+                    return -NewtonMetersToGmCm * d;
             }
             return d;
         }
