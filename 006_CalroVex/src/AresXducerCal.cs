@@ -640,7 +640,7 @@ namespace
             Tart.SetCmdOpRemote(RunbookOp.CmdOp.XdcrSetup, new UVar(256u));
             Tart.WaitTx(Seq_Operation);
             // Undoes the FRT clear made in InitCal, but only when InitCal made it.
-            if (resetFRTMode) setNormalSprFRT(true);
+            if (resetFRTMode) { setNormalSprFRT(true); resetFRTMode = false; }
         }
 
         #region Operator Inteface

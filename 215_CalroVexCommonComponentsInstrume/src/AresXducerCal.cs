@@ -347,7 +347,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         public override void CommitCal()
         {
-            bool anyErrors = false;
+            bool anyErrors = true;
             // Acquisition is stopped before unlock, which also restores FRT mode if InitCal turned
             // it off.
             stopAcqTrans();
@@ -357,7 +357,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 Tart.SetCmdOpRemote(BaseOp.OpId.TartOpLock);
                 if (Tart.WaitTx(TocDef.TdSifResponseReady))
-                    anyErrors = true;
+                    anyErrors = false;
             }
             CalState = anyErrors ? AresXducerCalState.CalBadValue : AresXducerCalState.CalCommited;
         }
@@ -830,11 +830,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         /// </summary>
         private void stopAcqTrans()
         {
-            // resetFRTMode is never cleared, so every later stop in this instance re-enables FRT.
+            // resetFRTMode is cleared once FRT has been re-enabled.
             Tart.SetCmdOpRemote(BaseOp.OpId.ProfioSetupAcq, new UVar(0x0100));  // stop any remaining acq
             Tart.WaitTx(TocDef.TdSifResponseReady);
             if (resetFRTMode)
+            {
                 setNormalSprFRT(true);
+                resetFRTMode = false;
+            }
         }
 
         /// <summary>
