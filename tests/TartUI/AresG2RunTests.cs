@@ -391,6 +391,30 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>A script's MotorStepShearRate on the instrument's command proxy at 60 rpm sends the steady test at
+        /// 60 × 2π / 60 = 2π rad/s.</summary>
+        [Fact]
+        public void AScriptsShearRateInRpmReachesTheMotorInRadiansPerSecond()
+        {
+            using var host = new Host();
+            var instrument = AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                instrument.SetValue((int)TocDef.stestpwr, 0, 0);
+                instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
+                Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower, 5000));
+                var proxy = (CalroVex.CommonComponents.InstrumentAresG2.CmdProxy.AresRunProxy)ares.command_proxy;
+                proxy.MotorStepShearRate(60, CalroVex.Common.RenmeDor.PyThunk.Units.AngularVelocityUnits.RPM);
+                Assert.Contains((int)OpId.STEST_MODE_STEADY, instrument.Commands);
+                Assert.Equal(2 * Math.PI, ares.MotorControl.VelCmd, 6);
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
         /// <summary>A plate made by the instrument's geometry factory with its default dimensions (as Geometry › New makes it with its
         /// Dimensions page left as shown, or typed over with the same values), added to its geometries and selected.</summary>
         internal static void SelectPlate(IInstrumentGeometry ares)

@@ -527,10 +527,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 		public bool MotorStepShearRate(double shearRateCmd, AngularVelocityUnits rateUnits)
 		{
 			double rateCmd = 0;
-			// RPM divides by the strain constant and Hz multiplies by 2π, for example 1 Hz becomes
+			// RPM multiplies by 2π/60 and Hz multiplies by 2π, for example 1 Hz becomes
 			// 6.283 rad/s. Any other unit passes through unchanged.
 			if (rateUnits == AngularVelocityUnits.RPM)
-				rateCmd = shearRateCmd / StrainConstant;
+				rateCmd = shearRateCmd * 2.0 * Math.PI / 60.0;
 			else if (rateUnits == AngularVelocityUnits.HzUnits)
 				rateCmd = 2.0 * Math.PI * shearRateCmd;
 			else
@@ -784,7 +784,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 					return 0.001 * x;
 
 				case DisplacementUnits.Radians:
-					return x / StrainConstant;
+					return x;
 
 				case DisplacementUnits.Percent:
 					// Percent to radians: 0.01·x / StrainConstant. For example 10 % with a
@@ -792,6 +792,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
 					return 0.01 * x / StrainConstant;
 
 				case DisplacementUnits.Unitless:
+					return x / StrainConstant;
 				default:
 					break;
 			}

@@ -1197,17 +1197,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
         /// <returns>displacement in internal units</returns>
         private double getDisplacement( double x, DisplacementUnits displUnits )
         {
-            // Microns are scaled by 0.001, so 500 µm becomes 0.5. Percent strain is divided by the
-            // strain constant. Radians are scaled by 0.01 and then divided by the strain constant.
+            // Microns are scaled by 0.001, so 500 µm becomes 0.5. Percent strain is scaled by 0.01
+            // and then divided by the strain constant. Radians pass through unchanged.
             // Degrees, millimeters and any other unit pass through unchanged.
             switch ( displUnits )
             {
                 case DisplacementUnits.microns:
                     return 0.001 * x;
                 case DisplacementUnits.percent_strain:
-                    return x / StrainConstant;
-                case DisplacementUnits.radians:
                     return 0.01 * x / StrainConstant;
+                case DisplacementUnits.radians:
+                    return x;
                 case DisplacementUnits.degrees:
                 default:
                     return x; // units unknown, pass it through
