@@ -185,7 +185,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     tart.SetTimedSubscribe(TocDef.iGapDoneICmd09, 1);
                 }
             }
-            else if(bEventToggle)
+            else if(!bEnable && bEventToggle)
             {
                 bEventToggle = false;
                 tart.TartDic[TocDef.iMotorPositioniMon09].OnValueChanged -= onMotPositChng;
