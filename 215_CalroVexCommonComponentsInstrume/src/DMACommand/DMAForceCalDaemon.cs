@@ -211,13 +211,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             {
                 case ForceCalSteps.DoInit: CalStep = ForceCalSteps.Idle; break;
                 case ForceCalSteps.DoOffset:
+                    midPointFlag = false;
                     dmaControl.DoCmd(DMAControlCmd.MidPointPosn);
                     CalStep = ForceCalSteps.CmdPosn;
                     break;
                 case ForceCalSteps.CmdPosn:
                     // midPointFlag is set only by OnMotPosChanged, once the actual position is
-                    // within 0.01 of motorTargetPosition and the motor op is CondStop. It is never
-                    // cleared here, so a second run passes this step at once.
+                    // within 0.01 of motorTargetPosition and the motor op is CondStop. It is
+                    // cleared when the move is commanded, so each run waits for the motor again.
                     if (midPointFlag)
                         DoCmd(ForceCalSteps.RunAcqZero);
                     break;
@@ -320,8 +321,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                     if (OnCalStateChange != null) OnCalStateChange(CalStep);
                     break;
                 case ForceCalSteps.DoCommit: // commit to flash
-                    doCommit();
-                    CalStep = ForceCalSteps.CommitDone;
+                    bRet = doCommit();
+                    if (bRet)
+                        CalStep = ForceCalSteps.CommitDone;
                     break;
                 case ForceCalSteps.DoReset:
                     handleInstrEvents(false);
@@ -392,9 +394,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             // The stamp and the commit run only after every push has succeeded.
             updateNormCalStamp();
             commitCal();
+            if (CalStep == ForceCalSteps.Error)
+                return false;
             // cal is saved, use new values
             ForceCalOld = ForceCalNew;
-            // This overwrites whatever CalStep commitCalAction set, including Error. DoCmd then
+            // This overwrites the CommitDone that commitCalAction set. DoCmd then
             // replaces CalDone with CommitDone.
             CalStep = ForceCalSteps.CalDone;
             return true;
