@@ -1349,15 +1349,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         private bool disableChiller()
         {
             DMAChillerMode dcm = DMAChillerMode.Invalid;
-            // Outside purge modes, disabling sends Disabled; NPC in FurnaceNPC is sent FurnaceNPC
-            // again.
+            // Outside purge modes, disabling sends Disabled; in a purge mode the furnace stays on
+            // and the purge or NPC is turned off.
             bool bPurge = ChillerMode == DMAChillerMode.FurnacePurge || ChillerMode == DMAChillerMode.FurnaceNPC;
             if (!bPurge)
                 dcm = DMAChillerMode.Disabled;
             else if (ChillerDevice == DMAChillerAccessory.Furnace)
                 dcm = DMAChillerMode.Furnace;
             else if (ChillerDevice == DMAChillerAccessory.NPC)
-                dcm = DMAChillerMode.FurnaceNPC;
+                dcm = DMAChillerMode.Furnace;
 
             return DoTempFlag((int)dcm);
         }
