@@ -108,7 +108,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                 29281, Properties.Resources.DMAManualScalar_UpdateMeasure,
                 null, false);
 
-            ManualOscMarshaller.ToManualOsc(dmaInstr, dmaCntrl, out procType);
+            if (!ManualOscMarshaller.ToManualOsc(dmaInstr, dmaCntrl, out procType))
+                return false;
             return updateManualOscillation();
         }
 
@@ -328,7 +329,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             foreach (KeyValuePair<ushort, double> kvp in manOscDblDict)
                 tartScalars.SetDouble((ScriptScalar)kvp.Key, kvp.Value, -1);
             
-            tartScalars.PushScalarsToInstrument();
+            if (!tartScalars.PushScalarsToInstrument())
+                return false;
 
 
             // Preamble Open/Closed Loop Setting--------------------
@@ -441,7 +443,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                 // of 50, finalTemp 200, rate 5 and endIsoTime 60, this gives 30 + 60 = 90. A
                 // tempRate of zero divides to infinity or NaN.
                 double timeCmdNew = // previous end time plus additional seconds
-                    Math.Abs(finalTemp - tempRampStart) / tempRate + endIsoTime;
+                    Math.Abs(finalTemp - tempRampStart) / Math.Abs(tempRate) + endIsoTime;
 
                 msg = String.Format("timeTemp = {0} timeLeft = {1} timeCmd = {2}",
                     timeTemp, timeLeft, timeCmd);

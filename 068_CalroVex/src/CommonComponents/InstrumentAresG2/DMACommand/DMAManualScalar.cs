@@ -124,9 +124,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         {
             MainAppNotify.NotifyNoDialog(NotificationLevel.InfoStat, (ushort)29281,
                 Resources.DMAManualScalar_UpdateMeasure, null, false);
-            // The marshaller result is ignored here, so an update always pushes the current
-            // settings even if conversion reports failure.
-            ManualOscMarshaller.ToManualOsc(dmaInstr, dmaCntrl, out procType);
+            if (!ManualOscMarshaller.ToManualOsc(dmaInstr, dmaCntrl, out procType))
+                return false;
             return updateManualOscillation();
         }
 
@@ -275,7 +274,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             foreach (var s in manOscDblDict)
                 tartScalars.SetDouble(s.Key, s.Value);
 
-            tartScalars.PushScalarsToInstrument();
+            if (!tartScalars.PushScalarsToInstrument())
+                return false;
             // Update the geom interface
             tartScalars.PushScalarIntToInstrument((int)ScriptScalar.TargetStress, 1);
 
