@@ -33,10 +33,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (InputPoints > minPointCount)
                 {
 
-                // Marks the first ptsToSkip rows as NaN so RemoveNaN drops them; this indexes rows
-                // 0 to 999 without checking RowCount, so more than minPointCount rows is the only
-                // precondition tested.
-                for (int i = 0; i < ptsToSkip; i++) 
+                // Marks the first ptsToSkip rows (or all rows, if fewer) as NaN so RemoveNaN drops
+                // them; more than minPointCount rows is the only precondition tested.
+                for (int i = 0; i < ptsToSkip && i < mat.RowCount; i++) 
                     mat[i, 0] = double.NaN;
                 mat.RemoveNaN();
 
