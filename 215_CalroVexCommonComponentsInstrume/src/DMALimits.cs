@@ -121,6 +121,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 disconnectTocDefLimitChange(motorTDSet, onMotorLimitChanged);
                 disconnectTocDefLimitChange(tempTDSet, onTempLimitChanged);
+                DisconnectGeometryEvents();
             }
             alreadyDisposed = true;
             base.Dispose();     //Call base class to do its cleanup
@@ -161,12 +162,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
            {
 
            }
-            base.geometryUpdate(geometry);
         }
 
         private void DisconnectGeometryEvents()
         {
-            if (CurrentGeometry is DMAClampGeometry clamp)
+            if (CurrentGeometry is RheologyGeometry clamp)
             {
                 if (clamp.FactorsBucket != null && clamp.FactorsBucket.Events != null)
                 {
