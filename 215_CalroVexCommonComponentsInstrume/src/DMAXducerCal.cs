@@ -48,6 +48,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     int iTick;
     int iTickCurrent = 0;
     bool bForceSet;
+    bool bCommitPosIssued;
 
     readonly AresG2Instrument ares;
 
@@ -147,6 +148,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             bSuccess = true;
       }
       
+      bCommitPosIssued = false;
       CalState = bSuccess ? DMAXducerCalState.CalCommited : DMAXducerCalState.CalAbort;
     }
 
@@ -690,8 +692,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
           }
           break;
         case DMAXducerCalState.CalCommited:  // wait for input
-          if (XducerOp == OpId.OP_OP_0) // we are ready for absolute command
+          if (XducerOp == OpId.OP_OP_0 && !bCommitPosIssued) // we are ready for absolute command
           {
+            bCommitPosIssued = true;
             // After commit, the motor is sent back to the target position, and the state stays
             // CalCommited.
             startCmdAbsPos(DMAXducerCalState.CalCommited);
