@@ -136,7 +136,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 					break;
 				case GapZeroState.BackOff:
 					if (GapOp == BaseOp.OpId.idle)
-					{ waitTicks = 5; pushState(GapZeroState.SoftLock); }
+					{ waitTicks = 5; pushState(GapZeroState.SoftLock); doGotoBackOff(); }
 					break;
 				case GapZeroState.SoftLock:
 					if (GapOp == BaseOp.OpId.idle) { doMotorStop(DMAMotorMode.Soft); pushState(GapZeroState.Done); }
