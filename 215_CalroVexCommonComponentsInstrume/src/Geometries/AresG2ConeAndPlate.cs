@@ -55,11 +55,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         #region Material
         /// <summary>
-        /// The material scalar runs from 0 to Titanium (1). Adding a material past Titanium means
+        /// The material scalar runs from 0 to PPS (3). Adding a material past PPS means
         /// raising this upper bound too.
         /// </summary>
         public static GeometryParameterDefinition MaterialUpperDefinition = new GeometryParameterDefinition(
-            TartScalarIds.AresG2ConePlateMaterialUpper, 0, (int)ConeAndPlateMaterial.Titanium, 0, LimitsFlags.None);
+            TartScalarIds.AresG2ConePlateMaterialUpper, 0, (int)ConeAndPlateMaterial.PPS, 0, LimitsFlags.None);
 
         public override int Material
         {
@@ -304,7 +304,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
                 if (success == true)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    success = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     // PostRead runs only after the content has been read, so it sees the stream
                     // position at the end of the content.
                     readHelper.PostRead();
