@@ -210,8 +210,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         }
 
         /// <summary>
-        /// This reads and writes the bob length dimension, not CupLengthDimension, so setting
-        /// CupLength also changes BobLength and the cup length dimension is never touched here.
+        /// This reads and writes the cup length dimension.
         /// </summary>
         public double CupLength
         {
@@ -219,14 +218,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             {
                 lock (key)
                 {
-                    return GetDimension(BobLengthDimension.ScalarId);
+                    return GetDimension(CupLengthDimension.ScalarId);
                 }
             }
             set
             {
                 lock (key)
                 {
-                    SetDimension(BobLengthDimension.ScalarId, value);
+                    SetDimension(CupLengthDimension.ScalarId, value);
                 }
             }
         }
@@ -875,7 +874,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 // false is returned with nothing read.
                 if (success)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    success = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     helper.PostRead();
                 }
                 return success;
