@@ -414,9 +414,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 				bool ok = helper.PreRead(out thisVersion, out thisByteCount);
 				if(ok)
 				{
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
-					// PostRead runs only when PreRead succeeded, and the PreRead result is what
-					// the caller receives.
+                    ok = FastReadContent(reader, log, thisVersion, thisByteCount, o);
+					// PostRead runs only when PreRead succeeded, and the content read result is
+					// what the caller receives.
 					helper.PostRead();
 				}
                 return ok;
