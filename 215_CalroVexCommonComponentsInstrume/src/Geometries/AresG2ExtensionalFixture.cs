@@ -419,7 +419,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 				bool ok = helper.PreRead(out thisVersion, out thisByteCount);
 				if(ok)
 				{
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    ok = FastReadContent(reader, log, thisVersion, thisByteCount, o);
 					helper.PostRead();
 				}
                 return ok;

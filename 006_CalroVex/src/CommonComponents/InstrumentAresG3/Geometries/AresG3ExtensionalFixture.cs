@@ -420,7 +420,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
 				bool ok = helper.PreRead(out thisVersion, out thisByteCount);
 				if(ok)
 				{
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    ok = FastReadContent(reader, log, thisVersion, thisByteCount, o);
 					helper.PostRead();
 				}
                 return ok;
