@@ -64,7 +64,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         {
             get
             {
-                return CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryPageType.Temperature;
+                return CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryPageType.Dimensions;
             }
         }
 

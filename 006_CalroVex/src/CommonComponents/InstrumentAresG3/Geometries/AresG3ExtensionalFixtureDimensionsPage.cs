@@ -64,7 +64,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         {
             get
             {
-                return CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryPageType.Temperature;
+                return CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.GeometryPageType.Dimensions;
             }
         }
 
