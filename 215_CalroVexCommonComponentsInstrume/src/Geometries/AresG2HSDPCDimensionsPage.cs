@@ -170,10 +170,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             GeometryPageHelper.CopyMiscellaneousFromGeometry(TextBoxBackoffDistance, unitsBackoffDistance, RheologyGeometry.BackoffDistanceDefinition, pageSettings, toolTip1);
 
             GeometryPageHelper.CopyMiscellaneousFromGeometry(ComboBoxMaterial, ConnectedGeometry.MaterialDefinition, pageSettings);
-            // Every refresh resets the material to the second entry when at least two exist,
-            // replacing whatever the geometry held.
+            // When the geometry's material selects no entry, the second entry is used as the
+            // default when at least two exist.
             const int defaultSelection = 1;
-            if (ComboBoxMaterial.Items.Count > defaultSelection) 
+            if (ComboBoxMaterial.SelectedIndex < 0 && ComboBoxMaterial.Items.Count > defaultSelection) 
             {
                 ComboBoxMaterial.SelectedIndex = defaultSelection;
                 // Written directly because the SelectedIndexChanged handler is suppressed while
