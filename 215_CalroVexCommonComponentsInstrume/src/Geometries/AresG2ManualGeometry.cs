@@ -271,7 +271,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 // read and false is returned.
                 if (result)
                 {
-                    FastReadContent(reader, log, serializedVersion,
+                    result = FastReadContent(reader, log, serializedVersion,
         serializedByteCount, o);
 
                     helper.PostRead();

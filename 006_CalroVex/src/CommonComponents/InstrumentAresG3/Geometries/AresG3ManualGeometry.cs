@@ -272,7 +272,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 // read and false is returned.
                 if (result)
                 {
-                    FastReadContent(reader, log, serializedVersion,
+                    result = FastReadContent(reader, log, serializedVersion,
         serializedByteCount, o);
 
                     helper.PostRead();
