@@ -473,7 +473,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 Boolean retVal = fsrh.PreRead(out thisVersion, out thisByteCount);
                 if (retVal)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    retVal = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     fsrh.PostRead();
                 }
                 return retVal;

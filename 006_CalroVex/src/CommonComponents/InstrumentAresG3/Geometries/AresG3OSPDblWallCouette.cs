@@ -474,7 +474,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 Boolean retVal = fsrh.PreRead(out thisVersion, out thisByteCount);
                 if (retVal)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    retVal = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     fsrh.PostRead();
                 }
                 return retVal;
