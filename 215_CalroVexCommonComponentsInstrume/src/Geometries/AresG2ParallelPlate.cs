@@ -344,7 +344,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
                 if (success == true)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    success = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
 

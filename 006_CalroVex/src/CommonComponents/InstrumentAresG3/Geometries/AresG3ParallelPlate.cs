@@ -345,7 +345,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
 
                 if (success == true)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    success = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
 
