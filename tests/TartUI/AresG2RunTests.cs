@@ -288,6 +288,28 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>A script's status proxy (the instrument's status_proxy) reads a value that the program already keeps, the
+        /// transducer's ADC power bits, and reads it again alike.</summary>
+        [Fact]
+        public void TheStatusProxyReadsAValueTheProgramKeepsEachTime()
+        {
+            using var host = new Host();
+            var instrument = AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
+                Assert.True(SpinWait.SpinUntil(() => ares.TransducerControl.XducerPower, 5000));
+                // A script calls it on the proxy itself (as PyThunk's status_proxy hands it over).
+                var proxy = (CalroVex.CommonComponents.InstrumentAresG2.CmdProxy.TartDBProxy)ares.status_proxy;
+                Assert.Equal(new[] { 0x600, 0x600 }, new[] { proxy.GetTartInt((int)TocDef.CntrlAdcInputs1G), proxy.GetTartInt((int)TocDef.CntrlAdcInputs1G) });
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
         /// <summary>The firmware's instrument type (2 RSA-G2, 3 DMA 850) matches the one the factory made: no mismatch closes the program, and its real-time parameters refresh.</summary>
         [Theory]
         [InlineData("RSAG2", 2)]

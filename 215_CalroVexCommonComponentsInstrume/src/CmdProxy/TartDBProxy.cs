@@ -151,8 +151,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
         #region private functions
 
         /// <summary>
-        /// Returns true only when this call adds the entry; an entry already present gives false,
-        /// so the readers and writers below act only on that first add.
+        /// Returns true when the entry is already present or this call adds it.
         /// </summary>
         internal bool checkTartDic(TocDef td)
         {
@@ -163,15 +162,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.CmdProxy
             {
                 if (!tart.TartDic.HasKey(td))
                     ok = tart.TartDic.Add(td);
+                else
+                    ok = true;
             }
             return ok;
         }
 
         internal bool adjustRange(TocDef td, ref int iStart, ref int iEnd)
         {
-            // The upper bound comes from the whole table's object count, not from the count for
-            // td.
-            int ubound = tart.GetObjCount() - 1;
+            // The upper bound comes from td's element count.
+            int ubound = tart.GetObjQty(td) - 1;
             if (iStart < 0)
                 iStart = 0;
             // A start past the bound falls back to 0 rather than being clamped.

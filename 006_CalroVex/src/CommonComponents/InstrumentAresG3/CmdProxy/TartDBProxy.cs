@@ -212,14 +212,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.CmdProxy
                 return retc;
             }
             /// <summary>
-            /// The bounds come from the total object count, not from the size of td. An
+            /// The bounds come from td's element count. An
             /// out-of-range start falls back to 0 and an out-of-range end to count minus 1; with 10
-            /// objects, start 12 becomes 0 and end 20 becomes 9. A start after the end gives an
+            /// elements, start 12 becomes 0 and end 20 becomes 9. A start after the end gives an
             /// empty range.
             /// </summary>
             internal bool adjustRange(TocDef td,ref int iStart, ref int iEnd)
             {
-                int size2 = tart.GetObjCount() - 1;
+                int size2 = tart.GetObjQty(td) - 1;
                 if (iStart < 0)
                     iStart = 0;
                 if (iStart > size2)
