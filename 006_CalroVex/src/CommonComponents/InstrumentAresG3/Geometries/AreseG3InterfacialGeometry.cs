@@ -280,8 +280,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 bool toReturn = fsReader.PreRead(out thisVersion, out thisByteCount);
                 if (toReturn)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
-                    // PostRead runs only after a successful content read.
+                    toReturn = FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    // PostRead runs after the content read, whatever its result.
                     fsReader.PostRead();
                 }
 
