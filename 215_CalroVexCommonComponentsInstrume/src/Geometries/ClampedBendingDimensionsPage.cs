@@ -129,6 +129,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             solidSampleDimensions.CopyValuesFromGeometry();
             // The geometry stores single cantilever as 0 and dual as 1.
             radioButtonSingle.Checked = this.IsSingleCantilever;
+            radioButtonDual.Checked = !this.IsSingleCantilever;
             // The stored dimension is used directly as the list index, so the order of the combo
             // box items must match the enum values. A value outside the item range makes
             // SelectedIndex throw.
