@@ -53,11 +53,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         private void SetType()
         {
-            // A zero flag value means cylindrical and any nonzero value means rectangular, so Type
+            // A zero flag value means rectangular and any nonzero value means cylindrical, so Type
             // always follows the stored flag rather than a separate field.
             Type = RheologyGeometry.ValueZero(GetDimension(RectangularOrCylindricalDimension.ScalarId)) ? 
-                GeometryType.RheologyAresG2CylinderCompressionFixture : 
-                GeometryType.RheologyAresG2RectangleCompressionFixture;
+                GeometryType.RheologyAresG2RectangleCompressionFixture : 
+                GeometryType.RheologyAresG2CylinderCompressionFixture;
         }
 
         ////////////////////////////////////////////////////////////////////////
@@ -124,9 +124,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         /// <returns></returns>
         public static IGeometry Create(GeometryType type)
         {
-            // The flag is true for the cylinder type, yet the constructor treats it as
+            // The flag is true for the rectangle type, matching the constructor's
             // isRectangular; the resulting Type comes from SetType reading the stored flag.
-            return new CompressionFixture(type == GeometryType.RheologyAresG2CylinderCompressionFixture);
+            return new CompressionFixture(type == GeometryType.RheologyAresG2RectangleCompressionFixture);
         }
 
         private void SetDefaults()
