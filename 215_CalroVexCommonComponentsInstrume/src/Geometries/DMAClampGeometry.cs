@@ -814,7 +814,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             IVariableDisplay varDisplay = null;
             if (scalar.VariableId != Guid.Empty)
             {
-                varDisplay = VariablesManager.Instance.FindVariable(scalar.Id);
+                varDisplay = VariablesManager.Instance.FindVariable(scalar.VariableId);
             }
 
             string displayStr = string.Empty;

@@ -1071,7 +1071,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			var dimension = DimensionsBucket[scalarId];
 			IVariableDisplay variable = null;
 			if (dimension.VariableId != Guid.Empty)
-				variable = VariablesManager.Instance.FindVariable(dimension.Id);
+				variable = VariablesManager.Instance.FindVariable(dimension.VariableId);
 			string retVal = string.Empty;
 			units = string.Empty;
 			if (dimension.StorageType == ValueStorageType.String)
