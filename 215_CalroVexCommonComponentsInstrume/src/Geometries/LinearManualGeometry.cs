@@ -332,7 +332,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
                 // as it was and false is returned.
                 if (ok)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    ok = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
 

@@ -333,7 +333,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
                 // as it was and false is returned.
                 if (ok)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    ok = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
 
