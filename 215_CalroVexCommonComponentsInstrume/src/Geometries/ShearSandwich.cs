@@ -92,7 +92,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
             {
                 // The assignment happens only on a real change, so setting the current value
                 // leaves both Type and the stored dimension untouched.
-                if (IsRectangular != value)
+                if (Type != (value ? GeometryType.GEOM_ARES_G2_SHEAR_SANDWICH_RECTANGLE : GeometryType.GEOM_ARES_G2_SHEAR_SANDWICH_CYLINDRICAL))
                 {
                     if (value)
                     {
