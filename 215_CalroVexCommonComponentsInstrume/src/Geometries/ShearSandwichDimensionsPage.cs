@@ -109,6 +109,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 			initializing = true;
 			solidSampleDimensions.CopyValuesFromGeometry();
 			radioButtonRectangular.Checked = IsRectangular;
+			radioButtonCylindrical.Checked = !IsRectangular;
 			// Spacer codes map as 0 to the 2 mm button, 1 to 1 mm, 2 to half a millimetre and 3 to
 			// other.
 			radioButton2mm.Checked = RheologyGeometry.ValueZero(Spacer);
